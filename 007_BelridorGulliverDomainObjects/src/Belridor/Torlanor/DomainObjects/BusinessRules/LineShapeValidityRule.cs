@@ -1,0 +1,10 @@
+/*
+ * Declares a rule class with only a public parameterless constructor and no validation of its own.
+ */
+namespace Belridor.Torlanor.DomainObjects.BusinessRules
+{
+    internal class LineShapeValidityRule
+    {
+        public LineShapeValidityRule() { }
+    }
+}

@@ -1,0 +1,270 @@
+/*
+ * Fills in default parameter values for several assignment commands held in the shared
+ * defaultAssignableObjectParameterValues table, which is keyed first by ControlType and then by
+ * AssignmentCommandType. Each private method looks up one command's parameter list, walks it, and
+ * writes a value chosen by the parameter's type: the caller's arguments for security flash on
+ * dimmed, white-tune and switched loads, a test type for DALI emergency groups, and one shared
+ * default for rentable-space updates. A parameter type that a method does not expect throws a
+ * BelridorException with a localized key, which stops the walk partway, so parameters already
+ * visited keep their new values. The switched variants also check the configured product type.
+ */
+#region Namespaces
+
+using Belridor.Torlanor.CoreInfrastructure;
+using Belridor.Torlanor.InfoObjects.ReferenceInfo;
+using Belridor.Torlanor.Infrastructure.ApplicationFramework;
+using Belridor.Torlanor.Infrastructure.Configuration;
+using Belridor.Torlanor.Infrastructure.DatabaseFramework;
+using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler;
+using Belridor.Torlanor.Infrastructure.ExceptionFramework;
+using Belridor.Torlanor.Infrastructure.I18N;
+
+#endregion
+
+namespace Belridor.Torlanor.DomainObjects
+{
+    /// <summary>
+    /// All classes which inherits from IAssignableObject should come here.
+    /// All IAssignableObject classes should call the below method during the constructors so that they will be populated with all parameters defaulted.
+    /// This will supersede any default values of parameters in the Assignment table.
+    /// If any default values for assignment type are not in sync with what needs to go into the database we can end up with a scenario well request 
+    /// will send wrong parameters due to this dictionary's value mismatch.
+    /// 
+    /// Here are some of the places where we cannot default from this dictionary and we only default from Assignment table level due to other reasons:
+    /// AudioOutputSystemDiagnostics
+    /// 
+    /// </summary>
+    public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignableObjectValues>
+    {
+        /// <summary>
+        /// For Dimmer
+        /// </summary>
+        private void SetDefaultParameterValuesForDimmedGoToSecurityFlash(int delayValue, int flashLevel, int fadeRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
+        {
+            // Looks up the Dimming entry for GotoSecurityFlash. Both indexers must find their key,
+            // and every parameter in that list must be one of the four types handled below, or the
+            // loop throws.
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.Dimming][AssignmentCommandType.GotoSecurityFlash])
+            {
+                switch (parameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.FadeRate:
+                        parameterValue.SetParameterValue(fadeRateValue);
+                        break;
+
+                    // flashLevel is written unchanged into the Flash parameter, so a flashLevel of
+                    // 75 stores 75.
+                    case AssignmentCommandParameterType.Flash:
+                        parameterValue.SetParameterValue(flashLevel);
+                        break;
+
+                    case AssignmentCommandParameterType.Delay:
+                        parameterValue.SetParameterValue(delayValue);
+                        break;
+
+                    case AssignmentCommandParameterType.SecurityOptions:
+                        // CalculateSecurityOptionsValue merges the three security arguments into
+                        // one value, which is stored as an int. How they are combined is decided
+                        // inside that method.
+                        parameterValue.SetParameterValue((int)AssignmentCommandParameter.CalculateSecurityOptionsValue(securityAssignmentTypeValue, securityRestoreValue, securityLockStateValue));
+                        break;
+
+                    default:
+                        // Throws on the first parameter not handled above. Parameters already
+                        // visited in this loop keep the values set so far.
+                        throw new BelridorException(I18NStringKey.BelridorException_InValidType);
+                }
+            }
+        }
+
+        /// <summary>
+        /// For WhiteTune
+        /// </summary>
+        private void SetDefaultParameterValuesForWhiteTuneGoToSecurityFlash(int delayValue, int flashLevel, int fadeRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
+        {
+            // Follows the same steps as the dimmed method, but against the BacnetWhiteTuning entry
+            // for GotoSecurityFlash, so that list must also hold only FadeRate, Flash, Delay and
+            // SecurityOptions.
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.BacnetWhiteTuning][AssignmentCommandType.GotoSecurityFlash])
+            {
+                switch (parameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.FadeRate:
+                        parameterValue.SetParameterValue(fadeRateValue);
+                        break;
+
+                    case AssignmentCommandParameterType.Flash:
+                        parameterValue.SetParameterValue(flashLevel);
+                        break;
+
+                    case AssignmentCommandParameterType.Delay:
+                        parameterValue.SetParameterValue(delayValue);
+                        break;
+
+                    case AssignmentCommandParameterType.SecurityOptions:
+                        parameterValue.SetParameterValue((int)AssignmentCommandParameter.CalculateSecurityOptionsValue(securityAssignmentTypeValue, securityRestoreValue, securityLockStateValue));
+                        break;
+
+                    default:
+                        throw new BelridorException(I18NStringKey.BelridorException_InValidType);
+                }
+            }
+        }
+
+        /// <summary>
+        /// For Switch and Sweep light
+        /// </summary>
+        private void SetDefaultParameterValuesForSwitchedGoToSecurityFlash(int delayValue, int levelValue, int flashRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
+        {
+            // Switched loads use the GotoSwitchedSecurityFlash command, whose parameters are
+            // Delay, MaximumFlashLevel, FadeRate and SecurityOptions rather than a Flash level.
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.SwitchedLighting][AssignmentCommandType.GotoSwitchedSecurityFlash])
+            {
+                switch (parameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.Delay:
+                        parameterValue.SetParameterValue(delayValue);
+                        break;
+                    // In this overload levelValue is stored as given, so 100 stores 100. The
+                    // seven-argument overload below instead combines a maximum and a minimum.
+                    case AssignmentCommandParameterType.MaximumFlashLevel:
+                        parameterValue.SetParameterValue(levelValue);
+                        break;
+
+                    // flashRateValue fills the FadeRate slot, so a rate of 3 is stored as FadeRate
+                    // 3.
+                    case AssignmentCommandParameterType.FadeRate:
+                        parameterValue.SetParameterValue(flashRateValue);
+                        break;
+
+                    case AssignmentCommandParameterType.SecurityOptions:
+                        // For product types matched by IsQuantumOrMyRoomOrHWQSOrRadioRa3, all
+                        // three security arguments are ignored. Every other product gets the
+                        // computed options value.
+                        if (TorlanorConfiguration.Instance.ProductType.IsQuantumOrMyRoomOrHWQSOrRadioRa3())
+                        {
+                            parameterValue.SetParameterValue(0);// for quantum and its variants, default value for this parameter will be 0
+                        }
+                        else
+                        {
+                            parameterValue.SetParameterValue((int)AssignmentCommandParameter.CalculateSecurityOptionsValue(securityAssignmentTypeValue, securityRestoreValue, securityLockStateValue));
+                        }
+                        break;
+
+                    default:
+                        // Uses a switched-specific error key, unlike the dimmed and white-tune
+                        // methods.
+                        throw new BelridorException(I18NStringKey.BelridorException_InValidSwitchedType);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Overload told apart by its extra int argument. It takes separate maximum and minimum
+        /// levels and writes their combined value into MaximumFlashLevel, filling the other three
+        /// parameters exactly as the six-argument version does.
+        /// </summary>
+        private void SetDefaultParameterValuesForSwitchedGoToSecurityFlash(int delayValue, int maxLevelValue, int minLevelValue, int flashRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
+        {
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.SwitchedLighting][AssignmentCommandType.GotoSwitchedSecurityFlash])
+            {
+                switch (parameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.Delay:
+                        parameterValue.SetParameterValue(delayValue);
+                        break;
+                    case AssignmentCommandParameterType.MaximumFlashLevel:
+                        // Both levels are cast to uint before combining, so a negative level wraps
+                        // (-1 becomes 4294967295), and the uint result is cast back to int for
+                        // storage.
+                        parameterValue.SetParameterValue((int)Utilities.CalculateSecurityMaxMinFlashValue((uint)maxLevelValue, (uint)minLevelValue));
+                        break;
+
+                    case AssignmentCommandParameterType.FadeRate:
+                        parameterValue.SetParameterValue(flashRateValue);
+                        break;
+
+                    case AssignmentCommandParameterType.SecurityOptions:
+                        if (TorlanorConfiguration.Instance.ProductType.IsQuantumOrMyRoomOrHWQSOrRadioRa3())
+                        {
+                            parameterValue.SetParameterValue(0);// for quantum and its variants, default value for this parameter will be 0
+                        }
+                        else
+                        {
+                            parameterValue.SetParameterValue((int)AssignmentCommandParameter.CalculateSecurityOptionsValue(securityAssignmentTypeValue, securityRestoreValue, securityLockStateValue));
+                        }
+                        break;
+
+                    default:
+                        throw new BelridorException(I18NStringKey.BelridorException_InValidSwitchedType);
+                }
+            }
+        }
+
+        #region DALI
+
+        /// <summary>
+        /// A DALI emergency test group has a single expected parameter, the test type.
+        /// </summary>
+        private void SetDefaultParameterValuesForDaliEmergencyTestGroup(DaliEmergencyTestType testType)
+        {
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.DaliEmergencyTest][AssignmentCommandType.StartDaliTestOnAssignedGroup])
+            {
+                if (parameterValue.ParameterType == AssignmentCommandParameterType.DaliEmergencyTestType)
+                {
+                    // The enum is stored as its underlying integer value.
+                    parameterValue.SetParameterValue((int)testType);
+                }
+                else
+                {
+                    // Any other parameter in the StartDaliTestOnAssignedGroup list throws with a
+                    // DALI-specific key.
+                    throw new BelridorException(I18NStringKey.DALIDevice_InValid_AssignmentCommandParameter);
+                }
+            }
+
+        }
+
+        #endregion
+
+        #region RentableSpace
+
+        /// <summary>
+        /// Takes no arguments. Every tenant-space property (the name, all four preset levels and
+        /// fixture enable) is set to DefaultUnaffectedParameterValueForBlindShades.
+        /// </summary>
+        private void SetDefaultParameterValuesForRentableSpaceUpdateRentableSpacePropertiesValues()
+        {
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.RentableSpace][AssignmentCommandType.UpdateRentableSpaceProperties])
+            {
+                switch (parameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.RentableSpaceName:
+                        parameterValue.SetParameterValue((int)DefaultUnaffectedParameterValueForBlindShades);
+                        break;
+
+                    case AssignmentCommandParameterType.RentableSpacePresetLevel1:
+                    case AssignmentCommandParameterType.RentableSpacePresetLevel2:
+                    case AssignmentCommandParameterType.RentableSpacePresetLevel3:
+                    case AssignmentCommandParameterType.RentableSpacePresetLevel4:
+                        parameterValue.SetParameterValue((int)DefaultUnaffectedParameterValueForBlindShades);
+                        break;
+
+                    case AssignmentCommandParameterType.RentableSpaceFixtureEnable:
+                        // Here the value is passed without the int cast, so SetParameterValue
+                        // receives it in its declared type.
+                        parameterValue.SetParameterValue(DefaultUnaffectedParameterValueForBlindShades);
+                        break;
+
+                    default:
+                        // The error message gets the offending parameter type and the command name
+                        // as format arguments, both given as enum names.
+                        throw new BelridorException(I18NStringKey.RentableSpace_Command_InValidType, new object[] { parameterValue.ParameterType.ToString(), AssignmentCommandType.UpdateRentableSpaceProperties.ToString() });
+                }
+            }
+        }
+        #endregion
+
+    }
+}

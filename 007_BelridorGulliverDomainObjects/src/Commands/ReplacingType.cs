@@ -1,0 +1,17 @@
+/*
+ * Internal enum that classifies what a replacement touches, with Unknown as the zero default.
+ */
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+
+namespace Belridor.Gulliver.DomainObjects.Commands
+{
+    internal enum ReplacingType
+    {
+        Unknown,
+        SwitchLegGroup,
+        SwitchLeg,
+        FixtureAssignment,
+        Mixed
+    };
+}

@@ -1,0 +1,13 @@
+/*
+ * Levels at which daylighting gain is calibrated; Unknown zero, others 1 to 3.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    public enum DaylightingSetPointGainCalibrationType
+    {
+        Unknown = 0,
+        Region,
+        GainGroup,
+        SwitchLeg,
+    }
+}

@@ -1,0 +1,382 @@
+/*
+ * Builds, for each lighting scene and each shade preset, a two-level lookup that maps a control
+ * type to its assignment command and then to the ordered list of default parameter values for that
+ * command. LoadPresetControlCommandsInformation fills the shared defaultPresetValues table with a
+ * close preset, an open preset and one entry per remaining preset. Each of those entries is built
+ * by LoadPresetDefinition from a mapped scene number. LoadSceneDefinition does the same for
+ * dimmed, switched, fan, plug-load occupancy, touchscreen, colour zone and light sensor control
+ * types. Both builders hand the finished table to AddUnaffectedControlTypes last, and the scene
+ * and preset dictionary aliases name the same generic type, so values pass between them without
+ * conversion.
+ */
+using System.Collections.Generic;
+using System.Linq;
+using Belridor.Gulliver.CoreInfrastructure.Extensions;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.InfoObjects.Extensions;
+
+using Belridor.Gulliver.Infrastructure;
+using static Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlTypeExtensions;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using assignment_command_parameter_values_dictionary_type = System.Collections.Generic.Dictionary<Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType, System.Collections.Generic.List<Belridor.Gulliver.InfoObjects.ReferenceInfo.ControlCommandParameterValue>>;
+using default_scene_value_dictionary_table_parameters_values_in_command_dictionaries = System.Collections.Generic.Dictionary<Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType, System.Collections.Generic.Dictionary<Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType, System.Collections.Generic.List<Belridor.Gulliver.InfoObjects.ReferenceInfo.ControlCommandParameterValue>>>;
+using default_preset_value_dictionary_table_parameters_values_in_command_dictionaries = System.Collections.Generic.Dictionary<Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType, System.Collections.Generic.Dictionary<Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType, System.Collections.Generic.List<Belridor.Gulliver.InfoObjects.ReferenceInfo.ControlCommandParameterValue>>>;
+namespace Belridor.Gulliver.DomainObjects
+{
+    /// <summary>
+    /// Encapsulates default values for assignable objects
+    /// </summary>
+    public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignableObjectValues>
+    {
+        //--- methods -------------------------------------------------
+        #region Preset Control Commands
+        /// <summary>
+        /// LoadPresetControlCommandsInformation
+        /// </summary>
+        private void LoadPresetControlCommandsInformation()
+        {
+            // Set before any preset definition is built, so it already holds true while the close,
+            // open and numbered presets below are created.
+            defaultUseOverrideParameters = true;
+            // The close preset is built first, with only the close flag set; the variable's preset
+            // alias and LoadPresetDefinition's scene alias are the same dictionary type, so this
+            // assignment needs no conversion.
+            default_preset_value_dictionary_table_parameters_values_in_command_dictionaries presetValuesForPreset = LoadPresetDefinition(closePresetNumber, closePreset: true, openPreset: false);
+            // closePresetNumber and openPresetNumber are used directly as keys; Dictionary.Add
+            // throws on a key already present, so the two numbers must differ and the table must
+            // not already hold them.
+            defaultPresetValues.Add(closePresetNumber, presetValuesForPreset);
+            presetValuesForPreset = LoadPresetDefinition(openPresetNumber, closePreset: false, openPreset: true);
+            defaultPresetValues.Add(openPresetNumber, presetValuesForPreset);
+            // Runs one fewer time than totalNumberOfScenesPerArea, producing the numbered presets
+            // that follow the close and open entries.
+            for (uint index = 0; index < (totalNumberOfScenesPerArea - 1); index++)
+            {
+                uint scene_number_to_use;   // To keep with Olympus design we must define every scene.  In Lifeshape, we have a design where 
+                // some scenes can use a repeated scene for the remaining presets.  So we need to map the
+                // preset number to the scene number we want.
+                if (RepeatLastDefinedSceneForRemainingScenes == true)
+                {
+                    // Worked example with NumberOfDefaultScenesDefined of 4: loop indexes 0 to 6
+                    // map to scenes 0, 1, 2, 3, 3, 3, 3.
+                    if (index >= dimmedParametersNormalPresetValues.NumberOfDefaultScenesDefined)  // If we are at a passed the last value we want to use the last defined scene number forever
+                    {
+                        // This branch relies on NumberOfDefaultScenesDefined being at least one.
+                        scene_number_to_use = dimmedParametersNormalPresetValues.NumberOfDefaultScenesDefined - 1;
+                    }
+                    else
+                    {
+                        scene_number_to_use = index;
+                    }
+                }
+                else
+                {
+                    // Otherwise the defined scenes cycle. With 4 defined scenes, indexes 0 to 6
+                    // map to 0, 1, 2, 3, 0, 1, 2. A count of zero makes this modulo throw
+                    // DivideByZeroException.
+                    scene_number_to_use = (index % (dimmedParametersNormalPresetValues.NumberOfDefaultScenesDefined));
+                }
+                // Both flags are false, so the shade and blind helpers receive the mapped scene
+                // number as an ordinary numbered preset rather than as close or open.
+                presetValuesForPreset = LoadPresetDefinition(scene_number_to_use, closePreset: false, openPreset: false);
+                // The key comes from the table's size just before the add, so keys rise by one per
+                // iteration. With only the close and open entries present, Count is 2 and the
+                // first numbered preset lands at key 1, the next at 2. These keys must not
+                // coincide with closePresetNumber or openPresetNumber, or Add throws.
+                defaultPresetValues.Add((uint)defaultPresetValues.Count - 1, presetValuesForPreset);   //Since preset values are stored at an index of ph-1, when adding the nth value at ph-1, we need to ensure that the index matches with ph-1.
+            }
+        }
+
+        /// <summary>
+        /// LoadSceneDefinition
+        /// </summary>
+        private default_scene_value_dictionary_table_parameters_values_in_command_dictionaries LoadSceneDefinition(uint sceneNumber, bool sceneIsOffScene)
+        {
+            // Outer table keyed by control type, with each value mapping an assignment command
+            // type to its ordered parameter values. Each control type is added exactly once,
+            // because a second Add for the same key throws.
+            default_scene_value_dictionary_table_parameters_values_in_command_dictionaries defaultValuesDictionary = new default_scene_value_dictionary_table_parameters_values_in_command_dictionaries();
+            // CT_None gets an ET_None command with an empty parameter list, so a lookup for an
+            // unassigned control still finds an entry, just with nothing in it.
+            var noParameterValuesList = new List<ControlCommandParameterValue>();
+            var noParameterValueDictionary = new assignment_command_parameter_values_dictionary_type();
+            noParameterValueDictionary.Add(AssignmentCommandType.ET_None, noParameterValuesList);
+            defaultValuesDictionary.Add(ControlType.CT_None, noParameterValueDictionary);
+            var dimmedDefaultValueList = new List<ControlCommandParameterValue>();
+            // The three calls append WhenToStart, FadeTime and Intensity in that order, so list
+            // position follows call order; sceneNumber and sceneIsOffScene are forwarded
+            // unchanged.
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_WhenToStart, dimmedDefaultValueList, sceneIsOffScene, ControlType.CT_Dimmed);
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_FadeTime, dimmedDefaultValueList, sceneIsOffScene, ControlType.CT_Dimmed);
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_Intensity, dimmedDefaultValueList, sceneIsOffScene, ControlType.CT_Dimmed);
+            var assignment_command_parameter_values_dictionary_type = new assignment_command_parameter_values_dictionary_type();
+            assignment_command_parameter_values_dictionary_type.Add(
+                AssignmentCommandType.ET_DimmedLevel, dimmedDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.CT_Dimmed, assignment_command_parameter_values_dictionary_type);
+            var switchedDefaultValueList = new List<ControlCommandParameterValue>();
+            // Switched lights get a fade time followed by a switch level whose value depends on
+            // sceneIsOffScene; see AddDefaultSwitchedData.
+            AddDefaultSwitchedData(switchedDefaultValueList, sceneIsOffScene);
+            var switchedDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type();
+            switchedDefaultValuesDictionary.Add(AssignmentCommandType.ET_SwitchedLevel, switchedDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.CT_Switched, switchedDefaultValuesDictionary);
+            var ceilingFanDefaultValueList = new List<ControlCommandParameterValue>();
+            // Fan values are fixed literals that ignore both sceneNumber and sceneIsOffScene:
+            // speed 0, when-to-start 8 and fade time 0, all stored under ET_SetFanSpeed.
+            var SetFanSpeedValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(0, ControlType.CT_Fan, AssignmentCommandType.ET_SetFanSpeed, AssignmentCommandParameterType.PT_FanSpeed);
+            ceilingFanDefaultValueList.Add(SetFanSpeedValue);
+            SetFanSpeedValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(8, ControlType.CT_Fan, AssignmentCommandType.ET_SetFanSpeed, AssignmentCommandParameterType.PT_WhenToStart);
+            ceilingFanDefaultValueList.Add(SetFanSpeedValue);
+            SetFanSpeedValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(0, ControlType.CT_Fan, AssignmentCommandType.ET_SetFanSpeed, AssignmentCommandParameterType.PT_FadeTime);
+            ceilingFanDefaultValueList.Add(SetFanSpeedValue);
+            var ceilingFanDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type();
+            ceilingFanDefaultValuesDictionary.Add(AssignmentCommandType.ET_SetFanSpeed, ceilingFanDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.CT_Fan, ceilingFanDefaultValuesDictionary);
+            var plugloadDefaultValueList = new List<ControlCommandParameterValue>();
+            // The plug-load occupancy list takes its FadeTime and Sensitivity entries from
+            // AddDefaultFanSpeedGotoSpeedData and is stored under ET_OccupancySensitivity for
+            // CT_OccupancySensor_PlugLoad.
+            AddDefaultFanSpeedGotoSpeedData(sceneNumber, AssignmentCommandParameterType.PT_FadeTime, plugloadDefaultValueList, sceneIsOffScene);
+            AddDefaultFanSpeedGotoSpeedData(sceneNumber, AssignmentCommandParameterType.PT_Sensitivity, plugloadDefaultValueList, sceneIsOffScene);
+            var plugloadDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type();
+            plugloadDefaultValuesDictionary.Add(AssignmentCommandType.ET_OccupancySensitivity, plugloadDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.CT_OccupancySensor_PlugLoad, plugloadDefaultValuesDictionary);
+            var touchscreenDefaultValueList = new List<ControlCommandParameterValue>();
+            // Touchscreens reuse the dimmed-level helper with their own control type, giving the
+            // same three parameters in the same order under ET_DimmedLevel.
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_WhenToStart, touchscreenDefaultValueList, sceneIsOffScene, ControlType.CT_TouchscreenMultizoneFunctionOrInterface );
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_FadeTime, touchscreenDefaultValueList, sceneIsOffScene, ControlType.CT_TouchscreenMultizoneFunctionOrInterface );
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_Intensity, touchscreenDefaultValueList, sceneIsOffScene, ControlType.CT_TouchscreenMultizoneFunctionOrInterface );
+            var touchscreenDefaultValueDictionary = new assignment_command_parameter_values_dictionary_type();
+            touchscreenDefaultValueDictionary.Add(AssignmentCommandType.ET_DimmedLevel, touchscreenDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.CT_TouchscreenMultizoneFunctionOrInterface, touchscreenDefaultValueDictionary);
+            // Each GetDefaultChromaZoneData call returns a newly allocated list, so reassigning
+            // this variable after each Add leaves the lists already stored in the dictionaries
+            // untouched.
+            List<ControlCommandParameterValue> lifeshapeZoneDefaultValuesForScene;
+            //OpenADL spec based control types, assignments and parameter types
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoRgbLevel, ControlType.CT_SelectableRGB);
+
+            // Selectable RGB zones get three commands: RGB, colour, and colour plus intensity. The
+            // tunable white, RGBW mixing and colour intensity zones below get only the RGB and
+            // colour commands.
+            var chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
+            chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoRgbLevel, lifeshapeZoneDefaultValuesForScene);
+
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoColorLevel, ControlType.CT_SelectableRGB);
+            chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoColorLevel, lifeshapeZoneDefaultValuesForScene);
+
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoColorAndIntensityLevel, ControlType.CT_SelectableRGB);
+            chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoColorAndIntensityLevel, lifeshapeZoneDefaultValuesForScene);
+            defaultValuesDictionary.Add(ControlType.CT_SelectableRGB, chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL);
+
+            //Repeat for Tunable White
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoRgbLevel, ControlType.CT_TunableWhite);
+
+            // For tunable white, GetDefaultChromaZoneData also overwrites the mix sync time
+            // parameter when the defaults contain one.
+            var chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
+            chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoRgbLevel, lifeshapeZoneDefaultValuesForScene);
+
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoColorLevel, ControlType.CT_TunableWhite);
+            chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoColorLevel, lifeshapeZoneDefaultValuesForScene);
+
+            defaultValuesDictionary.Add(ControlType.CT_TunableWhite, chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL);
+
+            //Repeat for DIM_RGBW
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoRgbLevel, ControlType.CT_RGBWAndTunableWhiteColorMixingZone);
+
+            var chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
+            chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoRgbLevel, lifeshapeZoneDefaultValuesForScene);
+
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoColorLevel, ControlType.CT_RGBWAndTunableWhiteColorMixingZone);
+            chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoColorLevel, lifeshapeZoneDefaultValuesForScene);
+
+            defaultValuesDictionary.Add(ControlType.CT_RGBWAndTunableWhiteColorMixingZone, chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL);
+
+            //Repeat for Color Intensity
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoRgbLevel, ControlType.CT_ColorIntensityZone);
+
+            var chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
+            chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoRgbLevel, lifeshapeZoneDefaultValuesForScene);
+
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoColorLevel, ControlType.CT_ColorIntensityZone);
+            chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoColorLevel, lifeshapeZoneDefaultValuesForScene);
+
+            defaultValuesDictionary.Add(ControlType.CT_ColorIntensityZone, chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL);
+
+            // The light sensor entry holds the natural light optimizer enabled-state value built
+            // by AddDefaultSetNaturalLightOptimizerEnabledStateData, with sceneIsOffScene
+            // forwarded.
+            var lightSensorZoneDefaultValuesList = new List<ControlCommandParameterValue>();
+            AddDefaultSetNaturalLightOptimizerEnabledStateData(AssignmentCommandParameterType.PT_NaturalLightOptimizerEnabledState, lightSensorZoneDefaultValuesList, sceneIsOffScene);
+            var lightSensorZoneDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type() {
+                { AssignmentCommandType.ET_OpenADL_SetNaturalLightOptimizerEnabledState, lightSensorZoneDefaultValuesList}
+            };
+            defaultValuesDictionary.Add(ControlType.CT_LightSensorSensingDevice, lightSensorZoneDefaultValuesDictionary);
+            // Called last, when every explicitly built control type is already present in the
+            // table it receives.
+            AddUnaffectedControlTypes(defaultValuesDictionary);
+
+            return (defaultValuesDictionary);
+        }
+
+        /// <summary>
+        /// LoadPresetDefinition
+        /// </summary>
+        private default_scene_value_dictionary_table_parameters_values_in_command_dictionaries LoadPresetDefinition(uint
+            presetNumber, bool closePreset, bool openPreset)
+        {
+            // Uses the same two-level shape as a scene definition, again starting with CT_None
+            // mapped to an empty ET_None list, but filled with shade-type controls instead of
+            // lighting.
+            default_scene_value_dictionary_table_parameters_values_in_command_dictionaries defaultValuesDictionary = new default_scene_value_dictionary_table_parameters_values_in_command_dictionaries();
+            List<ControlCommandParameterValue> noParameterValuesList = new List<ControlCommandParameterValue>();
+            assignment_command_parameter_values_dictionary_type noParameterValueDictionary =
+                new assignment_command_parameter_values_dictionary_type();
+            noParameterValueDictionary.Add(AssignmentCommandType.ET_None, noParameterValuesList);
+            defaultValuesDictionary.Add(ControlType.CT_None, noParameterValueDictionary);
+
+
+            List<ControlCommandParameterValue> shadeDefaultValueList = new List<ControlCommandParameterValue>();
+            // Drape-lift, scene and shade controls each get their own list of WhenToStart,
+            // FadeTime and DelayTime, in that order, under ET_ShadeGotoLevel. The close and open
+            // flags are passed through unchanged to every call.
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_WhenToStart,
+                shadeDefaultValueList,
+                closePreset, openPreset, ControlType.CT_DRAPELIFT);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_FadeTime, shadeDefaultValueList,
+                closePreset, openPreset, ControlType.CT_DRAPELIFT);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_DelayTime,
+                shadeDefaultValueList,
+                closePreset, openPreset, ControlType.CT_DRAPELIFT);
+            assignment_command_parameter_values_dictionary_type shadeDefaultValuesDictionary =
+                new assignment_command_parameter_values_dictionary_type();
+            shadeDefaultValuesDictionary.Add(AssignmentCommandType.ET_ShadeGotoLevel, shadeDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.CT_DRAPELIFT, shadeDefaultValuesDictionary);
+
+            // A new list is created rather than clearing the previous one, because the drape-lift
+            // dictionary still holds a reference to that earlier list.
+            shadeDefaultValueList = new List<ControlCommandParameterValue>();
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_WhenToStart,
+                shadeDefaultValueList,
+                closePreset, openPreset, ControlType.CT_Scene);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_FadeTime, shadeDefaultValueList,
+                closePreset, openPreset, ControlType.CT_Scene);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_DelayTime,
+                shadeDefaultValueList,
+                closePreset, openPreset, ControlType.CT_Scene);
+            shadeDefaultValuesDictionary =
+                new assignment_command_parameter_values_dictionary_type();
+            shadeDefaultValuesDictionary.Add(AssignmentCommandType.ET_ShadeGotoLevel, shadeDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.CT_Scene, shadeDefaultValuesDictionary);
+
+            shadeDefaultValueList = new List<ControlCommandParameterValue>();
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_WhenToStart,
+                shadeDefaultValueList,
+                closePreset, openPreset, ControlType.CT_Shade);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_FadeTime, shadeDefaultValueList,
+                closePreset, openPreset, ControlType.CT_Shade);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_DelayTime,
+                shadeDefaultValueList,
+                closePreset, openPreset, ControlType.CT_Shade);
+            shadeDefaultValuesDictionary =
+                new assignment_command_parameter_values_dictionary_type();
+            shadeDefaultValuesDictionary.Add(AssignmentCommandType.ET_ShadeGotoLevel, shadeDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.CT_Shade, shadeDefaultValuesDictionary);
+
+            List<ControlCommandParameterValue> venetianBlindDefaultValuesList =
+                new List<ControlCommandParameterValue>();
+            // Venetian blinds use a separate helper and a different parameter set, FadeTime,
+            // DelayTime and TiltForGotoCommands, stored under ET_VenetianGotoTilt with no
+            // WhenToStart entry.
+            AddDefaultVenetianBlindGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_FadeTime,
+                venetianBlindDefaultValuesList,
+                closePreset, openPreset);
+            AddDefaultVenetianBlindGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_DelayTime,
+                venetianBlindDefaultValuesList,
+                closePreset, openPreset);
+            AddDefaultVenetianBlindGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_TiltForGotoCommands,
+                venetianBlindDefaultValuesList,
+                closePreset, openPreset);
+            assignment_command_parameter_values_dictionary_type
+                venetianBlindDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type();
+            venetianBlindDefaultValuesDictionary.Add(AssignmentCommandType.ET_VenetianGotoTilt,
+                venetianBlindDefaultValuesList);
+            defaultValuesDictionary.Add(ControlType.CT_VenetianBlind, venetianBlindDefaultValuesDictionary);
+
+            // As with scenes, this runs only after the shade and blind entries are in place.
+            AddUnaffectedControlTypes(defaultValuesDictionary);
+            return (defaultValuesDictionary);
+        }
+
+        /// <summary>
+        /// AddDefaultSwitchedData
+        /// </summary>
+        private static void AddDefaultSwitchedData(List<ControlCommandParameterValue> parameterValueList,
+            bool sceneIsOffScene)
+        {
+            // Starts at 0, the value an off scene keeps; only a normal scene replaces it below.
+            int defaultValue = 0;
+            // The fade time is always 0 and is added first, so the list order is fade time, then
+            // switch level.
+            ControlCommandParameterValue switchedDefaultValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(
+                0,
+                ControlType.CT_Switched,
+                AssignmentCommandType.ET_SwitchedLevel,
+                AssignmentCommandParameterType.PT_FadeTime);
+            parameterValueList.Add(switchedDefaultValue);
+            if (sceneIsOffScene == false)
+            {
+                // A normal scene switches to DefaultLevelParameterValue instead of 0.
+                defaultValue = DefaultLevelParameterValue;
+            }
+
+            // Same call shape as the fade time entry, differing only in the parameter type and in
+            // the value chosen above.
+            switchedDefaultValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(
+                defaultValue,
+                ControlType.CT_Switched,
+                AssignmentCommandType.ET_SwitchedLevel,
+                AssignmentCommandParameterType.PT_SwitchLevel);
+            parameterValueList.Add(switchedDefaultValue);
+        }
+
+        /// <summary>
+        /// GetDefaultChromaZoneData
+        /// </summary>
+        private List<ControlCommandParameterValue> GetDefaultChromaZoneData(uint sceneIndex, bool sceneIsOffScene, AssignmentCommandType assignmentCommandType, ControlType controlType)
+        {
+            List<ControlCommandParameterValue> returnList = new List<ControlCommandParameterValue>();
+
+            // Starts from the per-zone defaults for this command and control type; for an off
+            // scene these are kept as they are, apart from the tunable white step below.
+            List<ControlCommandParameterValue> lifeshapeZoneDefaultValuesForScene = GetDefaultParameterValuesForChromaZone(assignmentCommandType, controlType);
+            if (sceneIsOffScene == false)
+            {
+                // For a normal scene the intensity comes from
+                // dimmedParametersNormalSceneValues.DefaultIntensityLevels at sceneIndex, so
+                // sceneIndex 2 takes the table's third entry, and the index must fall inside the
+                // table. First throws InvalidOperationException when no intensity parameter
+                // exists, so every command type passed here needs one.
+                lifeshapeZoneDefaultValuesForScene.First(x => { return x.ParameterType == AssignmentCommandParameterType.PT_Intensity; }).SetParameterValue(
+                (int)dimmedParametersNormalSceneValues.DefaultIntensityLevels[(int)sceneIndex]);
+            }
+            if (controlType == ControlType.CT_TunableWhite)
+            {
+                // FirstOrDefault with the null-conditional call quietly skips this step when the
+                // defaults have no mix sync time parameter, unlike the intensity lookup above.
+                lifeshapeZoneDefaultValuesForScene.FirstOrDefault(x => x.ParameterType == AssignmentCommandParameterType.PT_MixSyncTime)?.SetParameterValue(int.MinValue);
+            }
+
+            // Copies the values into a new list, so the list handed back is never the same list
+            // object that GetDefaultParameterValuesForChromaZone returned.
+            returnList.AddRange(lifeshapeZoneDefaultValuesForScene);
+
+            return returnList;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,809 @@
+/*
+ * Builds a table of default command parameter values and fills it. For each control type, every
+ * assignment command type it accepts maps to a list of parameter value objects.
+ * CreateDefaultAssignableObjectParameterValuesDictionary must run first: it builds the shared
+ * defaultAssignableObjectParameterValues table from the reference map and starts every parameter
+ * at -1, and calling it again replaces the table and drops any defaults already written. Each
+ * private SetDefaultParameterValuesFor... method then looks up one control type and one or more
+ * command types in that table, walks each parameter list and writes a value chosen by parameter
+ * type. Most of these setters throw a BelridorException with a localized key on a parameter type
+ * they don't expect, so the reference map and these switches have to stay in step; a few skip
+ * unknown types instead. Looking up a control type or command type that the reference map didn't
+ * supply throws KeyNotFoundException from the dictionary indexer.
+ */
+using Belridor.Gulliver.DomainObjects.Assignable;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.Compiler;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.CoreInfrastructure.logging;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.InfrastructureObjects.Assignable;
+using System;
+using System.Collections.Generic;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    /// <summary>
+    /// Class which contains the assignable object parameter values.
+    /// </summary>
+    public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignableObjectValues>
+    {
+        /// <summary>
+        /// Mutator function to set default parameter values for Set Active slider.
+        /// </summary>
+        /// <param name="controlType">Control type.</param>
+        /// <param name="levelValue">Default level value.</param>
+        /// <param name="fadeValue">Default fade value.</param>
+        /// <param name="delayValue">Default delay value.</param>
+        private void SetDefaultParameterValuesForSetActiveSlider(ControlType controlType, int levelValue, int fadeValue, int delayValue)
+        {
+            // Looks up the Set Active slider parameter list for the given control type. That
+            // control type must have this command in the reference map, or the indexer throws
+            // before any value is written.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.RA3_SET_ACTIVE_SLIDER])
+            {
+                // Each parameter takes the argument that matches its type, so the order of the
+                // list doesn't matter. For example, a list holding FADE_TIME and then LEVEL gets
+                // fadeValue and then levelValue.
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.FADE_TIME:
+                        // The argument is written unchanged; no range check is made here.
+                        controlCommandParameterValue.SetParameterValue(fadeValue);
+                        break;
+                    case AssignmentCommandParameterType.DELAY_TIME:
+                        controlCommandParameterValue.SetParameterValue(delayValue);
+                        break;
+                    case AssignmentCommandParameterType.LEVEL:
+                        controlCommandParameterValue.SetParameterValue(levelValue);
+                        break;
+                    default:
+                        // Any other parameter type stops the loop with an exception, but
+                        // parameters met earlier in the list keep the values already written to
+                        // them.
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithSetActiveSliderCommand);
+                }
+            }
+        }
+        
+        /// <summary>
+        /// Mutator function to set default parameter values for Set GoTo lock state.
+        /// </summary>
+        /// <param name="controlType">Control type.</param>
+        /// <param name="lockStateValue">LockState enum value.</param>
+        /// <param name="levelValue">Default level value.</param>
+        /// <param name="fadeValue">Default fade value.</param>
+        /// <param name="delayValue">Default delay value.</param>
+        private void SetDefaultParameterValuesForGoToDeviceLockedState(ControlType controlType, LevelValuesForLockState lockStateValue, int levelValue, int fadeValue, int delayValue)
+        {
+            // Follows the slider pattern for the device locked-state command. The lock state enum
+            // is stored as its integer value, and the level goes into DEVICELEVELS rather than
+            // LEVEL.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.RA3_GOTO_DEVICE_LOCKED_STATE])
+            {
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    // This command uses LOCKSTATECONTROLTYPE, while
+                    // SetDefaultParameterValuesForGoToLockedState writes the same kind of argument
+                    // to LOCKSTATE; each switch accepts only its own type.
+                    case AssignmentCommandParameterType.LOCKSTATECONTROLTYPE:
+                        controlCommandParameterValue.SetParameterValue((int)lockStateValue);
+                        break;
+                    case AssignmentCommandParameterType.DEVICELEVELS:
+                        controlCommandParameterValue.SetParameterValue(levelValue);
+                        break;
+                    case AssignmentCommandParameterType.FADE_TIME:
+                        controlCommandParameterValue.SetParameterValue(fadeValue);
+                        break;
+                    case AssignmentCommandParameterType.DELAY_TIME:
+                        controlCommandParameterValue.SetParameterValue(delayValue);
+                        break;
+                    default:
+                        // Throws for any parameter type outside these four, LOCKSTATE included.
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithGoToDeviceLockedStateCommand);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set default parameter values for Door.
+        /// </summary>
+        private void SetDefaultParameterValuesForDoor()
+        {
+            // Door defaults cover only the delay. On both the close and open commands every
+            // DELAY_TIME parameter is set to 0, and any other parameter keeps the -1 it was
+            // created with.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.DOOR][AssignmentCommandType.RA3_CLOSE_DOOR])
+            {
+                // Unlike the switch-based setters, this one skips unknown parameter types instead
+                // of rejecting them.
+                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                {
+                    controlCommandParameterValue.SetParameterValue(0);
+                }
+            }
+
+            // The open command is handled the same way. Both command types must exist for DOOR or
+            // the indexer throws, and if the close lookup throws, the open command is never
+            // reached.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.DOOR][AssignmentCommandType.RA3_OPEN_DOOR])
+            {
+                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                {
+                    controlCommandParameterValue.SetParameterValue(0);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set default parameter values for raise/lower commands.
+        /// </summary>
+        /// <param name="controlType">Control type.</param>
+        private void SetDefaultParameterValuesForIntensity(ControlType controlType)
+        {
+            // Raise and lower each get a fixed ramp rate and a level. The control type must have
+            // both intensity commands in the reference map.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.RA3_GRAPHICAL_ASSIGNABLE_OBJ_INTENSITY_RAISE])
+            {
+                // This switch has no default branch, so parameter types other than RAMPRATE and
+                // LEVEL stay at -1 instead of raising an exception.
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.RAMPRATE:
+                        // The raise ramp rate is the literal 46 for every control type.
+                        controlCommandParameterValue.SetParameterValue(46);
+                        break;
+                    case AssignmentCommandParameterType.LEVEL:
+                        // Only the raise level depends on the control type: a SHADE gets 48 and
+                        // any other type gets DefaultLevelParameterValue.
+                        if (controlType == ControlType.SHADE)
+                        {
+                            controlCommandParameterValue.SetParameterValue(48);
+                        }
+                        else
+                        {
+                            controlCommandParameterValue.SetParameterValue(DefaultLevelParameterValue);
+                        }
+                        break;
+                }
+            }
+
+            // The lower command is filled after raise, with its own ramp rate and with unknown
+            // parameter types again left untouched.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.RA3_GRAPHICAL_ASSIGNABLE_OBJ_INTENSITY_LOWER])
+            {
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.RAMPRATE:
+                        // The lower ramp rate is the literal 110 for every control type.
+                        controlCommandParameterValue.SetParameterValue(110);
+                        break;
+                    case AssignmentCommandParameterType.LEVEL:
+                        // Both branches write DefaultLevelParameterValue, so the lower level is
+                        // the same for shades and for every other type.
+                        if (controlType == ControlType.SHADE)
+                        {
+                            controlCommandParameterValue.SetParameterValue(DefaultLevelParameterValue);
+                        }
+                        else
+                        {
+                            controlCommandParameterValue.SetParameterValue(DefaultLevelParameterValue);
+                        }
+                        break;
+                }
+            }
+
+        }
+
+        /// <summary>
+        /// Create the Dictionary of ControlType vs Dictionary[AssignmentCommandType, ControlCommandParameterValue].
+        /// </summary>
+        private void CreateDefaultAssignableObjectParameterValuesDictionary()
+        {
+            // Get the mapping of <see cref="ControlType"/> and all valid command types along with all the valid input command parameters associated for those command types.
+            ControlTypeCommandTypeParameterTypeReference controlTypeCommandTypeRefMap =
+                ControlTypeCommandTypeParameterTypeReference.Instance;
+
+            // For each ControlType
+            //    Create the Dictionary of AssignmentCommandType vs List<ControlCommandParameterValue>
+            defaultAssignableObjectParameterValues =
+                new Dictionary<ControlType, Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>>>();
+
+            // Walks the reference map one control type at a time. Each entry's value maps command
+            // types to the parameter types that command accepts, and the nested dictionary built
+            // here has exactly that shape.
+            foreach (var ctCpRefMapControlTypeEntry in controlTypeCommandTypeRefMap.ControlCommandParameterReferenceMap)
+            {
+                // A new inner dictionary is made for each control type, so no command list is
+                // shared between control types even when the command type is the same.
+                var assignmentCommandTypeToCommandParameterMap = new Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>>();
+
+                // For each AssignmentCommandType
+                //      Create a List<ControlCommandParameterValue> with default values
+                foreach (var ctCpRefMapCommandTypeEntry in ctCpRefMapControlTypeEntry.Value)
+                {
+                    // A new list is made for each command type. A command with no parameter types
+                    // in the map gets an empty list, and every setter's loop then does nothing for
+                    // it.
+                    List<ControlCommandParameterValue> parameters = new List<ControlCommandParameterValue>();
+                    foreach (var acpType in ctCpRefMapCommandTypeEntry.Value)
+                    {
+                        // Each value object records its control type, command type and parameter
+                        // type, and starts at -1 until a setter writes it.
+                        var ccpValue = new ControlCommandParameterValue(
+                            ctCpRefMapControlTypeEntry.Key,
+                            ctCpRefMapCommandTypeEntry.Key,
+                            acpType,
+                            -1);
+
+                        // The list keeps the order in which the reference map yields the parameter
+                        // types; the setters don't depend on that order.
+                        parameters.Add(ccpValue);
+                    }
+
+                    // Dictionary.Add throws ArgumentException on a repeated key, so each command
+                    // type may appear only once under a control type in the reference map.
+                    assignmentCommandTypeToCommandParameterMap.Add(ctCpRefMapCommandTypeEntry.Key, parameters);
+                }
+
+                // Each control type may likewise appear only once. The field is assigned before
+                // this loop, so a duplicate stops the build part-way and leaves the field holding
+                // the partial table.
+                defaultAssignableObjectParameterValues.Add(ctCpRefMapControlTypeEntry.Key, assignmentCommandTypeToCommandParameterMap);
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set partition wall default parameter values for GoTo states.
+        /// </summary>
+        /// <param name="delayValue">The Delay.</param>
+        /// <param name="wallState">The wall state.</param>
+        private void SetDefaultParameterValuesForPartitionWallGoToWallState(int delayValue, LevelValuesForPartitionWallControlType wallState)
+        {
+            // Fills the go-to-wall-state command of PARTITIONWALL with a delay and the integer
+            // value of the wall state.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in 
+                defaultAssignableObjectParameterValues[ControlType.PARTITIONWALL][AssignmentCommandType.RA3_GOTO_WALL_STATE])
+            {
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.DELAY_TIME:
+                        controlCommandParameterValue.SetParameterValue(delayValue);
+                        break;
+                    case AssignmentCommandParameterType.WALL_STATE:
+                        // The enum is stored as its underlying integer, so renumbering that enum
+                        // changes the stored default.
+                        controlCommandParameterValue.SetParameterValue((int)wallState);
+                        break;
+                    default:
+                        // Only DELAY_TIME and WALL_STATE are accepted; any other parameter type
+                        // throws.
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithPartitionWallCommand);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set ContactClosureMaintained Assignable Object default parameter values for GoTo state.
+        /// </summary>
+        /// <param name="delayValue">The Delay.</param>
+        /// <param name="fadeValue">The fade time.</param>
+        /// <param name="levelValue">The level value.</param>
+        private void SetDefaultParameterValuesForContactClosureMaintainedGoToMaintainedClosureLevel(int delayValue, int fadeValue, LevelValuesForContactClosureMaintainedControlType levelValue)
+        {
+            // Writes delay, fade and the maintained closure level to the go-to-level command of
+            // CONTACTCLOSUREMAINTAINED.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in
+                defaultAssignableObjectParameterValues[ControlType.CONTACTCLOSUREMAINTAINED][AssignmentCommandType.RA3_GOTO_MAINTAINED_CLOSURE_LEVEL])
+            {
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.DELAY_TIME:
+                        controlCommandParameterValue.SetParameterValue(delayValue);
+                        break;
+                    case AssignmentCommandParameterType.FADE_TIME:
+                        controlCommandParameterValue.SetParameterValue(fadeValue);
+                        break;
+                    case AssignmentCommandParameterType.MAINTAINED_CLOSURE_LEVEL:
+                        // The level argument is an enum and is stored as its integer value.
+                        controlCommandParameterValue.SetParameterValue((int)levelValue);
+                        break;
+                    default:
+                        // Any parameter type on this command other than the three above makes the
+                        // setter throw.
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithContactClosureMaintainedCommand);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set ContactClosurePulsed Assignable Object default parameter values for GoTo state.
+        /// </summary>
+        /// <param name="delayValue">The Delay.</param>
+        /// <param name="pulseTime">The Pulse Time.</param>
+        private void SetDefaultParameterValuesForContactClosurePulsedPulse(int delayValue, int pulseTime)
+        {
+            // The pulse command of the pulsed contact closure takes only a delay and a pulse time,
+            // and both are copied straight from the arguments.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in
+                defaultAssignableObjectParameterValues[ControlType.CONTACTCLOSUREPULSED][AssignmentCommandType.PERFORM_PULSE])
+            {
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.DELAY_TIME:
+                        controlCommandParameterValue.SetParameterValue(delayValue);
+                        break;
+                    case AssignmentCommandParameterType.PULSE_TIME:
+                        controlCommandParameterValue.SetParameterValue(pulseTime);
+                        break;
+                    default:
+                        // A third parameter type on the pulse command throws, after any earlier
+                        // parameters have already been set.
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithContactClosurePulsedCommand);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set Fan Assignable Object default parameter values for GoTo Speed.
+        /// </summary>
+        /// <param name="delayValue">The Delay.</param>
+        /// <param name="fadeValue">The fade time.</param>
+        /// <param name="levelValue">The level value.</param>
+        private void SetDefaultParameterValuesForFanGoToSpeed(int delayValue, int fadeValue, LevelValuesForFanSpeedControlType levelValue)
+        {
+            // For FAN, the level of the set-speed command goes into DEVICE_SPEED_LOW, and delay
+            // and fade are written as given.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in
+                defaultAssignableObjectParameterValues[ControlType.FAN][AssignmentCommandType.SET_FAN_SPEED])
+            {
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.DELAY_TIME:
+                        controlCommandParameterValue.SetParameterValue(delayValue);
+                        break;
+                    case AssignmentCommandParameterType.FADE_TIME:
+                        controlCommandParameterValue.SetParameterValue(fadeValue);
+                        break;
+                    case AssignmentCommandParameterType.DEVICE_SPEED_LOW:
+                        // The speed enum is cast to int. Only DEVICE_SPEED_LOW receives it, so a
+                        // set-speed command that lists another speed parameter type throws below.
+                        controlCommandParameterValue.SetParameterValue((int)levelValue);
+                        break;
+                    default:
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithFanCommand);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set Fan Assignable Object default parameter values for GoTo Exhaust Level.
+        /// </summary>
+        /// <param name="delayValue">The Delay.</param>
+        /// <param name="fadeValue">The fade time.</param>
+        /// <param name="levelValue">The level value.</param>
+        private void SetDefaultParameterValuesForFanGotoExhaust(int delayValue, int fadeValue, LevelValuesForFanExhaustControlType levelValue)
+        {
+            // Fan-and-exhaust is a separate key, FANANDEXHAUST, with its own go-to-exhaust-level
+            // command. It shares the fan exception key with the set-speed setter.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in
+                defaultAssignableObjectParameterValues[ControlType.FANANDEXHAUST][AssignmentCommandType.RA3_GOTO_FAN_EXHAUST_LEVEL])
+            {
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.DELAY_TIME:
+                        controlCommandParameterValue.SetParameterValue(delayValue);
+                        break;
+                    case AssignmentCommandParameterType.FADE_TIME:
+                        controlCommandParameterValue.SetParameterValue(fadeValue);
+                        break;
+                    case AssignmentCommandParameterType.DEVICE_EXHAUSTSPEED:
+                        // The exhaust level enum is stored in DEVICE_EXHAUSTSPEED as its integer
+                        // value.
+                        controlCommandParameterValue.SetParameterValue((int)levelValue);
+                        break;
+                    default:
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithFanCommand);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set MotorThreeWire assignable object default parameter values for GoTo motor limit.
+        /// </summary>
+        /// <param name="commandType">Commandtype.</param>
+        /// <param name="delayValue">Command delay value.</param>
+        private void SetDefaultParameterValuesForMotorThreeWireGoToMotorLimit(AssignmentCommandType commandType, int delayValue)
+        {
+            // Unlike the other setters, the command type is an argument here, so one method serves
+            // every motor-limit command of THREEWIREMOTOR. An unregistered command type throws
+            // KeyNotFoundException.
+            List<ControlCommandParameterValue> applicableControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.THREEWIREMOTOR][commandType];
+
+            // The command must carry exactly one parameter, and it must be DELAY_TIME. An empty
+            // list, or a list of two, even two delays, goes to the exception branch. Checking
+            // Count first keeps the [0] index from running on an empty list.
+            if (applicableControlCommandParameters.Count == 1 &&
+                applicableControlCommandParameters[0].ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+            {
+                // Only that single delay parameter is written.
+                applicableControlCommandParameters[0].SetParameterValue(delayValue);
+            }
+            else
+            {
+                // Check (applicableControlCommandParameters.Count == 1) in SetDefaultParameterValuesForMotorThreeWireGoToMotorLimit is to avoid the possibility that applicableControlCommandParameters may contain null or could miss having element at third argument starting index.
+                throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithThreeWireMotorCommand);
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set step number and delay default parameter values for Manual Sequence.
+        /// </summary>
+        /// <param name="stepNumber">The Step Number.</param>
+        /// <param name="delay">The delay value.</param>
+        private void SetDefaultParameterValuesForManualSequence(int stepNumber, int delay)
+        {
+            // Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>> i.e. assignmentType, List<ControlCommandParameterValue> for ManualSequence
+            var assignmentCommandTypeForAllControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.MANUALSEQUENCE];
+
+            // Unlike the single-command setters, this one walks every command type registered for
+            // MANUALSEQUENCE, so each of those command types must have a case in the switch below.
+            foreach (var assignmentTypeEntry in assignmentCommandTypeForAllControlCommandParameters)
+            {
+                List<ControlCommandParameterValue> allControlCommandParameterValues = assignmentTypeEntry.Value;
+                AssignmentCommandType assignmentCommandType = assignmentTypeEntry.Key;
+
+                // The step number goes only to the go-to-step command; stop and pause receive the
+                // delay alone.
+                switch (assignmentCommandType)
+                {
+                    case AssignmentCommandType.RA3_GOTO_SEQUENCE_STEP:
+                        foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
+                        {
+                            switch (controlCommandParameterValue.ParameterType)
+                            {
+                                case AssignmentCommandParameterType.DELAY_TIME:
+                                    controlCommandParameterValue.SetParameterValue(delay);
+                                    break;
+                                case AssignmentCommandParameterType.STEP_NUMBER:
+                                    // With stepNumber 1 and delay 0, for example, the go-to-step
+                                    // command ends with STEP_NUMBER 1 and DELAY_TIME 0.
+                                    controlCommandParameterValue.SetParameterValue(stepNumber);
+                                    break;
+                                default:
+                                    // Any other parameter type on go-to-step throws.
+                                    throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnKnownParameterAttachedWithGoToSequenceStepCommand);
+                            }
+                        }
+                        break;
+
+                    // Stop accepts only DELAY_TIME. Any other parameter type throws on that
+                    // parameter, after the earlier ones have already been set.
+                    case AssignmentCommandType.RA3_SEQUENCE_STOP:
+                        foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
+                        {
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            {
+                                controlCommandParameterValue.SetParameterValue(delay);
+                            }
+                            else
+                            {
+                                throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnKnownParameterAttachedWithStopCommand);
+                            }
+                        }
+                        break;
+
+                    // Pause follows the same delay-only rule as stop, with its own exception key.
+                    case AssignmentCommandType.RA3_SEQUENCE_PAUSE:
+                        foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
+                        {
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            {
+                                controlCommandParameterValue.SetParameterValue(delay);
+                            }
+                            else
+                            {
+                                throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithPauseCommand);
+                            }
+                        }
+                        break;
+
+                    // GOTO_LEVEL is accepted but left untouched, so its parameters stay at -1.
+                    case AssignmentCommandType.GOTO_LEVEL:
+                        break;
+
+                    default:
+                        // Any other command type registered for MANUALSEQUENCE throws, so adding a
+                        // command for this control type to the reference map also needs a case
+                        // here. Command types enumerated before the failing one keep what was
+                        // already written.
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnKnownCommandTypeForManualSequence);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set step number and delay default parameter values for Automatic Sequence.
+        /// </summary>
+        /// <param name="stepNumber">The Step Number.</param>
+        /// <param name="pauseTime">The Pause time.</param>
+        /// <param name="delay">The delay value.</param>
+        private void SetDefaultParameterValuesForAutomaticSequence(int stepNumber, int pauseTime, int delay)
+        {
+            // Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>> i.e. assignmentType, List<ControlCommandParameterValue> for AutomaticSequence
+            var assignmentCommandTypeForAllControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.AUTOMATICSEQUENCE];
+
+            // Walks every command type registered for AUTOMATICSEQUENCE, as the manual-sequence
+            // setter does, but with more loop and pause commands to handle.
+            foreach (var assignmentTypeEntry in assignmentCommandTypeForAllControlCommandParameters)
+            {
+                List<ControlCommandParameterValue> allControlCommandParameterValues = assignmentTypeEntry.Value;
+                AssignmentCommandType assignmentCommandType = assignmentTypeEntry.Key;
+
+                switch (assignmentCommandType)
+                {
+                    // Go-to-step takes the step number and the delay. An unexpected parameter type
+                    // here throws with the generic unknown-parameter key, not a command-specific
+                    // one.
+                    case AssignmentCommandType.RA3_GOTO_SEQUENCE_STEP:
+                        foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
+                        {
+                            switch (controlCommandParameterValue.ParameterType)
+                            {
+                                case AssignmentCommandParameterType.DELAY_TIME:
+                                    controlCommandParameterValue.SetParameterValue(delay);
+                                    break;
+                                case AssignmentCommandParameterType.STEP_NUMBER:
+                                    controlCommandParameterValue.SetParameterValue(stepNumber);
+                                    break;
+                                default:
+                                    throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownAssignableObjectParameterType);
+                            }
+                        }
+                        break;
+
+                    // Pause loop, resume loop, go-to-step-pause and sequence pause each carry only
+                    // a delay, and any other parameter on them throws.
+                    case AssignmentCommandType.RA3_PAUSE_LOOP:
+                        foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
+                        {
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            {
+                                controlCommandParameterValue.SetParameterValue(delay);
+                            }
+                            else
+                            {
+                                throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnKnownParameterAttachedWithPauseLoopCommand);
+                            }
+                        }
+                        break;
+
+                    // Resume loop gets the same delay as every other command in the sequence,
+                    // because one delay argument serves them all.
+                    case AssignmentCommandType.RA3_RESUME_LOOP:
+                        foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
+                        {
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            {
+                                controlCommandParameterValue.SetParameterValue(delay);
+                            }
+                            else
+                            {
+                                throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnKnownParameterAttachedWithResumeCommand);
+                            }
+                        }
+                        break;
+
+                    // The go-to-step-pause command receives only the delay, not pauseTime.
+                    case AssignmentCommandType.RA3_GOTO_SEQ_STEP_PAUSE:
+                        foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
+                        {
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            {
+                                controlCommandParameterValue.SetParameterValue(delay);
+                            }
+                            else
+                            {
+                                throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnKnownParameterAttachedWithGoToPauseLoopCommand);
+                            }
+                        }
+                        break;
+
+                    case AssignmentCommandType.RA3_SEQUENCE_PAUSE:
+                        foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
+                        {
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            {
+                                controlCommandParameterValue.SetParameterValue(delay);
+                            }
+                            else
+                            {
+                                throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnKnownParameterAttachedWithSequencePauseCommand);
+                            }
+                        }
+                        break;
+
+                    // Only the go-to-sequence-pause command receives pauseTime. For example, with
+                    // pauseTime 5 and delay 0, its PAUSE_TIME becomes 5 and its DELAY_TIME 0.
+                    case AssignmentCommandType.RA3_GOTO_SEQUENCE_PAUSE:
+                        foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
+                        {
+                            switch (controlCommandParameterValue.ParameterType)
+                            {
+                                case AssignmentCommandParameterType.DELAY_TIME:
+                                    controlCommandParameterValue.SetParameterValue(delay);
+                                    break;
+                                case AssignmentCommandParameterType.PAUSE_TIME:
+                                    controlCommandParameterValue.SetParameterValue(pauseTime);
+                                    break;
+                                default:
+                                    throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithGoToSequencePauseCommand);
+                            }
+                        }
+                        break;
+
+                    // GOTO_LEVEL is skipped here as well and keeps -1.
+                    case AssignmentCommandType.GOTO_LEVEL:
+                        break;
+
+                    default:
+                        // Any command type not listed above throws, once the command types
+                        // enumerated before it have been filled.
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnKnownCommandTypeForAutomaticSequence);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set GoTo lock state parameter values for Shade/Blind, PartitionWall and Contact closure and
+        /// Maintained Contact closure.
+        /// </summary>
+        /// <param name="controlType">ControlType.</param>
+        /// <param name="lockStateValue">Lock state value.</param>
+        /// <param name="levelValue">Level value.</param>
+        /// <param name="fadeValue">Fade value.</param>
+        /// <param name="delayValue">Delay value.</param>
+        private void SetDefaultParameterValuesForGoToLockedState(
+            ControlType controlType, LevelValuesForLockState lockStateValue, int levelValue, int fadeValue, int delayValue)
+        {
+            // Generic lock-state setter for whichever control type is passed. That control type
+            // must have GOTO_LOCKED_STATE in the reference map, or the indexer throws.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GOTO_LOCKED_STATE])
+            {
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.LOCKSTATE:
+                        // The lock state is stored as the enum's integer value in LOCKSTATE.
+                        controlCommandParameterValue.SetParameterValue((int)lockStateValue);
+                        break;
+                    case AssignmentCommandParameterType.DEVICELEVELS:
+                        // The level goes into DEVICELEVELS, the same parameter type the device
+                        // locked-state setter uses.
+                        controlCommandParameterValue.SetParameterValue(levelValue);
+                        break;
+                    case AssignmentCommandParameterType.FADE_TIME:
+                        controlCommandParameterValue.SetParameterValue(fadeValue);
+                        break;
+                    case AssignmentCommandParameterType.DELAY_TIME:
+                        controlCommandParameterValue.SetParameterValue(delayValue);
+                        break;
+                    default:
+                        // Unknown parameter types throw with the generic unknown-parameter key.
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownAssignableObjectParameterType);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set parameters for security flash assignable.
+        /// </summary>
+        /// <param name="delayValue">The delay Value.</param>
+        /// <param name="maxLevelValue">The maximum level value</param>
+        /// <param name="minLevelValue">The minimum level value</param>
+        /// <param name="fadeRateValue">The fade Rate Value.</param>
+        /// <param name="securityAssignmentTypeValue">The security assignment type Value.</param>
+        /// <param name="securityRestoreValue">The security restore Value.</param>
+        /// <param name="securityLockStateValue">The security lock state Value.</param>
+        private void SetDefaultParameterValuesForDimmedGoToSecurityFlash(int delayValue, int maxLevelValue, int minLevelValue, int fadeRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
+        {
+            // Fills the DIMMED security flash command with a fade rate, one value combining max
+            // and min flash levels, a delay and the security options.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.DIMMED][AssignmentCommandType.RA3_GO_TO_SECURITY_FLASH])
+            {
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.DIMMED_FADE_RATE:
+                        controlCommandParameterValue.SetParameterValue(fadeRateValue);
+                        break;
+                    case AssignmentCommandParameterType.SECURITY_MAX_MIN_FLASH:
+                        // The max and min levels are passed to
+                        // Utilities.CalculateSecurityMaxMinFlashValue as uint, and the result is
+                        // cast back to int. In an unchecked context a negative level wraps to a
+                        // large unsigned number instead of throwing.
+                        controlCommandParameterValue.SetParameterValue((int)Utilities.CalculateSecurityMaxMinFlashValue((uint)maxLevelValue, (uint)minLevelValue));
+                        break;
+                    case AssignmentCommandParameterType.DELAY_TIME:
+                        controlCommandParameterValue.SetParameterValue(delayValue);
+                        break;
+                    case (AssignmentCommandParameterType.SECURITY_OPTIONS):
+                        // The product type decides the options. For the product families named in
+                        // this check, SECURITY_OPTIONS is forced to 0 and the three security
+                        // arguments are ignored; for other products it is computed from them.
+                        if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomOrHWQSOrRadioRa3())
+                        {
+                            controlCommandParameterValue.SetParameterValue(0);
+                        }
+                        else
+                        {
+                            // CalculateSecurityOptionsValue combines assignment type, restore and
+                            // lock state into one number, which is stored as int.
+                            controlCommandParameterValue.SetParameterValue(
+                                (int)AssignmentCommandParameter.CalculateSecurityOptionsValue(
+                                    securityAssignmentTypeValue, securityRestoreValue, securityLockStateValue));
+                        }
+                        break;
+                    default:
+                        // Any other parameter type on the security flash command throws.
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithSecurityFlashCommand);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mutator function to set security flash default parameter values for White Tune.
+        /// </summary>
+        /// <param name="delayValue">The delay Value.</param>
+        /// <param name="maxLevelValue">The maximum level value</param>
+        /// <param name="minLevelValue">The minimum level value</param>
+        /// <param name="fadeRateValue">The fade Rate Value.</param>
+        /// <param name="securityAssignmentTypeValue">The security assignment type Value.</param>
+        /// <param name="securityRestoreValue">The security restore Value.</param>
+        /// <param name="securityLockStateValue">The security lock state Value.</param>
+        private void SetDefaultParameterValuesForWhiteTuneGoToSecurityFlash(int delayValue, int maxLevelValue, int minLevelValue, int fadeRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
+        {
+            // Runs the same steps as the DIMMED security flash setter, but for WHITETUNE. A change
+            // to one of these two methods doesn't reach the other.
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.WHITETUNE][AssignmentCommandType.RA3_GO_TO_SECURITY_FLASH])
+            {
+                switch (controlCommandParameterValue.ParameterType)
+                {
+                    case AssignmentCommandParameterType.DIMMED_FADE_RATE:
+                        controlCommandParameterValue.SetParameterValue(fadeRateValue);
+                        break;
+                    case AssignmentCommandParameterType.SECURITY_MAX_MIN_FLASH:
+                        // Uses the same uint conversion and the same max/min combination as the
+                        // DIMMED setter.
+                        controlCommandParameterValue.SetParameterValue((int)Utilities.CalculateSecurityMaxMinFlashValue((uint)maxLevelValue, (uint)minLevelValue));
+                        break;
+                    case AssignmentCommandParameterType.DELAY_TIME:
+                        controlCommandParameterValue.SetParameterValue(delayValue);
+                        break;
+                    case (AssignmentCommandParameterType.SECURITY_OPTIONS):
+                        // The product type is read from the configuration singleton at call time,
+                        // so the stored option depends on the product type set when the defaults
+                        // are filled.
+                        if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomOrHWQSOrRadioRa3())
+                        {
+                            controlCommandParameterValue.SetParameterValue(0);
+                        }
+                        else
+                        {
+                            controlCommandParameterValue.SetParameterValue(
+                                (int)AssignmentCommandParameter.CalculateSecurityOptionsValue(
+                                    securityAssignmentTypeValue, securityRestoreValue, securityLockStateValue));
+                        }
+                        break;
+                    default:
+                        // Any other parameter type on this command throws with the shared security
+                        // flash key.
+                        throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithSecurityFlashCommand);
+                }
+            }
+        }
+    }
+}

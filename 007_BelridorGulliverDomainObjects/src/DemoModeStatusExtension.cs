@@ -1,0 +1,39 @@
+/*
+ * Maps a DemoModeStatus to a demo-mode flag: off gives false, while both authenticated and
+ * anonymous demo mode give true.
+ */
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.DomainObjects.Utility;
+using Belridor.Gulliver.InfoObjects.DemoModeInfo;
+using Microsoft.Extensions.Logging;
+using System;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    [BelridorLogging]
+    public static partial class DemoModeStatusExtension
+    {
+        private static ILogger<DemoModeStatusExtension.LogT> Log => BelridorLogging<DemoModeStatusExtension.LogT>.Log;
+        public static bool IsDemoMode(this DemoModeStatus DemoModeStatus)
+        {
+            bool isDemoMode = false;
+
+            switch (DemoModeStatus)
+            {
+                case DemoModeStatus.DemoModeOff:
+                    isDemoMode = false;
+                    break;
+                case DemoModeStatus.AuthenticatedDemoMode:
+                case DemoModeStatus.AnonymousDemoMode:
+                    isDemoMode = true;
+                    break;
+                // Any status without a case throws, so a new enum member needs a case here before
+                // callers can use it.
+                default:
+                    throw new NotImplementedException();
+            }
+
+            return isDemoMode;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Empty base type from which every template-settings DTO derives.
+ */
+namespace Belridor.Gulliver.DomainObjects.DeviceExtendedPropertiesData
+{
+    public class DeviceExtendedPropertiesBaseDto
+    {
+
+    }
+}

@@ -1,0 +1,27 @@
+/*
+ * Emergency mode choices, each with a localized text id; numbering starts at one, so zero matches
+ * no member.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    #region public enums
+
+    using Infrastructure.I18N;
+
+    /// <summary>
+    /// The type of emergency mode
+    /// </summary>
+    public enum EmergencyModeType
+    {
+        [I18NInformation(1251)]
+        Normal = 1,
+
+        [I18NInformation(1252)]
+        Emergency = 2,
+
+        [I18NInformation(1253)]
+        NormalEmergency = 3,
+    }
+
+    #endregion public enums
+}

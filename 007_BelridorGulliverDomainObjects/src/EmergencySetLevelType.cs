@@ -1,0 +1,18 @@
+/*
+ * Ways emergency levels are set: one level for all areas, per area, or per switch leg; Unknown is
+ * zero.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    #region public enums
+
+    public enum EmergencySetLevelType
+    {
+        Unknown = 0,
+        AllAreasSetToSameLevel,
+        EachAreaIsSetToUniqueLevel,
+        EachSwitchLegIsSetToUniqueLevel
+    }
+
+    #endregion public enums
+}

@@ -1,0 +1,28 @@
+/*
+ * Unknown is 65535, not zero, so a default value reads as FloorPlan; values 2 and 8 are skipped,
+ * with Enclosure restarting at 3 and Line at 9.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    /// <summary>
+    /// Encapsulates the unique identity of different graphical items on plans
+    /// </summary>
+    public enum GraphicalItemType
+    {
+        Unknown = 65535,
+        FloorPlan = 0,
+        Area,
+        Enclosure = 3,
+        FixtureAssignment,
+        Sensor,
+        SwitchLegGroup,
+        ControlStation,
+        Line = 9,
+        Note,
+        TLinkNode,
+        Perimeter,
+        ShadeSwitchLeg,
+        Cloud,
+        SmartLamp
+    }
+}

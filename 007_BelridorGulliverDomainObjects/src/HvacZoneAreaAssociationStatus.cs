@@ -1,0 +1,12 @@
+/*
+ * How far an HVAC zone is tied to areas: none, partial or complete, numbered 1 to 3.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    public enum HvacZoneAreaAssociationStatus
+    {
+        NoAssociation = 1,
+        PartialAssociation = 2,
+        CompleteAssociation = 3,
+    }
+}

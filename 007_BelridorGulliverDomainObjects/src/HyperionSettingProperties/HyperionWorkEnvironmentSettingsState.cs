@@ -1,0 +1,38 @@
+/*
+ * Exposes the daylight work-environment values (work-surface height, maximum sunlight penetration
+ * and civil twilight) plus the settings type. Each value is read through from Settings on every
+ * access rather than stored here.
+ */
+using Belridor.Torlanor.DomainObjects;
+using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Torlanor.Infrastructure.Messaging;
+using Belridor.Torlanor.Infrastructure.Utilities;
+
+namespace HyperionSettingProperties
+{
+    public partial class HyperionWorkEnvironmentSettingsState : IHyperionWorkEnvironmentSettingsState
+    {       
+        public virtual double WorkSurfaceHeight {
+            get { return Settings.WorkSurfaceHeight; }
+        }
+
+        public virtual double MaxSunlightPenetration {
+            get { return Settings.MaxSunlightPenetration; }
+        }
+
+        public virtual double CivilTwilight {
+            get { return Settings.CivilTwilight; }
+        }
+
+        public HyperionSettingsType SettingsType {
+            get { return Settings.SettingsType; }
+        }
+
+        /// <summary>
+        /// Writes nothing here; because it is virtual, a derived state can override it to write its
+        /// properties.
+        /// </summary>
+        public virtual void WriteProperties(IWriter writer) {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Merges all four property groups with a read-only uint Id and a NeedsTransfer flag into one
+ * settings contract.
+ */
+namespace HyperionSettingProperties
+{
+    public interface IHyperionSettings : IHyperionBehaviorSettingProperties, IHyperionManualOverrideSettingProperties, IHyperionNighttimeSettingProperties, IHyperionWorkEnvironmentSettingProperties
+    {
+        uint Id { get; }
+        bool NeedsTransfer { get; }
+    }
+}

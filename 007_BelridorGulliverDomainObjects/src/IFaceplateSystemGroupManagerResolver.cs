@@ -1,0 +1,10 @@
+/*
+ * Gives callers the IFaceplateSystemGroupManager without binding them to its implementation.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    public interface IFaceplateSystemGroupManagerResolver
+    {
+        IFaceplateSystemGroupManager ResolveFaceplateSystemGroupManager();
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Gives callers the IFixtureControllerCalculator without binding them to its implementation.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    public interface IFixtureControllerCalculatorResolver
+    {
+        IFixtureControllerCalculator ResolveFixtureControllerCalculator();
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Gives internal callers the IGuidManager without binding them to its implementation.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+	internal interface IGuidManagerResolver
+	{
+		public IGuidManager ResolveGuidManager();
+	}
+}

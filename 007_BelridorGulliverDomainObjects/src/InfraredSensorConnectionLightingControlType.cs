@@ -1,0 +1,35 @@
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    /// <summary>
+    /// Enumeration for Lighting Control Type
+    /// </summary>
+    public enum InfraredSensorConnectionLightingControlType
+    {
+        /// <summary>
+        /// Unknown
+        /// </summary>
+        Unknown = 0x00,
+        /// <summary>
+        /// SameAreaAsSensor
+        /// </summary>
+        [I18NInformation(22193)]
+        SameAreaAsSensor = 0x01,
+        /// <summary>
+        /// Specific Areas
+        /// </summary>
+        [I18NInformation(22194)]
+        SpecificAreas = 0x02,
+        /// <summary>
+        /// Specific zones
+        /// </summary>
+        [I18NInformation(22195)]
+        SpecificZones = 0x03,
+
+        /// <summary>
+        /// All zones in same same as sensor
+        /// </summary>
+        AllZonesInSameAreaAsSensor = 0x04,
+    }
+}

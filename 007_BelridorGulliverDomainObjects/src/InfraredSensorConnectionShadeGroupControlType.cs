@@ -1,0 +1,30 @@
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    /// <summary>
+    /// Enumeration for Shade Group Control Type
+    /// </summary>
+    public enum InfraredSensorConnectionShadeGroupControlType
+    {
+        /// <summary>
+        /// Unknown
+        /// </summary>
+        Unknown = 0x00,
+        /// <summary>
+        /// Sunscreen shade groups in same area as sensor
+        /// </summary>
+        [I18NInformation(22198)]
+        SunscreenShadeGroupsInSameAreaAsSensor = 0x01,
+        /// <summary>
+        /// Blackout shade groups in same area as sensor
+        /// </summary>
+        [I18NInformation(22199)]
+        BlackoutShadeGroupsInSameAreaAsSensor = 0x02,
+        /// <summary>
+        /// Specific shade groups
+        /// </summary>
+        [I18NInformation(22200)]
+        SpecificShadeGroups = 0x03
+    }
+}

@@ -1,0 +1,78 @@
+/*
+ * Abstract base for displays whose shown name is either an override or a localized string from a
+ * name key.
+ */
+using System;
+using System.Data;
+using System.Text;
+using Belridor.PCDesigner.DatabaseAccessServices;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.Interfaces;
+using Belridor.Gulliver.OSInterface.DataAccessor;
+using Belridor.Gulliver.DomainObjects.DesignObjectLight;
+using Belridor.Gulliver.DomainObjects.Commands.Transfer;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    public abstract class KaleidoDisplay : ProjectDomainObjectBase
+    {
+        protected string _overrideName = "";
+
+        protected KaleidoDisplay(): base()
+        {
+            ObjectType = ObjectType.KaleidoDisplay;
+        }
+
+        #region Properties
+        public uint KaleidoDisplayID { get; set; }
+        public I18NStringKey NameStringKey { get; set; }
+        public new string Name
+        {
+            get
+            {
+                // The result is written back to _overrideName, so after the first read the
+                // resolved text acts as the override, and later changes to NameStringKey no longer
+                // change it unless that text was empty.
+                _overrideName = CalculateKaleidoDisplayName(_overrideName, NameStringKey);
+                return _overrideName;
+            }
+        }
+        #endregion
+
+        #region Constructors
+        protected KaleidoDisplay(ObjectType objectType, uint kaleidoDisplayID, string overrideName, I18NStringKey nameStringKey, Project belridorParent)
+            : base(objectType, CalculateKaleidoDisplayName(overrideName, nameStringKey), belridorParent)
+        {
+            KaleidoDisplayID = kaleidoDisplayID;
+            _overrideName = overrideName;
+            NameStringKey = nameStringKey;
+        }
+
+        private static string CalculateKaleidoDisplayName(string overrideName, I18NStringKey nameStringKey)
+        {
+            String returnValue;
+            // A null or empty override selects the localized name.
+            if (String.IsNullOrEmpty(overrideName))
+            {
+                try
+                {
+                    returnValue = VisualIdManager.GetManager().GetString(nameStringKey);
+                }
+                catch (InvalidStringKeyException)
+                {
+                    returnValue = VisualIdManager.GetManager().GetString(I18NStringKey.GetI18NStringKeyFromString(IDString.KaleidoDisplay.KaleidoDisplay));
+                }
+            }
+            else
+            {
+                return overrideName;
+            }
+
+            return returnValue;
+        }
+        #endregion
+    }
+}

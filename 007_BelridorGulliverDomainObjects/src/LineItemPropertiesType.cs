@@ -1,0 +1,26 @@
+using Belridor.Gulliver.Infrastructure;
+using System;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    /// <summary>
+    /// An enumeration specifying the Line item Properties Type
+    /// </summary>
+    public enum LineItemPropertiesType
+    {
+        /// <summary>
+        /// Unknown LineItem Properties Type
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// Belridor Model type
+        /// </summary>
+        BelridorModel = 0x01,
+
+        /// <summary>
+        /// Non Belridor Model type
+        /// </summary>
+        NonBelridorModel = 0x02,
+    }
+}

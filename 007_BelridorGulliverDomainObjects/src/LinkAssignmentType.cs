@@ -1,0 +1,26 @@
+namespace Belridor.Gulliver.DomainObjects
+{
+    /// <summary>
+    /// Link assignment type
+    /// </summary>
+    public enum LinkAssignmentType
+    {
+        /// <summary>
+        /// Devices are automatically assigned
+        /// </summary>
+        AutoAssignment = 0,
+        /// <summary>
+        /// Devices are assigned manually at device level
+        /// </summary>
+        DeviceLevelManualAssignment = 1,
+        /// <summary>
+        /// Devices are assigned manually at area level
+        /// </summary>
+        AreaLevelManualAssignment = 2,
+
+        ///<summary>
+        ///None
+        ///</summary>
+        None = 2,
+    }
+}

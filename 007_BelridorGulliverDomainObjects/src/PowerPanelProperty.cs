@@ -1,0 +1,52 @@
+/*
+ * Identifies which power panel property is meant; values run by position from Unknown 0, with a
+ * middle block pinned explicitly.
+ */
+using System;
+
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.Alerts;
+using Belridor.Gulliver.DomainObjects.Alerts.AlertMessages;
+using Belridor.Gulliver.DomainObjects.Alerts.Wrappers;
+using Belridor.Gulliver.Infrastructure.SimpleLogger;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    /// <summary>
+    /// Enum to hold various properties of panel/power panel which user can change during programming.
+    /// </summary>
+    public enum PowerPanelProperty
+    {
+        Unknown = 0,
+        SupportedVoltage,
+        PanelSize,
+        MaximumLoadsSupported,
+        TotalLinksSupported,
+        CircuitBreaker,
+        IsNemaRated,
+        ModelNumber,
+        PowerPanelFeed,
+        PowerPanelFeedType,
+        CustomBreakerSize,
+        /// <summary>
+        /// XPModuleCount to TVMModuleCount are pinned at 11 to 17, matching what position would
+        /// give; adding a member before XPModuleCount would give the member just above it the value
+        /// 11 as well. PowerPanelModelInfoId continues at 18 and IsCEDevice ends at 24.
+        /// </summary>
+        XPModuleCount = 11,
+        DimmingModuleCount = 12,
+        AdaptiveModuleCount = 13,
+        ELVModuleCount = 14,
+        FanSpeedModuleCount = 15,
+        MotorModuleCount = 16,
+        TVMModuleCount = 17,
+        PowerPanelModelInfoId,
+        PanelType,
+        AICRating,
+        FeedSize,
+        NumberOfCircuitSelectors,
+        SCCR,
+        IsCEDevice,
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Error codes for TTap power: None 0, then codes 1 and 2.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    public enum PowerRequiredByTTapErrorCode
+    {
+        None = 0,
+        PowerSupplyingDeviceInTTap = 1,
+        InCompatibleDeviceInTTap = 2
+    }
+}

@@ -1,0 +1,47 @@
+/*
+ * States for a processor's serial number and its system activation handling, plus processor kinds,
+ * all with explicit values. Unknown, Discard and Others are the zero defaults of their enums.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    /// <summary>
+    /// Enum for storing the serial number state of the processor
+    /// </summary>
+    public enum SerialNumberState
+    {
+        Unknown = 0,
+        EnteredButNotVerified = 1,
+        Verified = 2,
+        VerificationNeeded = 3, // we want to reset processor's SN activation status to EnteredButNotVerified for the EoL copy
+        ActivatedWithNoSerialNumber = 4
+    }
+
+    /// <summary>
+    /// Enum for storing the processor activation status of the panels
+    /// </summary>
+    public enum ProcessorSystemActivationStatus
+    {
+        Discard = 0,
+        /// <summary>
+        /// Default aliases Discard at 0, so both names share one value and Enum.ToString on 0 may
+        /// return either name.
+        /// </summary>
+        Default = Discard,   //Default should be treated as Discard.
+
+        Extract = 1,
+        RetryExtract = 2
+    }
+
+    /// <summary>
+    /// Enum for types of processors
+    /// </summary>
+    public enum ProcessorType
+    {
+        Others = 0,
+        QuantumProcessor = 1,
+        MyRoomProcessor = 2,
+        Vive = 3
+    }
+}

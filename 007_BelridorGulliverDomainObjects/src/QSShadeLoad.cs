@@ -1,0 +1,27 @@
+/*
+ * Phase control modes, keyed to display text except None, and TLinkNodeType node kinds with
+ * explicit values. PhaseControl runs Forward 0, Reverse 1, AutoDetect 2, with None fixed at 3.
+ */
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    public enum PhaseControl
+    {
+        [I18NInformationAttribute(ResourceConstants.DIMMER)]
+        Forward,
+        [I18NInformationAttribute(ResourceConstants.PULSE_WIDTH_MODULATION_PWM)]
+        Reverse,
+        [I18NInformationAttribute(ResourceConstants.AUTODETECT)]
+        AutoDetect,
+        None = 3//Not localized. Don't use this for storing in DB as well, just for PG.
+    }
+
+    public enum TLinkNodeType
+    {
+        Unknown = 0,
+        Link = 1,
+        Device = 2,
+    }
+}

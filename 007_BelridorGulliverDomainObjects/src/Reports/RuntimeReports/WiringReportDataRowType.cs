@@ -1,0 +1,12 @@
+/*
+ * Wiring report row kinds: panel summary, switch leg, subtotal.
+ */
+namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
+{
+	public enum WiringReportDataRowType
+	{
+		PanelSummaryDataRow,
+		SwitchLegDataRow,
+		SubTotalRow,
+	}
+}

@@ -1,0 +1,13 @@
+/*
+ * Byte-sized states; Off is 0, so it is the default.
+ */
+namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
+{
+    public enum DaylightingStateEnum:byte
+    {
+        On=0x01,
+        Off=0x00,
+        Unknown=0x02,
+        Mixed=0x03
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * Byte-sized delay options; Fast is 0x00, so it is the default value.
+ */
+namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
+{
+    public enum DelayTimeToOffEnum : byte
+    {
+        Normal = 0x24,
+        Fast = 0x00
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * Ushort fade options: Normal is 120 and Fast is 4; 04 is a plain decimal literal.
+ */
+namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
+{
+    public enum FadeTime:ushort
+    {
+        Normal=120,
+        Fast=04
+    }
+}

@@ -1,0 +1,33 @@
+/*
+ * Shade kinds as flags, and a byte yes, no or mixed setting with display text. SivoiaQS |
+ * OtherShades gives 3; in SideChannelTypes, Mixed is 3, which equals Yes | No numerically though
+ * that enum has no Flags attribute.
+ */
+using System;
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    [Flags]
+	public enum ShadesType
+	{
+		None = 0,
+		SivoiaQS = 1,
+        OtherShades = 2
+	}
+
+    public enum SideChannelTypes : byte
+    {
+        [I18NInformationAttribute(Infrastructure.I18N.ResourceConstants.IN_PROJECT_FILES_UNSPECIFIED)]
+        Unspecified = 0,
+
+        [I18NInformationAttribute(Infrastructure.I18N.ResourceConstants.YES_UPPERCASE)]
+        Yes = 1,
+
+        [I18NInformationAttribute(Infrastructure.I18N.ResourceConstants.NO_UPPERCASE)]
+        No = 2,
+
+        [I18NInformationAttribute(Infrastructure.I18N.ResourceConstants.IN_PROJECT_FILES_MIXED)]
+        Mixed = 3
+    }
+}

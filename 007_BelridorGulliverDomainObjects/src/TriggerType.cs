@@ -1,0 +1,18 @@
+/*
+ * Trigger kinds with explicit values; TimeClock is 7 though listed after Constant 8.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    public enum TriggerType
+    {
+        Unknown = 0,
+        Press = 1,
+        Release = 2,
+        DoubleTap = 3,
+        Hold = 4,
+        True = 5,
+        False = 6,
+        Constant = 8,
+        TimeClock = 7
+    }
+}

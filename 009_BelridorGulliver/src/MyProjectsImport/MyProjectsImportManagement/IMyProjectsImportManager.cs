@@ -1,0 +1,14 @@
+/*
+ * Public entry point that lists remote projects or gets one by its UID.
+ */
+using Belridor.Gulliver.Quote.Common;
+
+namespace Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement
+{
+    public interface IMyProjectsImportManager
+    {
+        List<MyProject> GetMyProjectsList();
+
+        MyProject GetMyProject(string projectUid);
+    }
+}

@@ -1,0 +1,17 @@
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.Quote.Common;
+
+namespace Belridor.Gulliver.MyProjectsImportExport
+{
+    /// <summary>
+    /// A sensor filter that only stores the model filter in the inherited field. All inclusion
+    /// rules come from the base class.
+    /// </summary>
+    public class MyProjectSensorDataFilter : BelridorCloudSensorDataFilter
+    {
+        public MyProjectSensorDataFilter(IModelFilter modelFilter) : base()
+        {
+            this.modelFilter = modelFilter;
+        }
+    }
+}

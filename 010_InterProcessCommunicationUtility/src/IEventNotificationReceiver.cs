@@ -1,0 +1,7 @@
+namespace InterProcessCommunicationUtility
+{
+    public interface IEventNotificationReceiver
+    {
+        void RaiseEvent(string eventName, object[] args);
+    }
+}

@@ -1,0 +1,4 @@
+namespace InterProcessCommunicationUtility
+{
+    public delegate void RemoteEventRaisedDelegate(string eventName, Type remoteType, Tuple<Type, object>[] args);
+}

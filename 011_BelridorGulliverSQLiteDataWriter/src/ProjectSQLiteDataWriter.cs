@@ -1,0 +1,192 @@
+/*
+ * Maps one project-wide settings record to a column-name/value dictionary for the Project table.
+ * Instance hands out one lazily created writer that every caller shares. SQLiteTable names the
+ * table the dictionary is meant for, and the protected GetDataDictionary override builds the
+ * dictionary itself. Every key is the name of a ProjectTableColumns enum member produced by
+ * ToString, so the enum member names are the column names. All values come straight from the
+ * ProjectData properties except one column, which records a feature flag's state at the moment the
+ * dictionary is built.
+ */
+using System.Collections.Generic;
+using Belridor.Gulliver.DataProviderObjects;
+using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.FeatureFlagServiceProvider;
+
+namespace Belridor.Gulliver.SQLiteDataWriters
+{
+    /// <summary>
+    /// Keeps no per-record fields, so the single shared instance carries nothing from one record to
+    /// the next. All working state lives in the dictionary that each GetDataDictionary call
+    /// creates.
+    /// </summary>
+    public class ProjectSQLiteDataWriter : SQLiteDataWriterBase
+    {
+        /// <summary>
+        /// private members
+        /// </summary>
+        private static ProjectSQLiteDataWriter instance;
+        /// <summary>
+        /// Lock object used only while the singleton is first created in Instance. It is static and
+        /// readonly, so every thread locks the same object for the life of the process.
+        /// </summary>
+        private static readonly object objectLock = new object();
+
+        /// <summary>
+        /// Public methods
+        /// </summary>
+        public static ProjectSQLiteDataWriter Instance
+        {
+            get
+            {
+                // This first null check lets every call after creation return without taking the
+                // lock.
+                if (instance == null)
+                {
+                    // Two threads can both see null above; serialising them here means only one of
+                    // them goes on to construct the writer.
+                    lock (objectLock)
+                    {
+                        // Checked again inside the lock because another thread may have created
+                        // the instance between the outer check and acquiring the lock. Without
+                        // this check a second writer would be built and would replace the first.
+                        if (instance == null)
+                        {
+                            instance = new ProjectSQLiteDataWriter();
+                        }
+                    }
+                }
+                // Returns the same object on every call once it has been created.
+                return instance;
+            }
+        }
+
+        /// <summary>
+        /// Names the table that the project dictionary belongs to; pairing this writer with a
+        /// different table would put project columns under that table's name.
+        /// </summary>
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable
+        {
+            get { return SQLiteDBInfo.SQLiteTables.Project; }
+        }
+
+        /// <summary>
+        /// Get a dictionary of DB columns and its corresponding values. This dictionary is used to construct an SQL query.
+        /// </summary>
+        /// <param name="dataObject"></param>
+        /// <returns></returns>
+        protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
+        {
+            // The as cast yields null both for a null argument and for any object that is not a
+            // ProjectData, so a wrong type never throws here.
+            ProjectData projectData = dataObject as ProjectData;
+
+            // A fresh dictionary is built on every call, so a caller that keeps or edits it does
+            // not affect later calls.
+            Dictionary<string, object> dataDictionary = new Dictionary<string, object>();
+
+            // On null or a mismatched type this block is skipped and an empty dictionary is
+            // returned, without an exception.
+            if (projectData != null)
+            {
+                // Keys are enum member names: OBJECTID.ToString() gives "OBJECTID", so an ObjectID
+                // of 42 becomes the entry "OBJECTID" → 42. Renaming an enum member therefore
+                // changes the column name that is written. Values are stored as object, so value
+                // types are boxed and null reference values stay null.
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.OBJECTID.ToString(), projectData.ObjectID);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.PARENTID.ToString(), projectData.ParentID);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.PARENTTYPE.ToString(), projectData.ParentType);
+                // Dictionary.Add throws ArgumentException on a repeated key, so each column enum
+                // member may be added only once. Adding any member a second time would make every
+                // project write fail instead of overwriting the earlier value.
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ETAG.ToString(), projectData.Etag);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.SORTORDER.ToString(), projectData.SortOrder);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.GUID.ToString(), projectData.Guid);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.TRANSFERTIMESTAMP.ToString(), projectData.TransferTimestamp);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.NAME.ToString(), projectData.Name);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ACCOUNTNUMBER.ToString(), projectData.AccountNumber);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.USERIDENTIFICATION.ToString(), projectData.UserIdentification);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.SELECTEDSTATEID.ToString(), projectData.SelectedStateId);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.SELECTEDCITYNAME.ToString(), projectData.SelectedCityName);
+                // LatitudeTimesTen and LongitudeTimesTen are passed exactly as ProjectData holds
+                // them; no scaling or rounding happens in this method.
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.LATITUDETIMESTEN.ToString(), projectData.LatitudeTimesTen);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.LONGITUDETIMESTEN.ToString(), projectData.LongitudeTimesTen);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.TIMEZONEID.ToString(), projectData.TimeZoneID);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.CURRENTINTEGRATIONIDTEMPLATETYPE.ToString(), projectData.CurrentIntegrationIdTemplateType);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.NUMBER.ToString(), projectData.Number);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.PROJECTTYPE.ToString(), projectData.ProjectType);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.PROJECTPHASE.ToString(), projectData.ProjectPhase);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.RECALCULATEDEVICENUMBERING.ToString(), projectData.ReCalculateDeviceNumbering);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.QUOTATIONNUMBER.ToString(), projectData.QuotationNumber);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.PRODUCTTYPE.ToString(), projectData.ProductType);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.MOSTCOMMONVOLTAGE.ToString(), projectData.MostCommonVoltage);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.MOSTCOMMONAMPERAGE.ToString(), projectData.MostCommonAmperage);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ALTERNATEVOLTAGE.ToString(), projectData.AlternateVoltage);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ALTERNATEAMPERAGE.ToString(), projectData.AlternateAmperage);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.TRANSFORMERPLUG.ToString(), projectData.TransformerPlug);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.RFPRODUCTFREQUENCY.ToString(), projectData.RfProductFrequency);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.LINEFREQUENCY.ToString(), projectData.LineFrequency);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.WARRANTYDURATIONMAPID.ToString(), projectData.WarrantyDurationMapID);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.MAINTENANCEANDSERVICEPLANID.ToString(), projectData.MaintenanceAndServicePlanID);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.MAINTENANCEANDSERVICEDURATION.ToString(), projectData.MaintenanceAndServiceDuration);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ADDONSERVICETYPEID.ToString(), projectData.AddOnServiceTypeID);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.SERVICERESPONSETIMEID.ToString(), projectData.ServiceResponseTimeID);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ANNUALMAINTENANCEVISIT.ToString(), projectData.AnnualMaintenanceVisit);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ISPRORATEDYEARSSELECTED.ToString(), projectData.IsProratedYearsSelected);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ISDEMOMODE.ToString(), projectData.IsDemoMode);
+                // The enum member and the property here carry different names. This line is the
+                // only thing tying them together, so searching for one name will not find the
+                // other.
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ISNETWORKBYLUTRON.ToString(), projectData.IsNetworkByBelridor);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.GUIREV.ToString(), projectData.GuiRev);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.DBREV.ToString(), projectData.DbRev);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ISDBEXTRACTIONSUPPORTED.ToString(), projectData.IsDBExtractionSupported);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.USELOWERCOMMAND.ToString(), projectData.UseLowerCommand);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.CONNECTBRIDGEPRESENT.ToString(), projectData.ConnectBridgePresent);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.POWERSAVINGBYPERSONALCONTROL.ToString(), projectData.PowerSavingByPersonalControl);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.POWERSAVINGBYOCCUPANCYSCHEDULING.ToString(), projectData.PowerSavingByOccupancyScheduling);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.POWERSAVINGBYOCCUPANCYVACANCY.ToString(), projectData.PowerSavingByOccupancyVacancy);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.POWERSAVINGBYDAYLIGHTING.ToString(), projectData.PowerSavingByDayLighting);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.POWERSAVINGBYTUNING.ToString(), projectData.PowerSavingByTuning);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.POWERSAVINGBYLOADSHEDDING.ToString(), projectData.PowerSavingByLoadShedding);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.LAMPNEARINGENDOFLIFE.ToString(), projectData.LampNearingEndOfLife);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.SHADEGROUPHYPERIONBRIGHTNESSSENSORSTATE.ToString(), projectData.ShadeGroupHyperionBrightnessSensorState);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.NUMBEROFSENSORFAILURES.ToString(), projectData.NumberOfSensorFailures);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.LIGHTLEVELDISCREPANCY.ToString(), projectData.LightLevelDiscrepancy);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.SHADEGROUPHYPERIONSHADOWSENSORSTATE.ToString(), projectData.ShadeGroupHyperionShadowSensorState);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.HYPERIONMODEENABLED.ToString(), projectData.HyperionModeEnabled);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.TOTALPOWER.ToString(), projectData.TotalPower);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.INSTANTPOWER.ToString(), projectData.InstantPower);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.HYPERIONENABLED.ToString(), projectData.HyperionEnabled);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.NUMBEROFDEVICENOTRESPONDING.ToString(), projectData.NumberOfDeviceNotResponding);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.NUMBEROFLAMPFAILURES.ToString(), projectData.NumberOfLampFailures);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.OCCUPANCYACTIVESTATE.ToString(), projectData.OccupancyActiveState);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.LOADSHEDAMOUNT.ToString(), projectData.LoadShedAmount);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.LOADSHEDALLOWED.ToString(), projectData.LoadShedAllowed);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ADDITIONALOCCUPIEDTIMEOUT.ToString(), projectData.AdditionalOccupiedTimeout);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.OCCUPIEDLEVEL.ToString(), projectData.OccupiedLevel);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.UNOCCUPIEDLEVEL.ToString(), projectData.UnoccupiedLevel);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.OCCUPANCYSTATE.ToString(), projectData.OccupancyState);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.OCCUPANCYENABLED.ToString(), projectData.OccupancyEnabled);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.DAYLIGHTINGLEVEL.ToString(), projectData.DayLightingLevel);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.DAYLIGHTINGENABLED.ToString(), projectData.DayLightingEnabled);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.LIGHTINGSCENE.ToString(), projectData.LightingScene);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.LIGHTINGSTATE.ToString(), projectData.LightingState);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.LIGHTINGLEVEL.ToString(), projectData.LightingLevel);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.BACNETTEMPERATURESCALINGFACTOR.ToString(), projectData.BacnetTemperatureScalingFactor);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.PROCESSORAUTOFIRMWAREUPGRADECONFIGURATION.ToString(), projectData.ProcessorAutoFirmwareUpgradeConfiguration);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.OCCUPANCYDISABLELEVEL.ToString(), projectData.OccupancyDisableLevel);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.XID.ToString(), projectData.Xid);
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.SUPPRESSNOTIFICATIONSFORUNACTIVATEDDEVICES.ToString(), projectData.SuppressNotificationsForUnactivatedDevices);
+                // Unlike every other column, this value is not read from projectData. It is the
+                // result of IsFeatureFlagEnabled on a feature flag, evaluated each time a
+                // dictionary is built. Every project written under the same flag state gets the
+                // same value, and a stored row changes only when the project is written again
+                // after the flag changes.
+                dataDictionary.Add(SQLiteDBInfo.ProjectTableColumns.ISBACNETNFCSTRINGSENABLED.ToString(), FeatureFlagType.PPT142995_BacnetPromptForSwitchSeriesFix.IsFeatureFlagEnabled());
+            }
+            // The dictionary is returned whether it was filled or left empty.
+            return dataDictionary;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+/*
+ * Turns each ButtonGroup domain object into one ButtonGroupData record. No write filter is
+ * overridden, so the base class alone decides which groups are written.
+ */
+using System.Collections.Generic;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.InfoObjects;
+
+namespace Belridor.Gulliver.DataProviderObjects
+{
+    public class ButtonGroupDataProvider : DataProviderBase
+    {
+        public ButtonGroupDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
+        {
+        }
+
+        public override ObjectType SourceDomainObjectType
+        {
+            get
+            {
+                return ObjectType.ButtonGroup;
+            }
+        }
+
+        /// <summary>
+        /// Builds a new one-element list per call and passes the domain object on uncast.
+        /// </summary>
+        protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
+        {
+            IList<IDataObject> listDataObjects = new List<IDataObject>()
+            {
+                new ButtonGroupData(domainObject)
+            };
+
+            return listDataObjects;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+/*
+ * Turns each ButtonTouchScreenUserInterface domain object into one
+ * ButtonTouchScreenUserInterfaceData record. No write filter is overridden, so the base class
+ * alone decides which objects are written.
+ */
+using System.Collections.Generic;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.InfoObjects;
+
+namespace Belridor.Gulliver.DataProviderObjects
+{
+    public class ButtonTouchScreenUserInterfaceDataProvider : DataProviderBase
+    {
+        public ButtonTouchScreenUserInterfaceDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
+        {
+        }
+
+        public override ObjectType SourceDomainObjectType
+        {
+            get
+            {
+                return ObjectType.ButtonTouchScreenUserInterface;
+            }
+        }
+
+        /// <summary>
+        /// Builds a new one-element list per call and passes the domain object on uncast.
+        /// </summary>
+        protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
+        {
+            IList<IDataObject> listDataObjects = new List<IDataObject>()
+            {
+                new ButtonTouchScreenUserInterfaceData(domainObject)
+            };
+
+            return listDataObjects;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+/*
+ * Turns each CompositeEmitter domain object into one CompositeEmitterData record. No write filter
+ * is overridden, so the base class alone decides which emitters are written, with no feature-flag
+ * check.
+ */
+using System.Collections.Generic;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.FeatureFlagServiceProvider;
+
+namespace Belridor.Gulliver.DataProviderObjects
+{
+    public class CompositeEmitterDataProvider : DataProviderBase
+    {
+        public CompositeEmitterDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
+        {
+        }
+
+        public override ObjectType SourceDomainObjectType
+        {
+            get
+            {
+                return ObjectType.CompositeEmitter;
+            }
+        }
+
+        /// <summary>
+        /// Builds a new one-element list per call and passes the domain object on uncast.
+        /// </summary>
+        protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
+        {
+            IList<IDataObject> listDataObjects = new List<IDataObject>()
+            {
+                new CompositeEmitterData(domainObject)
+            };
+
+            return listDataObjects;
+        }
+    }
+}

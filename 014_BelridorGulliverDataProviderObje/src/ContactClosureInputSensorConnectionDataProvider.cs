@@ -1,0 +1,40 @@
+/*
+ * Turns each ContactClosureInputSensorConnection domain object into one
+ * ContactClosureInputSensorConnectionData record. No write filter is overridden, so the base class
+ * alone decides which connections are written.
+ */
+using System.Collections.Generic;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.InfoObjects;
+
+namespace Belridor.Gulliver.DataProviderObjects
+{
+    public class ContactClosureInputSensorConnectionDataProvider : DataProviderBase
+    {
+        public ContactClosureInputSensorConnectionDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
+        {
+        }
+
+        public override ObjectType SourceDomainObjectType
+        {
+            get
+            {
+                return ObjectType.ContactClosureInputSensorConnection;
+            }
+        }
+
+        /// <summary>
+        /// Builds a new one-element list per call and passes the domain object on uncast.
+        /// </summary>
+        protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
+        {
+            IList<IDataObject> listDataObjects = new List<IDataObject>()
+            {
+                new ContactClosureInputSensorConnectionData(domainObject)
+            };
+
+            return listDataObjects;
+        }
+    }
+}

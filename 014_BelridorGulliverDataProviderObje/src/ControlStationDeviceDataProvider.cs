@@ -1,0 +1,39 @@
+/*
+ * Turns each ControlStationDevice domain object into one ControlStationDeviceData record. No write
+ * filter is overridden, so the base class alone decides which devices are written.
+ */
+using System.Collections.Generic;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.InfoObjects;
+
+namespace Belridor.Gulliver.DataProviderObjects
+{
+    public class ControlStationDeviceDataProvider : DataProviderBase
+    {
+        public ControlStationDeviceDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
+        {
+        }
+
+        public override ObjectType SourceDomainObjectType
+        {
+            get
+            {
+                return ObjectType.ControlStationDevice;
+            }
+        }
+
+        /// <summary>
+        /// Builds a new one-element list per call and passes the domain object on uncast.
+        /// </summary>
+        protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
+        {
+            IList<IDataObject> listDataObjects = new List<IDataObject>()
+            {
+                new ControlStationDeviceData(domainObject)
+            };
+
+            return listDataObjects;
+        }
+    }
+}

@@ -1,0 +1,41 @@
+/*
+ * Turns each ConversionStage domain object into one ConversionStageData record. No write filter is
+ * overridden, so the base class alone decides which stages are written.
+ */
+using System.Collections.Generic;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.InfoObjects;
+
+
+namespace Belridor.Gulliver.DataProviderObjects
+{
+    public class ConversionStageDataProvider : DataProviderBase
+    {
+        public ConversionStageDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
+        {
+        }
+
+        public override ObjectType SourceDomainObjectType
+        {
+            get
+            {
+                return ObjectType.ConversionStage;
+            }
+        }
+
+        /// <summary>
+        /// Builds a new one-element list per call and passes the domain object on uncast.
+        /// </summary>
+        protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
+        {
+            IList<IDataObject> listDataObjects = new List<IDataObject>()
+            {
+                new ConversionStageData(domainObject)
+
+            };
+
+            return listDataObjects;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+
+namespace Belridor.Gulliver.DataProviderObjects
+{
+    public class SystemUserDataProvider : DataProviderBase
+    {
+        public SystemUserDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
+        {
+        }
+
+        public override ObjectType SourceDomainObjectType
+        {
+            get { return ObjectType.SystemUser; }
+        }
+
+        protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
+        {
+            return new List<IDataObject> { new SystemUserData(domainObject) };
+        }
+    }
+
+}

@@ -1,0 +1,17 @@
+/*
+ * Where a notice appears; NotificationCenter is first, so it is both the default value and the
+ * converter's argument.
+ */
+using Belridor.Gulliver.CommonServices;
+using Newtonsoft.Json;
+
+namespace Belridor.Gulliver.Notifications
+{
+    [JsonConverter(typeof(BelridorStringEnumConverter), NotificationDisplayType.NotificationCenter)]
+    public enum NotificationDisplayType
+    {
+        NotificationCenter,
+        Banner,
+        Popup
+    }
+}

@@ -1,0 +1,27 @@
+/*
+ * Categories of notice, from app updates to project checks and reports, serialized by
+ * BelridorStringEnumConverter with Unknown as its argument.
+ */
+using Belridor.Gulliver.CommonServices;
+using Newtonsoft.Json;
+
+namespace Belridor.Gulliver.Notifications
+{
+    [JsonConverter(typeof(BelridorStringEnumConverter), NotificationType.Unknown)]
+    public enum NotificationType
+    {
+        /// <summary>
+        /// Unknown is the first member, so it is also default(NotificationType).
+        /// </summary>
+        Unknown,
+        PlaceFirst,
+        AppUpdateAvailable,
+        AppUpdateInProgress,
+        AppUpdateRegistering,
+        AppUpdateFinished,
+        AppUpdateFailed,
+        OlderDesignOpened,
+        ProjectSpecific,
+        ReportGeneration
+    }
+}

@@ -1,0 +1,67 @@
+/*
+ * Sync statuses, each linked through I18NInformation to the localized string used to show it.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.ProjectSyncManager
+{
+    /// <summary>
+    /// Defines enum for sync status
+    /// </summary>
+    public enum ProjectSyncStatus
+    {
+        /// <summary>
+        /// Not every member has localized text: TweaksDownloaded, ActivationDataSyncSuccessful,
+        /// ARDSyncCompleted and DuplicateObjectFound carry no I18NInformation attribute.
+        /// </summary>
+        [I18NInformation(I18NStringKey.TweaksUserInterfaceTweakingStatus)]
+        CheckingTweaks,
+        /// <summary>
+        /// ErrorInCheckingTweaks shows the CheckingTweaksFailed string, while
+        /// ErrorInReadingDatabase further down shows the ErrorInCheckingTweaks string.
+        /// </summary>
+        [I18NInformation(I18NStringKey.CheckingTweaksFailed)]
+        ErrorInCheckingTweaks,
+        [I18NInformation(I18NStringKey.NoTweaksFound)]
+        NoTweaksFound,
+        [I18NInformation(I18NStringKey.DownloadingTweaks)]
+        DownloadingTweaks,
+        TweaksDownloaded,
+        /// <summary>
+        /// TweaksPopulated is shown with the PopulatingTweaks text.
+        /// </summary>
+        [I18NInformation(I18NStringKey.PopulatingTweaks)]
+        TweaksPopulated,
+        [I18NInformation(I18NStringKey.ProcessingTweaks)]
+        SyncingTweaks,
+        [I18NInformation(I18NStringKey.ProjectSyncProcessingCompleted)]
+        SyncCompleted,
+        [I18NInformation(I18NStringKey.GuidMismatch)]
+        GuidMismatch,
+        [I18NInformation(I18NStringKey.DownLoadingTweaksFailed)]
+        DownloadFailed,
+        [I18NInformation(I18NStringKey.ErrorInValidatingProcessorVersion)]
+        ErrorInValidatingProcessorVersion,
+        [I18NInformation(I18NStringKey.ErrorInCheckingTweaks)]
+        ErrorInReadingDatabase,
+        [I18NInformation(I18NStringKey.ErrorInPopulatingObjects)]
+        ErrorInPopulatingObjects,
+        [I18NInformation(I18NStringKey.ErrorInSyncing)]
+        ErrorInSyncingDatabase,
+        [I18NInformation(I18NStringKey.UnrecognizedTweaksFound)]
+        UnrecognizedTweaksFound,
+        [I18NInformation(I18NStringKey.SyncingActivationEdits)]
+        SyncingActivationEdits,
+        [I18NInformation(I18NStringKey.CheckingProgrammingEdits)]
+        CheckingProgrammingEdits,
+        [I18NInformation(I18NStringKey.ProcessorVersionNotFound)]
+        ProcessorVersionNotFound,
+        [I18NInformation(I18NStringKey.ActivationDataSyncedPartially)]
+        ActivationDataSyncedPartially,
+        ActivationDataSyncSuccessful,
+        [I18NInformation(I18NStringKey.SyncingARDModifications)]
+        SyncingARDModifications,
+        ARDSyncCompleted,
+        DuplicateObjectFound
+    }
+}

@@ -1,0 +1,22 @@
+namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes;
+
+/// <summary>
+///     List of connection endpoint types.
+/// </summary>
+public enum EndPointType
+{
+    /// <summary>
+    ///     Endpoint is unknown
+    /// </summary>
+    UnKnown = 0,
+
+    /// <summary>
+    ///     Endpoint is the source for connection.
+    /// </summary>
+    Source = 1,
+
+    /// <summary>
+    ///     Endpoint is the drain for connection.
+    /// </summary>
+    Destination = 2,
+}

@@ -1,0 +1,25 @@
+/*
+ * Device control sized by the base constructor with 4 and 3. It records a button count: 5 by
+ * default, or the length of the model's ButtonInfoList.
+ */
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+
+namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStationDeviceControl
+{
+    internal class PICOseeTouchKeypad : ControlStationDeviceControl
+    {
+        private int numberOfButtons;
+
+        public PICOseeTouchKeypad()
+            : base(4, 3)
+        {
+            numberOfButtons = 5;
+        }
+
+        public PICOseeTouchKeypad(ModelInfo deviceModelInfo)
+            : base(4, 3)
+        {
+            numberOfButtons = deviceModelInfo.ButtonInfoList.Count;
+        }
+    }
+}

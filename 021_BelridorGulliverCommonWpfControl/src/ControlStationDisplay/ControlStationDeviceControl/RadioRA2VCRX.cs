@@ -1,0 +1,15 @@
+/*
+ * Device control sized by the base constructor with 4 and 3, with nothing else.
+ */
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+
+namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStationDeviceControl
+{
+    internal class RadioRA2VCRX : ControlStationDeviceControl
+    {
+        public RadioRA2VCRX()
+            : base(4, 3)
+        {
+        }
+    }
+}

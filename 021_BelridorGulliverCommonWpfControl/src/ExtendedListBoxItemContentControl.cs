@@ -1,0 +1,9 @@
+/*
+ * Empty ContentControl subclass that adds no behaviour of its own.
+ */
+namespace Belridor.Gulliver.CommonWpfControls
+{
+    public class ExtendedListBoxItemContentControl : System.Windows.Controls.ContentControl
+    {
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Names the message body formats that GetSerializer maps to serializers.
+ */
+namespace Belridor.Core.Utils.Serialization
+{
+    public enum MessageBodyFormat
+    {
+        Unknown,
+        Xml,
+        Json
+    }
+}

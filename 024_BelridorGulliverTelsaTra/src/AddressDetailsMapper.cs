@@ -1,0 +1,18 @@
+/*
+ * Maps AddressDetails onto the tblAddressDetails table, letting AutoMap map every property to a
+ * column by name.
+ */
+using DapperExtensions.Mapper;
+using Belridor.Gulliver.TelsaTra.InfoObjects;
+
+namespace Belridor.Gulliver.TelsaTra
+{
+    public class AddressDetailsMapper : ClassMapper<AddressDetails>
+    {
+        public AddressDetailsMapper()
+        {
+            Table("tblAddressDetails");
+            AutoMap();
+        }
+    }
+}

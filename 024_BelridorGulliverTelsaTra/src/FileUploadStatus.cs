@@ -1,0 +1,11 @@
+/*
+ * Records whether a file was uploaded. NoFile is 0 and is the default value.
+ */
+namespace Belridor.Gulliver.TelsaTra
+{
+    public enum FileUploadStatus
+    {
+        NoFile,
+        FileUploaded
+    }
+}

@@ -1,0 +1,19 @@
+/*
+ * Maps TemplateResponseDto onto tblTemplate, ignoring ProjectDatabaseArtifact so that AutoMap
+ * stores only the remaining properties as columns.
+ */
+using DapperExtensions.Mapper;
+using Belridor.Gulliver.TelsaTra.InfoObjects;
+
+namespace Belridor.Gulliver.TelsaTra
+{
+    public class TemplateDtoMapper : ClassMapper<TemplateResponseDto>
+    {
+        public TemplateDtoMapper()
+        {
+            Table("tblTemplate");
+            Map(x => x.ProjectDatabaseArtifact).Ignore();
+            AutoMap();
+        }
+    }
+}

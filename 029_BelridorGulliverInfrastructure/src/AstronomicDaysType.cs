@@ -1,0 +1,31 @@
+namespace Belridor.Gulliver.Infrastructure
+{
+    #region AstronomicDaysType Enum
+
+    /// <summary>
+    /// It indicates the type of days data required for LTM week schedule.
+    /// </summary>
+    public enum AstronomicDaysType
+    {
+        /// <summary>
+        /// All Days are User Defined
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// Longest Day, User Days are User Defined
+        /// </summary>
+        Longest,
+
+        /// <summary>
+        /// Shortest Day, User Days are User Defined
+        /// </summary>
+        Shortest,
+
+        /// <summary>
+        /// Current Day,  User Days is User Defined
+        /// </summary>
+        Current
+    }
+    #endregion
+}

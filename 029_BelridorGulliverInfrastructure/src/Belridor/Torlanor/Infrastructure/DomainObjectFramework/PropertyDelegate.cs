@@ -1,0 +1,7 @@
+namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+{
+    /// <summary>
+    /// Delegate for property value.
+    /// </summary>
+    public delegate T PropertyDelegate<T>();
+}

@@ -1,0 +1,7 @@
+/*
+ * Handler signature taking the sender and the IP announcement event arguments.
+ */
+namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+{
+    public delegate void ReceiveIPAnnouncementEventDelegate(object sender, ReceiveIPAnnouncementEventArgs e);
+}

@@ -1,0 +1,43 @@
+using Belridor.Torlanor.Infrastructure.I18N;
+
+namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+{
+    /// <summary>
+    /// Report group by details
+    /// </summary>
+    public enum ReportGroupBy
+    {
+        /// <summary>
+        /// Specifies invalid type
+        /// </summary>
+        Unknown,
+
+        /// <summary>
+        /// Indicates project
+        /// </summary>
+        [I18NInformation(23050)]
+        [Sorting(1)]
+        Project,
+
+        /// <summary>
+        /// Indicates parent area
+        /// </summary>
+        [I18NInformation(16371)]
+        [Sorting(2)]
+        ParentArea,
+
+        /// <summary>
+        /// Indicates child area
+        /// </summary>
+        [I18NInformation(7050)]
+        [Sorting(4)]
+        ChildArea,
+
+        /// <summary>
+        /// Indicates sheet
+        /// </summary>
+        [I18NInformation(26458)]
+        [Sorting(3)]
+        Sheet
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Activation state, with Unknown pinned to zero so that default instances read as Unknown.
+ */
+namespace Belridor.Torlanor.Infrastructure
+{
+    public enum ObjectActivationState
+    {
+        Unknown = 0,
+        Active = 1,
+        InActive = 2
+    }
+}

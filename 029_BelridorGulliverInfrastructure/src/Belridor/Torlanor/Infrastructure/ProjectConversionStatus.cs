@@ -1,0 +1,40 @@
+/*
+ * Holds the outcome of a project conversion together with its status codes; only fields marked
+ * DataMember are written by DataContract serialization.
+ */
+using System;
+using System.Runtime.Serialization;
+namespace Belridor.Torlanor.Infrastructure
+{
+    [DataContract]
+    public struct ProjectConversionResult
+    {
+        [DataMember]
+        public ProjectConversionStatus status;
+        [DataMember]
+        public bool useUpdatedFilePath;
+        [DataMember]
+        public string oldVersion;
+        [DataMember]
+        public string newVersion;
+        /// <summary>
+        /// oldDBVersion here and exception below carry no DataMember, so serialization drops both.
+        /// </summary>
+        public string oldDBVersion;
+        [DataMember]
+        public string errorMessage;
+        public Exception exception;
+        [DataMember]
+        public string exceptionMessage;
+    }
+    public enum ProjectConversionStatus
+    {
+        None,
+        Failed,
+        /// <summary>
+        /// The explicit 3 leaves no member at value 2 and makes CannotConvert 4.
+        /// </summary>
+        Successful = 3,
+        CannotConvert
+    }
+}

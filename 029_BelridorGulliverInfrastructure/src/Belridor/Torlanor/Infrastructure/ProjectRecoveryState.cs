@@ -1,0 +1,13 @@
+/*
+ * Recovery verdict for a project; RecoveryNotNeeded is zero and therefore the default.
+ */
+namespace Belridor.Torlanor.Infrastructure
+{
+    public enum ProjectRecoveryState
+    {
+        RecoveryNotNeeded,
+        RecoveryNeeded,
+        NotRecoverable,
+        Unknown
+    }
+}

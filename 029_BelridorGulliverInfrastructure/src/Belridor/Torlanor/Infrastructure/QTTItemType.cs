@@ -1,0 +1,34 @@
+/*
+ * Item kinds serialized by DataContract, with every member marked EnumMember so that its name is
+ * written.
+ */
+using System.Runtime.Serialization;
+
+namespace Belridor.Torlanor.Infrastructure
+{
+    [DataContract]
+    public enum QTTItemType
+    {
+        /// <summary>
+        /// Numbering starts at 1, so default(QTTItemType) is 0 and matches no named member.
+        /// </summary>
+        [EnumMember]
+        Product = 1,
+        [EnumMember]
+        CustomProduct = 2,
+        [EnumMember]
+        SectionHeader = 3,
+        [EnumMember]
+        TextLine = 4,
+        [EnumMember]
+        Warranty = 5,
+        [EnumMember]
+        Startup = 6,
+        [EnumMember]
+        Drawing = 7,
+        [EnumMember]
+        Service = 8,
+        [EnumMember]
+        Adjustment = 9
+    }
+}

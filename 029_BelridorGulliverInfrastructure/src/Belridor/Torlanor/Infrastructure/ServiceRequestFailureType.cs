@@ -1,0 +1,12 @@
+/*
+ * Classifies a failed service request by exception kind or by an error response.
+ */
+namespace Belridor.Torlanor.Infrastructure
+{
+    public enum ServiceRequestFailureType
+    {
+        HttpRequestException,
+        SocketException,
+        ErrorResponse
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * Temperature units, each carrying an I18NInformation key; Unknown is the zero default.
+ */
+using Belridor.Torlanor.Infrastructure.I18N;
+
+namespace Belridor.Torlanor.Infrastructure
+{
+    public enum TemperatureUnitType
+    {
+        [I18NInformation(13151)]Unknown,
+        [I18NInformation(13146)]Fahrenheit,
+        [I18NInformation(13147)]Celsius
+    }
+}

@@ -1,0 +1,21 @@
+/*
+ * Zone configuration flags, where ZoneExposed is bit 0x1, plus the choices for sorting zones.
+ */
+using System;
+
+namespace Belridor.Torlanor.Infrastructure
+{
+    [Flags]
+    public enum ZoneConfigurations
+    {
+        Unknown = 0x0000,
+        ZoneExposed = 0x0001
+    }
+
+    public enum ZoneSortingPaths
+    {
+        Default = 0,
+        Name,
+        ZoneNumber
+    }
+}

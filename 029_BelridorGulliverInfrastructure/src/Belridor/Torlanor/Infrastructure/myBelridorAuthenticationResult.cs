@@ -1,0 +1,16 @@
+/*
+ * Authentication outcomes; AuthenticationSuccess is zero, so an unset value reads as success.
+ */
+namespace Belridor.Torlanor.Infrastructure
+{
+    public enum myBelridorAuthenticationResult
+    {
+        AuthenticationSuccess,
+        AuthenticationFailure,
+        TokenExpired,
+        TokenInvalid,
+        ServerError,
+        UnAuthorize,
+        Unknown
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * Event data for a disconnection, carrying no fields.
+ */
+using System;
+
+namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
+{
+    public class DisconnectionEventArgs : EventArgs
+    {
+        public DisconnectionEventArgs()
+        {
+        }
+    }
+}

@@ -1,0 +1,35 @@
+/*
+ * Configuration choices for data storage and for authorization secrets.
+ */
+using System;
+using System.Xml.Serialization;
+using Belridor.Gulliver.Infrastructure.BusinessLogic;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.Logging;
+using Newtonsoft.Json.Schema;
+
+namespace Belridor.Gulliver.Infrastructure.Configuration
+{
+    public enum DataStorageType
+    {
+        /// <summary>
+        /// SQLite is 3, which leaves 2 without a name, and Default is an alias of SQLServer.
+        /// </summary>
+        SQLServer = 1,
+        SQLite = 3,
+        Default = SQLServer
+    }
+
+    /// <summary>
+    /// Bit values let one setting hold both secrets at once: PasswordAndPassocde is the union 3,
+    /// and None, at 0, means neither.
+    /// </summary>
+    [Flags]
+    public enum AuthorizationSecretTypes
+    {
+        None = 0,
+        Password = 1 << 0,
+        Passcode = 1 << 1,
+        PasswordAndPassocde = Password | Passcode
+    }
+}

@@ -1,0 +1,119 @@
+/*
+ * Enumerates the product kinds the software serves, each with a fixed integer value and attributes
+ * that attach metadata to it: an installer label, a LocalizedStrings id for the display name, an
+ * optional name used on the feature-flag server, and an optional log-file extension. Not every
+ * value carries every attribute. Unknown, MeteredPowerService, TakeOffTool, EnterpriseVue and
+ * ViveVue have no feature-flag name. Unknown and TakeOffTool have no localized string. Only
+ * Quantum, EnterpriseVue and ViveVue name a log-file extension.
+ */
+using Belridor.Gulliver.FeatureFlagServiceProvider;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.Installer;
+using Belridor.Gulliver.Infrastructure.Utilities;
+
+namespace Belridor.Gulliver.Infrastructure.Configuration
+{
+/// <summary>
+/// Enumerates the supported product types.
+/// </summary>
+public enum ProductType
+{
+
+#region Enumeration Values
+
+/// <summary>
+/// Represents an unknown product type.
+/// </summary>
+[InstallerInfo("Common")]
+Unknown = 0,
+
+/// <summary>
+/// Value 1 is the member named Gulliver, yet it carries the installer label "Quantum" and the
+/// Product_Quantum string. The member named Quantum is 6 and is labeled "Athena". Code that
+/// compares these labels must keep that pairing in mind.
+/// </summary>
+[InstallerInfo("Quantum")]
+[I18NInformation((int)LocalizedStrings.Product_Quantum)]
+Gulliver = 1,
+
+/// <summary>
+/// Represents the Stanza Processor product type.
+/// </summary>
+[InstallerInfo("Stanza")]
+[I18NInformation((int)LocalizedStrings.Product_Stanza)]
+Stanza = 2,
+
+/// <summary>
+/// Represents the Radio RA product type.
+/// </summary>
+[InstallerInfo("Belridor Designer")]
+[I18NInformation((int)LocalizedStrings.Product_RadioRA2)]
+[NameOnFeatureFlagServer("RadioRA3")]
+RadioRA2 = 3,
+
+/// <summary>
+/// Represents the Quanta Resi product type.
+/// </summary>
+[InstallerInfo("Belridor Designer")]
+[I18NInformation((int)LocalizedStrings.Product_QuantaResi)]
+[NameOnFeatureFlagServer("Homeworks")]
+QuantumResi = 4,
+
+/// <summary>
+/// Represents the Quanta Designer+ product type.
+/// </summary>
+[InstallerInfo("Designer")]
+[I18NInformation((int)LocalizedStrings.Product_QuantaDesigner)]
+[NameOnFeatureFlagServer("Belridor Designer+")]
+StandaloneQS = 5,
+
+/// <summary>
+/// Represents the Athena product type.
+/// </summary>
+[InstallerInfo("Athena")]
+[I18NInformation((int)LocalizedStrings.Product_Athena)]
+[NameOnFeatureFlagServer("Athena")]
+[LogFileExtension(".athena")]
+Quantum = 6,
+
+/// <summary>
+/// Represents the Metered Power Service product type.
+/// </summary>
+[InstallerInfo("Metered Power Service")]
+[I18NInformation((int)LocalizedStrings.Product_AcuityMPS)]
+MeteredPowerService = 7,
+
+/// <summary>
+/// Represents Toftan product type.
+/// </summary>
+[InstallerInfo("TakeOffTool")]
+TakeOffTool = 8,
+
+/// <summary>
+/// Represents MyRoom product type.
+/// </summary>
+[InstallerInfo("myRoom")]
+[I18NInformation((int)LocalizedStrings.Product_myRoom)]
+[NameOnFeatureFlagServer("MyRoom")]
+MyRoom = 9,
+
+/// <summary>
+/// Represents the Enterprise Vue product type.
+/// </summary>
+[InstallerInfo("Enterprise Vue")]
+[I18NInformation((int)LocalizedStrings.Product_EnterpriseVue)]
+[LogFileExtension(".enterprise")]
+EnterpriseVue = 10,
+
+/// <summary>
+/// Represents the Vive Vue product type.
+/// </summary>
+[InstallerInfo("Vive Vue")]
+[LogFileExtension(".vive")]
+[I18NInformation((int)LocalizedStrings.Product_ViveVue)]
+ViveVue = 11
+
+#endregion Enumeration Values
+
+}
+}

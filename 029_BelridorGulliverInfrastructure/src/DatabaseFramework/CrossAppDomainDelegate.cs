@@ -1,0 +1,7 @@
+/*
+ * Declares a parameterless callback type that returns nothing.
+ */
+namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
+{
+    public delegate void CrossAppDomainDelegate();
+}

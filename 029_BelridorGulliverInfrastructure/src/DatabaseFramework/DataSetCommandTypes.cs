@@ -1,0 +1,17 @@
+/*
+ * Bit flags naming data-set commands; combine them, e.g. Insert|Update gives 10.
+ */
+using System;
+
+namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
+{
+[Flags]
+public enum DataSetCommandTypes
+{
+    None = 0,
+    Delete = 1,
+    Insert = 2,
+    Select = 4,
+    Update = 8,
+}
+}

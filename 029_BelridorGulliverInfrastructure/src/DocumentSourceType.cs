@@ -1,0 +1,16 @@
+/*
+ * Kinds of document source, with None as the default zero value.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.Infrastructure
+{
+    public enum DocumentSourceType
+    {
+        None,
+        Image,
+        PDF,
+        Mock,
+        MultiPageMock
+    }
+}

@@ -1,0 +1,16 @@
+/*
+ * Declares the handler signature for list-change events and the kinds of change reported: add,
+ * remove, move or reset.
+ */
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
+{
+   public delegate void BelridorListChangedEventHandler(object sender, BelridorListChangedEventArgs e);
+
+   public enum BelridorListChangedType
+   {
+      ItemAdded,
+      ItemRemoved,
+      ItemMoved,
+      Reset
+   }
+}

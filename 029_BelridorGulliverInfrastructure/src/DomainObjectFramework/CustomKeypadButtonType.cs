@@ -1,0 +1,27 @@
+/*
+ * Lists the button kinds on a custom keypad, and every member carries an I18NInformation id, so
+ * each kind has a localized display name. Blank is 0, so a button whose type was never set reads
+ * as Blank.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
+{
+/// <summary>
+/// Represents the type of button on a custom keypad.
+/// Note that these values should never be renumbered, as other
+/// Gulliver components (namely DataTransferManager) identify
+/// button types based on this numbering scheme.
+/// </summary>
+public enum CustomKeypadButtonType 
+{
+    [I18NInformation((int)LocalizedStrings.Alias_Blank)]
+    Blank = 0,
+    [I18NInformation((int)LocalizedStrings.Device_KeypadButtonTypeButton)]
+    Button = 1,
+    [I18NInformation((int)LocalizedStrings.Device_KeypadButtonTypeIRReceiver)]
+    IRReceiver = 2,
+    [I18NInformation((int)LocalizedStrings.Device_KeypadButtonTypeRaiseLower)]
+    RaiseLower = 3
+}
+}

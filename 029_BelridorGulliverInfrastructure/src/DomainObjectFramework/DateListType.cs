@@ -1,0 +1,16 @@
+/*
+ * Which time-clock date list a date is in; Unknown is 0.
+ */
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
+{
+/// <summary>
+/// Identifies the list a given date is stored within.
+/// </summary>
+public enum DateListType
+{
+    Unknown = 0,
+    TimeClockEventDisabledDates,
+    TimeClockEventExceptionDates,
+    TimeClockEventExecutionDates
+}
+}

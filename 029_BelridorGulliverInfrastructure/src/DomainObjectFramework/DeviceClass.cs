@@ -1,0 +1,1635 @@
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.Utilities;
+
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
+{
+    #region DeviceClassEnumeration
+    /****************************************************************************************/
+    /*                                DeviceClass Enumeration                               */
+    /****************************************************************************************/
+    /// <summary>
+    /// This enumeration is the list of LEAP devices in ChorusDB.
+    /// </summary>
+    /// <remarks>
+    /// This is the DeviceClassIDType table - it holds all of the DeviceClassIDs.
+    /// </remarks>
+    public
+    //==========================================================================================
+    enum DeviceClass
+    //==========================================================================================
+    {
+        /// <summary>
+        /// Invalid
+        /// </summary>
+        [I18NInformation("ModelGeneric.Invalid", 16252, TextFlavor.Residential, 3510),]
+        Unknown = 0,
+
+        /// <summary>
+        /// HomeWorks QS Wired Keypad
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeworksQSWiredKeypad", 15491)]
+        HWQSKeypad = 17563905,
+
+        /// <summary>
+        /// HomeWorks QS Wired Wall Keypad
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredWKeypadKeypad", 12875)]
+        HWQSWallKeypad = 17760513,
+
+        /// <summary>
+        /// HomeWorks QS Wired Tabletop Keypad
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredTTPKeypad", 13995)]
+        HWQSTabletopKeypad = 17826049,
+
+        /// <summary>
+        /// HomeWorks QS Wired Hybrid Keypad
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredHyTTPKeypad", 13996)]
+        HWQSHybridKeypad = 17891585,
+
+        /// <summary>
+        /// HomeWorks QS Wired Keypad International
+        /// </summary>
+        [I18NInformation("HomeworksQS.HomeworksWiredIntlKeypad", 14489)]
+        HWQSInternationalEuroKeypad = 17629441,
+
+        /// <summary>
+        /// HomeWorks QS Wired Tabletop Keypad International
+        /// </summary>
+        [I18NInformation("HomeworksQS.HomeworksWiredIntlTTPKeypad", 13995)]
+        HWQSInternationalTabletopKeypad = 17826049,
+
+        /// <summary>
+        /// SOLI QS Keypads
+        /// </summary>
+        [I18NInformation("ModelSOLI.SOLIKeypad", 33794)]
+        AlisseKeypad = 19267841,
+
+        /// <summary>
+        /// AVIENA QS Keypads
+        /// </summary>
+        [I18NInformation("ModelAVIENA.AVIENAKeypad", 37019)]
+        AvienaKeypad = 19661057,
+
+        /// <summary>
+        /// QS Wired Keypad
+        /// </summary>
+        [I18NInformation("QS.QSWKeypad", 12870, TextFlavor.Residential, 3608)]
+        QSKeypad = 16843009,
+
+        /// <summary>
+        /// HomeWorks QS Wired Keypad International
+        /// </summary>
+        [I18NInformation("QS.QSInternationalWiredKeypad", 12874, TextFlavor.Residential, 6925)]
+        QSEuroKeypad = 16908545,
+
+        /// <summary>
+        /// RadioRA2 Wall Keypad
+        /// </summary>
+        [I18NInformation("RadioRA2.RadioRA2WallPicoKeypad", 21442, TextFlavor.Residential, 32021)]
+        RadioRA2WallKeypad = 16974081,
+
+        /// <summary>
+        /// RadioRA2 Tabletop Keypad
+        /// </summary>
+        [I18NInformation("RadioRA2.RadioRA2TTPKeypad", 12876, TextFlavor.Residential, 6095)]
+        RadioRA2TableTopKeypad = 17039617,
+
+        /// <summary>
+        /// QS Stanza Keypad
+        /// </summary>
+        [I18NInformation("QS.QSStanzaKeypad", 12877, TextFlavor.Residential, 3507)]
+        StanzaKeypad = 17105153,
+
+        /// <summary>
+        /// QSViertiKeypad
+        /// </summary>
+        [I18NInformation("QS.QSViertiKeypad", 12878, TextFlavor.Residential, 9076)]
+        QSViertiKeypad = 17170689,
+
+        /// <summary>
+        /// PICOseeTouch Keypad
+        /// </summary>
+        [I18NInformation("RadioRA2.PICOseeTouchKeypad", 12879, TextFlavor.Residential, 9207)]
+        PICOseeTouchKeypad = 17236225,
+
+        /// <summary>
+        /// QS Firecrest Keypad
+        /// </summary>
+        [I18NInformation("ModelQSHomeowner.QSFirecrestKeypad", 36212)]
+        PICOFirecrestKeypad = 19529985,
+
+        /// <summary>
+        /// Shade 4 Button Keypad
+        /// </summary>
+        [I18NInformation("Shades.Shade4ButtonKeypad", 25089)]
+        Shade4ButtonKeypad = 18153729,
+
+        /// <summary>
+        /// RadioRA2 Hybrid Keypad
+        /// </summary>
+        [I18NInformation("RadioRA2.RadioRA2HybridKeypad", 12880)]
+        RadioRA2HybridKeypad = 17301761,
+
+        /// <summary>
+        /// QS Key Switch Keypad
+        /// </summary>
+        [I18NInformation("QS.QSKeySwitchKeypad", 12881, TextFlavor.Residential, 12377)]
+        QSKeySwitch = 17432833,
+
+        /// <summary>
+        /// HomeWorksHomeowner Wireless Keypad
+        /// </summary>
+        [I18NInformation("Homeowner.HomeownerKeypad", 24836)]
+        HomeownerKeypad = 18809089,
+
+        /// <summary>
+        /// Palladiom Keypad
+        /// </summary>
+        [I18NInformation("Palladiom.PalladiomKeypad", 26091)]
+        PalladiomKeypad = 18940161,
+
+        /// <summary>
+        /// Palladiom Keypad
+        /// </summary>
+        [I18NInformation("Palladiom.PalladiomKeypad", 26091)]
+        QuantumPalladiomKeypad = 18874625,
+
+        /// <summary>
+        /// myRoom Palladiom Keypad
+        /// </summary>
+        [I18NInformation("Palladiom.myRoomPalladiomKeypad", 27443)]
+        myRoomPalladiomKeypad = 19005697,
+
+        /// <summary>
+        /// HomeWorks QS wired SeeTouch keypad
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredSeeTouchKeypad", 22672)]
+        HWISeeTouchKeypad = 18219265,
+
+        /// <summary>
+        /// HomeWorks QS wired SeeTouch keypad with IR learning capabilities
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeworksWiredSeeTouchIRKeypadkeypad", 22672)]
+        HWISeeTouchKeypadWithIR = 18284801,
+
+        /// <summary>
+        /// HomeWorks QS wired SeeTouch slim keypad
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredSeeTouchSlimKeypad", 22672)]
+        HWISlim = 18350337,
+
+        /// <summary>
+        /// HomeWorks QS wired SeeTouch international keypad
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredIntSeeTouchKeypad", 22672)]
+        HWISeeTouchInternational = 18415873,
+
+        /// <summary>
+        /// HomeWorks QS wired SeeTouch Architrave keypad
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeworksWiredSeeTouchArchitraveKeypad", 22672)]
+        HWIArchitrave = 18481409,
+
+        /// <summary>
+        /// HomeWorks QS Wired SeeTouch Bang Olufsen Keypad
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredSeeTouchBangOlufsenKeypad", 22679)]
+        HWISeeTouchBangOlufsen = 18612481,
+
+        /// <summary>
+        /// HomeWorks QS wired ContactClosure
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredContactClosure", 24765)]
+        HWIContactClosure = 18678017,
+
+        /// <summary>
+        /// HomeWorks QS wired ContactClosureOutput
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredContactClosureOutput", 24765)]
+        HWIContactClosureOutput = 18743553,
+
+        /// <summary>
+        /// QS Wired GrafikEye control unit
+        /// </summary>
+        [I18NInformation("QS.QSWGrafikEye", 12882, TextFlavor.Residential, 3609)]
+        QSGrafikEye = 33620225,
+
+        /// <summary>
+        /// QS Wired GrafikEye ECO control unit
+        /// </summary>
+        [I18NInformation("QS.QSWGrafikEyeEco", 12883, TextFlavor.Residential, 4087)]
+        QSGrafikEyeEco = 33685761,
+
+        /// <summary>
+        /// RA2 Ecosystem GrafikEye
+        /// </summary>
+        [I18NInformation("QS.RECSGrafikEye", 12884, TextFlavor.Residential, 9156)]
+        QSGrafikEyeDali = 33751297,
+
+        /// <summary>
+        /// LEGACY GRAFIKEYE CONTROL (125v Series)
+        /// </summary>
+        LegacyGrafikEye = 436207873,
+
+        /// <summary>
+        /// QS Wired Shade
+        /// </summary>
+        [I18NInformation("Shades.WiredShadeMotor", 12885, TextFlavor.Residential, 3723)]
+        QSWiredShade = 50397441,
+
+        /// <summary>
+        /// QS Wired Shade/Drape Power supply
+        /// </summary>
+        [I18NInformation("Shades.WiredShadePowerSupply", 12886, TextFlavor.Residential, 3660)]
+        QSPowerSupply = 50462977,
+
+        /// <summary>
+        /// Venetian Blind Shade
+        /// </summary>
+        [I18NInformation("Shades.WiredShadeVenetianMotor", 26797)]
+        QSVenetianBlind = 50528513,
+
+        /// <summary>
+        /// QS Wireless Shade
+        /// </summary>
+        [I18NInformation("Shades.WirelessShadeMotor", 12887, TextFlavor.Residential, 198)]
+        QSWirelessShade = 50594049,
+
+        /// <summary>
+        /// Wireless Venetian Blind Shade
+        /// </summary>
+        [I18NInformation("Shades.WirelessVenetianShade", 26485)]
+        QSWirelessVenetianBlind = 50659585,
+
+        /// <summary>
+        /// QS Wireless Cellular Shade
+        /// </summary>
+        [I18NInformation("Shades.WirelessCellularShade", 17291)]
+        QSWirelessCellularShade = 50790657,
+
+        /// <summary>
+        /// QedShade
+        /// </summary>
+        [I18NInformation("Shades.QedShade", 22269)]
+        QedShade = 51314945,
+
+        /// <summary>
+        /// QS Wireless Godwit Shade
+        /// </summary>
+        [I18NInformation("Shades.WirelessGodwitMotorShade", 23246)]
+        QSWirelessGodwitShade = 50987265,
+
+        /// <summary>
+        /// QS Wireless Soft Sheer Shade
+        /// </summary>
+        [I18NInformation("Shades.WirelessSoftSheerShade", 23018)]
+        QSWirelessSoftSheerShade = 51249409,
+
+        /// <summary>
+        /// Soft Sheer Shade
+        /// </summary>
+        [I18NInformation("Shades.SoftSheerShade", 22574)]
+        QSSoftSheerShade = 51183873,
+
+        /// <summary>
+        /// Wireless Tilt Only Shade
+        /// </summary>
+        [I18NInformation("Shades.WirelessTiltOnlyShade", 33849)]
+        WireLessTiltOnlyShade = 51446017,
+
+        /// <summary>
+        /// Palladiom WireFree Shade
+        /// </summary>
+        [I18NInformation("Shades.PalladiomWireFreeShade", 34710)]
+        PalladiomWireFreeShade = 51511553,
+
+        /// <summary>
+        /// Avis Shade
+        /// </summary>
+        [I18NInformation("Shades.AvisShade", 36462)]
+        AvisShade = 51642625,
+
+        /// <summary>
+        /// QS Wired Wall Dimmmer
+        /// </summary>
+        [I18NInformation("RadioRA2.WallDimmerModel", 12888, TextFlavor.Residential, 31934)]
+        RadioRA2WallDimmer = 67174657,
+
+        /// <summary>
+        /// Extra Low Voltage Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.ExtraLowVoltageDimmer", 12889, TextFlavor.Residential, 8810)]
+        RadioRA2WallELVDimmer = 67240193,
+
+        /// <summary>
+        /// RadioRa2 LED Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.LEDDimmer", 23245)]
+        RadioRA2WallLEDDimmer = 70582529,
+
+        /// <summary>
+        /// Stanza Lamp Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.StanzaLampModuleModel", 12890, TextFlavor.Residential, 3509)]
+        StanzaLampModule = 67305729,
+
+        /// <summary>
+        /// Stanza Wall Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.StanzaWallDimmerModel", 12891, TextFlavor.Residential, 3508)]
+        StanzaWallDimmer = 67371265,
+
+        /// <summary>
+        /// RadioRA2 Wall Switch
+        /// </summary>
+        [I18NInformation("RadioRA2.RA2WallSwitchModel", 12892, TextFlavor.Residential, 8807)]
+        RadioRA2WallSwitch = 67436801,
+
+        /// <summary>
+        /// QS Stanza Wall Swith
+        /// </summary>
+        [I18NInformation("RadioRA2.StanzaWallSwitchModel", 12892, TextFlavor.Residential, 3889)]
+        StanzaWallSwitch = 67502337,
+
+        /// <summary>
+        /// RadioRA2 Fan Speed Control
+        /// </summary>
+        [I18NInformation("RadioRA2.RA2FanSpeedControlModel", 12895, TextFlavor.Residential, 8809)]
+        RadioRA2FanSpeedControl = 67567873,
+
+        /// <summary>
+        /// QS Stanza Extra Low Voltage Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.StanzaExtraLowVoltageDimmerModel", 12894, TextFlavor.Residential, 4150)]
+        StanzaWallELVDimmer = 67633409,
+
+        /// <summary>
+        /// QS VIERTI RF Dimmer
+        /// </summary>
+        [I18NInformation("Vierti.ViertiRFWallDimmer", 12896, TextFlavor.Residential, 8806)]
+        ViertiRFWallDimmer = 67698945,
+
+        /// <summary>
+        /// QS RF Wall FluorescentDimmer
+        /// </summary>
+        [I18NInformation("Vierti.ViertiRFWallFLDimmer", 12897, TextFlavor.Residential, 8808)]
+        ViertiRFWallFLDimmer = 67764481,
+
+        /// <summary>
+        /// RF Rania Wall Dimmer 
+        /// </summary>
+        [I18NInformation("Rania.RaniaWallDimmer", 8811)]
+        RaniaWallDimmer = 67830017,
+
+        /// <summary>
+        /// RadioRA2 Table Top Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.TableTopDimmerModel", 12868, TextFlavor.Residential, 8462)]
+        RadioRA2TableTopDimmer = 67895553,
+
+        /// <summary>
+        /// RadioRA2 Two Wire Wall Switch
+        /// </summary>
+        [I18NInformation("RadioRA2.RadioRA2TwoWireDSModel", 12898, TextFlavor.Residential, 11133)]
+        RadioRA2TwoWireWallSwitch = 68026625,
+
+        /// <summary>
+        /// RadioRA2 Fluorescent Wall Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.FluorescentWallDimmerModel", 12899, TextFlavor.Residential, 11136)]
+        RadioRA2FluorescentWallDimmer = 68092161,
+
+        /// <summary>
+        /// RadioRA2 Plug-In Cord Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.PlugInCordDimmerModel", 12900, TextFlavor.Residential, 11134)]
+        RadioRA2PlugInCordDimmer = 68419841,
+
+        /// <summary>
+        /// RadioRA2 Switched Plug-In Cord
+        /// </summary>
+        [I18NInformation("RadioRA2.SwitchedOutletModel", 12901, TextFlavor.Residential, 11135)]
+        RadioRA2PlugInCordSwitch = 68485377,         
+
+        /// <summary>
+        /// RadioRA2 Wireless Phase Adaptive Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.Wireless2WirePhaseAdaptiveWallDimmer", 13989, TextFlavor.Residential, 8810)]
+        RadioRA2WallPhaseAdaptiveDimmer = 69861633,
+
+        /// <summary>
+        /// RadioRA2 Viking Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.VikingDimmer", 32126)]
+        RadioRA2VikingDimmer = 72483073,
+
+        /// <summary>
+        /// HomeWorks QS Wired Neutral or Two-Wire Dimmer
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredNDimmerModel", 20280)]
+        HWQSWiredNeutralOrTwoWireDimmer = 70058241,
+
+        /// <summary>
+        /// HomeWorksQS Wired ELV Dimmer
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredELVDimmerModel", 20281)]
+        HWQSWiredELVDimmer = 70123777,
+
+        /// <summary>
+        /// HomeWorks QS Two-Wire WallSwitch
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredDSModel", 20282)]
+        HWQSWiredTwoWireWallSwitch = 70189313,
+
+        /// <summary>
+        /// HomeWorksQS Wired Fan Speed Control
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredTriacFSCModel", 20283)]
+        HWQSWiredFanSpeedControl = 70254849,
+
+        /// <summary>
+        /// HW Fan Speed Control
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksHWFSCModel", 20987)]
+        HWQSFanSpeedControl = 70320385,
+
+        /// <summary>
+        /// HomeWorks QS wireless Hybrid Wall Dimmer
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksRFHybridWallDimmerModel", 13997)]
+        HWQSNeutralOrTwoWireDimmer = 69140737,
+
+        /// <summary>
+        /// HomeWorks QS wireless Fluorescent Wall Dimmer
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksRFFluorescentDimmerModel", 13998)]
+        HWQSFluorescentWallDimmer = 69402881,
+
+        /// <summary>
+        /// HomeWorks QS wireless and wired ELV Dimmers
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksRFELVDimmerModel", 13999)]
+        HWQSELVDimmer = 69599489,
+
+        /// <summary>
+        /// HomeWorks QS wireless and wired 2W Dimmers
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksRFDSModel", 14000)]
+        HWQSTwoWireWallSwitch = 69271809,
+
+        /// <summary>
+        /// HomeWorks QS wireless Wall Switch
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksRFWallSwitchModel", 10562)]
+        HWQSNeutralSwitch = 69206273,
+
+        /// <summary>
+        /// HomeWorks QS wireless Wall Phase Adaptive Dimmer
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksRFWall2WirePhaseAdaptiveDimmerModel", 16724)]
+        HWQSWallPhaseAdaptiveDimmer = 69992705,
+
+        /// <summary>
+        /// HomeWorks QS tabletop dimmer
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksRFTableTopDimmerModel", 14001)]
+        HWQSTabletopDimmer = 69337345,
+
+        /// <summary>
+        /// HomeWorksQS Wired Completely Lumiere AKA CL Dimmer
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredCDimmerModel", 28411)]
+        HWQSCLDimmer = 70648065,
+
+        /// <summary>
+        /// HomeWorks QS PID - switch, forward phase and reverse phase
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksPIDDimmerModel", 14002)]
+        HWQSPIDTriac = 69468417,
+
+        /// <summary>
+        /// HomeWorks QS Viking Dimmer
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksVikingDimmerModel", 32890)]
+        HWQSVikingDimmer = 72548609,
+
+        /// <summary>
+        /// HomeWorks QS PID Switch
+        /// </summary>
+        [I18NInformation(14003)]
+        HWQSPIDSwitch = 69533953,
+
+        /// <summary>
+        /// RA3 Euro PID
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksEuroPIDDimmerModel", 14002)]
+        HWQSEuropeanPID = 72876289,
+
+        /// <summary>
+        /// RA3 Europe PID
+        /// </summary>
+        [I18NInformation("RA3.RA3EuroPID", 37067)]
+        RA3EuropeanPID = 72810753,
+
+        /// <summary>
+        /// RA3 Europe Plug In Lamp
+        /// </summary>
+        [I18NInformation("RA3.RA3EuroPlugInLamp", 37067)]
+        RA3EuropeanPlugInLamp = 74252545,
+
+        /// <summary>
+        /// HomeWorks QS Outdoor Plug-in Switch
+        /// </summary>
+        [I18NInformation("HomeWorksQS.OutdoorPlugInSwitchModel", 34366)]
+        HWQSOutdoorPlugInSwitch = 73531649,
+
+        /// <summary>
+        /// RadioRA2 Outdoor Plug-in Switch
+        /// </summary>
+        [I18NInformation("RadioRA2.OutdoorPlugInSwitchModel", 34366)]
+        Ra3OutdoorPlugInSwitch = 73466113,
+
+        /// <summary>
+        /// QS Wired Main Repeater Module
+        /// </summary>
+        [I18NInformation("QS.QSMainRepeaterModel", 12902, TextFlavor.Residential, 6198)]
+        RadioRA2MainRepeater = 83951873,
+
+        /// <summary>
+        /// QS Wired Auxiliary Repeater Module
+        /// </summary>
+        [I18NInformation("QS.QSAuxiliaryRepeaterModel", 12903, TextFlavor.Residential, 6199)]
+        RadioRA2AuxiliaryRepeater = 84017409,
+
+        /// <summary>
+        /// QS RadioRA2 Auxiliary Wireless Repeater
+        /// </summary>
+        [I18NInformation("RadioRA2.RA2WirelessAuxilaryRepeaterModel", 29985)]
+        RadioRA2AuxWirelessRepeater = 84148481,
+
+        /// <summary>
+        /// HomeWorks QS Hybrid Repeater
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HWQSHybridRepeaterModel", 14004)]
+        HWQSHybridRepeater = 84082945,
+
+        /// <summary>
+        /// QS Network Interface
+        /// </summary>
+        [I18NInformation("QS.QSNetworkInterface", 18126, TextFlavor.Residential, 3610)]
+        QSNetworkInterface = 100729089,
+
+        /// <summary>
+        /// QS I/O Interface, for home automation applications
+        /// </summary>
+        [I18NInformation("QS.QSIntfc", 12905, TextFlavor.Residential, 3611)]
+        QSIO = 100794625,
+
+        /// <summary>
+        /// QS Stanza IO/Ethernet Interface 
+        /// </summary>
+        [I18NInformation("", 12905, TextFlavor.Residential, 3865)]
+        StanzaIO = 100860161,
+
+        /// <summary>
+        /// RadioRA Chorus Voice Control
+        /// </summary>
+        [I18NInformation("RadioRA2.RadioRAChorusVoiceControl", 6319)]
+        RadioRA2VCRX = 101056769,
+
+        /// <summary>
+        /// HomeWorks QS Voice Control Receiver
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksRFVCRModel", 14005)]
+        HWQSVCRX = 101449985,
+
+        /// <summary>
+        /// QS DMX Interface
+        /// </summary>
+        [I18NInformation("QSIOModel.QSDMXReceiver", 11891)]
+        Dmx = 100991233,
+
+        /// <summary>
+        /// QS Motion Receiver interface
+        /// </summary>
+        [I18NInformation("RadioRA2.vMotionInterface", 11033)]
+        QSM = 101122305,
+
+        /// <summary>
+        /// RadioRA2 Occupancy Sensor
+        /// </summary>
+        [I18NInformation("RadioRA2.RadioRA2OccupancyDetector", 12906, TextFlavor.Residential, 9520)]
+        RadioRA2OccupancySensor = 101187841,
+
+        /// <summary>
+        /// QS IR Eye interface
+        /// </summary>
+        [I18NInformation("RadioRA2.vIREyeInterface", 12907, TextFlavor.Residential, 12156)]
+        QSIREye = 101253377,
+
+        /// <summary>
+        /// Dali Fixture Controller
+        /// </summary>
+        [I18NInformation("DFC.DFCDALI", 6479)]
+        DfcDali = 151060737,
+
+        /// <summary>
+        /// DFC EcoSystem
+        /// </summary>
+        [I18NInformation("HospitalityModel.DFCEcosystemModel", 16783)]
+        DfcEcoSystem = 151126273,
+
+        /// <summary>
+        /// DFC Zero-To-Ten Volt NonUS
+        /// </summary>
+        [I18NInformation("DFC.DFCZeroToTenVoltNonUS", 11237)]
+        DfcZeroToTenVoltNonUS = 151191809,
+
+        /// <summary>
+        /// DFC Switch NonUS
+        /// </summary>
+        [I18NInformation("DFC.DFCSwitchNonUS", 11335)]
+        DfcSwitchNonUS = 151257345,
+
+        /// <summary>
+        /// DFC Zero-To-Ten Volt US
+        /// </summary>
+        [I18NInformation("DFC.DFCZeroToTenVoltUS", 11237)]
+        DfcZeroToTenVoltUS = 151322881,
+
+        /// <summary>
+        /// DFC Switch US
+        /// </summary>
+        [I18NInformation("DFC.DFCSwitchUS", 11238)]
+        DfcSwitchUS = 151388417,
+
+        /// <summary>
+        /// DFC Motor NonUS
+        /// </summary>
+        [I18NInformation("DFC.DFCMotorNonUS", 18435)]
+        DfcMotorNonUS = 101581057,
+
+        /// <summary>
+        /// DFC Adaptive NonUS
+        /// </summary>
+        [I18NInformation("DFC.DFCAdaptiveNonUS", 18434)]
+        DfcAdaptiveNonUS = 151650561,
+
+        /// <summary>
+        /// DFC Eco System NonUS
+        /// </summary>
+        [I18NInformation("DFC.DFCEcoSystemNonUS", 16783)]
+        DfcEcoSystemNonUS = 151519489,
+
+        /// <summary>
+        /// HomeWorks DFC Zero-To-Ten Volt NonUS
+        /// </summary>
+        [I18NInformation("HomeWorksDFC.HomeWorksDFCZeroToTenVoltNonUS", 19406)]
+        DfcHWQSZeroToTenVoltNonUS = 151912705,
+
+        /// <summary>
+        /// HomeWorks DFC Motor NonUS
+        /// </summary>
+        [I18NInformation("HomeWorksDFC.HomeWorksDFCMotorUS", 19362)]
+        DfcHWQSMotorNonUS = 101646593,
+
+        /// <summary>
+        /// HomeWorks DFC Adaptive NonUS
+        /// </summary>
+        [I18NInformation("HomeWorksDFC.HomeWorksDFCAdaptiveNonUS", 19360)]
+        DfcHWQSAdaptiveNonUS = 152371457,
+
+        /// <summary>
+        /// HomeWorks DFC Switch NonUS
+        /// </summary>
+        [I18NInformation("HomeWorksDFC.HomeWorksDFCSwitchNonUS", 31434)]
+        DfcHWQSSwitchNonUS = 151978241,
+
+        /// <summary>
+        /// HomeWorks DFC Eco System NonUS
+        /// </summary>
+        [I18NInformation("HomeWorksDFC.HomeWorksDFCEcoSystemNonUS", 19361)]
+        DfcHWQSEcoSystemNonUS = 152240385,
+
+        /// <summary>
+        /// HomeWorks DFC Digital
+        /// </summary>
+        [I18NInformation(34523)]
+        DfcHWQSDigital = 154075393,
+
+        /// <summary>
+        /// HomeWorks Dali Fixture Controller
+        /// </summary>
+        [I18NInformation("HomeWorksDFC.HomeWorksDFCDALI", 6479)]
+        HWQSDfcDali = 151781633,
+
+        /// <summary>
+        /// Dali Fixture Controller
+        /// </summary>
+        [I18NInformation("DFC.DFCDALI", 6479)]
+        DfcDaliUS = 152502529,
+
+        /// <summary>
+        /// DFC Zero-To-Ten Volt 20A
+        /// </summary>
+        [I18NInformation("DFC.DFCZeroToTenVolt20A", 11237)]
+        DfcZeroToTenVolt20A = 152633601,
+
+        /// <summary>
+        /// DFC Switch 20A
+        /// </summary>
+        [I18NInformation("DFC.DFCSwitch20A", 11238)]
+        DfcSwitch20A = 152699137,
+
+        /// <summary>
+        /// DFC Adaptive 1A
+        /// </summary>
+        [I18NInformation("DFC.DFCAdaptive1A", 27262)]
+        DfcAdaptive1A = 152830209,
+
+        /// <summary>
+        /// DFC Switch 1A
+        /// </summary>
+        [I18NInformation("DFC.DFCSwitch1A", 27263)]
+        DfcSwitch1A = 152961281,
+
+        /// <summary>
+        /// DFC Adaptive Hospitality
+        /// </summary>
+        [I18NInformation("DFC.DFCAdaptiveHospitality", 27272)]
+        DfcHospitalityAdaptive = 152764673,
+
+        /// <summary>
+        /// DFC Switch Hospitality
+        /// </summary>
+        [I18NInformation("DFC.DFCSwitchHospitality", 27273)]
+        DfcHospitalitySwitch = 152895745,
+
+        /// <summary>
+        /// DRPM Switching 5A
+        /// </summary>
+        [I18NInformation("DFC.DRPMSwitching5A", 19363)]
+        DRPMSwitching5A = 152109313,
+
+        /// <summary>
+        /// DRPM Adaptive 10A
+        /// </summary>
+        [I18NInformation("DFC.DRPMAdaptive10A", 19360)]
+        DRPMAdaptive10A = 153157889,
+
+        /// <summary>
+        /// DRPM 0 To 10V 5A
+        /// </summary>
+        [I18NInformation("DFC.DRPM_0To10v_5A", 19406)]
+        DRPM_0To10v_5A = 152043777,
+
+        /// <summary>
+        /// DRPMSwitching
+        /// </summary>
+        [I18NInformation("DFC.DRPMSwitching", 19363)]
+        DRPMSwitching = 153354497,
+
+        /// <summary>
+        /// ESN T-series
+        /// </summary>
+        [I18NInformation("ModelESN.ESNTSeries", 30879)]
+        ESN_T_Series = 153551105,
+
+        /// <summary>
+        /// DFC US Adaptive 5A
+        /// </summary>
+        [I18NInformation("DFC.DFCAdaptive5A", 18459)]
+        DfcAdaptive5A = 151716097,
+
+        /// <summary>
+        /// Universal ESN DALI Resi
+        /// </summary>
+        [I18NInformation("RecsUniversalEsnDali.UniversalEsnDaliResi", 33882)]
+        UniversalEsnDali_Resi = 153813249,
+
+        /// <summary>
+        /// Universal ESN DALI International Comm
+        /// </summary>
+        [I18NInformation("RecsUniversalEsnDali.UniversalEsnDaliIntlComm", 33882)]
+        InternationalUniversalEsnDali_Comm = 153616641,
+
+        /// <summary>
+        /// Universal ESN DALI Domestic Comm
+        /// </summary>
+        [I18NInformation("RecsUniversalEsnDali.UniversalEsnDaliDomesticComm", 33882)]
+        DomesticUniversalEsnDali_Comm = 153682177,
+
+        /// <summary>
+        /// Universal ESN DALI Hosp
+        /// </summary>
+        [I18NInformation("RecsUniversalEsnDali.UniversalEsnDaliHosp", 33882)]
+        UniversalEsnDali_Hosp = 153747713,
+
+        /// <summary>
+        /// HW QS Universal ESN DALI Domestic
+        /// </summary>
+        [I18NInformation("RecsUniversalEsnDali.UniversalEsnDaliDomestic", 33882)]
+        HWQS_UniversalEsnDali_Domestic = 154140929,
+
+        /// <summary>
+        /// QSN Din ESN 5A
+        /// </summary>
+        [I18NInformation("QSN.QSNDINESN5A", 19406)]
+        QsnDinEsn5A = 153878785,
+
+        /// <summary>
+        /// QSN Din ESN 8A
+        /// </summary>
+        [I18NInformation("QSN.QSNDINESN8A", 19363)]
+        QsnDinEsn8A = 153944321,
+
+        /// <summary>
+        /// QSN Din ECO System ESN
+        /// </summary>
+        [I18NInformation("QSN.QSNDINECOSysESN", 19361)]
+        QsnDinEcoSystemEsn = 154009857,
+
+        /// <summary>
+        /// Honeywell VisionPRO HVAC Controller - note "Controller" is referred to as "Thermostat" in the UI
+        /// </summary>
+        [I18NInformation("Thermostat.HVAC_Controller", 13138)]
+        HVACController = 184615169,
+
+        /// <summary>
+        /// Fahrenheit seeTemp Temperature Sensor
+        /// </summary>
+        [I18NInformation("Thermostat.seeTempFahrenheitKeypad", 13268)]
+        seeTempKeypadFahrenheit = 184680705,
+
+        /// <summary>
+        /// RF Temperature Sensor
+        /// </summary>
+        [I18NInformation("Thermostat.RFTemperaturSensor", 13144)]
+        RFTemperatureSensor = 184746241,
+
+        /// <summary>
+        /// Celcius seeTemp Temperature Sensor
+        /// </summary>
+        [I18NInformation("Thermostat.seeTempCelciusKeypad", 16919)]
+        seeTempKeypadCelsius = 184811777,
+
+        /// <summary>
+        ///  Honeywell Archetype HVAC Controller.
+        /// </summary>
+        [I18NInformation("Thermostat.HoneywellHVAC_Controller", 16712)]
+        HoneywellThermostat = 184877313,
+
+        /// <summary>
+        /// Dynamic Keypad
+        /// </summary>
+        [I18NInformation("Keypads.Dynamic Keypad", 13509)]
+        DynamicKeypad = 335610113,
+
+        /// <summary>
+        /// Wallbox Power Module
+        /// </summary>
+        [I18NInformation("Wallbox.WallboxPowerModuleMaister", 15596)]
+        WallboxPowerModule = 33816833,
+
+        /// <summary>
+        /// HWI Wallbox Power Module
+        /// </summary>
+        [I18NInformation("Wallbox.WallboxPowerModuleHW", 22791)]
+        HWIWallboxPowerModule = 33882369,
+
+        /// <summary>
+        /// Wallbox Power Module ECO
+        /// </summary>
+        [I18NInformation("Wallbox.WallboxPowerModuleMaister", 15596)]
+        WallboxPowerModuleEco = 34013441,
+
+        /// <summary>
+        /// Wallbox Dali Module
+        /// </summary>
+        [I18NInformation("Wallbox.WallboxDaliModuleMaister", 23039)]
+        WallboxPowerModuleDali = 33947905,
+
+        /// <summary>
+        /// Wallbox Closure Interface
+        /// </summary>
+        [I18NInformation("Wallbox.WallboxClosureInterface", 20600)]
+        WallboxClosureInterface = 18022657,
+
+        /// <summary>
+        /// VingCard keypad
+        /// </summary>
+        [I18NInformation("HomeWorksQS.VingCardKey", 27163)]
+        VingCardPico = 18088193,
+
+        /// <summary>
+        /// QS Wireless Slider - Commercial version is green & residential version is white
+        /// </summary>
+        [I18NInformation("RadioRA2.RadioRA2WirelessSlider", 22569)]
+        QSSlider = 385941761,
+
+        /// <summary>
+        /// Doorbell device connected to QSM
+        /// </summary>
+        [I18NInformation("Devices.vSensorQSMDoorbell", 11033)]
+        DoorbellQSM434MHz = 101126659,
+
+        /// <summary>
+        /// Doorbell device connected to QSM
+        /// </summary>
+        [I18NInformation("Devices.vSensorQSMDoorbell2", 11033)]
+        DoorbellQSM868MHz = 101126915,
+
+        /// <summary>
+        /// Doorbell device connected to QSM
+        /// </summary>
+        [I18NInformation("Devices.vSensorQSMDoorbell2", 11033)]
+        DoorbellQSM868MHzLimited = 101127171,
+
+        /// <summary>
+        /// Doorbell device connected to QSM
+        /// </summary>
+        [I18NInformation("Devices.vSensorQSMDoorbell3", 11033)]
+        DoorbellQSM865MHz = 101127427,
+
+
+        /// <summary>
+        /// Doorbell device Ids (this should deprecate all prior doorbell Ids above)
+        /// </summary>
+        [I18NInformation("Devices.vSensorDBI", 13502)]
+        Dbi = 101127428,
+
+        /// <summary>
+        /// PowerPack Relay Module 434
+        /// </summary>
+        [I18NInformation("PowerPack.RFRelayModuleModel", 23064)]
+        PowerPackRelayModule434 = 369295617,
+
+        /// <summary>
+        /// PowerPack Relay Module 868
+        /// </summary>
+        [I18NInformation("PowerPack.RFRelayModuleModel", 23064)]
+        PowerPackRelayModule868 = 369164545,
+
+        /// <summary>
+        /// PowerPack CCO Module
+        /// </summary>
+        [I18NInformation("PowerPack.RFCCOModuleModel", 24099)]
+        RFCCOModule = 369557761,
+
+        /// <summary>
+        /// PowerPack CCO Module 868
+        /// </summary>
+        [I18NInformation("PowerPack.RFCCOModuleModel868MHz", 24099)]
+        RFCCOModule868 = 369426689,
+
+        /// <summary>
+        /// PowerPack Zero To Ten Module
+        /// </summary>
+        [I18NInformation("PowerPack.RFZeroToTenModuleModel", 24100)]
+        RFZeroToTenModule = 369492225,
+
+        /// <summary>
+        /// PowerPack Relay Module 434L
+        /// </summary>
+        [I18NInformation("PowerPack.RFRelayModuleModel868MHz", 23064)]
+        PowerPackRelayModule434L = 369623297,
+
+        /// <summary>
+        /// PowerPack Relay Module 865
+        /// </summary>
+        [I18NInformation("PowerPack.RFRelayModuleModel868MHz", 23064)]
+        PowerPackRelayModule865 = 371065089,
+
+        /// <summary>
+        /// PowerPack Relay Module 868L
+        /// </summary>
+        [I18NInformation("PowerPack.RFRelayModuleModel868MHz", 23064)]
+        PowerPackRelayModule868L = 370999553,
+
+        /// <summary>
+        /// Triathlon Soft Sheer Shade
+        /// </summary>
+        [I18NInformation("Shades.WirelessTriathlonSoftSheerShade", 24398)]
+        QSWirelessTriathlonSoftSheer = 50331650,
+
+        /// <summary>
+        /// RadioRA2 Grafik-T Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.GrafikTDimmer", 25301)]
+        RadioRA2GrafikTDimmer = 70844673,
+
+        /// <summary>
+        /// RadioRA2 Grafik-T Switch
+        /// </summary>
+        [I18NInformation("RadioRA2.GrafikTSwitch", 25302)]
+        RadioRA2GrafikTSwitch = 71041281,
+
+        /// <summary>
+        /// RadioRA2 Grafik-T Phase Selectable Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.GrafikTWall2WirePhaseAdaptiveDimmerModel", 27406)]
+        RadioRA2GrafikTPhaseSelectableDimmer = 71565569,
+
+        /// <summary>
+        /// HomeWorks QS wireless GrafikT Wall Dimmer
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksRFWallGrafikTDimmer", 25303)]
+        HWQSGrafikTDimmer = 70910209,
+
+        /// <summary>
+        /// HomeWorks QS wireless GrafikT Wall Switch
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksRFWallGrafikTSwitch", 25304)]
+        HWQSGrafikTSwitch = 71106817,
+
+        /// <summary>
+        /// Grafik T Slider 
+        /// </summary>
+        [I18NInformation("RadioRA2.RadioRA2GrafikTSlider", 25433)]
+        GrafikTSlider = 386007297,
+
+        /// <summary>
+        /// Palladiom Thermostat 
+        /// </summary>
+        [I18NInformation("Thermostat.Palladiom_HVAC_Controller", 28733)]
+        PalladiomThermostat = 184942849,
+
+        /// <summary>
+        /// HomeWorks QS Palladiom Thermostat
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksTempDisplay_HP_Controller", 29311)]
+        HWQSPalladiomThermostat = 185008385,
+
+        /// <summary>
+        /// HomeWorks GrafikT Slider 
+        /// </summary>
+        [I18NInformation("RadioRA2.RadioRA2GrafikTSlider", 25433)]
+        HWQSGrafikTSlider = 386072833,
+
+        /// <summary>
+        /// HomeWorks QS Grafik T ELV Dimmer
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksRFWallGrafikTELVDimmer", 27396)]
+        HWQSGrafikTELVDimmer = 71631105,
+
+        /// <summary>
+        /// RadioRA2 Grafik-T Hybrid Keypad
+        /// </summary>
+        [I18NInformation("RadioRA2.GrafikTHybridKeypad", 27876)]
+        RadioRA2GrafikTHybridKeypad = 19136769,
+
+        /// <summary>
+        /// HWQS Grafik-T Hybrid Keypad
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksGrafikTTTP", 27876)]
+        HWQSGrafikTHybridKeypad = 19202305,
+
+        /// <summary>
+        /// Generic Processor
+        /// </summary>
+        GenericProcessor = 134349057,
+
+        /// <summary>
+        /// HWQS 2-Link Processor
+        /// </summary>
+        HWQS2_LinkProcessor = 134873345,
+
+        /// <summary>
+        /// HWQS 1-Link Processor
+        /// </summary>
+        HWQS1_LinkProcessor = 134873601,
+
+        /// <summary>
+        /// Quantum 2-Link Processor
+        /// </summary>
+        Quantum2_LinkProcessor = 134938881,
+
+        /// <summary>
+        /// Quantum 1-Link Processor
+        /// </summary>
+        Quantum1_LinkProcessor = 134939137,
+
+        /// <summary>
+        /// GCU 2-Link Processor
+        /// </summary>
+        GCU2_LinkProcessor = 135004417,
+
+        /// <summary>
+        /// GCU 1-Link Processor
+        /// </summary>
+        GCU1_LinkProcessor = 135004673,
+
+        /// <summary>
+        /// MDU 2-Link Processor
+        /// </summary>
+        MDU2_LinkProcessor = 135069953,
+
+        /// <summary>
+        /// MDU 1-Link Processor
+        /// </summary>
+        MDU1_LinkProcessor = 135070209,
+
+        /// <summary>
+        /// HWQS PegasusLink Phoenix Processor
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQSPhoenixProcessor_Link_PL", 33772)]
+        HWQS_PegasusLink_PhoenixProcessor = 135266561,
+
+        /// <summary>
+        /// HWQS 2-Link Phoenix Processor
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQSPhoenixProcessor_Link_2L", 33762)]
+        HWQS_2Link_PhoenixProcessor = 135332097,
+
+        /// <summary>
+        /// HWQS 1-Link Phoenix Processor
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQSPhoenixProcessor_Link_1L", 33761)]
+        HWQS_1Link_PhoenixProcessor = 135332353,
+
+        /// <summary>
+        /// MDU PegasusLink Phoenix Processor
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQPoProcessor_Link_PL", 33771)]
+        MDU_PegasusLink_PhoenixProcessor = 135659777,
+
+        /// <summary>
+        /// MDU 2-Link Phoenix Processor
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQPhoenixProcessor_Link_2L", 33764)]
+        MDU_2Link_PhoenixProcessor = 135725313,
+
+        /// <summary>
+        /// MDU 1-Link Phoenix Processor
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQPhoenixProcessor_Link_1L", 33763)]
+        MDU_1Link_PhoenixProcessor = 135725569,
+
+        /// <summary>
+        /// Quantum PegasusLink Phoenix Processor
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQSUPhoenixProcessor_Link_PL", 33773)]
+        Quantum_PegasusLink_PhoenixProcessor = 135397633,
+
+        /// <summary>
+        /// Quantum PegasusLink Phoenix Processor-ETSI
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQSUPhoenixProcessor_Link_PL", 33773)]
+        Quantum_PegasusLink_PhoenixProcessor_ETSI = 135397889,
+
+        /// <summary>
+        /// Quantum 2L2E Phoenix Processor
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQSUPhoenixProcessor_2L2E", 33768)]
+        Quantum_2L2E_PhoenixProcessor = 135463169,
+
+        /// <summary>
+        /// Quantum 2L1E Phoenix Processor
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQSUPhoenixProcessor_2L1E", 33767)]
+        Quantum_2L1E_PhoenixProcessor = 135463681,
+
+        /// <summary>
+        /// Quantum 1L2E Phoenix Processor/EU
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQSUPhoenixProcessor_1L2E", 33766)]
+        Quantum_1L2E_PhoenixProcessor = 135463425,
+
+        /// <summary>
+        /// Quantum 1L1E Phoenix Processor/EU
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQSUPhoenixProcessor_1L1E", 33765)]
+        Quantum_1L1E_PhoenixProcessor = 135463937,
+
+        /// <summary>
+        /// myRoom 2-Link Phoenix Processor
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQSHospitalityProcessor_Link_2L", 33770)]
+        MyRoom_2Link_PhoenixProcessor = 135594241,
+
+        /// <summary>
+        /// myRoom 1-Link Phoenix Processor
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksQSHospitalityProcessor_Link_1L", 33769)]
+        MyRoom_1Link_PhoenixProcessor = 135594497,
+
+        /// <summary>
+        /// myRoom Hotel Integration Appliance
+        /// </summary>
+        [I18NInformation("HomeWorksQS.MyRoomHotel_Integration_Appliance", 36726)]
+        MyRoom_Hotel_Integration_Appliance = 135528705,
+
+        /// <summary>
+        /// Janus Processor MyRoom XC
+        /// </summary>
+        [I18NInformation("Janus.JanusProcessor_MyRoomXC_US", 37268)]
+        JanusProcessorMyRoomXC_US = 135921921,
+
+        /// <summary>
+        /// Janus Processor MyRoom XC UK/EU
+        /// </summary>
+        [I18NInformation("Janus.JanusProcessor_MyRoomXC_UKEU", 37269)]
+        JanusProcessorMyRoomXC_UK_EU = 135922177,
+
+        /// <summary>
+        /// Janus Processor MyRoom XC IN
+        /// </summary>
+        [I18NInformation("Janus.JanusProcessor_MyRoomXC_IN", 37671)]
+        JanusProcessorMyRoomXC_IN = 135922433,
+
+        /// <summary>
+        /// Janus Processor MyRoom XC SG
+        /// </summary>
+        [I18NInformation("Janus.JanusProcessor_MyRoomXC_SG", 37696)]
+        JanusProcessorMyRoomXC_SG = 135922689,
+
+        /// <summary>
+        /// Janus Processor MyRoom XC Asia
+        /// </summary>
+        [I18NInformation("Janus.JanusProcessor_MyRoomXC_Asia", 37695)]
+        JanusProcessorMyRoomXC_Asia = 135922945,
+
+        /// <summary>
+        /// Inline Dimmer
+        /// </summary>
+        [I18NInformation("RadioRA2.InLineDimmer", 30515)]
+        InLineDimmer = 72155393,
+
+        /// <summary>
+        /// InlineSwitch (Unused)
+        /// </summary>
+        [I18NInformation("RadioRA2.InlineSwitch", 30522)]
+        InlineSwitch = 72286465,
+
+        /// <summary>
+        /// InlineRA2Switch
+        /// </summary>
+        [I18NInformation("RadioRA2.InlineRA2Switch", 30522)]
+        InlineRA2Switch = 72220929,
+
+        /// <summary>
+        /// Inline Dimmer RA3 UK
+        /// </summary>
+        [I18NInformation("RA3.InLineDimmerUK", 30515)]
+        InLineRA3DimmerUK = 74055937,
+
+        /// <summary>
+        /// InlineSwitch RA3 UK
+        /// </summary>
+        [I18NInformation("RA3.InLineSwitchUK", 30522)]
+        InlineRA3SwitchUK = 74121473,
+
+        /// <summary>
+        /// InlineFanControl
+        /// </summary>
+        [I18NInformation("RadioRA2.InlineFanControl", 36833)]
+        InlineFanControlRA3Models = 74187009,
+
+        /// <summary>
+        /// Device Id for InlineFanControl
+        /// </summary>
+        [I18NInformation("RadioRA2.InlineFanControl", 36833)]
+        InlineFanControl = 73990401,
+
+        /// <summary>
+        /// HomeWorksQS Wired Motor US
+        /// </summary>
+        [I18NInformation("HomeWorksQS.HomeWorksWiredMotorUS", 19362)]
+        DfcHWQSMotorUS = 101908737,
+
+        /// <summary>
+        /// Pegasus Chroma Bulb
+        /// </summary>
+        [I18NInformation("Pegasus.PegasusChromaBulb", 33067)]
+        PegasusChromaBulb = 453050625,
+
+        /// <summary>
+        /// Pegasus Chroma Linear
+        /// </summary>
+        [I18NInformation("Pegasus.PegasusChromaBulb", 19362)]
+        PegasusChromaLinear = 453116161,
+
+        /// <summary>
+        /// Pegasus Chroma Downlight
+        /// </summary>
+        [I18NInformation("Pegasus.PegasusChromaDownlight", 33066)]
+        PegasusChromaDownlight = 453181697,
+
+        /// <summary>
+        /// Pegasus Chroma Bulb
+        /// </summary>
+        [I18NInformation("ModelESN.PegasusChromaBulb", 37151)]
+        RobinBulb = 453247233,
+
+        /// <summary>
+        /// Tupperware
+        /// </summary>
+        [I18NInformation("ModelESN.PegasusChromaBulb", 36615)]
+        Tupperware = 453378305,
+
+        /// <summary>
+        /// Lumaris
+        /// </summary>
+        [I18NInformation("ModelESN.LumarisIntegration", 37260)]
+        Lumaris = 102367489,
+
+        /// <summary>
+        /// MultiChannelTapeController
+        /// </summary>
+        [I18NInformation("ModelESN.MultiChannelTapeController", 36724)]
+        MultiChannelTapeController = 102629633,
+
+        /// <summary>
+        /// Lumaris Panel
+        /// </summary>
+        [I18NInformation("ModelESN.LumarisIntegration", 37260)]
+        Orvis = 102695169,
+
+        /// <summary>
+        /// RF IO
+        /// </summary>
+        [I18NInformation("models.rfIO.toolboxName")]
+        RFIO = 102760705,
+
+        /// <summary>
+        /// Robin Trimkit
+        /// </summary>
+        [I18NInformation("ModelESN.PegasusChromaBulb", 37151)]
+        RobinTrimkit = 453443841,
+
+        /// <summary>
+        /// RaniaLamp
+        /// </summary>
+        [I18NInformation("ModelESN.RaniaLampIntegration", 36705)]
+        RaniaLamp = 453574913,
+
+        /// <summary>
+        /// Lumaris230VA20
+        /// </summary>
+        [I18NInformation("ModelESN.PegasusChromaBulb", 37151)]
+        Lumaris230VA20 = 453640449,
+
+        /// <summary>
+        /// Pegasus Green PHY Linear Interface
+        /// </summary>
+        [I18NInformation("Pegasus.GreenPHYLinearInterface", 33191)]
+        PegasusGreenPHYLinearInterface = 101974273,
+
+        /// <summary>
+        /// Janus Residential Processor
+        /// </summary>
+        [I18NInformation("Janus.JanusResidential", 33699)]
+        JanusProcessorResidential = 135790849,
+
+        /// <summary>
+        /// Janus Commercial Processor
+        /// </summary>
+        [I18NInformation("Janus.JanusCommercial", 33867)]
+        JanusProcessorCommercial = 135856385,
+
+        /// <summary>
+        /// Kit Kat Broadcast
+        /// </summary>
+        [I18NInformation("Janus.KitKatBroadcast", 33668)]
+        KitKatBroadcast = 102301953,
+
+        /// <summary>
+        /// Janus RA3
+        /// </summary>
+        [I18NInformation("Janus.JanusRadioRA3", 34150)]
+        JanusProcessorRA3 = 135987457,
+
+        /// <summary>
+        /// Janus RA3 UK
+        /// </summary>
+        [I18NInformation("Janus.JanusRadioRA3UK", 34150)]
+        JanusProcessorRA3_UK = 135987713,
+
+        /// <summary>
+        /// Janus Commercial UK/EU
+        /// </summary>
+        [I18NInformation("Janus.JanusCommercial", 33867)]
+        JanusProcessorCommercial_UK_EU = 135856641,
+
+        /// <summary>
+        /// Janus Commercial India
+        /// </summary>
+        [I18NInformation("Janus.JanusCommercial", 33867)]
+        JanusProcessorCommercialIndia = 135856897,
+
+        /// <summary>
+        /// Janus Commercial SG
+        /// </summary>
+        [I18NInformation("Janus.JanusCommercial_SG", 37704)]
+        JanusProcessorCommercial_SG = 135857153,
+
+        /// <summary>
+        /// Janus Commercial Asia
+        /// </summary>
+        [I18NInformation("Janus.JanusCommercial_Asia", 37705)]
+        JanusProcessorCommercial_Asia = 135857409,
+
+        /// <summary>
+        /// Janus Residential UK/EU
+        /// </summary>
+        [I18NInformation("Janus.JanusResidential", 33699)]
+        JanusProcessorResidential_UK_EU = 135791105,
+
+        /// <summary>
+        /// Janus Residential India
+        /// </summary>
+        [I18NInformation("Janus.JanusResidential_IN", 37693)]
+        JanusProcessorResidential_IN = 135791361,
+
+        /// <summary>
+        /// Janus Residential SG
+        /// </summary>
+        [I18NInformation("Janus.JanusResidential_SG", 37698)]
+        JanusProcessorResidential_SG = 135791617,
+
+        /// <summary>
+        /// Janus Residential Asia
+        /// </summary>
+        [I18NInformation("Janus.JanusResidential_Asia", 37697)]
+        JanusProcessorResidential_Asia = 135791873,
+
+        /// <summary>
+        /// HWQS PegasusLink Phoenix Processor UK/EU
+        /// </summary>
+        [I18NInformation(33772)]
+        HWQS_PegasusLink_PhoenixProcessor_UK_EU = 135266817,
+
+        /// <summary>
+        /// DarterDimmer
+        /// </summary>
+        [I18NInformation("ModelDarter.DarterWallDimmer", 34600)]
+        DarterDimmer = 73269505,
+
+        /// <summary>
+        /// DarterSwitch
+        /// </summary>
+        [I18NInformation("ModelDarter.DarterWallSwitch", 34601)]
+        DarterSwitch = 73335041,
+
+        /// <summary>
+        /// DarterWirelessKeypad
+        /// </summary>
+        [I18NInformation("ModelDarter.DarterWirelessKeypad", 34050)]
+        DarterKeypad = 19333377,
+
+        /// <summary>
+        /// DarterWirelessHybridKeypad
+        /// </summary>
+        [I18NInformation("ModelDarter.DarterWirelessHybridKeypad", 35293)]
+        DarterHybridKeypad = 19464449,
+
+        /// <summary>
+        /// Sunnata Fan Control
+        /// </summary>
+        [I18NInformation("ModelSunnata.SunnataFanControl", 36610)]
+        SunnataFanControl = 73859329,
+
+        /// <summary>
+        /// Hercules Integrated Controller
+        /// </summary>
+        [I18NInformation("ModelHercules.HerculesIntegratedController", 34683)]
+        [I18NInformation("ModelHercules.HerculesIntegratedController", 34944, TextFlavor.International)]
+        HerculesIntegratedController = 371589377,
+
+        /// <summary>
+        /// Hercules Integrated Controller with sensor
+        /// </summary>
+        [I18NInformation("ModelHercules.HerculesIntegratedControllerWithSensor", 34685)]
+        [I18NInformation("ModelHercules.HerculesIntegratedControllerWithSensor", 35585, TextFlavor.International)]
+        HerculesIntegratedControllerWithSensor = 371654913,
+
+        /// <summary>
+        /// Wireless daylight sensor
+        /// </summary>
+        [I18NInformation("ModelLed.WirelessDaylightSensor", 11027)]
+        Wireless_Daylight_Sensor = 101777665,
+
+        /// <summary>
+        /// Wireless Occupancy sensor
+        /// </summary>
+        [I18NInformation("ModelLed.OccupancyTransmitter", 37707), CompatibleDeviceClassTypes(CompatibleDeviceClassType = new[] { DeviceClass .RadioRA2OccupancySensor })]
+        OccupancyTransmitter = 402718977,
+
+        /// <summary>
+        /// InlineDimmerRA3
+        /// </summary>
+        [I18NInformation("RadioRA2.InLineDimmer", 30515)]
+        InLineDimmerRA3 = 72089857,
+
+        /// <summary>
+        /// QSN 0-to-10V Athena Model
+        /// </summary>
+        [I18NInformation("QSN.QSN010VAthena", 36500)]
+        QSNZeroToTenVoltAthena = 154206465,
+
+        /// <summary>
+        /// QSN Switching Athena Model
+        /// </summary>
+        [I18NInformation("QSN.QSNSwitchingAthena", 36501)]
+        QSNSwitchingAthena = 154272001,
+
+        /// <summary>
+        /// QSN 0-to-10V Residential Model
+        /// </summary>
+        [I18NInformation("QSN.QSN010VResidential", 36503)]
+        QSNZeroToTenVoltResi = 154337537,
+
+        /// <summary>
+        /// Basenji Shade Wired Protocol
+        /// </summary>
+        [I18NInformation("OtherModels.projBasenjiNTADisplayName", 36873)]
+        BasenjiShade = 51708161,
+
+        /// <summary>
+        /// Athena Interface for LEGACY panel
+        /// </summary>
+        [I18NInformation("OtherModels.AthenaInterfaceForLegacyPanel", 36960)]
+        AthenaInterfaceForLegacyPanel = 102498561,
+
+        /// <summary>
+        /// HomeWorks Interface for LEGACY panel
+        /// </summary>
+        [I18NInformation("OtherModels.HomeworksInterfaceForLegacyPanel", 36961)]
+        HomeworksInterfaceForLegacyPanel = 102564097,
+
+        /// <summary>
+        /// Dynamic keypad
+        /// </summary>
+        [I18NInformation("Lighting.BelridorDynamic", 12512)]
+        BelridorDynamic = 453509377,
+
+        /// <summary>
+        /// Viertie keypad
+        /// </summary>
+        [I18NInformation("QS.QSViertiKeypad", 11559)]
+        ViertiKeypad = 19726593,
+
+        /// <summary>
+        /// Viertie hybrid keypad
+        /// </summary>
+        [I18NInformation("QS.QSViertieHybridKeypad", 37283)]
+        ViertiHybridKeypad = 19595521,
+
+        /// <summary>
+        /// Viertie hybrid switch
+        /// </summary>
+        [I18NInformation("QS.QSViertieHybridSwitch", 37312)]
+        ViertiHybridSwitch = 19792129,
+
+        /// <summary>
+        /// QSN Switching Athena PWM Model
+        /// </summary>
+        [I18NInformation("QSN.QSNZeroToTenVoltSwitchingAthenaPWM", 37538)]
+        QSNAthenaSwitchingPWM = 154403073,
+
+        /// <summary>
+        /// QSN Switching Resi Pwm Model
+        /// </summary>
+        [I18NInformation("QSN.QSNZeroToTenVoltSwitchingResidentialPWM", 37538)]
+        QSNResiSwitchingPWM = 154468609,
+
+        /// <summary>
+        /// Hardwire Controller via AmbuLON
+        /// </summary>
+        [I18NInformation("Hardware.CoastalSourceControllerViaAmbuLON", 37667)]
+        CoastalSourceViaNode = 84345089,
+
+        /// <summary>
+        /// QS US Adaptive 5A / 100A
+        /// </summary>
+        [I18NInformation("DFC.DFCAdaptive5A", 18459)]
+        DfcAdaptive5A100 = 154536961,
+
+        /// <summary>
+        /// Daylight Transmitter
+        /// </summary>
+        [I18NInformation("ModelLed.DaylightTransmitter", 37733)]
+        DaylightTransmitter = 402784513,
+
+        /// <summary>
+        /// Line Powered Pico 2B
+        /// </summary>
+        [I18NInformation("RadioRA2.PICOseeTouchKeypad", 12879, TextFlavor.Residential, 9207)]
+        LinePoweredPico2B = 469827841,
+
+        /// <summary>
+        /// Line Powered Pico 2B for Russian hotels
+        /// </summary>
+        [I18NInformation("RadioRA2.PICOseeTouchKeypad", 12879, TextFlavor.Residential, 9207)]
+        LinePoweredPico2BRL = 469893377,
+
+        /// <summary>
+        /// Line Powered Pico 3B for Russian hotels
+        /// </summary>
+        [I18NInformation("RadioRA2.PICOseeTouchKeypad", 12879, TextFlavor.Residential, 9207)]
+        LinePoweredPico3BRL = 469958913,
+    }
+    #endregion
+}

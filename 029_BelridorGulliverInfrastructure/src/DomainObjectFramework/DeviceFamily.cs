@@ -1,0 +1,93 @@
+/*
+ * Names each device family as a byte; most members carry an I18NInformation attribute pointing at
+ * their display text. A family gives meaning to a DeviceProduct code, because product codes repeat
+ * from one group of products to the next. Values run upward in steps, but not all of them without
+ * gaps.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
+{
+    public enum DeviceFamily : byte
+    {
+        /// <summary>
+        /// Zero is the enum default, so a new field or default(DeviceFamily) reads as Unknown until
+        /// it is assigned.
+        /// </summary>
+        [I18NInformation(I18NStrings.txt_Unknown)]
+        Unknown = 0,
+
+        [I18NInformation(I18NStrings.txt_Keypad)]
+        Keypad = 1,
+
+        [I18NInformation(I18NStrings.txt_GrafikEyeControlStation)]
+        GrafikEye = 2,
+
+        [I18NInformation(I18NStrings.txt_Shade)]
+        Shade = 3,
+
+        [I18NInformation(I18NStrings.txt_Dimmer)]
+        Dimmer = 4,
+
+        [I18NInformation(I18NStrings.txt_Repeater)]
+        Repeater = 5,
+
+        [I18NInformation(I18NStrings.txt_ControlInterface)]
+        ControlInterface = 6,
+
+        [I18NInformation(I18NStrings.txt_Tester)]
+        Tester = 7,
+        [I18NInformation(I18NStrings.txt_Processor)]
+        Processor = 8,
+
+        [I18NInformation(I18NStrings.txt_Dfc)]
+        Dfc = 9,
+
+        [I18NInformation (I18NStrings.DeviceFamily_PowerPanel)]
+        PowerPanel = 10,
+        [I18NInformation(I18NStrings.DeviceFamily_HVAC)]
+        HVAC = 11,
+        [I18NInformation(I18NStrings.DeviceFamily_OMX_KeyPad)]
+        OMX_KeyPad = 12,
+        [I18NInformation(I18NStrings.DeviceFamily_OMX_QSG)]
+        OMX_QSG = 13,
+        [I18NInformation(I18NStrings.DeviceFamily_OMX_IC)]
+        OMX_IC =14,
+        [I18NInformation(I18NStrings.DeviceFamily_DBI)]
+        DBI =15,
+        [I18NInformation(I18NStrings.DeviceFamily_PowerPanel_CS2)]
+        PowerPanel_CS2 = 16,
+        [I18NInformation(I18NStrings.DeviceFamily_OMX_AV)]
+        OMX_AV =17,
+        [I18NInformation(I18NStrings.DeviceFamily_OMX_096)] //WPD display
+        OMX_096 =18,
+        [I18NInformation(I18NStrings.DeviceFamily_EcoBallast)] //WPD display
+        EcoBallast = 19,
+        [I18NInformation(I18NStrings.DeviceFamily_Touchscreen)] //WPD display
+        Touchscreen=20,
+        /// <summary>
+        /// The numbering skips from 20 to 22 and from 24 to 26. Casting the byte 21 or 25 to
+        /// DeviceFamily gives a value with no member, and its ToString is just the number.
+        /// </summary>
+        [I18NInformation(I18NStrings.DeviceFamily_RF_RELAY_MODULE)]
+        RFRelayModule = 22,
+        [I18NInformation(I18NStrings.txt_Slider)]
+        Slider = 23,
+        [I18NInformation(I18NStrings.DeviceFamily_WIRELESS_TRANSMITTER)]
+        WirelessTransmitter = 24,
+
+        /// <summary>
+        /// Legacy_GrafikEye and LightingDevice have no I18NInformation attribute, unlike the
+        /// members around them.
+        /// </summary>
+        Legacy_GrafikEye = 26,
+		LightingDevice = 27,
+        
+        /// <summary>
+        /// LinePoweredPico uses the same text id as Keypad, so both show the same text even though
+        /// their values, 28 and 1, differ.
+        /// </summary>
+        [I18NInformation(I18NStrings.txt_Keypad)]
+        LinePoweredPico = 28
+    }
+}

@@ -1,0 +1,25 @@
+/*
+ * Names the engraving order as a byte: standard, predefined or post-defined, each with display
+ * text.
+ */
+using System;
+
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
+{
+    //mirrors ENGRAVING_ORDER_TYPE_PARM enumeration in belridor/comck/ccklfix.h
+    //Version 2.0: Added extra engraving styles introduced for RingMaster Phase 2 Final
+    public enum EngravingOrderStyle : byte
+    {
+        /// <summary>
+        /// Unknown has no I18NInformation attribute. It is the value a zero-initialized field
+        /// holds.
+        /// </summary>
+        Unknown = 0,
+        [I18N.I18NInformation( I18N.I18NStrings.OrderStyle_Standard )]
+        Standard = 1,
+        [I18N.I18NInformation( I18N.I18NStrings.EngravingOrderStyle_Predefined )]
+        Predefined = 2,
+        [I18N.I18NInformation( I18N.I18NStrings.EngravingOrderStyle_PostDefined )]
+        PostDefined = 3
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * Chooses which exportable items a report uses: any item, or Hyperion settings only.
+ */
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
+{
+	/// <summary>
+	/// The type of exportable items to be used by the reports.
+	/// </summary>
+	public enum ExportableReportingOptions
+	{
+		Any = 0,
+		HyperionSettings = 1
+	}
+}

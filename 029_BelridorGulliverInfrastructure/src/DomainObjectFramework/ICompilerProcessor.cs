@@ -1,0 +1,19 @@
+/*
+ * Contract for one compile step: it has hooks run before and after compiling, a settable callback
+ * for progress changes, and a description that names the step.
+ */
+using System.ComponentModel;
+using Belridor.Gulliver.Infrastructure.ApplicationLifeCycle;
+using Belridor.Gulliver.Infrastructure.UiUpdate;
+
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
+{
+    public interface ICompilerProcessor
+    {
+        void OnBeforeCompile();
+        void OnAfterCompile();
+        ProgressStepChangedDelegate ProgressStepChangedCallBack { get; set; }
+
+        string Description { get; }
+    }
+}

@@ -1,0 +1,535 @@
+/*
+ * Maps each load type to a fixed number and uses attributes to attach its display texts, a paired
+ * LoadType with a number or string, allowed channels and feature flags. Each I18NInformation gives
+ * a text tag, optionally limited to one TextFlavor, so one member can show different wording per
+ * product flavour. A LoadType attribute's first argument is often another member, so many newer
+ * entries are grouped under an older kind. All of this exists only as attributes on the enum
+ * members, so reading a member's description means reflecting over those attributes.
+ */
+using Belridor.Gulliver.FeatureFlagServiceProvider;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.myBelridorService;
+
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
+{
+   /// <summary>
+   /// Values are set explicitly and skip numbers (6, 10, 15, 17 and 18 among others), so each
+   /// number belongs to its member alone. Casts and Json.NET's default integer output use these
+   /// numbers, so renumbering a member changes what they produce.
+   /// </summary>
+   public enum LoadType
+   {
+      /// <summary>
+      /// At 0, Unknown is the value of any LoadType field never assigned; it has an unflavoured tag
+      /// and a PCD tag but no LoadType pairing.
+      /// </summary>
+      [I18NInformation(NameTag = 6313)]
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 144)]
+      Unknown = 0,
+
+      /// <summary>
+      /// Gives one tag per flavour and names itself as its LoadType target; many of the older
+      /// members below follow this same pattern.
+      /// </summary>
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19038)]
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 14251)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 14233)]
+      [LoadType(LoadType.Incandescent, 21223)]
+      Incandescent = 1,
+
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19033)]
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 29403)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 825)]
+      [LoadType(LoadType.FluorescentDimmingBallast, 21258)]
+      FluorescentDimmingBallast = 2,
+
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19049)]
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 29404)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 829)]
+      [LoadType(LoadType.NeonColdCathode, 21228)]
+
+      NeonColdCathode = 3,
+
+      /// <summary>
+      /// Pairs a PCD tag with an unflavoured one and has no LoadType attribute, so it carries
+      /// display text only.
+      /// </summary>
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 148)]
+      [I18NInformation(NameTag = 830)]
+      NonDimmed = 4,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 149)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 823)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19028)]
+      [LoadType(LoadType.ElectronicLowVoltage, 21225)]
+      ElectronicLowVoltage = 5,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 151)]
+      [I18NInformation(NameTag = 824)]
+      Fan = 7,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 152)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 828)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19047)]
+      [LoadType(LoadType.Motor, 21259)]
+      Motor = 8,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 153)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 827)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19044)]
+      [LoadType(LoadType.MagneticLowVoltage, 21229)]
+      MagneticLowVoltage = 9,
+
+      /// <summary>
+      /// Has no LoadType attribute of its own, but FluorescentDimmingTuWire (108) names it as its
+      /// target.
+      /// </summary>
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 16951)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 16948)]
+      TuWireFluorescent = 11,
+
+      /// <summary>
+      /// Not paired itself, yet it is the target of both FluorescentDimmingZeroToTenVolt (100) and
+      /// LEDZeroToTenVolt (112).
+      /// </summary>
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 842)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19032)]
+      ZeroToTenVoltFluorescent = 12,
+
+      /// <summary>
+      /// Only an unflavoured tag is given, so every flavour shares the same text tag.
+      /// </summary>
+      [I18NInformation(NameTag = 14509)]
+      [LoadType(LoadType.PulseWidthModulated, 24525)]
+      PulseWidthModulated = 13,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 157)]
+      [I18NInformation(NameTag = 839)]
+      Tridonic1Fluorescent = 14,
+
+      /// <summary>
+      /// Unpaired, but LEDLinearPerceived, LEDDALILinear, LEDDALI and DALITenPercent all name it as
+      /// their LoadType target.
+      /// </summary>
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 159)]
+      [I18NInformation(NameTag = 821)]
+      DaliFluorescent = 16,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 162)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19024)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 815)]
+      AutoDetect = 19,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 163)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 13707)]
+      NonDimmedIncandescent = 20,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 29406)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13706)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19036)]
+      [LoadType(LoadType.NonDimmedFluorescent, 21230)]
+      NonDimmedFluorescent = 21,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 29408)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13709)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19050)]
+      [LoadType(LoadType.NonDimmedNeonColdCathode, 21231)]
+      NonDimmedNeonColdCathode = 22,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 29405)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13711)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19029)]
+      [LoadType(LoadType.NonDimmedElectronicLowVoltage, 21232)]
+      NonDimmedElectronicLowVoltage = 23,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 29407)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13708)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19045)]
+      [LoadType(LoadType.NonDimmedMagneticLowVoltage, 21233)]
+      NonDimmedMagneticLowVoltage = 24,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 29399)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 816)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19025)]
+      [LoadType(LoadType.CcoMaintainedIntegration, 21234)]
+      CcoMaintainedIntegration = 25,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 29401)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 817)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19027)]
+      [LoadType(LoadType.CcoPulsed, 21235)]
+      CcoPulsed = 26,
+
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 29402)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 822)]
+      [I18NInformation(NameTag = 170)]
+      [LoadType(LoadType.EcoSystemFluorescent, 21236)]
+      EcoSystemFluorescent = 27,
+
+      [I18NInformation(NameTag = 837)]
+      Qed = 28,
+
+      [I18NInformation(NameTag = 1830)]
+      TridonicFluorescentLogarithmicScale = 29,
+
+      [I18NInformation(NameTag = 1831)]
+      DaliFluorescentLogarithmicScale = 30,
+
+      [I18NInformation(NameTag = 1832)]
+      [LoadType(LoadType.TenToZeroVoltFluorescent, 21237)]
+      TenToZeroVoltFluorescent = 31,
+
+      [I18NInformation(NameTag = 1833)]
+      NonDimmed4060 = 32,
+
+      [I18NInformation(NameTag = 13710)]
+      NonDimmedLOFO = 33,
+
+      [I18NInformation(NameTag = 1853)]
+      Eco10 = 34,
+
+      [I18NInformation(NameTag = 23193)]
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 3278)]
+      EcoSystemNonDimmed = 35,
+
+      [I18NInformation(NameTag = 3515)]
+      QSShade = 36,
+
+      /// <summary>
+      /// Its LoadType number 21234 is the same as CcoMaintainedIntegration's, so looking up a
+      /// member from that number alone finds two.
+      /// </summary>
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 29400)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19026)]
+      [LoadType(LoadType.CcoMaintainedLighting, 21234)]
+      CcoMaintainedLighting = 37,
+
+      [I18NInformation(NameTag = 3890)]
+      EcoSystemBallastModule = 38,
+
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19046)]
+      [LoadType(LoadType.NonDimmedMetalHalide, 21260)]
+      NonDimmedMetalHalide = 40,
+
+      [I18NInformation(NameTag = 10804)]
+      DaliEmergency = 41,
+
+      [I18NInformation(NameTag = 34969)]
+      [LoadType(LoadType.DMX1ChannelLighting, 21256)]
+      DaliEmergencyUnit = 42,
+
+      [I18NInformation(NameTag = 11684)]
+      [LoadType(LoadType.DMX1ChannelLighting, 21240)]
+      DMX1ChannelLighting = 43,
+
+      [I18NInformation(NameTag = 11685)]
+      [LoadType(LoadType.DMX3ChannelLighting, 21241)]
+      DMX3ChannelLighting = 44,
+
+      /// <summary>
+      /// Shares 21240 with DMX1ChannelLighting (43), though each names itself as the target.
+      /// </summary>
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19256)]
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 11686)]
+      [LoadType(LoadType.DMX1ChannelIntegration, 21240)]
+      DMX1ChannelIntegration = 45,
+
+      [I18NInformation(NameTag = 13019)]
+      [LoadType(LoadType.HeatingVentilationAirConditioning, 26694)]
+      HeatingVentilationAirConditioning = 48,
+
+      [I18NInformation(NameTag = 15548)]
+      VenetianBlind = 49,
+
+      [I18NInformation(NameTag = 23018)]
+      HorizontalSheerBlind = 53,
+
+      [I18NInformation(NameTag = 25667)]
+      [LoadType(LoadType.Receptacle20A, 29785)]
+      Receptacle20A = 54,
+
+      /// <summary>
+      /// Names EcoSystemFluorescent as its target and reuses its own text tag 34523 as the paired
+      /// number.
+      /// </summary>
+      [LoadType(LoadType.EcoSystemFluorescent, 34523)]
+      [I18NInformation(NameTag = 34523)]
+      HomeWorksDigital = 57,
+
+      [LoadType(LoadType.LumarisDaylightWhiteTune, 36086)]
+      [I18NInformation(NameTag = 36069)]
+      LumarisDaylightWhiteTune = 58,
+
+      /// <summary>
+      /// Gated by a feature flag and with no LoadType pairing; its only other attribute is the
+      /// display tag.
+      /// </summary>
+      [FeatureFlagTypeAttribute(FeatureFlagType.OrlunaFloorWash)]
+      [I18NInformation(NameTag = 37562)]
+      OrlunaFloorWashFixture = 59,
+
+      /// <summary>
+      /// Restricted to the Oblania channel type alone.
+      /// </summary>
+      [I18NInformation(NameTag = 33776)]
+      [Channel(ChannelTypes.Oblania)]
+      KNET = 92,
+
+      /// <summary>
+      /// ChannelTypes values are combined with a bitwise OR, so this member carries the set {LDB,
+      /// Oblania} in a single value.
+      /// </summary>
+      [I18NInformation(NameTag = 36782)]
+      [Channel(ChannelTypes.LDB | ChannelTypes.Oblania)]
+      OblaniaLinear = 93,
+
+      /// <summary>
+      /// Allows six channel types, combined into one value; CommmyRoom is used exactly as it is
+      /// named.
+      /// </summary>
+      [I18NInformation(NameTag = 32790)]
+      [Channel(ChannelTypes.LDB | ChannelTypes.DesQuantum | ChannelTypes.CommQuantum | ChannelTypes.CommmyRoom | ChannelTypes.HWQSAll | ChannelTypes.RA2All)]
+      Oblania = 94,
+
+      /// <summary>
+      /// Uses 13694 as its paired number, just as LEDLinearPerceived and LEDDALI do, but with a
+      /// different target (LEDDALIWhiteTune), so that number does not fix the target.
+      /// </summary>
+      [I18NInformation(NameTag = 30829)]
+      [LoadType(LoadType.LEDDALIWhiteTune,13694)]
+      LEDLinearPerceivedWhiteTune = 95,
+
+      [I18NInformation(NameTag = 30830)]
+      [LoadType(LoadType.DaliFluorescent,13694)]
+      LEDLinearPerceived = 96,
+
+      /// <summary>
+      /// The chain runs two steps: this member names LEDConstantVoltage (143), which in turn names
+      /// EcoSystemFluorescent (27).
+      /// </summary>
+      [LoadType(LoadType.LEDConstantVoltage, 29390)]
+      [I18NInformation(NameTag = 29390)]
+      LEDEcoSystemPointOnePercent = 97,
+
+      [LoadType(LoadType.DaliFluorescent, 30542)]
+      [I18NInformation(NameTag = 30542)]
+      LEDDALILinear = 98,
+
+      [LoadType(LoadType.LEDDALIWhiteTune, 30443)]
+      [I18NInformation(NameTag = 30443)]
+      LEDDALILinearWhiteTune = 99,
+
+      /// <summary>
+      /// From here onward, members mostly name an older member as their target; for example,
+      /// LEDForwardPhase (117) names Incandescent (1) and LEDReversePhase (119) names
+      /// ElectronicLowVoltage (5).
+      /// </summary>
+      [LoadType(LoadType.ZeroToTenVoltFluorescent, 21243)]
+      [I18NInformation(NameTag = 13718)]
+      FluorescentDimmingZeroToTenVolt = 100,
+
+      [LoadType(LoadType.TuWireFluorescent, 21245)]
+      [I18NInformation(NameTag = 19037)]
+      FluorescentDimmingTuWire = 108,
+
+      /// <summary>
+      /// Names Tridonic1Fluorescent as its target and gives a separate tag for each flavour.
+      /// </summary>
+      [LoadType(LoadType.Tridonic1Fluorescent, 21246)]
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 19259)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19257)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 19183)]
+      FluorescentDSI = 110,
+
+      [LoadType(LoadType.NonDimmedIncandescent, 21247)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19023)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13728)]
+      IncandescentHalogenNonDim = 111,
+
+      [LoadType(LoadType.ZeroToTenVoltFluorescent, 21248)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19039)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13725)]
+      LEDZeroToTenVolt = 112,
+
+      [LoadType(LoadType.FluorescentDimmingBallast, 21249)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19040)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13693)]
+      LEDThreeWire = 113,
+
+      [LoadType(LoadType.DaliFluorescent, 13694)]
+      [I18NInformation(NameTag = 13694)]
+      LEDDALI = 114,
+
+      [LoadType(LoadType.EcoSystemFluorescent, 21251)]
+      [I18NInformation(NameTag = 13696)]
+      LEDEcoSystem = 116,
+
+      [LoadType(LoadType.Incandescent, 21252)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19041)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13697)]
+      LEDForwardPhase = 117,
+
+      [LoadType(LoadType.NonDimmedIncandescent, 21253)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19043)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13698)]
+      LEDNonDim = 118,
+
+      [LoadType(LoadType.ElectronicLowVoltage, 21254)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19042)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13699)]
+      LEDReversePhase = 119,
+
+      [LoadType(LoadType.DaliFluorescent, 21255)]
+      [I18NInformation(NameTag = 13736)]
+      DALITenPercent = 122,
+
+      [LoadType(LoadType.DaliEmergency, 34974)]
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 34970)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19258)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13739)]
+      DALIEmergencyTenPercent = 125,
+
+      /// <summary>
+      /// Uses the string form of LoadType rather than a number, and its target Fan has no LoadType
+      /// attribute of its own.
+      /// </summary>
+      [LoadType(LoadType.Fan,"FSQ")]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19031)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13701)]
+      FanSpeedQuiet = 127,
+
+      [LoadType(LoadType.FanExhaust, 26786)]
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 22049)]
+      [I18NInformation(Flavor = TextFlavor.LeapGUI, NameTag = 13742)]
+      FanExhaust = 128,
+
+      /// <summary>
+      /// Both AutoDetect variants use the string form, with AutoDetect as the target and the
+      /// member's own name as the string.
+      /// </summary>
+      [LoadType(LoadType.AutoDetect, "AutoDetectWithLedDriver")]
+      [I18NInformation(NameTag = 15097)]
+      AutoDetectWithLedDriver = 131,
+
+      [LoadType(LoadType.AutoDetect, "AutoDetectWithCfl")]
+      [I18NInformation(NameTag = 15277)]
+      AutoDetectWithCfl = 132,
+
+      [I18NInformation(NameTag = 19051)]
+      Relay = 133,
+
+      [I18NInformation(Flavor = TextFlavor.QSGUI, NameTag = 19048)]
+      [LoadType(LoadType.NonDimmedMotor, 21244)]
+      NonDimmedMotor = 134,
+
+      [LoadType(LoadType.HeatingVentilationAirConditioning,"HeatingVentilationAirConditioning")]
+      [I18NInformation(NameTag = 16713)]
+      HoneywellThermostat = 135,
+
+      [I18NInformation(NameTag = 21020)]
+      CREE_LR_LED_LOAD_TYPE=136,
+
+      /// <summary>
+      /// Same target and number (FluorescentDimmingBallast, 21249) as LEDThreeWire (113), so the
+      /// two pairings cannot be told apart.
+      /// </summary>
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 21273)]
+      [I18NInformation(NameTag = 23625)]
+      [LoadType(LoadType.FluorescentDimmingBallast, 21249)]
+      LEDHiLume = 137,
+
+      /// <summary>
+      /// Same pairing (Incandescent, 21252) as LEDForwardPhase, and its PCD tag 28511 is also the
+      /// unflavoured tag of HiLumeASeriesLTELEDDriver2Wire.
+      /// </summary>
+      [LoadType(LoadType.Incandescent, 21252)]
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 28511)]
+      [I18NInformation(NameTag = 25003)]
+      LEDBelridorASeries = 138,
+
+
+      [LoadType(LoadType.AutoDetect, "HiLumeASeriesLTELEDDriver2Wire")]
+      [I18NInformation(NameTag = 28511)]
+      HiLumeASeriesLTELEDDriver2Wire = 141,
+
+      /// <summary>
+      /// Shows the same PCD and unflavoured tags as LEDHiLume, so both display the same text, yet
+      /// its target is AutoDetect rather than FluorescentDimmingBallast.
+      /// </summary>
+      [LoadType(LoadType.AutoDetect, "HiLumeASeriesLTELEDDriver3wire")]
+      [I18NInformation(Flavor = TextFlavor.PCD, NameTag = 21273)]
+      [I18NInformation(NameTag = 23625)]
+      HiLumeASeriesL3DLEDDriver3Wire = 142,
+
+      [LoadType(LoadType.EcoSystemFluorescent, 27880)]
+      [I18NInformation(NameTag = 27734)]
+      LEDConstantVoltage = 143,
+
+      [LoadType(LoadType.LEDZeroToTenVoltWhiteTune, 30662)]
+      [I18NInformation(NameTag = 28503)]
+      LEDZeroToTenVoltWhiteTune = 144,
+
+      [LoadType(LoadType.DMX1ChannelLightingWhiteTune, 28890)]
+      [I18NInformation(NameTag = 28890)]
+      DMX1ChannelLightingWhiteTune = 145,
+
+      [LoadType(LoadType.LEDEcoSystemWhiteTune, 30715)]
+      [I18NInformation(NameTag = 28505)]
+      LEDEcoSystemWhiteTune = 146,
+
+      [LoadType(LoadType.LEDDALIWhiteTune, 29753)]
+      [I18NInformation(NameTag = 29753)]
+      LEDDALIWhiteTune = 147,
+
+      /// <summary>
+      /// These two members carry no attributes, so any attribute lookup on them finds nothing: no
+      /// text, no pairing, no channel and no flag.
+      /// </summary>
+      SpectrumLighting = 148,
+
+      SawDust = 149,
+
+      [LoadType(LoadType.DALICCTOnly, 34041)]
+      [I18NInformation(NameTag = 34041)]
+      DALICCTOnly = 150,
+      /// <summary>
+      /// Shares 36086 with LumarisDaylightWhiteTune (58) but names itself as target and uses a
+      /// different text tag.
+      /// </summary>
+      [LoadType(LoadType.LumarisSoftWhiteTune,36086)]
+      [I18NInformation(NameTag = 36068)]
+      LumarisSoftWhiteTune=151,
+
+      [LoadType(LoadType.LEDZeroToTenVoltElecOff, 36618)]
+      [I18NInformation(NameTag = 36418)]
+      LEDZeroToTenVoltElecOff = 152,
+
+      [LoadType(LoadType.BelridorDynamic, 36705)]
+      [I18NInformation(NameTag = 36705)]
+      BelridorDynamic = 153,
+
+      /// <summary>
+      /// Shares 36705 with BelridorDynamic (153), each naming itself as target.
+      /// </summary>
+      [LoadType(LoadType.LumarisColorTunableLight, 36705)]
+      [I18NInformation(NameTag = 38092)]
+      LumarisColorTunableLight = 154,
+
+      /// <summary>
+      /// Carries two feature-flag attributes, which compiles only because that attribute permits
+      /// multiple uses; the member has no LoadType pairing.
+      /// </summary>
+      [FeatureFlagTypeAttribute(FeatureFlagType.BusLineVoltage)]
+      [FeatureFlagTypeAttribute(FeatureFlagType.Lumaris)]
+      [I18NInformation(NameTag = 37729)]
+      LumarisTunableWhite = 155,
+
+      /// <summary>
+      /// As the last member it has no trailing comma, and any new member must add one and take an
+      /// unused explicit number.
+      /// </summary>
+      [FeatureFlagTypeAttribute(FeatureFlagType.LowLumenTape)]
+      [I18NInformation(NameTag = 37340)]
+      RaniaLowLumenTape = 156
+   }
+}

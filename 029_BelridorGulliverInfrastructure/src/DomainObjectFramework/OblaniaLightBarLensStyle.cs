@@ -1,0 +1,20 @@
+/*
+ * Lens styles numbered 0 to 3 in declaration order; None shares localisation key 192 with the trim
+ * enum's None.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
+{
+    public enum OblaniaLightBarLensStyle
+    {
+        [I18NInformation(192)]
+        None,
+        [I18NInformation(34665)]
+        HighOutput,
+        [I18NInformation(34666)]
+        UniformLens,
+        [I18NInformation(34667)]
+        LongRun
+    }
+}

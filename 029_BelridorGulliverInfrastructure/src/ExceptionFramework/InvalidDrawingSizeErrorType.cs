@@ -1,0 +1,11 @@
+/*
+ * Reasons a drawing is rejected: it is too large, or it has more than one page.
+ */
+namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
+{
+    public enum InvalidDrawingSizeErrorType
+    {
+        FileTooLarge,
+        MultiPageFile,
+    }
+}

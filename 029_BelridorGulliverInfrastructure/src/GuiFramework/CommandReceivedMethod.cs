@@ -1,0 +1,9 @@
+/*
+ * Delegate with the same shape as ICommandReceiver.CommandReceived; sender defaults to null when
+ * omitted.
+ */
+namespace Belridor.Gulliver.Infrastructure.GuiFramework
+{
+    using RuntimeDomainObjectFramework;
+    public delegate void CommandReceivedMethod(IncomingCommandValue command, object sender = null);
+}

@@ -1,0 +1,22 @@
+/*
+ * Stages of a long-running process, marked Serializable so a stage value can be serialized; None
+ * is zero.
+ */
+using System;
+
+namespace Belridor.Gulliver.Infrastructure.ProgressNotifier
+{
+    /// <summary>
+    /// Indicates location in process.
+    /// </summary>
+    [Serializable()]
+    public enum ProgressStage
+    {
+        None,
+        Initializing,
+        Converting,
+        Loading,
+        Merging,
+        Unloading
+    }
+}

@@ -1,0 +1,19 @@
+/*
+ * Off or On byte value for a device component's identify state; each value is tagged with a
+ * localized text id.
+ */
+namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
+{
+    using Belridor.Gulliver.Infrastructure.I18N;
+
+    public enum DeviceComponentIdentifyEnum : byte
+    {
+        /// <summary>Off (16646)</summary>
+        [I18NInformation(16646)]
+        Off = 0x00,
+
+        /// <summary>On (16645)</summary>
+        [I18NInformation(16645)]
+        On = 0x01
+    }
+}

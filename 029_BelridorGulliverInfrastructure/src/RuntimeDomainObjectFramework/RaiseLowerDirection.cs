@@ -1,0 +1,32 @@
+/*
+ * Raise/lower command directions with localized text ids. Unknown is -1, so the zero default of
+ * this enum is Lower rather than Unknown.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
+{
+    public enum RaiseLowerDirection
+    {
+        [I18NInformation(16647)] //"Unknown")
+        Unknown = -1,
+        [I18NInformation(16649)] //"Lower")
+        Lower = 0,
+        [I18NInformation(16648)] //"Raise")
+        Raise = 1,
+        /// <summary>
+        /// RaiseFromOff keeps the Raise text as its plain entry. A second attribute adds a separate
+        /// text id under a TextFlavor cast from an integer.
+        /// </summary>
+        [I18NInformation(16648)]
+        [I18NInformation((TextFlavor)78, 21308)] //"Raise From Off")
+        RaiseFromOff = 2,
+        [I18NInformation(16648)]
+        [I18NInformation((TextFlavor)78, 20932)] //"Lower To Low End")
+        Lower_To_Low_End = 4,
+        [I18NInformation(16649)] //"JogToLatch")
+        JogToLatch = 32,
+        [I18NInformation(16647)] //"Jog")
+        Jog = 64
+    }
+}

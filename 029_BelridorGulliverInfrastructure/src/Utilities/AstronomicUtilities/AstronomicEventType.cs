@@ -1,0 +1,21 @@
+/*
+ * Gives sunrise and sunset fixed codes and localized names through I18NInformation attributes.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
+{
+    public enum AstronomicEventType
+    {
+        /// <summary>
+        /// Written as 0000, but the value is plain 0.
+        /// </summary>
+        Unknown = 0000,
+
+        [I18NInformation(I18NStringIDs.Sunrise)]
+        Sunrise = 2000,
+
+        [I18NInformation(I18NStringIDs.Sunset)]
+        Sunset = 2001
+    }
+}

@@ -1,0 +1,20 @@
+/*
+ * Contract for identified, named objects that write themselves into export XML beneath a given
+ * parent node.
+ */
+using System.Xml;
+
+namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
+{
+    public interface INodeObject
+    {
+        long Id { get; }
+
+        string Key { get; }
+
+        string ObjectName { get; set; }
+
+        string DisplayName { get; }
+        void WriteToExport(XmlNode parentNode);
+    }
+}

@@ -1,0 +1,13 @@
+/*
+ * Empty concrete subclass of the abstract AreaModelView, which the ProxiedBy attribute names as
+ * its proxy type.
+ */
+using Belridor.Gulliver.ModelViews.Delegates;
+
+namespace Belridor.Gulliver.ModelViews
+{
+    public class AreaProxy : Belridor.Gulliver.ModelViews.AreaModelView
+    {
+
+    }
+}

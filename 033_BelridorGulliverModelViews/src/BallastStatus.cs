@@ -1,0 +1,20 @@
+/*
+ * Ballast states as bit flags that combine with |; Unknown, at 0, means no flag is set.
+ */
+using System;
+
+namespace Belridor.Gulliver.ModelViews
+{
+	[Flags]
+	public enum BallastStatus
+	{
+		Unknown = 0,
+		Connected = 1,
+		HardwareFailure = 2,
+		LampFailure = 4,
+		NotAddressed = 8,
+		MIA = 16,
+		FirmwareUpgrade = 32,
+		Updating = 64
+	}
+}

@@ -1,0 +1,11 @@
+/*
+ * Pairs a link with an address on it; the address may be null.
+ */
+namespace Belridor.Torlanor.ModelViews.Utilities
+{
+    public struct WiredDimmerAssignedLinkInfo
+    {
+        public uint? AddressOnLink { get; set; }
+        public LinkModelView Link { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+/*
+ * Firmware activation states for a device, each tied by I18NInformation to the status string id in
+ * its trailing comment; None, at value 0, is the default.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.ModelViews
+{
+	public enum DeviceActivationStates
+	{
+		[I18NInformation(12056)] //IDS_MT_FIRMWARE_STATUS_NONE = 12056
+		None,
+
+		[I18NInformation(12038)] //IDS_MT_FIRMWARE_STATUS_FAILED = 12038
+		Failed,
+
+		[I18NInformation(12039)]//IDS_MT_FIRMWARE_STATUS_UPDATING = 12039
+		Updating,
+
+		[I18NInformation(18619)] //IDS_MT_FIRMWARE_STATUS_WAITING = 18619
+		Waiting,
+
+		[I18NInformation(12062)] //IDS_MT_FIRMWARE_STATUS_GOOD = 12062
+		Good
+	}
+}

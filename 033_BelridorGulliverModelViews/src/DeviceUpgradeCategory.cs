@@ -1,0 +1,16 @@
+/*
+ * Marks whether a device upgrade runs as a normal or a background upgrade, with None as the 0
+ * default for neither.
+ */
+namespace Belridor.Gulliver.ModelViews
+{
+    /// <summary>
+    /// Device upgrade category to indicate if it is normal or background upgrade
+    /// </summary> 
+    public enum DeviceUpgradeCategory
+    {
+        None,
+        Normal,
+        Background
+    }
+}

@@ -1,0 +1,28 @@
+/*
+ * Resolves the log downloader factory and the log uploader from a Unity container on every call.
+ * Container must be set before either Get method is used.
+ */
+using Belridor.Gulliver.CoreInfrastructure;
+using Microsoft.Practices.Unity;
+
+namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload.Factory
+{
+    public class ProcessorLogsDownloaderFactoryProvider : Singleton<ProcessorLogsDownloaderFactoryProvider>
+    {
+        private ProcessorLogsDownloaderFactoryProvider()
+        {
+        }
+
+        public IUnityContainer Container { private get; set; }
+
+        public IProcessorLogsDownloaderFactory GetProcessorLogsDownloadFactory()
+        {
+            return Container.Resolve<IProcessorLogsDownloaderFactory>();
+        }
+
+        public IProcessorLogsUploader GetProcessorLogsUploader()
+        {
+            return Container.Resolve<IProcessorLogsUploader>();
+        }
+    }
+}

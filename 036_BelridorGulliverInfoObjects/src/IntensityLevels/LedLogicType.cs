@@ -1,0 +1,113 @@
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+{
+    /// <summary>
+    /// This is the list of LedLogic.
+    /// It should be the same for all LCPs.
+    /// This code is dynamic based on the actual reference info
+    /// loaded from the server, so we can change the LedStates without
+    /// changing this code.
+    /// </summary>
+    public enum LedLogicType
+    {
+        /// <summary>
+        /// Unknown - LED logic is unknown.
+        /// Use LogicDefinedByComponents to support the system spec of
+        /// "defined by components".
+        /// </summary>
+        [I18NInformation(I18NLabels.Unknown)]
+        Unknown = 0,
+
+        /// <summary>
+        /// Room - Use the room to figure the LED
+        /// </summary>
+        [I18NInformation(I18NLabels.Room)]
+        Room = 1,
+
+        /// <summary>
+        /// Scene - Use the current scene to figure the LED
+        /// </summary>
+        [I18NInformation(I18NLabels.Scene)]
+        Scene = 2,
+
+        /// <summary>
+        /// Pathway - Use the pathway button
+        /// </summary>
+        [I18NInformation(I18NLabels.Pathway)]
+        Pathway = 3,
+
+        /// <summary>
+        /// Momentary - On when pressed.
+        /// </summary>
+        [I18NInformation(I18NLabels.MomentaryOnWhenPressed)]
+        MomentaryOnWhenPressed = 4,
+
+        /// <summary>
+        /// Light - Determined by a light, see RS232
+        /// </summary>
+        [I18NInformation(I18NLabels.ViaRS232)]
+        ViaRS232 = 5,
+
+        /// <summary>
+        /// Always On
+        /// </summary>
+        [I18NInformation(I18NLabels.AlwaysOn)]
+        AlwaysOn = 6,
+
+        /// <summary>
+        /// On,  while pressed, defaults to about zone
+        /// </summary>
+        [I18NInformation(I18NLabels.OnWhilePressed)]
+        OnWhilePressed = 7,
+
+        /// <summary>
+        /// For the fan on button: On when any fan on button is on and off when all fan off buttons are off
+        /// </summary>
+        [I18NInformation(I18NLabels.OnWhenAnyFanOnButtonIsOn)]
+        OnWhenAnyFanOnButtonIsOn = 8,
+
+        /// <summary>
+        /// For a shade, on while the shade is moving.
+        /// </summary>
+        [I18NInformation(I18NLabels.OnWhenMoving)]
+        OnWhenMoving = 9,
+
+        /// <summary>
+        /// Flash While Moving - for binary switches.
+        /// </summary>
+        [I18NInformation(I18NLabels.FlashWhileMoving)]
+        FlashWhileMoving = 10,
+
+        /// <summary>
+        /// This is for shade toggle buttons.  It is on when up
+        /// and off when down and off when off.
+        /// </summary>
+        [I18NInformation(I18NLabels.StateDependent)]
+        StateDependent = 11,
+
+        /// <summary>
+        /// Defined By Local Load - missing support in LCPs
+        /// </summary>        
+        [I18NInformation(I18NLabels.DefinedByLocalLoad)]
+        DefinedByLocalLoad = 13,
+
+        /// <summary>
+        /// Shade toggle: Rapid Flash While Moving
+        /// </summary>
+        [I18NInformation(I18NLabels.ShadeToggleRapidFlashWhileMoving)]
+        ShadeToggleRapidFlashWhileMoving = 14,
+
+        /// <summary>
+        /// Shade toggle: Flash While Moving
+        /// </summary>
+        [I18NInformation(I18NLabels.ShadeToggleFlashWhileMoving)]
+        ShadeToggleFlashWhileMoving = 15,
+
+        /// <summary>
+        /// Shade toggle: On While Moving
+        /// </summary>
+        [I18NInformation(I18NLabels.ShadeToggleOnWhileMoving)]
+        ShadeToggleOnWhileMoving = 16
+    }
+}

@@ -1,0 +1,23 @@
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+{
+    /// <summary>
+    /// This is the list of the LevelValues for the ContactClosureMaintained
+    /// controlType.
+    /// </summary>
+    public enum LevelValuesForContactClosureMaintainedControlType : int
+    {
+        /// <summary>
+        /// Open
+        /// </summary>
+        [I18NInformation(I18NLabels.Open)]
+        Open = 0,
+
+        /// <summary>
+        /// Close
+        /// </summary>
+        [I18NInformation(I18NLabels.Close)]
+        Close = 100
+    }
+}

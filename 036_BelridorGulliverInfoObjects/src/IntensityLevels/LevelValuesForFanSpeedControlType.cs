@@ -1,0 +1,40 @@
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+{
+    /// <summary>
+    /// Levels supported for the FanSpeed control type.
+    /// </summary>
+    public enum LevelValuesForFanSpeedControlType : int
+    {
+        /// <summary>
+        /// Off
+        /// </summary>
+        [I18NInformation(I18NLabels.Off)]
+        Off = 0,
+
+        /// <summary>
+        /// Low
+        /// </summary>
+        [I18NInformation(I18NLabels.Low)]
+        Low = 25,
+
+        /// <summary>
+        /// Medium
+        /// </summary>
+        [I18NInformation(I18NLabels.Medium)]
+        Medium = 50,
+
+        /// <summary>
+        /// MediumHigh
+        /// </summary>
+        [I18NInformation(I18NLabels.MediumHigh)]
+        MediumHigh = 75,
+
+        /// <summary>
+        /// High
+        /// </summary>
+        [I18NInformation(I18NLabels.High)]
+        High = 100,
+    }
+}

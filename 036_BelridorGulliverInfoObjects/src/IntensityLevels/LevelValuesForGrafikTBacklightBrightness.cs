@@ -1,0 +1,22 @@
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+{
+    /// <summary>
+    /// Levels supported for GrafikTbacklightBrightness.
+    /// </summary>
+    public enum LevelValuesForGrafikTBacklightBrightness : int
+    {
+        /// <summary>
+        /// Low
+        /// </summary>
+        [I18NInformation(I18NLabels.Low)]
+        Low = 128,
+
+        /// <summary>
+        /// High
+        /// </summary>
+        [I18NInformation(I18NLabels.High)]
+        High = 255,
+    }
+}

@@ -1,0 +1,28 @@
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+{
+    /// <summary>
+    /// Levels supported for ShadeGroupState controlType
+    /// </summary>
+    public enum LevelValuesForShadeGroupStateControlType : int
+    {
+        /// <summary>
+        /// Stop state
+        /// </summary>
+        [I18NInformation(I18NLabels.AllShadeStateStop)]
+        Stop = -2,
+
+        /// <summary>
+        /// Open state
+        /// </summary>
+        [I18NInformation(I18NLabels.AllShadeStateOpen)]
+        Open = -3,
+
+        /// <summary>
+        /// Close state
+        /// </summary>
+        [I18NInformation(I18NLabels.AllShadeStateClose)]
+        Close = -4,
+    }
+}

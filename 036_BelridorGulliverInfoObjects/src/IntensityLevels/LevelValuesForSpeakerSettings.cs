@@ -1,0 +1,18 @@
+namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+{
+    /// <summary>
+    /// Levels supported for speaker settings.
+    /// </summary>
+    public enum LevelValuesForSpeakerSettings : byte
+    {
+        /// <summary>
+        /// On
+        /// </summary>
+        On = 0,
+
+        /// <summary>
+        /// Off
+        /// </summary>
+        Off = 1
+    }
+}

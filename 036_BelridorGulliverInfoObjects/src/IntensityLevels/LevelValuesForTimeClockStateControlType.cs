@@ -1,0 +1,40 @@
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+{
+    /// <summary>
+    /// Levels supported for TimeClockState
+    /// </summary>
+    public enum LevelValuesForTimeClockStateControlType : int
+    {
+        /// <summary>
+        /// Disabled
+        /// </summary>
+        [I18NInformation(I18NLabels.TimeClockDisabled)]
+        Disabled = 1,
+
+        /// <summary>
+        /// DisabledUntilEndOfDay
+        /// </summary>
+        [I18NInformation(I18NLabels.DisabledUntilEndOfDay)]
+        DisabledUntilEndOfDay = 2,
+
+        /// <summary>
+        /// Enabled
+        /// </summary>
+        [I18NInformation(I18NLabels.TimeClockEnabled)]
+        Enabled = 4,
+
+        /// <summary>
+        /// EnabledAndRunMissedEvents
+        /// </summary>
+        [I18NInformation(I18NLabels.EnabledAndRunMissedEvents)]
+        EnabledAndRunMissedEvents = 5,
+
+        /// <summary>
+        /// EnabledAndRunLastEvent
+        /// </summary>
+        [I18NInformation(I18NLabels.EnabledAndRunLastEvent)]
+        EnabledAndRunLastEvent = 7,
+    }
+}

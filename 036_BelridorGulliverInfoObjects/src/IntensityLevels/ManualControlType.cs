@@ -1,0 +1,35 @@
+using System;
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+{
+    /// <summary>
+    /// This is the different types of manual control types.
+    /// </summary>
+    [FlagsAttribute]
+    public enum ManualControlType
+    {
+        /// <summary>
+        /// This should not happen.
+        /// </summary>
+        Unknown = 0,
+
+        /// <summary>
+        /// Wall control.
+        /// </summary>
+        [I18NInformation(I18NLabels.ManualControlTypeWallControl)]
+        WallControl = 1 << 0,
+
+        /// <summary>
+        /// Remote
+        /// </summary>
+        [I18NInformation(I18NLabels.ManualControlTypeRemote)]
+        Remote = 1 << 1,
+
+        /// <summary>
+        /// Touch Screen
+        /// </summary>
+        [I18NInformation(I18NLabels.ManualControlTypeTouchScreen)]
+        TouchScreen = 1 << 2,
+    }
+}

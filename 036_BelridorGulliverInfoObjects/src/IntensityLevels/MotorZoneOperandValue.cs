@@ -1,0 +1,28 @@
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+{
+    /// <summary>
+    /// The valid operand values for MotorZoneOperand event.
+    /// </summary>
+    public enum MotorZoneOperandValue
+    {
+        /// <summary>
+        /// Raise command
+        /// </summary>
+        [I18NInformation(I18NLabels.RaiseMotorZone)]
+        Raise = 65279,
+
+        /// <summary>
+        /// Stop Command
+        /// </summary>
+        [I18NInformation(I18NLabels.AllShadeStateStop)]
+        Stop = 65283,
+
+        /// <summary>
+        /// Lower command
+        /// </summary>
+        [I18NInformation(I18NLabels.LowerMotorZone)]
+        Lower = 0
+    }
+}

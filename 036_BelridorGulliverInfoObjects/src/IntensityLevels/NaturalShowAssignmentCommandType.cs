@@ -1,0 +1,18 @@
+namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+{
+    /// <summary>
+    /// Enum specifying the type of Natural Show Assignment Command.
+    /// </summary>
+    public enum NaturalShowAssignmentCommandType
+    {
+        /// <summary>
+        /// Unknown is Invalid
+        /// </summary>
+        Unknown = -1,
+
+        /// <summary>
+        /// Natural Show Assignment Go To Load State
+        /// </summary>
+        NaturalShowAssignmentGoToLoadState
+    }
+}

@@ -1,0 +1,28 @@
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    /// <summary>
+    /// Represents the startup type for an add on service.
+    /// </summary>
+    public enum AddOnServiceParentType
+    {
+        /// <summary>
+        /// Pre Start Up Services
+        /// </summary>
+        [I18NInformation(34875)]
+        PreStartupServices = 0,
+
+        /// <summary>
+        /// Start Up Services
+        /// </summary>
+        [I18NInformation(34876)]
+        StartupServices = 1,
+
+        /// <summary>
+        /// Post Start Up Services
+        /// </summary>
+        [I18NInformation(34877)]
+        PostStartupServices = 2
+    }
+}

@@ -1,0 +1,76 @@
+/*
+ * Names the currencies used for retail prices and ties each one to localized text ids and to the
+ * sales channels it applies to. The members take 1 to 4 and 6 to 10, with 0 for an unknown
+ * currency.
+ */
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.myBelridorService;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    /// <summary>
+    /// Currency type of the retail pricing, this appends to the retail price
+    /// in the pricebook
+    /// </summary>
+    public enum CurrencyType
+    {
+        /// <summary>
+        /// Has no text id and no channel attribute.
+        /// </summary>
+        Unknown = 0,
+        /// <summary>
+        /// Has two text ids, a default one and one for the Label flavor, plus a channel value that
+        /// combines three channel flags with |.
+        /// </summary>
+        [I18NInformation(19734)]
+        [I18NInformation(TextFlavor.Label, 31824)]
+        [Channel(ChannelTypes.US | ChannelTypes.Design | ChannelTypes.PCDesigner)]
+        UnitedStatesDollar = 1,
+
+        [I18NInformation(19735)]
+        [I18NInformation(TextFlavor.Label, 31924)]
+        [Channel(ChannelTypes.Canada | ChannelTypes.Design | ChannelTypes.PCDesigner)]
+        CanadianDollar,
+
+        [I18NInformation(19736)]
+        [I18NInformation(TextFlavor.Label, 206)]
+        [Channel(ChannelTypes.UnitedKingdom)]
+        Pound,
+
+        /// <summary>
+        /// Value 4, with only a default text id and a single channel.
+        /// </summary>
+        [I18NInformation(19737)]
+        [Channel(ChannelTypes.Europe)]
+        Euro,
+
+        /// <summary>
+        /// Set explicitly to 6 after 4, so 5 has no member; the members after it run from 7 to 10.
+        /// </summary>
+        [I18NInformation(19738)]
+        [I18NInformation(TextFlavor.Label, 19658)]
+        [Channel(ChannelTypes.India)]
+        IndianRupee = 6,
+
+        [I18NInformation(19739)]
+        [I18NInformation(TextFlavor.Label, 19659)]
+        [Channel(ChannelTypes.Japan)]
+        JapaneseYen,
+
+        [I18NInformation(19740)]
+        [I18NInformation(TextFlavor.Label, 19660)]
+        [Channel(ChannelTypes.Brazil)]
+        BrazilianReal,
+
+        [I18NInformation(19741)]
+        [I18NInformation(TextFlavor.Label, 19661)]
+        [Channel(ChannelTypes.Mexico)]
+        MexicanPeso,
+
+        [I18NInformation(19742)]
+        [I18NInformation(TextFlavor.Label, 19662)]
+        [Channel(ChannelTypes.China)]
+        Renminbi
+    }
+}

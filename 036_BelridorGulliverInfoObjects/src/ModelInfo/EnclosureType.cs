@@ -1,0 +1,505 @@
+/*
+ * Lists the enclosure kinds the model distinguishes: interfaces, repeaters, processors, power
+ * supplies, panels, hubs and PowPak modules. Each may be tagged by I18NInformation with a text
+ * identifier that is either an IDS constant cast to int or a bare number. Every value is implicit,
+ * running from Unknown = 0 to QSShadePowerSupply30Panel = 94, so inserting a member shifts every
+ * later number. Many names repeat those in EnclosureDeviceType but sit at other positions, so a
+ * numeric cast between the two enums does not keep the name.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    /// <summary>
+    /// Enclosure Types
+    /// </summary>
+    public enum EnclosureType
+    {
+        /// <summary>
+        /// Unknown
+        /// </summary>
+        [I18NInformation((int)IDS.GUILLIVER_ENCLOSURE_TYPE_UNKNOWN)]
+        Unknown,
+
+        /// <summary>
+        /// Contact Closure Input/Output
+        /// </summary>
+        [I18NInformation((int)IDS.CCO_INTERFACE)]
+        ContactClosureInputOutput,
+
+        /// <summary>
+        /// Emergency Lighting Interface
+        /// </summary>
+        [I18NInformation((int)IDS.ENCLOSURE_DEVICE_TYPES_EMERGENCY_LIGHTING_INTERFACE)]
+        EmergencyLightingInterface,
+
+        /// <summary>
+        /// QS Shade Power Supply
+        /// </summary>
+        [I18NInformation((int)IDS.QS_SHADE_POWER_SUPPLY)]
+        QSShadePowerSupply10Panel,
+
+        /// <summary>
+        /// Highvoltage Control
+        /// </summary>
+        [I18NInformation((int)IDS.REPEATER_8_CCO_TL_HIGH_VOLTAGE_CONTROL)]
+        HighVoltageControl,
+
+        /// <summary>
+        /// Processor
+        /// </summary>
+        [I18NInformation(6208)]
+        Processor,
+
+        /// <summary>
+        /// Ballast
+        /// </summary>
+        [I18NInformation((int)IDS.GUILLIVER_BALLAST_DEFAULT_MODEL)]
+        Ballast,
+
+        /// <summary>
+        /// Digital Integration Interface
+        /// </summary>
+        [I18NInformation((int)IDS.GUILLIVER_DIGITAL_INTERFACE)]
+        DigitalIntegrationInterface,
+
+        /// <summary>
+        /// Muxrepeater
+        /// </summary>
+        [I18NInformation((int)IDS.PART_NUBMER_KIT_MUX_REPEATER)]
+        MuxRepeater,
+
+        /// <summary>
+        /// RF Main Repeater
+        /// </summary>
+        [I18NInformation((int)IDS.PART_NUBMER_KIT_MAIN_RF_REPEATER)]
+        MainRFRepeater,
+
+        /// <summary>
+        /// RF Repeater
+        /// </summary>
+        [I18NInformation((int)IDS.PART_NUBMER_KIT_RF_REPEATER)]
+        AuxiliaryRepeater,
+
+        /// <summary>
+        /// Visor Control Reciever
+        /// </summary>
+        [I18NInformation((int)IDS.INDS_VISOR_CONTROL_RECEIVER_DEVICE_TYPE)]
+        VisorControlReceiver,
+
+        /// <summary>
+        /// Digital Flourescent Controller
+        /// </summary>
+        [I18NInformation(10167)]
+        DigitalFlourescentController,
+
+        /// <summary>
+        /// QSShadeGroup
+        /// </summary>
+        [I18NInformation((int)IDS.ROOM_PROPERTIES_QSN_SHADE_GROUP)]
+        QSShadeGroup,
+
+        /// <summary>
+        /// QSM
+        /// </summary>
+        [I18NInformation((int)IDS.QSM)]
+        QSM,
+
+        /// <summary>
+        /// DMX512
+        /// </summary>
+        [I18NInformation(11888)]
+        Dmx,
+
+        /// <summary>
+        /// QS Power Supply
+        /// </summary>
+
+        [I18NInformation(14292)]
+        PlugInPowerSupply,
+
+        /// <summary>
+        /// HVACController is 17 and uses HVAC_CONTROLLER, a different identifier from the one on
+        /// EnclosureDeviceType.HVACController, which is 45 there.
+        /// </summary>
+        [I18NInformation((int)IDS.HVAC_CONTROLLER)]
+        HVACController,
+
+        /// <summary>
+        /// Enclosure Type - ESNProgrammingInterface
+        /// </summary>
+        [I18NInformation((int) IDS.ESN_PROGRAMMINGINTERFACE_ENCLOSURE_DEVICE_TYPE)]
+        ESNProgrammingInterface,
+
+        /// <summary>
+        /// Gets the part number kit set up.
+        /// </summary>
+        [I18NInformation((int) IDS.PART_NUMBER_KIT_SET_UP_ADAPTOR_KIT)]
+        SetUpKit,
+
+        /// <summary>
+        /// Gets the ati powerlink third party.
+        /// </summary>
+        [I18NInformation((int) IDS.ATI_POWERLINK_THIRD_PARTY)]
+        ThirdPartyDevice,
+
+        /// <summary>
+        /// Gets the QSDinRailPowerSupply.
+        /// </summary>
+        [I18NInformation((int) IDS.QS_DINRAIL_POWER_SUPPLY)]
+        DinRailPowerSupply,
+
+        /// <summary>
+        /// Gets the JBoxPowerSupply.
+        /// </summary>
+        [I18NInformation((int) IDS.JBOX_POWER_SUPPLY)]
+        JBoxPowerSupply,
+
+        /// <summary>
+        /// Gets the PowPakCCORelay.
+        /// </summary>
+        [I18NInformation((int) IDS.POWERPAK_CCO_RELAY)]
+        PowPakCCO,
+
+        /// <summary>
+        /// Gets the PowPakRelay.
+        /// </summary>
+        [I18NInformation((int) IDS.VCRX_STANZA_POWERPAK_RELAY_RELAY)]
+        PowPakRelay,
+
+        /// <summary>
+        /// Gets the PowPakEco.
+        /// </summary>
+        [I18NInformation((int) IDS.POWERPAK_0_10)]
+        PowPakEco,
+
+        /// <summary>
+        /// DeviceSpecificPowerSupply (26) has no member of the same name in EnclosureDeviceType.
+        /// </summary>
+        [I18NInformation((int) IDS.GUILLIVER_TITLE_DEVICE_SPECIFIC_POWERSUPPLY)]
+        DeviceSpecificPowerSupply,
+
+        /// <summary>
+        /// Gets the Third Party HVAC.
+        /// </summary>
+        [I18NInformation(18723)]
+        ThirdPartyHVACDevice,
+
+        /// <summary>
+        /// Cellular Access Point Plug In Power Supply
+        /// </summary>
+        [I18NInformation((int) IDS.CELLULAR_PACE_PLUG_IN_POWER_SUPPLY)]
+        CellularPlugInPowerSupply,
+
+        /// <summary>
+        /// Cellular Access Point Power Supply Panel
+        /// </summary>
+        [I18NInformation((int) IDS.CELLULAR_PACE_POWER_SUPPLY_PANEL)]
+        CellularPowerSupplyPanel,
+
+        /// <summary>
+        /// Gets the ATI lighting hub.
+        /// </summary>
+        [I18NInformation((int) IDS.ATI_LIGHTING_HUB)]
+        LightingHub,
+
+        /// <summary>
+        /// Gets the XP Panel.
+        /// </summary>
+        [I18NInformation((int) IDS.XP_PANEL_DEVICES)]
+        SoftSwitchPanel,
+
+        /// <summary>
+        /// Gets the GP Panel.
+        /// </summary>
+        [I18NInformation((int) IDS.ENCLOSURE_DEVICE_GP_PANEL)]
+        DimmingPanel,
+
+        /// <summary>
+        /// Gets the computer desktop.
+        /// </summary>
+        [I18NInformation((int) IDS.COMPUTER_DESKTOP)]
+        PCDesktop,
+
+        /// <summary>
+        /// Gets the PM Server.
+        /// </summary>
+        [I18NInformation((int) IDS.SERVER)]
+        Server,
+
+        /// <summary>
+        /// Gets the LV17 panel.
+        /// </summary>
+        [I18NInformation((int) IDS.LV_17_PANEL_ENGRAVING)]
+        LV17Panel,
+
+        /// <summary>
+        /// Gets the ATI QP2 lighting hub.
+        /// </summary>
+        [I18NInformation((int) IDS.QP2_LIGHTING_HUB_HOSTNAME)]
+        QP2LightingHub,
+
+        /// <summary>
+        /// Gets the LP panel.
+        /// </summary>
+        [I18NInformation((int) IDS.LP_DIMMING_PANEL_DEFAULT_NAME)]
+        LPDimmingPanel,
+
+        /// <summary>
+        /// Gets the Spec Grade Panel.
+        /// </summary>
+        [I18NInformation((int) IDS.SPEC_GRADE_PANEL)]
+        SpecGradePanel,
+
+        /// <summary>
+        /// Q96 Integrator
+        /// </summary>
+        [I18NInformation((int) IDS.QUANTUM_WIRED_SHADE_INTEGRATOR)]
+        Q96Integrator,
+
+        /// <summary>
+        /// Enclosure Type - QED Shade Group
+        /// </summary>
+        [I18NInformation((int) IDS.QED_SHADE_GROUP)]
+        QEDShadeGroup,
+
+        /// <summary>
+        /// Gets the ATI QP 4 lighting hub.
+        /// </summary>
+        [I18NInformation((int) IDS.QP4_LIGHTING_HUB_HOSTNAME)]
+        QP4LightingHub,
+
+        /// <summary>
+        /// PowerPack is 42 here while EnclosureDeviceType.PowerPack is 70, though both use
+        /// POWER_PACK_POWER_PACK.
+        /// </summary>
+        [I18NInformation((int) IDS.POWER_PACK_POWER_PACK)]
+        PowerPack,
+
+        /// <summary>
+        /// DoorbellQSM (43) carries no I18NInformation attribute, unlike QSM (14).
+        /// </summary>
+        DoorbellQSM,
+
+        /// <summary>
+        /// Gets the ATI DIN rail panel.
+        /// </summary>
+        [I18NInformation((int) IDS.ATI_DIN_RAIL_PANEL)]
+        DinRailPanel,
+
+        /// <summary>
+        /// Gets the ATI generic panel.
+        /// </summary>
+        [I18NInformation((int) IDS.ATI_GENERIC_PANEL)]
+        GenericPanel,
+
+        /// <summary>
+        /// PowerInterface (46) has a text identifier here, while the EnclosureDeviceType member of
+        /// the same name has none.
+        /// </summary>
+        [I18NInformation((int) IDS.ENCLOSURE_DEVICE_TYPES_POWER_INTERFACE)]
+        PowerInterface,
+
+        /// <summary>
+        /// ContactClosureInput
+        /// </summary>
+        [I18NInformation(321)]
+        HWIContactClosureInput,
+
+        /// <summary>
+        /// ContactClosureOutput
+        /// </summary>
+        [I18NInformation(24050)]
+        HWIContactClosureOutput,
+
+        /// <summary>
+        /// PowPakZeroToTen is 49 here and 77 in EnclosureDeviceType, with the same text identifier
+        /// in both.
+        /// </summary>
+        [I18NInformation((int)IDS.EHE_14_21_DEV_POWPAK_0_10)]
+        PowPakZeroToTen,
+
+        /// <summary>
+        /// myRoomProcessor (50) has no namesake in EnclosureDeviceType, whose only myRoom member is
+        /// myRoomDINRailPowerSupply.
+        /// </summary>
+        [I18NInformation((int)IDS.UI_MYROOM_PROCESSOR)]
+        myRoomProcessor,
+
+        /// <summary>
+        /// The pm server
+        /// </summary>
+        [I18NInformation((int)IDS.PM_SERVER)]
+        PMSServer,
+
+        /// <summary>
+        /// myRoom LumiTouch 16 Panel Device
+        /// </summary>
+        [I18NInformation((int)IDS.UI_MYROOM_LUMITOUCH_16_PANEL)]
+        myRoomLV16,
+
+        /// <summary>
+        /// myRoom Dimming Panel Device
+        /// </summary>
+        [I18NInformation((int)IDS.UI_MYROOM_DIMMING_PANEL)]
+        myRoomPanel,
+
+        /// <summary>
+        /// The PowPak Fluorescent Jack - 0-10V
+        /// </summary>
+        [I18NInformation(27244)]
+        PowPakFCJZeroToTen,
+
+        /// <summary>
+        /// The PowPak Fluorescent Jack - ECOSYSTEM
+        /// </summary>
+        [I18NInformation(27245)]
+        PowPakFCJEco,
+
+        /// <summary>
+        /// The PowPak 20A
+        /// </summary>
+        [I18NInformation(27245)]
+        PowPak20A,
+
+        /// <summary>
+        /// Gets the EnergiTriPak hub.
+        /// </summary>
+        [I18NInformation((int)IDS.ENERGIHUB_CONTROLLER)]
+        EnergiTriPakHub,
+
+        /// <summary>
+        /// The QS Din Rail Panel 
+        /// </summary>
+        [I18NInformation((int)IDS.QS_DIN_RAIL_PANEL_EDID)]
+        QSDinRailPanel,
+
+        /// <summary>
+        /// Networking Bridge
+        /// </summary>
+        [I18NInformation((int)IDS.NETWORKING_BRIDGE)]
+        BelridorConnectBridge,
+
+        /// <summary>
+        /// Programming Jack
+        /// </summary>
+        [I18NInformation((int)IDS.PROGRAMMING_JACK)]
+        ProgrammingJack,
+
+        /// <summary>
+        /// ATI Third Party Panel
+        /// </summary>
+        [I18NInformation((int)IDS.ATI_THIRD_PARTY_PANEL)]
+        ThirdPartyPanel,
+
+        /// <summary>
+        /// M.D.U Processor
+        /// </summary>
+        MDUProcessor,
+
+        /// <summary>
+        /// G.C.U Processor
+        /// </summary>
+        GCUProcessor,
+        /// <summary>
+        /// From MDUProcessor (62) through LimelightGatway (69) no member carries an I18NInformation
+        /// attribute, this one being 64. ViveServer (66) has a text identifier in
+        /// EnclosureDeviceType but none here.
+        /// </summary>
+        KiwiFixtureController,
+        EmergencyLoadController,
+        ViveServer,
+        PowPakDali,
+        IrvineViveHub,
+        LimelightGatway,
+
+        /// <summary>
+        /// LimelightRadioModule (70) and LimelightRadioSensorModule (71) use the same identifiers
+        /// as in EnclosureDeviceType, where they are 101 and 102.
+        /// </summary>
+        [I18NInformation((int)IDS.LIMELIGHT_RADIO_MODULE)]
+        LimelightRadioModule,
+
+        [I18NInformation((int)IDS.LIMELIGHT_RADIO_SENSOR_MODULE)]
+        LimelightRadioSensorModule,
+
+        /// <summary>
+        /// OblaniaN4Hub (72) and OblaniaN3 (73) share text identifiers with their EnclosureDeviceType
+        /// namesakes, which are 104 and 105.
+        /// </summary>
+        [I18NInformation((int)IDS.OBLANIA_N4_HUB)]
+        OblaniaN4Hub,
+
+        [I18NInformation((int)IDS.OBLANIA_N3)]
+        OblaniaN3,
+
+        /// <summary>
+        /// OblaniaFixtureController through PhoenixWirelessHub (74 to 76) carry no attribute. The
+        /// Phoenix lighting hub members here, 75, 78 and 80, have no namesake in
+        /// EnclosureDeviceType.
+        /// </summary>
+        OblaniaFixtureController,
+        PhoenixLightingHub2Link,
+        PhoenixWirelessHub,
+
+        [I18NInformation((int)IDS.PEGASUS_N3)]
+        PegasusN3,
+
+        PhoenixLightingHub1Link,
+
+        [I18NInformation((int)IDS.VIVE_INLINE_DIMMER)]
+        ViveInlineDimmer,
+
+        /// <summary>
+        /// PhoenixLightingHub2Link1Ethernet, Q_POE_Panel, JanusProcessor and LTEModem (80 to 83)
+        /// carry no attribute.
+        /// </summary>
+        PhoenixLightingHub2Link1Ethernet,
+        Q_POE_Panel,
+        JanusProcessor,
+        LTEModem,
+
+        /// <summary>
+        /// QSDinRailPanel120V (84) reuses the identifier of QSDinRailPanel (58), so the two show
+        /// the same text and differ only by value.
+        /// </summary>
+        [I18NInformation((int)IDS.QS_DIN_RAIL_PANEL_EDID)]
+        QSDinRailPanel120V,
+
+        PowPakPhaseControl,
+
+        [I18NInformation((int)IDS.KIT_KAT_POWER_SUPPLY)]
+        KitKatPowerSupply,
+
+        [I18NInformation((int)IDS.ATHENA_DIN_RAIL_PANEL_EDID)]
+        AthenaDinRailPanel,
+
+        [I18NInformation((int)IDS.HERCULES_INTEGRATED_CONTROLLER)]
+        HerculesIntegratedController,
+
+        /// <summary>
+        /// EmergencyPanel (89) and Q_POE_PNL_EM (90) carry no attribute.
+        /// </summary>
+        EmergencyPanel,
+        Q_POE_PNL_EM,
+
+        [I18NInformation((int)IDS.HOTEL_INTEGRATION_APPLIANCE)]
+        HotelIntegrationAppliance,
+
+        [I18NInformation((int)IDS.COASTAL_SOURCE_VIA_NODE)]
+        CoastalSourceViaNode,
+
+        /// <summary>
+        /// OrvisFloorWashController (93) has no attribute here, while its EnclosureDeviceType
+        /// counterpart has a numeric one.
+        /// </summary>
+        OrvisFloorWashController,
+
+        /// <summary>
+        /// QSShadePowerSupply30Panel is last at 94 and shares QS_SHADE_POWER_SUPPLY with
+        /// QSShadePowerSupply10Panel (3), so both shade power supply panels show the same text.
+        /// </summary>
+        [I18NInformation((int) IDS.QS_SHADE_POWER_SUPPLY)]
+        QSShadePowerSupply30Panel
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * Engraving fonts; Unknown is the zero default and carries no translation key.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    public enum EngravingFont
+    {
+        Unknown = 0,
+        [I18NInformation(15323)] Arial = 1,
+        [I18NInformation(208)] Helvetica = 2
+    }
+}

@@ -1,0 +1,404 @@
+/*
+ * Defines FamilyType, the list of device family categories the tool uses, from keypad lines and
+ * power panels to sensors, hubs and third-party equipment. Every member carries an I18NInformation
+ * attribute with two ResId values, the first being OP, QSTAR or PRODUCTS. Numbering is mostly
+ * implicit, counting up from Unknown at 0. Explicit values are pinned at BusSupply and from
+ * myRoomControlUnit onward, which leaves gaps at 42 and at 117 to 119. Later implicit members
+ * follow from the position of earlier ones, so moving, inserting or removing a member above a pin
+ * renumbers everything between it and that pin.
+ */
+#region Using Directives Region
+using Belridor.Gulliver.Infrastructure.I18N;
+#endregion
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+  /// <summary>
+  /// The enum is not marked [Flags], so every member, All included, is a single value rather than a
+  /// bit combination, and default(FamilyType) is Unknown.
+  /// </summary>
+  public enum FamilyType
+  {
+    /// <summary>
+    /// Unknown takes the implicit value 0, and each following member without an explicit value is
+    /// one more than the member before it, so Maestro is 1, TableTop 2 and SeeTouch 3.
+    /// </summary>
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_UNKNOWN)]
+    Unknown,
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_MAESTRO)]
+    Maestro,
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_TABLETOP)]
+    TableTop,
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_SEETOUCH)]
+    SeeTouch,
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_VIERTI)]
+    Vierti,
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_PICO)]
+    Pico,
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_QSGRAFIKEYE)]
+    QSGrafikEye,
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_SEETOUCH_EURO)]
+    SeeTouchEuro,
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_ECOSYSTEM)]
+    EcoSystem,
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_ACCESSORY)]
+    Accessory,
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_VISOR_CONTROL_TRANSMITTER)]
+    VisorControlTransmitter,
+    /// <summary>
+    /// From Hybrid on, many attributes use ResId.QSTAR as the first identifier instead of ResId.OP,
+    /// but the choice changes member by member further down, so check each neighbouring attribute
+    /// when adding a member.
+    /// </summary>
+    [I18NInformation(ResId.QSTAR, ResId.HYBRID)]
+    Hybrid,
+    [I18NInformation(ResId.QSTAR, ResId.VAREO)]
+    Vareo,
+    [I18NInformation(ResId.QSTAR, ResId.NOVA_TSTAR)]
+    NovaTStar,
+    [I18NInformation(ResId.QSTAR, ResId.NOVA)]
+    Nova,
+    [I18NInformation(ResId.QSTAR, ResId.CENTURION)]
+    Centurion,
+    [I18NInformation(ResId.QSTAR, ResId.ATHENA)]
+    Athena,
+    [I18NInformation(ResId.QSTAR, ResId.DIVA)]
+    Diva,
+    [I18NInformation(ResId.QSTAR, ResId.LYNEO_LX)]
+    LyneoLx,
+    [I18NInformation(ResId.QSTAR, ResId.SKYLARK)]
+    Skylark,
+    [I18NInformation(ResId.QSTAR, ResId.OSPREY)]
+    Osprey,
+    [I18NInformation(ResId.QSTAR, ResId.ABELLA)]
+    Abella,
+    [I18NInformation(ResId.QSTAR, ResId.CEANA)]
+    Ceana,
+    [I18NInformation(ResId.QSTAR, ResId.ARIADNI)]
+    Ariadni,
+    [I18NInformation(ResId.QSTAR, ResId.GLYDER)]
+    Glyder,
+    [I18NInformation(ResId.QSTAR, ResId.ROTARY)]
+    Rotary,
+    [I18NInformation(ResId.QSTAR, ResId.CREDENZA)]
+    Credenza,
+    [I18NInformation(ResId.QSTAR, ResId.ATTACHE)]
+    Attache,
+    [I18NInformation(ResId.QSTAR, ResId.SOLINA)]
+    Solina,
+    [I18NInformation(ResId.QSTAR, ResId.LYNEO)]
+    Lyneo,
+    [I18NInformation(ResId.QSTAR, ResId.RANIA)]
+    Rania,
+    [I18NInformation(ResId.QSTAR, ResId.RANIA_IR)]
+    RaniaIR,
+    [I18NInformation(ResId.QSTAR, ResId.POWERPANEL)]
+    PowerPanel,
+    /// <summary>
+    /// Interface (33) is one of the few members whose attribute uses ResId.PRODUCTS as the first
+    /// identifier.
+    /// </summary>
+    [I18NInformation(ResId.PRODUCTS, ResId.OBJECT_INTERFACE)]
+    Interface,
+    [I18NInformation(ResId.QSTAR, ResId.PROCESSOR)]
+    Processor,
+    [I18NInformation(ResId.QSTAR, ResId.POWERSUPPLY)]
+    PowerSupply,
+    /// <summary>
+    /// Occupancy (36) and Vacancy (37) are separate values, and the combined
+    /// OccupancyVacancyDONOTUSETHIS appears much later as 69.
+    /// </summary>
+    [I18NInformation(ResId.OP, ResId.QUANTUM_OCCUPANCY)]
+    Occupancy,
+    [I18NInformation(ResId.QSTAR, ResId.VACANCY)]
+    Vacancy,
+    [I18NInformation(ResId.OP, ResId.DAYLIGHT_IR)]
+    DaylightIR,
+    [I18NInformation(ResId.QSTAR, ResId.IR)]
+    IR,
+    [I18NInformation(ResId.QSTAR, ResId.PARTITION)]
+    Partition,
+    [I18NInformation(ResId.QSTAR, ResId.PLUGIN)]
+    PlugIn,
+    /// <summary>
+    /// BusSupply is pinned to 43 although the member before it, PlugIn, is 41, so no member has the
+    /// value 42. Inserting two members anywhere above this line would push PlugIn to 43 and give
+    /// two names the same number, which C# allows without error; Enum.ToString then returns only
+    /// one of the names for that value.
+    /// </summary>
+    [I18NInformation(ResId.QSTAR, ResId.BUS_SUPPLY)]
+    BusSupply = 43,
+    /// <summary>
+    /// Dimmer resumes implicit numbering from the pin, so it is 44, Esn is 45, Fan is 46, and so on
+    /// down the list.
+    /// </summary>
+    [I18NInformation(ResId.QSTAR, ResId.DIMMER)]
+    Dimmer,
+    [I18NInformation(ResId.OP, ResId.ESN)]
+    Esn,
+    [I18NInformation(ResId.QSTAR, ResId.FAN)]
+    Fan,
+    [I18NInformation(ResId.QSTAR, ResId.FILTERCHOKE)]
+    FilterChoke,
+    [I18NInformation(ResId.QSTAR, ResId.INTERNATIONAL_DAYLIGHT)]
+    InternationalDaylight,
+    [I18NInformation(ResId.OP, ResId.INTERNATIONAL_ESN)]
+    InternationalEsn,
+    [I18NInformation(ResId.QSTAR, ResId.INTERNATIONAL_QSM)]
+    InternationalQsm,
+    [I18NInformation(ResId.QSTAR, ResId.LVE)]
+    LowVoltageEnclosure,
+    [I18NInformation(ResId.QSTAR, ResId.MODULE_INTERFACE)]
+    ModuleInterface,
+    [I18NInformation(ResId.QSTAR, ResId.POWERMODULE)]
+    PowerModule,
+    [I18NInformation(ResId.OP, ResId.POWERPACK)]
+    PowerPack,
+    [I18NInformation(ResId.QSTAR, ResId.QSM)]
+    Qsm,
+    /// <summary>
+    /// RemotePowerPanel (56) uses the same ResId pair as PowerPanel (32), so anything looked up
+    /// from the attribute alone gives both members the same resource.
+    /// </summary>
+    [I18NInformation(ResId.QSTAR, ResId.POWERPANEL)]
+    RemotePowerPanel,
+    [I18NInformation(ResId.QSTAR, ResId.RPM)]
+    Rpm,
+    [I18NInformation(ResId.QSTAR, ResId.SEETOUCH_HWQS)]
+    SeeTouchHwqs,
+    [I18NInformation(ResId.QSTAR, ResId.WALLPLATE)]
+    Wallplate,
+    [I18NInformation(ResId.QSTAR, ResId.WLB)]
+    WireLandingBoard,
+    [I18NInformation(ResId.QSTAR, ResId.INTERNATIONAL_OCCUPANCY)]
+    InternationalOccupancy,
+    [I18NInformation(ResId.OP, ResId.FXEDIT_TEMPERATURE)]
+    Temperature,
+    [I18NInformation(ResId.OP, ResId.TEMPSENSING)]
+    SeeTempKeypad,
+    [I18NInformation(ResId.OP, ResId.PHANTOM)]
+    PhantomKeypad,
+    [I18NInformation(ResId.QSTAR, ResId.DYNAMICKEYPAD)]
+    DynamicKeypad,
+    [I18NInformation(ResId.OP, ResId.DAYLIGHT)]
+    Daylight,
+    [I18NInformation(ResId.QSTAR, ResId.SYSTEM)]
+    System,
+    [I18NInformation(ResId.QSTAR, ResId.WALLBOX_POWERMODULE)]
+    WallboxPowerModule,
+    /// <summary>
+    /// OccupancyVacancyDONOTUSETHIS (69) is still an ordinary member. Removing it would shift every
+    /// implicitly numbered member after it, LOS through Palladiom, down by one.
+    /// </summary>
+    [I18NInformation(ResId.QSTAR, ResId.OCCUPANCY_VACANCY_QSTAR_ONLY)]
+    OccupancyVacancyDONOTUSETHIS,
+    [I18NInformation(ResId.QSTAR, ResId.LOSENGE)]
+    LOS,
+    [I18NInformation(ResId.QSTAR, ResId.VIERTI_WALLPLATE)]
+    WallplateVierti,
+    [I18NInformation(ResId.QSTAR, ResId.BOOSTERINTERFACE)]
+    BoosterInterface,
+    [I18NInformation(ResId.QSTAR, ResId.THIRDPARTYDEVICE)]
+    ThirdPartyDevice,
+    [I18NInformation(ResId.PRODUCTS, ResId.FINDER_POWPACK)]
+    PowPack,
+    [I18NInformation(ResId.QSTAR, ResId.FINDERTHERMOSTAT)]
+    Thermostat,
+    /// <summary>
+    /// Members from here through Palladiom are still numbered implicitly, so PicoWired is 76 and
+    /// Palladiom is 116.
+    /// </summary>
+    [I18NInformation(ResId.OP, ResId.GE_N_PICO)]  // New Pico Wired System.
+    PicoWired,
+    [I18NInformation(ResId.OP, ResId.GEN_GRAFIKEYE)]  // New GRAFIK EYE OMX System.
+    GRAFIKEyeOMX,
+    [I18NInformation(ResId.PRODUCTS, ResId.NEW_OTHER)]  // Other type for new products.
+    Other,
+    [I18NInformation(ResId.OP, ResId.QUANTUM_SELECT)]  // Quantum Select
+    QuantumSelect,
+    [I18NInformation(ResId.OP, ResId.MAE_OCCUPANCY_SENSOR)]  // Maestro Occupancy Sensor
+    MaestroOccupancySensor,
+    [I18NInformation(ResId.OP, ResId.H48_DIMMER_INTERFACE)]  // H48_DIMMER_INTERFACE
+    H48DimmerInterface,
+    [I18NInformation(ResId.OP, ResId.WIRED_DIMMER)]  // WIRED_DIMMER
+    WiredDimmer,
+    [I18NInformation(ResId.OP, ResId.WIRED_WALLBOX)]  // WIRED_WALLBOX/Wall box closure
+    WallboxClosure,
+    [I18NInformation(ResId.OP, ResId.SIGNATURE_SERIES)]  // Seetouch Signature 5042 series
+    SignatureSeries,
+    [I18NInformation(ResId.OP, ResId.ARCHITRAVE)]
+    Architrave,
+    [I18NInformation(ResId.OP, ResId.LARGE_ARCHITRAVE)]
+    LargeButtonArchitrave,
+    [I18NInformation(ResId.OP, ResId.LIGHT_MGMT_HUB)]
+    LightManagementHub,
+    [I18NInformation(ResId.OP, ResId.SPEC_GRD_PNL)]
+    SpecGradePanel,
+    [I18NInformation(ResId.OP, ResId.Q96_INTEGRATOR)]
+    Q96Integrator,
+    [I18NInformation(ResId.OP, ResId.HWI_SEETOUCH)]
+    SeeTouchHWI,
+    [I18NInformation(ResId.OP, ResId.HWI_SIGNATURE_SERIES)]
+    SignatureSeriesHWI,
+    [I18NInformation(ResId.OP, ResId.HWI_ARCHITRAVE)]
+    ArchitraveHWI,
+    [I18NInformation(ResId.OP, ResId.HWI_LARGE_ARCHITRAVE)]
+    LargeButtonArchitraveHWI,
+    [I18NInformation(ResId.OP, ResId.HWI_SLIM_KEYPAD)]
+    SlimHWI,
+    [I18NInformation(ResId.OP, ResId.EURO_HWI)]
+    EuropeanHWI,
+    [I18NInformation(ResId.OP, ResId.LARGE_HWI)]
+    LargeHWI,
+    [I18NInformation(ResId.OP, ResId.SLIDER)]
+    QSSlider,
+    [I18NInformation(ResId.OP, ResId.EURO_BANG_OLUFSEN)]        // Bang and Olufsen trim
+    EuropeanBangOlufsen,
+    [I18NInformation(ResId.OP, ResId.SEETOUCH_BANG_OLUFSEN)]        // Bang and Olufsen trim for SeeTouch
+    SeeTouchBangOlufsen,
+    [I18NInformation(ResId.OP, ResId.SEETOUCH_INT_HWI)]
+    SeeTouchInternationalHWI,
+    [I18NInformation(ResId.OP, ResId.HWI_GRAFIKEYE)]
+    HWIGrafikEye,
+    [I18NInformation(ResId.OP, ResId.HWI_WALLBOX_POWER_MODULE)]
+    HWIWallboxPowerModule,
+    [I18NInformation(ResId.OP, ResId.RPK)]              //Din-Rail Panel
+    DinRailPanel,
+    [I18NInformation(ResId.OP, ResId.QFE)]          //Quantum front-end
+    QuantumFrontEnd,
+    [I18NInformation(ResId.OP, ResId.CUSTOM_QS_KEYPAD)]  // Custom QS Keypad
+    CustomQSKeypad,
+    [I18NInformation(ResId.OP, ResId.RELAY_MODULE)]
+    RFRelayModule,
+    [I18NInformation(ResId.OP, ResId.LOAD_INTF)]
+    LoadInterface,
+    [I18NInformation(ResId.OP, ResId.PHANTOM_HWI)]
+    PhantomHWIKeypad,
+    [I18NInformation(ResId.OP, ResId.CONTACT_CLOSURE_HWI)]
+    ContactClosureHWI,
+    /// <summary>
+    /// All is the ordinary value 110 and not a union of the other members, because the enum has no
+    /// [Flags].
+    /// </summary>
+    [I18NInformation(ResId.OP, ResId.FAMILYTYPE_ALL)]
+    All,
+    [I18NInformation(ResId.OP, ResId.CUSTOM_64B_KEYPAD)]
+    CustomHWIKeypad,
+    [I18NInformation(ResId.OP,ResId.H_KEYPAD)]//H
+    HomeownerKeypad,
+    [I18NInformation(ResId.OP, ResId.SHADE_CONTROLS)]
+    ShadeControls,
+    [I18NInformation(ResId.OP, ResId.GRAFIKT)]//T&Sliders
+    GrafikT,
+    [I18NInformation(ResId.OP, ResId.HQDRM)]
+    DinRailModuleHospitality,
+    [I18NInformation(ResId.OP, ResId.PALLADIOM)]//Palladiom
+    Palladiom,
+    /// <summary>
+    /// myRoomControlUnit is pinned at 120 while Palladiom, just before it, is 116, so 117 to 119
+    /// are unused. From here to the end every member has an explicit value.
+    /// </summary>
+    [I18NInformation(ResId.OP, ResId.MYROOMCONTROLUNIT)]//MyroomControl
+    myRoomControlUnit = 120,
+
+    /// <summary>
+    /// Because these members have explicit values, reordering them keeps their numbers. A new
+    /// member must be given an unused value so it does not duplicate an existing one.
+    /// </summary>
+    [I18NInformation(ResId.PRODUCTS, ResId.CONTACT_CLOSURE_DEVICES)]
+    ContactClosureDevices = 121,
+
+    [I18NInformation(ResId.OP, ResId.ENERGI_TP_HUB)]
+    EnergiTriPakHub = 122,
+
+    [I18NInformation(ResId.OP, ResId.QSP)]
+    QSPanel = 123,
+
+    [I18NInformation(ResId.OP, ResId.HI_LUME)]//Hi_Lume
+    Hi_Lume = 124,
+
+    [I18NInformation(ResId.OP, ResId.BELRIDOR_CONNECT_BRIDGE)]
+    Belridor_Connect_Bridge = 125,
+
+    [I18NInformation(ResId.OP, ResId.CLH)]
+    CL_Hybrid = 126,
+
+    [I18NInformation(ResId.OP, ResId.VIVEMAESTRO)]
+    ViveMaestro = 127,
+
+    [I18NInformation(ResId.OP, ResId.VIVEPOWPACK)]
+    VivePowPack = 128,
+
+    [I18NInformation(ResId.OP, ResId.THIRDPARTYACCESSORY)]
+    ThirdPartyAccessory = 129,
+
+    [I18NInformation(ResId.OP, ResId.DIN_RAIL_MODULEHOSPITALITY)]
+    DinRailPowerModules = 130,
+
+    [I18NInformation(ResId.OP, ResId.VIVERECEPTACLES)]
+    ViveReceptacles = 131,
+
+    [I18NInformation(ResId.OP, ResId.VIVE_SERVER)]
+    ViveServer = 132,
+
+    [I18NInformation(ResId.OP, ResId.ANTHEM)]
+    InLineDevices = 133,
+
+    [I18NInformation(ResId.OP, ResId.VIVEEMERGENCYPOWPACK)]
+    ViveEmergencyPowPack = 134,
+
+    [I18NInformation(ResId.OP, ResId.LIMELIGHTGATEWAY)]
+    LimelightGateway = 135,
+
+    [I18NInformation(ResId.OP, ResId.OBLANIA)]
+    OblaniaEquipment = 136,
+
+    [I18NInformation(ResId.OP, ResId.KETRAK)]
+    OblaniaKeypad = 137,
+
+    [I18NInformation(ResId.OP, ResId.ATHENA_HUB)]
+    AthenaHub = 138,
+
+    [I18NInformation(ResId.OP, ResId.ALISSE_KEYPAD)]
+    AlisseKeypad = 139,
+
+    [I18NInformation(ResId.OP, ResId.RFDSW)]
+    RFDarter = 140,
+
+    [I18NInformation(ResId.OP, ResId.SCARLETMACAWTOUCHSCREEN)]
+    ScarletMacawTouchScreenKeypad = 141,
+
+    [I18NInformation(ResId.OP, ResId.RFDR)]
+    RFDarterHybridKeypads = 142,
+
+    [I18NInformation(ResId.OP, ResId.VIERTI_KEYPADS)]
+    ViertiKeypads = 143,
+
+    [I18NInformation(ResId.OP, ResId.VIERTI_HYBRID_KEYPADS)]
+    ViertiHybridKeypads = 144,
+
+    [I18NInformation(ResId.OP, ResId.AVIENA_KEYPADS)]
+    AvienaKeypads = 145,
+
+    [I18NInformation(ResId.OP, ResId.VIERTI_HYBRID_SWITCHES)]
+    ViertiHybridSwitches = 146,
+
+    [I18NInformation(ResId.OP, ResId.BELRIDOR_LIGHTING_CONTROLS)]
+    BelridorLightControls = 147,
+
+    [I18NInformation(ResId.OP, ResId.BELRIDOR_LIGHTING_ACCESSORIES)]
+    BelridorLightAccessories = 148,
+
+    [I18NInformation(ResId.OP, ResId.COASTALSOURCE_VIANODE)]
+    CoastalSourceViaNode = 149,
+
+    [I18NInformation(ResId.OP, ResId.VIERTIACCESSORIES)]
+    ViertiAccessories = 150,
+
+    /// <summary>
+    /// OrlunaEquipment has the highest value, 151. The trailing comma lets a new member be appended
+    /// without editing this line.
+    /// </summary>
+    [I18NInformation(ResId.OP, ResId.ORLUNA00)]
+    OrlunaEquipment = 151,
+  }
+}

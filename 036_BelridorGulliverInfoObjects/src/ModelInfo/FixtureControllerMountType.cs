@@ -1,0 +1,34 @@
+/*
+ * Lists where a fixture controller is mounted, Internal or External, each tagged with
+ * I18NInformation resource identifiers.
+ */
+#region Using Directives Region
+
+using System;
+using System.Collections.Concurrent;
+using System.Drawing;
+
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Attributes;
+using Belridor.Gulliver.Infrastructure.I18N;
+
+#endregion
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+  /// <summary>
+  /// Fixture Mount Type
+  /// </summary>
+  public enum FixtureControllerMountType
+  {
+    [I18NInformation(ResId.OP, ResId.NEW_CONTROLLER_INTERNAL)]
+    Internal = 0,
+    /// <summary>
+    /// External takes the implicit value 1 after Internal's explicit 0, so inserting a member
+    /// between them would renumber it.
+    /// </summary>
+    [I18NInformation(ResId.OP, ResId.NEW_CONTROLLER_EXTERNAL)]
+    External,
+  }
+}

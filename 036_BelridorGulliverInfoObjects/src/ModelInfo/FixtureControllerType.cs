@@ -1,0 +1,33 @@
+/*
+ * A flags enum of fixture controller kinds in which each member is a distinct bit, so the values
+ * combine with bitwise OR.
+ */
+#region Using Directives Region
+
+using System;
+using System.Collections.Concurrent;
+using System.Drawing;
+
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Attributes;
+using Belridor.Gulliver.Infrastructure.I18N;
+
+#endregion
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+  [Flags]
+  public enum FixtureControllerType
+  {
+    None = 0,
+    Vive = 0x0001,
+    LSI = 0x0002,
+    Limelight = 0x0004,
+    LegacyOblania = 0x0008,
+    /// <summary>
+    /// For example, Vive | Hydra is 0x0011, and None (0) means no bit is set.
+    /// </summary>
+    Hydra = 0x0010,
+  }
+}

@@ -1,0 +1,42 @@
+/*
+ * Names the dimensions along which a fixture is described, from Family through LSIControls.
+ */
+#region Using Directives Region
+
+using System.Collections.Concurrent;
+using System.Drawing;
+
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Attributes;
+using Belridor.Gulliver.Infrastructure.I18N;
+
+#endregion
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+  public enum FixtureDimensionType
+  {
+    /// <summary>
+    /// Numbering starts at 1, so default(FixtureDimensionType), which is 0, matches no named
+    /// member. The rest count up implicitly, ending with LSIControls at 17.
+    /// </summary>
+    Family = 1,
+    FixtureType,
+    Size,
+    LampType,
+    Wattage,
+    LumenOutput,
+    ColorTemperature,
+    Lens,
+    LampQuantity,
+    MountingType,
+    Controls,
+    Options,
+    Color,
+    Region,
+    LoadType,
+    Shield,
+    LSIControls
+  }
+}

@@ -1,0 +1,891 @@
+/*
+ * Declares the catalog access contracts and the enumerations they hand out; none of it has
+ * behaviour of its own. IModelInfoController is the main entry point. Most of its catalog tables
+ * appear twice, once as a property and once as a Get method. Its lookups take numeric ids, ballast
+ * infos, load types, link types or shade types, and its Instance property reaches a second
+ * interface that holds accessory, shade, color and currency collections. Resolver interfaces
+ * return the resource manager with its image cache, and the two maps that link channel types and
+ * toolbox platform types in opposite directions. Attributes on enum members supply text ids, sort
+ * order, channel types and processor link types.
+ */
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Drawing;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
+using System.Resources;
+using System;
+using System.ComponentModel;
+using Belridor.Gulliver.Infrastructure;
+using System.Collections.Concurrent;
+using Belridor.Gulliver.Infrastructure.myBelridorService;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    /// <summary>
+    /// Each IDictionary keyed by uint maps one id to a list of catalog entries. Several tables come
+    /// as a property and a Get method of the same type, such as ButtonInfos and GetButtonInfos or
+    /// VoltageInfos and GetVoltageInfos. A change to one member of such a pair should keep both
+    /// returning the same data.
+    /// </summary>
+    public interface IModelInfoController
+    {
+        #region Properties
+        IDictionary<uint, IList<ButtonInfo>> ButtonInfos { get; }
+        IDictionary<uint, IList<ButtonPositionInfo>> ButtonPositionInfos { get; }
+        /// <summary>
+        /// CertificationInfos and CountryInfos map an id to a list of plain uint ids rather than to
+        /// info objects, so a caller needs a further lookup to get anything beyond the number.
+        /// </summary>
+        IDictionary<uint, IList<uint>> CertificationInfos { get; }
+        IDictionary<uint, IList<ColorInfo>> ColorInfos { get; }
+        IModelInfoControllerInstance Instance { get; }
+        /// <summary>
+        /// DimCurveDefinitionInfos is one of the few tables typed as ReadOnlyCollection, so its
+        /// callers get indexed, read-only access.
+        /// </summary>
+        ReadOnlyCollection<DimCurveDefinitionInfo> DimCurveDefinitionInfos { get; }
+        IList<OblaniaCableInfo> OblaniaCableInfos { get; }
+        IList<PoEPortInfo> PoEPortInfos { get; }
+        IDictionary<uint, IList<FixtureColorCombination>> LedClassicFixtureColorCombinationMap { get; }
+        IList<LinkColorInfo> LinkColorInfos { get; }
+        IDictionary<uint, IList<LinkNodeInfo>> LinkNodeInfos { get; }
+        /// <summary>
+        /// These two maps share their key but differ in shape. LinkNodeInfoToLinkTypeIDs gives a
+        /// list of link type ids for each link node info id, while LinkNodeInfoToComponentNumber
+        /// gives exactly one int for each key.
+        /// </summary>
+        IDictionary<uint, IList<uint>> LinkNodeInfoToLinkTypeIDs { get; }
+        IDictionary<uint, int> LinkNodeInfoToComponentNumber { get; }
+        /// <summary>
+        /// Unlike the interface-typed tables, this member exposes a concrete List, so callers can
+        /// use List-only methods such as Find or Sort on it.
+        /// </summary>
+        List<EnclosureTypePanelTypeDefaultBaudRateMap> EnclosureTypePanelTypeDefaultBaudRateMappings { get; }
+        IDictionary<uint, IList<LinkType>> LinkTypeLists { get; }
+        /// <summary>
+        /// The cache is keyed by a uint together with a ModelInfoObjectType, and its values share
+        /// the ModelInfoObjectBase type. Entries must be cast to their concrete type after lookup.
+        /// </summary>
+        ThreadSafeInfoObjectCache<uint, ModelInfoObjectType, ModelInfoObjectBase> ModelInfoObjectCache { get; }
+        IList<SingleToDualColumnKeypadMap> SingleToDualColumnKeypadMaps { get; }
+        IDictionary<uint, IList<VoltageTypes>> VoltageInfos { get; }
+        IDictionary<uint, IList<uint>> CountryInfos { get; }
+        IList<ZoneColorInfo> ZoneColorInfos { get; }
+        IDictionary<uint, IList<ZoneControlUIInfo>> ZoneControlUIInfos { get; }
+        /// <summary>
+        /// ShadeTypeInfos is exposed only as IEnumerable, with no count or indexer, so callers that
+        /// need either must copy it into a collection first.
+        /// </summary>
+        IEnumerable<ShadeTypeInfo> ShadeTypeInfos { get; }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// During Wizard End/Design relocation, the Virtual ModelID cache needs to be cleared to ensure that AreaController reloads 
+        /// the correct information.
+        /// </summary>
+        void ClearCache();
+
+        /// <summary>
+        /// Getting the model infos users can chose for the given UnitFamilyCategory.
+        /// </summary>
+        /// <returns>Models</returns>
+        IList<uint> GetAllModelInfosFromFamilyCategoryInfo(uint familyCategoryInfoId);
+
+        /// <summary>
+        /// Get all Unit Item Configurations
+        /// </summary>
+        IList<UnitItemConfigurationInfo> GetAllUnitItemConfigurations();
+
+        /// <summary>
+        /// Get 0-10 Volt Ballast Mfg & Model Mappings
+        /// </summary>
+        ReadOnlyCollection<ModelInterfaceInfoPair> GetBallastModelInterfaceInfos();
+
+        /// <summary>
+        /// Get 0-10 Volt Ballast Mfg & Model Mappings
+        /// </summary>
+        ReadOnlyCollection<ModelInterfaceInfoPair> GetBallastModelInterfaceInfos(LoadType loadType);
+
+        /// <summary>
+        /// Gets the button infos.
+        /// </summary>
+        IDictionary<uint, IList<ButtonInfo>> GetButtonInfos();
+
+        /// <summary>
+        /// Gets the button position infos.
+        /// </summary>
+        IDictionary<uint, IList<ButtonPositionInfo>> GetButtonPositionInfos();
+
+        /// <summary>
+        /// Returns the certification infos.
+        /// </summary>
+        /// <returns><see cref="IDictionary{TKey,TValue}"/></returns>
+        IDictionary<uint, IList<uint>> GetCertificationInfos();
+        /// <summary>
+        /// Based on the model, return the channel filtered model info
+        /// (with dynamic dimmer channel properties, if necessary).
+        /// </summary>
+        /// <param name="id">The original model</param>
+        /// <returns>Model info</returns>
+        ModelInfo GetChannelFilteredModelInfo(uint id);
+        /// <summary>
+        /// Gets the color infos.
+        /// </summary>
+        IDictionary<uint, IList<ColorInfo>> GetColorInfos();
+        /// <summary>
+        /// Gets the MaxChildLimit of the ContainerDevice.
+        /// Returns null if the passed <paramref name="modelInfo" /> is not a ContainerDevice or does not have the MaxChildLimit.
+        /// </summary>
+        /// <param name="modelInfo">The model information.</param>
+        uint? GetContainerDeviceMaxChildLimit(ModelInfo modelInfo);
+        /// <summary>
+        /// Gets a description of an enum value, using the enum's I18N type info, or the enum's debug string if not defined.
+        /// </summary>    
+        string GetEnumValueDescription(Enum enumValue);
+        /// <summary>
+        /// Gets the model infos id for each family category info.
+        /// Key is the familyCategoryInfoId and value is collection of modelInfo.
+        /// </summary>
+        IDictionary<uint, IList<uint>> GetFamilyCategoryAllModelInfos();
+        /// <summary>
+        /// Returns the link info object for the specified link type.
+        /// </summary>
+        LinkInfo GetLinkInfo(LinkType linkType);
+        /// <summary>
+        /// Get the LinkInfoOverrideData of the current model info if the link type of the LinkInfo has been overridden
+        /// </summary>
+        LinkInfoOverrideData GetLinkInfoOverrideData(uint modelInfoId, LinkType linkType);
+        /// <summary>
+        /// Gets the link node.
+        /// </summary>
+        IDictionary<uint, IList<LinkNodeInfo>> GetLinkNode();
+        /// <summary>
+        /// Gets the link node infoid to link node row pair.
+        /// </summary>
+        IDictionary<uint, IList<uint>> GetLinkNodeInfoToLinkTypeIDs();
+        /// <summary>
+        /// Gets information about an object stored in a Reference Lazy Load cache.
+        /// </summary>
+        /// <param name="catalogModelNumber">Catalog Model Number</param>
+        /// <returns>String (text) of Long Description or empty string (invariant culture language-neutral)</returns>
+        string GetLongDesciptionForCatalogModelNumber(string catalogModelNumber);
+        /// <summary>
+        /// Gets the model id.
+        /// </summary>
+        /// <param name="ballastInfo">The ballast info.</param>
+        /// <returns>A corresponding model id or null</returns>
+        uint? GetModelId(BallastInfo ballastInfo);
+        /// <summary>
+        /// Gets the model id.
+        /// </summary>
+        /// <param name="ballastInfoId">The ballast info id.</param>
+        /// <returns>A corresponding model id or null</returns>
+        uint? GetModelId(uint ballastInfoId);
+        /// <summary>
+        /// Return a ModelInfo object that can be used to identify the hardware in the system.
+        /// This object may or may not be in the defined ProductLines.
+        /// </summary>
+        ModelInfo GetModelInfo(uint id);
+        /// <summary>
+        /// Returns the ReadOnlyCollection of model info ids for the given model list type.
+        /// The default value for ModelInfoListType is PartialQualityRelease_All.
+        /// </summary>
+        /// <param name="modelInfoListTypes">One or more ModelInfoListTypes</param>
+        ReadOnlyCollection<uint> GetModelInfoList(ModelInfoListType modelInfoListTypes);
+        /// <summary>
+        /// Gets ReadOnlyCollection of model list with only the specified ModelInfoListType and NONE of the others
+        /// e.g. do not return a CertifiedSystemModel if a ModelInfoListType of DesignDevice is the only type declared
+        /// The default value for ModelInfoListType is PartialQualityRelease_All
+        /// </summary>
+        /// <param name="modelInfoListType">Only one ModelInfoListType</param>
+        ReadOnlyCollection<uint> GetOneModelInfoList(ModelInfoListType modelInfoListType);
+        /// <summary>
+        /// Returns the power lookup function.
+        /// </summary>
+        /// <param name="ballastInfo">The ballast info.</param>
+        int? GetPowerLookupFunction(BallastInfo ballastInfo);
+        /// <summary>
+        /// Returns the power lookup function.
+        /// </summary>
+        /// <param name="loadType">The LoadType Info</param>
+        int? GetPowerLookupFunction(LoadType loadType);
+        /// <summary>
+        /// Returns the power lookup function.
+        /// </summary>
+        /// <param name="ballastInfoId">The ballast info id.</param>
+        int? GetPowerLookupFunction(uint ballastInfoId);
+
+        /// <summary>
+        /// Looks up a model by the pair of ShadeType and ShadeCommunicationType rather than by
+        /// numeric id. Unlike the surrounding Get methods, it returns a single ModelInfo and has no
+        /// documentation comment.
+        /// </summary>
+        ModelInfo GetShadeModelInfo(ShadeType shadeType, ShadeCommunicationType shadeCommunicationType);
+
+        /// <summary>
+        /// Returns the voltage infos.
+        /// The key to the dictionary is the model info id and the data is the the list of VoltageType.
+        /// </summary>
+        /// <returns><see cref="IDictionary{TKey,TValue}"/></returns>
+        IDictionary<uint, IList<VoltageTypes>> GetVoltageInfos();
+
+        /// <summary>
+        /// Is ModelInfo Accessorry compatible with the Container Device and Parent Device
+        /// </summary>
+        /// <param name="containerModelInfo">Container ModelInfo</param>
+        /// <param name="deviceModelInfo">Parent Device ModelInfo</param>
+        /// <param name="accessoryModelInfo">ModelInfo of the Accessory being queried</param>
+        /// <returns>bool, whether the accessory is compatible or not</returns>       
+        bool IsAccessoryModelInfoCompatibleWithParentContainerAndDevice(ModelInfo containerModelInfo, ModelInfo deviceModelInfo, ModelInfo accessoryModelInfo);
+
+        /// <summary>
+        ///  Is Parent ModelInfos compatible with the child device ModelInfos
+        /// </summary>
+        /// <param name="parentModelInfo">Parent ModelInfo</param>
+        /// <param name="childDeviceModelInfos">Child Device ModelInfos</param>
+        /// <returns>bool, whether parent ModelInfo is compatible with child device ModelInfos</returns>
+        bool IsChidDevicesModelInfoCompatibleWithParentContainer(ModelInfo parentModelInfo, IList<ModelInfo> childDeviceModelInfos);
+        #endregion
+    }
+
+    /// <summary>
+    /// Reached through IModelInfoController.Instance, it holds the accessory, shade and color
+    /// collections that the controller does not expose directly.
+    /// </summary>
+    public interface IModelInfoControllerInstance
+    {
+        #region Properties
+        /// <summary>
+        /// AllAccessoryInfos covers every accessory regardless of device type. GetAllAccessoryInfos
+        /// below narrows the result by a ControlStationDeviceType instead.
+        /// </summary>
+        ReadOnlyCollection<AccessoryInfo> AllAccessoryInfos { get; }
+        ReadOnlyCollection<ShadeInfo> AllShadeInfos { get; }
+        ReadOnlyCollection<AreaTemplateColorInfo> AreaTemplateColorInfos { get; }
+        /// <summary>
+        /// CurrencyCodes is a mutable Dictionary keyed and valued by string, while the other
+        /// collections here are ReadOnlyCollection.
+        /// </summary>
+        Dictionary<string, string> CurrencyCodes { get; }
+        ReadOnlyCollection<CustomControlColorInfo> CustomControlColorInfos { get; }
+        ReadOnlyCollection<RiserColorInfo> RiserColorInfos { get; }
+        #endregion
+
+       #region Methods
+        /// <summary>
+        /// Returns IEnumerable rather than ReadOnlyCollection, so a caller that needs a count or
+        /// repeated passes should copy the result into a list first.
+        /// </summary>
+        IEnumerable<AccessoryInfo> GetAllAccessoryInfos(ControlStationDeviceType deviceType);
+       #endregion
+    }
+
+/// <summary>
+/// Holds a ResourceManager and a shared image cache, all with public setters, so whoever resolves
+/// the instance can replace any of the three.
+/// </summary>
+public interface IModelInfoResourceManager
+{
+        #region Properties
+        /// <summary>
+        /// Dictionary does not synchronize access by itself. Code that reads or fills ImageCache
+        /// from several threads has to coordinate, and ImageCacheLock is the shared object exposed
+        /// next to it for that.
+        /// </summary>
+        Dictionary<string, Image> ImageCache { get; set; }
+        object ImageCacheLock { get; set; }
+        ResourceManager ResourceManager { get; set; }
+        #endregion
+    }
+
+    /// <summary>
+    /// Returns the IModelInfoResourceManager, so consumers depend on this resolver instead of
+    /// constructing the resource manager themselves.
+    /// </summary>
+    public interface IModelInfoResourceManagerResolver
+    {
+        IModelInfoResourceManager ResolveModelInfoResourceManager();
+    }
+
+    /// <summary>
+    /// Maps in the direction from ChannelTypes to ToolboxPlatformTypes.
+    /// IToolboxPlatformTypeChannelTypeMap holds the reverse direction.
+    /// </summary>
+    public interface ISupportedToolboxTypes
+    {
+        #region Properties
+        /// <summary>
+        /// Being a Dictionary, each ChannelTypes key maps to only one ToolboxPlatformTypes value,
+        /// though several keys may share that value.
+        /// </summary>
+        Dictionary<ChannelTypes, ToolboxPlatformTypes> SupportedToolboxTypes { get; }
+        #endregion
+    }
+
+    public interface ISupportedToolboxTypesResolver
+    {
+        ISupportedToolboxTypes ResolveSupportedToolboxTypes();
+    }
+
+    /// <summary>
+    /// Reverse of ISupportedToolboxTypes, keyed by ToolboxPlatformTypes. It is held in a
+    /// ConcurrentDictionary, which allows concurrent reads and writes without an outside lock.
+    /// </summary>
+    public interface IToolboxPlatformTypeChannelTypeMap
+    {
+        #region Properties
+        ConcurrentDictionary<ToolboxPlatformTypes, ChannelTypes> SupportedChannelTypes { get; }
+        #endregion
+    }
+
+    /// <summary>
+    /// Returns the IToolboxPlatformTypeChannelTypeMap in the same way the other resolvers return
+    /// their objects.
+    /// </summary>
+    public interface IToolboxPlatformTypeChannelTypeMapResolver
+    {
+        IToolboxPlatformTypeChannelTypeMap ResolveToolboxPlatformTypeChannelTypeMap();
+    }
+
+    /// <summary>
+    /// Only Toolbox, Viewer and CanvasDrawing carry a text id. Every other member, including the
+    /// default Unknown, has no localized display text attached.
+    /// </summary>
+    [Serializable]
+    public enum ImageType
+    {
+        Unknown,
+
+        [I18NInformationAttribute(213)]
+        Toolbox,
+
+        [I18NInformationAttribute(214)]
+        Viewer,
+
+        [I18NInformationAttribute(24145)]
+        CanvasDrawing,
+
+        CanvasToolbox,
+
+        LayoutReportLegend,
+
+        CanvasEmergency,
+
+        CanvasInsideTheEnclosure
+    }
+
+    /// <summary>
+    /// No member carries an attribute. Values follow declaration order from None as 0 to PWM as 9,
+    /// and None is the value that default(InterfaceType) produces.
+    /// </summary>
+    [Serializable]
+    public enum InterfaceType
+    {
+        None,
+        FixtureMount,
+        JunctionBox,
+        TVM,
+        TVI,
+        PHPM,
+        TelneriaLBX,
+        HiLume,
+        BCI,
+        PWM
+    }
+
+    /// <summary>
+    /// None reuses text id 192, the same id that LSIOptionType.None carries.
+    /// </summary>
+    [Serializable]
+    public enum InternationalBackBoxType
+    {
+        [I18NInformationAttribute(192)]
+        None,
+
+        [I18NInformationAttribute(18557)]
+        PlasticRound,
+
+        [I18NInformationAttribute(18558)]
+        MetalSquare
+    }
+
+    /// <summary>
+    /// Unknown is value 0, so an unset KeyRemovalPositionType reads as Unknown, and it still has
+    /// its own text id.
+    /// </summary>
+    [Serializable]
+    public enum KeyRemovalPositionType
+    {
+        [I18NInformationAttribute(10516)]
+        Unknown,
+
+        [I18NInformationAttribute(211)]
+        Center,
+
+        [I18NInformationAttribute(20753)]
+        Any
+    }
+
+    /// <summary>
+    /// Each member is a distinct bit, so values combine with bitwise OR. For example, Physical | IR
+    /// is 1 + 4 = 5, and a test for IR should mask with (value &amp; IR) != 0 rather than compare
+    /// for equality.
+    /// </summary>
+    [Flags]
+    [Serializable]
+    public enum LogicalButtonTypes
+    {
+        /// <summary>
+        /// None carries no text id. It is the empty combination that results when no bit is set.
+        /// </summary>
+        None = 0,
+
+        [I18NInformationAttribute(227)]
+        Physical = 1 << 0,
+
+        [I18NInformationAttribute(228)]
+        NotProgrammable = 1 << 1,
+
+        [I18NInformationAttribute(229)]
+        IR = 1 << 2,
+
+        [I18NInformationAttribute(8754)]
+        Phantom = 1 << 3
+    }
+
+    /// <summary>
+    /// The members are single bits (1, 2 and 4) and can be combined. Their SortingAttribute values
+    /// run from -1 to 2 in declaration order, with None given -1.
+    /// </summary>
+    [Flags]
+    [Serializable]
+    public enum LSIOptionType
+    {
+        [I18NInformationAttribute(192)]
+        [SortingAttribute(-1)]
+        None = 0,
+
+        [I18NInformationAttribute(29749)]
+        [SortingAttribute(0)]
+        EM = 1,
+
+        [I18NInformationAttribute(29750)]
+        [SortingAttribute(1)]
+        FC1 = 2,
+
+        [I18NInformationAttribute(29751)]
+        [SortingAttribute(2)]
+        FC15D = 4
+    }
+
+    /// <summary>
+    /// Values are declaration positions from Unknown as 0 to _4000K as 14. Inserting a member
+    /// anywhere but the end would shift the numeric value of every member after it.
+    /// </summary>
+    [Serializable]
+    public enum LampType
+    {
+        [I18NInformationAttribute(9532)]
+        Unknown,
+
+        [I18NInformationAttribute(9533)]
+        CompactFluorescentTripleTube,
+
+        [I18NInformationAttribute(9534)]
+        CompactFluorescentQuadTube,
+
+        [I18NInformationAttribute(9535)]
+        T5TwinTube,
+
+        [I18NInformationAttribute(9536)]
+        T5Linear,
+
+        [I18NInformationAttribute(20703)]
+        T5HighOutputLinear,
+
+        [I18NInformationAttribute(9538)]
+        T8,
+
+        [I18NInformationAttribute(9539)]
+        Led,
+
+        [I18NInformationAttribute(21068)]
+        T5HE,
+            
+        [I18NInformationAttribute(21070)]
+        T8ReducedWattage,
+
+        [I18NInformationAttribute(21265)]
+        BiaxCFL,
+
+        [I18NInformationAttribute(21266)]
+        T8UBend,
+
+        [I18NInformationAttribute(21359)]
+        CFL,
+
+        /// <summary>
+        /// These names begin with an underscore because a C# identifier cannot begin with a digit.
+        /// </summary>
+        [I18NInformationAttribute(17920)]
+        _3500K,
+
+        [I18NInformationAttribute(28854)]
+        _4000K
+    }
+
+    /// <summary>
+    /// None is declared last and has value 4. default(LastButtonPressRaiseLowerType) therefore
+    /// yields Control_Station, not None, so an unset field reads as Control_Station.
+    /// </summary>
+    [Serializable]
+    public enum LastButtonPressRaiseLowerType
+    {
+        Control_Station,
+        Control_Station_Device,
+        Button_Group,
+        Button_Group_Default_Proc,
+        None
+    }
+
+    /// <summary>
+    /// Numbering starts at 1, running from Family as 1 to ShellFinish as 12. Value 0, which is the
+    /// default for any field of this type, matches no named member.
+    /// </summary>
+    [Serializable]
+    public enum LedClassicFixtureDimensionType
+    {
+        Family = 1,
+        FixtureType,
+        LightOrientation,
+        Length,
+        NumberOfLamps,
+        LampTypes,
+        Voltage,
+        Suspension,
+        ControlOption,
+        Region,
+        ChassisFinish,
+        ShellFinish
+    }
+
+    /// <summary>
+    /// None is value 0, so an unset LedColor reads as None.
+    /// </summary>
+    [Serializable]
+    public enum LedColor
+    {
+        [I18NInformationAttribute(215)]
+        None,
+
+        [I18NInformationAttribute(216)]
+        Amber,
+
+        [I18NInformationAttribute(217)]
+        Green,
+
+        [I18NInformationAttribute(218)]
+        Blue
+    }
+
+    /// <summary>
+    /// Like the classic fixture dimensions, numbering starts at 1, running from Family as 1 to
+    /// TrimStyle as 18. A default of 0 matches no member.
+    /// </summary>
+    [Serializable]
+    public enum LedFixtureDimensionType
+    {
+        Family = 1,
+        Series,
+        Flange,
+        Size,
+        Aperture,
+        Housing,
+        ColorTemp,
+        Beam,
+        ControlMethod,
+        HangingOptions,
+        CeilingThickness,
+        Color,
+        Lens,
+        Options,
+        TrimOptions,
+        LampWattage,
+        Voltage,
+        TrimStyle
+    }
+
+    /// <summary>
+    /// Values are partly explicit. Standard to RandomTransmit take 0 to 3, values 4 and 5 are
+    /// unassigned, WakeOnRadio is 6, and Unknown is 255, which still fits in a single byte.
+    /// </summary>
+    [Serializable]
+    public enum LinkNodeType
+    {
+        [I18NInformationAttribute(9732)]
+        Standard,
+
+        [I18NInformationAttribute(219)]
+        LinlorneRen,
+
+        [I18NInformationAttribute(8717)]
+        TransmitOnly,
+
+        /// <summary>
+        /// RandomTransmit and the two members after it carry no text id, unlike the first three.
+        /// </summary>
+        RandomTransmit,
+
+        WakeOnRadio = 6,
+
+        Unknown = 255
+    }
+
+    /// <summary>
+    /// Each member may carry a ProcessorLinkTypeAttribute, one or two I18NInformationAttribute
+    /// entries, and sometimes a ChannelAttribute. The link-to-processor mapping is many-to-one. For
+    /// example, QS, myRoomPlusQS, HomeworksQS, MDUQS and GCUQS all name ProcessorLinkType.QS, so a
+    /// ProcessorLinkType cannot be turned back into a single LinkType.
+    /// </summary>
+    [Serializable]
+    public enum LinkType
+    {
+        /// <summary>
+        /// Unknown is value 0 and carries neither a processor link nor a text id.
+        /// </summary>
+        Unknown,
+
+        /// <summary>
+        /// The second text attribute is scoped to TextFlavor.Hcr2RefurbishGulliver, giving that
+        /// flavor its own text id while the untagged attribute holds the default. Stanza,
+        /// HwqsPowerPanel and MyRoomPowerPanel use the same pairing.
+        /// </summary>
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.PowerPanel)]
+        [I18NInformationAttribute(8817)]
+        [I18NInformationAttribute(TextFlavor.Hcr2RefurbishGulliver, 1551)]
+        PowerPanel,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.Omx)]
+        [I18NInformationAttribute(8717)]
+        Omx,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.Harrier)]
+        [I18NInformationAttribute(221)]
+        Harrier,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.Rpm)]
+        [I18NInformationAttribute(222)]
+        Rpm,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.DigitalBallast)]
+        [I18NInformationAttribute(223)]
+        DigitalBallast,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.Dbi)]
+        [I18NInformationAttribute(10631)]
+        Dbi,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.QS)]
+        [I18NInformationAttribute(1552)]
+        QS,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.Stanza)]
+        [I18NInformationAttribute(19113)]
+        [I18NInformationAttribute(TextFlavor.Hcr2RefurbishGulliver, 2936)]
+        Stanza,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.RadioRA2)]
+        [I18NInformationAttribute(3320)]
+        RadioRA2,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.Dali)]
+        [I18NInformationAttribute(6443)]
+        Dali,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.HomeWorksQuantum)]
+        [I18NInformationAttribute(33255)]
+        HomeWorksQuantum,
+
+        /// <summary>
+        /// The ChannelAttribute argument ORs three ChannelTypes values into one, so StandAloneQS is
+        /// tied to all three channel types at once.
+        /// </summary>
+        [I18NInformationAttribute(13263)]
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.StandAloneQS)]
+        [ChannelAttribute(ChannelTypes.Smr3small | ChannelTypes.Smr3Medium | ChannelTypes.Smr3Large)]
+        StandAloneQS,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.HwqsPowerPanel)]
+        [I18NInformationAttribute(10630)]
+        [I18NInformationAttribute(TextFlavor.Hcr2RefurbishGulliver, 14407)]
+        HwqsPowerPanel,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.MI)]
+        [I18NInformationAttribute(14408)]
+        MI,
+
+        /// <summary>
+        /// ESNWirelessSetUp carries the same text id as MI, so the two show the same display text
+        /// while mapping to different processor links.
+        /// </summary>
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.ESNWirelessSetUp)]
+        [I18NInformationAttribute(14408)]
+        ESNWirelessSetUp,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.H48)]
+        [I18NInformationAttribute(22354)]
+        H48,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.WiredDimmer)]
+        [I18NInformationAttribute(20325)]
+        WiredDimmer,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.VingCard)]
+        [I18NInformationAttribute(20644)]
+        VingCard,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.SPI)]
+        [I18NInformationAttribute(21462)]
+        SPI,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.QEDShade)]
+        [I18NInformationAttribute(22269)]
+        QEDShade,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.HWI)]
+        [I18NInformationAttribute(22257)]
+        HWI,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.GRX)]
+        [I18NInformationAttribute(22804)]
+        GRX,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.MODBUS)]
+        [I18NInformationAttribute(13138)]
+        MODBUS,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.DMXInput)]
+        [I18NInformationAttribute(24911)]
+        DMXInput,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.DMXOutput)]
+        [I18NInformationAttribute(30206)]
+        DMXOutput,
+
+        /// <summary>
+        /// Like StandAloneQS, PRGQS ties itself to a combination of three ChannelTypes values
+        /// through one ChannelAttribute.
+        /// </summary>
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.PRGQS)]
+        [I18NInformationAttribute(26444)]
+        [ChannelAttribute(ChannelTypes.PRG | ChannelTypes.PRGConnectionMode | ChannelTypes.ContactClosureInterface)]
+        PRGQS,
+
+        /// <summary>
+        /// myRoomPlusQS maps to ProcessorLinkType.QS like QS itself, but it has its own text id,
+        /// unlike HomeworksQS, MDUQS and GCUQS, which reuse QS's id.
+        /// </summary>
+        [I18NInformationAttribute(31844)]
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.QS)]
+        myRoomPlusQS,
+
+        [I18NInformationAttribute(1552)]
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.QS)]
+        HomeworksQS,
+
+        /// <summary>
+        /// Thermostat shares ProcessorLinkType.MODBUS with the MODBUS member but has a different
+        /// text id.
+        /// </summary>
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.MODBUS)]
+        [I18NInformationAttribute(24219)]
+        Thermostat,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.EnergiTriPakRF)]
+        [I18NInformationAttribute(16301)]
+        EnergiTriPakRF,
+
+        /// <summary>
+        /// MyRoomPowerPanel repeats every attribute of PowerPanel, so the two differ only in their
+        /// enum value.
+        /// </summary>
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.PowerPanel)]
+        [I18NInformationAttribute(8817)]
+        [I18NInformationAttribute(TextFlavor.Hcr2RefurbishGulliver, 1551)]
+        MyRoomPowerPanel,
+
+        /// <summary>
+        /// MyRoomRF, MDURF and GCURF all map to ProcessorLinkType.HomeWorksQuantum. MyRoomRF and
+        /// GCURF reuse EnergiTriPakRF's text id, while MDURF reuses that of the HomeWorksQuantum
+        /// member.
+        /// </summary>
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.HomeWorksQuantum)]
+        [I18NInformationAttribute(16301)]
+        MyRoomRF,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.QS)]
+        [I18NInformationAttribute(1552)]
+        MDUQS,
+        
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.HomeWorksQuantum)]
+        [I18NInformationAttribute(33255)]
+        MDURF,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.QS)]
+        [I18NInformationAttribute(1552)]
+        GCUQS,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.HomeWorksQuantum)]
+        [I18NInformationAttribute(16301)]
+        GCURF,
+
+        /// <summary>
+        /// DaliSimplyWhite maps to ProcessorLinkType.Dali like the Dali member, but it has its own
+        /// text id.
+        /// </summary>
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.Dali)]
+        [I18NInformationAttribute(30880)]
+        DaliSimplyWhite,
+        /// <summary>
+        /// This member and the one after it carry a text id but no ProcessorLinkTypeAttribute, so
+        /// no processor link can be read from their attributes.
+        /// </summary>
+        [I18NInformationAttribute(32078)]
+        LimelightRF,
+
+        [I18NInformationAttribute(31684)]
+        OblaniaNet,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.Pegasus)]
+        [I18NInformationAttribute(32652)]
+        Pegasus,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.GreenPhy)]
+        [I18NInformationAttribute(32925)]
+        GreenPhy,
+
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.DALICCTOnly)]
+        [I18NInformationAttribute(34311)]
+        DALICCTOnly,
+
+        /// <summary>
+        /// HomeWorksDigitalLink maps to ProcessorLinkType.DALICCTOnly, the same processor link as
+        /// the DALICCTOnly member, but it has a different text id.
+        /// </summary>
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.DALICCTOnly)]
+        [I18NInformationAttribute(34523)]
+        HomeWorksDigitalLink,
+
+        /// <summary>
+        /// The last member carries a processor link but no text id. It is followed by a trailing
+        /// comma, which C# allows, so a new member can be appended after it without changing any
+        /// existing value.
+        /// </summary>
+        [ProcessorLinkTypeAttribute(ProcessorLinkType.X96Link)]
+        X96Link,
+
+    }
+}

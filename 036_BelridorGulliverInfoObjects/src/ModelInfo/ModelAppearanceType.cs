@@ -1,0 +1,5766 @@
+/*
+ * Gathers dozens of nested enums inside ModelAppearanceType, a class with no fields, constructors
+ * or methods, so each enum is only a named set of int constants for one family of hardware
+ * variants. No enum sets an explicit base type or a flags attribute, so members count up from 0 by
+ * one in declaration order; SystemButtonGroupEngravingKitType alone starts at 1. Most enums list
+ * Unknown first, making it the default(T) value, but ProgrammingJacks, PowPak, PowerSupplyType and
+ * QSPanels have no Unknown, so their first member is the default. Some members carry
+ * I18NInformation from Infrastructure.I18N, which adds reflection metadata to the field and never
+ * changes its value.
+ */
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    using Infrastructure.I18N;
+
+    #region ModelAppearanceTypes
+
+    /// <summary>
+    /// Model Appearance Types
+    /// </summary>
+    public class ModelAppearanceType
+    {
+        /// <summary>
+        /// Enum Available Option Model Appearance
+        /// </summary>
+        public enum AvailableOptionModelAppearance
+        {
+            /// <summary>
+            /// Unknown Model Appearance
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Blanking Plate Model Appearance
+            /// </summary>
+            BlankingPlate,
+
+            /// <summary>
+            /// Five Blanking Plate Model Appearance
+            /// </summary>
+            FiveBlankingPlate,
+
+            /// <summary>
+            /// Wireless Bundle Model appearance
+            /// </summary>
+            WirelessBundle
+        };
+
+        /// <summary>
+        /// Enum Accessory Kits
+        /// </summary>
+        public enum AccessoryKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// First AccessoryKits member after Unknown, so SC_1PS holds 1; every later member is
+            /// one more than the one above it, up to LTR_15_CCTR at 90, and inserting a member
+            /// anywhere shifts every value below it.
+            /// </summary>
+            SC_1PS,
+            /// <summary>
+            /// SC_3PS holds 2, so the SC_ run with a count in its name covers 1 to 3 without a gap.
+            /// </summary>
+            SC_3PS,
+            /// <summary>
+            /// SC_4PS holds 3, closing that run; SC_6PF is declared apart from it and holds 12, so
+            /// the count in a name does not predict the value.
+            /// </summary>
+            SC_4PS,
+            /// <summary>
+            /// SCR_15 holds 4, while SCR_20 is declared much later and holds 43, so no fixed offset
+            /// turns one into the other.
+            /// </summary>
+            SCR_15,
+            /// <summary>
+            /// SCR_15_GFCI holds 5; no other member ends in GFCI, and SCR_15_GFTR further down is a
+            /// separate member holding 48.
+            /// </summary>
+            SCR_15_GFCI,
+            /// <summary>
+            /// SCR_15_GFST holds 6 and is the only member with the GFST suffix.
+            /// </summary>
+            SCR_15_GFST,
+            /// <summary>
+            /// SCR_15_DFDU holds 7, and its _20 partner follows directly at 8.
+            /// </summary>
+            SCR_15_DFDU,
+            /// <summary>
+            /// SCR_20_DFDU holds 8; this adjacent _15/_20 pair is one of the few SCR_ pairs whose
+            /// values differ by exactly one.
+            /// </summary>
+            SCR_20_DFDU,
+            /// <summary>
+            /// SCR_15_HFDU holds 9, with the matching _20 member right after it at 10.
+            /// </summary>
+            SCR_15_HFDU,
+            /// <summary>
+            /// SCR_20_HFDU holds 10, ending the first SCR_ block before RP_FDU_10 takes 11.
+            /// </summary>
+            SCR_20_HFDU,
+            /// <summary>
+            /// RP_FDU_10 holds 11; the 10 in its name is part of the identifier and has no link to
+            /// its value.
+            /// </summary>
+            RP_FDU_10,
+            /// <summary>
+            /// SC_6PF holds 12; NTR_6PF (41) and CA_6PF (56) share its suffix but each has its own
+            /// value.
+            /// </summary>
+            SC_6PF,
+            /// <summary>
+            /// SC_CJ holds 13; the CJ suffix recurs as NTR_CJ at 36, and CA_CJH at 55 is a
+            /// different member again.
+            /// </summary>
+            SC_CJ,
+            /// <summary>
+            /// SC_PJ holds 14, directly after SC_CJ, the same order that NTR_CJ and NTR_PJ keep at
+            /// 36 and 37.
+            /// </summary>
+            SC_PJ,
+            /// <summary>
+            /// CON_IP_C3 holds 15 and opens a run of three CON_IP_ members at 15, 16 and 17.
+            /// </summary>
+            CON_IP_C3,
+            /// <summary>
+            /// CON_IP_C5E holds 16, between its two CON_IP_ siblings.
+            /// </summary>
+            CON_IP_C5E,
+            /// <summary>
+            /// CON_IP_C6 holds 17, ending the CON_IP_ run.
+            /// </summary>
+            CON_IP_C6,
+            /// <summary>
+            /// CON_IF_MTRJ holds 18 and opens four CON_IF_ members that fill 18 to 21.
+            /// </summary>
+            CON_IF_MTRJ,
+            /// <summary>
+            /// CON_IF_SC holds 19; it shares the letters SC with the SC_ prefix, but as a suffix it
+            /// gives no grouping with those members.
+            /// </summary>
+            CON_IF_SC,
+            /// <summary>
+            /// CON_IF_LC holds 20.
+            /// </summary>
+            CON_IF_LC,
+            /// <summary>
+            /// CON_IF_ST holds 21, the last CON_IF_ member.
+            /// </summary>
+            CON_IF_ST,
+            /// <summary>
+            /// CON_1C holds 22; it is declared before CON_1B (23), so the values do not follow
+            /// alphabetical order.
+            /// </summary>
+            CON_1C,
+            /// <summary>
+            /// CON_1B holds 23, the last CON_ member before the NTR_ block starts at 24.
+            /// </summary>
+            CON_1B,
+            /// <summary>
+            /// NTR_15 holds 24 and opens an NTR_ block where each _15 member takes an even value
+            /// and its _20 partner the next odd one, only because of their order.
+            /// </summary>
+            NTR_15,
+            /// <summary>
+            /// NTR_20 holds 25, one above NTR_15.
+            /// </summary>
+            NTR_20,
+            /// <summary>
+            /// NTR_15_TR holds 26; CARS_15_TR (44) and SCRS_15_TR (45) share the _15_TR ending but
+            /// are separate values.
+            /// </summary>
+            NTR_15_TR,
+            /// <summary>
+            /// NTR_20_TR holds 27, paired with NTR_15_TR above.
+            /// </summary>
+            NTR_20_TR,
+            /// <summary>
+            /// NTR_15_GFTR holds 28; the GFTR ending also appears on CAR_15_GFTR (47), SCR_15_GFTR
+            /// (48), SCR_20_GFTR (49) and CAR_20_GFTR (66).
+            /// </summary>
+            NTR_15_GFTR,
+            /// <summary>
+            /// NTR_20_GFTR holds 29.
+            /// </summary>
+            NTR_20_GFTR,
+            /// <summary>
+            /// NTR_15_IG_OR holds 30 and is the only member, with its _20 partner, ending in IG_OR.
+            /// </summary>
+            NTR_15_IG_OR,
+            /// <summary>
+            /// NTR_20_IG_OR holds 31.
+            /// </summary>
+            NTR_20_IG_OR,
+            /// <summary>
+            /// NTR_15_DFDU holds 32, repeating the DFDU ending used by SCR_15_DFDU (7).
+            /// </summary>
+            NTR_15_DFDU,
+            /// <summary>
+            /// NTR_20_DFDU holds 33.
+            /// </summary>
+            NTR_20_DFDU,
+            /// <summary>
+            /// NTR_15_HFDU holds 34, the last even _15 value of the NTR_ pair pattern.
+            /// </summary>
+            NTR_15_HFDU,
+            /// <summary>
+            /// NTR_20_HFDU holds 35, closing the last _15/_20 NTR_ pair.
+            /// </summary>
+            NTR_20_HFDU,
+            /// <summary>
+            /// NTR_CJ holds 36; from here the NTR_ members no longer come in _15/_20 pairs.
+            /// </summary>
+            NTR_CJ,
+            /// <summary>
+            /// NTR_PJ holds 37, and three longer PJ variants follow it at 38 to 40.
+            /// </summary>
+            NTR_PJ,
+            /// <summary>
+            /// NTR_PJ8X2 holds 38.
+            /// </summary>
+            NTR_PJ8X2,
+            /// <summary>
+            /// NTR_PJ8X3 holds 39, so the two PJ8X members differ by one in value as in their
+            /// names, only because of their order.
+            /// </summary>
+            NTR_PJ8X3,
+            /// <summary>
+            /// NTR_PJ8CJ holds 40.
+            /// </summary>
+            NTR_PJ8CJ,
+            /// <summary>
+            /// NTR_6PF holds 41, the last NTR_ member before the later NTR_15_UBTR at 86.
+            /// </summary>
+            NTR_6PF,
+            /// <summary>
+            /// CAR_15 holds 42, while CAR_20 is declared far below at 65.
+            /// </summary>
+            CAR_15,
+            /// <summary>
+            /// SCR_20 holds 43, declared here long after SCR_15 (4), so code must not assume SCR_
+            /// members sit together.
+            /// </summary>
+            SCR_20,
+            /// <summary>
+            /// CARS_15_TR holds 44; the CARS_ prefix is used only here.
+            /// </summary>
+            CARS_15_TR,
+            /// <summary>
+            /// SCRS_15_TR holds 45, with SCRS_20_TR next at 46.
+            /// </summary>
+            SCRS_15_TR,
+            /// <summary>
+            /// SCRS_20_TR holds 46, the last SCRS_ member.
+            /// </summary>
+            SCRS_20_TR,
+            /// <summary>
+            /// CAR_15_GFTR holds 47, while CAR_20_GFTR sits apart at 66.
+            /// </summary>
+            CAR_15_GFTR,
+            /// <summary>
+            /// SCR_15_GFTR holds 48, a separate value from SCR_15_GFCI (5) above.
+            /// </summary>
+            SCR_15_GFTR,
+            /// <summary>
+            /// SCR_20_GFTR holds 49, right after its _15 partner.
+            /// </summary>
+            SCR_20_GFTR,
+            /// <summary>
+            /// CAR_15_DFDU holds 50, with CAR_20_DFDU next at 51.
+            /// </summary>
+            CAR_15_DFDU,
+            /// <summary>
+            /// CAR_20_DFDU holds 51.
+            /// </summary>
+            CAR_20_DFDU,
+            /// <summary>
+            /// CAR_15_HFDU holds 52.
+            /// </summary>
+            CAR_15_HFDU,
+            /// <summary>
+            /// CAR_20_HFDU holds 53, ending the CAR_ DFDU/HFDU pairs.
+            /// </summary>
+            CAR_20_HFDU,
+            /// <summary>
+            /// CA_PJH holds 54; the CA_ prefix marks a group separate from CAR_, and PJ comes
+            /// before CJ here, the reverse of SC_CJ/SC_PJ.
+            /// </summary>
+            CA_PJH,
+            /// <summary>
+            /// CA_CJH holds 55.
+            /// </summary>
+            CA_CJH,
+            /// <summary>
+            /// CA_6PF holds 56, the third 6PF member after SC_6PF (12) and NTR_6PF (41).
+            /// </summary>
+            CA_6PF,
+            /// <summary>
+            /// CAR_15_HDTR holds 57 and opens eight members, 57 to 64, that alternate CAR_ and SCR_
+            /// over _15/_20 and HDTR/DDTR.
+            /// </summary>
+            CAR_15_HDTR,
+            /// <summary>
+            /// SCR_15_HDTR holds 58, one above its CAR_ twin.
+            /// </summary>
+            SCR_15_HDTR,
+            /// <summary>
+            /// CAR_20_HDTR holds 59.
+            /// </summary>
+            CAR_20_HDTR,
+            /// <summary>
+            /// SCR_20_HDTR holds 60, ending the HDTR four.
+            /// </summary>
+            SCR_20_HDTR,
+            /// <summary>
+            /// CAR_15_DDTR holds 61 and starts the DDTR four in the same CAR_/SCR_ order.
+            /// </summary>
+            CAR_15_DDTR,
+            /// <summary>
+            /// SCR_15_DDTR holds 62.
+            /// </summary>
+            SCR_15_DDTR,
+            /// <summary>
+            /// CAR_20_DDTR holds 63.
+            /// </summary>
+            CAR_20_DDTR,
+            /// <summary>
+            /// SCR_20_DDTR holds 64, the last of the alternating block.
+            /// </summary>
+            SCR_20_DDTR,
+            /// <summary>
+            /// CAR_20 holds 65, declared apart from CAR_15 (42), so the plain _15 and _20 CAR_
+            /// values differ by 23.
+            /// </summary>
+            CAR_20,
+            /// <summary>
+            /// CAR_20_GFTR holds 66, nineteen above CAR_15_GFTR (47).
+            /// </summary>
+            CAR_20_GFTR,
+            /// <summary>
+            /// MA_S8AM holds 67 and is the only MA_ member.
+            /// </summary>
+            MA_S8AM,
+            /// <summary>
+            /// MS_OPS6M2U_DV holds 68 and opens a run of MS_ and MSCL_ members from 68 to 84.
+            /// </summary>
+            MS_OPS6M2U_DV,
+            /// <summary>
+            /// MS_OPS6M2N_DV holds 69.
+            /// </summary>
+            MS_OPS6M2N_DV,
+            /// <summary>
+            /// MS_OPS6M2_DV holds 70, after its U and N variants.
+            /// </summary>
+            MS_OPS6M2_DV,
+            /// <summary>
+            /// MS_OPS5M holds 71, while MS_VPS5M appears much later at 84.
+            /// </summary>
+            MS_OPS5M,
+            /// <summary>
+            /// MS_OPS2 holds 72, the last MS_OPS member before the MS_VPS run.
+            /// </summary>
+            MS_OPS2,
+            /// <summary>
+            /// MS_VPS6M2U_DV holds 73, five above MS_OPS6M2U_DV (68); MS_VPS5M is thirteen above
+            /// MS_OPS5M, so no fixed offset links OPS and VPS members.
+            /// </summary>
+            MS_VPS6M2U_DV,
+            /// <summary>
+            /// MS_VPS6M2N_DV holds 74.
+            /// </summary>
+            MS_VPS6M2N_DV,
+            /// <summary>
+            /// MS_VPS6M2_DV holds 75.
+            /// </summary>
+            MS_VPS6M2_DV,
+            /// <summary>
+            /// MS_VPS2 holds 76, four above MS_OPS2 (72).
+            /// </summary>
+            MS_VPS2,
+            /// <summary>
+            /// MS_B202 holds 77, before MS_B102 (78), so these values do not follow the numbers in
+            /// the names.
+            /// </summary>
+            MS_B202,
+            /// <summary>
+            /// MS_B102 holds 78.
+            /// </summary>
+            MS_B102,
+            /// <summary>
+            /// MS_B102_V holds 79, one above MS_B102.
+            /// </summary>
+            MS_B102_V,
+            /// <summary>
+            /// MSCL_OP153M holds 80; MSCL_ is a separate prefix from MS_.
+            /// </summary>
+            MSCL_OP153M,
+            /// <summary>
+            /// MSCL_VP153M holds 81.
+            /// </summary>
+            MSCL_VP153M,
+            /// <summary>
+            /// MS_OPS6_DDV holds 82, apart from the other MS_OPS members at 68 to 72.
+            /// </summary>
+            MS_OPS6_DDV,
+            /// <summary>
+            /// MS_PPS6_DDV holds 83 and is the only PPS member.
+            /// </summary>
+            MS_PPS6_DDV,
+            /// <summary>
+            /// MS_VPS5M holds 84, the last MS_ member.
+            /// </summary>
+            MS_VPS5M,
+            /// <summary>
+            /// SCR_15_UBTR holds 85 and opens six members at 85 to 90, each with a _15_ and a TR
+            /// ending.
+            /// </summary>
+            SCR_15_UBTR,
+            /// <summary>
+            /// NTR_15_UBTR holds 86, far from the NTR_ block at 24 to 41.
+            /// </summary>
+            NTR_15_UBTR,
+            /// <summary>
+            /// SCR_15_ACTR holds 87.
+            /// </summary>
+            SCR_15_ACTR,
+            /// <summary>
+            /// LTR_15_ACTR holds 88; LTR_ appears only here and on LTR_15_CCTR.
+            /// </summary>
+            LTR_15_ACTR,
+            /// <summary>
+            /// SCR_15_CCTR holds 89.
+            /// </summary>
+            SCR_15_CCTR,
+            /// <summary>
+            /// LTR_15_CCTR holds 90, the highest AccessoryKits value; a new member added after it
+            /// would take 91 without moving any existing value.
+            /// </summary>
+            LTR_15_CCTR
+        };
+
+        /// <summary>
+        /// Enum ELCD 
+        /// </summary>
+        public enum ELCD
+        {
+            /// <summary>
+            /// Unknown 
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// SHUNT
+            /// </summary>
+            SHUNT,
+
+            /// <summary>
+            /// SHUNT_D
+            /// </summary>
+            SHUNT_D,
+
+            /// <summary>
+            /// ALCR
+            /// </summary>
+            ALCR,
+
+            /// <summary>
+            /// ALCR_D
+            /// </summary>
+            ALCR_D,
+
+            /// <summary>
+            /// ATS_D
+            /// </summary>
+            ATS_D,
+        };
+
+        /// <summary>
+        /// Enum DPM Kits
+        /// </summary>
+        public enum DPMKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// 1% Controller for Adaptive Lamps (5A)
+            /// </summary>
+            DPM_Adaptive,
+
+            /// <summary>
+            /// 1% Controller for Switch Lamps (5A)
+            /// </summary>
+            DPM_Switch,
+
+            /// <summary>
+            /// 1% Controller for Motor (5A)
+            /// </summary>
+            DPM_Motor,
+
+            /// <summary>
+            /// 0 to 10V Controller
+            /// </summary>
+            DPM_0To10,
+
+            /// <summary>
+            /// ECO Controller
+            /// </summary>
+            DPM_Eco,
+
+            /// <summary>
+            /// DALI Controller
+            /// </summary>
+            DPM_Dali,
+
+            /// <summary>
+            /// Dummy MI
+            /// </summary>
+            DummyMI,
+
+            /// <summary>
+            /// 1% Controller for Adaptive Lamps (1A)
+            /// </summary>
+            DPM_Adaptive1A,
+
+            /// <summary>
+            /// 1% Controller for Switch Lamps (1A)
+            /// </summary>
+            DPM_Switch1A,
+
+            /// <summary>
+            /// 0 to 10V Controller for MyRoom
+            /// </summary>
+            MyRoom_DPMSwitch_4,
+
+            /// <summary>
+            /// ECO Controller for MyRoom
+            /// </summary>
+            MyRoom_DPMSwitch_3,
+
+            /// <summary>
+            /// 1% Controller for MyRoom
+            /// </summary>
+            MyRoom_DPMSwitch_2,
+
+            /// <summary>
+            /// 1% Controller for Adaptive Lamps (5A) MyRoom
+            /// </summary>
+            MyRoom_DPMAdaptive_4,
+
+            /// <summary>
+            /// 1% Controller for Switch Lamps (5A) MyRoom
+            /// </summary>
+            MyRoom_DPMAdaptive_3,
+
+            /// <summary>
+            /// DALI Controller MyRoom
+            /// </summary>
+            MyRoom_DPMAdaptive_2,
+
+            /// <summary>
+            /// 1% Controller for Switch Lamps (5A)
+            /// </summary>
+            DPM_Switch5A,
+
+            /// <summary>
+            ///  1% Controller for Adaptive Lamps (5A)
+            /// </summary>
+            DPM_Adaptive5A,
+
+            /// <summary>
+            /// 1% Controller for Switch Lamps (7A)
+            /// </summary>
+            DPM_Switching8A,
+
+            /// <summary>
+            /// DALI_1Link_Domestic
+            /// </summary>
+            DPM_Dali_1Link_Domestic,
+
+            /// <summary>
+            /// DPMHW_0To10V_20A
+            /// </summary>
+            DPMHW_0To10V_20A,
+
+            /// <summary>
+            /// Gen2 DPM DALI
+            /// </summary>
+            Gen2_DPM_Dali,
+
+            /// <summary>
+            /// Gen2 DPM DALI 1 Link
+            /// </summary>
+            Gen2_DPM_Dali_1Link,
+
+            /// <summary>
+            /// DPMHW_PWM_20A
+            /// </summary>
+            DPMHW_PWM_20A,
+
+            /// <summary>
+            /// DPMAthena_PWM_20A
+            /// </summary>
+            DPMAthena_PWM_20A
+
+        };
+
+        /// <summary>
+        /// Enum ESN Panels
+        /// </summary>
+        public enum ESNPanels
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// EcoSystem Network Panel
+            /// </summary>
+            ESN_EcoSystem,
+
+            /// <summary>
+            /// 0To10V Network Panel
+            /// </summary>
+            ESN_0To10V,
+
+            /// <summary>
+            /// Soft Switch Network Panel
+            /// </summary>
+            ESN_SoftSwitch,
+
+            /// <summary>
+            /// Single Module DALI 
+            /// </summary>
+            ESN_Dali,
+
+            /// <summary>
+            /// ESN Setup Kit
+            /// </summary>
+            ESN_SetupKit,
+
+            /// <summary>
+            /// ESN T-Series DALI
+            /// </summary>
+            ESN_T_Series,
+
+            /// <summary>
+            /// ESN Adaptive
+            /// </summary>
+            ESN_Adaptive,
+
+            /// <summary>
+            /// ESN Adaptive_D
+            /// </summary>
+            ESN_Adaptive_D,
+
+            /// <summary>
+            /// Universal Dali Dual Load controller 
+            /// </summary>
+            UniversalDali_D,
+
+            /// <summary>
+            /// Universal Dali Single Load controller 
+            /// </summary>
+            UniversalDali_S,
+
+            /// <summary>
+            /// Station bus zero-to-ten (0-10) volt DC trailing edge dimmer 
+            /// </summary>
+            ESN2_EcoSystem,
+
+            /// <summary>
+            /// Station bus electronic low-voltage switch module 
+            /// </summary>
+            ESN2_0To10V,
+
+            /// <summary>
+            /// Station bus electronic low-voltage switch module 
+            /// </summary>
+            ESN2_SoftSwitch,
+
+            /// <summary>
+            /// ESN_0To10_International
+            /// </summary>
+            ESN_0To10_International,
+
+            /// <summary>
+            /// ESN_0To10V_US
+            /// </summary>
+            ESN_0To10V_US,
+
+            /// <summary>
+            /// DPMAthena_0To10V_20A
+            /// </summary>
+            DPMAthena_0To10V_20A,
+            
+            /// <summary>
+            /// DPMAthena_SoftSwitch
+            /// </summary>
+            DPMAthena_SoftSwitch,
+
+            /// <summary>
+            /// UniversalDali_D_1Link
+            /// </summary>
+            UniversalDali_D_1Link,
+
+            /// <summary>
+            /// Gen2 UniversalDali_D_1Link
+            /// </summary>
+            Gen2_UniversalDali_D_1Link,
+
+            /// <summary>
+            /// Gen2 UniversalDali_D
+            /// </summary>
+            Gen2_UniversalDali_D,
+
+            /// <summary>
+            /// Gen2 UniversalDali_S
+            /// </summary>
+            Gen2_UniversalDali_S
+        };
+
+        /// <summary>
+        /// Enum EcoSystem Button Kits
+        /// </summary>
+        public enum EcoSystemButtonKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// EcoSystem 1 Button Raise/Lower
+            /// </summary>
+            EcoSystem1BRL,
+
+            /// <summary>
+            /// EcoSystem 4 Buttons Raise/Lower
+            /// </summary>
+            EcoSystem4BRL,
+
+            /// <summary>
+            /// Empty
+            /// </summary>
+            Empty
+        };
+
+        /// <summary>
+        /// Enum Energy TriPak Hub
+        /// </summary>
+        public enum EnergyTriPakHub
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// P51 Basic
+            /// </summary>
+            P51Basic,
+
+            /// <summary>
+            /// P51 Advanced
+            /// </summary>
+            P51Advanced
+        };
+
+        /// <summary>
+        /// Enum Euro seeTouch Wall Button Kits
+        /// </summary>
+        public enum EuroSeeTouchWallButtonKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// EuroSeeTouch2B holds 1; EuroSeeTouchWallButtonKits is its own type, so this 1 cannot
+            /// be compared with seeTouchWallButtonKits.seeTouch2B, which holds 2.
+            /// </summary>
+            EuroSeeTouch2B,
+            /// <summary>
+            /// HWIEuroSeeTouch2B holds 2, directly after its base member; that base-plus-one layout
+            /// holds only for some HWI variants, not all.
+            /// </summary>
+            HWIEuroSeeTouch2B,
+            /// <summary>
+            /// HWIIntEuroSeeTouch2B holds 3 and is the only member with the HWIInt prefix.
+            /// </summary>
+            HWIIntEuroSeeTouch2B,
+            /// <summary>
+            /// EuroSeeTouch3B holds 4, while HWIEuroSeeTouch3B is declared near the end at 20.
+            /// </summary>
+            EuroSeeTouch3B,
+            /// <summary>
+            /// EuroSeeTouch4B holds 5, with its HWI variant at 21.
+            /// </summary>
+            EuroSeeTouch4B,
+            /// <summary>
+            /// EuroSeeTouch5BRL holds 6 and its HWI variant follows directly at 7.
+            /// </summary>
+            EuroSeeTouch5BRL,
+            /// <summary>
+            /// HWIEuroSeeTouch5BRL holds 7.
+            /// </summary>
+            HWIEuroSeeTouch5BRL,
+            /// <summary>
+            /// EuroSeeTouch5BRLIR holds 8, with its HWI variant next at 9.
+            /// </summary>
+            EuroSeeTouch5BRLIR,
+            /// <summary>
+            /// HWIEuroSeeTouch5BRLIR holds 9.
+            /// </summary>
+            HWIEuroSeeTouch5BRLIR,
+            /// <summary>
+            /// EuroSeeTouch6BRL holds 10; its HWI variant is declared later at 22.
+            /// </summary>
+            EuroSeeTouch6BRL,
+            /// <summary>
+            /// EuroSeeTouch7BRL holds 11, with HWIEuroSeeTouch7BRL later at 23.
+            /// </summary>
+            EuroSeeTouch7BRL,
+            /// <summary>
+            /// EuroSeeTouch8BRL holds 12, with its HWI variant at 24.
+            /// </summary>
+            EuroSeeTouch8BRL,
+            /// <summary>
+            /// EuroSeeTouch8BRLIR holds 13, with its HWI variant at 25.
+            /// </summary>
+            EuroSeeTouch8BRLIR,
+            /// <summary>
+            /// EuroSeeTouch9BRL holds 14 and its HWI variant follows directly at 15.
+            /// </summary>
+            EuroSeeTouch9BRL,
+            /// <summary>
+            /// HWIEuroSeeTouch9BRL holds 15.
+            /// </summary>
+            HWIEuroSeeTouch9BRL,
+            /// <summary>
+            /// EuroSeeTouch9BRLIR holds 16, with its HWI variant next at 17.
+            /// </summary>
+            EuroSeeTouch9BRLIR,
+            /// <summary>
+            /// HWIEuroSeeTouch9BRLIR holds 17.
+            /// </summary>
+            HWIEuroSeeTouch9BRLIR,
+            /// <summary>
+            /// EuroSeeTouch10BRL holds 18, the highest button count among the non-HWI members; its
+            /// HWI variant is at 26.
+            /// </summary>
+            EuroSeeTouch10BRL,
+            /// <summary>
+            /// EuroSeeTouchCustom holds 19 and is the only base member with no HWI counterpart in
+            /// this enum.
+            /// </summary>
+            EuroSeeTouchCustom,
+            /// <summary>
+            /// HWIEuroSeeTouch3B holds 20, sixteen above EuroSeeTouch3B (4); from here to 26 only
+            /// HWI variants follow, so no fixed offset maps base to HWI members.
+            /// </summary>
+            HWIEuroSeeTouch3B,
+            /// <summary>
+            /// HWIEuroSeeTouch4B holds 21, sixteen above EuroSeeTouch4B (5).
+            /// </summary>
+            HWIEuroSeeTouch4B,
+            /// <summary>
+            /// HWIEuroSeeTouch6BRL holds 22, twelve above its base.
+            /// </summary>
+            HWIEuroSeeTouch6BRL,
+            /// <summary>
+            /// HWIEuroSeeTouch7BRL holds 23, twelve above its base.
+            /// </summary>
+            HWIEuroSeeTouch7BRL,
+            /// <summary>
+            /// HWIEuroSeeTouch8BRL holds 24.
+            /// </summary>
+            HWIEuroSeeTouch8BRL,
+            /// <summary>
+            /// HWIEuroSeeTouch8BRLIR holds 25.
+            /// </summary>
+            HWIEuroSeeTouch8BRLIR,
+            /// <summary>
+            /// HWIEuroSeeTouch10BRL holds 26, the last HWI variant, so Empty below it holds 27;
+            /// adding a member before Empty would move Empty's value.
+            /// </summary>
+            HWIEuroSeeTouch10BRL,
+
+            /// <summary>
+            /// Empty
+            /// </summary>
+            Empty
+        };
+
+        /// <summary>
+        /// Enum Programming Jacks
+        /// </summary>
+        public enum ProgrammingJacks
+        {
+            /// <summary>
+            /// Rectangular Programming Jacks
+            /// </summary>
+            Rectangular,
+
+            /// <summary>
+            /// Square Programming Jacks
+            /// </summary>
+            Square
+        };
+
+        /// <summary>
+        /// Enum QSKeySwitches
+        /// </summary>
+        public enum QSKeySwitches
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// 3 Module Keyswitch with Integral Key Insert
+            /// </summary>
+            QSKeySwitchInsert_3MAC,
+
+            /// <summary>
+            /// 3 Module Keyswitch with Integral Key Insert
+            /// </summary>
+            QSKeySwitchInsert_3MOC,
+
+            /// <summary>
+            /// 2 Module Keyswitch with Integral Key Insert
+            /// </summary>
+            QSKeySwitchInsert_2MAA,
+
+            /// <summary>
+            /// 2 Module Keyswitch with Integral Key Insert
+            /// </summary>
+            QSKeySwitchInsert_2MAC,
+
+            /// <summary>
+            /// 3 Module Keyswitch with No Integral Key Insert
+            /// </summary>
+            QSKeySwitchNonInsert_3MAC,
+
+            /// <summary>
+            /// 3 Module Keyswitch with No Integral Key Insert
+            /// </summary>
+            QSKeySwitchNonInsert_3MOC,
+
+            /// <summary>
+            /// 2 Module Keyswitch with No Integral Key Insert
+            /// </summary>
+            QSKeySwitchNonInsert_2MAA,
+
+            /// <summary>
+            /// 2 Module Keyswitch with No Integral Key Insert
+            /// </summary>
+            QSKeySwitchNonInsert_2MAC
+        };
+
+        /// <summary>
+        /// Enum PalladiomKits
+        /// </summary>
+        public enum PalladiomKits
+        {
+            /// <summary>
+            /// UnKnown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// TwoBKeypad
+            /// </summary>
+            TwoB,
+
+            /// <summary>
+            /// ThreeBKeypad
+            /// </summary>
+            ThreeB,
+
+            /// <summary>
+            /// FourBKeypad
+            /// </summary>
+            FourB,
+
+            /// <summary>
+            /// ThreeBRLKeypad
+            /// </summary>
+            ThreeBRL,
+
+            /// <summary>
+            /// TwoB_Zone_StandardEngraving_L01
+            /// </summary>
+            TwoB_Zone_StandardEngraving_L01,
+
+            /// <summary>
+            /// TwoB_MyRoom_StandardEngraving_M01
+            /// </summary>
+            TwoB_MyRoom_StandardEngraving_M01,
+
+            /// <summary>
+            /// TwoB_MyRoom_StandardEngraving_M02
+            /// </summary>
+            TwoB_MyRoom_StandardEngraving_M02,
+
+            /// <summary>
+            /// TwoB_Shade_StandardEngraving_S06
+            /// </summary>
+            TwoB_Shade_StandardEngraving_S06,
+
+            /// <summary>
+            /// ThreeB_Scene_StandardEngraving_L03
+            /// </summary>
+            ThreeB_Scene_StandardEngraving_L03,
+
+            /// <summary>
+            /// ThreeBRL_StandardEngraving_L04
+            /// </summary>
+            ThreeBRL_Scene_StandardEngraving_L04,
+
+            /// <summary>
+            /// ThreeBRL_Shade_StandardEngraving_S05
+            /// </summary>
+            ThreeBRL_Shade_StandardEngraving_S05,
+
+            /// <summary>
+            /// FourB_Zone_StandardEngraving_L02
+            /// </summary>
+            FourB_Zone_StandardEngraving_L02,
+
+            /// <summary>
+            /// FourB_Scene_StandardEngraving_L05
+            /// </summary>
+            FourB_Scene_StandardEngraving_L05,
+
+            /// <summary>
+            /// FourB_DualLightControl_StandardEngraving_L06
+            /// </summary>
+            FourB_DualLightControl_StandardEngraving_L06,
+
+            /// <summary>
+            /// FourB_Shade_StandardEngraving_S01
+            /// </summary>
+            FourB_Shade_StandardEngraving_S01,
+
+            /// <summary>
+            /// FourB_Shade_StandardEngraving_S02
+            /// </summary>
+            FourB_Shade_StandardEngraving_S02,
+
+            /// <summary>
+            /// FourB_Shade_StandardEngraving_S03
+            /// </summary>
+            FourB_Shade_StandardEngraving_S03,
+
+            /// <summary>
+            /// FourB_Shade_StandardEngraving_S04
+            /// </summary>
+            FourB_Shade_StandardEngraving_S04,
+
+            /// <summary>
+            /// FourB_MyRoom_StandardEngraving_M03
+            /// </summary>
+            FourB_MyRoom_StandardEngraving_M03,
+
+            /// <summary>
+            /// TwoB_Zone_MyRoomStandardEngraving_L01
+            /// </summary>
+            TwoB_Zone_MyRoomStandardEngraving_L01,
+
+            /// <summary>
+            /// TwoB_MyRoomStandardEngraving_M01
+            /// </summary>
+            TwoB_MyRoomStandardEngraving_M01,
+
+            /// <summary>
+            /// TwoB_MyRoomStandardEngraving_M02
+            /// </summary>
+            TwoB_MyRoomStandardEngraving_M02,
+
+            /// <summary>
+            /// TwoB_Shade_MyRoomStandardEngraving_S06
+            /// </summary>
+            TwoB_Shade_MyRoomStandardEngraving_S06,
+
+            /// <summary>
+            /// ThreeB_Scene_MyRoomStandardEngraving_L03
+            /// </summary>
+            ThreeB_Scene_MyRoomStandardEngraving_L03,
+
+            /// <summary>
+            /// ThreeBRL_Scene_MyRoomStandardEngraving_L04
+            /// </summary>
+            ThreeBRL_Scene_MyRoomStandardEngraving_L04,
+
+            /// <summary>
+            /// ThreeBRL_Shade_MyRoomStandardEngraving_S05
+            /// </summary>
+            ThreeBRL_Shade_MyRoomStandardEngraving_S05,
+
+            /// <summary>
+            /// FourB_Zone_MyRoomStandardEngraving_L02
+            /// </summary>
+            FourB_Zone_MyRoomStandardEngraving_L02,
+
+            /// <summary>
+            /// FourB_Scene_MyRoomStandardEngraving_L05
+            /// </summary>
+            FourB_Scene_MyRoomStandardEngraving_L05,
+
+            /// <summary>
+            /// FourB_DualLightControl_MyRoomStandardEngraving_L06
+            /// </summary>
+            FourB_DualLightControl_MyRoomStandardEngraving_L06,
+
+            /// <summary>
+            /// FourB_Shade_MyRoomStandardEngraving_S01
+            /// </summary>
+            FourB_Shade_MyRoomStandardEngraving_S01,
+
+            /// <summary>
+            /// FourB_Shade_MyRoomStandardEngraving_S02
+            /// </summary>
+            FourB_Shade_MyRoomStandardEngraving_S02,
+
+            /// <summary>
+            /// FourB_Shade_MyRoomStandardEngraving_S03
+            /// </summary>
+            FourB_Shade_MyRoomStandardEngraving_S03,
+
+            /// <summary>
+            /// FourB_Shade_MyRoomStandardEngraving_S04
+            /// </summary>
+            FourB_Shade_MyRoomStandardEngraving_S04,
+
+            /// <summary>
+            /// FourB_MyRoomStandardEngraving_M03
+            /// </summary>
+            FourB_MyRoomStandardEngraving_M03
+        };
+
+        /// <summary>
+        /// Enum Palladiom Accessories
+        /// </summary>
+        public enum PalladiomAccessories
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Palladiom15A
+            /// </summary>
+            Palladiom15A,
+
+            /// <summary>
+            /// Palladiom20A
+            /// </summary>
+            Palladiom20A,
+            
+            /// <summary>
+            /// Palladiom15A_USB
+            /// </summary>
+            Palladiom15A_USB,
+
+            /// <summary>
+            /// Palladiom15A_USBAC
+            /// </summary>
+            Palladiom15A_USBAC,
+
+            /// <summary>
+            /// Palladiom15A_USBCC
+            /// </summary>
+            Palladiom15A_USBCC
+        };
+
+        /// <summary>
+        ///  Enum Palladiom Inter national Kits
+        /// </summary>
+        public enum PalladiomInternationalKits
+        {
+            /// <summary>
+            /// UnKnown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// TwoBKeypad
+            /// </summary>
+            TwoB,
+
+            /// <summary>
+            /// ThreeBKeypad
+            /// </summary>
+            ThreeB,
+
+            /// <summary>
+            /// FourBKeypad
+            /// </summary>
+            FourB,
+
+            /// <summary>
+            /// ThreeBRLKeypad
+            /// </summary>
+            ThreeBRL,
+
+            /// <summary>
+            /// TwoBTwoBKeypad
+            /// </summary>
+            TwoBTwoB,
+
+            /// <summary>
+            /// TwoBFourBKeypad
+            /// </summary>
+            TwoBFourB,
+
+            /// <summary>
+            /// TwoBThreeBRLKeypad
+            /// </summary>
+            TwoBThreeBRL,
+
+            /// <summary>
+            /// ThreeBRLThreeBRLKeypad
+            /// </summary>
+            ThreeBRLThreeBRL,
+
+            /// <summary>
+            /// FourBTwoBKeypad
+            /// </summary>
+            FourBTwoB,
+
+            /// <summary>
+            /// FourBFourBKeypad
+            /// </summary>
+            FourBFourB,
+
+            /// <summary>
+            /// FourBThreeBRLKeypad
+            /// </summary>
+            FourBThreeBRL,
+
+            /// <summary>
+            /// TwoB_Zone_StandardEngraving_L01
+            /// </summary>
+            TwoB_Zone_StandardEngraving_L01,
+
+            /// <summary>
+            /// TwoB_MyRoom_StandardEngraving_M01
+            /// </summary>
+            TwoB_MyRoom_StandardEngraving_M01,
+
+            /// <summary>
+            /// TwoB_MyRoom_StandardEngraving_M02
+            /// </summary>
+            TwoB_MyRoom_StandardEngraving_M02,
+
+            /// <summary>
+            /// TwoB_Shade_StandardEngraving_S06
+            /// </summary>
+            TwoB_Shade_StandardEngraving_S06,
+
+            /// <summary>
+            /// ThreeB_Scene_StandardEngraving_L03
+            /// </summary>
+            ThreeB_Scene_StandardEngraving_L03,
+
+            /// <summary>
+            /// ThreeBRL_StandardEngraving_L04
+            /// </summary>
+            ThreeBRL_Scene_StandardEngraving_L04,
+
+            /// <summary>
+            /// ThreeBRL_Shade_StandardEngraving_S05
+            /// </summary>
+            ThreeBRL_Shade_StandardEngraving_S05,
+
+            /// <summary>
+            /// FourB_Zone_StandardEngraving_L02
+            /// </summary>
+            FourB_Zone_StandardEngraving_L02,
+
+            /// <summary>
+            /// FourB_Scene_StandardEngraving_L05
+            /// </summary>
+            FourB_Scene_StandardEngraving_L05,
+
+            /// <summary>
+            /// FourB_DualLightControl_StandardEngraving_L06
+            /// </summary>
+            FourB_DualLightControl_StandardEngraving_L06,
+
+            /// <summary>
+            /// FourB_Shade_StandardEngraving_S01
+            /// </summary>
+            FourB_Shade_StandardEngraving_S01,
+
+            /// <summary>
+            /// FourB_Shade_StandardEngraving_S02
+            /// </summary>
+            FourB_Shade_StandardEngraving_S02,
+
+            /// <summary>
+            /// FourB_Shade_StandardEngraving_S03
+            /// </summary>
+            FourB_Shade_StandardEngraving_S03,
+
+            /// <summary>
+            /// FourB_Shade_StandardEngraving_S04
+            /// </summary>
+            FourB_Shade_StandardEngraving_S04,
+
+            /// <summary>
+            /// FourB_MyRoom_StandardEngraving_M03
+            /// </summary>
+            FourB_MyRoom_StandardEngraving_M03,
+
+            /// <summary>
+            /// TwoB_Zone_MyRoomStandardEngraving_L01
+            /// </summary>
+            TwoB_Zone_MyRoomStandardEngraving_L01,
+
+            /// <summary>
+            /// TwoB_MyRoomStandardEngraving_M01
+            /// </summary>
+            TwoB_MyRoomStandardEngraving_M01,
+
+            /// <summary>
+            /// TwoB_MyRoomStandardEngraving_M02
+            /// </summary>
+            TwoB_MyRoomStandardEngraving_M02,
+
+            /// <summary>
+            /// TwoB_Shade_MyRoomStandardEngraving_S06
+            /// </summary>
+            TwoB_Shade_MyRoomStandardEngraving_S06,
+
+            /// <summary>
+            /// ThreeB_Scene_MyRoomStandardEngraving_L03
+            /// </summary>
+            ThreeB_Scene_MyRoomStandardEngraving_L03,
+
+            /// <summary>
+            /// ThreeBRL_Scene_MyRoomStandardEngraving_L04
+            /// </summary>
+            ThreeBRL_Scene_MyRoomStandardEngraving_L04,
+
+            /// <summary>
+            /// ThreeBRL_Shade_MyRoomStandardEngraving_S05
+            /// </summary>
+            ThreeBRL_Shade_MyRoomStandardEngraving_S05,
+
+            /// <summary>
+            /// FourB_Zone_MyRoomStandardEngraving_L02
+            /// </summary>
+            FourB_Zone_MyRoomStandardEngraving_L02,
+
+            /// <summary>
+            /// FourB_Scene_MyRoomStandardEngraving_L05
+            /// </summary>
+            FourB_Scene_MyRoomStandardEngraving_L05,
+
+            /// <summary>
+            /// FourB_DualLightControl_MyRoomStandardEngraving_L06
+            /// </summary>
+            FourB_DualLightControl_MyRoomStandardEngraving_L06,
+
+            /// <summary>
+            /// FourB_Shade_MyRoomStandardEngraving_S01
+            /// </summary>
+            FourB_Shade_MyRoomStandardEngraving_S01,
+
+            /// <summary>
+            /// FourB_Shade_MyRoomStandardEngraving_S02
+            /// </summary>
+            FourB_Shade_MyRoomStandardEngraving_S02,
+
+            /// <summary>
+            /// FourB_Shade_MyRoomStandardEngraving_S03
+            /// </summary>
+            FourB_Shade_MyRoomStandardEngraving_S03,
+
+            /// <summary>
+            /// FourB_Shade_MyRoomStandardEngraving_S04
+            /// </summary>
+            FourB_Shade_MyRoomStandardEngraving_S04,
+
+            /// <summary>
+            /// FourB_MyRoomStandardEngraving_M03
+            /// </summary>
+            FourB_MyRoomStandardEngraving_M03,
+
+            /// <summary>
+            /// ThreeBRLTwoBKeypad
+            /// </summary>
+            ThreeBRLTwoB,
+
+            /// <summary>
+            /// ThreeBRLFourBKeypad
+            /// </summary>
+            ThreeBRLFourB
+        };
+
+        #region Archframe Faceplate Type
+
+        /// <summary>
+        /// Architrave Faceplate Type
+        /// </summary>
+        public enum ArchitraveFaceplateType
+        {
+            /// <summary>
+            /// Narrow
+            /// </summary>
+            [I18NInformation(21522)]
+            Narrow,
+
+            /// <summary>
+            /// Wide
+            /// </summary>
+            [I18NInformation(21523)]
+            Wide
+        };
+
+        #endregion
+
+        /// <summary>
+        /// Enum  Architrave Keypads
+        /// </summary>
+        public enum ArchitraveKeypads
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Architrave_KP5_DN
+            /// </summary>
+            Architrave_KP5_DN,
+
+            /// <summary>
+            /// Architrave_KP5_DW
+            /// </summary>
+            Architrave_KP5_DW,
+
+            /// <summary>
+            /// Architrave_KP7_DN
+            /// </summary>
+            Architrave_KP7_DN,
+
+            /// <summary>
+            /// Architrave_KP7_DW
+            /// </summary>
+            Architrave_KP7_DW,
+            
+            /// <summary>
+            /// ArchitraveKP5DN
+            /// </summary>
+            ArchitraveKP5DN,
+
+            /// <summary>
+            /// ArchitraveKP5
+            /// </summary>
+            ArchitraveKP5,
+
+            /// <summary>
+            /// SlimKP5
+            /// </summary>
+            SlimKP5,
+
+            /// <summary>
+            /// SlimKP10
+            /// </summary>
+            SlimKP10,
+
+            /// <summary>
+            /// SlimKP15
+            /// </summary>
+            SlimKP15,
+
+            /// <summary>
+            /// Slim5ButtonIR
+            /// </summary>
+            Slim5ButtonIR
+        };
+
+        /// <summary>
+        /// Enum Alisse Keypads
+        /// </summary>
+        public enum AlisseKeypads
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// 1 Zone
+            /// </summary>
+            OneColumn_1B,
+
+            /// <summary>
+            /// 2 Zones
+            /// </summary>
+            OneColumn_2B,
+
+            /// <summary>
+            /// 3 Zones
+            /// </summary>
+            OneColumn_3B,
+
+            /// <summary>
+            /// 2 Columns - 1,1 Buttons
+            /// </summary>
+            TwoColumn_1B_1B,
+
+            /// <summary>
+            /// 2 Columns - 2,2 Buttons
+            /// </summary>
+            TwoColumn_2B_2B,
+
+            /// <summary>
+            /// 2 Columns - 3,3 Buttons
+            /// </summary>
+            TwoColumn_3B_3B,
+
+            /// <summary>
+            /// 3 Columns - 1,1,1 Buttons
+            /// </summary>
+            ThreeColumn_1B_1B_1B,
+
+            /// <summary>
+            /// 3 Columns - 2,2,2 Buttons
+            /// </summary>
+            ThreeColumn_2B_2B_2B,
+
+            /// <summary>
+            /// 3 Columns - 3,3,3 Buttons
+            /// </summary>
+            ThreeColumn_3B_3B_3B,
+
+            /// <summary>
+            /// 2 Columns - 1,3 Buttons
+            /// </summary>
+            TwoColumn_1B_3B,
+
+            /// <summary>
+            /// 3 Columns - 1,3,3 Buttons
+            /// </summary>
+            ThreeColumn_1B_3B_3B,
+
+            /// <summary>
+            /// 3 Columns - 3,3,1 Buttons
+            /// </summary>
+            ThreeColumn_3B_3B_1B,
+
+            /// <summary>
+            /// 2 Columns - 3,1 Buttons
+            /// </summary>
+            TwoColumn_3B_1B
+        };
+
+        /// <summary>
+        /// Enum Aviena Keypads
+        /// </summary>
+        public enum AvienaKeypad
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// 1 Toggle
+            /// </summary>
+            OneColumn_1T,
+
+            /// <summary>
+            /// 2 Columns - 1,1 Toggle
+            /// </summary>
+            TwoColumn_1T_1T,
+
+            /// <summary>
+            /// 2 Columns - 2,2 Toggles
+            /// </summary>
+            TwoColumn_2T_2T,
+
+            /// <summary>
+            /// 2 Columns - 1 Button, 1 Toggle
+            /// </summary>
+            TwoColumn_1B_1T,
+
+            /// <summary>
+            /// 1 Column - 1,1 Button,Toggle
+            /// </summary>
+            OneColumn_1T1B,
+
+            /// <summary>
+            /// 1 Column - 1 Button,Toggle
+            /// </summary>
+            OneColumn_1B1T,
+
+            /// <summary>
+            /// 2 Columns - 2 Buttons, 2 Toggles
+            /// </summary>
+            TwoColumn_2B_2T,
+
+            /// <summary>
+            /// 2 Columns - 1,1 Toggle,Button
+            /// </summary>
+            TwoColumn_1T1B_1T1B,
+
+            /// <summary>
+            /// 2 Columns - 1 Button,Toggle,1 Button,Toggle
+            /// </summary>
+            TwoColumn_1B1T_1B1T,
+
+            /// <summary>
+            /// 2 Columns - 1,2 Toggles
+            /// </summary>
+            TwoColumn_1B_2T,
+
+            /// <summary>
+            /// 2 Columns - 2,1 Toggles
+            /// </summary>
+            TwoColumn_2B_1T,
+
+            /// <summary>
+            /// 3 Columns - 1,1,1 Toggles
+            /// </summary>
+            ThreeColumn_1T_1T_1T,
+
+            /// <summary>
+            /// 4 Columns - 1,1,1,1 Toggles
+            /// </summary>
+            FourColumn_1T_1T_1T_1T,
+
+            /// <summary>
+            /// 3 Columns - 1 Buttom, 1,1 Toggles
+            /// </summary>
+            ThreeColumn_1B_1T_1T,
+
+            /// <summary>
+            /// 3 Columns - 1,1,Button 1 Toggle
+            /// </summary>
+            ThreeColumn_1T_1T_1B,
+
+            /// <summary>
+            /// 3 Columns - 1,Button, 1 Toggle,Button
+            /// </summary>
+            ThreeColumn_1B_1B_1T,
+
+            /// <summary>
+            /// 3 Columns - 1, Toggle, 1 Button,1 Button
+            /// </summary>
+            ThreeColumn_1T_1B_1B,
+
+            /// <summary>
+            /// 1 Column - 1,1,1 Toggles
+            /// </summary>
+            OneColumn_3T,
+
+            /// <summary>
+            /// 1 Column - 2 Buttons,1 Toggles
+            /// </summary>
+            OneColumn_2B1T,
+
+            /// <summary>
+            /// 1 Column - 1 Button, 2 Toggles
+            /// </summary>
+            OneColumn_1T2B
+        };
+
+        #region TSERIES
+        /// <summary>
+        /// Enum BallastInterface Panels
+        /// </summary>
+        public enum BallastInterface
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// BMF
+            /// </summary>
+            BMF,
+
+            /// <summary>
+            /// BMJ
+            /// </summary>
+            BMJ,
+
+            /// <summary>
+            /// XPJ
+            /// </summary>
+            XPJ,
+
+            /// <summary>
+            /// LI_LMF
+            /// </summary>
+            LI_LMF,
+
+            /// <summary>
+            /// LI_BMJ_WBX
+            /// </summary>
+            LI_BMJ_WBX,
+
+            /// <summary>
+            /// LI_BMJ_TVI
+            /// </summary>
+            LI_BMJ_TVI,
+
+            /// <summary>
+            /// Hi_Lume
+            /// </summary>
+            Hi_Lume,
+
+            /// <summary>
+            /// Hi_Lume1Percent
+            /// </summary>
+            Hi_Lume1Percent
+        };
+
+        /// <summary>
+        /// Enum BallastDriver Panels
+        /// </summary>
+        public enum BallastDriver
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// TSeriesDali
+            /// </summary>
+            TSeriesDali
+        };
+        #endregion
+
+        #region DaylightPackageType
+        /// <summary>
+        /// CCO Daylight Package Type
+        /// </summary>
+        public enum CCODaylightPackageType
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// Outdoor
+            /// </summary>
+            Outdoor,
+            /// <summary>
+            /// Indoor
+            /// </summary>
+            Indoor,
+            /// <summary>
+            /// Skylight
+            /// </summary>
+            Skylight,
+            /// <summary>
+            /// Atrium
+            /// </summary>
+            Atrium,
+            /// <summary>
+            /// Outdoor third party
+            /// </summary>
+            OutdoorThirdParty,
+            /// <summary>
+            /// Indoor third party
+            /// </summary>
+            IndoorThirdParty,
+            /// <summary>
+            /// Third party door sensor
+            /// </summary>
+            ThirdPartyDoorSensor,
+            /// <summary>
+            /// Empty
+            /// </summary>
+            Empty
+        }
+        #endregion
+
+        #region CeilingMountDaylightIRSensorKits
+        /// <summary>
+        /// Ceiling Mount Daylight IR Sensor Kits
+        /// </summary>
+        public enum CeilingMountDaylightIRSensorKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// Daylight
+            /// </summary>
+            Daylight,
+            /// <summary>
+            /// IR
+            /// </summary>
+            IR,
+            /// <summary>
+            /// Daylight IR
+            /// </summary>
+            DaylightIR,
+            /// <summary>
+            /// Mounted shadow sensor
+            /// </summary>
+            Belridor_Shadow_Sensor
+        }
+        #endregion
+
+        #region CeilingMountOccSensorKits
+        /// <summary>
+        /// Ceiling Mount Occupancy Sensor Kits
+        /// </summary>
+        public enum CeilingMountOccSensorKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// Wireless
+            /// </summary>
+            Wireless,
+            /// <summary>
+            /// LOS Dual Technology
+            /// </summary>
+            LOS_CDT,
+            /// <summary>
+            /// LOS Infrared
+            /// </summary>
+            LOS_CIR,
+            /// <summary>
+            /// LOS Ultrasonic
+            /// </summary>
+            LOS_CUS,
+            /// <summary>
+            /// Empty
+            /// </summary>
+            Empty,
+            /// <summary>
+            /// Ceiling motion wireless V2
+            /// </summary>
+            CeilingMotionWirelessV2,
+            /// <summary>
+            /// Remote temperature sensor
+            /// </summary>
+            RemoteTemperatureSensor,
+            /// <summary>
+            /// LOS2 Dual Technology
+            /// </summary>
+            LOS2_CDT,
+            /// <summary>
+            /// LOS2 Infrared
+            /// </summary>
+            LOS2_CIR
+        }
+        #endregion
+
+        /// <summary>
+        /// Enum Darter Devices
+        /// </summary>
+        public enum DarterDevices
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// Dimmer
+            /// </summary>
+            DarterDimmer,
+            /// <summary>
+            /// AccessoryDimmer
+            /// </summary>
+            DarterAccessoryDimmer,
+            /// <summary>
+            /// Switch
+            /// </summary>
+            DarterSwitch,
+            /// <summary>
+            /// AccessorySwitch
+            /// </summary>
+            DarterAccessorySwitch,
+            /// <summary>
+            /// DarterKeypad_2b
+            /// </summary>
+            DarterKeypad_2B,
+
+            /// <summary>
+            /// DarterKeypad_3b
+            /// </summary>
+            DarterKeypad_3B,
+
+            /// <summary>
+            /// DarterKeypad_4b
+            /// </summary>
+            DarterKeypad_4B,
+
+            /// <summary>
+            /// DarterKeypad_3BRL
+            /// </summary>
+            DarterKeypad_3BRL,
+
+
+            /// <summary>
+            /// DarterHybridKeypad_2b
+            /// </summary>
+            DarterHybridKeypad_2B,
+
+            /// <summary>
+            /// DarterHybridKeypad_4b
+            /// </summary>
+            DarterHybridKeypad_4B,
+
+            /// <summary>
+            /// DarterHybridKeypad_3BRL
+            /// </summary>
+            DarterHybridKeypad_3BRL,
+            
+            /// <summary>
+            ///  Fan control device for sunnata locus
+            /// </summary>
+            SunnataFanControl
+        }
+
+        /// <summary>
+        /// Enum Dynamic Keypad Button kits
+        /// </summary>
+        public enum DynamicKeypadButtonKits
+        {
+            /// <summary>
+            /// Unknown dynamic keypad button
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// 1 Button wall station..
+            /// </summary>
+            dkpTouch1B,
+
+            /// <summary>
+            /// 1 Button wall station + Raise/Lower..
+            /// </summary>
+            dkpTouch1BRL,
+
+            /// <summary>
+            /// 2 Buttons..
+            /// </summary>
+            dkpTouch2B,
+
+            /// <summary>
+            /// 2 Buttons+ Raise/Lower..
+            /// </summary>
+            dkpTouch2BRL,
+
+            /// <summary>
+            /// 3 Buttons..
+            /// </summary>
+            dkpTouch3B,
+
+            /// <summary>
+            /// 3 Buttons + Raise/Lower..
+            /// </summary>
+            dkpTouch3BRL,
+
+            /// <summary>
+            /// 4 Buttons..
+            /// </summary>
+            dkpTouch4B,
+
+            /// <summary>
+            /// 4 Buttons + Raise/Lower..
+            /// </summary>
+            dkpTouch4BRL,
+
+            /// <summary>
+            /// 5 Buttons..
+            /// </summary>
+            dkpTouch5B,
+
+            /// <summary>
+            /// 5 Buttons + Raise/Lower
+            /// </summary>
+            dkpTouch5BRL,
+
+            /// <summary>
+            /// 6 Buttons..
+            /// </summary>
+            dkpTouch6B,
+
+            /// <summary>
+            /// 6 Buttons + Raise/Lower..
+            /// </summary>
+            dkpTouch6BRL,
+            
+            /// <summary>
+            /// 7 Buttons..
+            /// </summary>
+            dkpTouch7B,
+            
+            /// <summary>
+            ///  4 Smallest buttons
+            /// </summary>
+            dkpTouch4S,
+
+            /// <summary>
+            /// 1 Button + Raise/Lower..
+            /// </summary>
+            dkpTouch1RL,
+
+            /// <summary>
+            /// 2 Buttons + Raise/Lower..
+            /// </summary>
+            dkpTouch2RL,
+
+            /// <summary>
+            /// 3 Buttons Direct..
+            /// </summary>
+            dkpTouch3BD,
+
+            /// <summary>
+            /// 3 Smallest buttons
+            /// </summary>
+            dkpTouch3S
+            
+        }
+        
+        /// <summary>
+        /// Enum HiPower Keypads
+        /// </summary>
+        public enum HiPower
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// HP2
+            /// </summary>
+            HP2,
+
+            /// <summary>
+            /// HP4
+            /// </summary>
+            HP4,
+
+            /// <summary>
+            /// HP6
+            /// </summary>
+            HP6,
+
+            /// <summary>
+            /// Empty
+            /// </summary>
+            Empty
+        }
+        /// <summary>
+        /// Enum class InLine Device
+        /// </summary>
+        public enum InLineDevice
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// In line dimmer
+            /// </summary>
+            InLineDimmer,
+
+            /// <summary>
+            /// In line switch
+            /// </summary>
+            InLineSwitch
+        }
+
+        /// <summary>
+        /// Enum GrafikEyeType
+        /// </summary>
+        public enum GrafikEyeType
+        {
+            /// <summary>
+            /// Unknown GrafikEye
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// 3 Zones Grafik Eye
+            /// </summary>
+            ThreeZones,
+
+            /// <summary>
+            /// 4 Zones Grafik Eye
+            /// </summary>
+            FourZones,
+
+            /// <summary>
+            /// 6 Zones Grafik Eye
+            /// </summary>
+            SixZones,
+
+            /// <summary>
+            /// 8 Zones Grafik Eye
+            /// </summary>
+            EightZones,
+
+            /// <summary>
+            /// 16 Zones Grafik Eye
+            /// </summary>
+            SixteenZones
+        }
+
+        #region GrxApperanceType
+        /// <summary>
+        /// GRX Appearance Type
+        /// </summary>
+        public enum GrxAppearanceType
+        {
+            /// <summary>
+            /// Unknown Appearance
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// GRX_IA Appearance
+            /// </summary>
+            GRX_IA,
+            /// <summary>
+            /// GRX_350_CE Appearance
+            /// </summary>
+            GRX_350_CE,
+            /// <summary>
+            /// GRX_350_AU Appearance
+            /// </summary>
+            GRX_350_AU,
+            /// <summary>
+            /// Integrale GRX GXI Appearance
+            /// </summary>
+            Integrale_GRX_GXI
+        }
+        #endregion
+
+        #region WallBox related Enums
+        /// <summary>
+        /// Class Wallbox Power Modules Type
+        /// </summary>
+        public enum WallboxPowerModule
+        {
+            /// <summary>
+            /// Unknown Power Module Type
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Wallbox IR Input Port
+            /// </summary>
+            HWQS,
+            /// <summary>
+            /// Wallbox IO and IR Input Port
+            /// </summary>
+            HWI,
+            /// <summary>
+            /// Integral Wallbox IO and IR Input Port
+            /// </summary>
+            IntegraleHWI
+        }
+        #endregion
+
+        /// <summary>
+        /// Enum HVAC Controller Kits
+        /// </summary>
+        public enum HVACControllerKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Radio RA2 HVAC Controller
+            /// </summary>
+            RadioRA2HVACController,
+
+            /// <summary>
+            /// Radio RA2 Honeywell Thermostat
+            /// </summary>
+            RadioRA2HoneywellThermostat,
+
+            /// <summary>
+            /// 230V Thermostate
+            /// </summary>
+            Thermostate230V,
+
+            /// <summary>
+            /// Third Party Device
+            /// </summary>
+            ThirdPartyDevice,
+
+            /// <summary>
+            /// Hospitality Fan Coil Confroller
+            /// </summary>
+            HospitalityFanCoilUnitContoller,
+
+            /// <summary>
+            /// Residential Fan Coil Controller
+            /// </summary>
+            ResidentialFanCoilUnitContoller,
+
+            /// <summary>
+            /// BACnet Device
+            /// </summary>
+            BacNetDevice,
+            /// <summary>
+            /// Airzone Controller
+            /// </summary>
+            AirzoneHVACController
+        }
+
+
+        #region HIGH BAY
+        /// <summary>
+        /// High Bay End Mount Occupancy Sensor Kits
+        /// </summary>
+        public enum HighBayEndMountOccSensorKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// 180 Degree Occupancy Sensor
+            /// </summary>
+            Degree180,
+            /// <summary>
+            /// 360 Degree Occupancy Sensor
+            /// </summary>
+            Degree360,
+            /// <summary>
+            /// Empty
+            /// </summary>
+            Empty
+        }
+
+        /// <summary>
+        /// Surface Mount Occupancy Sensor Kits
+        /// </summary>
+        public enum SurfaceMountOccSensorKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// 180 Degree Occupancy Sensor
+            /// </summary>
+            HighBayDegree180,
+            /// <summary>
+            /// 360 Degree Occupancy Sensor
+            /// </summary>
+            HighBayDegree360,
+            /// <summary>
+            /// Outdoor 360 Degree Occupancy sensor
+            /// </summary>
+            OutdoorDegree360,
+            /// <summary>
+            /// Empty
+            /// </summary>
+            Empty
+        }
+        #endregion
+
+        /// <summary>
+        /// Enum ECO Interface Panels
+        /// </summary>
+        public enum Interfaces
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Dali Network Interface
+            /// </summary>
+            Network,
+
+            /// <summary>
+            /// Enum QSE_IO Interface
+            /// </summary>
+            QSE_IO,
+
+            /// <summary>
+            /// Enum DMX Interface
+            /// </summary>
+            DMX,
+
+            /// <summary>
+            /// Eco Load Interface
+            /// </summary>
+            TELNERIA_ELI,
+
+            /// <summary>
+            /// Universal Dali Interface
+            /// </summary>
+            ESN_PI,
+
+            /// <summary>
+            /// QSM
+            /// </summary>
+            QSM,
+
+            /// <summary>
+            /// Wall box closure interface
+            /// </summary>
+            WallBoxClosureInterface,
+
+            /// <summary>
+            /// FDU RF_IO Interface
+            /// </summary>
+            RF_IO,
+
+            /// <summary>
+            /// FDU RFE_IO Interface
+            /// </summary>
+            RFE_IO
+        }
+
+        /// <summary>
+        /// Enum Oblania
+        /// </summary>
+        public enum Oblania
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Oblania N4 Hub
+            /// </summary>
+            OblaniaN4Hub,
+
+            /// <summary>
+            /// Oblania N3
+            /// </summary>
+            OblaniaN3,
+
+            /// <summary>
+            /// Kit Kat Power Supply
+            /// </summary>
+            KitKatPowerSupply,
+
+            /// <summary>
+            /// Orvis Flor Wash Controller
+            /// </summary>
+            OrvisFloorWashController
+        };
+
+        /// <summary>
+        /// Enum Oblania Keypad Kits
+        /// </summary>
+        public enum OblaniaKeypadKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// OblaniaX2_B00Keypad
+            /// </summary>
+            OblaniaX2_B00,
+
+            /// <summary>
+            /// OblaniaX2_B01Keypad
+            /// </summary>
+            OblaniaX2_B01,
+
+            /// <summary>
+            /// OblaniaX2_B03Keypad
+            /// </summary>
+            OblaniaX2_B03,
+
+            /// <summary>
+            /// OblaniaX2_B04Keypad
+            /// </summary>
+            OblaniaX2_B04,
+
+            /// <summary>
+            /// OblaniaX2_B05Keypad
+            /// </summary>
+            OblaniaX2_B05,
+
+            /// <summary>
+            /// OblaniaX2_B06Keypad
+            /// </summary>
+            OblaniaX2_B06,
+
+            /// <summary>
+            /// OblaniaX2_B07Keypad
+            /// </summary>
+            OblaniaX2_B07,
+
+            /// <summary>
+            /// OblaniaX2_B0110Keypad
+            /// </summary>
+            OblaniaX2_B0110,
+
+            /// <summary>
+            /// OblaniaX2_B0410Keypad
+            /// </summary>
+            OblaniaX2_B0410,
+
+            /// <summary>
+            /// OblaniaX2_B0411Keypad
+            /// </summary>
+            OblaniaX2_B0411,
+
+            /// <summary>
+            /// OblaniaX2_B0412Keypad
+            /// </summary>
+            OblaniaX2_B0412,
+
+            /// <summary>
+            /// OblaniaX2_B0413Keypad
+            /// </summary>
+            OblaniaX2_B0413,
+
+            /// <summary>
+            /// OblaniaX2_B0701Keypad
+            /// </summary>
+            OblaniaX2_B0701,
+
+            /// <summary>
+            /// OblaniaX2_B0702Keypad
+            /// </summary>
+            OblaniaX2_B0702,
+
+            /// <summary>
+            /// OblaniaX2_B0703Keypad
+            /// </summary>
+            OblaniaX2_B0703,
+        };
+
+        /// <summary>
+        /// Enum large button architrave models
+        /// </summary>
+        public enum LargeButtonArchitraveModels
+        {
+            /// <summary>
+            /// Unknown model
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// LB5 LargeButtonArchitrave_LB5_DC1
+            /// </summary>
+            LargeButtonArchitrave_LB5_DC1
+        };
+
+        /// <summary>
+        /// Enum Limelight Panels
+        /// </summary>
+        public enum Limelight
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// Internal Radio Module (IRM)
+            /// </summary>
+            LimelightInternalRadioModule,
+            
+            /// <summary>
+            /// External Radio Module (ERM)
+            /// </summary>
+            LimelightExternalRadioModule,
+            
+            /// <summary>
+            /// PIR Sensor Assembly (PIRA)
+            /// </summary>
+            LimelightPIRSensorAssembly,
+
+            /// <summary>
+            /// Ethernet Gateway
+            /// </summary>
+            EthernetGateway,
+
+            /// <summary>
+            /// Wireless Gateway
+            /// </summary>
+            CellularGateWay
+        };
+
+        /// <summary>
+        /// Enum Load Box
+        /// </summary>
+        public enum LoadBox
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// Load Box Interface
+            /// </summary>
+            LI_LBX,
+
+            /// <summary>
+            /// Priority Load Box Interface
+            /// </summary>
+            LI_PA_LBX,
+
+            /// <summary>
+            /// Wall Box Interface
+            /// </summary>
+            LI_WBX_LBX
+        };
+
+        /// <summary>
+        /// Enum Maestro Color Change Models
+        /// </summary>
+        public enum MaestroColorChangeKits
+        {
+            /// <summary>
+            /// Unknown Model
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Maestro Dimmer
+            /// </summary>
+            MaestroDimmer,
+
+            /// <summary>
+            /// Maestro Switch
+            /// </summary>
+            MaestroSwitch,
+
+            /// <summary>
+            /// Maestro FanSpeedControl
+            /// </summary>
+            MaestroFanSpeedControl,
+
+            /// <summary>
+            /// Maestro IR Dimmer
+            /// </summary>
+            MaestroIRDimmer,
+
+            /// <summary>
+            /// Maestro Dual Dimmer
+            /// </summary>
+            MaestroDualDimmer,
+
+            /// <summary>
+            /// MaestroDualIRDimmer
+            /// </summary>
+            MaestroDualIRDimmer,
+
+            /// <summary>
+            /// MaestroRemoteDimmer
+            /// </summary>
+            MaestroRemoteDimmer,
+
+            /// <summary>
+            /// MaestroRemoteSwitch
+            /// </summary>
+            MaestroRemoteSwitch,
+
+            /// <summary>
+            /// MaestroDualDimmerSwitch
+            /// </summary>
+            MaestroDualDimmerSwitch,
+
+            /// <summary>
+            /// MaestroDualLightFanDimmer
+            /// </summary>
+            MaestroDualLightFanDimmer,
+
+            /// <summary>
+            /// MaestroDualLightFanRemoteDimmer
+            /// </summary>
+            MaestroDualLightFanRemoteDimmer,
+
+            /// <summary>
+            /// MaestroOccupancyDimmer
+            /// </summary>
+            MaestroOccupancyDimmer,
+
+            /// <summary>
+            /// MaestroOccupancySwitch
+            /// </summary>
+            MaestroOccupancySwitch,
+
+            /// <summary>
+            /// MaestroRFSensorDimmer
+            /// </summary>
+            MaestroRFSensorDimmer,
+
+            /// <summary>
+            /// MaestroRFSensorSwitch
+            /// </summary>
+            MaestroRFSensorSwitch,
+
+            /// <summary>
+            /// LampDimmer
+            /// </summary>
+            LampDimmer,
+
+            /// <summary>
+            /// MA_FanTimer
+            /// </summary>
+            MA_FanTimer,
+
+            /// <summary>
+            /// MA_DualFanTimer
+            /// </summary>
+            MA_DualFanTimer,
+
+            /// <summary>
+            /// TwoBSwitch
+            /// </summary>
+            TwoBSwitch,
+
+            /// <summary>
+            /// GrafikTDimmer
+            /// </summary>
+            GrafikTDimmer,
+
+            /// <summary>
+            /// GrafikTSwitch
+            /// </summary>
+            GrafikTSwitch,
+
+            /// <summary>
+            /// GrafikTRemoteDimmerSwitch
+            /// </summary>
+            GrafikTRemoteDimmerSwitch,
+
+            /// <summary>
+            /// GrafikT Slider 
+            /// </summary>
+            GrafikTSlider,
+
+            /// <summary>
+            /// MaestroOccupancyDualCircuitSwitch
+            /// </summary>
+            MaestroOccupancyDualCircuitSwitch,
+
+            /// <summary>
+            /// MaestroOccupancyDualTechSwitch
+            /// </summary>
+            MaestroOccupancyDualTechSwitch,
+
+            /// <summary>
+            /// MaestroOccupancyPIRDualCircuitSwitch
+            /// </summary>
+            MaestroOccupancyPassiveInfraredDualCircuitSwitch,
+
+            /// <summary>
+            /// MaestroOccupancy10VDimmer
+            /// </summary>
+            MaestroOccupancy10VDimmer
+            
+        };
+
+        /// <summary>
+        /// Enum Misc Sensors
+        /// </summary>
+        public enum MiscSensors
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// Partition
+            /// </summary>
+            Partition,
+            /// <summary>
+            /// Third Party Occupancy Sensor
+            /// </summary>
+            ThirdPartyOccSensor
+        };
+
+        /// <summary>
+        /// Enum Modem
+        /// </summary>
+        public enum Modem
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// LTE modem
+            /// </summary>
+            LTEModem
+        };
+
+        /// <summary>
+        /// Enum Mullion Mount Sensor Kits
+        /// </summary>
+        public enum MullionMountDaylightSensorKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Daylight
+            /// </summary>
+            Daylight,
+        }
+
+        /// <summary>
+        /// Enum MyRoom Hubs
+        /// </summary>
+        public enum MyRoom
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// GCU Hospitality Hub
+            /// </summary>
+            GCU_Hosp,
+
+            /// <summary>
+            /// PMS Server
+            /// </summary>
+            PMSServer,
+
+            /// <summary>
+            /// GCU-Hosp1 (P2/P4 on LIM)
+            /// </summary>
+            GCU_Hosp1,
+
+            /// <summary>
+            /// Monarch PMS 1 Link
+            /// </summary>
+            MP_1L,
+
+            /// <summary>
+            /// Monarch PMS 2 Links
+            /// </summary>
+            MP_2L,
+
+            /// <summary>
+            /// Monarch PMS INT
+            /// </summary>
+            MP_INT
+        };
+
+        /// <summary>
+        /// Enum Pico Kits
+        /// </summary>
+        public enum PicoKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// R4P_3R holds 1; the first eleven PicoKits members, 1 to 11, carry no
+            /// I18NInformation, so a reflection lookup of that attribute on their fields finds
+            /// none.
+            /// </summary>
+            R4P_3R,
+            /// <summary>
+            /// RKP_3R holds 2; its RKP_3R_I01, I02 and I08 variants sit later at 20 to 22.
+            /// </summary>
+            RKP_3R,
+            /// <summary>
+            /// RMP_3R holds 3.
+            /// </summary>
+            RMP_3R,
+            /// <summary>
+            /// RKP_2R holds 4.
+            /// </summary>
+            RKP_2R,
+            /// <summary>
+            /// RMP_2R holds 5.
+            /// </summary>
+            RMP_2R,
+            /// <summary>
+            /// RKP_2 holds 6.
+            /// </summary>
+            RKP_2,
+            /// <summary>
+            /// RMP_2 holds 7, the last RKP_/RMP_ member.
+            /// </summary>
+            RMP_2,
+            /// <summary>
+            /// ThreeBRL holds 8 here, while PalladiomKits.ThreeBRL holds 4; the same name in two
+            /// enums gives two distinct types and values, so the two must never be cast into each
+            /// other.
+            /// </summary>
+            ThreeBRL,
+            /// <summary>
+            /// ThreeB holds 9, unlike PalladiomKits.ThreeB at 2.
+            /// </summary>
+            ThreeB,
+            /// <summary>
+            /// TwoBRL holds 10.
+            /// </summary>
+            TwoBRL,
+            /// <summary>
+            /// TwoB holds 11, unlike PalladiomKits.TwoB at 1; it is the last member without an
+            /// attribute before R4P_3R_E01.
+            /// </summary>
+            TwoB,
+            /// <summary>
+            /// R4P_3R_E01 holds 12; its I18NInformation argument 15678 opens a run up to 15688 that
+            /// rises by one per member through RKP_3R_I08, even where the suffixes skip (E02 to
+            /// E05).
+            /// </summary>
+            [I18NInformation(15678)]
+            R4P_3R_E01,
+            /// <summary>
+            /// R4P_3R_E02 holds 13, with argument 15679.
+            /// </summary>
+            [I18NInformation(15679)]
+            R4P_3R_E02,
+            /// <summary>
+            /// R4P_3R_E05 holds 14; its argument 15680 is still consecutive although the suffix
+            /// jumps from E02 to E05.
+            /// </summary>
+            [I18NInformation(15680)]
+            R4P_3R_E05,
+            /// <summary>
+            /// R4P_3R_E06 holds 15, argument 15681.
+            /// </summary>
+            [I18NInformation(15681)]
+            R4P_3R_E06,
+            /// <summary>
+            /// R4P_3R_E07 holds 16, argument 15682.
+            /// </summary>
+            [I18NInformation(15682)]
+            R4P_3R_E07,
+            /// <summary>
+            /// R4P_3R_E08 holds 17, argument 15683.
+            /// </summary>
+            [I18NInformation(15683)]
+            R4P_3R_E08,
+            /// <summary>
+            /// R4P_3R_E09 holds 18, argument 15684.
+            /// </summary>
+            [I18NInformation(15684)]
+            R4P_3R_E09,
+            /// <summary>
+            /// R4P_3R_E10 holds 19, argument 15685, the last R4P_3R_ variant.
+            /// </summary>
+            [I18NInformation(15685)]
+            R4P_3R_E10,
+            /// <summary>
+            /// RKP_3R_I01 holds 20, argument 15686, eighteen above RKP_3R (2).
+            /// </summary>
+            [I18NInformation(15686)]
+            RKP_3R_I01,
+            /// <summary>
+            /// RKP_3R_I02 holds 21, argument 15687.
+            /// </summary>
+            [I18NInformation(15687)]
+            RKP_3R_I02,
+            /// <summary>
+            /// RKP_3R_I08 holds 22, argument 15688, which ends the consecutive argument run.
+            /// </summary>
+            [I18NInformation(15688)]
+            RKP_3R_I08,
+            /// <summary>
+            /// ThreeB_E01 holds 23 and has no attribute, unlike the E-suffixed R4P_3R_ members
+            /// before it and F2_3B_L_E01 after it.
+            /// </summary>
+            ThreeB_E01,
+            /// <summary>
+            /// RXP_2_T holds 24; argument 16522 is shared by eight RXP_ members, the plain _T and
+            /// _T_I03 form of each of RXP_2, RXP_2R, RXP_3 and RXP_3R, so anything looked up by
+            /// that argument is the same for all eight.
+            /// </summary>
+            [I18NInformation(16522)]
+            RXP_2_T,
+            /// <summary>
+            /// RXP_2_T_I03 holds 25 and shares 16522 with RXP_2_T, so the attribute does not tell
+            /// these two apart.
+            /// </summary>
+            [I18NInformation(16522)]
+            RXP_2_T_I03,
+            /// <summary>
+            /// RXP_2_T_I04 holds 26; every _I04 member uses 16523.
+            /// </summary>
+            [I18NInformation(16523)]
+            RXP_2_T_I04,
+            /// <summary>
+            /// RXP_2_T_I13 holds 27; every _I13 member uses 16524.
+            /// </summary>
+            [I18NInformation(16524)]
+            RXP_2_T_I13,
+            /// <summary>
+            /// RXP_2R_T holds 28 and repeats the 16522/16522/16523/16524 pattern of the RXP_2_T
+            /// group, four values up.
+            /// </summary>
+            [I18NInformation(16522)]
+            RXP_2R_T,
+            /// <summary>
+            /// RXP_2R_T_I03 holds 29, argument 16522.
+            /// </summary>
+            [I18NInformation(16522)]
+            RXP_2R_T_I03,
+            /// <summary>
+            /// RXP_2R_T_I04 holds 30, argument 16523.
+            /// </summary>
+            [I18NInformation(16523)]
+            RXP_2R_T_I04,
+            /// <summary>
+            /// RXP_2R_T_I13 holds 31, argument 16524.
+            /// </summary>
+            [I18NInformation(16524)]
+            RXP_2R_T_I13,
+            /// <summary>
+            /// RXP_3_T holds 32, argument 16522, opening the third group of four.
+            /// </summary>
+            [I18NInformation(16522)]
+            RXP_3_T,
+            /// <summary>
+            /// RXP_3_T_I03 holds 33, argument 16522.
+            /// </summary>
+            [I18NInformation(16522)]
+            RXP_3_T_I03,
+            /// <summary>
+            /// RXP_3_T_I04 holds 34, argument 16523.
+            /// </summary>
+            [I18NInformation(16523)]
+            RXP_3_T_I04,
+            /// <summary>
+            /// RXP_3_T_I13 holds 35, argument 16524.
+            /// </summary>
+            [I18NInformation(16524)]
+            RXP_3_T_I13,
+            /// <summary>
+            /// RXP_3R_T holds 36, argument 16522, the last group of four.
+            /// </summary>
+            [I18NInformation(16522)]
+            RXP_3R_T,
+            /// <summary>
+            /// RXP_3R_T_I03 holds 37, argument 16522.
+            /// </summary>
+            [I18NInformation(16522)]
+            RXP_3R_T_I03,
+            /// <summary>
+            /// RXP_3R_T_I04 holds 38, argument 16523.
+            /// </summary>
+            [I18NInformation(16523)]
+            RXP_3R_T_I04,
+            /// <summary>
+            /// RXP_3R_T_I13 holds 39, argument 16524; the plain RXP_2, RXP_2R, RXP_3 and RXP_3R
+            /// members are declared much later at 100 to 103 and have no attribute.
+            /// </summary>
+            [I18NInformation(16524)]
+            RXP_3R_T_I13,
+            /// <summary>
+            /// F2_3BRL_L holds 40; argument 15670 is shared with F2_2B_L and F2_2BRL_L, while
+            /// F2_3B_L and F2_3B_L_E01 have their own.
+            /// </summary>
+            [I18NInformation(15670)]
+            F2_3BRL_L,
+            /// <summary>
+            /// F2_3B_L holds 41, argument 16546.
+            /// </summary>
+            [I18NInformation(16546)]
+            F2_3B_L,
+            /// <summary>
+            /// F2_3B_L_E01 holds 42, argument 16547, one above F2_3B_L's argument.
+            /// </summary>
+            [I18NInformation(16547)]
+            F2_3B_L_E01,
+            /// <summary>
+            /// F2_2B_L holds 43, argument 15670 as on F2_3BRL_L.
+            /// </summary>
+            [I18NInformation(15670)]
+            F2_2B_L,
+            /// <summary>
+            /// F2_2BRL_L holds 44, argument 15670, the last F2_ member.
+            /// </summary>
+            [I18NInformation(15670)]
+            F2_2BRL_L,
+            /// <summary>
+            /// TwoB_Light_Icons holds 45; argument 17810 is shared by the Light_Icons members of
+            /// TwoB, TwoBRL, ThreeB and ThreeBRL, so the argument follows the suffix, not the
+            /// button layout.
+            /// </summary>
+            [I18NInformation(17810)]
+            TwoB_Light_Icons,
+            /// <summary>
+            /// TwoB_Shade_Icons holds 46; every non-International Shade_Icons member before the
+            /// Finale group uses 17811.
+            /// </summary>
+            [I18NInformation(17811)]
+            TwoB_Shade_Icons,
+            /// <summary>
+            /// TwoB_Drape_Icons holds 47; Drape_Icons members share 17813, which is declared before
+            /// 17812 here, so arguments are not in ascending order.
+            /// </summary>
+            [I18NInformation(17813)]
+            TwoB_Drape_Icons,
+            /// <summary>
+            /// TwoB_Power_Icons holds 48 and is the only member with argument 17812.
+            /// </summary>
+            [I18NInformation(17812)]
+            TwoB_Power_Icons,
+            /// <summary>
+            /// TwoB_Light_Text holds 49; Light_Text members for all four layouts share 17814.
+            /// </summary>
+            [I18NInformation(17814)]
+            TwoB_Light_Text,
+            /// <summary>
+            /// TwoB_Shade_Text holds 50, argument 17815, shared only with ThreeBRL_Shade_Text (69).
+            /// </summary>
+            [I18NInformation(17815)]
+            TwoB_Shade_Text,
+            /// <summary>
+            /// TwoB_Shade1_Text holds 51, argument 17816, shared with ThreeBRL_Shade1_Text (70).
+            /// </summary>
+            [I18NInformation(17816)]
+            TwoB_Shade1_Text,
+            /// <summary>
+            /// TwoB_Shade2_Text holds 52, argument 17817, shared with ThreeBRL_Shade2_Text (71).
+            /// </summary>
+            [I18NInformation(17817)]
+            TwoB_Shade2_Text,
+            /// <summary>
+            /// TwoB_Screen_Text holds 53, argument 17818, shared with ThreeBRL_Screen_Text (72).
+            /// </summary>
+            [I18NInformation(17818)]
+            TwoB_Screen_Text,
+            /// <summary>
+            /// TwoB_Drape_Text holds 54, argument 17819, shared with ThreeBRL_Drape_Text (73).
+            /// </summary>
+            [I18NInformation(17819)]
+            TwoB_Drape_Text,
+            /// <summary>
+            /// TwoB_Blackout_Text holds 55, argument 17820, shared with ThreeBRL_Blackout_Text
+            /// (74).
+            /// </summary>
+            [I18NInformation(17820)]
+            TwoB_Blackout_Text,
+            /// <summary>
+            /// TwoB_Sheer_Text holds 56, argument 17821, shared with ThreeBRL_Sheer_Text (75).
+            /// </summary>
+            [I18NInformation(17821)]
+            TwoB_Sheer_Text,
+            /// <summary>
+            /// TwoBRL_Light_Icons holds 57, argument 17810 like TwoB_Light_Icons (45).
+            /// </summary>
+            [I18NInformation(17810)]
+            TwoBRL_Light_Icons,
+            /// <summary>
+            /// TwoBRL_Shade_Icons holds 58, argument 17811.
+            /// </summary>
+            [I18NInformation(17811)]
+            TwoBRL_Shade_Icons,
+            /// <summary>
+            /// TwoBRL_Drape_Icons holds 59, argument 17813.
+            /// </summary>
+            [I18NInformation(17813)]
+            TwoBRL_Drape_Icons,
+            /// <summary>
+            /// TwoBRL_Light_Text holds 60, argument 17814, the last TwoBRL_ member before the
+            /// International group.
+            /// </summary>
+            [I18NInformation(17814)]
+            TwoBRL_Light_Text,
+            /// <summary>
+            /// ThreeB_Light_Icons holds 61, argument 17810.
+            /// </summary>
+            [I18NInformation(17810)]
+            ThreeB_Light_Icons,
+            /// <summary>
+            /// ThreeB_Shade_Icons holds 62, argument 17811.
+            /// </summary>
+            [I18NInformation(17811)]
+            ThreeB_Shade_Icons,
+            /// <summary>
+            /// ThreeB_Drape_Icons holds 63, argument 17813.
+            /// </summary>
+            [I18NInformation(17813)]
+            ThreeB_Drape_Icons,
+            /// <summary>
+            /// ThreeB_Light_Text holds 64, argument 17814.
+            /// </summary>
+            [I18NInformation(17814)]
+            ThreeB_Light_Text,
+            /// <summary>
+            /// ThreeBRL_Light_Icons holds 65, argument 17810; ThreeBRL_ then carries the full list
+            /// of text variants at 69 to 76.
+            /// </summary>
+            [I18NInformation(17810)]
+            ThreeBRL_Light_Icons,
+            /// <summary>
+            /// ThreeBRL_Shade_Icons holds 66, argument 17811.
+            /// </summary>
+            [I18NInformation(17811)]
+            ThreeBRL_Shade_Icons,
+            /// <summary>
+            /// ThreeBRL_Drape_Icons holds 67, argument 17813.
+            /// </summary>
+            [I18NInformation(17813)]
+            ThreeBRL_Drape_Icons,
+            /// <summary>
+            /// ThreeBRL_Light_Text holds 68, argument 17814.
+            /// </summary>
+            [I18NInformation(17814)]
+            ThreeBRL_Light_Text,
+            /// <summary>
+            /// ThreeBRL_Shade_Text holds 69, argument 17815, as on TwoB_Shade_Text.
+            /// </summary>
+            [I18NInformation(17815)]
+            ThreeBRL_Shade_Text,
+            /// <summary>
+            /// ThreeBRL_Shade1_Text holds 70, argument 17816.
+            /// </summary>
+            [I18NInformation(17816)]
+            ThreeBRL_Shade1_Text,
+            /// <summary>
+            /// ThreeBRL_Shade2_Text holds 71, argument 17817.
+            /// </summary>
+            [I18NInformation(17817)]
+            ThreeBRL_Shade2_Text,
+            /// <summary>
+            /// ThreeBRL_Screen_Text holds 72, argument 17818.
+            /// </summary>
+            [I18NInformation(17818)]
+            ThreeBRL_Screen_Text,
+            /// <summary>
+            /// ThreeBRL_Drape_Text holds 73, argument 17819.
+            /// </summary>
+            [I18NInformation(17819)]
+            ThreeBRL_Drape_Text,
+            /// <summary>
+            /// ThreeBRL_Blackout_Text holds 74, argument 17820.
+            /// </summary>
+            [I18NInformation(17820)]
+            ThreeBRL_Blackout_Text,
+            /// <summary>
+            /// ThreeBRL_Sheer_Text holds 75, argument 17821.
+            /// </summary>
+            [I18NInformation(17821)]
+            ThreeBRL_Sheer_Text,
+            /// <summary>
+            /// ThreeBRL_Blind_Text holds 76; argument 17859 breaks the 17810 to 17821 run and
+            /// belongs to no other member.
+            /// </summary>
+            [I18NInformation(17859)]
+            ThreeBRL_Blind_Text,
+            /// <summary>
+            /// TwoB_Hospitality_OnOff holds 77; argument 23766 is the most widely shared in this
+            /// enum and recurs on Finale light icons, FourB scene and hospitality members and every
+            /// Pico4B/Pico2B member.
+            /// </summary>
+            [I18NInformation(23766)]
+            TwoB_Hospitality_OnOff,
+            /// <summary>
+            /// TwoB_Hospitality_Nightlight holds 78 and shares 23766 with TwoB_Hospitality_OnOff,
+            /// so the attribute alone cannot tell them apart.
+            /// </summary>
+            [I18NInformation(23766)]
+            TwoB_Hospitality_Nightlight,
+            /// <summary>
+            /// TwoB_Hospitality_Drape holds 79; argument 23774 is shared with
+            /// ThreeBRL_Finale_Drapery_Text (119) and FourB_Hospitality_DrapeAdjustment (138).
+            /// </summary>
+            [I18NInformation(23774)]
+            TwoB_Hospitality_Drape,
+            /// <summary>
+            /// TwoB_Light_Icons_International holds 80; all four Light_Icons_International members
+            /// use 21575, a different argument from their non-International forms (17810).
+            /// </summary>
+            [I18NInformation(21575)]
+            TwoB_Light_Icons_International,
+            /// <summary>
+            /// TwoB_Light_Icons_International_L2 holds 81; every _L2 member uses 29909, so the base
+            /// and _L2 forms differ in metadata as well as in value.
+            /// </summary>
+            [I18NInformation(29909)]
+            TwoB_Light_Icons_International_L2,
+            /// <summary>
+            /// TwoB_Screen_Text_International holds 82, argument 21576, used only here.
+            /// </summary>
+            [I18NInformation(21576)]
+            TwoB_Screen_Text_International,
+            /// <summary>
+            /// TwoBRL_Light_Icons_International holds 83, argument 21575.
+            /// </summary>
+            [I18NInformation(21575)]
+            TwoBRL_Light_Icons_International,
+            /// <summary>
+            /// TwoBRL_Light_Icons_International_L2 holds 84, argument 29909.
+            /// </summary>
+            [I18NInformation(29909)]
+            TwoBRL_Light_Icons_International_L2,
+            /// <summary>
+            /// ThreeB_Light_Icons_International holds 85, argument 21575.
+            /// </summary>
+            [I18NInformation(21575)]
+            ThreeB_Light_Icons_International,
+            /// <summary>
+            /// ThreeB_Light_Icons_International_L2 holds 86, argument 29909.
+            /// </summary>
+            [I18NInformation(29909)]
+            ThreeB_Light_Icons_International_L2,
+            /// <summary>
+            /// ThreeBRL_Light_Icons_International holds 87, argument 21575.
+            /// </summary>
+            [I18NInformation(21575)]
+            ThreeBRL_Light_Icons_International,
+            /// <summary>
+            /// ThreeBRL_Light_Icons_International_L2 holds 88, argument 29909, the last _L2 member.
+            /// </summary>
+            [I18NInformation(29909)]
+            ThreeBRL_Light_Icons_International_L2,
+            /// <summary>
+            /// ThreeBRL_Shade_Icons_International holds 89; arguments 21577 to 21581 then rise by
+            /// one through the Blind text member.
+            /// </summary>
+            [I18NInformation(21577)]
+            ThreeBRL_Shade_Icons_International,
+            /// <summary>
+            /// ThreeBRL_Shade_Text_International holds 90, argument 21578.
+            /// </summary>
+            [I18NInformation(21578)]
+            ThreeBRL_Shade_Text_International,
+            /// <summary>
+            /// ThreeBRL_Blackout_Text_International holds 91, argument 21579.
+            /// </summary>
+            [I18NInformation(21579)]
+            ThreeBRL_Blackout_Text_International,
+            /// <summary>
+            /// ThreeBRL_Sheer_Text_International holds 92, argument 21580.
+            /// </summary>
+            [I18NInformation(21580)]
+            ThreeBRL_Sheer_Text_International,
+            /// <summary>
+            /// ThreeBRL_Blind_Text_International holds 93, argument 21581.
+            /// </summary>
+            [I18NInformation(21581)]
+            ThreeBRL_Blind_Text_International,
+            /// <summary>
+            /// ThreeBRL_Skylight_Text_International holds 94; argument 21566 is lower than the
+            /// arguments just above it, so the two keep no order with the values.
+            /// </summary>
+            [I18NInformation(21566)]
+            ThreeBRL_Skylight_Text_International,
+            /// <summary>
+            /// ThreeBRL_Drapery_Text_International holds 95, argument 21567, the last International
+            /// member.
+            /// </summary>
+            [I18NInformation(21567)]
+            ThreeBRL_Drapery_Text_International,
+            /// <summary>
+            /// TwoButtonVingCard holds 96 and starts eight members, 96 to 103, that carry no
+            /// attribute.
+            /// </summary>
+            TwoButtonVingCard,
+            /// <summary>
+            /// OneButtonVingCard holds 97, after the two-button form, so button count does not
+            /// order these values.
+            /// </summary>
+            OneButtonVingCard,
+            /// <summary>
+            /// OneButtonVingCardTwo holds 98.
+            /// </summary>
+            OneButtonVingCardTwo,
+            /// <summary>
+            /// TwoButtonVingCardTwo holds 99.
+            /// </summary>
+            TwoButtonVingCardTwo,
+            /// <summary>
+            /// RXP_2R holds 100; the plain RXP_ members run 2R, 3, 3R, 2, so RXP_2 ends up last.
+            /// </summary>
+            RXP_2R,
+            /// <summary>
+            /// RXP_3 holds 101, sixty-nine above RXP_3_T (32).
+            /// </summary>
+            RXP_3,
+            /// <summary>
+            /// RXP_3R holds 102.
+            /// </summary>
+            RXP_3R,
+            /// <summary>
+            /// RXP_2 holds 103, seventy-nine above RXP_2_T (24), so no offset maps a plain RXP_
+            /// member to its _T form.
+            /// </summary>
+            RXP_2,
+            /// <summary>
+            /// TwoB_Finale_Light_Icons holds 104 and opens the Finale group; its argument 23766
+            /// matches the hospitality members above, not TwoB_Light_Icons (17810).
+            /// </summary>
+            [I18NInformation(23766)]
+            TwoB_Finale_Light_Icons,
+            /// <summary>
+            /// TwoB_Finale_Appliance_Icons holds 105; argument 24742 is used only here.
+            /// </summary>
+            [I18NInformation(24742)]
+            TwoB_Finale_Appliance_Icons,
+            /// <summary>
+            /// TwoB_Finale_NightLight_Icons holds 106; argument 23765 is shared only with
+            /// ThreeBRL_Finale_NightLight_Icons (111).
+            /// </summary>
+            [I18NInformation(23765)]
+            TwoB_Finale_NightLight_Icons,
+            /// <summary>
+            /// ThreeB_Finale_Light_Icons holds 107, argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            ThreeB_Finale_Light_Icons,
+            /// <summary>
+            /// TwoBRL_Finale_Light_Icons holds 108, argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            TwoBRL_Finale_Light_Icons,
+            /// <summary>
+            /// TwoBRL_Finale_Shade_Icons holds 109; argument 23768 recurs on
+            /// ThreeBRL_Finale_Shade_Icons and several FourB shade and hospitality members.
+            /// </summary>
+            [I18NInformation(23768)]
+            TwoBRL_Finale_Shade_Icons,
+            /// <summary>
+            /// ThreeBRL_Finale_Light_Icons holds 110, argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            ThreeBRL_Finale_Light_Icons,
+            /// <summary>
+            /// ThreeBRL_Finale_NightLight_Icons holds 111, argument 23765.
+            /// </summary>
+            [I18NInformation(23765)]
+            ThreeBRL_Finale_NightLight_Icons,
+            /// <summary>
+            /// TwoB_Finale_Screen_Text holds 112, argument 23767, used only here.
+            /// </summary>
+            [I18NInformation(23767)]
+            TwoB_Finale_Screen_Text,
+            /// <summary>
+            /// ThreeBRL_Finale_Shade_Icons holds 113, argument 23768; arguments 23769 to 23773 then
+            /// rise by one through the Skylight text member.
+            /// </summary>
+            [I18NInformation(23768)]
+            ThreeBRL_Finale_Shade_Icons,
+            /// <summary>
+            /// ThreeBRL_Finale_Shade_Text holds 114, argument 23769.
+            /// </summary>
+            [I18NInformation(23769)]
+            ThreeBRL_Finale_Shade_Text,
+            /// <summary>
+            /// ThreeBRL_Finale_Blackout_Text holds 115, argument 23770.
+            /// </summary>
+            [I18NInformation(23770)]
+            ThreeBRL_Finale_Blackout_Text,
+            /// <summary>
+            /// ThreeBRL_Finale_Sheer_Text holds 116, argument 23771.
+            /// </summary>
+            [I18NInformation(23771)]
+            ThreeBRL_Finale_Sheer_Text,
+            /// <summary>
+            /// ThreeBRL_Finale_Blind_Text holds 117, argument 23772.
+            /// </summary>
+            [I18NInformation(23772)]
+            ThreeBRL_Finale_Blind_Text,
+            /// <summary>
+            /// ThreeBRL_Finale_Skylight_Text holds 118, argument 23773.
+            /// </summary>
+            [I18NInformation(23773)]
+            ThreeBRL_Finale_Skylight_Text,
+            /// <summary>
+            /// ThreeBRL_Finale_Drapery_Text holds 119, argument 23774, shared with
+            /// TwoB_Hospitality_Drape (79).
+            /// </summary>
+            [I18NInformation(23774)]
+            ThreeBRL_Finale_Drapery_Text,
+            /// <summary>
+            /// ThreeBRL_BrownThrasher_Shade_Text holds 120; argument 23764 is used only here and
+            /// sits just below the Finale arguments.
+            /// </summary>
+            [I18NInformation(23764)]
+            ThreeBRL_BrownThrasher_Shade_Text,
+            /// <summary>
+            /// FourB_Scene_RaiseLower holds 121 and opens the FourB members, 121 to 139; the three
+            /// plain scene forms share argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            FourB_Scene_RaiseLower,
+            /// <summary>
+            /// FourB_Scene_Presets_Text holds 122, argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            FourB_Scene_Presets_Text,
+            /// <summary>
+            /// FourB_DualScene_Text holds 123, argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            FourB_DualScene_Text,
+            /// <summary>
+            /// FourB_Scene_RaiseLower_Shade holds 124; the three _Shade forms share 23768, three
+            /// values above their plain forms.
+            /// </summary>
+            [I18NInformation(23768)]
+            FourB_Scene_RaiseLower_Shade,
+            /// <summary>
+            /// FourB_Scene_Presets_Text_Shade holds 125, argument 23768.
+            /// </summary>
+            [I18NInformation(23768)]
+            FourB_Scene_Presets_Text_Shade,
+            /// <summary>
+            /// FourB_DualScene_Text_Shade holds 126, argument 23768.
+            /// </summary>
+            [I18NInformation(23768)]
+            FourB_DualScene_Text_Shade,
+            /// <summary>
+            /// FourB_Scene_RaiseLower_Engraved holds 127; all five _Engraved members share 13154,
+            /// whatever their base form.
+            /// </summary>
+            [I18NInformation(13154)]
+            FourB_Scene_RaiseLower_Engraved,
+            /// <summary>
+            /// FourB_Scene_Presets_Text_Engraved holds 128, argument 13154.
+            /// </summary>
+            [I18NInformation(13154)]
+            FourB_Scene_Presets_Text_Engraved,
+            /// <summary>
+            /// FourB_DualScene_Text_Engraved holds 129, argument 13154.
+            /// </summary>
+            [I18NInformation(13154)]
+            FourB_DualScene_Text_Engraved,
+            /// <summary>
+            /// FourB_ToggleButton holds 130; argument 25295 is used only here, while its engraved
+            /// form takes 13154.
+            /// </summary>
+            [I18NInformation(25295)]
+            FourB_ToggleButton,
+            /// <summary>
+            /// FourB_ToggleButton_Engraved holds 131, argument 13154.
+            /// </summary>
+            [I18NInformation(13154)]
+            FourB_ToggleButton_Engraved,
+            /// <summary>
+            /// FourB_DualGroup_LightAndShade holds 132; argument 25755 is used only here.
+            /// </summary>
+            [I18NInformation(25755)]
+            FourB_DualGroup_LightAndShade,
+            /// <summary>
+            /// FourB_DualGroup_LightAndShade_Engraved holds 133, argument 13154, the last _Engraved
+            /// member.
+            /// </summary>
+            [I18NInformation(13154)]
+            FourB_DualGroup_LightAndShade_Engraved,
+            /// <summary>
+            /// FourB_Hospitality_Scene holds 134; the scene, raise/lower and SceneNL hospitality
+            /// forms share 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            FourB_Hospitality_Scene,
+            /// <summary>
+            /// FourB_Hospitality_RaiseLower holds 135, argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            FourB_Hospitality_RaiseLower,
+            /// <summary>
+            /// FourB_Hospitality_SceneNL holds 136, argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            FourB_Hospitality_SceneNL,
+            /// <summary>
+            /// FourB_Hospitality_Blinds holds 137, argument 23768.
+            /// </summary>
+            [I18NInformation(23768)]
+            FourB_Hospitality_Blinds,
+            /// <summary>
+            /// FourB_Hospitality_DrapeAdjustment holds 138, argument 23774.
+            /// </summary>
+            [I18NInformation(23774)]
+            FourB_Hospitality_DrapeAdjustment,
+            /// <summary>
+            /// FourB_Hospitality_GroupDrapeAndBlind holds 139, argument 23768, the last FourB_
+            /// member.
+            /// </summary>
+            [I18NInformation(23768)]
+            FourB_Hospitality_GroupDrapeAndBlind,
+            /// <summary>
+            /// ThreeBRL_Audio_Icons holds 140; argument 29115 is also used by its International
+            /// form, unlike the Light_Icons pairs whose International forms differ.
+            /// </summary>
+            [I18NInformation(29115)]
+            ThreeBRL_Audio_Icons,
+            /// <summary>
+            /// ThreeBRL_Audio_Icons_International holds 141, argument 29115, so this pair has the
+            /// same metadata but different values.
+            /// </summary>
+            [I18NInformation(29115)]
+            ThreeBRL_Audio_Icons_International,
+            /// <summary>
+            /// ThreeBRL_Fan_Icons holds 142; argument 12515 is used only here.
+            /// </summary>
+            [I18NInformation(12515)]
+            ThreeBRL_Fan_Icons,
+            /// <summary>
+            /// Pico4BFamilyRoomWithIcons holds 143 and opens eleven Pico4B/Pico2B members, 143 to
+            /// 153, which all share argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico4BFamilyRoomWithIcons,
+            /// <summary>
+            /// Pico4BKitchenRoomWithIcons holds 144, argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico4BKitchenRoomWithIcons,
+            /// <summary>
+            /// Pico4BAnyRoomWithIcons holds 145, argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico4BAnyRoomWithIcons,
+            /// <summary>
+            /// Pico4BUniversalRoomWithIcons holds 146, argument 23766, the last Pico4B icon form.
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico4BUniversalRoomWithIcons,
+            /// <summary>
+            /// Pico4BFamilyRoomWithText holds 147, four above its icon form (143).
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico4BFamilyRoomWithText,
+            /// <summary>
+            /// Pico4BKitchenWithText holds 148, four above Pico4BKitchenRoomWithIcons, though its
+            /// name drops Room.
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico4BKitchenWithText,
+            /// <summary>
+            /// Pico4BAnyRoomWithText holds 149, the last Pico4B member.
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico4BAnyRoomWithText,
+            /// <summary>
+            /// Pico2BEntryWithIcons holds 150, argument 23766.
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico2BEntryWithIcons,
+            /// <summary>
+            /// Pico2BBedsideWithIcons holds 151.
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico2BBedsideWithIcons,
+            /// <summary>
+            /// Pico2BEntryWithText holds 152, two above its icon form.
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico2BEntryWithText,
+            /// <summary>
+            /// Pico2BBedsideWithText holds 153, two above its icon form.
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico2BBedsideWithText,
+            /// <summary>
+            /// ThreeBRL_ShadeTiltBlind_Icons holds 154; argument 34782 is used only here.
+            /// </summary>
+            [I18NInformation(34782)]
+            ThreeBRL_ShadeTiltBlind_Icons,
+            /// <summary>
+            /// Pico2BFirecrest holds 155, argument 23766, declared apart from the other Pico2B
+            /// members.
+            /// </summary>
+            [I18NInformation(23766)]
+            Pico2BFirecrest,
+            /// <summary>
+            /// CordMountPico holds 156, the highest PicoKits value, and carries no attribute.
+            /// </summary>
+            CordMountPico
+        };
+
+        /// <summary>
+        /// Enum Plug In Dimmer
+        /// </summary>
+        public enum PlugInDimmer
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Single plug plug-in dimmer
+            /// </summary>
+            SinglePlugPlugInDimmer,
+
+            /// <summary>
+            /// Plug-in switch
+            /// </summary>
+            PlugInSwitch,
+
+            /// <summary>
+            /// European plug-in dimmer
+            /// </summary>
+            EuropeanPlugInDimmer,
+
+            /// <summary>
+            /// Outdoor plug-in switch
+            /// </summary>
+            OutdoorPluginSwitch
+        };
+
+        /// <summary>
+        /// Enum PNL Kits
+        /// </summary>
+        public enum PNLKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// PNL8
+            /// </summary>
+            PNL8,
+
+            /// <summary>
+            /// PNL5
+            /// </summary>
+            PNL5,
+
+            /// <summary>
+            /// HWBP_2S_1_Phase
+            /// </summary>
+            HWBP_2S_1_Phase,
+
+            /// <summary>
+            /// HWBP_2S_3_Phase
+            /// </summary>
+            HWBP_2S_3_Phase,
+
+            /// <summary>
+            /// HWAP_8D_1_Phase
+            /// </summary>
+            HWAP_8D_1_Phase,
+
+            /// <summary>
+            /// HWAP_8D_3_Phase
+            /// </summary>
+            HWAP_8D_3_Phase,
+
+            /// <summary>
+            /// HWBP_8D_1_Phase
+            /// </summary>
+            HWBP_8D_1_Phase,
+
+            /// <summary>
+            /// HWBP_8D_3_Phase
+            /// </summary>
+            HWBP_8D_3_Phase,
+
+            /// <summary>
+            /// HS_3_4
+            /// </summary>
+            HS_3_4,
+
+            /// <summary>
+            /// HS_8_72
+            /// </summary>
+            HS_8_72,
+
+            /// <summary>
+            /// LV21
+            /// </summary>
+            LV21,
+
+            /// <summary>
+            /// LV14
+            /// </summary>
+            LV14,
+
+            /// <summary>
+            /// LV17
+            /// </summary>
+            LV17,
+
+            /// <summary>
+            /// DRP4
+            /// </summary>
+            DRP4,
+
+            /// <summary>
+            /// DRP8
+            /// </summary>
+            DRP8,
+
+            /// <summary>
+            /// DRP8NEW
+            /// </summary>
+            DRP8NEW,
+
+            /// <summary>
+            /// DRP5
+            /// </summary>
+            DRP5,
+
+            /// <summary>
+            /// DRP10
+            /// </summary>
+            DRP10,
+
+            /// <summary>
+            /// LV16
+            /// </summary>
+            LV16,
+
+            /// <summary>
+            /// LV16_4Links
+            /// </summary>
+            LV16_4Links,
+
+            /// <summary>
+            /// DRP2
+            /// </summary>
+            DRP2,
+
+            /// <summary>
+            /// DRP4_120
+            /// </summary>
+            DRP4_120,
+
+            /// <summary>
+            /// DRP5_120
+            /// </summary>
+            DRP5_120,
+
+            /// <summary>
+            /// DRP8_120
+            /// </summary>
+            DRP8_120,
+
+            /// <summary>
+            /// DRP9_120
+            /// </summary>
+            DRP9_120,
+
+            /// <summary>
+            /// HWIDRP8AFCI_1_Phase
+            /// </summary>
+            DRP8_AFCI_1_Phase,
+
+            /// <summary>
+            /// HWIDRP8AFCI_3_Phase
+            /// </summary>
+            DRP8_AFCI_3_Phase,
+
+            /// <summary>
+            /// Q Panel- Q POE PNL
+            /// </summary>
+            Q_POE_PNL,
+
+            /// <summary>
+            /// PD8 PNL- PD8 PNL, 8 SUB
+            /// </summary>
+            PD8_PNL_8_SUB,
+
+            /// <summary>
+            /// PDC- Dimming C
+            /// </summary>
+            PD2_16T_DV,
+
+            /// <summary>
+            /// PDC- Dimming C
+            /// </summary>
+            PD6_42T_DV,
+
+            /// <summary>
+            /// PDC- Dimming C
+            /// </summary>
+            PD10_65T_DV,
+
+            /// <summary>
+            /// PDC- Dimming C
+            /// </summary>
+            PD4_42T_DV,
+
+            /// <summary>
+            /// PDC- Dimming C
+            /// </summary>
+            PD8_65T_DV,
+
+            /// <summary>
+            /// PD8_120FT
+            /// </summary>
+            HWR_PD_8_120FT,
+
+            /// <summary>
+            /// Q_POE_PNL_EM Panel- Q_POE_PNL_EM
+            /// </summary>
+            Q_POE_PNL_EM
+        };
+
+        /// <summary>
+        /// Enum PowPak
+        /// </summary>
+        public enum PowPak
+        {
+            /// <summary>
+            /// Plugin Dimmer With One Reapt
+            /// </summary>
+            PowPakPlugInDimmerOneReceptacle,
+
+            /// <summary>
+            /// Plugin Dimmer With Three Reapt
+            /// </summary>
+            PowPakPlugInDimmerThreeReceptacles,
+
+            /// <summary>
+            /// Plugin Appliance One Reapt
+            /// </summary>
+            PowPakPlugInApplianceOneReceptacle,
+
+            /// <summary>
+            /// Plugin Appliance Three Reapt
+            /// </summary>
+            PowPakPlugInApplianceThreeReceptacles,
+
+            /// <summary>
+            /// SoftSwitch Powpak
+            /// </summary>
+            PowPakSoftSwitch,
+
+            /// <summary>
+            /// Contact Closure Output
+            /// </summary>
+            PowPakCCO,
+
+            /// <summary>
+            /// ECO
+            /// </summary>
+            PowPakEco,
+
+            /// <summary>
+            /// Relay 
+            /// </summary>
+            PowPakRelay,
+
+            /// <summary>
+            /// 0-10 V
+            /// </summary>
+            PowPak0To10V,
+
+            /// <summary>
+            /// 0-10 V - Fixture Contoller
+            /// </summary>
+            PowPak0To10VFixtureContoller,
+
+            /// <summary>
+            /// ECO - Fixture Contoller
+            /// </summary>
+            PowPakEcoFixtureContoller,
+
+            /// <summary>
+            /// 0-10 V - Fixture Contoller With Sensor
+            /// </summary>
+            PowPak0To10VFixtureContollerWithSensor,
+
+            /// <summary>
+            /// ECO - Fixture Contoller With Sensor
+            /// </summary>
+            PowPakEcoFixtureContollerWithSensor,
+
+            /// <summary>
+            /// Single 20A Recreceptacle Module.
+            /// </summary>
+            PowPak20AReceptacle,
+
+            /// <summary>
+            /// VivePowPak5R
+            /// </summary>
+            VivePowPak5R,
+
+            /// <summary>
+            /// VivePowPak5R868
+            /// </summary>
+            VivePowPak5R868,
+
+            /// <summary>
+            /// VivePowPak5RCCO
+            /// </summary>
+            VivePowPak5RCCO,
+
+            /// <summary>
+            /// VivePowPakCCO24
+            /// </summary>
+            VivePowPakCCO24,
+
+            /// <summary>
+            /// VivePowPakCCO24868
+            /// </summary>
+            VivePowPakCCO24868,
+
+            /// <summary>
+            /// VivePowPakEco
+            /// </summary>
+            VivePowPakEco,
+
+            /// <summary>
+            /// VivePowPak16RRelay
+            /// </summary>
+            VivePowPak16RRelay,
+
+            /// <summary>
+            /// VivePowPak16RRelay868
+            /// </summary>
+            VivePowPak16RRelay868,
+
+            /// <summary>
+            /// VivePowPak16RCCORelay
+            /// </summary>
+            VivePowPak16RCCORelay,
+
+            /// <summary>
+            /// VivePowPak0To10V
+            /// </summary>
+            VivePowPak0To10V,
+
+            /// <summary>
+            /// VivePowPak0To10VFixtureContoller
+            /// </summary>
+            VivePowPak0To10VFixtureContoller,
+
+            /// <summary>
+            /// VivePowPakEcoFixtureContoller
+            /// </summary>
+            VivePowPakEcoFixtureContoller,
+
+            /// <summary>
+            /// VivePowPak0To10VFixtureContollerWithSensor
+            /// </summary>
+            VivePowPak0To10VFixtureContollerWithSensor,
+
+            /// <summary>
+            /// VivePowPakEcoFixtureContollerWithSensor
+            /// </summary>
+            VivePowPakEcoFixtureContollerWithSensor,
+
+            /// <summary>
+            /// Single 20A Recreceptacle Module
+            /// </summary>
+            VivePowPak20AReceptacle,
+
+            /// <summary>
+            /// Single 20A RecCCO Receptacle Module.
+            /// </summary>
+            VivePowPak20RCCOReceptacle,
+
+            /// <summary>
+            /// VivePowPak8T
+            /// </summary>
+            VivePowPak8T,
+
+            /// <summary>
+            /// VivePowPak8T868
+            /// </summary>
+            VivePowPak8T868,
+
+            /// <summary>
+            /// KiwiPowPakEcoFixtureContoller
+            /// </summary>
+            KiwiPowPakEcoFixtureContoller,
+
+            /// <summary>
+            /// KiwiPowPakEcoFixtureContollerWithOccupanySensor
+            /// </summary>
+            KiwiPowPakEcoFixtureContollerWithOccupanySensor,
+
+            /// <summary>
+            /// KiwiPowPakEcoFixtureContollerWithVacancySensor
+            /// </summary>
+            KiwiPowPakEcoFixtureContollerWithVacancySensor,
+
+            /// <summary>
+            /// PowPakDAL32
+            /// </summary>
+            VivePowPakDAL32,
+            
+            /// <summary>
+            /// PowPakDAL04
+            /// </summary>
+            VivePowPakDAL04,
+
+            /// <summary>
+            /// PowPakECO32
+            /// </summary>
+            VivePowPakECO32,
+            
+            /// <summary>
+            /// PowPakECO04
+            /// </summary>
+            VivePowPakECO04,
+
+            /// <summary>
+            /// VivePowPak8TN
+            /// </summary>
+            VivePowPak8TN,
+
+            /// <summary>
+            /// VivePowPak8T868L
+            /// </summary>
+            VivePowPak8T868L,
+
+            /// <summary>
+            /// VivePowPak8T865
+            /// </summary>
+            VivePowPak8T865,
+
+            /// <summary>
+            /// VivePowPakCCO24868L
+            /// </summary>
+            VivePowPakCCO24868L,
+
+            /// <summary>
+            /// VivePowPakCCO14865
+            /// </summary>
+            VivePowPakCCO14865,
+
+            /// <summary>
+            /// VivePowPakDAL32868L
+            /// </summary>
+            VivePowPakDAL32868L,
+
+            /// <summary>
+            /// VivePowPakDAL32865
+            /// </summary>
+            VivePowPakDAL32865,
+
+            /// <summary>
+            /// VivePowPakDAL04868L
+            /// </summary>
+            VivePowPakDAL04868L,
+
+            /// <summary>
+            /// VivePowPakDAL04865
+            /// </summary>
+            VivePowPakDAL04865,
+
+            /// <summary>
+            /// VivePowPak16RRelay868L
+            /// </summary>
+            VivePowPak16RRelay868L,
+
+            /// <summary>
+            /// VivePowPak16RRelay865
+            /// </summary>
+            VivePowPak16RRelay865,
+
+            /// <summary>
+            /// VivePowPak5R868L
+            /// </summary>
+            VivePowPak5R868L,
+
+            /// <summary>
+            /// Inline vive dimmer
+            /// </summary>
+            InlineViveDimmer,
+
+            /// <summary>
+            /// VivePowPak5T
+            /// </summary>
+            VivePowPak5T,
+
+            /// <summary>
+            /// VivePowPak5R347
+            /// </summary>
+            VivePowPak5R347,
+
+            /// <summary>
+            /// VivePowPakPNEDV
+            /// </summary>
+            VivePowPakPNEDV
+        };
+
+        /// <summary>
+        /// Enum Power Module
+        /// </summary>
+        public enum PowerModule
+        {
+            /// <summary>
+            /// Unknown Power Module
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// PA
+            /// </summary>
+            PA,
+
+            /// <summary>
+            /// SW_DV
+            /// </summary>
+            SW_DV,
+
+            /// <summary>
+            /// THREE_F
+            /// </summary>
+            THREE_F,
+
+            /// <summary>
+            /// THREE_F_DV
+            /// </summary>
+            THREE_F_DV,
+            
+            /// <summary>
+            /// PA_DV
+            /// </summary>
+            PA_DV,
+
+            /// <summary>
+            /// SV_DV
+            /// </summary>
+            SV_DV,
+
+            /// <summary>
+            /// GRX TVI
+            /// </summary>
+            GRX_TVI,
+
+            /// <summary>
+            /// LI PB
+            /// </summary>
+            LI_PB,
+
+            /// <summary>
+            /// LI FDB
+            /// </summary>
+            LI_FDB,
+
+            /// <summary>
+            /// LI ELV
+            /// </summary>
+            LI_ELV,
+
+            /// <summary>
+            /// LI WBX
+            /// </summary>
+            LI_WBX,
+
+            /// <summary>
+            /// PWM
+            /// </summary>
+            PWM,
+
+            /// <summary>
+            /// Hi Lume
+            /// </summary>
+            Hi_Lume,
+            /// <summary>
+            /// LI_BCI holds 14 in PowerModule, right after Hi_Lume (13); BallastInterface also has
+            /// a Hi_Lume member, but there it holds 7 and is a different type.
+            /// </summary>
+            LI_BCI,
+            
+            /// <summary>
+            /// LI_BCI_WBX holds 15, one above LI_BCI, and joins the other LI_ members of this enum
+            /// (LI_PB 8, LI_FDB 9, LI_ELV 10, LI_WBX 11).
+            /// </summary>
+            LI_BCI_WBX,
+            /// <summary>
+            /// Empty holds 16, the highest PowerModule value, so any member added after it takes 17
+            /// and leaves Empty unchanged, while one inserted above it moves Empty to 17.
+            /// </summary>
+            Empty
+        };
+        /// <summary>
+        /// Enum Power Pack
+        /// </summary>
+        public enum PowerPack
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// PowerPack
+            /// </summary>
+            PP,
+            
+            /// <summary>
+            /// Momentary Switch
+            /// </summary>
+            MomentarySwitch
+        };
+
+        /// <summary>
+        /// Enum Power Supply Type
+        /// </summary>
+        public enum PowerSupplyType
+        {
+            /// <summary>
+            /// Plugin type
+            /// </summary>
+            Plugin,
+
+            /// <summary>
+            /// Plugin 35V type
+            /// </summary>
+            Plugin35V,
+
+            /// <summary>
+            /// DinRail type
+            /// </summary>
+            DinRail,
+
+            /// <summary>
+            /// Shade type
+            /// </summary>
+            Shade,
+
+            /// <summary>
+            /// J-Box type
+            /// </summary>
+            J_Box,
+
+            /// <summary>
+            /// Individual Cellular type
+            /// </summary>
+            IndividualCellular,
+
+            /// <summary>
+            /// EUIndividualCellular type
+            /// </summary>
+            EUIndividualCellular,
+
+            /// <summary>
+            /// UKIndividualCellular type
+            /// </summary>
+            UKIndividualCellular,
+
+            /// <summary>
+            /// ShadesSupply10PNL type
+            /// </summary>
+            ShadesSupply10PNL,
+
+            /// <summary>
+            /// CellularPowerSupplyPanel
+            /// </summary>
+            CellularPowerSupplyPanel,
+
+            /// <summary>
+            /// myRoom_DinRail holds 10, eight above DinRail (2); PowerSupplyType has no Unknown, so
+            /// an unset value reads as Plugin (0), not as any of these later members.
+            /// </summary>
+            myRoom_DinRail,
+
+            /// <summary>
+            /// J_Box35V holds 11, seven above J_Box (4), the same relation Plugin35V (1) has to
+            /// Plugin (0) only in name, not in offset.
+            /// </summary>
+            J_Box35V,
+
+            /// <summary>
+            /// QSShadePowerSupply30Panel holds 12, the highest PowerSupplyType value;
+            /// ShadesSupply10PNL sits at 8 and Shade at 3, so the shade-related members are spread
+            /// across the enum.
+            /// </summary>
+            QSShadePowerSupply30Panel
+        };
+
+        /// <summary>
+        /// Enum Processor
+        /// </summary>
+        public enum Processor
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// HQ Processor
+            /// </summary>
+            HQP6_2,
+
+            /// <summary>
+            /// HQ Processor
+            /// </summary>
+            HQP6_1,
+
+            /// <summary>
+            /// HQ Processor
+            /// </summary>
+            HQP6_MDU,
+
+            /// <summary>
+            /// HQ Processor
+            /// </summary>
+            HQP6_MDU_1,
+
+            /// <summary>
+            /// Hospitality Hub
+            /// </summary>
+            GCU_HOSP,
+
+            /// <summary>
+            /// Hospitality Hub
+            /// </summary>
+            GCU_HOSP1,
+
+            /// <summary>
+            /// Phoenix Processor
+            /// </summary>
+            PhoenixProc,
+
+            /// <summary>
+            /// Phoenix Processor
+            /// </summary>
+            Phoenix1P2L2E,
+
+            /// <summary>
+            /// Phoenix Processor
+            /// </summary>
+            Phoenix1P1L1E,
+
+            /// <summary>
+            /// Phoenix Processor
+            /// </summary>
+            PhoenixMDU1P2L2E,
+
+            /// <summary>
+            /// Phoenix Processor
+            /// </summary>
+            PhoenixMDU1P1L1E,
+
+            /// <summary>
+            /// Wireless Hub (GCU IQ)
+            /// </summary>
+            Q_RF,
+
+            /// <summary>
+            /// Janus processor kit
+            /// </summary>
+            JanusProcessorKit,
+
+            /// <summary>
+            /// Janus processor ceiling mount
+            /// </summary>
+            JanusProcessorCeilingMount,
+            
+            /// <summary>
+            /// part number for H, which has a JP2LNW, without battery
+            /// Wireless Hub (GCU Homeworks)
+            /// </summary>
+            H_RF
+        };
+
+        /// <summary>
+        /// Enum Quantum Hub
+        /// </summary>
+        public enum QuantumHubs
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// 1 Link
+            /// </summary>
+            QP_1L,
+
+            /// <summary>
+            /// 2 Link
+            /// </summary>
+            QP_2L,
+
+            /// <summary>
+            /// 2 Link 1 Eclipse
+            /// </summary>
+            QP_2L1E_CPN8369,
+
+            /// <summary>
+            ///  2 Link
+            /// </summary>
+            QP2,
+
+            /// <summary>
+            ///  3 Link
+            /// </summary>
+            QP3,
+
+            /// <summary>
+            ///  4 Link
+            /// </summary>
+            QP4,
+
+            /// <summary>
+            ///  5 Link 1 Eclipse 1 LED
+            /// </summary>
+            QP5_1L,
+
+            /// <summary>
+            ///  5 Link
+            /// </summary>
+            QP5_2L,
+
+            /// <summary>
+            ///  5 Link
+            /// </summary>
+            QP5_4L,
+
+            /// <summary>
+            ///  8 Link 1 Eclipse. Remote Eclipse charges IQ.
+            /// </summary>
+            QP8,
+            
+            /// <summary>
+            /// 5 Link (2 Links, 2 Eclipse, 1 Ext Light, 1 Int Light, 1 LED Link)
+            /// </summary>
+            QP5_2L_EM
+        };
+        
+        /// <summary>
+        /// Enum Quantum Panels
+        /// </summary>
+        public enum QuantumPanels
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// Low Voltage Lighting Control Panel
+            /// </summary>
+            LP_CCP,
+
+            /// <summary>
+            /// Quantum General Purpose Panel
+            /// </summary>
+            GP,
+
+            /// <summary>
+            /// The Q XP Panel supports one link, one switch and one wall box 
+            /// </summary>
+            XP
+        };
+
+        /// <summary>
+        /// Enum Quantum Systems
+        /// </summary>
+        public enum QuantumFrontEndTools
+        {
+            /// <summary>
+            /// Unknown Tool
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// Server
+            /// </summary>
+            Server,
+            
+            /// <summary>
+            /// PC
+            /// </summary>
+            PC,
+            
+            /// <summary>
+            /// Ethernet
+            /// </summary>
+            Ethernet
+        };
+
+        /// <summary>
+        /// Enum ViertiKeypads
+        /// </summary>
+        public enum ViertiKeypads
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// ViertiKeypad_2B
+            /// </summary>
+            ViertiKeypad_2B,
+
+            /// <summary>
+            /// ViertiKeypad_3BRL
+            /// </summary>
+            ViertiKeypad_3BRL,
+
+            /// <summary>
+            /// ViertiKeypad_4B
+            /// </summary>
+            ViertiKeypad_4B,
+
+            /// <summary>
+            /// ViertiHybridKeypad_2B
+            /// </summary>
+            ViertiHybridKeypad_2B,
+
+            /// <summary>
+            /// ViertiHybridKeypad_3BRL
+            /// </summary>
+            ViertiHybridKeypad_3BRL,
+
+            /// <summary>
+            /// ViertiHybridKeypad_4B
+            /// </summary>
+            ViertiHybridKeypad_4B,
+
+            /// <summary>
+            /// ViertiHybridSwitch_2B
+            /// </summary>
+            ViertiHybridSwitch_2B,
+
+            /// <summary>
+            /// ViertiHybridSwitch_3BRL
+            /// </summary>
+            ViertiHybridSwitch_3BRL,
+
+            /// <summary>
+            /// ViertiHybridSwitch_4B
+            /// </summary>
+            ViertiHybridSwitch_4B,
+
+            /// <summary>
+            /// ViertiHybridKeypad_2B2B
+            /// </summary>
+            ViertiHybridKeypad_2B2B,
+
+            /// <summary>
+            /// ViertiHybridKeypad_2B3B
+            /// </summary>
+            ViertiHybridKeypad_2B3B,
+
+            /// <summary>
+            /// ViertiHybridKeypad_2B4B
+            /// </summary>
+            ViertiHybridKeypad_2B4B,
+
+            /// <summary>
+            /// ViertiHybridKeypad_3B2B
+            /// </summary>
+            ViertiHybridKeypad_3B2B,
+
+            /// <summary>
+            /// ViertiHybridKeypad_3B3B
+            /// </summary>
+            ViertiHybridKeypad_3B3B,
+
+            /// <summary>
+            /// ViertiHybridKeypad_3B4B
+            /// </summary>
+            ViertiHybridKeypad_3B4B,
+            /// <summary>
+            /// ViertiHybridKeypad_4B2B
+            /// </summary>
+            ViertiHybridKeypad_4B2B,
+
+            /// <summary>
+            /// ViertiHybridKeypad_4B3B
+            /// </summary>
+            ViertiHybridKeypad_4B3B,
+
+            /// <summary>
+            /// ViertiHybridKeypad_4B4B
+            /// </summary>
+            ViertiHybridKeypad_4B4B,
+
+            /// <summary>
+            /// ViertiKeypad_2B2B
+            /// </summary>
+            ViertiKeypad_2B2B,
+
+            /// <summary>
+            /// ViertiKeypad_2B3B
+            /// </summary>
+            ViertiKeypad_2B3B,
+
+            /// <summary>
+            /// ViertiKeypad_2B4B
+            /// </summary>
+            ViertiKeypad_2B4B,
+
+            /// <summary>
+            /// ViertiKeypad_3B2B
+            /// </summary>
+            ViertiKeypad_3B2B,
+
+            /// <summary>
+            /// ViertiKeypad_3B3B
+            /// </summary>
+            ViertiKeypad_3B3B,
+
+            /// <summary>
+            /// ViertiKeypad_3B4B
+            /// </summary>
+            ViertiKeypad_3B4B,
+
+            /// <summary>
+            /// ViertiKeypad_4B2B
+            /// </summary>
+            ViertiKeypad_4B2B,
+
+            /// <summary>
+            /// ViertiKeypad_4B3B
+            /// </summary>
+            ViertiKeypad_4B3B,
+
+            /// <summary>
+            /// ViertiKeypad_4B4B
+            /// </summary>
+            ViertiKeypad_4B4B,
+
+            /// <summary>
+            /// ViertiHybridSwitch_2B2B
+            /// </summary>
+            ViertiHybridSwitch_2B2B,
+
+            /// <summary>
+            /// ViertiHybridSwitch_2B3B
+            /// </summary>
+            ViertiHybridSwitch_2B3B,
+
+            /// <summary>
+            /// ViertiHybridSwitch_2B4B
+            /// </summary>
+            ViertiHybridSwitch_2B4B,
+
+            /// <summary>
+            /// ViertiHybridSwitch_3B2B
+            /// </summary>
+            ViertiHybridSwitch_3B2B,
+
+            /// <summary>
+            /// ViertiHybridSwitch_3B3B
+            /// </summary>
+            ViertiHybridSwitch_3B3B,
+
+            /// <summary>
+            /// ViertiHybridSwitch_3B4B
+            /// </summary>
+            ViertiHybridSwitch_3B4B,
+
+            /// <summary>
+            /// ViertiHybridSwitch_4B2B
+            /// </summary>
+            ViertiHybridSwitch_4B2B,
+
+            /// <summary>
+            /// ViertiHybridSwitch_4B3B
+            /// </summary>
+            ViertiHybridSwitch_4B3B,
+
+            /// <summary>
+            /// ViertiHybridSwitch_4B4B
+            /// </summary>
+            ViertiHybridSwitch_4B4B
+        };
+
+        /// <summary>
+        /// Enum QSSlider
+        /// </summary>
+        public enum QSSlider
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// 1 Zone Slider with Switch
+            /// </summary>
+            OneZones_TakeSwitch,
+
+            /// <summary>
+            /// 2 Zone Slider with Switch
+            /// </summary>
+            TwoZones_TakeSwitch,
+
+            /// <summary>
+            /// 3 Zone Slider with Switch
+            /// </summary>
+            ThreeZones_TakeSwitch,
+
+            /// <summary>
+            /// 4 Zone Slider with Switch
+            /// </summary>
+            FourZones_TakeSwitch,
+            /// <summary>
+            /// 5 Zone Slider with Switch
+            /// </summary>
+            FiveZones_TakeSwitch,
+
+            /// <summary>
+            /// 6 Zone Slider with Switch
+            /// </summary>
+            SixZones_TakeSwitch,
+
+            /// <summary>
+            /// 7 Zone Slider with Switch
+            /// </summary>
+            SevenZones_TakeSwitch,
+
+            /// <summary>
+            /// 8 Zone Slider with Switch
+            /// </summary>
+            EightZones_TakeSwitch,
+
+            /// <summary>
+            ///  9 Zone Slider with Switch
+            /// </summary>
+            NineZones_TakeSwitch,
+
+            /// <summary>
+            ///  10 Zone Slider with Switch
+            /// </summary>
+            TenZones_TakeSwitch,
+
+            /// <summary>
+            /// 11 Zone Slider with Switch
+            /// </summary>
+            ElevenZones_TakeSwitch,
+
+            /// <summary>
+            /// 12 Zone Slider with Switch
+            /// </summary>
+            TwelveZones_TakeSwitch,
+
+            /// <summary>
+            /// 13 Zone Slider with Switch
+            /// </summary>
+            ThirteenZones_TakeSwitch,
+
+            /// <summary>
+            /// 14 Zone Slider with Switch
+            /// </summary>
+            FourteenZones_TakeSwitch,
+
+            /// <summary>
+            /// 15 Zone Slider with Switch
+            /// </summary>
+            FifteenZones_TakeSwitch,
+
+            /// <summary>
+            /// 2 Zone Slider without Switch
+            /// </summary>
+            TwoZones,
+
+            /// <summary>
+            /// 3 Zone Slider without Switch
+            /// </summary>
+            ThreeZones,
+
+            /// <summary>
+            /// 4 Zone Slider without Switch
+            /// </summary>
+            FourZones,
+
+            /// <summary>
+            /// 5 Zone Slider without Switch
+            /// </summary>
+            FiveZones,
+
+            /// <summary>
+            /// 6 Zone Slider without Switch
+            /// </summary>
+            SixZones,
+
+            /// <summary>
+            /// 7 Zone Slider without Switch
+            /// </summary>
+            SevenZones,
+
+            /// <summary>
+            /// 8 Zone Slider without Switch
+            /// </summary>
+            EightZones,
+
+            /// <summary>
+            /// 9 Zone Slider without Switch
+            /// </summary>
+            NineZones,
+
+            /// <summary>
+            /// 10 Zone Slider without Switch
+            /// </summary>
+            TenZones,
+
+            /// <summary>
+            /// 11 Zone Slider without Switch
+            /// </summary>
+            ElevenZones,
+
+            /// <summary>
+            /// 12 Zone Slider without Switch
+            /// </summary>
+            TwelveZones,
+
+            /// <summary>
+            /// 13 Zone Slider without Switch
+            /// </summary>
+            ThirteenZones,
+
+            /// <summary>
+            /// 14 Zone Slider without Switch
+            /// </summary>
+            FourteenZones,
+
+            /// <summary>
+            /// 15 Zone Slider without Switch
+            /// </summary>
+            FifteenZones,
+
+            /// <summary>
+            /// 16 Zone Slider without Switch
+            /// </summary>
+            SixteenZones
+        };
+
+        /// <summary>
+        /// Enum QS Panels
+        /// </summary>
+        public enum QSPanels
+        {
+            /// <summary>
+            /// Low Voltage Panel Lighting Control Panel
+            /// </summary>
+            QSDINRailPanel,
+
+            /// <summary>
+            /// Low Voltage Panel Lighting Control Panel
+            /// </summary>
+            QSDINRailPanel120V
+        };
+
+        /// <summary>
+        /// Enum Repeater Type
+        /// </summary>
+        public enum RepeaterType
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Main repeater
+            /// </summary>
+            MainRepeater,
+
+            /// <summary>
+            /// Long antenna hybrid repeater
+            /// </summary>
+            LongAntennaHybridRepeater,
+
+            /// <summary>
+            /// Short antenna hybrid repeater
+            /// </summary>
+            ShortAntennaHybridRepeater
+        };
+
+        /// <summary>
+        /// Enum RPM Kits
+        /// </summary>
+        public enum RPMKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// 4 Amp Dimmer
+            /// </summary>
+            RPM_4A,
+            /// <summary>
+            /// 4 Universal
+            /// </summary>
+            RPM_4U,
+            /// <summary>
+            /// 4 Square Footage
+            /// </summary>
+            RPM_4FSQ,
+            /// <summary>
+            /// 4 Mechanical
+            /// </summary>
+            RPM_4M,
+
+            /// <summary>
+            /// 4R RPM  OEM
+            /// </summary>
+            RPM_4R,
+
+            /// <summary>
+            /// 4V RPM Dimmer
+            /// </summary>
+            TVM_Kit
+        };
+
+        /// <summary>
+        /// Enum Shade Kits
+        /// </summary>
+        public enum ShadeKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// Blackout holds 1 as the first ShadeKits member after Unknown; each later member is
+            /// one more, up to PeacockDrapery at 20, and ShadeKits has no Empty member.
+            /// </summary>
+            Blackout,
+            /// <summary>
+            /// Drape holds 2; PeacockDrapery at 20 is a separate member with no numeric link to it.
+            /// </summary>
+            Drape,
+            /// <summary>
+            /// ProjectionScreen holds 3.
+            /// </summary>
+            ProjectionScreen,
+            /// <summary>
+            /// SunScreen holds 4.
+            /// </summary>
+            SunScreen,
+            /// <summary>
+            /// Cellular holds 5; PowerSupplyType has IndividualCellular and related members, but
+            /// those belong to another enum and cannot be compared with this value.
+            /// </summary>
+            Cellular,
+            /// <summary>
+            /// Roller holds 6.
+            /// </summary>
+            Roller,
+            /// <summary>
+            /// BottomUp holds 7.
+            /// </summary>
+            BottomUp,
+            /// <summary>
+            /// Skylight holds 8 here, while CCODaylightPackageType.Skylight holds 3; same name,
+            /// distinct types and values.
+            /// </summary>
+            Skylight,
+            /// <summary>
+            /// Kirbe holds 9.
+            /// </summary>
+            Kirbe,
+            /// <summary>
+            /// Roman holds 10.
+            /// </summary>
+            Roman,
+            /// <summary>
+            /// Pleated holds 11.
+            /// </summary>
+            Pleated,
+            /// <summary>
+            /// Killdeer holds 12.
+            /// </summary>
+            Killdeer,
+            /// <summary>
+            /// SoftSheer holds 13, while TriathlonSoftSheerBlind, sharing part of its name, holds
+            /// 17.
+            /// </summary>
+            SoftSheer,
+            /// <summary>
+            /// Godwit holds 14.
+            /// </summary>
+            Godwit,
+            /// <summary>
+            /// FashionHoneycombShade holds 15.
+            /// </summary>
+            FashionHoneycombShade,
+            /// <summary>
+            /// SkylightHoneycombShade holds 16, eight above Skylight.
+            /// </summary>
+            SkylightHoneycombShade,
+            /// <summary>
+            /// TriathlonSoftSheerBlind holds 17; VenetianBlindsKits is a separate enum, so
+            /// blind-type members are not all gathered here.
+            /// </summary>
+            TriathlonSoftSheerBlind,
+            /// <summary>
+            /// SnowyOwl holds 18.
+            /// </summary>
+            SnowyOwl,
+            /// <summary>
+            /// SawDust holds 19.
+            /// </summary>
+            SawDust,
+            /// <summary>
+            /// PeacockDrapery holds 20, the highest ShadeKits value; a member appended after it
+            /// takes 21 and moves nothing.
+            /// </summary>
+            PeacockDrapery
+        };
+
+        /// <summary>
+        /// Enum System Button Group Engraving Kit Type
+        /// </summary>
+        public enum SystemButtonGroupEngravingKitType
+        {
+            /// <summary>
+            /// Lights
+            /// </summary>
+            Lights = 1,
+
+            /// <summary>
+            /// Shades
+            /// </summary>
+            Shades,
+
+            /// <summary>
+            /// Audio
+            /// </summary>
+            Audio,
+
+            /// <summary>
+            /// Fans
+            /// </summary>
+            Fans,
+
+            /// <summary>
+            /// Horizontal sheer blinds
+            /// </summary>
+            HorizontalSheerBlinds,
+
+            /// <summary>
+            /// Appliances
+            /// </summary>
+            Appliances
+        };
+
+        /// <summary>
+        /// Enum Temperature Sensor Kits
+        /// </summary>
+        public enum TempSensorKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Temperature sensor
+            /// </summary>
+            TempSensor
+        };
+        
+        /// <summary>
+        /// Enum Wall Mount Sensor Kits
+        /// </summary>
+        public enum WallMountOccSensorKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// Wireless
+            /// </summary>
+            Wireless,
+
+            /// <summary>
+            /// LOS Dual Technology
+            /// </summary>
+            LOS_WDT,
+
+            /// <summary>
+            /// LOS Infrared
+            /// </summary>
+            LOS_WIR,
+
+            /// <summary>
+            /// Empty
+            /// </summary>
+            Empty
+        }
+
+        /// <summary>
+        /// Enum Third Party Accessories
+        /// </summary>
+        public enum ThirdPartyAccessories
+        {
+            /// <summary>
+            /// Unknown 
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// ThirdPartyAccessories - Schuko Receptacle
+            /// </summary>
+            SchukoReceptacle,
+            
+            /// <summary>
+            /// ThirdPartyAccessories - UK Receptacle
+            /// </summary>
+            UKReceptacle,
+
+            /// <summary>
+            /// ThirdPartyAccessories - French Receptacle
+            /// </summary>
+            FrenchReceptacle,
+
+            /// <summary>
+            /// ThirdPartyAccessories - Chinese Receptacle
+            /// </summary>
+            ChineseReceptacle,
+
+            /// <summary>
+            /// Single USB Receptacle as third party device
+            /// </summary>
+            SingleUSBReceptacle,
+
+            /// <summary>
+            /// Dual USB Receptacle as third party device
+            /// </summary>
+            DualUSBReceptacle,
+
+            /// <summary>
+            /// Data Socket as third party device
+            /// </summary>
+            DataSocket,
+
+            /// <summary>
+            /// Coastal source via node
+            /// </summary>
+            CoastalSourceViaNode,
+
+            /// <summary>
+            /// Vierti Juniper third party device
+            /// </summary>
+            TJVierti
+        };
+
+        /// <summary>
+        /// Enum Downstream Receptacle
+        /// </summary>
+        public enum ThirdPartyDownstreamReceptacles
+        {
+            /// <summary>
+            /// Unknown Model
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// third_party_downstream_receptacle- Third Party Downstream Receptacle - Third Party Downstream Receptacle Group
+            /// </summary>
+            ThirdPartyDownstreamReceptacleGroup,
+
+            /// <summary>
+            /// third_party_downstream_receptacle- Third Party Downstream Receptacle
+            /// </summary>
+            ThirdPartyDownstreamReceptacle
+        };
+
+
+        /// <summary>
+        /// Enum Touchscreen Keypad
+        /// </summary>
+        public enum TouchscreenKeypad
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// 5 inch Touchscreenkeypad in white finish
+            /// </summary>
+            TouchscreenKeypadWhite,
+            
+            /// <summary>
+            /// 5 inch Touchscreenkeypad in black finish
+            /// </summary>
+            TouchscreenKeypadBlack
+        };
+
+        /// <summary>
+        /// Enum Unusual Daylight Sensor Kits
+        /// </summary>
+        public enum UnusualDaylightSensorKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            /// <summary>
+            /// Daylight Transmitter
+            /// </summary>
+            DaylightTransmitter,
+            /// <summary>
+            /// Daylight Transmitter Package
+            /// </summary>
+            DaylightTransmitterPackage
+        }
+
+        /// <summary>
+        /// Class UnusualOccSensorKits
+        /// </summary>
+        public enum UnusualOccSensorKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Wall, Line, Corner Unit
+            /// </summary>
+            WLCU,
+
+            /// <summary>
+            /// Occupancy Transmitter
+            /// </summary>
+            OccupancyTransmitter,
+            
+            /// <summary>
+            /// U Occupancy Transmitter
+            /// </summary>
+            UOccupancyTransmitter,
+
+            /// <summary>
+            /// Empty
+            /// </summary>
+            Empty
+        }
+
+        /// <summary>
+        /// Enum Venetian Blind
+        /// </summary>
+        public enum VenetianBlindsKits
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+            
+            /// <summary>
+            /// Venetian Blindss
+            /// </summary>
+            VenetianBlinds,
+        };
+
+
+
+        /// <summary>
+        /// Enum ViveReceptacles Receptacles
+        /// </summary>
+        public enum ViveReceptacles
+        {
+            /// <summary>
+            /// Unknown
+            /// </summary>
+            Unknown,
+
+            /// <summary>
+            /// Vive Split Receptacle
+            /// </summary>
+            ViveSplitReceptacle,
+
+            /// <summary>
+            /// Vive Duplex Receptacle
+            /// </summary>
+            ViveDuplexReceptacle,
+
+            /// <summary>
+            /// Vive Split Receptacle 20A
+            /// </summary>
+            ViveSplitReceptacle20,
+
+            /// <summary>
+            /// Vive Duplex Receptacle 20A
+            /// </summary>
+            ViveDuplexReceptacle20
+        };
+
+		#region SeeTemp Kits
+		/// <summary>
+		/// See temperature kits
+		/// </summary>
+		public enum seeTempKits
+		{
+			/// <summary>
+			/// Unknown Kit
+			/// </summary>
+			Unknown,
+
+			/// <summary>
+			/// Temperature in Fahrenheit
+			/// </summary>
+			seeTempFahrenheit,
+
+			/// <summary>
+			/// Temperature in Celsius
+			/// </summary>
+			seeTempCelsius
+		};
+		#endregion
+
+		#region seeTouch Tabletop Keypad
+
+		/// <summary>
+		/// See Touch Tabletop Keypad kits
+		/// </summary>
+		public enum seeTouchTabletopKeypadKits
+		{
+			/// <summary>
+			/// Unknown Tabletop Keypad Kit
+			/// </summary>
+			Unknown,
+
+			/// <summary>
+			/// See Touch 5 Network and Remote Wire RL,  
+			/// </summary>
+			seeTouchT5RL,
+
+			/// <summary>
+			/// See Touch 5 Network and Remote Wire Shades
+			/// </summary>
+			seeTouchT5Shades, 
+
+			/// <summary>
+			/// See Touch 10 Network and Remote Wire RL,  
+			/// </summary>
+			seeTouchT10RL,
+
+			/// <summary>
+			/// See Touch 10 Network and Remote Wire Shades
+			/// </summary>
+			seeTouchT10Shades,
+
+			/// <summary>
+			/// See Touch 15 Network and Remote Wire RL,  
+			/// </summary>
+			seeTouchT15RL,
+
+			/// <summary>
+			/// See Touch 15 Network and Remote Wire Shades
+			/// </summary>
+			seeTouchT15Shades
+		};
+
+		#endregion
+
+
+		#region seeTouch Wall Button Kits
+
+		/// <summary>
+		/// See Touch Wall Button Kits includes all system and control button kits
+		/// </summary>
+		public enum seeTouchWallButtonKits
+		{
+			/// <summary>
+			/// Unknown
+			/// </summary>
+			Unknown,
+
+			/// <summary>
+			/// seeTouch 1 Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch1B,
+
+			/// <summary>
+			/// seeTouch 2 Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch2B,
+
+			/// <summary>
+			/// HWI seeTouch 2 Network, Raise/Lower Wallbutton - HWI Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			HWIseeTouch2B,
+			
+			/// <summary>
+			/// seeTouch 2 Network, Remote Wire Raise/Lower Wallbutton- Local Raise/Lower and Remote Load Communication
+			/// </summary>
+			seeTouch2BRL,
+
+			/// <summary>
+			/// seeTouch 2 Network with Occupancy, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load \nCommunication
+			/// </summary>
+			seeTouch2BRLIR,
+			
+			/// <summary>
+			/// seeTouch 3 Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch3B,
+
+			/// <summary>
+			/// seeTouch 3 Network, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication
+			/// </summary>
+			seeTouch3BRL,
+
+			/// <summary>
+			/// seeTouch 3 Network Raise/lower, Remote Wire with Occupancy, Remote Wire Raise/Lower Wallbutton - \nLocal Raise/Lower and Remote Load Communication
+			/// </summary>
+			seeTouch3BRLIR,
+
+			/// <summary>
+			/// seeTouch 4 Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch4B,
+            			
+			/// <summary>
+			/// seeTouch 4 Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch4S,
+
+			/// <summary>
+			/// HWI seeTouch 4 Network, Raise/Lower Wallbutton - HWI Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			HWIseeTouch4S,
+
+            /// <summary> 
+            /// seeTouch 4 Network, Direct Output, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load \nCommunication
+            /// </summary>
+            seeTouch4FS,
+
+			/// <summary>
+			/// seeTouch 5 Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch4SIR,
+            
+			/// <summary>
+			/// seeTouch 5 Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch5B,
+
+			/// <summary>
+			/// seeTouch 5 Network, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication
+			/// </summary>
+			seeTouch5BRL,
+
+			/// <summary>
+			/// HWI seeTouch 5 Network, Remote Wire Raise/Lower Wallbutton - HWI Local Raise/Lower and Remote Load \nCommunication
+			/// </summary>
+			HWIseeTouch5BRL,
+
+			/// <summary>
+			/// seeTouch 5 Network, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication
+			/// </summary>
+			seeTouch5BRLIR,
+
+			/// <summary>
+			/// 5 Network, Direct Output, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load \nCommunication
+			/// </summary>
+			seeTouch5FS,
+
+			/// <summary>
+			/// 6 Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch6B,
+
+			/// <summary>
+			/// 6 Network, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication
+			/// </summary>
+			seeTouch6BRL,
+
+            /// <summary>
+            /// HWI seeTouch 6 Network, Remote Wire Raise/Lower Wallbutton - HWI Local Raise/Lower and Remote Load \nCommunication
+            /// </summary>
+            HWIseeTouch6BRL,
+
+            /// <summary>
+			/// 7 Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch7B,
+
+			/// <summary>
+			/// Homeowner Keypad
+			/// </summary>
+			HomeownerKeypad,
+
+			/// <summary>
+			/// 10 Network, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication
+			/// </summary>
+			seeTouch10BRL,
+
+			/// <summary>
+			/// 10 Network, Repeater, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load \nCommunication
+			/// </summary>
+			seeTouch10IR,
+
+			/// <summary>
+			/// 3 Network, Direct, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load \nCommunication
+			/// </summary>
+			seeTouch3BD,
+
+			/// <summary>
+			/// 2 Network Scene/Raise/Lower 
+			/// </summary>
+			seeTouch2RLD,
+
+			/// <summary>
+			/// 1 Network Scene/Raise/Lower 
+			/// </summary>
+			seeTouch1RLD,
+
+			/// <summary>
+			/// 2 Network Scene/Raise/Lower - No Space between buttons
+			/// </summary>
+			seeTouch2BWithSpaces,
+
+			/// <summary>
+			/// 3 Network Scene/Raise/Lower - No Space between buttons
+			/// </summary>
+			seeTouch3BWithSpaces,
+
+			/// <summary>
+			/// 3 Network, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication - No \nSpace between buttons
+			/// </summary>
+			seeTouch3BRLWithSpaces,
+
+			/// <summary>
+			/// HWI, 3 Network, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication - No \nSpace between buttons
+			/// </summary>
+			HWIseeTouch3BRLWithSpaces,		
+
+			/// <summary>
+			/// 4 Network Scene/Raise/Lower - No Space between buttons and No Raise/low button for white 4B
+			/// </summary>
+			seeTouch4BWithSpaces,
+			
+			/// <summary>
+			/// 5 Network Scene/Raise/Lower - No Space between buttons
+			/// </summary>
+			seeTouch5BWithSpaces,
+			
+			/// <summary>
+			///  Hybrid Seetouch 3 Network, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication - No \nSpace between buttons
+			/// </summary>
+			HybridSeeTouch3BRLWithSpaces,
+
+			/// <summary>
+			/// Hybrid Seetouch 5 Network, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication
+			/// </summary>
+			HybridSeeTouch5BRL,
+
+			/// <summary>
+			/// Hybrid Seetouch 6 Network, Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication
+			/// </summary>
+			HybridSeeTouch6BRL ,
+
+			/// <summary>
+			/// Hybrid Seetouch 4 Network Smallest no Remote wires
+			/// </summary>
+			HybridSeeTouch4S,
+
+			/// <summary>
+			/// Hybrid Seetouch 1 Network, Remote wires/Raiselower
+			/// </summary>
+			HybridSeeTouch1RLD,
+
+			/// <summary>
+			/// Hybrid Seetouch 2 Network, Remote wires/Raiselower
+			/// </summary>
+			HybridSeeTouch2RLD,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 1 Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W1B,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 2 Network, Raise/Lower Wallbutton, Smaller Profile - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W2BS,
+			
+			/// <summary>
+			/// SUNNATA SIGNATURE 3 Network, Raise/Lower Wallbutton, Smaller Profile - Local Raise/Lower and Direct Communication toAll Load Control \nDevices
+			/// </summary>
+			Signature_W3BS,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 3 Network, Raise/Lower Wallbutton, Smaller Profile - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W3BSRL,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 4 Network, Smaller Profile - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W4BS,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 4 Smallest Network buttons no RaiseLower, Smaller Profile - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W4S,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 5 Network, Smaller Profile, Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W5B,
+			/// <summary>
+			/// SUNNATA SIGNATURE 5 Network, Smaller Profile, Remote Wire Raise/Lower Wallbutton -\n Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W5BRL,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 6 Network, Smaller Profile, Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W6B,
+			
+			/// <summary>
+			/// SUNNATA SIGNATURE 6 Network, Smaller Profile, Remote Wire Raise/Lower Wallbutton - \nLocal Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W6BRL,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 7B Network, Smaller Profile,Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W7B,
+
+			/// <summary>
+			///  1 Network R/L/D Scene Select Remote Wires for IQ wiring - 1B
+			/// </summary>
+			Signature_W1RLD,
+
+			/// <summary>
+			///  2 Network R/L/D Scene Select Remote Wires for IQ wiring - 2B
+			/// </summary>
+			Signature_W2RLD,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 3 Network, Direct Ouput, Remote Wire Scene Select,Smaller Profile, \nLocal Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W3BD,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 2 Network, Remote Wire, Smaller Profile, programmable, Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W2B,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 3 Network, Remote Wire, Smaller Profile, programmable, Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W3B,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 2 Network, Remote Wire, Smaller Profile, programmable, Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W2BRL,
+
+			/// <summary>
+			/// SUNNATA SIGNATURE 3 Network, Remote Wire, Smaller Profile, programmable, Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			Signature_W3BRL,
+
+			/// <summary>
+			/// EuroSeeTouch 10 Network Raise/Lower, Remote Wire, Local Raise/Lower and Fully Programmable Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch15BRL,
+
+			/// <summary>
+			/// EuroSeeTouch 4 Network Raise/Lower, Remote Wire, Local Raise/Lower and Fully Programmable Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch4BRLIR,
+
+			/// <summary>
+			/// Euroseetouch 4 Raise/Lower, Remote Wires
+			/// </summary>
+			seeTouch4BRL,
+
+			/// <summary>
+			/// Euroseetouch 8 Raise/Lower, Remote Wires
+			/// </summary>
+			seeTouch8BRL,
+
+			/// <summary>
+			/// Euroseetouch 8 Raise/Lower, Remote Wires, white kit with IR
+			/// </summary>
+			seeTouch8BRLIR,
+
+			/// <summary>
+			/// seeTouch 9 Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch9B,
+
+			/// <summary>
+			/// User specified button engravings
+			/// </summary>
+			seeTouchCustom,
+
+			/// <summary>
+			/// Hybrid SeeTouch 3 Network, Smaller Profile - Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			HybridSeeTouch3S,
+
+			/// <summary>
+			/// seeTouch 3 Network Smallest, Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			seeTouch3S,
+
+			/// <summary>
+			/// Signature_W3S holds 68, between seeTouch3S (67) and LargeHWISeeTouch6B (69);
+			/// Signature_W3BS (43) and Signature_W3B (56) are separate values, and any member
+			/// inserted above this line shifts it and everything below, including Empty at 71.
+			/// </summary>
+			Signature_W3S,
+
+			/// <summary>
+			/// seeTouch 6 Network, Raise/Lower Wallbutton, one is unkillable button Local Raise/Lower and Direct Communication to\n All Load Control Devices
+			/// </summary>
+			LargeHWISeeTouch6B,
+
+			/// <summary>
+			///  seeTouch 9 Network, Raise/Lower Wallbutton, Local Raise/Lower and Direct Communication to \nAll Load Control Devices
+			/// </summary>
+			LargeHWISeeTouch9B,
+			
+			/// <summary>
+			/// empty
+			/// </summary>
+			Empty,
+
+			/// <summary>
+			/// Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication and Grafik T Load Control
+			/// </summary>
+			GrafikTHybridKeypad2B,
+
+			/// <summary>
+			/// Network, Raise/Lower Wallbutton - Local Raise/Lower and Direct Communication to All Load Control Devices
+			/// </summary>
+			GrafikTHybridKeypad4B,
+
+			/// <summary>
+			/// Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication and Grafik T Load Control
+			/// </summary>
+			GrafikTHybridKeypad5B,
+			
+			/// <summary>
+			/// Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication and Grafik T Load Control
+			/// </summary>
+			GrafikTHybridKeypad6B
+			
+		};
+
+		#endregion
+
+	}
+
+	#endregion
+}

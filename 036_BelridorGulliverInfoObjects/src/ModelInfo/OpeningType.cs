@@ -1,0 +1,18 @@
+/*
+ * Opening kinds numbered by declaration order: Unknown 0, NoOpening 1, Designer 2. Inserting a
+ * member renumbers those after it.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    public enum OpeningType
+    {
+        [I18NInformation(9685)]
+        Unknown,
+        [I18NInformation(13252)]
+        NoOpening,
+        [I18NInformation(13251)]
+        Designer
+    }
+}

@@ -1,0 +1,18 @@
+/*
+ * Names anchor points as values 1 to 7: centre, the four corners, and left and right centre.
+ * Unknown = 0 is the default.
+ */
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    public enum OriginPosition
+    {
+        Unknown = 0,
+        Centre = 1,
+        TopLeft = 2,
+        TopRight = 3,
+        BottomLeft = 4,
+        BottomRight = 5,
+        LeftCenter = 6,
+        RightCenter = 7
+    }
+}

@@ -1,0 +1,13 @@
+/*
+ * Breaker kinds numbered by declaration order: UnKnown 0, MCB 1, RCBO 2, SHMB 3.
+ */
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    public enum PanelBreakerType
+    {
+        UnKnown=0,
+        MCB, 
+        RCBO,
+        SHMB
+    }
+}

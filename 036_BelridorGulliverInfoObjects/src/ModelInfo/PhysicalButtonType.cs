@@ -1,0 +1,159 @@
+/*
+ * Physical button and terminal styles, each with a fixed value from Unknown = 0 to
+ * SunnataLoadControllerOffButton = 47, and for values 1 to 39 a text key for the label. Values are
+ * written out, so the comments and blank lines between groups do not affect numbering.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    public enum PhysicalButtonType
+    {
+        /// <summary>
+        /// Unknown is 0, the default, and has no text key.
+        /// </summary>
+        Unknown = 0,
+
+        [I18NInformation(232)]
+        seeTouch = 1,
+        [I18NInformation(233)]
+        seeTouchRaise = 2,
+        [I18NInformation(234)]
+        seeTouchLower = 3,
+        [I18NInformation(235)]
+        Slim = 4,
+        [I18NInformation(236)]
+        ScrewTerminal = 5,
+
+        [I18NInformation(2937)]
+        MaestroLargeButton = 6,
+
+        [I18NInformation(3057)]
+        seeTouchWithIRWindow = 7,
+        [I18NInformation(3058)]
+        SpacerSystemLargeButton = 8,
+
+        [I18NInformation(3556)]
+        QSseeTouchButton = 9,
+
+        // GRX-8IT International Keypad
+        [I18NInformation(4123)]
+        Grx8ITRound = 10,
+
+        [I18NInformation(4124)]
+        Grx8ITRaise = 11,
+
+        [I18NInformation(4125)]
+        Grx8ITLower = 12,
+
+        // IRT 1-Gang Rocker Plate
+        // interim solution
+        [I18NInformation(4126)]
+        IRTransmitterHalfHeight = 13,
+
+        [I18NInformation(4127)]
+        IRTransmitterRaiseLower = 14,
+
+        // CFLRC
+        // item 1 --> Favorite
+        [I18NInformation(4128)]
+        CFlrcFavorite = 15,
+
+        //MIRITFS Favorite
+        [I18NInformation(4129)]
+        MirItfsFavorite = 16,
+
+        // Wiring BOM -> SeeTouch keypad faceplate sub-assembly
+        // faceplate
+        [I18NInformation(4158)]
+        StanzaKeypad = 17,
+        [I18NInformation(4159)]
+        StanzaWallDimmer = 18,
+        [I18NInformation(4160)]
+        StanzaWallSwitch = 19,
+        [I18NInformation(4161)]
+        StanzaSocketDimmer = 20,
+
+        /// <summary>
+        /// The seeTouch styles do not form one value range: they sit at 1 to 3, 7, 9, 21 and 22.
+        /// </summary>
+        [I18NInformation(7024)]
+        seeTouchOn = 21,
+        [I18NInformation(7025)]
+        seeTouchOff = 22,
+
+        [I18NInformation(7031)]
+        RepeaterButton = 23,
+
+        [I18NInformation(8413)]
+        PICOseeTouchOn = 24,
+        [I18NInformation(9208)]
+        PICOseeTouchOff = 25,
+        [I18NInformation(8414)]
+        PICOseeTouchRaise = 26,
+        [I18NInformation(8415)]
+        PICOseeTouchLower = 27,
+        [I18NInformation(8416)]
+        PICOseeTouchFavorite = 28,
+
+        [I18NInformation(10073)]
+        MaestroRaiseLowerButton = 29,
+
+        // Key Switch
+        [I18NInformation(12375)]
+        KeySwitch = 30,
+
+        // Pico v2
+        [I18NInformation(18274)]
+        Pico2BOn = 31,
+        [I18NInformation(18275)]
+        Pico2BOff = 32,
+
+        // PicoseeTouch Favorite button for pico3B
+        [I18NInformation(18276)]
+        Pico3BFavorite = 33,
+
+        /// <summary>
+        /// VingCard (34), PICOseeTouchFavorite2 (35) and PICOseeTouchToggle (36) all use key 20644,
+        /// so they show the same label and must be told apart by value.
+        /// </summary>
+        [I18NInformation(20644)]
+        VingCard = 34,
+       
+        [I18NInformation(20644)]
+        PICOseeTouchFavorite2 = 35,
+
+        //For Radionra 2 Quantum radio ras
+        [I18NInformation(20644)]
+        PICOseeTouchToggle = 36,
+
+        [I18NInformation(25360)]
+        GrafikTLightBar = 37,
+
+        [I18NInformation(17130)]
+        PalladiomseeTouchRaise = 38,
+
+        [I18NInformation(15511)]
+        PalladiomseeTouchLower = 39,
+
+        /// <summary>
+        /// From DummyButton (40) to the end, no member carries a text key; a new style would take
+        /// 48.
+        /// </summary>
+        DummyButton = 40,
+        
+        AlisseKeypadButton = 41,
+        
+        PuckButton = 42,
+
+        AvienaNormalButton = 43,
+
+        AvienaToggleUpButton = 44,
+
+        AvienaToggleDownButton = 45,
+
+        SunnataLoadControllerOnButton=46,
+
+        SunnataLoadControllerOffButton = 47
+    }
+}

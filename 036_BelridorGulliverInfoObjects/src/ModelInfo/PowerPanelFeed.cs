@@ -1,0 +1,59 @@
+/*
+ * Holds two enums for a power panel: how the panel is fed and how its phase feed is wired. A
+ * member may carry several I18NInformation attributes, one per TextFlavor, so one value can show
+ * different text in different contexts.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    //Define the feed type of the panel power
+    public enum PowerPanelFeed
+    {
+        [I18NInformation(8979)]
+        UnKnown,
+        /// <summary>
+        /// Each feed kind after UnKnown has a default text and a NoSemicoleFormat text; their
+        /// values run from 1 to 4 in declaration order.
+        /// </summary>
+        [I18NInformation(19790)]
+        [I18NInformation(TextFlavor.NoSemicoleFormat, 20112)]
+        MainBreakers,
+        [I18NInformation(19791)]
+        [I18NInformation(TextFlavor.NoSemicoleFormat, 20113)]
+        MainLugsOnly,
+        [I18NInformation(19792)]
+        [I18NInformation(TextFlavor.NoSemicoleFormat, 20114)]
+        DualTapMainLugsOnly,
+        [I18NInformation(19849)]
+        [I18NInformation(TextFlavor.NoSemicoleFormat, 20115)]
+        IsolationSwitch,
+    }
+
+    //Defines the feed type of the phase
+    public enum PowerPanelFeedType
+    {
+        /// <summary>
+        /// UnKnown carries no text number here, unlike UnKnown in PowerPanelFeed.
+        /// </summary>
+        UnKnown = 0,
+        [I18NInformation(TextFlavor.DeviceDescription, 24744)]
+        [I18NInformation(TextFlavor.NoSemicoleFormat, 20108)]
+        [I18NInformation(19786)]
+        OnePhaseTwoWires,
+        /// <summary>
+        /// Only the two-wire single-phase feed and the three-phase four-wire feed also have a
+        /// DeviceDescription text; this one and FeedThrough do not.
+        /// </summary>
+        [I18NInformation(TextFlavor.NoSemicoleFormat, 20109)]
+        [I18NInformation(19787)]
+        OnePhaseThreeWires,
+        [I18NInformation(TextFlavor.DeviceDescription, 24743)]
+        [I18NInformation(TextFlavor.NoSemicoleFormat, 20110)]
+        [I18NInformation(19788)]
+        ThreePhaseFourWires,
+        [I18NInformation(TextFlavor.NoSemicoleFormat, 20111)]
+        [I18NInformation(19789)]
+        FeedThrough,
+    }
+}

@@ -1,0 +1,31 @@
+/*
+ * Lists power panel sizes; each member has a default text and may add NoSemicoleFormat or PowerPak
+ * flavors.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    //The size of the Power Panel 
+    public enum PowerPanelSize
+    {
+        [I18NInformation(14410)]
+        Unknown,
+        [I18NInformation(TextFlavor.NoSemicoleFormat, 20104)]
+        [I18NInformation(TextFlavor.PowerPak, 34640)]
+        [I18NInformation(19581)]
+        Mini,
+        /// <summary>
+        /// Mini and Standard have a PowerPak text, Large has only a default text, and XLarge has no
+        /// PowerPak text.
+        /// </summary>
+        [I18NInformation(20105)]
+        [I18NInformation(TextFlavor.PowerPak, 30835)]
+        Standard,
+        [I18NInformation(20106)]
+        Large,
+        [I18NInformation(TextFlavor.NoSemicoleFormat, 20107)]
+        [I18NInformation(19584)]
+        XLarge,
+    }
+}

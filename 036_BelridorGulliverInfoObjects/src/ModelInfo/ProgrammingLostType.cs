@@ -1,0 +1,15 @@
+/*
+ * Amount of lost programming, with values running from None at 0 through Partial at 1 to All at 2.
+ */
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    /// <summary>
+    /// Describes how much programming is lost.
+    /// </summary>
+    public enum ProgrammingLostType
+    {
+        None = 0,
+        Partial = 1,
+        All = 2
+    }
+}

@@ -1,0 +1,68 @@
+/*
+ * Lists radio bands as bit flags in RFFrequencyType, so one value can hold several bands at once;
+ * each band is one bit and None is 0. For example, FourHundredThirtyFourMHz |
+ * EightHundredSixtyEightMHz is 1 | 4 = 5.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    using System;
+
+    /// <summary>
+    /// Describes RadioFrequencyType property Negotiation.
+    /// </summary>
+    [Flags]
+    public enum RFFrequencyType
+    {
+        /// <summary>
+        /// None.
+        /// </summary>
+        [I18NInformation(13332)]
+        None = 0,
+
+        /// <summary>
+        /// 434MHz.
+        /// </summary>
+        [I18NInformation(12860)]
+        FourHundredThirtyFourMHz = 1,
+
+        /// <summary>
+        /// 830MHz.
+        /// </summary>
+        [I18NInformation(13330)]
+        EightHundredThirtyTreeMHz = 2,
+
+        /// <summary>
+        /// 868MHz.
+        /// </summary>
+        [I18NInformation(13331)]
+        EightHundredSixtyEightMHz = 4,
+
+        /// <summary>
+        /// 868MHz with 2 channels.
+        /// </summary>
+        [I18NInformation(16309)]
+        EightHundredSixtyEightWith2ChannelMHz = 8,
+
+        /// <summary>
+        /// 865MHz.
+        /// </summary>
+        [I18NInformation(16366)]
+        EightHundredSixtyFive = 16,
+
+        [I18NInformation(18376)]
+        FourHundredThirtyFourLimitedMHz = 32,
+
+        /// <summary>
+        /// ALL is its own bit, 64, not the union of the bands, and it has no text number; setting
+        /// it sets no band bit.
+        /// </summary>
+        ALL = 64,
+
+        [I18NInformation(22003)]
+        ThreeHundredFifteenMHz = 128,
+        [I18NInformation(32974)]
+        TwentyFourHundredMHz = 256
+    }
+}

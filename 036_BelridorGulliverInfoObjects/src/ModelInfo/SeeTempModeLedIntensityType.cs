@@ -1,0 +1,14 @@
+/*
+ * LED intensity levels with display text; Unknown is zero, so an unset field reads as Unknown.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    public enum SeeTempModeLedIntensityType
+    {
+        [I18NInformation(13151)] Unknown = 0,
+        [I18NInformation(13148)] Low = 1,
+        [I18NInformation(16548)] High = 2
+    }
+}

@@ -1,0 +1,35 @@
+/*
+ * Sensor mounting positions, each tagged with a display-text identifier; values run without gaps
+ * from None at 0 to NotApplicable at 14.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo;
+
+public enum SensorMountingType
+{
+    [I18NInformation(192)] None = 0,
+    [I18NInformation(12285)] Ceiling = 1,
+    [I18NInformation(12286)] Wall = 2,
+    [I18NInformation(21075)] Corner = 3,
+    [I18NInformation(14533)] Hallway = 4,
+    [I18NInformation(22805)] Mullion = 5,
+    [I18NInformation(23274)] HighBaySurface = 6,
+    [I18NInformation(23275)] HighBayEnd = 7,
+    [I18NInformation(12284)] WallBoxSensor = 8,
+    /// <summary>
+    /// Unlike every other value here, this member has no I18NInformation attribute, so it has no
+    /// display-text identifier.
+    /// </summary>
+    myRoomDoorSensor = 9,
+
+    [I18NInformation(2291)] Low = 10,
+
+    [I18NInformation(2292)] Medium = 11,
+
+    [I18NInformation(2293)] High = 12,
+
+    [I18NInformation(35591)] LowBaySurface = 13,
+
+    [I18NInformation(25208)] NotApplicable = 14
+}

@@ -1,0 +1,16 @@
+/*
+ * Service response time options; value order is not time order, since FourtyEightHoursOrLess is 4
+ * and TwentyFourHoursOrLess is 3. Unknown has no display text.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo;
+
+public enum ServiceResponseTimeType
+{
+    Unknown = 0,
+    [I18NInformation(37535)] WhenAvailable = 1,
+    [I18NInformation(18400)] SeventyTwoHoursOrLess = 2,
+    [I18NInformation(18401)] TwentyFourHoursOrLess = 3,
+    [I18NInformation(37476)] FourtyEightHoursOrLess = 4
+}

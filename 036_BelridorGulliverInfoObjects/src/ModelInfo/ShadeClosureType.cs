@@ -1,0 +1,14 @@
+/*
+ * Shade closure styles with display text; None shares identifier 1262 with None in ShadeDrawSide
+ * and ShadeFullness.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo;
+
+public enum ShadeClosureType
+{
+    [I18NInformation(1262)] None = 0,
+    [I18NInformation(31397)] ButtClosure = 1,
+    [I18NInformation(31398)] OverlapClosure = 2
+}

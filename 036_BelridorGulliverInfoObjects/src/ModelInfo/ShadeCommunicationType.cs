@@ -1,0 +1,21 @@
+/*
+ * Shade communication kinds stored in one byte, each with a display-text identifier.
+ */
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.myBelridorService;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo;
+
+public enum ShadeCommunicationType : byte
+{
+    [I18NInformation(7884)] Unknown = 0,
+    [I18NInformation(29196)] QS = 1,
+    /// <summary>
+    /// RF is the only member that also carries a Channel attribute, which combines the Fhd2, Pri
+    /// and rF channel flags.
+    /// </summary>
+    [I18NInformation(12664)] [Channel(ChannelTypes.Fhd2 | ChannelTypes.Pri | ChannelTypes.rF)] RF = 2,
+    [I18NInformation(29620)] Qed = 3,
+    [I18NInformation(12831)] Manual = 4
+}

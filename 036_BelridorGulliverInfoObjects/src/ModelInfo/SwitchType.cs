@@ -1,0 +1,16 @@
+/*
+ * Switch kinds with display text; LTEModem and InputPoESwitch share identifier 34046, and
+ * EmergencyPortsSwitch has no identifier.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo;
+
+public enum SwitchType
+{
+    [I18NInformation(6218)] Unknown = 0,
+    [I18NInformation(34097)] PoESwitch = 1,
+    [I18NInformation(34046)] LTEModem = 2,
+    [I18NInformation(34046)] InputPoESwitch = 3,
+    EmergencyPortsSwitch = 4
+}

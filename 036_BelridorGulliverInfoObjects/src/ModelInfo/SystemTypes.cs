@@ -1,0 +1,30 @@
+/*
+ * System kinds as flags, where some named members are combinations of other members rather than
+ * single bits.
+ */
+using System;
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo;
+
+[Flags]
+public enum SystemTypes
+{
+    [I18NInformation(10486)] None = 0,
+    [I18NInformation(10487)] Wired = 1,
+    [I18NInformation(10488)] Wireless = 2,
+    /// <summary>
+    /// Hybrid is 3, or Wired | Wireless, and All is 7, which adds Standalone; neither includes
+    /// HomeWorksRF or any higher bit.
+    /// </summary>
+    [I18NInformation(10489)] Hybrid = 3,
+    [I18NInformation(10490)] Standalone = 4,
+    [I18NInformation(10491)] All = 7,
+    [I18NInformation(14095)] HomeWorksRF = 8,
+    [I18NInformation(14096)] EcoSystem = 16,
+    [I18NInformation(14097)] MaestroIR = 32,
+    [I18NInformation(14098)] SpacerSystem = 64,
+    [I18NInformation(14099)] System = 128,
+    [I18NInformation(14100)] MaestroRF = 256,
+    [I18NInformation(14101)] NonSystem = 512
+}

@@ -1,0 +1,45 @@
+/*
+ * Touchscreen function groups, numbered 0 to 5 in declaration order, each linked to display text
+ * resources.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    /// <summary>
+    /// The enum of function group types for touchscreens
+    /// </summary>
+    public enum TouchscreenFunctionGroupType
+    {
+        /// <summary>
+        /// Lights carries two texts: a plural-flavored group name from the general resources and a
+        /// default keypad button text from the touchscreen resources.
+        /// </summary>
+        [I18NInformation(textFlavor: TextFlavor.Plural, resourceId: (int)GeneralLanguageResourceIdInfoObject.TouchscreenFunctionGroupTypeLights),
+         I18NInformation(resourceId: (int)TouchscreenLanguageResourceIdInfoObject.KeypadButtonTypeLightsDefaultText)]
+        Lights = 0,
+
+        /// <summary>
+        /// Shades follows the same two-text pattern as Lights.
+        /// </summary>
+        [I18NInformation(textFlavor: TextFlavor.Plural, resourceId: (int)GeneralLanguageResourceIdInfoObject.TouchscreenFunctionGroupTypeShades),
+         I18NInformation(resourceId: (int)TouchscreenLanguageResourceIdInfoObject.KeypadButtonTypeShadesDefaultText)]
+        Shades = 1,
+
+        /// <summary>
+        /// Temperature and the members after it have only one text, with no plural flavor and no
+        /// default button text.
+        /// </summary>
+        [I18NInformation(resourceId: (int)GeneralLanguageResourceIdInfoObject.TouchscreenFunctionGroupTypeTemperature)]
+        Temperature = 2,
+
+        [I18NInformation(resourceId: (int)GeneralLanguageResourceIdInfoObject.TouchscreenFunctionGroupTypeAudio)]
+        Audio = 3,
+
+        [I18NInformation(resourceId: (int)GeneralLanguageResourceIdInfoObject.TouchscreenFunctionGroupTypeEnergy)]
+        Energy = 4,
+
+        [I18NInformation(resourceId: (int)GeneralLanguageResourceIdInfoObject.TouchscreenFunctionGroupTypeFavorites)]
+        Favorites = 5
+    }
+}

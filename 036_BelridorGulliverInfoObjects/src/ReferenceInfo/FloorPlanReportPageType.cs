@@ -1,0 +1,41 @@
+/*
+ * Lists the page sizes for floor plan reports, each tagged with an I18NInformation id and a
+ * Channel attribute built from ChannelTypes flags. Auto is 0 and the rest take implicit values, so
+ * AnsiD is 1, Letter 3, A1 7 and A4 8. Inserting a member in the middle renumbers everything after
+ * it. Every member names the same four channels, OnPremise, drabevio, PCProgrammer and
+ * TechnicalSupport, and only Letter alters that set.
+ */
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.myBelridorService;
+
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
+{
+    public enum FloorPlanReportPageType
+    {
+        [I18NInformation(24684), Channel(ChannelTypes.OnPremise | ChannelTypes.drabevio | ChannelTypes.PCProgrammer | ChannelTypes.TechnicalSupport)]
+        Auto = 0,
+        [I18NInformation(24682), Channel(ChannelTypes.OnPremise | ChannelTypes.drabevio | ChannelTypes.PCProgrammer | ChannelTypes.TechnicalSupport)]
+        AnsiD,
+        [I18NInformation(24683), Channel(ChannelTypes.OnPremise | ChannelTypes.drabevio | ChannelTypes.PCProgrammer | ChannelTypes.TechnicalSupport)]
+        AnsiE,
+        /// <summary>
+        /// Letter ANDs the four-flag set with the complement of BelridorServices, clearing that flag
+        /// from the result.
+        /// </summary>
+        [I18NInformation(27438), Channel((ChannelTypes.OnPremise | ChannelTypes.drabevio | ChannelTypes.PCProgrammer | ChannelTypes.TechnicalSupport) & ~ChannelTypes.BelridorServices)]
+        Letter,
+
+        [I18NInformation(30637), Channel(ChannelTypes.OnPremise | ChannelTypes.drabevio | ChannelTypes.PCProgrammer | ChannelTypes.TechnicalSupport)]
+        ArchE, 
+        [I18NInformation(30638), Channel(ChannelTypes.OnPremise | ChannelTypes.drabevio | ChannelTypes.PCProgrammer | ChannelTypes.TechnicalSupport)]
+        ArchD, 
+        [I18NInformation(30639), Channel(ChannelTypes.OnPremise | ChannelTypes.drabevio | ChannelTypes.PCProgrammer | ChannelTypes.TechnicalSupport)]
+        A0, 
+        [I18NInformation(30640), Channel(ChannelTypes.OnPremise | ChannelTypes.drabevio | ChannelTypes.PCProgrammer | ChannelTypes.TechnicalSupport)]
+        A1,
+
+        [I18NInformation(37384), Channel(ChannelTypes.OnPremise | ChannelTypes.drabevio | ChannelTypes.PCProgrammer | ChannelTypes.TechnicalSupport)]
+        A4,
+    }
+}

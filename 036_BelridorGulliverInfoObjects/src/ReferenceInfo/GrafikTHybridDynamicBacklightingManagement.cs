@@ -1,0 +1,15 @@
+/*
+ * Switches dynamic backlighting management off with 0 or on with 1.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
+{
+    public enum GrafikTHybridDynamicBacklightingManagement
+    {
+        [I18NInformation(2330)]
+        Disable = 0x00,
+        [I18NInformation(2325)]
+        Enable = 0x01,
+    }
+}

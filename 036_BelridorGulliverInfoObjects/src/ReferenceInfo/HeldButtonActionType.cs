@@ -1,0 +1,21 @@
+/*
+ * Lists held-button actions; value 3 has no member, and SceneSaver, at 2, is the only one without
+ * an I18NInformation id.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
+{
+    public enum HeldButtonActionType
+    {
+        [I18NInformation(13154)]
+        Unknown = 0,
+        [I18NInformation(31868)]
+        CycleDim = 1,
+        SceneSaver = 2,
+        [I18NInformation(917)]
+        Raise = 4,
+        [I18NInformation(31852)]
+        Lower = 5,
+    }
+}

@@ -1,0 +1,17 @@
+/*
+ * Gives Run the value 1 and Hold 2, though Hold is declared first; Unaffected is 255.
+ */
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
+{
+    public enum HvacScheduleState
+    {
+        [I18NInformation(1756)]
+        Unaffected = 255,
+        [I18NInformation(17592)]
+        Hold = 0x02,
+        [I18NInformation(17593)]
+        Run = 0x01,
+    }
+}

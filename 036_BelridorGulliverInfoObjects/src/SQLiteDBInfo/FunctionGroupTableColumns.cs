@@ -1,0 +1,24 @@
+/*
+ * Numbers function-group columns: the eight shared device members come first, so Name is 8 and
+ * IncludeZoneOrShades ends at 13.
+ */
+namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
+{
+    public enum FunctionGroupTableColumns
+    {
+        ObjectID,
+        ParentID,
+        ParentType,
+        Etag,
+        SortOrder,
+        DeviceComponentNumber,
+        CommMasterComponentNumber,
+        CommMasterDeviceID,
+        Name,
+        FgType,
+        FunctionGroupInfoID,
+        FgImage,
+        FgText,
+        IncludeZoneOrShades
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * Numbers zone-area association columns: the shared five, then HVACZoneID at 5.
+ */
+namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
+{
+    public enum HvacZoneAreaAssociationTableColumns
+    {
+        ObjectID,
+        ParentID,
+        ParentType,
+        Etag,
+        SortOrder,
+        HVACZoneID
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Numbers enable-state columns: ObjectID 0, State 1, Delay 2.
+ */
+namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
+{
+    public enum HyperionEnableStateParameterTableColumns
+    {
+        ObjectID,
+        State,
+        Delay
+    }
+}

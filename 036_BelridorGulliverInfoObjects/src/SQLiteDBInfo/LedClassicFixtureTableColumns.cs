@@ -1,0 +1,13 @@
+/*
+ * Numbers three columns from zero: LedFixtureInforIdProcessor 0, ChassisFinishIdProcessor 1,
+ * ShellFinishIdProcessor 2.
+ */
+namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
+{
+    public enum LedClassicFixtureTableColumns
+    {
+        LedFixtureInforIdProcessor,
+        ChassisFinishIdProcessor,
+        ShellFinishIdProcessor
+    }
+}

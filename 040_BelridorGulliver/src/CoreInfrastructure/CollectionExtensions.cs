@@ -1,0 +1,26 @@
+/*
+ * LINQ-style helpers: ForEach runs an action on each item at once, and Except drops every item
+ * equal to one value, using object.Equals so null values compare too.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Belridor.Gulliver.CoreInfrastructure
+{
+    public static class CollectionExtensions
+    {
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (T item in items)
+            {
+                action(item);
+            }
+        }
+
+        public static IEnumerable<T> Except<T>(this IEnumerable<T> items, T excludeItem)
+        {
+            return items.Where(item => !Equals(item, excludeItem));
+        }
+    }
+}

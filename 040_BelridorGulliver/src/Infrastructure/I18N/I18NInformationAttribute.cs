@@ -1,0 +1,102 @@
+/*
+ * Attribute that attaches localized string keys to members, one per text flavor. Its static
+ * helpers pick the best attribute for a requested flavor and resolve that attribute's text through
+ * the shared reader.
+ */
+using System;
+using System.Diagnostics.CodeAnalysis;
+using System.Globalization;
+using System.Reflection;
+
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    [AttributeUsage(validOn: AttributeTargets.All, Inherited = true, AllowMultiple = true)]
+    public class I18NInformationAttribute : I18NInformationAttributeBase
+    {
+        /// <summary>
+        /// Default-flavor instances serve as the fallback both in this class's lookup and in the
+        /// base class's lookup.
+        /// </summary>
+        public override bool IsDefault => TextFlavor == TextFlavor.Default;
+
+        public TextFlavor TextFlavor { get; } = TextFlavor.Default;
+
+        /// <summary>
+        /// All public constructors lead here. Int ids and string keys are converted to
+        /// I18NStringKey, so an id of 0 or a null string stores a null key.
+        /// </summary>
+        protected I18NInformationAttribute(TextFlavor textFlavor, I18NStringKey stringKey)
+            : base(stringKey)
+        {
+            TextFlavor = textFlavor;
+        }
+
+        public I18NInformationAttribute(int stringId)
+            : this(TextFlavor.Default, stringId)
+        {
+        }
+
+        public I18NInformationAttribute(string stringKey)
+            : this(TextFlavor.Default, stringKey)
+        {
+        }
+
+        public I18NInformationAttribute(TextFlavor textFlavor, int stringId)
+            : this(textFlavor, (I18NStringKey)stringId)
+        {
+        }
+
+        public I18NInformationAttribute(TextFlavor textFlavor, string stringKey)
+            : this(textFlavor, (I18NStringKey)stringKey)
+        {
+        }
+
+        /// <summary>
+        /// The lookup tries an exact flavor match first, then a default-flavor attribute, then the
+        /// first attribute found; it returns null only when the member has none. Example: if a
+        /// member declares a default attribute and one other flavor, asking for an undeclared
+        /// flavor returns the default one.
+        /// </summary>
+        public static I18NInformationAttribute? GetI18NAttribute(MemberInfo member, TextFlavor textFlavor)
+        {
+            // Attributes inherited from ancestor members are included, because this overload of
+            // GetCustomAttributes searches ancestors.
+            I18NInformationAttribute[] attributes = (I18NInformationAttribute[])Attribute.GetCustomAttributes(member, typeof(I18NInformationAttribute));
+            I18NInformationAttribute? attribute = Array.Find(attributes, attribute => attribute.TextFlavor == textFlavor);
+            attribute ??= Array.Find(attributes, attribute => attribute.IsDefault);
+
+            if (attribute is null)
+            {
+                if (attributes.Length == 0)
+                {
+                    return null;
+                }
+
+                attribute = attributes[0];
+            }
+
+            return attribute;
+        }
+
+        public static I18NStringKey? GetI18NStringKey(MemberInfo member, TextFlavor textFlavor)
+        {
+            I18NInformationAttribute? attribute = GetI18NAttribute(member, textFlavor);
+
+            return attribute?.StringKey;
+        }
+
+        public static string? GetI18NString(MemberInfo member, TextFlavor textFlavor, string? defaultValue = null, CultureInfo? culture = null)
+        {
+            I18NInformationAttribute? attribute = GetI18NAttribute(member, textFlavor);
+
+            if (attribute is not null)
+            {
+                // Text is read only when an attribute exists. defaultValue covers members without
+                // one, and a null culture is passed through to the reader unchanged.
+                return BelridorI18NReader.GetReader().GetInstance().GetString(attribute.StringKey, culture);
+            }
+
+            return defaultValue;
+        }
+    }
+}

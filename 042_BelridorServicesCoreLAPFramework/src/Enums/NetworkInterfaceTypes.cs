@@ -1,0 +1,15 @@
+/*
+ * The explicit Unknown = 0 makes it the default, followed by DHCP as 1 and StaticIP as 2.
+ */
+namespace Belridor.Services.Core.LAPFramework.Enums
+{
+    /// <summary>
+    /// Represents the network interface types supported in the connection type and not getting from SYS interfaces.
+    /// </summary>
+    public enum NetworkInterfaceTypes
+    {
+        Unknown = 0,
+        DHCP,
+        StaticIP
+    }
+}

@@ -1,0 +1,38 @@
+/*
+ * Tags which kind of LEAP response a parsed message holds, from command, status and subscription
+ * replies through to ExceptionResponse.
+ */
+namespace Belridor.Services.Core.LAPFramework
+{
+    public enum LeapResponseType
+    {
+        /// <summary>
+        /// Zero default, so an untagged response reads as Unknown.
+        /// </summary>
+        Unknown,
+        OperationStatusCommandResponse,
+        DatabaseCommandResponse,
+        BeginTransferSessionResponse,
+        SubscribeLinkStatusCommandResponse,
+        StartIdentifyCommandResponse,
+        InstallFirmwareCommandResponse,
+        BeginFirmwareUpdateSessionCommandResponse,
+        SupportFileCommandResponse,
+        RemoteSupportFileCommandResponse,
+        /// <summary>
+        /// DeviceStatus and LinkDiscoveryStatus lack the Response suffix that most other members
+        /// carry.
+        /// </summary>
+        DeviceStatus,
+        SubscribeLoadControllerStatusCommandResponse,
+        ReadLoadControllerStatusCommandResponse,
+        EnterOrExitAddressingModeResponse,
+        DeviceHeardSubscribeResponse,
+        UnassociatedDeviceDiscoveryResponse,
+        ExceptionResponse,
+        ReadLinkStatusCommandResponse,
+        ReadLinkInformationCommandResponse,
+        LinkDiscoveryStatus,
+        LinkUpdateResponse
+    }
+}

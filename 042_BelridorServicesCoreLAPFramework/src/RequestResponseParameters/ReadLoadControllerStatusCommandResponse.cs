@@ -1,0 +1,20 @@
+/*
+ * Models the load controller status reply that LoadControllerStatusCommandResponseParser produces.
+ * Its ResponseType reports ReadLoadControllerStatusCommandResponse, and it holds the status body.
+ */
+using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
+
+namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters
+{
+    public class ReadLoadControllerStatusCommandResponse : LeapCommandResponse
+    {
+        public override LeapResponseType ResponseType
+        {
+            get { return LeapResponseType.ReadLoadControllerStatusCommandResponse; }
+        }
+
+        #region Response Body
+        public LoadControllerStatusCommandResponseBody Body { get; set; }
+        #endregion
+    }
+}

@@ -1,0 +1,13 @@
+/*
+ * Parameterless load-controller request carrying only the ShadeLimitSaveClosedTilt command type.
+ */
+namespace Belridor.Services.Core.LAPFramework
+{
+	public class ShadeLimitSaveClosedTiltRequest : ShadeLeapCommandRequestBase
+	{
+		public ShadeLimitSaveClosedTiltRequest(string shadeId)
+			: base(shadeId, LeapCommandTypes.ShadeLimitSaveClosedTilt)
+		{
+		}
+	}
+}

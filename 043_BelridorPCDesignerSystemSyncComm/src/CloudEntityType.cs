@@ -1,0 +1,4 @@
+namespace Belridor.PCDesigner.SystemSyncCommon
+{
+
+}

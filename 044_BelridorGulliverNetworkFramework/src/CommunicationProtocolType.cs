@@ -1,0 +1,12 @@
+/*
+ * Enumerates the transport choices; Udp is listed first, so it is also the enum's default value.
+ */
+namespace Belridor.Gulliver.NetworkFramework
+{
+    public enum CommunicationProtocolType
+    {
+        Udp,
+        Tcp,
+        WSS
+    }
+}

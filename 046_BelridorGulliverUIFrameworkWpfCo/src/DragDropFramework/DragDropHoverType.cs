@@ -1,0 +1,12 @@
+/*
+ * Kind of target interaction during a drag: drop, hover or extended hover.
+ */
+namespace Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework
+{
+	public enum DragDropHoverType
+	{
+		Drop,
+		Hover,
+		ExtendedHover
+	}
+}

@@ -1,0 +1,10 @@
+/*
+ * Canvas menu item exposing its command, which takes an object parameter.
+ */
+namespace Belridor.Gulliver.UIFramework.WpfCore
+{
+	public interface ICanvasMenuItemViewModel
+	{
+		DelegateCommand<object> Command { get; }
+	}
+}

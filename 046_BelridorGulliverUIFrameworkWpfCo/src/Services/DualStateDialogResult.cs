@@ -1,0 +1,13 @@
+/*
+ * Result of a two-button dialog: either button, closed, or none.
+ */
+namespace Belridor.Gulliver.UIFramework.WpfCore.Services
+{
+	public enum DualStateDialogResult
+	{
+		Button1,
+		Button2,
+		Close,
+		None
+	}
+}

@@ -1,0 +1,11 @@
+/*
+ * Which project action a confirmation message refers to: rename or create.
+ */
+namespace Belridor.Gulliver.QuantumResi.Common
+{
+    public enum ProjectConfirmationMesssageType
+    {
+        RenameProject,
+        CreateNewProject
+    }
+}

@@ -1,0 +1,64 @@
+/*
+ * Hosts the assignable object tree and carries the UIContext it is given, as a resource under the
+ * key UIContext.
+ */
+using Belridor.Gulliver.UIFramework.WpfCore;
+using Belridor.Gulliver.UIFramework.WpfCore.Interfaces.CommonModel;
+using Belridor.Gulliver.UIFramework.WpfCore.Interfaces.ReferenceCollections;
+using System.Windows;
+using System.Windows.Controls;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.QuantumResi.Programming;
+
+namespace Belridor.Gulliver.QuantumResi.Programming
+{
+    /// <summary>
+    /// Interaction logic for SequenceAssignableObjectTreeView.xaml
+    /// </summary>
+    public partial class SequenceAssignableObjectTreeView : UserControl, IView, IUIContextAware
+    {
+        #region Constructors
+        public SequenceAssignableObjectTreeView(UIContext uiContext)
+        {
+            // Stored before InitializeComponent, so the resource already exists while the XAML
+            // content is built and elements inside can find it by resource lookup.
+            this.UIContext = uiContext;
+            InitializeComponent();
+        }
+
+        #endregion
+        #region IView
+
+        /// <summary>
+        /// Forwards to the element's own DataContext, which the tree inherits.
+        /// </summary>
+        object IView.DataContext
+        {
+            get
+            {
+                return this.DataContext;
+            }
+            set
+            {
+                this.DataContext = value;
+            }
+        }
+
+        // Gets or sets the UIContext for this view
+        public UIContext UIContext
+        {
+            get
+            {
+                // The as cast gives null when the key is absent or holds another type.
+                return (base.Resources["UIContext"] as UIContext); ;
+            }
+            private set
+            {
+                ((ResourceDictionary)base.Resources)["UIContext"] = value;
+            }
+        }
+        #endregion
+    }
+
+}

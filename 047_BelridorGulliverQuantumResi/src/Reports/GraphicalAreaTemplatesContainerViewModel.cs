@@ -1,0 +1,9 @@
+namespace Belridor.Gulliver.QuantumResi.Reports
+{
+    /// <summary>
+    /// GraphicalAreaTemplates report container view model
+    /// </summary>
+    public class GraphicalAreaTemplatesContainerViewModel : ReportContainerViewModel
+    {
+    }
+}

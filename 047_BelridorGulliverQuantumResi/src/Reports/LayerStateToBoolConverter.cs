@@ -1,0 +1,44 @@
+/*
+ * Converts between a LayerState and a bool for two-way binding: only Enabled maps to true, and
+ * only true maps back to Enabled.
+ */
+using System;
+using System.Windows.Data;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
+using System.Globalization;
+using System.Windows;
+
+namespace Belridor.Gulliver.QuantumResi.Reports
+{
+    [ValueConversion(typeof(bool), typeof(Visibility))]
+    public class LayerStateToBoolConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter , CultureInfo culture)
+        {
+            bool result = false;
+            LayerState layerState = LayerState.Disabled;
+            // The value is parsed from its text, so a LayerState, its name or its number all
+            // convert; only a parse that yields Enabled gives true.
+            Enum.TryParse<LayerState>(value.ToString(), out layerState);
+            if (layerState == LayerState.Enabled)
+            {
+                result = true;
+            }
+            return result;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            bool result;
+            LayerState layerState = LayerState.Disabled;
+            // Text other than "True" or "False" fails to parse and leaves result false, so it maps
+            // to Disabled.
+            Boolean.TryParse(value.ToString(), out result);
+            if (result)
+            {
+                layerState = LayerState.Enabled;
+            }
+            return layerState;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+/*
+ * Shade drive layout container view model that adds nothing to the base report container.
+ */
+namespace Belridor.Gulliver.QuantumResi.Reports
+{
+    public class ShadeDriveLayoutContainerViewModel : ReportContainerViewModel
+    {
+        public ShadeDriveLayoutContainerViewModel()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Progress of a publish operation; NotStarted is the zero default.
+ */
+namespace Belridor.Gulliver.QuantumResi.Transfer
+{
+    public enum PublishStatus
+    {
+        NotStarted,
+        InProgress,
+        Complete
+    }
+}

@@ -1,0 +1,19 @@
+/*
+ * Names the variable kinds: manual, time-based and vacation mode, with zero meaning unknown.
+ */
+namespace Belridor.Services.Protocol.ProtocolDataContract.VariableResourceRepresentation
+{
+    using Belridor.Core.Utilities;
+
+    public enum VariableType
+    {
+        Unknown = 0,
+
+        Manual = 1,
+
+        TimeBased = 2,
+
+        VacationMode = 3,
+    }
+
+}

@@ -1,0 +1,25 @@
+/*
+ * Moves a project database from 1.47.0 to 1.47.01 by running one embedded synchronization script,
+ * then reporting one finished conversion step.
+ */
+namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
+{
+	internal static class Conversion_1_47_01
+	{
+		/// <summary>
+		/// The full resource name is this prefix plus the script file name, and the trailing dot
+		/// supplies the separator.
+		/// </summary>
+		internal const string projectResourcePathPrefix_ConvertTo1_47_01 = "Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion.UpgradeTo_1_47_01.ProjectUpdateScripts.";
+
+		internal const int projectStepCount = 1;
+
+		internal static void PerformProjectConversion1_47_0To1_47_01(IDBConversionInformation sqlConversionInformation)
+		{
+
+			ConversionUtilities.ExecuteResourceAsScript(sqlConversionInformation, projectResourcePathPrefix_ConvertTo1_47_01 + "Synchronization.sql");
+			DatabaseVersionManager.OnConversionStepCompletedInternal();
+		}
+
+	}
+}

@@ -1,0 +1,55 @@
+/*
+ * Upgrades a SQL Server project from 1.49.28 to 1.49.29 with a single script, then reports that
+ * step as complete. The script's resource name is the prefix constant with a file name appended.
+ * The class holds no state and the method makes no version check, so running it only on a 1.49.28
+ * project is up to the caller.
+ */
+namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
+{
+    /// <summary>
+    /// This class performs SQL server project file upgrade from 1.49.28 to 1.49.29
+    /// </summary>
+    internal static class Conversion_1_49_29
+    {
+        #region CONSTANTS_V1_49_29
+
+        /// <summary>
+        /// The physical location of the resources of the project file for 1.49.28 to 1.49.29.
+        /// The scripts executed are based on SQL Server and if the database scripts need to follow a different
+        /// path, that needs to be updated in this variable.
+        /// </summary>
+        internal const string projectResourcePathPrefix_ConvertTo1_49_29 = "Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion.UpgradeTo_1_49_29." +
+           "ProjectUpdateScripts.";
+
+        /// <summary>
+        /// The total number of steps required for conversion of the project file from 1.49.28 to 1.49.29.
+        /// This is hardcoded value in the current implementation, and any change in the conversion
+        /// should have this value updated to ensure proper control in steps and
+        /// the update of the progress bar.
+        /// </summary>
+        internal const int projectStepCount = 1;
+
+        #endregion CONSTANTS_V1_49_29
+
+        #region Public methods
+
+        /// <summary>
+        /// Performs project conversion from 1.49.28 to 1.49.29 and it consists of consecutive steps which steps will be invoked in sequence.
+        /// </summary>
+        /// <param name="sqlConversionInformation">Contains information required to succesfully upgrade project</param>
+        internal static void PerformProjectConversion1_49_28To1_49_29(IDBConversionInformation sqlConversionInformation)
+        {
+            // Passes the conversion information and the name ending
+            // "UpgradeTo_1_49_29.ProjectUpdateScripts.Synchronization.sql"; the prefix's trailing
+            // dot separates it from the file name. A throw here skips the progress call below.
+            ConversionUtilities.ExecuteResourceAsScript(
+                sqlConversionInformation,
+                projectResourcePathPrefix_ConvertTo1_49_29 + "Synchronization.sql");
+            // Counts the one finished step, matching projectStepCount = 1; it is reached only
+            // after the script call returns.
+            DatabaseVersionManager.OnConversionStepCompletedInternal();
+        }
+
+        #endregion Public methods
+    }
+}

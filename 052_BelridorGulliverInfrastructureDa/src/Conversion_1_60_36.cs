@@ -1,0 +1,27 @@
+#if NATIVE
+using Microsoft.Data.SqlClient;
+#else
+using System.Data.SqlClient;
+#endif
+
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer;
+
+namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
+
+{
+    internal static class Conversion_1_60_36
+    {
+        internal const string projectResourcePathPrefix_ConvertTo1_60_36 = "Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion.UpgradeTo_1_60_36.ProjectUpdateScripts.";
+        internal const int projectStepCount = 1;
+
+
+
+        internal static void PerformProjectConversion1_60_35To1_60_36(IDBConversionInformation sqlConversionInformation)
+        {
+            ConversionUtilities.ExecuteResourceAsScript(sqlConversionInformation, projectResourcePathPrefix_ConvertTo1_60_36 + "Synchronization.sql");
+            DatabaseVersionManager.OnConversionStepCompletedInternal();
+        }
+
+    }
+}

@@ -1,0 +1,34 @@
+/*
+ * Upgrades a project database from 1.73.15 to 1.73.16 by running one embedded script and then
+ * reporting one finished conversion step.
+ */
+using System;
+using System.Collections.Generic;
+
+namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
+{
+	internal static class Conversion_1_73_16
+	{
+		/// <summary>
+		/// The trailing dot lets a file name such as Synchronization.sql be appended to form the
+		/// full embedded resource name.
+		/// </summary>
+		internal const string projectResourcePathPrefix_ConvertTo1_73_16 =
+			@"Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion.UpgradeTo_1_73_16.ProjectUpdateScripts.";
+
+		internal const int projectStepCount = 1;
+
+		/// <summary>
+		/// Performs the project conversion 1.73.15 to 1.73.16
+		/// </summary>
+		/// <param name="sqlConversionInformation">Conversion Information to do the conversion</param>
+		internal static void PerformProjectConversion1_73_15To1_73_16(IDBConversionInformation sqlConversionInformation)
+		{
+			ConversionUtilities.ExecuteResourceAsScript(sqlConversionInformation, projectResourcePathPrefix_ConvertTo1_73_16 + "Synchronization.sql", Array.Empty<KeyValuePair<string, object>>());
+
+			// This line is not reached if the script call throws, so progress is reported only
+			// after the script has run.
+			DatabaseVersionManager.OnConversionStepCompletedInternal();
+		}
+	}
+}

@@ -1,0 +1,33 @@
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+
+namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
+{
+    /// <summary>
+    /// Module for Version 1.88.04
+    /// </summary>
+    internal static class Conversion_1_88_04
+    {
+        /// <summary>
+        /// Project Resource Path
+        /// </summary>
+        internal const string projectResourcePathPrefix_ConvertTo1_88_04 = "Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion.UpgradeTo_1_88_04.ProjectUpdateScripts.";
+
+        /// <summary>
+        /// Step count (or) Script file count
+        /// </summary>
+        internal const int projectStepCount = 1;
+
+        /// <summary>
+        /// Method to perform project conversion from Version 1.88.03 to 1.88.04
+        /// </summary>
+        /// <param name="sqlConversionInformation">Conversion information</param>
+        internal static void PerformProjectConversion1_88_03To1_88_04(IDBConversionInformation sqlConversionInformation)
+        {
+            // Fixed fixtures mounting issue for Quantum panels.
+            ConversionUtilities.ExecuteResourceAsScript(sqlConversionInformation, projectResourcePathPrefix_ConvertTo1_88_04 + "Synchronization" + ".sql");
+
+            // Sync progress
+            DatabaseVersionManager.OnConversionStepCompletedInternal();
+        }
+    }
+}

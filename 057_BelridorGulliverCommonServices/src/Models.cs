@@ -1,0 +1,111 @@
+/*
+ * Shared data types for cloud push requests. They include status and stage enums serialized by
+ * name rather than by number, the base DTO the poller reads status from, a lenient enum converter,
+ * a failure classification, and a quote-readiness test on stages.
+ */
+using Newtonsoft.Json.Converters;
+using Newtonsoft.Json;
+using System;
+using System.Net.Http;
+
+namespace Belridor.Gulliver.CommonServices
+{
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum BelridorCloudPushRequestStatus
+    {
+        /// <summary>
+        /// Values start at 1. A status left at the default 0 therefore matches no member, and
+        /// AsyncRequestPoller treats it as finished.
+        /// </summary>
+        InQueue = 1,
+        InProgress = 2,
+        Completed = 3,
+        Failed = 4,
+        Aborted = 5
+    }
+    [JsonConverter(typeof(StringEnumConverter))]
+    public enum BelridorCloudPushRequestStage
+    {
+        Received = 1,
+        CreatePlace = 2,
+        CreateDesignOption = 3,
+        CreateAreaTree = 4,
+        CreateAreas = 5,
+        CreateLineItems = 6,
+        CreateProductInstances = 7,
+        CreateDesignAreaTrees = 8,
+        CreateNonPhysicalProducts = 9,
+        CreateDesignAreas = 10,
+        CalculateBomDiff = 11,
+        GenerateQuote = 12,
+        LineItemsPrepared = 13
+    }
+    /// <summary>
+    /// AsyncRequestPoller.PollRequestAsync reads only RequestStatus from this type. RequestStage
+    /// and ErrorMessage are left for callers to examine.
+    /// </summary>
+    public class AsyncRequestBaseDto
+    {
+        public BelridorCloudPushRequestStage RequestStage { get; set; }
+        public BelridorCloudPushRequestStatus RequestStatus { get; set; }
+        public string ErrorMessage { get; set; }
+    }
+    /// <summary>
+    /// Any exception from the base converter is swallowed. An unreadable or unknown enum value
+    /// therefore yields DefaultValue instead of failing the whole deserialization.
+    /// </summary>
+    public class BelridorStringEnumConverter : StringEnumConverter
+    {
+        public readonly object DefaultValue;
+        public BelridorStringEnumConverter(object defaultValue) 
+        {
+            DefaultValue = defaultValue;
+        }
+        public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+        {
+            try
+            {
+                return base.ReadJson(reader, objectType, existingValue, serializer);
+            }
+            catch
+            {
+                return DefaultValue;
+            }
+        }
+    }
+
+    /// <summary>
+    /// AccessTokenRefresher refreshes and retries only on the Unauthorized value.
+    /// </summary>
+    public enum ServiceRequestFailureType
+    {
+        HttpRequestException,
+        SocketException,
+        ErrorResponse,
+        TaskCancelledException,
+        JsonException,
+        TimeOutException,
+        RequestTimedOut,
+        Unauthorized,
+        Forbidden,
+        NotResponding, 
+        InternetNotAvailable,
+        ConflictingState,
+        InternalServerError,
+        BadRequest,
+        ResourceNotFound,
+        Unknown
+    }
+
+    public static class BelridorCloudPushRequestStageExtensionMethods
+    {
+        /// <summary>
+        /// This is not a threshold test. Later stages such as CalculateBomDiff and GenerateQuote
+        /// return false, and so do the stages between the three listed.
+        /// </summary>
+        public static bool IsQuoteReady(this BelridorCloudPushRequestStage requestStage)
+        {
+            return requestStage == BelridorCloudPushRequestStage.LineItemsPrepared || requestStage == BelridorCloudPushRequestStage.CreateProductInstances || requestStage == BelridorCloudPushRequestStage.CreateNonPhysicalProducts;
+        }
+    }
+}

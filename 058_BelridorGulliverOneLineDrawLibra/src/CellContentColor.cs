@@ -1,0 +1,11 @@
+/*
+ * Lists the colours a table cell's content can take, numbered from one.
+ */
+namespace Belridor.Gulliver.OneLineDrawLibrary;
+
+public enum CellContentColor
+{
+    Black = 1,
+    Gray = 2,
+    White = 3
+}

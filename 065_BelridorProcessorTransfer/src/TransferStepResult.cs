@@ -1,0 +1,26 @@
+namespace Belridor.ProcessorTransfer
+{
+    public class TransferStepResult
+    {
+        public bool Success => Status == TransferStepStatus.Succeeded;
+
+        public TransferStepType StepType { get; }
+
+        public object Data { get; set; }
+
+        public TransferStepStatus Status { get; set; }
+
+
+        public TransferStepResult(TransferStepType stepType)
+        {
+            StepType = stepType;
+            Status = TransferStepStatus.NotStarted;
+        }
+
+        public void Deconstruct(out bool status, out object data)
+        {
+            status = Success;
+            data = Data;
+        }
+    }
+}
