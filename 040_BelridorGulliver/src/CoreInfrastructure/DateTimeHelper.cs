@@ -35,6 +35,7 @@ namespace Belridor.Gulliver.CoreInfrastructure
         }
 
         private static ILogger Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         
         /// <summary>
         /// Parses the string and returns the date time.

@@ -24,6 +24,7 @@ namespace Belridor.Gulliver.CoreInfrastructure
     public static partial class FileManager
     {
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         public static void TryDelete(string path)
         {

@@ -9,6 +9,7 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System;
@@ -20,6 +21,9 @@ namespace Belridor.Gulliver.Infrastructure
     [BelridorLogging]
     public static class FatalExceptionManager
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Receives the message text and a flag, and both calls here pass false.
         /// </summary>

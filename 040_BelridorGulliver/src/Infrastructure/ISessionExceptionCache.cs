@@ -11,10 +11,15 @@ namespace Belridor.Gulliver.Infrastructure
     public enum CacheExceptionCodesEnum
     {
         /// <summary>
-        /// The only member, with the value 0, which is also the value of an unset field of this
-        /// enum.
+        /// The HResult 0x88980406 by the name that LastSessionExceptionCacheManager parses, with the
+        /// value 0, which is also the value of an unset field of this enum.
         /// </summary>
-        x88980406 = 0
+        x88980406 = 0,
+
+        /// <summary>
+        /// The same code under the name that the cache manager's switch uses.
+        /// </summary>
+        RenderThreadFailure = x88980406
     }
     public interface ISessionExceptionCache
     {

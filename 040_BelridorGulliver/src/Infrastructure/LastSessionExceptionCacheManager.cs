@@ -9,6 +9,7 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 
 namespace Belridor.Gulliver.Infrastructure
@@ -16,6 +17,9 @@ namespace Belridor.Gulliver.Infrastructure
     [BelridorLogging]
     public class LastSessionExceptionCacheManager
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// This instance is created once, by the double-checked lock in Instance.
         /// </summary>

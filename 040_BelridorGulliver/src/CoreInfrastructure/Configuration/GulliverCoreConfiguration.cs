@@ -774,6 +774,11 @@ namespace Belridor.Gulliver.CoreInfrastructure.Configuration
         /// </summary>
         public virtual string LocalDbInstanceNameForTroubleshooting { get { return null; } }
 
+        // The installed (non-MSIX) layout has no troubleshooting instance: nothing is stored.
+        public virtual string EnableDatabaseTroubleShooting(string channelName, bool appendVersion = false) { return null; }
+
+        public virtual void DisableDatabaseTroubleShooting() { }
+
         public virtual uint NumberOfPreviousVersionLogs { get { return 0; } }
         #endregion
 
@@ -985,7 +990,7 @@ namespace Belridor.Gulliver.CoreInfrastructure.Configuration
                 string exceptionMessage;
                 try
                 {
-                    exceptionMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.GulliverCoreConfiguration_ProjectConnectionStringNotFoundException, null);
+                    exceptionMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.GulliverCoreConfiguration_ProjectConnectionStringNotFoundException, (CultureInfo)null);
                 }
                 catch (I18NResourceNotFoundException)
                 {

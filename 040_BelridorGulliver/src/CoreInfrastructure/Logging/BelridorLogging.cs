@@ -133,6 +133,7 @@ namespace Belridor.Gulliver.CoreInfrastructure.Logging
         }
 
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         /// <param name="values">A collection of log configuration variable names and values.</param>
         public static void SetLogConfigVariables(params (string Name, string Value)[] values)

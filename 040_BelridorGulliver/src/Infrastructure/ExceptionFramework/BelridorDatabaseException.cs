@@ -7,7 +7,6 @@
  */
 using System;
 using System.Runtime.Serialization;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.Infrastructure.ExceptionFramework

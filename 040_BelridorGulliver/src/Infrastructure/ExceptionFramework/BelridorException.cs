@@ -12,7 +12,6 @@ using System;
 using System.Globalization;
 using System.Runtime.Serialization;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System.Diagnostics;
 
 namespace Belridor.Gulliver.Infrastructure.ExceptionFramework

@@ -9,7 +9,6 @@
  */
 using System;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System.Runtime.Serialization;
 
 namespace Belridor.Gulliver.Infrastructure.ExceptionFramework

@@ -110,9 +110,12 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
                     // Marks the exception with the ExceptionHandler layer, then raises the Windows
                     // Forms thread exception, which goes to Application.ThreadException
                     // subscribers or the default error dialog.
-                    Application.OnThreadException(convertedException);
+                    RaiseThreadException(convertedException);
                 }
             }
+
+            // Its own method, so Windows Forms is loaded only when the event is really raised.
+            static void RaiseThreadException(Exception e) => Application.OnThreadException(e);
         }
         
 
@@ -191,5 +194,6 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
         #endregion Exception Conversion
 
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
     }
 }

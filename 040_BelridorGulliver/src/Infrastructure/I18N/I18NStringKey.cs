@@ -11,7 +11,7 @@ using System.Globalization;
 namespace Belridor.Gulliver.Infrastructure.I18N
 {
     [TypeConverter(typeof(I18NStringKeyTypeConverter))]
-    public sealed class I18NStringKey : IEquatable<I18NStringKey>
+    public sealed partial class I18NStringKey : IEquatable<I18NStringKey>
     {
         public string Key { get; }
 
