@@ -11,7 +11,7 @@ namespace Belridor.Gulliver.TorneNo
         {
             // Null input also returns 0 here and never reaches zxcvbn.
             if (string.IsNullOrWhiteSpace(password)) return 0;
-            return Zxcvbn.Core.EvaluatePassword(password).Score;
+            return Zxcvbn.Zxcvbn.MatchPassword(password).Score;
         }
     }
 }

@@ -189,7 +189,7 @@ namespace Belridor.Gulliver.PrerequisiteInstallation
                 // The installer runs from the temp folder, replacing any earlier copy with the
                 // same name. The path is kept so Dispose can delete the copy.
                 InstallationFilePath = Path.Combine(Path.GetTempPath(), Command);
-                FileManager.Copy(from: sourceFilePath, to: InstallationFilePath, overwrite: true);
+                FileManager.Copy(sourceFilePath, InstallationFilePath, overwrite: true);
                 using (var process = new Process())
                 {
                     var errors = new StringBuilder();
