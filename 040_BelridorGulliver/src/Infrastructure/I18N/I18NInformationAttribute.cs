@@ -19,7 +19,34 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         /// </summary>
         public override bool IsDefault => TextFlavor == TextFlavor.Default;
 
-        public TextFlavor TextFlavor { get; } = TextFlavor.Default;
+        public TextFlavor TextFlavor { get; private set; } = TextFlavor.Default;
+
+        private int nameTag;
+
+        /// <summary>
+        /// The named form [I18NInformation(Flavor = ..., NameTag = id)]: the flavor and the string id
+        /// set by name.
+        /// </summary>
+        public I18NInformationAttribute()
+            : base(null)
+        {
+        }
+
+        public TextFlavor Flavor
+        {
+            get => TextFlavor;
+            set => TextFlavor = value;
+        }
+
+        public int NameTag
+        {
+            get => nameTag;
+            set
+            {
+                nameTag = value;
+                StringKey = (I18NStringKey)value;
+            }
+        }
 
         /// <summary>
         /// All public constructors lead here. Int ids and string keys are converted to

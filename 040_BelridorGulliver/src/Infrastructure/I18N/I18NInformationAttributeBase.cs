@@ -17,7 +17,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
             StringKey = stringKey;
         }
 
-        public I18NStringKey StringKey { get; }
+        public I18NStringKey StringKey { get; private protected set; }
 
         /// <summary>
         /// Base instances always count as default. Subclasses with flavors override this so the
