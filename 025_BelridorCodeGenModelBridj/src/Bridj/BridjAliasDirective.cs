@@ -53,7 +53,7 @@ internal class BridjAliasDirective : IBridjDirectiveHandler
         }
 
         var parsed = targets.Select(t => BridjResourceReference.ParseWithType(resource, t)).ToList();
-        var types = parsed.Select(pt => pt.Type).Distinct().ToList();
+        var types = parsed.Select(pt => pt.Expression).Distinct().ToList();
 
         // Mixed types are fatal: ./a of type X with /b of type Y fails, while two targets of type
         // X give one alias of type X.
@@ -62,7 +62,7 @@ internal class BridjAliasDirective : IBridjDirectiveHandler
             throw resource.Output.ReportFatalError("All targets for " + alias + " must refer to the same record type");
         }
 
-        var refs = parsed.Select(pt => pt.Ref);
+        var refs = parsed.Select(pt => pt.Reference);
 
         // The array fresh from ToArray is wrapped as an ImmutableArray without a further copy.
         return new BridjAliasDefinition(alias, types.Single(), ImmutableCollectionsMarshal.AsImmutableArray(refs.ToArray()));

@@ -6,7 +6,6 @@
  * definition itself when it implements IBridjRecordBuilder. After the inherited build runs, each
  * cached builder is told that the build has finished.
  */
-using System.Collections.Extensions;
 
 namespace Belridor.CodeGen.ModelBridj.Bridj
 {

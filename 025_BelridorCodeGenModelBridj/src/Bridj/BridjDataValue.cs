@@ -4,7 +4,6 @@
  * ToSql returns a constant directly, while a reference asks the processor to resolve it under each
  * prefix and requires exactly one hit.
  */
-using System.Collections.Extensions;
 using System.Collections.Immutable;
 
 namespace Belridor.CodeGen.ModelBridj.Bridj

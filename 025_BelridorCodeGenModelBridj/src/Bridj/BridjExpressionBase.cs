@@ -4,7 +4,6 @@
  * entry in order in the same context. A record expression evaluates a nested record under the
  * outer record's key and adds a field that refers back to the containing record.
  */
-using System.Collections.Extensions;
 
 namespace Belridor.CodeGen.ModelBridj.Bridj
 {

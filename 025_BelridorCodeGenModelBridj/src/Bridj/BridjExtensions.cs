@@ -11,13 +11,13 @@ namespace Belridor.CodeGen.ModelBridj.Bridj
     {
         public static bool IsFolderBase(this BridjResourceLevel level)
         {
-            return level is BridjResourceLevel.ResourceRoot
+            return level is BridjResourceLevel.Root
                 or BridjResourceLevel.Folder;
         }
 
         public static bool IsFileBase(this BridjResourceLevel level)
         {
-            return level is BridjResourceLevel.ResourceRoot
+            return level is BridjResourceLevel.Root
                 or BridjResourceLevel.Folder
                 or BridjResourceLevel.File;
         }

@@ -6,10 +6,11 @@
  */
 using System.Collections.Generic;
 using System.Text.Json;
+using static Belridor.CodeGen.ModelBridj.Integration.JsonExtra;
 
 namespace Belridor.CodeGen.ModelBridj.Bridj;
 
-public class BridjMacro(BridjResourceBase definingResource, string name, JsonElement value) : BridjResourceBase(BridjResourceLevel.Macro, definingResource, name, value), IBridjRecordDefinition, IBridjRecordBuilder
+public class BridjMacro(BridjResourceBase definingResource, string name, JsonElement value) : BridjResourceBase(BridjResourceLevel.Macro, definingResource.SourcePath, value), IBridjRecordDefinition, IBridjRecordBuilder
 {
     public BridjResourceBase DefiningResource { get; } = definingResource;
 
@@ -44,6 +45,7 @@ public class BridjMacro(BridjResourceBase definingResource, string name, JsonEle
 
     public void BuildRecord(BridjBuildContext context, bool isTopLevel, string recordKey, BridjRecordValue recordValue)
     {
+        EnsureContentLoadingComplete();
         BridjMacroBuildContext mcontext = new(context, this, recordKey, recordValue);
         context.Output.ReportDiagnosticInfo($"Building {NamePlural} macro instance {recordKey} in {context.ResourcePrefix}");
         mcontext.Build();

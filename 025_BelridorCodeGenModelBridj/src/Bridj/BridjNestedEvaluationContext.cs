@@ -4,12 +4,21 @@
  * own.
  */
 using System;
+using System.Diagnostics.CodeAnalysis;
 using System.Text.Json;
 
 namespace Belridor.CodeGen.ModelBridj.Bridj
 {
     public class BridjNestedEvaluationContext : BridjEvaluationContext
     {
+        [SetsRequiredMembers]
+        public BridjNestedEvaluationContext(BridjEvaluationContext parentContext, IBridjRecordDefinition recordDefinition, string byFieldName, string recordKey, Dictionary<string, BridjExpressionBase> fieldExpressions)
+            : base(parentContext.BuildContext, recordDefinition, recordKey, fieldExpressions)
+        {
+            ParentContext = parentContext;
+            ByFieldName = byFieldName;
+        }
+
         public required BridjEvaluationContext ParentContext { get; init; }
 
         public required string ByFieldName { get; init; }

@@ -8,5 +8,7 @@ namespace Belridor.CodeGen.ModelBridj.Bridj
     public abstract record BridjObjectType<T> : BridjObjectType where T : class
     {
         public abstract override BridjExpressionBase<T> FromJson(BridjExpressionContext context, JsonElement value);
+
+        public ListObjectType<T> ListType() => List(this);
     }
 }

@@ -6,7 +6,6 @@
  * walk a scope list. The list holds this resource, then whatever each reference publishes (itself
  * plus its transitive includes), then the inherited resources.
  */
-using Belridor.CodeGen.ModelBridj.Main;
 
 using System;
 using System.Collections.Generic;
@@ -201,7 +200,7 @@ public abstract class BridjResourceBase
 
     /// <summary>
     /// Dispatches each top-level property by its first character. Lowercase means a child block and
-    /// '#' a directive. Uppercase, '@' or '_' means a record set. "$schema" is ignored, and
+    /// '#' a directive. Uppercase, '@' or '_' means a record set. "$schema" and "$plural" are ignored, and
     /// anything else is fatal. Passes supply only the callbacks they need.
     /// </summary>
     private void IterateSourceObject(
@@ -232,7 +231,7 @@ public abstract class BridjResourceBase
                     // are looked up only in the content pass, after all definitions exist.
                     onRecordSet?.Invoke(this.GetRecordDefinition(item.Name), item.Name, item.Value);
                     break;
-                case '$' when item.Name == "$schema":
+                case '$' when item.Name is "$schema" or "$plural":
                     break;
                 default:
                     throw Output.ReportFatalError("Unknown property " + item.Name);

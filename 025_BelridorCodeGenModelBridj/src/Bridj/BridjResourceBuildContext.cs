@@ -4,7 +4,6 @@
  * itself included, whose resource has that level. The resource prefix accumulates dotted names
  * down the chain.
  */
-using Belridor.CodeGen.ModelBridj.Main;
 
 
 namespace Belridor.CodeGen.ModelBridj.Bridj;

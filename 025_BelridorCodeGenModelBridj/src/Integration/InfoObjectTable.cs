@@ -57,8 +57,8 @@ namespace Belridor.CodeGen.ModelBridj.Integration
 
         /// <summary>
         /// MaxIdValue is raised before any conflict check. An existing assignment whose type is
-        /// anything other than Allowed wins: the same id returns without change, and a different id
-        /// is a fatal error. If there is no existing assignment, or only an Allowed one, the new id
+        /// anything other than Cached wins: the same id returns without change, and a different id
+        /// is a fatal error. If there is no existing assignment, or only a Cached one, the new id
         /// and type are stored.
         /// </summary>
         public void SetIdValue(string prefix, string key, long idValue, IdAssignmentType assignmentType)
@@ -71,7 +71,7 @@ namespace Belridor.CodeGen.ModelBridj.Integration
             var ident = GetIdent(prefix, key);
             if (Context.TryGetRecordAssignment(prefix, RecordTypeName, key, out var existing))
             {
-                if (existing.AssignmentType != IdAssignmentType.Allowed)
+                if (existing.AssignmentType != IdAssignmentType.Cached)
                 {
                     if (existing.IdValue != idValue)
                     {
@@ -84,7 +84,7 @@ namespace Belridor.CodeGen.ModelBridj.Integration
         }
 
         /// <summary>
-        /// A record with an Allowed assignment keeps that id and is re-marked Auto. A record with
+        /// A record with a Cached assignment keeps that id and is re-marked Auto. A record with
         /// no assignment gets MaxIdValue + 1, and SetIdValue then raises MaxIdValue, so successive
         /// automatic ids are distinct: with a maximum of 7 and two unassigned records, they get 8
         /// and 9.
@@ -96,7 +96,7 @@ namespace Belridor.CodeGen.ModelBridj.Integration
             {
                 if (Context.TryGetRecordAssignment(item.Item1, RecordTypeName, item.Item2, out var existing))
                 {
-                    if (existing.AssignmentType == IdAssignmentType.Allowed)
+                    if (existing.AssignmentType == IdAssignmentType.Cached)
                     {
                         Context.SetRecordAssignment(existing with { AssignmentType = IdAssignmentType.Auto });
                     }
@@ -134,7 +134,7 @@ namespace Belridor.CodeGen.ModelBridj.Integration
 
             if (value is BridjDataValue.ConstantValue constant)
             {
-                SetIdValue(prefix, key, Convert.ToInt64(constant.Value.RawValue), isReference ? IdAssignmentType.Reference : IdAssignmentType.Constant);
+                SetIdValue(prefix, key, Convert.ToInt64(constant.Value.RawValue), isReference ? IdAssignmentType.Ref : IdAssignmentType.Specified);
                 return;
             }
 

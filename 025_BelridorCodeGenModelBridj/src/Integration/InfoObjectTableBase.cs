@@ -13,8 +13,6 @@ using System.Linq;
 using Belridor.CodeGen.ModelBridj.Bridj;
 using Belridor.CodeGen.ModelBridj.Schema;
 using Belridor.CodeGen.ModelBridj.Sql;
-using Belridor.CodeGen.ModelBridj.Telnet;
-using Belridor.CodeGen.ModelBridj.Util;
 
 namespace Belridor.CodeGen.ModelBridj.Integration;
 

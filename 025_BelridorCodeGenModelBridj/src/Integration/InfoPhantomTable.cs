@@ -7,8 +7,6 @@ using System;
 using System.Collections.Immutable;
 using Belridor.CodeGen.ModelBridj.Bridj;
 using Belridor.CodeGen.ModelBridj.Sql;
-using Belridor.CodeGen.ModelBridj.Sqlite;
-using Belridor.CodeGen.ModelBridj.Util;
 
 namespace Belridor.CodeGen.ModelBridj.Integration;
 
@@ -69,12 +67,12 @@ internal class InfoPhantomTable : IBridjRecordDefinition, IBridjRecordBuilder
     {
         var recordPath = prefix + this.NamePlural + "." + key;
 
-        // A Forward assignment is replaced by this Ref assignment; any other existing assignment
+        // A Cached assignment is replaced by this Ref assignment; any other existing assignment
         // must carry the same id. Example: if key a already holds 5, #ref 5 returns without change
         // and #ref 6 is fatal with "mismatched ids 6 vs 5".
         if (this.Context.TryGetRecordAssignment(prefix, this.NamePlural, key, out var ida))
         {
-            if (ida.AssignmentType != IdAssignmentType.Forward)
+            if (ida.AssignmentType != IdAssignmentType.Cached)
             {
                 if (ida.IdValue != idValue)
                 {

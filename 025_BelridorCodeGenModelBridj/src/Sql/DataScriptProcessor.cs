@@ -156,7 +156,7 @@ public partial class DataScriptProcessor : SqlProcessorBase
                         var newKeys = 
                             Context.RecordAssignments
                                 .Where(a => a.TypeName == lineInfo.RecordType &&
-                                            a.AssignmentType is IdAssignmentType.Add or IdAssignmentType.Generated &&
+                                            a.AssignmentType is IdAssignmentType.Auto or IdAssignmentType.Specified &&
                                             a.IdValue > highestId)
                                 .OrderBy(a => a.IdValue)
                                 .ToList();

@@ -9,7 +9,6 @@
  */
 using System.Xml.Linq;
 using Belridor.CodeGen.ModelBridj.Integration;
-using Belridor.CodeGen.ModelBridj.Output;
 using Belridor.CodeGen.ModelBridj.Schema;
 
 namespace Belridor.CodeGen.ModelBridj.Sql;

@@ -30,12 +30,12 @@ public abstract class SqlProcessorBase
         if (refreshFromContext)
             ClearAssignmentCache();
 
-        // Keeps only Record and RecordField assignments. The descending sort means DistinctBy
+        // Keeps only Auto and Specified assignments. The descending sort means DistinctBy
         // keeps, for a repeated (TypeName, Id), the assignment with the higher IdAssignmentType
         // value.
         return assignmentsById ??= Context
             .RecordAssignments
-            .Where(assignment => assignment.AssignmentType is IdAssignmentType.Record or IdAssignmentType.RecordField)
+            .Where(assignment => assignment.AssignmentType is IdAssignmentType.Auto or IdAssignmentType.Specified)
             .OrderByDescending(assignment => assignment.AssignmentType)
             .Select(assignment => KeyValuePair.Create((assignment.TypeName, assignment.IdValue), assignment))
             .DistinctBy(kv => kv.Key)
