@@ -56,6 +56,7 @@ namespace Io.Braledex.Rox.Client
 
             // Every other builder value is copied unchanged; DevModeKey alone falls back to a
             // fixed built-in key when it is null or empty.
+            Version = builder.Version;
             DevModeKey = !string.IsNullOrEmpty(builder.DevModeKey) ? builder.DevModeKey : "stam";
             Platform = builder.Platform;
             Environment = builder.Environment;

@@ -13,7 +13,7 @@ using Belridor.Gulliver.EnumToProperty;
 using Io.Braledex.Rox.Client.Flags;
 using Belridor.Gulliver.FeatureFlagServiceProvider.Attributes;
 using System;
-using FeatureFlagLifetime;
+using static Belridor.Gulliver.FeatureFlagServiceProvider.FeatureFlagLifetime;
 
 namespace Belridor.Gulliver.FeatureFlagServiceProvider;
 

@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.FeatureFlagServiceProvider
         #endregion
 
         #region Internal Methods
-        internal static bool HasValue(string featureFlagStringValue)
+        internal static bool HasValue(this string featureFlagStringValue)
         {
             // True when anything other than commas and whitespace remains: ", ," gives false and
             // "US," gives true.

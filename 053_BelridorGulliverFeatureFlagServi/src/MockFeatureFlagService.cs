@@ -8,7 +8,6 @@
  * from the mocks.
  */
 using Moq;
-using Belridor.Gulliver.FeatureFlagServiceProvider.Utilities;
 
 namespace Belridor.Gulliver.FeatureFlagServiceProvider
 {
