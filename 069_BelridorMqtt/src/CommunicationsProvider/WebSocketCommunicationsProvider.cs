@@ -238,7 +238,7 @@ internal class WebSocketCommunicationsProvider : CommunicationsProviderBase, IWe
     /// receives into a 16384-byte buffer, appends each frame to a MemoryStream and queues the bytes
     /// as one array when EndOfMessage arrives. For example, a 40000-byte message may arrive as
     /// 16384, 16384 and 7232 bytes and is queued as one 40000-byte array. A close frame or any
-    /// exception calls the close action and ends the loop. Reads take the next array once the
+    /// exception queues the close action and ends the loop. Reads take the next array once the
     /// current one is used up, so one read can span two messages.
     /// </summary>
     private class WebSocketByteReader : IByteReader, IDisposable
@@ -272,7 +272,8 @@ internal class WebSocketCommunicationsProvider : CommunicationsProviderBase, IWe
                         WebSocketReceiveResult webSocketReceiveResult = await clientWebSocket.ReceiveAsync(arraySegment, cancellationToken).ConfigureAwait(false);
                         if (webSocketReceiveResult.CloseStatus != null)
                         {
-                            closeAction?.Invoke();
+                            // Queued: Disconnect disposes this reader and waits for this loop to end.
+                            _ = Task.Run(() => closeAction?.Invoke());
                             continueReading = false;
                         }
                         else
@@ -294,7 +295,8 @@ internal class WebSocketCommunicationsProvider : CommunicationsProviderBase, IWe
                     {
                         // Any failure, including cancellation by Disconnect, ends the loop the
                         // same way a close frame does.
-                        closeAction?.Invoke();
+                        // Queued: Disconnect disposes this reader and waits for this loop to end.
+                        _ = Task.Run(() => closeAction?.Invoke());
                         continueReading = false;
                     }
                 }
