@@ -31,7 +31,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract
         /// property.
         /// </summary>
         public AffectedAreasParameters(List<ControlType> controlTypes)
-            : this(null)
+            : this((PropertyValueDictionary)null)
         {
             ControlTypes = controlTypes;
         }

@@ -64,19 +64,19 @@ namespace Belridor.Services.Protocol.ProtocolDataContract
             return value;
         }
 
-        public T GetValue<T>(PropertyType propertyType)
+        public T GetValue<T>(PropertyType properties)
         {
             // A direct cast: a stored value of another type throws InvalidCastException, while
             // null works for reference and nullable types.
-            return (T)GetValue(propertyType);
+            return (T)GetValue(properties);
         }
 
-        public void UpdateValue(PropertyType propertyType, object newValue)
+        public void UpdateValue(PropertyType properties, object value)
         {
             // Keys not created by Initialize are ignored, so the allowed set is never widened.
-            if (this.values != null && this.values.ContainsKey(propertyType))
+            if (this.values != null && this.values.ContainsKey(properties))
             {
-                this.values[propertyType] = newValue;
+                this.values[properties] = value;
             }
         }
 
@@ -107,9 +107,9 @@ namespace Belridor.Services.Protocol.ProtocolDataContract
         /// </summary>
         /// <param name="type">class type</param>
         /// <returns>an enumeration list of status property names in upper case</returns>
-        protected static System.Collections.ObjectModel.ReadOnlyCollection<string> GetStatusPropertyNames(System.Type type, bool filterUnsubscribable = false)
+        protected static System.Collections.ObjectModel.ReadOnlyCollection<string> GetStatusPropertyNames(System.Type type, bool subscriptionPropertiesOnly = false)
         {
-            if (filterUnsubscribable)
+            if (subscriptionPropertiesOnly)
             {
                 // Takes public properties that carry exactly one StatusPropertyAttribute, with
                 // inherited attributes included, and keeps only those with CanBeSubscribedTo. It

@@ -5,7 +5,7 @@
 namespace Belridor.Core.Utils {
 
     public static class EnumExtensions {
-        public static T ParseIntegrationString<T>(string value) where T : struct {
+        public static T ParseIntegrationString<T>(this string value) where T : struct {
             foreach (T enumInstance in Enum<T>.GetValues()) {
                 if (value == enumInstance.ToIntegrationString()) {
                     return enumInstance;

@@ -26,7 +26,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresenta
         /// Chains to the bag constructor with null and then assigns, so the reference is stored
         /// through the property setter.
         /// </summary>
-        public AddressingModeParameters(LinkNodeHyperReference communicationLinkNode) : this(null)
+        public AddressingModeParameters(LinkNodeHyperReference communicationLinkNode) : this((PropertyValueDictionary)null)
         {
             CommunicationLinkNode = communicationLinkNode;
         }

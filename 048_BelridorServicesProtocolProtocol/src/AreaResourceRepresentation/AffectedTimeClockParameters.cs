@@ -23,7 +23,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresenta
 
         public AffectedTimeClockParameters(PropertyValueDictionary values) : base(values) { }
 
-        public AffectedTimeClockParameters(AssignmentCommandType? assignmentCommandType) : this(null)
+        public AffectedTimeClockParameters(AssignmentCommandType? assignmentCommandType) : this((PropertyValueDictionary)null)
         {
             AssignmentCommandType = assignmentCommandType;
         }

@@ -18,7 +18,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresenta
     #region Construction
 
     public MultipleAreaReportResults()
-      : this(null)
+      : this((PropertyValueDictionary)null)
     {
     }
 
@@ -33,7 +33,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresenta
     /// stored.
     /// </summary>
     public MultipleAreaReportResults(AreaReportParameters areaReportParameters)
-      : this(null)
+      : this((PropertyValueDictionary)null)
     {
       AreaReportParameters = areaReportParameters;
     }

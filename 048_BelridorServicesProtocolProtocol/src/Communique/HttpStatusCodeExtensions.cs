@@ -10,7 +10,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.Communique
 {
 	public static class HttpStatusCodeExtensions
 	{
-		public static HttpStatusCode? ParseHttpStatusCodeIntegrationString(String value)
+		public static HttpStatusCode? ParseHttpStatusCodeIntegrationString(this String value)
 		{
 			if (!String.IsNullOrEmpty(value))
 			{

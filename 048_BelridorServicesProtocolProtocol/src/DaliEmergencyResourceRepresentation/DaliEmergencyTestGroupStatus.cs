@@ -15,7 +15,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Belridor.Services.Protocol.ProtocolDataContract.Annotation;
-using Belridor.Services.Protocol.ProtocolDataContract.EventResourceRepresentation;
 
 #endregion
 

@@ -12,8 +12,6 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DaliEmergencyResourceR
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
 
-    using IdentifierResources =
-        Belridor.Services.Protocol.ProtocolDataContract.IdentifierResourceRepresentation;
 
     /// <summary>
     /// This is one way for multiple LEDD1A2S-UNV drivers to report their DALI emergency test group statuses.  Each

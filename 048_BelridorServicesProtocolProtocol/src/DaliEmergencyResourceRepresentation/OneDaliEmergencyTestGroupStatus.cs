@@ -11,8 +11,6 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DaliEmergencyResourceR
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
 
-    using IdentifierResources =
-          Belridor.Services.Protocol.ProtocolDataContract.IdentifierResourceRepresentation;
 
     /// <summary>
     /// This is one way in which an led driver may report its DALI emergency test status.

@@ -11,7 +11,6 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DeviceGroupResourceRep
     using System.Collections.Generic;
     using System.Linq;
     using Belridor.Core.Utils;
-    using Belridor.Services.Protocol.ProtocolDataContract.XmlSerialization;
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
 

@@ -12,7 +12,6 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using Belridor.Core.Utils;
 using Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresentation;
-using Belridor.Services.Protocol.ProtocolDataContract.CategoryResourceRepresentation;
 using Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepresentation;
 using Belridor.Services.Protocol.ProtocolDataContract.SwitchLegResourceRepresentation;
 using Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresentation;

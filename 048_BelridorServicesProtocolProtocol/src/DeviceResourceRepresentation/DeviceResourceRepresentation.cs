@@ -14,7 +14,6 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DeviceResourceRepresen
     using Belridor.Core.Utils;
     using Belridor.Services.Protocol.ProtocolDataContract.Annotation;
     using Belridor.Services.Protocol.ProtocolDataContract.ProgressResourceRepresentation;
-    using Belridor.Services.Protocol.ProtocolDataContract.XmlSerialization;
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
 
@@ -1247,7 +1246,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.DeviceResourceRepresen
         /// </summary>
         /// <param name="force">The Force</param>
         public RetransferConfigurationParameters(bool? force)
-            : this(null)
+            : this((PropertyValueDictionary)null)
         {
             // Chains to the dictionary constructor with null, then stores Force. A null argument
             // leaves Force unset.

@@ -69,11 +69,11 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepre
         /// XmlSerializer class info for value set in inherited HasData implementation.
         /// </summary>
         [XmlElement]
-        public Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepresentation.IdentifyParameters IdentifyParameters
+        public IdentifyParameters IdentifyParameters
         {
             get
             {
-                return GetValue<Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepresentation.IdentifyParameters>(PropertyType.IdentifyParameters);
+                return GetValue<Belridor.Services.Protocol.ProtocolDataContract.IdentifyParameters>(PropertyType.IdentifyParameters);
             }
             set
             {
@@ -101,7 +101,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepre
         /// </summary>
         [XmlIgnore]
         [DataMember(Name = "IdentifyParameters", EmitDefaultValue = false)]
-        public Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepresentation.IdentifyParameters IdentifyParametersForJsonSerializer
+        public IdentifyParameters IdentifyParametersForJsonSerializer
         {
             get
             {
@@ -214,7 +214,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepre
             Parameter.ForEach(delegate(GainGroupCommandParameter gainGroupCommandParameter){ newGainGroupCommand.Parameter.Add(((GainGroupCommandParameter)gainGroupCommandParameter.Clone()));});
             // Assigning the cloned children replaces whatever the constructor installed; a null
             // child on the original becomes null on the copy.
-            newGainGroupCommand.IdentifyParameters = (this.IdentifyParameters != null) ? ((Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepresentation.IdentifyParameters)this.IdentifyParameters.Clone()) : null;
+            newGainGroupCommand.IdentifyParameters = (this.IdentifyParameters != null) ? ((Belridor.Services.Protocol.ProtocolDataContract.IdentifyParameters)this.IdentifyParameters.Clone()) : null;
             newGainGroupCommand.UpdateGainParameters = (this.UpdateGainParameters != null) ? ((Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepresentation.UpdateGainParameters)this.UpdateGainParameters.Clone()) : null;
             return newGainGroupCommand;
         }
@@ -272,7 +272,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepre
             // Both children start as empty objects rather than null, so callers can set, for
             // example, UpdateGainParameters.Gain directly; the empty objects are not serialized
             // until they hold data.
-            IdentifyParameters = new Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepresentation.IdentifyParameters();
+            IdentifyParameters = new Belridor.Services.Protocol.ProtocolDataContract.IdentifyParameters();
             UpdateGainParameters = new Belridor.Services.Protocol.ProtocolDataContract.GainGroupResourceRepresentation.UpdateGainParameters();
         }
     }

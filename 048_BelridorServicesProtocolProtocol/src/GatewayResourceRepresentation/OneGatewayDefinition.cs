@@ -20,7 +20,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.GatewayResourceReprese
     /// </summary>
     [XmlType(TypeName = "OneGateway")]
     [DataContract(Name = "OneGateway")]
-    public class OneGatewayDefinition : PropertyValueObjectBase, Belridor.Services.Protocol.ProtocolDataContract.GatewayResourceRepresentation.ICommuniqueBody
+    public class OneGatewayDefinition : PropertyValueObjectBase, ICommuniqueBody
     {
         /// <summary>
         /// Create instance.

@@ -38,7 +38,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ProcessorSystemResourc
       /// first.
       /// </summary>
       public ProcessorSystemsCommandParameters(MultipleProcessorSystemDefinitions multipleProcessorSystemDefinitions)
-         : this(null)
+         : this((PropertyValueDictionary)null)
       {
          MultipleProcessorSystemDefinitions = multipleProcessorSystemDefinitions;
       }

@@ -3,7 +3,6 @@
  * under the PropertyType.AreaReportParameters key, and exposes them to XML and JSON only when they
  * carry data.
  */
-using Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourceRepresentation.ReportGenericRepresentation;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;

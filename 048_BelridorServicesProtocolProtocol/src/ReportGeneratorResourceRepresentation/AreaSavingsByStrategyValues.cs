@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresentation;
-using Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourceRepresentation.ReportGenericRepresentation;
 
 namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourceRepresentation
 {

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresentation;
-using Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourceRepresentation.ReportGenericRepresentation;
 using Belridor.Services.Protocol.ProtocolDataContract.ReportTemplateResourceRepresentation;
 using Belridor.Services.Protocol.ProtocolDataContract.SpaceTypeResourceRepresentation;
 

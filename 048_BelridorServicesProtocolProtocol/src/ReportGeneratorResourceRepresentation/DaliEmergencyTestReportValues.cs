@@ -7,7 +7,6 @@
  * and the data-contract serializer. The date and switch leg objects get a separate element wrapper
  * for XML. HasData, Clone and GetAllowablePropertyTypes all cover the same five keys.
  */
-using Belridor.Core.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;

@@ -24,6 +24,15 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         {
         }
 
+        /// <summary>
+        /// Takes the area report values of the given parameters, then stores the region reference.
+        /// </summary>
+        public DaylightingRegionReportParameters(AreaReportParameters areaReportParameters, DaylightingRegionResourceRepresentation.DaylightingRegionHyperReference daylightingRegionHyperReference)
+            : base(areaReportParameters?.Values)
+        {
+            DaylightingRegionHyperReference = daylightingRegionHyperReference;
+        }
+
         [XmlElement(ElementName = "DaylightingRegionHyperReference")]
         public DaylightingRegionResourceRepresentation.DaylightingRegionHyperReference DaylightingRegionHyperReference
         {

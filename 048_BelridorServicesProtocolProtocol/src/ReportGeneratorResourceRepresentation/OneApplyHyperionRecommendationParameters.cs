@@ -9,7 +9,6 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using Belridor.Core.Utilities;
 
 #endregion
 

@@ -11,9 +11,6 @@ using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using IPropertyTypeContainerCollection = System.Collections.Generic.IEnumerable<Belridor.Services.Protocol.ProtocolDataContract.PropertyType>;
 using OperationPropertyTypeMapType = System.Collections.Generic.IDictionary<string, Belridor.Services.Protocol.ProtocolDataContract.PropertyType>;
-using OperationTypeTypeMapType = System.Collections.Generic.IDictionary<string, Belridor.Services.Protocol.ProtocolDataContract.OperationType>;
-using PropertyTypePropertyValueMapType = System.Collections.Generic.IDictionary<Belridor.Services.Protocol.ProtocolDataContract.PropertyType, Belridor.Services.Protocol.ProtocolDataContract.IPropertyValue>;
-using PropertyTypeToXmlTypeMapType = System.Collections.Generic.IDictionary<Belridor.Services.Protocol.ProtocolDataContract.PropertyType, System.Collections.Generic.Dictionary<Belridor.Services.Protocol.ProtocolDataContract.PropertyXmlType, string>>;
 using XmlToPropertyTypeMapType = System.Collections.Generic.IDictionary<string, Belridor.Services.Protocol.ProtocolDataContract.PropertyType>;
 
 namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourceRepresentation;

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
-using Belridor.Services.Protocol.Common;
 using Belridor.Services.Protocol.ProtocolDataContract.ShadeGroupResourceRepresentation;
 
 namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourceRepresentation

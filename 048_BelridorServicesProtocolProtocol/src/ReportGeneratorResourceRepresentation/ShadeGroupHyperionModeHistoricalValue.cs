@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 using Belridor.Core.Utils;
-using Belridor.Services.Protocol.Common;
 
 namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourceRepresentation
 {

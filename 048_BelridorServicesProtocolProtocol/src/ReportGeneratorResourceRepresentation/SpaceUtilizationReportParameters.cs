@@ -28,6 +28,17 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourc
         }
 
         /// <summary>
+        /// Takes the area report values of the given parameters, then stores the time
+        /// classification and the area.
+        /// </summary>
+        public SpaceUtilizationReportParameters(AreaReportParameters areaReportParameters, TimeClassificationType? timeClassificationType, AreaHyperReference area)
+            : base(areaReportParameters?.Values)
+        {
+            this.TimeClassificationType = timeClassificationType;
+            this.Area = area;
+        }
+
+        /// <summary>
         /// Typed view for code; both serializers go through TimeClassificationTypeForSerialization
         /// instead, which reads and writes the same stored value.
         /// </summary>

@@ -12,7 +12,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using Belridor.Services.Protocol.ProtocolDataContract.Annotation;
-using PropertyType = Belridor.Services.Protocol.ProtocolDataContract.Annotation.PropertyType;
+using PropertyType = Belridor.Services.Protocol.ProtocolDataContract.PropertyType;
 using Belridor.Services.Protocol.ProtocolDataContract.ReportGeneratorResourceRepresentation;
 
 namespace Belridor.Services.Protocol.ProtocolDataContract.ReportTemplateResourceRepresentation

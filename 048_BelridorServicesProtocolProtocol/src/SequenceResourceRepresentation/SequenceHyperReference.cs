@@ -10,7 +10,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SequenceResourceRepres
    using System.Linq;
    using System.Runtime.Serialization;
    using System.Xml.Serialization;
-   using Core.Utils;
+   using Belridor.Core.Utils;
 
    [DataContract(Name = "Sequence")]
    [XmlType]

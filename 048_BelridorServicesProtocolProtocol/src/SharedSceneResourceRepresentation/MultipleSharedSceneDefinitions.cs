@@ -9,7 +9,7 @@
  */
 using System.Collections.Generic;using System.Linq;using System.Xml.Serialization;using Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresentation;using System.Runtime.Serialization;
 namespace Belridor.Services.Protocol.ProtocolDataContract.SharedSceneResourceRepresentation
-{[MessageBodyType(messageBodyType: "MultipleSceneDefinitions")][XmlType(TypeName = "MultipleSharedScenes")][DataContract(Name = "MultipleSharedScenes")]public class MultipleSharedSceneDefinitions : PropertyValueObjectBase, ICommuniqueBody{/// <summary>   Initializes a new instance of the empty multiple shared scene definitions for xml serialization.</summary>
+{[MessageBodyType("MultipleSceneDefinitions")][XmlType(TypeName = "MultipleSharedScenes")][DataContract(Name = "MultipleSharedScenes")]public class MultipleSharedSceneDefinitions : PropertyValueObjectBase, ICommuniqueBody{/// <summary>   Initializes a new instance of the empty multiple shared scene definitions for xml serialization.</summary>
 /// <summary>
 /// Chains to the dictionary constructor with null so that CreateCollections runs and SharedScenes
 /// starts as an empty list. XmlSerializer needs this public parameterless form. Clone depends on

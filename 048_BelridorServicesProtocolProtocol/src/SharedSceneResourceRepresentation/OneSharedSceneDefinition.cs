@@ -8,7 +8,7 @@
  */
 using System.Collections.Generic;using System.Xml.Serialization;using System.Runtime.Serialization;
 namespace Belridor.Services.Protocol.ProtocolDataContract.SharedSceneResourceRepresentation
-{[MessageBodyType(messageBodyType: nameof( OneSharedSceneDefinition ))][XmlType(TypeName = "OneSharedScene")][DataContract(Name = "OneSharedScene")]public class OneSharedSceneDefinition : PropertyValueObjectBase, ICommuniqueBody{/// <summary>   Initializes a new instance of the OneSharedSceneDefinition class.</summary>
+{[MessageBodyType(nameof( OneSharedSceneDefinition ))][XmlType(TypeName = "OneSharedScene")][DataContract(Name = "OneSharedScene")]public class OneSharedSceneDefinition : PropertyValueObjectBase, ICommuniqueBody{/// <summary>   Initializes a new instance of the OneSharedSceneDefinition class.</summary>
 /// <summary>
 /// Leaves SharedScene unset, giving a body with no data until a scene is assigned; XmlSerializer
 /// needs this public parameterless form. Unlike the multiple-scene body, there is no collection to

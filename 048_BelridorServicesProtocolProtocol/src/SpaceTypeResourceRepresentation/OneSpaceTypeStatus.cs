@@ -9,7 +9,6 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SpaceTypeResourceRepre
     using System.Collections.Generic;
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
-    using Base;
 
     [XmlType]
     [DataContract]

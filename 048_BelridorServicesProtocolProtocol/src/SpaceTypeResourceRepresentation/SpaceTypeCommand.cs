@@ -13,9 +13,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SpaceTypeResourceRepre
     using System.Linq;
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
-    using Base;
-    using Core.Utils;
-    using Utilities;
+    using Belridor.Core.Utils;
 
     [XmlType(TypeName = "SpaceTypeCommand")]
     [DataContract(Name = "Command")]

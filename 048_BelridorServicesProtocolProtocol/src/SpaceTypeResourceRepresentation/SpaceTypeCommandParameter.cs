@@ -7,9 +7,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SpaceTypeResourceRepre
 {
     using System.Runtime.Serialization;
     using System.Xml.Serialization;
-    using Base;
-    using Core.Utils;
-    using Utilities;
+    using Belridor.Core.Utils;
 
     [XmlType(TypeName = "SpaceTypeCommandParameter")]
     [DataContract(Name = "Parameter")]

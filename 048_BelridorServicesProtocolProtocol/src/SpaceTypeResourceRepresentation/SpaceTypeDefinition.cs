@@ -13,8 +13,6 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SpaceTypeResourceRepre
     using System.Runtime.Serialization;
     using Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresentation;
     using System.Xml.Serialization;
-    using Base;
-    using Utilities;
 
     [XmlType(TypeName = "SpaceType")]
     [DataContract(Name = "SpaceType")]

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using Belridor.Core.Utils;
-using Belridor.Services.Protocol.ProtocolDataContract.GatewayCommandRepresentation;
 using Belridor.Services.Protocol.ProtocolDataContract.ProcessorSystemResourceRepresentation;
 using System.Xml.Serialization;
 

@@ -6,7 +6,6 @@
  */
 using System.Runtime.Serialization;
 using Belridor.Core.Utils;
-using Belridor.Services.Protocol.ProtocolDataContract.GatewayCommandRepresentation;
 using System.Xml.Serialization;
 
 namespace Belridor.Services.Protocol.ProtocolDataContract.SystemResourceRepresentation

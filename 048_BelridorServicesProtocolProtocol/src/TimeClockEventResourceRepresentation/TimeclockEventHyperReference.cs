@@ -6,7 +6,6 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
-using Belridor.Services.Protocol.ProtocolDataContract.IntegrationId;
 using Belridor.Services.Protocol.ProtocolDataContract.Annotation;
 
 namespace Belridor.Services.Protocol.ProtocolDataContract.TimeClockEventResourceRepresentation

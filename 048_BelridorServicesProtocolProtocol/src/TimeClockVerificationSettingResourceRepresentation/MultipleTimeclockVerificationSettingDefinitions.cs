@@ -5,7 +5,6 @@
  * TimeclockVerificationSetting elements, and it is left out of JSON when empty.
  */
 using System.Collections.Generic;
-using Belridor.Core.Interfaces;
 using Belridor.Services.Protocol.ProtocolDataContract.TimeClockResourceRepresentation;
 using Belridor.Services.Protocol.ProtocolDataContract.TimeClockVerificationSettingResourceRepresentation;
 using System.Runtime.Serialization;

@@ -5,7 +5,6 @@
  * that is null or reports no data counts as absent, both for serialization and for HasData.
  */
 using System.Collections.Generic;
-using Belridor.Core.Interfaces;
 using Belridor.Services.Protocol.ProtocolDataContract.TimeClockResourceRepresentation;
 using Belridor.Services.Protocol.ProtocolDataContract.TimeClockVerificationSettingResourceRepresentation;
 using System.Runtime.Serialization;

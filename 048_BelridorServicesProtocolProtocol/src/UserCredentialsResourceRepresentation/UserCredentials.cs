@@ -8,7 +8,6 @@
  * secrets and then adds the reply fields. Clone and GetAllowablePropertyTypes must cover the same
  * keys as the accessors.
  */
-using Belridor.Core.Interfaces;
 using Belridor.Core.Utils;
 using Belridor.Services.Protocol.ProtocolDataContract.UserResourceRepresentation;
 using System.Collections.Generic;

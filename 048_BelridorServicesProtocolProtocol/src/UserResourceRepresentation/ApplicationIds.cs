@@ -24,7 +24,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.UserResourceRepresenta
     public static class ApplicationIdsExtensions
     {
         #region Public Static Methods
-        public static ApplicationIds ParseApplicationIdsIntegrationString(string value)
+        public static ApplicationIds ParseApplicationIdsIntegrationString(this string value)
         {
             // value must not be null. Each comma-separated token is trimmed and compared with the
             // integration string of every enum value, and each match is ORed into the result.

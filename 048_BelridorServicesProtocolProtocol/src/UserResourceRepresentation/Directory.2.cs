@@ -11,8 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using Belridor.Core.Utils;
-using Belridor.GreenTeeProtocol.ProtocolLibrary.XmlObject.CommandResource;
-using Belridor.Services.Protocol.ProtocolDataContract.ReferencedTypes;
 using System.Xml.Serialization;
 
 namespace Belridor.Services.Protocol.ProtocolDataContract.UserResourceRepresentation

@@ -11,7 +11,6 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.UserResourceRepresenta
     using System;
     using System.Runtime.Serialization;
 
-    using Belridor.Core.Utilities;
 
     /// <summary>
     /// Index of the application which is making a request. Used

@@ -3,7 +3,6 @@
  */
 namespace Belridor.Services.Protocol.ProtocolDataContract.VariableResourceRepresentation
 {
-    using Belridor.Core.Utilities;
 
     public enum VariableType
     {

@@ -1,6 +1,5 @@
 namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneCommandFeedbackResourceRepresentation
 {
-    using Belridor.Core.Utilities;
 
     /// <summary>
     /// The type of the zone command.

@@ -31,7 +31,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresenta
         /// <summary>
         /// this(null) runs the store constructor with no values, then the setter stores the level.
         /// </summary>
-        public CCOLevelParameters(CCOLevel? ccoLevel) : this(null)
+        public CCOLevelParameters(CCOLevel? ccoLevel) : this((PropertyValueDictionary)null)
         {
             this.CCOLevel = ccoLevel;
         }

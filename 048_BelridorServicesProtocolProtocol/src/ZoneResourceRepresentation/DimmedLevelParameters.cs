@@ -29,7 +29,7 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresenta
         /// <summary>
         /// this(null) starts with an empty store, then the setter stores the level.
         /// </summary>
-        public DimmedLevelParameters(int? level) : this(null)
+        public DimmedLevelParameters(int? level) : this((PropertyValueDictionary)null)
         {
             this.Level = level;
         }

@@ -10,7 +10,6 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.ZoneResourceRepresenta
 {
     using System;
     using System.Runtime.Serialization;
-    using Belridor.Core.Utilities;
 
     #region CCOLevel
     public enum CCOLevel
