@@ -225,7 +225,7 @@ namespace Belridor.PCDesigner.DatabaseAccessServices.Sqlite
         /// <param name="queryAndEntityCollection">collection of queries and entities to be executed on</param>
         /// <returns>true for success or false for failure</returns>
 
-        public async Task<bool> ExecuteWithinTransactionAsync(List<(string queryToExecute, object entity)> queryAndEntityCollection)
+        public async Task<bool> ExecuteWithinTransactionAsync(List<(string query, object entity)> queryAndEntityCollection)
         {
             bool result = false;
             try
