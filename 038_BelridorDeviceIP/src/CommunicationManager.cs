@@ -24,6 +24,8 @@ namespace Belridor.DeviceIP
     [BelridorLogging]
     public static partial class CommunicationManager
     {
+        private class LogT { }
+
         #region Constants
 
         //<BELRIDOR=1>
@@ -42,8 +44,13 @@ namespace Belridor.DeviceIP
         private const short defaultTimeToLive = 32;
         private const int messageTimeout = 3000;
         private const int messageTimeoutRemoteAccess = 3000;
-        private const string multicastIPAddress = "224.0.37.42";
-        private const int multicastPort = 2647;
+        /// <summary>
+        /// The multicast group and port that discovery and updates go to. A setting may point them at another group,
+        /// for example one that only this machine's loopback interface joins.
+        /// </summary>
+        public static IPEndPoint MulticastEndPoint { get; set; } = new IPEndPoint(IPAddress.Parse("224.0.37.42"), 2647);
+        private static string multicastIPAddress => MulticastEndPoint.Address.ToString();
+        private static int multicastPort => MulticastEndPoint.Port;
         private const int sendCount = 1;
         private const int defaultReceiveBufferSize = Int32.MaxValue;//Get as much buffer as we can
         private const string DeviceIpCommandResponseEnd = "</BELRIDOR>";
@@ -401,7 +408,7 @@ namespace Belridor.DeviceIP
             }
             while (!discoveryReceiveThreadData.ReceiveCompleteEvent.WaitOne(0, false))
             {
-                Application.DoEvents();
+                DoEvents();
             }
             LeaveMulticastGroup(socket, multicastIPAddress);
             socket.Close();
@@ -424,7 +431,7 @@ namespace Belridor.DeviceIP
                     {
                         throw discoveryReceiveThreadTcpData.TcpException;
                     }
-                    Application.DoEvents();
+                    DoEvents();
                 }
             }
             return discoveryReceiveThreadTcpData.DiscoveredDevices;
@@ -708,7 +715,7 @@ namespace Belridor.DeviceIP
             Send(socket, CreateUpdateCommandForDevice(discoveredDevice));
             while (!updateDeviceReceiveThreadData.ReceiveCompleteEvent.WaitOne(0, false))
             {
-                Application.DoEvents();
+                DoEvents();
             }
             LeaveMulticastGroup(socket, multicastIPAddress);
             socket.Close();
@@ -732,7 +739,7 @@ namespace Belridor.DeviceIP
                 Send(tcpSender, CreateUpdateCommandForDevice(discoveredDevice));
                 while (!updateDeviceReceiveTcpThreadData.ReceiveCompleteEvent.WaitOne(0, false))
                 {
-                    Application.DoEvents();
+                    DoEvents();
                 }
             }
             return updateDeviceReceiveTcpThreadData.UpdateDeviceReturnValue;
@@ -856,7 +863,7 @@ namespace Belridor.DeviceIP
             foreach (DiscoveredDeviceTag discoveredDeviceTag in discoveredDevice.DiscoveredDeviceTags.Values)
             {
                 if (discoveredDeviceTag.IsDirty //Only add tags to our update command string if the tag is dirty OR..
-                    || ((discoveredDeviceTag.DeviceTagInfo.MessagesThatRequireThisTag & MessageType.Update) > MessageType.None //..only add the tag if we want to Return Ignored messages AND..
+                    || ((discoveredDeviceTag.DeviceTagInfo.MessagesThatRequireThisTag & MessageTypes.SetCommand) > MessageTypes.None //..only add the tag if we want to Return Ignored messages AND..
                     && discoveredDeviceTag.DeviceTagInfo.DevicesThatCanUseThisTag.Contains(discoveredDeviceTag.DiscoveredDevice.DeviceTypeInfo))) //..only include the tag if the devices say it should be included
                 {
                     if (discoveredDeviceTag.DeviceTagInfo is NoValueDeviceTagInfo)
@@ -1154,6 +1161,24 @@ namespace Belridor.DeviceIP
             }
 
             return messageLength;
+        }
+
+        /// <summary>
+        /// Lets the WinForms message loop run while a caller waits. WinForms is there only on Windows, so its
+        /// call stays in a method that is compiled only when it runs.
+        /// </summary>
+        static void DoEvents()
+        {
+            if (OperatingSystem.IsWindows())
+            {
+                PumpWindowsFormsMessages();
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        static void PumpWindowsFormsMessages()
+        {
+            Application.DoEvents();
         }
 
         private static ILogger<LogT> Log

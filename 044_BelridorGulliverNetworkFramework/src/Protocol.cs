@@ -34,6 +34,13 @@ namespace Belridor.Gulliver.NetworkFramework
         IPEndPoint RemoteEndPoint { get; }
     }
 
+    /// <summary>
+    /// A sender on one TCP connection; callers read its LocalEndPoint.
+    /// </summary>
+    public interface ITcpSender : ISender, ITcpSocket
+    {
+    }
+
     public interface IByteArrayMessageHandler
     {
         /// <summary>
