@@ -108,7 +108,7 @@ namespace InterProcessCommunicationClient
             // Writing capability buffer
             writer.Write(buffer, 0, bytesRead);
 #pragma warning disable CA1416 // Pipes can be created on windows only and this operation works on windows only
-            ((System.IO.Pipes.AnonymousPipeServerStream)writer).WaitForPipeDrain();
+            if (OperatingSystem.IsWindows()) ((System.IO.Pipes.AnonymousPipeServerStream)writer).WaitForPipeDrain();
 #pragma warning restore CA1416
         }
 

@@ -51,7 +51,7 @@ namespace InterProcessCommunicationServerApp
                     using (BinaryReader binaryReader = new BinaryReader(ms))
                     {
                         OperationType operation = (OperationType)binaryReader.ReadByte();
-                        if (operation is OperationType.CreateNewInstance)
+                        if (operation is OperationType.CreateInstance)
                         {
                             Type? remoteType = BinaryDeserializer.DeserializeData(binaryReader, (PayloadType)binaryReader.ReadByte()) as Type;
                             if (remoteType == null)
@@ -136,7 +136,7 @@ namespace InterProcessCommunicationServerApp
                 dataWriter.Write(data, 0, data.Length);
             }
 
-            if (dataWriter is AnonymousPipeClientStream pipe)
+            if (OperatingSystem.IsWindows() && dataWriter is AnonymousPipeClientStream pipe)
             {
                 pipe.WaitForPipeDrain();
             }
@@ -165,7 +165,7 @@ namespace InterProcessCommunicationServerApp
                 communicationServerConfiguration.EventWriter.Write(messageBuffer, 0, messageBuffer.Length);
             }
 
-            if (communicationServerConfiguration.EventWriter is AnonymousPipeClientStream pipe)
+            if (OperatingSystem.IsWindows() && communicationServerConfiguration.EventWriter is AnonymousPipeClientStream pipe)
             {
                 pipe.WaitForPipeDrain();
             }
