@@ -24,7 +24,7 @@ namespace Belridor.Services.Core.LAPFramework
             {
                 Command = new BeginUnassociatedDeviceDiscoveryCommand
                 {
-                    CommandType = CommandTypes.RequestBeginUnassociatedDeviceDiscovery,
+                    CommandType = CommandTypes.BeginUnassociatedDeviceDiscovery,
                     RequestBeginUnassociatedDeviceDiscoveryParameters = new BeginUnassociatedDeviceDiscoveryParameters
                     {
                         PowerCycleDiscovery = powerCycleDiscovery

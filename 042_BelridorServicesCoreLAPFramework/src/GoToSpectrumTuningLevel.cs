@@ -3,7 +3,6 @@
  * command type, so callers only fill in the parameters. Every parameter is nullable or a reference
  * type, so any of them can be left unset.
  */
-using Belridor.Services.Core.LAPFramework.Interfaces;
 using Newtonsoft.Json;
 
 namespace Belridor.Services.Core.LAPFramework

@@ -3,7 +3,6 @@
  * a nullable level, an optional Kelvin wrapper, and fade and delay texts, each of which can be
  * left unset.
  */
-using Belridor.Services.Core.LAPFramework.Interfaces;
 using Newtonsoft.Json;
 
 namespace Belridor.Services.Core.LAPFramework

@@ -7,15 +7,14 @@
  * and incoming line is logged with the remote address.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Services.Core.LAPFramework.LeapResponses;
-using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
 using Newtonsoft.Json;
 using System;
 using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
-using LeapCommandResponse = Belridor.Services.Core.LAPFramework.LeapResponses.ServiceRequestAndResponses.LeapCommandResponse;
 
 namespace Belridor.Services.Core.LAPFramework
 {

@@ -21,6 +21,7 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Services.Core.LAPFramework.Common.Helper;
 using Belridor.Gulliver.Infrastructure.ConnectBridgeLAPFramework;
+using CertificateHelpers = Belridor.Gulliver.Infrastructure.CommunicationFramework.CertificateHelpers;
 using Belridor.Services.Core.LAPFramework.Common;
 using Belridor.Services.Core.LAPFramework.Enums;
 using Belridor.Services.Core.LAPFramework.RequestResponseParameters;
@@ -250,7 +251,7 @@ namespace Belridor.Services.Core.LAPFramework
 		/// ActivationMetadataHelper.
 		/// </summary>
 		public static HeaderWithMetaData GetCompleteTrustRequestHeader(string replaceSessionHref)
-			=> new HeaderWithMetaData(new Header(null, RequestType.Unknown, ClientTagString, replaceSessionHref, null), ActivationMetadataHelper.GetActivationMetaDataForProcessorLogging());
+			=> new HeaderWithMetaData(new Belridor.Gulliver.Infrastructure.ConnectBridgeLAPFramework.Header(null, RequestType.Unknown, ClientTagString, replaceSessionHref, null), ActivationMetadataHelper.GetActivationMetaDataForProcessorLogging());
 		/// <summary>
 		/// Execute request on /certpool/subsystem with no parameters; ClaimProcessor reads the
 		/// session Href and the LOOBK CSR from its reply.

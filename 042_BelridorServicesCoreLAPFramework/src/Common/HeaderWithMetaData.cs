@@ -6,6 +6,7 @@
 using Belridor.Gulliver.Infrastructure.ConnectBridgeLAPFramework;
 
 namespace Belridor.Services.Core.LAPFramework.Common;
+using Header = Belridor.Gulliver.Infrastructure.ConnectBridgeLAPFramework.Header;
 
 public class HeaderWithMetaData : Header, IHeaderMetaData
 {

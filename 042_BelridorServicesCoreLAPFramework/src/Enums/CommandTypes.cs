@@ -103,5 +103,6 @@ namespace Belridor.Services.Core.LAPFramework.Enums
         /// command.
         /// </summary>
         public const string RevertToDefaultSettings = "RevertToDefaultSettings";
+        public const string Overwrite = "Overwrite";
 	}
 }

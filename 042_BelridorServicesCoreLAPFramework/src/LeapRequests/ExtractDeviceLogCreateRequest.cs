@@ -27,7 +27,7 @@ namespace Belridor.Services.Core.LAPFramework.LeapRequests
             {
                 Command = new ExtractDeviceLogCommand
                 {
-                    CommandType = CommandType.GenerateLogPackage,
+                    CommandType = CommandTypes.GenerateLogPackage,
 
                     GenerateLogPackageParameters = new GenerateLogPackageParameters()
                     {

@@ -4,7 +4,6 @@
  * become different JSON keys. GenerateLogPackageParameters serves both the remote support file
  * request and the device log extraction request, and each sets only some of its fields.
  */
-using Belridor.Services.Core.LAPFramework.RequestResponseParameters.Enums;
 
 
 namespace Belridor.Services.Core.LAPFramework.LeapRequests

@@ -3,7 +3,6 @@
  * the command by support file type. Each request gets a fresh client tag from a new GUID. The base
  * constructor sets the create communique type before this one runs.
  */
-using Belridor.Services.Core.LAPFramework.RequestResponseParameters.Enums;
 using System;
 
 
@@ -30,7 +29,7 @@ namespace Belridor.Services.Core.LAPFramework.LeapRequests
                     {
                         Command = new BelridorSupportFileCommand
                         {
-                            CommandType = CommandType.GenerateLogPackage,
+                            CommandType = CommandTypes.GenerateLogPackage,
                             GenerateLogPackageParameters = new IncludeProcessorFilesInfo
                             {
                                 IncludeProcessorFiles = true
@@ -46,7 +45,7 @@ namespace Belridor.Services.Core.LAPFramework.LeapRequests
                     {
                         Command = new CustomerSupportFileCommand
                         {
-                            CommandType = CommandType.GenerateCustomerLogPackage,
+                            CommandType = CommandTypes.GenerateCustomerLogPackage,
                             GenerateCustomerLogPackageParameters = new IncludeProcessorFilesInfo
                             {
                                 IncludeProcessorFiles = true

@@ -2,7 +2,6 @@
  * Builds the create request that asks the processor to generate a log package with processor files
  * and upload it over HTTPS to the given URL.
  */
-using Belridor.Services.Core.LAPFramework.RequestResponseParameters.Enums;
 
 
 namespace Belridor.Services.Core.LAPFramework.LeapRequests
@@ -23,7 +22,7 @@ namespace Belridor.Services.Core.LAPFramework.LeapRequests
             {
                 Command = new RemoteSupportFileRequestCommand
                 {
-                    CommandType = CommandType.GenerateLogPackage,
+                    CommandType = CommandTypes.GenerateLogPackage,
                     GenerateLogPackageParameters = new GenerateLogPackageParameters
                     {
                         IncludeProcessorFiles = true,

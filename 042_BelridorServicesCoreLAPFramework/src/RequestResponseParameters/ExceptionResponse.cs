@@ -2,7 +2,6 @@
  * Defines a response with a body whose ResponseType always reports ExceptionResponse, so code that
  * switches on the type can tell it apart from other replies.
  */
-using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
 
 namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters
 {

@@ -2,8 +2,6 @@
  * Models the reply to a device log extraction, which counts as valid only while its header status
  * is exactly "102 Processing".
  */
-using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
-using Belridor.Services.Core.LAPFramework.LeapResponses.ServiceRequestAndResponses;
 
 
 namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters

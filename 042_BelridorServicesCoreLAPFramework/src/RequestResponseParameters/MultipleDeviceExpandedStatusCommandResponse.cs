@@ -3,7 +3,6 @@
  * body. The list is null when the JSON omits it and empty when the JSON array is empty, so callers
  * must handle both cases.
  */
-using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
 using System.Collections.Generic;
 
 namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters

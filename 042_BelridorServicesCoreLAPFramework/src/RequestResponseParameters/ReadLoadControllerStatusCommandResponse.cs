@@ -2,7 +2,6 @@
  * Models the load controller status reply that LoadControllerStatusCommandResponseParser produces.
  * Its ResponseType reports ReadLoadControllerStatusCommandResponse, and it holds the status body.
  */
-using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
 
 namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters
 {

@@ -2,8 +2,6 @@
  * Models the reply to a support file request. It reports RemoteSupportFileCommandResponse as its
  * type and carries a body with the log package session.
  */
-using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
-using Belridor.Services.Core.LAPFramework.RequestResponseParameters.Enums;
 
 
 namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters

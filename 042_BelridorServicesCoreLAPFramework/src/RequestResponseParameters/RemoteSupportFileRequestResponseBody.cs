@@ -2,7 +2,6 @@
  * Body of the support file reply, holding the log package session; the Token stays null when the
  * JSON omits it.
  */
-using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
 
 
 namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters

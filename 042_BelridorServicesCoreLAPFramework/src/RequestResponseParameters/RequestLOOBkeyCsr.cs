@@ -3,7 +3,6 @@
  * and the body's SigningRequest holds the CSR text. The CSR stays a plain string, and nothing here
  * decodes or checks it.
  */
-using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
 
 
 namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters

@@ -4,7 +4,6 @@
  * None of these types derives from a response base class, so none has a ResponseType or an IsValid
  * check.
  */
-using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
 
 namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters
 {

@@ -4,8 +4,6 @@
  * keeps its certificate, href and signed certificate as plain strings, and StatusCode is a raw
  * string that nothing here interprets.
  */
-using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
-using Belridor.Services.Core.LAPFramework.RequestResponseParameters.Enums;
 using System.Collections.Generic;
 
 namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters

@@ -2,7 +2,6 @@
  * Parses load controller status replies into ReadLoadControllerStatusCommandResponse through the
  * shared helper. It ignores the response object it is passed.
  */
-using Belridor.Services.Core.LAPFramework.LeapResponses.Base;
 using Belridor.Services.Core.LAPFramework.RequestResponseParameters;
 
 namespace Belridor.Services.Core.LAPFramework.ResponseParsers

@@ -3,8 +3,6 @@
  * gets a fresh settings object with the enabled state, network number, device instance and its
  * type, port, BBMD address and BBMD TTL copied across.
  */
-using Belridor.Services.Core.LAPFramework.LeapResponses.BASNetNetworkResponse;
-using Belridor.Services.Core.LAPFramework.LeapResponses.BASNetNetworkResponse.Base;
 
 namespace Belridor.Services.Core.LAPFramework.LeapRequests.BACnetNetworkRequest
 {

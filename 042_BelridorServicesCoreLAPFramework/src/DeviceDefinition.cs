@@ -1,0 +1,71 @@
+/*
+ * A device as the processor defines it: its href, serial number, addressing state, links and
+ * databases it owns, and the firmware image and package it runs.
+ */
+using System.Collections.Generic;
+
+namespace Belridor.Services.Core.LAPFramework
+{
+    public class DeviceDefinition
+    {
+        public string href { get; set; }
+        public string Name { get; set; }
+        public string DeviceType { get; set; }
+        public uint? SerialNumber { get; set; }
+        public string AddressedState { get; set; }
+        public List<HyperReference> OwnedLinks { get; set; }
+        public List<HyperReference> Databases { get; set; }
+        public FirmwareImage FirmwareImage { get; set; }
+        public DeviceFirmwarePackage DeviceFirmwarePackage { get; set; }
+    }
+
+    /// <summary>
+    /// A firmware image by href, with the firmware it holds.
+    /// </summary>
+    public class FirmwareImage
+    {
+        public string href { get; set; }
+        public FirmwareVersion Firmware { get; set; }
+    }
+
+    public class DeviceFirmwarePackage
+    {
+        public string href { get; set; }
+        public FirmwareVersion Package { get; set; }
+    }
+
+    public class FirmwareVersion
+    {
+        public string DisplayName { get; set; }
+    }
+
+    /// <summary>
+    /// A firmware update session the processor opened; its upload progress resources give the
+    /// operation status to follow.
+    /// </summary>
+    public class FirmwareUpdateSessionInformation
+    {
+        public string href { get; set; }
+        public List<HyperReference> DeviceFirmwareUploadProgress { get; set; }
+    }
+
+    public class BeginFirmwareUpdateSessionCommandResponse : LeapCommandResponse
+    {
+        public override LeapResponseType ResponseType => LeapResponseType.BeginFirmwareUpdateSessionCommandResponse;
+
+        public BeginFirmwareUpdateSessionCommandResponseBody Body { get; set; }
+    }
+
+    public class BeginFirmwareUpdateSessionCommandResponseBody : LeapCommandResponseBody
+    {
+        public FirmwareUpdateSessionInformation FirmwareUpdateSession { get; set; }
+        public FirmwareUpdateSessionInformation DeviceFirmwarePackageUpdateSession { get; set; }
+    }
+
+    public class InstallFirmwareCommandResponse : LeapCommandResponse
+    {
+        public override LeapResponseType ResponseType => LeapResponseType.InstallFirmwareCommandResponse;
+
+        public LeapCommandResponseBody Body { get; set; }
+    }
+}

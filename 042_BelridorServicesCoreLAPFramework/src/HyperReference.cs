@@ -1,0 +1,10 @@
+/*
+ * Link to a processor resource, such as a device or a link, by its href.
+ */
+namespace Belridor.Services.Core.LAPFramework
+{
+    public class HyperReference
+    {
+        public string href { get; set; }
+    }
+}
