@@ -12,11 +12,13 @@ using System.Data;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.Infrastructure
 {
     public static partial class ProgrammingCorruptionsHelper
     {
+        public class LogT { }
         /// <summary>
         /// Column names shared by several result tables; the other checks look up their columns
         /// with inline string literals.

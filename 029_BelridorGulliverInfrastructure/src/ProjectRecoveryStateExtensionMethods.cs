@@ -10,6 +10,7 @@ namespace Belridor.Gulliver.Infrastructure
     [BelridorLogging]
     public static partial class ProjectRecoveryStateExtensionMethods
     {
+        private class LogT { }
         public static bool isInconsistentWithProjectFile( this ProjectRecoveryState state )
         {
             if( state == ProjectRecoveryState.RecoveryNeeded || state == ProjectRecoveryState.NotRecoverable )

@@ -17,6 +17,7 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Microsoft.Extensions.Logging;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.Infrastructure
 {

@@ -6,7 +6,6 @@
  * only that sorted list. Reset keeps only the CSV-typed entries, and GetSelectedSuggestionType
  * reports where an entry came from.
  */
-using Belridor.Gulliver.Infrastructure.CanvasAssistant.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Linq;

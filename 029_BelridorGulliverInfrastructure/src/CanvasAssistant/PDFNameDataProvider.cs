@@ -5,14 +5,11 @@
  * counts the valid lines. Both methods log any exception, and they return null or zero instead of
  * throwing.
  */
-using Belridor.Gulliver.Infrastructure.CanvasAssistant.Interfaces;
-using Belridor.Gulliver.Interop.ABCPDF;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.CanvasAssistant.Infrastructure;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.Infrastructure.CanvasAssistant

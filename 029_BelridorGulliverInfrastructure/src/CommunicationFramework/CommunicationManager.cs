@@ -7,7 +7,6 @@
  * the topology.
  */
 using System;
-using Belridor.Gulliver.Infrastructure.Deprecated.DomainObjectFramework.Device;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.Infrastructure.CommunicationFramework

@@ -3,9 +3,7 @@
  */
 using System;
 using System.Xml.Serialization;
-using Belridor.Gulliver.Infrastructure.BusinessLogic;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Newtonsoft.Json.Schema;
 
 namespace Belridor.Gulliver.Infrastructure.Configuration

@@ -4,7 +4,6 @@
  */
 using System.Xml.Serialization;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Newtonsoft.Json.Schema;
 
 namespace Belridor.Gulliver.Infrastructure.Configuration

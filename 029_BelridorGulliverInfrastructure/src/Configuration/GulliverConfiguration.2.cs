@@ -19,16 +19,10 @@ using System.Diagnostics;
 using System.Net;
 using System.Resources;
 
-using BLEDBOperationsManager.Network;
-using BLEDBOperationsManager.NonNetwork;
 
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.ClientServerFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Model;
-using Belridor.Gulliver.Infrastructure.EmailManagement.Configuration;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Logging.CDDLogEntries;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 

@@ -14,9 +14,6 @@ using System.Threading;
 using System.Xml;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Process;
-using Belridor.PCDesigner.DatabaseAccessServices.DBOperations;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
 {

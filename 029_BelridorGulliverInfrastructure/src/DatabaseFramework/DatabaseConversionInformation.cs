@@ -11,7 +11,6 @@ using System;
 using System.Xml;
 
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Resources.I18N;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
 {

@@ -12,7 +12,6 @@ using System.Xml.Serialization;
 using System.Globalization;
 
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Resources.I18N;
 using Belridor.Gulliver.Infrastructure.Configuration;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework

@@ -15,7 +15,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Configuration.Settings;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.myBelridorService;

@@ -2,8 +2,8 @@
  * A resolver that never supplies a provider: both lookups set the out value to null and return
  * false, whatever procedure names are passed.
  */
-using Belridor.Gulliver.Infrastructure.Security;
 
+using Belridor.PCDesigner.DatabaseAccessServices;
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
 {
     class DefaultDBProviderResolver: IDBProviderResolver

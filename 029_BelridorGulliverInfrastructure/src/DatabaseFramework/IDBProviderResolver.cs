@@ -1,3 +1,4 @@
+using Belridor.PCDesigner.DatabaseAccessServices;
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
 {
 /// <summary>

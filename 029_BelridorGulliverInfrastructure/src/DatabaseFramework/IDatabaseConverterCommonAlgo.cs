@@ -4,6 +4,7 @@
  * DatabaseVersion, a conversion context and a cancellation token.
  */
 using System.Collections.Generic;
+using Belridor.PCDesigner.DatabaseAccessServices;
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
 {
     public interface IDatabaseConverterCommonAlgo

@@ -14,7 +14,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
     using System.Globalization;
     using System.Linq;
     using Belridor.Gulliver.CoreInfrastructure;
-    using Belridor.Gulliver.CoreInfrastructure.CrossCutting.ExtensionMethods;
     using Belridor.Gulliver.CoreInfrastructure.Logging;
     using Belridor.Gulliver.Infrastructure.ExceptionFramework;
     using Belridor.Gulliver.Infrastructure.I18N;

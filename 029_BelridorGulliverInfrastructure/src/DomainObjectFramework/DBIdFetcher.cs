@@ -7,6 +7,7 @@
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
 
 namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework

@@ -3,8 +3,6 @@
  * for progress changes, and a description that names the step.
  */
 using System.ComponentModel;
-using Belridor.Gulliver.Infrastructure.ApplicationLifeCycle;
-using Belridor.Gulliver.Infrastructure.UiUpdate;
 
 namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {

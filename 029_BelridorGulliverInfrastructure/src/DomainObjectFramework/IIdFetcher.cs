@@ -4,7 +4,6 @@
  * and resets. When the next id is 100, NextId(3) returns 100, the first id of the block 100, 101
  * and 102.
  */
-using Belridor.Gulliver.Infrastructure.ApplicationConfigurationSession;
 
 namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {

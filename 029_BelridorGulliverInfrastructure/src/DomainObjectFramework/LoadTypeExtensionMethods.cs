@@ -9,7 +9,6 @@
  * byte and keeps no state between calls.
  */
 using System;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.DatabaseHelper;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.Configuration;

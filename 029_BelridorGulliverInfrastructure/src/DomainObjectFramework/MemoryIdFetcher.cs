@@ -6,6 +6,7 @@
  */
 using System;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {

@@ -8,7 +8,7 @@
  * the overload, so check the comments on each one.
  */
 using System;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.CommunicationManager;
+using static Belridor.Gulliver.Infrastructure.CommunicationFramework.CommunicationManager;
 
 namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {

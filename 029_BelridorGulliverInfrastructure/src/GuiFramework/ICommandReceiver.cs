@@ -2,6 +2,7 @@
  * Receiver contract for incoming commands, timeouts and communication failures. Because it is an
  * ISynchronizeInvoke, callers can marshal these calls onto the receiver's thread.
  */
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 namespace Belridor.Gulliver.Infrastructure.GuiFramework
 {
     using System.ComponentModel;

@@ -17,7 +17,6 @@ using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.Utilities.Schema;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.Infrastructure.GuiFramework

@@ -6,7 +6,6 @@
  * DisplayVersion values supply the display name and version.
  */
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Exceptions;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

@@ -8,6 +8,8 @@
  * Reading falls back to the default when the file is missing, unreadable or deserializes to null.
  * A successful write raises PropertyChanged with the member name.
  */
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using System.ComponentModel;
 namespace Belridor.Gulliver.Infrastructure.NonProductSpecificGlobalPreferences;
 
 /// <summary>

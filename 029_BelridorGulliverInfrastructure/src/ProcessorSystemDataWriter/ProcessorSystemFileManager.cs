@@ -14,7 +14,6 @@ using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.ProcessorInformation;
 using Belridor.Gulliver.Infrastructure.ProgressNotifier;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.Reflection;
 
 namespace Belridor.Gulliver.Infrastructure.ProcessorSystemDataWriter
 {

@@ -9,7 +9,6 @@
 
 ****************************************************************************/
 using System;
-using Belridor.Gulliver.Infrastructure.ReportGenerator;
 
 namespace Belridor.Gulliver.Infrastructure.ProgressNotifier
 {

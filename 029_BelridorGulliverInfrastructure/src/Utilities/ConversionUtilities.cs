@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using System.Resources;
-using Belridor.Gulliver.Infrastructure.Resources;
 using System.Drawing;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.InteropServices;

@@ -14,6 +14,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
     [BelridorLogging]
     public static partial class DatabaseHealthChecker
     {
+        private class LogT { }
         const int VersionMismatchErrorCode = 948; // LocalDB is corrupted
         const int DBOpenIssueErrorCode = 15350; // Exclusive lock is already acquired on the database or the database is in use, unable to acquire the lock
         const int AutoInstanceCreatedFailureErrorCode = 280; // Could not create Automatic Instance of SQlLocalDB due to an unknown error

@@ -10,6 +10,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using System.Timers;
+using Timer = System.Timers.Timer;
 
 namespace Belridor.Gulliver.Infrastructure.Utilities
 {

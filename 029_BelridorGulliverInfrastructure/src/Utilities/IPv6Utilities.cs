@@ -6,7 +6,6 @@
  * four hex digits; each step logs its failure and rethrows.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.HardwareInformation;
 using System;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;

@@ -20,6 +20,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
     [BelridorLogging]
     public static partial class LocationUtility
     {
+        private class LogT { }
         /// <summary>
         /// Null means not loaded yet; once set, the same map is returned until
         /// ResetSanctionCountriesList clears it.

@@ -11,7 +11,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
     /// to specify File extension of the file that needs to be
     /// shipped while sending crash report to acumatica 
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple =false)]
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple =false)]
     public class LogFileExtensionAttribute:Attribute
     {
         /// <summary>

@@ -10,8 +10,6 @@ using System.Net;
 using System.Runtime.InteropServices;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Helper;
-using Belridor.Gulliver.Infrastructure.ServiceAgentProviders;
 using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -25,6 +23,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
     [BelridorLogging]
     public static partial class ProxyConfigurationProvider
     {
+        private class LogT { }
 
         /// <summary>
         /// Fills the struct with the current user's settings; the strings it points to are

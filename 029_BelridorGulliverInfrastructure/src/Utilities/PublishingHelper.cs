@@ -3,6 +3,7 @@
  * command; the using block disposes the provider even if execution throws.
  */
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.PCDesigner.DatabaseAccessServices;
 namespace Belridor.Gulliver.Infrastructure.Utilities
 {
     public static class PublishingHelper

@@ -9,6 +9,7 @@ using Microsoft.Extensions.Logging;
 using System;
 
 using System.Timers;
+using Timer = System.Timers.Timer;
 
 namespace Belridor.Gulliver.Infrastructure.Utilities
 {

@@ -7,7 +7,6 @@ using System.Runtime.Serialization;
 namespace Belridor.Gulliver.Infrastructure.myBelridorService
 {
     using System.Runtime.Serialization;
-    using Belridor.Gulliver.Infrastructure.Common;
 
     [DataContract]
     public enum ErrorCode

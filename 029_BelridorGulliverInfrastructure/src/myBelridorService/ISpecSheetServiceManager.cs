@@ -4,7 +4,6 @@
  * result of finding which of them are invalid.
  */
 using System.Collections.Generic;
-using Belridor.Gulliver.Infrastructure.Common;
 using Belridor.Gulliver.Infrastructure.Services;
 using System.ServiceModel;
 namespace Belridor.Gulliver.Infrastructure.myBelridorService

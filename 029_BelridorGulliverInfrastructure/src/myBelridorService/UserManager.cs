@@ -13,7 +13,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationService;
 using Belridor.Gulliver.Infrastructure.Services.myBelridorService.UserProfile;
 using Belridor.Gulliver.Infrastructure.Utilities;

@@ -9,7 +9,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.NetworkFramework;
 using System.IO.Compression;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.CBOR;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 
 namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action

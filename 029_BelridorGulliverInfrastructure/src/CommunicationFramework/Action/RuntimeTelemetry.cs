@@ -13,7 +13,6 @@ using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System.IO;
-using Belridor.Gulliver.Infrastructure.TracingFramework;
 
 namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action
 {

@@ -30,6 +30,7 @@ using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.Utilities.Encoders;
 using Org.BouncyCastle.X509;
+using System.IO;
 
 namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.CertificateHelpers;
 
@@ -39,6 +40,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.CertificateHel
 [BelridorLogging]
 public static partial class X509CertificateBuilder
 {
+    private class LogT { }
     /// <summary> specifies the CertBegin. <c> CertBegin = "-----BEGIN CERTIFICATE-----" </c></summary>
     private const string CertBegin = "-----BEGIN CERTIFICATE-----";
 

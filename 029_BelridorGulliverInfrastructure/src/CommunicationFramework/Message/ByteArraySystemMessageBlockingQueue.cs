@@ -11,7 +11,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.NetworkFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Locator;
 using Belridor.Gulliver.Infrastructure.Configuration;
 
 using System.Threading;

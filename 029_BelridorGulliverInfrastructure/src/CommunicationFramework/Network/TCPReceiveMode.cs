@@ -6,9 +6,7 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Collections.Concurrent;
 
-using Belridor.Gulliver.Infrastructure.BusinessLogic;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
-using Belridor.Gulliver.Infrastructure.DataModel;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.NetworkFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Handler;

@@ -10,7 +10,6 @@
 using System;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.Extensions;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Microsoft.Data.SqlClient;
 using Microsoft.Extensions.Logging;

@@ -20,6 +20,7 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
 
 namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler

@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
 {

@@ -8,6 +8,7 @@
  */
 using System;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 

@@ -4,6 +4,7 @@
  * limits and the ID of the link it is assigned to.
  */
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 

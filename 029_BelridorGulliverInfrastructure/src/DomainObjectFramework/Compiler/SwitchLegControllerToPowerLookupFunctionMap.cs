@@ -14,6 +14,7 @@ using System.Globalization;
 using System.Threading;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 

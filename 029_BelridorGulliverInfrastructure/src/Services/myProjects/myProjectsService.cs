@@ -21,7 +21,6 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using static Belridor.Gulliver.Infrastructure.ApplicationConstants;
 
 namespace Belridor.Gulliver.Infrastructure.Services.myProjects
 {

@@ -8,7 +8,6 @@
  */
 using System;
 using System.Xml;
-using Belridor.Gulliver.Infrastructure.Utilities.ProductData;
 
 namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
 {

@@ -12,7 +12,6 @@ using Belridor.Gulliver.Infrastructure.Services.myBelridorService.Authentication
 namespace Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationService
 {
     using System.Collections.Generic;
-    using Belridor.Gulliver.Infrastructure.Common;
     using Belridor.Gulliver.Infrastructure.Services;
     using System.Threading.Tasks;
 

@@ -2,7 +2,8 @@
  * Classifies how severe an exception is, and the class is meant to drive logging and UI handling
  * unless the caller overrides it. Members are numbered implicitly from Unknown = 0:
  * ApplicationFatal is 1, ValidationFailure 2, BusinessRule 3, LogOnly 4, DatabaseFatal 5,
- * ApplicationFatalButNoStackTrace 6 and ConversionFailure 7. Inserting a member in the middle
+ * ApplicationFatalButNoStackTrace 6, ConversionFailure 7, then Normal 8 and Soft 9, the defaults
+ * that some of the infrastructure's exceptions name. Inserting a member in the middle
  * would shift every later value that is stored or compared as a number. The I18N reader instance
  * takes a severity in two of its exception-string overloads.
  */
@@ -69,6 +70,10 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
         /// <summary>
         /// Used when a model or project conversion error occurs.
         /// </summary>
-        ConversionFailure
+        ConversionFailure,
+
+        Normal,
+
+        Soft
     }
 }

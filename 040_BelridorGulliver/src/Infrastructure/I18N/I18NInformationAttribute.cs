@@ -79,7 +79,38 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         }
 
         /// <summary>
-        /// The lookup tries an exact flavor match first, then a default-flavor attribute, then the
+        /// The form [I18NInformation("Key.Name", id)]: the string key, with the numeric id that the
+        /// same text had before keys were named, kept in NameTag.
+        /// </summary>
+        public I18NInformationAttribute(string stringKey, int stringId)
+            : this(stringKey, stringId, TextFlavor.Default)
+        {
+        }
+
+        public I18NInformationAttribute(string stringKey, int stringId, TextFlavor textFlavor)
+            : this(textFlavor, (I18NStringKey)stringKey)
+        {
+            nameTag = stringId;
+        }
+
+        /// <summary>
+        /// The form [I18NInformation("Key.Name", id, flavor, flavorId)]: the default key and id, and
+        /// the id of the text that the given flavor shows instead.
+        /// </summary>
+        public I18NInformationAttribute(string stringKey, int stringId, TextFlavor otherFlavor, int otherFlavorStringId)
+            : this(stringKey, stringId)
+        {
+            OtherFlavor = otherFlavor;
+            OtherFlavorStringKey = (I18NStringKey)otherFlavorStringId;
+        }
+
+        public TextFlavor? OtherFlavor { get; }
+
+        public I18NStringKey? OtherFlavorStringKey { get; }
+
+        /// <summary>
+        /// The lookup tries an exact flavor match first, then an attribute that gives the flavor as its
+        /// other flavor (its key for that flavor), then a default-flavor attribute, then the
         /// first attribute found; it returns null only when the member has none. Example: if a
         /// member declares a default attribute and one other flavor, asking for an undeclared
         /// flavor returns the default one.
@@ -90,6 +121,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
             // GetCustomAttributes searches ancestors.
             I18NInformationAttribute[] attributes = (I18NInformationAttribute[])Attribute.GetCustomAttributes(member, typeof(I18NInformationAttribute));
             I18NInformationAttribute? attribute = Array.Find(attributes, attribute => attribute.TextFlavor == textFlavor);
+            I18NInformationAttribute? otherFlavor = attribute is null ? Array.Find(attributes, attribute => attribute.OtherFlavor == textFlavor) : null;
+            attribute ??= otherFlavor is null ? null : new I18NInformationAttribute(textFlavor, otherFlavor.OtherFlavorStringKey);
             attribute ??= Array.Find(attributes, attribute => attribute.IsDefault);
 
             if (attribute is null)

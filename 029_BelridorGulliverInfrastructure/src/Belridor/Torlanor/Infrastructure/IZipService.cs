@@ -5,7 +5,7 @@
  */
 using System;
 
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     public interface IZipService
     {

@@ -2,9 +2,9 @@
  * Lists template kinds: None is the zero default, and only Connected carries an I18NInformation
  * key.
  */
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     public enum MyRoomXCProductTemplateType
     {

@@ -1,7 +1,7 @@
 /*
  * Activation state, with Unknown pinned to zero so that default instances read as Unknown.
  */
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     public enum ObjectActivationState
     {

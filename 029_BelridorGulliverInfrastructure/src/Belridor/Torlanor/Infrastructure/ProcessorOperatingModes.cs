@@ -2,7 +2,7 @@
  * Processor operating modes stored as a short; the named modes run 0 through 5 implicitly, and
  * OPERATING_MAX is fixed at 255.
  */
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     public enum ProcessorOperatingModes : short
     {

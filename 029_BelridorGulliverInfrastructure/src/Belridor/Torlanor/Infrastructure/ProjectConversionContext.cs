@@ -1,7 +1,7 @@
 /*
  * Where a conversion runs: Project (0, the default) or FinalRecordSetGeneration (1).
  */
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     public enum ProjectConversionContext
     {

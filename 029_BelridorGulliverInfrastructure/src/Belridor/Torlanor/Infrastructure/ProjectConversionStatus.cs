@@ -4,7 +4,7 @@
  */
 using System;
 using System.Runtime.Serialization;
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     [DataContract]
     public struct ProjectConversionResult

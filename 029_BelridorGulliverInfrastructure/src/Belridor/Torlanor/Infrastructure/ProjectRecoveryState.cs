@@ -1,7 +1,7 @@
 /*
  * Recovery verdict for a project; RecoveryNotNeeded is zero and therefore the default.
  */
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     public enum ProjectRecoveryState
     {

@@ -3,7 +3,7 @@
  */
 using System.Runtime.Serialization;
 
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     [DataContract]
     public enum ServiceOperationResponseType

@@ -1,7 +1,7 @@
 /*
  * Classifies a failed service request by exception kind or by an error response.
  */
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     public enum ServiceRequestFailureType
     {

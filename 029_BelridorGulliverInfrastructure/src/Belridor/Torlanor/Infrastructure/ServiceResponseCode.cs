@@ -1,7 +1,7 @@
 /*
  * Coarse service response codes; Unknown is zero, so an unset value reads as Unknown.
  */
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
 
     public enum ServiceResponseCode

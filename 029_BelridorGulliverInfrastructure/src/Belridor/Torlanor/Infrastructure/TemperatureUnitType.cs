@@ -1,9 +1,9 @@
 /*
  * Temperature units, each carrying an I18NInformation key; Unknown is the zero default.
  */
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     public enum TemperatureUnitType
     {

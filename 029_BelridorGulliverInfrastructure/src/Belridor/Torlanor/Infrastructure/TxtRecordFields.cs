@@ -4,7 +4,7 @@
  */
 using System.ComponentModel.DataAnnotations;
 
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     /// <summary>
     /// Thsi class is use to represent TXTRecord

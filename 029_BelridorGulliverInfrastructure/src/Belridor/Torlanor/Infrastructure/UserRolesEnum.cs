@@ -1,9 +1,9 @@
 /*
  * User roles, Admin through Monitor numbered 0 to 4, each with its own I18NInformation key.
  */
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     public enum UserRolesEnum
     {

@@ -1,7 +1,7 @@
 /*
  * Event-handler delegate shape that carries ZipProgressEventArgs alongside the sender.
  */
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     public delegate void ZipProgressHandler(object sender, ZipProgressEventArgs e);
 }

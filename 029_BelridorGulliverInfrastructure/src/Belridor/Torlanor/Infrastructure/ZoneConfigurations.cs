@@ -3,7 +3,7 @@
  */
 using System;
 
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     [Flags]
     public enum ZoneConfigurations

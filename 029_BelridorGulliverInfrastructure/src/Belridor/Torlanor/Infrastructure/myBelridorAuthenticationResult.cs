@@ -1,7 +1,7 @@
 /*
  * Authentication outcomes; AuthenticationSuccess is zero, so an unset value reads as success.
  */
-namespace Belridor.Torlanor.Infrastructure
+namespace Belridor.Gulliver.Infrastructure
 {
     public enum myBelridorAuthenticationResult
     {

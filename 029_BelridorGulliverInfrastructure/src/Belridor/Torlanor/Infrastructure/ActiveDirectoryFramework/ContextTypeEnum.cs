@@ -1,7 +1,7 @@
 /*
  * Directory context kinds, with NotDefined as the zero default.
  */
-namespace Belridor.Torlanor.Infrastructure.ActiveDirectoryFramework
+namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
 {
     public enum ContextTypeEnum
     {

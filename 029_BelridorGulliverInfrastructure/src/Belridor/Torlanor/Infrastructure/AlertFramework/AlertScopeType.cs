@@ -1,7 +1,7 @@
 /*
  * Visibility scope of an alert, either area-wide or system-wide.
  */
-namespace Belridor.Torlanor.Infrastructure.AlertFramework
+namespace Belridor.Gulliver.Infrastructure.AlertFramework
 {
     public enum AlertScopeType
     {

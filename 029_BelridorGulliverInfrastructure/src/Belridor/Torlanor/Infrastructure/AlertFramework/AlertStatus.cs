@@ -2,10 +2,10 @@
  * Alert lifecycle states for DataContract serialization; every member has EnumMember and an
  * I18NInformation key, and Unknown is zero.
  */
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.I18N;
 using System.Runtime.Serialization;
 
-namespace Belridor.Torlanor.Infrastructure.AlertFramework
+namespace Belridor.Gulliver.Infrastructure.AlertFramework
 {
     [DataContract]
     public enum AlertStatus

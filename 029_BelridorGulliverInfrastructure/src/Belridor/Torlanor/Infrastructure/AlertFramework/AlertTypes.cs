@@ -5,9 +5,9 @@
  */
 using System;
 using System.Runtime.Serialization;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.Infrastructure.AlertFramework
+namespace Belridor.Gulliver.Infrastructure.AlertFramework
 {
     // Please refer to DTR#5007 before adding new alert type.
     [Flags]

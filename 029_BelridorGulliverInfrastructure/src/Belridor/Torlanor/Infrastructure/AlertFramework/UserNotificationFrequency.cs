@@ -3,9 +3,9 @@
  * and None is zero.
  */
 using System;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.Infrastructure.AlertFramework
+namespace Belridor.Gulliver.Infrastructure.AlertFramework
 {
     [Flags]
     public enum UserNotificationFrequency : byte

@@ -7,10 +7,10 @@
  * values 24, 143 and 217 have no member.
  */
 using System;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
 
-namespace Belridor.Torlanor.Infrastructure.BusinessRuleFramework
+namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
 {
     /// <summary>
     /// Severity flags stored in a byte. Critical and Warning are separate bits, so Critical |

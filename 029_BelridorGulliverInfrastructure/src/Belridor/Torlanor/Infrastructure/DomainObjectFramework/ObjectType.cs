@@ -1,8 +1,8 @@
 using System;
 
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
     /// <summary>
     /// Specifies the types of domain object store with the database. Each value is identified by an unique integer.

@@ -1,9 +1,9 @@
 /*
  * Names the connection states a quick test input can report, each tagged with a localized text id.
  */
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
     /// <summary>
     /// Specifies the status' of a given quick test input

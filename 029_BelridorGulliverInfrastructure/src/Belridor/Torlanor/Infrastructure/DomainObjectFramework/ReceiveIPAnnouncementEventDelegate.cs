@@ -1,7 +1,7 @@
 /*
  * Handler signature taking the sender and the IP announcement event arguments.
  */
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
     public delegate void ReceiveIPAnnouncementEventDelegate(object sender, ReceiveIPAnnouncementEventArgs e);
 }

@@ -1,4 +1,4 @@
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
 	/// <summary>
 	/// This enum used to identify recursion enable type.

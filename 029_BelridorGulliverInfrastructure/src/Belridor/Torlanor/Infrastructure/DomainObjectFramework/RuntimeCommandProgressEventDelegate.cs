@@ -1,4 +1,4 @@
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
     /// <summary>
 	/// set of delegate for runtime command progress change event

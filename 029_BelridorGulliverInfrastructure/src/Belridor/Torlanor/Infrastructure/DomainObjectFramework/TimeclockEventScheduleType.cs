@@ -1,4 +1,4 @@
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
     /// <summary>
     /// This enum maps the Object type of an event

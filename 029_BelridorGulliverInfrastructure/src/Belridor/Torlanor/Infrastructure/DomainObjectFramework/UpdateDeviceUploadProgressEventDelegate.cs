@@ -1,4 +1,4 @@
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
 	/// <summary>
     /// Represent the delegate for UpdateDeviceUploadProgressEvent

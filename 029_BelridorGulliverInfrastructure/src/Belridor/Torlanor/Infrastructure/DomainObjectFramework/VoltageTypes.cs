@@ -1,8 +1,8 @@
 using System;
 
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
 	/// <summary>
 	/// This enum specifies the voltages the product is capable of operating at.

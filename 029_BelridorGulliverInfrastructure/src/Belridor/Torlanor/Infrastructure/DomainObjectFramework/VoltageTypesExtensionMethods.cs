@@ -5,7 +5,7 @@
  * GetFirstVoltage picks one set member out of a combined value, and IsCompatibleWithVoltage
  * compares two values in volts against Allowed_Voltage_Difference.
  */
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
     /// <summary>
     /// Extension methods for VoltageType

@@ -1,4 +1,4 @@
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
 	/// <summary>
 	/// This enum is to identify the warm dim group curve

@@ -4,11 +4,11 @@
  * RequiredFeatureFlag and CountryListAndRaniaFlags list the feature flags a curve needs, adding
  * the Rania flag for Rania curve groups.
  */
-using Belridor.Torlanor.FeatureFlagServiceProvider;
-using Belridor.Torlanor.Infrastructure.Configuration;
+using Belridor.Gulliver.FeatureFlagServiceProvider;
+using Belridor.Gulliver.Infrastructure.Configuration;
 using System.Collections.Generic;
 
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
     public static class WarmDimCurveNameExtensions
     {

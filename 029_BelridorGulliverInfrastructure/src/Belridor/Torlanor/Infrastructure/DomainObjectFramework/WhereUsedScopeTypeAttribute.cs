@@ -5,7 +5,7 @@
 using System;
 
 
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 {
     /// <summary>
     /// Attribute applied to properties that partcipate in determination of 

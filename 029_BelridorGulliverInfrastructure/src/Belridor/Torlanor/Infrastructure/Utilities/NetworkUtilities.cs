@@ -16,10 +16,10 @@ using System.Text.RegularExpressions;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using Microsoft.Extensions.Logging;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.ProcessorInformation;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.ProcessorInformation;
 
-namespace Belridor.Torlanor.Infrastructure.Utilities
+namespace Belridor.Gulliver.Infrastructure.Utilities
 {
     [BelridorLogging]
     public class NetworkUtilities

@@ -5,7 +5,7 @@
 using System.Collections.Generic;
 using KellermanSoftware.CompareNetObjects;
 
-namespace Belridor.Torlanor.Infrastructure.Utilities
+namespace Belridor.Gulliver.Infrastructure.Utilities
 {
     public static class ObjectsComparer
     {

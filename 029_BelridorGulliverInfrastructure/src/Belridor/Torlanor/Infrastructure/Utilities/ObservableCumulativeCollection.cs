@@ -13,7 +13,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 
-namespace Belridor.Torlanor.Infrastructure.Utilities
+namespace Belridor.Gulliver.Infrastructure.Utilities
 {
     /// <summary>
     /// Represents a collection that reflects a cumulative collection of childs from all the items in a parent ObservableCollection.

@@ -7,7 +7,6 @@
 using System;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Actions;
 using Belridor.Gulliver.NetworkFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;

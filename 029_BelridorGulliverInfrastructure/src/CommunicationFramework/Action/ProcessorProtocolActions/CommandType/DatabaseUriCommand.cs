@@ -8,7 +8,6 @@ using System.Linq;
 using System.Text;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Actions;
 using Belridor.Gulliver.NetworkFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;

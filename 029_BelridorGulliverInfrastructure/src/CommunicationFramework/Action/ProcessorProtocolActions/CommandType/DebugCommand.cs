@@ -4,7 +4,6 @@
  */
 using System;
 
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Actions;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

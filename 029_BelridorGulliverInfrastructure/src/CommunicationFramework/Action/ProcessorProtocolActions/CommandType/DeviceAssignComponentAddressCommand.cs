@@ -4,7 +4,6 @@
  * 14-byte array laid out in the same order MarshalPayload writes them. The command expects no
  * reply.
  */
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Actions;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.NetworkFramework;
 using System;

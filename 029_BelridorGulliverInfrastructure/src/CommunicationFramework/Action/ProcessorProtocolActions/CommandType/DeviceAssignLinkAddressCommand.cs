@@ -5,7 +5,6 @@
  * no reply.
  */
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Actions;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.NetworkFramework;
 

@@ -5,7 +5,6 @@
  * layout into an IncomingCommandValue of type DevicePresence, using the bitmap size in bits to
  * work out how many bytes each bitmap takes. No reply is expected.
  */
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Actions;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;

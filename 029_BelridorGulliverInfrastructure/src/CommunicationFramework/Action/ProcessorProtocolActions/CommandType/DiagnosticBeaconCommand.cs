@@ -12,6 +12,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.NetworkFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using System;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 
 namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType
 {

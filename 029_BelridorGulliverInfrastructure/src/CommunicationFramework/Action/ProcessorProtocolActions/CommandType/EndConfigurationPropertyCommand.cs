@@ -9,6 +9,7 @@ using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.NetworkFramework;
 using System;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 
 namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType
 {

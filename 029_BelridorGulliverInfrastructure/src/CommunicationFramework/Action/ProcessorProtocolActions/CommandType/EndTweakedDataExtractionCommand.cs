@@ -8,7 +8,6 @@ using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using System;
-using Belridor.Gulliver.Infrastructure.Logging;
 
 namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType
 {

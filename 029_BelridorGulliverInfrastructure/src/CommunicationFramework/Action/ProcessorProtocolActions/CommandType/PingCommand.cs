@@ -5,7 +5,6 @@
  * CreateProcessorFirmwareInfo overload. Unlike most commands here, the caller supplies the
  * cancellation token, and a missing reply is an error rather than the expected outcome.
  */
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorCommunication;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -4,7 +4,6 @@
  * empty. The version itself arrives as an incoming message, which UnmarshalData turns into an
  * IncomingCommandValue keyed as a schema version.
  */
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.EventType;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.I18N;

@@ -7,12 +7,12 @@
  */
 #region Using Directives
 
-using Belridor.Torlanor.CoreInfrastructure.Logging;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
 
 #endregion
 
-namespace Belridor.Torlanor.Infrastructure.CommunicationFramework.Network
+namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
 {
     #region Classes
 

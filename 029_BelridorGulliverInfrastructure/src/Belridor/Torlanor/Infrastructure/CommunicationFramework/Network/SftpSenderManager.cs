@@ -7,13 +7,13 @@
  */
 #region Using Directives
 
-using Belridor.Torlanor.CoreInfrastructure.Logging;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
 using System;
 using Microsoft.Extensions.Logging;
 
 #endregion
 
-namespace Belridor.Torlanor.Infrastructure.CommunicationFramework.Network
+namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
 {
     /// <summary>
     ///     A singleton class that owns all SFTPSender objects and dispatches file upload over the network to the proper one

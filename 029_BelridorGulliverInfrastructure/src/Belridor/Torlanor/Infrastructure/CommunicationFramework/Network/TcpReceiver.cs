@@ -10,17 +10,13 @@
  */
 #region Using Directives
 
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Message;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Reactor;
-using Belridor.Torlanor.Infrastructure.CommunicationServices;
-using Belridor.Torlanor.Infrastructure.Diagnostics;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Memory;
-using Belridor.Torlanor.Infrastructure.OS;
-using Belridor.Torlanor.Infrastructure.Threading;
-using Belridor.Torlanor.NetworkFramework;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor;
+using Belridor.Gulliver.Infrastructure.Diagnostics;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.NetworkFramework;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
@@ -34,7 +30,7 @@ using System.Threading.Tasks;
 
 #endregion
 
-namespace Belridor.Torlanor.Infrastructure.CommunicationFramework.Network
+namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
 {
     ///<summary>
     /// A class that represents a receiver for TCP connections.

@@ -8,13 +8,11 @@
  */
 #region Using Directives
 
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Message;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Memory;
-using Belridor.Torlanor.Infrastructure.Threading;
-using Belridor.Torlanor.NetworkFramework;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.NetworkFramework;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Net;
@@ -25,7 +23,7 @@ using System.Threading;
 
 #endregion
 
-namespace Belridor.Torlanor.Infrastructure.CommunicationFramework.Network
+namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
 {
     ///<summary>
     /// A class that represents a sender for TCP connections.

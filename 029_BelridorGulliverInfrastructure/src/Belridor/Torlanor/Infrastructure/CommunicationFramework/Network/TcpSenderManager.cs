@@ -9,12 +9,11 @@
  */
 #region Using Directives
 
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Handler;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Message;
-using Belridor.Torlanor.Infrastructure.CommunicationServices;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.NetworkFramework;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Handler;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.NetworkFramework;
 using Microsoft.Extensions.Logging;
 using System;
 using System.IO;
@@ -24,7 +23,7 @@ using System.Net.Sockets;
 #endregion
 
 
-namespace Belridor.Torlanor.Infrastructure.CommunicationFramework.Network
+namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
 {
     /// <summary>
     ///     A class that owns TCPSender objects and dispatches message for SEND action over the network to the proper one

@@ -12,9 +12,10 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Threading;
 
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
 {
     /// <remarks>
     /// Maps objects to their control type and load type.

@@ -10,16 +10,17 @@
  * finish notifications all run under one lock, and finishing tops counts up to their maxima so the
  * progress total reaches its full size.
  */
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler
+using Belridor.PCDesigner.DatabaseAccessServices;
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
 {
-    using Belridor.Torlanor.CoreInfrastructure.Logging;
-    using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-    using Belridor.Torlanor.Infrastructure.ReferenceLazyLoad;
+    using Belridor.Gulliver.CoreInfrastructure.Logging;
+    using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+    using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
     using System;
     using System.Collections.Generic;
     using System.Text;
     using System.IO;
-    using Belridor.Torlanor.Infrastructure.I18N;
+    using Belridor.Gulliver.Infrastructure.I18N;
     using System.Linq;
     using Microsoft.Extensions.Logging;
 
@@ -28,7 +29,7 @@ namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler
     /// helpers such as GetDeviceInfo and GetLinkInfo read Instance's lists rather than this
     /// object's own.
     /// </summary>
-    [Belridor.Torlanor.CoreInfrastructure.Logging.BelridorLogging]
+    [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
     public class DeviceComponentMap : CompilerProcessorBase, IDisposable
     {
         /// <summary>
@@ -57,7 +58,7 @@ namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler
         /// Localized-string reader shared by the whole class; it supplies the state labels in the
         /// text dump, the processor Description and the DebugCheckMaxToSent message.
         /// </summary>
-        private static Belridor.Torlanor.Infrastructure.I18N.IBelridorI18NReaderInstance stringManager = Belridor.Torlanor.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance();
+        private static Belridor.Gulliver.Infrastructure.I18N.IBelridorI18NReaderInstance stringManager = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance();
 
         /// <summary>
         /// Members

@@ -11,11 +11,12 @@ using System;
 using System.Data;
 using System.Diagnostics.CodeAnalysis;
 using System.Numerics;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler
+namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
 {
     /// <summary>
     /// This class provides all the utilities needed for Item classes.

@@ -1,0 +1,15 @@
+/*
+ * A collection whose count is observed: it enumerates its items and raises PropertyChanged when its
+ * Count changes. Absent from the first commit; written from FilteredCollection and DescendantCounter,
+ * which implement it.
+ */
+using System.Collections;
+using System.ComponentModel;
+
+namespace Belridor.Gulliver.Infrastructure.Utilities
+{
+    public interface ICountable : IEnumerable, INotifyPropertyChanged
+    {
+        int Count { get; }
+    }
+}
