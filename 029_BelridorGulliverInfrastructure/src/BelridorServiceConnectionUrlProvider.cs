@@ -25,6 +25,9 @@ namespace Belridor.Gulliver.Infrastructure
     [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
     public static class BelridorServiceConnectionUrlProvider
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+
         #region Private Members
 
         /// <summary>

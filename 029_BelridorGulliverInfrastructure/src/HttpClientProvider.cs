@@ -8,6 +8,7 @@
  * to ProcessRequest, which sends it, wraps failures in ServiceRequestFailureException and
  * deserializes the body. The instance owns the client and Dispose releases it.
  */
+using Microsoft.Extensions.Logging;
 namespace Belridor.Gulliver.Infrastructure
 {
     using System;
@@ -33,6 +34,9 @@ namespace Belridor.Gulliver.Infrastructure
     [BelridorLogging]
     public class HttpClientProvider : IRestClientProvider, IDisposable
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region Fields
         /// <summary>
         /// Defines Request Media Type as JSON
@@ -377,7 +381,7 @@ namespace Belridor.Gulliver.Infrastructure
         /// <param name="uri">URI pointing to the resources</param>
         /// <param name="requestHeaders">collection of key value pairs added to the request headers</param>
         /// <returns> TResponse content returned back from the request</returns>
-        public async Task<TResponse> GetAsync<TResponse>(string uri, IDictionary<string, string> requestHeaders, CancellationToken cancellationToken)
+        public async Task<TResponse> GetAsync<TResponse>(string uri, IDictionary<string, string> requestHeaders, CancellationToken cancellationToken = default)
         {
             // The await is inside the using block, so the request message is disposed only after
             // ProcessRequest has finished with it.
@@ -403,7 +407,7 @@ namespace Belridor.Gulliver.Infrastructure
         /// <param name="uri">URI pointing to the resources</param>
         /// <param name="requestContent">serialized content to provide while creating the resource</param>
         /// <returns> TResponse content returned back from the request</returns>
-        public async Task<TResponse> PostAsync<TRequest, TResponse>(string uri, TRequest requestContent, CancellationToken cancellationToken)
+        public async Task<TResponse> PostAsync<TRequest, TResponse>(string uri, TRequest requestContent, CancellationToken cancellationToken = default)
         {
             // Uses the same empty-header delegation as the GET overload.
             var requestHeaders = GetEmptyRequestHeaders();
@@ -420,7 +424,7 @@ namespace Belridor.Gulliver.Infrastructure
         /// <param name="requestContent">serialized content to provide while creating the resource</param>
         /// <param name="requestHeaders">collection of key value pairs added to the request headers</param>
         /// <returns> TResponse content returned back from the request</returns>
-        public async Task<TResponse> PostAsync<TRequest, TResponse>(string uri, TRequest requestContent, IDictionary<string, string> requestHeaders, CancellationToken cancellationToken)
+        public async Task<TResponse> PostAsync<TRequest, TResponse>(string uri, TRequest requestContent, IDictionary<string, string> requestHeaders, CancellationToken cancellationToken = default)
         {
             using (var request = new HttpRequestMessage(HttpMethod.Post, uri))
             {

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.Infrastructure
         /// <param name="requestHeaders">Headers for the request.</param>
         /// <param name="cancellationToken">Flag to control cancellation of the request.</param>
         /// <returns>Response.</returns>
-        Task<TResponse> GetAsync<TResponse>(string uri, IDictionary<string, string> requestHeaders, CancellationToken cancellationToken);
+        Task<TResponse> GetAsync<TResponse>(string uri, IDictionary<string, string> requestHeaders, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Perfoms POST.
@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.Infrastructure
         /// <param name="requestContent">Object of request type.</param>
         /// <param name="cancellationToken">Flag to control cancellation of the request.</param>
         /// <returns>Response.</returns>
-        Task<TResponse> PostAsync<TRequest, TResponse>(string uri, TRequest requestContent, CancellationToken cancellationToken);
+        Task<TResponse> PostAsync<TRequest, TResponse>(string uri, TRequest requestContent, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Perfoms POST.
@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.Infrastructure
         /// <param name="requestHeaders">Headers for the request.</param>
         /// <param name="cancellationToken">Flag to control cancellation of the request.</param>
         /// <returns>Response.</returns>
-        Task<TResponse> PostAsync<TRequest, TResponse>(string uri, TRequest requestContent, IDictionary<string, string> requestHeaders, CancellationToken cancellationToken);
+        Task<TResponse> PostAsync<TRequest, TResponse>(string uri, TRequest requestContent, IDictionary<string, string> requestHeaders, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Perfoms POST.

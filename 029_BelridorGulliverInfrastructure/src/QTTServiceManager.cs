@@ -28,6 +28,9 @@ namespace Belridor.Gulliver.Infrastructure
     [BelridorLogging]
     public class QTTServiceManager : IQTTServiceManager, IMonitorService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region Private Variables
 
         /// <summary>
@@ -98,7 +101,7 @@ namespace Belridor.Gulliver.Infrastructure
         // after two minutes.
         public QTTServiceManager(Uri baseAddress)
         {
-            restClient = new HttpClientProvider(baseAddress, restRequestTimeout: TimeSpan.FromMinutes(2), shouldUsePeerCredentials: true);
+            restClient = new HttpClientProvider(baseAddress, TimeSpan.FromMinutes(2));
         }
 
         #endregion
@@ -117,7 +120,7 @@ namespace Belridor.Gulliver.Infrastructure
                 // the new token.
                 return Task.Run(() =>
                        RefreshTokenHelperAsync(() => restClient.PostAsync<ProjectBOMDto, ProjectPriceDto>
-                              (uri: GenerateBOMRevisionURI, data: projectBomDto, requestHeaders: CreateRequestHeaders()))
+                              (uri: GenerateBOMRevisionURI, requestContent: projectBomDto, requestHeaders: CreateRequestHeaders()))
                        ).Result;
             }
             catch (Exception ex)

@@ -6,6 +6,7 @@
  * result. Any exception thrown during classification is logged and swallowed, and the status is
  * logged before it is returned.
  */
+using Microsoft.Extensions.Logging;
 namespace Belridor.Gulliver.Infrastructure
 {
     using System;
@@ -26,6 +27,9 @@ namespace Belridor.Gulliver.Infrastructure
 	public static class ServiceUtil
 #pragma warning restore SA1649
 	{
+	    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+	    private class LogT { }
+
 		#region Constants
         
 		/// <summary>

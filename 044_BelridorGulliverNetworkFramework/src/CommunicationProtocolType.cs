@@ -7,6 +7,9 @@ namespace Belridor.Gulliver.NetworkFramework
     {
         Udp,
         Tcp,
-        WSS
+        WSS,
+        // the two that CommunicationPolicy.GetDefaultPolicy picks a policy for
+        Default,
+        RemoteAccess
     }
 }

@@ -138,6 +138,15 @@ public enum FeatureFlagType
     BuildType,
 
     /// <summary>
+    /// Gates the bus-line-voltage form of LumarisTunableWhite (LoadType), together with Lumaris.
+    /// Written for 029, whose enums name it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    BusLineVoltage,
+
+    /// <summary>
     /// The default is true with no overrides, so every product type starts enabled. UntilVersion
     /// 27.0 marks the version at which the member is due for removal.
     /// </summary>
@@ -181,6 +190,15 @@ public enum FeatureFlagType
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     [Permanent( Reason = "This is a string rather than a flag, so it won't go away", AddedIn = "25.6")]
     CCXChannelChangeKnowledgeArticleUrl,
+
+    /// <summary>
+    /// Gates the Cinema2000, ER40, GE40W and Tempest40T12 warm-dim curves (WarmDimCurveName).
+    /// Written for 029, whose enums name it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    Cpi_Tempest_40T12,
 
     /// <summary>
     /// The threshold is written as the text 15000, not as an int, because every flag here is a
@@ -688,6 +706,42 @@ public enum FeatureFlagType
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     [ModelCountryAvailability("HomeWorks Devices in XC", AddedIn = "26.2")]
     EnableHomeworksDevicesInXC,
+
+    /// <summary>
+    /// Gates the Rania low-lumen tape load type (LoadType.RaniaLowLumenTape).
+    /// Written for 029, whose enums name it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    LowLumenTape,
+
+    /// <summary>
+    /// Gates the Lumaris tunable-white load type (LoadType.LumarisTunableWhite).
+    /// Written for 029, whose enums name it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    Lumaris,
+
+    /// <summary>
+    /// Gates the Orluna floor-wash fixture load type (LoadType.OrlunaFloorWashFixture).
+    /// Written for 029, whose enums name it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    OrlunaFloorWash,
+
+    /// <summary>
+    /// Gates the warm-dim curves of the Rania group, beside the curve's own flag.
+    /// Written for 029, whose enums name it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    PowerMobile_Rania_Support,
 
     /// <summary>
     /// This member sits among the Enable members rather than with the other Support members further

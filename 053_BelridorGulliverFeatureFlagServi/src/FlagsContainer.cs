@@ -410,4 +410,12 @@ public class FlagsContainer : IRoxContainer
     /// was not in the constructor list.
     /// </summary>
     public RoxString WeatherAwareNaturalLightOptimization { get; private set; } = null!;
+
+    // The flags that 029's load types and warm-dim curves name.
+    public RoxString BusLineVoltage { get; private set; } = null!;
+    public RoxString Cpi_Tempest_40T12 { get; private set; } = null!;
+    public RoxString LowLumenTape { get; private set; } = null!;
+    public RoxString Lumaris { get; private set; } = null!;
+    public RoxString OrlunaFloorWash { get; private set; } = null!;
+    public RoxString PowerMobile_Rania_Support { get; private set; } = null!;
 }

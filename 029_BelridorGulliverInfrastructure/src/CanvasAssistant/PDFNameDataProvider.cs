@@ -21,6 +21,9 @@ namespace Belridor.Gulliver.Infrastructure.CanvasAssistant
     [BelridorLogging]
     public partial class PDFNameDataProvider : INameDataProvider
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Default weightage given to suggestions from PDF names.
         /// </summary>

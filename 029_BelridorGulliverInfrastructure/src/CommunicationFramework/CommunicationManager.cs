@@ -8,6 +8,7 @@
  */
 using System;
 using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor;
 
 namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
 {
@@ -76,13 +77,13 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
 
         public enum MagicNumber { Unknown = 0, Byte1 = 0x4c, Byte2 = 0x45, Byte3 = 0x49 };
 
-        public enum MessageType { Command = 0x00, Acknowledgement = 0x01, Response = 0x02, Event = 0x03, Control = 0x04, Telemetry = 0x05 };
+        public enum MessageType { Command = 0x00, Acknowledgement = 0x01, Response = 0x02, Event = 0x03, Control = 0x04, Telemetry = 0x05, Unknown = 0x06 };
 
         /// <summary>
         /// Values step by 0x20 from 0x00 to 0xE0, so they occupy only the top three bits, the bits
         /// kept by CommunicationManagerTypeVersionMask.Version.
         /// </summary>
-        public enum VersionNumber { Version1 = 0x00, Version2 = 0x20, Version3 = 0x40, Version4 = 0x60, Version5 = 0x80, Version6 = 0xA0, Version7 = 0xC0, Version8 = 0xE0 };
+        public enum VersionNumber { Version1 = 0x00, Version2 = 0x20, Version3 = 0x40, Version4 = 0x60, Version5 = 0x80, Version6 = 0xA0, Version7 = 0xC0, Version8 = 0xE0, Version0 = 0x00 };
 
         public enum MessageAttempt { Original = 0x00, Resend = 0x08 };
 

@@ -228,7 +228,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
                 // out.
                 processorVersionMap.Clear();
                 // Getting the system id's from the system to processor map.
-                List<UInt16> systems = ProcessorToSystemMap.Instance.GetSystemAddressesForSystemIds(ProcessorToSystemMap.Instance.GetAllSystems());
+                List<UInt16> systems = ProcessorToSystemMap.Instance.GetSystemAddressesForSystemIds(ProcessorToSystemMap.Instance.GetAllSystems()).ToList();
 
                 foreach (UInt16 system in systems)
                 {

@@ -10,7 +10,7 @@ using System.Threading;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Handler;
 using Belridor.Gulliver.Infrastructure.DeviceCommandFramework;
 
-namespace Belridor.Gulliver.Infrastructure.CommunicationFramework;
+namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor;
 
 public interface IReactor : IMessageHandler
 {

@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
             // the caller's dictionary. A null argument throws NullReferenceException at Keys.
             foreach (ushort systemId in initialExpectedResponses.Keys)
             {
-                remainingExpectedResponses.Add(systemId, ListCopier<byte>.CopyList(initialExpectedResponses[systemId]));
+                remainingExpectedResponses.Add(systemId, (List<byte>)ListCopier<byte>.CopyList(initialExpectedResponses[systemId]));
             }
 
             // X4 formats the id as four uppercase hex digits, so an id of 26 logs as 001A.

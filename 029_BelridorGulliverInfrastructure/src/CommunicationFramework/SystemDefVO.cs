@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
             Processors = new ConcurrentDictionary<byte, ProcessorDefVO>();
             // useTcpConnection selects Tls; false leaves the system on UDP even when a TCP address
             // and port are given.
-            ProtocolType = useTcpConnection ? CommunicationProtocolType.Tls : CommunicationProtocolType.UDP;
+            ProtocolType = useTcpConnection ? CommunicationProtocolType.Tcp : CommunicationProtocolType.Udp;
 
             Log.LogInformation("Add SystemDefVO; IPAddr = {IpAddress}, TcpAddr = {TcpAddress}, TcpPort = {TcpPort}, ProtocolType = {UseTcpConnection}",
                 ipAddr, addressforTcp, portForTcp, useTcpConnection);
@@ -93,9 +93,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
         {
             switch (protocolType)
             {
-                case CommunicationProtocolType.UDP:
+                case CommunicationProtocolType.Udp:
                     return IPAddr;
-                case CommunicationProtocolType.Tls:
+                case CommunicationProtocolType.Tcp:
                     return TcpAddress;
             }
 

@@ -196,7 +196,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
             IplClient client = null;
             // With the flag off, client stays null and the code goes straight to the plain
             // connection below.
-            if (FeatureFlagType.SecureIplConnection.IsFeatureFlagEnabled())
+            if (FeatureFlagType.EnableSecureIPL.IsFeatureFlagEnabled())
             {
                 if (cancellationToken.IsCancellationRequested)
                 {

@@ -216,7 +216,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
 
         /// <summary>
         /// Closing the SslStream also closes the network stream beneath it; the status becomes
-        /// UnKnown, so IsConnected reports false from then on.
+        /// Unknown, so IsConnected reports false from then on.
         /// </summary>
         protected virtual void CloseConnection()
         {
@@ -224,7 +224,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
             clientSocketStream?.Close();
             // Dispose the tcp client
             tcpClient?.Close();
-            sslConnectionStatus = SSLConnectionStatusTypes.UnKnown;
+            sslConnectionStatus = SSLConnectionStatusTypes.Unknown;
         }
 
         public IPAddress RemoteIpAddress { get; private set; }

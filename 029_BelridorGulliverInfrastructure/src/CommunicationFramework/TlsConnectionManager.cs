@@ -13,12 +13,14 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework;
 
 public enum SSLConnectionStatusTypes
 {
-    UnKnown,
+    Unknown,
     Connected,
     ConnectionFailed,
     Timeout,
     CertificateError,
-    SocketConnectionError
+    SocketConnectionError,
+    NotConnectedAuthorizationFailed,
+    ConnectionTerminated
 }
 
 /// <summary>

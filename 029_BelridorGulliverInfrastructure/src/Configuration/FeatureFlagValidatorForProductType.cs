@@ -15,9 +15,9 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         /// <returns>true if Supported</returns>
         public static bool IsDaliEmergencyTestSupported()
         {
-            // Both conditions must hold: product type Quantum and the DALI_EMERGENCY_TEST_ENABLE
+            // Both conditions must hold: product type Quantum and the IsDaliEmergencyTestEnabled
             // flag. On other product types the flag is never read, because && stops early.
-            return GulliverConfiguration.Instance.ProductType == ProductType.Quantum && FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.DALI_EMERGENCY_TEST_ENABLE);
+            return GulliverConfiguration.Instance.ProductType == ProductType.Quantum && FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.IsDaliEmergencyTestEnabled);
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         /// <returns>true if Supported</returns>
         public static bool IsDiagnoseLoadsSupported()
         {
-            return FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.DALI_DIAGNOSE);
+            return FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.DiagnoseLoadController);
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         /// <returns>true if Supported</returns>
         public static bool IsPhantomKeypadSupported()
         {
-            return FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.PHANTOM_KEYPADS);
+            return FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.IsPhantomKeypadAvailable);
         }
 
         /// <summary>
@@ -44,8 +44,8 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         /// <returns>true if Supported</returns>
         public static bool IsDeviceNameReadOnly()
         {
-            // The flag is inverted: enabling DEVICE_NAME_EDITABLE makes this return false.
-            return !FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.DEVICE_NAME_EDITABLE);
+            // The flag is inverted: enabling AllowDeviceNameEditing makes this return false.
+            return !FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.AllowDeviceNameEditing);
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         {
             // The product type is checked first, and the flag is read only for the types
             // IsQuantumOrMyRoomOrHWQSOrRadioRa3 accepts.
-            return GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomOrHWQSOrRadioRa3() && FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.NETWORK_DIAGNOSTICS);
+            return GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomOrHWQSOrRadioRa3() && FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.EnableNetworkDiagnosticsTool);
         }
     }
 }

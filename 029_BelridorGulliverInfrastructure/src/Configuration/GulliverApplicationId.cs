@@ -266,5 +266,11 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
 
         [InstallerInfo("CompositeServiceManagerUI")]
         CompositeServiceManagerUI = 0x4000001,
+
+        /// <summary>
+        /// The id of a process that is none of the applications, for which GulliverConfiguration
+        /// reads no instance file. It takes bit 31, the one bit no application uses.
+        /// </summary>
+        DummyApp = int.MinValue,
     }
 }

@@ -1021,8 +1021,8 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
                 if (this.roomAutomationStates == null)
                 {
                     this.roomAutomationStates = new Dictionary<string, RoomAutomationStateEnum>(StringComparer.OrdinalIgnoreCase);
-                    this.roomAutomationStates.Add("Disabled", RoomAutomationStateEnum.Disabled);
-                    this.roomAutomationStates.Add("Enabled", RoomAutomationStateEnum.Enabled);
+                    this.roomAutomationStates.Add("Disabled", RoomAutomationStateEnum.Disable);
+                    this.roomAutomationStates.Add("Enabled", RoomAutomationStateEnum.Enable);
                     this.roomAutomationStates.Add("Unknown", RoomAutomationStateEnum.Unknown);                    
                 }
 
@@ -1075,9 +1075,9 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
                 if (this.doNotDisturbModeStates == null)
                 {
                     this.doNotDisturbModeStates = new Dictionary<string, DoNotDisturbModeEnum>(StringComparer.OrdinalIgnoreCase);
-                    this.doNotDisturbModeStates.Add("Do Not Disturb (DND)", DoNotDisturbModeEnum.DoNotDisturb);
-                    this.doNotDisturbModeStates.Add("Off", DoNotDisturbModeEnum.Off);
-                    this.doNotDisturbModeStates.Add("Make Up Room (MUR)", DoNotDisturbModeEnum.MakeUpRoom);
+                    this.doNotDisturbModeStates.Add("Do Not Disturb (DND)", DoNotDisturbModeEnum.Enable);
+                    this.doNotDisturbModeStates.Add("Off", DoNotDisturbModeEnum.Disable);
+                    this.doNotDisturbModeStates.Add("Make Up Room (MUR)", DoNotDisturbModeEnum.MUR);
                 }
 
                 return this.doNotDisturbModeStates;

@@ -111,7 +111,24 @@ EnterpriseVue = 10,
 [InstallerInfo("Vive Vue")]
 [LogFileExtension(".vive")]
 [I18NInformation((int)LocalizedStrings.Product_ViveVue)]
-ViveVue = 11
+ViveVue = 11,
+
+/// <summary>
+/// Represents a master product that holds other product types (the Studio case); its open-file
+/// extensions are those of the product types it is authorised for (ProjectDatabaseFileExtension).
+/// </summary>
+MasterProduct = 12,
+
+/// <summary>
+/// Represents the LuxIQ product type, whose ballast interfaces take only constant-voltage and
+/// EcoSystem 0.1% LED loads (LoadTypeExtensionMethods.SupportsBallastInterfaces).
+/// </summary>
+LuxIQ = 13,
+
+/// <summary>
+/// Represents the WallStyleGrx product type, with the same ballast-interface loads as LuxIQ.
+/// </summary>
+WallStyleGrx = 14
 
 #endregion Enumeration Values
 

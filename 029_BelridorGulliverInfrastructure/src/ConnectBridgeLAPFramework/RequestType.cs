@@ -1,5 +1,5 @@
 /*
- * Request codes held in byte-sized values 0x00 to 0x02; Execute is 0, so an unset RequestType
+ * Request codes held in byte-sized values 0x00 to 0x03; Execute is 0, so an unset RequestType
  * reads as Execute.
  */
 namespace Belridor.Gulliver.Infrastructure.ConnectBridgeLAPFramework
@@ -18,5 +18,9 @@ public enum RequestType
     /// Read information string
     /// </summary>
     Read = 0x02,
+    /// <summary>
+    /// No request kind (a header that only carries metadata)
+    /// </summary>
+    Unknown = 0x03,
 }
 }

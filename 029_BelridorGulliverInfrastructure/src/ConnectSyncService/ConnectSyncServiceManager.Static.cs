@@ -56,6 +56,7 @@ namespace Belridor.Gulliver.Infrastructure.ConnectSyncService
         private static Version previousHighestRunningVersion;
 
         private static ILogger Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         /// <summary>
         /// Returns true only when exactly one copy is running afterwards; any other count, or an

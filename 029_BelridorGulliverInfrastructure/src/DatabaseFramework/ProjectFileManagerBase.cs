@@ -17,6 +17,7 @@ using System.Threading;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -29,6 +30,9 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
     [BelridorLogging]
     internal abstract class ProjectFileManagerBase : IProjectFileManager
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Action to clean up when creating a new project or loading another project from file system
         /// </summary>

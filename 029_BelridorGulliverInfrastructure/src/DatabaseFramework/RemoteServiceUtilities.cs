@@ -22,6 +22,9 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
     [BelridorLogging]
     public static class RemoteServiceUtilities
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         private const string internetConnectivityURLListKey = "InternetConnectivityURLList";
         /// <summary>
         /// Read once at type initialization under the InternetConnectivityURLList key; an empty

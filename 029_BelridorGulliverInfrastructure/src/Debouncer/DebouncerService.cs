@@ -192,7 +192,7 @@ public class DebouncerService : IDebouncerService, IDisposable
     {
         // The outage length before purging is read from the feature flag each time the timer
         // starts.
-        TimeSpan offlinePurgeTimerDueTime = TimeSpan.FromMinutes(FeatureFlagType.OfflinePurgeBufferDurationInMinutes.GetFeatureFlagIntValue());
+        TimeSpan offlinePurgeTimerDueTime = TimeSpan.FromMinutes(FeatureFlagType.OfflineDebouncerBufferTimeoutInMinutes.GetFeatureFlagIntValue());
         // After Dispose the timer field is null, so no timer is started.
         offlinePurgeTimer?.Start(offlinePurgeTimerDueTime, () => OfflinePurgeTimerElapsed());
     }

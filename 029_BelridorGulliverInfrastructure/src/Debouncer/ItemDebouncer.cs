@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.Infrastructure.Debouncer
             this.timerService = timerService ?? throw new ArgumentNullException(nameof(timerService)); ;
             // The delay is read once here; later changes to the flag do not affect an existing
             // instance.
-            debounceDelay = TimeSpan.FromMilliseconds(FeatureFlagType.DebounceTimeMS.GetFeatureFlagIntValue());            
+            debounceDelay = TimeSpan.FromMilliseconds(FeatureFlagType.ItemDebouncerDebounceTimeInMilliseconds.GetFeatureFlagIntValue());            
         }
 
         private void OnDebounceExpired()

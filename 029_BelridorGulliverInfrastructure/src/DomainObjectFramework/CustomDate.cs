@@ -26,6 +26,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
     [BelridorLogging]
     public partial class CustomDate : INotifyPropertyChanged
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Separates whole dates in the list string form; for example "1,20:3,1,2022" holds two
         /// dates.

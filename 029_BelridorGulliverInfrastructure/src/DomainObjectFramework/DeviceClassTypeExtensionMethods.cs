@@ -329,10 +329,10 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         public static bool IsPStoreEngravingSupported(this DeviceClass deviceClass)
         {
             // The feature flag is read on every call and is tested first. While
-            // RemovePStoreEngraving is enabled, this returns false for every class. Once it is
+            // SupportPStoreEngravingDeprecation is enabled, this returns false for every class. Once it is
             // disabled, only the two Darter and three Vierti keypad or switch values return true.
             // The result can change while the program runs, so it should not be cached per class.
-            return (!IsFeatureFlagEnabled(FeatureFlagType.RemovePStoreEngraving) &&
+            return (!FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagType.SupportPStoreEngravingDeprecation) &&
                     (deviceClass == DeviceClass.DarterKeypad || deviceClass == DeviceClass.DarterHybridKeypad ||
                     deviceClass == DeviceClass.ViertiHybridKeypad || deviceClass == DeviceClass.ViertiKeypad || deviceClass == DeviceClass.ViertiHybridSwitch));
         }

@@ -11,11 +11,11 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
     {
         /// <summary>
         /// Defaults when a constructor does not set them: empty name, sort order -1 and
-        /// ExportableReportingOptions.None. The name-only constructor keeps -1.
+        /// ExportableReportingOptions.Any. The name-only constructor keeps -1.
         /// </summary>
         private string name = string.Empty;
         private int sortOrder = -1;
-        private ExportableReportingOptions exportableReportingOption = ExportableReportingOptions.None;
+        private ExportableReportingOptions exportableReportingOption = ExportableReportingOptions.Any;
 
         public string Name
         {

@@ -525,11 +525,18 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       LumarisTunableWhite = 155,
 
       /// <summary>
-      /// As the last member it has no trailing comma, and any new member must add one and take an
-      /// unused explicit number.
+      /// Any new member must take an unused explicit number.
       /// </summary>
       [FeatureFlagTypeAttribute(FeatureFlagType.LowLumenTape)]
       [I18NInformation(NameTag = 37340)]
-      RaniaLowLumenTape = 156
+      RaniaLowLumenTape = 156,
+
+      // The three members below are named by LoadTypeExtensionMethods (IsTSeries and the
+      // Quantum/standalone obsolete list) but were not declared; they take the next numbers.
+      TSeriesIllumination = 157,
+
+      TSeriesHPI = 158,
+
+      Eco18 = 159
    }
 }

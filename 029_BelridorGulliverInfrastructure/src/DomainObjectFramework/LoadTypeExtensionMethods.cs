@@ -2150,7 +2150,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
             bool isValidWithCurrentChannel = true;
 
             // A Commercial user skips the attribute check entirely and accepts every type.
-            if (channel != ChannelTypes.Commercial) // Filtering is necessary
+            if (channel != ChannelTypes.CommAll) // Filtering is necessary
             {
                 // Looks up the enum member by name and reads its ChannelAttribute; a member
                 // without the attribute stays valid for every channel.

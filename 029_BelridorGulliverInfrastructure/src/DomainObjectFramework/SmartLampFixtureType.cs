@@ -98,10 +98,10 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         public static readonly SmartLampFixtureType OmnikeetRGBWW = new SmartLampFixtureType(SmartLampFixtureId.OmnikeetRGBWWID);
 
         /// <summary>
-        /// The only fixture tagged with a FeatureFlagType, here FeatureFlagType.DTwoRemodeler.
+        /// The only fixture tagged with a FeatureFlagType, here FeatureFlagType.EnabledVoltagesForDTwoRemodelerController.
         /// </summary>
         [I18NInformation(37479)]
-        [FeatureFlagType(FeatureFlagType.DTwoRemodeler)]
+        [FeatureFlagType(FeatureFlagType.EnabledVoltagesForDTwoRemodelerController)]
         public static readonly SmartLampFixtureType DTwoRemodeler = new SmartLampFixtureType(SmartLampFixtureId.DTwoRemodelerId);
 
         [I18NInformation(37659)]

@@ -20,6 +20,9 @@ using Microsoft.Extensions.Logging;
 [BelridorLogging]
 public static class SmartLampFixtureTypeExtenstionMethods
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     /// <summary>
     /// Gets the fixture type description.
     /// </summary>
@@ -396,7 +399,7 @@ public static class SmartLampFixtureTypeExtenstionMethods
         IEnumerable<SmartLampFormFactor>? formFactors = new List<SmartLampFormFactor>();
         if (fixtureType.IsAestheticSupported())
         {
-            formFactors = Enum.GetValues(typeof(SmartLampFormFactor)).Cast<SmartLampFormFactor>().Where(formFactor => formFactor != SmartLampFormFactor.None);
+            formFactors = Enum.GetValues(typeof(SmartLampFormFactor)).Cast<SmartLampFormFactor>().Where(formFactor => formFactor != SmartLampFormFactor.UnDefined);
         }
 
         return formFactors;
@@ -416,7 +419,7 @@ public static class SmartLampFixtureTypeExtenstionMethods
 
     /// <summary>
     /// Only the first attribute returned by GetFeatureFlags is used, and a type with none maps to
-    /// FeatureFlagType.None, which TryGetEnabledVoltageTypeList treats as having no voltage
+    /// FeatureFlagType.NotDefined, which TryGetEnabledVoltageTypeList treats as having no voltage
     /// configuration.
     /// </summary>
     private static FeatureFlagType GetFeatureFlagForSupportedVoltage(this SmartLampFixtureType fixtureType)
@@ -424,7 +427,7 @@ public static class SmartLampFixtureTypeExtenstionMethods
         FeatureFlagTypeAttribute? featureFlags = fixtureType.GetFeatureFlags().FirstOrDefault();
         if (featureFlags is null)
         {
-            return FeatureFlagType.None;
+            return FeatureFlagType.NotDefined;
         }
         return featureFlags.FeatureFlagType;
     }
@@ -444,12 +447,12 @@ public static class SmartLampFixtureTypeExtenstionMethods
         enabledVoltageTypes = [];
         // Fails when the flag has no DefaultValueForProductTypeAttribute or its Value is not a
         // string, because the null-conditional yields null and null is not string.
-        if (featureFlagType == FeatureFlagType.None || featureFlagType.GetCustomAttributes<DefaultValueForProductTypeAttribute>().FirstOrDefault()?.Value is not string)
+        if (featureFlagType == FeatureFlagType.NotDefined || featureFlagType.GetCustomAttributes<DefaultValueForProductTypeAttribute>().FirstOrDefault()?.Value is not string)
         {
             return false;
         }
 
-        IEnumerable<string>? voltageTypeStrings = featureFlagType.GetFeatureFlagValueAsVoltageTypeString();
+        IEnumerable<string>? voltageTypeStrings = FeatureFlagUtilities.GetFeatureFlagValueAsVoltageTypeString(featureFlagType);
         if (voltageTypeStrings is null)
         {
             return false;

@@ -48,5 +48,19 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 
         [I18NInformation("program.warmDim.curveName.warm1400KTo3000K")]
         Warm1400KTo3000K = 9,
+
+        // The four curves below are named by WarmDimCurveNameExtensions (they share the
+        // Cpi_Tempest_40T12 flag) but were not declared; they take the next numbers.
+        [I18NInformation("program.warmDim.curveName.cinema2000")]
+        Cinema2000 = 10,
+
+        [I18NInformation("program.warmDim.curveName.er40")]
+        ER40 = 11,
+
+        [I18NInformation("program.warmDim.curveName.ge40W")]
+        GE40W = 12,
+
+        [I18NInformation("program.warmDim.curveName.tempest40T12")]
+        Tempest40T12 = 13,
     }
 }

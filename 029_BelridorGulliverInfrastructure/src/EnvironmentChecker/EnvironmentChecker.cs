@@ -38,15 +38,15 @@ namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
 
 			switch (status)
 			{
-				case ConfigFileStatus.MalformedConfigLocation:
+				case ConfigFileStatus.fileNotFound:
 					{
 						throw new InvalidConfigurationLocationException(configFilePath);
 					}
-				case ConfigFileStatus.NonTraceableConfigLocation:
+				case ConfigFileStatus.environmentalVariableDoesNotExist:
 					{
 						throw new EnvironmentVariableNotFoundException();
 					}
-				case ConfigFileStatus.Valid:
+				case ConfigFileStatus.fileOK:
 					{
 						configFileName = Path.GetFileName(configFilePath);
 
@@ -81,9 +81,9 @@ namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
 						}
 
 						configurationRuleManager.FixInvalidAndMissingKeys();
-                        BelridorI18NReader reader = BelridorI18NReader.GetReader();
+                        IBelridorI18NReader reader = BelridorI18NReader.GetReader();
                         reader.GetInstance();
-						environmentCheckStatus = ConfigAgent.IsFileReadOnly ? EnvironmentCheckStatus.Warning : EnvironmentCheckStatus.Success;
+						environmentCheckStatus = ConfigAgent.IsFileReadOnly ? EnvironmentCheckStatus.ConfigurationFileReadOnly : EnvironmentCheckStatus.Success;
 
 							break;
 					}

@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
     public class EnvironmentCheckerException : BelridorException
     {
         public EnvironmentCheckerException(string message)
-            : base(message, ApplicationLayer.Unspecified, ExceptionSeverity.RequiredActionTaken)
+            : base(message, ApplicationLayer.Unknown, ExceptionSeverity.RequiredActionTaken)
         {
         }
 

@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
             ushort shadeLevel = reader.ReadUInt16();
             // A null result means the raw level could not be converted, and the default level 0 is
             // used instead.
-            uint? shadeLevelValue = Utilities.GetProcessorLevelAs32BitUnsignedIntegerWithRoofValueForFirstLevel(ObjectType.ShadeZone, shadeLevel);
+            uint? shadeLevelValue = DomainObjectFramework.Compiler.Utilities.GetProcessorLevelAs32BitUnsignedIntegerWithRoofValueForFirstLevel(ObjectType.ShadeZone, shadeLevel);
             // The cast keeps only the low 16 bits of the converted value.
             ushort shadeLevelUShort = shadeLevelValue != null ? (ushort)shadeLevelValue.Value : Gulliver.Infrastructure.RuntimeDomainObjectFramework.HyperionModeData.DefaultShadeLevel;
             // Every level read here is wrapped with the second ShadeLevel argument set to true.

@@ -189,5 +189,39 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// Report device not in database
         /// </summary>
         ReportDeviceNotInDatabase = 0x24,
+
+        // The six wholehouse panel responses below are named by IncomingCommandTypeExtensionMethods
+        // but were not declared; no table of their processor numbers is here, so they take the
+        // next numbers.
+
+        /// <summary>
+        /// ProvideTheLEDMaxNitsFromWholehousePanelResponse
+        /// </summary>
+        ProvideTheLEDMaxNitsFromWholehousePanelResponse = 0x25,
+
+        /// <summary>
+        /// ProvideTheLEDMinNitsFromWholehousePanelResponse
+        /// </summary>
+        ProvideTheLEDMinNitsFromWholehousePanelResponse = 0x26,
+
+        /// <summary>
+        /// ProvideTheIncandMaxNitsFromWholehousePanelResponse
+        /// </summary>
+        ProvideTheIncandMaxNitsFromWholehousePanelResponse = 0x27,
+
+        /// <summary>
+        /// ProvideTheIncandMinNitsFromWholehousePanelResponse
+        /// </summary>
+        ProvideTheIncandMinNitsFromWholehousePanelResponse = 0x28,
+
+        /// <summary>
+        /// ProvideTheLEDLowEndTrimFromWholehousePanelResponse
+        /// </summary>
+        ProvideTheLEDLowEndTrimFromWholehousePanelResponse = 0x29,
+
+        /// <summary>
+        /// ProvideTheIncandLowEndTrimFromWholehousePanelResponse
+        /// </summary>
+        ProvideTheIncandLowEndTrimFromWholehousePanelResponse = 0x2A,
     }
 }

@@ -217,7 +217,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
                                                                              this.monitorIdentifier.ObjectType,
                                                                              (ConfigurationPropertyNumberEnum)this.monitorIdentifier.PropertyNumber,
                                                                              writer,
-                                                                             this.parameterValue);
+                                                                             this.parameterValue,
+                                                                             false);
             }
             // ToArray copies just the bytes written, which become the single MValue entry.
             byte[] data = memStream.ToArray();

@@ -16,6 +16,7 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.HVAC;
 using System.Windows;
+using Point = System.Windows.Point;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework

@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.Infrastructure.Services
             {
                 // A matching type that lacks a public static Instance property yields null rather
                 // than being skipped.
-                yield return item.GetProperty(nameof(Singleton<IMonitorService>.Instance), BindingFlags.Public | BindingFlags.Static)?.GetValue(null) as IMonitorService;
+                yield return item.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null) as IMonitorService;
             }
         }
     }

@@ -6,6 +6,7 @@
  * four hex digits; each step logs its failure and rethrows.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.HardwareInformation;
 using System;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
@@ -20,6 +21,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities;
 [BelridorLoggingAttribute]
 public static partial class IPv6Utilities
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     private const string MidTextForMacToEUI64 = "fffe";
     private const string PrefiXForUniqueIPv6Address = "fd";
     private const string SubnetId = "0001";

@@ -1,6 +1,8 @@
 /*
  * Schedules background, recurring and foreground work, and a task that is completed by hand. Absent
- * from the first commit; written from DefaultWorkSequencer and PendingTask, which implement them.
+ * from the first commit; written from DefaultWorkSequencer and PendingTask, which implement them,
+ * and from 042's LeapCommunicationManager, which holds a completed task as a lock and takes it with
+ * Use(): the task is unfinished while the returned handle is held, and completes when it is disposed.
  */
 namespace Belridor.Gulliver.Infrastructure.Utilities
 {
@@ -32,5 +34,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         void Complete();
 
         void Reset();
+
+        IDisposable Use();
     }
 }

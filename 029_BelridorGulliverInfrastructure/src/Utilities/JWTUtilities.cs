@@ -22,6 +22,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities;
 [BelridorLoggingAttribute]
 public static partial class JWTUtilities
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     public static string CreateES384SignedJWT(object payload, byte[] privateKey)
     {
         try

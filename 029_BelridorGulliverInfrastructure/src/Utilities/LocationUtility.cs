@@ -43,9 +43,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 try
                 {
                     // Fetch the country state list only if feature flag is enabled and sanctioned country ids provided
-                    if (FeatureFlagType.DisableSanctionedCountries.IsFeatureFlagEnabled())
+                    if (FeatureFlagType.SanctionedCountries.IsFeatureFlagEnabled())
                     {
-                        string sanctionedCountryIds = FeatureFlagType.DisableSanctionedCountries.GetFeatureFlagValue();
+                        string sanctionedCountryIds = FeatureFlagType.SanctionedCountries.GetFeatureFlagValue();
                         if (!string.IsNullOrWhiteSpace(sanctionedCountryIds))
                         {
                             // The flag value is a comma-separated list of country IDs; entries are

@@ -34,5 +34,16 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
                 source = new TaskCompletionSource();
             }
         }
+
+        public IDisposable Use()
+        {
+            Reset();
+            return new CompleteOnDispose(this);
+        }
+
+        sealed class CompleteOnDispose(PendingTask owner) : IDisposable
+        {
+            public void Dispose() => owner.Complete();
+        }
     }
 }

@@ -21,6 +21,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
     [BelridorLogging]
     public static class RestartRequestedByCrashChecker
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region Private Fields
 
         /// <summary>

@@ -17,6 +17,9 @@ using System.Timers;
 [BelridorLogging]
 public class SystemTimerService : ITimerService, IDisposable
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     /// <summary>
     /// Applies a lock on the <see cref="timer"> or <see cref="elapsed">.
     /// Also encompasses <see cref="disposed"/>.

@@ -17,6 +17,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
     [BelridorLogging]
     public sealed class TempFile : IDisposable
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         bool isDisposed = false;
         public string FileName { get; }
 

@@ -15,6 +15,9 @@ using System.Threading;
 [BelridorLogging]
 public class ThreadingTimerService : ITimerService, IDisposable
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
 
     /// <summary>
     /// Applies a lock on the <see cref="timer">.

@@ -18,6 +18,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
     [BelridorLogging]
     public static class TimeComparer
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Resolved once, when the class is first used, so the I18N manager must already be
         /// available at that point.

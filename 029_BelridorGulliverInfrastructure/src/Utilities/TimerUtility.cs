@@ -16,6 +16,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
     [BelridorLogging]
     public static class TimerUtility
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         private const int MilliSecondsInOneSecond = 1 * 1000;
 
         /// <summary>

@@ -163,7 +163,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
       /// </summary>
       /// <param name="channelDisplayName">Client Name present in My Belridor Website.</param>
       /// <returns>ChannelTypes corresponding to the client name.</returns>
-      public static ChannelTypes GetChannelTypeForDisplayName(string channelDisplayName)
+      public static ChannelTypes GetChannelTypeForDisplayName(this string channelDisplayName)
       {
          // The map is filled before the lookup; an unknown name returns None rather than throwing,
          // but a null name makes ContainsKey throw ArgumentNullException.
@@ -181,7 +181,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
       /// </summary>
       /// <param name="channel">channel for which overriding needs to be checked</param>
       /// <returns>is channel overrideable</returns>
-      public static bool CanChannelBeOverridden(string channel)
+      public static bool CanChannelBeOverridden(this string channel)
       {
          // Only names that map to exactly one of the listed channels return true; unknown names
          // map to None and fall to the default case.

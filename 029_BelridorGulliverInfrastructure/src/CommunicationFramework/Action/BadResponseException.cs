@@ -112,7 +112,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action
                 // True only when the enum type is exactly DatabaseProcessFlatFileResponse and the
                 // code equals its DatabaseIncompatible value; the same number under another enum
                 // type gives false.
-                return this.EnumType == typeof(DatabaseProcessFlatFileResponse) && this.Errorcode == (int)DatabaseProcessFlatFileResponse.DatabaseIncompatible;
+                return this.EnumType == typeof(DatabaseProcessFlatFileResponse) && this.Errorcode == (int)DatabaseProcessFlatFileResponse.ObjectActionIncompatibleDatabase;
             }
         }
 

@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action
 
         public override ushort GetOperationId()
         {
-            return (ushort)GulliverOperationIdEnum.ConfigurationTelemetryOperationId;
+            return (ushort)Telemetry.Operation.Configuration;
         }
 
         public override void MarshalPayload(GulliverProtocolWriter writer)

@@ -43,7 +43,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action
 
         public override ushort GetOperationId()
         {
-            return (ushort)GulliverOperationIdEnum.NegativeAcknowledgementControlOperationId;
+            return (ushort)Control.Operation.ResendNegativeAcknowledgment;
         }
 
         public override void MarshalPayload(GulliverProtocolWriter writer)

@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action
 
         public override ushort GetOperationId()
         {
-            return (ushort)GulliverOperationIdEnum.RequestResendManyOperationId;
+            return (ushort)Control.Operation.RequestResendMany;
         }
 
         public override void MarshalPayload(GulliverProtocolWriter writer)

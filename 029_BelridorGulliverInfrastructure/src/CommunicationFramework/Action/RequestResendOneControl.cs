@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action
 
         public override ushort GetOperationId()
         {
-            return (ushort)GulliverOperationIdEnum.RequestResendOneOperationId;
+            return (ushort)Control.Operation.RequestResendOne;
         }
 
         public override void MarshalPayload(GulliverProtocolWriter writer)

@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action
 
 		public override ushort GetOperationId()
 		{
-			return (ushort)GulliverOperationIdEnum.RuntimeTelemetryOperationId;
+			return (ushort)Telemetry.Operation.Runtime;
 		}
 
 		public override void MarshalPayload(GulliverProtocolWriter writer)
@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action
                 // from the message header.
                 if (((RuntimePropertyNumberEnum)propertyNumber).SupportsSubsystemLevelTelemetry())
                 {
-                    monitorId = new LeafMonitorIdentifierWithSubsystemData((UInt32)header.SystemId, (UInt32)objectId, (ObjectType)objectType, (ushort)propertyNumber, IsDependent);
+                    monitorId = new LeafMonitorIdentifierWithSubsystemData(header.SystemId, (UInt32)objectId, (ObjectType)objectType, (ushort)propertyNumber, IsDependent);
                 }
                 else if (propertyNumber == (byte)RuntimePropertyNumberEnum.HVACFaultStatus)
                 {

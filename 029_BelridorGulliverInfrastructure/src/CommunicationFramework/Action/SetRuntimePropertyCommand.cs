@@ -41,9 +41,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action
         {
             if (MonitorId.PropertyNumber == (ushort)RuntimePropertyNumberEnum.Activate)   //Activate()
             {
-                return (UInt16)GulliverOperationIdEnum.ActivateRuntimePropertyCommandOperationId;
+                return (UInt16)Command.Operation.PresetActivate;
             }
-            return (UInt16)GulliverOperationIdEnum.SetRuntimePropertyCommandOperationId;
+            return (UInt16)Command.Operation.SetRuntimeProperty;
         }
         
         public override void MarshalPayload(GulliverProtocolWriter writer)

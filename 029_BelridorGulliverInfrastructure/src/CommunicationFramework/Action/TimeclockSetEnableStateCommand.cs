@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action
 
         public override UInt16 GetOperationId()
         {
-            return (UInt16)GulliverOperationIdEnum.TimeclockSetEnableStateCommandOperationId;
+            return (UInt16)Command.Operation.TimeclockSetEnableState;
         }
 
         /// <summary>

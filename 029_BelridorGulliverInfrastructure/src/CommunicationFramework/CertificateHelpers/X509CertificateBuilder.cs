@@ -313,7 +313,7 @@ public static partial class X509CertificateBuilder
     /// <param name="subSystemCertificateIssuerName">The connected subsystem Certificate Object.</param>
     /// <returns>Ordered array list of distinguished name parameters identifier elements.</returns>
     /// <remarks> The DN object is ordered : C,ST,L,O,CN  </remarks>
-    private static ArrayList GetDistinguishedNamesOrdering(X500DistinguishedName subSystemCertificateIssuerName)
+    private static List<DerObjectIdentifier> GetDistinguishedNamesOrdering(X500DistinguishedName subSystemCertificateIssuerName)
     {
         // Decode with UseNewLines gives one attribute per line, such as CN=Name, and splitting at
         // = keeps only the label before the first =, here CN.
@@ -324,7 +324,7 @@ public static partial class X509CertificateBuilder
 
         // Each recognized label adds its identifier once per occurrence, so a repeated label
         // appears twice in the ordering.
-        ArrayList distinguishedNameOrder = new ArrayList();
+        List<DerObjectIdentifier> distinguishedNameOrder = new List<DerObjectIdentifier>();
         foreach (string distinguishedName in distinguishedNames)
         {
             // Labels are matched as .NET writes them, so state arrives as S and is mapped to ST;
@@ -433,11 +433,11 @@ public static partial class X509CertificateBuilder
     private static X509Name GetX509DistinguishedName(X509CertificateIssuerInfo issuerInfo)
     {
         // Values come from the issuer info, keyed by attribute identifier.
-        IDictionary issuerDNDetails = GetX509CertificateIssuerInfo(issuerInfo);
+        IDictionary<DerObjectIdentifier, string> issuerDNDetails = GetX509CertificateIssuerInfo(issuerInfo);
         // The fixed order C, ST, L, O, CN is used for the self-signed certificates, unlike
         // SignCertificate, which copies the order of an existing name.
         X509Name issuerName = new X509Name(
-            new ArrayList
+            new List<DerObjectIdentifier>
             {
                 X509Name.C,
                 X509Name.ST,
@@ -458,7 +458,7 @@ public static partial class X509CertificateBuilder
     {
         // Uses the same attribute values as GetX509DistinguishedName, but only the attributes
         // found in the given name, and in that name's order.
-        IDictionary issuerDNDetails = GetX509CertificateIssuerInfo(issuerInfo);
+        IDictionary<DerObjectIdentifier, string> issuerDNDetails = GetX509CertificateIssuerInfo(issuerInfo);
         X509Name issuerName = new X509Name(
             GetDistinguishedNamesOrdering(subSystemCertificateIssuerName),
             issuerDNDetails);
@@ -468,11 +468,11 @@ public static partial class X509CertificateBuilder
     /// <summary> gets the x509 certificate issuer info.</summary>
     /// <param name="issuerInfo"> The issue info.</param>
     /// <returns>The <see cref="IDictionary"/>.</returns>
-    private static IDictionary GetX509CertificateIssuerInfo(X509CertificateIssuerInfo issuerInfo)
+    private static IDictionary<DerObjectIdentifier, string> GetX509CertificateIssuerInfo(X509CertificateIssuerInfo issuerInfo)
     {
         // Keys are BouncyCastle attribute identifiers, so X509Name can look up each value while it
         // walks its ordering list.
-        Hashtable issuerDNDetails = new Hashtable();
+        Dictionary<DerObjectIdentifier, string> issuerDNDetails = new Dictionary<DerObjectIdentifier, string>();
         issuerDNDetails.Add(X509Name.CN, issuerInfo.CommonName);
         issuerDNDetails.Add(X509Name.O, issuerInfo.OrganizationName);
         issuerDNDetails.Add(X509Name.L, issuerInfo.LocalityName);
@@ -539,7 +539,7 @@ public static partial class X509CertificateBuilder
          Org.BouncyCastle.X509.X509Certificate certificate, AsymmetricCipherKeyPair subjectKeyPair, SecureRandom random)
     {
         // The PKCS#12 store is how the private key gets attached to the .NET certificate.
-        Pkcs12Store store = new Pkcs12Store();
+        Pkcs12Store store = new Pkcs12StoreBuilder().Build();
         string subjectDN = certificate.SubjectDN.ToString();
         X509CertificateEntry x509CertificateEntry = new X509CertificateEntry(certificate);
         // The subject DN string serves as the alias for both entries, which links the key to its

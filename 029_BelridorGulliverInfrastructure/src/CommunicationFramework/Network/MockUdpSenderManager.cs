@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
             lock (locker)
             {
                 ushort systemID = msg.Header.SystemId;
-                IPAddress address = CommunicationManager.Instance.Topology.GetAddress(systemID, CommunicationProtocolType.NetworkUDP);
+                IPAddress address = CommunicationManager.Instance.Topology.GetAddress(systemID, CommunicationProtocolType.Udp);
                 if (!senders.ContainsKey(systemID))
                 { 
                     int port = CommunicationManager.Instance.Topology.Port;

@@ -43,7 +43,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                protocolType = CommunicationProtocolTypeHelper.GetDefaultCommunicationProtocol();
             }
 
-            if (protocolType == CommunicationProtocolType.NetworkTCP)
+            if (protocolType == CommunicationProtocolType.Tcp)
             {
                 return TCPSenderManagerInstance;
             }

@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
                     // This is the first UDP packet we are sending to this system Id, so we need to create a UDP sender object to manage that
                     try
                     {
-                        IPAddress addressToSend = CommunicationManager.Instance.Topology.GetAddress(senderSystemId);
+                        IPAddress addressToSend = CommunicationManager.Instance.Topology.GetAddress(senderSystemId, CommunicationProtocolType.Udp);
                         senders.Add(senderSystemId, new UdpSender(addressToSend, Convert.ToInt32(senderSystemId + portNumber)));
                     }
                     catch (ArgumentException)

@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor
             this.replySetManager = replySetManager;
             // Message Validators Registration
             BelridorProtocol.IPL.RegisterValidator(NetworkMessage.DoWeHaveFullIPLMessage);
-            BelridorProtocol.QSE.RegisterValidator(Belridor.DeviceIP.CommunicationManager.ParseResponseMessage);
+            BelridorProtocol.DeviceIP.RegisterValidator(Belridor.DeviceIP.CommunicationManager.ParseResponseMessage);
         }
 
         /// <summary>
@@ -388,7 +388,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor
         /// </summary>
         private void HandleResponseToIncomingMessage(NetworkMessage incomingMessage, IAction action)
         {
-            if (action == null || incomingMessage.Header.ReceiverProcessing == CommunicationManager.ReceiverProcessing.NoReply)
+            if (action == null || incomingMessage.Header.ReceiverProcessing == CommunicationManager.ReceiverProcessing.NoAcknowledgements)
             {
                 return;
             }

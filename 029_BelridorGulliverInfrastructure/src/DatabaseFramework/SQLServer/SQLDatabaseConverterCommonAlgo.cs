@@ -23,6 +23,9 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer
     [BelridorLogging]
     internal class SQLDatabaseConverterCommonAlgo : IDatabaseConverterCommonAlgo
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         public void ConvertDatabase(DatabaseVersion fromVersion, DatabaseVersion toVersion, Dictionary<DatabaseVersion, DatabaseConversionInformation> conversionData, IDBConversionInformation dbConversionInformation, CancellationToken convertToken)
         {
             // Downgrades are refused; equal versions pass, run no conversion step, and still reach

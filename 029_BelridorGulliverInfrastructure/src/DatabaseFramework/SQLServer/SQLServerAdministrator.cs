@@ -20,6 +20,9 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer
     [BelridorLogging]
     public class SQLServerAdministrator
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         public delegate void PercentHandler(int x);
         /// <summary>
         /// Last value raised. Because it is static, every caller and every operation share it. It

@@ -19,6 +19,9 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer
     [BelridorLogging]
     class SQLServerDataReader : BelridorDataReaderBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Optional. When null, the deadlock retry cannot re-execute anything and DataReader is set
         /// to null.

@@ -941,7 +941,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
             {
                 if (IsNonDatabaseMode && SystemsInfoDictionary.ContainsKey(systemId))
                 {
-                    useTcpValue = SystemsInfoDictionary[systemId].ProtocolType == CommunicationProtocolType.TCP;
+                    useTcpValue = SystemsInfoDictionary[systemId].ProtocolType == CommunicationProtocolType.Tcp;
                     Log.LogInformation("GetUseTCPValue: Using ProtocolType from SystemInfosDictionary.");
                 }
 
@@ -1565,9 +1565,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         {
             switch (communicationProtocolType)
             {
-                case CommunicationProtocolType.UDP:
+                case CommunicationProtocolType.Udp:
                     return GetMulticastAddressForSystem(systemId);
-                case CommunicationProtocolType.TCP:
+                case CommunicationProtocolType.Tcp:
                     return GetTcpIpAddress(systemId);
                 default:
                     return null;

@@ -13,7 +13,7 @@ using System.Xml;
 namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
 {
     /// <summary>Interface for all engraving objects</summary>
-    public interface INodeObject : ICloneable
+    public partial interface INodeObject : ICloneable
     {
         /// <summary>To write node information to engraving xml</summary>
         /// <param name="parentNode">Parent node to which the information will be written to</param>

@@ -6,7 +6,7 @@ using System.Xml;
 
 namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
 {
-    public interface INodeObject
+    public partial interface INodeObject
     {
         long Id { get; }
 
@@ -15,6 +15,5 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
         string ObjectName { get; set; }
 
         string DisplayName { get; }
-        void WriteToExport(XmlNode parentNode);
     }
 }

@@ -1,6 +1,7 @@
 /*
  * Names the layer of the application that an exception is tied to. Unknown is 0, and Database,
- * BackEnd, UI and ExceptionHandler follow as 1 to 4.
+ * BackEnd, UI and ExceptionHandler follow as 1 to 4, then Infrastructure, BusinessTransaction and
+ * FrameworksProgramming, the layers that 029's callers name, as 5 to 7.
  */
 namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
 {
@@ -19,6 +20,9 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
         Database,
         BackEnd,
         UI,
-        ExceptionHandler
+        ExceptionHandler,
+        Infrastructure,
+        BusinessTransaction,
+        FrameworksProgramming
     }
 }

@@ -28,6 +28,15 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
 
         #region Exception Handling
 
+        /// <summary>
+        /// The form that 029's cloud-service managers call: a BelridorException keeps the severity it
+        /// carries, any other exception is processed with Unknown severity.
+        /// </summary>
+        public static void ProcessException(Exception exception)
+        {
+            ProcessException(exception, (exception as BelridorException)?.Severity ?? ExceptionSeverity.Unknown);
+        }
+
         public static void ProcessException(Exception exception, ExceptionSeverity severity)
         {
             ProcessException(exception, severity, false);

@@ -3,7 +3,9 @@
  * unless the caller overrides it. Members are numbered implicitly from Unknown = 0:
  * ApplicationFatal is 1, ValidationFailure 2, BusinessRule 3, LogOnly 4, DatabaseFatal 5,
  * ApplicationFatalButNoStackTrace 6, ConversionFailure 7, then Normal 8 and Soft 9, the defaults
- * that some of the infrastructure's exceptions name. Inserting a member in the middle
+ * that some of the infrastructure's exceptions name, then the further severities that 029's callers
+ * name (Error 10 to RequiredActionTaken 26), each after the last so that no stored number moves.
+ * Inserting a member in the middle
  * would shift every later value that is stored or compared as a number. The I18N reader instance
  * takes a severity in two of its exception-string overloads.
  */
@@ -74,6 +76,24 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
 
         Normal,
 
-        Soft
+        Soft,
+
+        Error,
+        Warning,
+        Information,
+        Informational,
+        Debug,
+        Critical,
+        NonCritical,
+        High,
+        Highest,
+        Medium,
+        Caught,
+        Unexpected,
+        ConstraintViolation,
+        ApplicationMisuse,
+        ApplicationMessage,
+        ApplicationMessageAndLog,
+        RequiredActionTaken
     }
 }

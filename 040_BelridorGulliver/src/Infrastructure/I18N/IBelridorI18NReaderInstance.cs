@@ -48,6 +48,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         /// </summary>
         string GetExceptionString(I18NStringKey stringKey, bool appendStringKey, CultureInfo locale, params object[] tokenReplacementValues);
         string GetExceptionString(I18NStringKey stringKey, bool appendStringKey, params object[] tokenReplacementValues);
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         string GetExceptionString(I18NStringKey stringKey, CultureInfo locale);
         string GetExceptionString(I18NStringKey stringKey, ExceptionSeverity severity);
         string GetExceptionString(I18NStringKey stringKey, ExceptionSeverity severity, params object[] tokenReplacementValues);
@@ -56,7 +57,10 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         /// <summary>
         /// With only a key, C# picks this overload over the params one, because it applies without
         /// expanding a params array.
+        /// A null second argument, as many callers pass, means this overload too: the priority settles
+        /// the tie with the params overload.
         /// </summary>
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         string GetString(I18NStringKey stringKey, CultureInfo locale = null);
         string GetString(I18NStringKey stringKey, CultureInfo locale, params object[] tokenReplacementValues);
         string GetString(I18NStringKey stringKey, params object[] tokenReplacementValues);

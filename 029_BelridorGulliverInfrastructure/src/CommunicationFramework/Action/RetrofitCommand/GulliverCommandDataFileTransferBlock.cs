@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Retrofi
 			{
 				response = (DataFileTransferResponse)responseValue;
 			}
-			if (response != DataFileTransferResponse.Success)
+			if (response != DataFileTransferResponse.Ok)
 			{
 				throw new BadResponseException((int)response, typeof(DataFileTransferResponse), (I18NStringKey)(7288), new object[] { Enum.GetName(typeof(DataFileTransferResponse), response) });
 			}

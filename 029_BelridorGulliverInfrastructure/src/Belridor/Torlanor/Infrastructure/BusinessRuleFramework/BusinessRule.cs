@@ -60,7 +60,11 @@ namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
         Unknown,
         AuditRule,
         CrossSystemConnectionValidationErrorRule,
-        CrossSystemConnectionValidationWarningRule
+        CrossSystemConnectionValidationWarningRule,
+
+        // A rule that is neither an audit nor a cross-system connection rule, as
+        // PostValidationBusinessRuleBase names it; added after the others so that no number moves.
+        ErrorRule
     }
     /// <summary>
     /// Error codes mix implicit and explicit numbering. An implicit member is one more than the

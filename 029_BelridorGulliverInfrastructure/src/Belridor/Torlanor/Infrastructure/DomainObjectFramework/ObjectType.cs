@@ -2088,5 +2088,33 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         [ExtractionNotSupported]
         [LoadAllObjectsSupport]
         ContentTemplateLayer,
+
+        // The four members below are named by ObjectTypeExtensionMethods (IsShade,
+        // DoesSupportZoneNumberUpdate, IsPreference) but were not declared; they take numbers of
+        // their own, above every other member's.
+
+        /// <summary>
+        /// Specifies a RFTimeclockShade
+        /// </summary>
+        [ExtractionNotSupported]
+        RFTimeclockShade = 5001,
+
+        /// <summary>
+        /// Specifies a RFTimeclockShadeGroup
+        /// </summary>
+        [ExtractionNotSupported]
+        RFTimeclockShadeGroup = 5002,
+
+        /// <summary>
+        /// Specifies a BelridorLedPreference
+        /// </summary>
+        [ExtractionNotSupported]
+        BelridorLedPreference = 5003,
+
+        /// <summary>
+        /// Specifies a HighEndAdjustment
+        /// </summary>
+        [ExtractionNotSupported]
+        HighEndAdjustment = 5004,
     }
 }

@@ -22,7 +22,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
                 case WarmDimCurveName.GenericDaylight:
                     // GenericDaylight is allowed for every non-Oblania control type. For Oblania it is
                     // allowed only when the configured product type passes IsQuantumOrHomeworks.
-                    return controlType != ControlType.Oblania || TorlanorConfiguration.Instance.ProductType.IsQuantumOrHomeworks();
+                    return controlType != ControlType.Oblania || GulliverConfiguration.Instance.ProductType.IsQuantumOrHomeworks();
 
                 default:
                     return true;
@@ -43,7 +43,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
                     return FeatureFlagType.Cpi_Tempest_40T12;
 
                 default:
-                    return FeatureFlagType.None;
+                    return FeatureFlagType.NotDefined;
             }
         }
 
@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
             
             // A curve that needs no flag yields an empty sequence even for a Rania group, so the
             // Rania flag is never requested on its own.
-            if (specificWarmDimCurveFlag == FeatureFlagType.None)
+            if (specificWarmDimCurveFlag == FeatureFlagType.NotDefined)
             {
                 yield break; // No flags
             }

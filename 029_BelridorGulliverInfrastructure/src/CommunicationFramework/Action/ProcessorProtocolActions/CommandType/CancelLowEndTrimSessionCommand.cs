@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// <returns>
         /// returns the correct ActionID as part of the GIP specification.
         /// </returns>
-        public override ushort GetOperationId() { return UniversalActionID.CancelLowEndTrimSession; }
+        public override ushort GetOperationId() { return (UInt16)Command.Operation.CancelLowEndTrimSession; }
 
         /// <summary>
         /// Marshalls (stores) the actual data for the protocol action in order of 
@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// <returns></returns>
         public override IncomingCommandValue UnmarshalData(MessageHeader messageHeader, GulliverProtocolReader reader)
         {
-            IncomingCommandIdentifier identifier = new IncomingCommandIdentifier(IncomingCommandType.Proc_to_Comp_ProtAct, messageHeader);
+            IncomingCommandIdentifier identifier = new IncomingCommandIdentifier(IncomingCommandType.CancelLowEndTrimSession, messageHeader);
             IncomingCommandValue value = new IncomingCommandValue(identifier);
             // The incoming body is a single UInt16, stored as the Status parameter; the reader and
             // header are used without null checks.

@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// <returns>Operation id</returns>
         public override ushort GetOperationId()
         {
-            return UniversalActionID.ClearFileSystem;
+            return (UInt16)Command.Operation.ClearFileSystem;
         }
 
 
@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
 
             // Any code other than Success, including a byte with no named member, throws
             // BadResponseException with the numeric code and enum type used to build the message.
-            if (response != ClearFileSystemResponse.Success)
+            if (response != ClearFileSystemResponse.Ok)
             {
                 throw new BadResponseException(I18NStringKey.Print_ClearMem_Failed, (int)response, typeof(ClearFileSystemResponse));
             }

@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
 
         public override ushort GetOperationId()
         {
-            return UniversalActionID.ConfigurationProperty;
+            return (UInt16)Command.Operation.ConfigurationProperty;
         }
         
         /// <summary>

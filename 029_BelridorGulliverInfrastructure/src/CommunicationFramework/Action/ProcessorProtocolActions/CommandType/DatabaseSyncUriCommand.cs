@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// <returns></returns>
         public override UInt16 GetOperationId()
         {
-            return UniversalActionID.SyncUriCommand;
+            return (UInt16)Command.Operation.DatabaseSyncUri;
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             // The incoming header is carried into the identifier, so the handler can relate the
             // URI to the message it came in.
-            IncomingCommandIdentifier identifier = new IncomingCommandIdentifier(IncomingCommandType.ProcSyncUri, messageHeader);
+            IncomingCommandIdentifier identifier = new IncomingCommandIdentifier(IncomingCommandType.DatabaseSyncUri, messageHeader);
             IncomingCommandValue value = new IncomingCommandValue(identifier);
             
             //Read the 1 byte uri length

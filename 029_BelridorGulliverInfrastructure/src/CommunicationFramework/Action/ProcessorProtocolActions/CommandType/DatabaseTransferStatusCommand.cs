@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// <returns></returns>
         public override UInt16 GetOperationId()
         {
-            return UniversalActionID.DatabaseTransferStatus;
+            return (UInt16)Command.Operation.DatabaseTransferStatus;
         }
 
         /// <summary>

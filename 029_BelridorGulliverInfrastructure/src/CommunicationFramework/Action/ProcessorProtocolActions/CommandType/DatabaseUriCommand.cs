@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// <returns></returns>
         public override UInt16 GetOperationId()
         {
-            return UniversalActionID.DatabaseUri;
+            return (UInt16)Command.Operation.DatabaseUri;
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// <returns></returns>
         public override IncomingCommandValue UnmarshalData(MessageHeader messageHeader, GulliverProtocolReader reader)
         {
-            IncomingCommandIdentifier identifier = new IncomingCommandIdentifier(IncomingCommandType.ProcDatabaseUri, messageHeader);
+            IncomingCommandIdentifier identifier = new IncomingCommandIdentifier(IncomingCommandType.DatabaseUri, messageHeader);
             IncomingCommandValue value = new IncomingCommandValue(identifier);
 
             //Read the 16 byte transaction guid

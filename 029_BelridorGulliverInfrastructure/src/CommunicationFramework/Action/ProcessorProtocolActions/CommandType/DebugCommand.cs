@@ -24,7 +24,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
 
         public override ushort GetOperationId()
         {
-            return UniversalActionID.DebugCmd;
+            return (UInt16)Command.Operation.Debug;
         }
 
         public override void MarshalPayload(GulliverProtocolWriter writer)

@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
 
         public override ushort GetOperationId()
         {
-            return UniversalActionID.DeviceAssignComponentAddress;
+            return (UInt16)Command.Operation.DeviceAssignComponentAddress;
         }
 
         /// <summary>

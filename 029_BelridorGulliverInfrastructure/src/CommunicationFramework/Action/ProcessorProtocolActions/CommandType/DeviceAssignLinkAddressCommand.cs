@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
 
         public override ushort GetOperationId()
         {
-            return UniversalActionID.DeviceAssignLinkAddress;
+            return (UInt16)Command.Operation.DeviceAssignLinkAddress;
         }
 
         /// <summary>

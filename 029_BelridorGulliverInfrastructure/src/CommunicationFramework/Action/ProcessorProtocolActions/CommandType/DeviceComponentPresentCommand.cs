@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
 
         public override ushort GetOperationId()
         {
-            return UniversalActionID.DevicePresence;
+            return (UInt16)Command.Operation.DeviceComponentPresent;
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// <returns></returns>
         public override IncomingCommandValue UnmarshalData(MessageHeader messageHeader, GulliverProtocolReader reader)
         {
-            IncomingCommandIdentifier identifier = new IncomingCommandIdentifier(IncomingCommandType.DevicePresence, messageHeader);            
+            IncomingCommandIdentifier identifier = new IncomingCommandIdentifier(IncomingCommandType.DeviceComponentPresent, messageHeader);            
             IncomingCommandValue value = new IncomingCommandValue(identifier);           
 
             #region read all the bytes present from the processor response

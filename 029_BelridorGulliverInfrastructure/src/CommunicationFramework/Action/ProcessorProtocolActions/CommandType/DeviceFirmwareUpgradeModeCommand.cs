@@ -104,7 +104,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             // a reply of {x, 3} throws with code 3.
             UpdateDeviceFirmwareErrorType errorType = (UpdateDeviceFirmwareErrorType)r.ReadByte();
 
-            if (errorType != UpdateDeviceFirmwareErrorType.NoError)
+            if (errorType != UpdateDeviceFirmwareErrorType.UpdateStarted)
                 throw new BadResponseException(I18NStringKey.Link_Passthru_Error,
                     (int)errorType, typeof(UpdateDeviceFirmwareErrorType));
             // Only reached on NoError, so the boxed result is always
@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// </summary>
         public override Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.IncomingCommandValue UnmarshalData(Belridor.Gulliver.Infrastructure.CommunicationFramework.Message.MessageHeader messageHeader, GulliverProtocolReader reader)
         {
-            var result = new Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.IncomingCommandValue(new Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.IncomingCommandIdentifier(Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.IncomingCommandType.DeviceLinkSelfIdentifyRF, messageHeader));
+            var result = new Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.IncomingCommandValue(new Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.IncomingCommandIdentifier(Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.IncomingCommandType.DeviceLinkRFComponentSelfIdentify, messageHeader));
             result.AddParameters(Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.ParameterTypeInIncomingCommandParametersDictionary.ProcessorNumber, reader.ReadByte());
             result.AddParameters(Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.ParameterTypeInIncomingCommandParametersDictionary.LinkNumber, reader.ReadByte());
             result.AddParameters(Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.ParameterTypeInIncomingCommandParametersDictionary.SerialNumberOfDevice, reader.ReadUInt32());

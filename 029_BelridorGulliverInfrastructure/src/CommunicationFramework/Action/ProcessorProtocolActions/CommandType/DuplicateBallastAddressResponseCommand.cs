@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             byte status = reader.ReadByte();
 
             // The result is built only after all 12 bytes have been read.
-            var incomingCommand = new IncomingCommandValue(new IncomingCommandIdentifier(IncomingCommandType.DuplicateBallastAddressResponse, messageHeader));
+            var incomingCommand = new IncomingCommandValue(new IncomingCommandIdentifier(IncomingCommandType.DuplicateBallastAddresses, messageHeader));
 
             incomingCommand.AddParameters(ParameterTypeInIncomingCommandParametersDictionary.ProcessorNumber, processorNumber);
             incomingCommand.AddParameters(ParameterTypeInIncomingCommandParametersDictionary.LinkNumber, linkNumber);

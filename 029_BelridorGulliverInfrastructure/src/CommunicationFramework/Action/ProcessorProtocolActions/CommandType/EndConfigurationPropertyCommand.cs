@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         public override IncomingCommandValue UnmarshalData(MessageHeader messageHeader, GulliverProtocolReader reader)
         {
             // Basic IncomingCommandValue
-            var incomingCommand = new IncomingCommandValue(new IncomingCommandIdentifier(IncomingCommandType.EndConfigurationProperties, messageHeader));
+            var incomingCommand = new IncomingCommandValue(new IncomingCommandIdentifier(IncomingCommandType.EndConfigurationProperty, messageHeader));
 
             // The count also overwrites the instance field. An instance reused across messages
             // therefore holds only the last count read.

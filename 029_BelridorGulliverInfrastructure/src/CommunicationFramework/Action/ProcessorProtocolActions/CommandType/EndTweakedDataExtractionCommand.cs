@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             IncomingCommandValue tweakedDataExtractionStatusCommand = new IncomingCommandValue(
                                     new IncomingCommandIdentifier(
-                                    IncomingCommandType.TweakedDataExtractionStatus,
+                                    IncomingCommandType.EndTweakedDataExtraction,
                                     messageHeader));
             // The body is exactly one UInt32, stored under DataFileSize; nothing after it is
             // consumed.

@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             // that follows is a single byte.
             IncomingCommandValue firmwareupgradeErrorCommandvalue = new IncomingCommandValue(
                               new IncomingCommandIdentifier(
-                              IncomingCommandType.FirmwareUpgradeErrorReponse,
+                              IncomingCommandType.FirmwareUpgradeError,
                               messageHeader));             
 
             // The byte is cast without a range check, so a value such as 0x09 that matches no

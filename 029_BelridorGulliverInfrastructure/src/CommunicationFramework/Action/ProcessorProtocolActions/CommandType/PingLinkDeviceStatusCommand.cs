@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             IncomingCommandValue pingResponseCommand = new IncomingCommandValue(
                                                 new IncomingCommandIdentifier(
-                                                IncomingCommandType.PingLinkDeviceResponse,
+                                                IncomingCommandType.PingLinkDeviceStatus,
                                                 messageHeader));
             // The body order mirrors MarshalPayload: 4-byte id, 2-byte type, 1-byte status.
             pingResponseCommand.AddParameters(ParameterTypeInIncomingCommandParametersDictionary.ObjectId, reader.ReadUInt32());

@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             IncomingCommandValue queryBallastResponseCommand = new IncomingCommandValue(
                                 new IncomingCommandIdentifier(
-                                IncomingCommandType.QueryBallastProperties,
+                                IncomingCommandType.QueryBallastPropertyResponse,
                                 messageHeader));
             queryBallastResponseCommand.AddParameters(ParameterTypeInIncomingCommandParametersDictionary.ProcessorNumber,
                 reader.ReadByte());

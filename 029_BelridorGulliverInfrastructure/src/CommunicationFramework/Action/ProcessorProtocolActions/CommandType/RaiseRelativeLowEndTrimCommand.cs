@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             // The result is tagged with an incoming type and the received header; the payload
             // itself is a single status word.
-            IncomingCommandValue rv = new IncomingCommandValue(new IncomingCommandIdentifier((IncomingCommandType)Command.IncomingCommandType.DblClickHourDigitChanged, messageHeader));
+            IncomingCommandValue rv = new IncomingCommandValue(new IncomingCommandIdentifier(IncomingCommandType.RaiseRelativeLowEndTrim, messageHeader));
 
             // Reads exactly two bytes. If the payload is shorter, the reader's own error surfaces
             // here.

@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             // The operation value is narrowed to 16 bits so the incoming frame can be matched to
             // this parser.
-            return (UInt16)Operation.ReportDeviceNotInDatabaseInfo;
+            return (UInt16)Operation.ReportDeviceNotInDatabase;
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             // The operation value is narrowed to 16 bits so the incoming frame can be matched to
             // this parser.
-            return (UInt16)Operation.ReportDeviceTransferInfo;
+            return (UInt16)Operation.ReportDeviceTransferStatus;
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             try
             {
                 // The result is tagged as a ReportDeviceTransfer report with the received header.
-                IncomingCommandValue rv = new IncomingCommandValue(new IncomingCommandIdentifier((IncomingCommandType)IncomingCommandType.ReportDeviceTransfer, messageHeader));
+                IncomingCommandValue rv = new IncomingCommandValue(new IncomingCommandIdentifier((IncomingCommandType)IncomingCommandType.ReportDeviceTransferStatus, messageHeader));
                 // The link number is the first byte and is stored as a raw byte.
                 rv.AddParameters(ParameterTypeInIncomingCommandParametersDictionary.LinkNumber, reader.ReadByte());
                 // Enum.ToObject does not validate, so a byte with no LinkTransferStatus member is

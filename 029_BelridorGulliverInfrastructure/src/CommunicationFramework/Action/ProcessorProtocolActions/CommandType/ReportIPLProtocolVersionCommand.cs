@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             // The result is tagged as a ReportIPLProtocolInfo report with the received header. The
             // payload is exactly 8 bytes, read major first.
-            IncomingCommandValue rv = new IncomingCommandValue(new IncomingCommandIdentifier((IncomingCommandType)IncomingCommandType.ReportIPLProtocolInfo, messageHeader));
+            IncomingCommandValue rv = new IncomingCommandValue(new IncomingCommandIdentifier((IncomingCommandType)IncomingCommandType.ReportIPLProtocolVersion, messageHeader));
             // Convert.ToInt32 on a uint is checked, so a major version of 0x80000000 or above
             // throws OverflowException instead of wrapping negative.
             int iplMajorVersion = Convert.ToInt32(reader.ReadUInt32());

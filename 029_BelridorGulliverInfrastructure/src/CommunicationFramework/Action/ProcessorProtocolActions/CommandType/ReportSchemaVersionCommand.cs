@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             // The identifier ties the decoded value to the SchemaVersion incoming type and to the
             // header it arrived with, so the value can be routed by both.
-            IncomingCommandIdentifier incomingCommandIdentifier = new IncomingCommandIdentifier(IncomingCommandType.SchemaVersion, messageHeader);
+            IncomingCommandIdentifier incomingCommandIdentifier = new IncomingCommandIdentifier(IncomingCommandType.ReportSchemaVersion, messageHeader);
             IncomingCommandValue incomingCommandValue = new IncomingCommandValue(incomingCommandIdentifier);
 
             // The version is read as four bytes into an unsigned 32-bit value, so the incoming

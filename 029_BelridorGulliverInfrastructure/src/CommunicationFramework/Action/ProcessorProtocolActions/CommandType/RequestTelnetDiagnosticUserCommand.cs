@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// <returns></returns>
         public override IncomingCommandValue UnmarshalData(MessageHeader messageHeader, GulliverProtocolReader reader)
         {
-            IncomingCommandIdentifier incomingCommandIdentifier = new IncomingCommandIdentifier(IncomingCommandType.TelnetDiagnosticUser, messageHeader);
+            IncomingCommandIdentifier incomingCommandIdentifier = new IncomingCommandIdentifier(IncomingCommandType.RequestTelnetDiagnosticUser, messageHeader);
             IncomingCommandValue incomingCommandValue = new IncomingCommandValue(incomingCommandIdentifier);
 
             // Each string is prefixed by one length byte, so neither value can exceed 255

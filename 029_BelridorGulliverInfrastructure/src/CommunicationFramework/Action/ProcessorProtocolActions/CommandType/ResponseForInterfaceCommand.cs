@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             // The incoming value is tagged as ResponseForInterface so it can be routed apart from
             // other incoming commands.
-            IncomingCommandIdentifier incomingCommandIdentifier = new IncomingCommandIdentifier(IncomingCommandType.ResponseForInterface, messageHeader);
+            IncomingCommandIdentifier incomingCommandIdentifier = new IncomingCommandIdentifier(IncomingCommandType.ResponseForInterfaceAddress, messageHeader);
             IncomingCommandValue incomingCommandValue = new IncomingCommandValue(incomingCommandIdentifier);
             // The four bytes are read in fixed order: processor, link, interface, then error. A
             // payload shorter than four bytes fails on the read.

@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             // Only the first two bytes of the reply are read, as a 16-bit status cast to
             // SendSystemFileResponse.
             SendSystemFileResponse response = (SendSystemFileResponse)(GulliverProtocolReader.CreateReader(buffer).ReadUInt16());
-            if (response != SendSystemFileResponse.ACK)
+            if (response != SendSystemFileResponse.Ok)
             {
                 // The numeric code and the enum type go into the exception so the failure message
                 // can name the status received.

@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             // The incoming value is tagged TweakedDataFileSize so it can be told apart from the
             // data blocks that share this extraction flow.
-            IncomingCommandIdentifier incomingCommandIdentifier = new IncomingCommandIdentifier(IncomingCommandType.TweakedDataFileSize, messageHeader);
+            IncomingCommandIdentifier incomingCommandIdentifier = new IncomingCommandIdentifier(IncomingCommandType.StartTweakedDataExtraction, messageHeader);
             IncomingCommandValue incomingCommandValue = new IncomingCommandValue(incomingCommandIdentifier);
 
             // The size is read as four bytes into a uint and stored under the DataFileSize key.

@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             // Tagging the value TweakedDataBlock keeps blocks apart from the file-size
             // announcement of the same extraction.
-            IncomingCommandIdentifier incomingCommandIdentifier = new IncomingCommandIdentifier(IncomingCommandType.TweakedDataBlock, messageHeader);
+            IncomingCommandIdentifier incomingCommandIdentifier = new IncomingCommandIdentifier(IncomingCommandType.TweakedObjectDataBlock, messageHeader);
             IncomingCommandValue incomingCommandValue = new IncomingCommandValue(incomingCommandIdentifier);
 
             // The block number comes first as four bytes, so it must be read before the data.

@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             // The header and event id are set before the base read, and ObjectId and ObjectType
             // are used only after it, so this order must be kept.
             MessageHeader = messageHeader;
-            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.EventAction.ProcessorEventIdType.CordlessWakeupPressEvent;
+            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.EventAction.ProcessorEventIdType.CordlessWakeupPressEvent;
             UnmarshalEventActionData(reader);
             ActivityIdentifier activityIdentifier = new ActivityIdentifier(ObjectId, ObjectType, ActivityType.CordlessWakeupPress);
             ActivityValue = new ActivityValue(activityIdentifier);

@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
                 throw new BelridorInvalidArgumentException(I18NStringKey.InvalidArgumentExceptionWithArgument, "reader");
             }
             MessageHeader = messageHeader;
-            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.EventAction.ProcessorEventIdType.CordlessWakeupReleaseEvent;
+            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.EventAction.ProcessorEventIdType.CordlessWakeupReleaseEvent;
             UnmarshalEventActionData(reader);
             ActivityIdentifier activityIdentifier = new ActivityIdentifier(ObjectId, ObjectType, ActivityType.CordlessWakeupRelease);
             ActivityValue = new ActivityValue(activityIdentifier);

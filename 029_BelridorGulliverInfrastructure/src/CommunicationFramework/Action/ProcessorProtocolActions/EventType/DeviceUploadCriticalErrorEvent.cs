@@ -110,7 +110,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             MessageHeader = messageHeader;
             // The event id is fixed to DeviceUploadCriticalError before the base read, and
             // ObjectId and ObjectType are used only after it.
-            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.EventAction.ProcessorEventIdType.DeviceUploadCriticalError;
+            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.EventAction.ProcessorEventIdType.DeviceUploadCriticalError;
             UnmarshalEventActionData(reader);
             // The cast accepts any byte: 0x03 gives MoreThanOneGPDGroup, but 0x0A stays the
             // unnamed value 10 rather than becoming UnknownError, so code switching on the result

@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             MessageHeader = messageHeader;
             // The event id is set before the base read and ObjectId and ObjectType are used only
             // after it; keep this order when adding fields.
-            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.EventAction.ProcessorEventIdType.DeviceUploadProgrammingError;
+            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.EventAction.ProcessorEventIdType.DeviceUploadProgrammingError;
             UnmarshalEventActionData(reader);
             // Example: 0x04 gives AdvancedToggleOffStateIgnored, while 0x09 is not listed and
             // stays as the unnamed value 9 rather than mapping to UnknownError.

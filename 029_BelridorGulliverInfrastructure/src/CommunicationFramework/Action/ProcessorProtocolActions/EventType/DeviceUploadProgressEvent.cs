@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
                 throw new BelridorInvalidArgumentException(I18NStringKey.InvalidArgumentExceptionWithArgument, "reader");
             }
             MessageHeader = messageHeader;
-            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.EventAction.ProcessorEventIdType.DeviceUploadProgress;
+            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.EventAction.ProcessorEventIdType.DeviceUploadProgress;
             UnmarshalEventActionData(reader);
             // The read order is fixed at two bytes, then status, then type; swapping the last two
             // would mislabel every message because both are single bytes.

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             }
             MessageHeader = messageHeader;
             // The event id is set before the base read, as in the other event actions.
-            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.EventAction.ProcessorEventIdType.IPAnnouncementEvent;
+            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.EventAction.ProcessorEventIdType.IPAnnouncementEvent;
             UnmarshalEventActionData(reader);
             // The address is kept as four raw bytes in wire order; nothing here converts it to an
             // IPAddress object or a dotted string, so consumers must do that.

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             MessageHeader = messageHeader;
             // Setting the event id before the base read and using ObjectId and ObjectType only
             // after it keeps this in step with the other event actions.
-            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.EventAction.ProcessorEventIdType.IntegrationCommandEvent;
+            ProcessorEventId = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.EventAction.ProcessorEventIdType.IntegrationCommandEvent;
             UnmarshalEventActionData(reader);
             // The cast takes any byte without checking it against the named Direction values, so
             // unknown codes pass through as unnamed members.

@@ -21,6 +21,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
     [BelridorLogging]
     public class SftpSenderManager
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region Instance management
         /// <summary>
         ///  delegate for the upload status change event handler

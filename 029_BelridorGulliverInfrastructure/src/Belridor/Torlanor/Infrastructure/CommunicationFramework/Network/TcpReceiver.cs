@@ -39,6 +39,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
     [BelridorLogging]
     public class TcpReceiver : ITcpReceiver, IReactorObserver
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region member variables
 
         /// <summary>
@@ -661,9 +664,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
 
         private void RemoveIPLHandlers()
         {
-            if (handlers.ContainsKey(BelridorProtocol.Ipl))
+            if (handlers.ContainsKey(BelridorProtocol.IPL))
             {
-                handlers.Remove(BelridorProtocol.Ipl);
+                handlers.Remove(BelridorProtocol.IPL);
             }
         }
 

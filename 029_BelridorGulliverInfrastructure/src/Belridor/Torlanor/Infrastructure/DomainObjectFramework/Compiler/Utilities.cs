@@ -316,7 +316,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
             // returned, otherwise the 3000 constant.
             get
             {
-                if (!TorlanorConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
+                if (!GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                 {
                     return DefaultPowerOnLevelCCTForQuantum;
                 }

@@ -1,0 +1,20 @@
+/*
+ * String table BelridorStrings: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form: each member is the string key of its own name. Only the members that the
+ * callers name are listed; they are I18NStringKey values, so the exceptions that take them translate them.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class BelridorStrings
+    {
+        public static readonly I18NStringKey DiskFullFirmwareDownload = "DiskFullFirmwareDownload";
+        public static readonly I18NStringKey InvalidFirmwareFile = "InvalidFirmwareFile";
+        public static readonly I18NStringKey UnableAccessFirmwareUpdateServer = "UnableAccessFirmwareUpdateServer";
+        public static readonly I18NStringKey UnableAccessInternet = "UnableAccessInternet";
+        public static readonly I18NStringKey UnableToAccessInternetEthernet = "UnableToAccessInternetEthernet";
+        public static readonly I18NStringKey UnableToAccessInternetTimeout = "UnableToAccessInternetTimeout";
+        public static readonly I18NStringKey UnableToDownloadFirmwareFile = "UnableToDownloadFirmwareFile";
+        public static readonly I18NStringKey UnableToDownloadFirmwareFileServerIssue = "UnableToDownloadFirmwareFileServerIssue";
+        public static readonly I18NStringKey UnauthorizedAccessFirmwareDirectory = "UnauthorizedAccessFirmwareDirectory";
+    }
+}

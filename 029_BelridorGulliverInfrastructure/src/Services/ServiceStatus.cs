@@ -1,0 +1,13 @@
+/*
+ * State of a cloud service as the shade validation manager reports it. Absent from the first commit;
+ * the members are the ones that ShadeValidationServiceManager sets.
+ */
+namespace Belridor.Gulliver.Infrastructure.Services
+{
+    public enum ServiceStatus
+    {
+        Disabled,
+        Enabled,
+        NoInternet,
+    }
+}

@@ -1,0 +1,18 @@
+/*
+ * Result of a shade validation. Absent from the first commit; the members are the ones that
+ * ShadeValidationResultDetail returns and ShadeValidationStateExtensionMethods ranks, Unknown first,
+ * so an unset state reads as Unknown.
+ */
+namespace Belridor.Gulliver.Infrastructure.Services
+{
+    public enum ShadeValidationState
+    {
+        Unknown,
+        Valid,
+        ValidWithNotices,
+        ValidWithWarnings,
+        Invalid,
+        ValidationNotSupported,
+        WithoutFabric,
+    }
+}
