@@ -26,5 +26,15 @@ namespace Belridor.Gulliver.Infrastructure
         /// Gets the channels.
         /// </summary>
         public ChannelTypes ChannelTypes { get; }
+
+        /// <summary>
+        /// Whether the member is offered on a channel of the signed-in user (TypeSafeEnum asks this
+        /// for its values): a member without the attribute is offered on every channel.
+        /// </summary>
+        public static bool IsValidForCurrentChannelType(System.Reflection.MemberInfo member)
+        {
+            var attribute = (ChannelAttribute)GetCustomAttribute(member, typeof(ChannelAttribute));
+            return attribute == null || UserManager.Instance.GetCurrentUser().ChannelTypes.HasChannel(attribute.ChannelTypes);
+        }
     }
 }

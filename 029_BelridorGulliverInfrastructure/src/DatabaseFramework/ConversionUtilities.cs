@@ -15,7 +15,6 @@ using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.InfoObjects;
 
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework

@@ -8,8 +8,12 @@
  * Reading falls back to the default when the file is missing, unreadable or deserializes to null.
  * A successful write raises PropertyChanged with the member name.
  */
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using System.ComponentModel;
+using System.IO;
+using Newtonsoft.Json;
 namespace Belridor.Gulliver.Infrastructure.NonProductSpecificGlobalPreferences;
 
 /// <summary>
@@ -50,6 +54,9 @@ internal class NonProductSpecificGlobalPreferenceInfoAttribute : Attribute
 [BelridorLogging]
 public class NonProductSpecificGlobalPreferenceManager : INonProductSpecificGlobalPreferenceManager, INotifyPropertyChanged
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     private readonly string nonProductSpecificGlobalPreferencesDirectoryPath;
 
     private const string nonProductSpecificGlobalPreferencesDirName = "NonProductSpecificGlobalPreferences";

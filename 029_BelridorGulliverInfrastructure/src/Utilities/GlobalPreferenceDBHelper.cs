@@ -7,6 +7,7 @@
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using FM = Belridor.Gulliver.CoreInfrastructure.FileManager;
 using Path = System.IO.Path;
+using File = System.IO.File;
 
 namespace Belridor.Gulliver.Infrastructure.Utilities;
 

@@ -10,9 +10,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
 {
     public static class PasswordHasher
     {
-        public static byte[] GenerateSalt(int length)
+        public static byte[] GenerateSalt(uint length)
         {
-            return RandomNumberGenerator.GetBytes(length);
+            return RandomNumberGenerator.GetBytes((int)length);
         }
     }
 }

@@ -390,7 +390,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
                     this.userGuid = value;
                     // The service is fetched from the factory on every change. The field is
                     // updated first, so the pushed value is the new one.
-                    FeatureFlagServiceFactory.GetService().SetProperty(SystemPropertyType.Guid, userGuid);
+                    FeatureFlagServiceFactory.GetService().SetProperty(SystemPropertyType.UserGuid, userGuid);
                     // FullName is read at this point, so if the names are set later the log shows
                     // only a space or a partial name.
                     Log.LogInformation("GUID of User: {FullName} is set on Feature flag server.", FullName);

@@ -339,7 +339,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
             string ssoFilePath = Path.Combine(GulliverConfiguration.Instance.GetFolderPathForGlobalReferenceDB(), userInformationFilename);
             try
             {
-                if (!File.Exists(ssoFilePath) && GulliverConfiguration.Instance.ProductType == ProductType.Designer)
+                if (!File.Exists(ssoFilePath) && GulliverConfiguration.Instance.ProductType.IsDesignToolProduct())
                 {
                     if (GulliverCoreConfiguration.Instance.VerifyIfLoggedInUserNameIsValid())
                     {

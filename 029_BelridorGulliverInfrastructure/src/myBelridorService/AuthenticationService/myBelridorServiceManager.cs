@@ -177,6 +177,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationServi
                 // not an IEnumerable<int>, and either case triggers a server fetch.
                 if (!(myBelridorServiceCache.Get(countryIdsWithGDPROnKey) is IEnumerable<int> countryIdsWithGDPROn))
                 {
+                    countryIdsWithGDPROn = null;
                     try
                     {
                         var headers = CreateRequestHeaders();
