@@ -275,7 +275,7 @@ namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
         /// </summary>
         /// <param name="target"></param>
         /// <param name="runAuditRules"></param>
-        public void PostValidate(IDomainObject target, bool runAuditRules)
+        public void PostValidate(IDomainObject target, bool runAuditRules = false)
         {
             // byte.MaxValue cast to BusinessRuleSeverity sets all eight low bits. Every audit rule
             // whose severity lies in those bits therefore passes the mask.

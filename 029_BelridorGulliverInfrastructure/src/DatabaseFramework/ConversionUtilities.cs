@@ -22,6 +22,9 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
     [BelridorLogging]
     static class ConversionUtilities
     {
+        private static Microsoft.Extensions.Logging.ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region Constant
 
         /// <summary>

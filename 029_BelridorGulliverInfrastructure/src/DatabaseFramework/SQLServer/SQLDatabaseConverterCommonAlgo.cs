@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer
 
             // The connection is disposed at the end of this block, after commit or rollback, and
             // also when an exception escapes.
-            using (IDBConnection connection = dbConversionInformation.CreateNewOpenConnectionWithOptionalTransaction())
+            using (System.Data.IDbConnection connection = dbConversionInformation.CreateNewOpenConnectionWithOptionalTransaction())
             {
                 // These two locals carry a caught failure out of the catch blocks, so rollback and
                 // the wrapped exception are handled in one place below.

@@ -72,11 +72,8 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer
         /// <returns>true/false: true indicate successfully executed</returns>
         public static bool ExecuteNonQueryUsingSQLConnWithRollBack(SqlConnection sqlConn, string script, out System.Exception errorException)
         {
-            // An out parameter must be assigned, and passing it on by ref needs a definitely
-            // assigned variable, so it starts as null. It stays null unless the executer stores an
-            // exception in it.
-            errorException = null;
-            return ((IQueryExecuter)new SQLServerQueryExecuter()).ExecuteNonQueryUsingSQLConnWithRollBack(sqlConn, script, ref errorException);
+            // The executer assigns the out parameter: null on success, the failure otherwise.
+            return ((IQueryExecuter)new SQLServerQueryExecuter()).ExecuteNonQueryUsingSQLConnWithRollBack(sqlConn, script, out errorException);
         }
 
         #endregion // Static method declarations

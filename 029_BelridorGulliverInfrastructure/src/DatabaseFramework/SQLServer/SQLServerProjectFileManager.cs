@@ -353,7 +353,7 @@ internal class SQLServerProjectFileManager : ProjectFileManagerBase, IProjectFil
             try
             {
                 Log.LogInformation("Start Unzip Project File | fileName : {FileName} | DirectoryName : {DirectoryName}", projectFileName, tempDirectory.DirectoryName);
-                ProjectFileManagerBase.Unzip(projectFileName, tempDirectory.DirectoryName);
+                this.Unzip(projectFileName, tempDirectory.DirectoryName);
                 Log.LogInformation("Finish Unzip Project File | fileName : {FileName} | DirectoryName : {DirectoryName}", projectFileName, tempDirectory.DirectoryName);
             }
             catch (Exception ex)

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
         /// <param name ="message">Error message which has to be logged</param>
         /// <param name ="innerException">Inner exception generated</param>
         /// <param name ="transactionState">State of the transaction</param>
-        public BelridorDatabaseException(string message, Exception innerException, ExceptionSeverity severity, TransactionState transactionState)
+        public BelridorDatabaseException(string message, Exception innerException, ExceptionSeverity severity, TransactionState transactionState = TransactionState.Unknown)
             : base(message, innerException, severity)
         {
             // The state is fixed here, because the TransactionState property has no setter.

@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         /// <param name="locale">the locale that the value should be retrieved for.  Will default to CurrentUICulture if null is passed in.</param>
         /// <returns>the specified value of a standard MES enum (i.e.  "cat" or "dog" instead of "enterprise.cat" or consumer.dog)</returns>
         [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
-        public static string GetValueString(Enum enumValue, CultureInfo locale = null)
+        public static string GetValueString(this Enum enumValue, CultureInfo locale = null)
         {
             return GetValueString(enumValue, typeof(I18NInformationAttribute), locale);
         }

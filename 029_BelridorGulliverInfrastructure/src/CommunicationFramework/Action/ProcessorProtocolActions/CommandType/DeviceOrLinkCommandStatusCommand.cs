@@ -76,37 +76,37 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// </summary>
         public enum ErrorCode
         {
-            [I18NInformation(I18NStringKey.StatusOk)]
+            [I18NInformation(nameof(I18NStringKey.StatusOk))]
             StatusOk = 0,
 
-            [I18NInformation(I18NStringKey.Device_Status_DeviceNotInDatabase)]
+            [I18NInformation(nameof(I18NStringKey.Device_Status_DeviceNotInDatabase))]
             DeviceNotInDatabase = 1,
 
-            [I18NInformation(I18NStringKey.Device_Status_DeviceExistsWithConflict)]
+            [I18NInformation(nameof(I18NStringKey.Device_Status_DeviceExistsWithConflict))]
             DeviceExistsWithConflict = 2,
 
-            [I18NInformation(I18NStringKey.Device_Status_CannotReaddressDevice)]
+            [I18NInformation(nameof(I18NStringKey.Device_Status_CannotReaddressDevice))]
             CannotReaddressDevice = 3,
 
-            [I18NInformation(I18NStringKey.Device_Status_DeviceAddressingInProgress)]
+            [I18NInformation(nameof(I18NStringKey.Device_Status_DeviceAddressingInProgress))]
             DeviceAddressingInProgress = 4,
 
-            [I18NInformation(I18NStringKey.Device_Status_DeviceAlreadyAssigned)]
+            [I18NInformation(nameof(I18NStringKey.Device_Status_DeviceAlreadyAssigned))]
             DeviceAlreadyAssigned = 5,
 
-            [I18NInformation(I18NStringKey.Device_Status_DatabaseAccessFailure)]
+            [I18NInformation(nameof(I18NStringKey.Device_Status_DatabaseAccessFailure))]
             DatabaseAccessFailure = 6,
 
-            [I18NInformation(I18NStringKey.Device_Status_DeviceFailedToAck)]
+            [I18NInformation(nameof(I18NStringKey.Device_Status_DeviceFailedToAck))]
             DeviceFailedToAck = 7,
 
-            [I18NInformation(I18NStringKey.DefenseFailedAddressReassigned)]
+            [I18NInformation(nameof(I18NStringKey.DefenseFailedAddressReassigned))]
             SubnetOrChannelFailed = 8,
 
-            [I18NInformation(I18NStringKey.DefenseFailedAddressReassigned)]
+            [I18NInformation(nameof(I18NStringKey.DefenseFailedAddressReassigned))]
             SubnetDefenseFailed = 9,
 
-            [I18NInformation(I18NStringKey.Device_Status_Unknown)]
+            [I18NInformation(nameof(I18NStringKey.Device_Status_Unknown))]
             Unknown = 0xFF
         }
 
@@ -186,7 +186,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             var lm = VisualIdManager.GetManager().GetI18NManager();
 
-            var result = new IncomingCommandValue(new IncomingCommandIdentifier(IncomingCommandType.DeviceLinkCommandStatus, messageHeader));
+            var result = new IncomingCommandValue(new IncomingCommandIdentifier(IncomingCommandType.DeviceOrLinkCommandStatus, messageHeader));
 
             Byte processorNumber = reader.ReadByte();
             result.AddParameters(ParameterTypeInIncomingCommandParametersDictionary.ProcessorNumber, processorNumber);

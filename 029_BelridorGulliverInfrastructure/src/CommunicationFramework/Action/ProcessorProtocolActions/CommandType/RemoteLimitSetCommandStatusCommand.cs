@@ -116,12 +116,12 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// <returns>IncomingCommandValue.</returns>
         public override IncomingCommandValue UnmarshalData(MessageHeader messageHeader, GulliverProtocolReader reader)
         {
-            VisualIdManager manager = VisualIdManager.GetManager();
+            IVisualIdManager manager = VisualIdManager.GetManager();
             manager.GetI18NManager();
 
             // The result is tagged as a RemoteLimitSetCommandStatus report together with the
             // received header.
-            IncomingCommandValue rv = new IncomingCommandValue(new IncomingCommandIdentifier((IncomingCommandType)Command.IncomingCommandType.RemoteLimitSetCommandStatus, messageHeader));
+            IncomingCommandValue rv = new IncomingCommandValue(new IncomingCommandIdentifier((IncomingCommandType)IncomingCommandType.RemoteLimitSetCommandStatus, messageHeader));
 
             // The processor number is stored as a raw byte. The reads below must keep the sender's
             // order: processor, link, command, status.
@@ -175,43 +175,43 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             /// <summary>
             ///     RemoteLimitSetModeActive=0.
             /// </summary>
-            [ValueDescription(I18NStringKey.RemoteLimitSetModeActive)]
+            [ValueDescription(nameof(I18NStringKey.RemoteLimitSetModeActive))]
             RemoteLimitSetModeActive = 0,
 
             /// <summary>
             ///     RemoteLimitSetModeIdle=1.
             /// </summary>
-            [ValueDescription(I18NStringKey.RemoteLimitSetModeIdle)]
+            [ValueDescription(nameof(I18NStringKey.RemoteLimitSetModeIdle))]
             RemoteLimitSetModeIdle = 1,
 
             /// <summary>
             ///     RemoteLimitOpenCloseSetSuccessfully=2.
             /// </summary>
-            [ValueDescription(I18NStringKey.RemoteLimitOpenCloseSetSuccessfully)]
+            [ValueDescription(nameof(I18NStringKey.RemoteLimitOpenCloseSetSuccessfully))]
             RemoteLimitOpenCloseSetSuccessfully = 2,
 
             /// <summary>
             ///     RemoteLimitSetModeTimeoutExit=3.
             /// </summary>
-            [ValueDescription(I18NStringKey.RemoteLimitSetModeTimeoutExit)]
+            [ValueDescription(nameof(I18NStringKey.RemoteLimitSetModeTimeoutExit))]
             RemoteLimitSetModeTimeoutExit = 3,
 
             /// <summary>
             ///     RemoteLimitSetModeNotActive=4.
             /// </summary>
-            [ValueDescription(I18NStringKey.RemoteLimitSetModeNotActive)]
+            [ValueDescription(nameof(I18NStringKey.RemoteLimitSetModeNotActive))]
             RemoteLimitSetModeNotActive = 4,
 
             /// <summary>
             ///     SystemNotGUIProgrammed = 5.
             /// </summary>
-            [ValueDescription(I18NStringKey.SystemNotGUIProgrammed)]
+            [ValueDescription(nameof(I18NStringKey.SystemNotGUIProgrammed))]
             SystemNotGUIProgrammed = 5,
 
             /// <summary>
             ///     LinkNotIdle = 6.
             /// </summary>
-            [ValueDescription(I18NStringKey.LinkNotIdle)]
+            [ValueDescription(nameof(I18NStringKey.LinkNotIdle))]
             LinkNotIdle = 6,
 
             /// <summary>

@@ -45,9 +45,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             UnmarshalEventActionData(reader);
             ActivityIdentifier activityIdentifier = new ActivityIdentifier(ObjectId, ObjectType, ActivityType.CordlessWakeupPress);
             ActivityValue = new ActivityValue(activityIdentifier);
-            // The parameter holds the numeric value of the string key, not text, and the record is
-            // kept in ActivityValue as well as returned.
-            ActivityValue.AddParameters(ParameterTypeInActivityParametersDictionary.User, (Int32)(I18NStringKey.CordlessWakeupPress));
+            // The parameter holds the string key's text, as the other events' user parameters do,
+            // and the record is kept in ActivityValue as well as returned.
+            ActivityValue.AddParameters(ParameterTypeInActivityParametersDictionary.User, I18NStringKey.CordlessWakeupPress.ToString());
             return ActivityValue;
         }
     }

@@ -46,8 +46,8 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             UnmarshalEventActionData(reader);
             ActivityIdentifier activityIdentifier = new ActivityIdentifier(ObjectId, ObjectType, ActivityType.CordlessWakeupRelease);
             ActivityValue = new ActivityValue(activityIdentifier);
-            // Stores the key's integer value rather than a string.
-            ActivityValue.AddParameters(ParameterTypeInActivityParametersDictionary.User, (Int32)(I18NStringKey.CordlessWakeupPress));
+            // Stores the key's text, as the other events' user parameters do.
+            ActivityValue.AddParameters(ParameterTypeInActivityParametersDictionary.User, I18NStringKey.CordlessWakeupPress.ToString());
             return ActivityValue;
         }
     }
