@@ -49,6 +49,10 @@ namespace Belridor.DeviceIP.StandIns
             catch (ObjectDisposedException)
             {
             }
+            catch (InvalidOperationException)
+            {
+                // Stopped before or while waiting for a connection: the listener is gone.
+            }
         }
 
         private void Serve(NetworkStream stream)
