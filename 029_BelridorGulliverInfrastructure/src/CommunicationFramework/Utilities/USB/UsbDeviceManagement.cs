@@ -207,7 +207,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Utilities.USB
         /// False if the pathname doesn't match, or on error.
         /// </returns>
         internal Boolean DeviceNameMatch(
-            Message m,
+            System.Windows.Forms.Message m,
             String mydevicePathName)
         {
             // Expects m to be a WM_DEVICECHANGE message whose LParam points to a device broadcast
