@@ -108,16 +108,20 @@ namespace Belridor.Services.Core.MQTTFramework
             this.strategy = strategy;
             // Without a sequencer, a default one is built on the dispatcher of the thread that
             // creates the client.
-            this.sequencer = workSequencer ?? new DefaultWorkSequencer(Dispatcher.CurrentDispatcher);
+            this.sequencer = workSequencer ?? CreateDispatcherWorkSequencer();
             cancellationTokenSource = new CancellationTokenSource();
         }
+
+        // Out of line, so that the constructor compiles where WPF's WindowsBase is absent.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static IWorkSequencer CreateDispatcherWorkSequencer() => new DefaultWorkSequencer(Dispatcher.CurrentDispatcher);
         #region Properties
 
         /// <summary>
         /// Gets the type of the communication client.
         /// </summary>
         /// <returns>The type of the communication client - MQTT</returns>
-        public CommunicationClientType CommunicationClientType { get { return CommunicationClientType.MQTT; } }
+        public CommunicationClientType CommunicationClientType { get { return CommunicationClientType.MQTTCommunicationClient; } }
 
         /// <summary>
         /// Gets the connection status.

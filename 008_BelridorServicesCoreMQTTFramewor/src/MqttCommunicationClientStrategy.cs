@@ -140,13 +140,13 @@ namespace Belridor.Services.Core.MQTTFramework
                 // disconnect.
                 IConnectOptions connectOptions = MqttClientFactory.CreateConnectOptions(
                    clientIdentifier: mQTTConnectionParameters.ClientIdentifier,
-                   username: mQTTConnectionParameters.Username,
+                   userName: mQTTConnectionParameters.Username,
                    password: mQTTConnectionParameters.Password,
-                   timeout: MqttCommunicationClient.TimeoutInSeconds,
+                   keepAliveTime: MqttCommunicationClient.TimeoutInSeconds,
                    mQTTConnectionParameters.RequestTopic,
-                   qualityOfService: QualityOfService,
-                   lastWillMessage: GetLastWillMessage(),
-                   retainLastWill: false);
+                   willQualityOfService: QualityOfService,
+                   willMessage: GetLastWillMessage(),
+                   willRetain: false);
 
                 // Applied before Connect so that the connect timeout is in effect for this call.
                 SetProtocolBehaviour();

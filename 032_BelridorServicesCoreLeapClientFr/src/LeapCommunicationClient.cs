@@ -15,6 +15,7 @@ using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using System.Collections.Concurrent;
 using System.Net;
+using System.IO;
 using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Timers;
@@ -77,7 +78,7 @@ namespace Belridor.Services.Core.LeapClientFramework
         {
             // The default sequencer is bound to the dispatcher of the thread that constructs the
             // client.
-            WorkSequencer = workSequencer ?? new DefaultWorkSequencer(System.Windows.Threading.Dispatcher.CurrentDispatcher);
+            WorkSequencer = workSequencer ?? CreateDispatcherWorkSequencer();
 
             responseWaitHandle = WorkSequencer.CreatePendingTask();
             // IsConnected is checked only here, so a client that was not connected at construction
@@ -142,6 +143,10 @@ namespace Belridor.Services.Core.LeapClientFramework
             }
             return result;
         }
+
+        // Out of line, so that the constructor compiles where WPF's WindowsBase is absent.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static IWorkSequencer CreateDispatcherWorkSequencer() => new DefaultWorkSequencer(System.Windows.Threading.Dispatcher.CurrentDispatcher);
 
         private LAPStreamReader? GetLAPStreamReader()
         {
@@ -384,7 +389,7 @@ namespace Belridor.Services.Core.LeapClientFramework
 
         #region ICommunicationClient Implementation
 
-        public CommunicationClientType CommunicationClientType => CommunicationClientType.Leap;
+        public CommunicationClientType CommunicationClientType => CommunicationClientType.LeapCommunicationClient;
 
         public IPAddress? IPAddress => RemoteIpAddress;
 

@@ -87,7 +87,14 @@ namespace Belridor.Services.Core.LAPFramework
         /// Created on the constructing thread's dispatcher; a WorkSequencer init value replaces it
         /// and rebuilds the pending tasks.
         /// </summary>
-        IWorkSequencer workSequencer = new DefaultWorkSequencer(Dispatcher.CurrentDispatcher);
+        IWorkSequencer workSequencer = OperatingSystem.IsWindows() ? CreateDispatcherWorkSequencer() : null;
+
+        /// <summary>
+        /// The WPF Dispatcher exists on Windows only; elsewhere a WorkSequencer must be handed in.
+        /// Kept out of line so that the constructors compile where WindowsBase is absent.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static IWorkSequencer CreateDispatcherWorkSequencer() => new DefaultWorkSequencer(Dispatcher.CurrentDispatcher);
         /// <summary>
         /// Pending task a sender awaits for its reply; SetupPendingTasks leaves it incomplete, and
         /// the response handler resets it when a matching reply arrives.
@@ -275,13 +282,14 @@ namespace Belridor.Services.Core.LAPFramework
         }
 
         /// <summary>
-        /// Waits on the semaphore, then returns the handle from locker.Use(); the caller's using
-        /// block disposes that handle.
+        /// Waits on the semaphore, then takes locker.Use(); when the caller's using block disposes
+        /// the returned handle, the locker is completed and the semaphore released for the next.
         /// </summary>
         private async Task<IDisposable> LockAsync(SemaphoreSlim semaphore, IPendingTask locker)
         {
             await semaphore.WaitAsync();
-            return locker.Use();
+            IDisposable use = locker.Use();
+            return new DisposableHandle(() => { use.Dispose(); semaphore.Release(); });
         }
 
         private async Task<T> SendRequestAndGetBackResponseInternalAsync<T>(LeapCommandRequest request,
@@ -732,9 +740,9 @@ namespace Belridor.Services.Core.LAPFramework
         /// </summary>
         private void SetupPendingTasks()
         {
-            this.responseWaitHandle = workSequencer.CreatePendingTask();
-            this.responseReceivedLocker = workSequencer.CreatePendingTask();
-            this.sendRequestLocker = workSequencer.CreatePendingTask();
+            this.responseWaitHandle = workSequencer?.CreatePendingTask() ?? new PendingTask();
+            this.responseReceivedLocker = workSequencer?.CreatePendingTask() ?? new PendingTask();
+            this.sendRequestLocker = workSequencer?.CreatePendingTask() ?? new PendingTask();
 
             this.responseReceivedLocker.Complete();
             this.sendRequestLocker.Complete();

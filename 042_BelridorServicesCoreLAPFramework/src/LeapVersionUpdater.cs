@@ -19,10 +19,14 @@ namespace Belridor.Services.Core.LAPFramework
     {
         private static ILogger<LeapVersionUpdater> Log => BelridorLogging<LeapVersionUpdater>.Log;
 
+        // Out of line, so that IsVersionUpdated compiles where WPF's WindowsBase is absent.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static IWorkSequencer CreateDispatcherWorkSequencer() => new DefaultWorkSequencer(Dispatcher.CurrentDispatcher);
+
         public static bool IsVersionUpdated(ICommunicationClient communicationClient, IWorkSequencer workSequencer = null)
         {
             // Without a sequencer, one is created on the calling thread's dispatcher.
-            workSequencer ??= new DefaultWorkSequencer(Dispatcher.CurrentDispatcher);
+            workSequencer ??= CreateDispatcherWorkSequencer();
 
             bool isUpdated = false;
 

@@ -82,7 +82,7 @@ namespace Belridor.Services.Core.LAPFramework
 						// Signs the CSR found in the session's LOOBK, passing the subsystem
 						// certificate's issuer name and the caller's private key; the session Href
 						// from the same reply then addresses the completion request.
-						X509Certificate2 newSignedCertificate = CertificateHelpers.X509CertificateBuilder.SignCertificate(subsystemCertificate.IssuerName, startTrustReplacementCommandResponse.Body.TrustReplacementSession.LOOBK.CSR, subSystemPrivateKey);
+						X509Certificate2 newSignedCertificate = CertificateHelpers.X509CertificateBuilder.SignCertificate(subsystemCertificate.IssuerName, startTrustReplacementCommandResponse.Body.TrustReplacementSession.LOOBK.CSR, subSystemPrivateKey, CertificateHelpers.CertificateType.SubLoobK);
 						cancellationToken.ThrowIfCancellationRequested();
 						SubsystemCertificateSendCommandResponse subsystemCertificateSendResponse = this.SendCompleteTrustReplacementCommand(subsystemCertificate, newSignedCertificate, startTrustReplacementCommandResponse.Body.TrustReplacementSession.Href);
 						// Only "204 No Content" counts as completion; any other status, including
@@ -421,7 +421,7 @@ namespace Belridor.Services.Core.LAPFramework
 				{
 					Log.LogDebug("Certificate signing request completed successfully for Processor: {ProcessorIPAddress} ", this.RemoteIpAddress);
 
-					loobCertificate = CertificateHelpers.X509CertificateBuilder.SignCertificate(subsystemCertificate.IssuerName, requestCSRResponse.Body.SigningRequest.CSR, subsystemCertificatePrivateKey);
+					loobCertificate = CertificateHelpers.X509CertificateBuilder.SignCertificate(subsystemCertificate.IssuerName, requestCSRResponse.Body.SigningRequest.CSR, subsystemCertificatePrivateKey, CertificateHelpers.CertificateType.SubLoobK);
 
 					//Update loob key
 
