@@ -7,10 +7,13 @@
  * parse is refused with "400 Bad Request". LAP requests (Header.RequestType) claim the processor: a
  * StartTrustReplacement makes a key pair and a signing request, and the CompleteTrustReplacement
  * that follows is accepted only when the signed certificate carries that key and is signed by the
- * subsystem certificate's key. A test can mark the next answer for a URL as an error.
+ * subsystem certificate's key. A created endpoint-connectivity test session tries a TCP connection to
+ * each Url of the cloud service resource in the background; its status reads InProgress until every
+ * endpoint has passed or failed, then Complete. A test can mark the next answer for a URL as an error.
  */
 using System.Collections.Concurrent;
 using System.Net;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Newtonsoft.Json;
@@ -25,6 +28,7 @@ namespace LeapProcessor
         private readonly object gate = new();
         private ECDsa loobKey;
         private string trustSessionHref;
+        private int connectivityTestSessions;
 
         public LeapResponder(string serialNumber, double leapVersion, int clientMinorVersion)
         {
@@ -92,6 +96,11 @@ namespace LeapProcessor
         private (string, JObject) AnswerLeap(string communiqueType, string url, JObject body)
         {
             string path = url.Split('?')[0];
+            if (communiqueType == "CreateRequest" && path == "/endpointconnectivitytestsession")
+            {
+                return StartConnectivityTest();
+            }
+
             switch (communiqueType)
             {
                 case "ReadRequest":
@@ -122,6 +131,49 @@ namespace LeapProcessor
                     return resources.TryRemove(path, out _) ? ("204 No Content", null) : ("404 Not Found", null);
                 default:
                     return ("400 Bad Request", new JObject { ["Message"] = $"{communiqueType} is not a communique type" });
+            }
+        }
+
+        private (string, JObject) StartConnectivityTest()
+        {
+            string href = $"/endpointconnectivitytestsession/{++connectivityTestSessions}";
+            string[] urls = resources.TryGetValue("/service/cloud", out JObject service)
+                ? service.SelectTokens("..Url").Select(url => (string)url).Where(url => url != null).ToArray()
+                : Array.Empty<string>();
+            SetConnectivityTestStatus(href, "InProgress", new JArray());
+            _ = Task.Run(async () =>
+            {
+                var results = new JArray();
+                foreach (string url in urls)
+                {
+                    results.Add(await TryEndpointAsync(url));
+                }
+
+                SetConnectivityTestStatus(href, "Complete", results);
+            });
+            return ("201 Created", new JObject { ["EndpointConnectivityTestSession"] = new JObject { ["href"] = href } });
+        }
+
+        private void SetConnectivityTestStatus(string href, string status, JArray results) => resources[href + "/status"] = new JObject
+        {
+            ["EndpointConnectivityTestSessionStatus"] = new JObject { ["href"] = href, ["Status"] = status, ["Results"] = results },
+        };
+
+        private static async Task<JObject> TryEndpointAsync(string url)
+        {
+            var endpoint = new JObject { ["Url"] = url };
+            try
+            {
+                var uri = new Uri(url);
+                IPAddress address = (await Dns.GetHostAddressesAsync(uri.Host)).First(a => a.AddressFamily == AddressFamily.InterNetwork);
+                using var client = new TcpClient();
+                await client.ConnectAsync(address, uri.Port).WaitAsync(TimeSpan.FromSeconds(5));
+                endpoint["IPv4"] = address.ToString();
+                return new JObject { ["Status"] = "Pass", ["Endpoint"] = endpoint };
+            }
+            catch (Exception)
+            {
+                return new JObject { ["Status"] = "Fail", ["Endpoint"] = endpoint };
             }
         }
 
