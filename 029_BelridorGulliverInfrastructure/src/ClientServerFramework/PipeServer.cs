@@ -91,7 +91,8 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
                             // WaitForPipeDrain then waits until the client has read it.
                             namedPipeWriter.Flush();
 
-                            namedPipeServer.WaitForPipeDrain();
+                            if (OperatingSystem.IsWindows())
+                                namedPipeServer.WaitForPipeDrain();
 
                         }
                         catch (Exception)
@@ -102,7 +103,8 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
                         {
                             // Disconnecting after each client lets WaitForConnection be called
                             // again on the same stream in the next loop pass.
-                            namedPipeServer.WaitForPipeDrain();
+                            if (OperatingSystem.IsWindows())
+                                namedPipeServer.WaitForPipeDrain();
                             if (namedPipeServer.IsConnected)
                             {
                                 namedPipeServer.Disconnect();

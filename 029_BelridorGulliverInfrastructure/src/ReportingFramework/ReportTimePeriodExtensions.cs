@@ -12,14 +12,14 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
     public static class ReportTimePeriodExtensions
     {
         /// <summary>
-        /// None, Custom and SinceInstallation are fixed; every other value, including one not
+        /// Unknown, Custom and SinceInstallation are fixed; every other value, including one not
         /// defined in the enum, counts as relative.
         /// </summary>
         public static bool IsRelative(this ReportTimePeriod timePeriod)
         {
             switch (timePeriod)
             {
-                case ReportTimePeriod.None:
+                case ReportTimePeriod.Unknown:
                 case ReportTimePeriod.Custom:
                 case ReportTimePeriod.SinceInstallation:
                     return false;
