@@ -62,6 +62,7 @@ namespace Belridor.PCDesigner.DatabaseAccessServices
 
         void ExecuteNonQuery();
         void ExecuteNonQuery(int timeOutInSeconds);
+        void ExecuteResourceScript(string resourceName);
         object ExecuteScalar();
         int ExecuteInt32Scalar();
         long ExecuteInt64Scalar();

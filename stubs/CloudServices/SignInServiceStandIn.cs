@@ -5,7 +5,8 @@
  * authorization endpoint (connect/authorize, which signs in the one account it was given and
  * redirects back with a code), the code exchange with its PKCE check (AuthenticateCode), the token
  * refresh (RefreshToken), and a HEAD answer for the internet check. Codes are single-use; tokens are
- * random and only the tokens it issued are accepted.
+ * random and only the tokens it issued are accepted. The other cloud stand-ins ask it (HasIssued)
+ * whether a request's security token is one it issued.
  */
 using System.Collections.Concurrent;
 using System.Net;
@@ -25,6 +26,7 @@ namespace CloudServices
         private readonly string[] channels;
         private readonly ConcurrentDictionary<string, string> codeChallenges = new();
         private readonly ConcurrentDictionary<string, bool> refreshTokens = new();
+        private readonly ConcurrentDictionary<string, bool> securityTokens = new();
 
         /// <summary>Starts the service for one account with the given channel names.</summary>
         public SignInServiceStandIn(string username, params string[] channels)
@@ -32,6 +34,9 @@ namespace CloudServices
             this.username = username;
             this.channels = channels;
         }
+
+        /// <summary>Whether this service issued the given security token at a sign-in or refresh.</summary>
+        public bool HasIssued(string securityToken) => securityToken != null && securityTokens.ContainsKey(securityToken);
 
         /// <summary>Redirect address the authorization endpoint sends its code to.</summary>
         public string RedirectUri => BaseUrl + "signed-in";
@@ -90,10 +95,11 @@ namespace CloudServices
                 return;
             }
 
-            string refreshToken = NewToken();
+            string refreshToken = NewToken(), securityToken = NewToken();
             refreshTokens[refreshToken] = true;
+            securityTokens[securityToken] = true;
             var user = new JsonObject { ["Username"] = username, ["Email"] = username, ["Channels"] = new JsonArray(channels.Select(c => (JsonNode)c).ToArray()) };
-            Write(context, 200, new JsonObject { ["SecurityToken"] = NewToken(), ["RefreshToken"] = refreshToken, ["Result"] = AuthenticationSuccess, ["User"] = user });
+            Write(context, 200, new JsonObject { ["SecurityToken"] = securityToken, ["RefreshToken"] = refreshToken, ["Result"] = AuthenticationSuccess, ["User"] = user });
         }
 
         private static string Challenge(string verifier) =>

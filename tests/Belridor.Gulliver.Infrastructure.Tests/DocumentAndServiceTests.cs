@@ -57,6 +57,7 @@ public sealed class ServiceFolder : IDisposable
 
     public void Dispose()
     {
+        Environment.CurrentDirectory = Path.GetTempPath();
         Directory.Delete(Folder, true);
     }
 }

@@ -34,6 +34,15 @@ namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
         }
 
         /// <summary>
+        /// The program's file: WinForms' Application.ExecutablePath on Windows, the process's own path
+        /// elsewhere (WinForms is not there, and the call stands in a method of its own so that only
+        /// Windows loads it).
+        /// </summary>
+        private static string ExecutablePath => OperatingSystem.IsWindows() ? WindowsExecutablePath() : Environment.ProcessPath;
+
+        private static string WindowsExecutablePath() => Application.ExecutablePath;
+
+        /// <summary>
         /// Resource errors are looked for only when the database files are present. The data-folder
         /// resource result replaces the executable-folder one, so resources in either location
         /// pass. For example, a configured C:\Data is checked for C:\Data\SqlModelInfo.mdf and
@@ -45,7 +54,7 @@ namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
             List<string> errors = ValidateOneDirectory(actualValue + pathSeparator);
             if (errors.Count <= 0)
             {
-                errors = ValidateResourceDirectory(Path.GetDirectoryName(Application.ExecutablePath) + pathSeparator);
+                errors = ValidateResourceDirectory(Path.GetDirectoryName(ExecutablePath) + pathSeparator);
                 if (errors.Count > 0)
                 {
                     errors = ValidateResourceDirectory(actualValue + pathSeparator);
@@ -83,7 +92,7 @@ namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
                 return errors;
             }
 
-            string appFolder = Path.GetDirectoryName(Application.ExecutablePath);
+            string appFolder = Path.GetDirectoryName(ExecutablePath);
 
             // Checking app folder "null" Or "Empty"
             if (string.IsNullOrWhiteSpace(appFolder))

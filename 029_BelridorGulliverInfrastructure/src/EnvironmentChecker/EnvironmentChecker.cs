@@ -14,7 +14,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.Infrastructure.EnvironmentChecker
 {
-	public class EnvironmentChecker
+	public class EnvironmentChecker : ICheckSystem
 	{
 		private GulliverApplicationId currentApplication;
 		public EnvironmentChecker()

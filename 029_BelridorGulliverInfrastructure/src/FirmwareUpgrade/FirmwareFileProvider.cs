@@ -296,7 +296,7 @@ namespace Belridor.Gulliver.Infrastructure.FirmwareUpgrade
                 Log.LogInformation("Getting Firmware file download url from firmware update server");
                 responseDto =
                     FirmwareFileServiceManager.Instance.GetFirmwareFileUrl(FirmwareFileUrlRequestParameters)
-                        .Result;
+                        .GetAwaiter().GetResult();
             }
             catch (ServiceRequestFailureException ex)
             {

@@ -31,6 +31,9 @@ namespace Belridor.Gulliver.Infrastructure.ProcessorInformation;
 [BelridorLogging]
 internal class ProcessorCommunicator
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     /// <summary>
     /// Request sent to the multicast group. A reply is kept only if it starts with the preamble
     /// below, compared ordinally and case-sensitively.
@@ -48,11 +51,12 @@ internal class ProcessorCommunicator
     private const int maxNumberOfPortsToTest = 100;
     private const int maxRandomPortValue = 5000;
     /// <summary>
-    /// The group and port that the request is sent to. multicastPort is also kept out of the local
-    /// ports chosen for binding.
+    /// The group and port that the request is sent to: the setting CommunicationManager.MulticastEndPoint
+    /// of the same discovery protocol (224.0.37.42:2647 unless set). multicastPort is also kept out of
+    /// the local ports chosen for binding.
     /// </summary>
-    private const string multicastIPAddressText = "224.0.37.42";
-    private const int multicastPort = 2647;
+    private static string multicastIPAddressText => Belridor.DeviceIP.CommunicationManager.MulticastEndPoint.Address.ToString();
+    private static int multicastPort => Belridor.DeviceIP.CommunicationManager.MulticastEndPoint.Port;
     /// <summary>
     /// Each received datagram is read into a fresh buffer of this size, and the unused tail is
     /// trimmed as zero bytes.

@@ -214,7 +214,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
 
         private string GetTransferredFilePath()
         {
-            return $@"{GulliverCoreConfiguration.Instance.TransferLogFileDirectory}{"Latest"}\";
+            return Path.Combine(GulliverCoreConfiguration.Instance.TransferLogFileDirectory, "Latest") + Path.DirectorySeparatorChar;
         }
 
         /// <summary>

@@ -308,6 +308,26 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer
             this.ExecuteNonQuery();
         }
 
+        /// <summary>
+        /// Runs an SQL script embedded in this assembly as SQL text on this provider's connection, one
+        /// piece at a time between script delimiters, as the conversion scripts are cut.
+        /// </summary>
+        public void ExecuteResourceScript(string resourceName)
+        {
+            string script;
+            using (var reader = new StreamReader(typeof(SQLServerDBProvider).Assembly.GetManifestResourceStream(resourceName)))
+            {
+                script = reader.ReadToEnd();
+            }
+
+            foreach (string piece in script.Split("/** Script Delimiter **/", StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+            {
+                using var pieceCommand = new SqlCommand(piece) { CommandTimeout = this.command.CommandTimeout };
+                this.Attach(pieceCommand);
+                pieceCommand.ExecuteNonQuery();
+            }
+        }
+
         public object ExecuteScalar()
         {
             this.Attach(this.command);

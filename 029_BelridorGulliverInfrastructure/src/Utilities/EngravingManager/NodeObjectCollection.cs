@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
             }
             catch (Exception mref)
             {
-                MessageBox.Show(mref.Message);
+                ShowMessage(mref.Message);
             }
             finally
             {
@@ -68,6 +68,12 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.EngravingManager
                 base.OnListChanged(e);
             }
         }
+
+        /// <summary>
+        /// Shows the message box in a method of its own, so that OnListChanged compiles where
+        /// WinForms is not there (Linux) and only a failing add reaches WinForms.
+        /// </summary>
+        private static void ShowMessage(string message) => MessageBox.Show(message);
 
         protected override void ClearItems()
         {

@@ -337,9 +337,15 @@ namespace Belridor.Gulliver.CoreInfrastructure.Configuration
                 {
                     // Only an XmlException is shown to the user; IO errors, such as a read-only
                     // file, propagate to the caller.
-                    System.Windows.Forms.MessageBox.Show("Encountered an error while trying to write a default value that was missing from this machine's config file." + Environment.NewLine + Environment.NewLine + "Error message: " + xmlException.Message, "Config File Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1);
+                    ShowConfigFileError(xmlException);
                 }
             }
+        }
+
+        // In a method of its own, so that the write compiles where WinForms is not there (Linux).
+        private static void ShowConfigFileError(XmlException xmlException)
+        {
+            System.Windows.Forms.MessageBox.Show("Encountered an error while trying to write a default value that was missing from this machine's config file." + Environment.NewLine + Environment.NewLine + "Error message: " + xmlException.Message, "Config File Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1);
         }
 
         /// <summary>

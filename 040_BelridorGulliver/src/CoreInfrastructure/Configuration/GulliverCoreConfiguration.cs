@@ -953,7 +953,7 @@ namespace Belridor.Gulliver.CoreInfrastructure.Configuration
                 // so Path.GetFullPath resolves relative settings against it, then restores the
                 // original directory. Absolute paths come back unchanged apart from normalization.
                 string originalPath = Directory.GetCurrentDirectory();
-                Directory.SetCurrentDirectory(Path.GetDirectoryName(Application.ExecutablePath));
+                Directory.SetCurrentDirectory(Path.GetDirectoryName(OperatingSystem.IsWindows() ? WindowsExecutablePath() : Environment.ProcessPath));
                 string fullPath = Path.GetFullPath(path);
                 Directory.SetCurrentDirectory(originalPath);
                 return fullPath;
@@ -962,6 +962,9 @@ namespace Belridor.Gulliver.CoreInfrastructure.Configuration
             // replace with their defaults.
             return null;
         }
+
+        // WinForms' executable path, in a method of its own so that only Windows loads WinForms.
+        private static string WindowsExecutablePath() => Application.ExecutablePath;
 
         private string GetApplicationFolderPathWRTSpecialFolder(Environment.SpecialFolder specialFolder)
         {
