@@ -40,9 +40,10 @@ namespace Belridor.Gulliver.Infrastructure.ConnectSyncService
 
         /// <summary>
         /// An initial and maximum count of 1 makes this a mutex, and because it is named, processes
-        /// opening the same name share it, so only one launch sequence runs at a time.
+        /// opening the same name share it, so only one launch sequence runs at a time. Named
+        /// semaphores exist only on Windows; elsewhere it serializes the launches of this process.
         /// </summary>
-        private static readonly Semaphore launchSemaphore = new Semaphore(1, 1, "ConnectSyncServiceLaunchLock");
+        private static readonly Semaphore launchSemaphore = new Semaphore(1, 1, OperatingSystem.IsWindows() ? "ConnectSyncServiceLaunchLock" : null);
 
         /// <summary>
         /// Milliseconds passed to WaitForExit after a kill.
