@@ -38,17 +38,21 @@ namespace LoopbackProcessor
         {
             NetworkStream stream = connected.Task.WaitAsync(timeout).Result;
             ushort messageId = (ushort)Interlocked.Increment(ref lastMessageId);
-            byte[] message =
-            [
-                0x4C, 0x45, 0x49, NormalProcessing | Event, processorId, 0x00,
-                (byte)(messageId >> 8), (byte)messageId, (byte)(eventId >> 8), (byte)eventId,
-                0x00, 0x06,
-                (byte)(objectId >> 24), (byte)(objectId >> 16), (byte)(objectId >> 8), (byte)objectId,
-                (byte)(objectType >> 8), (byte)objectType,
-            ];
-            stream.Write(message);
+            stream.Write(EventMessage(processorId, messageId, eventId, objectId, objectType));
             return messageId;
         }
+
+        /// <summary>
+        /// A version-1 Event message asking for acknowledgement; its payload is the object id and type.
+        /// </summary>
+        internal static byte[] EventMessage(byte processorId, ushort messageId, ushort eventId, uint objectId, ushort objectType) =>
+        [
+            0x4C, 0x45, 0x49, NormalProcessing | Event, processorId, 0x00,
+            (byte)(messageId >> 8), (byte)messageId, (byte)(eventId >> 8), (byte)eventId,
+            0x00, 0x06,
+            (byte)(objectId >> 24), (byte)(objectId >> 16), (byte)(objectId >> 8), (byte)objectId,
+            (byte)(objectType >> 8), (byte)objectType,
+        ];
 
         public bool WaitForAcknowledgement(ushort messageId, TimeSpan timeout)
         {
@@ -117,9 +121,17 @@ namespace LoopbackProcessor
         {
             if ((message[3] & 0x07) == Acknowledgement)
             {
-                int at = 6 + SystemIdBytes(message[3]);
-                acknowledged[(ushort)((message[at] << 8) + message[at + 1])] = true;
+                acknowledged[AcknowledgedMessageId(message)] = true;
             }
+        }
+
+        /// <summary>
+        /// The message id that an Acknowledgement message acknowledges.
+        /// </summary>
+        internal static ushort AcknowledgedMessageId(byte[] message)
+        {
+            int at = 6 + SystemIdBytes(message[3]);
+            return (ushort)((message[at] << 8) + message[at + 1]);
         }
 
         public void Dispose()

@@ -13,7 +13,7 @@ namespace LoopbackProcessor
 {
     public sealed class UdpLoopbackProcessor : IDisposable
     {
-        private const byte Event = 0x03, Acknowledgement = 0x01, NormalProcessing = 0x10;
+        private const byte Acknowledgement = 0x01;
         private readonly UdpClient udpClient;
         private readonly byte processorId;
         private readonly ConcurrentDictionary<ushort, bool> acknowledged = new();
@@ -34,14 +34,7 @@ namespace LoopbackProcessor
         public ushort ReportEvent(ushort eventId, uint objectId, ushort objectType, IPEndPoint system)
         {
             ushort messageId = (ushort)Interlocked.Increment(ref lastMessageId);
-            byte[] message =
-            [
-                0x4C, 0x45, 0x49, NormalProcessing | Event, processorId, 0x00,
-                (byte)(messageId >> 8), (byte)messageId, (byte)(eventId >> 8), (byte)eventId,
-                0x00, 0x06,
-                (byte)(objectId >> 24), (byte)(objectId >> 16), (byte)(objectId >> 8), (byte)objectId,
-                (byte)(objectType >> 8), (byte)objectType,
-            ];
+            byte[] message = LoopbackProcessor.EventMessage(processorId, messageId, eventId, objectId, objectType);
             udpClient.Send(message, message.Length, system);
             return messageId;
         }
@@ -72,9 +65,7 @@ namespace LoopbackProcessor
 
                 if (message.Length >= 8 && message[0] == 0x4C && message[1] == 0x45 && message[2] == 0x49 && (message[3] & 0x07) == Acknowledgement)
                 {
-                    // A two-byte system id follows the type byte after version 1.
-                    int at = (message[3] & 0xE0) == 0 ? 6 : 8;
-                    acknowledged[(ushort)((message[at] << 8) + message[at + 1])] = true;
+                    acknowledged[LoopbackProcessor.AcknowledgedMessageId(message)] = true;
                 }
             }
         }
