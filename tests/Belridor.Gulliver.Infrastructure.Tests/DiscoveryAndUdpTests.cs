@@ -43,7 +43,11 @@ public sealed class DiscoveryFolder : IDisposable
         configuration.Reset();
     }
 
-    public void Dispose() => Directory.Delete(Folder, true);
+    public void Dispose()
+    {
+        Environment.CurrentDirectory = Path.GetTempPath();
+        Directory.Delete(Folder, true);
+    }
 }
 
 /// <summary>

@@ -205,8 +205,10 @@ public class DomainAndUtilityTests
     {
         Environment.CurrentDirectory = folder;
         ConfigAgent.SetConfigFileSearchOrder(new[] { ConfigFileSearchLocation.CurrentDirectory });
-        GulliverConfiguration.Instance.ConfigAgent.Reset();
-        GulliverCoreConfiguration.Instance.Reset();
+        // As at the program's start: nothing read from an earlier settings file is kept.
+        var configuration = (GulliverConfiguration)GulliverConfiguration.Instance;
+        configuration.UseTestXmlDocument = false;
+        configuration.Reset();
         try
         {
             ICheckSystem checker = new EnvironmentChecker.EnvironmentChecker();

@@ -123,6 +123,7 @@ public class DomainModelTests : IClassFixture<ConfiguredFolder>
         configuration.CurrentApplicationId = GulliverApplicationId.TakeOffTool;
         Assert.Throws<BelridorException>(() => configuration.CommonProjectConnectionString);
         configuration.CurrentApplicationId = GulliverApplicationId.None;
+        configuration.UseTestXmlDocument = false;
     }
 
     [Fact]

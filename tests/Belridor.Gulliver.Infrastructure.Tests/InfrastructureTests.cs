@@ -33,7 +33,11 @@ public sealed class ConfiguredFolder : IDisposable
         I18NConfiguration.CurrentUICulture = new CultureInfo("en-US");
     }
 
-    public void Dispose() => Directory.Delete(Folder, true);
+    public void Dispose()
+    {
+        Environment.CurrentDirectory = Path.GetTempPath();
+        Directory.Delete(Folder, true);
+    }
 }
 
 public class InfrastructureTests : IClassFixture<ConfiguredFolder>
