@@ -113,6 +113,10 @@ public class CoreTests : IClassFixture<ConfiguredFolder>
             Assert.IsType<NonBelridorException>(args.Exception);
             Assert.Same(cause, args.Exception.InnerException);
             Assert.True(args.IsBlocking);
+            Assert.Equal("Error", args.MessageBoxCaption);
+
+            ExceptionProcessor.ProcessException(cause, ExceptionSeverity.BusinessRule);
+            Assert.Equal("Warning", seen[1].MessageBoxCaption);
 
             var own = new BelridorInvalidArgumentException(I18NStringKey.ErrorCannotOpenFileMessage);
             Assert.Same(own, ExceptionProcessor.ConvertToBelridorException(string.Empty, own));
