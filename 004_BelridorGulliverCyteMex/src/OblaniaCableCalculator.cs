@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.CyteMex
                 {
                     // Example: Octopus entries of 24, 48 and 48 inches return the two 48-inch
                     // entries.
-                    uint maxCableLength = oblaniaCableType == OblaniaCableType.Jumper ? 0 : cables.Max(kc => kc.CableLength);
+                    uint maxCableLength = oblaniaCableType == OblaniaCableType.JumperCable ? 0 : cables.Max(kc => kc.CableLength);
                     return cables.Where(cable => cable.CableLength == maxCableLength);
                 }
             }
@@ -43,7 +43,7 @@ namespace Belridor.Gulliver.CyteMex
                 {
                     if (sourceType.IsG2Linear() && destinationType.IsG2Linear())
                     {
-                        oblaniaCableType = OblaniaCableType.Jumper;
+                        oblaniaCableType = OblaniaCableType.JumperCable;
                     }
                     else if (sourceType.IsG2Linear() && destinationType.IsOfficeLinear())
                     {

@@ -28,18 +28,18 @@ namespace Belridor.Gulliver.CyteMex
                 cumulativeFixtureLength = oblaniaCircuitValidationData.FixtureLengths.Sum(fix => (long)fix);
             }
 
-            // Without lens styles the circuit is held to the NoLens limit, which falls to the
+            // Without lens styles the circuit is held to the None limit, which falls to the
             // 480-inch default, and the result carries no lens style or feet value.
             if (oblaniaCircuitValidationData.LensStyles == null)
             {
-                if (cumulativeFixtureLength > GetMaximumValidFixtureLength(OblaniaLightBarLensStyle.NoLens))
+                if (cumulativeFixtureLength > GetMaximumValidFixtureLength(OblaniaLightBarLensStyle.None))
                 {
                     result = new OblaniaCircuitValidationResult(false, OblaniaErrorCode.CircuitFixtureLengthExceeded);
                 }
             }
             else
             {
-                var smallestMaxLengthLensStyle = OblaniaLightBarLensStyle.NoLens;
+                var smallestMaxLengthLensStyle = OblaniaLightBarLensStyle.None;
                 // Starts above every real limit so the first lens style always replaces it. An
                 // empty LensStyles leaves it at uint.MaxValue, so no fixture-length error can
                 // occur.
@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.CyteMex
                     // Each cable is compared with the longest catalog cable of its own type.
                     // Cables of any other type are not checked, and the first cable that is too
                     // long ends the loop.
-                    if (oblaniaCable.CableType == OblaniaCableType.Jumper && oblaniaCable.CableLength > SmartLampDataProvider.SmartLampCables.Where(kc => kc.CableType == oblaniaCable.CableType).Max(kc => kc.CableLength) ||
+                    if (oblaniaCable.CableType == OblaniaCableType.JumperCable && oblaniaCable.CableLength > SmartLampDataProvider.SmartLampCables.Where(kc => kc.CableType == oblaniaCable.CableType).Max(kc => kc.CableLength) ||
                     oblaniaCable.CableType == OblaniaCableType.OcularTransition && oblaniaCable.CableLength > SmartLampDataProvider.SmartLampCables.Where(kc => kc.CableType == oblaniaCable.CableType).Max(kc => kc.CableLength) ||
                     oblaniaCable.CableType == OblaniaCableType.Octopus && oblaniaCable.CableLength > SmartLampDataProvider.SmartLampCables.Where(kc => kc.CableType == oblaniaCable.CableType).Max(kc => kc.CableLength))
                     {
@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.CyteMex
 
         /// <summary>
         /// Maps a lens style to its maximum summed fixture length in inches. Aluminum and
-        /// AluminumCorner get 180, HPool gets 288, and every other style, NoLens included, gets
+        /// AluminumCorner get 180, HPool gets 288, and every other style, None included, gets
         /// 480.
         /// </summary>
         public static uint GetMaximumValidFixtureLength(OblaniaLightBarLensStyle oblaniaLightBarLensStyle)

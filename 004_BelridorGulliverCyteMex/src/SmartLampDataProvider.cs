@@ -101,12 +101,12 @@ namespace Belridor.Gulliver.CyteMex
         {
             var lensStyleWattageMap = SmartLampFixtures.FirstOrDefault(fixture => fixture.FixtureType == fixtureType)?.LensStyleToWattageMap;
             // Covers both an unknown fixture type and a record whose JSON has no map, so callers
-            // always get at least NoLens mapped to 0.
+            // always get at least None mapped to 0.
             if (lensStyleWattageMap == null)
             {
                 lensStyleWattageMap = new Dictionary<OblaniaLightBarLensStyle, float>
                 {
-                    { OblaniaLightBarLensStyle.NoLens, 0f }
+                    { OblaniaLightBarLensStyle.None, 0f }
                 };
             }
 

@@ -10,6 +10,10 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         None,
         JumperCable,
         LeaderCable,
-        LeadOutCable
+        LeadOutCable,
+        // The two transition cables that 004's cable calculator and circuit validator name;
+        // added after the others so that no number moves.
+        OcularTransition,
+        Octopus
     }
 }

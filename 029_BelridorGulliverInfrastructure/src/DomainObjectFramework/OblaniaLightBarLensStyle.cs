@@ -1,5 +1,5 @@
 /*
- * Lens styles numbered 0 to 3 in declaration order; None shares localisation key 192 with the trim
+ * Lens styles numbered 0 to 6 in declaration order; None shares localisation key 192 with the trim
  * enum's None.
  */
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -15,6 +15,11 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         [I18NInformation(34666)]
         UniformLens,
         [I18NInformation(34667)]
-        LongRun
+        LongRun,
+        // The lens styles whose fixture-length limits 004's circuit validator names; added after
+        // the others so that no number moves.
+        Aluminum,
+        AluminumCorner,
+        HPool
     }
 }
