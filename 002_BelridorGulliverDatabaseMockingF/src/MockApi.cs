@@ -19,7 +19,7 @@ using System.Drawing.Imaging;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.UtilityFramework;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
 
 namespace Belridor.Gulliver.DatabaseMockingFramework
@@ -237,6 +237,15 @@ namespace Belridor.Gulliver.DatabaseMockingFramework
         /// connection without change.
         /// </summary>
         string TableStoreName { get; }
+    }
+    #endregion
+
+    #region IMockDbDataAdapter Interface
+    /// <summary>
+    /// This mocks the ADO.NET data adapter
+    /// </summary>
+    public interface IMockDbDataAdapter : IDbDataAdapter
+    {
     }
     #endregion
 

@@ -210,6 +210,21 @@ public class MockDBProvider : IMockDBProvider
     }
 
     /// <summary>
+    /// Puts back the tables a store held: tables added since are dropped and dropped ones return.
+    /// A transaction's rollback uses it; the tables' rows are the caller's to restore.
+    /// </summary>
+    /// <param name="tableStoreName">Name of the table store.</param>
+    /// <param name="tables">The tables the store is to hold.</param>
+    internal static void SetTables(string tableStoreName, IEnumerable<IMockDBTable> tables)
+    {
+        databaseStore[tableStoreName].Clear();
+        foreach (var table in tables)
+        {
+            AddTable(tableStoreName, table);
+        }
+    }
+
+    /// <summary>
     /// Creates the table reserved for next object ids.
     /// </summary>
     /// <param name="tableStoreName">Name of the table store.</param>
@@ -763,6 +778,18 @@ public class MockDBProvider : IMockDBProvider
     public void ExecuteNonQuery(int timeOutInSeconds)
     {
         ExecuteNonQuery();
+    }
+
+    /// <summary>
+    /// Executes an embedded script. The mock runs no SQL, so the script is not read: the resource
+    /// name is the command text, and the return-nothing handler registered under it runs on a
+    /// command of its own, which leaves this provider's command and parameters as they were.
+    /// </summary>
+    /// <param name="resourceName">Name of the embedded script resource.</param>
+    public void ExecuteResourceScript(string resourceName)
+    {
+        using var scriptCommand = new MockDbCommand(this) { CommandText = resourceName };
+        ExecuteNonQuery(scriptCommand);
     }
 
     /// <summary>

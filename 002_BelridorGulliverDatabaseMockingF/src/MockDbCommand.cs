@@ -93,7 +93,7 @@ namespace Belridor.Gulliver.DatabaseMockingFramework
                 if (mockDBCommandInfo is IMockDBReturnRowSetCommandInfo mockDBReturnRowSetCommandInfo)
                     return new MockBelridorDataReader(mockDBReturnRowSetCommandInfo.Execute(this));
 
-            return new MockBelridorDataReader();
+            return new MockBelridorDataReader(null);
         }
     }
 }

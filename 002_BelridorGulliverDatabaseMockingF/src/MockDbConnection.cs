@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.DatabaseMockingFramework
         public override void Close() => connectionState = ConnectionState.Closed;
         public override void Open() => connectionState = ConnectionState.Open;
         /// <summary>
-        /// The isolation level is ignored; the transaction only refers back to this connection.
+        /// The isolation level is ignored; the transaction refers back to this connection and its table store.
         /// </summary>
         protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) => new MockDbTransaction(this);
         /// <summary>

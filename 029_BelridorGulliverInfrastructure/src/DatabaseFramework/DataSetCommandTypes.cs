@@ -13,5 +13,6 @@ public enum DataSetCommandTypes
     Insert = 2,
     Select = 4,
     Update = 8,
+    UpdateDeleteInsert = Update | Delete | Insert,
 }
 }
