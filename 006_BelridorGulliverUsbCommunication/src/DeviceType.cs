@@ -6,5 +6,9 @@ namespace Belridor.Gulliver.UsbCommunicationFramework;
 public enum DeviceType
 {
     iOS,
-    MTP
+    MTP,
+
+    // The names 047's sync screen gives the two kinds.
+    AppleiOS = iOS,
+    AndroidOS = MTP
 }

@@ -404,6 +404,9 @@ public class MTPDevice : IDevice, IDisposable
         return equals;
     }
 
+    /// <summary>Devices equal by DeviceId hash alike, so Distinct drops a device that two finders list.</summary>
+    public override int GetHashCode() => mediaDevice?.DeviceId?.GetHashCode() ?? 0;
+
     /// <summary>
     /// Splits the path with Path.GetFileName and Path.GetExtension. On any exception both outputs
     /// are empty strings, which the callers treat as missing.

@@ -434,4 +434,7 @@ public class iOSDevice : IDevice, IDisposable
 
         return result;
     }
+
+    /// <summary>Devices equal by serial hash alike, so Distinct drops a device listed twice.</summary>
+    public override int GetHashCode() => serial.GetHashCode();
 }

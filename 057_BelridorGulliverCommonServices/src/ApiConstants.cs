@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.CommonServices
         public const string AcceptLanguage = "Accept-Language";
         // Lazy load the flag value only when needed
         private static readonly Lazy<string?> flagValue = new(()=>
-            FeatureFlagType.MuleSoftBaseUrlFlag.GetFeatureFlagValue()
+            FeatureFlagType.MuleSoftBaseUrlOverride.GetFeatureFlagValue()
         );
         // Expose as string, non-nullable
         public static string MuleSoftBaseUrl =>

@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.CommonServices
                     // UploadCompleted has a handler. With none, it propagates to the caller.
                     if (UploadCompleted != null)
                     {
-                        this.RaiseUploadCancelledEvent(new ProgressChangedEvent { Status = DownloadingStatus.Cancelled });
+                        this.RaiseUploadCancelledEvent(new ProgressChangedEvent { Status = DownloadingStatus.Canceled });
                     }
                     else
                     {

@@ -126,7 +126,7 @@ namespace Belridor.Gulliver.CommonServices.TokenRefresher
         }
 
         /// <summary>
-        /// Returns true only when the service returns AuthenticationResult.SUCCESS. Any exception
+        /// Returns true only when the service returns AuthenticationResult.AuthenticationSuccess. Any exception
         /// is logged and rethrown rather than turned into false.
         /// </summary>
         private bool RefreshUserAccessToken()
@@ -138,7 +138,7 @@ namespace Belridor.Gulliver.CommonServices.TokenRefresher
                 ReadRefreshTokenFromLocalFile();
                 Log.LogInformation($"TokenRefresher | Refreshing user token.");
                 var refreshTokenResult = myBelridorServiceManager.Instance.RefreshToken(false);
-                succcessfullyRefreshToken = refreshTokenResult == AuthenticationResult.SUCCESS;
+                succcessfullyRefreshToken = refreshTokenResult == AuthenticationResult.AuthenticationSuccess;
             }
             catch (Exception e)
             {
