@@ -24,5 +24,7 @@ namespace Belridor.Gulliver.AppAutoUpdater.Enum
         Dev = 16,
         [I18NInformation(37601)]
         FixedVersion = 32,
+        Quantum = 64,
+        MSI = 128,
     }
 }
