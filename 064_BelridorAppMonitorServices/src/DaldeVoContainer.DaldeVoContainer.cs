@@ -20,7 +20,6 @@ using Microsoft.Extensions.Logging;
 using Sentry;
 using System.Collections.Concurrent;
 using Belridor.CrashReporting;
-using Belridor.Gulliver.CoreInfrastructure.CommonStructures;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

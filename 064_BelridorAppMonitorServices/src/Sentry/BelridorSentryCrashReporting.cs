@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Belridor.CrashReporting;
-using Belridor.Gulliver.CoreInfrastructure.CommonStructures;
 using Sentry;
 
 namespace Belridor.AppMonitorServices.Sentry

@@ -15,6 +15,8 @@ namespace Belridor.AppMonitorServices.Utilities
     [BelridorLogging]
     public static partial class DaldeVoUtilities
     {
+        private class LogT { }
+
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
 
         /// <summary>

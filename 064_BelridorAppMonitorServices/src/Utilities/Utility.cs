@@ -1,5 +1,5 @@
 /*
- * Reduces the Environment feature flag to one of three environment names, which is then sent to
+ * Reduces the BuildType feature flag to one of three environment names, which is then sent to
  * Sentry.
  */
 using Belridor.Gulliver.FeatureFlagServiceProvider;
@@ -19,7 +19,7 @@ namespace Belridor.AppMonitorServices.Utilities
         /// </summary>
         internal static string GetEnvironment()
         {
-            var env = FeatureFlagType.Environment.GetFeatureFlagValue();
+            var env = FeatureFlagType.BuildType.GetFeatureFlagValue();
             env = !string.IsNullOrEmpty(env) ? env : ProdBuild;
             switch (env)
             {
