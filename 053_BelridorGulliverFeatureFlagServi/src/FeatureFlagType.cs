@@ -192,6 +192,15 @@ public enum FeatureFlagType
     CCXChannelChangeKnowledgeArticleUrl,
 
     /// <summary>
+    /// Gates the Coulisse XL pleat shade and the Alena pinch-pleat drapery (ShadeType).
+    /// Written for 036, whose enums name it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CoulisseXLPleat,
+
+    /// <summary>
     /// Gates the Cinema2000, ER40, GE40W and Tempest40T12 warm-dim curves (WarmDimCurveName).
     /// Written for 029, whose enums name it; like the neighbouring product flags it starts false.
     /// </summary>
@@ -708,6 +717,38 @@ public enum FeatureFlagType
     EnableHomeworksDevicesInXC,
 
     /// <summary>
+    /// Written for 036, whose catalogue names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    HOTFIX_62_HORIZON_DYNAMIC_RETINA_RF,
+
+    /// <summary>
+    /// Written for 036, whose catalogue names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    InternationalLocalizedLoadTypeSupport,
+
+    /// <summary>
+    /// Written for 036, whose catalogue names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    LocalizedLoadTypeSupportForSystemInputTABatten,
+
+    /// <summary>
+    /// Written for 036, whose catalogue names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    LocalizedLoadTypeSupportForSystemInputTACove,
+
+    /// <summary>
     /// Gates the Rania low-lumen tape load type (LoadType.RaniaLowLumenTape).
     /// Written for 029, whose enums name it; like the neighbouring product flags it starts false.
     /// </summary>
@@ -735,6 +776,15 @@ public enum FeatureFlagType
     OrlunaFloorWash,
 
     /// <summary>
+    /// Gates the Peacock drapery shade (ShadeType.PeacockDraperyShade).
+    /// Written for 036, whose enums name it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    PeacockDraperyShade,
+
+    /// <summary>
     /// Gates the warm-dim curves of the Rania group, beside the curve's own flag.
     /// Written for 029, whose enums name it; like the neighbouring product flags it starts false.
     /// </summary>
@@ -742,6 +792,14 @@ public enum FeatureFlagType
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     PowerMobile_Rania_Support,
+
+    /// <summary>
+    /// Written for 036, whose catalogue names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    StandAloneQSSupport,
 
     /// <summary>
     /// This member sits among the Enable members rather than with the other Support members further
@@ -1622,6 +1680,15 @@ public enum FeatureFlagType
     IsRemoteProcFirmwareUpgradeSupported,
 
     /// <summary>
+    /// Gates the rentable-space room properties (AssignObjectType.RentableSpaceRoomProperties).
+    /// Written for 036, whose enums name it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    IsRentableSpaceRequired,
+
+    /// <summary>
     /// The base is true, and two product types are overridden to false. Its AddedIn is 26.3 even
     /// though it is marked for legacy cleanup.
     /// </summary>
@@ -2329,6 +2396,14 @@ public enum FeatureFlagType
     SystemBuild,
 
     /// <summary>
+    /// Written for 036, whose catalogue names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    SystemsInputAPIVCKOSupport,
+
+    /// <summary>
     /// This has the same FeatureFlagEnumAttribute form as CreateQuote, here pairing the text
     /// default A with TestEnum.
     /// </summary>
@@ -2347,6 +2422,22 @@ public enum FeatureFlagType
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     [Pre2025LegacyCleanupNeeded(AddedIn = "23.3")]
     ThemeSupportedForCanvasView,
+
+    /// <summary>
+    /// Written for 036, whose catalogue names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ThirdPartShadeSupportIntl,
+
+    /// <summary>
+    /// Written for 036, whose catalogue names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ThirdPartyShadesSupport,
 
     /// <summary>
     /// The default is false with no overrides.
@@ -2420,5 +2511,59 @@ public enum FeatureFlagType
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     [UntilVersion("27.6", AddedIn = "26.6", RemovalTicket = "SYSENG-126813", Reason = "Defaulted to a year after being added")]
-    WeatherAwareNaturalLightOptimization
+    WeatherAwareNaturalLightOptimization,
+
+    /// <summary>
+    /// Gates the cache requests of the place-first page (clear the cache or a pending upload, download and cache an artifact, read the cache contents) (024's PlaceFirstMessageTypeExtensionMethods.CanProcessAtPWA).
+    /// Written for 024, which names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FTR_PWA_D2QResilience,
+
+    /// <summary>
+    /// Gates the place-first page's CCA channel and CCA subnet address messages (024's PlaceFirstMessageTypeExtensionMethods.CanProcessAtPWA).
+    /// Written for 024, which names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FTR_LCS_ACA_IP_REUSE,
+
+    /// <summary>
+    /// Gates the place-first page's bulk upload in MyRoom (024's PlaceFirstMessageTypeExtensionMethods.CanProcessAtPWA).
+    /// Written for 024, which names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FTR_LCS_LSAC_PWA_BULK_UPLOAD,
+
+    /// <summary>
+    /// Gates the place-first page's server-mode check (024's PlaceFirstMessageTypeExtensionMethods.CanProcessAtPWA).
+    /// Written for 024, which names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FTR_LCSNG_BACKEND_SCM_COMM,
+
+    /// <summary>
+    /// Gates the place-first page's multi-system QS firmware upgrade (024's PlaceFirstMessageTypeExtensionMethods.CanProcessAtPWA).
+    /// Written for 024, which names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FTR_LCS_LSAC_PWA_FIRMWARE_UPGRADE,
+
+    /// <summary>
+    /// Gates the place-first page's live edit of an offline XC system (024's PlaceFirstMessageTypeExtensionMethods.CanProcessAtPWA).
+    /// Written for 024, which names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FTR_LCSNG_BACKEND_LSAC_LIVESERVER_COMM
 }

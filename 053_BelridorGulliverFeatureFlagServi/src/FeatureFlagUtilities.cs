@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.FeatureFlagServiceProvider
 
         #endregion
 
-        public static IEnumerable<string> GetValues(string featureFlagStringValue)
+        public static IEnumerable<string> GetValues(this string featureFlagStringValue)
         {
             if (string.IsNullOrWhiteSpace(featureFlagStringValue))
             {

@@ -418,4 +418,25 @@ public class FlagsContainer : IRoxContainer
     public RoxString Lumaris { get; private set; } = null!;
     public RoxString OrlunaFloorWash { get; private set; } = null!;
     public RoxString PowerMobile_Rania_Support { get; private set; } = null!;
+
+    // The flags that 036's shade and room types name.
+    public RoxString CoulisseXLPleat { get; private set; } = null!;
+    public RoxString IsRentableSpaceRequired { get; private set; } = null!;
+    public RoxString PeacockDraperyShade { get; private set; } = null!;
+    public RoxString HOTFIX_62_HORIZON_DYNAMIC_RETINA_RF { get; private set; } = null!;
+    public RoxString InternationalLocalizedLoadTypeSupport { get; private set; } = null!;
+    public RoxString LocalizedLoadTypeSupportForSystemInputTABatten { get; private set; } = null!;
+    public RoxString LocalizedLoadTypeSupportForSystemInputTACove { get; private set; } = null!;
+    public RoxString StandAloneQSSupport { get; private set; } = null!;
+    public RoxString SystemsInputAPIVCKOSupport { get; private set; } = null!;
+    public RoxString ThirdPartShadeSupportIntl { get; private set; } = null!;
+    public RoxString ThirdPartyShadesSupport { get; private set; } = null!;
+
+    // The flags that 024's place-first message types name.
+    public RoxString FTR_PWA_D2QResilience { get; private set; } = null!;
+    public RoxString FTR_LCS_ACA_IP_REUSE { get; private set; } = null!;
+    public RoxString FTR_LCS_LSAC_PWA_BULK_UPLOAD { get; private set; } = null!;
+    public RoxString FTR_LCSNG_BACKEND_SCM_COMM { get; private set; } = null!;
+    public RoxString FTR_LCS_LSAC_PWA_FIRMWARE_UPGRADE { get; private set; } = null!;
+    public RoxString FTR_LCSNG_BACKEND_LSAC_LIVESERVER_COMM { get; private set; } = null!;
 }

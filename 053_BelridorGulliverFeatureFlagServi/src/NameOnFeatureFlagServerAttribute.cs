@@ -12,4 +12,7 @@ public sealed class NameOnFeatureFlagServerAttribute : Attribute
     }
 
     public string Name { get; }
+
+    /// <summary>The name the member has on the flag server (the form the parts above call).</summary>
+    public static string GetName(Enum enumValue) => enumValue.GetNameDefinedOnFeatureFlagServer();
 }

@@ -94,7 +94,11 @@ namespace Belridor.Gulliver.CommonServices
         InternalServerError,
         BadRequest,
         ResourceNotFound,
-        Unknown
+        Unknown,
+        /// <summary>
+        /// A template or templated system has no version of its artifact uploaded to the cloud (024).
+        /// </summary>
+        LatestArtifactVersionNotInCloud
     }
 
     public static class BelridorCloudPushRequestStageExtensionMethods

@@ -2,7 +2,7 @@
  * Stand-in for the ABCpdf 13 PDF library (not served here), written from the members that 029 calls:
  * a document, its info entries, its text, and the installation of a redistribution licence. The
  * document is a PDFsharp document. No licence key can be verified here, so every key is refused:
- * InstallRedistributionLicense always throws.
+ * InstallRedistributionLicense always throws. Objects.cs adds the object-level members that 046 calls.
  */
 using System.Text;
 using PdfSharp.Pdf;
@@ -21,7 +21,7 @@ namespace WebSupergoo.ABCpdf13
         }
     }
 
-    public class Doc : IDisposable
+    public partial class Doc : IDisposable
     {
         private readonly PdfDocument document = new();
 
@@ -31,6 +31,12 @@ namespace WebSupergoo.ABCpdf13
         /// </summary>
         public void SetInfo(int id, string type, string value)
         {
+            if (type.StartsWith('/'))
+            {
+                SetPath(id, type, value);
+                return;
+            }
+
             PdfDictionary dictionary = id == 0
                 ? document.Info
                 : document.Internals.GetAllObjects().OfType<PdfDictionary>().FirstOrDefault(o => o.Reference?.ObjectNumber == id)

@@ -44,5 +44,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
         {
             return clientSocketStream;
         }
+
+        /// <summary>
+        /// This machine's side of the connection; TcpSender reports it as its local end point.
+        /// </summary>
+        internal IPEndPoint LocalEndPoint => (IPEndPoint)tcpClient?.Client?.LocalEndPoint;
     }
 }

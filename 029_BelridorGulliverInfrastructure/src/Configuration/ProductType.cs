@@ -128,7 +128,41 @@ LuxIQ = 13,
 /// <summary>
 /// Represents the WallStyleGrx product type, with the same ballast-interface loads as LuxIQ.
 /// </summary>
-WallStyleGrx = 14
+WallStyleGrx = 14,
+
+// The other product types that the catalogue (036) names.
+Aura = 15,
+CasetaBasicConfig = 16,
+DB = 17,
+HWQSRadioRA2 = 18,
+HomeWorks = 19,
+Homelumi = 20,
+HomeworksQSProcessorOnlyConfiguration = 21,
+Hwqs = 22,
+Lumaris = 23,
+Maestro = 24,
+PCPROCESSINGENGINE = 25,
+QS = 26,
+QSE = 27,
+QSEInfinityHome = 28,
+QSE_CV = 29,
+QSE_CV2 = 30,
+QSX = 31,
+QsPlatformSingleApplianceController = 32,
+QsPlatformSingleSpaController = 33,
+QuatumAdvanced = 34,
+RA2 = 35,
+RadioRA3BasicConfig = 36,
+RadioRA3LEP = 37,
+RadionLED = 38,
+TempraDesign = 39,
+VisorControl120v = 40,
+VisorControl230v = 41,
+VisorControl230v1FC = 42,
+VisorControl27v = 43,
+VisorControlMasterCar = 44,
+VisorControlTransmitterOnly = 45,
+VisorControlWindowTreatment = 46
 
 #endregion Enumeration Values
 

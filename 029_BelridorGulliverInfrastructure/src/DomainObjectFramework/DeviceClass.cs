@@ -1630,6 +1630,19 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         /// </summary>
         [I18NInformation("RadioRA2.PICOseeTouchKeypad", 12879, TextFlavor.Residential, 9207)]
         LinePoweredPico3BRL = 469958913,
+
+        // The members that the catalogue (036) names.
+        DaliPanelControl = 469958914,
+        DaliPanelEmergency = 469958915,
+        DeviceClass_5aTQ = 469958916,
+        DualRoomProcessor = 469958917,
+        Panel0to10VoltPowerSupply = 469958918,
+        QSGrafik_3_in_1_Plus_1_Slot_DCL = 469958919,
+        SingleRoomProcessor = 469958920,
+        TwoChannelZigBeeLightEngine = 469958921,
+        OneChannelZigBeeLightEngine = 469958922,
+        OneChannel0To10VoltZigBeeLightEngine = 469958923,
+        MaestroColorChangeSwitch = 469958924
     }
     #endregion
 }

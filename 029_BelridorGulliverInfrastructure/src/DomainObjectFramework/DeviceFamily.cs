@@ -88,6 +88,14 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         /// their values, 28 and 1, differ.
         /// </summary>
         [I18NInformation(I18NStrings.txt_Keypad)]
-        LinePoweredPico = 28
+        LinePoweredPico = 28,
+
+        // The members that the catalogue (036) names.
+        GrafikTLightingController = 29,
+        ModuleControlled = 30,
+        Multicontrol = 31,
+        SeeTouch = 32,
+        Wallstation = 33,
+        Interface = 34
     }
 }

@@ -14,6 +14,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         // The two transition cables that 004's cable calculator and circuit validator name;
         // added after the others so that no number moves.
         OcularTransition,
-        Octopus
+        Octopus,
+
+        // The members that the catalogue (036) names.
+        RA2_Power = 6
     }
 }

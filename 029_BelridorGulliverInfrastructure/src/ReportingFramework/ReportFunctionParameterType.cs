@@ -59,6 +59,19 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         /// <summary>
         /// LoadScheduleReportSortOption, the last member, is 41.
         /// </summary>
-        LoadScheduleReportSortOption
+        LoadScheduleReportSortOption,
+
+        // The members that the catalogue (036) names.
+        Date = 42,
+        DateRange = 43,
+        ListOfActivityGroups = 44,
+        ListOfAlertStatusFilter = 45,
+        ListOfAlertTypesFilter = 46,
+        ListOfDaliEmergencyTestStatus = 47,
+        ListOfDaliEmergencyTestType = 48,
+        SavingsByStrategy = 49,
+        SubsystemID = 50,
+        TimeDurationType = 51,
+        WorkTimePeriod = 52
     }
 }

@@ -335,6 +335,9 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         /// </summary>
         NaturalShowTweak,
         //35070: Reports: Add new Report with ARD device details.
-        ArdModification
+        ArdModification,
+
+        // The members that the catalogue (036) names.
+        RptFunctnWorkTmePeriod = 102
     }
 }

@@ -26,5 +26,9 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         Inactive = 5,
         [I18NInformation(25744)] //"HoldVisor")  
         HoldVisor = 6,
+
+        // The members that the catalogue (036) names.
+        Coelix = 7,
+        Signiant = 8
     }
 }

@@ -1,8 +1,7 @@
 /*
  * First-in first-out queue that many threads can use at once, exposed through
  * IBelridorConcurrentQueue<T> so callers can depend on the interface. BelridorConcurrentQueue<T>
- * forwards every member to one ConcurrentQueue<T>, which supplies all the thread safety;
- * AsEnumerable is available only on the class.
+ * forwards every member to one ConcurrentQueue<T>, which supplies all the thread safety.
  */
 using System;
 using System.Collections.Concurrent;
@@ -45,6 +44,11 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         /// Gets a value indicating whether the queue is empty.
         /// </summary>
         bool IsEmpty { get; }
+
+        /// <summary>
+        /// Gets the items of the queue, from its head, without removing them.
+        /// </summary>
+        IEnumerable<T> AsEnumerable();
     }
 
     public class BelridorConcurrentQueue<T> : IBelridorConcurrentQueue<T>

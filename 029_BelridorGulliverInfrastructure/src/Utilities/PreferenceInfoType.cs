@@ -1659,6 +1659,13 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         /// member added after it needs one, plus an explicit number not already used anywhere
         /// above.
         /// </summary>
-        NetworkDeployment = 996
+        NetworkDeployment = 996,
+
+        // The members that the catalogue (036) names.
+        NovaFaceplates = 997,
+        QSGFaceplates = 998,
+        QuantumTStarFaceplates = 999,
+        RadioRAFaceplates = 1000,
+        TableTopKeypadFaceplates = 1001
     }
 }

@@ -17,7 +17,7 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
     /// example, LDB|DesVive|DesmyRoom|DesQuantum prints as LDALL.
     /// </summary>
     [Flags]
-    public enum ChannelTypes
+    public enum ChannelTypes : long
     {
         /// <summary>
         /// HasFlag(None) is true for every value, so test membership with a nonzero flag.
@@ -177,6 +177,52 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
         /// Names every bit from 0 to 28, so the value is 2^29 − 1 = 536870911. A bit added above 28
         /// is not in All until it is listed here.
         /// </summary>
-        All = LDB | DesVive | DesmyRoom | DesQuantum | CommAll | QTT | DCurrCAD | DCurrUSD | DCurrGBP | DCurrEUR | DCurrINR | DCurrJPY | DCurrBRL | DCurrMXN | DCurrCNY | LDBlockUsageTrac | LSI | HWQSAll | LDAlpha | LDLegacymyRoom| CommmyRoomLegacy | LDBeta | RA2All | IrvineChannel | Oblania | Beta_BelridorDesignerPlus_DTDTPhaseOne | Beta_BelridorDesignerPlus_DTDT_OQT_Hybrid | OQT
+        All = LDB | DesVive | DesmyRoom | DesQuantum | CommAll | QTT | DCurrCAD | DCurrUSD | DCurrGBP | DCurrEUR | DCurrINR | DCurrJPY | DCurrBRL | DCurrMXN | DCurrCNY | LDBlockUsageTrac | LSI | HWQSAll | LDAlpha | LDLegacymyRoom| CommmyRoomLegacy | LDBeta | RA2All | IrvineChannel | Oblania | Beta_BelridorDesignerPlus_DTDTPhaseOne | Beta_BelridorDesignerPlus_DTDT_OQT_Hybrid | OQT,
+
+        // The channels that the catalogue (036) names: the currency channels and RadioRA 2 under the
+        // names its currency, toolbox and family types use, and the other channels of its report
+        // pages, toolbox platforms and shade communication types, from bit 29 on (hence long).
+        NONE = None,
+        US = DCurrUSD,
+        Canada = DCurrCAD,
+        UnitedKingdom = DCurrGBP,
+        Europe = DCurrEUR,
+        India = DCurrINR,
+        Japan = DCurrJPY,
+        Brazil = DCurrBRL,
+        Mexico = DCurrMXN,
+        China = DCurrCNY,
+        RA2 = RA2All,
+        RadioRA2 = RA2All,
+        AdvancedProgramming = 1L << 29,
+        BelridorConnect = 1L << 30,
+        BelridorServices = 1L << 31,
+        ContactClosureInterface = 1L << 32,
+        ContactClosureSystems = 1L << 33,
+        Design = 1L << 34,
+        Eclipse = 1L << 35,
+        Fhd2 = 1L << 36,
+        HomeWorksIP = 1L << 37,
+        Load = 1L << 38,
+        MobiusRMS = 1L << 39,
+        OnPremise = 1L << 40,
+        PCDesigner = 1L << 41,
+        PCProgrammer = 1L << 42,
+        PRG = 1L << 43,
+        PRGConnectionMode = 1L << 44,
+        Pri = 1L << 45,
+        Provisioning = 1L << 46,
+        RA3 = 1L << 47,
+        RS3LSI = 1L << 48,
+        Shades = 1L << 49,
+        Sivoia = 1L << 50,
+        Smr3Large = 1L << 51,
+        Smr3Medium = 1L << 52,
+        Smr3small = 1L << 53,
+        TechnicalSupport = 1L << 54,
+        Thermostat = 1L << 55,
+        WallmountSensors = 1L << 56,
+        drabevio = 1L << 57,
+        rF = 1L << 58,
     }
 }

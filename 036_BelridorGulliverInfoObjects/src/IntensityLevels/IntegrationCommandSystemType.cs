@@ -1,4 +1,4 @@
-namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 {
     /// <summary>
     /// Enumeration of the different types of command integration systems available.

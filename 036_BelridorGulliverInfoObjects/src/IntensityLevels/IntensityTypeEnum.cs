@@ -1,4 +1,4 @@
-namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 {
     /// <summary>
     /// Different types of intensity

@@ -1,6 +1,6 @@
 using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 {
     /// <summary>
     /// Levels supported for DALI EmergencyTesting.

@@ -1,6 +1,6 @@
 using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 {
     /// <summary>
     /// Levels supported for ShadeGroupState controlType
@@ -24,5 +24,8 @@ namespace Belridor.Gulliver.InfoObjects.IntensityLevels
         /// </summary>
         [I18NInformation(I18NLabels.AllShadeStateClose)]
         Close = -4,
+
+        // The members that the catalogue (036) names.
+        Unaffected = -1
     }
 }

@@ -1,4 +1,4 @@
-namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 {
     /// <summary>
     /// Levels supported for speaker settings.

@@ -1,7 +1,7 @@
 using System;
 using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 {
     /// <summary>
     /// This is the different types of manual control types.

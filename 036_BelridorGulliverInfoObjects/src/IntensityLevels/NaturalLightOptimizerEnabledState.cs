@@ -4,7 +4,7 @@
  */
 using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 {
     /// <summary>
     /// The byte backing means any value other than 0x00 or 0x01 cast to this enum matches neither

@@ -1,4 +1,4 @@
-namespace Belridor.Gulliver.InfoObjects.IntensityLevels
+namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 {
     /// <summary>
     /// Enum specifying the type of Natural Show Assignment Command.

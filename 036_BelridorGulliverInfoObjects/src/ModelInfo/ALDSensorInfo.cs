@@ -6,7 +6,6 @@
  */
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.ProductDefinition;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.InfoObjects.ModelInfo

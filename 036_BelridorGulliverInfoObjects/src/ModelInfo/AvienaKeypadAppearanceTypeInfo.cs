@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.InfrastructureInterfaces;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 

@@ -248,7 +248,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             var featureFlagType = ColorGroupInfoFeatureFlagTypeMap.GetFeatureFlagType(Id);
 
             // A group with no mapped flag filters nothing beyond obsolete colours.
-            if(featureFlagType.Equals(FeatureFlagType.Invalid))
+            if(featureFlagType.Equals(FeatureFlagType.NotDefined))
             {
                 return false;
             }

@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             // Looking up an unknown id never throws; it maps to Invalid.
             if(!ColorGroupIdFeatureFlagTypeMap.TryGetValue(colorGroupInfoId, out var featureFlagType))
             {
-                return FeatureFlagType.Invalid;
+                return FeatureFlagType.NotDefined;
             }
             return featureFlagType;
         }

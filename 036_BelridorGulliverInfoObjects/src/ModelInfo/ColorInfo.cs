@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                 if (!isAlwaysObsolete)
                 {
                     var colorInfoFeatureFlagType = GetColorInfoFeatureFlagType(Id);
-                    if (!colorInfoFeatureFlagType.Equals(FeatureFlagType.Invalid))
+                    if (!colorInfoFeatureFlagType.Equals(FeatureFlagType.NotDefined))
                     {
                         var isAvailableByOverride = colorInfoFeatureFlagType.GetFeatureFlagValue().GetValues()
                            ?.Any(value => value == Abbreviation);
@@ -116,7 +116,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             }
             if (!colorlInfoIdFeatureFlagTypeMap.ContainsKey(colorInfoId))
             {
-                return FeatureFlagType.Invalid;
+                return FeatureFlagType.NotDefined;
             }
             else
             {

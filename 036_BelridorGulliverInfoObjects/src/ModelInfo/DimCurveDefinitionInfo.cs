@@ -177,7 +177,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// the flag list, while each mapped curve ID is cast to WarmDimCurveName. The result keeps
         /// the order of the mapping rows.
         /// </summary>
-        public static List<DimCurveDefinitionInfo> GetFilteredDimCurveDefinitionInfos(uint warmDimCurveGroupID, ControlType controlType = ControlType.None, Func<FeatureFlagType, bool> isFeatureFlagEnabled = null)
+        public static List<DimCurveDefinitionInfo> GetFilteredDimCurveDefinitionInfos(uint warmDimCurveGroupID, ControlType controlType = ControlType.Unknown, Func<FeatureFlagType, bool> isFeatureFlagEnabled = null)
         {
             List<DimCurveDefinitionInfo> allCurves = ModelInfoController.GetController().DimCurveDefinitionInfos.ToList();
             List<uint> dimCurveIDs = new List<uint>();

@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     {
       List<LoadType> voltagesLoadTypes = new List<LoadType>();
 
-      if (voltageTypes == VoltageTypes.Unknown)
+      if (voltageTypes == VoltageTypes.None)
       {
         return ControllableLoadTypeList;
       }

@@ -307,6 +307,35 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         }
       }
     }
+
+    /// <summary>
+    /// Reads one sel_EnclosureDeviceInfo row, with the column names of the other device infos.
+    /// </summary>
+    protected override void InitializeFromDatabase(IBelridorDataReader reader)
+    {
+      this.Id = reader.GetNotNullUInt32("EnclosureDeviceInfoID");
+      this.SetModelInfo(reader.GetNotNullUInt32("ModelInfoID"));
+      this.canBeManuallyProgrammed = reader.GetBool("CanBeManuallyProgrammed");
+      this.deviceType = (DeviceType)reader.GetNotNullInt32("DeviceTypeID");
+      this.enclosureDeviceSecondaryType = (EnclosureDeviceSecondaryType)reader.GetNotNullInt32("EnclosureDeviceSecondaryTypeID");
+      this.enclosureDeviceType = (EnclosureDeviceType)reader.GetNotNullInt32("EnclosureDeviceTypeID");
+      this.numberOfComponents = reader.GetNotNullUInt32("NumberOfComponents");
+      this.powerDrawFromLink = reader.GetNotNullUInt32("PowerDrawFromLink");
+      this.deviceClassType = (DeviceClass)reader.GetNotNullInt32("QSDeviceClassTypeID");
+      this.rfFrequency = (RFFrequencyType)reader.GetByte("RFFrequency");
+      this.smartLoadBallast = (SmartLoadBallast)reader.GetByte("SmartBallastController");
+      this.ceilingModelInfoID = reader.GetUInt32("CeilingModelInfoID");
+      this.jboxModelInfoID = reader.GetUInt32("JBoxModelInfoID");
+      this.IsJBoxModel = reader.GetBool("IsJBoxModel");
+      this.isStandAloneDevice = reader.GetBool("IsStandAloneDevice");
+      this.interfaceTypeForEnclosure = (InterfaceType)reader.GetNotNullInt32("InterfaceTypeID");
+      uint? faceplateSystemInfoId = reader.GetUInt32("FaceplateSystemInfoID");
+      if (faceplateSystemInfoId.HasValue)
+      {
+        this.faceplateSystemInfo = FaceplateSystemInfo.Fetch(faceplateSystemInfoId.Value);
+      }
+      this.deviceLimitsInfo = new ReferenceLazyLoad<uint, ModelInfoObjectType, DeviceLimitsInfo>(reader.GetUInt32("DeviceLimitsInfoID"), DeviceLimitsInfo.Fetch);
+    }
     #endregion DB Fetch
   }
 }

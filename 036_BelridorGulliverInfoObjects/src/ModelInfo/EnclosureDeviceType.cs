@@ -593,6 +593,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// RF IO
         /// </summary>
         [I18NInformation("models.rfIO.deviceName")]
-        RFIO
+        RFIO,
+
+        // The members that the catalogue (036) names.
+        Dhi = 124,
+        DhiSerial = 125
     }
 }

@@ -500,6 +500,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// QSShadePowerSupply10Panel (3), so both shade power supply panels show the same text.
         /// </summary>
         [I18NInformation((int) IDS.QS_SHADE_POWER_SUPPLY)]
-        QSShadePowerSupply30Panel
+        QSShadePowerSupply30Panel,
+
+        // The members that the catalogue (036) names.
+        GRAFIKHCustomRoomControllerPanel = 95
     }
 }

@@ -8,7 +8,6 @@
 using System.Linq;
 using System.Collections.Generic;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.InfoObjects.Extensions.ProductInfo;
 
 namespace Belridor.Gulliver.InfoObjects.ModelInfo
 {

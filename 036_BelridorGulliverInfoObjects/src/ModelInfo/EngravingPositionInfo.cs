@@ -9,7 +9,6 @@
  * instance.
  */
 using System.Collections.Generic;
-using Belridor.Gulliver.InfoObjects.Extensions.ProductInfo;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System.Collections.ObjectModel;

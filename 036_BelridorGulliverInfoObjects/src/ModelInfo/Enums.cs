@@ -91,6 +91,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         [I18NInformation(34677)]
         SatinFinish,
+
+        // The members that the catalogue (036) names.
+        Invalid = 14
     }
 
     public enum ButtonEngravingType
@@ -368,7 +371,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// <summary>
         /// Set explicitly to 39, which leaves 38 without a member.
         /// </summary>
-        QSPowerSupplyModule = 39
+        QSPowerSupplyModule = 39,
+
+        // The members that the catalogue (036) names.
+        EyeBrowDoorMechanism = 40,
+        HomeworksQSBackbox = 41,
+        MotionSensor = 42,
+        SeetouchSeriesBackbox = 43
     }
 
     /// <summary>
@@ -467,7 +476,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// enum.
         /// </summary>
         [I18NInformation(34855)]
-        RemoteProgrammingAssistance = 2097152
+        RemoteProgrammingAssistance = 2097152,
+
+        // The members that the catalogue (036) names.
+        OnSiteStartupPhonewiredNoProgramming = 0x400000
     }
 
     public enum ComponentType

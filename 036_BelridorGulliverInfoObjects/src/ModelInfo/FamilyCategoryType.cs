@@ -1315,5 +1315,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         [I18NInformation("models.rfeIO.toolboxName")]
         RFEIO = 570,
+
+        // The members that the catalogue (036) names.
+        DoubleRoomProcessor = 571,
+        SingleRoomProcessor = 572
     }
 }

@@ -402,6 +402,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// needs a comma added here and the next unused value, 160, to keep the codes unique.
         /// Enum.IsDefined returns false for 18 and for any value above 159.
         /// </summary>
-        [I18NInformation(id = I18NStringId.OrlunaEquipmentStringId)] OrlunaEquipment = 159
+        [I18NInformation(id = I18NStringId.OrlunaEquipmentStringId)] OrlunaEquipment = 159,
+
+        // The members that the catalogue (036) names.
+        HWQSPalladiomRectangle = 160,
+        MyRoomPalladiomRectangle = 161
     }
 }

@@ -400,5 +400,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     /// </summary>
     [I18NInformation(ResId.OP, ResId.ORLUNA00)]
     OrlunaEquipment = 151,
+
+    // The members that the catalogue (036) names.
+    InterferenceFilter = 152
   }
 }

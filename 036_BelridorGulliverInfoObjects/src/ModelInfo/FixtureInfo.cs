@@ -67,7 +67,7 @@ public class FixtureInfo : ModelInfoComponentObjectBase
             if( fixtureInfoList == null )
             {
                 fixtureInfoList = new List<FixtureInfo>();
-                using( IDBProvider provider = DataAccessManager.NewModelInfoProvider( "SEL_FIXTUREINFOALL", getMultiple: true ) )
+                using( IDBProvider provider = DataAccessManager.NewModelInfoProvider( "SEL_FIXTUREINFOALL", true ) )
                 {
                     IBelridorDataReader reader = provider.ExecuteReader();
                     while( reader.Read() )
@@ -166,7 +166,7 @@ public class FixtureInfo : ModelInfoComponentObjectBase
     /// <param name="id">The id.</param>
     protected void DBFetch( uint id )
     {
-        using( IDBProvider provider = DataAccessManager.NewModelInfoProvider( "sel_FixtureInfo", getMultiple: true ) )
+        using( IDBProvider provider = DataAccessManager.NewModelInfoProvider( "sel_FixtureInfo", true ) )
         {
             provider.Add( "@InpFixtureInfoID", id );
             IBelridorDataReader reader = provider.ExecuteReader();

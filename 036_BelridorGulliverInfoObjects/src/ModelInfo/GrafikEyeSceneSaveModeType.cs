@@ -9,7 +9,6 @@ using System.Drawing;
 
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Attributes;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 #endregion

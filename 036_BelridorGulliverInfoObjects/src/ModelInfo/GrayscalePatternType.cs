@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Attributes;
 using Belridor.Gulliver.Infrastructure.I18N;
 #endregion
 

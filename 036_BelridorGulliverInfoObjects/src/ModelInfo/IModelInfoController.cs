@@ -374,7 +374,12 @@ public interface IModelInfoResourceManager
 
         CanvasEmergency,
 
-        CanvasInsideTheEnclosure
+        CanvasInsideTheEnclosure,
+
+        // The members that the catalogue (036) names.
+        Graphic = 8,
+        Material = 9,
+        Overlay = 10
     }
 
     /// <summary>
@@ -588,7 +593,10 @@ public interface IModelInfoResourceManager
         Green,
 
         [I18NInformationAttribute(218)]
-        Blue
+        Blue,
+
+        // The members that the catalogue (036) names.
+        Red = 4
     }
 
     /// <summary>
@@ -887,5 +895,9 @@ public interface IModelInfoResourceManager
         [ProcessorLinkTypeAttribute(ProcessorLinkType.X96Link)]
         X96Link,
 
+        // The members that the catalogue (036) names.
+        ETPRadio = 45,
+        Limelight = 46,
+        MoreSimple = 47
     }
 }

@@ -13,7 +13,6 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ObjectEnums;
 
 namespace Belridor.Gulliver.InfoObjects.ModelInfo
 {

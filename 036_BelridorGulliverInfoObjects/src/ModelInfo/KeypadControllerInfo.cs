@@ -6,7 +6,6 @@
  */
 #region Using Statements
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.HashCodeFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.PCDesigner.DatabaseAccessServices;
 #endregion

@@ -11,7 +11,6 @@ using System.Linq;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.EventHandlers;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.CoreInfrastructure;
 

@@ -7,7 +7,6 @@
  * below. Any non-link, non-output connection is rejected by the canvas checks, and so is null,
  * because the `is` tests fail on it.
  */
-using Belridor.Gulliver.Infrastructure.I18N.DisplayStrings;
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;

@@ -13,7 +13,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
-using Belridor.Gulliver.Infrastructure.Resources;
 using System;
 using System.Collections.Generic;
 using System.Reflection;

@@ -163,6 +163,17 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
         }
 
+        /// <summary>
+        /// Loads the filter of the device type whose number is the id, through the same query as the
+        /// lazy properties.
+        /// </summary>
+        protected override void DBFetch(uint id)
+        {
+            this.maestroDeviceType = (MaestroDeviceType)id;
+            this.Id = id;
+            FillMaestroDeviceInfoForMaestroDeviceType();
+        }
+
         public static MaestroDeviceFilterInfo Fetch(MaestroDeviceType maestroDeviceType)
         {
             // The cache lookup uses the numeric device type as the id, which matches the Id

@@ -1404,7 +1404,14 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// ThreeBRLFourBKeypad
             /// </summary>
-            ThreeBRLFourB
+            ThreeBRLFourB,
+
+            // The members that the catalogue (036) names.
+            FourB_AU = 44,
+            FourB_BE = 45,
+            FourB_Takelock = 46,
+            RgblghtRLFourB = 47,
+            RgblghtRLFourB_Takelock = 48
         };
 
         #region Archframe Faceplate Type
@@ -2454,6 +2461,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// OblaniaX2_B0703Keypad
             /// </summary>
             OblaniaX2_B0703,
+
+            // The members that the catalogue (036) names.
+            OblaniaKeypad1GangKit = 16,
+            OblaniaKeypad1x2GangKit = 17,
+            OblaniaKeypad2GangKit = 18,
+            OblaniaKeypad2x2GangKit = 19,
+            OblaniaKeypad3GangKit = 20,
+            OblaniaKeypad4GangKit = 21,
+            OblaniaKeypad4x2GangKit = 22,
+            OblaniaKeypad6GangKit = 23
         };
 
         /// <summary>
@@ -3815,7 +3832,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Q_POE_PNL_EM Panel- Q_POE_PNL_EM
             /// </summary>
-            Q_POE_PNL_EM
+            Q_POE_PNL_EM,
+
+            // The members that the catalogue (036) names.
+            PB4_60_347V_Unit_PowerShifter = 37,
+            PB6_347_800_Unit_PowerShifter = 38
         };
 
         /// <summary>
@@ -4678,7 +4699,40 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// ViertiHybridSwitch_4B4B
             /// </summary>
-            ViertiHybridSwitch_4B4B
+            ViertiHybridSwitch_4B4B,
+
+            // The members that the catalogue (036) names.
+            AllEngv = 37,
+            B = 38,
+            Ctr = 39,
+            Empty_L20_L21 = 40,
+            L03_L02 = 41,
+            L03_L03 = 42,
+            L05_L01 = 43,
+            L05_L03 = 44,
+            L06_Empty = 45,
+            L06_L01 = 46,
+            L08_L15 = 47,
+            L10_C10_L20 = 48,
+            L10_L19 = 49,
+            L12_L02 = 50,
+            L14_L06 = 51,
+            L18_L01 = 52,
+            L20_C11_L21_C11 = 53,
+            L20_C12_L21_C12 = 54,
+            L20_C22_L21_C13 = 55,
+            L21_B_L20 = 56,
+            L21_C10_L20 = 57,
+            L21_L25_C11 = 58,
+            L23_L18 = 59,
+            L24_L19 = 60,
+            L26_L20 = 61,
+            L32_L31 = 62,
+            M01_M02 = 63,
+            M03_M04 = 64,
+            S01_S01_Empty = 65,
+            S01_S01_S01 = 66,
+            S06_S06 = 67
         };
 
         /// <summary>

@@ -15,7 +15,6 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ProductModel;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System;
@@ -752,11 +751,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             {
                 // Takes the family type from the first present component in priority order:
                 // control station, then ceiling device, then enclosure device. A model with none
-                // of them yields DeviceFamily.None. Nothing is cached, so each read evaluates
+                // of them yields DeviceFamily.Unknown. Nothing is cached, so each read evaluates
                 // these components again, and a lower-priority component is ignored whenever a
                 // higher one exists.
                 Infrastructure.DomainObjectFramework.DeviceFamily deviceFamilyType =
-                    Infrastructure.DomainObjectFramework.DeviceFamily.None;
+                    Infrastructure.DomainObjectFramework.DeviceFamily.Unknown;
                 if (this.ControlStationDeviceInfo != null)
                 {
                     deviceFamilyType = this.ControlStationDeviceInfo.DeviceFamilyType;

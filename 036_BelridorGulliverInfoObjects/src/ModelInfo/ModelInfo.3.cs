@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                     }
                     catch (BelridorException ex)
                     {
-                        ExceptionProcessor.ProcessException("Unable to find a default name string with StringId = " + defaultNameStringKey, ex, ExceptionSeverity.ERROR);
+                        ExceptionProcessor.ProcessException("Unable to find a default name string with StringId = " + defaultNameStringKey, ex, ExceptionSeverity.Error);
                         return null;
                     }
                 }
@@ -187,7 +187,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                     {
                         // The formatted result is assigned only as the last step of the try block,
                         // so the field still holds the base model number when this is returned.
-                        ExceptionProcessor.ProcessException("Unable to find a toolbox name string with StringId = " + toolboxNameStringKey, ex, ExceptionSeverity.ERROR);
+                        ExceptionProcessor.ProcessException("Unable to find a toolbox name string with StringId = " + toolboxNameStringKey, ex, ExceptionSeverity.Error);
                         return toolboxNameWithModelNumber;
                     }
                 }

@@ -273,8 +273,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             get
             {
                 // Only the first family category counts. A null list, an empty list or a missing
-                // family type on that first entry all give FamilyType.None.
-                return FamilyCategoryInfoList?.FirstOrDefault()?.FamilyType ?? FamilyType.None;
+                // family type on that first entry all give FamilyType.Unknown.
+                return FamilyCategoryInfoList?.FirstOrDefault()?.FamilyType ?? FamilyType.Unknown;
             }
         }
 
@@ -295,7 +295,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                 // a GrafikT lighting controller whose device type is DynamicKeypad ends as
                 // DynamicKeypad, not as the slider control. This branch expects
                 // ControlStationDeviceInfo to be set.
-                case ObjectType.ControlStationDevice:
+                case Infrastructure.DomainObjectFramework.ObjectType.ControlStationDevice:
                     switch (ControlStationDeviceInfo.DeviceFamilyType)
                     {
                         case DeviceFamily.SeeTouch:
@@ -357,7 +357,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                         controlType = ControlType.TemperatureSensor;
                     }
                     break;
-                case ObjectType.EnclosureDevice:
+                case Infrastructure.DomainObjectFramework.ObjectType.EnclosureDevice:
                     // Preset-controller classes are checked before the enclosure device type, so
                     // they win even when the enclosure type also matches a later branch. This
                     // branch expects EnclosureDeviceInfo to be set.
@@ -375,10 +375,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                         controlType = ControlType.SensorControl;
                     }
                     break;
-                case ObjectType.EcoSystem:
+                case Infrastructure.DomainObjectFramework.ObjectType.EcoSystem:
                     controlType = ControlType.LightingControl;
                     break;
-                case ObjectType.SensorType:
+                case Infrastructure.DomainObjectFramework.ObjectType.SensorType:
                     controlType = ControlType.SensorModels;
                     break;
             }

@@ -13,7 +13,6 @@ using System.Text;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.InfoObjects.I18NResourceFileFramework;
 using System.Linq.Expressions;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

@@ -13,17 +13,14 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Belridor.Gulliver.BaseObject;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Certificate;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Extensions.Enums;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.Infrastructure.ExceptionHandling;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 namespace Belridor.Gulliver.InfoObjects.ModelInfo
 {
     public partial class ModelInfo : ModelInfoObjectBase 
@@ -571,7 +568,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             get
             {
                 var flagType = ProductInfo.Instance.GetModelInfoFeatureFlagType(this.Id);
-                return flagType == FeatureFlagType.Invalid || flagType.IsFeatureFlagEnabled();
+                return flagType == FeatureFlagType.NotDefined || flagType.IsFeatureFlagEnabled();
             }
         }
 

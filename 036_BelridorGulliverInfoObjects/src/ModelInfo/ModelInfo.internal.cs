@@ -9,15 +9,11 @@
  * object cache, so each Id maps to one shared instance.
  */
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.CustomComparerFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LicensingFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.SystemFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System;
@@ -27,6 +23,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Media;
 using IImageSource = System.Windows.Media.ImageSource;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.InfoObjects.ModelInfo
 {
@@ -189,7 +186,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
                     #endregion
                 }
 
-                return ConversionUtilities.ConvertDrawingImageToMediaImage(image);
+                return Infrastructure.Utilities.ConversionUtilities.ConvertDrawingImageToMediaImage(image);
             }
         }
 

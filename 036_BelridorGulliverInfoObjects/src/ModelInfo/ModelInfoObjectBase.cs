@@ -151,7 +151,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 			}
 			catch
 			{
-				return DeviceFamily.UNKNOWN;
+				return DeviceFamily.Unknown;
 			}
 		}
 
@@ -185,7 +185,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 				return product;
 			}
 
-			return DeviceProduct.UNKNOWN;
+			return DeviceProduct.Unknown;
 		}
 
 		/// <summary>

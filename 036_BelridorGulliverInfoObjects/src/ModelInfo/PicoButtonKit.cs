@@ -32,6 +32,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(24278)]
         FourB_Scene_RaiseLower,
 
-
+        // The members that the catalogue (036) names.
+        ThreeB_On_Favorite = 7,
+        ThreeB_On_Favorite_RaiseLower = 8,
+        TwoB_OnOff = 9,
+        TwoB_RaiseLower = 10
     }
 }

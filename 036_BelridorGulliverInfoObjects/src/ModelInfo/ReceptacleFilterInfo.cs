@@ -9,7 +9,6 @@
  */
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Belridor.Gulliver.Infrastructure.Collections;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;

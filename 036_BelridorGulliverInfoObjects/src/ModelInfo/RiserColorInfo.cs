@@ -6,7 +6,6 @@
 using System.Data;
 
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ApplicationState;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

@@ -31,5 +31,11 @@ public enum SensorMountingType
 
     [I18NInformation(35591)] LowBaySurface = 13,
 
-    [I18NInformation(25208)] NotApplicable = 14
+    [I18NInformation(25208)] NotApplicable = 14,
+
+    // The members that the catalogue (036) names.
+    myRoomDualRelayRetrofit = 15,
+    myRoomPlusRetrofit = 16,
+    myRoomSmartRetrofit = 17,
+    myRoomStandardRetrofit = 18
 }

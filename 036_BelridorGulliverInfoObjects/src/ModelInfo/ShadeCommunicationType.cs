@@ -17,5 +17,10 @@ public enum ShadeCommunicationType : byte
     /// </summary>
     [I18NInformation(12664)] [Channel(ChannelTypes.Fhd2 | ChannelTypes.Pri | ChannelTypes.rF)] RF = 2,
     [I18NInformation(29620)] Qed = 3,
-    [I18NInformation(12831)] Manual = 4
+    [I18NInformation(12831)] Manual = 4,
+
+    // The members that the catalogue (036) names.
+    Animation = 5,
+    QedLv = 6,
+    Wired = 7
 }

@@ -14,5 +14,9 @@ public enum ShadeGroupType
     [I18NInformation(29376)] ContractRoller = 3,
     [I18NInformation(26970)] SnowyOwl = 4,
     [I18NInformation(31391)] AlenaDrapery = 5,
-    [I18NInformation(36873)] TriathlonEssentials = 6
+    [I18NInformation(36873)] TriathlonEssentials = 6,
+
+    // The members that the catalogue (036) names.
+    Basenji = 7,
+    Zebu = 8
 }

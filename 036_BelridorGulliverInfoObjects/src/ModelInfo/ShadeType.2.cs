@@ -40,9 +40,9 @@ public enum ShadeType : byte
     /// BasenjiShade, so the identifier alone cannot tell these kinds apart.
     /// </summary>
     [I18NInformation(15907)] [ShadeName(15907)] BatteryRoller = 16,
-    [I18NInformation(23792)] [FeatureFlagType(FeatureFlagType.FashionHoneycomb)] [ShadeName(23792)] FashionHoneycombShade = 17,
-    [I18NInformation(24400)] [FeatureFlagType(FeatureFlagType.FashionHoneycomb)] [ShadeName(24400)] SkylightHoneycombShade = 18,
-    [I18NInformation(23018)] [FeatureFlagType(FeatureFlagType.FashionHoneycomb)] [ShadeName(23018)] TriathlonSoftSheer = 19,
+    [I18NInformation(23792)] [FeatureFlagType(FeatureFlagType.FashionHoneyCombShade)] [ShadeName(23792)] FashionHoneycombShade = 17,
+    [I18NInformation(24400)] [FeatureFlagType(FeatureFlagType.FashionHoneyCombShade)] [ShadeName(24400)] SkylightHoneycombShade = 18,
+    [I18NInformation(23018)] [FeatureFlagType(FeatureFlagType.FashionHoneyCombShade)] [ShadeName(23018)] TriathlonSoftSheer = 19,
     [I18NInformation(15862)] [ShadeName(15862)] ContractRollerShade = 20,
     [I18NInformation(15907)] [ShadeName(15907)] SnowyOwlShade = 21,
     [I18NInformation(31390)] [FeatureFlagType(FeatureFlagType.CoulisseXLPleat)] [ShadeName(31390)] AlenaPinchPleatDrapery = 22,
@@ -54,5 +54,10 @@ public enum ShadeType : byte
     /// <summary>
     /// Shares identifier 15915 with Drape, just as TriathlonSoftSheer shares 23018 with SoftSheer.
     /// </summary>
-    [I18NInformation(15915)] [FeatureFlagType(FeatureFlagType.PeacockDraperyShade)] [ShadeName(15915)] PeacockDraperyShade = 28
+    [I18NInformation(15915)] [FeatureFlagType(FeatureFlagType.PeacockDraperyShade)] [ShadeName(15915)] PeacockDraperyShade = 28,
+
+    // The members that the catalogue (036) names.
+    ChevaliSilkDrape = 29,
+    Crisscross = 30,
+    NoLoad = 31
 }

@@ -3,7 +3,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     using System;
     using System.Collections.Generic;
     using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-    using Belridor.Gulliver.Infrastructure.ExceptionHandling;
     using Belridor.PCDesigner.DatabaseAccessServices;
 
     /// <summary>

@@ -6,6 +6,7 @@
 namespace Belridor.Gulliver.InfoObjects.ModelInfo
 {
     using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+    using Belridor.PCDesigner.DatabaseAccessServices;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 

@@ -12,6 +12,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     using System.Collections.ObjectModel;
     using System.Linq;
     using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+    using Belridor.PCDesigner.DatabaseAccessServices;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;

@@ -304,6 +304,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
       get { return this.powerDraw; }
     }
 
+    /// <summary>Gets the most scenes the switch leg holds (ModelInfo.GetLinkLoad sums them).</summary>
+    public uint MaxScenesNumber { get; private set; }
+
     /// <summary>Gets a value indicating whether this switch leg controller is a channel switch leg controller.</summary>
     /// <returns>True if this switch leg controller is a channel switch leg controller, False if not.</returns>
     public bool IsChannelSwitchLegController
@@ -899,6 +902,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
       this.powerDraw = reader.GetNotNullUInt32("PowerDraw");
       // Uses GetBool rather than a not-null getter, unlike the other columns read here.
       this.isOptional = reader.GetBool("IsOptional");
+      this.MaxScenesNumber = reader.GetNotNullUInt32("MaxScenesNumber");
     }
     /// <summary>
     /// A value type holding one voltage's three power limits. Copies taken from the dictionary do

@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             // The filter's Id is the model info id, so the linked ModelInfo is fetched with the
             // same number.
             this.Id = reader.GetNotNullUInt32("ModelInfoID");
-            this.ModelInfo = ModelInfo.ModelInfo.Fetch(this.Id);
+            this.ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(this.Id);
             // Both enums are read as unsigned database values and cast through int without a range
             // check.
             this.Family = (FamilyType)(int)reader.GetNotNullUInt32("FamilyTypeID");

@@ -17,7 +17,6 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System.Linq;
-using Belridor.Gulliver.InfrastructureExtensions.BoundedContextFramework;
 
 namespace Belridor.Gulliver.InfoObjects.ModelInfo
 {

@@ -7,13 +7,10 @@
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.Infrastructure.ViewModel;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System.Linq;
 using System.Collections.ObjectModel;
-using Belridor.Gulliver.Infrastructure.MObjectFramework;
-using Belridor.Gulliver.Infrastructure.ResourceManager;
 
 namespace Belridor.Gulliver.InfoObjects.ModelInfo
 {

@@ -6,7 +6,6 @@
  * buttonMappingInfoList.
  */
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.MObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System;
 using System.Collections.Generic;

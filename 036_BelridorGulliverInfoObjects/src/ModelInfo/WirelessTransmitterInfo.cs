@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.Exceptions;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Microsoft.Extensions.Logging;
 

@@ -10,7 +10,6 @@
 using System.Linq;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.Exceptions;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.Infrastructure;

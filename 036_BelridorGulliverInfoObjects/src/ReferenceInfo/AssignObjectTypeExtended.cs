@@ -7,7 +7,6 @@
  * IsValidForCurrentProductType asks static helpers about product type and feature flags.
  */
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.Infrastructure.CheckInheritance;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
@@ -29,9 +28,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 		[DenySublassing]
 		public static AssignObjectType GetAssignObjectTypeForCommandGroup(AssignmentCommandGroup assignmentCommandGroup)
         {
-			// Passing ObjectType.Invalid means the three occupancy groups never resolve to Area
+			// Passing ObjectType.Unknown means the three occupancy groups never resolve to Area
 			// here. OccupiedLevel, for example, gives AssignObjectType.OccupiedLevel.
-			return GetAssignObjectType(assignmentCommandGroup, ObjectType.Invalid);
+			return GetAssignObjectType(assignmentCommandGroup, ObjectType.Unknown);
 		}
 
 		/// <summary>

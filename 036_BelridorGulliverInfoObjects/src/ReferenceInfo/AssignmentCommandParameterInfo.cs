@@ -10,7 +10,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.CoreInfrastructure.Constants;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using System.Collections.ObjectModel;
 

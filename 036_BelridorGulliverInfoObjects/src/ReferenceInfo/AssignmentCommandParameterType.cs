@@ -220,5 +220,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// must be above 0x5A or one of the unused gaps.
         /// </summary>
         OccupancyProcessingState = 0x5A,
+
+        // The members that the catalogue (036) names.
+        ColorMode = 91
     }
 }

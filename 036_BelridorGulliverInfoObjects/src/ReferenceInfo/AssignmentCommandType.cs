@@ -186,5 +186,13 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         SetNaturalLightOptimizerEnabledState = 79,
         UpdateRentableSpaceProperties = 80,
         GoToAnyState = 81,
+
+        // The members that the catalogue (036) names.
+        FastOff = 82,
+        FastOn = 83,
+        GoToLangLedColorLevel = 84,
+        GoToLangLedLightLevel = 85,
+        LowerShadeLevel = 86,
+        RaiseShadeLevel = 87
     }
 }

@@ -6,7 +6,6 @@
  */
 using System;
 using System.Drawing;
-using Belridor.Gulliver.CoreInfrastructure.Constants;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

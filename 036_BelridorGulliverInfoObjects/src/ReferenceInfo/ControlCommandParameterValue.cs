@@ -2,7 +2,7 @@
  * Holds one parameter setting for a command: the control type, command type, parameter type and a
  * nullable int value. Instances come either from the reference class's validating factory or from
  * the two-argument constructor used by the default level lists. That constructor leaves control
- * and command as ControlType.UNKNOWN and AssignmentCommandType.Unknown. Control and command can be
+ * and command as ControlType.Unknown and AssignmentCommandType.Unknown. Control and command can be
  * changed only inside the assembly. Parameter type and value are publicly settable, so an instance
  * may be edited after it is created.
  */
@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         * @param[in] parameterValue is value of the parameter.
         */
         public ControlCommandParameterValue(AssignmentCommandParameterType parameterType, int? parameterValue)
-            : this(Infrastructure.DomainObjectFramework.ControlType.UNKNOWN, AssignmentCommandType.Unknown,
+            : this(Infrastructure.DomainObjectFramework.ControlType.Unknown, AssignmentCommandType.Unknown,
                 parameterType, parameterValue)
         {
 

@@ -9,8 +9,6 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.Proxies;
-using Belridor.Gulliver.Translation;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 

@@ -946,7 +946,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.RentableSpaceController:
+        case ControlType.RentableSpace:
           // Rentable space controls delegate entirely to
           // AddParameterDisplayObjectsForRentableSpace. The list is passed by ref, so whatever the
           // variable refers to after the call is what is returned.

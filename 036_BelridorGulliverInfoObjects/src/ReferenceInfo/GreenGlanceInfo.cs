@@ -11,9 +11,7 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.PCDesigner.DatabaseAccessServices.ParallelExecution;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.InfoObjects.ReferenceInfo.Serialization;
 
 namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 {

@@ -15,7 +15,6 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.PCDesigner.DatabaseAccessServices.ParallelExecution;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 

@@ -2,7 +2,6 @@
  * Finds which integration system a command string names by matching the text after a leading "!"
  * against the names of the IntegrationCommandSystemType members.
  */
-using Belridor.Gulliver.Infrastructure.CheckInheritance;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System;
 

@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         public bool IsFeatureFlagEnabledForLocation(FeatureFlagType featureFlagType)
         {
             // None is treated as always enabled, for every country.
-            if (featureFlagType == FeatureFlagType.None) { return true; }
+            if (featureFlagType == FeatureFlagType.NotDefined) { return true; }
             // A flag whose DefaultValueForProductTypeAttribute holds a string value is evaluated
             // per country from its flag value and this country's ISOName. Flags without such a
             // value fall back to the global check below.
@@ -327,7 +327,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         public static bool IsFeatureFlagEnabledForAnyLocation(FeatureFlagType featureFlagType)
         {
-            if (featureFlagType == FeatureFlagType.None) { return true; }
+            if (featureFlagType == FeatureFlagType.NotDefined) { return true; }
             // Never looks at ISO names. It returns the global flag state, so it can differ from
             // IsFeatureFlagEnabledForLocation for flags evaluated per country.
             return featureFlagType.IsFeatureFlagEnabled();

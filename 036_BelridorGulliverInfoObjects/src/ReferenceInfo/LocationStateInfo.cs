@@ -9,7 +9,6 @@
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.InfoObjects.Interfaces;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows;

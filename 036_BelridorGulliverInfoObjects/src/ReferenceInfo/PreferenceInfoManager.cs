@@ -5,7 +5,6 @@
 #region Using directives
 
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 
 #endregion
 

@@ -746,12 +746,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         /// <summary>
         /// Looks the model id up in a map loaded once for all models; ids with no mapped flag give
-        /// FeatureFlagType.None.
+        /// FeatureFlagType.NotDefined.
         /// </summary>
         public FeatureFlagType GetModelInfoFeatureFlagType(uint modelInfoId)
         {
             if (!State.ModelInfoIdFeatureFlagTypeMap.ContainsKey(modelInfoId))
-                return FeatureFlagType.None;
+                return FeatureFlagType.NotDefined;
             return State.ModelInfoIdFeatureFlagTypeMap[modelInfoId];
         }
 
@@ -1006,9 +1006,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             if (!State.SystemTypesForModelInfoListType.ContainsKey(modelInfoListTypes))
             {
                 SystemTypes allSystemTypes = SystemTypes.None;
-                // Only the first FamilyCategoryInfo is checked against FamilyType.None; a model
+                // Only the first FamilyCategoryInfo is checked against FamilyType.Unknown; a model
                 // with no categories is skipped before that index is read.
-                Array.ForEach<SystemTypes>((((IEnumerable<ModelInfo.ModelInfo>)GetModelInfoList(modelInfoListTypes)).Where<ModelInfo.ModelInfo>((Func<ModelInfo.ModelInfo, bool>)(modelInfo => modelInfo.FamilyCategoryInfoList.Count > 0 && modelInfo.FamilyCategoryInfoList[0].FamilyType != FamilyType.None)).Select<ModelInfo.ModelInfo, SystemTypes>((Func<ModelInfo.ModelInfo, SystemTypes>)(modelInfo => modelInfo.SystemTypes))).ToArray<SystemTypes>(), (Action<SystemTypes>)(systemType => allSystemTypes |= systemType));
+                Array.ForEach<SystemTypes>((((IEnumerable<ModelInfo.ModelInfo>)GetModelInfoList(modelInfoListTypes)).Where<ModelInfo.ModelInfo>((Func<ModelInfo.ModelInfo, bool>)(modelInfo => modelInfo.FamilyCategoryInfoList.Count > 0 && modelInfo.FamilyCategoryInfoList[0].FamilyType != FamilyType.Unknown)).Select<ModelInfo.ModelInfo, SystemTypes>((Func<ModelInfo.ModelInfo, SystemTypes>)(modelInfo => modelInfo.SystemTypes))).ToArray<SystemTypes>(), (Action<SystemTypes>)(systemType => allSystemTypes |= systemType));
                 List<SystemTypes> listFromBitwiseEnumValue = ProductInfo.CreateListFromBitwiseEnumValue<SystemTypes>(allSystemTypes);
                 if (listFromBitwiseEnumValue.Count == 0)
                     listFromBitwiseEnumValue.Add(SystemTypes.None);
@@ -1051,7 +1051,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                 // Families come from control-station models matching both the system bits and the
                 // style bits, whatever list types were passed; None families are dropped and each
                 // family appears once.
-                List<FamilyType> list = ((IEnumerable<ModelInfo.ModelInfo>)this.GetModelInfoList(ModelInfoListType.ControlStationDevices)).Where<ModelInfo.ModelInfo>((Func<ModelInfo.ModelInfo, bool>)(modelInfo => modelInfo.ControlStationDeviceInfo != null && (modelInfo.SystemTypes & systemTypes) != SystemTypes.None && (modelInfo.ControlStationDeviceInfo.DeviceStyles & deviceStyles) != DeviceStyles.None)).SelectMany<ModelInfo.ModelInfo, FamilyCategoryInfo>((Func<ModelInfo.ModelInfo, IEnumerable<FamilyCategoryInfo>>)(modelInfo => (IEnumerable<FamilyCategoryInfo>)modelInfo.FamilyCategoryInfoList)).Where<FamilyCategoryInfo>((Func<FamilyCategoryInfo, bool>)(familyCategoryInfo => familyCategoryInfo.FamilyType != FamilyType.None)).Select<FamilyCategoryInfo, FamilyType>((Func<FamilyCategoryInfo, FamilyType>)(familyCategoryInfo => familyCategoryInfo.FamilyType)).Distinct<FamilyType>().ToList<FamilyType>();
+                List<FamilyType> list = ((IEnumerable<ModelInfo.ModelInfo>)this.GetModelInfoList(ModelInfoListType.ControlStationDevices)).Where<ModelInfo.ModelInfo>((Func<ModelInfo.ModelInfo, bool>)(modelInfo => modelInfo.ControlStationDeviceInfo != null && (modelInfo.SystemTypes & systemTypes) != SystemTypes.None && (modelInfo.ControlStationDeviceInfo.DeviceStyles & deviceStyles) != DeviceStyles.None)).SelectMany<ModelInfo.ModelInfo, FamilyCategoryInfo>((Func<ModelInfo.ModelInfo, IEnumerable<FamilyCategoryInfo>>)(modelInfo => (IEnumerable<FamilyCategoryInfo>)modelInfo.FamilyCategoryInfoList)).Where<FamilyCategoryInfo>((Func<FamilyCategoryInfo, bool>)(familyCategoryInfo => familyCategoryInfo.FamilyType != FamilyType.Unknown)).Select<FamilyCategoryInfo, FamilyType>((Func<FamilyCategoryInfo, FamilyType>)(familyCategoryInfo => familyCategoryInfo.FamilyType)).Distinct<FamilyType>().ToList<FamilyType>();
                 // When more than one list-type bit is set, the families found by the two-argument
                 // overload, which leaves control stations out, are appended unless already
                 // present.
@@ -1080,7 +1080,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                    if (modelInfo.EnclosureInfo == null && modelInfo.SensorGroupInfo == null && modelInfo.SensorInfoList.Count <= 0)
                        return false;
                    return (modelInfo.SystemTypes & systemTypes) != SystemTypes.None && !modelInfo.IsObsolete;
-               })).SelectMany<ModelInfo.ModelInfo, FamilyCategoryInfo>((Func<ModelInfo.ModelInfo, IEnumerable<FamilyCategoryInfo>>)(modelInfo => (IEnumerable<FamilyCategoryInfo>)modelInfo.FamilyCategoryInfoList)).Where<FamilyCategoryInfo>((Func<FamilyCategoryInfo, bool>)(familyCategoryInfo => familyCategoryInfo.FamilyType != FamilyType.None)).Select<FamilyCategoryInfo, FamilyType>((Func<FamilyCategoryInfo, FamilyType>)(familyCategoryInfo => familyCategoryInfo.FamilyType)).Distinct<FamilyType>().ToList<FamilyType>();
+               })).SelectMany<ModelInfo.ModelInfo, FamilyCategoryInfo>((Func<ModelInfo.ModelInfo, IEnumerable<FamilyCategoryInfo>>)(modelInfo => (IEnumerable<FamilyCategoryInfo>)modelInfo.FamilyCategoryInfoList)).Where<FamilyCategoryInfo>((Func<FamilyCategoryInfo, bool>)(familyCategoryInfo => familyCategoryInfo.FamilyType != FamilyType.Unknown)).Select<FamilyCategoryInfo, FamilyType>((Func<FamilyCategoryInfo, FamilyType>)(familyCategoryInfo => familyCategoryInfo.FamilyType)).Distinct<FamilyType>().ToList<FamilyType>();
                 this.State.FamilyTypesForModelInfoListTypeAndSystemTypes.Add(modelInfoListTypes, systemTypes, list.AsReadOnly());
             }
             return this.State.FamilyTypesForModelInfoListTypeAndSystemTypes[modelInfoListTypes, systemTypes];

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.Infrastructure.BlacklistConfigRuleHandler;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 

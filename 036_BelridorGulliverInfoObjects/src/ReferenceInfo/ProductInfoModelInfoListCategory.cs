@@ -12,7 +12,6 @@ using System.Text;
 
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.Infrastructure.BlacklistConfigRuleHandler;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 

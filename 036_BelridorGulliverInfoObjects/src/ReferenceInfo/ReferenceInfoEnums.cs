@@ -94,7 +94,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [I18NInformation(22949)]
         SCENE_THIRTY_TWO_SLIDER_SCENE = 0xFF33,
         [I18NInformation(22950)]
-        SCENE_THIRTY_THREE_SLIDER_SCENE = 0xFF34
+        SCENE_THIRTY_THREE_SLIDER_SCENE = 0xFF34,
+
+        // The members that the catalogue (036) names.
+        Unaffected = 65333
     }
 
     /// <summary>
@@ -686,7 +689,11 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// <summary>
         /// Unsigned Long Integer Preferences
         /// </summary>
-        UnsignedLong = 9
+        UnsignedLong = 9,
+
+        // The members that the catalogue (036) names.
+        NullableBool = 10,
+        NullableEnum = 11
     }
     /// <summary>Processor level values for fan speed control</summary>
     public enum ProcessorLevelValuesForFanSpeedControlType

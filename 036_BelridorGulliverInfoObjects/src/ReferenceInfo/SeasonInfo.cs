@@ -7,14 +7,8 @@
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ObjectPersistenceFramework;
-using Belridor.Gulliver.Infrastructure.ObjectPersistenceFramework.Interface;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.InfoObjects.DeltaInfo;
-using Belridor.Gulliver.Infrastructure.Exceptions;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.PersistenceProviderFramework;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 

@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 		/// <returns>Returns the <see cref="StandAloneQSTemplateButtonGroupInfo"/> with the corresponding id.</returns>
 		public static StandAloneQSTemplateButtonGroupInfo Fetch(uint id)
 		{
-			ReferenceInfoObjectCache cache = ReferenceInfoObjectCache.GetCache();
+			IReferenceInfoObjectCache cache = ReferenceInfoObjectCache.GetCache();
 
 			StandAloneQSTemplateButtonGroupInfo info = cache.Cache.Get(ReferenceInfoObjectType.StandAloneQSTemplateButtonGroupInfo, id) as StandAloneQSTemplateButtonGroupInfo;
 

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ObservableObject;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using System.Xml.Serialization;
 

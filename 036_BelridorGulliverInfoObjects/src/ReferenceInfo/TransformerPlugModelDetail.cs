@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.SharedDependencies.FeatureFlagServiceProvider;
 
 namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 {

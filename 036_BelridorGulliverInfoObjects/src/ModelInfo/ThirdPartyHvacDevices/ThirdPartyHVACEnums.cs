@@ -210,7 +210,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         /// <summary>
         /// Text of Manufacturer - Belridor Airzone
         /// </summary>
-        BelridorAirzone = 11
+        BelridorAirzone = 11,
+
+        // The members that the catalogue (036) names.
+        Daikin = 12,
+        Rheem = 13
     }
 
     /// <summary>

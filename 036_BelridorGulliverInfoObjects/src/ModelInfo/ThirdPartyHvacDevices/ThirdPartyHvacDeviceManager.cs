@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.EntityBase;
-using Belridor.Gulliver.CoreInfrastructure.ClientServer.EntityInfoManager;
-using Belridor.Gulliver.Infrastructure.ResolverInitializer;
 
 namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
 {

@@ -898,7 +898,8 @@ namespace Belridor.Gulliver.CoreInfrastructure.Configuration
 
         public string GetCurrentUserName()
         {
-            return WindowsIdentity.GetCurrent().Name.Split('\\')[1];
+            // The Windows account's name without its domain; elsewhere (no Windows identity) the user name.
+            return OperatingSystem.IsWindows() ? WindowsIdentity.GetCurrent().Name.Split('\\')[1] : Environment.UserName;
         }
 
         public virtual void Reset()

@@ -56,6 +56,15 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
             ProcessException(caption, userMessage, exception, severity, isBlocking);
         }
 
+        /// <summary>
+        /// The form that 036's catalogue objects call: the caller's message with the exception, at the
+        /// severity that ProcessException(Exception) gives it.
+        /// </summary>
+        public static void ProcessException(string message, Exception exception)
+        {
+            ProcessException(message, exception, (exception as BelridorException)?.Severity ?? ExceptionSeverity.Unknown);
+        }
+
         public static void ProcessException(string message, Exception exception, ExceptionSeverity severity)
         {
             string caption = string.Empty;

@@ -94,6 +94,14 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
         ApplicationMisuse,
         ApplicationMessage,
         ApplicationMessageAndLog,
-        RequiredActionTaken
+        RequiredActionTaken,
+
+        // The members that the catalogue (036) names.
+        Fatal = 27,
+        SevereIssue = 28,
+
+        // The members that the exception dialog (046) names.
+        ErrorOrFatal = 29,
+        ErrorExitApplication = 30
     }
 }

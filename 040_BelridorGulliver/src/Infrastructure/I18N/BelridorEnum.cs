@@ -147,7 +147,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         /// <param name="textFlavor">which flavor of the enum message to use</param>
         /// <param name="locale">the locale that the value should be retrieved for.  Will default to CurrentUICulture if null is passed in.</param>
         /// <returns>the specified value of a standard MES enum (i.e.  "cat" or "dog" instead of "enterprise.cat" or consumer.dog)</returns>
-        public static string GetValueString(Enum enumValue, TextFlavor textFlavor, CultureInfo locale = null)
+        public static string GetValueString(this Enum enumValue, TextFlavor textFlavor, CultureInfo locale = null)
         {
             return GetValueString(enumValue, textFlavor, typeof(I18NInformationAttribute), locale);
         }

@@ -104,6 +104,34 @@ namespace Belridor.Gulliver.Infrastructure.I18N
             OtherFlavorStringKey = (I18NStringKey)otherFlavorStringId;
         }
 
+        /// <summary>
+        /// The form [I18NInformation(resourceGroup, stringKey)]: the key of a string within a named
+        /// resource group (a generated id table's group member, such as OP or QSTAR). The key alone
+        /// names the text.
+        /// </summary>
+        public I18NInformationAttribute(string resourceGroup, string stringKey)
+            : this(TextFlavor.Default, stringKey)
+        {
+        }
+
+        /// <summary>
+        /// The form [I18NInformation(textFlavor: ..., resourceId: id)] and [I18NInformation(resourceId: id)],
+        /// with the argument names given.
+        /// </summary>
+        public I18NInformationAttribute(int resourceId, TextFlavor textFlavor = TextFlavor.Default)
+            : this(textFlavor, resourceId)
+        {
+        }
+
+        /// <summary>
+        /// The named form [I18NInformation(id = key)]: the string key set by name.
+        /// </summary>
+        public string id
+        {
+            get => StringKey?.Key;
+            set => StringKey = value;
+        }
+
         public TextFlavor? OtherFlavor { get; }
 
         public I18NStringKey? OtherFlavorStringKey { get; }

@@ -1,6 +1,8 @@
 /*
  * The string keys that the program's code names as I18NStringKey.<Name>. Each key is its own
  * name; the text behind it comes from the culture's resource file (strings_<culture>.resources).
+ * Keys that the code names only in attribute arguments, which take constants, are const strings
+ * (a string converts to a key implicitly).
  */
 namespace Belridor.Gulliver.Infrastructure.I18N
 {
@@ -197,8 +199,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey And = new("And");
         public static readonly I18NStringKey AndSymbolId = new("AndSymbolId");
         public static readonly I18NStringKey AngleBracket = new("AngleBracket");
-        public static readonly I18NStringKey AnodizedBlack = new("AnodizedBlack");
-        public static readonly I18NStringKey AnodizedClear = new("AnodizedClear");
+        public const string AnodizedBlack = "AnodizedBlack";
+        public const string AnodizedClear = "AnodizedClear";
         public static readonly I18NStringKey AnotherPresetInParentHasSameNameErrorMessage = new("AnotherPresetInParentHasSameNameErrorMessage");
         public static readonly I18NStringKey AppDeviceToolbox_ToolboxName = new("AppDeviceToolbox_ToolboxName");
         public static readonly I18NStringKey AppSyncManager_NetworkErrorMessage = new("AppSyncManager_NetworkErrorMessage");
@@ -566,7 +568,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey BidDrawingWarningMsg = new("BidDrawingWarningMsg");
         public static readonly I18NStringKey BillOfMaterial = new("BillOfMaterial");
         public static readonly I18NStringKey BitMask_Invalid_Input = new("BitMask_Invalid_Input");
-        public static readonly I18NStringKey Black = new("Black");
+        public const string Black = "Black";
         public static readonly I18NStringKey BlackButtonColor = new("BlackButtonColor");
         public static readonly I18NStringKey BlackOutStringKey = new("BlackOutStringKey");
         public static readonly I18NStringKey Blank = new("Blank");
@@ -584,7 +586,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey BrightVisorPositionMustBeLessThanSettingsBrightVisorPosition = new("BrightVisorPositionMustBeLessThanSettingsBrightVisorPosition");
         public static readonly I18NStringKey BrightVisorPositionMustBeLessThanSettingsDarkVisorPosition = new("BrightVisorPositionMustBeLessThanSettingsDarkVisorPosition");
         public static readonly I18NStringKey BrokenCCPPanelsTableRef = new("BrokenCCPPanelsTableRef");
-        public static readonly I18NStringKey Bronze = new("Bronze");
+        public const string Bronze = "Bronze";
         public static readonly I18NStringKey BtFeatureInvalidResponseForSetStateOfController = new("BtFeatureInvalidResponseForSetStateOfController");
         public static readonly I18NStringKey BtFeatureInvalidResponseForStartTweakedDataExtraction = new("BtFeatureInvalidResponseForStartTweakedDataExtraction");
         public static readonly I18NStringKey BtFeatureInvalidResponseForTweakedObjectDataBlock = new("BtFeatureInvalidResponseForTweakedObjectDataBlock");
@@ -1023,7 +1025,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey ChannelNumberAlreadyInUse = new("ChannelNumberAlreadyInUse");
         public static readonly I18NStringKey CharactersRemainingMessage = new("CharactersRemainingMessage");
         public static readonly I18NStringKey CharmMaximumDeviceCountErrorMessage = new("CharmMaximumDeviceCountErrorMessage");
-        public static readonly I18NStringKey ChassisFinishTitle = new("ChassisFinishTitle");
+        public const string ChassisFinishTitle = "ChassisFinishTitle";
         public static readonly I18NStringKey CheckArgument = new("CheckArgument");
         public static readonly I18NStringKey CheckIfDeviceWorking = new("CheckIfDeviceWorking");
         public static readonly I18NStringKey CheckServerAccess = new("CheckServerAccess");
@@ -1107,7 +1109,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey Collection_Not_Saved = new("Collection_Not_Saved");
         public static readonly I18NStringKey ColonSeparator = new("ColonSeparator");
         public static readonly I18NStringKey ColonSpace = new("ColonSpace");
-        public static readonly I18NStringKey Color = new("Color");
+        public const string Color = "Color";
         public static readonly I18NStringKey ColorChooser_OpenContextMenu = new("ColorChooser_OpenContextMenu");
         public static readonly I18NStringKey ColorInitializationIDNotInitialized = new("ColorInitializationIDNotInitialized");
         public static readonly I18NStringKey ColorPickerNotSelectedAsChangesNotAppliedError = new("ColorPickerNotSelectedAsChangesNotAppliedError");
@@ -1379,7 +1381,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey ControllableLoadOutputRange_ObsoleteError = new("ControllableLoadOutputRange_ObsoleteError");
         public static readonly I18NStringKey ControllableOutputNumberRangeValidationFailureMessage = new("ControllableOutputNumberRangeValidationFailureMessage");
         public static readonly I18NStringKey ControllableOutputNumberShouldBeUnique = new("ControllableOutputNumberShouldBeUnique");
-        public static readonly I18NStringKey Controls = new("Controls");
+        public const string Controls = "Controls";
         public static readonly I18NStringKey ControlstationDescription_SeeTouchCustomFaceplate = new("ControlstationDescription_SeeTouchCustomFaceplate");
         public static readonly I18NStringKey Conversion17156Message = new("Conversion17156Message");
         public static readonly I18NStringKey ConversionDaylightingRemovedForNonPylonLoads = new("ConversionDaylightingRemovedForNonPylonLoads");
@@ -2256,7 +2258,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey EcoSystemMotionSensor = new("EcoSystemMotionSensor");
         public static readonly I18NStringKey EcoSystemMotionSensorCeiling = new("EcoSystemMotionSensorCeiling");
         public static readonly I18NStringKey EcoText = new("EcoText");
-        public static readonly I18NStringKey Ecosystem = new("Ecosystem");
+        public const string Ecosystem = "Ecosystem";
         public static readonly I18NStringKey EcosystemControllerProcessor = new("EcosystemControllerProcessor");
         public static readonly I18NStringKey EcosystemEmbeddedFixtureDescription1 = new("EcosystemEmbeddedFixtureDescription1");
         public static readonly I18NStringKey EcosystemEmbeddedFixtureDescription2 = new("EcosystemEmbeddedFixtureDescription2");
@@ -2947,15 +2949,15 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey GlobalMessage_PicoColorNotSupported = new("GlobalMessage_PicoColorNotSupported");
         public static readonly I18NStringKey GlobalStrings_SourceText = new("GlobalStrings_SourceText");
         public static readonly I18NStringKey GlobalUnitRangeMaximumTruncatedToPercent = new("GlobalUnitRangeMaximumTruncatedToPercent");
-        public static readonly I18NStringKey GlossArticWhite = new("GlossArticWhite");
-        public static readonly I18NStringKey GlossCopper = new("GlossCopper");
-        public static readonly I18NStringKey GlossEbony = new("GlossEbony");
-        public static readonly I18NStringKey GlossFlame = new("GlossFlame");
-        public static readonly I18NStringKey GlossGraphite = new("GlossGraphite");
-        public static readonly I18NStringKey GlossLapis = new("GlossLapis");
-        public static readonly I18NStringKey GlossPearlWhite = new("GlossPearlWhite");
-        public static readonly I18NStringKey GlossSlate = new("GlossSlate");
-        public static readonly I18NStringKey GlossTitanium = new("GlossTitanium");
+        public const string GlossArticWhite = "GlossArticWhite";
+        public const string GlossCopper = "GlossCopper";
+        public const string GlossEbony = "GlossEbony";
+        public const string GlossFlame = "GlossFlame";
+        public const string GlossGraphite = "GlossGraphite";
+        public const string GlossLapis = "GlossLapis";
+        public const string GlossPearlWhite = "GlossPearlWhite";
+        public const string GlossSlate = "GlossSlate";
+        public const string GlossTitanium = "GlossTitanium";
         public static readonly I18NStringKey Glossary = new("Glossary");
         public static readonly I18NStringKey Gls__DMXControlType = new("Gls__DMXControlType");
         public static readonly I18NStringKey GotIt = new("GotIt");
@@ -4404,14 +4406,14 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey MasterRaiseLabel = new("MasterRaiseLabel");
         public static readonly I18NStringKey MasterSliderSelectionToggleZoneAssignment = new("MasterSliderSelectionToggleZoneAssignment");
         public static readonly I18NStringKey MatchingFailedDueToTimeout = new("MatchingFailedDueToTimeout");
-        public static readonly I18NStringKey MatteArticWhite = new("MatteArticWhite");
-        public static readonly I18NStringKey MatteCopper = new("MatteCopper");
-        public static readonly I18NStringKey MatteEbony = new("MatteEbony");
-        public static readonly I18NStringKey MatteFlame = new("MatteFlame");
-        public static readonly I18NStringKey MatteGraphite = new("MatteGraphite");
-        public static readonly I18NStringKey MatteLapis = new("MatteLapis");
-        public static readonly I18NStringKey MatteSlate = new("MatteSlate");
-        public static readonly I18NStringKey MatteTitanium = new("MatteTitanium");
+        public const string MatteArticWhite = "MatteArticWhite";
+        public const string MatteCopper = "MatteCopper";
+        public const string MatteEbony = "MatteEbony";
+        public const string MatteFlame = "MatteFlame";
+        public const string MatteGraphite = "MatteGraphite";
+        public const string MatteLapis = "MatteLapis";
+        public const string MatteSlate = "MatteSlate";
+        public const string MatteTitanium = "MatteTitanium";
         public static readonly I18NStringKey Max1000ThirdPartyHVACZonesOnDevice = new("Max1000ThirdPartyHVACZonesOnDevice");
         public static readonly I18NStringKey MaxAssignedSensorsOnSensorConnection = new("MaxAssignedSensorsOnSensorConnection");
         public static readonly I18NStringKey MaxAssignedZoneCountError = new("MaxAssignedZoneCountError");
@@ -4551,7 +4553,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey Message_OutOfMemory = new("Message_OutOfMemory");
         public static readonly I18NStringKey Message_UnassignedESNAdaptive = new("Message_UnassignedESNAdaptive");
         public static readonly I18NStringKey Message_UnassignedIsV7PicoL41AndRMJSPowPakModules = new("Message_UnassignedIsV7PicoL41AndRMJSPowPakModules");
-        public static readonly I18NStringKey MetallicSilver = new("MetallicSilver");
+        public const string MetallicSilver = "MetallicSilver";
         public static readonly I18NStringKey MetersAbbreviated = new("MetersAbbreviated");
         public static readonly I18NStringKey MethodNotDefined = new("MethodNotDefined");
         public static readonly I18NStringKey MethodNotImplementedInType = new("MethodNotImplementedInType");
@@ -4846,7 +4848,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey No_defatult_commands_for_X_have_been_defined = new("No_defatult_commands_for_X_have_been_defined");
         public static readonly I18NStringKey NodeTree14V1ServerDeviceProcessor = new("NodeTree14V1ServerDeviceProcessor");
         public static readonly I18NStringKey NoitemsFoundInProject = new("NoitemsFoundInProject");
-        public static readonly I18NStringKey NonDim = new("NonDim");
+        public const string NonDim = "NonDim";
         public static readonly I18NStringKey NonDimmable = new("NonDimmable");
         public static readonly I18NStringKey NonDimmedLoadType = new("NonDimmedLoadType");
         public static readonly I18NStringKey NonEcoDeviceHasLoadsWithSameEmergencyStatus = new("NonEcoDeviceHasLoadsWithSameEmergencyStatus");
@@ -4943,6 +4945,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey NumericValueValidation = new("NumericValueValidation");
         public static readonly I18NStringKey OBJECTTYPE_DOES_NOT_SUPPORT_ASSIGNITEM = new("OBJECTTYPE_DOES_NOT_SUPPORT_ASSIGNITEM");
         public static readonly I18NStringKey OBJECT_IN_PARAMETER_IS_NULL = new("OBJECT_IN_PARAMETER_IS_NULL");
+        public static readonly I18NStringKey OBJECT_TO_CUT_CANNOT_BE_NULL = new("OBJECT_TO_CUT_CANNOT_BE_NULL");
         public static readonly I18NStringKey OBJECT_WHITESPACE = new("OBJECT_WHITESPACE");
         public static readonly I18NStringKey OBJECT_WITH_IDENTIFIER_CAN_NOT_BE_CREATED = new("OBJECT_WITH_IDENTIFIER_CAN_NOT_BE_CREATED");
         public static readonly I18NStringKey OCCUPANCY_STATE = new("OCCUPANCY_STATE");
@@ -5419,7 +5422,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey PathLabel = new("PathLabel");
         public static readonly I18NStringKey PathSeparatorString = new("PathSeparatorString");
         public static readonly I18NStringKey PdfFileString = new("PdfFileString");
-        public static readonly I18NStringKey PearlWhite = new("PearlWhite");
+        public const string PearlWhite = "PearlWhite";
         public static readonly I18NStringKey PedestalWith4GangDevicesCustomAreaAssignmentNotAllowed = new("PedestalWith4GangDevicesCustomAreaAssignmentNotAllowed");
         public static readonly I18NStringKey PedestalWith4GangDevicesPasteWithPedestalAutoCreateOptionNotAllowed = new("PedestalWith4GangDevicesPasteWithPedestalAutoCreateOptionNotAllowed");
         public static readonly I18NStringKey PegasusChannelNotFound = new("PegasusChannelNotFound");
@@ -5781,7 +5784,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey ProxyAddressValidationErrorMsg = new("ProxyAddressValidationErrorMsg");
         public static readonly I18NStringKey ProxyPortEmptyValueErrMsg = new("ProxyPortEmptyValueErrMsg");
         public static readonly I18NStringKey PublishProject_OtherClientsDisconnected = new("PublishProject_OtherClientsDisconnected");
-        public static readonly I18NStringKey Pulse = new("Pulse");
+        public const string Pulse = "Pulse";
         public static readonly I18NStringKey PulsedOutputZone = new("PulsedOutputZone");
         public static readonly I18NStringKey Pushed_Design_from_Place = new("Pushed_Design_from_Place");
         public static readonly I18NStringKey Q00000_ConfirmContactInformationRemove = new("Q00000_ConfirmContactInformationRemove");
@@ -6828,7 +6831,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey ShowingAllDevicesExampleApps = new("ShowingAllDevicesExampleApps");
         public static readonly I18NStringKey ShuntBreaker = new("ShuntBreaker");
         public static readonly I18NStringKey SignatureLabel = new("SignatureLabel");
-        public static readonly I18NStringKey Silver = new("Silver");
+        public const string Silver = "Silver";
         public static readonly I18NStringKey SimpleLightsUserInterfaceCaption = new("SimpleLightsUserInterfaceCaption");
         public static readonly I18NStringKey SingleActionText = new("SingleActionText");
         public static readonly I18NStringKey SingleMessageForMultipleOccupancyValidationFailures = new("SingleMessageForMultipleOccupancyValidationFailures");
@@ -7393,7 +7396,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey ThisNameAlreadyExistsInTheProject = new("ThisNameAlreadyExistsInTheProject");
         public static readonly I18NStringKey ThreeConductor = new("ThreeConductor");
         public static readonly I18NStringKey ThreeDigitCode = new("ThreeDigitCode");
-        public static readonly I18NStringKey ThreeWire = new("ThreeWire");
+        public const string ThreeWire = "ThreeWire";
         public static readonly I18NStringKey TiltLevelNotNull = new("TiltLevelNotNull");
         public static readonly I18NStringKey Tilt_Angle_VenetianBlind_Text = new("Tilt_Angle_VenetianBlind_Text");
         public static readonly I18NStringKey TimeAheadLabel = new("TimeAheadLabel");
@@ -7563,7 +7566,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey TweaksUserInterfaceTweakingStatus = new("TweaksUserInterfaceTweakingStatus");
         public static readonly I18NStringKey TwoChannelLoadBackOutMessage = new("TwoChannelLoadBackOutMessage");
         public static readonly I18NStringKey TwoDigitValue = new("TwoDigitValue");
-        public static readonly I18NStringKey TwoWire = new("TwoWire");
+        public const string TwoWire = "TwoWire";
         public static readonly I18NStringKey TypeColumn = new("TypeColumn");
         public static readonly I18NStringKey TypeIsCompatibleWithEmergencyAndNightLightMode_ValidationError_Title = new("TypeIsCompatibleWithEmergencyAndNightLightMode_ValidationError_Title");
         public static readonly I18NStringKey Type_S = new("Type_S");
@@ -8084,7 +8087,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey WhereProgrammed_OnSliderHeadReleasedEvent_Description = new("WhereProgrammed_OnSliderHeadReleasedEvent_Description");
         public static readonly I18NStringKey WhereProgrammed_OnSliderPressedEvent_Description = new("WhereProgrammed_OnSliderPressedEvent_Description");
         public static readonly I18NStringKey WhereProgrammed_Switch_local = new("WhereProgrammed_Switch_local");
-        public static readonly I18NStringKey White = new("White");
+        public const string White = "White";
         public static readonly I18NStringKey WhiteTunable = new("WhiteTunable");
         public static readonly I18NStringKey WidgetNightlight100 = new("WidgetNightlight100");
         public static readonly I18NStringKey WidgetNightlight25 = new("WidgetNightlight25");
@@ -8414,15 +8417,15 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey kStrID_None = new("kStrID_None");
         public static readonly I18NStringKey k_iAddonQuantityUnits4HourBlock = new("k_iAddonQuantityUnits4HourBlock");
         public static readonly I18NStringKey k_iAddonQuantityUnitsEachVisit = new("k_iAddonQuantityUnitsEachVisit");
-        public static readonly I18NStringKey k_iEnumPresenceDetectionProgrammingTypeDelayedVacancy = new("k_iEnumPresenceDetectionProgrammingTypeDelayedVacancy");
-        public static readonly I18NStringKey k_iEnumPresenceDetectionProgrammingTypeFalseVacancyCorrection = new("k_iEnumPresenceDetectionProgrammingTypeFalseVacancyCorrection");
-        public static readonly I18NStringKey k_iEnumPresenceDetectionProgrammingTypeInitialEntry = new("k_iEnumPresenceDetectionProgrammingTypeInitialEntry");
-        public static readonly I18NStringKey k_iEnumPresenceDetectionProgrammingTypeInitialStartVacancy = new("k_iEnumPresenceDetectionProgrammingTypeInitialStartVacancy");
-        public static readonly I18NStringKey k_iEnumPresenceDetectionProgrammingTypeRentedStaffEntry = new("k_iEnumPresenceDetectionProgrammingTypeRentedStaffEntry");
-        public static readonly I18NStringKey k_iEnumPresenceDetectionProgrammingTypeStandardEntry = new("k_iEnumPresenceDetectionProgrammingTypeStandardEntry");
-        public static readonly I18NStringKey k_iEnumPresenceDetectionProgrammingTypeTurndownService = new("k_iEnumPresenceDetectionProgrammingTypeTurndownService");
-        public static readonly I18NStringKey k_iEnumPresenceDetectionProgrammingTypeUnrentedEntry = new("k_iEnumPresenceDetectionProgrammingTypeUnrentedEntry");
-        public static readonly I18NStringKey k_iEnumPresenceDetectionProgrammingTypeUnrentedVacancy = new("k_iEnumPresenceDetectionProgrammingTypeUnrentedVacancy");
+        public const string k_iEnumPresenceDetectionProgrammingTypeDelayedVacancy = "k_iEnumPresenceDetectionProgrammingTypeDelayedVacancy";
+        public const string k_iEnumPresenceDetectionProgrammingTypeFalseVacancyCorrection = "k_iEnumPresenceDetectionProgrammingTypeFalseVacancyCorrection";
+        public const string k_iEnumPresenceDetectionProgrammingTypeInitialEntry = "k_iEnumPresenceDetectionProgrammingTypeInitialEntry";
+        public const string k_iEnumPresenceDetectionProgrammingTypeInitialStartVacancy = "k_iEnumPresenceDetectionProgrammingTypeInitialStartVacancy";
+        public const string k_iEnumPresenceDetectionProgrammingTypeRentedStaffEntry = "k_iEnumPresenceDetectionProgrammingTypeRentedStaffEntry";
+        public const string k_iEnumPresenceDetectionProgrammingTypeStandardEntry = "k_iEnumPresenceDetectionProgrammingTypeStandardEntry";
+        public const string k_iEnumPresenceDetectionProgrammingTypeTurndownService = "k_iEnumPresenceDetectionProgrammingTypeTurndownService";
+        public const string k_iEnumPresenceDetectionProgrammingTypeUnrentedEntry = "k_iEnumPresenceDetectionProgrammingTypeUnrentedEntry";
+        public const string k_iEnumPresenceDetectionProgrammingTypeUnrentedVacancy = "k_iEnumPresenceDetectionProgrammingTypeUnrentedVacancy";
         public static readonly I18NStringKey keyAddingInvalidDomainchild = new("keyAddingInvalidDomainchild");
         public static readonly I18NStringKey learn_more = new("learn_more");
         public static readonly I18NStringKey lightingSystemNote9Text = new("lightingSystemNote9Text");
@@ -8517,6 +8520,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey uiQuantumRestiPanelView_LTEModemToolTip = new("uiQuantumRestiPanelView_LTEModemToolTip");
         public static readonly I18NStringKey uploadToDeviceLibraryFailed = new("uploadToDeviceLibraryFailed");
         public static readonly I18NStringKey uploadToDeviceLibrarySuccessful = new("uploadToDeviceLibrarySuccessful");
+        public static readonly I18NStringKey utilityviews_datanotretrieved = new("utilityviews_datanotretrieved");
         public static readonly I18NStringKey validation_CanAssignLoadToInlineDimmer = new("validation_CanAssignLoadToInlineDimmer");
         public static readonly I18NStringKey validation_CannotAssignDeviceToIncompatiblePowerSupplyDevice = new("validation_CannotAssignDeviceToIncompatiblePowerSupplyDevice");
         public static readonly I18NStringKey validation_CannotUpdateFixtureControllerForLoadAlreadyConnected = new("validation_CannotUpdateFixtureControllerForLoadAlreadyConnected");

@@ -2116,5 +2116,15 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         /// </summary>
         [ExtractionNotSupported]
         HighEndAdjustment = 5004,
+
+        // The members that the catalogue (036) names.
+        AppearanceSelectorGroup = 65536,
+        ButtonDevice = 65537,
+        ButtonGroupListItem = 65538,
+        EcoController = 65539,
+        GenericInterface = 65540,
+        HVAC = 65541,
+        EcoSystem = 65542,
+        SensorType = 65543
     }
 }

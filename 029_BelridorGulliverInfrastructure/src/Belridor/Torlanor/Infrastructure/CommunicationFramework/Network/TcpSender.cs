@@ -50,11 +50,12 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
         #region public Members
 
         /// <summary>
-        /// Returns the local-side of the connection
+        /// Returns the local-side of the connection that the manager holds for this endpoint
+        /// (DeviceIP discovery through a processor reports its devices on that address).
         /// </summary>
         public IPEndPoint LocalEndPoint
         {
-            get;
+            get { return TCPClientManager.Instance.GetIPLClient(RemoteEndPoint, SystemId, VerifyIPLConnection).LocalEndPoint; }
         }
 
         /// <summary>

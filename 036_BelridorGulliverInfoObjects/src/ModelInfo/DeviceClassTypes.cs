@@ -1,0 +1,25 @@
+/*
+ * Named device classes that the catalogue compares a device's class with (ModelInfo, SwitchLegControllerInfo).
+ * Declared nowhere in the first commit; written from its callers. The Viking dimmer is the class 029
+ * already names; no table of the others is in the first commit, so they take class numbers of their own,
+ * above every class that DeviceClass names.
+ */
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+
+namespace Belridor.Gulliver.InfoObjects.ModelInfo
+{
+    public static class DeviceClassTypes
+    {
+        public const DeviceClass Motor = (DeviceClass)0x1D000101;
+
+        public static class StandardDeviceClasses
+        {
+            public const DeviceClass HWQS_Viking_Dimmer = DeviceClass.HWQSVikingDimmer;
+            public const DeviceClass ModuleControlled_GrafikT_PhaseSelectableDimmer = (DeviceClass)0x1D010101;
+            public const DeviceClass GrafikTV_CEDIBridge_DimmingControl = (DeviceClass)0x1D020101;
+            public const DeviceClass GrafikT_ZGT = (DeviceClass)0x1D030101;
+            public const DeviceClass Enclosure_PresetController_QS = (DeviceClass)0x1D040101;
+            public const DeviceClass Enclosure_PresetController_HW = (DeviceClass)0x1D050101;
+        }
+    }
+}
