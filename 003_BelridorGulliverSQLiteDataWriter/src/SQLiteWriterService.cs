@@ -24,6 +24,7 @@ namespace Belridor.Gulliver.SQLiteDataWriterService
         private readonly string FOREIGNKEYCHECKPRAGMA;
         private readonly string INTEGRITYCHECKPRAGMA;
         public const string Event_WarmCurveTableEmpty = "Warm Curve table is empty while transfer";
+        public SQLiteWriterService(ISQLiteDataFile sqliteFile) : this(sqliteFile, null, null) { }
         public SQLiteWriterService(ISQLiteDataFile sqliteFile, string commandText, IEnumerable<Dictionary<string, object>> tableRows)
         {
             this.commandText = commandText;

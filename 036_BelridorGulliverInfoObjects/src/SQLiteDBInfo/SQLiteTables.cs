@@ -305,6 +305,8 @@ TblPreferences,
 TblLocationCity, 
 TblDeviceToolbox, 
 TblDatabaseVersion, 
-PresenceDetectionGroup
+PresenceDetectionGroup,
+// The warm-dimming curve's points, which 003's integrity check names.
+WarmCurvePoint
     }
 }
