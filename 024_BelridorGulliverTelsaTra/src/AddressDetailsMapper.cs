@@ -3,7 +3,6 @@
  * column by name.
  */
 using DapperExtensions.Mapper;
-using Belridor.Gulliver.TelsaTra.InfoObjects;
 
 namespace Belridor.Gulliver.TelsaTra
 {

@@ -5,7 +5,6 @@
  * one field. None of them has a getter, so Newtonsoft reads them during deserialization but never
  * writes them out.
  */
-using Belridor.Gulliver.TelsaTra.InfoObjects;
 using Newtonsoft.Json;
 using System;
 

@@ -2,7 +2,6 @@
  * Groups the flat list of areas for one selected place with the id of the root area. AreaDTO has
  * no child list, so the tree shape must be rebuilt from each area's Parent value.
  */
-using Belridor.Gulliver.TelsaTra.InfoObjects;
 using System;
 using System.Collections.Generic;
 

@@ -25,6 +25,8 @@ namespace Belridor.Gulliver.TelsaTra
     [BelridorLogging]
     internal class ArtifactApiService : APIServiceBase, IArtifactApiService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Same template as the fetch-all path below: a POST to it creates an artifact, and a GET
         /// to it lists the place's artifacts.

@@ -6,11 +6,8 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Belridor.Gulliver.TelsaTra.VO;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.TelsaTra.Enum;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ApplicationFramework;
 
 namespace Belridor.Gulliver.TelsaTra
 {

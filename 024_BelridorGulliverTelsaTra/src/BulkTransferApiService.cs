@@ -13,13 +13,14 @@ using Belridor.Gulliver.CommonServices.TokenRefresher;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Newtonsoft.Json;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.InfoObjects.Deployment;
 
 namespace Belridor.Gulliver.TelsaTra
 {
     [BelridorLogging]
     public class BulkTransferApiService : APIServiceBase, IBulkTransferApiService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Placeholders in order: place id, session id, logical system id. The session id is passed
         /// as a string, not a Guid. The artifact path differs only in its last segment.

@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.TelsaTra
     [BelridorLogging]
     internal class ChangeOrderApiService : APIServiceBase, IChangeOrderApiService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Both revision paths call the same endpoint, filtered by either opportunityId or
         /// projectId. The id goes into the query string through Format exactly as given.

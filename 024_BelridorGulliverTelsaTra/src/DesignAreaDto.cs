@@ -6,7 +6,6 @@
  * metadata travel under the Tags key through SingleItemToStringListJsonConverter.
  */
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.TelsaTra.InfoObjects;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.TelsaTra
             /// Category name that Name and Parent.Name are compared against. It is resolved once
             /// for each instance.
             /// </summary>
-            private readonly string lineItems = Belridor.Gulliver.Infrastructure.I18N.BelridorEnum.GetValueString(Belridor.Gulliver.InfoObjects.ModelInfo.ReportControlCategoryTypeOptions.HasLineItems);
+            private readonly string lineItems = Belridor.Gulliver.Infrastructure.I18N.BelridorEnum.GetValueString(Belridor.Gulliver.InfoObjects.ModelInfo.ReportControlCategoryTypeOptions.LineItems);
             private bool? isIncluded;
             /// <summary>
             /// True while this node is pushing a value to its children. A nested set on the same

@@ -28,6 +28,6 @@ namespace Belridor.Gulliver.TelsaTra
         Task<HttpResponseMessage> PatchDesignTimeArea(Guid placeId, string areaId, object areaObject,
             CancellationToken cancellationToken);
         Task<PagedDTO<Dto.AreaSummaryDTO>> GetAreaSummarysWithPagination(Guid placeId, string continuationToken,
-            CancellationToken cancellationToken);
+            CancellationToken cancellationToken = default);
     }
 }

@@ -3,7 +3,6 @@
  * of one by project ID, where GetAsync may return null, plus writes that merge insert and update
  * into one call.
  */
-using Belridor.Gulliver.InfoObjects.PlaceApi;
 
 namespace Belridor.Gulliver.TelsaTra;
 

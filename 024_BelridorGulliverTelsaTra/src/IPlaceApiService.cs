@@ -21,7 +21,7 @@ namespace Belridor.Gulliver.TelsaTra
         /// <summary>
         /// The claim code is nullable; pass null when none is held.
         /// </summary>
-        Task<ShareableDto<PlaceDto>> GetPlaceAsync(Guid placeId, ShareClaimCodeDTO? code, CancellationToken cancellationToken);
+        Task<ShareableDto<PlaceDto>> GetPlaceAsync(Guid placeId, ShareClaimCodeDTO? code, CancellationToken cancellationToken = default);
 
         Task<PlaceDto> UpdatePlaceAsync(PlaceDto placeDto, CancellationToken cancellationToken);
 

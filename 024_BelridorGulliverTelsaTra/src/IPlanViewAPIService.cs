@@ -2,7 +2,6 @@
  * Manages plan views and their areas within a place. Every call is addressed by place ID, and area
  * calls also need the owning plan view ID, following the place, plan view, area nesting.
  */
-using Belridor.Gulliver.InfoObjects.PlaceApi;
 using Belridor.Gulliver.TelsaTra.Dto;
 using System.Net.Http;
 using System.Threading;

@@ -5,6 +5,6 @@ namespace Belridor.Gulliver.TelsaTra
 {
     public interface IPreferenceManagerApiService
     {
-        Task<AnonymizeUserDto?> GetUserReferenceAsync(CancellationToken cancellationToken);
+        Task<AnonymizeUserDto?> GetUserReferenceAsync(CancellationToken cancellationToken = default);
     }
 }

@@ -2,7 +2,6 @@
  * Stores per-user project backup records with separate add, update and delete calls, each offered
  * for one record or for a list.
  */
-using Belridor.Gulliver.InfoObjects.PlaceApi;
 
 namespace Belridor.Gulliver.TelsaTra;
 

@@ -2,7 +2,6 @@
  * Reads, creates and pages through templates within a place.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.InfoObjects.PlaceApi;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -20,7 +19,7 @@ namespace Belridor.Gulliver.TelsaTra
         /// </summary>
         Task<TemplateResponseDto?> GetTemplateAsync(Guid placeId, Guid templateId, CancellationToken cancellationToken);
 
-        Task<CreateTemplateResponseDto> CreateNewTemplateAsync(Guid placeId, CreateTemplateRequestDto createTemplateRequestDto, CancellationToken cancellationToken);
+        Task<CreateTemplateResponseDto> CreateNewTemplateAsync(Guid placeId, CreateTemplateRequestDto createTemplateRequestDto, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Gets the Paginated list of templates.

@@ -4,8 +4,6 @@
  * IDs. Creates go by place, owner and artifact IDs, each with a request DTO specific to that kind
  * of artifact.
  */
-using Belridor.Gulliver.InfoObjects.PlaceApi;
-using Belridor.Gulliver.PlaceApiIntegration;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -30,13 +28,13 @@ namespace Belridor.Gulliver.TelsaTra
             Guid parentId,
             Guid artifactId,
             IArtifactParent artifactParent,
-            CancellationToken cancellationToken);
+            CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Created templated system project database artifact version in the cloud
         /// </summary>
         /// <returns>CreateTemplateArtifactVersionResponseDto</returns>
-        Task<CreateTemplateArtifactVersionResponseDto?> CreateTemplateArtifactVersionAsync(Guid placeId, Guid templateId, Guid artifactId, CreateTemplateArtifactVersionRequestDto createTemplateArtifactVersionRequestDTO, CancellationToken cancellationToken);
+        Task<CreateTemplateArtifactVersionResponseDto?> CreateTemplateArtifactVersionAsync(Guid placeId, Guid templateId, Guid artifactId, CreateTemplateArtifactVersionRequestDto createTemplateArtifactVersionRequestDTO, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// The templated-system creates declare non-null results, unlike the nullable template

@@ -3,7 +3,6 @@
  * system IDs.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.PlaceApiIntegration;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -24,6 +23,6 @@ namespace Belridor.Gulliver.TelsaTra
         /// Returns the raw HttpResponseMessage, so the caller checks the status; the patch body
         /// reuses PatchSystemClusterDto.
         /// </summary>
-        Task<HttpResponseMessage> PatchTemplatedSystem(Guid placeId, Guid templateId, Guid templatedSystemId, PatchSystemClusterDto templateSystemToUpdate, CancellationToken cancellationToken);
+        Task<HttpResponseMessage> PatchTemplatedSystem(Guid placeId, Guid templateId, Guid templatedSystemId, PatchSystemClusterDto templateSystemToUpdate, CancellationToken cancellationToken = default);
     }
 }

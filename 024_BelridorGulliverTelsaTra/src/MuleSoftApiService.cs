@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.TelsaTra
     [BelridorLogging]
     public class MuleSoftApiService : APIServiceBase, ICloudQuotingApiService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         internal const string RelativePathForCreatingQuoteRequest = "/api/v1/quote";
         internal const string RelativePathForCheckingQuoteAccess = "/api/v1/quote-access";
         internal const string RelativePathForGettingQuoteCurrencies = "/api/v1/quote-currencies";

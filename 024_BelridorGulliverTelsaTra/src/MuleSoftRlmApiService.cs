@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CommonServices.TokenRefresher;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Auth;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.TelsaTra.Dto.Quote;
 using Microsoft.Extensions.Logging;

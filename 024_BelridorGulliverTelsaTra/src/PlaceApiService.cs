@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.TelsaTra
         }
 
         /// <inheritdoc/>
-        public async Task<ShareableDto<PlaceDto>> GetPlaceAsync(Guid placeId, ShareClaimCodeDTO code, CancellationToken cancellationToken)
+        public async Task<ShareableDto<PlaceDto>> GetPlaceAsync(Guid placeId, ShareClaimCodeDTO? claimCode, CancellationToken cancellationToken)
         {
             Log.LogInformation(message: "DTDT-API | Getting place with place Id: {PlaceId}", args: placeId);
 
@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.TelsaTra
 
             // This can fill in code.Passcode on the caller's own object, so callers see the
             // generated passcode afterwards.
-            code = await GenerateAccessCode(placeId, code, cancellationToken);
+            ShareClaimCodeDTO code = await GenerateAccessCode(placeId, claimCode ?? default, cancellationToken);
 
             return await Sharer.ClaimDTO(code, shareService, cancellationToken, () =>
             {
@@ -154,8 +154,7 @@ namespace Belridor.Gulliver.TelsaTra
 
         private async Task<ShareClaimCodeDTO> GenerateAccessCode(Guid placeId, ShareClaimCodeDTO code, CancellationToken cancellationToken)
         {
-            // A passcode is generated only when the given one is null or empty. A null code throws
-            // a NullReferenceException here, outside the try block.
+            // A passcode is generated only when the given one is null or empty.
             if (string.IsNullOrEmpty(code.Passcode))
             {
                 try

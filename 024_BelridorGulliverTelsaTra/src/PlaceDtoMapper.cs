@@ -3,7 +3,6 @@
  * ignored first, so AutoMap never turns them into columns.
  */
 using DapperExtensions.Mapper;
-using Belridor.Gulliver.TelsaTra.InfoObjects;
 
 namespace Belridor.Gulliver.TelsaTra
 {

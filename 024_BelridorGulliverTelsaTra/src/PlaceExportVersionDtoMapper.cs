@@ -3,7 +3,6 @@
  * column by name.
  */
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.TelsaTra.InfoObjects;
 using DapperExtensions.Mapper;
 
 namespace Belridor.Gulliver.TelsaTra

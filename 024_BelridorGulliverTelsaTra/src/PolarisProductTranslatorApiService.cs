@@ -25,6 +25,8 @@ namespace Belridor.Gulliver.TelsaTra
     [BelridorLogging]
     public class PolarisProductTranslatorApiService : APIServiceBase, IPolarisProductTranslatorApiService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Both paths are appended to ApiConstants.BackendCloudBaseUrl with no placeholders, so the
         /// URL is the same for every call.

@@ -22,6 +22,8 @@ namespace Belridor.Gulliver.TelsaTra
     [BelridorLogging]
     internal class ProjectBackupJSONRepository : IProjectBackupReposity
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Static, so every repository in the process shares one lock whatever its file path; it is
         /// taken separately for each read and each write.

@@ -3,7 +3,6 @@
  * and MQTT parameters. IsValid needs valid broker parameters and at least one URL that passes
  * UrlDto.IsValid. A list holding only non-wss URLs fails, and so does a null or empty list.
  */
-using Belridor.Gulliver.Infrastructure.ApplicationFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Newtonsoft.Json;
 using System.Collections.Generic;

@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.TelsaTra;
 [BelridorLogging]
 public static class Sharer
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Generates a permanent admin passcode for the entity asynchronously.
     /// </summary>
@@ -58,7 +60,7 @@ public static class Sharer
         var passcodeResponse = new ShareCreateCodeResponseDTO { Passcode = claimCode.Passcode };
         // Declared outside the try so the finally block can see whether getEntity produced an
         // entity.
-        T fetchedEntity = null!;
+        T fetchedEntity = default!;
 
         try
         {
@@ -127,6 +129,8 @@ public static class Sharer
 internal class ShareApiService(IRestClientProvider restClient, ITokenRefresher tokenRefresher)
     : APIServiceBase(restClient, tokenRefresher), IShareApiService
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// API relative path for creating Code
     /// </summary>

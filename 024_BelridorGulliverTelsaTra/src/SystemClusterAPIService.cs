@@ -29,6 +29,8 @@ namespace Belridor.Gulliver.TelsaTra;
 public class SystemClusterAPIService(IRestClientProvider restClient, ITokenRefresher tokenRefresher)
     : APIServiceBase(restClient, tokenRefresher), ISystemClusterAPIService
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// API relative path for fetching System Cluster
     /// </summary>

@@ -3,7 +3,6 @@
  * stores only the remaining properties as columns.
  */
 using DapperExtensions.Mapper;
-using Belridor.Gulliver.TelsaTra.InfoObjects;
 
 namespace Belridor.Gulliver.TelsaTra
 {

@@ -11,7 +11,6 @@ using Autofac;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CommonServices.TokenRefresher;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.PlaceApiIntegration;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Threading.Tasks;

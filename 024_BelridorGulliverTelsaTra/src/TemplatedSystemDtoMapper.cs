@@ -3,7 +3,6 @@
  * ignored before AutoMap runs, so they are not stored as columns.
  */
 using DapperExtensions.Mapper;
-using Belridor.Gulliver.TelsaTra.InfoObjects;
 
 namespace Belridor.Gulliver.TelsaTra
 {

@@ -21,6 +21,7 @@ namespace Belridor.Gulliver.TelsaTra
     public static partial class UploadMetaDataPreparationService
     {
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         /// <summary>
         /// Longest file name the FileName setter keeps; longer values are cut, not rejected.

@@ -14,6 +14,7 @@ namespace Belridor.Gulliver.TelsaTra
     public static partial class UtilityFuntions
     {
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         /// <summary>
         /// Wraps string.Format, so a template with more placeholders than supplied arguments throws

@@ -8,7 +8,6 @@
  */
 using System;
 using System.Windows;
-using DaldeVo;
 using System.Threading;
 using System.Windows.Threading;
 using System.Windows.Media;

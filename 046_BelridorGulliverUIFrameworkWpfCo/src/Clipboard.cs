@@ -13,11 +13,8 @@ using System.ComponentModel;
 using System.Linq;
 
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.UIFramework.WpfCore.Base;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
@@ -120,11 +117,11 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             // stores the context and publishes OnClipboardChanged.
             if (objectsToSet == null || objectsToSet.Any(objectToSet => objectToSet == null))
             {
-                throw new BelridorInvalidArgumentException(ExceptionIDs.OBJECT_TO_CUT_CANNOT_BE_NULL, new object[] { "objectToCut" });
+                throw new BelridorInvalidArgumentException(I18NStringKey.OBJECT_TO_CUT_CANNOT_BE_NULL, new object[] { "objectToCut" });
             }
             if (uiContext == null)
             {
-                throw new BelridorInvalidArgumentException(ExceptionIDs.OBJECT_TO_CUT_CANNOT_BE_NULL, new object[] { "objectToCutUIContext" });
+                throw new BelridorInvalidArgumentException(I18NStringKey.OBJECT_TO_CUT_CANNOT_BE_NULL, new object[] { "objectToCutUIContext" });
             }
             
             // Clearing runs while currentUIContext still names the old context, so the old objects

@@ -592,7 +592,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
                 var region = regionManager.Regions[regionName];
                 if (region == null)
                 {
-                    throw new BelridorException(BelridorI18NIds.utilityviews_datanotretrieved);
+                    throw new BelridorException(I18NStringKey.utilityviews_datanotretrieved);
                 }
                 object? view = region.GetView(viewName);
                 if (view != null)

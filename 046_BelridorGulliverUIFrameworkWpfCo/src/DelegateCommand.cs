@@ -22,6 +22,7 @@ using Microsoft.Practices.Composite;
 using Microsoft.Practices.Composite.Events;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.UIFramework.WpfCore.ActionParsing;
+using ICommand = System.Windows.Input.ICommand;
 
 namespace Belridor.Gulliver.UIFramework.WpfCore
 {
@@ -83,7 +84,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
         /// An init-only factory so callers can supply another wait scope; the object it returns is
         /// disposed when the execute delegate returns or throws.
         /// </summary>
-        public Func<IDisposable> CreateWaitScope { get; init; } = () => WaitIndicator.Instance;
+        public Func<IDisposable> CreateWaitScope { get; init; } = () => BusyAnimationIndicator.Instance;
 
         public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod, Func<T, Exception, bool> canExecuteViolationMethod)
         {

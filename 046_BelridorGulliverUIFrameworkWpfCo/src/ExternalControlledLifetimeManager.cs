@@ -4,7 +4,8 @@
  * which drops one reference and removes the instance from the container when the count reaches
  * zero.
  */
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 
 namespace Belridor.Gulliver.UIFramework.WpfCore
 {
@@ -16,20 +17,20 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
     {
         private int instanceReferenceCount;
 
-        protected override object SynchronizedGetValue()
+        protected override object SynchronizedGetValue(ILifetimeContainer container = null)
         {
             instanceReferenceCount++;
-            return base.SynchronizedGetValue();
+            return base.SynchronizedGetValue(container);
         }
 
-        protected override void SynchronizedSetValue(object newValue)
+        protected override void SynchronizedSetValue(object newValue, ILifetimeContainer container = null)
         {
             if (newValue is IRemoveCallable removeCallable)
             {
                 removeCallable.TryToRemove = TryToRemove;
             }
 
-            base.SynchronizedSetValue(newValue);
+            base.SynchronizedSetValue(newValue, container);
         }
 
         private bool TryToRemove()
@@ -47,7 +48,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             return removeValue;
         }
 
-        public override void RemoveValue()
+        public override void RemoveValue(ILifetimeContainer container = null)
         {
             var value = GetValue();
             if (value is IRemoveCallable removeCallable)
@@ -57,7 +58,10 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             // GetValue above also increments the count, so the count is reset after the callback
             // has been cleared.
             instanceReferenceCount = 0;
-            base.RemoveValue();
+            base.RemoveValue(container);
+            // Unity 5 lets a container-controlled value be set once; the next resolve makes a new one.
+            Get = TryGet = SynchronizedGetValue;
+            Set = SynchronizedSetValue;
         }
     }
 }

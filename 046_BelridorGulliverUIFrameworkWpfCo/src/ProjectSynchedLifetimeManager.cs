@@ -3,7 +3,8 @@
  * the cached instance is dropped, so the next resolve creates a fresh one.
  */
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.CoreInfrastructure;
 
@@ -21,6 +22,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
         void OnProjectClosed(UICommunicationEventArgs args)
         {
             this.RemoveValue();
+            // Unity 5 lets a container-controlled value be set once; the next resolve makes a new one.
+            Get = TryGet = SynchronizedGetValue;
+            Set = SynchronizedSetValue;
         }
     }
 }

@@ -14,7 +14,6 @@ using System.Linq;
 using System.Windows.Threading;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using System.Collections.ObjectModel;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System.Windows;

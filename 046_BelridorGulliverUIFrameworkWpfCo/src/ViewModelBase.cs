@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
         /// EventMessenger is first read, not while the view model is being constructed. The second
         /// argument always yields the shared WaitIndicator instance.
         /// </summary>
-        protected ViewModelBase() : this(new ViewModelContext(new Lazy<IUIEventMessenger>(Singleton<ServiceLocator>.Instance.GetEventMessenger), () => WaitIndicator.Instance))
+        protected ViewModelBase() : this(new ViewModelContext(new Lazy<IUIEventMessenger>(Singleton<ServiceLocator>.Instance.GetEventMessenger), () => BusyAnimationIndicator.Instance))
         {
         }
 

@@ -261,14 +261,14 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             APPBARDATA appBarData = new APPBARDATA();
             appBarData.cbSize = Marshal.SizeOf(appBarData);
             appBarData.hWnd = trayWnd;
-            UtilityFunctions.SHAppBarMessage((int)AppBarMessages.GetTaskBarPosition, ref appBarData);
+            UtilityFunctions.SHAppBarMessage((int)ABMsg.ABM_GETTASKBARPOS, ref appBarData);
             // GetTaskBarPosition fills appBarData.rc with the taskbar rectangle, which GetEdge
             // turns into an edge value.
             uEdge = GetEdge(appBarData.rc);
 
             // Lookup TaskBar Appbar data.If return true then set window as pop-up to prevent maximize 
             // window over the TaskBar.
-            int state = UtilityFunctions.SHAppBarMessage((int)AppBarMessages.GetState, ref appBarData);
+            int state = UtilityFunctions.SHAppBarMessage((int)ABMsg.ABM_GETSTATE, ref appBarData);
             bool result = false;
 
             // Check OS version; not suppose to find for winXP.
@@ -304,21 +304,21 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             // edge leaves the structure unchanged.
             switch (uEdge)
             {
-                case (int)ABEdges.Left:
+                case (int)ABEdge.ABE_LEFT:
                     mmi.ptMaxPosition.x += 2;
                     mmi.ptMaxTrackSize.x -= 2;
                     mmi.ptMaxSize.x -= 2;
                     break;
-                case (int)ABEdges.Right:
+                case (int)ABEdge.ABE_RIGHT:
                     mmi.ptMaxSize.x -= 2;
                     mmi.ptMaxTrackSize.x -= 2;
                     break;
-                case (int)ABEdges.Top:
+                case (int)ABEdge.ABE_TOP:
                     mmi.ptMaxPosition.y += 2;
                     mmi.ptMaxTrackSize.y -= 2;
                     mmi.ptMaxSize.y -= 2;
                     break;
-                case (int)ABEdges.Bottom:
+                case (int)ABEdge.ABE_BOTTOM:
                     mmi.ptMaxSize.y -= 2;
                     mmi.ptMaxTrackSize.y -= 2;
                     break;
@@ -337,19 +337,19 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             // because top exceeds left, and (1858, 0, 1920, 1080) falls through to Right.
             if (rc.top == rc.left && rc.bottom > rc.right)
             {
-                uEdge = (int)ABEdges.Left;
+                uEdge = (int)ABEdge.ABE_LEFT;
             }
             else if (rc.top == rc.left && rc.bottom < rc.right)
             {
-                uEdge = (int)ABEdges.Top;
+                uEdge = (int)ABEdge.ABE_TOP;
             }
             else if (rc.top > rc.left)
             {
-                uEdge = (int)ABEdges.Bottom;
+                uEdge = (int)ABEdge.ABE_BOTTOM;
             }
             else
             {
-                uEdge = (int)ABEdges.Right;
+                uEdge = (int)ABEdge.ABE_RIGHT;
             }
 
             return uEdge;

@@ -66,7 +66,7 @@ public class ProductMappingCache : IProductMappingCache, IDisposable
     {
         try
         {
-            var productMappings = await productTranslatorAPIService.GetDesignerConfigurableProducts();
+            var productMappings = await productTranslatorAPIService.GetDesignerConfigurableProducts(default);
             Log.LogInformation("LoadProductMappingAsync completed successfully. Product Mapping Cache is now loaded.");
             return productMappings;
         }

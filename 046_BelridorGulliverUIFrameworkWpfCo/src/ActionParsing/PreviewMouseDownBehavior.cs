@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.ActionParsing
 		{
 			// The stored flag is combined with the feature check, so arming the popup outside QA
 			// has no visible effect.
-			get => FeatureFlagType.Features.GetFeatureFlagValue() == "QA" && showActionTriggerPopup;
+			get => FeatureFlagType.BuildType.GetFeatureFlagValue() == "QA" && showActionTriggerPopup;
 
 			set
 			{

@@ -14,7 +14,6 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Belridor.Gulliver.UIFramework.WpfCore.UIElementAutomationPeerCustomization;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 namespace Belridor.Gulliver.UIFramework.WpfCore.Controls

@@ -6,7 +6,6 @@
 using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
-using Belridor.Gulliver.UIFramework.WpfCore.UIElementAutomationPeerCustomization;
 
 namespace Belridor.Gulliver.UIFramework.WpfCore.Controls
 {

@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Converters
                 }
                 
                     
-                   return StringClipper.TruncateStringToAvailableLines(text, fontFamily, linesCount, avilWidth, fontSize, System.Convert.ToInt32(controlMargin.Left), true);
+                   return StringClipper.TruncateStringToAvailableLines(text, fontFamily, linesCount, fontSize, avilWidth, System.Convert.ToInt32(controlMargin.Left), true);
 
             }
 

@@ -21,7 +21,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 using CoreSingleton = Belridor.Gulliver.CoreInfrastructure.Singleton<Belridor.Gulliver.UIFramework.WpfCore.Utils.ServiceLocator>;
-using Belridor.Gulliver.Infrastructure.Events.Wpf;
 #endregion
 
 namespace Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework

@@ -38,6 +38,10 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
         /// HoverTargetBase builds this form with ExtendedHover and the DataContext of the hovered
         /// item.
         /// </summary>
+        public DragDropData(object data) : this(data, null, null, false)
+        {
+        }
+
         public DragDropData(DragDropHoverType eventType, object draggedItem, object hoveredItem)
         {
             this.eventType = eventType;

@@ -8,6 +8,13 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
 
     public class DragDropEventArgs : UIEventArgs
     {
+        public DragDropEventArgs(DragDropCommunicationType dragDropCommunicationType, DragDropData dragDropData)
+            : base(dragDropData.DragDropUIContext, dragDropData)
+        {
+            DragDropCommunicationType = dragDropCommunicationType;
+            DragDropData = dragDropData;
+        }
+
         /// <summary>
         /// Key or name of the communication channel.
         /// Channels are selected based on Type.

@@ -12,7 +12,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
     using Infrastructure;
     using Infrastructure.ExceptionFramework;
     using Microsoft.Practices.Composite.Events;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using UIFramework.WpfCore.Utils;
 
     /// <summary>
@@ -262,7 +262,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
         /// Handle exception when the product is not a standalone
         /// </summary>
         /// <param name="e">exception description</param>
-        void HandleExceptionForNonStandaloneProduct(ExceptionEventArgs e);
+        void HandleExceptionForNonStandaloneProduct(Infrastructure.ExceptionFramework.ExceptionEventArgs e);
     }
 
 

@@ -19,7 +19,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.UIGlobalPatterns;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 namespace Belridor.Gulliver.UIFramework.WpfCore.Services

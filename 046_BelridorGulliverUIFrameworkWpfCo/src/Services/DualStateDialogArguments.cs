@@ -4,7 +4,6 @@
  */
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using Belridor.Gulliver.UIFramework.WpfCore.UIGlobalPatterns;
 
 namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 {

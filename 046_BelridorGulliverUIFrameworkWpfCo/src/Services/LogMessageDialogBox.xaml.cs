@@ -11,13 +11,10 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Belridor.Gulliver.UIFramework.Logging;
 using Belridor.Gulliver.UIFramework.Resources;
-using Belridor.Gulliver.UIFramework.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System.Windows.Automation;
 using System.Windows.Controls.Primitives;
-using Belridor.Gulliver.Infrastructure.Logging;
 
 namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 {

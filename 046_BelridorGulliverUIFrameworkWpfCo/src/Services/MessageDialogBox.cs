@@ -16,7 +16,6 @@ using System.Windows.Input;
 using Belridor.Gulliver.UIFramework.Resources;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Microsoft.Practices.Composite.Presentation.Commands;
 
 namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 {

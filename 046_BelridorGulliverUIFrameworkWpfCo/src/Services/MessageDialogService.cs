@@ -19,7 +19,6 @@ using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.UIFramework.WpfCore.Modularity;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 using Application = System.Windows.Application;

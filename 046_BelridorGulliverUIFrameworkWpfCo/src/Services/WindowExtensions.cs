@@ -6,6 +6,7 @@
  * centred.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -18,6 +19,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
     [BelridorLogging]
     public static class WindowExtensions
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Rearranges the at center of main application.
         /// </summary>

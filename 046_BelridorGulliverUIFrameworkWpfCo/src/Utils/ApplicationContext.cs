@@ -3,7 +3,7 @@
  * subclasses configure it, then calls RegisterViews to fill a table keyed by view type and view
  * name. Lookups without a name use the type's simple name.
  */
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.Generic;
 using System.Linq;
 using System;

@@ -32,6 +32,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
     [BelridorLogging]
     internal class CustomSettingsProvider : SettingsProvider
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region const
 
         /// <summary>

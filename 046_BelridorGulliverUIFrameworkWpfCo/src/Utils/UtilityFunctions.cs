@@ -19,7 +19,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Microsoft.Extensions.Logging;
 using Microsoft.Xaml.Behaviors;
-using Microsoft.Xaml.Behaviors.Media;
 using System;
 using System.ComponentModel;
 using System.Windows.Media;
@@ -75,6 +74,7 @@ using MouseButtonEventArgs = System.Windows.Input.MouseButtonEventArgs;
 using ProgressBar = System.Windows.Controls.ProgressBar;
 using RadioButton = System.Windows.Controls.RadioButton;
 using ScrollBar = System.Windows.Controls.Primitives.ScrollBar;
+using Popup = System.Windows.Controls.Primitives.Popup;
 using TabControl = System.Windows.Controls.TabControl;
 using TextBox = System.Windows.Controls.TextBox;
 using TextDataFormat = System.Windows.Forms.TextDataFormat;
@@ -98,6 +98,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
     [BelridorLogging]
     public static class UtilityFunctions
     {    
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Constant and static variables for GetTempFileName
 
         /// <summary>
@@ -727,7 +729,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// <typeparam name="Parent">Type of parent</typeparam>
         /// <param name="child">Child who is parent to find</param>
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0", Justification = "Proper Argument validation is done, binary does not throw exceptions")]
-        public static Parent FindParent<Parent>(DependencyObject child) where Parent : DependencyObject
+        public static Parent FindParent<Parent>(this DependencyObject child) where Parent : DependencyObject
         {
             // Climbs in two phases. While the node is not a Visual or Visual3D, as with a Run
             // inside a TextBlock, it follows the logical Parent. Once a visual is reached, it
@@ -1702,7 +1704,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// DispatcherOperation. The delegate must therefore return null or a DispatcherOperation,
         /// and a void delegate gives null.
         /// </summary>
-        public static DispatcherOperation RunOnUIThreadAsync(Dispatcher Dispatcher, Delegate action, DispatcherPriority priority, object[] args = null)
+        public static DispatcherOperation RunOnUIThreadAsync(this Dispatcher Dispatcher, Delegate action, DispatcherPriority priority, params object[] args)
         {
             if (!IsInTestMode)
             {

@@ -15,6 +15,7 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Controls;
 using System.Windows.Data;
+using ValidationError = System.Windows.Controls.ValidationError;
  
 namespace Belridor.Gulliver.UIFramework.WpfCore.Validation
 {

@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.TelsaTra.Services.UploadSupportFile;
 
 public interface IIoTSupportFileUploadApiService
 {
-    Task<IoTSupportFileUploadDto?> GetLegacySupportFileUploadMetaData(CancellationToken cancellationToken);
+    Task<IoTSupportFileUploadDto?> GetLegacySupportFileUploadMetaData(CancellationToken cancellationToken = default);
 
     Task<IoTSupportFileUploadDto?> GetSupportFileUploadMetaData(CancellationToken cancellationToken);
 }

@@ -13,20 +13,18 @@ using Autofac.Builder;
 using Autofac.Core.Activators.Reflection;
 using Autofac.Core.Lifetime;
 using Autofac.Core.Registration;
-using Belridor.Torlanor.CommonServices;
-using Belridor.Torlanor.CommonServices.TokenRefresher;
-using Belridor.Torlanor.TelsaTra.Caching;
-using Belridor.Torlanor.TelsaTra.Services.Polaris;
-using Belridor.Torlanor.TelsaTra.Services.UploadSupportFile;
-using Belridor.Torlanor.Infrastructure.myBelridorService;
+using Belridor.Gulliver.CommonServices;
+using Belridor.Gulliver.CommonServices.TokenRefresher;
+using Belridor.Gulliver.TelsaTra.Caching;
+using Belridor.Gulliver.TelsaTra.Services.UploadSupportFile;
+using Belridor.Gulliver.Infrastructure.myBelridorService;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Caching;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.TelsaTra.Services;
-using Belridor.Torlanor.TelsaTra.Services.Cloud;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.TelsaTra.Services;
 
-namespace Belridor.Torlanor.TelsaTra
+namespace Belridor.Gulliver.TelsaTra
 {
     /// <summary>
     /// Provided IoC services for the TelsaTra
@@ -338,6 +336,7 @@ namespace Belridor.Torlanor.TelsaTra
             builder.RegisterType<ChangeOrderApiService>().FindConstructorsWith(greedyConstructor).WithParameter((pi, ctx) => pi.ParameterType == typeof(IRestClientProvider) && pi.Name == RestClientParameterName, (pi, ctx) => ctx.ResolveNamed<IRestClientProvider>(RestClientProviderWithDefaultTimeout)).As<IChangeOrderApiService>();
             builder.RegisterType<ProcessorSyncApiService>().FindConstructorsWith(greedyConstructor).WithParameter((pi, ctx) => pi.ParameterType == typeof(IRestClientProvider) && pi.Name == RestClientParameterName, (pi, ctx) => ctx.ResolveNamed<IRestClientProvider>(RestClientProviderWithDefaultTimeout)).As<IProcessorSyncApiService>();
             builder.RegisterType<SalesforceCpqApiService>().FindConstructorsWith(greedyConstructor).WithParameter((pi, ctx) => pi.ParameterType == typeof(IRestClientProvider) && pi.Name == RestClientParameterName, (pi, ctx) => ctx.ResolveNamed<IRestClientProvider>(RestClientProviderWithDefaultTimeout)).As<ISalesforceCpqApiService>();
+            builder.RegisterType<LogikIoApiService>().FindConstructorsWith(greedyConstructor).WithParameter((pi, ctx) => pi.ParameterType == typeof(IRestClientProvider) && pi.Name == RestClientParameterName, (pi, ctx) => ctx.ResolveNamed<IRestClientProvider>(RestClientProviderWithDefaultTimeout)).As<ILogikIoApiService>();
             // WithParameter appears before FindConstructorsWith here; Autofac applies both
             // regardless of order.
             builder.RegisterType<PolarisProductTranslatorApiService>().WithParameter((pi, ctx) => pi.ParameterType == typeof(IRestClientProvider) && pi.Name == RestClientParameterName, (pi, ctx) => ctx.ResolveNamed<IRestClientProvider>(RestClientProviderWithDefaultTimeout)).FindConstructorsWith(greedyConstructor).As<IPolarisProductTranslatorApiService>();

@@ -7,12 +7,12 @@
  * property set by name and index, is the shared message shape. The snake_case wire names come from
  * the JsonProperty attributes, so renaming a C# property leaves the JSON format unchanged.
  */
-using Belridor.Torlanor.Infrastructure.Debouncer;
+using Belridor.Gulliver.Infrastructure.Debouncer;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.CompilerServices;
 
-namespace Belridor.Torlanor.TelsaTra.Dto.PolarisProductTranslator
+namespace Belridor.Gulliver.TelsaTra.Dto.PolarisProductTranslator
 {
     /// <summary>
     /// ConfigurationID may be left out of the request, while ProductFamilyID is a uint and so

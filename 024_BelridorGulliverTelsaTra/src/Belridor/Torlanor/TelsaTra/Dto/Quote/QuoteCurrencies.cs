@@ -4,7 +4,7 @@
  */
 using Newtonsoft.Json;
 
-namespace Belridor.Torlanor.TelsaTra.Dto.Quote
+namespace Belridor.Gulliver.TelsaTra.Dto.Quote
 {
     [Serializable]
     public record QuoteCurrencies

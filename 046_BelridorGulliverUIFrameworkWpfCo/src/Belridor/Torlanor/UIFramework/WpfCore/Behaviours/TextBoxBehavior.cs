@@ -11,9 +11,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Belridor.Torlanor.UIFramework.WpfCore.Utils;
+using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
-namespace Belridor.Torlanor.UIFramework.WpfCore.Behaviours
+namespace Belridor.Gulliver.UIFramework.WpfCore.Behaviours
 {
     public class TextBoxBehavior
     {
