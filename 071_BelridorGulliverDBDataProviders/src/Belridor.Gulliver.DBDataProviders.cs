@@ -263,8 +263,8 @@ namespace Belridor.Gulliver.DBDataProviders {
             DeviceClass = reader.GetNotNullUInt32(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.DeviceClass.ToString());
             IntegrationId = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.IntegrationID.ToString());
             Name = reader.GetString(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.Name.ToString());
-            ModelInfoId = reader.GetNotNullInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.ModelInfoID.ToString());
-            ProgrammingId = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.ProgrammingID.ToString());
+            ModelInfoId = reader.GetNotNullInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.ModelInfoId.ToString());
+            ProgrammingId = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.ProgrammingId.ToString());
             // The this. prefix makes it plain that the property, not the namespace of the same
             // name, is being assigned.
             this.System = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.System.ToString());
@@ -273,7 +273,7 @@ namespace Belridor.Gulliver.DBDataProviders {
             RFDeviceSlot = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.RFDeviceSlot.ToString());
             HardwareRevision = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.HardwareRevision.ToString());
             ModelIsLocked = reader.GetBool(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.ModelIsLocked.ToString());
-            CommunicationsMasterDeviceId = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.CommunicationsMasterDeviceID.ToString());
+            CommunicationsMasterDeviceId = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.CommunicationsMasterDeviceId.ToString());
             CommunicationsMasterDeviceType = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.CommunicationsMasterDeviceType.ToString());
             ManualProgrammed = reader.GetBool(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.ManualProgrammed.ToString());
             BACnetID = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.ControlStationDeviceTableColumns.BACnetID.ToString());
@@ -440,7 +440,7 @@ namespace Belridor.Gulliver.DBDataProviders {
         protected override void InitializeFromDatabase(Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader reader) {
             base.InitializeFromDatabase(reader);
             EngravingText = reader.GetString(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.EngravingPositionTableColumns.EngravingText.ToString());
-            EngravingPositionInfoID = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.EngravingPositionTableColumns.EngravingPositionInfoID.ToString());
+            EngravingPositionInfoID = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.EngravingPositionTableColumns.EngravingPosID.ToString());
             EngravingStyleID = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.EngravingPositionTableColumns.EngravingStyleID.ToString());
             IconCharacter = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.EngravingPositionTableColumns.IconCharacter.ToString());
             EngravingOption = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.EngravingPositionTableColumns.EngravingOption.ToString());
@@ -471,7 +471,7 @@ namespace Belridor.Gulliver.DBDataProviders {
             Etag = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.FixtureAssignmentTableColumns.Etag.ToString());
             SortOrder = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.FixtureAssignmentTableColumns.SortOrder.ToString());
             ExtendedObjectID = reader.GetNotNullString(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.FixtureAssignmentTableColumns.ExtendedObjectID.ToString());
-            RefFixtureId = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.FixtureAssignmentTableColumns.RefFixtureId.ToString());
+            RefFixtureId = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.FixtureAssignmentTableColumns.RefFixtureID.ToString());
             NumberOfFixtures = reader.GetInt64(Belridor.Gulliver.InfoObjects.SQLiteDBInfo.FixtureAssignmentTableColumns.NumberOfFixtures.ToString());
         }
     }

@@ -103,19 +103,12 @@ namespace Belridor.Gulliver.DBDataProviders
 
         public long? BlipWidth { get; private set; }
 
-        /// <summary>
-        /// Filled from the ElectronicBypassTimeToOff column.
-        /// </summary>
         public long? ElectronicBypassTime { get; private set; }
 
         public long? FrequencyFiltering { get; private set; }
 
         public long? LampQuantity { get; private set; }
 
-        /// <summary>
-        /// Filled through the enum member spelled LampWatage; the lookup uses that member's
-        /// ToString(), so its spelling is what must match the column.
-        /// </summary>
         public long? LampWattage { get; private set; }
 
         public long? LoadInterfaceId { get; private set; }
@@ -126,9 +119,6 @@ namespace Belridor.Gulliver.DBDataProviders
 
         public long? Slushing { get; private set; }
 
-        /// <summary>
-        /// Filled through the enum member SoftwarePLL, whose casing differs from this property.
-        /// </summary>
         public long? SoftwarePll { get; private set; }
 
         public long? VoltageCompensationAlgorithm { get; private set; }
@@ -250,7 +240,7 @@ namespace Belridor.Gulliver.DBDataProviders
 
             // Column names come from the enum member's ToString(), so renaming a
             // FixtureTableColumns member changes which column is read.
-            LoadType = reader.GetNotNullInt32(SQLiteDBInfo.FixtureTableColumns.LoadType.ToString());
+            LoadType = reader.GetNotNullInt32(SQLiteDBInfo.FixtureTableColumns.GuiLoadType.ToString());
             // GetInt32 yields a nullable int here, and ?? swaps null for Default_PhaseControl. For
             // example, a NULL PhaseControl column gives PhaseControl = 0, while a stored 2 gives
             // 2.
@@ -260,16 +250,14 @@ namespace Belridor.Gulliver.DBDataProviders
             // nullable long takes GetInt64's result as is, with no default or range check.
             AbsoluteMaximumColorTemperature = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.AbsoluteMaximumColorTemperature.ToString());
             AbsoluteMinimumColorTemperature = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.AbsoluteMinimumColorTemperature.ToString());
-            // Property and column names differ here, as they do for ElectronicBypassTime,
-            // LampWattage and SoftwarePll below.
-            AssociatedFixtureGrpId = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.AssociatedFixtureGroupId.ToString());
+            AssociatedFixtureGrpId = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.AssociatedFixtureGrpID.ToString());
             AbsoluteMinimumLevel = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.AbsoluteMinimumLevel.ToString());
             AvailableFanModes = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.AvailableFanModes.ToString());
             AvailableMiscFeatures = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.AvailableMiscFeatures.ToString());
             AvailableOperatingModes = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.AvailableOperatingModes.ToString());
             BallastFactor = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.BallastFactor.ToString());
-            BallastInfoId = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.BallastInfoId.ToString());
-            BallastInterfaceInfoId = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.BallastInterfaceInfoId.ToString());
+            BallastInfoId = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.BallastInfoID.ToString());
+            BallastInterfaceInfoId = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.BallastInterfaceInfoID.ToString());
             BlankingPulse = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.BlankingPulse.ToString());
             BlipTimeOffset = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.BlipTimeOffset.ToString());
             BlipWidth = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.BlipWidth.ToString());
@@ -283,10 +271,10 @@ namespace Belridor.Gulliver.DBDataProviders
             DefaultPulseTime = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.DefaultPulseTime.ToString());
             DimmingRange = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.DimmingRange.ToString());
             EcoOffset = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.EcoOffset.ToString());
-            ElectronicBypassTime = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.ElectronicBypassTimeToOff.ToString());
+            ElectronicBypassTime = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.ElectronicBypassTime.ToString());
             Etag = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.Etag.ToString());
             // The one string read through the not-null accessor; the other strings use GetString.
-            ExtendedObjectID = reader.GetNotNullString(SQLiteDBInfo.FixtureTableColumns.ExtendedObjectId.ToString());
+            ExtendedObjectID = reader.GetNotNullString(SQLiteDBInfo.FixtureTableColumns.ExtendedObjectID.ToString());
             FanType = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.FanType.ToString());
             FilterChangeInterval = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.FilterChangeInterval.ToString());
             FixtureDescription = reader.GetString(SQLiteDBInfo.FixtureTableColumns.FixtureDescription.ToString());
@@ -306,18 +294,18 @@ namespace Belridor.Gulliver.DBDataProviders
             InterlockDelay = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.InterlockDelay.ToString());
             JogToLatchTime = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.JogToLatchTime.ToString());
             LampQuantity = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.LampQuantity.ToString());
-            LampWattage = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.LampWatage.ToString());
-            LoadInterfaceId = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.LoadInterfaceId.ToString());
+            LampWattage = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.LampWattage.ToString());
+            LoadInterfaceId = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.LoadInterfaceID.ToString());
             LoadInterfaceQuantity = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.LoadInterfaceQuantity.ToString());
             MaintenanceInterval = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.MaintenanceInterval.ToString());
             ManufacturerModel = reader.GetString(SQLiteDBInfo.FixtureTableColumns.ManufacturerModel.ToString());
             ManufacturerName = reader.GetString(SQLiteDBInfo.FixtureTableColumns.ManufacturerName.ToString());
             // Each setpoint is read as an unsigned 16-bit value and converted to double
             // immediately; the raw UInt16 is not kept on this object.
-            MaxCoolSetpoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(SQLiteDBInfo.FixtureTableColumns.MaxCoolSetpoint.ToString()));
-            MaxHeatSetpoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(SQLiteDBInfo.FixtureTableColumns.MaxHeatSetpoint.ToString()));
-            MinCoolSetpoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(SQLiteDBInfo.FixtureTableColumns.MinCoolSetpoint.ToString()));
-            MinHeatSetpoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(SQLiteDBInfo.FixtureTableColumns.MinHeatSetpoint.ToString()));
+            MaxCoolSetpoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(SQLiteDBInfo.FixtureTableColumns.MaxCoolSetpointQ87DegF.ToString()));
+            MaxHeatSetpoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(SQLiteDBInfo.FixtureTableColumns.MaxHeatSetpointQ87DegF.ToString()));
+            MinCoolSetpoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(SQLiteDBInfo.FixtureTableColumns.MinCoolSetpointQ87DegF.ToString()));
+            MinHeatSetpoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(SQLiteDBInfo.FixtureTableColumns.MinHeatSetpointQ87DegF.ToString()));
             // This property and its enum member share the abbreviation Minim, so any rename has to
             // change both.
             MinimHeatCoolSetpointDifference = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.MinimHeatCoolSetpointDifference.ToString());
@@ -335,8 +323,7 @@ namespace Belridor.Gulliver.DBDataProviders
             PriceValue = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.PriceValue.ToString());
             Slushing = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.Slushing.ToString());
             SoftStart = reader.GetNotNullInt64(SQLiteDBInfo.FixtureTableColumns.SoftStart.ToString());
-            // Enum member SoftwarePLL, property SoftwarePll.
-            SoftwarePll = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.SoftwarePLL.ToString());
+            SoftwarePll = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.SoftwarePll.ToString());
             SortOrder = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.SortOrder.ToString());
             SystemType = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.SystemType.ToString());
             TemperatureUnit = reader.GetInt64(SQLiteDBInfo.FixtureTableColumns.TemperatureUnit.ToString());

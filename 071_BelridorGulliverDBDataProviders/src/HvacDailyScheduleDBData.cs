@@ -37,13 +37,13 @@ namespace Belridor.Gulliver.DBDataProviders
             // The name is read with GetString rather than the not-null string accessor used for
             // required text elsewhere.
             Name = reader.GetString(HvacDailyScheduleTableColumns.Name.ToString());
-            HvacDaysAssignedToMonday = reader.GetBool(HvacDailyScheduleTableColumns.HvacDaysAssignedToMonday.ToString());
-            HvacDaysAssignedToTuesday = reader.GetBool(HvacDailyScheduleTableColumns.HvacDaysAssignedToTuesday.ToString());
-            HvacDaysAssignedToWednesday = reader.GetBool(HvacDailyScheduleTableColumns.HvacDaysAssignedToWednesday.ToString());
-            HvacDaysAssignedToThursday = reader.GetBool(HvacDailyScheduleTableColumns.HvacDaysAssignedToThursday.ToString());
-            HvacDaysAssignedToFriday = reader.GetBool(HvacDailyScheduleTableColumns.HvacDaysAssignedToFriday.ToString());
-            HvacDaysAssignedToSaturday = reader.GetBool(HvacDailyScheduleTableColumns.HvacDaysAssignedToSaturday.ToString());
-            HvacDaysAssignedToSunday = reader.GetBool(HvacDailyScheduleTableColumns.HvacDaysAssignedToSunday.ToString());
+            HvacDaysAssignedToMonday = reader.GetBool(HvacDailyScheduleTableColumns.AssignedToMonday.ToString());
+            HvacDaysAssignedToTuesday = reader.GetBool(HvacDailyScheduleTableColumns.AssignedToTuesday.ToString());
+            HvacDaysAssignedToWednesday = reader.GetBool(HvacDailyScheduleTableColumns.AssignedToWednesday.ToString());
+            HvacDaysAssignedToThursday = reader.GetBool(HvacDailyScheduleTableColumns.AssignedToThursday.ToString());
+            HvacDaysAssignedToFriday = reader.GetBool(HvacDailyScheduleTableColumns.AssignedToFriday.ToString());
+            HvacDaysAssignedToSaturday = reader.GetBool(HvacDailyScheduleTableColumns.AssignedToSaturday.ToString());
+            HvacDaysAssignedToSunday = reader.GetBool(HvacDailyScheduleTableColumns.AssignedToSunday.ToString());
         }
     }
 }

@@ -27,8 +27,8 @@ namespace Belridor.Gulliver.DBDataProviders
             // Each set point is stored as an unsigned 16-bit value and passed through
             // Utilities.ConvertValueFromQ87FormatToDouble. The double properties hold the
             // converted result, not the stored number.
-            HeatSetPoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(HvacScheduleEventTableColumns.HeatSetpointOneTenthDegreeC.ToString()));
-            CoolSetPoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(HvacScheduleEventTableColumns.CoolSetpointOneTenthDegreeC.ToString()));
+            HeatSetPoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(HvacScheduleEventTableColumns.HeatSetPoint.ToString()));
+            CoolSetPoint = Utilities.ConvertValueFromQ87FormatToDouble(reader.GetNotNullUInt16(HvacScheduleEventTableColumns.CoolSetPoint.ToString()));
             EventEnabled = reader.GetBool(HvacScheduleEventTableColumns.EventEnabled.ToString());
         }
     }

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.DBDataProviders
         {
             base.InitializeFromDatabase(reader);
             this.ExtendedObjectID = reader.GetNotNullString("ExtendedObjectID");
-            this.SortOrder = reader.GetInt64("Etag");
+            this.SortOrder = reader.GetInt64("SortOrder");
             this.StatusOnIntensity = reader.GetInt64("StatusOnIntensity");
             this.NightlightIntensity = reader.GetInt64("NightlightIntensity");
             this.LedNumber = reader.GetInt64("LedNumber");

@@ -20,10 +20,8 @@ namespace Belridor.Gulliver.DBDataProviders
         protected override void InitializeFromDatabase(IBelridorDataReader reader)
         {
             base.InitializeFromDatabase(reader);
-            this.TimeOfDayEvent = reader.GetNotNullInt32(NaturalShowStepTableColumns.TimeOfDayEvent.ToString());
-            // The property and column names differ: StepTimeString is filled from the
-            // StepAbsoluteTime column.
-            this.StepTimeString = reader.GetString(NaturalShowStepTableColumns.StepAbsoluteTime.ToString());
+            this.TimeOfDayEvent = reader.GetNotNullInt32(NaturalShowStepTableColumns.TimeOfDayEventType.ToString());
+            this.StepTimeString = reader.GetString(NaturalShowStepTableColumns.StepTimeString.ToString());
         }
     }
 }

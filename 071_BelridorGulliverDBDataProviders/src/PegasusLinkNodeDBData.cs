@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.DBDataProviders
         {
             base.InitializeFromDatabase(reader);
             this.UnicastIPv6Address = reader.GetBinary(PegasusLinkNodeTableColumns.UnicastIPv6Address.ToString());
-            this.EUI64 = reader.GetBinary(PegasusLinkNodeTableColumns.UnicastIPv6Address.ToString());
+            this.EUI64 = reader.GetBinary(PegasusLinkNodeTableColumns.EUI64.ToString());
             this.JoinerCredentials = reader.GetString(PegasusLinkNodeTableColumns.JoinerCredentials.ToString());
             this.LinkNodeNumber = reader.GetNotNullInt64(PegasusLinkNodeTableColumns.LinkNodeNumber.ToString());
             this.PegasusLinkID = reader.GetInt64(PegasusLinkNodeTableColumns.PegasusLinkID.ToString());

@@ -34,13 +34,13 @@ namespace Belridor.Gulliver.DBDataProviders
             base.InitializeFromDatabase(reader);
 
             // initialize the data from the DB tables in this class
-            this.AssignableObjectId = reader.GetNotNullUInt32(PresetAssignmentTableColumns.AssignableObjectId.ToString());
+            this.AssignableObjectId = reader.GetNotNullUInt32(PresetAssignmentTableColumns.RefAssignableObject.ToString());
             // The object type is converted by the reader's own GetObjectType rather than by a cast
             // as the lines below do.
             this.AssignableObjectType = reader.GetObjectType(PresetAssignmentTableColumns.AssignableObjectType.ToString());
             // A stored 7 becomes (AssignmentCommandType)7 whether or not the enum defines a member
             // with that value. The same holds for AssignmentCommandGroup.
-            this.AssignmentCommandType = (AssignmentCommandType)reader.GetNotNullUInt32(PresetAssignmentTableColumns.AssignmentCommandType.ToString());
+            this.AssignmentCommandType = (AssignmentCommandType)reader.GetNotNullUInt32(PresetAssignmentTableColumns.AssignmentCommand.ToString());
             this.AssignmentCommandGroup = (AssignmentCommandGroup)reader.GetNotNullUInt32(PresetAssignmentTableColumns.AssignmentCommandGroup.ToString());
             this.ExtendedObjectID = reader.GetNotNullString(PresetAssignmentTableColumns.ExtendedObjectID.ToString());
         }

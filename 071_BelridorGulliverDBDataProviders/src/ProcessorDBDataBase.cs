@@ -1,5 +1,5 @@
 /*
- * Reads the identity columns that every processor record shares: its own RecID and, when present,
+ * Reads the identity columns that every processor record shares: its own ObjectID and, when present,
  * a parent ID and type.
  */
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
@@ -27,10 +27,10 @@ namespace Belridor.Gulliver.DBDataProviders
 
 		protected override void InitializeFromDatabase(IBelridorDataReader reader)
 		{
-			ObjectID = reader.GetNotNullUInt32(nameof(TableDefaultColumns.RecID));
+			ObjectID = reader.GetNotNullUInt32(nameof(TableDefaultColumns.ObjectID));
 			// If the query has no ParentId column, ParentID stays null; ParentType is read whether
 			// or not that column exists.
-			ParentID = reader.ColumnExists(nameof(TableDefaultColumns.ParentId)) ? reader.GetUInt32(nameof(TableDefaultColumns.ParentId)) : default(uint?);			
+			ParentID = reader.ColumnExists(nameof(TableDefaultColumns.ParentID)) ? reader.GetUInt32(nameof(TableDefaultColumns.ParentID)) : default(uint?);			
 			ParentType = reader.GetObjectType(nameof(TableDefaultColumns.ParentType));
 		}
 	}

@@ -53,12 +53,12 @@ namespace Belridor.Gulliver.DBDataProviders
             this.SortOrder = reader.GetInt64(SwitchLegControllerTableColumns.SortOrder.ToString());
             this.DeviceComponentNumber = reader.GetInt64(SwitchLegControllerTableColumns.DeviceComponentNumber.ToString());
             this.CommMasterComponentNumber = reader.GetInt64(SwitchLegControllerTableColumns.CommMasterComponentNumber.ToString());
-            this.CommMasterDeviceId = reader.GetInt64(SwitchLegControllerTableColumns.CommMasterDeviceId.ToString());
+            this.CommMasterDeviceId = reader.GetInt64(SwitchLegControllerTableColumns.CommMasterDeviceID.ToString());
             this.OutputNumber = reader.GetInt64(SwitchLegControllerTableColumns.OutputNumber.ToString());
             this.RaiseLowerConfiguration = reader.GetInt64(SwitchLegControllerTableColumns.RaiseLowerConfiguration.ToString());
             this.AccessoryControlType = reader.GetInt64(SwitchLegControllerTableColumns.AccessoryControlType.ToString());
             this.IsSpare = reader.GetNotNullInt64(SwitchLegControllerTableColumns.IsSpare.ToString());
-            this.PowerBoosterModelInfoId = reader.GetInt64(SwitchLegControllerTableColumns.PowerBoosterModelInfoId.ToString());
+            this.PowerBoosterModelInfoId = reader.GetInt64(SwitchLegControllerTableColumns.PowerBoosterModelInfoID.ToString());
             this.PowerBoosterChainCount = reader.GetInt64(SwitchLegControllerTableColumns.PowerBoosterChainCount.ToString());
             this.IsInvalidLoadInterfaceSolution = reader.GetInt64(SwitchLegControllerTableColumns.IsInvalidLoadInterfaceSolution.ToString());
             this.DimmingCurveType = reader.GetInt64(SwitchLegControllerTableColumns.DimmingCurveType.ToString());

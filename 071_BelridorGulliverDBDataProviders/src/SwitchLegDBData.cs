@@ -80,16 +80,15 @@ namespace Belridor.Gulliver.DBDataProviders
 			LowEnd = reader.GetNotNullUInt16(nameof(SwitchLegTableColumns.LowEnd));
 			HighEnd = reader.GetNotNullUInt16(nameof(SwitchLegTableColumns.HighEnd));
 			LoadType = reader.GetNotNullUInt32(nameof(SwitchLegTableColumns.LoadType));
-			// The column is named ETag while the property is Etag; the value stays null when the
-			// row has none.
-			Etag = reader.GetInt64(nameof(SwitchLegTableColumns.ETag));
+			// The value stays null when the row has none.
+			Etag = reader.GetInt64(nameof(SwitchLegTableColumns.Etag));
 			AbsoluteMaximumLevel = reader.GetInt64(nameof(SwitchLegTableColumns.AbsoluteMaximumLevel));
 			AbsoluteMinimumLevel = reader.GetInt64(nameof(SwitchLegTableColumns.AbsoluteMinimumLevel));
 			AFCI = reader.GetInt64(nameof(SwitchLegTableColumns.AFCI));
 			BallastInterfaceID = reader.GetInt64(nameof(SwitchLegTableColumns.BallastInterfaceID));
 			BurnInTime = reader.GetInt64(nameof(SwitchLegTableColumns.BurnInTime));
 			ControllableOutputNumber = reader.GetString(nameof(SwitchLegTableColumns.ControllableOutputNumber));
-			ControllerID = reader.GetInt64(nameof(SwitchLegTableColumns.ControllerID));
+			ControllerID = reader.GetInt64(nameof(SwitchLegTableColumns.ControllerId));
 			ElectronicBypassLevel = reader.GetInt64(nameof(SwitchLegTableColumns.ElectronicBypassLevel));
 			EmergencyLevel = reader.GetInt64(nameof(SwitchLegTableColumns.EmergencyLevel));
 			EmergencyModeType = reader.GetInt64(nameof(SwitchLegTableColumns.EmergencyModeType));
@@ -108,10 +107,10 @@ namespace Belridor.Gulliver.DBDataProviders
 			Name = reader.GetString(nameof(SwitchLegTableColumns.Name));
 			NightlightLevel = reader.GetInt64(nameof(SwitchLegTableColumns.NightlightLevel));
 			OutputNumberOnLink = reader.GetInt64(nameof(SwitchLegTableColumns.OutputNumberOnLink));
-			ProcessorLoadType = reader.GetInt64(nameof(SwitchLegTableColumns.ProcessorLoadType));
+			ProcessorLoadType = reader.GetInt64(nameof(SwitchLegTableColumns.ProcLoadType));
 			SortOrder = reader.GetInt64(nameof(SwitchLegTableColumns.SortOrder));
-			GainGroupAssignedToID = reader.GetInt64(nameof(SwitchLegTableColumns.GainGroupAssignedToID));
-			AssociatedZoneId = reader.GetInt64(nameof(SwitchLegTableColumns.AssociatedZoneId));
+			GainGroupAssignedToID = reader.GetInt64(nameof(SwitchLegTableColumns.RefGainGroupID));
+			AssociatedZoneId = reader.GetInt64(nameof(SwitchLegTableColumns.RefZoneID));
 		}
 	}
 }

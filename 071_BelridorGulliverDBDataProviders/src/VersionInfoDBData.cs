@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.DBDataProviders
 
 		/// <summary>
 		/// This type derives straight from DBDataBase and doesn't call the base initializer, so no
-		/// RecID or parent columns are read. Both IDs are required unsigned 32-bit values widened
+		/// ObjectID or parent columns are read. Both IDs are required unsigned 32-bit values widened
 		/// to long.
 		/// </summary>
 		protected override void InitializeFromDatabase(IBelridorDataReader reader)

@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.DBDataProviders
 		{
 			base.InitializeFromDatabase(reader);
 
-			Etag = reader.GetInt64(ZoneControllerUserInterfaceTableColumns.ETag.ToString());
+			Etag = reader.GetInt64(ZoneControllerUserInterfaceTableColumns.Etag.ToString());
 			CommMasterComponentNumber = reader.GetInt64(ZoneControllerUserInterfaceTableColumns.CommMasterComponentNumber.ToString());
 			CommMasterDeviceID = reader.GetInt64(ZoneControllerUserInterfaceTableColumns.CommMasterDeviceID.ToString());
 			ControlNumber = reader.GetInt64(ZoneControllerUserInterfaceTableColumns.ControlNumber.ToString());

@@ -51,14 +51,14 @@ namespace Belridor.Gulliver.DBDataProviders
 			base.InitializeFromDatabase(reader);
 
 			Name = reader.GetString(ZoneTableColumns.Name.ToString());
-			Etag = reader.GetInt64(ZoneTableColumns.ETag.ToString());
+			Etag = reader.GetInt64(ZoneTableColumns.Etag.ToString());
 			SortOrder = reader.GetInt64(ZoneTableColumns.SortOrder.ToString());
-			IntegrationId = reader.GetInt64(ZoneTableColumns.IntegrationId.ToString());
+			IntegrationId = reader.GetInt64(ZoneTableColumns.IntegrationID.ToString());
 			RaiseLowerConfiguration = reader.GetInt64(ZoneTableColumns.RaiseLowerConfiguration.ToString());
 			ZoneNumber = reader.GetInt64(ZoneTableColumns.ZoneNumber.ToString());
 			ControlType = reader.GetInt64(ZoneTableColumns.ControlType.ToString());
-			ZoneMasterId = reader.GetInt64(ZoneTableColumns.ZoneMasterId.ToString());
-			BACNetId = reader.GetInt64(ZoneTableColumns.BACNetId.ToString());
+			ZoneMasterId = reader.GetInt64(ZoneTableColumns.ZoneMasterID.ToString());
+			BACNetId = reader.GetInt64(ZoneTableColumns.BacNetID.ToString());
 			AddressOnLink = reader.GetInt64(ZoneTableColumns.AddressOnLink.ToString());
 			ZoneType = reader.GetInt64(ZoneTableColumns.ZoneType.ToString());
 			ZoneDesc = reader.GetString(ZoneTableColumns.ZoneDesc.ToString());

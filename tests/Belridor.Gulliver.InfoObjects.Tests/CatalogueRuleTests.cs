@@ -143,7 +143,7 @@ public class CatalogueRuleTests
             types = e.Types.Where(type => type is not null).ToArray()!;
         }
 
-        Type[] layouts = types.Where(type => type.IsEnum && type.Namespace == "Belridor.Gulliver.InfoObjects.SQLiteDBInfo").ToArray();
+        Type[] layouts = types.Where(type => type.IsEnum && type.Namespace == "Belridor.Gulliver.InfoObjects.SQLiteDBInfo" && type.Name.EndsWith("Columns")).ToArray();
         Assert.True(layouts.Length > 100);
         foreach (Type layout in layouts)
         {

@@ -5814,6 +5814,21 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
 		#endregion
 
+
+		// The appearance families that 062's engraving layout (EngravingInfo.GetRaiseLowerPositions) names; the
+		// catalogue lists no members for them.
+		public enum AdvancedDarterDevices { Unknown }
+		public enum GraphicEyeKeypads { Unknown }
+		public enum IceKeypads { Unknown }
+		public enum NuvolaKeypads { Unknown }
+		public enum ArUser { Unknown }
+		public enum GrafikNXPerson { Unknown }
+		public enum McLaren4BtnKeypads { Unknown }
+		public enum QsWired2Btn { Unknown }
+		public enum WhispererWiredFan { Unknown }
+		public enum WhispererWiredLight { Unknown }
+		public enum GrafikNXSceneRasiser { Unknown }
+		public enum CasetaKeypads { Unknown }
 	}
 
 	#endregion

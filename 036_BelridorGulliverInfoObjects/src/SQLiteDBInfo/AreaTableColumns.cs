@@ -1,0 +1,56 @@
+/*
+ * Written for the build (the first commit lacks this layout): numbers the Area table's columns,
+ * the shared five first, then the columns that the writers and readers name.
+ */
+namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
+{
+    public enum AreaTableColumns
+    {
+        ObjectID,
+        ParentID,
+        ParentType,
+        Etag,
+        SortOrder,
+        IntegrationId,
+        Name,
+        UserUniqueId,
+        HierarchyLevel,
+        OccupancyGroupId,
+        IsLeaf,
+        IsPartitioned,
+        IsPartitionedSubSpace,
+        LoadShedAllowed,
+        GoalLoadShedAmount,
+        PartitioningFlagReProgramming,
+        PartitioningFlagReZoneing,
+        PartitioningFlagReSceneing,
+        PartitioningFlagZoneChaining,
+        PartitioningFlagSceneChaining,
+        RefDaylightingGroupId,
+        DaylightingDesignType,
+        OccControlType,
+        NighttimeDaylightCommissioningDone,
+        DaytimeDaylightCommissioningDone,
+        IsGreenGlanceArea,
+        GreenGlanceAreaName,
+        MasterProcessorId,
+        NightlightFollowsEmergency,
+        ActiveTargetSetPointId,
+        BacNetId,
+        RefHyperionAreaParameters,
+        DaylightingType,
+        MinimumLightLevel,
+        DaylightingToOff,
+        DaylightingAlwaysEnabled,
+        IsRegion,
+        CustomSortOrder,
+        AssociatedAreaTemplateId,
+        FullOnContribution,
+        AreaType,
+        AssociatedGraphicalFloorPlanId,
+        SquareFeet,
+        MyProjectsGUID,
+        Xid,
+        Hidden
+    }
+}

@@ -1,0 +1,18 @@
+/*
+ * Written for the build (the first commit lacks this layout): numbers the DateList table's
+ * columns: the shared five (the writer names the id column ObjectId), then
+ * RecurrenceOverrideSetting at 5 and DateListType at 6.
+ */
+namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
+{
+    public enum DateListTableColumns
+    {
+        ObjectId,
+        ParentID,
+        ParentType,
+        Etag,
+        SortOrder,
+        RecurrenceOverrideSetting,
+        DateListType
+    }
+}
