@@ -2565,5 +2565,15 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    FTR_LCSNG_BACKEND_LSAC_LIVESERVER_COMM
+    FTR_LCSNG_BACKEND_LSAC_LIVESERVER_COMM,
+
+    /// <summary>
+    /// Whether a normal place-first save both uploads and registers the project in the sync service's cache
+    /// (066's SaveArtifactRequestDto.GetNormalSaveAction); off, it only uploads. Written for 066, which names it;
+    /// like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    PartialFileUpload
 }

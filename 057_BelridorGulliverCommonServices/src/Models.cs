@@ -98,7 +98,17 @@ namespace Belridor.Gulliver.CommonServices
         /// <summary>
         /// A template or templated system has no version of its artifact uploaded to the cloud (024).
         /// </summary>
-        LatestArtifactVersionNotInCloud
+        LatestArtifactVersionNotInCloud,
+        /// <summary>
+        /// The user holds no licence for the request; 066's ErrorManifestDto.IsRetryAble refuses a retry on it.
+        /// </summary>
+        Unlicensed,
+        /// <summary>
+        /// Codes that 056 writes into an export's error information when the place cache cannot be
+        /// written, or holds no version row.
+        /// </summary>
+        PlaceCacheWriteFailed,
+        PlaceCacheVersionDataNotFound
     }
 
     public static class BelridorCloudPushRequestStageExtensionMethods

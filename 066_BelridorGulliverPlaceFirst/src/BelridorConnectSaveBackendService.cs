@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.PlaceFirst
             BelridorConnectSaveMetaDataService belridorConnectSaveMetaDataService = PlaceFirstServicesContainer.GetBelridorConnectSaveMetaDataService();
             // This must run before the request is built, because its SaveMetadata is read from the
             // container service while the request is built.
-            belridorConnectSaveMetaDataService.SetSaveMetaData(VersionOperationTypes.DefaultOperation, true);
+            belridorConnectSaveMetaDataService.SetSaveMetaData(VersionOperationTypes.None, true);
             SaveArtifactRequestDto saveArtifactRequestDto = new SaveArtifactRequestDto
             {
                 LocalFilePath = filePath,

@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.PlaceFirst
         #region Constructor
         public BelridorConnectSaveMetaDataService()
         {
-            SetSaveMetaData(VersionOperationTypes.DefaultOperation, false);
+            SetSaveMetaData(VersionOperationTypes.None, false);
         }
         #endregion Constructor
 
@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.PlaceFirst
             // The preparation service is cleared before the default is rebuilt, so the new value
             // is created from reset state.
             UploadMetaDataPreparationService.ResetUploadMetaData();
-            SetSaveMetaData(VersionOperationTypes.DefaultOperation, false);
+            SetSaveMetaData(VersionOperationTypes.None, false);
             Log.LogInformation("Place-first | Save Meta data has been reset");
         }
 

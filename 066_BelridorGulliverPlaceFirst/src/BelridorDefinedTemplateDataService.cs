@@ -8,6 +8,7 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 
 namespace Belridor.Gulliver.PlaceFirst
@@ -15,6 +16,8 @@ namespace Belridor.Gulliver.PlaceFirst
     [BelridorLogging]
     public class BelridorDefinedTemplateDataService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private const string skeletonTemplateJsonFileName = "SkeletonTemplates.json";
         private const string skeletonTemplateFolderName = "myRoomXCSkeletonTemplates";
         /// <summary>

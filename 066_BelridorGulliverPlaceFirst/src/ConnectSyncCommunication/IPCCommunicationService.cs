@@ -122,7 +122,8 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
             {
                 // Trailing NUL characters are trimmed before UTF-8 encoding, matching the trim
                 // applied to received text.
-                var buf = Encoding.UTF8.GetBytes(messageToBeSent.TrimEnd('\0'));
+                // Elsewhere than on Windows a pipe has no message mode, so a NUL ends each message.
+                var buf = Encoding.UTF8.GetBytes(messageToBeSent.TrimEnd('\0') + (OperatingSystem.IsWindows() ? "" : "\0"));
                 if (PipeServer?.IsConnected ?? false)
                 {
                     PipeServer.BeginWrite(buf, 0, buf.Length, AsyncWriteCallback, PipeServer);
@@ -146,7 +147,7 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
             // one-sibling-per-connection scheme needs. Message mode keeps each write distinct, so
             // IsMessageComplete marks where a request ends.
             return new NamedPipeServerStream(pipeName, PipeDirection.InOut, -1,
-                PipeTransmissionMode.Message, PipeOptions.Asynchronous);
+                OperatingSystem.IsWindows() ? PipeTransmissionMode.Message : PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
         }
 
         /// <summary>
@@ -241,7 +242,7 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
                     // Example: a 2500-byte message arrives as reads of 1024, 1024 and 452 bytes,
                     // each appended here, and IsMessageComplete is true only after the last.
                     opResult.StringBuilder.Append(Encoding.UTF8.GetString(opResult.Buffer, 0, bytes));
-                    if (!PipeServer.IsMessageComplete)
+                    if (OperatingSystem.IsWindows() ? !PipeServer.IsMessageComplete : opResult.Buffer[bytes - 1] != 0)
                     {
                         readInfo = opResult;
                     }

@@ -12,7 +12,6 @@ using System.Text;
 using System.Threading.Tasks;
 
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.ConnectSyncService.Utility;
 
 using Microsoft.Extensions.Logging;
 
@@ -52,7 +51,7 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
                 _pipeClient.Connect(_connectTimeoutMilliseconds);
                 // ReadMode can be set only after connecting. Message mode is what gives
                 // IsMessageComplete its meaning in ReadMessageAsync.
-                _pipeClient.ReadMode = PipeTransmissionMode.Message;
+                if (OperatingSystem.IsWindows()) _pipeClient.ReadMode = PipeTransmissionMode.Message;
             }
             catch (TimeoutException ex)
             {
@@ -70,7 +69,7 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
             {
                 await _pipeClient.ConnectAsync(_connectTimeoutMilliseconds);
                 // Same step as in Start: message mode must follow the completed connect.
-                _pipeClient.ReadMode = PipeTransmissionMode.Message;
+                if (OperatingSystem.IsWindows()) _pipeClient.ReadMode = PipeTransmissionMode.Message;
             }
             catch (TimeoutException ex)
             {
@@ -86,7 +85,7 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
         {
             try
             {
-                if (_pipeClient.IsConnected)
+                if (_pipeClient.IsConnected && OperatingSystem.IsWindows())
                 {
                     // Blocks until the server has read everything written, so a message sent just
                     // before Stop is not lost when the pipe closes.
@@ -110,7 +109,8 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
         {
             try
             {
-                var buf = Encoding.UTF8.GetBytes(message.TrimEnd('\0'));
+                // Elsewhere than on Windows a pipe has no message mode, so a NUL ends each message.
+                var buf = Encoding.UTF8.GetBytes(message.TrimEnd('\0') + (OperatingSystem.IsWindows() ? "" : "\0"));
                 // Returns before the write completes, and EndWriteCallBack finishes it. A single
                 // write call in message mode arrives at the server as one message.
                 _pipeClient.BeginWrite(buf, 0, buf.Length, EndWriteCallBack, _pipeClient);
@@ -126,7 +126,7 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
             try
             {
                 byte[] data = await ReadMessageAsync(_pipeClient);
-                return Encoding.UTF8.GetString(data);
+                return OperatingSystem.IsWindows() ? Encoding.UTF8.GetString(data) : Encoding.UTF8.GetString(data).TrimEnd('\0');
             }
             catch (Exception ex)
             {
@@ -164,11 +164,12 @@ namespace Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication
             try
             {
                 using var ms = new MemoryStream();
+                int bytesRead;
                 do
                 {
-                    int bytesRead = await pipe.ReadAsync(buffer, 0, buffer.Length);
+                    bytesRead = await pipe.ReadAsync(buffer, 0, buffer.Length);
                     ms.Write(buffer, 0, bytesRead);
-                } while (!pipe.IsMessageComplete);
+                } while (OperatingSystem.IsWindows() ? !pipe.IsMessageComplete : bytesRead > 0 && buffer[bytesRead - 1] != 0);
 
                 return ms.ToArray();
             }

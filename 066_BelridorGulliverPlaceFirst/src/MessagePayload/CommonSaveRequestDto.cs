@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.PlaceFirst.MessagePayload
             {
                 // This only tests for a MoveMilestone entry among the expanded operation types; it
                 // does not check IsMilestone.
-                return SaveMetadata.MilestoneType.GetAllVersionOperationTypes().Exists(milestoneType => milestoneType.Equals(VersionOperationTypes.MoveMilestone));
+                return SaveMetadata.MilestoneType.GetAllVersionOperationTypes().Exists(milestoneType => milestoneType.Equals(VersionOperationTypes.MoveSystemCluster));
             }
             return false;
         }

@@ -3,7 +3,6 @@
  * and carries a URL used on close.
  */
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Services.Core.LAPFramework.Model;
 using Belridor.Gulliver.PlaceFirst;
 namespace Belridor.Gulliver.PlaceFirst.MessagePayload
 {

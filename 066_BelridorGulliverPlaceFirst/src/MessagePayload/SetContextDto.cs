@@ -5,7 +5,6 @@
  * unchanged.
  */
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.BelteVan;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
