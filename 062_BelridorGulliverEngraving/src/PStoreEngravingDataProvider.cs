@@ -578,7 +578,7 @@ namespace Belridor.Gulliver.Engraving
                 Log.LogError(ex, "Exception occurred while getting cloned engraving id - {ErrorMessage}", ex.Message);
                 // A not-found failure from the server is logged and returns null. That null leads
                 // the caller to keep the id and set both trailing flags.
-                if (ex.InnerException is ServiceRequestFailureException failureException && failureException.FailureType == ServiceRequestFailureType.ApiNotFoundFromServer)
+                if (ex.InnerException is ServiceRequestFailureException failureException && failureException.FailureType == ServiceRequestFailureType.ResourceNotFound)
                 {
                     Log.LogInformation("personalization ID not found: {PersonalizationId}, clearing engraving data for this keypad", engravingStoreData.PersonalizationId);
                     return null;

@@ -10,6 +10,7 @@ using System.Globalization;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CommonServices.TokenRefresher;
 using Belridor.Gulliver.Infrastructure;
+using IRestClientProvider = Belridor.Gulliver.CommonServices.IRestClientProvider;
 namespace Belridor.Gulliver.Engraving;
 
 public class PStoreService : APIServiceBase, IEngravingService

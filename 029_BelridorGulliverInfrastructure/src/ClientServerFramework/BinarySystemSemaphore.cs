@@ -11,8 +11,16 @@ namespace Belridor.Gulliver.Infrastructure.ClientServerFramework
     /// </summary>
     public class BinarySystemSemaphore
     {
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<string, Semaphore> processSemaphores = new();
+
         public static Semaphore GetSemaphore(string semaphoreName)
         {
+            // Named semaphores exist on Windows only; elsewhere one semaphore per name serves this process.
+            if (!OperatingSystem.IsWindows())
+            {
+                return processSemaphores.GetOrAdd(semaphoreName, _ => new Semaphore(1, 1));
+            }
+
             Semaphore semaphore = null;
 
             try

@@ -83,7 +83,15 @@ public enum ServerStatus
     /// <summary>
     /// Indicates that the server has atleast one client connected and data transfer is in progress
     /// </summary>
-    PartialTransferInProgress = 6
+    PartialTransferInProgress = 6,
+    Operational = 7,
+    LimitedOperation = 8,
+    Startup = 9,
+    Stopped = 10,
+    Running = 11,
+    PublishInProgress = 12,
+    Disconnected = 13,
+    AcceptDeviceCommands = 14
 };
 
 /// <summary>
@@ -122,7 +130,8 @@ public enum FilePublishResult : byte
     [I18NInformation((int)I18NString.InvalidFileFormat_18907)]
     InvalidFile = 5,
     [I18NInformation((int)I18NString.PDFException_33257)]
-    PDFException = 6
+    PDFException = 6,
+    Cancelled = 7
 }
 
 /// <summary>

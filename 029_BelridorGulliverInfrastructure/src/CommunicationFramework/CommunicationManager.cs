@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework
 
         public enum MagicNumber { Unknown = 0, Byte1 = 0x4c, Byte2 = 0x45, Byte3 = 0x49 };
 
-        public enum MessageType { Command = 0x00, Acknowledgement = 0x01, Response = 0x02, Event = 0x03, Control = 0x04, Telemetry = 0x05, Unknown = 0x06 };
+        public enum MessageType { Command = 0x00, Acknowledgement = 0x01, Response = 0x02, Event = 0x03, Control = 0x04, Telemetry = 0x05, Unknown = 0x06, StateRequest = 0x08, StateAck = 0x09, MulticastStateRequest = 0x0A, MulticastStateAck = 0x0B, ActiveStateRequest = 0x0C, REQUEST = 0x0E, ERROR = 0x0F };
 
         /// <summary>
         /// Values step by 0x20 from 0x00 to 0xE0, so they occupy only the top three bits, the bits

@@ -15,7 +15,10 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         /// </summary>
         SQLServer = 1,
         SQLite = 3,
-        Default = SQLServer
+        Default = SQLServer,
+
+        // The storage that the conversion log reader (052) names; it takes the unnamed 2.
+        AccessDataBase
     }
 
     /// <summary>

@@ -798,6 +798,18 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         string SQLiteDatabaseConnectionString { get; }
 
         /// <summary>
+        /// The query fragments of the SQLite table readers (022), each read from the application settings
+        /// under its own name on every call, with no default: the WHERE format ({0} the select query,
+        /// {1} the column, {2} the value), the hidden-row filter and conditions, and the separator of
+        /// row values joined into one column.
+        /// </summary>
+        string WhereClauseFormat { get; }
+        string OnlyHiddenRowSelectFilter { get; }
+        string IsHiddenClause { get; }
+        string AllNonHiddenRowsClause { get; }
+        string MultiColumnRowValueSeparator { get; }
+
+        /// <summary>
         /// Gets the supported link types for Athena processor.
         /// </summary>
         /// <value>The supported link types for Athena processor.</value>

@@ -2564,6 +2564,11 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
                 return GetAppSettingKeyValue(GulliverConfiguration.SQLiteDatabaseConnectionStringKey);
             }
         }
+        public string WhereClauseFormat => GetAppSettingKeyValue(nameof(WhereClauseFormat));
+        public string OnlyHiddenRowSelectFilter => GetAppSettingKeyValue(nameof(OnlyHiddenRowSelectFilter));
+        public string IsHiddenClause => GetAppSettingKeyValue(nameof(IsHiddenClause));
+        public string AllNonHiddenRowsClause => GetAppSettingKeyValue(nameof(AllNonHiddenRowsClause));
+        public string MultiColumnRowValueSeparator => GetAppSettingKeyValue(nameof(MultiColumnRowValueSeparator));
 
         public string RuntimeRemoting
         {

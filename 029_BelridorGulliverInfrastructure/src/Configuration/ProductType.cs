@@ -162,7 +162,17 @@ VisorControl230v1FC = 42,
 VisorControl27v = 43,
 VisorControlMasterCar = 44,
 VisorControlTransmitterOnly = 45,
-VisorControlWindowTreatment = 46
+VisorControlWindowTreatment = 46,
+
+// The products that ConversionManager and the project conversion steps (052) name.
+PartsExpress = 47,
+Designer = 48,
+RA3 = 49,
+RadiantRA3 = 50,
+RDAManager = 51,
+Synchronization = 52,
+// The exported place cache of a local package, whose schema version 056's MyRoomLocalExportVersionProvider reads.
+myRoomXCLocalPackage = 48
 
 #endregion Enumeration Values
 

@@ -37,5 +37,35 @@ public enum ConversionMessageType
     /// this one renumbers all the implicit members that follow it.
     /// </summary>
     IncompatibleDevice, //The device is not compatible
+
+    // The members that the project conversion steps (052) name.
+    AdditionalInformation,
+    BsoSizeOfEqual25,
+    Btn003ButtonLEDFollowsEntityToFollowsModified,
+    ConvertFromBase,
+    DeletionWarning,
+    DesignerWizardWarning,
+    ElectricalSourcesNotMigratedOver,
+    Error,
+    FRCInfo,
+    GreenButtonDefaults,
+    IncorrectLinkTypeIdentified,
+    Information,
+    MessageDialog,
+    PegasusCleanup,
+    ProjectConversionFailed,
+    ProjectSQLWarning,
+    QSRepeaterHavingInvalidMultiplexFactorIdentifier,
+    RemoteAssignmentConvertedInformation,
+    ShadePresetWarning,
+    ThereIsInvalidDistanceInDataSliceModels,
+    UnassignZones,
+    Updated,
+    Warn,
+    Warning,
+    WarningWithMyBelridorMessage,
+    WrongXPDimmingPanel,
+    cmtProjectAnalyticMessage,
+    cmtProjectWarning,
 }
 }

@@ -109,6 +109,14 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
             GUIVersionHigher = 4,
             GUIVersionSame = 5,
             GUIVersionLower = 6,
+            DatabaseUnchangedNeedsConvert = 7,
+            DatabaseUpgraded = 8,
+
+            // The results that ConversionManager (052) names.
+            DatabaseEarly = 9,
+            DatabaseConvertible = 10,
+            DatabaseHigher = 11,
+            Error = 12
         }
 
         #endregion

@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
                     // version string instead.
                     if (Assembly.GetEntryAssembly() == null)
                     {
-                        var productVersion = System.Windows.Forms.Application.ProductVersion.Split('.');
+                        var productVersion = WindowsFormsProductVersion().Split('.');
                         DatabaseVersion softwareVersion;
                         if (productVersion.Length > 0)
                         {
@@ -121,6 +121,10 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
                 return this.currentSoftwareVersion;
             }
         }
+
+        // Kept apart so that Windows Forms is loaded only when this fallback runs (it is not on Linux).
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static string WindowsFormsProductVersion() => System.Windows.Forms.Application.ProductVersion;
 
         /// <summary>
         /// Gets the current database version.

@@ -313,6 +313,13 @@ public enum ControlType
     WarmDim = 260,
     WirelessKeypad = 261,
     ZigBeeShade = 262,
-    vGEN2 = 263
+    vGEN2 = 263,
+
+    // The members that 021's level selection names (LevelSelectionControl, LevelValueToStringConverter).
+    Undefined = 264,
+    LOutShade = 265,
+    Fluorescent = 266,
+    DMX3ChannelZone = 267,
+    WhiteTuneZone = 268
 }
 }

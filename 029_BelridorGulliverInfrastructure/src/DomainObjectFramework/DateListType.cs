@@ -11,6 +11,9 @@ public enum DateListType
     Unknown = 0,
     TimeClockEventDisabledDates,
     TimeClockEventExceptionDates,
-    TimeClockEventExecutionDates
+    TimeClockEventExecutionDates,
+    // The lists of fixed dates that 022's date-list reader loads.
+    Dates,
+    MonthDayRecurrence
 }
 }

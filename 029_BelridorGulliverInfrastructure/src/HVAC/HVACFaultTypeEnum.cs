@@ -18,6 +18,10 @@ namespace Belridor.Gulliver.Infrastructure.HVAC
         InvalidWaterTemperature = 0x3, // (Any)
         CannotReachHumiditySetPoint = 0x4, // (Any)
         ChangeOverSensorMissing = 0x5, // (Any)
-        FaultAll = 0xFF	 //  Applies to all Faults (isn't one of the Faults - it's used in messaging schemes) - really, not a HVACFaultType...
+        FaultAll = 0xFF,	 //  Applies to all Faults (isn't one of the Faults - it's used in messaging schemes) - really, not a HVACFaultType...
+        SystemNeedsService = 0x6,
+        CloggedFilter = 0x7,
+        CompressorPressure = 0x8,
+        MotorThermalSwitch = 0x9
     }
 }

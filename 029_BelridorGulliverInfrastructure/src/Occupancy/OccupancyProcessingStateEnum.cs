@@ -20,6 +20,7 @@ namespace Belridor.Gulliver.Infrastructure.Occupancy
         [I18NInformation(ResourceIndex.DisabledString)]
         Disabled,
         [I18NInformation(ResourceIndex.EnabledString)]
-        Enabled
+        Enabled,
+        MasterLeader
     }
 }

@@ -16,6 +16,9 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         NotAddressed = 0x04,
 
-        Disconnected = 0x05
+        Disconnected = 0x05,
+        FailedEmergency = 0x06,
+        FailedNormal = 0x07,
+        FailedEmergencyNormal = 0x08
     }
 }

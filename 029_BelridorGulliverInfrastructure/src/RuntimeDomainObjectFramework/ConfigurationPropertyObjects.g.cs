@@ -707,6 +707,11 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 		/// <summary>
 		/// Property number for SubnetAddress.
 		/// </summary>
-		SubnetAddress = 0xFFFE
+		SubnetAddress = 0xFFFE,
+		ColorChangeDesignation = 0xFFE0,
+		HVACSystemNeedsServiceProp = 0xFFE1,
+		HVACCloggedFilterHPProp = 0xFFE2,
+		HVACCompPressureProp = 0xFFE3,
+		HVACMotorThermalSwithProp = 0xFFE4
 	}
 }

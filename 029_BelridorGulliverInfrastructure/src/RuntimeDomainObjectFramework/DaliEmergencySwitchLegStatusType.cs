@@ -22,6 +22,10 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         [I18NInformation(13584)]
         StoppingTest = 3,
 
-        Unknown = 0xFF
+        Unknown = 0xFF,
+        Emergfailure_lampfailure = 4,
+        Emergfailure_batteryfailure = 5,
+        Emergfailure_othrefailure = 6,
+        DataNotAvailable = 7
     }
 }

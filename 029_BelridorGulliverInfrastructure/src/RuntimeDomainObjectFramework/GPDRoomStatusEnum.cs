@@ -19,5 +19,11 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         UnrentedUnoccupied = 0x05,
 
         UnrentedStaffOccupied = 0x06,
+        UnoccupiedSecure = 0x07,
+        UnoccupiedChecked = 0x08,
+        UnoccupiedNeedsCheck = 0x09,
+        ManualOccupiedSecure = 0x0A,
+        OccupiedSecure = 0x0B,
+        OccupiedNeedsToSecure = 0x0C
     }
 }

@@ -16,6 +16,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         MIA = 0x04,
 
-        NotAddressed = 0x05
+        NotAddressed = 0x05,
+        NotApplicable = 0x06,
+        NotVerifiable = 0x07
     }
 }

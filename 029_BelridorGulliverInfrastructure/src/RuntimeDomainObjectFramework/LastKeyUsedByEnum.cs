@@ -10,5 +10,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         Guest = 0x01,
 
         Staff = 0x02,
+        PresenceSensor = 0x03
     }
 }

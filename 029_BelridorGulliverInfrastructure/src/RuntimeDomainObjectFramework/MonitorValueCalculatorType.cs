@@ -64,6 +64,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// <summary>
         /// A kind appended after this member takes 45 and leaves every existing number unchanged.
         /// </summary>
-        SpaceUtilizationCalculatorForViveRootArea
+        SpaceUtilizationCalculatorForViveRootArea,
+        DeviceResponseStateLedDriveHuge,
+        RGBPercentageCalculator
     }
 }

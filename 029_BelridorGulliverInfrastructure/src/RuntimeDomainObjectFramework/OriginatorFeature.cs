@@ -83,6 +83,7 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// Count carries no I18NInformation, so it has no display text. Its value is 29, one more
         /// than FutureHyperionMode, which makes it the number of members declared above it.
         /// </summary>
-        Count // Must be last ...
+        Count, // Must be last ...
+        AGGREGRATION
     }
 }

@@ -136,5 +136,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// area name in GUI notification
         /// </summary>
         AreaName,
+        Description
     }
 }

@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// use the value in the UserDatabase
         /// </summary>
         Database = 3,
-        BACnet = 4
+        BACnet = 4,
+        NetworkConfiguration = 5,
+        RuntimeFormula = 6
     }
 }

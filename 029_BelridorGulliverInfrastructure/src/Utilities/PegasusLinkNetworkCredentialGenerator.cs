@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         /// networlorneRenKey (16 bytes); these member names are what readers of the object look up,
         /// so renaming them changes its shape.
         /// </summary>
-        public static object GenerateLinkDetails()
+        public static dynamic GenerateLinkDetails()
         {
             // The two random bytes are combined in the machine's byte order, so on little-endian
             // Windows the bytes {0x34, 0x12} give 0x1234.

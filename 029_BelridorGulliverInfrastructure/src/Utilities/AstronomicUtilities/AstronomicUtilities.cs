@@ -23,6 +23,12 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
     public static class AstronomicUtilities
     {
         /// <summary>
+        /// The change-log readers (022, 045) write a sync timestamp as timestamp.GetISO8601FormatString()
+        /// with this namespace imported; DateTimeExtension does the formatting.
+        /// </summary>
+        public static string GetISO8601FormatString(this uint timestamp) => DateTimeExtension.GetISO8601FormatString(timestamp);
+
+        /// <summary>
         /// Multiplied by the hour offset to give the reference meridian, so an offset of -5 hours
         /// gives -75 degrees.
         /// </summary>

@@ -102,6 +102,9 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
 
         // The members that the exception dialog (046) names.
         ErrorOrFatal = 29,
-        ErrorExitApplication = 30
+        ErrorExitApplication = 30,
+
+        // The member that the SQLite database conversion (052) names.
+        Unhandleable = 31
     }
 }

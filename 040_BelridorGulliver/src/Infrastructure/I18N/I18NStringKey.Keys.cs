@@ -8537,5 +8537,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey validation_tunableFixtureMustBeInFixtureGroup = new("validation_tunableFixtureMustBeInFixtureGroup");
         public static readonly I18NStringKey validation_voltage_mergeLoadRules_failureMessage = new("validation_voltage_mergeLoadRules_failureMessage");
         public static readonly I18NStringKey warningAreaCoversObject = new("warningAreaCoversObject");
+        public static readonly I18NStringKey RUNTIMESERVER_INVALIDOBJECTPROPERTYSTRING_EXCEPTIONMESSAGE = new("RUNTIMESERVER_INVALIDOBJECTPROPERTYSTRING_EXCEPTIONMESSAGE");
+        public static readonly I18NStringKey RUNTIMESERVER_INVALIDPROPERTYTOSUBSCRIBE_EXCEPTIONMESSAGE = new("RUNTIMESERVER_INVALIDPROPERTYTOSUBSCRIBE_EXCEPTIONMESSAGE");
+        public static readonly I18NStringKey RUNTIMESERVER_INVALIDSUBSCRIPTIONSTRING_EXCEPTIONMESSAGE = new("RUNTIMESERVER_INVALIDSUBSCRIPTIONSTRING_EXCEPTIONMESSAGE");
     }
 }

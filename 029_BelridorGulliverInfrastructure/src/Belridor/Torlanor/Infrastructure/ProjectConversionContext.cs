@@ -7,5 +7,9 @@ namespace Belridor.Gulliver.Infrastructure
     {
         Project,
         FinalRecordSetGeneration,
+
+        // The contexts that the project conversion steps (052) name.
+        InteractiveLoad,
+        Migration,
     }
 }

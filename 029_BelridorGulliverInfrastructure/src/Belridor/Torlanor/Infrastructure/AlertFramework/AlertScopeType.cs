@@ -18,6 +18,8 @@ namespace Belridor.Gulliver.Infrastructure.AlertFramework
         /// Default is an alias for AreaWide, and both are 0; Enum.ToString on 0 may return either
         /// name, so compare values rather than strings.
         /// </summary>
-        Default = AreaWide
+        Default = AreaWide,
+        LUMINARIE_SWITCH_SCOPE = 2,
+        CENTRAL_LIGHTING_SCOPE = 3
     }
 }

@@ -2125,6 +2125,25 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         GenericInterface = 65540,
         HVAC = 65541,
         EcoSystem = 65542,
-        SensorType = 65543
+        SensorType = 65543,
+        SWITCHED_LED_DRIVER = 65544,
+        DeviceGroup = 65545,
+        DALI_DEVICE_CHASSIS = 65546,
+        Component = 65547,
+        ColorChangeDesignationData = 65548,
+        ZoneLogicConfig = 65549,
+        TABLEAU = 65550,
+        SystemSettings = 65551,
+        RelayLogicSwitch = 65552,
+        LightingGroup = 65553,
+        DEVICE_KEYPAD = 65554,
+        ColorChangeStatusDisplayData = 65555,
+        ButtonDeviceMapping = 65556,
+        Activity = 65557,
+        // The change-log types that 022's property builders and 014's data providers name.
+        ButtonController,
+        ZoneController,
+        WeeklyEventSchedule,
+        ByDateEventSchedule
     }
 }

@@ -824,7 +824,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         /// </summary>
         /// <param name="processorLevel">Processor Level</param>
         /// <returns>Processor's Level as 32 bit unsigned integer.</returns>
-        public static uint? GetProcessorLevelAs32BitUnsignedInteger(ushort processorLevel)
+        public static uint? GetProcessorLevelAs32BitUnsignedInteger(this ushort processorLevel)
         {
             uint? returnValue = null;
 
