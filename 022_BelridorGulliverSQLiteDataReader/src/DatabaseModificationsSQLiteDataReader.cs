@@ -14,7 +14,6 @@ namespace Belridor.Gulliver.SQLiteDataReaders
 
     using Belridor.Gulliver.CoreInfrastructure.Logging;
     using Belridor.Gulliver.DBDataProviders;
-    using Belridor.Gulliver.DBDataProviders.Serialization;
     using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
@@ -25,6 +24,8 @@ namespace Belridor.Gulliver.SQLiteDataReaders
     [BelridorLogging]
     public class DatabaseModificationsSQLiteDataReader : ProcessorDBDataReaderBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Members
         /// <summary>
         /// The sync point: only log rows with a later timestamp are read, both in the main query
@@ -62,8 +63,8 @@ namespace Belridor.Gulliver.SQLiteDataReaders
             // the comparison is between that string and the stored Timestamp.
             return string.Format(selectQueryFormat,
                 selectQuery,
-                TableDefaultColumns.ID,
-                DatabaseModificationsTableColumns.Timestamp,
+                TableDefaultColumns.ObjectID,
+                DatabaseModificationsTableColumns.ModifiedTimestamp,
                 SQLiteTables.DatabaseModifications,
                 DatabaseModificationsTableColumns.ObjectType,
                 lastSyncTimestamp.GetISO8601FormatString(),
@@ -168,13 +169,13 @@ namespace Belridor.Gulliver.SQLiteDataReaders
 
             return string.Format(selectQueryFormat,
                 SQLiteTable,
-                TableDefaultColumns.ID,
+                TableDefaultColumns.ObjectID,
                 modifiedDBData.ObjectID,
                 DatabaseModificationsTableColumns.ObjectType,
                 (uint)modifiedDBData.ObjectType,
                 DatabaseModificationsTableColumns.DatabaseUpdateAction,
                 (uint)updateAction,
-                DatabaseModificationsTableColumns.Timestamp,
+                DatabaseModificationsTableColumns.ModifiedTimestamp,
                 lastSyncTimestamp.GetISO8601FormatString());
         }
 

@@ -25,6 +25,8 @@ namespace Belridor.Gulliver.SQLiteDataReaders
     [BelridorLogging]
     public class FixtureSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Properties
 
         public override SQLiteTables SQLiteTable => SQLiteTables.Fixture;
@@ -69,7 +71,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders
                 case DatabaseUpdateActions.Insert:
                     // Load type and phase control go through Convert.ToInt32 in both cases, so the
                     // entry always receives them as Int32, whatever type FixtureDBData holds.
-                    databaseModificationsDBData.AddProperty((uint)FixtureTableColumns.LoadType, Convert.ToInt32(fixtureDBData.LoadType));
+                    databaseModificationsDBData.AddProperty((uint)FixtureTableColumns.GuiLoadType, Convert.ToInt32(fixtureDBData.LoadType));
                     databaseModificationsDBData.AddProperty((uint)FixtureTableColumns.PhaseControl, Convert.ToInt32(fixtureDBData.PhaseControl));
                     break;
 

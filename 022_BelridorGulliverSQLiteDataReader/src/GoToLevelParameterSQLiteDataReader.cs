@@ -12,7 +12,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders;
 
 public class GoToLevelParameterSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
 {
-    public override SQLiteTables SQLiteTable => SQLiteTables.GO_TO_LEVEL_PARAM;
+    public override SQLiteTables SQLiteTable => SQLiteTables.AssignmentCommandGoToLevelParameter;
 
     public override IList<string> TableColumns => Enum.GetNames(typeof(GoToLevelParamTableColumns));
 

@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders;
 
 public class GoToLoadStateParameterSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
 {
-    public override SQLiteTables SQLiteTable => SQLiteTables.GO_TO_LOAD_STATE_PARAM;
+    public override SQLiteTables SQLiteTable => SQLiteTables.AssignmentCommandGoToLoadStateParameter;
 
     public override IList<string> TableColumns => Enum.GetNames(typeof(GoToLoadStateParameterTableColumns));
 

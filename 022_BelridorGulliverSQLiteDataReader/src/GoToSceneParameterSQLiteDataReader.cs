@@ -12,7 +12,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders;
 
 public class GoToSceneParameterSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
 {
-    public override SQLiteTables SQLiteTable => SQLiteTables.GO_TO_SCENE_PARAM;
+    public override SQLiteTables SQLiteTable => SQLiteTables.AssignmentCommandGoToSceneParameter;
 
     public override IList<string> TableColumns => Enum.GetNames(typeof(GoToSceneParamTableColumns));
 

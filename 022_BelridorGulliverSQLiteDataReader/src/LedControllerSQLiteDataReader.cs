@@ -13,7 +13,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders
 {
     internal class LedControllerSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
     {
-        public override SQLiteTables SQLiteTable => SQLiteTables.LEDCONTROLLER;
+        public override SQLiteTables SQLiteTable => SQLiteTables.LedController;
 
         public override IList<string> TableColumns => Enum.GetNames(typeof(LedControllerTableColumns));
 

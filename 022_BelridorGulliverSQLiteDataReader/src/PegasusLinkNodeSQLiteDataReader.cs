@@ -12,7 +12,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders;
 
 public class PegasusLinkNodeSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
 {
-    public override SQLiteTables SQLiteTable => SQLiteTables.PEGASUS_LINK_NODE;
+    public override SQLiteTables SQLiteTable => SQLiteTables.PegasusLinkNode;
 
     public override IList<string> TableColumns => Enum.GetNames(typeof(PegasusLinkNodeTableColumns));
 

@@ -11,7 +11,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders;
 
 public class PresetAssignmentSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
 {
-    public override SQLiteTables SQLiteTable => SQLiteTables.PRESET_ASSIGNMENT;
+    public override SQLiteTables SQLiteTable => SQLiteTables.PresetAssignment;
 
     public override IList<string> TableColumns => Enum.GetNames(typeof(PresetAssignmentTableColumns));
 

@@ -11,7 +11,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders;
 
 public class PresetSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
 {
-    public override SQLiteTables SQLiteTable => SQLiteTables.PRESET;
+    public override SQLiteTables SQLiteTable => SQLiteTables.Preset;
 
     public override IList<string> TableColumns => Enum.GetNames(typeof(PresetTableColumns));
 

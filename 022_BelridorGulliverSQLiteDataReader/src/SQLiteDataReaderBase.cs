@@ -93,9 +93,9 @@ namespace Belridor.Gulliver.SQLiteDataReaders
                 if (objectId != null)
                 {
                     // The clause is appended to the whole select. With object ID 7 it gives "...
-                    // Where " plus the TableDefaultColumns.ObjectId value as text plus " = 7",
+                    // Where " plus the TableDefaultColumns.ObjectID value as text plus " = 7",
                     // with the ID written into the text as a number.
-                    query = string.Format(WhereClauseFormat, query, TableDefaultColumns.ObjectId, objectId);
+                    query = string.Format(WhereClauseFormat, query, TableDefaultColumns.ObjectID, objectId);
                 }
             }
 

@@ -14,7 +14,7 @@ using Belridor.Gulliver.Infrastructure.ProcessorSystemDataWriter;
 
 namespace Belridor.Gulliver.SQLiteDataReaders
 {
-    class SQLiteDatabaseFile : ISystemDataFile
+    class SQLiteDatabaseFile : Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLite.ISQLiteDataFile
     {
         #region Private Fields
 

@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders
 {
     internal class ShadeGroupSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
     {
-        public override SQLiteTables SQLiteTable => SQLiteTables.SHADE_GROUP;
+        public override SQLiteTables SQLiteTable => SQLiteTables.ShadeGroup;
 
         public override IList<string> TableColumns => Enum.GetNames(typeof(ShadeGroupTableColumns));
 

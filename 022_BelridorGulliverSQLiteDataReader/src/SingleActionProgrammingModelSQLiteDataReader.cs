@@ -12,7 +12,7 @@ public class SingleActionProgrammingModelSQLiteDataReader : ProcessorDBDataReade
 {
     public SingleActionProgrammingModelSQLiteDataReader(uint systemId) : base(systemId) { }
 
-    public override SQLiteTables SQLiteTable => SQLiteTables.SINGLE_ACTION_PROGRAMMING_MODEL;
+    public override SQLiteTables SQLiteTable => SQLiteTables.SingleActionProgrammingModel;
 
     public override IList<string> TableColumns => Enum.GetNames(typeof(SingleActionProgrammingModelTableColumns));
 

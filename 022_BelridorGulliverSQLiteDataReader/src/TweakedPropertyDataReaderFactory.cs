@@ -202,11 +202,11 @@ namespace Belridor.Gulliver.SQLiteDataReaders
 
             switch (assignmentCommandType)
             {
-                case AssignmentCommandType.GoToLevel:
+                case AssignmentCommandType.GotoLevel:
                     propertyBuilder = new GoToLevelParameterSQLiteDataReader(systemId);
                     break;
 
-                case AssignmentCommandType.GoToScene:
+                case AssignmentCommandType.GotoScene:
                     propertyBuilder = new GoToSceneParameterSQLiteDataReader(systemId);
                     break;
 

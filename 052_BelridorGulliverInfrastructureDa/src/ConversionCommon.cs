@@ -184,6 +184,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
         /// <summary>
         /// Logger used by the catch block in ShowExceptionMessageForWrongCCPPanels.
         /// </summary>
+        private class LogT { }
         private static ILogger<ConversionCommon.LogT> Log => BelridorLogging<ConversionCommon.LogT>.Log;
     }
 }

@@ -6,7 +6,6 @@
 
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer;
-using DatabaseProductName = Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.DatabaseProductName;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Text;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer;
-using DatabaseProductName = Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.DatabaseProductName;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion

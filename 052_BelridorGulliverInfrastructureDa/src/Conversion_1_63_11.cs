@@ -2,8 +2,6 @@
  * Moves a project database from 1.63.10 to 1.63.11 by running one embedded script,
  * Synchronization.sql, and then reporting the single step as done.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

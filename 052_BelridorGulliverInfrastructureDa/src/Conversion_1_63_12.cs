@@ -2,8 +2,6 @@
  * Moves a project from 1.63.11 to 1.63.12 by running the embedded Synchronization.sql script and
  * reporting one completed step afterwards.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

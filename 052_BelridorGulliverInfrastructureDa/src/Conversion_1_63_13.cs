@@ -7,8 +7,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

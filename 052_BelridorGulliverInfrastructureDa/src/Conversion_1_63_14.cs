@@ -2,8 +2,6 @@
  * Applies the 1.63.13 to 1.63.14 project upgrade through the shared conversion utilities as one
  * embedded Synchronization.sql run, followed by a single progress report.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

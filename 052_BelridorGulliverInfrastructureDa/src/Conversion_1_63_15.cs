@@ -2,8 +2,6 @@
  * Runs the 1.63.14 to 1.63.15 project upgrade: one embedded Synchronization.sql script, then one
  * completion report.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -2,8 +2,6 @@
  * Upgrades a project database from 1.63.15 to 1.63.16 by executing the embedded
  * Synchronization.sql resource and then reporting the step done.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -3,8 +3,6 @@
  * localized message-dialog entry in the project conversion message store, so that error does not
  * propagate as an exception. The step is reported complete after the try/catch.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Microsoft.Data.SqlClient;
 using System;

@@ -2,8 +2,6 @@
  * Moves a project from 1.63.17 to 1.63.18 with a single embedded script, Synchronization.sql, and
  * then reports one finished step.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -2,8 +2,6 @@
  * Upgrades a project from 1.63.18 to 1.63.19 in two ordered script runs, Synchronization.sql and
  * then PostSync.sql, each followed by its own progress report.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

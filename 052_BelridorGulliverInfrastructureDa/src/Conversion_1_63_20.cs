@@ -2,8 +2,6 @@
  * Performs the 1.63.19 to 1.63.20 project database upgrade by executing the embedded
  * Synchronization.sql script and then signalling one completed conversion step.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -2,8 +2,6 @@
  * Takes a project database from 1.63.20 to 1.63.21: one embedded script is executed and one
  * completed step is reported.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

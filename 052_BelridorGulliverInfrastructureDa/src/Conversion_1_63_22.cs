@@ -2,8 +2,6 @@
  * Upgrades a project from 1.63.21 to 1.63.22 with one embedded script run, then a single call
  * reporting the step complete.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -2,8 +2,6 @@
  * Converts a project database from 1.63.22 to 1.63.23 by running the embedded Synchronization.sql
  * and reporting one finished step.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

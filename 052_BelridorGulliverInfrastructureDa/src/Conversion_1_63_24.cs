@@ -2,8 +2,6 @@
  * Executes an embedded Synchronization.sql for the 1.63.23 to 1.63.24 project step and reports one
  * completed step, in the same form as the neighbouring conversions.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -2,8 +2,6 @@
  * Runs the embedded Synchronization.sql for the 1.63.24 to 1.63.25 project upgrade, then reports
  * one completed conversion step.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

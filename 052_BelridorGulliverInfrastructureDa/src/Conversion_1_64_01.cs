@@ -2,8 +2,6 @@
  * Starts from 1.64.00 rather than from a 1.63 version, upgrading the project to 1.64.01 by running
  * one embedded script and reporting one completed step.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

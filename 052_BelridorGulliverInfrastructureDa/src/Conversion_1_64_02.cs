@@ -2,8 +2,6 @@
  * Upgrades a project from 1.64.01 to 1.64.02 by executing the embedded Synchronization.sql, after
  * which one conversion step is reported as complete.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -3,8 +3,6 @@
  * Synchronization.sql and then Synchronization2.sql, and reports a completed step after each. The
  * method executes only these two scripts.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -2,8 +2,6 @@
  * Performs the 1.64.03 to 1.64.04 project upgrade as a single embedded script,
  * Synchronization.sql, followed by one progress report.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -2,8 +2,6 @@
  * Moves a project database from 1.64.04 to 1.64.05 by executing one embedded script and then
  * reporting the step complete.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

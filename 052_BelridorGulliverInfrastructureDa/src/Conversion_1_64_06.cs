@@ -2,8 +2,6 @@
  * Runs the embedded Synchronization.sql that takes a project from 1.64.05 to 1.64.06, then signals
  * one completed step.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

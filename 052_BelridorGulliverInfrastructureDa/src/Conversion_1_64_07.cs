@@ -2,8 +2,6 @@
  * Upgrades a project from 1.64.06 to 1.64.07 by running one embedded script and reporting one
  * completed conversion step.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -2,8 +2,6 @@
  * Converts a project database from 1.64.07 to 1.64.08 with one embedded Synchronization.sql run
  * and one progress report once that script has returned.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

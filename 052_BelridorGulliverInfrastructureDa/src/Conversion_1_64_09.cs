@@ -2,8 +2,6 @@
  * Executes the embedded Synchronization.sql for the 1.64.08 to 1.64.09 project upgrade and then
  * reports a single completed step.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -2,8 +2,6 @@
  * Takes a project from 1.64.09 to 1.64.10 by running one embedded script, then reporting one
  * conversion step as done.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

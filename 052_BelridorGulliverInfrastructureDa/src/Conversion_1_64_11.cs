@@ -2,8 +2,6 @@
  * Upgrades a project database from 1.64.10 to 1.64.11 by executing the embedded
  * Synchronization.sql and reporting one completed step.
  */
-using Belridor.Gulliver.Infrastructure.DatabaseAccessLayer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DataProviders;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -5,7 +5,6 @@
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Microsoft.Data.SqlClient;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.Infrastructure.OSInterfaces;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.CoreInfrastructure;

@@ -11,9 +11,6 @@ using System.Globalization;
 using System.Text;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.Mediators.MuteMediator;
-using Belridor.Gulliver.Infrastructure.Mediators.Daylighting;
-using Belridor.Gulliver.Infrastructure.Mediators.ZoneMediator;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

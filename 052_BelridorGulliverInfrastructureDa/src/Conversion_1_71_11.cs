@@ -5,9 +5,6 @@
  */
 using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.Mediators.MuteMediator;
-using Belridor.Gulliver.Infrastructure.Mediators.Daylighting;
-using Belridor.Gulliver.Infrastructure.Mediators.ZoneMediator;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -77,6 +77,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
         /// <summary>
         /// Reads BelridorLogging&lt;LogT&gt;.Log on every access; no logger is held in a field.
         /// </summary>
+        private class LogT { }
         private static ILogger<LogT> Log
         {
             get

@@ -4,17 +4,9 @@
  * resource name. This code reads and writes no other state.
  */
 using System;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.ReferenceInformation;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.ReferenceInformation;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ProjectConversionFramework;
-using ConverterLibrary = Belridor.Gulliver.Infrastructure.ReferenceInformation.ConverterLibrary;
-using Belridor.Gulliver.Infrastructure.ProjectConversionFramework.ProjectConverters.Common;
-using Belridor.Gulliver.Infrastructure.ProjectConversionFramework.ProjectConverters.Conversion;
-using Belridor.Gulliver.Infrastructure.ProjectConversionFramework.ProjectConverters.Common.ProjectPostConverters;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DeviceInformation;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion

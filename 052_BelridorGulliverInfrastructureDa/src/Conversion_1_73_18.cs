@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
                 // In SQL Server the ## prefix marks a global temporary table, which this separate
                 // connection can see; if the table is missing, the select throws into the catch
                 // below.
-                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider("Select AreaName, ZoneName, AssignableObjectID from ##DeletedZoneAssignments", GulliverConfiguration.Instance.CommonProjectConnectionString))
+                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider("Select AreaName, ZoneName, AssignableObjectID from ##DeletedZoneAssignments", GulliverConfiguration.Instance.CommonProjectConnectionString, DataStorageType.SQLServer))
                 {
                     IBelridorDataReader reader = provider.ExecuteReader();
 
@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
                 }
 
                 //drop temp table as it is no longer needed
-                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider("DROP TABLE ##DeletedZoneAssignments", GulliverConfiguration.Instance.CommonProjectConnectionString))
+                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider("DROP TABLE ##DeletedZoneAssignments", GulliverConfiguration.Instance.CommonProjectConnectionString, DataStorageType.SQLServer))
                 {
                     provider.ExecuteNonQuery();
                 }
@@ -102,6 +102,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
         /// <summary>
         /// For Logger
         /// </summary>
+        private class LogT { }
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
 
         /// <summary>

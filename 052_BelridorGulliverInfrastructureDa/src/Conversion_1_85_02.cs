@@ -39,6 +39,7 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
         /// Fetches the logger from BelridorLogging&lt;LogT&gt; on every access rather than holding
         /// it in a field.
         /// </summary>
+        private class LogT { }
         private static ILogger<LogT> Log
         {
             get

@@ -23,6 +23,9 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
     [BelridorLogging]
     internal static partial class Conversion_1_88_08
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Every script name below is appended to this prefix to form the embedded resource name
         /// handed to ConversionUtilities.

@@ -5,9 +5,7 @@
  */
 using System.Data.Common;
 
-using Belridor.Gulliver.Infrastructure.Data;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.Contracts;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

@@ -18,6 +18,9 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
 	[BelridorLogging]
 	internal static class ConversionsFor_1_108
 	{
+		private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+		private class LogT { }
+
 		internal static void PerformProjectConversion1_108_0To1_108_01(IDBConversionInformation sqlConversionInformation)
 		{
 			string initialURI = "Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion.UpgradeTo_1_108._01.";

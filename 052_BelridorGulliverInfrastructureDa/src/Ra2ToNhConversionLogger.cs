@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.InfoObjects.FacadeConfiguration;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
@@ -17,6 +16,9 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversio
     [BelridorLogging]
     internal class Ra2ToNhConversionLogger
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// One GetAllLogs row: when it was written, its debug text and the text of its
         /// ErrorLogForUser column.

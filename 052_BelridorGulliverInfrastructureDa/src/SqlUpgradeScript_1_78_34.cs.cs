@@ -4,13 +4,9 @@
  */
 using System;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.SystemManagement;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ProjectDB;
-using Belridor.Gulliver.Infrastructure.Singletons;
-using Belridor.Gulliver.Logging;
 
 namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer.Conversion
 {

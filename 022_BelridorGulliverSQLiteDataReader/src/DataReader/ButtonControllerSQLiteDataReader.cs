@@ -14,7 +14,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader;
 
 public class ButtonControllerSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
 { 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.ButtonControllersTable;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.ButtonController;
     public override IList<string> TableColumns => Enum.GetNames(typeof(SQLiteDBInfo.ButtonControllerTableColumns));
 
     public ButtonControllerSQLiteDataReader(uint systemId) : base(systemId)

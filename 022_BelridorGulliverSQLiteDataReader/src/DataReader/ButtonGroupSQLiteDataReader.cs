@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader;
 
 public class ButtonGroupSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
 {
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.ButtonGroupsTable;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.ButtonGroup;
 
     /// <summary>
     /// Names of the column enum in declaration order, built as a new array on each read; these are

@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader;
 public class ButtonSQLiteDataReader: ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
 {
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.ButtonTable;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.Button;
     /// <summary>
     /// Column names from ButtonTableColumns in declaration order, rebuilt on each read.
     /// </summary>

@@ -17,7 +17,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
         /// </summary>
         private const uint NamePropertyId = 21;
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.ChromaZonesTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.ChromaZone;
 
         public override System.Collections.Generic.IList<string> TableColumns => System.Enum.GetNames(typeof(SQLiteDBInfo.ChromaZoneTableColumns));
 

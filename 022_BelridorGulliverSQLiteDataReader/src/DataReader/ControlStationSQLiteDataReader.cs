@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
         /// </summary>
         private const uint NamePropertyId = 21;
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.ControlStationTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.ControlStation;
 
         /// <summary>
         /// Column names of ControlStationTableColumns, in declaration order.

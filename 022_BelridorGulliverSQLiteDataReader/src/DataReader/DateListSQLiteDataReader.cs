@@ -21,7 +21,7 @@ public class DateListSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPrope
     private const uint FixedDateListPropertyId = 3;
     private const uint RecurrenceOverrideSettingPropertyId = 4;
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.DateListTable;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.DateList;
     public override IList<string> TableColumns => Enum.GetNames(typeof(SQLiteDBInfo.DateListTableColumns));
     public DateListSQLiteDataReader(uint systemId) : base(systemId)
     {
@@ -68,12 +68,12 @@ public class DateListSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPrope
             {
                 int? year = fixedDateListDBData.Year;
                 //Recurrent override settings does not require the actual year data 
-                if (dateListDBData.RecurrenceOverrideSetting == RecurrenceOverrideSettingType.YearlyRecurren)
+                if (dateListDBData.RecurrenceOverrideSetting == RecurrenceOverrideSettingType.RecurAnnually)
                 {
                     year = null;
                 }
                 // Example: a row with month 3 and day 14 keeps its Year unless the setting is
-                // YearlyRecurren, in which case the year passed on is null.
+                // RecurAnnually, in which case the year passed on is null.
                 customDates.Add(CustomDate.ToCustomDate(fixedDateListDBData.Month, fixedDateListDBData.DayOfMonth, year));
             }
 
@@ -105,14 +105,14 @@ public class DateListSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPrope
 
     private String GetFixedDatesSelectQuery(DateListDBData timeClockDateListData)
     {
-        // Selects every DateListFixedDatesTableColumns name from FixedDatesTable through the base
+        // Selects every DateListFixedDatesTableColumns name from DateListFixedDates through the base
         // SelectQueryFormat, then WhereClauseFormat appends the filter of ParentId equal to the
         // list's ObjectID.
         String fixedDatesSelectQuery = string.Format(SelectQueryFormat,
             string.Join(",", Enum.GetNames(typeof(SQLiteDBInfo.DateListFixedDatesTableColumns))),
-            SQLiteDBInfo.SQLiteTables.FixedDatesTable);
+            SQLiteDBInfo.SQLiteTables.DateListFixedDates);
         fixedDatesSelectQuery = string.Format(WhereClauseFormat, fixedDatesSelectQuery,
-            TableDefaultColumns.ParentId, timeClockDateListData.ObjectID);
+            TableDefaultColumns.ParentID, timeClockDateListData.ObjectID);
         return fixedDatesSelectQuery;
     }
 }

@@ -22,7 +22,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
         private const uint ShortLabelStatePropertyId = 16;
         private const uint DeviceClassPropertyId = 20;
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.EnclosureDeviceTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.EnclosureDevice;
         public override IList<string> TableColumns => Enum.GetNames(typeof(SQLiteDBInfo.EnclosureDeviceTableColumns));
 
         public EnclosureDeviceSQLiteDataReader(uint systemId) : base(systemId)

@@ -21,7 +21,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
         /// </summary>
         private const uint EngravingTextPropertyId = 2061;
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.EngravingPositionTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.EngravingPosition;
 
         /// <summary>
         /// Column names of EngravingPositionTableColumns in declaration order, rebuilt on each
@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                     // option, style, icon, tag, order, name and id columns read from the same row.
                     databaseModificationsDBData.AddProperty((uint)EngravingPositionTableColumns.EngravingText, engarvingPositionDBData.EngravingText);
                     databaseModificationsDBData.AddProperty((uint)EngravingPositionTableColumns.EngravingOption, engarvingPositionDBData.EngravingOption);
-                    databaseModificationsDBData.AddProperty((uint)EngravingPositionTableColumns.EngravingPositionInfoID, engarvingPositionDBData.EngravingPositionInfoID);
+                    databaseModificationsDBData.AddProperty((uint)EngravingPositionTableColumns.EngravingPosID, engarvingPositionDBData.EngravingPositionInfoID);
                     databaseModificationsDBData.AddProperty((uint)EngravingPositionTableColumns.EngravingStyleID, engarvingPositionDBData.EngravingStyleID);
                     databaseModificationsDBData.AddProperty((uint)EngravingPositionTableColumns.Etag, engarvingPositionDBData.Etag);
                     databaseModificationsDBData.AddProperty((uint)EngravingPositionTableColumns.IconCharacter, engarvingPositionDBData.IconCharacter);

@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader;
 
 public class FixtureAssignmentSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropertyDataBuilder
 {
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.FixtureAssignmentTable;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.FixtureAssignment;
     /// <summary>
     /// Column names of FixtureAssignmentTableColumns in declaration order.
     /// </summary>
@@ -46,10 +46,10 @@ public class FixtureAssignmentSQLiteDataReader : ProcessorDBDataReaderBase, ITwe
         {
             databaseModificationsDBData.AddProperty((uint)FixtureAssignmentTableColumns.Etag, fixtureAssignmentDBData.Etag);
             databaseModificationsDBData.AddProperty((uint)FixtureAssignmentTableColumns.NumberOfFixtures, fixtureAssignmentDBData.NumberOfFixtures);
-            databaseModificationsDBData.AddProperty((uint)FixtureAssignmentTableColumns.RefFixtureId, fixtureAssignmentDBData.RefFixtureId);
+            databaseModificationsDBData.AddProperty((uint)FixtureAssignmentTableColumns.RefFixtureID, fixtureAssignmentDBData.RefFixtureId);
             databaseModificationsDBData.AddProperty((uint)FixtureAssignmentTableColumns.SortOrder, fixtureAssignmentDBData.SortOrder);
-            // The RefFixtureAssignmentId key is given the data object's ExtendedObjectID.
-            databaseModificationsDBData.AddProperty((uint)FixtureAssignmentTableColumns.RefFixtureAssignmentId, fixtureAssignmentDBData.ExtendedObjectID);
+            // The ExtendedObjectID key carries the data object's ExtendedObjectID.
+            databaseModificationsDBData.AddProperty((uint)FixtureAssignmentTableColumns.ExtendedObjectID, fixtureAssignmentDBData.ExtendedObjectID);
         }
     }
 }

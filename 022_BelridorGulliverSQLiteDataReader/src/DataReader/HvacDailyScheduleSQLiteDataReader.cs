@@ -22,7 +22,7 @@ internal class HvacDailyScheduleSQLiteDataReader : ProcessorDBDataReaderBase, IT
     private const uint NamePropertyId = 21;
     private const uint HvacDaysAssignedToPropertyId = 2053;
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.HvacDailyScheduleTable;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.HvacDailySchedule;
     public override IList<string> TableColumns => Enum.GetNames(typeof(SQLiteDBInfo.HvacDailyScheduleTableColumns));
 
     public HvacDailyScheduleSQLiteDataReader(uint systemId):base(systemId)
@@ -59,46 +59,46 @@ internal class HvacDailyScheduleSQLiteDataReader : ProcessorDBDataReaderBase, IT
     }
     
     /// <summary>
-    /// Starts from NoDay and ORs in one flag for each true day field, so the result holds exactly
-    /// the set days. Example: Monday and Friday true with the rest false gives DayMonday |
-    /// DayFriday, and all false gives NoDay.
+    /// Starts from None and ORs in one flag for each true day field, so the result holds exactly
+    /// the set days. Example: Monday and Friday true with the rest false gives Monday |
+    /// Friday, and all false gives None.
     /// </summary>
     private DayOfWeekTypes GetDaysAssignedTo (HvacDailyScheduleDBData hvacDailyScheduleDBData)
     {
-        DayOfWeekTypes dayAssignedToProp = DayOfWeekTypes.NoDay;
+        DayOfWeekTypes dayAssignedToProp = DayOfWeekTypes.None;
         if (hvacDailyScheduleDBData.HvacDaysAssignedToMonday)
         {
-            dayAssignedToProp |= DayOfWeekTypes.DayMonday;
+            dayAssignedToProp |= DayOfWeekTypes.Monday;
         }
 
         if (hvacDailyScheduleDBData.HvacDaysAssignedToTuesday)
         {
-            dayAssignedToProp |= DayOfWeekTypes.DayTuesday;
+            dayAssignedToProp |= DayOfWeekTypes.Tuesday;
         }
 
         if (hvacDailyScheduleDBData.HvacDaysAssignedToWednesday)
         {
-            dayAssignedToProp |= DayOfWeekTypes.DayWednesday;
+            dayAssignedToProp |= DayOfWeekTypes.Wednesday;
         }
 
         if (hvacDailyScheduleDBData.HvacDaysAssignedToThursday)
         {
-            dayAssignedToProp |= DayOfWeekTypes.DayThursday;
+            dayAssignedToProp |= DayOfWeekTypes.Thursday;
         }
             
         if (hvacDailyScheduleDBData.HvacDaysAssignedToFriday)
         {
-            dayAssignedToProp |= DayOfWeekTypes.DayFriday;
+            dayAssignedToProp |= DayOfWeekTypes.Friday;
         }
             
         if (hvacDailyScheduleDBData.HvacDaysAssignedToSaturday)
         {
-            dayAssignedToProp |= DayOfWeekTypes.DaySaturday;
+            dayAssignedToProp |= DayOfWeekTypes.Saturday;
         }
             
         if (hvacDailyScheduleDBData.HvacDaysAssignedToSunday)
         {
-            dayAssignedToProp |= DayOfWeekTypes.DaySunday;
+            dayAssignedToProp |= DayOfWeekTypes.Sunday;
         }
 
         return dayAssignedToProp;

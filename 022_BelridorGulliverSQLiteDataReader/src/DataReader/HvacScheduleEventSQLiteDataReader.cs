@@ -53,9 +53,9 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 {
                     // Each enum member is cast to uint to act as the property id, so the record's
                     // keys follow the enum's numeric values.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.HvacScheduleEventTableColumns.EventSetPointCool, hvacScheduleEventDBData.CoolSetPoint);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.HvacScheduleEventTableColumns.EventSetPointHeat, hvacScheduleEventDBData.HeatSetPoint);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.HvacScheduleEventTableColumns.EventMinutes, hvacScheduleEventDBData.EventMinute);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.HvacScheduleEventTableColumns.CoolSetPoint, hvacScheduleEventDBData.CoolSetPoint);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.HvacScheduleEventTableColumns.HeatSetPoint, hvacScheduleEventDBData.HeatSetPoint);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.HvacScheduleEventTableColumns.EventMinute, hvacScheduleEventDBData.EventMinute);
                     databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.HvacScheduleEventTableColumns.EventEnabled, hvacScheduleEventDBData.EventEnabled);
                 }
             }

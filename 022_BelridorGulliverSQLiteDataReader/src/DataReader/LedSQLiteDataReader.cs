@@ -90,17 +90,17 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                         {
                             // An update re-sends all nine values as the object currently holds
                             // them, whether or not each one changed.
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.EXTENDEDOBJECTID, ledDBData.ExtendedObjectID);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.SORTORDER, ledDBData.SortOrder);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.STATUSONINTENSITY, ledDBData.StatusOnIntensity);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.NIGHTLIGHTINTENSITY, ledDBData.NightlightIntensity);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.LEDNUMBER, ledDBData.LedNumber);
-                            // The same LedNumberOnLink value goes under the LEDNUMONLINK column id
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.ExtendedObjectID, ledDBData.ExtendedObjectID);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.SortOrder, ledDBData.SortOrder);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.StatusOnIntensity, ledDBData.StatusOnIntensity);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.NightlightIntensity, ledDBData.NightlightIntensity);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.LedNumber, ledDBData.LedNumber);
+                            // The same LedNumberOnLink value goes under the LedNumberOnLink column id
                             // here, not under the constant used for ADD.
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.LEDNUMONLINK, ledDBData.LedNumberOnLink);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.ACTIVELEDSTATE, ledDBData.ActiveLedState);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.INACTIVELEDSTATE, ledDBData.InactiveLedState);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.LEDTYPE, ledDBData.LedType);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.LedNumberOnLink, ledDBData.LedNumberOnLink);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.ActiveLedState, ledDBData.ActiveLedState);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.InactiveLedState, ledDBData.InactiveLedState);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.LedTableColumns.LedType, ledDBData.LedType);
                             break;
                         }
                     default:

@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
         #region Public Properties
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.MasterRaiseLowerProgramming; }
+            get { return SQLiteDBInfo.SQLiteTables.MasterRaiseLowerProgrammingModel; }
         }
 
         public override IList<string> TableColumns
@@ -78,11 +78,11 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                             // The extended object id, raise/lower direction, LED logic,
                             // reverse-LED flag and lighting control type are all sent on every
                             // update, as the object holds them.
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.MasterRaiseLowerProgrammingModelTableColumns.EXTENDEDOBJECTID, masterRaiseLowerProgrammingDBData.ExtendedObjectID);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.MasterRaiseLowerProgrammingModelTableColumns.RAISELOWERDIRECTION, masterRaiseLowerProgrammingDBData.RaiseLowerDirection);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.MasterRaiseLowerProgrammingModelTableColumns.LEDLOGIC, masterRaiseLowerProgrammingDBData.LedLogic);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.MasterRaiseLowerProgrammingModelTableColumns.USEREVERSELEDLOGIC, masterRaiseLowerProgrammingDBData.UseReverseLedLogic);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.MasterRaiseLowerProgrammingModelTableColumns.LIGHTINGCONTROLTYPE, masterRaiseLowerProgrammingDBData.LightingControlType);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.MasterRaiseLowerProgrammingModelTableColumns.ExtendedObjectID, masterRaiseLowerProgrammingDBData.ExtendedObjectID);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.MasterRaiseLowerProgrammingModelTableColumns.RaiseLowerDirection, masterRaiseLowerProgrammingDBData.RaiseLowerDirection);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.MasterRaiseLowerProgrammingModelTableColumns.LedLogic, masterRaiseLowerProgrammingDBData.LedLogic);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.MasterRaiseLowerProgrammingModelTableColumns.UseReverseLedLogic, masterRaiseLowerProgrammingDBData.UseReverseLedLogic);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.MasterRaiseLowerProgrammingModelTableColumns.LightingControlType, masterRaiseLowerProgrammingDBData.LightingControlType);
                             break;
                         }
                     default:

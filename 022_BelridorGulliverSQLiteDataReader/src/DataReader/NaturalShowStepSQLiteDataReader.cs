@@ -9,6 +9,7 @@ using Belridor.Gulliver.DBDataProviders;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.Utilities;
+using AstronomicUtilities = Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System.Collections.Generic;
 using System.Globalization;
@@ -58,10 +59,10 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
             {
                 databaseModificationsDBData.ParentID = showStepDBData.ParentID;
 
-                // Defaults apply when nothing parses. The offset is 0, the event is None, and
+                // Defaults apply when nothing parses. The offset is 0, the event is Unknown, and
                 // parsed stays false, which suppresses the properties.
                 int minutes = 0;
-                AstronomicUtilities.AstronomicEventType eventType = AstronomicUtilities.AstronomicEventType.None;
+                AstronomicUtilities.AstronomicEventType eventType = AstronomicUtilities.AstronomicEventType.Unknown;
                 bool parsed = false;
 
                 // Parsing runs for every action, though only ADD uses its results.
@@ -113,8 +114,8 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                     // neither time property.
                     if (parsed)
                     {
-                        databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.NaturalShowStepTableColumns.STEPTIMEOFFSET, minutes);
-                        databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.NaturalShowStepTableColumns.ASTRONOMICEVENTTYPE, eventType);
+                        databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.NaturalShowStepTableColumns.StepTimeString, minutes);
+                        databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.NaturalShowStepTableColumns.TimeOfDayEventType, eventType);
                     }
                 }
             }

@@ -37,8 +37,8 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
         /// </summary>
         protected virtual string DatabaseName
         {
-            // The table name is the enum member's name; for example, SQLiteTables.ZoneEnumeration
-            // gives ZoneEnumeration.
+            // The table name is the enum member's name; for example, SQLiteTables.Zone
+            // gives Zone.
             get { return this.SQLiteTable.ToString(); }
         }
 

@@ -1,5 +1,5 @@
 /*
- * Reads Scenes table rows into SceneDBData and fills modification records for scenes.
+ * Reads Scene table rows into SceneDBData and fills modification records for scenes.
  * PopulatePropertyData looks the scene up by id and copies its parent for every action. For an
  * addition only, it also copies the scene name.
  */
@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
         #region Public Properties
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.Scenes; }
+            get { return SQLiteDBInfo.SQLiteTables.Scene; }
         }
 
         public override IList<string> TableColumns
@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 // Updates and other actions get only the parent fields, and none of them throw.
                 if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.ADD)
                 {
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SceneTableColumns.NAME, sceneDBData.Name);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SceneTableColumns.Name, sceneDBData.Name);
                 }
             }
         }

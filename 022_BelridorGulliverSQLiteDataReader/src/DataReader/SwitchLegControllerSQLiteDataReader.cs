@@ -75,23 +75,23 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 {
                     // Each value is passed as the data object holds it, with no conversion, under
                     // the enum member's numeric value as its id.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.ACCESSORYCONTROLTYPE, switchLegControllerDBData.AccessoryControlType);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.COMMMASTERCOMPNUM, switchLegControllerDBData.CommMasterComponentNumber);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.COMMMASTERDEVID, switchLegControllerDBData.CommMasterDeviceId);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.DAYLIGHTINGDESIGNTYPE, switchLegControllerDBData.DaylightingDesignType);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.DEVICECOMPONENTNUMBER, switchLegControllerDBData.DeviceComponentNumber);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.DIMMINGCURVETYPE, switchLegControllerDBData.DimmingCurveType);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.AccessoryControlType, switchLegControllerDBData.AccessoryControlType);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.CommMasterComponentNumber, switchLegControllerDBData.CommMasterComponentNumber);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.CommMasterDeviceID, switchLegControllerDBData.CommMasterDeviceId);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.DaylightingDesignType, switchLegControllerDBData.DaylightingDesignType);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.DeviceComponentNumber, switchLegControllerDBData.DeviceComponentNumber);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.DimmingCurveType, switchLegControllerDBData.DimmingCurveType);
                     // The Etag is re-sent with the rest of the row on every update.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.ETAG, switchLegControllerDBData.Etag);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.INVALIDLOADINTERFACESOL, switchLegControllerDBData.IsInvalidLoadInterfaceSolution);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.ISSPARE, switchLegControllerDBData.IsSpare);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.OUTPUTNUMBER, switchLegControllerDBData.OutputNumber);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.POWERBOOSTERCHAINCNT, switchLegControllerDBData.PowerBoosterChainCount);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.POWERBOOSTERMODELINFOID, switchLegControllerDBData.PowerBoosterModelInfoId);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.RAISELOWERCONFIGURATION, switchLegControllerDBData.RaiseLowerConfiguration);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.SORTORDER, switchLegControllerDBData.SortOrder);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.Etag, switchLegControllerDBData.Etag);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.IsInvalidLoadInterfaceSolution, switchLegControllerDBData.IsInvalidLoadInterfaceSolution);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.IsSpare, switchLegControllerDBData.IsSpare);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.OutputNumber, switchLegControllerDBData.OutputNumber);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.PowerBoosterChainCount, switchLegControllerDBData.PowerBoosterChainCount);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.PowerBoosterModelInfoID, switchLegControllerDBData.PowerBoosterModelInfoId);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.RaiseLowerConfiguration, switchLegControllerDBData.RaiseLowerConfiguration);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.SortOrder, switchLegControllerDBData.SortOrder);
                     // The extended object id is written last, after the fourteen other columns.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.EXTENDEDOBJECTID, switchLegControllerDBData.ExtendedObjectID);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegControllerTableColumns.ExtendedObjectID, switchLegControllerDBData.ExtendedObjectID);
                 }
             }
         }

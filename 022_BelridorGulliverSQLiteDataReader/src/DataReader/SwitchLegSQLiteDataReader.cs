@@ -93,44 +93,44 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                         {
                             // The ends use the same conversion as in the ADD case, so both paths
                             // store the same value format, only under different ids.
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.LOWEND, switchLegDBData.LowEnd.GetProcessorLevelAs32BitUnsignedInteger());
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.HIGHEND, switchLegDBData.HighEnd.GetProcessorLevelAs32BitUnsignedInteger());
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.LowEnd, switchLegDBData.LowEnd.GetProcessorLevelAs32BitUnsignedInteger());
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.HighEnd, switchLegDBData.HighEnd.GetProcessorLevelAs32BitUnsignedInteger());
                             // Convert.ToInt32 turns LoadType into an int before storing. The other
                             // values are passed as they are.
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.LOADTYPE, Convert.ToInt32(switchLegDBData.LoadType));
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.LoadType, Convert.ToInt32(switchLegDBData.LoadType));
                             // The absolute maximum and minimum levels are stored without the
                             // processor-level conversion applied to the low and high ends.
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.MAXLEVEL, switchLegDBData.AbsoluteMaximumLevel);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.MINLEVEL, switchLegDBData.AbsoluteMinimumLevel);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.AbsoluteMaximumLevel, switchLegDBData.AbsoluteMaximumLevel);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.AbsoluteMinimumLevel, switchLegDBData.AbsoluteMinimumLevel);
                             databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.AFCI, switchLegDBData.AFCI);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.BALLASTINTERFACEID, switchLegDBData.BallastInterfaceID);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.BURNINTIME, switchLegDBData.BurnInTime);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.CONTROLLABLEOUTPUTNUMBER, switchLegDBData.ControllableOutputNumber);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.CONTROLLERID, switchLegDBData.ControllerID);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ELECTRONICBYPASSLEVEL, switchLegDBData.ElectronicBypassLevel);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.EMERGENCYLEVEL, switchLegDBData.EmergencyLevel);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.EMERGENCYMODETYPE, switchLegDBData.EmergencyModeType);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ENDOFLIFEWARNINGTIME, switchLegDBData.EndOfLifeWarningTime);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.BallastInterfaceID, switchLegDBData.BallastInterfaceID);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.BurnInTime, switchLegDBData.BurnInTime);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ControllableOutputNumber, switchLegDBData.ControllableOutputNumber);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ControllerId, switchLegDBData.ControllerID);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ElectronicBypassLevel, switchLegDBData.ElectronicBypassLevel);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.EmergencyLevel, switchLegDBData.EmergencyLevel);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.EmergencyModeType, switchLegDBData.EmergencyModeType);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.EndOfLifeWarningTime, switchLegDBData.EndOfLifeWarningTime);
                             // The Etag is included in every update together with the other
                             // columns.
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ETAG, switchLegDBData.Etag);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.FEED, switchLegDBData.Feed);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.INRUSHDELAY, switchLegDBData.InrushDelay);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.INTEGRATIONID, switchLegDBData.IntegrationID);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ISNIGHTLIGHT, switchLegDBData.IsNightLight);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ISTUNINGSETTINGSSUPORTED, switchLegDBData.IsTuningSettingsSupported);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.LAMPRUNHOURSTHRESHOLD, switchLegDBData.LampRunHoursThreshold);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.LIFEEXPECTANCY, switchLegDBData.LifeExpectancy);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.MANUALOVERRIDELEVEL, switchLegDBData.ManualOverrideLevel);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.NIGHTLIGHTLEVEL, switchLegDBData.NightlightLevel);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.OUTPUTNUMBERONLINK, switchLegDBData.OutputNumberOnLink);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.PROCESSORLOADTYPE, switchLegDBData.ProcessorLoadType);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.SORTORDER, switchLegDBData.SortOrder);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.Etag, switchLegDBData.Etag);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.Feed, switchLegDBData.Feed);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.InrushDelay, switchLegDBData.InrushDelay);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.IntegrationID, switchLegDBData.IntegrationID);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.IsNightLight, switchLegDBData.IsNightLight);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.IsTuningSettingsSupported, switchLegDBData.IsTuningSettingsSupported);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.LampRunHoursThreshold, switchLegDBData.LampRunHoursThreshold);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.LifeExpectancy, switchLegDBData.LifeExpectancy);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ManualOverrideLevel, switchLegDBData.ManualOverrideLevel);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.NightlightLevel, switchLegDBData.NightlightLevel);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.OutputNumberOnLink, switchLegDBData.OutputNumberOnLink);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ProcLoadType, switchLegDBData.ProcessorLoadType);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.SortOrder, switchLegDBData.SortOrder);
                             // The name is copied on update only. An addition does not send it.
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.NAME, switchLegDBData.Name);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.EXTENDEDOBJECTID, switchLegDBData.ExtendedObjectID);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.SHADETABLENUMBER, switchLegDBData.AssociatedZoneId);
-                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ASSOCIATEDZONEID, switchLegDBData.GainGroupAssignedToID);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.Name, switchLegDBData.Name);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.ExtendedObjectID, switchLegDBData.ExtendedObjectID);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.RefZoneID, switchLegDBData.AssociatedZoneId);
+                            databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SwitchLegTableColumns.RefGainGroupID, switchLegDBData.GainGroupAssignedToID);
                             break;
                         }
                 }

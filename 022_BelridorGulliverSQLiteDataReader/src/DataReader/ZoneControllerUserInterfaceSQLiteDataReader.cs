@@ -75,46 +75,46 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 {
                     // Every value is copied as the data object holds it, with no conversion, and
                     // the whole row is re-sent on each update whether or not a value changed.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.COMMMASTERCOMPNUM, userInterfaceDBData.CommMasterComponentNumber);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.COMMMASTERDEVID, userInterfaceDBData.CommMasterDeviceID);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.CONTROLNUMBER, userInterfaceDBData.ControlNumber);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.DEVICECOMPONENTNUMBER, userInterfaceDBData.DeviceComponentNumber);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.CommMasterComponentNumber, userInterfaceDBData.CommMasterComponentNumber);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.CommMasterDeviceID, userInterfaceDBData.CommMasterDeviceID);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ControlNumber, userInterfaceDBData.ControlNumber);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.DeviceComponentNumber, userInterfaceDBData.DeviceComponentNumber);
                     // The Etag travels with the other columns, so the record carries the same Etag
                     // the object held when it was read.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ETAG, userInterfaceDBData.Etag);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ISREMOTEZONE, userInterfaceDBData.IsRemoteZone);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ISSPARE, userInterfaceDBData.IsSpare);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.Etag, userInterfaceDBData.Etag);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.IsRemoteZone, userInterfaceDBData.IsRemoteZone);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.IsSpare, userInterfaceDBData.IsSpare);
                     // Each local-button fade action is sent as a pair made of a fade type and its
                     // time-or-rate value. Both halves are copied for double tap, press off and
                     // press on.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCALBTNDOUBLETAPFADETIMEORRATEVAL, userInterfaceDBData.LocalButtonDoubleTapFadeTimeOrRateValue);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCALBTNDOUBLETAPFADETYPE, userInterfaceDBData.LocalButtonDoubleTapFadeType);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LocalButtonDoubleTapFadeTimeOrRateValue, userInterfaceDBData.LocalButtonDoubleTapFadeTimeOrRateValue);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LocalButtonDoubleTapFadeType, userInterfaceDBData.LocalButtonDoubleTapFadeType);
                     // The double-tap preset level and the single-press preset level are separate
                     // columns and are copied independently.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCALBTNDOUBLETAPPRESETLEVEL, userInterfaceDBData.LocalButtonDoubleTapPresetLevel);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCALBTNPRESETLEVEL, userInterfaceDBData.LocalButtonPresetLevel);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCALBTNPRESSFADEOFFTIMEORRATEVAL, userInterfaceDBData.LocalButtonPressFadeOffTimeOrRateValue);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCALBTNPRESSFADEOFFTYPE, userInterfaceDBData.LocalButtonPressFadeOffType);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCALBTNPRESSFADEONTIMEORRATEVAL, userInterfaceDBData.LocalButtonPressFadeOnTimeOrRateValue);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCALBTNPRESSFADEONTYPE, userInterfaceDBData.LocalButtonPressFadeOnType);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LocalButtonDoubleTapPresetLevel, userInterfaceDBData.LocalButtonDoubleTapPresetLevel);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LocalButtonPresetLevel, userInterfaceDBData.LocalButtonPresetLevel);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LocalButtonPressFadeOffTimeOrRateValue, userInterfaceDBData.LocalButtonPressFadeOffTimeOrRateValue);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LocalButtonPressFadeOffType, userInterfaceDBData.LocalButtonPressFadeOffType);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LocalButtonPressFadeOnTimeOrRateValue, userInterfaceDBData.LocalButtonPressFadeOnTimeOrRateValue);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LocalButtonPressFadeOnType, userInterfaceDBData.LocalButtonPressFadeOnType);
                     // The long fade-to-off settings are copied as three columns: fade type,
                     // prefade time, and time-or-rate value.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LONGFADETOOFFFADETYPE, userInterfaceDBData.LongFadeToOffFadeType);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LONGFADETOOFFPREFADETIME, userInterfaceDBData.LongFadeToOffPrefadeTime);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LONGFADETOOFFTIMEORRATEVALUE, userInterfaceDBData.LongFadeToOffTimeOrRateValue);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.RAISELOWERRATE, userInterfaceDBData.RaiseLowerRate);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LongFadeToOffFadeType, userInterfaceDBData.LongFadeToOffFadeType);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LongFadeToOffPrefadeTime, userInterfaceDBData.LongFadeToOffPrefadeTime);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LongFadeToOffTimeOrRateValue, userInterfaceDBData.LongFadeToOffTimeOrRateValue);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.RaiseLowerRate, userInterfaceDBData.RaiseLowerRate);
                     // The switch-leg controller and zone references are copied as stored ids.
                     // Nothing here checks that the referenced objects exist.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.REFSWITCHLEGCONTROLLER, userInterfaceDBData.RefSwitchLegController);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.REFZONEID, userInterfaceDBData.RefZoneID);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.SAVEALWAYS, userInterfaceDBData.SaveAlways);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.SORTORDER, userInterfaceDBData.SortOrder);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.RefSwitchLegController, userInterfaceDBData.RefSwitchLegController);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.RefZoneID, userInterfaceDBData.RefZoneID);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.SaveAlways, userInterfaceDBData.SaveAlways);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.SortOrder, userInterfaceDBData.SortOrder);
                     // The off and on indicator intensities are separate columns and are sent
                     // together with the rest of the row.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ZONEOFFINDICATORINTENSITY, userInterfaceDBData.ZoneOffIndicatorIntensity);
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ZONEONINDICATORINTENSITY, userInterfaceDBData.ZoneOnIndicatorIntensity);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ZoneOffIndicatorIntensity, userInterfaceDBData.ZoneOffIndicatorIntensity);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ZoneOnIndicatorIntensity, userInterfaceDBData.ZoneOnIndicatorIntensity);
                     // The extended object id is written last, after the twenty-five other columns.
-                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.EXTENDEDOBJECTID, userInterfaceDBData.ExtendedObjectID);
+                    databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ExtendedObjectID, userInterfaceDBData.ExtendedObjectID);
                 }
             }
         }

@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
 
         public override SQLiteTables SQLiteTable
         {
-            get { return SQLiteTables.ZoneEnumeration; }
+            get { return SQLiteTables.Zone; }
         }
 
         public override IList<string> TableColumns
@@ -65,16 +65,16 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                     case DatabaseUpdateActions.Update:
                         // An update records every zone column, changed or not, each keyed by its
                         // ZoneTableColumns numeric value.
-                        databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.ZoneName, zoneDBData.Name);
-                        databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.Address, zoneDBData.AddressOnLink);
+                        databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.Name, zoneDBData.Name);
+                        databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.AddressOnLink, zoneDBData.AddressOnLink);
                         databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.ControlType, zoneDBData.ControlType);
-                        databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.ETag, zoneDBData.Etag);
+                        databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.Etag, zoneDBData.Etag);
                         databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.IntegrationID, zoneDBData.IntegrationId);
                         databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.IsZoneExposed, zoneDBData.IsZoneExposed);
                         databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.RaiseLowerConfiguration, zoneDBData.RaiseLowerConfiguration);
                         databaseModificationsDBData.AddProperty((uint) ZoneTableColumns.SortOrder, zoneDBData.SortOrder);
                         databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.ZoneDesc, zoneDBData.ZoneDesc);
-                        databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.ZoneMasterId, zoneDBData.ZoneMasterId);
+                        databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.ZoneMasterID, zoneDBData.ZoneMasterId);
                         databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.ZoneNumber, zoneDBData.ZoneNumber);
                         databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.ZoneType, zoneDBData.ZoneType);
                         databaseModificationsDBData.AddProperty((uint)ZoneTableColumns.ExtendedObjectID, zoneDBData.ExtendedObjectID);

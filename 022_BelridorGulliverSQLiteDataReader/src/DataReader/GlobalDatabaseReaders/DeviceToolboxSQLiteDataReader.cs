@@ -14,7 +14,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader.GlobalDatabaseReaders
 
         public override SQLiteTables SQLiteTable
         {
-            get { return SQLiteTables.DeviceToolboxEnumeration; }
+            get { return SQLiteTables.TblDeviceToolbox; }
         }
 
         public override IList<string> TableColumns

@@ -14,7 +14,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader.GlobalDatabaseReaders
 
         public override SQLiteTables SQLiteTable
         {
-            get { return SQLiteTables.LocationCityEnumeration; }
+            get { return SQLiteTables.TblLocationCity; }
         }
 
         public override IList<string> TableColumns

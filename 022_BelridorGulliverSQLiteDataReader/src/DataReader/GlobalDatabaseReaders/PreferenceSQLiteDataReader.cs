@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader.GlobalDatabaseReaders
 
         public override SQLiteTables SQLiteTable
         {
-            get { return SQLiteTables.PreferenceEnumeration; }
+            get { return SQLiteTables.TblPreferences; }
         }
 
         public override IList<string> TableColumns
@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader.GlobalDatabaseReaders
         {
             // Filters on the PreferenceID column through the configured WHERE format, so a missing
             // ID yields a reader with no rows.
-            return GetDataReader(string.Format(WhereClauseFormat, GetSelectQuery(),GlobalPreferenceColumns.PreferenceID,preferenceID));
+            return GetDataReader(string.Format(WhereClauseFormat, GetSelectQuery(),GlobalPreferenceColumns.PreferenceId,preferenceID));
         }
                 
         #endregion

@@ -14,7 +14,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader.GlobalDatabaseReaders
 
         public override SQLiteTables SQLiteTable
         {
-            get { return SQLiteTables.GlobalDatabaseVersionEnumeration; }
+            get { return SQLiteTables.TblDatabaseVersion; }
         }
 
         public override IList<string> TableColumns

@@ -82,8 +82,8 @@ namespace Belridor.Gulliver.Conversion.SQLite
                     {
                         dbConversionInformation.RollbackTransactionIfExists();
                         // Thrown inside the try so that an InvalidOperationException from the
-                        // rollback is reported with TransactionState.Unknown instead of Rollback.
-                        throw new BelridorDatabaseException(exception.Message, exception, ExceptionSeverity.Unhandleable, TransactionState.Rollback);
+                        // rollback is reported with TransactionState.Unknown instead of RollbackSucceeded.
+                        throw new BelridorDatabaseException(exception.Message, exception, ExceptionSeverity.Unhandleable, TransactionState.RollbackSucceeded);
                     }
                     catch (InvalidOperationException)
                     {

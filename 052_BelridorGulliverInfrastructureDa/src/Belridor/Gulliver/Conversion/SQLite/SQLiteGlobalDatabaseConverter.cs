@@ -10,8 +10,8 @@ using System.Text;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLite;
 using Belridor.Gulliver.Conversion.SQLite.Conversion;
-using Belridor.Gulliver.Infrastructure.ExtensionMethods;
 using Belridor.Gulliver.SQLiteDataReaders.DataReader.GlobalDatabaseReaders;
+using Belridor.Gulliver.SQLiteDataWriterService;
 using System.Data;
 using Belridor.Gulliver.Infrastructure;
 using Microsoft.Extensions.Logging;
@@ -99,6 +99,8 @@ namespace Belridor.Gulliver.Conversion.SQLite
             }
 
         }
+
+        internal override void WriteVersion(ApplicationVersion applicationVersion, VersionOperationTypes operationType) => this.WriteVersion(applicationVersion);
 
         static ILogger<SQLiteGlobalDatabaseConverter> Log { get { return BelridorLogging<SQLiteGlobalDatabaseConverter>.Log; } }
 

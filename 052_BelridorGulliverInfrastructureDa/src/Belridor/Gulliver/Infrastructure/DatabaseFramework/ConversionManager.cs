@@ -9,7 +9,6 @@
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer;
-using Belridor.Gulliver.Infrastructure.Database;
 using System.Linq;
 using System.Threading;
 

@@ -5,7 +5,6 @@
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLite;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.SQLiteDataReaders.DataReader.ProjectDatabaseReaders;
 
 namespace Belridor.Gulliver.Conversion.SQLite.Conversion
 {

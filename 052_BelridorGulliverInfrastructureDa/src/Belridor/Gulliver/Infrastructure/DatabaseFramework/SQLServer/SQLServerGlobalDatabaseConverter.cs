@@ -50,15 +50,15 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer
         protected override void PopulateConversionData()
         {
             //minor version higher or equal to its counterpart
-            this.AddConversionData(new DatabaseVersion(1, 1, 0), new DatabaseVersion(1, 2, 0), GlobalPreference.Conversion_1_2_0.PerformProjectConversion1_1_0To1_2_0);
+            this.AddConversionData(new DatabaseVersion(1, 1, 0), new DatabaseVersion(1, 2, 0), GlobalPreference.Conversion_1_2_0.PerformProjectConversion1_1_0To1_2_0, GlobalPreference.Conversion_1_2_0.projectStepCount);
             // Each step starts at the version where the previous one ended, forming an unbroken
             // chain from 1.1.0 to 2.0.4. A new step must start at 2.0.4 to extend it.
-            this.AddConversionData(new DatabaseVersion(1, 2, 0), new DatabaseVersion(1, 2, 1), GlobalPreference.Conversion_1_2_1.PerformProjectConversion1_2_0To1_2_1);
-            this.AddConversionData(new DatabaseVersion(1, 2, 1), new DatabaseVersion(2, 0, 0), GlobalPreference.Conversion_2_0_0.PerformProjectConversion1_2_1To2_0_0);
-            this.AddConversionData(new DatabaseVersion(2, 0, 0), new DatabaseVersion(2, 0, 1), GlobalPreference.Conversion_2_0_1.PerformProjectConversion2_0_0To2_0_1);
-            this.AddConversionData(new DatabaseVersion(2, 0, 1), new DatabaseVersion(2, 0, 2), GlobalPreference.Conversion_2_0_2.PerformProjectConversion2_0_1To2_0_2);
-            this.AddConversionData(new DatabaseVersion(2, 0, 2), new DatabaseVersion(2, 0, 3), GlobalPreference.Conversion_2_0_3.PerformProjectConversion2_0_2To2_0_3);
-            this.AddConversionData(new DatabaseVersion(2, 0, 3), new DatabaseVersion(2, 0, 4), GlobalPreference.Conversion_2_0_4.PerformProjectConversion2_0_3To2_0_4);
+            this.AddConversionData(new DatabaseVersion(1, 2, 0), new DatabaseVersion(1, 2, 1), GlobalPreference.Conversion_1_2_1.PerformProjectConversion1_2_0To1_2_1, GlobalPreference.Conversion_1_2_1.projectStepCount);
+            this.AddConversionData(new DatabaseVersion(1, 2, 1), new DatabaseVersion(2, 0, 0), GlobalPreference.Conversion_2_0_0.PerformProjectConversion1_2_1To2_0_0, GlobalPreference.Conversion_2_0_0.projectStepCount);
+            this.AddConversionData(new DatabaseVersion(2, 0, 0), new DatabaseVersion(2, 0, 1), GlobalPreference.Conversion_2_0_1.PerformProjectConversion2_0_0To2_0_1, GlobalPreference.Conversion_2_0_1.projectStepCount);
+            this.AddConversionData(new DatabaseVersion(2, 0, 1), new DatabaseVersion(2, 0, 2), GlobalPreference.Conversion_2_0_2.PerformProjectConversion2_0_1To2_0_2, GlobalPreference.Conversion_2_0_2.projectStepCount);
+            this.AddConversionData(new DatabaseVersion(2, 0, 2), new DatabaseVersion(2, 0, 3), GlobalPreference.Conversion_2_0_3.PerformProjectConversion2_0_2To2_0_3, GlobalPreference.Conversion_2_0_3.projectStepCount);
+            this.AddConversionData(new DatabaseVersion(2, 0, 3), new DatabaseVersion(2, 0, 4), GlobalPreference.Conversion_2_0_4.PerformProjectConversion2_0_3To2_0_4, GlobalPreference.Conversion_2_0_4.projectStepCount);
         }
         #endregion Protected methods
 
@@ -77,6 +77,8 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer
                 this.WriteDatabaseVersion(dbProvider, applicationVersion);
             }
         }
+
+        internal override void WriteVersion(ApplicationVersion applicationVersion, VersionOperationTypes operationType) => this.WriteVersion(applicationVersion);
 
         /// <summary>
         /// Perform the project conversion checking for the current project database version. If current software version is greater than current database version, perform conversion otherwise do nothing

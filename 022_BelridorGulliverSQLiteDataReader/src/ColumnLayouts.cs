@@ -1,0 +1,54 @@
+/*
+ * Written for the build (the first commit lacks these layouts, and 036 holds the others): the columns
+ * that the button group, button controller, advanced toggle and schedule readers select and key their
+ * change records by, with the shared ObjectID, ParentID and ParentType prefix that every processor row
+ * starts with (071's ProcessorDBDataBase reads it). Only the columns the readers and 071's records name
+ * are listed.
+ */
+namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
+{
+    public enum ButtonGroupTableColumns
+    {
+        ObjectID,
+        ParentID,
+        ParentType,
+        ExtendedObjectID,
+        SortOrder,
+        Note,
+        ButtonGroupProgrammingType,
+        GroupType,
+        AllowRaiseLowerEvent,
+        StandaloneQsTemplateButtonGroupInfoIdProcessor,
+        ButtonGroupInfoId
+    }
+
+    public enum ButtonControllerTableColumns
+    {
+        ObjectID,
+        ParentID,
+        ParentType,
+        ExtendedObjectID,
+        SortOrder,
+        MultitapTime
+    }
+
+    public enum AdvancedToggleProgrammingModelTableColumns
+    {
+        ObjectID,
+        ParentID,
+        ParentType,
+        ExtendedObjectID,
+        RefPressOnPresetID,
+        RefPressOffPresetID,
+        RefDoubleTapPresetID
+    }
+
+    public enum ScheduleBaseTableColumns
+    {
+        ObjectID,
+        ParentId,
+        ParentType,
+        StartDate,
+        EndDate
+    }
+}
