@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.RuntimeServer
         {
             lock (this.lockHandle)
             {
-                if (activityValue.ActivityIdentifier.ActivityType == ActivityType.LIGHT_LEVEL)
+                if (activityValue.ActivityIdentifier.ActivityType == ActivityType.Level)
                 {
                     bool isSame = false;
 
@@ -407,7 +407,7 @@ namespace Belridor.Gulliver.RuntimeServer
             // returns null.
             switch (subscriptionPolicy.CurrentUpdateMechanisum)
             {
-                case SubscriptionPolicy.UpdateMechanisum.RealTime:
+                case SubscriptionPolicy.UpdateMechanisum.Push:
                     {
                         if (subscriptionPolicy.PushTimerInterval == 0)
                             return new ActivityClientProxy(client);
@@ -459,7 +459,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 case EventAction.ProcessorEventIdType.DeviceUploadProgress:
                     eventAction = new DeviceUploadProgressEvent();
                     break;
-                case EventAction.ProcessorEventIdType.OccupancyStatusChanged:
+                case EventAction.ProcessorEventIdType.OccupancyStateChange:
                     eventAction = new OccupancyStatusChangedEvent();
                     break;
                 case EventAction.ProcessorEventIdType.TimeClockExecute:
@@ -468,10 +468,10 @@ namespace Belridor.Gulliver.RuntimeServer
                 case EventAction.ProcessorEventIdType.DeviceUploadCriticalError:
                     eventAction = new DeviceUploadCriticalErrorEvent();
                     break;
-                case EventAction.ProcessorEventIdType.CordlessWakeupPress:
+                case EventAction.ProcessorEventIdType.CordlessWakeupPressEvent:
                     eventAction = new CordlessWakeupPressEvent();
                     break;
-                case EventAction.ProcessorEventIdType.CordlessWakeupRelease:
+                case EventAction.ProcessorEventIdType.CordlessWakeupReleaseEvent:
                     eventAction = new CordlessWakeupReleaseEvent();
                     break;
                 case EventAction.ProcessorEventIdType.DeviceUploadProgrammingError:
@@ -486,10 +486,10 @@ namespace Belridor.Gulliver.RuntimeServer
                 case EventAction.ProcessorEventIdType.BACnetEvent:
                     eventAction = new BACnetEvent();
                     break;
-                case EventAction.ProcessorEventIdType.AutoReplaced:
+                case EventAction.ProcessorEventIdType.AutoReplaceEvent:
                     eventAction = new AutoReplacedEvent();
                     break;
-                case EventAction.ProcessorEventIdType.InfraRedSensor:
+                case EventAction.ProcessorEventIdType.InfraRedSensorEvent:
                     eventAction = new InfraRedSensorEvent();
                     break;
                 case EventAction.ProcessorEventIdType.IPAnnouncementEvent:

@@ -213,78 +213,78 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 // The Max type is handled by AggregationCalculator, whose name differs from the
                 // enum value.
-                case MonitorValueCalculatorType.Max:
+                case MonitorValueCalculatorType.Aggregation:
                     calculatedMonitorValuesList = new AggregationCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.AreaOnOffCalculator:
+                case MonitorValueCalculatorType.AreaOnOff:
                     calculatedMonitorValuesList = new AreaOnOffCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.CompositeAreaOnOffCalculator:
+                case MonitorValueCalculatorType.CompositeAreaOnOff:
                     calculatedMonitorValuesList = new CompositeAreaOnOffCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.PowerUsageBySquareFeetCalculator:
+                case MonitorValueCalculatorType.PowerUsageBySquareFeetAggregation:
                     calculatedMonitorValuesList = new PowerUsageBySquareFeetCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.PowerAndEnergySavingsCalculator:
+                case MonitorValueCalculatorType.PowerAndEnergySavingsAggregation:
                     calculatedMonitorValuesList = new PowerAndEnergySavingsCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.LampFailureCalculator:
+                case MonitorValueCalculatorType.LampFailure:
                     calculatedMonitorValuesList = new LampFailureCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.LampsNearingEndOfLifeCalculator:
+                case MonitorValueCalculatorType.LampsNearingEndOfLife:
                     calculatedMonitorValuesList = new LampsNearingEndOfLifeCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.LampSettingsAggregationCalculator:
+                case MonitorValueCalculatorType.LampSettingsAggregation:
                     calculatedMonitorValuesList = new LampSettingsAggregationCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.DeviceResponseStateCalculator:
+                case MonitorValueCalculatorType.DeviceState:
                     calculatedMonitorValuesList = new DeviceResponseStateCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
                 // Load-shedding device response uses the same calculator as plain device response
                 // state.
-                case MonitorValueCalculatorType.DeviceResponseStateForLoadShedding:
+                case MonitorValueCalculatorType.DeviceStateForConnectedDevices:
                     calculatedMonitorValuesList = new DeviceResponseStateCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.DeviceResponseStateCalculatorForBallast:
+                case MonitorValueCalculatorType.DeviceStateForConnectedBallasts:
                     calculatedMonitorValuesList = new DeviceResponseStateCalculatorForBallast().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.NonLeafAreaLoadShedAmountCalculator:
+                case MonitorValueCalculatorType.CurrentLoadShedAmount:
                     calculatedMonitorValuesList = new NonLeafAreaLoadShedAmountCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.NonLoadSheddingPowerCalculator:
+                case MonitorValueCalculatorType.NonLoadSheddingPower:
                     calculatedMonitorValuesList = new NonLoadSheddingPowerCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.LoadShedEnabledCalculator:
+                case MonitorValueCalculatorType.LoadShedEnabled:
                     calculatedMonitorValuesList = new LoadShedEnabledCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.LampStatusCalculator:
+                case MonitorValueCalculatorType.LampStatus:
                     calculatedMonitorValuesList = new LampStatusCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.BallastStatusCalculator:
+                case MonitorValueCalculatorType.BallastStatus:
                     calculatedMonitorValuesList = new BallastStatusCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.DeviceFailureCalculator:
+                case MonitorValueCalculatorType.DeviceFailure:
                     calculatedMonitorValuesList = new DeviceFailureCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.DALIEmmergencySwitchLegStatusCalculator:
+                case MonitorValueCalculatorType.DALIEmergencySwitchLegStatus:
                     calculatedMonitorValuesList = new DALIEmmergencySwitchLegStatusCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.SensorGroupReadingCalculator:
+                case MonitorValueCalculatorType.SensorGroupReading:
                     calculatedMonitorValuesList = new SensorGroupReadingCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.SensorGroupFaultStateCalculator:
+                case MonitorValueCalculatorType.SensorGroupFaultState:
                     calculatedMonitorValuesList = new SensorGroupFaultStateCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.AlertCountCalculator:
+                case MonitorValueCalculatorType.AlertCount:
                     calculatedMonitorValuesList = new AlertCountCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.FailedBallastsCountCalculator:
+                case MonitorValueCalculatorType.FailedBallastsCount:
                     calculatedMonitorValuesList = new FailedBallastsCountCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.SWLCDaylightingCapCalculator:
+                case MonitorValueCalculatorType.SWLCDaylightingCap:
                     calculatedMonitorValuesList = new SWLCDaylightingCapCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.SpaceUtilizationCalculator:
+                case MonitorValueCalculatorType.SpaceUtilizationAggregation:
                     calculatedMonitorValuesList = new SpaceUtilizationCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
                 case MonitorValueCalculatorType.SpaceUtilizationCalculatorForViveRootArea:
@@ -296,16 +296,16 @@ namespace Belridor.Gulliver.RuntimeServer
                 case MonitorValueCalculatorType.LampHoursRemainingCalculator:
                     calculatedMonitorValuesList = new LampHoursRemainingCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.HyperionModeAndStatusCalculator:
+                case MonitorValueCalculatorType.HyperionModeAndStatusCalculatorType:
                     calculatedMonitorValuesList = new HyperionModeAndStatusCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.TargetLightLevelWithoutBlinkWarnCalculator:
+                case MonitorValueCalculatorType.TargetLightLevelWithoutBlinkWarn:
                     calculatedMonitorValuesList = new TargetLightLevelWithoutBlinkWarnCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.HyperionInformationCalculator:
+                case MonitorValueCalculatorType.FutureHyperionInformationCalculatorType:
                     calculatedMonitorValuesList = new HyperionInformationCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.CompositeAlertCountCalculator:
+                case MonitorValueCalculatorType.CompositeAlertCount:
                     calculatedMonitorValuesList = new CompositeAlertCountCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
                 case MonitorValueCalculatorType.AreaVariableStatesCalculator:
@@ -323,25 +323,25 @@ namespace Belridor.Gulliver.RuntimeServer
                 case MonitorValueCalculatorType.CompositeVariableStatesCalculator:
                     calculatedMonitorValuesList = new CompositeVariableStatesCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.HVACCallStatusCalculator:
+                case MonitorValueCalculatorType.CalculatedHVACCallStatus:
                     calculatedMonitorValuesList = new HVACCallStatusCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
                 case MonitorValueCalculatorType.HVACFaultStatusCalculator:
                     calculatedMonitorValuesList = new HVACFaultStatusCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
                 // TotalSpaceUtilization is served by the calculator for composite buildings.
-                case MonitorValueCalculatorType.TotalSpaceUtilization:
+                case MonitorValueCalculatorType.SpaceUtilizationCalculatorForCompositeBuilding:
                     calculatedMonitorValuesList = new SpaceUtilizationCalculatorForCompositeBuildings().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
                 case MonitorValueCalculatorType.WhiteTuningLevelCalculator:
                     calculatedMonitorValuesList = new WhiteTuningLevelCalculator().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.CompositeOccupancyStatus:
+                case MonitorValueCalculatorType.CompositeAreaOccupancyStatusCalculator:
                     // Occupancy status and mode share one generic calculator, typed by the
                     // nullable protocol enum that it combines.
                     calculatedMonitorValuesList = new CompositeDefaultCalculator<Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresentation.OccupancyStatus?>().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
-                case MonitorValueCalculatorType.CompositeOccupancyMode:
+                case MonitorValueCalculatorType.CompositeAreaOccupancyMode:
                     calculatedMonitorValuesList = new CompositeDefaultCalculator<Belridor.Services.Protocol.ProtocolDataContract.AreaResourceRepresentation.OccupancyMode?>().CalculateChildCompositeMonitorValues(compositeMonitorId);
                     break;
                 // A type without a case produces the empty list created above, so that identifier

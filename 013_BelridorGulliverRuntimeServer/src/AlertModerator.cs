@@ -274,12 +274,12 @@ namespace Belridor.Gulliver.RuntimeServer
             // Used for any cached object that got no counts in the reply, so its cached value is
             // overwritten with lamp and diagnostic counts of 0.
             AlertCountMap zeroAlertCount = new AlertCountMap();
-            zeroAlertCount.AddToMap(AlertTypes.LAMP_ALERT, 0);
-            zeroAlertCount.AddToMap(AlertTypes.DIAGNOSTIC_ALERT, 0);
+            zeroAlertCount.AddToMap(AlertTypes.LampFailure, 0);
+            zeroAlertCount.AddToMap(AlertTypes.DevicesNotResponding, 0);
             // Takes the cached monitor ids for leaf-area alert counts and publishes them in
             // ascending object id order; for example ids 7, 3, 5 are handled as 3, 5, 7.
             foreach (MonitorIdentifier monitorIdentifier in Singleton<MonitorCache>.Instance.GetMonitorIdentifiersInCache(
-            new WildcardMonitorIdentifier(ObjectType.LEAF_AREA,
+            new WildcardMonitorIdentifier(ObjectType.Area,
             (ushort)RuntimePropertyNumberEnum.ALERT_COUNT_LEAFAREA)).OrderBy(id => id.ObjectId).ToList())
             {
                 // Only leaf identifiers are handled; other identifier kinds returned by the cache
@@ -299,7 +299,7 @@ namespace Belridor.Gulliver.RuntimeServer
 
             // Same pass for central lighting controllers, read against the SWLC count map.
             foreach (MonitorIdentifier monitorIdentifier in Singleton<MonitorCache>.Instance.GetMonitorIdentifiersInCache(
-            new WildcardMonitorIdentifier(ObjectType.CENTRAL_LIGHTING_CONTROLLER,
+            new WildcardMonitorIdentifier(ObjectType.SwitchLegController,
             (ushort)RuntimePropertyNumberEnum.ALERT_COUNT_SWLC)).OrderBy(id => id.ObjectId).ToList())
             {
                 if (monitorIdentifier is LeafMonitorIdentifier)
@@ -480,7 +480,7 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 try
                 {
-                    observer.NotifyStatus(ServerInfo.RuntimeAlertServer, serverStatus);
+                    observer.NotifyStatus(ServerInfo.AlertServerStatus, serverStatus);
                 }
                 //GUL-19293 [CP] : Leaf consolidated content of API server startup stage affecting subsequent stages when sunshine stop and start before 15.7.x.
                 // In Modeless, the alert server notifies the status of the API runtime server starting to the client through the IComm Socket (and not the Isocket).
@@ -542,7 +542,7 @@ namespace Belridor.Gulliver.RuntimeServer
                         // Switch-scope counts go to the leaf-area property for leaf areas and to
                         // the SWLC property for types where IsAlertSupportedAtController is true.
                         case AlertScopeType.LUMINARIE_SWITCH_SCOPE:
-                            if (selObjectType == ObjectType.LEAF_AREA)
+                            if (selObjectType == ObjectType.Area)
                             {
                                 runtimeProperty = RuntimePropertyNumberEnum.ALERT_COUNT_LEAFAREA;
                             }
@@ -558,7 +558,7 @@ namespace Belridor.Gulliver.RuntimeServer
 
                     // The identifier is marked as a runtime property served from the runtime
                     // server cache, the same kind that GetFromAlertServer answers.
-                    RuntimeTelemetry runtimeTelemetry = new RuntimeTelemetry(new LeafMonitorIdentifier(objectId, selObjectType, (ushort)runtimeProperty, true, PropertyValueProviderType.RuntimeServerCache), alertCount);
+                    RuntimeTelemetry runtimeTelemetry = new RuntimeTelemetry(new LeafMonitorIdentifier(objectId, selObjectType, (ushort)runtimeProperty, true, PropertyValueProviderType.AlertServer), alertCount);
                     Tolerator.Instance.HandleTelemetry(runtimeTelemetry);
 
                 }
@@ -594,7 +594,7 @@ namespace Belridor.Gulliver.RuntimeServer
             lock (alertCountBatchLockHandle)
             {
                 string requestIdString = requestId.ToString();
-                if (selObjectType == ObjectType.LEAF_AREA)
+                if (selObjectType == ObjectType.Area)
                 {
                     if (!this.alertCountMapLeafArea.ContainsKey(requestIdString))
                     {
@@ -608,7 +608,7 @@ namespace Belridor.Gulliver.RuntimeServer
                     }
                     return;
                 }
-                if (selObjectType == ObjectType.CENTRAL_LIGHTING_CONTROLLER)
+                if (selObjectType == ObjectType.SwitchLegController)
                 {
                     if (!this.alertCountMapForSWLC.ContainsKey(requestIdString))
                     {
@@ -660,7 +660,7 @@ namespace Belridor.Gulliver.RuntimeServer
         internal void GetFromAlertServer(LeafMonitorIdentifier monitorIdentifier)
         {
             //Send the request to server for fresh alert counts only for provider as RUNTIMESERVER_USE_AS_PROVIDER
-            if (monitorIdentifier.ValueProviderType == PropertyValueProviderType.RuntimeServerCache && monitorIdentifier.IsRuntimeProperty)
+            if (monitorIdentifier.ValueProviderType == PropertyValueProviderType.AlertServer && monitorIdentifier.IsRuntimeProperty)
             {
                 // Ensures the alert server subscription exists before counts are requested, even
                 // when no observer has subscribed yet.

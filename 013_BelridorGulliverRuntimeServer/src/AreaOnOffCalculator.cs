@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.RuntimeServer
          uint currentLevel = Convert.ToUInt32((ushort?)Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId).ParameterValue);
          bool isOn = false;
 
-         if (ControlTypeMap.GetControlType(monitorId.ObjectId) == ControlType.KeypadButton)
+         if (ControlTypeMap.GetControlType(monitorId.ObjectId) == ControlType.KeyPad)
          {
             // A level of 150 is on for a keypad button, whose range is 1 to 255, but off for other
             // controls, whose range is 1 to 100.

@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.RuntimeServer
 
          int? currentLevel = null;
          int? deviceResponseState = null;
-         foreach (WildcardMonitorIdentifier childMonitorId in ((CompositeMonitorIdentifier)monitorId).ChildMonitorIdentifiers)
+         foreach (MonitorIdentifier childMonitorId in ((CompositeMonitorIdentifier)monitorId).ChildMonitorIdentifiers)
          {
             // Each child is cast to WildcardMonitorIdentifier. Properties other than the two
             // handled are ignored, and if a property repeats, the last child wins.
@@ -105,11 +105,11 @@ namespace Belridor.Gulliver.RuntimeServer
                   // no response; any other value falls through to GetBallastStatus.
                   if (currentLevel >= 0 && currentLevel <= 100)
                   {
-                     return BallastStatusEnum.Operational;
+                     return BallastStatusEnum.Normal;
                   }
                   else if (currentLevel == 0xff03)
                   {
-                     return BallastStatusEnum.NoResponseMIA;
+                     return BallastStatusEnum.MIA;
                   }
                   else
                   {
@@ -136,11 +136,11 @@ namespace Belridor.Gulliver.RuntimeServer
          }
          else if (Utilities.IsMissingInAction((ushort)level))
          {
-            ballastStatusValue = BallastStatusEnum.NoResponseMIA;
+            ballastStatusValue = BallastStatusEnum.MIA;
          }
          else if (level == 0xfffc)
          {
-            ballastStatusValue = BallastStatusEnum.Operational;
+            ballastStatusValue = BallastStatusEnum.Normal;
          }
          else if (level == 0xffE0)
          {

@@ -6,7 +6,6 @@
  * what the cache holds for the composite. Composites with zero or several children only log their
  * children and report nothing.
  */
-using Belridor.Gulliver.Infrastructure.EventFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.CoreInfrastructure;

@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.RuntimeServer
                         case 65289:
                             return DaliEmergencySwitchLegStatusType.Emergfailure_othrefailure;
                         default:
-                            return DaliEmergencySwitchLegStatusType.Normal;
+                            return DaliEmergencySwitchLegStatusType.NormalOperation;
                     }
                 }
                 else

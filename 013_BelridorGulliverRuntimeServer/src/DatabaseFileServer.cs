@@ -240,7 +240,7 @@ namespace Belridor.Gulliver.RuntimeServer
             FilePublishResult filePublishResult = this.databaseFileServerHelper.LoadDatabase();
             // Any load result other than FileLoaded is returned unchanged, with no version check
             // and no client notification.
-            if (filePublishResult != FilePublishResult.FileLoaded)
+            if (filePublishResult != FilePublishResult.PublishSucceded)
             {
                 return filePublishResult;
             }
@@ -269,7 +269,7 @@ namespace Belridor.Gulliver.RuntimeServer
 
                         // Clients hear about the publish only after the database metadata has been
                         // set.
-                        ServiceLocator.Instance.NotifyAllClients(ServerInfo.DatabaseStatus, RuntimeDatabaseStatus.Published);
+                        ServiceLocator.Instance.NotifyAllClients(ServerInfo.RuntimeDatabaseStatus, RuntimeDatabaseStatus.PublishedAndCompatible);
 
                         // Rebuilds what BeforePutFile cleared under the same condition: the
                         // compilation maps are reset, the power lookup map is reloaded,
@@ -292,7 +292,7 @@ namespace Belridor.Gulliver.RuntimeServer
                         break;
                     default:
                         filePublishResult =
-                            FilePublishResult.ProjectIncompatible;
+                            FilePublishResult.IncompatibleVersion;
                         break;
                 }
             }
@@ -363,7 +363,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 case DatabaseVersionManager.VersionComparisonResult.DatabaseUnchangedNeedsConvert:
                     break;
                 default:
-                    ServerStatusInfo.Instance.DatabaseStatus = RuntimeDatabaseStatus.ProjectIncompatible;
+                    ServerStatusInfo.Instance.DatabaseStatus = RuntimeDatabaseStatus.PublishedButInCompatible;
                     break;
             }
 

@@ -19,23 +19,19 @@ namespace Belridor.Gulliver.RuntimeServer
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.CoreInfrastructure.Logging;
     using Belridor.Gulliver.Infrastructure;
-    using Belridor.Gulliver.Infrastructure.Alerting;
-    using Belridor.Gulliver.Infrastructure.BusinessObject;
     using Belridor.Gulliver.Infrastructure.ClientServerFramework;
     using Belridor.Gulliver.Infrastructure.CommunicationFramework;
     using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action;
+    using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.RetrofitCommand;
     using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
     using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType;
     using Belridor.Gulliver.Infrastructure.Configuration;
-    using Belridor.Gulliver.Infrastructure.DefaultMonitorManagement;
     using Belridor.Gulliver.Infrastructure.DeviceCommandFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
     using Belridor.Gulliver.Infrastructure.ExceptionFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.IndependentDropFramework;
     using Belridor.Gulliver.Infrastructure.ProcessorInformation;
     using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-    using Belridor.Gulliver.Infrastructure.SecureProtocol;
     using Belridor.Gulliver.Infrastructure.Utilities;
     using Belridor.Gulliver.NetworkFramework;
     using Microsoft.Extensions.Logging;
@@ -185,7 +181,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 // disconnected with a localized message. The aggregated data and the monitor cache
                 // are then cleared and the cache crawlers stopped, and the tolerator is disposed.
                 // AfterTransfer restarts the crawlers later.
-                ServiceLocator.Instance.ServerStatus = ServerStatus.Transferring;
+                ServiceLocator.Instance.ServerStatus = ServerStatus.TransferInProgress;
                 ServiceLocator.Instance.DisconnectAllMonitorClientsExceptTheSpecifiedClient(client, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Server_Disconnect_Client_Message));
                 Aggregator.Instance.Clear();
                 Singleton<MonitorCache>.Instance.ClearCacheAndStopCrawlers();
@@ -262,7 +258,7 @@ namespace Belridor.Gulliver.RuntimeServer
             MessageResult messageResult = null;
 
             if (monitorIdentifier == null
-                || monitorIdentifier.ValueProviderType == PropertyValueProviderType.ControlProcessor)
+                || monitorIdentifier.ValueProviderType == PropertyValueProviderType.Processor)
             {
                 // Get the runtime action.
                 Command command = this.GetRuntimeServerCommand(deviceCommand, cancellationToken);
@@ -293,7 +289,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 // The result is whatever the communicator returned for the single target system.
                 return messageResult;
             }
-            else if (monitorIdentifier.ValueProviderType == PropertyValueProviderType.DMXOutput)
+            else if (monitorIdentifier.ValueProviderType == PropertyValueProviderType.AlertServer)
             {
                 // Only the request to the alert server is reported. The returned result carries no
                 // value, just failure information.
@@ -302,12 +298,12 @@ namespace Belridor.Gulliver.RuntimeServer
             else if (monitorIdentifier.ValueProviderType == PropertyValueProviderType.RuntimeFormula)
             {
                 // handle command for formula tolerator
-                if (deviceCommand.DeviceCommandType == DeviceCommandType.Set)
+                if (deviceCommand.DeviceCommandType == DeviceCommandType.SetRuntimeProperty)
                 {
                     RuntimeTelemetry rtTelemetry = new RuntimeTelemetry((MonitorIdentifier)monitorIdentifier, deviceCommand.Value);
                     Tolerator.Instance.HandleTelemetry(rtTelemetry);
                 }
-                else if (deviceCommand.DeviceCommandType == DeviceCommandType.Get)
+                else if (deviceCommand.DeviceCommandType == DeviceCommandType.GetRuntimeProperty)
                 {
                     GetFromDatabase(monitorIdentifier);
                 }
@@ -485,11 +481,11 @@ namespace Belridor.Gulliver.RuntimeServer
             // empty list throws.
             switch (dataTransferCommand.DataTransferCommandType)
             {
-                case DataTransferCommandType.UpdateDateTime:
+                case DataTransferCommandType.SetDateTime:
                     return this.Execute(new GulliverCommandProcessorSetDateTime(), dataTransferCommand.SystemIds);
                 case DataTransferCommandType.ClearFileSystem:
                     return this.Execute(new ClearFileSystemCommand(), dataTransferCommand.SystemIds);
-                case DataTransferCommandType.PingSystemCommand:        // sends ping command to all systems
+                case DataTransferCommandType.Ping:        // sends ping command to all systems
                     // This is to make sure that transfer database was over and new system has been configured with appropriate systemId.
                     this.ResetCommunicatorIfNeeded(false);
                     // Exactly one processor id pings that processor. Any other count, including
@@ -503,38 +499,38 @@ namespace Belridor.Gulliver.RuntimeServer
                     {
                         return this.Execute(new PingCommand(cancellationToken), dataTransferCommand.SystemIds);
                     }
-                case DataTransferCommandType.FlashUpdateCommand:        // sends flash update command to master
+                case DataTransferCommandType.UploadFirmwareFiles:        // sends flash update command to master
                     // Sends the file in three phases: announce, blocks, completion.
                     return this.ExecuteUploadFilesCommand(dataTransferCommand);
-                case DataTransferCommandType.UpdateProcessorFirmwareCommand:
+                case DataTransferCommandType.UpdateDeviceFirmware:
                     return this.ExecuteProcessorCommand(new UpdateDeviceFirmwareCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.DevOrLinkInitializeCommand:
+                case DataTransferCommandType.DevOrLinkInitialize:
                     return this.ExecuteProcessorCommand(new DevOrLinkInitializeCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.DevOrLinkRequestPresentStatusCommand:
+                case DataTransferCommandType.DevOrLinkRequestPresentStatus:
                     return this.ExecuteProcessorCommand(new DevOrLinkRequestPresentStatusCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.AstronomicTimeclockSetEnableState:
+                case DataTransferCommandType.TimeclockSetEnableState:
                     // Checks that the listed systems exist, then sends the command to the whole
                     // domain.
                     return this.ExecuteTimeclockSetEnableStateCommand(dataTransferCommand);
-                case DataTransferCommandType.DevAssignAddressCommand:
+                case DataTransferCommandType.DeviceAssignComponentAddress:
                     return this.ExecuteProcessorCommand(new DeviceAssignComponentAddressCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.LinkAssignAddressCommand:
+                case DataTransferCommandType.DeviceAssignLinkAddress:
                     return this.ExecuteProcessorCommand(new DeviceAssignLinkAddressCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.DevLinkAddressingModeCommand:
+                case DataTransferCommandType.DeviceLinkAddressingMode:
                     return this.ExecuteProcessorCommand(new DeviceLinkAddressingModeCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.DevComponentFinalizeAddressingModeCommand:
+                case DataTransferCommandType.DeviceOrComponentFinalizeAddressingMode:
                     return this.ExecuteProcessorCommand(new DeviceOrComponentFinalizeAddressingModeCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.DeviceIdentification:
+                case DataTransferCommandType.DeviceSetIdentifyState:
                     return this.ExecuteProcessorCommand(new DeviceSetIdentifyStateCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.DeviceOutputLevel:
+                case DataTransferCommandType.DeviceSetOutputLevel:
                     return this.ExecuteProcessorCommand(new DeviceSetOutputLevelCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
                 case DataTransferCommandType.FactoryResetDevice:
                     return this.ExecuteProcessorCommand(new FactoryResetDeviceCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.DALIEmergencyStop:
+                case DataTransferCommandType.DaliEmergencyTestStop:
                     // We never know if a DALI item is disconnected, we need to send it to everyone, and hope the processors behind it
                     // ignore this command
                     return this.Execute(new DaliEmergencyStopCommand(dataTransferCommand.DataBuffer), dataTransferCommand.SystemIds);
-                case DataTransferCommandType.IdentifyCommand:
+                case DataTransferCommandType.IdentifyState:
                     // ExecuteSystemCommand returns null without sending when no system ids are
                     // given, so this command is never broadcast to the domain.
                     return this.ExecuteSystemCommand(new IdentifyCommand(dataTransferCommand.DataBuffer), dataTransferCommand.SystemIds);
@@ -544,7 +540,7 @@ namespace Belridor.Gulliver.RuntimeServer
                     return this.ExecuteProcessorCommand(new RemoteLimitSetModeCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
                 case DataTransferCommandType.GoToLevel:
                     return this.ExecuteProcessorCommand(new GoToLevelCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.PresetGoToLiftAndTiltLevelsCommand:
+                case DataTransferCommandType.PresetGoToLiftAndTiltLevels:
                     return this.ExecuteProcessorCommand(new PresetGoToLiftAndTiltLevelsCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
                 case DataTransferCommandType.RemoteLimitSetRaiseLower:
                     return this.ExecuteProcessorCommand(new RemoteLimitSetRaiseLowerCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
@@ -552,17 +548,17 @@ namespace Belridor.Gulliver.RuntimeServer
                     return this.ExecuteProcessorCommand(new RemoteLimitSetRaiseLowerStopCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
                 case DataTransferCommandType.RemoteLimitSetAssignOpenCloseLimit:
                     return this.ExecuteProcessorCommand(new RemoteLimitSetAssignOpenCloseLimitCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.PingWirelessDevice:
+                case DataTransferCommandType.PingLinkDevice:
                     return this.ExecuteProcessorCommand(new PingLinkDeviceCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.SetLinkConfigProperty:
+                case DataTransferCommandType.DeviceLinkSetConfigProperty:
                     return this.ExecuteProcessorCommand(new DeviceLinkSetConfigPropertyCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.ShadeIdentifyOnInterfaceAddressCommand:
+                case DataTransferCommandType.ShadeIdentifyOnInterfaceAddress:
                     return this.Execute(new ShadeIdentifyOnInterfaceAddressCommand(dataTransferCommand.DataBuffer), dataTransferCommand.SystemIds);
                 case DataTransferCommandType.QueryBallastProperty:
                     return this.ExecuteProcessorCommand(new QueryBallastPropertyCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
                 case DataTransferCommandType.SetBallastProperty:
                     return this.ExecuteProcessorCommand(new SetBallastPropertyCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
-                case DataTransferCommandType.DMXOutputFlash:
+                case DataTransferCommandType.DMXOutputFlashLevel:
                     return this.ExecuteProcessorCommand(new DMXOutputFlashCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
                 case DataTransferCommandType.DMXVerifyLinkWiring:
                     return this.ExecuteProcessorCommand(new DMXVerifyLinkWiringCommand(dataTransferCommand.DataBuffer), dataTransferCommand.ProcessorIds[0]);
@@ -610,7 +606,7 @@ namespace Belridor.Gulliver.RuntimeServer
             // or when the caller forces a refresh.
             if (processorCommunicationIP == null || validateIPForProcCommunication)
             {
-                ProcessorDiscoverer.UpdateIPAddressForProcessorCommunications(macAddress);
+                Infrastructure.ProcessorInformation.ProcessorDiscoverer.UpdateIPAddressForProcessorCommunications(macAddress);
             }
 
             IPAddress updatedProcessorCommunicationIP = GulliverConfiguration.Instance.LocalIPAddressForProcessorCommunications;
@@ -1043,15 +1039,15 @@ namespace Belridor.Gulliver.RuntimeServer
             // Create a get command or a set command depending on what the DeviceCommand type is.
             switch (deviceCommand.DeviceCommandType)
             {
-                case DeviceCommandType.Get:
+                case DeviceCommandType.GetRuntimeProperty:
                     return new GetRuntimePropertyCommand(deviceCommand.MonitorIdentifier, cancellationToken);
-                case DeviceCommandType.Set:
+                case DeviceCommandType.SetRuntimeProperty:
                     // The Set command carries the value and the flag for updating immediately.
                     return new SetRuntimePropertyCommand(
                         deviceCommand.MonitorIdentifier,
                         deviceCommand.Value,
                         deviceCommand.UpdateImmediately);
-                case DeviceCommandType.Query:
+                case DeviceCommandType.GetConfigurationProperty:
                     if (deviceCommand.MonitorIdentifier != null)
                     {
                         return new GetConfigurationPropertyCommand((MonitorIdentifier)deviceCommand.MonitorIdentifier, cancellationToken);
@@ -1060,7 +1056,7 @@ namespace Belridor.Gulliver.RuntimeServer
                     {
                         return new GetConfigurationPropertyCommand(deviceCommand.MultiPropertyMonitorValue, cancellationToken);
                     }
-                case DeviceCommandType.Exec:
+                case DeviceCommandType.SetConfigurationProperty:
                     if (deviceCommand.MonitorIdentifier != null)
                     {
                         return new SetConfigurationPropertyCommand(
@@ -1169,12 +1165,12 @@ namespace Belridor.Gulliver.RuntimeServer
                     // diagnostic. Every socket error is then logged and rethrown to the caller.
                     if (sockEx.SocketErrorCode == System.Net.Sockets.SocketError.AddressNotAvailable)
                     {
-                        ExceptionProcessor.ProcessException(sockEx, ExceptionSeverity.Diagnostic);
+                        ExceptionProcessor.ProcessException(sockEx, ExceptionSeverity.Debug);
                         this.communicator = null;
                     }
                     else if (sockEx.SocketErrorCode == System.Net.Sockets.SocketError.AddressAlreadyInUse)
                     {
-                        ExceptionProcessor.ProcessException(sockEx, ExceptionSeverity.Diagnostic);
+                        ExceptionProcessor.ProcessException(sockEx, ExceptionSeverity.Debug);
                     }
 
                     Log.LogError(sockEx);

@@ -6,10 +6,9 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.CommunicationManager;
+using static Belridor.Gulliver.Infrastructure.CommunicationFramework.CommunicationManager;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Transport.TCP;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Microsoft.Extensions.Logging;

@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.RuntimeServer
             // The name keeps its original case, so matching here follows the configured
             // dictionary's comparer; unknown names fall back to Off.
             if (!GulliverConfiguration.Instance.DoNotDisturbModeStates.TryGetValue(dndState, out mode)) 
-                mode = DoNotDisturbModeEnum.Off;
+                mode = DoNotDisturbModeEnum.Disable;
 
             return mode;
         }

@@ -321,20 +321,20 @@ namespace Belridor.Gulliver.RuntimeServer
                     }else
                     {
                         objectTypeList.Add(ObjectType.ButtonDeviceMapping);
-                        objectTypeList.Add(ObjectType.Keypad);
+                        objectTypeList.Add(ObjectType.KeypadController);
                         objectTypeList.Add(ObjectType.ColorChangeDesignationData);
                         objectTypeList.Add(ObjectType.ColorChangeStatusDisplayData);
                         objectTypeList.Add(ObjectType.DeviceGroup);
                     }
                     break;
 
-                case ObjectType.EnclosureData:
+                case ObjectType.Enclosure:
                     objectTypeList.Add(ObjectType.Component);
-                    objectTypeList.Add(ObjectType.ProcessorData);
+                    objectTypeList.Add(ObjectType.Processor);
                     break;
 
                 case ObjectType.SystemSettings:
-                    objectTypeList.Add(ObjectType.ProcessorData);
+                    objectTypeList.Add(ObjectType.Processor);
                     break;
 
                 case ObjectType.LightingGroup:

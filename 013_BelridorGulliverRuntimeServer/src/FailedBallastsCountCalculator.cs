@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 {
                     // A reading of On means the driver responds and adds 0, and any other state
                     // adds 1.
-                    return ((DeviceResponseStateEnum)Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId).ParameterValue == DeviceResponseStateEnum.On) ? Convert.ToUInt32(0) : Convert.ToUInt32(1);
+                    return ((DeviceResponseStateEnum)Singleton<MonitorCache>.Instance.GetLastUpdatedValue(monitorId).ParameterValue == DeviceResponseStateEnum.Responding) ? Convert.ToUInt32(0) : Convert.ToUInt32(1);
                 }
                 return null;
             }

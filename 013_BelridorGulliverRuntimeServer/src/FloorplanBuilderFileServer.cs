@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.RuntimeServer
         /// <summary>
         /// Default constructor - private
         /// </summary>
-        private FloorplanBuilderFileServer() : base(filePath, FileType.RuntimeFloorPlanBuilder) { }
+        private FloorplanBuilderFileServer() : base(filePath, FileType.FloorplanBuilder) { }
 
         /// <summary>
         /// Gets the singleton instance

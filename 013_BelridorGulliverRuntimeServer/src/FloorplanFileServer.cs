@@ -22,7 +22,7 @@ namespace Belridor.Gulliver.RuntimeServer
         /// <summary>
         /// Default constructor - private
         /// </summary>
-        private FloorplanFileServer() : base(filePath, FileType.RuntimeFloorPlanImagesData) { }
+        private FloorplanFileServer() : base(filePath, FileType.FloorplanImages) { }
 
         /// <summary>
         /// Runs once, before any static member is used, so the instance exists before Instance is

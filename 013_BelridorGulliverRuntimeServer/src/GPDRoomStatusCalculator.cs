@@ -143,22 +143,22 @@ namespace Belridor.Gulliver.RuntimeServer
         {
             // Undefined is the fallback whenever the lookups or the combination of states give no
             // defined status.
-            GPDRoomStatusEnum GPDRoomState = GPDRoomStatusEnum.Undefined;
-            GuestPresenceDetectionEnum GPSDDetectionState = GuestPresenceDetectionEnum.NonExistent;
-            GuestRoomStatusEnum GuestRoomState = GuestRoomStatusEnum.Undefined;
-            LastKeyUsedByEnum LastKeyUsedState = LastKeyUsedByEnum.Undefined;
+            GPDRoomStatusEnum GPDRoomState = GPDRoomStatusEnum.Unknown;
+            GuestPresenceDetectionEnum GPSDDetectionState = GuestPresenceDetectionEnum.Unknown;
+            GuestRoomStatusEnum GuestRoomState = GuestRoomStatusEnum.Unknown;
+            LastKeyUsedByEnum LastKeyUsedState = LastKeyUsedByEnum.Unknown;
            
             // Value for GPD_Room_State variable will change based on value for other 3 variables
             if (GulliverConfiguration.Instance.GuestPresenceDetectionStates.TryGetValue(GPD_State, out GPSDDetectionState)&& GulliverConfiguration.Instance.GuestRoomStatusStates.TryGetValue(PMS_State,out GuestRoomState) && GulliverConfiguration.Instance.LastKeyUsedByStates.TryGetValue(LastKeyUsed_State, out LastKeyUsedState))
             {
                 // Any guest room status other than Unoccupied, including Undefined, takes the
                 // occupied branch.
-                if (GuestRoomState == GuestRoomStatusEnum.Unoccupied)
+                if (GuestRoomState == GuestRoomStatusEnum.CheckedOut)
                 {
                     switch (GPSDDetectionState)
                     {
                         //GPD inactive and PMS Unoccupied 
-                        case GuestPresenceDetectionEnum.Inactive:
+                        case GuestPresenceDetectionEnum.Unoccupied:
                             {
                                 // Example: room Unoccupied, presence Inactive and last key
                                 // PresenceSensor give UnoccupiedSecure, and any other last key
@@ -174,7 +174,7 @@ namespace Belridor.Gulliver.RuntimeServer
                                 break;
                             }
                         //GPD active and PMS Unoccupied 
-                        case GuestPresenceDetectionEnum.Active:
+                        case GuestPresenceDetectionEnum.Occupied:
                             {
                                 // Presence is detected in a room recorded as unoccupied, whatever
                                 // key was used last.
@@ -185,7 +185,7 @@ namespace Belridor.Gulliver.RuntimeServer
                         // give Undefined.
                         default:
                             {
-                                GPDRoomState = GPDRoomStatusEnum.Undefined;
+                                GPDRoomState = GPDRoomStatusEnum.Unknown;
                                 break;
                             }
                     }
@@ -195,7 +195,7 @@ namespace Belridor.Gulliver.RuntimeServer
                     switch (GPSDDetectionState)
                     {
                         //GPD inactive and PMS Occupied 
-                        case GuestPresenceDetectionEnum.Inactive:
+                        case GuestPresenceDetectionEnum.Unoccupied:
                             {
                                 // Example: room Occupied, presence Inactive and last key
                                 // PresenceSensor give ManualOccupiedSecure, and any other last key
@@ -212,7 +212,7 @@ namespace Belridor.Gulliver.RuntimeServer
                                 break;
                             }
                         //GPD active and PMS Occupied 
-                        case GuestPresenceDetectionEnum.Active:
+                        case GuestPresenceDetectionEnum.Occupied:
                             {
                                 // Presence is still active in an occupied room, whatever key was
                                 // used last.
@@ -221,7 +221,7 @@ namespace Belridor.Gulliver.RuntimeServer
                             }
                         default:
                             {
-                                GPDRoomState = GPDRoomStatusEnum.Undefined;
+                                GPDRoomState = GPDRoomStatusEnum.Unknown;
                                 break;
                             }
                     }
@@ -229,7 +229,7 @@ namespace Belridor.Gulliver.RuntimeServer
             }
             else
             {
-                GPDRoomState = GPDRoomStatusEnum.Undefined;
+                GPDRoomState = GPDRoomStatusEnum.Unknown;
             }
             return GPDRoomState;
         }

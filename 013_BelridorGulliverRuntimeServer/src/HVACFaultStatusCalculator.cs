@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.RuntimeServer
             bool shouldProcess = false;
 
             // Find the fault type of the wildcard monitor id
-            switch (((WildcardMonitorIdentifier)compositeMonitorId).PropertyNumber)
+            switch ((uint)((WildcardMonitorIdentifier)compositeMonitorId).PropertyNumber)
             {
                 case (uint)ConfigurationPropertyNumberEnum.HVACSystemNeedsServiceProp:
                     shouldProcess = currentFaultType == HVACFaultTypeEnum.SystemNeedsService;

@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.RuntimeServer
         private void GetValue(CompositeMonitorIdentifier monitorId)
         {
 
-            HyperionEnableStateEnum hyperionEnableState = HyperionEnableStateEnum.Invalid;
+            HyperionEnableStateEnum hyperionEnableState = HyperionEnableStateEnum.Unknown;
 
             int futureHyperionModeTimer = 0;
             int hyperionEnableTimer = 0;
@@ -122,15 +122,15 @@ namespace Belridor.Gulliver.RuntimeServer
 
                 // For example, if TemporarilyDisabled with an enable countdown of 120, the record
                 // gets 120, mode Disabled, and a hidden shade level, whatever the mode data said.
-                if (hyperionEnableState == HyperionEnableStateEnum.TemporarilyDisabled)
+                if (hyperionEnableState == HyperionEnableStateEnum.HyperionDisabledUntilEndOfDay)
                 {
                     // TempDisabled should wait for HyperionEnableTimeout, 
                     // then use CurrentHyperionMode
                     timeRemaining = hyperionEnableTimer;
-                    futureHyperionMode = LevelValuesForHyperionMode.Disabled;
+                    futureHyperionMode = LevelValuesForHyperionMode.Inactive;
                     futureShadeLevel.ShowShadeLevel = false;
                 }
-                else if (hyperionEnableState == HyperionEnableStateEnum.Enabled)
+                else if (hyperionEnableState == HyperionEnableStateEnum.HyperionEnabled)
                 {
                     // Wait for FutureModeTimer, then use CurrentHyperionMode
                     timeRemaining = futureHyperionModeTimer;
@@ -140,7 +140,7 @@ namespace Belridor.Gulliver.RuntimeServer
 
                 // When nothing is about to change while enabled, the record is still built and
                 // published but is marked as not worth logging.
-                if (currentHyperionMode == futureHyperionMode && hyperionEnableState == HyperionEnableStateEnum.Enabled)
+                if (currentHyperionMode == futureHyperionMode && hyperionEnableState == HyperionEnableStateEnum.HyperionEnabled)
                 {
                     data.IsValidToLog = false;
                 }
@@ -209,9 +209,9 @@ namespace Belridor.Gulliver.RuntimeServer
         {
             object calculatedResult = null;
 
-            HyperionEnableStateEnum enableState = HyperionEnableStateEnum.Invalid;
-            LevelValuesForHyperionMode futureHyperionMode = LevelValuesForHyperionMode.Invalid;
-            LevelValuesForHyperionMode currentHyperionMode = LevelValuesForHyperionMode.Invalid;
+            HyperionEnableStateEnum enableState = HyperionEnableStateEnum.Unknown;
+            LevelValuesForHyperionMode futureHyperionMode = LevelValuesForHyperionMode.Unknown;
+            LevelValuesForHyperionMode currentHyperionMode = LevelValuesForHyperionMode.Unknown;
             ShadeLevel futureShadeLevel = new ShadeLevel(0, true);
 
             object enableStateObject = null;
@@ -269,7 +269,7 @@ namespace Belridor.Gulliver.RuntimeServer
                             // For example, Enabled with future and current both equal hides the
                             // levels; Enabled with different modes shows them. Any other state,
                             // including Invalid before the enable child is seen, hides them.
-                            if (enableState == HyperionEnableStateEnum.Enabled)
+                            if (enableState == HyperionEnableStateEnum.HyperionEnabled)
                             {
                                 // Show shade levels especially for the case that clickId is 0
                                 futureShadeLevel.ShowShadeLevel = true;
@@ -302,17 +302,17 @@ namespace Belridor.Gulliver.RuntimeServer
                                     currentHyperionMode = (LevelValuesForHyperionMode)childId;
                                     break;
                             }
-                            if (enableState == HyperionEnableStateEnum.Enabled)
+                            if (enableState == HyperionEnableStateEnum.HyperionEnabled)
                             {
                                 calculatedResult = currentHyperionMode;
                             }
-                            else if (enableState == HyperionEnableStateEnum.TemporarilyDisabled)
+                            else if (enableState == HyperionEnableStateEnum.HyperionDisabledUntilEndOfDay)
                             {
-                                calculatedResult = LevelValuesForHyperionMode.Disabled;
+                                calculatedResult = LevelValuesForHyperionMode.Inactive;
                             }
                             else
                             {
-                                calculatedResult = LevelValuesForHyperionMode.Invalid;
+                                calculatedResult = LevelValuesForHyperionMode.Unknown;
                             }
                             break;
                         // Time remaining. The enable-state child's extracted value is kept in
@@ -335,11 +335,11 @@ namespace Belridor.Gulliver.RuntimeServer
                             // TemporarilyDisabled returns the value taken from the enable-state
                             // child, and Enabled returns the one taken from the mode-data child.
                             // Any other state gives a boxed 0 until a later child sets the state.
-                            if (enableState == HyperionEnableStateEnum.TemporarilyDisabled)
+                            if (enableState == HyperionEnableStateEnum.HyperionDisabledUntilEndOfDay)
                             {
                                 calculatedResult = currentModeObject;
                             }
-                            else if (enableState == HyperionEnableStateEnum.Enabled)
+                            else if (enableState == HyperionEnableStateEnum.HyperionEnabled)
                             {
                                 calculatedResult = enableStateObject;
                             }

@@ -11,6 +11,7 @@
 using Belridor.Gulliver.Infrastructure.ClientServerFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.RetrofitCommand;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
@@ -72,12 +73,12 @@ namespace Belridor.Gulliver.RuntimeServer
                     if (!clientIdToClientProxyMapping.ContainsKey(client.Identifier))
                     {
                         // Registration happens once and uses the static instance rather than this,
-                        // so OneWay messages reach Execute only after some client has subscribed;
+                        // so the processor's Command messages reach Execute only after some client has subscribed;
                         // if the registration throws a SocketException the flag stays false and
                         // the next Subscribe tries again.
                         if (!isRegisteredToServantFactory)
                         {
-                            ServantFactory.Instance.AddNonOperationFactory(CommunicationManager.MessageType.OneWay, instance);
+                            ServantFactory.Instance.AddNonOperationFactory(CommunicationManager.MessageType.Command, instance);
                             isRegisteredToServantFactory = true;
                         }
 
@@ -259,11 +260,11 @@ namespace Belridor.Gulliver.RuntimeServer
             SubscriptionPolicy policy = client.GetSubscriptionPolicy();
             switch (policy.CurrentUpdateMechanisum)
             {
-                case SubscriptionPolicy.UpdateMechanisum.PushType:
+                case SubscriptionPolicy.UpdateMechanisum.Push:
                     if (policy.PushTimerInterval == 0)
                         return new IncomingCommandClientProxy(client);
                     return new PushTypeIncomingCommandClientProxy(client);
-                case SubscriptionPolicy.UpdateMechanisum.PullType:
+                case SubscriptionPolicy.UpdateMechanisum.Pull:
                     return new PullTypeIncomingCommandClientProxy(client);
             }
             // Any other update mechanism yields null.
@@ -278,106 +279,106 @@ namespace Belridor.Gulliver.RuntimeServer
             // only creates an empty command, and UnmarshalData below does the reading.
             switch ((Command.Operation)header.OperationId)
             {
-                case Command.Operation.DeviceComponentPresentCommand:
+                case Command.Operation.DeviceComponentPresent:
                     command = new DeviceComponentPresentCommand();
                     break;
-                case Command.Operation.DeviceOrLinkCommandStatusCommand:
+                case Command.Operation.DeviceOrLinkCommandStatus:
                     command = new DeviceOrLinkCommandStatusCommand();
                     break;
-                case Command.Operation.DevicePresentCommand:
+                case Command.Operation.DevicePresent:
                     command = new DevicePresentCommand();
                     break;
-                case Command.Operation.DiagnosticBeaconCommand:
+                case Command.Operation.DiagnosticBeacon:
                     command = new DiagnosticBeaconCommand();
                     break;
-                case Command.Operation.ProcessorFirmwareUpdateStatusCommand:
+                case Command.Operation.ProcessorFirmwareUpdateStatus:
                     command = new ProcessorFirmwareUpdateStatusCommand();
                     break;
-                case Command.Operation.DeviceLinkRFComponentSelfIdentifyCommand:
+                case Command.Operation.DeviceLinkRFComponentSelfIdentify:
                     command = new DeviceLinkRFComponentSelfIdentifyCommand();
                     break;
-                case Command.Operation.ConfigurationPropertyCommand:
+                case Command.Operation.ConfigurationProperty:
                     command = new ConfigurationPropertyCommand();
                     break;
-                case Command.Operation.EndConfigurationPropertyCommand:
+                case Command.Operation.EndConfigurationProperty:
                     command = new EndConfigurationPropertyCommand();
                     break;
-                case Command.Operation.RemoteLimitSetCommandStatusCommand:
+                case Command.Operation.RemoteLimitSetCommandStatus:
                     command = new RemoteLimitSetCommandStatusCommand();
                     break;
                 case Command.Operation.PingLinkDeviceStatus:
                     command = new PingLinkDeviceStatusCommand();
                     break;
-                case Command.Operation.GulliverCommandDataFileTransferBlock:
+                case Command.Operation.DataFileTransferBlock:
                     command = new GulliverCommandDataFileTransferBlock();
                     break;
-                case Command.Operation.GulliverCommandDataFileTransferComplete:
+                case Command.Operation.DataFileTransferComplete:
                     command = new GulliverCommandDataFileTransferComplete();
                     break;
-                case Command.Operation.VerifyLowEndTrimCommand:
+                case Command.Operation.VerifyLowEndTrim:
                     command = new VerifyLowEndTrimCommand();
                     break;
-                case Command.Operation.SendDeviceToLowEndTrimCommand:
+                case Command.Operation.SendDeviceToLowEndTrim:
                     command = new SendDeviceToLowEndTrimCommand();
                     break;
-                case Command.Operation.RaiseRelativeLowEndTrimCommand:
+                case Command.Operation.RaiseRelativeLowEndTrim:
                     command = new RaiseRelativeLowEndTrimCommand();
                     break;
-                case Command.Operation.StopRaiseRelativeLowEndTrimCommand:
+                case Command.Operation.StopRaiseRelativeLowEndTrim:
                     command = new StopRaiseRelativeLowEndTrimCommand();
                     break;
-                case Command.Operation.SaveLowEndTrimCommand:
+                case Command.Operation.SaveLowEndTrim:
                     command = new SaveLowEndTrimCommand();
                     break;
-                case Command.Operation.CancelLowEndTrimSessionCommand:
+                case Command.Operation.CancelLowEndTrimSession:
                     command = new CancelLowEndTrimSessionCommand();
                     break;
-                case Command.Operation.StartTweakedDataExtractionCommand:
+                case Command.Operation.StartTweakedDataExtraction:
                     command = new StartTweakedDataExtractionCommand();
                     break;
-                case Command.Operation.TweakedObjectDataBlockCommand:
+                case Command.Operation.TweakedObjectDataBlock:
                     command = new TweakedObjectDataBlockCommand();
                     break;
-                case Command.Operation.EndTweakedDataExtractionCommand:
+                case Command.Operation.EndTweakedDataExtraction:
                     command = new EndTweakedDataExtractionCommand();
                     break;
                 case Command.Operation.ResponseForInterfaceCommand:
                     command = new ResponseForInterfaceCommand();
                     break;
-                case Command.Operation.QueryBallastPropertyResponseCommand:
+                case Command.Operation.QueryBallastPropertyResponse:
                     command = new QueryBallastPropertyResponseCommand();
                     break;
                 case Command.Operation.DuplicateBallastAddressResponseCommand:
                     command = new DuplicateBallastAddressResponseCommand();
                     break;
-                case Command.Operation.FirmwareUpgradeErrorCommand:
+                case Command.Operation.FirmwareUpgradeError:
                     command = new FirmwareUpgradeErrorCommand();
                     break;
-                case Command.Operation.ReportCurrentTelnetDiagnosticUserCommand:
+                case Command.Operation.RequestTelnetDiagnosticUser:
                     command = new RequestTelnetDiagnosticUserCommand();
                     break;
-                case Command.Operation.DatabaseUriCommand:
+                case Command.Operation.DatabaseUri:
                     command = new DatabaseUriCommand();
                     break;
-                case Command.Operation.DatabaseTransferStatusCommand:
+                case Command.Operation.DatabaseTransferStatus:
                     command = new DatabaseTransferStatusCommand();
                     break;
-                case Command.Operation.ReportIPLProtocolVersionCommand:
+                case Command.Operation.ReportIPLProtocolVersion:
                     command = new ReportIPLProtocolVersionCommand();
                     break;
-                case Command.Operation.ReportSchemaVersionCommand:
+                case Command.Operation.ReportSchemaVersion:
                     command = new ReportSchemaVersionCommand();
                     break;
-                case Command.Operation.ReportDeviceTransferStatusCommand:
+                case Command.Operation.ReportDeviceTransferStatus:
                     command = new ReportDeviceTransferStatusCommand();
                     break;
-                case Command.Operation.ReportDatabaseSyncInfoCommand:
+                case Command.Operation.ReportDatabaseSyncInfo:
                     command = new ReportDatabaseSyncInfoCommand();
                     break;
-                case Command.Operation.DatabaseSyncUriCommand:
+                case Command.Operation.DatabaseSyncUri:
                     command = new DatabaseSyncUriCommand();
                     break;
-                case Command.Operation.ReportDeviceNotInDatabaseCommand:
+                case Command.Operation.ReportDeviceNotInDatabase:
                     command = new ReportDeviceNotInDatabaseCommand();
                     break;
                 // An unrecognised operation produces no command, so no client is notified, but a
@@ -397,7 +398,7 @@ namespace Belridor.Gulliver.RuntimeServer
             }
 
             // acknowledge accordingly
-            if (header.ReceiverProcessing == CommunicationManager.ReceiverProcessing.TwoWay)
+            if (header.ReceiverProcessing == CommunicationManager.ReceiverProcessing.Normal)
             {
                 // Only two-way messages get an Acknowledgement, which carries the incoming message
                 // id; one-way messages return null.

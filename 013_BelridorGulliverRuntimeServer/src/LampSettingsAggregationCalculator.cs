@@ -148,7 +148,7 @@ namespace Belridor.Gulliver.RuntimeServer
                         // The first non-null child sets the value. Any later non-null child that
                         // differs turns it into 65535, and it then stays 65535. Example: children
                         // 10000, 10000, 12000 give 65535; children null, 10000 give 10000.
-                        case ConfigurationPropertyNumberEnum.PROP_LAMP_LIFE_EXPECTANCY:
+                        case ConfigurationPropertyNumberEnum.LampLifeExpectancy:
                             {
                                 // Recursively find the value.
                                 if (LampLifeExpectancy == null)
@@ -186,7 +186,7 @@ namespace Belridor.Gulliver.RuntimeServer
                             }
                         // Same rule as for life expectancy: the first non-null child seeds the
                         // value, and any later differing child makes it 65535.
-                        case ConfigurationPropertyNumberEnum.PROP_LAMP_PRE_WARNING_TIME:
+                        case ConfigurationPropertyNumberEnum.LampPreWarningTime:
                             {
                                 // Recursively get the value.
                                 if (LampPreWarningTime == null)
@@ -217,7 +217,7 @@ namespace Belridor.Gulliver.RuntimeServer
                         // Children that already carry the combined value are split into their two
                         // parts. Each differing part becomes 65535, and the parts are joined
                         // again. Example: last 10000/200 and child 10000/300 give 10000/65535.
-                        case ConfigurationPropertyNumberEnum.PROP_LAMP_LIFE_EXPECTANCY_AND_PRE_WARNING_TIME:
+                        case ConfigurationPropertyNumberEnum.LampSettings:
                         {
                             // The first non-null combined child seeds both LastValue and Thevalue,
                             // without splitting it.

@@ -131,6 +131,14 @@ namespace Belridor.Gulliver.RuntimeServer
         {
         }
 
+        public void NotifySubscriptionProgressToAllObservers(int totalObjectsToSubscribeCount, int objectsAlreadySubscribedCount, ObjectType objectType)
+        {
+        }
+
+        public void NotifyAllSubscriptionsCompletedToAllObservers()
+        {
+        }
+
         #endregion
     }
 }

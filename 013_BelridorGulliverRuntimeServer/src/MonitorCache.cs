@@ -23,9 +23,10 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using System.Timers;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.NetworkFramework;
-using Belridor.Gulliver.CoreInfrastructure.Diagnostics;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.RetrofitCommand;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Utilities;
@@ -43,6 +44,8 @@ namespace Belridor.Gulliver.RuntimeServer
     [BelridorLogging]
     public class MonitorCache : Singleton<MonitorCache>
     {
+        private static ILogger<MonitorCache> Log => BelridorLogging<MonitorCache>.Log;
+
         /// <summary>
         /// Reading MonitorCacheProcessorCrawler.Instance creates the crawler on first use, and the
         /// crawler's constructor already starts its timer, so stale-state scans begin as soon as
@@ -949,7 +952,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 }
                 catch (SocketException ex)
                 {
-                    ExceptionProcessor.ProcessException(ex, ExceptionSeverity.ExceptionCaughtByDeviceCommunication);
+                    ExceptionProcessor.ProcessException(ex, ExceptionSeverity.Caught);
                 }
                 catch (Exception ex)
                 {
@@ -1202,7 +1205,7 @@ namespace Belridor.Gulliver.RuntimeServer
             private bool IsProcessorResponding(uint masterProcessorId)
             {
                 var cacheItemIdentifier = new LeafMonitorIdentifier(masterProcessorId, ObjectType.Processor, (ushort)RuntimePropertyNumberEnum.ProcessorState, true);
-                DeviceResponseStateEnum processorState = DeviceResponseStateEnum.Running;
+                DeviceResponseStateEnum processorState = DeviceResponseStateEnum.Responding;
 
                 if (Singleton<MonitorCache>.Instance.monitorCacheItemList.Contains(cacheItemIdentifier) &&
                     Singleton<MonitorCache>.Instance.monitorCacheItemList.GetMonitorCacheItem(cacheItemIdentifier).LastUpdatedValue != null)
@@ -1210,7 +1213,7 @@ namespace Belridor.Gulliver.RuntimeServer
                     processorState = (DeviceResponseStateEnum)Singleton<MonitorCache>.Instance.monitorCacheItemList.GetMonitorCacheItem(cacheItemIdentifier).LastUpdatedValue;
                 }
 
-                if (processorState == DeviceResponseStateEnum.Running)
+                if (processorState == DeviceResponseStateEnum.Responding)
                 {
                     return true;
                 }

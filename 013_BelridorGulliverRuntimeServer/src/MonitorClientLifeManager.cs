@@ -14,8 +14,6 @@ using System.Threading;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.ClientServerFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
-using Belridor.Gulliver.Infrastructure.Event;
-using Belridor.Gulliver.Infrastructure.MonitorDataTransferClientFramework;
 using Microsoft.Extensions.Logging;
 using System.Linq;
 

@@ -10,8 +10,8 @@ using System.Data;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Tracing;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
+using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.RuntimeServer
 {

@@ -15,7 +15,6 @@ using Belridor.Gulliver.Infrastructure.ClientServerFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.PropertyFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.CoreInfrastructure;
 using System.Threading;

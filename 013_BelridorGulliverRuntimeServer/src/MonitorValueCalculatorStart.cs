@@ -16,7 +16,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.CoreInfrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 
 namespace Belridor.Gulliver.RuntimeServer
@@ -317,9 +316,9 @@ namespace Belridor.Gulliver.RuntimeServer
                         // A code counts as a failure when IsMissingInAction or IsBallastFailed
                         // accepts it, when it equals TB_SWITCHED_SET_OUTPUT_FAILED, or when it is
                         // 65532; any other code means Responding.
-                        if (Compiler.Utilities.IsMissingInAction((ushort)parameterValueUint) ||
+                        if (Infrastructure.DomainObjectFramework.Compiler.Utilities.IsMissingInAction((ushort)parameterValueUint) ||
                             parameterValueUint == (ushort)GulliverConstants.ProtocolConstants.TB_SWITCHED_SET_OUTPUT_FAILED ||
-                            Compiler.Utilities.IsBallastFailed((ushort)parameterValueUint) ||
+                            Infrastructure.DomainObjectFramework.Compiler.Utilities.IsBallastFailed((ushort)parameterValueUint) ||
                             parameterValueUint == 65532)
                         {
                             return (byte)DeviceResponseStateEnum.NotResponding;
@@ -354,7 +353,7 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 // the first node in unknown or not-responding state decides the overall state.
                 // if all nodes are responding, or there are no nodes, the state is responding.
-                if ((monitorId as CompositeMonitorIdentifier).MonitorValueCalculatorType == MonitorValueCalculatorType.DeviceResponseStateBallast)
+                if ((monitorId as CompositeMonitorIdentifier).MonitorValueCalculatorType == MonitorValueCalculatorType.DeviceStateForConnectedBallasts)
                 {
                     if (state == (byte)DeviceResponseStateEnum.Unknown)
                     {

@@ -11,17 +11,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using Belridor.Gulliver.Infrastructure.ClientServerFramework;
-using Belridor.Gulliver.Infrastructure.DataAccessServices;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.DataStore;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.ProcessFramework;
-using Belridor.Gulliver.Infrastructure.ServerFramework;
-using Belridor.Gulliver.Infrastructure.Constants;
-using Belridor.Gulliver.Infrastructure.ApplicationObjectModel;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.RuntimeServer.SwitchLegControllerPowerLevelCalculator;
 

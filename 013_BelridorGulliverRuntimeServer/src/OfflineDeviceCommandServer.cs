@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.RuntimeServer
 		{
             // The status is set before clients are disconnected, so anything that checks
             // ServerStatus during the disconnects already sees DataTransfer.
-            ServiceLocator.Instance.ServerStatus = ServerStatus.DataTransfer;
+            ServiceLocator.Instance.ServerStatus = ServerStatus.TransferInProgress;
             // The disconnected clients receive the localized configuration-updated text. The
             // client passed in stays connected.
             ServiceLocator.Instance.DisconnectAllMonitorClientsExceptTheSpecifiedClient(client, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.TextCommon_ConfigurationUpdated, null));
@@ -116,12 +116,12 @@ namespace Belridor.Gulliver.RuntimeServer
 			// other type throws BelridorInvalidArgumentException, carrying the type's name.
 			switch (deviceCommand.DeviceCommandType)
 			{
-				case DeviceCommandType.SetCommand:
+				case DeviceCommandType.SetRuntimeProperty:
 				{
 						result.Failed = false;
 				}
 				break;
-				case DeviceCommandType.GetCommand:
+				case DeviceCommandType.GetRuntimeProperty:
 				{
 						result.Failed = false;
 				}
@@ -188,6 +188,23 @@ namespace Belridor.Gulliver.RuntimeServer
         public MessageResult Execute(IDeviceCommand deviceCommand, List<ushort> systemIDs, CancellationToken cancellationToken)
         {
             return ExecuteDeviceCommand(deviceCommand, true);
+        }
+
+        public void BeginOperation(ServerStatus serverStatus)
+        {
+            ServiceLocator.Instance.ServerStatus = serverStatus;
+        }
+
+        /// <summary>
+        /// Offline there is no communication layer to reset.
+        /// </summary>
+        public bool ResetCommunication(string macAddress, bool validateIPForProcCommunication)
+        {
+            return false;
+        }
+
+        public void ResetCommunication()
+        {
         }
     }
 }

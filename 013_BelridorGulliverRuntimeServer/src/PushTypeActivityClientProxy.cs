@@ -9,13 +9,10 @@ using System;
 using System.Net.Sockets;
 using System.Threading;
 using Belridor.Gulliver.Infrastructure.ClientServerFramework;
-using Belridor.Gulliver.Infrastructure.DataAccess;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.SharedData;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ThreadFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure;
 using Microsoft.Extensions.Logging;
@@ -111,7 +108,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 // Reported as FATAL rather than rethrown, since System.Timers.Timer would
                 // otherwise swallow an exception escaping the handler.
                 ExceptionProcessor.ProcessException(
-                    exception, ExceptionSeverity.FATAL);
+                    exception, ExceptionSeverity.Fatal);
             }
         }
         #endregion

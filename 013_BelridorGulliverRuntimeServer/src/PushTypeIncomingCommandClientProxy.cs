@@ -13,7 +13,6 @@ using System.Timers;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.ClientServerFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.IO;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Timer = System.Timers.Timer;
 

@@ -28,6 +28,8 @@ namespace Belridor.Gulliver.RuntimeServer
     [SuppressMessage("Microsoft.Performance", "CA1814:PreferJaggedArraysOverMultidimensional", MessageId = "Body", Justification = "")]
     public class PushTypeMonitorClientProxy : PullTypeMonitorClientProxy
     {
+        private static ILogger<PushTypeMonitorClientProxy> Log => BelridorLogging<PushTypeMonitorClientProxy>.Log;
+
         #region "Private Event Handlers"
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace Belridor.Gulliver.RuntimeServer
             // absent from the table maps to Undefined.
             if (!GulliverConfiguration.Instance.RoomAutomationStates.TryGetValue(roomAutomationState, out state))
             {
-                state = RoomAutomationStateEnum.Undefined;
+                state = RoomAutomationStateEnum.Unknown;
             }
             return (state);
         }

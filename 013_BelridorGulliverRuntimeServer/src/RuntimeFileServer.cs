@@ -22,6 +22,8 @@ namespace Belridor.Gulliver.RuntimeServer
     [BelridorLogging]
     public abstract class RuntimeFileServer : MarshalByRefObject, IFileServer
     {
+        private static ILogger<RuntimeFileServer> Log => BelridorLogging<RuntimeFileServer>.Log;
+
         #region Instance Variables
         /// <summary>
         /// Destination of every upload; it is opened with FileMode.Create, so each publish replaces
@@ -51,11 +53,11 @@ namespace Belridor.Gulliver.RuntimeServer
         {
             switch (fileType)
             {
-                case FileType.DatabaseFile:
+                case FileType.Database:
                     return DatabaseFileServer.Instance;
-                case FileType.FloorplanBuilderFile:
+                case FileType.FloorplanBuilder:
                     return FloorplanBuilderFileServer.Instance;
-                case FileType.FloorplanFile:
+                case FileType.FloorplanImages:
                     return FloorplanFileServer.Instance;
                 default:
                     return null;
@@ -185,7 +187,7 @@ namespace Belridor.Gulliver.RuntimeServer
         /// </summary>
         protected virtual FilePublishResult AfterPutFile(FileStream stream)
         {
-            return FilePublishResult.SuccessfullyCompleted;
+            return FilePublishResult.PublishSucceded;
         }
 
         /// <summary>

@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.RuntimeServer
         /// Read and changed only through the ServerStatus property, under readerWriterLock, apart
         /// from the copy made in the constructor.
         /// </summary>
-        private ServerStatus serverStatus = ServerStatus.Idle;
+        private ServerStatus serverStatus = ServerStatus.NoClientsConnected;
 
         /// <summary>
         /// Static, so the background IP check starts at most once until Reset clears the flag.
@@ -136,7 +136,7 @@ namespace Belridor.Gulliver.RuntimeServer
         #region Properties
 
 
-        public static IServiceLocator Instance
+        public static ServiceLocator Instance
         {
             get
             {
@@ -482,7 +482,7 @@ namespace Belridor.Gulliver.RuntimeServer
                     Log.LogInformation("Key not found in Connect method : {Timestamp} thread id : {ThreadId}", DateTime.Now.ToString(), Thread.CurrentThread.ManagedThreadId);
               
                     // While the server is Busy new clients are refused, and the caller gets false.
-                    if (ServerStatus == ServerStatus.Busy)
+                    if (ServerStatus == ServerStatus.TransferInProgress)
                     {
                         Log.LogInformation("Transfer in progress in Connect method : {Timestamp} thread id : {ThreadId}", DateTime.Now.ToString(), Thread.CurrentThread.ManagedThreadId);
 
@@ -495,9 +495,9 @@ namespace Belridor.Gulliver.RuntimeServer
                         // Adding under locker keeps the client list unchanged while the first
                         // status values are sent to the new client.
                         monitorClients.Add(monitorClient.Identifier, monitorClient);
-                        monitorClient.NotifyStatus(ServerInfo.ChannelInformation, ServerStatusInfo.Instance.ChannelInformation);
-                        monitorClient.NotifyStatus(ServerInfo.EndPoints, ServerStatusInfo.Instance.EndPoints);
-                        monitorClient.NotifyStatus(ServerInfo.Database, ServerStatusInfo.Instance.DatabaseStatus);
+                        monitorClient.NotifyStatus(ServerInfo.RuntimeChannels, ServerStatusInfo.Instance.ChannelInformation);
+                        monitorClient.NotifyStatus(ServerInfo.Url, ServerStatusInfo.Instance.EndPoints);
+                        monitorClient.NotifyStatus(ServerInfo.RuntimeDatabaseStatus, ServerStatusInfo.Instance.DatabaseStatus);
                         status = true;
                     }
                 }
@@ -510,7 +510,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 MonitorClientLifeManager.Instance.AddMonitorClient(monitorClient);
                 // Done outside locker; when the status was not already Connected, every client,
                 // the new one included, is told of the change.
-                ServerStatus = ServerStatus.Connected;
+                ServerStatus = ServerStatus.ClientsConnected;
 
                 RaiseClientStatusActivity(RuntimeClientStatus.Connected, monitorClient.Identifier);
             }
@@ -539,7 +539,7 @@ namespace Belridor.Gulliver.RuntimeServer
                         // Removing the last client returns the server to Idle; the setter's
                         // NotifyAllClients takes locker again, which works because this thread
                         // already holds it.
-                        ServerStatus = ServerStatus.Idle;
+                        ServerStatus = ServerStatus.NoClientsConnected;
                     }
                 }
             }
@@ -563,7 +563,7 @@ namespace Belridor.Gulliver.RuntimeServer
                     // status alerts; all other clients always do.
                     if ((monitorClients[monitorObserverId].Identifier.CurrentApplication != ApplicationType.GulliverBackup) || (monitorClients[monitorObserverId].StatusAlertNeeded))
                     {
-                        ActivityValue activityValue = new ActivityValue(new ActivityIdentifier((uint)DefaultInstance.Runtime, ObjectType.Activity, ActivityType.MonitorClientStatusActivity));
+                        ActivityValue activityValue = new ActivityValue(new ActivityIdentifier((uint)DefaultInstance.Runtime, ObjectType.Activity, ActivityType.RuntimeClientStatus));
                         activityValue.AddParameters(ParameterTypeInActivityParametersDictionary.Description, new RuntimeClientInfo(status, monitorObserverId.Id, monitorObserverId.CurrentApplication));
                         RuntimeActivityServer.Notify(activityValue);
                     }

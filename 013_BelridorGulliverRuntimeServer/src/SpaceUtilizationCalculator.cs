@@ -216,7 +216,7 @@ namespace Belridor.Gulliver.RuntimeServer
                         {
                             switch ((ProcessorOccupancyStatus)occupancyStatus)
                             {
-                                case ProcessorOccupancyStatus.Vacant:
+                                case ProcessorOccupancyStatus.Unoccupied:
                                     result = 0;
                                     break;
                                 case ProcessorOccupancyStatus.Occupied:
@@ -378,7 +378,7 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 switch ((OccupancyStatus)occupancyStatus)
                 {
-                    case OccupancyStatus.Vacant:
+                    case OccupancyStatus.Unoccupied:
                         result = 0;
                         break;
                     case OccupancyStatus.Occupied:
@@ -417,7 +417,7 @@ namespace Belridor.Gulliver.RuntimeServer
             {
                 switch ((ProcessorOccupancyStatus)occupancyStatus)
                 {
-                    case ProcessorOccupancyStatus.Vacant:
+                    case ProcessorOccupancyStatus.Unoccupied:
                         result = 0;
                         break;
                     case ProcessorOccupancyStatus.Occupied:

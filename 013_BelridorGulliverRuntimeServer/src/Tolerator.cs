@@ -22,7 +22,7 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.CommunicationManager;
+using static Belridor.Gulliver.Infrastructure.CommunicationFramework.CommunicationManager;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Utilities;
@@ -939,7 +939,7 @@ namespace Belridor.Gulliver.RuntimeServer
         /// </summary>
         private void StartReceivingTelemetry()
         {
-            ServantFactory.Instance.AddOperationFactory(MessageType.Telemetry, (ushort)Telemetry.Operation.Run, instance);
+            ServantFactory.Instance.AddOperationFactory(MessageType.Telemetry, (ushort)Telemetry.Operation.Runtime, instance);
             ServantFactory.Instance.AddOperationFactory(MessageType.Telemetry, (ushort)Telemetry.Operation.Configuration, instance);
 
             isRegisteredToReceiveTelemetry = true;
@@ -947,7 +947,7 @@ namespace Belridor.Gulliver.RuntimeServer
 
         private void StopReceivingTelemetry()
         {
-            ServantFactory.Instance.RemoveOperationFactory(MessageType.Telemetry, (ushort)Telemetry.Operation.Run, instance);
+            ServantFactory.Instance.RemoveOperationFactory(MessageType.Telemetry, (ushort)Telemetry.Operation.Runtime, instance);
             ServantFactory.Instance.RemoveOperationFactory(MessageType.Telemetry, (ushort)Telemetry.Operation.Configuration, instance);
 
             isRegisteredToReceiveTelemetry = false;
@@ -977,7 +977,7 @@ namespace Belridor.Gulliver.RuntimeServer
 
             switch (header.OperationId)
             {
-                case (ushort)Telemetry.Operation.Run:
+                case (ushort)Telemetry.Operation.Runtime:
                     telemetry = new RuntimeTelemetry();
                     telemetry = (RuntimeTelemetry)telemetry.Execute(header, reader);
                     break;

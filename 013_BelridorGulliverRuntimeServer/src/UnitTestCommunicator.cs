@@ -22,8 +22,8 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Rules;
 using Belridor.DeviceIP;
+using CommunicationManager = Belridor.Gulliver.Infrastructure.CommunicationFramework.CommunicationManager;
 
 
 namespace Belridor.Gulliver.RuntimeServer

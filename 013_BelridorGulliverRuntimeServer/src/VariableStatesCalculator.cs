@@ -10,7 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.MonitorValueHistoryFramework;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.RuntimeServer;
 

@@ -8,21 +8,22 @@
  * empty list). A single lazily created instance registers the protocol validators once.
  */
 using Belridor.DeviceIP;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.ClientServerFramework;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Message;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Network;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.NetworkFramework;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.ClientServerFramework;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Message;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Network;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.NetworkFramework;
+using CommunicationManager = Belridor.DeviceIP.CommunicationManager;
 using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 
-namespace Belridor.Torlanor.RuntimeServerProxy
+namespace Belridor.Gulliver.RuntimeServerProxy
 {
 	public class DeviceIPServer : IDeviceIPServer
 	{
@@ -43,7 +44,7 @@ namespace Belridor.Torlanor.RuntimeServerProxy
 		private DeviceIPServer()
 		{
 			// Runs only once per process, because Instance creates exactly one object.
-			BelridorProtocolExtensions.RegisterValidator(BelridorProtocol.DIPFirmwareUpdate, NetworkMessage.DoWeHaveFullIPLMessage);
+			BelridorProtocolExtensions.RegisterValidator(BelridorProtocol.IPL, NetworkMessage.DoWeHaveFullIPLMessage);
 			BelridorProtocolExtensions.RegisterValidator(BelridorProtocol.DeviceIP, CommunicationManager.ParseResponseMessage);
 		}
 
@@ -109,7 +110,7 @@ namespace Belridor.Torlanor.RuntimeServerProxy
 				ITcpReceiver currReceiver = TCPClientManager.Instance.GetTCPReceiver(remoteEndPoint, systemId);
 				// Disposing the handle calls ResetDeviceIpMessageQueue with this receiver, so the
 				// handler is removed and the queue cleared even when the update throws.
-				using (DisposableHandle<ITcpReceiver> receiverRegistration = DisposableHandle.Create(ResetDeviceIpMessageQueue, currReceiver))
+				using (DisposableHandle receiverRegistration = DisposableHandle.Create(ResetDeviceIpMessageQueue, currReceiver))
 				{
 
 					// The handler must be in place before the request is sent, or the DeviceIP
@@ -173,7 +174,7 @@ namespace Belridor.Torlanor.RuntimeServerProxy
 			try
 			{
 				ITcpReceiver currReceiver = TCPClientManager.Instance.GetTCPReceiver(remoteEndPoint, systemId);
-				using (DisposableHandle<ITcpReceiver> receiverRegistration = DisposableHandle.Create(ResetDeviceIpMessageQueue, currReceiver))
+				using (DisposableHandle receiverRegistration = DisposableHandle.Create(ResetDeviceIpMessageQueue, currReceiver))
 				{
 					currReceiver.AddHandler(BelridorProtocol.DeviceIP, DeviceIpMessageReadQueue as IByteArraySystemMessageHandler);
 					response = CommunicationManager.Discover(TCPClientManager.Instance.GetTCPSender(new IPEndPoint(tcpAddress, tcpPort), (uint)systemId), DeviceIpMessageReadQueue);

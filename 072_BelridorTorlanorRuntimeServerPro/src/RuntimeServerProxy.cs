@@ -4,19 +4,19 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Net.Sockets;
 using System.Reflection;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.ClientServerFramework;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.ProcessorInformation;
-using Belridor.Torlanor.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Torlanor.RuntimeServer;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.ClientServerFramework;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.ProcessorInformation;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
+using Belridor.Gulliver.RuntimeServer;
 using Microsoft.Extensions.Logging;
 
-namespace Belridor.Torlanor.RuntimeServerProxy
+namespace Belridor.Gulliver.RuntimeServerProxy
 {
 	/// <summary>
 	/// Class RuntimeServerProxy
@@ -156,8 +156,8 @@ namespace Belridor.Torlanor.RuntimeServerProxy
 		{
 			get
 			{
-				var serverStatusValue = ServerStatus.Available;
-				// When the application's mode equals the enum's default value, Available is
+				var serverStatusValue = ServerStatus.Operational;
+				// When the application's mode equals the enum's default value, Operational is
 				// reported without touching the server; otherwise the read goes through
 				// ServiceLocator and may connect or throw.
 				if (TorlanorConfiguration.Instance.CurrentApplicationId.GetRuntimeServerMode() != default(RuntimeServerMode))
@@ -197,9 +197,9 @@ namespace Belridor.Torlanor.RuntimeServerProxy
 
 				// Only SameHost yields a locator (the in-process singleton); Remote and any other
 				// mode leave it null, which skips the checks and connection below.
-				if (applicationId.GetRuntimeServerMode() == RuntimeServerMode.SameHost)
+				if (applicationId.GetRuntimeServerMode() == RuntimeServerMode.Local)
 				{
-					newServiceLocatorRef = Belridor.Torlanor.RuntimeServer.ServiceLocator.Instance;
+					newServiceLocatorRef = Belridor.Gulliver.RuntimeServer.ServiceLocator.Instance;
 				}
 				else if (applicationId.GetRuntimeServerMode() == RuntimeServerMode.Remote)
 				{
@@ -258,7 +258,7 @@ namespace Belridor.Torlanor.RuntimeServerProxy
 			{
 				serviceLocator = null;
 				Log.LogError(ex, "NoIPAddressWithProcessorsFoundException Occurred");
-				ex.Severity = ExceptionSeverity.Failure;
+				ex.Severity = ExceptionSeverity.Error;
 				throw ex;
 			}
 			catch (ArgumentException)

@@ -981,9 +981,10 @@ namespace RuntimeServer.SwitchLegControllerPowerLevelCalculator
 
 namespace RuntimeServer.Database
 {
-    using Belridor.Torlanor.Infrastructure.ClientServerFramework;
-    using Belridor.Torlanor.Infrastructure.Configuration;
-    using Belridor.Torlanor.Infrastructure.DatabaseFramework;
+    using Belridor.Gulliver.Infrastructure.ClientServerFramework;
+    using Belridor.Gulliver.Infrastructure.Configuration;
+    using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+    using Belridor.PCDesigner.DatabaseAccessServices;
     using System;
     using System.IO;
 
@@ -1098,15 +1099,15 @@ namespace RuntimeServer.Database
 
 namespace RuntimeServer.Database.SQLServer
 {
-    using Belridor.Torlanor.CoreInfrastructure;
-    using Belridor.Torlanor.CoreInfrastructure.Logging;
-    using Belridor.Torlanor.Infrastructure;
-    using Belridor.Torlanor.Infrastructure.ClientServerFramework;
-    using Belridor.Torlanor.Infrastructure.Configuration;
-    using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-    using Belridor.Torlanor.Infrastructure.DatabaseFramework.SQLServer;
-    using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-    using Belridor.Torlanor.Infrastructure.I18N;
+    using Belridor.Gulliver.CoreInfrastructure;
+    using Belridor.Gulliver.CoreInfrastructure.Logging;
+    using Belridor.Gulliver.Infrastructure;
+    using Belridor.Gulliver.Infrastructure.ClientServerFramework;
+    using Belridor.Gulliver.Infrastructure.Configuration;
+    using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+    using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer;
+    using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+    using Belridor.Gulliver.Infrastructure.I18N;
     using Microsoft.Data.SqlClient;
     using Microsoft.Extensions.Logging;
     using System;
@@ -1144,12 +1145,12 @@ namespace RuntimeServer.Database.SQLServer
             {
                 if (SQLServerEnquirer.IsDatabasePresent(GetDBConnectionStringWithoutDBName(connectionString), dBName))
                 {
-                    ServerStatusInfo.Instance.DatabaseStatus = RuntimeDatabaseStatus.Available;
+                    ServerStatusInfo.Instance.DatabaseStatus = RuntimeDatabaseStatus.PublishedAndCompatible;
                     return true;
                 }
                 else
                 {
-                    ServerStatusInfo.Instance.DatabaseStatus = RuntimeDatabaseStatus.NotAvailable;
+                    ServerStatusInfo.Instance.DatabaseStatus = RuntimeDatabaseStatus.NotPublished;
                     return false;
                 }
             }
@@ -1287,7 +1288,7 @@ namespace RuntimeServer.Database.SQLServer
             // it was.
             if (!File.Exists(this.FilePath))
             {
-                return FilePublishResult.CorruptFile;
+                return FilePublishResult.InvalidFile;
             }
 
             // The restore reads from BackUpFilePath, so the project file is copied there,
@@ -1348,7 +1349,7 @@ namespace RuntimeServer.Database.SQLServer
 
             string error = string.Empty;
 
-            FilePublishResult retVal = FilePublishResult.UnknownError;
+            FilePublishResult retVal = FilePublishResult.Unknown;
             // RestoreDatabase reports failure through its return value and fills error with the
             // reason. Failure is mapped to FileWriteError instead of an exception.
             if (SQLServerAdministrator.RestoreDatabase(projectConnString,
@@ -1358,19 +1359,19 @@ namespace RuntimeServer.Database.SQLServer
                                                        logFileFullyQualifiedName,
                                                        false,
                                                        true,
-                                                       ref error))
+                                                       out error))
             {
                 SQLServerExecute.ExecuteNonQuery(
                     GetDBConnectionStringWithoutDBName(TorlanorConfiguration.Instance.ActualRuntimeProjectConnectionString),
                     dataBaseName, string.Empty);
-                retVal = FilePublishResult.Success;
+                retVal = FilePublishResult.PublishSucceded;
             }
             else
             {
                 // The error text is logged as a structured value rather than as the message
                 // template.
                 Log.LogError("{ErrorMessage}", error);
-                retVal = FilePublishResult.FileWriteError;
+                retVal = FilePublishResult.PublishFailed;
             }
 
             // Delete the project backup db
@@ -1458,13 +1459,13 @@ namespace RuntimeServer.Database.SQLServer
     }
 }
 
-namespace Belridor.Torlanor.RuntimeServer
+namespace Belridor.Gulliver.RuntimeServer
 {
-    using Belridor.Torlanor.Infrastructure;
-    using Belridor.Torlanor.Infrastructure.ClientServerFramework;
-    using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-    using Belridor.Torlanor.Infrastructure.I18N;
-    using Belridor.Torlanor.Infrastructure.RuntimeDomainObjectFramework;
+    using Belridor.Gulliver.Infrastructure;
+    using Belridor.Gulliver.Infrastructure.ClientServerFramework;
+    using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+    using Belridor.Gulliver.Infrastructure.I18N;
+    using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
     using System;
     using System.Collections.Generic;
 

@@ -15,30 +15,25 @@ using System.Collections.ObjectModel;
 using System.Net;
 using System.Threading;
 
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.ClientServerFramework;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Action;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Network;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Proxy;
-using Belridor.Torlanor.Infrastructure.DeviceCommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler;
-using DomainObjectQueryingFramework =
-    Belridor.Torlanor.Infrastructure.DomainObjectFramework.Querying;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Multicore;
-using Belridor.Torlanor.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.Session;
-using Belridor.Torlanor.CoreInfrastructure.Exceptions;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.ClientServerFramework;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Network;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Proxy;
+using Belridor.Gulliver.Infrastructure.DeviceCommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 
-using Belridor.Torlanor.CoreInfrastructure.Logging;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
-using CommunicationManager = Belridor.Torlanor.Infrastructure.CommunicationFramework.CommunicationManager;
-using CoreLoggingAttribute = Belridor.Torlanor.CoreInfrastructure.Logging.BelridorLoggingAttribute;
+using CommunicationManager = Belridor.Gulliver.Infrastructure.CommunicationFramework.CommunicationManager;
+using CoreLoggingAttribute = Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLoggingAttribute;
 
-namespace Belridor.Torlanor.RuntimeServer
+namespace Belridor.Gulliver.RuntimeServer
 {
     #region CommunicationEntity
     /// <summary>
@@ -119,7 +114,7 @@ namespace Belridor.Torlanor.RuntimeServer
             {
                 foreach (byte processorId in CommunicationManager.Instance.Topology.GetAllProcessorIds(systemId))
                 {
-                    Singleton<MonitorCache>.Instance.UpdateProcessorState(processorId, systemId, DeviceResponseStateEnum.NoResponse);
+                    Singleton<MonitorCache>.Instance.UpdateProcessorState(processorId, systemId, DeviceResponseStateEnum.NotResponding);
                 }
             }
             // After the per-processor cache updates, the topology's own responding flags are
@@ -264,7 +259,7 @@ namespace Belridor.Torlanor.RuntimeServer
             uint uniqueKey = response.Key;
             if (ProcessorToSystemMap.Instance.IsNonDatabaseMode)
             {
-                if (command is ProcessorProtocolActions.CommandType.PingCommand)
+                if (command is Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.PingCommand)
                 {
                     ProcessorFirmwareInfo info = response.Value as ProcessorFirmwareInfo;
                     if (info != null && info.DeviceInfoForFirmwareUpdate != null && info.DeviceInfoForFirmwareUpdate.DeviceTypeSerailNumber != null)
@@ -315,7 +310,7 @@ namespace Belridor.Torlanor.RuntimeServer
                 ServantFactory.Instance.AddNonOperationFactory(CommunicationManager.MessageType.MulticastStateAck, DeviceStateUpdater.Instance);
                 ServantFactory.Instance.AddNonOperationFactory(CommunicationManager.MessageType.MulticastStateRequest, DeviceStateUpdater.Instance);
                 ServantFactory.Instance.AddNonOperationFactory(CommunicationManager.MessageType.ActiveStateRequest, DeviceStateUpdater.Instance);
-                CommunicationManager.Instance.Reactor = Belridor.Torlanor.Infrastructure.CommunicationFramework.Reactor.ReactorManager.Instance;
+                CommunicationManager.Instance.Reactor = Belridor.Gulliver.Infrastructure.CommunicationFramework.Reactor.ReactorManager.Instance;
             }
             catch (DisconnectionException)                    
             {
@@ -458,7 +453,7 @@ namespace Belridor.Torlanor.RuntimeServer
                         {
                             foreach (byte processorId in failedProcessors[systemId])
                             {
-                                Singleton<MonitorCache>.Instance.UpdateProcessorState(processorId, systemId, DeviceResponseStateEnum.NoResponse);
+                                Singleton<MonitorCache>.Instance.UpdateProcessorState(processorId, systemId, DeviceResponseStateEnum.NotResponding);
                                 CommunicationManager.Instance.Topology.SetProcessorAsNotResponding(processorId, systemId);
                             }
                         }
@@ -486,7 +481,7 @@ namespace Belridor.Torlanor.RuntimeServer
                         {
                             foreach (byte processorId in failedProcessors[systemId])
                             {
-                                Singleton<MonitorCache>.Instance.UpdateProcessorState(processorId, systemId, DeviceResponseStateEnum.NoResponse);
+                                Singleton<MonitorCache>.Instance.UpdateProcessorState(processorId, systemId, DeviceResponseStateEnum.NotResponding);
                                 CommunicationManager.Instance.Topology.SetProcessorAsNotResponding(processorId, systemId);
                             }
                         }

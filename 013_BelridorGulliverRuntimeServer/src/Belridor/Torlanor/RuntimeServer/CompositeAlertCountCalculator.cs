@@ -6,16 +6,16 @@
  * field, cleared at the start of each calculation, so the caller receives the same list object
  * that the next call empties.
  */
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.Infrastructure.RuntimeDomainObjectFramework;
-using I18N = Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 using Belridor.Services.Protocol.ProtocolDataContract.AlertResourceRepresentation;
 
-namespace Belridor.Torlanor.RuntimeServer
+namespace Belridor.Gulliver.RuntimeServer
 {
     /// <summary>
     /// Strategy class for calculating the alert count by traversing leaf count(s) for the monitor identifier
@@ -26,7 +26,7 @@ namespace Belridor.Torlanor.RuntimeServer
         /// <summary>
         /// Used only to build the localized message for the unsupported CalculateValue.
         /// </summary>
-        I18N.IBelridorI18NReaderInstance stringManager = Belridor.Torlanor.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance();
+        I18N.IBelridorI18NReaderInstance stringManager = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance();
 
         /// <summary>
         /// Calculates the active alert counts of all child monitor identifiers passed.
@@ -53,7 +53,7 @@ namespace Belridor.Torlanor.RuntimeServer
         {
             // The message is the localized not-implemented text, filled with the class and method
             // names.
-            throw new Exception(stringManager.GetExceptionString(Belridor.Torlanor.Infrastructure.I18N.I18NStringKey.NotImplementedSpecificFunctionInfo, "AlertCountCalculator", "CalculateValue"));
+            throw new Exception(stringManager.GetExceptionString(Belridor.Gulliver.Infrastructure.I18N.I18NStringKey.NotImplementedSpecificFunctionInfo, "AlertCountCalculator", "CalculateValue"));
         }
         #endregion
         

@@ -1,11 +1,11 @@
 /*
  * Decides whether a composite area is on from the level last cached for it in MonitorCache.
  */
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.Infrastructure.RuntimeDomainObjectFramework;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using System;
 
-namespace Belridor.Torlanor.RuntimeServer
+namespace Belridor.Gulliver.RuntimeServer
 {
     /// <summary>
     /// Strategy class for calculating the Composite Monitor Identifier's area value parameter value.
