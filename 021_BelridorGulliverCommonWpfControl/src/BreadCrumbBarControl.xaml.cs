@@ -18,6 +18,7 @@ using Belridor.Gulliver.Infrastructure.StringResourceManager;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.ModelViews;
+using Belridor.Gulliver.QuantumResi.Common;
 
 namespace Belridor.Gulliver.CommonWpfControls
 {

@@ -409,18 +409,18 @@ public class GUIWebView : IWebView, IDisposable
     private void ConfigureEventSubscriptions()
     {
         EventMessenger.SubscribeToUICommunicationEvent<UICommunicationEvent>(
-            subscriber: this,
-            eventRaisedHandler: OnApplicationClosed,
+            recipient: this,
+            action: OnApplicationClosed,
             UICommunicationType.ApplicationClosed);
 
         EventMessenger.SubscribeToUICommunicationEvent<UICommunicationEvent>(
-            subscriber: this,
-            eventRaisedHandler: OnWebviewThemeChange,
+            recipient: this,
+            action: OnWebviewThemeChange,
             UICommunicationType.WebviewThemeChange);
 
         EventMessenger.SubscribeToUICommunicationEvent<UICommunicationEvent>(
-           subscriber: this,
-           eventRaisedHandler: OnUserLogout,
+           recipient: this,
+           action: OnUserLogout,
            UICommunicationType.Logout);
     }
 

@@ -6,6 +6,8 @@ namespace Belridor.Gulliver.TelsaTra
     public enum FileUploadStatus
     {
         NoFile,
-        FileUploaded
+        FileUploaded,
+        // A version row that 056 writes into a local package before its file is uploaded.
+        InProgress
     }
 }

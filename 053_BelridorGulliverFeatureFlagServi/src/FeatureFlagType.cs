@@ -2575,5 +2575,14 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    PartialFileUpload
+    PartialFileUpload,
+
+    /// <summary>
+    /// Whether 021's SearchableTextBox scrolls its result list back to the first result after each search.
+    /// Written for 021, which names it; like the neighbouring product flags it starts false.
+    /// </summary>
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    UI_ADAPTATION_QSYS_LZC
 }

@@ -440,4 +440,5 @@ public class FlagsContainer : IRoxContainer
     public RoxString FTR_LCS_LSAC_PWA_FIRMWARE_UPGRADE { get; private set; } = null!;
     public RoxString FTR_LCSNG_BACKEND_LSAC_LIVESERVER_COMM { get; private set; } = null!;
     public RoxString PartialFileUpload { get; private set; } = null!;
+    public RoxString UI_ADAPTATION_QSYS_LZC { get; private set; } = null!;
 }

@@ -9,7 +9,6 @@
  */
 using Autofac;
 using Belridor.Gulliver.ConnectSyncService.DI;
-using Belridor.Gulliver.ConnectSyncService.Service;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
@@ -25,7 +24,6 @@ using System.IO;
 using System.Linq;
 using System;
 using Belridor.Gulliver.ConnectSyncService.Infrastructure.CachingFramework;
-using Belridor.Gulliver.CoreInfrastructure.Cache;
 
 namespace Belridor.Gulliver.ConnectSyncService
 {
@@ -38,6 +36,7 @@ namespace Belridor.Gulliver.ConnectSyncService
         /// Resolved from BelridorLogging on every access rather than stored in a field.
         /// </summary>
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #endregion properties
 
         #region Public Methods
@@ -139,7 +138,7 @@ namespace Belridor.Gulliver.ConnectSyncService
         /// Reads one row of T from the package database by matching columnIdName against id.
         /// Returns null when the database file is absent or no row matches.
         /// </summary>
-        public static T? GetEntityFromPackage<T>(string packagePath, Guid id, string columnIdName) where T : class
+        public static T? GetEntityFromPackage<T>(string packagePath, Guid id, string columnIdName = "Id") where T : class
         {
             T? result = null;
             string dtoType = typeof(T).Name;

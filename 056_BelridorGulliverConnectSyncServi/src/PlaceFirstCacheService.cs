@@ -13,7 +13,6 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
-using Belridor.Gulliver.PlaceFirst.Schema;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using System;

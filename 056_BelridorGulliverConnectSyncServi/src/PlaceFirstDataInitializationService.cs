@@ -12,6 +12,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
@@ -24,6 +25,8 @@ namespace Belridor.Gulliver.ConnectSyncService
     [BelridorLogging]
     public static class PlaceFirstDataInitializationService
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         //This service is specifically made for Save request type
         static readonly RequestGroupService groupServiceForUpload = RequestGroupService.GetInstance("Save");
 

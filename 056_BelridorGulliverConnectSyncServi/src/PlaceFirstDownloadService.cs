@@ -26,6 +26,7 @@ namespace Belridor.Gulliver.ConnectSyncService
     public static partial class PlaceFirstDownloadService
     {
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Handle to the "Save" request group, through which queued save requests are looked up by
         /// GUI GUID; this file only reads from it.
@@ -306,7 +307,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                     Log.LogInformation("Downloading file from {ArtifactBlobReference}", artifactDto.ArtifactBlobReference);
 
                     errorInformation.Operation = Operation.ArtifactDownload;
-                    await fileDownloadService.DownloadFileAsyncWithRetries(artifactDto.ArtifactBlobReference, downloadedFilePath);
+                    await fileDownloadService.DownloadFileAsyncWithRetries(artifactDto.ArtifactBlobReference, downloadedFilePath, CancellationToken.None);
                     Log.LogInformation("File has been downloaded successfully at {DownloadedFilePath}", downloadedFilePath);
                 }
 

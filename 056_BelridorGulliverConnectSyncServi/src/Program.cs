@@ -26,6 +26,7 @@ namespace Belridor.Gulliver.ConnectSyncService
         /// </summary>
         public static readonly AutoResetEvent ServiceHostCloseEvent = new(false);
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         static void Main(string[] args)
         {
             try
@@ -63,7 +64,8 @@ namespace Belridor.Gulliver.ConnectSyncService
                 // The named semaphore is shared across processes and created with count 0 and
                 // maximum 1; the first instance releases it to 1 and never waits on it, so a later
                 // instance's Release would exceed the maximum and throw SemaphoreFullException.
-                Semaphore semaphore = new(0, 1, "Gulliver.ConnectSyncService");
+                // Named semaphores exist only on Windows; elsewhere it is unnamed and guards nothing.
+                Semaphore semaphore = new(0, 1, OperatingSystem.IsWindows() ? "Gulliver.ConnectSyncService" : null);
 
                 // Releasing the semaphore after creation done if it is not already signaled (i.e. already created once and not yet released. Thus throws an error on creation)
                 semaphore.Release();

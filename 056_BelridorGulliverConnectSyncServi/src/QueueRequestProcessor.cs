@@ -15,6 +15,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
 using Newtonsoft.Json;
@@ -27,6 +28,8 @@ namespace Belridor.Gulliver.ConnectSyncService
     [BelridorLogging]
     public class QueueRequestProcessor : IQueueRequestProcessor
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         /// <summary>
         /// Used in every log line and passed to OnCleanup, so cleanup knows which queue it is
         /// working for.

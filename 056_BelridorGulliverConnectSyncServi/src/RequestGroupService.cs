@@ -12,7 +12,6 @@ using Belridor.Gulliver.ConnectSyncService.DI;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.DataAccess;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using System.Collections.Concurrent;

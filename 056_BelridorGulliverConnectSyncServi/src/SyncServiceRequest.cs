@@ -21,7 +21,7 @@ namespace Belridor.Gulliver.ConnectSyncService
         public RequestStatus RequestStatus { get; set; }
 
         // Function to be called when processing the item in queue
-        public Func<SyncServiceRequest, (PlaceFirstMessageDto, ProcessingResult)> OnProcessing { get; set; }
+        public Func<SyncServiceRequest, (PlaceFirstMessageDto responseDto, ProcessingResult result)> OnProcessing { get; set; }
 
         // Function to be called when cleaning the item in queue
         public Action<string, PlaceFirstMessageDto> OnCleanup { get; set; }

@@ -33,6 +33,8 @@ namespace Belridor.Gulliver.ConnectSyncService
     [BelridorLoggingAttribute]
     public static class TemplateDownloadService
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         /// <summary>
         /// Holds the path and version id of the last completed non-local download for each template
         /// id. A DownloadStatus of Completed is what makes DownloadTemplate try to reuse the file

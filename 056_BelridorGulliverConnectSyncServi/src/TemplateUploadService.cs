@@ -234,12 +234,12 @@ namespace Belridor.Gulliver.ConnectSyncService
                         var updateQuery = SqlQueryGenerator.PrepareUpdateQuery(typeof(TemplatedArtifactDto), nameof(TemplatedArtifactDto.Id));
                         var addtionalArtifactTags = new Dictionary<string, string>();
                         ArtifactDataPreparationService.FillArtifactTags(addtionalArtifactTags, saveTemplateRequestDto.SaveMetadata);
-                        // The new version row is written with FileUploadStatus Completed, the
+                        // The new version row is written with FileUploadStatus FileUploaded, the
                         // save's tags and UTC timestamps before any upload has happened.
                         var artifactVersionToInsert = new TemplateArtifactVersionResponseDto
                         {
                             Id = newVersionId,
-                            FileUploadStatus = FileUploadStatus.Completed,
+                            FileUploadStatus = FileUploadStatus.FileUploaded,
                             Tags = addtionalArtifactTags,
                             CreatedBy = string.Concat("api/users/", UserManager.Instance.GetCurrentUser().UserGuid),
                             CreatedDate = DateTime.UtcNow, ModifiedDate = DateTime.UtcNow
@@ -334,7 +334,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                     if (!isCachingEnabled)
                     {
                         var zipService = Singleton<ZipServiceProvider>.Instance.GetZipProvider();
-                        zipService.Zip(unZippedPackagePath, saveTemplateRequestDto.PackagePath, zipOutOfOurFileBundlesVersion: true);
+                        zipService.Zip(unZippedPackagePath, saveTemplateRequestDto.PackagePath, overwriteExistingFile: true);
                         zipService.CleanDirectory(unZippedPackagePath, "LocalMode | Upload Template | Deleting after updating version");
                     }
                 }
@@ -377,7 +377,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                 var artifactVersionToInsert = new TemplateArtifactVersionResponseDto
                 {
                     Id = saveTemplateRequestDto.VersionId,
-                    FileUploadStatus = FileUploadStatus.Completed,
+                    FileUploadStatus = FileUploadStatus.FileUploaded,
                     Tags = addtionalArtifactTags,
                     CreatedBy = string.Concat("api/users/", UserManager.Instance.GetCurrentUser().UserGuid),
                     CreatedDate = DateTime.UtcNow,
@@ -591,5 +591,6 @@ namespace Belridor.Gulliver.ConnectSyncService
         /// same logger.
         /// </summary>
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
     }
 }

@@ -26,6 +26,8 @@ public static partial class TemplatedProjectCommonService
 
     private static ILogger Log => BelridorLogging<LogT>.Log;
 
+    private class LogT { }
+
     public static async Task<TemplatedSystemDTO> GetTemplatedSystemFromCloudAsync(Guid systemId,
         CancellationToken cancellationToken)
     {
@@ -127,7 +129,7 @@ public static partial class TemplatedProjectCommonService
         TemplateArtifactVersionResponseDto versionResponseDto = GetVersion(placeId, artifactParentId, templatedArtifactId, versionId, artifactParent, CancellationToken.None);
         if (versionResponseDto != null)
         {
-            if (versionResponseDto.FileUploadStatus == FileUploadStatus.Pending)
+            if (versionResponseDto.FileUploadStatus == FileUploadStatus.NoFile)
             {
                 ITemplatedArtifactVersionApiService templatedArtifactVersionApiService = TelsaTraContainer.GetTemplatedArtifactVersionAPIService();
                 var retryCount = 3;
@@ -145,7 +147,7 @@ public static partial class TemplatedProjectCommonService
             }
             else
             {
-                // Any status other than Pending is taken as already uploaded, so the caller is
+                // Any status other than NoFile is taken as already uploaded, so the caller is
                 // told to skip this upload.
                 Log.LogError("Upload Template/Upload Templated System | Error occurred while uploading Templated Artifact {TemplatedArtifactId} - Version ID already exists and file is also uploaded. Skipping this upload.", templatedArtifactId);
                 isUploaded = true;

@@ -27,6 +27,7 @@ namespace Belridor.Gulliver.ConnectSyncService;
 public static partial class TemplatedSystemDownloadService
 {
     private static ILogger Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
 
     /// <summary>
     /// Fetches and downloads the templated system

@@ -162,7 +162,7 @@ public static partial class TemplatedSystemUploadService
 
     // The artifact id is read again here because TryCreateTemplatedSystemArtifactVersionAsync may
     // have changed VersionId, but it never changes the artifact id.
-    var cloudTemplatedArtifactId = savedRequestDto.TemplatedSystemCloudInfo.TemplatedArtifactId.StripDelimiters();
+    var cloudTemplatedArtifactId = PlaceFirstUtilities.StripDelimiters(savedRequestDto.TemplatedSystemCloudInfo.TemplatedArtifactId);
     PlaceFirstCommonUploadService.PerformPostUploadOperations(syncServiceMessageData, errorInformation, isArtifactUploadSuccess, cloudTemplatedArtifactId);
     return (null, null);
   }
@@ -655,7 +655,7 @@ public static partial class TemplatedSystemUploadService
             Id = saveTemplatedSystemRequestDto.VersionId,
             FileUploadStatus = FileUploadStatus.InProgress,
             Tags = tags,
-            CreatedBy = "api/users/" + myBelridorService.UserManager.Instance.GetCurrentUser().UserGuid,
+            CreatedBy = "api/users/" + UserManager.Instance.GetCurrentUser().UserGuid,
             CreatedDate = DateTime.UtcNow,
             ModifiedDate = DateTime.UtcNow
           };
@@ -745,7 +745,7 @@ public static partial class TemplatedSystemUploadService
       Log.LogInformation("myRoomXC | Created templated System artifact version : {CreateTemplateArtifactVersionResponseDto}",
           createTemplateArtifactVersionResponseDto);
     }
-    catch (ServiceRequestFailureException ex) when (ex.FailureType == ServiceRequestFailureType.NotFound)
+    catch (ServiceRequestFailureException ex) when (ex.FailureType == ServiceRequestFailureType.ResourceNotFound)
     {
       var serviceException = CloudUtilities.GetCloudApiErrorCodeFromExceptionMessage(ex.Message);
       // A missing template version is rethrown so the request stays queued and fails as an
@@ -883,4 +883,5 @@ public static partial class TemplatedSystemUploadService
   /// All logging in this class goes through this property.
   /// </summary>
   private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+  private class LogT { }
 }

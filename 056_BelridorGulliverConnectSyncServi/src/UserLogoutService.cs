@@ -14,6 +14,7 @@ namespace Belridor.Gulliver.ConnectSyncService
     public static partial class UserLogoutService
     {
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// On user logout, will clear the following and gracefully stop the sync service
         /// - Current user user id

@@ -14,16 +14,13 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using DapperExtensions;
 using Belridor.Gulliver.CommonServices;
-using Belridor.Gulliver.ConnectSyncService.AdvancedSystemMigration;
 using Belridor.Gulliver.ConnectSyncService.DI;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Constants;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.Utilities.IFileSystem;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.TelsaTra.HttpClientHelper;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
 using Microsoft.Extensions.Logging;
@@ -57,7 +54,7 @@ namespace Belridor.Gulliver.ConnectSyncService
         /// </summary>
         public static string GetDownloadedFileGuiGuid(ArtifactDto artifactDto)
         {
-            return artifactDto.GetArtifactGuiGuid().StripDelimiters();
+            return PlaceFirstUtilities.StripDelimiters(artifactDto.GetArtifactGuiGuid());
         }
 
         /// <summary>
@@ -67,7 +64,7 @@ namespace Belridor.Gulliver.ConnectSyncService
         /// </summary>
         public static string GetDownloadedFilePath(ArtifactDto artifactDto, Guid artifactId, string timestamp)
         {
-            var guiGuid = artifactDto.GetArtifactGuiGuid().StripDelimiters();
+            var guiGuid = PlaceFirstUtilities.StripDelimiters(artifactDto.GetArtifactGuiGuid());
             if (string.IsNullOrWhiteSpace(guiGuid))
             {
                 guiGuid = PlaceFirst.PlaceFirstUtilities.StripDelimiters((Guid?)artifactId);
@@ -252,5 +249,7 @@ namespace Belridor.Gulliver.ConnectSyncService
         }
 
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+
+        private class LogT { }
     }
 }

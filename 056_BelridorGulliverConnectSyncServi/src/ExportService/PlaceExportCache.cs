@@ -266,7 +266,7 @@ public class PlaceExportCache: IPlaceExportCache
         catch (ServiceRequestFailureException ex)
         {
             // DTDT error code for no version found is 14.
-            if (ex.FailureType == ServiceRequestFailureType.ItemNotFound)
+            if (ex.FailureType == ServiceRequestFailureType.LatestArtifactVersionNotInCloud)
             {
                 // Cache empty, so it can be excluded.
                 artifactVersionCache[artifactId] = null;

@@ -28,6 +28,8 @@ namespace Belridor.Gulliver.ConnectSyncService.GuiCommunication
     [BelridorLogging]
     public static class MessageProcessingService
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         /// <summary>
         /// Reply sent for an unknown message type, an unparseable message, a handler that returns
         /// null, or an exception.

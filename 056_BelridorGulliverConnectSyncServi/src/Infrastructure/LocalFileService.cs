@@ -18,6 +18,8 @@ namespace Belridor.Gulliver.ConnectSyncService.Infrastructure
     [BelridorLogging]
     public class LocalFileService : ILocalFileService
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         /// <summary>
         /// Static, so one gate is shared by every instance; it guards only the folder check and
         /// creation, not the file writes.

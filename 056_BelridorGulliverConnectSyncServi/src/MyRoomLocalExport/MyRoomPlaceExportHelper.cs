@@ -12,6 +12,8 @@ namespace Belridor.Gulliver.ConnectSyncService.MyRoomLocalExport
     [BelridorLogging]
     public static class MyRoomPlaceExportHelper
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         /// <summary>
         /// Format template where {0} becomes dbName, so the embedded resource has to be named after
         /// the requested file; for example, dbName "X.db" looks up the resource ending in

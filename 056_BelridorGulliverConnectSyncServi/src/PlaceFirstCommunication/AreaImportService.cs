@@ -17,6 +17,8 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
     [BelridorLogging]
     public class AreaImportService : IAreaImportService
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         public PlaceFirstMessageDto GetAreaInfo(PlaceFirstMessageDto importAreaRequestDto)
         {
             PlaceFirstMessageDto result = null;

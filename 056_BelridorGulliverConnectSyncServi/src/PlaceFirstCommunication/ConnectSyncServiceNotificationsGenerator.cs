@@ -44,6 +44,8 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
 
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
 
+        private class LogT { }
+
         public static void WriteNotificationManifest(SyncServiceRequest syncServiceMessageData, ErrorInformation errorInformation)
         {
             try
@@ -96,7 +98,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
             }
         }
 
-        public static void FillErrorInformation(ErrorInformation errorInfo, Exception ex)
+        public static void FillErrorInformation(this ErrorInformation errorInfo, Exception ex)
         {
             // Local time in the shared timestamp format. CreateNotificationManifestDto parses it
             // back with ParseExact, so both places must use the same format.

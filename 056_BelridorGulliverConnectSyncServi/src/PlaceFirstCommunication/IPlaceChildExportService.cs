@@ -1,6 +1,7 @@
 /*
- * Contract for exporters of a place's child data: Export maps each id to whether only metadata or
- * metadata and data were exported.
+ * Contract for exporters of a place's child data: Export maps each id to its ExportResult (the
+ * class beside SyncServiceRequest); ExportedContent tells whether only metadata or metadata and
+ * data were exported.
  */
 using System;
 using System.Collections.Concurrent;
@@ -12,7 +13,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
         ConcurrentDictionary<Guid, ExportResult> Export(Guid placeId, string path);
     }
 
-    public enum ExportResult
+    public enum ExportedContent
     {
         MetadataOnly,
         MetadataAndData

@@ -21,7 +21,6 @@ using Belridor.Gulliver.ConnectSyncService.MyRoomLocalExport.Conversion;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.AlgoCore.Security.Sharing;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;

@@ -38,6 +38,8 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
 
     private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
 
+    private class LogT { }
+
     /// <summary>
     /// Starts processing the pending items of the "Save" request group.
     /// </summary>

@@ -24,6 +24,8 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication;
 [BelridorLogging]
 public static class PlaceFirstUploadService
 {
+    private class LogT { }
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
     /// <summary>
     /// Shared request-group service for the "Save" group; enqueueing, SkipUpload's queue-length
     /// check and cleanup's group-membership check all read this same instance.
@@ -111,7 +113,7 @@ public static class PlaceFirstUploadService
             }
             // Immediate and any unlisted action run the same full upload as DoUpload; only
             // Preserve skips the cloud.
-            var processing = saveArtifactRequestDto.Action switch
+            Func<SyncServiceRequest, CancellationToken, Task<(SaveArtifactStatusCode statusCode, ErrorInformation? errorInfo)>> processing = saveArtifactRequestDto.Action switch
             {
                 SaveArtifactRequestAction.DoUpload => DoUpload,
                 SaveArtifactRequestAction.Immediate => DoUpload,

@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
     [BelridorLogging]
     public class PlaceImportService : IPlaceImportService
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         public PlaceFirstMessageDto GetPlaceInfo(string packagePath, Guid placeId, string requestId)
         {
             PlaceFirstMessageDto result = null;

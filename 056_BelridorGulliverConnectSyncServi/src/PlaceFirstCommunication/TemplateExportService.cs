@@ -15,14 +15,11 @@ using Belridor.Gulliver.ConnectSyncService.ExportService;
 using Belridor.Gulliver.ConnectSyncService.Infrastructure.CachingFramework;
 using Belridor.Gulliver.ConnectSyncService.MyRoomLocalExport;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.PCD;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.TelsaTra.Communication;
 using Belridor.Gulliver.TelsaTra.Dto;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.PCDesigner.DatabaseAccessServices.ORMs;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Concurrent;
@@ -38,6 +35,8 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
     [BelridorLogging]
     public class TemplateExportService : IPlaceChildExportService
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         private IPlaceExportCache fi;
         /// <summary>
         /// TryCount is raised before it is compared, so a retryable failure is processed at most
@@ -223,7 +222,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
 
                 // Any existing row with this template Id is removed first, and the insert below
                 // runs only when this delete reports true.
-                var isDeleted = await sqliteDbAccessService.DeleteAsync<TemplateResponseDto>(nameof(ITemplateResponseDto.Id), templateResponseDTO.Id);
+                var isDeleted = await sqliteDbAccessService.DeleteAsync<TemplateResponseDto>(nameof(TemplateResponseDto.Id), templateResponseDTO.Id);
 
                 Log.LogInformation("Place Export | Template | {TemplateId} deleted from {CacheDbPath}", templateResponseDTO.Id, cacheDbPath);
 

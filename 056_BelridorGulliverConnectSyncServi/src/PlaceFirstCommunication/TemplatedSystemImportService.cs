@@ -17,6 +17,8 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
     [BelridorLogging]
     public class TemplatedSystemImportService : ITemplatedSystemImportService
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         public PlaceFirstMessageDto GetTemplatedSystemInfo(PlaceFirstMessageDto importDto)
         {
             PlaceFirstMessageDto result = null;

@@ -13,14 +13,12 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication;
-using Belridor.Gulliver.TelsaTra.HttpClientHelper;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
 using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
-using static Belridor.Gulliver.PlaceFirst.PlaceFirstNotificationsGenerator;
 using System.Net.Http;
 
 namespace Belridor.Gulliver.ConnectSyncService.TemplatedProject
@@ -245,5 +243,7 @@ namespace Belridor.Gulliver.ConnectSyncService.TemplatedProject
         }
 
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+
+        private class LogT { }
     }
 }

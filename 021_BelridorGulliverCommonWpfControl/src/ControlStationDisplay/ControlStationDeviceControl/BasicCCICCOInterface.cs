@@ -28,5 +28,15 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
         public BasicCCICCOInterface() : base(4.0, 3.00)
         {
         }
+
+        /// <summary>
+        /// Draws the device's opening (its OpeningType and class give the panel), shifted left by
+        /// the gangable width.
+        /// </summary>
+        public override void Draw(double gangableWidth)
+        {
+            this.gangableWidth = gangableWidth;
+            DrawOpening();
+        }
     }
 }

@@ -51,6 +51,36 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
         public abstract void Draw(double gangableWidth);
 
         /// <summary>
+        /// Builds a button for each position of the model whose logical type matches
+        /// buttonTypeToBuild; only the first ButtonInfo's positions may start drawn as clicked.
+        /// The buttons are built once: a later call (the gang is redrawn with a new gangable width)
+        /// moves each button's canvas to its left position less the device's gangable width.
+        /// </summary>
+        public override void BuildButtons(ModelInfo modelInfo, LogicalButtonTypes buttonTypeToBuild, bool drawFirstButtonAsClicked, object tagDevice)
+        {
+            if (buttonControlList.Count == 0)
+            {
+                for (int i = 0; i < modelInfo.ButtonInfoList.Count; i++)
+                {
+                    foreach (ButtonPositionInfo buttonPos in modelInfo.ButtonInfoList[i].ButtonPositionInfoList)
+                    {
+                        if ((buttonPos.LogicalButtonTypes & buttonTypeToBuild) != 0)
+                        {
+                            CreateButtonControl(modelInfo.ButtonInfoList[i], buttonPos, null, i == 0 && drawFirstButtonAsClicked);
+                        }
+                    }
+                }
+            }
+            else
+            {
+                foreach (ButtonControl.ButtonControl buttonControl in buttonControlList)
+                {
+                    (buttonControl.Parent as Canvas)?.SetValue(Canvas.LeftProperty, ScreenDpiInfo.CalculateDpiX(buttonControl.buttonPositionInfo.LeftPosition - gangableWidth));
+                }
+            }
+        }
+
+        /// <summary>
         /// Model info
         /// </summary>
         public override ModelInfo ModelInfo

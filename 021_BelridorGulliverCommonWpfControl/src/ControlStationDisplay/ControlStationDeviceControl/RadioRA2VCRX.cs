@@ -11,5 +11,15 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
             : base(4, 3)
         {
         }
+
+        /// <summary>
+        /// Draws the device's opening (its OpeningType and class give the panel), shifted left by
+        /// the gangable width.
+        /// </summary>
+        public override void Draw(double gangableWidth)
+        {
+            this.gangableWidth = gangableWidth;
+            DrawOpening();
+        }
     }
 }

@@ -15,6 +15,17 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.EnclosureDev
         {
         }
 
+        /// <summary>
+        /// Draws the device picture (the VCRX resource) at the control's size.
+        /// </summary>
+        public override void Draw()
+        {
+            Viewbox device = TryFindResource("VCRX") as Viewbox;
+            device.Width = Width;
+            device.Height = Height;
+            Children.Add(device);
+        }
+
         public override void DrawAsUnclicked()
         {
             DrawAllButtonsAsUnclicked();

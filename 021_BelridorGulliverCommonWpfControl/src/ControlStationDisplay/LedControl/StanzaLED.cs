@@ -42,5 +42,14 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.LedControl
             Height = ScreenDpiInfo.CalculateDpiY(0.0625);
             Children.Add(e);
         }
+
+        /// <summary>
+        /// The same dot as DrawLedOff, filled with the LEDOn brush.
+        /// </summary>
+        public override void DrawLedOn()
+        {
+            DrawLedOff();
+            ((Ellipse)Children[Children.Count - 1]).Fill = TryFindResource("LEDOn") as Brush;
+        }
     }
 }

@@ -16,6 +16,8 @@ namespace Belridor.Gulliver.ConnectSyncService.Infrastructure.CachingFramework
     [BelridorLogging]
     public class LocalPackageCachingService
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         private readonly string cachedPackagePath;
         private readonly string cachedUnzippedPackagePath;
         /// <summary>

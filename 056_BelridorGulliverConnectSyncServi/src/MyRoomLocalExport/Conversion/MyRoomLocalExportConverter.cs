@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.ConnectSyncService.MyRoomLocalExport.Conversion
     [BelridorLogging]
     public class MyRoomLocalExportConverter : DatabaseConverterBase, IMyRoomLocalExportConverter
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         #region Private Field(s)
         /// <summary>
         /// The SQLite file path; WriteVersion also uses it to resolve the DB access service, so all
@@ -97,6 +99,11 @@ namespace Belridor.Gulliver.ConnectSyncService.MyRoomLocalExport.Conversion
         public override void RunConversion(DatabaseVersion fromVersion, DatabaseVersion toVersion)
         {
             ConvertDatabase(fromVersion, toVersion);
+        }
+
+        internal override void WriteVersion(ApplicationVersion applicationVersion, VersionOperationTypes operationType)
+        {
+            WriteVersion(applicationVersion);
         }
 
         #endregion

@@ -6,7 +6,6 @@
  * and as a DatabaseVersion, which the converter uses as its upgrade target.
  */
 using Belridor.Gulliver.ConnectSyncService.DI;
-using Belridor.Gulliver.CoreInfrastructure.ExceptionHandling;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
@@ -18,6 +17,8 @@ namespace Belridor.Gulliver.ConnectSyncService.MyRoomLocalExport.Conversion
     [BelridorLogging]
     public sealed class MyRoomLocalExportVersionProvider : VersionProviderBase
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         #region Protected Field(s)
 
         /// <summary>

@@ -12,6 +12,8 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication.PlaceFirs
     [BelridorLogging]
     internal static class SaveDataInManifestHelper
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         /// <summary>
         /// Save the file inbetween to allow recovery on failure or for debugging purpose
         /// </summary>

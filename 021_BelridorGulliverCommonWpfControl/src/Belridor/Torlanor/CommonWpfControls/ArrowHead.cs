@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Shapes;
 
-namespace Belridor.Torlanor.CommonWpfControls
+namespace Belridor.Gulliver.CommonWpfControls
 {
     /// <summary>
     /// The ArrowHead shape class is used to create arrow head line in pie plotter.

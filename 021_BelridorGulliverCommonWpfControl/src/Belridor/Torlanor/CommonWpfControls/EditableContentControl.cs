@@ -9,7 +9,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-namespace Belridor.Torlanor.CommonWpfControls
+namespace Belridor.Gulliver.CommonWpfControls
 {
     public class EditableContentControl : ContentControl
     {

@@ -7,15 +7,14 @@
  * the first search result when its value matches ignoring case. Otherwise the text goes to
  * CommitTextCommand, and in both cases the box text is then reset to SearchText.
  */
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.TracingEngine;
-using Belridor.Torlanor.UIFramework.WpfCore;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 
-namespace Belridor.Torlanor.CommonWpfControls
+namespace Belridor.Gulliver.CommonWpfControls
 {
     public class FloorNameEditingSearchableTextBox : SearchableTextBox
     {

@@ -15,11 +15,11 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using LiveCharts;
 using LiveCharts.Wpf;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Utilities.AstronomicUtilities;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using LC = LiveCharts;
 
-namespace Belridor.Torlanor.CommonWpfControls
+namespace Belridor.Gulliver.CommonWpfControls
 {
     /// <summary>
     /// Interaction logic for NaturalShowGraphControl.xaml

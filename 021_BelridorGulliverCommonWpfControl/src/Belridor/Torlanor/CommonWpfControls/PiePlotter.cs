@@ -22,10 +22,10 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.CommonWpfControls
+namespace Belridor.Gulliver.CommonWpfControls
 {
     /// <summary>
     /// The UserControl will display the Pie Plot based on the DataSource ( DataTable)  specified.

@@ -4,9 +4,9 @@
  * after a given previous item and shift later Indexes up. Removal shifts later Indexes down and
  * drops empty groups. Key 0 keeps every Index at -1 and marks every entry as last.
  */
-using Belridor.Torlanor.CoreInfrastructure;
+using Belridor.Gulliver.CoreInfrastructure;
 
-namespace Belridor.Torlanor.CommonWpfControls;
+namespace Belridor.Gulliver.CommonWpfControls;
 
 internal class RowMergeDataGridCellGroups : Dictionary<int, List<MergeCellInfo>>
 {

@@ -12,9 +12,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using Belridor.Torlanor.UIFramework.WpfCore.Utils;
+using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
-namespace Belridor.Torlanor.CommonWpfControls
+namespace Belridor.Gulliver.CommonWpfControls
 {
     /// <summary>
     /// Provides attached properties to extend the functionality of the TextBox class.

@@ -10,7 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 
-namespace Belridor.Torlanor.CommonWpfControls
+namespace Belridor.Gulliver.CommonWpfControls
 {
     /// <summary>
     /// Converts a row height to a viewport rectangle of that height.

@@ -6,7 +6,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-namespace Belridor.Torlanor.CommonWpfControls
+namespace Belridor.Gulliver.CommonWpfControls
 {
     /// <summary>
     /// WatermarkTextBox used in Search Textbox

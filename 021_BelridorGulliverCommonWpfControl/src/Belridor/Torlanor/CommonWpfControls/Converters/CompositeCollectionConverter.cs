@@ -11,7 +11,7 @@ using System.Windows.Data;
 using System.Collections.Generic;
 using System.Windows.Controls;
 
-namespace Belridor.Torlanor.CommonWpfControls.Converters
+namespace Belridor.Gulliver.CommonWpfControls.Converters
 {
     /// <summary>
     /// This MultiValueConverter converts a group of collections into a single collection.

@@ -7,10 +7,10 @@
 using System;
 using System.Windows.Data;
 using System.Globalization;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.CommonWpfControls.Converters
+namespace Belridor.Gulliver.CommonWpfControls.Converters
 {
     /// <summary>
     /// Enum and TypeSafe Enum to description conveter
