@@ -6,7 +6,6 @@
 using System;
 using System.Text;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfrastructureInterfaces;
 
 
 namespace Belridor.Gulliver.DomainObjects

@@ -9,29 +9,14 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.Interfaces;
-using Belridor.Gulliver.DomainObjects.Commands.AreaCommands;
-using Belridor.Gulliver.InfoObjects.FixtureInfo;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.InfoObjects.LoadGroupsDM;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 
 namespace Belridor.Gulliver.DomainObjects
 {
     using InfoObjects.ReferenceInfo;
-    using Belridor.Gulliver.DomainObjects.AreaGroupingService;
-    using Belridor.Gulliver.DomainObjects.AutoAreaCreationService;
-    using Belridor.Gulliver.DomainObjects.AutoMap.Commands;
-    using Belridor.Gulliver.DomainObjects.AutoMap.Commands.LumenRadius;
-    using Belridor.Gulliver.DomainObjects.Commands.HomDemWorkStation;
-    using Belridor.Gulliver.DomainObjects.QuantumSync.Entities;
-    using Belridor.Gulliver.DomainObjects.RFDeviceGrouping;
-    using Belridor.Gulliver.Engraving.Engravers;
-    using Belridor.Gulliver.InfoObjects.AreaGroupInformation;
-    using Belridor.Gulliver.InfoObjects.Interface;
-    using Belridor.Gulliver.Infrastructure.ServiceAgent;
     using Belridor.Gulliver.Infrastructure.Utilities;
-    using Belridor.Gulliver.BelridorAppMonitorService;
 
     /// <summary>
     /// Area is a class used to hold information on an area of the project (loft, conference room, ect.) and what is in it.

@@ -13,23 +13,15 @@ using StringCommon = Belridor.Gulliver.Infrastructure.I18N.I18NStringKey;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System;
 using System.Reflection;
-using CommunicationInterface.NetworkDevice.Maps.ProtocolEndpointMaps;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.GraphicalLibrary;
-using Belridor.Gulliver.Infrastructure.GraphicalLibrary.DomainObjects;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.InfoObjects.Foundation;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.Factory;
-using Belridor.Gulliver.Infrastructure.Extensions;
-using Belridor.Gulliver.DomainObjects.MyProject;
-using Belridor.Gulliver.DomainObjects.MyProject.CloudBlobs;
 
 namespace Belridor.Gulliver.DomainObjects
 {

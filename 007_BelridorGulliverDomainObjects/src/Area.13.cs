@@ -10,7 +10,6 @@
 namespace Belridor.Gulliver.DomainObjects
 {
     using Belridor.Gulliver.CoreInfrastructure.Logging;
-    using Belridor.Gulliver.CoreInfrastructure.UndoFramework;
     using Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
@@ -79,7 +78,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="domainObject">The template.</param>
         /// <param name="modelInfo">The model information.</param>
-        internal GraphicalDomainObjectBase AddGraphicalDevice(ProjectDomainObjectBase domainObject, ModelInfo.ModelInfo modelInfo)
+        internal GraphicalDomainObjectBase AddGraphicalDevice(ProjectDomainObjectBase domainObject, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo)
         {
             // Stays null when no model information is passed, so callers must handle a null
             // result.
@@ -122,7 +121,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="domainObject">The domain object.</param>
         /// <param name="modelInfo">The model information.</param>
         /// <param name="graphicalItemType">Default GO type to create if graphical object doesn't exists.</param>
-        private GraphicalDomainObjectBase AddGraphicalItem(ProjectDomainObjectBase domainObject, ModelInfo.ModelInfo modelInfo, GraphicalItemType graphicalItemType)
+        private GraphicalDomainObjectBase AddGraphicalItem(ProjectDomainObjectBase domainObject, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, GraphicalItemType graphicalItemType)
         {
             // Null is returned when the area fails the placement test or the model cannot render
             // on the canvas.
@@ -467,7 +466,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// The newly added child
         /// </returns>
         /// <exception cref="System.NotSupportedException">keyAddingInvalidDomainchild</exception>
-        internal DomainObjectBase AddNewChildInternal(ObjectType childObjectType, int index, string name, ModelInfo.ModelInfo modelInfo)
+        internal DomainObjectBase AddNewChildInternal(ObjectType childObjectType, int index, string name, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo)
         {
             // Used by graphical connect. Enclosures and sensors added here always get a symbol,
             // since no graphical object is passed in.

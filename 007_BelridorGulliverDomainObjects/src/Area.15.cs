@@ -13,27 +13,16 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.DataAccessLayer;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.Expressions;
-using Belridor.Gulliver.Infrastructure.OrderHandlers;
 using static Belridor.Gulliver.DomainObjects.GulliverDataAccessServiceKeysAutoGen;
 using static Belridor.Gulliver.Infrastructure.DataAccessLayer.DataAccessServiceKeysAutoGen;
 using ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
-using Belridor.Gulliver.Infrastructure.Interfaces;
-using Belridor.Gulliver.Infrastructure.ProgramMode;
-using Belridor.Gulliver.Infrastructure.UndoRedo;
-using Belridor.Gulliver.DomainObjects.SceneEvents;
-using Belridor.Gulliver.InfoObjects.ProjectInfo;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.Engraving.Engraving.Enums;
-using Belridor.Gulliver.Infrastructure.SerializedInstanceData.SerializedDatatype;
-using Belridor.Gulliver.Infrastructure.SerializedInstanceData;
 
 namespace Belridor.Gulliver.DomainObjects;
 

@@ -23,24 +23,11 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
-using Belridor.Gulliver.Infrastructure.ComponentFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.CsvFieldDataFramework;
-using Belridor.Gulliver.Infrastructure.Controller;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LogMessageFramework;
-using Belridor.Gulliver.Infrastructure.LoggingFramework;
-using Belridor.Gulliver.Infrastructure.LoggingFramework.RuleBasedLoggingManagementFramework.OblaniaLoggingProvider;
-using Belridor.Gulliver.Infrastructure.LoggingFramework.RuleBasedLoggingManagementFramework.LoggingEngineProvider;
-using Belridor.Gulliver.Infrastructure.BelridorCloudAPI.UserResponseModel;
-using Belridor.Gulliver.Infrastructure.BelridorCloudAPI.UserResponseModel.BelridorProjectSyncUser;
-using Belridor.Gulliver.Infrastructure.ProjectUsageLogger;
-using Belridor.Gulliver.Infrastructure.SettingsFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Oblania.OblaniaDiagnosticsFramework;
-using Belridor.Gulliver.Oblania.OblaniaDiagnosticsFramework.Component;
 
 
 namespace Belridor.Gulliver.DomainObjects

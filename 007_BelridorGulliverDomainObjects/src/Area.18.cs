@@ -15,18 +15,11 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.Infrastructure.AtomicCommands;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ErrorHandling.ErrorDispositions;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LoggingFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Validation;
-using Belridor.Gulliver.Infrastructure.WarningEngine;
-using Belridor.Gulliver.InfoObjects.FeatureModelObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.Watermarking;
 
 namespace Belridor.Gulliver.DomainObjects
 {

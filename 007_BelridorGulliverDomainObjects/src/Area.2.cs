@@ -7,24 +7,14 @@
  * many rules, and one rule usually appears once for each command it guards.
  */
 using System.Xml.Serialization;
-using VelsaVik.Athena.Rules.DataTransferObjects;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Network;
-using Belridor.Gulliver.DevicePerspective;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.EnumerationTypes;
-using Belridor.Gulliver.DomainObjects.ReportingObjects;
-using Belridor.Gulliver.DomainObjects.GcbObjects;
-using Belridor.Gulliver.DomainObjects.HVAC;
-using Belridor.Gulliver.DomainObjects.LumarisTypes;
-using Belridor.Gulliver.DomainObjects.Reporting;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ObjectTypeFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 
 namespace Belridor.Gulliver.DomainObjects

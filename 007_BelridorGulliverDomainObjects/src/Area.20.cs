@@ -23,13 +23,9 @@ using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.DaylightingCompiler;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.DeviceFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.SQLMapper;
-using Belridor.Gulliver.CoreInfrastructure.Backdrops;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

@@ -18,7 +18,6 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Security;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System;

@@ -19,9 +19,7 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.CoreInfrastructure.Logging;
     using Belridor.Gulliver.Infrastructure.Configuration;
     using InfoObjects.ModelInfo;
-    using Infrastructure.Core;
     using Infrastructure.DomainObjectFramework;
-    using Infrastructure.SerializeAndDeserializeFrameWork;
     using Infrastructure.Utilities;
 
     /// <summary>

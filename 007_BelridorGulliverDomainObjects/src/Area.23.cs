@@ -17,24 +17,18 @@ using System.Windows;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.CacheLoader;
-using Belridor.Gulliver.DomainObjects.Services;
-using Belridor.Gulliver.DomainObjects.Utilities;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.BlockFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.PropertyCollection;
-using Belridor.Gulliver.Infrastructure.ReferenceObjects;
 using Belridor.Gulliver.Infrastructure.Services;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InterProcessCommunicationClient.Controller;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Microsoft.Extensions.Logging;
-using static Belridor.Gulliver.DomainObjects.HyperionSettingProperties;
+using Belridor.Gulliver.DomainObjects.HyperionSettingProperties;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -17,39 +17,18 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Alerts;
 using Belridor.Gulliver.DomainObjects.Alerts.Wrappers;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.FactoryServices;
-using Belridor.Gulliver.DomainObjects.GraphicalSheets;
-using Belridor.Gulliver.DomainObjects.MyProject;
 using Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.AlertFramework;
-using Belridor.Gulliver.Infrastructure.CashflowService;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.CQRSFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.InfoObjectsNew;
-using Belridor.Gulliver.Infrastructure.EngraveyardFramework;
-using Belridor.Gulliver.Infrastructure.EventFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.FeatureFlag;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.MessageFrameworkService;
-using Belridor.Gulliver.Infrastructure.ModeManager.Pushback;
-using Belridor.Gulliver.Infrastructure.Persistence;
-using Belridor.Gulliver.Infrastructure.ReportFramework;
-using Belridor.Gulliver.Infrastructure.RuleManagerFramework;
-using Belridor.Gulliver.Infrastructure.RuleManagerFramework.TestCyteMex;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-using Belridor.Gulliver.DomainObjects.CrosswireFramework;
-using Belridor.Gulliver.TelsaTra.MyProjectDataContracts;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.MyProjectCloudSync;
-using Belridor.Gulliver.Infrastructure.ExtendedOperation;
-using Belridor.Gulliver.InfoObjects.SharedSceneInformation;
 
 
 

@@ -10,14 +10,9 @@
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.AlertFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Validation;
-using Belridor.Gulliver.Infrastructure.UndoFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.VirtualSwitch;
 using Belridor.Gulliver.DomainObjects.Alerts.Wrappers;
-using Belridor.Gulliver.DomainObjects.Auditing;
-using Belridor.Gulliver.DomainObjects.Hyperion;
 using Belridor.Gulliver.InfoObjects;
 using System;
 using System.Collections.Generic;

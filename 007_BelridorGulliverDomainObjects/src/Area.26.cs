@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using Belridor.Gulliver.CoreInfrastructure.ExceptionHandling;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
@@ -23,7 +22,6 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Serialization;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

@@ -16,18 +16,10 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Utilities;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.Extensions;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.SpecificInfo.FixtureInfo.FixtureInfoSort;
-using Belridor.Gulliver.Infrastructure.CloudOperationsManager;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.KEThermalModule;
-using Belridor.Gulliver.Modules.DOTAccess;
-using Belridor.Gulliver.Modules.Drawing;
-using Belridor.Gulliver.Modules.UpgradeDowngrade;
-using Belridor.Gulliver.Modules.WallLayout.Constants;
 using Microsoft.Extensions.Logging;
 using Debug = System.Diagnostics.Debug;
 

@@ -12,27 +12,15 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
-using Belridor.Gulliver.BusinessLogic.BACnetObjects.BDevice;
-using Belridor.Gulliver.BusinessLogic.Utilities;
-using Belridor.Gulliver.BusinessLogic.Utilities.CloudValidation;
-using Belridor.Gulliver.BusinessLogic.Utilities.HyperionUtility;
-using Belridor.Gulliver.BusinessLogic.ViewModel.HardwareSoftwareInstallationReport;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.InfoObjects.CommonInfoObjects.Enum.PowerQuality;
-using Belridor.Gulliver.InfoObjects.CommonInfoObjects.Location;
-using Belridor.Gulliver.InfoObjects.CommonInfoObjects.Time;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.ObjectModelRepo;
-using Belridor.Gulliver.SR26SRCTRL;
-using Belridor.Services.Core.LibrarianFramework.Localization;
 using Newtonsoft.Json;
 using Application = System.Windows.Application;
-using InfoGraphicalSheet = Belridor.Gulliver.InfoObjects.CommonInfoObjects.Location.GraphicalSheet;
 
 #endregion
 
@@ -304,13 +292,13 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public enum OccupancyControlType
         {
-            [I18N.I18NInformation((ushort)I18N.StringResourcesStrings.None)]
+            [Belridor.Gulliver.Infrastructure.I18N.I18NInformation((ushort)Belridor.Gulliver.Infrastructure.I18N.StringResourcesStrings.None)]
             None = 0,
 
-            [I18N.I18NInformation((ushort)I18N.StringResourcesStrings.AfterHours)]
+            [Belridor.Gulliver.Infrastructure.I18N.I18NInformation((ushort)Belridor.Gulliver.Infrastructure.I18N.StringResourcesStrings.AfterHours)]
             AfterHours = 1,
 
-            [I18N.I18NInformation((ushort)I18N.StringResourcesStrings.Sensor)]
+            [Belridor.Gulliver.Infrastructure.I18N.I18NInformation((ushort)Belridor.Gulliver.Infrastructure.I18N.StringResourcesStrings.Sensor)]
             Sensor = 2
         }
 

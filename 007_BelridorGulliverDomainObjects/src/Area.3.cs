@@ -9,13 +9,10 @@
  * leaves the dirty state as it was.
  */
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.CommandActivity;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.CoreInfrastructure.ConflictResolution;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.BelridorCloudIntergration;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.Utilities;
@@ -31,10 +28,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Services.ShareSettings.InterProcessCommunicationServicesContracts;
-using Belridor.Gulliver.Infrastructure.Telemetry;
 using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo;
 
 namespace Belridor.Gulliver.DomainObjects

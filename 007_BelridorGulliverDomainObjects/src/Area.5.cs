@@ -16,51 +16,21 @@ using System.Net.NetworkInformation;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.Infrastructure.ClassAttributes;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Configuration.DbConfiguration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.DisplayMessage;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.CachingFramework.Events;
-using Belridor.Gulliver.Infrastructure.LocalizationManager;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
 
 #region Added for PCD Server Prototype
 using Belridor.Gulliver.DomainObjects.Serialization;
-using Belridor.Gulliver.DomainObjects.Serialization.SerializedDomainObjectData;
-using Belridor.Gulliver.DomainObjects.Serialization.SerializationInstructs;
 #endregion
 
 using Belridor.Gulliver.DomainObjects.CacheLoader;
-using Belridor.Gulliver.DomainObjects.CentralizedTableClasses;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.ContractInterface;
-using Belridor.Gulliver.DomainObjects.EventPublisher;
-using Belridor.Gulliver.DomainObjects.Exporter.ExportManagerFramework;
-using Belridor.Gulliver.DomainObjects.Extensions;
-using Belridor.Gulliver.DomainObjects.Favorites;
 using Belridor.Gulliver.DomainObjects.Interfaces;
-using Belridor.Gulliver.DomainObjects.PCFramework;
-using Belridor.Gulliver.DomainObjects.Subscription;
-using Belridor.Gulliver.DomainObjects.Validations;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.PaletteInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.WorkspaceInfo.AreaProperties;
-using Belridor.Gulliver.DomainObjects.Migration;
-using Belridor.Gulliver.DomainObjects.Exporter.TableWriteStrategies;
-using Belridor.Gulliver.DomainObjects.AreaHierarchyView;
-using Belridor.Gulliver.DomainObjects.DigitalAssets;
-using Belridor.Gulliver.DomainObjects.Interfaces.Common;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Interfaces;
-using Belridor.Gulliver.DomainObjects.Utilities;
-using Belridor.Gulliver.DomainObjects.BelridorCloudSync;
-using Belridor.Gulliver.DomainObjects.MyProjectSync;
-using Belridor.Gulliver.DomainObjects.Abstractions.Interfaces;
 using Belridor.Gulliver.DomainObjects.Alerts;
-using Belridor.Gulliver.DomainObjects.ApplicationPermissionManager;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 

@@ -9,24 +9,16 @@
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CulturalServices;
-using Belridor.Gulliver.DataProviderServices;
-using Belridor.Gulliver.DesignImpactEventing;
-using Belridor.Gulliver.DesignImpactTesting;
-using Belridor.Gulliver.DomainObjects.LinkToolDomainObjects;
 using Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects;
-using Belridor.Gulliver.InfoObjects.InfoObjectExtenders.Areas;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.LazyLoadableRepeatableObject;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Lsz;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System;
 using System.ComponentModel;
-using static Belridor.Gulliver.DomainObjects.HyperionSettingProperties;
+using Belridor.Gulliver.DomainObjects.HyperionSettingProperties;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -14,29 +14,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.OverrideSettings;
-using Belridor.Gulliver.DomainObjects.Cache;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.InfoObjects.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Cache;
-using Belridor.Gulliver.Infrastructure.ClassFactoryFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.CustomAttributeFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ModelFramework;
-using Belridor.Gulliver.Infrastructure.MyProjectIntegration;
-using Belridor.Gulliver.Infrastructure.ObjectStatusFramework;
-using Belridor.Gulliver.Infrastructure.RedoUndo;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Validation;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.TelsaTra.Converter;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -19,15 +19,9 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfrastructureInterface.IntegrationServices.CommandProcessing.DeviceCommands.ShadeCommands;
-using Belridor.Gulliver.InfrastructureInterface.IntegrationServices.CommandProcessing.MessageService;
-using Belridor.Gulliver.InfrastructureInterface.InstanceData;
-using Belridor.Gulliver.InfrastructureInterface.SettingsInterface;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfrastructureInterface;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.TelsaTra.Services;
-using Belridor.OpenAccess;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -1,46 +1,23 @@
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.AppSettingsDomainObjects;
-using Belridor.Gulliver.DomainObjects.Core;
-using Belridor.Gulliver.DomainObjects.DomainObjectFilters;
-using Belridor.Gulliver.DomainObjects.ECOProjectCommandObjects;
-using Belridor.Gulliver.DomainObjects.ECOProjectCommandObjects.Exceptions;
-using Belridor.Gulliver.DomainObjects.IntegrationSystems;
 using Belridor.Gulliver.DomainObjects.Interfaces;
-using Belridor.Gulliver.DomainObjects.BelridorCloudHelpers;
 using Belridor.Gulliver.DomainObjects.Properties;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
-using Belridor.Gulliver.DomainObjects.Services;
-using Belridor.Gulliver.DomainObjects.SystemUtilities;
-using Belridor.Gulliver.DomainObjects.TimeclockDomainObjects;
-using Belridor.Gulliver.DomainObjects.UndoRedo;
-using Belridor.Gulliver.DomainObjects.UndoRedo.ProjectDomainCommands;
-using Belridor.Gulliver.DomainObjects.UndoRedo.ProjectDomainCommands.Areas;
-using Belridor.Gulliver.InfoObjects.ContactClosureCommandCore;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.UndoFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Wrappers;
-using Belridor.Gulliver.BelridorAddInInterfaces.Dependencies;
-using Belridor.Services.Core.LAPFramework.LAP_Services.Timing;
-using Belridor.Services.Core.LAPFramework.Serialization;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Windows;
-using B = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Asset.B;
-using C = Belridor.Gulliver.InfoObjects.ContactClosureCommandCore.C;
 using PT = Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects;
 #if !PartitionTool
-using Belridor.Gulliver.DomainObjects.PartitioningTool;
 #endif
 using static Belridor.Gulliver.DomainObjects.EmergencyModeSettings;
 using static Belridor.Gulliver.DomainObjects.Property;
 using static Belridor.Gulliver.DomainObjects.PropExtensions;
 using Belridor.Gulliver.DomainObjects.Alerts.Wrappers;
-using Belridor.Gulliver.DomainObjects.Extensions;
-using static Belridor.Gulliver.DomainObjects.HyperionSettingProperties;
+using Belridor.Gulliver.DomainObjects.HyperionSettingProperties;
 
 #if PartitionTool
 using System.Windows.Controls;

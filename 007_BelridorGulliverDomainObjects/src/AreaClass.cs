@@ -18,25 +18,16 @@ using Autofac;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.Converters;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.Infrastructure.Collections;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
-using Belridor.Gulliver.Infrastructure.CommandInvokerService;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.CoreBusinessRules;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Events.AreaTemplateReferenceDeleteEvent;
-using Belridor.Gulliver.Infrastructure.Events.AreaTemplateReferenceDeletion;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.PersistenceFramework;
-using Belridor.Gulliver.Infrastructure.Services.Settings;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.SharedServices;
 using System.Runtime.CompilerServices;
 
 namespace Belridor.Gulliver.DomainObjects

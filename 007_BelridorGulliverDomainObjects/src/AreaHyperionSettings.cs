@@ -12,7 +12,6 @@ using System;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.Commands.FactoryCommands;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -13,7 +13,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Windows.Controls;
 using System.Windows.Data;
-using static Belridor.Gulliver.DomainObjects.HyperionSettingProperties;
+using Belridor.Gulliver.DomainObjects.HyperionSettingProperties;
 using I18NStringKey = Belridor.Gulliver.Infrastructure.I18N.I18NStringKey;
 using BelridorI18NReader = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader;
 using System.Collections.ObjectModel;

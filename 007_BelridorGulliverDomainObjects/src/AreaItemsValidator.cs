@@ -8,11 +8,9 @@
  * An error means the template asks for something the room lacks; a warning means the room has
  * something the template leaves unselected.
  */
-using LightworksManager.Entity;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfoObjects.Integration;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.FeatureFlagServiceProvider;

@@ -20,18 +20,12 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.InfoObjects.ApplicationInfo;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.Events;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Engraving;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.TokenObjects;
-using Belridor.Gulliver.CoreInfrastructure.DataProviderTypes;
-using Belridor.Gulliver.Infrastructure.DataMigration;
-using Belridor.Gulliver.CoreInfrastructure.NavigationTree;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -12,8 +12,6 @@ using System.Globalization;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ObjectModelInterfaces;
-using Belridor.Gulliver.Infrastructure.PersistenceInterfaces;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using System.Security.Cryptography;

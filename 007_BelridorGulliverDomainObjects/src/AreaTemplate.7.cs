@@ -13,13 +13,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.DesignParameterClasses;
-using Belridor.Gulliver.DomainObjects.DesignParametersCollections;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Eligibility;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.PCDesigner.DatabaseAccessCore;
 
 namespace Belridor.Gulliver.DomainObjects
 {

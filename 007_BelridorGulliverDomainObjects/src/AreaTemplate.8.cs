@@ -17,7 +17,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.Common;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System;
 using System.Collections;

@@ -6,12 +6,10 @@
  * subscription moves from the old room type to the new one, so later edits to the room type itself
  * reach this template through roomType_PropertyChanged and UpdateAreaLabels.
  */
-using Belridor.Gulliver.DomainObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Newtonsoft.Json;
-using Belridor.Gulliver.Infrastructure.Wrappers;
 using System.ComponentModel;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using System.Collections.Generic;

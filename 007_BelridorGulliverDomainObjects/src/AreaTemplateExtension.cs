@@ -10,6 +10,7 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public static partial class AreaTemplateExtension
     {
+        private class LogT { }
         public static bool IsUserAddedTemplate(this AreaTemplate areaTemplate)
         {
             return areaTemplate != null && areaTemplate.IsTemplate;

@@ -1,12 +1,7 @@
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.InfoObjects.InviewValueLockInformation;
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.QSWeatherInformation;
-using Belridor.Gulliver.InfoObjects.InviewGWErrorReason;
-using Belridor.Gulliver.ReferenceDataServiceObjects;
-using Belridor.Gulliver.ApplicationDataServiceObjects;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.FeatureFlagServiceProvider;

@@ -17,11 +17,9 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects.AsBuilt;
-using Belridor.Gulliver.Infrastructure.RemoteAccess.AsBuilt;
 using Belridor.Gulliver.Infrastructure.ProgressNotifier;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.Services;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.CloudTranslation;
 using Microsoft.Extensions.Logging;
 using System.ComponentModel;
 using System.Threading;
@@ -29,9 +27,7 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using global::AsBuilt.DTO;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.OblaniaDbTableDevice;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Extensions;
 namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>

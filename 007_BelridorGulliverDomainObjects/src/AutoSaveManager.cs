@@ -17,7 +17,6 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using System;
 using System.IO;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Messaging;
 
 namespace Belridor.Gulliver.DomainObjects
 {

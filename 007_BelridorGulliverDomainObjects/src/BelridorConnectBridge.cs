@@ -27,20 +27,13 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.Infrastructure.Diagnostics;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-    using Belridor.Gulliver.Infrastructure.DomainObjectFramework.MakerKit;
-    using Belridor.Gulliver.Infrastructure.IdFramework;
-    using Belridor.Gulliver.Infrastructure.LinkFramework.ConnectorData;
-    using Belridor.Gulliver.Infrastructure.PropertyValueFramework;
     using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-    using Belridor.Gulliver.Infrastructure.References;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 
     using Microsoft.Data.SqlClient;
     using Belridor.Gulliver.Infrastructure.Configuration;
-    using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Shim;
-    using Belridor.Gulliver.Infrastructure.Interfaces;
 
     public class BelridorConnectBridge : EnclosureDevice, IAssociationObject<BelridorConnectBridge, ProcessorSystem>
     {

@@ -16,7 +16,6 @@ namespace Belridor.Gulliver.DomainObjects
 
     using Belridor.Gulliver.Infrastructure.Configuration;
     using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-    using Belridor.Gulliver.Infrastructure.DatabaseFramework.TableSchema;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.InfoObjects.ModelInfo;

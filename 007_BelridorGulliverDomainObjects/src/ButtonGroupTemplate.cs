@@ -13,7 +13,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.DataManagement;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;

@@ -8,7 +8,6 @@
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ObjectPoolFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Microsoft.Extensions.Logging;
 

@@ -22,7 +22,6 @@ using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Constants;
 
 namespace Belridor.Gulliver.DomainObjects
 {

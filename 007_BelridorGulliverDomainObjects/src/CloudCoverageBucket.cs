@@ -16,7 +16,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.WritingFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.DomainObjects

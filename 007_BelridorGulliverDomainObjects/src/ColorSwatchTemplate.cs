@@ -22,8 +22,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using Belridor.Gulliver.DomainObjects.Designer.Localization.Keys;
-using Belridor.Gulliver.InfoObjects.FaultObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.PCDesigner.DatabaseAccessServices;

@@ -9,14 +9,12 @@
  */
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.DbI;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.DomainObjects.Reports;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Belridor.Gulliver.Infrastructure.Patterns.GenericAdapter.SDK.BLDevice;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 namespace Belridor.Gulliver.DomainObjects
 {

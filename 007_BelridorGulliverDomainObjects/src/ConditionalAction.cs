@@ -14,15 +14,12 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.CachingFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-    using Belridor.Gulliver.Infrastructure.PropertiesFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.PersistFramework;
     using Belridor.PCDesigner.DatabaseAccessServices;
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Text;
-using Belridor.Gulliver.DomainObjects.AdvancedConditionalProgramming;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;

@@ -9,7 +9,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.FeatureFlag;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.DomainObjects

@@ -18,14 +18,12 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.Infrastructure.Configuration;
     using Belridor.Gulliver.Infrastructure.DatabaseFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-    using Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectLocking;
     using Belridor.Gulliver.Infrastructure.ExceptionFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
     using Belridor.Gulliver.Infrastructure.Utilities;
     using Belridor.Gulliver.InfoObjects.ReferenceInfo;
     using Belridor.Gulliver.DomainObjects.BusinessRules;
-    using Belridor.Gulliver.DomainObjects.InventoryConfigurations;
     using Microsoft.Extensions.Logging;
     using Newtonsoft.Json;
     using PCDesigner.DatabaseAccessServices;

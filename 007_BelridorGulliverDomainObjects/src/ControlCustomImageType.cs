@@ -1,19 +1,9 @@
 /*
- * Lists the custom control image shapes, with an extension method that checks whether a value is
- * one of them.
+ * An extension method that checks whether a value is one of the custom control image shapes (the
+ * enum itself is built from DataTypes.cs, which also names Ellipse).
  */
 namespace Belridor.Gulliver.DomainObjects
 {
-    /// <summary>
-    /// Custom image shape types (Circle, Square, Rectangle)
-    /// </summary>
-    public enum ControlCustomImageType
-    {
-        Circle,
-        Square,
-        Rectangle,
-    }
-
     public static class ControlCustomImageTypeMethods //for handling ControlCustomImageType for Device
     {
         /// <summary>

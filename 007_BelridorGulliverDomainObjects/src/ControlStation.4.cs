@@ -13,28 +13,18 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.CoreCompiler;
 using Belridor.Gulliver.DomainObjects.DatabaseIntegrity;
-using Belridor.Gulliver.DomainObjects.GraphicsIntegrityRules;
-using Belridor.Gulliver.DomainObjects.ModelObjects;
-using Belridor.Gulliver.DomainObjects.ProjectObjects;
-using Belridor.Gulliver.DomainObjects.ViewObjects.GuiElementReports;
-using Belridor.Gulliver.InfoObjects.ErrorResolver;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Compiler;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.CommandService.BelridorAppMonitorClient;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using System.Linq;
 using System.Text;
 using System.Globalization;
-using Belridor.Gulliver.Infrastructure.LogWriter;
-using TELNERIA = Belridor.Gulliver.Infrastructure.TELNERIA;
 
 namespace Belridor.Gulliver.DomainObjects
 {

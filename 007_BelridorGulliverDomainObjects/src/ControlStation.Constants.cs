@@ -20,8 +20,6 @@ using System.Linq;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using BelridorEMAGlobalData = Belridor.Gulliver.InfoObjects.BelridorEmaGlobalData;
-using BelridorEMAData = Belridor.Gulliver.InfoObjects.BelridorEmaData;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 

@@ -14,35 +14,19 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
-using Belridor.Gulliver.DomainObjects.PresenceDetectionSensorObjects;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Criterion;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.DataContexts;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.DeviceGrouping;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.PersonalizationService;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.PowerCalculator;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.UndoableRedoableFramework;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Utility;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.BACnetObjects;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.FanCoilUnitCalculator;
 using System.Windows.Media;
-using Belridor.Gulliver.SortAlgoPowerDraw;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.SensorObjects;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.CloudObjects;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.ArchitecturalFeatures;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlWorksObjects;
-using Belridor.Gulliver.DomainObjects.Helpers;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -15,18 +15,12 @@ using System.Collections.ObjectModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.AdapterData;
-using Belridor.Gulliver.DomainObjects.ModelTemplateData;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.SortData;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.InfoObjects.LocaleManager;
-using Belridor.Gulliver.InfoObjects.BelridorCloudData;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.SearchData;
 using Microsoft.Extensions.Logging;
 namespace Belridor.Gulliver.DomainObjects
 {

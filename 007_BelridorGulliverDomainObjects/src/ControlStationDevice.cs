@@ -15,32 +15,18 @@ using System.Collections.Generic;
 using System.IO;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.Extensions;
-using Belridor.Gulliver.DomainObjects.ProjectVerification;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.RemoteZone;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.ProjectVerification;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Interop;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.DataAccessLayer;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.DataAccessLayer;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System.Collections.Generic;
-using Belridor.Gulliver.Infrastructure.HelperObjects;
-using Belridor.Gulliver.InfoObjects.ViewInfo;
-using Belridor.Gulliver.DomainObjects.DomainObjectVisitor;
-using Belridor.Gulliver.Infrastructure.Generator;
-using Belridor.Gulliver.Infrastructure.SingleChild;
-using Belridor.Gulliver.CoreInfrastructure.ClientCommunicationUtility;
-using Belridor.Gulliver.CoreInfrastructure.HelperUtilities;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.MemberAssociation;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -17,7 +17,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.InformationObjectFramework;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.CoreInfrastructure.Logging;

@@ -15,6 +15,7 @@ namespace Belridor.Gulliver.DomainObjects;
 [BelridorLogging]
 public static partial class ControlStationDeviceExtensionMethods
 {
+    private class LogT { }
     // Logger for this class
     /// <summary>
     /// Gets the log.

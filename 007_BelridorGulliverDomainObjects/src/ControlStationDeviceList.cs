@@ -142,7 +142,7 @@ internal class ControlStationDeviceList : DomainObjectListBase<ControlStationDev
     /// <returns>
     /// Control station device added.
     /// </returns>
-    public ControlStationDevice AddNewAndNoAutoLinkAssignment(ModelInfo.ModelInfo modelInfo)
+    public ControlStationDevice AddNewAndNoAutoLinkAssignment(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo)
     {
         // Same as AddNew, but no auto-link handler runs, so the device stays unconnected.
         var item = CreateControlStationDevice(GetNextObjectName(), modelInfo);
@@ -155,7 +155,7 @@ internal class ControlStationDeviceList : DomainObjectListBase<ControlStationDev
     /// </summary>
     /// <param name="modelInfo">Model info of the device.</param>
     /// <returns>Control station device created.</returns>
-    public ControlStationDevice AddNew(ModelInfo.ModelInfo modelInfo)
+    public ControlStationDevice AddNew(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo)
     {
         var item = CreateControlStationDevice(GetNextObjectName(), modelInfo);
         Add(item);
@@ -176,7 +176,7 @@ internal class ControlStationDeviceList : DomainObjectListBase<ControlStationDev
     /// <returns>
     /// Control station device added.
     /// </returns>
-    public ControlStationDevice AddNew(string name, ModelInfo.ModelInfo modelInfo)
+    public ControlStationDevice AddNew(string name, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo)
     {
         var item = CreateControlStationDevice(name, modelInfo);
         Add(item);
@@ -197,7 +197,7 @@ internal class ControlStationDeviceList : DomainObjectListBase<ControlStationDev
     /// <param name="modelInfo">The model info.</param>
     /// <param name="controlType">Type of the control.</param>
     /// <returns>Control Station Device being added.</returns>
-    public ControlStationDevice AddNew(string name, ModelInfo.ModelInfo modelInfo, PalladiomThermostatControlType controlType)
+    public ControlStationDevice AddNew(string name, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, PalladiomThermostatControlType controlType)
     {
         // Palladiom devices with a thermostat control type are always built as the base device
         // type with that control type, bypassing the device-type switch.
@@ -217,7 +217,7 @@ internal class ControlStationDeviceList : DomainObjectListBase<ControlStationDev
     /// <param name="index">Index at which the device needs to be inserted.</param>
     /// <param name="modelInfo">Model info of the device.</param>
     /// <returns>Device added at the index.</returns>
-    public ControlStationDevice InsertNew(int index, ModelInfo.ModelInfo modelInfo)
+    public ControlStationDevice InsertNew(int index, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo)
     {
         // The device is placed at the given index rather than at the end. It then prefers the
         // processor of an existing device in the list, as the named overload of AddNew does.
@@ -238,7 +238,7 @@ internal class ControlStationDeviceList : DomainObjectListBase<ControlStationDev
     /// <param name="name">The name.</param>
     /// <param name="modelInfo">The model info.</param>
     /// <returns>Control station Device added at the given index.</returns>
-    public ControlStationDevice InsertNew(int index, string name, ModelInfo.ModelInfo modelInfo)
+    public ControlStationDevice InsertNew(int index, string name, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo)
     {
         // Unlike the unnamed InsertNew, this overload always uses the project's area-based
         // processor and never reuses one from another device in the list.
@@ -255,7 +255,7 @@ internal class ControlStationDeviceList : DomainObjectListBase<ControlStationDev
     /// <param name="p">name of the control station device</param>
     /// <param name="modelInfo">model info to define the type of control station device</param>
     /// <returns>the created control station device</returns>
-    private ControlStationDevice CreateControlStationDevice(string p, ModelInfo.ModelInfo modelInfo)
+    private ControlStationDevice CreateControlStationDevice(string p, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo)
     {
         ControlStationDevice controlStationDevice;
         // The device type picks the subclass: both Phantom keypad kinds become PhantomKeypad, and

@@ -9,14 +9,11 @@
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using ViewEngine = Belridor.Gulliver.Infrastructure.ViewEngine;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.Infrastructure.CloudMigration;
 
 namespace Belridor.Gulliver.DomainObjects;
 

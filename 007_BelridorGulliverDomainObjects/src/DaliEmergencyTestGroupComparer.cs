@@ -3,7 +3,6 @@
  * first, and breaks ties by TestGroupNumber. For example, a group with 2 controllers sorts before
  * one with 5, and two groups with 3 fall back to their numbers.
  */
-using Belridor.Gulliver.DomainObjects.Infrastructure;
 using Belridor.Gulliver.Infrastructure;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,7 +8,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.PCDesigner.Resources;
 
 namespace Belridor.Gulliver.DomainObjects
 {

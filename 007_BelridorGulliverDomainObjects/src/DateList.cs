@@ -18,12 +18,10 @@ using MonthOfYear = Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtiliti
 #region FeatureFlag Service Imports
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.Infrastructure.ConstantsAndEnums;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.MessagesFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 using System.Collections.ObjectModel;

@@ -5,7 +5,6 @@
  */
 using System.ComponentModel;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.Infrastructure.ConstantsAndEnums;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

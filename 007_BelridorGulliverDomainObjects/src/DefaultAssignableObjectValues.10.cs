@@ -11,9 +11,7 @@
  */
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Gulliver.CoreInfrastructure.Extensions;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.InfoObjects.Extensions;
 
 using Belridor.Gulliver.Infrastructure;
 using static Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlTypeExtensions;

@@ -17,17 +17,12 @@ using System.Linq;
 
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Digest.Helpers;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.ClassIndependent;
-using Belridor.Gulliver.InfoObjects.Configuration;
-using Belridor.Gulliver.InfoObjects.Exceptions;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.ScheduleInfo;
 
 #endregion
 

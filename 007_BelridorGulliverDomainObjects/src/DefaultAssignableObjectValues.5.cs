@@ -11,18 +11,14 @@
  * unknown types instead. Looking up a control type or command type that the reference map didn't
  * supply throws KeyNotFoundException from the dictionary indexer.
  */
-using Belridor.Gulliver.DomainObjects.Assignable;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Compiler;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.logging;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfrastructureObjects.Assignable;
 using System;
 using System.Collections.Generic;
 

@@ -18,7 +18,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Transactions.Logging.DomainObject;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using static Belridor.Gulliver.Infrastructure.Configuration.ProductTypeExtensionMethods;

@@ -11,13 +11,9 @@ using System;
 using System.Linq;
 
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DomainObjects.Digest;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.ClassIndependent;
-using Belridor.Gulliver.InfoObjects.PortabilityLoader;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.UIResourceFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 

@@ -10,7 +10,6 @@ namespace Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LoggingFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 /// <summary>

@@ -14,7 +14,6 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.PersistFramework;
     using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
     using Belridor.PCDesigner.DatabaseAccessServices;
 

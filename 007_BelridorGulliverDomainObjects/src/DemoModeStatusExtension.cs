@@ -3,8 +3,6 @@
  * anonymous demo mode give true.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.Utility;
-using Belridor.Gulliver.InfoObjects.DemoModeInfo;
 using Microsoft.Extensions.Logging;
 using System;
 

@@ -8,7 +8,6 @@
  * UpdateFirmwareOnDevices waits on all of them before the run is reset.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Threading;
 using Belridor.Gulliver.DomainObjects.FirmwareUpdate;
 using Belridor.Gulliver.DomainObjects.Reports.RuntimeReports;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
@@ -23,7 +22,6 @@ using Belridor.Gulliver.Infrastructure.DeviceCommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.InfoObjects;
 using Belridor.Gulliver.Infrastructure.ProgressNotifier;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.InfoObjects;

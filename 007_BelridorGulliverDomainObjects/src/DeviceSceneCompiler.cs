@@ -17,7 +17,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.Infrastructure.ObjectPropertyFramework;
 
 #endregion
 

@@ -15,24 +15,15 @@ using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.DeviceUI;
-using Belridor.Gulliver.DomainObjects.Graphical;
-using Belridor.Gulliver.DomainObjects.Graphical.Engraving;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.Infrastructure.ControlTypeProperties;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LogMessagingFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.SecurityFramework.AccessPermissions;
-using Belridor.Gulliver.Infrastructure.TemplateFramework;
-using Belridor.Gulliver.InfoObjects.AuditLogging;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.Common;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.DomainObjects

@@ -13,7 +13,6 @@ using Belridor.Gulliver.DomainObjects.DeviceExtendedPropertiesData;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.HelperObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.PCDesigner.DatabaseAccessServices;

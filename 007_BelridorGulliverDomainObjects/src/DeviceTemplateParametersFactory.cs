@@ -13,13 +13,9 @@ using System.Linq;
 using Belridor.Gulliver.DomainObjects.DeviceExtendedPropertiesData;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.HelperObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.LogHelper;
-using Belridor.Gulliver.PowerPanelCalculator;
-using BelridorData.Interfaces.Model;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -21,7 +21,6 @@ using Infra = Belridor.Gulliver.Infrastructure;
 using DB = Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using DAL = Belridor.PCDesigner.DatabaseAccessServices;
 using I18N = Belridor.Gulliver.Infrastructure.I18N;
-using DataHelper = Belridor.Gulliver.Infrastructure.ApplicationHelper.DataHelper;
 
 namespace Belridor.Gulliver.DomainObjects {
     using InfoObjects = Belridor.Gulliver.InfoObjects.ModelInfo;

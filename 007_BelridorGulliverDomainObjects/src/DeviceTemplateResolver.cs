@@ -12,9 +12,7 @@ using AsBuilt.DTO;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.AsBuilt;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.PowerPanel;
 using Newtonsoft.Json;
-using Belridor.Gulliver.DomainObjects.PowerManagement;
 
 namespace Belridor.Gulliver.DomainObjects
 {

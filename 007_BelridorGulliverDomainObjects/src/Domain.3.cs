@@ -8,11 +8,9 @@
  * the cache, then the database. AddNewChildInternal sends creation to the list that owns each
  * object type, and DeleteDescendants removes children in a fixed order.
  */
-using Belridor.Gulliver.Integration.Infrastructure;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.CloudBLinkObjectVisibilityFramework.Interfaces;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -25,20 +23,8 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.DomainObjects.Interfaces;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.DomainObjects.Alerts;
-using Belridor.Gulliver.DomainObjects.Security;
 using Belridor.Gulliver.DomainObjects.DatabaseIntegrity;
-using Belridor.Gulliver.Infrastructure.ObjectManagement;
-using Belridor.Gulliver.DomainObjects.Project;
-using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.Interfaces;
-using Belridor.Gulliver.DomainObjects.AccountingSystem;
 using System.Text;
-using Belridor.Gulliver.Infrastructure.EventsAndTriggersFramework.Event;
-using Belridor.Gulliver.Infrastructure.EventsAndTriggersFramework.Interfaces;
-using Belridor.Gulliver.Infrastructure.LicensingAgreement;
-using Belridor.Gulliver.DomainObjects.ProgramMode;
-using Belridor.Gulliver.DomainObjects.InstanceGroups.InstanceData;
-using Belridor.Gulliver.DomainObjects.Defaults;
-using Belridor.Gulliver.Infrastructure.CloudIntegrationFramework;
 
 namespace Belridor.Gulliver.DomainObjects
 {

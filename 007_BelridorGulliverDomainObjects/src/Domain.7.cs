@@ -13,13 +13,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.JsonObjectStructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.ConditionalObjectFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.GraphicalObjectFramework;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
@@ -29,14 +25,11 @@ using MonthOfYear=Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
 using DayOfWeekType=Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.DayOfWeekType;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Interfaces;
-using Belridor.Gulliver.DomainObjects.DrawingCanvasObjects;
 using Belridor.Gulliver.DomainObjects.CacheLoader;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
-using Belridor.Gulliver.Infrastructure.ObjectAuditFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.DomainObjects.BusinessRules.Integration.LmsCloud;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -16,7 +16,6 @@ using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Exceptions.ErrorMonitor;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.DomainObjects.Alerts;
 using Belridor.Gulliver.DomainObjects.Commands;

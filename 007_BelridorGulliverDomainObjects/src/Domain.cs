@@ -6,7 +6,6 @@
 //////////////////////////////////////////////////////////////////////////////
 
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.InfrastructureInterfaces;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects.Interfaces;

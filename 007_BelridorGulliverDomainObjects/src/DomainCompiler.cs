@@ -4,17 +4,12 @@
  */
 using System;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Infrastructure;
-using Belridor.Gulliver.DomainObjects.Wizards;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.BACNet;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Exceptions.ErrorMonitor;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.Utility;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.CachingFramework;

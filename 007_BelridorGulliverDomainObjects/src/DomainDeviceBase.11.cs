@@ -13,7 +13,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using InfoObjects = Belridor.Gulliver.InfoObjects;
 using Microsoft.Extensions.Logging;
-using DeviceHelpers = Belridor.Gulliver.DomainObjects.Helpers;
 using DomainObjectFramework = Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
@@ -21,17 +20,11 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.Events;
-using Belridor.Gulliver.DomainObjects.ExtensionMethods;
-using Belridor.Gulliver.DomainObjects.Helpers;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ExtensionMethods;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Collections;
-using Belridor.Gulliver.CoreInfrastructure.Commands;
 
 namespace Belridor.Gulliver.DomainObjects
 {

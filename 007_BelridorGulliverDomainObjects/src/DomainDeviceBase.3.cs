@@ -17,19 +17,13 @@ using System.Linq;
 using System.Text;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DBAccessServices;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Communication;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.EarlyWarningSystem;
-using Belridor.Gulliver.Infrastructure.EventSystem;
-using Belridor.Gulliver.Infrastructure.ExtensionMethods;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LanguageSupport;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Microsoft.Extensions.Logging;
@@ -39,8 +33,6 @@ namespace Belridor.Gulliver.DomainObjects
 {
     #region Using Directives
 
-    using Belridor.Gulliver.Infrastructure.PersistenceFramework;
-    using BaseObject = Belridor.Gulliver.Infrastructure.DomainObjectFramework.DomainObject;
 
     #endregion
 

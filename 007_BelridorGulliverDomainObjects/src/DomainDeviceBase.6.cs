@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.DomainObjects
 			}
 		}
 
-		internal virtual void ChangeModelInfoInternal(ModelInfo.ModelInfo newModelInfo)
+		internal virtual void ChangeModelInfoInternal(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo newModelInfo)
 		{
 			// The method returns at once when newModelInfo equals the current ModelInfo under ==,
 			// so none of the rebuild runs.

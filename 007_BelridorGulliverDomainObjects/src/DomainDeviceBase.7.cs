@@ -17,7 +17,6 @@ namespace Belridor.Gulliver.DomainObjects
     using System.Xml.Serialization;
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.CoreInfrastructure.Logging;
-    using Belridor.Gulliver.CoreInfrastructure.Messaging;
     using Belridor.Gulliver.DomainObjects.Commands;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -15,18 +15,9 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
     using Belridor.Gulliver.Infrastructure.Utilities;
-    using Belridor.Gulliver.DomainObjects.BleapObject;
     using Belridor.Gulliver.DomainObjects.Preferences;
-    using Belridor.Gulliver.InfoObjects.DisplayInfo;
-    using Belridor.Gulliver.InfoObjects.EngraverInfo;
-    using Belridor.Gulliver.InfoObjects.ErrorReportInfo;
-    using Belridor.Gulliver.InfoObjects.ImportExportErrorReportInfo;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
-    using Belridor.Gulliver.InfoObjects.PowerComputationInfo;
-    using Belridor.Gulliver.InfoObjects.ProductInfo;
     using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-    using Belridor.Gulliver.InfoObjects.SharedSpaceInfo;
-    using Belridor.Gulliver.TelsaTra.Events;
     using Belridor.Gulliver.TorneNo;
     using Autofac;
 #if BELRIDOR_LOCAL_ENV || !PUBLISH
@@ -845,7 +836,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="isModelInfoChanged">True if modelinfo changed, otherwise false </param>
         /// <param name="targetModelInfo"> Target modelinfo </param>
-        protected virtual void DeleteDescendants(bool isModelInfoChanged, ModelInfo.ModelInfo targetModelInfo)
+        protected virtual void DeleteDescendants(bool isModelInfoChanged, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo targetModelInfo)
         {
             // Delete all DeviceSensorAssociation
             ChildDeviceSensorAssociations.DeleteAll();
@@ -945,7 +936,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="isModelInfoChanged">True if modelinfo changed, otherwise false.</param>
         /// <param name="targetModelInfo">Target modelinfo.</param>
-        protected void DeleteChildButtonAndButtonGroups(bool isModelInfoChanged, ModelInfo.ModelInfo targetModelInfo)
+        protected void DeleteChildButtonAndButtonGroups(bool isModelInfoChanged, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo targetModelInfo)
         {
             // Delete all ButtonGroups.
             ChildButtonGroups.DeleteAll();

@@ -11,9 +11,7 @@
 #region Using Directives
 
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using DaldeVo;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DOTransactionModel;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -27,12 +25,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Belridor.Gulliver.Infrastructure.ReferenceInfoService;
-using Belridor.Gulliver.DomainObjects.SpaceManagement;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.DomainObjects.TaskSchedulerServiceProxy;
-using Belridor.Gulliver.Infrastructure.Diagnostic;
-using Belridor.Gulliver.InfoObjects.Property;
 using Newtonsoft.Json.Linq;
 using System.Dynamic;
 using TelsaTra;

@@ -15,26 +15,16 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.QuoteTree;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Writer;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.IO;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.IO.FieldList;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.DomainObjects.ComponentTypeInformation;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.Collections.FilterCollection;
-using Belridor.Gulliver.Infrastructure.Authorization;
-using Belridor.Gulliver.Infrastructure.Collections;
-using Belridor.Gulliver.InfoObjects.ComponentTypeInformation;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.DependencyInjection;
 
 namespace Belridor.Gulliver.DomainObjects
 {

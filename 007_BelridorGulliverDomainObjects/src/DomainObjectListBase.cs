@@ -141,6 +141,14 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
+        /// Performs a fetch for the items of the list. The lists that read their items override it;
+        /// a list that holds only what its owner hands it has nothing to read.
+        /// </summary>
+        public virtual void Fetch()
+        {
+        }
+
+        /// <summary>
         /// Gets the default item base name.
         /// </summary>
         /// <value>default item base name of items in the list.</value>

@@ -9,7 +9,6 @@
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using Belridor.Gulliver.DomainObjects.Firmware;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;

@@ -5,7 +5,6 @@
  */
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.WhereUsedFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.DomainObjects

@@ -21,15 +21,10 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.FacetWirePath;
-using Belridor.Gulliver.Infrastructure.POCO;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.FeatureFlag;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.SchemaFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Constants = Belridor.Gulliver.Infrastructure.Constants;
 
 namespace Belridor.Gulliver.DomainObjects
 {

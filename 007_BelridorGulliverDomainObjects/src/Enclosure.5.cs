@@ -22,20 +22,12 @@ using Belridor.PCDesigner.DatabaseAccessServices;
 #region Belridor Applications
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ArchiveFramework;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ExceptionHandling;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
-using Belridor.Gulliver.Infrastructure.PersistenceFramework;
-using Belridor.Gulliver.Infrastructure.PromoteFramework;
-using Belridor.Gulliver.Infrastructure.ReportFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.SchemaFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.WrapperStringGeneration;
-using Belridor.Gulliver.DatabaseAccessObjects.DataObjects;
 using Belridor.Gulliver.InfoObjects;
 #endregion
 

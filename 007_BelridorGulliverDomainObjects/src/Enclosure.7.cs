@@ -11,14 +11,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Gulliver.InfoObjects.Enums;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.TelsaTra.Helper;
 // ReSharper disable All
 #pragma warning disable 1591
 // ReSharper disable InconsistentNaming

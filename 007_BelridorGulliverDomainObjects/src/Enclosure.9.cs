@@ -11,9 +11,7 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DBAccess;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -16,36 +16,16 @@ using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.CoreFramework.DataPersistenceFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.DatabaseObjects.DataRetrievalAdapters;
-using Belridor.Gulliver.DomainObjects.RepositoryFramework;
-using Belridor.Gulliver.DomainObjects.RepositoryFramework.Impl;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.DomainObjects.DataTransferObjects;
-using Belridor.Gulliver.InfoObjects.DeviceInfos;
-using Belridor.Gulliver.InfoObjects.XML;
-using Belridor.Gulliver.InfoObjects.ModelInfo.XML;
-using Belridor.Gulliver.Infrastructure.ApplicationFramework;
-using Belridor.Gulliver.Infrastructure.I18N.ContentAssembler;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.PXMLFramework;
-using Belridor.Gulliver.Infrastructure.SettingsManagement;
-using Belridor.Gulliver.Infrastructure.StringTable;
-using Belridor.Gulliver.Infrastructure.Utilities.AppSettings;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.Infrastructure.Utilities.BinaryEncoding;
-using Belridor.Gulliver.InfoObjects.XML.ConfigurationSettings;
-using Belridor.Gulliver.Infrastructure.Utilities.AssemblyUtilities;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.TorneNo;
-using Belridor.Gulliver.DomainObjects.RuntimeOblania.Managers;
-using Belridor.Gulliver.DomainObjects.DatabaseObjects;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -17,44 +17,29 @@ namespace Belridor.Gulliver.DomainObjects
     using System.Linq;
     using Infrastructure.CachingFramework;
     using Infrastructure.CommandFramework;
-    using Infrastructure.Compiler;
     using Infrastructure.BusinessRuleFramework;
     using Infrastructure.DomainObjectFramework;
     using Infrastructure.GuiFramework;
     using Infrastructure.I18N;
-    using Infrastructure.LicensingService;
     using InfoObjects.ModelInfo;
     using System.Collections.Generic;
     using System.Linq;
     using Commands;
-    using DatabaseAccessServices;
     using Infrastructure.DatabaseFramework;
     using Infrastructure.I18N;
     using Infrastructure.ReferenceLazyLoad;
     using InfoObjects.ModelInfo;
-    using DataAccessLayer;
     using DatabaseIntegrity;
     using Infrastructure.ExceptionFramework;
-    using Infrastructure.QuantumLicenseProvider;
-    using InfoObjects.ModelInfo.Providers;
-    using Infrastructure.ProductManager;
     using RuntimeDomainObjects;
     using Guid = System.Guid;
     using Infrastructure.RuntimeDomainObjectFramework;
-    using Infrastructure.CloudSyncRequestService;
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.CoreInfrastructure.Logging;
-    using Infrastructure.InstanceDataProvider;
-    using Exceptions;
     using Infrastructure.Configuration;
-    using Infrastructure.CoreInfrastructure.Enums;
-    using Infrastructure.CoreInfrastructure.Logging;
     using DomainObjects.BusinessRules;
-    using Infrastructure.ObjectAssociationMapper;
     using Microsoft.Extensions.Logging;
     using DomainObjects.Preferences;
-    using Infrastructure.MyProjectsService;
-    using Commands.MethodBase;
 
     /// <summary>
     ///     Belridor.Gulliver.DomainObjects.EnclosureDevice.cs

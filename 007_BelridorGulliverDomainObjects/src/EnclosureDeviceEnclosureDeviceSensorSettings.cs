@@ -3,10 +3,8 @@
  * pasted or set on the device, in which case callers fall back to area and project settings.
  */
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects.SingleChildReadOnlyCollectionWrapper;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ProductManager;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -14,11 +14,9 @@ namespace Belridor.Gulliver.DomainObjects
     using Infrastructure.DomainObjectFramework;
     using InfoObjects.ModelInfo;
     using DomainObjects.Commands;
-    using Infrastructure.CloudSyncRequestService;
     using Infrastructure.I18N;
     using Microsoft.Extensions.Logging;
     using Infrastructure.Configuration;
-    using Infrastructure.DomainObjectFramework.IntegrationServices;
 
     /// <summary>
     ///     partial class for specific device sensor code

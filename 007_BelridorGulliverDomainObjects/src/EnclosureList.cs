@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-using Belridor.Gulliver.InfoObjects.EngravingModel;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;

@@ -20,7 +20,6 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.Infrastructure.ExceptionFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 
-    using Belridor.Gulliver.Infrastructure.PersistFramework;
     using Belridor.PCDesigner.DatabaseAccessServices;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

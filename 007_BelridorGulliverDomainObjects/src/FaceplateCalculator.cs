@@ -16,11 +16,9 @@ using System.Text;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using System.Text.RegularExpressions;
-using Belridor.Gulliver.Infrastructure.Behavior;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -6,7 +6,6 @@
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.OrderManagement;
 using Belridor.Gulliver.Infrastructure.I18N;
 using ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
 

@@ -8,15 +8,11 @@
  */
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.InfoObjects.ApplicationSupportInfo;
-using Belridor.Gulliver.InfoObjects.InventoryInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.BillOfMaterials;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.Infrastructure.Compiling;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -25,13 +21,7 @@ using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.OrderManagement;
-using Belridor.Gulliver.Infrastructure.Help;
-using Belridor.Gulliver.InfoObjects.ReferenceInfo.RequiredComponents;
-using Belridor.Gulliver.InfoObjects.ImportServices;
 using System.Linq;
-using Belridor.Gulliver.Infrastructure.ViewModelHost;
-using Belridor.Gulliver.Infrastructure.ViewModel;
 using ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
 
 namespace Belridor.Gulliver.DomainObjects

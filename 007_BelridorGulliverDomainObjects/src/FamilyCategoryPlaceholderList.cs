@@ -11,7 +11,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.OrderManagement;
 using Belridor.Gulliver.Infrastructure.I18N;
 using SortDirection = System.ComponentModel.ListSortDirection;
 

@@ -11,7 +11,6 @@
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure.ClientServerFramework;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.ClientServer;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.RuntimeServerProxy;

@@ -8,26 +8,11 @@
  */
 using System.Security.Cryptography;
 using System.Xml.Serialization;
-using Belridor.DbAccess;
-using Belridor.DbAccess.DataStructure;
-using Belridor.Gulliver.Core.Software;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DbAccessService.Interface;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using Belridor.Gulliver.DomainObjects.CommandHandlers;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.DataStructure;
-using Belridor.Gulliver.DomainObjects.DomainEvents;
-using Belridor.Gulliver.DomainObjects.Principal;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.DatabaseAccess;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.ProjectDatabase;
-using Belridor.Gulliver.Properties;
-using Belridor.Gulliver.Utilities;
-using Belridor.Gulliver.Utilities.DMXLogging;
-using Belridor.Gulliver.VirtualDeviceService.DataContract;
-using TelsaTra.Interface.Dto.Filters;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -287,7 +287,7 @@ public partial class Fixture :
     /// as it is an exportable property
     /// </summary>
     /// <param name="changingValue"></param>
-    protected void UpdateFixtureInfo(ModelInfo.FixtureDimension changingValue)
+    protected void UpdateFixtureInfo(Belridor.Gulliver.InfoObjects.ModelInfo.FixtureDimension changingValue)
     {
         // The previous info is kept so that Family is notified only when the family actually
         // changed. ManufacturerModel and FixtureType are always notified, after the new info is
@@ -309,7 +309,7 @@ public partial class Fixture :
     /// for this ObjectType is used. Example: with a new type listing families [A, B], a current
     /// family of B stays B, while a current family of C becomes A if A is available.
     /// </summary>
-    protected ModelInfo.FixtureInfo GetFixtureInfo(ModelInfo.FixtureDimension changingValue)
+    protected Belridor.Gulliver.InfoObjects.ModelInfo.FixtureInfo GetFixtureInfo(Belridor.Gulliver.InfoObjects.ModelInfo.FixtureDimension changingValue)
     {
         ModelInfo.FixtureInfo updatedFixtureInfo;
 
@@ -443,7 +443,7 @@ public partial class Fixture :
     }
 
     [Exportable]
-    public ModelInfo.FixtureInfo? FixtureInfo
+    public Belridor.Gulliver.InfoObjects.ModelInfo.FixtureInfo? FixtureInfo
     {
         get
         {
@@ -462,7 +462,7 @@ public partial class Fixture :
     /// This property is only when a light property is accessed
     /// </summary>
     [Exportable]
-    public ModelInfo.DimmingRangeType DimmingRange
+    public Belridor.Gulliver.InfoObjects.ModelInfo.DimmingRangeType DimmingRange
     {
         get
         {
@@ -477,7 +477,7 @@ public partial class Fixture :
     /// This property is only when a light property is accessed
     /// </summary>
     [Exportable]
-    public ModelInfo.LampType FixtureLampType
+    public Belridor.Gulliver.InfoObjects.ModelInfo.LampType FixtureLampType
     {
         get
         {
@@ -646,7 +646,7 @@ public partial class Fixture :
             }
         }
     }
-    public virtual Dictionary<ModelInfo.ModelInfo, string> AvailableIntegratedControls
+    public virtual Dictionary<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo, string> AvailableIntegratedControls
     {
         get
         {
@@ -675,7 +675,7 @@ public partial class Fixture :
     }
 
     [Exportable]
-    public ModelInfo.ModelInfo? FixtureControllerModelInfo
+    public Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo? FixtureControllerModelInfo
     {
         get { return fixtureControllerModelInfo; }
         set { base.SetProperty(nameof(FixtureControllerModelInfo), value); }
@@ -710,7 +710,7 @@ public partial class Fixture :
 
 
     [Exportable]
-    public ModelInfo.ModelInfo LoadInterface
+    public Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo LoadInterface
     {
         get { return LightingProperties(nameof(LoadInterface)).LoadInterface; }
         // The value is written straight to the lighting properties object rather than through
@@ -1024,7 +1024,7 @@ public partial class Fixture :
     /// ...This property is exposed in import/export
     /// </summary>
     [Exportable]
-    public ModelInfo.ModelInfo BallastInfo
+    public Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo BallastInfo
     {
         get
         {
@@ -1042,7 +1042,7 @@ public partial class Fixture :
     }
 
     [Exportable]
-    public ModelInfo.ModelInfo? BallastInterface
+    public Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo? BallastInterface
     {
         get
         {

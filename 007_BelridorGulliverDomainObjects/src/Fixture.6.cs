@@ -18,19 +18,12 @@ using System.Data;
 using Belridor.Gulliver.CoreInfrastructure;
 using System.Globalization;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Constants;
-using Belridor.Gulliver.DomainObjects.QuantumLicensing;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.TelsaTra.DoNotUseForOtherPurposes;
-using Belridor.Gulliver.InfoObjects.Resources;
 using System.Diagnostics.CodeAnalysis;
-using Belridor.Gulliver.Logging;
-using Belridor.Gulliver.DomainObjects.Incident;
 using static Belridor.Gulliver.DomainObjects.NaturalShows.NaturalShowsConstants;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.Infrastructure.Reporting;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -19,13 +19,8 @@ using Belridor.Gulliver.DomainObjects.DatabaseIntegrity;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.ConfigurationValidation;
-using Belridor.Gulliver.Infrastructure.DataConversion;
-using Belridor.Gulliver.Infrastructure.DomainObjectAccess;
-using Belridor.Gulliver.Infrastructure.DomainObjectDynamicValidationFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfoObjects.DomainObjectInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
 

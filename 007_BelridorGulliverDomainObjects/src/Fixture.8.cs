@@ -9,35 +9,18 @@
  * properties, then passes it to the Celsius routine, which tests each candidate by running an
  * update command.
  */
-using Belridor.Gulliver.Communication.CommunicationFramework;
-using Belridor.Gulliver.Communication.UpdateDownloadFramework;
-using Belridor.Gulliver.CoreInfrastructure.ActionLoggingFramework;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CustomShadeOperation;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.Configurator;
-using Belridor.Gulliver.DomainObjects.LDMService;
-using Belridor.Gulliver.DomainObjects.SpecAPIService;
-using Belridor.Gulliver.InfoObjects.ConfigurationApi.Attributes;
-using Belridor.Gulliver.InfoObjects.ConfigurationApi.Merlin;
-using Belridor.Gulliver.InfoObjects.ConfigurationApi.Request;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.Diagnosis;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.MementoFramework;
-using Belridor.Gulliver.Infrastructure.NameValidationFramework;
-using Belridor.Gulliver.Infrastructure.PartNumberFramework;
-using Belridor.Gulliver.Infrastructure.Product;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.ServicesStore;
-using Belridor.Gulliver.Infrastructure.UtterUltra;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.PCDesigner.DatabaseAccessServices;
@@ -46,7 +29,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using LP = Belridor.Gulliver.Infrastructure.Utilities.ProductTypeUtility;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -16,28 +16,11 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-    using Belridor.Gulliver.Infrastructure.ReferencePersistence;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
-    using Belridor.Gulliver.InfoObjects.ChangeContext;
-    using Belridor.Gulliver.DomainObjects.DomainEvents;
-    using Belridor.Gulliver.DomainObjects.DomainService;
     using Belridor.Gulliver.InfoObjects;
-    using Belridor.Logging;
-    using Belridor.Gulliver.Infrastructure.DomainObjectUtility;
-    using Belridor.Gulliver.InfoObjects.ProjectElements;
     using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
-    using Belridor.Gulliver.Infrastructure.FeatureUtil;
     using Belridor.Gulliver.DomainObjects.FloorPlan;
-    using Belridor.Gulliver.DomainObjects.OPFDataManagement;
-    using Belridor.Gulliver.InfoObjects.ProductConfigurationModelInfo;
-    using Belridor.Gulliver.Infrastructure.DomainObjectFramework.UpdateAndDelete;
-    using Belridor.Gulliver.Infrastructure.FeatureUtil.ProductFeatureCapability;
-    using Belridor.Gulliver.InfoObjects.Shades;
-    using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Freeze;
-    using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Lock;
 
-    using FPWComponentType = Belridor.Gulliver.DomainObjects.FPWComponentType;
-    using FPWComponentModelInfo = Belridor.Gulliver.DomainObjects.FPWComponentModelInfo;
 
     /// <summary>
     /// Represents a Fixture domain object that encapsulates all Fixture operations as members

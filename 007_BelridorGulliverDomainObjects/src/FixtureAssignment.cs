@@ -8,7 +8,6 @@
  * through SetAssignedFixture. One PropertyChanged subscription on the fixture passes wattage and
  * controller-model changes back to this object.
  */
-using Belridor.Gulliver.CoreInfrastructure.JsonNetUtilities;
 using Belridor.Gulliver.DomainObjects.Factory;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;

@@ -6,14 +6,11 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.Utils;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Interfaces;
-using Belridor.Gulliver.Infrastructure.LegacyLogging;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Microsoft.Extensions.Logging;
 using static Belridor.Gulliver.Infrastructure.CrossCuttingConstants;
@@ -23,6 +20,7 @@ namespace Belridor.Gulliver.DomainObjects;
 [BelridorLogging]
 public static partial class FixtureExtensionMethods
 {
+    private class LogT { }
     public static bool FixtureSupportsTapeLightAssistant(this Fixture fixture)
     {
         // Only the OmnikeetRGBWW product type qualifies; for any other type the load-type check is

@@ -27,7 +27,6 @@ using System;
 using System.Linq;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.SavingFramework;
 using System.Diagnostics.CodeAnalysis;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;

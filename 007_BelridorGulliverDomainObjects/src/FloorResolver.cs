@@ -12,11 +12,8 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.LevelingCommissioningObjects;
-using Belridor.Gulliver.InfoObjects.Types;
 using System;
 using System.Linq;
-using DOM = Belridor.Gulliver.Infrastructure.DomainObjectModel;
 
 namespace Belridor.Gulliver.DomainObjects
 {

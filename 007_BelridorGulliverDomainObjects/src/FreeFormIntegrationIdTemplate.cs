@@ -12,9 +12,7 @@ using System.Diagnostics.CodeAnalysis;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Loggers;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.StationInfo;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -10,7 +10,6 @@
  * VisualIdManager string table, so the wording follows the current UI culture.
  */
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.BinaryReaderWriter;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -715,7 +714,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// number. Processors with a supply get the supply's base in brackets, and QDS panels get
         /// localized component text for RedBox or BlueBox families.
         /// </summary>
-        private static string GetFullBelridorModelNumberForEnclosure(ModelInfo.ModelInfo modelInfo, PowerPanelModelSolution powerPanelSolution, HardwareModelSolution hardwareSolution, ModelInfo.ModelInfo powerSupplyModelInfo = null, bool genericNameRequired = true)
+        private static string GetFullBelridorModelNumberForEnclosure(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, PowerPanelModelSolution powerPanelSolution, HardwareModelSolution hardwareSolution, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo powerSupplyModelInfo = null, bool genericNameRequired = true)
         {
             string modelNumber = modelInfo.BelridorModelNumberBase;
 
@@ -846,7 +845,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>
         /// Returns device colorinfo
         /// </returns>
-        public static ModelInfo.ColorInfo GetDeviceColor(this ControlStationDevice device, ModelInfo.ColorInfo colorInfo)
+        public static Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo GetDeviceColor(this ControlStationDevice device, Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo colorInfo)
         {
             // Public wrapper over the private colour mapping, using the device's model info.
             return GetDeviceColor(device.ModelInfo, colorInfo);
@@ -1114,7 +1113,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="hasTranslucentCover">if set to <c>true</c> [has translucent cover].</param>
         /// <param name="shadeGroupCount">The shade group count.</param>
         /// <returns></returns>
-        private static string GetFaceplateModelNumber(ModelInfo.ModelInfo modelInfo, ModelInfo.ColorInfo colorInfo, bool hasTranslucentCover, int shadeGroupCount)
+        private static string GetFaceplateModelNumber(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo colorInfo, bool hasTranslucentCover, int shadeGroupCount)
         {
             // Builds single-box station parameters with the device, colour, cover and shade-group
             // count. The FaceplateCalculator may return null or empty when no faceplate applies.
@@ -1136,7 +1135,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// colour. With no faceplate system it returns the value cast from -1, which the
         /// Unspecified test above compares against.
         /// </summary>
-        private static ColorFinish GetColorFinish(ModelInfo.ModelInfo modelInfo, ModelInfo.ColorInfo colorInfo)
+        private static ColorFinish GetColorFinish(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo colorInfo)
         {
             ColorGroupInfo colorGroupInfo = modelInfo.GetColorGroupInfo(colorInfo);
             FaceplateSystemInfo faceplateSystemInfo = GetFaceplateSystemInfoFromColorGroup(modelInfo, colorGroupInfo);
@@ -1151,7 +1150,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Same lookup as GetColorFinish, but returns the finish type, which the GRX and
         /// not-available branch tests.
         /// </summary>
-        private static ColorFinish GetColorFinishType(ModelInfo.ModelInfo modelInfo, ModelInfo.ColorInfo colorInfo)
+        private static ColorFinish GetColorFinishType(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo colorInfo)
         {
             ColorGroupInfo colorGroupInfo = modelInfo.GetColorGroupInfo(colorInfo);
             FaceplateSystemInfo faceplateSystemInfo = GetFaceplateSystemInfoFromColorGroup(modelInfo, colorGroupInfo);
@@ -1166,7 +1165,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// The colour group's faceplate system takes priority. The model's own system is used only
         /// when no colour group matched.
         /// </summary>
-        private static FaceplateSystemInfo GetFaceplateSystemInfoFromColorGroup(ModelInfo.ModelInfo modelinfo, ModelInfo.ColorGroupInfo colorGroupInfo)
+        private static FaceplateSystemInfo GetFaceplateSystemInfoFromColorGroup(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelinfo, Belridor.Gulliver.InfoObjects.ModelInfo.ColorGroupInfo colorGroupInfo)
         {
             FaceplateSystemInfo faceplateSystemInfo = null;
             if (colorGroupInfo is not null)
@@ -1180,7 +1179,7 @@ namespace Belridor.Gulliver.DomainObjects
             return faceplateSystemInfo;
         }
 
-        private static ModelInfo.ColorInfo GetDeviceColor(ModelInfo.ModelInfo modelInfo, ModelInfo.ColorInfo colorInfo)
+        private static Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo GetDeviceColor(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo colorInfo)
         {
             // The faceplate system maps the selected colour to the device colour for this model
             // id. A null result is returned unchanged.
@@ -1208,7 +1207,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// case the result is "&lt;base&gt;-", then "1" when the shade-group count is 1, then "T"
         /// for a translucent cover, then the colour abbreviation.
         /// </summary>
-        private static string GetGrafikEyeModelNumber(ModelInfo.ModelInfo modelInfo, ModelInfo.ColorInfo colorInfo, int shadeGroupCount, bool hasTranslucent, bool isEngraved = false)
+        private static string GetGrafikEyeModelNumber(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo colorInfo, int shadeGroupCount, bool hasTranslucent, bool isEngraved = false)
         {
             string grafikEyeBaseNumber = modelInfo.BelridorModelNumberBase;
             StringBuilder customQSGrafikEyeModelNumber = new StringBuilder();
@@ -1239,7 +1238,7 @@ namespace Belridor.Gulliver.DomainObjects
             return customQSGrafikEyeModelNumber.ToString();
         }
 
-        private static string GetPicoModelNumber(ModelInfo.ModelInfo modelInfo, FaceplateSystemInfo faceplateSystemInfo, ModelInfo.ColorInfo deviceColor)
+        private static string GetPicoModelNumber(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, FaceplateSystemInfo faceplateSystemInfo, Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo deviceColor)
         {
             string modelNumber;
             // The six Pico-style faceplate systems encode both the colour finish and the colour
@@ -1260,7 +1259,7 @@ namespace Belridor.Gulliver.DomainObjects
             return modelNumber;
         }
 
-        private static string GetGRXModelNumber(ModelInfo.ModelInfo modelInfo, bool hasTraslucentCover, ModelInfo.ColorInfo colorInfo, bool isFacePlateRequiredForthisColorInCaseOfGRX)
+        private static string GetGRXModelNumber(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, bool hasTraslucentCover, Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo colorInfo, bool isFacePlateRequiredForthisColorInCaseOfGRX)
         {
 
             string grxBaseNumber = modelInfo.BelridorModelNumberBase;
@@ -1324,7 +1323,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Domestic QS panels use the domestic helper's numbering. Every other enclosure type uses
         /// the generic composition below.
         /// </summary>
-        public static string GetModelNumberForModelInfos(QSPanelSolution panelSolution, IEnumerable<ModelInfo.ModelInfo> orderedDeviceModelInfos, EnclosureType enclosureType)
+        public static string GetModelNumberForModelInfos(QSPanelSolution panelSolution, IEnumerable<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> orderedDeviceModelInfos, EnclosureType enclosureType)
         {
             if (enclosureType == EnclosureType.DomesticQSPanel)
             {
@@ -1342,7 +1341,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// counts&gt;][-&lt;control counts&gt;][-L]". With breaker b, size s, feed f, two D
         /// modules, one K module and a power supply, the result is "QLbPsC-f-2D-1K-L".
         /// </summary>
-        private static string GetModelNumberForModelInfos(QSPanelSolution panelSolution, IEnumerable<ModelInfo.ModelInfo> orderedDeviceModelInfos)
+        private static string GetModelNumberForModelInfos(QSPanelSolution panelSolution, IEnumerable<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> orderedDeviceModelInfos)
         {
             //dpmComponents contains Dpm components of the panel with key as the Dpm type and value as its count
             //controlComponents contains Control modules of the panel with key as the Control working and value as its count

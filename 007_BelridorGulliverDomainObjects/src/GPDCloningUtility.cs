@@ -11,10 +11,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.InfoObjects.DevicesInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.PartInfo;
-using Belridor.Gulliver.BelridorConstants;
 using Microsoft.Extensions.Logging;
 using Microsoft.VisualBasic;
 using System;
@@ -33,6 +30,7 @@ namespace Belridor.Gulliver.DomainObjects
   [BelridorLoggingAttribute]
   internal static partial class GPDCloningUtility
   {
+      private class LogT { }
     static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
 
     internal static bool NeedToClonePreset(Preset sharedScene, IClipboardContext clipboardContext)

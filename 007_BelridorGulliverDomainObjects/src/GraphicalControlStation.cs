@@ -20,8 +20,6 @@ using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.DomainObjects.LogicSelectors;
-using Belridor.Gulliver.DomainObjects.ShapeDataProviders;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.I18N;

@@ -13,17 +13,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
-using Belridor.Gulliver.DomainObjects.Convergence;
-using Belridor.Gulliver.DomainObjects.Generic;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.OsIndependentLayer;
-using Belridor.Gulliver.Infrastructure.Resources;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.OSEngine;
 using System.ComponentModel;
 
 namespace Belridor.Gulliver.DomainObjects

@@ -19,11 +19,7 @@ using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.Coordinates;
-using Belridor.Gulliver.InfoObjects.DisclosedInterfaces;
-using Belridor.Gulliver.InfoObjects.Engraving;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.PDFExtraction;
 
 namespace Belridor.Gulliver.DomainObjects
 {

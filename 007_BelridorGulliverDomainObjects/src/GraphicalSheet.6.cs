@@ -23,9 +23,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.TransactionFramework;
-using Belridor.Gulliver.QueryProcessingEngine;
-using Belridor.Gulliver.SelfHealingStartupFramework;
 using Belridor.Gulliver.DomainObjects.Preferences;
 
 using Belridor.PCDesigner.DatabaseAccessServices;

@@ -3,16 +3,12 @@ using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ErrorInfo;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.CoreInfrastructure.NotificationFramework.ProjectNotificationDispatcher;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.InfoObject;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Engraving;
-using Belridor.Gulliver.Infrastructure.BusinessRules;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -7,11 +7,8 @@
 #region Using directives
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.RelationFramework;
 using System.Windows;
-using GulliverEngraving = Belridor.Gulliver.Engraving;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.OutstandingActionFramework;
 
 #endregion Using directives
 

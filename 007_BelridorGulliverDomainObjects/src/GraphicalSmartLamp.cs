@@ -11,19 +11,15 @@
  */
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Gulliver.Infrastructure.BusinessRules;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.CoreInfrastructure.NotificationFramework.ProjectNotificationDispatcher;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.DomainObjects.InfoObject;
-using Belridor.Gulliver.Infrastructure.ErrorInfo;
 
 namespace Belridor.Gulliver.DomainObjects
 {

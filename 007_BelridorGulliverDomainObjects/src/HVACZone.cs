@@ -113,27 +113,27 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Operating mode that user can configure for HWQS thermostat.
         /// </summary>
-        public const ThirdPartyHvacDevices.OperatingModes ValidOperatingModesForHWQSThermostat = ThirdPartyHvacDevices.OperatingModes.Off | ThirdPartyHvacDevices.OperatingModes.Auto | ThirdPartyHvacDevices.OperatingModes.Cool | ThirdPartyHvacDevices.OperatingModes.Heat | ThirdPartyHvacDevices.OperatingModes.EmergencyHeat;
+        public const Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes ValidOperatingModesForHWQSThermostat = Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Off | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Auto | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Cool | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Heat | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.EmergencyHeat;
 
         /// <summary>
         /// Fan speed options that user can configure for HWQS thermostat.
         /// </summary>
-        public const ThirdPartyHvacDevices.FanSpeeds ValidFanSpeedsForHWQSThermostat = ThirdPartyHvacDevices.FanSpeeds.Low | ThirdPartyHvacDevices.FanSpeeds.High | ThirdPartyHvacDevices.FanSpeeds.On | ThirdPartyHvacDevices.FanSpeeds.Cycler | ThirdPartyHvacDevices.FanSpeeds.NoFan;
+        public const Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds ValidFanSpeedsForHWQSThermostat = Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds.Low | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds.High | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds.On | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds.Cycler | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds.NoFan;
 
         /// <summary>
         /// Operating mode that user must configure for HWQS thermostat in order to program setpoints.
         /// </summary>
-        public const ThirdPartyHvacDevices.OperatingModes RequiredOperatingModesToProgramSetpoints = ThirdPartyHvacDevices.OperatingModes.Auto | ThirdPartyHvacDevices.OperatingModes.Cool | ThirdPartyHvacDevices.OperatingModes.Heat;
+        public const Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes RequiredOperatingModesToProgramSetpoints = Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Auto | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Cool | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Heat;
 
         /// <summary>
         /// Operating mode that user can configure for only-heat configuration.
         /// </summary>
-        public const ThirdPartyHvacDevices.OperatingModes ValidOperatingModesForOnlyHeatConfiguration = ThirdPartyHvacDevices.OperatingModes.Off | ThirdPartyHvacDevices.OperatingModes.Heat | ThirdPartyHvacDevices.OperatingModes.EmergencyHeat;
+        public const Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes ValidOperatingModesForOnlyHeatConfiguration = Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Off | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Heat | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.EmergencyHeat;
 
         /// <summary>
         /// Operating mode that user can configure for only-cool configuration.
         /// </summary>
-        public const ThirdPartyHvacDevices.OperatingModes ValidOperatingModesForOnlyCoolConfiguration = ThirdPartyHvacDevices.OperatingModes.Off | ThirdPartyHvacDevices.OperatingModes.Cool;
+        public const Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes ValidOperatingModesForOnlyCoolConfiguration = Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Off | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Cool;
 
         /// <summary>
         /// Static constructor to define business rules.
@@ -476,7 +476,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Gets the valid operating modes that can be configured for this zone.
         /// </summary>
-        public ThirdPartyHvacDevices.OperatingModes ValidHVACOperatingModes
+        public Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes ValidHVACOperatingModes
         {
             get
             {
@@ -569,7 +569,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Gets the valid fan speed options to set on the device.
         /// We need to restrict 'Med' fan speed on hvac zone if zone is assigned on HWQS thermostat.
         /// </summary>
-        public ThirdPartyHvacDevices.FanSpeeds ValidFanSpeeds
+        public Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds ValidFanSpeeds
         {
             get
             {
@@ -1370,7 +1370,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// if device assigned to it is of type only heat/cool.
         /// </summary>
         /// <returns>If indicates type for zone like 'OnlyHeat' ,'OnlyCool'.</returns>
-        public ThirdPartyHvacDevices.ZoneConfigurationTypes GetConfigurationType()
+        public Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes GetConfigurationType()
         {
             // Only UIs whose parent device is a thermostat configured for split zone count.
             // OnlyHeat is tested first, so one heat-only UI and one cool-only UI give OnlyHeat;

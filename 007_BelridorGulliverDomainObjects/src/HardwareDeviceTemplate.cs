@@ -7,7 +7,6 @@
  * string.Empty.
  */
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.InfoObjects.CommandSolution;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 

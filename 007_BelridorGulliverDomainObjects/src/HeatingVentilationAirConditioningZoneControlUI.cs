@@ -15,7 +15,6 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.TextMessageFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;

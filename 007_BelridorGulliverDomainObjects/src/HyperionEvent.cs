@@ -5,14 +5,11 @@
  */
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Belridor.Gulliver.ComponentHandler.ComponentHandler;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using PC = Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.DomainObjects.Writer.Project;
-using Belridor.Gulliver.Infrastructure.TopologyChangeFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.DomainObjects

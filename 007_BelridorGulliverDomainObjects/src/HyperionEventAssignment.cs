@@ -2,7 +2,6 @@
  * Links one shade group to a level and a preset number within an event. All three values are fixed
  * at construction, and the preset's display name is looked up on demand.
  */
-using Belridor.Gulliver.ComponentHandler.ComponentHandler;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -7,13 +7,10 @@
  * dark ramp values.
  */
 using System.Collections.ObjectModel;
-using Belridor.Gulliver.ComponentHandler.ComponentHandler;
-using Belridor.Gulliver.DomainObjects.DBAccess.Project;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.DomainObjects.Writer.Project;
 using Belridor.Gulliver.Infrastructure.Configuration;
 
 namespace Belridor.Gulliver.DomainObjects

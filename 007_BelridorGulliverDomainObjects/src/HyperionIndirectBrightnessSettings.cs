@@ -7,8 +7,6 @@
  * configuration, sets no ramp parameters and keeps its Defaults internal.
  */
 using System.Collections.ObjectModel;
-using Belridor.Gulliver.ComponentHandler.ComponentHandler;
-using Belridor.Gulliver.DomainObjects.DBAccess.Project;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;

@@ -6,8 +6,6 @@ using System.Collections.ObjectModel;
 
 namespace Belridor.Gulliver.DomainObjects
 {
-    internal delegate void AreaAssociated(Area associatedArea);
-    internal delegate void AreaUnassociated(Area associatedArea);
     internal interface IAreaBasedAssignableObject
     {
         ReadOnlyCollection<Area> GetAssociatedAreas();

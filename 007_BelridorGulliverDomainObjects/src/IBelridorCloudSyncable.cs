@@ -1,4 +1,3 @@
-using Belridor.Gulliver.TelsaTra.DTO;
 
 
 namespace Belridor.Gulliver.DomainObjects

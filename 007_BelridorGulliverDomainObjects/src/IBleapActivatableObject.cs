@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.DomainObjects
     public interface IBleapActivatableObject : IActivatableObject
     {
         Belridor.Gulliver.Infrastructure.DomainObjectFramework.DeviceClass DeviceClassType { get; }
-        ModelInfo.DeviceFormFactor FormFactor { get; }
+        Belridor.Gulliver.InfoObjects.ModelInfo.DeviceFormFactor FormFactor { get; }
         byte HardwareRevision { get; set; }
         Guid Guid { get; }
         PegasusLinkNode BleapLinkNode { get; }

@@ -8,11 +8,6 @@ using System.Collections.Generic;
 
 namespace Belridor.Gulliver.DomainObjects
 {
-    public interface IColorDisplayValueResult
-    {
-        IEnumerable<object> GetValueAsObjectArray();
-    }
-
     internal class ColorDisplayValueResult : IColorDisplayValueResult
     {
         /// <summary> Represents the intensity level in its display string form. </summary>

@@ -31,14 +31,14 @@ namespace Belridor.Gulliver.DomainObjects
         /// this once per entry to see the item's connections grouped by type, without filtering the
         /// unfiltered result itself.
         /// </summary>
-        IEnumerable<IConnection> ConnectedTo(ModelInfo.ConnectionType connectionType);
+        IEnumerable<IConnection> ConnectedTo(Belridor.Gulliver.InfoObjects.ModelInfo.ConnectionType connectionType);
 
         /// <summary>
         /// Lists the connection types the item takes part in. CanAllowMultipleConnections takes one
         /// such type, and IConnection.ConnectionTypes holds the same element type on the connection
         /// side, so the two lists can be matched by type.
         /// </summary>
-        IEnumerable<ModelInfo.ConnectionType> ConnectionTypes { get; }
+        IEnumerable<Belridor.Gulliver.InfoObjects.ModelInfo.ConnectionType> ConnectionTypes { get; }
 
         ///<summary>
         ///The object that provides its connection (e.g. keypad provides HWUnit connection, zone provides link connection etc.)
@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="connectionType">type of connection that is being validated</param>
         /// <returns>returns true if it can allow multiple connections</returns>
-        bool CanAllowMultipleConnections(ModelInfo.ConnectionType connectionType);
+        bool CanAllowMultipleConnections(Belridor.Gulliver.InfoObjects.ModelInfo.ConnectionType connectionType);
 
         //return the view commanding object that this object is assigned to or the group object that
         //this object is a member of in the first group where all members are uint the same graphical network

@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.DomainObjects
         // e.g. E-Sys QS standalone supports PowerPanelSource and PowerPanelSink then
         // it must create one connection per, PowerPanelSourceConnection and PowerPanelSinkConnection,
         // that supports connect to one InfoObjects.ConnectionType
-        IEnumerable<ModelInfo.ConnectionType> ConnectionTypes { get; }
+        IEnumerable<Belridor.Gulliver.InfoObjects.ModelInfo.ConnectionType> ConnectionTypes { get; }
 
         void UpdateConnectedConnectables();
 

@@ -13,8 +13,8 @@ namespace Belridor.Gulliver.DomainObjects
     //object provided by Zone(s) called Link1
     public interface IConnectionOwner
     {
-        ConnectionResult GetConnections(ModelInfo.ConnectionType connectionType);
-        ConnectionResult GetAllConnections(ModelInfo.ConnectionType connectionType);
+        ConnectionResult GetConnections(Belridor.Gulliver.InfoObjects.ModelInfo.ConnectionType connectionType);
+        ConnectionResult GetAllConnections(Belridor.Gulliver.InfoObjects.ModelInfo.ConnectionType connectionType);
         IEnumerable<IConnectable> GetConnectedObjects();
         GraphicalDomainObjectBase GetAssignedGraphicalObject();
     }

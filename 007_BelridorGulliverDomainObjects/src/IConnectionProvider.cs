@@ -9,9 +9,9 @@ namespace Belridor.Gulliver.DomainObjects
     public interface IConnectionProvider
     {
         ConnectionResult GetConnections(ProjectDomainObjectBase domainObject,
-            ModelInfo.ConnectionType connectionType);
+            Belridor.Gulliver.InfoObjects.ModelInfo.ConnectionType connectionType);
 
         ConnectionResult GetAllConnections(ProjectDomainObjectBase domainObject,
-            ModelInfo.ConnectionType connectionType);
+            Belridor.Gulliver.InfoObjects.ModelInfo.ConnectionType connectionType);
     }
 }

@@ -7,6 +7,6 @@ namespace Belridor.Gulliver.DomainObjects
 {
     public interface IConnectionProviderFactory
     {
-        IConnectionProvider GetProvider(ModelInfo.ConnectionType connectionType, ProjectDomainObjectBase domainObject);
+        IConnectionProvider GetProvider(Belridor.Gulliver.InfoObjects.ModelInfo.ConnectionType connectionType, ProjectDomainObjectBase domainObject);
     }
 }

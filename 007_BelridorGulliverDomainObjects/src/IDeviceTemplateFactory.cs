@@ -19,14 +19,14 @@ namespace Belridor.Gulliver.DomainObjects
         DeviceTemplateReadOnly CreateNewTemplateIfNotInCacheElseReturnCachedVersion(IBelridorDataReader reader);
 
         // returns true if the device template exists in the database
-        bool DoesTemplateExists(ModelInfo.ModelInfo modelInfo);
+        bool DoesTemplateExists(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo);
 
         //retrieves the device template from the database using the IBelridorDataReader that comes from the ITemplateParameters
         //If IBelridorDataReader is not found Project Data Access Layer is used for the retrieval
         DeviceTemplateReadOnly GetTemplate(ITemplateParameters templateParameters);
 
         //retrieves the device template from the database
-        DeviceTemplateReadOnly GetTemplate(ModelInfo.ModelInfo modelInfo);
+        DeviceTemplateReadOnly GetTemplate(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo);
 
         /// <summary>
         /// The bool, named creteUserDefinedIfNotFound as it stands, selects creating a user-defined

@@ -2,15 +2,12 @@
  * Defines the contract for items that carry a programming model: a settable model, a factory that
  * builds a model for an object type, and an optional factory for a simple conditional model.
  */
-using Belridor.Gulliver.DomainObjects.BusinessRules.BusinessRules;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.TelsaTraFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.StatusFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Newtonsoft.Json;
 namespace Belridor.Gulliver.DomainObjects

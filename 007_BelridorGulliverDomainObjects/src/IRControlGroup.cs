@@ -16,14 +16,10 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.OSInterface.DataAccessor;
-using Belridor.Gulliver.DomainObjects.Commands.Transfer;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using System;
-using Belridor.Gulliver.Infrastructure.StringUtilities;
-using Belridor.Api.Models;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -15,13 +15,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using Belridor.Gulliver.Infrastructure.TransferableStateMachine;
-using Belridor.Gulliver.Infrastructure.Appender;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Startup;
-using Belridor.Gulliver.Infrastructure.ModuleHelper;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.BelridorRules;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.DomainObjects

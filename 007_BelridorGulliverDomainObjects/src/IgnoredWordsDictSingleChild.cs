@@ -7,7 +7,6 @@
 using System;
 
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.DomainObjects.SolarOpsObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

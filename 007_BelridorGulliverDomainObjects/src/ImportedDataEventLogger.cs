@@ -2,9 +2,6 @@
  * Collects one exception message for each imported-data node that failed to import, keyed by the
  * node. GetReport returns the first message stored.
  */
-using Belridor.Gulliver.Infrastructure.Admin;
-using Belridor.Gulliver.Infrastructure.SyncFramework;
-using Belridor.Gulliver.InfrastructureProxy;
 using System;
 using System.Collections.Generic;
 using System.Linq;

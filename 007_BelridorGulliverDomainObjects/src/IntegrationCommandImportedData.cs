@@ -7,7 +7,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.QSFramework;
 
 namespace Belridor.Gulliver.DomainObjects
 {

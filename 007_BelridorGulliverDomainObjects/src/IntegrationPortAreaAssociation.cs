@@ -17,10 +17,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.TemplateFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using ActionTemplateBase = Belridor.PCDesigner.DatabaseAccessServices.ActionTemplateBase;
-using TriggerTemplateBase = Belridor.PCDesigner.DatabaseAccessServices.TriggerTemplateBase;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -8,7 +8,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.StatusFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

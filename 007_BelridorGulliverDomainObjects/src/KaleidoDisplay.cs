@@ -11,9 +11,6 @@ using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Interfaces;
-using Belridor.Gulliver.OSInterface.DataAccessor;
-using Belridor.Gulliver.DomainObjects.DesignObjectLight;
-using Belridor.Gulliver.DomainObjects.Commands.Transfer;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -6,7 +6,6 @@
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Persistence.StringProviders;
 
 namespace Belridor.Gulliver.DomainObjects;
 

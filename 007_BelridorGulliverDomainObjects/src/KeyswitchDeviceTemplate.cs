@@ -6,7 +6,6 @@
  * null or string.Empty, the same column set the other templates write.
  */
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.InfoObjects.CommandSolution;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 

@@ -17,30 +17,17 @@ using System.Windows.Controls;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.Infrastructure.CSVImporter;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.Infrastructure.EventHandling;
-using Belridor.Gulliver.InfoObjects.CSDInfoObject;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LAP_FrameworkProxy;
-using Belridor.Gulliver.Infrastructure.Localization;
-using Belridor.Gulliver.Infrastructure.PersistenceFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.Device;
-using Belridor.Gulliver.InfoObjects.InputDevice;
-using Belridor.Gulliver.Infrastructure.Logger;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.RemoteKeypad;
-using Belridor.Gulliver.InfoObjects.PlateType;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.NotificationModel;
 
 using Belridor.Gulliver.Infrastructure.Configuration;
 
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.Infrastructure.Miscellaneous;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -10,11 +10,7 @@ using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.TempPartiallyImplementedDomainObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.OverriddenControlClasses;
-using Belridor.Gulliver.Infrastructure.CommandProcessor;
 
 namespace Belridor.Gulliver.DomainObjects
 {

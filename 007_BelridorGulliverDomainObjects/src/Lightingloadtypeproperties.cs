@@ -15,7 +15,6 @@ using static Belridor.Gulliver.Infrastructure.DomainObjectFramework.LoadTypeExte
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ProductInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System.Collections.Generic;

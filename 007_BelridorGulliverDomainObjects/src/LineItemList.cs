@@ -8,11 +8,8 @@ namespace Belridor.Gulliver.DomainObjects
 {
     using System;
     using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-    using Belridor.Gulliver.Infrastructure.DatabaseFramework.StoredProcedureSchema;
-    using Belridor.Gulliver.Infrastructure.DatabaseFramework.TableSchema;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.Logging;
     using Belridor.PCDesigner.DatabaseAccessServices;
 
     /// <summary>

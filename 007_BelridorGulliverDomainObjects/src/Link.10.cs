@@ -13,29 +13,16 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
-using Belridor.ErrorLogFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.DomainObjects.CommModeSwitch;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DataAccess;
-using Belridor.Gulliver.DataAccess.QueryObject;
-using Belridor.Gulliver.FeatureFlagProvider;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.BelridorConstants;
-using Belridor.Gulliver.Infrastructure.RuleEngine;
-using Belridor.Gulliver.Infrastructure.Validation;
-using Belridor.Gulliver.LNetHelper;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.Design;
-using Belridor.Gulliver.DomainObjects.Design.ProjectLinkManagementLogicImpl;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework.Exceptions;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.Setters;
 
 namespace Belridor.Gulliver.DomainObjects
 {

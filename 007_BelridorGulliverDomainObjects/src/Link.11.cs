@@ -8,9 +8,7 @@
  * block. Shades can also be reordered after their power-supply group, and a link's type can be
  * changed through its owner node.
  */
-using Belridor.Gulliver.BusinessRulesInfo;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Formatting;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
@@ -21,7 +19,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ErrorHandling;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System;
 using System.Collections.Generic;

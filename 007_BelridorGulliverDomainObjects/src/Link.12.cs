@@ -10,25 +10,16 @@
  * assignment type afterwards.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Services;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
-using Belridor.Gulliver.Infrastructure.Config.Devices;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Json;
-using Belridor.Gulliver.Infrastructure.MemberInitialization;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.NetworkInfo;
-using Belridor.Gulliver.TelsaTra.SoftwareDeviceReplacementService;
-using Belridor.Gulliver.ProjectManagement.BussinessLogic;
-using Belridor.Gulliver.ProjectManagement.Commands;
-using Belridor.Gulliver.ProjectManagement.Resources;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System;
 using System.Collections.Generic;

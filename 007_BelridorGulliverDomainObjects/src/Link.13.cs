@@ -22,7 +22,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
-using Belridor.PCDesigner.DataServices;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.DomainObjects

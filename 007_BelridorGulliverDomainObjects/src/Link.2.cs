@@ -9,19 +9,10 @@
  */
 namespace Belridor.Gulliver.DomainObjects
 {
-    using Belridor.Gulliver.CoreInfrastructure.Exceptions;
     using Belridor.Gulliver.CoreInfrastructure.Logging;
-    using Belridor.Gulliver.DomainObjects.Attributes;
     using Belridor.Gulliver.DomainObjects.BusinessRules;
-    using Belridor.Gulliver.DomainObjects.Channel;
     using Belridor.Gulliver.DomainObjects.Commands;
-    using Belridor.Gulliver.DomainObjects.DomainObjectCloning;
-    using Belridor.Gulliver.DomainObjects.DomainObjectCollections;
-    using Belridor.Gulliver.DomainObjects.Enums;
-    using Belridor.Gulliver.DomainObjects.EventArguments;
     using Belridor.Gulliver.DomainObjects.Interfaces;
-    using Belridor.Gulliver.DomainObjects.LinkProperties;
-    using Belridor.Gulliver.DomainObjects.SceneController;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.Services;

@@ -16,7 +16,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.GulliverLAP.DomainObjects.Presentation.Descriptors;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

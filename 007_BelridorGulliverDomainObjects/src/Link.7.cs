@@ -10,21 +10,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Gulliver.Associations;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.DatabaseIntegrity;
-using Belridor.Gulliver.DomainObjects.DomainObjectSpecificInfo;
-using Belridor.Gulliver.DomainObjects.DomainObjectSpecificInfo.DeviceInfo;
-using Belridor.Gulliver.DomainObjects.StackAssemblyCalculator;
-using Belridor.Gulliver.DomainObjects.Validation;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.UndoRedo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Integration.Exceptions;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.DomainObjects

@@ -18,22 +18,13 @@ using System.Data.Common;
 using System.Linq;
 using System.Xml.Serialization;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Engraving;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.PartMastersSystem;
-using Belridor.Gulliver.CoreInfrastructure.PowerCalculation;
-using Belridor.Gulliver.CoreInfrastructure.SystemSettings;
-using Belridor.Gulliver.DomainFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.FeatureFlagServiceProvider.FeatureEnum;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.ScriptEngineFramework;
-using Belridor.Gulliver.Infrastructure.UndoFramework;
 using Belridor.Gulliver.SQLiteDataReaders;
 using static Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
-using ScriptType = Belridor.Gulliver.InfoObjects.ModelInfo.ScriptType;
 
 namespace Belridor.Gulliver.DomainObjects
 {

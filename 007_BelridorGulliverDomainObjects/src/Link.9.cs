@@ -11,30 +11,21 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.AttributeFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.ObservableCollectionFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.PropertyFramework;
-using Belridor.Gulliver.InfoObjects.SupportingItems;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.DomainObjects.Configuration;
-using Belridor.Gulliver.Infrastructure.ProjectCacheFramework;
-using Belridor.Gulliver.InfoObjects.ImportFilter;
 using System.Collections.Generic;
 using System.Windows;
 using Belridor.Gulliver.Engraving;
 using Newtonsoft.Json.Linq;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.TelsaTra.ClientServices;
 
 namespace Belridor.Gulliver.DomainObjects
 {

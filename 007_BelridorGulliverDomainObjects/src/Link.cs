@@ -4,23 +4,11 @@
  * of the class act on these fields, so changing a field's type or starting value affects them all.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DatabaseAccessServices;
-using Belridor.Gulliver.DomainFramework.Helpers;
-using Belridor.Gulliver.DomainObjectHierarchy;
-using Belridor.Gulliver.DomainObjects.DTOs;
-using Belridor.Gulliver.DomainObjects.Enums;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.CriticalSectionFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ParasiticServices;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.RelationshipFramework;
-using Belridor.Gulliver.Infrastructure.SharedObjectLib;
-using Belridor.Gulliver.Infrastructure.SplashServices;
-using Belridor.Gulliver.Infrastructure.SQLProcessing;
-using BelridorVersionServices;
 using System;
 using System.Collections.ObjectModel;
 

@@ -12,7 +12,6 @@
  */
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.LDMDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
@@ -608,7 +607,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Gets the switch for look type.
         /// </summary>
         /// <param name="deviceLookType">Type of the device look.</param>
-        public static ModelInfo.ModelInfo GetSwitchForLookType(uint deviceLookType)
+        public static Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo GetSwitchForLookType(uint deviceLookType)
         {
             // Looks up the switch model paired with a device look type and reads only the first
             // row; returns null when no row comes back or its ID column is null.
@@ -1321,7 +1320,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>
         /// The <see cref="List{ModelInfo}"/>.
         /// </returns>
-        public static List<ModelInfo.ModelInfo> GetAllModelInfosWithSameDeviceLookType(ModelInfo.ModelInfo deviceModelInfo)
+        public static List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> GetAllModelInfosWithSameDeviceLookType(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo deviceModelInfo)
         {
             // Needs ControlStationDeviceInfo on the model. Obsolete models are dropped, except the
             // model passed in, which stays even when obsolete.
@@ -1332,7 +1331,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Gets all model infos with same device look type.
         /// </summary>
         /// <param name="deviceLookType">Type of the device look.</param>
-        internal static List<ModelInfo.ModelInfo> GetAllModelInfoForDeviceLookType(uint deviceLookType)
+        internal static List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> GetAllModelInfoForDeviceLookType(uint deviceLookType)
         {
             // One model is fetched per returned row, in query order.
             List<ModelInfo.ModelInfo> allModelInfosWithSameDeviceLookType = new List<ModelInfo.ModelInfo>();
@@ -1361,7 +1360,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>
         /// The <see cref="ModelInfo"/>.
         /// </returns>
-        public static ModelInfo.ModelInfo GetDimmerForLookType(uint deviceLookType)
+        public static Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo GetDimmerForLookType(uint deviceLookType)
         {
             // Same pattern as the switch lookup, reading the paired dimmer model ID instead;
             // returns null when no row or no ID is found.
@@ -1393,7 +1392,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>
         /// The <see cref="List{ModelInfo}"/>.
         /// </returns>
-        public static ReadOnlyCollection<ModelInfo.ModelInfo> GetDevicesForDeviceLookType(uint deviceLookType)
+        public static ReadOnlyCollection<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> GetDevicesForDeviceLookType(uint deviceLookType)
         {
             // Rows with a null model ID are skipped, and the result is returned as a read-only
             // view of the list.

@@ -6,7 +6,6 @@
  * empty dictionary. DomainObjectWithFullPath pairs an object with a path string, and neither can
  * be changed from outside after construction.
  */
-using Belridor.Gulliver.InfoObjects.Overlay;
 using Belridor.Gulliver.Infrastructure;
 using System.Collections.Generic;
 using System.Net;

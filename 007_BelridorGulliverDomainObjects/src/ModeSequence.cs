@@ -5,8 +5,6 @@
  */
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.PersistenceFramework;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.PersistenceFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

@@ -9,7 +9,6 @@
 using System;
 using System.Collections.Generic;
 
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.I18N;
 

@@ -3,8 +3,6 @@
  * carries its own display-text key.
  */
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.AreaFilter;
-using Belridor.Gulliver.Infrastructure.DottedQuadContainer;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects

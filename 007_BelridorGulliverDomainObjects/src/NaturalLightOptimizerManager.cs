@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.PersistenceManager;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.DomainObjects

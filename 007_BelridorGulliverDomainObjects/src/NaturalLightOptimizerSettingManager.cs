@@ -13,7 +13,7 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using static Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.DomainObjects
 {

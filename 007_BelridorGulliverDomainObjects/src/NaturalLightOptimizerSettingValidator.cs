@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Different events are ordered by their numeric event code. For the same event the offsets
         /// decide: start -30 with end 15 is valid, but equal offsets are not.
         /// </summary>
-        private static bool IsStartTimeBeforeEndTime(AstronomicUtilities.AstronomicEventType startTime, int startTimeOffset, AstronomicUtilities.AstronomicEventType endTime, int endTimeOffset)
+        private static bool IsStartTimeBeforeEndTime(Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType startTime, int startTimeOffset, Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType endTime, int endTimeOffset)
         {
             if (startTime != endTime)
             {

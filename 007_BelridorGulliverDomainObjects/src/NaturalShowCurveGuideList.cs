@@ -4,7 +4,6 @@
  * Fetch goes through the curve guide cache, so a guide that is already loaded is reused rather
  * than duplicated, and a guide pending deletion is skipped.
  */
-using Belridor.Gulliver.DomainObjects.XmlDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

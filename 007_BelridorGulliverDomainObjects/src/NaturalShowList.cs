@@ -4,7 +4,6 @@
  * natural show cache. New shows are appended or inserted at an index, and their default names are
  * built from a localized base name.
  */
-using Belridor.Gulliver.DomainObjects.XmlDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

@@ -25,6 +25,7 @@ namespace Belridor.Gulliver.DomainObjects;
 [BelridorLogging]
 public static partial class NaturalShowTemplateProvider
 {
+    private class LogT { }
     private const string NaturalShowTemplatesFilename = "natural-show-templates.json";
     private static void CopyTemplateFile(string filename)
     {

@@ -9,7 +9,6 @@ namespace Belridor.Gulliver.DomainObjects
     using System.Diagnostics.CodeAnalysis;
 
     using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-    using Belridor.Gulliver.Infrastructure.DatabaseFramework.TableSchema;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.PCDesigner.DatabaseAccessServices;
 

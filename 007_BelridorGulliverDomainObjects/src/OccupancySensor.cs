@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.DomainObjects
             ObjectType = (ObjectType)ModelInfo.ModelInfoType.OccupancySensor;
         }
 
-        private OccupancySensor(string name, ModelInfo.ModelInfo modelInfo, uint sensorNumber, ProjectDomainObjectBase belridorParent) 
+        private OccupancySensor(string name, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, uint sensorNumber, ProjectDomainObjectBase belridorParent) 
             : base((ObjectType)ModelInfo.ModelInfoType.OccupancySensor, name, modelInfo, sensorNumber, belridorParent)
         {
             // Every newly designed sensor starts with a group of its own, so the group link is
@@ -248,7 +248,7 @@ namespace Belridor.Gulliver.DomainObjects
             SuppressEvent = false;
         }
 
-        internal static OccupancySensor Create(string name, ModelInfo.ModelInfo modelInfo, uint sensorNumber, ProjectDomainObjectBase belridorParent)
+        internal static OccupancySensor Create(string name, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, uint sensorNumber, ProjectDomainObjectBase belridorParent)
         {
             return new OccupancySensor(name, modelInfo, sensorNumber, belridorParent);
         }

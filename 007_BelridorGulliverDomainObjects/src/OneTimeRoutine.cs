@@ -14,8 +14,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.PCDesigner.DatabaseAccessServices.Exceptions;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -16,8 +16,6 @@ using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.PCDesigner.DatabaseAccessServices.Exceptions;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -16,7 +16,6 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.Infrastructure.DatabaseFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-    using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Tracking;
     using Belridor.Gulliver.Infrastructure.ExceptionFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;

@@ -9,7 +9,6 @@
  * GetDefaultPhaseControl when no rule applies.
  */
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using Belridor.Gulliver.DomainObjects.Settings;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -10,14 +10,9 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.Builders;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using Belridor.Gulliver.Infrastructure.ImportExport;
-using Belridor.Gulliver.Infrastructure.Utility;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
-using Belridor.Gulliver.DomainObjects.Configuration;
-using Belridor.Gulliver.DomainObjects.Diagnostic;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -7,13 +7,9 @@
  * same notifying setters, and only ClearData with persist set saves the cleared state.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.InteropfaceInterfaces;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.Misc;
-using Belridor.Gulliver.Infrastructure.Serialization;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.OleDbPersistence;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Microsoft.Extensions.Logging;
 using System;

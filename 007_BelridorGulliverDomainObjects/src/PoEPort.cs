@@ -24,7 +24,6 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.Infrastructure.ExceptionFramework;
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-    using Belridor.Gulliver.Infrastructure.ObservableTree;
 	using Belridor.Gulliver.DomainObjects.BusinessRules;
 	using Belridor.Gulliver.DomainObjects.Commands;
     using Belridor.Gulliver.InfoObjects.ModelInfo;

@@ -8,8 +8,6 @@ namespace Belridor.Gulliver.DomainObjects
     using System.Data.Common;
 
 	using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-	using Belridor.Gulliver.Infrastructure.ObservableTree;
-	using Belridor.Gulliver.Infrastructure.Logging;
 	using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 	public class PoEPortList : DomainObjectListBase<PoEPort, PoESwitch>

@@ -20,7 +20,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.Infrastructure.DeviceCommunication;
 namespace Belridor.Gulliver.DomainObjects
 {
     public abstract class Port : ProjectDomainObjectBase

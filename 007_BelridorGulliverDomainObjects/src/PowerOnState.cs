@@ -13,7 +13,6 @@ using Belridor.PCDesigner.DatabaseAccessServices;
 using System;
 using System.ComponentModel;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using Belridor.Gulliver.DomainObjects.InterManager;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;

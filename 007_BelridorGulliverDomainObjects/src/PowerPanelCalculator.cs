@@ -18,7 +18,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using System.Collections.ObjectModel;
-using Belridor.Gulliver.Infrastructure.BelridorEnums;
 using System;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

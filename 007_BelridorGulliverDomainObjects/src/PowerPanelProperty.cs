@@ -7,9 +7,7 @@ using System;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Alerts;
-using Belridor.Gulliver.DomainObjects.Alerts.AlertMessages;
 using Belridor.Gulliver.DomainObjects.Alerts.Wrappers;
-using Belridor.Gulliver.Infrastructure.SimpleLogger;
 
 namespace Belridor.Gulliver.DomainObjects
 {

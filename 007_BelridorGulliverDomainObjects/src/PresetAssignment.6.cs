@@ -13,12 +13,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ClassLoadingFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.EntityResolverFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Utilities;
 

@@ -12,15 +12,11 @@
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ChangeManagementFramework;
-using Belridor.Gulliver.Infrastructure.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ProductSpecificationInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.SceneAndMacroInfo;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;

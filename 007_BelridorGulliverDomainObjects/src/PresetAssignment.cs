@@ -17,9 +17,7 @@ using System.Windows;
 using System.ComponentModel;
 using System.Diagnostics;
 
-using Belridor.Gulliver.CoreInfrastructure.Extensions;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Utils;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -30,23 +28,8 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.Interfaces;
-using Belridor.Gulliver.DomainObjects.Events;
-using Belridor.Gulliver.DomainObjects.ModelObjects;
-using Belridor.Gulliver.DomainObjects.ObjectManagement.BSOM;
-using Belridor.Gulliver.DomainObjects.ImportExportReportingAgentConfig.Interface;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.Attributes;
-using Belridor.Gulliver.DomainObjects.Reports.FullReports;
-using Belridor.Gulliver.InfoObjects.FullReportingInfo;
-using Belridor.Gulliver.InfoObjects.FullReportingInfo.ControlStationPresetMap;
-using Belridor.Gulliver.InfoObjects.FullReportingInfo.ControlStationPresetMap.FullReportingObjectsInfo;
-using Belridor.Gulliver.DomainObjects.ArchitecturalDesign;
-using Belridor.Gulliver.DomainObjects.DeviceLog;
-using Belridor.Gulliver.DomainObjects.Extensions;
-using Belridor.Gulliver.Infrastructure.Configuration.ModelFramework;
-using Belridor.Gulliver.InfoObjects.ReferenceInfo.ProductGroups;
 using Belridor.Gulliver.DomainObjects.SmartProgrammingDefaults;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Exceptions;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -29,6 +29,7 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public static partial class ProductInfoHelper
     {
+        private class LogT { }
         /// <summary>
         /// Filled lazily from the first category of the product master list by
         /// AllModelInfoIdsForProductMasterList. Only OnProductTypeChanged resets it;

@@ -5,7 +5,7 @@
 using Belridor.Gulliver.Infrastructure.I18N;
 using System;
 using System.Linq;
-using static Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.DomainObjects;
 

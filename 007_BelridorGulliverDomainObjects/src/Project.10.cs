@@ -9,24 +9,17 @@
  * naming the child type and this project's own ObjectType.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.ProjectFileAccess;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.BackgroundEventsFramework;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DALAccess;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.SearchFramework;
-using Belridor.Gulliver.Infrastructure.Proxy;
 using System;
 using System.Collections.Generic;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.DeviceInfo;
 using System.ServiceModel;
 using Belridor.Services.Core.LAPFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using System.Collections.Concurrent;
-using Belridor.Gulliver.CoreInfrastructure.WS;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.TelsaTra;

@@ -14,34 +14,22 @@ using System.Linq;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Data;
-using Belridor.Gulliver.Infrastructure.Animation;
-using Belridor.Gulliver.Infrastructure.BeeTalk;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseResolverFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ExceptionHandling;
-using Belridor.Gulliver.Infrastructure.myBelridor;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Wizard;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.TorneNo;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.Database;
-using Belridor.Gulliver.DomainObjects.InstanceObject;
-using Belridor.Gulliver.DomainObjects.InstanceObject.InstanceData;
-using Belridor.Gulliver.DomainObjects.Utilities;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.User;
-using Belridor.Gulliver.LAPFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
-using Belridor.Gulliver.TelsaTra.BelridorCloudProjectData;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -20,7 +20,6 @@ using System.Windows;
 using System.Xml.Serialization;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.MultipleUserOperations;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects.Reports;
@@ -29,22 +28,13 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.BelridorApplicationServices;
-using Belridor.Gulliver.Infrastructure.BelridorApplicationServices.Entities.Infrastructure;
-using Belridor.Gulliver.Infrastructure.BelridorApplicationServices.Entities.MD.Project;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.CyteMex;
-using Belridor.Gulliver.TelsaTra.CloudApi;
-using Belridor.Gulliver.Services.Core.LAPFramework;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.Infrastructure.I18N;
-using ILicenseManager = Belridor.Gulliver.Infrastructure.TelsaTra.ILicenseManager;
-using Belridor.Gulliver.InfoObjects.Triggers;
-using LicenseManager = Belridor.Gulliver.Infrastructure.TelsaTra.LicenseManager;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.DomainObjects;
@@ -436,6 +426,15 @@ public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, I
     {
         get { return documentRevision; }
         set { SetProperty("DocumentRevision", value); }
+    }
+
+    /// <summary>
+    /// Gets the project's Guid (IGloballyUniquelyIdentifiable), which GenerateNewGuid, ClearGuid, the database read and the
+    /// instance data set. Written for the build: callers read Project.Fetch().Guid and no piece declared it.
+    /// </summary>
+    public Guid Guid
+    {
+        get { return globalUniqueIdentifier; }
     }
    
     /// <summary>

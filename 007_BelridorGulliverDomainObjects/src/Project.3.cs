@@ -18,31 +18,10 @@ using System.Linq;
 using System.Text;
 using System.Timers;
 using System.Windows;
-using Belridor.Gulliver.DomainObjects.GeneratedCodes;
 using Belridor.Gulliver.DomainObjects.ApplicationData;
-using Belridor.Gulliver.DomainObjects.Areas;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.Devices;
-using Belridor.Gulliver.DomainObjects.Devices.Wireless;
-using Belridor.Gulliver.DomainObjects.DimmingPlans;
-using Belridor.Gulliver.DomainObjects.EnergySavings;
-using Belridor.Gulliver.DomainObjects.ErrorChecker;
-using Belridor.Gulliver.DomainObjects.Keypads;
-using Belridor.Gulliver.DomainObjects.Loads;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.Sensors;
-using Belridor.Gulliver.DomainObjects.Sensors.Commands;
-using Belridor.Gulliver.DomainObjects.ShadeGroups;
-using Belridor.Gulliver.DomainObjects.SpartanProcessor;
-using Belridor.Gulliver.DomainObjects.StationsAndDevicesConfigurationReport;
-using Belridor.Gulliver.DomainObjects.ChangeCommandHistory;
 using Belridor.Gulliver.DomainObjects.Alerts;
-using Belridor.Gulliver.DomainObjects.InspectorPanel;
-using Belridor.Gulliver.DomainObjects.SearchAndReplace;
-using Belridor.Gulliver.DomainObjects.SHOWROOM;
-using Belridor.Gulliver.DomainObjects.SVGB.DataServices.Command;
-using Belridor.Gulliver.DomainObjects.Thermostats;
-using Belridor.Gulliver.InfoObjects.Command;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
@@ -54,34 +33,10 @@ using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using ArchiveUtility = Belridor.Gulliver.Infrastructure.Utilities.ArchiveUtility;
-using Belridor.Gulliver.Infrastructure.Utilities.FileIO;
 
-using Belridor.Gulliver.DomainObjects.EnhancementData;
-using Belridor.Gulliver.DomainObjects.WorkQueue;
-using Belridor.Gulliver.DomainObjects.LoadShed;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DomainObjects.FeatureFlagExtensionMethods;
-using Belridor.Gulliver.DomainObjects.Workflow;
 
 #region ReportUsings
-using Belridor.Gulliver.DomainObjects.ApplicationPreferences;
-using Belridor.Gulliver.DomainObjects.ApplicationPreferences.Migration;
-using Belridor.Gulliver.DomainObjects.DataProvider;
-using Belridor.Gulliver.DomainObjects.DomainCheckLists;
-using Belridor.Gulliver.DomainObjects.Engraving;
-using Belridor.Gulliver.DomainObjects.Exporting;
-using Belridor.Gulliver.DomainObjects.Importing;
-using Belridor.Gulliver.DomainObjects.Importing.Addressing;
-using Belridor.Gulliver.DomainObjects.PreferencesValidation;
-using Belridor.Gulliver.DomainObjects.Prompts;
-using Belridor.Gulliver.DomainObjects.Shortcuts;
-using Belridor.Gulliver.DomainObjects.SVGB;
-using Belridor.Gulliver.Infrastructure.LifetimeScopes;
-using Belridor.Gulliver.DomainObjects.PublicApi;
-using Belridor.Gulliver.DomainObjects.PublicApi.Credentials;
-using Belridor.Gulliver.DomainObjects.UtilityWindows;
-using Belridor.Gulliver.DomainObjects.LicenseExpiry;
 #endregion
 namespace Belridor.Gulliver.DomainObjects
 {

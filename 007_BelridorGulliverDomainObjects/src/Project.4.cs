@@ -20,18 +20,13 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.FieldValidation;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.Restricters;
-using Belridor.Gulliver.Infrastructure.SnapshotSave;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.ApplicationData;
-using Belridor.Gulliver.DomainObjects.GraphicalObject;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects.ELCD;
@@ -39,15 +34,9 @@ using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.DomainObjects.Config;
-using MetricUseCaseFramework;
-using Belridor.Gulliver.BelriDorCommandVerificationService.DomainObjects;
-using Belridor.Gulliver.Hic3.DomainObjects;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.DomainObjects.Infoobjects;
 using System.Collections.Generic;
-using Belridor.Gulliver.FaceplateEngravingEditor.DomainObjects;
 
 #endregion
 

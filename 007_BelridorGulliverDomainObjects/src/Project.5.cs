@@ -20,17 +20,12 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.CoreInfrastructure.Enhancement;
-using Belridor.Gulliver.DomainObjects.BelridorCloudSyncFramework;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Engraving;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.ProductLines;
-using Belridor.Gulliver.Infrastructure.FeatureFlagService;
-using Belridor.Gulliver.Infrastructure.SessionManagement;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 
 namespace Belridor.Gulliver.DomainObjects {

@@ -10,32 +10,18 @@
  * shows and dim curves.
  */
 using Autofac;
-using Belridor.Gulliver.CapiIntegration.PlaceIntegration;
-using Belridor.Gulliver.CloudAccessServices;
-using Belridor.Gulliver.CloudAccessServices.ApiResources;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.Helpers;
 using Belridor.Gulliver.DomainObjects.Interfaces;
-using Belridor.Gulliver.DomainObjects.ProcessingLogic.CreateAndStage;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Enums;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Security;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.LAPFramework;
-using Belridor.Gulliver.TelsaTra.CloudIntegration;
-using Belridor.Gulliver.TelsaTra.DataContracts;
-using Belridor.Gulliver.TelsaTra.Enums;
-using Belridor.Gulliver.TelsaTra.Helpers;
-using Belridor.Gulliver.TelsaTra.Interface;
-using Belridor.Gulliver.PCDesigner.DatabaseAccessServices;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Logging.Abstractions;
 using Newtonsoft.Json;
@@ -49,9 +35,7 @@ using System.Drawing.Imaging;
 using System.Linq;
 using System.ServiceModel.Description;
 using System.Text;
-using InvoicingEnums = Belridor.Gulliver.TelsaTra.DataContracts.Invoicing.Enums;
 using ModelInfoBase = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfoObjectBase;
-using SchedulingWeekDays = Belridor.Gulliver.TelsaTra.DataContracts.Scheduling.WeekDays;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -20,32 +20,25 @@ using System.Linq;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.TelsaTra;
 using System.Globalization;
-using Belridor.Gulliver.InfoObjects.DomainObjectStateInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Varchar;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.ApplicationData;
-using Belridor.Gulliver.DomainObjects.Exceptions;
 using Belridor.Gulliver.DomainObjects.Alerts;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.InfoObjects.DomainObjectStateInfo.Helpers;
-using Belridor.Gulliver.InfoObjects.QSync;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using System.Collections;
 using Newtonsoft.Json;
-using Belridor.Gulliver.Infrastructure.Serialization;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
-using Belridor.Gulliver.DomainObjects.Filters;
 #endregion
 
 namespace Belridor.Gulliver.DomainObjects

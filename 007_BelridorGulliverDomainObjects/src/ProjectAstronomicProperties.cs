@@ -8,10 +8,8 @@
  */
 using System;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Caching;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
-using Belridor.Gulliver.Infrastructure.Utilities.ModelInfoUtilities;
 using ProjectAstronomicUtilities = Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicUtilities;
 
 namespace Belridor.Gulliver.DomainObjects

@@ -7,12 +7,10 @@
 namespace Belridor.Gulliver.DomainObjects
 {
     using Database;
-    using DALManager;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.CachingFramework;
     using System.Collections.Generic;
-    using Belridor.Gulliver.Infrastructure.PersistenceFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.PCDesigner.DatabaseAccessServices;
 

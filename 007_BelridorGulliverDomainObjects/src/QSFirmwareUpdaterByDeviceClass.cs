@@ -13,7 +13,6 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.DomainObjects.FirmwareUpdate;
     using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
     using Belridor.Gulliver.Infrastructure.CommunicationFramework;
-    using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceFirmwareUpgradeModeCommand;
     using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType;
     using Belridor.Gulliver.Infrastructure.DeviceCommandFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

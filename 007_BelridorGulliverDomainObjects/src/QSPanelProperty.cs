@@ -9,7 +9,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Alerts;
 using Belridor.Gulliver.DomainObjects.Alerts.Wrappers;
-using Belridor.Gulliver.DomainObjects.Alerts.AlertMessages;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -6,7 +6,6 @@
  * infrared and daylighting-specific properties. On load and copy, it has nothing extra to read or
  * transfer.
  */
-using Belridor.Gulliver.DomainObjects.Attributes;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

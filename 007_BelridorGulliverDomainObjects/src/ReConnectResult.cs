@@ -1,7 +1,6 @@
 /*
  * Pairs a source and a target connection; a default instance leaves both fields null.
  */
-using Belridor.Gulliver.Infrastructure.CryptoUtil;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects

@@ -18,7 +18,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System.Collections.Generic;
 using System.Linq;
-using DOM = Belridor.Gulliver.Infrastructure.DomainObjectModel;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -6,10 +6,8 @@
  * RecurringExceptionSchedule.Create, parented to the list owner, and place them with Add or
  * Insert.
  */
-using Belridor.Gulliver.InfoObjects.Properties;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.RuleProject;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -5,12 +5,9 @@
  * load. AddNewRemoteAreaAssociation creates an association for a given area with a generated name
  * and adds it. The localized default item base name is read once, when the list is built.
  */
-using Belridor.Gulliver.InfoObjects.Properties;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.RuleProject;
-using Belridor.Gulliver.Infrastructure.ProjectStrings;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.DomainObjects

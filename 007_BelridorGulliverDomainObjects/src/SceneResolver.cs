@@ -13,7 +13,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System;
 using System.Linq;
-using DOM = Belridor.Gulliver.Infrastructure.DomainObjectModel;
 
 namespace Belridor.Gulliver.DomainObjects
 {

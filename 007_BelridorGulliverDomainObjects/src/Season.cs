@@ -16,22 +16,17 @@ namespace Belridor.Gulliver.DomainObjects {
     using System.ComponentModel.DataAnnotations;
     using System.Xml.Serialization;
     using Infrastructure;
-    using Infrastructure.AuthenticationFramework;
     using Infrastructure.BusinessRuleFramework;
     using Infrastructure.CachingFramework;
-    using Infrastructure.DataTypes;
     using Infrastructure.DatabaseFramework;
     using Infrastructure.DomainObjectFramework;
     using Infrastructure.ExceptionFramework;
     using Infrastructure.I18N;
     using Infrastructure.RuntimeDomainObjectFramework;
     using Infrastructure.ReferenceLazyLoad;
-    using Infrastructure.SecurityFramework;
     using Infrastructure.Utilities;
     using Infrastructure.Utilities.AstronomicUtilities;
-    using InfoObjects.DataHelper;
     using global::Belridor.PCDesigner.DatabaseAccessServices;
-    using Infrastructure.UniqueKeyGeneratorService;
     using InfoObjects.ReferenceInfo;
 
     #endregion

@@ -14,25 +14,19 @@ namespace Belridor.Gulliver.DomainObjects {
     using System.ComponentModel.DataAnnotations;
     using System.Xml.Serialization;
     using Infrastructure;
-    using Infrastructure.AuthenticationFramework;
     using Infrastructure.BusinessRuleFramework;
     using Infrastructure.CachingFramework;
-    using Infrastructure.DataTypes;
     using Infrastructure.DatabaseFramework;
     using Infrastructure.DomainObjectFramework;
     using Infrastructure.ExceptionFramework;
     using Infrastructure.I18N;
     using Infrastructure.RuntimeDomainObjectFramework;
     using Infrastructure.ReferenceLazyLoad;
-    using Infrastructure.SecurityFramework;
     using Infrastructure.Utilities;
     using Infrastructure.Utilities.AstronomicUtilities;
-    using InfoObjects.DataHelper;
     using global::Belridor.PCDesigner.DatabaseAccessServices;
-    using Infrastructure.UniqueKeyGeneratorService;
     using Infrastructure.CommandFramework;
     using InfoObjects.ReferenceInfo;
-    using IPC.Common.Enums;
 
 
     #endregion

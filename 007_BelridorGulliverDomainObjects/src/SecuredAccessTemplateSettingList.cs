@@ -14,12 +14,10 @@ namespace Belridor.Gulliver.DomainObjects {
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.ExceptionFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.SecurityFramework;
     using Belridor.Gulliver.Infrastructure.Utilities;
     using Belridor.Gulliver.InfoObjects.ReferenceInfo;
     using global::Belridor.PCDesigner.DatabaseAccessServices;
 
-    using IPC.Common.Enums;
 
     #endregion
 

@@ -10,15 +10,12 @@ namespace Belridor.Gulliver.DomainObjects {
 
     using Infrastructure.BusinessRuleFramework;
     using Infrastructure.CommandFramework;
-    using Infrastructure.DataTypes;
     using Infrastructure.ExceptionFramework;
     using Infrastructure.DomainObjectFramework;
     using Infrastructure.I18N;
     using Infrastructure.RuntimeDomainObjectFramework;
-    using Infrastructure.SecurityFramework;
     using Infrastructure.Utilities;
 
-    using IPC.Common.Enums;
     using InfoObjects.ReferenceInfo;
 
     using Belridor.Gulliver.DomainObjects.Commands;

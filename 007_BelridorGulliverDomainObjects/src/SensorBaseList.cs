@@ -20,7 +20,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Utils;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -31,14 +31,10 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ObjectID;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.CommandsAndMonitors;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.Rules;
-using Belridor.Gulliver.InfoObjects.SystemValues;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

@@ -9,7 +9,6 @@
  */
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.Infrastructure.Constants.QSIDKeyConstants;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;

@@ -5,7 +5,6 @@
  */
 namespace Belridor.Gulliver.DomainObjects;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.DomainObjects.SensorModule;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 

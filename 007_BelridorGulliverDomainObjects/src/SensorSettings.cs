@@ -15,13 +15,9 @@ namespace Belridor.Gulliver.DomainObjects
     using Infrastructure.ReferenceLazyLoad;
     using Infrastructure.BusinessRuleFramework;
     using Infrastructure.DatabaseFramework;
-    using Infrastructure.ModelInfoFramework;
     using Infrastructure.I18N;
-    using InfoObjects.EnumDescriptions;
     using Belridor.PCDesigner.DatabaseAccessServices;
-    using Belridor.Gulliver.InfoObjects.Enums;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
-    using Belridor.Gulliver.InfoObjects.ChangeObjects;
     using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
     using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 

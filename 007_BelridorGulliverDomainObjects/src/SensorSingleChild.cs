@@ -11,7 +11,6 @@ namespace Belridor.Gulliver.DomainObjects
     using Infrastructure.DatabaseFramework;
     using Infrastructure.DomainObjectFramework;
     using Infrastructure.ExceptionFramework;
-    using InfoObjects.EnumDescriptions;
     using InfoObjects.ModelInfo;
     using PCDesigner.DatabaseAccessServices;
 

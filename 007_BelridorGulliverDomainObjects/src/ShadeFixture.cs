@@ -23,7 +23,6 @@ using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.DrawingFramework;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -10,13 +10,9 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Engraving.DataModel.Shapes;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Utilities.Equality;
-using Belridor.Gulliver.InfoObjects.Extensions;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects.AsBuilt;
-using Belridor.Gulliver.TelsaTra.Controllers;
 using AsBuilt.DTO;
 using System.Collections.Generic;
 using System.Linq;

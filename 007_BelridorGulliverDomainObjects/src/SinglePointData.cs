@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Normalization;
 using Point = System.Windows.Point;
 
 namespace Belridor.Gulliver.DomainObjects

@@ -3,10 +3,8 @@
  * GRX4000 1, GRX6000 2 and Residential 3. Inserting a member before Residential changes its value.
  */
 using Belridor.Gulliver.DomainObjects.Alerts;
-using Belridor.Gulliver.DomainObjects.Alerts.AlertMessages;
 using Belridor.Gulliver.DomainObjects.Alerts.Wrappers;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.DottedQuadContainer;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects

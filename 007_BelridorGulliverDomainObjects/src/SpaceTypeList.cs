@@ -12,7 +12,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.Infrastructure.ExtensionMethods;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 
 namespace Belridor.Gulliver.DomainObjects

@@ -11,25 +11,17 @@
  * the fixture assignments and a connection provider.
  */
 using Belridor.Gulliver.CoreInfrastructure.Utilities;
-using Belridor.Gulliver.DataServices.ProjectDataServices;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.Compiler;
-using Belridor.Gulliver.DomainObjects.MessageInfo;
-using Belridor.Gulliver.DomainObjects.OEMUnit;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using I18N = Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.DomainObjects.Commands.LoadShed;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.Constants;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.XMLLoader;
-using Belridor.Gulliver.SQLiteDataReaders.Methods;
-using Belridor.Gulliver.SQLiteDataReaders.Utilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -29,13 +29,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Audit;
-using Belridor.Gulliver.InfoObjects.Event;
-using Belridor.Gulliver.DomainObjects.DeleteManager;
-using Belridor.Gulliver.InfoObjects.BallastBackUp;
-using Belridor.Gulliver.InfoObjects.Enclosure;
-using Belridor.Gulliver.InfoObjects.StructureTool;
-using Belridor.Gulliver.InfoObjects.StructureTool.Templates;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 
 namespace Belridor.Gulliver.DomainObjects

@@ -8,7 +8,6 @@
  * the first one has put in the cache. CopySingleChildPropertyInternal and CopySwitchLegProperties
  * carry the settings across, and IsCloneOfInternal checks the same settings.
  */
-using Belridor.Gulliver.DomainObjects.DBCodeables;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;

@@ -11,13 +11,11 @@
 using System;
 using System.Globalization;
 using System.Windows;
-using Belridor.Gulliver.DomainObjects.Serializer;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.BelridorCloudSync.BelridorCloud;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
@@ -27,7 +25,6 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DomainObjects.ControlStations;
 using Belridor.Gulliver.DomainObjects.ELCD;
 using Belridor.Gulliver.DomainObjects.Commands;
 

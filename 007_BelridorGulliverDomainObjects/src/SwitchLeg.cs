@@ -5,42 +5,21 @@
  * read. The class also keeps level, emergency, daylight, lamp and group-membership data, along
  * with the details that the cloud and project sync interfaces it implements rely on.
  */
-using Gulliver2.Core.DAS;
-using Belridor.Gulliver.InfoObjects.DimmingProtocolfDescriptor;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.TelsaTra.Interfaces;
-using Belridor.Gulliver.TelsaTra.Models;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 
 namespace Belridor.Gulliver.DomainObjects
 {
-    using Belridor.Gulliver.BusinessObjects;
-    using Belridor.Gulliver.DomainObjects.DAS;
-    using Belridor.Gulliver.DomainObjects.Interface;
     using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
-    using Belridor.Gulliver.DomainObjects.Validations;
     using Belridor.Gulliver.Engraving;
     using Belridor.Gulliver.Infrastructure;
-    using Belridor.Gulliver.Infrastructure.Collections;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-    using Belridor.Gulliver.Infrastructure.Logging;
     using Belridor.Gulliver.InfoObjects;
-    using Belridor.Gulliver.InfoObjects.LampInterface;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
-    using Belridor.Gulliver.CyteMexInterface.KAction;
-    using Belridor.Gulliver.CyteMexInterface.KActionPreset;
-    using Belridor.Gulliver.CyteMexInterface.KObject;
-    using Belridor.Gulliver.CyteMexInterface.KRule;
-    using Belridor.Gulliver.Notifier;
-    using Belridor.PCDesigner.MyProjectService;
     using Belridor.Gulliver.TelsaTra;
-    using Belridor.Gulliver.TelsaTra.Models;
 
-    using Belridor.Gulliver.DatabaseAccessServices;
-    using Belridor.PCDesigner.Model;
     using System;
     using System.Collections.Generic;
-    using Belridor.Gulliver.DomainObjects.Services;
 
     /// <summary>
     /// Represents a switched load.

@@ -12,9 +12,6 @@ namespace Belridor.Gulliver.DomainObjects
 {
     using Belridor.Gulliver.DomainObjects.BusinessRules;
     using Belridor.Gulliver.DomainObjects.Commands;
-    using Belridor.Gulliver.DomainObjects.Commands.Move;
-    using Belridor.Gulliver.DomainObjects.Command_Factory;
-    using Belridor.Gulliver.DomainObjects.DomainCallbackMethods;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;

@@ -9,7 +9,6 @@
 namespace Belridor.Gulliver.DomainObjects
 {
     using Belridor.Gulliver.DomainObjects.BusinessRules;
-    using Belridor.Gulliver.DomainObjects.Command_Factory;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.CachingFramework;

@@ -12,6 +12,7 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public static partial class ThirdPartyHVACData
     {
+        private class LogT { }
         /// <summary>
         /// IThirdPartyHVACDataResolver
         /// </summary>

@@ -11,7 +11,6 @@ namespace Belridor.Gulliver.DomainObjects
     using System;
     using System.Globalization;
     using Belridor.Gulliver.InfoObjects;
-    using Belridor.Gulliver.InfoObjects.TimeClock.Time;
 
     /// <summary>
     /// This class provides the methods to manipulate and calculate the time
@@ -71,7 +70,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="timeofDay">Time</param>
         /// <returns>Time Clock type</returns>
-        public static ReferenceInfo.TimeStandard TimeClockEventType(uint timeofDay)
+        public static Belridor.Gulliver.InfoObjects.ReferenceInfo.TimeStandard TimeClockEventType(uint timeofDay)
         {
             ReferenceInfo.TimeStandard timeType = ReferenceInfo.TimeStandard.TimeofDay;
             // Only these two codes, the same ones SetTimeClockEventTimeType writes into time,

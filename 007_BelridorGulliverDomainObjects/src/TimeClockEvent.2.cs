@@ -12,7 +12,6 @@ using System.Data.SqlTypes;
 using System.Linq;
 using System.Text;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfrastructureInterface.MasterDatabaseFramework;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
@@ -24,10 +23,7 @@ using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Embedded.PlatformStubs;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.Infrastructure.ObjectCreationFramework;
-using Belridor.Gulliver.Infrastructure.AssemblyAndIoCReferencePoints;
 namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>

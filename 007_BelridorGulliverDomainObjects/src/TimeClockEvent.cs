@@ -30,7 +30,6 @@ using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.Authorization;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using System.Linq;

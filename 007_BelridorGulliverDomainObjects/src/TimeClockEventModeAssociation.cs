@@ -18,9 +18,7 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.Infrastructure.ObjectCreationFramework;
 using System.ComponentModel;
-using Belridor.Gulliver.Infrastructure.AssemblyAndIoCReferencePoints;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 namespace Belridor.Gulliver.DomainObjects

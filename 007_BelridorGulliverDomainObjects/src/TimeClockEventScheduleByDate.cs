@@ -17,7 +17,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.DomainObjects.Validations;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System.Collections.Generic;
 using System.ComponentModel;

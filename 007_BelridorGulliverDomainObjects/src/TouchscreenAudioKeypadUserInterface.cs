@@ -14,35 +14,14 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.ComponentSpecialHandlers.ControlStationComponentSpecialHandler;
-using Belridor.Gulliver.DomainObjects.I18N;
-using Belridor.Gulliver.DomainObjects.PersistenceMethodInfo;
-using Belridor.Gulliver.DomainObjects.StationSpecialHandlers;
-using Belridor.Gulliver.DomainObjects.Zone.OneButtonTimerConfigurationModels;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
-using Belridor.Gulliver.Infrastructure.Constants;
-using Belridor.Gulliver.Infrastructure.DataServices;
-using Belridor.Gulliver.Infrastructure.DataServices.RetryCollectionCOmmandDataService;
-using Belridor.Gulliver.Infrastructure.DataServices.SQLDataService;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectBuilder;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectInterface;
-using Belridor.Gulliver.Infrastructure.DomainObjectInterface.EnumTypes;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Resources;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.AdvancedConfigurationInfo;
-using Belridor.Gulliver.InfoObjects.CompositeInfo;
-using Belridor.Gulliver.InfoObjects.Constants;
-using Belridor.Gulliver.InfoObjects.DDD;
-using Belridor.Gulliver.InfoObjects.HiResAddressing;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.CoreInfrastructure.Constants;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using ColorPresentation = Belridor.Gulliver.Infrastructure.Constants.ColorPresentation;
 
 
 namespace Belridor.Gulliver.DomainObjects

@@ -16,22 +16,13 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.InfoObjects.QsinfoObjects;
-using Belridor.Gulliver.OSInterface;
-using Belridor.Gulliver.Shared;
-using Belridor.PowWowDBA.New;
-using Belridor.PowWowDBA;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using GlobalI18NStringKeys = Belridor.Gulliver.Infrastructure.I18N.I18NStringKeys;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.PowWowSDK;
-using Belridor.PowWowDBA.Delete;
-using Belridor.Gulliver.InfoObjects.ProjectMasterInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using Belridor.Gulliver.InfoObjects.TomcatInfoObjects;
 using Timer = System.Timers.Timer;
 
 #endregion

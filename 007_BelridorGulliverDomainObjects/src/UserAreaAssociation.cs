@@ -14,12 +14,7 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.ObjectValidationFramework;
-using Belridor.Gulliver.Infrastructure.ObjectUpdatePacketFramework;
-using Belridor.Gulliver.Infrastructure.ObjectDataPacketFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Gulliver.Infrastructure.TransactionFramework;
-using Belridor.Gulliver.Infrastructure.OperationFramework;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Belridor.Gulliver.Infrastructure;
@@ -29,8 +24,6 @@ using System.Security.AccessControl;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System.Linq;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Gulliver.DomainObjects.GroupControlConfiguration;
-using Belridor.Gulliver.Infrastructure.LAPFramework;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -12,8 +12,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.ConnectionFramework.Servers.SQLQueryServer;
-using Belridor.Gulliver.Infrastructure.LAPFramework;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -12,12 +12,8 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.ObjectValidationFramework;
-using Belridor.Gulliver.Infrastructure.ObjectUpdatePacketFramework;
-using Belridor.Gulliver.Infrastructure.ObjectDataPacketFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.OperationFramework;
 using System.ComponentModel;
 using Belridor.Gulliver.Infrastructure;
 

@@ -11,7 +11,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System.Xml.Serialization;
-using Belridor.Gulliver.Infrastructure.OperationFramework;
 
 namespace Belridor.Gulliver.DomainObjects
 {

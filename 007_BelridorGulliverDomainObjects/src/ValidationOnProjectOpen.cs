@@ -26,6 +26,7 @@ namespace Belridor.Gulliver.DomainObjects;
 [BelridorLogging]
 public static partial class ValidationOnProjectOpen
 {
+    private class LogT { }
     private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
 
     /// <summary>

@@ -4,7 +4,6 @@
  */
 using System.Data;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.AOPFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;

@@ -11,7 +11,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects

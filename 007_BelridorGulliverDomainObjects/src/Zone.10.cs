@@ -17,17 +17,12 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.FeatureFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.InfoObjects.PhysicalInfo;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using Belridor.Gulliver.DomainObjects.QSE.LightFAST;
-using Belridor.Gulliver.DomainObjects.Services;
-using Belridor.Gulliver.DomainObjects.Services.BallastSelection;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 

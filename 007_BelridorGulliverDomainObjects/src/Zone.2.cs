@@ -13,8 +13,6 @@ using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.Models;
-using Belridor.Gulliver.InfoObjects.Models.LoadModel;
 
 namespace Belridor.Gulliver.DomainObjects;
 

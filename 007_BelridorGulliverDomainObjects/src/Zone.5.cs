@@ -17,7 +17,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.SerializerFramework;
 using Belridor.Gulliver.InfoObjects;
 
 namespace Belridor.Gulliver.DomainObjects

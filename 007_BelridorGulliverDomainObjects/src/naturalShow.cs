@@ -17,18 +17,13 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ObjectPersonality;
-using Belridor.Gulliver.Infrastructure.RouterFramework;
-using Belridor.Gulliver.Infrastructure.UndoRedoFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using InfoObject = Belridor.Gulliver.InfoObjects.NaturalShowInfo;
 using System.Text.Json.Nodes;
-using Belridor.Gulliver.Infrastructure.PackageFramework;
 using Belridor.Gulliver.CoreInfrastructure;
 
 namespace Belridor.Gulliver.DomainObjects

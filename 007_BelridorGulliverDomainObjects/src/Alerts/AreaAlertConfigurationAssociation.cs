@@ -17,7 +17,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.EventHandlingFramework;
 using Belridor.Gulliver.Infrastructure.AlertFramework;
 namespace Belridor.Gulliver.DomainObjects.Alerts
 {

@@ -16,7 +16,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.AlertFramework;
 using Belridor.Gulliver.DomainObjects.Alerts.Wrappers;
-using Belridor.Gulliver.DomainObjects.DomainAreaAlertConfigWrapper;
 
 namespace Belridor.Gulliver.DomainObjects.Alerts
 {

@@ -16,7 +16,6 @@ using Belridor.PCDesigner.DatabaseAccessServices;
 using System;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.GlobalData;
-using Belridor.Gulliver.InfoObjects.ProjectInfo;
 
 namespace Belridor.Gulliver.DomainObjects.ApplicationData
 {

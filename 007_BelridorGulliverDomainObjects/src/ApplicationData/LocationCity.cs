@@ -10,8 +10,6 @@
  */
 using Belridor.Gulliver.DomainObjects.ApplicationData.Commands;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using Belridor.Gulliver.DomainObjects.DomainObjectFramework;
-using Belridor.Gulliver.DomainObjects.DomainObjectFramework.Commands;
 using Belridor.Gulliver.DomainObjects.GlobalData;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure;

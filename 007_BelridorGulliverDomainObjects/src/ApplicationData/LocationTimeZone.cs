@@ -8,7 +8,6 @@
  */
 using System;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DomainObjects.MiscCommon;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
@@ -43,17 +42,17 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
         /// loaded at all.
         /// </summary>
         private bool adjustForDaylightSavingsTime;
-        private AstronomicUtilities.MonthOfYear daylightSavingsTimeStartMonthOfYear;
-        private AstronomicUtilities.WeekOfMonth daylightSavingsTimeStartWeekOfMonth;
-        private AstronomicUtilities.DayOfWeekType daylightSavingsTimeStartDayOfWeek;
+        private Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.MonthOfYear daylightSavingsTimeStartMonthOfYear;
+        private Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.WeekOfMonth daylightSavingsTimeStartWeekOfMonth;
+        private Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.DayOfWeekType daylightSavingsTimeStartDayOfWeek;
         /// <summary>
         /// The nullable fields stay null, and the enum fields keep their default values, when the
         /// zone does not adjust for daylight saving.
         /// </summary>
         private int? daylightSavingsTimeStartTimeOfDay;
-        private AstronomicUtilities.MonthOfYear daylightSavingsTimeEndMonthOfYear;
-        private AstronomicUtilities.WeekOfMonth daylightSavingsTimeEndWeekOfMonth;
-        private AstronomicUtilities.DayOfWeekType daylightSavingsTimeEndDayOfWeek;
+        private Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.MonthOfYear daylightSavingsTimeEndMonthOfYear;
+        private Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.WeekOfMonth daylightSavingsTimeEndWeekOfMonth;
+        private Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.DayOfWeekType daylightSavingsTimeEndDayOfWeek;
         private int? daylightSavingsTimeEndTimeOfDay;
         private int? daylightSavingsTimeChangeAmount;
 
@@ -139,7 +138,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
         /// Gets daylight savings time start month of year.
         /// </summary>
         /// <value> Daylight savings time start month of year. </value>
-        public AstronomicUtilities.MonthOfYear DaylightSavingsTimeStartMonthOfYear {
+        public Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.MonthOfYear DaylightSavingsTimeStartMonthOfYear {
             get {
                 return this.daylightSavingsTimeStartMonthOfYear;
             }
@@ -149,7 +148,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
         /// Gets daylight savings time start week of month.
         /// </summary>
         /// <value> Daylight savings time start week of month. </value>
-        public AstronomicUtilities.WeekOfMonth DaylightSavingsTimeStartWeekOfMonth {
+        public Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.WeekOfMonth DaylightSavingsTimeStartWeekOfMonth {
             get {
                 return this.daylightSavingsTimeStartWeekOfMonth;
             }
@@ -159,7 +158,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
         /// Gets daylight savings time start day of week.
         /// </summary>
         /// <value> Daylight savings time start day of week. </value>
-        public AstronomicUtilities.DayOfWeekType DaylightSavingsTimeStartDayOfWeek {
+        public Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.DayOfWeekType DaylightSavingsTimeStartDayOfWeek {
             get {
                 return this.daylightSavingsTimeStartDayOfWeek;
             }
@@ -179,7 +178,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
         /// Gets daylight savings time end month of year.
         /// </summary>
         /// <value> Daylight savings time end month of year. </value>
-        public AstronomicUtilities.MonthOfYear DaylightSavingsTimeEndMonthOfYear {
+        public Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.MonthOfYear DaylightSavingsTimeEndMonthOfYear {
             get {
                 return this.daylightSavingsTimeEndMonthOfYear;
             }
@@ -189,7 +188,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
         /// Gets daylight savings time end week of month.
         /// </summary>
         /// <value> Daylight savings time end week of month. </value>
-        public AstronomicUtilities.WeekOfMonth DaylightSavingsTimeEndWeekOfMonth {
+        public Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.WeekOfMonth DaylightSavingsTimeEndWeekOfMonth {
             get {
                 return this.daylightSavingsTimeEndWeekOfMonth;
             }
@@ -199,7 +198,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
         /// Gets daylight savings time end day of week.
         /// </summary>
         /// <value> Daylight savings time end day of week. </value>
-        public AstronomicUtilities.DayOfWeekType DaylightSavingsTimeEndDayOfWeek {
+        public Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.DayOfWeekType DaylightSavingsTimeEndDayOfWeek {
             get {
                 return this.daylightSavingsTimeEndDayOfWeek;
             }

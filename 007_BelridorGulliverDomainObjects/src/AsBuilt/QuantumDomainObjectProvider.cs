@@ -17,7 +17,6 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ExportImport;
 using Belridor.Gulliver.Infrastructure.ProgressNotifier;
 using Belridor.Gulliver.Infrastructure.Utilities;
 
@@ -127,7 +126,7 @@ namespace Belridor.Gulliver.DomainObjects.AsBuilt
 			return AsBuiltUtility.GetAllShadeFixtures();
 		}
 
-		public ShadeFixture AddShadeFixture(ModelInfo.ShadeType shadeType, ModelInfo.ShadeCommunicationType shadeCommunicationType)
+		public ShadeFixture AddShadeFixture(Belridor.Gulliver.InfoObjects.ModelInfo.ShadeType shadeType, Belridor.Gulliver.InfoObjects.ModelInfo.ShadeCommunicationType shadeCommunicationType)
 		{
             try
             {
@@ -150,7 +149,7 @@ namespace Belridor.Gulliver.DomainObjects.AsBuilt
 		/// Looks up the template from the model info with the true flag, then fetches it again by
 		/// that template's own parameters, and returns the second result.
 		/// </summary>
-		public  DeviceTemplateReadOnly AddDeviceTemplate(ModelInfo.ModelInfo modelInfo)
+		public  DeviceTemplateReadOnly AddDeviceTemplate(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo)
 		{
 			try
 			{
@@ -281,7 +280,7 @@ namespace Belridor.Gulliver.DomainObjects.AsBuilt
 			return DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MajorVersion > 2 && (DatabaseVersionManager.CurrentProjectOriginalVersion.GUIVersion.MinorVersion > 3);
 		}
 
-		public void ChangeShadeType(ModelInfo.ShadeType shadeType)
+		public void ChangeShadeType(Belridor.Gulliver.InfoObjects.ModelInfo.ShadeType shadeType)
 		{
 			Project.Fetch().ChangeShadeType(shadeType);
 		}

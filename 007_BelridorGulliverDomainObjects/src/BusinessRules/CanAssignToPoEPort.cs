@@ -9,7 +9,6 @@
  */
 using System;
 using System.Linq;
-using Belridor.Gulliver.DomainObjects.Base;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;

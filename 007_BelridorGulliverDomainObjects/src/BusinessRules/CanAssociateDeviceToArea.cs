@@ -13,7 +13,6 @@ using System.Linq;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ErrorHandling;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Commands;
 

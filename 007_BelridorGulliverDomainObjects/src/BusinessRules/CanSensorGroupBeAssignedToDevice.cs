@@ -7,13 +7,9 @@
 using System;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.StringsProvider;
-using Belridor.Gulliver.Infrastructure.SystemDependentObjectsProvider;
-using Belridor.Gulliver.Infrastructure.Wrappers;
 
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.OperationResultFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.InfoObjects;
 

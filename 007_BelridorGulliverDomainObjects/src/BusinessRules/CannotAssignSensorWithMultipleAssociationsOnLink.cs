@@ -14,12 +14,10 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
-using Belridor.Gulliver.Infrastructure.ErrorLogInterface;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.CommandParameters;
 using Belridor.Gulliver.DomainObjects.Commands;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules

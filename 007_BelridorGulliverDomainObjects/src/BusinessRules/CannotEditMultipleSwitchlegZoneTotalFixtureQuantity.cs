@@ -7,7 +7,6 @@
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ModelInfoFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using System;
 

@@ -14,7 +14,6 @@ using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.GulliverDomainObjectProperties;
 using System.Linq;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules

@@ -9,7 +9,6 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.ProxyAdapters.Logger;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {

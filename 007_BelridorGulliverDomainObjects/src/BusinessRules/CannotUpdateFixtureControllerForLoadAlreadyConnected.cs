@@ -21,7 +21,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.FixtureControllerServiceProvider;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {

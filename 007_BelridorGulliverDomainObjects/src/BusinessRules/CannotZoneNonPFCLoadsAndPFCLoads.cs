@@ -20,7 +20,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfoExtensionMethod;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {

@@ -9,7 +9,6 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.CommandFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-    using Belridor.Gulliver.Infrastructure.ExceptionManagement.ExceptionTypes;
     using Belridor.Gulliver.Infrastructure.I18N;
 
     /// <summary>

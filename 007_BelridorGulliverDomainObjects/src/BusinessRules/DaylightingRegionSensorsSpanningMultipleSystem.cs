@@ -11,7 +11,6 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.Logging;
     using System.Collections.ObjectModel;
     using System.Linq;
 

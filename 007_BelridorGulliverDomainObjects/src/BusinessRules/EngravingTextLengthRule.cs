@@ -23,7 +23,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Gulliver.WpfResources;
 using ModelInfoExtensionMethods = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfoExtensionMethods;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules

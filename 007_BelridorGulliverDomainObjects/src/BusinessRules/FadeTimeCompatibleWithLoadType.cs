@@ -11,7 +11,6 @@
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfoObjects.Infrastructure;
 using System.Linq;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules

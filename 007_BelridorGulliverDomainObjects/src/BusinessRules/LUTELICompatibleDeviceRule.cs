@@ -16,17 +16,12 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfoObjects.ProjectInfo;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.ExtensionClasses;
 using Belridor.Gulliver.DomainObjects.ELCD;
-using Belridor.Gulliver.Infrastructure.Assemblers;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ProductCatalog;
-using Belridor.Gulliver.InfoObjects.ProductCatalog.PackagedSolutionInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 #endregion

@@ -22,7 +22,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.TelsaTra.Messages;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {

@@ -12,8 +12,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.StatusAndErrorHandling;
-using Belridor.Gulliver.Infrastructure.DataHandling;
 using Belridor.Gulliver.DomainObjects.Commands;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules

@@ -13,7 +13,6 @@ using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.DomainObjects.QSExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -11,7 +11,6 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System;
-using Belridor.Gulliver.DomainObjects.QSExtensionMethods;
 using Belridor.Gulliver.DomainObjects.Commands;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules

@@ -20,15 +20,11 @@ using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
-using Belridor.Gulliver.Infrastructure.GuiFramework.Adorners;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ImageFramework;
 using AddNewGraphicalControlStationCommand = Belridor.Gulliver.DomainObjects.Commands.AddNewGraphicalControlStationCommand;
 using AddNewGraphicalSmartLampCommand = Belridor.Gulliver.DomainObjects.Commands.AddNewGraphicalSmartLampCommand;
 using AddNewGraphicalSwitchLegGroupCommand = Belridor.Gulliver.DomainObjects.Commands.AddNewGraphicalSwitchLegGroupCommand;
-using AddNewWattageTrackFixtureGraphicalFixtureAssignmentCommand = Belridor.Gulliver.DomainObjects.Commands.AddNewWattageTrackFixtureGraphicalFixtureAssignmentCommand;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {

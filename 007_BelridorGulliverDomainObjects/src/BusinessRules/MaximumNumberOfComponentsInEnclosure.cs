@@ -19,8 +19,6 @@ using EnclosureType = Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureType;
 using Belridor.Gulliver.CoreInfrastructure;
 using System.Linq;
 using System;
-using Belridor.Gulliver.TelsaTra.Logger;
-using Master = Belridor.Gulliver.InfoObjects.ModelInfo.Master;
 using static Belridor.Gulliver.DomainObjects.ModelInfoExtensionMethods;
 using Belridor.Gulliver.DomainObjects;
 

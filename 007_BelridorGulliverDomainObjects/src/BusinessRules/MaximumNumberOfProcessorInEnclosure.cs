@@ -16,7 +16,6 @@ using System;
 using System.Linq;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.TelsaTra.Logger;
 using System.Windows.Controls;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules

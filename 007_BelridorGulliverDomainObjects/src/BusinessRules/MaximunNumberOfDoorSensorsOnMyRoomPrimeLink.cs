@@ -13,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.QSExtensionMethods;
 using Belridor.Gulliver.DomainObjects.Commands;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules

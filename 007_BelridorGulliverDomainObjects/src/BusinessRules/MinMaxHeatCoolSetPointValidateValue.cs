@@ -8,20 +8,14 @@
  * enabled daily schedules are checked against the new limit.
  */
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.DatabaseConfigurationObjects;
-using Belridor.Gulliver.InfoObjects.BelridorConstants;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.CoreInterfaces;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Mediator;
-using Belridor.Gulliver.Infrastructure.SQLWriteFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.PCDesigner.DAL;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;

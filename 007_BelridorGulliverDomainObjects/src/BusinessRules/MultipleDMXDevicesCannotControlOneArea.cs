@@ -7,15 +7,11 @@
  * objects. Other command types, and cases where the area or the device stays null, pass.
  */
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.CommonMethods.AssociationMethods;
-using Belridor.Gulliver.DomainObjects.DatabaseConfigurationObjects.ErrorHandling;
-using Belridor.Gulliver.InfoObjects.BelridorConstants;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logger;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,8 +4,6 @@
  * whose PreValidateAllRules is set is checked; every other command passes.
  */
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.CommonMethods.AssociationMethods;
-using Belridor.Gulliver.InfoObjects.BelridorConstants;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -12,10 +12,8 @@ using System.Collections.ObjectModel;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Resources.LocalizedStrings;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.BusinessRuleFramework.Attributes;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {

@@ -5,9 +5,7 @@
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Resources.LocalizedStrings;
 using System;
-using Belridor.Gulliver.Infrastructure.BusinessRuleFramework.Attributes;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {

@@ -10,7 +10,6 @@ using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.BusinessRuleFramework.Attributes;
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     /// <summary>

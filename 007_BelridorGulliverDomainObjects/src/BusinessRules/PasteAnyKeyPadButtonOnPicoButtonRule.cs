@@ -9,11 +9,9 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Database;
 using System;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.Common;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 

@@ -9,9 +9,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
 using System;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Database;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.InfoObjects.Common;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects.Commands;
 

@@ -18,15 +18,11 @@ using Belridor.Gulliver.DomainObjects.CacheLoader;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.Infrastructure.Commands;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
-using Belridor.Gulliver.Infrastructure.CoreTabContentCommands;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.PropertyControllers;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.Infrastructure.Resources;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
@@ -432,7 +428,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 		/// panel and mixed-voltage conflicts throw instead. A fixture with no switchleg
 		/// assignments, or whose switchlegs have no controller, passes.
 		/// </summary>
-		private bool ValidateFixture(Fixture fixture, uint powerToSet, VoltageTypes voltageToSet, LoadType loadTypeToSet, ModelInfo.ModelInfo ballastInfoToSet)
+		private bool ValidateFixture(Fixture fixture, uint powerToSet, VoltageTypes voltageToSet, LoadType loadTypeToSet, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo ballastInfoToSet)
 		{
 			bool isValid = true;
 			foreach (var fixtureAssignment in fixture.GetAllFixtureAssignments().OfType<SwitchLegFixtureAssignment>())
@@ -2088,7 +2084,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 			return isValid;
 		}
 
-		private static bool CheckIfInterfaceSupportedAtCountryVoltage(ModelInfo.ModelInfo loadInterfaceModelInfo)
+		private static bool CheckIfInterfaceSupportedAtCountryVoltage(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo loadInterfaceModelInfo)
 		{
 			Project project = Project.Fetch();
 			// A missing interface model needs no filtering and passes; otherwise the project's

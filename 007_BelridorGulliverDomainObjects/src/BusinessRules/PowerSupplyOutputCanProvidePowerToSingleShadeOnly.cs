@@ -8,7 +8,6 @@
 using System;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.Infrastructure.Application;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

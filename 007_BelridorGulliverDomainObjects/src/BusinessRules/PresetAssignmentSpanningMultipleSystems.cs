@@ -19,9 +19,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules {
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.CoreFramework.Helpers;
     using System;
-    using Belridor.Gulliver.DomainObjects.TypeProgramming;
     #endregion
 
     /// <summary>

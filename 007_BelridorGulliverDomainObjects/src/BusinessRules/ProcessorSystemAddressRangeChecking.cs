@@ -6,7 +6,6 @@
  * for each path.
  */
 using System;
-using Belridor.Gulliver.Infrastructure.ComparisonFramework;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;

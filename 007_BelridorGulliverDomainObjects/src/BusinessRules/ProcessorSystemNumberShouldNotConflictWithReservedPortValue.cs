@@ -3,7 +3,6 @@
  * checked before the value is accepted. The static Create factory is the only way to build the
  * rule, because the constructor is private.
  */
-using Belridor.Gulliver.DomainObjects.CommunicationsSystem;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

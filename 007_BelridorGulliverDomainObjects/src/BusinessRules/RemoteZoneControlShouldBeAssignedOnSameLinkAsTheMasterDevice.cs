@@ -18,7 +18,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.PresentationValueConverters;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {

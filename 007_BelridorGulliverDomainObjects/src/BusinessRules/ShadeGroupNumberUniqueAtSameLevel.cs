@@ -12,7 +12,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Repository;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 

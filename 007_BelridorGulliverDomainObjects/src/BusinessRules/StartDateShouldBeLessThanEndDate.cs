@@ -5,7 +5,6 @@
  * fails. A broken ordering is reported by throwing PreValidationException rather than by returning
  * false.
  */
-using Belridor.Gulliver.DomainObjects.Scheduling;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

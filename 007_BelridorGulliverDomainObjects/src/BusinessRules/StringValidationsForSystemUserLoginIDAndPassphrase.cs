@@ -8,7 +8,6 @@ using System;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
-using Belridor.Gulliver.Infrastructure.TransactionFramework;
 using System.Text.RegularExpressions;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

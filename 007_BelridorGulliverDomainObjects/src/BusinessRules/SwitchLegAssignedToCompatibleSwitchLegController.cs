@@ -855,7 +855,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// but substitutes the new load type, its load boost, and either the given ballast or the
         /// default ballast for that load type.
         /// </summary>
-        private bool CheckSwitchLegController(FixtureAssignment fixtureAssignment, LoadType loadTypeToSet, ModelInfo.ModelInfo ballastInfoToSet)
+        private bool CheckSwitchLegController(FixtureAssignment fixtureAssignment, LoadType loadTypeToSet, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo ballastInfoToSet)
         {
             SwitchLeg switchLeg = (SwitchLeg)fixtureAssignment.BelridorParent;
             SwitchLegController switchLegController = GetSwitchLegController(switchLeg);

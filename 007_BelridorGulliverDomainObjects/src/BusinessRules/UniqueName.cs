@@ -19,13 +19,9 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.DomainObjects.ProjectElement.EngravingFlyInWizard;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.Interfaces;
-using Belridor.Gulliver.DomainObjects.ProjectElement;
-using Belridor.Gulliver.DomainObjects.ProjectElement.Graphical;
 using System.Collections.Concurrent;
-using Belridor.Gulliver.DomainObjects.ProjectElement.FixtureGroupFlyInWizard;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules

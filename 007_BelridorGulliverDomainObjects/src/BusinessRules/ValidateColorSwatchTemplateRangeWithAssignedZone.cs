@@ -6,7 +6,6 @@
  */
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.CacheLoader;
-using Belridor.Gulliver.DomainObjects.State;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

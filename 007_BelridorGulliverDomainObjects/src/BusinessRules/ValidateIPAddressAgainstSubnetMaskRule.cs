@@ -12,7 +12,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.RuntimeDataObjects.ProcessorSystem;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {

@@ -7,7 +7,6 @@
 using System;
 using System.Net;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.RuntimeDataObjects.ProcessorSystem;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.InfoObjects.RuntimeDataObjects.ProcessorSystem;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;

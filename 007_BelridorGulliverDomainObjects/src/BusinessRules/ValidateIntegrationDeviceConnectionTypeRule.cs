@@ -4,7 +4,6 @@
  * names pass.
  */
 using System;
-using Belridor.Gulliver.InfoObjects.RuntimeDataObjects;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

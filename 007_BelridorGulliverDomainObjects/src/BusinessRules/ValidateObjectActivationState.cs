@@ -6,7 +6,6 @@
  */
 using System;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.HardwareCatalog;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;

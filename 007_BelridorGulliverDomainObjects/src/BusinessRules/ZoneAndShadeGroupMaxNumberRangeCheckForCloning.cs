@@ -9,8 +9,6 @@
  */
 using System;
 using System.Linq;
-using Belridor.Gulliver.DomainObjects.DomainDataclass;
-using Belridor.Gulliver.DomainObjects.Baseclass;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

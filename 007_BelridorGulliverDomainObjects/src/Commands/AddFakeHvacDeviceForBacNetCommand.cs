@@ -15,7 +15,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.DomainObjects.Commands

@@ -7,7 +7,6 @@
  */
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.PersistenceFramework;
 
 namespace Belridor.Gulliver.DomainObjects.Commands
 {

@@ -11,7 +11,6 @@ using System.Linq;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.PersistenceFramework;
 
 namespace Belridor.Gulliver.DomainObjects.Commands
 {

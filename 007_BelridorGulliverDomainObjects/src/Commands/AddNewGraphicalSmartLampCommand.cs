@@ -10,7 +10,6 @@ using System.Linq;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfoObjects.PersisterFramework.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.DomainObjects.Commands

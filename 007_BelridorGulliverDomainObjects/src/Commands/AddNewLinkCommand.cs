@@ -6,7 +6,6 @@
 using Belridor.Gulliver.DomainObjects.Interfaces;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.PersisterFramework.ReferenceInfo;
 
 namespace Belridor.Gulliver.DomainObjects.Commands
 {

@@ -6,7 +6,6 @@
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfoObjects.PersisterFramework.ReferenceInfo;
 using System;
 
 namespace Belridor.Gulliver.DomainObjects.Commands

@@ -14,7 +14,6 @@ namespace Belridor.Gulliver.DomainObjects.Commands
     using Belridor.Gulliver.Infrastructure.CommandFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
-    using Belridor.Gulliver.InfoObjects.Resources;
     using System.Linq;
 
     /// <summary>

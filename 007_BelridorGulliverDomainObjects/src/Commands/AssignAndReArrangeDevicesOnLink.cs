@@ -12,7 +12,6 @@ using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
-using Belridor.Gulliver.InfoObjects.CommonDataStructures;
 
 namespace Belridor.Gulliver.DomainObjects.Commands
 {

@@ -10,22 +10,13 @@ using System.Linq;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.AlarmHandler;
-using Belridor.Gulliver.Infrastructure.LogFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.Infrastructure.ConfigurationData;
-using Belridor.Gulliver.DomainObjects.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.Utility;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Extensions;
-using Belridor.Gulliver.Infrastructure.ContainerManager;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.DataTransferObject;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.InfoObjects.UtilityStructures;
 namespace Belridor.Gulliver.DomainObjects.Commands
 {
     /// <summary>

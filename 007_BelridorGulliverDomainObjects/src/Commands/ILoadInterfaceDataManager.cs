@@ -2,7 +2,6 @@
  * Command data storage that computes load interface results for a switch leg with its controller,
  * or for a zone with its UI.
  */
-using Belridor.Gulliver.DomainObjects.CommandDataParameters;
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 

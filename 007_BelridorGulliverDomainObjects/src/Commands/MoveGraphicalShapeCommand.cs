@@ -13,9 +13,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.DomainObjects.ScheduleFramework;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Collections;
 
 namespace Belridor.Gulliver.DomainObjects.Commands
 {

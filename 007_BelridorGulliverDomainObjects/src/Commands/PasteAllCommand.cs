@@ -10,7 +10,6 @@ using Belridor.Gulliver.Infrastructure.CommandFramework;
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ClipboardOperationsFramework;
 
 namespace Belridor.Gulliver.DomainObjects.Commands
 {

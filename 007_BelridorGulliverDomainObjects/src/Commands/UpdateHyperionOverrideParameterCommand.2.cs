@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.Types;
 
 namespace Belridor.Gulliver.DomainObjects.Commands;
 

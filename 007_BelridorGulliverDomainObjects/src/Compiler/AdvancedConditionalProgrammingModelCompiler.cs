@@ -6,7 +6,6 @@
  * lowest count and increments it, so repeated calls rotate across processors. OnAfterCompile
  * discards the map, so calls outside a compile return null.
  */
-using InfoObjects.ModelInfo.ModelInfoBase;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -7,7 +7,6 @@ using System.Linq;
 using Belridor.Gulliver.DomainObjects.CacheLoader;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Extensions;
 
 namespace Belridor.Gulliver.DomainObjects.Compiler
 {

@@ -4,7 +4,6 @@
  * has a Processor parent whose enclosure type passes IsPhoenixLightingHub. The project is then
  * saved and the fetched project disposed.
  */
-using Belridor.Gulliver.Infrastructure.AutoSaveFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;

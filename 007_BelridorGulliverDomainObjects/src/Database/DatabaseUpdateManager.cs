@@ -11,15 +11,9 @@ namespace Belridor.Gulliver.DomainObjects.Database
     using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer;
     using Belridor.Gulliver.Infrastructure.ExceptionFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.ProjectFileOperation;
-    using Belridor.Gulliver.Infrastructure.ProjectFileOperation.ModelInfoProject;
-    using Belridor.Gulliver.Infrastructure.ProjectFileOperation.ProjectFileSetup;
-    using Belridor.Gulliver.Infrastructure.ProjectFileOperation.ReferenceInfoProject;
-    using Belridor.Gulliver.InfoObjects.Base;
 
     using Microsoft.Extensions.Logging;
 
-    using Resources = Belridor.Gulliver.DomainObjects.Properties.Resources;
 
     /// <summary>
     /// This class is used to Update the user Databases.

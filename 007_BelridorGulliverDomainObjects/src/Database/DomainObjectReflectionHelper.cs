@@ -19,6 +19,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
     [BelridorLogging]
     internal static partial class DomainObjectReflectionHelper
     {
+        private class LogT { }
         /// <summary>
         /// A method qualifies only if it takes no parameters and returns
         /// ReadOnlyCollection&lt;T&gt;, where T derives from DomainObjectBase or implements

@@ -26,7 +26,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Microsoft.Extensions.Logging;
-using ProjectFileManagerDAO;
 using ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
 using BACnetIDSettingMode = Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.BACnetIDSettingMode;
 

@@ -7,9 +7,6 @@
  */
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ExportManagementFramework;
-using Belridor.Gulliver.DomainObjects.DatabaseIntegrity.BelridorParentIntegrity;
-using Belridor.Gulliver.DomainObjects.DatabaseIntegrity.ChildSensorIntegrity;
 
 namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
 {

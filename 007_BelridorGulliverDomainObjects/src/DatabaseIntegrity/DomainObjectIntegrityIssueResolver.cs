@@ -9,13 +9,10 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DataAccessServices;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.Message;
-using Belridor.Gulliver.ModelProcessing.DatabaseIntegrity.ResolverObjects;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 
 namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using Belridor.Gulliver.CoreInfrastructure.FactoryFramework;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action;
 using Belridor.Gulliver.Infrastructure.DeviceCommandFramework;

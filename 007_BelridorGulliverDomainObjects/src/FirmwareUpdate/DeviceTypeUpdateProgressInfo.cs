@@ -5,11 +5,9 @@
  * status.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.FactoryFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.TransformationFramework.TextTransformation;
 
 namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {

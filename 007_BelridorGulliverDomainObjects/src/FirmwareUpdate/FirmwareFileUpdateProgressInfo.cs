@@ -3,11 +3,8 @@
  * system, the status and an error message, and GetProgressInfoAsString returns localized text
  * naming the system by its Name, whatever the status.
  */
-using Belridor.Gulliver.Infrastructure.OnlineSupport;
 using System.Text;
-using Belridor.Gulliver.Infrastructure.TransformationFramework.TextTransformation;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.FactoryFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate

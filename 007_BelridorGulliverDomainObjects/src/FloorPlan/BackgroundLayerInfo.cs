@@ -3,7 +3,6 @@
  * always combined using And.
  */
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Interface;
 
 namespace Belridor.Gulliver.DomainObjects.FloorPlan
 {

@@ -7,7 +7,6 @@
  * exception or an empty list. The ELCD helpers switch on GraphicalItemType and then cast, so they
  * rely on that value matching the object's actual class.
  */
-using Belridor.Gulliver.Infrastructure.DrawingFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 using System.Collections.Generic;

@@ -7,8 +7,6 @@
  * the EDU callout tests, and the selection helpers reuse the mesh coverage test. A type not listed
  * gets priority 0 and false from every test.
  */
-using Belridor.Gulliver.Infrastructure.DrawingFramework;
-using Belridor.Gulliver.InfoObjects.FixtureInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.DomainObjects.FloorPlan

@@ -23,7 +23,6 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlanBuilderDomainobjects
     using System.Linq;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.PCDesigner.DatabaseAccessServices;
-    using Belridor.Gulliver.DomainObjects.ConfigurationObject;
     using Belridor.Gulliver.CoreInfrastructure.Configuration;
     using Microsoft.Extensions.Logging;
 

@@ -5,11 +5,10 @@
  */
 using Belridor.Gulliver.DomainObjects;
 
-using Belridor.Gulliver.DomainObjects.Hyperion;
 
 
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     #region IAreaHyperionSettings
 

@@ -13,10 +13,9 @@ using System.Text;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     internal class AreaHyperionSettingsContainer : AreaHyperionSettingsState
     {

@@ -11,7 +11,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System.Diagnostics.CodeAnalysis;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     internal class AreaHyperionSettingsLocal : AreaHyperionSettingsState
     {

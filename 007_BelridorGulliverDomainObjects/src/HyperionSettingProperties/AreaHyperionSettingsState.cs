@@ -10,7 +10,7 @@ using System;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     internal class AreaHyperionSettingsState : IAreaHyperionSettingsState
     {

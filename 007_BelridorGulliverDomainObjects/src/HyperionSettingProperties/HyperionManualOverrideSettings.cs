@@ -14,7 +14,7 @@ using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.DomainObjects;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     public interface IHyperionManualOverrideSettingProperties
     {

@@ -8,7 +8,7 @@
  */
 using System;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     public interface IHyperionManualOverrideSettingsState : IAreaHyperionManualOverrideSettings
     {

@@ -9,7 +9,7 @@
 using System;
 using Belridor.Gulliver.DomainObjects;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
 	public interface IHyperionNighttimeSettingsState : IAreaHyperionNighttimeSettings
 	{

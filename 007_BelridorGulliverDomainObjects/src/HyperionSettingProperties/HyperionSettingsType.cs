@@ -3,15 +3,12 @@
  * time, manual override and work environment.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.DataBackup;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.Persistence.DatabaseWrappers;
-
-using Belridor.Gulliver.DomainObjects.Hyperion;
 
 
 
 
-namespace HyperionSettingProperties
+
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     #region HyperionSettingsInterface
 

@@ -7,7 +7,7 @@
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     public class HyperionWorkEnvironmentSettingsContainer : HyperionWorkEnvironmentSettingsState
     {

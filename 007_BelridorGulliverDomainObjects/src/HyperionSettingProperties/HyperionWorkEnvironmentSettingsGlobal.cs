@@ -4,7 +4,7 @@
  */
 using Belridor.Gulliver.DomainObjects;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     internal class HyperionWorkEnvironmentSettingsGlobal : HyperionWorkEnvironmentSettingsState
     {

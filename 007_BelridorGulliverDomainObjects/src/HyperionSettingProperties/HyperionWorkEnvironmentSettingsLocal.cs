@@ -7,7 +7,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     internal class HyperionWorkEnvironmentSettingsLocal : HyperionWorkEnvironmentSettingsState
     {

@@ -3,12 +3,11 @@
  * and civil twilight) plus the settings type. Each value is read through from Settings on every
  * access rather than stored here.
  */
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.Messaging;
-using Belridor.Torlanor.Infrastructure.Utilities;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.Utilities;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     public partial class HyperionWorkEnvironmentSettingsState : IHyperionWorkEnvironmentSettingsState
     {       

@@ -5,7 +5,7 @@
  */
 using Belridor.Gulliver.DomainObjects;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     public interface IHyperionBehaviorSettingProperties
     {

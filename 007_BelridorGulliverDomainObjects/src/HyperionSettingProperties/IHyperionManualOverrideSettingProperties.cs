@@ -3,7 +3,7 @@
  * settings and WriteProperties in a state that ChangeToGlobal or ChangeToLocal replaces with
  * another such state.
  */
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     public interface IHyperionManualOverrideSettingProperties
     {

@@ -2,7 +2,7 @@
  * Merges all four property groups with a read-only uint Id and a NeedsTransfer flag into one
  * settings contract.
  */
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     public interface IHyperionSettings : IHyperionBehaviorSettingProperties, IHyperionManualOverrideSettingProperties, IHyperionNighttimeSettingProperties, IHyperionWorkEnvironmentSettingProperties
     {

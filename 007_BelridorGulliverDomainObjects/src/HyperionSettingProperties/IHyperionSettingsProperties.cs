@@ -4,7 +4,7 @@
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     public interface IHyperionSettingsProperties
     {

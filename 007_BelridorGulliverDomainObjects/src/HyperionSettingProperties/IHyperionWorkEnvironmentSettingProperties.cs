@@ -3,7 +3,7 @@
  * they always have a value. The state adds area settings and WriteProperties, and ChangeToGlobal
  * or ChangeToLocal each return another such state.
  */
-namespace HyperionSettingProperties
+namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     public interface IHyperionWorkEnvironmentSettingProperties
     {

@@ -4,8 +4,6 @@
  */
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Utilities.XmlUtilities;
-using Belridor.Gulliver.Infrastructure.NestedElementsMultipleOccurence;
 
 namespace Belridor.Gulliver.DomainObjects.Icons
 {

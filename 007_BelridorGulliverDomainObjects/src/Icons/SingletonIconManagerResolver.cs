@@ -2,7 +2,6 @@
  * Hands out one IconManager per resolver object.
  */
 using System;
-using Belridor.Gulliver.Infrastructure.RepositoryFramework;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 
 namespace Belridor.Gulliver.DomainObjects.Icons

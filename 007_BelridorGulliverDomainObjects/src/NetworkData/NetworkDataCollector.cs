@@ -10,13 +10,10 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Belridor.Gulliver.Infrastructure.DeviceCommand;
-using Belridor.Gulliver.Infrastructure.RepositoryFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.FilterFrameworkInterfaces;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 

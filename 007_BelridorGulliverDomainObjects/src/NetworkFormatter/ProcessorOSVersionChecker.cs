@@ -5,7 +5,6 @@
 using System.Collections.Generic;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Logger;
 
 namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
 {

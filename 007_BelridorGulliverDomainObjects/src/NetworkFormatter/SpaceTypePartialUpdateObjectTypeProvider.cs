@@ -9,7 +9,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Logger;
 using System.Linq;
 
 namespace Belridor.Gulliver.DomainObjects.NetworkFormatter

@@ -7,7 +7,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Logger;
 using System.ComponentModel;
 using System.Linq;
 

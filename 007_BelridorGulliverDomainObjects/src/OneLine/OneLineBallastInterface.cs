@@ -5,7 +5,6 @@
  * combining two of them. The wire index comes from the zone the interface is assigned to when that
  * zone is a ballast zone.
  */
-using Belridor.Gulliver.InfoObjects.IpcDataObject;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.DomainObjects.OneLine

@@ -14,12 +14,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DomainObjects.Ballast;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.SensorInfo;
 
 namespace Belridor.Gulliver.DomainObjects.OneLine
 {

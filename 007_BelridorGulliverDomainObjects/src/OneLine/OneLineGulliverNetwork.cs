@@ -10,12 +10,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.I18N.ReferenceObjects;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using SR = Belridor.Gulliver.Infrastructure.SR;
 
 namespace Belridor.Gulliver.DomainObjects.OneLine
 {

@@ -14,7 +14,6 @@ using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using SR = Belridor.Gulliver.Infrastructure.SR;
 
 namespace Belridor.Gulliver.DomainObjects.OneLine
 {

@@ -3,7 +3,6 @@
  * constructors leave the power supply flags false.
  */
 using Belridor.Gulliver.Infrastructure.I18N;
-using SR = Belridor.Gulliver.Infrastructure.SR;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects.OneLine;
 

@@ -10,11 +10,8 @@ using System.Collections.Generic;
 using System.Windows;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Exceptions;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.I18N.ReferenceObjects;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.VisualIdManager;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.DomainObjects.Preferences;
@@ -22,7 +19,6 @@ using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using SR = Belridor.Gulliver.Infrastructure.SR;
 using System.Collections.ObjectModel;
 
 namespace Belridor.Gulliver.DomainObjects.OneLine

@@ -6,8 +6,6 @@
  * back to this panel.
  */
 using System.Linq;
-using Belridor.Gulliver.Infrastructure.Localization;
-using Belridor.Gulliver.InfoObjects.DbInterface.DataInterface;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.DomainObjects.OneLine;

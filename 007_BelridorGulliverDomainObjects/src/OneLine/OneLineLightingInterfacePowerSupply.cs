@@ -8,15 +8,10 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.PowerSupplyFramework;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DomainObjects.DIPSwitchProvider;
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.DomainObjects.PowerSupplyFramework;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.PowerSupplyInfo;
-using SR = Belridor.Gulliver.Infrastructure.SR;
 using Belridor.Gulliver.DomainObjects.Reports;
 
 namespace Belridor.Gulliver.DomainObjects.OneLine

@@ -5,12 +5,9 @@
  * emergency panel types it also collects emergency lighting interface entries from the LPHB
  * sensors associated with the panel's devices.
  */
-using Belridor.Gulliver.DomainObjects.DeviceTypes;
 using Belridor.Gulliver.DomainObjects.Reports.OneLine;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.Infrastructure.Localization;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.DbInterface.DataInterface;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.CoreInfrastructure;
 using System.Collections.Generic;

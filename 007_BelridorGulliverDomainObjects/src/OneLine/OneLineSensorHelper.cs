@@ -17,8 +17,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Belridor.Gulliver.DomainObjects.Models;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Api;
 
 namespace Belridor.Gulliver.DomainObjects.OneLine
 {

@@ -10,13 +10,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 
-using Belridor.Gulliver.Infrastructure.InfoObjectFactory;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.InfoObjects;
-using Belridor.Gulliver.CoreInfrastructure.AssertionHelpers;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure;

@@ -13,7 +13,6 @@ using Autofac;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.DesignFramework;
 using Belridor.Gulliver.DomainObjects.GlobalData;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;

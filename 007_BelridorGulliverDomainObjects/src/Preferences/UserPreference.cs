@@ -15,7 +15,6 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.Proxy;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Common;
-using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.ContextProvider;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Container;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.DeviceAdders;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Interfaces;
@@ -23,9 +22,6 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.GenericManagers;
-using Belridor.Gulliver.InfoObjects.GenericManagers.TableColumnsPreferences;
-using ModelCategoryType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ModelCategoryType;
 
 namespace Belridor.Gulliver.DomainObjects.Reports
 {
@@ -128,7 +124,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         /// <summary>
         /// This is a helper method for <see cref="GetLSCBallastAndLSCShadeReportItem"/>, which avoids code duplication.
         /// </summary>
-        private static void AddReportItemsForIntegratedFixtureCount(ProjectReportItemGroup projectReportItemGroup, ModelInfo.ModelInfo integratedFixtureCountInfo, double integratedFixtureCount)
+        private static void AddReportItemsForIntegratedFixtureCount(ProjectReportItemGroup projectReportItemGroup, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo integratedFixtureCountInfo, double integratedFixtureCount)
         {
             // The count is rounded up, so 4.2 becomes 5. The category is always Lighting here,
             // rather than coming from BOMData as it does in the other lighting lines.

@@ -19,17 +19,11 @@ using Belridor.Gulliver.DomainObjects.Interfaces;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Interfaces;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.DataAccess;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.ClosedTransitionFixtures;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.Batteries;
-using Belridor.Gulliver.InfoObjects.ModelInfo.BerkerInterface;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
-using Belridor.Gulliver.InfoObjects.OpenTransitionFixtures;
-using Belridor.Gulliver.InfoObjects.ProjectInfo;
 
 
 namespace Belridor.Gulliver.DomainObjects.Reports

@@ -12,12 +12,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.CacheManager;
-using Belridor.Gulliver.Infrastructure.CustomException;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logger;
 
 namespace Belridor.Gulliver.DomainObjects.Reports
 {

@@ -7,17 +7,13 @@
  * on the instance field addedQuantumSelectPackageType, which AddQuantumSelectPackages sets, so
  * GetQuantumSelectPackagesAndSoftwareLicenses calls it before AddQuantumSoftwareLicenses.
  */
-using Belridor.Gulliver.Business.Access;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.Infrastructure.DataAccess;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.ValidationManager.ValidationInput;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.UIInfo;
 using System;
 using System.Collections.Generic;
 using System.Linq;

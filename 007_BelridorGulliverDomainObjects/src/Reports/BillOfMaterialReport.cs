@@ -17,7 +17,6 @@ using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using System.Collections.Generic;
 using System.Collections;
 using System.Linq;
-using Belridor.Gulliver.Infrastructure.Annotations;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.CoreInfrastructure;

@@ -10,17 +10,12 @@ using System;
 using System.Linq;
 
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.DataAccessFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.PrintingFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.LogFramework;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.ExternalLibraries;
-using Belridor.Gulliver.Infrastructure.ProlineUI;
 
 
 namespace Belridor.Gulliver.DomainObjects.Reports

@@ -17,13 +17,7 @@ using System.Text.RegularExpressions;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Logging.DomainObjects;
-using Belridor.Gulliver.Infrastructure.RuleEngine;
-using Belridor.Gulliver.InfoObjects.DeviceStatus;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.SGT3;
-using Belridor.Gulliver.NetworkFramework.Services.DataExchangeServiceImplementation;
 
 namespace Belridor.Gulliver.DomainObjects.Reports
 {

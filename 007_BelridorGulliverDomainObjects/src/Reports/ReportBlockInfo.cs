@@ -7,7 +7,6 @@
 namespace Belridor.Gulliver.DomainObjects.Reports
 {
   using System;
-  using Belridor.Gulliver.DomainProject;
   using Belridor.Gulliver.InfoObjects.ModelInfo;
   using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
   using Belridor.Gulliver.Infrastructure.Utilities;

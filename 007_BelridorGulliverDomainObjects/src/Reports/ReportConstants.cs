@@ -3,7 +3,6 @@
  * strings, the Emergency column name, and the value string of the
  * OffFadedUnaffectedFromCommandAction command type.
  */
-using Belridor.Gulliver.Infrastructure.CableFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;

@@ -7,10 +7,8 @@
  * covers as unavailable and drops their QR codes.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.ExternalLibraries;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
-using Belridor.Gulliver.Infrastructure.ProlineUI;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System;

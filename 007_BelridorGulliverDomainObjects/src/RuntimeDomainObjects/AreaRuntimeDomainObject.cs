@@ -23,14 +23,11 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using System.ComponentModel;
 using Belridor.Gulliver.Infrastructure.DeviceCommandFramework;
 using System.Linq;
-using DaldeVo;
-using com.belridor.appmonitorservices;
 using System.Configuration;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using System.Threading;
 using System.Text.RegularExpressions;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.Logging;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

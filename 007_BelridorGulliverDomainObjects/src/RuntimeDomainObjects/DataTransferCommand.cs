@@ -20,7 +20,6 @@ using System.Threading;
 using Belridor.Gulliver.DomainObjects.FirmwareUpdate;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects.BallastAddressing;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.CommonUtilities;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
@@ -29,16 +28,10 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DeviceCommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Gulliver.Infrastructure.Engraving.SL.DomainEntities;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ProcessorInformation;
-using Belridor.Gulliver.Infrastructure.Project;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.Interfaces;
-using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.RuntimeObjectHelpers;
-using Belridor.Gulliver.Infrastructure.Serialization.TypeHandlers;
-using Belridor.Gulliver.ProjectFile;
 using Belridor.Gulliver.RuntimeServerProxy;
 
 namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects

@@ -5,7 +5,6 @@
  * client.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.ClientServerFramework;
 using Belridor.Gulliver.RuntimeServerProxy;

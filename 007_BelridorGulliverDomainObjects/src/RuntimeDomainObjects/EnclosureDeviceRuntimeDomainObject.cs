@@ -9,11 +9,9 @@
  * this device's flags with those of linked devices. Which properties exist, and which calls are
  * allowed, depends throughout on EnclosureDeviceType.
  */
-using Fusion;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Reports.RuntimeReports;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.CommandServices;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Network;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Protocol;
 using Belridor.Gulliver.Infrastructure.Configuration;

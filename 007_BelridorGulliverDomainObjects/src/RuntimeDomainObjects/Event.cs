@@ -6,13 +6,9 @@
  * runtime number.
  */
 using System.Diagnostics;
-using Belridor.Gulliver.Infrastructure.DataTypes;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Engraving;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.PresetFrameWork;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.InterProcessCommunication;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects

@@ -18,7 +18,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.InfoObjectLibrary;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects

@@ -19,10 +19,7 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.InterProcessCommunication;
-using Belridor.Gulliver.Infrastructure.ProcessCommunication;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.DomainObjects.ProductMetadata;
 
 namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 {

@@ -19,10 +19,8 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.UserManagement;
 using System.Threading;
 using System.ComponentModel.Design;
-using Belridor.Gulliver.DomainObjects.ProgrammingModel;
 
 namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 {

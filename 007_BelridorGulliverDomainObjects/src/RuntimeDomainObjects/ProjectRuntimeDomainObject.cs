@@ -14,11 +14,7 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ProcessCommunication;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.TransactionFramework;
-using Belridor.Gulliver.Infrastructure.UserManagement;
-using Belridor.Gulliver.Infrastructure.InfoObjectFramework;
 using System.Diagnostics;
 
 namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects

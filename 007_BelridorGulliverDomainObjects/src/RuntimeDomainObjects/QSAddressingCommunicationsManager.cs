@@ -19,7 +19,6 @@ using Belridor.Gulliver.Infrastructure.DeviceCommandFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.RuntimeServerProxy;
 using Microsoft.Extensions.Logging;

@@ -10,11 +10,9 @@
 using System;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.LogFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using System.Threading;
-using Belridor.Gulliver.Infrastructure.PropertyFramework.PropertyValueAccessors;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 

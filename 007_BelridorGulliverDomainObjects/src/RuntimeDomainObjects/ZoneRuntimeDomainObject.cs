@@ -9,16 +9,10 @@
  * that Update or GetPropertyName do not recognise throw InvalidOperationException.
  */
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ErrorHandling;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Commands;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Gulliver.Infrastructure.ErrorHandling.Compiler;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.Installation;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.RuntimeServer;
-using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.RuntimeServer.MonitorValueMessages;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
 

@@ -188,7 +188,7 @@ namespace Belridor.Gulliver.DomainObjects.Serialization
             return buttonColor;
         }
 
-        private static string GetFinishTypeString(ModelInfo.ColorFinish colorFinishType)
+        private static string GetFinishTypeString(Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish colorFinishType)
         {
             string finishType = string.Empty;
             // Gloss maps to "Gloss", and both satin variants map to "Satin". Every other finish

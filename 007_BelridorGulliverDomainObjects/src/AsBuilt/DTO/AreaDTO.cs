@@ -4,8 +4,8 @@
  * assignment and the area template. IsStandAlone is worked out by scanning every device, sensor
  * base and switch leg that GetAllDevicesAndSwitchLegs gathers.
  */
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Collections.Generic;
 using System.Linq;
 

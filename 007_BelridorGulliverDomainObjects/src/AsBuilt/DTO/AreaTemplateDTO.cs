@@ -1,4 +1,4 @@
-using Belridor.Torlanor.DomainObjects;
+using Belridor.Gulliver.DomainObjects;
 
 namespace AsBuilt.DTO
 {

@@ -2,7 +2,7 @@
  * Holds the object type, id and name shared by every as-built DTO here. Subclasses pass these to
  * the three-argument constructor, and the empty constructor leaves them at their defaults.
  */
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace AsBuilt.DTO
 {

@@ -5,10 +5,10 @@
  * fixture assignment in a zone shared with other switch legs. DeviceConnectionInfo builds one of
  * these per connectable.
  */
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.DomainObjects.FloorPlan;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System;
 using System.Collections.Generic;
 using System.Linq;

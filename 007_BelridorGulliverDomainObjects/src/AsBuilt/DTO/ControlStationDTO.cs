@@ -5,8 +5,7 @@
  * captured too; all other devices get the base ControlStationDeviceDTO.
  */
 using System.Collections.Generic;
-using DeviceObjectType = Belridor.Torlanor.DomainObjects.DeviceObjectType;
-using Belridor.Torlanor.DomainObjects;
+using Belridor.Gulliver.DomainObjects;
 
 namespace AsBuilt.DTO
 {

@@ -5,13 +5,11 @@
  * every fixture assignment across their switch legs. ReceptacleControlStationDeviceDTO extends
  * this class, and ControlStationDTO chooses between the two for each device.
  */
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.InfoObjects.GuidBean;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System.Collections.Generic;
 using System.Linq;
-using static Belridor.Torlanor.DomainObjects.FloorPlan.ConnectableInfo;
-using DeviceObjectType = Belridor.Torlanor.DomainObjects.DeviceObjectType;
-using Belridor.Torlanor.DomainObjects;
+using static Belridor.Gulliver.DomainObjects.FloorPlan.ConnectableInfo;
+using Belridor.Gulliver.DomainObjects;
 
 namespace AsBuilt.DTO
 {

@@ -3,7 +3,7 @@
  * and level. AreaDTO uses it only for an area's first assignment, so the other assignments are not
  * represented.
  */
-using Belridor.Torlanor.DomainObjects;
+using Belridor.Gulliver.DomainObjects;
 
 namespace AsBuilt.DTO
 {

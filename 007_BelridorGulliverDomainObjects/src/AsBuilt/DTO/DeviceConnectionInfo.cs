@@ -5,7 +5,7 @@
  * colour info id and optional engraving suggestion id are lifted from the device info.
  * ControlStationDeviceDTO exposes an instance of this as ConnectionOwnerInfo.
  */
-using Belridor.Torlanor.DomainObjects.FloorPlan;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
 using System.Collections.Generic;
 
 namespace AsBuilt.DTO

@@ -3,7 +3,7 @@
  * and associated domain object rather than the objects themselves.
  */
 using System;
-using Belridor.Torlanor.DomainObjects;
+using Belridor.Gulliver.DomainObjects;
 
 namespace AsBuilt.DTO
 {

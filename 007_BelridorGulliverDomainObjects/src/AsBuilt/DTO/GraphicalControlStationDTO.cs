@@ -2,7 +2,7 @@
  * Records a control station's floor-plan symbol as single-point drawing data plus a
  * GraphicalSheetDTO for the sheet that is its parent.
  */
-using Belridor.Torlanor.DomainObjects;
+using Belridor.Gulliver.DomainObjects;
 
 namespace AsBuilt.DTO
 {

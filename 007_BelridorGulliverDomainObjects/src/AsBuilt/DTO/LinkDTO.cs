@@ -2,9 +2,9 @@
  * Captures a link connection: its parent TLink as a TLinkDTO, the link type, and the devices on
  * the link as id and type pairs.
  */
-using Belridor.Torlanor.DomainObjects.FloorPlan;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Collections.Generic;
 
 namespace AsBuilt.DTO

@@ -2,9 +2,9 @@
  * Records a power-supply output by its output number and by the id and type of the device that
  * owns it.
  */
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.DomainObjects.FloorPlan;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace AsBuilt.DTO
 {

@@ -2,8 +2,8 @@
  * Extends the control-station device snapshot with a receptacle's switch leg, its fixture
  * assignment id and its default floor-plan graphic.
  */
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace AsBuilt.DTO
 {

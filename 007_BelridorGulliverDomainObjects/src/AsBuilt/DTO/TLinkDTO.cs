@@ -2,9 +2,9 @@
  * Captures a TLink's identity and whether it is a power-supply link; for any other link it also
  * records the first connected device.
  */
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.DomainObjects.FloorPlan;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace AsBuilt.DTO
 {

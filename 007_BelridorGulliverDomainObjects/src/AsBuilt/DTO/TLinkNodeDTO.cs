@@ -2,8 +2,8 @@
  * Records a link node by identity, by the id and type of its device when it has one (null
  * otherwise), and by whether a default graphical object is assigned to it.
  */
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.DomainObjects.FloorPlan;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
 
 namespace AsBuilt.DTO
 {

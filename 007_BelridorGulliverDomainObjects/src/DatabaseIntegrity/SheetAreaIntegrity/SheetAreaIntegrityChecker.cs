@@ -12,9 +12,6 @@ using System.Linq;
 using System.Text;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.DatabaseIntegrity.SheetAreaIntegrity.ActionsTaken;
-using Belridor.Gulliver.DomainObjects.DatabaseIntegrity.SheetAreaIntegrity.IntegrityIssues;
-using Belridor.Gulliver.DomainObjects.DatabaseIntegrity.SheetAreaIntegrity.Resolvers;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Microsoft.Data.SqlClient;
 
@@ -27,6 +24,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity.SheetAreaIntegrity
     [BelridorLogging]
     static partial class SheetAreaIntegrityChecker
     {
+        private class LogT { }
         /// <summary>
         /// Returns an empty list when nothing is wrong or when a SqlException stops the checks; a
         /// detail already added by the first pass is kept if the second pass throws. Exceptions

@@ -15,7 +15,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.Interfaces;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.IO;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using System.Text;
 using Belridor.Gulliver.Infrastructure.I18N;

@@ -6,7 +6,6 @@
  */
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 {

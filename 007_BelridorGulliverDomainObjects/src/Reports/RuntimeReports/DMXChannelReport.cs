@@ -7,7 +7,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 

@@ -21,9 +21,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.DisplayInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Resources;
 
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 {

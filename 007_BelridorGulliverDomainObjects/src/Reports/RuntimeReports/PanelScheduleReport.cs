@@ -12,7 +12,6 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
     using static Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-    using Belridor.Gulliver.Infrastructure.ExtensionMethods;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.Utilities;
     using Belridor.Gulliver.InfoObjects.ModelInfo;

@@ -19,9 +19,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-    using Belridor.Gulliver.InfoObjects.Engraving;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
-    using Belridor.Gulliver.ModelInfoManager;
     using System;
     using System.Collections.Generic;
     using System.Globalization;

@@ -15,13 +15,9 @@ using System.Data;
 using System.Timers;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.SystemCapabilityFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
-using Belridor.Gulliver.InfoObjects.DomainObjectInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.SensorConnectionInfo;
-using Belridor.Gulliver.InfoObjects.SensorInfo;
 
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 {

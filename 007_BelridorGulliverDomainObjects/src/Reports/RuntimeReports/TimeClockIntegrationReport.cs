@@ -7,11 +7,9 @@
 using System.Data;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Server;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Reports;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Utilities;
 

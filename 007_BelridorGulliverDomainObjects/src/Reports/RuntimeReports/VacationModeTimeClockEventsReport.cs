@@ -15,7 +15,6 @@ using Belridor.Gulliver.Infrastructure;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Reports;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;

@@ -13,12 +13,9 @@ using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Reports;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.CommonDomainObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.IntegrationIdInfo;
 
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 {

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using Autofac;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.DeviceAdders;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Interfaces;
-using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Coordinators;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Common;
 using Belridor.Gulliver.Infrastructure.Container;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Managers;

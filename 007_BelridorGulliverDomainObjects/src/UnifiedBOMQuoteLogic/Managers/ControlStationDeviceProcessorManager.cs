@@ -19,9 +19,7 @@ using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.InfoObjects.ColorInfo;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.CoreInfrastructure;
 
 #endregion
 
@@ -458,7 +456,7 @@ public class ControlStationDeviceProcessorManager : IDomainObjectProcessorManage
     private static SharedDto BuildSharedDto(
     ControlStationDevice controlStationDevice,
     string modelNumber,
-    ModelInfo.ModelInfo modelInfo,
+    Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo,
     ReportControlCategoryTypeOptions reportControlCategoryTypeOption,
     string description = null,
     ColorInfo colorInfo = null,

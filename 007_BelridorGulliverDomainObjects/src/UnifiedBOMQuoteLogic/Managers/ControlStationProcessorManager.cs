@@ -63,7 +63,7 @@ public class ControlStationProcessorManager : IDomainObjectProcessorManager
     /// <summary>
     /// A model info that has no entry in the mapping is never treated as belonging to any category.
     /// </summary>
-    private bool IsModelInfoChildOfReportControlCategory(ModelInfo.ModelInfo modelInfo,
+    private bool IsModelInfoChildOfReportControlCategory(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo,
         ReportControlCategoryTypeOptions controlCategoryType)
     {
         if (BomControlCategoryFamilyTypesMapInfo.ModelInfosToControlCatagoryMapping.TryGetValue(modelInfo,

@@ -40,7 +40,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
     private static SharedDto BuildSharedDto(
         EnclosureDevice enclosureDevice,
         string modelNumber,
-        ModelInfo.ModelInfo modelInfo,
+        Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo,
         ReportControlCategoryTypeOptions reportControlCategoryTypeOption,
         string? description = null,
         ColorInfo? colorInfo = null,
@@ -158,7 +158,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
     /// parent is not an Enclosure, the pair is a vet basement panel with a backup battery
     /// enclosure, or the enclosure is a device container or power supply enclosure.
     /// </summary>
-    private static ModelInfo.ModelInfo ResolveModelInfo(EnclosureDevice enclosureDevice)
+    private static Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo ResolveModelInfo(EnclosureDevice enclosureDevice)
     {
         var deviceLocation = enclosureDevice.BelridorParent as Enclosure;
         if (deviceLocation == null)
@@ -203,7 +203,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
     /// rejects are also skipped. An associated model with an invalid family takes its category from
     /// the resolved enclosure model instead.
     /// </summary>
-    private static void AddAssociatedPowerSupply(EnclosureDevice enclosureDevice, ModelInfo.ModelInfo enclosureModelInfo,
+    private static void AddAssociatedPowerSupply(EnclosureDevice enclosureDevice, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo enclosureModelInfo,
         IItemAdder itemAdder, ProcessingContext? processingContext)
     {
         foreach (var associatedLineItem in enclosureDevice.ModelInfo.AssociatedLineItems)
@@ -269,7 +269,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
     /// to the category of the resolved model.
     /// </summary>
     private static ReportControlCategoryTypeOptions GetDeviceCategory(EnclosureDevice device,
-        ModelInfo.ModelInfo modelInfo, ProcessingContext? processingContext)
+        Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, ProcessingContext? processingContext)
     {
         var isEnclosureDeviceNeedsToHandleExclusivelyOnBOM =
             ReportUtilities.IsEnclosureDeviceNeedsToHandleExclusivelyOnBOM(device.EnclosureDeviceType);

@@ -7,14 +7,14 @@
  * BelridorInvalidArgumentException that carries this class's name.
  */
 using System.Collections.ObjectModel;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
   public class AlgorithmPropertyConversion : PropertyConversion
   {

@@ -11,10 +11,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>
     /// Additional methods required for AreaItemType

@@ -7,16 +7,16 @@
  * outlines copied where they overlap nothing, or become a plain new area. The floor's own mapping
  * must already be cached, or nothing happens.
  */
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using AsBuiltDTO = global::AsBuilt.DTO;
 using System.Windows.Media; //NOSONAR
-using Belridor.Torlanor.CoreInfrastructure;
+using Belridor.Gulliver.CoreInfrastructure;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public class AreaResolver : IResolver
     {
@@ -173,7 +173,7 @@ namespace Belridor.Torlanor.DomainObjects
         private GraphicalArea CheckAndCreateGraphicalArea(uint targetFloorID, AsBuiltDTO.GraphicalAreaDTO ldgraphicalArea)
         {
             GraphicalArea newGraphicalArea = null;
-            var ldAreaGeometry = Belridor.Torlanor.DomainObjects.FloorPlan.AreaShapeGeometryProvider.GetShapeGeometry(ldgraphicalArea.DrawingData);
+            var ldAreaGeometry = Belridor.Gulliver.DomainObjects.FloorPlan.AreaShapeGeometryProvider.GetShapeGeometry(ldgraphicalArea.DrawingData);
             var graphicSheet = (GraphicalSheet)targetProvider.FetchDomainObject(ObjectType.GraphicalSheet, targetFloorID);
 
             var isGraphicAreaOverlapping = graphicSheet.GetGraphicalDomainObjects().OfType<GraphicalArea>().
@@ -207,7 +207,7 @@ namespace Belridor.Torlanor.DomainObjects
         {
             // WPF's FillContainsWithDetail reports crossing, containment either way, or Empty.
             // Only Empty or NotCalculated count as no overlap.
-            var intersectionDetail = Belridor.Torlanor.DomainObjects.FloorPlan.AreaShapeGeometryProvider.GetShapeGeometry(graphicalArea.DrawingData).FillContainsWithDetail(ldAreaGeometry);
+            var intersectionDetail = Belridor.Gulliver.DomainObjects.FloorPlan.AreaShapeGeometryProvider.GetShapeGeometry(graphicalArea.DrawingData).FillContainsWithDetail(ldAreaGeometry);
             return intersectionDetail == IntersectionDetail.Intersects ||
                 intersectionDetail == IntersectionDetail.FullyInside ||
                 intersectionDetail == IntersectionDetail.FullyContains;
@@ -272,7 +272,7 @@ namespace Belridor.Torlanor.DomainObjects
                     foreach (var graphicalAreaDTO in ldArea.GraphicalAreas)
                     {
                         if (qAreaGraphicalArea.Any(qGArea => qGArea.DrawingData.IsValueEqualTo(graphicalAreaDTO.DrawingData) ||
-                                                                Belridor.Torlanor.DomainObjects.FloorPlan.AreaShapeGeometryProvider.CompareDrawingData(graphicalAreaDTO.DrawingData, qGArea.DrawingData, 90)))
+                                                                Belridor.Gulliver.DomainObjects.FloorPlan.AreaShapeGeometryProvider.CompareDrawingData(graphicalAreaDTO.DrawingData, qGArea.DrawingData, 90)))
                         {
                             isAnyCommonGraphicalArea = true;
                             break;

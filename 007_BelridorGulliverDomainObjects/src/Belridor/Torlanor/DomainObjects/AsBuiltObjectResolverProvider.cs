@@ -4,10 +4,10 @@
  * shared between resolvers must live outside them, as in AreaResolver's cache.
  */
 using System;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.DomainObjects.AsBuilt;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.DomainObjects.AsBuilt;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public class AsBuiltObjectResolverProvider : Singleton<AsBuiltObjectResolverProvider>
     {

@@ -3,9 +3,9 @@
  * only those two.
  */
 using System;
-using Belridor.Torlanor.InfoObjects;
+using Belridor.Gulliver.InfoObjects;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>
     /// This class has been created for use by Dimmer Local Load device. This will be local representation of 
@@ -14,7 +14,7 @@ namespace Belridor.Torlanor.DomainObjects
     /// </summary>
     public class AssignmentParameterLocalBlock
     {
-        public AssignmentParameterLocalBlock(Int32 value, ReferenceInfo.AssignmentCommandParameterType type)
+        public AssignmentParameterLocalBlock(Int32 value, Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType type)
         {
             Value = value;
             Type = type;
@@ -24,7 +24,7 @@ namespace Belridor.Torlanor.DomainObjects
         /// Not set by the constructor, so it stays 0 until a caller assigns it.
         /// </summary>
         public UInt32 ID { get; set; }
-        public ReferenceInfo.AssignmentCommandParameterType Type { get; set; }
+        public Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType Type { get; set; }
         public Int32 Value { get; set; }
     }
 }

@@ -10,29 +10,24 @@
  */
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.Engraving;
-using Belridor.Torlanor.FeatureFlagServiceProvider;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.LicensingFramework;
-using Belridor.Torlanor.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.ServiceFacilitiesFramework;
-using Belridor.Torlanor.Infrastructure.SolarLib;
-using Belridor.Torlanor.DomainObjects.BusinessRules;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.DomainObjects.DatabaseIntegrity;
-using Belridor.Torlanor.DomainObjects.FuzzyLogic;
-using Belridor.Torlanor.DomainObjects.RuntimeDomainObjects;
-using Belridor.Torlanor.DomainObjects.Serialization;
-using Belridor.PCDesigner.DatabaseAccessServices.DataAccessObjects;
-using Belridor.Torlanor.DomainObjects.Interfaces;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.Engraving;
+using Belridor.Gulliver.FeatureFlagServiceProvider;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
+using Belridor.Gulliver.DomainObjects.BusinessRules;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.DomainObjects.DatabaseIntegrity;
+using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
+using Belridor.Gulliver.DomainObjects.Serialization;
+using Belridor.Gulliver.DomainObjects.Interfaces;
 
-namespace Belridor.Torlanor.DomainObjects;
+namespace Belridor.Gulliver.DomainObjects;
 
 public class ChromaZone : Zone
 {

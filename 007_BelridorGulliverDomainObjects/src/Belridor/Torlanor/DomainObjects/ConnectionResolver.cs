@@ -13,18 +13,16 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using AsBuilt.DTO;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.DomainObjects.FloorPlan;
-using Belridor.Torlanor.DomainObjects.EngravingTemplateSelection;
-using Belridor.Torlanor.CoreInfrastructure.Interface;
-using Belridor.Torlanor.DomainObjects.AsBuilt;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
+using Belridor.Gulliver.DomainObjects.AsBuilt;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     // Resolver class mehthod Resolve( uint ) definition to proTession connections in Quantum for LdPlus 2D FP project
     public class ConnectionResolver : IResolver

@@ -12,33 +12,28 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure;
 
 using Belridor.Services.Core.LAPFramework;
 
-using Belridor.Torlanor.Infrastructure.BusinessRules;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.Infrastructure.Compression;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.DomainObjects.Notifications;
-using CommandFramework = Belridor.Torlanor.Infrastructure.CommandFramework;
-using ModelInfo = Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using CommandFramework = Belridor.Gulliver.Infrastructure.CommandFramework;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Enumerators;
+using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Microsoft.Extensions.Logging;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.Infrastructure.StateManagement;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.CoreInfrastructure;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>
     /// Controls a Control Station.

@@ -5,15 +5,13 @@
  * suppressed so that loading doesn't mark anything dirty. New tables are created with either a
  * generated or a given name, and are then appended or inserted at an index.
  */
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Language;
-using Belridor.Torlanor.Infrastructure.PropertyTypes.Collections;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public class CyanMagentaYellowKeyColorTableList : DomainObjectListBase<CyanMagentaYellowKeyColorTable, DomainDeviceBase>
     {

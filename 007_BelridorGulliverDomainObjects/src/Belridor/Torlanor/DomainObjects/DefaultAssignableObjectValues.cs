@@ -10,19 +10,18 @@
  */
 #region Namespaces
 
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
-using Belridor.Torlanor.Infrastructure.ApplicationFramework;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 
 #endregion
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>
     /// All classes which inherits from IAssignableObject should come here.

@@ -7,17 +7,15 @@
  * parent and revision fields, and DeleteAll removes every stored record with one stored procedure.
  */
 using System;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.Infrastructure.ConstantsFramework;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.PropertyTypeFramework;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     class DeletedDomainObject : ProjectDomainObjectBase
     {

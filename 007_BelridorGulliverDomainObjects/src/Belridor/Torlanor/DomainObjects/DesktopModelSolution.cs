@@ -2,7 +2,7 @@
  * Describes one desktop computer option for a project: its desktop type, whether it is supplied by
  * others, and the model details inherited from HardwareModelSolution.
  */
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public class DesktopModelSolution : HardwareModelSolution
     {

@@ -7,15 +7,15 @@
  * at creation as a fallback. Under an audio keypad user interface the LED maps itself to the
  * parent's processors; elsewhere the base Led mapping applies.
  */
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using System.Collections.ObjectModel;
 using Microsoft.Extensions.Logging;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     [BelridorLogging]
     public class DynamicLed : Led, IDynamicComponent

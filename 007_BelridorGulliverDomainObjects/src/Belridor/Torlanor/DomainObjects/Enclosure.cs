@@ -13,27 +13,22 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.DomainObjects.RuntimeDomainObjects;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.DomainObjects.Assignment.Internal;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.DomainObjects.Assignment.Internal.Defines;
-using Belridor.Torlanor.Infrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.DomainObjects.Internal.PoESwitchAssignment;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.TelsaTra.CustomModelAttributes;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.CoreInfrastructure;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public partial class Enclosure : ProjectDomainObjectBase, IFinishedGood
     {
@@ -270,7 +265,7 @@ namespace Belridor.Torlanor.DomainObjects
         {
             // The Link is found as an ancestor of the target TLink, and all placement work is on
             // that link.
-            Link link = targetTLink.GetAncestorObject((Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType)Enum.Link) as Link;
+            Link link = targetTLink.GetAncestorObject((Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.Link) as Link;
             if (!device.IncompatibleLinkTypeForDevice(link.LinkInfo.LinkType))
             {
                 // The assignment type is switched to device-level manual while the device is
@@ -336,7 +331,7 @@ namespace Belridor.Torlanor.DomainObjects
             }
         }
 
-        internal DomainObjectBase AddNewChildInternal(Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType childObjectType, ModelInfo childModelInfo, uint position)
+        internal DomainObjectBase AddNewChildInternal(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType childObjectType, ModelInfo childModelInfo, uint position)
         {
             switch (childObjectType)
             {
@@ -362,7 +357,7 @@ namespace Belridor.Torlanor.DomainObjects
             }
         }
 
-        internal DomainObjectBase AddNewChildInternal(Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType childObjectType, string name, ModelInfo childModelInfo, uint position)
+        internal DomainObjectBase AddNewChildInternal(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType childObjectType, string name, ModelInfo childModelInfo, uint position)
         {
             switch (childObjectType)
             {
@@ -382,7 +377,7 @@ namespace Belridor.Torlanor.DomainObjects
             }
         }
 
-        internal DomainObjectBase AddNewChildInternal(Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType childObjectType, int index, ModelInfo childModelInfo, uint position)
+        internal DomainObjectBase AddNewChildInternal(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType childObjectType, int index, ModelInfo childModelInfo, uint position)
         {
             switch (childObjectType)
             {
@@ -403,7 +398,7 @@ namespace Belridor.Torlanor.DomainObjects
             }
         }
 
-        internal DomainObjectBase AddNewChildInternal(Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType childObjectType, int index, string name, ModelInfo childModelInfo, uint position)
+        internal DomainObjectBase AddNewChildInternal(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType childObjectType, int index, string name, ModelInfo childModelInfo, uint position)
         {
             switch (childObjectType)
             {
@@ -576,7 +571,7 @@ namespace Belridor.Torlanor.DomainObjects
         {
             // Execute returns the enclosure, and the new device is read back as the last child.
             // This relies on AddNew appending.
-            Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, modelInfo, position).Execute();
+            Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, modelInfo, position).Execute();
             return returnCommand.ChildEnclosureDevices[returnCommand.ChildEnclosureDevices.Count - 1];
         }
 
@@ -585,7 +580,7 @@ namespace Belridor.Torlanor.DomainObjects
             try
             {
                 // The final true runs the command in predictive mode, and the result is discarded.
-                Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, modelInfo, position, true).Execute();
+                Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, modelInfo, position, true).Execute();
             }
             finally
             {
@@ -599,21 +594,21 @@ namespace Belridor.Torlanor.DomainObjects
         public EnclosureDevice AddNewEnclosureDevice(string name, ModelInfo modelInfo, uint position)
         {
             // Reads back the last child, as in the unnamed overload.
-            Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, name, modelInfo, position).Execute();
+            Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, name, modelInfo, position).Execute();
             return returnCommand.ChildEnclosureDevices[returnCommand.ChildEnclosureDevices.Count - 1];
         }
 
         public EnclosureDevice AddNewEnclosureDevice(int index, ModelInfo modelInfo, uint position)
         {
             // The device is read back at the given index, where InsertNew placed it.
-            return ((Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, index, modelInfo, position).Execute()).ChildEnclosureDevices[index];
+            return ((Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, index, modelInfo, position).Execute()).ChildEnclosureDevices[index];
         }
 
         public EnclosureDevice AddNewEnclosureDevice(int index, string name, ModelInfo modelInfo, uint position)
         {
             // Here the command takes name before index, the reverse of this method's parameter
             // order.
-            return ((Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, name, index, modelInfo, position).Execute()).ChildEnclosureDevices[index];
+            return ((Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, name, index, modelInfo, position).Execute()).ChildEnclosureDevices[index];
         }
 
         public IPanelComponent AddNewComponent(ModelInfo modelInfo)

@@ -10,20 +10,20 @@
  * singleton, and deletion lowers the fixture counts of the group's assignments.
  */
 using Microsoft.Extensions.Logging;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.DomainObjects.FloorPlan;
-using Belridor.Torlanor.DomainObjects.Preferences;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.GuiFramework;
-using Belridor.Torlanor.Infrastructure.ReferenceLazyLoad;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
+using Belridor.Gulliver.DomainObjects.Preferences;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.GuiFramework;
+using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System;
 using System.Collections.Generic;
@@ -31,7 +31,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>
     /// Only SinglePointData is accepted as drawing data; other shape types are logged when assigned

@@ -4,12 +4,12 @@
  * list-changed events are silenced. SetNew and ReplaceNew create a fresh node named DefaultName
  * for the lamp.
  */
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     internal class GreenPhyLinkNodeSingleChild : DomainObjectSingleChildBase<GreenPhyLinkNode, LinearSmartLamp>
     {

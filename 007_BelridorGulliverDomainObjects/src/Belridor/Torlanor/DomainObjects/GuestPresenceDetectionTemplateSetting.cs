@@ -7,20 +7,18 @@
  * the fields and caches the object, and WriteProperties saves them. Copying and clone comparison
  * cover only the three settings.
  */
-using Belridor.Torlanor.DomainObjects.BusinessRules;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Localization;
-using Belridor.Torlanor.Infrastructure.ReferenceLazyLoad;
-using Belridor.Torlanor.Infrastructure.ValidationFramework;
+using Belridor.Gulliver.DomainObjects.BusinessRules;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public class GuestPresenceDetectionTemplateSetting : ProjectDomainObjectBase
     {
@@ -156,7 +154,7 @@ namespace Belridor.Torlanor.DomainObjects
         }
 
         /// <summary>
-        /// Initializes an instance of the <see cref="T:Belridor.Torlanor.DomainObjects.GuestPresenceDetectionTemplateSetting"/> class.
+        /// Initializes an instance of the <see cref="T:Belridor.Gulliver.DomainObjects.GuestPresenceDetectionTemplateSetting"/> class.
         /// </summary>
         /// <param name="name">The name.</param>
         /// <param name="belridorParent">The belridor parent.</param>
@@ -230,7 +228,7 @@ namespace Belridor.Torlanor.DomainObjects
         public override object SetPropertyInternal(string propertyName, object propertyValue)
         {
             // Business-rule pre-validation sees the incoming value before any field changes.
-            Belridor.Torlanor.Infrastructure.BusinessRuleFramework.BusinessRuleManager.GetInstance().PreValidate(this.GetType(), this, propertyName, propertyValue);
+            Belridor.Gulliver.Infrastructure.BusinessRuleFramework.BusinessRuleManager.GetInstance().PreValidate(this.GetType(), this, propertyName, propertyValue);
             object oldValue = null;
 
             switch (propertyName)

@@ -4,11 +4,11 @@
  * setting from the database through the cache. SetNew and ReplaceNew create a fresh setting named
  * DefaultName for the parent.
  */
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     internal class GuestPresenceDetectionTemplateSettingSingleChild : DomainObjectSingleChildBase<GuestPresenceDetectionTemplateSetting, ProjectDomainObjectBase>
     {

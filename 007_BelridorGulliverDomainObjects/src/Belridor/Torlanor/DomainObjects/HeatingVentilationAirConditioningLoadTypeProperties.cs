@@ -13,23 +13,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.DomainObjects.CCDExportServices;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.DomainObjects.Front_Panel_Designer;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.DomainObjects.Enums;
-using Belridor.Torlanor.Infrastructure.DomainObjectInterfaces;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CCDExportFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using ModelInfoForThirdPartyHvacDevices = Belridor.Torlanor.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.Utilities;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using ModelInfoForThirdPartyHvacDevices = Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.Utilities;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     class HeatingVentilationAirConditioningLoadTypeProperties : LoadTypePropertiesBase
     {

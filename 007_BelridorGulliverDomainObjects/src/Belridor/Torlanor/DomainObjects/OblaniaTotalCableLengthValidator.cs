@@ -5,13 +5,13 @@
  * to OblaniaCircuitValidator, and its verdict becomes the result. GetOblaniaCable gives each segment a
  * length, either from stored cable info or measured from the drawing.
  */
-using Belridor.Torlanor.DomainObjects.FloorPlan;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.CyteMex;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.CyteMex;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public class OblaniaTotalCableLengthValidator : IGraphicalDataValidator
     {

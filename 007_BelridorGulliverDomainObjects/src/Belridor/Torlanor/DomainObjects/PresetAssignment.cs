@@ -12,17 +12,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.InfoObjects;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.InfoObjects;
 using BelridorDataReader = Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentCommandParameterOwner
     {
@@ -30,13 +30,13 @@ namespace Belridor.Torlanor.DomainObjects
         /// Both overloads answer from the child parameter list; the array overload passes the
         /// candidate types through unchanged.
         /// </summary>
-        public AssignmentCommandParameter GetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType parameterType)
+        public AssignmentCommandParameter GetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType parameterType)
         {
             return ChildAssignmentCommandParameterList.GetAssignmentCommandParameter(parameterType);
         }
 
         public AssignmentCommandParameter GetAssignmentCommandParameter(
-                                                                        ReferenceInfo.AssignmentCommandParameterType[]
+                                                                        Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType[]
                                                                             typesToLookFor)
         {
             return ChildAssignmentCommandParameterList.GetAssignmentCommandParameter(typesToLookFor);
@@ -48,7 +48,7 @@ namespace Belridor.Torlanor.DomainObjects
         /// control type and then by the command type; a parameter type missing from that LoadState
         /// entry yields false.
         /// </summary>
-        public bool CanGoToLoadStateParameterBeUpdated(ReferenceInfo.AssignmentCommandParameterType parameterType)
+        public bool CanGoToLoadStateParameterBeUpdated(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType parameterType)
         {
             return AssignmentCommandType != ReferenceInfo.AssignmentCommandType.LoadState ||
                    ReferenceInfo.ControlTypeCommandTypeParameterTypeReference.Instance.
@@ -175,7 +175,7 @@ namespace Belridor.Torlanor.DomainObjects
         /// gives 3 and halving gives 1.5; the floor is 1, whose converted value times 10 is stored.
         /// A result that is already whole leaves the parameter untouched.
         /// </summary>
-        private void UpdateDeltaValue(ReferenceInfo.AssignmentCommandParameterType parameterType,
+        private void UpdateDeltaValue(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType parameterType,
                                       int deltaValue)
         {
             double newDeltaValue = Math.Round(
@@ -201,7 +201,7 @@ namespace Belridor.Torlanor.DomainObjects
         /// tenths. Math.Round rounds midpoints to even by default, so a doubled 45.5 becomes 46 and
         /// 44.5 becomes 44.
         /// </summary>
-        private void UpdateSetPointValue(ReferenceInfo.AssignmentCommandParameterType parameterType, int setPoint)
+        private void UpdateSetPointValue(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType parameterType, int setPoint)
         {
             double setPointValue = Math.Round(
                                               Convert.ToDouble(
@@ -225,7 +225,7 @@ namespace Belridor.Torlanor.DomainObjects
         /// object this assignment still references.
         /// </summary>
         private AssignmentCommandParameter GetAssignmentCommandParameterEntity(
-                                                                               ReferenceInfo.AssignmentCommandParameterType
+                                                                               Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType
                                                                                    parameterType,
                                                                                uint value)
         {
@@ -264,7 +264,7 @@ namespace Belridor.Torlanor.DomainObjects
         /// that resolve to no object are ignored.
         /// </summary>
         private void AddParameterValuePropertyChangedHandler(
-                                                             ReferenceInfo.AssignmentCommandParameterType parameterType,
+                                                             Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType parameterType,
                                                              int parameterValue)
         {
             ProjectDomainObjectBase projectDomainObjectBase =
@@ -281,7 +281,7 @@ namespace Belridor.Torlanor.DomainObjects
         /// that were used when subscribing.
         /// </summary>
         private void RemoveParameterValuePropertyChangedHandler(
-                                                                ReferenceInfo.AssignmentCommandParameterType
+                                                                Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType
                                                                     parameterType,
                                                                 int parameterValue)
         {
@@ -301,7 +301,7 @@ namespace Belridor.Torlanor.DomainObjects
         /// skipped for swatches and shows because this class writes it when it cuts those links.
         /// </summary>
         private ProjectDomainObjectBase GetParameterValueObject(
-                                                                ReferenceInfo.AssignmentCommandParameterType
+                                                                Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType
                                                                     parameterType,
                                                                 int parameterValue)
         {
@@ -587,7 +587,7 @@ namespace Belridor.Torlanor.DomainObjects
         /// returns parameterValue unchanged.
         /// </summary>
         private int GetIsDimmerLoadAssignmentCommandParameterEntity(
-                                                                    ReferenceInfo.AssignmentCommandParameterType
+                                                                    Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType
                                                                         parameterType, int parameterValue)
         {
             int output = parameterValue;

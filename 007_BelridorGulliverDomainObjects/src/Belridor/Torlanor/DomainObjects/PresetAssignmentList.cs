@@ -5,16 +5,16 @@
  * appended or inserted at an index. A lookup by assigned object returns the first match by
  * reference.
  */
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.InfoObjects;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.InfoObjects;
 using BelridorDataReader = Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     internal class PresetAssignmentList : DomainObjectListBase<PresetAssignment, ProjectDomainObjectBase>
     {
@@ -123,14 +123,14 @@ namespace Belridor.Torlanor.DomainObjects
         }
 
         public PresetAssignment AddNew(IAssignableObject assignableObject,
-                                       ReferenceInfo.AssignmentCommandType assignmentCommandType)
+                                       Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType assignmentCommandType)
         {
             PresetAssignment item = PresetAssignment.Create(OwnerOfTheList, assignableObject, assignmentCommandType);
             Add(item);
             return item;
         }
 
-        public PresetAssignment InsertNew(int index, IAssignableObject assignableObject, ReferenceInfo.AssignmentCommandType assignmentCommandType)
+        public PresetAssignment InsertNew(int index, IAssignableObject assignableObject, Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType assignmentCommandType)
         {
             PresetAssignment item = PresetAssignment.Create(OwnerOfTheList, assignableObject, assignmentCommandType);
             Insert(index, item);
@@ -138,7 +138,7 @@ namespace Belridor.Torlanor.DomainObjects
         }
 
 		public PresetAssignment AddNew(IAssignableObject assignableObject,
-							ReferenceInfo.AssignmentCommandGroup assignmentCommandGroup)
+							Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandGroup assignmentCommandGroup)
 		{
 			PresetAssignment item = PresetAssignment.Create(OwnerOfTheList, assignableObject, assignmentCommandGroup);
 			Add(item);
@@ -146,7 +146,7 @@ namespace Belridor.Torlanor.DomainObjects
 		}
 
 		public PresetAssignment InsertNew(int index, IAssignableObject assignableObject, 
-			ReferenceInfo.AssignmentCommandGroup assignmentCommandGroup)
+			Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandGroup assignmentCommandGroup)
 		{
 			PresetAssignment item = PresetAssignment.Create(OwnerOfTheList, assignableObject, assignmentCommandGroup);
 			Insert(index, item);

@@ -11,42 +11,29 @@
 using System.Collections.Concurrent;
 using System.Windows;
 using System;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.CoreInfrastructure.CSL;
-using Belridor.Torlanor.CoreInfrastructure.Exceptions;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.CoreInfrastructure.IO.CaseeStudy;
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.DomainObjects.ApplicationData;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.DomainObjects.Configurations;
-using Belridor.Torlanor.DomainObjects.MetaData;
-using Belridor.Torlanor.DomainObjects.Petrochemical;
-using Belridor.Torlanor.DomainObjects.Petrochemical.Selectors;
-using Belridor.Torlanor.DomainObjects.Preferences;
-using Belridor.Torlanor.Engraving;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.Extensions;
-using Belridor.Torlanor.Infrastructure.Preferences;
-using Belridor.Torlanor.Infrastructure.Services;
-using Belridor.Torlanor.Infrastructure.Summary;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.Infrastructure.Validation;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
-using Belridor.Torlanor.TelsaTra.Models;
-using Belridor.Torlanor.TelsaTra.Models.MyRoom;
-using Belridor.Torlanor.SQLiteDataReaders;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.DomainObjects.ApplicationData;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.DomainObjects.Preferences;
+using Belridor.Gulliver.Engraving;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.Services;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.SQLiteDataReaders;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, IGloballyUniquelyIdentifiable, IBelridorCloudSyncable, IInstanceDataProvider<ProjectInstanceData>
     {
@@ -178,7 +165,7 @@ namespace Belridor.Torlanor.DomainObjects
             // is set and the preference already exists; in every other case it is left unchanged.
             if (TorlanorConfiguration.Instance.IsMyRoomProject && Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.HideFeaturesPreference))
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.HideFeaturesPreference, Belridor.Torlanor.InfoObjects.ReferenceInfo.PreferenceTypes.Boolean, true);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.HideFeaturesPreference, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Boolean, true);
             }
         }
 
@@ -412,7 +399,7 @@ namespace Belridor.Torlanor.DomainObjects
             return newProjectType;
         }
 
-        private void GetFixtureCountOnSheetMapping(string storedProcedure, Belridor.Torlanor.DomainObjects.FloorPlan.FixtureContextualCount fixtureContextualCount)
+        private void GetFixtureCountOnSheetMapping(string storedProcedure, Belridor.Gulliver.DomainObjects.FloorPlan.FixtureContextualCount fixtureContextualCount)
         {
             // Every row gives a parent id, a fixture count and a fixture assignment id; the counts
             // are added to fixtureContextualCount per assignment and per floor sheet.
@@ -437,7 +424,7 @@ namespace Belridor.Torlanor.DomainObjects
                     {
                         // For rows that are not floors, the area is fetched and its count is
                         // credited to the area's DefaultParentFloor sheet id.
-                        Area area = Belridor.Torlanor.DomainObjects.Area.Fetch(areaId);
+                        Area area = Belridor.Gulliver.DomainObjects.Area.Fetch(areaId);
                         if (area != null)
                         {
                             GraphicalSheet floorPlan = area.DefaultParentFloor;
@@ -493,7 +480,7 @@ namespace Belridor.Torlanor.DomainObjects
                     }
                     else
                     {
-                        Area area = Belridor.Torlanor.DomainObjects.Area.Fetch(areaId);
+                        Area area = Belridor.Gulliver.DomainObjects.Area.Fetch(areaId);
                         if (area != null)
                         {
                             GraphicalSheet floorPlan = area.DefaultParentFloor;

@@ -13,15 +13,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 using Microsoft.Extensions.Logging;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.DomainObjects.CacheLoader;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.DomainObjects.CacheLoader;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     [BelridorLogging()]
     public class ProjectDataCompareUtility
@@ -364,7 +364,7 @@ namespace Belridor.Torlanor.DomainObjects
             foreach (Link link in domain.GetLinks()) //.AllLinks will include Links in Template systems which is unnecessary
             {
                 // Only RF links take part, and links of the RadioRARaPC type are left out.
-                if (link.IsRFLink && link.LinkInfo.LinkType != Belridor.Torlanor.InfoObjects.ModelInfo.LinkType.RadioRARaPC)
+                if (link.IsRFLink && link.LinkInfo.LinkType != Belridor.Gulliver.InfoObjects.ModelInfo.LinkType.RadioRARaPC)
                 {
                     // The key joins subnet address and RF channel with a comma, so subnet 12 on
                     // channel 5 gives "12,5"; two projects clash only when both values match.

@@ -8,9 +8,9 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using Belridor.Torlanor.Infrastructure;
+using Belridor.Gulliver.Infrastructure;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public static class ProjectUtility
     {

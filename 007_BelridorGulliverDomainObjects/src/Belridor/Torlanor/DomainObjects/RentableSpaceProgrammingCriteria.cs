@@ -11,29 +11,24 @@
 #define TRACE
 using System.Text;
 using Autofac;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.DomainObjects.BusinessRules;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.DomainObjects.Locators;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.Common;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.ProjectFramework;
-using Belridor.Torlanor.Infrastructure.ReferenceLazyLoad;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.InfoObjects.CommunicationCommand;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo.Enums;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo.LabeledEnums;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.DomainObjects.BusinessRules;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
+using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.DomainObjects;
+namespace Belridor.Gulliver.DomainObjects;
 
 	public class RentableSpaceProgrammingCriteria : ProjectDomainObjectBase, IProgrammableItem
 	{

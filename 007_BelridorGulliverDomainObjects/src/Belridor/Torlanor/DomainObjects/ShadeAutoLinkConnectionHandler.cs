@@ -9,12 +9,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using LnfDeviceFamilyType = Belridor.Torlanor.Infrastructure.DomainObjectFramework.DeviceFamily;
-using LnfEnclosureDeviceType = Belridor.Torlanor.Infrastructure.DomainObjectFramework.DeviceProduct;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using LnfDeviceFamilyType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.DeviceFamily;
+using LnfEnclosureDeviceType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.DeviceProduct;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     internal class ShadeAutoLinkConnectionHandler : IAutoLinkConnectiontHandler
     {

@@ -2,7 +2,7 @@
  * Hands out one GuidManager, created together with the resolver, so every call on the same
  * resolver returns the same instance.
  */
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     internal class SingletonGuidManagerResolver : IGuidManagerResolver
     {

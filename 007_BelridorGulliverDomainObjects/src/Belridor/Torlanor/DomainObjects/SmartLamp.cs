@@ -11,28 +11,24 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.DomainObjects.BusinessRules;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.DomainObjects.Compiler;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.GuiFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.BelridorCloudApiServices;
-using Belridor.Torlanor.Infrastructure.Presentation.RenderingFramework;
-using Belridor.Torlanor.Infrastructure.Registry;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.CyteMex;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.DomainObjects.BusinessRules;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.DomainObjects.Compiler;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.GuiFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.CyteMex;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>
     /// Each child accessor creates its container on first read and fetches it straight away, so the

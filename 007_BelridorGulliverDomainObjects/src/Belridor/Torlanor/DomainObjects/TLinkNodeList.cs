@@ -6,15 +6,15 @@
  * single factory call with the current owner as parent, and then appends it or places it at the
  * given index.
  */
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     using System;
     using System.Globalization;
-    using Belridor.Torlanor.Infrastructure;
-    using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-    using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-    using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-    using Belridor.Torlanor.Infrastructure.I18N;
+    using Belridor.Gulliver.Infrastructure;
+    using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+    using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+    using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+    using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.PCDesigner.DatabaseAccessServices;
 
     /// <summary>

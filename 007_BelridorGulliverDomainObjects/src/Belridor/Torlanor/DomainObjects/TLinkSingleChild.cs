@@ -3,11 +3,11 @@
  * using the owner's id. SetNew creates a fresh link with the owner as parent, named with the given
  * name or the default one, and sets it as the child.
  */
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
-    using Belridor.Torlanor.Infrastructure;
-    using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-    using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+    using Belridor.Gulliver.Infrastructure;
+    using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+    using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.PCDesigner.DatabaseAccessServices;
 
     internal class TLinkSingleChild : DomainObjectSingleChildBase<TLink, Link>

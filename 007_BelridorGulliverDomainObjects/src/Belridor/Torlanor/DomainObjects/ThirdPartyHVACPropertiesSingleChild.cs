@@ -5,9 +5,9 @@
  * copies the current value onto a target device's existing properties and wraps them in a new
  * holder bound to that device.
  */
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
-    using Belridor.Torlanor.Infrastructure.DatabaseFramework;
+    using Belridor.Gulliver.Infrastructure.DatabaseFramework;
     using Belridor.PCDesigner.DatabaseAccessServices;
     using System;
 

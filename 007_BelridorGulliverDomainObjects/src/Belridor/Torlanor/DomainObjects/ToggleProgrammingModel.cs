@@ -13,25 +13,24 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.Engraving;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.GuiFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.ReferenceLazyLoad;
-using Belridor.Torlanor.Infrastructure.TransactionManager;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.Engraving;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.GuiFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
+using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>
     /// This class represents the Toggle Programming Model
@@ -853,7 +852,7 @@ namespace Belridor.Torlanor.DomainObjects
             
             // For product types matched by this configuration check, an empty result becomes a
             // single ON_PUSH, so the button always has at least one action on those products.
-            if (Belridor.Torlanor.Infrastructure.Configuration.TorlanorConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && buttonActionsNeeded.Count == 0)
+            if (Belridor.Gulliver.Infrastructure.Configuration.TorlanorConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && buttonActionsNeeded.Count == 0)
                 buttonActionsNeeded.Add(ButtonActionTypes.ON_PUSH);
 
             return buttonActionsNeeded.AsReadOnly();
@@ -1301,7 +1300,7 @@ namespace Belridor.Torlanor.DomainObjects
         /// Method to set properties in the writer. This method is only used to write the properties onto the writer.
         /// </summary>
         /// <param name="writer"></param>
-        internal override void WriteProperties(Belridor.Torlanor.Infrastructure.DomainObjectFramework.IWriter writer)
+        internal override void WriteProperties(Belridor.Gulliver.Infrastructure.DomainObjectFramework.IWriter writer)
         {
             writer.Write(XmlStringManager.ID, this.Id);
             // A deleted model writes only its ID, the delete-descendants flag and NeedsTransfer.

@@ -3,12 +3,12 @@
  * project database for an already saved keypad, and SetNew or ReplaceNew create a fresh one named
  * with the default name. All three hand the object to the base class through Set or Replace.
  */
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>
     /// TouchscreenDeviceUserInterface SingleChild

@@ -10,16 +10,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.Configuration;
 using System.Globalization;
 using System.Collections.ObjectModel;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>
     /// This is a singleton business object to store the version history of a project.
@@ -184,7 +184,7 @@ namespace Belridor.Torlanor.DomainObjects
         private VersionHistoryManager(uint idVersionHistory)
         {
             id = idVersionHistory;
-            ObjectType = Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType.VersionHistoryManager;
+            ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.VersionHistoryManager;
             Name = (ObjectType).ToString();
         }
 
@@ -323,7 +323,7 @@ namespace Belridor.Torlanor.DomainObjects
             int firstRecord = OperationsCount > MAX_VERSION_HISTORY_RECORDS ? OperationsCount - MAX_VERSION_HISTORY_RECORDS : 0;
             
             writer.Write("Id", Id);
-            writer.Write("ObjectType", (ushort)Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType.VersionHistoryManager);
+            writer.Write("ObjectType", (ushort)Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.VersionHistoryManager);
             writer.Write("OperationsCount", OperationsCount - firstRecord);
             for (int i = firstRecord; i < OperationsCount; i++)
             {

@@ -7,15 +7,15 @@
  * notification is raised.
  */
 using System;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.Utilities;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.Utilities;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public abstract class VirtualButton : KeypadButton
     {
@@ -203,11 +203,11 @@ namespace Belridor.Torlanor.DomainObjects
             // master processor id is known; otherwise only the button's id is registered.
             if (ProcessorsToTarnareTo.Count > 0 && MasterProcId.HasValue )
             {
-                Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, ProcessorsToTarnareTo, MasterProcId );
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, ProcessorsToTarnareTo, MasterProcId );
             }
             else
             {
-                Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
             }
         }
 

@@ -6,18 +6,18 @@
  * nearest repeater bridge ancestor.
  */
 using System.Collections.Generic;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System.Collections.ObjectModel;
-using Belridor.Torlanor.InfoObjects;
+using Belridor.Gulliver.InfoObjects;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-namespace Belridor.Torlanor.DomainObjects
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+namespace Belridor.Gulliver.DomainObjects
 {
     public abstract class VirtualButtonGroup : ButtonGroup
     {
@@ -109,7 +109,7 @@ namespace Belridor.Torlanor.DomainObjects
             base.DeleteInternal();
         }
 
-        public override Belridor.Torlanor.InfoObjects.ReferenceInfo.ButtonGroupInfoTemplateInfo ButtonGroupInfoTemplateInfo
+        public override Belridor.Gulliver.InfoObjects.ReferenceInfo.ButtonGroupInfoTemplateInfo ButtonGroupInfoTemplateInfo
         {
             get
             {

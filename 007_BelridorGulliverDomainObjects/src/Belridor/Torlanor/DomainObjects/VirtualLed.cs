@@ -4,15 +4,15 @@
  * out comes from CalculateComponentNumber, so a derived class can compute it from its button.
  * These LEDs refuse deletion on their own; the owning VirtualButton deletes them.
  */
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System.Collections.ObjectModel;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public abstract class VirtualLed : Led
     {
@@ -99,11 +99,11 @@ namespace Belridor.Torlanor.DomainObjects
             // master id is known; otherwise it is registered by id alone.
             if (processorsToTransferTo.Count > 0 && masterProcessorId.HasValue)
             {
-                Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, processorsToTransferTo, masterProcessorId);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, processorsToTransferTo, masterProcessorId);
             }
             else
             {
-                Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
             }
         }
         #endregion Serialization / Deserialization

@@ -6,16 +6,15 @@
  */
 using System;
 using System.Linq;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
-using Belridor.Torlanor.Infrastructure.Validation;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public class VoiceCommandButton : VirtualButton
     {
@@ -39,7 +38,7 @@ namespace Belridor.Torlanor.DomainObjects
         {
             // Sets the button type and attaches a dual-action programming model for new buttons;
             // the parameterless constructor used for loading sets neither.
-            this.buttonType = Belridor.Torlanor.DomainObjects.ButtonType.VoiceCommandButton;
+            this.buttonType = Belridor.Gulliver.DomainObjects.ButtonType.VoiceCommandButton;
             this.ProgrammingModel = ProgrammingModelFactory.CreateProgrammingModel(this, ProgrammingModelType.DualActionProgrammingModel);
         }
 

@@ -2,13 +2,13 @@
  * The single button group of a voice command keypad. It differs from its base only in its object
  * type and in a fixed component number just past the keypad's LED range.
  */
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
 	internal class VoiceCommandButtonGroup : VirtualButtonGroup
 	{
@@ -34,7 +34,7 @@ namespace Belridor.Torlanor.DomainObjects
             base(name, belridorParent)
         {
             // Tags newly created groups as voice command groups.
-            this.buttonGroupObjectType = Belridor.Torlanor.DomainObjects.ButtonGroupObjectType.VoiceCommandButtonGroup;
+            this.buttonGroupObjectType = Belridor.Gulliver.DomainObjects.ButtonGroupObjectType.VoiceCommandButtonGroup;
         }
 
         #endregion Constructors

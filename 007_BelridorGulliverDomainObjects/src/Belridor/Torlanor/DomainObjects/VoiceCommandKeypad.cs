@@ -6,15 +6,14 @@
  * class. A static rule limits how many buttons the keypad may hold, and the keypad is left out of
  * engraving.
  */
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.I18N;
 using System.Linq;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.Infrastructure.Validation;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>
     /// Voice Command Keypad Device.
@@ -41,8 +40,8 @@ namespace Belridor.Torlanor.DomainObjects
         {
             // Runs once for the type before its first use, registering the maximum-buttons rule
             // for add-child commands on this keypad type.
-            Belridor.Torlanor.DomainObjects.BusinessRules.MaximumAllowedButtonsOnKeypadsRule.Create(
-                typeof(Belridor.Torlanor.DomainObjects.Commands.AddNewChildCommand), typeof(VoiceCommandKeypad),
+            Belridor.Gulliver.DomainObjects.BusinessRules.MaximumAllowedButtonsOnKeypadsRule.Create(
+                typeof(Belridor.Gulliver.DomainObjects.Commands.AddNewChildCommand), typeof(VoiceCommandKeypad),
                 I18NStringKey.ControlStationCausesTooManyButtons_OVER_MAX_BUTTONS);
         }
 
@@ -126,7 +125,7 @@ namespace Belridor.Torlanor.DomainObjects
         {
             // Collects the numbers already used by the keypad's buttons and passes them, with
             // start 1, maximum 4000 and limit 99, to GetNextAvailableNumber.
-            ushort nextAvailableButtonNumber = Belridor.Torlanor.Infrastructure.Utilities.CollectionUtilities.GetNextAvailableNumber(
+            ushort nextAvailableButtonNumber = Belridor.Gulliver.Infrastructure.Utilities.CollectionUtilities.GetNextAvailableNumber(
                                                         (from button in ObservableButtons select button.ComponentNumber).ToArray(),
                                                         VoiceCommandKeypad.StartButtonComponentNumber,
                                                         VoiceCommandKeypad.MaxButtonComponentNumbers, VoiceCommandKeypad.MaxButtonOrLeds);
@@ -144,7 +143,7 @@ namespace Belridor.Torlanor.DomainObjects
         {
             // Same search over the existing LED numbers, with start 4001, maximum 8000 and limit
             // 99.
-            ushort nextAvailableLedNumber = Belridor.Torlanor.Infrastructure.Utilities.CollectionUtilities.GetNextAvailableNumber (
+            ushort nextAvailableLedNumber = Belridor.Gulliver.Infrastructure.Utilities.CollectionUtilities.GetNextAvailableNumber (
                                                 (from led in ChildLeds select led.ComponentNumber).ToArray(),
                                                  VoiceCommandKeypad.StartLedComponentNumber,
                                                  VoiceCommandKeypad.MaxLedComponentNumbers , VoiceCommandKeypad.MaxButtonOrLeds);

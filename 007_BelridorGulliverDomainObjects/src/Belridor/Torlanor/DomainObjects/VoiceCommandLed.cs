@@ -3,16 +3,16 @@
  * the button's number plus a reserved offset. When no button is found, it falls back to its stored
  * number and logs an information entry.
  */
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure;
 using Microsoft.Extensions.Logging;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     [BelridorLogging]
     public class VoiceCommandLed : VirtualLed
@@ -27,7 +27,7 @@ namespace Belridor.Torlanor.DomainObjects
         protected VoiceCommandLed(string name, ProjectDomainObjectBase belridorParent, ushort componentNumber) :
             base(name, belridorParent, componentNumber) 
         {
-            this.ledType = Belridor.Torlanor.DomainObjects.LedType.VoiceCommandLed;
+            this.ledType = Belridor.Gulliver.DomainObjects.LedType.VoiceCommandLed;
         }
 
         #endregion Constructors

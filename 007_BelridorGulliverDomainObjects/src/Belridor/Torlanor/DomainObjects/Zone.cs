@@ -8,25 +8,15 @@
  * support depend on the control type, the load type and the device type of the first assigned
  * control UI.
  */
-using Belridor.Torlanor.BACNetStackAdapter;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.DialogServiceInterface;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.GuiFramework;
-using Belridor.Torlanor.Infrastructure.PersistenceLayer;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.DomainObjects.Components;
-using Belridor.Torlanor.DomainObjects.Preferences;
-using Belridor.Torlanor.DomainObjects.RuntimeDomainObjects;
-using Belridor.Torlanor.DomainObjects.RuntimeDomainObjects.Components;
-using Belridor.Torlanor.DomainObjects.RuntimeDomainObjects.Faders;
-using Belridor.Torlanor.DomainObjects.RuntimeDomainObjects.WaveformOutputs;
-using Belridor.Services.Core.LAPFramework.DataModel;
-using Belridor.Services.Core.LAPFramework.DataModel.Programming;
-using Belridor.Services.Core.LAPFramework.Network;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.GuiFramework;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.DomainObjects.Preferences;
+using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using System.CodeDom.Compiler;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -35,23 +25,12 @@ using System;
 using System.Linq;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
-using Belridor.Torlanor.ReportGenerator;
-using Belridor.Torlanor.DomainObjects.Results;
-using Belridor.Torlanor.Infrastructure.DebugSupport;
-using Belridor.Torlanor.DomainObjects.Validation;
-using Belridor.Torlanor.DataModel;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.Infrastructure.LogServices;
-using Belridor.Torlanor.BelridorConfigurationActions;
-using Log = Belridor.PCDesigner.DatabaseAccessServices.Log;
 using Belridor.Services.Core.LAPFramework;
-using Belridor.Torlanor.LAP.LCN.RuntimePackages;
-using Belridor.Torlanor.BACnet;
-using Belridor.Torlanor.BACnetStackAdapter.interfaces;
 
 
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     public partial class Zone : AssignableObjectBase, IComponent, IAreaBasedAssignableObject, IObjectActivationState,IGloballyUniquelyIdentifiable
     {

@@ -5,16 +5,16 @@
  * loads. AddNew generates a name, has CreateZoneControlUI build the concrete U/I class for the
  * requested type, and only then adds the result to the list.
  */
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
-    using Belridor.Torlanor.CoreInfrastructure.Logging;
-    using Belridor.Torlanor.Infrastructure;
-    using Belridor.Torlanor.Infrastructure.CachingFramework;
-    using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-    using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-    using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-    using Belridor.Torlanor.Infrastructure.I18N;
-    using Belridor.Torlanor.InfoObjects.ModelInfo;
+    using Belridor.Gulliver.CoreInfrastructure.Logging;
+    using Belridor.Gulliver.Infrastructure;
+    using Belridor.Gulliver.Infrastructure.CachingFramework;
+    using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+    using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+    using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+    using Belridor.Gulliver.Infrastructure.I18N;
+    using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.PCDesigner.DatabaseAccessServices;
     using System.Linq;
 
@@ -108,7 +108,7 @@ namespace Belridor.Torlanor.DomainObjects
         /// <param name="name">Name for the zone control U/I to be created</param>
         /// <param name="zoneControlUIInfo">Info object containing the information required to create the zone control U/I</param>
         /// <returns>A concrete instance of the Zone Control U/I</returns>
-        /// <exception cref="Belridor.Torlanor.Infrastructure.ExceptionFramework.BelridorException">Thrown in case of invalid Zone Control UI type specified by tge caller</exception>
+        /// <exception cref="Belridor.Gulliver.Infrastructure.ExceptionFramework.BelridorException">Thrown in case of invalid Zone Control UI type specified by tge caller</exception>
         private ZoneControlUI CreateZoneControlUI(string name, ZoneControlUIInfo zoneControlUIInfo)
         {
             // Chooses the concrete class from the requested U/I type, and every factory receives

@@ -3,10 +3,10 @@
  * type, and the other returns the localized display text for a layer. Both are stateless and
  * depend only on their arguments and the shared localization services.
  */
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
-    using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-    using Belridor.Torlanor.Infrastructure.I18N;
+    using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+    using Belridor.Gulliver.Infrastructure.I18N;
 
     /// <summary>
     /// Extension methods for <see cref="ZoneLayerType"/>.

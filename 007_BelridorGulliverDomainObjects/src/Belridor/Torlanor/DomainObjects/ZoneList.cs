@@ -8,19 +8,19 @@
  * none is left. SyncNameandZoneNumber builds default names from numbers and searches until neither
  * the number nor the name clashes.
  */
-namespace Belridor.Torlanor.DomainObjects
+namespace Belridor.Gulliver.DomainObjects
 {
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Text.RegularExpressions;
-    using Belridor.Torlanor.Infrastructure;
-    using Belridor.Torlanor.Infrastructure.CachingFramework;
-    using Belridor.Torlanor.Infrastructure.Configuration;
-    using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-    using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-    using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-    using Belridor.Torlanor.Infrastructure.I18N;
+    using Belridor.Gulliver.Infrastructure;
+    using Belridor.Gulliver.Infrastructure.CachingFramework;
+    using Belridor.Gulliver.Infrastructure.Configuration;
+    using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+    using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+    using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+    using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.PCDesigner.DatabaseAccessServices;
 
     /// <summary>
@@ -832,7 +832,7 @@ namespace Belridor.Torlanor.DomainObjects
                                 zonesWithinRootArea = project.GetAllHVACZonesInProject();
                             }
 
-                            if (Belridor.Torlanor.DomainObjects.BusinessRules.HVACZoneUniqueName.DoesDuplicateNameExists(item, item.Name, zonesWithinRootArea))
+                            if (Belridor.Gulliver.DomainObjects.BusinessRules.HVACZoneUniqueName.DoesDuplicateNameExists(item, item.Name, zonesWithinRootArea))
                             {
                                 // A clashing name is replaced by a unique name built from the
                                 // owner's name. In both branches the zone number is recalculated

@@ -13,20 +13,20 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using Microsoft.Extensions.Logging;
-using Belridor.Torlanor.Infrastructure.AlertFramework;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.DomainObjects.Commands;
+using Belridor.Gulliver.Infrastructure.AlertFramework;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
 
-namespace Belridor.Torlanor.DomainObjects.Alerts
+namespace Belridor.Gulliver.DomainObjects.Alerts
 {
     [BelridorLogging]
     public class AlertConfiguration : ProjectDomainObjectBase

@@ -3,13 +3,13 @@
  * by parent id through the sel_AlertConfigsInObject procedure, and creates new configurations of a
  * given alert type for that parent.
  */
-using Belridor.Torlanor.Infrastructure.AlertFramework;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.AlertFramework;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 
-namespace Belridor.Torlanor.DomainObjects.Alerts
+namespace Belridor.Gulliver.DomainObjects.Alerts
 {
     class AlertConfigurationList : DomainObjectListBase<AlertConfiguration, AlertSettings>
     {

@@ -5,14 +5,14 @@
  * constants. The factory methods choose a property-bound or a command-bound rule, which decides
  * which of the two ValidateRule overrides the framework reaches.
  */
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 using System;
 using System.Linq;
 
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     /// <summary>
     /// It is a rule to validate the fade value on a ZoneControlUI domain object

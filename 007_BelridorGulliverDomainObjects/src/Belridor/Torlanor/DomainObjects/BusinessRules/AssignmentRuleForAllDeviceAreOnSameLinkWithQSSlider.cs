@@ -9,13 +9,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     /// <summary>
     /// This class is used to validate that a link which has one or more QS sliders, should also have at least one more Control Station Device 
@@ -38,7 +38,7 @@ namespace Belridor.Torlanor.DomainObjects.BusinessRules
         protected override bool ValidateRule(ICommand command, Infrastructure.DomainObjectFramework.IDomainObject target)
         {
             bool valid = true;
-            if (command is Belridor.Torlanor.DomainObjects.Commands.AssignToLinkCommand || command is Belridor.Torlanor.DomainObjects.Commands.AssignAndReArrangeDevicesOnLink)
+            if (command is Belridor.Gulliver.DomainObjects.Commands.AssignToLinkCommand || command is Belridor.Gulliver.DomainObjects.Commands.AssignAndReArrangeDevicesOnLink)
             {
                 LinkNode linkNode1 = target as LinkNode;
                 if (linkNode1 != null)
@@ -53,7 +53,7 @@ namespace Belridor.Torlanor.DomainObjects.BusinessRules
                         // Fails when the station holds a slider and any of its devices already
                         // sits on a link other than the destination. For example, a slider and a
                         // keypad on link A, with a device being assigned to link B, gives invalid.
-                        if (list.Any(device => device is Belridor.Torlanor.DomainObjects.SliderControlStationDevice) &&
+                        if (list.Any(device => device is Belridor.Gulliver.DomainObjects.SliderControlStationDevice) &&
                             list.Any(x => x.LinkToCommunicationsMasterDevice != null) &&
                             list.Any(x => x.LinkToCommunicationsMasterDevice != null && x.LinkToCommunicationsMasterDevice != link))
                         {
@@ -73,7 +73,7 @@ namespace Belridor.Torlanor.DomainObjects.BusinessRules
                     ControlStation cs = assignAndReArrangeDevicesOnPowerSupplyOutput.DeviceToMove.BelridorParent as ControlStation;
                     // Same test as the link branch, but the station is found through the device
                     // being moved rather than the target.
-                    if (cs.GetControlStationDevices().Any(device => device is Belridor.Torlanor.DomainObjects.SliderControlStationDevice) &&
+                    if (cs.GetControlStationDevices().Any(device => device is Belridor.Gulliver.DomainObjects.SliderControlStationDevice) &&
                         cs.GetControlStationDevices().Any(csd => csd.LinkToCommunicationsMasterDevice != null && csd.LinkToCommunicationsMasterDevice != link))
                     {
                         valid = false;
@@ -110,7 +110,7 @@ namespace Belridor.Torlanor.DomainObjects.BusinessRules
             }
             else
             {
-                if (command is Belridor.Torlanor.DomainObjects.Commands.GangGraphicalControlStationCommand)
+                if (command is Belridor.Gulliver.DomainObjects.Commands.GangGraphicalControlStationCommand)
                 {
                     ControlStation controlStation = null;
 
@@ -122,7 +122,7 @@ namespace Belridor.Torlanor.DomainObjects.BusinessRules
                     // Every device of every ganged station is checked as though it were moved into
                     // the target station, through the MoveChildCommand branch above. All() returns
                     // true when there are no devices, and it stops at the first failure.
-                    return (((Belridor.Torlanor.DomainObjects.Commands.GangGraphicalControlStationCommand)command).GraphicalControlStations.Select(gcs => gcs.AssociatedDomainObject).SelectMany(cs => cs.ObservableControlStationDevices)).All
+                    return (((Belridor.Gulliver.DomainObjects.Commands.GangGraphicalControlStationCommand)command).GraphicalControlStations.Select(gcs => gcs.AssociatedDomainObject).SelectMany(cs => cs.ObservableControlStationDevices)).All
                         (csd => {
                             Infrastructure.CommandFramework.ICommand movechild = new Commands.MoveChildCommand(controlStation, csd);
                             return ValidateRule(movechild, controlStation);

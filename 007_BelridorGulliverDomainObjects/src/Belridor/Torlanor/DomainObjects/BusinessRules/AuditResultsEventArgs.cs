@@ -2,7 +2,7 @@
  * Carries the result of an audit to event handlers: each invalid domain object paired with the
  * message explaining why it is invalid.
  */
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     using System;
     using System.Collections.Generic;

@@ -6,16 +6,16 @@
  * sheet command is decided on its own. A child counts only when it is an Area, and a false result
  * reports the error code set in the constructor.
  */
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.DomainObjects.Commands;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.Commands;
 using System;
 using System.ComponentModel;
 
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
   /// <summary>
   /// This class is responsible for CannotAddSheetDirectlyUnderRootArea business rule validation

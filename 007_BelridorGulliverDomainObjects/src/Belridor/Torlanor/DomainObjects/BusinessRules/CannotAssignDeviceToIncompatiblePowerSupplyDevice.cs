@@ -6,24 +6,24 @@
  * through CheckIfShadeOperatorCanBeSet, which derives the shade's power types and looks for any
  * match on the supply. SetTokenReplacementValues fills the message token after shade type checks.
  */
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.DomainObjects.Commands;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.Commands;
 using System;
 using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
-using Belridor.Torlanor.DomainObjects.Preferences;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.Utilities;
+using Belridor.Gulliver.DomainObjects.Preferences;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.Utilities;
 using System.Collections.Generic;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
   /// <summary>
   /// This business rule is responsible for cannot assign device to incompatible power supply device category system.

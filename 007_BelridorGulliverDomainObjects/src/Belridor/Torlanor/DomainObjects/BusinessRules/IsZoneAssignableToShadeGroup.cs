@@ -3,15 +3,15 @@
  * and a shade control type. Failures are reported only by throwing PreValidationException, so the
  * rule itself never returns false.
  */
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     using System;
     using System.Linq;
-    using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-    using Belridor.Torlanor.Infrastructure.CommandFramework;
-    using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-    using Belridor.Torlanor.Infrastructure.I18N;
-    using Belridor.Torlanor.DomainObjects.Commands;
+    using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+    using Belridor.Gulliver.Infrastructure.CommandFramework;
+    using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+    using Belridor.Gulliver.Infrastructure.I18N;
+    using Belridor.Gulliver.DomainObjects.Commands;
     using Infrastructure;
 
     /// <summary>

@@ -6,13 +6,13 @@
  * for a SwitchLeg it is the leg's own setting. Other commands and property names pass.
  */
 using System;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     internal class LampSettingsRangeValidations : PreValidationBusinessRuleBase
     {

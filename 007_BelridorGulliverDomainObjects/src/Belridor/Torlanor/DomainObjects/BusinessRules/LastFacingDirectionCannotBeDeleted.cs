@@ -2,13 +2,13 @@
  * Blocks deleting a facing direction when it is the only one left under its Hyperion parent.
  */
 using System;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     internal class LastFacingDirectionCannotBeDeleted : PreValidationBusinessRuleBase
     {

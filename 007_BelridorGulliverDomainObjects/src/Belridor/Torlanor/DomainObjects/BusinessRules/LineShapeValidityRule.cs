@@ -1,7 +1,7 @@
 /*
  * Declares a rule class with only a public parameterless constructor and no validation of its own.
  */
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     internal class LineShapeValidityRule
     {

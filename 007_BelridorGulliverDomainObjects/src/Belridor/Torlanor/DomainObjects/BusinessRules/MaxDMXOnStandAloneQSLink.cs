@@ -10,17 +10,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.DomainObjects.Interfaces;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.Infrastructure.Configuration;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.DomainObjects.Interfaces;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure.Configuration;
 
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     internal class MaxDMXOnStandAloneQSLink : PreValidationBusinessRuleBase
     {

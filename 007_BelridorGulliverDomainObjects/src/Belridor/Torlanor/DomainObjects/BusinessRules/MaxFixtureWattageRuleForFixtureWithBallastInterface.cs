@@ -8,16 +8,16 @@
  * maximum power for the voltage, in watts.
  */
 using System;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.DomainObjects.Interfaces;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.DomainObjects.Interfaces;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Linq;
 
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     /// <summary>
     /// Validate  the wattage for Fixture being assigned to Zone with respective BallastInterface

@@ -6,16 +6,16 @@
  * landed on a node or on a link. Each check throws a PreValidationException carrying the message
  * key for the first rule that fails. If every check passes, ValidateRule returns true.
  */
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     /// <summary>
     /// This class validates the Drag and drop functionality in link assignment

@@ -13,17 +13,17 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     /// <summary>
     /// The constructors are private, so instances come only from the Create factories. Both
@@ -58,7 +58,7 @@ namespace Belridor.Torlanor.DomainObjects.BusinessRules
 
         /// <summary>
         /// [MR-188844] [2015/11/15] [AS-470]
-        /// Replaced static field "ZoneHasCompatibleSwitchLegs" to function, because a static field initialized before <see cref="Belridor.Torlanor.DomainObjects.DomainObjectFactory"/> registers its
+        /// Replaced static field "ZoneHasCompatibleSwitchLegs" to function, because a static field initialized before <see cref="Belridor.Gulliver.DomainObjects.DomainObjectFactory"/> registers its
         /// reflect assembly, so <see cref="Type"/> argument such as "typeof(AssignItemCommand)" will throw exception "Cannot find type."
         /// </summary>
         /// <returns>ZoneHasCompatibleSwitchLegsAssigned</returns>
@@ -414,13 +414,13 @@ namespace Belridor.Torlanor.DomainObjects.BusinessRules
                         var switchLegList = switchLegs.ToList();
                         // The first switch leg's control type is the reference. For example, legs
                         // with control types A, A, B return false at the third leg.
-                        ControlType existingZoneControlType = Belridor.Torlanor.InfoObjects.ReferenceInfo.LoadTypeReference.Instance.GetControlTypeForGivenLoadType(switchLegList[0].LoadType);
+                        ControlType existingZoneControlType = Belridor.Gulliver.InfoObjects.ReferenceInfo.LoadTypeReference.Instance.GetControlTypeForGivenLoadType(switchLegList[0].LoadType);
                         // The first leg is compared with itself, which always matches.
                         foreach (var item in switchLegList)
                         {
                             // The control type is looked up from the leg's load type through the
                             // reference table.
-                            controlType = Belridor.Torlanor.InfoObjects.ReferenceInfo.LoadTypeReference.Instance.GetControlTypeForGivenLoadType(item.LoadType);
+                            controlType = Belridor.Gulliver.InfoObjects.ReferenceInfo.LoadTypeReference.Instance.GetControlTypeForGivenLoadType(item.LoadType);
                             // Any leg whose control type differs from the first leg's ends the
                             // check.
                             if (existingZoneControlType != controlType)
@@ -511,8 +511,8 @@ namespace Belridor.Torlanor.DomainObjects.BusinessRules
 
                 // Get new fixture object to check linear type
                 // NewFixtureObject may always DomainObjectFramework.Fixture or DomainObjectFramework.FixtureGroup
-                if (updateFixtureCommand.NewFixtureObject is Belridor.Torlanor.DomainObjects.Fixture)
-                    newAssignedFixture = (Belridor.Torlanor.DomainObjects.Fixture)updateFixtureCommand.NewFixtureObject;
+                if (updateFixtureCommand.NewFixtureObject is Belridor.Gulliver.DomainObjects.Fixture)
+                    newAssignedFixture = (Belridor.Gulliver.DomainObjects.Fixture)updateFixtureCommand.NewFixtureObject;
                 else
                     newAssignedFixture = ((FixtureGroup)updateFixtureCommand.NewFixtureObject).GetAssignedFixtures().First();
 
@@ -597,7 +597,7 @@ namespace Belridor.Torlanor.DomainObjects.BusinessRules
                 {
                     // A non-Fixture value throws InvalidCastException here rather than reaching
                     // the null test.
-                    Belridor.Torlanor.DomainObjects.Fixture fixture = (Belridor.Torlanor.DomainObjects.Fixture)propertyValue;
+                    Belridor.Gulliver.DomainObjects.Fixture fixture = (Belridor.Gulliver.DomainObjects.Fixture)propertyValue;
                     // Clearing the assigned fixture passes without checks.
                     if (fixture != null)
                     {

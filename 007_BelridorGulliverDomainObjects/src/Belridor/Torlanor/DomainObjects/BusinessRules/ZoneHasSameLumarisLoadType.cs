@@ -9,17 +9,16 @@
  */
 using System;
 using System.Diagnostics.CodeAnalysis;
-using Belridor.Torlanor.DomainObjects.Commands;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.InfoObjects.ModelInfo.ProjectModelInfo;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 using System.Linq;
 using System.Collections.Generic;
 
-namespace Belridor.Torlanor.DomainObjects.BusinessRules
+namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     // NOTE: If you make any changes to a Pre- or PostValidation rule, you may need to
     // change the GenerateHashAndSaveValidationRuleFile() method in the

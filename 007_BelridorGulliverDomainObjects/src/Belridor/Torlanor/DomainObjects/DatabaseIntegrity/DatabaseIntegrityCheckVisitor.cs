@@ -10,14 +10,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.DomainObjects.CacheLoader;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.DomainObjects.CacheLoader;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
 
-namespace Belridor.Torlanor.DomainObjects.DatabaseIntegrity
+namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
 {
     /// <summary>
     /// Single shared checker whose issue list reflects the most recent Visit or Reset.

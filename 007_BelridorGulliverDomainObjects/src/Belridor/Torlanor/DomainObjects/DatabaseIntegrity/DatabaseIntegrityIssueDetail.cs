@@ -5,9 +5,9 @@
  * set.
  */
 using System.Collections.Generic;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.DomainObjects.DatabaseIntegrity
+namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
 {
     public class DatabaseIntegrityIssueDetail
     {

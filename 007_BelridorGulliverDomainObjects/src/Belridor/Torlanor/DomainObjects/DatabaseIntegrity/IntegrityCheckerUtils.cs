@@ -3,17 +3,17 @@
  * storage type. ExecuteNonQuery discards any results, and ExecuteQuery returns a reader. Both log
  * a SqlException together with the failing query text, then rethrow it unchanged.
  */
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Microsoft.Data.SqlClient;
 using System.Data;
-using static Belridor.Torlanor.Infrastructure.Configuration.TorlanorConfiguration;
+using static Belridor.Gulliver.Infrastructure.Configuration.TorlanorConfiguration;
 
 
-namespace Belridor.Torlanor.DomainObjects.DatabaseIntegrity
+namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
 {
     [BelridorLogging]
     internal static class IntegrityCheckerUtils

@@ -6,18 +6,17 @@
  * a recommended fix. The checks run in sequence on the same list, so an orphan still goes through
  * the later two checks after its delete call.
  */
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.DomainObjects.DatabaseIntegrity.Interface;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo.Programming;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.DomainObjects.DatabaseIntegrity.Interface;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure.I18N;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using static Belridor.Torlanor.Infrastructure.I18N.VisualIdManager;
+using static Belridor.Gulliver.Infrastructure.I18N.VisualIdManager;
 
-namespace Belridor.Torlanor.DomainObjects.DatabaseIntegrity
+namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
 {
     [BelridorLogging]
     internal class PresetIntegrityIssueResolver : IDomainObjectintegrityResolver

@@ -4,7 +4,7 @@
  */
 using System.Text;
 
-namespace Belridor.Torlanor.DomainObjects.FirmwareUpdate
+namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {
     public class FirmwareFileUploadProgressInfo : ProgressInfo
     {

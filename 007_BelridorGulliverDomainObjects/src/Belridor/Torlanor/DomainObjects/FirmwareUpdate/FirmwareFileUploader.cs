@@ -9,12 +9,12 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using Microsoft.Extensions.Logging;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.DeviceCommandFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.DomainObjects.RuntimeDomainObjects;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.DeviceCommandFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 
-namespace Belridor.Torlanor.DomainObjects.FirmwareUpdate
+namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {
     [BelridorLogging]
     public class FirmwareFileUploader : FileUploader

@@ -6,9 +6,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType;
 
-namespace Belridor.Torlanor.DomainObjects.FirmwareUpdate
+namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {
     public class FirmwareUpdateFailedEventArgs : EventArgs
     {

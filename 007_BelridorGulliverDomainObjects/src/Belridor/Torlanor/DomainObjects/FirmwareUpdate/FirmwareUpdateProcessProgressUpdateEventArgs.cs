@@ -6,7 +6,7 @@
 using System;
 using System.Collections;
 
-namespace Belridor.Torlanor.DomainObjects.FirmwareUpdate
+namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {
     public class FirmwareUpdateProcessProgressUpdateEventArgs : EventArgs
     {

@@ -12,11 +12,11 @@ using System.Text;
 using System.Threading;
 using System.Linq;
 using System.Collections.Generic;
-using Belridor.Torlanor.DomainObjects.Reports.RuntimeReports;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects.Reports.RuntimeReports;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System.Collections.ObjectModel;
 
-namespace Belridor.Torlanor.DomainObjects.FirmwareUpdate
+namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {
     public class LinkFirmwareUpdateInfo
     {

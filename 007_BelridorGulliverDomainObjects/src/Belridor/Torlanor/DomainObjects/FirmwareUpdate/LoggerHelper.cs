@@ -5,11 +5,11 @@
  */
 using System;
 using System.IO;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.DomainObjects.NetworkFormatter;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.NetworkFormatter;
 
-namespace Belridor.Torlanor.DomainObjects.FirmwareUpdate
+namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {
     public class LoggerHelper
     {

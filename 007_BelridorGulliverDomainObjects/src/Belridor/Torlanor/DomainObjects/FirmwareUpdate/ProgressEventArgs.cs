@@ -6,7 +6,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace Belridor.Torlanor.DomainObjects.FirmwareUpdate
+namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {
     public class ProgressEventArgs : EventArgs
     {

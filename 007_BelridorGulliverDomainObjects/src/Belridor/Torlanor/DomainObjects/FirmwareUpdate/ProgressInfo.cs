@@ -3,9 +3,9 @@
  * its own localized text.
  */
 using System;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.DomainObjects.FirmwareUpdate
+namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {
     public abstract class ProgressInfo
     {

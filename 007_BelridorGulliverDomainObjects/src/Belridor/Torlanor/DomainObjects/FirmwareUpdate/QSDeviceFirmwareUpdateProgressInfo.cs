@@ -3,12 +3,12 @@
  * status, a device firmware error type and the link id.
  */
 using System.Text;
-using Belridor.Torlanor.DomainObjects.RuntimeDomainObjects;
-using Belridor.Torlanor.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
+using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.DomainObjects.FirmwareUpdate
+namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {
     public class QSDeviceFirmwareUpdateProgressInfo : ProgressInfo
     {

@@ -1,9 +1,9 @@
 /*
  * Pairs a device firmware file's info with a NeedToUpdate flag.
  */
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
-namespace Belridor.Torlanor.DomainObjects.FirmwareUpdate
+namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {
     public class QSFirmwareUpdateInfo
     {

@@ -5,10 +5,9 @@
  * single device chosen by serial number.
  */
 using System.Text;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.Persistence;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
-namespace Belridor.Torlanor.DomainObjects.FirmwareUpdate
+namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {
     public class UpdateDeviceCommandParameters
     {

@@ -8,10 +8,10 @@
  * changes other diagram items as well.
  */
 using System.Collections.ObjectModel;
-using Belridor.Torlanor.DomainObjects.Reports;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-namespace Belridor.Torlanor.DomainObjects.OneLine
+using Belridor.Gulliver.DomainObjects.Reports;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+namespace Belridor.Gulliver.DomainObjects.OneLine
 {
     public class OneLineShadePowerPanel : OneLineDevice, IOneLineShadePowerPanel
     {
@@ -43,7 +43,7 @@ namespace Belridor.Torlanor.DomainObjects.OneLine
         {
             // The cast throws InvalidCastException unless the device's parent is an Enclosure, so
             // the constructor requires one.
-            Belridor.Torlanor.DomainObjects.Enclosure belridorParentEnclosure = ((Belridor.Torlanor.DomainObjects.Enclosure)enclosureDevice.BelridorParent);
+            Belridor.Gulliver.DomainObjects.Enclosure belridorParentEnclosure = ((Belridor.Gulliver.DomainObjects.Enclosure)enclosureDevice.BelridorParent);
             Position = enclosureDevice.Position;
             DisplayName = enclosureDevice.RemoteAreaControllableName;
             // True only for the QS_SHADE_PWR_PNL enclosure type. IsNeedToCompose depends on this
@@ -52,7 +52,7 @@ namespace Belridor.Torlanor.DomainObjects.OneLine
             this.enclosureDevice = enclosureDevice;
             this.tLinkConnectedTo = tLinkConnectedTo;
 
-            (Belridor.Torlanor.InfoObjects.ModelInfo.ModelInfo moduleModelInfo, uint count) = ReportUtilities.GetPowerSupplyModuleCount(enclosureDevice);
+            (Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo moduleModelInfo, uint count) = ReportUtilities.GetPowerSupplyModuleCount(enclosureDevice);
 
             // A module with a count wins. For example, a count of 2 formats the module's base
             // model, 2, the device name, Position + 1 and the enclosure model into one string.

@@ -3,8 +3,8 @@
  * take switch flag and the gang count from the model info, and replaces the item type that the
  * base constructor set.
  */
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-namespace Belridor.Torlanor.DomainObjects.OneLine
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+namespace Belridor.Gulliver.DomainObjects.OneLine
 {
     public class OneLineSliderControlStationDevice :
         OneLineControlStationDevice, IOneLineSliderControlStationDevice

@@ -4,9 +4,9 @@
  * itself as RF, and gathers its connected sensors into distinct groups.
  */
 using System.Collections.ObjectModel;
-using Belridor.Torlanor.DomainObjects.Reports;
+using Belridor.Gulliver.DomainObjects.Reports;
 
-namespace Belridor.Torlanor.DomainObjects.OneLine
+namespace Belridor.Gulliver.DomainObjects.OneLine
 {
     public class OneLineStairwellFixtureDevice : OneLineDevice, IOneLineStairwellFixtureDevice
     {

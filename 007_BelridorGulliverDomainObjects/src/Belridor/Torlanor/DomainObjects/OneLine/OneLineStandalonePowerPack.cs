@@ -7,9 +7,9 @@
  * options, the emergency and sensor flags, the family flag and a ballast count.
  */
 using System.Collections.ObjectModel;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
-namespace Belridor.Torlanor.DomainObjects.OneLine
+namespace Belridor.Gulliver.DomainObjects.OneLine
 {
     internal class OneLineStandalonePowerPack : OneLineDevice, IOneLineStandalonePowerPack
     {

@@ -6,10 +6,10 @@
  * to. All values are set once here and are read-only afterwards.
  */
 using System.Linq;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
-namespace Belridor.Torlanor.DomainObjects.OneLine
+namespace Belridor.Gulliver.DomainObjects.OneLine
 {
     public class OneLineWirelessShade : OneLineDevice, IOneLineShade
     {

@@ -6,11 +6,10 @@
  * sensor is connected.
  */
 using System.Linq;
-using Belridor.Torlanor.DomainObjects.Reports;
-using Belridor.Torlanor.Infrastructure.Localization;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
+using Belridor.Gulliver.DomainObjects.Reports;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
-namespace Belridor.Torlanor.DomainObjects.OneLine
+namespace Belridor.Gulliver.DomainObjects.OneLine
 {
     public class OneLineXPPanel: OneLineDevice, IOneLinePanel
     {

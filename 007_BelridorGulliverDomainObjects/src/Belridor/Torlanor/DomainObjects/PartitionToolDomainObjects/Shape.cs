@@ -9,18 +9,18 @@
  */
 using System;
 using System.Drawing;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.GuiFramework;
-using Belridor.Torlanor.Infrastructure.CachingFramework;
-using Belridor.Torlanor.Infrastructure.DatabaseFramework;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.Infrastructure.ReferenceLazyLoad;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.GuiFramework;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
+using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System.Collections.ObjectModel;
 
-namespace Belridor.Torlanor.DomainObjects.PartitionToolDomainObjects
+namespace Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects
 {
   public abstract class Shape : ProjectDomainObjectBase, IDrawable
   {

@@ -13,18 +13,15 @@
 using System;
 using System.Linq;
 
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.DomainObjects.Preferences;
-using Belridor.Torlanor.Infrastructure.Assertions;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.DomainObjects.DBObjects;
-using Belridor.Torlanor.FeatureFlagServiceProvider.Features;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.DomainObjects.Preferences;
+using Belridor.Gulliver.Infrastructure.Utilities;
 
-namespace Belridor.Torlanor.DomainObjects.Reports
+namespace Belridor.Gulliver.DomainObjects.Reports
 {
     internal partial class BillOfMaterialReport : ProjectReportBase
     {

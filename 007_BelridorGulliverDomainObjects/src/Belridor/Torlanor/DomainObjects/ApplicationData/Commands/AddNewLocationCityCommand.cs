@@ -6,10 +6,10 @@
  * set exactly one of the time zone and the city to copy and leave the other null.
  */
 using System;
-using Belridor.Torlanor.Infrastructure.CommandFramework;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
-namespace Belridor.Torlanor.DomainObjects.ApplicationData.Commands
+namespace Belridor.Gulliver.DomainObjects.ApplicationData.Commands
 {
     /// <summary>
     /// Each instance carries one add request; the shorter constructors only fill the missing name

@@ -8,12 +8,11 @@
  */
 using System.Data;
 using Microsoft.Extensions.Logging;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.ExceptionHandling;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
-namespace Belridor.Torlanor.DomainObjects.Reports.RuntimeReports
+namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 {
     /// <summary>
     /// This class handles the execution of Fixture Schedule report
@@ -95,7 +94,7 @@ namespace Belridor.Torlanor.DomainObjects.Reports.RuntimeReports
                         {
                             foreach (var fixturePlacement in fixture.GetAllFixtureAssignments())
                             {
-                                var roomInstance = (Area)fixturePlacement.GetAncestorObject(Belridor.Torlanor.Infrastructure.DomainObjectFramework.ObjectType.AREA);
+                                var roomInstance = (Area)fixturePlacement.GetAncestorObject(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.AREA);
                                 // Placements in instance areas are skipped. Each other placement
                                 // counts NumberOfFixtures times the area's MultiplierCount, so 3
                                 // fixtures in an area with multiplier 4, plus 2 fixtures in an
@@ -143,7 +142,7 @@ namespace Belridor.Torlanor.DomainObjects.Reports.RuntimeReports
     
              if (fixture.ObjectType.HasFixtureInfo())
             {
-                var belridorFixtureSize = Belridor.Torlanor.InfoObjects.ModelInfo.FixtureSize.FromID(fixture.FixtureSize);
+                var belridorFixtureSize = Belridor.Gulliver.InfoObjects.ModelInfo.FixtureSize.FromID(fixture.FixtureSize);
                 if (belridorFixtureSize != null)
                     fixtureSize = belridorFixtureSize.Description;
             }

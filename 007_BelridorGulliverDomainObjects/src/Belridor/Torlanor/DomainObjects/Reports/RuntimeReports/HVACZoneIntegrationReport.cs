@@ -6,9 +6,9 @@
  * between runs.
  */
 using System.Data;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
-namespace Belridor.Torlanor.DomainObjects.Reports.RuntimeReports
+namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 {
     class HVACZoneIntegrationReport : DomainObjectReportBase
     {

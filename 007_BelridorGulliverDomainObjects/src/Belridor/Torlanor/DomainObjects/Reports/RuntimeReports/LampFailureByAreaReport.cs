@@ -10,13 +10,13 @@ using System.Data;
 using System.ComponentModel;
 using System.Timers;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.Infrastructure.ReportingFramework;
-using Belridor.Torlanor.DomainObjects.RuntimeDomainObjects;
+using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.Infrastructure.ReportingFramework;
+using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 
-namespace Belridor.Torlanor.DomainObjects.Reports.RuntimeReports
+namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 {
     internal class LampFailureByAreaReport : DomainObjectReportBase
     {

@@ -1,0 +1,33 @@
+/*
+ * String table StringKeys: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 029 wrote its tables): each member is a string key equal to its own name. Only the
+ * members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class StringKeys
+    {
+        public const string APPLIANCES = "APPLIANCES";
+        public const string AUDIO_VIDEO = "AUDIO_VIDEO";
+        public const string AUDIO_VISUAL = "AUDIO_VISUAL";
+        public const string ButtonsCannotBeAdded = "ButtonsCannotBeAdded";
+        public const string CLIMATE = "CLIMATE";
+        public const string ClassNotImplementedForLoadType = "ClassNotImplementedForLoadType";
+        public const string DOMAINOBJECTS_GENERICMESSAGE_OBJECT_TYPE_AND_NOT_SUPPORTED = "DOMAINOBJECTS_GENERICMESSAGE_OBJECT_TYPE_AND_NOT_SUPPORTED";
+        public const string ExceptionStringMessage = "ExceptionStringMessage";
+        public const string FavoriteDynamicButtonName = "FavoriteDynamicButtonName";
+        public const string HOSPITALITY = "HOSPITALITY";
+        public const string IncompatibletBallastLinkLoadInterface = "IncompatibletBallastLinkLoadInterface";
+        public const string InvalidLinkType = "InvalidLinkType";
+        public const string LIGHTS = "LIGHTS";
+        public const string LandXPwHasNoBallastForLtype = "LandXPwHasNoBallastForLtype";
+        public const string OTHERS = "OTHERS";
+        public const string OffDynamicButtonName = "OffDynamicButtonName";
+        public const string OnDynamicButtonName = "OnDynamicButtonName";
+        public const string SCENES = "SCENES";
+        public const string SHADES = "SHADES";
+        public const string STR_LOX_DOS_310 = "STR_LOX_DOS_310";
+        public const string StairwellLoadMustBeAssignedToAStairwellFixtureDevice = "StairwellLoadMustBeAssignedToAStairwellFixtureDevice";
+        public const string UnableToPasteKeypadToDynamicKeypadString = "UnableToPasteKeypadToDynamicKeypadString";
+    }
+}

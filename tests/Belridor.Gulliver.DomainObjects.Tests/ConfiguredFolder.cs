@@ -1,0 +1,41 @@
+using System.Globalization;
+using Belridor.Gulliver.CoreInfrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.I18N;
+
+namespace Belridor.Gulliver.DomainObjects.Tests;
+
+/// <summary>The tests share one settings folder: the settings file's place is read once per process.</summary>
+[Xunit.CollectionDefinition("Configured")]
+public sealed class ConfiguredCollection : Xunit.ICollectionFixture<ConfiguredFolder>
+{
+}
+
+/// <summary>The settings file and string tables that the program reads at its start, in a folder of the test's own.</summary>
+public sealed class ConfiguredFolder : IDisposable
+{
+    public string Folder { get; } = Directory.CreateTempSubdirectory("domainobjects-tests").FullName;
+
+    public ConfiguredFolder()
+    {
+        File.WriteAllText(Path.Combine(Folder, ConfigAgent.MultipleInstanceConfigurationFileName), $"""
+            <?xml version="1.0" encoding="utf-8"?>
+            <configuration>
+              <appSettings>
+                <add key="ApplicationTempDirectory" value="{Path.Combine(Folder, "Temp")}" />
+                <add key="IsI18NFeatureBeingTested" value="false" />
+                <add key="CrashOnMissingI18NStringKeys" value="false" />
+              </appSettings>
+            </configuration>
+            """);
+        Environment.CurrentDirectory = Folder;
+        ConfigAgent.SetConfigFileSearchOrder(new[] { ConfigFileSearchLocation.CurrentDirectory });
+        I18NConfiguration.ResourceFolderPath = Path.Combine(AppContext.BaseDirectory, I18NConfiguration.resourceFolderName);
+        I18NConfiguration.CurrentUICulture = new CultureInfo("en-US");
+    }
+
+    public void Dispose()
+    {
+        Environment.CurrentDirectory = Path.GetTempPath();
+        Directory.Delete(Folder, true);
+    }
+}
