@@ -4,6 +4,7 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.TelsaTra;
+using Microsoft.Extensions.Logging;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,6 +15,8 @@ namespace Belridor.Gulliver.BelteVan.Utilities
     [BelridorLogging]
     public static class PlaceApiHelper
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private static ShareableDto<PlaceDto> projectPlaceDto = null;
 
         public static void Cleanup()

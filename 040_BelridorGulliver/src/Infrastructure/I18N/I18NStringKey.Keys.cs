@@ -1101,7 +1101,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey CloudErrorMessage_Header = new("CloudErrorMessage_Header");
         public static readonly I18NStringKey CloudIntegrationTile = new("CloudIntegrationTile");
         public static readonly I18NStringKey CloudReport_OneLineComputer = new("CloudReport_OneLineComputer");
-        public static readonly I18NStringKey CloudSyncStatusSystemNotFound = new("CloudSyncStatusSystemNotFound");
+        public const string CloudSyncStatusSystemNotFound = "CloudSyncStatusSystemNotFound";
         public static readonly I18NStringKey CmnAssertFailed = new("CmnAssertFailed");
         public static readonly I18NStringKey CmnObjectIsNull = new("CmnObjectIsNull");
         public static readonly I18NStringKey ColatSelectionViewTitle = new("ColatSelectionViewTitle");
@@ -1195,9 +1195,9 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey CommonServicesErrorCheckServerAddress = new("CommonServicesErrorCheckServerAddress");
         public static readonly I18NStringKey CommonServicesErrorExceptionOccurred = new("CommonServicesErrorExceptionOccurred");
         public static readonly I18NStringKey CommonServicesErrorValidateConnection = new("CommonServicesErrorValidateConnection");
-        public static readonly I18NStringKey CommonStatusMessageAccessDenied = new("CommonStatusMessageAccessDenied");
-        public static readonly I18NStringKey CommonStatusMessageFailed = new("CommonStatusMessageFailed");
-        public static readonly I18NStringKey CommonStatusMessageStateConflict = new("CommonStatusMessageStateConflict");
+        public const string CommonStatusMessageAccessDenied = "CommonStatusMessageAccessDenied";
+        public const string CommonStatusMessageFailed = "CommonStatusMessageFailed";
+        public const string CommonStatusMessageStateConflict = "CommonStatusMessageStateConflict";
         public static readonly I18NStringKey CommonStrings_Presets_SharedScene = new("CommonStrings_Presets_SharedScene");
         public static readonly I18NStringKey CommonStrings_ProgrammingModel_MessagePreset = new("CommonStrings_ProgrammingModel_MessagePreset");
         public static readonly I18NStringKey CommonStrings_ProgrammingModel_Message_MacroPreset = new("CommonStrings_ProgrammingModel_Message_MacroPreset");
@@ -5778,7 +5778,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey PropertyDoesNotSupportCompositeMonitorIdentifers = new("PropertyDoesNotSupportCompositeMonitorIdentifers");
         public static readonly I18NStringKey PropertyManagement = new("PropertyManagement");
         public static readonly I18NStringKey PropertyManagementValidationFailureMessage = new("PropertyManagementValidationFailureMessage");
-        public static readonly I18NStringKey PropertySuccess = new("PropertySuccess");
+        public const string PropertySuccess = "PropertySuccess";
         public static readonly I18NStringKey PropertyValueIsNotValid = new("PropertyValueIsNotValid");
         public static readonly I18NStringKey PropertyValue_LevelOutOfRange = new("PropertyValue_LevelOutOfRange");
         public static readonly I18NStringKey ProxyAddressValidationErrorMsg = new("ProxyAddressValidationErrorMsg");
@@ -7168,7 +7168,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey SystemDeactivateDeviceScene_DefaultName = new("SystemDeactivateDeviceScene_DefaultName");
         public static readonly I18NStringKey SystemErrorIPAddressInLinkLocalRange = new("SystemErrorIPAddressInLinkLocalRange");
         public static readonly I18NStringKey SystemLimitReachedToAssignSwitchLeg = new("SystemLimitReachedToAssignSwitchLeg");
-        public static readonly I18NStringKey SystemMovedToDifferentPlace = new("SystemMovedToDifferentPlace");
+        public const string SystemMovedToDifferentPlace = "SystemMovedToDifferentPlace";
         public static readonly I18NStringKey SystemNotGUIProgrammed = new("SystemNotGUIProgrammed");
         public static readonly I18NStringKey SystemObjectInstanceMessage = new("SystemObjectInstanceMessage");
         public static readonly I18NStringKey SystemSettings = new("SystemSettings");
