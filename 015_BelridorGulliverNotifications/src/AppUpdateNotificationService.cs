@@ -11,7 +11,6 @@
  */
 using Belridor.AppMonitorServices.Utilities;
 using Belridor.Gulliver.AppAutoUpdater;
-using Belridor.Gulliver.core.Messaging.Abstractions.Events;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
@@ -272,8 +271,7 @@ namespace Belridor.Gulliver.Notifications
             // event is ignored.
             if (!IsMultipleInstancesOfAppIsRunning())
             {
-                // The returned task is discarded, so its outcome is not observed here.
-                _ = appUpdater.UpdateAndRestart(latestPackageInfo);
+                appUpdater.UpdateAndRestart(latestPackageInfo);
             }
         }
         private void OnAppUpdateProgress(object? sender, AppUpdateProgressArgs e)
@@ -528,7 +526,7 @@ namespace Belridor.Gulliver.Notifications
         {
             // When the preference permits updates on expensive networks, every connection is
             // accepted and the cost checks are skipped.
-            if (((bool)nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.PermitAppUpdatesForExpensiveNetwork)) is false)
+            if (((bool)nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.IsAppUpdateOnMeteredConnectionEnabled)) is false)
             {
                 var networkInformationConnectionProfile = NetworkInformation.GetInternetConnectionProfile();
                 if (networkInformationConnectionProfile == null)

@@ -12,6 +12,7 @@ namespace Belridor.Gulliver.Notifications
     {
         NotificationCenter,
         Banner,
-        Popup
+        Popup,
+        Email
     }
 }

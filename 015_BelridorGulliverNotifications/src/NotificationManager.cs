@@ -28,7 +28,6 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore.ActionParsing;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfUtilities;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 

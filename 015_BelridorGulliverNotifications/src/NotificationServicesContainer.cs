@@ -17,7 +17,7 @@ using Belridor.Gulliver.Infrastructure.NonProductSpecificGlobalPreferences;
 
 namespace Belridor.Gulliver.Notifications
 {
-    public static class NotificationServicesContainer
+    public static partial class NotificationServicesContainer
     {
         /// <summary>
         /// Null until Init builds it; a getter called earlier has no container to resolve from.
@@ -51,6 +51,10 @@ namespace Belridor.Gulliver.Notifications
             return container.Resolve<IProjectSpecificNotificationsHandler>();
         }
 
+        static partial void RegisterPlaceFirstNotificationService(ContainerBuilder containerBuilder, AllConstructorFinder ctorFinder);
+
+        static partial void RegisterProjectSpecificNotificationsHandler(ContainerBuilder containerBuilder);
+
         public static void Init()
         {
             var containerBuilder = new ContainerBuilder();
@@ -68,10 +72,7 @@ namespace Belridor.Gulliver.Notifications
                 .As<IFetchNotificationService>()
                 .Keyed<IFetchNotificationService>(FADServiceKey);
 
-            containerBuilder.RegisterType<PlaceFirstNotificationService>()
-                .FindConstructorsWith(ctorFinder)
-                .As<IFetchNotificationService>()
-                .Keyed<IFetchNotificationService>(PlaceFirstServiceKey);
+            RegisterPlaceFirstNotificationService(containerBuilder, ctorFinder);
 
             // SingleInstance means every service in this container shares one HttpClientProvider.
             containerBuilder.RegisterType<HttpClientProvider>()
@@ -101,11 +102,7 @@ namespace Belridor.Gulliver.Notifications
                         .As<IAppUpdater>()
                         .SingleInstance();
 
-            // The TypedParameter fills the INotificationManager constructor argument with the
-            // manager resolved once, here during Init.
-            containerBuilder.RegisterType<ProjectSpecificNotificationsHandler>().As<IProjectSpecificNotificationsHandler>()
-                .WithParameter(new TypedParameter(typeof(INotificationManager), NotificationManager.NotificationManagerResolver.ResolveNotificationManager()))
-                .SingleInstance(); // To keep track of all the messages being handled 
+            RegisterProjectSpecificNotificationsHandler(containerBuilder);
             // Registrations cannot change after Build; calling Init again replaces the container,
             // along with its single instances.
             container = containerBuilder.Build();

@@ -13,6 +13,7 @@ namespace Belridor.Gulliver.Notifications
         SnoozedUntilAppClose,
         [TypeSnooze]
         SnoozedUntilNextAppOpen,
-        Cleared
+        Cleared,
+        Shown
     }
 }

@@ -18,7 +18,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.Notifications;
 using Belridor.Gulliver.InfoObjects;
-using DaldeVo;
 
 namespace Belridor.Gulliver.Notifications
 {

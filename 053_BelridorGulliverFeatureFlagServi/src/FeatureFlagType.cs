@@ -2584,5 +2584,14 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    UI_ADAPTATION_QSYS_LZC
+    UI_ADAPTATION_QSYS_LZC,
+
+    /// <summary>
+    /// The environment the flag server targets ("Prod" or another); 015's NotificationManager reads it to decide
+    /// whether a corrupt notification cache is deleted or kept aside. A string, empty by default.
+    /// </summary>
+    [DefaultValueForProductType("")]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnvTarget
 }

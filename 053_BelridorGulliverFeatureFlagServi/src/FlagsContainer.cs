@@ -441,4 +441,5 @@ public class FlagsContainer : IRoxContainer
     public RoxString FTR_LCSNG_BACKEND_LSAC_LIVESERVER_COMM { get; private set; } = null!;
     public RoxString PartialFileUpload { get; private set; } = null!;
     public RoxString UI_ADAPTATION_QSYS_LZC { get; private set; } = null!;
+    public RoxString EnvTarget { get; private set; } = null!;
 }

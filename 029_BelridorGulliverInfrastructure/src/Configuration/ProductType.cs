@@ -172,7 +172,12 @@ RadiantRA3 = 50,
 RDAManager = 51,
 Synchronization = 52,
 // The exported place cache of a local package, whose schema version 056's MyRoomLocalExportVersionProvider reads.
-myRoomXCLocalPackage = 48
+myRoomXCLocalPackage = 48,
+// The products whose application names 015's FadNotificationService sends with its notification request.
+LiteDimmerPlus = 53,
+LiteDimmer = 54,
+HomeWorksQSX = 55,
+MyRoomXC = 56
 
 #endregion Enumeration Values
 

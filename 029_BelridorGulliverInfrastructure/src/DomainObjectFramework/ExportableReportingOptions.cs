@@ -9,6 +9,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 	public enum ExportableReportingOptions
 	{
 		Any = 0,
-		HyperionSettings = 1
+		HyperionSettings = 1,
+		LocationReport = 2,
+		HyperionIncludeInFloorPlanReport = 3
 	}
 }

@@ -580,6 +580,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       SystemInputKO = 197,
       SystemInputTA = 198,
       TerraLiteLamp = 199,
-      Warm = 200
+      Warm = 200,
+      Dimming = 201,
+      Primary = 202,
+      Undefined = 203
    }
 }

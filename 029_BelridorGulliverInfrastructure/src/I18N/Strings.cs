@@ -14,6 +14,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string FridayAbbr = "FridayAbbr";
         public const string Monday = "Monday";
         public const string MondayAbbr = "MondayAbbr";
+        public const string NRES_NOTIFICATION_OMNIKEET_FIRMWARE_UPDATE_NEEDED = "NRES_NOTIFICATION_OMNIKEET_FIRMWARE_UPDATE_NEEDED";
+        public const string NRES_NOTIFICATION_OMNIKEET_FIRMWARE_UPDATE_NEEDED_FROM_LINKASSIGNMENT = "NRES_NOTIFICATION_OMNIKEET_FIRMWARE_UPDATE_NEEDED_FROM_LINKASSIGNMENT";
         public const string Saturday = "Saturday";
         public const string SaturdayAbbr = "SaturdayAbbr";
         public const string Sunday = "Sunday";

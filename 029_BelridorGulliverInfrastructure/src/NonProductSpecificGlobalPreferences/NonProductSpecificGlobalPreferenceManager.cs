@@ -79,8 +79,9 @@ public class NonProductSpecificGlobalPreferenceManager : INonProductSpecificGlob
 
         // Windows reserves the backslash in mutex names for the Global\ and Local\ prefixes, so
         // the backslashes in the path are replaced with forward slashes. Every process using the
-        // same folder then opens the same mutex.
-        this.mutex = new (false, this.nonProductSpecificGlobalPreferencesDirectoryPath.Replace("\\", "/"));
+        // same folder then opens the same mutex. Elsewhere a path is no valid mutex name, so the
+        // mutex is the process's own.
+        this.mutex = new (false, OperatingSystem.IsWindows() ? this.nonProductSpecificGlobalPreferencesDirectoryPath.Replace("\\", "/") : null);
 
         if (!Directory.Exists(this.nonProductSpecificGlobalPreferencesDirectoryPath))
         {

@@ -8,15 +8,15 @@
  * recorded. Raising the event with no other subscribers attaches a static handler, which builds
  * the localized text and shows it under a per-project id.
  */
-namespace Belridor.Torlanor.Notifications
+namespace Belridor.Gulliver.Notifications
 {
-    using Belridor.Torlanor.CoreInfrastructure;
-    using Belridor.Torlanor.CoreInfrastructure.Configuration;
-    using Belridor.Torlanor.Infrastructure;
-    using Belridor.Torlanor.Infrastructure.I18N;
-    using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-    using Belridor.Torlanor.DomainObjects;
-    using Belridor.Torlanor.FeatureFlagServiceProvider;
+    using Belridor.Gulliver.CoreInfrastructure;
+    using Belridor.Gulliver.CoreInfrastructure.Configuration;
+    using Belridor.Gulliver.Infrastructure;
+    using Belridor.Gulliver.Infrastructure.I18N;
+    using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+    using Belridor.Gulliver.DomainObjects;
+    using Belridor.Gulliver.FeatureFlagServiceProvider;
     using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;

@@ -7,7 +7,7 @@
  * UpdateIfSnoozeExpired uses to bring snoozed notifications back as unseen popups. JSON reads and
  * writes go through the record alone, via the nested converter.
  */
-namespace Belridor.Torlanor.Notifications
+namespace Belridor.Gulliver.Notifications
 {
     using System;
     using System.Collections.Generic;
@@ -15,11 +15,11 @@ namespace Belridor.Torlanor.Notifications
     using System.Linq;
     using System.Reflection;
     using System.Text.RegularExpressions;
-    using Belridor.Torlanor.CoreInfrastructure.Configuration;
-    using Belridor.Torlanor.CoreInfrastructure.Logging;
-    using Belridor.Torlanor.FeatureFlagServiceProvider;
-    using Belridor.Torlanor.Infrastructure.myBelridorService;
-    using Belridor.Torlanor.UIFramework.WpfCore.Utils;
+    using Belridor.Gulliver.CoreInfrastructure.Configuration;
+    using Belridor.Gulliver.CoreInfrastructure.Logging;
+    using Belridor.Gulliver.FeatureFlagServiceProvider;
+    using Belridor.Gulliver.Infrastructure.myBelridorService;
+    using Belridor.Gulliver.UIFramework.WpfCore.Utils;
     using Microsoft.Extensions.Logging;
     using Newtonsoft.Json;
 
@@ -27,6 +27,8 @@ namespace Belridor.Torlanor.Notifications
     [BelridorLogging]
     public class NotificationUIData : INotifyPropertyChanged
     {
+        private static ILogger<NotificationUIData> Log => BelridorLogging<NotificationUIData>.Log;
+
         /// <summary>
         /// Inclusive lower bound used by IsHighPriority, so a Priority of 5 or more counts as high.
         /// </summary>
@@ -69,7 +71,7 @@ namespace Belridor.Torlanor.Notifications
             {
                 // Read from the entry assembly once, then reused for every version check and for
                 // filling "*" parts in ParseVersion.
-                appVersion ??= TorlanorCoreConfiguration.Instance.GetEntryAssembly().GetName().Version;
+                appVersion ??= GulliverCoreConfiguration.Instance.GetEntryAssembly().GetName().Version;
                 return appVersion;
             }
         }

@@ -13,6 +13,11 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         /// <summary>
         /// Specifies a ByDate
         /// </summary>
-        ByDate = 1
+        ByDate = 1,
+
+        /// <summary>
+        /// Specifies every day (the default schedule of a new time clock event)
+        /// </summary>
+        AllDays = 2
     }
 }
