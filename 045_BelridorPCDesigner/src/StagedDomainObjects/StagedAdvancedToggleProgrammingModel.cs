@@ -35,7 +35,7 @@ public class StagedAdvancedToggleProgrammingModel : IStagedObject
     /// <summary>
     /// Derived from ModificationType rather than stored, so the two can never disagree.
     /// </summary>
-    public bool IsNewObject { get { return this.ModificationType == EntityModificationType.New; } }
+    public bool IsNewObject { get { return this.ModificationType == EntityModificationType.Create; } }
 
     /// <summary>
     /// Set only by the factory, from the caller's argument, not from the record.

@@ -35,7 +35,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
         /// <summary>
         /// Derived on each call from ModificationType, which is fixed when the object is created.
         /// </summary>
-        public bool IsNewObject => ModificationType == EntityModificationType.DirtyTrackedNew;
+        public bool IsNewObject => ModificationType == EntityModificationType.Create;
         /// <summary>
         /// Set only in the object initializer inside ValidateAndCreateStagedObject, to the
         /// modificationType passed by the caller.

@@ -28,7 +28,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
         /// <summary>
         /// Derived on each call from ModificationType, which is set once in the object initializer.
         /// </summary>
-        public bool IsNewObject => ModificationType == EntityModificationType.DirtyTrackedNew;
+        public bool IsNewObject => ModificationType == EntityModificationType.Create;
         public EntityModificationType ModificationType { get; private set; }
 
 

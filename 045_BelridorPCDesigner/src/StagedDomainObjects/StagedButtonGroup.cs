@@ -31,7 +31,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
         /// <summary>
         /// True only for Add; every other modification type yields false.
         /// </summary>
-        public bool IsNewObject => ModificationType == EntityModificationType.Add;
+        public bool IsNewObject => ModificationType == EntityModificationType.Create;
 
         /// <summary>
         /// Set once by the factory from its argument; the private setter stops code outside the

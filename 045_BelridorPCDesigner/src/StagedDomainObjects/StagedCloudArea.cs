@@ -22,7 +22,7 @@ public class StagedCloudArea : IStagedObject
     public uint ObjectId { get; set; }
    
     public required string ExtendedObjectId { get; set; }
-    public bool IsNewObject => ModificationType == EntityModificationType.New;
+    public bool IsNewObject => ModificationType == EntityModificationType.Create;
     public EntityModificationType ModificationType { get; private init; }
 
  #region Domain Object Properties

@@ -29,7 +29,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
         /// <summary>
         /// True only for Add; every other modification type yields false.
         /// </summary>
-        public bool IsNewObject => ModificationType == EntityModificationType.Add;
+        public bool IsNewObject => ModificationType == EntityModificationType.Create;
 
         public EntityModificationType ModificationType { get; private set; }
 

@@ -12,7 +12,6 @@
 using Belridor.PCDesigner.SystemSync.StagedDOGeneration;
 using Belridor.PCDesigner.SourceGeneratorDataReader;
 using System.Text;
-using Belridor.PCDesigner.SystemSync.StagedDOGeneration.DataValidationAttributes;
 using Belridor.PCDesigner.StagedEnums;
 using Belridor.PCDesigner.SystemSyncCommon;
 
@@ -46,7 +45,7 @@ public class StagedFixture : IStagedObject
 		/// Derived on every access from ModificationType, so it needs no separate setting and can
 		/// never disagree with it; only Add counts as new.
 		/// </summary>
-		public bool IsNewObject => ModificationType == EntityModificationType.Add;
+		public bool IsNewObject => ModificationType == EntityModificationType.Create;
 
 		/// <summary>
 		/// The private setter means only ValidateAndCreateStagedObject assigns this, copying the

@@ -24,7 +24,7 @@ public class StagedFixtureAssignment : IStagedObject
 
     public uint ObjectId { get; set; }
     public string ExtendedObjectId { get; set; }
-    public bool IsNewObject => ModificationType == EntityModificationType.New;
+    public bool IsNewObject => ModificationType == EntityModificationType.Create;
     /// <summary>
     /// ModificationType is copied from the caller's argument inside the factory, never read from
     /// the record; IsNewObject depends on it alone.

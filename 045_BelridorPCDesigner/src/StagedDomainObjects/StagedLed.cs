@@ -26,7 +26,7 @@ public class StagedLed : IStagedObject
 
     public uint ObjectId { get; set; }
     public string ExtendedObjectId { get; set; }
-    public bool IsNewObject => ModificationType == EntityModificationType.New;
+    public bool IsNewObject => ModificationType == EntityModificationType.Create;
     /// <summary>
     /// ModificationType is set only by the factory, from the caller's argument rather than the
     /// record; IsNewObject compares it with New.

@@ -24,7 +24,7 @@ public class StagedLedController : IStagedObject
 
     public uint ObjectId { get; set; }
     public string ExtendedObjectId { get; set; }
-    public bool IsNewObject => ModificationType == EntityModificationType.New;
+    public bool IsNewObject => ModificationType == EntityModificationType.Create;
     public EntityModificationType ModificationType { get; private set; }
     public uint ParentId { get; set; }
     public uint ParentType { get; set; }

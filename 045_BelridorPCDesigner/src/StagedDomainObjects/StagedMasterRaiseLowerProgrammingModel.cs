@@ -28,9 +28,9 @@ public class StagedMasterRaiseLowerProgrammingModel :
     public string ExtendedObjectId { get; set; }
     /// <summary>
     /// Worked out from ModificationType each time it is read. It is true only when the factory was
-    /// given EntityModificationType.New.
+    /// given EntityModificationType.Create.
     /// </summary>
-    public bool IsNewObject => ModificationType == Belridor.PCDesigner.SystemSyncCommon.EntityModificationType.New;
+    public bool IsNewObject => ModificationType == Belridor.PCDesigner.SystemSyncCommon.EntityModificationType.Create;
     public Belridor.PCDesigner.SystemSyncCommon.EntityModificationType ModificationType { get; private set; }
 
     /// <summary>

@@ -19,7 +19,7 @@ public class StagedPreset :
     
     public uint ObjectId { get; set; }
     public string ExtendedObjectId { get; set; }
-    public bool IsNewObject => ModificationType == Belridor.PCDesigner.SystemSyncCommon.EntityModificationType.New;
+    public bool IsNewObject => ModificationType == Belridor.PCDesigner.SystemSyncCommon.EntityModificationType.Create;
     public Belridor.PCDesigner.SystemSyncCommon.EntityModificationType ModificationType { get; private set; }
 
     public uint ParentId { get; set; }

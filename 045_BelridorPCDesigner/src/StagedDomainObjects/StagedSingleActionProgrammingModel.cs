@@ -36,7 +36,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
         /// Derived from ModificationType rather than stored, so it is true only when the caller
         /// passed Added to the factory.
         /// </summary>
-        public bool IsNewObject => ModificationType == Belridor.PCDesigner.SystemSyncCommon.EntityModificationType.Added;
+        public bool IsNewObject => ModificationType == Belridor.PCDesigner.SystemSyncCommon.EntityModificationType.Create;
         /// <summary>
         /// The setter is private, so after creation only this class can change the modification
         /// type.

@@ -38,9 +38,9 @@ namespace Belridor.PCDesigner.StagedDomainObjects
 
         /// <summary>
         /// Derived from ModificationType rather than stored, so the two cannot disagree; it is true
-        /// only for EntityModificationType.New.
+        /// only for EntityModificationType.Create.
         /// </summary>
-        public bool IsNewObject => this.ModificationType == EntityModificationType.New;
+        public bool IsNewObject => this.ModificationType == EntityModificationType.Create;
 
         /// <summary>
         /// Set once by the factory from the caller's argument, not from any column of the row.

@@ -31,7 +31,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
         /// Derived on each access from ModificationType, which only the factory sets; a record
         /// staged as anything other than New reports false.
         /// </summary>
-        public bool IsNewObject => ModificationType == EntityModificationType.New;
+        public bool IsNewObject => ModificationType == EntityModificationType.Create;
         public EntityModificationType ModificationType { get; private set; }
         public UInt32 ParentId { get; set; }
         public UInt32 ParentType { get; set; }

@@ -27,7 +27,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
         /// Computed from ModificationType, which only the factory assigns through the private
         /// setter.
         /// </summary>
-        public bool IsNewObject => ModificationType == EntityModificationType.New;
+        public bool IsNewObject => ModificationType == EntityModificationType.Create;
         public EntityModificationType ModificationType { get; private set; }
         public UInt32 ParentId { get; set; }
         public UInt32 ParentType { get; set; }

@@ -41,7 +41,7 @@ namespace Belridor.PCDesigner.StagedDomainObjects
         /// <summary>
         /// Property indicating whether the Zone Controller UserInterface staged object is a new object (to be inserted) during merge operation.
         /// </summary>
-        public bool IsNewObject => ModificationType == EntityModificationType.Inserted;
+        public bool IsNewObject => ModificationType == EntityModificationType.Create;
 
          /// <summary>
          /// Property indicating the modification type of the Zone Controller UserInterface staged object.

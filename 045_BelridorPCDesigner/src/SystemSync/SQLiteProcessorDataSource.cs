@@ -12,7 +12,7 @@ using System.Data.Common;
 using System.Data.SQLite;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.InfoObjects;
+using SQLiteDBInfo = Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
@@ -26,6 +26,8 @@ namespace Belridor.PCDesigner.SystemSync;
 [BelridorLogging]
 public class SQLiteProcessorDataSource(SQLiteConnection sqliteConnection) : IProcessorDataSyncSource
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly SQLiteConnection _connection = sqliteConnection;
     /// <summary>
     /// Template for every query here: {0} is a comma-separated column list, {1} the table and {2}
@@ -33,7 +35,7 @@ public class SQLiteProcessorDataSource(SQLiteConnection sqliteConnection) : IPro
     /// </summary>
     private const string SelectQueryFormat = "Select {0} From {1} Where {2}";
 
-    public DataSyncSourceType SourceType => DataSyncSourceType.SqliteFile;
+    public DataSyncSourceType SourceType => DataSyncSourceType.Processor;
 
     /// <summary>
     /// Returns the modifications logged after lastSyncTimestamp. Any failure is caught, recorded as
@@ -97,8 +99,8 @@ public class SQLiteProcessorDataSource(SQLiteConnection sqliteConnection) : IPro
     private void PopulateProcessorModifications(List<ProcessorModification> processorModifications, SQLiteDataReader sqliteReader, IDiagnosticCollector diagnosticCollector)
     {
         var objectId = Convert.ToUInt32(sqliteReader[SQLiteDBInfo.DatabaseModificationsTableColumns.ObjectID.ToString()]);
-        var objectTypeId = Convert.ToUInt16(sqliteReader[SQLiteDBInfo.DatabaseModificationsTableColumns.ObjectTypeID.ToString()]);
-        var entityModificationType = Convert.ToUInt16(sqliteReader[SQLiteDBInfo.DatabaseModificationsTableColumns.Modified.ToString()]);
+        var objectTypeId = Convert.ToUInt16(sqliteReader[SQLiteDBInfo.DatabaseModificationsTableColumns.ObjectType.ToString()]);
+        var entityModificationType = Convert.ToUInt16(sqliteReader[SQLiteDBInfo.DatabaseModificationsTableColumns.DatabaseUpdateAction.ToString()]);
         var modType = (EntityModificationType)Enum.Parse(typeof(EntityModificationType), entityModificationType.ToString());
         var addToProcessorModifications = true;
         if (objectTypeId == (ushort)Gulliver.Infrastructure.DomainObjectFramework.ObjectType.PegasusLinkNode)
@@ -113,21 +115,21 @@ public class SQLiteProcessorDataSource(SQLiteConnection sqliteConnection) : IPro
     }
 
     /// <summary>
-    /// Keeps the link node only if every row found for its object id has parent type ZonesInArea;
+    /// Keeps the link node only if every row found for its object id has parent type ControlStationDevice;
     /// one other parent drops it, and with no rows at all it is kept. This second reader is opened
     /// while the log reader is still reading on the same connection.
     /// </summary>
     private bool ShouldAddToProcessorModifications(uint objectId, IDiagnosticCollector diagnosticCollector)
     {
         var shouldAddToProcessorModifications = true;    
-        var query = string.Format(SelectQueryFormat, string.Join(",", [SQLiteDBInfo.PegasusLinkNodeTableColumns.ObjectID.ToString(), SQLiteDBInfo.PegasusLinkNodeTableColumns.ObjectTypeID.ToString(), SQLiteDBInfo.PegasusLinkNodeTableColumns.ParentTypeID.ToString()]), SQLiteDBInfo.SQLiteTables.PegasusLinkNode.ToString(), $"{SQLiteDBInfo.PegasusLinkTableColumns.ObjectID} = {objectId}");
+        var query = string.Format(SelectQueryFormat, string.Join(",", [SQLiteDBInfo.PegasusLinkNodeTableColumns.ObjectID.ToString(), SQLiteDBInfo.PegasusLinkNodeTableColumns.ParentType.ToString()]), SQLiteDBInfo.SQLiteTables.PegasusLinkNode.ToString(), $"{SQLiteDBInfo.PegasusLinkTableColumns.ObjectID} = {objectId}");
         using var reader = GetDataReader(query, diagnosticCollector) ??
                      throw new SyncException("ProcSync | Null sqlite reader for reading pegasus link node");
         while (reader.Read())
         {
             var parentType =
-                Convert.ToUInt16(reader[SQLiteDBInfo.PegasusLinkNodeTableColumns.ParentTypeID.ToString()]);
-            if (parentType != (ushort)ObjectType.ZonesInArea)
+                Convert.ToUInt16(reader[SQLiteDBInfo.PegasusLinkNodeTableColumns.ParentType.ToString()]);
+            if (parentType != (ushort)ObjectType.ControlStationDevice)
             {
                 shouldAddToProcessorModifications = false;
                 Log.LogInformation("ProcSync | Excluded PegasusLinkNode with ObjectId {ObjectId} from ProcessorModifications since its parent type is Not a CSD", objectId);
@@ -144,17 +146,17 @@ public class SQLiteProcessorDataSource(SQLiteConnection sqliteConnection) : IPro
     private static object GetWhereClause(uint lastSyncTimestamp)
     {
         var lastSyncedOn = lastSyncTimestamp.GetISO8601FormatString();
-        return SQLiteDBInfo.DatabaseModificationsTableColumns.ModifiedOn + " > \"" + lastSyncedOn + "\"";
+        return SQLiteDBInfo.DatabaseModificationsTableColumns.ModifiedTimestamp + " > \"" + lastSyncedOn + "\"";
     }
 
     private static string GetTableName()
     {
-        return SQLiteDBInfo.SQLiteTables.LoggingModifications.ToString();
+        return SQLiteDBInfo.SQLiteTables.DatabaseModifications.ToString();
     }
 
     private static string GetColumnNames()
     {
-        string[] colNames = [SQLiteDBInfo.DatabaseModificationsTableColumns.ObjectID.ToString(),  SQLiteDBInfo.DatabaseModificationsTableColumns.ObjectTypeID.ToString(),  SQLiteDBInfo.DatabaseModificationsTableColumns.Modified.ToString()];
+        string[] colNames = [SQLiteDBInfo.DatabaseModificationsTableColumns.ObjectID.ToString(),  SQLiteDBInfo.DatabaseModificationsTableColumns.ObjectType.ToString(),  SQLiteDBInfo.DatabaseModificationsTableColumns.DatabaseUpdateAction.ToString()];
         return string.Join(",", colNames);
     }
 

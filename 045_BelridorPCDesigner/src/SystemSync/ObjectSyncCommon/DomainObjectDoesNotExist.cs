@@ -23,6 +23,8 @@ namespace Belridor.PCDesigner.SystemSync.ObjectSyncCommon
     [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
     public record DomainObjectDoesNotExist<O> : IRecoverableError where O : IStagedObject
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         public O ProblemStagedObject { get; init; }
         public ObjectType DomainObjectType { get; init; }
 
@@ -42,7 +44,7 @@ namespace Belridor.PCDesigner.SystemSync.ObjectSyncCommon
         public string ExceptionMessage => 
             $"Update{DomainObjectType} failed | Unable to fetch {DomainObjectType} with Id {ProblemStagedObject.ObjectId}. This case can be observed when the object was deleted from the database prior to sync. If the user wants to preserve sync data, they will have to revert to a project version where the object exists.";
 
-        public UserReportOptions UserReport => UserReportOptions.SkipMoveOn;
+        public UserReportOptions UserReport => UserReportOptions.ShowAsNeedsUserAction;
 
         public void LogErrorMessage()
         {

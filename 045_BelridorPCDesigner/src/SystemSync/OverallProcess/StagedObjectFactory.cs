@@ -24,6 +24,8 @@ using Microsoft.Extensions.Logging;
 [BelridorLogging]
 internal partial class StagedObjectFactory
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// The source must implement the interface that matches the edit's origin:
     /// IProcessorDataSyncSource for processor edits and ICloudDataSyncSource for cloud edits. These
@@ -76,8 +78,8 @@ internal partial class StagedObjectFactory
     {
         switch (edit.ModificationType)
         {
-            case EntityModificationType.Created:
-            case EntityModificationType.Updated:
+            case EntityModificationType.Create:
+            case EntityModificationType.Update:
                 return true;
         }
 
@@ -138,7 +140,7 @@ internal partial class StagedObjectFactory
                     (var stagedFixture, errorMsg) = StagedFixture.ValidateAndCreateStagedObject(edit.ObjectID, edit.ModificationType, source, diagnosticCollector);
                     result = (StagedObject: stagedFixture, ErrorMessage: errorMsg);
                     break;
-                case ObjectType.ZoneControllerUserInterface:
+                case ObjectType.ZoneControlUI:
                     (var stagedZoneControllerUserInterface, errorMsg) = StagedZoneControllerUserInterface.ValidateAndCreateStagedObject(edit.ObjectID, edit.ModificationType, source, diagnosticCollector);
                     result = (StagedObject: stagedZoneControllerUserInterface, ErrorMessage: errorMsg);
                     break;
@@ -179,13 +181,13 @@ internal partial class StagedObjectFactory
         {
             switch (edit.ObjectType)
             {
-                case ObjectType.CloudArea:
+                case ObjectType.Area:
                     (var stagedZone, var errorMsg) = StagedCloudArea.ValidateAndCreateStagedObject(edit.ObjectID, edit.ModificationType, source, diagnosticCollector);
                     result = (StagedObject: stagedZone, ErrorMessage: errorMsg);
                     break;
                 // Matched devices skip validation. The device looked up by ID from the cloud
                 // source is itself returned as the staged object.
-                case ObjectType.InCloudMatchedDevice:
+                case ObjectType.SmartLamp:
                     var device = source.GetDeviceByXId(edit.ObjectID);
                     // errorMsg was declared in the CloudArea section and is unassigned on this
                     // path, so it must be set before use. Empty means success.

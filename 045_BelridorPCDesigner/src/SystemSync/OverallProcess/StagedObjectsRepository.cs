@@ -20,6 +20,8 @@ using System.Collections.Frozen;
 [BelridorLogging]
 internal partial class StagedObjectsRepository : IStagedObjectsRepository
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly List<AutoDictionary<ObjectType, List<IStagedObject>>> stagedObjects = [];
     private readonly StagedObjectFactory stagedObjectFactory = new();
 

@@ -1,6 +1,6 @@
 /*
  * Wraps one cloud change record as a syncable edit tagged with the cloud source. It copies the
- * record's object ID and modification type and works out its object type. Project records map
+ * record's object ID and modification type and works out its object type. Area records map
  * directly; for device records, the ID is looked up through the data source and the matched device
  * data decides the type, with Unknown when no device matches.
  */
@@ -33,8 +33,8 @@ public record CloudSyncableEdit : ISyncableEdit<string>
     {
         return cloudEntityType switch
         {
-            CloudEntityType.project => ObjectType.Project,
-            CloudEntityType.device => GetDeviceObjectType(dataSource),
+            CloudEntityType.Area => ObjectType.Area,
+            CloudEntityType.Device => GetDeviceObjectType(dataSource),
         };
     }
 

@@ -18,6 +18,8 @@ public record InvalidEnumValueError(
     Type EnumType,
     uint? EnumValue) : INonRecoverableError
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly IBelridorI18NReaderInstance StringManagerHWQSUI = BelridorI18NReader.GetReader().GetInstance();
 
     public UserReportOptions UserReport => default;

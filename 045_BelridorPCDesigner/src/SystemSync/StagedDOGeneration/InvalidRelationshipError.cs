@@ -16,6 +16,8 @@ public record InvalidRelationshipError(
     uint StagedObjectId,
     uint? RelationshipId) : INonRecoverableError
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly IBelridorI18NReaderInstance StringManagerHWQSUI = BelridorI18NReader.GetReader().GetInstance();
 
     public UserReportOptions UserReport => default;

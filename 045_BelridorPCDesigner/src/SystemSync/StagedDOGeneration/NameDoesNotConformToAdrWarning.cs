@@ -13,6 +13,8 @@ public record NameDoesNotConformToAdrWarning(
     uint ObjectId,
     string? Name) : IWarning
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     public void LogWarning()
     {
         Log.LogWarning(

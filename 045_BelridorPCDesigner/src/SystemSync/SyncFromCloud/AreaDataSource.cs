@@ -22,6 +22,8 @@ namespace Belridor.PCDesigner.SystemSync.SyncFromCloud
     [BelridorLogging]
     public record AreaDataSource : ICloudEntitySource
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Keyed by the area ID from each DTO's self URL; only DTOs whose self URL gives an Area
         /// key are present.
@@ -110,7 +112,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncFromCloud
         // This method exists to be used for collecting the CloudModifications from the AreaDataSource when no specialized area processing is required.
         private static CloudModification GetModification(string xid)
         {
-            return new CloudModification(xid, CloudEntityType.Area, EntityModificationType.EditOrAdd); ;
+            return new CloudModification(xid, CloudEntityType.Area, EntityModificationType.Update); ;
         }
 
         public NdtAreaDto? GetDTO(string xId)
@@ -221,6 +223,8 @@ namespace Belridor.PCDesigner.SystemSync.SyncFromCloud
     [BelridorLogging]
     public record AreaParentRefMissingInDataSourceError (string AreaWithMissingParentRef) : IRecoverableError
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Built once from the record's parameter and shared by the log entry and the user-facing
         /// text.
@@ -234,6 +238,6 @@ namespace Belridor.PCDesigner.SystemSync.SyncFromCloud
         {
             return "TODO I18N >> " + message;
         }
-        public UserReportOptions UserReport { get; init; } = UserReportOptions.ReportInSummaryOnly;
+        public UserReportOptions UserReport { get; init; } = UserReportOptions.ShowAsNeedsUserAction;
     }
 }

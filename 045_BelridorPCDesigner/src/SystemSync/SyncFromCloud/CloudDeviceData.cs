@@ -34,7 +34,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncFromCloud
         /// </summary>
         public uint ObjectId { get; set; }
         public string ExtendedObjectId { get; set; }
-        public EntityModificationType ModificationType => EntityModificationType.EditOrAdd;
+        public EntityModificationType ModificationType => EntityModificationType.Update;
 
         public uint? GetParentId() => null;
 

@@ -20,6 +20,6 @@ namespace Belridor.PCDesigner.SystemSync.SyncFromCloud
 
         public string UserFacingErrorDescription() { return "TODO I18N >> " + message; }
 
-        public UserReportOptions UserReport { get; private set; } = UserReportOptions.End_Operation_User_Should_Undo_Cloud_Sync;
+        public UserReportOptions UserReport { get; private set; } = UserReportOptions.ShowAsNeedsUserAction;
     }
 }

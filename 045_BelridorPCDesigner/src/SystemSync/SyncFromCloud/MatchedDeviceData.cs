@@ -1,7 +1,7 @@
 /*
  * Holds a cloud device matched to a model: the model info ID and, for configured products, the
- * product family and property dictionaries. It always reports a Want modification for its device
- * key. It maps to a PPC object only when its family is a lighting family.
+ * product family and property dictionaries. It always reports an Update modification for its device
+ * key. It maps to a smart lamp only when its family is a lighting family.
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -39,17 +39,17 @@ namespace Belridor.PCDesigner.SystemSync.SyncFromCloud
 
         public ObjectType EvaluateObjectType()
         {
-            // Any family that is not a lighting family yields InvalidObject.
+            // Any family that is not a lighting family yields Unknown.
             if (Family.IsLightingFamily())
             {
-                return ObjectType.PPCObject;
+                return ObjectType.SmartLamp;
             }
-            return ObjectType.InvalidObject;
+            return ObjectType.Unknown;
         }
 
         public override CloudModification GetCloudModification()
         {
-            return new CloudModification(DeviceKey, CloudEntityType.Device, EntityModificationType.Want);
+            return new CloudModification(DeviceKey, CloudEntityType.Device, EntityModificationType.Update);
         }
     }
 }

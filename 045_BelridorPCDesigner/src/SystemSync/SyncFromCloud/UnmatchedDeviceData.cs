@@ -1,6 +1,6 @@
 /*
  * Holds a complete cloud device for which no model was matched, keeping whatever configured
- * properties it was given. EvaluateObjectType always returns InvalidObject, so callers using it
+ * properties it was given. EvaluateObjectType always returns Unknown, so callers using it
  * treat every such device as invalid.
  */
 using System.Collections.Generic;
@@ -21,7 +21,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncFromCloud
 
         public ObjectType EvaluateObjectType()
         {
-            return ObjectType.InvalidObject;
+            return ObjectType.Unknown;
         }
     }
 }

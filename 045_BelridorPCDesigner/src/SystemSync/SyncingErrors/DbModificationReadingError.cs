@@ -15,7 +15,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncingErrors;
 public record DbModificationReadingError(string Message, Exception InnerException) : INonRecoverableError
 {
     private static ILogger<DbModificationReadingError> Log => BelridorLogging<DbModificationReadingError>.Log;
-    public UserReportOptions UserReport => UserReportOptions.MessageToVET;
+    public UserReportOptions UserReport => UserReportOptions.ShowAsNonRecoverableError;
     private readonly IBelridorI18NReaderInstance stringReader = BelridorI18NReader.GetReader().GetInstance();
     public void LogErrorMessage()
     {

@@ -17,7 +17,7 @@ public record DomainObjectAssociationError(AssociationFailureData Data, string I
 
     public UserReportOptions UserReport
     {
-        get { return UserReportOptions.AlertUserAndLogError; }
+        get { return UserReportOptions.ShowAsNonRecoverableError; }
     }
 
     public void LogErrorMessage()

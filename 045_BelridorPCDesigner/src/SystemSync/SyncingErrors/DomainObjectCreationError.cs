@@ -19,7 +19,7 @@ public record DomainObjectCreationError(IStagedObject StagedObject, ObjectType O
 
     public UserReportOptions UserReport
     {
-        get { return UserReportOptions.AlertUserAndLogError; }
+        get { return UserReportOptions.ShowAsNonRecoverableError; }
     }
 
     public void LogErrorMessage()

@@ -13,7 +13,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncingErrors;
 [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
 public record DuplicateObjectFoundError : INonRecoverableError
 {
-    public UserReportOptions UserReport => UserReportOptions.TechnicalTerms;
+    public UserReportOptions UserReport => UserReportOptions.ShowAsNonRecoverableError;
     private readonly IBelridorI18NReaderInstance stringReader = BelridorI18NReader.GetReader().GetInstance();
     /// <summary>
     /// Fetched from BelridorLogging on every access; the record keeps no logger of its own.

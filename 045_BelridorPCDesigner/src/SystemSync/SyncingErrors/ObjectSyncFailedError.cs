@@ -16,7 +16,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncingErrors;
 [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
 public record ObjectSyncFailedError(IStagedObject StagedObject, ObjectType ObjectType, Exception cause) : INonRecoverableError
 {
-    public UserReportOptions UserReport => UserReportOptions.TechnicalTerms;
+    public UserReportOptions UserReport => UserReportOptions.ShowAsNonRecoverableError;
 
     private readonly IBelridorI18NReaderInstance stringReader = BelridorI18NReader.GetReader().GetInstance();
     private static ILogger<ObjectSyncFailedError> Log => BelridorLogging<ObjectSyncFailedError>.Log;

@@ -13,7 +13,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncingErrors;
 [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
 public record SqliteError(Exception Problem) : INonRecoverableError
 {
-    public UserReportOptions UserReport => UserReportOptions.TechnicalTerms;
+    public UserReportOptions UserReport => UserReportOptions.ShowAsNonRecoverableError;
     private readonly IBelridorI18NReaderInstance stringReader = BelridorI18NReader.GetReader().GetInstance();
     private static ILogger<SqliteError> Log => BelridorLogging<SqliteError>.Log;
     public void LogErrorMessage()

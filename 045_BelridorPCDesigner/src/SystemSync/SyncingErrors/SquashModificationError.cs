@@ -17,10 +17,9 @@ public record SquashModificationError<TModification, TObjectId, TObjectType>(TMo
     where TObjectId : IEquatable<TObjectId>
 {
     /// <summary>
-    /// Unlike the other errors in this group, it asks for a plain-English report rather than
-    /// technical terms.
+    /// Unlike the other errors in this group, it is recoverable: the report asks the user to act.
     /// </summary>
-    public UserReportOptions UserReport => UserReportOptions.PlainEnglish;
+    public UserReportOptions UserReport => UserReportOptions.ShowAsNeedsUserAction;
 
     private readonly IBelridorI18NReaderInstance stringReader = BelridorI18NReader.GetReader().GetInstance();
     private static ILogger<SquashModificationError<TModification, TObjectId, TObjectType>> Log =>

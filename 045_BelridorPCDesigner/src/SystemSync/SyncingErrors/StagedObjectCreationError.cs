@@ -12,7 +12,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncingErrors;
 [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
 public record StagedObjectCreationError(ISyncableEdit SyncableEdit, string Message) : INonRecoverableError
 {
-    public UserReportOptions UserReport => UserReportOptions.TechnicalTerms;
+    public UserReportOptions UserReport => UserReportOptions.ShowAsNonRecoverableError;
 
     private static ILogger<StagedObjectCreationError> Log => BelridorLogging<StagedObjectCreationError>.Log;
 

@@ -17,7 +17,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncingErrors;
 [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
 public record UnexpectedNullParentError(IStagedObject StagedObject, ObjectType ObjectType, ObjectType StagedExpectedParentType) : INonRecoverableError
 {
-    public UserReportOptions UserReport => UserReportOptions.TechnicalTerms;
+    public UserReportOptions UserReport => UserReportOptions.ShowAsNonRecoverableError;
 
     private readonly IBelridorI18NReaderInstance stringReader = BelridorI18NReader.GetReader().GetInstance();
     private static ILogger<UnexpectedNullParentError> Log => BelridorLogging<UnexpectedNullParentError>.Log;

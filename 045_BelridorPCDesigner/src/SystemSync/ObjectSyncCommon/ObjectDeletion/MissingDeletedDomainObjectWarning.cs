@@ -12,6 +12,8 @@ namespace Belridor.PCDesigner.SystemSync.ObjectSyncCommon.ObjectDeletion
     [BelridorLogging]
     public sealed partial record MissingDeletedDomainObjectWarning(uint ObjectId, ObjectType ObjectType) : IWarning
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         public void LogWarning()
         {
             Log.LogWarning("Could not find {ObjectType} with id = {ObjectId} in designer for deleting.", ObjectType, ObjectId);
