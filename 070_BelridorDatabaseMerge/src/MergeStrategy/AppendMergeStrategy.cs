@@ -11,7 +11,6 @@ using Belridor.Gulliver.DomainObjects.Database;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.StringExtensions;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.DatabaseMerge.MergeStrategy

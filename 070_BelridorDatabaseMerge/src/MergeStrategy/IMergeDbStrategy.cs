@@ -4,7 +4,6 @@
  */
 using System;
 using System.Linq;
-using Belridor.Gulliver.Infrastructure.Backup;
 
 namespace Belridor.DatabaseMerge.MergeStrategy
 {
