@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.Utilities.IFileSystem;
 

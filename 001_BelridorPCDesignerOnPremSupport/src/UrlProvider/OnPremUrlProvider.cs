@@ -163,7 +163,7 @@ namespace Belridor.PCDesigner.OnPremSupport.UrlProvider
         {
             // A missing preference, or one whose ToString gives null, becomes an empty string and
             // then fails the whitespace check below.
-            string onPremUrl = nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.OnPremBaseServerUrl)?.ToString()
+            string onPremUrl = nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.ServerModeServerUrl)?.ToString()
                    ?? string.Empty;
 
             if (string.IsNullOrWhiteSpace(onPremUrl))
@@ -193,7 +193,7 @@ namespace Belridor.PCDesigner.OnPremSupport.UrlProvider
         {
              // Unlike the URL getters, a missing API key gives an empty string rather than an
              // exception.
-             return nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.OnPremServerApiKey)?.ToString()
+             return nonProductSpecificGlobalPreferenceManager.GetPreferenceValue(NonProductSpecificGlobalPreferenceType.ServerModeApiKey)?.ToString()
                    ?? string.Empty;
         }
 

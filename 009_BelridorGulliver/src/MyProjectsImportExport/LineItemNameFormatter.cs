@@ -1,4 +1,3 @@
-using Belridor.Gulliver.Infrastructure.Resources;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.MyProjectsImportExport

@@ -2,7 +2,6 @@
  * An export line item: the inherited line item fields plus a UID and the request area it belongs
  * to.
  */
-using Belridor.Gulliver.Infrastructure.Serializer.DataContracts;
 using Belridor.Gulliver.Infrastructure.Services.myProjects;
 
 namespace Belridor.Gulliver.MyProjectsImportExport

@@ -2,7 +2,6 @@
  * Export project details extend the shared details with extra text fields.
  * ProjectDetailsDataService fills only ProjectNumber and RevisionName among them.
  */
-using Belridor.Gulliver.Infrastructure.Serializer.DataContracts;
 using Belridor.Gulliver.Infrastructure.Services.myProjects;
 
 namespace Belridor.Gulliver.MyProjectsImportExport

@@ -2,7 +2,6 @@
  * A request area that adds a UID and a single ChildArea. Nested areas are therefore expressed as a
  * chain of children.
  */
-using Belridor.Gulliver.Infrastructure.Serializer.DataContracts;
 using Belridor.Gulliver.Infrastructure.Services.myProjects;
 
 namespace Belridor.Gulliver.MyProjectsImportExport

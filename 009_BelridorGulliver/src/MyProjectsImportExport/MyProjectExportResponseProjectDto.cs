@@ -4,7 +4,6 @@
  */
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Gulliver.Infrastructure.Serializer.DataContracts;
 
 namespace Belridor.Gulliver.MyProjectsImportExport
 {    

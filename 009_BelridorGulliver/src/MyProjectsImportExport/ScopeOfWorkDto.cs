@@ -3,7 +3,6 @@
  * leaf areas.
  */
 using System.Collections.Generic;
-using Belridor.Gulliver.Infrastructure.Serializer.DataContracts;
 using Belridor.Gulliver.Infrastructure.Services.myProjects;
 
 namespace Belridor.Gulliver.MyProjectsImportExport

@@ -1,4 +1,3 @@
-using Belridor.Gulliver.Infrastructure.Packaging;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.MyProjectsImportExport

@@ -20,9 +20,9 @@ namespace Belridor.Gulliver.MyProjectsImportExport
                 case UploadToMyProjectProgressSteps.DatabaseUpdated:
                     value = 100;
                     break;
-                // None, and any value without its own case (such as an undefined integer cast to
+                // Unknown, and any value without its own case (such as an undefined integer cast to
                 // the enum), gives 0, so the bar shows empty.
-                case UploadToMyProjectProgressSteps.None:
+                case UploadToMyProjectProgressSteps.Unknown:
                 default:
                     value = 0;
                     break;

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 
 namespace Belridor.PCDesigner.OnPremSupport.OnPremExports.OnPremExportDTOs
 {
-    using Belridor.PCDesigner.CommonServices.Export.ExportDTOs;
-
     public class SharedSceneOnPremDto
     {
         public int SortOrder { get; set; }

@@ -1,7 +1,6 @@
 /*
  * Public entry point that lists remote projects or gets one by its UID.
  */
-using Belridor.Gulliver.Quote.Common;
 
 namespace Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement
 {

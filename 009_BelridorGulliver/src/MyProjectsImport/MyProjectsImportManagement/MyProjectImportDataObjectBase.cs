@@ -16,6 +16,8 @@ namespace Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement
     [BelridorLogging]
     public abstract class MyProjectImportDataObjectBase
     {
+        private static ILogger<MyProjectImportDataObjectBase> Log => BelridorLogging<MyProjectImportDataObjectBase>.Log;
+
         /// <summary>
         /// Always logs the exception, then rethrows. For an aggregate, it throws the first inner
         /// exception as is if it is a service-request failure or timeout, and wraps any other in a

@@ -8,7 +8,7 @@ using Belridor.Gulliver.InfoObjects.Device;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.Enum;
-using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
+using static Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
 using Belridor.Gulliver.MyProjectsImportExport.Constant;
 using Microsoft.Extensions.Logging;
 using System;

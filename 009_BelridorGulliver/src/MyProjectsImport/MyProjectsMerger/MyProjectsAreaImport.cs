@@ -15,7 +15,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.Enum;
-using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
+using static Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.MyProjectsImport.MyProjectsMerger

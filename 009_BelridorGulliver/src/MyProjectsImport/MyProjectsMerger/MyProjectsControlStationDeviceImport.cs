@@ -44,7 +44,7 @@ using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
 
 using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.Enum;
-using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
+using static Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
 
 using Belridor.Gulliver.MyProjectsImportExport;
 using Belridor.Gulliver.MyProjectsImportExport.MyProjectsMerger;

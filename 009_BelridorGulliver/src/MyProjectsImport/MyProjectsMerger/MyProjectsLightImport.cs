@@ -11,7 +11,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
-using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
+using static Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsMerger.Enum;
 using Microsoft.Extensions.Logging;
 using System;

@@ -5,7 +5,7 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
-using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
+using static Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsMerger.Enum;
 using Microsoft.Extensions.Logging;
 using System;

@@ -13,7 +13,7 @@ using Belridor.Gulliver.DomainObjects.SystemSyncUtils.ModelInfoSelector;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.Enum;
-using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
+using static Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsMerger;
 using Microsoft.Extensions.Logging;
 using System;
