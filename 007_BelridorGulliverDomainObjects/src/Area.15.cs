@@ -18,8 +18,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using static Belridor.Gulliver.DomainObjects.GulliverDataAccessServiceKeysAutoGen;
-using static Belridor.Gulliver.Infrastructure.DataAccessLayer.DataAccessServiceKeysAutoGen;
 using ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
@@ -46,7 +44,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
     IHyperionOverrideSettingsCalculatedOwner<HyperionBrightnessSettings>,
     IHyperionOverrideSettingsOwner<HyperionBrightnessSettings>,
     IAreaBasedAssignableObject, ISpaceType, IObjectActivationState, ISharedSceneParent,
-    IGloballyUniquelyIdentifiable, IBelridorCloudSyncable, IMyProjectSyncable,IInstanceDataProvider<SerializedDatatype.AreaInstanceData>
+    IGloballyUniquelyIdentifiable, IBelridorCloudSyncable, IMyProjectSyncable,IInstanceDataProvider<AreaInstanceData>
 {
     /// <summary>
     /// Moves the third-party device, sensor and HVAC zone associated with the child control station to the area.

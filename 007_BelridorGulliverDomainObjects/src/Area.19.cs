@@ -315,6 +315,14 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
+        /// Adds a shared scene at the given index of ChildPresets (ISharedSceneParent) and returns it.
+        /// </summary>
+        public Preset AddNewPreset(int index)
+        {
+            return ((Area)(new AddNewPresetCommand(this, PresetType.SharedScene, index).Execute())).ChildPresets[index];
+        }
+
+        /// <summary>
         /// The index goes to the command, but the result is still taken from the end of
         /// ChildPresets, not from that index.
         /// </summary>

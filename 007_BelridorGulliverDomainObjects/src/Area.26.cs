@@ -30,7 +30,6 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>
     ///  This is the implementation of the area domain object defined by DesignerGUI.
     /// </summary>
-    [BelridorLogging]
     public partial class Area : AssignableObjectBase
                             , ISelfRecursive
                             , IAssociationObject<Area, OccupancyGroup>
@@ -83,34 +82,6 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <value>The child switchleg groups.</value>
         private SwitchLegGroupList ChildSwitchLegGroups { get { return ChildObjects as SwitchLegGroupList; } }
-
-        /// <summary>
-        /// Gets the control type defined for link loads.
-        /// </summary>
-        /// <value>
-        /// Type of the control.
-        /// </value>
-        public override ControlType ControlType
-        {
-            // Always reports Belridor, whatever loads the area holds.
-            get
-            {
-                return ControlType.Belridor;
-            }
-        }
-
-        /// <summary>
-        /// Gets or sets the name.
-        /// </summary>
-        /// <value>The name.</value>
-        [BelridorProperty(MaxLength = 32, Editor = "PCDesigner.Infrastructure.LptNameEditor")]
-        public override string Name
-        {
-            // Passes straight through to the base. The override carries the attribute that caps
-            // the name at 32 characters and names its editor.
-            get { return base.Name; }
-            set { base.Name = value; }
-        }
 
         /// <summary>
         /// Gets the area time clock event wrapper.

@@ -13,9 +13,6 @@ using System.Windows;
 using PT = Belridor.Gulliver.DomainObjects.PartitionToolDomainObjects;
 #if !PartitionTool
 #endif
-using static Belridor.Gulliver.DomainObjects.EmergencyModeSettings;
-using static Belridor.Gulliver.DomainObjects.Property;
-using static Belridor.Gulliver.DomainObjects.PropExtensions;
 using Belridor.Gulliver.DomainObjects.Alerts.Wrappers;
 using Belridor.Gulliver.DomainObjects.HyperionSettingProperties;
 
@@ -205,12 +202,6 @@ namespace Belridor.Gulliver.DomainObjects
         private IHyperionOverrideSettingsContainer<HyperionIndirectBrightnessSettings> hyperionIndirectBrightnessSettingsContainer;
         private HyperionSensorOverrideStatus? isHyperionHoldVisorOverrideEnabled;
         private IHyperionOverrideSettingsContainer<HyperionHoldVisorOverrideSettings> hyperionHoldVisorSettingsContainer;
-        private IAreaTimeClockEventWrapper areaTimeClockEventWrapper;
-
-        /// <summary>
-        /// Represents the assignableObject 
-        /// </summary>
-        private AreaBasedAssignableObject assignableObjectHelper;
 
         private AssociationList<RemoteAreaDomainObjectAssociation, Area> remoteDomainObjectAssociations;
         #endregion

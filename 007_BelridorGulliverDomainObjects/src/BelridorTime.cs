@@ -26,37 +26,37 @@ namespace Belridor.Gulliver.DomainObjects
 		/// <summary>
 		/// Static Member that holds a fixed time.
 		/// </summary>
-		[I18NName(I18NStringKey.Schedule_FixedTime)]
+		[I18NName(nameof(I18NStringKey.Schedule_FixedTime))]
 		public static readonly BelridorTime FixedTime = new BelridorTime(0, TimeStandard.Fixed, Utilities.AstronomicEventType.None);
 		/// <summary>
 		/// Static Member that holds Time for before Sunrise event.
 		/// </summary>
-		[I18NName(I18NStringKey.Schedule_BeforeSunrise)]
+		[I18NName(nameof(I18NStringKey.Schedule_BeforeSunrise))]
 		public static readonly BelridorTime BeforeSunrise = new BelridorTime(1, TimeStandard.Astronomic, Utilities.AstronomicEventType.Sunrise);
 		/// <summary>
 		/// Static Member that holds Time for Sunrise event.
 		/// </summary>
-		[I18NName(I18NStringKey.Schedule_AtTimeOfSunrise)]
+		[I18NName(nameof(I18NStringKey.Schedule_AtTimeOfSunrise))]
 		public static readonly BelridorTime AtSunrise = new BelridorTime(2, TimeStandard.Astronomic, Utilities.AstronomicEventType.Sunrise);
 		/// <summary>
 		/// Static Member that holds Time for after Sunrise event.
 		/// </summary>
-		[I18NName(I18NStringKey.Schedule_AfterSunrise)]
+		[I18NName(nameof(I18NStringKey.Schedule_AfterSunrise))]
 		public static readonly BelridorTime AfterSunrise = new BelridorTime(3, TimeStandard.Astronomic, Utilities.AstronomicEventType.Sunrise);
 		/// <summary>
 		/// Static Member that holds Time for before Sunset event.
 		/// </summary>
-		[I18NName(I18NStringKey.Schedule_BeforeSunset)]
+		[I18NName(nameof(I18NStringKey.Schedule_BeforeSunset))]
 		public static readonly BelridorTime BeforeSunset = new BelridorTime(4, TimeStandard.Astronomic, Utilities.AstronomicEventType.Sunset);
 		/// <summary>
 		/// Static Member that holds Time for Sunset event.
 		/// </summary>
-		[I18NName(I18NStringKey.Schedule_AtTimeOfSunset)]
+		[I18NName(nameof(I18NStringKey.Schedule_AtTimeOfSunset))]
 		public static readonly BelridorTime AtSunset = new BelridorTime(5, TimeStandard.Astronomic, Utilities.AstronomicEventType.Sunset);
 		/// <summary>
 		/// Static Member that holds Time for after Sunset event.
 		/// </summary>
-		[I18NName(I18NStringKey.Schedule_AfterSunset)]
+		[I18NName(nameof(I18NStringKey.Schedule_AfterSunset))]
 		public static readonly BelridorTime AfterSunset = new BelridorTime(6, TimeStandard.Astronomic, Utilities.AstronomicEventType.Sunset);
 
 		/// <summary>

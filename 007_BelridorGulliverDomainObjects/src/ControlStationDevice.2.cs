@@ -365,7 +365,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Gets or sets the color finish.
         /// </summary>
         /// <value>The color finish.</value>
-        public ColorFinish ColorFinish
+        public Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish ColorFinish
         {
             get
             {

@@ -30,7 +30,7 @@ using System.Windows.Media;
 
 namespace Belridor.Gulliver.DomainObjects
 {
-    public partial class ControlStationDevice : DomainDeviceBase, IFinishedGood, IDeviceTemplateUser, IInstanceDataProvider<ControlStationDevice.ControlStationDeviceInstanceData>
+    public partial class ControlStationDevice : DomainDeviceBase, IFinishedGood, IDeviceTemplateUser, IInstanceDataProvider<ControlStationDeviceInstanceData>
     {
         /// <summary>
         /// Shared by Fetch (reader is null, so the row is queried here) and

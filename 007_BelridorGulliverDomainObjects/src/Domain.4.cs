@@ -13,7 +13,6 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using LinkInfo = Belridor.Gulliver.InfoObjects.ModelInfo.LinkInfo;
-using DomainObjectBase = Belridor.Gulliver.Infrastructure.DomainObjectFramework.DomainObjectBase;
 using ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
 using Belridor.Gulliver.DomainObjects.Interfaces;
 

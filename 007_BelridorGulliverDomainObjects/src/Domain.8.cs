@@ -36,16 +36,6 @@ namespace Belridor.Gulliver.DomainObjects
     /// </summary>
     public partial class Domain : ConditionDomainObjectBase, IRootAreaParent, IObjectWithIdentifierAndEnumeratedType<uint, ObjectType>, IInstanceDataProvider<DomainInstanceData>
     {
-        /// <summary>
-        /// Tells where the daylighting properties are defined. WriteProperties stores it as a byte
-        /// under DaylightingPropertiesDefinitionLevel.
-        /// </summary>
-        public enum DaylightingDefinitionLevel
-        {
-            Domain,
-            Area
-        }
-
         #region Local DB methods
         /// <summary>
         /// Writes the domain row. Id and NeedsTransfer are always written, but every other column

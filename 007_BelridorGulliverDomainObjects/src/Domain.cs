@@ -160,26 +160,6 @@ namespace Belridor.Gulliver.DomainObjects
         public const int MaxManualTimeOutForWiredSensors = 30;
 
         /// <summary>
-        /// Value Collection of Autoresume Timeout for RF Sensors
-        /// </summary>
-        public static readonly System.Collections.ObjectModel.ReadOnlyCollection<int> SensorManualTimeoutCollectionForRFSensors = Array.AsReadOnly<int>(new int[] { 15, 20, 25, 30 });
-
-        /// <summary>
-        /// Value Collection of Autoresume Timeout for Wired Sensors
-        /// </summary>
-        public static readonly System.Collections.ObjectModel.ReadOnlyCollection<int> SensorManualTimeoutCollectionForWiredSensors = Array.AsReadOnly<int>(new int[] {8,15,20,25,30});
-        
-        /// <summary>
-        /// Value Collection of Screaming cowbird timeout for wired sensors
-        /// </summary>
-        public static readonly System.Collections.ObjectModel.ReadOnlyCollection<int> SensorManualTimeoutCollectionForThermostatSensors = Array.AsReadOnly<int>(new int[] {15,20,25,30});
-        
-        /// <summary>
-        /// Value Collection of Sensor timeout for softswitches
-        /// </summary>
-        public static readonly System.Collections.ObjectModel.ReadOnlyCollection<int> SensorManualTimeoutCollectionForScreamingCowbirdSensors = Array.AsReadOnly<int>(new int[] { 15, 20, 25, 30 });
-
-        /// <summary>
         /// Value for Total Timeout to enable or disable total timer when all sensors are off
         /// </summary>
         public const int DefaultTotalTimeoutForOccupancy = 15;

@@ -10,6 +10,9 @@
  * suspended until link nodes are restored. AssignZoneOnZoneControlUI wraps a single zone
  * assignment and deletes a zone left orphaned by a failed validation before rethrowing.
  */
+using System.Collections.ObjectModel;
+using Belridor.Gulliver.Infrastructure.Utilities;
+
 namespace Belridor.Gulliver.DomainObjects
 {
 	public abstract partial class DomainDeviceBase : AssignableObjectBase, IAssociationObject<DomainDeviceBase, PowerSupplyOutput>, IComponentParent, IGloballyUniquelyIdentifiable, IBleapActivatableObject, IBelridorCloudSyncable, IMyProjectSyncable, ILinkAssignable, IRemoteAreaControllable, IQuotableProduct, IConfigurableProduct

@@ -28,7 +28,7 @@ using System.Linq;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Newtonsoft.Json.Linq;
 using System.Dynamic;
-using TelsaTra;
+using Belridor.Gulliver.TelsaTra;
 
 #endregion Using Directives
 

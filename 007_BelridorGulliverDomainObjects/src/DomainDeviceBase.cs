@@ -29,9 +29,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Globalization;
 using System.Linq;
-using static Belridor.Gulliver.Infrastructure.GlobalEnums.TrimmerEnums;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureType;
-using static Belridor.Gulliver.NetworkFramework.ConnectionMetaDataFactory;
 
 namespace Belridor.Gulliver.DomainObjects
 {

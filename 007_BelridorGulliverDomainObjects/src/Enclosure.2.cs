@@ -27,7 +27,6 @@ using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.CoreInfrastructure;
 using System.Diagnostics.Contracts;
-using static Belridor.Gulliver.Infrastructure.DomainObjectFramework.Services.GulliverFeatureFlagProvider;
 using Autofac;
 using Belridor.Gulliver.DomainObjects.ELCD;
 

@@ -20,7 +20,6 @@ using System.Globalization;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System.Diagnostics.CodeAnalysis;
-using static Belridor.Gulliver.DomainObjects.NaturalShows.NaturalShowsConstants;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Belridor.Gulliver.InfoObjects;

@@ -276,6 +276,13 @@ public class GraphicalArea : GraphicalDomainObject<Area, IShapeData>, IAssociati
 		get { return LazyLoadedAssociatedRiser; }
 	}
 
+	/// <summary>
+	/// An area outline keeps the points the user drew: it has no default shape of the area to go back to.
+	/// </summary>
+	public override void ResetGraphicalData()
+	{
+	}
+
 	public override object SetPropertyInternal(string propertyName, object propertyValue)
 	{
 		// Pre-validation runs before any branch, so the FloorHeight pattern rule can reject a

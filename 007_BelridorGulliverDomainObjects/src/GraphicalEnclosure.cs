@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="reader"></param>
         /// <returns></returns>
-        internal static GraphicalEnclosure CreateNewIfNotInCacheElseReturnCachedVersion(DatabaseAccessServices.IBelridorDataReader reader)
+        internal static GraphicalEnclosure CreateNewIfNotInCacheElseReturnCachedVersion(Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader reader)
         {
             // Passes the open reader on, so that on a cache miss the object is built from the
             // current row without a second query.
@@ -117,7 +117,7 @@ namespace Belridor.Gulliver.DomainObjects
             return FetchInternal(id, null);
         }
 
-        private static GraphicalEnclosure FetchInternal(uint id, DatabaseAccessServices.IBelridorDataReader reader)
+        private static GraphicalEnclosure FetchInternal(uint id, Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader reader)
         {
             // An id queued in DeleteManager counts as not found, even if the object is still
             // cached.
@@ -157,7 +157,7 @@ namespace Belridor.Gulliver.DomainObjects
             return ValidateAndReturn(graEnclosure);
         }
 
-        private static GraphicalEnclosure FetchGraphicalDomainObject(DatabaseAccessServices.IBelridorDataReader reader)
+        private static GraphicalEnclosure FetchGraphicalDomainObject(Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader reader)
         {
             // InitializeFromDatabase adds the new object to the cache, so a later fetch of the
             // same id returns this instance.
@@ -268,7 +268,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Initialize from the current row of the reader.
         /// </summary>
         /// <param name="reader">Reader.</param>
-        protected override void InitializeFromDatabase(DatabaseAccessServices.IBelridorDataReader reader)
+        protected override void InitializeFromDatabase(Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader reader)
         {
             //Suppress change so that update notification and save does not happen.
             SuppressEvent = true;
@@ -305,7 +305,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// SetTemplateIDBasedOnParent runs before the writes, so TemplateID matches the current
         /// parent.
         /// </summary>
-        internal override void WriteProperties(DomainObjectFramework.IWriter writer)
+        internal override void WriteProperties(Belridor.Gulliver.Infrastructure.DomainObjectFramework.IWriter writer)
         {
             base.WriteProperties(writer);
 

@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Holds either an id reference loaded through LineAnnotationTemplate.Fetch or a directly
         /// assigned template; while it is null, AssociatedTemplate returns null.
         /// </summary>
-        private ReferenceLazyLoad.ReferenceLazyLoad<UInt32, ObjectType, AnnotationTemplate> lazyLoadedAssociatedAnnotationTemplate;
+        private Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<UInt32, ObjectType, AnnotationTemplate> lazyLoadedAssociatedAnnotationTemplate;
         public AnnotationTemplate AssociatedTemplate
         {
             get

@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.DomainObjects
 	/// <summary>
 	///  Represents the graphical sheet. 
 	/// </summary>
-	public partial class GraphicalSheet : GraphicalDomainObject<Area, IImageData>, Belridor.Gulliver.InfoObjects.IObjectActivationState
+	public partial class GraphicalSheet : GraphicalDomainObject<Area, IImageData>, IObjectActivationState
     {
         #region CTOR
         //Static ctor needed for the class. It initializes the Business Rules for the DomainObject.

@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public override LoadTypePropertiesType LoadTypePropertiesType => LoadTypePropertiesType.HighVoltage3WireMotorZeroCrossFalse;
 
-        [I18NInformation(I18NStringKey.JogTime_Text)]
+        [I18NInformation(nameof(I18NStringKey.JogTime_Text))]
         public byte JogTime
         {
             get { return jogTime; }
@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
 
-        [I18NInformation(I18NStringKey.TimeToOff_Text)]
+        [I18NInformation(nameof(I18NStringKey.TimeToOff_Text))]
         public byte TimeToOff
         {
             get { return timeToOff; }
@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
 
-        [I18NInformation(I18NStringKey.InterlockDelayTime_Text)]
+        [I18NInformation(nameof(I18NStringKey.InterlockDelayTime_Text))]
         public InterlockDelay InterlockDelay
         {
             get { return interlockDelay; }
@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
 
-        [I18NInformation(I18NStringKey.JogToLatchTime_Text)]
+        [I18NInformation(nameof(I18NStringKey.JogToLatchTime_Text))]
         public JogToLatchTime JogToLatchTime
         {
             get { return jogToLatchTime; }

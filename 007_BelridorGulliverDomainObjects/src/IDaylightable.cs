@@ -10,7 +10,7 @@ using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 namespace Belridor.Gulliver.DomainObjects
 {
     //Represents objects that can support daylighting e.g. Ra 1 zone, Fixture etc.
-    public interface IDaylightable : IAssociationObject<IDaylightable, GainGroup>, IAssignableObject
+    public interface IDaylightable : IDomainObject, IAssociationObject<IDaylightable, GainGroup>, IAssignableObject
     {
         //Gain group associated with the object
         GainGroup GainGroupAssignedTo { get; }

@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// 
     /// Currently Dimmers, QSs and eMotors use this interface to put DeviceTemplates to use
     /// </summary>
-    public interface IDeviceTemplateUser : ITemplateUser, IAssociationObject<IDeviceTemplateUser, DeviceTemplateReadOnly>
+    public interface IDeviceTemplateUser : IDomainObject, ITemplateUser, IAssociationObject<IDeviceTemplateUser, DeviceTemplateReadOnly>
 	{
         
         /// <summary>

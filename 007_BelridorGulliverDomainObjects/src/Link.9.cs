@@ -294,10 +294,10 @@ namespace Belridor.Gulliver.DomainObjects
         /// CCA links the range depends on the device: BelridorCca Goal or Sivoia IsVolume may use
         /// only address 1. Sivoia Goal, IsAccessory or IsSecure use addresses 2 to 5. Every other
         /// device uses 6 up to the link's maximum. Other link types use 1 to the maximum. The
-        /// default DeviceProduct.None matches neither of the first two CCA branches.
+        /// default DeviceProduct.Unknown matches neither of the first two CCA branches.
         /// </summary>
         internal uint GetNumberOfFreeAddressesOnLink(DeviceFamily deviceFamily = default,
-            DeviceProduct deviceProduct = DeviceProduct.None)
+            DeviceProduct deviceProduct = DeviceProduct.Unknown)
         {
             uint startAddress = 0;
             uint orignalEndAddress = 0;

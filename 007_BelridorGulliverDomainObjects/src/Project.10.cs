@@ -10,6 +10,7 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System;

@@ -596,7 +596,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Get-or-create: returns the first riser marked unspecified, adding one only when none
         /// exists, so at most one is created per call.
         /// </summary>
-        public DomainObjects.Riser.Riser GetUnspecifiedRiser()
+        public Riser GetUnspecifiedRiser()
         {
             var unspecifiedRiser = ChildRisers.FirstOrDefault(riser => riser.IsUnspecifiedRiser);
             if (unspecifiedRiser == null)

@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.DomainObjects {
     /// <summary>
     /// A project is a container for one customer. It sets up a context for all the project's design data.
     /// </summary>
-    public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, IGloballyUniquelyIdentifiable, IBelridorCloudSyncable, IInstanceDataProvider<Belridor.Gulliver.Infrastructure.ProjectInstanceData> {
+    public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, IGloballyUniquelyIdentifiable, IBelridorCloudSyncable, IInstanceDataProvider<ProjectInstanceData> {
         #region IGlobalPreferences (Project-scope Preferences)
 
         /// <summary>

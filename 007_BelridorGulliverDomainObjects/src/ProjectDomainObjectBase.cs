@@ -321,6 +321,15 @@ public abstract class ProjectDomainObjectBase : DomainObjectBase, IExtendedUniqu
 		}
 	}
 
+	/// <summary>
+	/// Sets a property through the base object's setter, without the business rules of the derived
+	/// classes; Fixture overrides it, and its own SetPropertyInternal hands on to it after validating.
+	/// </summary>
+	internal virtual object SetPropertyInternalWithoutValidation(string propertyName, object propertyValue)
+	{
+		return base.SetPropertyInternal(propertyName, propertyValue);
+	}
+
 	public override void CompileProcessorsToTransferTo()
 	{
 		// Reading the parent's properties compiles the parent first, and that recursion climbs

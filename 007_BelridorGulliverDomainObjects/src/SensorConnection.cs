@@ -388,6 +388,15 @@ namespace Belridor.Gulliver.DomainObjects
       }
     }
     /// <summary>
+    /// The device that communicates for this connection (IComponent): the communications master of
+    /// the parent device, as for the other components of a device; null unless the parent is a device.
+    /// </summary>
+    public virtual DomainDeviceBase CommunicationsMasterDevice
+    {
+      get { return (this.BelridorParent as DomainDeviceBase)?.CommunicationsMasterDevice; }
+    }
+
+    /// <summary>
     /// List of available sensor connection types
     /// </summary>
     private static List<ObjectType> sensorConnectionTypes;

@@ -29,7 +29,6 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using AreaItemType = Belridor.Gulliver.InfoObjects.ModelInfo.AreaItemType;
 
 namespace Belridor.Gulliver.DomainObjects
 {

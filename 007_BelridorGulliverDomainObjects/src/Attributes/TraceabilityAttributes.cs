@@ -98,4 +98,30 @@ namespace Belridor.Gulliver.DomainObjects
 
         public string Key { get; }
     }
+
+    /// <summary>Names the properties of a class whose changes the programming log tracks, and the method that gives the log file's suffix.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class TrackObjectPropertiesAttribute : Attribute
+    {
+        public TrackObjectPropertiesAttribute(params string[] propertyNames)
+        {
+            PropertyNames = propertyNames;
+        }
+
+        public string[] PropertyNames { get; }
+
+        public string GetFileNameSuffixMethod { get; set; }
+    }
+
+    /// <summary>Names the properties of a class whose changes can be undone.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class UndoablePropertiesAttribute : Attribute
+    {
+        public UndoablePropertiesAttribute(params string[] propertyNames)
+        {
+            PropertyNames = propertyNames;
+        }
+
+        public string[] PropertyNames { get; }
+    }
 }

@@ -1,0 +1,23 @@
+/*
+ * Written for the build: the project keeps its preferred shade-panel widths in an ObservableList and
+ * hands it out as an ObservableCollection, but the first commit declares the type nowhere. It is an
+ * ObservableCollection with the AddRange that its callers use.
+ */
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    /// <summary>An observable collection that can take several items at once.</summary>
+    public class ObservableList<T> : ObservableCollection<T>
+    {
+        /// <summary>Adds the items in their order.</summary>
+        public void AddRange(IEnumerable<T> items)
+        {
+            foreach (T item in items)
+            {
+                Add(item);
+            }
+        }
+    }
+}

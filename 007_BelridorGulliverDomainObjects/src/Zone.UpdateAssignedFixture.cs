@@ -1,0 +1,30 @@
+/*
+ * Written for the build: ChangeZoneTypeCommand and the zone editors call Zone.UpdateAssignedFixture,
+ * and DeviceZone overrides it, but no piece of Zone declares it. Like the other public edits of the
+ * model, it runs the matching UpdateAssignedFixtureCommand, so the change can be undone.
+ */
+using System.Collections.Generic;
+using Belridor.Gulliver.DomainObjects.Commands;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    public partial class Zone
+    {
+        /// <summary>
+        /// Replaces the fixture assigned to this zone's loads (oldFixture) through an undoable command.
+        /// </summary>
+        public virtual void UpdateAssignedFixture(DomainObjectBase oldFixture)
+        {
+            new UpdateAssignedFixtureCommand(this, oldFixture).Execute();
+        }
+
+        /// <summary>
+        /// Assigns newFixture to the given fixture assignments of this zone through an undoable command;
+        /// the switch legs that move go to newZoneForSwitchLegsToUpdate when it is given.
+        /// </summary>
+        public virtual void UpdateAssignedFixture(List<FixtureAssignment> fixtureAssignmentsToUpdate, DomainObjectBase newFixture, Zone newZoneForSwitchLegsToUpdate = null)
+        {
+            new UpdateAssignedFixtureCommand(this, fixtureAssignmentsToUpdate, newFixture, newZoneForSwitchLegsToUpdate).Execute();
+        }
+    }
+}
