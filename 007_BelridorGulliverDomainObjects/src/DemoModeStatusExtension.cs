@@ -11,6 +11,7 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public static partial class DemoModeStatusExtension
     {
+        private class LogT { }
         private static ILogger<DemoModeStatusExtension.LogT> Log => BelridorLogging<DemoModeStatusExtension.LogT>.Log;
         public static bool IsDemoMode(this DemoModeStatus DemoModeStatus)
         {

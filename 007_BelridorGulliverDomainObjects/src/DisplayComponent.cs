@@ -10,6 +10,7 @@
  */
 using System;
 using System.Linq;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 
 namespace Belridor.Gulliver.DomainObjects
 {

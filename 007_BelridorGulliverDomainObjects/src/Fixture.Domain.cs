@@ -24,7 +24,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Microsoft.Extensions.Logging;
-using static Belridor.Gulliver.Infrastructure.CrossCuttingConstants;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -13,7 +13,6 @@ using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Microsoft.Extensions.Logging;
-using static Belridor.Gulliver.Infrastructure.CrossCuttingConstants;
 
 namespace Belridor.Gulliver.DomainObjects;
 

@@ -12,7 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
-using static Belridor.Gulliver.DomainObjects.DeviceExtendedPropertiesData;
+using Belridor.Gulliver.DomainObjects.DeviceExtendedPropertiesData;
 namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>

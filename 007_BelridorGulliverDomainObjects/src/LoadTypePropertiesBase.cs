@@ -24,6 +24,14 @@ namespace Belridor.Gulliver.DomainObjects
 
         internal abstract bool IsValidForMergingInLoad(LoadTypePropertiesBase loadTypePropertiesBase, out IReadOnlyList<string> mismatchedProperties);
 
+        // Each kind of load-type properties compares and copies its own values; the fixture
+        // copies them through these when it is cloned or its load type changes.
+        public abstract bool IsCloneOf(LoadTypePropertiesBase target);
+
+        public abstract void CopySingleChildProperty(LoadTypePropertiesBase target);
+
+        public abstract void CopyProperties(LoadTypePropertiesBase sourceObject);
+
         protected LoadTypePropertiesBase(Fixture ownerFixture)
         {
             this.ownerFixture = ownerFixture;

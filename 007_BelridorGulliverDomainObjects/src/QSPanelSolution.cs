@@ -22,21 +22,6 @@ using System.Linq;
 namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>
-    /// Names the power panel property whose value changed; it is paired with
-    /// PowerPanelPropertyChangeArguments.
-    /// </summary>
-    public enum PowerPanelProperty
-    {
-        BreakerSize,
-        PanelBreakerType,
-        Voltage,
-        PowerPanelFeed,
-        FeedType,
-        PanelSize,
-        PanelType
-    }
-
-    /// <summary>
     /// Holds one change as the property that changed plus its new and old values boxed as object; a
     /// default instance reports BreakerSize, the first member, with both values null.
     /// </summary>
@@ -84,23 +69,6 @@ namespace Belridor.Gulliver.DomainObjects
         #endregion
     }
 
-    /// <summary>
-    /// Its first seven members get the same implicit numbers as PowerPanelProperty, 0 to 6, and the
-    /// three module counts take 7 to 9.
-    /// </summary>
-    public enum QSPanelProperty
-    {
-        BreakerSize,
-        PanelBreakerType,
-        Voltage,
-        PowerPanelFeed,
-        FeedType,
-        PanelSize,
-        PanelType,
-        MaximumModuleCount,
-        ControlModuleCount,
-        DinModuleCount
-    }
     /// <summary>
     /// Has the same shape as PowerPanelPropertyChangeArguments, but as a class it is passed by
     /// reference and can be null.

@@ -19,6 +19,7 @@ using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.SchemaGeneration;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.CachingFramework;

@@ -10,7 +10,6 @@ namespace Belridor.Gulliver.DomainObjects
 {
     public partial class WriterInfo
     {
-        static private Dictionary<ObjectType, WriterInfoItem> infoDictionary;
         /// <summary>
         /// The runtime runs this once, before WriterInfo is first used.
         /// </summary>

@@ -2593,5 +2593,10 @@ public enum FeatureFlagType
     [DefaultValueForProductType("")]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    EnvTarget
+    EnvTarget,
+
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    HConnectRPS
 }

@@ -442,4 +442,5 @@ public class FlagsContainer : IRoxContainer
     public RoxString PartialFileUpload { get; private set; } = null!;
     public RoxString UI_ADAPTATION_QSYS_LZC { get; private set; } = null!;
     public RoxString EnvTarget { get; private set; } = null!;
+    public RoxString HConnectRPS { get; private set; } = null!;
 }

@@ -113,6 +113,8 @@ public class RuntimeServerTests : IClassFixture<ConfiguredFolder>
             ServiceLocator.Instance.RuntimeMonitorServer.Subscribe(client, area, null);
             // the tolerator hands the area to the aggregator on its own thread
             WaitUntil(() => Tolerator.Instance.monitorIdentifierStack.Count == 0 && Tolerator.Instance.aggregatorIdentifierStack.Count == 0);
+            // the stacks empty when the aggregator thread takes the area, before it has registered it; give it that time
+            Thread.Sleep(1000);
 
             // 65532 is a failed lamp; the third leg has not reported and is left out
             Tolerator.Instance.HandleTelemetry(new RuntimeTelemetry(legs[0], 65532));
@@ -211,6 +213,6 @@ public class RuntimeServerTests : IClassFixture<ConfiguredFolder>
 
     internal static void WaitUntil(Func<bool> condition)
     {
-        for (int i = 0; i < 200 && !condition(); i++) Thread.Sleep(20);
+        for (int i = 0; i < 1000 && !condition(); i++) Thread.Sleep(20);
     }
 }

@@ -193,6 +193,12 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
             Cache.GetCache().Add(this);
         }
 
+        internal override void WriteProperties(IWriter writer)
+        {
+            // Reference data from the info database, like ApplicationData: never written back.
+            throw new NotSupportedException();
+        }
+
         protected override void DeleteDescendants()
         {
             // Reading ChildLocationStates loads the states first if they were not loaded yet.

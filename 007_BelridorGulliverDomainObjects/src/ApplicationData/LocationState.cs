@@ -321,6 +321,11 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
             Cache.GetCache().Add(this);
         }
 
+        internal override void WriteProperties(IWriter writer) {
+            // Reference data from the info database, like ApplicationData: never written back.
+            throw new NotSupportedException();
+        }
+
         /// <summary>
         /// Deletes the cities present for this state.
         /// </summary>

@@ -373,6 +373,11 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
             Cache.GetCache().Add(this);
         }
 
+        internal override void WriteProperties(IWriter writer) {
+            // Reference data from the info database, like ApplicationData: never written back.
+            throw new NotSupportedException();
+        }
+
         /// <summary>
         /// A time zone has no descendants to delete.
         /// </summary>

@@ -7,16 +7,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.DomainObjects.OneLine
 {
-    /// <summary>
-    /// Automatic is 0, so a fresh PowerFlowDirection value is Automatic.
-    /// </summary>
-    public enum PowerFlowDirection
-    {
-        Automatic = 0,
-        Forward = 1,
-        Reverse = 2,
-    }
-
     public interface IOneLineDevice : IOneLineItem
     {
         string Faceplate { get; set; }

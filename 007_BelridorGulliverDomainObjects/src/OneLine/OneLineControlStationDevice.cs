@@ -239,7 +239,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         /// Updates the link information.
         /// </summary>
         /// <param name="positionOnLink">The position on link.</param>
-        public void UpdateLinkInfo(int positionOnLink, Infrastructure.DomainObjectFramework.DevicePositionOnLink devicePositionOnLink)
+        public void UpdateLinkInfo(int positionOnLink, DevicePositionOnLink devicePositionOnLink)
         {
             // Sets both the numeric index and the placement descriptor on the link; until this
             // runs, PositionOnLink is -1 and DevicePositionOnLink holds its default value.

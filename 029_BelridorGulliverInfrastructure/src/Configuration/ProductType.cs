@@ -177,7 +177,14 @@ myRoomXCLocalPackage = 48,
 LiteDimmerPlus = 53,
 LiteDimmer = 54,
 HomeWorksQSX = 55,
-MyRoomXC = 56
+MyRoomXC = 56,
+RadioRa2Main = 57,
+QsWiredSystem = 58,
+HomeworksQSProcessor = 59,
+HomeworksQSProcessorMedia = 60,
+HomeworksQSProcessorEssentialOnly = 61,
+QSProcessor = 62,
+None = Unknown
 
 #endregion Enumeration Values
 

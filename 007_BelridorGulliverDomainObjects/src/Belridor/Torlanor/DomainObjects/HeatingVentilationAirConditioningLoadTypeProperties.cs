@@ -183,9 +183,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>The default fan speeds.</summary>
         public const ModelInfoForThirdPartyHvacDevices.FanSpeeds FanSpeedsDefault = (ModelInfoForThirdPartyHvacDevices.FanSpeeds)3;
         /// <summary>The default operating modes a phantom zone supports.</summary>
-        public const ModelInfoForThirdPartyHvacDevices.OperatingModes DefaultOperatingModesForPhantomZone = ModelInfoForThirdPartyHvacDevices.OperatingModes.None;
+        public const ModelInfoForThirdPartyHvacDevices.OperatingModes DefaultOperatingModesForPhantomZone = ModelInfoForThirdPartyHvacDevices.OperatingModes.Unknown;
         /// <summary>The default fan speeds a phantom zone supports.</summary>
-        public const ModelInfoForThirdPartyHvacDevices.FanSpeeds DefaultFanSpeedsForPhantomZone = ModelInfoForThirdPartyHvacDevices.FanSpeeds.None;
+        public const ModelInfoForThirdPartyHvacDevices.FanSpeeds DefaultFanSpeedsForPhantomZone = ModelInfoForThirdPartyHvacDevices.FanSpeeds.Unknown;
         /// <summary>The default misc modes.</summary>
         public const MiscModes MiscModesDefault = MiscModes.EcoOffs | MiscModes.ScheduleOnOff | MiscModes.ScheduleEditable | MiscModes.ScheduleVisible;
         /// <summary>The default misc modes that supports while thermostat is assigned to my room.</summary>
