@@ -136,7 +136,8 @@ namespace CloudServices
             }
         }
 
-        private static JsonNode ReadBody(HttpListenerRequest request)
+        // A JSON body, plain or as Base64 text of gzip (the compressed verbs); the design-cloud stand-in reads its bodies here too.
+        internal static JsonNode ReadBody(HttpListenerRequest request)
         {
             string text = new StreamReader(request.InputStream).ReadToEnd();
             if (request.ContentType?.StartsWith("application/octet-stream") == true)

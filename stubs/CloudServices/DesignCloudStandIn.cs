@@ -92,7 +92,7 @@ namespace CloudServices
             JsonNode body;
             try
             {
-                body = ReadBody(request);
+                body = CloudApiStandIn.ReadBody(request);
             }
             catch (Exception e) when (e is JsonException or FormatException or InvalidDataException)
             {
@@ -651,17 +651,6 @@ namespace CloudServices
 
         // "design/place/1", "api/v1/place/1" and "place/1" are the same resource.
         private static string Key(string path) => Regex.Replace(path.Trim('/'), "^(design/|api/v[0-9]+/)", "");
-
-        private static JsonNode ReadBody(HttpListenerRequest request)
-        {
-            string text = new StreamReader(request.InputStream).ReadToEnd();
-            if (request.ContentType?.StartsWith("application/octet-stream") == true)
-            {
-                using var gzip = new GZipStream(new MemoryStream(Convert.FromBase64String(text)), CompressionMode.Decompress);
-                text = new StreamReader(gzip, Encoding.UTF8).ReadToEnd();
-            }
-            return text.Length == 0 ? null : JsonNode.Parse(text);
-        }
 
         // The service router answers its models as JSON text inside a JSON string.
         private static void SendText(HttpListenerContext context, int status, JsonNode model) => Send(context, status, JsonValue.Create(model.ToJsonString()));

@@ -1,5 +1,5 @@
 /*
- * Written for the build (the first commit lacks these layouts, and 036 holds the others): the columns
+ * Written for the build (the first commit lacks these layouts): the columns
  * that the button group, button controller, advanced toggle and schedule readers select and key their
  * change records by, with the shared ObjectID, ParentID and ParentType prefix that every processor row
  * starts with (071's ProcessorDBDataBase reads it). Only the columns the readers and 071's records name
