@@ -51,6 +51,13 @@ namespace Belridor.Gulliver.TelsaTra
                    .ConfigureAwait(false);
         }
 
+        /// <summary>
+        /// The logical-device template already carries a query string, so the continuation token
+        /// joins it with '&amp;'.
+        /// </summary>
+        protected override string FormUrlWithQueryParameters(string url, string continuationToken) =>
+            url.Contains('?') && !string.IsNullOrWhiteSpace(continuationToken) ? $"{url}&continuationToken={continuationToken}" : base.FormUrlWithQueryParameters(url, continuationToken);
+
         public async Task<PagedDTO<NdtLogicalDeviceDto>> GetLogicalDevicesFromArea(
             string projectId,
             string designId,

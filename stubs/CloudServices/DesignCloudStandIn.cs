@@ -17,12 +17,22 @@
  * - broker provisioning: each device with a thing name, MAC address and type gets a broker with its
  *   own credentials and LEAP topics; a device without them is refused (400);
  * - deployments: the uploaded configuration artifact of a system cluster is deployed to every
- *   processor provisioned so far, and each processor's config address downloads it;
+ *   processor provisioned so far, and each processor's config address downloads it; a system
+ *   cluster lists its one deployed cluster, and a deployed cluster the systems (thing names) it
+ *   went to, page by page (an unknown deployed cluster is 404);
+ * - transfer sessions: the error and artifact reports of a system in a session the cloud opened
+ *   (kept by the test, Put) are kept and answered 204; a session it never opened is 404;
+ * - logical processors posted under a system cluster it holds get their logical device id; under
+ *   an unknown cluster they are 404;
+ * - a place has at most one area tree (a second is 409), read as a list with the areas of the place;
+ * - the domain API's areas of a design option and logical devices of an area are read page by page
+ *   from what the cloud holds (Put); a collection it holds nothing under is 404;
  * - support files: an upload address and tracker code for a caller with the right x-api-key;
  * - the CPQ service router: quotes read by id, products added as quote lines, the quote validated and
  *   calculated against the price list it is given, quotes saved under a new id;
  * - system clusters created under a design option, listed per option or per place, moved between places;
- * - quote requests (MuleSoft): the products of a design option priced from the same list, kept as a quote;
+ * - quote requests (MuleSoft, v1 and v2 paths): the products of a design option priced from the same
+ *   list, kept as a quote; a request without a design option is 400;
  * - change orders: the quote revisions of an opportunity as the test keeps them (Put), and difference
  *   requests comparing a design option's products with those of a quote revision, model by model;
  * - product configurations (Logik.io): started for a product, fields set by variable name, each update
@@ -48,6 +58,7 @@ namespace CloudServices
     {
         private const int PageSize = 2;
         private static readonly string[] PagedCollections = ["area-summary", "drawnareas", "template", "templated-system-cluster", "artifact/version"];
+        private static readonly string[] DomainCollections = ["/areas", "/logical-device"];
         private readonly SignInServiceStandIn signInService;
         private readonly FileStorageStandIn storage;
         private readonly IReadOnlyDictionary<string, decimal> priceList;
@@ -129,6 +140,40 @@ namespace CloudServices
                 case "POST" when Regex.Match(key, "(^|/)system-cluster/([^/]+)/deployment$") is { Success: true } deployment:
                     Deploy(context, deployment.Groups[2].Value, body);
                     break;
+                case "POST" when Regex.Match(key, "^deploy/place/([^/]+)/session/([^/]+)/system/[^/]+/(error|artifact)$") is { Success: true } report:
+                    if (!resources.ContainsKey($"deploy/place/{report.Groups[1].Value}/session/{report.Groups[2].Value}"))
+                    {
+                        Send(context, 404, JsonValue.Create("No transfer session with this id."));
+                        break;
+                    }
+                    resources[$"{key}/{Guid.NewGuid()}"] = body;
+                    context.Response.StatusCode = 204;
+                    break;
+                case "GET" when Regex.Match(key, "^definition/v1/cluster/system_cluster:([^/]+)/components/cluster$") is { Success: true } systemCluster:
+                    SendPage(context, Children("deployed-cluster").Where(c => (string)c["system_cluster"] == systemCluster.Groups[1].Value)
+                        .Select(c => (JsonNode)new JsonObject { ["ClusterID"] = c["id"]?.DeepClone() }).ToList(), request.QueryString, "Components");
+                    break;
+                case "GET" when Regex.Match(key, "^definition/v1/cluster/([^/]+)/components/system$") is { Success: true } deployedCluster:
+                    if (resources.TryGetValue($"deployed-cluster/{deployedCluster.Groups[1].Value}", out JsonNode deployedTo))
+                    {
+                        SendPage(context, deployedTo["systems"].AsArray().Select(t => (JsonNode)new JsonObject { ["ThingName"] = t?.DeepClone() }).ToList(), request.QueryString, "Components");
+                    }
+                    else
+                    {
+                        Send(context, 404, JsonValue.Create("No deployed cluster with this id."));
+                    }
+                    break;
+                case "POST" when Regex.Match(key, "^system/([^/]+)/processor$") is { Success: true } processor && !resources.ContainsKey($"system-cluster/{processor.Groups[1].Value}"):
+                    Send(context, 404, JsonValue.Create("No system cluster with this id."));
+                    break;
+                case "POST" when key.EndsWith("/areatree") && Children(key).Count > 0:
+                    Send(context, 409, JsonValue.Create("The place has an area tree."));
+                    break;
+                case "GET" when key.EndsWith("/areatree"):
+                    // The place's area tree (if any), with the areas of the place.
+                    var areas = new JsonArray(Children(key[..^"tree".Length]).Select(a => a.DeepClone()).ToArray());
+                    Send(context, 200, new JsonArray(Children(key).Select(t => { JsonNode tree = t.DeepClone(); tree["Areas"] = areas.DeepClone(); return tree; }).ToArray()));
+                    break;
                 case "GET" when Regex.Match(key, "(^|/)system/([^/]+)/config$") is { Success: true } config:
                     if (deployments.TryGetValue(config.Groups[2].Value, out string deployed) && deployed != null)
                     {
@@ -201,7 +246,7 @@ namespace CloudServices
                     }
                     Send(context, 200, optionRequest);
                     break;
-                case "POST" when key.EndsWith("api/v2/quote"):
+                case "POST" when Regex.IsMatch(key, "api/v[12]/quote$") && body is JsonObject:
                     CreateQuote(context, body);
                     break;
                 case "POST" when Regex.IsMatch(key, "^system-cluster/[^/]+/move$") && resources.TryGetValue(key[..^"/move".Length], out JsonNode moved):
@@ -254,10 +299,11 @@ namespace CloudServices
                     break;
                 case "GET" when Children(key).Count > 0 || PagedCollections.Any(key.EndsWith):
                     // Other query values select the resources whose property of that name holds them.
-                    var filters = request.QueryString.AllKeys.Where(k => k is not ("continuationToken" or "continuation_token" or "pageSize")).ToList();
+                    // An expansion asked for is the resource as kept.
+                    var filters = request.QueryString.AllKeys.Where(k => k is not ("continuationToken" or "continuation_token" or "pageSize" or "expand")).ToList();
                     List<JsonNode> items = Children(key).Where(i => filters.All(f => i.AsObject()
                         .Any(p => string.Equals(p.Key, f, StringComparison.OrdinalIgnoreCase) && p.Value?.ToString() == request.QueryString[f]))).ToList();
-                    if (PagedCollections.Any(key.EndsWith) || request.QueryString["continuationToken"] != null || request.QueryString["continuation_token"] != null)
+                    if (PagedCollections.Any(key.EndsWith) || DomainCollections.Any(key.EndsWith) || request.QueryString["continuationToken"] != null || request.QueryString["continuation_token"] != null)
                     {
                         SendPage(context, items, request.QueryString);
                     }
@@ -297,8 +343,8 @@ namespace CloudServices
         private void Add(HttpListenerContext context, string path, string key, JsonObject resource)
         {
             // The id is "id" (or "Id"), else the first "..._id" property left empty (plan views, areas); a
-            // drawn area (a GeoJSON feature) carries it in its properties.
-            JsonObject holder = resource["properties"] is JsonObject properties && properties.ContainsKey("id") ? properties : resource;
+            // drawn area (a GeoJSON feature) carries it in its properties, a logical processor in its logical device.
+            JsonObject holder = resource["properties"] is JsonObject properties && properties.ContainsKey("id") ? properties : resource["logical_device"] as JsonObject ?? resource;
             string idName = new[] { "id", "Id" }.FirstOrDefault(holder.ContainsKey)
                 ?? holder.Where(p => p.Key.EndsWith("_id") && p.Value is null).Select(p => p.Key).FirstOrDefault() ?? "id";
             string id = (string)holder[idName];
@@ -377,6 +423,13 @@ namespace CloudServices
                 deployments[thing] = artifact;
                 systems.Add(new JsonObject { ["thing_name"] = thing, ["object_key"] = artifact, ["version_id"] = version });
             }
+
+            // The system cluster's one deployed cluster now holds these systems.
+            string deployed = (string)Children("deployed-cluster").FirstOrDefault(c => (string)c["system_cluster"] == cluster)?["id"] ?? Guid.NewGuid().ToString();
+            resources[$"deployed-cluster/{deployed}"] = new JsonObject
+            {
+                ["id"] = deployed, ["system_cluster"] = cluster, ["systems"] = new JsonArray(systems.Select(s => s["thing_name"].DeepClone()).ToArray()),
+            };
             Send(context, 200, new JsonObject { ["bucket_name"] = $"deployments-{cluster}", ["system_deployments"] = systems });
         }
 
@@ -641,12 +694,12 @@ namespace CloudServices
         public List<JsonNode> Children(string collection) =>
             resources.Where(r => r.Key.StartsWith(collection + "/") && !r.Key[(collection.Length + 1)..].Contains('/')).Select(r => r.Value).ToList();
 
-        private static void SendPage(HttpListenerContext context, List<JsonNode> items, System.Collections.Specialized.NameValueCollection query)
+        private static void SendPage(HttpListenerContext context, List<JsonNode> items, System.Collections.Specialized.NameValueCollection query, string itemsName = "items")
         {
-            int start = int.TryParse(query["continuationToken"] ?? query["continuation_token"], out int token) ? token : 0;
+            int start = int.TryParse(query["continuationToken"] ?? query["continuation_token"] ?? query["token"], out int token) ? token : 0;
             var page = new JsonArray(items.Skip(start).Take(PageSize).Select(i => i.DeepClone()).ToArray());
             string next = start + PageSize < items.Count ? (start + PageSize).ToString() : null;
-            Send(context, 200, new JsonObject { ["items"] = page, ["continuationToken"] = next });
+            Send(context, 200, new JsonObject { [itemsName] = page, ["continuationToken"] = next });
         }
 
         // "design/place/1", "api/v1/place/1" and "place/1" are the same resource.

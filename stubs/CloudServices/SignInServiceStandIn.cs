@@ -5,8 +5,8 @@
  * authorization endpoint (connect/authorize, which signs in the one account it was given and
  * redirects back with a code), the code exchange with its PKCE check (AuthenticateCode), the token
  * refresh (RefreshToken), and a HEAD answer for the internet check. Codes are single-use; tokens are
- * random and only the tokens it issued are accepted. The other cloud stand-ins ask it (HasIssued)
- * whether a request's security token is one it issued.
+ * random and only the tokens it issued are accepted, until the sign-ins are revoked (RevokeSignIns). The
+ * other cloud stand-ins ask it (HasIssued) whether a request's security token is one it issued.
  */
 using System.Collections.Concurrent;
 using System.Net;
@@ -37,6 +37,13 @@ namespace CloudServices
 
         /// <summary>Whether this service issued the given security token at a sign-in or refresh.</summary>
         public bool HasIssued(string securityToken) => securityToken != null && securityTokens.ContainsKey(securityToken);
+
+        /// <summary>Revokes the account's sign-ins: no token it issued so far, security or refresh, is accepted any more.</summary>
+        public void RevokeSignIns()
+        {
+            securityTokens.Clear();
+            refreshTokens.Clear();
+        }
 
         /// <summary>Redirect address the authorization endpoint sends its code to.</summary>
         public string RedirectUri => BaseUrl + "signed-in";

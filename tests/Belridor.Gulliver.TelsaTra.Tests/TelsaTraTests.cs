@@ -1,4 +1,5 @@
 using System.Net;
+using System.Text.Json.Nodes;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
@@ -334,20 +335,24 @@ public class TelsaTraTests : IClassFixture<ServiceFolder>, IDisposable
     }
 
     [Fact]
-    public async Task TheProductMappingCacheLoadsTheTranslatorsMappingsOnce()
+    public async Task TheProductMappingCacheLoadsTheTranslatorsMappingsOnceTheyArePublished()
     {
-        ServiceFolder.Cloud.Put("product-configuration/v1/translate/designer/configurable-products", System.Text.Json.Nodes.JsonNode.Parse(
-            "[{\"designer_product_family_id\": 3, \"salesforce_product_id\": \"01t000000000AAA\"}, {\"designer_product_family_id\": 8, \"salesforce_product_id\": \"01t000000000BBB\"}]"));
+        // Nothing is published yet: the lookup is refused, and the failed load is not kept.
         IProductMappingCache cache = TelsaTraContainer.GetProductMappingCache();
+        Assert.Equal(ServiceRequestFailureType.ResourceNotFound, await Refused(() => cache.GetSalesforceProductIdAsync(8)));
+
+        ServiceFolder.Cloud.Put("product-configuration/v1/translate/designer/configurable-products", JsonNode.Parse(
+            "[{\"designer_product_family_id\": 3, \"salesforce_product_id\": \"01t000000000AAA\"}, {\"designer_product_family_id\": 8, \"salesforce_product_id\": \"01t000000000BBB\"}]"));
         Assert.Equal("01t000000000BBB", await cache.GetSalesforceProductIdAsync(8));
         Assert.Null(await cache.GetSalesforceProductIdAsync(5));
     }
 
     [Fact]
-    public async Task ATransferSessionErrorIsReportedForItsSystem()
+    public async Task ATransferSessionTakesTheErrorAndArtifactReportsOfItsSystem()
     {
         IBulkTransferApiService transfers = TelsaTraContainer.GetBulkTranferApiService();
         Guid place = Guid.NewGuid(), system = Guid.NewGuid();
+        ServiceFolder.Cloud.Put($"deploy/place/{place}/session/session-1", new JsonObject { ["session_id"] = "session-1" });
         var error = new SystemSessionError<ISystemSessionError>
         {
             ErrorType = SystemSessionErrorTypeString.ProcessorRequiresFirmwareUpdate,
@@ -356,6 +361,14 @@ public class TelsaTraTests : IClassFixture<ServiceFolder>, IDisposable
         await transfers.ReportTransferErrors(error, place, "session-1", system, default);
         var kept = Assert.Single(ServiceFolder.Cloud.Children($"deploy/place/{place}/session/session-1/system/{system}/error"));
         Assert.Equal(("ProcessorRequiresFirmwareUpdate", "proc-1"), ((string)kept["error_type"], (string)kept["error_details"]["processors"][0]["thing_name"]));
+
+        // The artifact report is answered 204, the status the transfer step counts as success.
+        HttpResponseMessage reported = await transfers.UpdateSession(new UpdateTransferSystemSessionArtifactDto("v-3", 12, "transfer-1", "4", [new SystemConfigurationStateRevision("proc-1", "9")]),
+            place, "session-1", system, default);
+        Assert.Equal(HttpStatusCode.NoContent, reported.StatusCode);
+        var artifact = Assert.Single(ServiceFolder.Cloud.Children($"deploy/place/{place}/session/session-1/system/{system}/artifact"));
+        Assert.Equal(("v-3", "9"), ((string)artifact["system_programming_artifact_version_id"], (string)artifact["system_reference_configuration_state_revisions"][0]["configuration_state_revision"]));
+        Assert.Equal(ServiceRequestFailureType.ResourceNotFound, await Refused(() => transfers.ReportTransferErrors(error, place, "session-2", system, default)));
     }
 
     [Fact]
@@ -477,5 +490,120 @@ public class TelsaTraTests : IClassFixture<ServiceFolder>, IDisposable
         AnonymizeUserDto first = await preferences.GetUserReferenceAsync();
         Assert.False(string.IsNullOrEmpty(first.UserReference));
         Assert.Equal(first.UserReference, (await preferences.GetUserReferenceAsync()).UserReference);
+
+        // A token the service refuses is refreshed once through the sign-in and the call repeated; once the
+        // account's sign-ins are revoked, the refusal reaches the caller.
+        UserManager.Instance.SecurityToken = "expired";
+        Assert.Equal(first.UserReference, (await preferences.GetUserReferenceAsync()).UserReference);
+        ServiceFolder.SignInService.RevokeSignIns();
+        Assert.Equal(ServiceRequestFailureType.Unauthorized, await Refused(() => preferences.GetUserReferenceAsync()));
+    }
+
+    [Fact]
+    public async Task AProcessorIsCreatedAsALogicalDeviceOfItsSystemCluster()
+    {
+        SystemClusterDTO cluster = await TelsaTraContainer.GetSystemClusterAPIService().CreateNewSystemClusterAsync(Guid.NewGuid(), new SystemClusterDTO { Name = "East", ClientSystemClusterId = "5" }, default);
+        Guid clusterId = Guid.Parse(cluster.Href.Split('/').Last());
+        IProcessorSyncApiService processors = TelsaTraContainer.GetProcessorSyncApiService();
+        var request = new LogicalProcessorDto { LogicalDevice = new LogicalDeviceDto { Name = "Proc 1", Xid = "x-1", Area = new AreaHyperReferenceDTO { AreaId = "a1" } } };
+        LogicalProcessorDto created = await processors.CreateLogicalDevice(request, clusterId, default);
+        string id = created.LogicalDevice.LogicalDeviceId;
+        Assert.False(string.IsNullOrEmpty(id));
+        Assert.Equal(("Proc 1", "a1"), ((string)ServiceFolder.Cloud.Get($"system/{clusterId}/processor/{id}")["logical_device"]["Name"], created.LogicalDevice.Area.AreaId));
+        Assert.Equal(ServiceRequestFailureType.ResourceNotFound, await Refused(() => processors.CreateLogicalDevice(request, Guid.NewGuid(), default)));
+    }
+
+    [Fact]
+    public async Task TheWorkspaceReadsTheAreasOfADesignOptionPageByPageAndTheDevicesOfAnArea()
+    {
+        // The domain API's design option and devices, as the cloud holds them.
+        string option = Guid.NewGuid().ToString(), design = Guid.NewGuid().ToString();
+        foreach (string area in new[] { "Lobby", "Kitchen", "Hall" })
+        {
+            string self = $"domain/v1/place/p1/workspace/w1/design-option/{option}/logical-system/ls1/areas/{area}";
+            ServiceFolder.Cloud.Put(self, new JsonObject { ["self"] = self, ["name"] = area });
+        }
+        foreach (string device in new[] { "Keypad", "Dimmer", "Sensor" })
+        {
+            ServiceFolder.Cloud.Put($"domain/v1/project/p1/design/{design}/logical-system/ls1/area/Lobby/logical-device/{device}",
+                new JsonObject { ["name"] = device, ["product_reference"] = new JsonObject { ["model_number"] = $"{device}-1" } });
+        }
+        IWorkspaceApiService workspace = TelsaTraContainer.GetWorkspaceApiService();
+
+        var names = new List<string>();
+        string token = string.Empty;
+        do
+        {
+            PagedDTO<NdtAreaDto> page = await workspace.GetAreaTreeFromDesignOption("p1", "w1", option, "ls1", token, default);
+            names.AddRange(page.Items.Select(a => a.Name));
+            token = page.ContinuationToken;
+        }
+        while (!string.IsNullOrWhiteSpace(token));
+        Assert.Equal(["Hall", "Kitchen", "Lobby"], names.Order());
+
+        // The devices' address carries the product expansion; the second page's token is added to it.
+        PagedDTO<NdtLogicalDeviceDto> first = await workspace.GetLogicalDevicesFromArea("p1", design, "ls1", "Lobby", null, default);
+        PagedDTO<NdtLogicalDeviceDto> second = await workspace.GetLogicalDevicesFromArea("p1", design, "ls1", "Lobby", first.ContinuationToken, default);
+        Assert.Null(second.ContinuationToken);
+        Assert.Equal(["Dimmer/Dimmer-1", "Keypad/Keypad-1", "Sensor/Sensor-1"], first.Items.Concat(second.Items).Select(d => $"{d.Name}/{d.ProductReference.ModelNumber}").Order());
+        Assert.Equal(ServiceRequestFailureType.ResourceNotFound, await Refused(() => workspace.GetAreaTreeFromDesignOption("p1", "w1", Guid.NewGuid().ToString(), "ls1", null, default)));
+    }
+
+    [Fact]
+    public async Task ADeployedClusterListsTheProcessorsItWentTo()
+    {
+        string[] things = ["proc-21", "proc-22", "proc-23"];
+        await TelsaTraContainer.GetBrokerProvisioningAPIService().ProvisionBrokersAsync(new ProvisioningRequestDto
+        {
+            ClientAppIdentifier = "designer",
+            Devices = things.Select((t, i) => new ProvisioningDeviceDto { DeviceType = "Processor", ThingName = t, MacAddress = $"00:0F:E7:01:02:2{i}" }).ToList(),
+        }, default);
+        CreateTemplateArtifactVersionResponseDto config = await TelsaTraContainer.GetTemplatedArtifactVersionAPIService().CreateTemplatedSystemArtifactVersionAsync(Guid.NewGuid(), Guid.NewGuid(), Guid.NewGuid(),
+            new CreateTemplatedSystemProjectDatabaseArtifactVersionRequestDTO(), default);
+        string file = Path.Combine(folder.Folder, "cluster.db");
+        File.WriteAllBytes(file, [1, 2, 3]);
+        await CommonServicesContainer.GetFileUploadService().UploadFileAsync(config.FileUploadDetails.PreSignedURL, file, default);
+        string cluster = Guid.NewGuid().ToString();
+        await TelsaTraContainer.GetSystemDeployAPIService().PrepareDeploymentDatabaseAsync(cluster, new PrepareDeploymentDatabaseRequestDto { ArtifactHref = config.VersionHref }, default);
+
+        ISystemComponentApiService components = TelsaTraContainer.GetSystemComponentAPIService();
+        string deployed = Assert.Single((await components.GetDeployedClustersAsync(cluster, null, default)).Components).ClusterID;
+        var systems = new List<string>();
+        string token = null;
+        do
+        {
+            SystemComponentResponseDto page = await components.GetSystemsAsync(deployed, token, default);
+            systems.AddRange(page.Components.Select(c => c.ThingName));
+            token = page.ContinuationToken;
+        }
+        while (!string.IsNullOrEmpty(token));
+        Assert.Superset(things.ToHashSet(), systems.ToHashSet());
+        Assert.Equal(systems.Count, systems.Distinct().Count());
+        Assert.Equal(ServiceRequestFailureType.ResourceNotFound, await Refused(() => components.GetSystemsAsync(Guid.NewGuid().ToString(), null, default)));
+    }
+
+    [Fact]
+    public async Task APlaceHasOneAreaTreeListingItsAreas()
+    {
+        IAreaTreeAPIService trees = TelsaTraContainer.GetAreaTreeService();
+        Guid place = Guid.NewGuid();
+        Assert.Null(await trees.GetAreaTree(place, default));
+        AreaTreeDTO created = await trees.CreateNewAreaTree(place, default);
+        await TelsaTraContainer.GetAreaService().CreateAreaUnderParentArea(place, new AreaDTO { Name = "Lobby", Parent = created.Id.ToString() }, default);
+
+        AreaTreeDTO read = await trees.GetAreaTree(place, default);
+        Assert.Equal((created.Id, place), (read.Id, read.PlaceId));
+        Assert.Equal(("Lobby", created.Id.ToString()), (Assert.Single(read.Areas).Name, read.Areas[0].Parent));
+        Assert.Equal(ServiceRequestFailureType.ConflictingState, await Refused(() => trees.CreateNewAreaTree(place, default)));
+    }
+
+    [Fact]
+    public async Task TheFirstQuoteApiQuotesADesignOption()
+    {
+        ICloudQuotingApiService quoting = TelsaTraContainer.GetMuleSoftApiService();
+        CreateQuoteResponse quote = await quoting.CreateQuote(Option("HQP7-RF-2", "HQP7-RF-2"), default);
+        Assert.Empty(quote.Messages);
+        Assert.Equal(1798m, (decimal)ServiceFolder.Cloud.Get($"quote/{quote.QuoteId}")["Total"]);
+        Assert.Equal(ServiceRequestFailureType.BadRequest, await Refused(() => quoting.CreateQuote(null, default)));
     }
 }
