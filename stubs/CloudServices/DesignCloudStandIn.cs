@@ -27,7 +27,8 @@
  * - a place has at most one area tree (a second is 409), read as a list with the areas of the place;
  * - the domain API's areas of a design option and logical devices of an area are read page by page
  *   from what the cloud holds (Put); a collection it holds nothing under is 404;
- * - support files: an upload address and tracker code for a caller with the right x-api-key;
+ * - support files: an upload address and tracker code for a caller with the right x-api-key (any other is
+ *   403), until the test revokes that key (RevokeSupportFileApiKey);
  * - the CPQ service router: quotes read by id, products added as quote lines, the quote validated and
  *   calculated against the price list it is given, quotes saved under a new id;
  * - system clusters created under a design option, listed per option or per place, moved between places;
@@ -62,7 +63,7 @@ namespace CloudServices
         private readonly SignInServiceStandIn signInService;
         private readonly FileStorageStandIn storage;
         private readonly IReadOnlyDictionary<string, decimal> priceList;
-        private readonly string supportFileApiKey;
+        private string supportFileApiKey;
         private readonly ConcurrentDictionary<string, JsonNode> resources = new();
         private readonly ConcurrentDictionary<string, string> shareCodes = new();
         private readonly ConcurrentDictionary<string, string> deployments = new();
@@ -82,6 +83,9 @@ namespace CloudServices
 
         /// <summary>The resource kept at the path, or null.</summary>
         public JsonNode Get(string path) => resources.GetValueOrDefault(Key(path));
+
+        /// <summary>Revokes the support-file API key: the key it was given is refused from now on.</summary>
+        public void RevokeSupportFileApiKey() => supportFileApiKey = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
 
         protected override void Answer(HttpListenerContext context)
         {

@@ -233,6 +233,9 @@ public class TelsaTraTests : IClassFixture<ServiceFolder>, IDisposable
         File.WriteAllBytes(file, [1, 2, 3, 4]);
         await CommonServicesContainer.GetFileUploadService().UploadFileAsync(upload.UploadUrl, file, default);
         Assert.Equal([1, 2, 3, 4], ServiceFolder.Storage.File($"support-files/{upload.TrackerCode}.zip"));
+
+        ServiceFolder.Cloud.RevokeSupportFileApiKey();
+        Assert.Equal(ServiceRequestFailureType.Forbidden, await Refused(() => support.GetLegacySupportFileUploadMetaData()));
     }
 
     [Fact]
