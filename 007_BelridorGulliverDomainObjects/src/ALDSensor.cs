@@ -26,6 +26,7 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
+using Belridor.Gulliver.CoreInfrastructure;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -419,7 +420,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public override object SetPropertyInternal(string propertyName, object propertyValue)
         {
-            BusinessRuleFramework.BusinessRuleManager.GetInstance().PreValidate(GetType(), this, propertyName, propertyValue);
+            Belridor.Gulliver.Infrastructure.BusinessRuleFramework.BusinessRuleManager.GetInstance().PreValidate(GetType(), this, propertyName, propertyValue);
             object oldValue;
 
             switch (propertyName)
@@ -556,7 +557,7 @@ namespace Belridor.Gulliver.DomainObjects
             // A control-station parent is stored as a lazy reference resolved through
             // ControlStationDevice.Fetch when it is first needed. Any other parent type throws,
             // with both the parent type and this sensor's type in the error.
-            if (parentObjectType == ObjectType.ObjectTypeControlStationDevice)
+            if (parentObjectType == ObjectType.ObjectType_ControlStationDevice)
             {
                 SetParent(new ReferenceLazyLoad<UInt32, Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType, DomainObjectBase>(
                     parentID, ControlStationDevice.Fetch));

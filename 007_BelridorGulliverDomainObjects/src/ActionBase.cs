@@ -113,9 +113,9 @@ namespace Belridor.Gulliver.DomainObjects
 				if (actionBaseTypes == null)
 				{
 					actionBaseTypes = new List<ObjectType>();
-					actionBaseTypes.Add(ObjectType.CONDITIONAL_ACTION);
-					actionBaseTypes.Add(ObjectType.EXECUTION_ACTION);
-					actionBaseTypes.Add(ObjectType.DELAY_ACTION);
+					actionBaseTypes.Add(ObjectType.ConditionalAction);
+					actionBaseTypes.Add(ObjectType.ExecutionAction);
+					actionBaseTypes.Add(ObjectType.DelayAction);
 				}
 
 				return actionBaseTypes.AsReadOnly();
@@ -130,11 +130,11 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The id is searched across all three types because the caller does not know the
             // subclass.
-            ObjectType[] types = { ObjectType.CONDITIONAL_ACTION, ObjectType.EXECUTION_ACTION, ObjectType.DELAY_ACTION };
+            ObjectType[] types = { ObjectType.ConditionalAction, ObjectType.ExecutionAction, ObjectType.DelayAction };
 
 
             // Ids already marked as deleted return null, even if they are still cached or stored.
-            if (DeleteManager.IsContained<ObjectType>( types, id))
+            if (DeleteManager.IsContained(types, id))
             {
                 return null;
             }
@@ -175,13 +175,13 @@ namespace Belridor.Gulliver.DomainObjects
             // instead of returning a half-built object.
             switch ((ObjectType)reader.GetByte("ObjectType"))
             {
-                case ObjectType.CONDITIONAL_ACTION:
+                case ObjectType.ConditionalAction:
                     actionBase = new ConditionalAction();
                     break;
-                case ObjectType.EXECUTION_ACTION:
+                case ObjectType.ExecutionAction:
                     actionBase = new ExecutionAction();
                     break;
-                case ObjectType.DELAY_ACTION:
+                case ObjectType.DelayAction:
                     actionBase = new DelayAction();
                     break;
                 default:

@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.DomainObjects
                 CacheGetAllChildrenResult cacheGetAllChildrenResult = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ActionBase.AvailableActionTypes);
                 // Any load status other than NONE means the cache already holds this trigger's
                 // actions, so the list is built from memory with no database call.
-                if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NONE)
+                if (cacheGetAllChildrenResult.ChildrenCacheStatus != ObjectTypeLoadStatus.None)
                 {
                     CreateListFromMemory(cacheGetAllChildrenResult, ActionBase.AvailableActionTypes.ToArray(), true);
                 }

@@ -43,6 +43,8 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public class AdvancedToggleProgrammingModel : ProgrammingModel
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         //Idea here is to specify that the system at the time of enabling Double Tap or Hold, create a programming model with OnPreset, OffPreset, DoubleTapPreset, and HoldPreset
         //The Press On Preset Assignments must be inserted into the press off and double tap presets, if those are enabled
 

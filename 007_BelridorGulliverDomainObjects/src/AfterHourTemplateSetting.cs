@@ -266,7 +266,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public override object SetPropertyInternal(string propertyName, object propertyValue)
         {
-            BusinessRuleFramework.BusinessRuleManager.GetInstance().PreValidate(GetType(), this, propertyName,
+            Belridor.Gulliver.Infrastructure.BusinessRuleFramework.BusinessRuleManager.GetInstance().PreValidate(GetType(), this, propertyName,
                 propertyValue);
             object oldValue;
             switch (propertyName)

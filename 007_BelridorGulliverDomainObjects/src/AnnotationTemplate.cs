@@ -364,7 +364,7 @@ namespace Belridor.Gulliver.DomainObjects
 		public override void CompileProcessorsToTransferTo()
 		{
 			// Registers only this template's Id with the compiler's processor map.
-			Compiler.ObjectToProcessorMap.Add(Id);
+			Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(Id);
 		}
 		#endregion
 

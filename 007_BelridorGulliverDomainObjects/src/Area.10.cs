@@ -435,7 +435,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case AssignmentCommandGroup.RecallScene:
                     // For scene recall, each child scene of SceneController becomes one entry, in
                     // the order GetChildScenes returns them.
-                    List<Scene> areaScenes = this.SceneController.GetChildScenes();
+                    List<Scene> areaScenes = this.SceneController.GetChildScenes().ToList();
 
                     foreach (Scene scene in areaScenes)
                     {

@@ -245,7 +245,7 @@ namespace Belridor.Gulliver.DomainObjects
 				case ObjectType.SwitchLegGroup:
 					return ChildSwitchLegGroups.AddNew();
 
-                case ObjectType.HVACZoneAreaAssociation:
+                case ObjectType.HvacZoneAreaAssociation:
                     return ChildHvacZoneAreaAssociations.AddNew();
 
 				case ObjectType.Preset:

@@ -232,7 +232,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Sensors and enclosures are built from the template's model information. Control
             // stations get the whole template instead.
-            var modelInfo = template.GetProperty<ModelInfo.ModelInfo>(Parameter.ModelInfo);
+            var modelInfo = template.GetProperty<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo>(Parameter.ModelInfo);
 
             switch (childObjectType)
             {
@@ -311,7 +311,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Only enclosures are supported by the named overload. Every other type falls through
             // to the exception.
-            var modelInfo = template.GetProperty<ModelInfo.ModelInfo>(Parameter.ModelInfo);
+            var modelInfo = template.GetProperty<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo>(Parameter.ModelInfo);
             if (childObjectType == ObjectType.Enclosure)
 
             {
@@ -1006,7 +1006,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>
         /// Returns the newly created shade group object.
         /// </returns>
-        internal ShadeGroup AddNewShadeGroupInternal(ShadeType shadeType, FabricType fabric, uint? shadeGroupNumber)
+        internal ShadeGroup AddNewShadeGroupInternal(ShadeType shadeType, FabricType fabric, uint? shadeGroupNumber = null)
         {
             // A given number goes to the numbered overload. A null number goes to the overload
             // that may return an existing group with the same type and fabric.

@@ -270,7 +270,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
         {
             // The monitor key combines this area's Id and object type with the square-feet monitor
             // command cast to ushort and the area monitor provider.
-            var monitorIdentifier = new LeafMonitorIdentifier(this.Id, this.ObjectType, (ushort)MonitorCommands.SquareFeetMonitor, true, PropertyValueProviderType.AreaMonitorProvider);
+            var monitorIdentifier = new LeafMonitorIdentifier(this.Id, this.ObjectType, (ushort)RuntimePropertyNumberEnum.SquareFeet, true, PropertyValueProviderType.AreaMonitorProvider);
             // The command carries the current SquareFeet value, so the runtime twin receives the
             // value at the time of the call.
             var command = new DeviceCommandBase(DeviceCommandType.SetPropertyValue, monitorIdentifier, SquareFeet);
@@ -360,7 +360,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
                     {
                         // Coverage shapes of devices that depend on height are redrawn, because
                         // the new sheet's height can differ.
-                        this.UpdateGraphicalData(controlStationToAdd.GetAssignedGraphicalObject());
+                        UpdateGraphicalData(controlStationToAdd.GetAssignedGraphicalObject());
                     }
 
                     UpdateAssignedLinks(controlStationToAdd);
@@ -395,7 +395,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
                     // Update graphical data for the sensors when height of sheet or sensor link when height is changed
                     if (sensorToAdd?.ModelInfo != null && sensorToAdd.ModelInfo.HasCoverageInfoAndDependentOnHeight)
                     {
-                        this.UpdateGraphicalData(sensorToAdd.GetAssignedGraphicalObject());
+                        UpdateGraphicalData(sensorToAdd.GetAssignedGraphicalObject());
                     }
 
                     // Baseball sensor devices are excluded, so only the other two sensor types
@@ -435,7 +435,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
                     // Update graphical data for the enclosures when height of sheet or device link when height is changed
                     if (enclosure.ObservableEnclosureDevices.Any(device => device.ModelInfo.HasCoverageInfoAndDependentOnHeight))
                     {
-                        this.UpdateGraphicalData(enclosure.GetAssignedGraphicalObject());
+                        UpdateGraphicalData(enclosure.GetAssignedGraphicalObject());
                     }
 
                     // The sheet read before the add is compared with the enclosure's current
@@ -783,20 +783,20 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
             this.DeleteAllIntegrationPortAreaAssociations();
         }
 
-        this.UpdateHVACZoneAreaAssociation(childAreaToAdd, sourceAreaOfArea);
+        UpdateHVACZoneAreaAssociation(childAreaToAdd, sourceAreaOfArea);
 
         // Partition-wall associations are dropped only when the area changes parent; reordering
         // within the same parent keeps them.
         if (!ReferenceEquals(sourceAreaOfArea, this))
         {
-            this.DeleteAllPartitionWallAssociations(childAreaToAdd);
+            DeleteAllPartitionWallAssociations(childAreaToAdd);
         }
 
         // Passes the sheet read before the add and this area's parent floor so sheet-dependent
         // data can be updated.
         this.UpdateAreaOnMove(childAreaToAdd, oldSheetOfArea, this.DefaultParentFloor);
         this.SetTemplatePropertiesOfChildAreaBasedOnParent(childAreaToAdd);
-        this.RaisePropertyChangedForRFIOnAreaPropertyChanged(childAreaToAdd);
+        RaisePropertyChangedForRFIOnAreaPropertyChanged(childAreaToAdd);
 
         // When the moved area is a sheet, its graphical sheet is told that its parent floor's name
         // changed.

@@ -88,7 +88,7 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
         // turned off.
         if (IsTemplateArea)
         {
-            csd.ObservableSensors.FirstOrDefault(sensor => sensor.SensorTypes.HasFlag(SensorTypes.AIR_TEMPERATURE_SENSOR)).SensorEventHandler.SetIntegrationId(enable: false);
+            csd.ObservableSensors.FirstOrDefault(sensor => sensor.SensorTypes.HasFlag(SensorTypes.AIR_TEMPERATURE_SENSOR)).SensorEventHandler.SetIntegrationId(false);
         }
     }
 

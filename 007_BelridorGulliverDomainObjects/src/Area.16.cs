@@ -429,7 +429,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         private bool IsShadeGroupNumberDuplicated(ShadeGroup child)
         {
-            List<ShadeGroup> childShadeGroups = GetShadeGroups();
+            List<ShadeGroup> childShadeGroups = GetShadeGroups().ToList();
 
             foreach (ShadeGroup shadegroup in childShadeGroups)
             {

@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.DomainObjects
         public HVACZone AddNewHVACZone()
         {
             // No name is passed, so the command supplies the default name for the HVAC zone.
-            var command = new Commands.AddNewChildCommand(this, ObjectType.HVAC_ZONE);
+            var command = new Commands.AddNewChildCommand(this, ObjectType.HVACZone);
             var area = command.Execute() as Area;
             // Takes the last element of ChildZones, which is correct as long as the command
             // appends. With three zones before the call, Count becomes 4 and the zone at index 3
@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Same append-and-take-last path as the unnamed overload, with the caller's name
             // handed to the command.
-            var command = new Commands.AddNewChildCommand(this, ObjectType.HVAC_ZONE, name);
+            var command = new Commands.AddNewChildCommand(this, ObjectType.HVACZone, name);
             var area = command.Execute() as Area;
             return area.ChildZones[area.ChildZones.Count - 1] as HVACZone;
         }
@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.DomainObjects
         public Door AddNewDoor()
         {
             // Appends a door with the command's default name.
-            var command = new Commands.AddNewChildCommand(this, ObjectType.DOOR);
+            var command = new Commands.AddNewChildCommand(this, ObjectType.Door);
             command.Execute();
             // As with shade zones, the door is taken from command.Child, so its position among the
             // area's children does not matter.
@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.DomainObjects
         public PhantomHVACZone AddNewPhantomHVACZone()
         {
             // Phantom HVAC zones also use the generic add command with a default name.
-            var command = new Commands.AddNewChildCommand(this, ObjectType.PHANTOM_HVAC_ZONE);
+            var command = new Commands.AddNewChildCommand(this, ObjectType.PhantomHVACZone);
             command.Execute();
             // Read from command.Child after Execute. Unlike the HVAC zone overloads above, this
             // does not depend on the last position in ChildZones.
@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Named variant of the phantom HVAC add. The result is again taken from command.Child
             // once Execute has run.
-            var command = new Commands.AddNewChildCommand(this, ObjectType.PHANTOM_HVAC_ZONE, name);
+            var command = new Commands.AddNewChildCommand(this, ObjectType.PhantomHVACZone, name);
             command.Execute();
             return command.Child as PhantomHVACZone;
         }
@@ -109,7 +109,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The default name is generated from the child-area collection with the AREA object
             // type, not from the processor-system collection.
-            string name = ChildAreas.GetNextObjectName(ObjectType.AREA);
+            string name = ChildAreas.GetNextObjectName(ObjectType.Area);
 
             // Checks whether an existing processor system already has exactly that name.
             // List.Contains on strings uses default, case-sensitive equality.
@@ -118,12 +118,12 @@ namespace Belridor.Gulliver.DomainObjects
                 // On a clash, a name is generated again, this time from the processor-system
                 // collection but still with the AREA object type. That second name is used without
                 // any further check.
-                name = ChildProcessorSystems.GetNextObjectName(ObjectType.AREA);
+                name = ChildProcessorSystems.GetNextObjectName(ObjectType.Area);
             }
 
             // The chosen name is always passed explicitly, so in this overload the command never
             // picks a name itself.
-            var area = new Commands.AddNewChildCommand(this, ObjectType.PROCESSOR_SYSTEM, name).Execute() as Area;
+            var area = new Commands.AddNewChildCommand(this, ObjectType.ProcessorSystem, name).Execute() as Area;
             // Returns the last processor system, relying on the command appending it. With two
             // existing systems, Count is 3 after the add and index 2 is returned.
             return area.ChildProcessorSystems[area.ChildProcessorSystems.Count - 1];
@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Named append. Unlike the parameterless overload, the caller's name is used as given,
             // with no clash check in this method.
-            var area = new Commands.AddNewChildCommand(this, ObjectType.PROCESSOR_SYSTEM, name).Execute() as Area;
+            var area = new Commands.AddNewChildCommand(this, ObjectType.ProcessorSystem, name).Execute() as Area;
             return area.ChildProcessorSystems[area.ChildProcessorSystems.Count - 1];
         }
 
@@ -149,7 +149,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Inserts at index with the command's default name. The system is read back from that
             // same index, so index must be a valid position in ChildProcessorSystems.
-            var area = new Commands.AddNewChildCommand(this, ObjectType.PROCESSOR_SYSTEM, index).Execute() as Area;
+            var area = new Commands.AddNewChildCommand(this, ObjectType.ProcessorSystem, index).Execute() as Area;
             return area.ChildProcessorSystems[index];
         }
 
@@ -179,7 +179,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Both name and index go to the generic command, and the new system is read back at
             // index.
-            var area = new Commands.AddNewChildCommand(this, ObjectType.PROCESSOR_SYSTEM, name, index).Execute() as Area;
+            var area = new Commands.AddNewChildCommand(this, ObjectType.ProcessorSystem, name, index).Execute() as Area;
             return area.ChildProcessorSystems[index];
         }
 
@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Appends a station with a default name and returns the last entry in
             // ChildControlStations.
-            var area = new Commands.AddNewChildCommand(this, ObjectType.CONTROL_STATION).Execute() as Area;
+            var area = new Commands.AddNewChildCommand(this, ObjectType.ControlStation).Execute() as Area;
             return area.ChildControlStations[area.ChildControlStations.Count - 1];
         }
 
@@ -214,7 +214,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Same as the unnamed overload, except that the caller's name is passed to the
             // command.
-            var area = new Commands.AddNewChildCommand(this, ObjectType.CONTROL_STATION, name).Execute() as Area;
+            var area = new Commands.AddNewChildCommand(this, ObjectType.ControlStation, name).Execute() as Area;
             return area.ChildControlStations[area.ChildControlStations.Count - 1];
         }
         /// <summary>
@@ -224,7 +224,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The argument itself is not added. A fresh station with a default name is created
             // first, so that there is a target to copy into.
-            var area = new Commands.AddNewChildCommand(this, ObjectType.CONTROL_STATION).Execute() as Area;
+            var area = new Commands.AddNewChildCommand(this, ObjectType.ControlStation).Execute() as Area;
 
             ControlStation newControlStation = area.ChildControlStations[area.ChildControlStations.Count - 1];
             // Copies from the argument onto the new station, which must already exist in the area.
@@ -241,7 +241,7 @@ namespace Belridor.Gulliver.DomainObjects
             // A free name is worked out from the source's name before adding, so the pasted
             // station enters the list already named. The add then goes through the named
             // AddNewControlStation overload.
-            ControlStation newControlStation = AddNewControlStation(GetNextAvailableNameInList(ObjectType.CONTROL_STATION, controlStation.Name));
+            ControlStation newControlStation = AddNewControlStation(GetNextAvailableNameInList(ObjectType.ControlStation, controlStation.Name));
             // Properties are copied only after the station exists, in the same order as
             // AddNewControlStation(ControlStation).
             controlStation.CopySingleChildProperty(newControlStation);
@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Inserts at index with a default name, and the station is read back from that same
             // index.
-            var area = new Commands.AddNewChildCommand(this, ObjectType.CONTROL_STATION, index).Execute() as Area;
+            var area = new Commands.AddNewChildCommand(this, ObjectType.ControlStation, index).Execute() as Area;
             return area.ChildControlStations[index];
         }
 
@@ -270,7 +270,7 @@ namespace Belridor.Gulliver.DomainObjects
         public ControlStation AddNewControlStation(int index, string name)
         {
             // The name and the index both go to the command, and the result is read at index.
-            var area = new Commands.AddNewChildCommand(this, ObjectType.CONTROL_STATION, name, index).Execute() as Area;
+            var area = new Commands.AddNewChildCommand(this, ObjectType.ControlStation, name, index).Execute() as Area;
             return area.ChildControlStations[index];
         }
 
@@ -283,7 +283,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Uses the area-specific add command with a model number. The trailing false is the
             // same flag that AddNewDMXControlStation passes as true.
-            Commands.AddNewAreaChildCommand non_generic_command = new Commands.AddNewAreaChildCommand(this, ObjectType.CONTROL_STATION, index, modelInfo, false);
+            Commands.AddNewAreaChildCommand non_generic_command = new Commands.AddNewAreaChildCommand(this, ObjectType.ControlStation, index, modelInfo, false);
             Area area = non_generic_command.Execute() as Area;
             // Reads the new station at the insertion index, so index must be a valid position in
             // ChildControlStations.
@@ -298,7 +298,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Same command with the flag set to true and no index, so the station is appended and
             // then taken from the end.
-            Commands.AddNewAreaChildCommand non_generic_command = new Commands.AddNewAreaChildCommand(this, ObjectType.CONTROL_STATION, modelInfo, true);
+            Commands.AddNewAreaChildCommand non_generic_command = new Commands.AddNewAreaChildCommand(this, ObjectType.ControlStation, modelInfo, true);
             Area area = non_generic_command.Execute() as Area;
             return area.ChildControlStations[area.ChildControlStations.Count - 1];
         }
@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Template-based insert. The command receives the index and the device template, and
             // the station is read back at index.
-            Commands.AddNewAreaChildCommand nonGenericCommand = new Commands.AddNewAreaChildCommand(this, ObjectType.CONTROL_STATION, index,template);
+            Commands.AddNewAreaChildCommand nonGenericCommand = new Commands.AddNewAreaChildCommand(this, ObjectType.ControlStation, index,template);
             Area area = nonGenericCommand.Execute() as Area;
             return area.ChildControlStations[index];
         }
@@ -315,7 +315,7 @@ namespace Belridor.Gulliver.DomainObjects
         public ControlStation AddNewControlStationFromTemplate(DeviceTemplateReadOnly template)
         {
             // Template-based append with the command's default name.
-            Commands.AddNewAreaChildCommand nonGenericCommand = new Commands.AddNewAreaChildCommand(this, ObjectType.CONTROL_STATION, template);
+            Commands.AddNewAreaChildCommand nonGenericCommand = new Commands.AddNewAreaChildCommand(this, ObjectType.ControlStation, template);
             var area = nonGenericCommand.Execute() as Area;
             // Last() returns the final station. It throws InvalidOperationException if
             // ChildControlStations is empty, which can only happen if the command added nothing.
@@ -325,7 +325,7 @@ namespace Belridor.Gulliver.DomainObjects
         public ControlStation AddNewControlStationFromTemplate(string name, DeviceTemplateReadOnly targetDeviceTemplate)
         {
             // Named template append. The new station is again taken with Last().
-            Commands.AddNewAreaChildCommand nonGenericCommand = new Commands.AddNewAreaChildCommand(this, ObjectType.CONTROL_STATION, name, targetDeviceTemplate);
+            Commands.AddNewAreaChildCommand nonGenericCommand = new Commands.AddNewAreaChildCommand(this, ObjectType.ControlStation, name, targetDeviceTemplate);
             var area = nonGenericCommand.Execute() as Area;
             return area.ChildControlStations.Last();
         }
@@ -334,7 +334,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Passes a graphical object to the command alongside the template. The new station is
             // still taken from the end of the list.
-            Commands.AddNewAreaChildCommand nonGenericCommand = new Commands.AddNewAreaChildCommand(this, ObjectType.CONTROL_STATION, template, graphicalObject);
+            Commands.AddNewAreaChildCommand nonGenericCommand = new Commands.AddNewAreaChildCommand(this, ObjectType.ControlStation, template, graphicalObject);
             var area = nonGenericCommand.Execute() as Area;
             return area.ChildControlStations.Last();
         }
@@ -353,7 +353,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Appends an enclosure built from a device template, then takes the last entry of
             // ChildEnclosures.
-            Area area = new Commands.AddNewAreaChildCommand(this, ObjectType.ENCLOSURE, template).Execute() as Area;
+            Area area = new Commands.AddNewAreaChildCommand(this, ObjectType.Enclosure, template).Execute() as Area;
             return area.ChildEnclosures[area.ChildEnclosures.Count - 1];
         }
 
@@ -375,13 +375,13 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Template plus graphical object for an enclosure, appended and read from the end of
             // the list.
-            Area area = new Commands.AddNewAreaChildCommand(this, ObjectType.ENCLOSURE, template, graphicalObject).Execute() as Area;
+            Area area = new Commands.AddNewAreaChildCommand(this, ObjectType.Enclosure, template, graphicalObject).Execute() as Area;
             return area.ChildEnclosures[area.ChildEnclosures.Count - 1];
         }
         public Enclosure AddNewEnclosure(string name, DeviceTemplateReadOnly template)
         {
             // Named template enclosure. Only the name differs from AddNewEnclosure(template).
-            Area area = new Commands.AddNewAreaChildCommand(this, ObjectType.ENCLOSURE, name, template).Execute() as Area;
+            Area area = new Commands.AddNewAreaChildCommand(this, ObjectType.Enclosure, name, template).Execute() as Area;
             return area.ChildEnclosures[area.ChildEnclosures.Count - 1];
         }
 
@@ -582,7 +582,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Appends by model number without the template flag, then takes the last entry of
             // ChildEnclosures.
-            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.ENCLOSURE, modelInfo).Execute() as Area;
+            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.Enclosure, modelInfo).Execute() as Area;
             return area.ChildEnclosures[area.ChildEnclosures.Count - 1];
         }
 
@@ -596,7 +596,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The flag is passed unchanged to the command. The new enclosure is still taken from
             // the end of the list.
-            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.ENCLOSURE, modelInfo, dontAssignTemplate).Execute() as Area;
+            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.Enclosure, modelInfo, dontAssignTemplate).Execute() as Area;
             return area.ChildEnclosures[area.ChildEnclosures.Count - 1];
         }
 
@@ -609,7 +609,7 @@ namespace Belridor.Gulliver.DomainObjects
         public Enclosure AddNewEnclosure(string name, InfoObjects.ModelInfo.ModelInfo modelInfo)
         {
             // Named append by model number.
-            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.ENCLOSURE, name, modelInfo).Execute() as Area;
+            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.Enclosure, name, modelInfo).Execute() as Area;
             return area.ChildEnclosures[area.ChildEnclosures.Count - 1];
         }
 
@@ -623,7 +623,7 @@ namespace Belridor.Gulliver.DomainObjects
         public Enclosure AddNewEnclosure(string name, InfoObjects.ModelInfo.ModelInfo modelInfo, bool dontAssignTemplate)
         {
             // Named append with the template flag passed through.
-            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.ENCLOSURE, name, modelInfo, dontAssignTemplate).Execute() as Area;
+            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.Enclosure, name, modelInfo, dontAssignTemplate).Execute() as Area;
             return area.ChildEnclosures[area.ChildEnclosures.Count - 1];
         }
 
@@ -637,7 +637,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Because of the default false, a call to AddNewEnclosure(index, modelInfo) resolves
             // here and does assign a template. The result is read back at index.
-            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.ENCLOSURE, index, modelInfo, dontAssignTemplate).Execute() as Area;
+            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.Enclosure, index, modelInfo, dontAssignTemplate).Execute() as Area;
             return area.ChildEnclosures[index];
         }
 
@@ -652,7 +652,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The command receives the name before the index, which is the reverse of this
             // method's own parameter order.
-            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.ENCLOSURE, name, index, modelInfo).Execute() as Area;
+            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.Enclosure, name, index, modelInfo).Execute() as Area;
             return area.ChildEnclosures[index];
         }
 
@@ -665,7 +665,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The name is derived from the source first. The source's IsAutoAddedWithLoad value is
             // passed as dontAssignTemplate, so an auto-added source produces a new enclosure
             // without template assignment.
-            Enclosure newEnclosure = AddNewEnclosure(GetNextAvailableNameInList(ObjectType.ENCLOSURE, enclosure.Name), enclosure.ModelInfo, enclosure.IsAutoAddedWithLoad);
+            Enclosure newEnclosure = AddNewEnclosure(GetNextAvailableNameInList(ObjectType.Enclosure, enclosure.Name), enclosure.ModelInfo, enclosure.IsAutoAddedWithLoad);
             // Copying happens only after the new enclosure exists, and the new one is returned.
             enclosure.CopySingleChildProperty(newEnclosure);
             return newEnclosure;
@@ -680,7 +680,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Uses the same command arguments as AddNewEnclosure(modelInfo, true), with the flag
             // always set.
-            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.ENCLOSURE, modelInfo, true).Execute() as Area;
+            var area = new Commands.AddNewAreaChildCommand(this, ObjectType.Enclosure, modelInfo, true).Execute() as Area;
             return area.ChildEnclosures[area.ChildEnclosures.Count - 1];
         }
 
@@ -801,7 +801,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Uses the generic add command, so no load type is given, unlike the load-type
             // overloads above.
-            var area = new Commands.AddNewChildCommand(this, ObjectType.SWITCHLEG).Execute() as Area;
+            var area = new Commands.AddNewChildCommand(this, ObjectType.SwitchLeg).Execute() as Area;
             return area.ChildSwitchLegs[area.ChildSwitchLegs.Count - 1];
         }
 
@@ -823,7 +823,7 @@ namespace Belridor.Gulliver.DomainObjects
         public SwitchLeg AddNewSwitchLeg(string name)
         {
             // Named variant of the generic add. The switch leg is read from the end of the list.
-            var area = new Commands.AddNewChildCommand(this, ObjectType.SWITCHLEG, name).Execute() as Area;
+            var area = new Commands.AddNewChildCommand(this, ObjectType.SwitchLeg, name).Execute() as Area;
             return area.ChildSwitchLegs[area.ChildSwitchLegs.Count - 1];
         }
     }

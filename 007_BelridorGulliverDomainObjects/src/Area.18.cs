@@ -673,7 +673,7 @@ namespace Belridor.Gulliver.DomainObjects
       return currentArea.ChildShadeGroups[index];
     }
 
-    public ShadeGroup AddNewShadeGroup(uint? shadeGroupNumber)
+    public ShadeGroup AddNewShadeGroup(uint? shadeGroupNumber = null)
     {
       // With no shade type or name the command is given only the number; the new group is still
       // read from the end.

@@ -634,7 +634,7 @@ namespace Belridor.Gulliver.DomainObjects
 							}
 							else
 							{
-								belridorCompleteModel = Belridor.Gulliver.Infrastructure.DomainObjectFramework.FaceplateCalculator.GetButtonKitModelNumber(
+								belridorCompleteModel = FaceplateCalculator.GetButtonKitModelNumber(
 									controlStationDevice.FaceplateSystemInfo,
 									controlStationDevice.ModelInfo.ControlStationDeviceInfo.ButtonKitInfo,
 									controlStationDevice.IsEngraved, controlStationDevice.DeviceColor);

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="graphicalSheet">The reference of the graphical sheet.</param>
         /// <param name="leafArea">The reference of the area.</param>
         /// <param name="remove">The flag to determine if shades has been added or removed.</param>
-        private void UpdateShadesCount(GraphicalSheet graphicalSheet, Area leafArea, bool remove)
+        private void UpdateShadesCount(GraphicalSheet graphicalSheet, Area leafArea, bool remove = false)
         {
             // Only ShadeSwitchLeg entries are counted; other switch legs in the leaf area are
             // skipped. Each shade leg moves a count by exactly one, keyed by the floor sheet's Id.
@@ -277,10 +277,9 @@ namespace Belridor.Gulliver.DomainObjects
             LinkNode thermostatLinkNode = palladiomThermostatDevice.ChildLinkNodes.FirstOrDefault(linkNode => linkNode.LinkNodeInfo.IsLinkOwner && linkNode.LinkType == LinkType.LumiverLowVoltageLink);
 
             // The thermostat's owning low voltage link node leads to its link. The HVAC device's
-            // first link node is added there and the link rearranged, with
-            // isAssigningToSensorLinkNode set to false.
+            // first link node is added there and the link rearranged.
             LinkNode hvacDeviceLinkNode = hvacDevice.ChildLinkNodes[0];
-            thermostatLinkNode.LinkAssignedTo.AssignLinkNodeAndReArrange(hvacDeviceLinkNode, isAssigningToSensorLinkNode: false);
+            thermostatLinkNode.LinkAssignedTo.AssignLinkNodeAndReArrange(hvacDeviceLinkNode);
 
             // Assign hvacDevice's zone to thermostat's Zone controlUI
             var assignHvacDeviceZone = hvacDevice.GetAssignedZones().First();
@@ -353,7 +352,7 @@ namespace Belridor.Gulliver.DomainObjects
             LinkNode thermostatLinkNode = palladiomThermostatDevice.ChildLinkNodes.FirstOrDefault(linkNode => linkNode.LinkNodeInfo.IsLinkOwner && linkNode.LinkType == LinkType.LumiverLowVoltageLink);
             // Same link step as in AddAndAssignHVACDeviceAndZoneOnDeviceInternal: the HVAC
             // device's first link node joins the thermostat's owning low voltage link.
-            thermostatLinkNode.LinkAssignedTo.AssignLinkNodeAndReArrange(hvacDevice.ChildLinkNodes.First(), isAssigningToSensorLinkNode: false);
+            thermostatLinkNode.LinkAssignedTo.AssignLinkNodeAndReArrange(hvacDevice.ChildLinkNodes.First());
         }
 
         /// <summary>
@@ -705,7 +704,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 areaItems = new List<AreaItemType> { AreaItemType.Vacancy, AreaItemType.OccVacAdvancedSettings, AreaItemType.Daylight };
             }
-            else if ((sensorType & SensorTypes.Daylight) != 0 && (sensorType & SensorTypes.Photosensor) != 0)
+            else if ((sensorType & SensorTypes.Daylight) != 0 && (sensorType & SensorTypes.PhotoSensor) != 0)
             {
                 // Reached by any type with both the Daylight and Photosensor bits set that matched
                 // none of the exact tests above it.

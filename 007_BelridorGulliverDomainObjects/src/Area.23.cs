@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (GulliverConfiguration.Instance.ProductType.IsAreaFunctionsSupported())
             {
                 if (controlStationDevice.ModelInfo.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.KeypadControlStationDevice ||
-                    (controlStationDevice.ModelInfo.SystemTypes.HasFlag(SystemTypes.QSProcessor_Or_PHEC) && controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ModelInfo.ControlStationDeviceType.WallStation))
+                    (controlStationDevice.ModelInfo.SystemTypes.HasFlag(SystemTypes.QSProcessor_Or_PHEC) && controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType.WallStation))
                 {
                     areaItemsToValidate.Add(AreaItemType.CCI);
                 }
@@ -83,13 +83,13 @@ namespace Belridor.Gulliver.DomainObjects
                     areaItemsToValidate.Add(AreaItemType.TimeClockEnableDisable);
                     areaItemsToValidate.Add(AreaItemType.SecuredAccessOptions);
                 }
-                if (controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ModelInfo.ControlStationDeviceType.WallStation)
+                if (controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType.WallStation)
                 {
                     areaItemsToValidate.Add(AreaItemType.SecuredAccessOptions);
                 }
                 // LightFunctions and ShadeFunctions are added only for this gateway type, and only
                 // while the LightAndShadeFunction feature flag is enabled.
-                if (controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ModelInfo.ControlStationDeviceType.DIscoveryQSGWDevice && FeatureFlagType.LightAndShadeFunction.IsFeatureFlagEnabled())
+                if (controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType.DIscoveryQSGWDevice && FeatureFlagType.LightAndShadeFunction.IsFeatureFlagEnabled())
                 {
                     areaItemsToValidate.Add(AreaItemType.LightFunctions);
                     areaItemsToValidate.Add(AreaItemType.ShadeFunctions);
@@ -98,7 +98,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // thermostat adds the occupancy, vacancy and secured-access items as well.
                 if (controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsThermostat())
                 {
-                    if (controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ModelInfo.ControlStationDeviceType.MaestroWirelessWallModuleWithOccThermostatSensor)
+                    if (controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType.MaestroWirelessWallModuleWithOccThermostatSensor)
                     {
                         areaItemsToValidate.Add(AreaItemType.Occupancy);
                         areaItemsToValidate.Add(AreaItemType.Vacancy);
@@ -184,14 +184,14 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     switch (enclosureDevice.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType)
                     {
-                        case ModelInfo.EnclosureDeviceType.BACnetGateway:
+                        case Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.BACnetGateway:
                             areaItemsToValidate.Add(AreaItemType.Ethernet);
                             break;
                         // Both phantom device types affect contact-closure output and input. CCO
                         // can be added again below when the device has a CCO switch-leg
                         // controller.
-                        case ModelInfo.EnclosureDeviceType.PhantomQsescsQs:
-                        case ModelInfo.EnclosureDeviceType.PhantomScs:
+                        case Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.PhantomQsescsQs:
+                        case Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.PhantomScs:
                             areaItemsToValidate.Add(AreaItemType.CCO);
                             areaItemsToValidate.Add(AreaItemType.CCI);
                             break;
@@ -221,19 +221,19 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     switch (enclosureDevice.ModelInfo.EnclosureInfo.EnclosureType)
                     {
-                        case ModelInfo.EnclosureType.GpdGateway:
-                        case ModelInfo.EnclosureType.ClickHospitalityGateway:
+                        case Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureType.GpdGateway:
+                        case Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureType.ClickHospitalityGateway:
                             areaItemsToValidate.AddRange([AreaItemType.GuestPresenceDetection,
                                                           AreaItemType.GPDPropertyManagement,
                                                           AreaItemType.GPDDayNightWelcomScene,
                                                           AreaItemType.HotSOSIntegration]);
                             break;
-                        case ModelInfo.EnclosureType.OmegaProGateway:
+                        case Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureType.OmegaProGateway:
                             areaItemsToValidate.AddRange([AreaItemType.GuestPresenceDetection,
                                                           AreaItemType.GPDPropertyManagement,
                                                           AreaItemType.HotSOSIntegration]);
                             break;
-                        case ModelInfo.EnclosureType.QuantumHubRack:
+                        case Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureType.QuantumHubRack:
                             areaItemsToValidate.AddRange([AreaItemType.GuestPresenceDetection,
                                                           AreaItemType.Temperature]);
                             break;
@@ -288,21 +288,21 @@ namespace Belridor.Gulliver.DomainObjects
                 // manual-control item type through the helper.
                 if (controlStationDevice != null
                     && controlStationDevice.DeviceClassType != DeviceClassType.Palladiom
-                    && (buttonGroup.StandAloneQSTemplateButtonGroupInfo.FunctionType.HasFlag(ButtonGroupFunctionType.Scene) ||
-                        buttonGroup.StandAloneQSTemplateButtonGroupInfo.FunctionType.HasFlag(ButtonGroupFunctionType.RaiseLower)))
+                    && (buttonGroup.StandAloneQSTemplateButtonGroupInfo.FunctionType.HasFlag(AreaControlFunctionType.Scene) ||
+                        buttonGroup.StandAloneQSTemplateButtonGroupInfo.FunctionType.HasFlag(AreaControlFunctionType.RaiseLower)))
                 {
                     areaItemsToValidate.Add(AreaItemTypeHelperMethods.GetAreaItemTypeForManualControlFunctionType(buttonGroup.StandAloneQSTemplateButtonGroupInfo.FunctionType));
                 }
                 else if (controlStationDevice != null
-                         && buttonGroup.StandAloneQSTemplateButtonGroupInfo.FunctionType.HasFlag(ButtonGroupFunctionType.Delay)
+                         && buttonGroup.StandAloneQSTemplateButtonGroupInfo.FunctionType.HasFlag(AreaControlFunctionType.Delay)
                          && controlStationDevice.DeviceClassType == DeviceClassType.Palladiom)
                 {
                     areaItemsToValidate.Add(AreaItemType.SecuredAccessOptions);
                 }
                 else if (enclosure != null
                          && enclosure.ModelInfo.EnclosureDeviceInfo != null
-                         && (enclosure.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == ModelInfo.EnclosureDeviceType.PhantomQsescsQs
-                             || enclosure.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == ModelInfo.EnclosureDeviceType.PhantomScs))
+                         && (enclosure.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.PhantomQsescsQs
+                             || enclosure.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.PhantomScs))
                 {
                     // Nothing has been added to the list before this branch, so this check always
                     // passes and CCI is always added here.
@@ -456,8 +456,8 @@ namespace Belridor.Gulliver.DomainObjects
                 // only when they are flagged as room door sensors; the door associated with each
                 // such sensor is added.
                 foreach (var enclosureDevice in leafArea.GetAllEnclosureDevices().Where(ed =>
-                                                    ed.EnclosureDeviceType == ModelInfo.EnclosureDeviceType.PhantomQsescsQs ||
-                                                    ed.EnclosureDeviceType == ModelInfo.EnclosureDeviceType.PhantomScs))
+                                                    ed.EnclosureDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.PhantomQsescsQs ||
+                                                    ed.EnclosureDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.PhantomScs))
                 {
                     doorsInSelectedAreas.UnionWith(enclosureDevice.GetAssignedSensors(SensorTypes.DoorPosition)
                                                    .Where(sensor => sensor.IsMyRoomDoorSensor)

@@ -28,6 +28,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.PCDesigner.DatabaseAccessServices;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 
 
 
@@ -820,7 +821,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // Each requested type is expanded to its base types, and the checks below run
                     // once per base type.
-                    AreaItemType[] areaItemBases = AreaItemTypeHelperMethods.GetAreaItemBaseTypes(areaItemType);
+                    AreaItemType[] areaItemBases = AreaItemTypeHelperMethods.GetAreaItemBaseTypes(areaItemType).ToArray();
 
                     foreach (AreaItemType areaItemBase in areaItemBases)
                     {

@@ -75,13 +75,13 @@ namespace Belridor.Gulliver.DomainObjects
         /// Gets the child zones of the area.
         /// </summary>
         /// <value>The child zones of the area.</value>
-        private ZoneList ChildZones { get { return ChildObjects as ZoneList; } }
+        private ZoneList ChildZones { get { if (childZones == null) { childZones = new ZoneList(this, "ChildZones"); childZones.Fetch(); } return childZones; } }
 
         /// <summary>
         /// Gets the child switchleg groups.
         /// </summary>
         /// <value>The child switchleg groups.</value>
-        private SwitchLegGroupList ChildSwitchLegGroups { get { return ChildObjects as SwitchLegGroupList; } }
+        private SwitchLegGroupList ChildSwitchLegGroups { get { if (childSwitchLegGroups == null) { childSwitchLegGroups = new SwitchLegGroupList(this, "ChildSwitchLegGroups"); childSwitchLegGroups.Fetch(); } return childSwitchLegGroups; } }
 
         /// <summary>
         /// Gets the area time clock event wrapper.

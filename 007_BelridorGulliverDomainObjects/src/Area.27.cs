@@ -701,7 +701,7 @@ namespace Belridor.Gulliver.DomainObjects
             isDirty = IsDirty;
             if (!IsNew)
             {
-                using (Belridor.Gulliver.Infrastructure.DatabaseFramework.IDBProvider dbProvider = Belridor.Gulliver.Infrastructure.DatabaseFramework.DataAccessManager.NewProjectProvider("sel_RemoteObjectAssociationOfArea"))
+                using (IDBProvider dbProvider = Belridor.Gulliver.Infrastructure.DatabaseFramework.DataAccessManager.NewProjectProvider("sel_RemoteObjectAssociationOfArea"))
                 {
                     dbProvider.Add("@AreaID", Id);
                     Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader dataReader = dbProvider.ExecuteReader();

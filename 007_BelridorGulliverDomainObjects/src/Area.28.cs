@@ -20,7 +20,9 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.TelsaTra;
 using Newtonsoft.Json;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Application = System.Windows.Application;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 
 #endregion
 
@@ -143,7 +145,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // Non-leaf areas recurse into each child area, so the result holds the switches of
                 // every leaf below in child order; a non-leaf area with no children yields an
                 // empty list.
-                ChildAreas.ForEach(area => poeSwitches.AddRange(area.GetPoESwitches()));
+                ChildAreas.ToList().ForEach(area => poeSwitches.AddRange(area.GetPoESwitches()));
             }
 
             return poeSwitches;
@@ -220,7 +222,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (x == null || y == null)
                 {
-                    throw new BelridorInvalidArgumentException(I18N.ExceptionStrings.SortArgumentNull);
+                    throw new BelridorInvalidArgumentException(Belridor.Gulliver.Infrastructure.I18N.ExceptionStrings.SortArgumentNull);
                 }
 
                 return x.SortOrder.CompareTo(y.SortOrder);
@@ -255,7 +257,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return comparer.Compare(x.Name, y.Name);
                 }
 
-                throw new BelridorInvalidArgumentException(I18N.ExceptionStrings.CannotSortList);
+                throw new BelridorInvalidArgumentException(Belridor.Gulliver.Infrastructure.I18N.ExceptionStrings.CannotSortList);
             }
         }
 
@@ -280,7 +282,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return result;
                 }
 
-                throw new BelridorInvalidArgumentException(I18N.ExceptionStrings.CannotSortList);
+                throw new BelridorInvalidArgumentException(Belridor.Gulliver.Infrastructure.I18N.ExceptionStrings.CannotSortList);
             }
         }
 

@@ -271,9 +271,9 @@ namespace Belridor.Gulliver.DomainObjects
                 foreach (LoadType loadtype in GetAllLeafAreas(true)
                                               .SelectMany(area => area.GetZones()).
                                               SelectMany(z => z.LoadTypes)
-                                              .Where(lT => lT.GetAreHighEndAndLowEndEditable()))
+                                              .Where(lT => LoadTypeDefaultValues.GetAreHighEndAndLowEndEditable(lT)))
                 {
-                    ushort loadTypeMinAllowableLowEnd = loadtype.GetMinAllowableLowEnd();
+                    ushort loadTypeMinAllowableLowEnd = LoadTypeDefaultValues.GetMinAllowableLowEnd(loadtype);
                     if (minAllowableLowEnd > loadTypeMinAllowableLowEnd)
                         minAllowableLowEnd = loadTypeMinAllowableLowEnd;
                 }
@@ -293,9 +293,9 @@ namespace Belridor.Gulliver.DomainObjects
                 foreach (LoadType loadtype in GetAllLeafAreas(true).
                                               SelectMany(area => area.GetZones()).
                                               SelectMany(z => z.LoadTypes)
-                                              .Where(lT => lT.GetAreHighEndAndLowEndEditable()))
+                                              .Where(lT => LoadTypeDefaultValues.GetAreHighEndAndLowEndEditable(lT)))
                 {
-                    ushort loadTypeMaxAllowableLowEnd = loadtype.GetMaxAllowableLowEnd();
+                    ushort loadTypeMaxAllowableLowEnd = LoadTypeDefaultValues.GetMaxAllowableLowEnd(loadtype);
                     if (maxAllowableLowEnd < loadTypeMaxAllowableLowEnd)
                         maxAllowableLowEnd = loadTypeMaxAllowableLowEnd;
                 }
@@ -314,9 +314,9 @@ namespace Belridor.Gulliver.DomainObjects
                 foreach (LoadType loadtype in GetAllLeafAreas(true)
                                               .SelectMany(area => area.GetZones()).
                                               SelectMany(z => z.LoadTypes)
-                                              .Where(lT => lT.GetAreHighEndAndLowEndEditable()))
+                                              .Where(lT => LoadTypeDefaultValues.GetAreHighEndAndLowEndEditable(lT)))
                 {
-                    ushort loadTypeMinAllowableLowEnd = loadtype.GetMinAllowableHighEnd();
+                    ushort loadTypeMinAllowableLowEnd = LoadTypeDefaultValues.GetMinAllowableHighEnd(loadtype);
                     if (minAllowableHighEnd > loadTypeMinAllowableLowEnd)
                         minAllowableHighEnd = loadTypeMinAllowableLowEnd;
                 }
@@ -336,9 +336,9 @@ namespace Belridor.Gulliver.DomainObjects
                 foreach (LoadType loadtype in GetAllLeafAreas(true).
                                               SelectMany(area => area.GetZones()).
                                               SelectMany(z => z.LoadTypes)
-                                              .Where(lT => lT.GetAreHighEndAndLowEndEditable()))
+                                              .Where(lT => LoadTypeDefaultValues.GetAreHighEndAndLowEndEditable(lT)))
                 {
-                    ushort loadTypeMaxAllowableLowEnd = loadtype.GetMaxAllowableHighEnd();
+                    ushort loadTypeMaxAllowableLowEnd = LoadTypeDefaultValues.GetMaxAllowableHighEnd(loadtype);
                     if (maxAllowableHighEnd < loadTypeMaxAllowableLowEnd)
                         maxAllowableHighEnd = loadTypeMaxAllowableLowEnd;
                 }
@@ -367,7 +367,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // True when any enclosure device is of either of the two EcoSystem
                 // enclosure-device types.
-                return GetEnclosureDevices().Any(enclosureDevice => enclosureDevice.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.EcoSystem
+                return GetEnclosureDevices().Any(enclosureDevice => enclosureDevice.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.ECOSYStem
                     || enclosureDevice.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.Ecosystem2); 
             }
         }

@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.DomainObjects
             // before the association lists are created.
             SuppressEvent = true;
 
-            id = this.GetAreaIdFromReader(reader);
+            id = GetAreaIdFromReader(reader);
             uint whereUsedId = reader.GetNotNullUInt32("WhereUsedId");
             this.SetWhereUsed(whereUsedId);
             name = reader.GetNotNullString("Name");

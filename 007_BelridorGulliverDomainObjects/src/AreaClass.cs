@@ -239,10 +239,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns></returns>
         public List<ControlStationDevice> GetAllPalladiomThermostats()
         {
-            // Filters this area's control station devices by the
-            // ePalladiumThermostat_AtlasESeriesHT class type and returns an empty list when none
-            // match.
-            List<ControlStationDevice> palladiumList = this.GetControlStationDevices().Where((d) => d.DeviceClassType == ControlStation.ePalladiumThermostat_AtlasESeriesHT).ToList();
+            // Filters this area's control station devices by the Palladiom thermostat class type
+            // and returns an empty list when none match.
+            List<ControlStationDevice> palladiumList = this.GetControlStationDevices().Where((d) => d.DeviceClassType == DeviceClass.PalladiomThermostat).ToList();
             return palladiumList;
         }
 
@@ -528,7 +527,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The command's result is cast to the area. The new association is taken as the last
             // entry of ChildHvacZoneAreaAssociations, so it depends on the command appending it at
             // the end.
-            Area area = (Area)(new AddNewChildCommand(this, ObjectType.HVACZoneAreaAssociation).Execute());
+            Area area = (Area)(new AddNewChildCommand(this, ObjectType.HvacZoneAreaAssociation).Execute());
             return area.ChildHvacZoneAreaAssociations[area.ChildHvacZoneAreaAssociations.Count - 1];
         }
 

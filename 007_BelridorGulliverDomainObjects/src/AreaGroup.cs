@@ -227,7 +227,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public override void CompileProcessorsToTransferTo()
         {
-            Compiler.ObjectToProcessorMap.Add(Id);
+            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(Id);
         }
         #endregion
 
@@ -614,7 +614,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public override void CompileProcessorsToTransferTo()
         {
-            Compiler.ObjectToProcessorMap.Add(Id);
+            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(Id);
         }
         #endregion
 

@@ -993,7 +993,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else if (AreaItemTypeHelperMethods.IsAreaItemBaseTypeDependsOn(baseItemType, AreaItemType.Shades))
             {
-                return areaTemplate.ShadesType > AreaShadesTemplateType.None;
+                return areaTemplate.ShadesType > ShadesType.None;
             }
             else if (AreaItemTypeHelperMethods.IsAreaItemBaseTypeDependsOn(baseItemType, AreaItemType.ManualShades))
             {
@@ -1618,7 +1618,7 @@ namespace Belridor.Gulliver.DomainObjects
                         isSelected = targetTemplate.GuestPresenceDetectionTemplateSetting != null && targetTemplate.GuestPresenceDetectionTemplateSetting.IsPropertyManagementEnabled;
                         break;
                     case AreaItemType.Shades:
-                        isSelected = targetTemplate.ShadesType != AreaShadesTemplateType.None;
+                        isSelected = targetTemplate.ShadesType != ShadesType.None;
                         break;
                     case AreaItemType.Daylight:
                         isSelected = targetTemplate.IsDaylightHarvestingEnabled;

@@ -234,7 +234,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // handling below.
                 bool isAreaBeingMoved = (item.ParentList == this);
                 Area currentParentArea = item.BelridorParent as Area;
-                SubGroup parentFloor = item.DefaultParentFloor;
+                GraphicalSheet parentFloor = item.DefaultParentFloor;
 
                 base.InsertItem(index, item);
 
@@ -253,7 +253,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // FancyGraphics, every graphical object assigned to it is deleted; the loop
                     // runs over a copy, so deleting does not alter the collection being
                     // enumerated.
-                    if (newParentArea.DefaultAssignedGraphicalObject != null && newParentArea.DefaultAssignedGraphicalObject.GraphicalItemType != Infrastructure.XmlDataSchema.OemGraphicsType.FancyGraphics)
+                    if (newParentArea.DefaultAssignedGraphicalObject != null && newParentArea.DefaultAssignedGraphicalObject.GraphicalItemType != GraphicalItemType.FancyGraphics)
                     {
                         IList<GraphicalDomainObjectBase> graphicals = new List<GraphicalDomainObjectBase>(newParentArea.AssignedGraphicalObjectReadOnlyCollection);
 

@@ -23,6 +23,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -409,7 +410,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             // The raw time value is also cast to an astronomic event type to look up the
             // BelridorTime that the summary formatter and the sunrise and sunset checks use.
-            BelridorTime belridorTime = BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)timeOfDay, Offset);
+            BelridorTime belridorTime = BelridorTime.GetBelridorTime((Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType)timeOfDay, Offset);
 
 
             String amPmTime = String.Empty;
@@ -510,7 +511,7 @@ namespace Belridor.Gulliver.DomainObjects
             // resolved culture and no prefix is added.
             var cultureInfo = culture ?? CultureInfo.CurrentCulture;
 
-            BelridorTime belridorTime = BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)timeOfDay, Offset);
+            BelridorTime belridorTime = BelridorTime.GetBelridorTime((Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType)timeOfDay, Offset);
 
 
             String amPmTime = String.Empty;

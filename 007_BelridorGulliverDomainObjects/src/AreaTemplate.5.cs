@@ -53,13 +53,13 @@ namespace Belridor.Gulliver.DomainObjects
                     // Any other non-empty mask names the days through MergeSelectedDaysString as
                     // the third argument. DOW_NONE leaves the summary empty before any after-hours
                     // text is added.
-                    if (timeClockEventOn.DaysOfWeek == DayOfWeekTypes.DOW_ALL)
+                    if (timeClockEventOn.DaysOfWeek == DayOfWeekTypes.All)
                     {
                         // For every day
                         // eg. "On {0}% at {1}"
                         strTimeClockSummary = string.Format(actualLocale, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.TimeClockReportEveryDay, locale), GetLevelString(timeClockEventOn.Level, locale), ConvertToAMPMTimeForTimeClock(timeClockEventOn.TimeOfDay, timeClockEventOn.Offset, locale));
                     }
-                    else if (timeClockEventOn.DaysOfWeek != DayOfWeekTypes.DOW_NONE)
+                    else if (timeClockEventOn.DaysOfWeek != DayOfWeekTypes.None)
                     {
                         // For set days
                         // eg. "On {0}% at {1} {2}"
@@ -85,12 +85,12 @@ namespace Belridor.Gulliver.DomainObjects
                         // ConvertToAMPMTime rather than the timeclock variant, merges both masks
                         // with ConcatenateDaysOfWeek, and passes the literal 3 twice, both
                         // timeouts and the begin event's level.
-                        if ((timeClockEventBeginAfterHours.DaysOfWeek | timeClockEventEndAfterHours.DaysOfWeek) == DayOfWeekTypes.DOW_ALL)
+                        if ((timeClockEventBeginAfterHours.DaysOfWeek | timeClockEventEndAfterHours.DaysOfWeek) == DayOfWeekTypes.All)
                         {
                             // For every day (Use different function to handle the variety)
                             strTimeClockSummary += GetAfterHourString(actualLocale, timeClockEventBeginAfterHours, timeClockEventEndAfterHours, locale);
                         }
-                        else if (timeClockEventBeginAfterHours.DaysOfWeek != DayOfWeekTypes.DOW_NONE || timeClockEventEndAfterHours.DaysOfWeek != DayOfWeekTypes.DOW_NONE)
+                        else if (timeClockEventBeginAfterHours.DaysOfWeek != DayOfWeekTypes.None || timeClockEventEndAfterHours.DaysOfWeek != DayOfWeekTypes.None)
                         {
                             // For set days
                             strTimeClockSummary += " " + string.Format(actualLocale, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.TimeClockReportAfterHourSpecDay, locale),
@@ -117,9 +117,9 @@ namespace Belridor.Gulliver.DomainObjects
                     // With the on event running every day, the off event's mask chooses the key:
                     // every day, set days named from the off mask, or none. The none case falls
                     // back to the same plain on text used when AutoOff is not TimeClock.
-                    if (timeClockEventOn.DaysOfWeek == DayOfWeekTypes.DOW_ALL)
+                    if (timeClockEventOn.DaysOfWeek == DayOfWeekTypes.All)
                     {
-                        if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.DOW_ALL)
+                        if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.All)
                         {
                             // A zero off level means the lights go fully off, so a key without a
                             // level placeholder is used. For example, Level 0 gives the "Off at
@@ -146,7 +146,7 @@ namespace Belridor.Gulliver.DomainObjects
                                     ConvertToAMPMTimeForTimeClock(timeClockEventOff.TimeOfDay, timeClockEventOff.Offset, locale));
                             }
                         }
-                        else if (timeClockEventOff.DaysOfWeek != DayOfWeekTypes.DOW_NONE)
+                        else if (timeClockEventOff.DaysOfWeek != DayOfWeekTypes.None)
                         {
                             // Same zero-level test as above. Here the off days are the last
                             // argument and come from the off mask only, since the on event already
@@ -173,7 +173,7 @@ namespace Belridor.Gulliver.DomainObjects
                                     MergeSelectedDaysString(timeClockEventOff.DaysOfWeek, locale));
                             }
                         }
-                        else if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.DOW_NONE)
+                        else if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.None)
                         {
                             // For every day (No off level)
                             // eg. "On {0}% at {1}"
@@ -181,12 +181,12 @@ namespace Belridor.Gulliver.DomainObjects
                         }
 
                     }
-                    else if (timeClockEventOn.DaysOfWeek != DayOfWeekTypes.DOW_NONE)
+                    else if (timeClockEventOn.DaysOfWeek != DayOfWeekTypes.None)
                     {
                         // With the on event on set days, the on day list from
                         // MergeSelectedDaysString directly follows the on time. The off event's
                         // mask again chooses among every day, set days or none.
-                        if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.DOW_ALL)
+                        if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.All)
                         {
                             // Key names differ from the on-every-day group, but the zero-level
                             // test plays the same role. A zero level drops the off-level argument,
@@ -213,7 +213,7 @@ namespace Belridor.Gulliver.DomainObjects
                                     ConvertToAMPMTimeForTimeClock(timeClockEventOff.TimeOfDay, timeClockEventOff.Offset, locale));
                             }
                         }
-                        else if (timeClockEventOff.DaysOfWeek != DayOfWeekTypes.DOW_NONE)
+                        else if (timeClockEventOff.DaysOfWeek != DayOfWeekTypes.None)
                         {
                             // Both events run on set days, and each gets its own day list built
                             // separately. Differing on and off days are therefore described
@@ -242,19 +242,19 @@ namespace Belridor.Gulliver.DomainObjects
                                     MergeSelectedDaysString(timeClockEventOff.DaysOfWeek, locale));
                             }
                         }
-                        else if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.DOW_NONE)
+                        else if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.None)
                         {
                             // For off day and every day pair (No off level)
                             // eg. "On {0}% at {1} {2}"
                             strTimeClockSummary = string.Format(actualLocale, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.TimeClockReportOnSetDays, locale), GetLevelString(timeClockEventOn.Level, locale), ConvertToAMPMTimeForTimeClock(timeClockEventOn.TimeOfDay, timeClockEventOn.Offset, locale), MergeSelectedDaysString(timeClockEventOn.DaysOfWeek, locale));
                         }
                     }
-                    else if (timeClockEventOn.DaysOfWeek == DayOfWeekTypes.DOW_NONE && timeClockEventOff.DaysOfWeek != DayOfWeekTypes.DOW_NONE)
+                    else if (timeClockEventOn.DaysOfWeek == DayOfWeekTypes.None && timeClockEventOff.DaysOfWeek != DayOfWeekTypes.None)
                     {
                         // Only an off event is scheduled here, so no on text is produced. The same
                         // four off-only keys appear again in the AutoOff TimeClock path for a
                         // non-timeclock AutoOn below.
-                        if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.DOW_ALL)
+                        if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.All)
                         {
                             // A zero level uses the key that takes the time alone. A non-zero
                             // level passes GetLevelString first and the time second, in the order
@@ -272,7 +272,7 @@ namespace Belridor.Gulliver.DomainObjects
                             }
 
                         }
-                        else if (timeClockEventOff.DaysOfWeek != DayOfWeekTypes.DOW_NONE)
+                        else if (timeClockEventOff.DaysOfWeek != DayOfWeekTypes.None)
                         {
                             // Set-day variant of the off-only text; the day list from
                             // MergeSelectedDaysString is always the last argument, after the
@@ -304,7 +304,7 @@ namespace Belridor.Gulliver.DomainObjects
                     TimeClockEventTemplate timeClockEventOff = ChildTimeClockEventTemplates.Where(p => p.CommandType == TimeClockEventCommandType.SetLightsOffLevel).FirstOrDefault();
                     // Mirrors the off-only handling used when a timeclock on-event has no on days.
                     // An off mask of DOW_NONE matches neither branch and leaves the summary empty.
-                    if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.DOW_ALL)
+                    if (timeClockEventOff.DaysOfWeek == DayOfWeekTypes.All)
                     {
                         // Level 0 omits the level from the text. Any other level is rendered
                         // through GetLevelString and placed before the time.
@@ -321,7 +321,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
 
                     }
-                    else if (timeClockEventOff.DaysOfWeek != DayOfWeekTypes.DOW_NONE)
+                    else if (timeClockEventOff.DaysOfWeek != DayOfWeekTypes.None)
                     {
                         // Same zero-level split as the every-day case, with the off event's day
                         // list added as the final argument.
@@ -351,12 +351,12 @@ namespace Belridor.Gulliver.DomainObjects
                     // Same union test as the appended case. Every-day text is used when the two
                     // masks together equal DOW_ALL, set-days text when at least one mask is
                     // non-empty, and nothing when both are DOW_NONE.
-                    if ((timeClockEventBeginAfterHours.DaysOfWeek | timeClockEventEndAfterHours.DaysOfWeek) == DayOfWeekTypes.DOW_ALL)
+                    if ((timeClockEventBeginAfterHours.DaysOfWeek | timeClockEventEndAfterHours.DaysOfWeek) == DayOfWeekTypes.All)
                     {
                         // For every day (Use different function to handle the variety)
                         strTimeClockSummary = GetAfterHourString(actualLocale, timeClockEventBeginAfterHours, timeClockEventEndAfterHours, locale);
                     }
-                    else if (timeClockEventBeginAfterHours.DaysOfWeek != DayOfWeekTypes.DOW_NONE || timeClockEventEndAfterHours.DaysOfWeek != DayOfWeekTypes.DOW_NONE)
+                    else if (timeClockEventBeginAfterHours.DaysOfWeek != DayOfWeekTypes.None || timeClockEventEndAfterHours.DaysOfWeek != DayOfWeekTypes.None)
                     {
                         // For set days
                         strTimeClockSummary = string.Format(actualLocale, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.TimeClockReportAfterHourSpecDay, locale),

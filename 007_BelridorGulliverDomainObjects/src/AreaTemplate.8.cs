@@ -222,7 +222,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // just the two times. Any other non-empty combination gives TEXT2, which also
                 // lists the days through ConcatenateDaysOfWeek. If both are None, nothing is
                 // added.
-                if ((disableOccupancyTimeClockEvent.DaysOfWeek | enableOccupancyTimeClockEvent.DaysOfWeek) == DayOfWeekTypes.Everyday)
+                if ((disableOccupancyTimeClockEvent.DaysOfWeek | enableOccupancyTimeClockEvent.DaysOfWeek) == DayOfWeekTypes.All)
                 {
                     tempSummaryText += BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.AREASUBITEMEDIT_OCCVAC_ENTER_TIMECLOCK_TEXT1, locale, ConvertToAMPMTime(disableOccupancyTimeClockEvent.TimeOfDay, disableOccupancyTimeClockEvent.Offset, locale), ConvertToAMPMTime(enableOccupancyTimeClockEvent.TimeOfDay, enableOccupancyTimeClockEvent.Offset, locale));
                 }

@@ -345,7 +345,7 @@ namespace Belridor.Gulliver.DomainObjects
                 string NLOTemplatePrefix = string.Empty;
                 if (NaturalLightOptimizerTemplateSettings != null && QuantumLicenseManager.Instance.DoesProjectContainAthenaProcessor)
                 {
-                    NLOTemplatePrefix = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.NLOTemplate, null ) + " " + (  NaturalLightOptimizerTemplateSettings.NLOTemplateOverride == NLOTemplateOverride.Override ? BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.NLOTemplateEnabled, null ) : BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.NLOTemplateFollow, null ));
+                    NLOTemplatePrefix = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.NLOTemplate, null ) + " " + (  NaturalLightOptimizerTemplateSettings.NLOTemplateOverride == NaturalLightOptimizerTemplateOverride.AutomationOverridden ? BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.NLOTemplateEnabled, null ) : BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.NLOTemplateFollow, null ));
                 }
                 return NLOTemplatePrefix;
             }
@@ -868,7 +868,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The preference comes back as an object; a missing (null) value means grayscale
                 // is not required, and anything else goes through Convert.ToBoolean.
-                object isGrayscaleEnabled = PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.ProjectTabPreferenceIsGrayscaleRequired,PreferenceTypes.USER);
+                object isGrayscaleEnabled = PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.ProjectTabPreferenceIsGrayscaleRequired,PreferenceTypes.User);
 
                 if (isGrayscaleEnabled != null && Convert.ToBoolean(isGrayscaleEnabled))
 

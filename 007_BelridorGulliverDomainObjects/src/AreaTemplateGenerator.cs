@@ -337,7 +337,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Wall station and touchscreen are exclusive: the WDT system type counts only when the
             // device fails the wall-control check, so a device never adds both kinds of setting.
             var isWallStationType = AreaItemsValidator.Instance.IsDeviceHavingWallControlFunction(device);
-            var isVTType = !isWallStationType && device.ModelInfo.SystemTypes.HasFlag(SystemTypeFlag.WDT);
+            var isVTType = !isWallStationType && device.ModelInfo.SystemTypes.HasFlag(SystemTypes.WDT);
 
             foreach (var buttonGroupInfo in buttonGroupInfos)
             {
@@ -353,10 +353,10 @@ namespace Belridor.Gulliver.DomainObjects
                 // Add Touchscreen template if it's a VT type and not already present
                 if (isVTType &&
                     !areaTemplateToGenerate.ObservableManualControlTemplateSettings
-                        .Any(manualCtrlSetting => manualCtrlSetting.ControlType == ManualControlType.Touchscreen &&
+                        .Any(manualCtrlSetting => manualCtrlSetting.ControlType == ManualControlType.TouchScreen &&
                                                   manualCtrlSetting.StandAloneQSTemplateButtonGroupInfo == buttonGroupInfo))
                 {
-                    areaTemplateToGenerate.AddNewManualControlTemplateSetting(ManualControlType.Touchscreen, buttonGroupInfo);
+                    areaTemplateToGenerate.AddNewManualControlTemplateSetting(ManualControlType.TouchScreen, buttonGroupInfo);
                 }
             }
         }

@@ -28,6 +28,7 @@ using System;
 using System.Linq;
 using global::AsBuilt.DTO;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.CoreInfrastructure;
 namespace Belridor.Gulliver.DomainObjects
 {
     /// <summary>

@@ -23,6 +23,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Belridor.Gulliver.CoreInfrastructure;
+using ConversionUtilities = Belridor.Gulliver.Infrastructure.DatabaseFramework.ConversionUtilities;
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 
 
 namespace Belridor.Gulliver.DomainObjects
@@ -33,6 +36,8 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public static class AsBuiltUtility
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// This function accepts the LD area, ND inserted area and will preserve the Risers
         /// of all LD graphical areas which is under LD area
@@ -365,7 +370,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>
         ///   <c>true</c> if it is project device otherwise <c>false</c>.
         /// </returns>
-        public static bool IsStandaloneDevice(ProjectDomainObjectBase device)
+        public static bool IsStandaloneDevice(this ProjectDomainObjectBase device)
         {
             //Checking only if device is assigned to link which supports device assignment because
             //device gets assigned to one of the device assignable link from the given links.
@@ -627,7 +632,7 @@ namespace Belridor.Gulliver.DomainObjects
             DatabaseVersionManager.OnPostConversionStepCompleted += OnPostConversionStepDone;
             //Read data from the file for specified project Name.
 
-            ProjectConversionResult projectConversionResult = null;
+            ProjectConversionResult projectConversionResult = default;
             //PC-26060 isOnlyFileOpen to true in order to supress warning when opening project in RP
             projectConversionResult = ProjectTypeConversionManager.OpenFile(projectFilePath, projectName, true, null, null, default, null);
             DatabaseVersionManager.OnConversionStepCompleted -= OnConversionStepDone;

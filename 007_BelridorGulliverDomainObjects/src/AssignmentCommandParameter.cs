@@ -167,7 +167,7 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
                 case AssignmentCommandParameterType.ToggleMode:
                     break;
-                case AssignmentCommandParameterType.DelayTime:
+                case AssignmentCommandParameterType.DELAY_TIME:
                     break;
                 case AssignmentCommandParameterType.AuxContactMode:
                     break;
@@ -268,7 +268,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case AssignmentCommandParameterType.LEDTimeoutTime:
                 case AssignmentCommandParameterType.LEDMode:
                 case AssignmentCommandParameterType.ToggleMode:
-                case AssignmentCommandParameterType.DelayTime:
+                case AssignmentCommandParameterType.DELAY_TIME:
                 case AssignmentCommandParameterType.AuxContactMode:
                 case AssignmentCommandParameterType.AuxContactCount:
                 case AssignmentCommandParameterType.Channel:

@@ -64,8 +64,8 @@ namespace Belridor.Gulliver.DomainObjects
         private static bool IsMyRoomXCProcessorAvailable(Project project)
         {
             return project.GetRootArea().GetAllProcessors().Any(proc =>
-                proc.EnclosureType == ModelInfo.EnclosureType.Janus2MyRoomXC ||
-                (proc.EnclosureType == ModelInfo.EnclosureType.Janus100 && proc.DeviceClassType.IsJanusProcessorMyRoomXC())
+                proc.EnclosureType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureType.Janus2MyRoomXC ||
+                (proc.EnclosureType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureType.Janus100 && proc.DeviceClassType.IsJanusProcessorMyRoomXC())
             );
         }
     }

@@ -31,10 +31,10 @@ namespace Belridor.Gulliver.DomainObjects
                     // Switches, contactors, sensors, keypads, accessories and legacy smart lamps
                     // share the device handler, which connects them to the processor's compatible
                     // owner links.
-                    case ObjectType.SWITCH:
+                    case ObjectType.Switch:
                     case ObjectType.CONTACTOR:
-                    case ObjectType.SENSOR:
-                    case ObjectType.KEYPAD:
+                    case ObjectType.Sensor:
+                    case ObjectType.Keypad:
                     case ObjectType.Accessories:
                     case ObjectType.SmartLamp_Legacy:
                         handler = new DeviceAutoLinkConnectionHandler(autoLinkProcessor, isDeviceMoved);

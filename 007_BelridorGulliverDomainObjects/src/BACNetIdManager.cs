@@ -27,6 +27,7 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -502,7 +503,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case ControlType.NON_DIM:
                     case ControlType.TWO_WIRE:
                     case ControlType.BELRIDOR:
-                    case ControlType.TUNABLE_WHITE:
+                    case ControlType.TunableWhite:
                     case ControlType.HOSPITALITY_NON_DIM:
                         return true;
 
@@ -1388,13 +1389,13 @@ namespace Belridor.Gulliver.DomainObjects
                     // A zone whose control type is not whitelisted, or whose parent has no number,
                     // gets null.
                     if (State.ControlTypeAllowsBacNetId(zone.ControlType) &&
-                        zone.BelridorParent.HasBACNetId)
+                        ((DomainControlBase)zone.BelridorParent).HasBACNetId)
                     {
                         if (zone.ControlType == ControlType.MOTORIZED)
                         {
                             bacnetId = MotorZoneBACNetIdBase + zone.ZoneNumber;
                         }
-                        else if (zone.ControlType == ControlType.TUNABLE_WHITE)
+                        else if (zone.ControlType == ControlType.TunableWhite)
                         {
                             bacnetId = WhiteTuneableZoneMinBacNetId + zone.ZoneNumber;
                         }
@@ -1407,7 +1408,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 case ObjectType.ShadeGroup:
                     ShadeGroup? shadeGroup = bACNetAssiganleObject as ShadeGroup;
-                    if (shadeGroup != null && shadeGroup.BelridorParent.HasBACNetId)
+                    if (shadeGroup != null && ((DomainControlBase)shadeGroup.BelridorParent).HasBACNetId)
                     {
                         return ShadeGroupBACNetIdBase + shadeGroup.ShadeGroupNumber;
                     }
@@ -2060,7 +2061,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public void GetMinMaxBacNetIdForSupplyAirTemperatureSensor(out uint minBacNetId, out uint maxBacNetId)
         {
-            if (Project.Fetch().TemperatureUnits == TemperatureUnitType.CELSIUS)
+            if (Project.Fetch().TemperatureUnits == TemperatureUnitType.Celsius)
             {
                 minBacNetId = SupplyAirTemperatureSensorMinBacNetIdForCelsius;
                 maxBacNetId = SupplyAirTemperatureSensorMaxBacNetIdForCelsius;

@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private BACNetProperties()
         {
-            ObjectType = ObjectType.BacNetProperties;
+            ObjectType = ObjectType.BACNetProperties;
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// casts the parent's parent to Enclosure; any other grandparent type throws
         /// InvalidCastException.
         /// </summary>
-        private BACNetProperties(string name, Processor belridorParent) : base(ObjectType.BacNetProperties, name, belridorParent)
+        private BACNetProperties(string name, Processor belridorParent) : base(ObjectType.BACNetProperties, name, belridorParent)
         {
             networkNumber = GetNextNetworkNumber();
             port = MIN_PORT;
@@ -383,12 +383,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static BACNetProperties FetchInternal(uint id, IBelridorDataReader reader)
         {
-            if (DeleteManager.IsContained(ObjectType.BacNetProperties, id))
+            if (DeleteManager.IsContained(ObjectType.BACNetProperties, id))
             {
                 return null;
             }
 
-            BACNetProperties bacNetPropertiesTemp = Cache.GetCache().Get(ObjectType.BacNetProperties, id) as BACNetProperties;
+            BACNetProperties bacNetPropertiesTemp = Cache.GetCache().Get(ObjectType.BACNetProperties, id) as BACNetProperties;
             if (bacNetPropertiesTemp == null)
             {
                 bacNetPropertiesTemp = new BACNetProperties();

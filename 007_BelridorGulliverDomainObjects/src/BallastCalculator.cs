@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// Only static members are public; the private constructor and single instance exist so the two
     /// caches live in instance fields reached through Instance.
     /// </summary>
-    public class BallastCalculator
+    public partial class BallastCalculator
     {
         /// <summary>
         /// Created eagerly with the type; both caches start null, are filled on first use, and are

@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>
     /// Contains ballast interface calculation results
     /// </summary>
-    public class BallastInterfaceResult : LoadInterfaceCalculationResult
+    public partial class BallastInterfaceResult : LoadInterfaceCalculationResult
     {
         private readonly bool isFixtureMount;
         /// <summary>

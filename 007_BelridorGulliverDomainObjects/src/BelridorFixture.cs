@@ -187,12 +187,12 @@ namespace Belridor.Gulliver.DomainObjects
             // instead of Lamps. SetPropertyInternal and its cascade therefore take no part while
             // the object is built.
             FixtureDefaultControls = (FixtureDefaultControls)fixtureInfoDimensions.First(dimension => dimension is FixtureDefaultControls);
-            LampQuantity = ((FixtureLamps)fixtureInfoDimensions.First(dimension => dimension is FixtureLamps)).ID;
+            LampQuantity = (uint)(((FixtureLamps)fixtureInfoDimensions.First(dimension => dimension is FixtureLamps)).ID);
             FixtureLampType = (LampType)((FixtureLampType)fixtureInfoDimensions.First(dimension => dimension is FixtureLampType)).ID;
             FixtureMountingType = (FixtureMountingType)fixtureInfoDimensions.First(dimension => dimension is FixtureMountingType);
             FixtureOptions = (FixtureOptions)fixtureInfoDimensions.First(dimension => dimension is FixtureOptions);
             FixtureSize = fixtureInfoDimensions.First(dimension => dimension is FixtureSize).ID;
-            LampWattage = ((FixtureWattageType)fixtureInfoDimensions.First(dimension => dimension is FixtureWattageType)).ID;
+            LampWattage = (uint)(((FixtureWattageType)fixtureInfoDimensions.First(dimension => dimension is FixtureWattageType)).ID);
             LoadType = (LoadType)fixtureInfoDimensions.First(dimension => dimension is FixtureLoadType).ID;
             // Color and region are not part of the filter result, so they start from fixed values.
             color = FixtureColorType.MatteWhite;
@@ -790,7 +790,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         // LampQuantity keeps only the ID. What that ID means depends on
                         // FixtureType, as described under Lamps.
-                        LampQuantity = ((FixtureLamps) propertyValue).ID;
+                        LampQuantity = (uint)(((FixtureLamps) propertyValue).ID);
                         
                         UpdateDependantDimensions((FixtureLamps)propertyValue);
                         // Here ManufacturerModel is raised before Lamps, the reverse of the order
@@ -804,7 +804,7 @@ namespace Belridor.Gulliver.DomainObjects
                     originalPropertyValue = Wattage;
                     if (Wattage != propertyValue)
                     {
-                        LampWattage = ((FixtureWattageType) propertyValue).ID;
+                        LampWattage = (uint)(((FixtureWattageType) propertyValue).ID);
                         RaisePropertyChangeAndMarkDirty("Wattage");
                         
                         UpdateDependantDimensions((FixtureWattageType)propertyValue);
@@ -938,7 +938,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             else if (dependentValueType == typeof(FixtureLamps))
             {
-                LampQuantity = ((FixtureLamps) dependentValue).ID;
+                LampQuantity = (uint)(((FixtureLamps) dependentValue).ID);
                 RaisePropertyChangeAndMarkDirty("Lamps");
             }
 
@@ -981,7 +981,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             else if (dependentValueType == typeof(FixtureWattageType))
             {
-                LampWattage = ((FixtureWattageType) dependentValue).ID;
+                LampWattage = (uint)(((FixtureWattageType) dependentValue).ID);
                 RaisePropertyChangeAndMarkDirty("Wattage");
             }
             else if (dependentValueType == typeof(FixtureLoadType))

@@ -7,6 +7,8 @@
  * a saved finish survives a reload. Saving writes ids for the model and the color, and
  * InitializeFromDatabase parses them back.
  */
+using BelridorColorID = Belridor.Gulliver.InfoObjects.ModelInfo.BelridorColors;
+
 namespace Belridor.Gulliver.DomainObjects
 {
     using System;
@@ -116,6 +118,26 @@ namespace Belridor.Gulliver.DomainObjects
                 }
 
                 return string.Empty;
+            }
+
+            // Written here (fourth stage; the base property is read-write): the text names one of the
+            // model's colors by its abbreviation and selects it, as assigning BelridorColorInfo does;
+            // an empty text clears the finish.
+            set
+            {
+                if (string.IsNullOrEmpty(value))
+                {
+                    this.BelridorColorInfo = null;
+                    return;
+                }
+
+                ColorInfo namedColor = this.modelInfo?.ColorInfoList.FirstOrDefault(colorInfo => colorInfo.Abbreviation == value);
+                if (namedColor == null)
+                {
+                    throw new ArgumentException(value, nameof(Color));
+                }
+
+                this.BelridorColorInfo = namedColor;
             }
         }
 

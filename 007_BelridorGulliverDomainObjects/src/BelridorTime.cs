@@ -59,6 +59,15 @@ namespace Belridor.Gulliver.DomainObjects
 		[I18NName(nameof(I18NStringKey.Schedule_AfterSunset))]
 		public static readonly BelridorTime AfterSunset = new BelridorTime(6, TimeStandard.Astronomic, Utilities.AstronomicEventType.Sunset);
 
+		// Written here (fourth stage) from TimeCalculator, which switches on Id: the ids of the sun-relative
+		// times above ("Suntime" is sunset).
+		public const byte Id_SunriseMinus = 1;
+		public const byte Id_Sunrise = 2;
+		public const byte Id_SunrisePlus = 3;
+		public const byte Id_SuntimeMinus = 4;
+		public const byte Id_Suntime = 5;
+		public const byte Id_SuntimePlus = 6;
+
 		/// <summary>
 		/// Gets the identity of the Time.
 		/// </summary>

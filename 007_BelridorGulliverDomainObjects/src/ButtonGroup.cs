@@ -1094,7 +1094,7 @@ namespace Belridor.Gulliver.DomainObjects
                         foreach (SensorConnection sensorConnection in domainDeviceBase.ChildSensorConnections.Where(sc =>
                                                                                                                         sc.ObservableAssignedSensors.Count > 0 &&
                                                                                                                         (sc.ObservableAssignedSensors[0].SensorInfo.SensorTypes & SensorTypes.PhotoSensor) == SensorTypes.PhotoSensor &&
-                                                                                                                        !sc.ObservableAssignedSensors[0].ModelInfo.ModelAppearance.Equals(ModelAppearanceType.CCODaylightPackageType)))
+                                                                                                                        !(sc.ObservableAssignedSensors[0].ModelInfo.ModelAppearance is ModelAppearanceType.CCODaylightPackageType)))
                         {
                             sensorConnection.UnassignSensor(sensorConnection.ObservableAssignedSensors[0]);
                         }
@@ -1147,7 +1147,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else
                 {
-                    writer.Write(BaseFormatStrings.STANDALONE_QS_TEMPLATE_BUTTON_GROUP_INFO_ID, null);
+                    writer.Write(BaseFormatStrings.STANDALONE_QS_TEMPLATE_BUTTON_GROUP_INFO_ID, (uint?)null);
                 }
                 // The design revision is always written as 1, and the reference programming model
                 // id further down always as 0.
@@ -1164,7 +1164,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else
                 {
-                    writer.Write(BaseFormatStrings.COMMUNICATIONS_MASTER_DEVICE_ID, null);
+                    writer.Write(BaseFormatStrings.COMMUNICATIONS_MASTER_DEVICE_ID, (uint?)null);
                 }
                 writer.Write(BaseFormatStrings.NAME, this.Name);
                 writer.Write(BaseFormatStrings.BUTTON_GROUP_INFO_ID, this.ButtonGroupInfoId);
@@ -1178,7 +1178,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 writer.Write(BaseFormatStrings.BUTTON_GROUP_PROGRAMMING_TYPE, (ushort)this.ButtonGroupProgrammingType);
                 writer.Write(BaseFormatStrings.BUTTON_GROUP_TYPE, (byte)this.ButtonGroupType);
-                writer.Write(BaseFormatStrings.REFERENCE_PROGRAMMING_MODEL_ID, 0);
+                writer.Write(BaseFormatStrings.REFERENCE_PROGRAMMING_MODEL_ID, 0u);
                 writer.Write(BaseFormatStrings.BUTTON_GROUP_NUMBER, this.ButtonGroupNumber);
                 writer.Write(BaseFormatStrings.LAST_BUTTON_GROUP_PRESS_RAISE_LOWER_TYPE, (byte)this.LastButtonPressRLType);
                 writer.Write(BaseFormatStrings.LAST_BUTTON_GROUP_PRESS_RAISE_LOWER_EVENT_TYPE, (byte)this.lastButtonPressRaiseLowerEvent);
@@ -1193,7 +1193,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else
                 {
-                    writer.Write(BaseFormatStrings.STANDALONE_QS_TEMPLATE_BUTTON_GROUP_INFO_ID_PROCESSOR, null);
+                    writer.Write(BaseFormatStrings.STANDALONE_QS_TEMPLATE_BUTTON_GROUP_INFO_ID_PROCESSOR, (uint?)null);
                 }
             }
         }
@@ -1347,7 +1347,7 @@ namespace Belridor.Gulliver.DomainObjects
                     this.SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, ControlStationDevice.Fetch));
                     break;
 
-                case ObjectType.TouchScreenKeypadUserInterface:
+                case ObjectType.TouchscreenKeypadUserInterface:
                     this.SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, TouchscreenKeypadUserInterface.Fetch));
                     break;
 

@@ -127,7 +127,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public ButtonGroup AddNew(ButtonGroupInfo buttonGroupInfo, ButtonGroupTemplate buttonGroupTemplate)
         {
-            var button = ButtonGroup.Create(GetNextObjectName(), buttonGroupInfo, buttonGroupTemplate: buttonGroupTemplate, parent: this.OwnerOfTheList);
+            var button = ButtonGroup.Create(GetNextObjectName(), buttonGroupInfo, buttonGroupTemplate: buttonGroupTemplate, belridorParent: this.OwnerOfTheList);
 
             this.Add(button);
 
@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.DomainObjects
         }
         public ButtonGroup AddNew(ButtonGroupInfo buttonGroupInfo)
         {
-            var button = ButtonGroup.Create(GetNextObjectName(), buttonGroupInfo: buttonGroupInfo, parent: this.OwnerOfTheList);
+            var button = ButtonGroup.Create(GetNextObjectName(), buttonGroupInfo: buttonGroupInfo, belridorParent: this.OwnerOfTheList);
 
             this.Add(button);
 

@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// The cast means the nearest `buttonGroup` ancestor must be a `ButtonGroup`; a null
         /// ancestor passes through as null.
         /// </summary>
-        protected ButtonGroup ParentButtonGroup => (ButtonGroup)GetAncestorObject(ObjectType.buttonGroup);
+        protected ButtonGroup ParentButtonGroup => (ButtonGroup)GetAncestorObject(ObjectType.ButtonGroup);
 
 
         #region Methods
@@ -137,8 +137,8 @@ namespace Belridor.Gulliver.DomainObjects
             // connection assigned. Otherwise an ancestor sensor is used if it has a connection. In
             // all other cases the result is null.
             Sensor sensor = null;
-            ControlStationDevice controlStation = (ControlStationDevice)GetAncestorObject(ObjectType.controlStationDevice);
-            if (controlStation != null && controlStation.Sensor != null && controlStation.Sensor.SensorInfo.SensorTypes != SensorType.virtualSensor && controlStation.Sensor.SensorConnectionAssignedTo != null)
+            ControlStationDevice controlStation = (ControlStationDevice)GetAncestorObject(ObjectType.ControlStationDevice);
+            if (controlStation != null && controlStation.Sensor != null && controlStation.Sensor.SensorInfo.SensorTypes != SensorTypes.virtualSensor && controlStation.Sensor.SensorConnectionAssignedTo != null)
             {
                 sensor = controlStation.Sensor;
             }
@@ -164,17 +164,17 @@ namespace Belridor.Gulliver.DomainObjects
             // With a control station ancestor, the area is the station's own area ancestor,
             // whether or not its sensor is connected. Without one, an area is returned only when
             // an ancestor sensor has a connection assigned.
-            ControlStationDevice controlStation = (ControlStationDevice)GetAncestorObject(ObjectType.controlStationDevice);
+            ControlStationDevice controlStation = (ControlStationDevice)GetAncestorObject(ObjectType.ControlStationDevice);
             if (controlStation != null)
             {
-                parentArea = (Area)controlStation.GetAncestorObject(ObjectType.area);
+                parentArea = (Area)controlStation.GetAncestorObject(ObjectType.Area);
             }
             else
             {
                 Sensor sensor = (Sensor)GetAncestorObject(ObjectType.Sensor);
                 if (sensor != null && sensor.SensorConnectionAssignedTo != null)
                 {
-                    parentArea = (Area)GetAncestorObject(ObjectType.area);
+                    parentArea = (Area)GetAncestorObject(ObjectType.Area);
                 }
             }
             return parentArea;
@@ -267,7 +267,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             //the template button group info can have multiple allowable controls from
             //the import that need to be pared down to determine what button group template is needed.
-            if (templateButtonGroupInfo.AllowableControlTypes.Contains(ControlType.area) && templateButtonGroupInfo.AllowableControlTypes.Count == 1)
+            if (templateButtonGroupInfo.AllowableControlTypes.Contains(ControlType.Area) && templateButtonGroupInfo.AllowableControlTypes.Count == 1)
             {
                 return new AreaSceneButtonGroupTemplate(name, true, false, AreaSceneButtonGroupTemplateAreasToControl.SameAreaAsTheControl, templateButtonGroupInfo, belridorParent);
             }
@@ -275,7 +275,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 return new ZoneButtonGroupTemplate(name, templateButtonGroupInfo, belridorParent, TemplateLoadsToControl.AllLoadsInSameAreaAsControl);
             }
-            else if (templateButtonGroupInfo.AllowableControlTypes.Contains(ControlType.shadeGroup) && templateButtonGroupInfo.AllowableControlTypes.Count == 1)
+            else if (templateButtonGroupInfo.AllowableControlTypes.Contains(ControlType.ShadeGroup) && templateButtonGroupInfo.AllowableControlTypes.Count == 1)
             {
                 return new ShadeGroupButtonGroupTemplate(name, templateButtonGroupInfo, belridorParent, TemplateLoadsToControl.AllLoadsInSameAreaAsControl);
             }
@@ -729,7 +729,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Maps each leg to its area ancestor. For example, legs in areas A, A and B give
                 // [A, B], in the order first seen.
-                Area areaParent = (Area)(((SwitchLeg)legObjects[i]).GetAncestorObject(ObjectType.area));
+                Area areaParent = (Area)(((SwitchLeg)legObjects[i]).GetAncestorObject(ObjectType.Area));
 
                 //if list doesn't contain this area then add it
                 if (!listToReturn.Contains(areaParent))

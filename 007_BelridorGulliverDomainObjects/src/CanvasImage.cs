@@ -5,6 +5,7 @@
  */
 using System.Collections.Generic;
 using System.Windows;
+using System.Windows.Automation;
 using System.Windows.Media;
 
 namespace Belridor.Gulliver.DomainObjects
@@ -55,6 +56,38 @@ namespace Belridor.Gulliver.DomainObjects
         public static Rect GetBoundingFrameFromDrawingBrush(DrawingBrush drawingBrush)
         {
             return GetBoundingFrameFromDrawingGroup(drawingBrush.Drawing as DrawingGroup);
+        }
+
+        /// <summary>
+        /// Written here (fourth stage) from its caller: the frame is the bounds of the drawing named BoundingFrame
+        /// (the transparent rectangle the icon providers add to an icon), searched through the nested groups. A
+        /// group without one gives its own bounds, and no group gives an empty Rect.
+        /// </summary>
+        private static Rect GetBoundingFrameFromDrawingGroup(DrawingGroup drawingGroup)
+        {
+            if (drawingGroup == null)
+            {
+                return Rect.Empty;
+            }
+            Drawing boundingFrame = FindBoundingFrame(drawingGroup);
+            return boundingFrame != null ? boundingFrame.Bounds : drawingGroup.Bounds;
+        }
+
+        private static Drawing FindBoundingFrame(DrawingGroup drawingGroup)
+        {
+            foreach (Drawing child in drawingGroup.Children)
+            {
+                if (AutomationProperties.GetName(child) == "BoundingFrame")
+                {
+                    return child;
+                }
+                Drawing nested = child is DrawingGroup childGroup ? FindBoundingFrame(childGroup) : null;
+                if (nested != null)
+                {
+                    return nested;
+                }
+            }
+            return null;
         }
 
         /// <summary>

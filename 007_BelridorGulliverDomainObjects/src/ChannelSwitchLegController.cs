@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The parameterless constructor has no base arguments, so the object type must be set
             // here before database loading fills the rest.
-            ObjectType = ObjectType.CHANNEL_SWITCH_LEG_CONTROLLER;
+            ObjectType = ObjectType.ChannelSwitchLegController;
         }
 
         /// <summary>
@@ -72,11 +72,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="outputNumber">output number</param>
         /// <param name="belridorParent">parent device</param>
         private ChannelSwitchLegController(string name, UInt16 outputNumber, DomainDeviceBase belridorParent)
-            : base(ObjectType.CHANNEL_SWITCH_LEG_CONTROLLER, name, outputNumber, belridorParent)
+            : base(ObjectType.ChannelSwitchLegController, name, outputNumber, belridorParent)
         {
             // The type is also passed to the base constructor above; both paths leave the same
             // value.
-            ObjectType = ObjectType.CHANNEL_SWITCH_LEG_CONTROLLER;
+            ObjectType = ObjectType.ChannelSwitchLegController;
         }
 
         #endregion
@@ -482,7 +482,7 @@ namespace Belridor.Gulliver.DomainObjects
             this.CustomSortOrder = 0;
             // Each item is cast to ChannelSwitchLegController, so every controller on the parent
             // must be of this type or the cast throws.
-            foreach (ChannelSwitchLegController channelSlegCtlr in BelridorParent.GetSwitchLegControllers())
+            foreach (ChannelSwitchLegController channelSlegCtlr in ((DomainDeviceBase)BelridorParent).GetSwitchLegControllers())
             {
                 if (channelSlegCtlr.customSortOrder > unAssignedCustomSortOrder)
                 {
@@ -500,7 +500,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Sets the sort order to the parent's current count of assigned switch legs: with
             // three assigned, it becomes 3.
-            CustomSortOrder = BelridorParent.GetAssignedSwitchLegs().Count;
+            CustomSortOrder = ((DomainDeviceBase)BelridorParent).GetAssignedSwitchLegs().Count;
         }
 
         /// <summary>

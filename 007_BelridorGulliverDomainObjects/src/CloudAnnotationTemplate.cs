@@ -18,6 +18,7 @@ using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.Infrastructure;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -192,7 +193,7 @@ namespace Belridor.Gulliver.DomainObjects
             // instances.
             if (null == reader)
             {
-                throw new BelridorInvalidArgumentException(I18N.I18NStringKey.CannotBeNullPlaceholder1, "reader");
+                throw new BelridorInvalidArgumentException(Belridor.Gulliver.Infrastructure.I18N.I18NStringKey.CannotBeNullPlaceholder1, "reader");
             }
 
             do
@@ -240,7 +241,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // Each row becomes a cloud, reused from the cache when present; a null result
                     // is skipped.
-                    GraphicalCloud obj = DomainObjects.FloorPlan.GraphicalCloud.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
+                    GraphicalCloud obj = GraphicalCloud.CreateNewIfNotInCacheElseReturnCachedVersion(reader);
                     if (null != obj)
                     {
                         LoadItemInternal(obj);

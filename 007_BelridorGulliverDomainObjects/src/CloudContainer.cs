@@ -54,14 +54,14 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         protected CloudContainer()
         {
-            ObjectType = ObjectType.CLOUD_CONTAINER;
+            ObjectType = ObjectType.CloudContainer;
         }
 
         /// <summary>
         /// Constructor used to create a new cloud container
         /// </summary>
         protected CloudContainer(string name, ProjectDomainObjectBase belridorParent) :
-            base(ObjectType.CLOUD_CONTAINER, name, belridorParent)
+            base(ObjectType.CloudContainer, name, belridorParent)
         {
             // Every container made through Create gets its keypad here, so a new container always
             // starts with one; loaded containers skip this and get their keypad through
@@ -102,9 +102,9 @@ namespace Belridor.Gulliver.DomainObjects
                     // command keypad, and the null check skips models with no device info. If
                     // nothing matches, null is returned and passed on as is to
                     // AddNewControlStationDevice.
-                    voiceCommandKeypadModelInfo = ReferenceInfo.ProductInfo.Instance.GetModelInfoList(ModelInfoListType.VISIBLE_LIST_MODELS)
+                    voiceCommandKeypadModelInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo.ProductInfo.Instance.GetModelInfoList(ModelInfoListType.VISIBLE_LIST_MODELS)
                          .FirstOrDefault(info => info.ControlStationDeviceInfo != null
-                         && info.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.VOICE_COMMAND_KEYPAD);
+                         && info.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.VoiceCommandKeypad);
                 }
                 return voiceCommandKeypadModelInfo;
             }
@@ -188,14 +188,14 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Ids queued for deletion are treated as missing, so callers must expect null here
             // even when the reader holds the row.
-            if (DeleteManager.IsContained(ObjectType.CLOUD_CONTAINER, id))
+            if (DeleteManager.IsContained(ObjectType.CloudContainer, id))
             {
                 return null;
             }
 
             // On a cache hit the shared instance is returned, and any reader row is not read
             // again.
-            var newCloudContainer = Cache.GetCache().Get(ObjectType.CLOUD_CONTAINER, id) as CloudContainer;
+            var newCloudContainer = Cache.GetCache().Get(ObjectType.CloudContainer, id) as CloudContainer;
 
             if (newCloudContainer == null)
             {
@@ -292,7 +292,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Any control station child is taken to be the keypad, since that is the only
                 // child kind; any other child type throws.
-                case ObjectType.CONTROL_STATION:
+                case ObjectType.ControlStation:
                     {
                         this.ChildVoiceCommandKeypad.Set((ControlStation)child);
                         break;

@@ -178,7 +178,7 @@ namespace Belridor.Gulliver.DomainObjects
         }
         public string Href { get; set; }
 
-        public CloudSyncableObjectDetails(uint objectID, ushort objectType, Guid? cloudObjectId, Guid? accessCode = default)
+        public CloudSyncableObjectDetails(uint objectID, ushort objectType, Guid? cloudObjectId = default, Guid? accessCode = default)
         {
             this.ObjectID = objectID;
             this.ObjectType = objectType;

@@ -631,7 +631,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			// Passes this swatch's id to PresetAssignment for color-swatch assignment commands
 			// before the object is torn down.
-			PresetAssignment.HookPropertyChangeOfParameters(this, AssignmentCommandType.Colorswatch, AssignmentCommandParameterType.Colorswatch, (int)Id);
+			PresetAssignment.HookPropertyChangeOfParameters(this, AssignmentCommandType.Colorswatch, AssignmentCommandParameterType.ColorSwatch, (int)Id);
 			if (colorModel != null)
 			{
 				// Unhooks before disposing so the disposed model can no longer call back into this

@@ -30,6 +30,7 @@ using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Microsoft.Extensions.Logging;
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -31,6 +31,7 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using ObjectTypeEnum = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
+using OccupancyStatus = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.OccupancyStatus;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -505,9 +506,9 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The stored value is read as a fan-speed level, the name of that enum member is
                 // parsed as a member of the processor enum, and that member's number is returned.
-                processorSecondOperand = (ushort)(ReferenceInfo.ProcessorPresetLevelValuesForFanSpeedControlType)
-                    Enum.Parse(typeof(ReferenceInfo.ProcessorPresetLevelValuesForFanSpeedControlType),
-                    ((ReferenceInfo.LevelValuesForFanSpeedControlType)this.secondOperand).ToString());
+                processorSecondOperand = (ushort)(Belridor.Gulliver.InfoObjects.ReferenceInfo.ProcessorPresetLevelValuesForFanSpeedControlType)
+                    Enum.Parse(typeof(Belridor.Gulliver.InfoObjects.ReferenceInfo.ProcessorPresetLevelValuesForFanSpeedControlType),
+                    ((Belridor.Gulliver.InfoObjects.ReferenceInfo.LevelValuesForFanSpeedControlType)this.secondOperand).ToString());
             }
 
             return processorSecondOperand;
@@ -671,7 +672,7 @@ namespace Belridor.Gulliver.DomainObjects
                         {
                             this.Delete();
                         }
-                        else if(occupancyProgrammingType.Value == OccupancyProgrammingType.Vacancy && this.SecondOperand == (uint)OccupancyStatus.Vacant)
+                        else if(occupancyProgrammingType.Value == OccupancyProgrammingType.Vacancy && this.SecondOperand == (uint)OccupancyStatus.Unoccupied)
                         {
                             this.Delete();
                         }
@@ -740,8 +741,8 @@ namespace Belridor.Gulliver.DomainObjects
                         isValid = fixture.IsValidForOperatingModeProgramming;
                         if (isValid)
                         {
-                            ModelInfo.ThirdPartyHvacDevices.OperatingModes requiredOperatingMode =
-                                ((ReferenceInfo.HvacOperatingMode)this.SecondOperand).GetHvacZoneOperatingModeCorrespondingToDeviceOperatingMode();
+                            Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes requiredOperatingMode =
+                                ((Belridor.Gulliver.InfoObjects.ReferenceInfo.HvacOperatingMode)this.SecondOperand).GetHvacZoneOperatingModeCorrespondingToDeviceOperatingMode();
                             // Every bit of the required mode must be among the available modes.
                             // For example, required 0100 with available 0110 gives 0100 and stays
                             // valid, while available 0011 gives 0000 and the condition is deleted.
@@ -759,8 +760,8 @@ namespace Belridor.Gulliver.DomainObjects
                         isValid = fixture.IsValidForFanModeProgramming;
                         if (isValid)
                         {
-                            ModelInfo.ThirdPartyHvacDevices.FanSpeeds requiredFanSpeed =
-                            ((ReferenceInfo.HvacFanSpeed)this.SecondOperand).GetHvacZoneFanSpeedCorrespondingToDeviceFanSpeed();
+                            Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds requiredFanSpeed =
+                            ((Belridor.Gulliver.InfoObjects.ReferenceInfo.HvacFanSpeed)this.SecondOperand).GetHvacZoneFanSpeedCorrespondingToDeviceFanSpeed();
                             isValid = (fixture.AvailableFanSpeeds & requiredFanSpeed) == requiredFanSpeed;
                         }
 

@@ -47,12 +47,12 @@ namespace Belridor.Gulliver.DomainObjects
                    Where(i => (i.ModelInfo.ControlStationDeviceInfo != null &&
                    i.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType != ControlStationDeviceType.Hybrid_RA3_Keypad_4) &&
                    i.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType != ControlStationDeviceType.SeeTouch_QS_4_Button_Tabletop_Screen_Room_Controller &&
-                   i.ObservableSensorConnections.Count(j => ((j.SensorConnectionDetailInfo.SensorTypes & SensorType.ContactClosureInput) != 0)) > 0).
+                   i.ObservableSensorConnections.Count(j => ((j.SensorConnectionDetailInfo.SensorTypes & SensorTypes.ContactClosureInput) != 0)) > 0).
                    Select(i => new ConditionObjectWrapper(i, ConditionType)).
                    Union(RootArea.GetAllTemplatesAndNonTemplatedAreas().SelectMany(i => i.ObservableEnclosures).
                    Where(enclosure => !(enclosure.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.WirelessStationKeypad)).SelectMany(i => i.ObservableEnclosureDevices).
                    Where(enclosureDevice => enclosureDevice.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType.IsESNCCIInputsSupportProgramming()).
-                   Where(i => i.ObservableSensorConnections.Count(j => ((j.SensorConnectionDetailInfo.SensorTypes & SensorType.ContactClosureInput) != 0)) > 0).
+                   Where(i => i.ObservableSensorConnections.Count(j => ((j.SensorConnectionDetailInfo.SensorTypes & SensorTypes.ContactClosureInput) != 0)) > 0).
                    Select(i => new ConditionObjectWrapper(i, ConditionType))).ToList();
             }
             else

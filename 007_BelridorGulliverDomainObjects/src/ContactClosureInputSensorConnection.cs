@@ -975,7 +975,7 @@ namespace Belridor.Gulliver.DomainObjects
              */
             if (IsDoorSensorAssigned)
             {
-                assignedSensorType = (byte)SensorTypes.Door;
+                assignedSensorType = (byte)SensorTypesForProcessor.DoorSensorForProcessor;
             }
             return assignedSensorType;
         }

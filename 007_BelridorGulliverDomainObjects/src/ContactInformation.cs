@@ -30,6 +30,7 @@ namespace Belridor.Gulliver.DomainObjects
     using System;
     using System.Globalization;
     using System.Linq;
+    using Belridor.Gulliver.CoreInfrastructure;
 
     [BelridorLogging]
     public class ContactInformation : ProjectDomainObjectBase, IInstanceDataProvider<ContactInformationInstanceData>
@@ -465,7 +466,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private ContactInformation(string name, Project belridorParent) :
 
-            base((ObjectType)DomainObjectFrameworkConfiguration.ObjectType.ContactInformation, name, belridorParent)
+            base((ObjectType)ObjectType.ContactInformation, name, belridorParent)
         {
             // Stores the form GetValueString returns without a culture; GetSelectedDescription()
             // maps it to the invariant form when writing.
@@ -561,7 +562,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private ContactInformation()
         {
-            ObjectType = (ObjectType)DomainObjectFrameworkConfiguration.ObjectType.ContactInformation;
+            ObjectType = (ObjectType)ObjectType.ContactInformation;
         }
 
         /// <summary>
@@ -572,7 +573,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // A contact on the delete list yields null even if it is still cached, so callers must
             // handle a null result.
-            if (DeleteManager.IsContained((ObjectType)DomainObjectFrameworkConfiguration.ObjectType.ContactInformation, id))
+            if (DeleteManager.IsContained((ObjectType)ObjectType.ContactInformation, id))
             {
                 return null;
             }
@@ -580,7 +581,7 @@ namespace Belridor.Gulliver.DomainObjects
             // A cached instance wins. On a hit, any reader row passed in is ignored and its values
             // are not reapplied.
             ContactInformation contactInformation = Cache.GetCache().Get(
-                (ObjectType)DomainObjectFrameworkConfiguration.ObjectType.ContactInformation,
+                (ObjectType)ObjectType.ContactInformation,
                 id) as ContactInformation;
 
             if (contactInformation == null)

@@ -322,7 +322,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Registers only this object's Id; each layer registers its own Id through its own
             // override.
-            Compiler.ObjectToProcessorMap.Add(this.Id);
+            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
         }
 
         #endregion Compile related Methods

@@ -286,7 +286,7 @@ namespace Belridor.Gulliver.DomainObjects
         public override void CompileProcessorsToTransferTo()
         {
             // Each layer registers its own Id, separate from its template's.
-            Compiler.ObjectToProcessorMap.Add(this.Id);
+            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
         }
 
         #endregion Compile related Methods

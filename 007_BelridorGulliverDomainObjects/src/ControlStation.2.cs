@@ -463,6 +463,16 @@ public partial class ControlStation : ProjectDomainObjectBase, IFinishedGood, IC
     public bool IsUserEngraved => CheckIfControlStaionIsEngraved(isRequiredCheckForUserEngraved: true);
 
     /// <summary>
+    /// True when any device of the station is engraved, or any faceplate engraving position is;
+    /// isRequiredCheckForUserEngraved counts only what the user engraved, as the devices' check does.
+    /// </summary>
+    internal bool CheckIfControlStaionIsEngraved(bool isRequiredCheckForUserEngraved = false)
+    {
+        return ChildControlStationDevices.Any((ControlStationDevice device) => device.CheckIfDeviceIsEngraved(isRequiredCheckForUserEngraved))
+            || EngravingMembers.Any((EngravingPosition position) => isRequiredCheckForUserEngraved ? position.IsUserEngraved : position.IsEngraved);
+    }
+
+    /// <summary>
     /// True when any child device reports an engraved faceplate, or when any engraving position is
     /// engraved. It is false with no devices and no positions.
     /// </summary>

@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get => this.GetControlStationDevices().Any(device => device.IsCustomQSKeypad
                                                           && (device.ModelInfo.ControlStationDeviceInfo.OpeningType == OpeningType.European
-                                                               || device.ModelInfo.ModelAppearance == ModelAppearanceType.EuroSeeTouchWallButtonKits));
+                                                               || device.ModelInfo.ModelAppearance is ModelAppearanceType.EuroSeeTouchWallButtonKits));
         }
 
         /// <summary>

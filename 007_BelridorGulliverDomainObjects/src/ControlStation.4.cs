@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.DomainObjects
                         {
                             // Positions are rebuilt before the faceplate tally because that tally
                             // counts each device's EngravingPositionList entries.
-                            UpdateEngravingPositionInfo();
+                            UpdateFaceplateEngravingMembers();
                             ReCalculateChildDevicesFaceplateEngravedState();
                             OnPropertyChanged("IsArchitecturalGlassColorChanged");
 
@@ -633,7 +633,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (device.AssociatedTemplate != null)
             {
                 ITemplateParameters tp = device.AssociatedTemplate.GetParameters(propertyName, propertyValue);
-                Template newTemplate = DeviceTemplateFactory.Instance.GetTemplate(tp);
+                DeviceTemplateReadOnly newTemplate = DeviceTemplateFactory.Instance.GetTemplate(tp);
                 newTemplate.AssignTemplateUser(device);
             }
         }
@@ -651,7 +651,7 @@ namespace Belridor.Gulliver.DomainObjects
                 tp.SetProperty(Parameter.UsePicoPedestal, UsePicoPedestalForUpdatedTemplate(device));
                 tp.SetProperty(Parameter.UsePicoCordMount, ((ControlStation)device.BelridorParent).UsePicoCordMount);
 
-                Template newTemplate = DeviceTemplateFactory.Instance.GetTemplate(tp);
+                DeviceTemplateReadOnly newTemplate = DeviceTemplateFactory.Instance.GetTemplate(tp);
                 newTemplate.AssignTemplateUser(device);
             }
         }
@@ -664,7 +664,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal void OnControlStationDeviceListChanged()
         {
             UpdateLoadInterfaceForAllControlStationDevice();
-            UpdateEngravingPositionInfo();
+            UpdateFaceplateEngravingMembers();
             ReCalculateChildDevicesEngravedState();
             ReCalculateChildDevicesFaceplateEngravedState();
             OnPropertyChanged("CustomFaceplateModelNumber");
@@ -707,6 +707,79 @@ namespace Belridor.Gulliver.DomainObjects
             int targetIndex)
         {
             this.EngravingMembers.MoveBackwardChildrenProperties(startIndex, controlStationDevice.EngravingPositionList.Count, targetIndex);
+        }
+
+        /// <summary>
+        /// After a device moved within this station from oldPosition to newPosition, shifts the
+        /// engraving properties of the devices it passed by one gang: down the list (the list's
+        /// backward copy, each group taking the next one's) when it moved later, up the list (the
+        /// forward copy) when it moved earlier.
+        /// </summary>
+        internal void CopyEngravingPropertiesWithInSameControlStation(ControlStationDevice controlStationDevice, int oldPosition, int newPosition)
+        {
+            if (newPosition > oldPosition)
+            {
+                this.MoveBackwardChildrenPropertiesWithInSameControlStation(controlStationDevice, oldPosition, newPosition);
+            }
+            else if (newPosition < oldPosition)
+            {
+                this.MoveForwardChildrenPropertiesWithInSameControlStation(controlStationDevice, newPosition, oldPosition);
+            }
+        }
+
+        /// <summary>
+        /// The faceplate engraving positions that CopyEngravingPropertiesFromOldControlStation took
+        /// from a pasted device, with the gang index of the device they are pasted onto; the next
+        /// PasteEngravingPropertiesToNewControlStation applies them and clears this.
+        /// </summary>
+        private static (int GangIndex, List<EngravingPosition> Positions)? copiedFaceplateEngraving;
+
+        /// <summary>
+        /// Takes the faceplate engraving of a device that is pasted to gang index index of another
+        /// station, and returns the faceplate engraving style of the station it comes from.
+        /// </summary>
+        internal static EngravingStyle CopyEngravingPropertiesFromOldControlStation(int index, ControlStationDevice sourceControlStationDevice)
+        {
+            copiedFaceplateEngraving = (index, sourceControlStationDevice.EngravingPositionList);
+            return ((ControlStation)sourceControlStationDevice.BelridorParent).FaceplateEngravingStyle;
+        }
+
+        /// <summary>
+        /// Gives this station the copied faceplate engraving style, and the positions of the
+        /// pasted device's column the copied texts, slot by slot as far as both have slots.
+        /// </summary>
+        internal void PasteEngravingPropertiesToNewControlStation(EngravingStyle oldFaceplate)
+        {
+            oldFaceplate.CopySingleChildProperty(this.FaceplateEngravingStyle);
+            if (copiedFaceplateEngraving is { } copied)
+            {
+                List<EngravingPosition> targetPositions = this.EngravingMembers
+                    .Where(engravingPosition => (engravingPosition.PositionInfo as FaceplateEngravingPositionInfo)?.StartColumn == copied.GangIndex + 1)
+                    .OrderBy(engravingPosition => engravingPosition.EngravingSlotNumber).ToList();
+                for (int i = 0; i < Math.Min(targetPositions.Count, copied.Positions.Count); i++)
+                {
+                    copied.Positions[i].CopySingleChildProperty(targetPositions[i]);
+                }
+                copiedFaceplateEngraving = null;
+            }
+        }
+
+        /// <summary>
+        /// The station's colour as the device's model offers it, for a device whose template is
+        /// updated; without a station colour, the device's faceplate system default.
+        /// </summary>
+        private ColorInfo GetColorInfoForUpdatedTemplate(ControlStationDevice device)
+        {
+            ColorInfo stationColor = this.ColorInfo ?? device.ModelInfo.ControlStationDeviceInfo.FaceplateSystemInfo?.DefaultColor;
+            return stationColor == null ? null : DomainObjectUtilities.GetUpdatedColorInfoFromAvailableColors(stationColor, device.ModelInfo);
+        }
+
+        /// <summary>
+        /// A pedestal applies only to a Pico, and only when the station uses one.
+        /// </summary>
+        private bool UsePicoPedestalForUpdatedTemplate(ControlStationDevice device)
+        {
+            return device.ModelInfo.ControlStationDeviceInfo.IsPico && this.UsePicoPedestal;
         }
 
         internal void OnChildControlStationDeviceRemoved(ControlStationDevice controlStationDevice)

@@ -198,6 +198,18 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
 
+        /// <summary>
+        /// Deletes the faceplate engraving positions whose layout is not one of the given faceplate
+        /// model's, that is, the slots the previous faceplate had and the current one lacks.
+        /// </summary>
+        private void DeleteEngravingPositionInfos(List<uint> faceplateEngravingPositionInfoIds)
+        {
+            foreach (EngravingPosition engravingPosition in EngravingMembers.Where(engravingMember => engravingMember.PositionInfo == null || !faceplateEngravingPositionInfoIds.Contains(engravingMember.PositionInfo.Id)).ToList())
+            {
+                engravingPosition.Delete();
+            }
+        }
+
         public string GetDescriptionForArchitectureDevices(CultureInfo culture = null)
         {
             string description = string.Empty;
@@ -376,7 +388,7 @@ namespace Belridor.Gulliver.DomainObjects
                     Fixture fixture = project.ObservableFixtures.FirstOrDefault(fxt => fxt.IsStairwellFixture);
                     if (fixture == null)
                     {
-                        fixture = project.AddNewBelridorFixture(project.GetDefaultNewFixtureName());
+                        fixture = project.AddNewBelridorFixture(project.GetDefaultNewFixtureName(string.Empty));
                         // The alternate voltage is applied only to a newly created fixture; a
                         // reused fixture keeps its voltage.
                         if (useAlternateVoltage)
@@ -387,7 +399,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                     // Assigns the fixture to the new leg's first fixture assignment through
                     // SetProperty.
-                    switchLeg.ChildFixtureAssignments[0].SetProperty<Fixture>("AssignedFixture", fixture);
+                    switchLeg.ChildFixtureAssignments[0].SetProperty("AssignedFixture", fixture);
                 }
             }
         }
@@ -520,6 +532,29 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
 
+
+        /// <summary>
+        /// Gives a new device the options its template requires (replacement key, keypad back box,
+        /// third-party switch), where its model offers them. It runs before the template is
+        /// assigned, so adding an option does not move the device to another template.
+        /// </summary>
+        private void AddAvailableOptionsFromTemplate(ControlStationDevice controlStationDevice, DeviceTemplateReadOnly template)
+        {
+            var requiredOptions = new (string Parameter, AvailableOptionalModelType OptionType)[]
+            {
+                (Parameter.RequiresReplacementKey, AvailableOptionalModelType.ReplacementKey),
+                (Parameter.RequiresBackBox, AvailableOptionalModelType.KeypadBackBox),
+                (Parameter.RequiresThirdPartySwitch, AvailableOptionalModelType.ThirdPartySwitch),
+            };
+            foreach (var (parameter, optionType) in requiredOptions)
+            {
+                uint? optionModelInfoId = controlStationDevice.GetAvailableOptionModelInfoId(optionType);
+                if (template.GetProperty<bool?>(parameter) == true && optionModelInfoId.HasValue && !controlStationDevice.ContainAvailableOption(optionType))
+                {
+                    controlStationDevice.AddNewAvailableOption(ModelInfoController.GetController().GetModelInfo(optionModelInfoId.Value));
+                }
+            }
+        }
 
         private void AssignUpdatedTemplate(ControlStationDevice device, DeviceTemplateReadOnly template)
         {
@@ -741,6 +776,28 @@ namespace Belridor.Gulliver.DomainObjects
             }
 
             throw new BelridorInvalidArgumentException(I18NStringKey.CannotAddChildDeviceType, typeof(ControlStation).ToString());
+        }
+
+        /// <summary>
+        /// The colours that every device of the station offers (for PICO international wall plates
+        /// the faceplate model's), as UpdateControlStationColorInfo works them out; none without devices.
+        /// </summary>
+        public IList<ColorInfo> GetAvailableColors()
+        {
+            if (ObservableControlStationDevices.Count == 0)
+            {
+                return new List<ColorInfo>();
+            }
+            if (IsPicoInternationalWallPlates && !GulliverConfiguration.Instance.ProductType.IsFaceplateSystemSupportedFromColorGroup())
+            {
+                return FaceplateModelInfo.AvailableColors;
+            }
+            IEnumerable<ColorInfo> commonColors = ObservableControlStationDevices[0].ModelInfo.ControlStationDeviceInfo.AvailableColors;
+            foreach (ControlStationDevice device in ObservableControlStationDevices.Skip(1))
+            {
+                commonColors = device.ModelInfo.ControlStationDeviceInfo.AvailableColors.Intersect(commonColors);
+            }
+            return commonColors.ToList();
         }
 
         /// <summary>

@@ -313,6 +313,47 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
+        /// Gets the station's devices in their gang order, as a read-only view of the child list.
+        /// </summary>
+        public System.Collections.ObjectModel.ReadOnlyCollection<ControlStationDevice> GetControlStationDevices()
+        {
+            return this.ChildControlStationDevices.GetContents();
+        }
+
+        /// <summary>
+        /// Gets the station's devices as an observable view of the child list, for binding.
+        /// </summary>
+        public BelridorObservableReadOnlyCollection<ControlStationDevice> ObservableControlStationDevices => this.ChildControlStationDevices.GetObservableContents();
+
+        /// <summary>
+        /// Gets the station's receptacle devices, in gang order.
+        /// </summary>
+        public IEnumerable<ReceptacleControlStationDevice> GetReceptacleControlStationDevices()
+        {
+            return this.ChildControlStationDevices.OfType<ReceptacleControlStationDevice>();
+        }
+
+        /// <summary>
+        /// Gets the next unused name built from baseName. Only devices get a new name here; for any
+        /// other type baseName is returned unchanged, as the enclosure does for its devices.
+        /// </summary>
+        public string GetNextAvailableNameInList(ObjectType objectType, string baseName)
+        {
+            return objectType == ObjectType.ControlStationDevice ? this.ChildControlStationDevices.GenerateNextObjectNameInList(baseName) : baseName;
+        }
+
+        /// <summary>
+        /// Gets the gang index that movingDevice takes when it is moved before or after refChild,
+        /// counted among the other devices, so the count of those devices means the end.
+        /// </summary>
+        public int GetControStationDeviceIndex(ControlStationDevice movingDevice, ControlStationDevice refChild, bool placeAfter)
+        {
+            List<ControlStationDevice> otherDevices = this.ChildControlStationDevices.Where(device => device != movingDevice).ToList();
+            int index = otherDevices.IndexOf(refChild);
+            return placeAfter ? index + 1 : index;
+        }
+
+        /// <summary>
         /// Gets a value indicating whether this ControlStation contains a keypad device
         /// with Voice Command.
         /// </summary>

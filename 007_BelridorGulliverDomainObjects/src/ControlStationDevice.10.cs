@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects
         public ReadOnlyCollection<Area> GetAssociatedAreas()
         {
             List<Area> associatedAreas = new List<Area>();
-            Area parentArea = (Area)GetAncestorObject(ObjectType.ObjectTypeArea);
+            Area parentArea = (Area)GetAncestorObject(ObjectType.ObjectType_Area);
             if (parentArea != null)
             {
                 associatedAreas = new List<Area> { parentArea };
@@ -213,10 +213,10 @@ namespace Belridor.Gulliver.DomainObjects
             // both ccld and non-ccld systems coexist
             if (!this.IsStairwellFixtureDevice && !this.IsThermostat)
             {
-                List<SwitchLeg> switchLegs = GetLocallyAssignedSwitchLegs();
+                IList<SwitchLeg> switchLegs = GetLocallyAssignedSwitchLegs();
                 foreach (SwitchLeg switchLeg in switchLegs)
                 {
-                    SwitchLegController switchLegController = switchLeg.ZonableControllerAssignedTo;
+                    SwitchLegController switchLegController = switchLeg.ZonableControllerAssignedTo as SwitchLegController;
                     if (switchLegController != null)
                     {
                         // The default fixture assignment is preferred. Otherwise the first

@@ -26,6 +26,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure.Utilities;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -445,7 +446,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // sensor of any type.
                 if (DeviceClassType.IsDeviceClassForPalladiomThermostat())
                 {
-                    return ChildSensors.FirstOrDefault(sensor => sensor.SensorTypes == SensorType.Thermostat);
+                    return ChildSensors.FirstOrDefault(sensor => sensor.SensorTypes == SensorTypes.Thermostat);
                 }
                 else if (ChildSensors.Count > 0)
                 {
@@ -835,7 +836,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // of this kind is expected to have at least one.
                 if (IsMyRoomPalladiomThermostat)
                 {
-                    DreamSceneProZoneControl control = GetZoneControlUIs()[0];
+                    ZoneControlUI control = GetZoneControlUIs()[0];
                     if (control.AssignedZone != null)
                     {
                         // True only when the Modbus link's directly assigned devices include an
@@ -860,7 +861,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (IsMyRoomPalladiomThermostat)
                 {
-                    DreamSceneProZoneControl control = GetZoneControlUIs()[0];
+                    ZoneControlUI control = GetZoneControlUIs()[0];
                     if (control.AssignedZone != null)
                     {
                         // The mirror of the master check: the link exists but holds no enclosure

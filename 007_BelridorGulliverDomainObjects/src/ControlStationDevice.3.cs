@@ -33,6 +33,25 @@ namespace Belridor.Gulliver.DomainObjects
     public partial class ControlStationDevice : DomainDeviceBase, IFinishedGood, IDeviceTemplateUser, IInstanceDataProvider<ControlStationDeviceInstanceData>
     {
         /// <summary>
+        /// The model number of a custom device, kept on its template (empty without one); setting it
+        /// goes through SetProperty, whose case below moves the device to a matching template.
+        /// </summary>
+        public string CustomDeviceModelNumber
+        {
+            get { return this.AssociatedTemplate?.GetProperty<string>(Parameter.ModelNumber) ?? String.Empty; }
+            set { SetProperty(nameof(CustomDeviceModelNumber), value); }
+        }
+
+        /// <summary>
+        /// The description of a custom device, kept on its template (empty without one).
+        /// </summary>
+        public string CustomDeviceDescription
+        {
+            get { return this.AssociatedTemplate?.GetProperty<string>(Parameter.Description) ?? String.Empty; }
+            set { SetProperty(nameof(CustomDeviceDescription), value); }
+        }
+
+        /// <summary>
         /// Shared by Fetch (reader is null, so the row is queried here) and
         /// CreateNewIfNotInCacheElseReturnCachedVersion (the caller's reader must already sit on
         /// the row, because no Read is called on it).
@@ -165,15 +184,15 @@ namespace Belridor.Gulliver.DomainObjects
         public static bool IsFacePlateRequiredForthisColorInCaseOfGRX(uint ColorInfoId)
         {
             bool IsFRequired = true;
-            var colorInfo = (ModelInfo.BelridorColors)ColorInfoId;
+            var colorInfo = (Belridor.Gulliver.InfoObjects.ModelInfo.BelridorColors)ColorInfoId;
             switch (colorInfo)
             {
-                case ModelInfo.BelridorColors.Black_SleekPro:
-                case ModelInfo.BelridorColors.Gray_SleekPro:
-                case ModelInfo.BelridorColors.White_SleekPro:
-                case ModelInfo.BelridorColors.Almond_SleekPro:
-                case ModelInfo.BelridorColors.Ivory_SleekPro:
-                case ModelInfo.BelridorColors.MetallicBlack_SleekPro:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.BelridorColors.Black_SleekPro:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.BelridorColors.Gray_SleekPro:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.BelridorColors.White_SleekPro:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.BelridorColors.Almond_SleekPro:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.BelridorColors.Ivory_SleekPro:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.BelridorColors.MetallicBlack_SleekPro:
                     IsFRequired = false;
                     break;
             }
@@ -212,7 +231,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         internal static bool IsDMXInputDevice(uint modelInfoId)
         {
-            return ModelInfoController.GetController().GetModelInfo(modelInfoId).ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.DMXInput;
+            return ModelInfoController.GetController().GetModelInfo(modelInfoId).ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.DmxInput;
         }
 
         /// <summary>

@@ -25,6 +25,7 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Engraving;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -71,7 +72,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Only the first Modbus node is checked; with no Modbus node, linkNode is null,
                 // the null-conditional yields null and the property returns false.
-                LinkNode linkNode = ObservableLinkNodes.FirstOrDefault(node => node.LinkType == LinkType.Modbus);
+                LinkNode linkNode = ObservableLinkNodes.FirstOrDefault(node => node.LinkType == LinkType.MODBUS);
                 // Any device on that link that is an EnclosureDevice counts, whatever else shares
                 // the link.
                 ILinkAssignable enclosureDevice = linkNode?.LinkAssignedTo.DevicesOnLink.FirstOrDefault(device => device is EnclosureDevice);

@@ -232,11 +232,11 @@ namespace Belridor.Gulliver.DomainObjects
                 isSerialNumberCalculationRequired = true;
             }
             // GRX legacy and HWI keypad models also require it, whatever their device type.
-            if (ModelInfoExtensionMethods.IsGRXLegacyDevice(ModelInfo))
+            if (ModelInfo.IsGRXLegacyDevice())
             {
                 isSerialNumberCalculationRequired = true;
             }
-            else if (ModelInfoExtensionMethods.IsHWIKeypad(ModelInfo))
+            else if (ModelInfo.IsHWIKeypad())
             {
                 isSerialNumberCalculationRequired = true;
             }

@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // area under the first domain's root area, so a thermostat can join an HVAC zone
                 // in any such area.
                 List<Area> scopedCanvasAreas = Project.Fetch().GetDomains().First().RootArea.GetAllChildAreas(false).Where(areaDO => areaDO.IsLeaf && areaDO.IsNonTemplatedArea).ToList();
-                scopedCanvasAreas.SelectMany(areaDO => areaDO.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.HVAC)).ToList().ForEach(zone =>
+                scopedCanvasAreas.SelectMany(areaDO => areaDO.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.Hvac)).ToList().ForEach(zone =>
                                                                                                                                                                             AddZoneInAvailableMasterThermostatZones(availableMasterThermostatZones,
                                                                                                                                                                             zone));
             }
@@ -93,7 +93,7 @@ namespace Belridor.Gulliver.DomainObjects
                     List<Area> scopedClassicAreas = multiConnectedArea.GetAllChildAreas(false).Where(areaDO => areaDO.IsLeaf).ToList();
                     foreach (Area currentArea in scopedClassicAreas)
                     {
-                        List<Zone> zones = currentArea.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.HVAC);
+                        IList<Zone> zones = currentArea.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.Hvac);
                         foreach (Zone zone in zones)
                         {
                             AddZoneInAvailableMasterThermostatZones(availableMasterThermostatZones, zone);
@@ -103,7 +103,7 @@ namespace Belridor.Gulliver.DomainObjects
                 else
                 {
                     // A standalone template area only offers its own HVAC zones.
-                    List<Zone> zones = parent.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.HVAC);
+                    IList<Zone> zones = parent.GetZonesOfControlType(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.Hvac);
                     foreach (Zone zone in zones)
                     {
                         AddZoneInAvailableMasterThermostatZones(availableMasterThermostatZones, zone);

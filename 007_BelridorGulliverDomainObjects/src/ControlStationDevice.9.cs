@@ -148,8 +148,8 @@ namespace Belridor.Gulliver.DomainObjects
                 // Both templates are filled with the collected raise/lower text. Square classes
                 // use the bridged-positions wording and other classes use the no-raise-lower
                 // wording.
-                const I18NStringKey loadControl = I18NStringKey.AddressableDatabusConfigurationDescriptionBridgedRaiseLowerPositions;
-                const I18NStringKey osl = I18NStringKey.AddressableDatabusConfigurationDescriptionNoRaiseLowerkeypadPositions;
+                I18NStringKey loadControl = I18NStringKey.AddressableDatabusConfigurationDescriptionBridgedRaiseLowerPositions;
+                I18NStringKey osl = I18NStringKey.AddressableDatabusConfigurationDescriptionNoRaiseLowerkeypadPositions;
                 loadInterfaceDescription = deviceClassQsKeypad 
                     ? BelridorI18NReader.GetReader().GetInstance().GetString(loadControl, culture, loadInterfaceRaiseLowerString)
                     : BelridorI18NReader.GetReader().GetInstance().GetString(osl, culture, loadInterfaceRaiseLowerString);
@@ -341,7 +341,7 @@ namespace Belridor.Gulliver.DomainObjects
             // counts as not IR.
             if (IsButtonEngravingSupported)
             {
-                List<KeypadButton> keypadButtons = GetChildButtons();
+                ReadOnlyCollection<KeypadButton> keypadButtons = GetChildButtons();
                 foreach (KeypadButton keypadButton in keypadButtons)
                 {
                     if (keypadButton.ButtonGroupAssignedTo != null && keypadButton.ButtonGroupAssignedTo.IsValid && (!keypadButton.IsIRButton.HasValue || (keypadButton.IsIRButton.HasValue && !keypadButton.IsIRButton.Value)))
@@ -565,7 +565,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // current state.
                 if (!IsSerialNumberStateValid())
                 {
-                    writer.Write("SerialNumberState", (byte)Gulliver.Infrastructure.DomainObjectFramework.SerialNumberState.UnAssigned);
+                    writer.Write("SerialNumberState", (byte)SerialNumberState.UnAssigned);
                 }
                 else
                 {
@@ -846,7 +846,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.SwitchLegController:
                     ChildSwitchLegControllers.LoadItem((SwitchLegController)child);
                     break;
-                case ObjectType.ZoneControlUi:
+                case ObjectType.ZoneControlUI:
                 case ObjectType.CcoRetractiveZoneControlUi:
                 case ObjectType.CePhaseSelectableZoneControlUi:
                     ChildZoneControlUIs.LoadItem((ZoneControlUI)child);

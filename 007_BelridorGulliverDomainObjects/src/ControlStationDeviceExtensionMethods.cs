@@ -46,7 +46,7 @@ public static partial class ControlStationDeviceExtensionMethods
     {
         // Standalone display depends only on assigned links, not on the model. A device with no
         // assigned links gets false, because Any on an empty sequence is false.
-        return controlStationDevice.GetLinksAssignedTo().Any(link => link.LinkInfo.LinkType == ModelInfo.LinkType.RFRepeaterLink);
+        return controlStationDevice.GetLinksAssignedTo().Any(link => link.LinkInfo.LinkType == Belridor.Gulliver.InfoObjects.ModelInfo.LinkType.RFRepeaterLink);
     }
 
     /// <summary>

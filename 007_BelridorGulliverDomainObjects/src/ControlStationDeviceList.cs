@@ -636,7 +636,7 @@ internal class ControlStationDeviceList : DomainObjectListBase<ControlStationDev
         }
 
         // The chosen colour is then adjusted to one that the device's model offers.
-        colorInfo = colorInfo.GetUpdatedColorInfoFromAvailableColors(child.ModelInfo);
+        colorInfo = DomainObjectUtilities.GetUpdatedColorInfoFromAvailableColors(colorInfo, child.ModelInfo);
 
         // The colour is also written when the station has no devices; otherwise only when its
         // first device has no associated template.

@@ -454,7 +454,7 @@ internal class ControlStationList : DomainObjectListBase<ControlStation, Area>
                 // The number length follows the first device's type, with 3 as the fallback, as
                 // for the generic default name.
                 int nameNumLength = (item.ObservableControlStationDevices.Count > 0) ? GetNameNumLength(item.ObservableControlStationDevices[0].ModelInfo) : 3;
-                item.Name = GetNextObjectName(DefaultItemName, nameNumLength, ignoreItemDelegate: itemToIgnore);
+                item.Name = GetNextObjectName(DefaultItemName, nameNumLength, null, itemToIgnore);
 
             }
             else

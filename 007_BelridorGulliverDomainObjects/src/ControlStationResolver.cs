@@ -18,6 +18,7 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Microsoft.Extensions.Logging;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
 
 namespace Belridor.Gulliver.DomainObjects;
 
@@ -479,7 +480,7 @@ internal class ControlStationResolver : IResolver
                 // Gets a free name in the area based on the source name, so the new station never
                 // duplicates an existing one.
                 string uniqueName = targetArea.GetNextAvailableNameInList(sourceControlStation.ObjectType, sourceControlStation.Name);
-                targetControlStation = correspondingQGraphicalSheet.AddNewGraphicalControlStation(uniqueName, targetControlStationDeviceTemplate, sourceControlStation.GraphicalControlStation.DrawingData, targetArea).AssociatedDomainObject as ControlStation;
+                targetControlStation = ((GraphicalControlStation)correspondingQGraphicalSheet.AddNewGraphicalControlStation(uniqueName, targetControlStationDeviceTemplate, sourceControlStation.GraphicalControlStation.DrawingData, targetArea)).AssociatedDomainObject;
                 // Shape data is not copied here because the station was already created at the
                 // source drawing data.
                 CopyProperties(sourceControlStation, targetControlStation, false);

@@ -31,7 +31,7 @@ public class ConvertLinksToTLinksInLinkAssignment
     public static void CreateMissingTLinkAndTLinkNode()
     {
         //Load all the projects Links
-        _ = CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.Link);
+        CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.Link);
 
         // Relies on the load above having put every link of the project into the cache.
         foreach (Link link in Cache.GetCache().GetAll(ObjectType.Link))

@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.DomainObjects
             isForceStrongReferencesOnAddFlagSet = false;
             // The project is saved and the processor-to-system map reset before any object is
             // loaded, so the rules run against a saved project and a fresh map.
-            Project.SaveProject(saveAll: false, applyScopingToGraphicsObjects: false);
+            Project.SaveProject(false, false);
 
             ProcessorToSystemMap.Instance.Reset();
             // Strong references are switched on only when they were off;
@@ -141,9 +141,9 @@ namespace Belridor.Gulliver.DomainObjects
             // This order is both the loading order and the visiting order: devices, areas, the
             // project, then system variables.
             return [
-                ObjectType.DOMAIN_DEVICE,
-                ObjectType.AREA,
-                ObjectType.PROJECT,
+                ObjectType.DomainDevice,
+                ObjectType.Area,
+                ObjectType.Project,
                 ObjectType.SYSTEM_VARIABLE
             ];
         }

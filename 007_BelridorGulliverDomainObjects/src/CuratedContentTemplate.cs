@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.DomainObjects
         public override void CompileProcessorsToTransferTo()
         {
             // Registers this record's Id for compiling.
-            Compiler.ObjectToProcessorMap.Add(this.Id);
+            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
         }
 
         #endregion Compile related Methods

@@ -22,6 +22,8 @@ namespace Belridor.Gulliver.DomainObjects;
 [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
 public static class DaldeVoUtilities
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Keyed by event name, so a later unsent event with the same name replaces the earlier one's
     /// properties.
@@ -72,7 +74,7 @@ public static class DaldeVoUtilities
         DaldeVoContainer.GetBelridorAnalytics()?.LogChannelActivityAsync(eventName, GetUserInfo(UserManager.Instance.GetCurrentUser()), fullProperties);
     }
 
-    public static UserInfo GetUserInfo(User user)
+    public static UserInfo GetUserInfo(Belridor.Gulliver.Infrastructure.myBelridorService.User user)
     {
         return new UserInfo
         {

@@ -11,6 +11,7 @@
  */
 using System;
 using System.Collections.Generic;
+using Belridor.Gulliver.Infrastructure.Configuration;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -426,7 +427,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         protected void DBFetch(uint id)
         {
-            using (Belridor.Gulliver.Infrastructure.DatabaseFramework.IDBProvider database =
+            using (IDBProvider database =
                    Belridor.Gulliver.Infrastructure.DatabaseFramework.DataAccessManager.NewProjectProvider("sel_DaliEmergencyTestGroup"))
             {
                 database.Add("@InpDaliEmergencyTestGroupID", id);
@@ -1301,7 +1302,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             // The schedule's start year, month and day become a midnight DateTime, so comparisons
             // against startDate are date to date.
-            DateTime scheduleStartTime = new DateTime(schedule.StartYear, schedule.StartMonth, schedule.StartDate);
+            DateTime scheduleStartTime = new DateTime(schedule.StartYear, (int)schedule.StartMonth, schedule.StartDate);
 
             DateTime date = startDate;
             
@@ -1494,7 +1495,7 @@ namespace Belridor.Gulliver.DomainObjects
                 return false;
             }
 
-            DateTime scheduleStartTime = new DateTime(schedule.StartYear, schedule.StartMonth, schedule.StartDate);
+            DateTime scheduleStartTime = new DateTime(schedule.StartYear, (int)schedule.StartMonth, schedule.StartDate);
 
             // Stays at DateTime.MinValue when there is no result or no timestamp for this test
             // type, so any scheduled date already passed counts as missed.
@@ -1665,7 +1666,7 @@ namespace Belridor.Gulliver.DomainObjects
             // A group not yet saved has no rows to read, so it just gets an empty list.
             if (!IsNew)
             {
-                using (Belridor.Gulliver.Infrastructure.DatabaseFramework.IDBProvider database =
+                using (IDBProvider database =
                        Infrastructure.DatabaseFramework.DataAccessManager.NewProjectProvider("sel_DaliEmgncySlcAsndToTestGrp"))
                 {
                     // reader
@@ -1709,7 +1710,7 @@ namespace Belridor.Gulliver.DomainObjects
             timeclockAssignableObjectAssociations = new AssociationList<TimeclockAssignableObjectAssociation, ProjectDomainObjectBase>(this, IDomainObjectFrameworkConstants.TimeclockAssignableObjectAssociations);
             if (!IsNew)
             {
-                using (Belridor.Gulliver.Infrastructure.DatabaseFramework.IDBProvider database =
+                using (IDBProvider database =
                        Infrastructure.DatabaseFramework.DataAccessManager.NewProjectProvider("sel_TmclkAsnbleObjAssnAsndToObj"))
                 {
                     // reader
@@ -1764,7 +1765,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             if (!IsNew)
             {
-                using (Belridor.Gulliver.Infrastructure.DatabaseFramework.IDBProvider database =
+                using (IDBProvider database =
                        Infrastructure.DatabaseFramework.DataAccessManager.NewProjectProvider("sel_DaliEmgncySlcAsndToTestGrp"))
                 {
                     // reader
@@ -1799,7 +1800,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             if (!IsNew)
             {
-                using (Belridor.Gulliver.Infrastructure.DatabaseFramework.IDBProvider database =
+                using (IDBProvider database =
                        Infrastructure.DatabaseFramework.DataAccessManager.NewProjectProvider("sel_EmitterControllersAsndToTestGrp"))
                 {
                     // reader

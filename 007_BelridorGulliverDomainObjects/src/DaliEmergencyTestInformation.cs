@@ -12,6 +12,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using System.Linq;
 using System.Text;
 using System.Windows.Media;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -125,7 +126,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             //Get PresetAssignments for function and duration tests from the effective Timeclock Event schedule.
 
-            DaliEmergencyTestingSystemTimeclock podTimeClock = Project.Fetch().GetDomains()[0].DaliEmergencyTestingSystemTimeclock;
+            TimeClock podTimeClock = Project.Fetch().GetDomains()[0].DaliEmergencyTestingSystemTimeclock;
 
             foreach (RecurringExceptionSchedule exceptionSchedule in podTimeClock.Schedule.GetChildRecurringExceptionSchedules())
             {

@@ -138,6 +138,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         [I18NInformation(36652)]
         NLOShade,
+        // members named by 007, written here; numbers not in the first commit
+        ColorTuneAllLights,
+        ShadePosition
     }
 
     /// <summary>
@@ -176,6 +179,10 @@ namespace Belridor.Gulliver.DomainObjects
         PhantomButton,
         DynamicKeypadButton,
         VoiceCommandButton,
+        // members named by 007, written here; numbers not in the first commit
+        IrRaiseButton,
+        IrStopButton,
+        IrLowerButton
     }
 
     /// <summary>
@@ -240,6 +247,8 @@ namespace Belridor.Gulliver.DomainObjects
         Unknown,
         SameAreaAsTheControl,
         MultipleAreasOrAreasWhereTheControlIsNotLocated,
+        // members named by 007, written here; numbers not in the first commit
+        NONE
     }
 
     /// <summary>
@@ -319,12 +328,20 @@ namespace Belridor.Gulliver.DomainObjects
         RampDownMidStepNumber,
         [I18NInformation(33138)]
         RampDownStopStepNumber,
+        // members named by 007, written here; numbers not in the first commit
+        MidStep1,
+        MidStep2,
+        RampUp,
+        RampDown
     }
 
     public enum CriteriaTimeRange
     {
         StartTime,
         EndTime,
+        // members named by 007, written here; numbers not in the first commit
+        Start,
+        Daily
     }
 
     public enum AccessoryDimmerType
@@ -419,6 +436,12 @@ namespace Belridor.Gulliver.DomainObjects
         DatabaseUpdateFailed,
         ProjectExportFailed,
         FabricTypeUpdateFailed,
+        // members named by 007, written here; numbers not in the first commit
+        FileNotPresent,
+        NoError,
+        ShadeFabricTypeVersionNotSupported,
+        ConversionException,
+        ExportException
     }
     #endregion
 
@@ -466,6 +489,8 @@ namespace Belridor.Gulliver.DomainObjects
         OblaniaWarmDim = 32768,
         [I18NInformation(36854)]
         WeatherAwareNLO = 65536,
+        // members named by 007, written here; numbers not in the first commit
+        NLO = 131072
     }
 
     public enum AutoFirmwareUpgradeConfigurationType
@@ -524,6 +549,10 @@ namespace Belridor.Gulliver.DomainObjects
         OblaniaDefaultCCI_CCO,
         [I18NInformation(32756)]
         OblaniaDefaultDMXOut,
+        // members named by 007, written here; numbers not in the first commit
+        OblaniaNetMacro,
+        OblaniaNetBlock,
+        MachineTemplate
     }
 
     /// <summary>
@@ -655,6 +684,11 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformation(37689)]
         [BACNetPropertyValue(202)]
         NLOState = 2147483648,
+        // members named by 007, written here; numbers not in the first commit
+        NotSet = 0,
+        Lighting = 2147483650,
+        Shading = 2147483651,
+        UnoccupiedSetback = 2147483652
     }
 
     /// <summary>
@@ -698,6 +732,8 @@ namespace Belridor.Gulliver.DomainObjects
         Floorplan,
         [I18NInformation(28510)]
         Perimeter,
+        // members named by 007, written here; numbers not in the first commit
+        Sheet,
     }
 
     public enum ControlCustomImageType
@@ -740,6 +776,8 @@ namespace Belridor.Gulliver.DomainObjects
         Draft,
         Invalid,
         InvalidMismatchedEnvironment,
+        // members named by 007, written here; numbers not in the first commit
+        IncompleteDraft
     }
 
     public enum AreaGroupType

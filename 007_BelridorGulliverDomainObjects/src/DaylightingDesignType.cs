@@ -8,6 +8,8 @@ namespace Belridor.Gulliver.DomainObjects
         Unknown = 0,
         NoDaylighting,
         InternalSensor,
-        ExternalSensor
+        ExternalSensor,
+        // members named by 007, written here; numbers not in the first commit
+        OutdoorNoControl = 4
     }
 }

@@ -9,5 +9,8 @@ namespace Belridor.Gulliver.DomainObjects
         Region,
         GainGroup,
         SwitchLeg,
+        // members named by 007, written here; numbers not in the first commit
+        FixtureManager = 4,
+        Balanced = 5
     }
 }

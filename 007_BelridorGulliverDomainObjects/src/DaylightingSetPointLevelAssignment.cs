@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.DomainObjects
   /// <summary>
   /// Created Class for DaylightingSetPointLevelAssignment and perform CRUD operations.
   /// </summary>
-  [StructLayout(LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
+  [StructLayout(LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
   public class DaylightingSetPointLevelAssignment : ProjectDomainObjectBase
   {
     #region Constants
@@ -483,7 +483,7 @@ namespace Belridor.Gulliver.DomainObjects
           DaylightingSetPointLevelAssignment daylightingSetPointLevelAssignment = CreateNewIfNotInCacheElseReturnCachedVersion(reader);
           if (Cache.GetCache().LoadRuntimeDomainObjects)
           {
-            RuntimeDomainObject rtObj = daylightingSetPointLevelAssignment.RuntimeDomainObject;
+            IRuntimeDomainObject rtObj = daylightingSetPointLevelAssignment.RuntimeDomainObject;
           }
         }
       } while (reader.NextResult());

@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.DomainObjects
   /// List of DaylightingSetPointLevelAssignment.
   /// </summary>
   using System.Runtime.InteropServices;
-  [StructLayout(LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
+  [StructLayout(LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
   internal class DaylightingSetPointLevelAssignmentList : DomainObjectListBase<DaylightingSetPointLevelAssignment, Area>
   {
     /// <summary>

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.DomainObjects
   /// <summary>
   /// Created Class for DaylightingTemplateSetting and perform CRUD operations.
   /// </summary>
-    [StructLayout(LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
+    [StructLayout(LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
     public class DaylightingTemplateSetting : ProjectDomainObjectBase
     {
         #region Variables

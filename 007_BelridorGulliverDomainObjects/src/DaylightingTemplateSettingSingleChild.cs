@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.DomainObjects
   /// Implements the DaylightingTemplateSettings Singlechild .
   /// </summary>
   using System.Runtime.InteropServices;
-  [StructLayout(LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
+  [StructLayout(LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
   internal class DaylightingTemplateSettingSingleChild : DomainObjectSingleChildBase<DaylightingTemplateSetting, ProjectDomainObjectBase>
     {
         /// <summary>

@@ -14,7 +14,6 @@ using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure;
 
 using Belridor.Gulliver.Infrastructure;
-using static Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlTypeExtensions;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;

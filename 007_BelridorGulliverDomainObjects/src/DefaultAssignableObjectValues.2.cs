@@ -138,7 +138,7 @@ namespace Belridor.Gulliver.DomainObjects {
             SetDefaultParameterValuesForSwitchedGoToSwitchedLevel(levelForSwitchedTypes, fadeForSwitchedTypes,
                 levelForDimmerTypes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.SWITCH, fadeForSwitchedTypes,
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.Switch, fadeForSwitchedTypes,
                 levelForSwitchedTypes,
                 levelForDimmerTypes, flashes);
 
@@ -205,7 +205,7 @@ namespace Belridor.Gulliver.DomainObjects {
             levelForDimmerTypes = DefaultGoToLevelParameterValue;
 
             // These are QSShadeGroupState's open and main and shades
-            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.SHADEGROUP, fadeForSwitchedTypes,
+            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.ShadeGroup, fadeForSwitchedTypes,
                 levelForSwitchedTypes, levelForDimmerTypes);
 
             
@@ -345,7 +345,7 @@ namespace Belridor.Gulliver.DomainObjects {
             fadeForSwitchedTypes = 0;
             preFlashLevelForDimmerTypes = 0;
             levelForSwitchedTypes = 0;
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.SHADEGROUPSTATE, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.ShadeGroupState, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         ,preFlashLevelForDimmerTypes, flashes);
 
             SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.VIRTUALGROUP, fadeForSwitchedTypes, levelForSwitchedTypes
@@ -354,10 +354,10 @@ namespace Belridor.Gulliver.DomainObjects {
             SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.GROUP, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.HVAC, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.Hvac, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.DAYLIGHTINGGROUP, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.DaylightingGroup, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
             SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.CUSTOMEMMGROUP, fadeForSwitchedTypes, levelForSwitchedTypes
@@ -372,7 +372,7 @@ namespace Belridor.Gulliver.DomainObjects {
             SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.POCKET, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.ZONE, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.Zone, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
             SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.ORGANIZATION, fadeForSwitchedTypes, levelForSwitchedTypes
@@ -384,15 +384,15 @@ namespace Belridor.Gulliver.DomainObjects {
             levelForSwitchedTypes = 0;
             preFlashLevelForDimmerTypes = 0;
             LevelValuesForLockState lockedState = LevelValuesForLockState.Locked;
-            SetDefaultParameterValuesForGoToLockedState(ControlType.SHADEGROUPSTATE, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.ShadeGroupState, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
             SetDefaultParameterValuesForGoToLockedState(ControlType.VIRTUALGROUP, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
             SetDefaultParameterValuesForGoToLockedState(ControlType.GROUP, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.HVAC, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.Hvac, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.DAYLIGHTINGGROUP, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.DaylightingGroup, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
             SetDefaultParameterValuesForGoToLockedState(ControlType.CUSTOMEMMGROUP, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
@@ -402,7 +402,7 @@ namespace Belridor.Gulliver.DomainObjects {
 
             SetDefaultParameterValuesForGoToLockedState(ControlType.POCKET, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.ZONE, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.Zone, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
             SetDefaultParameterValuesForGoToLockedState(ControlType.ORGANIZATION, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
@@ -629,7 +629,7 @@ namespace Belridor.Gulliver.DomainObjects {
             // Rentable space defaults come last, followed by the natural light optimizer
             // enabled-state command for RENTABLESPACE.
             SetDefaultParameterValuesForRentableSpaceUpdateRentableSpacePropertiesValues();
-            SetDefaultParameterValuesForNLO(ControlType.RENTABLESPACE, AssignmentCommandType.UpdateNLOEnabledState);
+            SetDefaultParameterValuesForNLO(ControlType.RentableSpace, AssignmentCommandType.UpdateNLOEnabledState);
         }
 
 

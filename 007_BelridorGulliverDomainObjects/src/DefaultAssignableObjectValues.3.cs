@@ -517,12 +517,12 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.CoolSetpoint:
+                    case AssignmentCommandParameterType.CoolSetPoint:
                         {
                             controlCommandParameterValue.SetParameterValue(coolSetPointLevel);
                         }
                         break;
-                    case AssignmentCommandParameterType.HeatSetpoint:
+                    case AssignmentCommandParameterType.HeatSetPoint:
                         {
                             controlCommandParameterValue.SetParameterValue(heatSetPointLevel);
                         }
@@ -532,7 +532,7 @@ namespace Belridor.Gulliver.DomainObjects
                             controlCommandParameterValue.SetParameterValue((int)hvacScheduleState);
                         }
                         break;
-                    case AssignmentCommandParameterType.AdjustSetpoints:
+                    case AssignmentCommandParameterType.AdjustSetPoints:
                         {
                             // The boolean is stored as 1 for true and 0 for false.
                             controlCommandParameterValue.SetParameterValue(adjustSetpoints ? 1 : 0);
@@ -609,12 +609,12 @@ namespace Belridor.Gulliver.DomainObjects
                             controlCommandParameterValue.SetParameterValue((int)hvacSystemMode);
                         }
                         break;
-                    case AssignmentCommandParameterType.CoolSetpoint:
+                    case AssignmentCommandParameterType.CoolSetPoint:
                         {
                             controlCommandParameterValue.SetParameterValue(coolSetPointLevel);
                         }
                         break;
-                    case AssignmentCommandParameterType.HeatSetpoint:
+                    case AssignmentCommandParameterType.HeatSetPoint:
                         {
                             controlCommandParameterValue.SetParameterValue(heatSetPointLevel);
                         }

@@ -271,7 +271,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForSwitchedGoToSwitchedLevel(int delayValue, int fadeValue, int switchedLevelValue)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.Switched][AssignmentCommandType.GoToSwitchedLevel])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.Switched][AssignmentCommandType.GotoSwitchedLevel])
             {
                 switch (param.ParameterType)
                 {
@@ -296,7 +296,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForReceptacleGoToSwitchedLevel(int delayValue, int fadeValue, int switchedLevelValue)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.ReceptacleAssignment][AssignmentCommandType.GoToSwitchedLevel])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.ReceptacleAssignment][AssignmentCommandType.GotoSwitchedLevel])
             {
                 switch (param.ParameterType)
                 {
@@ -375,7 +375,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForGoToLevel(int fadeValue, int delayValue, int levelValue, ControlType controlType)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GoToLevel])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GotoLevel])
             {
                 switch (param.ParameterType)
                 {

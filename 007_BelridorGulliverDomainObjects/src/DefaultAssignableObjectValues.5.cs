@@ -48,14 +48,14 @@ namespace Belridor.Gulliver.DomainObjects
                 // fadeValue and then levelValue.
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.FADE_TIME:
+                    case AssignmentCommandParameterType.FadeTime:
                         // The argument is written unchanged; no range check is made here.
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
                     case AssignmentCommandParameterType.DELAY_TIME:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.LEVEL:
+                    case AssignmentCommandParameterType.Level:
                         controlCommandParameterValue.SetParameterValue(levelValue);
                         break;
                     default:
@@ -93,7 +93,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case AssignmentCommandParameterType.DEVICELEVELS:
                         controlCommandParameterValue.SetParameterValue(levelValue);
                         break;
-                    case AssignmentCommandParameterType.FADE_TIME:
+                    case AssignmentCommandParameterType.FadeTime:
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
                     case AssignmentCommandParameterType.DELAY_TIME:
@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Door defaults cover only the delay. On both the close and open commands every
             // DELAY_TIME parameter is set to 0, and any other parameter keeps the -1 it was
             // created with.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.DOOR][AssignmentCommandType.RA3_CLOSE_DOOR])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Door][AssignmentCommandType.RA3_CLOSE_DOOR])
             {
                 // Unlike the switch-based setters, this one skips unknown parameter types instead
                 // of rejecting them.
@@ -127,7 +127,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The open command is handled the same way. Both command types must exist for DOOR or
             // the indexer throws, and if the close lookup throws, the open command is never
             // reached.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.DOOR][AssignmentCommandType.RA3_OPEN_DOOR])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Door][AssignmentCommandType.RA3_OPEN_DOOR])
             {
                 if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
                 {
@@ -150,14 +150,14 @@ namespace Belridor.Gulliver.DomainObjects
                 // LEVEL stay at -1 instead of raising an exception.
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.RAMPRATE:
+                    case AssignmentCommandParameterType.RampRate:
                         // The raise ramp rate is the literal 46 for every control type.
                         controlCommandParameterValue.SetParameterValue(46);
                         break;
-                    case AssignmentCommandParameterType.LEVEL:
+                    case AssignmentCommandParameterType.Level:
                         // Only the raise level depends on the control type: a SHADE gets 48 and
                         // any other type gets DefaultLevelParameterValue.
-                        if (controlType == ControlType.SHADE)
+                        if (controlType == ControlType.Shade)
                         {
                             controlCommandParameterValue.SetParameterValue(48);
                         }
@@ -175,14 +175,14 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.RAMPRATE:
+                    case AssignmentCommandParameterType.RampRate:
                         // The lower ramp rate is the literal 110 for every control type.
                         controlCommandParameterValue.SetParameterValue(110);
                         break;
-                    case AssignmentCommandParameterType.LEVEL:
+                    case AssignmentCommandParameterType.Level:
                         // Both branches write DefaultLevelParameterValue, so the lower level is
                         // the same for shades and for every other type.
-                        if (controlType == ControlType.SHADE)
+                        if (controlType == ControlType.Shade)
                         {
                             controlCommandParameterValue.SetParameterValue(DefaultLevelParameterValue);
                         }
@@ -264,14 +264,14 @@ namespace Belridor.Gulliver.DomainObjects
             // Fills the go-to-wall-state command of PARTITIONWALL with a delay and the integer
             // value of the wall state.
             foreach (ControlCommandParameterValue controlCommandParameterValue in 
-                defaultAssignableObjectParameterValues[ControlType.PARTITIONWALL][AssignmentCommandType.RA3_GOTO_WALL_STATE])
+                defaultAssignableObjectParameterValues[ControlType.PartitionWall][AssignmentCommandType.RA3_GOTO_WALL_STATE])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
                     case AssignmentCommandParameterType.DELAY_TIME:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.WALL_STATE:
+                    case AssignmentCommandParameterType.WallState:
                         // The enum is stored as its underlying integer, so renumbering that enum
                         // changes the stored default.
                         controlCommandParameterValue.SetParameterValue((int)wallState);
@@ -295,17 +295,17 @@ namespace Belridor.Gulliver.DomainObjects
             // Writes delay, fade and the maintained closure level to the go-to-level command of
             // CONTACTCLOSUREMAINTAINED.
             foreach (ControlCommandParameterValue controlCommandParameterValue in
-                defaultAssignableObjectParameterValues[ControlType.CONTACTCLOSUREMAINTAINED][AssignmentCommandType.RA3_GOTO_MAINTAINED_CLOSURE_LEVEL])
+                defaultAssignableObjectParameterValues[ControlType.ContactClosureMaintained][AssignmentCommandType.RA3_GOTO_MAINTAINED_CLOSURE_LEVEL])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
                     case AssignmentCommandParameterType.DELAY_TIME:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.FADE_TIME:
+                    case AssignmentCommandParameterType.FadeTime:
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.MAINTAINED_CLOSURE_LEVEL:
+                    case AssignmentCommandParameterType.MaintainedClosureLevel:
                         // The level argument is an enum and is stored as its integer value.
                         controlCommandParameterValue.SetParameterValue((int)levelValue);
                         break;
@@ -327,14 +327,14 @@ namespace Belridor.Gulliver.DomainObjects
             // The pulse command of the pulsed contact closure takes only a delay and a pulse time,
             // and both are copied straight from the arguments.
             foreach (ControlCommandParameterValue controlCommandParameterValue in
-                defaultAssignableObjectParameterValues[ControlType.CONTACTCLOSUREPULSED][AssignmentCommandType.PERFORM_PULSE])
+                defaultAssignableObjectParameterValues[ControlType.ContactClosurePulsed][AssignmentCommandType.PERFORM_PULSE])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
                     case AssignmentCommandParameterType.DELAY_TIME:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.PULSE_TIME:
+                    case AssignmentCommandParameterType.PulseTime:
                         controlCommandParameterValue.SetParameterValue(pulseTime);
                         break;
                     default:
@@ -356,14 +356,14 @@ namespace Belridor.Gulliver.DomainObjects
             // For FAN, the level of the set-speed command goes into DEVICE_SPEED_LOW, and delay
             // and fade are written as given.
             foreach (ControlCommandParameterValue controlCommandParameterValue in
-                defaultAssignableObjectParameterValues[ControlType.FAN][AssignmentCommandType.SET_FAN_SPEED])
+                defaultAssignableObjectParameterValues[ControlType.Fan][AssignmentCommandType.SET_FAN_SPEED])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
                     case AssignmentCommandParameterType.DELAY_TIME:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.FADE_TIME:
+                    case AssignmentCommandParameterType.FadeTime:
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
                     case AssignmentCommandParameterType.DEVICE_SPEED_LOW:
@@ -395,7 +395,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case AssignmentCommandParameterType.DELAY_TIME:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.FADE_TIME:
+                    case AssignmentCommandParameterType.FadeTime:
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
                     case AssignmentCommandParameterType.DEVICE_EXHAUSTSPEED:
@@ -445,7 +445,7 @@ namespace Belridor.Gulliver.DomainObjects
         private void SetDefaultParameterValuesForManualSequence(int stepNumber, int delay)
         {
             // Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>> i.e. assignmentType, List<ControlCommandParameterValue> for ManualSequence
-            var assignmentCommandTypeForAllControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.MANUALSEQUENCE];
+            var assignmentCommandTypeForAllControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.ManualSequence];
 
             // Unlike the single-command setters, this one walks every command type registered for
             // MANUALSEQUENCE, so each of those command types must have a case in the switch below.
@@ -466,7 +466,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 case AssignmentCommandParameterType.DELAY_TIME:
                                     controlCommandParameterValue.SetParameterValue(delay);
                                     break;
-                                case AssignmentCommandParameterType.STEP_NUMBER:
+                                case AssignmentCommandParameterType.StepNumber:
                                     // With stepNumber 1 and delay 0, for example, the go-to-step
                                     // command ends with STEP_NUMBER 1 and DELAY_TIME 0.
                                     controlCommandParameterValue.SetParameterValue(stepNumber);
@@ -510,7 +510,7 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
 
                     // GOTO_LEVEL is accepted but left untouched, so its parameters stay at -1.
-                    case AssignmentCommandType.GOTO_LEVEL:
+                    case AssignmentCommandType.GotoLevel:
                         break;
 
                     default:
@@ -532,7 +532,7 @@ namespace Belridor.Gulliver.DomainObjects
         private void SetDefaultParameterValuesForAutomaticSequence(int stepNumber, int pauseTime, int delay)
         {
             // Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>> i.e. assignmentType, List<ControlCommandParameterValue> for AutomaticSequence
-            var assignmentCommandTypeForAllControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.AUTOMATICSEQUENCE];
+            var assignmentCommandTypeForAllControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.AutomaticSequence];
 
             // Walks every command type registered for AUTOMATICSEQUENCE, as the manual-sequence
             // setter does, but with more loop and pause commands to handle.
@@ -554,7 +554,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 case AssignmentCommandParameterType.DELAY_TIME:
                                     controlCommandParameterValue.SetParameterValue(delay);
                                     break;
-                                case AssignmentCommandParameterType.STEP_NUMBER:
+                                case AssignmentCommandParameterType.StepNumber:
                                     controlCommandParameterValue.SetParameterValue(stepNumber);
                                     break;
                                 default:
@@ -634,7 +634,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 case AssignmentCommandParameterType.DELAY_TIME:
                                     controlCommandParameterValue.SetParameterValue(delay);
                                     break;
-                                case AssignmentCommandParameterType.PAUSE_TIME:
+                                case AssignmentCommandParameterType.PauseTime:
                                     controlCommandParameterValue.SetParameterValue(pauseTime);
                                     break;
                                 default:
@@ -644,7 +644,7 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
 
                     // GOTO_LEVEL is skipped here as well and keeps -1.
-                    case AssignmentCommandType.GOTO_LEVEL:
+                    case AssignmentCommandType.GotoLevel:
                         break;
 
                     default:
@@ -673,7 +673,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.LOCKSTATE:
+                    case AssignmentCommandParameterType.LockState:
                         // The lock state is stored as the enum's integer value in LOCKSTATE.
                         controlCommandParameterValue.SetParameterValue((int)lockStateValue);
                         break;
@@ -682,7 +682,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // locked-state setter uses.
                         controlCommandParameterValue.SetParameterValue(levelValue);
                         break;
-                    case AssignmentCommandParameterType.FADE_TIME:
+                    case AssignmentCommandParameterType.FadeTime:
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
                     case AssignmentCommandParameterType.DELAY_TIME:
@@ -709,7 +709,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Fills the DIMMED security flash command with a fade rate, one value combining max
             // and min flash levels, a delay and the security options.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.DIMMED][AssignmentCommandType.RA3_GO_TO_SECURITY_FLASH])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Dimmed][AssignmentCommandType.RA3_GO_TO_SECURITY_FLASH])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
@@ -726,7 +726,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case AssignmentCommandParameterType.DELAY_TIME:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case (AssignmentCommandParameterType.SECURITY_OPTIONS):
+                    case (AssignmentCommandParameterType.SecurityOptions):
                         // The product type decides the options. For the product families named in
                         // this check, SECURITY_OPTIONS is forced to 0 and the three security
                         // arguments are ignored; for other products it is computed from them.
@@ -764,7 +764,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Runs the same steps as the DIMMED security flash setter, but for WHITETUNE. A change
             // to one of these two methods doesn't reach the other.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.WHITETUNE][AssignmentCommandType.RA3_GO_TO_SECURITY_FLASH])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.WhiteTune][AssignmentCommandType.RA3_GO_TO_SECURITY_FLASH])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
@@ -779,7 +779,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case AssignmentCommandParameterType.DELAY_TIME:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case (AssignmentCommandParameterType.SECURITY_OPTIONS):
+                    case (AssignmentCommandParameterType.SecurityOptions):
                         // The product type is read from the configuration singleton at call time,
                         // so the stored option depends on the product type set when the defaults
                         // are filled.

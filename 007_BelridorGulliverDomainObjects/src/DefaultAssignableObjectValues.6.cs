@@ -79,17 +79,17 @@ namespace Belridor.Gulliver.DomainObjects
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DaylightTargetFadeTime, 4));
                         break;
                     case AssignmentCommandGroup.SetLevel:
-                        commandType = AssignmentCommandType.GoToLevel;
+                        commandType = AssignmentCommandType.GotoLevel;
                         // SetLevel is the one group whose generic FadeTime starts above zero, at
                         // 8, while its level and delay stay 0.
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, 8));
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DelayTime, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 0));
                         break;
                     case AssignmentCommandGroup.OccupancyOverrideScene:
                         commandType = AssignmentCommandType.DaylightOccupancyOverrideOn;
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DelayTime, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 0));
                         break;
                     case AssignmentCommandGroup.PhantomButton:
                         commandType = AssignmentCommandType.PhantomButton;
@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, 0));
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DelayTime, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 0));
                         break;
                     case AssignmentCommandGroup.LightMode:
                         // Same pattern as DaylightMode: the product check picks between
@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.DomainObjects
                             commandType = AssignmentCommandType.SetFlasherLightMode;
                         }
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DelayTime, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 0));
                         break;
                     case AssignmentCommandGroup.ShadeGroupControl:
                         commandType = AssignmentCommandType.ShadeControl;
@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.DomainObjects
                             commandType = AssignmentCommandType.RampToLevel;
                             defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, 0));
                             defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DelayTime, 0));
+                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 0));
                             // A RampRate of 16 appears only in this branch; the fade, level and
                             // delay values beside it are all 0.
                             defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.RampRate, 16));
@@ -220,7 +220,7 @@ namespace Belridor.Gulliver.DomainObjects
                         commandType = AssignmentCommandType.TwoWayRemote;
                         // TwoWayRemote is the only group whose DelayTime starts at 1 instead of 0,
                         // and it carries no level parameter.
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DelayTime, 1));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 1));
                         break;
                     case AssignmentCommandGroup.ShadeLevelOff:
                         commandType = AssignmentCommandType.ChangeToThisPreset;
@@ -276,7 +276,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // DefaultUnaffectedParameterValueForBlindShades and its fade from
                         // DefaultFadeParameterValueForGreenMode instead of literal zeros. Changing
                         // the first constant also changes every HomeAudio default below.
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DelayTime, DefaultUnaffectedParameterValueForBlindShades));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, DefaultUnaffectedParameterValueForBlindShades));
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, DefaultFadeParameterValueForGreenMode));
                         break;
                     case AssignmentCommandGroup.WhiteTunableGroup:

@@ -221,7 +221,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // Takes the first integration command that can be sent (Send or Both). The
                     // command set must hold at least one, or indexing the empty filtered list
                     // throws ArgumentOutOfRangeException.
-                    IntegrationCommand ICMD = ((ThirdPartyDevice)domainObject).RefCommandSet.GetChildIntegrationCommands().Where(ICMD => (ICMD.CommandDirection == Direction.Send || ICMD.CommandDirection == Direction.Both)).ToList()[0];
+                    IntegrationCommand ICMD = ((ThirdPartyDevice)domainObject).RefCommandSet.GetChildIntegrationCommands().Where(ICMD => (ICMD.CommandDirection == Direction.Send || ICMD.CommandDirection == Direction.BOTH)).ToList()[0];
                     // As with variables, these values are built fresh and tagged Privacy and
                     // Pulsed regardless of the requested control and command type.
                     commandParameterValues.Add(new ControlCommandParameterValue(ControlType.Privacy, AssignmentCommandType.Pulsed, AssignmentCommandParameterType.CBUSCommandID, (int)ICMD.Id));

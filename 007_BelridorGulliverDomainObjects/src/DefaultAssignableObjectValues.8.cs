@@ -43,7 +43,7 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
             {
                 // LEVEL and RED_GREEN_LED_STATE both start from DefaultLevelParameterValue rather
                 // than from a literal.
-                if (parameterType == AssignmentCommandParameterType.LEVEL ||
+                if (parameterType == AssignmentCommandParameterType.Level ||
                     parameterType == AssignmentCommandParameterType.RED_GREEN_LED_STATE)
                 {
                     result.Add(new ControlCommandParameterValue(controlType, assignmentCommandType,
@@ -82,7 +82,7 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
         ControlCommandParameterValue vibrancyParameter =
             result.Find(f => f.ParameterType == AssignmentCommandParameterType.BASE_AUTO_VIBRANCY);
         ControlCommandParameterValue autoVibrancyParameter =
-            result.Find(f => f.ParameterType == AssignmentCommandParameterType.AUTO_VIBRANCY);
+            result.Find(f => f.ParameterType == AssignmentCommandParameterType.AutoVibrancy);
 
         // If there is no AUTO_VIBRANCY entry, the method does nothing, even when the zone values
         // are present.
@@ -173,7 +173,7 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
         }
         else
         {
-            AssignableObject assignableObject = presetAssignment.AssignableObject;
+            IAssignableObject assignableObject = presetAssignment.AssignableObject;
             // Only the preset's command group decides the result here, so the preset's current
             // command type is ignored.
             commandType = GetDefaultCommandType(presetAssignment.AssignmentCommandGroup);
@@ -226,14 +226,14 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
         // adding to it.
         defaultControlToCommandType = new Dictionary<ControlType, AssignmentCommandType>();
 
-        defaultControlToCommandType.Add(ControlType.BUTTON, AssignmentCommandType.BUTTON);
+        defaultControlToCommandType.Add(ControlType.Button, AssignmentCommandType.BUTTON);
         defaultControlToCommandType.Add(ControlType.MOMENTARYCONTACTCLOSURE, AssignmentCommandType.CCI);
-        defaultControlToCommandType.Add(ControlType.MAINTAINEDCONTACTCLOSURE, AssignmentCommandType.CCO);
+        defaultControlToCommandType.Add(ControlType.MaintainedContactClosure, AssignmentCommandType.CCO);
         defaultControlToCommandType.Add(ControlType.HIGHLOWAREARELAYCONTROL, AssignmentCommandType.RELAY);
         defaultControlToCommandType.Add(ControlType.SPECTRUMTUNINGCONTROL, AssignmentCommandType.SPECTRUM);
         defaultControlToCommandType.Add(ControlType.PHANTOMHIGHLOWPREFERENCE, AssignmentCommandType.PREFERENCE);
         defaultControlToCommandType.Add(ControlType.STEPPEDLEVELINGSWITCH, AssignmentCommandType.LED);
-        defaultControlToCommandType.Add(ControlType.DIMMING, AssignmentCommandType.DIMMING);
+        defaultControlToCommandType.Add(ControlType.Dimming, AssignmentCommandType.DIMMING);
         defaultControlToCommandType.Add(ControlType.ONOFFFADING, AssignmentCommandType.ON_OFF_FADING);
         defaultControlToCommandType.Add(ControlType.QUICKPATCH, AssignmentCommandType.COMPOSITE);
         defaultControlToCommandType.Add(ControlType.COMPOSITESCENECONTROL, AssignmentCommandType.COMPOSITE_SCENE);
@@ -245,7 +245,7 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
         defaultControlToCommandType.Add(ControlType.PICO_LED_TRIGGER, AssignmentCommandType.LED);
         defaultControlToCommandType.Add(ControlType.KELVIN, AssignmentCommandType.KELVIN);
         defaultControlToCommandType.Add(ControlType.LED_FADE, AssignmentCommandType.LED_FADE);
-        defaultControlToCommandType.Add(ControlType.OCCUPANCYSENSOR, AssignmentCommandType.OCCUPANCY);
+        defaultControlToCommandType.Add(ControlType.OccupancySensor, AssignmentCommandType.OCCUPANCY);
         defaultControlToCommandType.Add(ControlType.SUNNYSIDEMODEINPUT, AssignmentCommandType.OCCUPANCY);
         defaultControlToCommandType.Add(ControlType.PSMODEOUTPUT, AssignmentCommandType.PS_MODE);
         defaultControlToCommandType.Add(ControlType.MEDIUMLOWAREARELAYCONTROL, AssignmentCommandType.CCO);
@@ -257,7 +257,7 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
             // CEILINGFANCONTROL is added only here.
             defaultControlToCommandType.Add(ControlType.HVACFANCONTROL, AssignmentCommandType.RA3_FAN);
             defaultControlToCommandType.Add(ControlType.RA3EXTERNALHVACFANCONTROL, AssignmentCommandType.RA3_FAN);
-            defaultControlToCommandType.Add(ControlType.FAN, AssignmentCommandType.RA3_FAN);
+            defaultControlToCommandType.Add(ControlType.Fan, AssignmentCommandType.RA3_FAN);
             defaultControlToCommandType.Add(ControlType.CEILINGFANCONTROL, AssignmentCommandType.RA3_FAN);
             defaultControlToCommandType.Add(ControlType.FLOORINGRADIANTHEATINGFANCONTROL, AssignmentCommandType.RA3_FAN);
             defaultControlToCommandType.Add(ControlType.QS_FAN, AssignmentCommandType.RA3_FAN);
@@ -272,7 +272,7 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
             // does not add.
             defaultControlToCommandType.Add(ControlType.HVACFANCONTROL, AssignmentCommandType.FAN);
             defaultControlToCommandType.Add(ControlType.RA3EXTERNALHVACFANCONTROL, AssignmentCommandType.FAN);
-            defaultControlToCommandType.Add(ControlType.FAN, AssignmentCommandType.FAN);
+            defaultControlToCommandType.Add(ControlType.Fan, AssignmentCommandType.FAN);
             defaultControlToCommandType.Add(ControlType.FLOORINGRADIANTHEATINGFANCONTROL, AssignmentCommandType.FAN);
             defaultControlToCommandType.Add(ControlType.QS_FAN, AssignmentCommandType.FAN);
             defaultControlToCommandType.Add(ControlType.QS_EXTERNAL_FAN, AssignmentCommandType.FAN);
@@ -289,8 +289,8 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
         defaultControlToCommandType.Add(ControlType.HVACMINIZONE_CONTROL_BUFFER, AssignmentCommandType.HVACMINIZONE);
         defaultControlToCommandType.Add(ControlType.HVACSINGLEZONECOMSWITCH_CONTROL_BUFFER, AssignmentCommandType.HVACSINGLEZONECOMSWITCH);
         defaultControlToCommandType.Add(ControlType.HVACSINGLEZONECONTROL_CONTROL_BUFFER, AssignmentCommandType.HVACSINGLEZONE);
-        defaultControlToCommandType.Add(ControlType.ROLLERSHADE, AssignmentCommandType.DIMMING);
-        defaultControlToCommandType.Add(ControlType.PRIVACY, AssignmentCommandType.PRIVACY);
+        defaultControlToCommandType.Add(ControlType.RollerShade, AssignmentCommandType.DIMMING);
+        defaultControlToCommandType.Add(ControlType.Privacy, AssignmentCommandType.PRIVACY);
         defaultControlToCommandType.Add(ControlType.PHANTOMRELAY, AssignmentCommandType.DIMMING);
         defaultControlToCommandType.Add(ControlType.MEDIUMLOWRELAYSPRINGING, AssignmentCommandType.CCI);
         defaultControlToCommandType.Add(ControlType.POWER, AssignmentCommandType.POWER);

@@ -250,7 +250,7 @@ public static class DefaultLoadHelper
                 // lists.
                 defaultLoadType = LoadType.Switched;
             }
-            else if (controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.PALLADIOM || controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.SEETOUCH || controlStationDevice.IsPalladiomThermostat)
+            else if (controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.Palladiom || controlStationDevice.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.SeeTouch || controlStationDevice.IsPalladiomThermostat)
             {
                 // Two station device types and the thermostat flag default to FluorescentSource
                 // without checking the controller's list.

@@ -8,5 +8,10 @@ namespace Belridor.Gulliver.DomainObjects
         Off = 0,
         Auto = 1,
         On = 2,
+        // members named by 007, written here; numbers not in the first commit
+        DemoModeOff = 3,
+        AuthenticatedDemoMode = 4,
+        AnonymousDemoMode = 5,
+        Normal = 6
     }
 }

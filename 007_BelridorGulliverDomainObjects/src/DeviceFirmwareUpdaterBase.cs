@@ -677,15 +677,15 @@ namespace Belridor.Gulliver.DomainObjects
                     BadResponseException bre = e as BadResponseException;
                     // Only error codes of the update error enum are interpreted; other bad
                     // responses leave the status at SetUpgradeModeFailed and raise no event.
-                    if (bre.EnumType == typeof(ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType))
+                    if (bre.EnumType == typeof(Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType))
                     {
                         switch (bre.Errorcode)
                         {
-                            case (int)ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.UpdateAlreadyStarted:
+                            case (int)Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.UpdateAlreadyStarted:
                                 linkFirmwareUpdateInfo.LinkCommandsStatus = LinkCommandsStatus.UpdateAlreadyStartedOnLink;
                                 break;
 
-                            case (int)ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.DatabaseDownloadingProgress:
+                            case (int)Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.DatabaseDownloadingProgress:
                                 linkFirmwareUpdateInfo.LinkCommandsStatus = LinkCommandsStatus.DatabaseDownloadingProgressOnLink;
                                 Log.LogError("Error Entering Firmware Upgrade: Database downloading progress on link: {LinkId}", linkFirmwareUpdateInfo.Link.Id);
                                 break;
@@ -717,7 +717,7 @@ namespace Belridor.Gulliver.DomainObjects
         protected void ExitDeviceFirmwareUpgradeMode(LinkFirmwareUpdateInfo linkFirmwareUpdateInfo)
         {
             IDataTransferCommand cmd = RuntimeDomainObjects.DataTransferCommand
-                .CreateDeviceFirmwareUpgradeModeCommand(ProcessorProtocolActions.CommandType.DeviceFirmwareUpgradeModeCommand.FirmwareUpgradeModeState.Exit, linkFirmwareUpdateInfo);
+                .CreateDeviceFirmwareUpgradeModeCommand(Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceFirmwareUpgradeModeCommand.FirmwareUpgradeModeState.Exit, linkFirmwareUpdateInfo);
             MessageResult result = cmd.Execute();
 
             if (result.Failed)
@@ -985,12 +985,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// per-device entry looked up by bit index, and any other link gives a per-command entry.
         /// </summary>
         private void UpdateProgressInfo(LinkFirmwareUpdateInfo linkFirmwareUpdateInfo, BitArray deviceBitmap,
-            FirmwareOperationStatus status, ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType errorType)
+            FirmwareOperationStatus status, Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType errorType)
         {
             if (linkFirmwareUpdateInfo.CurrentCommandParameters != null 
                 && linkFirmwareUpdateInfo.CurrentCommandParameters.DeviceInfo != null)
             {
-                DeviceFamilyType deviceFamilyType = linkFirmwareUpdateInfo.CurrentCommandParameters.DeviceInfo.DeviceFamilyType;
+                DeviceFamily deviceFamilyType = linkFirmwareUpdateInfo.CurrentCommandParameters.DeviceInfo.DeviceFamilyType;
             }
             else
             {
@@ -1008,7 +1008,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     if (deviceBitmap[deviceCount])
                     {
-                        if (errorType == ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.NoError)
+                        if (errorType == Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.NoError)
                         {
                             QSDeviceFirmwareUpdateProgressInfo deviceFirmwareUpdateProgressInfo =
                                 new QSDeviceFirmwareUpdateProgressInfo(linkFirmwareUpdateInfo.CurrentCommandParameters,

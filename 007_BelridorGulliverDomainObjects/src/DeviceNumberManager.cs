@@ -298,7 +298,7 @@ namespace Belridor.Gulliver.DomainObjects
                         concatenatedEnumerable = concatenatedEnumerable.Concat(AssignDeviceNumberToTLink(tLink, ref index));
                     }
 
-                    tLinksToIterate = concatenatedEnumerable;
+                    tLinksToIterate = concatenatedEnumerable.ToList();
                 }
 
                 destinationLink.MaximumDeviceNumber = index;

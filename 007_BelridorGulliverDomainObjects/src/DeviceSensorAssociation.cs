@@ -183,11 +183,11 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Used only by FetchInternal before the fields are filled from a reader row, so it
             // sets nothing but the object type.
-            this.ObjectType = DomainObjectFramework.ObjectType.DeviceSensorAssociation;
+            this.ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.DeviceSensorAssociation;
         }
 
         private DeviceSensorAssociation(string name, DomainDeviceBase belridorParent, DeviceSensorAssociationInfo deviceSensorAssocitationInfo)
-            : base(DomainObjectFramework.ObjectType.DeviceSensorAssociation, name, belridorParent)
+            : base(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.DeviceSensorAssociation, name, belridorParent)
         {
             this.deviceSensorAssociationInfo = deviceSensorAssocitationInfo;
         }

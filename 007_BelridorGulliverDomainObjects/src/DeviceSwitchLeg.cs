@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.DomainObjects
         public override void CompileProcessorsToTransferTo()
         {
             // Only add to map so that it gets transferred to all processors.  All data transferred interprocessor in the device tab or if processor changed in command/undo.
-            Compiler.ObjectToProcessorMap.Add(Id);
+            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(Id);
         }
         #endregion
     }

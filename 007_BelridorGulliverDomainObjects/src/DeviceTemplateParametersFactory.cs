@@ -197,7 +197,7 @@ namespace Belridor.Gulliver.DomainObjects
             parameters.SetProperty(Parameter.ColorInfo, colorInfo);
             // GRAFIKEYE_QS models read their shade group count from their own filter info; every
             // other model uses the configured count.
-            if (modelInfo.ControlStationDeviceInfo.ControlStationDeviceType ==  ControlStationDeviceType.GRAFIKEYE_QS)
+            if (modelInfo.ControlStationDeviceInfo.ControlStationDeviceType ==  ControlStationDeviceType.GrafikEyeQS)
             {
                 parameters.SetProperty(Parameter.ShadeGroupCount, GrafikEyeFilterInfo.Fetch(modelInfo.Id).NumberOfShadeGroups);
             }

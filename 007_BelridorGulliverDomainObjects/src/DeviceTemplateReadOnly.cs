@@ -121,7 +121,7 @@ namespace Belridor.Gulliver.DomainObjects {
                 // template stays null and null flows into validation.
                 if (reader == null)
                 {
-                    using (DB.IDBProvider dbProvider = DB.DataAccessManager.NewProjectProvider("sel_DeviceTemplate"))
+                    using (IDBProvider dbProvider = DB.DataAccessManager.NewProjectProvider("sel_DeviceTemplate"))
                     {
                         dbProvider.Add("@InpDeviceTemplateID", id);
                         reader = dbProvider.ExecuteReader();
@@ -236,7 +236,7 @@ namespace Belridor.Gulliver.DomainObjects {
                 case InfoObjects.TemplateType.KeypadSingle:
                     return new KeypadDeviceTemplate(templateParameters);
 
-                case InfoObjects.TemplateType.BackLight:
+                case InfoObjects.TemplateType.Backlight:
                     return new BacklightDeviceTemplate(templateParameters);
 
                 case InfoObjects.TemplateType.ColorablePart:
@@ -674,7 +674,7 @@ namespace Belridor.Gulliver.DomainObjects {
             // with only in-memory users.
             if (!IsNew)
             {
-                using (DB.IDBProvider dbProvider = DB.DataAccessManager.NewProjectProvider("SEL_ASGNDUSERIDSFORTEMPLATE"))
+                using (IDBProvider dbProvider = DB.DataAccessManager.NewProjectProvider("SEL_ASGNDUSERIDSFORTEMPLATE"))
                 {
                     dbProvider.Add("@INPTemplateID", Id);
 
@@ -764,7 +764,7 @@ namespace Belridor.Gulliver.DomainObjects {
         /// </summary>
         private void GetCountOnSheetMapping()
         {
-            using (DB.IDBProvider dbProvider = DB.DataAccessManager.NewProjectProvider("sel_DeviceTemplateCountOnFloors"))
+            using (IDBProvider dbProvider = DB.DataAccessManager.NewProjectProvider("sel_DeviceTemplateCountOnFloors"))
             {
                 dbProvider.Add("@DEVICETEMPLATEID", this.Id);
 

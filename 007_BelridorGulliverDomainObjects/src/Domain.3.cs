@@ -45,7 +45,9 @@ namespace Belridor.Gulliver.DomainObjects
             //Daylight Property is defined at DOMAIN Level
             DOMAIN = 2,
             //Daylight Property is defined at AREA Level
-            AREA = 3
+            AREA = 3,
+            // members named by 007, written here; numbers not in the first commit
+            AT_THIS_NODE = 4
         }
 
 

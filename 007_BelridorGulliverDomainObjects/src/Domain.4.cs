@@ -349,7 +349,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return ChildDaylightingSetPointDefinitions.AddNew((string)name);
                 case ObjectType.TimeClock:
                     return ChildTimeClocks.AddNew((string)name);
-                case ObjectType.IrControlGroup:
+                case ObjectType.IRControlGroup:
                     return ChildIRControlGroups.AddNew((string)name);
                 case ObjectType.Sequence:
                 case ObjectType.SecurityModeSequence:
@@ -387,7 +387,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return ChildDaylightingSetPointDefinitions.InsertNew((int)index);
                 case ObjectType.TimeClock:
                     return ChildTimeClocks.InsertNew((int)index);
-                case ObjectType.IrControlGroup:
+                case ObjectType.IRControlGroup:
                     return ChildIRControlGroups.InsertNew((int)index);
                 case ObjectType.Sequence:
                 case ObjectType.SecurityModeSequence:
@@ -421,7 +421,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return ChildDaylightingSetPointDefinitions.InsertNew((int)index, (string)name);
                 case ObjectType.TimeClock:
                     return ChildTimeClocks.InsertNew((int)index, (string)name);
-                case ObjectType.IrControlGroup:
+                case ObjectType.IRControlGroup:
                     return ChildIRControlGroups.InsertNew((int)index, (string)name);
                 case ObjectType.Sequence:
                 case ObjectType.SecurityModeSequence:
@@ -560,7 +560,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.TimeClock:
                     ChildTimeClocks.LoadItem((TimeClock)child);
                     break;
-                case ObjectType.IrControlGroup:
+                case ObjectType.IRControlGroup:
                     ChildIRControlGroups.LoadItem((IRControlGroup)child);
                     break;
                 case ObjectType.Sequence:
@@ -657,7 +657,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.TimeClock:
                     ChildTimeClocks.Add((TimeClock)child);
                     break;
-                case ObjectType.IrControlGroup:
+                case ObjectType.IRControlGroup:
                     ChildIRControlGroups.Add((IRControlGroup)child);
                     break;
                 case ObjectType.Sequence:
@@ -722,7 +722,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.TimeClock:
                     ChildTimeClocks.Insert(index, (TimeClock)child);
                     break;
-                case ObjectType.IrControlGroup:
+                case ObjectType.IRControlGroup:
                     ChildIRControlGroups.Insert(index, (IRControlGroup)child);
                     break;
                 case ObjectType.Sequence:

@@ -270,7 +270,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (propertyEnum == RuntimePropertyNumberEnum.LockState)
             {
                 List<object> conditionValues = new List<object>();
-                conditionValues.Add(LevelValuesForLockState.UnLocked);
+                conditionValues.Add(LevelValuesForLockState.Unlocked);
                 conditionValues.Add(LevelValuesForLockState.Locked);
                 conditionOperandValueBase = new CompositeConditionOperandValue(conditionValues);
             }
@@ -311,7 +311,7 @@ namespace Belridor.Gulliver.DomainObjects
 			if (cloudSyncableObjectDetails == null)
 			{
 				// The record is keyed by this device's Id and its ObjectType narrowed to ushort.
-				cloudSyncableObjectDetails = new CloudSyncableObjectDetails(Id, (ushort)ObjectType);
+				cloudSyncableObjectDetails = new CloudSyncableObjectDetails(Id, (ushort)ObjectType, null, null);
 			}
 			return cloudSyncableObjectDetails;
 		}

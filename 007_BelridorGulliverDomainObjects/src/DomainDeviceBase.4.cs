@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.DomainObjects
                     else if (switchLegControllerInfo.IsShadeSwitchLegController)
                     {
                         ChildSwitchLegControllers.AddNewShadeSwitchLegController(
-                            (ushort)(switchLegControllerInfo.OutputNumberOfFirstSwitchLegController + i));
+                            (ushort)(switchLegControllerInfo.OutputNumberOfFirstSwitchLegController + i), ObjectType.ShadeSwitchLegController);
                     }
                     else if (switchLegControllerInfo.IsVenetianBlindSwitchLegController)
                     {
@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.DomainObjects
                     else if (switchLegControllerInfo.IsMotorSwitchLegController)
                     {
                         ChildSwitchLegControllers.AddNewMotorSwitchLegController(
-                            (ushort)(switchLegControllerInfo.OutputNumberOfFirstSwitchLegController + i));
+                            (ushort)(switchLegControllerInfo.OutputNumberOfFirstSwitchLegController + i), ObjectType.MotorSwitchLegController);
                     }
                     else if (modelInfo.IsResidentialHVACController() || modelInfo.IsFanCoilUnitController())
                     {

@@ -12,6 +12,9 @@
  */
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure.Configuration;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -119,7 +122,7 @@ namespace Belridor.Gulliver.DomainObjects
 			SeeTempModeLedIntensityType seeTempModeLedIntensity = SeeTempModeLedIntensityType.Off;
 			TemperatureLedIntensityType temperatureLedIntensity = TemperatureLedIntensityType.Off;
 			// stores the sameTriacBallast type i.e. GRX-JOIN-CCO TRIAC BALLAST or GGX-JOIN-CCO TRIAC BALLAST, to same order of zone control ui of device
-			var triacBallastList = new ModelInfo.ModelInfo[childZoneControlUIs];
+			var triacBallastList = new Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo[childZoneControlUIs];
 			// Switch legs are indexed by ascending output number, so slot i is later matched with
 			// the controller holding the i-th lowest output number on the new device. Zones are
 			// indexed by the child collection's own order.

@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (panel.EnclosureDeviceType == EnclosureDeviceType.Panel)
                 {
-                    isTelneriaEliAssigned = panel.ObservableDeviceSensorAssociationCollection.Any(p => p.AssociatedSensor != null && p.AssociatedSensor.SensorInfo.SensorTypes == SensorType.TELNERIAEliInputSensor);
+                    isTelneriaEliAssigned = panel.ObservableDeviceSensorAssociationCollection.Any(p => p.AssociatedSensor != null && p.AssociatedSensor.SensorInfo.SensorTypes == SensorTypes.TELNERIAEliInputSensor);
                 }
             }
 
@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>True, if TELNERIAEli loads connected and False otherwise.</returns>
         public bool IsTelneriaEliAssigned()
         {
-            if (!this.ObservableDeviceSensorAssociationCollection.Any(p => p.AssociatedSensor != null && p.AssociatedSensor.SensorInfo.SensorTypes == SensorType.TELNERIAEliInputSensor))
+            if (!this.ObservableDeviceSensorAssociationCollection.Any(p => p.AssociatedSensor != null && p.AssociatedSensor.SensorInfo.SensorTypes == SensorTypes.TELNERIAEliInputSensor))
             {
                 return this.CommunicationsMasterDevice.GetLinksAssignedTo().Any(link =>
                 {
@@ -589,7 +589,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                     if (this.serialNumberForWiredDimmer != serialNumberForWiredDimmerValue)
                     {
-                        if (this.DeviceClassType == DeviceClassType.QEDShade)
+                        if (this.DeviceClassType == DeviceClassType.QedShade)
                         {
                             SerialNumber = GetSerialNumberForActivationForQEDShade(serialNumberForWiredDimmerValue);
                         }

@@ -61,28 +61,28 @@ namespace Belridor.Gulliver.DomainObjects
                 // alone; otherwise the device is mapped to that processor.
                 if (controlProcessor.ProcessorSystemAssignedTo == null)
                 {
-                    Compiler.ObjectToProcessorMap.Add(this.Id);
+                    Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
                 }
                 else
                 {
-                    Compiler.ObjectToProcessorMap.Add(this, controlProcessor);
+                    Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, controlProcessor);
                 }
             }
             // Every device gets a display-name entry whether or not it has a controlling
             // processor.
-            Compiler.DeviceDisplayNameMap.Add(this, DisplayName);
+            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.DeviceDisplayNameMap.Add(this, DisplayName);
             // Enclosure devices always record their enclosure type against the model info Id, cast
             // to a byte for the compiler's map.
             if(this is EnclosureDevice)
             {
-                Compiler.ModelInfoIdToDeviceTypeMap.Add(ModelInfo.Id, (byte)ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ModelInfoIdToDeviceTypeMap.Add(ModelInfo.Id, (byte)ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType);
             }
 
             // Among control stations, only the ControlInterface type records its type in the same
             // map.
             if (this is ControlStationDevice && ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.ControlInterface)
             {
-                Compiler.ModelInfoIdToDeviceTypeMap.Add(ModelInfo.Id, (byte)ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ModelInfoIdToDeviceTypeMap.Add(ModelInfo.Id, (byte)ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType);
             }
         }
 
@@ -128,7 +128,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                     // Dereferences LinkNodeOnControllingProcessor.LinkAssignedTo, so a device that
                     // reaches this point is expected to have that link node assigned to a link.
-                    Compiler.DeviceComponentMap.Add(this, ModelInfo.ControlStationDeviceInfo.NumberOfComponents, numberOfPresets, LinkNodeOnControllingProcessor.LinkAssignedTo.Id);
+                    Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.DeviceComponentMap.Add(this, ModelInfo.ControlStationDeviceInfo.NumberOfComponents, numberOfPresets, LinkNodeOnControllingProcessor.LinkAssignedTo.Id);
                 }
                 else if (ModelInfo.EnclosureDeviceInfo != null)
                 {
@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.DomainObjects
                         numberOfPresets = ModelInfo.EnclosureDeviceInfo.DeviceLimitsInfo.NumberOfPresets;
                     }
 
-                    Compiler.DeviceComponentMap.Add(this, ModelInfo.EnclosureDeviceInfo.NumberOfComponents, numberOfPresets, LinkNodeOnControllingProcessor.LinkAssignedTo.Id);
+                    Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.DeviceComponentMap.Add(this, ModelInfo.EnclosureDeviceInfo.NumberOfComponents, numberOfPresets, LinkNodeOnControllingProcessor.LinkAssignedTo.Id);
                 }
             }
         }

@@ -261,8 +261,8 @@ namespace Belridor.Gulliver.DomainObjects
             // enum types.
             if (DeviceClassType == DeviceClass.MaestroWirelessBridge
                 || DeviceClassType == DeviceClass.MaestroWirelessHybridHub
-                || ModelAppearance is ModelAppearanceType.MaestroColorChangeKits && (ModelAppearanceType.MaestroColorChangeKits)ModelAppearance == ModelAppearanceType.MaestroColorChangeKits_3way
-                || ModelAppearance is ModelAppearanceType.MaestroColorChangeKits && (ModelAppearanceType.MaestroColorChangeKits)ModelAppearance == ModelAppearanceType.MaestroColorChangeKits_4way)
+                || ModelAppearance is ModelAppearanceType.MaestroColorChangeKits && (ModelAppearanceType.MaestroColorChangeKits)ModelAppearance == ModelAppearanceType.MaestroColorChangeKits.MaestroColorChangeKits_3way
+                || ModelAppearance is ModelAppearanceType.MaestroColorChangeKits && (ModelAppearanceType.MaestroColorChangeKits)ModelAppearance == ModelAppearanceType.MaestroColorChangeKits.MaestroColorChangeKits_4way)
             {
                 return true;
             }

@@ -36,6 +36,8 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public abstract partial class DomainDeviceBase : AssignableObjectBase, IAssociationObject<DomainDeviceBase, PowerSupplyOutput>, IComponentParent, IGloballyUniquelyIdentifiable, IBleapActivatableObject, IActivatableObject, IBelridorCloudSyncable, IMyProjectSyncable, ILinkAssignable, IDomainObject, INotifyPropertyChanged, INotifyPropertyChanging, IObjectWithIdentifierAndEnumeratedType<uint, ObjectType>, IRemoteAreaControllable, IQuotableProduct, IConfigurableProduct
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private CloudSyncableObjectDetails cloudSyncableObjectDetails;
         /// <summary>
         /// These are public constants, so their values are compiled into any code that references

@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.DomainObjects
 
     internal override ObjectType ObjectType
     {
-      get { return ObjectType.PROJECT; }
+      get { return ObjectType.Project; }
     }
 
     internal List<ImportedData> ChildIntegrationCommandSets

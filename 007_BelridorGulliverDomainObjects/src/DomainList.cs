@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The name comes from GetNextObjectName for the domain object type, and the owner is
             // the list's project.
-            Domain newDomain = Domain.Create(GetNextObjectName(BelridorObjectType.Domain), OwnerOfTheList);
+            Domain newDomain = Domain.Create(GetNextObjectName(ObjectType.Domain), OwnerOfTheList);
             base.Add(newDomain);
             return newDomain;
         }
@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>New Domain.</returns>
         public override Domain InsertNew(int index)
         {
-            Domain newDomain = Domain.Create(GetNextObjectName(BelridorObjectType.Domain), OwnerOfTheList);
+            Domain newDomain = Domain.Create(GetNextObjectName(ObjectType.Domain), OwnerOfTheList);
             // The new domain goes in at index; the valid range is decided by the base list's
             // Insert.
             base.Insert(index, newDomain);

@@ -46,6 +46,8 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public abstract partial class DomainObjectBase : BindableBase, IEquatable<DomainObjectBase>, IDebugLoggable
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Set only by MarkDeleted and cleared by MarkNew or MarkUnDeletedInternal;
         /// ValidateAndReturn rejects any object with this flag set.
@@ -371,7 +373,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             // This path sets ObjectType to Invalid and leaves name, parent reference and sort
             // order at their field defaults.
-            ObjectType = ObjectType.Invalid;
+            ObjectType = ObjectType.INVALID;
             this.needsTransfer = false;
         }
 
@@ -1259,7 +1261,7 @@ namespace Belridor.Gulliver.DomainObjects
         protected static PreferenceDomainObjectBase GetProjectPreference(PreferenceInfoType preferenceInfoType)
         {
             // Fetches the project-level preference of the given kind from PreferenceManager.
-            return Singleton<PreferenceManager>.Instance.GetPreference(preferenceInfoType, PreferenceTypes.PROJECT);
+            return Singleton<PreferenceManager>.Instance.GetPreference(preferenceInfoType, PreferenceTypes.Project);
         }
 
         #region Helpers

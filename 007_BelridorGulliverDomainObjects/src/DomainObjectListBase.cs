@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// </summary>
     /// <typeparam name="C">Type of objects in the DomainObjectListBase.</typeparam>
     /// <typeparam name="P">Type of the parent item containing this list.</typeparam>
-    public abstract class DomainObjectListBase<C, P> : Collection<C>, IDomainObjectList, IBelridorList
+    public abstract partial class DomainObjectListBase<C, P> : Collection<C>, IDomainObjectList, IBelridorList
         where C : DomainObjectBase
         where P : DomainObjectBase
     { 

@@ -29,6 +29,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using MeasurementUnit = Belridor.Gulliver.Infrastructure.Utilities.MeasurementUnit;
 using ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
 
 namespace Belridor.Gulliver.DomainObjects
@@ -224,7 +225,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.Processor:
                     return Processor.Fetch(id);
 
-                case ObjectType.BACnetProperties:
+                case ObjectType.BACNetProperties:
                     return BACNetProperties.Fetch(id);
 
                 case ObjectType.FixtureAssignment:
@@ -541,7 +542,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="modelInfo">The model</param>
         /// <param name="qsPanelSolution">The qs Panel Solution</param>
         /// <returns>Returns the component name</returns>
-        public static string GetQSPanelComponentName(ModelInfo modelInfo, QSPanelSolution qsPanelSolution)
+        public static string GetQSPanelComponentName(this ModelInfo modelInfo, QSPanelSolution qsPanelSolution)
         {
             // Returns an empty string, not null, when either argument is null or when no position
             // type lists the model.
@@ -769,7 +770,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Gets the maximum number of panels in shade.
         /// </summary>
         /// <param name="shadeFixture">The shade fixture.</param>
-        public static int GetMaxNumberOfPanelsInShade(ShadeFixture shadeFixture)
+        public static int GetMaxNumberOfPanelsInShade(this ShadeFixture shadeFixture)
         {
             // The limit is six for a null fixture and for fixtures that support shade couplers. A
             // fixture without coupler support is limited to one panel.
@@ -863,13 +864,13 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>
         /// [true] if [is sensor fire alarm interface] [the specified sensor]; otherwise, [false].
         /// </returns>
-        public static bool IsSensorFireAlarmInterface(Sensor sensor)
+        public static bool IsSensorFireAlarmInterface(this Sensor sensor)
         {
             bool result = false;
             // The sensor type is checked first. A sensor that is not of the FireAlarmInterface
             // type is never treated as a fire alarm interface, whatever its own flag or the
             // project preference says.
-            if (sensor.SensorInfo.SensorTypes != SensorType.FireAlarmInterface)
+            if (sensor.SensorInfo.SensorTypes != SensorTypes.FireAlarmInterface)
             {
                 result = false;        //if the sensor types doesnot matches then it cannot be OHxx or FireAlarm
             }
@@ -993,7 +994,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Only the fixture assignment whose drawing data marks it as the connection
             // representative rebuilds its connections, whereas every switch-leg group drawing is
             // rebuilt.
-            GraphicalFixtureAssignment graphicalRepresentive = gFixtureAssignments.FirstOrDefault(gFA => gFA.GetDrawingData().IsConnectionRepresentative);
+            GraphicalFixtureAssignment graphicalRepresentive = gFixtureAssignments.FirstOrDefault(gFA => ((SinglePointData)gFA.GetDrawingData()).IsConnectionRepresentative);
             if (graphicalRepresentive != null)
             {
                 graphicalRepresentive.RecreateConnections();
@@ -1575,9 +1576,9 @@ namespace Belridor.Gulliver.DomainObjects
                     // looked at, and a model without SensorConnectionInfo gives false through the
                     // null-conditional comparisons.
                     bool m1 = n.ModelInfo.EnclosureDeviceInfo?.EnclosureDeviceType == EnclosureDeviceType.ThirdPartyDeviceInterface;
-                    bool m2 = n.ModelInfo.SensorConnectionInfo?.SensorConnectionDetailInfoList[0].SensorTypes == SensorType.Temperature;
-                    bool m3 = n.ModelInfo.SensorConnectionInfo?.SensorConnectionDetailInfoList[0].SensorTypes == SensorType.RTD;
-                    bool m4 = n.ModelInfo.SensorConnectionInfo?.SensorConnectionDetailInfoList[0].SensorTypes == SensorType.SlabSensor;
+                    bool m2 = n.ModelInfo.SensorConnectionInfo?.SensorConnectionDetailInfoList[0].SensorTypes == SensorTypes.Temperature;
+                    bool m3 = n.ModelInfo.SensorConnectionInfo?.SensorConnectionDetailInfoList[0].SensorTypes == SensorTypes.RTD;
+                    bool m4 = n.ModelInfo.SensorConnectionInfo?.SensorConnectionDetailInfoList[0].SensorTypes == SensorTypes.SlabSensor;
                     if (m1)
                     {
                         if (!(m2
@@ -1601,7 +1602,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // ModelInfo or ControlStationDeviceInfo gives false through the ?? fallback.
                     bool x1 = w.ModelInfo?.ControlStationDeviceInfo?.ControlStationDeviceType.IsDartDimmerOrSwitch() ?? false;
 
-                    return x1 && FeatureFlagProvider.IsFeatureFlagDisabled(FeatureFlagType.SunnataLoadController);
+                    return x1 && !FeatureFlagType.SunnataLoadController.IsFeatureFlagEnabled();
                 }
                 
                 // Matches devices flagged IsGrafikTDimmerAndSwitch only when the configured
@@ -1853,7 +1854,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="parentDevice">The DomainDeviceBase associated with the sensor.</param>
         /// <param name="newSensorToBeAssigned">The Sensor being newly assigned.</param>
         /// <returns>Returns true if mixed sensor families present.</returns>
-        public static bool HasMixedSensorFamilies(DomainDeviceBase parentDevice, Sensor newSensorToBeAssigned = null)
+        public static bool HasMixedSensorFamilies(this DomainDeviceBase parentDevice, Sensor newSensorToBeAssigned = null)
         {
             // Collects the ModelAppearance of every sensor assigned through the device's sensor
             // connections, keeping duplicates until the Distinct below.

@@ -23,12 +23,15 @@ using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Microsoft.Extensions.Logging;
+using CurrencyInfo = Belridor.Gulliver.InfoObjects.ModelInfo.CurrencyInfo;
 
 namespace Belridor.Gulliver.DomainObjects
 {
     [BelridorLogging]
     public static partial class DomainUtilityFunctions
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private static bool isDomesticNonFactoredPriceRequired;
         private const int DecimalDigitsForDoubleValues = 3;
         private const string SQLDatabaseLogFileExtension = "*.ldf";
@@ -145,7 +148,7 @@ namespace Belridor.Gulliver.DomainObjects
         public static bool IsBelridorUser()
         {
             string belridorEmailDomain = "@company.example";
-            User user = UserManager.Instance.GetCurrentUser();
+            Belridor.Gulliver.Infrastructure.myBelridorService.User user = UserManager.Instance.GetCurrentUser();
             if(user.Email == null)
             {
                 return user.Username?.EndsWith(belridorEmailDomain, StringComparison.OrdinalIgnoreCase) ?? false;
@@ -830,9 +833,9 @@ namespace Belridor.Gulliver.DomainObjects
         public static string GetTiming(uint timeOfDayInMinutes, int offSet)
             {
             StringBuilder sb = new StringBuilder();
-            if (timeOfDayInMinutes == (uint)AstronomicUtilities.AstronomicEventType.Sunrise || timeOfDayInMinutes == (uint)AstronomicUtilities.AstronomicEventType.Sunset)
+            if (timeOfDayInMinutes == (uint)Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType.Sunrise || timeOfDayInMinutes == (uint)Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType.Sunset)
                 {
-                sb.AppendFormat("@{0}{1}", Convert.ToString((AstronomicUtilities.AstronomicEventType)timeOfDayInMinutes).ToLower(), (offSet >= 0) ? String.Format("+{0}", Convert.ToString(offSet)) : Convert.ToString(offSet));
+                sb.AppendFormat("@{0}{1}", Convert.ToString((Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType)timeOfDayInMinutes).ToLower(), (offSet >= 0) ? String.Format("+{0}", Convert.ToString(offSet)) : Convert.ToString(offSet));
                 }
             else
                 {

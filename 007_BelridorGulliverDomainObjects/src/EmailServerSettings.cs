@@ -49,6 +49,7 @@ namespace Belridor.Gulliver.DomainObjects
         private const string PasswordProperty = "Password";
         private const string SenderEmailProperty = "SenderEmail";
         private const string AliasNameProperty = "AliasName";
+        private const string ObjectTypeProperty = "ObjectType";
         // fetch
         private const string SelectEmailServerSettings = "sel_EmailServerSettings";
         /// <summary>

@@ -22,6 +22,19 @@ namespace Belridor.Gulliver.DomainObjects
     /// </summary>
     public class EmergencyMode : AreaMode
     {
+        // Written here (fourth stage) from InitializeFromDatabase: the columns an area mode is read from, the names
+        // the night-light mode reads (ConstDBColumnName).
+        private const string AreaModeIdProperty = "AreaModeID";
+        private const string NameProperty = "Name";
+        private const string DatabaseRevisionProperty = "DatabaseRevision";
+        private const string SortOrderProperty = "SortOrder";
+        private const string TemplateIDProperty = "TemplateID";
+        private const string TemplateUsedIDProperty = "TemplateUsedID";
+        private const string TemplateReferenceIDProperty = "TemplateReferenceID";
+        private const string TemplateInstanceNumberProperty = "TemplateInstanceNumber";
+        private const string BelridorParentIDProperty = "ParentAreaID";
+        private const string AssignmentCommandParameterProperty = "AssignmentCommandParameter3";
+
 
         #region Constants - Private
 

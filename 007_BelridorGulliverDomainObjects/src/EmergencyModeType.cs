@@ -21,6 +21,14 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformation(1253)]
         NormalEmergency = 3,
+        // members named by 007, written here; numbers not in the first commit
+        EmergencyLighting = 4,
+        OneButtonEmergencyFixtureMode = 5,
+        TwoButtonEmergencyFixtureMode = 6,
+        Conditional = 7,
+        EmergencyOnly = 8,
+        Standard = 9,
+        NA = 10
     }
 
     #endregion public enums

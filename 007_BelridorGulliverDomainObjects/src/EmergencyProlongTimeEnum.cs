@@ -30,6 +30,8 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformation(11687)]
         TwoHours = 240,
+        // members named by 007, written here; numbers not in the first commit
+        TWELVE = 241
     }
 
     #endregion enum EmergencyProlongTimeEnum

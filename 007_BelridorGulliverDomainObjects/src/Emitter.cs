@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// can be deleted on its own, while under a SmartLamp or LinearSmartLamp it reads its fixture,
     /// control type and graphics from the lamp.
     /// </summary>
-    public class Emitter : AssignableObjectBase, ILampSettingsContainerOwner, IZonable, IAssociationObject<IZonable, Zone>,
+    public partial class Emitter : AssignableObjectBase, ILampSettingsContainerOwner, IZonable, IAssociationObject<IZonable, Zone>,
         IAssociationObject<IZonable, ZonableControllerBase>, IEmergencyLoad, IDaylightable, IAssociationObject<IDaylightable, GainGroup>, IConnectable,
         IAssociationObject<Emitter, EmitterChannelConfig>
     {
@@ -834,7 +834,7 @@ namespace Belridor.Gulliver.DomainObjects
                     emitter.InitializeFromDatabase(reader);
                 }
             }
-            return emitter.ValidateAndReturn<Emitter>();
+            return ValidateAndReturn<Emitter>(emitter);
         }
 
         /// <summary>
@@ -1012,7 +1012,7 @@ namespace Belridor.Gulliver.DomainObjects
                 List<ConnectionType> connectionTypes = new List<ConnectionType>();
                 // Only dimmable emitters offer a connection type, DaliCCT; all others return an
                 // empty list.
-                if (ControlType == ControlType.Dim)
+                if (ControlType == ControlType.DIM)
                 {
                     connectionTypes.Add(LinkConnection.DaliCCT);
                 }
@@ -1254,7 +1254,7 @@ namespace Belridor.Gulliver.DomainObjects
                 visitor.Write("AbsoluteMinimumLevel", AbsoluteMinimumLevel);
                 // A processor-side copy of the minimum level is saved alongside the raw byte,
                 // converted by Compiler.Utilities.CalculateProcessorLevel.
-                visitor.Write("AbsoluteMinimumLevel_PROCESSOR", Compiler.Utilities.CalculateProcessorLevel(AbsoluteMinimumLevel));
+                visitor.Write("AbsoluteMinimumLevel_PROCESSOR", Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.CalculateProcessorLevel(AbsoluteMinimumLevel));
                 visitor.Write("IsNightLight", IsNightLight);
                 LampSettingsContainer.WriteProperties(visitor);
                 visitor.Write("ObjectActivationState", (byte)this.ObjectActivationState);

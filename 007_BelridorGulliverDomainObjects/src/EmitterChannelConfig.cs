@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 DualCCTConfigInfo dualCctConfigInfo = null;
-                if (ChannelConfigType == ChannelConfig.DualCct)
+                if (ChannelConfigType == ChannelConfig.DualCCT)
                 {
                     dualCctConfigInfo = DualCCTConfigInfo.DualCCTConfigInfoList.FirstOrDefault(
                         delegate(DualCCTConfigInfo dualCCTConfig)
@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Used only by Create, for setups that do not yet exist in the database.
         /// </summary>
         private EmitterChannelConfig(string name, ProjectDomainObjectBase belridorParent, uint channelConfigID, ChannelConfig channelConfig, CctMixingStrategy cctMixingStrategy)
-            : base(ObjectType.EMITTER_CHANNEL_CONFIG, name, belridorParent)
+            : base(ObjectType.EmitterChannelConfig, name, belridorParent)
         {
             this.ChannelConfigID = channelConfigID;
             this.ChannelConfigType = channelConfig;
@@ -98,7 +98,7 @@ namespace Belridor.Gulliver.DomainObjects
         private EmitterChannelConfig()
             : base()
         {
-            this.ObjectType = ObjectType.EMITTER_CHANNEL_CONFIG;
+            this.ObjectType = ObjectType.EmitterChannelConfig;
         }
 
         /// <summary>
@@ -140,12 +140,12 @@ namespace Belridor.Gulliver.DomainObjects
         {
             EmitterChannelConfig emitterChannelConfig = null;
 
-            if (DeleteManager.IsContained(ObjectType.EMITTER_CHANNEL_CONFIG, id))
+            if (DeleteManager.IsContained(ObjectType.EmitterChannelConfig, id))
             {
                 return null;
             }
 
-            emitterChannelConfig = Cache.GetCache().Get(ObjectType.EMITTER_CHANNEL_CONFIG, id) as EmitterChannelConfig;
+            emitterChannelConfig = Cache.GetCache().Get(ObjectType.EmitterChannelConfig, id) as EmitterChannelConfig;
 
             // If it's not in the cache, create a new one...
             if (emitterChannelConfig == null)
@@ -272,7 +272,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         protected override void SetParent(ObjectType parentObjectType, uint? parentID)
         {
-            if (parentObjectType == ObjectType.PROJECT)
+            if (parentObjectType == ObjectType.Project)
             {
                 SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, Project.Fetch));
             }

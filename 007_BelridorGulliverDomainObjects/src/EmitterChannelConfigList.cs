@@ -35,13 +35,13 @@ namespace Belridor.Gulliver.DomainObjects
             // does not switch events back on early.
             OwnerOfTheList.SuppressListChangedEvent = true;
 
-            CacheGetAllChildrenResult requestObject = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.EMITTER_CHANNEL_CONFIG);
+            CacheGetAllChildrenResult requestObject = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.EmitterChannelConfig);
             // Any status other than NONE means the cache already holds this project's setups, so
             // no database query is made.
-            if (requestObject.ChildrenCacheStatus != ObjectTypeLoadStatus.NONE)
+            if (requestObject.ChildrenCacheStatus != ObjectTypeLoadStatus.None)
             {
                 //Add all the actual non-deleted EmitterChannelConfigs to the list.
-                this.CreateListFromMemory(requestObject, new ObjectType[] { ObjectType.EMITTER_CHANNEL_CONFIG }, true);
+                this.CreateListFromMemory(requestObject, new ObjectType[] { ObjectType.EmitterChannelConfig }, true);
             }
             else if (OwnerOfTheList.IsNew == false)
             {

@@ -466,7 +466,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Passes this assignment's Delete to the auto-associated controller as a delete
             // delegate; the null-conditional call does nothing when there is no controller.
-            var deleteDelegate = new DomainObjectBase.DeleteDelegate(Delete);
+            var deleteDelegate = new DeleteDelegate(Delete);
 
             ((IAutoAssociatedController)AutoAssociatedController)?.RegisterDeleteDelegate(deleteDelegate);
         }

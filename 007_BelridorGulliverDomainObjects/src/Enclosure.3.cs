@@ -594,7 +594,7 @@ namespace Belridor.Gulliver.DomainObjects
             var voltageTypes = VoltageTypes.None;
             var switchLegs = new List<SwitchLeg>();
             switchLegs.AddRange(
-                GetEnclosureDevices().Where(device => device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.DinRailPowerSupply).SelectMany(device => device.GetAssignedSwitchLegs()));
+                GetEnclosureDevices().Where(device => device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.DINRailPowerSupply).SelectMany(device => device.GetAssignedSwitchLegs()));
             var switchLegVoltages = switchLegs.Select(switchLeg => switchLeg.Voltage).Distinct().ToList();
             switchLegVoltages.ForEach(voltage => { voltageTypes |= voltage; });
             if (voltageTypes == VoltageTypes.None)

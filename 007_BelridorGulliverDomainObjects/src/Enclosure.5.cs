@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.DomainObjects
                             // The T-link is reached through the parent of the anchor device's
                             // visible T-link node; the as cast gives null when that parent is not
                             // a TLink.
-                            AssignDeviceOfPanelOnLink(addedEnclosureDevice, allocatedDeviceUsingPS.GetVisibleTLinkNodeForDevice().BelridorParent as TLink);
+                            AssignDeviceOfPanelOnLink(addedEnclosureDevice, allocatedDeviceUsingPS.GetVisibleTLinkNodeForDevice().BelridorParent as TLink, true);
                         }
                     }
                     else if(addedEnclosureDevice.EnclosureDeviceType == EnclosureDeviceType.ResiProcessor && ObservableEnclosureDevices.Any(device => device.ModelInfo.IsPowerSupplyForQSPanel()))
@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.DomainObjects
                             // anchor's T-link when the anchor has a visible T-link node.
                             if ((IsQSDinRailPanel || IsResiDinRailPanel) && processorUsingWire.GetVisibleTLinkNodeForDevice() != null)
                             {
-                                AssignDeviceOfPanelOnLink(addedEnclosureDevice, processorUsingWire.GetVisibleTLinkNodeForDevice()?.BelridorParent as TLink);
+                                AssignDeviceOfPanelOnLink(addedEnclosureDevice, processorUsingWire.GetVisibleTLinkNodeForDevice()?.BelridorParent as TLink, false);
                             }
                             else
                             {

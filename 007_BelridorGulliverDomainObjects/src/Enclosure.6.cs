@@ -534,7 +534,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
               // Each new back box records its DBI link node that is not the owner, so it can be
               // attached to the owner link after relinking.
-              newBackBoxLinks.Add(newEnclosureDevice.ChildLinkNodes.First(linkNode => !linkNode.LinkNodeInfo.IsLinkOwner && linkNode.LinkType == LinkType.DBI));
+              newBackBoxLinks.Add(newEnclosureDevice.ChildLinkNodes.First(linkNode => !linkNode.LinkNodeInfo.IsLinkOwner && linkNode.LinkType == LinkType.Dbi));
               if (emergencyInterfaceSensor != null)
               {
                 // While changing Quantum Panel type from regular Q24 or Q48 Panel to Emergency one, add DEI sensor for 
@@ -557,7 +557,7 @@ namespace Belridor.Gulliver.DomainObjects
           // node in dbiOwnerLinkNode.
           ChildProcessors.ToList().Any(device =>
           {
-            dbiOwnerLinkNode = device.ChildLinkNodes.FirstOrDefault(linkNode => linkNode.LinkNodeInfo.IsLinkOwner && linkNode.LinkType == LinkType.DBI);
+            dbiOwnerLinkNode = device.ChildLinkNodes.FirstOrDefault(linkNode => linkNode.LinkNodeInfo.IsLinkOwner && linkNode.LinkType == LinkType.Dbi);
             return dbiOwnerLinkNode != null;
           });
 
@@ -579,7 +579,7 @@ namespace Belridor.Gulliver.DomainObjects
         // With no BPHE device left, the first DBI link node found on a processor is changed to a
         // power link.
         var listOfPP = ChildProcessors.SelectMany(processor => processor.ChildLinkNodes);
-        LinkNode listOfPPLinkedLinkNode = listOfPP.FirstOrDefault(linkNode => linkNode.LinkType == LinkType.DBI);
+        LinkNode listOfPPLinkedLinkNode = listOfPP.FirstOrDefault(linkNode => linkNode.LinkType == LinkType.Dbi);
 
         if (listOfPPLinkedLinkNode != null)
         {

@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.DomainObjects
 		    // switch legs of its GP modules and QS interfaces have been saved.
 		    if (!ChildEnclosureDevices.Any(device => device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType ==
 		                                             Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.
-		                                                 RPM))
+		                                                 Rpm))
             {
                 //Legacy panels do not have LP modules
                 uint numberOfSwitchLegsAdded = 0;
@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.DomainObjects
 			var nNumberOfLPModulesNeeded = (int) Math.Ceiling(this.PowerPanelModelSolution.MaximumLoadsSupported/4.0);
 			var nCurrentNumberOfLPModulesInPanel = ChildEnclosureDevices.Count(device =>
 				device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType ==
-				Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.RPM);
+				Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.Rpm);
 
             // Each do-while below is entered only when the counts differ, and each pass removes or
             // adds one RPM until they match.
@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.DomainObjects
                                                                    device.ModelInfo.EnclosureDeviceInfo.
                                                                        EnclosureDeviceType ==
                                                                 Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.
-                                                                   RPM);
+                                                                   Rpm);
                     modInPanel.Delete();
                     nCurrentNumberOfLPModulesInPanel--;   //the list is smaller, so we don't have as many LP's now.
                 } while (nNumberOfLPModulesNeeded != nCurrentNumberOfLPModulesInPanel);
@@ -110,7 +110,7 @@ namespace Belridor.Gulliver.DomainObjects
             else if (nNumberOfLPModulesNeeded > nCurrentNumberOfLPModulesInPanel)
             {
                 // First throws if this solution's contained model list has no RPM model.
-                var lpModel = PowerPanelCalculator.Instance.ContainedModelInfoList[this.PowerPanelModelSolution.ContainedModelInfoListId].Values.First(containedModelInfo => containedModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.RPM);
+                var lpModel = PowerPanelCalculator.Instance.ContainedModelInfoList[this.PowerPanelModelSolution.ContainedModelInfoListId].Values.First(containedModelInfo => containedModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.Rpm);
                 do
                 {
                     // The new RPM takes the position after the current RPM count; e.g. with 2 RPMs
@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.DomainObjects
                                                                             device.ModelInfo.EnclosureDeviceInfo.
                                                                                 EnclosureDeviceType ==
                                                                             Belridor.Gulliver.InfoObjects.ModelInfo.
-                                                                                EnclosureDeviceType.RPM) + 1));
+                                                                                EnclosureDeviceType.Rpm) + 1));
                     nCurrentNumberOfLPModulesInPanel++; //Now the list is bigger
                 } while (nNumberOfLPModulesNeeded != nCurrentNumberOfLPModulesInPanel);
             }
@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.DomainObjects
 				//There is a interface module.  Make sure they are correctly passed to the LP modules
 				var rpmPosition = ChildEnclosureDevices.Last(device =>
 					device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType ==
-					Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.RPM).Position;
+					Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.Rpm).Position;
 				// Existing interfaces are renumbered to follow the last RPM in collection order;
 				// e.g. a last RPM at position 3 gives the interfaces positions 4, 5 and so on.
 				foreach (
@@ -200,7 +200,7 @@ namespace Belridor.Gulliver.DomainObjects
 		            .Where(
                         device =>
                             device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType ==
-                            Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.RPM).ToList().ForEach(device =>
+                            Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.Rpm).ToList().ForEach(device =>
 		        {
 		            // The controller count of each RPM is used as the stride that rebuilds the
 		            // panel-wide numbering.
@@ -440,7 +440,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // gets one.
                         int count = 1;
                         if (GulliverConfiguration.Instance.ProductType ==
-                            ProductType.ATHENA)
+                            ProductType.Athena)
                         {
                             count = GetEnclosureDevices().Any(d => d.EnclosureDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.DOMESTIC_ATHENA_BREAKER_INTERFACE)? 1:0;
                         }
@@ -469,7 +469,7 @@ namespace Belridor.Gulliver.DomainObjects
                             else
                                 qp = ContainsQSInterfaceForLegacyPanel ? 1 : 0;
                         }
-                        else if (GulliverConfiguration.Instance.ProductType == ProductType.ATHENA)
+                        else if (GulliverConfiguration.Instance.ProductType == ProductType.Athena)
                         {
                             if (GetEnclosureDevices().Any())
                                 qp = ContainsQSInterfaceForLegacyPanel ? 1 : 0;
@@ -544,7 +544,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             //if panel has RPM module, then assign each of the RPM link node to each RPM module, 
             //otherwise we should assign each of the RPM link node to Quaker/Parrot module or Non-QS interface module.
-            List<EnclosureDevice> RPMs = GetEnclosureDevices().Where(device => device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.RPM).ToList();
+            List<EnclosureDevice> RPMs = GetEnclosureDevices().Where(device => device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.Rpm).ToList();
             if (GetEnclosureDevices().Any(d => d.EnclosureDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.QS_INTERFACE))
             {
                 AssignRpmOnLegacyPanelInterface(RPMs);

@@ -465,14 +465,14 @@ namespace Belridor.Gulliver.DomainObjects
                             GenerateEnclosureAssignments(enclosureDevice, relayBoxAssignmentGroup);
                             break;
 
-                        case EnclosureDeviceType.RPM:
+                        case EnclosureDeviceType.Rpm:
                             // RPM modules share one group. Each module passes its position as the
                             // RPM number, so assignments from different modules stay distinct even
                             // when output numbers repeat.
                             if (rpmAssignmentGroup == null)
                             {
-                                rpmAssignmentGroup = new EnclosureAssignmentGroup(ModelInfoController.GetController().GetEnumValueDescription(EnclosureDeviceType.RPM),
-                                    EnclosureDeviceType.RPM,
+                                rpmAssignmentGroup = new EnclosureAssignmentGroup(ModelInfoController.GetController().GetEnumValueDescription(EnclosureDeviceType.Rpm),
+                                    EnclosureDeviceType.Rpm,
                                     EnclosureAssignmentGroupType.SwitchLegController);
                                 returnList.Add(rpmAssignmentGroup);
                             }

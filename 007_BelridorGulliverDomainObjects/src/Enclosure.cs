@@ -207,11 +207,11 @@ namespace Belridor.Gulliver.DomainObjects
                 // calls for it; otherwise it is created from the model alone.
                 if (DomainObjectUtilities.HasNameAsEnclosure(modelInfo.EnclosureDeviceInfo))
                 {
-                    ChildEnclosureDevices.AddNew(name, modelInfo);
+                    ChildEnclosureDevices.AddNew(name, modelInfo, (uint)ChildEnclosureDevices.Count + 1);
                 }
                 else
                 {
-                    ChildEnclosureDevices.AddNew(modelInfo);
+                    ChildEnclosureDevices.AddNew(modelInfo, (uint)ChildEnclosureDevices.Count + 1);
                 }
             }
 
@@ -248,8 +248,8 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // The null-forgiving casts are reached only when LinkHasOwner is true, and
                     // both position and node number are read from the same link info.
-                    GetEnclosureDeviceAtPosition((int)linkInfo.LinkOwnerPosition!)
-                        .GetLinkNodeWithLinkNodeInfoNumber((int)linkInfo.LinkOwnerLinkNodeInfoNumber!).LinkType = linkInfo.LinkInfo.LinkType;
+                    GetEnclosureDeviceAtPosition((uint)linkInfo.LinkOwnerPosition!)
+                        .GetLinkNodeWithLinkNodeInfoNumber((uint)linkInfo.LinkOwnerLinkNodeInfoNumber!).LinkType = linkInfo.LinkInfo.LinkType;
                 }
             }
 
@@ -280,8 +280,8 @@ namespace Belridor.Gulliver.DomainObjects
                                 {
                                     if (containedModelLinkInfo.LinkOwnerPosition.HasValue)
                                     {
-                                        GetEnclosureDeviceAtPosition((int)containedModelLinkInfo.LinkOwnerPosition)
-                                            .GetLinkNodeWithLinkNodeInfoNumber((int)containedModelLinkInfo.LinkOwnerLinkNodeInfoNumber)
+                                        GetEnclosureDeviceAtPosition((uint)containedModelLinkInfo.LinkOwnerPosition)
+                                            .GetLinkNodeWithLinkNodeInfoNumber((uint)containedModelLinkInfo.LinkOwnerLinkNodeInfoNumber)
                                             .LinkAssignedTo.AssignLinkNode(containeelinkNode);
 
                                         // The address is copied only for node types that occupy an
@@ -564,7 +564,7 @@ namespace Belridor.Gulliver.DomainObjects
                     if (AssociatedTemplate != null)
                     {
                         // get new template and associate that instead of just setting the raw property.
-                        DeviceTemplate newTemplate = DeviceTemplateFactory.Instance.GetTemplate(GetAssociatedTemplate().GetParameters(Parameter.ModelInfo, value));
+                        DeviceTemplateReadOnly newTemplate = DeviceTemplateFactory.Instance.GetTemplate(GetAssociatedTemplate().GetParameters(Parameter.ModelInfo, value));
                         newTemplate.AssignTemplateUser(this);
                     }
                     else

@@ -8,6 +8,8 @@
  * through WriteProperties. Copy and paste runs CloneInternal, then CopySingleChildPropertyInternal
  * and AddMappingForClonedChilds, with CloneAssociations as a later pass.
  */
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
+
 namespace Belridor.Gulliver.DomainObjects
 {
     using System;
@@ -51,6 +53,8 @@ namespace Belridor.Gulliver.DomainObjects
         DomainDeviceBase,
         IFinishedGood,
         IConnectionOwner,
+        IConnectable,
+        IPanelComponent,
         IInstanceDataProvider<EnclosureDeviceInstanceData>
     {
         #region Member variables...
@@ -1349,7 +1353,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 QuantumLicenseManager.Instance.IsProjectContainsPMSServer = isAdded;
             }
-            else if (enclosureDevice == EnclosureDeviceType.PC_Desktop)
+            else if (enclosureDevice == EnclosureDeviceType.PCDesktop)
             {
                 QuantumLicenseManager.Instance.IsProjectContainsPCDesktop = isAdded;
             }
@@ -1496,7 +1500,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Computer-type devices report the panel's model number instead of their own.
             if (deviceType == EnclosureDeviceType.PC_Laptop ||
                 deviceType == EnclosureDeviceType.PC_Workstation ||
-                deviceType == EnclosureDeviceType.PC_Desktop ||
+                deviceType == EnclosureDeviceType.PCDesktop ||
                 deviceType == EnclosureDeviceType.Server ||
                 deviceType == EnclosureDeviceType.DCServer)
             {
@@ -2077,7 +2081,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // which depend on it.
                 this.RaisePropertyChangeAndMarkDirty(nameof(this.ModelInfo));
                 OnPropertyChanged(nameof(this.BelridorModelNumber));
-                OnPropertyChanged(nameof(this.ModelNumber));
+                OnPropertyChanged("ModelNumber");
                 OnPropertyChanged(nameof(this.Description));
             }
         }

@@ -66,7 +66,7 @@ private void FetchEnclosureDeviceList(uint parentEnclosureId)
 // revalidate once per device. The flag is cleared again at the end of this method.
 OwnerOfTheList.SuppressListChangedEvent = true;
 
-CacheGetAllChildrenResult cachedEnclosureDeviceResult = CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.EnclosureDevice);
+CacheGetAllChildrenResult cachedEnclosureDeviceResult = Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.EnclosureDevice);
 
 // Any status other than NotAvailable means the cache already knows this enclosure's devices, so
 // the database is not queried.
@@ -93,7 +93,7 @@ base.Add(enclosureDevice);
 
 // The same result variable is reused for the processor pass, which follows the same
 // cache-or-database pattern.
-cachedEnclosureDeviceResult = CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.Processor);
+cachedEnclosureDeviceResult = Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.Processor);
 
 if (cachedEnclosureDeviceResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NotAvailable)
 {
@@ -103,7 +103,7 @@ if (cachedEnclosureDeviceResult.ChildIdCollection != null)
 List<Processor> processorInEnclosures = new List<Processor>();
 foreach (uint processorId in cachedEnclosureDeviceResult.ChildIdCollection)
 {
-IDomainObject domainObject = CachingFramework.Cache.GetCache().Get(ObjectType.Processor, processorId);
+IDomainObject domainObject = Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().Get(ObjectType.Processor, processorId);
 // Deleted objects are dropped here, so they never reach the list.
 if (!domainObject.IsDeleted) { processorInEnclosures.Add((Processor)domainObject); }
 }
@@ -133,7 +133,7 @@ base.Add(processor);
 
 // Third-party devices are filtered and sorted in the same way. Their database branch runs whenever
 // the cache lacks them, whether or not the owner is new.
-cachedEnclosureDeviceResult = CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.ThirdPartyDevice);
+cachedEnclosureDeviceResult = Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.ThirdPartyDevice);
 
 if (cachedEnclosureDeviceResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NotAvailable)
 {
@@ -142,7 +142,7 @@ if (cachedEnclosureDeviceResult.ChildIdCollection != null)
 List<ThirdPartyDevice> thirdPartyDeviceInEnclosures = new List<ThirdPartyDevice>();
 foreach (uint thirdPartyDeviceId in cachedEnclosureDeviceResult.ChildIdCollection)
 {
-IDomainObject domainObject = CachingFramework.Cache.GetCache().Get(ObjectType.ThirdPartyDevice, thirdPartyDeviceId);
+IDomainObject domainObject = Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().Get(ObjectType.ThirdPartyDevice, thirdPartyDeviceId);
 if (!domainObject.IsDeleted) { thirdPartyDeviceInEnclosures.Add((ThirdPartyDevice)domainObject); }
 }
 IEnumerable<ThirdPartyDevice> sortedItems = thirdPartyDeviceInEnclosures.OrderBy(obj => obj.SortOrder);
@@ -168,7 +168,7 @@ base.Add(thirdPartyDevice);
 }
 
 // Connect bridges follow the same pattern, and their database branch also does not check IsNew.
-cachedEnclosureDeviceResult = CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.BelridorConnectBridge);
+cachedEnclosureDeviceResult = Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, ObjectType.BelridorConnectBridge);
 
 if (cachedEnclosureDeviceResult.ChildrenCacheStatus != ObjectTypeLoadStatus.NotAvailable)
 {
@@ -177,7 +177,7 @@ if (cachedEnclosureDeviceResult.ChildIdCollection != null)
 List<BelridorConnectBridge> belridorConnectBridgesInEnclosures = new List<BelridorConnectBridge>();
 foreach (uint belridorConnectBridgeId in cachedEnclosureDeviceResult.ChildIdCollection)
 {
-IDomainObject domainObject = CachingFramework.Cache.GetCache().Get(ObjectType.BelridorConnectBridge, belridorConnectBridgeId);
+IDomainObject domainObject = Belridor.Gulliver.Infrastructure.CachingFramework.Cache.GetCache().Get(ObjectType.BelridorConnectBridge, belridorConnectBridgeId);
 if (!domainObject.IsDeleted) { belridorConnectBridgesInEnclosures.Add((BelridorConnectBridge)domainObject); }
 }
 IEnumerable<BelridorConnectBridge> sortedItems = belridorConnectBridgesInEnclosures.OrderBy(obj => obj.SortOrder);
@@ -255,7 +255,7 @@ processorSystem.AssignConnectBridge(belridorConnectBridge);
 
 
 // Call Auto Assignment handler to make connections
-ConnectionHandlerBase? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
+IAutoLinkConnectiontHandler? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
 enclosureDevice.ObjectType,
 Project.Fetch().AutoLinkAssigmentManager.GetAutoAssignedProcessor(
 (Area)OwnerOfTheList.BelridorParent,
@@ -301,7 +301,7 @@ base.Add((EnclosureDevice)child);
 child.Name = GetUniqueName(child);
 
 // Call Auto Assignment handler to make connections
-ConnectionHandlerBase? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
+IAutoLinkConnectiontHandler? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
 child.ObjectType,
 Project.Fetch().AutoLinkAssigmentManager.GetAutoAssignedProcessor(
 (Area)OwnerOfTheList.BelridorParent,
@@ -321,7 +321,7 @@ base.Insert(index, (EnclosureDevice)child);
 child.Name = GetUniqueName(child);
 
 // Call Auto Assignment handler to make connections
-ConnectionHandlerBase? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
+IAutoLinkConnectiontHandler? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
 child.ObjectType,
 Project.Fetch().AutoLinkAssigmentManager.GetAutoAssignedProcessor(
 (Area)OwnerOfTheList.BelridorParent,
@@ -343,7 +343,7 @@ EnclosureDevice enclosureDevice = CreateEnclosureDevice(GetNextObjectName(enclos
 base.Insert(index, enclosureDevice);
 
 // Call Auto Assignment handler to make connections
-ConnectionHandlerBase? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
+IAutoLinkConnectiontHandler? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
 enclosureDevice.ObjectType,
 Project.Fetch().AutoLinkAssigmentManager.GetAutoAssignedProcessor(
 (Area)OwnerOfTheList.BelridorParent,
@@ -442,11 +442,11 @@ EnclosureDevice? enclosureDeviceLinkingTo = null;
 
 if (enclosure.ContainsQSInterfaceForLegacyPanel)
 {
-enclosureDeviceLinkingTo = this.FirstOrDefault(t => t.EnclosureDeviceType == BelridorInfoObjects.ModelInfo.EnclosureDeviceType.QSInterfaceModule);
+enclosureDeviceLinkingTo = this.FirstOrDefault(t => t.EnclosureDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.QSInterfaceModule);
 }
 else
 {
-enclosureDeviceLinkingTo = this.FirstOrDefault(t => t.ModelInfo.EnclosureDeviceInfo.DeviceType == BelridorInfoObjects.ModelInfo.DeviceType.Oblania || t.ModelInfo.EnclosureDeviceInfo.DeviceType == BelridorInfoObjects.ModelInfo.DeviceType.QS);
+enclosureDeviceLinkingTo = this.FirstOrDefault(t => t.ModelInfo.EnclosureDeviceInfo.DeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.DeviceType.Oblania || t.ModelInfo.EnclosureDeviceInfo.DeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.DeviceType.QS);
 }
 
 
@@ -488,7 +488,7 @@ Enclosure? enclosure = enclosureDeviceLinked.BelridorParent as Enclosure;
 
 if (enclosure != null && enclosure.IsModularPanel)
 {
-EnclosureDevice? enclosureDeviceLinkedTo = this.FirstOrDefault(device => device.ModelInfo.EnclosureDeviceInfo.DeviceType == BelridorInfoObjects.ModelInfo.DeviceType.Oblania || device.ModelInfo.EnclosureDeviceInfo.DeviceType == BelridorInfoObjects.ModelInfo.DeviceType.QS || device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == BelridorInfoObjects.ModelInfo.EnclosureDeviceType.QSInterfaceModule);
+EnclosureDevice? enclosureDeviceLinkedTo = this.FirstOrDefault(device => device.ModelInfo.EnclosureDeviceInfo.DeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.DeviceType.Oblania || device.ModelInfo.EnclosureDeviceInfo.DeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.DeviceType.QS || device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.QSInterfaceModule);
 if (enclosureDeviceLinkedTo != null)
 {
 LinkNode? linkNode = enclosureDeviceLinked.ChildLinkNodes.FirstOrDefault(linkNode => linkNode.LinkNodeInfo.IsLinkOwner == false);
@@ -519,7 +519,7 @@ EnclosureDevice enclosureDevice = CreateEnclosureDevice(name, modelInfo, positio
 base.Add(enclosureDevice);
 
 // Call Auto Assignment handler to make connections
-ConnectionHandlerBase? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
+IAutoLinkConnectiontHandler? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
 enclosureDevice.ObjectType,
 Project.Fetch().AutoLinkAssigmentManager.GetAutoAssignedProcessor(
 (Area)OwnerOfTheList.BelridorParent,
@@ -540,7 +540,7 @@ EnclosureDevice enclosureDevice = CreateEnclosureDevice(name, modelInfo, positio
 base.Insert(index, enclosureDevice);
 
 // Call Auto Assignment handler to make connections
-ConnectionHandlerBase? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
+IAutoLinkConnectiontHandler? handler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(
 enclosureDevice.ObjectType,
 Project.Fetch().AutoLinkAssigmentManager.GetAutoAssignedProcessor(
 (Area)OwnerOfTheList.BelridorParent,
@@ -567,7 +567,7 @@ else if (modelInfo.EnclosureDeviceInfo.EnclosureDeviceType.IsThirdPartyDevice())
 {
 return ThirdPartyDevice.CreateThirdPartyDevice(name, modelInfo, belridorParent);
 }
-else if (modelInfo.EnclosureDeviceInfo.EnclosureDeviceType == BelridorInfoObjects.ModelInfo.EnclosureDeviceType.BelridorConnectBridge)
+else if (modelInfo.EnclosureDeviceInfo.EnclosureDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.BelridorConnectBridge)
 {
 return BelridorConnectBridge.CreateBelridorConnectBridge(name, modelInfo, belridorParent);
 }
@@ -579,14 +579,14 @@ EnclosureDevice enclosureDevice = EnclosureDevice.Create(name, modelInfo, positi
 // device supports it. Otherwise the module harness is considered. At most one of the two options
 // is added.
 if (belridorParent.IsDPMWireHarnessSupported && belridorParent.HasDPMWireHarness
-&& enclosureDevice.DoesSupportAvailableOption(BelridorInfoObjects.ModelInfo.AvailableOptionalModelType.DPMWireHarness))
+&& enclosureDevice.DoesSupportAvailableOption(Belridor.Gulliver.InfoObjects.ModelInfo.AvailableOptionalModelType.DPMWireHarness))
 {
 // By default adding DPM Wire Harness for a Prebuilt Wire Harness enclosure.
-enclosureDevice.AddNewAvailableOption(enclosureDevice.GetAvailableOptionModelInfo(BelridorInfoObjects.ModelInfo.AvailableOptionalModelType.DPMWireHarness));
+enclosureDevice.AddNewAvailableOption(enclosureDevice.GetAvailableOptionModelInfo(Belridor.Gulliver.InfoObjects.ModelInfo.AvailableOptionalModelType.DPMWireHarness));
 }
-else if (belridorParent.HasModuleWireHarness && enclosureDevice.DoesSupportAvailableOption(BelridorInfoObjects.ModelInfo.AvailableOptionalModelType.ModuleWireHarness))
+else if (belridorParent.HasModuleWireHarness && enclosureDevice.DoesSupportAvailableOption(Belridor.Gulliver.InfoObjects.ModelInfo.AvailableOptionalModelType.ModuleWireHarness))
 {
-enclosureDevice.AddNewAvailableOption(enclosureDevice.GetAvailableOptionModelInfo(BelridorInfoObjects.ModelInfo.AvailableOptionalModelType.ModuleWireHarness));
+enclosureDevice.AddNewAvailableOption(enclosureDevice.GetAvailableOptionModelInfo(Belridor.Gulliver.InfoObjects.ModelInfo.AvailableOptionalModelType.ModuleWireHarness));
 }
 
 return enclosureDevice;

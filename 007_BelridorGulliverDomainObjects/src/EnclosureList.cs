@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Fallback base name for generated item names, read from a localized string so it
             // follows the UI language.
-            this.DefaultItemBaseName = I18NStringKey.EnclosuresAreaDefaultItem.GetValue();
+            this.DefaultItemBaseName = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.EnclosuresAreaDefaultItem);
         }
 
         /// <summary>

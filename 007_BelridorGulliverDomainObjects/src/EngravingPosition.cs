@@ -41,6 +41,8 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public class EngravingPosition : ProjectDomainObjectBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Shared rendering constants for measuring or drawing engraving text and icons; all are
         /// read-only and shared by every instance.

@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // DefaultItemBaseName is also passed into the error thrown below for an unsupported
             // owner type.
-            DefaultItemBaseName = I18NResourceReader.GetString(I18NStringKey.EngravingPositionNameS);
+            DefaultItemBaseName = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.EngravingPositionNameS);
         }
 
         /// <summary>

@@ -279,7 +279,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public override void CompileProcessorsToTransferTo()
         {
-            Compiler.ObjectToProcessorMap.Add(Id);
+            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(Id);
         }
 
         /// <summary>
@@ -535,6 +535,8 @@ namespace Belridor.Gulliver.DomainObjects
             writer.Write("ParentID_Processor", BelridorParent.Id);
             writer.Write("ParentType_Processor", (ushort)BelridorParent.ObjectType);
             writer.Write("Name", Name);
+            // written here: the design revision, 1 as the other objects write it
+            const ushort DesignRevision = 1;
             writer.Write("DesignRevision", DesignRevision);
             writer.Write("DatabaseRevision", DatabaseRevision);
             writer.Write("SortOrder", SortOrder);

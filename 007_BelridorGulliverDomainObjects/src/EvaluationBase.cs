@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The leaf wrapper's default operator picks the type. For example, IsNotFrom gives a
             // RangeBasedCondition, Nor gives a Relationship (built without the wrapper), and any
             // other operator gives a Condition.
-            EvaluationOperator evaluationOperator = conditionObjectWrapper.GetLeafConditionObjectWrapper().GetDefaultEvaluationOperator();
+            EvaluationOperator evaluationOperator = ConditionType.GetLeafConditionObjectWrapper(conditionObjectWrapper).GetDefaultEvaluationOperator();
             EvaluationBase evaluationBase = null;
 
             if (evaluationOperator.IsRangeBased())

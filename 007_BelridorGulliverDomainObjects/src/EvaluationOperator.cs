@@ -44,5 +44,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformation(20381)]
         IsNotFrom,
+        // members named by 007, written here; numbers not in the first commit
+        None = 11
     }
 }

@@ -304,7 +304,7 @@ namespace Belridor.Gulliver.DomainObjects
             // invariant-culture digits and parsed as a number by Enum.Parse.
             if (reader.GetInt32("Month").HasValue)
             {
-                this.month = (AstronomicUtilities.MonthOfYear)Enum.Parse(typeof(AstronomicUtilities.MonthOfYear), reader.GetNotNullInt32("Month").ToString(I18NManager.InvariantCulture));
+                this.month = (Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.MonthOfYear)Enum.Parse(typeof(Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.MonthOfYear), reader.GetNotNullInt32("Month").ToString(I18NManager.InvariantCulture));
             }
             this.needsTransfer = reader.GetBool("NeedsTransfer");
             // The parent is not loaded now: the lazy reference calls Schedule.Fetch with
@@ -523,9 +523,9 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
                 case "Month":
                     oldValue = this.Month;
-                    if (this.month != (AstronomicUtilities.MonthOfYear)propertyValue)
+                    if (this.month != (Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.MonthOfYear)propertyValue)
                     {
-                        this.month = (AstronomicUtilities.MonthOfYear)propertyValue;
+                        this.month = (Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.MonthOfYear)propertyValue;
                         RaisePropertyChangeAndMarkDirty("Month");
                     }
                     break;

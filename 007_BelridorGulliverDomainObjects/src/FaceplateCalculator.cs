@@ -19,6 +19,7 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using System.Text.RegularExpressions;
+using ColorFinish = Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish;
 
 namespace Belridor.Gulliver.DomainObjects
 {

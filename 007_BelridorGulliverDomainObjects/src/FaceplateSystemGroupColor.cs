@@ -19,6 +19,7 @@ using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.Infrastructure.Utilities;
 
 namespace Belridor.Gulliver.DomainObjects
 {

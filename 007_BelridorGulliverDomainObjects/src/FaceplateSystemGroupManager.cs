@@ -18,6 +18,7 @@ using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System.Linq;
+using ColorFinish = Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish;
 
 namespace Belridor.Gulliver.DomainObjects
 {

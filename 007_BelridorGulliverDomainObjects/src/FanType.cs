@@ -17,6 +17,8 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformation(13350)]
         Electric = 2,
         [I18NInformation(13351)]
-        NoFan = 3
+        NoFan = 3,
+        // members named by 007, written here; numbers not in the first commit
+        NotDefined = 4
     }
 }

@@ -8,6 +8,8 @@
  * built from this fixture to FixtureControllerCalculator. Several lists and dictionaries are built
  * on first read and kept in fields.
  */
+using Belridor.Gulliver.Infrastructure.Configuration;
+
 namespace Belridor.Gulliver.DomainObjects;
 
 public partial class Fixture :
@@ -311,31 +313,31 @@ public partial class Fixture :
     /// </summary>
     protected Belridor.Gulliver.InfoObjects.ModelInfo.FixtureInfo GetFixtureInfo(Belridor.Gulliver.InfoObjects.ModelInfo.FixtureDimension changingValue)
     {
-        ModelInfo.FixtureInfo updatedFixtureInfo;
+        Belridor.Gulliver.InfoObjects.ModelInfo.FixtureInfo updatedFixtureInfo;
 
-        if (changingValue.GetDimensionType() == ModelInfo.FixtureDimensionType.FIXTURE_FAMILY)
+        if (changingValue.GetDimensionType() == Belridor.Gulliver.InfoObjects.ModelInfo.FixtureDimensionType.FIXTURE_FAMILY)
         {
-            updatedFixtureInfo = ModelInfo.FixtureInfo.GetValidFixtureInfo((ModelInfo.FixtureFamily)changingValue, fixtureInfo!.FixtureType, typeof(ModelInfo.FixtureFamily));
+            updatedFixtureInfo = Belridor.Gulliver.InfoObjects.ModelInfo.FixtureInfo.GetValidFixtureInfo((Belridor.Gulliver.InfoObjects.ModelInfo.FixtureFamily)changingValue, fixtureInfo!.FixtureType, typeof(Belridor.Gulliver.InfoObjects.ModelInfo.FixtureFamily));
         }
         else
         {
             // When none of the listed families is available, FirstOrDefault yields the enum's
             // default value, and that value is passed on as the family.
-            ModelInfo.FixtureFamily fixtureFamily = ((IList<ModelInfo.FixtureFamily>)changingValue.DimensionFamily).Contains(FixtureInfo.Family) ?
+            Belridor.Gulliver.InfoObjects.ModelInfo.FixtureFamily fixtureFamily = ((IList<Belridor.Gulliver.InfoObjects.ModelInfo.FixtureFamily>)changingValue.DimensionFamily).Contains(FixtureInfo.Family) ?
             /* if it does set the resultant fixture to current fixture family */
             FixtureInfo.Family :
             /* otherwise use the first one from available families*/
                changingValue.DimensionFamily.FirstOrDefault(family => GetAvailableFamilies(ObjectType).Contains(family));
 
-            if (changingValue.GetDimensionType() == ModelInfo.FixtureDimensionType.FIXTURE_TYPE)
+            if (changingValue.GetDimensionType() == Belridor.Gulliver.InfoObjects.ModelInfo.FixtureDimensionType.FixtureType)
             {
-                updatedFixtureInfo = ModelInfo.FixtureInfo.GetValidFixtureInfo(fixtureFamily, (ModelInfo.FixtureType)changingValue, typeof(ModelInfo.FixtureType));
+                updatedFixtureInfo = Belridor.Gulliver.InfoObjects.ModelInfo.FixtureInfo.GetValidFixtureInfo(fixtureFamily, (Belridor.Gulliver.InfoObjects.ModelInfo.FixtureType)changingValue, typeof(Belridor.Gulliver.InfoObjects.ModelInfo.FixtureType));
             }
             else
             {
                 // Any other dimension type keeps the current fixture type and only re-resolves the
                 // family.
-                updatedFixtureInfo = ModelInfo.FixtureInfo.GetValidFixtureInfo(fixtureFamily, fixtureInfo!.FixtureType, typeof(ModelInfo.FixtureFamily));
+                updatedFixtureInfo = Belridor.Gulliver.InfoObjects.ModelInfo.FixtureInfo.GetValidFixtureInfo(fixtureFamily, fixtureInfo!.FixtureType, typeof(Belridor.Gulliver.InfoObjects.ModelInfo.FixtureFamily));
             }
         }
         return updatedFixtureInfo;
@@ -666,7 +668,7 @@ public partial class Fixture :
                 }
                 else
                 {
-                    availableIntegratedControls = new Dictionary<ModelInfo.ModelInfo, string>();
+                    availableIntegratedControls = new Dictionary<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo, string>();
                 }
             }
 
@@ -813,7 +815,7 @@ public partial class Fixture :
         {
             // Both the object type and the family must match. The cast to BelridorFixture is
             // reached only after the object type check passes.
-            return ObjectType == ObjectType.StairwellFixture && ((BelridorFixture)this).Family == ModelInfo.FixtureFamily.Stairwell;
+            return ObjectType == ObjectType.StairwellFixture && ((BelridorFixture)this).Family == Belridor.Gulliver.InfoObjects.ModelInfo.FixtureFamily.Stairwell;
         }
     }
 
@@ -836,7 +838,7 @@ public partial class Fixture :
         {
             // Gives false when no controller model is chosen; otherwise the model's
             // IsHerculesController decides.
-            ModelInfo.ModelInfo? interfaceInfo = FixtureControllerModelInfo;
+            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo? interfaceInfo = FixtureControllerModelInfo;
             return interfaceInfo == null ? false : interfaceInfo.IsHerculesController();
         }
     }
@@ -852,7 +854,7 @@ public partial class Fixture :
             // True for a Hercules controller model. Otherwise it is true only when no controller
             // model is set, ELCDCalculator supports the load type, and the load type is not
             // color-temperature. So a fixture with any other controller model always gives false.
-            ModelInfo.ModelInfo? interfaceInfo = FixtureControllerModelInfo;
+            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo? interfaceInfo = FixtureControllerModelInfo;
             return (interfaceInfo == null ? false : interfaceInfo.IsHerculesController()) ||
                     (ELCD.ELCDCalculator.AreELCDSupportedFor(LoadType) && !LoadType.IsColorTempLoad() && FixtureControllerModelInfo == null);
         }

@@ -833,7 +833,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 return (IsAssociatedWithSingleSetpointHVACZone
-                    ? (this.AvailableOperatingModes & (OperatingModes.CoolMode | OperatingModes.HeatMode)) != OperatingModes.None
+                    ? (this.AvailableOperatingModes & (OperatingModes.CoolMode | OperatingModes.HeatMode)) != OperatingModes.Unknown
                     : (this.AvailableOperatingModes & OperatingModes.CoolMode) == OperatingModes.CoolMode);
             }
         }
@@ -1030,14 +1030,14 @@ namespace Belridor.Gulliver.DomainObjects
         {
             return new ObjectType[]
             {
-                ObjectType.FIXTURE,
-                ObjectType.LED_FIXTURE,
-                ObjectType.SHADE_FIXTURE,
+                ObjectType.Fixture,
+                ObjectType.LedFixture,
+                ObjectType.ShadeFixture,
                 ObjectType.DIRECTIONALLED_FIXTURE,
-                ObjectType.BELRIDOR_FIXTURE,
-                ObjectType.LSI_FIXTURE,
-                ObjectType.ECOSYSTEM_EMBEDDED_FIXTURE,
-                ObjectType.LED_CLASSIC_FIXTURE,
+                ObjectType.BelridorFixture,
+                ObjectType.LSIFixture,
+                ObjectType.EcosystemEmbeddedFixture,
+                ObjectType.LedClassicFixture,
                 ObjectType.BELRIDOR_LIMELIGHT_FIXTURE
             };
         }
@@ -1051,23 +1051,23 @@ namespace Belridor.Gulliver.DomainObjects
             ObjectType fixtureObjectType = (ObjectType)reader.GetUInt32("ObjectType");
             switch (fixtureObjectType)
             {
-                case ObjectType.SHADE_FIXTURE:
+                case ObjectType.ShadeFixture:
                 case ObjectType.DIRECTIONALLED_FIXTURE:
                     fixture = new ShadeFixture(fixtureObjectType);
                     break;
-                case ObjectType.LED_FIXTURE:
+                case ObjectType.LedFixture:
                     fixture = new LedFixture(fixtureObjectType);
                     break;
-                case ObjectType.BELRIDOR_FIXTURE:
+                case ObjectType.BelridorFixture:
                     fixture = new BelridorFixture(fixtureObjectType);
                     break;
-                case ObjectType.ECOSYSTEM_EMBEDDED_FIXTURE:
+                case ObjectType.EcosystemEmbeddedFixture:
                     fixture = new EcosystemEmbeddedFixture(fixtureObjectType);
                     break;
-                case ObjectType.LED_CLASSIC_FIXTURE:
+                case ObjectType.LedClassicFixture:
                     fixture = new LedClassicFixture(fixtureObjectType);
                     break;
-                case ObjectType.LSI_FIXTURE:
+                case ObjectType.LSIFixture:
                     fixture = new LSIFixture(fixtureObjectType);
                     break;
                 case ObjectType.BELRIDOR_LIMELIGHT_FIXTURE:

@@ -990,11 +990,11 @@ namespace Belridor.Gulliver.DomainObjects
                     // project by this fixture's id.
                     var associatedFixtureGroup = AssociatedFixtureGroup ?? Project.FindFixtureGroupWithFixtureId(Id);
                     bool isDeviceAttachedToFloorplan = GetAllFixtureAssignments().Any(fa=> fa.IsDeviceAttachedToFloorplan());
-                    // Leaves early for the same value. Otherwise the change goes ahead only in a
-                    // user-defined project, and then only when the fixture has no group, or the
+                    // Leaves early for the same value. Otherwise the change goes ahead only for a
+                    // user-defined fixture (one the project holds), and then only when it has no group, or the
                     // group has devices and not both a device sits on the floor plan and
                     // device-model changes are off.
-                    if (oldValue == propertyValue || !(GetProject().IsUserDefined && (associatedFixtureGroup == null || (associatedFixtureGroup.GetDevices()!=null && !(isDeviceAttachedToFloorplan && !_deviceModelChangeAllowed)))))
+                    if (oldValue == propertyValue || !(IsUserDefined && (associatedFixtureGroup == null || (associatedFixtureGroup.GetDevices()!=null && !(isDeviceAttachedToFloorplan && !_deviceModelChangeAllowed)))))
                     {
                         break;
                     }

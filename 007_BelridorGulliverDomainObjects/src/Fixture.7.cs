@@ -216,7 +216,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			// Only legs whose fixture is a smart load add their first assignment's quantity.
 			// Example: smart legs with quantities 1, 1 and 2 give 4.
-			int totalQuantity = (int)swls.Where(swl => swl.AssignedFixture.IsSmartLoadFixture).Sum(swl => swl.ObservableFixtureAssignments.First().Quantity);
+			int totalQuantity = (int)swls.Where(swl => swl.AssignedFixture.Any(fixture => fixture.IsSmartLoadFixture)).Sum(swl => swl.ObservableFixtureAssignments.First().NumberOfFixtures);
 			// Each distinct switch-leg group across the legs adds one. Continuing the example, two
 			// groups bring the total to 4 + 2 = 6.
 			totalQuantity += swls.SelectMany(swl => swl.GetAssociatedSwitchLegGroups()).Distinct().Count();
@@ -778,12 +778,12 @@ namespace Belridor.Gulliver.DomainObjects
 					 if (IsOwnerZoneAssignedOnHeatMiser)
 					 {
 						 AvailableOperatingModes = OperatingModes.Off | OperatingModes.Heat;//HeatMiser HVAC
-						 AvailableFanSpeeds = FanSpeeds.None;
+						 AvailableFanSpeeds = FanSpeeds.Unknown;
 					 }
 					 else
 					 {
-						 AvailableOperatingModes = OperatingModes.None;
-						 AvailableFanSpeeds = FanSpeeds.None;
+						 AvailableOperatingModes = OperatingModes.Unknown;
+						 AvailableFanSpeeds = FanSpeeds.Unknown;
 					 }
 				 }
 			 }	 

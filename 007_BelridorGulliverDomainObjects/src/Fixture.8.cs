@@ -136,7 +136,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else
                 {
-                    writer.Write("AssociatedFixtureGroupId", null);
+                    writer.Write("AssociatedFixtureGroupId", (uint?)null);
                 }
 
                 if (FixtureControllerModelInfo != null)
@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else
                 {
-                    writer.Write("FixtureControllerModelInfo", null);
+                    writer.Write("FixtureControllerModelInfo", (uint?)null);
                 }
 
                 // A load-type properties object, when present, writes its own columns into the
@@ -167,7 +167,7 @@ namespace Belridor.Gulliver.DomainObjects
                 else if (CurrentLoadTypePropertiesType != Infrastructure.DomainObjectFramework.LoadTypePropertiesType.NoAdvancedProperties)
                 {
                     //Not used when CurrentLoadTypePropertiesType is 'NoAdvancedProperties'
-                    writer.Write("FixtureInfoID", 0);
+                    writer.Write("FixtureInfoID", (uint)0);
                 }
                 writer.Write("Xid", this.Xid);
 

@@ -579,7 +579,7 @@ namespace Belridor.Gulliver.DomainObjects
 				double targetcool = PresetAssignment.GetTargetSetPointInTemperatureUnit(coolSetpoint);
 				// Here First multiplier by TemperatureUnit multiplier & then extract delta in relative form,
 				// because we do not have the multiplier of delta but need TemperatureUnits multiplier
-				byte targetdelta = (byte)TemperatureConverter.GetRelativeTemperature(this.Project.Fetch().TemperatureUnits, this.SetPointHeatCoolDelta);
+				byte targetdelta = (byte)TemperatureConverter.GetRelativeTemperature(Project.Fetch().TemperatureUnits, this.SetPointHeatCoolDelta);
 				// Here the minimum gap comes from SetPointHeatCoolDelta converted with the
 				// project's TemperatureUnits and cut to a byte.
 				this.ValidateHeatCoolDelta(targetheat, targetcool, targetdelta);
@@ -616,7 +616,7 @@ namespace Belridor.Gulliver.DomainObjects
 			// MaxHeatSetpoint in the project's TemperatureUnits, not in the fixture's.
 			double targetheat = PresetAssignment.GetTargetSetPointInTemperatureUnit(heatSetpoint);
 
-			TemperatureUnitType currentTemperatureUnitType = this.Project.Fetch().TemperatureUnits;
+			TemperatureUnitType currentTemperatureUnitType = Project.Fetch().TemperatureUnits;
 			double minHeatAbsoluteTemperature = Convert.ToDouble(TemperatureConverter.GetAbsoluteTemperature(currentTemperatureUnitType, this.MinHeatSetpoint));
 			double maxHeatAbsoluteTemperature = Convert.ToDouble(TemperatureConverter.GetAbsoluteTemperature(currentTemperatureUnitType, this.MaxHeatSetpoint));
 			if (targetheat < minHeatAbsoluteTemperature || targetheat > maxHeatAbsoluteTemperature)
@@ -657,7 +657,7 @@ namespace Belridor.Gulliver.DomainObjects
 			// to the cool limits.
 			double targetCool = PresetAssignment.GetTargetSetPointInTemperatureUnit(coolSetpoint);
 
-			TemperatureUnitType currentTemperatureUnitType = this.Project.Fetch().TemperatureUnits;
+			TemperatureUnitType currentTemperatureUnitType = Project.Fetch().TemperatureUnits;
 			double minCoolAbsoluteTemperature = Convert.ToDouble(TemperatureConverter.GetAbsoluteTemperature(currentTemperatureUnitType, this.MinCoolSetpoint));
 			double maxCoolAbsoluteTemperature = Convert.ToDouble(TemperatureConverter.GetAbsoluteTemperature(currentTemperatureUnitType, this.MaxCoolSetpoint));
 

@@ -24,6 +24,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -33,6 +34,23 @@ namespace Belridor.Gulliver.DomainObjects
     public abstract class FixtureAssignment : ProjectDomainObjectBase, IAssociationObject<FixtureAssignment, Fixture>, IConnectable, 
                                                                        IConnectableOwner, IConnectionOwner, IBelridorCloudSyncable
     {
+        // Written here (fourth stage): the property names the assignment raises and the rules match.
+        internal const string AssignedFixturePropertyName = "AssignedFixture";
+        internal const string NumberOfFixturesPropertyName = "NumberOfFixtures";
+
+        // Written here (fourth stage) from the callers: a zone that merges loads sets the combined quantity
+        // through the property, as the fixture-replacement command does.
+        internal void UpdateFixtureQty(int numberOfFixtures)
+        {
+            SetProperty(NumberOfFixturesPropertyName, (uint)numberOfFixtures);
+        }
+
+        // Written here (fourth stage): the device added for the fixture's controller is drawn on a floor plan.
+        internal bool IsDeviceAttachedToFloorplan()
+        {
+            return AutoAssociatedControllerDevice != null && AutoAssociatedControllerDevice.DefaultAssignedGraphicalObject != null;
+        }
+
         #region Fields
         
         /// <summary>
@@ -98,7 +116,7 @@ namespace Belridor.Gulliver.DomainObjects
         public override string GraphicalFullPathWithoutRootAreaAndProcessorSystemNameWithAngleSeparator
         {
             // Delegates to the parent, so the assignment adds no path segment of its own.
-            get { return BelridorParent.GraphicalFullPathWithoutRootAreaAndProcessorSystemNameWithAngleSeparator; }
+            get { return ((ProjectDomainObjectBase)BelridorParent).GraphicalFullPathWithoutRootAreaAndProcessorSystemNameWithAngleSeparator; }
         }
         
         /// <summary>
@@ -1186,7 +1204,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public override IEnumerable<Link> GetLinksAssignedTo()
         {
-            return BelridorParent.GetLinksAssignedTo();
+            return ((ProjectDomainObjectBase)BelridorParent).GetLinksAssignedTo();
         }
 
         public virtual GraphicalDomainObjectBase GetAssignedGraphicalObject()

@@ -332,7 +332,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The alternate amperage is used only when the fixture runs at the project's alternate
             // voltage and that amperage is set. Otherwise the location's most common breaker size
             // is used.
-            if (fixture.Voltage == project.AlternateVoltage && project.AlternateAmperage != BreakerSizeTypes.NONE)
+            if (fixture.Voltage == project.AlternateVoltage && project.AlternateAmperage != BreakerSizeTypes.None)
             {
                 // The rating is voltage times amperage times the country's LoadCircuitRating
                 // divided by 100. For example, 120 × 20 × (80 / 100) = 1920.

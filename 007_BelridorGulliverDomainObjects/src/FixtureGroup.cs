@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>
     ///  It can contain one or more fixtures.
     /// </summary>
-    public class FixtureGroup : ProjectDomainObjectBase
+    public partial class FixtureGroup : ProjectDomainObjectBase
     {
         /// <summary>
         /// Backing list for member fixtures. It is null until the AssignedFixtures property or

@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal FixtureGroup AddNew(ObjectType fixtureObjectType)
         {
             // Takes a generated name, then creates one fixture through the overload that passes
-            // LoadType.NONE, so that fixture keeps its default load type.
+            // LoadType.None, so that fixture keeps its default load type.
             return AddNew(fixtureObjectType, GetNextAvailableName(fixtureObjectType));
         }
 
@@ -104,7 +104,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         internal FixtureGroup AddNew(ObjectType fixtureObjectType, string name)
         {
-            FixtureGroup fixtureGroup = AddNewFixtureGroupAndFixture(fixtureObjectType, name, LoadType.NONE);
+            FixtureGroup fixtureGroup = AddNewFixtureGroupAndFixture(fixtureObjectType, name, LoadType.None);
             base.Add(fixtureGroup);
             return fixtureGroup;
         }
@@ -148,9 +148,9 @@ namespace Belridor.Gulliver.DomainObjects
         {
             FixtureGroup fixtureGroup = FixtureGroup.Create(name, OwnerOfTheList);
             Fixture fixture = (Fixture)OwnerOfTheList.AddNewChildInternal(fixtureObjectType, fixtureGroup);
-            // LoadType.NONE means the load type the new fixture already has is kept; any other
+            // LoadType.None means the load type the new fixture already has is kept; any other
             // value overwrites it.
-            if (loadType != LoadType.NONE)
+            if (loadType != LoadType.None)
             {
                 fixture.LoadType = loadType;
             }

@@ -7,6 +7,20 @@ namespace Belridor.Gulliver.DomainObjects
     {
         IsSingleFixtureQtyFixture,
         IsMultiFixtureQtyFixture,
-        IsMultiAndSingleFixtureQtyFixture
+        IsMultiAndSingleFixtureQtyFixture,
+        // members named by 007, written here; numbers not in the first commit
+        Switched,
+        NoFixture,
+        Physical,
+        Incandescent,
+        DiscreteGroup,
+        Unknown,
+        Basic,
+        Single,
+        INDIVIDUALLY_ADDRESSABLE,
+        NonSimultaneous,
+        Qcomp,
+        Driver,
+        Smart
     }
 }

@@ -17,6 +17,8 @@ namespace Belridor.Gulliver.DomainObjects
     internal class FixtureList : DomainObjectListBase<Fixture, Project>
     {
         private readonly string LedFixtureDefaultName;
+        // Every existing fixture counts when a new name is numbered (written here: the calls below name it).
+        private static readonly IgnoreItemDelegate donotIgnoreHandler = item => false;
 
         public FixtureList(Project parent, string listName) : base(parent, listName) 
         {
@@ -157,12 +159,12 @@ namespace Belridor.Gulliver.DomainObjects
             if (objectType.IsShadeFixture())
             {
                 List<Fixture> fixtures = Items.Where(item => item.ObjectType.IsShadeFixture()).ToList();
-                return GetNextObjectName(fixtures, baseName, numberLength,  donotIgnoreHandler: donotIgnoreHandler, separator: separatorType);
+                return GetNextObjectName(fixtures, baseName, numberLength, null, donotIgnoreHandler, separatorType);
             }
             else
             {
                 List<Fixture> fixtures = Items.Where(item => !item.ObjectType.IsShadeFixture()).ToList();
-                return GetNextObjectName(fixtures, baseName, numberLength, donotIgnoreHandler: donotIgnoreHandler, separator: separatorType);
+                return GetNextObjectName(fixtures, baseName, numberLength, null, donotIgnoreHandler, separatorType);
             }
         }
 
@@ -176,7 +178,7 @@ namespace Belridor.Gulliver.DomainObjects
                 List<Fixture> fixtures = Items.Where(item => item.ObjectType.IsShadeFixture()).ToList();
                 // Shades use the localized shade base name, numberLength 1 and no separator,
                 // counted against existing shades only.
-                return GetNextObjectName(fixtures, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.NEW_OBJECT_NAME_SHADE_BASE), 1, donotIgnoreHandler: donotIgnoreHandler, separator: string.Empty);
+                return GetNextObjectName(fixtures, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.NEW_OBJECT_NAME_SHADE_BASE), 1, null, donotIgnoreHandler, string.Empty);
                 
             }
             else

@@ -191,7 +191,7 @@ public class FloorPlanImage : ProjectDomainObjectBase, IImageData, IDrawingData
 
             // Depends on the current GulliverConfiguration image directory, so the same relative
             // path resolves elsewhere if that setting changes.
-            return Path.Combine(GulliverConfiguration.Instance.ImageDirectory, this.imagePath);
+            return System.IO.Path.Combine(GulliverConfiguration.Instance.ImageDirectory, this.imagePath);
         }
     }
 
@@ -719,7 +719,7 @@ public class FloorPlanImage : ProjectDomainObjectBase, IImageData, IDrawingData
         // Images on this image's own parent sheet are skipped, so only other floor plans can keep
         // the file in use.
         bool isImageUsed = false;
-        foreach (GraphicalSheet floorPlans in this.Project.Fetch().GetFloorPlanGraphicalItems())
+        foreach (GraphicalSheet floorPlans in Project.Fetch().GetFloorPlanGraphicalItems())
         {
             if (floorPlans != this.BelridorParent)
             {

@@ -20,9 +20,11 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public class FloorResolver : IResolver
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Private Fields
 
-        private AsBuilt.IQuantumDomainObjectProvider targetProvider;
+        private IQuantumDomainObjectProvider targetProvider;
         private AsBuilt.ILDPlusDomainObjectProvider ldPlusDomainObjectProvider;
         /// <summary>
         /// Comes from the singleton cache manager keyed by the source provider's Guid, so floor
@@ -39,7 +41,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Hard casts: construction throws InvalidCastException if either provider does not
             // implement the AsBuilt interface it is cast to.
             this.ldPlusDomainObjectProvider = (AsBuilt.ILDPlusDomainObjectProvider)ldPlusDomainObjectProvider;
-            this.targetProvider = (AsBuilt.IQuantumDomainObjectProvider)targetProvider;
+            this.targetProvider = (IQuantumDomainObjectProvider)targetProvider;
 
             cache = Singleton<AsBuiltCacheManager>.Instance.GetCache(ldPlusDomainObjectProvider.Guid);
         }

@@ -252,8 +252,8 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
                     // These types need no child handling here and are passed over without error.
                     case ObjectType.Area:
-                    case ObjectType.Hvac:
-                    case ObjectType.Timeclock:
+                    case ObjectType.HVAC:
+                    case ObjectType.TimeClock:
                         break;
                     default:
                         // Any other type ends the loop, but IDs already set or cleared for earlier

@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// numbers in GetFullModelNumberForEnclosureTemplate.
         /// </summary>
         private static string AthenaLegacyPanelInterfaceBelridorModelNumberBase =
-            ModelInfo.ModelInfo
+            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo
                 .Fetch(5259u)
                 .BelridorModelNumberBase;
 
@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // All three properties are read before any branch, because the precedence below
             // depends on which of them is set.
-            ModelInfo.ModelInfo modelInfo = deviceTemplate.ModelInfo;
+            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo = deviceTemplate.ModelInfo;
             string modelNumber = string.Empty;
 
             HardwareModelSolution hardwareModelSolution = deviceTemplate.GetProperty<HardwareModelSolution>(Parameter.HardwareModelSolution);
@@ -160,7 +160,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else if (qspanelSolution is not null)
             {
-                ModelInfo.ModelInfo panelModelInfo = ModelInfoController.GetController().GetModelInfo(qspanelSolution.ModelInfoId);
+                Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo panelModelInfo = ModelInfoController.GetController().GetModelInfo(qspanelSolution.ModelInfoId);
                 // Null-conditional access means that a missing model info or enclosure info sends
                 // the panel to the generic QS DIN-rail reader rather than the domestic helper.
                 if (panelModelInfo?.EnclosureInfo?.EnclosureType == EnclosureType.DomesticQSPanel)
@@ -278,7 +278,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Devices are ordered by descending Position, and ToList takes a snapshot before
             // projecting to model infos. Later changes to the observable collection do not affect
             // this pass.
-            IEnumerable<ModelInfo.ModelInfo> orderedDeviceModelInfos = enclosure.ObservableEnclosureDevices
+            IEnumerable<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> orderedDeviceModelInfos = enclosure.ObservableEnclosureDevices
                 .OrderByDescending(device => { return device.Position; })
                 .ToList().Select(device => { return device.ModelInfo; });
 
@@ -355,12 +355,12 @@ namespace Belridor.Gulliver.DomainObjects
             PowerPanelFeedType feedType = qsPanelSolution.FeedType;
             // The panel's enclosure type is fetched from its model id, not taken from the caller.
             // This choice decides which header template is used.
-            EnclosureType enclosureType = ModelInfo.ModelInfo.Fetch(qsPanelSolution.ModelInfoId).EnclosureInfo.EnclosureType;
+            EnclosureType enclosureType = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(qsPanelSolution.ModelInfoId).EnclosureInfo.EnclosureType;
             // Only QSPanel and AthenaDinRailPanel get a header. Other enclosure types start
             // directly with the lead-in phrase.
             if (enclosureType == EnclosureType.QSPanel)
             {
-                if (qsPanelSolution.FeedType == PowerPanelFeedType.Feedthrough)
+                if (qsPanelSolution.FeedType == PowerPanelFeedType.FeedThrough)
                 {
                     // Feedthrough panels use the pass-through template, which has no maximum-input
                     // value. Every other feed type also passes GetMaxInput for this enclosure
@@ -374,7 +374,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else if (enclosureType == EnclosureType.AthenaDinRailPanel)
             {
-                if (qsPanelSolution.FeedType == PowerPanelFeedType.Feedthrough)
+                if (qsPanelSolution.FeedType == PowerPanelFeedType.FeedThrough)
                 {
                     qsPanelDescription.Append(VisualIdManager.GetManager().GetString(I18NStringKey.AthenaPanelDescriptionPassThrough, I18NManager.CurrentUICulture, panelSizeString, feedTypeString));
                 }
@@ -493,14 +493,14 @@ namespace Belridor.Gulliver.DomainObjects
                 // receptacle's own model is used.
                 if (controlStationDevice.IsArchitecuralReceptacleWithoutFaceplate && device.ModelInfo.AssociatedLineItems.Any())
                 {
-                    ModelInfo.ModelInfo faceplate = ModelInfo.ModelInfo.Fetch(device.ModelInfo.AssociatedLineItems.First());
+                    Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo faceplate = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(device.ModelInfo.AssociatedLineItems.First());
                     modelNumber.Append(faceplate.GetFullBelridorModelNumber(controlStationDevice.DeviceColor, controlStationDevice.ModelInfo.CanAppendColorToModelNumber));
                 }
                 else
                 {
                     // With associated line items the station's ColorInfo is used. Without them the
                     // device's own colour is used.
-                    ModelInfo.ColorInfo color = device.ModelInfo.AssociatedLineItems.Any() ? controlStationDevice.ColorInfo : controlStationDevice.DeviceColor;
+                    Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo color = device.ModelInfo.AssociatedLineItems.Any() ? controlStationDevice.ColorInfo : controlStationDevice.DeviceColor;
                     modelNumber.Append(device.ModelInfo.GetFullBelridorModelNumber(color, controlStationDevice.BelridorModelNumberBase));
                 }
             }
@@ -593,7 +593,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 panelBelridorModelNumber = RemoveViertiFaceplateColorPlaceholder(panelBelridorModelNumber);
             }
-            var deviceWithoutGap = ModelInfo.ModelInfo.GetFullBelridorModelNumber(panelBelridorModelNumber, controlStationDevice.ButtonColor, controlStationDevice.AdapterColor);
+            var deviceWithoutGap = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.GetFullBelridorModelNumber(panelBelridorModelNumber, controlStationDevice.ButtonColor, controlStationDevice.AdapterColor);
             if (parent.BoxSize > 1)
             {
                 // Only the first match is replaced. For example, "AB-CD-EF" becomes "AB-CDM-EF". A
@@ -666,7 +666,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The enclosure checks run first, so QS and CCO DIN-rail panels return their stored
             // number even though they are enclosure templates.
-            ModelInfo.ModelInfo modelInfo = deviceTemplate.ModelInfo;
+            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo = deviceTemplate.ModelInfo;
             string modelNumber = string.Empty;
 
             // The template type is tested first. If it is none of the known kinds, the kind is
@@ -767,8 +767,8 @@ namespace Belridor.Gulliver.DomainObjects
 
         private static string GetFullModelNumberForSensorTemplate(DeviceTemplateReadOnly deviceTemplate)
         {
-            ModelInfo.ModelInfo modelInfo = deviceTemplate.ModelInfo;
-            ModelInfo.ColorInfo colorInfo = deviceTemplate.GetProperty<ModelInfo.ColorInfo>(Parameter.ColorInfo);
+            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo = deviceTemplate.ModelInfo;
+            Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo colorInfo = deviceTemplate.GetProperty<Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo>(Parameter.ColorInfo);
 
             // A colour selects the coloured full number. Without one, the base number is built
             // with a null colour.
@@ -803,18 +803,18 @@ namespace Belridor.Gulliver.DomainObjects
         {
             PowerPanelModelSolution powerPanelSolution = deviceTemplate.GetProperty<PowerPanelModelSolution>(Parameter.PowerPanelModelSolution);
             HardwareModelSolution hardwareSolution = deviceTemplate.GetProperty<HardwareModelSolution>(Parameter.HardwareModelSolution);
-            ModelInfo.ModelInfo powerSupplyModelInfo = deviceTemplate.GetProperty<ModelInfo.ModelInfo>(Parameter.PowerSupplyModelInfo);
+            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo powerSupplyModelInfo = deviceTemplate.GetProperty<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo>(Parameter.PowerSupplyModelInfo);
             // For processors that ship with only a power supply, the first associated line item
             // replaces any power-supply model stored on the template. That item must exist.
             if (deviceTemplate.ModelInfo.IsProcessorExistsWithPowerSupplyOnly())
             {
-                powerSupplyModelInfo = ModelInfo.ModelInfo.Fetch(deviceTemplate.ModelInfo.AssociatedLineItems.First());
+                powerSupplyModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(deviceTemplate.ModelInfo.AssociatedLineItems.First());
             }
             string belridorModelNumber = GetFullBelridorModelNumberForEnclosure(deviceTemplate.ModelInfo, powerPanelSolution, hardwareSolution, powerSupplyModelInfo);
 
             // The list index itself still requires a non-empty family list. The null-conditional
             // only guards a null entry, and a null result compared with true counts as false.
-            if (deviceTemplate.ModelInfo.ToolboxPlatformTypes == ToolboxPlatformType.Athena && deviceTemplate.ModelInfo.FamilyCategoryInfoList[0]?.FamilyCategoryType.IsLegacyPanel() == true)
+            if (deviceTemplate.ModelInfo.ToolboxPlatformTypes == ToolboxPlatformTypes.Athena && deviceTemplate.ModelInfo.FamilyCategoryInfoList[0]?.FamilyCategoryType.IsLegacyPanel() == true)
             {
                 // Legacy Athena panels get the cached interface base number appended in brackets,
                 // before any colour suffix is applied.
@@ -827,7 +827,7 @@ namespace Belridor.Gulliver.DomainObjects
         private static string GetFullBelridorModelNumberWithColorSuffixIfExist(DeviceTemplateReadOnly deviceTemplate, string belridorModelNumber)
         {
             // A null template gives a null colour, so the composed number is returned as is.
-            ModelInfo.ColorInfo colorInfo = deviceTemplate?.GetProperty<ModelInfo.ColorInfo>(Parameter.ColorInfo);
+            Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo colorInfo = deviceTemplate?.GetProperty<Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo>(Parameter.ColorInfo);
 
             if (colorInfo is not null)
             {
@@ -877,7 +877,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static string GetFullModelNumberForControlStationTemplate(DeviceTemplateReadOnly deviceTemplate)
         {
-            ModelInfo.ModelInfo modelInfo = deviceTemplate.ModelInfo;
+            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo = deviceTemplate.ModelInfo;
             StringBuilder modelNumber = new StringBuilder();
 
             // A non-null Pico filter entry for the model id is what routes the template to the
@@ -885,7 +885,7 @@ namespace Belridor.Gulliver.DomainObjects
             PicoFilterInfo picoFilter = PicoFilterInfo.Fetch(modelInfo.Id);
 
             //Hold the user property values
-            ModelInfo.ColorInfo colorInfo = deviceTemplate.GetProperty<ModelInfo.ColorInfo>(Parameter.ColorInfo);
+            Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo colorInfo = deviceTemplate.GetProperty<Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo>(Parameter.ColorInfo);
             // All option properties are read upfront. Each branch then uses only the ones it
             // needs.
             int shadeGroupCount = deviceTemplate.GetProperty<int>(Parameter.ShadeGroupCount);
@@ -984,13 +984,13 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // When a back box is requested, the model must list exactly one PoleBackbox
                     // option, because the result is dereferenced directly.
-                    ModelInfo.ModelInfo backBoxInfo = ModelInfoController.GetController().GetModelInfo(modelInfo.AvailableOptionalModelInfoList.SingleOrDefault(p => p.AvailableOptionalModelType == AvailableOptionalModelType.PoleBackbox).AvailableOptionalModelInfoId);
+                    Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo backBoxInfo = ModelInfoController.GetController().GetModelInfo(modelInfo.AvailableOptionalModelInfoList.SingleOrDefault(p => p.AvailableOptionalModelType == AvailableOptionalModelType.PoleBackbox).AvailableOptionalModelInfoId);
                     modelNumber.Append(AddParanthesis(backBoxInfo.BelridorModelNumberBase));
                 }
             }
             else if (modelInfo.IsArchitecturalReceptacle())
             {
-                ModelInfo.ColorInfo receptacleColor = modelInfo.AssociatedLineItems.Any() ? colorInfo : GetDeviceColor(modelInfo, colorInfo);
+                Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo receptacleColor = modelInfo.AssociatedLineItems.Any() ? colorInfo : GetDeviceColor(modelInfo, colorInfo);
                 // The coloured number is split on hyphens and needs at least two segments, since
                 // the second segment is rewritten.
                 string[] modelNumberParts = modelInfo.GetFullBelridorModelNumber(receptacleColor).Split(ModelSeparator.ToCharArray());
@@ -1022,7 +1022,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Vierti templates derive their button and adapter colours from the template,
                 // model and selected colour, and fill the base number with them.
-                modelNumber.Append(ModelInfo.ModelInfo.GetFullBelridorModelNumber(modelInfo.BelridorModelNumberBase, ControlStationDevice.GetButtonColor(deviceTemplate, modelInfo, colorInfo), ControlStationDevice.GetAdapterColor(deviceTemplate, modelInfo, colorInfo)));
+                modelNumber.Append(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.GetFullBelridorModelNumber(modelInfo.BelridorModelNumberBase, ControlStationDevice.GetButtonColor(deviceTemplate, modelInfo, colorInfo), ControlStationDevice.GetAdapterColor(deviceTemplate, modelInfo, colorInfo)));
             }
             else if (GetColorFinishType(modelInfo, colorInfo) == ColorFinish.ColorFinishOrNotAvailable || (GetColorFinishType(modelInfo, colorInfo) == ColorFinish.ColorFinishStandardFinish || GetColorFinishType(modelInfo, colorInfo) == ColorFinish.ColorFinishSelectFinish) && modelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.GRX_3)
             {
@@ -1183,7 +1183,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The faceplate system maps the selected colour to the device colour for this model
             // id. A null result is returned unchanged.
-            ModelInfo.ColorInfo deviceColorInfo = modelInfo.ControlStationDeviceInfo.FaceplateSystemInfo.GetDeviceColor(colorInfo, true, modelInfo.Id);
+            Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo deviceColorInfo = modelInfo.ControlStationDeviceInfo.FaceplateSystemInfo.GetDeviceColor(colorInfo, true, modelInfo.Id);
             //Since pico standalone product is applicable only for certain devices, if they are not then force Filter color as Snow white
             if (deviceColorInfo is not null)
             {
@@ -1192,11 +1192,11 @@ namespace Belridor.Gulliver.DomainObjects
                 // ExteriorKeypad. Every other colour passes through.
                 if (47 == deviceColorInfo.Id && !modelInfo.GetDeviceClass().IsDeviceClassSupportedForPICO())
                 {
-                    deviceColorInfo = ModelInfo.ColorInfo.Fetch(1);
+                    deviceColorInfo = Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo.Fetch(1);
                 }
                 else if (39 == deviceColorInfo.Id && modelInfo.FamilyCategoryInfoList.Count > 0 && modelInfo.FamilyCategoryInfoList[0].FamilyType == FamilyType.ExteriorKeypad)
                 {
-                    deviceColorInfo = ModelInfo.ColorInfo.Fetch(44);
+                    deviceColorInfo = Belridor.Gulliver.InfoObjects.ModelInfo.ColorInfo.Fetch(44);
                 }
             }
             return deviceColorInfo;
@@ -1244,7 +1244,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The six Pico-style faceplate systems encode both the colour finish and the colour
             // abbreviation. PalladiomDoppio uses the full coloured number, and every other system
             // appends only the abbreviation.
-            if (faceplateSystemInfo.FaceplateSystem == FaceplateSystem.Pico || faceplateSystemInfo.FaceplateSystem == FaceplateSystem.PicoFlat || faceplateSystemInfo.FaceplateSystem == FaceplateSystem.PalladiomPico || faceplateSystemInfo.FaceplateSystem == FaceplateSystem.MirraMaxPico || faceplateSystemInfo.FaceplateSystem == FaceplateSystem.SamsungPico || faceplateSystemInfo.FaceplateSystem == FaceplateSystem.QSPico)
+            if (faceplateSystemInfo.FaceplateSystem == FaceplateSystem.PICO || faceplateSystemInfo.FaceplateSystem == FaceplateSystem.PicoFlat || faceplateSystemInfo.FaceplateSystem == FaceplateSystem.PalladiomPico || faceplateSystemInfo.FaceplateSystem == FaceplateSystem.MirraMaxPico || faceplateSystemInfo.FaceplateSystem == FaceplateSystem.SamsungPico || faceplateSystemInfo.FaceplateSystem == FaceplateSystem.QSPico)
             {
                 modelNumber = modelInfo.GetBelridorModelNumberWithColorGroupAndColor(faceplateSystemInfo.GetColorFinish(deviceColor), deviceColor.Abbreviation);
             }
@@ -1310,7 +1310,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Panel components are ordered by descending Position and taken as a snapshot before
             // projection. This order becomes the key order of the counts.
-            IEnumerable<ModelInfo.ModelInfo> orderedDeviceModelInfos = enc.ObservablePanelComponents
+            IEnumerable<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> orderedDeviceModelInfos = enc.ObservablePanelComponents
                  .OrderByDescending(device => { return device.Position; })
                  .ToList().Select(device => { return device.ComponentModelInfo; });
 
@@ -1390,7 +1390,7 @@ namespace Belridor.Gulliver.DomainObjects
             }));
 
             // The panel's enclosure type, fetched from its model id, picks the A or Q prefix.
-            string panelMakeModelAbbreviation = ModelInfo.ModelInfo.Fetch(panelSolution.ModelInfoId).EnclosureInfo.EnclosureType == EnclosureType.AthenaDinRailPanel ? AthenaDINRailPanelPrefix : QsDINRailPanelPrefix;
+            string panelMakeModelAbbreviation = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(panelSolution.ModelInfoId).EnclosureInfo.EnclosureType == EnclosureType.AthenaDinRailPanel ? AthenaDINRailPanelPrefix : QsDINRailPanelPrefix;
             // P is a fixed letter between the breaker abbreviation and the size abbreviation.
             string qsPanelModelNumber = $"{panelMakeModelAbbreviation}{PowerSupplyAbbreviation}{panelSolution.PanelBreakerType.GetAbbreviation()}P{panelSolution.PanelSize.GetAbbreviation()}";
 

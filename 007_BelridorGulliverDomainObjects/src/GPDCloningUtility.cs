@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.DomainObjects
       // the paste is not an area, area-and-devices or floor paste.
       if (sharedScene != null &&
           sharedScene.IsShared &&
-          sharedScene.BelridorParent.ObjectType == ObjectType.AREA &&
+          sharedScene.BelridorParent.ObjectType == ObjectType.Area &&
           !clipboardContext.Options.ContainsKey(PasteTypes.Area) &&
           !clipboardContext.Options.ContainsKey(PasteTypes.AreaAndDevices) &&
           !clipboardContext.Options.ContainsKey(PasteTypes.Floor))
@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.DomainObjects
       {
         return GetAncestorProgrammingModel(target).GetAncestorArea();
       }
-      return target.GetAncestorObject(ObjectType.AREA) as Area;
+      return target.GetAncestorObject(ObjectType.Area) as Area;
     }
 
     internal static bool CanCreateSharedScene(DomainObjectBase target)
@@ -103,8 +103,8 @@ namespace Belridor.Gulliver.DomainObjects
       Area area = GetAncestorArea(target);
       // Shared scenes are allowed only when an area is found and that area's parent is neither the
       // project nor a processor.
-      return (area == null) ? false : !(area.BelridorParent.ObjectType == ObjectType.PROJECT
-                                        || ObjectType.PROCESSOR == area.BelridorParent.ObjectType);
+      return (area == null) ? false : !(area.BelridorParent.ObjectType == ObjectType.Project
+                                        || ObjectType.Processor == area.BelridorParent.ObjectType);
     }
 
     private static ProgrammingModel GetAncestorProgrammingModel(DomainObjectBase target)

@@ -413,7 +413,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // and some leaf area with an occ/vac or under-desk sensor; these need not be the
                 // same area.
                 bool hasOccMsd = Project.Fetch().GetDomains().First().GetChildProcessorSystems().First().RootArea.GetAllLeafAreas().Any(area => area.GetAllSensors().Any(sensor => sensor.IsMyRoomDoorSensor));
-                bool hasVacMsd = Project.Fetch().GetDomains().First().GetChildProcessorSystems().First().RootArea.GetAllLeafAreas().Any(area => area.GetAllSensors().Any(sensor => sensor.IsOccVacSensor || sensor.SensorTypes == Infrastructure.DomainObjectFramework.SensorType.UnderDeskVTAwareMsd));
+                bool hasVacMsd = Project.Fetch().GetDomains().First().GetChildProcessorSystems().First().RootArea.GetAllLeafAreas().Any(area => area.GetAllSensors().Any(sensor => sensor.IsOccVacSensor || sensor.SensorTypes == SensorTypes.UnderDeskVTAwareMsd));
                 occVacOnlyAcceptedBySystem = hasOccMsd && hasVacMsd;
             }
 

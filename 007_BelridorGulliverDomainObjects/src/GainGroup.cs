@@ -112,7 +112,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Fetch path: only the object type is set here, and every other field is filled in by
             // InitializeFromDatabase.
-            ObjectType = ObjectType.Gaingroup;
+            ObjectType = ObjectType.GainGroup;
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="name">The name of the Gain Group.</param>
         /// <param name="belridorParent">The parent of Gain Group.</param>
         private GainGroup(string name, DaylightingRegion belridorParent)
-            : base(ObjectType.Gaingroup, name, belridorParent)
+            : base(ObjectType.GainGroup, name, belridorParent)
         {
             // The base constructor has already stored the parent, so it is read back as a region
             // in order to copy its defaults.
@@ -846,14 +846,14 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Ids pending deletion are reported as absent (null), even if an instance for them is
             // still cached.
-            if (DeleteManager.IsContained(ObjectType.Gaingroup, id))
+            if (DeleteManager.IsContained(ObjectType.GainGroup, id))
             {
                 return null;
             }
 
             // A cached instance wins over any row in the reader, so a repeated load of the same id
             // returns the same object and ignores the newer row.
-            GainGroup gainGroup = Cache.GetCache().Get(ObjectType.Gaingroup, id) as GainGroup;
+            GainGroup gainGroup = Cache.GetCache().Get(ObjectType.GainGroup, id) as GainGroup;
 
             if (gainGroup == null)
             {

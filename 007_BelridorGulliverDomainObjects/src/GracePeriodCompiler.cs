@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.DomainObjects
             GracePeriodPresetAssignmentFilteringAlgorithm.FilterPresetAssignments();
             // The forced save writes the generated grace period presets to the database before
             // compilation proceeds.
-            Project.SaveProject(supressDatabaseIsDirtyEvent: false, forceSave: true);
+            Project.SaveProject(false, true);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The generated presets are removed and the project saved again once compilation has
             // finished.
             GracePeriodPresetAssignmentFilteringAlgorithm.DestroyGracePeriodPresetAssignments();
-            Project.SaveProject(supressDatabaseIsDirtyEvent: false, forceSave: true);
+            Project.SaveProject(false, true);
         }
     }
 }

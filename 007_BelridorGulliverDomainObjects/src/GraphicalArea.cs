@@ -26,6 +26,7 @@ using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.PCDesigner.DatabaseAccessServices;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -828,7 +829,7 @@ public class GraphicalArea : GraphicalDomainObject<Area, IShapeData>, IAssociati
 				|| includeAutoAddedDevices)
                 && IsGraphicalObjectInArea(graphicalDomainObject))
             {
-				deviceAssociatedDomainObjects.Add(graphicalDomainObject.GetAssociatedDomainObject());
+				deviceAssociatedDomainObjects.Add(((IGraphicalDomainObject)graphicalDomainObject).GetAssociatedDomainObject());
 			}
 		}
 		return deviceAssociatedDomainObjects;

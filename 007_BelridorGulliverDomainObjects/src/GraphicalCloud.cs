@@ -36,7 +36,8 @@ namespace Belridor.Gulliver.DomainObjects
                                   IDrawingData,
                                   IAnnotateTemplateUser,
                                   ITemplateUser,
-                                  IAssociationObject<IAnnotateTemplateUser, AnnotationTemplate>
+                                  IAssociationObject<IAnnotateTemplateUser, AnnotationTemplate>,
+                                  IGraphicalObject
 	{
         #region Fields
 

@@ -17,5 +17,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformation(32632)]
         CableLengthExceeded,
+        // members named by 007, written here; numbers not in the first commit
+        NotApplicable
     }
 }

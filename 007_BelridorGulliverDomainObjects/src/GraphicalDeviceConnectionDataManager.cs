@@ -101,9 +101,9 @@ namespace Belridor.Gulliver.DomainObjects
 						// its first connection entry, and then the given one gains it.
 						foreach (GraphicalFixtureAssignment disconnectedGFA in ((SwitchLeg)fixtureAssignment.BelridorParent).GetAssignedGraphicalObjects().Where(gdo => !gdo.Equals(connectedGFA)))
 						{
-							SetOrAddFirstConnectionInfoData(disconnectedGFA.DrawingData, false);
+							SetOrAddFirstConnectionInfoData((SinglePointData)disconnectedGFA.DrawingData, false);
 						}
-						SetOrAddFirstConnectionInfoData(connectedGFA.DrawingData);
+						SetOrAddFirstConnectionInfoData((SinglePointData)connectedGFA.DrawingData);
 					}
 				}
 			}
@@ -138,7 +138,7 @@ namespace Belridor.Gulliver.DomainObjects
 			{
 				ControlStationDevice receptacleControlStationDevice = associatedFixtureAssignment.GetAssociatedReceptacleDevices().FirstOrDefault();
 				int indexOfControlStationDevice = graphicalControlStation.AssociatedDomainObject.ObservableControlStationDevices.IndexOf(receptacleControlStationDevice);
-				ConnectionInfoData connectionInfoData = graphicalControlStation.DrawingData.GetConnectionInfoAt(indexOfControlStationDevice);
+				ConnectionInfoData connectionInfoData = ((SinglePointData)graphicalControlStation.DrawingData).GetConnectionInfoAt(indexOfControlStationDevice);
 				return connectionInfoData == null ? false : connectionInfoData.IsConnectionRepresentative;
 			}
         	return false;
@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.DomainObjects
 									// station's list must already hold an entry for each of its
 									// devices.
 									int loopCSDIndex = ((ControlStation)loopCSD.BelridorParent).ObservableControlStationDevices.IndexOf(loopCSD);
-									if (((GraphicalControlStation)loopCSD.GetAssignedGraphicalObject()).DrawingData.ConnectionInfoDataList[loopCSDIndex].IsConnectionRepresentative == true)
+									if (((SinglePointData)((GraphicalControlStation)loopCSD.GetAssignedGraphicalObject()).DrawingData).ConnectionInfoDataList[loopCSDIndex].IsConnectionRepresentative == true)
 									{
 										cId.IsConnectionRepresentative = false;
 										break;
@@ -300,7 +300,7 @@ namespace Belridor.Gulliver.DomainObjects
             GraphicalControlStation gCS = fa.GetAssignedGraphicalObject() as GraphicalControlStation;
             if (gCS != null)
             {
-                ConnectionInfoData connectionData = gCS.DrawingData.GetConnectionInfoAt(csdIndex);
+                ConnectionInfoData connectionData = ((SinglePointData)gCS.DrawingData).GetConnectionInfoAt(csdIndex);
                 if (connectionData != null)
                 {
                     if (connectionData.IsConnectionRepresentative != isRepresentative)

@@ -305,7 +305,7 @@ public abstract class GraphicalDomainObject<T, D> : GraphicalDomainObjectBase, I
 
     public override void CompileProcessorsToTransferTo()
     {
-        Compiler.ObjectToProcessorMap.Add(this.Id);
+        Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
     }
 
     #region Delete
@@ -748,7 +748,7 @@ public abstract class GraphicalDomainObject<T, D> : GraphicalDomainObjectBase, I
             // link are collected; a link with one owner and three other nodes adds those three.
             foreach (var controlStationDevice in controlStation.ObservableControlStationDevices.Where(device => device.IsThermostat))
             {
-                LinkNode linkNode = controlStationDevice.ObservableLinkNodes.FirstOrDefault(ln => ln.LinkNodeInfo.IsLinkOwner && ln.LinkAssignedTo != null && ln.LinkType == LinkType.ModBus);
+                LinkNode linkNode = controlStationDevice.ObservableLinkNodes.FirstOrDefault(ln => ln.LinkNodeInfo.IsLinkOwner && ln.LinkAssignedTo != null && ln.LinkType == LinkType.MODBUS);
 
                 //Take the link nodes on the assigned Modbus link that are NOT the owner linknode.
                 if (linkNode != null)

@@ -16,6 +16,10 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Linq;
+using Belridor.Gulliver.Infrastructure.GuiFramework;
+using Belridor.Gulliver.Infrastructure.CachingFramework;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -282,8 +286,8 @@ namespace Belridor.Gulliver.DomainObjects
             templateInstanceNumber = reader.GetUInt32("TemplateInstanceNumber");
             // The parent sheet and the associated enclosure are lazy references that hold only ids
             // until first use. They are resolved through GraphicalSheet.Fetch and Enclosure.Fetch.
-            SetParent(new ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(reader.GetUInt32("ParentID"), GraphicalSheet.Fetch));
-            associatedDomainObject = new ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, Enclosure>(reader.GetNotNullUInt32("AssociatedDomainObjectID"), Enclosure.Fetch, HookAssociatedDomainObjectPropertyChange);
+            SetParent(new Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(reader.GetUInt32("ParentID"), GraphicalSheet.Fetch));
+            associatedDomainObject = new Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, Enclosure>(reader.GetNotNullUInt32("AssociatedDomainObjectID"), Enclosure.Fetch, HookAssociatedDomainObjectPropertyChange);
 
             isDefaultGraphicalObject = reader.GetBool("IsDefault");
 

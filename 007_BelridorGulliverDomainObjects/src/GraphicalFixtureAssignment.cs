@@ -831,7 +831,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             if (ballastLink != null)
             {
-                ballastLink.UpdateGraphicalLinkColorAssociation(fa.BelridorParent, false);
+                ballastLink.UpdateGraphicalLinkColorAssociation((ProjectDomainObjectBase)fa.BelridorParent, false);
             }
         }
 
@@ -867,7 +867,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static IShapeData GetDefaultShapeData(FixtureAssignment fixtureAssignment, string associatedFixtureName)
         {
-            GraphicalSwitchLegShapeDataProvider provider = new GraphicalSwitchLegShapeDataProvider(fixtureAssignment.BelridorParent, associatedFixtureName);
+            GraphicalSwitchLegShapeDataProvider provider = new GraphicalSwitchLegShapeDataProvider((ProjectDomainObjectBase)fixtureAssignment.BelridorParent, associatedFixtureName);
             IShapeData defaultShapeData = provider.GetDefaultShapeData();
             return defaultShapeData;
         }
@@ -912,11 +912,11 @@ namespace Belridor.Gulliver.DomainObjects
             ICommand command;
             if (movingAllFixtures)
             {
-                command = new MoveGraphicalShapeCommand(area, this.AssociatedDomainObject.BelridorParent, true);
+                command = new MoveGraphicalShapeCommand(area, (ProjectDomainObjectBase)this.AssociatedDomainObject.BelridorParent, true);
             }
             else
             {
-                command = new MoveGraphicalShapeCommand(area, this.AssociatedDomainObject.BelridorParent, this);
+                command = new MoveGraphicalShapeCommand(area, (ProjectDomainObjectBase)this.AssociatedDomainObject.BelridorParent, this);
             }
 
             command.Execute();

@@ -23,6 +23,10 @@ namespace Belridor.Gulliver.DomainObjects
         Perimeter,
         ShadeSwitchLeg,
         Cloud,
-        SmartLamp
+        SmartLamp,
+        // members named by 007, written here; numbers not in the first commit
+        Void = 65536,
+        // members named by 007, written here; numbers not in the first commit
+        FancyGraphics = 65537
     }
 }

@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The Invalid start value is never returned, because every path through the switch
             // either assigns a mapped type or throws.
-            ObjectType objectType = ObjectType.Invalid;
+            ObjectType objectType = ObjectType.INVALID;
 
             switch (graphicalItemType)
             {

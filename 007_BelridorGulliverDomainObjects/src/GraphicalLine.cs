@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// A line consists of 2 points that is drawn on the basic shapes layer
     /// these points are stored in the DrawingData property
     /// </summary>
-    public class GraphicalLine : GraphicalObjectBase, IShapeData, IAnnotateTemplateUser
+    public class GraphicalLine : GraphicalObjectBase, IShapeData, IAnnotateTemplateUser, IGraphicalObject
     {
         /// <summary>
         /// Backing field for DrawingData; it is written only through SetDrawingDataField, so the
@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else
                 {
-                    this.lazyLoadedAssociatedAnnotationTemplate = new ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, AnnotationTemplate>(
+                    this.lazyLoadedAssociatedAnnotationTemplate = new Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, AnnotationTemplate>(
                         value);
                 }
             }
@@ -304,10 +304,10 @@ namespace Belridor.Gulliver.DomainObjects
 
             // Parent and template are kept as id references paired with their fetch functions
             // instead of being fetched here.
-            SetParent(new ReferenceLazyLoad.ReferenceLazyLoad<UInt32, ObjectType, DomainObjectBase>(reader.GetUInt32("ParentID"),
+            SetParent(new Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<UInt32, ObjectType, DomainObjectBase>(reader.GetUInt32("ParentID"),
                                 GraphicalSheet.Fetch));
 
-            lazyLoadedAssociatedAnnotationTemplate = new ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, AnnotationTemplate>(
+            lazyLoadedAssociatedAnnotationTemplate = new Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, AnnotationTemplate>(
                                                                  reader.GetNotNullUInt32("AssociatedTemplateId"),
                                                                  LineAnnotationTemplate.Fetch);
             

@@ -25,7 +25,7 @@ using Belridor.PCDesigner.DatabaseAccessServices;
 
 namespace Belridor.Gulliver.DomainObjects
 {
-	public class GraphicalNote : GraphicalObjectBase, IDrawingData, IAnnotateTemplateUser
+	public class GraphicalNote : GraphicalObjectBase, IDrawingData, IAnnotateTemplateUser, IGraphicalObject
 	{
         /// <summary>
         /// Always assigned through SetDrawingDataField, so the shape's OwnerGraphicalObject points

@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The setter goes through SetProperty by name instead of assigning a field, so the
                 // base framework handles the change.
-                SetProperty<IImageData>("DrawingData", value);
+                SetProperty("DrawingData", value);
             }
         }
 

@@ -348,7 +348,7 @@ namespace Belridor.Gulliver.DomainObjects
             List<BackgroundType> availableBackgrounds = new List<BackgroundType> { BackgroundType.Sheet };
             if (isFloorPlanBackgroundAvailable())
             {
-                availableBackgrounds.Add(BackgroundType.FloorPlan);
+                availableBackgrounds.Add(BackgroundType.Floorplan);
             }
             if (isPerimeterBackgroundAvailable())
             {

@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// Creates the SmartLamp shape for an existing lamp object straight through
     /// AddNewGraphicalObject, with no command around it.
     /// </summary>
-    internal GraphicalDomainObjectBase AddGraphicalSmartLampInternal(SmartLampBase smartLampBase, IShapeData shapeData)
+    internal GraphicalDomainObjectBase AddGraphicalSmartLampInternal(SmartLampBase smartLampBase, IShapeData shapeData = null)
     {
       return AddNewGraphicalObject(GraphicalItemType.SmartLamp, smartLampBase);
     }
@@ -299,7 +299,7 @@ namespace Belridor.Gulliver.DomainObjects
     private void MoveGraphicalObjectsInArea(Area parentArea, Commands.MoveGraphicalShapesCommandParameter moveParameter)
     {
       // Only the parameters for shapes moving into this particular area are handled here.
-      var graphicalParameters = moveParameter.GetChildObjectsParamToMoveIn(parentArea);
+      IEnumerable<Commands.GraphicalDomainObjectParameter> graphicalParameters = moveParameter.GetChildObjectsParamToMoveIn(parentArea);
 
       List<Link> areaRestrictedLinks = new List<Link>();
       /*
@@ -348,7 +348,7 @@ namespace Belridor.Gulliver.DomainObjects
       // then handled in sorted order.
       graphicalParameters.ToList().ForEach(graphicalParameter =>
       {
-        switch (graphicalParameter.GraphicalDomainObject.GraphicalItemType)
+        switch (((GraphicalDomainObjectBase)graphicalParameter.GraphicalDomainObject).GraphicalItemType)
         {
           case GraphicalItemType.Enclosure:
             parentArea.MoveChildInternal(((GraphicalEnclosure)graphicalParameter.GraphicalDomainObject).AssociatedDomainObject, true);
@@ -453,12 +453,12 @@ namespace Belridor.Gulliver.DomainObjects
 
     private void MoveAssociatedReceptacleLoad(Area parentArea, ControlStation controlStation, IEnumerable<Commands.GraphicalDomainObjectParameter> graphicalParameters)
     {
-      // Only receptacle devices are considered, and of those only the ones with a SwitchLegSlave.
+      // Only receptacle devices are considered, and of those only the ones with a switch leg.
       IEnumerable<ReceptacleControlStationDevice> ccsomds = controlStation.ObservableControlStationDevices.OfType<ReceptacleControlStationDevice>();
 
       if (ccsomds.Any())
       {
-        IEnumerable<SwitchLeg> swlsLinkedInCCSOMD = ccsomds.Select(ccsomd => ccsomd.SwitchLegSlave).Where(swl => swl != null).ToList();
+        IEnumerable<SwitchLeg> swlsLinkedInCCSOMD = ccsomds.Select(ccsomd => ccsomd.AssociatedSwitchLeg).Where(swl => swl != null).ToList();
 
         // Switch legs are grouped by zone; two legs in zone A and one in zone B give two groups,
         // each decided separately.
@@ -554,8 +554,8 @@ namespace Belridor.Gulliver.DomainObjects
       // as moved-needed if R is not this area, while an unzoned item checks its own parent.
       if ((z != null) ? z.BelridorParent != parentArea : zonable.BelridorParent != parentArea)
       {
-        parentArea.MoveChildInternal(zonable, true);
-        parentArea.ZoneLoadsWithSameFixtureInternal(zonable);
+        parentArea.MoveChildInternal((DomainObjectBase)zonable, true);
+        parentArea.ZoneLoadsWithSameFixtureInternal((ProjectDomainObjectBase)zonable);
       }
     }
 

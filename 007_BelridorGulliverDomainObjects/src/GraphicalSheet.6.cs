@@ -47,13 +47,14 @@ namespace Belridor.Gulliver.DomainObjects
 			// Business rules are checked before any branch runs, so a value the rules reject never
 			// reaches a field or raises a change event.
 			BusinessRuleManager.GetInstance().PreValidate(this.GetType(), this, propertyName, propertyValue);
+			object oldValue = null;
 			switch (propertyName)
 			{
 				// The base class stores the drawing data. SetSize then runs so the sheet size
 				// follows the new drawing. This case returns the base's old value at once instead
 				// of going through the shared return at the end.
 				case "DrawingData":
-					object oldValue = base.SetPropertyInternal(propertyName, propertyValue);
+					oldValue = base.SetPropertyInternal(propertyName, propertyValue);
 					SetSize();
 					return oldValue;
 				case "Size":
@@ -716,7 +717,7 @@ namespace Belridor.Gulliver.DomainObjects
 			// and its area.
 			Area parentFloor = this.AssociatedDomainObject.GetParentFloor();
 			// Distinct keeps a link shared by several devices from being handled twice.
-			List<Link> parentLinks = this.GetAssociatedDomainObject().GetAllDevices().SelectMany(device => device.GetLinksAssignedTo()).Distinct().ToList();
+			List<Link> parentLinks = this.AssociatedDomainObject.GetAllDevices().SelectMany(device => device.GetLinksAssignedTo()).Distinct().ToList();
 			base.DeleteGraphicalObjectAndAssociatedDomainObjectInternal();
             // The parent floor is deleted as well once it has no areas left.
             if (!parentFloor.GetAreas().Any())

@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.DomainObjects
             this.Visit(ObjectType.VisualDisplay);
             this.Visit(ObjectType.VisualDevice);
             this.Visit(ObjectType.HvacZoneMapper);
-            this.Visit(ObjectType.HvacZone);
+            this.Visit(ObjectType.HVACZone);
             this.Visit(ObjectType.HvacInterface);
             this.Visit(ObjectType.DisplayInterface);
             this.Visit(ObjectType.Preference);

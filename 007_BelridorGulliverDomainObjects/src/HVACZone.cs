@@ -204,7 +204,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The null test short-circuits, so a zone without a third-party controller reports
                 // false instead of reading setpoint settings from a missing device.
-                return this.AssignedThirdPartyDevice != null && this.AssignedThirdPartyDevice.ThirdPartyHVACProperties.SetpointType == ThirdPartyHvacDevices.SetpointTypes.DualSetpoint;
+                return this.AssignedThirdPartyDevice != null && this.AssignedThirdPartyDevice.ThirdPartyHVACProperties.SetpointType == Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.SetpointTypes.DualSetpoint;
             }
         }
 
@@ -482,7 +482,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Starts from None; each branch below either sets the bit set outright or narrows
                 // it.
-                ThirdPartyHvacDevices.OperatingModes validOperatingModes = ThirdPartyHvacDevices.OperatingModes.None;
+                Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes validOperatingModes = Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Unknown;
                 ThirdPartyDevice deviceAssignedTo = this.AssignedController as ThirdPartyDevice;
                 if (deviceAssignedTo != null)
                 {
@@ -501,13 +501,13 @@ namespace Belridor.Gulliver.DomainObjects
                     // both checked, and OnlyHeat is tested first, so either source reporting
                     // OnlyHeat wins over OnlyCool. Example: continuing from the five modes above,
                     // an only-cool zone ends with Off | Cool.
-                    if ((deviceAssignedTo.ThirdPartyHVACProperties.ZoneConfigurationType == ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyHeat) ||
-                        (this.GetConfigurationType() == ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyHeat))
+                    if ((deviceAssignedTo.ThirdPartyHVACProperties.ZoneConfigurationType == Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyHeat) ||
+                        (this.GetConfigurationType() == Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyHeat))
                     {
                         validOperatingModes &= Belridor.Gulliver.DomainObjects.HVACZone.ValidOperatingModesForOnlyHeatConfiguration;
                     }
-                    else if ((deviceAssignedTo.ThirdPartyHVACProperties.ZoneConfigurationType == ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyCool) ||
-                        (this.GetConfigurationType() == ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyCool))
+                    else if ((deviceAssignedTo.ThirdPartyHVACProperties.ZoneConfigurationType == Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyCool) ||
+                        (this.GetConfigurationType() == Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyCool))
                     {
                         validOperatingModes &= Belridor.Gulliver.DomainObjects.HVACZone.ValidOperatingModesForOnlyCoolConfiguration;
                     }
@@ -516,7 +516,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // A phantom zone without a device allows every defined operating mode, built
                     // by OR-ing all enum values together.
-                    Enum.GetValues(typeof(ThirdPartyHvacDevices.OperatingModes)).Cast<ThirdPartyHvacDevices.OperatingModes>().ForEach(mode => validOperatingModes |= mode);
+                    Enum.GetValues(typeof(Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes)).Cast<Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes>().ForEach(mode => validOperatingModes |= mode);
                 }
                 else
                 {
@@ -573,7 +573,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                ThirdPartyHvacDevices.FanSpeeds validFanSpeeds = ThirdPartyHvacDevices.FanSpeeds.None;
+                Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds validFanSpeeds = Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds.Unknown;
                 ThirdPartyDevice deviceAssignedTo = this.AssignedController as ThirdPartyDevice;
                 if (deviceAssignedTo != null)
                 {
@@ -590,12 +590,12 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // Phantom zones get every defined speed except Auto; GetFanSpeedParameters
                     // also leaves Auto out of its display list.
-                    Enum.GetValues(typeof(ThirdPartyHvacDevices.FanSpeeds)).Cast<ThirdPartyHvacDevices.FanSpeeds>().Where(fanSpeed => fanSpeed != ThirdPartyHvacDevices.FanSpeeds.Auto).ForEach(speed => validFanSpeeds |= speed);
+                    Enum.GetValues(typeof(Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds)).Cast<Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds>().Where(fanSpeed => fanSpeed != Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds.Auto).ForEach(speed => validFanSpeeds |= speed);
                 }
                 else
                 {
                     // An unassigned ordinary zone allows only Low and High.
-                    validFanSpeeds = ThirdPartyHvacDevices.FanSpeeds.Low | ThirdPartyHvacDevices.FanSpeeds.High;
+                    validFanSpeeds = Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds.Low | Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds.High;
                 }
 
                 return validFanSpeeds;
@@ -692,8 +692,8 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The device's own configuration type wins; the UI-derived type from
                 // GetConfigurationType is used only when the device reports None.
-                ThirdPartyHvacDevices.ZoneConfigurationTypes zoneConfigurationType = (this.AssignedController as ThirdPartyDevice).ThirdPartyHVACProperties.ZoneConfigurationType;
-                if (zoneConfigurationType == ThirdPartyHvacDevices.ZoneConfigurationTypes.None)
+                Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes zoneConfigurationType = (this.AssignedController as ThirdPartyDevice).ThirdPartyHVACProperties.ZoneConfigurationType;
+                if (zoneConfigurationType == Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes.Unknown)
                 {
                     zoneConfigurationType = this.GetConfigurationType();
                 }
@@ -701,7 +701,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // The fixture is used without a null check, so this path expects a zone that has
                 // an assigned fixture.
                 Fixture fixtureAssigned = this.GetFirstAssignedFixture();
-                if (zoneConfigurationType == ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyHeat)
+                if (zoneConfigurationType == Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyHeat)
                 {
                     // The fixture's modes are replaced, not narrowed: the config mask is
                     // intersected with ValidHVACOperatingModes, so a mode the device forbids stays
@@ -711,7 +711,7 @@ namespace Belridor.Gulliver.DomainObjects
                     return;
                 }
 
-                if (zoneConfigurationType == ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyCool)
+                if (zoneConfigurationType == Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyCool)
                 {
                     // For any configuration type other than OnlyHeat or OnlyCool the fixture's
                     // available modes are left as they are.
@@ -922,7 +922,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
 
             this.LoadAllConditions();
-            this.PresetAssignment.LoadAllPresetAssignments(this);
+            PresetAssignment.LoadAllPresetAssignments(this);
             this.OnPropertyChanged("AdjustSetpointsToIntegerValue");
         }
 
@@ -1186,7 +1186,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     Fixture fixtureHVACZone = fixtureAssignments[0].AssignedFixture;
 
-                    foreach (ThirdPartyHvacDevices.OperatingModes hvacZoneOperatingMode in Enum.GetValues(typeof(ThirdPartyHvacDevices.OperatingModes)))
+                    foreach (Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes hvacZoneOperatingMode in Enum.GetValues(typeof(Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes)))
                     {
                         // A mode is listed when all of its bits are in the fixture's
                         // AvailableOperatingModes, so the list follows what the Adjust methods
@@ -1236,11 +1236,11 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     Fixture fixtureHVACZone = fixtureAssignments[0].AssignedFixture;
 
-                    foreach (ThirdPartyHvacDevices.FanSpeeds hvacFanSpeed in Enum.GetValues(typeof(ThirdPartyHvacDevices.FanSpeeds)))
+                    foreach (Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds hvacFanSpeed in Enum.GetValues(typeof(Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds)))
                     {
                         // Same containment test as the operating-mode list, except that Auto is
                         // skipped even when the fixture allows it.
-                        if (hvacFanSpeed != ThirdPartyHvacDevices.FanSpeeds.Auto && (fixtureHVACZone.AvailableFanSpeeds & hvacFanSpeed) == hvacFanSpeed)
+                        if (hvacFanSpeed != Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.FanSpeeds.Auto && (fixtureHVACZone.AvailableFanSpeeds & hvacFanSpeed) == hvacFanSpeed)
                         {
                             Belridor.Gulliver.InfoObjects.ReferenceInfo.HvacFanSpeed deviceFanSpeedCorrespondingToHVACZoneFanSpeed = hvacFanSpeed.GetDeviceFanSpeedCorrespondingToHvacZoneFanSpeed();
                             param = new ParameterValueDisplayObject(BelridorEnum.GetValueString(deviceFanSpeedCorrespondingToHVACZoneFanSpeed), (int)deviceFanSpeedCorrespondingToHVACZoneFanSpeed, assignmentCommandType);
@@ -1263,7 +1263,7 @@ namespace Belridor.Gulliver.DomainObjects
             // schedules, then presets and conditions are reloaded against them, and only then are
             // the thermostat masks reapplied before SetpointType is announced.
             this.AdjustThermostatProgramming();
-            this.PresetAssignment.LoadAllPresetAssignments(this);
+            PresetAssignment.LoadAllPresetAssignments(this);
             this.LoadAllConditions();
             this.AdjustHVACZoneAvailableProperties();
             this.OnPropertyChanged("SetpointType");
@@ -1377,15 +1377,15 @@ namespace Belridor.Gulliver.DomainObjects
             // with no matching UI the result is None.
             if (this.ObservableAssignedZoneControlUIs.Any(ui => ui.ParentControlStationDevice != null && ui.ParentControlStationDevice.IsHWQSPalladiomThermostat && ui.ParentControlStationDevice.IsConfiguredForSplitZone && !ui.IsConfiguredOnlyForCoolZone))
             {
-                return ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyHeat;
+                return Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyHeat;
             }
 
             if (this.ObservableAssignedZoneControlUIs.Any(ui => ui.ParentControlStationDevice != null && ui.ParentControlStationDevice.IsHWQSPalladiomThermostat && ui.ParentControlStationDevice.IsConfiguredForSplitZone && ui.IsConfiguredOnlyForCoolZone))
             {
-                return ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyCool;
+                return Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes.OnlyCool;
             }
 
-            return ThirdPartyHvacDevices.ZoneConfigurationTypes.None;
+            return Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ZoneConfigurationTypes.Unknown;
         }
 
         /// <summary>

@@ -502,7 +502,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else
                 {
-                    writer.Write(SpParameterNames.CommunicationsMasterDeviceID, null);
+                    writer.Write(SpParameterNames.CommunicationsMasterDeviceID, (uint?)null);
                 }
 
                 writer.Write(SpParameterNames.Name, Name);

@@ -68,9 +68,9 @@ namespace Belridor.Gulliver.DomainObjects
             }
             
 
-            // Saves once after all keypads have been changed, without conflict resolution and with
-            // debug information suppressed.
-            Project.SaveProject(isConflictResolutionRequired: false, suppressDebugInformation: true);
+            // Saves once after all keypads have been changed, without raising the save activity and
+            // with the database integrity check.
+            Project.SaveProject(raiseProjectSaveActivity: false, performDatabaseIntegrityCheck: true);
         }
 
         /// <summary>

@@ -9,6 +9,7 @@
  */
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -17,6 +18,7 @@ using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Microsoft.Extensions.Logging;
+using Configuration = Belridor.Gulliver.Infrastructure.Configuration;
 
 namespace Belridor.Gulliver.DomainObjects
 {

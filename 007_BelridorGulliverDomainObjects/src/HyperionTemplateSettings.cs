@@ -382,7 +382,7 @@ namespace Belridor.Gulliver.DomainObjects
             // HyperionTemplateSettings are always owned by an AreaTemplate, and the cloning gets kicked off by the Areatemplate.  Therefore, this shouldn't kick off
             // its own cloning - that's redundant.  This returns a new HyperionTemplateSettings.
 
-            Belridor.Gulliver.Infrastructure.DomainObjectFramework.ProjectDomainObjectBase target = null;
+            Belridor.Gulliver.DomainObjects.ProjectDomainObjectBase target = null;
             // Any other parent type copies nothing and returns null.
             if (parent is AreaTemplate)
             {

@@ -6,6 +6,8 @@ namespace Belridor.Gulliver.DomainObjects
     public enum HysteresisType
     {
         Positive = 0,
-        Negative
+        Negative,
+        // members named by 007, written here; numbers not in the first commit
+        Add = 2
     }
 }

@@ -10,7 +10,7 @@ using System.Collections.ObjectModel;
 
 namespace Belridor.Gulliver.DomainObjects
 {
-    public interface IAssignableObject
+    public interface IAssignableObject : IDomainObject
     {
         string Name { get; }
         ControlType ControlType { get; }

@@ -9,7 +9,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>
     /// This interface provides capability to support conditions of type 'Specific' 
     /// </summary>
-    public interface IConditionObject
+    public interface IConditionObject : Belridor.Gulliver.Infrastructure.DomainObjectFramework.IDomainObject
     {
         void LoadAllConditions();
         ConditionOperandValueBase GetConditionOperandValue(RuntimePropertyNumberEnum propertyEnum, ConditionType conditionType);

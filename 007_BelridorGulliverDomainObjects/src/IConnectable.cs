@@ -20,6 +20,9 @@ namespace Belridor.Gulliver.DomainObjects
     //HWUnitType is a ConnectedOwner.
     public interface IConnectable
     {
+        // Written here (fourth stage): the floor plan skips deleted ones (every implementer is a domain object).
+        bool IsDeleted { get; }
+
         ///<summary>
         ///Connections from the ConnectionOwner of the implementing object. If the object's ConnectionOwner is also inside a group
         ///the connections of that group is not returned, only the object's ConnectionOwner's connections are returned

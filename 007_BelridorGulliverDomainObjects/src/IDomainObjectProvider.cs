@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// Intializes project file
         /// </summary>
         /// <param name="projectFilePath">Project file path</param>
-        void InitializeProjectFile(string projectFilePath, ProductType productType = ProductType.None);
+        void InitializeProjectFile(string projectFilePath, ProductType productType = ProductType.Unknown);
 
         /// <summary>
         /// Forces re-laod of the data provider

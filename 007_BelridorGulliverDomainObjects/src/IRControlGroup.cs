@@ -223,14 +223,14 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Clearing the association deletes the whole group: with transferring set to false when
+        /// Clearing the association deletes the whole group: with calledExternally set to false when
         /// the sensor involved is already deleted, and with the default Delete otherwise.
         /// </summary>
         private void OnAssociatedIRSensorsClear(Sensor sensor)
         {
             if (sensor.IsDeleted)
             {
-                Delete(transferring: false);
+                Delete(calledExternally: false);
             }
             else
             {
@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (reader == null)
             {
-                throw new Infrastructure.ExceptionFramework.BelridorInvalidArgumentException(I18NStringKey.GetI18NStringKeyFromString(DomainObjectErrorKeys.ArgumentIsNull), new object[] { "reader" });
+                throw new Infrastructure.ExceptionFramework.BelridorInvalidArgumentException(I18NStringKey.Parse(DomainObjectErrorKeys.ArgumentIsNull), new object[] { "reader" });
             }
             // Reads every row of every result set. Each row finds or creates a cached group, and
             // the returned object is not kept here.
@@ -356,7 +356,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 default:
                 {
-                    throw new Infrastructure.ExceptionFramework.BelridorInvalidArgumentException(I18NStringKey.GetI18NStringKeyFromString(DomainObjectErrorKeys.ObjectIsError), new object[] { typeof(Domain).ToString() });
+                    throw new Infrastructure.ExceptionFramework.BelridorInvalidArgumentException(I18NStringKey.Parse(DomainObjectErrorKeys.ObjectIsError), new object[] { typeof(Domain).ToString() });
                 }
             }
         }

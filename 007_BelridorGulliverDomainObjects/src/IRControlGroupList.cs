@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The cast throws when the parent does not implement IRootAreaParent.
             IRootAreaParent rootAreaParent = (IRootAreaParent)parent;
             rootAreaParent.ValidateAsParentForCurrentProductType();
-            DefaultItemBaseName = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.GetI18NStringKeyFromString(IDString.IRControlGroup.IRControlGroup));
+            DefaultItemBaseName = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Parse(IDString.IRControlGroup.IRControlGroup));
         }
 
         public override void Fetch()

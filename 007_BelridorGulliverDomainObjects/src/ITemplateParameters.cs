@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>
     /// Dictionary keys shared by all parameter sets; each value is the same text as its field name.
     /// </summary>
-    public static class Parameter
+    public static partial class Parameter
     {
         public static readonly string ColorInfo = "ColorInfo";
         public static readonly string ModelInfo = "ModelInfo";
@@ -227,7 +227,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case TemplateType.Phantom:
                     AddColorDeviceParameters();
                     break;
-                case TemplateType.Keyswitch:
+                case TemplateType.KeySwitch:
                     AddKeyswitchDeviceParameters();
                     break;
                 case TemplateType.ExternalPowerSupply:

@@ -254,10 +254,10 @@ namespace Belridor.Gulliver.DomainObjects
       int maxReadLimit = 0;
       switch (objectType)
       {
-        case ObjectType.INTEGRATION_COMMAND_SET:
+        case ObjectType.IntegrationCommandSet:
           maxReadLimit = MaxReadCommandSetLimit;
           break;
-        case ObjectType.INTEGRATION_COMMAND:
+        case ObjectType.IntegrationCommand:
           maxReadLimit = MaxReadCommandLimit;
           break;
       }

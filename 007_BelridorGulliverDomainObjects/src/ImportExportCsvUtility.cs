@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             { Direction.To, "To" },
             { Direction.From, "From" },
-            { Direction.Both, "Both" },
+            { Direction.BOTH, "Both" },
         };
 
         /// <summary>
@@ -417,7 +417,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         internal static Direction GetCommandDirection(string value)
         {
-            // Example: "both" matches "Both" and gives Direction.Both. Text matching none, such as
+            // Example: "both" matches "Both" and gives Direction.BOTH. Text matching none, such as
             // "Out", makes First throw InvalidOperationException, and a null value throws
             // NullReferenceException.
             return CommandDirectionToStringMap.Where(map => map.Value.ToUpper() == value.ToUpper()).First().Key;

@@ -15,18 +15,18 @@ namespace Belridor.Gulliver.DomainObjects
 
       switch (objectType)
       {
-        case ObjectType.INTEGRATION_COMMAND:
+        case ObjectType.IntegrationCommand:
           importedData = new IntegrationCommandImportedData();
           break;
 
-        case ObjectType.INTEGRATION_COMMAND_SET:
+        case ObjectType.IntegrationCommandSet:
           importedData = new IntegrationCommandSetImportedData();
           break;
-        case ObjectType.PROCESSOR:
+        case ObjectType.Processor:
           importedData = new ProcessorSystemImportedData();
           break;
         // PROJECT yields the root node, which ImportCsvFile builds from the import parent's type.
-        case ObjectType.PROJECT:
+        case ObjectType.Project:
           importedData = new DomainImportedData();
           break;
       }

@@ -116,7 +116,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// first.
         /// </summary>
         private InfraredSensorConnection(string name, SensorConnectionDetailInfo sensorConnectionDetailInfo, DomainDeviceBase belridorParent) :
-            base(ObjectType.InfraredSensorConnection, name, sensorConnectionDetailInfo, (IBelridorParent)belridorParent)
+            base(ObjectType.InfraredSensorConnection, name, sensorConnectionDetailInfo, belridorParent)
 
         {
             InitializeInfraredSensorConnection();

@@ -195,7 +195,7 @@ namespace Belridor.Gulliver.DomainObjects
 			// Both.
 			get
 			{
-				return CommandDirection == Direction.ToRadioRa3VisorControlSystem || CommandDirection == Direction.Both;
+				return CommandDirection == Direction.ToRadioRa3VisorControlSystem || CommandDirection == Direction.BOTH;
 			}
 		}
 
@@ -329,7 +329,7 @@ namespace Belridor.Gulliver.DomainObjects
 			commandDirection = (Direction)reader.GetByte("Direction");
 			// Only the two programmable directions force the REGEX type; any other direction keeps
 			// whatever commandType already held.
-			if (commandDirection == Direction.ToRadioRa3VisorControlSystem || commandDirection == Direction.Both)
+			if (commandDirection == Direction.ToRadioRa3VisorControlSystem || commandDirection == Direction.BOTH)
 			{
 				commandType = IntegrationCommandType.REGEX;
 			}
@@ -716,8 +716,8 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			// Loads every preset assignment into the cache first, so the scan below sees all of
 			// them and not only those fetched earlier.
-			CacheLoader.GetAllObjectsOfType(ObjectType.PresetAssignment);
-			IGettable<uint, IDomainObject> presetAssignments = Cache.GetCache().GetAll(ObjectType.PresetAssignment);
+			CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.PresetAssignment);
+			List<IDomainObject> presetAssignments = Cache.GetCache().GetAll(ObjectType.PresetAssignment);
 
 			foreach (PresetAssignment presetAssignment in presetAssignments)
 			{

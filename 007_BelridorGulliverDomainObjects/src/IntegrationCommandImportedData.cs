@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Always returns true; a target that is not an IntegrationCommand is left unchanged.
         /// </summary>
-        protected override bool ImportToInternal(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ProjectDomainObjectBase target)
+        protected override bool ImportToInternal(ProjectDomainObjectBase target)
         {
             bool bResult = true;
             IntegrationCommand integrationCommand = target as IntegrationCommand;
@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.DomainObjects
             return bResult;
         }
 
-        protected override bool ImportToChildrenInternal(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ProjectDomainObjectBase target)
+        protected override bool ImportToChildrenInternal(ProjectDomainObjectBase target)
         {
             return true;
         }

@@ -23,6 +23,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// The Type-Area-Unit template type. Integration IDs ARE unique.
         /// </summary>
         [I18NInformation(1849)]
-        TypeAreaUnit = 0x02
+        TypeAreaUnit = 0x02,
+        // members named by 007, written here; numbers not in the first commit
+        Radius = 0x3
     }
 }

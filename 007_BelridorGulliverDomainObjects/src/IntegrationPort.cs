@@ -581,7 +581,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
             }
 
-            if (GulliverConfiguration.Instance.ProductType.IsMonitoringSupportedOnObject(ObjectType.Timeclock))
+            if (GulliverConfiguration.Instance.ProductType.IsMonitoringSupportedOnObject(ObjectType.TimeClock))
             {
                 // Timeclocks come from the first domain of the project, while sequences come from
                 // this port's Domain.

@@ -98,7 +98,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
             }
 
-            return intgrnPortAreaAssn.ValidateAndReturn();
+            return ValidateAndReturn(intgrnPortAreaAssn);
         }
 
         #region Internal and Factory Methods

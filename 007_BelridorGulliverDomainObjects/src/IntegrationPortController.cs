@@ -194,7 +194,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
             }
 
-            return intgrnPortController.ValidateAndReturn();
+            return ValidateAndReturn(intgrnPortController);
         }
 
         #region Internal and Factory Methods

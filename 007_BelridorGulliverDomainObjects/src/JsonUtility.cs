@@ -1,6 +1,7 @@
 /*
  * Writes a sequence to a file as one JSON array and reads it back, using Newtonsoft.Json.
  */
+using System.IO;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
@@ -11,6 +12,8 @@ namespace Belridor.Gulliver.DomainObjects;
 [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
 public static class JsonUtility
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     public static void WriteDataToFile<T>(IEnumerable<T> items, string fileName)
     {
         CreateDirectoryIfNotExists(Path.GetDirectoryName(fileName));

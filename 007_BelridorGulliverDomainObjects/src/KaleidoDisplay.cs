@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 catch (InvalidStringKeyException)
                 {
-                    returnValue = VisualIdManager.GetManager().GetString(I18NStringKey.GetI18NStringKeyFromString(IDString.KaleidoDisplay.KaleidoDisplay));
+                    returnValue = VisualIdManager.GetManager().GetString(I18NStringKey.Parse(IDString.KaleidoDisplay.KaleidoDisplay));
                 }
             }
             else

@@ -398,7 +398,7 @@ namespace Belridor.Gulliver.DomainObjects
             fixtureWattageType = (FixtureWattageType)fixtureDimensions.First(dimension => dimension is FixtureWattageType);
             // LampWattage is looked up from family, size and wattage type rather than chosen, so
             // this line must come after fixtureWattageType and FixtureSize are assigned.
-            LampWattage = (uint)FixtureFilterInfoData.Instance.GetLSIFixtureWattage(fixtureInfo.Family, FixtureSize.FromID(this.FixtureSize), fixtureWattageType );
+            LampWattage = (uint)FixtureFilterInfoData.Instance.GetLSIFixtureWattage(fixtureInfo.Family, Belridor.Gulliver.InfoObjects.ModelInfo.FixtureSize.FromID(this.FixtureSize), fixtureWattageType );
 			// Colour temperature is fixed here instead of being taken from the solution.
 			colorTemperature = ColorTemperatureType.ThreeThousandKelvin;
 			shield = (FixtureShieldType)fixtureDimensions.First(dimension => dimension is FixtureShieldType);
@@ -434,7 +434,7 @@ namespace Belridor.Gulliver.DomainObjects
 				   {
 					   {FixtureDimensionType.Family,fi.Family},
 					   {FixtureDimensionType.Type,fi.FixtureType},
-					   {FixtureDimensionType.Size, FixtureSize.TwoXTwoFeet},
+					   {FixtureDimensionType.Size, Belridor.Gulliver.InfoObjects.ModelInfo.FixtureSize.TwoXTwoFeet},
 					   {FixtureDimensionType.InputLoadType, FixtureWattageType.LowWatt},
 					   {FixtureDimensionType.ColorTemperature, ColorTemperatureType.ThreeThousandKelvin},
 					   {FixtureDimensionType.Options, FixtureOptions.Driver0_10},
@@ -515,7 +515,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			get
 			{
-				return FixtureSize.FromID(FixtureSize);
+				return Belridor.Gulliver.InfoObjects.ModelInfo.FixtureSize.FromID(FixtureSize);
 			}
 			set
 			{
@@ -1388,7 +1388,7 @@ namespace Belridor.Gulliver.DomainObjects
 			{
 				// Example: a map that has 'Size' set to '3' and no 'FixtureSize' key looks up size
 				// ID 3 and removes 'Size'.
-				FixtureSize newOjb = FixtureSize.FromID(Convert.ToInt32((propertiesMap[key])));
+				FixtureSize newOjb = Belridor.Gulliver.InfoObjects.ModelInfo.FixtureSize.FromID(Convert.ToInt32((propertiesMap[key])));
 				if (newOjb == null)
 					result = false;
 				else

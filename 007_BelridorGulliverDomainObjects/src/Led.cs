@@ -369,7 +369,7 @@ public class Led : ConditionDomainObjectBase
         // ValidateAndReturn.
         if (led is null) {
             using IDBProvider dbProvider = DataAccessManager.NewProjectProvider("sel_Led");
-            _ = dbProvider.Add("@InpLedID", id);
+            dbProvider.Add("@InpLedID", id);
             IBelridorDataReader reader = dbProvider.ExecuteReader();
 
             if (reader.Read()) {
@@ -458,7 +458,7 @@ public class Led : ConditionDomainObjectBase
         using IDBProvider dbProvider = DataAccessManager.NewProjectProvider( "sel_Led" );
         // Fills this existing instance in place; unlike FetchInternal it checks neither the delete
         // list nor the cache, and leaves the instance untouched when no row is found.
-        _ = dbProvider.Add( "@InpLedID", id);
+        dbProvider.Add( "@InpLedID", id);
        
         IBelridorDataReader reader = dbProvider.ExecuteReader();
 
@@ -615,8 +615,8 @@ public class Led : ConditionDomainObjectBase
         // preference leaves the intensity unchanged.
         PreferenceDomainObjectBase? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.StatusOnIntensityRFDarter, PreferenceTypes.BuildingPreferences);
         if(preference is not null) {
-            if(preference.PreferenceValue.GetAttribute<CCXDeviceRingIntensityLevelAttribute>() != null) {
-                this.statusOnIntensity = Convert.ToByte(preference.PreferenceValue.GetAttribute<CCXDeviceRingIntensityLevelAttribute>().IntensityValue);
+            if((preference.PreferenceValue as Enum)?.GetAttribute<CCXDeviceRingIntensityLevelAttribute>() != null) {
+                this.statusOnIntensity = Convert.ToByte(((Enum)preference.PreferenceValue).GetAttribute<CCXDeviceRingIntensityLevelAttribute>().IntensityValue);
             } else {
                 this.statusOnIntensity = Convert.ToByte(preference.PreferenceValue);
             }
@@ -630,8 +630,8 @@ public class Led : ConditionDomainObjectBase
         // Same attribute-first rule as the RF keypad method, read from the fan control preference.
         PreferenceDomainObjectBase? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.StatusOnIntensitySunnataFanControl, PreferenceTypes.BuildingPreferences);
         if(preference is not null) {
-            if(preference.PreferenceValue.GetAttribute<CCXDeviceRingIntensityLevelAttribute>() != null) {
-                this.statusOnIntensity = Convert.ToByte(preference.PreferenceValue.GetAttribute<CCXDeviceRingIntensityLevelAttribute>().IntensityValue);
+            if((preference.PreferenceValue as Enum)?.GetAttribute<CCXDeviceRingIntensityLevelAttribute>() != null) {
+                this.statusOnIntensity = Convert.ToByte(((Enum)preference.PreferenceValue).GetAttribute<CCXDeviceRingIntensityLevelAttribute>().IntensityValue);
             } else {
                 this.statusOnIntensity = Convert.ToByte(preference.PreferenceValue);
             }
@@ -645,8 +645,8 @@ public class Led : ConditionDomainObjectBase
         // Same attribute-first rule again, read from the keypad preference for this family.
         PreferenceDomainObjectBase? preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.StatusOnIntensityViertiKeypad, PreferenceTypes.BuildingPreferences);
         if (preference is not null) {
-            if (preference.PreferenceValue.GetAttribute<CCXDeviceRingIntensityLevelAttribute>() != null) {
-                this.statusOnIntensity = Convert.ToByte(preference.PreferenceValue.GetAttribute<CCXDeviceRingIntensityLevelAttribute>().IntensityValue);
+            if ((preference.PreferenceValue as Enum)?.GetAttribute<CCXDeviceRingIntensityLevelAttribute>() != null) {
+                this.statusOnIntensity = Convert.ToByte(((Enum)preference.PreferenceValue).GetAttribute<CCXDeviceRingIntensityLevelAttribute>().IntensityValue);
             } else {
                 this.statusOnIntensity = Convert.ToByte(preference.PreferenceValue);
             }
@@ -856,7 +856,7 @@ public class Led : ConditionDomainObjectBase
                 writer.Write(DataBaseColumnNames.Led.CommunicationsMasterDeviceId,
                     CommunicationsMasterDevice.Id);
             } else {
-                writer.Write(DataBaseColumnNames.Led.CommunicationsMasterDeviceId, null);
+                writer.Write(DataBaseColumnNames.Led.CommunicationsMasterDeviceId, (uint?)null);
             }
             writer.Write(DataBaseColumnNames.Led.Name, Name);
             writer.Write(DataBaseColumnNames.Led.StatusOnIntensity, StatusOnIntensity);

@@ -302,17 +302,17 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static LedClassicFixture FetchInternal(uint id, IBelridorDataReader reader)
         {
-            if (DeleteManager.IsContained(ObjectType.LEDCLASSICFIXTURE, id))
+            if (DeleteManager.IsContained(ObjectType.LedClassicFixture, id))
             {
                 return null;
             }
 
-            var temp = Cache.GetCache().Get(ObjectType.LEDCLASSICFIXTURE, id);
+            var temp = Cache.GetCache().Get(ObjectType.LedClassicFixture, id);
             var ledClassicFixture = temp as LedClassicFixture;
 
             if (ledClassicFixture == null)
             {
-                ledClassicFixture = new LedClassicFixture(ObjectType.LEDCLASSICFIXTURE);
+                ledClassicFixture = new LedClassicFixture(ObjectType.LedClassicFixture);
 
                 if (reader == null)
                 {

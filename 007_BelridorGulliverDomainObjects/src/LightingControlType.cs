@@ -148,6 +148,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         [I18NInformation(23909)]
         ViewToggle = 0x16,
+        // members named by 007, written here; numbers not in the first commit
+        NonDimmingLightingControl = 0x17,
+        MaintainedScene = 0x18,
+        MultiActionScene = 0x19,
+        SceneRaiseLower = 0x1A
     }
 
     #endregion LightingControlType Enumeration Definition

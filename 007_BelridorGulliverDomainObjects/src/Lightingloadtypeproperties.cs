@@ -488,6 +488,21 @@ namespace Belridor.Gulliver.DomainObjects
     }
 
     /// <summary>
+    /// The fixture's edit of its size (Fixture.SetPropertyInternal, "FixtureSize") goes through here:
+    /// returns the previous value for Size, and null for any other property name, which is ignored.
+    /// </summary>
+    internal object SetPropertyInternal(string propertyName, object propertyValue)
+    {
+      object oldValue = null;
+      if (propertyName == nameof(Size))
+      {
+        oldValue = Size;
+        Size = Convert.ToInt32(propertyValue);
+      }
+      return oldValue;
+    }
+
+    /// <summary>
     /// The Default Controls property to be set from the fixture dimension.
     /// </summary>
     public FixtureDefaultControls DefaultControls

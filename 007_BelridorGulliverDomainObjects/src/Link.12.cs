@@ -735,16 +735,16 @@ namespace Belridor.Gulliver.DomainObjects
             command.Execute();
         }
 
-        public void AssignLinkNodeAndReArrange(LinkNode linkNode, int? index, bool isLinkReversingRequired)
+        public void AssignLinkNodeAndReArrange(LinkNode linkNode, int? index = null, bool isLinkReversingRequired = false)
         {
             // The index and the reversing flag are passed through, so the placement and link
-            // direction are left to the command.
+            // direction are left to the command; without an index the command picks the place.
             AssignAndReArrangeDevicesOnLink command = new AssignAndReArrangeDevicesOnLink(linkNode, this,
                                         GetAddressOnLinkFor(linkNode), index, isLinkReversingRequired);
             command.Execute();
         }
 
-        internal void AssignPowerSupplyDeviceAndReArrange(DomainDeviceBase device, int? index, bool isLinkReversingRequired)
+        internal void AssignPowerSupplyDeviceAndReArrange(DomainDeviceBase device, int? index = null, bool isLinkReversingRequired = false)
         {
             AssignPowerSupplyDeviceAndReArrange command = new AssignPowerSupplyDeviceAndReArrange(device, this, index, isLinkReversingRequired);
             command.Execute();

@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             bool reverseLink = false;
 
-            if ( link.LinkInfo.LinkType == LinkType.QsWirelessLink || link.LinkInfo.LinkType == LinkType.ClwLink)
+            if ( link.LinkInfo.LinkType == LinkType.QSWirelessLink || link.LinkInfo.LinkType == LinkType.ClwLink)
             {
                 // Only visible device-type nodes count, taken in the TLink's child order.
                 var confignedTLinkNodes = link.TLink.ObservableChildTLinkNodes.Where(node => node.TLinkNodeType == TLinkNodeType.Device && node.IsTLinkNodeVisible).ToList();
@@ -284,7 +284,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (linkNode.GetAncestorObject(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Area) is Area area)
                 {
-                    area.ValidateAreaItems(isAdded, AreaItemType.TimeClock, AreaItemType.OccVacAdvancedSettings);
+                    area.ValidateAreaItems(isAdded, new[] { AreaItemType.TimeClock, AreaItemType.OccVacAdvancedSettings });
                 }
             }
         }

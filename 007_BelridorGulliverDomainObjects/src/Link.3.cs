@@ -1094,7 +1094,7 @@ namespace Belridor.Gulliver.DomainObjects
             get { return LinkDataManager.GetManager().SuppressLinkEvents; }
             set
             {
-                LinkDataManager manager = LinkDataManager.GetManager();
+                ILinkDataManager manager = LinkDataManager.GetManager();
                 manager.SuppressLinkEvents = value;
             }
         }

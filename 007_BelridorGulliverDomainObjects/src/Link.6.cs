@@ -584,7 +584,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Includes every assigned node, the owner too, whose parent's device class is
             // RadioRa2Vcrx. The cast throws if any parent is not a DomainDeviceBase.
             return AssignedLinkNodes.
-                Where(linkNode => ((DomainDeviceBase)linkNode.BelridorParent).DeviceClassType == DeviceClass.RadioRa2Vcrx).
+                Where(linkNode => ((DomainDeviceBase)linkNode.BelridorParent).DeviceClassType == DeviceClass.RadioRA2VCRX).
                 ToList().AsReadOnly();
         }
 
@@ -938,14 +938,14 @@ namespace Belridor.Gulliver.DomainObjects
             // Returns true for the listed link types. SelvLbus qualifies only with a
             // Homeworks-family control station device on the link, and RadioRa2 only with a
             // SeeTouchUIForRa2Panel enclosure device; every other case is false.
-            if (LinkInfo.LinkType == LinkType.QsLink ||
+            if (LinkInfo.LinkType == LinkType.QSLink ||
                 LinkInfo.LinkType == LinkType.BaseStation ||
                 LinkInfo.LinkType.IsPowerPanelLink() ||
                 LinkInfo.LinkType == LinkType.EthernetLink ||
                 LinkInfo.LinkType == LinkType.Rs232Link ||
                 (LinkInfo.LinkType == LinkType.SelvLbusLink && DevicesOnLink.Any(device => device.ModelInfo.ControlStationDeviceInfo != null &&
-                device.ModelInfo.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.Homeworks)) ||
-                (LinkInfo.LinkType == LinkType.RadioRa2Link &&
+                device.ModelInfo.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.HomeWorks)) ||
+                (LinkInfo.LinkType == LinkType.RadioRA2Link &&
                 DevicesOnLink.Any(device => device.ModelInfo.EnclosureDeviceInfo != null &&
                 device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.SeeTouchUIForRa2Panel)))
             {

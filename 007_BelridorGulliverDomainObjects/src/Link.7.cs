@@ -208,7 +208,7 @@ namespace Belridor.Gulliver.DomainObjects
                     else
                     {
                         //2. Create tlinknodes for devices assigned directly to link after a power supply when a power supply is selected.
-                        DomainDeviceBase powerSupplyDevice = device.PowerSupplyOutputAssignedTo.BelridorParent;
+                        DomainDeviceBase powerSupplyDevice = (DomainDeviceBase)device.PowerSupplyOutputAssignedTo.BelridorParent;
                         // The device already draws from a power-supplying T-link, so the power
                         // supply's own node creates the device's node rather than inserting at the
                         // index.
@@ -316,8 +316,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (LinkInfo.LinkType == LinkType.QuantumConnection)
                 {
                     // The project is fetched before RootArea's areas are read.
-                    Project project = Domain as Project;
-                    project.Fetch();
+                    Project.Fetch();
                     // Keeps areas whose template's function flags include the MobileControl bit.
                     List<Area> mobileControlAreas = Domain.RootArea.ObservableAreas.Where(area => area.AssociatedAreaTemplate != null &&
                                                                                               (area.AssociatedAreaTemplate.QuantumFunctions & QuantumFunctionType.MobileControl) == QuantumFunctionType.MobileControl).ToList();
@@ -327,7 +326,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // every mobile-control area is validated as well.
                     foreach (RentaTiawareLicenseType type in Enum.GetValues(typeof(RentaTiawareLicenseType)))
                     {
-                        AreaItemType itemType = type.GetAreaItemTypeForRentaTiawareLicenseType();
+                        AreaItemType itemType = AreaItemTypeHelperMethods.GetAreaItemTypeForRentaTiawareLicenseType(type);
                         if (itemType != AreaItemType.None)
                         {
                             var manager = QuantumLicenseManager.Instance;

@@ -55,25 +55,25 @@ namespace Belridor.Gulliver.DomainObjects
                 // Most devices are first appended at the end, so with 7 devices already listed the
                 // new one gets order 8. The device that owns the link keeps its existing order
                 // number unless it is a subnet bridge or the link type is owner-less.
-                if (deviceAdded.ObjectType == OBJECTS.SUBNET_BRIDGE || linkInfo.LinkType.IsOwnerLess()
+                if (deviceAdded.ObjectType == ObjectType.SUBNET_BRIDGE || linkInfo.LinkType.IsOwnerLess()
                     || GetOwnerLinkNode().BelridorParent != deviceAdded)
                     deviceAdded.OrderOnCommunicationLink = devicesOnLink.Count;
                 // Re-sorting makes list position match order number, which the FindLast, Reverse
                 // and TakeWhile searches below depend on.
                 devicesOnLink = devicesOnLink.OrderBy(device => device.OrderOnCommunicationLink).ToList();
                 // Bug fix 55354 add 24 circuit link adding ADJ device DONT automatically add enough PSU for the 25th device
-                if (this.allowRecalculatePowerAssignment && this.linkInfo.LinkType == LinkType.GreenLink)
+                if (this.allowRecalculatePowerAssignment && this.linkInfo.LinkType == Belridor.Gulliver.InfoObjects.ModelInfo.LinkType.GreenLink)
                 {
                     // A newly added power supply is placed after the last supply group of its
                     // area, or before the first suitable unpowered device if its area has no
                     // supply yet.
                     if (IsPowerSupplyDevice(deviceAdded))
                     {
-                        DomainObjectBase areaOfDeviceAdded = deviceAdded.GetAncestorObject(AREA);
+                        DomainObjectBase areaOfDeviceAdded = deviceAdded.GetAncestorObject(ObjectType.Area);
                         // The filter order < devicesOnLink.Count skips whatever holds the last
                         // slot, normally the device just appended, so a supply cannot pick itself
                         // as the anchor.
-                        DomainDeviceBase lastPowerSupplyOfSameArea = devicesOnLink.OfType<DomainDeviceBase>().ToList().FindLast(device => device.GetAncestorObject(AREA).Id == areaOfDeviceAdded.Id && IsPowerSupplyDevice(device) && device.OrderOnCommunicationLink < devicesOnLink.Count);
+                        DomainDeviceBase lastPowerSupplyOfSameArea = devicesOnLink.OfType<DomainDeviceBase>().ToList().FindLast(device => device.GetAncestorObject(ObjectType.Area).Id == areaOfDeviceAdded.Id && IsPowerSupplyDevice(device) && device.OrderOnCommunicationLink < devicesOnLink.Count);
                         if (lastPowerSupplyOfSameArea != null)
                         {
                             int minorderNumberInGroupLastPowerSupplyOfSameArea = lastPowerSupplyOfSameArea.OrderOnCommunicationLink;
@@ -97,12 +97,12 @@ namespace Belridor.Gulliver.DomainObjects
                             // first unpowered device that is either in its own area or sorts after
                             // it.
                             DomainDeviceBase deviceOnLinkBeforeWhichTheAdddDeviceWoudlbeInserted = null;
-                            Area currentArea = deviceAdded.GetAncestorObject(AREA) as Area;
+                            Area currentArea = deviceAdded.GetAncestorObject(ObjectType.Area) as Area;
                             // Subnet bridges and QSGW default shade supplies are never used as
                             // insertion anchors.
-                            foreach (DomainDeviceBase deviceonLink in devicesOnLink.Where(device => device.ObjectType != OBJECTS.SUBNET_BRIDGE && !IsDefaultShadePowerSupplyOfQP4(device)))
+                            foreach (DomainDeviceBase deviceonLink in devicesOnLink.Where(device => device.ObjectType != ObjectType.SUBNET_BRIDGE && !IsDefaultShadePowerSupplyOfQP4(device)))
                             {
-                                Area deviceOnLinkparentArea = deviceonLink.GetAncestorObject(AREA) as Area;
+                                Area deviceOnLinkparentArea = deviceonLink.GetAncestorObject(ObjectType.Area) as Area;
                                 // Devices that already draw from a supply output are passed over,
                                 // so the new supply never splits an existing power group.
                                 if (deviceonLink.PowerSupplyOutputAssignedTo == null )
@@ -144,15 +144,15 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         // This branch handles a device that has no power outputs of its own on
                         // this link, draws power from the link and has no supply yet.
-                        DomainObjectBase areaOfDeviceAdded = deviceAdded.GetAncestorObject(AREA);
+                        DomainObjectBase areaOfDeviceAdded = deviceAdded.GetAncestorObject(ObjectType.Area);
                         // Candidate supplies are those of the same area, again excluding the
                         // device in the last slot.
-                        IEnumerable<DomainDeviceBase> completeAreaList = devicesOnLink.OfType<DomainDeviceBase>().Where(device => device.GetAncestorObject(AREA).Id == areaOfDeviceAdded.Id && IsPowerSupplyDevice(device) && device.OrderOnCommunicationLink < devicesOnLink.Count);
+                        IEnumerable<DomainDeviceBase> completeAreaList = devicesOnLink.OfType<DomainDeviceBase>().Where(device => device.GetAncestorObject(ObjectType.Area).Id == areaOfDeviceAdded.Id && IsPowerSupplyDevice(device) && device.OrderOnCommunicationLink < devicesOnLink.Count);
                         // On a shade power link or the first link of a QP2, subnet bridges are not
                         // offered as supplies for the new device.
                         if (IsShadePowerLink || IsFirstLinkOfQP2 ) 
                         {
-                            completeAreaList = completeAreaList.Where(device=> device.ObjectType != OBJECTS.SUBNET_BRIDGE);
+                            completeAreaList = completeAreaList.Where(device=> device.ObjectType != ObjectType.SUBNET_BRIDGE);
                         }
 
                         if (completeAreaList.Count() > 0)
@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 // When no supply has room, the last supply of the area is used as
                                 // the anchor. It always exists here because the candidate list
                                 // above was not empty, and it only had bridges removed.
-                                DomainDeviceBase powerSupply = devicesOnLink.OfType<DomainDeviceBase>().ToList().FindLast(device => device.GetAncestorObject(AREA).Id == areaOfDeviceAdded.Id && device.OrderOnCommunicationLink < devicesOnLink.Count && IsPowerSupplyDevice(device));
+                                DomainDeviceBase powerSupply = devicesOnLink.OfType<DomainDeviceBase>().ToList().FindLast(device => device.GetAncestorObject(ObjectType.Area).Id == areaOfDeviceAdded.Id && device.OrderOnCommunicationLink < devicesOnLink.Count && IsPowerSupplyDevice(device));
                                 int minOrderNumberInGroupOfPowerSupply = powerSupply.OrderOnCommunicationLink;
                                 int maxOrderNumberInGroupOfPowerSupply = powerSupply.OrderOnCommunicationLink;
                                 GetMinMaxOrderNumberInPowerAssignmentGroup(powerSupply, ref minOrderNumberInGroupOfPowerSupply, ref maxOrderNumberInGroupOfPowerSupply);
@@ -210,7 +210,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 // the first device that fails the test, and the added device
                                 // itself never counts.
                                 IList<ILinkAssignable> unpoweredDevicesOfSameArea = devicesOnLink.Where(device => device.OrderOnCommunicationLink > maxOrderNumberInGroupOfPowerSupply)
-                                                                                                .TakeWhile(device => device.GetAncestorObject(AREA).Id == areaOfDeviceAdded.Id && device.PowerSupplyOutputAssignedTo == null && !IsPowerSupplyDevice(device) && device != deviceAdded)
+                                                                                                .TakeWhile(device => device.GetAncestorObject(ObjectType.Area).Id == areaOfDeviceAdded.Id && device.PowerSupplyOutputAssignedTo == null && !IsPowerSupplyDevice(device) && device != deviceAdded)
                                                                                                 .OrderBy(device => device.OrderOnCommunicationLink)
                                                                                                 .ToList();
                                 ILinkAssignable lastUnpoweredDevicesOfSameArea = null;
@@ -240,9 +240,9 @@ namespace Belridor.Gulliver.DomainObjects
                             // the first unpowered device that sorts after it, skipping bridges and
                             // QSGW default shade supplies.
                             DomainDeviceBase deviceOnLinkBeforeWhichTheAdddDeviceWoudlbeInserted = null;
-                            foreach (DomainDeviceBase deviceonLink in devicesOnLink.Where(device => device.ObjectType != OBJECTS.SUBNET_BRIDGE && !IsDefaultShadePowerSupplyOfQP4(device)).OfType<DomainDeviceBase>())
+                            foreach (DomainDeviceBase deviceonLink in devicesOnLink.Where(device => device.ObjectType != ObjectType.SUBNET_BRIDGE && !IsDefaultShadePowerSupplyOfQP4(device)).OfType<DomainDeviceBase>())
                             {
-                                Area deviceOnLinkparentArea = deviceonLink.GetAncestorObject(AREA) as Area;
+                                Area deviceOnLinkparentArea = deviceonLink.GetAncestorObject(ObjectType.Area) as Area;
                                 if (deviceonLink.PowerSupplyOutputAssignedTo == null)
                                 {
                                     if (deviceonLink.CompareDeviceByCalculatedSortOrder(deviceAdded) > 0)
@@ -329,7 +329,7 @@ namespace Belridor.Gulliver.DomainObjects
             // TakeWhile keeps the leading stretch of same-area, unpowered, non-supply devices and
             // stops at the first device that breaks the run. Unlike the area-wide variant below,
             // gaps are never bridged.
-            unpoweredDevices = unpoweredDevices.TakeWhile(device => device.GetAncestorObject(AREA).Id == deviceAdded.GetAncestorObject(AREA).Id && device.PowerSupplyOutputAssignedTo == null && !IsPowerSupplyDevice(device))
+            unpoweredDevices = unpoweredDevices.TakeWhile(device => device.GetAncestorObject(ObjectType.Area).Id == deviceAdded.GetAncestorObject(ObjectType.Area).Id && device.PowerSupplyOutputAssignedTo == null && !IsPowerSupplyDevice(device))
                                                                        .OrderBy(device => device.OrderOnCommunicationLink)
                                                                        .ToList();
             AssignUnpoweredDevicesToPowerSupply(deviceAdded, unpoweredDevices);
@@ -342,7 +342,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Gathers every unpowered, non-supply device of the supply's area anywhere on the
             // link, in link order, so devices both above and below the supply can be collected.
-            IList<ILinkAssignable> unpoweredDevices = devicesOnLink.Where(device => device.GetAncestorObject(AREA).Id == deviceAdded.GetAncestorObject(AREA).Id && device.PowerSupplyOutputAssignedTo == null && !IsPowerSupplyDevice(device)).OrderBy(device => device.OrderOnCommunicationLink).ToList();
+            IList<ILinkAssignable> unpoweredDevices = devicesOnLink.Where(device => device.GetAncestorObject(ObjectType.Area).Id == deviceAdded.GetAncestorObject(ObjectType.Area).Id && device.PowerSupplyOutputAssignedTo == null && !IsPowerSupplyDevice(device)).OrderBy(device => device.OrderOnCommunicationLink).ToList();
             AssignUnpoweredDevicesToPowerSupply(deviceAdded, unpoweredDevices);
         }
 

@@ -22,5 +22,8 @@ namespace Belridor.Gulliver.DomainObjects
         ///None
         ///</summary>
         None = 2,
+        // members named by 007, written here; numbers not in the first commit
+        TLinkAssignment = 3,
+        Automatic = 4
     }
 }

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     connectionProvider = new ProcessorLinkConnectionProvider();
                 }
-                else if (linkConnection.LinkType == LinkType.ESN_WIRELESS_SETUP)
+                else if (linkConnection.LinkType == LinkType.ESNWirelessSetUp)
                 {
                     connectionProvider = new ESNWirelessSetUpLinkConnectionProvider();
                 }

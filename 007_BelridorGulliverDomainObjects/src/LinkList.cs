@@ -107,7 +107,7 @@ namespace Belridor.Gulliver.DomainObjects
             switch (linkInfo.LinkType)
             {
 
-                case LinkType.StandaloneQs:
+                case LinkType.StandAloneQS:
                     DefaultItemBaseName = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.PrimeQsLink);
                     id = 1;
                     break;
@@ -235,7 +235,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 QuantumLicenseManager.Instance.IsProjectContainsQSLink = isAdded;
             }
-            else if (item.LinkInfo.LinkType == LinkType.StandaloneQs)
+            else if (item.LinkInfo.LinkType == LinkType.StandAloneQS)
             {
                 QuantumLicenseManager.Instance.IsProjectContainsStandaloneQSLink = isAdded;
             }

@@ -806,7 +806,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 // Modbus nodes are copied only when the I/O paste option is absent or selected and
                 // the nearest control station device ancestor is of a thermostat device class.
-                if (LinkType == LinkType.Modbus)
+                if (LinkType == LinkType.MODBUS)
                 {
                     if (!options.ContainsKey(PasteSpecialAreaOptionType.InputOutputAssigned) || ((PasteSpecialOption)options[PasteSpecialAreaOptionType.InputOutputAssigned]).IsOptionSelected)
                     {

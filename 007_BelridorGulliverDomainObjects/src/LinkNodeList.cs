@@ -58,7 +58,7 @@ internal class LinkNodeList : DomainObjectListBase<LinkNode, ProjectDomainObject
             // An owner that is still new is not queried, so its list stays empty.
             if (!OwnerOfTheList.IsNew)
             {
-                using (Infrastructure.DatabaseFramework.IDBProvider aDBProvider =
+                using (IDBProvider aDBProvider =
                     Infrastructure.DatabaseFramework.DataAccessManager.NewProjectProvider("sel_LinkNodesInDevice"))
                 {
                     aDBProvider.Add("@InpParentDeviceID", (uint?)parentDomainDeviceBaseId);

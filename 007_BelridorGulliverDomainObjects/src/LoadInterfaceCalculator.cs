@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.DomainObjects
             // it the zone needs and the power cap per interface. The list is empty when nothing
             // fits.
             List<LoadInterfaceCalculationResult> loadInterfaceCalculationResults = new List<LoadInterfaceCalculationResult>();
-            List<ModelInfo.ModelInfo> allModelInfoList = new List<ModelInfo.ModelInfo>();
+            List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> allModelInfoList = new List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo>();
             double maximumPowerLoadInterface = 0;
             double maximumPowerSwitchLeg = 0;
 
@@ -211,9 +211,9 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Only linked models allowed for the user's channel become candidates, so the
                 // evaluation loop below never sees the others.
-                foreach (ReferenceLazyLoad<uint, ModelInfoObjectType, ModelInfo.ModelInfo> item in switchlegControllerInfo.CompatibleLoadInterfaceList)
+                foreach (ReferenceLazyLoad<uint, ModelInfoObjectType, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> item in switchlegControllerInfo.CompatibleLoadInterfaceList)
                 {
-                    ModelInfo.ModelInfo linkedModelInfo = item.Value;
+                    Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo linkedModelInfo = item.Value;
                     if (ProductInfoHelper.IsModelInfoAllowedForUserChannel(linkedModelInfo))
                     {
                         allModelInfoList.Add(linkedModelInfo);
@@ -222,7 +222,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // Each candidate is judged on its own; a rejected interface is skipped with
                 // continue or by falling through, and the rest still run.
-                foreach (ModelInfo.ModelInfo linkedModelInfo in allModelInfoList)
+                foreach (Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo linkedModelInfo in allModelInfoList)
                 {
                     // Counts chains, not fixtures. It rises once for each chain the packing loop
                     // opens and becomes the interface quantity in the result.
@@ -492,16 +492,16 @@ namespace Belridor.Gulliver.DomainObjects
                 }
 
                 // Direct candidates: models that are checked for driving the zone themselves.
-                List<ModelInfo.ModelInfo> allDevicesWithSameDeviceLookType;
+                List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> allDevicesWithSameDeviceLookType;
                 // Models whose first controller is asked for load interfaces.
-                IList<ModelInfo.ModelInfo> listOfDevicesAssocitedToModelInfo = new List<ModelInfo.ModelInfo>();
+                IList<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> listOfDevicesAssocitedToModelInfo = new List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo>();
 
                 // If deviceParameter DeviceModelInfo doesn't provideControlStationDeviceInfo, no need to get relevant Dimmer / Switch. Need to Check the load can be controlled by the device_modelInfoID provided in DeviceModelInfo
                 if (dimmerSwitchModelInfoID <= 0)
                 {
                     // With no look type, the device itself is the only candidate in both lists.
-                    listOfDevicesAssocitedToModelInfo = new List<ModelInfo.ModelInfo> { deviceParameters.DeviceModelInfo };
-                    allDevicesWithSameDeviceLookType = new List<ModelInfo.ModelInfo> { deviceParameters.DeviceModelInfo };
+                    listOfDevicesAssocitedToModelInfo = new List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> { deviceParameters.DeviceModelInfo };
+                    allDevicesWithSameDeviceLookType = new List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> { deviceParameters.DeviceModelInfo };
                 }
                 else
                 {
@@ -514,7 +514,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
 
                 // Calculates the power limit check for each device in the list and adds to the result list if required
-                foreach (ModelInfo.ModelInfo currentDevice in allDevicesWithSameDeviceLookType)
+                foreach (Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo currentDevice in allDevicesWithSameDeviceLookType)
                 {
                     //function to check the MaxPower Switch leg Controller can support
                     double? maximumPowerSwitchLeg = MaxPowerSwitchLegControllerCanSupport(currentDevice.SwitchLegControllerInfoList[0], zoneParameter, numberOfFinsBroken, isNeutralAvailable, breakerSize);
@@ -539,7 +539,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // Each related model's first controller is asked for interfaces; null models or a
                 // null first controller are skipped, but the controller list itself must not be
                 // empty.
-                foreach (ModelInfo.ModelInfo dimmerSwitchModelInfo in listOfDevicesAssocitedToModelInfo)
+                foreach (Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo dimmerSwitchModelInfo in listOfDevicesAssocitedToModelInfo)
                 {
                     if (dimmerSwitchModelInfo != null && dimmerSwitchModelInfo.SwitchLegControllerInfoList[0] != null)
                     {
@@ -624,7 +624,7 @@ namespace Belridor.Gulliver.DomainObjects
                     uint? switchBoosterModelInfoID = dataReader.GetUInt32("PowerBoosterSwitchModelInfoID");
                     if (switchBoosterModelInfoID != null)
                     {
-                        return ModelInfo.ModelInfo.Fetch(switchBoosterModelInfoID.Value);
+                        return Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(switchBoosterModelInfoID.Value);
                     }
                 }
             }
@@ -1334,7 +1334,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal static List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> GetAllModelInfoForDeviceLookType(uint deviceLookType)
         {
             // One model is fetched per returned row, in query order.
-            List<ModelInfo.ModelInfo> allModelInfosWithSameDeviceLookType = new List<ModelInfo.ModelInfo>();
+            List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> allModelInfosWithSameDeviceLookType = new List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo>();
 
             using (IDBProvider dbProvider = DataAccessManager.NewModelInfoProvider("sel_ModelInfoIDByDeviceLookType", true))
             {
@@ -1343,7 +1343,7 @@ namespace Belridor.Gulliver.DomainObjects
                 IBelridorDataReader dataReader = dbProvider.ExecuteReader();
                 while (dataReader.Read())
                 {
-                    ModelInfo.ModelInfo mI = ModelInfo.ModelInfo.Fetch(dataReader.GetNotNullUInt32("ModelInfoID"));
+                    Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo mI = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(dataReader.GetNotNullUInt32("ModelInfoID"));
                     allModelInfosWithSameDeviceLookType.Add(mI);
                 }
             }
@@ -1375,7 +1375,7 @@ namespace Belridor.Gulliver.DomainObjects
                     uint? dimmerBoosterModelInfoID = dataReader.GetUInt32("PowerBoosterDimmerModelInfoID");
                     if (dimmerBoosterModelInfoID != null)
                     {
-                        return ModelInfo.ModelInfo.Fetch(dimmerBoosterModelInfoID.Value);
+                        return Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(dimmerBoosterModelInfoID.Value);
                     }
                 }
             }
@@ -1396,7 +1396,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Rows with a null model ID are skipped, and the result is returned as a read-only
             // view of the list.
-            List<ModelInfo.ModelInfo> listOfDevicesAssocitedToModelInfo = new List<ModelInfo.ModelInfo>();
+            List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> listOfDevicesAssocitedToModelInfo = new List<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo>();
 
             using (IDBProvider dbProvider = DataAccessManager.NewModelInfoProvider("sel_PowerInterfaceDevices", true))
             {
@@ -1409,7 +1409,7 @@ namespace Belridor.Gulliver.DomainObjects
                     uint? modelInfoID = dataReader.GetUInt32("ModelInfoID");
                     if (modelInfoID != null)
                     {
-                        listOfDevicesAssocitedToModelInfo.Add(ModelInfo.ModelInfo.Fetch(modelInfoID.Value));
+                        listOfDevicesAssocitedToModelInfo.Add(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(modelInfoID.Value));
                     }
                 }
             }

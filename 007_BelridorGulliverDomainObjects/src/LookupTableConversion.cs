@@ -91,7 +91,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             set
             {
-                SetProperty<List<LookUpConversionEntry>>("LookUpConversionValueList", value);
+                SetProperty("LookUpConversionValueList", value);
             }
         }
 

@@ -172,18 +172,18 @@ namespace Belridor.Gulliver.DomainObjects {
         public override void CompileProcessorsToTransferTo() {
             ControlStationDevice controlStationDevice = GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDevice;
             if ((controlStationDevice != null) && (controlStationDevice.IsManuallyProgrammed)) {
-                Compiler.ObjectToProcessorMap.Add(Id);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(Id);
             } else {
                 EnclosureDevice enclosureDevice = GetAncestorObject(ObjectType.EnclosureDevice) as EnclosureDevice;
                 if ((enclosureDevice != null) && (enclosureDevice.IsManuallyProgrammed)) {
-                    Compiler.ObjectToProcessorMap.Add(Id);
+                    Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(Id);
                 } else {
                     ReadOnlyCollection<uint> belridorParentTransferToProcessorIds = ((ProjectDomainObjectBase)BelridorParent).ProcessorsToTransferToIds;
                     uint? belridorParentMasterProcessorId = ((ProjectDomainObjectBase)BelridorParent).MasterProcessorId;
                     if ((belridorParentTransferToProcessorIds.Count > 0) && (belridorParentMasterProcessorId.HasValue)) {
-                        Compiler.ObjectToProcessorMap.Add(this, belridorParentTransferToProcessorIds, belridorParentMasterProcessorId);
+                        Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, belridorParentTransferToProcessorIds, belridorParentMasterProcessorId);
                     } else {
-                        Compiler.ObjectToProcessorMap.Add(Id);
+                        Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(Id);
                     }
                 }
             }

@@ -93,9 +93,9 @@ namespace Belridor.Gulliver.DomainObjects
                 dbProvider.AddWithValue("@Xid", Xid);
                 dbProvider.AddWithValue("@ProcessorSystemName", ProcessorSystemName);
 
-                // The affected-row count is discarded, so Save gives the caller no sign of whether
+                // ExecuteNonQuery reports no affected-row count, so Save gives the caller no sign of whether
                 // a row was written.
-                _ = dbProvider.ExecuteNonQuery();
+                dbProvider.ExecuteNonQuery();
             }
         }
 
@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.DomainObjects
             // instance or any of its values.
             using (IDBProvider dbProvider = DataAccessManager.NewProjectProvider("del_MoveSystemBackupDetails"))
             {
-                _ = dbProvider.ExecuteNonQuery();
+                dbProvider.ExecuteNonQuery();
             }
         }
         #endregion internal methods

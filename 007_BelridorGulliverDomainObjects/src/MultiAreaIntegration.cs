@@ -16,5 +16,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// The controller supports multiple areas.
         /// </summary>
         MultiArea,
+        // members named by 007, written here; numbers not in the first commit
+        Off,
+        Disable
     }
 }

@@ -368,7 +368,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (detailItem != null)
             {
                 detailItem.MyProjectObjectId = myProjectObjectId;
-                this.OwnerDomainObject.RaisePropertyChangeAndMarkDirty(nameof(DomainObjectBase.MyProjectItemDetails));
+                this.OwnerDomainObject.RaisePropertyChangeAndMarkDirty(nameof(MyProjectItemDetails));
             }
         }
 
@@ -386,7 +386,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (detailItem != null)
             {
                 detailItem.MyProjectObjectId = myProjectObjectId;
-                this.OwnerDomainObject.RaisePropertyChangeAndMarkDirty(nameof(DomainObjectBase.MyProjectItemDetails));
+                this.OwnerDomainObject.RaisePropertyChangeAndMarkDirty(nameof(MyProjectItemDetails));
             }
         }
 
@@ -463,7 +463,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (detailItem != null)
             {
                 detailItem.MetaData = metaData;
-                this.OwnerDomainObject.RaisePropertyChangeAndMarkDirty(nameof(DomainObjectBase.MyProjectItemDetails));
+                this.OwnerDomainObject.RaisePropertyChangeAndMarkDirty(nameof(MyProjectItemDetails));
             }
         }
     }

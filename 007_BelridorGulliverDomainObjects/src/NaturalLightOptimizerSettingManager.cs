@@ -115,10 +115,10 @@ namespace Belridor.Gulliver.DomainObjects
                 string startTimeString = StartTimeClockEventTimeType.GetTimeString(StartTimeHours, StartTimeMinutes, StartTimeAMPM);
                 switch (StartTimeClockEventTimeType.Id)
                 {
-                    case (int)ReferenceInfo.BelridorTimeIds.SUNRISE_TIME_ID:
+                    case (int)Belridor.Gulliver.InfoObjects.ReferenceInfo.BelridorTimeIds.SUNRISE_TIME_ID:
                         startTimeString = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.SUNRISE);
                         break;
-                    case (int)ReferenceInfo.BelridorTimeIds.SUNSET_TIME_ID:
+                    case (int)Belridor.Gulliver.InfoObjects.ReferenceInfo.BelridorTimeIds.SUNSET_TIME_ID:
                         startTimeString = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.SUNSET);
                         break;
                 }
@@ -353,10 +353,10 @@ namespace Belridor.Gulliver.DomainObjects
                 string endTimeString = EndTimeClockEventTimeType.GetTimeString(EndTimeHours, EndTimeMinutes, EndTimeAMPM);
                 switch (EndTimeClockEventTimeType.Id)
                 {
-                    case (int)ReferenceInfo.BelridorTimeIds.SUNRISE_TIME_ID:
+                    case (int)Belridor.Gulliver.InfoObjects.ReferenceInfo.BelridorTimeIds.SUNRISE_TIME_ID:
                         endTimeString = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.SUNRISE);
                         break;
-                    case (int)ReferenceInfo.BelridorTimeIds.SUNSET_TIME_ID:
+                    case (int)Belridor.Gulliver.InfoObjects.ReferenceInfo.BelridorTimeIds.SUNSET_TIME_ID:
                         endTimeString = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.SUNSET);
                         break;
                 }
@@ -549,7 +549,7 @@ namespace Belridor.Gulliver.DomainObjects
             // (cast to an event type) and the stored offset.
             if (forceReload || startTimeClockEventTimeType == null)
             {
-                BelridorTime retrievedTimeType = BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)StartTimeOfDay, StartTimeOffset);
+                BelridorTime retrievedTimeType = BelridorTime.GetBelridorTime((Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType)StartTimeOfDay, StartTimeOffset);
                 if (startTimeClockEventTimeType != retrievedTimeType)
                 {
                     // Assigns the field directly, skipping the property setter's recomputation of
@@ -573,7 +573,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (forceReload || endTimeClockEventTimeType == null)
             {
-                BelridorTime retrievedTimeType = BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)EndTimeOfDay, EndTimeOffset);
+                BelridorTime retrievedTimeType = BelridorTime.GetBelridorTime((Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType)EndTimeOfDay, EndTimeOffset);
                 if (endTimeClockEventTimeType != retrievedTimeType)
                 {
                     endTimeClockEventTimeType = retrievedTimeType;

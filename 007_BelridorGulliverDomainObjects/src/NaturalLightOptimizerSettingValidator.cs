@@ -69,9 +69,9 @@ namespace Belridor.Gulliver.DomainObjects
             bool isEndTimeAstronomic = IsAstronomicTime(naturalLightOptimizer.EndTime);
             if (isStartTimeAstronomic && isEndTimeAstronomic)
             {
-                isValid = IsStartTimeBeforeEndTime((AstronomicUtilities.AstronomicEventType)naturalLightOptimizer.StartTime,
+                isValid = IsStartTimeBeforeEndTime((Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType)naturalLightOptimizer.StartTime,
                                                     startTimeOffSet,
-                                                    (AstronomicUtilities.AstronomicEventType)naturalLightOptimizer.EndTime,
+                                                    (Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType)naturalLightOptimizer.EndTime,
                                                     endTimeOffSet);
             }
             return isValid;
@@ -91,9 +91,9 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else if (isStartTimeAstronomic && isEndTimeAstronomic)
             {
-                isValid = IsStartTimeBeforeEndTime((AstronomicUtilities.AstronomicEventType)startTime,
+                isValid = IsStartTimeBeforeEndTime((Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType)startTime,
                                                     naturalLightOptimizer.StartTimeOffSet,
-                                                    (AstronomicUtilities.AstronomicEventType)endTime,
+                                                    (Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType)endTime,
                                                     naturalLightOptimizer.EndTimeOffSet);
             }
             return isValid;

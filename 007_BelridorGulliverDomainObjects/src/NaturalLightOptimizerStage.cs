@@ -25,12 +25,14 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public class NaturalLightOptimizerStage : ProjectDomainObjectBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private ProgrammingModelContainer programmingModelContainer;
         /// <summary>
-        /// `Undefined` marks a role not yet resolved by the `NaturalLightOptimizerStageType`
+        /// `Unkown` (0) marks a role not yet resolved by the `NaturalLightOptimizerStageType`
         /// getter.
         /// </summary>
-        private NaturalLightOptimizerStageType naturalLightOptimizerStageType = Undefined;
+        private NaturalLightOptimizerStageType naturalLightOptimizerStageType = NaturalLightOptimizerStageType.Unkown;
 
         /// <summary>
         /// Used by the fetch paths: only the object type is set here, and the remaining state comes
@@ -45,9 +47,9 @@ namespace Belridor.Gulliver.DomainObjects
             : base(ObjectType.NaturalLightOptimizerStage, name, belridorParent)
         {
             // Touching the container first creates it and fetches programming for the current
-            // `Id`, then a local programming model is created for the area before preference
-            // defaults are applied.
-            ProgrammingModelContainer.CreateNewLocalProgrammingModel(Area);
+            // `Id`, then a local natural-light-optimizer programming model is created before
+            // preference defaults are applied.
+            ProgrammingModelContainer.CreateNewLocalProgrammingModel(ObjectType.NaturalLightOptimizerProgrammingModel);
             InitializeDefaultValuesFromPreference();
         }
 
@@ -77,9 +79,9 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                // The role is cached once found; if no list entry matches, it stays `Undefined`
+                // The role is cached once found; if no list entry matches, it stays `Unkown`
                 // and the search runs again on the next read.
-                if (naturalLightOptimizerStageType == Undefined)
+                if (naturalLightOptimizerStageType == NaturalLightOptimizerStageType.Unkown)
                 {
                     // The cast assumes the parent is a `NaturalLightOptimizer`, which `SetParent`
                     // enforces for stages loaded from the database.

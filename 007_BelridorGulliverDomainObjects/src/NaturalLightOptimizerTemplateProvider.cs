@@ -7,6 +7,7 @@
  * copying is serialised across processes by a named mutex built from the target path. Read or copy
  * failures are logged rather than thrown to readers of the list.
  */
+using System.IO;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Configuration;
@@ -20,6 +21,8 @@ namespace Belridor.Gulliver.DomainObjects;
 [BelridorLogging]
 public static class NaturalLightOptimizerTemplateProvider
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private const string NaturalLightOptimizerTemplatesFilename = "natural-light-optimizer-templates.json";
     private static List<NaturalLightOptimizerTemplate>? naturalLightOptimizerTemplates;
     /// <summary>

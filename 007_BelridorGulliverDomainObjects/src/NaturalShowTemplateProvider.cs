@@ -6,6 +6,7 @@
  * the valid templates for that product and puts built-in entries in front of them. Any load
  * failure is logged and still yields the built-in entries, so the returned list is never empty.
  */
+using System.IO;
 using System.Reflection;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;

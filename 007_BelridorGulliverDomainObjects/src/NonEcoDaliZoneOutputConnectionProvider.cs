@@ -55,16 +55,16 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>the result of connection</returns>
         private ConnectionResult GetConnectionResult(ProjectDomainObjectBase domainObject, ConnectionType connectionType, bool getAllConnections)
         {
-            // Enclosures are answered by their IConnectable child lookup, so the zone-control
+            // Enclosures are answered by their own child-device lookup, so the zone-control
             // rules below never apply to them and the flag is left untouched.
             if (domainObject is Enclosure enclosure)
             {
                 if (getAllConnections)
                 {
-                    return ((IConnectable)enclosure).GetAllConnectionForChildDevice(connectionType);
+                    return enclosure.GetAllConnectionForChildDevice(connectionType);
                 }
 
-                return ((IConnectable)enclosure).GetConnectionForChildDevice(connectionType);
+                return enclosure.GetConnectionForChildDevice(connectionType);
             }
 
             ConnectionErrorCode errorCode = ConnectionErrorCode.IncompatibleConnection;

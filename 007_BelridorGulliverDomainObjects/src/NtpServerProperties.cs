@@ -59,7 +59,7 @@ public record NtpServerProperties
             NtpServerConfigurationType.None => stringReader.GetString(I18NStringKey.NtpServerDisplayStringShared,
                 stringReader.GetString(I18NStringKey.NtpServerTypeLocalDesigner)),
             NtpServerConfigurationType.Remote => stringReader.GetString(I18NStringKey.NtpServerDisplayStringIndividual, Hostname),
-            NtpServerConfigurationType.Dhcp => stringReader.GetString(I18NStringKey.NtpServerDisplayStringShared, NtpServerConfigurationType.Dhcp.ToString()),
+            NtpServerConfigurationType.DHCP => stringReader.GetString(I18NStringKey.NtpServerDisplayStringShared, NtpServerConfigurationType.DHCP.ToString()),
             _ => stringReader.GetString(I18NStringKey.NtpServerDisplayStringShared, stringReader.GetString(I18NStringKey.Unknown))
         };
 

@@ -278,7 +278,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override void UpdateLoadDependentProperties(PhaseControl? phaseControl = null)
         {
-            base.UpdateLoadDependentProperties();
+            base.UpdateLoadDependentProperties(phaseControl);
 
             DimmingRange = DimmingRangeType.Full;
 
@@ -292,7 +292,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
 
             //update FT based on LT
-            IEnumerable<SmartLampFixtureType> availableFixtureTypes = SmartLampFixtureTypeExtensionMethods.GetFixtureTypes(OwnerFixture.LoadType);
+            IEnumerable<SmartLampFixtureType> availableFixtureTypes = SmartLampFixtureTypeExtensionMethods.GetFixtureTypes(OwnerFixture.LoadType, false);
             SmartLampFixtureType oldFixturetype = fixtureType;
 
             // Resetting the model number must happen before the type switch, because it checks
@@ -380,7 +380,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Only load types valid on the current channel are considered; GetLoadTypeForOblaniaLamp
             // then picks a legacy one or the first one.
-            return GetLoadTypeForOblaniaLamp(fixtureType.GetLoadTypes().Where(loadType => loadType.IsValidWithCurrentChannel()));
+            return GetLoadTypeForOblaniaLamp(SmartLampFixtureTypeExtensionMethods.GetLoadTypes(fixtureType).Where(loadType => loadType.IsValidWithCurrentChannel()));
         }
 
         /// <summary>

@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.DomainObjects
 			writer.Write("ProgrammingModelID", (uint?)null);
 			// This is needed to convert the sensor type as "Occupancy_Vacancy" sensor type before transfer since the Assigned sensor type is store as "General Purpose" sensor type
 			// in the project file as these sensors were introduced later in the occupancy model
-			writer.Write("AssignedSensorType", (byte)AssignedSensorType.OccupancyVacancy);
+			writer.Write("AssignedSensorType", (byte)SensorTypesForProcessor.QSOccVacForProcessor);
 			InfraredSensorConnection.WriteNullProperties(writer);
 			DaylightingSensorConnection.WriteNullProperties(writer);
 		}

@@ -1108,7 +1108,7 @@ namespace Belridor.Gulliver.DomainObjects {
             if (DeleteManager.IsContained(ObjectType.OccupancyGroup, id)) {
                 return null;
             }
-            Cache cache = Cache.GetCache();
+            ICache cache = Cache.GetCache();
             // A cache hit returns the existing instance, so one id always maps to one object while
             // it stays cached.
             OccupancyGroup retOccupancyGroup = cache.Get(ObjectType.OccupancyGroup, id) as OccupancyGroup;
@@ -3397,7 +3397,9 @@ namespace Belridor.Gulliver.DomainObjects {
             None = 0,
             Sensor = 1,   //MEN3.x - Deprecate this value.Because associated areas won't have the Sensor Control type
             AfterHours = 2,
-            Both = 3
+            Both = 3,
+            // members named by 007, written here; numbers not in the first commit
+            NOT_SET = 4
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // A sensor whose type flags mark it as an occupancy sensor is programmed as
                 // Occupancy, and every other sensor type counts as Vacancy.
-                return ModelInfo.SensorTypesExtensionMethods.IsOccupancySensor(SensorInfo.SensorTypes) ? OccupancyProgrammingType.Occupancy : OccupancyProgrammingType.Vacancy;
+                return Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypesExtensionMethods.IsOccupancySensor(SensorInfo.SensorTypes) ? OccupancyProgrammingType.Occupancy : OccupancyProgrammingType.Vacancy;
             }
         }
 
@@ -46,11 +46,11 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // A sensor whose own parent is a TenGangWhVarAlztPhantom device takes part in area
                 // occupancy, even if its connection is on such a device too.
-                if((BelridorParent as ControlStationDevice)?.DeviceClassType == ModelInfo.DeviceClassType.TenGangWhVarAlztPhantom)
+                if((BelridorParent as ControlStationDevice)?.DeviceClassType == DeviceClassType.TenGangWhVarAlztPhantom)
                 {
                     return false;
                 }
-                else if((SensorConnectionAssignedTo?.BelridorParent as ControlStationDevice)?.DeviceClassType == ModelInfo.DeviceClassType.TenGangWhVarAlztPhantom)
+                else if((SensorConnectionAssignedTo?.BelridorParent as ControlStationDevice)?.DeviceClassType == DeviceClassType.TenGangWhVarAlztPhantom)
                 {
                     // The result is true only when the sensor reaches a TenGangWhVarAlztPhantom
                     // device through its sensor connection without being parented by one; a
@@ -70,11 +70,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal OccupancySensor()
         {
-            ObjectType = (ObjectType)ModelInfo.ModelInfoType.OccupancySensor;
+            ObjectType = (ObjectType)ObjectType.OccupancySensor;
         }
 
         private OccupancySensor(string name, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo, uint sensorNumber, ProjectDomainObjectBase belridorParent) 
-            : base((ObjectType)ModelInfo.ModelInfoType.OccupancySensor, name, modelInfo, sensorNumber, belridorParent)
+            : base((ObjectType)ObjectType.OccupancySensor, name, modelInfo, sensorNumber, belridorParent)
         {
             // Every newly designed sensor starts with a group of its own, so the group link is
             // already in place when Create returns.

@@ -12,6 +12,8 @@ namespace Belridor.Gulliver.DomainObjects
         FanCoilUnit = 0,
         [I18NInformationAttribute(6259)]
         BACnet = 1,
-        RemoteZone = 2
+        RemoteZone = 2,
+        // members named by 007, written here; numbers not in the first commit
+        Default = 3
     }
 }

@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.DomainObjects
             : base(ObjectType.PartitionWall, name, belridorParent)
         {
             // Create the programming model
-            ProgrammingModelFactory.CreateProgrammingModel(this, Infrastructure.DomainObjectFramework.Compiler.ProgrammingModelType.DualActionProgrammingModel);
+            ProgrammingModelFactory.CreateProgrammingModel(this, ProgrammingModelType.DualActionProgrammingModel);
             if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
             {
                 SetIntegrationId();
@@ -1119,8 +1119,8 @@ namespace Belridor.Gulliver.DomainObjects
             if (RuntimePropertyNumberEnum.PartitionWallControlType == propertyEnum)
             {
                 List<object> valueList = new List<object>();
-                valueList.Add(ReferenceInfo.LevelValuesForPartitionWallControlType.Open);
-                valueList.Add(ReferenceInfo.LevelValuesForPartitionWallControlType.Closed);
+                valueList.Add(Belridor.Gulliver.InfoObjects.ReferenceInfo.LevelValuesForPartitionWallControlType.Open);
+                valueList.Add(Belridor.Gulliver.InfoObjects.ReferenceInfo.LevelValuesForPartitionWallControlType.Closed);
                 return new CompositeConditionOperandValue(valueList);
             }
             else

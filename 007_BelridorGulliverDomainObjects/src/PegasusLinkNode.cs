@@ -24,6 +24,16 @@ namespace Belridor.Gulliver.DomainObjects
 	[BelridorLogging]
 	public partial class PegasusLinkNode : LinkNode, IGloballyUniquelyIdentifiable, IInstanceDataProvider<PegasusLinkNodeInstanceData>
 	{
+		/// <summary>
+		/// This class's own logger; LinkNode's is private to it.
+		/// </summary>
+		private static ILogger<PegasusLinkNode> Log => BelridorLogging<PegasusLinkNode>.Log;
+
+		/// <summary>
+		/// The object type a Pegasus link node is created with; its data object reports it.
+		/// </summary>
+		internal const ObjectType TypeID = ObjectType.PegasusLinkNode;
+
 		#region Member Variables
 
 		private string iPv6Address;

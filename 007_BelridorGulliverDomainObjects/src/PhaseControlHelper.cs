@@ -370,11 +370,11 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (modelInfo != null && PhaseControlHelper.ForwardOnlyDevices.Contains(modelInfo.Id) && loadTypeToPhaseControlMaps.IsForwardPhaseControlSupported)
                 {
-                    return Settings.PhaseControl.Forward;
+                    return PhaseControl.Forward;
                 }
                 if (modelInfo != null && PhaseControlHelper.ReverseOnlyDevices.Contains(modelInfo.Id) && loadTypeToPhaseControlMaps.IsReversePhaseControlSupported)
                 {
-                    return Settings.PhaseControl.Reverse;
+                    return PhaseControl.Reverse;
                 }
                 // default(PhaseControl) is the enum's zero value; a caller passing it keeps it as
                 // long as the load type allows forward.
@@ -382,7 +382,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     return phaseControl;
                 }
-                if (phaseControl == Settings.PhaseControl.Reverse && loadTypeToPhaseControlMaps.IsReversePhaseControlSupported)
+                if (phaseControl == PhaseControl.Reverse && loadTypeToPhaseControlMaps.IsReversePhaseControlSupported)
                 {
                     return phaseControl;
                 }
@@ -392,7 +392,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // and a load type allowing both phases.
                 if (modelInfo != null && !modelInfo.IsDeviceNotSupportAutoDetectLoadTypeAndPhaseControl() && loadTypeToPhaseControlMaps.IsAutoDetectPhaseControl)
                 {
-                    return Settings.PhaseControl.AutoDetect;
+                    return PhaseControl.AutoDetect;
                 }
                 // A load type allowing both phases with a null or excluded model gives Forward
                 // when returnForwardInCaseOfPhaseSelectable is set and null otherwise, the only
@@ -401,18 +401,18 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     if (returnForwardInCaseOfPhaseSelectable)
                     {
-                        return Settings.PhaseControl.Forward;
+                        return PhaseControl.Forward;
                     }
                     return null;
                 }
                 // The row allows at most one phase here, so the single allowed phase is returned.
                 if (loadTypeToPhaseControlMaps.IsReversePhaseControlSupported)
                 {
-                    return Settings.PhaseControl.Reverse;
+                    return PhaseControl.Reverse;
                 }
                 if (loadTypeToPhaseControlMaps.IsForwardPhaseControlSupported)
                 {
-                    return Settings.PhaseControl.Forward;
+                    return PhaseControl.Forward;
                 }
             }
 

@@ -13,6 +13,7 @@ using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -30,20 +31,20 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         static PicoSensorConnection()
         {
-            SensorAssignmentToCompatibleDeviceRule.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), I18N.Strings.RULE_CHKAPPLICABELSENSOR);
-            CanReconnectSensorOnSelectedSensorConnection.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), I18N.Strings.RULE_CHKAPPLICABELSENSOR);
-            ValidateDeviceAssignmentOnPowerSupplyOutput.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), I18N.Strings.RULE_POWERSUPPLY);
-            CanNotAssignPartitionAndPhotoSensorOnSameDeviceAssignedOnStandaloneLink.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), I18N.Strings.RULE_CANNOT_ASSIGN_PARTITIONSENSOR_WITH_PHOTOCELL);
-            MaxNumberOfDayLightAndOccupancySensorOnBallastLink.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), I18N.Strings.RULE_CHKAPPLICABELSENSOR);
-            MaximunNumberOfDoorSensorsOnMyRoomPrimeLink.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), I18N.Strings.MYROOM_RADIORA2_DOORSTATUS);
-            MaxOccVacSensorsCanBeAssignedOnLink.Create(typeof(PicoSensorConnection), typeof(ReconnectSensorCommand), I18N.Strings.RULE_CHKAPPLICABELSENSOR);
-            MaxPicoIRWallControlsOnLink.Create(typeof(PicoSensorConnection), typeof(ReconnectSensorCommand), I18N.Strings.RULEPICOIRWALLCONTROL);
-            PhotoCellCompatibleWithDevice.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), I18N.Strings.RULE_PHOTOCELLCOMPATIBLEWITHDEVICE);
-            SingleRoomLinkRestrictionsRule.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), I18N.Strings.RULE_SINGLE_ROOM_LINK_RESTRICTIONS);
-            IsSensorCompatibleToNonEcoDevice.Create(typeof(PicoSensorConnection), typeof(ReconnectSensorCommand), I18N.Strings.RULE_OCCUPANCYVACANCY_COMPATIBLE_WITH_NON_ECODEVICE);
-            CannotAssignSensorToIncompatibleLink.Create(typeof(ReconnectSensorCommand), typeof (PicoSensorConnection), I18N.Strings.RULE_CHKAPPLICABELSENSOR);
-            OutputsAndInputsForFCShouldBeInSameArea.Create(typeof (PicoSensorConnection), typeof (ReconnectSensorCommand), I18N.Strings.RULE_FC_INPUT_OUTPUT_AREA);
-            CannotAssignPartitionSensorWithCCOLoadsOnStandaloneQSLink.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), I18N.Strings.RULE_CHKAPPLICABELSENSOR);
+            SensorAssignmentToCompatibleDeviceRule.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_CHKAPPLICABELSENSOR);
+            CanReconnectSensorOnSelectedSensorConnection.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_CHKAPPLICABELSENSOR);
+            ValidateDeviceAssignmentOnPowerSupplyOutput.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_POWERSUPPLY);
+            CanNotAssignPartitionAndPhotoSensorOnSameDeviceAssignedOnStandaloneLink.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_CANNOT_ASSIGN_PARTITIONSENSOR_WITH_PHOTOCELL);
+            MaxNumberOfDayLightAndOccupancySensorOnBallastLink.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_CHKAPPLICABELSENSOR);
+            MaximunNumberOfDoorSensorsOnMyRoomPrimeLink.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), Belridor.Gulliver.Infrastructure.I18N.Strings.MYROOM_RADIORA2_DOORSTATUS);
+            MaxOccVacSensorsCanBeAssignedOnLink.Create(typeof(PicoSensorConnection), typeof(ReconnectSensorCommand), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_CHKAPPLICABELSENSOR);
+            MaxPicoIRWallControlsOnLink.Create(typeof(PicoSensorConnection), typeof(ReconnectSensorCommand), Belridor.Gulliver.Infrastructure.I18N.Strings.RULEPICOIRWALLCONTROL);
+            PhotoCellCompatibleWithDevice.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_PHOTOCELLCOMPATIBLEWITHDEVICE);
+            SingleRoomLinkRestrictionsRule.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_SINGLE_ROOM_LINK_RESTRICTIONS);
+            IsSensorCompatibleToNonEcoDevice.Create(typeof(PicoSensorConnection), typeof(ReconnectSensorCommand), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_OCCUPANCYVACANCY_COMPATIBLE_WITH_NON_ECODEVICE);
+            CannotAssignSensorToIncompatibleLink.Create(typeof(ReconnectSensorCommand), typeof (PicoSensorConnection), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_CHKAPPLICABELSENSOR);
+            OutputsAndInputsForFCShouldBeInSameArea.Create(typeof (PicoSensorConnection), typeof (ReconnectSensorCommand), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_FC_INPUT_OUTPUT_AREA);
+            CannotAssignPartitionSensorWithCCOLoadsOnStandaloneQSLink.Create(typeof(ReconnectSensorCommand), typeof(PicoSensorConnection), Belridor.Gulliver.Infrastructure.I18N.Strings.RULE_CHKAPPLICABELSENSOR);
         }
 
         #region constructor
@@ -54,18 +55,18 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal PicoSensorConnection()
         {
-            this.ObjectType = ObjectType.PICOSENSORCONNECTION;
+            this.ObjectType = ObjectType.PicoSensorConnection;
         }
 
         private PicoSensorConnection(string name, SensorConnectionDetailInfo sensorConnectionDetailInfo, DomainDeviceBase belridorParent)
-            : base(ObjectType.PICOSENSORCONNECTION, name, sensorConnectionDetailInfo, belridorParent)
+            : base(ObjectType.PicoSensorConnection, name, sensorConnectionDetailInfo, belridorParent)
         {
 
         }
 
         /// <summary>
         /// Builds a fully initialised instance through the private constructor, which passes
-        /// ObjectType.PICOSENSORCONNECTION to the base together with the name, detail info and
+        /// ObjectType.PicoSensorConnection to the base together with the name, detail info and
         /// parent.
         /// </summary>
         internal static PicoSensorConnection Create(string name, SensorConnectionDetailInfo sensorConnectionDetailInfo, DomainDeviceBase belridorParent)

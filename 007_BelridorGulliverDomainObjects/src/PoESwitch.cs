@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private PoESwitch()
         {
-            this.ObjectType = (ObjectType)DomainType.PoESwitch;
+            this.ObjectType = (ObjectType)ObjectType.PoESwitch;
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// PoEPortInfos to decide which ports to create.
         /// </summary>
         private PoESwitch(string name, PoESwitchInfo poESwitchInfo, Enclosure belridorParent) : 
-            base((ObjectType)DomainType.PoESwitch, name, belridorParent)
+            base((ObjectType)ObjectType.PoESwitch, name, belridorParent)
         {
             this.PoESwitchInfo = poESwitchInfo;
             this.CreateChildPoEPorts(); 
@@ -274,9 +274,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static PoESwitch FetchInternal(uint id, IBelridorDataReader reader)
         {
-            if (DeleteManager.IsContained((ObjectType)DomainType.PoESwitch, id))
+            if (DeleteManager.IsContained((ObjectType)ObjectType.PoESwitch, id))
                 return null;
-            PoESwitch poESwitch = Cache.GetCache().Get((ObjectType)DomainType.PoESwitch, id) as PoESwitch;
+            PoESwitch poESwitch = Cache.GetCache().Get((ObjectType)ObjectType.PoESwitch, id) as PoESwitch;
 
             if (null == poESwitch)
             {

@@ -539,7 +539,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // PowerSupplyTLink the device sits in; an output outside any PowerSupplyTLink
                 // qualifies when its owner shares an assigned link with the device or the output
                 // already lists the device.
-                var freePowerOutput = powerNode.GetPowerSupplyOutputs().FirstOrDefault((powerOutput) =>
+                var freePowerOutput = GetPowerSupplyOutputs(powerNode).FirstOrDefault((powerOutput) =>
                 {
                     var temporaryPowerSupply = powerOutput.GetPowerSupplyTLink();
                     var ancestor = tLinkNode.GetAncestorObject(ObjectType.PowerSupplyTLink);

@@ -234,11 +234,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private PowerOnState()
         {
-            ObjectType = ProjectObjectType.PowerOnState;
+            ObjectType = ObjectType.PowerOnState;
         }
 
         private PowerOnState(string name, ProjectDomainObjectBase belridorParent) :
-            base(ProjectObjectType.PowerOnState, name, belridorParent)
+            base(ObjectType.PowerOnState, name, belridorParent)
         {
         }
 
@@ -265,12 +265,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static PowerOnState FetchInternal(uint id, IBelridorDataReader reader)
         {
-            if (DeleteManager.IsContained(ProjectObjectType.PowerOnState, id))
+            if (DeleteManager.IsContained(ObjectType.PowerOnState, id))
             {
                 return null;
             }
 
-            PowerOnState powerOnState = Cache.GetCache().Get(ProjectObjectType.PowerOnState, id) as PowerOnState;
+            PowerOnState powerOnState = Cache.GetCache().Get(ObjectType.PowerOnState, id) as PowerOnState;
             if (powerOnState == null)
             {
                 powerOnState = new PowerOnState();

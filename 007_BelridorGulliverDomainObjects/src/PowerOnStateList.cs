@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.DomainObjects
             base(parent, listName)
         {
             // Generated item names are based on the PowerOnState object-type name.
-            DefaultItemBaseName = ProjectObjectType.PowerOnState.ToString();
+            DefaultItemBaseName = ObjectType.PowerOnState.ToString();
         }
 
         public override void Fetch()
@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Takes the next free name and delegates to the named overload; InsertNew does the
             // same at a given index.
-            return this.AddNew(GetNextObjectName(ProjectObjectType.PowerOnState));
+            return this.AddNew(GetNextObjectName(ObjectType.PowerOnState));
         }
 
         public override PowerOnState AddNew(string name)
@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public override PowerOnState InsertNew(int index)
         {
-            return this.InsertNew(index, GetNextObjectName(ProjectObjectType.PowerOnState));
+            return this.InsertNew(index, GetNextObjectName(ObjectType.PowerOnState));
         }
 
         public override PowerOnState InsertNew(int index, string name)

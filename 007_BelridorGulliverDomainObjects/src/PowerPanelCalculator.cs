@@ -225,11 +225,11 @@ namespace Belridor.Gulliver.DomainObjects
                             int containedModelListID = dataReader.GetNotNullInt32(containedModelListIdColumnName);
                             uint containedModelInfoId = dataReader.GetNotNullUInt32("CONTAINEDMODELINFOID");
                             int sortOrder = dataReader.GetNotNullInt32("SORTORDER");
-                            // Gets the feature flag tied to the contained model. Unknown means no
+                            // Gets the feature flag tied to the contained model. NotDefined means no
                             // flag applies, so the model is always kept.
                             FeatureFlagServiceProvider.FeatureFlagType featureFlagType = ProductInfo.Instance.GetModelInfoFeatureFlagType(dataReader.GetNotNullUInt32("CONTAINEDMODELINFOID"));
                             
-                            if (featureFlagType != FeatureFlagServiceProvider.FeatureFlagType.Unknown)
+                            if (featureFlagType != FeatureFlagServiceProvider.FeatureFlagType.NotDefined)
                             {
                                 // Models whose flag is switched off are skipped. Their sort order
                                 // slot is then missing from the inner dictionary, leaving gaps
@@ -1542,7 +1542,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // Secondary transformer enclosures offer every feed type except Unknown, without
                 // querying. Other enclosures get the types found in the rows. Both are made
                 // distinct and sorted by enum value.
-                powerPanelFeedTypes.AddRange(Enum.GetValues(typeof(PowerPanelFeedType)).OfType<PowerPanelFeedType>().Where(feedType => feedType is not PowerPanelFeedType.Unknown));
+                powerPanelFeedTypes.AddRange(Enum.GetValues(typeof(PowerPanelFeedType)).OfType<PowerPanelFeedType>().Where(feedType => feedType is not PowerPanelFeedType.UnKnown));
             }
             else
             {
@@ -1571,7 +1571,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             // Unknown is removed from both sources, so the enumeration path and the database path
             // never offer it.
-            powerPanelFeeds.RemoveAll(powerPanelFeed => (powerPanelFeed == PowerPanelFeed.Unknown));
+            powerPanelFeeds.RemoveAll(powerPanelFeed => (powerPanelFeed == PowerPanelFeed.UnKnown));
             return powerPanelFeeds.Distinct().OrderBy(panelFeed => panelFeed).ToList().AsReadOnly();
         }
 

@@ -288,7 +288,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // two items of 60 give 120.
                     if (enclosure.ModelInfo.AssociatedLineItems.Any())
                     {
-                        totalPower = enclosure.ModelInfo.AssociatedLineItems.Select(ModelInfo.ModelInfo.Fetch).Where(mi => mi.PowerSupplyInfo != null).Sum(mi => mi.PowerSupplyInfo.MaximumPowerPerOutput);
+                        totalPower = enclosure.ModelInfo.AssociatedLineItems.Select(Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch).Where(mi => mi.PowerSupplyInfo != null).Sum(mi => mi.PowerSupplyInfo.MaximumPowerPerOutput);
                     }
                     else
                     {

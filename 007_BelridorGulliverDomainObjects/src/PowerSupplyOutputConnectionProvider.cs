@@ -48,16 +48,16 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>the result of connection</returns>
         private ConnectionResult GetConnectionResult(ProjectDomainObjectBase domainObject, ConnectionType connectionType, bool getAllConnections)
         {
-            // Enclosures are answered by their IConnectable child lookup, so the device rules
+            // Enclosures are answered by their own child-device lookup, so the device rules
             // below never apply to them.
             if (domainObject is Enclosure Enclousre)
             {
                 if (getAllConnections)
                 {
-                    return ((IConnectable)Enclousre).GetAllConnectionForChildDevice(connectionType);
+                    return Enclousre.GetAllConnectionForChildDevice(connectionType);
                 }
 
-                return ((IConnectable)Enclousre).GetConnectionForChildDevice(connectionType);
+                return Enclousre.GetConnectionForChildDevice(connectionType);
             }
 
             ConnectionErrorCode errorCode = ConnectionErrorCode.IncompatibleConnection;

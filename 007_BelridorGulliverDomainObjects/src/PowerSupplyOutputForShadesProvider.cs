@@ -50,10 +50,10 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (getAllConnections)
                 {
-                    return ((IConnectable)Enclousre).GetAllConnectionForChildDevice(connectionType);
+                    return Enclousre.GetAllConnectionForChildDevice(connectionType);
                 }
 
-                return ((IConnectable)Enclousre).GetConnectionForChildDevice(connectionType);
+                return Enclousre.GetConnectionForChildDevice(connectionType);
             }
 
             ConnectionErrorCode errorCode = ConnectionErrorCode.IncompatibleConnection;

@@ -235,7 +235,7 @@ public class PresenceDetectionGroup : ProjectDomainObjectBase
     private static uint GetObjectIdFromReader(IBelridorDataReader reader)
     {
         // Throws if the id column is null, because .Value is read without a check.
-        return reader.GetUInt32(nameof(PresenceDetectionGroupID))!.Value;
+        return reader.GetUInt32("PresenceDetectionGroupID")!.Value;
     }
 
     internal static PresenceDetectionGroup? CreateNewIfNotInCacheElseReturnCachedVersion(IBelridorDataReader reader)
@@ -256,15 +256,15 @@ public class PresenceDetectionGroup : ProjectDomainObjectBase
 
         // Writes backing fields directly, which skips business-rule prevalidation, change events
         // and dirty marking for loaded values.
-        id = reader.GetUInt32(nameof(PresenceDetectionGroupID))!.Value;
+        id = reader.GetUInt32("PresenceDetectionGroupID")!.Value;
         name = reader.GetNotNullString(nameof(Name));
 
         // The parent type is read as Int16 and must be RentableSpace, or SetParent throws.
         SetParent(
-            (ObjectType)reader.GetInt16(nameof(ParentType))!.Value,
-            reader.GetUInt32(nameof(ParentID)));
+            (ObjectType)reader.GetInt16("ParentType")!.Value,
+            reader.GetUInt32("ParentID"));
 
-        SetWhereUsed(reader.GetNotNullUInt32(nameof(WhereUsedId)));
+        SetWhereUsed(reader.GetNotNullUInt32("WhereUsedId"));
         sortOrder = reader.GetInt32(nameof(SortOrder))!.Value;
         // Each timeout column is read as an unsigned 16-bit value and widened into an int field.
         initialVacancyTimeoutInSeconds = reader.GetNotNullUInt16(nameof(InitialVacancyTimeoutInSeconds));
@@ -397,12 +397,12 @@ public class PresenceDetectionGroup : ProjectDomainObjectBase
         if (!IsDeleted)
         {
             writer.Write(nameof(Name), Name);
-            writer.Write(nameof(ParentID), BelridorParent.Id);
+            writer.Write("ParentID", BelridorParent.Id);
             // The parent type is narrowed to ushort here and read back as Int16 in
             // InitializeFromDatabase.
-            writer.Write(nameof(ParentType), (ushort)BelridorParent.ObjectType);
+            writer.Write("ParentType", (ushort)BelridorParent.ObjectType);
             writer.Write(nameof(SortOrder), SortOrder);
-            writer.Write(nameof(WhereUsedId), GetWhereUsedId());
+            writer.Write("WhereUsedId", GetWhereUsedId());
             writer.Write(nameof(InitialVacancyTimeoutInSeconds), InitialVacancyTimeoutInSeconds);
             writer.Write(nameof(DelayedVacancyTimeoutInSeconds), DelayedVacancyTimeoutInSeconds);
             writer.Write(nameof(GracePeriodTimeoutInSeconds), GracePeriodTimeoutInSeconds);

@@ -1487,7 +1487,7 @@ namespace Belridor.Gulliver.DomainObjects
                     type = AssignmentCommandType.Shade;
                     break;
                 case ControlType.FanSpeed:
-                    type = AssignmentCommandType.Fan;
+                    type = AssignmentCommandType.FAN;
                     break;
             }
 

@@ -27,6 +27,8 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using System.Globalization;
 using Microsoft.Extensions.Logging;
+// The application ids this piece compares with CurrentApplicationId under another name (fourth stage).
+using BelridorProductType = Belridor.Gulliver.Infrastructure.Configuration.GulliverApplicationId;
 
 namespace Belridor.Gulliver.DomainObjects;
 
@@ -196,7 +198,7 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
             {
                 // We need to Clean up the data as presetAssignment in use Deleted.
                 // PCL-6451 Check for other presets in Time Clock using same presetAssignment, using same Assignment Command Group before deleting association.
-                TimeClockEvent cldTimeclockEvent = ((TimeClockEvent)this.GetAncestorObject(ObjectType.TIMECLOCKEVENT));
+                TimeClockEvent cldTimeclockEvent = ((TimeClockEvent)this.GetAncestorObject(ObjectType.TimeClockEvent));
                 // The time clock is taken as the parent of the ancestor time clock event.
                 TimeClock timeclockObjectForPresetAssignment = cldTimeclockEvent.BelridorParent as TimeClock;
                 if (!timeclockObjectForPresetAssignment.ContainsPresetAssignment(this.assignableObject,this.AssignmentCommandGroup))
@@ -221,7 +223,7 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
             {
 				//PCL-9738
                 //If we are deleting the preset assignment we have to update its refernece in AreaTimeClockEvent
-                TimeClockEvent cldTimeclockEvent = ((TimeClockEvent)this.GetAncestorObject(ObjectType.TIMECLOCKEVENT));
+                TimeClockEvent cldTimeclockEvent = ((TimeClockEvent)this.GetAncestorObject(ObjectType.TimeClockEvent));
                 // Only area-based assignable objects are tracked on the event; other objects need
                 // no removal.
                 if(this.assignableObject is IAreaBasedAssignableObject)
@@ -251,7 +253,7 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
             // clock decides what to unassign.
             if (assignmentCommandType == AssignmentCommandType.LightLevel)
             {
-                TimeClock timeclock = this.GetAncestorObject(ObjectType.TIMECLOCK) as TimeClock;
+                TimeClock timeclock = this.GetAncestorObject(ObjectType.TimeClock) as TimeClock;
                 // The null-conditional call makes this a no-op for assignments with no time clock
                 // ancestor.
                 timeclock?.VerifyAndUnassignTimeClockVerificationSettings(this);
@@ -268,7 +270,7 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
     private bool IsTransferValidForGrafikTRemoteZoneAssignment()
     {
         bool isTransferValid = false;
-        ControlStationDevice controlStationDevice = this.GetAncestorObject(ObjectType.CONTROLSTATIONDEVICE) as ControlStationDevice;
+        ControlStationDevice controlStationDevice = this.GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDevice;
         if (controlStationDevice != null && controlStationDevice.IsGrafikT && this.AssignableObject is Zone)
         {
             // The grandparent is expected to be the programming model; any other grandparent type
@@ -387,14 +389,14 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
     {
         // An assignment that is pending deletion is returned as null instead of being reloaded, so
         // callers must handle null.
-        if (DeleteManager.IsContained(ObjectType.PRESETASSIGNMENT, id))
+        if (DeleteManager.IsContained(ObjectType.PresetAssignment, id))
         {
             return null;
         }
 
         // A cached instance wins and the reader row is ignored. Otherwise a new instance loads
         // from the given reader, or queries the database by ID when no reader is given.
-        PresetAssignment presetAssignment = Cache.GetCache().Get(ObjectType.PRESETASSIGNMENT, id) as PresetAssignment;
+        PresetAssignment presetAssignment = Cache.GetCache().Get(ObjectType.PresetAssignment, id) as PresetAssignment;
         if (null == presetAssignment)
         {
             presetAssignment = new PresetAssignment();
@@ -427,7 +429,7 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
         // Skipped for a new object, which has nothing stored, and once the cache reports all
         // preset assignments loaded. Each returned ID is fetched individually, and loading adds it
         // to the cache.
-        if (!assignableDomainObject.IsNew && !Cache.GetCache().AreAllObjectsLoaded(ObjectType.PRESETASSIGNMENT))
+        if (!assignableDomainObject.IsNew && !Cache.GetCache().AreAllObjectsLoaded(ObjectType.PresetAssignment))
         {
             using (IDBProvider provider = DataAccessManager.NewProjectProvider("sel_PresetAssignmentsForObject"))
             {
@@ -490,86 +492,86 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
 
         switch (assignableObjectType)
         {
-            case ObjectType.AREA:
+            case ObjectType.Area:
                 this.assignableObject = Area.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.ZONE:
+            case ObjectType.Zone:
             case ObjectType.MOTIONSENSORPRESENCEZONE:
             case ObjectType.MOTIONSENSORVACANCYZONE:
             case ObjectType.RETROFITSENSORWALLSTATIONZONE:
             case ObjectType.MOTIONSENSORPASSTHROUGHZONE:
-            case ObjectType.FIXTURE:
+            case ObjectType.Fixture:
             case ObjectType.OCCUPANCYGROUPZONE:
             case ObjectType.TIMECLOCKZONE:
             case ObjectType.BACNETZONE:
                 this.assignableObject = Zone.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.SWITCHLEG:
+            case ObjectType.SwitchLeg:
             case ObjectType.DIMMINGLEG:
             case ObjectType.EMERGENCYSWITCHLEG:
             case ObjectType.DALIEMERGENCYTESTGROUPCONTROLPONINTLEG:
                 this.assignableObject = SwitchLeg.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.PARTITIONWALL:
+            case ObjectType.PartitionWall:
                 this.assignableObject = PartitionWall.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.TIMECLOCK:
+            case ObjectType.TimeClock:
                 this.assignableObject = TimeClock.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.SHADEGROUP:
+            case ObjectType.ShadeGroup:
                 this.assignableObject = ShadeGroup.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.CONTROLSTATIONDEVICE:
+            case ObjectType.ControlStationDevice:
             case ObjectType.ACCESSORYDIMMERCONTROLSTATION:
             case ObjectType.ADVANCED_ACCESSORY_DIMMER_CONTROL_TRANSMITTER:
             case ObjectType.RETROFIT_CONTROL_STATION:
             case ObjectType.MAX_DMX_CONTROL_STATION:
                 this.assignableObject = ControlStationDevice.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.OCCUPANCYGROUP:
+            case ObjectType.OccupancyGroup:
                 this.assignableObject = OccupancyGroup.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.ENCLOSUREDEVICE:
+            case ObjectType.EnclosureDevice:
                 this.assignableObject = EnclosureDevice.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
             case ObjectType.LIGHTINGSEQUENCE:
-            case ObjectType.SHADESEQUENCE:
+            case ObjectType.ShadeSequence:
                 this.assignableObject = Sequence.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
             case ObjectType.HYPERIONDEVICE:
                 this.assignableObject = HyperionInfo.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.DALIEMERGENCYTESTGROUP:
+            case ObjectType.DaliEmergencyTestGroup:
                 this.assignableObject = DaliEmergencyTestGroup.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.DAYLIGHTINGGROUP:
+            case ObjectType.DaylightingGroup:
                 this.assignableObject = DaylightingGroup.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
             case ObjectType.Variable:
                 this.assignableObject = Variable.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.THIRD_PARTY_DEVICE:
+            case ObjectType.ThirdPartyDevice:
                 this.assignableObject = ThirdPartyDevice.FetchThirdPartyDevice(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.DOOR:
+            case ObjectType.Door:
                 this.assignableObject = Door.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.DEVICE_SENSOR_ASSOCIATION:
+            case ObjectType.DeviceSensorAssociation:
                 this.assignableObject = DeviceSensorAssociation.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.SMARTLAMP:
+            case ObjectType.SmartLamp:
                 this.assignableObject = SmartLamp.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.LINEARSMARTLAMP:
+            case ObjectType.LinearSmartLamp:
                 this.assignableObject = LinearSmartLamp.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
             case ObjectType.EMITTERSMARTLAMP:
                 this.assignableObject = Emitter.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.RENTABLESPACE:
+            case ObjectType.RentableSpace:
                 this.assignableObject = RentableSpace.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
-            case ObjectType.NATURAL_LIGHT_OPTIMIZER:
+            case ObjectType.NaturalLightOptimizer:
                 // This case assigns through the AssignableObject property rather than the field.
                 this.AssignableObject = NaturalLightOptimizer.Fetch(reader.GetUInt32("AssignableObjectID").Value);
                 break;
@@ -609,7 +611,7 @@ public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentComm
     {
         bool isHybridKeypadLocalLoad = false;
         // With no keypad button ancestor, the keypad stays null and the result stays false.
-        KeypadButton keypadButton = (KeypadButton) this.GetAncestorObject(ObjectType.KEYPADBUTTON);
+        KeypadButton keypadButton = (KeypadButton) this.GetAncestorObject(ObjectType.KeypadButton);
         ControlStationDevice hybridKeypad = null;
         if(keypadButton != null)
         {

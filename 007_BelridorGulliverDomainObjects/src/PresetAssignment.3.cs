@@ -26,6 +26,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -730,7 +731,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // An HVAC zone whose first fixture offers none of Cool, Heat or HeatCool,
                         // so that the masked AvailableOperatingModes equals zero, gets 0 for both
                         // Setpoint and SetpointMax; any other object keeps the default.
-                        if ((hvacZone != null) && ((hvacZone.GetFirstAssignedFixture().AvailableOperatingModes & (OperatingMode.Cool | OperatingMode.Heat | OperatingMode.HeatCool)) == 0))
+                        if ((hvacZone != null) && ((hvacZone.GetFirstAssignedFixture().AvailableOperatingModes & (OperatingModes.Cool | OperatingModes.Heat | OperatingModes.HeatCool)) == 0))
                         {
                             // T4966 - if hvac zone is in off operating mode, temp extremes should default to 0
                            SetAssignmentCommandParameter( parameterValuePair.ParameterType, 0);
@@ -765,7 +766,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         SetAssignmentCommandParameter(parameterValuePair.ParameterType, parameterValue);
                     }
-                    else if (parameterValuePair.ParameterType == AssignmentCommandParameterType.WarmDimCurveID)
+                    else if (parameterValuePair.ParameterType == AssignmentCommandParameterType.WarmDimCurveId)
                     {
                         int warmDimCurveID = parameterValuePair.ParameterValue.Value;
                         ChromaZone chroma = assignableObject as ChromaZone;

@@ -641,9 +641,9 @@ namespace Belridor.Gulliver.DomainObjects
                             // the command type is set and no parameters are copied. If there is no
                             // SceneNumber parameter, or the scene exists, both the command type
                             // and the parameters are copied.
-                            if(((TemplatePresetAssignmentCommandType)(int)templatePresetAssignmentInfo.AssignmentCommandType) == TemplatePresetAssignmentCommandType.CustomControlCommand && ((Area)AssignableObject).SceneController != null)
+                            if(((AssignmentCommandType)(int)templatePresetAssignmentInfo.AssignmentCommandType) == AssignmentCommandType.CustomControlCommand && ((Area)AssignableObject).SceneController != null)
                             {
-                                TemplatePresetAssignmentCommandParameterInfo templateAssignmentParameter = templatePresetAssignmentInfo.GetTemplateAssignmentCommandParameter((AssignmentCommandParameterType)(int)TemplatePresetAssignmentCommandParameterType.SceneNumber);
+                                TemplatePresetAssignmentCommandParameterInfo templateAssignmentParameter = templatePresetAssignmentInfo.GetTemplateAssignmentCommandParameter((AssignmentCommandParameterType)(int)AssignmentCommandParameterType.SceneNumber);
 
                                 if (templateAssignmentParameter != null && ((Area)AssignableObject).SceneController.GetChildSceneByNumber((int)templateAssignmentParameter.Value) == null)
                                 {
@@ -659,9 +659,9 @@ namespace Belridor.Gulliver.DomainObjects
                         case ControlType.LightingBalanceShade:
                             // Same rule as for areas, but the load is read as a ShadeGroup and
                             // there is no scene controller precondition.
-                            if (((TemplatePresetAssignmentCommandType)(int)templatePresetAssignmentInfo.AssignmentCommandType) == TemplatePresetAssignmentCommandType.CustomControlCommand)
+                            if (((AssignmentCommandType)(int)templatePresetAssignmentInfo.AssignmentCommandType) == AssignmentCommandType.CustomControlCommand)
                             {
-                                TemplatePresetAssignmentCommandParameterInfo templateAssignmentParameter = templatePresetAssignmentInfo.GetTemplateAssignmentCommandParameter((AssignmentCommandParameterType)(int)TemplatePresetAssignmentCommandParameterType.SceneNumber);
+                                TemplatePresetAssignmentCommandParameterInfo templateAssignmentParameter = templatePresetAssignmentInfo.GetTemplateAssignmentCommandParameter((AssignmentCommandParameterType)(int)AssignmentCommandParameterType.SceneNumber);
 
                                 if (templateAssignmentParameter != null && ((ShadeGroup)AssignableObject).SceneController.GetChildSceneByNumber((int)templateAssignmentParameter.Value) == null)
                                 {

@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (singleSceneRaiseLowerPresetModel != null && AssignableObject.ControlType.IsVenetianOrSoftSheerShadeGroupControlType()) {
                     // Under a raise/lower model the command always follows the model's direction,
                     // replacing whatever command was stored before.
-                    if (singleSceneRaiseLowerPresetModel.Direction == RaiseLowerDirection.RAISE) {
+                    if (singleSceneRaiseLowerPresetModel.Direction == RaiseLowerDirection.Raise) {
                         this.AssignmentCommandType = AssignmentCommandType.SHADE_VENETIAN_USERSTATE_RAISE_INSTANT;
                     } else {
                         this.AssignmentCommandType = AssignmentCommandType.SHADE_VENETIAN_USERSTATE_LOWER_INSTANT;
@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			// Defaults to true, so an assignment with no occupancy-group ancestor always compiles.
 			Boolean shouldCompile = true;
-			OccupancyGroup parentOccPGM = GetAncestorObject(ObjectType.OCCUPANCY_GROUP) as OccupancyGroup;
+			OccupancyGroup parentOccPGM = GetAncestorObject(ObjectType.OccupancyGroup) as OccupancyGroup;
 			// Only an ancestor occupancy group that reports it should not compile excludes this
 			// assignment.
 			if (parentOccPGM != null && parentOccPGM.ShouldCompile() == false)
@@ -179,7 +179,7 @@ namespace Belridor.Gulliver.DomainObjects
 			// so it differs from either mode value alone.
 			if (((propertyValue == ((byte)LevelControlLoadMode.Switched << 8 | (byte)LevelControlLoadMode.Dimmed)) || (propertyValue == (Int32)BuiltInLevelType.UnAffected)))
 			{
-				if (zone != null && this.AssignableObjectType == AssignObjectType.ZONE && zone.IsLockUnlockProgrammingValid && this.IsPresetAssignmentForSecurityMode())
+				if (zone != null && this.AssignableObjectType == AssignObjectType.Zone && zone.IsLockUnlockProgrammingValid && this.IsPresetAssignmentForSecurityMode())
 				{
 					canSet = false;
 				}
@@ -400,7 +400,7 @@ namespace Belridor.Gulliver.DomainObjects
 				case AssignmentCommandType.SHADE_USERSTATE_INSTANT:
 				case AssignmentCommandType.LIGHT_100_I:
 				case AssignmentCommandType.SHADE_0LEVEL_INSTANT:
-					return AssignmentCommandParameterType.LEVEL_PARAMETER;
+					return AssignmentCommandParameterType.LevelParameter;
 
 				case AssignmentCommandType.LIGHT_RPF:
 					return AssignmentCommandParameterType.START_LEVEL_PARAMETER;
@@ -483,7 +483,7 @@ namespace Belridor.Gulliver.DomainObjects
 			// Tunable-light zones get a color-temperature value only for the LIGHT_ON_I level
 			// parameter. Every other parameter on that command goes through the generic
 			// processor-level conversion at the end.
-			if ((assignmentCommandType == AssignmentCommandType.LIGHT_ON_I) && (assignableObject.ControlType == ControlType.ZONE_TYPE_TUNABLE_LIGHT) && (assignmentParameterBlock.Type == AssignmentCommandParameterType.LEVEL_PARAMETER))
+			if ((assignmentCommandType == AssignmentCommandType.LIGHT_ON_I) && (assignableObject.ControlType == ControlType.ZONE_TYPE_TUNABLE_LIGHT) && (assignmentParameterBlock.Type == AssignmentCommandParameterType.LevelParameter))
 			{
 				Zone zone = assignableObject as Zone;
 				if (zone != null)
@@ -521,7 +521,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 IAssignableObject retObject = null;
 
-                //If the PresetAssignment is a AssignmentCommandType.UNAFFECTED then allow the preset be cloned
+                //If the PresetAssignment is a AssignmentCommandType.Unaffected then allow the preset be cloned
                 //but do not clone the Zone for below reason
                 //1, The Zone/Device of a Unaffected presetAssignment in the original press on preset will be considered as
                 //    shared and will be cloned depending on the location of clone.
@@ -541,7 +541,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // UNAFFECTED assignments are recreated through the dedicated unaffected path keyed
                 // by command group. Every other command type is recreated with its command type.
-                if (AssignmentCommandType != AssignmentCommandType.UNAFFECTED) {
+                if (AssignmentCommandType != AssignmentCommandType.Unaffected) {
                     retVal = parentPreset.AddNewPresetAssignment(retObject, AssignmentCommandType);
                 }
                 else {

@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
 
                     case AssignmentCommandType.GoToHvacSystemModeSettings:
-                        var hvacSystemMode = GetAssignmentCommandParameter(AssignmentCommandParameterType.HvacSystemMode);
+                        var hvacSystemMode = GetAssignmentCommandParameter(AssignmentCommandParameterType.HVACSystemMode);
                         var heatSetPointValue = GetHVACGoToSystemModeHeatCoolSetPoint(AssignmentCommandParameterType.HeatSetPoint);
                         var coolSetPointValue = GetHVACGoToSystemModeHeatCoolSetPoint(AssignmentCommandParameterType.CoolSetPoint);
                         var greenOffsetValue = GetHVACGoToSystemModeGreenOffset();
@@ -356,7 +356,7 @@ namespace Belridor.Gulliver.DomainObjects
         public ushort GetHVACGoToSystemModeHeatCoolSetPoint(AssignmentCommandParameterType assignmentCommandParameterType)
         {
             ushort heatCoolSetPointValue = 0;
-            var presetTypeParam = GetAssignmentCommandParameter(AssignmentCommandParameterType.HvacSystemMode);
+            var presetTypeParam = GetAssignmentCommandParameter(AssignmentCommandParameterType.HVACSystemMode);
             if (presetTypeParam != null && presetTypeParam.ParameterValue == 0)
             {
                 heatCoolSetPointValue = ushort.MaxValue;
@@ -454,7 +454,7 @@ namespace Belridor.Gulliver.DomainObjects
             // For GoToLevel on colour-tunable lighting, the raw index-0 value is turned into a
             // colour temperature percentage and then a processor level. A target that is not a
             // Zone is cast to SwitchLeg, which throws InvalidCastException for any other type.
-            if (assignmentCommandType == AssignmentCommandType.GoToLevel && processorAssignableObject.ControlType == ControlType.ColorTunableLighting)
+            if (assignmentCommandType == AssignmentCommandType.GotoLevel && processorAssignableObject.ControlType == ControlType.ColorTunableLighting)
             {
                 ushort ctPct;
                 var zoneObject = processorAssignableObject as Zone;
@@ -481,8 +481,8 @@ namespace Belridor.Gulliver.DomainObjects
                 // For a vacation-mode time clock, an index-0 value equal to Sunday is written as
                 // Monday, and any other day is written unchanged.
                 processorValue = ChildAssignmentCommandParameterList.GetAssignmentCommandParamterValue(0, assignmentCommandInfo); 
-                if( processorValue == (ushort)Belridor.Gulliver.Infrastructure.Utilities.Weekday.Sunday) 
-                    processorValue = (byte)Belridor.Gulliver.Infrastructure.Utilities.Weekday.Monday; 
+                if( processorValue == (ushort)Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.DayOfWeekType.Sunday) 
+                    processorValue = (byte)Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.DayOfWeekType.Monday; 
             } 
             else
             { 
@@ -566,7 +566,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case "LevelAssignmentCommandParameter":
                         // Restoring a level also forces the command type back to GoToLevel before
                         // the value is set.
-                        this.SetPropertyInternal("AssignmentCommandType", InfoObjects.ReferenceInfo.AssignmentCommandType.GoToLevel);
+                        this.SetPropertyInternal("AssignmentCommandType", InfoObjects.ReferenceInfo.AssignmentCommandType.GotoLevel);
                         this.GetAssignmentCommandParameter(AssignmentCommandParameterType.Level);
                         this.SetAssignmentCommandParameter(AssignmentCommandParameterType.Level, (int)propertyDictionary[propertyDictionaryKey]);
                         break;

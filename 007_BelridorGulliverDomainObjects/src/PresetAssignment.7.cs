@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.DomainObjects
             // a whole degree. Math.Round rounds midpoints to even by default, so a stored 725
             // (72.5) gives 72 and 735 gives 74.
             return tempUnit == TemperatureUnitType.Celsius ? 
-                Math.Round((double)Utilities.TemperatureConverter.GetAbsoluteCelsius(Convert.ToInt32(value) / 10.0) * 2) / 2
+                Math.Round((double)Belridor.Gulliver.Infrastructure.Utilities.TemperatureConverter.GetAbsoluteCelsius(Convert.ToInt32(value) / 10.0) * 2) / 2
                 : Math.Round((Convert.ToInt32(value) / 10.0));
         }
 
@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.DomainObjects
             // them.
             TemperatureUnitType tempUnit = Project.Fetch().TemperatureUnits;
             return tempUnit == TemperatureUnitType.Celsius ? 
-                Math.Round(((double)Utilities.TemperatureConverter.GetRelativeCelsius((int)value / 10.0)) * 2) / 2
+                Math.Round(((double)Belridor.Gulliver.Infrastructure.Utilities.TemperatureConverter.GetRelativeCelsius((int)value / 10.0)) * 2) / 2
                 : Math.Round((int)value / 10.0);
         }
 

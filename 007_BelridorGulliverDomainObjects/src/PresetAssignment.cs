@@ -30,12 +30,15 @@ using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.Interfaces;
 using Belridor.Gulliver.DomainObjects.SmartProgrammingDefaults;
 using Microsoft.Extensions.Logging;
+using Belridor.Gulliver.CoreInfrastructure;
 
 namespace Belridor.Gulliver.DomainObjects
 {
     [BelridorLoggingAttribute()]
     public partial class PresetAssignment : ProjectDomainObjectBase, IAssignmentCommandParameterOwner
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Constants
 
         public const int maxDelayForSecurityModeAssignment = 57480;
@@ -127,8 +130,8 @@ namespace Belridor.Gulliver.DomainObjects
             // association per command group. When built through the command-group constructor, the
             // group is assigned only after this body returns, so here it still holds its default
             // value.
-            if (GulliverConfiguration.Instance.CurrentApplicationId == ApplicationID.TimeClockCloud1011C ||
-                GulliverConfiguration.Instance.CurrentApplicationId == ApplicationID.TimeClockCloud1011CSwitch)
+            if (GulliverConfiguration.Instance.CurrentApplicationId == GulliverApplicationId.TimeClockCloud1011C ||
+                GulliverConfiguration.Instance.CurrentApplicationId == GulliverApplicationId.TimeClockCloud1011CSwitch)
             {
                 Preset timeClockPreset = BelridorParent as Preset;
                 if (timeClockPreset != null && timeClockPreset.IsTimeClockPreset)

@@ -251,7 +251,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         return compatibilityTestResult;
                     }
-                    LeapVersion processorLeapVersion = leapClient.SetLeapVersion();
+                    LeapVersionResult processorLeapVersion = leapClient.SetLeapVersion();
                     if (processorLeapVersion.IsVersionValid)
                     {
                         compatibilityTestResult = GetIPLCompatibilityTestResult(leapClient, processor.ProcessorSystemAssignedTo.UseTcpConnection);

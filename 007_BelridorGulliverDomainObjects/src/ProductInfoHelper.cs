@@ -278,7 +278,7 @@ namespace Belridor.Gulliver.DomainObjects
                 .Where(av => smartLampFixtureType.GetFixtureVoltageTypes().Any(fv => fv.IsCompatibleWithVoltage(av)));
             // An enabled list containing VOLTAGESALL leaves the first filter as the only
             // restriction.
-            if (smartLampFixtureType.TryGetEnabledVoltageTypeList(out enabledVoltageTypes) && !enabledVoltageTypes.Contains(VoltageTypes.VOLTAGESALL))
+            if (smartLampFixtureType.TryGetEnabledVoltageTypeList(out enabledVoltageTypes) && !enabledVoltageTypes.Contains(VoltageTypes.All))
             {
                 List<VoltageTypes> result = new List<VoltageTypes>();
                 result.AddRange(projectVoltages.Where(e => enabledVoltageTypes.Any(s => s.IsCompatibleWithVoltage(e))));
@@ -401,7 +401,7 @@ namespace Belridor.Gulliver.DomainObjects
                    modelInfo.VoltageTypeList.Contains(modelFilterParameters.AlternateVoltage) ||
                    modelInfo.VoltageTypeList.Contains(VoltageTypes.NonConfigurable) ||
                    modelInfo.VoltageTypeList.Contains(VoltageTypes.VOLTAGESNONE) ||
-                   modelFilterParameters.IsDemoProject && modelFilterParameters.CommonVoltage == VoltageTypes.VOLTAGESALL;
+                   modelFilterParameters.IsDemoProject && modelFilterParameters.CommonVoltage == VoltageTypes.All;
         }
 
         /// <summary>
@@ -589,7 +589,7 @@ namespace Belridor.Gulliver.DomainObjects
         public static bool ISRFFrequencySupportedInProject(RFFrequencyType deviceFrequency, RFFrequencyType projectFrequency)
         {
             var found = false;
-            if (deviceFrequency == RFFrequencyType.NONE || projectFrequency.HasFlag(deviceFrequency))
+            if (deviceFrequency == RFFrequencyType.None || projectFrequency.HasFlag(deviceFrequency))
             {
                 found = true;
             }

@@ -879,7 +879,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Uses IsHWIKeypad on the model info here, a different test from the device-type
             // comparison in SetHoldTimeForHWIKeypads.
             ControlStationDevice csd = this.GetAncestorObject(ObjectType.ControlStation) as ControlStationDevice;
-            if (csd != null && ModelInfoExtensionMethods.IsHWIKeypad(csd.ModelInfo))
+            if (csd != null && Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfoExtensionMethods.IsHWIKeypad(csd.ModelInfo))
             {
                 byte? resultantHoldTime = GetHoldTimeFromExistingProgramming(csd);
                 if (resultantHoldTime != null)
@@ -1402,7 +1402,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // True only when the station's device type passes IsPicoOrShade4Button and its
                 // system type equals the one compared here. False when there is no control station
                 // ancestor.
-                isRFPICO = ControlStationDeviceTypeExtensionMethods.IsPicoOrShade4Button(csd.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType) && csd.ModelInfo.SystemTypes == SystemTypes.RadioRa2;
+                isRFPICO = ControlStationDeviceTypeExtensionMethods.IsPicoOrShade4Button(csd.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType) && csd.ModelInfo.SystemTypes == SystemTypes.Radiora2;
             }
             return isRFPICO;
         }
@@ -1885,18 +1885,18 @@ namespace Belridor.Gulliver.DomainObjects
 
         private RaiseLowerDirection RaiseLowerDirectionForMasterRaiseLower(byte raiseLowerData)
         {
-            RaiseLowerDirection res = RaiseLowerDirection.raise;
+            RaiseLowerDirection res = RaiseLowerDirection.Raise;
             // Data 2, 4 or 6 gives lower; any other value, including 0, gives raise.
             if (raiseLowerData == 2 || raiseLowerData == 4 || raiseLowerData == 6)
             {
-                res = RaiseLowerDirection.lower;
+                res = RaiseLowerDirection.Lower;
             }
             return res;
         }
 
         private RaiseLowerDirection RaiseLowerDirectionForSingleSceneRaiseLower(byte raiseLowerData)
         {
-            RaiseLowerDirection res = RaiseLowerDirection.raise;
+            RaiseLowerDirection res = RaiseLowerDirection.Raise;
             // Compares against the encoded form of four named directions for the single-scene
             // type; the first match wins, and no match keeps raise.
             if (RaiseLowerDirection.includeLowDimmingAndHighEndTrimScene.RaiseLowerData(ObjectType.SingleSceneRaiseLowerProgrammingModel) == raiseLowerData)
@@ -1919,7 +1919,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Applied last, so data 2 or 6 always gives lower, even after a match above.
             if (raiseLowerData == 2 || raiseLowerData == 6)
             {
-                res = RaiseLowerDirection.lower;
+                res = RaiseLowerDirection.Lower;
             }
             return res;
         }

@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.DomainObjects
         public void FetchProgramingForNaturalLightOptimizerStage(uint parentId)
         {
 
-            using (Belridor.Gulliver.Infrastructure.DatabaseFramework.IDBProvider dBProvider = Belridor.Gulliver.Infrastructure.DatabaseFramework.DataAccessManager.NewProjectProvider("sel_ProgrammingModelForNaturalLightOptimizerStage"))
+            using (IDBProvider dBProvider = Belridor.Gulliver.Infrastructure.DatabaseFramework.DataAccessManager.NewProjectProvider("sel_ProgrammingModelForNaturalLightOptimizerStage"))
             {
                 dBProvider.Add("@NaturalLightOptimizerStageId", parentId);
                 Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader dataReader = dBProvider.ExecuteReader();

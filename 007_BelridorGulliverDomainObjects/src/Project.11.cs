@@ -95,7 +95,7 @@ public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, I
 
                     //The visitor stores the objects that got saved into it
                     //Because we need that information for the project saved activity that we raise
-                    DataVisitor dataVisitor = new DataVisitor(new DBWriter());
+                    DataVisitor dataVisitor = new DataVisitor(new DBWriter(DatabaseName.Project));
                     // The visitor walks the cache, writes the dirty objects through DBWriter and
                     // records their types in DirtyObjectTypes. The activity below needs that list,
                     // so the activity can only be raised after this call.
@@ -404,7 +404,7 @@ public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, I
                 if (IsModelFiltered(modelInfo))
                 {
                     // createTemp is true for each of these template requests.
-                    DeviceTemplateFactory.Instance.GetTemplate(modelInfo, createTemp: true);
+                    DeviceTemplateFactory.Instance.GetTemplate(modelInfo, true);
                 }
             }
         }

@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.DomainObjects
             integrationIdObjectTypes.Add(ObjectType.Link, reader.GetString(I18NStringKey.Link, null));
             integrationIdObjectTypes.Add(ObjectType.Fixture, reader.GetString(I18NStringKey.DomainObject_Fixture_string, null));
             integrationIdObjectTypes.Add(ObjectType.Interlock, reader.GetString(I18NStringKey.Interlock, null));
-            integrationIdObjectTypes.Add(ObjectType.HVACController, reader.GetString(I18NStringKey.HVACProperty_Zones_HVACZone_string, null));
+            integrationIdObjectTypes.Add(ObjectType.HvacController, reader.GetString(I18NStringKey.HVACProperty_Zones_HVACZone_string, null));
             integrationIdObjectTypes.Add(ObjectType.Link_EMITSensorLink, reader.GetString(I18NStringKey.PowerPro_PanelScheduleTemplateFile_LinkEMITSensorLink, null));
             integrationIdObjectTypes.Add(ObjectType.LightingGroup, reader.GetString(I18NStringKey.DomainObject_FixtureGroup_string, null));
 
@@ -109,8 +109,8 @@ namespace Belridor.Gulliver.DomainObjects
             var emergencySwitchlegControllers = new Dictionary<uint, IDomainObject>();
             // Loads every emergency switchleg controller into the cache first, so the cache read
             // below sees the full set and not only what was loaded earlier.
-            CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.EmergencySwitchlegController);
-            var emergencySwitchlegControllerList = Cache.GetCache().GetAll(ObjectType.EmergencySwitchlegController);
+            CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.EmergencySwitchLegController);
+            var emergencySwitchlegControllerList = Cache.GetCache().GetAll(ObjectType.EmergencySwitchLegController);
 
             // Every cached controller is keyed by its Id, with no filtering by model type; a
             // repeated Id would make Dictionary.Add throw.
@@ -194,7 +194,7 @@ namespace Belridor.Gulliver.DomainObjects
         public static ProductType GetCurrentDBproductType()
         {
             // None is returned when the product type column is missing or the query yields no row.
-            ProductType productType = ProductType.None;
+            ProductType productType = ProductType.Unknown;
 
             using (IDBProvider dataProvider = DataAccessManager.NewProjectProvider("sel_ProjectAll"))
             {
@@ -248,7 +248,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             Log.LogInformation("Setting Project GUID. Old Guid: {OldGuid} New Guid: {NewGuid}", oldGuid, this.globalUniqueIdentifier);
 
-            this.MarkDirty();
+            this.MarkDirty(false);
         }
 
         /// <summary>
@@ -439,9 +439,9 @@ namespace Belridor.Gulliver.DomainObjects
                 // that is a smart load fixture or has a CCX controller model, a CCX device
                 // template, or a smart lamp on a smart load fixture. The && chain stops at the
                 // first source that finds one.
-                if (!this.Fetch().ObservableFixtures.Any(fix => fix.IsBelridorSmartLoadFixture || fix.FixtureControllerModelInfo?.IsClearConnectTypeXDevice() == true)
-                    && !this.Fetch().ObservableDeviceTemplates.Any(dt => dt.ModelInfo.IsClearConnectTypeXDevice())
-                    && !this.Fetch().GetRootArea().GetAllSmartLamps().Any(sml => sml.AssignedFixture.IsBelridorSmartLoadFixture))
+                if (!Fetch().ObservableFixtures.Any(fix => fix.IsBelridorSmartLoadFixture || fix.FixtureControllerModelInfo?.IsClearConnectTypeXDevice() == true)
+                    && !Fetch().ObservableDeviceTemplates.Any(dt => dt.ModelInfo.IsClearConnectTypeXDevice())
+                    && !Fetch().GetRootArea().GetAllSmartLamps().Any(sml => sml.AssignedFixture.IsBelridorSmartLoadFixture))
                 {
                     return false;
                 }
@@ -520,7 +520,7 @@ namespace Belridor.Gulliver.DomainObjects
             var drawnShadesOrderedByVerifiability = this.GetAllDrawnShades().OrderByDescending(shade => shade.VerifiabilityIndexForValidateShades(prioritizedLeafAreas));
             foreach (var drawnShade in drawnShadesOrderedByVerifiability)
             {
-                drawnShade.ValidateShade();
+                drawnShade.ValidateShade(true);
             }
         }
 
@@ -538,7 +538,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             foreach (var shadeWithUnknownState in allShadesWithUnknownState)
             {
-                shadeWithUnknownState.ValidateShade();
+                shadeWithUnknownState.ValidateShade(false);
             }
         }
         #endregion

@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Stays false for global preferences; only the project-level match-colours preference
             // can turn it on.
             bool isMatchColorProjectSettingEnabled = false;
-            if (preferenceType == PreferenceTypes.PROJECT)
+            if (preferenceType == PreferenceTypes.Project)
             {
                 PreferenceDomainObjectBase preference = GetPreference(PreferenceInfoType.MatchColorsTemperatureUnit,
                     preferenceType);
@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Runs the same path with GLOBAL, so the match-colours project setting is never
             // applied here.
-            return GetSortedChildFaceplateSystemGroupColors(productType, PreferenceTypes.GLOBAL);
+            return GetSortedChildFaceplateSystemGroupColors(productType, PreferenceTypes.Global);
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Project preferences use the fetched project's cached, project-filtered list; any
             // other preference type is served from global preferences.
-            if (preferenceType == PreferenceTypes.PROJECT)
+            if (preferenceType == PreferenceTypes.Project)
             {
                 Project project = Fetch();
                 return project.GetAllControlStationModelInfos();
@@ -577,7 +577,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // get all fixture properties for this project.
                 List<Dictionary<string, string>> allFixtureProperties = GetAllFixtureProperties();
-                Convert.ToBoolean(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Rgb, PreferenceTypes.PROJECT));
+                Convert.ToBoolean(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Rgb, PreferenceTypes.Project));
                 List<LoadType> compatibleLoadTypes = ProductInfoHelper.GetLoadTypesWithDisplayString().Select(p => p.Value).ToList();
 
                 // Maps a group id from the file to the FixtureGroup created for it, so rows

@@ -293,15 +293,15 @@ namespace Belridor.Gulliver.DomainObjects
         {
             try
             {
-                if (objectType == ObjectType.LED_FIXTURE)
+                if (objectType == ObjectType.LedFixture)
                 {
                     return AddNewLedFixture(name);
                 }
-                if (objectType == ObjectType.ECOSYSTEM_EMBEDDED_FIXTURE)
+                if (objectType == ObjectType.EcosystemEmbeddedFixture)
                 {
                     return AddNewEcosystemEmbeddedFixture(name);
                 }
-                if (objectType == ObjectType.BELRIDOR_FIXTURE)
+                if (objectType == ObjectType.BelridorFixture)
                 {
                     return AddNewBelridorFixture(name);
                 }
@@ -309,7 +309,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     return AddNewLedClassicFixture(name);
                 }
-                if (objectType == ObjectType.SHADE_FIXTURE)
+                if (objectType == ObjectType.ShadeFixture)
                 {
                     // A generic shade takes the project's default shade type, while the WCA object
                     // type always forces WcaShade.
@@ -469,7 +469,7 @@ namespace Belridor.Gulliver.DomainObjects
         private Boolean VerifyLedFixtureVoltage(Dictionary<string, string> propertiesMap, VoltageTypes voltageType)
         {
             var assignVoltage = true;
-            if ((ObjectType)Enum.Parse(typeof(ObjectType), propertiesMap["ObjectType"]) == ObjectType.LED_FIXTURE)
+            if ((ObjectType)Enum.Parse(typeof(ObjectType), propertiesMap["ObjectType"]) == ObjectType.LedFixture)
             {
                 // Searches the control methods of all lists for the first one whose load-type name
                 // equals the row's LoadType text exactly and whose voltage equals the target.
@@ -507,17 +507,17 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     switch ((ObjectType)Enum.Parse(typeof(ObjectType), propertiesMap["ObjectType"]))
                     {
-                        case ObjectType.LED_FIXTURE:
+                        case ObjectType.LedFixture:
                             // The && means the channel check, and its database fetch, runs only
                             // when the family flag is true.
                             return supportedFixtures.isLedFixtureSupported &&
                                    IsFixtureCompatibleWithUserChannels(propertiesMap, "LedFixtureInfo",
                                        LedFixtureInfo.Fetch);
-                        case ObjectType.ECOSYSTEM_EMBEDDED_FIXTURE:
+                        case ObjectType.EcosystemEmbeddedFixture:
                             return supportedFixtures.isEcosystemEmbeddedFixtureSupported &&
                                    IsFixtureCompatibleWithUserChannels(propertiesMap, "FixtureInfo",
                                        FixtureInfo.Fetch);
-                        case ObjectType.BELRIDOR_FIXTURE:
+                        case ObjectType.BelridorFixture:
                             return supportedFixtures.isBelridorFixtureSupported &&
                                    IsFixtureCompatibleWithUserChannels(propertiesMap, "FixtureInfo",
                                        FixtureInfo.Fetch);

@@ -109,7 +109,7 @@ namespace Belridor.Gulliver.DomainObjects
                 ObjectType = this.ObjectType,
                 Guid = this.Guid,
                 IsOnPremProject = IsOnPremProject,
-                OnPremPlaceXid= this.OnPremIntegrationDetails.Fetch()?.PlaceXID
+                OnPremPlaceXid= OnPremIntegrationDetails.Fetch()?.PlaceXID
             };
         }
 
@@ -129,7 +129,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The existing record is deleted before a new one carrying the incoming XID is
                 // written.
-                this.OnPremIntegrationDetails.Delete();
+                OnPremIntegrationDetails.Delete();
                 OnPremIntegrationDetails oPremIntegrationDetails = new OnPremIntegrationDetails();
                 oPremIntegrationDetails.PlaceXID = instanceData.OnPremPlaceXid;
                 oPremIntegrationDetails.Write();

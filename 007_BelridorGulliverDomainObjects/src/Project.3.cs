@@ -1050,7 +1050,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 #endregion
                 #region startupandwarranty duration type-Onsite Startup
-                else if (this.StartupWarrantyAndDurationInfo.StartupAndWarrantyType == StartupAndWarrantyType.Onsite)
+                else if (this.StartupWarrantyAndDurationInfo.StartupAndWarrantyType == StartupAndWarrantyType.OnSite)
                 {
                     addOnServiceTypes = AddOnServiceInfo.GetFilteredServiceInfos(this.LocationCityInfo.LocationStateInfo.LocationCountryInfo)
                                                          .Where(addOnService => addOnService.AddOnServiceType.IsValidForOnsiteStartup())

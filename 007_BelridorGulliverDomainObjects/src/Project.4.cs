@@ -265,7 +265,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // With a processor-system based hierarchy, processors are counted on the root area
                 // of the first domain; otherwise they are counted on that domain itself. Either
                 // way at least one domain must exist.
-                int procCount = (IsUsingProcessorSystemBasedHierarchy ? base.GetDomains()[0].RootArea.ObservableProcessorSystems.Count : base.GetDomains()[0].ObservableProcessorSystems.Count); 
+                int procCount = (IsUsingProcessorSystemBasedHierarchy ? GetDomains()[0].RootArea.ObservableProcessorSystems.Count : GetDomains()[0].ObservableProcessorSystems.Count); 
                 uint largeSystemProcessorThreshold = GulliverConfiguration.Instance.LargeScaleSystemsProcSystemCount;
                 // The int is compared against a uint, which promotes both to long. The threshold
                 // is inclusive: with a threshold of 20, exactly 20 processor systems is already a

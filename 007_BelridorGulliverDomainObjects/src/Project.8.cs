@@ -99,9 +99,9 @@ namespace Belridor.Gulliver.DomainObjects
                     voltageCompensationPreferenceInfoType = PreferenceInfoType.TwoThreeWireElv_VoltageCompensation;
                     break;
                 case LoadType.ELVDimming:
-                    highEndPreferenceInfoType = PreferenceInfoType.ELVHighEnd;
-                    lowEndPreferenceInfoType = PreferenceInfoType.ELVLowEnd;
-                    voltageCompensationPreferenceInfoType = PreferenceInfoType.ELVVoltageCompensation;
+                    highEndPreferenceInfoType = PreferenceInfoType.ELV_HighEnd;
+                    lowEndPreferenceInfoType = PreferenceInfoType.ELV_LowEnd;
+                    voltageCompensationPreferenceInfoType = PreferenceInfoType.ELV_VoltageCompensation;
                     break;
                 case LoadType.ELV:
                     highEndPreferenceInfoType = PreferenceInfoType.ELV_HighEnd;

@@ -20,6 +20,7 @@ using Belridor.Gulliver.TelsaTra;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
+using Belridor.Gulliver.CoreInfrastructure;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (!currentDaySunriseTime.HasValue)
                 {
-                    currentDaySunriseTime = GetAstronomicTimeOfDay(AstronomicEventType.SunRise, AstronomicDaysType.CurrentDay);
+                    currentDaySunriseTime = GetAstronomicTimeOfDay(AstronomicEventType.Sunrise, AstronomicDaysType.CurrentDay);
                 }
                 return currentDaySunriseTime.Value;
             }
@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (!currentDaySunsetTime.HasValue)
                 {
-                    currentDaySunsetTime = GetAstronomicTimeOfDay(AstronomicEventType.SunSet, AstronomicDaysType.CurrentDay);
+                    currentDaySunsetTime = GetAstronomicTimeOfDay(AstronomicEventType.Sunset, AstronomicDaysType.CurrentDay);
                 }
                 return currentDaySunsetTime.Value;
             }
@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (!longestDaySunriseTime.HasValue)
                 {
-                    longestDaySunriseTime = GetAstronomicTimeOfDay(AstronomicEventType.SunRise, AstronomicDaysType.LongestDay);
+                    longestDaySunriseTime = GetAstronomicTimeOfDay(AstronomicEventType.Sunrise, AstronomicDaysType.LongestDay);
                 }
                 return longestDaySunriseTime.Value;
             }
@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (!longestDaySunsetTime.HasValue)
                 {
-                    longestDaySunsetTime = GetAstronomicTimeOfDay(AstronomicEventType.SunSet, AstronomicDaysType.LongestDay);
+                    longestDaySunsetTime = GetAstronomicTimeOfDay(AstronomicEventType.Sunset, AstronomicDaysType.LongestDay);
                 }
                 return longestDaySunsetTime.Value;
             }
@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (!shortestDaySunriseTime.HasValue)
                 {
-                    shortestDaySunriseTime = GetAstronomicTimeOfDay(AstronomicEventType.SunRise, AstronomicDaysType.ShortestDay);
+                    shortestDaySunriseTime = GetAstronomicTimeOfDay(AstronomicEventType.Sunrise, AstronomicDaysType.ShortestDay);
                 }
                 return shortestDaySunriseTime.Value;
             }
@@ -139,7 +139,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (!shortestDaySunsetTime.HasValue)
                 {
-                    shortestDaySunsetTime = GetAstronomicTimeOfDay(AstronomicEventType.SunSet, AstronomicDaysType.ShortestDay);
+                    shortestDaySunsetTime = GetAstronomicTimeOfDay(AstronomicEventType.Sunset, AstronomicDaysType.ShortestDay);
                 }
                 return shortestDaySunsetTime.Value;
             }

@@ -38,6 +38,10 @@ namespace Belridor.Gulliver.DomainObjects;
 [BelridorLogging]
 public abstract class ProjectDomainObjectBase : DomainObjectBase, IExtendedUniqueIdentifier
 {
+	// Written here (fourth stage): the property names that zone rules are registered under (HVACZone names them so).
+	public const string NAME = "Name";
+	public const string ZONENUMBER = "ZoneNumber";
+
 	internal const uint DefaultValueForProcessor = 0u;
 
 	private PathProvider path;
@@ -138,7 +142,7 @@ public abstract class ProjectDomainObjectBase : DomainObjectBase, IExtendedUniqu
 		}
 	}
 
-	public virtual uint? MasterProcessorId
+	public override uint? MasterProcessorId
 	{
 		get
 		{

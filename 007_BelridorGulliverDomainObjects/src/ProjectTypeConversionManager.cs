@@ -38,6 +38,8 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public static class ProjectTypeConversionManager
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Inclusive bounds of the project preference ids that ShowColorView looks for; if any id
         /// from 483 to 496 is present, ShowColorView returns false.

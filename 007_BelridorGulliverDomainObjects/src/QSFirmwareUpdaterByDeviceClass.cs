@@ -21,6 +21,7 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.RuntimeServerProxy;
     using System;
     using System.Collections.Generic;
+    using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
 
     #endregion
 
@@ -165,7 +166,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         protected override void EnterDeviceFirmwareUpgradeMode(LinkFirmwareUpdateInfo linkFirmwareUpdateInfo)
         {
-            MessageResult result = DataTransferCommand.CreateDeviceFirmwareUpgradeModeCommand(FirmwareUpgradeModeState.On, linkFirmwareUpdateInfo).Execute();
+            MessageResult result = DataTransferCommand.CreateDeviceFirmwareUpgradeModeCommand(DeviceFirmwareUpgradeModeCommand.FirmwareUpgradeModeState.On, linkFirmwareUpdateInfo).Execute();
 
             if (result.Failed)
             {

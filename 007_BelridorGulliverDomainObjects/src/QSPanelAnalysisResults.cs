@@ -15,7 +15,12 @@ namespace Belridor.Gulliver.DomainObjects
         EnteredButNotVerified = 1,
         Verified = 2,
         VerificationNeeded = 3, // we want to reset processor's SN activation status to EnteredButNotVerified for the EoL copy
-        ActivatedWithNoSerialNumber = 4
+        ActivatedWithNoSerialNumber = 4,
+        // members named by 007, written here; numbers not in the first commit
+        Addressed = 5,
+        Unaddressed = 6,
+        // members named by 007, written here; numbers not in the first commit
+        UnAssigned = 7
     }
 
     /// <summary>

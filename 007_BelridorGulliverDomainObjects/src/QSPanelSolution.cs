@@ -322,7 +322,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         ModelInfo modelInfo = info.ModelInfo;
                         if ((modelInfo.IsFeatureFlagEnabled) && (!this.positionTypeAndCompatibleComponent.Contains(info)) &&
-                             (Belridor.Gulliver.CoreInfrastructure.ProductInfoHelper.IsModelInfoAllowedInProject(modelInfo, Project.Fetch())))
+                             (ProductInfoHelper.IsModelInfoAllowedInProject(modelInfo, Project.Fetch())))
                         {
                             this.positionTypeAndCompatibleComponent.Add(info);
                         }

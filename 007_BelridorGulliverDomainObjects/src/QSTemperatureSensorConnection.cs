@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.DomainObjects
             // sensor is assigned. For example, a third-party device whose occupancy-type
             // connection has zero assigned sensors meets the test because 0 < 1, so its Id is
             // mapped here. The same connection with one assigned sensor goes to the base logic.
-            if (BelridorParent is ThirdPartyDevice && (SensorConnectionDetailInfo.SensorTypes == Belridor.Gulliver.Infrastructure.SensorTypes.TemperatureSensor || GetAssignedSensors().Count < 1))
+            if (BelridorParent is ThirdPartyDevice && (SensorConnectionDetailInfo.SensorTypes == SensorTypes.TemperatureSensor || GetAssignedSensors().Count < 1))
             {
                 Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(Id);
             }

@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // Counts QS_Link links once; later changes come only through
                     // IsProjectContainsQSLink.
-                    numberOfQSLinkInProject = GetRootAreaParent().GetLinks(new LinkType[] { LinkType.QS_Link }).Count;
+                    numberOfQSLinkInProject = GetRootAreaParent().GetLinks(new LinkType[] { LinkType.QSLink }).Count;
                 }
                 return numberOfQSLinkInProject.Value;
             }
@@ -374,7 +374,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (!numberOfMyRoomPrimeLinkInProject.HasValue)
                 {
-                    numberOfMyRoomPrimeLinkInProject = GetRootAreaParent().GetLinks(new LinkType[] { LinkType.MyRoom_Prime_Link }).Count;
+                    numberOfMyRoomPrimeLinkInProject = GetRootAreaParent().GetLinks(new LinkType[] { LinkType.MyRoomPrimeLink }).Count;
                 }
                 return numberOfMyRoomPrimeLinkInProject.Value;
             }
@@ -415,7 +415,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (!numberOfDMXLinkInProject.HasValue)
                 {
                     // Only DMX_Link links are counted in this lookup.
-                    numberOfDMXLinkInProject = GetRootAreaParent().GetLinks(new LinkType[] { LinkType.DMX_Link }).Count;
+                    numberOfDMXLinkInProject = GetRootAreaParent().GetLinks(new LinkType[] { LinkType.DmxLink }).Count;
                 }
                 return numberOfDMXLinkInProject.Value;
             }
@@ -435,7 +435,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (!numberOfDMXInterfacesInProject.HasValue)
                 {
                     // Counts enclosure devices of the root area whose EnclosureDeviceType is DMX.
-                    numberOfDMXInterfacesInProject = GetRootArea().GetAllEnclosureDevices().Count(enclosureDevice => enclosureDevice.EnclosureDeviceType == EnclosureDeviceType.DMX);
+                    numberOfDMXInterfacesInProject = GetRootArea().GetAllEnclosureDevices().Count(enclosureDevice => enclosureDevice.EnclosureDeviceType == EnclosureDeviceType.Dmx);
                 }
                 return numberOfDMXInterfacesInProject.Value;
             }
@@ -980,7 +980,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 // True only when every bit of FixturesOnFloorplan is set in the stored flags.
-                if (((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.FixturesOnFloorplan) == RentaTiawareLicenseType.FixturesOnFloorplan))
+                if (((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.FixturesOnFloorPlan) == RentaTiawareLicenseType.FixturesOnFloorPlan))
                 {
                     return true;
                 }
@@ -993,7 +993,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // Routed through UpdateSelectedProjectLicenses, so an add passes
                     // ValidateCanAddLicense and the change reaches
                     // OnRentaTiawareLicensesUpdated.
-                    UpdateSelectedProjectLicenses(RentaTiawareLicenseType.FixturesOnFloorplan, value);
+                    UpdateSelectedProjectLicenses(RentaTiawareLicenseType.FixturesOnFloorPlan, value);
                     OnPropertyChanged("IsFixturesOnFloorplanLicenseSelected");
                 }
             }
@@ -1675,7 +1675,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         isAdded = false;
                     }
-                    UpdateSelectedProjectLicenses(RentaTiawareLicenseType.GraphicalFloorplan, isAdded);
+                    UpdateSelectedProjectLicenses(RentaTiawareLicenseType.GraphicalFloorPlan, isAdded);
                     OnPropertyChanged("IsGraphicalFloorPlanViewSelected");
 
                 }
@@ -1996,13 +1996,13 @@ namespace Belridor.Gulliver.DomainObjects
                 //MyRoomVue is bydefault Selected in project when PREMIUM Vue license is Selected.
 
                 if (((oldValue & RentaTiawareLicenseType.MyRoomVuePlus) == RentaTiawareLicenseType.MyRoomVuePlus) && ((newValue & RentaTiawareLicenseType.MyRoomVuePlus) != RentaTiawareLicenseType.MyRoomVuePlus) && CanRemoveGraphicalFloorPlanWhenMyRoomVueLicenseIsRemoved())
-                    newValue = newValue & ~RentaTiawareLicenseType.GraphicalFloorplan;
+                    newValue = newValue & ~RentaTiawareLicenseType.GraphicalFloorPlan;
 
                 // Adding MyRoomVuePlus also adds GraphicalFloorplan; removing it drops
                 // GraphicalFloorplan only when
                 // CanRemoveGraphicalFloorPlanWhenMyRoomVueLicenseIsRemoved allows.
                 if (((oldValue & RentaTiawareLicenseType.MyRoomVuePlus) != RentaTiawareLicenseType.MyRoomVuePlus) && ((newValue & RentaTiawareLicenseType.MyRoomVuePlus) == RentaTiawareLicenseType.MyRoomVuePlus))
-                    newValue |= RentaTiawareLicenseType.GraphicalFloorplan;
+                    newValue |= RentaTiawareLicenseType.GraphicalFloorPlan;
 
                 // First-time EnterpriseVue pulls in SpaceUtilization. The setter call re-enters
                 // this method before the outer value is stored, so the nested call stores the
@@ -2170,9 +2170,9 @@ namespace Belridor.Gulliver.DomainObjects
                 // If GraphicalFloorplan is already set, adding it would change nothing and
                 // OnRentaTiawareLicensesUpdated would skip revalidation, so that case is
                 // handled in the else branch.
-                if ((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.GraphicalFloorplan) == 0)
+                if ((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.GraphicalFloorPlan) == 0)
                 {
-                    UpdateSelectedProjectLicenses(RentaTiawareLicenseType.GraphicalFloorplan, true);
+                    UpdateSelectedProjectLicenses(RentaTiawareLicenseType.GraphicalFloorPlan, true);
                 }
                 else
                 {
@@ -2186,12 +2186,12 @@ namespace Belridor.Gulliver.DomainObjects
             else
             {
                 //QuantumVue license is removed from project.
-                if (((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.GraphicalFloorplan) == RentaTiawareLicenseType.GraphicalFloorplan) && (!RentaTiawareLicenseTypeExtensions.MyRoomVueLicenseExist(SelectedRentaTiawareLicenses)))
+                if (((SelectedRentaTiawareLicenses & RentaTiawareLicenseType.GraphicalFloorPlan) == RentaTiawareLicenseType.GraphicalFloorPlan) && (!RentaTiawareLicenseTypeExtensions.MyRoomVueLicenseExist(SelectedRentaTiawareLicenses)))
                 {
                     // Deselecting QuantumVue drops the view and the GraphicalFloorplan bit unless
                     // a MyRoom Vue license still needs them.
                     IsGraphicalFloorPlanViewSelected = false;
-                    UpdateSelectedProjectLicenses(RentaTiawareLicenseType.GraphicalFloorplan, false);
+                    UpdateSelectedProjectLicenses(RentaTiawareLicenseType.GraphicalFloorPlan, false);
                 }
             }
             // EnterpriseVue with QuantumVue keeps SpaceUtilization on; without QuantumVue both
@@ -2277,7 +2277,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>PC Dektops</returns>
         public IEnumerable<EnclosureDevice> GetAllPCDesktops()
         {
-            return GetRootArea().GetAllEnclosureDevices().Where(item => item.ModelInfo.EnclosureInfo != null && item.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.PC_Desktop);
+            return GetRootArea().GetAllEnclosureDevices().Where(item => item.ModelInfo.EnclosureInfo != null && item.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.PCDesktop);
         }
         #endregion Private License Methods
 
@@ -2446,7 +2446,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // the check below turns it off again.
                 IsPMSLicensePresent = true;
                 UpdateSelectedProjectLicenses(RentaTiawareLicenseType.MyRoomVuePlus, IsProjectContainsGCUAndMyRoomServer);
-                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.GraphicalFloorplan, IsProjectContainsGCUAndMyRoomServer);
+                UpdateSelectedProjectLicenses(RentaTiawareLicenseType.GraphicalFloorPlan, IsProjectContainsGCUAndMyRoomServer);
             }
             // If either count is zero, PMS and door-lock are switched off and, since the flag
             // passed is then false, PremiumVuePlus and MyRoomVuePlus are removed.
@@ -2463,7 +2463,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // CanRemoveGraphicalFloorPlanWhenMyRoomVueLicenseIsRemoved.
                 if (CanRemoveGraphicalFloorPlanWhenMyRoomVueLicenseIsRemoved())
                 {
-                    UpdateSelectedProjectLicenses(RentaTiawareLicenseType.GraphicalFloorplan, IsProjectContainsGCUAndMyRoomServer);
+                    UpdateSelectedProjectLicenses(RentaTiawareLicenseType.GraphicalFloorPlan, IsProjectContainsGCUAndMyRoomServer);
                 }
             }
         }

@@ -645,7 +645,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Association children go into the association list, which is created on first use.
             // Any other child type is handled by the base class.
-            if (child.ObjectType == ObjectType.ContextRfiassociation)
+            if (child.ObjectType == ObjectType.ContextRFIAssociation)
             {
                 this.ChildContextRFIAssociations.LoadItem((ContextRFIAssociation)child);
             }

@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal RFShadowSensorConnection()
         {
             // Used when the object is built without the factory; only the object type is set here.
-            this.ObjectType = ObjectType.Rfshadowsensorconnection;
+            this.ObjectType = ObjectType.RFShadowSensorConnection;
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="belridorParent">The dcDomainDevice.</param>
         private RFShadowSensorConnection(string name, SensorConnectionDetailInfo sensorConnectionDetailInfo, DomainDeviceBase belridorParent)
             : base(
-                 ObjectType.Rfshadowsensorconnection,
+                 ObjectType.RFShadowSensorConnection,
                  name,
                  sensorConnectionDetailInfo,
                  belridorParent)

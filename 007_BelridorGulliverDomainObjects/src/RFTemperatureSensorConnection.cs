@@ -12,7 +12,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfoAttributes;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -93,11 +93,11 @@ namespace Belridor.Gulliver.DomainObjects
 
             if (processorsToTransferToIds.Count > 0 && masterProcessorId != null)
             {
-                Compiler.ObjectToProcessorMap.Add(this, processorsToTransferToIds, masterProcessorId);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, processorsToTransferToIds, masterProcessorId);
             }
             else
             {
-                Compiler.ObjectToProcessorMap.Add(this.Id);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
             }
         }
 

@@ -103,7 +103,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                return BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)this.StartTime, this.StartTimeOffset);
+                return BelridorTime.GetBelridorTime((Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType)this.StartTime, this.StartTimeOffset);
             }
         }
 
@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                return BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)this.EndTime, this.EndTimeOffset);
+                return BelridorTime.GetBelridorTime((Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType)this.EndTime, this.EndTimeOffset);
             }
         }
 
@@ -124,8 +124,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                if (this.StartTime == ( uint ) AstronomicUtilities.AstronomicEventType.SecondaryClockSunrise ||
-                    this.StartTime == ( uint ) AstronomicUtilities.AstronomicEventType.SecondaryClockSunset)
+                if (this.StartTime == ( uint ) Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType.SecondaryClockSunrise ||
+                    this.StartTime == ( uint ) Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType.SecondaryClockSunset)
                 {
                     return TimeStandard.SecondaryClock;
                 }
@@ -140,8 +140,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                if (this.EndTime == (uint)AstronomicUtilities.AstronomicEventType.SecondaryClockSunrise ||
-                    this.EndTime == (uint)AstronomicUtilities.AstronomicEventType.SecondaryClockSunset)
+                if (this.EndTime == (uint)Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType.SecondaryClockSunrise ||
+                    this.EndTime == (uint)Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType.SecondaryClockSunset)
                 {
                     return TimeStandard.SecondaryClock;
                 }
@@ -351,7 +351,7 @@ namespace Belridor.Gulliver.DomainObjects
                             this.ThirdOperand = 255;
                             break;
                         }
-                    case ControlType.HVAC:
+                    case ControlType.Hvac:
                         {
                             // HVAC bounds are tenths of a degree taken from the first assigned
                             // fixture; for example, a MaxHeatSetpoint of 80 gives 800. Both
@@ -383,14 +383,14 @@ namespace Belridor.Gulliver.DomainObjects
                 // both zero.
                 if (this.FirstOperandProperty == RuntimePropertyNumberEnum.Week)
                 {                   
-                    this.ThirdOperand = ( uint ) WeekMonthEnum.Month.December;                    
-                    this.SecondOperand = ( uint ) WeekMonthEnum.Month.January;                    
+                    this.ThirdOperand = ( uint ) MonthOfYear.December;                    
+                    this.SecondOperand = ( uint ) MonthOfYear.January;                    
                 }
 
                 if ( this.FirstOperandProperty == RuntimePropertyNumberEnum.DayOfWeek )
                 {                    
-                    this.ThirdOperand = ( uint ) WeekMonthEnum.DayOfWeek.Sun;                    
-                    this.SecondOperand = ( uint ) WeekMonthEnum.DayOfWeek.Mon;                   
+                    this.ThirdOperand = ( uint ) DayOfWeekType.Sun;                    
+                    this.SecondOperand = ( uint ) DayOfWeekType.Mon;                   
                 }
 
                 if ( this.FirstOperandProperty == RuntimePropertyNumberEnum.TimeClockEvent )

@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Skipped when the model of an existing device is being changed, and when the model
             // has no receptacle load. Otherwise a new zone and a switch leg assigned to it are
             // created in the enclosing Area.
-            if (!isModelInfoChanged && modelInfo.ReceptacleInfo.LoadType != ReceptacleLoadTypes.None)
+            if (!isModelInfoChanged && modelInfo.ReceptacleInfo.LoadType != LoadType.Unknown)
             {
                 var area = (Area)GetAncestorObject(ObjectType.Area);
 
@@ -226,16 +226,16 @@ namespace Belridor.Gulliver.DomainObjects
 
                 if ((processorsToTransferToIds.Count > 0) && (masterProcessorId != null))
                 {
-                    Compiler.ObjectToProcessorMap.Add(this, processorsToTransferToIds, masterProcessorId);
+                    Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, processorsToTransferToIds, masterProcessorId);
                 }
                 else
                 {
-                    Compiler.ObjectToProcessorMap.Add(this.Id);
+                    Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
                 }
             }
             else
             {
-                Compiler.ObjectToProcessorMap.Add(this.Id);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
             }
         }
 

@@ -18,6 +18,7 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System.Collections.Generic;
 using System.Linq;
+using Belridor.Gulliver.CoreInfrastructure;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -25,7 +26,7 @@ namespace Belridor.Gulliver.DomainObjects
     {
         #region Private Fields
 
-        private AsBuilt.IQuantumDomainObjectProvider targetProvider;
+        private IQuantumDomainObjectProvider targetProvider;
         private AsBuilt.ILDPlusDomainObjectProvider ldPlusDomainObjectProvider;
         private AsBuiltCache cache;
 
@@ -36,7 +37,7 @@ namespace Belridor.Gulliver.DomainObjects
         public ReceptacleResolver(IDomainObjectProvider ldPlusDomainObjectProvider, IDomainObjectProvider targetProvider)
         {
             this.ldPlusDomainObjectProvider = (AsBuilt.ILDPlusDomainObjectProvider)ldPlusDomainObjectProvider;
-            this.targetProvider = (AsBuilt.IQuantumDomainObjectProvider)targetProvider;
+            this.targetProvider = (IQuantumDomainObjectProvider)targetProvider;
 
             // The shared per-source cache; it already holds the area and floor pairs this resolver
             // depends on.

@@ -456,7 +456,7 @@ namespace Belridor.Gulliver.DomainObjects
         public override void CompileProcessorsToTransferTo()
         {
             // Adds only this association's own id to the compiler's processor map.
-            Compiler.ObjectToProcessorMap.Add(this.Id);
+            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
         }
         #endregion ProcessorTransfer
     }

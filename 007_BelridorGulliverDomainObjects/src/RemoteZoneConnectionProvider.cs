@@ -52,10 +52,10 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // Only this enclosure branch distinguishes all connections from the first
                     // available one.
-                    return ((IConnectable)Enclousre).GetAllConnectionForChildDevice(connectionType);
+                    return Enclousre.GetAllConnectionForChildDevice(connectionType);
                 }
 
-                return ((IConnectable)Enclousre).GetConnectionForChildDevice(connectionType);
+                return Enclousre.GetConnectionForChildDevice(connectionType);
             }
 
             ConnectionErrorCode errorCode = ConnectionErrorCode.IncompatibleConnection;

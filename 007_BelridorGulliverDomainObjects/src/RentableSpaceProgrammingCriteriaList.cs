@@ -265,7 +265,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The TimeFunction value itself is stored as the start time, and GetTimeStandard
                 // relies on this to recognise astronomic criteria.
-                criteria.UpdateProgrammingCriteriaTimeInternal(CriteriaTimeRange.StartTime, (int)TimeFunction.Sunrise, startTimeOffset);
+                criteria.UpdateProgrammingCriteriaTimeInternal(CriteriaTimeRange.StartTime, (int)AstronomicEventType.Sunrise, startTimeOffset);
                 startTimeOffset += DEFAULT_TIME_OFFSET;
             }
             
@@ -274,7 +274,7 @@ namespace Belridor.Gulliver.DomainObjects
             // two halves add up to Count.
             foreach (var criteria in criteriaList.GetRange(firstHalf, secondHalf))
             {
-                criteria.UpdateProgrammingCriteriaTimeInternal(CriteriaTimeRange.StartTime, (int)TimeFunction.Sunset, startTimeOffset);
+                criteria.UpdateProgrammingCriteriaTimeInternal(CriteriaTimeRange.StartTime, (int)AstronomicEventType.Sunset, startTimeOffset);
                 startTimeOffset += DEFAULT_TIME_OFFSET;
             }
         }
@@ -296,7 +296,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Only the Sunrise and Sunset codes count as astronomic; every other start value
                 // is read as a clock time.
-                if (criteria.TimeOfDayStartTime == (int)TimeFunction.Sunrise || criteria.TimeOfDayStartTime == (int)TimeFunction.Sunset)
+                if (criteria.TimeOfDayStartTime == (int)AstronomicEventType.Sunrise || criteria.TimeOfDayStartTime == (int)AstronomicEventType.Sunset)
                 {
                     return TimeStandard.AstronomicCivilDawnDusk;
                 }

@@ -1051,8 +1051,8 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else
             {
-                // An empty value defaults to SavingsByStrategyTypes.AllStrategies.
-                return SavingsByStrategyTypes.AllStrategies;
+                // An empty value defaults to SavingsByStrategyTypes.All.
+                return SavingsByStrategyTypes.All;
             }
         }
 

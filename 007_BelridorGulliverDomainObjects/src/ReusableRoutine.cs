@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.DomainObjects {
         /// when clone the design, we should also clone the links
         /// </summary>
         internal override void CloneAssociations() {
-            ClipboardContext context = ClipboardContext.Instance;
+            IClipboardContext context = ClipboardContext.Instance;
             // The clipboard cache maps each original object to its clone. A routine that was not
             // cloned has nothing to re-link.
             if (context.Cache.ContainsKey(this)) {
@@ -595,7 +595,7 @@ namespace Belridor.Gulliver.DomainObjects {
                 writer.Write(DBInputOutputProperties.ObjectType, (UInt16)ObjectType);
                 writer.Write(DBInputOutputProperties.ParentId, BelridorParent.Id);
                 writer.Write(DBInputOutputProperties.ParentType, (UInt16)BelridorParent.ObjectType);
-                writer.Write(DBInputOutputProperties.DesignRevision, (UInt16)GulliverConfiguration.Instance.DesignRevision);
+                writer.Write(DBInputOutputProperties.DesignRevision, (UInt16)DesignRevision);
                 writer.Write(DBInputOutputProperties.DatabaseRevision, DatabaseRevision);
                 writer.Write(DBInputOutputProperties.SortOrder, SortOrder);
                 writer.Write(DBInputOutputProperties.Name, name);

@@ -746,7 +746,7 @@ namespace Belridor.Gulliver.DomainObjects
             // PresetAssignment.HookPropertyChangeOfParametersOfAssignableObject is called for the
             // controller's parent with the GoToScene command type, the Scene parameter type and
             // this scene's number as an int.
-            PresetAssignment.HookPropertyChangeOfParametersOfAssignableObject(this.BelridorParent.BelridorParent, AssignmentCommandType.GoToScene, AssignmentCommandParameterType.Scene, (int)this.Number);
+            PresetAssignment.HookPropertyChangeOfParametersOfAssignableObject(this.BelridorParent.BelridorParent, AssignmentCommandType.GotoScene, AssignmentCommandParameterType.Scene, (int)this.Number);
             // Occupancy levels are reset while the scene's number and parent chain are still in
             // place, before base.DeleteInternal runs.
             this.UpdateOccupancyLevelOnSceneDeletion();
@@ -1051,7 +1051,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                     break;
 
-                case ObjectType.Shadegroup:
+                case ObjectType.ShadeGroup:
                     {
                         // Add new preset assignment for assigned zones
                         foreach (ShadeZone shadeZone in ((ShadeGroup)belridorParent).GetAssignedZones())
@@ -1267,7 +1267,7 @@ namespace Belridor.Gulliver.DomainObjects
                             // Assignments using the GoToLevel command are kept; any other
                             // assignment whose Level parameter equals this scene's occupancy value
                             // is deleted.
-                            if (presetAssignment.AssignmentCommandType != AssignmentCommandType.GoToLevel && presetAssignment.LevelParameter.ParameterValue == (int)OccupancyScenesExtended.GetOccupancySceneForAreaScene((int)this.Number))
+                            if (presetAssignment.AssignmentCommandType != AssignmentCommandType.GotoLevel && presetAssignment.LevelParameter.ParameterValue == (int)OccupancyScenesExtended.GetOccupancySceneForAreaScene((int)this.Number))
                             {
                                 presetAssignment.Delete();
                             }

@@ -9,7 +9,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.DomainObjects
 {
-    internal class SceneControllerSingleChild : DomainObjectSingleChildBase<SceneController, ProjectDomainObjectBase>
+    internal partial class SceneControllerSingleChild : DomainObjectSingleChildBase<SceneController, ProjectDomainObjectBase>
     {
         public SceneControllerSingleChild(ProjectDomainObjectBase parent, string defaultName)
             : base(parent, defaultName) { }

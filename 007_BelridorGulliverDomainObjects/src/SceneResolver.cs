@@ -13,6 +13,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System;
 using System.Linq;
+using Belridor.Gulliver.CoreInfrastructure;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -20,7 +21,7 @@ namespace Belridor.Gulliver.DomainObjects
     {
         #region Private Fields
 
-        private AsBuilt.IQuantumDomainObjectProvider targetProvider;
+        private IQuantumDomainObjectProvider targetProvider;
         private AsBuilt.ILDPlusDomainObjectProvider ldPlusDomainObjectProvider;
         private AsBuiltCache cache;
 
@@ -30,7 +31,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public SceneResolver(IDomainObjectProvider ldPlusDomainObjectProvider, IDomainObjectProvider targetProvider)
         {
-            this.targetProvider = (AsBuilt.IQuantumDomainObjectProvider)targetProvider;
+            this.targetProvider = (IQuantumDomainObjectProvider)targetProvider;
             this.ldPlusDomainObjectProvider = (AsBuilt.ILDPlusDomainObjectProvider)ldPlusDomainObjectProvider;
 
             cache = Singleton<AsBuiltCacheManager>.Instance.GetCache(ldPlusDomainObjectProvider.Guid);

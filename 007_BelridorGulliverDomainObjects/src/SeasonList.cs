@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.DomainObjects {
             // from TimeClockInfo becomes a new Season, built with the constructor directly and
             // owned by this list's clock.
             if (this.Count == 0) {
-                ReadOnlyCollection<ReferenceLazyLoad<uint,ReferenceInfoObjectType,SeasonInfo>> seasonInfosCollection =
+                ReferenceLazyLoadReadOnlyCollection<uint, ReferenceInfoObjectType, SeasonInfo> seasonInfosCollection =
                     TimeClockInfo.GetAllSeasonInfos(0);
                 foreach (ReferenceLazyLoad<uint, ReferenceInfoObjectType, SeasonInfo> seasonInfo in seasonInfosCollection) {
                     var seasonObject = new Season(seasonInfo.Value, this.OwnerOfTheList);

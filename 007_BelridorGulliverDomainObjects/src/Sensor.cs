@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// This is the Sensor class representing the SENSORS table in the lutrondB
     /// </summary>
     [SuppressMessage("Microsoft.Design", "CA1506:AvoidExcessiveClassCoupling", Justification = "Yes but managable")]
-    public class Sensor : SensorBase, IAssociationObject<Sensor, IRControlGroup>, IAssociationObject<Sensor, PowerSupplyOutput>, IConnectable, IObjectActivationState, IActivatableObject, IRemoteAreaControllable, IInstanceDataProvider<SensorInstanceData>
+    public class Sensor : SensorBase, IAssociationObject<Sensor, IRControlGroup>, IAssociationObject<Sensor, PowerSupplyOutput>, IConnectable, IConnectableOwner, IObjectActivationState, IActivatableObject, IRemoteAreaControllable, IInstanceDataProvider<SensorInstanceData>
     {
         // Declarations
         private CalibrationSingleChild calibrationSingleChild;
@@ -465,7 +465,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     ThirdPartyDevice thirdPartyDevice = this.SensorConnectionAssignedTo.BelridorParent as ThirdPartyDevice;
 
-                    if (this.SensorTypes == SensorTypes.RemoteTemperature && thirdPartyDevice != null && thirdPartyDevice.ManufacturerType == ThirdPartyHvacDevices.ThirdPartyHVACControllerManufacturerType.LowVoltageSavrHVAC)
+                    if (this.SensorTypes == SensorTypes.RemoteTemperature && thirdPartyDevice != null && thirdPartyDevice.ManufacturerType == Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices.ThirdPartyHVACControllerManufacturerType.LowVoltageSavrHVAC)
                     {
                         isSupplyAirTempSensor = true;
                     }
@@ -2745,7 +2745,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case SensorTypes.OccupancyVacancyLEC:
                     objectName = ObjectType.IrSensorSensorConnection;
                     break;
-                case SensorTypes.Ultrasonic:
+                case SensorTypes.UltraSonic:
                     objectName = ObjectType.UltraSonicConnection;
                     break;
                 case SensorTypes.LEDDriver:
@@ -3399,9 +3399,9 @@ namespace Belridor.Gulliver.DomainObjects
             // sensor, not just the one passed. Any other sensor gets only the one passed.
             Enclosure enclosure = deviceSensorAssociation.BelridorParent.BelridorParent as Enclosure;
 
-            if ((this.SensorTypes == SensorTypes.TelneriaEli) && enclosure != null && enclosure.ModelInfo.EnclosureInfo.EnclosureType.ShouldTelneriaEliAssignToWholeUnit())
+            if ((this.SensorTypes == SensorTypes.TELNERIA_ELI) && enclosure != null && enclosure.ModelInfo.EnclosureInfo.EnclosureType.ShouldTelneriaEliAssignToWholeUnit())
             {
-                foreach (DeviceSensorAssociation dsa in enclosure.GetDeviceSensorAssociationCollectionHavingUnassignedSensors(SensorTypes.TelneriaEli))
+                foreach (DeviceSensorAssociation dsa in enclosure.GetDeviceSensorAssociationCollectionHavingUnassignedSensors(SensorTypes.TELNERIA_ELI))
                 {
                     dsa.UpdateSensorSortOrder(false);
                     this.AssociatedDeviceSensorAssociations.AddItem(dsa);
@@ -3416,7 +3416,7 @@ namespace Belridor.Gulliver.DomainObjects
             // After a TelneriaEli assignment to a device that is not an emergency controller and not in
             // a Low2FCExtensionDriver enclosure, the sensor becomes a fire alarm interface. This
             // goes through the property setter, so the fire alarm rules run.
-            if (SensorTypes == SensorTypes.TelneriaEli)
+            if (SensorTypes == SensorTypes.TELNERIA_ELI)
             {
                 var assignedDevice = deviceSensorAssociation.BelridorParent as DomainDeviceBase;
                 if (assignedDevice != null && !assignedDevice.IsEmergencyController)
@@ -3483,10 +3483,10 @@ namespace Belridor.Gulliver.DomainObjects
             // association is still in place, then the association is removed and its sort order
             // updated.
             Enclosure enclosure = deviceSensorAssociation.BelridorParent.BelridorParent as Enclosure;
-            if ((this.SensorTypes == SensorTypes.TelneriaEli) && enclosure != null && enclosure.ModelInfo.EnclosureInfo.EnclosureType.ShouldTelneriaEliAssignToWholeUnit())
+            if ((this.SensorTypes == SensorTypes.TELNERIA_ELI) && enclosure != null && enclosure.ModelInfo.EnclosureInfo.EnclosureType.ShouldTelneriaEliAssignToWholeUnit())
             {
                 //unassign all associated Association.
-                foreach (var dsa in enclosure.GetEnclosureDevices().SelectMany(device => device.GetDeviceSensorAssociations()).Where(sensorAssociation => sensorAssociation.DeviceSensorAssociationInfo.SensorTypes == SensorTypes.TelneriaEli))
+                foreach (var dsa in enclosure.GetEnclosureDevices().SelectMany(device => device.GetDeviceSensorAssociations()).Where(sensorAssociation => sensorAssociation.DeviceSensorAssociationInfo.SensorTypes == SensorTypes.TELNERIA_ELI))
                 {
                     this.AssociatedDeviceSensorAssociations.RemoveItem(dsa);
                     dsa.UpdateSensorSortOrder(true);

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>
     /// This class defines all the properties and methods of a Sensor Base.
     /// </summary>
-    public abstract class SensorBase : ConditionDomainObjectBase, IBACNetAssignableObject, IReportable, IDeviceTemplateUser
+    public abstract partial class SensorBase : ConditionDomainObjectBase, IBACNetAssignableObject, IReportable, IDeviceTemplateUser
     {
         //it is maximum lenght allowed for sensor notes.
         protected static uint NotesMaxLength = 255;

@@ -183,7 +183,7 @@ namespace Belridor.Gulliver.DomainObjects
             case EnclosureDeviceType.QSWS6FIGHTECDIP:
             case EnclosureDeviceType.EPJunctionBox1:
             case EnclosureDeviceType.EPJunctionBox2:
-            case EnclosureDeviceType.ECOSYSTEM:
+            case EnclosureDeviceType.ECOSYStem:
             case EnclosureDeviceType.EQTINTBOX1:
             case EnclosureDeviceType.QSEIO:
               // This branch dereferences SensorConnectionDetailInfo, so a contact closure input on
@@ -978,7 +978,7 @@ namespace Belridor.Gulliver.DomainObjects
                     StandAloneQSTemplateButtonGroupInfo.Fetch(standAloneQSTemplateButtonGroupInfoIdForPartitioning);
                 }
               }
-              else if ((type & SensorTypes.PhotoSensor) == SensorTypes.PhotoSensor && !(child as Sensor).ModelInfo.ModelAppearance.Equals(ModelAppearanceType.CCODaylightPackageType) &&
+              else if ((type & SensorTypes.PhotoSensor) == SensorTypes.PhotoSensor && !((child as Sensor).ModelInfo.ModelAppearance is ModelAppearanceType.CCODaylightPackageType) &&
                 ((device.ChildButtonGroups[0].StandAloneQSTemplateButtonGroupInfo == null) ||
                  ((!device.ChildSensorConnections.Any(
                     item =>
@@ -1367,7 +1367,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
           // A null CommunicationsMasterDeviceID is written explicitly rather than the field being
           // left out.
-          writer.Write("CommunicationsMasterDeviceID", null);
+          writer.Write("CommunicationsMasterDeviceID", (uint?)null);
         }
         writer.Write("ProcessorSensorConnectionNumber",
           this.SensorConnectionDetailInfo.ProcessorSensorConnectionNumber);

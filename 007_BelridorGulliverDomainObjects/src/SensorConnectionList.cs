@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.DomainObjects
             // reloaded by ControlStationDevice.Fetch(Id).
             switch (OwnerOfTheList.ObjectType)
             {
-                case ObjectType.CONTROL_STATION_DEVICE:
+                case ObjectType.ControlStationDevice:
                 case ObjectType.MASTER_CONTROL_DEVICE:
                 case ObjectType.HYBRID_HOMEWORKS_RA3_PROCESSOR:
                 case ObjectType.HYBRID_HOMEWORKS_HW_PROCESSOR:
@@ -94,17 +94,17 @@ namespace Belridor.Gulliver.DomainObjects
                     OwnerOfTheList = ControlStationDevice.Fetch(OwnerOfTheList.Id);
                     break;
 
-                case ObjectType.ENCLOSURE_DEVICE:
+                case ObjectType.EnclosureDevice:
 
                     OwnerOfTheList = EnclosureDevice.Fetch(OwnerOfTheList.Id);
                     break;
 
-                case ObjectType.THIRD_PARTY_DEVICE:
+                case ObjectType.ThirdPartyDevice:
 
                     OwnerOfTheList = ThirdPartyDevice.FetchThirdPartyDevice(OwnerOfTheList.Id);
                     break;
 
-                case ObjectType.BELRIDOR_CONNECT_BRIDGE:
+                case ObjectType.BelridorConnectBridge:
                     {
                         OwnerOfTheList = BelridorConnectBridge.FetchBelridorConnectBridge(OwnerOfTheList.Id);
                     }
@@ -143,15 +143,14 @@ namespace Belridor.Gulliver.DomainObjects
             var getAllChildren = Cache.GetCache().GetAllChildren(OwnerOfTheList.Id, SensorConnection.AvailableSensorConnectionTypes);
 
             //child sensorConnections are Cached, create this list instance using cached items  
-            if (getAllChildren.ChildrenCacheStatus != ObjectTypeLoadStatus.NOT_LOADED)
+            if (getAllChildren.ChildrenCacheStatus != ObjectTypeLoadStatus.NotLoaded)
             {                
                 // Any status other than NOT_LOADED means the children are known to the cache, so
                 // the list is built from the cached items with their attributes and the database
                 // is never queried; the cache lookup uses OwnerOfTheList.Id, which equals
                 // parentDeviceId when called from Fetch.
                 CreateListFromMemory(getAllChildren, 
-                    SensorConnection.AvailableSensorConnectionTypes.ToArray(), 
-                    createWithAttribs: true);
+                    SensorConnection.AvailableSensorConnectionTypes.ToArray());
             }
             //child sensorconnections aren't cached, create this list instance from the database.
             else if (!OwnerOfTheList.IsNew)
@@ -172,7 +171,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // owner held before this fetch.
                     switch (parentDeviceType)
                     {
-                        case ObjectType.CONTROL_STATION_DEVICE:
+                        case ObjectType.ControlStationDevice:
                         case ObjectType.MASTER_CONTROL_DEVICE:
                         case ObjectType.HYBRID_HOMEWORKS_RA3_PROCESSOR:
                         case ObjectType.HYBRID_HOMEWORKS_HW_PROCESSOR:
@@ -181,12 +180,12 @@ namespace Belridor.Gulliver.DomainObjects
                             OwnerOfTheList = ControlStationDevice.Fetch(parentDeviceId);
                             break;
 
-                        case ObjectType.THIRD_PARTY_DEVICE:
+                        case ObjectType.ThirdPartyDevice:
 
                             OwnerOfTheList = ThirdPartyDevice.FetchThirdPartyDevice(parentDeviceId);
                             break;
 
-                        case ObjectType.ENCLOSURE_DEVICE:
+                        case ObjectType.EnclosureDevice:
 
                             OwnerOfTheList = EnclosureDevice.Fetch(parentDeviceId);
                             break;
@@ -196,7 +195,7 @@ namespace Belridor.Gulliver.DomainObjects
                             OwnerOfTheList = Processor.FetchProcessor(parentDeviceId);
                             break;
 
-                        case ObjectType.BELRIDOR_CONNECT_BRIDGE:
+                        case ObjectType.BelridorConnectBridge:
                             OwnerOfTheList = BelridorConnectBridge.FetchBelridorConnectBridge(parentDeviceId);
                             break;
 
@@ -297,47 +296,47 @@ namespace Belridor.Gulliver.DomainObjects
             
             switch (anObjectType)
             {
-                case ObjectType.INFRARED_SENSOR_CONNECTION:
+                case ObjectType.InfraredSensorConnection:
                 
                     return InfraredSensorConnection.Create(name, detailInfo, ownerOfTheList);
 
-                case ObjectType.DAYLIGHTING_SENSOR_CONNECTION:
+                case ObjectType.DaylightingSensorConnection:
 
                     return DaylightingSensorConnection.Create(name, detailInfo, ownerOfTheList);
 
-                case ObjectType.CONTACT_CLOSURE_INPUT_SENSOR_CONNECTION:
+                case ObjectType.ContactClosureInputSensorConnection:
 
                     return ContactClosureInputSensorConnection.Create(name, detailInfo, ownerOfTheList);
 
-                case ObjectType.RF_DAYLIGHTING_SENSOR_CONNECTION:
+                case ObjectType.RFDaylightingSensorConnection:
 
                     return RFDaylightingSensorConnection.Create(name, detailInfo, ownerOfTheList);
 
-                case ObjectType.RF_SHADOW_SENSOR_CONNECTION:
+                case ObjectType.RFShadowSensorConnection:
 
                     return RFShadowSensorConnection.Create(name, detailInfo, ownerOfTheList);
 
-                case ObjectType.RF_OCCUPANCY_VACANCY_SENSOR_CONNECTION:
+                case ObjectType.RFOccupancyVacancySensorConnection:
 
                     return RFOccupancyVacancySensorConnection.Create(name, detailInfo, ownerOfTheList);
 
-                case ObjectType.PICO_SENSOR_CONNECTION:
+                case ObjectType.PicoSensorConnection:
 
                     return PicoSensorConnection.Create(name, detailInfo, ownerOfTheList);
 
-                case ObjectType.RF_TEMPERATURE_SENSOR_CONNECTION:
+                case ObjectType.RFTemperatureSensorConnection:
 
                     return RFTemperatureSensorConnection.Create(name, detailInfo, ownerOfTheList);
 
-                case ObjectType.HUMIDITY_SENSOR_CONNECTION:
+                case ObjectType.HumiditySensorConnection:
 
                     return HumiditySensorConnection.Create(name, detailInfo, ownerOfTheList);
  
-                case ObjectType.QS_TEMPERATURE_SENSOR_CONNECTION:
+                case ObjectType.QSTemperatureSensorConnection:
 
                     return QSTemperatureSensorConnection.Create(name, detailInfo, ownerOfTheList);
 
-                case ObjectType.OCCUPANCY_VACANCY_SENSOR_CONNECTION:
+                case ObjectType.OccupancyVacancySensorConnection:
 
                     return OccVacSensorConnection.Create(name, detailInfo, ownerOfTheList);
 
@@ -382,7 +381,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Either flag is enough, and combined flag values count as well; in-fixture sensors
             // are not excluded, so a sensor can test true both here and in IsRFOccVacSensor.
-            return sensor.SensorInfo.SensorTypes.HasFlag(SensorTypes.INFRARED) || sensor.SensorInfo.SensorTypes.HasFlag(SensorTypes.OCCUPANCY_VACANCY);
+            return sensor.SensorInfo.SensorTypes.HasFlag(SensorTypes.Infrared) || sensor.SensorInfo.SensorTypes.HasFlag(SensorTypes.OccupancyVacancy);
         }
 
         /// <summary>
@@ -394,7 +393,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Needs the TEMPERATURE flag and a parent that is not a fixture, e.g. a temperature
             // sensor whose parent is an enclosure supporting local occupancy returns false.
-            return sensor.SensorInfo.SensorTypes.HasFlag(SensorTypes.TEMPERATURE) && !IsInFixtureSensor(sensor);
+            return sensor.SensorInfo.SensorTypes.HasFlag(SensorTypes.Temperature) && !IsInFixtureSensor(sensor);
         }
 
         /// <summary>

@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (!ReferenceEquals(DeviceTemplateParameters.GetProperty<ModelInfo>(Parameter.ModelInfo), modelInfo))
                 {
                     //reset mounting accessory params if model info changed
-                    DeviceTemplateParameters templateParameters = new DeviceTemplateParameters(DeviceTemplateParameters);
+                    DeviceTemplateParameters templateParameters = new DeviceTemplateParameters((DeviceTemplateParameters)DeviceTemplateParameters);
                     // The changes are made on the new DeviceTemplateParameters object built from
                     // the current one and returned, not through SetProperty on this template's own
                     // parameters.

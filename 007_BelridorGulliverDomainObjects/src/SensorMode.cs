@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         protected SensorMode()
         {
-            ObjectType = Gulliver.Infrastructure.DomainObjectFramework.ObjectType.SENSORMODE;
+            ObjectType = Gulliver.Infrastructure.DomainObjectFramework.ObjectType.SensorMode;
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// parent and name that the base constructor sets.
         /// </summary>
         protected SensorMode(string name, ProjectDomainObjectBase belridorParent, double lowEnd, double highEnd, bool isSystemMode)
-            : base(Gulliver.Infrastructure.DomainObjectFramework.ObjectType.SENSORMODE, name, belridorParent)
+            : base(Gulliver.Infrastructure.DomainObjectFramework.ObjectType.SensorMode, name, belridorParent)
         {
             this.lowEnd = lowEnd;
             this.highEnd = highEnd;
@@ -346,7 +346,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Check to see if the object is to be deleted
 
-            if (DeleteManager.IsContained(Gulliver.Infrastructure.DomainObjectFramework.ObjectType.SENSORMODE, id))
+            if (DeleteManager.IsContained(Gulliver.Infrastructure.DomainObjectFramework.ObjectType.SensorMode, id))
             {
                 // Object is to be deleted!  Return null!
                 return null;
@@ -354,7 +354,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             // Check to see if the object has already been loaded and is in the cache
 
-            SensorMode instance = Cache.GetCache().Get(Gulliver.Infrastructure.DomainObjectFramework.ObjectType.SENSORMODE, id) as SensorMode;
+            SensorMode instance = Cache.GetCache().Get(Gulliver.Infrastructure.DomainObjectFramework.ObjectType.SensorMode, id) as SensorMode;
 
             // If the object is not in the cache, create a new instance, place it in the cache, and return it.
 

@@ -146,7 +146,7 @@ public class SensorModeManager : DomainControlBase,
     {
         // Both conditions must hold: the project uses HalfCelsius units and the parent is a
         // temperature sensor. The project is fetched again on every read.
-        get { return this.Project.Fetch().TemperatureUnits == TemperatureUnitType.HalfCelsius && IsParentTemperatureSensor; }
+        get { return Project.Fetch().TemperatureUnits == TemperatureUnitType.HalfCelsius && IsParentTemperatureSensor; }
     }
 
     public bool IsParentTemperatureSensor

@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
 
-        private bool CanAddDeviceInTargetGraphicalArea(Area targetArea, AsBuilt.DTO.GraphicalSensorDTO ldGraphicalSensor, GraphicalSheet correspondingQGraphicalSheet)
+        private bool CanAddDeviceInTargetGraphicalArea(Area targetArea, global::AsBuilt.DTO.GraphicalSensorDTO ldGraphicalSensor, GraphicalSheet correspondingQGraphicalSheet)
         {
             return DomainObjectUtilities.IsPointWithinTargetArea(targetArea, ldGraphicalSensor.DrawingData, correspondingQGraphicalSheet);
         }
@@ -132,7 +132,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// copyShapeData defaults to true, so only the call made when the target area has no
         /// graphical object copies drawing data onto the new sensor.
         /// </summary>
-        private SensorBase AddDeviceInMainArea(Area targetArea, AsBuilt.DTO.SensorBaseDTO sourceSensor, DeviceTemplateReadOnly targetDeviceTemplate, bool copyShapeData = true)
+        private SensorBase AddDeviceInMainArea(Area targetArea, global::AsBuilt.DTO.SensorBaseDTO sourceSensor, DeviceTemplateReadOnly targetDeviceTemplate, bool copyShapeData = true)
         {
             string uniqueName = targetArea.GetNextAvailableNameInList(sourceSensor.ObjectType, sourceSensor.Name);
             SensorBase targetSensor = targetArea.AddNewSensorBase(uniqueName, targetDeviceTemplate);
@@ -148,7 +148,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// candidate whose graphical object has drawing data equal to the source's is taken. A
         /// found match is cached before returning, so Resolve does not cache it again.
         /// </summary>
-        private SensorBase GetMatchingTargetSensor(AsBuilt.DTO.SensorBaseDTO sourceSensor, List<SensorBase> targetSensors)
+        private SensorBase GetMatchingTargetSensor(global::AsBuilt.DTO.SensorBaseDTO sourceSensor, List<SensorBase> targetSensors)
         {
             SensorBase targetSensor = null;
 
@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// groups must list their children in the same order. The target group must also have at
         /// least as many children. The group itself gets no entry.
         /// </summary>
-        private void AddSensorToCache(AsBuilt.DTO.SensorBaseDTO sourceSensor, SensorBase targetSensor)
+        private void AddSensorToCache(global::AsBuilt.DTO.SensorBaseDTO sourceSensor, SensorBase targetSensor)
         {
             if (sourceSensor.ObjectType == ObjectType.SensorGroup)
             {
@@ -207,7 +207,7 @@ namespace Belridor.Gulliver.DomainObjects
             cache.Add(targetSensor.ObjectType, sourceSensor.Id, targetSensor.Id);
         }
 
-        private void CopyProperties(SensorBase targetSensor, AsBuilt.DTO.SensorBaseDTO sourceSensor, bool shouldCopyShapeData)
+        private void CopyProperties(SensorBase targetSensor, global::AsBuilt.DTO.SensorBaseDTO sourceSensor, bool shouldCopyShapeData)
         {
             Area targetArea = (Area)targetSensor.GetAncestorObject(ObjectType.Area);
 

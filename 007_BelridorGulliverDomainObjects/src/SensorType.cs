@@ -28,6 +28,8 @@ namespace Belridor.Gulliver.DomainObjects
         No = 2,
 
         [I18NInformationAttribute(Infrastructure.I18N.ResourceConstants.IN_PROJECT_FILES_MIXED)]
-        Mixed = 3
+        Mixed = 3,
+        // members named by 007, written here; numbers not in the first commit
+        NotApplicable = 4
     }
 }

@@ -45,6 +45,10 @@ namespace Belridor.Gulliver.DomainObjects
     /// </summary>
     public class Sequence : AssignableObjectBase
 	{
+	    // Written here (fourth stage): the object type security-mode sequences are created with (SecurityModeSequence),
+	    // by which the condition generator picks them out of a domain's sequences.
+	    internal const ObjectType SecurityModesObjectType = ObjectType.sequenceSecurityMode;
+
 		#region Constants
 
         /// <summary>
@@ -640,7 +644,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         static Sequence FetchSequence(IBelridorDataReader reader)
         {
-            ObjectType objectType = ObjectType.Invalid;
+            ObjectType objectType = ObjectType.INVALID;
             Sequence sequence = null;
             if (reader != null)
             {

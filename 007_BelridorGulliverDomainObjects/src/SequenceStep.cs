@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>
     /// Defines all the step type inside a sequence.
     /// </summary>
-    public class SequenceStep : ConditionDomainObjectBase
+    public partial class SequenceStep : ConditionDomainObjectBase
     {
         #region Business Rules
         /// <summary>

@@ -13,6 +13,10 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformationAttribute(ResourceConstants.SEQUENCE_TYPE_MANUAL)]
         ManualSequence,
         [I18NInformationAttribute(ResourceConstants.SEQUENCE_TYPE_OPEN_STOP_CLOSE)]
-        OpenStopCloseStop
+        OpenStopCloseStop,
+        // members named by 007, written here; numbers not in the first commit
+        Normal,
+        // members named by 007, written here; numbers not in the first commit
+        Flash
     }
 }

@@ -28,6 +28,10 @@ namespace Belridor.Gulliver.DomainObjects
 {
 	public class ShadeFixture : Fixture
 	{
+		// Written here (fourth stage): shade property names the fixture assignment compares change notices with.
+		internal const string DrawSidePropertyName = "DrawSide";
+		internal const string ShadeCommunicationTypePropertyName = "ShadeCommunicationType";
+
 		/// <summary>
 		/// Kept on the fixture itself rather than in the load-type properties, so it can be read
 		/// whatever the load type; InitializeFromDatabase writes it directly and SetShadeType

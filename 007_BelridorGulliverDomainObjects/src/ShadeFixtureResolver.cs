@@ -12,6 +12,7 @@ using Belridor.Gulliver.DomainObjects.AsBuilt;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System.Collections.Generic;
 using System.Linq;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 
 namespace Belridor.Gulliver.DomainObjects
 {

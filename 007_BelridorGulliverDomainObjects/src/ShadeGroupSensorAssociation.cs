@@ -325,21 +325,21 @@ public class ShadeGroupSensorAssociation : ProjectDomainObjectBase, IAssociation
         {
             HyperionShadowSettings hyperionShadowSettings = (shadeGroup as IHyperionOverrideSettingsRealOwner<HyperionShadowSettings>).Settings;
             if(hyperionShadowSettings != null)
-            hyperionShadowSettings.UnassignHyperionOverrideSettingsOwner(shadeGroup);
+            hyperionShadowSettings.UnassignHyperionOverrideSettingsOwner<HyperionShadowSettings>(shadeGroup);
             (shadeGroup as IHyperionOverrideSettingsOwner<HyperionShadowSettings>).IsHyperionSensorOverrideEnabled = HyperionSensorOverrideStatus.Unknown;
 
             HyperionBrightnessSettings hyperionBrightnessSettings = (shadeGroup as IHyperionOverrideSettingsRealOwner<HyperionBrightnessSettings>).Settings;
             if(hyperionBrightnessSettings != null)
-            hyperionBrightnessSettings.UnassignHyperionOverrideSettingsOwner(shadeGroup);
+            hyperionBrightnessSettings.UnassignHyperionOverrideSettingsOwner<HyperionBrightnessSettings>(shadeGroup);
             (shadeGroup as IHyperionOverrideSettingsOwner<HyperionBrightnessSettings>).IsHyperionSensorOverrideEnabled = HyperionSensorOverrideStatus.Unknown;
 
             HyperionIndirectBrightnessSettings hyperionIndirectBrightnessSettings = (shadeGroup as IHyperionOverrideSettingsRealOwner<HyperionIndirectBrightnessSettings>).Settings;
             if(hyperionIndirectBrightnessSettings != null)
-            hyperionIndirectBrightnessSettings.UnassignHyperionOverrideSettingsOwner(shadeGroup);
+            hyperionIndirectBrightnessSettings.UnassignHyperionOverrideSettingsOwner<HyperionIndirectBrightnessSettings>(shadeGroup);
 
             HyperionHoldVisorOverrideSettings hyperionHVSettings = (shadeGroup as IHyperionOverrideSettingsRealOwner<HyperionHoldVisorOverrideSettings>).Settings;
             if(hyperionHVSettings != null)
-            hyperionHVSettings.UnassignHyperionOverrideSettingsOwner(shadeGroup);
+            hyperionHVSettings.UnassignHyperionOverrideSettingsOwner<HyperionHoldVisorOverrideSettings>(shadeGroup);
         }
         base.DeleteInternal();
 

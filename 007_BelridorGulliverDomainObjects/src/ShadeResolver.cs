@@ -335,7 +335,7 @@ namespace Belridor.Gulliver.DomainObjects
                 catch (PreValidationException bizrulesEx)
                 {
                     if ((bizrulesEx.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ROMAN_SHADE_EXCEEDS_WIDTH_LIMIT &&
-                        !targetProvider.DoesQuantumSupportsShadeTemplates() && newQShadeSwitchleg.ShadeType == ShadeType.Romanshade))
+                        !targetProvider.DoesQuantumSupportsShadeTemplates() && newQShadeSwitchleg.ShadeType == ShadeType.RomanShade))
                     {
                         targetProvider.ChangeShadeType(ldShadeSwitchleg.ShadeType);
                         newQShadeSwitchleg.ShadeType = ldShadeSwitchleg.ShadeType;

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// Index 0 and First() are read without checks, so a leg without such a fixture throws on those
     /// paths.
     /// </summary>
-    public class ShadeSwitchLeg : SwitchLeg, IConnectableOwner, IAssociationObject<ShadeSwitchLeg, Facade>
+    public partial class ShadeSwitchLeg : SwitchLeg, IConnectableOwner, IAssociationObject<ShadeSwitchLeg, Facade>
     {
         public const double MinWindowWidth = 13;
         public const double MaxWindowWidth = 240;
@@ -554,7 +554,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             foreach (GraphicalDomainObjectBase gDO in this.AssignedGraphicalObjects)
             {
-                gDO.UpdateGraphicalData(recreateConnections: true);
+                gDO.UpdateGraphicalData(true);
+                gDO.RecreateConnections();
             }
         }
 

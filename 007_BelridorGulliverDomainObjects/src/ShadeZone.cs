@@ -214,7 +214,7 @@ public class ShadeZone : Zone, IAssociationObject<ShadeZone, ShadeGroup>
         // items only, without paired link info.
         var area = (Area)GetAncestorObject(ObjectType.Area);
         base.DeleteInternal();
-        area.ValidateAreaItemType(validatePairedLinkInfo: false, [AreaItemType.HyperionOverride]);
+        area.ValidateAreaItemType(false, [AreaItemType.HyperionOverride]);
     }
 
     protected override bool CanChangeObjectType(ObjectType newObjectType) {

@@ -389,7 +389,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // In an unchecked context the int-to-ushort cast wraps, so 65536 becomes 0 and 65537
             // becomes 1.
-            int Address = ShortFormPropertyAddressMapInfo.ComponentNumber;
+            int Address = (int)(ShortFormPropertyAddressMapInfo.ComponentNumber);
             return (ushort)Address;
         }
 

@@ -368,7 +368,7 @@ public class SliderControlStationDevice : ControlStationDevice {
     /// each zone and station once, which stops cycles between stations sharing zones.
     /// </summary>
     private void PopulateAllAssignedRemoteObjects(SliderControlStationDevice device, IList<ProjectDomainObjectBase> allAssignedRemoteObjects) {
-        List<Zone> assignedZones = device.GetAssignedZones();
+        IList<Zone> assignedZones = device.GetAssignedZones();
         foreach (Zone zone in assignedZones) {
             if (allAssignedRemoteObjects.Contains(zone))
                 continue;

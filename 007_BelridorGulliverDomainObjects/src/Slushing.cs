@@ -19,5 +19,8 @@ namespace Belridor.Gulliver.DomainObjects
         GRX6000,
         [I18NInformationAttribute(ResourceConstants.SLUSHING_RESIDENTIAL)]
         Residential,
+        // members named by 007, written here; numbers not in the first commit
+        Disabled,
+        StandardSlushing
     }
 }

@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.DomainObjects
     [BelridorLogging]
     public static class SmartLampFixtureTypeExtensionMethods
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         public static SortedList<string, SmartLampFixtureType> GetSortedFixtureTypes(Predicate<SmartLampFixtureType>? filter = null)
         {
             // Keys are display descriptions, so the list comes back sorted by description under
@@ -61,7 +63,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="loadType">Load type for which fixture types need to be obtained</param>
         /// <param name="includeObsolete">If true, all fixture types including obsoleted ones will be returned. </param>
         /// <returns>List of fixture types filtered based on specified load type and obsolete status</returns>
-        public static IEnumerable<SmartLampFixtureType> GetFixtureTypes(LoadType loadType, bool includeObsolete)
+        public static IEnumerable<SmartLampFixtureType> GetFixtureTypes(this LoadType loadType, bool includeObsolete)
         {
             IEnumerable<SmartLampFixtureType> fixtureTypes;
 

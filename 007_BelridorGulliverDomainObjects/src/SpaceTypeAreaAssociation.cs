@@ -8,6 +8,7 @@
  * name. WriteProperties and CompileProcessorsToTransferTo both read AreaAssignedTo and need it to
  * be set.
  */
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

@@ -8,6 +8,7 @@
  * SpeakerInfo, and CompileProcessorsToTransferTo maps the speaker to its parent's processors.
  * SpeakerSingleChild loads or creates the single speaker of a control station.
  */
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;

@@ -1299,7 +1299,7 @@ public ushort MinAllowableLowEnd()
 {
     // The strictest per-load-type minimum wins. For example, if the two load types have minimums
     // of 1 and 10, the result is 10.
-    return AssignedFixture.Max(fixture => fixture.LoadType.GetMinAllowableLowEnd());
+    return AssignedFixture.Max(fixture => LoadTypeDefaultValues.GetMinAllowableLowEnd(fixture.LoadType));
 }
 
 /// <summary>
@@ -1310,7 +1310,7 @@ public ushort MaxAllowableHighEnd()
 {
     // The strictest per-load-type maximum wins, so the high end never goes above what any mixed
     // load type allows. An empty fixture list throws.
-    return AssignedFixture.Min(fixture => fixture.LoadType.GetMaxAllowableHighEnd());
+    return AssignedFixture.Min(fixture => LoadTypeDefaultValues.GetMaxAllowableHighEnd(fixture.LoadType));
 }
 
 

@@ -29,6 +29,7 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -452,9 +453,9 @@ namespace Belridor.Gulliver.DomainObjects
                 // time clock items.
                 if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct())
                 {
-                    QuantumLicenseManager.Instance.OnPropertyChanged(nameof(QuantumLicenseManager.IsEcoSystemOrDaliLoadAddedOnDevice));
+                    QuantumLicenseManager.Instance.OnPropertyChanged(nameof(Project.IsEcoSystemOrDaliLoadAddedOnDevice));
                 }
-                ((Area)GetAncestorObject(ObjectType.ROOT_AREA)).ValidateAreaItemType(assigningZoneType, AreaItemType.OccVacAdvancedSettings, AreaItemType.GuestPresenceDetection, AreaItemType.TimeClock);
+                ((Area)GetAncestorObject(ObjectType.RootArea)).ValidateAreaItemType(assigningZoneType, AreaItemType.OccVacAdvancedSettings, AreaItemType.GuestPresenceDetection, AreaItemType.TimeClock);
                 // Third-level programming is reset only once the switch leg has no controller at
                 // all.
                 if (ZonableControllerAssignedTo == null)
@@ -550,7 +551,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // The same delegate is registered with both the assignment's auto-associated
                     // controller and its auto-associated controller device, when either exists.
-                    fa.AutoAssociatedController.RegisterDeleteDelegate(deleteDelegate);
+                    ((IAutoAssociatedController)fa.AutoAssociatedController).RegisterDeleteDelegate(deleteDelegate);
                 }
 
                 if (fa.AutoAssociatedControllerDevice is IAutoAssociatedController autoAssociatedController)
@@ -631,7 +632,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal override void MoveChildInternal(DomainObjectBase child)
         {
             // Only fixture assignments are handled; other child types are ignored.
-            if (child.ObjectType == ObjectType.FIXTURE_ASSIGNMENT)
+            if (child.ObjectType == ObjectType.FixtureAssignment)
             {
                 FixtureAssignment fa = (FixtureAssignment)child;
 
@@ -711,7 +712,7 @@ namespace Belridor.Gulliver.DomainObjects
                 zoneParameters.BallastInfo = BallastInfo[0];
             }
             zoneParameters.Voltage = voltageTypesToSet;
-            zoneParameters.PowerUnitType = PowerUnitType.WATTS;
+            zoneParameters.PowerUnitType = PowerUnitType.Watts;
 
             zoneParameters.LoadCircuitRating = LoadCircuitBreakerRating;
             SwitchLegController switchlegController = GetSwitchLegController();
@@ -723,7 +724,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // replaces the breaker rating with 9999d.
                 if (enclosureDevice != null && enclosureDevice.ModelInfo.IsGRXLegacyDevice())
                 {
-                    double? maxPower = switchlegController.SwitchLegControllerInfo.GetMaximumPower(voltageTypesToSet, loadTypeToSet, PowerUnitType.WATTS);
+                    double? maxPower = switchlegController.SwitchLegControllerInfo.GetMaximumPower(voltageTypesToSet, loadTypeToSet, PowerUnitType.Watts, 0);
                     if (maxPower == -1)
                     {
                         zoneParameters.LoadCircuitRating = 9999d;
@@ -784,7 +785,7 @@ namespace Belridor.Gulliver.DomainObjects
             bool canRetain = true;
             if (!IsDeleted && GainGroupAssignedTo != null)
             {
-                Area rootArea = (Area)GainGroupAssignedTo.GetAncestorObject(ObjectType.ROOT_AREA);
+                Area rootArea = (Area)GainGroupAssignedTo.GetAncestorObject(ObjectType.RootArea);
 
                 ControlType controlType = LoadTypeReference.Instance.GetControlTypeForGivenLoadType(changedLoadType);
                 // The new load type's control type must match the root area's daylighting type,
@@ -831,7 +832,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 if (switchLegGroup == null)
                 {
-                    switchLegGroup = ((Area)GetAncestorObject(ObjectType.ROOT_AREA)).AddNewSwitchLegGroupAndAssignSwitchLeg(this);
+                    switchLegGroup = ((Area)GetAncestorObject(ObjectType.RootArea)).AddNewSwitchLegGroupAndAssignSwitchLeg(this);
                     switchLegGroup.AssignFixtureGroupInternal(fixtureGroup, fixtureAssignment);
                 }
                 else

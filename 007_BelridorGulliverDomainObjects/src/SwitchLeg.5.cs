@@ -208,14 +208,14 @@ namespace Belridor.Gulliver.DomainObjects
                     // turned into a percent using the saved old ends.
                     if (emergencyLoadBehavior == ControlType.StepWithZeroCrossDetection && this.ControlType == ControlType.ForwardPhase)
                     {
-                        EmergencyModePresetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.LEVEL, (int)Utilities.ConvertValueToPercent(tempHighEnd, tempLowEnd, (ushort)EmergencyModePresetAssignment.GetAppropriateLevelValue()));
+                        EmergencyModePresetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.Level, (int)Utilities.ConvertValueToPercent(tempHighEnd, tempLowEnd, (ushort)EmergencyModePresetAssignment.GetAppropriateLevelValue()));
                     }
                     else if (emergencyLoadBehavior == ControlType.ForwardPhase && this.ControlType == ControlType.StepWithZeroCrossDetection)
                     {
                         // When control moves from forward phase to step, the percent level is
                         // turned back into a raw value between the new ends, and the old ends are
                         // passed too.
-                        EmergencyModePresetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.LEVEL, (int)Utilities.ConvertPercentToValue(HighEnd, LowEnd, (ushort)EmergencyModePresetAssignment.GetAppropriateLevelValue(), tempLowEnd, tempHighEnd));
+                        EmergencyModePresetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.Level, (int)Utilities.ConvertPercentToValue(HighEnd, LowEnd, (ushort)EmergencyModePresetAssignment.GetAppropriateLevelValue(), tempLowEnd, tempHighEnd));
                     }
                 }
 
@@ -228,7 +228,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // A leg that leaves DALI_Emergency for any type other than DALI_DISABLED gets an
                 // entry in the area's emergency mode, or keeps the one it already has.
-                if (currentLoadType != LoadType.DALI_DISABLED && oldLoadType == LoadType.DALI_Emergency)
+                if (currentLoadType != LoadType.DALI_DISABLED && oldLoadType == LoadType.DaliEmergency)
                 {
                     ((Area)this.GetAncestorObject(ObjectType.Area)).EmergencyMode.AddNewModeAssignmentOrReturnExisting(this);
                 }
@@ -376,7 +376,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (fixtureAssignment != null)
             {
                 if (fixtureAssignment.AssignedFixture.CurrentLoadTypePropertiesType.IsLighting() &&
-                    fixtureAssignment.AssignedFixture.DimmingRange != DimmingRange.Unknown)
+                    fixtureAssignment.AssignedFixture.DimmingRange != DimmingRangeType.Unknown)
                 {
                     // The dimming range's display string has its percent symbol replaced by a
                     // space and is parsed with the invariant culture; for example "10%" becomes

@@ -336,7 +336,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (ClipboardContext.Instance.Cache.ContainsKey(this))
             {
-                ClipboardOptions options = ClipboardContext.Instance.Options;
+                IDictionary<object, object> options = ClipboardContext.Instance.Options;
 
                 SwitchLeg clonedSwitchLeg = (SwitchLeg)ClipboardContext.Instance.Cache[this];
 

@@ -641,7 +641,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (parentProcessorSystem != null && parentProcessorSystem.ObservableAssignedProcessors.Count > 0)
                 {
                     var processorIds = parentProcessorSystem.ObservableAssignedProcessors.Select(p => p.Id).ToList();
-                    Compiler.ObjectToProcessorMap.Add(this, processorIds, processorIds[0]);
+                    Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, processorIds, processorIds[0]);
                     hasProcessors = true;
                 }
             }
@@ -658,7 +658,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // master ID.
                     if (processorIds.Count > 0 && masterProcessorId.HasValue)
                     {
-                        Compiler.ObjectToProcessorMap.Add(this, processorIds, masterProcessorId);
+                        Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, processorIds, masterProcessorId);
                         hasProcessors = true;
                     }
                 }
@@ -674,7 +674,7 @@ namespace Belridor.Gulliver.DomainObjects
                         var masterProcessorId = zoneControlUi.MasterProcessorId;
                         if (processorIds.Count > 0 && masterProcessorId.HasValue)
                         {
-                            Compiler.ObjectToProcessorMap.Add(this, processorIds, masterProcessorId);
+                            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, processorIds, masterProcessorId);
                             hasProcessors = true;
                         }
                     }
@@ -684,7 +684,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Fallback registration with the ID alone, reached when no branch found
                 // processors.
-                Compiler.ObjectToProcessorMap.Add(Id);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(Id);
             }
         }
 

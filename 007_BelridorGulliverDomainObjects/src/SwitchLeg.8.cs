@@ -549,7 +549,7 @@ namespace Belridor.Gulliver.DomainObjects
 					if (loadInterface == InterfaceType.RPM)
 					{
 						EnclosureDevice enclosureDevice = ZonableControllerAssignedTo?.BelridorParent as EnclosureDevice;
-						if ((enclosureDevice != null) && ModelAppearanceType.RPMKits.Equals(enclosureDevice.ModelInfo.ModelAppearance))
+						if ((enclosureDevice != null) && enclosureDevice.ModelInfo.ModelAppearance is ModelAppearanceType.RPMKits)
 						{
 							return LoadType.Incandescent;
 						}
@@ -558,7 +558,7 @@ namespace Belridor.Gulliver.DomainObjects
 					{
 						ControlStationDevice csDevice = ZonableControllerAssignedTo.BelridorParent as ControlStationDevice;
 						// Only the first family category of the station's model is checked.
-						if (csDevice != null && csDevice.ModelInfo.FamilyCategoryInfoList.First().FamilyCategoryType == FamilyCategory.QuantumTrimBoosterSeries)
+						if (csDevice != null && csDevice.ModelInfo.FamilyCategoryInfoList.First().FamilyCategoryType == FamilyCategoryType.QuantumTrimBoosterSeries)
 						{
 							loadTypeToSet = LoadType.Incandescent;
 						}
@@ -694,7 +694,7 @@ namespace Belridor.Gulliver.DomainObjects
 		/// </summary>
 		public virtual void AssignToLink(Link link)
 		{
-			this.AssignSwitchLegToLink(link);
+			this.AssignSwitchLegToLink(link, null);
 		}
 
 		public virtual void AssignToLink(Link link, uint? addressOnLink)

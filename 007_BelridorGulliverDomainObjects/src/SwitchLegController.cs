@@ -193,7 +193,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 DomainDeviceBase device = (DomainDeviceBase)BelridorParent;
-                return (device.DeviceClassType.IsLowCostModule() || device.DeviceClassType == DeviceClassType.Drp || device.DeviceClassType == DeviceClassType.LomasPlus || device.DeviceClassType == DeviceClassType.LomasPlusFat) && IsCCOSwitchLegController;
+                return (device.DeviceClassType.IsLowCostModule() || device.DeviceClassType == DeviceClassType.DRP || device.DeviceClassType == DeviceClassType.LomasPlus || device.DeviceClassType == DeviceClassType.LomasPlusFat) && IsCCOSwitchLegController;
             }
         }
 
@@ -1846,7 +1846,7 @@ namespace Belridor.Gulliver.DomainObjects
                 //If Remote Device is GrafikT, device to assign will always be grafikT SLC
                 return true;
             }
-            else if (slcControlType == ControlType.Raise_Lower)
+            else if (slcControlType == ControlType.RaiseLower)
             {
                 //Check only for Raise_Lower types. i.e. Dimming Panel, HomeLight, BDIN, and BDSL.
 
@@ -2060,9 +2060,9 @@ namespace Belridor.Gulliver.DomainObjects
                             // The component number is recorded in the compiler's device lookup,
                             // with the processor system id when one can be found.
                             if (this.ProcessorSystemID.HasValue)
-                                Compiler.DeviceLookup.Add(this.Id, this.ObjectType, this.CommunicationsMasterDevice.Id, componentNumber, this.ProcessorSystemID.Value);
+                                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.DeviceLookup.Add(this.Id, this.ObjectType, this.CommunicationsMasterDevice.Id, componentNumber, this.ProcessorSystemID.Value);
                             else
-                                Compiler.DeviceLookup.Add(this.Id, this.ObjectType, this.CommunicationsMasterDevice.Id, componentNumber);
+                                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.DeviceLookup.Add(this.Id, this.ObjectType, this.CommunicationsMasterDevice.Id, componentNumber);
                         }
 
                         return componentNumber;
@@ -2251,7 +2251,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public IPAddress DeviceIPAddress
         {
-            get { throw new Exception(this.stringManager.GetExceptionString(I18NStringKey.Exception_PropertyNotImplemented, "SwitchLegController", "DeviceIPAddress")); }
+            get { throw new Exception(stringManager.GetExceptionString(I18NStringKey.Exception_PropertyNotImplemented, "SwitchLegController", "DeviceIPAddress")); }
         }
         /// <summary>
         /// Runtime consumers see the assigned leg, or null when none is assigned.
@@ -2277,7 +2277,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="value">Monitor Value Received from Send</param>
         public void Update(MonitorValue value)
         {
-            throw new Exception(this.stringManager.GetExceptionString(I18NStringKey.Exception_PropertyNotImplemented, "SwitchLegController", "DeviceIPAddress"));
+            throw new Exception(stringManager.GetExceptionString(I18NStringKey.Exception_PropertyNotImplemented, "SwitchLegController", "DeviceIPAddress"));
         }
 
 
@@ -2484,7 +2484,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Only the id is added to the processor map; an assigned Hercules controller and
                 // all other controllers use the base behaviour.
-                Compiler.ObjectToProcessorMap.Add(this.Id);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
             }
             else base.CompileProcessorsToTransferTo();
         }

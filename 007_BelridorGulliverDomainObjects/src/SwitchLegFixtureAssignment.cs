@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>
     /// This class represents a SwitchLegFixtureAssignment.
     /// </summary>
-    public class SwitchLegFixtureAssignment : FixtureAssignment, IQuotableProduct, IConfigurableProduct
+    public partial class SwitchLegFixtureAssignment : FixtureAssignment, IQuotableProduct, IConfigurableProduct
     {
         #region Constructors
 
@@ -1609,13 +1609,13 @@ namespace Belridor.Gulliver.DomainObjects
                         {
                             if (!swl.IsAssignedToLink)
                             {
-                                swl.AssignToLinkInternal(digitalLink);
+                                swl.AssignToLinkInternal(digitalLink, null);
                             }
                         });
                     }
                     else
                     {
-                        parentSwitchLeg.AssignToLinkInternal(digitalLink);
+                        parentSwitchLeg.AssignToLinkInternal(digitalLink, null);
                     }
                 }
             }
@@ -2360,7 +2360,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // drawing.
                 IDrawingData defaultItemDrawingData = ((IGraphicalDomainObject)assignedGraphicalObjects.FirstOrDefault()).GetDrawingData();
                 //To reset the drawing data, After NumberOfFixtures redo
-                this.AssignedGraphicalObjectReadOnlyCollection.Except(assignedGraphicalObjects).ToList().ForEach(gDO => gDO.SetProperty(GraphicalFixtureAssignment.DrawingDataPropertyName, ((IShapeData)defaultItemDrawingData).Clone()));
+                this.AssignedGraphicalObjectReadOnlyCollection.Except(assignedGraphicalObjects).ToList().ForEach(gDO => gDO.SetProperty(nameof(GraphicalFixtureAssignment.DrawingData), ((IShapeData)defaultItemDrawingData).Clone()));
                 
                 // If the reference item becomes the default, its connections stand. Otherwise each
                 // moved item's graphical data is refreshed and the default item's connections are

@@ -99,14 +99,14 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         protected SwitchLegGroup() : base()
         {
-            ObjectType = ObjectType.Switchleggroup;
+            ObjectType = ObjectType.SwitchLegGroup;
         }
 
         /// <summary>
         /// Used by Create to build a new group under an Area; the base constructor receives the
         /// object type, name and parent.
         /// </summary>
-        protected SwitchLegGroup(string name, Area belridorParent) : base(ObjectType.Switchleggroup, name, belridorParent)
+        protected SwitchLegGroup(string name, Area belridorParent) : base(ObjectType.SwitchLegGroup, name, belridorParent)
         {
         }
 
@@ -257,10 +257,10 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static SwitchLegGroup FetchInternal(uint id, IBelridorDataReader reader)
         {
-            if (DeleteManager.IsContained(ObjectType.Switchleggroup, id))
+            if (DeleteManager.IsContained(ObjectType.SwitchLegGroup, id))
                 return null;
 
-            SwitchLegGroup switchLegGroup = (SwitchLegGroup)Cache.GetCache().Get(ObjectType.Switchleggroup, id);
+            SwitchLegGroup switchLegGroup = (SwitchLegGroup)Cache.GetCache().Get(ObjectType.SwitchLegGroup, id);
             if (switchLegGroup == null)
             {
                 switchLegGroup = new SwitchLegGroup();
@@ -676,7 +676,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Association objects are the only child type. Any other type throws
             // NotSupportedException with a localized message naming both types.
-            if (childObjectType == ObjectType.Switchleggroupswitchlegassociation)
+            if (childObjectType == ObjectType.SwitchLegGroupSwitchLegAssociation)
                 return ChildSwitchLegGroupSwitchLegAssociations.AddNew();
 
             throw new NotSupportedException(stringManager.GetExceptionString(StringResourceKeys.IDS_ADD_CHILD_INVALID, childObjectType.ToString(), ObjectType.ToString()));
@@ -687,7 +687,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override DomainObjectBase AddNewChildInternal(ObjectType childObjectType, string name)
         {
-            if (childObjectType == ObjectType.Switchleggroupswitchlegassociation)
+            if (childObjectType == ObjectType.SwitchLegGroupSwitchLegAssociation)
                 return ChildSwitchLegGroupSwitchLegAssociations.AddNew(name);
 
             throw new NotSupportedException(stringManager.GetExceptionString(StringResourceKeys.IDS_ADD_CHILD_INVALID, childObjectType.ToString(), ObjectType.ToString()));
@@ -698,7 +698,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override DomainObjectBase AddNewChildInternal(ObjectType childObjectType, int index)
         {
-            if (childObjectType == ObjectType.Switchleggroupswitchlegassociation)
+            if (childObjectType == ObjectType.SwitchLegGroupSwitchLegAssociation)
                 return ChildSwitchLegGroupSwitchLegAssociations.InsertNew(index);
 
             throw new NotSupportedException(stringManager.GetExceptionString(StringResourceKeys.IDS_ADD_CHILD_INVALID, childObjectType.ToString(), ObjectType.ToString()));
@@ -709,7 +709,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override DomainObjectBase AddNewChildInternal(ObjectType childObjectType, int index, string name)
         {
-            if (childObjectType == ObjectType.Switchleggroupswitchlegassociation)
+            if (childObjectType == ObjectType.SwitchLegGroupSwitchLegAssociation)
                 return ChildSwitchLegGroupSwitchLegAssociations.InsertNew(index, name);
 
             throw new NotSupportedException(stringManager.GetExceptionString(StringResourceKeys.IDS_ADD_CHILD_INVALID, childObjectType.ToString(), ObjectType.ToString()));
@@ -720,7 +720,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override void MoveChildInternal(DomainObjectBase child)
         {
-            if (child.ObjectType == ObjectType.Switchleggroupswitchlegassociation)
+            if (child.ObjectType == ObjectType.SwitchLegGroupSwitchLegAssociation)
                 ChildSwitchLegGroupSwitchLegAssociations.Add((SwitchLegGroupSwitchLegAssociation)child);
             else
                 throw new NotSupportedException(stringManager.GetExceptionString(StringResourceKeys.IDS_ADD_CHILD_INVALID, child.ObjectType.ToString(), ObjectType.ToString()));
@@ -731,7 +731,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override void MoveChildInternal(DomainObjectBase child, int index)
         {
-            if (child.ObjectType == ObjectType.Switchleggroupswitchlegassociation)
+            if (child.ObjectType == ObjectType.SwitchLegGroupSwitchLegAssociation)
                 ChildSwitchLegGroupSwitchLegAssociations.Insert(index, (SwitchLegGroupSwitchLegAssociation)child);
             else
                 throw new NotSupportedException(stringManager.GetExceptionString(StringResourceKeys.IDS_ADD_CHILD_INVALID, child.ObjectType.ToString(), ObjectType.ToString()));
@@ -743,7 +743,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override void LoadChildInternal(DomainObjectBase child)
         {
-            if (child.ObjectType == ObjectType.Switchleggroupswitchlegassociation)
+            if (child.ObjectType == ObjectType.SwitchLegGroupSwitchLegAssociation)
                 ChildSwitchLegGroupSwitchLegAssociations.LoadItem((SwitchLegGroupSwitchLegAssociation)child);
             else
                 throw new BelridorInvalidArgumentException(StringResourceKeys.IDS_LOAD_CHILD_ERROR, typeof(SwitchLegGroup).ToString());
@@ -783,19 +783,19 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The command's result is cast back to a SwitchLegGroup, and the new association is
             // taken as the last child. The index overloads read it at the given index instead.
-            var newSwitchLegGroup = (SwitchLegGroup)new AddNewChildCommand(this, ObjectType.Switchleggroupswitchlegassociation).Execute();
+            var newSwitchLegGroup = (SwitchLegGroup)new AddNewChildCommand(this, ObjectType.SwitchLegGroupSwitchLegAssociation).Execute();
             return newSwitchLegGroup.ChildSwitchLegGroupSwitchLegAssociations[newSwitchLegGroup.ChildSwitchLegGroupSwitchLegAssociations.Count - 1];
         }
 
         public SwitchLegGroupSwitchLegAssociation AddNewSwitchLegGroupAssociation(string name)
         {
-            var newSwitchLegGroup = (SwitchLegGroup)new AddNewChildCommand(this, ObjectType.Switchleggroupswitchlegassociation, name).Execute();
+            var newSwitchLegGroup = (SwitchLegGroup)new AddNewChildCommand(this, ObjectType.SwitchLegGroupSwitchLegAssociation, name).Execute();
             return newSwitchLegGroup.ChildSwitchLegGroupSwitchLegAssociations[newSwitchLegGroup.ChildSwitchLegGroupSwitchLegAssociations.Count - 1];
         }
 
         public SwitchLegGroupSwitchLegAssociation AddNewSwitchLegGroupAssociation(int index)
         {
-            var newSwitchLegGroup = (SwitchLegGroup)new AddNewChildCommand(this, ObjectType.Switchleggroupswitchlegassociation, index).Execute();
+            var newSwitchLegGroup = (SwitchLegGroup)new AddNewChildCommand(this, ObjectType.SwitchLegGroupSwitchLegAssociation, index).Execute();
             return newSwitchLegGroup.ChildSwitchLegGroupSwitchLegAssociations[index];
         }
 
@@ -803,7 +803,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The command takes the name before the index, the reverse of this method's
             // parameters.
-            var newSwitchLegGroup = (SwitchLegGroup)new AddNewChildCommand(this, ObjectType.Switchleggroupswitchlegassociation, name, index).Execute();
+            var newSwitchLegGroup = (SwitchLegGroup)new AddNewChildCommand(this, ObjectType.SwitchLegGroupSwitchLegAssociation, name, index).Execute();
             return newSwitchLegGroup.ChildSwitchLegGroupSwitchLegAssociations[index];
         }
 
@@ -848,7 +848,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             switch (child.ObjectType)
             {
-                case ObjectType.Switchleg:
+                case ObjectType.SwitchLeg:
                     // A new association is appended, and the switch leg is attached to it.
                     SwitchLegGroupSwitchLegAssociation switchLegGroupSwitchLegAssociation = AddNewSwitchLegGroupAssociation();
                     ((SwitchLeg)child).AssignSwitchLegGroupSwitchLegAssociation(switchLegGroupSwitchLegAssociation);
@@ -870,7 +870,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                     break;
 
-                case ObjectType.Graphicalswitchleggroup:
+                case ObjectType.GraphicalSwitchLegGroup:
                     // Adding a graphical group also marks it as emergency when any switch leg
                     // carries a DALI emergency load type.
                     AssignedGraphicalObjects.AddItem((GraphicalDomainObjectBase)child);
@@ -916,7 +916,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // When the fixture group differs from the current one, the fixture group assigns
                 // this group. The switch legs are rebuilt in every case, so reassigning the same
                 // group still re-syncs them to its fixtures.
-                case ObjectType.Fixturegroup:
+                case ObjectType.FixtureGroup:
                     var fixtureGroup = (FixtureGroup)child;
                     if (fixtureGroup != AssociatedFixtureGroup)
                     {

@@ -208,7 +208,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             Add(shadeSwitchLeg);
 
-            AutoAssignImplementorBase autoAssignHandler =
+            IAutoLinkConnectiontHandler autoAssignHandler =
                 AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(shadeSwitchLeg.ObjectType,
                                                                            Project.Fetch().AutoLinkAssigmentManager.LastUsedProcessor);
             if (autoAssignHandler != null)
@@ -234,7 +234,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             Add(shadeSwitchLeg);
 
-            AutoAssignImplementorBase autoAssignHandler =
+            IAutoLinkConnectiontHandler autoAssignHandler =
                 AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(shadeSwitchLeg.ObjectType,
                                                                            Project.Fetch().AutoLinkAssigmentManager.LastUsedProcessor);
             if (autoAssignHandler != null)
@@ -251,7 +251,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             Add(shadeSwitchLeg);
 
-            AutoAssignImplementorBase autoAssignHandler =
+            IAutoLinkConnectiontHandler autoAssignHandler =
                 AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(shadeSwitchLeg.ObjectType,
                                                                            Project.Fetch().AutoLinkAssigmentManager.LastUsedProcessor);
             if (autoAssignHandler != null)
@@ -273,7 +273,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             Insert(index, shadeSwitchLegNew); 
 
-            AutoAssignImplementorBase autoAssignHandler =
+            IAutoLinkConnectiontHandler autoAssignHandler =
                 AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(shadeSwitchLegNew.ObjectType,
                                                                            Project.Fetch().AutoLinkAssigmentManager.LastUsedProcessor);
             if (autoAssignHandler != null)
@@ -290,7 +290,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             Insert(index, shadeSwitchLegNew); 
 
-            AutoAssignImplementorBase autoAssignHandler =
+            IAutoLinkConnectiontHandler autoAssignHandler =
                 AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(shadeSwitchLegNew.ObjectType,
                                                                            Project.Fetch().AutoLinkAssigmentManager.LastUsedProcessor);
             if (autoAssignHandler != null)
@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             Insert(index, shadeSwitchLegNew);
 
-            AutoAssignImplementorBase autoAssignHandler =
+            IAutoLinkConnectiontHandler autoAssignHandler =
                 AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(shadeSwitchLegNew.ObjectType,
                                                                            Project.Fetch().AutoLinkAssigmentManager.LastUsedProcessor);
             if (autoAssignHandler != null)
@@ -324,7 +324,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             Insert(index, shadeSwitchLegNew);
 
-            AutoAssignImplementorBase autoAssignHandler =
+            IAutoLinkConnectiontHandler autoAssignHandler =
                 AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(shadeSwitchLegNew.ObjectType,
                                                                            Project.Fetch().AutoLinkAssigmentManager.LastUsedProcessor);
             if (autoAssignHandler != null)
@@ -341,7 +341,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             Insert(index, shadeSwitchLegNew);
 
-            AutoAssignImplementorBase autoAssignHandler =
+            IAutoLinkConnectiontHandler autoAssignHandler =
                 AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(shadeSwitchLegNew.ObjectType,
                                                                            Project.Fetch().AutoLinkAssigmentManager.LastUsedProcessor);
             if (autoAssignHandler != null)

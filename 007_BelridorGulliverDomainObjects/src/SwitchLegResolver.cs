@@ -844,7 +844,7 @@ namespace Belridor.Gulliver.DomainObjects
                             // The position is copied only when it falls inside the target area.
                             // Otherwise the object keeps its place, but it is still consumed
                             // below.
-                            gdo.SetProperty(nameof(gdo.DrawingData), sourceGDO.DrawingData);
+                            gdo.SetProperty(nameof(GraphicalFixtureAssignment.DrawingData), sourceGDO.DrawingData);
                         }
 
                         // Removing the used object makes the next source object pair with the next
@@ -866,7 +866,7 @@ namespace Belridor.Gulliver.DomainObjects
                                     correspondingQGraphicalSheet.MoveGraphicalitem(gdo);
                                 }
 
-                                newlyCreatedGDO.SetProperty(nameof(newlyCreatedGDO.DrawingData), sourceGDO.DrawingData);
+                                newlyCreatedGDO.SetProperty(nameof(GraphicalFixtureAssignment.DrawingData), sourceGDO.DrawingData);
                             }
                         }
                         else if (sourceGDO.GraphicalItemType == GraphicalItemType.SwitchLegGroup)
@@ -939,7 +939,7 @@ namespace Belridor.Gulliver.DomainObjects
                     GraphicalDomainObjectBase gdo = originalGdos.FirstOrDefault();
                     if (gdo != null)
                     {
-                        gdo.SetProperty(nameof(GraphicalObjectBase.IsSetAsEmergency), sourceGDO.IsSetAsEmergency);
+                        gdo.SetProperty(nameof(GraphicalFixtureAssignment.IsSetAsEmergency), sourceGDO.IsSetAsEmergency);
                         originalGdos.Remove(gdo);
                     }
                 }
@@ -1345,7 +1345,7 @@ namespace Belridor.Gulliver.DomainObjects
                     qedShadeLoadTypeProperty.JogTypeDistance = qedShadeLoadTypePropertiesDTO.JogTypeDistance;
 
                     break;
-                case LoadTypePropertiesType.QsShade:
+                case LoadTypePropertiesType.QSShade:
                     var qsShadeLoadTypePropertiesDTO = (QSShadeLoadTypePropertiesDTO)loadTypePropertiesBaseDTO;
                     QSShadeLoadTypeProperties qsShadeLoadTypeProperty = (QSShadeLoadTypeProperties)loadTypePropertiesBase;
 

@@ -15,6 +15,8 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformationAttribute(13309)]
         HeatPump = 2,
         [I18NInformationAttribute(13347)]
-        Radiant = 3
+        Radiant = 3,
+        // members named by 007, written here; numbers not in the first commit
+        RF = 4
     }
 }

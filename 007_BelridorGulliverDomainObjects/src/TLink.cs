@@ -107,21 +107,21 @@ namespace Belridor.Gulliver.DomainObjects
             LinkNodeIsCompatibleWithLinkRule.Create(typeof (MergeLinkAsTTapCommand), typeof (TLink), I18NStringKey.cannotMoveDeviceBetweenRestrictedLinkAndNormalLink);
             CannotConnectDevicesOnRestrictedLinkType.Create(typeof(MergeLinkAsTTapCommand), typeof(TLink), I18NStringKey.cannotMoveDeviceBetweenRestrictedLinkAndNormalLink);
             IsLinkNodeAssignmentRestrictedInSystem.Create(typeof(MergeLinkAsTTapCommand), typeof(TLink), I18NStringKey.deviceCannotBeTTappedInSingleRoom);
-            // These limit rules take no message key, unlike the message-keyed rules around them.
-            MaxDMXOnStandAloneQSLink.Create(typeof(TLink),typeof(MergeLinkAsTTapCommand));
-            MaxNumOfNWKInterfaceOnStandAloneQS.Create(typeof(TLink),typeof(MergeLinkAsTTapCommand));
-            MaxPicoIRWallControlsOnLink.Create(typeof(TLink),typeof(MergeLinkAsTTapCommand));
+            // These limit rules take the message keys that Link registers them with.
+            MaxDMXOnStandAloneQSLink.Create(typeof(TLink),typeof(MergeLinkAsTTapCommand), StringResourceKeys.DMX_INTERFACE_REACHED_MAX_NUMBER_OF_STANDALONE_QS_LINK_ERROR);
+            MaxNumOfNWKInterfaceOnStandAloneQS.Create(typeof(TLink),typeof(MergeLinkAsTTapCommand), StringResourceKeys.NWK_INTERFACE_REACHED_MAX_NUMBER_OF_STANDALONE_QS_LINK_ERROR);
+            MaxPicoIRWallControlsOnLink.Create(typeof(TLink),typeof(MergeLinkAsTTapCommand), StringResourceKeys.MAX_PICO_DEVICES_CAN_BE_ASSIGNED_ON_LINK);
             MaxAssignedZoneCountOnLink.Create(typeof(TLink),typeof(MergeLinkAsTTapCommand));
-            MaxDaylightSensorsOnLink.Create(typeof(MergeLinkAsTTapCommand), typeof(TLink));
-            MaxOccVacSensorsCanBeAssignedOnLink.Create(typeof(TLink),typeof(MergeLinkAsTTapCommand));
-            MaximunNumberOfDoorSensorsOnMyRoomPrimeLink.Create(typeof(MergeLinkAsTTapCommand),typeof(TLink));
+            MaxDaylightSensorsOnLink.Create(typeof(MergeLinkAsTTapCommand), typeof(TLink), StringResourceKeys.ERRORMSG_DAYLIGHTSENSORS_LINKDAYLIGHTSENSORS_OVERREACH_ERROR);
+            MaxOccVacSensorsCanBeAssignedOnLink.Create(typeof(TLink),typeof(MergeLinkAsTTapCommand), StringResourceKeys.ERRORMSG_OCCVACSENSORS_LINKOCCVACSENSORS_OVERREACH_ERROR);
+            MaximunNumberOfDoorSensorsOnMyRoomPrimeLink.Create(typeof(MergeLinkAsTTapCommand),typeof(TLink), StringResourceKeys.ERRORMSG_MYROOM_PRIME_LINK_MAX_NUMBER_OF_DOOR_SENSORS_EXCEED_DURING_LINK_NODE_ASSIGN);
             SerialNumberUniqueForDevicesRule.Create(typeof(MergeLinkAsTTapCommand),typeof(TLink),I18NStringKey.AddDeviceWithExistingSerialNumberWarning);
             LinkCompatibilityForMovingAssignmentsRule.Create(typeof(MergeLinkAsTTapCommand), typeof(TLink), I18NStringKey.IncompatibleLinkCopyPasteMessage);
             CannotAssignSensorToIncompatibleLink.Create(typeof(MergeLinkAsTTapCommand), typeof(TLink), I18NStringKey.CannotAddIncompatibleProductOnLink);
             CannotAssignSensorWithMultipleAssociationsOnLink.Create(typeof(TLink), typeof(MergeLinkAsTTapCommand), I18NStringKey.CannotAssignSensorWithMultipleAssociationsOnEa);
             CannotAssignShadeGroupToIncompatibleLink.Create(typeof(MergeLinkAsTTapCommand), typeof(TLink), I18NStringKey.CannotCopyPasteShadeGroup);
             ValidateDeviceAssignmentOnPowerSupplyOutput.Create(typeof(MergeLinkAsTTapCommand), typeof(TLink), I18NStringKey.cannotTTapDeviceOnLink);
-            MaxSensorLinkAssociationsOnLink.Create(typeof(MergeLinkAsTTapCommand),typeof(TLink));
+            MaxSensorLinkAssociationsOnLink.Create(typeof(MergeLinkAsTTapCommand),typeof(TLink), StringResourceKeys.ERRORMSG_AVL_OVERREACH_ERROR);
         }
         #endregion
 
@@ -1104,11 +1104,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="tLinkAtDestination">destination TLink where tLinkNode is to be moved to</param>
         /// <param name="moveIndex">index where the TLinkNode needs to be moved to in the destination TLink</param>
         /// <param name="isRearrangeDeviceAfterMove">indicates whether to re-order lineoage after the move</param>
-        public void MoveTLinkNodeToDaisyChain(TLinkNode tLinkNodetoMove, TLink tLinkAtDestination, int moveIndex, bool isRearrangeDeviceAfterMove = true, bool rearrangePowerAfterMove = true)
+        public void MoveTLinkNodeToDaisyChain(TLinkNode tLinkNodetoMove, TLink tLinkAtDestination, int moveIndex, bool isRearrangeDeviceAfterMove = true, bool rearrangePowerAfterMove = true, bool ensureLinkModelInfoPlacement = true, bool skipNonPowerSupply = false)
         {
-            // Both flags are passed unchanged to MoveToDaisyChainCommand, which runs the move and
+            // The flags are passed unchanged to MoveToDaisyChainCommand, which runs the move and
             // any follow-up rearranging of device order and power.
-            RaiseMovetoDaisyChainCommand(tLinkNodetoMove, tLinkAtDestination, moveIndex, isRearrangeDeviceAfterMove, rearrangePowerAfterMove);
+            RaiseMovetoDaisyChainCommand(tLinkNodetoMove, tLinkAtDestination, moveIndex, isRearrangeDeviceAfterMove, rearrangePowerAfterMove, ensureLinkModelInfoPlacement, skipNonPowerSupply);
         }
 
         /// <summary>
@@ -1234,9 +1234,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// The single place where MoveToDaisyChainCommand is built and run, so public moves and the
         /// clean-up path both go through the command framework.
         /// </summary>
-        private void RaiseMovetoDaisyChainCommand(TLinkNode tLinkNodetoMove, TLink tLinkDestination, int moveIndex, bool isRearrangeDeviceAfterMove, bool reaarangePowerAfterMove)
+        private void RaiseMovetoDaisyChainCommand(TLinkNode tLinkNodetoMove, TLink tLinkDestination, int moveIndex, bool isRearrangeDeviceAfterMove, bool reaarangePowerAfterMove, bool ensureLinkModelInfoPlacement = true, bool skipNonPowerSupply = false)
         {
-            ((ICommand)new MoveToDaisyChainCommand(tLinkNodetoMove, tLinkDestination, moveIndex, isRearrangeDeviceAfterMove, reaarangePowerAfterMove)).Execute();
+            ((ICommand)new MoveToDaisyChainCommand(tLinkNodetoMove, tLinkDestination, moveIndex, isRearrangeDeviceAfterMove, reaarangePowerAfterMove, ensureLinkModelInfoPlacement, skipNonPowerSupply)).Execute();
         }
 
         /// <summary>

@@ -689,7 +689,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // Non-graphical path: a plain Link node with the localized default name is
                         // appended to the end of the parent TLink.
                         target = sourceParentTLink.AddNewTLinkNode(BelridorI18NReader.GetReader().GetInstance().
-                            GetString(I18NStringKey.Message_30), sourceParentTLink.ObservableChildTLinkNodes.Count);
+                            GetString(I18NStringKey.Message_30), sourceParentTLink.ObservableChildTLinkNodes.Count, null);
                     }
                 }
 
@@ -1308,7 +1308,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>newly created tlink</returns>
         internal TLink AddNewTLink(ObjectType objectType)
         {
-            TLinkNode parent = ((ICommand)new AddnewTLinkCommand(this, objectType)).Execute() as TLinkNode;
+            TLinkNode parent = ((ICommand)new AddnewTLinkCommand(this, objectType, null)).Execute() as TLinkNode;
             // Appends a TLink of the given type with no name or output and returns the last child.
             return parent.ChildTLinks[this.ChildTLinks.Count - 1];
         }

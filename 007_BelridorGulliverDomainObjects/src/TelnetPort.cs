@@ -26,6 +26,8 @@ namespace Belridor.Gulliver.DomainObjects
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
+    using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+    using Belridor.Gulliver.DomainObjects.Interfaces;
 
     /// <summary>
     /// Definition of Telnet port class.

@@ -17,6 +17,7 @@ namespace Belridor.Gulliver.DomainObjects
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
     using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
     using Belridor.PCDesigner.DatabaseAccessServices;
+    using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 
     /// <summary>
     /// Definition of Telnet port area association class

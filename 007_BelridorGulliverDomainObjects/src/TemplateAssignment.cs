@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.DomainObjects
   /// <summary>
   /// A template assignment object.
   /// </summary>
-  public class TemplateAssignment : ProjectDomainObjectBase
+  public partial class TemplateAssignment : ProjectDomainObjectBase
   {
     #region Member variables
 

@@ -19,6 +19,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// multiple loads
         /// </summary>
-        MultipleLoads
+        MultipleLoads,
+        // members named by 007, written here; numbers not in the first commit
+        NotDefined,
+        Undefined
     }
 }

@@ -961,11 +961,11 @@ namespace Belridor.Gulliver.DomainObjects
                 && (AssociatedPalladiomThermostat == null || !AssociatedPalladiomThermostat.IsConfiguredForSplitZone || ControlStationDevice.CanTransferToProcessor(AssociatedPalladiomThermostat)))
             {
                 var processorList = processorSystemToCompile.ObservableAssignedProcessors.Select(p => p.Id).ToList();
-                Compiler.ObjectToProcessorMap.Add(this, processorList, compilerCacheSystemProcessorId);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this, processorList, compilerCacheSystemProcessorId);
             }
             else
             {
-                Compiler.ObjectToProcessorMap.Add(Id);
+                Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(Id);
             }
         }
 
@@ -1995,7 +1995,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                return AvailableOptionalModelInfoListFiltered.Where(availableOptionalModelInfo => availableOptionalModelInfo.AvailableOptionalModelType == InfoObjects.ModelInfo.AvailableOptionalModelType.FancoilUnitController)
+                return AvailableOptionalModelInfoListFiltered.Where(availableOptionalModelInfo => availableOptionalModelInfo.AvailableOptionalModelType == InfoObjects.ModelInfo.AvailableOptionalModelType.FanCoilUnitController)
                                                              .Select(availableOptionalModelInfo => ModelInfoController.GetController().GetModelInfo(availableOptionalModelInfo.AvailableOptionalModelInfoId))
                                                              .OrderBy(availableOptionalModelInfo => availableOptionalModelInfo.FanCoilUnitControllerInfo.FanCoilUnitControllerType)
                                                              .ToList()

@@ -181,7 +181,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // dropped because a zero flag passes HasFlag for any value. For example, a
                     // model whose flags combine two setpoint types yields exactly those two,
                     // lowest value first, which is the one SetDefaultSetpointType picks.
-                    validSetPointTypes = ((SetpointTypes[])Enum.GetValues(typeof(SetpointTypes))).Cast<SetpointTypes>().Where(m => thirdPartyHVACDeviceModel.DeviceInfo.ValidSetPointTypes.HasFlag(m)).Cast<SetpointTypes>().Where(e => e != SetpointTypes.None).ToList();
+                    validSetPointTypes = ((SetpointTypes[])Enum.GetValues(typeof(SetpointTypes))).Cast<SetpointTypes>().Where(m => thirdPartyHVACDeviceModel.DeviceInfo.ValidSetPointTypes.HasFlag(m)).Cast<SetpointTypes>().Where(e => e != SetpointTypes.Unknown).ToList();
 
                 }
 
@@ -233,7 +233,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                OperatingModes validOperatingModes = OperatingModes.None;
+                OperatingModes validOperatingModes = OperatingModes.Unknown;
 
                 ThirdPartyHVACModelProperties thirdPartyHVACDeviceModel = ThirdPartyHvacIntegrationCommandSetGenerator.ManufacturerAndItsSettings
                                                                             .SelectMany(x => x.Value.SupportedModels)
@@ -315,7 +315,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 // Stays None when the model is not listed.
-                FanSpeeds validFanSpeeds = FanSpeeds.None;
+                FanSpeeds validFanSpeeds = FanSpeeds.Unknown;
 
                 ThirdPartyHVACModelProperties thirdPartyHVACDeviceModel = ThirdPartyHvacIntegrationCommandSetGenerator.ManufacturerAndItsSettings
                                                                             .SelectMany(x => x.Value.SupportedModels)
@@ -640,7 +640,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The parent is loaded lazily from ParentID through
                 // ThirdPartyDevice.FetchThirdPartyDevice.
-                this.SetParent(new Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<UInt32, ObjectType, Belridor.Gulliver.Infrastructure.DomainObjectFramework.DomainObjectBase>(reader.GetUInt32("ParentID"), ThirdPartyDevice.FetchThirdPartyDevice));
+                this.SetParent(new Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<UInt32, ObjectType, DomainObjectBase>(reader.GetUInt32("ParentID"), ThirdPartyDevice.FetchThirdPartyDevice));
                 // Accessing the parent here resolves the lazy reference, and the device's
                 // manufacturer type is restored from the stored Name.
                 this.ThirdPartyDevice.SetManufacturerType(this.Name);
@@ -844,7 +844,7 @@ namespace Belridor.Gulliver.DomainObjects
                             zoneConfigurationType = newValue;
                             // Changing to None only stores the value and raises the change; no
                             // zones or sensors are touched.
-                            if (zoneConfigurationType != ZoneConfigurationTypes.None)
+                            if (zoneConfigurationType != ZoneConfigurationTypes.Unknown)
                             {
                                 if (this.ThirdPartyDevice.IsResidentialHVAC)
                                 {
@@ -1001,7 +1001,7 @@ namespace Belridor.Gulliver.DomainObjects
         public override void CompileProcessorsToTransferTo()
         {
             // Registers this object's id in the compiler's object-to-processor map.
-            Compiler.ObjectToProcessorMap.Add(this.Id);
+            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ObjectToProcessorMap.Add(this.Id);
         }
 
         /// <summary>

@@ -460,7 +460,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         private void CreateAlgorithmPropertyConversionDomainObject(XElement conversion, IntegrationCommandSet integrationCommandSet)
         {
-            AlgorithmPropertyConversion propertyConversion = integrationCommandSet.AddNewAlgorithmPropertyConversion(conversion.Attribute("Name").Value);
+            AlgorithmPropertyConversion propertyConversion = (AlgorithmPropertyConversion)integrationCommandSet.AddNewAlgorithmPropertyConversion(conversion.Attribute("Name").Value);
             foreach (XElement element in conversion.Element("Entries").Elements("Entry"))
             {
                 ConversionStage conversionStage = propertyConversion.AddNewConversionStage();
@@ -472,7 +472,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         private void CreateLookUpTableDomainObject(XElement conversion, IntegrationCommandSet integrationCommandSet)
         {
-            LookupTableConversion propertyConversion = integrationCommandSet.AddNewLookupTableConversion(conversion.Attribute("Name").Value);
+            LookupTableConversion propertyConversion = (LookupTableConversion)integrationCommandSet.AddNewLookupTableConversion(conversion.Attribute("Name").Value);
             var lookUpConversionValueList = new List<LookUpConversionEntry>();
             foreach (XElement element in conversion.Element("Entries").Elements("Entry"))
             {

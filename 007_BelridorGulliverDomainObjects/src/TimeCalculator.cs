@@ -10,6 +10,10 @@ namespace Belridor.Gulliver.DomainObjects
 {
     public static class TimeCalculator
     {
+        // Written here (fourth stage) from the time-gap rules, which compare times in seconds.
+        public const int SecondsPerMinute = 60;
+        public const int TwoMinutesGap = 2 * SecondsPerMinute;
+
         /// <summary>
         /// Calculate the Time value based on the time offset and setting.
         /// </summary>

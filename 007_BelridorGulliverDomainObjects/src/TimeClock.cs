@@ -9,6 +9,7 @@
  * are read in InitializeFromDatabase and written in WriteProperties, and
  * CompileProcessorsToTransferTo chooses the processors that receive the clock.
  */
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -608,7 +609,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (itemToAssign.ObjectType == ObjectType.TimeClockVerificationSettings)
             {
-                AssociatedTimeClockVerificationSettings.AddItem<TimeClockVerificationSettings>((TimeClockVerificationSettings)itemToAssign);
+                AssociatedTimeClockVerificationSettings.AddItem((TimeClockVerificationSettings)itemToAssign);
             }
             else
             {
@@ -624,7 +625,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (itemToUnassign.ObjectType == ObjectType.TimeClockVerificationSettings)
             {
-                AssociatedTimeClockVerificationSettings.RemoveItem<TimeClockVerificationSettings>((TimeClockVerificationSettings)itemToUnassign);
+                AssociatedTimeClockVerificationSettings.RemoveItem((TimeClockVerificationSettings)itemToUnassign);
             }
             else
             {
@@ -640,7 +641,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (itemToLoad.ObjectType == ObjectType.TimeClockVerificationSettings)
             {
-                AssociatedTimeClockVerificationSettings.LoadItem<TimeClockVerificationSettings>((TimeClockVerificationSettings)itemToLoad);
+                AssociatedTimeClockVerificationSettings.LoadItem((TimeClockVerificationSettings)itemToLoad);
             }
             else
             {
@@ -740,8 +741,8 @@ namespace Belridor.Gulliver.DomainObjects
 
             // Both events repeat every day. This is set last, after their programming models are
             // in place.
-            vacationModeTimeClockStartEvent.WeekDays = WeekDays.EveryDay;
-            vacationModeTimeClockEndEvent.WeekDays = WeekDays.EveryDay;
+            vacationModeTimeClockStartEvent.WeekDays = WeekDays.All;
+            vacationModeTimeClockEndEvent.WeekDays = WeekDays.All;
         }
 
         /// <summary>
@@ -1317,7 +1318,7 @@ namespace Belridor.Gulliver.DomainObjects
                 writer.Write(Param.ObjectType, (ushort)ObjectType);
                 writer.Write(Param.ParentId, BelridorParent.Id);
                 writer.Write(Param.ParentType, (ushort)BelridorParent.ObjectType);
-                writer.Write(DomainObjectConstants.DesignRevisionColumn, (ushort)DesignRevision());
+                writer.Write(DomainObjectConstants.DesignRevisionColumn, (ushort)DesignRevision);
                 writer.Write(DomainObjectConstants.DatabaseRevisionColumn, DatabaseRevision);
                 writer.Write(Param.SortOrder, SortOrder);
                 writer.Write(Param.IntegrationId, IntegrationId);
@@ -1829,7 +1830,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (timeClockEvent.ProgrammingModel != null)
                 {
-                    PresetAssignment presetAssignment = ((SingleActionProgrammingModel)(timeClockEvent.ProgrammingModel)).Preset.GetPresetAssignment(assignableObjectAssignedToTCAOA, assignmentCommandGroupOfTCAOA);
+                    PresetAssignment presetAssignment = ((SingleActionProgrammingModel)(timeClockEvent.ProgrammingModel)).Preset.GetPresetAssignment((IAssignableObject)assignableObjectAssignedToTCAOA, assignmentCommandGroupOfTCAOA);
                     if (presetAssignment != null)
                     {
                         presetAssignment.Delete();

@@ -219,7 +219,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			get
 			{
-				WeekDays weekDays = WeekDays.NONE;
+				WeekDays weekDays = WeekDays.None;
 				if (IsScheduledByDay)
 				{
 					weekDays = ((TimeClockEventScheduleByDay)TimeClockEventScheduleContainer.TimeClockEventSchedule).WeekDays;
@@ -363,7 +363,7 @@ namespace Belridor.Gulliver.DomainObjects
 				foreach (RoutineEventAssociation routineEventAssociation in RoutineEventAssociations)
 				{
 					ReusableRoutine reusableRoutine = (ReusableRoutine)routineEventAssociation.BelridorParent;
-					List<DefaultSchedule> defaultScheduleList = reusableRoutine.GetAssignedDefaultSchedules();
+					List<DefaultSchedule> defaultScheduleList = reusableRoutine.GetAssignedDefaultSchedules().ToList();
 					if (defaultScheduleList.Count > 0)
 						return true;
 				}
@@ -441,7 +441,7 @@ namespace Belridor.Gulliver.DomainObjects
 			{
 				if (this.TimeOfDay == 2000 || this.TimeOfDay == 2001)
 				{
-					return TimeStandard.ASTRONOMIC;
+					return TimeStandard.Astronomic;
 				}
 				else
 				{
@@ -760,12 +760,12 @@ namespace Belridor.Gulliver.DomainObjects
 		/// </summary>
 		public bool CreateTimeClockEventScheduleByDay()
 		{
-			return CreateTimeClockEventSchedule(TimeclockEventScheduleType.BY_DAY) != null;
+			return CreateTimeClockEventSchedule(TimeclockEventScheduleType.ByDay) != null;
 		}
 
 		public bool CreateTimeClockEventScheduleByDate()
 		{
-			return CreateTimeClockEventSchedule(TimeclockEventScheduleType.BY_DATE) != null;
+			return CreateTimeClockEventSchedule(TimeclockEventScheduleType.ByDate) != null;
 		}
 
 		/// <summary>
@@ -791,17 +791,17 @@ namespace Belridor.Gulliver.DomainObjects
 		public uint GetTimeOfDayForAllEventTypes(DateTime selectedDay)
 		{
 			// For a normal event the stored value is returned as is, with no project lookup.
-			if (TimeClockEventType != TimeStandard.ASTRONOMIC)
+			if (TimeClockEventType != TimeStandard.Astronomic)
 			{
 				return TimeOfDay;
 			}
 
 			// The sunrise or sunset time depends on the owning project's location, time zone and
 			// daylight saving settings, so the project ancestor must exist.
-			Project project = (Project)GetAncestorObject(ObjectType.PROJECT);
+			Project project = (Project)GetAncestorObject(ObjectType.Project);
 			// 2000 selects sunrise; the only other astronomic value, 2001, falls through to
 			// sunset.
-			AstronomicEventType astronomicEventType = TimeOfDay == 2000 ? AstronomicEventType.SUNRISE : AstronomicEventType.SUNSET;
+			AstronomicEventType astronomicEventType = TimeOfDay == 2000 ? AstronomicEventType.Sunrise : AstronomicEventType.Sunset;
 			// The event's offset is passed along with the date; the project's latitude and
 			// longitude are divided by ten before the call.
 			return AstronomicUtilities.GetAstronomicTimeOfDay(
@@ -1074,7 +1074,7 @@ namespace Belridor.Gulliver.DomainObjects
 		{
 			TimeClock parentTimeClock = (TimeClock)parent;
 			string newName = parentTimeClock.GetNextAvailableNameInList(ObjectType.TC_TIME_CLOCK_EVENT, Name);
-			TimeclockEventScheduleType scheduleType = TimeClockEventScheduleContainer.IsScheduledByDay ? TimeclockEventScheduleType.BY_DAY : TimeclockEventScheduleType.BY_DATE;
+			TimeclockEventScheduleType scheduleType = TimeClockEventScheduleContainer.IsScheduledByDay ? TimeclockEventScheduleType.ByDay : TimeclockEventScheduleType.ByDate;
 			TimeClockEvent clonedTimeClockEvent = parentTimeClock.AddNewTimeClockEvent(Offset, TimeOfDay, newName, scheduleType);
 			// Records the source-to-copy pairing so CloneAssociations can find the copy later.
 			ClipboardContext.Instance.Cache.Add(this, clonedTimeClockEvent);
@@ -1760,7 +1760,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Always resolves to the owning project, whatever value was last set.
             get
             {
-                return GetAncestorObject(ObjectType.PROJECT) as IBACNetAssignableObject;
+                return GetAncestorObject(ObjectType.Project) as IBACNetAssignableObject;
             }
 
             set

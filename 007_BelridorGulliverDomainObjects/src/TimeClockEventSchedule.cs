@@ -17,6 +17,8 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 
 namespace Belridor.Gulliver.DomainObjects
 {

@@ -386,7 +386,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // the value is discarded, so any effect comes from the getter itself.
                     if (Cache.GetCache().LoadRuntimeDomainObjects)
                     {
-                        RuntimeDomainObject runtimeDomainObject = timeClockEventScheduleByDate.RuntimeDomainObject;
+                        IRuntimeDomainObject runtimeDomainObject = timeClockEventScheduleByDate.RuntimeDomainObject;
                     }
                 }
             }

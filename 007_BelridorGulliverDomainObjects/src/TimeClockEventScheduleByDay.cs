@@ -333,7 +333,7 @@ namespace Belridor.Gulliver.DomainObjects
                 writer.Write("ObjectType", (ushort)ObjectType);
                 writer.Write("ParentId", BelridorParent.Id);
                 writer.Write("ParentType", (ushort)BelridorParent.ObjectType);
-                writer.Write("DesignRevision", DesignRevisionValue);
+                writer.Write("DesignRevision", DesignRevision);
                 writer.Write("DatabaseRevision", DatabaseRevision);
                 writer.Write("SortOrder", SortOrder);
                 writer.Write("Name", Name);
@@ -401,7 +401,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // runtime objects.
                     if (Cache.GetCache().LoadRuntimeDomainObjects)
                     {
-                        RuntimeDomainObject runtimeDomainObject = timeClockEventScheduleByDay.RuntimeDomainObject;
+                        IRuntimeDomainObject runtimeDomainObject = timeClockEventScheduleByDay.RuntimeDomainObject;
                     }
                 }
             }

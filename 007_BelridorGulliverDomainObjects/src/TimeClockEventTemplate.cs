@@ -463,55 +463,55 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 case TimeClockEventCommandType.EnableOccupancy:
                     this.TimeOfDay = 420;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
                 case TimeClockEventCommandType.DisableOccupancy:
                     this.TimeOfDay = 1140;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
                 case TimeClockEventCommandType.GoToBeginAfterHoursState:
                     this.Level = 25;
                     this.TimeOfDay = 1140;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
                 case TimeClockEventCommandType.GoToEndAfterHoursState:
                     this.TimeOfDay = 420;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
                 case TimeClockEventCommandType.SetLightsOnLevel:
                     this.Level = 100;
                     this.TimeOfDay = 420;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
                 case TimeClockEventCommandType.SetLightsOffLevel:
                     this.TimeOfDay = 1140;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
                 case TimeClockEventCommandType.BeginDaylighting:
                     this.TimeOfDay = 2000;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
                 case TimeClockEventCommandType.EndDaylighting:
                     this.TimeOfDay = 2001;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
                 case TimeClockEventCommandType.StartHyperionSchedule:
                     this.TimeOfDay = 2000;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
                 case TimeClockEventCommandType.EndHyperionSchedule:
                     this.TimeOfDay = 2001;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
                 case TimeClockEventCommandType.RaiseColorTemperatureSchedule:
                     this.Level = 80;
                     this.TimeOfDay = 2000;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
                 case TimeClockEventCommandType.LowerColorTemperatureSchedule:
                     this.Level = 20;
                     this.TimeOfDay = 2001;
-                    this.DaysOfWeek = DayOfWeekTypes.All_Days;
+                    this.DaysOfWeek = DayOfWeekTypes.All;
                     break;
             };
         }

@@ -33,6 +33,18 @@ namespace Belridor.Gulliver.DomainObjects
     /// </summary>
     public class TimeClockMode : ProjectDomainObjectBase
     {
+        // Written here (fourth stage) from WriteProperties: the columns the mode is written to, the names its
+        // InitializeFromDatabase reads back.
+        private const string IDProp = "TimeClockModeID";
+        private const string WhereUsedIdProp = "WhereUsedId";
+        private const string ObjectTypeProp = "ObjectType";
+        private const string ParentIdProp = "ParentDomainID";
+        private const string ParentTypeProp = "ParentType";
+        private const string DesignRevisionProp = "DesignRevision";
+        private const string DatabaseRevisionProp = "DatabaseRevision";
+        private const string SortOrderProp = "SortOrder";
+        private const string NameProp = "Name";
+
         /// <summary>
         /// Localized description of the time clock mode type.
         /// </summary>
@@ -144,7 +156,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The name passed here is the case label SetPropertyInternal switches on; a
                 // mismatched name would fall through to the base handler.
-                SetProperty<bool>("IsCatchUpMode", value);
+                SetProperty("IsCatchUpMode", value);
             }
         }
 
@@ -162,7 +174,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Like IsCatchUpMode, the value is stored by SetPropertyInternal, which returns
                 // early without marking dirty when the value is unchanged.
-                this.SetProperty<int>("RandomizedMinutes", value);
+                this.SetProperty("RandomizedMinutes", value);
             }
         }
 

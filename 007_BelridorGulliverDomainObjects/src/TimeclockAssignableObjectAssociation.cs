@@ -68,12 +68,12 @@ public class TimeclockAssignableObjectAssociation : ProjectDomainObjectBase, IAs
         // Preset seeding is skipped when the current application is GulliverViewer or
         // MacintoshProjectDesigner, so in those applications a new link adds no presets to the
         // timeclock's events.
-        if (GulliverConfiguration.Instance.CurrentApplicationId != (int)ExecutableApplication.GulliverViewer
-            && GulliverConfiguration.Instance.CurrentApplicationId != (int)ExecutableApplication.MacintoshProjectDesigner)
+        if (GulliverConfiguration.Instance.CurrentApplicationId != GulliverApplicationId.GulliverViewer
+            && GulliverConfiguration.Instance.CurrentApplicationId != GulliverApplicationId.MacintoshProjectDesigner)
         {
             // Every existing event of the parent timeclock gets an unaffected preset entry for the
             // new item, so a timeclock with 4 events gains 4 preset assignments.
-            List<TimeClockEvent> timeClockEvents = ((TimeClock)BelridorParent).GetChildTimeClockEvents();
+            List<TimeClockEvent> timeClockEvents = ((TimeClock)BelridorParent).GetChildTimeClockEvents().ToList();
             foreach (TimeClockEvent timeClockEvent in timeClockEvents)
             {
                 // An event with no programming model is given a SingleActionProgrammingModel

@@ -22,6 +22,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.PCDesigner.DatabaseAccessServices;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 
 
 namespace Belridor.Gulliver.DomainObjects
@@ -676,23 +677,23 @@ namespace Belridor.Gulliver.DomainObjects
             switch (type)
             {
                 case TouchscreenAudioKeypadRowConfigurationType.TwoButton:
-                    text = I18N.BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)I18NStringKey.KEYPAD_DISPLAY_TEXT_HIDE_HIDE, I18NManager.CurrentUICulture);
+                    text = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)I18NStringKey.KEYPAD_DISPLAY_TEXT_HIDE_HIDE, I18NManager.CurrentUICulture);
                     break;
                 case TouchscreenAudioKeypadRowConfigurationType.ThreeButton:
                     if (index == 2)
                     {
-                        text = I18N.BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)I18NStringKey.LEGENDTEXT_FX_PAGEBACK, I18NManager.CurrentUICulture);
+                        text = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)I18NStringKey.LEGENDTEXT_FX_PAGEBACK, I18NManager.CurrentUICulture);
                     }
                     break;
                 case TouchscreenAudioKeypadRowConfigurationType.OneLabel:
-                    text = I18N.BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)I18NStringKey.LABEL_TEXT_OPTION1, I18NManager.CurrentUICulture);
+                    text = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)I18NStringKey.LABEL_TEXT_OPTION1, I18NManager.CurrentUICulture);
                     break;
                 case TouchscreenAudioKeypadRowConfigurationType.TwoLabel:
                     // The one-based item number is passed to GetString, so item 0 is numbered 1.
-                    text = I18N.BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)I18NStringKey.LABEL_TEXT_OPTION2, (index + 1));
+                    text = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)I18NStringKey.LABEL_TEXT_OPTION2, (index + 1));
                     break;
                 case TouchscreenAudioKeypadRowConfigurationType.ThreeLabel:
-                    text = I18N.BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)I18NStringKey.LABEL_TEXT_OPTION3, (index + 1));
+                    text = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)I18NStringKey.LABEL_TEXT_OPTION3, (index + 1));
                     break;
             }
             return text;
@@ -871,7 +872,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override void LoadChildInternal(DomainObjectBase child)
         {
-            if (child.ObjectType == ObjectType.TOUCHSCREENLABELUSERINTERFACE)
+            if (child.ObjectType == ObjectType.TouchscreenLabelUserInterface)
             {
                 ChildTouchscreenLabelUserInterfaces.LoadItem((TouchscreenLabelUserInterface)child);
             }

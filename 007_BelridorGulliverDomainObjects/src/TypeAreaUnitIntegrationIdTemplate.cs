@@ -369,7 +369,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // These types take no part in renumbering an area's children.
                     case ObjectType.Area:
                     case ObjectType.ShadeGroup:
-                    case ObjectType.Timeclock:
+                    case ObjectType.TimeClock:
                     case ObjectType.HVACZone:
                     case ObjectType.Variable:
                         break;
@@ -691,7 +691,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                     case ObjectType.Area:
                     case ObjectType.ShadeGroup:
-                    case ObjectType.Timeclock:
+                    case ObjectType.TimeClock:
                     case ObjectType.HVACZone:
                     case ObjectType.Variable:
                         break;

@@ -193,7 +193,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="domainObjectName">Domain Object name</param>
         /// <param name="similarObjectCount">Similar object count in siblings</param>
         /// <returns>Unique name</returns>
-        public static string GetUniqueName<T>(T domainObj, ReadOnlyCollection<T> pasteDomainObjectElements, ReadOnlyCollection<T> cutDomainObjectElements, string domainObjectName, int similarObjectCount) where T : DomainObjectBase
+        public static string GetUniqueName<T>(T domainObj, ReadOnlyCollection<T> pasteDomainObjectElements, ReadOnlyCollection<T> cutDomainObjectElements, string domainObjectName, int similarObjectCount = 0) where T : DomainObjectBase
         {
             // "#" is replaced by the name and "%" by the count, so "Lamp" with count 1 becomes
             // "Lamp (1)".

@@ -37,7 +37,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// Monitoring Role
         /// </summary>
         [I18NInformationAttribute(ResourceConstants.USER_ROLE_MONITORING)]
-        Monitor
+        Monitor,
+        // members named by 007, written here; numbers not in the first commit
+        Standard,
+        Administrator,
+        PowerUser,
+        Customer
     }
 
     #endregion

@@ -657,11 +657,11 @@ namespace Belridor.Gulliver.DomainObjects
                     // PreValidationException, the random delay is subtracted instead.
                     try
                     {
-                        timeClockPresetAssignment.UpdateParameter(AssignmentCommandParameterType.DelayTime, presetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.DelayTime).ParameterValue + timeHandle);
+                        timeClockPresetAssignment.UpdateParameter(AssignmentCommandParameterType.DELAY_TIME, presetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.DELAY_TIME).ParameterValue + timeHandle);
                     }
                     catch (PreValidationException)
                     {
-                        timeClockPresetAssignment.UpdateParameter(AssignmentCommandParameterType.DelayTime, presetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.DelayTime).ParameterValue - timeHandle);
+                        timeClockPresetAssignment.UpdateParameter(AssignmentCommandParameterType.DELAY_TIME, presetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.DELAY_TIME).ParameterValue - timeHandle);
                     }
 
                     // Scene recall copies colour settings. In the GrafikEyeSceneRecall group only

@@ -108,7 +108,7 @@ public static partial class ValidationOnProjectOpen
         {
             try
             {
-                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Configuration.DataStorageType.ProjectDataStore))
+                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Belridor.Gulliver.Infrastructure.Configuration.DataStorageType.ProjectDataStore))
                 {
                     var reader = provider.ExecuteReader();
                     while (reader.Read())
@@ -138,7 +138,7 @@ public static partial class ValidationOnProjectOpen
         {
             try
             {
-                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Configuration.DataStorageType.ProjectDataStore))
+                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Belridor.Gulliver.Infrastructure.Configuration.DataStorageType.ProjectDataStore))
                 {
                     info = Convert.ToBoolean(provider.ExecuteScalar());
                 }
@@ -243,7 +243,7 @@ public static partial class ValidationOnProjectOpen
         {
             using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script,
                        GulliverConfiguration.Instance.CommonProjectConnectionString,
-                       Configuration.DataStorageType.ProjectDataStore))
+                       Belridor.Gulliver.Infrastructure.Configuration.DataStorageType.ProjectDataStore))
             {
                 viveHubDetected = Convert.ToBoolean(provider.ExecuteScalar());
             }
@@ -270,7 +270,7 @@ public static partial class ValidationOnProjectOpen
         {
             try
             {
-                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Configuration.DataStorageType.ProjectDataStore))
+                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Belridor.Gulliver.Infrastructure.Configuration.DataStorageType.ProjectDataStore))
                 {
 
                     if ((int)provider.ExecuteScalar() > 0)
@@ -300,7 +300,7 @@ public static partial class ValidationOnProjectOpen
        string script = "select z.ZonableID from tblZonable z where  z.ControllerID  IN (SELECT ControllerID FROM tblZonable GROUP BY ControllerID HAVING COUNT(*) > 1 and ControllerID is not null)";
        try
        {
-           using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Configuration.DataStorageType.ProjectDataStore))
+           using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Belridor.Gulliver.Infrastructure.Configuration.DataStorageType.ProjectDataStore))
            {
                IBelridorDataReader reader = provider.ExecuteReader();
                while (reader.Read())
@@ -345,7 +345,7 @@ public static partial class ValidationOnProjectOpen
 
         try
         {
-            using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Configuration.DataStorageType.ProjectDataStore))
+            using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Belridor.Gulliver.Infrastructure.Configuration.DataStorageType.ProjectDataStore))
             {
                 IBelridorDataReader reader = provider.ExecuteReader();
                 while (reader.Read())
@@ -403,7 +403,7 @@ public static partial class ValidationOnProjectOpen
 
         try
         {
-            using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Configuration.DataStorageType.ProjectDataStore))
+            using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Belridor.Gulliver.Infrastructure.Configuration.DataStorageType.ProjectDataStore))
             {
                 IBelridorDataReader reader = provider.ExecuteReader();
                 while (reader.Read())
@@ -437,7 +437,7 @@ public static partial class ValidationOnProjectOpen
 
             try
             {
-                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Configuration.DataStorageType.ProjectDataStore))
+                using (IDBProvider provider = DataAccessManager.NewSQLTextProvider(script, GulliverConfiguration.Instance.CommonProjectConnectionString, Belridor.Gulliver.Infrastructure.Configuration.DataStorageType.ProjectDataStore))
                 {
                     IBelridorDataReader reader = provider.ExecuteReader();
                     while (reader.Read())
@@ -481,7 +481,7 @@ public static partial class ValidationOnProjectOpen
                 using IDBProvider provider =
                     DataAccessManager.NewSQLTextProvider(script,
                         GulliverConfiguration.Instance.CommonProjectConnectionString,
-                        Configuration.DataStorageType.ProjectDataStore);
+                        Belridor.Gulliver.Infrastructure.Configuration.DataStorageType.ProjectDataStore);
                 info = Convert.ToBoolean(provider.ExecuteScalar());
             }
             catch (Exception ex)

@@ -907,7 +907,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             // Saves the project so the refreshed presets and transfer flags are stored before
             // compilation.
-            Belridor.Gulliver.Infrastructure.DomainObjectFramework.Project.SaveProject(false, true);
+            Project.SaveProject(false, true);
         }
 
         /// <summary>

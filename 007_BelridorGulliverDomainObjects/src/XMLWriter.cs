@@ -281,6 +281,53 @@ namespace Belridor.Gulliver.DomainObjects
         {
         }
 
+        /// <summary>
+        /// Writes a double for the current object, in the invariant culture as the floor plan's
+        /// page sizes are.
+        /// </summary>
+        public void WriteDouble(string propertyName, double propertyValue)
+        {
+            this.Write(propertyName, propertyValue.ToString(I18NManager.InvariantCulture));
+        }
+
+        public void WriteDouble(string propertyName, Nullable<double> propertyValue)
+        {
+            this.Write(propertyName, propertyValue.HasValue ? propertyValue.Value.ToString(I18NManager.InvariantCulture) : String.Empty);
+        }
+
+        /// <summary>
+        /// Writes a date and time for the current object in the round-trip form.
+        /// </summary>
+        public void Write(string propertyName, DateTime propertyValue)
+        {
+            this.Write(propertyName, propertyValue.ToString("o", I18NManager.InvariantCulture));
+        }
+
+        public void Write(string propertyName, Nullable<DateTime> propertyValue)
+        {
+            this.Write(propertyName, propertyValue.HasValue ? propertyValue.Value.ToString("o", I18NManager.InvariantCulture) : String.Empty);
+        }
+
+        /// <summary>
+        /// Writes a byte array for the current object as Base64 text.
+        /// </summary>
+        public void Write(string propertyName, byte[] propertyValue)
+        {
+            this.Write(propertyName, propertyValue == null ? String.Empty : Convert.ToBase64String(propertyValue));
+        }
+
+        /// <summary>
+        /// Writes an image for the current object as the Base64 text of its PNG encoding.
+        /// </summary>
+        public void Write(string propertyName, System.Drawing.Image propertyValue)
+        {
+            using (MemoryStream imageStream = new MemoryStream())
+            {
+                propertyValue.Save(imageStream, System.Drawing.Imaging.ImageFormat.Png);
+                this.Write(propertyName, imageStream.ToArray());
+            }
+        }
+
         #endregion
 
 

@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case LoadType.LogOutputCrossZero:
                     case LoadType.AnalogOutput:
                     case LoadType.AnalogOutputCrossZero:
-                    case LoadType.Elv:
+                    case LoadType.ELV:
                     case LoadType.ElvReverse:
                     case LoadType.ElvForward:
                     case LoadType.ElvNoTrim:
@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case LoadType.NonDimNeon:
                         return ZoneType.LogDim;
 
-                    case LoadType.Hvac:
+                    case LoadType.HVAC:
                     case LoadType.SpaceConditioning:
                         return ZoneType.Hvac;
 

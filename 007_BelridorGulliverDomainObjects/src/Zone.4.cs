@@ -333,7 +333,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // The fixture group case is tested by object type before the Fixture type test,
                 // and any other object kind is rejected.
-                if(fixtureObject.ObjectType == ObjectType.FIXTURE_GROUP)
+                if(fixtureObject.ObjectType == ObjectType.FixtureGroup)
                 {
                     this.AssignFixtureGroup(switchLegsTobeUpdated, (FixtureGroup)fixtureObject);
                 }
@@ -522,7 +522,7 @@ namespace Belridor.Gulliver.DomainObjects
               // that parent before its drawing data is applied.
               if (!graphicalDomainObject.BelridorParent.Equals(graphicalItem.BelridorParent))
               {
-                int graphicalItemParentId = graphicalItem.BelridorParent.Id;
+                int graphicalItemParentId = (int)(graphicalItem.BelridorParent.Id);
                 graphicalDomainObject.BelridorParent.MoveChildInternal(graphicalItem);
               }
 

@@ -204,13 +204,13 @@ namespace Belridor.Gulliver.DomainObjects
         public ushort GetColorTempLevelValue(ushort percentage)
         {
             // Convert the percentage from high end to low end into a level value.
-            return Compiler.Utilities.ConvertPercentToValue(MinValueOfHighEnd(), MaxValueOfLowEnd(), percentage);
+            return Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.ConvertPercentToValue(MinValueOfHighEnd(), MaxValueOfLowEnd(), percentage);
         }
 
         public ushort GetColorTempPercentage(ushort levelValue)
         {
             // Convert the level from high end to low end to get a percentage between these 2.
-            return Compiler.Utilities.ConvertValueToPercent(MinValueOfHighEnd(), MaxValueOfLowEnd(), levelValue);
+            return Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.ConvertValueToPercent(MinValueOfHighEnd(), MaxValueOfLowEnd(), levelValue);
         }
 
 

@@ -140,7 +140,7 @@ namespace Belridor.Gulliver.DomainObjects
                                     {
                                         oldZone.AssignZoneControlUI(oldZoneControlUI);
                                     }
-                                    catch (PreValidationException ex) when (ex.BusinessRulesErrorCodeEnum == keys.UPDATING_HOTEL_CUSTOM_RANGE_FAILED && GulliverConfiguration.Instance.ProductType.IsStandAloneProduct() && oldZone.AssignedFixture != null)
+                                    catch (PreValidationException ex) when (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.UPDATING_HOTEL_CUSTOM_RANGE_FAILED && GulliverConfiguration.Instance.ProductType.IsStandAloneProduct() && oldZone.AssignedFixture != null)
                                     {
                                         //Bug : 43340 - As on stand-alone, one selectable phase is possible. 
                                         //So in case of region specific load types which requires a specific phase setting, user should be allowed to select a default phase setting
@@ -532,7 +532,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                     //International Changes
                     //2105452 -  Bug in Paste special operation when Load zone type is assigned to switchleg of RR-OMNIA-DV-WH/RA3-OCR2B-D
-                    if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && switchLeg.ObservableFixtureAssignments[0].AssignedFixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.Hvac && !ClipboardContext.Instance.IsPasteInProgress)
+                    if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && switchLeg.ObservableFixtureAssignments[0].AssignedFixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HVAC && !ClipboardContext.Instance.IsPasteInProgress)
                     {
                         // On Quantum Resi or RadioRa3 products, HVAC fixture values are applied
                         // when a leg with an HVAC load is assigned, but never during a paste.

@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Load shedding is handled only for products other than QuantumResi/RadioRa3; for
             // those the method returns without changes.
-            if (Configuration.GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() == false)
+            if (Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() == false)
             {
                 DualActionProgrammingModel loadSheddingPreset = (DualActionProgrammingModel)(Project.Fetch().AllProcessorSystems[0].LoadShedding.ProgrammingModel);  // There will always be one ProcessorSystem for non-Quantum.
                 // A supporting type must appear in the load-shed press preset with LevelToDefault.
@@ -256,7 +256,7 @@ namespace Belridor.Gulliver.DomainObjects
             // IHA$PRESET when absent. For any other product ihaPreset stays null and nothing
             // changes.
             Preset ihaPreset = null;
-            if (Configuration.GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
+            if (Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
             {
                 var processorSystem = Domain.GetChildProcessorSystems()[0];
                 ihaPreset = processorSystem.ObservablePresets.FirstOrDefault(preset => preset.IsIHAPreset);
@@ -265,7 +265,7 @@ namespace Belridor.Gulliver.DomainObjects
                     ihaPreset = processorSystem.AddNewPreset("IHA$PRESET");
                 }
             }
-            else if (Configuration.GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct())
+            else if (Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct())
             {
                 ihaPreset = Domain.GetChildPresets(PresetType.Regular).FirstOrDefault(preset => preset.IsIHAPreset);
                 if (ihaPreset == null)
@@ -409,7 +409,7 @@ namespace Belridor.Gulliver.DomainObjects
             Collection<uint> zoneProcessorToTransferToIds = new Collection<uint>();
 
             //Step 1: First go through the associated Zones and add the Loads and Switches
-            List<IZonable> zonables = GetAssignedZonables();
+            List<IZonable> zonables = GetAssignedZonables().ToList();
             // Zonables are read before zone control UIs, so a zonable's processor always wins the
             // master position over a UI-only processor.
             foreach (IZonable iZonable in zonables)
@@ -425,7 +425,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             //Next look at the associated ZoneControlUIs to see if they include any devices where the Zone should be transfered
             //Processors which are selective.  Add those processors.
-            List<ZoneControlUI> assignedZoneControlUIs = GetAllAssignedZoneControlUIs();
+            List<ZoneControlUI> assignedZoneControlUIs = GetAllAssignedZoneControlUIs().ToList();
             // UIs add only processors that the zonables did not already contribute.
             foreach (ZoneControlUI zcUI in assignedZoneControlUIs)
             {

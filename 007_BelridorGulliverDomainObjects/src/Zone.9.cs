@@ -223,7 +223,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 // Null model infos are always kept. Non-null ones are kept only
                                 // when the current project's IsModelFiltered returns true for
                                 // them.
-                                if (result.LoadInterfaceModelInfo == null || (result.LoadInterfaceModelInfo != null && currentProject.IsModelFiltered((ModelInfoObjectBase)result.LoadInterfaceModelInfo)))
+                                if (result.LoadInterfaceModelInfo == null || (result.LoadInterfaceModelInfo != null && currentProject.IsModelFiltered(result.LoadInterfaceModelInfo)))
                                 {
                                     compatibleDimmingInterfaceList.Add(result.LoadInterfaceModelInfo);
                                 }
@@ -380,7 +380,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 // A mode is offered when its bits overlap the fixture's
                                 // AvailableOperatingModes flags. It is then translated into the
                                 // device-level mode before being listed.
-                                if ((firstAssignedFixture.AvailableOperatingModes & operatinMode) != OperatingModes.None)
+                                if ((firstAssignedFixture.AvailableOperatingModes & operatinMode) != OperatingModes.Unknown)
                                 {
                                     hvacOperatingMode.Add(operatinMode.GetDeviceOperatingModeCorrespondingToHvacZoneOperatingMode());
                                 }
@@ -395,7 +395,7 @@ namespace Belridor.Gulliver.DomainObjects
                             {
                                 // Same flag filtering as for modes, applied to fan speeds and
                                 // their device-level values.
-                                if ((firstAssignedFixture.AvailableFanSpeeds & fanSpeed) != FanSpeeds.None)
+                                if ((firstAssignedFixture.AvailableFanSpeeds & fanSpeed) != FanSpeeds.Unknown)
                                 {
                                     hvacOperatingMode.Add(fanSpeed.GetDeviceFanSpeedCorrespondingToHvacZoneFanSpeed());
                                 }

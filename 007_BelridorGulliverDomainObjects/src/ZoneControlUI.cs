@@ -2181,7 +2181,8 @@ namespace Belridor.Gulliver.DomainObjects
                                     return true;
                                 }
                                 else if(!LoadInterfaceCalculator.WillSwitchLegControllerInfoControlLoad(
-                                    AssociatedSwitchLegController.SwitchLegControllerInfo, assignedZoneParameters) &&
+                                    AssociatedSwitchLegController.SwitchLegControllerInfo, assignedZoneParameters, ((DomainDeviceBase)AssociatedSwitchLegController.BelridorParent).GetDeviceParameters().NumberOfFinsBroken,
+                                    ((DomainDeviceBase)AssociatedSwitchLegController.BelridorParent).GetDeviceParameters().IsNeutralAvailable, ((DomainDeviceBase)AssociatedSwitchLegController.BelridorParent).GetDeviceParameters().BreakerSizeType) &&
                                     AssociatedSwitchLegController.GetLoadInterfacesForSwitchLeg(assignedSwitchLeg, assignedZoneParameters.TotalWattage != 0).Count == 0)
                                 {
                                     return true;

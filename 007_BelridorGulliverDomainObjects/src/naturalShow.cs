@@ -589,7 +589,7 @@ namespace Belridor.Gulliver.DomainObjects
         private static BelridorTime GetCalculatedTimeSettings(BelridorTime currentBelridorTime, int offset)
         {
             BelridorTime result = BelridorTime.FixedTime;
-            switch (currentBelridorTime.Id)
+            switch ((uint)currentBelridorTime.Id)
             {
                 case (uint)BelridorTimeId.FixedTime:
                     result = BelridorTime.FixedTime;

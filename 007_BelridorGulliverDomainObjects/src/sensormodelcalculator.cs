@@ -147,7 +147,7 @@ public class SensorModelCalculator
         // Reads the first SensorInfo, so each model needs at least one; First throws on an empty
         // list.
         bool isOccVacSensor = modelInfo.SensorInfoList.First().SensorTypes.IsOccVacSensor();
-        bool isCommercialControlStationSensor = isOccVacSensor && modelInfo.FamilyCategoryInfoList.Any(familyCategoryInfo => familyCategoryInfo.FamilyCategoryType == FamilyCategoriesType.CommercialControlStation);
+        bool isCommercialControlStationSensor = isOccVacSensor && modelInfo.FamilyCategoryInfoList.Any(familyCategoryInfo => familyCategoryInfo.FamilyCategoryType == FamilyCategoryType.CommercialControlStation);
         // A model is kept only when it belongs to the product, is not an occupancy/vacancy sensor
         // in the commercial control station category, is not obsolete, has no control station
         // device info, and passes the project's own filter.

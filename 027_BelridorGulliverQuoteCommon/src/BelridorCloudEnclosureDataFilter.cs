@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.Quote.Common
         public bool IsIncluded(Enclosure enclosure)
         {
             var shouldInclude = false;
-            var allReportableControlCategories = ReportControlCategoryTypeOptions.AllReportableControlCategories;
+            var allReportableControlCategories = ReportControlCategoryTypeOptions.All;
             // Builds a fresh Dictionary from the category-to-family map on each call, in the form
             // IsEnclosureValidForBOM takes.
             var familyTypeInfoDictionary =

@@ -25,7 +25,12 @@ namespace Belridor.Gulliver.Infrastructure
         /// <summary>
         /// Current Day,  User Days is User Defined
         /// </summary>
-        Current
+        Current,
+        // members named by 007, written here; numbers not in the first commit
+        LongestDay = 4,
+        ShortestDay = 5,
+        CurrentDay = 6,
+        DayOnly = 7
     }
     #endregion
 }

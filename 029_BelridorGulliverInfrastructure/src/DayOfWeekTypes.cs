@@ -71,7 +71,9 @@ namespace Belridor.Gulliver.Infrastructure
         /// </summary>
         [I18NInformation(TextFlavor.Abbreviation, Strings.SaturdayAbbr)]
         [I18NInformation(Strings.Saturday)]
-        Saturday = 64
+        Saturday = 64,
+        // members named by 007, written here; numbers not in the first commit
+        All = Sunday | Monday | Tuesday | Wednesday | Thursday | Friday | Saturday,
     }
     #endregion
 }

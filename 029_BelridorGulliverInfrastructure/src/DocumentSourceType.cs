@@ -11,6 +11,9 @@ namespace Belridor.Gulliver.Infrastructure
         Image,
         PDF,
         Mock,
-        MultiPageMock
+        MultiPageMock,
+        // members named by 007, written here; numbers not in the first commit
+        BitmapImage,
+        PDFDocument
     }
 }

@@ -8,7 +8,7 @@
 using System.IO;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 

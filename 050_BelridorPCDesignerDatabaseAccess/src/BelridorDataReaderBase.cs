@@ -75,6 +75,17 @@ namespace Belridor.PCDesigner.DatabaseAccessServices
 
         public string GetFieldName(int index) => DataReader.GetName(index);
 
+        /// <summary>
+        /// Reads the rest of the current result set into a new table of that name; the reader then
+        /// stands on the next result set, as DataTable.Load leaves it.
+        /// </summary>
+        public DataTable LoadDataTable(string tableName)
+        {
+            DataTable table = new DataTable(tableName);
+            table.Load(DataReader);
+            return table;
+        }
+
         private object GetValueOrNull(string fieldName)
         {
             object value = GetActualValue(fieldName);

@@ -16,6 +16,9 @@ namespace Belridor.PCDesigner.DatabaseAccessServices
 
         bool ColumnExists(string columnName);
         bool IsNull(string columnName);
+
+        /// <summary>The rows of the current result set as a table of that name (PreferenceManager, 007, reads the preferences so).</summary>
+        System.Data.DataTable LoadDataTable(string tableName);
         string GetFieldName(int index);
 
         /// <summary>The stored value as it is, DBNull.Value for a null field.</summary>

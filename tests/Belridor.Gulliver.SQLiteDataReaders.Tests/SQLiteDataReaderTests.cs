@@ -1,6 +1,9 @@
 using Belridor.Gulliver.DBDataProviders;
+using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using Belridor.Gulliver.SQLiteDataReaders.DataReader;
 using Belridor.Gulliver.SQLiteDataReaders.DataReader.GlobalDatabaseReaders;
@@ -107,6 +110,58 @@ public class SQLiteDataReaderTests(ConfiguredFolder fixture) : IClassFixture<Con
     }
 
     [Fact]
+    public void ChangeLogSinceTheLastSyncComesBackOnePerObjectWithItsBuilderProperties()
+    {
+        const uint systemId = 13;
+        using var file = new SQLiteProcessorSystemDataFile(systemId);
+        File.Delete(file.FileName);
+        DataFiles.CreateTable(file, nameof(SQLiteTables.DatabaseModifications), Enum.GetNames<DatabaseModificationsTableColumns>());
+        DataFiles.Write(file, nameof(SQLiteTables.DatabaseModifications),
+            Change(31, 1, ObjectType.Zone, DatabaseUpdateActions.Update), Change(31, 2, ObjectType.Zone, DatabaseUpdateActions.Insert),
+            Change(41, 3, ObjectType.DateList, DatabaseUpdateActions.Update), Change(51, 4, ObjectType.PresetAssignment, DatabaseUpdateActions.Insert),
+            Change(61, 5, ObjectType.Area, DatabaseUpdateActions.Delete), Change(71, 6, ObjectType.Processor, DatabaseUpdateActions.Insert),
+            Change(81, 7, ObjectType.Area, DatabaseUpdateActions.Insert, "2026-12-16T00:30:00Z"));
+        DataFiles.CreateTable(file, nameof(SQLiteTables.Zone), Enum.GetNames<ZoneTableColumns>());
+        DataFiles.Write(file, nameof(SQLiteTables.Zone), new Dictionary<string, object> { ["ObjectID"] = 31L, ["ParentID"] = 5L, ["ParentType"] = (long)ObjectType.Area, ["Name"] = "Foyer", ["ZoneNumber"] = 2L, ["AddressOnLink"] = 9L, ["IsZoneExposed"] = 1L, ["ExtendedObjectID"] = "z31" });
+        DataFiles.CreateTable(file, nameof(SQLiteTables.DateList), Enum.GetNames<DateListTableColumns>());
+        DataFiles.Write(file, nameof(SQLiteTables.DateList), new Dictionary<string, object>
+        {
+            ["ObjectId"] = 41L, ["ParentID"] = 8L, ["ParentType"] = (long)ObjectType.TimeClockEvent, ["RecurrenceOverrideSetting"] = (long)RecurrenceOverrideSettingType.RecurAnnually, ["DateListType"] = (long)DateListType.Dates,
+        });
+        DataFiles.CreateTable(file, nameof(SQLiteTables.DateListFixedDates), Enum.GetNames<DateListFixedDatesTableColumns>().Append("ParentID"));
+        DataFiles.Write(file, nameof(SQLiteTables.DateListFixedDates), FixedDate(42, 41, 3, 14), FixedDate(43, 41, 12, 25), FixedDate(44, 49, 1, 1));
+        DataFiles.CreateTable(file, nameof(SQLiteTables.PresetAssignment), Enum.GetNames<PresetAssignmentTableColumns>());
+        DataFiles.Write(file, nameof(SQLiteTables.PresetAssignment), new Dictionary<string, object>
+        {
+            ["ObjectID"] = 51L, ["ParentID"] = 21L, ["ParentType"] = (long)ObjectType.Preset, ["RefAssignableObject"] = 31L, ["AssignableObjectType"] = (long)ObjectType.Zone,
+            ["AssignmentCommandGroup"] = 1L, ["AssignmentCommand"] = (long)AssignmentCommandType.GoToLoadState, ["ExtendedObjectID"] = "pa51",
+        });
+        DataFiles.CreateTable(file, nameof(SQLiteTables.AssignmentCommandGoToLoadStateParameter), Enum.GetNames<GoToLoadStateParameterTableColumns>());
+        DataFiles.Write(file, nameof(SQLiteTables.AssignmentCommandGoToLoadStateParameter), new Dictionary<string, object>
+        {
+            ["ObjectID"] = 51L, ["Delay"] = 0L, ["Fade"] = 2L, ["Intensity"] = 75L, ["Vibrancy"] = 40L, ["CCT"] = 2700L, ["GUIAutoVibrancy"] = 1L,
+        });
+
+        using var changeLog = new DatabaseModificationsSQLiteDataReader(systemId, new DateTime(2026, 12, 16, 1, 0, 0).GetJulianDayNumber());
+        var entries = changeLog.ProcessorDBDataCollection.Cast<DatabaseModificationsDBData>().OrderBy(entry => entry.ObjectID).ToList();
+
+        // The processor object has no builder and the area's insert predates the sync: neither is read.
+        Assert.Equal([(31u, DatabaseUpdateActions.Update), (41u, DatabaseUpdateActions.Update), (51u, DatabaseUpdateActions.Insert), (61u, DatabaseUpdateActions.Delete)],
+            entries.Select(entry => (entry.ObjectID, entry.DatabaseUpdateAction)));
+        // The zone's latest row is its insert; an update after the sync sends it as an update, keyed by column.
+        Assert.Equal("Foyer", entries[0].PropertyData[(uint)ZoneTableColumns.Name]);
+        // The date list's own dates, without their year (recurring annually), from FixedDateListUpdate on.
+        Assert.Equal((8u, ObjectType.TimeClockEvent), (entries[1].ParentID.Value, entries[1].ParentType));
+        Assert.Equal(["3,14", "12,25"], ((IEnumerable<CustomDate>)entries[1].PropertyData[(uint)DateListTableColumns.FixedDateListUpdate]).Select(date => date.ToString()));
+        // The load-state step of a new assignment: auto vibrancy recomputes the stored 40 from the CCT.
+        Assert.Equal((21u, ObjectType.Preset), (entries[2].ParentID.Value, entries[2].ParentType));
+        Assert.Equal((75u, 2700), (entries[2].PropertyData[(uint)PropertySelection.IntensityTKINT], entries[2].PropertyData[(uint)PropertySelection.ColorTK]));
+        Assert.Equal(ColorConversion.GetOptimalVibrancy(int.MinValue, 2700, int.MinValue, int.MinValue), entries[2].PropertyData[(uint)PropertySelection.VibrancyTK]);
+        Assert.Equal(int.MinValue, entries[2].PropertyData[(uint)PropertySelection.CIExTK]);
+        Assert.Empty(entries[3].PropertyData);
+    }
+
+    [Fact]
     public void SchemaVersionIsTheNumericallyHighestOfTheSkeletonDatabase()
     {
         var file = new PlainFile(Path.Combine(fixture.Folder, "belridor-athena-db-skeleton.sqlite"));
@@ -116,6 +171,12 @@ public class SQLiteDataReaderTests(ConfiguredFolder fixture) : IClassFixture<Con
         using var reader = new VersionInfoSQLiteDataReader();
         Assert.Equal(10u, reader.LatestSchemaVersion);
     }
+
+    private static Dictionary<string, object> Change(long objectId, long id, ObjectType type, DatabaseUpdateActions action, string timestamp = "2026-12-16T02:00:00Z") =>
+        new() { ["ObjectID"] = objectId, ["DatabaseModificationsID"] = id, ["ObjectType"] = (long)type, ["ModifiedTimestamp"] = timestamp, ["DatabaseUpdateAction"] = (long)action };
+
+    private static Dictionary<string, object> FixedDate(long objectId, long parentId, long month, long day) =>
+        new() { ["ObjectID"] = objectId, ["ParentID"] = parentId, ["Month"] = month, ["DayOfMonth"] = day, ["Year"] = 2027L };
 
     private static Dictionary<string, object> Version(long id, string version) =>
         new() { ["VersionInfoID"] = id, ["Version"] = version, ["PreviousVersionInfoID"] = id - 1, ["PreviousVersion"] = null };

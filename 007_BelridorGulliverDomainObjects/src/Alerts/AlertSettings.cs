@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
             {
                 // None is skipped, so a new object has no configuration for it, and
                 // GetAlertConfigurationFor(None) returns null on such an object.
-                if (alertType != AlertTypes.None)
+                if (alertType != AlertTypes.Unknown)
                 {
                     this.AddNewAlertConfiguration(alertType);
                 }

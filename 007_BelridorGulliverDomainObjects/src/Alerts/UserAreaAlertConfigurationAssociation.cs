@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts
             base.DeleteInternal();
             if (deleteUserAlertConfigAlso)
             {
-                uac.Delete(deleteParentIfAlongWithChildren: false); //don't delete parent called UserAreaAlertConfiguration since its not needed anymore ..
+                uac.Delete(false); //don't delete parent called UserAreaAlertConfiguration since its not needed anymore ..
             }
         }
         /// <summary>

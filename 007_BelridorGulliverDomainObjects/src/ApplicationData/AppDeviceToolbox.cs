@@ -294,7 +294,7 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
         internal void MarkMeDirty()
         {
             if (!IsDirty)
-                MarkDirty(markParentDirty: false);
+                MarkDirty(false);
         }
 
         /// <summary>

@@ -351,15 +351,15 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
             if(this.adjustForDaylightSavingsTime) {
                 // Each id is read as a uint, cast to int, then cast to the enum. Example: a stored
                 // 3 becomes the enum member whose value is 3.
-                daylightSavingsTimeStartMonthOfYear = (AstronomicUtilities.MonthOfYear)(int)reader.GetNotNullUInt32("DLSavingsTimeStartMonthOfYearID");
-                daylightSavingsTimeStartWeekOfMonth = (AstronomicUtilities.WeekOfMonth)(int)reader.GetNotNullUInt32("DLSavingsTimeStartWeekOfMonthID");
-                daylightSavingsTimeStartDayOfWeek = (AstronomicUtilities.DayOfWeekType)(int)reader.GetNotNullUInt32("DLSavingsTimeStartDayOfWeekID");
+                daylightSavingsTimeStartMonthOfYear = (Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.MonthOfYear)(int)reader.GetNotNullUInt32("DLSavingsTimeStartMonthOfYearID");
+                daylightSavingsTimeStartWeekOfMonth = (Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.WeekOfMonth)(int)reader.GetNotNullUInt32("DLSavingsTimeStartWeekOfMonthID");
+                daylightSavingsTimeStartDayOfWeek = (Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.DayOfWeekType)(int)reader.GetNotNullUInt32("DLSavingsTimeStartDayOfWeekID");
                 // Time of day and change amount are cast from uint to int without any range check.
                 daylightSavingsTimeStartTimeOfDay = (int)reader.GetNotNullUInt32("DLSavingsTimeStartTimeOfDay");
 
-                daylightSavingsTimeEndMonthOfYear = (AstronomicUtilities.MonthOfYear)(int)reader.GetNotNullUInt32("DLSavingsTimeEndMonthOfYearID");
-                daylightSavingsTimeEndWeekOfMonth = (AstronomicUtilities.WeekOfMonth)(int)reader.GetNotNullUInt32("DLSavingsTimeEndWeekOfMonthID");
-                daylightSavingsTimeEndDayOfWeek = (AstronomicUtilities.DayOfWeekType)(int)reader.GetNotNullUInt32("DLSavingsTimeEndDayOfWeekID");
+                daylightSavingsTimeEndMonthOfYear = (Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.MonthOfYear)(int)reader.GetNotNullUInt32("DLSavingsTimeEndMonthOfYearID");
+                daylightSavingsTimeEndWeekOfMonth = (Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.WeekOfMonth)(int)reader.GetNotNullUInt32("DLSavingsTimeEndWeekOfMonthID");
+                daylightSavingsTimeEndDayOfWeek = (Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.DayOfWeekType)(int)reader.GetNotNullUInt32("DLSavingsTimeEndDayOfWeekID");
                 daylightSavingsTimeEndTimeOfDay = (int)reader.GetNotNullUInt32("DaylightSavingsTimeEndTimeOfDay");
                 daylightSavingsTimeChangeAmount = (int)reader.GetNotNullUInt32("DaylightSavingsTimeChangeAmount");
             }

@@ -325,7 +325,7 @@ namespace Belridor.Gulliver.DomainObjects.AsBuilt
             FixtureGroup fixtureGroup = FixtureGroup.Fetch(fixtureGroupID);
             // Only the fixtures assigned to the group are mapped, one DTO each, in the order the
             // group returns them.
-            List<Fixture> fixtures = fixtureGroup.GetAssignedFixtures();
+            List<Fixture> fixtures = fixtureGroup.GetAssignedFixtures().ToList();
             foreach (Fixture fixture in fixtures)
             {
                 FixtureDTO fixtureDTO = new FixtureDTO(fixture);
@@ -344,7 +344,7 @@ namespace Belridor.Gulliver.DomainObjects.AsBuilt
             SwitchLegGroup switchLegGroup = SwitchLegGroup.Fetch(switchLegGroupID);
             // Same group lookup as GetAssociatedZones. Here the group's switch legs are mapped
             // instead of its zones.
-            List<SwitchLeg> switchLegs = switchLegGroup.GetAssociatedSwitchLegs();
+            List<SwitchLeg> switchLegs = switchLegGroup.GetAssociatedSwitchLegs().ToList();
             foreach (SwitchLeg switchLeg in switchLegs)
             {
                 SwitchLegDTO switchLegDTO = new SwitchLegDTO(switchLeg);
@@ -382,7 +382,7 @@ namespace Belridor.Gulliver.DomainObjects.AsBuilt
         {
             List<ShadeGroupDTO> shadeGroupDTOList = new List<ShadeGroupDTO>();
             Area area = (Area)AsBuiltUtility.FetchDomainObject(ObjectType.Area, areaID);
-            List<ShadeGroup> shadeGroups = area.GetAllShadeGroups();
+            List<ShadeGroup> shadeGroups = area.GetAllShadeGroups().ToList();
             // The list is copied with ToList before iterating, so the loop walks over a snapshot
             // rather than the list the area returned.
             foreach (ShadeGroup shadeGroup in shadeGroups.ToList())
@@ -439,7 +439,7 @@ namespace Belridor.Gulliver.DomainObjects.AsBuilt
             List<TLinkNodeDTO> tLinkNodeDTOList = new List<TLinkNodeDTO>();
             // The link is fetched by id, and only its child nodes are mapped. Each node becomes
             // one TLinkNodeDTO in list order.
-            List<TLinkNode> tLinkNodes = TLink.Fetch(tLinkID).GetChildTLinkNodes();
+            List<TLinkNode> tLinkNodes = TLink.Fetch(tLinkID).GetChildTLinkNodes().ToList();
             tLinkNodes.ForEach(tLinkNode =>
             {
                 TLinkNodeDTO linkDTO = new TLinkNodeDTO(tLinkNode);
@@ -583,7 +583,7 @@ namespace Belridor.Gulliver.DomainObjects.AsBuilt
         {
             List<TLinkDTO> tLinkDTOList = new List<TLinkDTO>();
             // The link node is fetched by id, and each of its child links becomes one TLinkDTO.
-            List<TLink> tLinks = TLinkNode.Fetch(tLinkNodeID).GetChildTLinks();
+            List<TLink> tLinks = TLinkNode.Fetch(tLinkNodeID).GetChildTLinks().ToList();
             foreach (TLink tLink in tLinks)
             {
                 tLinkDTOList.Add(new TLinkDTO(tLink));

@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.DomainObjects.AsBuilt
         /// The path is stored before the remote call, so ProjectFilePath holds the requested path
         /// even if the remote invocation throws. The bool result of the remote call is discarded.
         /// </summary>
-        public void InitializeProjectFile(string projectFilePath, ProductType productType = ProductType.None)
+        public void InitializeProjectFile(string projectFilePath, ProductType productType = ProductType.Unknown)
         {
             ProjectFilePath = projectFilePath;
             this.PrivateRemoteInvoke<bool>("InitializeProjectFile", new Tuple<Type, object>(typeof(string), projectFilePath), new Tuple<Type, object>(typeof(ProductType), productType));

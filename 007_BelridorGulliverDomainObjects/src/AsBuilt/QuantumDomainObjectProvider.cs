@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.DomainObjects.AsBuilt
 		/// The path is recorded before the project is opened, so progress events raised during
 		/// opening already carry it in their arguments.
 		/// </summary>
-		public void InitializeProjectFile(string projectFilePath, ProductType productType = ProductType.None)
+		public void InitializeProjectFile(string projectFilePath, ProductType productType = ProductType.Unknown)
 		{
 			this.projectFilePath = projectFilePath;
 			AsBuiltUtility.InitializeProjectFile(projectFilePath,

@@ -24,7 +24,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// Constructor
         /// </summary>
         AreaWithDaylightingAlwaysEnabledAndDaylightingScenes()
-            : base(typeof(Area), true, I18NStringKey.FAILED_AREA_DAYLIGHTINGALWAYSENABLED_DAYLIGHTED_SCENE_VALIDATION, BusinessRuleSeverity.ERROR)
+            : base(typeof(Area), true, I18NStringKey.FAILED_AREA_DAYLIGHTINGALWAYSENABLED_DAYLIGHTED_SCENE_VALIDATION, BusinessRuleSeverity.Error)
         {
             //do nothing
         }

@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// Constructor
         /// </summary>
         AreaWithDaylightingAlwaysEnabledAndPresetAssignmentsOfDaylightingType()
-            : base(typeof(Area), true, I18NStringKey.FAILED_AREA_DAYLIGHTINGALWAYSENABLED_DAYLIGHTED_PAS_VALIDATION, BusinessRuleSeverity.ERROR)
+            : base(typeof(Area), true, I18NStringKey.FAILED_AREA_DAYLIGHTINGALWAYSENABLED_DAYLIGHTED_PAS_VALIDATION, BusinessRuleSeverity.Error)
         {
             //do nothing
         }

@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // The target is cast to PowerSupplyOutput without a check, so the rule must be
                 // registered for that type. The TLinkNode of the output's parent device, if any,
                 // is the supplying link node.
-                TLinkNode tlinkNode = LinkNode.GetTLinkNodeOfDevice(((PowerSupplyOutput)target).BelridorParent, null);
+                TLinkNode tlinkNode = TLinkNode.GetTLinkNodeOfDevice(((PowerSupplyOutput)target).BelridorParent, null);
                 if (((PowerSupplyOutput)target).BelridorParent is EnclosureDevice)
                 {
                     // Outputs on an enclosure of the type tested here, or on a processor, are
@@ -88,10 +88,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                 // Both the assigned device and the output's device must sit on a link; otherwise
                 // the assignment passes.
-                if (LinkNode.GetTLinkNodeOfDevice(assignCommand.Child, null) != null && tlinkNode != null)
+                if (TLinkNode.GetTLinkNodeOfDevice(assignCommand.Child, null) != null && tlinkNode != null)
                 {
-                    // Nodes whose assignment type is TLinkAssignment skip the power check.
-                    if (tlinkNode.LinkAssignmentType != LinkAssignmentType.TLinkAssignment)
+                    // While TLinks assign at TLinkAssignment level, the power check is skipped.
+                    if (TLink.LinkAssignmentType != LinkAssignmentType.TLinkAssignment)
                     {
                         /// check if the device is powered by the link. 
                         if (!(PowerAssignmentManager.GetDevicesWithInLinkThatArePoweredAndCanBePoweredBy(tlinkNode).Select(device => (DomainObjectBase)device.BelridorParent).Contains(assignCommand.Child.BelridorParent))

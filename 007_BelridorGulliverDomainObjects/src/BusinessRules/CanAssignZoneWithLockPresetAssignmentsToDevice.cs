@@ -183,10 +183,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 			   HasZoneLocalLockProgramming(presetAssignment))
 			{
 				//Get fade parameter
-				var assignmentCommandParameter = presetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.FadeTimeInSeconds,
+				var assignmentCommandParameter = presetAssignment.GetAssignmentCommandParameter(new[] { AssignmentCommandParameterType.FadeTimeInSeconds,
 																								AssignmentCommandParameterType.GoToLevel2,
 																								AssignmentCommandParameterType.KeypadLedNudgeTime,
-																								AssignmentCommandParameterType.FadeTimeInSeconds2);
+																								AssignmentCommandParameterType.FadeTimeInSeconds2 });
 
 				hasUnaffected = ProgrammingHelper.IsUnaffectedValue(assignmentCommandParameter?.ParameterValue.ToString());
 			}

@@ -209,7 +209,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     ShadeCommunicationType shadeCommunicationType = shadeCommand.ShadeCommunicationType;
                     // NONE means the command picked no communication type, so the first one valid
                     // for the shade type is used.
-                    if (shadeCommunicationType == ShadeCommunicationType.NONE)
+                    if (shadeCommunicationType == ShadeCommunicationType.None)
                     {
                         shadeCommunicationType = Singleton<ShadeTypeCalculator>.Instance.GetShadeCommunicationTypes(shadeCommand.ShadeType).FirstOrDefault();
                     }

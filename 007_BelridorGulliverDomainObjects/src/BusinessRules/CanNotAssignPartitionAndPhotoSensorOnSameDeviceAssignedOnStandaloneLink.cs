@@ -219,7 +219,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                 // stops at the first one that breaks the rule.
                                 foreach (var device in devicesToMove)
                                 {
-                                    isSuccess = !IsPartitionAndPhotoCellSensorAssigned(device);
+                                    isSuccess = !IsPartitionAndPhotoCellSensorAssigned((DomainDeviceBase)device);
                                     if (!isSuccess)
                                     {
                                         break;

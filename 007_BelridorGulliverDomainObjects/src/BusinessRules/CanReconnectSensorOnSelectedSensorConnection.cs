@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     if (connectionResultForConnType.ConnectionErrorCode == ConnectionErrorCode.IncompatibleConnection)
                     {
                         // The exception message key comes from the connection error code itself.
-                        throw new PreValidationException(connectionResultForConnType.ConnectionErrorCode.GetValueStringKey());
+                        throw new PreValidationException(BelridorEnum.GetValueStringKey(connectionResultForConnType.ConnectionErrorCode));
                     }
                     else
                     {

@@ -15,7 +15,7 @@ using Belridor.Gulliver.InfoObjects;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
-    class CanSensorGroupBeAssignedToDevice: PreValidationBusinessRuleBase
+    partial class CanSensorGroupBeAssignedToDevice: PreValidationBusinessRuleBase
     {
         private CanSensorGroupBeAssignedToDevice(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)
             :base(commandType, domainObjectType, errorMessageStringKey)

@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                     // numberOfScenesRemoved 2, so scene numbers 3 and then 2 are
                                     // checked, and the first one used in programming throws.
                                     Scene scene = shadeGroup.SceneController.GetChildSceneByNumber(shadeGroup.SceneController.ObservableScenes.Count - 2 - i);
-                                    if (shadeGroup.IsPresetUsedInProgramming(scene.Number))
+                                    if (shadeGroup.IsPresetUsedInProgramming(scene.Number, true))
                                     {
                                         // The message receives scene.Number + 2 and the group's
                                         // FullPath; for scene number 3 it receives 5.

@@ -213,7 +213,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         // The link info comes from the command type, not from the command: a QS
                         // standalone link for one command, a Prime C-Bus QS standalone link for
                         // the other.
-                        linkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.QSStandaloneLink);
+                        linkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.QSStandAloneLink);
                         deviceList = ((AddNewStandaloneQSLinkAndAssignDevicesCommand)command).DevicesToAssignOnLink;
                     }
                     else

@@ -136,7 +136,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                                                     .Select(switchLeg => (EnclosureDevice)(switchLeg.ZonableControllerAssignedTo.BelridorParent));
                     // Standalone QS and MyRoom link types count as incompatible for a shade sensor
                     // association.
-                    Func<LinkType, Boolean> isIncompatibleLink = (linkType => (LinkType.STANDALONE_QS == linkType) || (linkType.IsMyRoomLink()));
+                    Func<LinkType, Boolean> isIncompatibleLink = (linkType => (LinkType.StandAloneQS == linkType) || (linkType.IsMyRoomLink()));
 
                     // Get Shade Controller connected to Shade Sensor which is connected to Myroom or QS link.
                     EnclosureDevice shadeControllerConnectedToIncompatibleLink = shadeControllers
@@ -274,7 +274,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     // The target is used as an IRootAreaParent to reach its root area.
                     IRootAreaParent rootAreaParent = target as IRootAreaParent;
-                    LinkInfo standaloneQSLinkInfo = InfoObjects.ModelInfo.ModelInfoController.GetController().GetLinkInfo(LinkType.STANDALONE_QS);
+                    LinkInfo standaloneQSLinkInfo = InfoObjects.ModelInfo.ModelInfoController.GetController().GetLinkInfo(LinkType.StandAloneQS);
 
                     IEnumerable<DomainDeviceBase> devicesToAssignOnLink = ((AddNewStandaloneQSLinkAndAssignDevicesCommand)command).DevicesToAssignOnLink;
                     // When the command names no devices, every enclosure device in the root area

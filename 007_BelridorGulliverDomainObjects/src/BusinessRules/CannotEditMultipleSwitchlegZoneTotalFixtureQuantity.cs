@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // Tags failures with CannotEditMultipleSwitchLegZoneTotalFixtureQuantity in the
             // inherited error code field.
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotEditMultipleSwitchLegZoneTotalFixtureQuantity;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotEditMultipleSwitchlegZoneTotalFixtureQuantity;
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // && binds tighter than ||, so this reads NonLoad || (CanAllowMultipleFixtures &&
             // assigned count > 1). A NonLoad zone always fails. A zone that allows multiple
             // fixtures fails with 2 assigned zonables and passes with 1.
-            if (currentZone.LoadType == ZoneLoadTypeEnum.NonLoad || (currentZone.CanAllowMultipleFixtures) && currentZone.GetAssignedZonables().Count > 1)
+            if (currentZone.LoadType == LoadType.NonLoad || (currentZone.CanAllowMultipleFixtures) && currentZone.GetAssignedZonables().Count > 1)
             {
                 return false;
             }

@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
             // Error code reported when this rule blocks a command.
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CANNOT_GANG_DEVICES_WITH_DIFFERENT_BUTTON_KIT_STYLES;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotGangDevicesWithDifferentButtonKitStyles;
         }
 
         /// <summary>

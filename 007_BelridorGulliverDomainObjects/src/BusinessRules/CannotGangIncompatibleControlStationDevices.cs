@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private CannotGangIncompatibleControlStationDevices(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)
              : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CANNOT_GANG_INCOMPATIBLE_CONTROLSTATION_DEVICES;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotGangIncompatibleControlStationDevices;
         }
 
         public static CannotGangIncompatibleControlStationDevices Create(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)

@@ -244,7 +244,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // Compares the model's appearance against ArchitraveKeypads only; no other model data
             // is consulted.
-            return ModelAppearanceType.ArchitraveKeypads.Equals(modelInfo.ModelAppearance);
+            return modelInfo.ModelAppearance is ModelAppearanceType.ArchitraveKeypads;
 
         }
 

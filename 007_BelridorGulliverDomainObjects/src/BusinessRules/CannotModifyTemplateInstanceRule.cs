@@ -189,7 +189,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     area = (Area)assignItemCommand.Child;
                 }
-                else if ((target is Riser) && (assignItemCommand.Child.ObjectType == (ObjectType)GraphicalArea.OBJECT_TYPE_ID))
+                else if ((target is Riser) && (assignItemCommand.Child.ObjectType == ObjectType.GraphicalArea))
                 {
                     GraphicalArea childGraphicalArea = (GraphicalArea)assignItemCommand.Child;
                     // Assigning a graphical area to a riser passes when the riser is the

@@ -12,7 +12,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System;
 using System.Linq;
-using static Belridor.Gulliver.Infrastructure.Configuration.ProtocolConfigurations;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {

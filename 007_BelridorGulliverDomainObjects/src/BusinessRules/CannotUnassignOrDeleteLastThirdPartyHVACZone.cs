@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // The target is cast here, not pattern-matched, because the type test on the
                     // line above has already succeeded; the device checked is the controller's
                     // parent.
-                    ruleConditionResult = !IsDeviceThirdPartyDeviceWithSingleZones(((SwitchLegController)target).BelridorParent);
+                    ruleConditionResult = !IsDeviceThirdPartyDeviceWithSingleZones(((SwitchLegController)target).BelridorParent as DomainDeviceBase);
                 }
             }
             else if (command is DeleteCommand)
@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // A switch leg with no zonable controller assigned is never blocked from deletion.
                 if (target is SwitchLeg switchLeg && switchLeg.ZonableControllerAssignedTo != null)
                 {
-                    ruleConditionResult = !IsDeviceThirdPartyDeviceWithSingleZones(switchLeg.ZonableControllerAssignedTo.BelridorParent);
+                    ruleConditionResult = !IsDeviceThirdPartyDeviceWithSingleZones(switchLeg.ZonableControllerAssignedTo.BelridorParent as DomainDeviceBase);
                 }
             }
 

@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // switch leg controller.
                 if (((FixtureGroup)command.CommandParameters[1]).HasIntegratedControl && groupToFixtureAssignment.AutoAssociatedController == null)
                 {
-                    ruleConditionResult = !groupToFixtureAssignment.BelridorParent.AsSwitchLeg().IsAssignedToSwitchLegController;
+                    ruleConditionResult = !groupToFixtureAssignment.BelridorParent.As<SwitchLeg>().IsAssignedToSwitchLegController;
                 }
             }
             else if (command is AssignItemCommand assignItemCommand)

@@ -26,6 +26,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
    /// </summary>
    internal class DaylightSensorMustOnDeviceForLoadDaylighting : PreValidationBusinessRuleBase
    {
+      // Written here (fourth stage): the message key the gain group registers the rule with, the key named after the rule.
+      internal static readonly I18NStringKey DaylightAssignError = I18NStringKey.DaylightSensorMustBeOnDeviceForLoadDaylighting;
+
       #region Ctors
       private DaylightSensorMustOnDeviceForLoadDaylighting(Type commandType, Type domainObjectType, I18NStringKey errorMessageStringKey)
          : base(commandType, domainObjectType, errorMessageStringKey)

@@ -10,6 +10,7 @@ using System;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 

@@ -24,6 +24,7 @@ using System;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using ModelInfoExtensionMethods = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfoExtensionMethods;
+using Belridor.Gulliver.WpfResources;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
@@ -113,7 +114,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         {
                             // One such keypad anywhere on the control station puts every button
                             // engraving there under the cap.
-                            if ( controlStation.GetControlStationDevices().Any( csd => ModelInfoExtensionMethods.IsOblaniaKeypad( csd.ModelInfo ) ) )
+                            if ( controlStation.GetControlStationDevices().Any( csd => Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfoExtensionMethods.IsOblaniaKeypad( csd.ModelInfo ) ) )
                             {
                                 // The cap is tested first, so a 13-character text fails without
                                 // being measured; shorter text must still fit.
@@ -165,9 +166,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             // Buttons that support alias text are skipped when a style changes.
                             if ( !keypadButton.IsAliasTextSupported )
                             {
-                                foreach ( EngravingPosition engravingPosition in keypadButton.EngravingMembers )
+                                foreach ( EngravingPosition buttonEngravingPosition in keypadButton.EngravingMembers )
                                 {
-                                    status = IsTextLengthValid( engravingPosition, engravingStyle.FontType, engravingStyle.FontSize,
+                                    status = IsTextLengthValid( buttonEngravingPosition, engravingStyle.FontType, engravingStyle.FontSize,
                                         propertyValue.ToString() );
                                     if (!status)
                                     {

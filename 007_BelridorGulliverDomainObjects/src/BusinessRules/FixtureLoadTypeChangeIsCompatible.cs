@@ -182,7 +182,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // zone's ControlType and both the new load type and the zone's load type
                     // support smart lamps, or both do not.
                     bool doZoneAndFixtureLoadTypeMatch =
-                        ReferenceInfo.LoadTypeReference.Instance.GetControlTypeForGivenLoadType(loadTypeToSet) ==
+                        Belridor.Gulliver.InfoObjects.ReferenceInfo.LoadTypeReference.Instance.GetControlTypeForGivenLoadType(loadTypeToSet) ==
                         zone.ControlType && loadTypeToSet.SupportsSmartLamp() == zone.LoadType.SupportsSmartLamp();
 
                     // Processor legs prefer that smartlamp load types are of a different kind than the fixture
@@ -212,7 +212,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // ControlType must then equal the control type of the new load type.
                 if(assignmentGrouping.Key != null && assignmentGrouping.Key.AssignedFixture.Distinct().Count() > 1)
                 {
-                    if(ReferenceInfo.LoadTypeReference.Instance.GetControlTypeForGivenLoadType(loadTypeToSet)
+                    if(Belridor.Gulliver.InfoObjects.ReferenceInfo.LoadTypeReference.Instance.GetControlTypeForGivenLoadType(loadTypeToSet)
                                             !=
                                             assignmentGrouping.Key.ControlType)
                     {

@@ -51,21 +51,21 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             ReadOnlyCollection<ControlStationDevice> getInsertedGangableControlStationDevices = controlStation.GetControlStationDevices();
             if (getInsertedGangableControlStationDevices.Count > 0)
             {
-                Image getSelectedGangableControlStationDeviceImage = getInsertedGangableControlStationDevices[0].ModelInfo.GetImage(ModelInfo.ImageType.Mounting);
+                Image getSelectedGangableControlStationDeviceImage = getInsertedGangableControlStationDevices[0].ModelInfo.GetImage(Belridor.Gulliver.InfoObjects.ModelInfo.ImageType.Mounting);
                 // Stays null for any other command type, in which case no height comparison is
                 // made and the rule passes.
                 Image selectImage = null;
                 if (command is AddNewControlStationChildCommand)
                 {
-                    selectImage = ((AddNewControlStationChildCommand)command).ModelInfo.GetImage(ModelInfo.ImageType.Mounting);
+                    selectImage = ((AddNewControlStationChildCommand)command).ModelInfo.GetImage(Belridor.Gulliver.InfoObjects.ModelInfo.ImageType.Mounting);
                 }
                 else if (command is MoveChildCommand)
                 {
-                    selectImage = (((MoveChildCommand)command).Child as ControlStationDevice).ModelInfo.GetImage(ModelInfo.ImageType.Mounting);
+                    selectImage = (((MoveChildCommand)command).Child as ControlStationDevice).ModelInfo.GetImage(Belridor.Gulliver.InfoObjects.ModelInfo.ImageType.Mounting);
                 }
                 else if (command is MoveBeforeOrAfterChildCommand)
                 {
-                    selectImage = (((MoveBeforeOrAfterChildCommand)command).Child as ControlStationDevice).ModelInfo.GetImage(ModelInfo.ImageType.Mounting);
+                    selectImage = (((MoveBeforeOrAfterChildCommand)command).Child as ControlStationDevice).ModelInfo.GetImage(Belridor.Gulliver.InfoObjects.ModelInfo.ImageType.Mounting);
                 }
                 if (selectImage != null)
                 {

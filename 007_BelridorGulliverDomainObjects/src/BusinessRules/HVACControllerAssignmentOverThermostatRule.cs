@@ -146,7 +146,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             // Takes the first native ThirdPartyDevice directly assigned to the
                             // link whose ZoneConfigurationType matches this UI's side: Cool for a
                             // cool-only UI, Heat otherwise.
-                            assignedHVACControllerOnThermostat = palladiomLinkNode.LinkAssignedTo.GetDirectAssignedDevices( isNativeDevicesOnly: true ).OfType<ThirdPartyDevice>().FirstOrDefault( device => ( zoneControlUI.IsConfiguredOnlyForCoolZone
+                            assignedHVACControllerOnThermostat = palladiomLinkNode.LinkAssignedTo.GetDirectAssignedDevices( true ).OfType<ThirdPartyDevice>().FirstOrDefault( device => ( zoneControlUI.IsConfiguredOnlyForCoolZone
                                                                                                                     ? device.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Cool
                                                                                                                     : device.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Heat ) );
 
@@ -218,7 +218,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                     || linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.CoolHeatSplit)
                                     )
                                 {
-                                    throw new BusinessRuleFramework.PreValidationException(EngravingStringKeys.ASSIGN_HVAC_ZONE_WITH_THERMOSTAT, BusinessRulesErrorCodeEnum.LINK_NODE_ASSIGNED);
+                                    throw new Belridor.Gulliver.Infrastructure.BusinessRuleFramework.PreValidationException(EngravingStringKeys.ASSIGN_HVAC_ZONE_WITH_THERMOSTAT, BusinessRulesErrorCodeEnum.LINK_NODE_ASSIGNED);
                                 }
                             }
 
@@ -248,7 +248,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                 if(linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Cool
                                      || linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType == ZoneConfigurationTypes.Heat)
                                 {
-                                    throw new BusinessRuleFramework.PreValidationException(EngravingStringKeys.ASSIGN_HVAC_ZONE_WITH_THERMOSTAT, BusinessRulesErrorCodeEnum.LINK_NODE_ASSIGNED);
+                                    throw new Belridor.Gulliver.Infrastructure.BusinessRuleFramework.PreValidationException(EngravingStringKeys.ASSIGN_HVAC_ZONE_WITH_THERMOSTAT, BusinessRulesErrorCodeEnum.LINK_NODE_ASSIGNED);
                                 }
                             }
 
@@ -266,7 +266,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             && assignedSecondChildZone.AssignedController != null
                             && assignedSecondChildZone.AssignedController != linkTargetThirdParty)
                         {
-                            throw new BusinessRuleFramework.PreValidationException(errorMessageStringKey, BusinessRulesErrorCodeEnum.LINK_NODE_ASSIGNED,
+                            throw new Belridor.Gulliver.Infrastructure.BusinessRuleFramework.PreValidationException(errorMessageStringKey, BusinessRulesErrorCodeEnum.LINK_NODE_ASSIGNED,
                                 new object[]{belridorParent.IsConfiguredForSplitZone
                                     ? BelridorEnum.GetValueString(linkTargetThirdParty.ThirdPartyHVACProperties.ZoneConfigurationType, null)
                                     : assignedSecondChildZone.Name,

@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             : base( domainObjectType, propertyName, errorMessageStringKey )
         {
             // A rejection always carries the duplicate-name error code.
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.DUPLICATE_NAME;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.DuplicateName;
         }
         #endregion
 

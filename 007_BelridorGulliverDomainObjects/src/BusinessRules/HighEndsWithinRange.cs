@@ -126,7 +126,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private static void ValidateHighEndWithLoadType(string propertyName, object propertyValue, ushort lowEnd, LoadType loadType)
         {
             // SaveReno load types skip every check in this method.
-            if (loadType != GulliverLoadType.SaveReno)
+            if (loadType != LoadType.SaveReno)
             {
                 // When the load type's ends are not editable, an ordinary high end must equal the
                 // product's fixed high end for that load; the physical high end is exempt from

@@ -133,7 +133,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 }
                 // Union merges both lists and drops items present in both, so each smart lamp or
                 // emitter is visited once; switch legs were covered by the loop above.
-                foreach (DomainObjectBase load in belridorParent.GetSmartLamps().Union(belridorParent.GetEmitters()))
+                foreach (DomainObjectBase load in belridorParent.GetSmartLamps().Union<DomainObjectBase>(belridorParent.GetEmitters()))
                 {
                     if (!load.Equals(currentTarget) && load.Name.Equals(propertyValue.ToString()))
                     {
@@ -236,7 +236,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // match stops the scan. For example, an Area holding a load named Lobby rejects a
             // moving load named Lobby.
             bool canMoveChild = true;
-            string trimmedChildLoadName = childLoadName.TrimString();
+            string trimmedChildLoadName = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.TrimString(childLoadName);
             foreach (DomainObjectBase load in parentArea.GetLoads())
             {
                 if (load.Name.Equals(trimmedChildLoadName))

@@ -70,12 +70,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // For FixtureLoadType and Options the new value is a FixtureDimension, not a
                     // LoadType, and the fixture derives the load type it would have after that
                     // change.
-                    case nameof(Fixture.FixtureLoadType):
+                    case nameof(LSIFixture.FixtureLoadType):
                         {
                             loadType = fixture.GetLoadTypeFromUpdatedFixtureDimension((FixtureDimension)propertyValue);
                             break;
                         }
-                    case nameof(Fixture.Options):
+                    case nameof(LSIFixture.Options):
                         {
                             loadType = fixture.GetLoadTypeFromUpdatedFixtureDimension((FixtureDimension)propertyValue);
                             break;

@@ -222,9 +222,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 var fixture = (Fixture)target;
                 isValid = this.ValidateLowEndForFixture(fixture, propertyValue);
 
-                // After the fixture passes, each linked or custom switch leg is checked with the
-                // same value against that leg's own high end and range.
-                foreach (SwitchLeg switchLeg in fixture.GetLinkedOrCustomSwitchLeg())
+                // After the fixture passes, each linked (not customized) switch leg is checked with
+                // the same value against that leg's own high end and range, as HighEndsWithinRange does.
+                foreach (SwitchLeg switchLeg in fixture.GetLinkedOrCustomSwitchLeg(false))
                 {
                     if (!isValid) break;
                     isValid = this.ValidateLowEndForSwitchLeg(switchLeg, propertyValue);

@@ -234,7 +234,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// </summary>
         private bool IsTotalRFTempSensorsOnLinkMoreThanMaxAllowed(DeviceInfo deviceInfo)
         {
-            if (deviceInfo.deviceType == DeviceType.HvacController || deviceInfo.sensorType == SensorTypes.BODYTEMPSENSOR)
+            if (deviceInfo.deviceType == DeviceType.HVACController || deviceInfo.sensorType == SensorTypes.BODYTEMPSENSOR)
             {
                 int rfTempSensorCountOnLink = 0;
                 if (deviceInfo.link != null)
@@ -290,7 +290,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // Runs only when an HVAC controller is being linked, since sensor is null only on that
             // path. Sensors whose devices are already on the link are skipped because the first
             // count already includes them.
-            if (deviceInfo.deviceType == DeviceType.HvacController && deviceInfo.sensor == null)
+            if (deviceInfo.deviceType == DeviceType.HVACController && deviceInfo.sensor == null)
             {
                 foreach (DeviceSensorAssociation s in deviceInfo.device.ObservableDeviceSensorAssociationCollection)
                 {
@@ -318,7 +318,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // HVAC controllers are picked by the device type in their enclosure info; devices
             // without enclosure info are left out.
             List<DomainDeviceBase> hvacControllerList = domainDevices.Where(hvacControllerList => hvacControllerList.ModelInfo.EnclosureDeviceInfo != null
-                                                        && hvacControllerList.ModelInfo.EnclosureDeviceInfo.DeviceType == DeviceType.HvacController).ToList();
+                                                        && hvacControllerList.ModelInfo.EnclosureDeviceInfo.DeviceType == DeviceType.HVACController).ToList();
 
             ObservableCollection<DomainDeviceBase> collection = new ObservableCollection<DomainDeviceBase>(hvacControllerList);
             int listCountOnLink = hvacControllerList.ToList().Count;

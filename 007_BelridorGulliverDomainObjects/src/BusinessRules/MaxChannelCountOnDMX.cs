@@ -18,6 +18,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
+using DeviceClasses = Belridor.Gulliver.InfoObjects.ModelInfo.DeviceClassTypes;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
@@ -186,7 +187,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                             int totalAssignedSwitchLegChannelCount = 0;
                             int fixUpdationExcessChannelCount = 0;
                             // calculate total number of channels assigned on fixtures
-                            foreach (var controller in switchLeg.Key.GetSwitchLegControllers())
+                            foreach (ChannelSwitchLegController controller in switchLeg.Key.GetSwitchLegControllers())
                             {
                                 if (controller.AssignedSwitchLeg != null)
                                 {
@@ -282,7 +283,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         {
                             int totalAssignedSwitchLegChannelCount = 0;
                             // calculate total number of channels assigned on fixtures
-                            foreach (var controller in device.GetSwitchLegControllers())
+                            foreach (ChannelSwitchLegController controller in device.GetSwitchLegControllers())
                             {
                                 if (controller.AssignedSwitchLeg != null)
                                 {
@@ -424,7 +425,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             if (device != null && device.DeviceClassType == DeviceClasses.BelridorDLTDMXDevice)
             {
                 // calculate total number of channels assigned on fixtures
-                foreach (var controller in device.GetSwitchLegControllers())
+                foreach (ChannelSwitchLegController controller in device.GetSwitchLegControllers())
                 {
                     if (controller.Id == channelSwitchLegController)
                     {
@@ -547,7 +548,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             int fixUpdationExcessChannelCount = 0;
             // calculate total number of channels assigned on fixtures
 
-            foreach (var controller in device.GetSwitchLegControllers())
+            foreach (ChannelSwitchLegController controller in device.GetSwitchLegControllers())
             {
                 if (controller.AssignedSwitchLeg != null)
                 {

@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     var deviceSensorAssociation = ((AssignItemCommand)command).Child as DeviceSensorAssociation;
                     if (deviceSensorAssociation != null)
                     {
-                        link = deviceSensorAssociation.BelridorParent.LinkToCommunicationsMasterDevice;
+                        link = deviceSensorAssociation.BelridorParent.As<DomainDeviceBase>().LinkToCommunicationsMasterDevice;
                         sensorList.Add(sensorToValidate);
                     }
                 }
@@ -187,7 +187,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 link = (Link)command.CommandParameters[1];
 
                 //Assigning to HomeWorks QS Link
-                if (link.LinkInfo.LinkType == LinkType.HomeWorksQS || link.LinkInfo.LinkType == LinkType.MyRoomPrime)
+                if (link.LinkInfo.LinkType == LinkType.HomeworksQS || link.LinkInfo.LinkType == LinkType.MyRoomPrime)
                 {
                     LinkNode linkNode = target as LinkNode;
                     if (linkNode != null)
@@ -236,9 +236,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // The target is cast to PowerSupplyOutput and its parent's link is used. Only the
                 // sensors of the device being moved are added, and only when that link is
                 // HomeWorks QS or MyRoomPrime.
-                link = ((PowerSupplyOutput)target).BelridorParent.LinkToCommunicationsMasterDevice;
+                link = ((PowerSupplyOutput)target).BelridorParent.As<DomainDeviceBase>().LinkToCommunicationsMasterDevice;
 
-                if (link != null && (link.LinkInfo.LinkType == LinkType.HomeWorksQS || link.LinkInfo.LinkType == LinkType.MyRoomPrime))
+                if (link != null && (link.LinkInfo.LinkType == LinkType.HomeworksQS || link.LinkInfo.LinkType == LinkType.MyRoomPrime))
                 {
                     sensorList.AddRange(arrangeCommand.DeviceToMove.GetAssignedSensors(lightLevelAndOrDayLightSensorTypeFilter));
                 }
@@ -255,7 +255,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 //
                 // Adding to a HomeWorks QS link or NWK Link or CCA Wireless Link
                 //
-                if (linkToPreserve.LinkInfo.LinkType == LinkType.HomeWorksQS ||
+                if (linkToPreserve.LinkInfo.LinkType == LinkType.HomeworksQS ||
                     linkToPreserve.LinkInfo.LinkType == LinkType.MyRoomPrime ||
                     linkToPreserve.LinkInfo.LinkType.IsCCALink())
                 {
@@ -302,7 +302,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                 if (command is AddNewStandaloneQSLinkAndAssignDevicesCommand)
                 {
-                    newLinkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.HomeWorksQS);
+                    newLinkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.HomeworksQS);
                     devices = (command as AddNewStandaloneQSLinkAndAssignDevicesCommand).DevicesToAssignOnLink;
                 }
                 else

@@ -174,7 +174,7 @@ internal class MaxNumControlStationPerGang : PreValidationBusinessRuleBase
     private bool CheckWhetherTargetPlacementIsLeftOfQSSlider(ControlStation controlStation, ICommand command)
     {
         // Applies only when the station's first device is a QS slider.
-        if (controlStation.ObservableControlStationDevices[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.QsSlider)
+        if (controlStation.ObservableControlStationDevices[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.QSSlider)
         {
             var command1 = (MoveBeforeOrAfterChildCommand)command;
             // The insertion index is the reference child's index, plus one when moving after it,

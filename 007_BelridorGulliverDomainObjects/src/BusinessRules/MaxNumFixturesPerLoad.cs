@@ -64,7 +64,7 @@ internal class MaxNumFixturesPerLoad : PreValidationBusinessRuleBase
             // Sums the sibling assignments, excluding this one whose count is being replaced.
             // Siblings of 500 and 400 with a new value of 100 give 1000, which exceeds 999 and
             // throws.
-            var oldFixtureCount = fixtureAssignment.ParentList.Where(fa => fa != fixtureAssignment).Sum(fa => fa.NumberOfFixtures);
+            var oldFixtureCount = ((System.Collections.Generic.IEnumerable<FixtureAssignment>)fixtureAssignment.ParentList).Where(fa => fa != fixtureAssignment).Sum(fa => fa.NumberOfFixtures);
             isvalid = IsNumberOfFixturesValid(oldFixtureCount + newPropertyValue, fixtureAssignment.AssignedFixture.LoadType);
         }
         else if (target is Zone zone)

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private MaxNumberOfCompanionThermostatPerHVACZone(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MaxNumberOfCompanionThermostatPerHvacZone;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MaxNumberOfCompanionThermostatPerHVACZone;
         }
 
         /// <summary>

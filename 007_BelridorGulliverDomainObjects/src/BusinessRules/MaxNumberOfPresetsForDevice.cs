@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // Starts with the assignments that reference the device itself.
                 presetAssignmentsMappedToDeviceZone.AddRange(device.GetAllAssociatedPresetAssignmentsWithoutDBHit());
 
-                List<Zone> deviceZones = device.GetLocallyAssignedZones();
+                List<Zone> deviceZones = device.GetLocallyAssignedZones().ToList();
                 foreach (Zone targetZone in deviceZones)
                 {
                     // Every assignment of the zone itself is kept, whatever its command type.

@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // the target. Only graphical enclosures are counted.
                 area = ((AddNewGraphicalObjectAndAssociatedDomainObjectCommand)command).ParentObject as Area;
                 if (area != null && !area.IsWarehouseArea &&
-                    ((AddNewGraphicalObjectAndAssociatedDomainObjectCommand)command).ChildObjectType == ObjectType.GRAPHICAL_ENCLOSURE &&
+                    ((AddNewGraphicalObjectAndAssociatedDomainObjectCommand)command).ChildObjectType == ObjectType.GraphicalEnclosure &&
                     CannotAddAnotherProcessor(area, ((AddNewGraphicalObjectAndAssociatedDomainObjectCommand)command).ModelInfo))
                 {
                     ret = false;
@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // destination enclosure's ancestor area.
                 Enclosure enclosure = (Enclosure)command.CommandParameters[0];
                 IEnumerable<ProjectDomainObjectBase> allDevicesAndEquipms = command.CommandParameters[1] as IEnumerable<ProjectDomainObjectBase>;
-                area = (Area)enclosure.GetAncestorObject(ObjectType.AREA);
+                area = (Area)enclosure.GetAncestorObject(ObjectType.Area);
                 // Only enclosures whose parent is not this area add to the count, because
                 // enclosures already in the area are included in its total. Example: the area has
                 // 3 processors and two enclosures from elsewhere carry 1 each, so 3 + 2 = 5 <= 5

@@ -90,7 +90,7 @@ internal class MaxNumbersOfZonesPerDaliLoop : PostValidationBusinessRuleBase
             if (!string.IsNullOrEmpty(errorMessage))
             {
                 return new ValidationError(
-                   message: errorMessage, this.errorMessage, this.severity);
+                   errorMessage: errorMessage, this.errorMessage, this.severity);
             }
         }
         return null;

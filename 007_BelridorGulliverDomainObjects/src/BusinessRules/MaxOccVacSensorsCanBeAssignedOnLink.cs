@@ -70,8 +70,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 ReconnectSensorCommand reconnectSensorCommand = command as ReconnectSensorCommand;
                 // Reconnect commands return directly: the sensor only counts as added when it
                 // moves to a connection on a different link that has no sensor yet.
-                return IsReconnectionValid(OccupancySensor, reconnectSensorCommand.SourceConnection.ConnectionOwner,
-                    reconnectSensorCommand.TargetConnection.ConnectionOwner,
+                return IsReconnectionValid(OccupancySensor, (DomainDeviceBase)reconnectSensorCommand.SourceConnection.ConnectionOwner,
+                    (DomainDeviceBase)reconnectSensorCommand.TargetConnection.ConnectionOwner,
                     reconnectSensorCommand.SensorToReconnect, 
                     reconnectSensorCommand.TargetConnection.GetAssignedSensors().FirstOrDefault(), maxRFOccVacSensorTypes);
 
@@ -80,8 +80,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 ReconnectDeviceSensorAssociationCommand reconnectSensorCommand = command as ReconnectDeviceSensorAssociationCommand;
                 return IsReconnectionValid(OccupancySensor,
-                    reconnectSensorCommand.SourceConnection.ConnectionOwner,
-                    reconnectSensorCommand.TargetConnection.ConnectionOwner,
+                    (DomainDeviceBase)reconnectSensorCommand.SourceConnection.ConnectionOwner,
+                    (DomainDeviceBase)reconnectSensorCommand.TargetConnection.ConnectionOwner,
                     reconnectSensorCommand.SensorToReconnect,
                     reconnectSensorCommand.TargetConnection.AssociatedSensor, maxRFOccVacSensorTypes);
             }

@@ -193,7 +193,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     }
                     else if (command is AddNewMyRoomPrimeLinkAndAssignDevicesCommand)
                     {
-                        linkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.HomeWorksQS);
+                        linkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.HomeworksQS);
                         devicesToBeAssigned = ((AddNewMyRoomPrimeLinkAndAssignDevicesCommand)command).DevicesToAssignOnLink;
                     }
 
@@ -211,12 +211,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // HomeWorksQS compares sensors alone and throws. Other link types add the
                     // wall-control stations and return false. For example, a limit of 100 with 95
                     // sensors and 6 stations gives 101, so it fails.
-                    if (linkInfo.LinkType == LinkType.HomeWorksQS && totalSensorCount > linkInfo.MaximumNumberOfWallCtrlsAndIRSensors)
+                    if (linkInfo.LinkType == LinkType.HomeworksQS && totalSensorCount > linkInfo.MaximumNumberOfWallCtrlsAndIRSensors)
                     {
                         throw new PreValidationException(I18NStringKey.ReachMaxWallControlsError, BusinessRulesErrorCodeEnum.MaxWallControlsAndIRSensorsOnLinkPassedError);
                     }
 
-                    if (linkInfo.LinkType != LinkType.HomeWorksQS && (totalSensorCount + totalControlStationDevices) > linkInfo.MaximumNumberOfWallCtrlsAndIRSensors)
+                    if (linkInfo.LinkType != LinkType.HomeworksQS && (totalSensorCount + totalControlStationDevices) > linkInfo.MaximumNumberOfWallCtrlsAndIRSensors)
                     {
                         // The limit is stored so that it can fill the placeholder in the error
                         // message.
@@ -245,12 +245,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                         // Same split as the link-creation branch: HomeWorksQS throws on the sensor
                         // count, and other types return false on sensors plus stations.
-                        if (splitLinkCommand.TargetLinkInfo.LinkType == LinkType.HomeWorksQS && totalSensorCount > splitLinkCommand.TargetLinkInfo.MaximumNumberOfWallCtrlsAndIRSensors)
+                        if (splitLinkCommand.TargetLinkInfo.LinkType == LinkType.HomeworksQS && totalSensorCount > splitLinkCommand.TargetLinkInfo.MaximumNumberOfWallCtrlsAndIRSensors)
                         {
                             throw new PreValidationException(I18NStringKey.ReachMaxWallControlsError, BusinessRulesErrorCodeEnum.MaxWallControlsAndIRSensorsOnLinkPassedError);
                         }
 
-                        if (splitLinkCommand.TargetLinkInfo.LinkType != LinkType.HomeWorksQS && (totalSensorCount + totalControlStationDevices) > splitLinkCommand.TargetLinkInfo.MaximumNumberOfWallCtrlsAndIRSensors)
+                        if (splitLinkCommand.TargetLinkInfo.LinkType != LinkType.HomeworksQS && (totalSensorCount + totalControlStationDevices) > splitLinkCommand.TargetLinkInfo.MaximumNumberOfWallCtrlsAndIRSensors)
                         {
                             this.tokenReplacementValues = new object[] { splitLinkCommand.TargetLinkInfo.MaximumNumberOfWallCtrlsAndIRSensors };
                             return false;
@@ -267,7 +267,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // Target link types outside this list are not checked here, and they pass
                     // because the shared link variable stays null.
                     if (targetLink.LinkInfo.LinkType == LinkType.QSLink || targetLink.LinkInfo.LinkType.IsHomeWorksQuantumLink() ||
-                        targetLink.LinkInfo.LinkType == LinkType.MyRoom || targetLink.LinkInfo.LinkType == LinkType.HomeWorksQS ||
+                        targetLink.LinkInfo.LinkType == LinkType.MyRoom || targetLink.LinkInfo.LinkType == LinkType.HomeworksQS ||
                         targetLink.LinkInfo.LinkType == LinkType.MyRoomPrime)
                     {
                         // The true argument is passed to both sensor queries, so each link is
@@ -280,7 +280,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                         // For HomeWorksQS the moving link's wall-control count is left out of the
                         // sum.
-                        if (targetLink.LinkInfo.LinkType == LinkType.HomeWorksQS && linkToMergeFromSensorCount + targetLinkSensorCount + targetLinkWallControlCount > targetLink.MaximumNumberOfWallCtrlsAndIRSensors)
+                        if (targetLink.LinkInfo.LinkType == LinkType.HomeworksQS && linkToMergeFromSensorCount + targetLinkSensorCount + targetLinkWallControlCount > targetLink.MaximumNumberOfWallCtrlsAndIRSensors)
                         {
                             throw new PreValidationException(I18NStringKey.ReachMaxWallControlsError, BusinessRulesErrorCodeEnum.MaxWallControlsAndIRSensorsOnLinkPassedError);
                         }
@@ -294,7 +294,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                         // Other link types sum sensors and wall controls from both links. For
                         // example, 40+10 plus 45+6 is 101, which exceeds a limit of 100.
-                        if (targetLink.LinkInfo.LinkType != LinkType.HomeWorksQS && linkToMergeFromSensorCount + linkToMergeFromWallControlCount + targetLinkSensorCount + targetLinkWallControlCount > targetLink.MaximumNumberOfWallCtrlsAndIRSensors)
+                        if (targetLink.LinkInfo.LinkType != LinkType.HomeworksQS && linkToMergeFromSensorCount + linkToMergeFromWallControlCount + targetLinkSensorCount + targetLinkWallControlCount > targetLink.MaximumNumberOfWallCtrlsAndIRSensors)
                         {
                             this.tokenReplacementValues = new object[] { targetLink.MaximumNumberOfWallCtrlsAndIRSensors };
                             return false;
@@ -402,7 +402,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                     // For example, 89 sensors after the union, 1 incoming station and 11 wall
                     // controls give 101 against a limit of 100, so the result is false.
-                    if (link.LinkInfo.LinkType != LinkType.HomeWorksQS && assignedSensors.Count() + controlStationToBeAssignedCount + link.GetTotalWallControlsOnLink() > link.MaximumNumberOfWallCtrlsAndIRSensors)
+                    if (link.LinkInfo.LinkType != LinkType.HomeworksQS && assignedSensors.Count() + controlStationToBeAssignedCount + link.GetTotalWallControlsOnLink() > link.MaximumNumberOfWallCtrlsAndIRSensors)
                     {
                         this.tokenReplacementValues = new object[] { link.MaximumNumberOfWallCtrlsAndIRSensors };
                         return false;
@@ -417,7 +417,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                     // HomeWorksQS leaves out stations and wall controls, so only sensors count
                     // against its limit.
-                    if (link.LinkInfo.LinkType == LinkType.HomeWorksQS && assignedSensors.Count() > link.MaximumNumberOfWallCtrlsAndIRSensors)
+                    if (link.LinkInfo.LinkType == LinkType.HomeworksQS && assignedSensors.Count() > link.MaximumNumberOfWallCtrlsAndIRSensors)
                     {
                         throw new PreValidationException(I18NStringKey.ReachMaxWallControlsError, BusinessRulesErrorCodeEnum.MaxWallControlsAndIRSensorsOnLinkPassedError);
                     }
@@ -456,7 +456,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // HomeWorksQS links never count wall-control stations, which matches their sensor-only
             // limit checks.
-            return link.LinkInfo.LinkType != LinkType.HomeWorksQS && device is ControlStationDevice && ((ControlStationDevice)device).IsWallControlDevice;
+            return link.LinkInfo.LinkType != LinkType.HomeworksQS && device is ControlStationDevice && ((ControlStationDevice)device).IsWallControlDevice;
         }
     }
 }

@@ -19,6 +19,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules;
 
 class MaxSensorLinkAssociationsOnLink : PreValidationBusinessRuleBase
 {
+    // Written here (fourth stage): the message key the gain group registers the rule with (the one Create uses).
+    internal static readonly I18NStringKey MaxSensorLinkAssociationMessage = I18NStringKey.MaximumSensorLinkAssociationReached;
+
     /// <summary>
     /// The QS limit also seeds the message token list in the constructor. MaxSensorLinkLimit
     /// overwrites that token on every check.
@@ -61,7 +64,7 @@ class MaxSensorLinkAssociationsOnLink : PreValidationBusinessRuleBase
             {
                 // A smart lamp is checked only through its emitter's gain group. Other devices are
                 // checked through the gain groups of every daylightable zonable assigned to them.
-                if (linkNode.BelridorParent.ObjectType == ObjectType.SMART_LAMP)
+                if (linkNode.BelridorParent.ObjectType == ObjectType.SmartLamp)
                 {
                     var emitter = ((SmartLamp)linkNode.BelridorParent).Emitter;
                     if (emitter.GainGroupAssignedTo is not null)

@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     if (!enclosure.IsTelneriaEliAssigned)
                         count = GetDBILoopCount(enclosure) / 2;
                     break;
-                case EnclosureType.POWER_PANEL:
+                case EnclosureType.PowerPanel:
                     count = enclosure.GetDeviceSensorAssociationCollectionHavingUnassignedSensors(SensorTypes.TELNERIA_ELI).Count();
                     break;
                 default:

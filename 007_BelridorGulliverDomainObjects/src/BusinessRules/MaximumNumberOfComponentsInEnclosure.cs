@@ -14,7 +14,7 @@ using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using QSPanelProperty = Belridor.Gulliver.InfoObjects.ModelInfo.QSPanelProperty;
+using QSPanelProperty = Belridor.Gulliver.DomainObjects.QSPanelProperty;
 using EnclosureType = Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureType;
 using Belridor.Gulliver.CoreInfrastructure;
 using System.Linq;

@@ -136,9 +136,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 					// FamilyCategoryInfoList[0], so the HWI model must have at least one entry.
 					if (csdType.IsKeypad() || csdType.IsArchitraveKeypad() || ((csdType == ControlStationDeviceType.DesignerCollectionsSeeTouchMasterKeypadsB && modelInfo.FamilyCategoryInfoList[0].FamilyType.IsCSDCompatibleWithDKP())))
 					{
-						// Even an accepted keypad is refused when its appearance maps to the
-						// dynamic-keypad button-kit appearance.
-						if (PhysicalKeypadToDynamicKeypadModelAppearanceMap.GetDynamicKeypadAppearanceFromPhysicalKeypad((targetObject as ControlStationDevice).ModelInfo.ModelAppearance.ToString()) == ModelAppearanceType.DynamicKeypadButtonKits)
+						// Even an accepted keypad is refused when its appearance maps to no dynamic-keypad
+						// button-kit appearance (Unknown).
+						if (PhysicalKeypadToDynamicKeypadModelAppearanceMap.GetDynamicKeypadAppearanceFromPhysicalKeypad((targetObject as ControlStationDevice).ModelInfo.ModelAppearance.ToString()) == ModelAppearanceType.DynamicKeypadButtonKits.Unknown)
 						{
 							return false;
 						}

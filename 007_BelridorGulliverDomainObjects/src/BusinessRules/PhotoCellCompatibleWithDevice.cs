@@ -153,7 +153,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private bool IsCCODaylightPackage(ModelInfo modelInfo)
         {
             return modelInfo.FirstSensorInfo != null &&
-                    ((modelInfo.FirstSensorInfo.SensorTypes & SensorTypes.PhotoCell) > 0 &&
+                    ((modelInfo.FirstSensorInfo.SensorTypes & SensorTypes.Photocell) > 0 &&
                      modelInfo.FamilyCategoryInfoList[0].FamilyCategoryType ==
                      FamilyCategoryType.DESIGNER_DAYLIGHT_SENSOR);
         }

@@ -26,7 +26,6 @@ using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using static Belridor.Gulliver.InfoObjects.ModelInfo.DeviceLookTypeInfo;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
@@ -129,7 +128,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 				var newLoadTypeToSet = fixture.LoadType;
 				// The current ballast is carried forward only when the fixture uses a default
 				// ballast interface; otherwise null goes on as the candidate ballast.
-				ModelInfo.ModelInfo newBallastInterfaceToSet = null;
+				Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo newBallastInterfaceToSet = null;
 				if (fixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.DefaultBallastInterface)
 				{
 					newBallastInterfaceToSet = fixture.BallastInfo;
@@ -174,7 +173,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 				}
 				else if (PropertyName == "BallastInfo")
 				{
-					newBallastInterfaceToSet = (ModelInfo.ModelInfo)propertyValue;
+					newBallastInterfaceToSet = (Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo)propertyValue;
 				}
 				else
 				{
@@ -1232,7 +1231,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 					var powerToSet = fD.LampQuantity * fD.LampWattage;
 					var voltageToSet = fD.VoltageType;
 					var loadTypeToSet = fD.LoadType;
-					ModelInfo.ModelInfo ballastInfo = null;
+					Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo ballastInfo = null;
 					if (fixture.CurrentLoadTypePropertiesType == LoadTypePropertiesType.DefaultBallastInterface)
 					{
 						ballastInfo = fixture.BallastInfo;
@@ -1684,7 +1683,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 					{
 						var link = device.CommunicationsMasterDevice.GetLinkNodes().FirstOrDefault(linkNode => linkNode.LinkNodeInfo.IsLinkOwner).LinkAssignedTo;
 						return BallastInterfaceDataManager.Instance.IsBallastInterfaceSolutionAvailable(switchLeg.AssociatedZone,
-							zoneParameters, link);
+							zoneParameters, link, null);
 					}
 					// A switchleg on a link is judged by ballast interfaces when its load type
 					// stays the same or no zone control UI applies. A voltage change the interface
@@ -1698,7 +1697,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 							{
 								throw new PreValidationException(I18NStringKey.IncompatiblePanelVoltage, BusinessRulesErrorCodeEnum.LoadCapacityExceeded);
 							}
-							return BallastInterfaceDataManager.Instance.IsBallastInterfaceSolutionAvailable(switchLeg, zoneParameters, link);
+							return BallastInterfaceDataManager.Instance.IsBallastInterfaceSolutionAvailable(switchLeg, zoneParameters, link, null);
 						}
 					}
 					// Other cases go to the full device check. The fixture is passed on so other
@@ -1874,7 +1873,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 				{
 					return true;
 				}
-				IList<ModelInfo.ModelInfo> allModelInfosWithSameDeviceLookType = null;
+				IList<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> allModelInfosWithSameDeviceLookType = null;
 				if (device.ModelInfo.ControlStationDeviceInfo != null)
 				{
 					allModelInfosWithSameDeviceLookType =

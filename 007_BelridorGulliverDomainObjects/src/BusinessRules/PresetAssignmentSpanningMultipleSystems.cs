@@ -134,7 +134,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules {
                 // IsGlobalSequenceProgrammed accepts. Skipped sequence targets go to the next
                 // branch, and occupancy cases go to the third. Anything else that is skipped gets
                 // no warning.
-                if (presetAssignment.GetAncestorObject(ObjectType.Timeclock) == null &&
+                if (presetAssignment.GetAncestorObject(ObjectType.TimeClock) == null &&
                     presetAssignment.IsAncestorNotAGlobalSequence() &&
                     presetAssignment.GetAncestorObject(ObjectType.OccupancyGroup) == null &&
                     presetAssignment.AssignableObject.ObjectType != ObjectType.AreaScene &&
@@ -165,9 +165,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules {
                                     // processors (null) are skipped, and the first mapped one
                                     // replaces a null reference. For example, systems null, 7, 7
                                     // give no warning, while 7, null, 9 warn on the 9.
-                                    uint? systemId = Compiler.ProcessorToSystemMap.Instance.GetSystemIdForProcessor(i.Current);
+                                    uint? systemId = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ProcessorToSystemMap.Instance.GetSystemIdForProcessor(i.Current);
                                     while (i.MoveNext()) {
-                                        uint? otherSystemId = Compiler.ProcessorToSystemMap.Instance.GetSystemIdForProcessor(i.Current);
+                                        uint? otherSystemId = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ProcessorToSystemMap.Instance.GetSystemIdForProcessor(i.Current);
                                         if (otherSystemId != null) {
                                             if (systemId == null) {
                                                 systemId = otherSystemId;
@@ -189,7 +189,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules {
                     // This branch uses the assignment's own processor IDs, not its parent's as the
                     // general path does; unmapped processors add no key.
                     foreach (var item in presetAssignment.ProcessorsToTransferToIds) {
-                        systemId = Compiler.ProcessorToSystemMap.Instance.GetSystemIdForProcessor(item);
+                        systemId = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ProcessorToSystemMap.Instance.GetSystemIdForProcessor(item);
                         if (systemId != null && !transferIdForSystemTransferCount.ContainsKey(systemId)) {
                             transferIdForSystemTransferCount.Add(systemId, false);
                         }
@@ -197,7 +197,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules {
                     // Systems that only the sequence reaches are ignored, so a sequence sent more
                     // widely than the assignment is never a conflict on its own.
                     foreach (var item in presetAssignment.AssignableObject.ProcessorsToTransferToIds) {
-                        systemId = Compiler.ProcessorToSystemMap.Instance.GetSystemIdForProcessor(item);
+                        systemId = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ProcessorToSystemMap.Instance.GetSystemIdForProcessor(item);
                         if (systemId != null && transferIdForSystemTransferCount.ContainsKey(systemId)) {
                             transferIdForSystemTransferCount[systemId] = true;
                         }
@@ -247,7 +247,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules {
                 case ObjectType.Sequence:
                     return (((Sequence)(presetAssignment.AssignableObject)).BelridorParent.ObjectType != ObjectType.Area);
                 case ObjectType.GlobalSequence:
-                    return (presetAssignment.AssignableObject.BelridorParent.BelridorParent.ObjectType != ObjectType.Area);
+                    return (((DomainObjectBase)(presetAssignment.AssignableObject)).BelridorParent.BelridorParent.ObjectType != ObjectType.Area);
               
                 default:
                     return false;
@@ -262,7 +262,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules {
 
             // The IDs come from the assignment itself, unlike the general path, which merges
             // parent and target.
-            ReadOnlyCollection<uint> systemIdsSendToBubbles = Compiler.ProcessorToSystemMap.Instance.GetSystemIdsForProcessorIds(presetAssignment.ProcessorsToTransferToIds.ToList());
+            ReadOnlyCollection<uint> systemIdsSendToBubbles = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ProcessorToSystemMap.Instance.GetSystemIdsForProcessorIds(presetAssignment.ProcessorsToTransferToIds.ToList());
             // If the option  is not programmed between the systems but it is sent to multiple systems
             if (systemIdsSendToBubbles.Count > 1 || CheckForPresetAssignmentAndAssignableObjectSentToDifferentProcessorSystem(presetAssignment, systemIdsSendToBubbles))
         {
@@ -280,7 +280,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules {
         private static bool CheckForPresetAssignmentAndAssignableObjectSentToDifferentProcessorSystem(PresetAssignment presetAssignment, ReadOnlyCollection<uint> processorSystemToTransferToIds) {
             ProjectDomainObjectBase projectDomainObject = presetAssignment.AssignableObject as ProjectDomainObjectBase;
             if (projectDomainObject != null) {
-                ReadOnlyCollection<uint> transferGroupToSystemIds = Compiler.ProcessorToSystemMap.Instance.GetSystemIdsForProcessorIds(projectDomainObject.ProcessorsToTransferToIds.ToList());
+                ReadOnlyCollection<uint> transferGroupToSystemIds = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.ProcessorToSystemMap.Instance.GetSystemIdsForProcessorIds(projectDomainObject.ProcessorsToTransferToIds.ToList());
                 foreach (uint systemId in processorSystemToTransferToIds) {
                     if (!transferGroupToSystemIds.Contains(systemId)) {
                         return true;

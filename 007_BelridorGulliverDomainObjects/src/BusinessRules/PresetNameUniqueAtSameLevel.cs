@@ -219,7 +219,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private bool ValidateAddCommandForUniquePresetName(System.Collections.ObjectModel.ReadOnlyCollection<Preset> presets, string newChildName)
         {
             bool isValid = true;
-            newChildName = Compiler.Utilities.TrimString(newChildName);
+            newChildName = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.TrimString(newChildName);
             foreach (Preset child in presets)
             {
                 if (!string.IsNullOrEmpty(newChildName))
@@ -242,7 +242,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private bool ValidateMoveCommandForUniquePresetName(System.Collections.ObjectModel.ReadOnlyCollection<Preset> presets, DomainObjectBase child)
         {
             bool isValid = true;
-            string childName = Compiler.Utilities.TrimString(child.Name);
+            string childName = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.TrimString(child.Name);
             foreach (Preset presetTarget in presets)
             {
                 if (!presetTarget.Equals(child))

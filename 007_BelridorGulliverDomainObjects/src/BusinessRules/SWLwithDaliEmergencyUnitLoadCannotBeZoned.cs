@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// overload restores it on every call, so a key set by an earlier failure does not carry
         /// over.
         /// </summary>
-        private const I18NStringKey DefaultErrorString = I18NStringKey.DomainObjects_BusinessRules_SWLwithDaliEmergencyUnitLoadCannotBeZoned_ErrorMessage;
+        private static readonly I18NStringKey DefaultErrorString = I18NStringKey.DomainObjects_BusinessRules_SWLwithDaliEmergencyUnitLoadCannotBeZoned_ErrorMessage;
 
         private SWLwithDaliEmergencyUnitLoadCannotBeZoned(Type domainObjectType, string propertyName, I18NStringKey errorMessageStringKey)
             : base(domainObjectType, propertyName, errorMessageStringKey)

@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 ControlStationDevice parentCSD = sensorBaseRef.BelridorParent as ControlStationDevice;
                 // A disabled sensor on a QSWallCascadeLightingKeypad parent fails, and so does any
                 // sensor whose parent device sits on a room RF link.
-                if (parentCSD != null && ((sensorType == SensorTypes.Disabled && parentCSD.DeviceClassType == InfoObjects.ModelInfo.DeviceClassType.QSWallCascadeLightingKeypad) || IsSensorAssignedOnMyRoomRFLink(parentCSD)))
+                if (parentCSD != null && ((sensorType == SensorTypes.Disabled && parentCSD.DeviceClassType == InfoObjects.ModelInfo.DeviceClassTypes.QSWallCascadeLightingKeypad) || IsSensorAssignedOnMyRoomRFLink(parentCSD)))
                 {
                     return false;
                 }

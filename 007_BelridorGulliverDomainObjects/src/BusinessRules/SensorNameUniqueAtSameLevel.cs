@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // parents always pass. Any other parent fails the rule.
             if (sensor.BelridorParent is Area)
             {
-                List<SensorBase> siblings = ((Area)sensor.BelridorParent).GetSensorBase();
+                List<SensorBase> siblings = ((Area)sensor.BelridorParent).GetSensorBase().ToList();
                 foreach (SensorBase siblngSensor in siblings)
                 {
                     //Skip validation against itself
@@ -132,7 +132,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 }
                 movingDomainObjectName = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.TrimString(domainObject.Name);
 
-                List<SensorBase> siblings = oArea.GetSensorBase();
+                List<SensorBase> siblings = oArea.GetSensorBase().ToList();
                 foreach (SensorBase sensor in siblings)
                 {
                     //Skip validation against itself
@@ -157,7 +157,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private bool IsSensorNameUnique(Area parentArea, string childName)
         {
             bool isValid = true;
-            List<SensorBase> siblings = parentArea.GetSensorBase();
+            List<SensorBase> siblings = parentArea.GetSensorBase().ToList();
             foreach (SensorBase sensor in siblings)
             {
                 if (childName != null && String.Compare(childName, sensor.Name, true, I18NManager.InvariantCulture) == 0)

@@ -607,7 +607,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                 // None means no load type change, which skips every check below.
                 LoadType loadTypeToSet = LoadType.None;
-                ModelInfo.ModelInfo ballastInfoToSet = null;
+                Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo ballastInfoToSet = null;
                 switch (this.PropertyName)
                 {
                     case "LoadType":
@@ -629,7 +629,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     {
                         // A ballast change keeps the current load type but checks it together with
                         // the new ballast.
-                        ballastInfoToSet = (ModelInfo.ModelInfo)propertyValue;
+                        ballastInfoToSet = (Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo)propertyValue;
                         loadTypeToSet = fixture.LoadType;
                         break;
                     }
@@ -1084,7 +1084,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // The incoming leg's zone decides stairwell matching; a leg with no zone skips that
             // test.
             Zone newZone = newSwitchLeg.AssociatedZone;
-            ModelInfo.ModelInfo loadInterfaceMIP = null;
+            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo loadInterfaceMIP = null;
 
             // Cannot load stairwell fixtures on non-stairwell devices and vice-versa
             if (newZone != null && ((newZone.IsStairwellLoadZone && !device.IsStairwellFixtureDevice) ||
@@ -1106,7 +1106,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             foreach (SwitchLegControllerInfo info in device.ModelInfo.SwitchLegControllerInfoList)
             {
                 // Check if the existing switchlegs (including the one to be assigned) has compatible load types with the existing fixtures
-                ModelInfo.ModelInfo deviceInfo = info.ModelInfo;
+                Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo deviceInfo = info.ModelInfo;
                 // For the enclosure device types listed here, the range width is the device's
                 // actual controller count instead of the info's declared count.
                 uint numberOfSwitchLegControllers = deviceInfo.EnclosureDeviceInfo != null
@@ -1237,7 +1237,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 if (device.ChildSwitchLegControllers.Count == 1)
                 {
                     // Single SwitchLeg Device Rules
-                    IList<ModelInfo.ModelInfo> lookTypeCollection = null;
+                    IList<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> lookTypeCollection = null;
                     // The look-type model list is fetched only for devices that have control
                     // station info.
                     if (device.ModelInfo.ControlStationDeviceInfo != null)
@@ -1304,7 +1304,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     LoadInterfaceInfo interfaceInfo = null;
                     // Multi-output devices scan the controller's compatible interfaces for one
                     // that has a maximum power rating for this voltage, load type and power unit.
-                    foreach (ReferenceLazyLoad<uint, ModelInfoObjectType, ModelInfo.ModelInfo> loadInterfaceMIPRef in switchLegController.SwitchLegControllerInfo.CompatibleLoadInterfaceList)
+                    foreach (ReferenceLazyLoad<uint, ModelInfoObjectType, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo> loadInterfaceMIPRef in switchLegController.SwitchLegControllerInfo.CompatibleLoadInterfaceList)
                     {
                         if (loadInterfaceMIPRef.Value.LoadInterfaceInfo.GetMaximumPower(zoneParameters.Voltage, zoneParameters.LoadType, zoneParameters.PowerUnitType) != null)
                         {

@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
     {
         #region Constructor
         private SwitchLegOfSameZoneAssignedToDiffrentDMXDevices() 
-            : base(typeof(Zone), true, (I18NStringKey)MessageID.SwitchlegsOfSameZoneAssignedToDiffrentDMXDevices, BusinessRuleSeverity.ERROR)
+            : base(typeof(Zone), true, (I18NStringKey)MessageID.SwitchlegsOfSameZoneAssignedToDiffrentDMXDevices, BusinessRuleSeverity.Error)
         {
         }
         #endregion

@@ -19,6 +19,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
@@ -348,7 +349,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                 // These start at zero or neutral defaults. For load types that are
                                 // not fluorescent nothing overwrites them.
                                 int lampWattage = 0;
-                                DimmingRangeType dimmingRange = DimmingRangeType.None;
+                                DimmingRangeType dimmingRange = DimmingRangeType.NONE;
                                 LampType lampType = LampType.Halogen;
                                 float ballastFactor = 0;
                                 if (ballastInterface == null || bInfo == null || updatedFixture.CurrentLoadTypePropertiesType != LoadTypePropertiesType.SmartLoadFixture)

@@ -12,7 +12,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
     internal class SwitchlegsWithZeroWattage : PostValidationBusinessRuleBase
     {
         private SwitchlegsWithZeroWattage()
-            : base(typeof(SwitchLeg), true, (I18NStringKey)MessageID.SwitchlegsWithZeroWattage, BusinessRuleSeverity.ERROR)
+            : base(typeof(SwitchLeg), true, (I18NStringKey)MessageID.SwitchlegsWithZeroWattage, BusinessRuleSeverity.Error)
         {
         }
 
@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // load type passes, as does a 0 W fixture that is not a lighting fixture.
                     if (assignment.AssignedFixture != null &&
                         assignment.AssignedFixture.IsLightingFixture == true && assignment.AssignedFixture.FixtureWattage == 0 &&
-                        assignment.AssignedFixture.LoadType != LoadType.EMERGENCY &&
+                        assignment.AssignedFixture.LoadType != LoadType.Emergency &&
                         !assignment.AssignedFixture.LoadType.IsColorTempLoad())
                     {
                         return new ValidationError(

@@ -14,9 +14,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
     internal class TimeClockVerificationSettingsHasValidSensorAssigned : PostValidationBusinessRuleBase
     {
-        private const I18NStringKey SensorNotAssignedToProcessorMessage = I18NStringKey.DomainObjects_BusinessRules_TimeClockVerificationSettingsHasValidSensorAssigned_SensorNotAssignedToProcessorMessage;
-        private const I18NStringKey SensorNotInSameAreaMessage = I18NStringKey.DomainObjects_BusinessRules_TimeClockVerificationSettingsHasValidSensorAssigned_SensorNotInSameAreaMessage;
-        private const I18NStringKey SensorNotAssignedToDeviceMessage = I18NStringKey.DomainObjects_BusinessRules_TimeClockVerificationSettingsHasValidSensorAssigned_SensorNotAssignedToDeviceMessage;
+        private static readonly I18NStringKey SensorNotAssignedToProcessorMessage = I18NStringKey.DomainObjects_BusinessRules_TimeClockVerificationSettingsHasValidSensorAssigned_SensorNotAssignedToProcessorMessage;
+        private static readonly I18NStringKey SensorNotInSameAreaMessage = I18NStringKey.DomainObjects_BusinessRules_TimeClockVerificationSettingsHasValidSensorAssigned_SensorNotInSameAreaMessage;
+        private static readonly I18NStringKey SensorNotAssignedToDeviceMessage = I18NStringKey.DomainObjects_BusinessRules_TimeClockVerificationSettingsHasValidSensorAssigned_SensorNotAssignedToDeviceMessage;
 
         /// <summary>
         /// The reader instance is fetched once at construction and reused to format each warning.

@@ -72,10 +72,10 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // form is tried before the QS-panel form, and an assignment command is considered only
             // when neither matches.
             object commandParam2 = ((System.Object[])(command.CommandParameters))[1];
-            PowerPanelPropertyChangeArguments pd = commandParam2 as PowerPanelPropertyChangeArguments;
+            PowerPanelPropertyChangeArguments? pd = commandParam2 as PowerPanelPropertyChangeArguments?;
             if (pd != null)
             {
-                return ValidateRule(pd, target);
+                return ValidateRule(pd.Value, target);
             }
 
             QSPanelPropertyChangeArguments qspd = ((System.Object[])(command.CommandParameters))[1] as QSPanelPropertyChangeArguments;
@@ -109,8 +109,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             if (Enclosure != null)
             {
                 if (args.ChangedProperty.ToString() == PanelFeedType &&
-                        (ModelInfo.PowerPanelFeedType)args.OldValueForChangedProperty == ModelInfo.PowerPanelFeedType.SINGLE &&
-                            (ModelInfo.PowerPanelFeedType)args.NewValueForChangedProperty != ModelInfo.PowerPanelFeedType.SINGLE)
+                        (Belridor.Gulliver.InfoObjects.ModelInfo.PowerPanelFeedType)args.OldValueForChangedProperty == Belridor.Gulliver.InfoObjects.ModelInfo.PowerPanelFeedType.Single &&
+                            (Belridor.Gulliver.InfoObjects.ModelInfo.PowerPanelFeedType)args.NewValueForChangedProperty != Belridor.Gulliver.InfoObjects.ModelInfo.PowerPanelFeedType.Single)
                 {
                     return CanChangeFeedType(Enclosure);
                 }
@@ -127,8 +127,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // Same SINGLE-to-other transition as the power-panel case, but here the feed type
                 // is read from the breaker-size value objects.
                 if (args.ChangedProperty == QSPanelProperty.BreakerSize &&
-                        ((ModelInfo.BreakerSizeBreakerTypeAndFeedType)args.OldValueForChangedProperty).PanelFeedType == ModelInfo.PowerPanelFeedType.SINGLE &&
-                            ((ModelInfo.BreakerSizeBreakerTypeAndFeedType)args.NewValueForChangedProperty).PanelFeedType != ModelInfo.PowerPanelFeedType.SINGLE)
+                        ((Belridor.Gulliver.InfoObjects.ModelInfo.BreakerSizeBreakerTypeAndFeedType)args.OldValueForChangedProperty).PanelFeedType == Belridor.Gulliver.InfoObjects.ModelInfo.PowerPanelFeedType.Single &&
+                            ((Belridor.Gulliver.InfoObjects.ModelInfo.BreakerSizeBreakerTypeAndFeedType)args.NewValueForChangedProperty).PanelFeedType != Belridor.Gulliver.InfoObjects.ModelInfo.PowerPanelFeedType.Single)
                 {
                     return CanChangeFeedType(Enclosure);
                 }

@@ -14,6 +14,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System;
 using System.Collections.Generic;
+using ApplicationIdentifier = Belridor.Gulliver.Infrastructure.Configuration.GulliverApplicationId;
 
 namespace Belridor.Gulliver.DomainObjects.BusinessRules
 {
@@ -90,7 +91,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
             // In the cloud services application every cached user is a candidate, regardless of
             // project or access type.
-            var users = Cache.GetCache().GetAll(ObjectType.USER);
+            var users = Cache.GetCache().GetAll(ObjectType.User);
                 List<User> userList = new List<User>();
                 foreach (var user1 in users)
                     {
@@ -132,7 +133,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 var cmd = command as AddNewChildCommand;
                 // Adding any other kind of child passes.
-                if(cmd.ChildObjectType == ObjectType.USER)
+                if(cmd.ChildObjectType == ObjectType.User)
                 {
                     return CheckForDuplicates(project, cmd.ChildName);
                 }
@@ -154,7 +155,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private bool CheckForDuplicates(Project parent, string childName)
         {
             // Every cached user is compared, regardless of project.
-            var Users = Cache.GetCache().GetAll(ObjectType.USER);
+            var Users = Cache.GetCache().GetAll(ObjectType.User);
             foreach (User u in Users)
             {
                 // A null child name never matches, so adding a user without a custom name passes;

@@ -285,7 +285,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 //Paste is validated when it is for a Oblania fixture AND when the source is a Switch Leg that contains a 
                 //Oblania fixture, or when source is a Zone that contains Switch Legs, at least one of which contains a Oblania fixture.
 
-                PasteOptions pasteOptions = ClipboardContext.Instance.Options;
+                var pasteOptions = ClipboardContext.Instance.Options;
 
                 // During a canvas paste the source is a single graphical fixture assignment, and
                 // the clipboard cache maps its domain object to the assignment to check against.

@@ -178,8 +178,8 @@ internal class VerifyActionWillDisableGPD : PreValidationBusinessRuleBase
         // The lookup uses the default case-sensitive comparer, so any other spelling goes to the
         // CELS parser.
         Dictionary<string, Direction> onboardCommands = new Dictionary<string, Direction>() {
-            { "IN", Direction.In  },
-            { "OUT", Direction.Out },
+            { "IN", Direction.IN  },
+            { "OUT", Direction.OUT },
             { "BOTH", Direction.InAndOut }
         };
 
@@ -187,7 +187,7 @@ internal class VerifyActionWillDisableGPD : PreValidationBusinessRuleBase
         if (onboardCommands.ContainsKey(newCommandProperty) == true)
         {
             Direction newCommandDirection = onboardCommands[newCommandProperty];
-            return newCommandDirection == Direction.In || newCommandDirection == Direction.InAndOut;
+            return newCommandDirection == Direction.IN || newCommandDirection == Direction.InAndOut;
         }
         else //is CELS
         {

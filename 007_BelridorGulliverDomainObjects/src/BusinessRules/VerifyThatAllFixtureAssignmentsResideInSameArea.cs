@@ -283,7 +283,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     var key = kvp.Key;
                     var value = kvp.Value.Count();
-                    var collectionCount = key.GetAssociatedSwitchLegGroups().Count;
+                    var collectionCount = key.GetAssociatedSwitchLegGroups().Count();
                     // Example: a group related to 3 groups, of which only 2 are selected, gives 2
                     // against 3 and fails.
                     if (value != collectionCount)

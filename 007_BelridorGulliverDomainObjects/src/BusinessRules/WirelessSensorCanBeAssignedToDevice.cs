@@ -148,7 +148,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             {
                 isSensorAssigned = true;
             }
-            else if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && sensor.SensorInfo.SensorTypes!= HomeWorksDeviceSensorControlTypes.ArgusMagicKBridgeInput9000)
+            else if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && sensor.SensorInfo.SensorTypes!= SensorTypes.ArgusMagicKBridgeInput9000)
             {
                 // In this case a connection to anything counts, not just to this device.
                 isSensorAssigned = sensor.ConnectedTo().Any();

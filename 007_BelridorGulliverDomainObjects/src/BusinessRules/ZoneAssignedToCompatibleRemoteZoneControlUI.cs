@@ -453,7 +453,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             // Every assignment of the fixture is followed to its switch leg's zone, and each zone
             // must accept the new load type. An assignment not under a switch leg, or a switch leg
             // with no zone, is skipped, and the first failing zone returns false.
-            foreach (IFixtureAssignable switchedFixtureAssignment in fixture.GetAllFixtureAssignments())
+            foreach (FixtureAssignment switchedFixtureAssignment in fixture.GetAllFixtureAssignments())
             {
                 FixtureAssignment switchedFA = (FixtureAssignment)switchedFixtureAssignment;
 

@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                 // Shade zones must be numbered exactly 999: for example, a shade zone numbered 5
                 // fails and one numbered 999 passes.
-                if (ControlType.IsShadeControlType(znew_Zone.ControlType))
+                if (znew_Zone.ControlType.IsShadeControlType())
                 {
                     if (zoneNumber != maxValue)
                     {

@@ -21,7 +21,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// private constructor for singleton
         /// </summary>
         private ZoneSpanningMultipleSystems()
-            : base(typeof(Zone), true, (I18NStringKey)I18NConstants.ZONE_SPANNING_MULTIPLE_SYSTEMS, BusinessRuleSeverity.WARNING)
+            : base(typeof(Zone), true, (I18NStringKey)I18NConstants.ZONE_SPANNING_MULTIPLE_SYSTEMS, BusinessRuleSeverity.Warning)
         {
         }
 
@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     // The error name is the localized VALIDATION_ERROR_NAME format filled with the
                     // zone's name.
-                    return new ValidationError(BelridorI18NReader.GetReader().GetInstance().GetString((int)I18NConstants.VALIDATION_ERROR_NAME, zone.Name), errorMessage, BusinessRuleSeverity.WARNING);
+                    return new ValidationError(BelridorI18NReader.GetReader().GetInstance().GetString((int)I18NConstants.VALIDATION_ERROR_NAME, zone.Name), errorMessage, BusinessRuleSeverity.Warning);
                 }
             }
             // Null means no finding; non-Zone targets also reach this line.

@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                             // The property is read while the cache's LoadRuntimeDomainObjects flag
                             // is on, which is why the flag is switched on before this loop rather
                             // than only around the full load.
-                            IDomainObject runtimeObject = Object.RuntimeDomainObject;
+                            IRuntimeDomainObject runtimeObject = Object.RuntimeDomainObject;
                             Cache.GetCache().SetAllObjectsLoadedWithRuntimeDomainObjects(objectType, true);
                         }
                     }
@@ -630,7 +630,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.ReportTemplateParameterValue:
                     ReportTemplateParameterValue.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.Load_Shedding:
+                case ObjectType.LoadShedding:
                     // The Load_Shedding type maps to the LoadShedding class.
                     LoadShedding.LoadAllObjectsFromDB(reader);
                     break;

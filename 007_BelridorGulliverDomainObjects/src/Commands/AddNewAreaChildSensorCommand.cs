@@ -8,7 +8,6 @@
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using DeviceTemplateReadOnly = Belridor.Gulliver.DomainObjects.DeviceTemplates.DeviceTemplateReadOnly;
 using System;
 
 namespace Belridor.Gulliver.DomainObjects.Commands

@@ -62,12 +62,12 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             // A whitespace-only name counts as no name here, unlike the IsNullOrEmpty tests in the
             // other commands.
             emitter = string.IsNullOrWhiteSpace(this.childName) ? (Emitter)area.AddNewChildInternal(ObjectType.Emitter) : (Emitter)area.AddNewChildInternal(ObjectType.Emitter, this.childName);
-            zone.AssignZonable((IConnectableZonable)emitter);
+            zone.AssignZonable((IZonable)emitter);
             // Only the first fixture assignment is used by the steps below.
             FixtureAssignment fixtureAssignment = emitter.GetFixtureAssignments()[0];
             if (addGO)
             {
-                area.AddGraphicalItemIfRequired((IItem)fixtureAssignment);
+                area.AddGraphicalItemIfRequired(fixtureAssignment);
             }
             if (fixture != null)
             {

@@ -39,6 +39,14 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 		}
 
 		/// <summary>
+		/// Deletes exactly the settings object that ExecuteDo created.
+		/// </summary>
+		protected override void UndoDo()
+		{
+			overrideSettings.Delete();
+		}
+
+		/// <summary>
 		/// Method to get the name of the command.
 		/// </summary>
 		/// <returns>The name of this command as a string.</returns>

@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 		{
 			// The target is checked by object type before the cast, so a parent that is not a
 			// domain makes execution do nothing instead of throwing.
-			if( ((GulliverObject)Target).ObjectType == ObjectType.Domain)
+			if( ((DomainObjectBase)Target).ObjectType == ObjectType.Domain)
 			{
 				NewMyRoomPrimeLink = ((Domain)Target).AddNewMyRoomPrimeLinkAndAssignDevicesInternal(devicesToAssignOnLink, SkipReordering);
 			}

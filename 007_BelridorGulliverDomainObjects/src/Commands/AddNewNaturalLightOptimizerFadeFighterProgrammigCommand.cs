@@ -4,6 +4,7 @@
  * keeps no reference to what gets created, and it defines no undo step of its own.
  */
 using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 
 namespace Belridor.Gulliver.DomainObjects.Commands;
 public class AddNewNaturalLightOptimizerFadeFighterProgrammigCommand : CommandBase
@@ -28,6 +29,14 @@ public class AddNewNaturalLightOptimizerFadeFighterProgrammigCommand : CommandBa
 	protected override void ExecuteDo()
 	{
 		((NaturalLightOptimizer)base.Target).AddNewNaturalLightOptimizerFadeFighterProgrammingInternal(associatedFacade, viewStage, privacyStage, fadeFighterStage);
+	}
+
+	/// <summary>
+	/// No undo step is defined for this command; it throws as the other commands without one do.
+	/// </summary>
+	protected override void UndoDo()
+	{
+		throw new BelridorException(BelridorException.ExceptionCode.ProjManNotImplementedExceptionCode);
 	}
 
 	protected override string GetName()

@@ -1,6 +1,6 @@
 /*
  * Adds an association between a partition wall and an adjacent area under a given adjacent-area
- * number. The created association is stored in a field, but no undo step is defined here.
+ * number. The created association is stored in a field, and UndoDo deletes it.
  */
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 
@@ -23,6 +23,14 @@ internal class AddNewPartitionWallAreaAssociationCommand : CommandBase
 	protected override void ExecuteDo()
 	{
 		partitionWallAreaAssn = ((PartitionWall)base.Target).AddNewPartitionWallAreaAssociationInternal(adjacentArea, areaNumber);
+	}
+
+	/// <summary>
+	/// Deletes exactly the association that ExecuteDo created.
+	/// </summary>
+	protected override void UndoDo()
+	{
+		partitionWallAreaAssn.Delete();
 	}
 
 	protected override string GetName()

@@ -4,6 +4,7 @@
  * undo is defined here.
  */
 using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 
 namespace Belridor.Gulliver.DomainObjects.Commands;
 public class AddNewRFIForAreaCommand : CommandBase
@@ -66,6 +67,14 @@ public class AddNewRFIForAreaCommand : CommandBase
 		{
 			((Project)base.Target).AddNewChildInternalRFI(index, childName, area, rfiCommandParameters);
 		}
+	}
+
+	/// <summary>
+	/// No undo step is defined for this command; it throws as the other commands without one do.
+	/// </summary>
+	protected override void UndoDo()
+	{
+		throw new BelridorException(BelridorException.ExceptionCode.ProjManNotImplementedExceptionCode);
 	}
 
 	protected override string GetName()

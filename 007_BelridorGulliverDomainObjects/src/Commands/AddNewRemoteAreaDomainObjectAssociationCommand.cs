@@ -3,6 +3,7 @@
  * target's internal association method. Nothing is stored for undo.
  */
 using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 
 namespace Belridor.Gulliver.DomainObjects.Commands;
 public class AddNewRemoteAreaDomainObjectAssociationCommand : CommandBase
@@ -36,6 +37,14 @@ public class AddNewRemoteAreaDomainObjectAssociationCommand : CommandBase
 			// is skipped without notice.
 			sensor.AddNewRemoteAreaDomainObjectAssociationInternal(area);
 		}
+	}
+
+	/// <summary>
+	/// No undo step is defined for this command; it throws as the other commands without one do.
+	/// </summary>
+	protected override void UndoDo()
+	{
+		throw new BelridorException(BelridorException.ExceptionCode.ProjManNotImplementedExceptionCode);
 	}
 
 	protected override string GetName()

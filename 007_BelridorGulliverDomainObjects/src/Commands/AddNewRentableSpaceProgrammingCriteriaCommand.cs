@@ -4,6 +4,7 @@
  */
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 
 namespace Belridor.Gulliver.DomainObjects.Commands;
 public class AddNewRentableSpaceProgrammingCriteriaCommand : CommandBase
@@ -22,6 +23,14 @@ public class AddNewRentableSpaceProgrammingCriteriaCommand : CommandBase
 	protected override void ExecuteDo()
 	{
 		((RentableSpace)base.Target).AddNewRentableSpaceProgrammingCriteriaInternal(presenceDetectionProgrammingType);
+	}
+
+	/// <summary>
+	/// No undo step is defined for this command; it throws as the other commands without one do.
+	/// </summary>
+	protected override void UndoDo()
+	{
+		throw new BelridorException(BelridorException.ExceptionCode.ProjManNotImplementedExceptionCode);
 	}
 
 	protected override string GetName()

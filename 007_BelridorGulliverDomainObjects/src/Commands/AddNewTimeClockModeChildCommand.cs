@@ -7,7 +7,7 @@
 using System;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
-using Belridor.Gulliver.InfoObjects.Interface;using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.DomainObjects.Commands
 {

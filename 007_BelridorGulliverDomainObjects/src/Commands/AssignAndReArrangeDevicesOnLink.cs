@@ -177,9 +177,9 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                         // as tapped on, and that decides whether power direction is flipped during
                         // the move.
                         bool isDeviceTTapOn = !deviceTLinkNode.IsParentOfPowerSupplyTLink();
-                        // isPowerDirectionFlipRequired is set based on Current tap state.
+                        // rearrangePowerAfterMove (the power-direction flip) is set based on Current tap state.
                         PowerAssignmentManager.IsUpstreamPowerEnabledInDeviceRearrangement = false;
-                        Link.TLink.MoveTLinkNodeToDaisyChain(deviceTLinkNode, newTLink, sortOrder, performRearrangement: true, isPowerDirectionFlipRequired: isDeviceTTapOn);
+                        Link.TLink.MoveTLinkNodeToDaisyChain(deviceTLinkNode, newTLink, sortOrder, isRearrangeDeviceAfterMove: true, rearrangePowerAfterMove: isDeviceTTapOn);
                         PowerAssignmentManager.IsUpstreamPowerEnabledInDeviceRearrangement = true;
                     }
                     else

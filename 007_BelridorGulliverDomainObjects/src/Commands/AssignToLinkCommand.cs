@@ -256,7 +256,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                                 // On links without TTap, each device is reordered after the
                                 // previous one, starting after the anchor, which is null when no
                                 // device matched.
-                                Link.ReOrderDevicesOnLinkInternal(device, targetPlaceMentDevice);
+                                Link.ReOrderDevicesOnLinkInternal(device, targetPlaceMentDevice, null);
                                 targetPlaceMentDevice = device;
                             }
                         }

@@ -19,6 +19,7 @@ using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.CoreInfrastructure;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects.Commands
 {
@@ -904,7 +905,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 			singleLoadData.AssociatedBallastlink = switchleg.IsIntegratedControlSwitchleg ? null : switchleg.AssociatedBallastLink;
 			if (gdo != null) {
 				singleLoadData.IsEmergency = gdo.IsSetAsEmergengy();
-				singleLoadData.StampingInfo = new Zone.FixtureGraphicalInfo { DrawingData = ((IGraphicalDomainObject)gdo).GetDrawingData().Clone(), GraphicalSheet = (GraphicalSheet)gdo.BelridorParent };
+				singleLoadData.StampingInfo = new Zone.FixtureGraphicalInfo { DrawingData = ((IShapeData)((IGraphicalDomainObject)gdo).GetDrawingData()).Clone(), GraphicalSheet = (GraphicalSheet)gdo.BelridorParent };
 			}
 			else {
 				var switchlegGroup = switchleg.GetAssociatedSwitchLegGroups().FirstOrDefault();

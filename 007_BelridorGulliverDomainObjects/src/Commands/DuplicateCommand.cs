@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             // an empty list and leaves Source unchanged.
             for (int i = 0; i < CloneCount; ++i)
             {
-                clones.Add(Source.PasteIn(Target, true));
+                clones.Add(Source.PasteIn((DomainObjectBase)Target, true));
                 Source = clones[clones.Count - 1];
             }
 

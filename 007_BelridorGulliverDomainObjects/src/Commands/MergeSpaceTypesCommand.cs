@@ -68,6 +68,15 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             NewSpaceType = domain.MergeSpaceTypesInternal(SpaceTypesToMerge, NewColor, NewName);
         }
 
+        /// <summary>
+        /// No undo step is defined for this command; it throws with its command and method names, as
+        /// AddNewFixtureCommand does with the same two constants.
+        /// </summary>
+        protected override void UndoDo()
+        {
+            throw new Exception(BelridorI18NReader.GetReader().GetInstance().GetExceptionString(LDExceptionStringKeys.InvalidOperation, new object[] { CommandName, UndoDoMethodName }));
+        }
+
         protected override string GetName()
         {
             return CommandName;

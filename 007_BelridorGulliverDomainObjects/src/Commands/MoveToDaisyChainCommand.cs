@@ -42,8 +42,12 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         /// supply gets special handling of the devices after it.
         /// </summary>
         bool rearrangePowerAfterMove;
+        // When false, moveIndex is used as given and not pushed past an enclosure group; when
+        // skipNonPowerSupply is true, a supply's power group brings along only its power supplies.
+        bool ensureLinkModelInfoPlacement;
+        bool skipNonPowerSupply;
        
-        public MoveToDaisyChainCommand(TLinkNode tLinkNodetoMove, TLink tLinkatDropLocation, int moveIndex, bool isRearrangeDeviceAfterMove = true, bool rearrangePowerAfterMove = true)
+        public MoveToDaisyChainCommand(TLinkNode tLinkNodetoMove, TLink tLinkatDropLocation, int moveIndex, bool isRearrangeDeviceAfterMove = true, bool rearrangePowerAfterMove = true, bool ensureLinkModelInfoPlacement = true, bool skipNonPowerSupply = false)
             : base(tLinkatDropLocation)
         {
             this.tLinkNodetoMove = tLinkNodetoMove;
@@ -51,6 +55,8 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             this.moveIndex = moveIndex;
             this.isRearrangeDeviceAfterMove = isRearrangeDeviceAfterMove;
             this.rearrangePowerAfterMove = rearrangePowerAfterMove;
+            this.ensureLinkModelInfoPlacement = ensureLinkModelInfoPlacement;
+            this.skipNonPowerSupply = skipNonPowerSupply;
         }
 
         #region implementation methods
@@ -91,7 +97,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 
                 TLink tlinkBeingDropped = (TLink)Target;
                 //When devices are grouped in enclosures, dropping on to a enclosure should drop it at the bottom of the device group.
-                if (moveIndex > 0 && tlinkBeingDropped.GetChildTLinkNodes().Count >= moveIndex)
+                if (ensureLinkModelInfoPlacement && moveIndex > 0 && tlinkBeingDropped.GetChildTLinkNodes().Count >= moveIndex)
                 {
                     var TLinkNodeAtDropLocation = tlinkBeingDropped.GetChildTLinkNodes()[moveIndex - 1];
                     var enclosureAtdropLocation = TLinkNodeAtDropLocation.GetAssociatedDevice() as EnclosureDevice;
@@ -130,7 +136,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                 // node is moved twice.
                 if (tLinkNodetoMove.TLinkNodeType == TLinkNodeType.Device && (tLinkNodetoMove.Device.ModelInfo.PowerSupplyInfo != null))   // qs power device or control unit will be dragged here.get all devices whose port is assigned to this device and move all of them.
                 {
-                    tLinkNodesToMove.AddRange(tLinkNodetoMove.GetPowerGroupForPowerSupplyDevice().Where(tLN => !tLinkNodesToMove.Contains(tLN)));
+                    tLinkNodesToMove.AddRange(tLinkNodetoMove.GetPowerGroupForPowerSupplyDevice().Where(tLN => !tLinkNodesToMove.Contains(tLN) && (!skipNonPowerSupply || tLN.Device?.ModelInfo.PowerSupplyInfo != null)));
                 }
                 else if (associatedDevice == null && tLinkNodetoMove.ObservableChildTLinks.Count > 0)
                 {

@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 
                     // A new link node is inserted at moveIndex with the localized TLink name. Its
                     // first child TLink becomes the branch that receives the moved nodes.
-                    TLinkNode tLinkNodeAsLink = ((TLink)Target).AddNewTLinkNode(BelridorI18NReader.GetReader().GetInstance().GetString(MiscKeys.TLinkNameString), moveIndex);
+                    TLinkNode tLinkNodeAsLink = ((TLink)Target).AddNewTLinkNode(BelridorI18NReader.GetReader().GetInstance().GetString(MiscKeys.TLinkNameString), moveIndex, null);
 
                     if (tLinkNodeAsLink != null)
                     {

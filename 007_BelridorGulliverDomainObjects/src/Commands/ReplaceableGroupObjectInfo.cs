@@ -34,19 +34,19 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             // A fixture group gives SwitchLeg only while every earlier entry is also a fixture
             // group whose assigned group matches this one; any other entry gives Fixture. The
             // first fixture group added to an empty map gets SwitchLeg.
-            if (replacingObjectInfo.ReplacingObject.ObjectType is ObjectType.FIXTURE_GROUP)
+            if (replacingObjectInfo.ReplacingObject.ObjectType is ObjectType.FixtureGroup)
             {
-                ReplacingType = ReplacingObjectInfoMapping.Any(obj => obj.Key.ObjectType != ObjectType.FIXTURE_GROUP || !FixtureGroupOfSameType(obj.Value.AssignedObject, replacingObjectInfo.AssignedObject))
+                ReplacingType = ReplacingObjectInfoMapping.Any(obj => obj.Key.ObjectType != ObjectType.FixtureGroup || !FixtureGroupOfSameType(obj.Value.AssignedObject, replacingObjectInfo.AssignedObject))
                                     ? ReplacingType.Fixture
                                     : ReplacingType.SwitchLeg;
             }
-            else if (replacingObjectInfo.ReplacingObject.ObjectType is ObjectType.SWITCH_LEG_GROUP)
+            else if (replacingObjectInfo.ReplacingObject.ObjectType is ObjectType.SwitchLegGroup)
             {
                 // A switch leg group gives SwitchLegGroup only while every earlier entry is also a
                 // switch leg group.
-                ReplacingType = ReplacingObjectInfoMapping.Any(obj => obj.Key.ObjectType != ObjectType.SWITCH_LEG_GROUP) ? ReplacingType.Fixture : ReplacingType.SwitchLegGroup;
+                ReplacingType = ReplacingObjectInfoMapping.Any(obj => obj.Key.ObjectType != ObjectType.SwitchLegGroup) ? ReplacingType.Fixture : ReplacingType.SwitchLegGroup;
             }
-            else if (replacingObjectInfo.ReplacingObject.ObjectType is ObjectType.SWITCH_LEG)
+            else if (replacingObjectInfo.ReplacingObject.ObjectType is ObjectType.SwitchLeg)
             {
                 // A switch leg always sets SwitchLeg, whatever entries are already held.
                 ReplacingType = ReplacingType.SwitchLeg;

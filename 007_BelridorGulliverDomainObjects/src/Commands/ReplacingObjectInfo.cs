@@ -13,6 +13,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
     using Belridor.Gulliver.CoreInfrastructure;
     using System.Collections.Generic;
     using System.Linq;
+    using Belridor.Gulliver.DomainObjects.FloorPlan;
 
     internal class ReplacingObjectInfo
     {

@@ -12,6 +12,8 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         SwitchLegGroup,
         SwitchLeg,
         FixtureAssignment,
-        Mixed
+        Mixed,
+        // members named by 007, written here; numbers not in the first commit
+        Fixture
     };
 }

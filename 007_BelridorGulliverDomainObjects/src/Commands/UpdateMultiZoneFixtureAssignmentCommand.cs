@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                 Zone zone = zoneToSwlsMap.Key;
                 // Zone groups whose zone has been deleted or is a Timeclock zone are passed over,
                 // leaving their switch legs as they were.
-                if (!zone.IsDeleted && zone.ControlType != ControlType.Timeclock)
+                if (!zone.IsDeleted && zone.ControlType != ControlType.TimeClock)
                 {
                     // The cast holds because ExecuteDo takes this path only when NewFixtureObject
                     // is a Fixture.
@@ -930,7 +930,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         {
             Dictionary<ControlType, Zone> controlTypeToZoneMapping = new Dictionary<ControlType, Zone>();
             foreach (KeyValuePair<Fixture, SwitchLeg> map in switchLegGroup.GetCompatibleSwitchsLegMappingForFixtureGroup(fixtureGroup)
-                                      .OrderBy(map => LoadTypeReference.Instance.GetControlTypeForGivenLoadType(map.Key.LoadType) == ControlType.Timeclock))
+                                      .OrderBy(map => LoadTypeReference.Instance.GetControlTypeForGivenLoadType(map.Key.LoadType) == ControlType.TimeClock))
             {
                 ControlType fixtureControlType = LoadTypeReference.Instance.GetControlTypeForGivenLoadType(map.Key.LoadType);
                 // Only the first fixture of each control type picks the zone; later fixtures of
@@ -1179,13 +1179,13 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                         break;
                 }
             }
-            else if (NewFixtureObject is Fixture && switchLeg.ControlType != ControlType.Timeclock)
+            else if (NewFixtureObject is Fixture && switchLeg.ControlType != ControlType.TimeClock)
             {
                 // In a group, only the first non-Timeclock member leg reports the fixture, and the
                 // other members report null. Timeclock legs always report null on this path.
                 if (switchLeg.GetAssociatedSwitchLegGroups().Count > 0)
                 {
-                    if (switchLeg.GetAssociatedSwitchLegGroups()[0].GetAssociatedSwitchLegs().Where(swl => swl.ControlType != ControlType.Timeclock).ToList().IndexOf(switchLeg) == 0)
+                    if (switchLeg.GetAssociatedSwitchLegGroups()[0].GetAssociatedSwitchLegs().Where(swl => swl.ControlType != ControlType.TimeClock).ToList().IndexOf(switchLeg) == 0)
                     {
                         fixtureToReplace = (Fixture)NewFixtureObject;
                     }
@@ -1387,7 +1387,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                             }
                             else
                             {
-                                ControlType newControlType = newFixtureGroup.ControlTypeToFixtureListMap.First(mapx => mapx.Key != ControlType.Timeclock).Key;
+                                ControlType newControlType = newFixtureGroup.ControlTypeToFixtureListMap.First(mapx => mapx.Key != ControlType.TimeClock).Key;
                                 AddUpdateSwlCount(controlTypeToZoneNumberListMap, 1, newControlType);
                                 switchLegToZoneMap.Add(map.Key as SwitchLeg, controlTypeToZoneNumberListMap[newControlType].Last().Key);
                             }
@@ -1513,7 +1513,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             ControlType controlType = switchleg.ControlType;
             if (!controlTypeToFixtureListMap.ContainsKey(controlType))
             {
-                controlType = controlTypeToFixtureListMap.First(map => map.Key != ControlType.Timeclock).Key;
+                controlType = controlTypeToFixtureListMap.First(map => map.Key != ControlType.TimeClock).Key;
             }
 
             return controlType;
@@ -1643,7 +1643,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                     // GetNewControlType does.
                     if (!newFixtureGroup.ControlTypeToFixtureListMap.TryGetValue(((SwitchLeg)replaceableGroupObj.ReplacingObjectInfoMapping.Values.First().ReplacingObject).ControlType, out fixtures))
                     {
-                        fixtures = newFixtureGroup.ControlTypeToFixtureListMap.First(map => map.Key != ControlType.Timeclock).Value;
+                        fixtures = newFixtureGroup.ControlTypeToFixtureListMap.First(map => map.Key != ControlType.TimeClock).Value;
                     }
                     int groupedObjectCount = (int)replaceableGroupObj.ReplacingObjectInfoMapping.Values.Sum(obj => obj.TotalQuantity);
                     numberOfSwitchlegInZone += GetNumberOfCreatedSwlInGroupObject(fixtures, groupedObjectCount);
@@ -1651,7 +1651,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             }
             else if (NewFixtureObject is Fixture)
             {
-                if (zone.ControlType != ControlType.Timeclock)
+                if (zone.ControlType != ControlType.TimeClock)
                 {
                     if (!((Fixture)NewFixtureObject).CanAllowMultipleFixtures)
                     {
@@ -1667,7 +1667,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
             }
             else if (NewFixtureObject == null)
             {
-                if (zone.ControlType != ControlType.Timeclock)
+                if (zone.ControlType != ControlType.TimeClock)
                 {
                     // GroupBy yields one group per zone, so for a null NewFixtureObject this is 1
                     // when the zone holds selected legs and 0 otherwise.

@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
                     {
                         // The companion in the same enclosure becomes master of the old zone.
                         // Clearing zoneObject keeps that zone from being deleted below.
-                        companionThermostats.First(companion => companion.GetAncestorObject(ObjectType.ENCLOSURE) == palladiomThermostatDevice.GetAncestorObject(ObjectType.ENCLOSURE)).SwitchToMasterThermostat(zoneObject);
+                        companionThermostats.First(companion => companion.GetAncestorObject(ObjectType.Enclosure) == palladiomThermostatDevice.GetAncestorObject(ObjectType.Enclosure)).SwitchToMasterThermostat(zoneObject);
                         zoneObject = null;
                     }
                     else

@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.DomainObjects.Compiler
 						continue;
 					}
 
-					AssignmentCommandParameter? delayParameter = goToSequenceStepPresetAssignment?.GetAssignmentCommandParameter(AssignmentCommandParameterType.DelayTime);
+					AssignmentCommandParameter? delayParameter = goToSequenceStepPresetAssignment?.GetAssignmentCommandParameter(AssignmentCommandParameterType.DELAY_TIME);
 					if (securityModeSequenceStep is null || delayParameter is null)
 					{
 						Log.LogWarning("SecurityMode compiler | skipped copying a GoToSequenceStep preset assignment because a required value was null (sequenceStep null: {SequenceStepNull}, delayParameter null: {DelayParameterNull}).",

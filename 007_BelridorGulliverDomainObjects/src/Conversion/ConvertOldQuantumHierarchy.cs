@@ -309,7 +309,7 @@ namespace Belridor.Gulliver.DomainObjects.Conversion
             var locationCityInfo = ((Project)(domain.BelridorParent)).LocationCityInfo;
             // Nothing changes when the project has no location city or its IntlVoltGuide is
             // _Undefined.
-            if (locationCityInfo != null && locationCityInfo.IntlVoltGuide != VoltageTypes._Undefined)
+            if (locationCityInfo != null && locationCityInfo.IntlVoltGuide != VoltageTypes.Undefined)
             {
                 // Validations are suspended only around the voltage assignments. Fixtures that
                 // already have a voltage keep it.
@@ -317,7 +317,7 @@ namespace Belridor.Gulliver.DomainObjects.Conversion
 
                 foreach (Fixture fix in fixtures)
                 {
-                    if (fix.Voltage == VoltageTypes._Undefined)
+                    if (fix.Voltage == VoltageTypes.Undefined)
                     {
                         fix.Voltage = locationCityInfo.IntlVoltGuide;
                     }

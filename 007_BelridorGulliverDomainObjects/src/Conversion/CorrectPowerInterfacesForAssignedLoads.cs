@@ -37,11 +37,11 @@ namespace Belridor.Gulliver.DomainObjects.Conversion
                 if (ConversionUtilities.ExecuteResourceAsScriptWithReturn(dbConversionInformation, SQLSERVER_SCRIPT_PATH + "CheckForWrongInterfacesInProject.sql"))
                 {
                     // All SwLC with wrong interface
-                    CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.SWITCH_LEG_CONTROLLER);
+                    CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.SwitchLegController);
                     // The query is deferred, so Any and the foreach below each scan the cached
                     // controllers again and rerun HasWrongInterface.
                     var badSwitchLegControllers = Cache.GetCache()
-                                                .GetAll(ObjectType.SWITCH_LEG_CONTROLLER)
+                                                .GetAll(ObjectType.SwitchLegController)
                                                 .OfType<SwitchLegController>()
                                                 .Where(swlc => HasWrongInterface(swlc));
 

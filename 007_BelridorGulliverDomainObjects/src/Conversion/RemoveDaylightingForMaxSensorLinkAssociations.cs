@@ -27,12 +27,12 @@ namespace Belridor.Gulliver.DomainObjects.Conversion
 			if (dbProductType.IsQuantumOrStandAloneOrMyRoomProduct())
 			{
 				// Switch legs must be loaded into the cache before GetAll can see them.
-				CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.SWITCH_LEG);
+				CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.SwitchLeg);
 				// Sensor1 must always be among the link's sensors, while Sensor2 is required only
 				// when the region has one. Example: region sensors S1 and null with link sensors
 				// {S1} is kept; region sensors S1 and S2 with link sensors {S1} is selected.
 				var switchLegs = Cache.GetCache()
-					.GetAll(ObjectType.SWITCH_LEG)
+					.GetAll(ObjectType.SwitchLeg)
 					.OfType<SwitchLeg>()
 					.Where(swl => swl.SupportsDaylighting() &&
 					              swl.GainGroupAssignedTo != null &&

@@ -35,15 +35,15 @@ namespace Belridor.Gulliver.DomainObjects.Conversion
                 // A false result skips the cache work, the message and the save.
                 if (ConversionUtilities.ExecuteResourceAsScriptWithReturn(dbConversionInformation, RemoveEcoDaliFromStandAloneLink.SQLSERVER_SCRIPT_PATH))
                 {
-                    CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.ENCLOSURE_DEVICE);
+                    CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.EnclosureDevice);
                     // Only the first DALI link of each device becomes its group key, so a device
                     // assigned to two DALI links stays on the second. The group with a null key,
                     // holding devices with no DALI link, is removed.
                     var ecoDaliConvertersGroupedByLink = Cache.GetCache()
-                          .GetAll(ObjectType.ENCLOSURE_DEVICE)
+                          .GetAll(ObjectType.EnclosureDevice)
                           .OfType<EnclosureDevice>()
                           .Where(device => device.ModelInfo.Id == EcoDaliConverterModelInfoId)
-                          .GroupBy(device => device.GetLinksAssignedTo().FirstOrDefault(link => link.LinkInfo.LinkType == LinkType.DALI))
+                          .GroupBy(device => device.GetLinksAssignedTo().FirstOrDefault(link => link.LinkInfo.LinkType == LinkType.Dali))
                           .Where(group => group.Key != null);
 
                     // Auto save is held off for the unassign loop by the block from DisableBlock;

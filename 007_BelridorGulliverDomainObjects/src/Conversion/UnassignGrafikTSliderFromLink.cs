@@ -38,9 +38,9 @@ namespace Belridor.Gulliver.DomainObjects.Conversion
                 (currentProjectOriginalDBVersion.MajorVersion == MajorVersion && currentProjectOriginalDBVersion.MinorVersion == MinorVersion && currentProjectOriginalDBVersion.ReleaseVersion < ReleaseVersion))
             {
                 // Control stations must be loaded into the cache before GetAll can return them.
-                CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.CONTROL_STATION);
+                CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.ControlStation);
                 ControlStationDevice cs;
-                foreach (var item in Cache.GetCache().GetAll(ObjectType.CONTROL_STATION))
+                foreach (var item in Cache.GetCache().GetAll(ObjectType.ControlStation))
                 {
                     cs = item as ControlStationDevice;
                     if (cs.ModelInfo.Id == GrafikTSliderModelID)
@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.DomainObjects.Conversion
                     }
                 }
                 // Runs for every qualifying old project, even when no node was disconnected.
-                Project.SaveProject(saveDynDescriptors: false, async: true);
+                Project.SaveProject(false, true);
                 Project.Fetch().Dispose();
             }
         }

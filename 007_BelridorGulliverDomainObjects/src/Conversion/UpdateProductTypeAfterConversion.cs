@@ -15,6 +15,7 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
 
 namespace Belridor.Gulliver.DomainObjects.Conversion
 {
@@ -82,11 +83,11 @@ namespace Belridor.Gulliver.DomainObjects.Conversion
         private static void ReplaceDeviceBeforeChangingProductType()
         {
             //PlugInUnit converted to Thermostat assigned to link 
-            CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.THIRD_PARTY_DEVICE);
+            CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.ThirdPartyDevice);
             // Deferred query: Any and ForEach below each scan the cached third-party devices
             // again.
             var allPlugInUnitThermostats = Cache.GetCache()
-                                .GetAll(ObjectType.THIRD_PARTY_DEVICE)
+                                .GetAll(ObjectType.ThirdPartyDevice)
                                 .OfType<ThirdPartyDevice>()
                                 .Where(device => device.ModelInfo.IsTwoThirtyVoltsThermostat);
             if(allPlugInUnitThermostats.Any())
@@ -118,7 +119,7 @@ namespace Belridor.Gulliver.DomainObjects.Conversion
                 });
 
                 // Runs once after all replacements.
-                Project.SaveProject(saveDynDescriptors: false, async: true);
+                Project.SaveProject(false, true);
                 Project.Fetch().Dispose();
             }
         }

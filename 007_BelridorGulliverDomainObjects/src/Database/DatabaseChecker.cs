@@ -387,7 +387,7 @@ public class DatabaseChecker
             try
             {
                 // This is done to remove the log file, if any since, the it is not enforced now.
-                bool needsRecovery = ProjectStatusFlags.NeedsRecovery(Path.Combine(GulliverCoreConfiguration.Instance.ProjectDataDirectory, projectDB + ".MDF"));
+                Belridor.Gulliver.Infrastructure.ProjectRecoveryState needsRecovery = ProjectStatusFlags.NeedsRecovery(Path.Combine(GulliverCoreConfiguration.Instance.ProjectDataDirectory, projectDB + ".MDF"));
             }
             catch (BelridorException le)
             {

@@ -26,6 +26,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Microsoft.Extensions.Logging;
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
 using BACnetIDSettingMode = Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.BACnetIDSettingMode;
 
@@ -3381,7 +3382,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
             GetNextSortOrder<IRControlGroup>(domain.GetChildIRControlGroups(), ObjectType.IRControlGroup);
             GetNextSortOrder<Preset>(domain.GetGlobalPresets(), ObjectType.Preset);
             GetNextSortOrder<ProcessorSystem>(domain.GetChildProcessorSystems(), ObjectType.ProcessorSystem);
-            GetNextSortOrder<TimeClock>(domain.GetChildTimeclocks(), ObjectType.Timeclock);
+            GetNextSortOrder<TimeClock>(domain.GetChildTimeclocks(), ObjectType.TimeClock);
             GetNextSortOrder<ProgrammingModel>(domain.GetGlobalProgrammingModels(), ObjectType.ProgrammingModel);
             GetNextSortOrder<Sequence>(domain.GetChildSequences(), ObjectType.Sequence);
 
@@ -3690,7 +3691,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
         {
             // Removes every system timeclock from the cache, then walks backwards to renumber and
             // delete each one.
-            List<IDomainObject> timeClockList = Cache.GetCache().GetAll(ObjectType.Timeclock);
+            List<IDomainObject> timeClockList = Cache.GetCache().GetAll(ObjectType.TimeClock);
             List<IDomainObject> tempList = new List<IDomainObject>();
             tempList.AddRange(timeClockList);
             foreach (IDomainObject domObj in tempList)
@@ -3786,7 +3787,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
             UpdateSortOrderForAllItemsInCollection(domain.GetChildIRControlGroups(), GetNextSortOrderFromDictionary(ObjectType.IRControlGroup));
             UpdateSortOrderForAllItemsInCollection(domain.GetGlobalPresets(), GetNextSortOrderFromDictionary(ObjectType.Preset));
             UpdateSortOrderForAllItemsInCollection(domain.GetChildProcessorSystems(), GetNextSortOrderFromDictionary(ObjectType.ProcessorSystem));
-            UpdateSortOrderForAllItemsInCollection(domain.GetChildTimeclocks(), GetNextSortOrderFromDictionary(ObjectType.Timeclock));
+            UpdateSortOrderForAllItemsInCollection(domain.GetChildTimeclocks(), GetNextSortOrderFromDictionary(ObjectType.TimeClock));
             UpdateSortOrderForAllItemsInCollection(domain.GetGlobalProgrammingModels(), GetNextSortOrderFromDictionary(ObjectType.ProgrammingModel));
             UpdateSortOrderForAllItemsInCollection(domain.GetChildSequences(), GetNextSortOrderFromDictionary(ObjectType.Sequence));
 
@@ -3854,7 +3855,7 @@ namespace Belridor.Gulliver.DomainObjects.Database
                                 RaiseDuplicateBacnetIdException();
                             }
                             break;
-                        case ObjectType.Timeclock: //timeclocks might already be being used.
+                        case ObjectType.TimeClock: //timeclocks might already be being used.
                             if (!BACNetIdManager.GetManager().AddBACNetId(pair.Key, pair.Value))
                             {
                                 TimeClock existingTimeClock = (TimeClock)pair.Key;

@@ -29,6 +29,8 @@ using System.Text;
 [BelridorLogging]
 public static class Ra2ProjectChecker
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Prefix for every list entry in the report, for dropped devices, obsolete models, corrupted
     /// buttons and notes alike.

@@ -318,6 +318,11 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
         /// <summary>
         /// Checks whether there are toggle programming under time clock event as well as variable programming is used.
         /// </summary>
-        ToggleProgrammingUnderTimeClockEventVariableProgramming
+        ToggleProgrammingUnderTimeClockEventVariableProgramming,
+        // members named by 007, written here; numbers not in the first commit
+        MissingUnitSystem = 58,
+        EmbeddedSensorMissingEnclosure = 59,
+        EmbeddedGreenSenseSensorMissingControlStationDevice = 60,
+        MultipleRootArea = 61
     }
 }

@@ -32,6 +32,8 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
     [BelridorLogging]
     public static class DomainObjectAssociationIntegrityIssueResolver
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         #region public functions
         /// <summary>
         /// Taken once, when the class is first used, and reused by every routine that builds a
@@ -704,20 +706,20 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
             return integrityIssue;
         }
         /// <summary>
-        /// Creates a missing graphical link-color association when the link needs one; note the
-        /// test itself is called with setLinkColor: true. The detail is set to Fixed first and
+        /// Creates a missing graphical link-color association when the link needs one; the
+        /// test runs in integrity mode (graphical objects present, no association). The detail is set to Fixed first and
         /// replaced with NotFixed if the update throws.
         /// </summary>
         private static DatabaseIntegrityIssueDetail GetIntegrityIssueForGraphicalLinkColorAssociation(Link link)
         {
             DatabaseIntegrityIssueDetail result = null;
-            if (link.AssociatedGraphicalLinkColorAssociation == null && link.IsGraphicalLinkColorAssociationRequired(setLinkColor: true))
+            if (link.AssociatedGraphicalLinkColorAssociation == null && link.IsGraphicalLinkColorAssociationRequired(integrity: true))
             {
                 try
                 {
                     result = new DatabaseIntegrityIssueDetail(DatabaseIntegrityIssueType.MissingGraphicalLinkColorAssociation,
                                    DatabaseIntegrityIssueFixStatus.Fixed);
-                    link.UpdateGraphicalLinkColorAssociation();
+                    link.UpdateGraphicalLinkColorAssociation(null, false);
                 }
                 catch (Exception ex)
                 {
@@ -1505,8 +1507,8 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                     var buttonGroupId = buttonGroup.Id;
                     // Removed from the device's child list without deleting it, so the row updated
                     // above survives, and then evicted from the cache so the Fetch below reads the
-                    // row again instead of returning the stale object.
-                    controlstationDevice.ChildButtonGroups.RemoveItemWithoutDelete(buttonGroup, updateOrderNumber: true);
+                    // row again instead of returning the stale object. Events stay on, so the order numbers are renumbered.
+                    controlstationDevice.ChildButtonGroups.RemoveItemWithoutDelete(buttonGroup, suppressListchangedEvent: false);
                     Cache.GetCache().Remove(buttonGroup);
 
                     // Reload from database so the cache entry has the corrected data from the UPDATE above.
@@ -1642,14 +1644,14 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
             if (AssignmentCommandParameterDoesNotHaveUnaffectedValue(presetAssignment, AssignmentCommandParameterType.PresetEntity)
                 && AssignmentCommandParameterDoesNotHaveUnaffectedValue(presetAssignment, AssignmentCommandParameterType.WarmDimCurveId))
             {
-                presetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.WarmDimCurveId, int.MinValue, skipUnRelatedParameterSet: false);
+                presetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.WarmDimCurveId, int.MinValue);
                 return new DatabaseIntegrityIssueDetail(DatabaseIntegrityIssueType.ConflictingGoToLoadStateAssignmentCommandParameters, DatabaseIntegrityIssueFixStatus.Fixed);
             }
 
             if (AssignmentCommandParameterDoesNotHaveUnaffectedValue(presetAssignment, AssignmentCommandParameterType.PresetSwatch)
                 && !Project.Fetch().GetColorSwatchTemplates().Any(template => template.Id == presetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.PresetSwatch).ParameterValue))
             {
-                presetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.PresetSwatch, int.MinValue, skipUnRelatedParameterSet: false);
+                presetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.PresetSwatch, int.MinValue);
                 return new DatabaseIntegrityIssueDetail(DatabaseIntegrityIssueType.ConflictingGoToLoadStateAssignmentCommandParameters, DatabaseIntegrityIssueFixStatus.Fixed);
             }
             return null;
@@ -1684,7 +1686,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
             // stay in step.
             var index = presetAssignment.GetChildAssignmentCommandParameters().IndexOf(technicalParameters);
             presetAssignment.ChildAssignmentCommandParameterList.Delete(index);
-            presetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.OnLevel, presetId, skipUnRelatedParameterSet: false);
+            presetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.OnLevel, presetId);
 
             return new DatabaseIntegrityIssueDetail(DatabaseIntegrityIssueType.MismatchedAssignmentCommandParameterType,
                                                                                      DatabaseIntegrityIssueFixStatus.Fixed);
@@ -1740,7 +1742,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                 var index = presetAssignment.GetChildAssignmentCommandParameters().IndexOf(paramter);
 
                 presetAssignment.ChildAssignmentCommandParameterList.Delete(index);
-                presetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.SwitchedLevelPresetId, level, skipUnRelatedParameterSet: false);
+                presetAssignment.SetAssignmentCommandParameter(AssignmentCommandParameterType.SwitchedLevelPresetId, level);
                 // The command type changes only after the parameter swap, on this branch alone.
                 presetAssignment.AssignmentCommandType = AssignmentCommandType.TurnOn;
 
@@ -1910,12 +1912,12 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                 //delete the extra button group, that is whose 'ButtonGroupInfoId != ModelInfo.ButtonGroupInfoList.entry.Id '
                 //Also Delete buttongroupdevice button from button table as well
                 {
-                    extraButtonGroup.Delete(raiseCascadingParentChildDatabaseShadowDeletes: false);
+                    extraButtonGroup.Delete();
                     // The buttons are matched to the group with == through ButtonGroupAssignedTo
                     // and copied with ToList before deleting.
                     foreach (var button in device.ChildButtons.Where(button => button.ButtonGroupAssignedTo == extraButtonGroup).ToList())
                     {
-                        button.Delete(raiseCascadingParentChildDatabaseShadowDeletes: false);
+                        button.Delete();
                     }
                 }
                 fixResult = new DatabaseIntegrityIssueDetail(issueType, DatabaseIntegrityIssueFixStatus.Fixed);

@@ -74,14 +74,14 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
             switch (integrityIssue.IssueType)
             {
                 case DatabaseIntegrityIssueType.MissingUnitSystem:
-                    return DatabaseIntegrityIssueResolver.FixMissingUnitSystemIntegrityIssue(integrityIssue.AssociatedObject as Project);
+                    return DatabaseIntegrityIssueResolver.FixMissingUnitSystemIntegrityIssue(integrityIssue.ObjectHavingIssue as Project);
                 case DatabaseIntegrityIssueType.DuplicateEnclosureDeviceSerialNumber:
                     return DatabaseIntegrityIssueFixStatus.Fixed;
                 case DatabaseIntegrityIssueType.EmbeddedSensorMissingEnclosure:
-                    GetIntegrityIssueForCsdEmbeddedSensor((ControlStationDevice) integrityIssue.AssociatedObject);
+                    GetIntegrityIssueForCsdEmbeddedSensor((ControlStationDevice) integrityIssue.ObjectHavingIssue);
                     return DatabaseIntegrityIssueFixStatus.Fixed;
                 case DatabaseIntegrityIssueType.EmbeddedGreenSenseSensorMissingControlStationDevice:
-                    GetIntegrityIssueForGreenSenseSensor((EmbeddedGreenSenseSensor) integrityIssue.AssociatedObject);
+                    GetIntegrityIssueForGreenSenseSensor((EmbeddedGreenSenseSensor) integrityIssue.ObjectHavingIssue);
                     return DatabaseIntegrityIssueFixStatus.Fixed;
                 case DatabaseIntegrityIssueType.MultipleRootArea:
                     return DatabaseIntegrityIssueResolver.FixMultipleRootAreaIntegrityIssue();

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.DomainObjects.ELCD
                 {
                     elcdLoadTypeMapping = new MultiKeyDictionary<LoadType, bool, ModelInfo>();
 
-                    using (IDBProvider provider = DataAccessManager.NewModelInfoProvider("SEL_LOADTYPEELCDMODELINFOMAP", isQueryStored: true))
+                    using (IDBProvider provider = DataAccessManager.NewModelInfoProvider("SEL_LOADTYPEELCDMODELINFOMAP"))
                     {
                         var dataReader = provider.ExecuteReader();
 
@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.DomainObjects.ELCD
                 {
                     elcdDeviceTypeMapping = new MultiKeyDictionary<ModelInfo, bool, ModelInfo>();
 
-                    using (IDBProvider provider = DataAccessManager.NewModelInfoProvider("SEL_DEVICEELCDMODELINFOMAP", isQueryStored: true))
+                    using (IDBProvider provider = DataAccessManager.NewModelInfoProvider("SEL_DEVICEELCDMODELINFOMAP"))
                     {
                         var dataReader = provider.ExecuteReader();
 

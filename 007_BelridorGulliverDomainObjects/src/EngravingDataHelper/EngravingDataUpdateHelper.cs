@@ -17,6 +17,8 @@ namespace Belridor.Gulliver.DomainObjects.EngravingDataHelper
     [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
     public class EngravingDataUpdateHelper
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private readonly IPersonalizableItem personalizableItem;
         /// <summary>
         /// Set by the first rejected record and never reset; every record after that is ignored, so

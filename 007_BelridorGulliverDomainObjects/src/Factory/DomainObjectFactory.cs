@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.DomainObjects.Factory
     [BelridorLogging]
     internal static class DomainObjectFactory
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Assignable Object
         public static IAssignableObject? GetAssignableObject(ObjectType assignableObjectType, uint assignableObjectId)
         {

@@ -489,7 +489,7 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
                     {
                         // Checked first, so a block-locked item is logged as Started even if it
                         // also carries an error message.
-                        if (((QSDeviceFirmwareUpdateProgressInfo)progressInfo).ErrorType == ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.S7ReporedBlockLockedErrorType)
+                        if (((QSDeviceFirmwareUpdateProgressInfo)progressInfo).ErrorType == Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.UpdateDeviceFirmwareErrorType.S7ReporedBlockLockedErrorType)
                         {
                             //if error type is S7 reported block locked , it means it is a lost progress event that should be logged as it arrives. This lost event occurs when block is locked
                             WriteDeviceTypeUpdateProgressInfo((QSDeviceFirmwareUpdateProgressInfo)progressInfo, FirmwareOperationStatus.Started);

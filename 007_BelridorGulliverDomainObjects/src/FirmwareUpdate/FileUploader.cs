@@ -26,6 +26,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using DataTransferCommand = Belridor.Gulliver.DomainObjects.RuntimeDomainObjects.DataTransferCommand;
 
 namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
 {

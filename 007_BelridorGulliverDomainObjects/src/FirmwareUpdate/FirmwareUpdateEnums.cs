@@ -54,7 +54,15 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
         /// <summary>
         /// Unlike the other stages, it has no I18NInformation.
         /// </summary>
-        ReadyForNextDeviceType
+        ReadyForNextDeviceType,
+        // members named by 007, written here; numbers not in the first commit
+        UpdateProcessCompleted,
+        FirmwareUpdateFailed,
+        GetDevicesInformation,
+        UpdateOfAllLinksAreSubmitted,
+        OsAllDevicesOfThisFamilyHaveBeenUpdatedEvent,
+        CleaningFileSystem,
+        UploadingFile
     }
 
     /// <summary>

@@ -32,14 +32,14 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
         /// none did or the owner offers none. Deleted connectables and those that cannot connect on
         /// the canvas are dropped, and Distinct keeps the same one from being connected twice.
         /// </summary>
-        internal bool Connect(IConnection connection, IConnectionOwner connectionOwner, IConnectableOwner connectableOwner, int? orderOnLink = null, bool isLinkReversingRequired = true)
+        internal bool Connect(IConnection connection, IConnectionOwner connectionOwner, IConnectableOwner connectableOwner, int? orderOnLink = null, bool isLinkReversingRequired = true, bool overwriteConnected = false)
         {
             var domainObjects = connectableOwner.GetConnectables().Where(connectable => !connectable.IsDeleted && connectable.CanConnectOnCanvas).Distinct().ToList();
             bool? flag = null;
             foreach (var connectable in domainObjects)
             {
                 bool currentConnectableflag = true;
-                currentConnectableflag = Connect(connection, connectionOwner, connectable, orderOnLink, isLinkReversingRequired);
+                currentConnectableflag = Connect(connection, connectionOwner, connectable, orderOnLink, isLinkReversingRequired, overwriteConnected);
                 // Folds the results as a logical OR: the first result seeds the flag and a later
                 // true replaces a false. For example, results true,false,false give true, and
                 // false,false,true also give true.
@@ -59,11 +59,17 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
         /// ends up connected. The result is the value left by the last type tried, and it stays
         /// true when every type was skipped.
         /// </summary>
-        internal bool Connect(IConnection connection, IConnectionOwner connectionOwner, IConnectable connectable, int? orderOnLink = null, bool isLinkReversingRequired = true)
+        internal bool Connect(IConnection connection, IConnectionOwner connectionOwner, IConnectable connectable, int? orderOnLink = null, bool isLinkReversingRequired = true, bool overwriteConnected = false)
         {
             bool supportedConnectionFound = true;
             foreach (var connectionType in connectable.ConnectionTypes)
             {
+                if (overwriteConnected && !connectable.CanAllowMultipleConnections(connectionType))
+                {
+                    // overwriteConnected replaces the connectable's existing connection of this
+                    // type instead of refusing: it is disconnected first.
+                    connectable.ConnectedTo(connectionType).ToList().ForEach(existing => existing.Disconnect(connectable));
+                }
                 if (connectable.ConnectedTo(connectionType).Any() && !connectable.CanAllowMultipleConnections(connectionType))
                 {
                     // If the connectable is already connected and does not support multiple connections, don't try to connect it again.

@@ -10,7 +10,7 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 
 namespace Belridor.Gulliver.DomainObjects.FloorPlan
 {
-    public class ContextualCount
+    public partial class ContextualCount
     {
         public delegate void GetInitialCountMethod();
 

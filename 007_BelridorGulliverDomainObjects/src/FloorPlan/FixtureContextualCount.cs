@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
             // and 1 on floor 5, plus object 9 with 4 on floor 2, gives 8.
             uint totalCountOnAllFloors = 0;
 
-            List<uint> associatedDomainObjects = ContextualDictionary.GetKeys();
+            List<uint> associatedDomainObjects = ContextualDictionary.GetKeys().ToList();
             foreach (uint objectAssociated in associatedDomainObjects)
             {
                 // Enumerating one object's entry yields floor-to-count pairs.
@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
         private uint GetCountOnFloor(uint id)
         {
             uint totalCount = 0;
-            List<uint> associatedDomainObjects = ContextualDictionary.GetKeys();
+            List<uint> associatedDomainObjects = ContextualDictionary.GetKeys().ToList();
             foreach (uint objectAssociated in associatedDomainObjects)
             {
                 // Objects with no entry for the floor add nothing, so an unknown floor gives 0.

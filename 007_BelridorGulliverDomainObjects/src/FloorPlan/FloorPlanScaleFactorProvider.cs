@@ -50,16 +50,16 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
                 Area area = null;
                 switch (parentGraphicalItem.GraphicalItemType)
                 {
-                    case Belridor.Gulliver.InfoObjects.ModelInfo.GraphicalItemType.ControlStation:
+                    case GraphicalItemType.ControlStation:
                         area = (Area)(parentGraphicalItem as GraphicalControlStation).AssociatedDomainObject.BelridorParent;
                         break;
-                    case Belridor.Gulliver.InfoObjects.ModelInfo.GraphicalItemType.Enclosure:
+                    case GraphicalItemType.Enclosure:
                         area = (Area)(parentGraphicalItem as GraphicalEnclosure).AssociatedDomainObject.BelridorParent;
                         break;
-                    case Belridor.Gulliver.InfoObjects.ModelInfo.GraphicalItemType.Sensor:
+                    case GraphicalItemType.Sensor:
                         area = (Area)(parentGraphicalItem as GraphicalSensor).AssociatedDomainObject.BelridorParent;
                         break;
-                    case Belridor.Gulliver.InfoObjects.ModelInfo.GraphicalItemType.SmartLamp:
+                    case GraphicalItemType.SmartLamp:
                         area = (Area)(parentGraphicalItem as GraphicalSmartLamp).AssociatedDomainObject.BelridorParent;
                         break;
                 }

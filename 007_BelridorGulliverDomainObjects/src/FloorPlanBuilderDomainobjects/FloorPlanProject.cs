@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlanBuilderDomainobjects
         /// Only Create(string) calls this, right after resetting the id counter.
         /// </summary>
         private FloorPlanProject(string projectName)
-            : base(ObjectType.None, projectName)
+            : base(ObjectType.None, projectName, null)
         {
             this.architectName = "";
             this.ObjectType = ObjectType.Project;
@@ -785,17 +785,17 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlanBuilderDomainobjects
             {
                 return path;
             }
-            string fullPath = Path.GetFullPath(path);
-            string parent = Path.GetDirectoryName(path);
-            string expectedParent = Path.TrimEndingDirectorySeparator(Path.GetFullPath(string.IsNullOrEmpty(parent) ? "." : parent));
-            string actualParent = Path.GetDirectoryName(fullPath);
+            string fullPath = System.IO.Path.GetFullPath(path);
+            string parent = System.IO.Path.GetDirectoryName(path);
+            string expectedParent = System.IO.Path.TrimEndingDirectorySeparator(System.IO.Path.GetFullPath(string.IsNullOrEmpty(parent) ? "." : parent));
+            string actualParent = System.IO.Path.GetDirectoryName(fullPath);
             // For example, "sub\x" fails because GetFileName gives "x", which differs from the
             // name. ".." passes that test but resolves to the parent of BasePath, whose file name
             // is empty, so it is also rejected. The parent comparison ignores case.
-            if (Path.GetFileName(name) != name
-                || Path.GetFileName(fullPath).Length == 0
+            if (System.IO.Path.GetFileName(name) != name
+                || System.IO.Path.GetFileName(fullPath).Length == 0
                 || actualParent == null
-                || !string.Equals(Path.TrimEndingDirectorySeparator(actualParent), expectedParent, StringComparison.OrdinalIgnoreCase))
+                || !string.Equals(System.IO.Path.TrimEndingDirectorySeparator(actualParent), expectedParent, StringComparison.OrdinalIgnoreCase))
             {
                 throw new ArgumentException("Invalid project name: " + name, nameof(name));
             }

@@ -16,12 +16,6 @@ using Belridor.Gulliver.DomainObjects;
 
 namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
-    public interface IHyperionManualOverrideSettingProperties
-    {
-        ushort? OverrideTime { get; set; }
-        byte? OverrideIndividualShadeGroup { get; set; }
-    }
-
     public interface IHyperionManualOverrideSettings : IHyperionSettingsProperties, IHyperionManualOverrideSettingProperties
     {
     }

@@ -10,18 +10,6 @@ using System;
 
 namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
-    public interface IHyperionManualOverrideSettingsState : IAreaHyperionManualOverrideSettings
-    {
-    }
-
-    public interface IAreaHyperionManualOverrideSettingProperties
-    {
-        bool UseDefaultHyperionManualOverrideSettings { get; set; }
-
-        IHyperionManualOverrideSettingsState ChangeToGlobal();
-        IHyperionManualOverrideSettingsState ChangeToLocal();
-    }
-
     public interface IAreaHyperionManualOverrideSettings : IHyperionSettingsProperties, IAreaHyperionManualOverrideSettingProperties, IHyperionManualOverrideSettingProperties
     {
 

@@ -16,15 +16,6 @@ using Belridor.Gulliver.DomainObjects;
 
 namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
-	public interface IHyperionNighttimeSettingProperties
-	{
-		ushort? HyperionStartTimeOfDay { get; set; }
-		ushort? HyperionEndTimeOfDay { get; set; }
-		short? OffsetStartTimeOfDay { get; set; }
-		short? OffsetEndTimeOfDay { get; set; }
-		HyperionEndBehaviourEnum? HyperionEndBehaviour { get; set; }
-	}
-
 	public interface IHyperionNighttimeSettings : IHyperionSettingsProperties, IHyperionNighttimeSettingProperties
 	{
 

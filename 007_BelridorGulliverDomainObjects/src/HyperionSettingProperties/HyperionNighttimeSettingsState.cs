@@ -11,18 +11,6 @@ using Belridor.Gulliver.DomainObjects;
 
 namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
-	public interface IHyperionNighttimeSettingsState : IAreaHyperionNighttimeSettings
-	{
-
-	}
-
-	public interface IAreaHyperionNighttimeSettingProperties
-	{
-		Boolean UseDefaultHyperionNighttimeSettings { get; set; }
-		IHyperionNighttimeSettingsState ChangeToGlobal();
-		IHyperionNighttimeSettingsState ChangeToLocal();
-	}
-
 	public interface IAreaHyperionNighttimeSettings : IHyperionSettingsProperties, IAreaHyperionNighttimeSettingProperties, IHyperionNighttimeSettingProperties
 	{
 

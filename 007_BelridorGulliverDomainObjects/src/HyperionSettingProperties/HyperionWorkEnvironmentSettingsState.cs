@@ -3,6 +3,7 @@
  * and civil twilight) plus the settings type. Each value is read through from Settings on every
  * access rather than stored here.
  */
+using System;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
@@ -11,16 +12,28 @@ namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
 {
     public partial class HyperionWorkEnvironmentSettingsState : IHyperionWorkEnvironmentSettingsState
     {       
+        public virtual bool UseDefaultHyperionWorkEnvironmentSettings {
+            get { throw new NotImplementedException(); }
+            set { throw new NotImplementedException(); }
+        }
+
+        protected virtual IHyperionWorkEnvironmentSettings Settings {
+            get { throw new NotImplementedException(); }
+        }
+
         public virtual double WorkSurfaceHeight {
             get { return Settings.WorkSurfaceHeight; }
+            set { throw new NotImplementedException(); }
         }
 
         public virtual double MaxSunlightPenetration {
             get { return Settings.MaxSunlightPenetration; }
+            set { throw new NotImplementedException(); }
         }
 
         public virtual double CivilTwilight {
             get { return Settings.CivilTwilight; }
+            set { throw new NotImplementedException(); }
         }
 
         public HyperionSettingsType SettingsType {
@@ -32,6 +45,14 @@ namespace Belridor.Gulliver.DomainObjects.HyperionSettingProperties
         /// properties.
         /// </summary>
         public virtual void WriteProperties(IWriter writer) {
+        }
+
+        public virtual IHyperionWorkEnvironmentSettingsState ChangeToGlobal() {
+            throw new NotImplementedException();
+        }
+
+        public virtual IHyperionWorkEnvironmentSettingsState ChangeToLocal() {
+            throw new NotImplementedException();
         }
     }
 }

@@ -6,6 +6,7 @@
  * own properties through the Write overloads. Nested objects repeat this, so the XML tree mirrors
  * the object tree. The file is written only after the whole tree is built in memory.
  */
+using System.IO;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System.Xml;
 using System.Xml.Linq;
@@ -74,6 +75,7 @@ namespace Belridor.Gulliver.DomainObjects.ImportExportXml
                     // The root is named XmlObjectFactory.RootElementName, which ImportXmlContent
                     // looks for when loading.
                     XDocument importXDocument = new XDocument(new XElement(XmlObjectFactory.RootElementName));
+                    importXDocument.Root.SetAttributeValue(XmlObjectFactory.FileFormatVersionName, XmlObjectFactory.CurrentFileFormatVersion);
 
                     var writer = Create(importXDocument.Root);
                     // Anything that is not a list is cast to IXmlDomainObject, so any other IXml

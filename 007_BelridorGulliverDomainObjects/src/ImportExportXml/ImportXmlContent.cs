@@ -132,6 +132,19 @@ namespace Belridor.Gulliver.DomainObjects.ImportExportXml
             domainObject.ReadFromXml(Create(xElement.Element(XmlObjectFactory.GetElementName(domainObject))));
         }
 
+        /// <summary>
+        /// Written here (fourth stage) from its caller (IntegrationCommand.ReadFromXml): the format version of the
+        /// file this element was read from, held on the root element; 1 when the root carries none.
+        /// </summary>
+        internal int FileFormatVersion
+        {
+            get
+            {
+                XAttribute version = xElement.Document?.Root?.Attribute(XmlObjectFactory.FileFormatVersionName);
+                return version != null ? (int)version : 1;
+            }
+        }
+
         internal ObjectType GetObjectType()
         {
             return XmlObjectFactory.GetObjectType(xElement.Name.LocalName);

@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.DomainObjects.NetworkData
                 return;
             }
 
-            byte[] receivedBinaryData = incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.DATA) as byte[];
+            byte[] receivedBinaryData = incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.Data) as byte[];
 
             // Example with expectedDataSize 100: blocks of 40 and 40 bring the total to 80. A
             // 30-byte block would make 110 and throw, leaving nothing written. A 20-byte block is

@@ -853,7 +853,7 @@ public class DomainObjectEvaluator : IDisposable
             ObjectType.DaliDeviceUnitController,
             ObjectType.SerialDriverDeviceCommand,
             ObjectType.EmbeddedSerialDriverDevice,
-            ObjectType.TouchScreenFunctionGroup,
+            ObjectType.TouchscreenFunctionGroup,
             ObjectType.DailyScheduleTemplate,
             ObjectType.ChaseDevice,
             ObjectType.RoomEntityTransactionLink,

@@ -30,6 +30,8 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
     public enum TransferMode
     {
         Online = 0,
-        Offline = 1
+        Offline = 1,
+        // members named by 007, written here; numbers not in the first commit
+        ByRuntimeServer = 2
     }
 }

@@ -439,6 +439,26 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
         #endregion
 
         #region IWriter Creation Members
+        public void Write(string propertyName, DateTime propertyValue)
+        {
+            Write(propertyName, (DateTime?)propertyValue);
+        }
+
+        /// <summary>
+        /// The image goes out as the bytes of its PNG encoding in one field, as a byte array does.
+        /// </summary>
+        public void Write(string propertyName, System.Drawing.Image propertyValue)
+        {
+            if (IsForProcessor(propertyName))
+            {
+                using (MemoryStream imageStream = new MemoryStream())
+                {
+                    propertyValue.Save(imageStream, System.Drawing.Imaging.ImageFormat.Png);
+                    Write(propertyName, imageStream.ToArray());
+                }
+            }
+        }
+
         public void Write(string propertyName, DateTime? propertyValue)
         {
             if (IsForProcessor(propertyName))

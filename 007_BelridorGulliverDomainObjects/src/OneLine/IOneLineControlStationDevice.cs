@@ -21,7 +21,8 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         FirstOnLink= 0,
         LastOnlink = 1,
         InMiddleOnLink = 2, 
-        OnlyDeviceOnLink = 3
+        OnlyDeviceOnLink = 3,
+        // members named by 007, written here; numbers not in the first commit
     }
 
     /// <summary>

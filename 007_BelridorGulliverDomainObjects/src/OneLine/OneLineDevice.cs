@@ -90,7 +90,7 @@ public class OneLineDevice : OneLineItem, IOneLineDevice
             // type replaces the parent's.
             if (this.EnclosureType.IsDeviceContainer())
             {
-                this.OneLineItemContainerData = new OneLineItemContainerData(isFixtureMountedControl: true, enclosure.Id, enclosure.Name);
+                this.OneLineItemContainerData = new OneLineItemContainerData(isPartOfContainer: true, enclosure.Id, enclosure.Name);
                 if (device.ModelInfo.EnclosureInfo != null)
                 {
                     this.EnclosureType = device.ModelInfo.EnclosureInfo.EnclosureType;
@@ -170,7 +170,7 @@ public class OneLineDevice : OneLineItem, IOneLineDevice
     /// OnlyDeviceOnLink makes both IsFirstOnLink and IsLastOnLink true.
     /// </summary>
     public bool IsFirstOnLink =>
-        this.DevicePositionOnLink == DevicePositionOnLink.FirstOnlink ||
+        this.DevicePositionOnLink == DevicePositionOnLink.FirstOnLink ||
         this.DevicePositionOnLink == DevicePositionOnLink.OnlyDeviceOnLink;
 
     public bool IsSingleTTapDevice { get; set; }

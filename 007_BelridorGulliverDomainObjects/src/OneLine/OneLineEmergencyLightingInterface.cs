@@ -12,6 +12,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine;
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects.Reports;
+using Belridor.Gulliver.DomainObjects.Reports.OneLine;
 
 public class OneLineEmergencyLightingInterface : OneLineSensor, IOneLineEmergencyLightingInterface
 {
@@ -29,7 +30,7 @@ public class OneLineEmergencyLightingInterface : OneLineSensor, IOneLineEmergenc
         this.Description = lightingInterface.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo);
         if (sensor is Sensor enclosureSensor)
         {
-            IEnumerable<SwitchLeg> controlledSwitchLegs = enclosureSensor.ObservableAssignedDeviceSensorAssociation.SelectMany(x => x.BelridorParent.GetLocallyAssignedSwitchLegs());
+            IEnumerable<SwitchLeg> controlledSwitchLegs = enclosureSensor.ObservableAssignedDeviceSensorAssociation.SelectMany(x => ((DomainDeviceBase)x.BelridorParent).GetLocallyAssignedSwitchLegs());
             // True when the sensor controls no switch legs or at least one controlled leg has an
             // emergency mode type. Example: two controlled legs, neither in emergency mode, gives
             // false. The power supply then receives true as its second argument, and no

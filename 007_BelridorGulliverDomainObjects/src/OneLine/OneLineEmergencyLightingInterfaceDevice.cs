@@ -25,7 +25,7 @@ public class OneLineEmergencyLightingInterfaceDevice : OneLineDevice, IOneLineEm
         {
             if (sensor.ObservableAssignedDeviceSensorAssociation.Count > 0)
             {
-                isElPlacedOnLink = sensor.ObservableAssignedDeviceSensorAssociation.Any(association => association.BelridorParent.GetLinksAssignedTo().Count() > 0);
+                isElPlacedOnLink = sensor.ObservableAssignedDeviceSensorAssociation.Any(association => ((DomainDeviceBase)association.BelridorParent).GetLinksAssignedTo().Count() > 0);
             }
 
             this.IsFireAlarmSelected = sensor.IsSensorFireAlarmInterface();

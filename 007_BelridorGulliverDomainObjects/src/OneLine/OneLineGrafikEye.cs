@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
 
             // HasRF is true only when the RF bit is set in the SystemTypes mask; other bits in the
             // mask have no effect.
-            if ((grafikEye.ModelInfo.SystemTypes & SystemType.RF) == SystemType.RF)
+            if ((grafikEye.ModelInfo.SystemTypes & SystemTypes.RF) == SystemTypes.RF)
             {
                 this.HasRF = true;
             }
@@ -116,10 +116,10 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             ReadOnlyCollection<SensorBase> sensors = OneLineSensorHelper.GetSensorConnectedToDevice(grafikEye);
 
             //Separate Emergency Lighting Interface sensors from the other sensors.
-            IEnumerable<SensorBase> emergencylLShightingSensorList = sensors.Where(sensor => sensor.SensorTypes == SensorType.EmergencyLightningInterface);
+            IEnumerable<SensorBase> emergencylLShightingSensorList = sensors.Where(sensor => sensor.SensorTypes == SensorTypes.EmergencyLightningInterface);
             // Both queries are deferred, so each use of Count, First or the helper enumerates the
             // sensor collection again.
-            IEnumerable<SensorBase> allSensorList = sensors.Where(sensor => sensor.SensorTypes != SensorType.EmergencyLightningInterface);
+            IEnumerable<SensorBase> allSensorList = sensors.Where(sensor => sensor.SensorTypes != SensorTypes.EmergencyLightningInterface);
             this.Sensors = OneLineSensorHelper.GetDistinctSensorList(allSensorList, this, grafikEye);
 
             if (emergencylLShightingSensorList.Count() > 0)

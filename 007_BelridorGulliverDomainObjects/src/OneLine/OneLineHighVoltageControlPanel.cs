@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             Enclosure hvPanelEnclosure = enclosureDevice.BelridorParent as Enclosure;
 
             this.SwitchLegsCount = enclosureDevice.GetAssignedSwitchLegs().Count;
-            PowerPanelSize hvPanelSize = hvPanelEnclosure.ModelInfo.EnclosureInfo.EnclosureType;
+            PowerPanelSize hvPanelSize = hvPanelEnclosure.PowerPanelModelSolution.PanelSize;
 
             this.ModelNumber = hvPanelEnclosure.BelridorModelNumber;
             this.Description = hvPanelEnclosure.Description;
@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
 
             //Emergency lighting interface connected to the device
             SensorBase? emergencyLightingSensor = OneLineSensorHelper.GetSensorConnectedToDevice(enclosureDevice).
-                                                            FirstOrDefault(sensor => sensor.SensorTypes == SensorType.EmergencyLightningInterface);
+                                                            FirstOrDefault(sensor => sensor.SensorTypes == SensorTypes.EmergencyLightningInterface);
 
             // With no emergency lighting interface sensor connected,
             // EmergencyLightingInterfaceSensor keeps its null initial value.

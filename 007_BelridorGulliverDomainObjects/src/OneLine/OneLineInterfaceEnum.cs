@@ -136,7 +136,14 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
 		AthenaNetwork,
 		POEPanel,
 		Repeater,
-        VCRX
+        VCRX,
+        // members named by 007, written here; numbers not in the first commit
+        MyRoomLocalRemote = 105,
+        MyRoomWallStation = 106,
+        MyRoomInterfaceModule = 107,
+        MyRoomCEDGE = 108,
+        MyRoomEndTerminal = 109,
+        MyRoomPendant = 110
     }
 
     public enum OneLineLoadCategoryType

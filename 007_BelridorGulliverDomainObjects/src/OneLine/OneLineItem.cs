@@ -202,7 +202,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             {
                 // The direct cast requires the stored preference value to be a boolean.
                 bool showDeviceNumberOnOneLines = (bool)Singleton<PreferenceManager>.Instance.
-                                                                                       GetPreferenceValue(PreferenceInfoType.SHOW_DEVICE_NUMBER_ON_ONE_LINE, PreferenceTypes.APPLICATION);
+                                                                                       GetPreferenceValue(PreferenceInfoType.SHOW_DEVICE_NUMBER_ON_ONE_LINE, PreferenceTypes.Application);
                 if (showDeviceNumberOnOneLines == false)
                 {
                     deviceNumber = string.Empty;

@@ -38,7 +38,7 @@ public class OneLineLPPanel : OneLineDevice, IOneLinePanel
         this.OneLineLoadCategoryType = OneLineUtils.GetLoadCategoryType(enclosureDevice.GetAssignedSwitchLegs());
 
         // Only the first connected LPHB sensor is used.
-        SensorBase emergencyInterfaceSensor = OneLineSensorHelper.GetSensorConnectedToDevice(enclosureDevice).FirstOrDefault(sensor => sensor.SensorTypes == SensorType.LPHB);
+        SensorBase emergencyInterfaceSensor = OneLineSensorHelper.GetSensorConnectedToDevice(enclosureDevice).FirstOrDefault(sensor => sensor.SensorTypes == SensorTypes.LPHB);
         // EmergencyLightingInterfaceSensor stays null when no such sensor is connected.
         if(emergencyInterfaceSensor!=null)
         {

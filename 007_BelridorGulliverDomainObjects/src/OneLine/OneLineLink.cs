@@ -454,7 +454,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                             deviceFound = true;
                             break;
                         case DeviceFamily.Energi:
-                        case DeviceFamily.SEETouch:
+                        case DeviceFamily.SeeTouch:
                             deviceFound = ( device.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType != ControlStationDeviceType.SeeTouchSmart1Button );                            
                             break;
                         default:
@@ -1155,7 +1155,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
 						case DeviceFamily.HomeWorks:
 						case DeviceFamily.Energi:
 						case DeviceFamily.Radio360:
-						case DeviceFamily.SEETouch:
+						case DeviceFamily.SeeTouch:
 							oneLineDevice = CreateOneLineControlStation( device, list, positionOnLink, link, placeIndirectlyOnLink, oneLinePositionOnLink, isSingleTTapDevice, controlStationDevice, oneLineDevice );
 							break;
 					}
@@ -1230,7 +1230,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                             oneLineDevice = new OneLineDevice(OneLineItemType.DMX, positionOnLink, oneLinePositionOnLink, enclosureDevice, link);
                             list.Add(oneLineDevice);
                             break;
-                        case EnclosureDeviceType.ThirdPartyHvacDevice:
+                        case EnclosureDeviceType.ThirdPartyHVACDevice:
                             oneLineDevice = new OneLineDevice(OneLineItemType.ThirdPartyHVACDevice, positionOnLink, oneLinePositionOnLink, enclosureDevice, link);
                             list.Add(oneLineDevice);
                             break;                        

@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
     /// <summary>
     /// One line PoePanel
     /// </summary>
-    public class OneLinePOEPanel : OneLineDevice
+    public class OneLinePOEPanel : OneLineDevice, IOneLinePOEPanel
     {
         /// <summary>
         /// Constructor OneLinePOEPanel
@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             EmergencyLightingInterfaceSensors = new List<IOneLineEmergencyLightingInterface>();
             // Flattens the sensors associated with every device in the enclosure, in device order,
             // and keeps only the LPHB ones.
-            foreach (var senor in enclosure.ObservableEnclosureDevices.SelectMany(enclosureDevice => OneLineSensorHelper.GetSensorsFromDeviceSensorAssociation(enclosureDevice)).Where(sensor => sensor.SensorTypes == SensorType.LPHB))
+            foreach (var senor in enclosure.ObservableEnclosureDevices.SelectMany(enclosureDevice => OneLineSensorHelper.GetSensorsFromDeviceSensorAssociation(enclosureDevice)).Where(sensor => sensor.SensorTypes == SensorTypes.LPHB))
             {
                 var eliPanelSensor = OneLineEmergencyLightingInterface.GetEmergencyLightingInterface(senor, this);
                 EmergencyLightingInterfaceSensors.Add(eliPanelSensor);

@@ -30,7 +30,7 @@ public class OneLinePowerBooster : OneLineItem, IOneLinePowerBooster
         // always have a value to call Equals on.
         if (powerBoosterModelInfo.ModelAppearance != null)
         {
-            this.PowerInterfaceType = powerBoosterModelInfo.ModelAppearance;
+            this.PowerInterfaceType = (Enum)powerBoosterModelInfo.ModelAppearance;
         }
         else
         {

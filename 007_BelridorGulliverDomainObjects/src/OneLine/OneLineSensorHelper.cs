@@ -112,6 +112,15 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             return GetDistinctSensorList(sensorBase, connectedDevice, connectedToLoadWire, isAutoIncrementRequired, false);
         }
 
+        /// <summary>
+        /// The sensors of a device itself, with its generic inputs: on no load wire (-1) and without
+        /// auto increment, which only a load-to-device connection needs.
+        /// </summary>
+        public static ReadOnlyCollection<List<IOneLineSensor>> GetDistinctSensorList(IEnumerable<SensorBase> sensorBase, IOneLineItem connectedDevice, DomainDeviceBase device)
+        {
+            return GetDistinctSensorList(sensorBase, connectedDevice, device, -1, false);
+        }
+
         public static ReadOnlyCollection<List<IOneLineSensor>> GetDistinctSensorList(IEnumerable<SensorBase> sensorBase, IOneLineItem connectedDevice, DomainDeviceBase device, int connectedToLoadWire, bool isAutoIncrementRequired)
         {
             // The device overload builds the distinct list first and then appends the device's

@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
                         ModelInfo interfaceSolution = swl.GetInterfaceSolution();
                         // A leg's interface solution supplies the voltage unless it is missing or
                         // a power module, in which case the leg's own voltage is used.
-                        if (interfaceSolution != null && !ModelAppearanceType.PowerModule.PowerModule.Equals(interfaceSolution.ModelAppearance))
+                        if (interfaceSolution != null && !(interfaceSolution.ModelAppearance is ModelAppearanceType.PowerModule))
                         {
                             deviceVoltage |= GetInterfaceVoltage(interfaceSolution);
                         }
@@ -320,7 +320,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             AvailableOptionalModelInfo modelInfo = null;
             // BCI interfaces look at all optional models, while other interfaces look only at the
             // available list.
-            ReadOnlyCollection<AvailableOptionalModelInfo> modelInfoList = ModelInfoExtensionMethods.IsBCIInterface(interfaceSolution)
+            ReadOnlyCollection<AvailableOptionalModelInfo> modelInfoList = interfaceSolution.IsBCIInterface()
                 ? interfaceSolution.AllAvailableOptionalModelInfoList
                 : interfaceSolution.AvailableOptionalModelInfoList;
 
@@ -427,7 +427,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         }
 
 
-        public static bool IsStanaloneDevice(ControlStationDevice controlStationDevice)
+        public static bool IsStanaloneDevice(this ControlStationDevice controlStationDevice)
         {
             bool isStanaloneDevice = false;
             // Shade repeater controls are decided here, not by IsStandAloneDevice, which would
@@ -725,7 +725,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             // least one associated SPC sensor; associations without a sensor are skipped by the
             // null-conditional check.
             return Project.Fetch().GetRootArea().GetAllEnclosureDevices().Any(ed => ed.EnclosureDeviceType == EnclosureDeviceType.LutelLegacy &&
-                                                        ed.ObservableDeviceSensorAssociationCollection.Any(ds => ds.AssociatedSensor?.SensorTypes == SensorType.SPC));
+                                                        ed.ObservableDeviceSensorAssociationCollection.Any(ds => ds.AssociatedSensor?.SensorTypes == SensorTypes.SPC));
         }
         #endregion
     }

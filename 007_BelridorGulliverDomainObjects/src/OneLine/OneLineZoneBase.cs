@@ -470,7 +470,9 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             return CreateOneLineZoneList(switchLeg, parent, false);
         }
         /// <param name="parent">To Whom this OneLineZone is placed under</param>
-        internal static ReadOnlyCollection<IOneLineZone> CreateOneLineZoneList(SwitchLeg switchLeg, IOneLineItem parent, bool overrideVisibility)
+        /// <param name="disregardAssociatedZone">When true, the leg's zone is not turned into a ballast
+        /// zone entry; the entry is built from the leg itself, so the list is never empty.</param>
+        internal static ReadOnlyCollection<IOneLineZone> CreateOneLineZoneList(SwitchLeg switchLeg, IOneLineItem parent, bool overrideVisibility = false, bool disregardAssociatedZone = false)
         {
             // The result holds one ballast zone, or one triac zone per power interface assignment
             // of the leg's controller, or a single triac zone for the whole leg; it is empty only
@@ -479,7 +481,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             Zone zone = switchLeg.AssociatedZone;
             // No link is passed here, so a hidden ballast zone adds one to the hidden count when a
             // zonable controller holds the leg, or else all of the zone's switch legs.
-            if (ShouldZoneBeOneLineBallastZone(zone, parent))
+            if (!disregardAssociatedZone && ShouldZoneBeOneLineBallastZone(zone, parent))
             {
                 IOneLineBallastZone oneLineBallastZone = CreateOnelineBallastZoneIfVisible(zone, null, parent, switchLeg.ZonableControllerAssignedTo, overrideVisibility);
                 if (oneLineBallastZone != null)
@@ -726,11 +728,12 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         /// <summary>
         /// Builds a ballast zone from a group of switch legs when ballast loads are visible or
         /// overrideVisibility is set; otherwise it returns null and counts every leg as hidden on
-        /// the parent.
+        /// the parent. With disregardAssociatedZone the legs are a device's own load, not a zone
+        /// entry, so the report's ballast-zone visibility does not hide them.
         /// </summary>
-        internal static IOneLineZone CreateOneLineZone(IEnumerable<SwitchLeg> listOfSwls, Link ballastLinkAssignedTo, IOneLineItem parent, IOneLineLoop parentLoop, bool overrideVisibility = false)
+        internal static IOneLineZone CreateOneLineZone(IEnumerable<SwitchLeg> listOfSwls, Link ballastLinkAssignedTo, IOneLineItem parent, IOneLineLoop parentLoop = null, bool overrideVisibility = false, bool disregardAssociatedZone = false)
         {
-            if (OneLineUtils.IsBallastLoadsVisibleInReport() || overrideVisibility)
+            if (OneLineUtils.IsBallastLoadsVisibleInReport() || overrideVisibility || disregardAssociatedZone)
             {
                 return new OneLineBallastZone(listOfSwls, ballastLinkAssignedTo, parent, parentLoop);
             }

@@ -175,22 +175,22 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// Keypad preferences category.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_CATEGORY_KEYPAD)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks, Configuration.ProductType.Radiora)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_CATEGORY_KEYPAD)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType Keypads = new PreferenceGroupType(preferenceCode: 4);
 
 			/// <summary>
 			/// Dimmer preferences category.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_DIALOG_DEFAULT_DIMMERS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks, Configuration.ProductType.Radiora)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_DIALOG_DEFAULT_DIMMERS)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType Dimmer = new PreferenceGroupType(preferenceCode: 5);
 
 			/// <summary>
 			/// Thermostat preferences category.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_THERMOSTAT)]
-			[Utilities.ValidProductTypesAttribute(Configuration.ProductType.Homeworks, Configuration.ProductType.Radiora)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_THERMOSTAT)]
+			[Utilities.ValidProductTypesAttribute(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType PalladiomThermostat = new PreferenceGroupType(preferenceCode: 65);
 
 			/// <summary>
@@ -199,8 +199,8 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// attribute, so its load type reads as 0 and IsValidForCurrentProduct rests on the
 			/// inherited check alone.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PALLADIOM_KEYPADS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks, Configuration.ProductType.QisProcessor, Configuration.ProductType.Radiora, Configuration.ProductType.Standalone)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PALLADIOM_KEYPADS)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.QisProcessor, Configuration.ProductType.Radiora, Configuration.ProductType.Standalone)]
 			public static readonly PreferenceGroupType PalladiomKeypads = new PreferenceGroupType(preferenceCode: 66);
 
 			/// <summary>
@@ -209,8 +209,8 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// declaration order can change freely. If two members shared a code, FromCode would
 			/// return whichever one Values yields first.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_GRAFIKT_HYBRID_KEYPADS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks, Configuration.ProductType.Radiora)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_GRAFIKT_HYBRID_KEYPADS)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType GrafikTHybridKeypads = new PreferenceGroupType(preferenceCode: 67);
 
 			/// <summary>
@@ -218,28 +218,28 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// ValidProductTypes only. With no load type attached, PreferenceGroupLoadType returns
 			/// 0 for it.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_NIGHT_PARROT_KEYPADS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks, Configuration.ProductType.Radiora)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_NIGHT_PARROT_KEYPADS)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType NightParrotKeypads = new PreferenceGroupType(preferenceCode: 70);
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_RFDARTER_KEYPADS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks, Configuration.ProductType.Radiora)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_RFDARTER_KEYPADS)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType RFDarterKeypads = new PreferenceGroupType(preferenceCode: 71);
 
 			/// <summary>
 			/// The RFDarter keypad, dimmer and switch groups use codes 71, 72 and 73. New groups
 			/// need a code that no member uses yet, and the highest code in this class is 79.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_RFDARTER_DIMMERS)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks, Configuration.ProductType.Radiora)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_RFDARTER_DIMMERS)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType RFDarterDimmers = new PreferenceGroupType(preferenceCode: 72);
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_RFDARTER_SWITCH)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks, Configuration.ProductType.Radiora)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_RFDARTER_SWITCH)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType RFDarterSwitches = new PreferenceGroupType(preferenceCode: 73);
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_SUNNATA_FAN_CONTROLLER)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks, Configuration.ProductType.Radiora)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_SUNNATA_FAN_CONTROLLER)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType SunnataFanControl = new PreferenceGroupType(preferenceCode: 77);
 
 			/// <summary>
@@ -247,40 +247,40 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// LoadType. The inherited IsValidForCurrentProduct result is therefore the final
 			/// answer for it.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_CATEGORY_VIERTI_KEYPAD)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_CATEGORY_VIERTI_KEYPAD)]
 			public static readonly PreferenceGroupType ViertiKeypads = new PreferenceGroupType(preferenceCode: 79);
 
 			/// <summary>
 			/// Loads preferences category - LoadsGeneral
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_CATEGORY_LOADS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_CATEGORY_LOADS)]
 			public static readonly PreferenceGroupType LoadsGeneral = new PreferenceGroupType(preferenceCode: 6);
 
 			/// <summary>
 			/// Loads preferences category - Preferred Lighting Load
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_AUTO_DETECT)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_AUTO_DETECT)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.Auto)]
 			public static readonly PreferenceGroupType AutoDetect = new PreferenceGroupType(preferenceCode: 7);
 
 			/// <summary>
 			/// Loads preferences category - LoadsIncandescent Halogen
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_INC_HALOGEN_SWITCH_WIRE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_INC_HALOGEN_SWITCH_WIRE)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.IncandescentHalogenSwitched)]
 			public static readonly PreferenceGroupType IncandescentHanlogenSwitched = new PreferenceGroupType(preferenceCode: 8);
 
 			/// <summary>
 			/// Loads preferences category - LoadsFluorescen 
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_DALI)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_DALI)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.FluorescentDali)]
 			public static readonly PreferenceGroupType FluorescentDali = new PreferenceGroupType(preferenceCode: 9);
 
 			/// <summary>
 			/// Loads Preferences category - LoadsMotor3Wire
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_MOTOR_3WIRE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_MOTOR_3WIRE)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.GrafikKeypad3Wire)]
 			public static readonly PreferenceGroupType Motor3Wire = new PreferenceGroupType(preferenceCode: 10);
 
@@ -307,231 +307,231 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// Loads preferences category - Fluorescent Switched
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_SWITCH)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_SWITCH)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.IncandescentHalogenSwitched)]
 			public static readonly PreferenceGroupType FluorescentSwitched = new PreferenceGroupType(preferenceCode: 22);
 
 			/// <summary>
 			/// Loads preferences category - CCO Maintained
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_CCO_MAINTAINED)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_CCO_MAINTAINED)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.CCOMaintained)]
 			public static readonly PreferenceGroupType CCOMaintained = new PreferenceGroupType(preferenceCode: 24);
 
 			/// <summary>
 			/// Loads preferences category - CCO Maintained Lighting 
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_CCO_MAINTAINED_LIGHTING)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_CCO_MAINTAINED_LIGHTING)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.CCOMaintainedLighting)]
 			public static readonly PreferenceGroupType CCOMaintainedLighting = new PreferenceGroupType(preferenceCode: 25);
 
 			/// <summary>
 			/// Loads preferences category - CCO Pulsed 
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_CCO_PULSED)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_CCO_PULSED)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.CCOPulsed)]
 			public static readonly PreferenceGroupType CCOPulsed = new PreferenceGroupType(preferenceCode: 26);
 
 			/// <summary>
 			/// Loads preferences category - 1 Channel DMX 
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_1CH_DMX_INTEGRATION)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_1CH_DMX_INTEGRATION)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.OneCHDMXIntegration)]
 			public static readonly PreferenceGroupType DMX1ChannelIntegration = new PreferenceGroupType(preferenceCode: 27);
 
 			/// <summary>
 			/// Loads preferences category - 1 Channel Multipoint Control By Link 
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_1CH_DMX_LIGHTING)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_1CH_DMX_LIGHTING)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.MultipointControlByDMXControlLinkLighting)]
 			public static readonly PreferenceGroupType DMX1ChannelLighting = new PreferenceGroupType(preferenceCode: 28);
 
 			/// <summary>
 			/// Loads preferences category - 3 Channel Multipoint Control By Link 
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_3CH_DMX_LIGHTING)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_3CH_DMX_LIGHTING)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.MultipointControlByDMXTRGBLighting)]
 			public static readonly PreferenceGroupType DMX3ChannelLighting = new PreferenceGroupType(preferenceCode: 29);
 
 			/// <summary>
 			/// Loads preferences category - Electronic Low Voltage
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_ELECTRONIC_LOW_VOLTAGE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_ELECTRONIC_LOW_VOLTAGE)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.ELV)]
 			public static readonly PreferenceGroupType ElectronicLowVoltage = new PreferenceGroupType(preferenceCode: 30);
 
 			/// <summary>
 			/// Loads preferences category - Electronic Low Voltage Switched
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_TYPE_EVLS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_TYPE_EVLS)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.ELVSwitched)]
 			public static readonly PreferenceGroupType ElectronicLowVoltageSwitched = new PreferenceGroupType(preferenceCode: 45);
 
 			/// <summary>
 			/// Loads preferences category - Fan Exhaust
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FAN_EXHAUST)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FAN_EXHAUST)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.FanExhaust)]
 			public static readonly PreferenceGroupType FanExhaust = new PreferenceGroupType(preferenceCode: 31);
 
 			/// <summary>
 			/// Loads preferences category - Controls Fan Module 4 Speed
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FAN_CEILING_4SPEED)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FAN_CEILING_4SPEED)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.FanCeiling)]
 			public static readonly PreferenceGroupType FanCeiling4Speed = new PreferenceGroupType(preferenceCode: 32);
 
 			/// <summary>
 			/// Loads preferences category - Fluorescent 0-10 V
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_010V)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_010V)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.FluorescentEcoSystemEMV)]
 			public static readonly PreferenceGroupType Fluorescent010V = new PreferenceGroupType(preferenceCode: 23);
 
 			/// <summary>
 			/// Loads preferences category - Fluorescent 3-Wire
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_3WIRE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_3WIRE)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.Fluorescent3Wire)]
 			public static readonly PreferenceGroupType Fluorescent3Wire = new PreferenceGroupType(preferenceCode: 34);
 
 			/// <summary>
 			/// Loads preferences category - Fluorescent 100V
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_FLUORESCENT_100V)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_FLUORESCENT_100V)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.Fluorescent100V)]
 			public static readonly PreferenceGroupType Fluorescent100V = new PreferenceGroupType(preferenceCode: 33);
 
 			/// <summary>
 			/// Loads preferences category - Pulse Width Modulated
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_PWM)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_PWM)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.PulseWidthModulated)]
 			public static readonly PreferenceGroupType PulseWidthModulated = new PreferenceGroupType(preferenceCode: 35);
 
 			/// <summary>
 			/// Loads preferences category - Fluorescent 2-wire
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_TYPE_FLUORESCENT_TU_WIRE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_TYPE_FLUORESCENT_TU_WIRE)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.FluorescentTuWire)]
 			public static readonly PreferenceGroupType FluorescentTuWire = new PreferenceGroupType(preferenceCode: 36);
 
 			/// <summary>
 			/// Loads preferences category - Incandescent Halogen
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_INCANDESCENT_HALOGEN)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_INCANDESCENT_HALOGEN)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.IncandescentHalogen)]
 			public static readonly PreferenceGroupType IncandescentHalogen = new PreferenceGroupType(preferenceCode: 37);
 
 			/// <summary>
 			/// Loads preferences category - LED 0-10V
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_010V)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_010V)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.LED010V)]
 			public static readonly PreferenceGroupType LED010V = new PreferenceGroupType(preferenceCode: 39);
 
 			/// <summary>
 			/// Loads preferences category - LED 3-Wire
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_3WIRE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_3WIRE)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.LED3Wire)]
 			public static readonly PreferenceGroupType LED3Wire = new PreferenceGroupType(preferenceCode: 38);
 
 			/// <summary>
 			/// Loads preferences category - LED Forward Phase
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_FWD_PHASE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_FWD_PHASE)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.LEDForwardPhase)]
 			public static readonly PreferenceGroupType LEDForwardPhase = new PreferenceGroupType(preferenceCode: 40);
 
 			/// <summary>
 			/// Loads preferences category - LED Reverse Phase
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_REV_PHASE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_REV_PHASE)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.LEDReversePhase)]
 			public static readonly PreferenceGroupType LEDReversePhase = new PreferenceGroupType(preferenceCode: 41);
 
 			/// <summary>
 			/// Loads preferences category - LED Switched
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_TYPE_LEDS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_TYPE_LEDS)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.LEDSwitched)]
 			public static readonly PreferenceGroupType LEDSwitched = new PreferenceGroupType(preferenceCode: 46);
 
 			/// <summary>
 			/// Loads preferences category - Magnetic Low Voltage
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_MLV)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_MLV)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.MLV)]
 			public static readonly PreferenceGroupType MagneticLowVoltage = new PreferenceGroupType(preferenceCode: 42);
 
 			/// <summary>
 			/// Loads preferences category - Magnetic Low Voltage Switched
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_MLVSWITCHED)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_MLVSWITCHED)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.MLVSwitched)]
 			public static readonly PreferenceGroupType MagneticLowVoltageSwitched = new PreferenceGroupType(preferenceCode: 47);
 
 			/// <summary>
 			/// Loads preferences category - MHNHPSSwitched
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_MHNHPSSwitched)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_MHNHPSSwitched)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.HIDSwitched)]
 			public static readonly PreferenceGroupType MHNHPSSwitched = new PreferenceGroupType(preferenceCode: 48);
 
 			/// <summary>
 			/// Loads preferences category - Motor Switched
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_MOTOR_SWITCHED)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_MOTOR_SWITCHED)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.MotorSwitched)]
 			public static readonly PreferenceGroupType MotorSwitched = new PreferenceGroupType(preferenceCode: 49);
 
 			/// <summary>
 			/// Loads preferences category - Neon Cold Cathode Switched
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_NEON_CC_SWITCHED)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_NEON_CC_SWITCHED)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.NeonColdCathodeSwitched)]
 			public static readonly PreferenceGroupType NeonColdCathodeSwitched = new PreferenceGroupType(preferenceCode: 50);
 
 			/// <summary>
 			/// Loads preferences category - Neon Cold Cathode
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_NEON_COLD_CATHODE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_NEON_COLD_CATHODE)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.NeonColdCathode)]
 			public static readonly PreferenceGroupType NeonColdCathode = new PreferenceGroupType(preferenceCode: 43);
 
 			/// <summary>
 			/// Loads preferences category - Relay
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_RELAY)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_RELAY)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.Relay)]
 			public static readonly PreferenceGroupType Relay = new PreferenceGroupType(preferenceCode: 44);
 
 			/// <summary>
 			/// Loads preferences category for default Fluorescent DALI
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_ECOSYSTEM_DALI)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_ECOSYSTEM_DALI)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.FluorescentEcoSystemDALI)]
 			public static readonly PreferenceGroupType FluorescentDALI = new PreferenceGroupType(preferenceCode: 52);
 
 			/// <summary>
 			/// Loads preferences category for default LED DALI
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_DALI)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_DALI)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.LEDDALI)]
 			public static readonly PreferenceGroupType LEDDALI = new PreferenceGroupType(preferenceCode: 53);
 
 			/// <summary>
 			/// Loads preferences category - Fluorescent Eco System
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_ECOSYSTEM)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_FLUORESCENT_ECOSYSTEM)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.FluorescentEcoSystem)]
 			public static readonly PreferenceGroupType FluorescentEcoSystem = new PreferenceGroupType(preferenceCode: 54);
 
 			/// <summary>
 			/// Loads preferences category for default LED EcoSystem
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_ECOSYSTEM)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_ECOSYSTEM)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.LEDEcoSystem)]
 			public static readonly PreferenceGroupType LEDEcoSystem = new PreferenceGroupType(preferenceCode: 55);
 
@@ -548,21 +548,21 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// Loads preferences category for LED Hi-Lumen
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_HILUMEN)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_HILUMEN)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.LEDHiLumen)]
 			public static readonly PreferenceGroupType LEDHiLumen = new PreferenceGroupType(preferenceCode: 60);
 
 			/// <summary>
 			/// Loads preferences category for LED A-Series
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_LUTRONASERIES)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_LUTRONASERIES)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.LEDBelridorASeries)]
 			public static readonly PreferenceGroupType LEDBelridorASeries = new PreferenceGroupType(preferenceCode: 61);
 
 			/// <summary>
 			/// Loads preferences category for LED Constant Voltage
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_CONST_VOLTAGE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_LED_CONST_VOLTAGE)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.LEDConstantVoltage)]
 			public static readonly PreferenceGroupType LEDConstantVoltage = new PreferenceGroupType(preferenceCode: 68);
 
@@ -577,27 +577,27 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// to contain DaliIntensityAndCct. A product that lists this load type but fails the
 			/// inherited check still gets false.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_DALI_INTENSITY_AND_CCT_PICK_LIST_ITEM)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_DALI_INTENSITY_AND_CCT_PICK_LIST_ITEM)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.DaliIntensityAndCct)]
 			public static readonly PreferenceGroupType DaliIntensityCCT = new PreferenceGroupType(preferenceCode: 75);
 
 			/// <summary>
 			/// The programming preference category
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_CATEGORY_PROGRAMMING)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_CATEGORY_PROGRAMMING)]
 			public static readonly PreferenceGroupType Programming = new PreferenceGroupType(preferenceCode: 14);
 
 			/// <summary>
 			/// The vacation mode preference
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_VACATION_MODE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_VACATION_MODE)]
 			public static readonly PreferenceGroupType VacationMode = new PreferenceGroupType(preferenceCode: 15);
 
 			/// <summary>
 			/// The dyamic keypad preference
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_DYNAMIC_KEYPAD)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_DYNAMIC_KEYPAD)]
 			public static readonly PreferenceGroupType DynamicKeypad = new PreferenceGroupType(preferenceCode: 51);
 
 			/// <summary>
@@ -613,14 +613,14 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// The engraving report
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_ENGRAVING_REPORT)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_ENGRAVING_REPORT)]
 			public static readonly PreferenceGroupType EngravingReport = new PreferenceGroupType(preferenceCode: 18);
 
 			/// <summary>
 			///  The device report option
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_CATEGORY_DEVICE_ORDER_REPORT)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks, Configuration.ProductType.Radiora)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_CATEGORY_DEVICE_ORDER_REPORT)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks, Configuration.ProductType.Radiora)]
 			public static readonly PreferenceGroupType DeviceOrderReport = new PreferenceGroupType(preferenceCode: 78);
 
 
@@ -644,33 +644,33 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// The Legacy - QED and Q96 options
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LEGACY_QED_Q96)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LEGACY_QED_Q96)]
 			public static readonly PreferenceGroupType Legacy_QEDAndQ96 = new PreferenceGroupType(preferenceCode: 59);
 
 			/// <summary>
 			/// Dimming panel default naming and count.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_CATEGORY_DIMMING_PANEL)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_CATEGORY_DIMMING_PANEL)]
 			public static readonly PreferenceGroupType DimmingPanel = new PreferenceGroupType(preferenceCode: 62);
 
 			/// <summary>
 			/// Hospitality Preferences.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_HOSPITALITY_PREFERENCES)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_HOSPITALITY_PREFERENCES)]
 			public static readonly PreferenceGroupType Hospitality = new PreferenceGroupType(preferenceCode: 64);
 
 			/// <summary>
 			/// Loads preferences category - Homeworks Digital
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_HOMEWORKS_DIGITAL)]
-			[Utilities.ValidProductTypes(Configuration.ProductType.Homeworks)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_PREFERENCE_LOAD_HOMEWORKS_DIGITAL)]
+			[Utilities.ValidProductTypes(Configuration.ProductType.HomeWorks)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.HomeworksDigital)]
 			public static readonly PreferenceGroupType HomeWorksDigital = new PreferenceGroupType(preferenceCode: 74);
 
 			/// <summary>
 			/// Loads preferences category - LED 0-10V electronic off
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_LED_DIM_0V_1010VOLT)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_LED_DIM_0V_1010VOLT)]
 			[DomainObjectFramework.LoadType(DomainObjectFramework.LoadType.LEDZeroToTenVoltElecOff)]
 			public static readonly PreferenceGroupType LEDZeroToTenVoltElecOff = new PreferenceGroupType(preferenceCode: 76);
 
@@ -835,7 +835,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// The go to occupied level
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_GO_TO_OCCUPIED)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_GO_TO_OCCUPIED)]
 			GoToOccupiedLevel = 1,
 		}
 
@@ -847,37 +847,37 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// The off
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_IS_OFF)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_LOAD_IS_OFF)]
 			Off = 0,
 
 			/// <summary>
 			/// The low
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_LOW)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_LOW)]
 			Low = 13,
 
 			/// <summary>
 			/// The medium
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_MEDIUM)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_MEDIUM)]
 			Medium = 38,
 
 			/// <summary>
 			/// The medium high
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_MEDIUM_HIGH)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_MEDIUM_HIGH)]
 			MediumHigh = 63,
 
 			/// <summary>
 			/// The high
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_HIGH)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_HIGH)]
 			High = 88,
 			
 			/// <summary>
 			/// The last level
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_LAST_LEVEL)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_LAST_LEVEL)]
 			LastLevel = 11
 		}
 
@@ -889,19 +889,19 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// The off
 			/// </summary>
-			[I18N.I18NInformation(identifier: 20464)]
+			[I18N.I18NInformation(stringId: 20464)]
 			Off = 0,
 
 			/// <summary>
 			/// Based on the ambient light
 			/// </summary>
-			[I18N.I18NInformation(identifier: 27393)]
+			[I18N.I18NInformation(stringId: 27393)]
 			BasedOnAmbientLight = 1,
 
 			/// <summary>
 			/// Fixed
 			/// </summary>
-			[I18N.I18NInformation(identifier: 24005)]
+			[I18N.I18NInformation(stringId: 24005)]
 			Fixed = 2
 		}
 
@@ -1614,13 +1614,13 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// The device list, kit
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_KIT_OPTION)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_KIT_OPTION)]
 			Kit,
 
 			/// <summary>
 			/// The panel schedule, carte
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_CARTE_OPTION)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_CARTE_OPTION)]
 			Carte
 		}
 
@@ -1640,50 +1640,50 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// The Digital Option
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_ONLY_DIGITAL_DEVICES)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_ONLY_DIGITAL_DEVICES)]
 			ShowOnlyDigitalDevices = 1UL << 0,
 
 			/// <summary>
 			/// Each option's attribute supplies the identifier of its display string. Whether the
 			/// option is on depends only on its bit.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_BALLAST_NUMBERS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_BALLAST_NUMBERS)]
 			ShowBallastNumbers = 1UL << 1,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_AREA_AND_AREA_LABELS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_AREA_AND_AREA_LABELS)]
 			ShowAreaAndAreaLabels = 1UL << 2,
 			
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_RANGE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_RANGE)]
 			ShowRFRange = 1UL << 3,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_DEVICE_NAME)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_DEVICE_NAME)]
 			ShowDeviceName = 1UL << 4,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_WIRED_LINKS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_WIRED_LINKS)]
 			ShowWiredConnections = 1UL << 5,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_WIRELESS_LINKS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_WIRELESS_LINKS)]
 			ShowWirelessConnections = 1UL << 6,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_LOAD_LINKS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_LOAD_LINKS)]
 			ShowLoadConnections = 1UL << 7,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_CROSS_FLOOR_LINKS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_CROSS_FLOOR_LINKS)]
 			ShowCrossFloorConnections = 1UL << 8,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_LOOP_NAME)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_LOOP_NAME)]
 			ShowLoopName = 1UL << 9,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_ZONE_NAME)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_ZONE_NAME)]
 			ShowZoneName = 1UL << 10,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_DAYLIGHT_ROW)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_DAYLIGHT_ROW)]
 			DaylightRow = 1UL << 11,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_OCCUPANCY_COVERAGE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_OCCUPANCY_COVERAGE)]
 			ShowOccupancyCoverage = 1UL << 12,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_QUANTUM_LINK)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_SHOW_QUANTUM_LINK)]
 			ShowQuantumLinkConnections = 1UL << 13,
 
 			/// <summary>
@@ -1691,109 +1691,109 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// StringFileIDs.StringFileIDsEnum. Both are cast to int, so the attribute receives a
 			/// plain number either way.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_RF_LINK_LABEL)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_RF_LINK_LABEL)]
 			ShowRFLinkConnections = 1UL << 14,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_SHOW_QS_LINK)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_SHOW_QS_LINK)]
 			ShowStandaloneQSLinkConnections = 1UL << 15,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_SHOW_MYROOM_LINK)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_SHOW_MYROOM_LINK)]
 			ShowMyRoomLinkConnections = 1UL << 16,
 			/// <summary>
 			/// 1uL is the same ulong literal as 1UL, because the suffix is not case-sensitive.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOWAREATEMPLATES)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOWAREATEMPLATES)]
 			ShowAreaTemplate = 1uL << 17,
 			/// <summary>
 			/// New Loop layout report options for Shades
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADES)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADES)]
 			ShowShades = 1UL << 18,
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADE_CONNECTIONS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADE_CONNECTIONS)]
 			ShowShadesConnections = 1UL << 19,
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADE_ERRORS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADE_ERRORS)]
 			ShowShadeErrors = 1UL << 20,
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADE_WARNINGS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADE_WARNINGS)]
 			ShowShadeWarnings = 1UL << 21,
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADE_DEVIATIONS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADE_DEVIATIONS)]
 			ShowShadeDeviations = 1UL << 22,
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADE_REFERENCE_WARNINGS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_SHADE_REFERENCE_WARNINGS)]
 			ShowAssignmentWarnings = 1UL << 23,
 			/// <summary>
 			/// New Loop layout report options to show power Direction
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_POWER_DIRECTION)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_POWER_DIRECTION)]
 			ShowPowerDirection = 1UL << 24,
 			/// <summary>
 			/// New Loop layout report options to Hide Hardware Elements from Vue
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_HIDDEN_FROM_VUE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_HIDDEN_FROM_VUE)]
 			HiddenFromVue = 1UL << 26,
 			/// <summary>
 			/// New Loop layout report options to show based on preset , sysetm or project
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_BASED_ON_DOCUMENTS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_BASED_ON_DOCUMENTS)]
 			ShowBasedOnDocument = 1UL << 27,
 
 			/// <summary>
 			/// ShowRiser is bit 28 (268435456). Bit 25, between ShowPowerDirection and
 			/// HiddenFromVue, has no name here but is still set by All.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER)]
 			ShowRiser = 1UL << 28,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_OBLANIA_SYSTEM)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_OBLANIA_SYSTEM)]
 			ShowOblaniaSystem = 1UL << 29,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_NON_OBLANIA_SYSTEM)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_NON_OBLANIA_SYSTEM)]
 			ShowNonOblaniaSystem = 1UL << 30,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOWKETRALINKS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOWKETRALINKS)]
 			ShowOblaniaConnections = 1UL << 31,
 
 			/// <summary>
 			/// ShowLimelightConnections is bit 32, value 4294967296. It is the first option that no
 			/// longer fits in 32 bits.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOWLIMELIGHTLINKS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOWLIMELIGHTLINKS)]
 			ShowLimelightConnections = 1UL << 32,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_OBLANIA_HUB_RANGE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_OBLANIA_HUB_RANGE)]
 			ShowOblaniaHubRange = 1UL << 33,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_OBLANIA_DEVICE_RANGE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_OBLANIA_DEVICE_RANGE)]
 			ShowOblaniaDeviceRange = 1UL << 34,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_LIMELIGHT_GATEWAY_RANGE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_LIMELIGHT_GATEWAY_RANGE)]
 			ShowLimelightGatewayRange = 1UL << 35,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_LIMELIGHT_DEVICE_RANGE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_LIMELIGHT_DEVICE_RANGE)]
 			ShowLimelightDeviceRange = 1UL << 36,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_DEVICE_WARNING)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_DEVICE_WARNING)]
 			ShowDeviceWarning = 1UL << 37,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_OBLANIA_CABLE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_OBLANIA_CABLE)]
 			ShowOblaniaCable = 1UL << 38,
 
 			/// <summary>
 			/// The CCX options take the consecutive bits 39, 40 and 41 (549755813888, 1099511627776
 			/// and 2199023255552).
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_CCX_CONNECTIONS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_CCX_CONNECTIONS)]
 			ShowCCXConnections = 1UL << 39,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_CCX_HUB_RANGE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_CCX_HUB_RANGE)]
 			ShowCCXHubRange = 1UL << 40,
 
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_CCX_Lamp_RANGE)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_CCX_Lamp_RANGE)]
 			ShowCCXLampRange = 1UL << 41,
 
 			/// <summary>
 			/// ShowPoEConnections is bit 42, value 4398046511104, the highest option. All is a
 			/// hand-written list, so a new bit is not in it until added there.
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_POE_CONNECTIONS)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_POE_CONNECTIONS)]
 			ShowPoEConnections = 1uL << 42,
 			/// <summary>
 			/// Includes every named option plus the unnamed 1UL &lt;&lt; 25, so it covers each bit
@@ -2134,15 +2134,15 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 		public enum RiserReportOptions
 		{
 			None	= 0,
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER_MODEL_NUMBER)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER_MODEL_NUMBER)]
 			ShowDeviceModelNumber 	= 1 << 0,
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER_DEVICE_NAME)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER_DEVICE_NAME)]
 			ShowDeviceName 			= 1 << 1,
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER_DEVICE_DESCRIPTION)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER_DEVICE_DESCRIPTION)]
 			ShowDeviceDescription 	= 1 << 2,
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER_LOCATION)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER_LOCATION)]
 			ShowDeviceLocation 		= 1 << 3,
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER_FUNCTION)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_LOOP_LAYOUT_SHOW_RISER_FUNCTION)]
 			ShowDeviceFunction 		= 1 << 4,
 			All = ShowDeviceModelNumber
 				| ShowDeviceName
@@ -2161,19 +2161,19 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// Include Space for Inline Replies
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_RFI_REPLY_INLINE_REPLIES)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_RFI_REPLY_INLINE_REPLIES)]
 			InlcudeSpaceForInlineReply,
 
 			/// <summary>
 			/// Include a Separate Sheet with RFI Replies
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_RFI_REPLY_SEPARATE_SHEET)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_RFI_REPLY_SEPARATE_SHEET)]
 			IncludeReplyPage,
 
 			/// <summary>
 			/// Do Not Designate a Space for Replies
 			/// </summary>
-			[I18N.I18NInformation(identifier: (int)StringFileIDs.StringID.IDS_RFI_REPLY_NO_SPACE_DESIGNATED)]
+			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_RFI_REPLY_NO_SPACE_DESIGNATED)]
 			DontIncludeSpaceForReplies
 		}
 

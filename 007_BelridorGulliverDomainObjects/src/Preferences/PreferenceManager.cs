@@ -271,16 +271,16 @@ public class PreferenceManager : CoreInfrastructure.Singleton<PreferenceManager>
     }
 
     /// <summary>
-    /// Does nothing while no product type is set (ProductType.None). Otherwise it asks the global
+    /// Does nothing while no product type is set (ProductType.Unknown). Otherwise it asks the global
     /// database manager to copy the database and discards the result.
     /// </summary>
     public void CopyGlobalPreferenceDBAtUserPath()
     {
-        if (GulliverConfiguration.Instance.ProductType != Infrastructure.Configuration.ProductType.None)
+        if (GulliverConfiguration.Instance.ProductType != Infrastructure.Configuration.ProductType.Unknown)
         {
             GlobalDBDataManagerProvider dataManagerProvider = new GlobalDBDataManagerProvider();
             IGlobalDBDataManager globalDBDataManager = dataManagerProvider.GetGlobalDBDataManager();
-            _ = globalDBDataManager.CopyGlobalDB();
+            globalDBDataManager.CopyGlobalDB();
         }
     }
     /// <summary>
@@ -400,6 +400,27 @@ public class PreferenceManager : CoreInfrastructure.Singleton<PreferenceManager>
     public PreferenceDomainObjectBase GetPreference(PreferenceInfoType infoType, PreferenceTypes type)
     {
         return this.GetPreference((uint)infoType, type);
+    }
+
+    /// <summary>
+    /// Written here (fourth stage), the id forms the project's settings call: the preference at the level it
+    /// is kept at (its native level), or null for an id outside the current product.
+    /// </summary>
+    public PreferenceDomainObjectBase GetPreference(PreferenceInfoType infoType)
+    {
+        PreferenceInfo prefInfo = PreferenceInfoManager.GetManager().ProductSpecificPreferenceInfos.FirstOrDefault(p => p.Id == (uint)infoType);
+        return prefInfo == null ? null : this.GetPreference((uint)infoType, prefInfo.NativeType);
+    }
+
+    /// <summary>Sets the value at the preference's native level; throws for ids outside the current product.</summary>
+    public void SetPreferenceValue(PreferenceInfoType infoType, object preferenceValue)
+    {
+        PreferenceInfo prefInfo = PreferenceInfoManager.GetManager().ProductSpecificPreferenceInfos.FirstOrDefault(p => p.Id == (uint)infoType);
+        if (prefInfo == null)
+        {
+            throw new BelridorException(GenericErrorCodes.EU_GEN_CANNOT_CREATE);
+        }
+        SetPreferenceValuePrivate(prefInfo, preferenceValue, prefInfo.NativeType);
     }
 
     /// <summary>
@@ -567,6 +588,22 @@ public class PreferenceManager : CoreInfrastructure.Singleton<PreferenceManager>
             return null;
         }
         return GetPreferenceValuePrivate(prefInfo, type);
+    }
+
+    /// <summary>
+    /// The id form of GetPreferenceValue(group, name), which the reports call: the value resolved
+    /// across the levels under the group and name the id is registered with, or null for an id no
+    /// key names.
+    /// </summary>
+    public object GetPreferenceValue(PreferenceInfoType infoType)
+    {
+        string key = idLookupDictionary.FirstOrDefault(pair => pair.Value == (uint)infoType).Key;
+        if (key == null)
+        {
+            return null;
+        }
+        int separator = key.IndexOf('/');
+        return GetPreferenceValue(key.Substring(0, separator), key.Substring(separator + 1));
     }
 
     /// <summary>

@@ -11,6 +11,7 @@ using System.Globalization;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects.Preferences
 {

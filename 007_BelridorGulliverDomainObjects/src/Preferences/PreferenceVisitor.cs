@@ -11,6 +11,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects.Preferences
 {

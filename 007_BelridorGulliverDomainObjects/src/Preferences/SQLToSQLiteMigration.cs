@@ -21,6 +21,9 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
     [BelridorLogging]
     internal partial class SQLToSQLiteMigration
     {
+        private static Microsoft.Extensions.Logging.ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         private readonly string sqlServerConnectionString;
         private readonly ISQLiteDataFile sQLiteDataFile;
 

@@ -180,7 +180,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 
             }
             PreferenceInfo prefInfo = PreferenceInfo.Fetch(reader.GetNotNullUInt32("PreferenceInfoID"));
-            this.preferenceValue = PreferenceUtilities.ParsePreferenceValue(rawPreferenceValue, prefInfo.PreferenceValueType, prefInfo.FullEnumerationTypeString);
+            this.preferenceValue = PreferenceUtilities.ParsePreferenceValue(rawPreferenceValue, prefInfo.PreferenceValueType, prefInfo.FullEnumerationTypeString, false);
             this.preferenceInfo = prefInfo;
             this.MarkOld();
             this.SuppressEvent = false;

@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 // Every fixture shares the single ballast model found here; only the manufacturer
                 // prefix and the quantity change from line to line.
                 BOMData bomData = BOMDataProvider.GetBallastCountInfoFor(ObjectType.Fixture);
-                ModelInfo.ModelInfo ballastModelInfo = ModelInfoController.GetController().GetModelInfo(bomData.ModelInfoId);
+                Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo ballastModelInfo = ModelInfoController.GetController().GetModelInfo(bomData.ModelInfoId);
                 foreach (KeyValuePair<Fixture, double> fixtureBallast in lscLoadShadeCounts.LSC_Fixture_BallastCount_Mapping)
                 {
                     // A manufacturer name, when present, is put in front with a dash separator, so
@@ -63,8 +63,8 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                     // name adds nothing.
                     string ballastModelDescription = ((string.IsNullOrEmpty(fixtureBallast.Key.ManufacturerName) ? string.Empty : fixtureBallast.Key.ManufacturerName + " - ") + ballastModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo));
                     // The ballast count is a double and is rounded up, so 2.3 ballasts are
-                    // reported as 3; this overload takes an int quantity and no ModelInfo.
-                    projectReportItemGroup.AddReportItem(ReportItemType.All, ballastModelInfo.BelridorModelNumberBase, ballastModelDescription, (int)Math.Ceiling(fixtureBallast.Value), (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, bomData.ReportControlCategoryTypeOptions);
+                    // reported as 3; this overload takes the quantity and no ModelInfo, and adds it to an earlier row of the same model.
+                    projectReportItemGroup.AddReportItem(ReportItemType.All, ballastModelInfo.BelridorModelNumberBase, ballastModelDescription, (uint)Math.Ceiling(fixtureBallast.Value), (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, true, bomData.ReportControlCategoryTypeOptions);
                 }
             }
 
@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             if (lscLoadShadeCounts.LSC_Fixture_DaliCount > 0)
             {
                 BOMData bomData = BOMDataProvider.GetFixtureDaliCountInfo();
-                ModelInfo.ModelInfo ballastModelInfo = ModelInfoController.GetController().GetModelInfo(bomData.ModelInfoId);
+                Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo ballastModelInfo = ModelInfoController.GetController().GetModelInfo(bomData.ModelInfoId);
                 projectReportItemGroup.AddReportItem(ReportItemType.All, ballastModelInfo.BelridorModelNumberBase, ballastModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), ballastModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, (uint)lscLoadShadeCounts.LSC_Fixture_DaliCount, bomData.ReportControlCategoryTypeOptions);
             }
 
@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             if (lscLoadShadeCounts.LSC_T_SeriesCount > 0)
             {
                 BOMData bomData = BOMDataProvider.GetTSeriesCountInfo();
-                ModelInfo.ModelInfo tSeriesModelInfo = ModelInfoController.GetController().GetModelInfo(bomData.ModelInfoId);
+                Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo tSeriesModelInfo = ModelInfoController.GetController().GetModelInfo(bomData.ModelInfoId);
                 projectReportItemGroup.AddReportItem(ReportItemType.All, tSeriesModelInfo.BelridorModelNumberBase, tSeriesModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), tSeriesModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, (uint)Math.Ceiling(lscLoadShadeCounts.LSC_T_SeriesCount), bomData.ReportControlCategoryTypeOptions);
             }
 
@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             if (lscLoadShadeCounts.LSC_LL_Count > 0)
             {
                 BOMData bomData = BOMDataProvider.GetLSC_LL_Count();
-                ModelInfo.ModelInfo lscllCountModelInfo = ModelInfoController.GetController().GetModelInfo(bomData.ModelInfoId);
+                Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo lscllCountModelInfo = ModelInfoController.GetController().GetModelInfo(bomData.ModelInfoId);
                 projectReportItemGroup.AddReportItem(ReportItemType.All, lscllCountModelInfo.BelridorModelNumberBase, lscllCountModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), lscllCountModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, (uint)lscLoadShadeCounts.LSC_LL_Count, bomData.ReportControlCategoryTypeOptions);
             }
 
@@ -97,12 +97,12 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             // BOMDataProvider lookup, and both go through the shared helper below.
             if (lscLoadShadeCounts.LSC_IntegratedFixtureCount > 0.0)
             {
-                ModelInfo.ModelInfo integratedFixtureCountInfo = ModelInfoController.GetController().GetModelInfo(4837u);
+                Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo integratedFixtureCountInfo = ModelInfoController.GetController().GetModelInfo(4837u);
                 AddReportItemsForIntegratedFixtureCount(projectReportItemGroup, integratedFixtureCountInfo, lscLoadShadeCounts.LSC_IntegratedFixtureCount);
             }
             if (lscLoadShadeCounts.LSC_AWNIntegratedFixtureCount > 0.0)
             {
-                ModelInfo.ModelInfo integratedFixtureCountInfo = ModelInfoController.GetController().GetModelInfo(5203u);
+                Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo integratedFixtureCountInfo = ModelInfoController.GetController().GetModelInfo(5203u);
                 AddReportItemsForIntegratedFixtureCount(projectReportItemGroup, integratedFixtureCountInfo, lscLoadShadeCounts.LSC_AWNIntegratedFixtureCount);
             }
 
@@ -112,7 +112,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 // The shade line reuses the ballast-count lookup, keyed by ObjectType.Shade
                 // instead of Fixture.
                 BOMData bomData = BOMDataProvider.GetBallastCountInfoFor(ObjectType.Shade);
-                ModelInfo.ModelInfo shadeModelInfo = ModelInfoController.GetController().GetModelInfo(bomData.ModelInfoId);
+                Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo shadeModelInfo = ModelInfoController.GetController().GetModelInfo(bomData.ModelInfoId);
                 IBelridorI18NReaderInstance i18nReader = BelridorI18NReader.GetReader().GetInstance();
                 // Unlike the other lines, the description here is a localized string formatted
                 // with the current system name, not the model's own description; the shade count
@@ -193,7 +193,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                         {
                             // Kit parts are fetched through ModelInfo.Fetch by id, while the other
                             // branches go through ModelInfoController.
-                            ModelInfo.ModelInfo smartKitModelInfo = ModelInfo.ModelInfo.Fetch(associatedModelInfoID);
+                            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo smartKitModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(associatedModelInfoID);
                             projectReportItemGroup.AddReportItem(ReportItemType.All, smartKitModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), smartKitModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), smartKitModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, (uint)lineItem.Quantity, ReportControlCategoryTypeOptions.Dsbu, area.MultiplierCount);
                         }
                         continue;
@@ -205,7 +205,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                         // ends in continue.
                         lineItem.ModelInfo.AllAvailableOptionalModelInfoList.ToList().ForEach(delegate (AvailableOptionalModelInfo availableOption)
                         {
-                            ModelInfo.ModelInfo modelInfo = ModelInfoController.GetController().GetModelInfo(availableOption.AvailableOptionalModelInfoId);
+                            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo = ModelInfoController.GetController().GetModelInfo(availableOption.AvailableOptionalModelInfoId);
                             projectReportItemGroup.AddReportItem(ReportItemType.All, modelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), modelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), modelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, (uint)lineItem.Quantity, ReportControlCategoryTypeOptions.Dsbu, area.MultiplierCount);
                         });
                         continue;
@@ -296,7 +296,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         private void AddHospitalityPICO(ControlStationDevice csd, Area area)
         {
             // Only the model number from the returned tuple is used, as the dictionary key.
-            var (modelNumber, _, _) = ReportUtilities.FillModelNumberAndDescriptionForControlStationDevice(csd, true);
+            var (modelNumber, _) = ReportUtilities.FillModelNumberAndDescriptionForControlStationDevice(csd, true);
             // The first device seen for a model is stored as the representative csd, and later
             // devices only add to its count.
             if (!hospitalityPicoModels.TryGetValue(modelNumber, out var bomReportItemInfo))
@@ -393,7 +393,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 Fixture assignedFixture = fixtureAssignment.AssignedFixture;
                 // modelInfo is reset for each assignment, so the add after the branches fires only
                 // for branches that set it.
-                ModelInfo.ModelInfo modelInfo = null;
+                Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo modelInfo = null;
                 // The type checks run in order, and the first match decides how the fixture is
                 // reported.
                 if (assignedFixture is LedFixture ledFixture)
@@ -410,7 +410,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 }
                 else if (assignedFixture is LedClassicFixture ledClassicFixture)
                 {
-                    ModelInfo.ModelInfo ledModelInfo = ledClassicFixture.ModelInfo;
+                    Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo ledModelInfo = ledClassicFixture.ModelInfo;
                     BOMDescription = LedClassicFixtureBOMCalculator.Instance.GetDescription(ledClassicFixture);
                     controlCategory = ReportControlCategoryTypeOptions.RadioPowr;
                     if (controlCategoryToFamilyType.ContainsKey(controlCategory))

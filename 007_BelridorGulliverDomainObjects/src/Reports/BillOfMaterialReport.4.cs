@@ -184,13 +184,13 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 // the enclosure must sit directly under an Area or the cast throws. Items added
                 // here are never flagged as auto-added with an enclosure.
                 projectReportItemGroupAll.AddReportItem(ReportItemType.All, belridorModelNumberBaseOfEnclosure,
-                    description, enclosure.ModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, reportControlCategoryTypeOption, ((Area)enclosure.BelridorParent).MultiplierCount, isAutoAddedWithEnclosure: false);
+                    description, enclosure.ModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, reportControlCategoryTypeOption, ((Area)enclosure.BelridorParent).MultiplierCount, false);
             }
             else
             {
                 // Same arguments as the branch above; only the target group differs.
                 projectReportItemGroup.AddReportItem(ReportItemType.All, belridorModelNumberBaseOfEnclosure,
-                    description, enclosure.ModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, reportControlCategoryTypeOption, ((Area)enclosure.BelridorParent).MultiplierCount, isAutoAddedWithEnclosure: false);
+                    description, enclosure.ModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, reportControlCategoryTypeOption, ((Area)enclosure.BelridorParent).MultiplierCount, false);
             }
         }
 

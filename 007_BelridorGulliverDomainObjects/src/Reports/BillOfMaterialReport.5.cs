@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                     // Only the device's first family category is tested, so FamilyCategoryInfoList
                     // must hold at least one entry. The Count check keeps the [0] lookup on the
                     // optional list below in range.
-                    if ((int)enclosureDevice.ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType == (long)FamilyCategory.RailMounting &&
+                    if ((int)enclosureDevice.ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType == (long)FamilyCategoryType.RailMounting &&
                     enclosureDevice.ModelInfo.AvailableOptionalModelInfoList.Count > 0)
                     {
 
@@ -312,9 +312,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                                 // models, or when the ECOsystemDetails category is not selected.
                                 if (fa.AssignedFixture.BallastInfo != null && switchLeg.LoadType != LoadType.SM && !fa.AssignedFixture.BallastInfo.IsModelVirtual && controlCategoryToFamilyType.ContainsKey(ReportControlCategoryTypeOptions.ECOsystemDetails))
                                 {
-                                    // Sums the ports the ballast may use across all its switch-leg
-                                    // controller infos. A sum above 1 marks the ballast as shared.
-                                    long ballastInfoSwitchLegControllerCount = fa.AssignedFixture.BallastInfo.SwitchLegControllerInfoList.Sum(sLC => sLC.MaxNumberOfPortsToBeUsed);
+                                    // Sums the ports (switch-leg controllers) the ballast may use across all its
+                                    // switch-leg controller infos. A sum above 1 marks the ballast as shared.
+                                    long ballastInfoSwitchLegControllerCount = fa.AssignedFixture.BallastInfo.SwitchLegControllerInfoList.Sum(sLC => sLC.NumberOfSwitchLegControllers);
 
                                     // This check is to avoid situations where the Ballast Info is shared with a device that
                                     // is unsupported to be used on BOM. Even if the ballast is shared between more than one
@@ -449,7 +449,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                     nullTotalStringID,
                     nullTotalCostStringID,
                     ReportControlCategoryTypeOptions.ECOsystemDetails,
-                    fractionalLampSharedBallastKeyValuePair.Value));
+                    (int)Math.Ceiling(fractionalLampSharedBallastKeyValuePair.Value)));
         }
 
         /// <summary>

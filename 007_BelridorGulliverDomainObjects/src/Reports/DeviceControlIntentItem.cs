@@ -188,7 +188,7 @@ public class DeviceControlIntentItem : IControlIntentItem
 
     private void SetModelNumberAndDescription(ControlStationDevice controlStationDevice)
     {
-        (string modelNumber, string modelDes) = ReportUtilities.FillModelNumberAndDescriptionForControlStationDevice(controlStationDevice);
+        (string modelNumber, string modelDes) = ReportUtilities.FillModelNumberAndDescriptionForControlStationDevice(controlStationDevice, false);
 
         ModelNumber = modelNumber;
         Description = modelDes;

@@ -224,7 +224,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
         private void PopulateControlStationItem(ControlStation controlStation)
         {
-            (string ModelNumer, string DescriptionModel) tuple = ReportUtilities.FillModelNumberAndDescriptionForControlStation(controlStation);
+            (string ModelNumer, string DescriptionModel) tuple = ReportUtilities.FillModelNumberAndDescriptionForControlStation(controlStation, false);
             string faceplateModelNumber = tuple.ModelNumer;
             string faceplateDescription = tuple.DescriptionModel;
             if (!string.IsNullOrEmpty(faceplateModelNumber))

@@ -115,8 +115,8 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             }
 
             // If any Quantum Software license is selected then show Quantum network            
-            if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & QuantumSoftwareType.QuantumRemoteExcludingMobility) != 0 || 
-                (QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & QuantumSoftwareType.QuantumMyWayWithRemote) == QuantumSoftwareType.QuantumMyWayWithRemote)
+            if ((QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.QuantumRemoteExcludingMobility) != 0 || 
+                (QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.QuantumMyWayWithRemote) == RentaTiawareLicenseType.QuantumMyWayWithRemote)
             {
                 // Reached when any bit of QuantumRemoteExcludingMobility is selected, or when
                 // every bit of QuantumMyWayWithRemote is selected.

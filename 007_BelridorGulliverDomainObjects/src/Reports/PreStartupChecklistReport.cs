@@ -151,15 +151,15 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
             // True when at least one control-station device has class QSHub. It later adds the
             // GraphikQS table and also feeds the local showOblaniaCheckList.
-            bool hasHub = hubPanels.FirstOrDefault(device => device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.QSHub) is not null;
+            bool hasHub = hubPanels.FirstOrDefault(device => device.DeviceClassType == DeviceClass.QSHub) is not null;
             // True when any enclosure device has one of four processor classes: POLHubProc,
             // QSNEcosystemProcessor, LightingProcessor_l_Series or OmnistatControlConsole. It adds
             // the QSNEco table and also feeds showOblaniaCheckList.
             bool hasPorL
-                = enclosureDevices.FirstOrDefault(device => device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.POLHubProc
-                                                            || device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.QSNEcosystemProcessor ||
-                                                            device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.LightingProcessor_l_Series
-                                                            || device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.OmnistatControlConsole) != null;
+                = enclosureDevices.FirstOrDefault(device => device.DeviceClassType == DeviceClass.POLHubProc
+                                                            || device.DeviceClassType == DeviceClass.QSNEcosystemProcessor ||
+                                                            device.DeviceClassType == DeviceClass.LightingProcessor_l_Series
+                                                            || device.DeviceClassType == DeviceClass.OmnistatControlConsole) != null;
 
             // This local is separate from athenaCCXChecklistParameters.showOblaniaCheckList and
             // decides only the GeneralEcosystem table. It is true for a hub, for one of the
@@ -167,7 +167,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             // exactly Athena. For example, a project with one Athena enclosure and no hub still
             // gets the GeneralEcosystem table.
             bool showOblaniaCheckList = hasHub || hasPorL
-                                              || enclosureDevices.FirstOrDefault(device => device.BelridorParent.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.Athena) is not null;
+                                              || enclosureDevices.FirstOrDefault(device => device.ParentPanel.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.Athena) is not null;
 
             // This table is added unconditionally and first, so every result contains at least the
             // GeneralQuantumRequirements table.
@@ -189,7 +189,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
             // Any enclosure device whose parent enclosure type satisfies IsPhoenixLightingHub adds
             // the Athena table.
-            if (enclosureDevices.Any(device => device.BelridorParent.ModelInfo.EnclosureInfo.EnclosureType.IsPhoenixLightingHub()))
+            if (enclosureDevices.Any(device => device.ParentPanel.ModelInfo.EnclosureInfo.EnclosureType.IsPhoenixLightingHub()))
             {
                 AddCheckOffListForAthena();
             }
@@ -205,15 +205,15 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             // This test runs on the parent enclosure type of every enclosure device. A
             // CCX-compatible enclosure alone is enough to build the CCX table, even when no
             // section flag is set.
-            bool systemHasCCX = enclosureDevices.Any(device => device.BelridorParent.ModelInfo.EnclosureInfo.EnclosureType.IsCCXCompatible());
+            bool systemHasCCX = enclosureDevices.Any(device => device.ParentPanel.ModelInfo.EnclosureInfo.EnclosureType.IsCCXCompatible());
 
             // Set before the Oblania decision because athenaShowN4Checklist reads it. A
             // ClearConnectTypeX hub turns on section 3 of the CCX table.
-            athenaCCXChecklistParameters.showCCXSection = enclosureDevices.Any(device => device.BelridorParent.ModelInfo.EnclosureInfo.EnclosureType.IsClearConnectTypeXHub());
+            athenaCCXChecklistParameters.showCCXSection = enclosureDevices.Any(device => device.ParentPanel.ModelInfo.EnclosureInfo.EnclosureType.IsClearConnectTypeXHub());
 
             // Add Oblania Check lists
             if (RootArea.GetAllZones().Any(zone => zone.LoadType.IsLegacyKNET())
-                || enclosureDevices.Any(ed => ed.BelridorParent.ModelInfo.EnclosureInfo.EnclosureType.IsOblaniaHubOrNode()))
+                || enclosureDevices.Any(ed => ed.ParentPanel.ModelInfo.EnclosureInfo.EnclosureType.IsOblaniaHubOrNode()))
             {
                 // True only when Oblania linear fixtures exist and there is neither a
                 // ClearConnectTypeX hub nor a CCX-compatible enclosure. For example, linear
@@ -224,7 +224,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 // The first argument is true when some enclosure device's parent enclosure type is
                 // ClearConnectType4Node; it becomes showN4 and adds group 2. athenaShowN4Checklist
                 // becomes addLinearSection and adds group 3.
-                AddCheckOffListForOblaniaNet(enclosureDevices.Any(ed => ed.BelridorParent.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.ClearConnectType4Node),
+                AddCheckOffListForOblaniaNet(enclosureDevices.Any(ed => ed.ParentPanel.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.ClearConnectType4Node),
                     athenaShowN4Checklist);
             }
 
@@ -286,14 +286,14 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             }
 
             // Add QSN4T4S checklist
-            if (enclosureDevices.FirstOrDefault(device => device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.QS4TNhekM03
-                                               || device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.QS4TNoSwStl_a_Series
-                                               || device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.QS4TNoSwStlM03
-                                               || device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.QS4TNhek_l_Series
-                                               || device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.IPGateway
-                                               || device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.CWGateway
-                                               || device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.WGW
-                                               || device.DeviceClassType == Belridor.Gulliver.InfoObjects.CommonInfo.DeviceClassType.QS4TNoSw) != null)
+            if (enclosureDevices.FirstOrDefault(device => device.DeviceClassType == DeviceClass.QS4TNhekM03
+                                               || device.DeviceClassType == DeviceClass.QS4TNoSwStl_a_Series
+                                               || device.DeviceClassType == DeviceClass.QS4TNoSwStlM03
+                                               || device.DeviceClassType == DeviceClass.QS4TNhek_l_Series
+                                               || device.DeviceClassType == DeviceClass.IPGateway
+                                               || device.DeviceClassType == DeviceClass.CWGateway
+                                               || device.DeviceClassType == DeviceClass.WGW
+                                               || device.DeviceClassType == DeviceClass.QS4TNoSw) != null)
             {
                 // Any enclosure device of the listed QS4T, gateway or QS4TNoSw classes adds the
                 // QSN4T4S table. Here FirstOrDefault(...) != null serves as an existence test.
@@ -301,7 +301,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             }
 
             // Add Panels checklist
-            if (enclosureDevices.FirstOrDefault(device => device.BelridorParent.ModelInfo.EnclosureInfo.EnclosureType.IsAPowerPanel()) != null)
+            if (enclosureDevices.FirstOrDefault(device => device.ParentPanel.ModelInfo.EnclosureInfo.EnclosureType.IsAPowerPanel()) != null)
             {
                 // Any enclosure device whose parent enclosure type satisfies IsAPowerPanel adds
                 // the Panels table.
@@ -309,7 +309,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             }
 
             // Add QSM checklist
-            if (enclosureDevices.FirstOrDefault(device => device.BelridorParent.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.QSM) != null)
+            if (enclosureDevices.FirstOrDefault(device => device.ParentPanel.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.QSM) != null)
             {
                 // An exact match on EnclosureType.QSM adds the QSM table.
                 AddCheckOffListForQSM();

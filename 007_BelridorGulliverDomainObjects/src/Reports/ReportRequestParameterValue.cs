@@ -528,7 +528,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         /// </summary>
         private bool IsTypeDate()
         {
-            if ((parameterType.Equals(ReportFunctionParameterType.DATE)) || (parameterType.Equals(ReportFunctionParameterType.TIME_SPAN)))
+            if ((parameterType.Equals(ReportFunctionParameterType.Date)) || (parameterType.Equals(ReportFunctionParameterType.TIME_SPAN)))
             {
                 return true;
             }
@@ -541,7 +541,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         /// </summary>
         internal bool IsTypeResolution()
         {
-            if (parameterType.Equals(ReportFunctionParameterType.RESOLUTION))
+            if (parameterType.Equals(ReportFunctionParameterType.Resolution))
             {
                 return true;
             }
@@ -550,7 +550,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
         internal bool IsTypeEnergyConsumptionSource()
         {
-            if (parameterType.Equals(ReportFunctionParameterType.ENERGY_CONSUMPTION_SOURCE))
+            if (parameterType.Equals(ReportFunctionParameterType.EnergyConsumptionSource))
             {
                 return true;
             }
@@ -559,7 +559,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
         private bool IsTypeTimeDurationType()
         {
-            return parameterType.Equals(ReportFunctionParameterType.TIME_DURATION_TYPE);
+            return parameterType.Equals(ReportFunctionParameterType.TimeDurationType);
         }
 
         private bool IsTypeListOfDomainObjects()
@@ -574,7 +574,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
         private bool IsTypeComparedTo()
         {
-            return parameterType.Equals(ReportFunctionParameterType.COMPARED_TO);
+            return parameterType.Equals(ReportFunctionParameterType.ComparedTo);
         }
 
         private bool IsTypeSavingsByStrategy()
@@ -584,7 +584,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
         private bool IsWorkHourReportParameterType()
         {
-            return parameterType.Equals(ReportFunctionParameterType.WORK_HOUR_REPORT_PARAMETER_TYPE);
+            return parameterType.Equals(ReportFunctionParameterType.WorkHourReportParameterType);
         }
 
         private bool IsSubsystemIDParameterType()

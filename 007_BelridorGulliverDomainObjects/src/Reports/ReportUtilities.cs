@@ -30,6 +30,7 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
 using Belridor.PCDesigner.DatabaseAccessServices;
+using ColorFinish = Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish;
 namespace Belridor.Gulliver.DomainObjects.Reports
 {
     public static class ReportUtilities
@@ -346,9 +347,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             {
                 isFacePlateShownInReport = false;
             }
-            // A one-device station on the FaceplateSystem.Pico system whose device is not itself
+            // A one-device station on the FaceplateSystem.PICO system whose device is not itself
             // IsPico lists no faceplate.
-            if (controlStation.FaceplateSystemInfo.FaceplateSystem == FaceplateSystem.Pico && !firstCSDinControlStation.ModelInfo.ControlStationDeviceInfo.IsPico && (controlStation.ObservableControlStationDevices.Count == 1))
+            if (controlStation.FaceplateSystemInfo.FaceplateSystem == FaceplateSystem.PICO && !firstCSDinControlStation.ModelInfo.ControlStationDeviceInfo.IsPico && (controlStation.ObservableControlStationDevices.Count == 1))
             {
                 isFacePlateShownInReport = false;
             }
@@ -456,7 +457,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             {
                 addAFaceplate = deviceType != ControlStationDeviceType.SolivaTslider && deviceType != ControlStationDeviceType.Nitoo &&
                                 !deviceType.IsMaestroDevice() &&
-                                (!(deviceType == ControlStationDeviceType.QsExteriorWeatherproofSwitch || deviceType.IsHybridSeeTouchKeypad() || deviceType == ControlStationDeviceType.GrafikEyeQs)
+                                (!(deviceType == ControlStationDeviceType.QsExteriorWeatherproofSwitch || deviceType.IsHybridSeeTouchKeypad() || deviceType == ControlStationDeviceType.GrafikEyeQS)
                                  || firstCSDinControlStation.ModelInfo.ControlStationDeviceInfo.OpeningType != OpeningType.Horizontal);
             }
             return addAFaceplate;
@@ -579,7 +580,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             string belridorModelNumber = controlStationDevice.BelridorModelNumber;
             string description = controlStationDevice.ModelInfo.GetModelInfoDescription(ReportCultureInfo);
             if (!controlStationDevice.ModelInfo.ControlStationDeviceInfo.IsQSGrafikEye &&
-            !(controlStationDevice.ColorFinish == ColorFinish.CustomFinish && controlStationDevice.FaceplateSystemInfo.FaceplateSystem == FaceplateSystem.Pico))
+            !(controlStationDevice.ColorFinish == ColorFinish.CustomFinish && controlStationDevice.FaceplateSystemInfo.FaceplateSystem == FaceplateSystem.PICO))
             {
                 if (!controlStationDevice.IsPalladiomKeypad)
                 {
@@ -635,7 +636,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         /// A with 2 plus stock assignments of 3 and 4 gives "A (2), &lt;label&gt; (7)". An empty
         /// list gives an empty string.
         /// </summary>
-        public static string GetFormattedFixtures(ReadOnlyCollection<FixtureAssignment> fixtureAssignmentList)
+        public static string GetFormattedFixtures(this ReadOnlyCollection<FixtureAssignment> fixtureAssignmentList)
         {
             List<string> fixtureCollection = new List<string>();
             uint generalFixtureCount = 0;
@@ -1027,7 +1028,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         /// replaced by the first colour whose equivalent colours include the owning control station
         /// device's colour. Options not under a control station device keep the first colour.
         /// </summary>
-        public static string GetBelridorModelNumberBaseForAvailableOption(AvailableOption availableOption)
+        public static string GetBelridorModelNumberBaseForAvailableOption(this AvailableOption availableOption)
         {
             var optionalModelInfo = availableOption.AvailableOptionalModelInfo;
             var belridorModelNumberBase = optionalModelInfo.GetModelInfoBelridorModelNumberBase(ReportCultureInfo);
@@ -1215,7 +1216,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 accessories.Add(ModelInfoController.GetController().GetModelInfo(mountingPlateModelInfoId.Value));
             }
             // if third party device has a sensor connection added, the add the door contact to the accessory list 
-            if(thirdPartyDevice.ChildSensorConnections.Any(sc => sc.AssignedSensorType == SensorType.IOMotionSecurity))
+            if(thirdPartyDevice.ChildSensorConnections.Any(sc => sc.AssignedSensorType == SensorTypes.IOMotionSecurity))
             {
                  uint? doorContactSensorModelInfoId = thirdPartyDevice.GetAvailableOptionModelInfoId(AvailableOptionalModelType.DoorContact);
                 if (doorContactSensorModelInfoId != null)

@@ -7,6 +7,7 @@
  * covers as unavailable and drops their QR codes.
  */
 using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.ExternalLibraries;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
@@ -138,7 +139,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             ReportTemplateParameterValue parameterValue = template.GetReportTemplateParameterValues().FirstOrDefault(item => item.ReportFunctionParameterInfo.ParameterType == parameterType);
 
             if (parameterValue != null)
-                parameterValue.SetProperty(nameof(ReportTemplateParameterValue.Value), value);
+                parameterValue.SetProperty("Value", value);
         }
     }
 }

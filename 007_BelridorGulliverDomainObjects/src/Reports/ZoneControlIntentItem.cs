@@ -25,6 +25,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports
   [BelridorLogging]
   public class ZoneControlIntentItem : IControlIntentItem
   {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     #region Public Constructors
 
     /// <summary>

@@ -328,7 +328,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             Exception errorException = null;
             try
             {
-                DataTransferCommand setLampCommand = DataTransferCommand.CreateGoToLoadStateCommand(device, Utilities.CalculateProcessorLevel(level));
+                DataTransferCommand setLampCommand = DataTransferCommand.CreateGoToLoadStateCommand(device, Utilities.CalculateProcessorLevel(level), 0, 0, null, null, null, null, null);
                 MessageResult responseMessage = setLampCommand.Execute();
                 // Blocks the calling thread for the configured delay after every send, failed or
                 // not, which spaces out consecutive level commands.

@@ -834,7 +834,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             set
             {
                 // Areas with no daylighting type silently ignore the write.
-                if (((Area)DomainObject).DaylightingType != DaylightingTypeEnum.None)
+                if (((Area)DomainObject).DaylightingType != DaylightingType.NoDaylighting)
                 {
                     daylightingState.PropertyValue = value;
                 }
@@ -928,7 +928,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             {
                 // With no daylighting type the write is ignored, so neither the domain object nor
                 // the runtime value changes.
-                if (((Area)DomainObject).DaylightingType != DaylightingTypeEnum.None)
+                if (((Area)DomainObject).DaylightingType != DaylightingType.NoDaylighting)
                 {
                     ((Area)DomainObject).SetProperty("ActiveTargetSetPoint", value);
                     // Only the definition's Id is kept at runtime; the getter fetches the
@@ -1439,7 +1439,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         IDeviceCommand deviceCommand = new DeviceCommandBase(DeviceCommandType.SetState,
                                                                   new LeafMonitorIdentifier(variable.Id, variable.ObjectType, (ushort)RuntimePropertyNumberEnum.ActiveState, true),
                                                                   variableState.Id, true);
-                        ExecutedCommandResult commandDispatchResult = deviceCommand.Execute(systemsTargeted);
+                        MessageResult commandDispatchResult = deviceCommand.Execute(systemsTargeted);
                         // Returns the inverse of Failed from the dispatch result; no exception is
                         // raised on failure.
                         return !(commandDispatchResult.Failed);
@@ -1497,7 +1497,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 Area area = (Area)DomainObject;
                 // A leaf area with DaylightingType None returns without an error and without
                 // touching any slot.
-                if (area.DaylightingType != DaylightingTypeEnum.None)
+                if (area.DaylightingType != DaylightingType.NoDaylighting)
                 {
                     //Get the relevant DaylightingAssignment and update the value there
                     foreach (DaylightingSetPointLevelAssignment assignment in area.GetChildDaylightingSetPointLevelAssignments())

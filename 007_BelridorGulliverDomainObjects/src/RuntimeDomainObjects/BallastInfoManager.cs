@@ -107,7 +107,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     ControlStationDevice ballastParent = ballastParentNode.BelridorParent as ControlStationDevice;
                     if (ballastParent != null)
                     {
-                        _isEcoAssignedToQsgEco = (ballastParent.DeviceClassType == DeviceClassType.QuantumStandard && ed.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.FluorescentBallast);
+                        _isEcoAssignedToQsgEco = (ballastParent.DeviceClassType == DeviceClass.QuantumStandard && ed.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType.FluorescentBallast);
                     }
                 }
             }

@@ -12,6 +12,7 @@ using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows;
+using Belridor.Gulliver.Infrastructure.DeviceCommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 
@@ -72,7 +73,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         public void GotoLoadState(PresetAssignment presetAssignment, ControlType controlType)
         {
             ColorSwatchTemplate cst = null;
-            int? presetNumber = GetParameterValue(presetAssignment.ObservableAssignmentCommandParameters.First(acp => acp.ParameterType == InfoObjects.ReferenceInfo.AssignmentCommandParameterType.PresetId).ParameterValue);
+            int? presetNumber = GetParameterValue(presetAssignment.ObservableAssignmentCommandParameters.First(acp => acp.ParameterType == InfoObjects.ReferenceInfo.AssignmentCommandParameterType.PresetID).ParameterValue);
             if (presetNumber != null)
             {
                 cst = ColorSwatchTemplate.Fetch((uint)presetNumber.Value);
@@ -80,7 +81,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             int? activeLevel = GetParameterValue(presetAssignment.ObservableAssignmentCommandParameters.First(acp => acp.ParameterType == InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ActiveLevel).ParameterValue);
             // Delay and fade are cast straight to ushort, without the int.MinValue-to-null step
             // applied to the other values.
-            ushort delayTime = (ushort)presetAssignment.ObservableAssignmentCommandParameters.First(acp => acp.ParameterType == InfoObjects.ReferenceInfo.AssignmentCommandParameterType.DelayTime).ParameterValue;
+            ushort delayTime = (ushort)presetAssignment.ObservableAssignmentCommandParameters.First(acp => acp.ParameterType == InfoObjects.ReferenceInfo.AssignmentCommandParameterType.DELAY_TIME).ParameterValue;
             ushort fadeTime = (ushort)presetAssignment.ObservableAssignmentCommandParameters.First(acp => acp.ParameterType == InfoObjects.ReferenceInfo.AssignmentCommandParameterType.FadeTime).ParameterValue;
             int? csX = null;
             int? csY = null;

@@ -64,9 +64,9 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             ControlStationDevice device = (ControlStationDevice)DomainObject;
             // Only devices with a known class, or legacy models, get a firmware status property;
             // the response-state property above is created for every device.
-            if (device.ModelInfo.ControlStationDeviceInfo.DeviceClassType != DeviceClass.UNKNOWN ||
+            if (device.ModelInfo.ControlStationDeviceInfo.DeviceClassType != DeviceClass.Unknown ||
                 device.ModelInfo.IsGRXLegacyDevice())
-                firmwareRevStatus = new MonitorableRuntimeProperty<FirmwareRevStatus>("FirmwareRevStatus", ConfigurationPropertyNumberEnum.FIRMWARE_REV_STATUS, this) { Tolerance = null };
+                firmwareRevStatus = new MonitorableRuntimeProperty<FirmwareRevStatus>("FirmwareRevStatus", ConfigurationPropertyNumberEnum.FirmwareRevStatus, this) { Tolerance = null };
         }
         #endregion
 
@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 {
                     // Let's do a lookup for the device, based on the circuit type info
                     var deviceInfo = device.ModelInfo.ControlStationDeviceInfo;
-                    if (deviceInfo.DeviceClassType != DeviceClass.UNKNOWN)
+                    if (deviceInfo.DeviceClassType != DeviceClass.Unknown)
                     {
                         DeviceInfo info = new DeviceInfo(
                             deviceInfo.DeviceFamilyType,
@@ -155,7 +155,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             }
             else
             {
-                if (((WildcardMonitorIdentifier)value.MonitorIdentifier).PropertyNumber == ((ushort)ConfigurationPropertyNumberEnum.FIRMWARE_REV_STATUS))
+                if (((WildcardMonitorIdentifier)value.MonitorIdentifier).PropertyNumber == ((ushort)ConfigurationPropertyNumberEnum.FirmwareRevStatus))
                     UpdateFirmwareStatus((byte[])value.ParameterValue);
                 else
                     throw new InvalidOperationException();
@@ -181,7 +181,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 if(firmwareRevStatus == null)
                     throw new InvalidOperationException();
 
-                if (propertyNumber == ((ushort)ConfigurationPropertyNumberEnum.FIRMWARE_REV_STATUS))
+                if (propertyNumber == ((ushort)ConfigurationPropertyNumberEnum.FirmwareRevStatus))
                     return firmwareRevStatus.PropertyName;
                 
                 throw new InvalidOperationException();

@@ -142,7 +142,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects {
       /// </summary>
       public DaliEmergencyTestResult GetDaliEmergencyTestResult() {
 
-         DaliEmergencyTestResult daliEmergencyTestResult = new DaliEmergencyTestResult(null, null, DaliEmergencyTestResultType.None, DaliEmergencyTestResultType.None);
+         DaliEmergencyTestResult daliEmergencyTestResult = new DaliEmergencyTestResult(null, null, DaliEmergencyTestResultType.Unknown, DaliEmergencyTestResultType.Unknown);
          Parallel.ForEach(((DaliEmergencyTestGroup)DomainObject).GetAssignedDaliEmergencySwitchLegControllers(), (daliEmergencySWLc, state) => {
             DaliEmergencyTestResult switchLegDaliEmergencyTestResult = ((DaliEmergencySwitchLegControllerRuntimeDomainObject)daliEmergencySWLc.RuntimeDomainObject).DaliEmergencyTestResult;
             if(switchLegDaliEmergencyTestResult != null) {
@@ -164,12 +164,12 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects {
          // In C#, a comparison with a null timestamp is false, so a part with no timestamp stays
          // None. Example: a function part still None with a timestamp of yesterday becomes NoData,
          // while a function part with no timestamp stays None.
-         if(daliEmergencyTestResult.FunctionTestResult == DaliEmergencyTestResultType.None) {
+         if(daliEmergencyTestResult.FunctionTestResult == DaliEmergencyTestResultType.Unknown) {
             if(daliEmergencyTestResult.FunctionTestTimeStamp < DateTime.Now) {
                daliEmergencyTestResult.FunctionTestResult = DaliEmergencyTestResultType.NoData;
             }
          }
-         if(daliEmergencyTestResult.DurationTestResult == DaliEmergencyTestResultType.None) {
+         if(daliEmergencyTestResult.DurationTestResult == DaliEmergencyTestResultType.Unknown) {
             if(daliEmergencyTestResult.DurationTestTimeStamp < DateTime.Now) {
                daliEmergencyTestResult.DurationTestResult = DaliEmergencyTestResultType.NoData;
             }

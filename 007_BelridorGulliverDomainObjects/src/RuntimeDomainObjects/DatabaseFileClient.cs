@@ -5,6 +5,7 @@
  * client.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.ClientServerFramework;
 using Belridor.Gulliver.RuntimeServerProxy;

@@ -8,6 +8,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         On=0x01,
         Off=0x00,
         Unknown=0x02,
-        Mixed=0x03
+        Mixed=0x03,
+        // members named by 007, written here; numbers not in the first commit
+        Enabled = 0x4
     }
 }

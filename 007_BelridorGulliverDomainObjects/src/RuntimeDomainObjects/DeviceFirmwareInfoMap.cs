@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				{
 					if (File.Exists(xmlFilePath) == false)
 					{
-						throw new BelridorFirmwareXMLFileNotFoundException(I18NStringKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.FirmwareHeaderFileNotFound);
+						throw new BelridorFirmwareXMLFileNotFoundException(I18NKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.FirmwareHeaderFileNotFound);
 					}
 					try
 					{
@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 					}
 					catch (XmlException e)
 					{
-						throw new BelridorFirmwareXMLFileParseException(I18NStringKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.ParsingFirmwareHeaderFile, e);
+						throw new BelridorFirmwareXMLFileParseException(I18NKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.ParsingFirmwareHeaderFile, e);
 					}
 				}
 				return xPathDocument;
@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 		{
 			if (deviceInfo == null)
 			{
-				throw new BelridorFirmwareNullDeviceInfoException(I18NStringKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.DeviceInfoCannotBeNull);
+				throw new BelridorFirmwareNullDeviceInfoException(I18NKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.DeviceInfoCannotBeNull);
 			}
 
 			lock (deviceFirmwareInfoDictionaryLockObject)
@@ -141,7 +141,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         {
             if (qsDeviceInfo == null)
             {
-                throw new BelridorFirmwareNullDeviceInfoException(I18NStringKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.DeviceInfoCannotBeNull);
+                throw new BelridorFirmwareNullDeviceInfoException(I18NKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.DeviceInfoCannotBeNull);
             }
 
             // Two threads can both miss here and build lists in parallel. TryAdd keeps whichever
@@ -392,7 +392,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 			{
 				if (firmwareType == FirmwareType.OSFirmware)
 				{
-					throw new BelridorFirmwareXMLFileParseException(I18NStringKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.FileNodeNotFoundInXML);
+					throw new BelridorFirmwareXMLFileParseException(I18NKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.FileNodeNotFoundInXML);
 				}
 				
 				return null;
@@ -416,7 +416,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 			
 			if (filenameNavigator == null || fileMajorRevNavigator == null || fileDeltaTimeNavigator == null || firmwareUpdateSpeedNavigator == null)
 			{
-				throw new BelridorFirmwareXMLFileParseException(I18NStringKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.BadEntryInFirmwareHeaderFile, new object[] {firmwareType.ToString()});
+				throw new BelridorFirmwareXMLFileParseException(I18NKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.BadEntryInFirmwareHeaderFile, new object[] {firmwareType.ToString()});
 			}
 
 			string filename = filenameNavigator.Value;
@@ -427,7 +427,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 			// If major minor and/or build rev is missing or empty
 			if (String.IsNullOrEmpty(filename) || String.IsNullOrEmpty(fileMajorRev) || String.IsNullOrEmpty(fileDeltaTime) || String.IsNullOrEmpty(firmwareUpdateSpeed))
 			{
-				throw new BelridorFirmwareXMLFileParseException(I18NStringKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.BadEntryInFirmwareHeaderFile, new object[] { firmwareType.ToString() });
+				throw new BelridorFirmwareXMLFileParseException(I18NKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.BadEntryInFirmwareHeaderFile, new object[] { firmwareType.ToString() });
 			}
 
 			// The token is replaced with the name of the configured ProductType, so one header
@@ -442,7 +442,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 			{
 				// The missing binary is reported at Hard severity but not thrown; callers receive
 				// null and treat the firmware as unavailable.
-				ExceptionProcessor.ProcessException(new BelridorFirmwareXMLFileNotFoundException(I18NStringKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.FirmwareBinaryFileNotFound, new object[] { firmwareFilePath }), ExceptionSeverity.Hard);
+				ExceptionProcessor.ProcessException(new BelridorFirmwareXMLFileNotFoundException(I18NKey.Strings.Belridor.Gulliver.Messaging.DomainObjects.RuntimeDomainObject.RevisionDesigns.FirmwareBinaryFileNotFound, new object[] { firmwareFilePath }), ExceptionSeverity.Hard);
 				return null;
 			}
 

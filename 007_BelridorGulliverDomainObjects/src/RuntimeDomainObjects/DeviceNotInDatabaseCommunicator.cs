@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				int arg = Convert.ToInt32(value.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.CurrentPacket));
 				int arg2 = Convert.ToInt32(value.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.TotalPacket));
 				List<DeviceNotInDatabase> list = new List<DeviceNotInDatabase>();
-				foreach (CommandType.DeviceNotInDataBaseInfo item in (List<CommandType.DeviceNotInDataBaseInfo>)value.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.DevicesInDataBaseInfo))
+				foreach (Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceNotInDataBaseInfo item in (List<Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceNotInDataBaseInfo>)value.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.DevicesInDataBaseInfo))
 				{
 					list.Add(GetDeviceDetails(item));
 				}
@@ -153,7 +153,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 			}
 		}
 
-		private DeviceNotInDatabase GetDeviceDetails(CommandType.DeviceNotInDataBaseInfo device)
+		private DeviceNotInDatabase GetDeviceDetails(Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceNotInDataBaseInfo device)
 		{
 			// Built only from serial number and device class; the first two constructor arguments
 			// stay empty and the model text is a localized not-in-database string.

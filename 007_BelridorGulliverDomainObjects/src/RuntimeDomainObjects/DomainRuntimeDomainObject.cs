@@ -194,7 +194,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 			// ping is sent.
 			if (Cache.GetCache().GetAllDirtyItems(ObjectType.WorkingDesigns).Count > 0 || Cache.GetCache().GetAllDirtyItems(ObjectType.Users).Count > 0)
 			{
-				Project.SaveProject(saveAsArchive: false, isPing: true);
+				Project.SaveProject(false, true);
 			}
 		}
 
@@ -211,7 +211,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				switch ((RuntimePropertyNumberEnum)((WildcardMonitorIdentifier)value.MonitorIdentifier).PropertyNumber)
 				{
 				case RuntimePropertyNumberEnum.LoadShedEnabled:
-					((MonitorableRuntimeProperty<LoadShedStatus>)loadShedEnabled).UpdateValueByServer((LoadShedStatus)(object)value.ParameterValue);
+					((RuntimeProperty<LoadShedStatus>)loadShedEnabled).UpdateValueByServer((LoadShedStatus)(object)value.ParameterValue);
 					return;
 				case RuntimePropertyNumberEnum.ResponseReceivedFromLCS:
 					((MonitorableRuntimeProperty<DeviceResponseStateEnum>)responseReceivedFromLCS).UpdateValueByServer((DeviceResponseStateEnum)(object)value.ParameterValue);
@@ -242,7 +242,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				case RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevices:
 					return ((MonitorableRuntimeProperty<DeviceResponseStateEnum>)responseRecievedForAllConnectedDevices).PropertyName;
 				case RuntimePropertyNumberEnum.LoadShedEnabled:
-					return ((MonitorableRuntimeProperty<LoadShedStatus>)loadShedEnabled).PropertyName;
+					return ((RuntimeProperty<LoadShedStatus>)loadShedEnabled).PropertyName;
 				}
 			}
 			throw new InvalidOperationException();
@@ -266,7 +266,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				// Load shed is combined with the Or calculator over one leaf per child processor
 				// system, each using number 74; with no child systems the composite has no
 				// children.
-				CompositeMonitorIdentifier compositeMonitorIdentifier3 = new CompositeMonitorIdentifier(ObjectId, ObjectType, 74, isRuntimeProperty: true, MonitorValueCalculatorType.Or);
+				CompositeMonitorIdentifier compositeMonitorIdentifier3 = new CompositeMonitorIdentifier(ObjectId, ObjectType, 74, isRuntimeProperty: true, MonitorValueCalculatorType.or);
 				if (childProcessorSystems2.Count > 0)
 				{
 					foreach (ProcessorSystem item2 in childProcessorSystems2)

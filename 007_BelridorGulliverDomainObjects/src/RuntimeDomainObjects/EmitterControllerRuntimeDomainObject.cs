@@ -84,7 +84,7 @@ public class EmitterControllerRuntimeDomainObject : ZonableControllerRuntimeDoma
 				// The cast relies on the constructor having received an EmitterController. This
 				// leaf is on the parent's communications master device, not on this controller, so
 				// its id and object type come from that device.
-				DomainDeviceBase domainDevice = ((EmitterController)DomainObject).BelridorParent
+				DomainDeviceBase domainDevice = ((EmitterController)DomainObject).BelridorParent.As<DomainDeviceBase>()
 					.CommunicationsMasterDevice;
 				monitor.AddChild(
 					new LeafMonitorIdentifier(

@@ -1677,7 +1677,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 byte hardwareRev = reader.ReadByte();
                 byte custom = reader.ReadByte();
                 processorDeviceInfo = new DeviceInfo(deviceFamily, deviceProduct, hardwareRev, custom);
-                firmwareRevInfo = new DeviceFirmwareInfo(availableFirmwareRev, processorFirmwareRev, processorDeviceInfo);
+                firmwareRevInfo = new DeviceFirmwareInfo(availableFirmwareRev, processorFirmwareRev, processorDeviceInfo, false);
             }
             if (processorDeviceInfo != null)
             {

@@ -17,6 +17,7 @@ using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure;
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 
 namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects

@@ -25,6 +25,9 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
     [BelridorLogging]
     public class LinkNodeRuntimeDomainObject : RuntimeDomainObjectBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Created only when the constructor's link-type test passes; otherwise it stays null and
         /// Update(BitArray) skips storing values in it.
@@ -71,7 +74,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             {
                 // Registered under ProcessorLinkDeviceBitMap, the number that GetPropertyName and
                 // Update(MonitorValue) switch on.
-                processorLinkDeviceBitMap = new MonitorableRuntimeProperty<BitArray>(isWithNotify: true, "LinkDeviceBitMap", RuntimePropertyNumberEnum.ProcessorLinkDeviceBitMap, this, SubscriptionStrategy.MonitorPropertyValue)
+                processorLinkDeviceBitMap = new MonitorableRuntimeProperty<BitArray>(isLeafMonitorIdentifier: true, "LinkDeviceBitMap", RuntimePropertyNumberEnum.ProcessorLinkDeviceBitMap, this, SubscriptionStrategy.MonitorPropertyValue)
                 {
                     Tolerance = null
                 };

@@ -526,7 +526,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         QSFirmwareUpdaterBySerialNumber.Instance.ProcessEvent(activityValue);
                     }
                 }
-                else if (activityValue.ActivityIdentifier.ActivityType == ActivityType.TransferProgrammingErrorActivity
+                else if (activityValue.ActivityIdentifier.ActivityType == ActivityType.DeviceUploadProgrammingError
                     && Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.DeviceComponentMap.IsSetupForTransfer)
                 {
                     // When DeviceComponentMap is not set up for transfer, this branch and the
@@ -542,7 +542,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         deviceUploadProgrammingErrorEventHandler(this, new DeviceUploadProgrammingErrorEventArgs(activityValue.ActivityIdentifier.ObjectId, activityValue.ActivityIdentifier.ObjectType, errorType));
                     }
                 }
-                else if (activityValue.ActivityIdentifier.ActivityType == ActivityType.TransferCriticalErrorActivity
+                else if (activityValue.ActivityIdentifier.ActivityType == ActivityType.DeviceUploadCriticalError
                   && Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.DeviceComponentMap.IsSetupForTransfer)
                 {
                     if (deviceUploadCriticalErrorEventHandler != null)

@@ -46,6 +46,15 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         {
         }
 
+        /// <summary>
+        /// The configuration-number form with the leaf flag and no strategy, which the DALI
+        /// emergency test group uses; the base gives it the default strategy.
+        /// </summary>
+        public MonitorableRuntimeProperty(bool isLeafMonitorIdentifier, string propertyName, ConfigurationPropertyNumberEnum propertyNumber, IRuntimeDomainObject runtimeDomainObject)
+            : base(isLeafMonitorIdentifier, propertyName, propertyNumber, runtimeDomainObject)
+        {
+        }
+
         public MonitorableRuntimeProperty(bool isLeafMonitorIdentifier, string propertyName, ConfigurationPropertyNumberEnum propertyNumber, IRuntimeDomainObject runtimeDomainObject, SubscriptionStrategy strategy)
             : base(isLeafMonitorIdentifier, propertyName, propertyNumber, runtimeDomainObject, strategy)
         {

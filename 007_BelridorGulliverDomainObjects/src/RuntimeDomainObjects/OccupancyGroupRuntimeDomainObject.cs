@@ -83,10 +83,10 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             // Whether a wrapper gets a RuntimePropertyNumberEnum or a
             // ConfigurationPropertyNumberEnum decides which switch in Update and GetPropertyName
             // handles it.
-            this.occupancyProcessingState = new ControllableMonitorableRuntimeProperty<OccupancyProcessingStateEnum>(true, "OccupancyProcessingState", ConfigurationPropertyNumberEnum.OccupancyProcessingState, this, ActivityType.ExecuteOccupancyProcessing);
+            this.occupancyProcessingState = new ControllableMonitorableRuntimeProperty<OccupancyProcessingStateEnum>(true, "OccupancyProcessingState", ConfigurationPropertyNumberEnum.OccupancyProcessingState, this, ActivityType.OccupancyProcessingState);
             this.occupancyStatus = new MonitorableRuntimeProperty<OccupancyStatusEnum>("OccupancyStatus", RuntimePropertyNumberEnum.OccupancyStatus, this);
-            this.occupiedLevel = new ControllableMonitorableRuntimeProperty<ushort?>(true, "OccupiedLevel", RuntimePropertyNumberEnum.OccupiedLevel, this, ActivityType.ExecuteOccupiedLevel);
-            this.unoccupiedLevel = new ControllableMonitorableRuntimeProperty<ushort?>(true, "UnoccupiedLevel", RuntimePropertyNumberEnum.UnoccupiedLevel, this, ActivityType.ExecuteUnoccupiedLevel);
+            this.occupiedLevel = new ControllableMonitorableRuntimeProperty<ushort?>(true, "OccupiedLevel", RuntimePropertyNumberEnum.OccupiedLevel, this, ActivityType.OccupiedLevel);
+            this.unoccupiedLevel = new ControllableMonitorableRuntimeProperty<ushort?>(true, "UnoccupiedLevel", RuntimePropertyNumberEnum.UnoccupiedLevel, this, ActivityType.UnoccupiedLevel);
             this.sensorTimeout = new ControllableMonitorableRuntimeProperty<ushort?>("SensorTimeout", ConfigurationPropertyNumberEnum.SensorTimeout, this);
             this.afterHoursTimeout = new ControllableMonitorableRuntimeProperty<byte?>("AfterHoursTimeout", ConfigurationPropertyNumberEnum.AfterHoursTimeout, this);
             this.blinkWarnTimeout = new ControllableMonitorableRuntimeProperty<byte?>("BlinkWarnTimeout", ConfigurationPropertyNumberEnum.BlinkWarnTimeout, this);
@@ -104,7 +104,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                                                                                     "Level",
                                                                                     RuntimePropertyNumberEnum.Level,
                                                                                     this,
-                                                                                    ActivityType.ExecuteOccupancyLevel);
+                                                                                    ActivityType.Level);
         }
 
         /// <summary>

@@ -166,8 +166,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             {
                 // No persistable properties are handled here, so every non-runtime value ends in
                 // the exception below.
-                PersistablePropertyNumberEnum persistablePropertyNumber =
-                    (PersistablePropertyNumberEnum)((WildcardMonitorIdentifier)value.MonitorIdentifier).PropertyNumber;
+                ConfigurationPropertyNumberEnum persistablePropertyNumber =
+                    (ConfigurationPropertyNumberEnum)((WildcardMonitorIdentifier)value.MonitorIdentifier).PropertyNumber;
                 switch (persistablePropertyNumber)
                 {
                     default:

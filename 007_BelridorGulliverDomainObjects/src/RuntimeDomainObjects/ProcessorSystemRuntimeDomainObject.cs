@@ -310,7 +310,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         private void SaveProjectIfNeeded()
         {
             // Dirty state is read from the shared cache rather than from this object.
-            Cache cache = Cache.GetCache();
+            ICache cache = Cache.GetCache();
 
             int numDirtyProcessorSystems = cache.GetAllDirtyItems(ObjectType.ProcessorSystem).Count;
             int numDirtyProcessors = cache.GetAllDirtyItems(ObjectType.Processor).Count;

@@ -260,7 +260,7 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
             "SelectedPreset",
             RuntimePropertyNumberEnum.SelectedPreset,
             this,
-            ActivityType.ChangeSceneObjectActivity);
+            ActivityType.SelectedPreset);
 
         // Leaf source for five composites. CurrentHyperionMode, FutureHyperionMode,
         // CountdownTimeout, FutureShadeLevel and FutureHyperionInformation all add
@@ -476,7 +476,7 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
             // command without raising an activity.
             if (value == DeviceComponentIdentifyEnum.DeviceStart)
             {
-                RaiseActivity(this.DomainObject, ActivityType.DeviceIdentifyActivity, value);
+                RaiseActivity(this.DomainObject, ActivityType.Identify, value);
             }
         }
     }

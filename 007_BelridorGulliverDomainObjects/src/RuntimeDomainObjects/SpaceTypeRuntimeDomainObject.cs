@@ -84,14 +84,14 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             // The level properties use RuntimePropertyNumberEnum numbers, which send reports for
             // them through the runtime branch of Update and GetPropertyName.
             occupiedLevel = new ControllableRuntimeProperty<ushort?>(true, OCCUPIEDLEVELPROPERTYNAME,
-                RuntimePropertyNumberEnum.OccupiedLevel, this, ActivityType.SpaceTypeOccupiedLevelVerboseActivity)
+                RuntimePropertyNumberEnum.OccupiedLevel, this, ActivityType.OccupiedLevel)
             {
                 PropertyNameInDO = OCCUPIEDLEVELPROPERTYNAME,
                 SendToAllSystems = true
             };
 
             unoccupiedLevel = new ControllableRuntimeProperty<ushort?>(true, UNOCCUPIEDLEVELPROPERTYNAME,
-                RuntimePropertyNumberEnum.UnoccupiedLevel, this, ActivityType.SpaceTypeUnOccupiedLevelVerboseActivity)
+                RuntimePropertyNumberEnum.UnoccupiedLevel, this, ActivityType.UnoccupiedLevel)
             {
                 PropertyNameInDO = UNOCCUPIEDLEVELPROPERTYNAME,
                 SendToAllSystems = true

@@ -122,24 +122,24 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             // Only the firmware status clears its Tolerance; every other wrapper keeps whatever
             // its constructor gives it.
             this.firmwareRevStatus.Tolerance = null;
-            // The shade settings are non-persistent and deferred, so they report nothing until
+            // The shade settings are leaf values and deferred, so they report nothing until
             // SubsribePropertyValue registers them, and stop after UnSubsribePropertyValue.
-            this.shadeTubeRadius = new ControllableMonitorableRuntimeProperty<double>(nonPersistent: true, "ShadeTubeRadius", ConfigurationPropertyNumberEnum.ShadeTubeRadius, this, SubscriptionStrategy.Deferred);
-            this.shadeFabricThickness = new ControllableMonitorableRuntimeProperty<ushort>(nonPersistent: true, "ShadeFabricThickness", ConfigurationPropertyNumberEnum.ShadeFabricThickness, this, SubscriptionStrategy.Deferred);
-            this.shadeCloseLimit = new ControllableMonitorableRuntimeProperty<ushort>(nonPersistent: true, "ShadeCloseLimit", ConfigurationPropertyNumberEnum.ShadeCloseLimit, this, SubscriptionStrategy.Deferred);
-            this.shadeRollerType = new ControllableMonitorableRuntimeProperty<ushort>(nonPersistent: true, "ShadeRollerType", ConfigurationPropertyNumberEnum.ShadeLocation, this, SubscriptionStrategy.Deferred);
-            this.shadeDefaultTubeRadius = new ControllableMonitorableRuntimeProperty<double>(nonPersistent: true, "ShadeDefaultTubeRadius", ConfigurationPropertyNumberEnum.ShadeDefaultTubeRadius, this, SubscriptionStrategy.Deferred);
-            this.shadePosSensorEdgesPerRev = new ControllableMonitorableRuntimeProperty<ushort>(nonPersistent: true, "ShadePosSensorEdgesPerRev", ConfigurationPropertyNumberEnum.ShadePosSensorEdgesPerRev, this, SubscriptionStrategy.Deferred);
+            this.shadeTubeRadius = new ControllableMonitorableRuntimeProperty<double>(isLeafMonitorIdentifier: true, "ShadeTubeRadius", ConfigurationPropertyNumberEnum.ShadeTubeRadius, this, SubscriptionStrategy.Deferred);
+            this.shadeFabricThickness = new ControllableMonitorableRuntimeProperty<ushort>(isLeafMonitorIdentifier: true, "ShadeFabricThickness", ConfigurationPropertyNumberEnum.ShadeFabricThickness, this, SubscriptionStrategy.Deferred);
+            this.shadeCloseLimit = new ControllableMonitorableRuntimeProperty<ushort>(isLeafMonitorIdentifier: true, "ShadeCloseLimit", ConfigurationPropertyNumberEnum.ShadeCloseLimit, this, SubscriptionStrategy.Deferred);
+            this.shadeRollerType = new ControllableMonitorableRuntimeProperty<ushort>(isLeafMonitorIdentifier: true, "ShadeRollerType", ConfigurationPropertyNumberEnum.ShadeLocation, this, SubscriptionStrategy.Deferred);
+            this.shadeDefaultTubeRadius = new ControllableMonitorableRuntimeProperty<double>(isLeafMonitorIdentifier: true, "ShadeDefaultTubeRadius", ConfigurationPropertyNumberEnum.ShadeDefaultTubeRadius, this, SubscriptionStrategy.Deferred);
+            this.shadePosSensorEdgesPerRev = new ControllableMonitorableRuntimeProperty<ushort>(isLeafMonitorIdentifier: true, "ShadePosSensorEdgesPerRev", ConfigurationPropertyNumberEnum.ShadePosSensorEdgesPerRev, this, SubscriptionStrategy.Deferred);
             this.sWLCAlertCount = new MonitorableRuntimeProperty<AlertCountMap>("SWLCAlertCount", RuntimePropertyNumberEnum.SWLCAlertCount, this);
-            // The daylighting cap is explicitly persistent, unlike the minimum light level built
-            // next.
-            this.sWLCDaylightingCap = new MonitorableRuntimeProperty<ushort>(nonPersistent: false, "SWLCDaylightingCap", RuntimePropertyNumberEnum.SWLCDaylightingCap, this);
-            this.minimumLightLevel = new MonitorableRuntimeProperty<MinimumLightLevelInfo>(nonPersistent: true, "MinimumLightLevel", RuntimePropertyNumberEnum.MinimumLightLevel, this);
+            // The daylighting cap is a composite identifier (GetCompositeMonitorIdentifier builds
+            // it), unlike the leaf minimum light level built next.
+            this.sWLCDaylightingCap = new MonitorableRuntimeProperty<ushort>(isLeafMonitorIdentifier: false, "SWLCDaylightingCap", RuntimePropertyNumberEnum.SWLCDaylightingCap, this);
+            this.minimumLightLevel = new MonitorableRuntimeProperty<MinimumLightLevelInfo>(isLeafMonitorIdentifier: true, "MinimumLightLevel", RuntimePropertyNumberEnum.MinimumLightLevel, this);
             // Deferred like the shade wrappers but monitor-only; it has no public setter.
-            this.dimmingCurveType = new MonitorableRuntimeProperty<DimmingCurveType>(nonPersistent: true, "DimmingCurveType", ConfigurationPropertyNumberEnum.DimmingCurveType, this, SubscriptionStrategy.Deferred);
-            // Persistent and subscribed immediately, unlike the deferred shade and dimming-curve
+            this.dimmingCurveType = new MonitorableRuntimeProperty<DimmingCurveType>(isLeafMonitorIdentifier: true, "DimmingCurveType", ConfigurationPropertyNumberEnum.DimmingCurveType, this, SubscriptionStrategy.Deferred);
+            // Composite and subscribed immediately, unlike the deferred shade and dimming-curve
             // wrappers.
-            this.whiteTuningLightLevel = new ControllableMonitorableRuntimeProperty<double?>(nonPersistent: false, "WhiteTuningLightLevel", ConfigurationPropertyNumberEnum.WhiteTuningLightLevel, this);
+            this.whiteTuningLightLevel = new ControllableMonitorableRuntimeProperty<double?>(isLeafMonitorIdentifier: false, "WhiteTuningLightLevel", ConfigurationPropertyNumberEnum.WhiteTuningLightLevel, this);
         }
         #endregion
 

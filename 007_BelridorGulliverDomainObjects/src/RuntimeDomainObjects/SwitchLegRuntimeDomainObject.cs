@@ -78,7 +78,7 @@ public class SwitchLegRuntimeDomainObject : RuntimeDomainObjectBase, IHasComposi
     /// <summary>
     /// Gets and Sets the lamps nearing end of life.
     /// </summary>
-    [MonitorableRuntimePropertyAttribute("LampsNearingEndOfLife", RuntimePropertyNumberEnum.LampsNearingEndOfLife, true, true)]
+    [MonitorableRuntimePropertyAttribute("LampsNearingEndOfLife", true, true, RuntimePropertyNumberEnum.LampsNearingEndOfLife)]
     public ushort? LampsNearingEndOfLife
     {
         // Read-only; the value changes only when Update receives a LampsNearingEndOfLife monitor
@@ -135,7 +135,7 @@ public class SwitchLegRuntimeDomainObject : RuntimeDomainObjectBase, IHasComposi
     /// <summary>
     /// This property return and sets the value of lamp hours Used.
     /// </summary>
-    [MonitorableRuntimePropertyAttribute("LampHoursUsed", RuntimePropertyNumberEnum.LampHoursUsed, true, true)]
+    [MonitorableRuntimePropertyAttribute("LampHoursUsed", true, true, RuntimePropertyNumberEnum.LampHoursUsed)]
     private uint? LampHoursUsed
     {
         get
@@ -154,7 +154,7 @@ public class SwitchLegRuntimeDomainObject : RuntimeDomainObjectBase, IHasComposi
     /// <summary>
     /// This property return and sets the value of lamp hours remaining.
     /// </summary>
-    [MonitorableRuntimePropertyAttribute("LampHoursRemaining", RuntimePropertyNumberEnum.LampHoursRemaining, true, "SwitchLeg.*.LampHoursUsed", "SwitchLeg.*.LampLifeExpectancy")]
+    [MonitorableRuntimePropertyAttribute("LampHoursRemaining", true, RuntimePropertyNumberEnum.LampHoursRemaining, "SwitchLeg.*.LampHoursUsed", "SwitchLeg.*.LampLifeExpectancy")]
     public uint? LampHoursRemaining => this.lampHoursRemaining.PropertyValue;
 
     /// <summary>
@@ -176,7 +176,7 @@ public class SwitchLegRuntimeDomainObject : RuntimeDomainObjectBase, IHasComposi
             {
                 // Converting the raw Level Value to Percentage value as the Server sends back the Raw value of the switchleg
                 // This method is used to convert value in percentage format by checking our range (low to high)
-                this.highEnd.PropertyValue = Compiler.Utilities.ConvertValueToPercent(Convert.ToUInt16(SwitchLegDO.HighEnd), Convert.ToUInt16(SwitchLegDO.LowEnd), Convert.ToUInt16(value));
+                this.highEnd.PropertyValue = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.ConvertValueToPercent(Convert.ToUInt16(SwitchLegDO.HighEnd), Convert.ToUInt16(SwitchLegDO.LowEnd), Convert.ToUInt16(value));
             }
             else
             {
@@ -243,7 +243,7 @@ public class SwitchLegRuntimeDomainObject : RuntimeDomainObjectBase, IHasComposi
     /// Gets and Sets the light level.
     /// </summary>
     /// 
-    [MonitorableRuntimePropertyAttribute("LightLevel", RuntimePropertyNumberEnum.LightLevel, true, true)]
+    [MonitorableRuntimePropertyAttribute("LightLevel", true, true, RuntimePropertyNumberEnum.LightLevel)]
     public ushort? LightLevel
     {
         // Returns null when no LightLevelInfo has been received yet; otherwise it returns the
@@ -376,7 +376,7 @@ public class SwitchLegRuntimeDomainObject : RuntimeDomainObjectBase, IHasComposi
         // A null level stays null, so the command carries no level; any other level goes through
         // CalculateProcessorLevel. Fade time, delay and the colour settings pass through
         // unchanged.
-        ushort? transferLevel = level == null ? null : (ushort?)Compiler.Utilities.CalculateProcessorLevel((ushort)level);
+        ushort? transferLevel = level == null ? null : (ushort?)Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.CalculateProcessorLevel((ushort)level);
         var dataTransferCommand = DataTransferCommand.CreateGoToLoadStateCommand(projectDomainObject, transferLevel, fadeTime, delay, chromaticityX, chromaticityY, vibrancy, warmDimCurveId, cct, DeviceCommandTargetType.Load);
         // Executed immediately; nothing here changes lightLevel, which is updated only when the
         // server reports back through Update.

@@ -60,7 +60,7 @@ public class TimeClockEventRuntimeDomainObject : RuntimeDomainObjectBase
     /// <summary>
     /// Gets and Sets the Enable state of the timeclockevent
     /// </summary>
-    [MonitorableRuntimePropertyAttribute("TimeClockEventEnableState", RuntimePropertyNumberEnum.TimeclockEventEnableState, true)]
+    [MonitorableRuntimePropertyAttribute("TimeClockEventEnableState", true, RuntimePropertyNumberEnum.TimeclockEventEnableState)]
     public TimeclockEventEnableStateEnum? EnableState
     {
         // The wrapper holds a non-nullable enum, which is lifted to a nullable value here.
@@ -79,7 +79,7 @@ public class TimeClockEventRuntimeDomainObject : RuntimeDomainObjectBase
     /// <summary>
     /// Gets or sets the time of the time clock Event.
     /// </summary>
-    [MonitorableRuntimePropertyAttribute("TimeClockEventTime", RuntimePropertyNumberEnum.TimeClockEventTime, true, true)]
+    [MonitorableRuntimePropertyAttribute("TimeClockEventTime", true, true, RuntimePropertyNumberEnum.TimeClockEventTime)]
     public ushort TimeClockEventTime
     {
         get

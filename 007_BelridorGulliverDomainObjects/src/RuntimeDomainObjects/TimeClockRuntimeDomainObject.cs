@@ -52,7 +52,7 @@ public class TimeClockRuntimeDomainObject : RuntimeDomainObjectBase
     /// <summary>
     /// Gets and Sets the Enable state of the timeclock
     /// </summary>
-    [MonitorableRuntimePropertyAttribute("TimeclockEnableState", RuntimePropertyNumberEnum.TimeclockEnableState, true, true)]
+    [MonitorableRuntimePropertyAttribute("TimeclockEnableState", true, true, RuntimePropertyNumberEnum.TimeclockEnableState)]
     public TimeclockEnableStateEnum TimeclockEnableState
     {
         // Read-only with no setter, so any change of state goes through the command methods below.

@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         internal VariableRuntimeDomainObject(Variable domainObject) : base(domainObject)
         {
             Trace.Assert(domainObject != null, "DomainObject should be of Type Variable");
-            activeStateID = new ControllableMonitorableRuntimeProperty<UInt32?>(true, "ActiveVariableState", RuntimePropertyNumberEnum.ActiveVariableState, this, ActivityType.OTHER, true);
+            activeStateID = new ControllableMonitorableRuntimeProperty<UInt32?>(true, "ActiveVariableState", RuntimePropertyNumberEnum.ActiveVariableState, this, ActivityType.Unknown, true);
             variableStates = new MonitorableRuntimeProperty<Dictionary<UInt16, uint>>(false, "VariableStates", RuntimePropertyNumberEnum.VariableStates, this);
             // The processor map is read only here, so processors added to ProcessorToSystemMap
             // later get no leaf monitor and no entry in VariableStates.
@@ -114,12 +114,12 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             if(propertyName == "VariableStates")
             {
                 //This propertyName is the requested composite property name
-                cMI = new CompositeMonitorIdentifier(ObjectId, ObjectType.VARIABLE, (UInt16)RuntimePropertyNumberEnum.VariableStates, true, MonitorValueCalculatorType.VARIABLE_STATES);
+                cMI = new CompositeMonitorIdentifier(ObjectId, ObjectType.Variable, (UInt16)RuntimePropertyNumberEnum.VariableStates, true, MonitorValueCalculatorType.VARIABLE_STATES);
 
                 //These propertyname/propertynumber are child leaf monitor identifiers
                 foreach(UInt16 systemNumber in systemNumbersAndObjectID.Keys)
                 {
-                    LeafMonitorIdentifierWithSubsystemData lMI = new LeafMonitorIdentifierWithSubsystemData(systemNumber, ObjectId, ObjectType.VARIABLE, (UInt16)RuntimePropertyNumberEnum.ActiveVariableState, true);
+                    LeafMonitorIdentifierWithSubsystemData lMI = new LeafMonitorIdentifierWithSubsystemData(systemNumber, ObjectId, ObjectType.Variable, (UInt16)RuntimePropertyNumberEnum.ActiveVariableState, true);
                     cMI.AddChild(lMI);
                 }
             }

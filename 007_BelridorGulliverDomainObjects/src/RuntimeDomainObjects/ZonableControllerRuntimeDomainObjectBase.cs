@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         internal ZonableControllerRuntimeDomainObjectBase(ProjectDomainObjectBase domainObject) : base(domainObject)
         {
             // Only LightLevel is created controllable; the other four change only through Update.
-            lightLevel = new ControllableMonitorableRuntimeProperty<LightLevelInfo>(true, "LightLevel", RuntimePropertyNumberEnum.LightLevel, this, ActivityType.SET_LIGHT_LEVEL);
+            lightLevel = new ControllableMonitorableRuntimeProperty<LightLevelInfo>(true, "LightLevel", RuntimePropertyNumberEnum.LightLevel, this, ActivityType.TargetLightLevel);
             currentLevel = new MonitorableRuntimeProperty<UInt16?>(true, "CurrentLevel", RuntimePropertyNumberEnum.CurrentLevel, this);
             lampStatus = new MonitorableRuntimeProperty<LampStatusEnum>(false, "LampStatus", RuntimePropertyNumberEnum.LampStatus, this);
             ballastStatus = new MonitorableRuntimeProperty<BallastStatusEnum>(false, "BallastStatus", RuntimePropertyNumberEnum.BallastStatus, this);

@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 RuntimePropertyMnemonics.LightLevelString,
                 RuntimePropertyNumberEnum.LightLevel,
                 this,
-                ActivityType.OutputLevelChanged );
+                ActivityType.ZoneLightLevelChanged );
 
             targetLightLevelWithoutBlinkWarn = new ControllableMonitorableRuntimeProperty<LightLevelInfo>(
                 false,
@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     RuntimePropertyMnemonics.TiltLevelString,
                     RuntimePropertyNumberEnum.Tilt,
                     this,
-                    ActivityType.OutputLevelChanged
+                    ActivityType.ZoneLightLevelChanged
                 );
 
             // White tuning is also keyed by a configuration property number, which is why Update
@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 // MaxValueOfLowEnd bounds. The result is null while nothing has been received from
                 // the server.
                 return whiteTuningLightLevel.PropertyValue != null
-                    ? (double)Convert.ToUInt16(((Zone)DomainObject).MinValueOfHighEnd()).ConvertPercentToValue(Convert.ToUInt16(((Zone)DomainObject).MaxValueOfLowEnd()), Convert.ToUInt16(whiteTuningLightLevel.PropertyValue))
+                    ? (double)Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.ConvertPercentToValue(Convert.ToUInt16(((Zone)DomainObject).MinValueOfHighEnd()), Convert.ToUInt16(((Zone)DomainObject).MaxValueOfLowEnd()), Convert.ToUInt16(whiteTuningLightLevel.PropertyValue))
                     : (double?)null;
             }
             set
@@ -155,7 +155,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     // the light level, so this setter never writes whiteTuningLightLevel directly.
                     // The new value arrives later through Update. A null value is silently ignored
                     // rather than rejected.
-                    LightLevel = Convert.ToUInt16(((Zone)DomainObject).MinValueOfHighEnd()).ConvertValueToPercent(Convert.ToUInt16(((Zone)DomainObject).MaxValueOfLowEnd()), Convert.ToUInt16(value));
+                    LightLevel = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.ConvertValueToPercent(Convert.ToUInt16(((Zone)DomainObject).MinValueOfHighEnd()), Convert.ToUInt16(((Zone)DomainObject).MaxValueOfLowEnd()), Convert.ToUInt16(value));
                 }
             }
         }
@@ -259,7 +259,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 ((Zone)DomainObject).SetProperty( ConfigurationPropertyMnemonics.LowEndString, value );
                 if (((Zone)DomainObject).ControlType == ControlType.LEDTune)
                 {
-                    lowEnd.PropertyValue = Convert.ToUInt16(((Zone)DomainObject).MinValueOfHighEnd()).ConvertValueToPercent(Convert.ToUInt16(((Zone)DomainObject).MaxValueOfLowEnd()),Convert.ToUInt16(value));
+                    lowEnd.PropertyValue = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.ConvertValueToPercent(Convert.ToUInt16(((Zone)DomainObject).MinValueOfHighEnd()), Convert.ToUInt16(((Zone)DomainObject).MaxValueOfLowEnd()),Convert.ToUInt16(value));
                 }
 
                 lowEnd.PropertyValue = value;
@@ -404,7 +404,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         private void SendIdentifyCommand(object obj)
         {
             DeviceComponentIdentifyEnum flashValue = (DeviceComponentIdentifyEnum)obj;
-            DataTransferCommand command = DataTransferCommand.CreateIdentifyCommand(DomainObject as ProjectDomainObjectBase, (byte)flashValue, (short)ComponentNumberEnum.Zone);
+            DataTransferCommand command = DataTransferCommand.CreateIdentifyCommand(DomainObject as ProjectDomainObjectBase, (byte)flashValue, (byte)ComponentNumberEnum.Zone);
 
             if (flashValue == DeviceComponentIdentifyEnum.On)
             {
@@ -424,7 +424,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
             // After the command executes, a ZoneIdentify activity is raised carrying the value
             // that was sent.
-            RaiseActivity(DomainObject, ActivityType.ZoneIdentify, flashValue);
+            RaiseActivity(DomainObject, ActivityType.Identify, flashValue);
         }
         #endregion
     }

@@ -6,6 +6,7 @@
  * DomainObjectImporter.MakeValueCsvFriendly before it is appended. Any failure is logged and
  * rethrown to the caller.
  */
+using System.IO;
 using System.Text;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;

@@ -10,6 +10,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.Commands;
+using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.DomainObjects.Serialization

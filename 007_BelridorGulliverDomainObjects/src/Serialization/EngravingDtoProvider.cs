@@ -135,19 +135,19 @@ namespace Belridor.Gulliver.DomainObjects.Serialization
         private static string GetSunnataButtonConfiguration(ControlStationDevice csd)
         {
             // Only the first family category entry is read, and an empty list throws.
-            ModelInfo.FamilyCategoryType deviceFamilyType = csd.ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType;
+            Belridor.Gulliver.InfoObjects.ModelInfo.FamilyCategoryType deviceFamilyType = csd.ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType;
 
             string configType = "";
             // Family types other than these three give an empty configuration.
             switch (deviceFamilyType)
             {
-                case ModelInfo.FamilyCategoryType.SunnataKeypad2Button:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.FamilyCategoryType.SunnataKeypad2Button:
                     configType = Sunnata2ButtonConfigName;
                     break;
-                case ModelInfo.FamilyCategoryType.SunnataKeypad4Button:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.FamilyCategoryType.SunnataKeypad4Button:
                     configType = Sunnata4ButtonConfigName;
                     break;
-                case ModelInfo.FamilyCategoryType.SunnataKeypad3RockLock:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.FamilyCategoryType.SunnataKeypad3RockLock:
                     configType = Sunnata3RLConfigName;
                     break;
             }
@@ -156,20 +156,20 @@ namespace Belridor.Gulliver.DomainObjects.Serialization
         }
         private static string GetViertiButtonConfiguration(ControlStationDevice csd)
         {
-            ModelInfo.FamilyCategoryType deviceFamilyType = csd.ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType;
+            Belridor.Gulliver.InfoObjects.ModelInfo.FamilyCategoryType deviceFamilyType = csd.ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType;
 
             string configType = "";
             // Vierti devices are matched against the same Sunnata family categories, but the
             // Vierti labels are written.
             switch (deviceFamilyType)
             {
-                case ModelInfo.FamilyCategoryType.SunnataKeypad2Button:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.FamilyCategoryType.SunnataKeypad2Button:
                     configType = Vierti2ButtonConfigName;
                     break;
-                case ModelInfo.FamilyCategoryType.SunnataKeypad4Button:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.FamilyCategoryType.SunnataKeypad4Button:
                     configType = Vierti4ButtonConfigName;
                     break;
-                case ModelInfo.FamilyCategoryType.SunnataKeypad3RockLock:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.FamilyCategoryType.SunnataKeypad3RockLock:
                     configType = Vierti3RLConfigName;
                     break;
             }
@@ -195,11 +195,11 @@ namespace Belridor.Gulliver.DomainObjects.Serialization
             // becomes "Polymer", and this holds for Sunnata devices as well.
             switch (colorFinishType)
             {
-                case ModelInfo.ColorFinish.Gloss:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish.Gloss:
                     finishType = GlossFinishTypeName;
                     break;
-                case ModelInfo.ColorFinish.Satin1:
-                case ModelInfo.ColorFinish.Satin2:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish.Satin1:
+                case Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish.Satin2:
                     finishType = SatinFinishTypeName;
                     break;
                 default:

@@ -11,6 +11,8 @@ namespace Belridor.Gulliver.DomainObjects.SmartProgrammingDefaults
     [BelridorLogging]
     internal class GuidConverter : JsonConverter
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         public override object ReadJson(JsonReader reader, Type objectType, object? existingValue, JsonSerializer serializer)
         {
             var guidString = serializer.Deserialize<string>(reader);

@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.DomainObjects.SmartProgrammingDefaults
         {
             // The order matters here. Short-circuiting runs the null and ZONE checks before the
             // cast to Zone and the member reads.
-            if (presetAssignment == null || presetAssignment.SmartProgrammingDefaultGUID.Equals(Guid.Empty) || presetAssignment.AssignableObject == null || presetAssignment.AssignableObjectType != AssignObjectType.ZONE || !CanUseSmartProgrammingDefault(presetAssignment.SmartProgrammingDefaultGUID, presetAssignment.AssignableObject.ControlType, ((Zone)presetAssignment.AssignableObject).LoadTypes, presetAssignment.AssignmentCommandType))
+            if (presetAssignment == null || presetAssignment.SmartProgrammingDefaultGUID.Equals(Guid.Empty) || presetAssignment.AssignableObject == null || presetAssignment.AssignableObjectType != AssignObjectType.Zone || !CanUseSmartProgrammingDefault(presetAssignment.SmartProgrammingDefaultGUID, presetAssignment.AssignableObject.ControlType, ((Zone)presetAssignment.AssignableObject).LoadTypes, presetAssignment.AssignmentCommandType))
             {
                 return false;
             }

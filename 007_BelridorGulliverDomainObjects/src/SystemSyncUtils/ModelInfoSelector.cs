@@ -31,6 +31,8 @@ namespace Belridor.Gulliver.DomainObjects.SystemSyncUtils
     [BelridorLogging]
     public class ModelInfoSelector : IModelInfoSelector
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region nested classes
 
         /// <summary>

@@ -16,6 +16,8 @@ namespace Belridor.Gulliver.DomainObjects.SystemSyncUtils;
 [BelridorLogging]
 public static class ProcessorSyncingDuplicateObjectHandler
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// These are the types probed by DoesDuplicateObjectExistInGui, so a type missing here is never
     /// checked for an id clash in the app's own database.
@@ -24,20 +26,20 @@ public static class ProcessorSyncingDuplicateObjectHandler
     {
         return new List<ObjectType>
         {
-            ObjectType.LOAD,
-            ObjectType.LOAD_GROUP,
-            ObjectType.KEYPAD,
+            ObjectType.Load,
+            ObjectType.LoadGroup,
+            ObjectType.Keypad,
             ObjectType.BELRIDOR_CLOUD_LPD_DEVICE,
-            ObjectType.SHADE,
-            ObjectType.TIMECLOCK,
-            ObjectType.TIMECLOCK_EVENT,
-            ObjectType.ZONE,
+            ObjectType.Shade,
+            ObjectType.TimeClock,
+            ObjectType.TimeClockEvent,
+            ObjectType.Zone,
             ObjectType.HVAC_SYSTEM,
-            ObjectType.SENSOR,
+            ObjectType.Sensor,
             ObjectType.THERMOSTAT,
             ObjectType.HVAC_OVERRIDE_SCHEDULING_LPD,
             ObjectType.GENERIC_DEVICE,
-            ObjectType.BUTTON
+            ObjectType.Button
         };
     }
 
@@ -49,27 +51,27 @@ public static class ProcessorSyncingDuplicateObjectHandler
     {
         return new List<ObjectType>
         {
-            ObjectType.SHADE,
-            ObjectType.TIMECLOCK,
-            ObjectType.TIMECLOCK_EVENT,
+            ObjectType.Shade,
+            ObjectType.TimeClock,
+            ObjectType.TimeClockEvent,
             ObjectType.BELRIDOR_CLOUD_LPD_DEVICE,
             ObjectType.HVAC_SYSTEM,
-            ObjectType.ZONE,
-            ObjectType.KEYPAD,
-            ObjectType.LOAD_GROUP,
-            ObjectType.COMPONENT,
+            ObjectType.Zone,
+            ObjectType.Keypad,
+            ObjectType.LoadGroup,
+            ObjectType.Component,
             ObjectType.DEVICE_ASSIGNABLE_COMPONENT,
-            ObjectType.BUTTON,
-            ObjectType.SENSOR,
+            ObjectType.Button,
+            ObjectType.Sensor,
             ObjectType.HVAC_OVERRIDE_SCHEDULING_LPD,
             ObjectType.GENERIC_DEVICE,
             ObjectType.THERMOSTAT,
-            ObjectType.SCENE,
+            ObjectType.Scene,
             ObjectType.OMNI_DRIVER,
             ObjectType.TASK_BUTTON,
             ObjectType.AUTO_DETECTED_DEVICE,
-            ObjectType.PHANTOM_KEYPAD,
-            ObjectType.PHANTOM_BUTTON
+            ObjectType.PhantomKeypad,
+            ObjectType.PhantomButton
         };
     }
 

@@ -317,7 +317,7 @@ namespace Belridor.Gulliver.DomainObjects.SystemSyncUtils
             return new MatchedModelInfo { Match = false };
         }
 
-        public MatchedModelInfo MatchConfiguredProduct(NdtLogicalDeviceDto device, PolarisProductTranslator.TranslateToDesignerResponse response)
+        public MatchedModelInfo MatchConfiguredProduct(NdtLogicalDeviceDto device, Belridor.Gulliver.TelsaTra.Dto.PolarisProductTranslator.TranslateToDesignerResponse response)
         {
             try
             {

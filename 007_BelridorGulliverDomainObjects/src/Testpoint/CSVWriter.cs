@@ -6,6 +6,7 @@
  * under the same lock and then flushes, so rows reach disk within about a second. The
  * parameterless Instance throws until Instance(path) has run, and Dispose closes the file.
  */
+using System.IO;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

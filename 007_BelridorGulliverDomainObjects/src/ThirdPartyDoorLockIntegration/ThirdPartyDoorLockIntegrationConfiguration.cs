@@ -7,6 +7,7 @@
  * project's first processor system has rentable spaces. Reset discards the singleton, so the next
  * Instance access rereads the file and picks up edits made at runtime.
  */
+using System.IO;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 using Microsoft.Extensions.Logging;

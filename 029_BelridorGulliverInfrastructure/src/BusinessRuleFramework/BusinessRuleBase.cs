@@ -13,7 +13,19 @@ using Belridor.Gulliver.Infrastructure.I18N;
 namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 internal abstract class BusinessRuleBase : IBusinessRule
 {
-	protected BusinessRulesErrorCodeEnum businessRulesErrorCodeEnum;
+	// protected internal: rules of the domain-object assembly set it through a BusinessRuleBase
+	// qualifier ((BusinessRuleBase)this).businessRulesErrorCodeEnum.
+	protected internal BusinessRulesErrorCodeEnum businessRulesErrorCodeEnum;
+
+	/// <summary>
+	/// The error code under the name that rules set it by; it is the businessRulesErrorCodeEnum
+	/// that PreValidationException is built with.
+	/// </summary>
+	protected BusinessRulesErrorCodeEnum BusinessRuleErrorCode
+	{
+		get => businessRulesErrorCodeEnum;
+		set => businessRulesErrorCodeEnum = value;
+	}
 
 	protected string errorMessage;
 

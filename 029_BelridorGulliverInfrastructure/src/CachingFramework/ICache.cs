@@ -128,4 +128,17 @@ public enum ObjectTypeLoadStatus
     /// If the database does not contain any objects of a particular type that have to be loaded
     /// </summary>
     ObjectsDoNotExist,
+    // members named by 007, written here; numbers not in the first commit
+    NoObjectsOfSpecifiedTypeExistInCache,
+    NotLoaded,
+    Unknown,
+    None,
+    NeverLoaded,
+    NotAvailable,
+    NotAttempted,
+    NewlyCreated,
+    NowEmpty,
+    OBJECT_TYPE_LOAD_STATUS_DO_NOT_EXIST,
+    DoesNotExistInCache,
+    LoadedFromDB,
 }

@@ -91,7 +91,12 @@ public enum ServerStatus
     Running = 11,
     PublishInProgress = 12,
     Disconnected = 13,
-    AcceptDeviceCommands = 14
+    AcceptDeviceCommands = 14,
+    // members named by 007, written here; numbers not in the first commit
+    StartInProgress = 15,
+    Shutdown = 16,
+    Upgrading = 17,
+    Loaded = 18
 };
 
 /// <summary>
@@ -131,7 +136,15 @@ public enum FilePublishResult : byte
     InvalidFile = 5,
     [I18NInformation((int)I18NString.PDFException_33257)]
     PDFException = 6,
-    Cancelled = 7
+    Cancelled = 7,
+    // members named by 007, written here; numbers not in the first commit
+    Successful = 8,
+    ClientReadonlyErorr = 9,
+    Failed = 10,
+    PublishAborted = 11,
+    PDFExceptionError = 12,
+    FloorplanImagePublishFailureNotInFileShareMode = 13,
+    Success = 14
 }
 
 /// <summary>
@@ -187,7 +200,10 @@ public enum FileType : byte
 {
     Database,
     FloorplanBuilder,
-    FloorplanImages
+    FloorplanImages,
+    // members named by 007, written here; numbers not in the first commit
+    ArchiveFile,
+    RuntimeProjectFile
 }
 /// <summary>
 /// A contract to provide access to all other services.

@@ -18,7 +18,12 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         Default = SQLServer,
 
         // The storage that the conversion log reader (052) names; it takes the unnamed 2.
-        AccessDataBase
+        AccessDataBase,
+        // members named by 007, written here; numbers not in the first commit
+        Database = 4,
+        Project = 5,
+        DefaultDataBase = 6,
+        ProjectDataStore = 7
     }
 
     /// <summary>

@@ -272,5 +272,28 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         /// reads no instance file. It takes bit 31, the one bit no application uses.
         /// </summary>
         DummyApp = int.MinValue,
+        // members named by 007, written here; numbers not in the first commit
+        SetupDataManager = 0x40000001,
+        SetupDataManagerUnitLoader = 0x40000002,
+        SecurityListApplication = 0x40000003,
+        QControlPlusGroup = 0x40000004,
+        RemoteClient = 0x40000005,
+        DatabaseConversion = 0x40000006,
+        BelridorDesigner = 0x40000007,
+        BelridorDesignTool = 0x40000008,
+        Phoenix = 0x40000009,
+        RPM = 0x4000000A,
+        QSelect = 0x4000000B,
+        Cavalier = 0x4000000C,
+        // members named by 007, written here; numbers not in the first commit
+        TimeClockCloud1011C = 0x4000000D,
+        TimeClockCloud1011CSwitch = 0x4000000E,
+        // the time-clock application, which 007's PresetAssignment.2 compares with CurrentApplicationId; number not in the first commit
+        TimeClock = 0x4000000F,
+        // the cloud-services application, which 007's UserNameUnique compares with CurrentApplicationId (as ApplicationIdentifier); number not in the first commit
+        PC_CLOUD_SERVICES = 0x40000010,
+        // the viewer and the Macintosh designer, in which 007's TimeclockAssignableObjectAssociation seeds no presets; numbers not in the first commit
+        GulliverViewer = 0x40000011,
+        MacintoshProjectDesigner = 0x40000012
     }
 }

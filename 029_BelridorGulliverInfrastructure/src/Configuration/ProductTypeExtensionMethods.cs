@@ -22,6 +22,14 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         #region Public Methods
 
         /// <summary>
+        /// The product type's member name (the form 007's analytics properties report).
+        /// </summary>
+        public static string GetName(this ProductType productType)
+        {
+            return Enum.GetName(productType);
+        }
+
+        /// <summary>
         /// Picks the localized project label by product. RadioRA2 and QuantumResi share one branch
         /// whose text also depends on the global IsMyRoomProject flag. Gulliver, EnterpriseVue,
         /// ViveVue and any other unlisted value fall to the default branch and get the StandaloneQS

@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
         /// </summary>
         /// <param name="storageType">The type of data Filled in the project file.</param>
         /// <returns>The extension key of the file.</returns>
-        public static string GetFileExtensionForStorageType(DataStorageType storageType)
+        public static string GetFileExtensionForStorageType(this DataStorageType storageType)
         {
             return GulliverConfiguration.Instance.SaveFileExtension;
         }

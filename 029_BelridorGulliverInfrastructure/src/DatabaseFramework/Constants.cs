@@ -23,5 +23,6 @@ namespace Belridor.Gulliver.Infrastructure.DatabaseFramework
         public const string AppDomainPropertyNameForProjectDatabaseStorageType = "ProjectDatabaseStorageType";
         public const string AppDomainPropertyNameForCommonProjectConnectionString = "CommonProjectConnectionString";
         public const string AppDomainPropertyConversionMessages = "ConversionMessages";
+        public const string InvalidCreateObjectParameter = "InvalidCreateObjectParameter";
     }
 }

@@ -67,5 +67,9 @@ public enum ConversionMessageType
     WrongXPDimmingPanel,
     cmtProjectAnalyticMessage,
     cmtProjectWarning,
+    // members named by 007, written here; numbers not in the first commit
+    DeviceWithWrongPowerInterface = 52,
+    RemovedRegionsForNonPylonSwitchLegs = 53,
+    RemoveEcoDaliFromStandAloneLink = 54
 }
 }

@@ -14,5 +14,13 @@ public enum DataSetCommandTypes
     Select = 4,
     Update = 8,
     UpdateDeleteInsert = Update | Delete | Insert,
+    // members named by 007, written here; numbers not in the first commit
+    KeyColumnBothInWhereAndAssignmentSkipOnInsert = 128,
+    ColumnInAssignmentFamily = 16,
+    ColumnInAssignmentAndWhere = 256,
+    All = Delete | Insert | Select | Update,
+    InsertUpdate = Insert | Update,
+    DeleteParameters = 32,
+    InsertParameters = 64
 }
 }

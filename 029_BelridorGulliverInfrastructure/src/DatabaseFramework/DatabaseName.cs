@@ -7,6 +7,8 @@ public enum DatabaseName
 {
     Project = 0,
     Global,
-    User
+    User,
+    // members named by 007, written here; numbers not in the first commit
+    ProjectDB = 3
 }
 }

@@ -81,6 +81,9 @@ public enum VersionOperationTypes
     MigrateToBelridorConnect = 0x20000,
 
     [Description("SavePlaceXid")]
-    SavePlaceXid = 0x40000
+    SavePlaceXid = 0x40000,
+    // members named by 007, written here; numbers not in the first commit
+    ServerModeToConnectModeConversion = 0x80000,
+    ProjectRestorationFromAutoSave = 0x100000
 }
 }

@@ -8,7 +8,13 @@ public enum DeviceCommandTargetType
 {
     Default = 0,
     Processor, 
-    ProcessorSystem
+    ProcessorSystem,
+    // members named by 007, written here; numbers not in the first commit
+    Area = 3,
+    Intelligent = 4,
+    Load = 5,
+    // members named by 007, written here; numbers not in the first commit
+    Runtime = 6
 }
 
 }

@@ -11,6 +11,28 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       ItemAdded,
       ItemRemoved,
       ItemMoved,
-      Reset
+      Reset,
+      // members named by 007, written here; numbers not in the first commit
+      ListItemAdded,
+      ListItemRemoved,
+      ListItemMoved,
+      ExistingItemLoaded,
+      NewItemCreated,
+      MoveItem,
+      ItemDeleted,
+      MovedDown,
+      ObjectAdded,
+      ObjectDeleted,
+      ListReset,
+      Add,
+      ListRefreshed,
+      ItemsReordered,
+      Deleted,
+      AddedItem,
+      RemovedItem,
+      Insert,
+      Remove,
+      InsertedAtZeroIndex,
+      MoveUp
    }
 }

@@ -22,6 +22,11 @@ public enum CustomKeypadButtonType
     [I18NInformation((int)LocalizedStrings.Device_KeypadButtonTypeIRReceiver)]
     IRReceiver = 2,
     [I18NInformation((int)LocalizedStrings.Device_KeypadButtonTypeRaiseLower)]
-    RaiseLower = 3
+    RaiseLower = 3,
+    // members named by 007, written here; numbers not in the first commit
+    None = 4,
+    RaiseLowerAndIRButtonWithStopButton = 5,
+    RaiseLowerAndIRButtonWithoutStopButton = 6,
+    IR = 7
 }
 }

@@ -14,6 +14,11 @@ public enum DateListType
     TimeClockEventExecutionDates,
     // The lists of fixed dates that 022's date-list reader loads.
     Dates,
-    MonthDayRecurrence
+    MonthDayRecurrence,
+    // members named by 007, written here; numbers not in the first commit
+    Inclusive = 6,
+    DateList = 7,
+    Execution = 8,
+    Exception = 9
 }
 }

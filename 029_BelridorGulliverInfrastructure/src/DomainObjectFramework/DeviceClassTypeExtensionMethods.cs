@@ -1332,6 +1332,15 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
             return deviceClassType == DeviceClass.HWQSPIDSwitch || deviceClassType == DeviceClass.HWQSOutdoorPlugInSwitch;
         }
 
+        /// <summary>
+        /// check whether device is the DMX interface whose channel controllers carry DMX loads (007's MaxChannelCountOnDMX
+        /// calls it; written here, inferred from 007's DMXChannelReport, which lists the channels of that class's devices).
+        /// </summary>
+        public static bool IsDMXDevice(this DeviceClass deviceClass)
+        {
+            return deviceClass == DeviceClass.DEVICE_CLASS_DMX_INTERFACE;
+        }
+
         #endregion
     }
 }

@@ -81,6 +81,15 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
             return !deviceClass.IsJanusProcessorCommercial();
         }
 
+        /// <summary>
+        /// Written here (LinkNode asks it of a device's class): the classes of the battery-powered shades,
+        /// as 036's ShadeType form lists them (BatteryRoller has no device class of its own).
+        /// </summary>
+        public static bool IsBatteryPoweredShade(this DeviceClass deviceClass)
+        {
+            return deviceClass == DeviceClass.PalladiomWireFreeShade || deviceClass == DeviceClass.AvisShade;
+        }
+
         public static bool IsVingCardPico(this DeviceClass deviceClass)
         {
             return deviceClass == DeviceClass.VingCardPico;

@@ -535,6 +535,30 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         Pico2BRL = 2,
 
         [I18NInformation( KeypadCMS_Ids.prodDscr_Wireless_Pico )]
-        Pico3BRL = 3
+        Pico3BRL = 3,
+        // members named by 007, written here; numbers not in the first commit
+        None = 143,
+        RFMyRoomProducts_DualTouchBondBridge = 144,
+        PowrPakRF_BondHome = 145,
+        PowrPakRF_QSWallStation_Ceen = 146,
+        PowrPakRF_QSWallStation_secen = 147,
+        Kiva = 148,
+        FlyLight = 149,
+        PicoDaliControl = 150,
+        PicoControl = 151,
+        HybridWorkstationDesignerKeypad = 152,
+        SeeTouchKeypad = 153,
+        Goal = 154,
+        IsVolume = 155,
+        IsAccessory = 156,
+        IsSecure = 157,
+        Control = 158,
+        Virtual = 159,
+        RetractorLVRelayVFDLoadLED = 160,
+        RetractorMultiTechnologyLoad = 161,
+        RetractorLVRelayVFDLoad = 162,
+        RetractorMultiTechnologyLoadLED = 163,
+        Processor = 164,
+        Other = 165
     }
 }

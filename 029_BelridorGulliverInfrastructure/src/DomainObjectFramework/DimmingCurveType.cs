@@ -13,5 +13,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         // A placeholder value for an unset curve type to denote an objects's CurveType
         // is not set, thereby defaulting to the System default oen it is accessed.
         Invalid = 0xFF,
+        // members named by 007, written here; numbers not in the first commit
+        None = 0x3
     }
 }

@@ -13,6 +13,16 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         [I18NInformation( I18NStrings.txt_Output )]
         OUT = 2,
         [I18NInformation( I18NStrings.txt_Both )]
-        BOTH = 3
+        BOTH = 3,
+        // members named by 007, written here; numbers not in the first commit
+        InAndOut = 4,
+        Send = 5,
+        To = 6,
+        From = 7,
+        ToRadioRa3VisorControlSystem = 8,
+        FromRadioRa3VisorControlSystem = 9,
+        Control = 10,
+        Input = 11,
+        InputOutput = 12,
     }
 }

@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       /// </summary>
       Unknown = 0,
       Hvac    = 1,
-      Lights  = 2
+      Lights  = 2,
+      // members named by 007, written here; numbers not in the first commit
+      CALCULATED = 4
    }
 }

@@ -20,6 +20,20 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         [I18N.I18NInformation( I18N.I18NStrings.EngravingOrderStyle_Predefined )]
         Predefined = 2,
         [I18N.I18NInformation( I18N.I18NStrings.EngravingOrderStyle_PostDefined )]
-        PostDefined = 3
+        PostDefined = 3,
+        // members named by 007, written here; numbers not in the first commit
+        EngravingFullBaseKit = 4,
+        ByContainerGroup = 5,
+        Default = 6,
+        Undefined = 7,
+        NonStandardEngraving = 8,
+        StandardEngraving = 9,
+        NonStandardBlank = 10,
+        Quantity = 11,
+        AlwaysLeftToRight = 12,
+        LeftToRightThenDownToLeft = 13,
+        ArrayOfEngravings = 14,
+        StandAloneEngraving = 15,
+        Engraving = 16
     }
 }

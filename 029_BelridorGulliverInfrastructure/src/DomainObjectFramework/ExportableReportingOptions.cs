@@ -11,6 +11,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 		Any = 0,
 		HyperionSettings = 1,
 		LocationReport = 2,
-		HyperionIncludeInFloorPlanReport = 3
+		HyperionIncludeInFloorPlanReport = 3,
+		// members named by 007, written here; numbers not in the first commit
+		ExportOnly = 4
 	}
 }

@@ -12,6 +12,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         [I18NInformation(30215)]
         DMX_out22_PacketPerSecond,
         [I18NInformation(30216)]
-        DMX_out44_PacketPerSecond
+        DMX_out44_PacketPerSecond,
+        // members named by 007, written here; numbers not in the first commit
+        RECOMMENDED = 3,
+        Fast = 4
     }
 }

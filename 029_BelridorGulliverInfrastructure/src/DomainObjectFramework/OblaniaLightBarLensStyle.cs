@@ -20,6 +20,11 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         // the others so that no number moves.
         Aluminum,
         AluminumCorner,
-        HPool
+        HPool,
+        // members named by 007, written here; numbers not in the first commit
+        Standard,
+        StandardFlex,
+        LinearNarrow,
+        CoolWhite
     }
 }

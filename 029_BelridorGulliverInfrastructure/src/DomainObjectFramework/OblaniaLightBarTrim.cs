@@ -13,6 +13,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         [I18NInformation(6042)]
         White,
         [I18NInformation(6048)]
-        Black
+        Black,
+        // members named by 007, written here; numbers not in the first commit
+        NoTrim
     }
 }

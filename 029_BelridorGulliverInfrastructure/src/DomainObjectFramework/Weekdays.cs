@@ -19,6 +19,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         Thursday = 1 << 5,
         Friday = 1 << 6,
         Saturday = 1 << 7,
-        All = Sunday | Monday | Tuesday | Wednesday | Thursday | Friday | Saturday
+        All = Sunday | Monday | Tuesday | Wednesday | Thursday | Friday | Saturday,
+        // members named by 007, written here; numbers not in the first commit
     }
 }

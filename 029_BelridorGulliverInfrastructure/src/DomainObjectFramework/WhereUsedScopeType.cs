@@ -24,6 +24,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         /// Look locally AND globally - this is a binary combination of
         /// LocalOnly and GlobalOnly.
         /// </summary>
-        LocalAndGlobal = 3
+        LocalAndGlobal = 3,
+        // members named by 007, written here; numbers not in the first commit
+        OneLevel = 4,
+        Global = 8
     }
 }

@@ -138,5 +138,11 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         RobinBulb = 45,
         [I18NInformation(ResourceIndex.WiringControlTypeRobinBulb)]
         Orvis = 46,
+        // members named by 007, written here; numbers not in the first commit
+        Invalid = 47,
+        NotConnectable = 48,
+        RecepTacleLoad = 49,
+        ContactClosureOutput = 50,
+        Undefined = 51
     }
 }

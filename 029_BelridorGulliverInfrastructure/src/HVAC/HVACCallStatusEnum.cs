@@ -40,6 +40,8 @@ namespace Belridor.Gulliver.Infrastructure.HVAC
         [I18NInformation(ResourceIndex.HVACCallStatusEnumUnaffected)]
         Unaffected = 255,
         [I18NInformation(ResourceIndex.HVACCallStatusEnumUnknown)]
-        Unknown = 254
+        Unknown = 254,
+        // members named by 007, written here; numbers not in the first commit
+        None = 256
     }
 }

@@ -9,6 +9,9 @@ namespace Belridor.Gulliver.Infrastructure.I18N
     {
         public static readonly I18NStringKey DiskFullFirmwareDownload = "DiskFullFirmwareDownload";
         public static readonly I18NStringKey InvalidFirmwareFile = "InvalidFirmwareFile";
+        public static readonly I18NStringKey STR_GULLIVER_PRODUCT_PROPERTY_PHYSICAL_HIGH_END_DEFAULT_VALUE_ERROR_MSG = "STR_GULLIVER_PRODUCT_PROPERTY_PHYSICAL_HIGH_END_DEFAULT_VALUE_ERROR_MSG";
+        public static readonly I18NStringKey STR_ID_GRAFIK_T_CANNOT_BE_WITHOUT_ZONE = "STR_ID_GRAFIK_T_CANNOT_BE_WITHOUT_ZONE";
+        public static readonly I18NStringKey STR_ID_GRAFIK_T_CANNOT_BE_WITHOUT_ZONE_ERROR = "STR_ID_GRAFIK_T_CANNOT_BE_WITHOUT_ZONE_ERROR";
         public static readonly I18NStringKey UnableAccessFirmwareUpdateServer = "UnableAccessFirmwareUpdateServer";
         public static readonly I18NStringKey UnableAccessInternet = "UnableAccessInternet";
         public static readonly I18NStringKey UnableToAccessInternetEthernet = "UnableToAccessInternetEthernet";

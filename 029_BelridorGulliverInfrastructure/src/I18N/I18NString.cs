@@ -7,6 +7,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
 {
     public static class I18NString
     {
+        public const string CloudContainerChild = "CloudContainerChild";
         public const int Complete_3454 = 3454;
         public const int DatabaseLinkingFailed_32912 = 32912;
         public const int DatabaseObjectCreationFailed_32921 = 32921;
@@ -14,6 +15,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const int DefendingSubnet_11836 = 11836;
         public const int FilePublishedSuccessfully_18717 = 18717;
         public const int InitiatingRandomConnectionDelay_11834 = 11834;
+        public const string InvalidDBResult = "InvalidDBResult";
         public const int InvalidFileFormat_18907 = 18907;
         public const int NotCompatible_32915 = 32915;
         public const int PDFException_33257 = 33257;

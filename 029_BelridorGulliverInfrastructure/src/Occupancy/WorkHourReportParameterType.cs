@@ -21,6 +21,9 @@ namespace Belridor.Gulliver.Infrastructure.Occupancy
         /// <summary>
         /// Non-WorkHour
         /// </summary>
-        NonWorkHour = 2
+        NonWorkHour = 2,
+        // members named by 007, written here; numbers not in the first commit
+        ByLightLevel = 4,
+        WEEKDAYS_ONLY = 8
     }
 }

@@ -17,6 +17,15 @@ namespace Belridor.Gulliver.Infrastructure.ProgressNotifier
         Converting,
         Loading,
         Merging,
-        Unloading
+        Unloading,
+        // members named by 007, written here; numbers not in the first commit
+        PreConversion,
+        PostConversion,
+        LoadingProject,
+        UpgradingDatabase,
+        PostUpgradeDatabase,
+        Saving,
+        Closing,
+        LoadingAssemblies
     }
 }

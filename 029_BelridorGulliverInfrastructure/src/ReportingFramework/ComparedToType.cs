@@ -10,6 +10,9 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         [I18NInformation(ResourceIndex.UnknownString)]
         Unknown,
         [I18NInformation(ResourceIndex.ComparedToTypeFullOn)]
-        FullOn
+        FullOn,
+        // members named by 007, written here; numbers not in the first commit
+        LastPeriod,
+        TemplatePeriod
     }
 }

@@ -338,6 +338,31 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         ArdModification,
 
         // The members that the catalogue (036) names.
-        RptFunctnWorkTmePeriod = 102
+        RptFunctnWorkTmePeriod = 102,
+        // members named by 007, written here; numbers not in the first commit
+        GenerateLoadSchedule = 103,
+        GenerateCustomerEnhancementOrder = 104,
+        GenerateEngravedFaceplateOrder = 105,
+        IntensityMonitor = 106,
+        ShadeZonePosition = 107,
+        ShadeZoneSystemStatusReport = 108,
+        BOM = 109,
+        EngravingReportStandardBOM = 110,
+        DiagnosticsReport = 111,
+        SensorConnectionReport = 112,
+        LampFailureByAreaReport = 113,
+        AreaInstantaneousPowerSavingReport = 114,
+        LoadScheduleReport = 115,
+        NetworkDevicesReport = 116,
+        NonStandardEngravingReport = 117,
+        NonStandardEngravingAssemblyQuotationReport = 118,
+        SceneIntegrationReport = 119,
+        NonStandardWiringReport = 120,
+        ShadeScheduleReport = 121,
+        VacationModeTimeClockIntegrationReport = 122,
+        NonStandardEngravingBOMReport = 123,
+        PanelSchedule = 124,
+        SequencesIntegrationReport = 125,
+        AreaSceneReport = 126
     }
 }

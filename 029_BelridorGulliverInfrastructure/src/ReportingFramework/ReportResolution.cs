@@ -16,6 +16,9 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         QuarterYearly,
         Yearly,
         HalfYearly,
-        Weekly
+        Weekly,
+        // members named by 007, written here; numbers not in the first commit
+        Year,
+        FullResolution
     }
 }

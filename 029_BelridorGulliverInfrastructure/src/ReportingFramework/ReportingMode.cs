@@ -10,6 +10,11 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         Unknown = 0,
         ControlAndMonitor,
         GreenGlance,
-        QuantumVue
+        QuantumVue,
+        // members named by 007, written here; numbers not in the first commit
+        GulliverReportingMode = 4,
+        Serial = 5,
+        BOMCIR = 6,
+        DWGS = 7
     }
 }

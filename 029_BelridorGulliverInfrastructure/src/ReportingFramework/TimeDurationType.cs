@@ -13,6 +13,8 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         [I18NInformation(I18NResourceDefine.Report_BetweenSunriseAndSunset_23832)]
         BetweenSunriseAndSunset,
         [I18NInformation(I18NResourceDefine.Report_TwentyFourHours_3893)]
-        TwentyFourHours
+        TwentyFourHours,
+        // members named by 007, written here; numbers not in the first commit
+        AFTER_DATA_COLLECTION_START_TIME
     }
 }

@@ -26,7 +26,9 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         /// All sets the low sixteen bits, covering the six named strategies plus ten unnamed bits,
         /// so it is not equal to the OR of the named flags, 0x3F.
         /// </summary>
-        All = 0xFFFF
+        All = 0xFFFF,
+        // members named by 007, written here; numbers not in the first commit
+        Energy = 0x80
     }
 
     /// <summary>

@@ -517,6 +517,34 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// This is the last code. A value above 0xFF will not compile, because the enum's
         /// underlying type is byte.
         /// </summary>
-        ProcessorNotRespondingCleared = 0xE8
+        ProcessorNotRespondingCleared = 0xE8,
+        // members named by 007, written here; numbers not in the first commit
+        UpdateDeviceFirmwareReportFailed = 0xE9,
+        UpdateDeviceFirmwareReportSucceeded = 0xEA,
+        SetPriorityDaylightingEnabled = 0xEB,
+        GoToLightLevel = 0xEC,
+        DynamicFadeTime = 0xED,
+        SetActiveTargetSetPoint = 0xEE,
+        DynamicDTO = 0xEF,
+        SelectAScene = 0xF0,
+        SetLoadSheddingLevel = 0xF1,
+        ActiveSetPointChanged = 0xF2,
+        DomainMapping = 0xF3,
+        ExecutePartitionWallState = 0xF4,
+        DatabasePublish = 0xF5,
+        RuntimeFilePublish = 0xF6,
+        RuntimeFileTransferExport = 0xF7,
+        ConfigureSystemSettings = 0xF8,
+        HVAC_IN_TIGER_SINGLE_SETPOINT_SENT = 0xF9,
+        HVAC_IN_TIGER_POSITIVE_DRIFT_SENT = 0xFA,
+        HVAC_IN_TIGER_NEGATIVE_DRIFT_SENT = 0xFB,
+        HVAC_IN_TIGER_FAN_SENT = 0xFC,
+        HVAC_IN_TIGER_OPERATING_MODE_SENT = 0xFD,
+        LoginEvent = 0xFE,
+        LogoutEvent = 0xFF,
+        ProcessorIPAddressAnnouncementEvent = 0xAB,
+        TransferProgressActivity = 0xAA,
+        FirmwareUpdateInfoEvent = 0xA5,
+        FirmwareUpdateHeartbeatAckToDC = 0xA2,
     }
 }

@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         Disconnected = 0x05,
         FailedEmergency = 0x06,
         FailedNormal = 0x07,
-        FailedEmergencyNormal = 0x08
+        FailedEmergencyNormal = 0x08,
+        // members named by 007, written here; numbers not in the first commit
+        NEW = 0x9
     }
 }

@@ -70,6 +70,20 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         RequestingActivatedDevicesInfo,
 
-        RequestingDeactivateDeviceCommand
+        RequestingDeactivateDeviceCommand,
+        // members named by 007, written here; numbers not in the first commit
+        Unknown = 30,
+        DeviceOrLinkPresentStatusRequest = 31,
+        FinalizeUnAssignComponentNumber = 32,
+        FinalizeAssignComponentNumber = 33,
+        StartAddressingMode = 34,
+        EndAddressingMode = 35,
+        FinalizeAddressingMode = 36,
+        ResolveDuplicateAddresses = 37,
+        InitializeAddress = 38,
+        CheckAddressStatus = 39,
+        StartingNewAddressInTheSeries = 40,
+        QueryDevicePropertyCommand = 41,
+        SetDevicePropertyCommand = 42
     }
 }

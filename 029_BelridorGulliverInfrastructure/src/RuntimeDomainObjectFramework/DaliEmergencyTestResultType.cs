@@ -38,6 +38,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         FunctionTestFailed = 0x40,
 
-        DurationTestFailed = 0x80
+        DurationTestFailed = 0x80,
+        // members named by 007, written here; numbers not in the first commit
+        NoData = 0x81,
     }
 }

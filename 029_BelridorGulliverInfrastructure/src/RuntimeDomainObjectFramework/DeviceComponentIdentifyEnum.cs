@@ -14,6 +14,11 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         /// <summary>On (16645)</summary>
         [I18NInformation(16645)]
-        On = 0x01
+        On = 0x01,
+        // members named by 007, written here; numbers not in the first commit
+        Flash = 0x2,
+        ExitIdentify = 0x3,
+        Identify = 0x4,
+        DeviceStart = 0x5
     }
 }

@@ -24,6 +24,19 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         DeviceTypeMismatch = 0x08,
 
-        FirmwareUpgradeWithMultipleErrors = 0x09
+        FirmwareUpgradeWithMultipleErrors = 0x09,
+        // members named by 007, written here; numbers not in the first commit
+        Present = 0xA,
+        NotPresent = 0xB,
+        Good = 0xC,
+        Partial = 0xD,
+        NoResponseReceived = 0xE,
+        ResponseReceived = 0xF,
+        NoResponse = 0x10,
+        Failure = 0x11,
+        DeviceNotResponding = 0x12,
+        ResponseTimedOut = 0x13,
+        NotMatching = 0x14,
+        PartialResponse = 0x15
     }
 }

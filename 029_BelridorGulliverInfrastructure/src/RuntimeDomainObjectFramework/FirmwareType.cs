@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         /// <summary>Bridge OS (19364)</summary>
         [I18NInformation(19364)]
-        BridgeOS = 0x02
+        BridgeOS = 0x02,
+        // members named by 007, written here; numbers not in the first commit
+        OSFirmware = 0x3
     }
 }

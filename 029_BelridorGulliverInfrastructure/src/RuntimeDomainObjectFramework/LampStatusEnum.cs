@@ -18,6 +18,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         NotAddressed = 0x05,
         NotApplicable = 0x06,
-        NotVerifiable = 0x07
+        NotVerifiable = 0x07,
+        // members named by 007, written here; numbers not in the first commit
+        NEW = 0x8
     }
 }

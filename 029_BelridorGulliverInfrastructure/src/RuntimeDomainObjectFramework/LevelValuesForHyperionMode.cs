@@ -29,6 +29,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 
         // The members that the catalogue (036) names.
         Coelix = 7,
-        Signiant = 8
+        Signiant = 8,
+        // members named by 007, written here; numbers not in the first commit
+        Normal = 9
     }
 }

@@ -84,6 +84,12 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// than FutureHyperionMode, which makes it the number of members declared above it.
         /// </summary>
         Count, // Must be last ...
-        AGGREGRATION
+        AGGREGRATION,
+        // members named by 007, written here; numbers not in the first commit
+        GoToLightLevel,
+        OccupancyGroup,
+        SelectPresetTimer,
+        Zonable_Controller,
+        OneLine
     }
 }

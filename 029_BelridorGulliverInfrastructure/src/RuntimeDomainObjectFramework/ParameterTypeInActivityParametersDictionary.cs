@@ -136,6 +136,22 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// area name in GUI notification
         /// </summary>
         AreaName,
-        Description
+        Description,
+        // members named by 007, written here; numbers not in the first commit
+        FirmwareUpdateFailedBitMap = 55,
+        UpdateDeviceFirmwareErrorType = 56,
+        FirmwareUpdateSucceededBitMap = 57,
+        FirmwareUpgradeStatus = 58,
+        RunningVersion = 59,
+        DirtyObjectTypes = 60,
+        SoftwareApplicationId = 61,
+        UserName = 62,
+        StreamName = 63,
+        FileName = 64,
+        ApplicationId = 65,
+        MACAddress = 66,
+        ComponentTransferType = 67,
+        TransferProgressStatus = 68,
+        ComponentType = 69
     }
 }

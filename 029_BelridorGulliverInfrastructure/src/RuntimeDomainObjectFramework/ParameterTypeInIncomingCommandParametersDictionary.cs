@@ -217,6 +217,28 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// <summary>
         /// DevicesNotInDatabase is the highest key at 67, so the next key added takes 68.
         /// </summary>
-        DevicesNotInDatabase = 67
+        DevicesNotInDatabase = 67,
+        // members named by 007, written here; numbers not in the first commit
+        AFFECTED_SIZE = 68,
+        BLOCK = 69,
+        SerialNumber = 70,
+        IsDeveloperReport = 71,
+        ParameterOne = 72,
+        ActionCommandCode = 73,
+        Address = 74,
+        StatusMessageAssociated = 75,
+        ErrorCode = 76,
+        Length = 77,
+        StatusClass = 78,
+        ProcessorAddress = 79,
+        DevicesType = 80,
+        DevicesSize = 81,
+        CurrentPacket = 82,
+        TotalPacket = 83,
+        DevicesInDataBaseInfo = 84,
+        LinkNumberWithinProcessor = 85,
+        ProcessorLinkIndex = 86,
+        SerialNumberOfQuantumComponent = 87,
+        EngravingCurrentItem = 88,
     }
 }

@@ -22,6 +22,9 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         Database = 3,
         BACnet = 4,
         NetworkConfiguration = 5,
-        RuntimeFormula = 6
+        RuntimeFormula = 6,
+        // members named by 007, written here; numbers not in the first commit
+        AreaMonitorProvider = 7,
+        PropertyValueCache = 8
     }
 }

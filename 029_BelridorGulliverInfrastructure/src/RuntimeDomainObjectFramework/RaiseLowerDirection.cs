@@ -27,6 +27,23 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         [I18NInformation(16649)] //"JogToLatch")
         JogToLatch = 32,
         [I18NInformation(16647)] //"Jog")
-        Jog = 64
+        Jog = 64,
+        // members named by 007, written here; numbers not in the first commit
+        Up = 65,
+        Down = 66,
+        all = 67,
+        includeLowDimmingAndHighEndTrimScene = 68,
+        includeLowDimmingScene = 69,
+        includeFullOnAndHighEndTrimScene = 70,
+        includeFullOnScene = 71,
+        JogToLatchLower = 72,
+        JogToLatchRaise = 73,
+        JogLower = 74,
+        JogRaise = 75,
+        MotorZoneAOpen = 76,
+        NA = 77,
+        MotorZoneAClose = 78,
+        MotorZoneBOpen = 79,
+        MotorZoneBClose = 80,
     }
 }

@@ -313,6 +313,10 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         Value = 0x10AD,
         VariableStates = 0x77,
         Week = 0x10AE,
-        Weekday = 0x10AF
+        Weekday = 0x10AF,
+        // named by 007's emitter controller monitors (the inputs of its lamp and ballast status); numbers not in the first commit
+        EmergencyStatus = 0x10B0,
+        FaultCondition = 0x10B1,
+        Overheat = 0x10B2
     }
 }

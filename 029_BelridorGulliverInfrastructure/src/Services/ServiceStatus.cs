@@ -9,5 +9,7 @@ namespace Belridor.Gulliver.Infrastructure.Services
         Disabled,
         Enabled,
         NoInternet,
+        // members named by 007, written here; numbers not in the first commit
+        Connected
     }
 }

@@ -14,5 +14,14 @@ namespace Belridor.Gulliver.Infrastructure.Services
         Invalid,
         ValidationNotSupported,
         WithoutFabric,
+        // members named by 007, written here; numbers not in the first commit
+        NotValidated,
+        Warning,
+        Information,
+        ValidationOngoing,
+        UnderRevalidation,
+        WaitingForRevalidation,
+        NotSet,
+        ValidationSkipped
     }
 }

@@ -30,6 +30,16 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
             return Argon2.Hash(config);
         }
 
+        /// <summary>
+        /// Hashes the message with a new random 16-byte salt, handed back as hex text (the form 007's User stores and
+        /// reads back byte by byte for the processors).
+        /// </summary>
+        public string GenerateHashValueWithSalt(string message, out string salt)
+        {
+            salt = System.Convert.ToHexString(System.Security.Cryptography.RandomNumberGenerator.GetBytes(16));
+            return GetHashValue(message, salt);
+        }
+
         public bool VerifyHash(string expectedHash, string newValue)
         {
             return Argon2.Verify(expectedHash, newValue);

@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         [DllImport("gdi32.dll")]
         private static extern bool DeleteObject(IntPtr hObject);
 
-        public static ImageSource ConvertDrawingImageToMediaImage(Image img)
+        public static ImageSource ConvertDrawingImageToMediaImage(this Image img)
         {
             using (var bmp = new Bitmap(img))
             {

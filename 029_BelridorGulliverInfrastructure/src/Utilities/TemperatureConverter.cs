@@ -17,6 +17,23 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         #region Static Methods
 
         /// <summary>
+        /// The double form the callers use (007's HVAC set points and conditions): the double branch of the boxed form,
+        /// unrounded; 212.0 gives 100.
+        /// </summary>
+        public static double GetAbsoluteCelsius(double value)
+        {
+            return (double)GetAbsoluteCelsius((object)value);
+        }
+
+        /// <summary>
+        /// The double form the callers use: the double branch of the boxed form, unrounded; 100.0 gives 212.
+        /// </summary>
+        public static double GetAbsoluteFahrenheit(double value)
+        {
+            return (double)GetAbsoluteFahrenheit((object)value);
+        }
+
+        /// <summary>
         /// Converts Fahrenheit to Celsius as (F − 32) × 5/9, rounded for integer types and boxed as
         /// the input's type, or as int for uint and ushort. Each branch formats the result and
         /// parses it back; a failed parse, or an unlisted type, returns the input unchanged.

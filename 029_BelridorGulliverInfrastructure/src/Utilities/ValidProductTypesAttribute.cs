@@ -27,6 +27,19 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         /// </summary>
         public ProductType TargetProductType { get; set; }
 
+        public ValidProductTypesAttribute()
+        {
+        }
+
+        /// <summary>
+        /// The positional form [ValidProductTypes(a, b, ...)] that 007's preference enumerations
+        /// write; the same as setting ProductTypes.
+        /// </summary>
+        public ValidProductTypesAttribute(params ProductType[] productTypes)
+        {
+            ProductTypes = productTypes;
+        }
+
         /// <summary>
         /// Determines if the specified type is valid for the current product type.
         /// </summary>

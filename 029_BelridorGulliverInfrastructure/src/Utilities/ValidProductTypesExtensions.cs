@@ -10,5 +10,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
     public static class ValidProductTypesExtensions
     {
         public static bool IsValidForCurrentProductType(this MemberInfo member) => ValidProductTypesAttribute.IsValidForCurrentProductType(member);
+
+        // The same for an enum value (007's IntegrationDeviceConnectionType rule calls it in this form).
+        public static bool IsValidForCurrentProductType(this Enum enumValue) => ValidProductTypesAttribute.IsValidForCurrentProductType(enumValue);
     }
 }

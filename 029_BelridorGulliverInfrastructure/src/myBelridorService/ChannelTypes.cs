@@ -224,5 +224,13 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
         WallmountSensors = 1L << 56,
         drabevio = 1L << 57,
         rF = 1L << 58,
+        // members named by 007, written here; numbers not in the first commit
+        Pricing_CAN = 576460752303423488,
+        Pricing_Custom = 1152921504606846976,
+        Pricing_INT = 2305843009213693952,
+        Pricing_USD = 4611686018427387904,
+        Superuser = 4611686018427387905,
+        OblaniaSystemChannel = 4611686018427387906,
+        NoChannels = 4611686018427387907
     }
 }

@@ -7,6 +7,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
 {
     public static class StringId
     {
+        public const string ID_FIRST_OPERAND_DOMAIN_OBJECT_TYPE_NOT_IMPLEMENTED = "ID_FIRST_OPERAND_DOMAIN_OBJECT_TYPE_NOT_IMPLEMENTED";
+        public const string ID_HANDLED_EXCEPTION_TEXT = "ID_HANDLED_EXCEPTION_TEXT";
         public const string Lamp_26W_CFL = "Lamp_26W_CFL";
         public const string Lamp_300_TFHegsaByaNatural_Light = "Lamp_300_TFHegsaByaNatural_Light";
         public const string Lamp_300_TSHegsaByaNatural_or_Daylight = "Lamp_300_TSHegsaByaNatural_or_Daylight";

@@ -108,6 +108,26 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// Shade toggle: On While Moving
         /// </summary>
         [I18NInformation(I18NLabels.ShadeToggleOnWhileMoving)]
-        ShadeToggleOnWhileMoving = 16
+        ShadeToggleOnWhileMoving = 16,
+        // members named by 007, written here; numbers not in the first commit
+        Standard = 17,
+        None = 18,
+        MultipleVariableState = 19,
+        On = 20,
+        StayOnWhenPressed = 21,
+        StayOffWhenPressed = 22,
+        Constant = 23,
+        ButtonTap = 24,
+        AdvancedToggle = 25,
+        Local = 26,
+        RemoteZone = 27,
+        OnAsLilAndMoving = 28,
+        OnWhenSceneActive = 29,
+        OnWhenPressed = 30,
+        OnWhenAnyZoneLight = 31,
+        FollowPresetOption = 32,
+        Disabled = 33,
+        AnyColorProcessOutput = 34,
+        NoLedProcessOutput = 35
     }
 }

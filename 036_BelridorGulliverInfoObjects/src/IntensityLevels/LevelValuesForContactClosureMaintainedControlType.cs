@@ -18,6 +18,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// Close
         /// </summary>
         [I18NInformation(I18NLabels.Close)]
-        Close = 100
+        Close = 100,
+        // members named by 007, written here; numbers not in the first commit
+        Off = 101,
+        On = 102
     }
 }

@@ -35,6 +35,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// Cleare Overriden State
         /// </summary>
         [I18NInformation(I18NLabels.ClearOverride)]
-        ClearOverride = 16
+        ClearOverride = 16,
+        // members named by 007, written here; numbers not in the first commit
+        Override = 17,
+        OverrideWithoutCalibration = 18
     }
 }

@@ -26,5 +26,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         [I18NInformation(I18NLabels.Locked)]
         Locked = 2,
+        // members named by 007, written here; numbers not in the first commit
     }
 }

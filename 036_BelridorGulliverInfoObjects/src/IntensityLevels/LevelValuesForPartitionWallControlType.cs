@@ -24,6 +24,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// Open
         /// </summary>
         [I18NInformation(I18NLabels.Open)]
-        Open = 2
+        Open = 2,
+        // members named by 007, written here; numbers not in the first commit
+        Easy = 3,
+        Closed = 4
     }
 }

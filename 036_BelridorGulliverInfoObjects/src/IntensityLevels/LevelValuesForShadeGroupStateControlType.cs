@@ -26,6 +26,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Close = -4,
 
         // The members that the catalogue (036) names.
-        Unaffected = -1
+        Unaffected = -1,
+        // members named by 007, written here; numbers not in the first commit
+        BTOM = 0,
+        TOP = 1,
+        TILT = 2
     }
 }

@@ -36,5 +36,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         [I18NInformation(I18NLabels.EnabledAndRunLastEvent)]
         EnabledAndRunLastEvent = 7,
+        // members named by 007, written here; numbers not in the first commit
+        Active = 8,
+        ToggleForTimeClock = 9,
+        Cycle = 10,
+        Increment = 11,
+        ForceAllOn = 12,
+        Off = 13
     }
 }

@@ -31,5 +31,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         [I18NInformation(I18NLabels.ManualControlTypeTouchScreen)]
         TouchScreen = 1 << 2,
+        // members named by 007, written here; numbers not in the first commit
+        Wall = 8,
+        TouchscreenQuickControl = 16,
+        WallStation = 32,
     }
 }

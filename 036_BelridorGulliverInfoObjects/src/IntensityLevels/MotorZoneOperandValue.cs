@@ -23,6 +23,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// Lower command
         /// </summary>
         [I18NInformation(I18NLabels.LowerMotorZone)]
-        Lower = 0
+        Lower = 0,
+        // members named by 007, written here; numbers not in the first commit
+        On = 65284,
+        Off = 65285,
+        Jog = 65286
     }
 }

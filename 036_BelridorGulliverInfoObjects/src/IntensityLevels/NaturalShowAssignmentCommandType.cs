@@ -13,6 +13,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// <summary>
         /// Natural Show Assignment Go To Load State
         /// </summary>
-        NaturalShowAssignmentGoToLoadState
+        NaturalShowAssignmentGoToLoadState,
+        // members named by 007, written here; numbers not in the first commit
+        RunNaturalShow = 1,
+        ApplyEngagePresetWithIndefiniteFade = 2
     }
 }

@@ -27,5 +27,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// Remote Dimmer Switch
         /// </summary>
         RemoteDimmerSwitch = 4,
+        // members named by 007, written here; numbers not in the first commit
+        GrafikTLockout = 5,
+        Raise_Lower = 6,
+        On_Off = 7
     }
 }

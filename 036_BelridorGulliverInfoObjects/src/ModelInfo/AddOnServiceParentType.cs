@@ -23,6 +23,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// Post Start Up Services
         /// </summary>
         [I18NInformation(34877)]
-        PostStartupServices = 2
+        PostStartupServices = 2,
+        // members named by 007, written here; numbers not in the first commit
+        Service = 3,
+        Hardware = 4,
+        Software = 5
     }
 }

@@ -134,5 +134,21 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         GreenGlassWhite = 54,
         [I18NInformation(22579)]
         ClearGlassWhite = 55,
+        // members named by 007, written here; numbers not in the first commit
+        Mother_Of_Pearl = 56,
+        Graphite = 57,
+        // members named by 007, written here; numbers not in the first commit
+        Black_SleekPro = 58,
+        Gray_SleekPro = 59,
+        White_SleekPro = 60,
+        Almond_SleekPro = 61,
+        Ivory_SleekPro = 62,
+        MetallicBlack_SleekPro = 63,
+        // members named by 007 (as ColorValue), written here; numbers not in the first commit
+        Ceramic = 64,
+        Gloss = 65,
+        // members named by 007 (as ColorInfo's ids), written here; numbers not in the first commit
+        WhiteGloss = 66,
+        TrueWhite = 67
     }
 }

@@ -23,6 +23,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
     public class ColorInfo : ModelInfoComponentObjectBase
     {
+        // colour ids named by 007 (FaceplateCalculator), written here: the BelridorColors members of those colours
+        public const uint whiteId = (uint)BelridorColors.White;
+        public const uint blackId = (uint)BelridorColors.Black;
+        public const uint gloss = (uint)BelridorColors.Gloss;
+        public const uint whiteGloss = (uint)BelridorColors.WhiteGloss;
+        public const uint trueWhiteId = (uint)BelridorColors.TrueWhite;
+
         /// <summary>
         /// Private, so instances come only from Fetch or CreateNew and always pass through the
         /// cache.

@@ -98,6 +98,12 @@ public class ControlStationDeviceInfo : ModelInfoComponentObjectBase
     public bool CanBeManuallyProgrammed => this.canBeManuallyProgrammed;
     public bool CanFinsBeBroken => this.canFinsBeBroken;
     public ControlStationDeviceType ControlStationDeviceType => this.controlStationDeviceType;
+
+    /// <summary>
+    /// Whether the device type is a phantom keypad (the property form 007 reads in a pattern; the same test as the
+    /// device type's IsPhantomKeypad).
+    /// </summary>
+    public bool IsPhantomKeypad => this.controlStationDeviceType.IsPhantomKeypad();
     public DeviceBackboxStyles DeviceBackboxStyles => this.deviceBackboxStyles;
     /// <summary>
     /// Reading Value resolves the lazy reference, which may hit the database the first time.

@@ -71,6 +71,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(19742)]
         [I18NInformation(TextFlavor.Label, 19662)]
         [Channel(ChannelTypes.China)]
-        Renminbi
+        Renminbi,
+        // members named by 007, written here; numbers not in the first commit
+        USD = 11,
+        None = 12
     }
 }

@@ -1,5 +1,6 @@
 /*
- * Named device classes that the catalogue compares a device's class with (ModelInfo, SwitchLegControllerInfo).
+ * Named device classes that the catalogue compares a device's class with (ModelInfo, SwitchLegControllerInfo; 007's
+ * links: DeviceSpecificPluginUnit, KeypadSensor).
  * Declared nowhere in the first commit; written from its callers. The Viking dimmer is the class 029
  * already names; no table of the others is in the first commit, so they take class numbers of their own,
  * above every class that DeviceClass names.
@@ -11,6 +12,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     public static class DeviceClassTypes
     {
         public const DeviceClass Motor = (DeviceClass)0x1D000101;
+        public const DeviceClass DeviceSpecificPluginUnit = (DeviceClass)0x1D060101;
+        public const DeviceClass KeypadSensor = (DeviceClass)0x1D070101;
+        // the class 007's SensorAssignmentToCompatibleDeviceRule names (as DeviceClassType); number not in the first commit
+        public const DeviceClass QSWallCascadeLightingKeypad = (DeviceClass)0x1D080101;
+        // the DMX interface that 007's MaxChannelCountOnDMX names (as DeviceClasses) and 007's DMXChannelReport reads as DEVICE_CLASS_DMX_INTERFACE
+        public const DeviceClass BelridorDLTDMXDevice = DeviceClass.DEVICE_CLASS_DMX_INTERFACE;
 
         public static class StandardDeviceClasses
         {

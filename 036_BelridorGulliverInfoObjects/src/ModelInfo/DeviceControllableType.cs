@@ -24,7 +24,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// <summary>
         /// Indicates device controllable device type for lighting zones
         /// </summary>
-        LightingZones =2
+        LightingZones =2,
+        // members named by 007, written here; numbers not in the first commit
+        EyeInput = 3
     }
 }
 #endregion SIVOIA_QS_Specific

@@ -45,6 +45,19 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         CoastalSourceViaNode = 33,
         Lumaris230VA20=37,
-        RFIO_CONTACT_CLOSURE=44
+        RFIO_CONTACT_CLOSURE=44,
+        // members named by 007, written here; numbers not in the first commit
+        Undefined = 45,
+        MaestroThreeSeriesCI17ZIGBEEwCTRL = 46,
+        MaestroThreeSeriesCI17LUTRONCLEAR = 47,
+        MaestroThreeSeriesCI17ZIGBEEwCTRLMB = 48,
+        MaestroThreeSeriesCI17LUTRONCLEARMB = 49,
+        MaestroOccupancyDualCircuitSwitch = 50,
+        ViertiKeypads = 51,
+        WideFieldCSD = 52,
+        DinRailModule = 53,
+        DinRailModuleDual = 54,
+        QSInterface = 55,
+        LoadController = 56
     }
 }

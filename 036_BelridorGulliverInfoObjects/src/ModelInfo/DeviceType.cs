@@ -246,5 +246,38 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         ViertiHybridSwitch=113,
         RFIO=114,
+        // members named by 007, written here; numbers not in the first commit
+        ECOHUSAENCLOSEDNONDIMMING = 0xFF,
+        TableTopSeetouch = 0x100,
+        None = 0x101,
+        OmxGrafikEyeControl = 0x102,
+        QuantumLCPControlStationType = 0x103,
+        TimeClockRetractive = 0x104,
+        MultiLoadRemote = 0x105,
+        TimeClockSLC = 0x106,
+        GrafikT = 0x107,
+        Keyed_Input = 0x108,
+        GRX_Passive = 0x109,
+        ApartmentSwitch_NonFourPack = 0x10A,
+        Keypad = 0x10B,
+        Translator = 0x10C,
+        PowerSupplyPanel = 0x10D,
+        SQShadeAdapter = 0x10E,
+        Dc_Module = 0x10F,
+        Fortissimo = 0x110,
+        PowPak = 0x111,
+        PowPakFC = 0x112,
+        TouchDimmer = 0x113,
+        EnclosureInterface = 0x114,
+        aseTouchScreen = 0x115,
+        TouchScreenDevice = 0x116,
+        TouchScreenSeeTouchDevice = 0x117,
+        SceneSelectModuleDevice = 0x118,
+        BALLAST_LFCL = 0x119,
+        GLOBALPRISMBALLAST_LFCL = 0x11A,
+        MasterKeypad = 0x11B,
+        GrafikEye = 0x11C,
+        // members named by 007, written here; numbers not in the first commit
+        Oblania = 0x11D
     }
 }

@@ -47,6 +47,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// 0.1%
         /// </summary>
         [I18NInformation((int)IDS.INDS_ZERO_POINT_ONE_DIMMING_RANGE)]
-        ZeroPointOne
+        ZeroPointOne,
+        // members named by 007, written here; numbers not in the first commit
+        NONE,
+        Undefined,
+        OffOn,
+        Full,
     }
 }

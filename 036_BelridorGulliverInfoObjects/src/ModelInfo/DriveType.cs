@@ -82,7 +82,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// Venetian Drive
         /// </summary>
         [I18NInformation((int)IDS.GUILLIVER_SVN_DRIVE_TYPE_VENETIAN_DRIVE)]
-        VenetianDrive = 11
+        VenetianDrive = 11,
+        // members named by 007, written here; numbers not in the first commit
+        None = 12,
+        NotApplicable = 13
 
         //Do not add enum values at the end
         //If required add above the last enum value

@@ -61,6 +61,22 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         DMX512,
 
         [I18NInformation((int)IDS.VERSION_MANAGER_MULTI_FEED_0_TO_10_DRP)]
-        MultiFeed0_10DRP = 15
+        MultiFeed0_10DRP = 15,
+        // members named by 007, written here; numbers not in the first commit
+        DLT_HUELIGHTS = 16,
+        Dimming = 17,
+        XP = 18,
+        NONE = 19,
+        ShadePowerSupply = 20,
+        ARDIP = 21,
+        CircuitBreaker = 22,
+        RelayPanel = 23,
+        ModularPowerRelayPanel = 24,
+        QSRelayPanel = 25,
+        QSDinRailRelayPanel = 26,
+        SoftSwitchRelayPanel = 27,
+        XPModule = 28,
+        MotorModule = 29,
+        FanModule = 30
     }
 }

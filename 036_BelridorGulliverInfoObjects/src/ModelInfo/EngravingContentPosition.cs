@@ -14,6 +14,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         [I18NInformation(211)] Middle = 1,
         [I18NInformation(36142)] TopLeft = 2,
-        [I18NInformation(36163)] TopRight = 3
+        [I18NInformation(36163)] TopRight = 3,
+        // members named by 007, written here; numbers not in the first commit
+        FillContainer = 4,
+        Bottom = 5
     }
 }

@@ -9,6 +9,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     {
         Unknown = 0,
         [I18NInformation(15323)] Arial = 1,
-        [I18NInformation(208)] Helvetica = 2
+        [I18NInformation(208)] Helvetica = 2,
+        // members named by 007, written here; numbers not in the first commit
+        OPENSANS = 3,
+        KARLA = 4,
+        HelveticaDemiBold = 5,
+        Bold = 6
     }
 }

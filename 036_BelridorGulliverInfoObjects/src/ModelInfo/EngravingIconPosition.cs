@@ -10,6 +10,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     {
         None = 0,
         Left = 1,
-        Right = 2
+        Right = 2,
+        // members named by 007, written here; numbers not in the first commit
+        Default = 4
     }
 }

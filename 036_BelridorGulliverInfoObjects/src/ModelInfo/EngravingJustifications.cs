@@ -13,6 +13,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(209)] None = 0,
         [I18NInformation(210)] Left = 1,
         [I18NInformation(211)] Center = 2,
-        [I18NInformation(212)] Right = 4
+        [I18NInformation(212)] Right = 4,
+        // members named by 007, written here; numbers not in the first commit
+        BottomCenter = 8,
+        PositionLeft = 16
     }
 }

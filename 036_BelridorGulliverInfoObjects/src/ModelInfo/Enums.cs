@@ -42,6 +42,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         SpecialMetal,
         [I18NInformation(22143)]
         Glass,
+        // members named by 007, written here; numbers not in the first commit
+        Over
     }
 
     public enum ColorFinish
@@ -93,7 +95,27 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         SatinFinish,
 
         // The members that the catalogue (036) names.
-        Invalid = 14
+        Invalid = 14,
+        // members named by 007, written here; numbers not in the first commit
+        ColorGroup = 15,
+        Unfinished = 16,
+        Glass = 17,
+        Palladiom = 18,
+        Unspecified = 19,
+        ColorFinishOrNotAvailable = 20,
+        ColorFinishSelectFinish = 21,
+        ColorFinishStandardFinish = 22,
+        Satin1 = 23,
+        Satin2 = 24,
+        DevicePaint = 25,
+        // members named by 007, written here; numbers not in the first commit
+        Text = 26,
+        Almond = 27,
+        Ivory = 28,
+        None = 29,
+        White = 30,
+        CustomFinish = 31,
+        Custom = 32
     }
 
     public enum ButtonEngravingType
@@ -146,7 +168,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// member appended before Unknown takes 13 and leaves Unknown unchanged, and the zero
         /// default is the first member, not Unknown.
         /// </summary>
-        Unknown = 255
+        Unknown = 255,
+        // members named by 007, written here; numbers not in the first commit
+        VirtualButtonGroup = 256,
+        DynamicKeypadButtonGroup = 257
     }
 
     public enum ButtonEngravingOption
@@ -165,7 +190,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(27251)]
         TextAndIcon,
         [I18NInformation(29315)]
-        LargeIcon
+        LargeIcon,
+        // members named by 007, written here; numbers not in the first commit
+        Icon,
+        CustomPerKey,
+        IconAndText,
+        LargeText,
+        Text,
+        SmallText,
+        Undefined,
+        Null
     }
 
     /// <summary>
@@ -196,7 +230,29 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Hold4 = 256,
         Hold5 = 512,
         Hold6 = 1024,
-        Hold7 = 2048
+        Hold7 = 2048,
+        // members named by 007, written here; numbers not in the first commit
+        OnToScene = 8388608,
+        OffToScene = 16777216,
+        DoubleTapToScene = 33554432,
+        HoldToScene = 67108864,
+        DoubleTap = 16384,
+        PressRelease = 32768,
+        HoldRelease = 65536,
+        QED = 131072,
+        DoubleQED = 134217728,
+        Held = 262144,
+        HeldQED = 524288,
+        ON_PUSH = 1048576,
+        ON_DOUBLE_TAP = 268435456,
+        ON_HOLD = 2097152,
+        OFF_PUSH = 536870912,
+        PressAndHold = 4194304,
+        Pressed = 4096,
+        Released = 8192,
+        RaiseLowerPress = 1073741824,
+        RaiseLowerRelease = 1073741825,
+        Tap = 1073741826
     }
 
     /// <summary>
@@ -215,7 +271,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(12845)]
         SixteenAmperage = 4,
         [I18NInformation(12846)]
-        TwentyAmperage = 8
+        TwentyAmperage = 8,
+        // members named by 007, written here; numbers not in the first commit
+        Undefined = 128,
+        Amp10 = 256,
+        Amp15 = 512,
+        Amp16 = 1024,
+        Amp20 = 2048,
+        Unknown = 16,
+        NotSpecified = 32,
+        Unassigned = 64,
     }
 
     public enum CaseSize
@@ -269,7 +334,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// named part and prints as "0".
         /// </summary>
         ButtonKit = 1,
-        Adapter = 2
+        Adapter = 2,
+        // members named by 007, written here; numbers not in the first commit
+        ButtonColorableParts = 3,
+        StrapColorableParts = 4
     }
 
     public enum CeilingDeviceType
@@ -377,7 +445,59 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         EyeBrowDoorMechanism = 40,
         HomeworksQSBackbox = 41,
         MotionSensor = 42,
-        SeetouchSeriesBackbox = 43
+        SeetouchSeriesBackbox = 43,
+        // members named by 007, written here; numbers not in the first commit
+        HVACDevice = 44,
+        BackofficeDevice = 45,
+        None = 46,
+        StandAloneModule = 47,
+        BaseHvac = 48,
+        EngravableControlStation = 49,
+        KeypadBlank = 50,
+        ThirdPartySwitch = 51,
+        KeypadBackBox = 52,
+        BackBox = 53,
+        NoDefault = 54,
+        USElectricalBackBox = 55,
+        InternationalSingleGangBackBox = 56,
+        Standard = 57,
+        AddonPalette = 58,
+        DPMPowerPanelWireHarness = 59,
+        QSPowerPanelHarness = 60,
+        WireHarnessM = 61,
+        WireHarnessDPM = 62,
+        WireHarnessForQSPanels = 63,
+        MultiFeedDinRailWireHarness = 64,
+        MultiFeedIsolatedPowerFixtureWireHarness = 65,
+        PowerSupply = 66,
+        ProcVTrans = 67,
+        DualFeedWireHarness = 68,
+        DualFeedTestAssembly = 69,
+        DPMTestAssembly = 70,
+        PullCordSwitch = 71,
+        ThirdPartyInterfaceSwitch = 72,
+        AdvancedControlDPadTwo = 73,
+        PoleBackbox = 74,
+        Oblania_Accessory_Tape = 75,
+        Orderable = 76,
+        POEInjectorModel = 77,
+        HomeworksQsInterface = 78,
+        ZeroTenVDMXBridge_10_0_Room = 79,
+        SACNBridge_10_0_Room = 80,
+        NetworkSettingsSoftware = 81,
+        QSXDMX16UniverseOutputConfiguration = 82,
+        SilvusPulsingControl = 83,
+        AccessoriesEnclosure = 84,
+        OmnikeetOnCeilingRGBWW = 85,
+        MountingPlate = 86,
+        DoorContact = 87,
+        PowSupplyModulePw38 = 88,
+        FaceplateSystem = 89,
+        RemoteDriver = 90,
+        OpalescentSynthetic = 91,
+        Wireguard = 92,
+        Coldshield = 93,
+        Tape = 94,
     }
 
     /// <summary>
@@ -395,7 +515,21 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(30163)]
         Control,
         [I18NInformation(11556)]
-        Satellite
+        Satellite,
+        // members named by 007, written here; numbers not in the first commit
+        WireLandingBoard,
+        WLBPanel,
+        Athena,
+        ONE_POLE,
+        LinkLike,
+        Basic,
+        SmartPower,
+        DomesticBreakerPanel,
+        None,
+        QSPDNQ120240SP,
+        All,
+        PowerOnly,
+        ControlOnly
     }
 
     public enum ConfigurableProductFamily
@@ -417,7 +551,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         SeeTouch,
         Woodblinds,
         D4Downlights,
-        LS0Linears
+        LS0Linears,
+        // members named by 007, written here; numbers not in the first commit
+        DualProtocolLamp,
+        DualProtocolLampInfrastructure,
+        LinearFixture,
+        LightBar,
+        DynaDimLamp,
+        DynaDimLampInfrastructure,
+        NotApplicable,
+        Undefined
     }
 
     [Flags]
@@ -479,7 +622,15 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         RemoteProgrammingAssistance = 2097152,
 
         // The members that the catalogue (036) names.
-        OnSiteStartupPhonewiredNoProgramming = 0x400000
+        OnSiteStartupPhonewiredNoProgramming = 0x400000,
+        // members named by 007, written here; numbers not in the first commit
+        PhoneOrRemoteStartup = 0x4000000,
+        ValEtAddOn = 0x8000000,
+        ValEt = 0x800000,
+        CommissioningServices = 0x10000000,
+        ProfessionalPreWireVisitServices = 0x20000000,
+        OnSitePreWire = 0x1000000,
+        PreWire = 0x2000000
     }
 
     public enum ComponentType

@@ -1318,6 +1318,42 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
         // The members that the catalogue (036) names.
         DoubleRoomProcessor = 571,
-        SingleRoomProcessor = 572
+        SingleRoomProcessor = 572,
+        // members named by 007, written here; numbers not in the first commit
+        DinRailEPP = 573,
+        ColorChangingLEDPackage = 574,
+        HardwiredSensors = 575,
+        DESIGNER_DAYLIGHT_SENSOR = 576,
+        BelridorAdvancedProgrammableController = 577,
+        CasePitchMonitoringAcquisitionControl = 578,
+        RedBox = 579,
+        BlueBox = 580,
+        PalladiomFCU = 581,
+        OccupancyPirSensor = 582,
+        PhotocellSensor = 583,
+        UsMotionSensor = 584,
+        DualTechSensor = 585,
+        Lrf2DualTechSensor = 586,
+        CeilingMicrophone = 587,
+        WirelessOccupancyPirSensor = 588,
+        CcoModuleFamilyCategoryType = 589,
+        WirelessLightSensor = 590,
+        DeadFrontSensor = 591,
+        DaylightingPirSensorGroup = 592,
+        DaylightingPhotoSensor = 593,
+        OccupancyBasic = 594,
+        OccupancyBasicCeiling = 595,
+        Ballast = 596,
+        LoadAdapter = 597,
+        FlexConnectors = 598,
+        GraphicalInterface = 599,
+        ThirdPartyInterface3 = 600,
+        SunnataKeypad2Button = 601,
+        SunnataKeypad4Button = 602,
+        SunnataKeypad3RockLock = 603,
+        // members named by 007, written here; numbers not in the first commit
+        RailMounting = 604,
+        QuantumTrimBoosterSeries = 605,
+        CommercialControlStation = 606
     }
 }

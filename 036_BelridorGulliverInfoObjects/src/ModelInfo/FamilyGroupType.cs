@@ -406,6 +406,17 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
         // The members that the catalogue (036) names.
         HWQSPalladiomRectangle = 160,
-        MyRoomPalladiomRectangle = 161
+        MyRoomPalladiomRectangle = 161,
+        // members named by 007, written here; numbers not in the first commit
+        SunnataHybrid = 162,
+        RadioRA2ProcField = 163,
+        RadioRA2Lumarea = 164,
+        RadioRA2Centraleclips = 165,
+        EuroseeTouch_EndGroup = 166,
+        Ballast = 167,
+        LVPP = 168,
+        SeeTouchCustomButtonKitHybridQS = 169,
+        SeeTouchCustomButtonKitQS = 170,
+        EuroseeTouchCustomButtonKitQS = 171
     }
 }

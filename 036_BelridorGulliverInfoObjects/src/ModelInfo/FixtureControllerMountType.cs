@@ -29,5 +29,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     /// </summary>
     [I18NInformation(ResId.OP, ResId.NEW_CONTROLLER_EXTERNAL)]
     External,
+    // members named by 007, written here; numbers not in the first commit
+    Remote = 2,
+    Standard = 3,
+    None = 4,
+    Integrated = 5,
+    Wired = 6
   }
 }

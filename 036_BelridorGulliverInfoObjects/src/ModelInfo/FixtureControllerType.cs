@@ -28,5 +28,19 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     /// For example, Vive | Hydra is 0x0011, and None (0) means no bit is set.
     /// </summary>
     Hydra = 0x0010,
+    // members named by 007, written here; numbers not in the first commit
+    HerculesFixtureController = 0x100,
+    UsesExternalDaylightSensor = 0x20,
+    ControlIntegratedLampController = 0x200,
+    FixtureIntegratedEmergencyController = 0x400,
+    FixtureIntegratedLampController = 0x800,
+    LightIQ = 0x1000,
+    PoE = 0x2000,
+    IntegratedColorTunableController = 0x40,
+    IntegratedController = 0x80,
+    Oblania = 0x4000,
+    GatewayX = 0x8000,
+    MultiEqGateway = 0x10000,
+    FixturePowerSupply = 0x20000
   }
 }

@@ -36,6 +36,19 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     Region,
     LoadType,
     Shield,
-    LSIControls
+    LSIControls,
+    // members named by 007, written here; numbers not in the first commit
+    Lamps = 18,
+    DefaultControls = 19,
+    FixtureLoadType = 20,
+    FamilyType = 21,
+    CCT = 22,
+    DefaultControl = 23,
+    Lumen = 24,
+    Option = 25,
+    FIXTURE_FAMILY = 26,
+    Type = 27,
+    InputLoadType = 28,
+    FixtureControlType = 29,
   }
 }

@@ -379,7 +379,15 @@ public interface IModelInfoResourceManager
         // The members that the catalogue (036) names.
         Graphic = 8,
         Material = 9,
-        Overlay = 10
+        Overlay = 10,
+        // members named by 007, written here; numbers not in the first commit
+        TemplateCatalog = 11,
+        FloorPlanSelected = 12,
+        LayoutReport = 13,
+        Image = 14,
+        Device = 15,
+        // members named by 007, written here; numbers not in the first commit
+        Mounting = 16
     }
 
     /// <summary>
@@ -398,7 +406,18 @@ public interface IModelInfoResourceManager
         TelneriaLBX,
         HiLume,
         BCI,
-        PWM
+        PWM,
+        // members named by 007, written here; numbers not in the first commit
+        ModularControllerInterface,
+        SC0_12V1_PowerSupply,
+        CommercialFluorescent,
+        BelridorProgrammingPackage,
+        BallastCTptStd100,
+        TwistLockPowerPanel,
+        SALOSLV_TP,
+        KLV,
+        TwoWireR,
+        RPM
     }
 
     /// <summary>
@@ -414,7 +433,10 @@ public interface IModelInfoResourceManager
         PlasticRound,
 
         [I18NInformationAttribute(18558)]
-        MetalSquare
+        MetalSquare,
+        // members named by 007, written here; numbers not in the first commit
+        NoBackbox,
+        InternationalBackbox
     }
 
     /// <summary>
@@ -458,7 +480,14 @@ public interface IModelInfoResourceManager
         IR = 1 << 2,
 
         [I18NInformationAttribute(8754)]
-        Phantom = 1 << 3
+        Phantom = 1 << 3,
+        // members named by 007, written here; numbers not in the first commit
+        Buttons = 16,
+        PhysicalButton = 32,
+        NoType = 64,
+        Logical_IRButtonKeypad = 128,
+        Tap = 256,
+        EndUser = 512
     }
 
     /// <summary>
@@ -483,7 +512,11 @@ public interface IModelInfoResourceManager
 
         [I18NInformationAttribute(29751)]
         [SortingAttribute(2)]
-        FC15D = 4
+        FC15D = 4,
+        // members named by 007, written here; numbers not in the first commit
+        LSIEmergency = 8,
+        Ignited = 16,
+        SR1Emergency = 32
     }
 
     /// <summary>
@@ -539,7 +572,12 @@ public interface IModelInfoResourceManager
         _3500K,
 
         [I18NInformationAttribute(28854)]
-        _4000K
+        _4000K,
+        // members named by 007, written here; numbers not in the first commit
+        Halogen,
+        NoLamp_OLV,
+        None,
+        Undefined
     }
 
     /// <summary>
@@ -553,7 +591,10 @@ public interface IModelInfoResourceManager
         Control_Station_Device,
         Button_Group,
         Button_Group_Default_Proc,
-        None
+        None,
+        // members named by 007, written here; numbers not in the first commit
+        Spare,
+        RaiseLowerButton
     }
 
     /// <summary>
@@ -574,7 +615,15 @@ public interface IModelInfoResourceManager
         ControlOption,
         Region,
         ChassisFinish,
-        ShellFinish
+        ShellFinish,
+        // members named by 007, written here; numbers not in the first commit
+        Chassis = 13,
+        Shell = 14,
+        ChassisFinishColor = 15,
+        ShellFinishColor = 16,
+        LampType = 17,
+        FixtureSuspension = 18,
+        Quantity = 19
     }
 
     /// <summary>
@@ -898,6 +947,230 @@ public interface IModelInfoResourceManager
         // The members that the catalogue (036) names.
         ETPRadio = 45,
         Limelight = 46,
-        MoreSimple = 47
+        MoreSimple = 47,
+        // members named by 007, written here; numbers not in the first commit
+        SpeedSyncLink = 48,
+        LumiverLowVoltageLink = 49,
+        Ethernet = 50,
+        Prime_Link = 51,
+        DMX = 52,
+        ControlLinkArea = 53,
+        Homeworks_QS_Zone_Link = 54,
+        QSWirelessLink = 55,
+        QS_Zone_Link = 56,
+        ThreeDQSWLink = 57,
+        Vive = 58,
+        RF_COLLECTION_LINK = 59,
+        I_Link_Plus = 60,
+        DigitalLighting = 61,
+        QSLink = 62,
+        MyRoomPrimeLink = 63,
+        HiddenLink = 64,
+        Qwikport = 65,
+        AreaLink = 66,
+        Clipsal = 67,
+        RadioRARaPC = 68,
+        SmartLamp = 69,
+        X96SmartLamp = 70,
+        StandaloneLink = 71,
+        LinkQuantum = 72,
+        LinkVinganCradlepoint = 73,
+        LinkRA2SelectVingCard = 74,
+        QuantumLink = 75,
+        QSWired_Standalone = 76,
+        PrimeCbusQSStandaloneLink = 77,
+        Wireless = 78,
+        StandAlone = 79,
+        QuietSwitch2CommunicationsLink = 80,
+        None = 81,
+        QSStandAloneLink = 82,
+        LightingSyncComPort = 83,
+        WorkGroupSync = 84,
+        BOSSEnabled = 85,
+        GrafikTLink = 86,
+        HVAC = 87,
+        PowerSupplyOnLink = 88,
+        ViveLink = 89,
+        MyRoomLink = 90,
+        RFLink = 91,
+        HomeWorksAthenaProcessorLink = 92,
+        LumaSysWholeHome = 93,
+        RadioRAWholeHome = 94,
+        QSArea = 95,
+        CentraLite = 96,
+        QSDimmingLink = 97,
+        Ballast = 98,
+        Master = 99,
+        H48Q96CILink = 100,
+        Q16SecondaryLink = 101,
+        DaliLink = 102,
+        MyRoomPrime = 103,
+        MyRoomPrimeQS = 104,
+        HomeWorksNwkRF = 105,
+        MyRoomPlus = 106,
+        Quantum = 107,
+        EA1LinkToControlStation = 108,
+        EA2MainLinkToControlStation = 109,
+        HomeWorksQuantumLink = 110,
+        MyRoom = 111,
+        PowerSupplyLink = 112,
+        LTRF = 113,
+        DIGITAL_LINK_ETHERNET = 114,
+        Gateway = 115,
+        PinPoint = 116,
+        NWK_QSM_DCE_PRMNTBOND_LINK = 117,
+        MasterRepeater = 118,
+        Link485 = 119,
+        QSXLink = 120,
+        RS232 = 121,
+        TenV = 122,
+        QsxUartLink = 123,
+        Queuing = 124,
+        C_BUS = 125,
+        MARK_TEN = 126,
+        NWK = 127,
+        RadioRA2Link = 128,
+        RadioRA2SensorsLink = 129,
+        CommandBus = 130,
+        RFDevice = 131,
+        RFRepeaterSystem = 132,
+        Esnells = 133,
+        MyRoomOccSensorGroupPrimePlusLink = 134,
+        QstoWiredSensorConnProtocol = 135,
+        WallstationLink = 136,
+        GraphicalDivide = 137,
+        EcoSystem = 138,
+        PRGQSLV = 139,
+        SeeTouchKeypad = 140,
+        Bridged1Wholehouse = 141,
+        Bridged1Wholehouse_Oblania_DSI = 142,
+        Bridged1Wholehouse_HelvarNetWL = 143,
+        Bridged1Wholehouse_HelvarNetWP = 144,
+        SensorLink = 145,
+        GRAFIKT = 146,
+        ThermostatFromStation = 147,
+        Dali2 = 148,
+        ClearConnectRF = 149,
+        Network = 150,
+        DbiBallast = 151,
+        OmniBusPartition = 152,
+        ThermostatRPB = 153,
+        RFRepeaterLink = 154,
+        MyAccendoLink = 155,
+        CLIPSAL_RF_Link = 156,
+        PowerLine = 157,
+        Harmony = 158,
+        ControlLink = 159,
+        VingCardWiredLinkA = 160,
+        Power = 161,
+        CircuitSelectorRACLinkType = 162,
+        EcoSystemLinkType = 163,
+        BreakerBusLink = 164,
+        MAParallelDeviceLinkType = 165,
+        ESN_ECO = 166,
+        ATIOBusLinkType = 167,
+        DMXLinkType = 168,
+        QSDINAB = 169,
+        WattstopperDry = 170,
+        ESNeu = 171,
+        ECOSYStemNwg = 172,
+        SmartLink = 173,
+        ClearConnect = 174,
+        LumaCrestGateway = 175,
+        LightingScenarioApplyAction = 176,
+        RLLLink = 177,
+        CasetaWireless = 178,
+        Link = 179,
+        Emitter_Link = 180,
+        Din_Rail_Link = 181,
+        Proc81 = 182,
+        ClwLink = 183,
+        IlluminationDMXInput = 184,
+        Xx10BusInterface = 185,
+        QuantumOutput = 186,
+        GivenRFLinkCcaNoWallIR = 187,
+        TrafficDali = 188,
+        MyroomPhoenixWiredProcessorLink = 189,
+        SmartBridgeLink = 190,
+        IntelligentBallastLink = 191,
+        RadioRa2Vcrx = 192,
+        RadioRa3 = 193,
+        BaseStation = 194,
+        EthernetLink = 195,
+        Rs232Link = 196,
+        SelvLbusLink = 197,
+        StandardLink = 198,
+        QuantumConnection = 199,
+        Convert485 = 200,
+        QSLite485 = 201,
+        DigitalBus = 202,
+        VivePRO = 203,
+        GreenLink = 204,
+        NonSwitchedCCI = 205,
+        EcoSystemLoop = 206,
+        HVAC_CONTROLLER = 207,
+        ExternalLink = 208,
+        QSLinkPlus = 209,
+        ClearConnectRFSharedChannel = 210,
+        HWQSRF = 211,
+        HWQSRFSharedChannel = 212,
+        MyRoomRFSharedChannel = 213,
+        GCUPowerLink = 214,
+        H48PowerPanel = 215,
+        PalladiomHVACControllerAssignLink = 216,
+        DeviceLink = 217,
+        NWKDraw = 218,
+        UnSwitched = 219,
+        TLink2Way = 220,
+        HWQForVive = 221,
+        NWKLink = 222,
+        MyRoomNetwork = 223,
+        LVDeviceNetwork = 224,
+        VingcardProgramming = 225,
+        ECOSYSTEMSERIALLINK = 226,
+        Ethernet_Sivoia_QS_Link = 227,
+        MyRoom_Sivoia_QS_Link = 228,
+        PowerPanel_MC63 = 229,
+        PowerPanel_Processor_Link = 230,
+        TSeries = 231,
+        LocalProgrammingLink = 232,
+        MyRoomProgrammingJack = 233,
+        EthernetProgrammingJack = 234,
+        DmxLink = 235,
+        SacnLink = 236,
+        LQSDualContactorModule = 237,
+        PrimeBusPrime = 238,
+        ControlBus = 239,
+        BelridorAppMonitor = 240,
+        BelridorAppMonitorDIN = 241,
+        DAL = 242,
+        VIRTUAL_LIGHTING_LINK = 243,
+        LINKTYPE_DMX = 244,
+        Dynet3Link = 245,
+        HomeworksLink = 246,
+        Phantom = 247,
+        Zigbee = 248,
+        Hive = 249,
+        EnergenieRadioLink = 250,
+        DynetF22Wireless = 251,
+        MyRoomPlusDynetLink = 252,
+        SFiWiCRWireless = 253,
+        ClearConnectRfUsbBase = 254,
+        EnergenieUsbStick = 255,
+        ClearConnectTypeX = 256,
+        GeneralDigitalAssignable = 257,
+        PutonClassNetwork = 258,
+        Illum8Loadlink = 259,
+        SeeTouchUS = 260,
+        SeeTouchQS = 261,
+        SixLink = 262,
+        RadioPowrSavrLink = 263,
+        EcosystemLink = 264,
+        SeeTouchNeo = 265,
+        RawLink = 266,
+        AWNEmergencyFixture = 267,
+        DampingDoubleBUS = 268,
+        LinkConnection = 269,
+        GreenMode = 270,
     }
 }

@@ -28,6 +28,25 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(28275)]
         PartsOnly = 5,
         [I18NInformation(37471)]
-        PartsAndLabor = 6
+        PartsAndLabor = 6,
+        // members named by 007, written here; numbers not in the first commit
+        UNSUPPORTED_FULLY_FUNCTIONAL_RENTAL_SERVICE_PLAN = 7,
+        None = 8,
+        Essential = 9,
+        Prop = 10,
+        Custom = 11,
+        Infi = 12,
+        Plan4_9TicketsWith1Year = 13,
+        PreventativeInspectionFourTimesPerYear = 14,
+        PreventativeInspectionTwoTimesPerYear = 15,
+        PreventativeInspectionFourTimesPerYearFiveYear = 16,
+        PreventativeInspectionTwoTimesPerYearFiveYear = 17,
+        PreventativeInspection = 18,
+        One = 19,
+        Two = 20,
+        Four = 21,
+        Three = 22,
+        Five = 23,
+        Zero = 24,
     }
 }

@@ -42,7 +42,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Wireless Bundle Model appearance
             /// </summary>
-            WirelessBundle
+            WirelessBundle,
+            // members named by 007, written here; numbers not in the first commit
+            QuantumSelectPackage
         };
 
         /// <summary>
@@ -604,7 +606,17 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// DPMAthena_PWM_20A
             /// </summary>
-            DPMAthena_PWM_20A
+            DPMAthena_PWM_20A,
+            // members named by 007, written here; numbers not in the first commit
+            Kit1,
+            DPM,
+            DPMAdapter,
+            DynetControlDimming,
+            DPMVariMAX,
+            DPmHomeBridge,
+            DPMEmergencyLoadControlMax,
+            DPKitOne3CCTHC,
+            DPKitOne12CHCMLVController
 
         };
 
@@ -721,7 +733,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Gen2 UniversalDali_S
             /// </summary>
-            Gen2_UniversalDali_S
+            Gen2_UniversalDali_S,
+            // members named by 007, written here; numbers not in the first commit
+            DomesticUniversalDali,
+            Adaptive
         };
 
         /// <summary>
@@ -894,7 +909,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Empty
             /// </summary>
-            Empty
+            Empty,
+            // members named by 007, written here; numbers not in the first commit
+            EurTknSeeTouchWallButtonKit1Button,
+            EurTknSeeTouchWallButtonKit2Button,
+            EurTknSeeTouchWallButtonKit3Button
         };
 
         /// <summary>
@@ -1733,7 +1752,14 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Hi_Lume1Percent
             /// </summary>
-            Hi_Lume1Percent
+            Hi_Lume1Percent,
+            // members named by 007, written here; numbers not in the first commit
+            BMJTVI,
+            HI0Point1Percent,
+            HI1Percent,
+            None,
+            LMF,
+            BMJWBX
         };
 
         /// <summary>
@@ -1794,7 +1820,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Empty
             /// </summary>
-            Empty
+            Empty,
+            // members named by 007, written here; numbers not in the first commit
+            HaikuBatteryMotorizedShade,
+            HaikuCordedMotorizedShade
         }
         #endregion
 
@@ -1872,7 +1901,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// LOS2 Infrared
             /// </summary>
-            LOS2_CIR
+            LOS2_CIR,
+            // members named by 007, written here; numbers not in the first commit
+            LS2_CDT,
+            LS2_CIR
         }
         #endregion
 
@@ -2041,7 +2073,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// 3 Smallest buttons
             /// </summary>
-            dkpTouch3S
+            dkpTouch3S,
+            // members named by 007, written here; numbers not in the first commit
+            None
             
         }
         
@@ -2157,7 +2191,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Integrale GRX GXI Appearance
             /// </summary>
-            Integrale_GRX_GXI
+            Integrale_GRX_GXI,
+            // members named by 007, written here; numbers not in the first commit
+            EU,
+            AU
         }
         #endregion
 
@@ -2548,7 +2585,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Wall Box Interface
             /// </summary>
-            LI_WBX_LBX
+            LI_WBX_LBX,
+            // members named by 007, written here; numbers not in the first commit
+            LoadBoxInterface2,
+            LoadBoxInterface3
         };
 
         /// <summary>
@@ -2694,7 +2734,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// MaestroOccupancy10VDimmer
             /// </summary>
-            MaestroOccupancy10VDimmer
+            MaestroOccupancy10VDimmer,
+            // members named by 007, written here; numbers not in the first commit
+            MaestroColorChangeKits_3way = 28,
+            MaestroColorChangeKits_4way = 29
             
         };
 
@@ -3610,7 +3653,19 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// CordMountPico holds 156, the highest PicoKits value, and carries no attribute.
             /// </summary>
-            CordMountPico
+            CordMountPico,
+            // members named by 007, written here; numbers not in the first commit
+            RoomCycleControlCorridorKit,
+            RoomCycleControlCorridorSimpleKit,
+            Pico2ButtonRaiseLower,
+            Pico3Button,
+            Pico4Button,
+            Pico3ButtonRaiseLower,
+            Pico3ButtonRaiseLowerWithFavoriteScene,
+            Pico2ButtonRaiseLowerArrow,
+            Pico3ButtonRaiseLowerArrow,
+            Pico4ButtonRaiseLowerArrow,
+            Pico4ButtonScene
         };
 
         /// <summary>
@@ -3836,7 +3891,24 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
             // The members that the catalogue (036) names.
             PB4_60_347V_Unit_PowerShifter = 37,
-            PB6_347_800_Unit_PowerShifter = 38
+            PB6_347_800_Unit_PowerShifter = 38,
+            // members named by 007, written here; numbers not in the first commit
+            DRP36_RA_GP = 39,
+            DRP36_RA_GP_BC = 40,
+            DRP24_RA_U = 41,
+            DRP24_RA_U_BC = 42,
+            PowerPanel = 43,
+            SwitchGearPanel = 44,
+            PNLKits195FPSR = 45,
+            PNLKits20FPSR = 46,
+            PNLKits10WPSR = 47,
+            kpen_a = 48,
+            kpen = 49,
+            kto2 = 50,
+            kto2_a = 51,
+            LIMITED = 52,
+            HWQS_LIMITED = 53,
+            Parametric = 54
         };
 
         /// <summary>
@@ -4209,7 +4281,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// Empty holds 16, the highest PowerModule value, so any member added after it takes 17
             /// and leaves Empty unchanged, while one inserted above it moves Empty to 17.
             /// </summary>
-            Empty
+            Empty,
+            // members named by 007, written here; numbers not in the first commit
+            None,
+            Wbx8
         };
         /// <summary>
         /// Enum Power Pack
@@ -4391,7 +4466,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// part number for H, which has a JP2LNW, without battery
             /// Wireless Hub (GCU Homeworks)
             /// </summary>
-            H_RF
+            H_RF,
+            // members named by 007, written here; numbers not in the first commit
+            WiredProcessor,
+            WiredEnvisionProcessor
         };
 
         /// <summary>
@@ -4972,7 +5050,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// 4V RPM Dimmer
             /// </summary>
-            TVM_Kit
+            TVM_Kit,
+            // members named by 007, written here; numbers not in the first commit
+            EightAmpRPMShadeKit,
+            TwelveAmpRPMShadeKit,
+            TwentyAmpRPMShadeKit,
+            RPMHomeBridge,
+            RPM
         };
 
         /// <summary>
@@ -5208,7 +5292,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Vierti Juniper third party device
             /// </summary>
-            TJVierti
+            TJVierti,
+            // members named by 007, written here; numbers not in the first commit
+            AisleLight
         };
 
         /// <summary>
@@ -5251,7 +5337,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// 5 inch Touchscreenkeypad in black finish
             /// </summary>
-            TouchscreenKeypadBlack
+            TouchscreenKeypadBlack,
+            // members named by 007, written here; numbers not in the first commit
+            Touchscreen,
+            WallStation
         };
 
         /// <summary>
@@ -5808,7 +5897,19 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 			/// <summary>
 			/// Remote Wire Raise/Lower Wallbutton - Local Raise/Lower and Remote Load Communication and Grafik T Load Control
 			/// </summary>
-			GrafikTHybridKeypad6B
+			GrafikTHybridKeypad6B,
+			// members named by 007, written here; numbers not in the first commit
+			HalfPicoKeypad,
+			HalfPicoKeypadEngraved,
+			LockableTask8,
+			TouchpanelKeypad1,
+			TouchpanelKeypad2,
+			TouchpanelKeypad3,
+			TouchpanelKeypad4,
+			TouchpanelKeypad5,
+			TknSeeTouchWallButtonKit2Button,
+			TknSeeTouchWallButtonKit3Button,
+			TknSeeTouchWallButtonKit1ButtonPD3
 			
 		};
 

@@ -952,6 +952,18 @@ public static class ModelInfoExtensionMethods
         // A load type counts as lighting when its required properties type reports lighting.
         return modelInfo.SwitchLegControllerInfoList.Any(swlc => swlc.ControllableLoadTypeList.Any(loadType => loadType.RequiredLoadTypePropertiesType().IsLighting()));
     }
+    /// <summary>
+    /// Written here (fourth stage) from its callers (007, 033, 047): a model of the legacy HWI families, that is an
+    /// HWI keypad family or one of the other HWI families (GRAFIK Eye, wallbox power module, contact closure); like
+    /// IsGRXLegacyDevice it reads the first family category and is null-safe.
+    /// </summary>
+    public static bool IsHWILegacyDevice(this ModelInfo modelInfo)
+    {
+        if (modelInfo == null || modelInfo.FamilyCategoryInfoList.Count == 0)
+            return false;
+        FamilyType familyType = modelInfo.FamilyCategoryInfoList[0].FamilyType;
+        return familyType.IsHWIKeypad() || familyType is FamilyType.HWIGrafikEye or FamilyType.HWIWallboxPowerModule or FamilyType.ContactClosureHWI;
+    }
     public static bool IsGRXLegacyDevice(this ModelInfo modelInfo)
     {
         bool isGRXLegacyDevice = false;

@@ -14,6 +14,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Sensors = 2,
         Equipment = 4,
         PlugInPowerSupply = 8,
-        PowerSupplyPanel = 16
+        PowerSupplyPanel = 16,
+        // members named by 007, written here; numbers not in the first commit
+        VISIBLE_LIST_MODELS = 128,
+        ControlStationDevice = 32,
+        PlugInPowerUnit = 256,
+        MechanicalPowerPanel = 512,
+        Enclosure = 64
     }
 }

@@ -13,6 +13,15 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(13252)]
         NoOpening,
         [I18NInformation(13251)]
-        Designer
+        Designer,
+        // members named by 007, written here; numbers not in the first commit
+        None,
+        Architrave,
+        European,
+        MultiControlWall,
+        DoubleInsert,
+        ManualSingleInsert,
+        Arch,
+        Horizontal
     }
 }

@@ -7,6 +7,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     {
         NA = 0,
         Left = 1,
-        Right = 2
+        Right = 2,
+        // members named by 007, written here; numbers not in the first commit
+        Outside = 3,
+        NotApplicable = 4,
+        Default = 5
     }
 }

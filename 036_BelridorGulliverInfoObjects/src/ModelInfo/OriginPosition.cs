@@ -13,6 +13,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         BottomLeft = 4,
         BottomRight = 5,
         LeftCenter = 6,
-        RightCenter = 7
+        RightCenter = 7,
+        // members named by 007, written here; numbers not in the first commit
+        Left = 8,
+        Top = 9,
+        Center = 10
     }
 }

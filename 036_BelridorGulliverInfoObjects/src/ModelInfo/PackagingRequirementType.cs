@@ -15,6 +15,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // Special type
         // Used when Model is not package, but has sourced packages
         // To identify the model a package-model.
-        IsPackage
+        IsPackage,
+        // members named by 007, written here; numbers not in the first commit
+        QuantumProcessorsOnly = 4,
+        WearablesOnly = 5,
+        PackagedOnly = 6,
+        // members named by 027, written here; numbers not in the first commit
+        IsGroupedWithEnclosure = 7,
+        IsGroupedWithComponent = 8
     }
 }

@@ -8,6 +8,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         UnKnown=0,
         MCB, 
         RCBO,
-        SHMB
+        SHMB,
+        // members named by 007, written here; numbers not in the first commit
+        Circuit_Breaker = 4
     }
 }

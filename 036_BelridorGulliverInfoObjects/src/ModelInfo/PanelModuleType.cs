@@ -15,6 +15,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(34700)]
         PowerSupplyModule,
         [I18NInformation(34701)]
-        WireLandingBoardModule
+        WireLandingBoardModule,
+        // members named by 007, written here; numbers not in the first commit
+        PowerSupply,
+        DINModule,
+        ControlEquipment,
+        WireLandingBoard
     }
 }

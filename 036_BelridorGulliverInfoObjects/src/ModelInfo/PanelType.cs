@@ -30,7 +30,33 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// <summary>
         /// Used for Radioras 2 QS Loads
         /// </summary>
-        QSDinPanel = 5
+        QSDinPanel = 5,
+        // members named by 007, written here; numbers not in the first commit
+        Breaker = 6,
+        Standard = 7,
+        GeneralPurposeNRN = 8,
+        PowerCenter100K = 9,
+        PowerCenter65K = 10,
+        QSDin = 11,
+        EmergencyLightingPanel = 12,
+        IOP = 13,
+        DimmingModulesPanel = 14,
+        HybridPanel = 15,
+        GreenPlanetPanel = 16,
+        AxV2 = 17,
+        None = 18,
+        GenericMultiZoneTest = 19,
+        Grover = 20,
+        DinRailPanel = 21,
+        CCP = 22,
+        GP = 23,
+        XP = 24,
+        QSDinRailPanel = 25,
+        SATALink = 26,
+        Lighting = 27,
+        Other = 28,
+        Comprehensive = 29,
+        Generic = 30
 
     }
 }

@@ -51,6 +51,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         ClearConnectTypeX,
 
         [I18NInformation(24221)]
-        PoE
+        PoE,
+        // members named by 007, written here; numbers not in the first commit
+        PowerSupplyOut = 14
     }
 }

@@ -154,6 +154,25 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
         SunnataLoadControllerOnButton=46,
 
-        SunnataLoadControllerOffButton = 47
+        SunnataLoadControllerOffButton = 47,
+        // members named by 007, written here; numbers not in the first commit
+        Default = 48,
+        FusionInactiveButton = 49,
+        Raise = 50,
+        Lower = 51,
+        CircuitBreaker = 52,
+        CircularLedRaise40mm = 53,
+        CircularLedLower40mm = 54,
+        KeypadButtonWideRectangle26mm = 55,
+        AcaIlluminatedIcon2Button = 56,
+        KeypadButtonRaifurMainRepeaterScene1 = 57,
+        RC3Scene1 = 58,
+        KeypadButtonRaifurMainRepeaterScene2 = 59,
+        RC3Scene2 = 60,
+        AcaGangAdapterVertical30mm = 61,
+        PalladiomSliderTrackMount = 62,
+        None = 63,
+        GreatHToggle = 64,
+        PhysicalSeeLuxButton = 65
     }
 }

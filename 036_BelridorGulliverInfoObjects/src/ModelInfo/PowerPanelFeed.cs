@@ -28,6 +28,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(19849)]
         [I18NInformation(TextFlavor.NoSemicoleFormat, 20115)]
         IsolationSwitch,
+        // members named by 007, written here; numbers not in the first commit
+        EmergencyMainFeed,
+        OtherBreaker,
+        CABINET,
+        Main,
+        Breaker,
+        ToBreaker,
     }
 
     //Defines the feed type of the phase
@@ -55,5 +62,22 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(TextFlavor.NoSemicoleFormat, 20111)]
         [I18NInformation(19789)]
         FeedThrough,
+        // members named by 007, written here; numbers not in the first commit
+        BreakerAlreadySupplied = 5,
+        Retrofit = 6,
+        Other = 7,
+        Mixed = 8,
+        Breaker = 9,
+        CircuitBreaker = 10,
+        Hybrid = 11,
+        Single = 12,
+        CircuitBreakerUSLine = 13,
+        ThreePhaseFourWire = 14,
+        OnePhaseThreeWire = 15,
+        DinRailThreePhaseFourWire = 16,
+        SinglePhase = 17,
+        TwoPhase = 18,
+        ThreePhase = 19,
+        // members named by 007, written here; numbers not in the first commit
     }
 }

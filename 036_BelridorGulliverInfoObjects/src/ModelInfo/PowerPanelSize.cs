@@ -27,5 +27,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(TextFlavor.NoSemicoleFormat, 20107)]
         [I18NInformation(19584)]
         XLarge,
+        // members named by 007, written here; numbers not in the first commit
+        ExtraLarge,
+        Small,
+        GeneralPurpose,
+        D02X20,
+        D02X30,
+        D04X20,
+        Size24,
+        LargerThanSize3,
+        None,
+        Medium
     }
 }

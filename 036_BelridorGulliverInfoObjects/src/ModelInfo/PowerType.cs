@@ -42,5 +42,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         [I18NInformation(23051)]
         Wired35V = 5,
+        // members named by 007, written here; numbers not in the first commit
+        NotApplicable = 6,
+        AClineVoltage = 7,
+        DCvoltage = 8,
+        LED = 9,
+        None = 10,
+        DecoderRequired = 11,
+        Wired = 12
     }
 }

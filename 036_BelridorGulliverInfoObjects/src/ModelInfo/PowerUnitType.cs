@@ -26,6 +26,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// Ballasts.
         /// </summary>
         [I18NInformation(12845)]
-        Ballasts = 3
+        Ballasts = 3,
+        // members named by 007, written here; numbers not in the first commit
+        Watt = 4,
+        AC = 5,
+        Load = 6,
+        IntegerWatts = 7,
+        Chain = 8,
     }
 }

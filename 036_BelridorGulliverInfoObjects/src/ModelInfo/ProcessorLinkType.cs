@@ -95,5 +95,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
       /// distinct.
       /// </summary>
       X96Link = 35,
+      // members named by 007, written here; numbers not in the first commit
+      QSLink = 36,
+      MyRoomQSLink = 37
     }
 }

@@ -35,6 +35,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// <summary>
         /// Indicates Product master list.
         /// </summary>
-        ProductMasterList = 3
+        ProductMasterList = 3,
+        // members named by 007, written here; numbers not in the first commit
+        Servicing = 4
     }
 }

@@ -44,6 +44,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// <summary>
         /// Embedded Ecosystem Fixtures.
         /// </summary>
-        EcosystemEmbeddedFixtures = 128
+        EcosystemEmbeddedFixtures = 128,
+        // members named by 007, written here; numbers not in the first commit
+        Quantum = 256
     }
 }

@@ -10,6 +10,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     {
         UNKNOWN = 0,
         RECTGANGULAR = 1,
-        SQUARE = 2
+        SQUARE = 2,
+        // members named by 007, written here; numbers not in the first commit
+        Optional = 3,
+        Required = 4
     }
 }

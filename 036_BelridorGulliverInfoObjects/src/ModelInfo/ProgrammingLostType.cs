@@ -10,6 +10,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     {
         None = 0,
         Partial = 1,
-        All = 2
+        All = 2,
+        // members named by 007, written here; numbers not in the first commit
+        ProgrammingLost = 3
     }
 }

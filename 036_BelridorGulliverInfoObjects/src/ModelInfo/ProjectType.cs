@@ -35,6 +35,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(12700)]
         Restaurant = 9,
         [I18NInformation(12701)]
-        Retail = 10
+        Retail = 10,
+        // members named by 007, written here; numbers not in the first commit
+        SOFTWITCH = 11,
+        BELRIDOR_EQ = 12,
+        DIMMING = 13,
+        QuantumResidential = 14,
+        RadioRA2 = 15
     }
 }

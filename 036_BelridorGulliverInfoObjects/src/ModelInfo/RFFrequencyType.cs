@@ -63,6 +63,23 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(22003)]
         ThreeHundredFifteenMHz = 128,
         [I18NInformation(32974)]
-        TwentyFourHundredMHz = 256
+        TwentyFourHundredMHz = 256,
+        // members named by 007, written here; numbers not in the first commit
+        North_America_and_AsiaPacific = 512,
+        Central_and_South_America = 1024,
+        Freq_433 = 2048,
+        Freq_868 = 4096,
+        Unknown = 8192,
+        US_FCC_916915_MHz = 16384,
+        _434E3MHz = 32768,
+        Hz915 = 65536,
+        Other = 131072,
+        US915_0_9W = 262144,
+        Unspecified = 524288,
+        ModelSpecific = 1048576,
+        Band1 = 2097152,
+        Band2 = 4194304,
+        Band3 = 8388608,
+        Band4 = 16777216,
     }
 }

@@ -29,6 +29,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// RS232 connection with a Vista security alarm panel.
         /// </summary>
         [I18NInformation(23125)]
-        VistaSecurityPanel = 3
+        VistaSecurityPanel = 3,
+        // members named by 007, written here; numbers not in the first commit
+        BelridorEcp_2WayCommunication = 4
     }
 }

@@ -9,6 +9,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     {
         [I18NInformation(13151)] Unknown = 0,
         [I18NInformation(13148)] Low = 1,
-        [I18NInformation(16548)] High = 2
+        [I18NInformation(16548)] High = 2,
+        // members named by 007, written here; numbers not in the first commit
+        Off = 3
     }
 }

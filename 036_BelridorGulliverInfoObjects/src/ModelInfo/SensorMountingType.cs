@@ -37,5 +37,10 @@ public enum SensorMountingType
     myRoomDualRelayRetrofit = 15,
     myRoomPlusRetrofit = 16,
     myRoomSmartRetrofit = 17,
-    myRoomStandardRetrofit = 18
+    myRoomStandardRetrofit = 18,
+    // members named by 007, written here; numbers not in the first commit
+    DoorSensor = 19,
+    BelowFixtureController = 20,
+    SENSOR_MOUNTING_TYPE_D1ESN_INTEGRATED_MODULE = 21,
+    MyRoomDoor = 22
 }

@@ -297,5 +297,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             }
             return false;
         }
+        /// <summary>
+        /// True when the two flag values share at least one sensor type (written for 007's SensorBase, which asks
+        /// whether a sensor's types include any of the BACnet-compatible ones).
+        /// </summary>
+        public static bool HasAny(this SensorTypes sensorTypes, SensorTypes otherSensorTypes)
+        {
+            return (sensorTypes & otherSensorTypes) != 0;
+        }
     }
 }

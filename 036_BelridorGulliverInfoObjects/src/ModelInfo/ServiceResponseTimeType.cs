@@ -12,5 +12,8 @@ public enum ServiceResponseTimeType
     [I18NInformation(37535)] WhenAvailable = 1,
     [I18NInformation(18400)] SeventyTwoHoursOrLess = 2,
     [I18NInformation(18401)] TwentyFourHoursOrLess = 3,
-    [I18NInformation(37476)] FourtyEightHoursOrLess = 4
+    [I18NInformation(37476)] FourtyEightHoursOrLess = 4,
+    // members named by 007, written here; numbers not in the first commit
+    PRIORITY_RESPONSE_1_YEAR = 5,
+    NextBusinessDay = 6
 }

@@ -22,5 +22,22 @@ public enum ShadeCommunicationType : byte
     // The members that the catalogue (036) names.
     Animation = 5,
     QedLv = 6,
-    Wired = 7
+    Wired = 7,
+    // members named by 007, written here; numbers not in the first commit
+    None = 8,
+    ETHERNET = 9,
+    POE = 10,
+    FCJ = 11,
+    eInvalid = 12,
+    Motor1LWired = 13,
+    NotSpecified = 14,
+    AnyShade = 15,
+    FQSS = 16,
+    Standard = 17,
+    Wireless = 18,
+    WiredHigh = 19,
+    NotApplicable = 20,
+    Dry = 21,
+    GrafikeEye = 22,
+    DIN = 23,
 }

@@ -14,5 +14,19 @@ public enum ShadeFullness
     [I18NInformation(31403)] ThreeX = 3,
     [I18NInformation(31404)] EightyPercent = 4,
     [I18NInformation(6109)] OneHundredPercent = 5,
-    [I18NInformation(31405)] OneHundredTwentyPercent = 6
+    [I18NInformation(31405)] OneHundredTwentyPercent = 6,
+    // members named by 007, written here; numbers not in the first commit
+    Fluffy = 7,
+    IntermediateDesign = 8,
+    Glamorous = 9,
+    Low = 10,
+    Medium = 11,
+    High = 12,
+    DoubleFullNoAcousticDampener = 13,
+    DoubleFullWithAcousticDampener = 14,
+    TripleFull = 15,
+    DoubleFull = 16,
+    HalfFull = 17,
+    SingleFull = 18,
+    NotApplicable = 19
 }

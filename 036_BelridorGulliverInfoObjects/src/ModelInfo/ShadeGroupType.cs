@@ -18,5 +18,16 @@ public enum ShadeGroupType
 
     // The members that the catalogue (036) names.
     Basenji = 7,
-    Zebu = 8
+    Zebu = 8,
+    // members named by 007, written here; numbers not in the first commit
+    AlenaDraperyShade = 9,
+    NotAssignable = 10,
+    Awning = 11,
+    Blackout = 12,
+    DualRoller = 13,
+    Pleated = 14,
+    Roller = 15,
+    Screen = 16,
+    Drapery = 17,
+    KeypadOnly = 18
 }

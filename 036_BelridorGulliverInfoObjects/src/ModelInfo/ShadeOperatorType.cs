@@ -12,5 +12,12 @@ public enum ShadeOperatorType : byte
     [I18NInformation(29374)] Roller64 = 1,
     [I18NInformation(15800)] Roller100 = 2,
     [I18NInformation(15801)] Roller150 = 3,
-    [I18NInformation(29375)] Roller300 = 4
+    [I18NInformation(29375)] Roller300 = 4,
+    // members named by 007, written here; numbers not in the first commit
+    None = 5,
+    Pronet = 6,
+    TigerOperatorClass2 = 7,
+    TigerOperatorClass3 = 8,
+    QSBridge = 9,
+    NotApplicable = 10
 }

@@ -11,5 +11,7 @@ public enum SmartLoadBallast
     None = 0,
     EcoSystem = 1,
     Dali = 2,
-    Ecosystem_Dali = 3
+    Ecosystem_Dali = 3,
+    // members named by 007, written here; numbers not in the first commit
+    NotRequired = 4
 }

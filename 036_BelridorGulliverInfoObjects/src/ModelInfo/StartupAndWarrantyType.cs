@@ -10,5 +10,14 @@ public enum StartupAndWarrantyType
     Unknown = 0,
     [I18NInformation(17354)] NoStartup = 1,
     [I18NInformation(17355)] PhoneStartup = 2,
-    [I18NInformation(17356)] OnsiteStartup = 3
+    [I18NInformation(17356)] OnsiteStartup = 3,
+    // members named by 007, written here; numbers not in the first commit
+    UNSUPPORTED_FULLY_FUNCTIONAL_RENTAL_CONTROL_SYSTEM = 4,
+    HubAddedPastWarranty = 5,
+    Site = 6,
+    None = 7,
+    Skip = 8,
+    ThirdPartyStartupAndWarranty = 9,
+    RemoteSetup = 10,
+    OnSite = 11,
 }

@@ -12,5 +12,8 @@ public enum SwitchType
     [I18NInformation(34097)] PoESwitch = 1,
     [I18NInformation(34046)] LTEModem = 2,
     [I18NInformation(34046)] InputPoESwitch = 3,
-    EmergencyPortsSwitch = 4
+    EmergencyPortsSwitch = 4,
+    // members named by 007, written here; numbers not in the first commit
+    PhoenixClearConnectXSw1_16_1 = 5,
+    EthernetSwitch320 = 6
 }

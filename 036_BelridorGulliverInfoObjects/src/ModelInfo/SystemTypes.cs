@@ -26,5 +26,14 @@ public enum SystemTypes
     [I18NInformation(14098)] SpacerSystem = 64,
     [I18NInformation(14099)] System = 128,
     [I18NInformation(14100)] MaestroRF = 256,
-    [I18NInformation(14101)] NonSystem = 512
+    [I18NInformation(14101)] NonSystem = 512,
+    // members named by 007, written here; numbers not in the first commit
+    QSProcessor_Or_PHEC = 8192,
+    Homeworks = 2048,
+    HomeControl = 1024,
+    Radiora2 = 4096,
+    // members named by 007, written here; numbers not in the first commit
+    WDT = 16384,
+    // members named by 007, written here; numbers not in the first commit
+    RF = 32768
 }

@@ -11,6 +11,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(13151)] Unknown = 0,
         [I18NInformation(16697)] Low = 1,
         [I18NInformation(16696)] High = 2,
-        [I18NInformation(16695)] NoDim = 3
+        [I18NInformation(16695)] NoDim = 3,
+        // members named by 007, written here; numbers not in the first commit
+        Off = 4
     }
 }

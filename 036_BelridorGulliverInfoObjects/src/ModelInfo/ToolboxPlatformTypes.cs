@@ -146,6 +146,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// part of it, so All.HasFlag(Oblania) is false.
         /// </summary>
         [Sorting(21)]
-        All = Quantum | StandaloneQS | myRoomPrime | myRoomPlus | ETP | HomeworksQS | RadioRA2 | Wallbox | Stanza | HWI | G7000 | Vive | myRoomLegacy | Athena | 1 << 14 | 1 << 15 | MyRoomXC | MyRoomXCPlusUpgrade
+        All = Quantum | StandaloneQS | myRoomPrime | myRoomPlus | ETP | HomeworksQS | RadioRA2 | Wallbox | Stanza | HWI | G7000 | Vive | myRoomLegacy | Athena | 1 << 14 | 1 << 15 | MyRoomXC | MyRoomXCPlusUpgrade,
+        // members named by 007, written here; numbers not in the first commit
+        HWProcessors = 4194304,
+        QSProcessors = 8388608,
+        RA3 = 16777216
     }
 }

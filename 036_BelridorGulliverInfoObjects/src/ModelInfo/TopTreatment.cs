@@ -43,5 +43,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         PocketAndFlap = 5,
         [Sorting(4), I18NInformation((int)GeneralLanguageResourceIdInfoObject.TopTreatmentTopBackCover)]
         TopBackCover = 6,
+        // members named by 007, written here; numbers not in the first commit
+        None = 7,
+        NotApplicable = 8,
+        Headrail = 9,
+        FasciaRoundedBrackets = 10,
+        PocketRoundedAluminiumBracket = 11,
+        TubularRoundedBrackets = 12,
+        Standard = 13
     }
 }

@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// <summary>
         /// Only SawDust is handled separately; every other shade type gets the general list.
         /// </summary>
-        public static IEnumerable<TopTreatment> GetSupportedTopTreatments(ShadeType shadeType)
+        public static IEnumerable<TopTreatment> GetSupportedTopTreatments(this ShadeType shadeType)
         {
             IEnumerable<TopTreatment> tops = null;
             switch (shadeType)

@@ -24,6 +24,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Raise = 1,
 
         [I18NInformation((int)GeneralLanguageResourceIdInfoObject.TouchscreenButtonTypeLower)]
-        Lower = 2
+        Lower = 2,
+        // members named by 007, written here; numbers not in the first commit
+        Square = 3,
+        Motorize_Lower = 4,
+        Motorize_Raise = 5,
+        None = 6
     }
 }

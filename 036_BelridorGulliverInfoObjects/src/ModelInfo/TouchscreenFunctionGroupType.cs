@@ -40,6 +40,14 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Energy = 4,
 
         [I18NInformation(resourceId: (int)GeneralLanguageResourceIdInfoObject.TouchscreenFunctionGroupTypeFavorites)]
-        Favorites = 5
+        Favorites = 5,
+        // members named by 007, written here; numbers not in the first commit
+        KeypadSingle = 6,
+        KeypadMatrix = 7,
+        Basic = 8,
+        GlobalScene = 9,
+        LightingZone = 10,
+        ShadeGroup = 11,
+        AdvancedAreaController = 12
     }
 }

@@ -34,5 +34,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// Switched Zone
         /// </summary>
         SwitchedZone = 10,
+        // members named by 007, written here; numbers not in the first commit
+        Audio = 14
     }
 }

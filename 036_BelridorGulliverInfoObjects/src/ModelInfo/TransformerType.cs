@@ -24,6 +24,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation((int)GeneralLanguageResourceIdApps.GroupHeadingNorthAmerica)]
         NorthAmerica = 3,
         [I18NInformation((int)GeneralLanguageResourceIdApps.GroupHeadingAustralia)]
-        Australia = 4
+        Australia = 4,
+        // members named by 007, written here; numbers not in the first commit
+        NotApplicable = 5,
+        MagneticLowVoltage = 6
     }
 }

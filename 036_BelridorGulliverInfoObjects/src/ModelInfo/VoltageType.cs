@@ -11,5 +11,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     {
         public const VoltageTypes Voltage120 = VoltageTypes.OneHundredTwentyVolts;
         public const VoltageTypes VoltageMix = VoltageTypes.OneHundredTwentyVolts | VoltageTypes.TwoHundredSeventySevenVolts;
+        // a demo project's mixed voltages: every voltage (033 compares MostCommonVoltage with this set as VoltageType.ALL)
+        public const VoltageTypes MixedVoltage = VoltageTypes.All;
     }
 }

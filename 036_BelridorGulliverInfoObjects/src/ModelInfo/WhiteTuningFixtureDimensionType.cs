@@ -7,5 +7,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     {
         ManufacturerName = 1,
         ManufacturerModelNumber = 2,
+        // members named by 007, written here; numbers not in the first commit
+        ModelNumber = 3,
+        Manufacturer = 4
     }
 }

@@ -41,9 +41,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
         #region Factory Methods
         /// <summary>
-        /// Private constructor.
+        /// Internal constructor: the factory methods and 007's Zone (its blank colour) create it.
         /// </summary>
-        private ZoneColorInfo()
+        internal ZoneColorInfo()
             : base(ModelInfoObjectType.ZoneColorInfo) 
         { 
         }

@@ -17,6 +17,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// <summary>
         /// LocalAndRemote is Normal | Remote, which equals 3, and it has no text of its own.
         /// </summary>
-        LocalAndRemote = Normal | Remote
+        LocalAndRemote = Normal | Remote,
+        // members named by 007, written here; numbers not in the first commit
+        AlwaysLocal = 16,
+        AlwaysRemote = 32,
+        LocallyAssigned = 4,
+        SharedSwitchLegZoneControlUIAssociation = 8
     }
 }

@@ -16,6 +16,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         HeatingVentilationAirConditioning = 1 << 1,
         Slider = 3,
-        DMXChannel = 4
+        DMXChannel = 4,
+        // members named by 007, written here; numbers not in the first commit
+        DesignHvac = 5,
+        Normal = 6,
+        HVAC = 7
     }
 }

@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [I18NInformation((int)GeneralLanguageResourceIdApps.VacancyActive)]
         VacancyActive = 2,
         [I18NInformation((int)GeneralLanguageResourceIdApps.AfterHoursActive)]
-        AfterHoursActive = 3
+        AfterHoursActive = 3,
+        // members named by 007, written here; numbers not in the first commit
+        AvailabilityEnabled = 4
     };
 }

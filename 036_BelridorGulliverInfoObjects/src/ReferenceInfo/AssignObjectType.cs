@@ -241,5 +241,14 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         FeatureFlagType(FeatureFlagType.IsRentableSpaceRequired),
         ValidProductTypes(ProductTypes = new[] { ProductType.RadioRA3BasicConfig })]
         RentableSpaceRoomProperties,
+        // members named by 007, written here; numbers not in the first commit
+        SwitchLegGroup = 38,
+        PresetAssignableObject = 39,
+        Sequence = 40,
+        SceneController = 41,
+        Scene = 42,
+        ChromaZoneControl = 43,
+        VacationControl = 44,
+        CombinedSequence = 45,
     }
 }

@@ -21,6 +21,17 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             get { return channel; }
         }
 
+        /// <summary>
+        /// The channel's frequency as the reference row gives it (text; 007's Project and 047's equipment view order
+        /// the channels by it, parsed with the invariant culture); null where the row has no such column.
+        /// </summary>
+        public string Frequency { get; private set; }
+
+        /// <summary>
+        /// The channel number as text, as the channel lists of 007, 030 and 047 show and compare it.
+        /// </summary>
+        public string RFChannelString => channel.ToString(System.Globalization.CultureInfo.InvariantCulture);
+
         internal static ChannelInfo CreateNewIfNotInCacheElseReturnCachedVersion(IBelridorDataReader reader)
         {
             ChannelInfo channelInfo = (ChannelInfo)ReferenceInfoObjectCache.GetCache().Cache.Get(ReferenceInfoObjectType.ChannelInfo, reader.GetNotNullUInt32("ChannelInfoID"));
@@ -38,6 +49,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         {
             Id = reader.GetNotNullUInt32("ChannelInfoID");
             channel = reader.GetByte("Channel");
+            Frequency = reader.GetStringIfFieldNameExists("Frequency");
         }
     }
 }

@@ -11,5 +11,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Open = 0x00,
         [I18NInformation(1699)]
         Close = 0x01,
+        // members named by 007, written here; numbers not in the first commit
+        Closed = 0x2
     }
 }

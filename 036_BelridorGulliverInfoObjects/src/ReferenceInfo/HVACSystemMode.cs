@@ -8,5 +8,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Normal = 0,
         Away = 1,
         Green = 2,
+        // members named by 007, written here; numbers not in the first commit
+        Off = 3
     }
 }

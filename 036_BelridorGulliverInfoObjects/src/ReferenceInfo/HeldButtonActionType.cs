@@ -17,5 +17,17 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Raise = 4,
         [I18NInformation(31852)]
         Lower = 5,
+        // members named by 007, written here; numbers not in the first commit
+        None = 6,
+        Scene = 7,
+        PreviousScene = 8,
+        Hold = 9,
+        SceneCapture = 10,
+        NO_ACTION = 11,
+        SAVE = 12,
+        ButtonTap = 13,
+        NoRepeatingAction = 14,
+        AutomaticPress = 15,
+        OnForHeldAndOffForDoubleTap = 16,
     }
 }

@@ -37,6 +37,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Top = 0x07,
 
         [I18NInformation(9767)]
-        Unknown = 0xFE
+        Unknown = 0xFE,
+        // members named by 007, written here; numbers not in the first commit
+        Off = 0x100,
+        Circulate = 0x101,
+        NotExist = 0x102,
+        NotAssigned = 0x103,
+        None = 0x104
     }
 }

@@ -36,6 +36,13 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Dry = 0x07,
 
         [I18NInformation(9767)]
-        Unknown = 0xFE
+        Unknown = 0xFE,
+        // members named by 007, written here; numbers not in the first commit
+        FanOnly = 0x100,
+        DryAirMode = 0x101,
+        NotExist = 0x102,
+        PowerOff = 0x103,
+        NotAssigned = 0x104,
+        None = 0x105
     }
 }

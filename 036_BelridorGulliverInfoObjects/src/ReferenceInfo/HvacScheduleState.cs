@@ -13,5 +13,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Hold = 0x02,
         [I18NInformation(17593)]
         Run = 0x01,
+        // members named by 007, written here; numbers not in the first commit
+        Occupied = 0x100,
+        Unoccupied = 0x101
     }
 }

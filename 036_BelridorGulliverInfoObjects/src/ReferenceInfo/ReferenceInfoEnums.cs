@@ -97,7 +97,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         SCENE_THIRTY_THREE_SLIDER_SCENE = 0xFF34,
 
         // The members that the catalogue (036) names.
-        Unaffected = 65333
+        Unaffected = 65333,
+        // members named by 007, written here; numbers not in the first commit
+        OccOn = 0xFF36,
+        OccOff = 0xFF37,
+        VacancyActive = 0xFF38,
+        Unassigned = 0xFF39
     }
 
     /// <summary>
@@ -154,7 +159,24 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [I18NInformation(1059)]
         FixedTime = 1,
         [I18NInformation(1060)]
-        Astronomic = 2
+        Astronomic = 2,
+        // members named by 007, written here; numbers not in the first commit
+        CELESTIAL = 3,
+        CLOCK_TIME = 4,
+        Fixed = 5,
+        LocalTime = 6,
+        UniversalTime = 7,
+        SolarTime = 8,
+        ExciterTime = 9,
+        SecondaryClock = 10,
+        Default = 11,
+        WallClock = 12,
+        AstronomicCivilDawnDusk = 13,
+        TimeofDay = 14,
+        BelridorTime = 15,
+        NORMAL = 16,
+        // members named by 007, written here; numbers not in the first commit
+        Relative = 17
     }
 
     /// <summary>
@@ -174,7 +196,21 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [I18NInformation(12340)]
         Alternate = 3,
         [I18NInformation(12759)]
-        Suspend = 4
+        Suspend = 4,
+        // members named by 007, written here; numbers not in the first commit
+        Day = 5,
+        Night = 6,
+        Holiday = 7,
+        Standby = 8,
+        Closed = 9,
+        TimeClockOpen = 10,
+        Active = 11,
+        None = 12,
+        CATCHUP_MODE = 13,
+        RANDOM_MODE = 14,
+        PRIVATE_MODE = 15,
+        DEDICATED_MODE_PRIVATE_MODE_COMBINATION = 16,
+        NONE_MODE = 17
     }
 
     /// <summary>
@@ -291,7 +327,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [ProductTypeToColorValue(ProductType.VisorControl230v1FC, "#FFFFFFFF")]
         [ProductTypeToColorValue(ProductType.VisorControl230v, "#FFFFFFFF")]
         [ProductTypeToColorValue(ProductType.VisorControlMasterCar, "#FFFFFFFF")]
-        White = 0x0B
+        White = 0x0B,
+        // members named by 007, written here; numbers not in the first commit
+        Blue = 0xC,
+        Gray = 0xD
 
 
     }
@@ -315,7 +354,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Unlocked = 0x01,
 
         [I18NInformation(9769)]
-        Locked = 0x02
+        Locked = 0x02,
+        // members named by 007, written here; numbers not in the first commit
+        LockUnaffectedLevel = 0x3,
+        LockGoToLevel = 0x4
     }
 
     /// <summary>
@@ -340,7 +382,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Save = 0x02,
 
         [I18NInformation(9766)]
-        Restore = 0x04
+        Restore = 0x04,
+        // members named by 007, written here; numbers not in the first commit
+        WithoutOptions = 0x5
     }
 
     public enum PalladiomIntensityContrastLevel
@@ -511,7 +555,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         DefaultToggle = 4,
         SingleSceneRaise = 5,
         SingleSceneLower = 6,
-        DefaultAdvanceToggle = 7
+        DefaultAdvanceToggle = 7,
+        // members named by 007, written here; numbers not in the first commit
+        TemplateButton = 8,
+        Toggle = 9,
+        AdvancedToggle = 10,
+        SingleSceneLowerProgrammingModel = 11
     }
 
     /// <summary>
@@ -608,7 +657,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         QuantumServerReport,
         RuntimeReport,
         WebServiceReport,
-        AlertReport
+        AlertReport,
+        // members named by 007, written here; numbers not in the first commit
+        Runtime,
+        FromDB
     }
 
     /// <summary>
@@ -639,7 +691,52 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// <summary>
         /// User level integer preference
         /// </summary>
-        User = 16
+        User = 16,
+        // members named by 007, written here; numbers not in the first commit
+        UnitPreference = 32,
+        HoldTime = 1073741824,
+        ApplicationDefaults = 64,
+        Model = 128,
+        GlobalUserPreferences = 256,
+        ShadeOpTypePrefAtomic = 1073741825,
+        Boolean = 512,
+        DOBASE = 1024,
+        PalladiomSOSKeypadEmulator = 1073741826,
+        InstalledFanCoilUnitControllerPreferenceType = 1073741827,
+        UserPreference = 2048,
+        Belridor = 1073741828,
+        DefaultFadeTime = 1073741829,
+        Programming = 1073741830,
+        Default = 1073741831,
+        Users = 4096,
+        EngravingJustificaiton = 1073741832,
+        IntegerPreferenceType = 8192,
+        IntegrationIdOffset = 16384,
+        BuildingPreferences = 32768,
+        GracePeriodValue = 1073741833,
+        BelridorPreference = 65536,
+        ProjectPreference = 1073741834,
+        All = Global | Project | Product | User,
+        GoToJobProject = 131072,
+        ManualPresetPreference = 262144,
+        IntegerType = 524288,
+        EnumType = 1048576,
+        Common = 2097152,
+        Local = 4194304,
+        ProjectPreferences = 8388608,
+        Application = 16777216,
+        ProjectLevel = 1073741836,
+        RA3 = 33554432,
+        System = 1073741837,
+        Operational = 67108864,
+        General = 1073741838,
+        StopQedShadesIfMoving = 1073741839,
+        Session = 134217728,
+        DefaultVolume = 268435456,
+        DefaultPreference = 1073741840,
+        Device = 1073741841,
+        Int = 536870912,
+        NONINTERACTIVE = 1073741842,
     }
 
     /// <summary>
@@ -693,7 +790,21 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         // The members that the catalogue (036) names.
         NullableBool = 10,
-        NullableEnum = 11
+        NullableEnum = 11,
+        // members named by 007, written here; numbers not in the first commit
+        Decimal = 12,
+        Flag = 13,
+        Enumeration = 14,
+        Int32 = 15,
+        UInt64 = 16,
+        Bool = 17,
+        BoolNullable = 18,
+        DateTimeNullable = 19,
+        DateTimeValue = 20,
+        Float = 21,
+        Enum = 22,
+        MultiSelectEnum = 23,
+        Int = 24
     }
     /// <summary>Processor level values for fan speed control</summary>
     public enum ProcessorLevelValuesForFanSpeedControlType
@@ -742,7 +853,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// Override mode
         /// </summary>
         [I18NInformation(9762)]
-        OverrideMode = 0x01
+        OverrideMode = 0x01,
+        // members named by 007, written here; numbers not in the first commit
+        Unaffected = 0x2
     }
 
     /// <summary>
@@ -757,7 +870,16 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Unknown = 0x00,
         NoOverride = 0x01,
         AlwaysShow = 0x02,
-        AlwaysHide = 0x03
+        AlwaysHide = 0x03,
+        // members named by 007, written here; numbers not in the first commit
+        Obsolete = 0x4,
+        Add = 0x5,
+        None = 0x6,
+        Override = 0x7,
+        Remove = 0x8,
+        AlwaysExcluded = 0x9,
+        ExcludedWhenOverridden = 0xA,
+        AlwaysIncluded = 0xB
     }
     /// <summary>
     /// Stored as a byte. Max has no text id and marks the end of the range rather than a state.
@@ -776,7 +898,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// <summary>
         /// Max takes Emphasized + 1 = 3, which is also the number of states declared before it.
         /// </summary>
-        Max
+        Max,
+        // members named by 007, written here; numbers not in the first commit
+        UnEmphasized = 0x4
     }
 
     /// <summary>
@@ -821,7 +945,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         [I18NInformation(20065)]
         [CCXDeviceRingIntensityLevel(20065, 0)]
-        CustomLevel = 255
+        CustomLevel = 255,
+        // members named by 007, written here; numbers not in the first commit
+        In000 = 256
     }
 
     /// <summary>

@@ -9,6 +9,12 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
     public enum DeviceToolboxColumns
     {
         GlobalDeviceToolBoxID,
-        ProductTypeID
+        ProductTypeID,
+        // members named by 007, written here; numbers not in the first commit
+        DeviceToolboxId,
+        Name,
+        ActionId,
+        ToolBoxData,
+        ProductType
     }
 }

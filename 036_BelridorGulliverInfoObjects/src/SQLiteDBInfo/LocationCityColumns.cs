@@ -17,6 +17,9 @@ SecondVoltageID = 9,
 IntlBreakerSizeID = 10, 
 Frequency = 11, 
 TransformerType = 12, 
-RFFrequency = 13
+RFFrequency = 13,
+// members named by 007, written here; numbers not in the first commit
+GlobalLocationCityID = 14,
+GlobalLocationStateID = 15
     }
 }

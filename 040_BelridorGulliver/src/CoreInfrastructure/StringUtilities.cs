@@ -223,7 +223,7 @@ namespace Belridor.Gulliver.CoreInfrastructure
     /// </summary>
     /// <param name="buffer">input string bytes to be encoded</param>
     /// <returns>encoded base64 URL string without padding</returns>
-    public static string ConvertToBase64UrlEncodeNoPadding(byte[] buffer)
+    public static string ConvertToBase64UrlEncodeNoPadding(this byte[] buffer)
         {
 
             // Bytes 0xFB 0xFF encode as "+/8=" and come out as "-_8".

@@ -9,4 +9,7 @@ public enum NtpServerConfigurationType
     BelridorCloudNTP = 1,
     DHCP = 2,
     Static = 3,
+    // members named by 007, written here; numbers not in the first commit
+    Remote = 4,
+    Unspecified = 5,
 }

@@ -1,6 +1,6 @@
 /*
  * Written for the build (the first commit names it and lacks it): the outcome of a check, with the
- * message to show when it failed.
+ * message to show when it failed; 007's import replaces both when it fails.
  */
 namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
 {
@@ -12,8 +12,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
             Message = message;
         }
 
-        public T Result { get; }
+        public T Result { get; set; }
 
-        public string Message { get; }
+        public string Message { get; set; }
     }
 }

@@ -9,6 +9,7 @@
 using System;
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.AlertFramework;
+using Belridor.Gulliver.Infrastructure.Configuration;
 
 namespace Belridor.Gulliver.DomainObjects.Alerts.Wrappers
 {
@@ -143,7 +144,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts.Wrappers
             {
                 // Users without the AllowAlert flag get no wrapper, so they never appear in these
                 // dictionaries.
-                if ((user.AccessType & UserAccessType.AllowAlert) == UserAccessType.AllowAlert) // If user doesn't have permission to receive alerts, don't add the UserFrequencyWrapper.
+                if ((user.AccessType & GulliverApplicationId.AlertServer) == GulliverApplicationId.AlertServer) // If user doesn't have permission to receive alerts, don't add the UserFrequencyWrapper.
                 {
                     userFreqWrapperDict.Add(user, new UserFrequencyWrapper(user, this, alertType));
                 }

@@ -291,8 +291,8 @@ namespace Belridor.Gulliver.DomainObjects.Alerts.Wrappers
             switch (calculationType)
             {
                 case CalculationType.Direct:
-                    // The user's entry on the assignment is set to NoNotification.
-                    associatedArea.GetAreaAlertConfigAssnFor(alertType).RemoveUserAreaAlertConfiguration(user, UserNotificationFrequency.NoNotification);
+                    // The user's entry on the assignment is removed (frequency None).
+                    associatedArea.GetAreaAlertConfigAssnFor(alertType).RemoveUserAreaAlertConfiguration(user, UserNotificationFrequency.None);
 
                     if (associatedArea.BelridorParent as Area != null)
                     {
@@ -314,7 +314,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts.Wrappers
                     List<Area> renewalRequiredAreas = associatedArea.SplitAlertConfigurations(alertType, calculationParentArea, true);
 
                     //Crate a new alert config
-                    associatedArea.GetAreaAlertConfigAssnFor(alertType).RemoveUserAreaAlertConfiguration(user, UserNotificationFrequency.NoNotification);
+                    associatedArea.GetAreaAlertConfigAssnFor(alertType).RemoveUserAreaAlertConfiguration(user, UserNotificationFrequency.None);
 
                     //Reapply calculation only if we are at child
                     RemoveUserFromThisAndChildren(alertType, user);
@@ -528,7 +528,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts.Wrappers
                 {
                     if (thisCalFrequencyNullable != null && thisCalFrequencyNullable != otherCalFrequencyNullable)
                     {
-                        otherCalFrequencyNullable = UserNotificationFrequency.MixedFrequency;
+                        otherCalFrequencyNullable = UserNotificationFrequency.Mixed;
                     }
                 }
 
@@ -540,7 +540,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts.Wrappers
 
                 // Once both values are mixed, no later child can change the result, so the loop
                 // stops.
-                if ((otherCalEnabled == null) && (otherCalFrequencyNullable == UserNotificationFrequency.MixedFrequency))
+                if ((otherCalEnabled == null) && (otherCalFrequencyNullable == UserNotificationFrequency.Mixed))
                 {
                     break;
                 }

@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts.Wrappers
 
                 if (keyUserFrequencyWrapper.CheckboxState == null)  // Mixed
                 {
-                    priorFrequency = UserNotificationFrequency.MixedFrequency;
+                    priorFrequency = UserNotificationFrequency.Mixed;
                 }
                 else if (keyUserFrequencyWrapper.CheckboxState == false)
                 {
@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.DomainObjects.Alerts.Wrappers
                     //before applying the user configs in parent assignment.
                     priorFrequency = keyValuePair.Value.NotificationFrequency;
                 }
-                else if (keyUserFrequencyWrapper.CheckboxState == true && keyUserFrequencyWrapper.NotificationFrequency != UserNotificationFrequency.MixedFrequency)
+                else if (keyUserFrequencyWrapper.CheckboxState == true && keyUserFrequencyWrapper.NotificationFrequency != UserNotificationFrequency.Mixed)
                 {
                     //Aggregate the frequency before applying the user configs in parent assignment.
                     priorFrequency |= keyValuePair.Value.NotificationFrequency;

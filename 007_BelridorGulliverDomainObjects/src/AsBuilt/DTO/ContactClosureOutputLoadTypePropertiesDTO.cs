@@ -4,6 +4,7 @@
  */
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
+using ContactClosureOutputType = Belridor.Gulliver.DomainObjects.ContactClosureOutputType;
 
 namespace AsBuilt.DTO
 {

@@ -20,9 +20,9 @@ namespace AsBuilt.DTO
         {
             ModelInfoId = controlStationDevice.ModelInfo.Id;
             IsReceptacleLoadDevice = controlStationDevice.ModelInfo.IsReceptacleLoadDevice;
-            // Taken from the device's own IsStandaloneDevice check, the same test AreaDTO applies
+            // Taken from AsBuiltUtility.IsStandaloneDevice, the same test AreaDTO applies
             // to every device in an area.
-            IsStandAlone = controlStationDevice.IsStandaloneDevice();
+            IsStandAlone = AsBuiltUtility.IsStandaloneDevice(controlStationDevice);
             IsAutoAddedWithLoad = controlStationDevice.IsAutoAddedWithLoad;
             AssociatedTemplateId = controlStationDevice?.AssociatedTemplate?.Id;
             // Null when the device has no link node to a communications master.

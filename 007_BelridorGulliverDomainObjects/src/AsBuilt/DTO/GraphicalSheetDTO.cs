@@ -5,6 +5,7 @@
  * a fresh copy of the sheet they sit on, so a sheet shared by many objects is exported once per
  * object.
  */
+using System.IO;
 using Belridor.Gulliver.DomainObjects;
 using System.Windows.Media;
 

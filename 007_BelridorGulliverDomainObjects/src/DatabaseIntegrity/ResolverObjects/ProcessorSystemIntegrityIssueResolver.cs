@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity.ResolverObjects
             Log.LogInformation("Database Integrity | LoadshedDetailsMissing | processorSystemId : {ProcessorSystemId} | Loadshed object is created for processorSystem", processorSystem.Id);
             // Creates the Loadshedding child through AddNewChildInternal and reports Fixed without
             // checking the outcome.
-            processorSystem.AddNewChildInternal(ObjectType.Loadshedding);
+            processorSystem.AddNewChildInternal(ObjectType.LoadShedding);
             return new DatabaseIntegrityIssueDetail(DatabaseIntegrityIssueType.LoadshedDetailsMissing, DatabaseIntegrityIssueFixStatus.Fixed);
         }
 

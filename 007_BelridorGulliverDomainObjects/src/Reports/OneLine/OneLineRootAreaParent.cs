@@ -244,14 +244,14 @@ namespace Belridor.Gulliver.DomainObjects.Reports.OneLine
 					break;
 				// These are only gathered here, and PopulateComputerSystems turns them into
 				// computer system entries after all areas have been walked.
-				case EnclosureDeviceType.PcDesktop:
+				case EnclosureDeviceType.PCDesktop:
 				case EnclosureDeviceType.Server:
 				case EnclosureDeviceType.PMSServer:
 					computerSystemsList.Add(enclosureDevice);
 					break;
 				// Only the display name is kept, and each switch becomes its own entry.
 				case EnclosureDeviceType.EthernetSwitch:
-				case EnclosureDeviceType.PoeSwitch:
+				case EnclosureDeviceType.PoESwitch:
 					var onelineEthernetdevice = new OneLineEthernetDevice(OneLineItemType.EthernetDevice, enclosureDevice.DisplayName);
 					oneLineEthernetDeviceList.Add(onelineEthernetdevice);
 					break;
@@ -373,7 +373,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.OneLine
 
 			// Desktops and laptops share the PcDesktop type and are told apart by the desktop type
 			// of the parent enclosure's hardware solution.
-			var allDesktopAndLaptopDevices = computerSystemsList.Where(device => device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.PcDesktop).ToList();
+			var allDesktopAndLaptopDevices = computerSystemsList.Where(device => device.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.PCDesktop).ToList();
 			// Example: three PcDesktop devices, one of them a laptop, give one Desktop entry
 			// holding two devices and one Laptop entry holding one.
 			var laptopPCsAsDesktopPCs = allDesktopAndLaptopDevices.Where(pcDesktop => ((DesktopModelSolution)((Enclosure)pcDesktop.BelridorParent).HardwareModelSolution).DesktopType == DesktopType.Laptop).ToList();

@@ -7,6 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
+using static Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 
@@ -45,14 +46,14 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             }
             foreach (var dmx in area.GetEnclosureDevices())
             {
-               if (dmx.DeviceClassType != DeviceClassType.DEVICE_CLASS_DMX_INTERFACE)
+               if (dmx.DeviceClassType != DeviceClass.DEVICE_CLASS_DMX_INTERFACE)
 
                {
                   continue;
                }
                // A controller with no assigned switch leg gives no row, so a device that has no
                // assigned legs adds nothing to the table.
-               foreach (var channelSwitchLeg in dmx.GetSwitchLegControllers())
+               foreach (ChannelSwitchLegController channelSwitchLeg in dmx.GetSwitchLegControllers())
                {
                   if (channelSwitchLeg.AssignedSwitchLeg == null)
                   {

@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
         /// </summary>
         private void AddRowToTableForAreaView(DataTable returnDataTable, Area area, EnclosureDevice device, ChannelSwitchLegController switchLeg)
         {
-            DataRow returnDataRow = this.GetAreaName(returnDataTable, area);
+            DataRow returnDataRow = GetAreaName(returnDataTable, area);
             returnDataRow[zoneNameColumnName] = switchLeg.AssociatedZone.Name;
 
             string channelNumber = GetChannelNumber(switchLeg);

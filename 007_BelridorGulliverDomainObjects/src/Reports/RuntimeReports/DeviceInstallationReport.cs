@@ -14,6 +14,7 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
+using static Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 {

@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             // A dynamic keypad with a touchscreen UI also lists the dynamic buttons and LEDs of
             // every keypad UI, reached through function groups under its area UIs and directly
             // under the device UI; they are appended after the physical ones without re-sorting.
-            if (device.DeviceClassType == DeviceClassType.DynamicKeypad && ((DynamicKeypad)device).TouchscreenDeviceUserInterface != null)
+            if (device.DeviceClassType == DeviceClass.DynamicKeypad && ((DynamicKeypad)device).TouchscreenDeviceUserInterface != null)
             {
                 buttons = buttons.Concat( ((DynamicKeypad)device).TouchscreenDeviceUserInterface.GetChildTouchscreenAreaUserInterfaces().SelectMany(p=> p.GetChildTouchscreenFunctionGroups()).Concat(((DynamicKeypad)device).TouchscreenDeviceUserInterface.GetChildTouchscreenFunctionGroups()).SelectMany(q => q.GetChildTouchscreenKeypadUserInterfaces()).SelectMany(r => r.GetChildDynamicKeypadButtons())).ToList();
                 leds =  leds.Concat( ((DynamicKeypad)device).TouchscreenDeviceUserInterface.GetChildTouchscreenAreaUserInterfaces().SelectMany(p => p.GetChildTouchscreenFunctionGroups()).Concat(((DynamicKeypad)device).TouchscreenDeviceUserInterface.GetChildTouchscreenFunctionGroups()).SelectMany(q => q.GetChildTouchscreenKeypadUserInterfaces()).SelectMany(r => r.GetChildDynamicLeds())).ToList();
@@ -175,7 +175,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                     // Component is the plain button name on StandardGrafikE4Keypad devices;
                     // otherwise it is generated from the localised word for button and the button
                     // itself.
-                    string Name = device.DeviceClassType == DeviceClassType.StandardGrafikE4Keypad ? childButton.Name: KeypadButtonNameGenerator.GenerateButtonName(buttonString, childButton);
+                    string Name = device.DeviceClassType == DeviceClass.StandardGrafikE4Keypad ? childButton.Name: KeypadButtonNameGenerator.GenerateButtonName(buttonString, childButton);
 
                     AddRowInDeviceIntegration(returnDataTable, fullPath, modelNumber, device.IntegrationText, device.IntegrationId, Name, href, deviceName, count, index - 1);
                 }

@@ -19,6 +19,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using ColorFinish = Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish;
 using static Belridor.Gulliver.Infrastructure.I18N.VisualIdManager;
 
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports

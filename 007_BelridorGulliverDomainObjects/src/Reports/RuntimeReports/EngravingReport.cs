@@ -15,6 +15,7 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using ColorFinish = Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish;
 using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.CoreInfrastructure;

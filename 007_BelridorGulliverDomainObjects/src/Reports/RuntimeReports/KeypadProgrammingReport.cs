@@ -11,6 +11,7 @@
  * ExecuteDataset returns the main table together with every non-empty addendum.
  */
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports;
+using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports;
 using InfoObjects.ReferenceInfo;
 using Infrastructure.Configuration;
 using Infrastructure.DomainObjectFramework;
@@ -236,7 +237,7 @@ internal class KeypadProgrammingReport : DomainObjectReportBase
 
                 // A per-step time is shown only for Flash sequences whose step advances on a
                 // timer. Every other step shows a dash.
-                if (sequence.SequenceType == TemporaryControlType.Flash && step.MoveToNextStepBasedOnTime)
+                if (sequence.SequenceType == SequenceType.Flash && step.MoveToNextStepBasedOnTime)
                 {
                     // NextStepTime is in quarter seconds. For example, 6 becomes 1500 ms and shows
                     // as 00:00:01:500.

@@ -22,6 +22,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
@@ -107,7 +108,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
         {
             // Rows are appended in the order this collection returns areas, and within an area in
             // zonable or zone order, so the table's row order follows that ordering.
-            ReadOnlyCollection<Area> areasCollection = RootArea.GetAllTemplatesAndNonTemplatedAreas();
+            ReadOnlyCollection<Area> areasCollection = RootArea.GetAllTemplatesAndNonTemplatedAreas().AsReadOnly();
             foreach (var area in areasCollection)
             {
                 // Areas with neither zones nor zonables add no rows. Both lists are fetched again
@@ -631,7 +632,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                     }
                     else // if switchleg is assigned to link
                     {
-                        if (deviceAssignedTo.DeviceClassType == DeviceClassType.R8)
+                        if (deviceAssignedTo.DeviceClassType == DeviceClass.R8)
                         {
                             collectionRow[assignedToColumnName] += $"{PathProvider.Separator}{BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.S_132_Output, ReportUtilities.ReportCultureInfo)} {switchleg.AssociatedZone.GetAllAssignedZoneControlUIs()[0].AssociatedSwitchLegController.OutputNumber.ToString()}";
                         }
@@ -670,7 +671,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 // An R8 owner is named by its device name. Any other owner gets the localized
                 // Subnet text with a one-based index, so a link node at position 1 in the list is
                 // shown as subnet 2.
-                if (deviceAssignedTo.DeviceClassType == DeviceClassType.R8)
+                if (deviceAssignedTo.DeviceClassType == DeviceClass.R8)
                 {
                     assignedTo += $"{PathProvider.Separator}{deviceAssignedTo.Name}";
                 }

@@ -725,7 +725,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
                     // With a power booster, the drawn power becomes the booster's per-unit draw
                     // for this voltage and load type multiplied by the chain length, provided the
                     // draw is positive. For example, a draw of 2.5 with a chain of 3 gives "7.5".
-                    double? pbDraw = switchLegController.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(switchLegController.AssignedSwitchLeg.Voltage, switchLegController.AssignedSwitchLeg.LoadType);
+                    double? pbDraw = switchLegController.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(switchLegController.AssignedSwitchLeg.Voltage, switchLegController.AssignedSwitchLeg.LoadType, PowerUnitType.Watt);
                     if (pbDraw.HasValue && pbDraw.Value > 0) {
                         collectionRow.PowerDrawFromDevice = (pbDraw.Value * switchLegController.PowerBoosterChainCount).ToString();
                     }
@@ -831,7 +831,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
             if (IsFeedThroughEnclosure(enclosure)) {
                 feedString = PowerPanelFeedType.DinRailThreePhaseFourWire.GetValueString(ReportUtilities.ReportCultureInfo);
             }
-            else if (enclosure.PowerPanelModelSolution.PowerPanelFeed != PowerPanelFeed.Unknown) {
+            else if (enclosure.PowerPanelModelSolution.PowerPanelFeed != PowerPanelFeed.UnKnown) {
                 feedString = enclosure.PowerPanelModelSolution.PowerPanelFeed.GetValueString(ReportUtilities.ReportCultureInfo);
             }
             return feedString;
@@ -1313,7 +1313,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
         /// returns "10k".
         /// </summary>
         private static string GetMinAICValue(bool isLPDimmingPanel, List<int> supportedVoltages) {
-            string minAICValue = isLPDimmingPanel && supportedVoltages.Any(voltage => voltage == (int)VoltageTypes.v480 || voltage == (int)VoltageTypes.v347 || voltage == (int)VoltageTypes.v240 || voltage == (int)VoltageTypes.v120) ? "6k" : "10k";
+            string minAICValue = isLPDimmingPanel && supportedVoltages.Any(voltage => voltage == (int)VoltageTypes.v480 || voltage == (int)VoltageTypes.v347 || voltage == (int)VoltageTypes.v240 || voltage == (int)VoltageTypes.V120) ? "6k" : "10k";
             return minAICValue;
         }
 
@@ -1343,12 +1343,12 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
                         break;
                     default:
                         VoltageTypes panelVoltageType = (VoltageTypes)(enclosureDevice.BelridorParent as Enclosure).PowerPanelModelSolution.SupportedVoltage;
-                        double? maxPower = enclosureDevice.ModelInfo.GetMaximumPower(panelVoltageType);
+                        double? maxPower = enclosureDevice.ModelInfo.GetMaximumPower(panelVoltageType, PowerUnitType.Watt);
                         // If the module model gives no power (null or -1), the first controller
                         // model's maximum power at the panel voltage is used instead.
                         if (maxPower == null || maxPower == -1) {
                             // Getting maximum power, irrespective the circuit curcuit breaker size
-                            maxPower = enclosureDevice.ModelInfo.SwitchLegControllerInfoList[0].GetMaximumPower(panelVoltageType);
+                            maxPower = enclosureDevice.ModelInfo.SwitchLegControllerInfoList[0].GetMaximumPower(panelVoltageType, PowerUnitType.Watt, 0);
                         }
 
                         maxLoadForCCPPanel = Math.Round((double)maxPower, 2).ToString();
@@ -1531,7 +1531,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
             IList<double> powerList = new List<double>();
 
             foreach (SwitchLegControllerInfo swlcInfo in switchLegControllerInfos) {
-                double? maxPowerAttainable = swlcInfo.GetMaximumPower(voltageTypes, breakerSize: breakerSize);
+                double? maxPowerAttainable = swlcInfo.GetMaximumPower(voltageTypes, PowerUnitType.Watt, 0, breakerSize);
                 if (maxPowerAttainable.HasValue) {
                     powerList.Add(maxPowerAttainable.Value);
                 }

@@ -11,5 +11,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 		CCIProgramming,
 		AdvanceConditional,
 		SimpleConditional,
+		// members named by 007, written here; numbers not in the first commit
+		SharedPreset,
+		Standard,
+		StandardSensor
 	}
 }

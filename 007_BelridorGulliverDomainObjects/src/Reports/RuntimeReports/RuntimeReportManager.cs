@@ -10,6 +10,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 {

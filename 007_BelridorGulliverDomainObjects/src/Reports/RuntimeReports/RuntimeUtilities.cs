@@ -1340,7 +1340,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             long rem = 0;
             // Handheld occupancy sensors use the last decimal digit of the offset; for example
             // offset 17 gives 7.
-            if ((info.DefaultSensorType & SensorConnectionTypeFlags.OccupancyHandheld) == SensorConnectionTypeFlags.OccupancyHandheld)
+            if ((info.DefaultSensorType & SensorTypes.OccupancyHandheld) == SensorTypes.OccupancyHandheld)
             {
                 Math.DivRem((long)info.ComponentNumberOffset, 10, out rem);
             }
@@ -1348,7 +1348,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
             // Dual-tech and ultrasonic sensors count in sixes: offset 14 gives 2. This test runs
             // after the handheld one, so when both flag groups are set the modulo-6 value replaces
             // the modulo-10 value.
-            if ((info.DefaultSensorType & SensorConnectionTypeFlags.OccupancyDualTech) == SensorConnectionTypeFlags.OccupancyDualTech || (info.DefaultSensorType & SensorConnectionTypeFlags.Ultrasonic) == SensorConnectionTypeFlags.Ultrasonic)
+            if ((info.DefaultSensorType & SensorTypes.OccupancyDualTech) == SensorTypes.OccupancyDualTech || (info.DefaultSensorType & SensorTypes.UltraSonic) == SensorTypes.UltraSonic)
             {
                 Math.DivRem((long)info.ComponentNumberOffset, 6, out rem);
             }

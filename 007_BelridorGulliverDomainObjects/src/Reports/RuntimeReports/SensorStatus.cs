@@ -15,6 +15,8 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
         [I18NInformation(String_ID.IDS_NOT_IN_DATABSE)]
         NotInDatabase,
         [I18NInformation(String_ID.IDS_CONNECTED)]
-        Connected
+        Connected,
+        // members named by 007, written here; numbers not in the first commit
+        NotConfigured
     }
 }

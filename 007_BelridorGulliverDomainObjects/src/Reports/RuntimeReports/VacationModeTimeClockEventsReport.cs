@@ -18,6 +18,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+using TimeConstants = Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType;
 
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 {

@@ -541,7 +541,7 @@ internal class WiringReport : DomainObjectReportBase
             else
             {
                 // On non-DRP devices an unassigned controller keeps its place with an empty row.
-                if (modularPanelDevice.DeviceClassType != (uint)DeviceClassType.DRP)
+                if (modularPanelDevice.DeviceClassType != DeviceClass.DRP)
                 {
                     zonableDataRow = AddEmptyDataRow(modularPanelDevice);
                 }
@@ -804,7 +804,7 @@ internal class WiringReport : DomainObjectReportBase
         zonableDataRow[WiringReportColumns.associatedLinkPath] = string.Empty;
         zonableDataRow[WiringReportColumns.interfaceAddress] = string.Empty;
         zonableDataRow[WiringReportColumns.dataRowState] = WiringReportDataRowType.SubTotalRow;
-        if (device.DeviceClassType == (uint)DeviceClassType.DRP)
+        if (device.DeviceClassType == DeviceClass.DRP)
         {
             zonableDataRow[WiringReportColumns.modelNumber] =
                 VisualIdManager.GetManager().GetString(I18NStringKey.StringGenerator_GlobalPrism_3_Channel_Dimmer_Ballast_String,

@@ -2,6 +2,7 @@
  * Reads a whole JSON file as text and turns it into a new object of the same runtime type as the
  * given sample object, logging and rethrowing any failure.
  */
+using System.IO;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;

@@ -3,6 +3,7 @@
  * record's type carries a Description attribute, the list is wrapped in a single object under that
  * name.
  */
+using System.IO;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;

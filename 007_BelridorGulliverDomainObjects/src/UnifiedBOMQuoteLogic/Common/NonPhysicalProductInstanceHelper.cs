@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Common
             // replacement value is what goes into both the map and the DTO metadata.
             if (string.IsNullOrEmpty(productCategory))
             {
-                productCategory = BelridorEnum.GetValueString(ModelInfo.ReportControlCategoryTypeOptions.NonPhysicalItems, null);
+                productCategory = BelridorEnum.GetValueString(Belridor.Gulliver.InfoObjects.ModelInfo.ReportControlCategoryTypeOptions.NonPhysicalItems, null);
             }
             Singleton<ModelToCategoryMap>.Instance.AddModelNumberAndCategory(productCategory, modelNumber, null);
             var nonPhysicalProductInstanceDto = new NonPhysicalProductDto

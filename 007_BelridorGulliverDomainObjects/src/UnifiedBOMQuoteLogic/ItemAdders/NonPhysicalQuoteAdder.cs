@@ -44,8 +44,8 @@ namespace Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.ItemAdders
             // The None category is sent as an empty string, and any other category is sent in its
             // GetValueString form.
             _instanceDtos.Add(_nonPhysicalProductInstanceHelper.CreateNonPhysicalProductDto(
-                partNumber: sharedDto.ModelNumber,
-                category: (sharedDto.Category == ReportControlCategoryTypeOptions.None) ? string.Empty : sharedDto.Category.GetValueString()));
+                modelNumber: sharedDto.ModelNumber,
+                productCategory: (sharedDto.Category == ReportControlCategoryTypeOptions.None) ? string.Empty : sharedDto.Category.GetValueString()));
         }
     }
 }

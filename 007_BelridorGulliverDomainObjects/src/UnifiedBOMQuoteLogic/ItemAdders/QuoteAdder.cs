@@ -46,9 +46,9 @@ namespace Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.ItemAdders
             // TapeReelProcessorManager arrive with IsDependentProduct true and IsQttSpecific
             // false.
             _instanceDtos.Add(_physicalProductInstanceHelper.CreatePhysicalProductInstanceDto(
-                domainObject: domainObject,
-                partNumber: sharedDto.ModelNumber,
-                category: sharedDto.Category.GetDescription(ReportUtilities.ReportCultureInfo),
+                domainObjectBase: domainObject,
+                modelNumber: sharedDto.ModelNumber,
+                productCategory: sharedDto.Category.GetDescription(ReportUtilities.ReportCultureInfo),
                 isDependentProduct: sharedDto.Qtt?.IsDependentProduct ?? false,
                 lineItemIdentifier: sharedDto.LineItemIdentifier,
                 isQttSpecific: sharedDto.Qtt?.IsQttSpecific ?? false,

@@ -308,7 +308,7 @@ public class ControlStationDeviceProcessorManager : IDomainObjectProcessorManage
                 // When the calculator accepts the model, the device is counted only inside the
                 // package and gets no line item or linked wiring items. A rejected model falls
                 // through to normal processing.
-                if (dmc.AddToPackageCalculator(csd.ModelInfo, csd.DeviceColor, (AddedQuantumSelectPackageType)processingContext.AddedQuantumSelectPackageType))
+                if (dmc.AddToPackageCalculator(csd.ModelInfo, csd.DeviceColor, (RentaTiawareLicenseType)processingContext.AddedQuantumSelectPackageType))
                 {
                     return;
                 }
@@ -470,7 +470,7 @@ public class ControlStationDeviceProcessorManager : IDomainObjectProcessorManage
             ModelNumber = modelNumber,
             ModelInfo = modelInfo,
             Category = reportControlCategoryTypeOption,
-            Quantity = controlStationDevice.GetAncestorObject<Area>().MultiplierCount,
+            Quantity = ((Area)controlStationDevice.GetAncestorObject(ObjectType.Area)).MultiplierCount,
             Description = description,
             ColorInfo = colorInfo,
             Qtt = new QttDto

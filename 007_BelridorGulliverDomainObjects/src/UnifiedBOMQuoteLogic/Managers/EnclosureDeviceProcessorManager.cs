@@ -52,7 +52,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
             ModelNumber = modelNumber,
             ModelInfo = modelInfo,
             Category = reportControlCategoryTypeOption,
-            Quantity = ((Area)enclosureDevice.GetAncestorObject(ObjectType.area)).MultiplierCount,
+            Quantity = ((Area)enclosureDevice.GetAncestorObject(ObjectType.Area)).MultiplierCount,
             Description = description,
             ColorInfo = colorInfo,
             Qtt = new QttDto
@@ -72,7 +72,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
     private static void AddAssociatedLineItem(EnclosureDevice device, IItemAdder itemAdder, uint modelInfoId,
         ProcessingContext? processingContext)
     {
-        var associatedModelInfo = ModelInfo.ModelInfo.Fetch(modelInfoId);
+        var associatedModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(modelInfoId);
         ReportControlCategoryTypeOptions reportCategory = ReportControlCategoryTypeOptions.FaceplatesOrAccessories;
         if (associatedModelInfo.FamilyCategoryInfoList.Count > 0 &&
             associatedModelInfo.FamilyCategoryInfoList[0].FamilyType != FamilyType.InvalidFamily)
@@ -114,7 +114,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
 
             if (optionalModelInfo is not null)
             {
-                var modelNumberBase = ReportUtilities.GetModelNumberBaseForAvailableOption(availableOption);
+                var modelNumberBase = ReportUtilities.GetBelridorModelNumberBaseForAvailableOption(availableOption);
                 var controlCategory = optionalModelInfo.FamilyCategoryInfoList.FirstOrDefault() is
                 { FamilyType: FamilyType.LiteTouch_Wallstation }
                     ? ReportControlCategoryTypeOptions.FaceplatesOrAccessories
@@ -208,7 +208,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
     {
         foreach (var associatedLineItem in enclosureDevice.ModelInfo.AssociatedLineItems)
         {
-            var associatedModelInfo = ModelInfo.ModelInfo.Fetch(associatedLineItem);
+            var associatedModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(associatedLineItem);
             if (enclosureDevice.BelridorParent is Enclosure { IsLVDinRailPanel: true } &&
                 associatedModelInfo.IsPowerSupplyForQSPanel()) continue;
             if (!ReportUtilities.IncludeAssociatedLineItems(enclosureDevice, associatedModelInfo)) continue;

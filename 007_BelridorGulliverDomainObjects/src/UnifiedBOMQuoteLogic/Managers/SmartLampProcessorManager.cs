@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Managers
             }
 
             // Add the dependent line items if that preference is enabled
-            if (PreferenceHelper.GetOrderingPreference(smartLamp.AssignedFixture.LoadType, smartLamp.AssignedFixture.FixtureProductType, this.dme) == ProductType.ALaCarte &&
+            if (PreferenceHelper.GetOrderingPreference(smartLamp.AssignedFixture.LoadType, smartLamp.AssignedFixture.FixtureProductType, this.dme) == PreferenceEnumerations.DeviceOrderingPreference.Carte &&
                 modelInfo.AvailableOptionalModelInfoList.Any())
             {
                 // Each call adds at most one line and skips any type the model lacks.

@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Managers
                 if (loadType == null
                     || productType == null
                     || PreferenceHelper.GetOrderingPreference(loadType.Value, productType, Singleton<PreferenceManager>.Instance)
-                    == OrderingPreference.Integrated)
+                    == PreferenceEnumerations.DeviceOrderingPreference.Kit)
                 {
                     // Integrated Tape and Reel fixtures don't need their own Reels
                     continue;

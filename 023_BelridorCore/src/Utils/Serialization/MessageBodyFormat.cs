@@ -7,6 +7,7 @@ namespace Belridor.Core.Utils.Serialization
     {
         Unknown,
         Xml,
-        Json
+        Json,
+        // members named by 007, written here; numbers not in the first commit
     }
 }

@@ -16,6 +16,11 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
         Sunrise = 2000,
 
         [I18NInformation(I18NStringIDs.Sunset)]
-        Sunset = 2001
+        Sunset = 2001,
+        // members named by 007, written here; numbers not in the first commit
+        None = 2002,
+        // members named by 007, written here; numbers not in the first commit
+        SecondaryClockSunrise = 2003,
+        SecondaryClockSunset = 2004
     }
 }

@@ -31,6 +31,11 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
         Friday = 6,
 
         [I18NInformation(I18NStringIDs.Saturday)]
-        Saturday = 7
+        Saturday = 7,
+        // members named by 007, written here; numbers not in the first commit
+        Any = 8,
+        // members named by 007, written here; numbers not in the first commit
+        Sun = 9,
+        Mon = 10
     }
 }

@@ -49,6 +49,10 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
         November = 11,
 
         [I18NInformation(I18NStringIDs.December)]
-        December = 12
+        December = 12,
+        // members named by 007, written here; numbers not in the first commit
+        Feb = 13,
+        Any = 14,
+        Jan = 15
     }
 }

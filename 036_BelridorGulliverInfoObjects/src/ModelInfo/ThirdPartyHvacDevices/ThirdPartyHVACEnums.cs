@@ -64,7 +64,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         /// Text of the FanSpeed - Top
         /// </summary>
         [I18NInformation((int)GeneralLanguageResourceIdApps.TopFanSpeedText)]
-        Top = 1 << 7
+        Top = 1 << 7,
+        // members named by 007, written here; numbers not in the first commit
+        Full = 256,
+        Intelligent = 512,
+        Off = 1024,
+        Circulate = 2048,
     }
 
     /// <summary>
@@ -119,7 +124,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         /// OperatingMode dry.
         /// </summary>
         [I18NInformation((int)GeneralLanguageResourceIdApps.DryOperatingModeText)]
-        Dry = 1 << 7
+        Dry = 1 << 7,
+        // members named by 007, written here; numbers not in the first commit
+        CoolMode = 256,
+        HeatMode = 512,
+        Humidify = 1024,
+        Dehumidify = 2048,
+        HeatCool = 8192,
+        FanOnly = 16384,
+        DryAir = 32768,
+        Occupied = 4096,
     }
 
     /// <summary>
@@ -144,7 +158,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         /// Dual type of Zone Config.
         /// </summary>
         [I18NInformation((int)GeneralLanguageResourceIdApps.DualHvacConnectionWizardText)]
-        Dual = 1 << 1
+        Dual = 1 << 1,
+        // members named by 007, written here; numbers not in the first commit
+        DualSetpoint = 4,
+        SingleSetpointSupport = 8,
+        ApparentAndSchedule = 16,
+        Requested = 32,
     }
 
     /// <summary>
@@ -214,7 +233,25 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
 
         // The members that the catalogue (036) names.
         Daikin = 12,
-        Rheem = 13
+        Rheem = 13,
+        // members named by 007, written here; numbers not in the first commit
+        HeatMiser = 14,
+        Gree = 15,
+        Mitshubi = 16,
+        PalladiomAlpha = 17,
+        Custom = 18,
+        LowVoltageSavrHVAC = 19,
+        BACnetIP = 20,
+        BACnetMSTP = 21,
+        Palladiom = 22,
+        BACnet = 23,
+        ModBus = 24,
+        Generic = 25,
+        ProliphixLP = 26,
+        Kaden = 27,
+        Resideo = 28,
+        Siemens = 29,
+        MitsubishiOtherThanMLC = 30
     }
 
     /// <summary>
@@ -239,7 +276,17 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         /// OnlyCool type of Zone Config.
         /// </summary>
         [I18NInformation((int)GeneralLanguageResourceIdAdvanced.OnlyCool)]
-        OnlyCool = 1 << 1
+        OnlyCool = 1 << 1,
+        // members named by 007, written here; numbers not in the first commit
+        Cool = 4,
+        Heat = 8,
+        CoolHeatSplit = 64,
+        HVAC_COOL = 16,
+        HVAC_HEAT = 32,
+        Default = 128,
+        Standard = 256,
+        ZoneWithSensor = 512,
+        ZoneWithBuiltInSensor = 1024,
     }
 
     /// <summary>
@@ -265,6 +312,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         /// </summary>
         [I18NInformation((int)GeneralLanguageResourceIdApps.IntegrationDetailsMODBUSText)]
         MODBUS = 1 << 1,
+        // members named by 007, written here; numbers not in the first commit
+        Serial = 4,
+        RS485 = 8
     }
 
     #endregion

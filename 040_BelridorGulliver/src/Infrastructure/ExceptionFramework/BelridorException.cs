@@ -24,6 +24,24 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
     [Serializable]
     public class BelridorException : Exception, ISerializable
     {
+        /// <summary>
+        /// Written for the build: the keys that 007's commands throw BelridorException with by name
+        /// (BelridorException.ExceptionCode.ProjManNotImplementedExceptionCode, from the UndoDo of a command
+        /// that has no undo step); the first commit declares them nowhere.
+        /// </summary>
+        public static class ExceptionCode
+        {
+            public static readonly I18NStringKey ProjManNotImplementedExceptionCode = "ProjManNotImplementedExceptionCode";
+        }
+
+        /// <summary>
+        /// Written for the build: the message keys that 007's DeviceSceneCompiler throws BelridorException with
+        /// (BelridorException.GULBI0116 and the like); the first commit declares them nowhere. Each key is its own name.
+        /// </summary>
+        public static readonly I18NStringKey GULBI0116 = "GULBI0116";
+        public static readonly I18NStringKey GULBL0139 = "GULBL0139";
+        public static readonly I18NStringKey GULBSS0040 = "GULBSS0040";
+
         #region Constants
         /// <summary>
         /// Keys under which GetObjectData stores the three extra fields and the serialization

@@ -228,5 +228,14 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
         {
         }
         #endregion
+        /// <summary>
+        /// Message keys of the invalid-argument errors (written for 007's OccupancyGroup, which throws with them; each a
+        /// string key equal to its own name, as the I18N tables write them).
+        /// </summary>
+        public static class BelridorErrorConstants
+        {
+            public const string InvalidObjectType = "InvalidObjectType";
+            public const string InvalidParent = "InvalidParent";
+        }
     }
 }

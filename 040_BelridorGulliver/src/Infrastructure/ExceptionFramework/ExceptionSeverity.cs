@@ -105,6 +105,15 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
         ErrorExitApplication = 30,
 
         // The member that the SQLite database conversion (052) names.
-        Unhandleable = 31
+        Unhandleable = 31,
+        // members named by 007, written here; numbers not in the first commit
+        Block = 32,
+        Minor = 33,
+        ApplicationWarning = 34,
+        ERRORLOG_CONSOLE = 35,
+        LOW = 36,
+        Exception = 37,
+        Hard = 38,
+        Notification = 39
     }
 }

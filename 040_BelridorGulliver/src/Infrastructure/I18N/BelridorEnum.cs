@@ -70,7 +70,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         /// <param name="i18nInformationAttributeType">the type of attribute to get the path from</param>
         /// <param name="locale">the locale that the value should be retrieved for.  Will default to CurrentUICulture if null is passed in.</param>
         /// <returns>the specified value of a standard MES enum (i.e.  "cat" or "dog" instead of "enterprise.cat" or consumer.dog)</returns>
-        public static string GetValueString(Enum enumValue, Type i18nInformationAttributeType, CultureInfo locale = null)
+        public static string GetValueString(this Enum enumValue, Type i18nInformationAttributeType, CultureInfo locale = null)
         {
             if (enumValue == null)
             {
@@ -161,7 +161,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         /// <param name="i18nInformationAttributeType">the type of attribute to get the path from</param>
         /// <param name="locale">the locale that the value should be retrieved for.  Will default to CurrentUICulture if null is passed in.</param>
         /// <returns>the specified value of a standard MES enum (i.e.  "cat" or "dog" instead of "enterprise.cat" or consumer.dog)</returns>
-        public static string GetValueString(Enum enumValue, TextFlavor textFlavor, Type i18nInformationAttributeType, CultureInfo locale = null)
+        public static string GetValueString(this Enum enumValue, TextFlavor textFlavor, Type i18nInformationAttributeType, CultureInfo locale = null)
         {
             if (enumValue == null)
             {

@@ -29,6 +29,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey ACTUALHIGHENDWHITE_DIMMER_ERROR_1_3 = new("ACTUALHIGHENDWHITE_DIMMER_ERROR_1_3");
         public static readonly I18NStringKey ADDING_UNKNOWN_CHILD_TYPE = new("ADDING_UNKNOWN_CHILD_TYPE");
         public static readonly I18NStringKey ADDLOADTEXTURE = new("ADDLOADTEXTURE");
+        public static readonly I18NStringKey AddressableDatabusConfigurationDescription = new("AddressableDatabusConfigurationDescription");
         public static readonly I18NStringKey ADMIN_BLOCK_ADMIN_SEQ_ORDERING_LABEL = new("ADMIN_BLOCK_ADMIN_SEQ_ORDERING_LABEL");
         public static readonly I18NStringKey ADOBEPDFFILE = new("ADOBEPDFFILE");
         public static readonly I18NStringKey ADVIP_QS_LoadShed_LevelValidator = new("ADVIP_QS_LoadShed_LevelValidator");
@@ -656,6 +657,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey CANNOT_COPY_SENSOR_IN_INCOMPATIBLE_NON_ECO_DEVICE = new("CANNOT_COPY_SENSOR_IN_INCOMPATIBLE_NON_ECO_DEVICE");
         public static readonly I18NStringKey CANNOT_CREATE_SINGLE_FEED_PANEL = new("CANNOT_CREATE_SINGLE_FEED_PANEL");
         public static readonly I18NStringKey CANNOT_DELETE_SENSOR_MODE = new("CANNOT_DELETE_SENSOR_MODE");
+        public static readonly I18NStringKey Cannot_Perform_Action_Area_Is_Template_Instance = new("Cannot_Perform_Action_Area_Is_Template_Instance");
         public static readonly I18NStringKey CAutoZoneFixtureCreationFailListExceedMaxZone = new("CAutoZoneFixtureCreationFailListExceedMaxZone");
         public static readonly I18NStringKey CCA = new("CCA");
         public static readonly I18NStringKey CCAChannelChanges = new("CCAChannelChanges");
@@ -751,6 +753,12 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey COGNITOSERVER_NOT_AVAILABLE = new("COGNITOSERVER_NOT_AVAILABLE");
         public static readonly I18NStringKey COLOR_TEMP = new("COLOR_TEMP");
         public static readonly I18NStringKey COLOR_UNAFFECTED = new("COLOR_UNAFFECTED");
+        public static readonly I18NStringKey Command_AreaAddNewChildCommand_Load_Type_Compatible_With_Zone_Validation_Error = new("Command_AreaAddNewChildCommand_Load_Type_Compatible_With_Zone_Validation_Error");
+        public static readonly I18NStringKey Command_AreaUpdateMultiZoneFixtureAssignmentCommand_Load_Type_Compatible_With_Zone_Validation_Error = new("Command_AreaUpdateMultiZoneFixtureAssignmentCommand_Load_Type_Compatible_With_Zone_Validation_Error");
+        public static readonly I18NStringKey Command_Infrastructure_Validation_CannotDeleteAreaHavingDimmerLocalZone_Error = new("Command_Infrastructure_Validation_CannotDeleteAreaHavingDimmerLocalZone_Error");
+        public static readonly I18NStringKey Command_Infrastructure_Validation_Error_OnLast_Processor = new("Command_Infrastructure_Validation_Error_OnLast_Processor");
+        public static readonly I18NStringKey Command_Infrastructure_Validation_Error_TouchscreenLimitReached = new("Command_Infrastructure_Validation_Error_TouchscreenLimitReached");
+        public static readonly I18NStringKey Command_Param_Lineage_Context_Validation_SWLWithDaliEmergencyUnitLoadCannotBeZoned_Error = new("Command_Param_Lineage_Context_Validation_SWLWithDaliEmergencyUnitLoadCannotBeZoned_Error");
         public static readonly I18NStringKey COMMON_TLSCONFIGURATION_CHECK = new("COMMON_TLSCONFIGURATION_CHECK");
         public static readonly I18NStringKey COMMON_WPF_BTN_FORGET_IT = new("COMMON_WPF_BTN_FORGET_IT");
         public static readonly I18NStringKey COMMON_WPF_BTN_UNASSIGN = new("COMMON_WPF_BTN_UNASSIGN");
@@ -765,6 +773,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey COM_EXCEPTIONS_LOG_OB_PROPERTY_NOT_SUPPORTED = new("COM_EXCEPTIONS_LOG_OB_PROPERTY_NOT_SUPPORTED");
         public static readonly I18NStringKey COM_GAINGROUP_FIRSTGAINGROUP_LASTGAINGROUP_NAME = new("COM_GAINGROUP_FIRSTGAINGROUP_LASTGAINGROUP_NAME");
         public static readonly I18NStringKey COM_GAINGROUP_FIRSTGAINGROUP_NAME = new("COM_GAINGROUP_FIRSTGAINGROUP_NAME");
+        public static readonly I18NStringKey CONDITIONALSTATE = new("CONDITIONALSTATE");
         public static readonly I18NStringKey CONFIRMATION_FOR_DEACTIVATE_ON_SMARTLAMP_FIXTURE_CHANGE = new("CONFIRMATION_FOR_DEACTIVATE_ON_SMARTLAMP_FIXTURE_CHANGE");
         public static readonly I18NStringKey CONNECTION_POE_CONNECTIONS = new("CONNECTION_POE_CONNECTIONS");
         public static readonly I18NStringKey CONNECTION_TYPEX_LINK_CONNECTIONS = new("CONNECTION_TYPEX_LINK_CONNECTIONS");
@@ -1588,6 +1597,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey DM_INVALID_BELRIDOR_PARENT = new("DM_INVALID_BELRIDOR_PARENT");
         public static readonly I18NStringKey DM_NULL_PARENT = new("DM_NULL_PARENT");
         public static readonly I18NStringKey DOKeypadButtonDefaultName = new("DOKeypadButtonDefaultName");
+        public static readonly I18NStringKey DomainObjects_Area_IsDescendantOfArgumentMustBeArea = new("DomainObjects_Area_IsDescendantOfArgumentMustBeArea");
+        public static readonly I18NStringKey DomainObjects_Area_MaximumDeptOfAreaTreeReached = new("DomainObjects_Area_MaximumDeptOfAreaTreeReached");
         public static readonly I18NStringKey DOMAINOBJECTS_CATCH_EXCEPTION = new("DOMAINOBJECTS_CATCH_EXCEPTION");
         public static readonly I18NStringKey DOMAINOBJECTS_CONTACT_SUPPORT = new("DOMAINOBJECTS_CONTACT_SUPPORT");
         public static readonly I18NStringKey DOMAINOBJECTS_DESIGN_COMPLETED = new("DOMAINOBJECTS_DESIGN_COMPLETED");
@@ -2236,6 +2247,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey EXC_DATABASE_SYNC_1_48_63_INFOCLASS_ENUM = new("EXC_DATABASE_SYNC_1_48_63_INFOCLASS_ENUM");
         public static readonly I18NStringKey EXC_Gen_NotSupported = new("EXC_Gen_NotSupported");
         public static readonly I18NStringKey EXC_STR_NUM_218 = new("EXC_STR_NUM_218");
+        public static readonly I18NStringKey ExceptionStringKey_NotSupportedChildTypeForParent = new("ExceptionStringKey_NotSupportedChildTypeForParent");
         public static readonly I18NStringKey EXPORTING_ACTIVATION_FEEDBACK_MESSAGE = new("EXPORTING_ACTIVATION_FEEDBACK_MESSAGE");
         public static readonly I18NStringKey EXPORTING_PROJECT = new("EXPORTING_PROJECT");
         public static readonly I18NStringKey EXPORT_ACTIVATION_ERROR_MESSAGE = new("EXPORT_ACTIVATION_ERROR_MESSAGE");
@@ -3408,6 +3420,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey INVALID_ARGUMENTS = new("INVALID_ARGUMENTS");
         public static readonly I18NStringKey INVALID_ARGUMENT_EXCEPTION = new("INVALID_ARGUMENT_EXCEPTION");
         public static readonly I18NStringKey INVALID_ASSIGNMENT_FIXTURECONTROLLER_MUST_BE_ASSIGNED_PRIOR_TO_SMARTLAMP = new("INVALID_ASSIGNMENT_FIXTURECONTROLLER_MUST_BE_ASSIGNED_PRIOR_TO_SMARTLAMP");
+        public static readonly I18NStringKey INVALID_CHILD_ASSIGNMENT = new("INVALID_CHILD_ASSIGNMENT");
         public static readonly I18NStringKey INVALID_COMMANDPARAMETER = new("INVALID_COMMANDPARAMETER");
         public static readonly I18NStringKey INVALID_COUNT_QS_SLIDERSENSORS_IN_M_MODEL = new("INVALID_COUNT_QS_SLIDERSENSORS_IN_M_MODEL");
         public static readonly I18NStringKey INVALID_DEFAULT = new("INVALID_DEFAULT");
@@ -3986,6 +3999,10 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey LOAD_WIRINGGUI_3034 = new("LOAD_WIRINGGUI_3034");
         public static readonly I18NStringKey LOAD_WIRINGGUI_3095 = new("LOAD_WIRINGGUI_3095");
         public static readonly I18NStringKey LOAD_WIRINGGUI_3096 = new("LOAD_WIRINGGUI_3096");
+        public static readonly I18NStringKey Localize_creates_an_error_when_or_nRadioRA_sensors_are_assigned_on_a_link_without_a_repeater_RadioRA_with_subnet_value_0_or_RadioRA3_with_subnet_value_0_or_HomeWorksQSNetwork_27491 = new("Localize_creates_an_error_when_or_nRadioRA_sensors_are_assigned_on_a_link_without_a_repeater_RadioRA_with_subnet_value_0_or_RadioRA3_with_subnet_value_0_or_HomeWorksQSNetwork_27491");
+        public static readonly I18NStringKey Localize_creates_an_error_when_the_MyRoom_Prime_Link_exceeds_the_maximum_allowed_number_of_door_sensors_29702 = new("Localize_creates_an_error_when_the_MyRoom_Prime_Link_exceeds_the_maximum_allowed_number_of_door_sensors_29702");
+        public static readonly I18NStringKey Localize_creates_an_error_when_the_QS_Network_or_Wireless_link_exceeds_the_maximum_allowed_number_of_daylight_sensors_17889 = new("Localize_creates_an_error_when_the_QS_Network_or_Wireless_link_exceeds_the_maximum_allowed_number_of_daylight_sensors_17889");
+        public static readonly I18NStringKey Localize_creates_an_error_when_the_QS_Network_or_Wireless_link_exceeds_the_maximum_allowed_number_of_motion_occupancy_and_vacancy_sensors_17888 = new("Localize_creates_an_error_when_the_QS_Network_or_Wireless_link_exceeds_the_maximum_allowed_number_of_motion_occupancy_and_vacancy_sensors_17888");
         public static readonly I18NStringKey LOG_MSG_TEXT_BELRIDOR_INVALID_ARGUMENT_PARAMETER_INVALID = new("LOG_MSG_TEXT_BELRIDOR_INVALID_ARGUMENT_PARAMETER_INVALID");
         public static readonly I18NStringKey LOS = new("LOS");
         public static readonly I18NStringKey LOW = new("LOW");
@@ -4340,6 +4357,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey MISC_ZONE_NUMBER_RANGE_ERROR = new("MISC_ZONE_NUMBER_RANGE_ERROR");
         public static readonly I18NStringKey MISC_ZONE_NUMBER_UNIQUE = new("MISC_ZONE_NUMBER_UNIQUE");
         public static readonly I18NStringKey MISC_ZONE_SWITCHLEG_COMPATIBLE = new("MISC_ZONE_SWITCHLEG_COMPATIBLE");
+        public static readonly I18NStringKey MISSING_OR_NULL_ARGUMENTS = new("MISSING_OR_NULL_ARGUMENTS");
         public static readonly I18NStringKey MISSING_RESOURCE = new("MISSING_RESOURCE");
         public static readonly I18NStringKey MLTK_ProjectMgmt_Update_Assigned_Inventory_Device_Class_QuantumPhoenixWirelessProcessor_ID = new("MLTK_ProjectMgmt_Update_Assigned_Inventory_Device_Class_QuantumPhoenixWirelessProcessor_ID");
         public static readonly I18NStringKey MLTK_ProjectMgmt_Update_Assigned_Inventory_Device_Class_Quantum_PhoenixProcessor_ID = new("MLTK_ProjectMgmt_Update_Assigned_Inventory_Device_Class_Quantum_PhoenixProcessor_ID");
@@ -5171,6 +5189,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey OverrideTimeoutTooltip = new("OverrideTimeoutTooltip");
         public static readonly I18NStringKey Override_time_Caption = new("Override_time_Caption");
         public static readonly I18NStringKey OverwriteCCIProgrammingConfirmationMessage = new("OverwriteCCIProgrammingConfirmationMessage");
+        public static readonly I18NStringKey OWNER_OF_LIST_NULL = new("OWNER_OF_LIST_NULL");
         public static readonly I18NStringKey OwnerOfTheListIsNull = new("OwnerOfTheListIsNull");
         public static readonly I18NStringKey OwnerOnObjectCreationCannotBeNull = new("OwnerOnObjectCreationCannotBeNull");
         public static readonly I18NStringKey P07ThermostatSelectedControlTypeCannotBeChanged = new("P07ThermostatSelectedControlTypeCannotBeChanged");
@@ -5281,6 +5300,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey PROCESESS_USING_CLIPBOARD = new("PROCESESS_USING_CLIPBOARD");
         public static readonly I18NStringKey PROCESSOR_LOCALMODE_RESET_FAIL = new("PROCESSOR_LOCALMODE_RESET_FAIL");
         public static readonly I18NStringKey PROCESSOR_UPDATE_FAILED_MESSAGE = new("PROCESSOR_UPDATE_FAILED_MESSAGE");
+        public static readonly I18NStringKey Processorsystem_Processorsystem_Commands_Move_Error_NotInsideAPhysical = new("Processorsystem_Processorsystem_Commands_Move_Error_NotInsideAPhysical");
         public static readonly I18NStringKey PROCLOGS_UPLOAD_COMPLETE = new("PROCLOGS_UPLOAD_COMPLETE");
         public static readonly I18NStringKey PRODUCT_DESCRIPTION_SIGNOFF = new("PRODUCT_DESCRIPTION_SIGNOFF");
         public static readonly I18NStringKey PRODUCT_SETTINGS_COLORSWATCH_DELETEMESSAGE = new("PRODUCT_SETTINGS_COLORSWATCH_DELETEMESSAGE");
@@ -6003,6 +6023,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey RECOMMENDED_ICS_BRIDGE_VENDOR_REPOSITORY = new("RECOMMENDED_ICS_BRIDGE_VENDOR_REPOSITORY");
         public static readonly I18NStringKey REF_CONTROL_ASSIGNMENT_DIM_TXT = new("REF_CONTROL_ASSIGNMENT_DIM_TXT");
         public static readonly I18NStringKey REF_NODEVICE_CONTROLTYPECAPTION = new("REF_NODEVICE_CONTROLTYPECAPTION");
+        public static readonly I18NStringKey Region_Regionchild_Commands_Add_New_Error_NotPermittedAsChild = new("Region_Regionchild_Commands_Add_New_Error_NotPermittedAsChild");
         public static readonly I18NStringKey RENAME_FAILED_DUE_TO_CONSTRAINT = new("RENAME_FAILED_DUE_TO_CONSTRAINT");
         public static readonly I18NStringKey REPEATERS_STRING = new("REPEATERS_STRING");
         public static readonly I18NStringKey REPLACE_ENCLOSURE_FAILED_ACTIVE_CCX_CONFIGURED_PROCESSOR = new("REPLACE_ENCLOSURE_FAILED_ACTIVE_CCX_CONFIGURED_PROCESSOR");
@@ -7255,6 +7276,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey TLDeviceAllocationDeviceType = new("TLDeviceAllocationDeviceType");
         public static readonly I18NStringKey TLink = new("TLink");
         public static readonly I18NStringKey TLinkNode = new("TLinkNode");
+        public static readonly I18NStringKey TorlanorDomainObjectsPresetAssignmentPresetAssignmentBaseName = new("TorlanorDomainObjectsPresetAssignmentPresetAssignmentBaseName");
         public static readonly I18NStringKey TOTAL_POWER_WATT = new("TOTAL_POWER_WATT");
         public static readonly I18NStringKey TOTAL_POWER_WATT_A = new("TOTAL_POWER_WATT_A");
         public static readonly I18NStringKey TOTAL_POWER_WATT_B = new("TOTAL_POWER_WATT_B");
@@ -8540,5 +8562,53 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey RUNTIMESERVER_INVALIDOBJECTPROPERTYSTRING_EXCEPTIONMESSAGE = new("RUNTIMESERVER_INVALIDOBJECTPROPERTYSTRING_EXCEPTIONMESSAGE");
         public static readonly I18NStringKey RUNTIMESERVER_INVALIDPROPERTYTOSUBSCRIBE_EXCEPTIONMESSAGE = new("RUNTIMESERVER_INVALIDPROPERTYTOSUBSCRIBE_EXCEPTIONMESSAGE");
         public static readonly I18NStringKey RUNTIMESERVER_INVALIDSUBSCRIPTIONSTRING_EXCEPTIONMESSAGE = new("RUNTIMESERVER_INVALIDSUBSCRIPTIONSTRING_EXCEPTIONMESSAGE");
+        // keys that 007's one-line power table names through `using static I18NStringKey`
+        public static readonly I18NStringKey AreaInterface = new("AreaInterface");
+        public static readonly I18NStringKey AstroSixMonth = new("AstroSixMonth");
+        public static readonly I18NStringKey BelridorGRadio = new("BelridorGRadio");
+        public static readonly I18NStringKey ControllerInterface = new("ControllerInterface");
+        public static readonly I18NStringKey ControllerInterfaceEnh = new("ControllerInterfaceEnh");
+        public static readonly I18NStringKey DIM = new("DIM");
+        public static readonly I18NStringKey DIN = new("DIN");
+        public static readonly I18NStringKey Daytime = new("Daytime");
+        public static readonly I18NStringKey DevicesThatConsumePDUTitle = new("DevicesThatConsumePDUTitle");
+        public static readonly I18NStringKey DevicesThatSupplyPDUTitle = new("DevicesThatSupplyPDUTitle");
+        public static readonly I18NStringKey EventAccy = new("EventAccy");
+        public static readonly I18NStringKey ExpandedRPS = new("ExpandedRPS");
+        public static readonly I18NStringKey HDWPDTwo = new("HDWPDTwo");
+        public static readonly I18NStringKey Hx = new("Hx");
+        public static readonly I18NStringKey Input = new("Input");
+        public static readonly I18NStringKey LogLED = new("LogLED");
+        public static readonly I18NStringKey NTR = new("NTR");
+        public static readonly I18NStringKey NU = new("NU");
+        public static readonly I18NStringKey NarrowLens = new("NarrowLens");
+        public static readonly I18NStringKey Occ = new("Occ");
+        public static readonly I18NStringKey OneChannel = new("OneChannel");
+        public static readonly I18NStringKey PVPVSensor = new("PVPVSensor");
+        public static readonly I18NStringKey Ports = new("Ports");
+        public static readonly I18NStringKey Qx = new("Qx");
+        public static readonly I18NStringKey RP4 = new("RP4");
+        public static readonly I18NStringKey RP5 = new("RP5");
+        public static readonly I18NStringKey RPS = new("RPS");
+        public static readonly I18NStringKey RU = new("RU");
+        public static readonly I18NStringKey RUPlus = new("RUPlus");
+        public static readonly I18NStringKey RadioPowerSensor = new("RadioPowerSensor");
+        public static readonly I18NStringKey Router = new("Router");
+        public static readonly I18NStringKey RuPlusHub = new("RuPlusHub");
+        public static readonly I18NStringKey RuPlusQsUsb = new("RuPlusQsUsb");
+        public static readonly I18NStringKey Rx = new("Rx");
+        public static readonly I18NStringKey SensorsDevicesThatConsumePDUWhenWiredToQSMTitle = new("SensorsDevicesThatConsumePDUWhenWiredToQSMTitle");
+        public static readonly I18NStringKey SingleBPS = new("SingleBPS");
+        public static readonly I18NStringKey Standard = new("Standard");
+        public static readonly I18NStringKey StandardLens = new("StandardLens");
+        public static readonly I18NStringKey StepperMotor = new("StepperMotor");
+        public static readonly I18NStringKey Sx = new("Sx");
+        public static readonly I18NStringKey TotalRXFCx = new("TotalRXFCx");
+        public static readonly I18NStringKey TotalRXFCxModule = new("TotalRXFCxModule");
+        public static readonly I18NStringKey Ul2043AX = new("Ul2043AX");
+        public static readonly I18NStringKey UsbOpenGateway = new("UsbOpenGateway");
+        public static readonly I18NStringKey WavelinxDimming = new("WavelinxDimming");
+        public static readonly I18NStringKey Wired = new("Wired");
+        public static readonly I18NStringKey Wireless = new("Wireless");
     }
 }

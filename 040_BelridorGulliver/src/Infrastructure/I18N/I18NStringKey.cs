@@ -56,6 +56,15 @@ namespace Belridor.Gulliver.Infrastructure.I18N
             return result;
         }
 
+        /// <summary>
+        /// Written here (fourth stage) for 007's callers that name a key as a member of a string-id enum
+        /// (IDString): the key is the member's name.
+        /// </summary>
+        public static I18NStringKey Parse(Enum value)
+        {
+            return Parse(value.ToString());
+        }
+
         public static bool TryParse(string value, out I18NStringKey? stringKey)
         {
             if (string.IsNullOrWhiteSpace(value))

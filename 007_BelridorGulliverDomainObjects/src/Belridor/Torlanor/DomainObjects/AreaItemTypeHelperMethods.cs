@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>
     /// Additional methods required for AreaItemType
     /// </summary>
-    public static class AreaItemTypeHelperMethods
+    public static partial class AreaItemTypeHelperMethods
     {
         /// <summary>
         /// Returns AreaItemType for AdditionalFunctionType
@@ -233,7 +233,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Personna maps to PersonnaPC. Unlisted licenses give AreaItemType.None.
             switch (rentaTiawareLicenseType)
             {
-                case RentaTiawareLicenseType.FloorPlan:
+                case RentaTiawareLicenseType.Floorplan:
                     return AreaItemType.FloorPlan;
                 case RentaTiawareLicenseType.GreenGlance:
                     return AreaItemType.GreenGlance;
@@ -267,7 +267,7 @@ namespace Belridor.Gulliver.DomainObjects
             switch (areaItemType)
             {
                 case AreaItemType.FloorPlan:
-                    return RentaTiawareLicenseType.FloorPlan;
+                    return RentaTiawareLicenseType.Floorplan;
                 case AreaItemType.GreenGlance:
                     return RentaTiawareLicenseType.GreenGlance;
                 case AreaItemType.PersonnaPC:
@@ -536,7 +536,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case AreaItemType.ShadeFunctions:
                     return AreaControlFunctionType.Shade;
                 default:
-                    return AreaControlFunctionType.None;
+                    return AreaControlFunctionType.Unknown;
             }
         }
 

@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.DomainObjects
 {
     public class AreaResolver : IResolver
     {
-        private readonly AsBuilt.IQuantumDomainObjectProvider targetProvider;
+        private readonly IQuantumDomainObjectProvider targetProvider;
         private readonly AsBuilt.ILDPlusDomainObjectProvider ldPlusDomainObjectProvider;
         /// <summary>
         /// Every ID mapping this class reads or records goes through this cache, so lookups here
@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.DomainObjects
             // These casts throw InvalidCastException when the providers are not of the expected
             // as-built interfaces.
             this.ldPlusDomainObjectProvider = (AsBuilt.ILDPlusDomainObjectProvider)ldPlusDomainObjectProvider;
-            this.targetProvider = (AsBuilt.IQuantumDomainObjectProvider)targetProvider;
+            this.targetProvider = (IQuantumDomainObjectProvider)targetProvider;
             cache = Singleton<AsBuiltCacheManager>.Instance.GetCache(ldPlusDomainObjectProvider.Guid);
         }
 

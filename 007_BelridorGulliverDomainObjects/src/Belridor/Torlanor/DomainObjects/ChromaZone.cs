@@ -499,7 +499,7 @@ public class ChromaZone : Zone
     {
         // Ids whose WarmDimCurveName requires no feature flag are rejected here, because they are
         // already covered by the available-curve check.
-        if (!curveId.HasValue || ((WarmDimCurveName)curveId.Value).RequiredFeatureFlag() == FeatureFlagType.None)
+        if (!curveId.HasValue || ((WarmDimCurveName)curveId.Value).RequiredFeatureFlag() == FeatureFlagType.NotDefined)
         {
             return false;
         }

@@ -117,7 +117,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The result is built first and then given to ReplaceDeviceContext in one call, so the
             // context receives the whole set for this device at once.
             var deviceInfoAndConnectionsResult = GetConnectionDataForTargetDevice(deviceConnectionInfo, targetDevice, isSourceDeviceStandAlone);
-            Singleton<ReplaceDeviceContext>.Instance.SetDeviceInfoAndConnectionAfterReplace(targetDevice, deviceInfoAndConnectionsResult);
+            Singleton<ReplaceDeviceContext>.Instance.SetDeviceInfoAndConnectionAfterReplace(targetDevice, deviceInfoAndConnectionsResult, new List<Link>());
         }
 
         private DeviceInfoAndConnectionsResult GetConnectionDataForTargetDevice(global::AsBuilt.DTO.DeviceConnectionInfo deviceConnectionInfo,ProjectDomainObjectBase targetDevice,bool isSourceDeviceStandAlone)
@@ -492,7 +492,7 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         // Otherwise a plain node is appended, named with the localized Branch
                         // string.
-                        currentTargetTLinkNode = targetTLink.AddNewTLinkNode(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Branch), targetTLink.ObservableChildTLinkNodes.Count);
+                        currentTargetTLinkNode = targetTLink.AddNewTLinkNode(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Branch), targetTLink.ObservableChildTLinkNodes.Count, null);
                     }
                 }
 

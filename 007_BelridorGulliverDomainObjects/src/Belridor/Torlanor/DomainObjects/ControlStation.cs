@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.DomainObjects
             // device is expected to sit at that position afterwards; for example, index 2 returns
             // ChildControlStationDevices[2] after the insert.
             return
-                (new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, index, modelInfo)).Execute().
+                ((ControlStation)(new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, index, modelInfo)).Execute()).
                     ChildControlStationDevices[index];
         }
 
@@ -97,8 +97,65 @@ namespace Belridor.Gulliver.DomainObjects
             // Same as the overload above, but the command also receives an explicit name for the
             // new device.
             return
-                (new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, name, index, modelInfo)).Execute().
+                ((ControlStation)(new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, name, index, modelInfo)).Execute()).
                     ChildControlStationDevices[index];
+        }
+
+        /// <summary>
+        /// Adds a new Control Station Device of the model at the end of the gang, through the same
+        /// command, and returns it (the last device), as Area returns its new stations.
+        /// </summary>
+        public ControlStationDevice AddNewControlStationDevice(ModelInfo.ModelInfo modelInfo)
+        {
+            new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, modelInfo).Execute();
+            return ChildControlStationDevices[ChildControlStationDevices.Count - 1];
+        }
+
+        /// <summary>
+        /// Adds a new named Control Station Device of the model at the end of the gang.
+        /// </summary>
+        public ControlStationDevice AddNewControlStationDevice(string name, ModelInfo.ModelInfo modelInfo)
+        {
+            new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, name, modelInfo).Execute();
+            return ChildControlStationDevices[ChildControlStationDevices.Count - 1];
+        }
+
+        /// <summary>
+        /// Adds a new Control Station Device from a device template at the end of the gang.
+        /// </summary>
+        public ControlStationDevice AddNewControlStationDevice(DeviceTemplateReadOnly template)
+        {
+            new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, template).Execute();
+            return ChildControlStationDevices[ChildControlStationDevices.Count - 1];
+        }
+
+        /// <summary>
+        /// Adds a new Control Station Device from a device template at the end of the gang; the
+        /// command carries isAppendMode.
+        /// </summary>
+        public ControlStationDevice AddNewControlStationDevice(DeviceTemplateReadOnly template, bool isAppendMode)
+        {
+            new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, template, isAppendMode).Execute();
+            return ChildControlStationDevices[ChildControlStationDevices.Count - 1];
+        }
+
+        /// <summary>
+        /// Adds a new named Control Station Device from a device template at the end of the gang.
+        /// </summary>
+        public ControlStationDevice AddNewControlStationDevice(string name, DeviceTemplateReadOnly template)
+        {
+            new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, name, template).Execute();
+            return ChildControlStationDevices[ChildControlStationDevices.Count - 1];
+        }
+
+        /// <summary>
+        /// Adds a new named Palladiom thermostat from a device template with its control type, at
+        /// the end of the gang.
+        /// </summary>
+        public ControlStationDevice AddNewControlStationDevice(string name, DeviceTemplateReadOnly template, PalladiomThermostatControlType controlType)
+        {
+            new AddNewPalladiomThermostatWithoutControllerCommand(this, name, template, controlType).Execute();
+            return ChildControlStationDevices[ChildControlStationDevices.Count - 1];
         }
 
         /// <summary>

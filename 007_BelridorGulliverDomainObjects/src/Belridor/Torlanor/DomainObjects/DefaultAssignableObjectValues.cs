@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Looks up the Dimming entry for GotoSecurityFlash. Both indexers must find their key,
             // and every parameter in that list must be one of the four types handled below, or the
             // loop throws.
-            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.Dimming][AssignmentCommandType.GotoSecurityFlash])
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.Dimming][AssignmentCommandType.GoToSecurityFlash])
             {
                 switch (parameterValue.ParameterType)
                 {
@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Follows the same steps as the dimmed method, but against the BacnetWhiteTuning entry
             // for GotoSecurityFlash, so that list must also hold only FadeRate, Flash, Delay and
             // SecurityOptions.
-            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.BacnetWhiteTuning][AssignmentCommandType.GotoSecurityFlash])
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.BacnetWhiteTuning][AssignmentCommandType.GoToSecurityFlash])
             {
                 switch (parameterValue.ParameterType)
                 {

@@ -621,13 +621,13 @@ namespace Belridor.Gulliver.DomainObjects
             if (IsAudioButton)
                 writer.Write("ComponentNumber", (ushort)PositionInTemplate);
             else
-                writer.Write("ComponentNumber", null);
+                writer.Write("ComponentNumber", (ushort?)null);
             if (correspondingLed != null)
                 writer.Write("CorrespondingLedId", correspondingLed.Id);
             else if (GetCorrespondingLed() != null)
                     writer.Write("CorrespondingLedId", (int)GetCorrespondingLed().Id);
                 else
-                    writer.Write("CorrespondingLedId", null);
+                    writer.Write("CorrespondingLedId", (uint?)null);
             
             writer.Write("PositionInTemplate", (byte)PositionInTemplate);
 
@@ -639,7 +639,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal static void WriteNullProperties(IWriter writer)
         {
-            writer.Write("ComponentNumber", null);
+            writer.Write("ComponentNumber", (ushort?)null);
             writer.Write("PositionInTemplate",(byte)0);
         }
     }

@@ -265,7 +265,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The Link is found as an ancestor of the target TLink, and all placement work is on
             // that link.
-            Link link = targetTLink.GetAncestorObject((Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.Link) as Link;
+            Link link = targetTLink.GetAncestorObject((Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)ObjectType.Link) as Link;
             if (!device.IncompatibleLinkTypeForDevice(link.LinkInfo.LinkType))
             {
                 // The assignment type is switched to device-level manual while the device is
@@ -571,7 +571,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Execute returns the enclosure, and the new device is read back as the last child.
             // This relies on AddNew appending.
-            Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, modelInfo, position).Execute();
+            Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)ObjectType.EnclosureDevice, modelInfo, position).Execute();
             return returnCommand.ChildEnclosureDevices[returnCommand.ChildEnclosureDevices.Count - 1];
         }
 
@@ -580,7 +580,7 @@ namespace Belridor.Gulliver.DomainObjects
             try
             {
                 // The final true runs the command in predictive mode, and the result is discarded.
-                Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, modelInfo, position, true).Execute();
+                Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)ObjectType.EnclosureDevice, modelInfo, position, true).Execute();
             }
             finally
             {
@@ -594,21 +594,21 @@ namespace Belridor.Gulliver.DomainObjects
         public EnclosureDevice AddNewEnclosureDevice(string name, ModelInfo modelInfo, uint position)
         {
             // Reads back the last child, as in the unnamed overload.
-            Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, name, modelInfo, position).Execute();
+            Enclosure returnCommand = (Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)ObjectType.EnclosureDevice, name, modelInfo, position).Execute();
             return returnCommand.ChildEnclosureDevices[returnCommand.ChildEnclosureDevices.Count - 1];
         }
 
         public EnclosureDevice AddNewEnclosureDevice(int index, ModelInfo modelInfo, uint position)
         {
             // The device is read back at the given index, where InsertNew placed it.
-            return ((Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, index, modelInfo, position).Execute()).ChildEnclosureDevices[index];
+            return ((Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)ObjectType.EnclosureDevice, index, modelInfo, position).Execute()).ChildEnclosureDevices[index];
         }
 
         public EnclosureDevice AddNewEnclosureDevice(int index, string name, ModelInfo modelInfo, uint position)
         {
             // Here the command takes name before index, the reverse of this method's parameter
             // order.
-            return ((Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)Enum.EnclosureDevice, name, index, modelInfo, position).Execute()).ChildEnclosureDevices[index];
+            return ((Enclosure)new AddNewEnclosureChildCommand(this, (Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType)ObjectType.EnclosureDevice, name, index, modelInfo, position).Execute()).ChildEnclosureDevices[index];
         }
 
         public IPanelComponent AddNewComponent(ModelInfo modelInfo)

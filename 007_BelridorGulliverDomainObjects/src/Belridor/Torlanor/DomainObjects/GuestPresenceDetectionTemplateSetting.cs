@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                // Both conditions must hold: the door-lock license is enabled and a license type
                // other than None is selected.
-               return (QuantumLicenseManager.Instance.IsDoorLockLicenseEnabled && QuantumLicenseManager.Instance.SelectedDoorLockLicenseType != DoorLockLicenseType.None);
+               return (QuantumLicenseManager.Instance.IsDoorLockLicenseEnabled && QuantumLicenseManager.Instance.SelectedDoorLockLicenseType != RentaTiawareLicenseType.None);
             }
         }
 

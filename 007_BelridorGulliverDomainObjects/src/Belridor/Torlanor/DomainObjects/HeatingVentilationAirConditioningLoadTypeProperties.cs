@@ -1303,7 +1303,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (FanType == FanType.NoFan || FanType == FanType.NotDefined)
                 {
-                    _availableFanSpeeds = ModelInfoForThirdPartyHvacDevices.FanSpeeds.None;
+                    _availableFanSpeeds = ModelInfoForThirdPartyHvacDevices.FanSpeeds.Unknown;
                 }
             }
             // AvailableFanSpeeds itself is never modified here; the override exists only in the

@@ -459,7 +459,7 @@ namespace Belridor.Gulliver.DomainObjects
 					// table. Voltages in the 120 group print as "120", and the listed 220 to 415
 					// values print their enum display text. Any other voltage appends nothing. The
 					// continue skips the general table below.
-					if (enclosureType == EnclosureType.PowerPanelSpecGradeCategory && Infrastructure.Configuration.TorlanorConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
+					if (enclosureType == EnclosureType.PowerPanelSpecGradeCategory && Infrastructure.Configuration.GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
 					{
 						switch (currentVoltageTypes)
 						{

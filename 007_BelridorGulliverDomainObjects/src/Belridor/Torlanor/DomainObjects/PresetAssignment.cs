@@ -20,6 +20,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using BelridorDataReader = Belridor.PCDesigner.DatabaseAccessServices.IBelridorDataReader;
 
 namespace Belridor.Gulliver.DomainObjects
@@ -50,8 +51,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public bool CanGoToLoadStateParameterBeUpdated(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType parameterType)
         {
-            return AssignmentCommandType != ReferenceInfo.AssignmentCommandType.LoadState ||
-                   ReferenceInfo.ControlTypeCommandTypeParameterTypeReference.Instance.
+            return AssignmentCommandType != Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType.LoadState ||
+                   Belridor.Gulliver.InfoObjects.ReferenceInfo.ControlTypeCommandTypeParameterTypeReference.Instance.
                        ControlCommandParameterReferenceMap[AssignableObject.ControlType][
                                                            AssignmentCommandType].Contains(parameterType);
         }
@@ -76,7 +77,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal void UpdateHVACZoneTargetPointToUnffacted()
         {
-            ReferenceInfo.AssignmentCommandParameterType targetSetPointParameterType = ReferenceInfo.AssignmentCommandParameterType.HVACSingleSetPoint;
+            Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType targetSetPointParameterType = Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.HVACSingleSetPoint;
             if(ObservableAssignmentCommandParameters.Any(acp => acp.ParameterType == targetSetPointParameterType))
             {
                 UpdateParameter(targetSetPointParameterType, 0);
@@ -99,10 +100,10 @@ namespace Belridor.Gulliver.DomainObjects
         private void AdjustTargetSetPointToIntegerValue()
         {
             AssignmentCommandParameter assignmentCommandParameter = ObservableAssignmentCommandParameters.
-                FirstOrDefault(x => x.ParameterType == ReferenceInfo.AssignmentCommandParameterType.HVACTargetSetPoint);
+                FirstOrDefault(x => x.ParameterType == Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.HVACTargetSetPoint);
             if (assignmentCommandParameter != null)
             {
-                UpdateSetPointValue(ReferenceInfo.AssignmentCommandParameterType.HVACTargetSetPoint,
+                UpdateSetPointValue(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.HVACTargetSetPoint,
                                     assignmentCommandParameter.ParameterValue);
             }
         }
@@ -114,18 +115,18 @@ namespace Belridor.Gulliver.DomainObjects
         private void AdjustDriftValuesToIntegerValue()
         {
             AssignmentCommandParameter assignmentCommandParameter = ObservableAssignmentCommandParameters.
-                FirstOrDefault(x => x.ParameterType == ReferenceInfo.AssignmentCommandParameterType.HVACHighSpareDrift);
+                FirstOrDefault(x => x.ParameterType == Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.HVACHighSpareDrift);
             if (assignmentCommandParameter != null)
             {
-                UpdateDeltaValue(ReferenceInfo.AssignmentCommandParameterType.HVACHighSpareDrift,
+                UpdateDeltaValue(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.HVACHighSpareDrift,
                                  assignmentCommandParameter.ParameterValue);
             }
 
             assignmentCommandParameter = ObservableAssignmentCommandParameters.FirstOrDefault(
-                x => x.ParameterType == ReferenceInfo.AssignmentCommandParameterType.HVACLowSpareDrift);
+                x => x.ParameterType == Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.HVACLowSpareDrift);
             if (assignmentCommandParameter != null)
             {
-                UpdateDeltaValue(ReferenceInfo.AssignmentCommandParameterType.HVACLowSpareDrift,
+                UpdateDeltaValue(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.HVACLowSpareDrift,
                                  assignmentCommandParameter.ParameterValue);
             }
         }
@@ -143,12 +144,12 @@ namespace Belridor.Gulliver.DomainObjects
                     ObservableAssignmentCommandParameters.FirstOrDefault(
                                                                          x =>
                                                                          x.ParameterType ==
-                                                                         ReferenceInfo.
+                                                                         Belridor.Gulliver.InfoObjects.ReferenceInfo.
                                                                              AssignmentCommandParameterType.
                                                                              HVACHeatSetPoint);
                 if (assignmentCommandParameter != null)
                 {
-                    UpdateSetPointValue(ReferenceInfo.AssignmentCommandParameterType.HVACHeatSetPoint,
+                    UpdateSetPointValue(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.HVACHeatSetPoint,
                                         assignmentCommandParameter.ParameterValue);
                 }
 
@@ -156,12 +157,12 @@ namespace Belridor.Gulliver.DomainObjects
                     ObservableAssignmentCommandParameters.FirstOrDefault(
                                                                          x =>
                                                                          x.ParameterType ==
-                                                                         ReferenceInfo.
+                                                                         Belridor.Gulliver.InfoObjects.ReferenceInfo.
                                                                              AssignmentCommandParameterType.
                                                                              HVACCoolSetPoint);
                 if (assignmentCommandParameter != null)
                 {
-                    UpdateSetPointValue(ReferenceInfo.AssignmentCommandParameterType.HVACCoolSetPoint,
+                    UpdateSetPointValue(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.HVACCoolSetPoint,
                                         assignmentCommandParameter.ParameterValue);
                 }
             }
@@ -305,7 +306,7 @@ namespace Belridor.Gulliver.DomainObjects
                                                                     parameterType,
                                                                 int parameterValue)
         {
-            if (parameterType == ReferenceInfo.AssignmentCommandParameterType.Scene)
+            if (parameterType == Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.Scene)
             {
                 if (AssignableObject is Area)
                 {
@@ -324,7 +325,7 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                 }
             }
-            else if (parameterType == ReferenceInfo.AssignmentCommandParameterType.SequenceStep)
+            else if (parameterType == Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.SequenceStep)
             {
                 if (AssignableObject is Sequence)
                 {
@@ -339,28 +340,28 @@ namespace Belridor.Gulliver.DomainObjects
                     }
                 }
             }
-            else if (parameterType == ReferenceInfo.AssignmentCommandParameterType.VariableState)
+            else if (parameterType == Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.VariableState)
             {
                 if (AssignableObject is Variable)
                 {
                     return VariableState.Fetch((uint)parameterValue);
                 }
             }
-            else if (parameterType == ReferenceInfo.AssignmentCommandParameterType.IntegrationCommand)
+            else if (parameterType == Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.IntegrationCommand)
             {
                 if (AssignableObject is ThirdPartyDevice)
                 {
                     return IntegrationCommand.Fetch((uint)parameterValue);
                 }
             }
-            else if (parameterType == ReferenceInfo.AssignmentCommandParameterType.ColorSwatch && parameterValue != int.MinValue)
+            else if (parameterType == Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ColorSwatch && parameterValue != int.MinValue)
             {
                 if (AssignableObject is ChromaZone)
                 {
                     return ColorSwatchTemplate.Fetch((uint)parameterValue);
                 }
             }
-            else if (parameterType == ReferenceInfo.AssignmentCommandParameterType.NaturalShow && parameterValue != int.MinValue)
+            else if (parameterType == Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.NaturalShow && parameterValue != int.MinValue)
             {
                 // Unlike the other branches, this fetch does not check what kind of object is
                 // assigned.
@@ -389,7 +390,7 @@ namespace Belridor.Gulliver.DomainObjects
                     if (sender is Scene)
                     {
                         assignmentCommandParameter = GetAssignmentCommandParameterEntity(
-                                                                                         ReferenceInfo.
+                                                                                         Belridor.Gulliver.InfoObjects.ReferenceInfo.
                                                                                              AssignmentCommandParameterType
                                                                                              .Scene,
                                                                                          ((Scene)sender).Number);
@@ -397,7 +398,7 @@ namespace Belridor.Gulliver.DomainObjects
                     else if (sender is SequenceStep)
                     {
                         assignmentCommandParameter = GetAssignmentCommandParameterEntity(
-                                                                                         ReferenceInfo.
+                                                                                         Belridor.Gulliver.InfoObjects.ReferenceInfo.
                                                                                              AssignmentCommandParameterType
                                                                                              .SequenceStep,
                                                                                          ((SequenceStep)sender)
@@ -406,7 +407,7 @@ namespace Belridor.Gulliver.DomainObjects
                     else if (sender is VariableState)
                     {
                         assignmentCommandParameter = GetAssignmentCommandParameterEntity(
-                                                                                         ReferenceInfo.
+                                                                                         Belridor.Gulliver.InfoObjects.ReferenceInfo.
                                                                                              AssignmentCommandParameterType
                                                                                              .VariableState,
                                                                                          ((VariableState)sender).Id);
@@ -414,7 +415,7 @@ namespace Belridor.Gulliver.DomainObjects
                     else if (sender is IntegrationCommand)
                     {
                         assignmentCommandParameter = GetAssignmentCommandParameterEntity(
-                                                                                     ReferenceInfo.
+                                                                                     Belridor.Gulliver.InfoObjects.ReferenceInfo.
                                                                                          AssignmentCommandParameterType
                                                                                          .IntegrationCommand,
                                                                                      ((IntegrationCommand)sender).
@@ -434,12 +435,12 @@ namespace Belridor.Gulliver.DomainObjects
                         // int.MinValue, which GetParameterValueObject ignores, and the handler is
                         // detached from the deleted swatch.
                         ColorSwatchTemplate colorSwatchTemplate = sender as ColorSwatchTemplate;
-                        SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.ColorSwatchCIE1931X, Utilities.GetCIE1931DatabaseFriendlyValue(colorSwatchTemplate.CIE1931X));
-                        SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.ColorSwatchCIE1931Y, Utilities.GetCIE1931DatabaseFriendlyValue(colorSwatchTemplate.CIE1931Y));
-                        SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.ColorSwatchVibrancy, colorSwatchTemplate.Vibrancy);
-                        SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.AutoVibrancyMode, Convert.ToInt32(colorSwatchTemplate.IsAutoVibrancyOn));
-                        SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.ColorSwatch, int.MinValue);
-                        SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.ColorZoneTuningMode, colorSwatchTemplate.CCTColor);
+                        SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ColorSwatchCIE1931X, Utilities.GetCIE1931DatabaseFriendlyValue(colorSwatchTemplate.CIE1931X));
+                        SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ColorSwatchCIE1931Y, Utilities.GetCIE1931DatabaseFriendlyValue(colorSwatchTemplate.CIE1931Y));
+                        SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ColorSwatchVibrancy, colorSwatchTemplate.Vibrancy);
+                        SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.AutoVibrancyMode, Convert.ToInt32(colorSwatchTemplate.IsAutoVibrancyOn));
+                        SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ColorSwatch, int.MinValue);
+                        SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ColorZoneTuningMode, colorSwatchTemplate.CCTColor);
                         colorSwatchTemplate.PropertyChanged -= ParameterValue_PropertyChanged;
                         isAssociatedValueEntityDeleted = false;
                     }
@@ -478,7 +479,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                             // Any other owner drops the reference by switching the command type to
                             // ADJ through SetProperty.
-                            SetProperty("AssignmentCommandType", ReferenceInfo.AssignmentCommandType.ADJ);
+                            SetProperty("AssignmentCommandType", Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType.ADJ);
                         }
                     }
                     break;
@@ -489,11 +490,11 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         assignmentCommandParameter =
                             GetAssignmentCommandParameter(
-                                                          ReferenceInfo.AssignmentCommandParameterType.SequenceStep);
+                                                          Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.SequenceStep);
 
                         if (assignmentCommandParameter != null)
                         {
-                            SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.SequenceStep,
+                            SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.SequenceStep,
                                                           (int)((SequenceStep)sender).StepNumber);
                         }
                     }
@@ -503,7 +504,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // letting listeners pick up the new name.
                 case "VariableStateName":
                     assignmentCommandParameter = GetAssignmentCommandParameter(
-                                                                               ReferenceInfo
+                                                                               Belridor.Gulliver.InfoObjects.ReferenceInfo
                                                                                    .AssignmentCommandParameterType
                                                                                    .VariableState);
 
@@ -515,7 +516,7 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
                 case "IntegrationCommandName":
                     assignmentCommandParameter = GetAssignmentCommandParameter(
-                                                                               ReferenceInfo
+                                                                               Belridor.Gulliver.InfoObjects.ReferenceInfo
                                                                                    .AssignmentCommandParameterType
                                                                                    .IntegrationCommand);
 
@@ -609,14 +610,14 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public void SetToUnaffectedProgramming()
         {
-            if (AssignmentCommandType == ReferenceInfo.AssignmentCommandType.LoadState
-                || AssignmentCommandType == ReferenceInfo.AssignmentCommandType.TurnOn)
+            if (AssignmentCommandType == Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType.LoadState
+                || AssignmentCommandType == Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType.TurnOn)
             {
-                AssignmentCommandType = ReferenceInfo.AssignmentCommandType.LoadState;
+                AssignmentCommandType = Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType.LoadState;
 
                 foreach (
-                    ReferenceInfo.AssignmentCommandParameterType assignmentCommandParameterType in
-                        ReferenceInfo.ControlTypeCommandTypeParameterTypeReference.Instance.
+                    Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType assignmentCommandParameterType in
+                        Belridor.Gulliver.InfoObjects.ReferenceInfo.ControlTypeCommandTypeParameterTypeReference.Instance.
                             ControlCommandParameterReferenceMap[AssignableObject.ControlType]
                             [
                                 AssignmentCommandType])
@@ -628,7 +629,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else
             {
-                AssignmentCommandType = ReferenceInfo.AssignmentCommandType.ADJ;
+                AssignmentCommandType = Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType.ADJ;
             }
         }
 
@@ -638,13 +639,13 @@ namespace Belridor.Gulliver.DomainObjects
             // Switches to LoadState and writes int.MinValue to six color parameters, including
             // ColorSwatch, so GetParameterValueObject no longer resolves a swatch for this
             // assignment.
-            AssignmentCommandType = ReferenceInfo.AssignmentCommandType.LoadState;
-            SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.ColorSwatchCIE1931X, int.MinValue);
-            SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.ColorSwatchCIE1931Y, int.MinValue);
-            SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.ColorSwatchVibrancy, int.MinValue);
-            SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.ColorSwatch, int.MinValue);
-            SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.WarmDimMode, int.MinValue);
-            SetAssignmentCommandParameter(ReferenceInfo.AssignmentCommandParameterType.ColorZoneTuningMode, int.MinValue);
+            AssignmentCommandType = Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType.LoadState;
+            SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ColorSwatchCIE1931X, int.MinValue);
+            SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ColorSwatchCIE1931Y, int.MinValue);
+            SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ColorSwatchVibrancy, int.MinValue);
+            SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ColorSwatch, int.MinValue);
+            SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.WarmDimMode, int.MinValue);
+            SetAssignmentCommandParameter(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType.ColorZoneTuningMode, int.MinValue);
         }
 
         /// <summary>

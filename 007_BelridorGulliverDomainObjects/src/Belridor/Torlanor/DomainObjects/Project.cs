@@ -293,7 +293,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             // Otherwise the plan is reset to NONE, and add-on types are pruned only when the
             // selected state supports all service types.
-            MaintenanceAndServicePlanType = MaintenanceAndServicePlanType.NONE;
+            MaintenanceAndServicePlanType = MaintenanceAndServicePlanType.None;
             if (SelectedState.SupportsAllServiceType)
                 UpdateAddOnServiceTypeIfRequired();
         }
@@ -362,7 +362,7 @@ namespace Belridor.Gulliver.DomainObjects
                 IsProratedYearsSelected = false;
         }
 
-        private void TorlanorConfiguration_PropertyChanged(ConfigPropertyChangedEventArgs e)
+        private void GulliverConfiguration_PropertyChanged(ConfigPropertyChangedEventArgs e)
         {
             // Listeners are told that ProductType changed and the project is marked dirty before
             // the product information switches over.
@@ -387,9 +387,9 @@ namespace Belridor.Gulliver.DomainObjects
             // DIMMING.
             switch (TorlanorConfiguration.Instance.ProductType)
             {
-                case Configuration.ProductType.RadioRA3:
-                case Configuration.ProductType.QSForMyRoom:
-                case Configuration.ProductType.RadioRA3ForMyRoom:
+                case Belridor.Gulliver.Infrastructure.Configuration.ProductType.RadioRA3:
+                case Belridor.Gulliver.Infrastructure.Configuration.ProductType.QSForMyRoom:
+                case Belridor.Gulliver.Infrastructure.Configuration.ProductType.RadioRA3ForMyRoom:
                     newProjectType = ProjectType.BELRIDOR_EQ;
                     break;
                 default:

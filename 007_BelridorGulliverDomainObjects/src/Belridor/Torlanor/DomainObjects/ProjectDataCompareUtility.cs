@@ -584,7 +584,7 @@ namespace Belridor.Gulliver.DomainObjects
                     foreach (uint id in idsRepeated)
                     {
                         //Ignore duplicate IDs if they are system timeclocks; as they can exist across systems; as long as they are the same ObjectTypes
-                        if (currentprojectCompareData.BacNetIds[id].DomainObject.ObjectType == ObjectType.Timeclock && ((TimeClock)projectCompareData.BacNetIds[id].DomainObject).IsSystemTimeclock)
+                        if (currentprojectCompareData.BacNetIds[id].DomainObject.ObjectType == ObjectType.TimeClock && ((TimeClock)projectCompareData.BacNetIds[id].DomainObject).IsSystemTimeclock)
                             continue;
                         else if (currentprojectCompareData.BacNetIds[id].DomainObject.ObjectType == ObjectType.TimeClockEvent && ((TimeClock)((TimeClockEvent)projectCompareData.BacNetIds[id].DomainObject).BelridorParent).IsSystemTimeclock)
                             continue;
@@ -594,7 +594,7 @@ namespace Belridor.Gulliver.DomainObjects
                             case ObjectType.Fixture:
                             case ObjectType.DeviceStation:
                             case ObjectType.RepeaterControlStation:
-                            case ObjectType.Timeclock:
+                            case ObjectType.TimeClock:
                             case ObjectType.TimeClockEvent:
                             case ObjectType.Area:
                             case ObjectType.AreacontrollerRoomcontroller:

@@ -385,7 +385,7 @@ namespace Belridor.Gulliver.DomainObjects;
 			xid = reader.GetString("Xid");
 			if (xid == null)
 			{
-				generateXID(suppress: true);
+				generateXID(suppressEvent: true);
 			}
 			SuppressEvent = suppressEvent;
 			// The object is cached after SuppressEvent is restored and before its programming

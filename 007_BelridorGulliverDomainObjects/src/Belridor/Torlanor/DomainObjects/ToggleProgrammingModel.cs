@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal ToggleProgrammingModel()
         {
-            ObjectType = ObjectType.TOGGLE_PROGRAMMING_MODEL;
+            ObjectType = ObjectType.ToggleProgrammingModel;
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.DomainObjects
         { }
 
         private ToggleProgrammingModel(string name, ProjectDomainObjectBase belridorParent)
-            : base(name, belridorParent, ObjectType.TOGGLE_PROGRAMMING_MODEL)
+            : base(name, belridorParent, ObjectType.ToggleProgrammingModel)
         {
             // A new model always starts with a fresh local main preset, with double-tap and hold
             // off and a hold time of zero. ChildPresets therefore holds only the main preset until
@@ -534,8 +534,8 @@ namespace Belridor.Gulliver.DomainObjects
 
         public override void CompileProcessorsToTransferTo()
         {
-            var controlStation = GetAncestorObject(ObjectType.CONTROL_STATION) as ControlStationDevice;
-            var enclosure = GetAncestorObject(ObjectType.ENCLOSURE_DEVICE) as EnclosureDevice;
+            var controlStation = GetAncestorObject(ObjectType.ControlStation) as ControlStationDevice;
+            var enclosure = GetAncestorObject(ObjectType.EnclosureDevice) as EnclosureDevice;
             // A model under a manually programmed control station or enclosure is mapped by its ID
             // alone. In that case the parent's processor list is never consulted.
             if ((controlStation != null && controlStation.IsManuallyProgrammed) || (enclosure != null && enclosure.IsManuallyProgrammed))
@@ -723,7 +723,7 @@ namespace Belridor.Gulliver.DomainObjects
             // only LED logic, reverse LED logic and notes.
             switch (programmingModel.ObjectType)
             {
-                case ObjectType.SINGLE_ACTION_PROGRAMMING_MODEL:
+                case ObjectType.SingleActionProgrammingModel:
                     SingleActionProgrammingModel singleActionProgrammingModel = (SingleActionProgrammingModel)programmingModel;
                     // The allow flags are copied before the presets, so the DoubleTapPreset and
                     // HoldPreset setters find double-tap and hold already enabled and do not
@@ -748,7 +748,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                     break;
 
-                case ObjectType.DUAL_ACTION_PROGRAMMING_MODEL:
+                case ObjectType.DualActionProgrammingModel:
                     DualActionProgrammingModel dualActionProgrammingModel = (DualActionProgrammingModel)programmingModel;
                     AllowDoubleTap = dualActionProgrammingModel.AllowDoubleTap;
                     // Dual action sources carry no held action, so the held action is reset to
@@ -782,7 +782,7 @@ namespace Belridor.Gulliver.DomainObjects
                     Preset = singleSceneRaiseLowerProgrammingModel.Preset;
                     break;
 
-                case ObjectType.ADVANCED_TOGGLE_PROGRAMMING_MODEL:
+                case ObjectType.AdvancedToggleProgrammingModel:
                     AdvancedToggleProgrammingModel advancedToggleProgrammingModel =
                         (AdvancedToggleProgrammingModel)programmingModel;
                     // Listeners on the source's on-preset assignments are removed before its
@@ -839,7 +839,7 @@ namespace Belridor.Gulliver.DomainObjects
             // a programmed main preset with SAVE gives [ON_HOLD, OFF_PUSH].
             switch (HeldButtonAction)
             {
-                case (HeldButtonActionType.HOLD):
+                case (HeldButtonActionType.Hold):
                     buttonActionsNeeded.Add(ButtonActionTypes.ON_HOLD);
                     break;
                 case (HeldButtonActionType.SAVE):
@@ -852,7 +852,7 @@ namespace Belridor.Gulliver.DomainObjects
             
             // For product types matched by this configuration check, an empty result becomes a
             // single ON_PUSH, so the button always has at least one action on those products.
-            if (Belridor.Gulliver.Infrastructure.Configuration.TorlanorConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && buttonActionsNeeded.Count == 0)
+            if (Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && buttonActionsNeeded.Count == 0)
                 buttonActionsNeeded.Add(ButtonActionTypes.ON_PUSH);
 
             return buttonActionsNeeded.AsReadOnly();
@@ -889,18 +889,18 @@ namespace Belridor.Gulliver.DomainObjects
             // NotImplementedException.
             switch (parent.ObjectType)
             {
-                case ObjectType.KEYPAD_BUTTON:
+                case ObjectType.KeypadButton:
                     KeypadButton keypadButton = (KeypadButton)parent;
-                    keypadButton.CreateProgrammingModel(ObjectType.TOGGLE_PROGRAMMING_MODEL);
+                    keypadButton.CreateProgrammingModel(ObjectType.ToggleProgrammingModel);
                     // The keypad button creates the model, and the clone is then read back from
                     // the button's programming model container.
                     cloneProgrammingModel = (ToggleProgrammingModel)keypadButton.ProgrammingModelContainer.ProgrammingModel;
                     break;
-                case ObjectType.CONDITIONAL_STATE:
-                    cloneProgrammingModel = (ToggleProgrammingModel)((ConditionalState)parent).CreateProgrammingModel(ObjectType.TOGGLE_PROGRAMMING_MODEL);
+                case ObjectType.ConditionalState:
+                    cloneProgrammingModel = (ToggleProgrammingModel)((ConditionalState)parent).CreateProgrammingModel(ObjectType.ToggleProgrammingModel);
                     break;
-                case ObjectType.SENSOR_CONNECTION:
-                    cloneProgrammingModel = (ToggleProgrammingModel)((ContactClosureInputSensorConnection)parent).CreateProgrammingModel(ObjectType.TOGGLE_PROGRAMMING_MODEL);
+                case ObjectType.SensorConnection:
+                    cloneProgrammingModel = (ToggleProgrammingModel)((ContactClosureInputSensorConnection)parent).CreateProgrammingModel(ObjectType.ToggleProgrammingModel);
                     break;
                 default:
                     throw new System.NotImplementedException("Cannot create clone " +
@@ -955,7 +955,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The hold preset can be cloned only when the target has no sensor connection among
             // its ancestors.
-            return copiedProgrammingModel.GetAncestorObject(ObjectType.SENSOR_CONNECTION) == null;
+            return copiedProgrammingModel.GetAncestorObject(ObjectType.SensorConnection) == null;
         }
 
         protected override bool IsCloneOfInternal(DomainObjectBase cloneDomainObject)
@@ -1181,14 +1181,14 @@ namespace Belridor.Gulliver.DomainObjects
             HeldButtonActionType heldButtonAction = HeldButtonActionType.NO_ACTION;
                 // A control station ancestor takes precedence, and the enclosure is checked only
                 // when there is none. With neither ancestor, the result is NO_ACTION.
-                ControlStationDevice controlStationDevice = GetAncestorObject(ObjectType.CONTROL_STATION) as ControlStationDevice;
+                ControlStationDevice controlStationDevice = GetAncestorObject(ObjectType.ControlStation) as ControlStationDevice;
                 if (controlStationDevice != null)
                 {
                     heldButtonAction = this.GetResultantButtonActionTypeForDevice(controlStationDevice);
                 }
                 else
                 {
-                    EnclosureDevice enclosureDevice = GetAncestorObject(ObjectType.ENCLOSURE_DEVICE) as EnclosureDevice;
+                    EnclosureDevice enclosureDevice = GetAncestorObject(ObjectType.EnclosureDevice) as EnclosureDevice;
                     if (enclosureDevice != null)
                     {
                         heldButtonAction = this.GetResultantButtonActionTypeForDevice(enclosureDevice);
@@ -1225,14 +1225,14 @@ namespace Belridor.Gulliver.DomainObjects
             byte dimmingOrScenesHoldTime = 0;
             // Uses the same ancestor lookup as GetResultantHeldButtonAction. The result is 0 when
             // there is neither a control station nor an enclosure, so it never comes back null.
-            ControlStationDevice controlStationDevice = GetAncestorObject(ObjectType.CONTROL_STATION) as ControlStationDevice;
+            ControlStationDevice controlStationDevice = GetAncestorObject(ObjectType.ControlStation) as ControlStationDevice;
             if (controlStationDevice != null)
             {
                 dimmingOrScenesHoldTime = this.GetResultantHoldTime(controlStationDevice);
             }
             else
             {
-                EnclosureDevice enclosureDevice = GetAncestorObject(ObjectType.ENCLOSURE_DEVICE) as EnclosureDevice;
+                EnclosureDevice enclosureDevice = GetAncestorObject(ObjectType.EnclosureDevice) as EnclosureDevice;
                 if (enclosureDevice != null)
                 {
                     dimmingOrScenesHoldTime = this.GetResultantHoldTime(enclosureDevice);
@@ -1262,22 +1262,22 @@ namespace Belridor.Gulliver.DomainObjects
             // parent type.
             switch (parentObjectType)
             {
-                case ObjectType.DOMAIN:
+                case ObjectType.Domain:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, Domain.Fetch));
                     break;
-                case ObjectType.SENSOR_CONNECTION:
+                case ObjectType.SensorConnection:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, SensorConnection.Fetch));
                     break;
-                case ObjectType.KEYPAD_BUTTON:
+                case ObjectType.KeypadButton:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, KeypadButton.Fetch));
                     break;
-                case ObjectType.TIMECLOCK_EVENT:
+                case ObjectType.TimeClockEvent:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, TimeClockEvent.Fetch));
                     break;
-                case ObjectType.PARTITION_WALL:
+                case ObjectType.PartitionWall:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, PartitionWall.Fetch));
                     break;
-                case ObjectType.CONDITIONAL_STATE:
+                case ObjectType.ConditionalState:
                     SetParent(new ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, ConditionalState.Fetch));
                     break;
                 default:
@@ -1317,7 +1317,7 @@ namespace Belridor.Gulliver.DomainObjects
                 writer.Write(TemplateIDStringManager.TEMPLATE_USED_ID, this.TemplateUsedID);
                 writer.Write(TemplateIDStringManager.TEMPLATE_REFERENCE_ID, this.TemplateReferenceID);
                 writer.Write(TemplateIDStringManager.TEMPLATE_INSTANCE_NUMBER, this.TemplateInstanceNumber);
-                writer.Write(XmlStringManager.OBJECT_TYPE, (ushort)ObjectType.TOGGLE_PROGRAMMING_MODEL);
+                writer.Write(XmlStringManager.OBJECT_TYPE, (ushort)ObjectType.ToggleProgrammingModel);
                 writer.Write(XmlStringManager.PARENT_ID, this.BelridorParent.Id);
                 writer.Write(XmlStringManager.PARENT_TYPE, (ushort)this.BelridorParent.ObjectType);
                 writer.Write(XmlStringManager.DESIGN_REVISION, (ushort)CurrentDesignRevision.Revision);

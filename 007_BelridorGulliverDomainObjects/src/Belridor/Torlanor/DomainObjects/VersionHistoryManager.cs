@@ -309,6 +309,22 @@ namespace Belridor.Gulliver.DomainObjects
             versionHistory = null;
         }
 
+        // Written here (fourth stage), the members DomainObjectBase requires: the manager has no row of its own
+        // (its records are read by FetchVersionHistory on first use), no child objects, and is sent to no
+        // processor, as the application objects are not.
+        protected override void InitializeFromDatabase(IBelridorDataReader reader)
+        {
+            ResetVersionHistory();
+        }
+
+        protected override void DeleteDescendants()
+        {
+        }
+
+        public override void CompileProcessorsToTransferTo()
+        {
+        }
+
         /// <summary>
         /// writes properties as per the base class and the derived class requirements for the 
         /// version history.
@@ -323,7 +339,7 @@ namespace Belridor.Gulliver.DomainObjects
             int firstRecord = OperationsCount > MAX_VERSION_HISTORY_RECORDS ? OperationsCount - MAX_VERSION_HISTORY_RECORDS : 0;
             
             writer.Write("Id", Id);
-            writer.Write("ObjectType", (ushort)Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.VersionHistoryManager);
+            writer.Write("ObjectType", unchecked((ushort)Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.VersionHistoryManager));
             writer.Write("OperationsCount", OperationsCount - firstRecord);
             for (int i = firstRecord; i < OperationsCount; i++)
             {

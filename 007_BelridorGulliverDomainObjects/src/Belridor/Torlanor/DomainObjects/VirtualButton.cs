@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Lazy reference to the paired LED; reading its Value may fetch the LED by id.
         /// </summary>
-        private ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, Led> correspondingLed;
+        private Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, Led> correspondingLed;
 
         internal VirtualButton()
         {
@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Goes through the property setter, so a new button's number passes the same
             // validation and change path as a later edit.
             ComponentNumber = componentNumber;
-            this.correspondingLed = new ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, Led>(correspondingLed);
+            this.correspondingLed = new Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, Led>(correspondingLed);
         }
 
         #endregion Fields
@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Stores only the id and the Led.Fetch loader; the LED object is fetched when
                 // first read.
-                correspondingLed = new ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, Led>(
+                correspondingLed = new Belridor.Gulliver.Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, Led>(
                     reader.GetUInt32("CorrespondingLedId"), Led.Fetch);
             }
 

@@ -897,7 +897,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         /// <summary>
         /// Gets the load type when there is only one load type.
-        /// If there are more load types it will return LoadType.UNDEFINED.
+        /// If there are more load types it will return LoadType.Undefined.
         /// </summary>
         public LoadType LoadType
         {
@@ -908,7 +908,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // LoadTypes is rebuilt for each read.
                 if (this.LoadTypes.Count > 1)
                 {
-                    return LoadType.UNDEFINED;
+                    return LoadType.Undefined;
                 }
                 else
                 {

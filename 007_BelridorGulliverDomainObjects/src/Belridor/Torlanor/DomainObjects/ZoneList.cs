@@ -34,6 +34,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// CalculateItemIndex returns the caller's index unchanged only for ZoneSortingPaths.None.
         /// </summary>
         private const int invalidIndex = -1;
+        // Written here (fourth stage): the digits of the number in a new zone's default name, one as for the alias
+        // names renamed below (e.g. "Zone 1").
+        private const int InitialObjectNumberForAliasName = 1;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="ZoneList" /> class.

@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeRep
             // The anonymous key compares its JSON string by value; a station with unique settings
             // forms a one-element group, and groups follow first appearance.
             return Project.Fetch().GetRootArea().GetAllControlStations()
-                                    .GroupBy(cs => new { UniqueKey = Serializer.GetSerializer(MessageBodyFormat.JSON).Serialize(cs.GetConsolidatedEngravingReportParameters()) })
+                                    .GroupBy(cs => new { UniqueKey = Serializer.GetSerializer(MessageBodyFormat.Json).Serialize(cs.GetConsolidatedEngravingReportParameters()) })
                                     .Select(csgroup => csgroup.ToList()).ToList();
         }
     }

@@ -7,6 +7,12 @@ namespace Belridor.Gulliver.Infrastructure
     {
         Unknown = 0,
         Active = 1,
-        InActive = 2
+        InActive = 2,
+        // members named by 007, written here; numbers not in the first commit
+        Tentative = 3,
+        Actual = 4,
+        Activated = 5,
+        Deactivated = 6,
+        Undefined = 7
     }
 }

@@ -12,6 +12,8 @@ namespace Belridor.Gulliver.Infrastructure
         OPERATING_MODE_OS,
         OPERATING_MODE_BOOT,
         OPERATING_STARTUP,
-        OPERATING_MAX = 255
+        OPERATING_MAX = 255,
+        // members named by 007, written here; numbers not in the first commit
+        SafeMode = 256
     }
 }

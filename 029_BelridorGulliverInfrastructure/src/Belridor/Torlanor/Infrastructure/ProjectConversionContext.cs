@@ -11,5 +11,8 @@ namespace Belridor.Gulliver.Infrastructure
         // The contexts that the project conversion steps (052) name.
         InteractiveLoad,
         Migration,
+        // members named by 007, written here; numbers not in the first commit
+        ASBuiltProcess,
+        None
     }
 }

@@ -35,6 +35,11 @@ namespace Belridor.Gulliver.Infrastructure
         /// The explicit 3 leaves no member at value 2 and makes CannotConvert 4.
         /// </summary>
         Successful = 3,
-        CannotConvert
+        CannotConvert,
+        // members named by 007, written here; numbers not in the first commit
+        ErrorOpeningNewVersionProjectFile = 5,
+        Success = 6,
+        ConversionFailed = 7,
+        UpgradeGULLIVERNeeded = 8
     }
 }

@@ -9,6 +9,11 @@ namespace Belridor.Gulliver.Infrastructure
     {
         [I18NInformation(13151)]Unknown,
         [I18NInformation(13146)]Fahrenheit,
-        [I18NInformation(13147)]Celsius
+        [I18NInformation(13147)]Celsius,
+        // members named by 007, written here; numbers not in the first commit
+        DegreesCelsius,
+        NotSpecified,
+        HalfCelsius,
+        // members named by 007, written here; numbers not in the first commit
     }
 }

@@ -9,13 +9,19 @@ namespace Belridor.Gulliver.Infrastructure
     public enum ZoneConfigurations
     {
         Unknown = 0x0000,
-        ZoneExposed = 0x0001
+        ZoneExposed = 0x0001,
+        // members named by 007, written here; numbers not in the first commit
+        Standard = 0x2,
+        Leaf = 0x4
     }
 
     public enum ZoneSortingPaths
     {
         Default = 0,
         Name,
-        ZoneNumber
+        ZoneNumber,
+        // members named by 007, written here; numbers not in the first commit
+        None = 3,
+        ReverseMapping = 4
     }
 }

@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
 
             // Only OCC-class devices are checked; non-occupancy sensors and sensors with no
             // assigned connection pass.
-            if (targetSensor == null || possibleOccupancyTransmitter == null || possibleOccupancyTransmitter.DeviceClassType != (uint)DeviceClassTypeDefine.OCC)
+            if (targetSensor == null || possibleOccupancyTransmitter == null || (uint)possibleOccupancyTransmitter.DeviceClassType != (uint)DeviceClassTypeDefine.OCC)
             {
                 return true;
             }
@@ -86,11 +86,11 @@ namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
             // comparison are then null.
             if (targetArea == null)
             {
-                targetArea = targetSensor.GetAncestorObject(ObjectType.AREA) as Area;
+                targetArea = targetSensor.GetAncestorObject(ObjectType.Area) as Area;
             }
             // Example: transmitter T has sensors A and B, both in area 5; moving a third sensor C
             // on T into area 7 fails because 5 differs from 7.
-            return sensorsAssignedToOccupancyTransmitter.All(s => s.GetAncestorObject(ObjectType.AREA)?.Id == targetArea?.Id);
+            return sensorsAssignedToOccupancyTransmitter.All(s => s.GetAncestorObject(ObjectType.Area)?.Id == targetArea?.Id);
         }
 
         private static bool AreAllSensorsMoving(IEnumerable<OccupancySensor> movingOccupancySensors)
@@ -104,7 +104,7 @@ namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
             
             //  Check all occ transmitters that have moved OccSensors assigned to them to see if there are non-moving sensors assigned to that transmitter.
             //  Fail as soon as another one is found assigned to that OCC transmitter.
-            foreach (ControlStationDevice occupancyTransmitter in movingOccupancySensors.Select(occupancySensor => occupancySensor.SensorConnectionAssignedTo?.BelridorParent).OfType<ControlStationDevice>().Where(csd => csd.DeviceClassType == (uint)DeviceClassTypeDefine.OCC))
+            foreach (ControlStationDevice occupancyTransmitter in movingOccupancySensors.Select(occupancySensor => occupancySensor.SensorConnectionAssignedTo?.BelridorParent).OfType<ControlStationDevice>().Where(csd => (uint)csd.DeviceClassType == (uint)DeviceClassTypeDefine.OCC))
             {
                 // Example: T has sensors A and B; moving only A fails, and moving A and B together
                 // passes. Contains re-runs the caller's deferred selection on every check.

@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     Link link = ((object[])command.CommandParameters)[1] as Link;
                     if ((linkNode1.BelridorParent as ControlStationDevice)?.BelridorParent is ControlStation parentControlStation)
                     {
-                        List<ControlStationDevice> list = parentControlStation.GetControlStationDevices();
+                        List<ControlStationDevice> list = parentControlStation.GetControlStationDevices().ToList();
                         // Fails when the station holds a slider and any of its devices already
                         // sits on a link other than the destination. For example, a slider and a
                         // keypad on link A, with a device being assigned to link B, gives invalid.

@@ -290,7 +290,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
             ShadeOperatorType shadeOpTypeFromPreference = (ShadeOperatorType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.TransitionalPreferenceType, PreferenceTypes.ShadeOpTypePrefAtomic);
 
-            List<ShadeOperatorType> compatibleOperatorTypes = newShadeTypeInfo.GetCompatibleOperatorTypes();
+            List<ShadeOperatorType> compatibleOperatorTypes = newShadeTypeInfo.GetCompatibleOperatorTypes().ToList();
 
             if (compatibleOperatorTypes.Contains(shadeOpTypeFromPreference))
             {

@@ -179,8 +179,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 // Zones are collected through fixture assignments in the set whose parent is a
                 // ZonableController with an associated zone.
                 var associatedZones1 = allGraphicalObjectsToMove.OfType<GraphicalFixtureAssignment>().Where(fa => fa.AssociatedDomainObject.BelridorParent
-                       is ZonableController && ((ZonableController)fa.AssociatedDomainObject.BelridorParent).AssociatedZone != null)
-                       .Select(gFA => ((ZonableController)gFA.AssociatedDomainObject.BelridorParent).AssociatedZone);
+                       is IZonable && ((IZonable)fa.AssociatedDomainObject.BelridorParent).AssociatedZone != null)
+                       .Select(gFA => ((IZonable)gFA.AssociatedDomainObject.BelridorParent).AssociatedZone);
 
                 // List to hold the zone and the csd it has been moved/pasted with.(Only for SLIDERS)
                 List<Zone> associatedZones = new List<Zone>(associatedZones1);

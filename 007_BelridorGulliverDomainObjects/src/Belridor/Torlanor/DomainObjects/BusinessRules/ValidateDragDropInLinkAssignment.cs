@@ -187,7 +187,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // Only a link of type PowerSupplyTLink is refused. Dropping onto any other kind of
             // link passes.
-            if (tLinkAtTarget.ObjectType == Torlanor.Infrastructure.DomainObjectFramework.ObjectType.PowerSupplyTLink)
+            if (tLinkAtTarget.ObjectType == Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.PowerSupplyTLink)
             {
                 throw new PreValidationException(I18NStringKey.Validation_DesignerPowerfeedingdevice_cannotbedroppedonoutput);
             }

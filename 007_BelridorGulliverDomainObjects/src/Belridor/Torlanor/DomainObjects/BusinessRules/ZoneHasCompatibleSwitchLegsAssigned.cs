@@ -714,7 +714,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                     // GetDependentDimensionsThatNeedChange lists the dimensions
                                     // the new selection forces to change; only a forced load-type
                                     // dimension matters here.
-                                    FixtureDimension fixtureLoadTypeObj = fixture.GetDependentDimensionsThatNeedChange(propertyValueFixtureDimension).FirstOrDefault(dim => dim.GetDimensionType() == FixtureDimensionType.FIXTURE_LOADTYPE);
+                                    FixtureDimension fixtureLoadTypeObj = fixture.GetDependentDimensionsThatNeedChange(propertyValueFixtureDimension).FirstOrDefault(dim => dim.GetDimensionType() == FixtureDimensionType.FixtureLoadType);
                                     // Without a forced load-type change the fixture's load type
                                     // stays the same, and nothing is checked.
                                     if (fixtureLoadTypeObj != null)

@@ -10,7 +10,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.DatabaseAccessServices;
 using Microsoft.Data.SqlClient;
 using System.Data;
-using static Belridor.Gulliver.Infrastructure.Configuration.TorlanorConfiguration;
 
 
 namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
@@ -18,6 +17,8 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
     [BelridorLogging]
     internal static class IntegrityCheckerUtils
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         /// <summary>
         /// Executes a non-query SQL command with the specified query text.
         /// </summary>

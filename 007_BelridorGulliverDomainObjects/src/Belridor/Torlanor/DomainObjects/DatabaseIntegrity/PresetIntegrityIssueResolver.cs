@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
     [BelridorLogging]
     internal class PresetIntegrityIssueResolver : IDomainObjectintegrityResolver
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
         /// <summary>
         /// Shared by all instances and resolved once, when the type is first used. It only builds
         /// the localized messages for duplicate assignments.

@@ -196,17 +196,26 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             BallastCount = device.GetDigitalLinks().Sum(l => (int)l.GetMaximumNumberOfLinkNodes());
         }
 
+        // Written here (fourth stage): the appearance values of an integrated-control power pack,
+        // named by the method below; their names are the ModelAppearanceValue strings it returns.
+        internal enum ModelAppearanceType
+        {
+            PowPak,
+            PowPak1,
+            PowPak2,
+        }
+
         /// <summary>
         /// A photosensor takes precedence over a multi-sensor, so a model with both gives PowPak1.
         /// A model with neither gives plain PowPak.
         /// </summary>
         private string GetModelAppearanceValueForIntegratedControl(ModelInfo modelInfo)
         {
-            if (modelInfo.SensorInfoList.Any(si => si.SensorTypes == SensorType.DAL_SENSOR_PHOTOSENSOR))
+            if (modelInfo.SensorInfoList.Any(si => si.SensorTypes == SensorTypes.DAL_SENSOR_PHOTOSENSOR))
             {
                 return ModelAppearanceType.PowPak1.ToString();
             }
-            else if (modelInfo.SensorInfoList.Any(si => si.SensorTypes == SensorType.DAL_SENSOR_MULTI))
+            else if (modelInfo.SensorInfoList.Any(si => si.SensorTypes == SensorTypes.DAL_SENSOR_MULTI))
             {
                 return ModelAppearanceType.PowPak2.ToString();
             }

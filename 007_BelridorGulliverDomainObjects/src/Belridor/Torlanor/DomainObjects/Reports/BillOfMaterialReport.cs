@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
                     if (licenseInfo != null)
                     {
-                        projectReportItemGroup.AddReportItem(ReportItemType.All, licenseInfo.ModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), licenseInfo.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), noOfmyRoomPlusArea, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, useGroupedModelNumber: false, hasAffectedElectricalLoad: true, ReportControlCategoryTypeOptions.Spaces);
+                        projectReportItemGroup.AddReportItem(ReportItemType.All, licenseInfo.ModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), licenseInfo.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), noOfmyRoomPlusArea, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, false, true, ReportControlCategoryTypeOptions.Spaces);
                     }
                 }
 
@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                     // Unlike the other licences, this model is fetched by id from the model
                     // controller rather than from the licence catalogue.
                     ModelInfo myroomPlusSoftwareModelInfo = ModelInfoController.GetController().GetModelInfo(4109);
-                    projectReportItemGroup.AddReportItem(ReportItemType.All, myroomPlusSoftwareModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), myroomPlusSoftwareModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), noOfmyRoomPlusArea, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, useGroupedModelNumber: false, hasAffectedElectricalLoad: true, ReportControlCategoryTypeOptions.Spaces);
+                    projectReportItemGroup.AddReportItem(ReportItemType.All, myroomPlusSoftwareModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), myroomPlusSoftwareModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), noOfmyRoomPlusArea, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, false, true, ReportControlCategoryTypeOptions.Spaces);
                 }
 
                 #endregion MyRoomPlus Management Software License
@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 
                     if (licenseInfo != null)
                     {
-                        projectReportItemGroup.AddReportItem(ReportItemType.All, licenseInfo.ModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), licenseInfo.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), noOfmyRoomPlusArea, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, useGroupedModelNumber: false, hasAffectedElectricalLoad: true, ReportControlCategoryTypeOptions.Spaces);
+                        projectReportItemGroup.AddReportItem(ReportItemType.All, licenseInfo.ModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), licenseInfo.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), noOfmyRoomPlusArea, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, false, true, ReportControlCategoryTypeOptions.Spaces);
                     }
                 }
 
@@ -104,7 +104,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                     // model adds nothing.
                     if (licenseInfo != null && licenseInfo.ModelInfo != null)
                     {
-                        projectReportItemGroup.AddReportItem(ReportItemType.All, licenseInfo.ModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), licenseInfo.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), noOfmyRoomPlusArea, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, useGroupedModelNumber: false, hasAffectedElectricalLoad: true, ReportControlCategoryTypeOptions.Spaces);
+                        projectReportItemGroup.AddReportItem(ReportItemType.All, licenseInfo.ModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), licenseInfo.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), noOfmyRoomPlusArea, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, false, true, ReportControlCategoryTypeOptions.Spaces);
                     }
                 }
 
@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                     // drivers flag.
                     if (licenseInfo != null && licenseInfo.ModelInfo != null)
                     {
-                        projectReportItemGroup.AddReportItem(ReportItemType.All, licenseInfo.ModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), licenseInfo.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), noOfmyRoomPlusArea, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, useGroupedModelNumber: false, hasAffectedElectricalLoad: true, ReportControlCategoryTypeOptions.Spaces);
+                        projectReportItemGroup.AddReportItem(ReportItemType.All, licenseInfo.ModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), licenseInfo.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), noOfmyRoomPlusArea, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, false, true, ReportControlCategoryTypeOptions.Spaces);
                     }
                 }
                 #endregion DALI LED Drivers License
@@ -136,7 +136,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             if (quantity > 0 && controlCategoryToFamilyType.ContainsKey(ReportControlCategoryTypeOptions.Spaces))
             {
                 SoftwareLicenseInfo softwareLicenseInfo = ReportUtilities.GetSoftwareLicenseInfo(rentaTiawareLicenseType);
-                projectReportItemGroup.AddReportItem(ReportItemType.All, softwareLicenseInfo.ModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), softwareLicenseInfo.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), quantity, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, useGroupedModelNumber: false, hasAffectedElectricalLoad: true, ReportControlCategoryTypeOptions.Spaces);
+                projectReportItemGroup.AddReportItem(ReportItemType.All, softwareLicenseInfo.ModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), softwareLicenseInfo.ModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), quantity, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, false, true, ReportControlCategoryTypeOptions.Spaces);
             }
         }
 
@@ -153,7 +153,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 // for Quantum.
                 if (networkModelInfo is not null)
                 {
-                    projectReportItemGroup.AddReportItem(ReportItemType.All, networkModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), networkModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), networkModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.Quantum, 1, useGroupedModelNumber: false);
+                    projectReportItemGroup.AddReportItem(ReportItemType.All, networkModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), networkModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), networkModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.Quantum, 1, false);
                 }
             }
         }
@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                 ModelInfo myRoomNetworkModelInfo = ReportUtilities.GetMyRoomNetworkModelInfo();
                 if (myRoomNetworkModelInfo is not null)
                 {
-                    projectReportItemGroup.AddReportItem(ReportItemType.All, myRoomNetworkModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), myRoomNetworkModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), myRoomNetworkModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.Spaces, 1, useGroupedModelNumber: false);
+                    projectReportItemGroup.AddReportItem(ReportItemType.All, myRoomNetworkModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), myRoomNetworkModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), myRoomNetworkModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.Spaces, 1, false);
                 }
             }
         }
@@ -222,7 +222,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             // This overload is given no quantity.
             if (warrantyModelInfo is not null)
             {
-                projectReportItemGroup.AddReportItem(ReportItemType.All, warrantyModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), warrantyModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.TSP, useGroupedModelNumber: false);
+                projectReportItemGroup.AddReportItem(ReportItemType.All, warrantyModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), warrantyModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.TSP, false);
             }
         }
 

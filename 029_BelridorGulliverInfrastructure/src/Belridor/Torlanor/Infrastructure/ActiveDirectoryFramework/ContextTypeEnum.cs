@@ -8,6 +8,9 @@ namespace Belridor.Gulliver.Infrastructure.ActiveDirectoryFramework
         NotDefined,
         Domain,
         Machine,
-        ApplicationDirectory
+        ApplicationDirectory,
+        // members named by 007, written here; numbers not in the first commit
+        LocalNetworkDomain,
+        LocalApplicationDomain
     }
 }

@@ -77,6 +77,8 @@ namespace Belridor.Gulliver.Infrastructure.AlertFramework
         [I18NInformation(31601)]
         [EnumMember]
         [AlertScope(AlertScopeType.SystemWide)]
-        ProcessorNotResponding = 0x7fff
+        ProcessorNotResponding = 0x7fff,
+        // members named by 007, written here; numbers not in the first commit
+        DidLampsNotReset = 0x8000,
     }
 }

@@ -19,6 +19,11 @@ namespace Belridor.Gulliver.Infrastructure.AlertFramework
         Monthly = 4,
         [I18NInformation(20942)]
         Immediately = 8,
-        Mixed = 128
+        Mixed = 128,
+        // members named by 007, written here; numbers not in the first commit
+        GroupCollision = 129,
+        Normal = 130,
+        NoNotification = 131,
+        MixedFrequency = 132
     }
 }

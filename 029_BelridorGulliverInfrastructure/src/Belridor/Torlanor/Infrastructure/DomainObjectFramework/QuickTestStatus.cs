@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         Connected,
 
         [I18NInformation(20783)]
-        Disconnected
+        Disconnected,
+        // members named by 007, written here; numbers not in the first commit
+        NotApplicable
     }
 }

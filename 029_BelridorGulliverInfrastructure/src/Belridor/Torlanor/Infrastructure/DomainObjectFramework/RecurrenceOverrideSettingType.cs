@@ -13,6 +13,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 		/// <summary>
 		/// Specify that a exception will occur every year between day||month.
 		/// </summary>
-		RecurAnnually
+		RecurAnnually,
+		// members named by 007, written here; numbers not in the first commit
+		NotRecurring,
+		Recurring
 	}
 }

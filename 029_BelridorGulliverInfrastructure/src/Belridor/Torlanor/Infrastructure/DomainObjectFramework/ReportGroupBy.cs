@@ -38,6 +38,13 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         /// </summary>
         [I18NInformation(26458)]
         [Sorting(3)]
-        Sheet
+        Sheet,
+        // members named by 007, written here; numbers not in the first commit
+        Category,
+        Floor,
+        Area,
+        SubArea,
+        Model,
+        ControlType
     }
 }

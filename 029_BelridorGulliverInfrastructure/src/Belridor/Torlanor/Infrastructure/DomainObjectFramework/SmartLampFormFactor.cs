@@ -34,6 +34,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         /// This enum is used to represent a Type C canless 6 inch form factor.
         /// </summary>
         [I18NInformation(37227)]
-        Canless6Inch
+        Canless6Inch,
+        // members named by 007, written here; numbers not in the first commit
+        Round = 5
     }
 }

@@ -39,5 +39,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 		/// This enum represents for RObin Bulb led warm dim curve
 		/// </summary>
 		RobinBulb,
+		// members named by 007, written here; numbers not in the first commit
+		None
 	}
 }

@@ -124,7 +124,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             InitializeNew = 0,
             ResolveDuplicate = 1,
             ActivateReplaced = 3,
-            InitializeAll = 255
+            InitializeAll = 255,
+            // members named by 007, written here; numbers not in the first commit
+            InitializeNewDevices = 256,
+            InitializeAllDevices = 257
         }
     }
 }

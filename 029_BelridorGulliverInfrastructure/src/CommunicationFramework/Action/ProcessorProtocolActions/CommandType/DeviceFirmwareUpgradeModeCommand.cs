@@ -119,6 +119,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             ExitMode = 0,
             EnterMode = 1,
+            // members named by 007, written here; numbers not in the first commit
+            On = 2,
+            // members named by 007, written here; numbers not in the first commit
+            Exit = 3
             
         }
         
@@ -135,6 +139,11 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             ExitMode = 0,
             EnterMode = 1,
             Refresh = 2,
+            // members named by 007, written here; numbers not in the first commit
+            Active = 3,
+            BallastCommunicationEnterActivationRefreshMode = 4,
+            Idle = 5,
+            ExitDeviceAddressing = 6
         }
 
         public const uint LinkSerialNumber = 0x00000000;

@@ -59,7 +59,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             Busy = 1,
             Timeout = 2,
             Error = 3,
-            RefreshComplete = 4
+            RefreshComplete = 4,
+            // members named by 007, written here; numbers not in the first commit
+            Rejected = 5,
+            Received = 6
         }
 
         public enum DataType

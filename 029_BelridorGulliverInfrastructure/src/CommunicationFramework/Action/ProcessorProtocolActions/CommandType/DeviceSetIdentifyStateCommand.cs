@@ -149,7 +149,12 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             /// outside this range still produces an enum value that carries the raw number.
             /// </summary>
             IdentifyStop,
-            IdentifyStart
+            IdentifyStart,
+            // members named by 007, written here; numbers not in the first commit
+            On,
+            Off,
+            Identifying,
+            NotIdentifying
         }
     }
 }

@@ -137,7 +137,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             /// <summary>
             ///     Entermode=1.
             /// </summary>
-            EnterMode = 1
+            EnterMode = 1,
+            // members named by 007, written here; numbers not in the first commit
+            Exit = 2
         }
 
         #endregion Public enum

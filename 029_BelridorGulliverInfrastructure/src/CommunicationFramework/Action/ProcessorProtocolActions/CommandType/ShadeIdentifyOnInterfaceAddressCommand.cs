@@ -24,7 +24,11 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// </summary>
         public enum ShadeIdentifyCommandType : int
         {
-            Next = 00, Previous, Stop
+            Next = 00, Previous, Stop,
+            // members named by 007, written here; numbers not in the first commit
+            ShadeIdentifyOn = 3,
+            ShadeIdentifyPrevious = 4,
+            ShadeIdentifyOff = 5
         }
         
         public ShadeIdentifyOnInterfaceAddressCommand(byte processorNumber, byte linkNumber,

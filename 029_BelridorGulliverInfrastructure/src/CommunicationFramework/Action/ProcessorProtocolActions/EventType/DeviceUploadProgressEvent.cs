@@ -30,6 +30,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             Preset = 0x04,
             FilterTable = 0x05,
             CompressedDatabase = 0x06,
+            // members named by 007, written here; numbers not in the first commit
+            DeviceSuccess = 0x7,
+            Presets = 0x8,
+            CompressedComponent = 0x9
         }
 
         /// <summary>
@@ -45,7 +49,12 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             Disconnected = 0x05,
             InProgress = 0x06,
             DeviceSkipped = 0x07,
-            Failure = 0xFF
+            Failure = 0xFF,
+            // members named by 007, written here; numbers not in the first commit
+            Completed = 0x8,
+            Failed = 0x9,
+            CompletedWithWarning = 0xA,
+            DisconnectedWithWarning = 0xB
         }
 
         public enum FirmwareUpdateStatus

@@ -10,6 +10,7 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         Unknown = 1,
         Occupied = 0x03,
         Unoccupied = 0x00,
-        Illegal = 0x02
+        Illegal = 0x02,
+        // named by 007 (Condition): the vacant state is the unoccupied one
     }
 }

@@ -35,6 +35,29 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// The last two codes carry no text id.
         /// </summary>
         InvalidFileName = 0x10,
-        UpdateNeedsGuiRestartForLink = 0x11
+        UpdateNeedsGuiRestartForLink = 0x11,
+        // members named by 007, written here; numbers not in the first commit
+        FirmwareUpdate_GeneralErrorProcessorFailed = 0x12,
+        FirmwareUpdateOngoingForLink = 0x13,
+        FirmwareUpdate_NoFailure = 0x14,
+        UpdateTimedOut = 0x15,
+        NoUpdatesAllowedAsLastCommandTimedOut = 0x16,
+        FirmwareFileNotReady = 0x17,
+        NoDevicesFoundOnLink = 0x18,
+        LinkFamilyTimedOut = 0x19,
+        LastCommandFailedWithUnknownError = 0x1A,
+        DeviceCommandInterrupted = 0x1B,
+        UpdateCommandSucceeded = 0x1C,
+        GenericFailure = 0x1D,
+        IOException = 0x1E,
+        IOExceptionInUploadingFile = 0x1F,
+        AckWaitPeriodElapsed = 0x20,
+        InvalidOSFileNameLength = 0x21,
+        UploadFailed = 0x22,
+        // members named by 007, written here; numbers not in the first commit
+        NoError = 0x23,
+        UpdateAlreadyStarted = 0x24,
+        DatabaseDownloadingProgress = 0x25,
+        S7ReporedBlockLockedErrorType = 0x26
     }
 }

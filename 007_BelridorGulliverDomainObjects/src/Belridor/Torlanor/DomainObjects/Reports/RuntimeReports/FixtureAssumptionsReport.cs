@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                         {
                             foreach (var fixturePlacement in fixture.GetAllFixtureAssignments())
                             {
-                                var roomInstance = (Area)fixturePlacement.GetAncestorObject(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.AREA);
+                                var roomInstance = (Area)fixturePlacement.GetAncestorObject(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Area);
                                 // Placements in instance areas are skipped. Each other placement
                                 // counts NumberOfFixtures times the area's MultiplierCount, so 3
                                 // fixtures in an area with multiplier 4, plus 2 fixtures in an

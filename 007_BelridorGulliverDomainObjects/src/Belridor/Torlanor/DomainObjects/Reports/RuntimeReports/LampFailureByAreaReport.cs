@@ -15,6 +15,7 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
+using Timer = System.Timers.Timer;
 
 namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 {

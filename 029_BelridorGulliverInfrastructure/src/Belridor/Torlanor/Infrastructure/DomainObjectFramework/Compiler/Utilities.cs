@@ -1455,7 +1455,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         /// <summary>
         /// Inverse of GetCIE1931DatabaseFriendlyValue.
         /// </summary>
-        public static double ConvertFromAssignmentCommandParameterValueToCIE(int parameterValue)
+        public static double ConvertFromAssignmentCommandParameterValueToCIE(this int parameterValue)
         {
             double returnValue;
             // The sentinel passes unchanged; other values are divided by 10000, so 4500 gives
@@ -1479,7 +1479,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         /// This method converts from a double to an integer for storage in the database.  
         /// </summary>
         /// <param name="cieValue"></param>
-        public static int GetCIE1931DatabaseFriendlyValue(double cieValue)
+        public static int GetCIE1931DatabaseFriendlyValue(this double cieValue)
         {
             // Int32.MinValue is exactly representable as a double, so the equality test matches
             // the sentinel reliably. Other values are multiplied by 10000 and rounded with halves

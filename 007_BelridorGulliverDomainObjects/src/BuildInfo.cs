@@ -1,0 +1,16 @@
+/*
+ * Written here (fourth stage) from its one caller, Project.7's WriteProperties (the DBMajor/DBMinor columns, whose
+ * DBBuild column gets the constant 13); inferred: the database version of this build, 029's
+ * DatabaseVersionManager.commonMajorVersion/commonMinorVersion (its commonReleaseVersion is that 13).
+ */
+using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    public static class BuildInfo
+    {
+        public const byte Major = DatabaseVersionManager.commonMajorVersion;
+
+        public const byte Minor = DatabaseVersionManager.commonMinorVersion;
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Written here (fourth stage) from its one caller, PresetAssignment.5; inferred: the unaffected level is 0xFF00
+ * (65280), the value 029's ControlTypeExtensionMethods.IsValidUnaffectedLevelValue and 036's
+ * OccupancyScenesExtended take as "unaffected".
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    public enum BuiltInLevelType
+    {
+        UnAffected = 0xFF00
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Written here (fourth stage) from its one caller, PresetAssignment.6's GetHvacOperatingFanModeData (a missing
+ * operating fan mode); inferred: "no fan mode" is the protocol's "do not affect fan mode" byte, 255 (048's
+ * HvacFanMode.Unaffected).
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    public enum HVACFanValue
+    {
+        None = 0xFF
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * String table AreaStrings: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 029 wrote its tables): each member is a string key equal to its own name. Only the
+ * members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class AreaStrings
+    {
+        public const string FixtureWattageTotal = "FixtureWattageTotal";
+        public const string ID_NA = "ID_NA";
+        public const string ID_NotAvailable = "ID_NotAvailable";
+        public const string ID_Unassigned = "ID_Unassigned";
+    }
+}

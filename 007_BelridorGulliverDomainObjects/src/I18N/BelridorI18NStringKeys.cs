@@ -1,0 +1,21 @@
+/*
+ * String table BelridorI18NStringKeys: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 029 wrote its tables): each member is a string key equal to its own name. Only the
+ * members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class BelridorI18NStringKeys
+    {
+        public static class DefaultNames
+        {
+            public const string DaylightingGroupDefaultName = "DaylightingGroupDefaultName";
+        }
+        public static class Messages
+        {
+            public const string InvalidItemTypeTryingToBeLoaded = "InvalidItemTypeTryingToBeLoaded";
+            public const string MethodNotApplicableForTheObject = "MethodNotApplicableForTheObject";
+            public const string ReaderNotSuppliedForSpecifiedMethod = "ReaderNotSuppliedForSpecifiedMethod";
+        }
+    }
+}

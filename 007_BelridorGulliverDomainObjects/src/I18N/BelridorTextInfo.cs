@@ -1,0 +1,14 @@
+/*
+ * String table BelridorTextInfo: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 029 wrote its tables): each member is a string key equal to its own name. Only the
+ * members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class BelridorTextInfo
+    {
+        public const string CCTColorSwatchHasBeenAssigned = "CCTColorSwatchHasBeenAssigned";
+        public const string ColorSwatch = "ColorSwatch";
+        public const string ColorSwatchAlreadyExists = "ColorSwatchAlreadyExists";
+    }
+}

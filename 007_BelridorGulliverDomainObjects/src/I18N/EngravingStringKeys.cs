@@ -1,0 +1,26 @@
+/*
+ * String table EngravingStringKeys: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 029 wrote its tables): each member is a string key equal to its own name. Only the
+ * members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class EngravingStringKeys
+    {
+        public const string ASSIGN_CUSTOM_SPLIT_COOL_DUALSP_ZONECONTROLUI_ON_HVACZONE = "ASSIGN_CUSTOM_SPLIT_COOL_DUALSP_ZONECONTROLUI_ON_HVACZONE";
+        public const string ASSIGN_CUSTOM_SPLIT_HEAT_DUALSP_ZONECONTROLUI_ON_HVACZONE = "ASSIGN_CUSTOM_SPLIT_HEAT_DUALSP_ZONECONTROLUI_ON_HVACZONE";
+        public const string ASSIGN_HVAC_ZONE_OVER_SPLIT_THERMOSTAT = "ASSIGN_HVAC_ZONE_OVER_SPLIT_THERMOSTAT";
+        public const string ASSIGN_HVAC_ZONE_SAME_SPLIT_THERMOSTAT = "ASSIGN_HVAC_ZONE_SAME_SPLIT_THERMOSTAT";
+        public const string ASSIGN_HVAC_ZONE_WITH_THERMOSTAT = "ASSIGN_HVAC_ZONE_WITH_THERMOSTAT";
+        public const string ASSIGN_HVAC_ZONE_WITH_THERMOSTAT_CONTROLLER = "ASSIGN_HVAC_ZONE_WITH_THERMOSTAT_CONTROLLER";
+        public const string ASSIGN_HVAC_ZONE_WITH_THERMOSTAT_LINK = "ASSIGN_HVAC_ZONE_WITH_THERMOSTAT_LINK";
+        public const string ASSIGN_SPLIT_SETPOINT_HVACZONE_OVERLAP_TO_OTHER_ZONECONTROLUI = "ASSIGN_SPLIT_SETPOINT_HVACZONE_OVERLAP_TO_OTHER_ZONECONTROLUI";
+        public const string HVACZONE_ALREADY_EXISTS = "HVACZONE_ALREADY_EXISTS";
+        public const string HVACZONE_ASSIGNED_TO_PALLADIOM = "HVACZONE_ASSIGNED_TO_PALLADIOM";
+        public const string HVACZONE_ASSIGNED_TO_PALLADIOM_WARNING_MESSAGE = "HVACZONE_ASSIGNED_TO_PALLADIOM_WARNING_MESSAGE";
+        public const string SAME_TEMPLATE_AREAS_CONTAIN_HVACZONE_WITH_SAME_NAME = "SAME_TEMPLATE_AREAS_CONTAIN_HVACZONE_WITH_SAME_NAME";
+        public const string THERMOSTATS_COOL_POWER_TOKEN = "THERMOSTATS_COOL_POWER_TOKEN";
+        public const string THERMOSTATS_FAN_POWER_TOKEN = "THERMOSTATS_FAN_POWER_TOKEN";
+        public const string THERMOSTATS_HEAT_POWER_TOKEN = "THERMOSTATS_HEAT_POWER_TOKEN";
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * String table ExceptionMessageKeys: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 029 wrote its tables): each member is a string key equal to its own name. Only the
+ * members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class ExceptionMessageKeys
+    {
+        public const string IDS_CS_FRM_INVALID_ARGUMENTS_ERR = "IDS_CS_FRM_INVALID_ARGUMENTS_ERR";
+        public const string IDS_CS_GEN_UNEXPECTED_CASE_ERR = "IDS_CS_GEN_UNEXPECTED_CASE_ERR";
+        public const string IllegalMethodCall = "IllegalMethodCall";
+    }
+}

@@ -1,0 +1,17 @@
+/*
+ * String table I18NStringKeyConstants: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 029 wrote its tables): each member is a string key equal to its own name. Only the
+ * members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class I18NStringKeyConstants
+    {
+        public const string IDM_DALI_LOOP_X_OF_THE_ENCLOSURE_X_HAS_Y_ZONES_MORE_THAN_THE_ALLOWED_25_ZONES_OF_A_LOOP_CALL_TECNICAL_SERVICE = "IDM_DALI_LOOP_X_OF_THE_ENCLOSURE_X_HAS_Y_ZONES_MORE_THAN_THE_ALLOWED_25_ZONES_OF_A_LOOP_CALL_TECNICAL_SERVICE";
+        public const string IDS_CANT_ADD_CONTROL_STATION_DEVICE_TO_X_FACEPLATE_SYSTEM_AS_CGANGSIZE_EXCEEDED_X = "IDS_CANT_ADD_CONTROL_STATION_DEVICE_TO_X_FACEPLATE_SYSTEM_AS_CGANGSIZE_EXCEEDED_X";
+        public const string IDS_LT_GT_SERIES = "IDS_LT_GT_SERIES";
+        public const string IDS_OPERATION_NOT_ALLOWED_AS_MAX_NUM_FIXTURES_PER_SWITCHLEG_X = "IDS_OPERATION_NOT_ALLOWED_AS_MAX_NUM_FIXTURES_PER_SWITCHLEG_X";
+        public const string IDS_SWITCH_LEG_IN_SWITCHLEG_GROUP_CANNOT_BE_INCLUDED_MORE_THAN_2_TIMES_BY_DIFFERENT_ZONES = "IDS_SWITCH_LEG_IN_SWITCHLEG_GROUP_CANNOT_BE_INCLUDED_MORE_THAN_2_TIMES_BY_DIFFERENT_ZONES";
+        public const string InvalidArgumentOfClassType = "InvalidArgumentOfClassType";
+    }
+}

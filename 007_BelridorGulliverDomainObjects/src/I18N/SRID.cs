@@ -1,0 +1,15 @@
+/*
+ * String table SRID: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 029 wrote its tables): each member is a string key equal to its own name. Only the
+ * members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class SRID
+    {
+        public const string ContactBelridorCustomerService = "ContactBelridorCustomerService";
+        public const string ForInternalUseOnlyError = "ForInternalUseOnlyError";
+        public const string UnexpectedApplicationErrorMessageCrashLog = "UnexpectedApplicationErrorMessageCrashLog";
+        public const string ViewLogFiles = "ViewLogFiles";
+    }
+}

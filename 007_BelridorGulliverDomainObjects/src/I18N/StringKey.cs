@@ -1,0 +1,15 @@
+/*
+ * String table StringKey: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 029 wrote its tables): each member is a string key equal to its own name. Only the
+ * members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class StringKey
+    {
+        public const string ControlStationLimitCanNotChangeToVisor_ErrMsg = "ControlStationLimitCanNotChangeToVisor_ErrMsg";
+        public const string ControlStationLimitStratosKeypad_ErrMsg = "ControlStationLimitStratosKeypad_ErrMsg";
+        public const string SpecControllerColorStainlessNotAllowedGang_ErrMsg = "SpecControllerColorStainlessNotAllowedGang_ErrMsg";
+        public const string SpecControllerStainlessColorNotAllowedGang_ErrMsg = "SpecControllerStainlessColorNotAllowedGang_ErrMsg";
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * String table StringKeysCore: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 029 wrote its tables): each member is a string key equal to its own name. Only the
+ * members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class StringKeysCore
+    {
+        public const string Str_Core_MethodCanNotBeCalledForObjectType = "Str_Core_MethodCanNotBeCalledForObjectType";
+    }
+}

@@ -1,0 +1,15 @@
+/*
+ * Written here (fourth stage): the Link class is marked [BelridorLogging] and logs through Log, which no piece
+ * declared (the base's Log is private); the logger is the class's own, as 029 writes it.
+ */
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
+
+namespace Belridor.Gulliver.DomainObjects
+{
+    public partial class Link
+    {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+    }
+}

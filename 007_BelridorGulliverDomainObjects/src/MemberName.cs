@@ -1,0 +1,12 @@
+/*
+ * Written for the build: IntegrationCommandSystem names its owner's properties through this table, which the
+ * first commit declares nowhere. Each value is the member's own name. Only the members that the callers name are
+ * listed.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    public static class MemberName
+    {
+        public const string ObservableIntegrationCommandSystemParameters = "ObservableIntegrationCommandSystemParameters";
+    }
+}

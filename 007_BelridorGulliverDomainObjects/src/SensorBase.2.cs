@@ -1,0 +1,11 @@
+/*
+ * Written here (fourth stage): SensorBase holds every member of IConnectionOwner (GetConnections, GetAllConnections,
+ * GetConnectedObjects, GetAssignedGraphicalObject) without naming the interface, while GainGroup.ConnectionOwner hands
+ * out its daylighting region's sensor as the owner of its connections; this piece joins the two.
+ */
+namespace Belridor.Gulliver.DomainObjects
+{
+    public abstract partial class SensorBase : IConnectionOwner
+    {
+    }
+}
