@@ -1,12 +1,13 @@
 /*
  * Written here from the callers in Zone.4.cs (UpdateAssignedFixtureInternal, AssignFixture, AssignFixtureGroup,
  * DeleteExtraSwitchlegsAndSetAssignedFixture): the zone puts a fixture or a fixture group on the given loads. The
- * fixture form does the work UpdateMultiZoneFixtureAssignmentCommand does for its loads; a null fixture clears the
- * loads' fixture, as UpdateAssignedFixtureInternal documents.
+ * fixture form hands the loads to UpdateMultiZoneFixtureAssignmentCommand's UpdateFixtureForGivenLoads, which does
+ * that work; a null fixture clears the loads' fixture, as UpdateAssignedFixtureInternal documents.
  */
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects.Commands;
 
 namespace Belridor.Gulliver.DomainObjects
 {
@@ -28,37 +29,7 @@ namespace Belridor.Gulliver.DomainObjects
                 return;
             }
 
-            foreach (SwitchLegGroup switchLegGroup in switchLegs.Select(swl => swl.GetAssociatedSwitchLegGroups().FirstOrDefault()).Distinct())
-            {
-                if (switchLegGroup != null)
-                {
-                    SwitchLeg incompatibleSwitchLeg = switchLegGroup.GetAssociatedSwitchLegs().FirstOrDefault(swl => swl.LoadType != fixture.LoadType && !swl.LoadType.IsColorTempLoad());
-                    if (incompatibleSwitchLeg != null)
-                    {
-                        incompatibleSwitchLeg.GetFixtureAssignments()[0].MakeFixtureChangeCompatible(fixture);
-                    }
-                    else
-                    {
-                        switchLegGroup.AssignFixtureGroupInternal(fixture);
-                    }
-                }
-            }
-
-            foreach (SwitchLeg switchLeg in switchLegs.Where(swl => !swl.IsDeleted && swl.GetAssociatedSwitchLegGroups().Count == 0))
-            {
-                if (switchLeg.AssignedFixture.Any(fix => fix != fixture))
-                {
-                    switchLeg.MergeFixtureAssignmentsOnReplaceFixture();
-                    if (switchLeg.AssignedFixture.Any(fix => fix.LoadType != fixture.LoadType))
-                    {
-                        switchLeg.GetFixtureAssignments()[0].MakeFixtureChangeCompatible(fixture);
-                    }
-                    else
-                    {
-                        switchLeg.GetFixtureAssignments()[0].SetProperty("AssignedFixture", fixture);
-                    }
-                }
-            }
+            UpdateMultiZoneFixtureAssignmentCommand.UpdateFixtureForGivenLoads(fixture, switchLegs);
         }
 
         /// <summary>

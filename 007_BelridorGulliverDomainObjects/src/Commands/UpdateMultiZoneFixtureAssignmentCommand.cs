@@ -440,7 +440,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
         /// either made compatible or given the fixture, depending on load type. Legs already
         /// carrying only the new fixture are left alone.
         /// </summary>
-        private static void UpdateFixtureForGivenLoads(Fixture fixture, List<SwitchLeg> switchLegs)
+        internal static void UpdateFixtureForGivenLoads(Fixture fixture, List<SwitchLeg> switchLegs)
         {
             foreach (SwitchLegGroup switchLegGroup in switchLegs.Select(swl => swl.GetAssociatedSwitchLegGroups().FirstOrDefault()).Distinct())
             {
