@@ -24,6 +24,7 @@ namespace Belridor.PCDesigner.OnPremSupport
         private const string InternetAvailablePropertyName = "Internet Available";
         private const string UploadStatusPropertyName = "Upload Status";
 
+        private class LogT { }
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
 
         public static void LogUploadToServer(TimeSpan uploadDuration, bool uploadSucceeded)

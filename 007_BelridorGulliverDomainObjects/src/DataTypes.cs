@@ -688,7 +688,17 @@ namespace Belridor.Gulliver.DomainObjects
         NotSet = 0,
         Lighting = 2147483650,
         Shading = 2147483651,
-        UnoccupiedSetback = 2147483652
+        UnoccupiedSetback = 2147483652,
+        // members named by 014, written here; numbers not in the first commit (no free bit is left: combinations, as 007's above)
+        HyperionModeEnabled = 2147483653,
+        InstantPower = 2147483654,
+        LoadShedAmount = 2147483655,
+        NumberOfSensorFailures = 2147483656,
+        OccupancyActiveState = 2147483657,
+        OccupancyEnabled = 2147483658,
+        ShadeGroupHyperionBrightnessSensorState = 2147483659,
+        ShadeGroupHyperionShadowSensorState = 2147483660,
+        TotalPower = 2147483661
     }
 
     /// <summary>
@@ -714,6 +724,9 @@ namespace Belridor.Gulliver.DomainObjects
         NormallyClosed,
         [I18NInformation(201)]
         NormallyClosed_DeviceManaged,
+        // members named by 014, written here; numbers not in the first commit
+        Programmable = 4,
+        PullUp = 5
     }
 
     /// <summary>
@@ -742,6 +755,8 @@ namespace Belridor.Gulliver.DomainObjects
         Square,
         Rectangle,
         Ellipse,
+        BaseCircle = 4,
+        HalfCircle = 5,
     }
 
     public enum ControlImageType

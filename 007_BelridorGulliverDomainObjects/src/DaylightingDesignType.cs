@@ -10,6 +10,8 @@ namespace Belridor.Gulliver.DomainObjects
         InternalSensor,
         ExternalSensor,
         // members named by 007, written here; numbers not in the first commit
-        OutdoorNoControl = 4
+        OutdoorNoControl = 4,
+        // members named by 014, written here; numbers not in the first commit
+        InFixture = 5
     }
 }

@@ -28,7 +28,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Assigned door event
         /// </summary>
-        DoorEvent,     
+        DoorEvent,
+        // members named by 014, written here; numbers not in the first commit
+        ASCIIString = 0x6,
+        Command = 0x7
+     
     }
 
     #endregion

@@ -22,5 +22,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// Non Belridor Model type
         /// </summary>
         NonBelridorModel = 0x02,
+        // members named by 009, written here; numbers not in the first commit
+        SwitchLegLineItem = 3,
+        Generic = 4
     }
 }

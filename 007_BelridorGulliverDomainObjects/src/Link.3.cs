@@ -613,6 +613,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// Gets or sets the system rf channel.
         /// </summary>
         /// <value>The system rf channel.</value>
+        // Named by 066's channel providers: whether the link has its RF channel.
+        public bool IsRFChannelAssigned => SystemRFChannel.HasValue;
+
         public byte? SystemRFChannel
         {
             get

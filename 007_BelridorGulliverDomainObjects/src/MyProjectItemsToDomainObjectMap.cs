@@ -347,7 +347,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="myProjectObjectId">The certified object identifier.</param>
         /// <param name="metaData">The meta data.</param>
-        public void AddMyProjectObjectId(Guid? myProjectObjectId, string metaData )
+        public void AddMyProjectObjectId(Guid? myProjectObjectId = null, string metaData = "")
         {
             // Appends without checking for an existing detail with the same meta data or Guid, so
             // duplicates can occur and meta data lookups return the first match; unlike the Update
@@ -360,7 +360,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="myProjectObjectId">The certified object identifier.</param>
         /// <param name="metaData">The myprojects meta data.</param>
-        public void UpdateEmptyMyProjectObjectId(Guid? myProjectObjectId, string metaData )
+        public void UpdateEmptyMyProjectObjectId(Guid? myProjectObjectId = null, string metaData = "")
         {
             // Fills only a detail whose meta data matches and whose Guid is still empty; when none
             // matches, nothing changes and the owner is not marked dirty.

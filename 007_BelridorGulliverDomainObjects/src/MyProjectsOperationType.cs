@@ -14,7 +14,9 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformationAttribute(ResourceConstants.MY_PROJECTS_OPERATION_TYPE_SYNC)]
         Sync,
         [I18NInformationAttribute(ResourceConstants.MY_PROJECTS_OPERATION_TYPE_EXPORT)]
-        Export
+        Export,
+        // members named by 009, written here; numbers not in the first commit
+        Update = 3
     }
 
 }

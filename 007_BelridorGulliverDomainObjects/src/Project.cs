@@ -261,6 +261,12 @@ namespace Belridor.Gulliver.DomainObjects
         private LoadTypeValuesList loadTypeValuesList;
 
         private string configRevState = string.Empty;
+
+        /// <summary>
+        /// The transfer guid and configuration revision state that a transfer's database metadata carries.
+        /// </summary>
+        public Guid TransferGuid => transferGuid;
+        public string TransferConfigurationRevState => configRevState;
         
         private const string ClassName = "Project";
         private VoltageTypes mostCommonVoltage;

@@ -20,7 +20,9 @@ namespace Belridor.Gulliver.DomainObjects
         Addressed = 5,
         Unaddressed = 6,
         // members named by 007, written here; numbers not in the first commit
-        UnAssigned = 7
+        UnAssigned = 7,
+        // named by 015's LinkAssignedOmnikeetControllerFirmwareNotificationDetector; number not in the first commit
+        Activated = 8
     }
 
     /// <summary>

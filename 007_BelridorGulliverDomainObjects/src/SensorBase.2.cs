@@ -1,11 +1,13 @@
 /*
  * Written here (fourth stage): SensorBase holds every member of IConnectionOwner (GetConnections, GetAllConnections,
  * GetConnectedObjects, GetAssignedGraphicalObject) without naming the interface, while GainGroup.ConnectionOwner hands
- * out its daylighting region's sensor as the owner of its connections; this piece joins the two.
+ * out its daylighting region's sensor as the owner of its connections; this piece joins the two. Likewise it holds
+ * IMyProjectSyncable's members (GetMyProjectItemsToDomainObjectMap, DeleteMyProjectItemsToDomainObjectMap), and 009's
+ * export hands sensors to its line-item services as IMyProjectSyncable.
  */
 namespace Belridor.Gulliver.DomainObjects
 {
-    public abstract partial class SensorBase : IConnectionOwner
+    public abstract partial class SensorBase : IConnectionOwner, IMyProjectSyncable
     {
     }
 }

@@ -221,6 +221,15 @@ namespace Belridor.Gulliver.DomainObjects
                 }
             }
         }
+
+        /// <summary>
+        /// Returns the device class of the lamp for processor mastership purposes, from its lamp
+        /// model's class and its hardware revision, as a device's GetDeviceClassForProcessor does.
+        /// </summary>
+        public uint GetDeviceClassForProcessor()
+        {
+            return DomainUtilityFunctions.GetDeviceClassForProcessor((uint)SmartLampInfo.DeviceClassType, this.HardwareRevision);
+        }
         
         [BelridorDoNotLog]
         public bool IsConfigurableProduct

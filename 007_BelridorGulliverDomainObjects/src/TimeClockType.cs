@@ -8,6 +8,8 @@ namespace Belridor.Gulliver.DomainObjects
     public enum TimeClockType
     {
         Default,
-        VacationMode
+        VacationMode,
+        // members named by 014, written here; numbers not in the first commit
+        Schedule = 2
     }
 }

@@ -6,5 +6,7 @@ namespace Belridor.Gulliver.TelsaTra;
 public enum ArtifactType
 {
     ProjectDatabase,
-    SYSTEM_PROGRAMMING
+    SYSTEM_PROGRAMMING,
+    // named by 066's DataPreparationServiceForPlaces (a place's design-option artifact); number not in the first commit
+    DesignOption = 2
 }

@@ -2820,5 +2820,57 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    WirelessPicoRemoteControlDevices
+    WirelessPicoRemoteControlDevices,
+
+    // named by 011's CcaTransferlessActivationSupportedSQLiteDataWriter, which writes it as the
+    // processor's IsSupported column; a plain flag, false by default like its neighbours
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CcaTransferlessActivation,
+
+    // named by 066's GetArtifactService (the offline cache of a place opened for the latest version); a plain
+    // flag, false by default like its neighbours
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    OFFLINE_CACHE_HANDLING_OF_RT,
+
+    // named by 009's export filter (panels on the myProjects tab) and line-item list (merge metadata); plain
+    // flags, false by default like their neighbours
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    MyProjectsTabPanels,
+
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    MergeConfigSummaryScheduleTemplateImportExport,
+
+    // named by 014's data providers (colour-tunable zones, the read-only VCRX database); plain flags, false by
+    // default like their neighbours
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ChromaZone,
+
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    VCRXReadOnlyDatabase,
+
+    // named by 015's LinkAssignedOmnikeetControllerFirmwareNotificationDetector (internal test support of the
+    // Omnikeet controllers); a plain flag, false by default like its neighbours
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    OctopusInternalTestSupport,
+
+    // named by 011's ProjectSQLiteDataWriter, which writes it as the project's ISBACNETNFCSTRINGSENABLED column; a plain
+    // flag, false by default like its neighbours
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    PPT142995_BacnetPromptForSwitchSeriesFix
 }

@@ -489,4 +489,22 @@ public class FlagsContainer : IRoxContainer
     public RoxString ViertiKeypad2GangLogic { get; private set; } = null!;
     public RoxString VirtualRoom { get; private set; } = null!;
     public RoxString WirelessPicoRemoteControlDevices { get; private set; } = null!;
+
+    // The flag that 066 names.
+    public RoxString OFFLINE_CACHE_HANDLING_OF_RT { get; private set; } = null!;
+
+    // The flags that 014 names.
+    public RoxString ChromaZone { get; private set; } = null!;
+    public RoxString VCRXReadOnlyDatabase { get; private set; } = null!;
+
+    // The flag that 015 names.
+    public RoxString OctopusInternalTestSupport { get; private set; } = null!;
+
+    // The flags that 011 names.
+    public RoxString CcaTransferlessActivation { get; private set; } = null!;
+    public RoxString PPT142995_BacnetPromptForSwitchSeriesFix { get; private set; } = null!;
+
+    // The flags that 009 names.
+    public RoxString MyProjectsTabPanels { get; private set; } = null!;
+    public RoxString MergeConfigSummaryScheduleTemplateImportExport { get; private set; } = null!;
 }

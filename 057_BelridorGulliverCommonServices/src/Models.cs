@@ -108,7 +108,14 @@ namespace Belridor.Gulliver.CommonServices
         /// written, or holds no version row.
         /// </summary>
         PlaceCacheWriteFailed,
-        PlaceCacheVersionDataNotFound
+        PlaceCacheVersionDataNotFound,
+        // named by 066's PlaceFirstUtilities; numbers not in the first commit
+        NoPubSubConnection = 20,
+        MissingMessagePayload = 21,
+        BelridorUpdateAvailableAndInstalled = 22,
+        // named by 015's PlaceFirstNotificationService; numbers not in the first commit
+        MarkedForDeletion = 23,
+        TemplateRevisionConflict = 24
     }
 
     public static class BelridorCloudPushRequestStageExtensionMethods

@@ -36,3 +36,21 @@ public class BusinessRuleTests
         manager.PreValidate(typeof(ProcessorSystem), null, "SocksProxyHostname", "fe80::1");
     }
 }
+
+[Collection("Configured")]
+public class ProjectRuleTests
+{
+    [Fact]
+    public void ProjectIdAndNameAreCheckedByTheRulesTheProjectRegisters()
+    {
+        // The project registers its rules in its static constructor, as the program does when it first touches Project.
+        System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Project).TypeHandle);
+        var manager = BusinessRuleManager.Instance;
+
+        manager.PreValidate(typeof(Project), null, "MyProjectsProjectId", "AB12");
+        Assert.Throws<PreValidationException>(() => manager.PreValidate(typeof(Project), null, "MyProjectsProjectId", "AB-12"));
+        Assert.Throws<PreValidationException>(() => manager.PreValidate(typeof(Project), null, "MyProjectsProjectId", new string('7', 51)));
+        manager.PreValidate(typeof(Project), null, "Name", "Hotel lobby");
+        Assert.Throws<PreValidationException>(() => manager.PreValidate(typeof(Project), null, "Name", "Hotel/lobby"));
+    }
+}

@@ -18,15 +18,16 @@ public sealed class ConfiguredFolder : IDisposable
     public ConfiguredFolder()
     {
         File.WriteAllText(Path.Combine(Folder, ConfigAgent.MultipleInstanceConfigurationFileName), $"""
-            <?xml version="1.0" encoding="utf-8"?>
+            <?xml version="1.0" encoding="utf-16"?>
             <configuration>
               <appSettings>
                 <add key="ApplicationTempDirectory" value="{Path.Combine(Folder, "Temp")}" />
                 <add key="IsI18NFeatureBeingTested" value="false" />
                 <add key="CrashOnMissingI18NStringKeys" value="false" />
               </appSettings>
+              <hyperionDefaults />
             </configuration>
-            """);
+            """, System.Text.Encoding.Unicode);
         Environment.CurrentDirectory = Folder;
         ConfigAgent.SetConfigFileSearchOrder(new[] { ConfigFileSearchLocation.CurrentDirectory });
         I18NConfiguration.ResourceFolderPath = Path.Combine(AppContext.BaseDirectory, I18NConfiguration.resourceFolderName);

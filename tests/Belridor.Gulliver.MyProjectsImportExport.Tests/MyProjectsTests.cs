@@ -8,6 +8,7 @@ using Belridor.Gulliver.Infrastructure.Services.myBelridorService.Authentication
 using Belridor.Gulliver.Infrastructure.Services.myProjects;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
+using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement;
 using Belridor.Gulliver.MyProjectsImportExport;
 using CloudServices;
 using AreaDto = Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO.AreaDto;
@@ -160,6 +161,24 @@ public class MyProjectsTests : IClassFixture<ServiceFolder>, IDisposable
 
         // A project the service does not hold is refused, and no list comes back.
         Assert.ThrowsAny<Exception>(() => requests.BuildSolutionOptionsListRequest("api/scope-of-works/unknown/solution-options").Fetch());
+    }
+
+    [Fact]
+    public async Task TheImportManagerListsTheProjectsFindsOneByItsUidAndReadsItsOption()
+    {
+        await SubmitAndPollAsync(Kitchen("Barn House", "RRD-6ND-WH"));
+        var manager = new MyProjectsImportManager();
+
+        MyProject listed = manager.GetMyProjectsList().Single(project => project.MyProjectDto.Name == "Barn House");
+        MyProject project = manager.GetMyProject(listed.MyProjectDto.UID);
+        Assert.Equal(Guid.Parse(listed.MyProjectDto.UID), project.Guid);
+        SolutionOption option = Assert.Single(project.GetSolutionOptions());
+        Assert.Equal("Revision 1", project.GetSolutionOption(option.SolutionOptionDto.UID).SolutionOptionDto.Name);
+
+        // A UID the account does not hold finds nothing; an option list the service refuses is rethrown.
+        Assert.Null(manager.GetMyProject(Guid.NewGuid().ToString()));
+        project.MyProjectDto.SolutionOptions.Href = "api/scope-of-works/unknown/solution-options";
+        Assert.ThrowsAny<Exception>(() => project.GetSolutionOptions());
     }
 
     [Fact]

@@ -4,6 +4,7 @@ using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.NonProductSpecificGlobalPreferences;
 using Belridor.PCDesigner.OnPremSupport;
+using Belridor.PCDesigner.OnPremSupport.OnPremExports;
 using Belridor.PCDesigner.OnPremSupport.UrlProvider;
 using OnPremSiteServer;
 using Xunit;
@@ -131,5 +132,23 @@ public class OnPremSupportTests(SiteServerFixture fixture)
 
         Assert.False(await uploader.UploadPackage(package, OnPremSupportContainer.GetService<IOnPremUrlProvider>().GetOnPremSupportUrl()));
         await Assert.ThrowsAsync<FileNotFoundException>(() => uploader.UploadPackage(Path.Combine(fixture.Folder, "none.ltp"), "x"));
+    }
+
+    [Fact]
+    public void ProjectDatabaseStepMakesItsFolderAndRefusesABlankPath()
+    {
+        // As OnPremPackageCreator joins it: with the container's logger, into the package's folder.
+        var logger = OnPremSupportContainer.GetService<IOnPremSupportLogger>();
+        var errors = new List<Exception>();
+        logger.OnException = (_, exception) => errors.Add(exception);
+        var exporter = new OnPremProjectFileExporter(logger);
+
+        Assert.False(exporter.ExportProjectDB(""));
+        Assert.IsType<ArgumentException>(Assert.Single(errors));
+
+        // The database export itself goes through SQL Server, which is not on this machine.
+        string package = Directory.CreateTempSubdirectory("onprem-package").FullName;
+        exporter.ExportProjectDB(package);
+        Assert.True(Directory.Exists(Path.Combine(package, "ProjectDB")));
     }
 }

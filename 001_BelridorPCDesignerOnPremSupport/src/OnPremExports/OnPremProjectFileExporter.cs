@@ -7,7 +7,6 @@ using System;
 using System.IO;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.DomainObjects.Database;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Utilities.IFileSystem;
 
 namespace Belridor.PCDesigner.OnPremSupport.OnPremExports;

@@ -8,6 +8,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
     public static class I18NStringKeys
     {
         public const string AutoLoadTypeNotSupported = "AutoLoadTypeNotSupported";
+        public const string UI_DATAMODEL_PROJECTFILEDIALOGTITLE = "UI_DATAMODEL_PROJECTFILEDIALOGTITLE";
         public const string BallastFixtureCountExceedsLimit = "BallastFixtureCountExceedsLimit";
         public const string BasedOnDocumentLengthExceededString = "BasedOnDocumentLengthExceededString";
         public const string BasedOnDocumentNameExceptionString = "BasedOnDocumentNameExceptionString";

@@ -37,6 +37,8 @@ namespace Belridor.Gulliver.DomainObjects.SystemSyncUtils
         EnclosureDevice,
         ControlStation,
         Sensor,
-        Unknown
+        Unknown,
+        // members named by 009, written here; numbers not in the first commit
+        Compatible = 7
     }
 }

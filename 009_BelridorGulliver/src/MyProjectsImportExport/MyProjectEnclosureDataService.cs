@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.MyProjectsImportExport
             // Example: an auto-added enclosure with no power panel solution, a visible fixture
             // controller and the Fixtures control category exports its bare model number base;
             // failing any one of these conditions keeps the BOM model number.
-            if (enclosure.PowerPanelModelSolution is null && enclosure.IsAutoAddedWithLoad && ReportUtilities.IsFixtureControllerVisibleInReport(enclosure.ModelInfo) && ReportUtilities.GetControlCategoryForAutoAddedDevice(enclosure.ModelInfo) == ControlCategory.Fixtures)
+            if (enclosure.PowerPanelModelSolution is null && enclosure.IsAutoAddedWithLoad && ReportUtilities.IsFixtureControllerVisibleInReport(enclosure.ModelInfo) && ReportUtilities.GetControlCategoryForAutoAddedDevice(enclosure.ModelInfo) == ReportControlCategoryTypeOptions.Fixtures)
             {
                 modelNumber = enclosure.ModelInfo.BelridorModelNumberBase;
             }

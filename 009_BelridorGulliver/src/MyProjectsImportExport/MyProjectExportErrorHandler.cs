@@ -1,6 +1,5 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.Resources;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.MyProjectsImportExport

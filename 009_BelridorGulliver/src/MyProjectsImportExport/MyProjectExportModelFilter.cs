@@ -272,7 +272,7 @@ public class MyProjectExportModelFilter : IModelFilter
             // A smart lamp with optional models, whose fixture supports à la carte ordering and
             // whose ordering preference is Discrete, gets one error per optional model. Every
             // other object gets a single error for its own model number.
-            if (domainObject is SmartLamp smartLamp && smartLamp.SmartLampInfo.ModelInfo.AvailableOptionalModelInfoList.Any() && smartLamp.AssignedFixture.FixtureProductType.SupportsALaCarte && PreferenceHelper.GetOrderingPreference(smartLamp.AssignedFixture.LoadType, smartLamp.AssignedFixture.FixtureProductType, Singleton<PreferenceManager>.Instance) == DeviceOrderingPreference.Discrete)
+            if (domainObject is SmartLamp smartLamp && smartLamp.SmartLampInfo.ModelInfo.AvailableOptionalModelInfoList.Any() && smartLamp.AssignedFixture.FixtureProductType.SupportsALaCarte && PreferenceHelper.GetOrderingPreference(smartLamp.AssignedFixture.LoadType, smartLamp.AssignedFixture.FixtureProductType, Singleton<PreferenceManager>.Instance) == PreferenceEnumerations.DeviceOrderingPreference.Carte)
             {
                 HandleUnsupportedTapeLightModels(smartLamp, path);
             }

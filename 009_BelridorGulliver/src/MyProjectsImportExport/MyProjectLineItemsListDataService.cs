@@ -16,13 +16,11 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Resources;
 using Belridor.Gulliver.Infrastructure.Services.myProjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.MyProjectsImportExport.MyProjectsExportManagement;
-using Belridor.Gulliver.MyProjectsImportExport.Utilities;
 namespace Belridor.Gulliver.MyProjectsImportExport
 {
     /// <summary>
@@ -209,7 +207,7 @@ namespace Belridor.Gulliver.MyProjectsImportExport
                         // the enclosure device type enum.
                         UpdateLineItemNumberAndDeviceType(++deviceCount,
                             childEnclosureDevice.GetMyProjectItemsToDomainObjectMap(),
-                            edLineItemDto, childEnclosureDevice.BelridorModelNumber, I18N.BelridorEnum.GetValueString
+                            edLineItemDto, childEnclosureDevice.BelridorModelNumber, Belridor.Gulliver.Infrastructure.I18N.BelridorEnum.GetValueString
                             (childEnclosureDevice.ModelInfo.EnclosureDeviceInfo.DeviceType));
                         AddMyProjectMetaData(edLineItemDto, groupId, true);
                         eddLineItemDtos.Add(edLineItemDto);
@@ -241,7 +239,7 @@ namespace Belridor.Gulliver.MyProjectsImportExport
                     UpdateLineItemNumberAndDeviceType(lineItemDtos.Count + 1,
                              enclosure.GetMyProjectItemsToDomainObjectMap(),
                             enclosureLineItemDto, enclosure.BelridorModelNumber,
-                            I18N.BelridorEnum.GetValueString(enclosure.ModelInfo.EnclosureInfo.EnclosureType));
+                            Belridor.Gulliver.Infrastructure.I18N.BelridorEnum.GetValueString(enclosure.ModelInfo.EnclosureInfo.EnclosureType));
 
                             // The enclosure is the non-dependent row of its group; its devices
                             // were flagged dependent with the same group id.
@@ -294,7 +292,7 @@ namespace Belridor.Gulliver.MyProjectsImportExport
                         smartLamp.GetMyProjectItemsToDomainObjectMap(),
                         smartLampLineItemDto,
                         smartLamp.SmartLampInfo.ModelInfo.BelridorModelNumberBase,
-                        I18N.BelridorEnum.GetValueString(smartLamp.SmartLampInfo.DeviceClassType));
+                        Belridor.Gulliver.Infrastructure.I18N.BelridorEnum.GetValueString(smartLamp.SmartLampInfo.DeviceClassType));
                     lineItemDtos.Add(smartLampLineItemDto);
                 });
             });
@@ -327,7 +325,7 @@ namespace Belridor.Gulliver.MyProjectsImportExport
                     UpdateLineItemNumberAndDeviceType(lineItemDtos.Count + 1,
                                 childSensor.GetMyProjectItemsToDomainObjectMap(),
                                  sensorLineItemDto,
-                                 childSensor.GetSensorModelNumber(), I18N.BelridorEnum.GetValueString(childSensor.SensorTypes));
+                                 childSensor.GetSensorModelNumber(), Belridor.Gulliver.Infrastructure.I18N.BelridorEnum.GetValueString(childSensor.SensorTypes));
                     lineItemDtos.Add(sensorLineItemDto);
                 });
             });

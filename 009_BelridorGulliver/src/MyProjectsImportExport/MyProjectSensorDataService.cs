@@ -9,10 +9,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.QuoteManagement;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Quote.Common.BuildHelpers.BoMBuilder;
 using Belridor.Gulliver.Quote.Common;
 
 namespace Belridor.Gulliver.MyProjectsImportExport

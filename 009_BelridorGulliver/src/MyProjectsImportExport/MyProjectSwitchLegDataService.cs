@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.MyProjectsImportExport
             // Collects, per ballast model, the fractional count of ballasts that are shared across
             // several controllers. These are turned into whole items only after all fixtures are
             // seen.
-            var divisorBallastCountMap = new Dictionary<ModelInfo.ModelInfo, double>();
+            var divisorBallastCountMap = new Dictionary<Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo, double>();
 
             // When the load type is not valid for the bill of materials, no ballast or interface
             // items are made. The map then stays empty, so the final loop adds nothing either.
@@ -170,7 +170,7 @@ namespace Belridor.Gulliver.MyProjectsImportExport
         private List<MyProjectExportLineItemDto> GetBallastInterfaceLineItems(SwitchLeg switchLeg)
         {
             var lineItemDtos = new List<MyProjectExportLineItemDto>();
-            ModelInfo.ModelInfo ballastInterface = null;
+            Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo ballastInterface = null;
             var fixtureAssignment = switchLeg.GetFixtureAssignments().First();
 
             // An interface set on the leg itself wins over the one on the first fixture. The other

@@ -250,7 +250,25 @@ Qsys = 124,
 // members named by 007, written here; numbers not in the first commit
 Incandescent = 125,
 // named by 007's preference groups (ValidProductTypes); number not in the first commit
-QisProcessor = 126
+QisProcessor = 126,
+// named by 066's GetArtifactService; number not in the first commit
+MFE = 127,
+// member named by 001, written here; number not in the first commit
+LightSwitch = 128,
+// members named by 033 (ValidProductTypes on its model views), written here; numbers not in the first commit
+Qsne = 129,
+Qswm = 130,
+Canvas = 131,
+QsWirelessOcm = 132,
+QsWirelessPowpakOcm = 133,
+QuantumPremium = 134,
+QuantumStandard = 135,
+StandaloneControlStation = 136,
+MainRepeater = 137,
+Processor = 138,
+GreenMountainCentraLites = 139,
+QsForMyHome = 140,
+BELRIDOR_ENGINEERING = 141
 
 #endregion Enumeration Values
 

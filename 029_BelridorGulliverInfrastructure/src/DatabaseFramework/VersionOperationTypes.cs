@@ -84,6 +84,12 @@ public enum VersionOperationTypes
     SavePlaceXid = 0x40000,
     // members named by 007, written here; numbers not in the first commit
     ServerModeToConnectModeConversion = 0x80000,
-    ProjectRestorationFromAutoSave = 0x100000
+    ProjectRestorationFromAutoSave = 0x100000,
+    // members named by 066, written here; numbers not in the first commit
+    Downgrade = 0x200000,
+    AutoSaved = 0x400000,
+    await_project_export = 0x800000,
+    CreatedPrinceProVersion = 0x1000000,
+    ProPrototypeFileUpdated = 0x2000000
 }
 }

@@ -14,5 +14,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         // members named by 007, written here; numbers not in the first commit
         DualCCT = 3,
         UniversalWE = 4,
+        // members named by 014, written here; numbers not in the first commit
+        UniversalLED = 5
     }
 }

@@ -34,6 +34,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         LeftToRightThenDownToLeft = 13,
         ArrayOfEngravings = 14,
         StandAloneEngraving = 15,
-        Engraving = 16
+        Engraving = 16,
+        // members named by 009, written here; numbers not in the first commit
+        NonAlpha = 17
     }
 }

@@ -877,6 +877,15 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       Fluorescent100V = 461,
       FluorescentEcoSystemDALI = 462,
       FluorescentEcoSystemEMV = 463,
-      GrafikKeypad3Wire = 464
+      GrafikKeypad3Wire = 464,
+      // members named by 009, written here; numbers not in the first commit
+      SerenaShade = 490,
+      Heater = 491,
+      // members named by 014, written here; numbers not in the first commit
+      DimmedArrowLVNP = 492,
+      LightingHalogen = 493,
+      SwitchedArrowLVNP = 494,
+      VoltageMotor_120VAC = 495,
+      VoltageMotor_120VDC = 496
    }
 }

@@ -63,5 +63,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       IncandescentConstantPowerShade,
       VenetianBlindLoad,
       EcoSystem,
+      // members named by 014, written here; numbers not in the first commit
+      BlindController = 56,
+      RS485Shade = 57
    }
 }

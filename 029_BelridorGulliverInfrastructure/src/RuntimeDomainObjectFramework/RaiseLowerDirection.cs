@@ -45,5 +45,7 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         MotorZoneAClose = 78,
         MotorZoneBOpen = 79,
         MotorZoneBClose = 80,
+        // members named by 014, written here; numbers not in the first commit
+        DimToLowEnd = 81
     }
 }

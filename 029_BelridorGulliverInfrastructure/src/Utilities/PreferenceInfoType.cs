@@ -1968,6 +1968,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         ProtectedPresetOnCheckButtonForGrafikT = 1299,
         ProtectedPresetEnabledForGrafikT = 1300,
         // members named by 007, written here; numbers not in the first commit
-        DefaultFanCoilUnitControllerType = 1301
+        DefaultFanCoilUnitControllerType = 1301,
+        // named by 066's PlaceFirstUtilities; number not in the first commit
+        AthenaInstallerMigrationDisabled = 1302
     }
 }

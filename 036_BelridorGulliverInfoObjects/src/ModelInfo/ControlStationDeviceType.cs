@@ -670,5 +670,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         FanDimmerControl = 410,
         NYOrSetwGrafikTHybridKeypad = 411,
         NYOrSetwGrafikTPro = 412,
+        // members named by 009, written here; numbers not in the first commit
+        DivaDimmerAndVent = 413
     }
 }

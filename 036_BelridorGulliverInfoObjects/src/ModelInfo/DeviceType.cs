@@ -278,6 +278,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         MasterKeypad = 0x11B,
         GrafikEye = 0x11C,
         // members named by 007, written here; numbers not in the first commit
-        Oblania = 0x11D
+        Oblania = 0x11D,
+        // members named by 014, written here; numbers not in the first commit
+        WhiteTune_ = 0x11E
     }
 }

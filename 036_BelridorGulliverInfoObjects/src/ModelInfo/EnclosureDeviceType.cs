@@ -1275,5 +1275,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         PALLADIOM = 799,
         Intellijack = 800,
         CeilingDevice = 801,
+        // members named by 014, written here; numbers not in the first commit
+        W1CA27286E = 802
     }
 }

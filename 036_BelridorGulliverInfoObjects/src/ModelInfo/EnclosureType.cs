@@ -717,6 +717,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 027, written here; numbers not in the first commit
         NA = 304,
         FourChannelDaliOrDsi = 305,
-        TwoChannelQsWallbox = 306
+        TwoChannelQsWallbox = 306,
+        // members named by 009, written here; numbers not in the first commit
+        Controller = 307,
+        FirstSystemInterface = 308,
+        ThirdPartyEnclosure = 309
     }
 }

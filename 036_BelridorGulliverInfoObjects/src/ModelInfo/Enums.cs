@@ -498,6 +498,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Wireguard = 92,
         Coldshield = 93,
         Tape = 94,
+        // members named by 009, written here; numbers not in the first commit
+        Faceplate = 95,
+        ThirdPartyContact = 96
     }
 
     /// <summary>

@@ -497,6 +497,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     LuminaOccVacSeries = 243,
     // members named by 027, written here; numbers not in the first commit
     HW0206 = 244,
-    HWBL25SK = 245
+    HWBL25SK = 245,
+    // members named by 009, written here; numbers not in the first commit
+    WirelessControlInterface = 246,
+    Arrays = 247,
+    Battery = 248
   }
 }

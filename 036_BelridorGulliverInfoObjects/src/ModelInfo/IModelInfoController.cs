@@ -417,7 +417,9 @@ public interface IModelInfoResourceManager
         SALOSLV_TP,
         KLV,
         TwoWireR,
-        RPM
+        RPM,
+        // members named by 009, written here; numbers not in the first commit
+        iPMPMIECC = 20
     }
 
     /// <summary>

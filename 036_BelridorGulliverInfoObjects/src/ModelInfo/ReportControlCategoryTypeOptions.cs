@@ -121,5 +121,7 @@ public enum ReportControlCategoryTypeOptions : ulong
     OpalescentSynthetic = 0x8000000000000023,
     Wireguard = 0x8000000000000024,
     SmartLampFixture = 0x8000000000000025,
-    TapeAndReel = 0x8000000000000026
+    TapeAndReel = 0x8000000000000026,
+    // members named by 009, written here; numbers not in the first commit
+    Fixtures = 0x8000000000000027
 }

@@ -98,5 +98,14 @@ public enum ShadeType : byte
     AlenaDraperyAquaLuxe = 66,
     AlenaDrapery2xEverydayFull = 67,
     BelridorLimarisDraperyMotor = 68,
-    Roman = 69
+    Roman = 69,
+    // members named by 009, written here; numbers not in the first commit
+    FlatFold = 70,
+    CellularEnergySave = 71,
+    SheerBlind = 72,
+    WoodShadeC = 73,
+    BlackoutB = 74,
+    KirbeD3000 = 75,
+    Tension = 76,
+    SoftFold = 77
 }

@@ -610,6 +610,34 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         SceneOff = 499,
         SetNaturalShowSelected = 500,
         // members named by 007, written here; numbers not in the first commit
-        TestOneShot = 501
+        TestOneShot = 501,
+        // members named by 014, written here; numbers not in the first commit
+        ActivateNaturalShow = 502,
+        ActiveState = 503,
+        AdjustRuntimeHighEndTrimWithGoToLevelCCI = 504,
+        DAYLIGHTING_TIME_SCHEDULED_PRESET = 505,
+        EnableDisableDaylighting = 506,
+        GoToDimmedLevel = 507,
+        GoToLiftAndTiltLevel = 508,
+        GoToPrimaryAndSecondaryLevels = 509,
+        GoToRaisedLevel = 510,
+        GoToShadeLevelWithSpeed = 511,
+        GoToVarLoadState = 512,
+        GraphicsOutput_AdjustBacklightIntensity = 513,
+        HVACModeDrift = 514,
+        Hvac_ChangeTemperatureSensorEmphasis = 515,
+        HyperionEnableState = 516,
+        LightingDeviceSetArtScapeDisplayPreset = 517,
+        OpenLevel = 518,
+        OpenLevelAndType = 519,
+        OpenType = 520,
+        PartitionOpenClosedType = 521,
+        RemoteMotionSensorGoToFlash = 522,
+        SendOutputString = 523,
+        SetSystemMode = 524,
+        Shades_Close = 525,
+        UpdateRentableSpaceState = 526,
+        VenetianLevelAndType = 527,
+        VenetianType = 528
     }
 }

@@ -19,7 +19,22 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         GroupType,
         AllowRaiseLowerEvent,
         StandaloneQsTemplateButtonGroupInfoIdProcessor,
-        ButtonGroupInfoId
+        ButtonGroupInfoId,
+        // named by 011's writers
+        ClientDeviceId,
+        Etag,
+        DeviceComponentNumber,
+        ComponentNumberInCommunicationsMaster,
+        CommunicationsMasterDeviceId,
+        Notes,
+        ProgrammingModelId,
+        ButtonGroupNumber,
+        LastButtonPressRaiseLowerType,
+        IsValid,
+        ButtonGroupObjectType,
+        StandaloneQSTemplateButtonGroupInfoId,
+        ButtonGroupEngravingKitID,
+        XId
     }
 
     public enum ButtonControllerTableColumns
@@ -29,7 +44,16 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         ParentType,
         ExtendedObjectID,
         SortOrder,
-        MultitapTime
+        MultitapTime,
+        // named by 011's writers
+        ClientDeviceId,
+        Etag,
+        DeviceComponentNumber,
+        CommunicationsMasterComponentNumber,
+        CommunicationsMasterDeviceId,
+        ModelInfoId,
+        WakeUpAndActivate,
+        XId
     }
 
     public enum AdvancedToggleProgrammingModelTableColumns
@@ -40,7 +64,22 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         ExtendedObjectID,
         RefPressOnPresetID,
         RefPressOffPresetID,
-        RefDoubleTapPresetID
+        RefDoubleTapPresetID,
+        // named by 011's writers
+        Etag,
+        SortOrder,
+        LedLogic,
+        UseReverseLedLogic,
+        Notes,
+        LightingControlType,
+        ReferencePresetForLed,
+        AllowDoubleTap,
+        HeldButtonAction,
+        HoldTime,
+        StopQedShadesIfMoving,
+        RefHoldPresetID,
+        NoLastButtonPressRaiseLower,
+        Xid
     }
 
     public enum ScheduleBaseTableColumns

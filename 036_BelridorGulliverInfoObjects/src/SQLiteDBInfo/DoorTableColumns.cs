@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         ExtendedObjectID,
         RefIntegrationDevice,
         UniqueIdForIntegrationDevice,
-        RefProgrammingModel
+        RefProgrammingModel,
+        // named by 011's writers
+        RefSensorConnectionID
     }
 }

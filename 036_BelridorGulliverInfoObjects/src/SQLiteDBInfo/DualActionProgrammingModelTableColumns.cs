@@ -26,6 +26,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
             RefReleasePresetID,
             RefDoubleTapPresetID,
             NoLastButtonPressRaiseLower,
-            ExtendedObjectID       
+            ExtendedObjectID,
+            // named by 011's writers
+            Notes,
+            Xid       
     };
 }

@@ -7,6 +7,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
     {
         EmitterChannelConfigID,
         CCTChannelLow,
-        CCTChannelHigh
+        CCTChannelHigh,
+        // named by 011's writers
+        ObjectID
     }
 }

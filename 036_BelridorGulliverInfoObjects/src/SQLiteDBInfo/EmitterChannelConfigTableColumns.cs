@@ -13,6 +13,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         SortOrder,
         ChannelConfigType,
         CctMixingStrategyID,
-        ExtendedObjectID
+        ExtendedObjectID,
+        // named by 011's writers
+        CctMixingStrategy,
+        Xid
     }
 }

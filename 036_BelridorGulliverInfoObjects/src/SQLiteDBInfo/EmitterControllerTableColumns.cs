@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         DaylightingDesignType,
         DimmingCurveType,
         InFixtureDaylightingGain,
-        ExtendedObjectID
+        ExtendedObjectID,
+        // named by 011's writers
+        Xid
     }
 }

@@ -30,6 +30,12 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         SupportedLowEndCCT,
         IsTuningSettingsSupported,
         EmitterChannelConfigID,
-        ExtendedObjectID
+        ExtendedObjectID,
+        // named by 011's writers
+        HighEnd,
+        LowEnd,
+        PhysicalHighEnd,
+        PhysicalLowEnd,
+        Xid
     }
 }

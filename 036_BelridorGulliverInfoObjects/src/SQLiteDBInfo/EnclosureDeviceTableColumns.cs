@@ -38,6 +38,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         Notes, 
         PowerSupplyOutputAssignedToID,
         OrderOnCommunicationLink,
-        IsSceneSaveEnabled
+        IsSceneSaveEnabled,
+        // named by 011's writers
+        DeviceName
     }
 }

@@ -36,6 +36,11 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         AlternateWiringVoltage,
 
         //for enclosure template
-        AssociatedTemplateID
+        AssociatedTemplateID,
+        // named by 011's writers
+        PanelName,
+        EnclosedFeederName,
+        SystemInfoId,
+        ModelNumber
     }
 }

@@ -18,6 +18,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         IconCharacter,
         IconPosition,
         EngravingOption,
-        ExtendedObjectID
+        ExtendedObjectID,
+        // named by 011's writers
+        EngravingPositionInfoID,
+        Xid
     };
 }

@@ -17,6 +17,14 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         LowLevel,
         MediumLevel,
         MediumHighLevel,
-        HighLevel
+        HighLevel,
+        // named by 011's writers
+        Xid,
+        ComponentType,
+        ComponentNumber,
+        LowSpeed,
+        MediumSpeed,
+        MediumHighSpeed,
+        HighSpeed
     }
 }

@@ -12,6 +12,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         SortOrder,        
             RefFixtureID,
             NumberOfFixtures,
-            ExtendedObjectID
+            ExtendedObjectID,
+            // named by 011's writers
+            Xid
     }
 }

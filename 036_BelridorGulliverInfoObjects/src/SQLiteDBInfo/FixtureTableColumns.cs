@@ -113,5 +113,12 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
             TemperatureUnit,
             AvailableOperatingModes,
             AvailableFanModes,
-            AvailableMiscFeatures};
+            AvailableMiscFeatures,
+            // named by 011's writers
+            Wattage,
+            MinCoolSetpoint,
+            MaxCoolSetpoint,
+            MinHeatSetpoint,
+            MaxHeatSetpoint,
+            Xid};
 }

@@ -19,6 +19,10 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         FunctionGroupInfoID,
         FgImage,
         FgText,
-        IncludeZoneOrShades
+        IncludeZoneOrShades,
+        // named by 011's writers
+        FUNCTION_GROUP_TYPE,
+        FUNCTION_GROUP_IMAGE,
+        FUNCTION_GROUP_TEXT
     }
 }

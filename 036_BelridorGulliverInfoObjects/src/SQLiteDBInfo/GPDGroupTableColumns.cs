@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         InitialVacantActionProgrammingModelID,
         DelayedVacantActionProgrammingModelID,
         FailsafeActionProgrammingModelID,
-        GracePeriodTimeout
+        GracePeriodTimeout,
+        // named by 011's writers
+        LocalIntegrationID
     }
 }

@@ -12,6 +12,11 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         OperatingMode,
         FanSpeed,
         TargetSetpointQ87DegF,
-        ScheduleState
+        ScheduleState,
+        // named by 011's writers
+        ID,
+        POSITIVE_DRIFT_TENTHS_OF_DEGREE,
+        NEGATIVE_DRIFT_TENTHS_OF_DEGREE,
+        TARGET_SETPOINT_Q8_7
     }
 }

@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         CoolSetPoint,
         EventEnabled,
         HardwareEventIndex,
-        HvacScheduleEventInfoID
+        HvacScheduleEventInfoID,
+        // named by 011's writers
+        ID
     }
 }

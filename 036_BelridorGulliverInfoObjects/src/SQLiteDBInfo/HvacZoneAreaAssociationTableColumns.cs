@@ -10,6 +10,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         ParentType,
         Etag,
         SortOrder,
-        HVACZoneID
+        HVACZoneID,
+        // named by 011's writers
+        ID
     }
 }

@@ -10,5 +10,7 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         ParentType,
         Etag,
         SortOrder,
+        // named by 011's writers
+        ID
     }
 }

@@ -7,6 +7,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
     {
         ObjectID,
         State,
-        Delay
+        Delay,
+        // named by 011's writers
+        ID
     }
 }

@@ -15,6 +15,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         BrightToSunnyThresholdSunOffFacade,
         TimeUntilOverride,
         SunnyTimeout,
-        BrightVisorSunOffFacade
+        BrightVisorSunOffFacade,
+        // named by 011's writers
+        ID
     }
 }

@@ -25,6 +25,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         SunriseThresholdCutoffSolarElevation,
         SunsetBelowHorizonSolarElevation,
         SunsetUnreliableCutoffSolarElevation,
-        SunsetThresholdCutoffSolarElevation
+        SunsetThresholdCutoffSolarElevation,
+        // named by 011's writers
+        ID
     }
 }

@@ -14,6 +14,13 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         ShadeGroupTwoControlType,
         LightingPresetType,
         ShadeGroup1PresetType,
-        ShadeGroup2PresetType        
+        ShadeGroup2PresetType,
+        // named by 011's writers
+        LightingInfraredControlType,
+        ShadeGroupOneInfraredControlType,
+        ShadeGroupTwoInfraredControlType,
+        LightingInfraredPresetType,
+        ShadeGroup1InfraredPresetType,
+        ShadeGroup2InfraredPresetType        
     };
 }

@@ -47,6 +47,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         CommunicationMode,
         BaudRate,
         Parity,
-        IntegrationDeviceConnectionTypeID
+        IntegrationDeviceConnectionTypeID,
+        // named by 011's writers
+        Id,
+        ProcessorNumberSystem
     }
 }

@@ -10,6 +10,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         ParentType,
         Etag,
         SortOrder,
-        AreaAssociatedToID
+        AreaAssociatedToID,
+        // named by 011's writers
+        Id,
+        AreaAssociatedTo
     }
 }

@@ -10,6 +10,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         Password,
         AssignedDeviceSerialnumber,
         IntegrationPortInfoID,
-        IntegrationPortControllerAssignedToID
+        IntegrationPortControllerAssignedToID,
+        // named by 011's writers
+        ProcessorObjectId
     }
 }

@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         PageIndex,
         PageTemplateID,
         KeypadImage,
-        KeypadText
+        KeypadText,
+        // named by 011's writers
+        Id
     }    
 }

@@ -15,6 +15,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         CommMasterComponentNumber,
         CommMasterDeviceID,
         LabelText,
-        PositionInTemplate
+        PositionInTemplate,
+        // named by 011's writers
+        Id
     };
 }

@@ -8,6 +8,10 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
     {
         LedFixtureInforIdProcessor,
         ChassisFinishIdProcessor,
-        ShellFinishIdProcessor
+        ShellFinishIdProcessor,
+        // named by 011's writers
+        LedFixtureInfoId,
+        ChassisFinishId,
+        ShellFinishId
     }
 }

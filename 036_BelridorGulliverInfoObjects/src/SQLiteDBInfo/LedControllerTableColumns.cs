@@ -22,6 +22,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         FlashOneOnTime,
         FlashTwoOffTime,
         FlashTwoOnTime,
-        ModelInfoID
+        ModelInfoID,
+        // named by 011's writers
+        Id,
+        XId
     }
 }

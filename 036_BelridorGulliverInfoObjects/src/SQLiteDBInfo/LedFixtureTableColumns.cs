@@ -15,6 +15,15 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         LedFixtureInfoIdProcessor,
         ControlMethodInfoIdProcessor,
         BeamIdGUI,
-        LedFixtureLampWattageIdGUI
+        LedFixtureLampWattageIdGUI,
+        // named by 011's writers
+        ColorTempTypeId,
+        HangingOptionTypeId,
+        CeilingThicknessTypeId,
+        ColorTypeId,
+        LensTypeId,
+        OptionsTypeId,
+        LedFixtureInfoId,
+        ControlMethodInfoId
     };
 }

@@ -24,6 +24,11 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         ActiveLedState,
         InactiveLedState,
         RefProgModelID,
-        LedType
+        LedType,
+        // named by 011's writers
+        ComponentNumberInCommunicationsMaster,
+        CommunicationsMasterDeviceID,
+        ProgrammingModelID,
+        Xid
     }
 }

@@ -17,6 +17,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
             RefLinkID,
             AddressOnLink,
             LinkNodeType,
-            ExtendedObjectID
+            ExtendedObjectID,
+            // named by 011's writers
+            ModelnfoId,
+            Xid
     }
 }

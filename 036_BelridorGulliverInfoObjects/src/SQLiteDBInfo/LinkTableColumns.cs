@@ -23,6 +23,11 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         CoprocImageTypeOverride,
         ExtendedObjectID,
         RefOwnerID,
-        RefOwnerType
+        RefOwnerType,
+        // named by 011's writers
+        MaxNumberOfAddressesOnLink,
+        NumberOfRepeaters,
+        MaximumDeviceNumber,
+        Xid
     }
 }

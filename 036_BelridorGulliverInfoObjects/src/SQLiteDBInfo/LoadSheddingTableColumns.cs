@@ -11,6 +11,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
         Etag,
         SortOrder,
         Name,
-        RefProgrammingModelID
+        RefProgrammingModelID,
+        // named by 011's writers
+        ProgrammingModelID
     }
 }

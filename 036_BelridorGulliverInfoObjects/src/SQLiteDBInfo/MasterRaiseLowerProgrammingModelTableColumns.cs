@@ -21,6 +21,9 @@ UseActiveScene = 13,
 LowerToLowEnd = 14, 
 RaiseFromOff = 15, 
 RaiseLowerDirection = 16, 
-ExtendedObjectID = 17
+ExtendedObjectID = 17,
+// named by 011's writers
+Notes = 18,
+Xid = 19
     }
 }

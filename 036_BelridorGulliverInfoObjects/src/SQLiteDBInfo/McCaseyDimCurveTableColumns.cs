@@ -7,6 +7,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
 ObjectID = 0, 
 Bend = 1, 
 CCTMin = 2, 
-CCTMax = 3
+CCTMax = 3,
+// named by 011's writers
+BendCoefficient = 4
     }
 }

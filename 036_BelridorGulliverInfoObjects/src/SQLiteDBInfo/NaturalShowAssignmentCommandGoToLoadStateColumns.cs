@@ -9,6 +9,8 @@ NaturalShowCurveGuideID = 1,
 GUIAutoVibrancy = 2, 
 Intensity = 3, 
 CCT = 4, 
-Vibrancy = 5
+Vibrancy = 5,
+// named by 011's writers
+ObjectID = 6
     }
 }

@@ -10,6 +10,8 @@ ExtendedObjectID = 1,
 NaturalShowStepID = 2, 
 AssignableObjectID = 3, 
 AssignableObjectType = 4, 
-NaturalShowAssignmentCommandType = 5
+NaturalShowAssignmentCommandType = 5,
+// named by 011's writers
+XID = 6
     }
 }

@@ -11,6 +11,8 @@ StepTimeScale = 3,
 CCTScale = 4, 
 IntensityScale = 5, 
 TimeOfDayEventType = 6, 
-StepTimeString = 7
+StepTimeString = 7,
+// named by 011's writers
+ParentNaturalShowID = 8
     }
 }

@@ -13,6 +13,9 @@ RampUpStartStepID = 5,
 RampUpStopStepID = 6, 
 RampDownStartStepID = 7, 
 RampDownStopStepID = 8, 
-NaturalShowTypeID = 9
+NaturalShowTypeID = 9,
+// named by 011's writers
+ID = 10,
+NaturalShowType = 11
     }
 }

@@ -7,6 +7,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
 NLOWeatherManagerID = 0, 
 NaturalLightOptimizerID = 1, 
 MinCloudCoverageForCloudy = 2, 
-FutureHoursToActivateCloudy = 3
+FutureHoursToActivateCloudy = 3,
+// named by 011's writers
+ObjectID = 4
     }
 }

@@ -30,6 +30,12 @@ OccupancyProgrammingType = 22,
 SensorManualTimeoutInMinutes = 23, 
 WarningLevelProgrammingModelID = 24, 
 WarningLevelProgrammingModelObjectType = 25, 
-WarningLevel = 26
+WarningLevel = 26,
+// named by 011's writers
+Timeout = 27,
+AfterHoursTimeout = 28,
+WarningLevelTimeout = 29,
+RefOccProgrammingModelId = 30,
+SensorManualTimeout = 31
     }
 }

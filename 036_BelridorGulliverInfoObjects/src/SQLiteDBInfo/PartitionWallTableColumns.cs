@@ -14,6 +14,8 @@ Name = 6,
 RefAreaAID = 7, 
 RefAreaBID = 8, 
 ChildProgrammingModelID = 9, 
-Note = 10
+Note = 10,
+// named by 011's writers
+Notes = 11
     }
 }

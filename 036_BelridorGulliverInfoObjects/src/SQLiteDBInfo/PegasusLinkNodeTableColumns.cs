@@ -15,6 +15,8 @@ PegasusLinkID = 7,
 AddressOnLink = 8, 
 EUI64 = 9, 
 UnicastIPv6Address = 10, 
-JoinerCredentials = 11
+JoinerCredentials = 11,
+// named by 011's writers
+Xid = 12
     }
 }

@@ -19,6 +19,8 @@ NetworkName = 11,
 NetworlorneRenKey = 12, 
 ExtendedObjectID = 13, 
 RefOwnerID = 14, 
-RefOwnerType = 15
+RefOwnerType = 15,
+// named by 011's writers
+Xid = 16
     }
 }

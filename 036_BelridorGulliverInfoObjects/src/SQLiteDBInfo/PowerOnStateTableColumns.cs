@@ -17,5 +17,8 @@ CCT = 9,
 GUIAutoVibrancy = 10,
 WarmDimID = 11,
 ExtendedObjectID = 12,
+// named by 011's writers
+ColorTemperature = 13,
+Xid = 14
     }
 }

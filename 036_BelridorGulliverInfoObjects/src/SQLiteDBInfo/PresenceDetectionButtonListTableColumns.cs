@@ -5,6 +5,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
 	public enum PresenceDetectionButtonListTableColumns
     {
 PresenceDetectionGroupObjectID = 0, 
-ButtonObjectID = 1
+ButtonObjectID = 1,
+// named by 011's writers
+GroupObjectID = 2
     }
 }

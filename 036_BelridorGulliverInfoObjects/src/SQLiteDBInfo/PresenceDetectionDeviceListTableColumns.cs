@@ -5,6 +5,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
 	public enum PresenceDetectionDeviceListTableColumns
     {
 PresenceDetectionGroupObjectID = 0, 
-DeviceObjectID = 1
+DeviceObjectID = 1,
+// named by 011's writers
+GroupObjectID = 2
     }
 }

@@ -5,6 +5,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
 	public enum PresenceDetectionDoorListTableColumns
     {
 PresenceDetectionGroupObjectID = 0, 
-DoorObjectID = 1
+DoorObjectID = 1,
+// named by 011's writers
+GroupObjectID = 2
     }
 }

@@ -14,6 +14,10 @@ AssignableObjectType = 6,
 AssignmentCommandGroup = 7, 
 AssignmentCommand = 8,
 GuiData = 9,
-ExtendedObjectID = 10
+ExtendedObjectID = 10,
+// named by 011's writers
+AssignableObjectID = 11,
+GUIDataForExtraction = 12,
+Xid = 13
     }
 }

@@ -12,6 +12,8 @@ SortOrder = 4,
 AffectedByGuestPresenceDetection = 5, 
 PresetType = 6, 
 Name = 7,
-ExtendedObjectID = 8
+ExtendedObjectID = 8,
+// named by 011's writers
+Xid = 9
     }
 }

@@ -41,6 +41,8 @@ DHCPEnabled = 33,
 Rs232ConnectionType = 34,  
 Rs232BaudRate = 35, 
 Rs232Parameters = 36,
-ExtendedObjectID = 37
+ExtendedObjectID = 37,
+// named by 011's writers
+Xid = 38
     }
 }

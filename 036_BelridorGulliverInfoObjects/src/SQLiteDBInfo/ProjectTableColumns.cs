@@ -83,6 +83,10 @@ ProcessorAutoFirmwareUpgradeConfiguration = 74,
 OccupancyDisableLevel = 75,
 ExtendedObjectID = 76,
 SuppressNotificationsForUnactivatedDevices = 77,
-ABLEEnabled = 78
+ABLEEnabled = 78,
+// named by 011's writers
+ISNETWORKBYLUTRON = 79,
+XID = 80,
+ISBACNETNFCSTRINGSENABLED = 81
     }
 }

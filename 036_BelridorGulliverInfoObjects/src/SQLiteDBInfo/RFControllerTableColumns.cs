@@ -13,6 +13,9 @@ DeviceComponentNumber = 5,
 CommMasterComponentNumber = 6, 
 CommMasterDeviceID = 7, 
 RfChannel = 8, 
-DesenseRadio = 9
+DesenseRadio = 9,
+// named by 011's writers
+CommmunicationsMasterComponentNumber = 10,
+CommunicationsMasterDeviceId = 11
     }
 }

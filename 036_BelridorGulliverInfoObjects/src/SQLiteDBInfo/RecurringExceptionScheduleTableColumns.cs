@@ -17,6 +17,9 @@ Recurrence = 9,
 DayOrDate = 10, 
 DayOccurrenceInMonth = 11, 
 Priority = 12, 
-RefRoutine = 13
+RefRoutine = 13,
+// named by 011's writers
+DAYOCCURENCEINMONTH = 14,
+ASSOCIATEDREUSABLEROUTINE = 15
     }
 }

@@ -24,6 +24,10 @@ StartDayOfMonth = 16,
 EndMonthOfYear = 17, 
 EndDayOfMonth = 18, 
 AccessType = 19, 
-RefProgrammingModelID = 20
+RefProgrammingModelID = 20,
+// named by 011's writers
+ISAUTOMATIONENABLED = 21,
+INITIALGUESTENTRYPENDING = 22,
+ISTURNDOWNSERVICEACTIVATED = 23
     }
 }

@@ -10,6 +10,9 @@ ParentType = 2,
 Etag = 3, 
 SortOrder = 4, 
 RefTcEvent = 5, 
-Enabled = 6
+Enabled = 6,
+// named by 011's writers
+TimeClockEventAssignedToID = 7,
+TimeClockEventEnabled = 8
     }
 }

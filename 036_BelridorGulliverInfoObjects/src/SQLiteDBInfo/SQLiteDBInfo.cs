@@ -43,6 +43,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   /// SceneSaveOption is the last column, so a scene-controller row has nine fields, indices 0 to 8.
   /// </summary>
   SceneSaveOption=8,
+  // named by 011's writers
+  CommunicationMasterComponentNumber = 9,
+  CommunicationMasterDeviceId = 10
  }
 
  /// <summary>
@@ -78,6 +81,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   /// member with value 18, so no existing index moves.
   /// </summary>
   ExtendedObjectID=17,
+  // named by 011's writers
+  GuiDataForExtraction = 18,
+  Xid = 19
  }
 
  /// <summary>
@@ -134,6 +140,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   ObjectID=0,
   CommandID=1,
   Delay=2,
+  // named by 011's writers
+  ID = 3,
+  COMMAND = 4
  }
 
  /// <summary>
@@ -157,6 +166,11 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   Name=8,
   SensorAssociationInfoID=9,
   RefSensorObjectID=10,
+  // named by 011's writers
+  ID = 11,
+  COMMUNICATIONSMASTERCOMPONENTNUMBER = 12,
+  COMMUNICATIONSMASTERDEVICEID = 13,
+  ASSOCIATEDSENSOROBJECTID = 14
  }
 
  /// <summary>
@@ -177,6 +191,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   Bandwidth=5,
   Gain=6,
   Offset=7,
+  // named by 011's writers
+  ID = 8
  }
 
  /// <summary>
@@ -201,6 +217,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   SensorConnectionNumber=8,
   ProcessorSensorConnectionNumber=9,
   ModelInfoID=10,
+  // named by 011's writers
+  ID = 11,
+  COMMMASTERDEVICE = 12
  }
 
  /// <summary>
@@ -223,6 +242,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   CustomSortOrder=7,
   BACnetID=8,
   AssociatedTemplateID=9,
+  // named by 011's writers
+  ID = 10,
+  NAME = 11
  }
 
  /// <summary>
@@ -238,6 +260,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   SortOrder=4,
   SensorID=5,
   SensorAddress=6,
+  // named by 011's writers
+  ID = 7
  }
 
  /// <summary>
@@ -270,6 +294,12 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   ChildProgModID=16,
   RefStateVariableObject=17,
   SensorLoggingEnabled=18,
+  // named by 011's writers
+  ID = 19,
+  MASTERPROCESSORID = 20,
+  FILTERINGALGORITHM = 21,
+  CHILDPROGRAMROGRAMMINGMODELID = 22,
+  ASSOCIATEDSTATEVARIABLEOBJECT = 23
  }
 
  /// <summary>
@@ -293,6 +323,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   UpperBoundModeLevel=8,
   IsSystemMode=9,
   RefStateObjectID=10,
+  // named by 011's writers
+  ID = 11,
+  VARIABLESTATEHANDLE = 12
  }
 
  /// <summary>
@@ -312,6 +345,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   Sensitivity=5,
   TimeoutInTensOfSeconds=6,
   SensorMode=7,
+  // named by 011's writers
+  ID = 8
  }
 
  /// <summary>
@@ -399,6 +434,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   NextStepAction=9,
   LedState=10,
   AssociatedProgrammingModelID=11,
+  // named by 011's writers
+  StepPreset = 12
  }
 
  /// <summary>
@@ -428,6 +465,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   SequenceNumberOfLoops=10,
   SequenceTerminationCondition=11,
   UseAutoTrackingForSequence=12,
+  // named by 011's writers
+  SequenceTerminatePreset = 13
  }
 
  /// <summary>
@@ -588,6 +627,13 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   /// </summary>
   MyProjectsGUID=23,
   ExtendedObjectID=24,
+  // named by 011's writers
+  AssociatedHyperionWindowType = 25,
+  AssociatedHyperionShadowSettingsID = 26,
+  AssociatedBrightnessSettingsID = 27,
+  AssociatedIndirectBrightnessSettingsID = 28,
+  AssociatedHoldVisorSettingsID = 29,
+  Xid = 30
  }
 
  /// <summary>
@@ -607,6 +653,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   RefPointToOpenLimitDistance=4,
   MyProjectsGUID=5,
   FacadeID=6,
+  // named by 011's writers
+  HOME_LIFT_POSITION = 7
  }
 
  /// <summary>
@@ -619,6 +667,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   /// This is a single column at 0; the enum records no other field of this table.
   /// </summary>
   RefShadeGroupID=0,
+  // named by 011's writers
+  AssignedShadeGroupID = 1
  }
 
  /// <summary>
@@ -649,6 +699,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   /// </summary>
   NoLastButtonPressRaiseLower=11,
   ExtendedObjectID=12,
+  // named by 011's writers
+  Notes = 13,
+  Xid = 14
  }
 
  /// <summary>
@@ -681,6 +734,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   RefHoldPresetID=16,
   NoLastButtonPressRaiseLower=17,
   ExtendedObjectID=18,
+  // named by 011's writers
+  Notes = 19,
+  Xid = 20
  }
 
  /// <summary>
@@ -712,6 +768,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   RaiseLowerDirection=16,
   RefPresetID=17,
   ExtendedObjectID=18,
+  // named by 011's writers
+  Notes = 19,
+  Xid = 20
  }
 
  /// <summary>
@@ -776,6 +835,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   Notes=24,
   FormFactor=25,
   ExtendedObjectID=26,
+  // named by 011's writers
+  IsManualProgrammed = 27,
+  Xid = 28
  }
 
  /// <summary>
@@ -987,6 +1049,11 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   DimmingCurveType=15,
   DaylightingDesignType=16,
   ExtendedObjectID=17,
+  // named by 011's writers
+  Tap = 18,
+  POWER_CONSUMPTION = 19,
+  MaximumSwitchLegScene = 20,
+  Xid = 21
  }
 
  /// <summary>
@@ -1038,6 +1105,11 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   /// fields.
   /// </summary>
   ExtendedObjectID=33,
+  // named by 011's writers
+  AssociatedZoneId = 34,
+  GainGroupAssignedToID = 35,
+  ProcessorLoadType = 36,
+  Xid = 37
  }
 
  /// <summary>
@@ -1089,6 +1161,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   Role=7,
   PassphraseSalt=8,
   PassphraseSecurityAlg=9,
+  // named by 011's writers
+  Password = 10,
+  Sha256UserPasswordSalt = 11
  }
 
  /// <summary>
@@ -1125,6 +1200,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   ControlType=6,
   AssignableObjectType=7,
   AssignmentCommandGroup=8,
+  // named by 011's writers
+  AssignableObjectId = 9
  }
 
  /// <summary>
@@ -1143,6 +1220,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   /// </summary>
   RefTimeclockModeObject=5,
   RandomTime=6,
+  // named by 011's writers
+  TimeClockModeId = 7,
+  RandomizedMinutes = 8
  }
 
  /// <summary>
@@ -1167,6 +1247,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   DoesEventUseSchedule=9,
   BacnetID=10,
   Guid=11,
+  // named by 011's writers
+  TimeOfDay = 12,
+  ProgrammingModelId = 13
  }
 
  /// <summary>
@@ -1189,6 +1272,11 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   ModeType=7,
   RefPresetID=8,
   CatchUpModeEnable=9,
+  // named by 011's writers
+  RandomizedMinutes = 10,
+  TimeClockModeType = 11,
+  PresetIdForProcessor = 12,
+  IsCatchUpMode = 13
  }
 
  /// <summary>
@@ -1217,6 +1305,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   /// </summary>
   Guid=14,
   DefaultInitialState=15,
+  // named by 011's writers
+  DefaultTimeClockModeId = 16,
+  DefaultModeStatus = 17
  }
 
  /// <summary>
@@ -1349,6 +1440,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   Immutable=7,
   IntensityFadeDomainID=8,
   ExtendedObjectID=9,
+  // named by 011's writers
+  DimCurveId = 10,
+  Xid = 11
  }
 
  /// <summary>
@@ -1420,6 +1514,24 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   Y_Coefficient5=25,
   Y_Coefficient6=26,
   Y_Coefficient7=27,
+  // named by 011's writers
+  Knot11 = 28,
+  XYBXCoefficient1 = 29,
+  XYBXCoefficient2 = 30,
+  XYBXCoefficient3 = 31,
+  XYBXCoefficient4 = 32,
+  XYBXCoefficient5 = 33,
+  XYBXCoefficient6 = 34,
+  XYBXCoefficient7 = 35,
+  XYBXCoefficient8 = 36,
+  XYBYCoefficient1 = 37,
+  XYBYCoefficient2 = 38,
+  XYBYCoefficient3 = 39,
+  XYBYCoefficient4 = 40,
+  XYBYCoefficient5 = 41,
+  XYBYCoefficient6 = 42,
+  XYBYCoefficient7 = 43,
+  XYBYCoefficient8 = 44
  }
 
  /// <summary>
@@ -1440,6 +1552,8 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   /// place of ShadeGroupsToControl.
   /// </summary>
   ZonesToControl=7,
+  // named by 011's writers
+  BUTTON_GROUP_TEMPLATE_INFO_ID = 8
  }
 
  /// <summary>
@@ -1488,6 +1602,15 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   /// </summary>
   ExtendedObjectID=28,
   LocalButtonControlEnabled=29,
+  // named by 011's writers
+  LOCAL_BUTTON_DOUBLE_TAP_FADE_TIME_OR_RATE_VAULE = 30,
+  LOCAL_BUTTON_PRESSED_PRESET_LEVEL = 31,
+  LOCAL_BUTTON_PRESSED_FADE_OFF_TIME_OR_RATE_VALUE = 32,
+  LOCAL_BUTTON_PRESSED_FADE_OFF_TYPE = 33,
+  LOCAL_BUTTON_PRESSED_FADE_ON_TIME_OR_RATE_VALUE = 34,
+  LOCAL_BUTTON_PRESSED_FADE_ON_TYPE = 35,
+  REF_SWITCHLEG_CONTROLLER_ID = 36,
+  XID = 37
  }
 
  /// <summary>
@@ -1517,6 +1640,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   ZoneDesc=14,
   IsZoneExposed=15,
   ExtendedObjectID=16,
+  // named by 011's writers
+  ZONE_DESCRIPTION = 17,
+  XID = 18
  }
 
  /// <summary>
@@ -1569,6 +1695,9 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo.TableColumnsEnum
     CommMasterComponentNumber,
     CommMasterDeviceID,
     BaudRateTypeID,
+    // named by 011's writers
+    ClientDeviceId,
+    BaudRateType
   }
 
   /// <summary>
@@ -1603,5 +1732,10 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo.TableColumnsEnum
     GracePeriodTimeoutSeconds,
     FailsafeTimeoutSeconds,
     PrimaryProcID,
+    // named by 011's writers
+    Xid,
+    InitialVacancyTimeoutInSeconds,
+    DelayedVacancyTimeoutInSeconds,
+    GracePeriodTimeoutInSeconds
   }
 }

@@ -307,6 +307,9 @@ TblDeviceToolbox,
 TblDatabaseVersion, 
 PresenceDetectionGroup,
 // The warm-dimming curve's points, which 003's integrity check names.
-WarmCurvePoint
+WarmCurvePoint,
+// The tables of 011's BacklightIntensityParameterSQLiteDataWriter and PowerOnStateSQLiteDataWriter.
+BacklightIntensity_Parameter,
+PowerOnState
     }
 }

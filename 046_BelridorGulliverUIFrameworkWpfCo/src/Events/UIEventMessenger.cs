@@ -378,6 +378,16 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
     /// </summary>
     public static class UIEventMessengerExtensionMethods
     {
+        // The form without a type argument that 066, 015, 030 and 047 call: the application's UICommunicationEvent.
+        public static void PublishUICommunicationEvent(this IUIEventMessenger eventMessenger, UICommunicationEventArgs eventArgs)
+            => eventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(eventArgs);
+
+        public static void SubscribeToUICommunicationEvent(this IUIEventMessenger eventMessenger, object recipient, Action<UICommunicationEventArgs> action, UICommunicationType communicationType, Predicate<UICommunicationEventArgs>? filter = null, bool runOnUIThread = false)
+            => eventMessenger.SubscribeToUICommunicationEvent<UICommunicationEvent>(recipient, action, communicationType, filter, runOnUIThread);
+
+        public static void UnsubscribeToUICommunicationEvent(this IUIEventMessenger eventMessenger, object recipient, UICommunicationType communicationType)
+            => eventMessenger.UnsubscribeToUICommunicationEvent<UICommunicationEvent>(recipient, communicationType);
+
         /// <summary>
         /// Subscribes the specified action to the UICommunicationType
         /// Publish UIEventType

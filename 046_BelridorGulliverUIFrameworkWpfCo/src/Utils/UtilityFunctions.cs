@@ -1704,6 +1704,10 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// DispatcherOperation. The delegate must therefore return null or a DispatcherOperation,
         /// and a void delegate gives null.
         /// </summary>
+        // The form without a priority that 066, 030 and 047 call: the dispatcher's normal priority, as BeginInvoke gives.
+        public static DispatcherOperation RunOnUIThreadAsync(this Dispatcher Dispatcher, Delegate action)
+            => RunOnUIThreadAsync(Dispatcher, action, DispatcherPriority.Normal);
+
         public static DispatcherOperation RunOnUIThreadAsync(this Dispatcher Dispatcher, Delegate action, DispatcherPriority priority, params object[] args)
         {
             if (!IsInTestMode)

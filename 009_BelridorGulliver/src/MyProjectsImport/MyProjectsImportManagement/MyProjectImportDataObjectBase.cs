@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement
     [BelridorLogging]
     public abstract class MyProjectImportDataObjectBase
     {
-        private static ILogger<MyProjectImportDataObjectBase> Log => BelridorLogging<MyProjectImportDataObjectBase>.Log;
+        protected static ILogger<MyProjectImportDataObjectBase> Log => BelridorLogging<MyProjectImportDataObjectBase>.Log;
 
         /// <summary>
         /// Always logs the exception, then rethrows. For an aggregate, it throws the first inner

@@ -21,6 +21,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Services.myProjects;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
+using AreaDto = Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO.AreaDto;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.Enum;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsMerger;
 using Belridor.Gulliver.MyProjectsImportExport;

@@ -4,12 +4,10 @@
  * two settings were before.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.Device;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.Enum;
 using static Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.SolutionOption;
-using Belridor.Gulliver.MyProjectsImportExport.Constant;
 using Microsoft.Extensions.Logging;
 using System;
 using Microsoft.Extensions.Logging.Abstractions;

@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.MyProjectsImport.MyProjectsMerger
     public abstract class MyProjectsBaseImport
     {
         /// <summary>Just used for general logger</summary>
-        private static ILogger Log => BelridorLogging<MyProjectsBaseImport>.Log;
+        protected static ILogger Log => BelridorLogging<MyProjectsBaseImport>.Log;
 
         /// <summary>Sets a name of a domain object</summary>
         /// <param name="domainObject">domain object</param>

@@ -17,27 +17,19 @@ using Autofac;
 
 using Microsoft.Extensions.Logging;
 
-using Belridor.Gulliver.CommonServices.CommonEvents;
-using Belridor.Gulliver.CommonServices.CommonEvents.Events;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.PluginFramework;
 
 using Belridor.Gulliver.DomainObjects;
 
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.CommonEnumerations;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Services.myProjects;
 
-using Belridor.Gulliver.InfoObjects.DefaultLoad;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
-using Belridor.Gulliver.Internal.Common;
-using Belridor.Gulliver.Internal.Common.InternalEnumerations;
 
-using Belridor.Gulliver.Internal.Infrastructure;
 
 using Belridor.Gulliver.MyProjectsImport.Constants;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
@@ -589,7 +581,7 @@ public class MyProjectsControlStationDeviceImport : MyProjectsBaseImport
         var switchLeg = area.AddNewSwitchLegAndAssign(zone, loadType);
 
         // Set PhaseControl depending on Device and Load Type
-        var defaultPhaseControl = PhaseControlHelper.GetDefaultPhaseControlForDeviceAndLoadType(device.ModelInfo, loadType, switchLeg.PhaseControl);
+        var defaultPhaseControl = PhaseControlHelper.GetDefaultPhaseControlForDeviceAndLoadType(device.ModelInfo, loadType, switchLeg.PhaseControl, false);
         switchLeg.PhaseControl = defaultPhaseControl.Value;
 
         zoneControl.AssignZone(zone);

@@ -156,7 +156,7 @@ namespace Belridor.Gulliver.MyProjectsImport.MyProjectsMerger
             var parent = enclosureDevice.BelridorParent as Enclosure;
             if (itemDto.HasGroupingInfo())
             {
-                if (Instance.GetGroupOwner(itemDto.GetGroupId(), area.Id, Infrastructure.DomainObjectFramework.ObjectType.GroupSpecification) is Enclosure enclosure && enclosure.Id != parent.Id)
+                if (Instance.GetGroupOwner(itemDto.GetGroupId(), area.Id, Infrastructure.DomainObjectFramework.ObjectType.Enclosure) is Enclosure enclosure && enclosure.Id != parent.Id)
                 {
                     var result = GetPositionInGivenEnclosure(modelInfo, enclosure);
 
@@ -216,9 +216,9 @@ namespace Belridor.Gulliver.MyProjectsImport.MyProjectsMerger
                     // No suitable enclosure found to move device, add a new enclosure with the device
                     parent = area.AddNewEnclosure(enclosureDevice);
 
-                    // Passes updateLocation: true so the newly created enclosure is processed by
+                    // Passes isNewEnclosure: true so the newly created enclosure is processed by
                     // the enclosure import logic for this item.
-                    MyProjectsEnclosureImport.HandleEnclosureUpdate(area, parent, updateLocation: true, itemDto);
+                    MyProjectsEnclosureImport.HandleEnclosureUpdate(area, parent, isNewEnclosure: true, itemDto);
                     Log.LogInformation("Enclosure device {EnclosureDeviceModel} is Added to new enclosure {EnclosureModel}", enclosureDevice.BelridorModelNumber, parent.BelridorModelNumber);
                 }
             }
@@ -277,7 +277,7 @@ namespace Belridor.Gulliver.MyProjectsImport.MyProjectsMerger
         private static Tuple<Enclosure, uint> GetCompatibleEnclosureAndPositionOnGroupedPanel(ModelInfo modelInfo, Area area, UnitItemInstanceDto itemDto)
         {
             Tuple<Enclosure, uint> compatibleEnclosureAndPosition = null;
-            if (Instance.GetGroupOwner(itemDto.GetGroupId(), area.Id, Infrastructure.DomainObjectFramework.ObjectType.GroupSpecification) is Enclosure groupOwner)
+            if (Instance.GetGroupOwner(itemDto.GetGroupId(), area.Id, Infrastructure.DomainObjectFramework.ObjectType.Enclosure) is Enclosure groupOwner)
             {
                 compatibleEnclosureAndPosition = GetPositionInGivenEnclosure(modelInfo, groupOwner);
             }

@@ -106,7 +106,7 @@ internal class MyProjectsLightImport : MyProjectsBaseImport
 
             // The new type is written to the assigned fixture through SetProperty by property
             // name; SmartLampInfo is only read for the comparison.
-            lamp.AssignedFixture.SetProperty(nameof(SmartLampFixture.FixtureProductType), fixtureType);
+            lamp.AssignedFixture.SetProperty(nameof(Fixture.FixtureProductType), fixtureType);
 
             eventHandler(MyProjectsImportManagement.Enum.ImportMessageType.Ok, MyProjectsImportEventMarshaller.GetLightFixtureTypeChangeSuccessMsg(itemDto, oldFixtureType, fixtureType));
         }

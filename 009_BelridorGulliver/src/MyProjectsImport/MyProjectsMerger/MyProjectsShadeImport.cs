@@ -196,7 +196,7 @@ internal class MyProjectsShadeImport : MyProjectsBaseImport
                 else
                 {
                     // There is another shade group with the same MyProjects ID as this one which was just imported. Need a new shade group for this one.
-                    shadeGroup = area.AddNewShadeGroup(shadeSwitchLeg.ShadeType);
+                    shadeGroup = area.AddNewShadeGroup(shadeSwitchLeg.ShadeType, null);
                     shadeGroup.GetMyProjectItemsToDomainObjectMap().UpdateMyProjectObjectId(shadeGroupGuid, itemDto.ModelNumber);
                     shadeGroup.AssignZone(shadeSwitchLeg.AssociatedZone as ShadeZone);
 

@@ -209,20 +209,20 @@ namespace Belridor.Gulliver.MyProjectsImport.MyProjectsMerger
                 string failureMsg;
                 switch (modelInfoSelection.modelInfoSelectionType)
                 {
-                    case ModelInfoSelectionType.ControlStationOfModelInfoSelection:
+                    case ModelInfoSelectionType.ControlStation:
                         // Only this case uses the list of control-station selections. Its colour
                         // comes from the first entry in that list.
                         MyProjectsControlStationImport.DoControlStationImport(project, area, controlStationOfModelInfoSelections, modelInfoSelection.colorAbbreviation, itemDto, eventHandler);
                         break;
-                    case ModelInfoSelectionType.ControlStationSelection:
+                    case ModelInfoSelectionType.ControlStationDevice:
                         MyProjectsControlStationDeviceImport.DoControlStationDeviceImport(project, area, modelInfoSelection.modelInfo, modelInfoSelection.colorAbbreviation, itemDto, eventHandler);
                         break;
-                    case ModelInfoSelectionType.HardwiredSelection:
+                    case ModelInfoSelectionType.SmartLamp:
                         // A hardwired light is placed from the lamp info's fixture type, not from
                         // modelInfo.
                         MyProjectsLightImport.DoLightImport(project, area, modelInfoSelection.smartLampInfo.FixtureProductType, itemDto, eventHandler);
                         break;
-                    case ModelInfoSelectionType.EnclosureSelection:
+                    case ModelInfoSelectionType.Enclosure:
                         // This depends on group owners placed earlier, which is why owners are
                         // imported in their own pass first.
                         if (ShouldEnclosureBeImportedAsEnclosureDevice(project, itemDto, area, modelInfoSelection.modelInfo))
@@ -234,11 +234,11 @@ namespace Belridor.Gulliver.MyProjectsImport.MyProjectsMerger
                             MyProjectsEnclosureImport.DoEnclosureImport(project, area, modelInfoSelection.modelInfo, itemDto, eventHandler);
                         }
                         break;
-                    case ModelInfoSelectionType.EnclosureDeviceSelection:
+                    case ModelInfoSelectionType.EnclosureDevice:
                         // Always queued, so it lands after every enclosure from both passes.
                         enclosureDevicesToImport.Add(new EnclosureDeviceImportInfo(modelInfoSelection, area, itemDto));
                         break;
-                    case ModelInfoSelectionType.SensorSelection:
+                    case ModelInfoSelectionType.Sensor:
                         // The sensor importer gets neither the area nor the project, only the DTO
                         // and the handler.
                         MyProjectsSensorImport.DoSensorImport(itemDto, eventHandler);
@@ -347,7 +347,7 @@ namespace Belridor.Gulliver.MyProjectsImport.MyProjectsMerger
                         // The third step keeps the selection returned by the second step but
                         // changes its type, so the device path sends it to the control-station
                         // importer.
-                        modelInfoSelection.modelInfoSelectionType = ModelInfoSelectionType.ControlStationOfModelInfoSelection;
+                        modelInfoSelection.modelInfoSelectionType = ModelInfoSelectionType.ControlStation;
                         modelInfoSelection.colorAbbreviation = modelInfoSelections[0].colorAbbreviation;
                         modelInfoFound = true;
                     }

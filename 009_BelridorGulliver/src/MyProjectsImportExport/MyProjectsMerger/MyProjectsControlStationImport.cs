@@ -9,7 +9,7 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.SystemSyncUtils.ModelInfoSelector;
+using static Belridor.Gulliver.DomainObjects.SystemSyncUtils.ModelInfoSelector;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsFetcher.DTO;
 using Belridor.Gulliver.MyProjectsImport.MyProjectsImportManagement.Enum;

@@ -675,6 +675,12 @@ namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
         // members named by 007, written here; numbers not in the first commit
         SHADE_FIXTURE_IS_NOT_ADDED_BECAUSE_UNSUPPORTED_SHADE_TYPE_SET_ON_GATEWAY = 539,
         // members named by 007, written here; numbers not in the first commit
-        UPDATING_HOTEL_CUSTOM_RANGE_FAILED = 540
+        UPDATING_HOTEL_CUSTOM_RANGE_FAILED = 540,
+        // members named by 009, written here; numbers not in the first commit
+        CannotFindComponentsOfEntireRequest = 541,
+        CannotFindComponentsOfGangRequest = 542,
+        NoContactClosureBoxItemFound = 543,
+        MissingInterfaceBoxSystemModelInfo = 544,
+        NotFoundControlStationModelImpactType = 545
     }
 }
