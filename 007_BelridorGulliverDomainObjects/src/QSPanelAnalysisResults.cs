@@ -22,7 +22,10 @@ namespace Belridor.Gulliver.DomainObjects
         // members named by 007, written here; numbers not in the first commit
         UnAssigned = 7,
         // named by 015's LinkAssignedOmnikeetControllerFirmwareNotificationDetector; number not in the first commit
-        Activated = 8
+        Activated = 8,
+        // named by 065's transfer steps (a processor whose serial number it reported itself; a link device without its licence); numbers not in the first commit
+        Processor_Originated = 9,
+        LicenseNotFound = 10
     }
 
     /// <summary>

@@ -17,7 +17,7 @@ using Belridor.Gulliver.Infrastructure.NonProductSpecificGlobalPreferences;
 
 namespace Belridor.Gulliver.Notifications
 {
-    public static partial class NotificationServicesContainer
+    public static class NotificationServicesContainer
     {
         /// <summary>
         /// Null until Init builds it; a getter called earlier has no container to resolve from.
@@ -51,10 +51,6 @@ namespace Belridor.Gulliver.Notifications
             return container.Resolve<IProjectSpecificNotificationsHandler>();
         }
 
-        static partial void RegisterPlaceFirstNotificationService(ContainerBuilder containerBuilder, AllConstructorFinder ctorFinder);
-
-        static partial void RegisterProjectSpecificNotificationsHandler(ContainerBuilder containerBuilder);
-
         public static void Init()
         {
             var containerBuilder = new ContainerBuilder();
@@ -72,7 +68,10 @@ namespace Belridor.Gulliver.Notifications
                 .As<IFetchNotificationService>()
                 .Keyed<IFetchNotificationService>(FADServiceKey);
 
-            RegisterPlaceFirstNotificationService(containerBuilder, ctorFinder);
+            containerBuilder.RegisterType<PlaceFirstNotificationService>()
+                .FindConstructorsWith(ctorFinder)
+                .As<IFetchNotificationService>()
+                .Keyed<IFetchNotificationService>(PlaceFirstServiceKey);
 
             // SingleInstance means every service in this container shares one HttpClientProvider.
             containerBuilder.RegisterType<HttpClientProvider>()
@@ -102,7 +101,11 @@ namespace Belridor.Gulliver.Notifications
                         .As<IAppUpdater>()
                         .SingleInstance();
 
-            RegisterProjectSpecificNotificationsHandler(containerBuilder);
+            // The TypedParameter fills the INotificationManager constructor argument with the
+            // manager resolved once, here during Init.
+            containerBuilder.RegisterType<ProjectSpecificNotificationsHandler>().As<IProjectSpecificNotificationsHandler>()
+                .WithParameter(new TypedParameter(typeof(INotificationManager), NotificationManager.NotificationManagerResolver.ResolveNotificationManager()))
+                .SingleInstance(); // To keep track of all the messages being handled 
             // Registrations cannot change after Build; calling Init again replaces the container,
             // along with its single instances.
             container = containerBuilder.Build();

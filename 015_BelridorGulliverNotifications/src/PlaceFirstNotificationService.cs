@@ -37,6 +37,8 @@ namespace Belridor.Gulliver.Notifications;
 [BelridorLogging]
 public class PlaceFirstNotificationService : IFetchNotificationService
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     #region Constants
     /// <summary>
     /// Prefix of every message id built here, for exports as well as upload failures; with request
@@ -270,9 +272,9 @@ public class PlaceFirstNotificationService : IFetchNotificationService
     {
         return notificationManifestDto.Status switch
         {
-            StatusCode.Completed => VisualUiReader.GetString((I18NStringKey)PlaceExportSuccessStringId),
-            StatusCode.Processing => VisualUiReader.GetString((I18NStringKey)PlaceExportInProgressStringId),
-            StatusCode.Failed => GetNotificationMessageTextForPlaceExportError(notificationManifestDto, VisualUiReader),
+            StatusCode.Success => VisualUiReader.GetString((I18NStringKey)PlaceExportSuccessStringId),
+            StatusCode.InProgress => VisualUiReader.GetString((I18NStringKey)PlaceExportInProgressStringId),
+            StatusCode.Error => GetNotificationMessageTextForPlaceExportError(notificationManifestDto, VisualUiReader),
             _ => null
         };
     }
@@ -321,7 +323,7 @@ public class PlaceFirstNotificationService : IFetchNotificationService
     {
         switch (type)
         {
-            case ServiceRequestFailureType.Conflict:
+            case ServiceRequestFailureType.ConflictingState:
             case ServiceRequestFailureType.MarkedForDeletion:
                 {
                     // For Conflict and MarkedForDeletion, the error message text decides between
@@ -333,11 +335,11 @@ public class PlaceFirstNotificationService : IFetchNotificationService
 
                     return (I18NStringKey)NoAccessStringId;
                 }
-            case ServiceRequestFailureType.NotFound:
+            case ServiceRequestFailureType.ResourceNotFound:
                 {
                     return (I18NStringKey)NoAccessStringId;
                 }
-            case ServiceRequestFailureType.NetworkError:
+            case ServiceRequestFailureType.InternetNotAvailable:
                 {
                     return (I18NStringKey)InternetNotAvailableStringId;
                 }
@@ -356,11 +358,11 @@ public class PlaceFirstNotificationService : IFetchNotificationService
 
         switch (serviceRequestFailureType)
         {
-            case ServiceRequestFailureType.NotFound:
-            case ServiceRequestFailureType.Conflict:
+            case ServiceRequestFailureType.ResourceNotFound:
+            case ServiceRequestFailureType.ConflictingState:
                 message = (I18NStringKey)NoAccessStringIdForTemplatedProject;
                 break;
-            case ServiceRequestFailureType.NetworkError:
+            case ServiceRequestFailureType.InternetNotAvailable:
                 message = (I18NStringKey)InternetNotAvailableStringIdForTemplatedProject;
                 break;
             case ServiceRequestFailureType.TemplateRevisionConflict:

@@ -9,7 +9,6 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -346,7 +345,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     else
                     {
                         // In case of DoubleTape
-                        if (presetType == PresetMockObjectType.DoubleTapPreset)
+                        if (presetType == PresetMockObjectType.DoubleTap)
                         {
                             // A local double-tap preset is removed by turning off AllowDoubleTap
                             // rather than deleting the preset. On and off presets are deleted
@@ -392,7 +391,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 // When the domain model has no preset in the requested slot, a new local
                 // double-tap preset is created and stamped, whatever the requested slot was.
-                var newPreset = UnderlyingDomainObject.AddNewLocalPresetForPresetType(PresetMockObjectType.DoubleTapPreset);
+                var newPreset = UnderlyingDomainObject.AddNewLocalPresetForPresetType(PresetMockObjectType.DoubleTap);
                 newPreset.UpdateDomainObject(presetMockObject.Id, presetMockObject.ExtendedObjectId.NewValue.ToString());
                 // Call this to inform of database change to UI layer.
                 UnderlyingDomainObject.RaisePropertyChangeAndMarkDirty("OnLevelPreset");
@@ -411,15 +410,15 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
             if (presetID.Equals(OnPresetID.NewValue) || presetID.Equals(OnPresetID.OldValue))
             {
-                objectType = PresetMockObjectType.OnLevelPreset;
+                objectType = PresetMockObjectType.OnPreset;
             }
             else if (presetID.Equals(OffPresetID.NewValue) || presetID.Equals(OffPresetID.OldValue))
             {
-                objectType = PresetMockObjectType.OffLevelPreset;
+                objectType = PresetMockObjectType.OffPreset;
             }
             else if (DoubleTapPresetID != null && (presetID.Equals(DoubleTapPresetID.NewValue) || presetID.Equals(DoubleTapPresetID.OldValue)))
             {
-                objectType = PresetMockObjectType.DoubleTapPreset;
+                objectType = PresetMockObjectType.DoubleTap;
             }
 
             return objectType;
@@ -480,13 +479,13 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // A None preset type matches no case and clears nothing.
             switch (presetType)
             {
-                case PresetMockObjectType.OnLevelPreset:
+                case PresetMockObjectType.OnPreset:
                     UnderlyingDomainObject.OnLevelPresetContainer.Clear();
                     break;
-                case PresetMockObjectType.OffLevelPreset:
+                case PresetMockObjectType.OffPreset:
                     UnderlyingDomainObject.OffLevelPresetContainer.Clear();
                     break;
-                case PresetMockObjectType.DoubleTapPreset:
+                case PresetMockObjectType.DoubleTap:
                     UnderlyingDomainObject.DoubleTapPresetContainer.Clear();
                     break;
             }

@@ -5,7 +5,6 @@
  * class.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.ProjectSyncManager

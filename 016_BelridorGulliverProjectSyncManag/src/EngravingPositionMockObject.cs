@@ -309,6 +309,13 @@ namespace Belridor.Gulliver.ProjectSyncManager
         internal override ProjectDomainObjectBase GetUnderlyingDomainObject() => this.UnderlyingDomainObject;
 
         /// <summary>
+        /// An engraving position takes no child objects.
+        /// </summary>
+        internal override void AddChildInternal(ObjectType childType, TweakedProperty childValue)
+        {
+        }
+
+        /// <summary>
         /// Get the parent domain object based on its tree type
         /// </summary>
         /// <param name="treeType">parent tree type</param>

@@ -7,7 +7,6 @@
  * intensity and timing values to the stored controller by property name.
  */
 using System.Collections.Generic;
-using Belridor.Gulliver.Infrastructure.DAL;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;

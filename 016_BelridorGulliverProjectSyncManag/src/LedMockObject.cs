@@ -23,6 +23,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
     [BelridorLogging]
     internal class LedMockObject : MockObject
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Public Properties
 
         public TweakedProperty SortOrder { get; set; }

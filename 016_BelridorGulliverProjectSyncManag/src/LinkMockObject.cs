@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
     [BelridorLogging]
     public class LinkMockObject : ActivatableMockObject
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Constructor
 
         public LinkMockObject(uint objectId, ObjectType objectType, uint parentId, ObjectType parentObjectType)

@@ -13,6 +13,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
     [BelridorLogging]
     public static class MockObjectFactory
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Object Creation
 
         /// <summary>

@@ -18,6 +18,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
     public class ModelInfoObjectsTweakedProperty<T> : TweakedProperty
         where T : ModelInfoObjectBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Member Variables 
         /// <summary>
         /// Function to Fetch the ModelInfoObject

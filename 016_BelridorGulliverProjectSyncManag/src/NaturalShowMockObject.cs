@@ -23,6 +23,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
     [BelridorLogging]
     internal class NaturalShowMockObject : NamedMockObject
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         /// <summary>
         /// Cache of the stored show, filled on the first call to GetUnderlyingDomainObject;

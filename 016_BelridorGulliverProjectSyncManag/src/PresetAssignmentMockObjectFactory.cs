@@ -13,7 +13,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Factory;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Utils;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 

@@ -14,7 +14,6 @@ using Belridor.Gulliver.DomainObjects.Factory;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Utils;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.ProjectSyncManager

@@ -321,10 +321,10 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // name, and so does double tap when the underlying object has no AllowDoubleTap value.
             switch ( GetPresetType( presetID ) )
             {
-                case PresetMockObjectType.Press:
+                case PresetMockObjectType.OnPreset:
                     presetName = BelridorI18NReader.GetReader().GetInstance().GetString( I18NStringKey.ProgrammingModel_PressPreset_DisplayName );
                     break;
-                case PresetMockObjectType.PressOff:
+                case PresetMockObjectType.OffPreset:
                     presetName = BelridorI18NReader.GetReader().GetInstance().GetString( I18NStringKey.ProgrammingModel_PressOffPreset_DisplayName );
                     break;
                 case PresetMockObjectType.DoubleTap:
@@ -353,7 +353,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 {
                     // Uses the first child preset entry whose role is Press; if there is none,
                     // nothing is synced.
-                    PresetMockObject pressPresetMO = GetPresetMockObjectOfPresetType( PresetMockObjectType.Press );
+                    PresetMockObject pressPresetMO = GetPresetMockObjectOfPresetType( PresetMockObjectType.OnPreset );
                     if ( pressPresetMO != null )
                     {
                         // Only assignments added in the edited copy are pushed to the dependent
@@ -416,6 +416,18 @@ namespace Belridor.Gulliver.ProjectSyncManager
         /// Supplies the display name that PrepareDataForReports puts on this node's report.
         /// </summary>
         protected abstract string GetProgrammingModelName();
+
+        /// <summary>
+        /// The role of one of the model's presets, by its id: the press (on) preset, the press-off preset or the
+        /// double-tap preset; None for any other id. Models whose presets are laid out otherwise override it.
+        /// </summary>
+        protected virtual PresetMockObjectType GetPresetType(uint presetID)
+        {
+            if (PressPreset?.Id == presetID) return PresetMockObjectType.OnPreset;
+            if (PressOffPreset?.Id == presetID) return PresetMockObjectType.OffPreset;
+            if (DoubleTapPreset?.Id == presetID) return PresetMockObjectType.DoubleTap;
+            return PresetMockObjectType.None;
+        }
     }
 
     /// <summary>

@@ -14,52 +14,52 @@ namespace Belridor.Gulliver.ProjectSyncManager
         /// Not every member has localized text: TweaksDownloaded, ActivationDataSyncSuccessful,
         /// ARDSyncCompleted and DuplicateObjectFound carry no I18NInformation attribute.
         /// </summary>
-        [I18NInformation(I18NStringKey.TweaksUserInterfaceTweakingStatus)]
+        [I18NInformation(nameof(I18NStringKey.TweaksUserInterfaceTweakingStatus))]
         CheckingTweaks,
         /// <summary>
         /// ErrorInCheckingTweaks shows the CheckingTweaksFailed string, while
         /// ErrorInReadingDatabase further down shows the ErrorInCheckingTweaks string.
         /// </summary>
-        [I18NInformation(I18NStringKey.CheckingTweaksFailed)]
+        [I18NInformation(nameof(I18NStringKey.CheckingTweaksFailed))]
         ErrorInCheckingTweaks,
-        [I18NInformation(I18NStringKey.NoTweaksFound)]
+        [I18NInformation(nameof(I18NStringKey.NoTweaksFound))]
         NoTweaksFound,
-        [I18NInformation(I18NStringKey.DownloadingTweaks)]
+        [I18NInformation(nameof(I18NStringKey.DownloadingTweaks))]
         DownloadingTweaks,
         TweaksDownloaded,
         /// <summary>
         /// TweaksPopulated is shown with the PopulatingTweaks text.
         /// </summary>
-        [I18NInformation(I18NStringKey.PopulatingTweaks)]
+        [I18NInformation(nameof(I18NStringKey.PopulatingTweaks))]
         TweaksPopulated,
-        [I18NInformation(I18NStringKey.ProcessingTweaks)]
+        [I18NInformation(nameof(I18NStringKey.ProcessingTweaks))]
         SyncingTweaks,
-        [I18NInformation(I18NStringKey.ProjectSyncProcessingCompleted)]
+        [I18NInformation(nameof(I18NStringKey.ProjectSyncProcessingCompleted))]
         SyncCompleted,
-        [I18NInformation(I18NStringKey.GuidMismatch)]
+        [I18NInformation(nameof(I18NStringKey.GuidMismatch))]
         GuidMismatch,
-        [I18NInformation(I18NStringKey.DownLoadingTweaksFailed)]
+        [I18NInformation(nameof(I18NStringKey.DownLoadingTweaksFailed))]
         DownloadFailed,
-        [I18NInformation(I18NStringKey.ErrorInValidatingProcessorVersion)]
+        [I18NInformation(nameof(I18NStringKey.ErrorInValidatingProcessorVersion))]
         ErrorInValidatingProcessorVersion,
-        [I18NInformation(I18NStringKey.ErrorInCheckingTweaks)]
+        [I18NInformation(nameof(I18NStringKey.ErrorInCheckingTweaks))]
         ErrorInReadingDatabase,
-        [I18NInformation(I18NStringKey.ErrorInPopulatingObjects)]
+        [I18NInformation(nameof(I18NStringKey.ErrorInPopulatingObjects))]
         ErrorInPopulatingObjects,
-        [I18NInformation(I18NStringKey.ErrorInSyncing)]
+        [I18NInformation(nameof(I18NStringKey.ErrorInSyncing))]
         ErrorInSyncingDatabase,
-        [I18NInformation(I18NStringKey.UnrecognizedTweaksFound)]
+        [I18NInformation(nameof(I18NStringKey.UnrecognizedTweaksFound))]
         UnrecognizedTweaksFound,
-        [I18NInformation(I18NStringKey.SyncingActivationEdits)]
+        [I18NInformation(nameof(I18NStringKey.SyncingActivationEdits))]
         SyncingActivationEdits,
-        [I18NInformation(I18NStringKey.CheckingProgrammingEdits)]
+        [I18NInformation(nameof(I18NStringKey.CheckingProgrammingEdits))]
         CheckingProgrammingEdits,
-        [I18NInformation(I18NStringKey.ProcessorVersionNotFound)]
+        [I18NInformation(nameof(I18NStringKey.ProcessorVersionNotFound))]
         ProcessorVersionNotFound,
-        [I18NInformation(I18NStringKey.ActivationDataSyncedPartially)]
+        [I18NInformation(nameof(I18NStringKey.ActivationDataSyncedPartially))]
         ActivationDataSyncedPartially,
         ActivationDataSyncSuccessful,
-        [I18NInformation(I18NStringKey.SyncingARDModifications)]
+        [I18NInformation(nameof(I18NStringKey.SyncingARDModifications))]
         SyncingARDModifications,
         ARDSyncCompleted,
         DuplicateObjectFound

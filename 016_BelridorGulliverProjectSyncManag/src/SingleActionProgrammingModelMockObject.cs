@@ -24,7 +24,6 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
     using Microsoft.Extensions.Logging;
 
-    using static Belridor.Gulliver.CoreInfrastructure.ExceptionFramework.Validate;
 
     /// <summary>
     /// This class is mock object for SAPM. This stores the tweaks and stages the changes to Sap
@@ -478,11 +477,11 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // In a time clock tree every preset counts as the ON-level preset, whatever its id.
             if (this.CurrentTreeType == MockObjectTreeType.Timeclock)
             {
-                presetMockObjectType = PresetMockObjectType.OnLevel;
+                presetMockObjectType = PresetMockObjectType.OnPreset;
             }
             else if (presetID.Equals(this.OnPresetID.NewValue) || presetID.Equals(this.OnPresetID.OldValue))
             {
-                presetMockObjectType = PresetMockObjectType.OnLevel;
+                presetMockObjectType = PresetMockObjectType.OnPreset;
             }
             else if (this.DoubleTapPresetID != null && (presetID.Equals(this.DoubleTapPresetID.NewValue) || presetID.Equals(this.DoubleTapPresetID.OldValue)))
             {
@@ -502,7 +501,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // Roles other than OnLevel and DoubleTap clear nothing.
             switch (presetType)
             {
-                case PresetMockObjectType.OnLevel:
+                case PresetMockObjectType.OnPreset:
                     {
                         this.UnderlyingDomainObject.PresetContainer.Clear();
                     }

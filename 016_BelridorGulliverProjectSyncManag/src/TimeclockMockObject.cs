@@ -26,6 +26,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
     [BelridorLogging]
     public class TimeclockMockObject : MockObject
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Member Variables
         /// <summary>
         /// Tweaks for child timeclock events; each NewValue is expected to be a

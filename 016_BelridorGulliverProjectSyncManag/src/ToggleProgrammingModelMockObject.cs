@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
     [BelridorLogging]
     class ToggleProgrammingModelMockObject : ProgrammingModelMockObject<ToggleProgrammingModel>
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Member Variables
         /// <summary>
         /// Value tweaks for the press and double-tap preset ids, built lazily from the current
@@ -251,7 +253,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 {
                                     ClearChildPreset(presetTypeAdd);
                                 }
-                                else if (presetTypeAdd == PresetMockObjectType.DoubleTapPreset)
+                                else if (presetTypeAdd == PresetMockObjectType.DoubleTap)
                                 {
                                     //That means in current project AllowDoubleTap = true and in the new project AllowDoubleTap = false.
                                     //This is a corner case and will never happen since now we won't remove old presset instead toggle's mock object has AllowDoubleTap = false! 
@@ -286,7 +288,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         {
                             // With no existing preset of that type, a double-tap preset is always
                             // created, whatever GetPresetType returned.
-                            Preset preset = UnderlyingDomainObject.AddNewLocalPresetForPresetType(PresetMockObjectType.DoubleTapPreset);
+                            Preset preset = UnderlyingDomainObject.AddNewLocalPresetForPresetType(PresetMockObjectType.DoubleTap);
                             preset.UpdateDomainObjectId(presetMockObject.Id);
                             preset.UpdateXid(presetMockObject.ExtendedObjectId.NewValue.ToString());
                             UnderlyingDomainObject.RaisePropertyChangeAndMarkDirty("OnLevelPreset");
@@ -327,14 +329,14 @@ namespace Belridor.Gulliver.ProjectSyncManager
         #region Private Methods
         protected override PresetMockObjectType GetPresetType(uint presetID)
         {
-            PresetMockObjectType presetType = PresetMockObjectType.Undefined;
+            PresetMockObjectType presetType = PresetMockObjectType.None;
 
             // Both new and old ids are checked, so a preset is recognised whether or not its id
             // changed; e.g. with press ids old 5 and new 9, both 5 and 9 map to Level. An id that
             // matches neither pair gives Undefined.
             if (presetID.Equals(OnPresetID.NewValue) || presetID.Equals(OnPresetID.OldValue))
             {
-                presetType = PresetMockObjectType.Level;
+                presetType = PresetMockObjectType.OnPreset;
             }
             else if (DoubleTapPresetID != null)
             {
@@ -342,7 +344,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 //we don't need to validate it since we won't sync any preset for it and also we are not supporting configure preset for device with more than 1 button.
                 if (presetID.Equals(DoubleTapPresetID.NewValue) || presetID.Equals(DoubleTapPresetID.OldValue))
                 {
-                    presetType = PresetMockObjectType.DoubleTapPreset;
+                    presetType = PresetMockObjectType.DoubleTap;
                 }
             }
 
@@ -371,10 +373,10 @@ namespace Belridor.Gulliver.ProjectSyncManager
         {
             switch (presetType)
             {
-                case PresetMockObjectType.Level:
+                case PresetMockObjectType.OnPreset:
                     UnderlyingDomainObject.PresetContainer.Clear();
                     break;
-                case PresetMockObjectType.DoubleTapPreset:
+                case PresetMockObjectType.DoubleTap:
                     UnderlyingDomainObject.DoubleTapPresetContainer.Clear();
                     break;
             }

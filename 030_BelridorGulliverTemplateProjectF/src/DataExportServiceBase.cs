@@ -16,7 +16,6 @@ using System.IO;
 using Belridor.Gulliver.DomainObjects;
 using System.Linq;
 using Newtonsoft.Json;
-using Belridor.Gulliver.Infrastructure.Project;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 namespace Belridor.Gulliver.TemplateProjectFramework

@@ -11,7 +11,7 @@ using System.Threading;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.CoreInfrastructure;

@@ -15,7 +15,6 @@ using System.Threading.Tasks;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.ArtifactInfo;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;

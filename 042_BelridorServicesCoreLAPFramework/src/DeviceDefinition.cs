@@ -26,6 +26,23 @@ namespace Belridor.Services.Core.LAPFramework
     {
         public string href { get; set; }
         public FirmwareVersion Firmware { get; set; }
+        // named by 033 (LeapDeviceUpdateManager.SetDeviceFirmwareContent): the image's parts, one per location
+        public List<FirmwareContent> Contents { get; set; }
+    }
+
+    // named by 033 (the device model views' FirmwareContent): one location's firmware in a device's image
+    public class FirmwareContent
+    {
+        public string Type { get; set; }
+        public DeviceFirmware OS { get; set; }
+        public DeviceFirmware Boot { get; set; }
+    }
+
+    // named by 033: the firmware a device runs and the one it has available for upload
+    public class DeviceFirmware
+    {
+        public FirmwareVersion Firmware { get; set; }
+        public FirmwareVersion AvailableForUpload { get; set; }
     }
 
     public class DeviceFirmwarePackage

@@ -240,7 +240,7 @@ public class PlaceFirstCacheService : IPlaceFirstCacheService
     {
         return request.PlaceFirstMessageDto.Payload is SaveArtifactRequestDto
         {
-            Action: SaveArtifactRequestAction.CannotBeSavedSoOnlyCache
+            Action: SaveArtifactRequestAction.RegisterInCache
         };
     }
 

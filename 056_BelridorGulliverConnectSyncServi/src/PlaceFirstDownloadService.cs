@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                 Log.LogInformation("Artifact cannot be opened as message payload is in incorrect format");
                 return new ConnectSyncToGuiOpenArtifactResponseDto
                 {
-                    StatusCode = StatusCode.Failure
+                    StatusCode = StatusCode.Error
                 };
             }
 
@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                     openArtifactRequestDto.PlaceID, openArtifactRequestDto.ArtifactID);
                 return new ConnectSyncToGuiOpenArtifactResponseDto
                 {
-                    StatusCode = StatusCode.Failure,
+                    StatusCode = StatusCode.Error,
                     ErrorInformation = new ErrorInformation { Code = "UploadInProgress" }
                 };
             }
@@ -277,7 +277,7 @@ namespace Belridor.Gulliver.ConnectSyncService
         /// </summary>
         private static async Task<ConnectSyncToGuiOpenArtifactResponseDto> GetArtifactFile(PlaceFirstMessageDto messageDto)
         {
-            ConnectSyncToGuiOpenArtifactResponseDto payload = new() { StatusCode = StatusCode.Failure };
+            ConnectSyncToGuiOpenArtifactResponseDto payload = new() { StatusCode = StatusCode.Error };
             ErrorInformation errorInformation = new();
 
             try
@@ -306,7 +306,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                     downloadedFilePath = Utilities.GetDownloadedFilePath(artifactDto, artifactGuid, messageDto.Timestamp);
                     Log.LogInformation("Downloading file from {ArtifactBlobReference}", artifactDto.ArtifactBlobReference);
 
-                    errorInformation.Operation = Operation.ArtifactDownload;
+                    errorInformation.Operation = Operation.DownloadArtifact;
                     await fileDownloadService.DownloadFileAsyncWithRetries(artifactDto.ArtifactBlobReference, downloadedFilePath, CancellationToken.None);
                     Log.LogInformation("File has been downloaded successfully at {DownloadedFilePath}", downloadedFilePath);
                 }

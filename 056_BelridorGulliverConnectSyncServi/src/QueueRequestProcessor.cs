@@ -90,11 +90,11 @@ namespace Belridor.Gulliver.ConnectSyncService
                 switch (syncServiceRequest.PlaceFirstMessageDto.RequestType)
                 {
                     // An Undefined type is queued without cancelling anything.
-                    case PlaceFirstRequestType.Undefined:
+                    case PlaceFirstRequestType.Add:
                         PlaceFirstQueue.Enqueue(syncServiceRequest);
                         wasRequestAdded = true;
                         break;
-                    case PlaceFirstRequestType.OnlyThisRequestAllowed:
+                    case PlaceFirstRequestType.DiscardSamePriorityRequests:
                         // Getting current requests that match the flag of this request and
                         // setting their status to cancelled which immediately removes them from
                         // the list and thus allows us to process only this one request
@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                         PlaceFirstQueue.Enqueue(syncServiceRequest);
                         wasRequestAdded = true;
                         break;
-                    case PlaceFirstRequestType.AllowOnlyHigherPriorities:
+                    case PlaceFirstRequestType.DiscardLowerPriorityRequests:
                         // Getting the status of all request in the queue that are lower than this request and just
                         // canceling them.
                         Log.LogInformation("PlaceFirstDataQueueing | Queue ID: {QueueId} | Queue Count: {QueueCount} | Marking requests lower than priority: {Priority} as cancelled", queueId, PlaceFirstQueue.Count, syncServiceRequest.PlaceFirstMessageDto.Priority);
@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                         PlaceFirstQueue.Enqueue(syncServiceRequest);
                         wasRequestAdded = true;
                         break;
-                    case PlaceFirstRequestType.AllowOnlySameAndHigherPriorities:
+                    case PlaceFirstRequestType.DiscardSameAndLowerPriorityRequests:
                         // Getting the status of all request in the queue that are lower than and equal to
                         // this request and just canceling them.
                         Log.LogInformation("PlaceFirstDataQueueing | Queue ID: {QueueId} | Queue Count: {QueueCount} | Marking requests same or lower than priority: {Priority} as cancelled", queueId, PlaceFirstQueue.Count, syncServiceRequest.PlaceFirstMessageDto.Priority);

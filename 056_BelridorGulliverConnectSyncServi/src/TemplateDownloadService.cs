@@ -291,7 +291,7 @@ namespace Belridor.Gulliver.ConnectSyncService
                     // Path and success status are set only after the download awaited above has
                     // returned, so a failed download leaves the payload at Error.
                     responsePayload.TemplatePath = downloadedFilePath;
-                    responsePayload.StatusCode = StatusCode.Successful;
+                    responsePayload.StatusCode = StatusCode.Success;
 
                     // Only cloud downloads are cached, so local templates are resolved again on
                     // every request.
@@ -389,7 +389,7 @@ namespace Belridor.Gulliver.ConnectSyncService
         /// </summary>
         private static (ConnectSyncToGuiOpenTemplateResponse Response, ErrorInformation ErrorInformation) CreateSuccessResponse(ConnectSyncToGuiOpenTemplateResponse response, string filePath)
         {
-            response.StatusCode = StatusCode.Successful;
+            response.StatusCode = StatusCode.Success;
             response.TemplatePath = filePath;
             return (response, new ErrorInformation { Operation = Operation.FileDownloading });
         }

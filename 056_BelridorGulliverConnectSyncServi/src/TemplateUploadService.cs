@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.ConnectSyncService
             {
                 Code = "UnknownError"
             };
-            var status = SaveArtifactStatusCode.Fail;
+            var status = SaveArtifactStatusCode.UploadFailed;
 
             // With no connection no cloud call is made; status stays Fail and the error carries
             // the no-internet information instead of the unknown-error code.
@@ -163,7 +163,7 @@ namespace Belridor.Gulliver.ConnectSyncService
         /// </summary>
         private static async Task<SaveArtifactStatusCode> UploadTemplateArtifact(SyncServiceRequest syncServiceRequest, ErrorInformation errorInformation, CancellationToken cancellationToken)
         {
-            var status = SaveArtifactStatusCode.Fail;
+            var status = SaveArtifactStatusCode.UploadFailed;
             Log.LogInformation("Upload Template | Upload Template started for request ID {RequestId}.", syncServiceRequest.PlaceFirstMessageDto.ID);
 
             // Operation stays None during version creation and is switched to UploadFile just
@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.ConnectSyncService
             // save counts as done.
             if (isVersionIdAlreadyUploaded)
             {
-                return SaveArtifactStatusCode.Success;
+                return SaveArtifactStatusCode.UploadSuccessful;
             }
 
             // A null response leaves status at Fail without uploading anything.
@@ -192,7 +192,7 @@ namespace Belridor.Gulliver.ConnectSyncService
 
                 if (isVersionUploaded)
                 {
-                    status = SaveArtifactStatusCode.Success;
+                    status = SaveArtifactStatusCode.UploadSuccessful;
                     Log.LogInformation("Upload Template | File {LocalFilePath} uploaded successfully.", templateDto.LocalFilePath);
                 }
             }

@@ -224,7 +224,7 @@ public static partial class TemplatedSystemUploadService
     // skipped and the save counts as a success.
     if (isVersionAlreadyUploaded)
     {
-      uploadStatusCode = SaveArtifactStatusCode.Success;
+      uploadStatusCode = SaveArtifactStatusCode.UploadSuccessful;
     }
     else if (createTemplatedSystemArtifactVersionResponseDto != null)
     {
@@ -238,13 +238,13 @@ public static partial class TemplatedSystemUploadService
       if (TelsaTraContainer.GetTemplatedArtifactVersionAPIService().IsVersionUploaded(
                                               createTemplatedSystemArtifactVersionResponseDto.VersionHref, 10).Result)
       {
-        uploadStatusCode = SaveArtifactStatusCode.Success;
+        uploadStatusCode = SaveArtifactStatusCode.UploadSuccessful;
         Log.LogInformation("Upload Templated System | File {FileName} uploaded successfully.", fileName);
       }
     }
     // The local cache gets the new version id only after a confirmed success, so a failed upload
     // never makes the package point at a version the cloud lacks.
-    if (saveDto.IsLocal && uploadStatusCode == SaveArtifactStatusCode.Success)
+    if (saveDto.IsLocal && uploadStatusCode == SaveArtifactStatusCode.UploadSuccessful)
     {
       TryWriteVersionIdInCacheDb(saveDto);
     }

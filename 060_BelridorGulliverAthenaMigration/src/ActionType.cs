@@ -4,12 +4,6 @@
  */
 namespace Belridor.Gulliver.AthenaMigration
 {
-	public enum ActionType
-	{
-		Add,
-		Drop,
-		Update
-	}
 	public static class ActionTypeExtensionMethods
 	{
 		public static string GetString(this ActionType actionType)

@@ -14,8 +14,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.UIFramework.Business.Area;
-using Belridor.Gulliver.UIFramework.Business.Object;
 
 namespace Belridor.Gulliver.AthenaMigration;
 

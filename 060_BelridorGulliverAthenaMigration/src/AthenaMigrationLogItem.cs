@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.AthenaMigration
 		/// Data always receives a ToolboxPlatformTypes value here, and its setter is private, so
 		/// the cast in ToString holds for items built by this constructor.
 		/// </summary>
-		internal AthenaMigrationLogItem(ObjectType objectType, string fullPath, ActionType action, ActionReasonType reasonType, ToolboxPlatformTypes toolboxPlatformTypes, bool shouldDisplayInMigrationWizard = true)
+		internal AthenaMigrationLogItem(ObjectType objectType, string fullPath, ActionType action, ActionReasonType reasonType, ToolboxPlatformTypes toolboxPlatformTypes = ToolboxPlatformTypes.None, bool shouldDisplayInMigrationWizard = true)
 		{
 			ObjectType = objectType;
 			ObjectPath = fullPath;

@@ -13,7 +13,7 @@ namespace Belridor.Gulliver.AthenaMigration
 
 		public string NewObjectPath { get; internal set; }
 
-		internal ChangeObjectMigrationLogItem(ObjectType oldObjectType, string oldFullPath, ObjectType newObjectType, string newFullPath, ActionReasonType reasonType, ToolboxPlatformTypes toolboxPlatformTypes)
+		internal ChangeObjectMigrationLogItem(ObjectType oldObjectType, string oldFullPath, ObjectType newObjectType, string newFullPath, ActionReasonType reasonType, ToolboxPlatformTypes toolboxPlatformTypes = ToolboxPlatformTypes.None)
 			: base(oldObjectType, oldFullPath, ActionType.Update, reasonType, toolboxPlatformTypes)
 		{
 			NewObjectType = newObjectType;

@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.AthenaMigration
 						{
 							// The log item is built before Delete so it records the path while the
 							// area still exists.
-							AthenaMigrationLogItem athenaMigrationLogItem = new(area.ObjectType, area.FullPath, ActionType.Drop, ActionReasonType.EmptyAreaDeleted, logNameOnly: true);
+							AthenaMigrationLogItem athenaMigrationLogItem = new(area.ObjectType, area.FullPath, ActionType.Drop, ActionReasonType.EmptyAreaDeleted, shouldDisplayInMigrationWizard: true);
 
 							area.Delete();
 

@@ -310,7 +310,7 @@ namespace Belridor.Gulliver.AthenaMigration
         {
             return fixture.FixtureControllerModelInfo != null &&
                 FixtureControllerCalculator.GetCalculator().GetFixtureControllerInfo(fixture.FixtureControllerModelInfo) != null &&
-                (FixtureControllerCalculator.GetCalculator().GetFixtureControllerInfo(fixture.FixtureControllerModelInfo).FixtureControllerType & FixtureControllerType.EC) == FixtureControllerType.EC;
+                (FixtureControllerCalculator.GetCalculator().GetFixtureControllerInfo(fixture.FixtureControllerModelInfo).FixtureControllerType & FixtureControllerType.Vive) == FixtureControllerType.Vive;
         }        
 
         #endregion Methods

@@ -38,6 +38,9 @@ namespace Belridor.Gulliver.AthenaMigration
         NotConectedOnSelectedProcessorSystem,
         EmptyAreaDeleted,
         DeviceInCrossConnection,
+        // named by LinkHelper, written here
+        EngravingStationNotSupportedInAthena,
+        StandAloneLinkZoneNotSupported,
     }
 
     public interface IAthenaMigrationLogItem

@@ -173,7 +173,7 @@ namespace Belridor.Gulliver.AthenaMigration
             if (gEnclosure != null)
             {
                 GraphicalSheet parentFloor = gEnclosure.DefaultParentFloor;
-                IShapeData shapeData = gEnclosure.GetDrawingData() as IShapeData;
+                IShapeData shapeData = ((IGraphicalDomainObject)gEnclosure).GetDrawingData() as IShapeData;
                 ((IGraphicalDomainObject)parentFloor.ReplaceCanvasChildItem(shapeData, gEnclosure, newTemplate)[0]).GetAssociatedDomainObject();
             }
             else
@@ -208,9 +208,9 @@ namespace Belridor.Gulliver.AthenaMigration
 
         private static Dictionary<EnclosureType, SmartLampFixtureType> enclosureTypeToOblaniaFixtureTypeMap = new Dictionary<EnclosureType, SmartLampFixtureType>()
         {
-            { EnclosureType.OblaniaN3Linear, SmartLampFixtureType.N3Linear },
-            { EnclosureType.OblaniaKitKat, SmartLampFixtureType.KitKat },
-            { EnclosureType.OrlunaFixture, SmartLampFixtureType.OrlunaFixture },
+            { EnclosureType.OblaniaN3, SmartLampFixtureType.N3Linear },
+            { EnclosureType.KitKatPowerSupply, SmartLampFixtureType.KitKat },
+            { EnclosureType.Orluna, SmartLampFixtureType.OrlunaFixture },
         };
 
         /// <summary>

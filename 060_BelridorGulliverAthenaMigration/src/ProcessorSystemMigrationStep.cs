@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Helpers;
 using Belridor.Gulliver.InfoObjects;
 
 namespace Belridor.Gulliver.AthenaMigration

@@ -4,7 +4,6 @@
  * GetApplicableLinks is overridden, and the base class decides what happens to the selected links.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.CCI;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Collections.Generic;
 using System.Linq;

@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.PlaceFirst
                     {
                         Directory.CreateDirectory(saveDirectory);
                     }
-                    Project.fileManager.ExportProject(filePath);
+                    DomainObjects.Database.ProjectFileManagerDAO.ProjectFileManager.ExportProject(filePath);
                 }
                 catch(Exception ex)
                 {

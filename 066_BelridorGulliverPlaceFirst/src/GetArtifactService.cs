@@ -46,6 +46,7 @@ namespace Belridor.Gulliver.PlaceFirst
         private static ConnectSyncToGuiOpenArtifactResponseDto connectSyncToGuiOpenArtifactResponseDtoCopy = null;
 
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         private const string UploadInProgressError = "UploadInProgress";
         /// <summary>

@@ -120,8 +120,8 @@ namespace Belridor.Gulliver.PlaceFirst
             // The flag only separates random picks from every other choice, round-robin ones
             // included.
             DefaultChannelAssignmentType channelAssignmentAlgo = isRandomChannelAssigned
-                ? DefaultChannelAssignmentType.Random
-                : DefaultChannelAssignmentType.Default;
+                ? DefaultChannelAssignmentType.RandomChannelAssignment
+                : DefaultChannelAssignmentType.ModulasBaseChannelAssignment;
 
             Log.LogInformation("GetNextChannelInfo Channel: {Channel} and DefaultChannelAssignmentType: {channelAssignmentAlgo}"
                 , channelInfos.ElementAt(newIndex).Channel

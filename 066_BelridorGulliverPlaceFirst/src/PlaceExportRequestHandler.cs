@@ -29,6 +29,8 @@ namespace Belridor.Gulliver.PlaceFirst
     [BelridorLogging]
     public static class PlaceExportRequestHandler
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Error code that the sync service may return in ExportPlaceResponseDto.ErrorMessage; it
         /// is matched in GetPlaceExportFailString.

@@ -72,6 +72,8 @@ namespace Belridor.Gulliver.PlaceFirst
         /// The new request will discard all requests with lower or same priority level
         /// already present in queue
         /// </summary>
-        DiscardSameAndLowerPriorityRequests
+        DiscardSameAndLowerPriorityRequests,
+        // named by 056's upload (a failure of this type is never discarded); number not in the first commit
+        TSU_UPSAVE = 4
     }
 }

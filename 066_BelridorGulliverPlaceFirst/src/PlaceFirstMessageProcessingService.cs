@@ -25,6 +25,8 @@ namespace Belridor.Gulliver.PlaceFirst
     [BelridorLogging]
     public static class PlaceFirstMessageProcessingService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Timeout used for cache-content requests and blocking forwarded messages. Notifications
         /// and one-way forwarding pass 300000 ms instead.

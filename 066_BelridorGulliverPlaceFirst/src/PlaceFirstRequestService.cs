@@ -34,6 +34,8 @@ namespace Belridor.Gulliver.PlaceFirst
     [BelridorLogging]
     public class PlaceFirstRequestService : IWebViewRequestService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Used for creating and opening connected templates and for fetching skeleton templates.
         /// </summary>

@@ -21,9 +21,7 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.BelteVan.Utilities;
 using Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication;
-using Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication.Utils;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
-using Belridor.Gulliver.UIFramework.WpfCore.Objects.Dialog;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
@@ -75,6 +73,7 @@ namespace Belridor.Gulliver.PlaceFirst
         private const string longPathPrefix = @"\\?\";
         public const string AthenaMigration = "AthenaMigration";
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         public static string GetServiceErrorMessage(ServiceRequestFailureType failureType)
         {
@@ -84,11 +83,11 @@ namespace Belridor.Gulliver.PlaceFirst
             // type not listed falls to the generic error.
             switch (failureType)
             {
-                case ServiceRequestFailureType.BadResponseCode:
-                case ServiceRequestFailureType.NoResponse:
+                case ServiceRequestFailureType.ErrorResponse:
+                case ServiceRequestFailureType.NotResponding:
                     errorMessage = languageManager.GetString(I18NStringKey.PF_ETS_SAVE_ERROR, null);
                     break;
-                case ServiceRequestFailureType.Timeout:
+                case ServiceRequestFailureType.RequestTimedOut:
                 case ServiceRequestFailureType.NoPubSubConnection:
                     errorMessage = languageManager.GetString(I18NStringKey.PF_ETS_LOAD_ERROR, null);
                     break;

@@ -263,8 +263,8 @@ public partial class PlaceFloorsAndRoomsInfoProvider(bool isLocalPlace)
             Task.Run(() =>
             {
                 response = guiToConnectSyncCommunicationService
-                    .SendRequestAndGetResponse(message, messageTimeout: 300000,
-                        traceLevel: LogLevel.Information).Result;
+                    .SendRequestAndGetResponse(message, timeoutMilliseconds: 300000,
+                        logLevel: LogLevel.Information).Result;
             }).Wait();
 
             // If the reply fails to parse, its payload is not an ImportTemplatedAreasResponse, or

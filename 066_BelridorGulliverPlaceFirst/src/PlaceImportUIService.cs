@@ -31,6 +31,8 @@ namespace Belridor.Gulliver.PlaceFirst
     [BelridorLogging]
     public static class PlaceImportUIService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// {0} takes the navigation base URL and {1} the place id, so base "B" and id G give
         /// "B#/place/G/template-ui/areas?isLocal=true".

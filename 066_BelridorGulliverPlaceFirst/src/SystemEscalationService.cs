@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.PlaceFirst
     [BelridorLogging]
     public static class SystemEscalationService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         public static async Task PerformSystemEscalation(ISystemEscalationDataProvider systemEscalationDataProvider, string cloudSystemHref, CancellationToken cancellationToken)
         {
             // Both flags are false here; ABPAFlowPerformSystemEscalation passes true for both.
@@ -79,7 +81,7 @@ namespace Belridor.Gulliver.PlaceFirst
             var certificates = X509CertificateBuilder.SignCertificate(subSystemCertificateIssuerName,
                                                                       csrResponse.CloudSystemClusterCertificate.CertificateSigningRequest.PemFormattedCSR,
                                                                       subSystemPrivateKeyV2,
-                                                                      CertificateType.SubSystemClusterCertificate);
+                                                                      CertificateType.SubCloudSub);
 
             // The nonce returned with the CSR is signed so the ownership request is tied to that
             // reply.

@@ -5,11 +5,8 @@
  * yields Guid.Empty, so callers must check for it.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Tethers;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
-using Belridor.Gulliver.CoreInfrastructure.FileSystem;
-using Belridor.Gulliver.Infrastructure.Processor;
 using Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
 using Microsoft.Extensions.Logging;
@@ -19,8 +16,6 @@ using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Linq.Expressions;
 using System.Xml.Serialization;
-using Belridor.Gulliver.Infrastructure.Persistence;
-using Belridor.Gulliver.CoreInfrastructure.Telemetry.CustomEvents;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.Services;
@@ -31,6 +26,8 @@ namespace Belridor.Gulliver.PlaceFirst
     [BelridorLogging]
     public static class TemplatedProjectService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Creates a place in MyRoomXC cloud and returns its id
         /// </summary>

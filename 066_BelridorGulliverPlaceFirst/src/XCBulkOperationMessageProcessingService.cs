@@ -18,7 +18,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 using System.Threading.Tasks;
-using Belridor.Gulliver.BLEActivation;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
@@ -29,7 +28,6 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.BelteVan;
 using Belridor.Gulliver.BelteVan.Utilities;
-using Belridor.Gulliver.BelteVan.ViewModel;
 using Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
 using Belridor.Gulliver.PlaceFirst.Services;
@@ -49,6 +47,8 @@ namespace Belridor.Gulliver.PlaceFirst {
 	/// </summary>
 	[BelridorLogging]
 	public class XCBulkOperationMessageProcessingService : IXCBulkOperationMessageProcessingService {
+		private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+		private class LogT { }
 		/// <summary>CLI flag the child subprocess launches with for bulk upload operations.</summary>
 		public const string RemoteBulkUploadFlag = "-rop";
 		public const string RemoteBulkQSUpgradeFlag = "-rqsf";

@@ -11,6 +11,7 @@ using Xunit;
 namespace Belridor.DatabaseMerge.Tests
 {
     // SafeCanceler and MergeHelper are process-wide, so their tests share one class and run one at a time.
+    [Collection("Configured")]
     public class MergeTests
     {
         [Fact]

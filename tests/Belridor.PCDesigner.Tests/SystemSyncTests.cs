@@ -7,6 +7,8 @@ using Belridor.PCDesigner.SystemSync.CloudKey;
 using Belridor.PCDesigner.SystemSync.OverallProcess;
 using Belridor.PCDesigner.SystemSync.Preprocess;
 using Belridor.PCDesigner.SystemSync.StagedDOGeneration;
+using Belridor.PCDesigner.SystemSync.SyncFromCloud;
+using Belridor.Gulliver.TelsaTra.Dto;
 using Belridor.PCDesigner.SystemSync.SyncingErrors;
 using Belridor.PCDesigner.SystemSync.SyncingWarnings;
 using Belridor.PCDesigner.SystemSyncCommon;
@@ -103,5 +105,26 @@ public class SystemSyncTests
             command.CommandText = statement;
             command.ExecuteNonQuery();
         }
+    }
+
+    [Fact]
+    public void CloudAreasAreOrderedParentsFirstAndAnAreaWithoutParentIsReported()
+    {
+        static NdtAreaDto Area(string id, string? parent) => new() { Self = $"/place/p1/area/{id}", ParentReference = parent! };
+        var areas = new List<NdtAreaDto>
+        {
+            Area("c", "/place/p1/area/b"),
+            Area("b", "/place/p1/area/a"),
+            Area("a", "/place/p1/logical-system/s1"),
+            Area("d", null),
+        };
+        var collector = new DiagnosticCollector();
+
+        var modifications = new AreaDataSource(areas).GetModifications(collector);
+
+        Assert.Equal(new[] { "a", "b", "c", "d" }, modifications.Select(m => m.ObjectID));
+        Assert.All(modifications, m => Assert.Equal(EntityModificationType.Update, m.ModificationType));
+        var error = Assert.Single(collector.RecoverableErrors.Keys);
+        Assert.Equal("d", Assert.IsType<AreaParentRefMissingInDataSourceError>(error).AreaWithMissingParentRef);
     }
 }

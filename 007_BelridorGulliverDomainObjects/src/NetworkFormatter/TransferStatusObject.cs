@@ -61,6 +61,21 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
 
         public string? CurrentTransferLogDisplay { get; set; }
 
+        // What 065's ProcessorTransferFileTraverser reports while it writes the transfer database: the table being
+        // written, how many there are, and a transferable object that is left out of it (047's transfer view lists it).
+        public event EventHandler<NonTransferDataEventArgs>? NonTransferDataEvent;
+
+        public int TotalNumberOfTables { get; set; }
+
+        public int OneBasedIndexOfCurrentTransferTable { get; set; }
+
+        public string? CurrentTransferTable { get; set; }
+
+        public void RaiseNonTransferDataEvent(string message)
+        {
+            NonTransferDataEvent?.Invoke(this, new NonTransferDataEventArgs(message));
+        }
+
         public void RaisePreCompileStepChangedEvent(PreCompileStepProgressType progressType, int currentStep, string stepDescription, int totalSteps)
         {
             PreCompileStepChanged?.Invoke(progressType, currentStep, stepDescription, totalSteps);
@@ -76,5 +91,16 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
             AuditResultsEventHandler? handler = AuditResults;
             return handler == null || handler(this, new AuditResultsEventArgs(domainObjectsWithAuditErrors));
         }
+    }
+
+    /// <summary>The message of a non-transfer-data warning: "parent type, parent name > object type, object name".</summary>
+    public class NonTransferDataEventArgs : EventArgs
+    {
+        public NonTransferDataEventArgs(string message)
+        {
+            Message = message;
+        }
+
+        public string Message { get; }
     }
 }

@@ -27,6 +27,8 @@ namespace Belridor.Gulliver.BelteVan.Utilities
     [BelridorLogging]
     public static class SystemClusterHelper
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Uses the project's first processor system. If that system already has a cloud id, the
         /// result is a one-item list holding that cluster; otherwise clusters are looked up by
@@ -177,10 +179,10 @@ namespace Belridor.Gulliver.BelteVan.Utilities
             // ResolveSystemName.
             switch (userSelectedOption)
             {
-                case DualStateDialogResult.Yes:
+                case DualStateDialogResult.Button1:
                     userChoice = localName;
                     break;
-                case DualStateDialogResult.No:
+                case DualStateDialogResult.Button2:
                     userChoice = cloudName;
                     break;
             }

@@ -610,14 +610,11 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // members named by 007, written here; numbers not in the first commit
         Test = 0x1DA,
         // members named by 014, written here; numbers not in the first commit
-        AssignmentCommandDelayTimeInSeconds = 0x1DB,
         BacklightComponentNum = 0x1DC,
         BacklightIntensity = 0x1DD,
         BacklightNVProperty = 0x1DE,
         CommandID = 0x1DF,
         DaylightingLevel = 0x1E0,
-        DelayInSecs = 0x1E1,
-        FadeInSecs = 0x1E2,
         FlashLevel = 0x1E3,
         GUIAutoVibrancy = 0x1E4,
         GoalLevelPrimary = 0x1E5,

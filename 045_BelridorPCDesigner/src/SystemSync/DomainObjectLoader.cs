@@ -8,7 +8,7 @@
 using System;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using static Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
+using ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
 
 namespace Belridor.PCDesigner.SystemSync;
 
@@ -33,24 +33,24 @@ public class DomainObjectLoader : OverallProcess.IDomainObjectLoader
     {
             return objectType switch
             {
-                Project => Gulliver.DomainObjects.Project.Fetch(id),
-                Area => Gulliver.DomainObjects.Area.Fetch(id),
-                Zone => Gulliver.DomainObjects.Zone.Fetch(id),
-                SwitchLeg => Gulliver.DomainObjects.SwitchLeg.Fetch(id),
-                SwitchLegController => Gulliver.DomainObjects.SwitchLegController.Fetch(id),
-                FixtureAssignment => Gulliver.DomainObjects.FixtureAssignment.Fetch(id),
-                ControlStationDevice => Gulliver.DomainObjects.ControlStationDevice.Fetch(id),
-                ControlStation => Gulliver.DomainObjects.ControlStation.Fetch(id),
-                KeypadButton => Gulliver.DomainObjects.KeypadButton.Fetch(id),
-                EngravingPosition => Gulliver.DomainObjects.EngravingPosition.Fetch(id),
-                Link => Gulliver.DomainObjects.Link.Fetch(id),
-                LinkNode => Gulliver.DomainObjects.LinkNode.Fetch(id),
-                ZoneControlUI => Gulliver.DomainObjects.ZoneControlUI.Fetch(id),
-                Fixture => Gulliver.DomainObjects.Fixture.Fetch(id),
-                KeypadController => Gulliver.DomainObjects.KeypadController.Fetch(id),
-                ButtonGroup => Gulliver.DomainObjects.ButtonGroup.Fetch(id),
-                Led  => Gulliver.DomainObjects.Led.Fetch(id),
-                LedController  => Gulliver.DomainObjects.LedController.Fetch(id),
+                ObjectType.Project => Gulliver.DomainObjects.Project.Fetch(id),
+                ObjectType.Area => Gulliver.DomainObjects.Area.Fetch(id),
+                ObjectType.Zone => Gulliver.DomainObjects.Zone.Fetch(id),
+                ObjectType.SwitchLeg => Gulliver.DomainObjects.SwitchLeg.Fetch(id),
+                ObjectType.SwitchLegController => Gulliver.DomainObjects.SwitchLegController.Fetch(id),
+                ObjectType.FixtureAssignment => Gulliver.DomainObjects.FixtureAssignment.Fetch(id),
+                ObjectType.ControlStationDevice => Gulliver.DomainObjects.ControlStationDevice.Fetch(id),
+                ObjectType.ControlStation => Gulliver.DomainObjects.ControlStation.Fetch(id),
+                ObjectType.KeypadButton => Gulliver.DomainObjects.KeypadButton.Fetch(id),
+                ObjectType.EngravingPosition => Gulliver.DomainObjects.EngravingPosition.Fetch(id),
+                ObjectType.Link => Gulliver.DomainObjects.Link.Fetch(id),
+                ObjectType.LinkNode => Gulliver.DomainObjects.LinkNode.Fetch(id),
+                ObjectType.ZoneControlUI => Gulliver.DomainObjects.ZoneControlUI.Fetch(id),
+                ObjectType.Fixture => Gulliver.DomainObjects.Fixture.Fetch(id),
+                ObjectType.KeypadController => Gulliver.DomainObjects.KeypadController.Fetch(id),
+                ObjectType.ButtonGroup => Gulliver.DomainObjects.ButtonGroup.Fetch(id),
+                ObjectType.Led  => Gulliver.DomainObjects.Led.Fetch(id),
+                ObjectType.LedController  => Gulliver.DomainObjects.LedController.Fetch(id),
                 
                 _ => null // Return null for unsupported types
             };
@@ -65,7 +65,7 @@ public class DomainObjectLoader : OverallProcess.IDomainObjectLoader
     {
         return objectType switch
         {
-            Area => Gulliver.DomainObjects.Area.Fetch(id),
+            ObjectType.Area => Gulliver.DomainObjects.Area.Fetch(id),
             _ => null // Return null for unsupported types
         };
     }

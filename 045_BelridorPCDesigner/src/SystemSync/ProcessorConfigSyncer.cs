@@ -24,6 +24,8 @@ namespace Belridor.PCDesigner.SystemSync;
 [BelridorLogging]
 public class ProcessorConfigSyncer : ISystemSyncer
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Created once per syncer and filled by ProcessEdits; StagedObjectToDomainObjectSyncer reads
     /// the staged objects from it.
@@ -68,7 +70,7 @@ public class ProcessorConfigSyncer : ISystemSyncer
     public static bool IsDuplicateSyncableObjectInGui(IEnumerable<ProcSyncableEdit> syncableEdits)
     {
         var hasDuplicateInGui = false;
-        var processedEdits = syncableEdits.Where(edit => edit.ModificationType == EntityModificationType.Inserted && ObjectProcessingOrder.ObjectTypesToProcess.Contains(edit.ObjectType));
+        var processedEdits = syncableEdits.Where(edit => edit.ModificationType == EntityModificationType.Create && ObjectProcessingOrder.ObjectTypesToProcess.Contains(edit.ObjectType));
         Log.LogInformation("ProcSync | Started checking duplicate objects in GUI for {ModificationCount} modifications", processedEdits.Count());
         foreach (var edit in processedEdits)
         {

@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
             {
                 MessageType = PlaceFirstMessageTypeEnum.ExportPlaceResponse.ToString(),
                 ID = messageDto.ID,
-                Payload = new ExportPlaceResponseDto { RequestStatus = StatusCode.Failure }
+                Payload = new ExportPlaceResponseDto { RequestStatus = StatusCode.Error }
             };
             // Any payload type other than ExportPlaceRequestDto is refused with InvalidRequest.
             if (!(messageDto.Payload is ExportPlaceRequestDto exportPlaceRequest))
@@ -182,7 +182,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
                                     // Failed entities are listed in the notification so the
                                     // failure names what could not be exported.
                                     NotificationInformation notificationInformation = CreateNotificationInformationForFailedEntities(errorResults);
-                                    CreateNotification(messageDto, StatusCode.Failure, notificationInformation);
+                                    CreateNotification(messageDto, StatusCode.Error, notificationInformation);
                                 }
                                 else
                                 {
@@ -194,7 +194,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
                                     if (dbIntegrityErrorInfo.Any())
                                     {
                                         Log.LogError("Place Export | Foreign key failed for tables. {FailedTables}", string.Join(",", dbIntegrityErrorInfo.Keys));
-                                        CreateNotification(messageDto, StatusCode.Failure);
+                                        CreateNotification(messageDto, StatusCode.Error);
                                     }
                                     else
                                     {
@@ -205,31 +205,31 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
                             else
                             {
                                 Log.LogError("Place Export | Failed to write Place Data to Cache database.");
-                                CreateNotification(messageDto, StatusCode.Failure);
+                                CreateNotification(messageDto, StatusCode.Error);
                             }
                         }
                         else
                         {
                             Log.LogError("Place Export | Failed to write DB Version Data to Cache database.");
-                            CreateNotification(messageDto, StatusCode.Failure);
+                            CreateNotification(messageDto, StatusCode.Error);
                         }
                     }
                     else
                     {
                         Log.LogError("Place Export | Failed to create cache file while initializing place cache database.");
-                        CreateNotification(messageDto, StatusCode.Failure);
+                        CreateNotification(messageDto, StatusCode.Error);
                     }
                 }
                 else
                 {
                     Log.LogError("Place Export | Unable to export place as folder directory is not created successfully");
-                    CreateNotification(messageDto, StatusCode.Failure);
+                    CreateNotification(messageDto, StatusCode.Error);
                 }
             }
             catch (Exception ex)
             {
                 Log.LogError(ex, "Place Export | Unable to export the place");
-                CreateNotification(messageDto, StatusCode.Failure);
+                CreateNotification(messageDto, StatusCode.Error);
             }
             finally
             {
@@ -270,7 +270,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
 
             NotificationInformation notificationInformation = new NotificationInformation
             {
-                Operation = Operation.PlaceExport,
+                Operation = Operation.ExportPlace,
                 Timestamp = DateTime.Now,
                 EntityDetails = entityDetails
             };
@@ -289,7 +289,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
             if (!zipServiceProvider.IsZipValid(exportedZippedFilePath))
             {
                 File.Delete(exportedZippedFilePath);
-                CreateNotification(messageDto, StatusCode.Failure);
+                CreateNotification(messageDto, StatusCode.Error);
                 Log.LogError("Place Export | Failed due to zip was not valid.");
             }
             else
@@ -408,7 +408,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
             {
                 notificationInformation = new NotificationInformation
                 {
-                    Operation = Operation.PlaceExport,
+                    Operation = Operation.ExportPlace,
                     Timestamp = DateTime.Now
                 };
             }

@@ -101,7 +101,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
     {
       // If the save response returned a success status code 
       // after processing all upcoming saves
-      if (saveArtifactStatusCode == StatusCode.Success)
+      if (saveArtifactStatusCode == StatusCode.UploadSuccessful)
       {
         syncServiceMessageData.OnCleanup(
             queueId,

@@ -100,7 +100,7 @@ public static class PlaceFirstUploadService
     {
         var placeFirstMessageDto = syncServiceMessageData.PlaceFirstMessageDto;
         var placeFirstResponseDto = new PlaceFirstMessageDto();
-        var responseStatus = SaveArtifactStatusCode.Error;
+        var responseStatus = SaveArtifactStatusCode.UploadFailed;
         ErrorInformation? errorInformation = null;
         if (placeFirstMessageDto.Payload is SaveArtifactRequestDto saveArtifactRequestDto)
         {
@@ -108,16 +108,16 @@ public static class PlaceFirstUploadService
             // the manifest see an explicit action.
             if (saveArtifactRequestDto.Action is null)
             {
-                saveArtifactRequestDto.Action = SaveArtifactRequestAction.DoUpload;
+                saveArtifactRequestDto.Action = SaveArtifactRequestAction.UploadOnly;
                 Log.LogInformation("Processing save request without any specified action; defaulting to {DefaultAction}", saveArtifactRequestDto.Action);
             }
             // Immediate and any unlisted action run the same full upload as DoUpload; only
             // Preserve skips the cloud.
             Func<SyncServiceRequest, CancellationToken, Task<(SaveArtifactStatusCode statusCode, ErrorInformation? errorInfo)>> processing = saveArtifactRequestDto.Action switch
             {
-                SaveArtifactRequestAction.DoUpload => DoUpload,
-                SaveArtifactRequestAction.Immediate => DoUpload,
-                SaveArtifactRequestAction.Preserve => SkipUpload,
+                SaveArtifactRequestAction.UploadOnly => DoUpload,
+                SaveArtifactRequestAction.UploadAndRegisterInCache => DoUpload,
+                SaveArtifactRequestAction.RegisterInCache => SkipUpload,
                 _ => DoUpload,
             };
             (responseStatus, errorInformation) = await processing(syncServiceMessageData, CancellationToken.None);
@@ -153,13 +153,13 @@ public static class PlaceFirstUploadService
         var processingResultStatus = ProcessingResultStatus.Unknown;
         switch (response)
         {
-            case SaveArtifactStatusCode.Error:
+            case SaveArtifactStatusCode.UploadFailed:
                 processingResultStatus = ProcessingResultStatus.Error;
                 break;
-            case SaveArtifactStatusCode.Success:
+            case SaveArtifactStatusCode.UploadSuccessful:
                 processingResultStatus = ProcessingResultStatus.Success;
                 break;
-            case SaveArtifactStatusCode.NotProcessed:
+            case SaveArtifactStatusCode.UploadNotRequested:
                 processingResultStatus = ProcessingResultStatus.Success;
                 break;
         }
@@ -179,7 +179,7 @@ public static class PlaceFirstUploadService
         // Created with a generic code before any step runs; the upload steps set its Operation as
         // they go, so an exception is reported against the step that failed.
         ErrorInformation? errorInformation = new() { Code = "UnknownError" };
-        SaveArtifactStatusCode saveArtifactStatusCode = SaveArtifactStatusCode.Error;
+        SaveArtifactStatusCode saveArtifactStatusCode = SaveArtifactStatusCode.UploadFailed;
         // With no connection, nothing is attempted: the status stays Error, the error information
         // becomes the no-internet one, and RequestStatus is left unchanged.
         if (!RemoteServiceUtilities.IsconnectedToInternet)
@@ -221,7 +221,7 @@ public static class PlaceFirstUploadService
     /// </summary>
     private static async Task<(SaveArtifactStatusCode statusCode, ErrorInformation? errorInfo)> SkipUpload(SyncServiceRequest syncServiceMessageData, CancellationToken cancellationToken)
     {
-        SaveArtifactStatusCode saveArtifactStatusCode = SaveArtifactStatusCode.NotProcessed;
+        SaveArtifactStatusCode saveArtifactStatusCode = SaveArtifactStatusCode.UploadNotRequested;
         ErrorInformation? errorInformation = new() { Code = "UnknownError" };
         var saveArtifactRequestDto = (SaveArtifactRequestDto)syncServiceMessageData.PlaceFirstMessageDto.Payload;
         var queueId = saveArtifactRequestDto.GuiGuid.Replace("-", string.Empty);
@@ -280,7 +280,7 @@ public static class PlaceFirstUploadService
 
         await UploadFile(artifactDtoFromUpdate, saveArtifactRequestDto.LocalFilePath, cancellationToken);
 
-        var status = SaveArtifactStatusCode.Success;
+        var status = SaveArtifactStatusCode.UploadSuccessful;
 
         Log.LogInformation("File {FileName} uploaded successfully.", fileName);
 
@@ -420,7 +420,7 @@ public static class PlaceFirstUploadService
         return await CallFunctionWithRetries(async () =>
         {
             var placeFirstOrchestratorApiService = TelsaTraContainer.GetPlaceFirstOrchestratorApiService();
-            errorInformation.Operation = Operation.CreateUpdatePlaceFirstEntities;
+            errorInformation.Operation = Operation.CreatePlaceFirstEntities;
             var placeFirstOrchestratorResponseDto = await placeFirstOrchestratorApiService.CreateUpdatePlaceFirstEntitiesAsync(placeFirstIntegrationDetails, cancellationToken);
             Log.LogInformation("Place first entities created : {PlaceFirstEntities}", JsonConvert.SerializeObject(placeFirstOrchestratorResponseDto));
             return placeFirstOrchestratorResponseDto;
@@ -551,8 +551,8 @@ public static class PlaceFirstUploadService
         var requestDto = (SaveArtifactRequestDto)uploadRequestMessageDto.Payload;
         string requestFolderPath = PlaceFirstUtilities.GetParentFolderPath(requestDto.LocalFilePath);
         var originalAction = requestDto.Action;
-        requestDto.Action = SaveArtifactRequestAction.Preserve;
-        uploadRequestMessageDto.Priority = PlaceFirstRequestPriority.Low;
+        requestDto.Action = SaveArtifactRequestAction.RegisterInCache;
+        uploadRequestMessageDto.Priority = PlaceFirstRequestPriority.Lowest;
         Log.LogInformation("Request ID {RequestId} with action {OriginalAction} finished; downgrading action to {NewAction} and priority to {Priority}", uploadRequestMessageDto.ID, originalAction, requestDto.Action, uploadRequestMessageDto.Priority);
 
         // We also modify the promoted original structure so that, on a restart, we restore the downgraded record correctly:

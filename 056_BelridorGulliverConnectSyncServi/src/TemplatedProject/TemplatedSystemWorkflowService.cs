@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.ConnectSyncService.TemplatedProject
 
             // The first step returns NoWorkflow exactly when TemplateVersion has a value, so only
             // systems that already have a template version reach the version comparison.
-            if (workflowType == OpenTemplatedSystemWorkflowType.NoWorkflow)
+            if (workflowType == OpenTemplatedSystemWorkflowType.Unknown)
             {
                 workflowType = CalculateTemplatedSystemWorkflowType(templateSystemResponseDto, templateArtifactVersionDto.Id);
             }
@@ -157,7 +157,7 @@ namespace Belridor.Gulliver.ConnectSyncService.TemplatedProject
         /// </summary>
         private static OpenTemplatedSystemWorkflowType CalculateWorkflowTypeWithoutTemplateVersion(TemplatedSystemDTO templatedSystemDTO, bool isLocal)
         {
-            OpenTemplatedSystemWorkflowType workflowType = OpenTemplatedSystemWorkflowType.NoWorkflow;
+            OpenTemplatedSystemWorkflowType workflowType = OpenTemplatedSystemWorkflowType.Unknown;
 
             if (!templatedSystemDTO.TemplateVersion.HasValue)
             {

@@ -9,6 +9,11 @@ namespace Belridor.Gulliver.PlaceFirst.MessagePayload
         OpenTemplatedSystem,
         CreateTemplatedSystem,
         ApplyUpdateOnTemplatedSystem,
-        ReassignTemplateOnTemplatedSystem
+        ReassignTemplateOnTemplatedSystem,
+        // members named by 056's TemplatedSystemWorkflowService, written here; numbers not in the first commit
+        CreateVersionAndDownload = 5,
+        DownloadButNoCreateTemplateVersion = 6,
+        WorkflowSameVersion = 7,
+        UpgradeOrRevertNoChange = 8
     }
 }

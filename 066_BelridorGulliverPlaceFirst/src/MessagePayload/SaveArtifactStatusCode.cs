@@ -7,6 +7,8 @@ namespace Belridor.Gulliver.PlaceFirst.MessagePayload
     {
         UploadFailed,
         UploadSuccessful,
-        UploadNotRequested
+        UploadNotRequested,
+        // named by 056's templated-system upload (no outcome yet); number not in the first commit
+        None = 3
     }
 }

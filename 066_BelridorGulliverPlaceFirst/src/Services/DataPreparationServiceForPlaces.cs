@@ -10,6 +10,7 @@
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
+using AddressDetails = Belridor.Gulliver.TelsaTra.AddressDetails;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.BelteVan.Utilities;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
@@ -25,6 +26,8 @@ namespace Belridor.Gulliver.PlaceFirst.Services {
 	/// </summary>
 	[BelridorLogging]
 	public static class DataPreparationServiceForPlaces {
+		private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+		private class LogT { }
 
 		#region private and public fields
 		private const string geometryType = "Point";

@@ -112,17 +112,17 @@ namespace Belridor.DatabaseMerge.Merge
             // theirs.
             MergeStatusMessages.Clear();
             PrerequisiteChecker preReqChecker = new PrerequisiteChecker(statusUpdater);
-            MergeProcessResult ret = MergeProcessResult.NoCorruption;
+            MergeProcessResult ret = MergeProcessResult.NoError;
             try
             {
                 ret = preReqChecker.CheckPrereqsForMerge();
                 // Only an exact NoCorruption goes on to merging; any flag, alone or combined with
                 // others, stops before any file is written.
-                if (ret == MergeProcessResult.NoCorruption)
+                if (ret == MergeProcessResult.NoError)
                 {
                     ret = this.Merge();
                 }
-                else if (ret == MergeProcessResult.IncompatibleVersion)
+                else if (ret == MergeProcessResult.VersionIncompatibile)
                 {
                     // This is an exact comparison, so when IncompatibleVersion comes combined with
                     // other flags the file list is not copied.
@@ -217,7 +217,7 @@ namespace Belridor.DatabaseMerge.Merge
                 DeleteFileIfPresent(intermediateFile.AbsoluteFileName);
                 // This resets the progress bar; the incremented return value is not needed.
                 this.UpdateProgress(0);
-                retVal = MergeProcessResult.OperationCanceled;
+                retVal = MergeProcessResult.TaskAborted;
             }
             else
             {
@@ -242,16 +242,16 @@ namespace Belridor.DatabaseMerge.Merge
         /// </summary>
         MergeProcessResult CheckMergedFileForCorruption(string dbFileName)
         {
-            MergeProcessResult res = MergeProcessResult.Success;
+            MergeProcessResult res = MergeProcessResult.MergeSuccess;
                     
             //Let's check for corruption one more time before closing out the merged file.
             MergeProcessResult corruption = MergeCorruptionHelper.InspectDatabaseForCorruption();
-            if (corruption == MergeProcessResult.CorruptionRepairFailed)
+            if (corruption == MergeProcessResult.CorruptionNotRepairable)
             {
                 this.UpdateProgress(0);
                 //Log and switch to error view
                 Log.LogInformation("Corruption issue(s) found in the final merged Database {DbFileName} that could not be repaired.", dbFileName);
-                res = MergeProcessResult.Error_Corruption;
+                res = MergeProcessResult.MergedFileCorrupt;
             }
             else if (corruption == MergeProcessResult.CorruptionRepaired)
             {
@@ -259,7 +259,7 @@ namespace Belridor.DatabaseMerge.Merge
                 // repair is kept in the file.
                 Log.LogInformation("The merged database {ResultFile} had corruption, but was successfully repaired automatically.", resultFile.AbsoluteFileName);
                 //Don't switch to the error view. The error bar will show to indiate that the merged project was repaired.
-                res = MergeProcessResult.Success;
+                res = MergeProcessResult.MergeSuccess;
                 //repair was successful -- save the file
                 ProjectFileManagerDAO.ProjectFileManager.ExportProject(resultFile.AbsoluteFileName);
             }

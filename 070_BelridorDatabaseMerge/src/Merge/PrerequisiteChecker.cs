@@ -82,11 +82,11 @@ namespace Belridor.DatabaseMerge.Merge
             ProjectDataCompareUtility projectDataCompareUtility = new ProjectDataCompareUtility();
             MergeProcessResult mergeCheckResult = CheckPrereqsForEachFile(projectDataCompareUtility);
             // A cancel is reported on its own, with no other flag messages.
-            if (mergeCheckResult == MergeProcessResult.OperationCanceled)
+            if (mergeCheckResult == MergeProcessResult.TaskAborted)
             {
                 this.statusUpdater.UpdateStatus(languageManager.GetString(I18NStringKey.PreereqChecker_MergeOperationCanceled));
             }
-            else if(mergeCheckResult == MergeProcessResult.NoCorruption)
+            else if(mergeCheckResult == MergeProcessResult.NoError)
             {
                 Log.LogInformation("No errors found while comparing prerequisite data during DB merge");
             }
@@ -95,11 +95,11 @@ namespace Belridor.DatabaseMerge.Merge
                 // Each flag is tested on its own, so a combined result posts several messages; for
                 // example, Duplicates together with CommissionedProject gives the commissioning
                 // message and the duplicate list.
-                if ((mergeCheckResult & MergeProcessResult.CommissionedProject) == MergeProcessResult.CommissionedProject)
+                if ((mergeCheckResult & MergeProcessResult.DatabaseAlreadyCommissioned) == MergeProcessResult.DatabaseAlreadyCommissioned)
                 {
                     this.statusUpdater.UpdateStatus(languageManager.GetString(I18NStringKey.PreereqChecker_ChkVersionErrorDetected));
                 }
-                if ((mergeCheckResult & MergeProcessResult.Duplicates) == MergeProcessResult.Duplicates)
+                if ((mergeCheckResult & MergeProcessResult.DuplicateIds) == MergeProcessResult.DuplicateIds)
                 {
                     // The text gathered by CompareData is logged as one error and shown as a
                     // single status entry.
@@ -107,17 +107,17 @@ namespace Belridor.DatabaseMerge.Merge
                     Log.LogError(new BelridorException("Duplicate errors found while merging:\r\n" + logMessages));
                     this.statusUpdater.UpdateStatus(logMessages);
                 }
-                if((mergeCheckResult & MergeProcessResult.IncompatibleVersion) == MergeProcessResult.IncompatibleVersion)
+                if((mergeCheckResult & MergeProcessResult.VersionIncompatibile) == MergeProcessResult.VersionIncompatibile)
                 {
                     this.statusUpdater.UpdateStatus(languageManager.GetString(I18NStringKey.PreereqChecker_MergeOperationFailed));
                 }
                 // These two flags are only logged here; the per-file integrity message for a
                 // failed repair was already posted during the pass.
-                if ((mergeCheckResult & MergeProcessResult.CorruptionRepairFailed) == MergeProcessResult.CorruptionRepairFailed)
+                if ((mergeCheckResult & MergeProcessResult.CorruptionNotRepairable) == MergeProcessResult.CorruptionNotRepairable)
                 {
                     Log.LogInformation("One or more databases being merged failed due to unrepairable corruption detected.");
                 }
-                if ((mergeCheckResult & MergeProcessResult.MaximumCustomVariables) == MergeProcessResult.MaximumCustomVariables)
+                if ((mergeCheckResult & MergeProcessResult.MaxNumProcessorsExceeded) == MergeProcessResult.MaxNumProcessorsExceeded)
                 {
                     Log.LogInformation("Max # of processors exceeded during database merge process");
                 }
@@ -135,7 +135,7 @@ namespace Belridor.DatabaseMerge.Merge
         private MergeProcessResult CheckPrereqsForEachFile(ProjectDataCompareUtility projectDataCompareUtility)
         {
             this.statusUpdater.UpdateStatus(languageManager.GetString(I18NStringKey.PrereqChecker_PrereqCheckingInProgress));
-            MergeProcessResult res = MergeProcessResult.NoCorruption;
+            MergeProcessResult res = MergeProcessResult.NoError;
             incompatibleVersionFiles = new List<BelridorDatabaseFile>();
             BelridorDatabaseFile file;
             
@@ -155,9 +155,9 @@ namespace Belridor.DatabaseMerge.Merge
 
                     // CheckVersion posts its own status message for every outcome; here only the
                     // flag is recorded.
-                    if (!CheckVersion(file) && res == MergeProcessResult.NoCorruption)
+                    if (!CheckVersion(file) && res == MergeProcessResult.NoError)
                     {
-                        res = MergeProcessResult.IncompatibleVersion;
+                        res = MergeProcessResult.VersionIncompatibile;
                     }
                     this.statusUpdater.UpdateStatus(languageManager.GetString(I18NStringKey.PrereqChecker_ReadingDBFile));
                     try
@@ -178,18 +178,18 @@ namespace Belridor.DatabaseMerge.Merge
                                 projectDataCompareUtility.CompareData(mergePreReqCheckData);
                                 // A commissioned file adds its flag without stopping the pass.
                                 if (mergePreReqCheckData.IsCommissioned)
-                                    res = res | MergeProcessResult.CommissionedProject;
+                                    res = res | MergeProcessResult.DatabaseAlreadyCommissioned;
 
                                 //Check for corruption issues and repair any that are found
                                 MergeProcessResult corruption = MergeCorruptionHelper.InspectDatabaseForCorruption();
                                 //Log all relevant information
-                                if (corruption == MergeProcessResult.CorruptionRepairFailed)
+                                if (corruption == MergeProcessResult.CorruptionNotRepairable)
                                 {
                                     Log.LogError("Integrity issue(s) found in the database {FileName} that cannot be repaired.", file.AbsoluteFileName);
                                     this.statusUpdater.UpdateStatus(languageManager.GetString(I18NStringKey.PrereqChecker_ProjectFailedIntegrityChecksWithFileName, file.AbsoluteFileName));
                                     // The flag is added and the loop goes on, so every
                                     // unrepairable file gets its own message.
-                                    res |= MergeProcessResult.CorruptionRepairFailed;
+                                    res |= MergeProcessResult.CorruptionNotRepairable;
                                 }
                                 else if(corruption == MergeProcessResult.CorruptionRepaired)
                                 {
@@ -206,7 +206,7 @@ namespace Belridor.DatabaseMerge.Merge
                         {
                             // This assignment drops every flag collected so far, and the break
                             // skips the remaining files.
-                            res = MergeProcessResult.OperationCanceled;
+                            res = MergeProcessResult.TaskAborted;
                             break;
                         }
                     }
@@ -217,25 +217,25 @@ namespace Belridor.DatabaseMerge.Merge
                         // This is the only place a file is added to the list. The assignment below
                         // replaces any flags gathered earlier with IncompatibleVersion alone.
                         IncompatibleVersionFiles.Add(file);
-                        res = MergeProcessResult.IncompatibleVersion;
+                        res = MergeProcessResult.VersionIncompatibile;
                     }
                 }
                 else
                 {
                     // A cancel seen before import stops the pass without touching this file.
-                    res = MergeProcessResult.OperationCanceled;
+                    res = MergeProcessResult.TaskAborted;
                     break;
                 }
             }
 
             // The duplicate and processor-count results are added once, after all files have been
             // loaded, and only if the pass was not cancelled.
-            if (res != MergeProcessResult.OperationCanceled)
+            if (res != MergeProcessResult.TaskAborted)
             {
                 if (projectDataCompareUtility.AnyDuplicateErrorExists)
-                    res = res | MergeProcessResult.Duplicates;
+                    res = res | MergeProcessResult.DuplicateIds;
                 if (projectDataCompareUtility.IsMaxNumProcessorsExceeded)
-                    res = res | MergeProcessResult.MaximumCustomVariables;
+                    res = res | MergeProcessResult.MaxNumProcessorsExceeded;
             }
 
             // Rewinds the cursor for the merge pass. If CheckVersion throws, this line is skipped
@@ -260,8 +260,9 @@ namespace Belridor.DatabaseMerge.Merge
             bool fileCompatibleWithSoftware;
             switch (versionCompareResult)
             {
-                case DatabaseVersionManager.VersionComparisonResult.VersionIsLessThanTarget:
-                case DatabaseVersionManager.VersionComparisonResult.VersionIsSameAs:
+                case DatabaseVersionManager.VersionComparisonResult.DatabaseVersionLower:
+                case DatabaseVersionManager.VersionComparisonResult.GUIVersionLower:
+                case DatabaseVersionManager.VersionComparisonResult.GUIVersionSame:
                     {
                         //Check to see if it's the right product type.
                         ProductType productCreatedProject = Project.GetCurrentDBproductType();
@@ -281,8 +282,8 @@ namespace Belridor.DatabaseMerge.Merge
                         break;
                     }
                 // A newer file is rejected, and so is the min-compatible result.
-                case DatabaseVersionManager.VersionComparisonResult.VersionIsGreaterThanTarget:
-                case DatabaseVersionManager.VersionComparisonResult.VersionIsMinCompatibleWithSoftwareVersion:
+                case DatabaseVersionManager.VersionComparisonResult.DatabaseVersionHigher:
+                case DatabaseVersionManager.VersionComparisonResult.GUIVersionHigher:
                     {
                         fileCompatibleWithSoftware = false;
                         this.statusUpdater.UpdateStatus(languageManager.GetString(I18NStringKey.PrereqChecker_FileVersionGreaterThanSoftwareVersion, telneriaFile.AbsoluteFileName));
@@ -290,15 +291,15 @@ namespace Belridor.DatabaseMerge.Merge
                     break;
                 // Files that are too old or have a major incompatibility are rejected with the
                 // "older" message.
-                case DatabaseVersionManager.VersionComparisonResult.VersionIsMajorIncompatibility:
-                case DatabaseVersionManager.VersionComparisonResult.VersionIsOlderThanMinimumBound:
+                case DatabaseVersionManager.VersionComparisonResult.Error:
+                case DatabaseVersionManager.VersionComparisonResult.DatabaseEarly:
                     {
                         fileCompatibleWithSoftware = false;
                         this.statusUpdater.UpdateStatus(languageManager.GetString(I18NStringKey.PrereqChecker_FileVersionOlderThanSoftwareVersion, telneriaFile.AbsoluteFileName));
                     }
                     break;
                 // A file with no version entry is rejected with its own message.
-                case DatabaseVersionManager.VersionComparisonResult.DatabaseVersionNotFound:
+                case DatabaseVersionManager.VersionComparisonResult.Unknown:
                     {
                         fileCompatibleWithSoftware = false;
                         this.statusUpdater.UpdateStatus(languageManager.GetString(I18NStringKey.PrereqChecker_CantFindVersionInFile, telneriaFile.AbsoluteFileName));

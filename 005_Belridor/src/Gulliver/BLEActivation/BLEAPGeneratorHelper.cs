@@ -13,30 +13,16 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Base;
-using Belridor.Gulliver.CoreInfrastructure.FileShare;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.Areas;
 using Belridor.Gulliver.DomainObjects.CcxActivation;
 using Belridor.Gulliver.DomainObjects.CacheLoader;
-using Belridor.Gulliver.DomainObjects.Enclosures;
-using Belridor.Gulliver.DomainObjects.Environments;
-using Belridor.Gulliver.DomainObjects.Leap;
-using Belridor.Gulliver.DomainObjects.Links;
-using Belridor.Gulliver.DomainObjects.Zones;
-using Belridor.Gulliver.DomainObjects.TransactionManager;
-using Belridor.Gulliver.Infrastructure.Exceptions;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Communication;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Security;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.EncryptionLibrary;
 using Newtonsoft.Json;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.InfoObjects.Device;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.BLEActivation
@@ -309,13 +295,13 @@ namespace Belridor.Gulliver.BLEActivation
                 case ProductType.HomeWorks:
                     wallConfigProductType = "Belridor Athena Project";
                     break;
-                case ProductType.MyRoomPlus:
+                case ProductType.MyRoom:
                     wallConfigProductType = "Belridor myRoom Project";
                     break;
-                case ProductType.RadioRa3:
+                case ProductType.RadioRA3:
                     wallConfigProductType = "Belridor RadioRA 3 Project";
                     break;
-                case ProductType.RadioRa2:
+                case ProductType.RadioRA2:
                     // For this product type the result depends on the global configuration flag,
                     // not only on the argument.
                     if (GulliverConfiguration.Instance.IsMyRoomProject)

@@ -30,15 +30,15 @@ namespace Belridor.Gulliver.BLEActivation
             objectTypeToDTOProviderRegistry.Add(ObjectType.Shade, new DomainObjectToBleapZonesDTOAdapter());
 
             // CCX devices
-            objectTypeToDTOProviderRegistry.Add(ObjectType.SmartLamp_Generic, new SmartLampDOToBleapDevicesDTOAdapter());
+            objectTypeToDTOProviderRegistry.Add(ObjectType.SmartLamp, new SmartLampDOToBleapDevicesDTOAdapter());
 
             // GWY objects
-            objectTypeToDTOProviderRegistry.Add(ObjectType.Pegasus_Link_Node, new LinkNodeDOToBleapLinkNodesDTOAdapter());
+            objectTypeToDTOProviderRegistry.Add(ObjectType.PegasusLinkNode, new LinkNodeDOToBleapLinkNodesDTOAdapter());
 
             // The ping reply has no domain object behind it, so it is registered under
-            // ObjectType.Undefined.
-            objectTypeToDTOProviderRegistry.Add(ObjectType.Undefined, new BleapOnePingResponseDTOAdapter());
-            objectTypeToDTOProviderRegistry.Add(ObjectType.Pegasus_Link, new PegasusLinkToBleapLinkDTOAdapter());
+            // ObjectType.Unknown.
+            objectTypeToDTOProviderRegistry.Add(ObjectType.Unknown, new BleapOnePingResponseDTOAdapter());
+            objectTypeToDTOProviderRegistry.Add(ObjectType.PegasusLink, new PegasusLinkToBleapLinkDTOAdapter());
         }
 
         internal IEnumerable<ObjectType> GetRegistryObjectTypes()
@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.BLEActivation
         internal BleapResponseDTO GetDTOForOnePingResponse()
         {
             // Passes null because the ping adapter's GetBody never reads its input.
-            return objectTypeToDTOProviderRegistry[ObjectType.Undefined].CreateDTOFromDomainObject(null);
+            return objectTypeToDTOProviderRegistry[ObjectType.Unknown].CreateDTOFromDomainObject(null);
         }
 
         internal IEnumerable<IDOtoBleapDTOAdapter> GetRegistryProviders()

@@ -132,9 +132,9 @@ namespace Belridor.Gulliver.BLEActivation
             foreach (var bleapValidator in bleapValidators)
             {
                 var validationResult = bleapValidator.Validate(jsonDtos);
-                if (validationResult.ImportErrorCode == ImportErrorCodeType.Error)
+                if (validationResult.ImportErrorCode == ImportErrorCodeType.Failed)
                     throw new BleapException(validationResult.ExceptionMessage, validationResult.BleapErrorCode, validationResult.BleapFileValue);
-                else if (validationResult.ImportErrorCode == ImportErrorCodeType.Warning)
+                else if (validationResult.ImportErrorCode == ImportErrorCodeType.PartiallySuccessful)
                 {
                     importMsg.Add(validationResult.ExceptionMessage);
                     //filtering out all the invalid responses
@@ -176,5 +176,7 @@ namespace Belridor.Gulliver.BLEActivation
             if (format == MessageBodyFormat.Json) return new StringFormattedJsonBleapConfigurationDataGenerator(new JsonBleapConfigurationDataParser(), new string[] { "\n", "\r\n", "\r" });
             throw new Exception("Generator not supported.");
         }
+
+        private static Microsoft.Extensions.Logging.ILogger<BleapDataConfigurator> Log => BelridorLogging<BleapDataConfigurator>.Log;
     }
 }

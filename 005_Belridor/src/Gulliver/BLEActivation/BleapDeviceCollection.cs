@@ -2,7 +2,6 @@
  * Defines the devices section of an activation file. Each device names its area and zone by href
  * and carries its class, type, model, serial number and sort order.
  */
-using Belridor.Gulliver.Infrastructure.ObjectStorageFramework;
 using Newtonsoft.Json;
 
 namespace Belridor.Gulliver.BLEActivation

@@ -138,4 +138,7 @@ internal static class BleapExportFilter
 		}
 		return filteredLinks;
 	}
+
+	private static Microsoft.Extensions.Logging.ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+	private class LogT { }
 }

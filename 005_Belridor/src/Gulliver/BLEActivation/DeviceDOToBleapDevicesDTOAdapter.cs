@@ -7,10 +7,10 @@
  * record to ActivatableObjectAnalyticsData. An "already activated" rejection is sent to
  * SwapDevice.
  */
+using Belridor.Gulliver.Infrastructure.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Core.Utilities;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.BLEActivation
                     oldSerialNumberState = cachedDevice?.SerialNumberState;
                     // A serial number of 0 marks the device Inactive. Any other value marks it
                     // Active.
-                    UpdateDevice(cachedDevice, serialNumber, serialNumber != 0 ? SerialNumberState.Active : SerialNumberState.Inactive, hardwareRevision);
+                    UpdateDevice(cachedDevice, serialNumber, serialNumber != 0 ? SerialNumberState.Verified : SerialNumberState.Unknown, hardwareRevision);
                 }
                 catch (PreValidationException preValidationException)
                 {
@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.BLEActivation
                     // An active device with hardware revision 0 counts as an error even when no
                     // exception was thrown. If an error record already exists, the message is
                     // added to it instead of creating a second record.
-                    if (cachedDevice.SerialNumberState == SerialNumberState.Active && cachedDevice.HardwareRevision == 0)
+                    if (cachedDevice.SerialNumberState == SerialNumberState.Verified && cachedDevice.HardwareRevision == 0)
                     {
                         Log.LogError("Hardware Revision is 0 for activated CCX device, Guid: {DeviceGuid}", cachedDevice.Guid);
 
@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.BLEActivation
             // Only an ActivatedDeviceFound error on a known device tries a swap. If the swap does
             // not happen, that is logged as information. Every other rule error is logged as an
             // error.
-            if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ActivatedDeviceFound && cachedDevice != null)
+            if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.SerialNumberUniqueForDeviceIdenticalPropertiesException && cachedDevice != null)
             {
                 if (SwapDevice(cachedDevice, serialNumber, hardwareRevision) == false)
                 {
@@ -182,13 +182,13 @@ namespace Belridor.Gulliver.BLEActivation
         {
             DomainDeviceBase device = (DomainDeviceBase)domainObject;
             BleapDevice bleapDevice = new BleapDevice();
-            bleapDevice.href = BLEAPGeneratorHelper.GetFormattedPath(domainObject.Guid.ToString());
+            bleapDevice.href = BLEAPGeneratorHelper.GetFormattedPath(device.Guid.ToString());
             bleapDevice.AssociatedArea = new BleapBelridorParentDTO();
-            bleapDevice.AssociatedArea.href = BLEAPGeneratorHelper.GetFormattedPath(device.GetAncestorObject(ObjectType.Area).Guid.ToString());
+            bleapDevice.AssociatedArea.href = BLEAPGeneratorHelper.GetFormattedPath((device.GetAncestorObject(ObjectType.Area) as IGloballyUniquelyIdentifiable).Guid.ToString());
             bleapDevice.SortOrder = sortOrder;
             bleapDevice.Name = device.PrepareDeviceNameForTransfer();
             bleapDevice.BLEAPinZone = new BleapBelridorParentDTO();
-            bleapDevice.BLEAPinZone.href = BLEAPGeneratorHelper.GetFormattedPath(device.BelridorParent.Guid.ToString());
+            bleapDevice.BLEAPinZone.href = BLEAPGeneratorHelper.GetFormattedPath((device.BelridorParent as IGloballyUniquelyIdentifiable).Guid.ToString());
             bleapDevice.DeviceClass = new DeviceClassInfo()
             {
                 U32 = device.GetDeviceClassForProcessor()
@@ -244,7 +244,7 @@ namespace Belridor.Gulliver.BLEActivation
                         // The holder's state must be read before UpdateDevice clears it, because
                         // the cached device takes over that state.
                         SerialNumberState originalSerialNumState = deviceAlreadyWithSerialNumber.SerialNumberState;
-                        UpdateDevice(deviceAlreadyWithSerialNumber, 0, SerialNumberState.Inactive, 1);
+                        UpdateDevice(deviceAlreadyWithSerialNumber, 0, SerialNumberState.Unknown, 1);
                         Log.LogInformation("While updating devices from imported BLE activation file, logical devices {OtherDeviceGuid} is swapped with {CachedDeviceGuid}", deviceAlreadyWithSerialNumber.Guid, cachedDevice.Guid);
 
                         // now update the cached device

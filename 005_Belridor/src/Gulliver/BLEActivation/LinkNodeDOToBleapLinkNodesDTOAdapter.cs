@@ -90,10 +90,10 @@ namespace Belridor.Gulliver.BLEActivation
             bleapLinkNode.href = BLEAPGeneratorHelper.GetFormattedPath(linkNode.Guid.ToString());
             bleapLinkNode.BleapLinkNodeType = linkNode.LinkType.ToString();
             bleapLinkNode.Parent = new BleapBelridorParentDTO();
-            bleapLinkNode.Parent.href = BLEAPGeneratorHelper.GetFormattedPath(linkNode.BelridorParent.Guid.ToString());
+            bleapLinkNode.Parent.href = BLEAPGeneratorHelper.GetFormattedPath((linkNode.BelridorParent as IGloballyUniquelyIdentifiable).Guid.ToString());
             bleapLinkNode.PegasusProperties = GetPegasusProperties(linkNode);
             bleapLinkNode.BleapLink = new BleapBelridorParentDTO();
-            bleapLinkNode.BleapLink.href = BLEAPGeneratorHelper.GetFormattedPath(linkNode.LinkAssignedTo.Guid.ToString());
+            bleapLinkNode.BleapLink.href = BLEAPGeneratorHelper.GetFormattedPath((linkNode.LinkAssignedTo as IGloballyUniquelyIdentifiable).Guid.ToString());
 
             return bleapLinkNode;
         }

@@ -2,6 +2,7 @@
  * Maps one SmartLamp to a BleapDevice for the devices section, linking it by href to its parent
  * area and to its emitter's zone. The sort order is passed in by the base adapter.
  */
+using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -22,7 +23,7 @@ namespace Belridor.Gulliver.BLEActivation
                 href = BLEAPGeneratorHelper.GetFormattedPath(domainObjectSmartLamp.Guid.ToString()),
                 AssociatedArea = new BleapBelridorParentDTO()
                 {
-                    href = BLEAPGeneratorHelper.GetFormattedPath(domainObjectSmartLamp.BelridorParent.Guid.ToString())
+                    href = BLEAPGeneratorHelper.GetFormattedPath((domainObjectSmartLamp.BelridorParent as IGloballyUniquelyIdentifiable).Guid.ToString())
                 },
                 SortOrder = sortOrder,
                 Name = domainObjectSmartLamp.Name,

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Communication;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Microsoft.Extensions.Logging;

@@ -10,14 +10,14 @@
  */
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.I18N;
 using Microsoft.Extensions.Logging;
 
-namespace Belridor.Torlanor.BLEActivation
+namespace Belridor.Gulliver.BLEActivation
 {
     /// <summary>
     ///     Handles device collection definition response from BlEAP file
@@ -38,7 +38,7 @@ namespace Belridor.Torlanor.BLEActivation
                 // Starts as Success; later steps only overwrite the code, so the last assignment
                 // wins. InValidResponses must exist before ValidateDevices adds to it.
                 var validationResult = new BleapValidationResult();
-                validationResult.ImportErrorCode = ImportErrorCodeType.Success;
+                validationResult.ImportErrorCode = ImportErrorCodeType.Successful;
                 validationResult.InValidResponses = new List<IBleapObject>();
                 var devices = new List<BleapDevice>();
 
@@ -61,7 +61,7 @@ namespace Belridor.Torlanor.BLEActivation
                     }
                     else
                     {
-                        validationResult.ImportErrorCode = ImportErrorCodeType.IncompleteImportFile;
+                        validationResult.ImportErrorCode = ImportErrorCodeType.PartiallySuccessful;
                         Log.LogInformation("Bleap responses does not have valid devices response");
                     }
                 }
@@ -76,7 +76,7 @@ namespace Belridor.Torlanor.BLEActivation
                 else
                 {
                     Log.LogInformation("Bleap responses does not have any device.");
-                    validationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+                    validationResult.ImportErrorCode = ImportErrorCodeType.Failed;
                 }
 
                 // Any rejected device or link node makes the file incomplete. For example, a file
@@ -84,16 +84,16 @@ namespace Belridor.Torlanor.BLEActivation
                 // IncompleteImportFile, with at least that device listed.
                 if (validationResult.InValidResponses.Any())
                 {
-                    validationResult.ImportErrorCode = ImportErrorCodeType.IncompleteImportFile;
+                    validationResult.ImportErrorCode = ImportErrorCodeType.PartiallySuccessful;
                 }
 
                 // Only these two codes get a localized message; Success leaves ExceptionMessage
                 // unset.
-                if (validationResult.ImportErrorCode == ImportErrorCodeType.UnkownInversedObjectFound)
+                if (validationResult.ImportErrorCode == ImportErrorCodeType.Failed)
                 {
                     validationResult.ExceptionMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.QCS_BLEAP_TEMPLATE_PROJECT_IMPORT_ERROR);
                 }
-                else if (validationResult.ImportErrorCode == ImportErrorCodeType.IncompleteImportFile)
+                else if (validationResult.ImportErrorCode == ImportErrorCodeType.PartiallySuccessful)
                 {
                     validationResult.ExceptionMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.QCS_BLEAP_ALL_DEVICES_NO_DATA_IMPORT_ERROR);
                 }
@@ -130,7 +130,7 @@ namespace Belridor.Torlanor.BLEActivation
 
             // None of the file's devices exist in this project, so the file is rejected outright
             // instead of listing individual devices as invalid.
-            bleapValidationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+            bleapValidationResult.ImportErrorCode = ImportErrorCodeType.Failed;
             Log.LogInformation("Bleap responses does not have any matching device. Bleap file may be from a template project. The imported data cannot be utilized in this project.");
         }
 
@@ -163,13 +163,13 @@ namespace Belridor.Torlanor.BLEActivation
                 // A link-node response with the wrong body type or an empty list rejects the whole
                 // file, as does a missing response below. In neither case is any device marked
                 // invalid.
-                bleapValidationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+                bleapValidationResult.ImportErrorCode = ImportErrorCodeType.Failed;
                 Log.LogInformation(
                     "Bleap responses does not have any data for pegasus link nodes response.");
                 return;
             }
 
-            bleapValidationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+            bleapValidationResult.ImportErrorCode = ImportErrorCodeType.Failed;
             Log.LogInformation("Bleap responses does not have valid pegasus link nodes response");
         }
 
@@ -307,7 +307,7 @@ namespace Belridor.Torlanor.BLEActivation
             }
             else
             {
-                ModelInfo.DeviceFormFactor deviceFormFactor;
+                Belridor.Gulliver.InfoObjects.ModelInfo.DeviceFormFactor deviceFormFactor;
                 // Fails on a null DeviceType, on a string that Enum.TryParse cannot turn into a
                 // DeviceFormFactor (it accepts names case-sensitively, and also numeric strings),
                 // or on a different form factor.

@@ -9,13 +9,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.I18N;
 using Microsoft.Extensions.Logging;
 
-namespace Belridor.Torlanor.BLEActivation
+namespace Belridor.Gulliver.BLEActivation
 {
     /// <summary>
     ///     Handles project definition response from BlEAP file
@@ -39,7 +39,7 @@ namespace Belridor.Torlanor.BLEActivation
         public BleapValidationResult Validate(IEnumerable<BleapResponseDTO> bleapResponse)
         {
             BleapValidationResult validationResult = new BleapValidationResult();
-            validationResult.ImportErrorCode = ImportErrorCodeType.Success;
+            validationResult.ImportErrorCode = ImportErrorCodeType.Successful;
             validationResult.BleapErrorCode = BleapBusinessRunErrorCode.None;
             // Only the first one-project-definition response is read.
             BleapResponseDTO projectResponseDTO = bleapResponse.FirstOrDefault((BleapResponseDTO response) =>
@@ -51,14 +51,14 @@ namespace Belridor.Torlanor.BLEActivation
                 // failure.
                 if (projectResponse.Project == null)
                 {
-                    validationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+                    validationResult.ImportErrorCode = ImportErrorCodeType.Failed;
                     validationResult.BleapErrorCode = BleapBusinessRunErrorCode.Misc;
                     validationResult.ExceptionMessage = languageReader.GetString(I18NStringKey.MSG_BLEAP_IMPORT_VALIDATION_FAILED);
                     Log.LogInformation("Bleap response does not has project value.");
                 }
                 else if (string.IsNullOrWhiteSpace(projectResponse.Project.ProductType))
                 {
-                    validationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+                    validationResult.ImportErrorCode = ImportErrorCodeType.Failed;
                     validationResult.BleapErrorCode = BleapBusinessRunErrorCode.Misc;
                     validationResult.ExceptionMessage = languageReader.GetString(I18NStringKey.MSG_BLEAP_IMPORT_VALIDATION_FAILED);
                     Log.LogInformation("Bleap response does not has project product type value.");
@@ -74,7 +74,7 @@ namespace Belridor.Torlanor.BLEActivation
                     {
                         if (projectResponse.Project.ProductType != TorlanorConfiguration.Instance.ProductType.ToString())
                         {
-                            validationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+                            validationResult.ImportErrorCode = ImportErrorCodeType.Failed;
                             validationResult.BleapErrorCode = BleapBusinessRunErrorCode.ProductMismatch;
                             validationResult.BleapFileValue = projectResponse.Project.ProductType;
                             // The product type named in the message is chosen by
@@ -89,13 +89,13 @@ namespace Belridor.Torlanor.BLEActivation
                     // The file project's guid, taken from its href, is looked up as a project
                     // domain object; a null result and an object of another type both count as a
                     // mismatch.
-                    var bleapProject = BLEAPGeneratorHelper.GetDomainObject(Infrastructure.DomainObjectFramework.ObjectType.ProjectObjectType, BLEAPGeneratorHelper.GetGuidFromPath(projectResponse.Project.href));
+                    var bleapProject = BLEAPGeneratorHelper.GetDomainObject(Infrastructure.DomainObjectFramework.ObjectType.Project, BLEAPGeneratorHelper.GetGuidFromPath(projectResponse.Project.href));
                     if (!(bleapProject is Project))
                     {
                         // The open project is fetched only so its name and guid can be logged
                         // beside the file's.
                         var project = Project.Fetch();
-                        validationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+                        validationResult.ImportErrorCode = ImportErrorCodeType.Failed;
                         validationResult.BleapErrorCode = BleapBusinessRunErrorCode.ProjectMismatch;
                         validationResult.BleapFileValue = projectResponse.Project.Name;
                         validationResult.ExceptionMessage = languageReader.GetString(I18NStringKey.MSG_BLEAP_PROJECT_NAME_MISMATCH, projectResponse.Project.Name);
@@ -110,7 +110,7 @@ namespace Belridor.Torlanor.BLEActivation
                 // Without a project definition BleapErrorCode stays None, unlike the other
                 // failures.
                 Log.LogInformation("Bleap responses does not have any project definition.");
-                validationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+                validationResult.ImportErrorCode = ImportErrorCodeType.Failed;
                 validationResult.ExceptionMessage = languageReader.GetString(I18NStringKey.MSG_BLEAP_IMPORT_VALIDATION_FAILED);
             }
 

@@ -3,9 +3,9 @@
  * behind a mismatch, the rejected file objects and the localized message.
  */
 using System.Collections.Generic;
-using Belridor.Torlanor.DomainObjects;
+using Belridor.Gulliver.DomainObjects;
 
-namespace Belridor.Torlanor.BLEActivation
+namespace Belridor.Gulliver.BLEActivation
 {
     /// <summary>
     /// Defines <see cref="BleapValidationResult"/>.

@@ -7,12 +7,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.Infrastructure.I18N;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.Infrastructure.I18N;
 using Microsoft.Extensions.Logging;
 
-namespace Belridor.Torlanor.BLEActivation
+namespace Belridor.Gulliver.BLEActivation
 {
     /// <summary>
     ///     Handles ping response (file version) from BlEAP file
@@ -41,7 +41,7 @@ namespace Belridor.Torlanor.BLEActivation
         public BleapValidationResult Validate(IEnumerable<BleapResponseDTO> bleapResponse)
         {
             BleapValidationResult validationResult = new BleapValidationResult();
-            validationResult.ImportErrorCode = ImportErrorCodeType.Success;
+            validationResult.ImportErrorCode = ImportErrorCodeType.Successful;
             var versionResponse = bleapResponse.FirstOrDefault((BleapResponseDTO response) =>
                 response.Header.MessageBodyType == MessageBodyType.OnePingResponse.ToString());
 
@@ -52,7 +52,7 @@ namespace Belridor.Torlanor.BLEActivation
                 var response = versionResponse.Body as BleapOnePingResponseDTO;
                 if (response == null || response.PingResponse == null)
                 {
-                    validationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+                    validationResult.ImportErrorCode = ImportErrorCodeType.Failed;
                     Log.LogInformation("Bleap response does not have a valid ping response definition.");
                     validationResult.ExceptionMessage = languageReader.GetString(I18NStringKey.MSG_BLEAP_IMPORT_VALIDATION_FAILED);
 
@@ -67,7 +67,7 @@ namespace Belridor.Torlanor.BLEActivation
                     if (!bleapFileVersion.Equals(fileVersion))
                     {
                         Log.LogInformation("Bleap file version ({BleapFileVersion}) does not match with expected version {ExpectedVersion}.", response.PingResponse.LEAPVersion, fileVersion);
-                        validationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+                        validationResult.ImportErrorCode = ImportErrorCodeType.Failed;
                         // A mismatched version gets its own message, separate from the general
                         // validation failure used for missing data.
                         validationResult.ExceptionMessage = languageReader.GetString(I18NStringKey.IMPORT_OLD_AUTHENTICATION_FILE_FAILED);
@@ -77,7 +77,7 @@ namespace Belridor.Torlanor.BLEActivation
             else
             {
                 Log.LogInformation("Bleap response does not have any one ping response definition.");
-                validationResult.ImportErrorCode = ImportErrorCodeType.UnkownInversedObjectFound;
+                validationResult.ImportErrorCode = ImportErrorCodeType.Failed;
                 validationResult.ExceptionMessage = languageReader.GetString(I18NStringKey.MSG_BLEAP_IMPORT_VALIDATION_FAILED);
             }
             return validationResult;

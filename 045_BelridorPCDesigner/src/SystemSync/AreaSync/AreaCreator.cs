@@ -63,7 +63,7 @@ internal static class AreaCreator
                     if (stagedArea.ParentId == string.Empty)
                     {
                         Project project =
-                            (Project)domainObjectLoader.Fetch(1, ObjectType.DOT_Project)!;
+                            (Project)domainObjectLoader.Fetch(1, ObjectType.Project)!;
                         parentArea = project?.GetRootArea();
                     }
                     else
@@ -94,7 +94,7 @@ internal static class AreaCreator
             if (area is null)
             {
                 diagnosticCollector.AddNonRecoverableError(
-                    new DomainObjectCreationError(stagedArea!, ObjectType.DOT_Area)
+                    new DomainObjectCreationError(stagedArea!, ObjectType.DOT_Area, "no area was created or found")
                 );
             }
         }

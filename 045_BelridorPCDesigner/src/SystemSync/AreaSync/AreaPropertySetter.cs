@@ -11,6 +11,7 @@ using Belridor.PCDesigner.StagedDomainObjects;
 using Belridor.PCDesigner.SystemSync.ObjectSyncCommon;
 using Belridor.PCDesigner.SystemSync.ObjectSyncCommon.Recovery;
 using Belridor.PCDesigner.SystemSync.StagedObjectsHelpers;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.PCDesigner.SystemSyncCommon;
 using Microsoft.Extensions.Logging;
 
@@ -72,7 +73,7 @@ internal sealed class AreaPropertySetter
                 area,
                 nameof(Area.Name),
                 stagedArea.Name,
-                UserReportOptions.ReportObject,
+                UserReportOptions.ShowAsNeedsUserAction,
                 ex.Message
             );
 
@@ -107,7 +108,7 @@ internal sealed class AreaPropertySetter
                 area,
                 nameof(area.SortOrder),
                 stagedArea.SortOrder,
-                UserReportOptions.ReportObjectAndProperty,
+                UserReportOptions.ShowAsNeedsUserAction,
                 $"Unable to set new {nameof(area.SortOrder)} due to {ex.Message}"
             );
 
@@ -129,7 +130,7 @@ internal sealed class AreaPropertySetter
             // PreValidationException are not caught here.
             if (string.IsNullOrEmpty(stagedArea.OccupancyControlType))
             {
-                area.AreaOccupancyControlType = Area.OccupancyControlType.NoControl;
+                area.AreaOccupancyControlType = Area.OccupancyControlType.None;
             }
             else
             {
@@ -146,7 +147,7 @@ internal sealed class AreaPropertySetter
                 area,
                 nameof(area.AreaOccupancyControlType),
                 stagedArea.OccupancyControlType,
-                UserReportOptions.ReportObjectAndProperty,
+                UserReportOptions.ShowAsNeedsUserAction,
                 ex.Message
             );
 

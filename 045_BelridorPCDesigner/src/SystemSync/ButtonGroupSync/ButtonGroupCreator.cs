@@ -23,6 +23,8 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
     [BelridorLogging]
     internal static class ButtonGroupCreator
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Creates ButtonGroup based on <see cref="StagedButtonGroup"/>
         /// </summary>

@@ -21,6 +21,8 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
     [BelridorLogging]
     internal sealed class ButtonGroupPropertySetter
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private readonly ButtonGroup buttonGroup;
         private readonly StagedButtonGroup stagedButtonGroup;
         private readonly IDiagnosticCollector diagnosticCollector;
@@ -64,7 +66,7 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
                 Log.LogWarning("ButtonGroup: {ButtonGroupId} with ButtonGroupInfoId: {ButtonGroupInfoId} does not match the StagedButtonGroup: {StagedButtonGroupId} ModelInfoId: {StagedModelInfoId}.",
                     buttonGroup.Id, buttonGroup.ButtonGroupInfoId, stagedButtonGroup.ObjectId, stagedButtonGroup.ButtonGroupInfoId);
 
-                var setError = new SetPropertyError<ButtonGroup, uint?>(buttonGroup, nameof(ButtonGroup.ButtonGroupInfoId), stagedButtonGroup.ButtonGroupInfoId, UserReportOptions.SyncIssuesPopup, "DO and staged DO ButtonGroupInfoId's do not match");
+                var setError = new SetPropertyError<ButtonGroup, uint?>(buttonGroup, nameof(ButtonGroup.ButtonGroupInfoId), stagedButtonGroup.ButtonGroupInfoId, UserReportOptions.ShowAsNeedsUserAction, "DO and staged DO ButtonGroupInfoId's do not match");
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setError);
             }
         }
@@ -85,7 +87,7 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
             // recoverable error, and the current programming type stays.
             if (stagedButtonGroup.ButtonGroupProgrammingType == null)
             {
-                var setError = new SetPropertyError<ButtonGroup, StagedEnums.ButtonGroupProgrammingType?>(buttonGroup, nameof(ButtonGroup.ButtonGroupProgrammingType), stagedButtonGroup.ButtonGroupProgrammingType, UserReportOptions.SyncIssuesPopup, $"Invalid ButtonGroupProgrammingType for buttongroupid {stagedButtonGroup.ObjectId}");
+                var setError = new SetPropertyError<ButtonGroup, StagedEnums.ButtonGroupProgrammingType?>(buttonGroup, nameof(ButtonGroup.ButtonGroupProgrammingType), stagedButtonGroup.ButtonGroupProgrammingType, UserReportOptions.ShowAsNeedsUserAction, $"Invalid ButtonGroupProgrammingType for buttongroupid {stagedButtonGroup.ObjectId}");
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setError);
             }
             else
@@ -109,7 +111,7 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
                     Log.LogError(ex);
                     // The staged value is known to be non-null in this branch, so .Value is read
                     // directly for the error record.
-                    var setError = new SetPropertyError<ButtonGroup, StagedEnums.ButtonGroupProgrammingType>(buttonGroup, nameof(ButtonGroup.ButtonGroupProgrammingType), stagedButtonGroup.ButtonGroupProgrammingType.Value, UserReportOptions.SyncIssuesPopup, $"Unable to set new ButtonGroupProgrammingType for buttongroupid {stagedButtonGroup.ObjectId} due to {ex.Message}");
+                    var setError = new SetPropertyError<ButtonGroup, StagedEnums.ButtonGroupProgrammingType>(buttonGroup, nameof(ButtonGroup.ButtonGroupProgrammingType), stagedButtonGroup.ButtonGroupProgrammingType.Value, UserReportOptions.ShowAsNeedsUserAction, $"Unable to set new ButtonGroupProgrammingType for buttongroupid {stagedButtonGroup.ObjectId} due to {ex.Message}");
                     SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setError);
                 }
             }
@@ -122,7 +124,7 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
             if (stagedButtonGroup.GroupType == null)
             {
                 var setError = new SetPropertyError<ButtonGroup, StagedEnums.ButtonGroupType?>(
-                    buttonGroup, nameof(ButtonGroup.ButtonGroupType), stagedButtonGroup.GroupType, UserReportOptions.SyncIssuesPopup, $"Invalid GroupType for buttongroupid {stagedButtonGroup.ObjectId}");
+                    buttonGroup, nameof(ButtonGroup.ButtonGroupType), stagedButtonGroup.GroupType, UserReportOptions.ShowAsNeedsUserAction, $"Invalid GroupType for buttongroupid {stagedButtonGroup.ObjectId}");
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setError);
             }
             else
@@ -139,7 +141,7 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
                 catch (PreValidationException ex)
                 {
                     Log.LogError(ex);
-                    var setError = new SetPropertyError<ButtonGroup, StagedEnums.ButtonGroupType>(buttonGroup, nameof(ButtonGroup.ButtonGroupType), stagedButtonGroup.GroupType.Value, UserReportOptions.SyncIssuesPopup, $"Unable to set new GroupType for buttongroupid {stagedButtonGroup.ObjectId} due to {ex.Message}");
+                    var setError = new SetPropertyError<ButtonGroup, StagedEnums.ButtonGroupType>(buttonGroup, nameof(ButtonGroup.ButtonGroupType), stagedButtonGroup.GroupType.Value, UserReportOptions.ShowAsNeedsUserAction, $"Unable to set new GroupType for buttongroupid {stagedButtonGroup.ObjectId} due to {ex.Message}");
                     SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setError);
                 }
             }
@@ -153,7 +155,7 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
             if (stagedButtonGroup.AllowRaiseLowerEvent == null)
             {
                 var setError = new SetPropertyError<ButtonGroup, StagedEnums.LastButtonPressRaiseLowerEventType?>(buttonGroup,
-                    nameof(ButtonGroup.LastButtonPressRaiseLowerEvent), stagedButtonGroup.AllowRaiseLowerEvent, UserReportOptions.SyncIssuesPopup,
+                    nameof(ButtonGroup.LastButtonPressRaiseLowerEvent), stagedButtonGroup.AllowRaiseLowerEvent, UserReportOptions.ShowAsNeedsUserAction,
                     $"Invalid AllowRaiseLowerEvent for buttongroupid {stagedButtonGroup.ObjectId}");
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setError);
             }
@@ -172,7 +174,7 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
                 {
                     Log.LogError(ex);
                     var setError = new SetPropertyError<ButtonGroup, StagedEnums.LastButtonPressRaiseLowerEventType>(buttonGroup,
-                        nameof(ButtonGroup.LastButtonPressRaiseLowerEvent), stagedButtonGroup.AllowRaiseLowerEvent.Value, UserReportOptions.SyncIssuesPopup,
+                        nameof(ButtonGroup.LastButtonPressRaiseLowerEvent), stagedButtonGroup.AllowRaiseLowerEvent.Value, UserReportOptions.ShowAsNeedsUserAction,
                         $"Unable to set new AllowRaiseLowerEvent for buttongroupid {stagedButtonGroup.ObjectId} due to {ex.Message}");
                     SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setError);
                 }

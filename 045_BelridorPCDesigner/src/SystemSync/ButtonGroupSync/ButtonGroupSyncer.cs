@@ -5,6 +5,7 @@
  * diagnostic collector given to the constructor.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.StagedDomainObjects;
@@ -21,6 +22,8 @@ namespace Belridor.PCDesigner.SystemSync.ButtonGroupSync
     [BelridorLogging]
     internal sealed class ButtonGroupSyncer : IDomainObjectSyncer
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private readonly IDomainObjectLoader domainObjectLoader;
         private readonly IDiagnosticCollector diagnosticCollector;
 

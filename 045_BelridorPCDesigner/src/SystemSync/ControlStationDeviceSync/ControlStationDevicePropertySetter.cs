@@ -126,7 +126,7 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync
 
 			Log.LogError(ex);
 			IntegrationIdManager.GetManager().CancelEdit();
-			SetPropertyError<ControlStationDevice, uint?> error = new SetPropertyError<ControlStationDevice, uint?>(controlStationDevice, "IntegrationId", stagedControlStationDevice.IntegrationId, SystemSyncCommon.UserReportOptions.ReportAndLog, "Unable to set new IntegrationId due to " + ex.Message);
+			SetPropertyError<ControlStationDevice, uint?> error = new SetPropertyError<ControlStationDevice, uint?>(controlStationDevice, "IntegrationId", stagedControlStationDevice.IntegrationId, SystemSyncCommon.UserReportOptions.ShowAsNeedsUserAction, "Unable to set new IntegrationId due to " + ex.Message);
 			SystemSync.StagedObjectsHelpers.SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
 		}
 
@@ -139,9 +139,9 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync
 			}
 			try
 			{
-				// With no staged state, the state defaults to NonBleap. For example, serial 1234
-				// with a null state is validated and stored as NonBleap.
-				SerialNumberState convertedSerialNumberState = SerialNumberState.NonBleap;
+				// With no staged state, the state defaults to Unknown. For example, serial 1234
+				// with a null state is validated and stored as Unknown.
+				SerialNumberState convertedSerialNumberState = SerialNumberState.Unknown;
 				if (stagedControlStationDevice.SerialNumberState.HasValue)
 				{
 					convertedSerialNumberState = SystemSync.StagedObjectsHelpers.SyncUtilities.ConvertStagedEnumToDOEnum<SerialNumberState, StagedEnums.SerialNumberState>(stagedControlStationDevice.SerialNumberState.Value);
@@ -154,16 +154,16 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync
 					SerialNumber = stagedControlStationDevice.SerialNumber.Value,
 					SerialNumberState = convertedSerialNumberState
 				};
-				// The validity result decides what happens. BothAreNotValidAndDoNotSync records an
-				// error and skips the change. BothAreNotValidAndDoSync records a mismatch but
+				// The validity result decides what happens. NotSyncable records an
+				// error and skips the change. SyncWithWarning records a mismatch but
 				// still applies the change. Any other result applies it with no diagnostic.
 				SerialNumberSyncValidity serialNumberSyncValidity = SerialNumberUtils.GetSerialNumberSyncValidity(value, controlStationDevice);
-				if (serialNumberSyncValidity == SerialNumberSyncValidity.BothAreNotValidAndDoNotSync)
+				if (serialNumberSyncValidity == SerialNumberSyncValidity.NotSyncable)
 				{
-					SystemSync.StagedObjectsHelpers.SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, new SetPropertyError<ControlStationDevice, uint>(controlStationDevice, "SerialNumber", stagedControlStationDevice.SerialNumber.Value, SystemSyncCommon.UserReportOptions.ReportAndLog, $"Unable to set new SerialNumber due to failed preconditions validations where received serial number state = {stagedControlStationDevice.SerialNumberState.GetValueOrDefault()} and device class = {stagedControlStationDevice.DeviceClass}."));
+					SystemSync.StagedObjectsHelpers.SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, new SetPropertyError<ControlStationDevice, uint>(controlStationDevice, "SerialNumber", stagedControlStationDevice.SerialNumber.Value, SystemSyncCommon.UserReportOptions.ShowAsNeedsUserAction, $"Unable to set new SerialNumber due to failed preconditions validations where received serial number state = {stagedControlStationDevice.SerialNumberState.GetValueOrDefault()} and device class = {stagedControlStationDevice.DeviceClass}."));
 					return;
 				}
-				if (serialNumberSyncValidity == SerialNumberSyncValidity.BothAreNotValidAndDoSync)
+				if (serialNumberSyncValidity == SerialNumberSyncValidity.SyncWithWarning)
 				{
 					diagnosticCollector.AddRecoverableError(new ActivatedDeviceDoesNotMatchLogicalDevice(value, controlStationDevice));
 				}
@@ -175,7 +175,7 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync
 			catch (PreValidationException preValidationException)
 			{
 				Log.LogError(preValidationException);
-				SetPropertyError<ControlStationDevice, uint> controlStationDevicePropertyError = new SetPropertyError<ControlStationDevice, uint>(controlStationDevice, "SerialNumber", stagedControlStationDevice.SerialNumber.Value, SystemSyncCommon.UserReportOptions.ReportAndLog, "Unable to set new SerialNumber due to prevalidation exception " + preValidationException.Message);
+				SetPropertyError<ControlStationDevice, uint> controlStationDevicePropertyError = new SetPropertyError<ControlStationDevice, uint>(controlStationDevice, "SerialNumber", stagedControlStationDevice.SerialNumber.Value, SystemSyncCommon.UserReportOptions.ShowAsNeedsUserAction, "Unable to set new SerialNumber due to prevalidation exception " + preValidationException.Message);
 				// Only a duplicate-serial rejection gets the auto-fix remedy. Every other
 				// prevalidation failure leaves the previous serial number.
 				if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.SerialNumberAlreadyExists)
@@ -194,7 +194,7 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync
 			if (!hardwareRevision.HasValue)
 			{
 				// A missing staged revision is reported, and the device revision stays unchanged.
-				SystemSync.StagedObjectsHelpers.SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, new SetPropertyError<ControlStationDevice, byte?>(controlStationDevice, "HardwareRevision", null, SystemSyncCommon.UserReportOptions.ReportAndLog, "Invalid HardwareRevision"));
+				SystemSync.StagedObjectsHelpers.SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, new SetPropertyError<ControlStationDevice, byte?>(controlStationDevice, "HardwareRevision", null, SystemSyncCommon.UserReportOptions.ShowAsNeedsUserAction, "Invalid HardwareRevision"));
 				return;
 			}
 			if (stagedControlStationDevice.DeviceClass.HasValue)
@@ -215,7 +215,7 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync
 			}
 			else if (stagedControlStationDevice.ManualProgrammed)
 			{
-				SystemSync.StagedObjectsHelpers.SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, new SetPropertyError<ControlStationDevice, bool>(controlStationDevice, "IsManuallyProgrammed", stagedControlStationDevice.ManualProgrammed, SystemSyncCommon.UserReportOptions.ReportAndLog, "CSD cannot be manually programmed"));
+				SystemSync.StagedObjectsHelpers.SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, new SetPropertyError<ControlStationDevice, bool>(controlStationDevice, "IsManuallyProgrammed", stagedControlStationDevice.ManualProgrammed, SystemSyncCommon.UserReportOptions.ShowAsNeedsUserAction, "CSD cannot be manually programmed"));
 			}
 		}
 
@@ -250,7 +250,7 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync
 			{
 				// A missing order is reported as a recoverable error, and the current order is
 				// kept.
-				SystemSync.StagedObjectsHelpers.SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, new SetPropertyError<ControlStationDevice, int?>(controlStationDevice, "OrderOnCommunicationLink", null, SystemSyncCommon.UserReportOptions.ReportAndLog, "Invalid OrderOnCommunicationLink"));
+				SystemSync.StagedObjectsHelpers.SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, new SetPropertyError<ControlStationDevice, int?>(controlStationDevice, "OrderOnCommunicationLink", null, SystemSyncCommon.UserReportOptions.ShowAsNeedsUserAction, "Invalid OrderOnCommunicationLink"));
 			}
 			else
 			{
@@ -268,7 +268,7 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync
 			catch (PreValidationException ex)
 			{
 				Log.LogError(ex);
-				SetPropertyError<ControlStationDevice, bool> error = new SetPropertyError<ControlStationDevice, bool>(controlStationDevice, "IsSceneSaveEnabled", stagedControlStationDevice.IsSceneSaveEnabled, SystemSyncCommon.UserReportOptions.ReportAndLog, "Unable to set new IsSceneSaveEnabled due to " + ex.Message);
+				SetPropertyError<ControlStationDevice, bool> error = new SetPropertyError<ControlStationDevice, bool>(controlStationDevice, "IsSceneSaveEnabled", stagedControlStationDevice.IsSceneSaveEnabled, SystemSyncCommon.UserReportOptions.ShowAsNeedsUserAction, "Unable to set new IsSceneSaveEnabled due to " + ex.Message);
 				SystemSync.StagedObjectsHelpers.SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy<ControlStationDevice, bool>(diagnosticCollector, error);
 			}
 		}
@@ -282,10 +282,10 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync
 			catch (PreValidationException ex)
 			{
 				Log.LogError(ex);
-				// Unlike the other errors, this one is created with Report rather than
-				// ReportAndLog. It is handed to DomainObjectNameAutoFix instead of the
+				// Unlike the other errors, this one goes to
+				// DomainObjectNameAutoFix instead of the
 				// leave-as-previous-value remedy.
-				SetPropertyError<ControlStationDevice, string> error = new SetPropertyError<ControlStationDevice, string>(controlStationDevice, "Name", stagedControlStationDevice.Name, SystemSyncCommon.UserReportOptions.Report, ex.Message);
+				SetPropertyError<ControlStationDevice, string> error = new SetPropertyError<ControlStationDevice, string>(controlStationDevice, "Name", stagedControlStationDevice.Name, SystemSyncCommon.UserReportOptions.ShowAsNeedsUserAction, ex.Message);
 				diagnosticCollector.AddAndRunRemedyForRecoverableError(error, new ObjectSyncCommon.Recovery.DomainObjectNameAutoFix<ControlStationDevice>(error));
 			}
 		}

@@ -72,19 +72,19 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync
 					// Catching here isolates failures per device: the error names the staged
 					// object and its type, and the remaining entries still sync.
 					Log.LogError(ex);
-					diagnosticCollector.AddNonRecoverableError(new ObjectSyncFailedError(stagedControlStationDevice, ObjectType.DomainControlStation, ex));
+					diagnosticCollector.AddNonRecoverableError(new ObjectSyncFailedError(stagedControlStationDevice, ObjectType.ControlStationDevice, ex));
 				}
 			}
 		}
 
 		private void UpdateControlStationDevice(StagedControlStationDevice stagedControlStationDevice)
 		{
-			ControlStationDevice controlStationDevice = (ControlStationDevice)domainObjectLoader.Fetch(stagedControlStationDevice.ObjectId, ObjectType.DomainControlStation);
+			ControlStationDevice controlStationDevice = (ControlStationDevice)domainObjectLoader.Fetch(stagedControlStationDevice.ObjectId, ObjectType.ControlStationDevice);
 			// A staged update for a device that no longer exists is recoverable. It is recorded,
 			// and no properties are set.
 			if (controlStationDevice == null)
 			{
-				diagnosticCollector.AddRecoverableError(new DomainObjectDoesNotExist<StagedControlStationDevice>(stagedControlStationDevice, ObjectType.DomainControlStation));
+				diagnosticCollector.AddRecoverableError(new DomainObjectDoesNotExist<StagedControlStationDevice>(stagedControlStationDevice, ObjectType.ControlStationDevice));
 				return;
 			}
 			ControlStationDevicePropertySetter.SetAll(controlStationDevice, stagedControlStationDevice, diagnosticCollector, domainObjectLoader, stagedObjectsRepository);

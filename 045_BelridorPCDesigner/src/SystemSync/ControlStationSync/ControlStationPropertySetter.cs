@@ -7,6 +7,7 @@
  * in place, while any other exception escapes to the caller.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.PCDesigner.StagedDomainObjects;
@@ -21,6 +22,8 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationSync;
 [BelridorLogging]
 internal class ControlStationPropertySetter
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly ControlStation controlStation;
     private readonly StagedControlStation stagedControlStation;
     private readonly IDiagnosticCollector diagnosticCollector;
@@ -87,7 +90,7 @@ internal class ControlStationPropertySetter
 
             // A rejected name is logged and reported with a name auto-fix remedy, which the
             // collector runs straight away.
-            var error = new SetPropertyError<ControlStation, string>(controlStation, nameof(controlStation.Name), stagedControlStation.Name, UserReportOptions.TryNotifyUser, ex.Message);
+            var error = new SetPropertyError<ControlStation, string>(controlStation, nameof(controlStation.Name), stagedControlStation.Name, UserReportOptions.ShowAsNeedsUserAction, ex.Message);
             diagnosticCollector.AddAndRunRemedyForRecoverableError(error, new DomainObjectNameAutoFix<ControlStation>(error));
         }
     }
@@ -99,7 +102,7 @@ internal class ControlStationPropertySetter
         // keeps its previous count; past this check the int cast cannot fail.
         if (stagedControlStation.ShadeGroupCount == null)
         {
-            var error = new SetPropertyError<ControlStation, int?>(controlStation, "ShadeGroupCount", null, UserReportOptions.TryNotifyUser, "Null Shade Group Count");
+            var error = new SetPropertyError<ControlStation, int?>(controlStation, "ShadeGroupCount", null, UserReportOptions.ShowAsNeedsUserAction, "Null Shade Group Count");
             SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
             return;
         }
@@ -113,7 +116,7 @@ internal class ControlStationPropertySetter
         {
             // Same null rule as the shade group count: report the error and keep the existing box
             // number.
-            var error = new SetPropertyError<ControlStation, string?>(controlStation, nameof(controlStation.BoxNumber), null, UserReportOptions.TryNotifyUser, "Null Box Number");
+            var error = new SetPropertyError<ControlStation, string?>(controlStation, nameof(controlStation.BoxNumber), null, UserReportOptions.ShowAsNeedsUserAction, "Null Box Number");
             SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
             return;
         }
@@ -127,7 +130,7 @@ internal class ControlStationPropertySetter
             string propertyName = nameof(controlStation.BoxNumber);
             // The rejection message is carried inside the error text, and the box number stays as
             // it was.
-            var error = new SetPropertyError<ControlStation, string?>(controlStation, propertyName, stagedControlStation.BoxNumber, UserReportOptions.TryNotifyUser, $"Unable to set new {propertyName} due to {ex.Message}");
+            var error = new SetPropertyError<ControlStation, string?>(controlStation, propertyName, stagedControlStation.BoxNumber, UserReportOptions.ShowAsNeedsUserAction, $"Unable to set new {propertyName} due to {ex.Message}");
             SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
         }
     }
@@ -157,7 +160,7 @@ internal class ControlStationPropertySetter
         // ColorInfo.Fetch is never called.
         if (stagedControlStation.ColorInfoId == null || stagedControlStation.ColorInfoId == 0)
         {
-            var error = new SetPropertyError<ControlStation, ColorInfo?>(controlStation, nameof(controlStation.ColorInfo), null, UserReportOptions.TryNotifyUser, "Invalid color info id");
+            var error = new SetPropertyError<ControlStation, ColorInfo?>(controlStation, nameof(controlStation.ColorInfo), null, UserReportOptions.ShowAsNeedsUserAction, "Invalid color info id");
             SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
             return;
         }
@@ -172,7 +175,7 @@ internal class ControlStationPropertySetter
         {
             Log.LogError(ex);
 
-            var error = new SetPropertyError<ControlStation, uint>(controlStation, nameof(controlStation.ColorInfo), (uint)stagedControlStation.ColorInfoId, UserReportOptions.TryNotifyUser, $"Unable to set new color info due to {ex.Message}");
+            var error = new SetPropertyError<ControlStation, uint>(controlStation, nameof(controlStation.ColorInfo), (uint)stagedControlStation.ColorInfoId, UserReportOptions.ShowAsNeedsUserAction, $"Unable to set new color info due to {ex.Message}");
             SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
         }
     }

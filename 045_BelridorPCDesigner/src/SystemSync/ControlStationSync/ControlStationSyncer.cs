@@ -6,6 +6,7 @@
  * to the next entry.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.PCDesigner.StagedDomainObjects;
 using Belridor.PCDesigner.SystemSync.ObjectSyncCommon;
 using Belridor.PCDesigner.SystemSync.ObjectSyncCommon.ObjectDeletion;
@@ -20,6 +21,8 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationSync;
 [BelridorLogging]
 internal sealed class ControlStationSyncer : IDomainObjectSyncer
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly IDomainObjectLoader _domainObjectLoader;
     private readonly IDiagnosticCollector _diagnosticCollector;
 

@@ -60,9 +60,9 @@ internal sealed class EngravingPositionPropertySetter
         catch (Gulliver.Infrastructure.BusinessRuleFramework.PreValidationException preValidationException)
         {
             var error = new SetPropertyError<EngravingPosition, string>(engravingPosition,
-                propertyName: nameof(EngravingPosition.Name),
-                newPropertyValue: stagedEngravingPosition.Name,
-                UserReportOptions.ReportCompleteProblemDetails,
+                PropertyName: nameof(EngravingPosition.Name),
+                NewPropertyValue: stagedEngravingPosition.Name,
+                UserReportOptions.ShowAsNeedsUserAction,
                 preValidationException.Message);
 
             // A rejected name gets the name auto-fix remedy and is reported with complete problem
@@ -123,7 +123,7 @@ internal sealed class EngravingPositionPropertySetter
         }
         catch (Gulliver.Infrastructure.BusinessRuleFramework.PreValidationException preValidationException)
         {
-            var error = new SetPropertyError<EngravingPosition, string>(engravingPosition, propertyName, engravingText, UserReportOptions.RecoverableError, "Unable to set new EngravingText due to " + preValidationException.Message);
+            var error = new SetPropertyError<EngravingPosition, string>(engravingPosition, propertyName, engravingText, UserReportOptions.ShowAsNeedsUserAction, "Unable to set new EngravingText due to " + preValidationException.Message);
 
             // A rejected text goes to EngravingPositionTextAutoFix, which strips disallowed
             // characters and writes the result back to the same property named here.
@@ -143,9 +143,9 @@ internal sealed class EngravingPositionPropertySetter
         catch (Gulliver.Infrastructure.BusinessRuleFramework.PreValidationException bfe)
         {
             var error = new SetPropertyError<EngravingPosition, string>(engravingPosition,
-                propertyName: nameof(EngravingPosition.IconText),
-                newPropertyValue: stagedEngravingPosition.EngravingText,
-                UserReportOptions.RecoverableError,
+                PropertyName: nameof(EngravingPosition.IconText),
+                NewPropertyValue: stagedEngravingPosition.EngravingText,
+                UserReportOptions.ShowAsNeedsUserAction,
                 bfe.Message);
 
             // Icon text, icon character, icon position and engraving option have no auto-fix: a
@@ -168,9 +168,9 @@ internal sealed class EngravingPositionPropertySetter
         catch (Gulliver.Infrastructure.BusinessRuleFramework.PreValidationException bfe)
         {
             var error = new SetPropertyError<EngravingPosition, uint?>(engravingPosition,
-                propertyName: nameof(EngravingPosition.IconCharacter),
-                newPropertyValue: stagedEngravingPosition.IconCharacter,
-                UserReportOptions.RecoverableError,
+                PropertyName: nameof(EngravingPosition.IconCharacter),
+                NewPropertyValue: stagedEngravingPosition.IconCharacter,
+                UserReportOptions.ShowAsNeedsUserAction,
                 bfe.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(error);
@@ -192,9 +192,9 @@ internal sealed class EngravingPositionPropertySetter
         catch (Gulliver.Infrastructure.BusinessRuleFramework.PreValidationException bfe)
         {
             var error = new SetPropertyError<EngravingPosition, StagedEnums.IconPosition>(engravingPosition,
-                propertyName: nameof(EngravingPosition.IconPosition),
-                newPropertyValue: (StagedEnums.IconPosition)stagedEngravingPosition.IconPosition,
-                UserReportOptions.RecoverableError,
+                PropertyName: nameof(EngravingPosition.IconPosition),
+                NewPropertyValue: (StagedEnums.IconPosition)stagedEngravingPosition.IconPosition,
+                UserReportOptions.ShowAsNeedsUserAction,
                 bfe.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(error);
@@ -215,9 +215,9 @@ internal sealed class EngravingPositionPropertySetter
         catch (Gulliver.Infrastructure.BusinessRuleFramework.PreValidationException bfe)
         {
             var error = new SetPropertyError<EngravingPosition, StagedEnums.EngravingOption>(engravingPosition,
-                propertyName: nameof(EngravingPosition.ButtonEngravingOption),
-                newPropertyValue: (StagedEnums.EngravingOption)stagedEngravingPosition.EngravingOption,
-                UserReportOptions.RecoverableError,
+                PropertyName: nameof(EngravingPosition.ButtonEngravingOption),
+                NewPropertyValue: (StagedEnums.EngravingOption)stagedEngravingPosition.EngravingOption,
+                UserReportOptions.ShowAsNeedsUserAction,
                 bfe.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(error);

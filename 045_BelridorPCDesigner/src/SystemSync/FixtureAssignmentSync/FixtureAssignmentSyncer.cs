@@ -23,6 +23,8 @@ namespace Belridor.PCDesigner.SystemSync.FixtureAssignmentSync
     [BelridorLogging]
     internal sealed class FixtureAssignmentSyncer : IDomainObjectSyncer
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private IDomainObjectLoader domainObjectLoader;
         private IDiagnosticCollector diagnosticCollector;
         public FixtureAssignmentSyncer(IDomainObjectLoader domainObjectLoader,

@@ -240,14 +240,14 @@ internal sealed class FixturePropertySetter
         catch (PreValidationException ex)
         {
             Log.LogError(ex);
-            // Reported with UserReportOptions.Silent, unlike every other setter here. It also uses
+            // Reported with UserReportOptions.DoNotShowToUser, unlike every other setter here. It also uses
             // the ObjectSyncCommon-qualified SetPropertyError type with the fixture's property
             // name.
             ObjectSyncCommon.SetPropertyError<Fixture, string> objPropError = new ObjectSyncCommon.SetPropertyError<Fixture, string>(
                 fixture,
                 nameof(fixture.Name),
                 stagedFixture.Name,
-                UserReportOptions.Silent,
+                UserReportOptions.DoNotShowToUser,
                 "Unable to set new " + nameof(fixture.Name) + " due to " + ex.Message);
 
             // Unlike the leave-as-previous path used elsewhere, this hands the collector a
@@ -291,7 +291,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.BallastInterface),
                 stagedFixture.BallastInterfaceInfoId.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.BallastInterfaceInfoId) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -359,7 +359,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.FixtureWattage),
                 stagedFixture.FixtureWattage.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.FixtureWattage) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -390,7 +390,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.ManufacturerModel),
                 stagedFixture.ManufacturerModel,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.ManufacturerModel) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -419,7 +419,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.ManufacturerName),
                 stagedFixture.ManufacturerName,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.ManufacturerName) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -448,7 +448,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.Notes),
                 stagedFixture.Notes,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.Notes) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -480,7 +480,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.Voltage),
                 stagedFixture.Voltage.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.Voltage) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -509,7 +509,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.FixtureDescription),
                 stagedFixture.FixtureDescription,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.FixtureDescription) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -557,7 +557,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.NormalState),
                 stagedFixture.NormalState.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.NormalState) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -593,7 +593,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.ContactClosureOutputType),
                 stagedFixture.ContactClosureOutputType.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.ContactClosureOutputType) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -643,7 +643,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.InterlockDelay),
                 stagedFixture.InterlockDelay.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.InterlockDelay) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -692,7 +692,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.JogToLatchTime),
                 stagedFixture.JogToLatchTime.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.JogToLatchTime) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -741,7 +741,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.BlankingPulse),
                 stagedFixture.BlankingPulse.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.BlankingPulse) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -776,7 +776,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.BlipTimeOffset),
                 stagedFixture.BlipTimeOffset.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.BlipTimeOffset) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -810,7 +810,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.BlipWidth),
                 stagedFixture.BlipWidth.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.BlipWidth) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -859,7 +859,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.FrequencyFiltering),
                 stagedFixture.FrequencyFiltering.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.FrequencyFiltering) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -889,7 +889,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.LampQuantity),
                 stagedFixture.LampQuantity.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.LampQuantity) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -917,7 +917,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.LampWattage),
                 stagedFixture.LampWattage.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.LampWattage) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -978,7 +978,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.PhaseControl),
                 stagedFixture.PhaseControl.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.PhaseControl) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1012,7 +1012,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.Slushing),
                 stagedFixture.Slushing.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.Slushing) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1046,7 +1046,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.SoftwarePll),
                 stagedFixture.SoftwarePll.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.SoftwarePll) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1094,7 +1094,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.HighEnd),
                 stagedFixture.HighEnd.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 $"Unable to set new HighEnd to Fixture: {fixture.Id} due to {ex.Message}");
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1116,7 +1116,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.LowEnd),
                 stagedFixture.LowEnd.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 $"Unable to set new LowEnd to Fixture: {fixture.Id} due to {ex.Message}");
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1146,7 +1146,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.AbsoluteMinimumLevel),
                 stagedFixture.AbsoluteMinimumLevel.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.AbsoluteMinimumLevel) + " due to " + ex.Message);
 
             // Instead of the leave-as-previous path, this adds the error together with an
@@ -1184,7 +1184,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.FixtureLampType),
                 stagedFixture.FixtureLampType.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.FixtureLampType) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1218,7 +1218,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.DimmingRange),
                 stagedFixture.DimmingRange.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.DimmingRange) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1246,7 +1246,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.BallastFactor),
                 stagedFixture.BallastFactor.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.BallastFactor) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1274,7 +1274,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.EcoOffset),
                 stagedFixture.EcoOffset.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.EcoOffset) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1311,7 +1311,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.OperatingTemperatureOffset),
                 stagedFixture.OperatingTemperatureOffset.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.OperatingTemperatureOffset) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1346,7 +1346,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.OperatingTemperatureAnticipator),
                 stagedFixture.OperatingTemperatureAnticipator.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.OperatingTemperatureAnticipator) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1374,7 +1374,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.FilterChangeInterval),
                 stagedFixture.FilterChangeInterval.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.FilterChangeInterval) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1402,7 +1402,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.MaintenanceInterval),
                 stagedFixture.MaintenanceInterval.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.MaintenanceInterval) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1430,7 +1430,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.MinimumRunTime),
                 stagedFixture.MinimumRunTime.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.MinimumRunTime) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1458,7 +1458,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.MinimumOffTime),
                 stagedFixture.MinimumOffTime.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.MinimumOffTime) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1487,7 +1487,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.NumberHeatStages),
                 stagedFixture.NumberHeatStages.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.NumberHeatStages) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1515,7 +1515,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.NumberCoolStages),
                 stagedFixture.NumberCoolStages.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.NumberCoolStages) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1550,7 +1550,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.FanType),
                 stagedFixture.FanType.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.FanType) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1580,7 +1580,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.SetPointHeatCoolDelta),
                 stagedFixture.MinimHeatCoolSetpointDifference.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.MinimHeatCoolSetpointDifference) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1609,7 +1609,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.HeatDeltaStage1On),
                 stagedFixture.HeatDeltaStage1On.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.HeatDeltaStage1On) + " due to " + ex.Message);
             
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1637,7 +1637,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.HeatDeltaStage2On),
                 stagedFixture.HeatDeltaStage2On.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.HeatDeltaStage2On) + " due to " + ex.Message);
             
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1665,7 +1665,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.HeatDeltaStage3On),
                 stagedFixture.HeatDeltaStage3On.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.HeatDeltaStage3On) + " due to " + ex.Message);
             
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1694,7 +1694,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.CoolDeltaStage1On),
                 stagedFixture.CoolDeltaStage1On.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.CoolDeltaStage1On) + " due to " + ex.Message);
             
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1722,7 +1722,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.CoolDeltaStage2On),
                 stagedFixture.CoolDeltaStage2On.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.CoolDeltaStage2On) + " due to " + ex.Message);
             
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1756,7 +1756,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.MinCoolSetpoint),
                 stagedFixture.MinCoolSetpointQ87DegF.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(fixture.MinCoolSetpoint) + " due to " + ex.Message);
             
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1784,7 +1784,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.MaxCoolSetpoint),
                 stagedFixture.MaxCoolSetpointQ87DegF.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(fixture.MaxCoolSetpoint) + " due to " + ex.Message);
             
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1812,7 +1812,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.MinHeatSetpoint),
                 stagedFixture.MinHeatSetpointQ87DegF.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(fixture.MinHeatSetpoint) + " due to " + ex.Message);
             
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1841,7 +1841,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.MaxHeatSetpoint),
                 stagedFixture.MaxHeatSetpointQ87DegF.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(fixture.MaxHeatSetpoint) + " due to " + ex.Message);
             
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1876,7 +1876,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.TemperatureUnits),
                 stagedFixture.TemperatureUnit.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.TemperatureUnit) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1911,7 +1911,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.AvailableOperatingModes),
                 stagedFixture.AvailableOperatingModes.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.AvailableOperatingModes) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1946,7 +1946,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.AvailableFanSpeeds),
                 stagedFixture.AvailableFanModes.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.AvailableFanModes) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);
@@ -1981,7 +1981,7 @@ internal sealed class FixturePropertySetter
                 fixture,
                 nameof(fixture.AvailableMiscModes),
                 stagedFixture.AvailableMiscFeatures.Value,
-                UserReportOptions.UserReportedFalseDiscoveryDetailsNotIncluded,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new " + nameof(stagedFixture.AvailableMiscFeatures) + " due to " + ex.Message);
 
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(objPropError);

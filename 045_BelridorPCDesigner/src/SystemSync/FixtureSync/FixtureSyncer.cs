@@ -24,6 +24,8 @@ namespace Belridor.PCDesigner.SystemSync.FixtureSync
     [BelridorLogging]
     internal sealed class FixtureSyncer : IDomainObjectSyncer
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// These dependencies are injected once and reused for every staged object; the repository
         /// is only passed through to FixtureCreator when a fixture is new.

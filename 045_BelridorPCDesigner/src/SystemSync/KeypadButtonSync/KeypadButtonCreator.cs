@@ -107,5 +107,6 @@ namespace Belridor.PCDesigner.SystemSync.KeypadButtonSync
         /// This logger is used for the fallback messages written by GetButton.
         /// </summary>
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
     }
 }

@@ -55,7 +55,7 @@ internal sealed class KeypadButtonPropertySetter
         // remedy, so the button keeps its current level.
         if (!stagedButton.BacklightLevel.HasValue)
         {
-            var error = new SetPropertyError<KeypadButton, byte?>(keypadButton, "BacklightLevel", null, UserReportOptions.All, $"Invalid BacklightLevel value for buttonid {this.stagedButton.ObjectId}");
+            var error = new SetPropertyError<KeypadButton, byte?>(keypadButton, "BacklightLevel", null, UserReportOptions.ShowAsNeedsUserAction, $"Invalid BacklightLevel value for buttonid {this.stagedButton.ObjectId}");
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(error);
         }
         else
@@ -77,7 +77,7 @@ internal sealed class KeypadButtonPropertySetter
             catch (PreValidationException pve)
             {
                 var error = new SetPropertyError<KeypadButton, byte?>(keypadButton, "BacklightLevel", stagedButton.BacklightLevel,
-                    UserReportOptions.All, $"Unable to set new BackLighLevel for buttonid {stagedButton.ObjectId} due to {pve.Message}");
+                    UserReportOptions.ShowAsNeedsUserAction, $"Unable to set new BackLighLevel for buttonid {stagedButton.ObjectId} due to {pve.Message}");
                 diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(error);
             }
         }
@@ -87,7 +87,7 @@ internal sealed class KeypadButtonPropertySetter
     {
         if (!stagedButton.ContactClosureInputNormalState.HasValue)
         {
-            var error = new SetPropertyError<KeypadButton, ContactClosureNormalStateType?>(keypadButton, nameof(KeypadButton.ContactClosureInputNormalState), null, UserReportOptions.All, $"Invalid {nameof(KeypadButton.ContactClosureInputNormalState)} value for buttonid {this.stagedButton.ObjectId}");
+            var error = new SetPropertyError<KeypadButton, ContactClosureNormalStateType?>(keypadButton, nameof(KeypadButton.ContactClosureInputNormalState), null, UserReportOptions.ShowAsNeedsUserAction, $"Invalid {nameof(KeypadButton.ContactClosureInputNormalState)} value for buttonid {this.stagedButton.ObjectId}");
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(error);
         }
         else
@@ -107,7 +107,7 @@ internal sealed class KeypadButtonPropertySetter
             catch (PreValidationException pve)
             {
                 var error = new SetPropertyError<KeypadButton, ContactClosureNormalStateType>(keypadButton, nameof(KeypadButton.ContactClosureInputNormalState), stagedButton.ContactClosureInputNormalState.Value,
-                    UserReportOptions.All, $"Unable to set new {nameof(KeypadButton.ContactClosureInputNormalState)} for buttonid {stagedButton.ObjectId} due to {pve.Message}");
+                    UserReportOptions.ShowAsNeedsUserAction, $"Unable to set new {nameof(KeypadButton.ContactClosureInputNormalState)} for buttonid {stagedButton.ObjectId} due to {pve.Message}");
                 diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(error);
             }
         }
@@ -126,10 +126,10 @@ internal sealed class KeypadButtonPropertySetter
         }
         catch (PreValidationException pve)
         {
-            // A name failure is not shown to the user (UserReportOptions.None). Unlike the other
+            // A name failure is not shown to the user (UserReportOptions.DoNotShowToUser). Unlike the other
             // properties, it goes to a DomainObjectNameAutoFix remedy that runs at once, instead
             // of leaving the previous name.
-            var error = new SetPropertyError<KeypadButton, string>(keypadButton, nameof(KeypadButton.Name), stagedButton.Name, UserReportOptions.None, pve.Message);
+            var error = new SetPropertyError<KeypadButton, string>(keypadButton, nameof(KeypadButton.Name), stagedButton.Name, UserReportOptions.DoNotShowToUser, pve.Message);
             diagnosticCollector.AddAndRunRemedyForRecoverableError(error, new DomainObjectNameAutoFix<KeypadButton>(error));
         }
     }
@@ -141,7 +141,7 @@ internal sealed class KeypadButtonPropertySetter
         // existing id. Two null ids count as matching.
         if (keypadButton.ButtonInfoId != this.stagedButton.ButtonInfoId)
         {
-            var error = new SetPropertyError<KeypadButton, uint?>(keypadButton, nameof(KeypadButton.ButtonInfoId), this.stagedButton.ButtonInfoId, UserReportOptions.All, $"KeypadButton: {keypadButton.Id} with ButtonInfoId: {keypadButton.ButtonInfoId} does not match the StagedButton: {this.stagedButton.ObjectId} ButtonInfoId: {this.stagedButton.ButtonInfoId}.");
+            var error = new SetPropertyError<KeypadButton, uint?>(keypadButton, nameof(KeypadButton.ButtonInfoId), this.stagedButton.ButtonInfoId, UserReportOptions.ShowAsNeedsUserAction, $"KeypadButton: {keypadButton.Id} with ButtonInfoId: {keypadButton.ButtonInfoId} does not match the StagedButton: {this.stagedButton.ObjectId} ButtonInfoId: {this.stagedButton.ButtonInfoId}.");
             diagnosticCollector.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(error);
         }
     }

@@ -55,7 +55,7 @@ namespace Belridor.PCDesigner.SystemSync.KeypadControllerSync
                     keypadController,
                     $"{nameof(KeypadController.MultiTapTime)}",
                     null,
-                    UserReportOptions.Red,
+                    UserReportOptions.ShowAsNeedsUserAction,
                     "Invalid MultitapTime"
                );
 
@@ -82,7 +82,7 @@ namespace Belridor.PCDesigner.SystemSync.KeypadControllerSync
                     keypadController,
                     nameof(KeypadController.KeypadControllerInfo),
                     stagedKeypadController.ModelInfoId,
-                    UserReportOptions.Red,
+                    UserReportOptions.ShowAsNeedsUserAction,
                     "DO and staged DO ModelInfoId's do not match"
                 );
 

@@ -102,7 +102,7 @@ namespace Belridor.PCDesigner.SystemSync.LedControllerSync
                     ledController,
                     "ModelInfo",
                     stagedLedController.ModelInfoId,
-                    UserReportOptions.Red,
+                    UserReportOptions.ShowAsNeedsUserAction,
                     "DO and staged DO ModelInfoId's do not match"
                 );
 

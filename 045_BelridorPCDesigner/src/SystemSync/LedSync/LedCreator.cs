@@ -22,6 +22,8 @@ namespace Belridor.PCDesigner.SystemSync.LedSync
     [BelridorLogging]
     internal static partial class LedCreator
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         internal static void Create(StagedLed stagedLed, IDomainObjectLoader domainObjectLoader, IDiagnosticCollector diagnosticCollector)
         {
             Led? led = CreateDomainObject(stagedLed, domainObjectLoader, diagnosticCollector);

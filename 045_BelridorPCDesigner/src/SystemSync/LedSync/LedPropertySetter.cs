@@ -20,6 +20,8 @@ namespace Belridor.PCDesigner.SystemSync.LedSync
     [BelridorLogging]
     internal sealed partial class LedPropertySetter
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private readonly Led led;
         private readonly StagedLed stagedLed;
         private readonly IDiagnosticCollector diagnosticCollector;
@@ -56,7 +58,7 @@ namespace Belridor.PCDesigner.SystemSync.LedSync
                 // A null staged value counts as invalid. The error records null as the attempted
                 // value, and the Led's NightlightIntensity is left as it was.
                 SetPropertyError<Led, byte?> setPropertyError = new SetPropertyError<Led, byte?>(led, nameof(led.NightlightIntensity), null,
-                    UserReportOptions.DIAGNOSTICS_REPORT_ONLY, "Invalid NightlightIntensity");
+                    UserReportOptions.DoNotShowToUser, "Invalid NightlightIntensity");
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setPropertyError);
             }
             else
@@ -71,7 +73,7 @@ namespace Belridor.PCDesigner.SystemSync.LedSync
             if (stagedLed.ActiveLedState == null)
             {
                 SetPropertyError<Led, StagedEnums.LedState?> setPropertyError = new SetPropertyError<Led, StagedEnums.LedState?>(led, nameof(led.ActiveLedState), null,
-                    UserReportOptions.DIAGNOSTICS_REPORT_ONLY, "Invalid ActiveLedState");
+                    UserReportOptions.DoNotShowToUser, "Invalid ActiveLedState");
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setPropertyError);
             }
             else
@@ -89,7 +91,7 @@ namespace Belridor.PCDesigner.SystemSync.LedSync
                     // Unlike the null case, this error carries the staged value that was refused,
                     // typed as the non-nullable enum.
                     SetPropertyError<Led, StagedEnums.LedState> setPropertyError = new SetPropertyError<Led, StagedEnums.LedState>(led, nameof(led.ActiveLedState), stagedLed.ActiveLedState.Value,
-                        UserReportOptions.DIAGNOSTICS_REPORT_ONLY, $"Unable to set new ActiveLedState due to {preValEx.Message}");
+                        UserReportOptions.DoNotShowToUser, $"Unable to set new ActiveLedState due to {preValEx.Message}");
                     SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setPropertyError);
                 }
             }
@@ -100,7 +102,7 @@ namespace Belridor.PCDesigner.SystemSync.LedSync
             if (stagedLed.InactiveLedState == null)
             {
                 SetPropertyError<Led, StagedEnums.LedState?> setPropertyError = new SetPropertyError<Led, StagedEnums.LedState?>(led, nameof(led.InactiveLedState), null,
-                    UserReportOptions.DIAGNOSTICS_REPORT_ONLY, "Invalid InactiveLedState");
+                    UserReportOptions.DoNotShowToUser, "Invalid InactiveLedState");
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setPropertyError);
             }
             else
@@ -115,7 +117,7 @@ namespace Belridor.PCDesigner.SystemSync.LedSync
                 {
                     Log.LogError(preValEx);
                     SetPropertyError<Led, StagedEnums.LedState> setPropertyError = new SetPropertyError<Led, StagedEnums.LedState>(led, nameof(led.InactiveLedState), stagedLed.InactiveLedState.Value,
-                        UserReportOptions.DIAGNOSTICS_REPORT_ONLY, $"Unable to set new InactiveLedState due to {preValEx.Message}");
+                        UserReportOptions.DoNotShowToUser, $"Unable to set new InactiveLedState due to {preValEx.Message}");
                     SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setPropertyError);
                 }
             }
@@ -126,7 +128,7 @@ namespace Belridor.PCDesigner.SystemSync.LedSync
             if (stagedLed.LedNumberOnLink == null)
             {
                 SetPropertyError<Led, ushort?> setPropertyError = new SetPropertyError<Led, ushort?>(led, nameof(led.LedNumberOnLink), null,
-                    UserReportOptions.DIAGNOSTICS_REPORT_ONLY, "Invalid LedNumberOnLink");
+                    UserReportOptions.DoNotShowToUser, "Invalid LedNumberOnLink");
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, setPropertyError);
             }
             else

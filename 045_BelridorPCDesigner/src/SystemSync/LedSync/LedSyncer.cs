@@ -22,6 +22,8 @@ namespace Belridor.PCDesigner.SystemSync.LedSync
     [BelridorLogging]
     internal sealed partial class LedSyncer : IDomainObjectSyncer
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private IDomainObjectLoader domainObjectLoader;
         private IDiagnosticCollector diagnosticCollector;
 

@@ -19,6 +19,8 @@ namespace Belridor.PCDesigner.SystemSync.ObjectSyncCommon
     [Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging]
     public record CannotSyncWithNewFramework(DomainObjectBase ProblemDomainObject, string PropertyName, object NewPropertyValue) : IRecoverableError
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Returns the enum's default value rather than naming an option.
         /// </summary>

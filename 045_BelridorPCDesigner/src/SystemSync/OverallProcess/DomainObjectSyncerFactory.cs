@@ -79,8 +79,8 @@ namespace Belridor.PCDesigner.SystemSync.OverallProcess
                 ObjectType.PegasusLinkNode => new PegasusLinkNodeSyncer(_domainObjectLoader, _diagnosticCollector),
                 ObjectType.KeypadController => new KeypadControllerSyncer(_domainObjectLoader, _diagnosticCollector),
                 ObjectType.ButtonGroup => new ButtonGroupSyncer(_domainObjectLoader, _diagnosticCollector),
-                ObjectType.LED => new LedSyncer(_domainObjectLoader, _diagnosticCollector),
-                ObjectType.LEDController => new LedControllerSyncer(_domainObjectLoader, _diagnosticCollector),
+                ObjectType.Led => new LedSyncer(_domainObjectLoader, _diagnosticCollector),
+                ObjectType.LedController => new LedControllerSyncer(_domainObjectLoader, _diagnosticCollector),
                 _ => null
             };
         }

@@ -19,7 +19,7 @@ namespace Belridor.PCDesigner.SystemSync.OverallProcess
         public static IEnumerable<ObjectType> ObjectTypesToProcess { get; } = new[]
         {
             ObjectType.KeypadController,
-            ObjectType.LEDController,
+            ObjectType.LedController,
             ObjectType.Area,
             ObjectType.EngravingPosition,
             ObjectType.ButtonGroup,
@@ -46,7 +46,7 @@ namespace Belridor.PCDesigner.SystemSync.OverallProcess
             ObjectType.ControlStation,
             ObjectType.ControlStationDevice,
 			ObjectType.PegasusLinkNode,
-			ObjectType.LED,
+			ObjectType.Led,
 			ObjectType.KeypadButton
         };
     }

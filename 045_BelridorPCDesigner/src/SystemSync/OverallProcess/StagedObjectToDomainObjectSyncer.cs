@@ -9,7 +9,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Dependency;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.PCDesigner.SystemSync.StagedDOGeneration;

@@ -85,7 +85,7 @@ internal class MaxDevicesOnLinkAutoFix : Remedy
     protected override void OnRemedyFailure(Exception ex)
     {
         // On failure, the error is always forced to be shown.
-        _error.UserReport = UserReportOptions.ForceDisplayed;
+        _error.UserReport = UserReportOptions.ShowAsAutoFixFailedInAfterActionReport;
         Log.LogError(ex, "Remedy: {RemedyType} failed to assign {DeviceType}:{DeviceId} to processor {ProcessorId}", GetType().Name, Device.ObjectType, Device.Id, Processor.Id);
     }
 
@@ -94,9 +94,9 @@ internal class MaxDevicesOnLinkAutoFix : Remedy
         Log.LogInformation("{ActionTakenMessage}", UserFacingActionTakenMessage);
 
         // On success, a Hidden setting is kept and any other setting becomes Displayed.
-        if (_error.UserReport != UserReportOptions.Hidden)
+        if (_error.UserReport != UserReportOptions.DoNotShowToUser)
         {
-            _error.UserReport = UserReportOptions.Displayed;
+            _error.UserReport = UserReportOptions.ShowAsAutoFixedInAfterActionReport;
         }
     }
 
@@ -211,7 +211,7 @@ internal class MaxDevicesOnLinkAutoFix : Remedy
     }
 
     /// <summary>
-    /// Only SerialNumberState.Activated counts; every other state allows unassignment.
+    /// Only SerialNumberState.Verified counts; every other state allows unassignment.
     /// </summary>
-    private static bool IsActivated(IActivatableObject activatable) => activatable.SerialNumberState == SerialNumberState.Activated;
+    private static bool IsActivated(IActivatableObject activatable) => activatable.SerialNumberState == SerialNumberState.Verified;
 }

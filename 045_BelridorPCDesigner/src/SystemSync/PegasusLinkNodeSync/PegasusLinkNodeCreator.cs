@@ -13,7 +13,6 @@ namespace Belridor.PCDesigner.SystemSync.PegasusLinkNodeSync
     using Belridor.Gulliver.UIFramework.WpfCore.Utils;
     using Belridor.PCDesigner.StagedDomainObjects;
     using Belridor.PCDesigner.SystemSync.ObjectSyncCommon;
-    using Belridor.PCDesigner.SystemSync.ObjectSyncCommon.ObjectCreation;
     using Belridor.PCDesigner.SystemSync.OverallProcess;
     using Belridor.PCDesigner.SystemSync.SyncingErrors;
     using Belridor.PCDesigner.SystemSyncCommon;
@@ -119,7 +118,7 @@ namespace Belridor.PCDesigner.SystemSync.PegasusLinkNodeSync
                         pegasusLinkNode,
                         nameof(PegasusLinkNode.PegasusLinkId),
                         pegasusLink,
-                        UserReportOptions.interactive_warning_fixitem,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         $"Business rule \"{preValidationException.BusinessRulesErrorCodeEnum}\" failed while creating association between PegasusLinkNode and PegasusLink with id: {stagedPegasusLinkNode.PegasusLinkId}");
                     // Only a full link gets a remedy, MaxDevicesOnLinkAutoFix, which runs
                     // immediately with the property setter. Any other rule code is only recorded.

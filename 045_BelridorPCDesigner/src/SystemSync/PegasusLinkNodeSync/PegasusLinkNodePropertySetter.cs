@@ -7,6 +7,7 @@
 namespace Belridor.PCDesigner.SystemSync.PegasusLinkNodeSync
 {
     using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
     using Belridor.Gulliver.DomainObjects;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.ExceptionFramework;
@@ -18,6 +19,8 @@ namespace Belridor.PCDesigner.SystemSync.PegasusLinkNodeSync
     [BelridorLogging]
     internal sealed class PegasusLinkNodePropertySetter : ILinkNodePropertySetter
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         public PegasusLinkNode PegasusLinkNode
         {
             get;
@@ -65,7 +68,7 @@ namespace Belridor.PCDesigner.SystemSync.PegasusLinkNodeSync
                     PegasusLinkNode,
                     nameof(PegasusLinkNode.IPv6Address),
                     stagedPegasusLinkNode.UnicastIpv6Address,
-                    UserReportOptions.interactive_warning_fixitem,
+                    UserReportOptions.ShowAsNeedsUserAction,
                     exception.Message);
                 // The error carries the staged bytes, and its remedy leaves the node's previous
                 // address in place.

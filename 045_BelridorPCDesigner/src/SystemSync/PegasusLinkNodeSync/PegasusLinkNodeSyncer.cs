@@ -6,15 +6,14 @@
 namespace Belridor.PCDesigner.SystemSync.PegasusLinkNodeSync
 {
     using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
     using Belridor.Gulliver.DomainObjects;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-    using Belridor.PCDesigner.ObjectStoredData;
     using Belridor.PCDesigner.StagedDomainObjects;
     using Belridor.PCDesigner.SystemSync.ObjectSyncCommon;
     using Belridor.PCDesigner.SystemSync.ObjectSyncCommon.ObjectDeletion;
     using Belridor.PCDesigner.SystemSync.OverallProcess;
     using Belridor.PCDesigner.SystemSync.Preprocess;
-    using Belridor.PCDesigner.SystemSync.Sequence;
     using Belridor.PCDesigner.SystemSync.StagedDOGeneration;
     using Belridor.PCDesigner.SystemSync.SyncingErrors;
     using Belridor.PCDesigner.SystemSyncCommon;
@@ -22,6 +21,8 @@ namespace Belridor.PCDesigner.SystemSync.PegasusLinkNodeSync
     [BelridorLogging]
     internal sealed class PegasusLinkNodeSyncer : IDomainObjectSyncer
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private IDomainObjectLoader domainObjectLoader;
         private IDiagnosticCollector diagnosticCollector;
         public PegasusLinkNodeSyncer(IDomainObjectLoader domainObjectLoader, IDiagnosticCollector diagnosticCollector)

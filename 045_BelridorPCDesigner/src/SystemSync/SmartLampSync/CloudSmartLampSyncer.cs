@@ -14,6 +14,8 @@ namespace Belridor.PCDesigner.SystemSync.SmartLampSync;
 [BelridorLogging]
 sealed class CloudSmartLampSyncer : IDomainObjectSyncer
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     IDomainObjectLoader domainObjectLoader;
     SystemSyncCommon.IDiagnosticCollector diagnosticCollector;
 

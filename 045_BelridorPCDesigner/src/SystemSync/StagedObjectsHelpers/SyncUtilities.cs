@@ -126,7 +126,7 @@ namespace Belridor.PCDesigner.SystemSync.StagedObjectsHelpers
         }
 
         internal static void AddRecoverableErrorWithLeaveAsPreviousValueRemedy<O, T>(
-            SystemSyncCommon.IDiagnosticCollector diagnosticCollector,
+            this SystemSyncCommon.IDiagnosticCollector diagnosticCollector,
             ObjectSyncCommon.SetPropertyError<O, T> error)
             where O : Gulliver.DomainObjects.ProjectDomainObjectBase
         {
@@ -135,6 +135,14 @@ namespace Belridor.PCDesigner.SystemSync.StagedObjectsHelpers
             diagnosticCollector.AddAndRunRemedyForRecoverableError(
                     error,
                     new ObjectSyncCommon.Recovery.LeaveAsPreviousValue<O, T>(error));
+        }
+
+        /// <summary>
+        /// The value itself when it lies within the inclusive range, else the nearer bound.
+        /// </summary>
+        internal static T GetValueWithinRange<T>(T value, (T Min, T Max) range) where T : IComparable<T>
+        {
+            return value.CompareTo(range.Min) < 0 ? range.Min : value.CompareTo(range.Max) > 0 ? range.Max : value;
         }
 
         internal static string Truncate(string? input, int maxAllowedLength)

@@ -21,6 +21,8 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegControllerSync;
 [BelridorLogging]
 internal sealed class SwitchLegControllerPropertySetter
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly SwitchLegController switchLegController;
     private readonly StagedSwitchLegController stagedSwitchLegController;
     private readonly IDiagnosticCollector diagnosticCollector;
@@ -79,7 +81,7 @@ internal sealed class SwitchLegControllerPropertySetter
                     switchLegController,
                     nameof(switchLegController.OutputNumber),
                     stagedSwitchLegController.OutputNumber.Value,
-                    UserReportOptions.EssentialIfNoOtherErrors,
+                    UserReportOptions.ShowAsNeedsUserAction,
                     preValidationException.Message
                 );
 
@@ -112,7 +114,7 @@ internal sealed class SwitchLegControllerPropertySetter
                 switchLegController,
                 nameof(switchLegController.AccessoryControlType),
                 stagedSwitchLegController.AccessoryControlType.Value,
-                UserReportOptions.EssentialIfNoOtherErrors,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new AccessoryControlType due to " + preValidationException.Message
             );
 
@@ -161,7 +163,7 @@ internal sealed class SwitchLegControllerPropertySetter
                 switchLegController,
                 nameof(switchLegController.DimmingCurveType),
                 stagedSwitchLegController.DimmingCurveType.Value,
-                UserReportOptions.EssentialIfNoOtherErrors,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Unable to set new DimmingCurveType due to " + preValidationException.Message
             );
 

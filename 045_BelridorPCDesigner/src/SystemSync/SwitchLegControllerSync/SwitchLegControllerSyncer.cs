@@ -21,6 +21,8 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegControllerSync;
 [BelridorLogging]
 internal sealed class SwitchLegControllerSyncer : IDomainObjectSyncer
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly IDomainObjectLoader domainObjectLoader;
     private readonly IDiagnosticCollector diagnosticCollector;
 

@@ -25,6 +25,8 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
     [BelridorLogging]
     internal sealed class SwitchLegPropertySetter
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Design object that receives the values; every setter writes to it, and several first
         /// read its current state or assignments.
@@ -117,7 +119,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.OuputNumberOnLink),
                         stagedSwitchLeg.OutputNumberOnLink.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 // Reports the error with a remedy that keeps the design's earlier value for this
@@ -148,7 +150,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.BallastInterface),
                         stagedSwitchLeg.BallastInterfaceId.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         ex.Message);
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, ballastInterfaceError);
@@ -175,7 +177,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.Feed),
                         stagedSwitchLeg.Feed,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 // A rejected feed that is not blank gets the feed auto-fix remedy, which the
@@ -217,7 +219,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.ControllableOutputNumber),
                         stagedSwitchLeg.ControllableOutputNumber,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, controllableOutputNumberError);
@@ -246,7 +248,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.AbsoluteMaximumLevel),
                         stagedSwitchLeg.AbsoluteMaximumLevel.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, absoluteMinimumLevelError);
@@ -274,7 +276,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.AbsoluteMinimumLevel),
                         stagedSwitchLeg.AbsoluteMinimumLevel.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, absoluteMinimumLevelError);
@@ -300,7 +302,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.ManualOverrideLevel),
                         stagedSwitchLeg.ManualOverrideLevel.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 // Not logged here. The collector records the error and runs the manual-override
@@ -341,7 +343,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                             switchLeg,
                             nameof(switchLeg.BurnInTime),
                             stagedSwitchLeg.BurnInTime.Value,
-                            UserReportOptions.All,
+                            UserReportOptions.ShowAsNeedsUserAction,
                             e.Message);
 
                     SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, burnInTimeError);
@@ -368,7 +370,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                             switchLeg,
                             nameof(switchLeg.LampRunHoursThreshold),
                             stagedSwitchLeg.LampRunHoursThreshold.Value,
-                            UserReportOptions.All,
+                            UserReportOptions.ShowAsNeedsUserAction,
                             e.Message);
 
                     SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, lampRunHoursThresholdError);
@@ -399,7 +401,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.LampSettingsContainer.LampPreWarningTime),
                         stagedSwitchLeg.EndOfLifeWarningTime.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, lampPreWarningTimeError);
@@ -426,7 +428,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.LampSettingsContainer.LampLifeExpectancy),
                         stagedSwitchLeg.LifeExpectancy.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, lampLifeExpectancyError);
@@ -453,7 +455,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.ElectronicBypassLevel),
                         stagedSwitchLeg.ElectronicBypassLevel.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, absoluteMinimumLevelError);
@@ -489,7 +491,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.EmergencyModeType),
                         stagedSwitchLeg.EmergencyModeType.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, emergencyModeTypeError);
@@ -523,7 +525,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.EmergencyLevel),
                         stagedSwitchLeg.EmergencyLevel.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, emergencyLevelError);
@@ -562,7 +564,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.NightlightLevel),
                         stagedSwitchLeg.NightlightLevel.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, nightlightLevelError);
@@ -588,7 +590,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                             switchLeg,
                             nameof(switchLeg.InrushDelay),
                             stagedSwitchLeg.InrushDelay.Value,
-                            UserReportOptions.All,
+                            UserReportOptions.ShowAsNeedsUserAction,
                             e.Message);
 
                     SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, inrushDelayError);
@@ -638,7 +640,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.LowEnd),
                         stagedSwitchLeg.LowEnd.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         $"Unable to set new {nameof(switchLeg.LowEnd)} to {nameof(SwitchLeg)}: {switchLeg.Id} due to {e.Message}");
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, lowEndError);
@@ -681,7 +683,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                         switchLeg,
                         nameof(switchLeg.HighEnd),
                         stagedSwitchLeg.HighEnd.Value,
-                        UserReportOptions.All,
+                        UserReportOptions.ShowAsNeedsUserAction,
                         $"Unable to set new {nameof(switchLeg.HighEnd)} to {nameof(SwitchLeg)}: {switchLeg.Id} due to {e.Message}");
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, highEndError);

@@ -21,6 +21,8 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync;
 [BelridorLogging]
 internal sealed class SwitchLegSyncer : IDomainObjectSyncer
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly IDomainObjectLoader domainObjectLoader;
     private readonly IDiagnosticCollector diagnosticCollector;
     private readonly IStagedObjectsRepository stagedObjectsRepository;

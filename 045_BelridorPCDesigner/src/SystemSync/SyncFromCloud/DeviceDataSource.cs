@@ -92,7 +92,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncFromCloud
         private static bool IsCloudDeviceComplete(NdtLogicalDeviceDto device)
         {
             return device.ProductReference is not null
-                && device.ProductReference.Status == ProductReferenceStatus.Configured;
+                && device.ProductReference.Status == ProductReferenceStatus.Valid;
         }
 
         private ICompleteDeviceData TryCreateMatchedDeviceData(
@@ -152,7 +152,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncFromCloud
                         translateResult.DesignerProductFamilyId.ToString(),
                         out var productFamily))
                 {
-                    productFamily = ConfigurableProductFamily.General;
+                    productFamily = ConfigurableProductFamily.Unknown;
                 }
 
                 // SetProperties starts as an empty dictionary for configured matches.
@@ -218,7 +218,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncFromCloud
             return false;
         }
 
-        private async Task<PolarisProductTranslator.TranslateToDesignerResponse?> TranslateProductReferenceKey(string productReferenceKey)
+        private async Task<Belridor.Gulliver.TelsaTra.Dto.PolarisProductTranslator.TranslateToDesignerResponse?> TranslateProductReferenceKey(string productReferenceKey)
         {
             return await polarisProductTranslatorApiService.TranslateConfiguredProductToDesigner(productReferenceKey, CancellationToken.None);
         }

@@ -16,7 +16,7 @@ namespace Belridor.PCDesigner.SystemSync.SyncingErrors;
 internal record ActivatedDeviceDoesNotMatchLogicalDevice(ActivationData activationData, DomainDeviceBase domainDevice) : IRecoverableError
 {
     private static ILogger<ActivatedDeviceDoesNotMatchLogicalDevice> Log => BelridorLogging<ActivatedDeviceDoesNotMatchLogicalDevice>.Log;
-    public UserReportOptions UserReport => UserReportOptions.ManufacturingFriendlyError;
+    public UserReportOptions UserReport => UserReportOptions.ShowAsNeedsUserAction;
     /// <summary>
     /// The field initializer runs once per instance, so each error obtains its own reader when it
     /// is constructed.

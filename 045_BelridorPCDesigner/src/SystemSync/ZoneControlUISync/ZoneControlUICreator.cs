@@ -9,7 +9,6 @@
  */
 using System;
 using System.Linq;
-using Belridor.Gulliver.CoreInfrastructure.Configuration.PCDesignerConfigurationFramework;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -20,7 +19,6 @@ using Belridor.PCDesigner.SystemSync.OverallProcess;
 using Belridor.PCDesigner.SystemSync.StagedObjectsHelpers;
 using Belridor.PCDesigner.SystemSync.SyncingErrors;
 using Belridor.PCDesigner.SystemSyncCommon;
-using Belridor.PCDesigner.SystemSyncCommon.ExecutionProgress;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.PCDesigner.SystemSync.ZoneControlUISync;
@@ -30,6 +28,8 @@ namespace Belridor.PCDesigner.SystemSync.ZoneControlUISync;
 #pragma warning restore CA1515
 static class ZoneControlUICreator
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     internal static void Create(StagedZoneControllerUserInterface stagedZoneControlUI, IDomainObjectLoader domainObjectLoader,
         IDiagnosticCollector diagnosticCollector)
     {

@@ -25,6 +25,8 @@ namespace Belridor.PCDesigner.SystemSync.ZoneControlUISync;
 #pragma warning restore CA1515
 sealed class ZoneControlUIPropertySetter
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly ZoneControlUI zoneControlUI;
     private readonly StagedZoneControllerUserInterface stagedZoneControlUI;
     private readonly IDiagnosticCollector diagnosticCollector;
@@ -85,7 +87,7 @@ sealed class ZoneControlUIPropertySetter
         catch(PreValidationException ex)
         {
             Log.LogError(ex);
-            var error = new SetPropertyError<ZoneControlUI, bool>(zoneControlUI, nameof(stagedZoneControlUI.IsRemoteZone), stagedZoneControlUI.IsRemoteZone, UserReportOptions.ModalDialogWithRestart, ex.Message);
+            var error = new SetPropertyError<ZoneControlUI, bool>(zoneControlUI, nameof(stagedZoneControlUI.IsRemoteZone), stagedZoneControlUI.IsRemoteZone, UserReportOptions.ShowAsNeedsUserAction, ex.Message);
             SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
         }
     }
@@ -114,7 +116,7 @@ sealed class ZoneControlUIPropertySetter
             // The error records the original staged enum value, not the converted one, which is
             // why its value type is the staged nullable FadeType.
             var error = new SetPropertyError<ZoneControlUI, StagedEnums.FadeType?>(zoneControlUI, nameof(zoneControlUI.LongFadeToOffType),
-                stagedZoneControlUI.LongFadeToOffFadeType.Value, UserReportOptions.ModalDialogWithRestart,
+                stagedZoneControlUI.LongFadeToOffFadeType.Value, UserReportOptions.ShowAsNeedsUserAction,
                 $"Unable to set new LongFadeToOffFadeType due to {ex.Message}");
             SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
         }
@@ -154,7 +156,7 @@ sealed class ZoneControlUIPropertySetter
         {
             Log.LogError(ex);
             var error = new SetPropertyError<ZoneControlUI, StagedEnums.FadeType?>(zoneControlUI, nameof(zoneControlUI.PressFadeOnType),
-                stagedZoneControlUI.LocalButtonPressFadeOnType.Value, UserReportOptions.ModalDialogWithRestart,
+                stagedZoneControlUI.LocalButtonPressFadeOnType.Value, UserReportOptions.ShowAsNeedsUserAction,
                 $"Unable to set new PressFadeOnType due to {ex.Message}");
             SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
         }
@@ -175,7 +177,7 @@ sealed class ZoneControlUIPropertySetter
         {
             Log.LogError(ex);
             var error = new SetPropertyError<ZoneControlUI, StagedEnums.FadeType?>(zoneControlUI, nameof(zoneControlUI.PressFadeOffType),
-                stagedZoneControlUI.LocalButtonPressFadeOffType.Value, UserReportOptions.ModalDialogWithRestart,
+                stagedZoneControlUI.LocalButtonPressFadeOffType.Value, UserReportOptions.ShowAsNeedsUserAction,
                 $"Unable to set new PressFadeOffType due to {ex.Message}");
             SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
         }
@@ -197,7 +199,7 @@ sealed class ZoneControlUIPropertySetter
         {
             Log.LogError(ex);
             var error = new SetPropertyError<ZoneControlUI, ushort>(zoneControlUI, nameof(zoneControlUI.PressFadeOnTimeOrRateValue),
-                stagedZoneControlUI.LocalButtonPressFadeOnTimeOrRateValue!.Value, UserReportOptions.ModalDialogWithRestart, ex.Message);
+                stagedZoneControlUI.LocalButtonPressFadeOnTimeOrRateValue!.Value, UserReportOptions.ShowAsNeedsUserAction, ex.Message);
             // Unlike the fade types, a rejected press fade time is not simply left as before.
             // ButtonPressFadeValueAutoFix is passed to the collector together with the error.
             diagnosticCollector.AddAndRunRemedyForRecoverableError(error, new ButtonPressFadeValueAutoFix(error));
@@ -220,7 +222,7 @@ sealed class ZoneControlUIPropertySetter
         {
             Log.LogError(ex);
             var error = new SetPropertyError<ZoneControlUI, ushort>(zoneControlUI, nameof(zoneControlUI.PressFadeOffTimeOrRateValue),
-                stagedZoneControlUI.LocalButtonPressFadeOffTimeOrRateValue!.Value, UserReportOptions.ModalDialogWithRestart, ex.Message);
+                stagedZoneControlUI.LocalButtonPressFadeOffTimeOrRateValue!.Value, UserReportOptions.ShowAsNeedsUserAction, ex.Message);
             diagnosticCollector.AddAndRunRemedyForRecoverableError(error, new ButtonPressFadeValueAutoFix(error));
         }
     }
@@ -249,7 +251,7 @@ sealed class ZoneControlUIPropertySetter
         {
             Log.LogError(ex);
             var error = new SetPropertyError<ZoneControlUI, StagedEnums.FadeType?>(zoneControlUI, nameof(zoneControlUI.DoubleTapFadeType),
-                stagedZoneControlUI.LocalButtonDoubleTapFadeType.Value, UserReportOptions.ModalDialogWithRestart,
+                stagedZoneControlUI.LocalButtonDoubleTapFadeType.Value, UserReportOptions.ShowAsNeedsUserAction,
                 $"Unable to set new LocalButtonDoubleTapFadeType due to {ex.Message}");
             SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
         }

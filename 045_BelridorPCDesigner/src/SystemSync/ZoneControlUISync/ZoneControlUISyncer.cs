@@ -8,7 +8,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Belridor.Gulliver.Infrastructure.ChangeTransaction;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.PCDesigner.SystemSync.ObjectSyncCommon.ObjectDeletion;
 using Belridor.PCDesigner.SystemSync.OverallProcess;

@@ -25,6 +25,8 @@ namespace Belridor.PCDesigner.SystemSync.ZoneSync;
 [BelridorLogging]
 internal sealed class ZonePropertySetter
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly Zone zone;
     private readonly StagedZone stagedZone;
     private readonly IDiagnosticCollector diagnosticCollector;
@@ -99,7 +101,7 @@ internal sealed class ZonePropertySetter
             zone,
             nameof(zone.RaiseLowerConfiguration),
             (RaiseLowerConfiguration)rasieLowerConfig,
-            UserReportOptions.Log,
+            UserReportOptions.DoNotShowToUser,
             "RaiseLowerConfiguration is invalid or null");
 
         // The error is logged only, and RaiseLowerConfigAutoFix is handed that error to run
@@ -125,7 +127,7 @@ internal sealed class ZonePropertySetter
                     zone,
                     nameof(zone.ZoneDescription),
                     stagedZone.ZoneDesc,
-                    UserReportOptions.Log,
+                    UserReportOptions.DoNotShowToUser,
                     ex.Message);
 
             diagnosticCollector.AddAndRunRemedyForRecoverableError(
@@ -167,7 +169,7 @@ internal sealed class ZonePropertySetter
                 zone,
                 nameof(zone.Name),
                 stagedZone.Name,
-                UserReportOptions.Log,
+                UserReportOptions.DoNotShowToUser,
                 ex.Message);
 
             // A rejected name is passed to DomainObjectNameAutoFix, which runs at once on the same
@@ -217,7 +219,7 @@ internal sealed class ZonePropertySetter
         // This error uses LogAndPopup, so the user is told as well as the log, and the zone keeps
         // its previous id.
         var error = new SetPropertyError<Zone, uint?>(zone, nameof(zone.IntegrationId), stagedZone.IntegrationId,
-                                    UserReportOptions.LogAndPopup,
+                                    UserReportOptions.ShowAsNeedsUserAction,
                                     $"Unable to set new IntegrationId due to {ex.Message}");
 
         SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
@@ -240,7 +242,7 @@ internal sealed class ZonePropertySetter
                 zone,
                 nameof(zone.ZoneNumber),
                 null,
-                UserReportOptions.LogAndPopup,
+                UserReportOptions.ShowAsNeedsUserAction,
                 "Invalid ZoneNumber");
 
             SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
@@ -261,7 +263,7 @@ internal sealed class ZonePropertySetter
                     zone,
                     nameof(zone.ZoneNumber),
                     stagedZone.ZoneNumber!.Value,
-                    UserReportOptions.LogAndPopup,
+                    UserReportOptions.ShowAsNeedsUserAction,
                     $"Unable to set new ZoneNumber due to {ex.Message}");
 
                 SyncUtilities.AddRecoverableErrorWithLeaveAsPreviousValueRemedy(diagnosticCollector, error);
@@ -273,6 +275,6 @@ internal sealed class ZonePropertySetter
     {
         // The staged flag maps directly to one of two configurations. This is the only setter with
         // no error handling.
-        zone.ZoneConfiguration = stagedZone.IsZoneExposed ? ZoneConfigurations.Exposed : ZoneConfigurations.NotExposed;
+        zone.ZoneConfiguration = stagedZone.IsZoneExposed ? ZoneConfigurations.ZoneExposed : ZoneConfigurations.Unknown;
     }
 }

@@ -23,6 +23,8 @@ namespace Belridor.PCDesigner.SystemSync.ZoneSync;
 [BelridorLogging]
 internal sealed class ZoneSyncer : IDomainObjectSyncer
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly IDomainObjectLoader domainObjectLoader;
     private readonly IDiagnosticCollector diagnosticCollector;
     private readonly IStagedObjectsRepository stagedObjectsRepository;

@@ -19,13 +19,13 @@ namespace DatabaseMergeTool.Merge
         /// it additionally tries to repair it.
         /// </summary>
         /// <returns>
-        /// MergeProcessResult.NoCorruption => No corruption was detected
+        /// MergeProcessResult.NoError => No corruption was detected
         /// MergeProcessResult.CorruptionRepaired => Corruption was detected and repaired
-        /// MergeProcessResult.CorruptionRepairFailed => Corruption could not be repaired.
+        /// MergeProcessResult.CorruptionNotRepairable => Corruption could not be repaired.
         /// </returns>
         internal static MergeProcessResult InspectDatabaseForCorruption()
         {
-            var corruption = MergeProcessResult.NoCorruption;
+            var corruption = MergeProcessResult.NoError;
 
             if (CheckForCorruptionInDatabase())
             {
@@ -34,7 +34,7 @@ namespace DatabaseMergeTool.Merge
                 // repaired and then clean gives CorruptionRepaired.
                 RepairCorruptionInDatabase(); //Attempt repair
                 // Check for corruption again
-                corruption = CheckForCorruptionInDatabase() ? MergeProcessResult.CorruptionRepairFailed : MergeProcessResult.CorruptionRepaired;
+                corruption = CheckForCorruptionInDatabase() ? MergeProcessResult.CorruptionNotRepairable : MergeProcessResult.CorruptionRepaired;
             }
             return corruption;
         }

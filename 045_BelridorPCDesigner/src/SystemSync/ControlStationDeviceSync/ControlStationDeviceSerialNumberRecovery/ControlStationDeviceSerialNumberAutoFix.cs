@@ -72,7 +72,7 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync.ControlStation
 
 			// On failure the error drops to log-only, so the user is not shown it. The failure is
 			// still logged.
-			nonUniqueSerialNumberError.UserReport = UserReportOptions.Log;
+			nonUniqueSerialNumberError.UserReport = UserReportOptions.DoNotShowToUser;
 			Log.LogError(ex, "{ClassName} has failed to set SerialNumber of device:{DeviceId} to {NewSerialNumber}", GetType().Name, ProblemControlStationDevice.Id, NewSerialNumber);
 		}
 
@@ -80,11 +80,11 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync.ControlStation
 		{
 
 			Log.LogInformation("Remedied duplicate serial Number of CSD with id = {DeviceId} and name {DevicePath}", ProblemControlStationDevice.Id, ProblemControlStationDevice.Path.FullPathWithoutRootAreaAndProcessorSystemName);
-			// An error whose reporting was turned off stays off. Otherwise a ReportAndLog error
-			// from the setter becomes Report.
-			if (nonUniqueSerialNumberError.UserReport != UserReportOptions.None)
+			// An error whose reporting was turned off stays off. Otherwise a ShowAsNeedsUserAction error
+			// from the setter becomes ShowAsAutoFixedInAfterActionReport.
+			if (nonUniqueSerialNumberError.UserReport != UserReportOptions.DoNotShowToUser)
 			{
-				nonUniqueSerialNumberError.UserReport = UserReportOptions.Report;
+				nonUniqueSerialNumberError.UserReport = UserReportOptions.ShowAsAutoFixedInAfterActionReport;
 			}
 		}
 
@@ -92,13 +92,13 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync.ControlStation
 		{
 			// The device is fetched again by id. If none is found, nothing is done and no
 			// exception is thrown.
-			if (domainObjectLoader.Fetch(ProblemControlStationDevice.Id, ObjectType.DomainControlStation) is ControlStationDevice csd)
+			if (domainObjectLoader.Fetch(ProblemControlStationDevice.Id, ObjectType.ControlStationDevice) is ControlStationDevice csd)
 			{
 				ProjectDomainObjectBase item = (ProjectDomainObjectBase)SerialNumberHelper.CheckSerialNumberUniquenessAcrossSystem(csd, NewSerialNumber);
 				// For example, suppose device A wants serial 500 and device B holds 500. B must
 				// have a staged entry with a serial other than 500, such as 700. Without it, the
 				// duplicate cannot be resolved, and the else branch throws.
-				if (stagedObjectsRepository.Get(ObjectType.DomainControlStation, (StagedControlStationDevice stagedCsd) => stagedCsd.ObjectId == item.Id && stagedCsd.SerialNumber.HasValue && stagedCsd.SerialNumber.Value != NewSerialNumber) != null)
+				if (stagedObjectsRepository.Get(ObjectType.ControlStationDevice, (StagedControlStationDevice stagedCsd) => stagedCsd.ObjectId == item.Id && stagedCsd.SerialNumber.HasValue && stagedCsd.SerialNumber.Value != NewSerialNumber) != null)
 				{
 					if (item is IBleapActivatableObject bleapActivatableObject)
 					{

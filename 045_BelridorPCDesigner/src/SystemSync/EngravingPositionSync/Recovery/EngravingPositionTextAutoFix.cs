@@ -71,7 +71,7 @@ internal sealed class EngravingPositionTextAutoFix : Remedy
     protected override void OnRemedyFailure(Exception ex)
     {
         // A failed fix turns the error into one that asks the user to act.
-        Error.UserReport = UserReportOptions.UserAction;
+        Error.UserReport = UserReportOptions.ShowAsAutoFixFailedInAfterActionReport;
 
         Log.LogError(ex,
             "Remedy: {FixType} failed to set {PropertyName} for engraving position: {EngravingPositionId} to {NewText}",
@@ -82,9 +82,9 @@ internal sealed class EngravingPositionTextAutoFix : Remedy
     {
         // An error already set to report complete problem details keeps that level; otherwise it
         // is switched to reporting the old and new values.
-        if (Error.UserReport != UserReportOptions.ReportCompleteProblemDetails)
+        if (Error.UserReport != UserReportOptions.ShowAsNeedsUserAction)
         {
-            Error.UserReport = UserReportOptions.ReportProblemValues;
+            Error.UserReport = UserReportOptions.ShowAsAutoFixedInAfterActionReport;
         }
 
         Log.LogInformation(

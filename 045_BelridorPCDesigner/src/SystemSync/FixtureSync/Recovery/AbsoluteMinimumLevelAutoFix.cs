@@ -17,6 +17,8 @@ namespace Belridor.PCDesigner.SystemSync.FixtureSync.Recovery
     [BelridorLogging]
     internal class AbsoluteMinimumLevelAutoFix : Remedy
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// This is the rejected set-property error. It supplies both the fixture and the invalid
         /// byte, and its UserReport is changed by the outcome hooks.
@@ -51,19 +53,19 @@ namespace Belridor.PCDesigner.SystemSync.FixtureSync.Recovery
         protected override void OnRemedyFailure(System.Exception ex)
         {
             // After a failed fix, the original error is marked so it is not shown again.
-            propertyError.UserReport = UserReportOptions.DoNotShowAgain;
+            propertyError.UserReport = UserReportOptions.DoNotShowToUser;
             Log.LogError(ex, "Remedy: {RemedyType} has failed to set AbsoluteMinimumLevel of Fixture {FixtureId} to {NewLevel}", GetType().Name, ProblemFixture.Id, newLevel);
         }
         /// <summary>
-        /// The success path raises reporting to AtLeastOnceOverall. An error already set to
-        /// DoNotReport stays suppressed.
+        /// The success path raises reporting to ShowAsAutoFixedInAfterActionReport. An error already set to
+        /// DoNotShowToUser stays suppressed.
         /// </summary>
         protected override void OnRemedySuccess()
         {
             Log.LogInformation("Absolute minimum level of Fixture {FixtureId}:{FixtureName} changed from {OldLevel} to {NewLevel}.", ProblemFixture.Id, ProblemFixture.Name, InvalidLevel, newLevel);
 
             // For UI to not show this error again.
-            if (propertyError.UserReport != UserReportOptions.DoNotReport) propertyError.UserReport = UserReportOptions.AtLeastOnceOverall;
+            if (propertyError.UserReport != UserReportOptions.DoNotShowToUser) propertyError.UserReport = UserReportOptions.ShowAsAutoFixedInAfterActionReport;
         }
     }
 }

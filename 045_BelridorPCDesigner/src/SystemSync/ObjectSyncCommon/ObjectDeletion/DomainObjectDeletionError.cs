@@ -18,6 +18,8 @@ namespace Belridor.PCDesigner.SystemSync.ObjectSyncCommon.ObjectDeletion
     [BelridorLogging]
     public sealed partial record DomainObjectDeletionError(uint ObjectId, ObjectType ObjectType, string FullPath, string ExceptionMessage) : INonRecoverableError
     {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
 
         /// <summary>
         /// A reader instance is obtained each time a record is created and is used only for the
@@ -25,7 +27,7 @@ namespace Belridor.PCDesigner.SystemSync.ObjectSyncCommon.ObjectDeletion
         /// </summary>
         private readonly IBelridorI18NReaderInstance StringManagerHWQSUI = BelridorI18NReader.GetReader().GetInstance();
        
-        public UserReportOptions UserReport => UserReportOptions.REPORT_TO_USER_ALWAYS;
+        public UserReportOptions UserReport => UserReportOptions.ShowAsNonRecoverableError;
 
         public void LogErrorMessage()
         {

@@ -10,6 +10,8 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.SystemSyncUtils;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.PCDesigner.SystemSync.StagedObjectsHelpers;
+using Belridor.PCDesigner.SystemSyncCommon;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.PCDesigner.SystemSync.ObjectSyncCommon.Recovery;
@@ -52,9 +54,9 @@ internal sealed class DomainObjectNameAutoFix<T> : Belridor.PCDesigner.SystemSyn
             ProblemDomainObject.ObjectType, ProblemDomainObject.Id);
         // An error set to None stays silent; any other option is replaced so the error is reported
         // as a remedy action.
-        if (m_SetPropertyError.UserReport != UserReportOptions.None)
+        if (m_SetPropertyError.UserReport != UserReportOptions.DoNotShowToUser)
         {
-            m_SetPropertyError.UserReport = UserReportOptions.RemedyAction;
+            m_SetPropertyError.UserReport = UserReportOptions.ShowAsAutoFixedInAfterActionReport;
         }
     }
 
@@ -71,7 +73,7 @@ internal sealed class DomainObjectNameAutoFix<T> : Belridor.PCDesigner.SystemSyn
     protected override void OnRemedyFailure(Exception ex)
     {
         // Overwrites the report option unconditionally, even when it was None.
-        m_SetPropertyError.UserReport = UserReportOptions.RemedyFailure;
+        m_SetPropertyError.UserReport = UserReportOptions.ShowAsAutoFixFailedInAfterActionReport;
         Log.LogError(ex, "Remedy: {RemedyType} failed to set Name of {ObjectType}:{ObjectId} to {NewName}",
             GetType().Name, ProblemDomainObject.ObjectType, ProblemDomainObject.Id, newName);
     }

@@ -6,7 +6,6 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LogicalSorting;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.PCDesigner.SystemSync.ObjectSyncCommon;
 using Belridor.PCDesigner.SystemSync.StagedObjectsHelpers;
@@ -18,6 +17,8 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync.PropertyRecovery;
 [BelridorLogging]
 internal sealed class SwitchLegFeedAutoFix : Remedy
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly SetPropertyError<SwitchLeg, string> error;
     /// <summary>
     /// Null until TryRemedy runs. The message properties and both logs read it, so they only carry
@@ -53,7 +54,7 @@ internal sealed class SwitchLegFeedAutoFix : Remedy
         
     protected override void OnRemedyFailure(Exception ex)
     {
-        error.UserReport = UserReportOptions.Essential;
+        error.UserReport = UserReportOptions.ShowAsAutoFixFailedInAfterActionReport;
         Log.LogError(ex, "Remedy: {RemedyType} failed to set feed of load: {SwitchLegId} to {NewFeed}",
             GetType().Name, ProblemSwitchLeg.Id, newFeed);
     }
@@ -66,9 +67,9 @@ internal sealed class SwitchLegFeedAutoFix : Remedy
 
         // A report level of Never is kept. Any other level becomes WhenThereAreOtherErrors, since
         // the feed has now been fixed.
-        if (error.UserReport != UserReportOptions.Never)
+        if (error.UserReport != UserReportOptions.DoNotShowToUser)
         {
-            error.UserReport = UserReportOptions.WhenThereAreOtherErrors;
+            error.UserReport = UserReportOptions.ShowAsAutoFixedInAfterActionReport;
         }
     }
 }

@@ -5,7 +5,6 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LogicalSorting;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.PCDesigner.SystemSync.ObjectSyncCommon;
 using Belridor.PCDesigner.SystemSync.StagedObjectsHelpers;
@@ -17,6 +16,8 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync.PropertyRecovery;
 [BelridorLogging]
 internal sealed class SwitchLegManualOverrideLevelAutoFix : Remedy
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly SetPropertyError<SwitchLeg, uint> error;
     /// <summary>
     /// Starts at 0 and is only set by TryRemedy. If the preference lookup itself throws, the
@@ -49,7 +50,7 @@ internal sealed class SwitchLegManualOverrideLevelAutoFix : Remedy
         
     protected override void OnRemedyFailure(Exception ex)
     {
-        error.UserReport = UserReportOptions.Essential;
+        error.UserReport = UserReportOptions.ShowAsAutoFixFailedInAfterActionReport;
         Log.LogError(ex, "Remedy: {RemedyType} failed to set ManualOverrideLevel of load: {SwitchLegId} to {NewManualOverrideLevel}",
             GetType().Name, ProblemSwitchLeg.Id, newManualOverrideLevel);
     }
@@ -62,9 +63,9 @@ internal sealed class SwitchLegManualOverrideLevelAutoFix : Remedy
 
         // Never stays Never, so the fix is not surfaced to the user. Any other level drops to
         // WhenThereAreOtherErrors.
-        if (error.UserReport != UserReportOptions.Never)
+        if (error.UserReport != UserReportOptions.DoNotShowToUser)
         {
-            error.UserReport = UserReportOptions.WhenThereAreOtherErrors;
+            error.UserReport = UserReportOptions.ShowAsAutoFixedInAfterActionReport;
         }
     }
 }

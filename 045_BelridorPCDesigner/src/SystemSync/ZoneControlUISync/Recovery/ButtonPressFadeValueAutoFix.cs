@@ -13,8 +13,7 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Microsoft.Extensions.Logging;
 using Belridor.PCDesigner.SystemSync.ObjectSyncCommon;
-using Belridor.PCDesigner.SystemSync.StagedObjectsHelpers.SyncUtilities;
-using static Belridor.PCDesigner.SystemSync.StagedObjectsHelpers.SyncUtilities.UtilityLookups;
+using Belridor.PCDesigner.SystemSync.StagedObjectsHelpers;
 using Belridor.PCDesigner.SystemSyncCommon;
 
 namespace Belridor.PCDesigner.SystemSync.ZoneControlUISync.Recovery;
@@ -79,7 +78,7 @@ internal class ButtonPressFadeValueAutoFix : Remedy
 
     protected override void OnRemedyFailure(Exception ex)
     {
-        _error.UserReport = UserReportOptions.MessageToVETIfErrorIsRepeated;
+        _error.UserReport = UserReportOptions.ShowAsAutoFixFailedInAfterActionReport;
         // The log names the zone by AssignedZone.Id, while the user message names it by ZonePath.
         Log.LogError(ex, "Remedy: {RemedyType} failed to sync fade value of zone: {ZoneId} to {NewValue}", GetType(), ProblemZCUI.AssignedZone.Id, newValue);
     }
@@ -88,11 +87,11 @@ internal class ButtonPressFadeValueAutoFix : Remedy
     {
         Log.LogInformation("{PropertyName} of {ObjectType}: {ObjectId}|{Name} changed to {NewValue} from {OldValue}.",
             PropertyName, ProblemZCUI.ObjectType, ProblemZCUI.Id, ProblemZCUI.Name, newValue, ErrorValue);
-        // An error whose report option is None stays None; any other option is replaced by
-        // MessageAutoFixedWarning.
-        if (_error.UserReport != UserReportOptions.None)
+        // An error whose report option is DoNotShowToUser stays so; any other option is replaced by
+        // ShowAsAutoFixedInAfterActionReport.
+        if (_error.UserReport != UserReportOptions.DoNotShowToUser)
         {
-            _error.UserReport = UserReportOptions.MessageAutoFixedWarning;
+            _error.UserReport = UserReportOptions.ShowAsAutoFixedInAfterActionReport;
         }
     }
 }

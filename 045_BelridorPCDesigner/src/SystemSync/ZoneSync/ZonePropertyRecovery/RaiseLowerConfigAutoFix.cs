@@ -20,6 +20,8 @@ namespace Belridor.PCDesigner.SystemSync.ZoneSync.ZonePropertyRecovery
 #pragma warning restore CA1515
     internal class RaiseLowerConfigAutoFix(SetPropertyError<Zone, RaiseLowerConfiguration> error) : Remedy
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private readonly SetPropertyError<Zone, RaiseLowerConfiguration> setZoneRaiseLowerConfigError = error;
         /// <summary>
         /// Holds the value TryRemedy applied. It keeps the enum default until TryRemedy runs, so
@@ -45,7 +47,7 @@ namespace Belridor.PCDesigner.SystemSync.ZoneSync.ZonePropertyRecovery
         {
             // Escalates the error so the user is shown a modal dialog for this zone instead of a
             // quieter report.
-            setZoneRaiseLowerConfigError.UserReport = UserReportOptions.ModalDialog;
+            setZoneRaiseLowerConfigError.UserReport = UserReportOptions.ShowAsAutoFixFailedInAfterActionReport;
             Log.LogError(ex, "Remedy: {RemedyType} failed to set RaiseLowerConfiguration of zone: {ZoneId} to {NewRaiseLowerConfig}", GetType().Name, ProblemZone.Id, newRaiseLowerConfig);
         }
 
@@ -53,11 +55,11 @@ namespace Belridor.PCDesigner.SystemSync.ZoneSync.ZonePropertyRecovery
         {
             Log.LogInformation("Raise/lower configuration: {NewRaiseLowerConfig} is set to Zone: {ZoneId}",  newRaiseLowerConfig, ProblemZone.Id);
 
-            // A NoNotification setting is kept as it is. Any other level, including an earlier
-            // ModalDialog, is lowered to NoMessage.
-            if (setZoneRaiseLowerConfigError.UserReport != UserReportOptions.NoNotification)
+            // A DoNotShowToUser setting is kept as it is. Any other level, including an earlier
+            // ShowAsNeedsUserAction, is lowered to DoNotShowToUser.
+            if (setZoneRaiseLowerConfigError.UserReport != UserReportOptions.DoNotShowToUser)
             {
-                setZoneRaiseLowerConfigError.UserReport = UserReportOptions.NoMessage;
+                setZoneRaiseLowerConfigError.UserReport = UserReportOptions.DoNotShowToUser;
             }
         }
     }

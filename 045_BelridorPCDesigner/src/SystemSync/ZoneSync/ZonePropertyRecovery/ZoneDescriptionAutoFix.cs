@@ -21,6 +21,8 @@ namespace Belridor.PCDesigner.SystemSync.ZoneSync.ZonePropertyRecovery
 #pragma warning restore CA1515
     internal sealed class ZoneDescriptionAutoFix(SetPropertyError<Zone, string> error) : Remedy
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private readonly SetPropertyError<Zone, string> setZoneDescriptionError = error;
         private string newDescription;
 
@@ -38,7 +40,7 @@ namespace Belridor.PCDesigner.SystemSync.ZoneSync.ZonePropertyRecovery
 
         protected override void OnRemedyFailure(Exception ex)
         {
-            setZoneDescriptionError.UserReport = UserReportOptions.ModalDialog;
+            setZoneDescriptionError.UserReport = UserReportOptions.ShowAsAutoFixFailedInAfterActionReport;
             Log.LogError(ex, "Remedy: {RemedyType} failed to set description: {NewDescription} to zone: {ZoneId}", GetType().Name, newDescription, ProblemZone.Id);
         }
 
@@ -46,9 +48,9 @@ namespace Belridor.PCDesigner.SystemSync.ZoneSync.ZonePropertyRecovery
         {
             Log.LogInformation("Zone description is set to {NewDescription} for zone Id: {ZoneId} name: {ZonePath}", newDescription, ProblemZone.Id, ZonePath);
 
-            if (setZoneDescriptionError.UserReport != UserReportOptions.NoNotification)
+            if (setZoneDescriptionError.UserReport != UserReportOptions.DoNotShowToUser)
             {
-                setZoneDescriptionError.UserReport = UserReportOptions.NoMessage;
+                setZoneDescriptionError.UserReport = UserReportOptions.DoNotShowToUser;
             }
         }
 

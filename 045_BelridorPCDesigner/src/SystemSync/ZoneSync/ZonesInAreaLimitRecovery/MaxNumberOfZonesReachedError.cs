@@ -21,6 +21,8 @@ namespace Belridor.PCDesigner.SystemSync.ZoneSync.ZonesInAreaLimitRecovery;
 [BelridorLogging]
 public record MaxNumberOfZonesReachedError(StagedZone StagedZone, Area ParentArea) : IRecoverableError
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// The localized string reader is fetched once, when the record is created.
     /// </summary>
@@ -29,7 +31,7 @@ public record MaxNumberOfZonesReachedError(StagedZone StagedZone, Area ParentAre
     /// The report option starts as LogAndPopup. The internal setter lets MaxZonesInAreaAutoFix
     /// lower it once its remedy has run.
     /// </summary>
-    public UserReportOptions UserReport { get; internal set; } = UserReportOptions.LogAndPopup;
+    public UserReportOptions UserReport { get; internal set; } = UserReportOptions.ShowAsNeedsUserAction;
 
     public void LogErrorMessage()
     {

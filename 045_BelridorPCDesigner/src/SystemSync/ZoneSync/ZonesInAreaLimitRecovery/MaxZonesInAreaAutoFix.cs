@@ -29,6 +29,8 @@ internal class MaxZonesInAreaAutoFix(
     IDiagnosticCollector diagnosticCollector,
     IStagedObjectsRepository stagedObjectsRepository) : Remedy
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private readonly MaxNumberOfZonesReachedError error = error;
     private readonly IDomainObjectLoader domainObjectLoader = loader;
     private readonly IDiagnosticCollector diagnosticCollector = diagnosticCollector;
@@ -93,7 +95,7 @@ internal class MaxZonesInAreaAutoFix(
     {
         // After a failed remedy the error is reported as a popup only, and the failure itself is
         // logged here.
-        error.UserReport = UserReportOptions.Popup;
+        error.UserReport = UserReportOptions.ShowAsAutoFixFailedInAfterActionReport;
         Log.LogError(ex, "Remedy: {RemedyType} failed to add more zone to foster area: {FosterAreaId}", GetType().Name, FosterArea.Id);
     }
 
@@ -103,9 +105,9 @@ internal class MaxZonesInAreaAutoFix(
                              zone?.Name, zone?.Id, FosterAreaPath);
         // A successful move lowers the report to log-only, unless the error was already set to
         // Ignore, which is kept.
-        if (error.UserReport != UserReportOptions.Ignore)
+        if (error.UserReport != UserReportOptions.DoNotShowToUser)
         {
-            error.UserReport = UserReportOptions.Log;
+            error.UserReport = UserReportOptions.DoNotShowToUser;
         }
     }
 }

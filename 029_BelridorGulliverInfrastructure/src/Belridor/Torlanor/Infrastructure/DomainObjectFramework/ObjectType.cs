@@ -3617,6 +3617,23 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         // member named by 005 (BleapDTOProviderFactory: a primary keypad is sent as a zone), written here; number not in the first commit
         SeeTouchLogicalDevicePrimary = 0x105D4,
         // named by 015's ModifiedHalogenDimCurveFirmwareUpdateNotificationDetector; number not in the first commit
-        AreaPresetMatrix = 0x105D5
+        AreaPresetMatrix = 0x105D5,
+        // the device kinds in 045's sync order (ObjectProcessingOrder) and 016's property tweak (MockObject); numbers not in the first commit
+        RadioFrequencyDimmer = 0x105D6,
+        RadioFrequencyOccSensor = 0x105D7,
+        RadioFrequencyPhotoSensor = 0x105D8,
+        RadioFrequencyClassicStepSwitch = 0x105D9,
+        RadioFrequencyClassic2BSwitch = 0x105DA,
+        TriPwmDimmer = 0x105DB,
+        KeypadDiva = 0x105DC,
+        DimmingPegasus = 0x105DD,
+        TempControl = 0x105DE,
+        PresetsControlStation = 0x105DF,
+        WallPhone = 0x105E0,
+        DualActuatorControlStation = 0x105E1,
+        SceneSwitch = 0x105E2,
+        Tweak = 0x105E3,
+        // named by 021's IconListControl (the area controller icon family); number not in the first commit
+        AreaController = 0x105E4
     }
 }
