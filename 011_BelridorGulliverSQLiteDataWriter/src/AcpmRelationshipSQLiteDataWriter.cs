@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using Belridor.Gulliver.Infrastructure;
-using SQLiteDataWriterService;
 namespace Belridor.Gulliver.SQLiteDataWriters
 {
 	/// <summary>

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using Belridor.Gulliver.Infrastructure;
-using SQLiteDataWriterService;
 namespace Belridor.Gulliver.SQLiteDataWriters
 {
 	/// <summary>
@@ -42,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 		
 		public override SQLiteDBInfo.SQLiteTables SQLiteTable {
 			get {
-				return SQLiteDBInfo.SQLiteTables.AdjustRuntimeHighEndTrimWithGoToLevelParameter;
+				return SQLiteDBInfo.SQLiteTables.AssignmentCommandAdjustRuntimeHighEndTrimWithGoToLevelParameter;
 			}
 		}
 		#endregion Public Properties

@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 return instance;
             }
         }
-        public override SQLiteTables SQLiteTable => SQLiteTables.AreaTouchScreenUserInterface;
+        public override SQLiteTables SQLiteTable => SQLiteTables.AreaTouchscreenUi;
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
         {
             // The as cast yields null for a null or wrongly typed object, which leaves the record

@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 return instance;
             }
         }
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.Assignment_Command_SetNaturalLightOptimizerEnabledState;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandSetNaturalLightOptimizerEnabledStateParameter;
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
         {

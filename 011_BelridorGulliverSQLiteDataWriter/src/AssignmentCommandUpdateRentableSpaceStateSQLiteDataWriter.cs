@@ -5,7 +5,6 @@
  * Instance, and GetDataDictionary builds the column map that SQLiteDataWriterBase works with.
  */
 using Belridor.Gulliver.DataProviderObjects;
-using Belridor.Gulliver.Infrastructure.SQLiteColumnObjects;
 using Belridor.Gulliver.InfoObjects;
 using System.Collections.Generic;
 
@@ -38,7 +37,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             }
         }
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.Assignment_Command_UpdateRentableSpaceState;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandUpdateRentableSpaceStateParameter;
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
         {

@@ -5,7 +5,6 @@
  * initializer, and a fresh empty map is returned otherwise.
  */
 using Belridor.Gulliver.DataProviderObjects;
-using Belridor.Gulliver.Infrastructure.SQLiteColumnObjects;
 using Belridor.Gulliver.InfoObjects;
 using System.Collections.Generic;
 

@@ -5,6 +5,7 @@
  * TableColumnsEnum.BaudRateLinkConfigurationTableColumns, reached through the SQLiteDBInfo
  * namespace import. One writer is shared via Instance.
  */
+using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.DataProviderObjects.DataObject;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
@@ -54,7 +55,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // No Etag or SortOrder column is written for this table, and ObjectID fills
                 // ClientDeviceId.
                 data.Add(SQLiteDBInfo.TableColumnsEnum.BaudRateLinkConfigurationTableColumns.ClientDeviceId.ToString(), baudRateLinkConfigurationData.ObjectID);
-                data.Add(SQLiteDBInfo.TableColumnsEnum.BaudRateLinkConfigurationTableColumns.ParentId.ToString(), baudRateLinkConfigurationData.ParentID);
+                data.Add(SQLiteDBInfo.TableColumnsEnum.BaudRateLinkConfigurationTableColumns.ParentID.ToString(), baudRateLinkConfigurationData.ParentID);
                 data.Add(SQLiteDBInfo.TableColumnsEnum.BaudRateLinkConfigurationTableColumns.ParentType.ToString(), baudRateLinkConfigurationData.ParentType);
                 data.Add(SQLiteDBInfo.TableColumnsEnum.BaudRateLinkConfigurationTableColumns.DeviceComponentNumber.ToString(), baudRateLinkConfigurationData.DeviceComponentNumber);
                 data.Add(SQLiteDBInfo.TableColumnsEnum.BaudRateLinkConfigurationTableColumns.CommMasterComponentNumber.ToString(), baudRateLinkConfigurationData.CommMasterComponentNumber);

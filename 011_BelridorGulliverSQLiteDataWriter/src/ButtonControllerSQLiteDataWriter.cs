@@ -4,7 +4,6 @@
  * info ID, multi-tap time, wake-up-and-activate setting and Xid. A single writer is shared via
  * Instance.
  */
-using DeviceInfo;
 using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.InfoObjects;
 using System.Collections.Generic;
@@ -51,7 +50,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             {
                 // ObjectID is stored as ClientDeviceId, the same key the other writers use for it.
                 data.Add(SQLiteDBInfo.ButtonControllerTableColumns.ClientDeviceId.ToString(), buttonControllerData.ObjectID);
-                data.Add(SQLiteDBInfo.ButtonControllerTableColumns.ParentId.ToString(), buttonControllerData.ParentID);
+                data.Add(SQLiteDBInfo.ButtonControllerTableColumns.ParentID.ToString(), buttonControllerData.ParentID);
                 data.Add(SQLiteDBInfo.ButtonControllerTableColumns.ParentType.ToString(), buttonControllerData.ParentType);
                 data.Add(SQLiteDBInfo.ButtonControllerTableColumns.Etag.ToString(), buttonControllerData.Etag);
                 data.Add(SQLiteDBInfo.ButtonControllerTableColumns.SortOrder.ToString(), buttonControllerData.SortOrder);
@@ -63,7 +62,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 data.Add(SQLiteDBInfo.ButtonControllerTableColumns.ModelInfoId.ToString(), buttonControllerData.ModelInfoID);
                 // MultiTapTime and WakeUpAndActivate are copied unchanged, with no range or
                 // default applied here.
-                data.Add(SQLiteDBInfo.ButtonControllerTableColumns.MultiTapTime.ToString(), buttonControllerData.MultiTapTime);
+                data.Add(SQLiteDBInfo.ButtonControllerTableColumns.MultitapTime.ToString(), buttonControllerData.MultiTapTime);
                 data.Add(SQLiteDBInfo.ButtonControllerTableColumns.WakeUpAndActivate.ToString(), buttonControllerData.WakeUpAndActivate);
                 // The XId column takes the Xid property. As with every entry, Dictionary.Add would
                 // throw if the same column key were added twice.

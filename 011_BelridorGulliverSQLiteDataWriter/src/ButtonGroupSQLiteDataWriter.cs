@@ -5,7 +5,6 @@
  * engraving-kit IDs, notes, group type and number, raise/lower settings, validity and object type.
  * The shared writer is reached through Instance.
  */
-using DeviceInfo;
 using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.InfoObjects;
 using System.Collections.Generic;
@@ -54,7 +53,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // Every key is a ButtonGroupTableColumns member name, so adding a column here
                 // needs a matching enum member.
                 data.Add(SQLiteDBInfo.ButtonGroupTableColumns.ClientDeviceId.ToString(), buttonGroupData.ObjectID);
-                data.Add(SQLiteDBInfo.ButtonGroupTableColumns.ParentId.ToString(), buttonGroupData.ParentID);
+                data.Add(SQLiteDBInfo.ButtonGroupTableColumns.ParentID.ToString(), buttonGroupData.ParentID);
                 data.Add(SQLiteDBInfo.ButtonGroupTableColumns.ParentType.ToString(), buttonGroupData.ParentType);
                 data.Add(SQLiteDBInfo.ButtonGroupTableColumns.Etag.ToString(), buttonGroupData.Etag);
                 data.Add(SQLiteDBInfo.ButtonGroupTableColumns.SortOrder.ToString(), buttonGroupData.SortOrder);

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             }
         }
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable { get { return SQLiteDBInfo.SQLiteTables.ButtonTouchScreenUserInterface; } }
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable { get { return SQLiteDBInfo.SQLiteTables.ButtonTouchscreenUi; } }
 
 		protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
 		{

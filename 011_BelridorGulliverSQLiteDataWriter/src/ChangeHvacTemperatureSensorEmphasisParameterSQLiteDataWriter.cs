@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.ChangeHvacTemperatureSensorEmphasisParameter; }
+            get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandChangeHvacTemperatureSensorEmphasisParameter; }
         }
 		
 		protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

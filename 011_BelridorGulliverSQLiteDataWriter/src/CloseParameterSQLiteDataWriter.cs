@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.CloseParameter; }
+            get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandCloseParameter; }
         }
 		
 		protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

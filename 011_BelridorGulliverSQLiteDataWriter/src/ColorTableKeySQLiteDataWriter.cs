@@ -5,7 +5,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.DataProviderObjects;
-using SQLiteDBInfo = Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
 {
@@ -39,7 +38,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 		{
 			get
 			{
-				return SQLiteDBInfo.SQLiteTables.CriteriaGalleryColorReferenceTableKey;
+				return SQLiteDBInfo.SQLiteTables.ColorTableKey;
 			}
 		}
 

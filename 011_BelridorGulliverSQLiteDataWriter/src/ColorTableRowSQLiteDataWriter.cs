@@ -6,7 +6,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.DataProviderObjects;
-using SQLiteDBInfo = Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
 {
@@ -36,7 +35,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 		{
 			get
 			{
-				return SQLiteDBInfo.SQLiteTables.CriteriaGalleryColorReferenceTableRow;
+				return SQLiteDBInfo.SQLiteTables.ColorTableRow;
 			}
 		}
 

@@ -6,7 +6,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.DataProviderObjects;
-using SQLiteDBInfo = Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
 {

@@ -7,7 +7,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.DataProviderObjects;
-using SQLiteDBInfo = Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
 {
@@ -35,7 +34,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 		{
 			get
 			{
-				return SQLiteDBInfo.SQLiteTables.CriteriaGalleryConditionalStates;
+				return SQLiteDBInfo.SQLiteTables.ConditionalStates;
 			}
 		}
 

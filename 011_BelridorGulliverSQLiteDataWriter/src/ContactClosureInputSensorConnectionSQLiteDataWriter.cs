@@ -7,7 +7,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.DataProviderObjects;
-using SQLiteDBInfo = Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
 {
@@ -36,7 +35,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 		{
 			get
 			{
-				return SQLiteDBInfo.SQLiteTables.ContactClosureInputSensorConnection;
+				return SQLiteDBInfo.SQLiteTables.CciSensorConnection;
 			}
 		}
 		protected override Dictionary<string, object>? GetDataDictionary(IDataObject dataObject)

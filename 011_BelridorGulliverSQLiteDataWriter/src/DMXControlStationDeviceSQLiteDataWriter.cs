@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.DMXControlStationDevice;
+                return SQLiteDBInfo.SQLiteTables.DmxCsd;
             }
         }
 

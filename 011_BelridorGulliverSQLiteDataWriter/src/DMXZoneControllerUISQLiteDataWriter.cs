@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.SQLITE_DMXZONECONTROLLERUI_MAIN_TABLE;
+                return SQLiteDBInfo.SQLiteTables.DmxZoneControllerUi;
             }
         }
 

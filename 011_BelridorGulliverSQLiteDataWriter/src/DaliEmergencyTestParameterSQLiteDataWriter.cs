@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             }
         }
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.DaliEmergencyTestParameter;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandDaliEmergencyTestParameter;
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
         {

@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return Belridor.Gulliver.InfoObjects.SQLiteDBInfo.SQLiteTables.DaylightingSetPointDefinition;
+                return Belridor.Gulliver.InfoObjects.SQLiteDBInfo.SQLiteTables.DaylightingSetpointDefinition;
             }
         }
 

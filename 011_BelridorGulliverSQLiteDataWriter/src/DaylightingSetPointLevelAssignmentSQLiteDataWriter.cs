@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return Belridor.Gulliver.InfoObjects.SQLiteDBInfo.SQLiteTables.DaylightingSetPointLevelAssignment;
+                return Belridor.Gulliver.InfoObjects.SQLiteDBInfo.SQLiteTables.DaylightingSetpointLevelAssignment;
             }
         }
 

@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return Belridor.Gulliver.InfoObjects.SQLiteDBInfo.SQLiteTables.DaylightingTspParameter;
+                return Belridor.Gulliver.InfoObjects.SQLiteDBInfo.SQLiteTables.AssignmentCommandDaylightingTspParameter;
             }
         }
 

@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.DeviceTouchScreenUserInterface;
+                return SQLiteDBInfo.SQLiteTables.DeviceTouchscreenUi;
             }
         }
 

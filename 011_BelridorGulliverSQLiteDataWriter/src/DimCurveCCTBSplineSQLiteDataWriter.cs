@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.DimCurveCCTBSpline;
+                return SQLiteDBInfo.SQLiteTables.CCTSpline11KnotDimCurve;
             }
         }
 

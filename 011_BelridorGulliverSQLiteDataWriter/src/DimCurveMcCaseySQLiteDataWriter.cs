@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.DimCurveMcCasey;
+                return SQLiteDBInfo.SQLiteTables.McCaseyDimCurve;
             }
         }
 
@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             Dictionary<string, object> dataDictionary = new Dictionary<string, object>();
             if (dimCurveMcCasey != null)
             {
-                dataDictionary.Add(McCaseyDimCurveTableColumns.ObjectId.ToString(), dimCurveMcCasey.ObjectID);
+                dataDictionary.Add(McCaseyDimCurveTableColumns.ObjectID.ToString(), dimCurveMcCasey.ObjectID);
                 // Each of the three curve values is stored through its .Value member, not as the
                 // property object itself, so the column receives the inner value. The three reads
                 // happen in order, and any that throws stops the method with no dictionary

@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.DimCurve;
+                return SQLiteDBInfo.SQLiteTables.WarmDimCurve;
             }
         }
 
@@ -76,17 +76,17 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             {
                 // Keys come from WarmDimCurveTableColumns even though the table is DimCurve, so
                 // the dictionary's column names are whatever those members' ToString() gives.
-                dataDictionary.Add(WarmDimCurveTableColumns.ObjectId.ToString(), dimCurveData.ObjectID);
-                dataDictionary.Add(WarmDimCurveTableColumns.ParentId.ToString(), dimCurveData.ParentID);
+                dataDictionary.Add(WarmDimCurveTableColumns.ObjectID.ToString(), dimCurveData.ObjectID);
+                dataDictionary.Add(WarmDimCurveTableColumns.ParentID.ToString(), dimCurveData.ParentID);
                 dataDictionary.Add(WarmDimCurveTableColumns.ParentType.ToString(), dimCurveData.ParentType);
-                dataDictionary.Add(WarmDimCurveTableColumns.ETag.ToString(), dimCurveData.Etag);
+                dataDictionary.Add(WarmDimCurveTableColumns.Etag.ToString(), dimCurveData.Etag);
                 dataDictionary.Add(WarmDimCurveTableColumns.SortOrder.ToString(), dimCurveData.SortOrder);
                 dataDictionary.Add(WarmDimCurveTableColumns.Name.ToString(), dimCurveData.Name);
                 // The DimCurveId column is filled from WarmDimCurveId. Immutable is stored as
                 // given, with no check here on whether the curve may be changed.
                 dataDictionary.Add(WarmDimCurveTableColumns.DimCurveId.ToString(), dimCurveData.WarmDimCurveId);
                 dataDictionary.Add(WarmDimCurveTableColumns.Immutable.ToString(), dimCurveData.Immutable);
-                dataDictionary.Add(WarmDimCurveTableColumns.IntensityFadeDomainId.ToString(), dimCurveData.IntensityFadeDomainID);
+                dataDictionary.Add(WarmDimCurveTableColumns.IntensityFadeDomainID.ToString(), dimCurveData.IntensityFadeDomainID);
                 dataDictionary.Add(WarmDimCurveTableColumns.Xid.ToString(), dimCurveData.Xid);
             }
 

@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.DimCurveXYBSpline;
+                return SQLiteDBInfo.SQLiteTables.XYSpline11KnotDimCurve;
             }
         }
 
@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             Dictionary<string, object> dataDictionary = new Dictionary<string, object>();
             if (dimCurveXYBSpline != null)
             {
-                dataDictionary.Add(XYSpline11KnotDimCurveTableColumns.ObjectId.ToString(), dimCurveXYBSpline.ObjectID);
+                dataDictionary.Add(XYSpline11KnotDimCurveTableColumns.ObjectID.ToString(), dimCurveXYBSpline.ObjectID);
                 // Knots[0] through Knots[10] go to Knot1 through Knot11, one-based column names
                 // over zero-based indices. With fewer than eleven knots, the read of the first
                 // missing index throws IndexOutOfRangeException and no dictionary is returned. A

@@ -74,16 +74,16 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             Dictionary<string, object> dataDictionary = new Dictionary<string, object>();
             if (displayData != null)
             {
-                dataDictionary.Add(DisplayTableColumns.ObjectId.ToString(), displayData.ObjectID);
-                dataDictionary.Add(DisplayTableColumns.ParentId.ToString(), displayData.ParentID);
+                dataDictionary.Add(DisplayTableColumns.ObjectID.ToString(), displayData.ObjectID);
+                dataDictionary.Add(DisplayTableColumns.ParentID.ToString(), displayData.ParentID);
                 dataDictionary.Add(DisplayTableColumns.ParentType.ToString(), displayData.ParentType);
-                dataDictionary.Add(DisplayTableColumns.ETag.ToString(), displayData.Etag);
+                dataDictionary.Add(DisplayTableColumns.Etag.ToString(), displayData.Etag);
                 dataDictionary.Add(DisplayTableColumns.SortOrder.ToString(), displayData.SortOrder);
                 // These three keys have the same names as in the touchscreen writer, and each is
                 // taken from the DisplayData property of the same name.
                 dataDictionary.Add(DisplayTableColumns.DeviceComponentNumber.ToString(), displayData.DeviceComponentNumber);
                 dataDictionary.Add(DisplayTableColumns.CommMasterComponentNumber.ToString(), displayData.CommMasterComponentNumber);
-                dataDictionary.Add(DisplayTableColumns.CommMasterDeviceId.ToString(), displayData.CommMasterDeviceID);
+                dataDictionary.Add(DisplayTableColumns.CommMasterDeviceID.ToString(), displayData.CommMasterDeviceID);
                 dataDictionary.Add(DisplayTableColumns.SetPointDisplayTimeout.ToString(), displayData.SetPointDisplayTimeout);
                 dataDictionary.Add(DisplayTableColumns.DisplayTemperature.ToString(), displayData.DisplayTemperature);
                 // RefLedID and DisplayType are stored as given; no conversion or range check

@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.SQLITE_DOMAIN_EMERGENCY_MODE_MAIN_TABLE;
+                return SQLiteDBInfo.SQLiteTables.DomainEmergencyMode;
             }
         }
 

@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             get
             {
                 // Fixed for every record; the record itself never chooses its own table.
-                return SQLiteDBInfo.SQLiteTables.SQLITE_DOMAIN_NIGHTLIGHT_MODE_MAIN_TABLE;
+                return SQLiteDBInfo.SQLiteTables.DomainNightlightMode;
             }
         }
 

@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             get
             {
                 // Fixed for every DomainData; no record decides its own table.
-                return SQLiteDBInfo.SQLiteTables.SQLITE_DOMAIN_MAIN_TABLE;
+                return SQLiteDBInfo.SQLiteTables.Domain;
             }
         }
 
@@ -83,23 +83,23 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // The key keeps the enum member's own spelling, stopQSShadesIfMoving with a
                 // lowercase s, while the property is StopQSShadesIfMoving. Dictionary keys compare
                 // case-sensitively by default, so this exact spelling is the key.
-                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.stopQSShadesIfMoving.ToString(), dataObjectConverted.StopQSShadesIfMoving);
+                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.StopQsShadesIfMoving.ToString(), dataObjectConverted.StopQSShadesIfMoving);
                 dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.DaylightingToOff.ToString(), dataObjectConverted.DaylightingToOff);
                 dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.DaylightingAlwaysEnabled.ToString(), dataObjectConverted.DaylightingAlwaysEnabled);
                 dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.DaylightingPropertiesDefinitionLevel.ToString(), dataObjectConverted.DaylightingPropertiesDefinitionLevel);
                 dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.BaseAddress.ToString(), dataObjectConverted.BaseAddress);
                 // DALI settings are copied one to one. Nothing here ties the test recurrences or
                 // prolong time to the automatic assignment flag.
-                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.DALIEmergencyGroupAssignmentAutomatic.ToString(), dataObjectConverted.DALIEmergencyGroupAssignmentAutomatic);
-                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.DALIFunctionTestRecurrence.ToString(), dataObjectConverted.DALIFunctionTestRecurrence);
-                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.DALIDurationTestRecurrence.ToString(), dataObjectConverted.DALIDurationTestRecurrence);
-                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.DALIEmergencyProlongTime.ToString(), dataObjectConverted.DALIEmergencyProlongTime);
+                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.DaliEmergencyGroupAssignmentAutomatic.ToString(), dataObjectConverted.DALIEmergencyGroupAssignmentAutomatic);
+                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.DaliFunctionTestRecurrence.ToString(), dataObjectConverted.DALIFunctionTestRecurrence);
+                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.DaliDurationTestRecurrence.ToString(), dataObjectConverted.DALIDurationTestRecurrence);
+                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.DaliEmergencyProlongTime.ToString(), dataObjectConverted.DALIEmergencyProlongTime);
                 dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.LimitedRestrikeEnabled.ToString(), dataObjectConverted.LimitedRestrikeEnabled);
                 dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.FailureNotifyDelayInMinutes.ToString(), dataObjectConverted.FailureNotifyDelayInMinutes);
                 dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.SeenzaCompatibilityMode.ToString(), dataObjectConverted.SeenzaCompatibilityMode);
                 // NextObjectId is stored with the rest of the domain row, so whatever counter
                 // value the DomainData holds at write time is the value written.
-                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.NextObjectId.ToString(), dataObjectConverted.NextObjectId);
+                dataDictionary.Add(SQLiteDBInfo.DomainTableColumns.NextObjectID.ToString(), dataObjectConverted.NextObjectId);
             }
 
             // Each Add throws on a repeated key, so the 29 DomainTableColumns names used above

@@ -43,7 +43,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.SQLITE_DUAL_ACTION_PM_MAIN_TABLE;
+                return SQLiteDBInfo.SQLiteTables.DualActionProgrammingModel;
             }
         }
 

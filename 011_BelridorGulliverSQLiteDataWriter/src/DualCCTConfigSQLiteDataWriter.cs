@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.SQLITE_DUAL_CCT_CONFIG_MAIN_TABLE;
+                return SQLiteDBInfo.SQLiteTables.DualCctConfig;
             }
         }
 

@@ -43,7 +43,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.SQLITE_EMITTER_CHANNEL_CONFIG_MAIN_TABLE;
+                return SQLiteDBInfo.SQLiteTables.EmitterChannelConfig;
             }
         }
 

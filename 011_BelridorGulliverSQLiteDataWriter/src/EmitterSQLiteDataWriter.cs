@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 dictionary.Add(SQLiteDBInfo.EmitterTableColumns.Name.ToString(), emitter.Name);
                 // Column ChromaZoneId takes property ChromaZoneID. The key is the enum member's
                 // name, not the property's, so the two spellings may differ.
-                dictionary.Add(SQLiteDBInfo.EmitterTableColumns.ChromaZoneId.ToString(), emitter.ChromaZoneID);
+                dictionary.Add(SQLiteDBInfo.EmitterTableColumns.ChromaZoneID.ToString(), emitter.ChromaZoneID);
                 dictionary.Add(SQLiteDBInfo.EmitterTableColumns.OutputNumberOnLink.ToString(), emitter.OutputNumberOnLink);
                 dictionary.Add(SQLiteDBInfo.EmitterTableColumns.EmitterControllerID.ToString(), emitter.EmitterControllerID);
                 dictionary.Add(SQLiteDBInfo.EmitterTableColumns.CompositeEmitterID.ToString(), emitter.CompositeEmitterID);

@@ -65,21 +65,21 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.SortOrder.ToString(), enclosureDevice.SortOrder);
                 // IntegrationId is spelled with "Id" here, while EmitterData uses IntegrationID;
                 // the keys follow this table's enum names.
-                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.IntegrationId.ToString(), enclosureDevice.IntegrationId);
+                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.IntegrationID.ToString(), enclosureDevice.IntegrationId);
                 // Column DeviceName is filled from the Name property, so a rename on either side
                 // must keep this pairing.
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.DeviceName.ToString(), enclosureDevice.Name);
-                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.ModelInfoId.ToString(), enclosureDevice.ModelInfoId);
+                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.ModelInfoID.ToString(), enclosureDevice.ModelInfoId);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.SerialNumber.ToString(), enclosureDevice.SerialNumber);
-                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.ProgrammingId.ToString(), enclosureDevice.ProgrammingId);
+                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.ProgrammingID.ToString(), enclosureDevice.ProgrammingId);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.System.ToString(), enclosureDevice.System);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.ProcessorNumberOnSystem.ToString(), enclosureDevice.ProcessorNumberOnSystem);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.LinkNumberOnProc.ToString(), enclosureDevice.LinkNumberOnProc);
-                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.RFDeviceSlot.ToString(), enclosureDevice.RFDeviceSlot);
+                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.RfDeviceSlot.ToString(), enclosureDevice.RFDeviceSlot);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.SerialNumberState.ToString(), enclosureDevice.SerialNumberState);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.HardwareRevision.ToString(), enclosureDevice.HardwareRevision);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.ModelIsLocked.ToString(), enclosureDevice.ModelIsLocked);
-                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.CommunicationsMasterDeviceId.ToString(), enclosureDevice.CommunicationsMasterDeviceId);
+                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.CommunicationsMasterDeviceID.ToString(), enclosureDevice.CommunicationsMasterDeviceId);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.CommunicationsMasterDeviceType.ToString(), enclosureDevice.CommunicationsMasterDeviceType);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.NumComponents.ToString(), enclosureDevice.NumComponents);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.DeviceType.ToString(), enclosureDevice.DeviceType);
@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.BACnetID.ToString(), enclosureDevice.BACnetID);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.Position.ToString(), enclosureDevice.Position);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.Notes.ToString(), enclosureDevice.Notes);
-                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.PowerSupplyOutputAssignedToId.ToString(), enclosureDevice.PowerSupplyOutputAssignedToId);
+                dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.PowerSupplyOutputAssignedToID.ToString(), enclosureDevice.PowerSupplyOutputAssignedToId);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.OrderOnCommunicationLink.ToString(), enclosureDevice.OrderOnCommunicationLink);
                 dictionary.Add(SQLiteDBInfo.EnclosureDeviceTableColumns.IsSceneSaveEnabled.ToString(), enclosureDevice.IsSceneSaveEnabled);
             }

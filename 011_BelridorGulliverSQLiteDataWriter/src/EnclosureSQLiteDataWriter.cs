@@ -57,12 +57,12 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.ParentType.ToString(), enclosure.ParentType);
                 dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.Etag.ToString(), enclosure.Etag);
                 dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.SortOrder.ToString(), enclosure.SortOrder);
-                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.ModelInfoId.ToString(), enclosure.ModelInfoId);
+                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.ModelInfoID.ToString(), enclosure.ModelInfoId);
                 // Some columns take their values from differently named properties: PanelName from
                 // Name, EnclosedFeederName from Feeder, and SystemInfoId from DesktopServerInfoId.
                 dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.PanelName.ToString(), enclosure.Name);
-                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.ColorInfoId.ToString(), enclosure.ColorInfoId);
-                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.PowerPanelInfoId.ToString(), enclosure.PowerPanelInfoId);
+                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.ColorInfoID.ToString(), enclosure.ColorInfoId);
+                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.PowerPanelInfoID.ToString(), enclosure.PowerPanelInfoId);
                 dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.EnclosedFeederName.ToString(), enclosure.Feeder);
                 dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.SystemInfoId.ToString(), enclosure.DesktopServerInfoId);
                 dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.MaxLoadsSupported.ToString(), enclosure.MaxLoadsSupported);
@@ -74,12 +74,12 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.TotalLinksSupported.ToString(), enclosure.TotalLinksSupported);
                 // Electrical values such as AICRating, SCCR, Voltage and AlternateWiringVoltage
                 // are copied unchanged; no unit conversion or range check happens here.
-                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.AICRating.ToString(), enclosure.AICRating);
-                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.SCCR.ToString(), enclosure.SCCR);
+                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.AicRating.ToString(), enclosure.AICRating);
+                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.Sccr.ToString(), enclosure.SCCR);
                 dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.IsNemaRated.ToString(), enclosure.IsNemaRated);
                 dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.Voltage.ToString(), enclosure.Voltage);
                 dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.AlternateWiringVoltage.ToString(), enclosure.AlternateWiringVoltage);
-                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.AssociatedTemplateId.ToString(), enclosure.AssociatedTemplateId);
+                dictionary.Add(SQLiteDBInfo.EnclosureTableColumns.AssociatedTemplateID.ToString(), enclosure.AssociatedTemplateId);
             }
             // Holds 24 entries for an EnclosureData and none otherwise.
             return dictionary;

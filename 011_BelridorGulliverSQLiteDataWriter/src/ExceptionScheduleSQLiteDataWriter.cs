@@ -49,8 +49,8 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             {
                 // The enum uses ObjectId and ParentId, while the properties are ObjectID and
                 // ParentID. The key takes the enum spelling, giving "ObjectId".
-                dictionary.Add(SQLiteDBInfo.ExceptionScheduleTableColumns.ObjectId.ToString(), exceptionSchedule.ObjectID);
-                dictionary.Add(SQLiteDBInfo.ExceptionScheduleTableColumns.ParentId.ToString(), exceptionSchedule.ParentID);
+                dictionary.Add(SQLiteDBInfo.ExceptionScheduleTableColumns.ObjectID.ToString(), exceptionSchedule.ObjectID);
+                dictionary.Add(SQLiteDBInfo.ExceptionScheduleTableColumns.ParentID.ToString(), exceptionSchedule.ParentID);
                 dictionary.Add(SQLiteDBInfo.ExceptionScheduleTableColumns.ParentType.ToString(), exceptionSchedule.ParentType);
                 dictionary.Add(SQLiteDBInfo.ExceptionScheduleTableColumns.Etag.ToString(), exceptionSchedule.Etag);
                 dictionary.Add(SQLiteDBInfo.ExceptionScheduleTableColumns.SortOrder.ToString(), exceptionSchedule.SortOrder);

@@ -6,7 +6,7 @@
  */
 using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.InfoObjects;
-using static Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
+using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         /// </summary>
         public override SQLiteTables SQLiteTable
         {
-            get { return SQLiteTables.FaceplateSystemGroupColorTable; }
+            get { return SQLiteTables.FaceplateSystemGroupColor; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

@@ -8,7 +8,7 @@ using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.SQLiteDataWriters.DataWriter;
 using System.Collections.Generic;
-using static Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
+using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
 {
@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
     {
         public override SQLiteTables SQLiteTable
         {
-            get { return SQLiteTables.FanSpeedConfigurationTable; }
+            get { return SQLiteTables.FanConfiguration; }
         }
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
         {

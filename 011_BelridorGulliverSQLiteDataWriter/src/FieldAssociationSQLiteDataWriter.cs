@@ -6,7 +6,7 @@
  */
 using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.InfoObjects;
-using static Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
+using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteTables SQLiteTable
         {
-            get { return SQLiteTables.FieldAssociationTable; }
+            get { return SQLiteTables.FieldAssociation; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

@@ -6,7 +6,7 @@
  */
 using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.InfoObjects;
-using static Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
+using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteTables SQLiteTable
         {
-            get { return SQLiteTables.FixtureAssignmentTable; }
+            get { return SQLiteTables.FixtureAssignment; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 colData.Add(FixtureAssignmentTableColumns.SortOrder.ToString(), fixtureAssignmentData.SortOrder);
                 // RefFixtureId and NumberOfFixtures are copied unchanged; nothing here checks that
                 // the referenced id exists or that the count is positive.
-                colData.Add(FixtureAssignmentTableColumns.RefFixtureId.ToString(), fixtureAssignmentData.RefFixtureId);
+                colData.Add(FixtureAssignmentTableColumns.RefFixtureID.ToString(), fixtureAssignmentData.RefFixtureId);
                 colData.Add(FixtureAssignmentTableColumns.NumberOfFixtures.ToString(), fixtureAssignmentData.NumberOfFixtures);
                 // Xid is added last, giving eight entries for a matching object.
                 colData.Add(FixtureAssignmentTableColumns.Xid.ToString(), fixtureAssignmentData.Xid);

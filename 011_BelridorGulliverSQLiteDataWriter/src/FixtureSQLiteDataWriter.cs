@@ -7,7 +7,7 @@
  */
 using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.InfoObjects;
-using static Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
+using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         /// </summary>
         public override SQLiteTables SQLiteTable
         {
-            get { return SQLiteTables.FixtureTable; }
+            get { return SQLiteTables.Fixture; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 colData.Add(FixtureTableColumns.FixtureDescription.ToString(), fixtureData.FixtureDescription);
                 // Group id, pulse, output and delay settings follow; none are range-checked before
                 // being added.
-                colData.Add(FixtureTableColumns.AssociatedFixtureGrpId.ToString(), fixtureData.AssociatedFixtureGrpId);
+                colData.Add(FixtureTableColumns.AssociatedFixtureGrpID.ToString(), fixtureData.AssociatedFixtureGrpId);
                 colData.Add(FixtureTableColumns.DefaultPulseTime.ToString(), fixtureData.DefaultPulseTime);
                 colData.Add(FixtureTableColumns.NormalState.ToString(), fixtureData.NormalState);
                 colData.Add(FixtureTableColumns.ContactClosureOutputType.ToString(), fixtureData.ContactClosureOutputType);
@@ -100,8 +100,8 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 colData.Add(FixtureTableColumns.TimeToOff.ToString(), fixtureData.TimeToOff);
                 // The ballast and ballast interface ids are copied as ids only; the objects they
                 // refer to are not looked up here.
-                colData.Add(FixtureTableColumns.BallastInfoId.ToString(), fixtureData.BallastInfoId);
-                colData.Add(FixtureTableColumns.BallastInterfaceInfoId.ToString(), fixtureData.BallastInterfaceInfoId);
+                colData.Add(FixtureTableColumns.BallastInfoID.ToString(), fixtureData.BallastInfoId);
+                colData.Add(FixtureTableColumns.BallastInterfaceInfoID.ToString(), fixtureData.BallastInterfaceInfoId);
                 colData.Add(FixtureTableColumns.BlankingPulse.ToString(), fixtureData.BlankingPulse);
                 colData.Add(FixtureTableColumns.BlipTimeOffset.ToString(), fixtureData.BlipTimeOffset);
                 colData.Add(FixtureTableColumns.BlipWidth.ToString(), fixtureData.BlipWidth);
@@ -110,7 +110,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 colData.Add(FixtureTableColumns.LampQuantity.ToString(), fixtureData.LampQuantity);
                 colData.Add(FixtureTableColumns.LampWattage.ToString(), fixtureData.LampWattage);
                 // The load interface id and its quantity are stored as two separate columns.
-                colData.Add(FixtureTableColumns.LoadInterfaceId.ToString(), fixtureData.LoadInterfaceId);
+                colData.Add(FixtureTableColumns.LoadInterfaceID.ToString(), fixtureData.LoadInterfaceId);
                 colData.Add(FixtureTableColumns.LoadInterfaceQuantity.ToString(), fixtureData.LoadInterfaceQuantity);
                 // The start, phase control and voltage compensation settings are copied unchanged.
                 colData.Add(FixtureTableColumns.SoftStart.ToString(), fixtureData.SoftStart);

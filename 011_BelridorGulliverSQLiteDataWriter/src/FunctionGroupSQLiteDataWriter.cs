@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion
 
         #region Configuration related
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.FunctionGroupTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.FunctionGroup;
 
         #endregion
 
@@ -59,20 +59,20 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             {
                 // Each key is the ToString() text of a column member; since Add throws on a
                 // repeated key, every column must be added only once.
-                dictFunctionGroupData.Add(FunctionGroupTableColumns.OBJECT_ID.ToString(), functionGroupData.ObjectID);
-                dictFunctionGroupData.Add(FunctionGroupTableColumns.PARENT_ID.ToString(), functionGroupData.ParentID);
-                dictFunctionGroupData.Add(FunctionGroupTableColumns.PARENT_TYPE.ToString(), functionGroupData.ParentType);
-                dictFunctionGroupData.Add(FunctionGroupTableColumns.ETAG.ToString(), functionGroupData.Etag);
-                dictFunctionGroupData.Add(FunctionGroupTableColumns.SORT_ORDER.ToString(), functionGroupData.SortOrder);
-                dictFunctionGroupData.Add(FunctionGroupTableColumns.DEVICE_COMPONENT_NUMBER.ToString(), functionGroupData.DeviceComponentNumber);
-                dictFunctionGroupData.Add(FunctionGroupTableColumns.COMM_MASTER_COMPONENT_NUMBER.ToString(), functionGroupData.CommMasterComponentNumber);
-                dictFunctionGroupData.Add(FunctionGroupTableColumns.COMM_MASTER_DEVICE_ID.ToString(), functionGroupData.CommMasterDeviceID);
-                dictFunctionGroupData.Add(FunctionGroupTableColumns.NAME.ToString(), functionGroupData.Name);
+                dictFunctionGroupData.Add(FunctionGroupTableColumns.ObjectID.ToString(), functionGroupData.ObjectID);
+                dictFunctionGroupData.Add(FunctionGroupTableColumns.ParentID.ToString(), functionGroupData.ParentID);
+                dictFunctionGroupData.Add(FunctionGroupTableColumns.ParentType.ToString(), functionGroupData.ParentType);
+                dictFunctionGroupData.Add(FunctionGroupTableColumns.Etag.ToString(), functionGroupData.Etag);
+                dictFunctionGroupData.Add(FunctionGroupTableColumns.SortOrder.ToString(), functionGroupData.SortOrder);
+                dictFunctionGroupData.Add(FunctionGroupTableColumns.DeviceComponentNumber.ToString(), functionGroupData.DeviceComponentNumber);
+                dictFunctionGroupData.Add(FunctionGroupTableColumns.CommMasterComponentNumber.ToString(), functionGroupData.CommMasterComponentNumber);
+                dictFunctionGroupData.Add(FunctionGroupTableColumns.CommMasterDeviceID.ToString(), functionGroupData.CommMasterDeviceID);
+                dictFunctionGroupData.Add(FunctionGroupTableColumns.Name.ToString(), functionGroupData.Name);
                 dictFunctionGroupData.Add(FunctionGroupTableColumns.FUNCTION_GROUP_TYPE.ToString(), functionGroupData.FunctionGroupType);
-                dictFunctionGroupData.Add(FunctionGroupTableColumns.FUNCTION_GROUP_INFO_ID.ToString(), functionGroupData.FunctionGroupInfoID);
+                dictFunctionGroupData.Add(FunctionGroupTableColumns.FunctionGroupInfoID.ToString(), functionGroupData.FunctionGroupInfoID);
                 dictFunctionGroupData.Add(FunctionGroupTableColumns.FUNCTION_GROUP_IMAGE.ToString(), functionGroupData.FunctionGroupImage);
                 dictFunctionGroupData.Add(FunctionGroupTableColumns.FUNCTION_GROUP_TEXT.ToString(), functionGroupData.FunctionGroupText);
-                dictFunctionGroupData.Add(FunctionGroupTableColumns.INCLUDE_ZONE_OR_SHADES.ToString(), functionGroupData.IncludeZoneOrShades);
+                dictFunctionGroupData.Add(FunctionGroupTableColumns.IncludeZoneOrShades.ToString(), functionGroupData.IncludeZoneOrShades);
             }
 
             return dictFunctionGroupData;

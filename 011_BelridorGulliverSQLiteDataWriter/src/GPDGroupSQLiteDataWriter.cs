@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.GPDGroup; }
+            get { return SQLiteDBInfo.SQLiteTables.GpdGroup; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         /// <summary>
         /// Fixes the table this writer targets; it does not depend on the record passed in.
         /// </summary>
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.GainGroupTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.GainGroup;
         #endregion
 
         #region Protected methods
@@ -56,23 +56,23 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             {
                 // Object ID, parent ID, parent type, etag and sort order are the same identity
                 // columns that the function group and global preference writers emit.
-                dictGainGroupData.Add(GainGroupTableColumns.OBJECT_ID.ToString(), gainGroupData.ObjectID);
-                dictGainGroupData.Add(GainGroupTableColumns.PARENT_ID.ToString(), gainGroupData.ParentID);
-                dictGainGroupData.Add(GainGroupTableColumns.PARENT_TYPE.ToString(), gainGroupData.ParentType);
-                dictGainGroupData.Add(GainGroupTableColumns.ETAG.ToString(), gainGroupData.Etag);
-                dictGainGroupData.Add(GainGroupTableColumns.SORT_ORDER.ToString(), gainGroupData.SortOrder);
-                dictGainGroupData.Add(GainGroupTableColumns.NAME.ToString(), gainGroupData.Name);
+                dictGainGroupData.Add(GainGroupTableColumns.ObjectID.ToString(), gainGroupData.ObjectID);
+                dictGainGroupData.Add(GainGroupTableColumns.ParentID.ToString(), gainGroupData.ParentID);
+                dictGainGroupData.Add(GainGroupTableColumns.ParentType.ToString(), gainGroupData.ParentType);
+                dictGainGroupData.Add(GainGroupTableColumns.Etag.ToString(), gainGroupData.Etag);
+                dictGainGroupData.Add(GainGroupTableColumns.SortOrder.ToString(), gainGroupData.SortOrder);
+                dictGainGroupData.Add(GainGroupTableColumns.Name.ToString(), gainGroupData.Name);
 
                 // No value is checked or converted here; a zero Gain or Hysteresis, for example,
                 // is written as zero.
-                dictGainGroupData.Add(GainGroupTableColumns.NORMALIZED_VALUE.ToString(), gainGroupData.NormalizedValue);
-                dictGainGroupData.Add(GainGroupTableColumns.GAIN.ToString(), gainGroupData.Gain);
-                dictGainGroupData.Add(GainGroupTableColumns.WORKPLANE_LIGHTLEVEL_OFF.ToString(), gainGroupData.WorkPlaneLightLevelOff);
-                dictGainGroupData.Add(GainGroupTableColumns.XPJ_ON.ToString(), gainGroupData.XPJOn);
-                dictGainGroupData.Add(GainGroupTableColumns.XPJ_OFF.ToString(), gainGroupData.XPJOff);
-                dictGainGroupData.Add(GainGroupTableColumns.HYSTERESIS.ToString(), gainGroupData.Hysteresis);
-                dictGainGroupData.Add(GainGroupTableColumns.PHOTO_SENSOR_READING_ON.ToString(), gainGroupData.PhotoSensorReadingOn);
-                dictGainGroupData.Add(GainGroupTableColumns.PHOTO_SENSOR_READING_OFF.ToString(), gainGroupData.PhotoSensorReadingOff);
+                dictGainGroupData.Add(GainGroupTableColumns.NormalizedValue.ToString(), gainGroupData.NormalizedValue);
+                dictGainGroupData.Add(GainGroupTableColumns.Gain.ToString(), gainGroupData.Gain);
+                dictGainGroupData.Add(GainGroupTableColumns.WorkPlaneLightLevelOff.ToString(), gainGroupData.WorkPlaneLightLevelOff);
+                dictGainGroupData.Add(GainGroupTableColumns.XpjOn.ToString(), gainGroupData.XPJOn);
+                dictGainGroupData.Add(GainGroupTableColumns.XpjOff.ToString(), gainGroupData.XPJOff);
+                dictGainGroupData.Add(GainGroupTableColumns.Hysteresis.ToString(), gainGroupData.Hysteresis);
+                dictGainGroupData.Add(GainGroupTableColumns.PhotoSensorReadingOn.ToString(), gainGroupData.PhotoSensorReadingOn);
+                dictGainGroupData.Add(GainGroupTableColumns.PhotoSensorReadingOff.ToString(), gainGroupData.PhotoSensorReadingOff);
             }
 
             return dictGainGroupData;

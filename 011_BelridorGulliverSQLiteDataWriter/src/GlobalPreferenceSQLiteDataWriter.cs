@@ -6,7 +6,7 @@
 using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using System.Collections.Generic;
-using static Belridor.Gulliver.InfoObjects.SQLiteDBInfo.SQLiteDBInfo;
+using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
 {
@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion
 
         #region Configuration related
-        public override SQLiteTables SQLiteTable => SQLiteTables.GlobalPreferenceTable;
+        public override SQLiteTables SQLiteTable => SQLiteTables.GlobalPreference;
         #endregion
 
         #region Protected methods
@@ -50,16 +50,16 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             // is empty, so callers get no columns rather than an error.
             if (dataObject is GlobalPreferenceData globalPreferenceData)
             {
-                dictGlobalPreference.Add(GlobalPreferenceTableColumns.OBJECT_ID.ToString(), globalPreferenceData.ObjectID);
-                dictGlobalPreference.Add(GlobalPreferenceTableColumns.PARENT_ID.ToString(), globalPreferenceData.ParentID);
-                dictGlobalPreference.Add(GlobalPreferenceTableColumns.PARENT_TYPE.ToString(), globalPreferenceData.ParentType);
-                dictGlobalPreference.Add(GlobalPreferenceTableColumns.ETAG.ToString(), globalPreferenceData.Etag);
-                dictGlobalPreference.Add(GlobalPreferenceTableColumns.SORT_ORDER.ToString(), globalPreferenceData.SortOrder);
+                dictGlobalPreference.Add(GlobalPreferenceTableColumns.ObjectID.ToString(), globalPreferenceData.ObjectID);
+                dictGlobalPreference.Add(GlobalPreferenceTableColumns.ParentID.ToString(), globalPreferenceData.ParentID);
+                dictGlobalPreference.Add(GlobalPreferenceTableColumns.ParentType.ToString(), globalPreferenceData.ParentType);
+                dictGlobalPreference.Add(GlobalPreferenceTableColumns.Etag.ToString(), globalPreferenceData.Etag);
+                dictGlobalPreference.Add(GlobalPreferenceTableColumns.SortOrder.ToString(), globalPreferenceData.SortOrder);
                 // Direction and both levels are boxed and stored as given; no ordering between
                 // LowerLevel and RaiseLevel is enforced here.
-                dictGlobalPreference.Add(GlobalPreferenceTableColumns.RAISE_LOWER_DIRECTION.ToString(), globalPreferenceData.RaiseLowerDirection);
-                dictGlobalPreference.Add(GlobalPreferenceTableColumns.LOWER_LEVEL.ToString(), globalPreferenceData.LowerLevel);
-                dictGlobalPreference.Add(GlobalPreferenceTableColumns.RAISE_LEVEL.ToString(), globalPreferenceData.RaiseLevel);
+                dictGlobalPreference.Add(GlobalPreferenceTableColumns.RaiseLowerDirection.ToString(), globalPreferenceData.RaiseLowerDirection);
+                dictGlobalPreference.Add(GlobalPreferenceTableColumns.LowerLevel.ToString(), globalPreferenceData.LowerLevel);
+                dictGlobalPreference.Add(GlobalPreferenceTableColumns.RaiseLevel.ToString(), globalPreferenceData.RaiseLevel);
             }
 
             return dictGlobalPreference;

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion
 
         #region Configuration related
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.GoToDaylightingParamTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToDaylightingParameter;
         #endregion
 
         #region Protected methods
@@ -50,10 +50,10 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             {
                 // A matching record yields four entries: object ID, delay, spacer and daylighting
                 // state, each taken as it is.
-                dictGoToDaylightingParamData.Add(GoToDaylightingParameterTableColumns.OBJECT_ID.ToString(), goToDaylightingParameterData.ObjectID);
-                dictGoToDaylightingParamData.Add(GoToDaylightingParameterTableColumns.DELAY.ToString(), goToDaylightingParameterData.Delay);
-                dictGoToDaylightingParamData.Add(GoToDaylightingParameterTableColumns.SPACER.ToString(), goToDaylightingParameterData.Spacer);
-                dictGoToDaylightingParamData.Add(GoToDaylightingParameterTableColumns.DAYLIGHTING_STATE.ToString(), goToDaylightingParameterData.DaylightingState);
+                dictGoToDaylightingParamData.Add(GoToDaylightingParameterTableColumns.ObjectID.ToString(), goToDaylightingParameterData.ObjectID);
+                dictGoToDaylightingParamData.Add(GoToDaylightingParameterTableColumns.Delay.ToString(), goToDaylightingParameterData.Delay);
+                dictGoToDaylightingParamData.Add(GoToDaylightingParameterTableColumns.Spacer.ToString(), goToDaylightingParameterData.Spacer);
+                dictGoToDaylightingParamData.Add(GoToDaylightingParameterTableColumns.DaylightingState.ToString(), goToDaylightingParameterData.DaylightingState);
             }
 
             return dictGoToDaylightingParamData;

@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         /// Every map this writer returns belongs to the flash parameter table, whatever record is
         /// passed.
         /// </summary>
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.GoToFlashParamTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToFlashParameter;
         #endregion
 
         #region Protected methods
@@ -52,17 +52,17 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             // Records of any other type, and null, leave the map empty.
             if (dataObject is GoToFlashParameterData goToFlashParameterData)
             {
-                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.OBJECT_ID.ToString(), goToFlashParameterData.ObjectID);
-                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.FLASH_RATE.ToString(), goToFlashParameterData.FlashRate);
+                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.ObjectID.ToString(), goToFlashParameterData.ObjectID);
+                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.FlashRate.ToString(), goToFlashParameterData.FlashRate);
                 // The upper and lower levels are stored independently; nothing here requires the
                 // upper one to exceed the lower one.
-                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.UPPER_FLASH_LEVEL.ToString(), goToFlashParameterData.UpperFlashLevel);
-                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.LOWER_FLASH_LEVEL.ToString(), goToFlashParameterData.LowerFlashLevel);
-                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.DELAY.ToString(), goToFlashParameterData.Delay);
-                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.EMERGENCY_STATE.ToString(), goToFlashParameterData.EmergencyState);
-                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.RESTORE_STATE.ToString(), goToFlashParameterData.RestoreState);
-                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.LOCK_STATE.ToString(), goToFlashParameterData.LockState);
-                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.POWERLOSS_STATE.ToString(), goToFlashParameterData.PowerLossState);
+                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.UpperFlashLevel.ToString(), goToFlashParameterData.UpperFlashLevel);
+                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.LowerFlashLevel.ToString(), goToFlashParameterData.LowerFlashLevel);
+                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.Delay.ToString(), goToFlashParameterData.Delay);
+                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.EmergencyState.ToString(), goToFlashParameterData.EmergencyState);
+                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.RestoreState.ToString(), goToFlashParameterData.RestoreState);
+                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.LockState.ToString(), goToFlashParameterData.LockState);
+                dictGoToFlashParamData.Add(GoToFlashParamTableColumns.PowerLossState.ToString(), goToFlashParameterData.PowerLossState);
             }
             return dictGoToFlashParamData;
         }

@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion
 
         #region Configuration related
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.GoToLevelParamTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToLevelParameter;
         #endregion
 
         #region Protected methods
@@ -51,18 +51,18 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             // throwing.
             if (dataObject is GoToLevelParameterData goToLevelParameterData)
             {
-                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.OBJECT_ID.ToString(), goToLevelParameterData.ObjectID);
+                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.ObjectID.ToString(), goToLevelParameterData.ObjectID);
                 // Level, fade and delay are copied without scaling or range checks, so each stored
                 // value equals the property value.
-                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.LEVEL.ToString(), goToLevelParameterData.Level);
-                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.FADE.ToString(), goToLevelParameterData.Fade);
-                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.DELAY.ToString(), goToLevelParameterData.Delay);
-                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.EMERGENCY_STATE.ToString(), goToLevelParameterData.EmergencyState);
-                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.RESTORE_STATE.ToString(), goToLevelParameterData.RestoreState);
-                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.LOCK_STATE.ToString(), goToLevelParameterData.LockState);
+                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.Level.ToString(), goToLevelParameterData.Level);
+                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.Fade.ToString(), goToLevelParameterData.Fade);
+                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.Delay.ToString(), goToLevelParameterData.Delay);
+                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.EmergencyState.ToString(), goToLevelParameterData.EmergencyState);
+                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.RestoreState.ToString(), goToLevelParameterData.RestoreState);
+                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.LockState.ToString(), goToLevelParameterData.LockState);
                 // The four state columns come in the same order as in the flash and lift-and-tilt
                 // writers.
-                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.POWERLOSS_STATE.ToString(), goToLevelParameterData.PowerLossState);
+                dictGoToLevelParamData.Add(GoToLevelParamTableColumns.PowerLossState.ToString(), goToLevelParameterData.PowerLossState);
             }
             return dictGoToLevelParamData;
         }

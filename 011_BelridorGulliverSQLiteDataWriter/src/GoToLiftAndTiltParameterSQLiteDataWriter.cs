@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion
 
         #region Configuration related
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.GoToLiftAndTiltParamTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToLiftAndTiltParameter;
         #endregion
 
         #region Protected methods
@@ -52,16 +52,16 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             // it is.
             if (dataObject is GoToLiftAndTiltParameterData goToLiftAndTiltParameterData)
             {
-                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.OBJECT_ID.ToString(), goToLiftAndTiltParameterData.ObjectID);
+                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.ObjectID.ToString(), goToLiftAndTiltParameterData.ObjectID);
                 // Each goal level is stored exactly as set on the record; this writer does not
                 // relate lift to tilt.
-                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.GOAL_LEVEL_LIFT.ToString(), goToLiftAndTiltParameterData.GoalLevelLift);
-                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.GOAL_LEVEL_TILT.ToString(), goToLiftAndTiltParameterData.GoalLevelTilt);
-                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.DELAY.ToString(), goToLiftAndTiltParameterData.Delay);
-                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.EMERGENCY_STATE.ToString(), goToLiftAndTiltParameterData.EmergencyState);
-                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.RESTORE_STATE.ToString(), goToLiftAndTiltParameterData.RestoreState);
-                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.LOCK_STATE.ToString(), goToLiftAndTiltParameterData.LockState);
-                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.POWERLOSS_STATE.ToString(), goToLiftAndTiltParameterData.PowerLossState);
+                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.GoalLevelLift.ToString(), goToLiftAndTiltParameterData.GoalLevelLift);
+                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.GoalLevelTilt.ToString(), goToLiftAndTiltParameterData.GoalLevelTilt);
+                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.Delay.ToString(), goToLiftAndTiltParameterData.Delay);
+                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.EmergencyState.ToString(), goToLiftAndTiltParameterData.EmergencyState);
+                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.RestoreState.ToString(), goToLiftAndTiltParameterData.RestoreState);
+                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.LockState.ToString(), goToLiftAndTiltParameterData.LockState);
+                dictGoToLiftAndTiltParamData.Add(GoToLiftAndTiltParamTableColumns.PowerLossState.ToString(), goToLiftAndTiltParameterData.PowerLossState);
             }
 
             return dictGoToLiftAndTiltParamData;

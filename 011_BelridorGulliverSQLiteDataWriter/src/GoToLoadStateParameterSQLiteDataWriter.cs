@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion
 
         #region Configuration related
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.GoToLoadStateParamTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToLoadStateParameter;
         #endregion
 
         #region Protected methods
@@ -49,20 +49,20 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             // and the map is empty.
             if (dataObject is GoToLoadStateParameterData goToLoadStateParameterData)
             {
-                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.OBJECT_ID.ToString(), goToLoadStateParameterData.ObjectID);
-                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.DELAY.ToString(), goToLoadStateParameterData.Delay);
-                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.FADE.ToString(), goToLoadStateParameterData.Fade);
+                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.ObjectID.ToString(), goToLoadStateParameterData.ObjectID);
+                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.Delay.ToString(), goToLoadStateParameterData.Delay);
+                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.Fade.ToString(), goToLoadStateParameterData.Fade);
                 // x, y, the swatch template ID and CCT are each written as set; nothing here
                 // derives one from another.
-                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.CIE1931_X.ToString(), goToLoadStateParameterData.CIE1931X);
-                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.CIE1931_Y.ToString(), goToLoadStateParameterData.CIE1931Y);
-                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.COLOR_SWATCH_TEMPLATE_ID.ToString(), goToLoadStateParameterData.ColorSwatchTemplateID);
-                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.VIBRANCY.ToString(), goToLoadStateParameterData.Vibrancy);
+                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.CIE1931X.ToString(), goToLoadStateParameterData.CIE1931X);
+                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.CIE1931Y.ToString(), goToLoadStateParameterData.CIE1931Y);
+                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.ColorSwatchTemplateID.ToString(), goToLoadStateParameterData.ColorSwatchTemplateID);
+                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.Vibrancy.ToString(), goToLoadStateParameterData.Vibrancy);
                 // GUIAutoVibrancy sits beside Vibrancy as its own column; setting one does not
                 // change the other in this map.
-                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.GUI_AUTO_VIBRANCY.ToString(), goToLoadStateParameterData.GUIAutoVibrancy);
-                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.INTENSITY.ToString(), goToLoadStateParameterData.Intensity);
-                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.WARM_DIM_CURVE_ID.ToString(), goToLoadStateParameterData.WarmDimCurveId);
+                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.GUIAutoVibrancy.ToString(), goToLoadStateParameterData.GUIAutoVibrancy);
+                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.Intensity.ToString(), goToLoadStateParameterData.Intensity);
+                dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.WarmDimCurveID.ToString(), goToLoadStateParameterData.WarmDimCurveId);
                 // CCT is the last of the eleven entries that a matching record yields.
                 dictGoToLoadStateParamData.Add(GoToLoadStateParameterTableColumns.CCT.ToString(), goToLoadStateParameterData.CCT);
             }

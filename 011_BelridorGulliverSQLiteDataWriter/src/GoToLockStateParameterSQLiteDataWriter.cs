@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion
 
         #region Configuration related
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.GoToLockStateParamTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToLockStateParameter;
         #endregion
 
         #region Protected methods
@@ -50,14 +50,14 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             // A null or mismatched argument leaves the map empty.
             if (dataObject is GoToLockStateParameterData goToLockStateParameterData)
             {
-                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.OBJECT_ID.ToString(), goToLockStateParameterData.ObjectID);
-                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.LOCK_STATE.ToString(), goToLockStateParameterData.LockState);
+                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.ObjectID.ToString(), goToLockStateParameterData.ObjectID);
+                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.LockState.ToString(), goToLockStateParameterData.LockState);
                 // GoToLevel and Level are stored as two separate columns, each copied without
                 // reference to the other or to LockState.
-                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.GO_TO_LEVEL.ToString(), goToLockStateParameterData.GoToLevel);
-                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.LEVEL.ToString(), goToLockStateParameterData.Level);
-                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.FADE.ToString(), goToLockStateParameterData.Fade);
-                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.DELAY.ToString(), goToLockStateParameterData.Delay);
+                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.GoToLevel.ToString(), goToLockStateParameterData.GoToLevel);
+                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.Level.ToString(), goToLockStateParameterData.Level);
+                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.Fade.ToString(), goToLockStateParameterData.Fade);
+                dictGoToLockStateParamData.Add(GoToLockStateParamTableColumns.Delay.ToString(), goToLockStateParameterData.Delay);
             }
             return dictGoToLockStateParamData;
         }

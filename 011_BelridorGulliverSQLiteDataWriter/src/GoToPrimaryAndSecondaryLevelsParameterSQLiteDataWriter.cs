@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion
 
         #region Configuration related
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.GoToPrimaryAndSecondaryLevelsParamTable;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToPrimaryAndSecondaryLevelsParameter;
         #endregion
 
         #region Protected methods
@@ -60,16 +60,16 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             // the empty map.
             if (dataObject is GoToPrimaryAndSecondaryLevelsParameterData goToPrimaryAndSecondaryLevelsParameterData)
             {
-                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.OBJECT_ID.ToString(), goToPrimaryAndSecondaryLevelsParameterData.ObjectID);
+                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.ObjectID.ToString(), goToPrimaryAndSecondaryLevelsParameterData.ObjectID);
                 // Primary and secondary goal levels are independent columns; for a matching record
                 // the map ends up with eight entries, from OBJECT_ID through POWERLOSS_STATE.
-                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.GOAL_LEVEL_PRIMARY.ToString(), goToPrimaryAndSecondaryLevelsParameterData.GoalLevelPrimary);
-                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.GOAL_LEVEL_SECONDARY.ToString(), goToPrimaryAndSecondaryLevelsParameterData.GoalLevelSecondary);
-                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.DELAY.ToString(), goToPrimaryAndSecondaryLevelsParameterData.Delay);
-                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.EMERGENCY_STATE.ToString(), goToPrimaryAndSecondaryLevelsParameterData.EmergencyState);
-                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.RESTORE_STATE.ToString(), goToPrimaryAndSecondaryLevelsParameterData.RestoreState);
-                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.LOCK_STATE.ToString(), goToPrimaryAndSecondaryLevelsParameterData.LockState);
-                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.POWERLOSS_STATE.ToString(), goToPrimaryAndSecondaryLevelsParameterData.PowerLossState);
+                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.GoalLevelPrimary.ToString(), goToPrimaryAndSecondaryLevelsParameterData.GoalLevelPrimary);
+                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.GoalLevelSecondary.ToString(), goToPrimaryAndSecondaryLevelsParameterData.GoalLevelSecondary);
+                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.Delay.ToString(), goToPrimaryAndSecondaryLevelsParameterData.Delay);
+                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.EmergencyState.ToString(), goToPrimaryAndSecondaryLevelsParameterData.EmergencyState);
+                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.RestoreState.ToString(), goToPrimaryAndSecondaryLevelsParameterData.RestoreState);
+                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.LockState.ToString(), goToPrimaryAndSecondaryLevelsParameterData.LockState);
+                dictGoToLevelParamData.Add(GoToPrimaryAndSecondaryLevelsParameterTableColumns.PowerLossState.ToString(), goToPrimaryAndSecondaryLevelsParameterData.PowerLossState);
             }
             return dictGoToLevelParamData;
         }

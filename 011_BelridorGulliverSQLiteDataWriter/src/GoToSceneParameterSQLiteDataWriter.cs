@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.GoToSceneParameter; }
+            get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToSceneParameter; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.GoToShadeLevelWithSpeedParameter; }
+            get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToShadeLevelWithSpeedParameter; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

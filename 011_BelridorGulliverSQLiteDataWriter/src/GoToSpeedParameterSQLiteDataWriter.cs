@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.GoToSpeedParameter; }
+            get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToSpeedParameter; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

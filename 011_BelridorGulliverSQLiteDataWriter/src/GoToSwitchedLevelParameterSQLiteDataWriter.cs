@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.GoToSwitchedLevelParameter; }
+            get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToSwitchedLevelParameter; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.GoToVariableStateParameter; }
+            get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandGoToStateVariableStateParameter; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

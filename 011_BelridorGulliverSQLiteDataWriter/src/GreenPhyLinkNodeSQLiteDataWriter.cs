@@ -1,3 +1,4 @@
+using Belridor.Gulliver.DataProviderObjects.DataObject;
 /*
  * Turns a network link node record into a row for the GreenPhyLinkNode table. Instance lazily
  * creates one writer to share, SQLiteTable names the table, and GetDataDictionary maps the node's
@@ -5,7 +6,6 @@
  * address to column keys for SQLiteDataWriterBase.
  */
 using System.Collections.Generic;
-using Belridor.Gulliver.DataProviderObjects.DataObject;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 
 namespace Belridor.Gulliver.SQLiteDataWriters

@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.HvacGoToSystemModeParameter; }
+            get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandHvacGoToSystemModeParameter; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.HVAC_MODE_DRIFT_SINGLE_PARAMETER; }
+            get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandHvacModeDriftSingleParameter; }
         }
 
         /// <summary>
@@ -57,10 +57,10 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // happens here.
                 dict.Add(SQLiteDBInfo.HvacModeDriftSingleParameterTableColumns.POSITIVE_DRIFT_TENTHS_OF_DEGREE.ToString(), data.PositiveDriftTenthsOfDegF);
                 dict.Add(SQLiteDBInfo.HvacModeDriftSingleParameterTableColumns.NEGATIVE_DRIFT_TENTHS_OF_DEGREE.ToString(), data.NegativeDriftTenthsOfDegF);
-                dict.Add(SQLiteDBInfo.HvacModeDriftSingleParameterTableColumns.OPERATING_MODE.ToString(), data.OperatingMode);
-                dict.Add(SQLiteDBInfo.HvacModeDriftSingleParameterTableColumns.FAN_SPEED.ToString(), data.FanSpeed);
+                dict.Add(SQLiteDBInfo.HvacModeDriftSingleParameterTableColumns.OperatingMode.ToString(), data.OperatingMode);
+                dict.Add(SQLiteDBInfo.HvacModeDriftSingleParameterTableColumns.FanSpeed.ToString(), data.FanSpeed);
                 dict.Add(SQLiteDBInfo.HvacModeDriftSingleParameterTableColumns.TARGET_SETPOINT_Q8_7.ToString(), data.TargetSetpointQ87DegF);
-                dict.Add(SQLiteDBInfo.HvacModeDriftSingleParameterTableColumns.SCHEDULE_STATE.ToString(), data.ScheduleState);
+                dict.Add(SQLiteDBInfo.HvacModeDriftSingleParameterTableColumns.ScheduleState.ToString(), data.ScheduleState);
             }
 
             return dict;

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.HVAC_SCHEDULE_EVENT; }
+            get { return SQLiteDBInfo.SQLiteTables.HvacScheduleEvent; }
         }
 
         /// <summary>
@@ -57,20 +57,20 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // Key strings come from the enum members' names, so renaming a member of
                 // HvacScheduleEventTableColumns changes the column name that is written.
                 dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.ID.ToString(), data.ObjectID);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.PARENT_ID.ToString(), data.ParentID);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.PARENT_TYPE.ToString(), data.ParentType);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.ETAG.ToString(), data.Etag);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.SORT_ORDER.ToString(), data.SortOrder);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.DEVICE_COMPONENT_NUMBER.ToString(), data.DeviceComponentNumber);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.COMM_MASTER_COMPONENT_NUMBER.ToString(), data.CommMasterComponentNumber);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.COMM_MASTER_DEVICE_ID.ToString(), data.CommMasterDeviceID);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.NAME.ToString(), data.Name);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.EVENT_MINUTE.ToString(), data.EventMinute);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.HEAT_SETPOINT.ToString(), data.HeatSetPoint);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.COOL_SETPOINT.ToString(), data.CoolSetPoint);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.EVENT_ENABLED.ToString(), data.EventEnabled);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.HARDWARE_EVENT_INDEX.ToString(), data.HardwareEventIndex);
-                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.HVAC_SCHEDULE_EVENT_INFO_ID.ToString(), data.HvacScheduleEventInfoID);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.ParentID.ToString(), data.ParentID);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.ParentType.ToString(), data.ParentType);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.Etag.ToString(), data.Etag);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.SortOrder.ToString(), data.SortOrder);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.DeviceComponentNumber.ToString(), data.DeviceComponentNumber);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.CommMasterComponentNumber.ToString(), data.CommMasterComponentNumber);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.CommMasterDeviceID.ToString(), data.CommMasterDeviceID);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.Name.ToString(), data.Name);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.EventMinute.ToString(), data.EventMinute);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.HeatSetPoint.ToString(), data.HeatSetPoint);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.CoolSetPoint.ToString(), data.CoolSetPoint);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.EventEnabled.ToString(), data.EventEnabled);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.HardwareEventIndex.ToString(), data.HardwareEventIndex);
+                dict.Add(SQLiteDBInfo.HvacScheduleEventTableColumns.HvacScheduleEventInfoID.ToString(), data.HvacScheduleEventInfoID);
             }
 
             return dict;

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.HVAC_SWITCH_LEG_CONTROLLER; }
+            get { return SQLiteDBInfo.SQLiteTables.HvacSwitchLegController; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)

@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.HVAC_ZONE_AREA_ASSOCIATION; }
+            get { return SQLiteDBInfo.SQLiteTables.HvacZoneAreaAssociation; }
         }
 
         /// <summary>
@@ -50,13 +50,13 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             if (data != null)
             {
                 dict.Add(SQLiteDBInfo.HvacZoneAreaAssociationTableColumns.ID.ToString(), data.ObjectID);
-                dict.Add(SQLiteDBInfo.HvacZoneAreaAssociationTableColumns.PARENT_ID.ToString(), data.ParentID);
-                dict.Add(SQLiteDBInfo.HvacZoneAreaAssociationTableColumns.PARENT_TYPE.ToString(), data.ParentType);
-                dict.Add(SQLiteDBInfo.HvacZoneAreaAssociationTableColumns.ETAG.ToString(), data.Etag);
-                dict.Add(SQLiteDBInfo.HvacZoneAreaAssociationTableColumns.SORT_ORDER.ToString(), data.SortOrder);
+                dict.Add(SQLiteDBInfo.HvacZoneAreaAssociationTableColumns.ParentID.ToString(), data.ParentID);
+                dict.Add(SQLiteDBInfo.HvacZoneAreaAssociationTableColumns.ParentType.ToString(), data.ParentType);
+                dict.Add(SQLiteDBInfo.HvacZoneAreaAssociationTableColumns.Etag.ToString(), data.Etag);
+                dict.Add(SQLiteDBInfo.HvacZoneAreaAssociationTableColumns.SortOrder.ToString(), data.SortOrder);
                 // HVACZoneID is written as is; nothing here checks that it refers to an existing
                 // zone.
-                dict.Add(SQLiteDBInfo.HvacZoneAreaAssociationTableColumns.HVAC_ZONE_ID.ToString(), data.HVACZoneID);
+                dict.Add(SQLiteDBInfo.HvacZoneAreaAssociationTableColumns.HVACZoneID.ToString(), data.HVACZoneID);
             }
 
             return dict;

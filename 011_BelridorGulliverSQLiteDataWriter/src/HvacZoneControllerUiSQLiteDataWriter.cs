@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.HVAC_ZONE_CONTROLLER_UI; }
+            get { return SQLiteDBInfo.SQLiteTables.HvacZoneControllerUi; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
@@ -50,9 +50,9 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
             if (data != null)
             {
-                dict.Add(SQLiteDBInfo.HvacZoneControllerUiTableColumns.TEMPERATURE_UNITS.ToString(), data.TemperatureUnits);
-                dict.Add(SQLiteDBInfo.HvacZoneControllerUiTableColumns.MODE_LED_INTENSITY.ToString(), data.ModeLedIntensity);
-                dict.Add(SQLiteDBInfo.HvacZoneControllerUiTableColumns.TEMPERATURE_LED_INTENSITY.ToString(), data.TemperatureLedIntensity);
+                dict.Add(SQLiteDBInfo.HvacZoneControllerUiTableColumns.TemperatureUnits.ToString(), data.TemperatureUnits);
+                dict.Add(SQLiteDBInfo.HvacZoneControllerUiTableColumns.ModeLedIntensity.ToString(), data.ModeLedIntensity);
+                dict.Add(SQLiteDBInfo.HvacZoneControllerUiTableColumns.TemperatureLedIntensity.ToString(), data.TemperatureLedIntensity);
             }
 
             return dict;

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.HVAC_ZONE; }
+            get { return SQLiteDBInfo.SQLiteTables.HvacZone; }
         }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
@@ -51,15 +51,15 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             {
                 // None of the nine power columns may already be in the parent's row; a duplicate
                 // key would make Dictionary.Add throw ArgumentException and abort the whole row.
-                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.HEAT_STAGE1_POWER.ToString(), data.HeatStage1Power);
-                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.HEAT_STAGE2_POWER.ToString(), data.HeatStage2Power);
-                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.HEAT_STAGE3_POWER.ToString(), data.HeatStage3Power);
-                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.EMERGENCY_HEAT_POWER.ToString(), data.EmergencyHeatPower);
-                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.COOL_STAGE1_POWER.ToString(), data.CoolStage1Power);
-                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.COOL_STAGE2_POWER.ToString(), data.CoolStage2Power);
-                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.FAN_HIGH_POWER.ToString(), data.FanHighPower);
-                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.FAN_MEDIUM_POWER.ToString(), data.FanMediumPower);
-                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.FAN_LOW_POWER.ToString(), data.FanLowPower);
+                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.HeatStage1Power.ToString(), data.HeatStage1Power);
+                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.HeatStage2Power.ToString(), data.HeatStage2Power);
+                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.HeatStage3Power.ToString(), data.HeatStage3Power);
+                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.EmergencyHeatPower.ToString(), data.EmergencyHeatPower);
+                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.CoolStage1Power.ToString(), data.CoolStage1Power);
+                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.CoolStage2Power.ToString(), data.CoolStage2Power);
+                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.FanHighPower.ToString(), data.FanHighPower);
+                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.FanMediumPower.ToString(), data.FanMediumPower);
+                dict.Add(SQLiteDBInfo.HvacZoneTableColumns.FanLowPower.ToString(), data.FanLowPower);
             }
 
             return dict;

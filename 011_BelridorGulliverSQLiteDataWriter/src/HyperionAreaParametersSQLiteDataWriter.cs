@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.HYPERION_AREA_PARAMETERS; }
+            get { return SQLiteDBInfo.SQLiteTables.HyperionAreaParameters; }
         }
 
         /// <summary>
@@ -52,10 +52,10 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             if (data != null)
             {
                 dict.Add(SQLiteDBInfo.HyperionAreaParametersSQLiteDataWriterTableColumns.ID.ToString(), data.ObjectID);
-                dict.Add(SQLiteDBInfo.HyperionAreaParametersSQLiteDataWriterTableColumns.PARENT_ID.ToString(), data.ParentID);
-                dict.Add(SQLiteDBInfo.HyperionAreaParametersSQLiteDataWriterTableColumns.PARENT_TYPE.ToString(), data.ParentType);
-                dict.Add(SQLiteDBInfo.HyperionAreaParametersSQLiteDataWriterTableColumns.ETAG.ToString(), data.Etag);
-                dict.Add(SQLiteDBInfo.HyperionAreaParametersSQLiteDataWriterTableColumns.SORT_ORDER.ToString(), data.SortOrder);
+                dict.Add(SQLiteDBInfo.HyperionAreaParametersSQLiteDataWriterTableColumns.ParentID.ToString(), data.ParentID);
+                dict.Add(SQLiteDBInfo.HyperionAreaParametersSQLiteDataWriterTableColumns.ParentType.ToString(), data.ParentType);
+                dict.Add(SQLiteDBInfo.HyperionAreaParametersSQLiteDataWriterTableColumns.Etag.ToString(), data.Etag);
+                dict.Add(SQLiteDBInfo.HyperionAreaParametersSQLiteDataWriterTableColumns.SortOrder.ToString(), data.SortOrder);
             }
 
             return dict;

@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.HYPERION_ENABLE_STATE_PARAMETER; }
+            get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandHyperionEnableStateParameter; }
         }
 
         /// <summary>
@@ -58,8 +58,8 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             if (data != null)
             {
                 dict.Add(SQLiteDBInfo.HyperionEnableStateParameterTableColumns.ID.ToString(), data.ObjectID);
-                dict.Add(SQLiteDBInfo.HyperionEnableStateParameterTableColumns.STATE.ToString(), data.State);
-                dict.Add(SQLiteDBInfo.HyperionEnableStateParameterTableColumns.DELAY.ToString(), data.Delay);
+                dict.Add(SQLiteDBInfo.HyperionEnableStateParameterTableColumns.State.ToString(), data.State);
+                dict.Add(SQLiteDBInfo.HyperionEnableStateParameterTableColumns.Delay.ToString(), data.Delay);
             }
 
             return dict;

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.HYPERION_INDIRECT_BRIGHTNESS_SETTINGS; }
+            get { return SQLiteDBInfo.SQLiteTables.HyperionIndirectBrightnessSettings; }
         }
 
         /// <summary>
@@ -56,15 +56,15 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             if (data != null)
             {
                 dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.ID.ToString(), data.ObjectID);
-                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.PARENT_ID.ToString(), data.ParentID);
-                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.PARENT_TYPE.ToString(), data.ParentType);
-                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.ETAG.ToString(), data.Etag);
-                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.SORT_ORDER.ToString(), data.SortOrder);
-                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.SUNNY_TO_BRIGHT_THRESHOLD_SUN_OFF_FACADE.ToString(), data.SunnyToBrightThresholdSunOffFacade);
-                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.BRIGHT_TO_SUNNY_THRESHOLD_SUN_OFF_FACADE.ToString(), data.BrightToSunnyThresholdSunOffFacade);
-                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.TIME_UNTIL_OVERRIDE.ToString(), data.TimeUntilOverride);
-                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.SUNNY_TIMEOUT.ToString(), data.SunnyTimeout);
-                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.BRIGHT_VISOR_SUN_OFF_FACADE.ToString(), data.BrightVisorSunOffFacade);
+                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.ParentID.ToString(), data.ParentID);
+                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.ParentType.ToString(), data.ParentType);
+                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.Etag.ToString(), data.Etag);
+                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.SortOrder.ToString(), data.SortOrder);
+                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.SunnyToBrightThresholdSunOffFacade.ToString(), data.SunnyToBrightThresholdSunOffFacade);
+                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.BrightToSunnyThresholdSunOffFacade.ToString(), data.BrightToSunnyThresholdSunOffFacade);
+                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.TimeUntilOverride.ToString(), data.TimeUntilOverride);
+                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.SunnyTimeout.ToString(), data.SunnyTimeout);
+                dict.Add(SQLiteDBInfo.HyperionIndirectBrightnessSettingsTableColumns.BrightVisorSunOffFacade.ToString(), data.BrightVisorSunOffFacade);
             }
 
             return dict;

@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 hyperionDB.Add(HyperionTableColumns.ObjectID.ToString(), hyperionData.ObjectID);
                 hyperionDB.Add(HyperionTableColumns.ParentID.ToString(), hyperionData.ParentID);
                 hyperionDB.Add(HyperionTableColumns.ParentType.ToString(), hyperionData.ParentType);
-                hyperionDB.Add(HyperionTableColumns.ETag.ToString(), hyperionData.Etag);
+                hyperionDB.Add(HyperionTableColumns.Etag.ToString(), hyperionData.Etag);
                 hyperionDB.Add(HyperionTableColumns.SortOrder.ToString(), hyperionData.SortOrder);
                 hyperionDB.Add(HyperionTableColumns.IntegrationID.ToString(), hyperionData.IntegrationID);
                 hyperionDB.Add(HyperionTableColumns.BacnetID.ToString(), hyperionData.BacnetId);

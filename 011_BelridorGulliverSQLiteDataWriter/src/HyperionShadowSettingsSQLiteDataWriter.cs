@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.HYPERION_SHADOW_SETTINGS; }
+            get { return SQLiteDBInfo.SQLiteTables.HyperionShadowSettings; }
         }
 
         /// <summary>
@@ -53,27 +53,27 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             if (data != null)
             {
                 dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.ID.ToString(), data.ObjectID);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.PARENT_ID.ToString(), data.ParentID);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.PARENT_TYPE.ToString(), data.ParentType);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.ETAG.ToString(), data.Etag);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SORT_ORDER.ToString(), data.SortOrder);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.ParentID.ToString(), data.ParentID);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.ParentType.ToString(), data.ParentType);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.Etag.ToString(), data.Etag);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SortOrder.ToString(), data.SortOrder);
                 // Each direction has its own threshold and timeout column, so the sunny-to-dark
                 // and dark-to-sunny values are stored independently and never checked against each
                 // other here.
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SUNNY_TO_DARK_THRESHOLD.ToString(), data.SunnyToDarkThreshold);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.DARK_TO_SUNNY_THRESHOLD.ToString(), data.DarkToSunnyThreshold);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SUNNY_TO_DARK_TIMEOUT.ToString(), data.SunnyToDarkTimeout);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.DARK_TO_SUNNY_TIMEOUT.ToString(), data.DarkToSunnyTimeout);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.DARK_VISOR_LEVEL.ToString(), data.DarkVisorLevel);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SunnyToDarkThreshold.ToString(), data.SunnyToDarkThreshold);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.DarkToSunnyThreshold.ToString(), data.DarkToSunnyThreshold);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SunnyToDarkTimeout.ToString(), data.SunnyToDarkTimeout);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.DarkToSunnyTimeout.ToString(), data.DarkToSunnyTimeout);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.DarkVisorLevel.ToString(), data.DarkVisorLevel);
                 // Sunrise and sunset each get a below-horizon, an unreliable-cutoff and a
                 // threshold-cutoff elevation. All six values are copied without any range or
                 // ordering check.
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SUNRISE_BELOW_HORIZON_SOLAR_ELEVATION.ToString(), data.SunriseBelowHorizonSolarElevation);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SUNRISE_UNRELIABLE_CUTOFF_SOLAR_ELEVATION.ToString(), data.SunriseUnreliableCutoffSolarElevation);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SUNRISE_THRESHOLD_CUTOFF_SOLAR_ELEVATION.ToString(), data.SunriseThresholdCutoffSolarElevation);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SUNSET_BELOW_HORIZON_SOLAR_ELEVATION.ToString(), data.SunsetBelowHorizonSolarElevation);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SUNSET_UNRELIABLE_CUTOFF_SOLAR_ELEVATION.ToString(), data.SunsetUnreliableCutoffSolarElevation);
-                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SUNSET_THRESHOLD_CUTOFF_SOLAR_ELEVATION.ToString(), data.SunsetThresholdCutoffSolarElevation);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SunriseBelowHorizonSolarElevation.ToString(), data.SunriseBelowHorizonSolarElevation);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SunriseUnreliableCutoffSolarElevation.ToString(), data.SunriseUnreliableCutoffSolarElevation);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SunriseThresholdCutoffSolarElevation.ToString(), data.SunriseThresholdCutoffSolarElevation);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SunsetBelowHorizonSolarElevation.ToString(), data.SunsetBelowHorizonSolarElevation);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SunsetUnreliableCutoffSolarElevation.ToString(), data.SunsetUnreliableCutoffSolarElevation);
+                dict.Add(SQLiteDBInfo.HyperionShadowSettingsTableColumns.SunsetThresholdCutoffSolarElevation.ToString(), data.SunsetThresholdCutoffSolarElevation);
 
             }
 

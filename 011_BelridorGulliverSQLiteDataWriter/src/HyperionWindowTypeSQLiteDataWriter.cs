@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 hyperionWindowTypeDB.Add(HyperionWindowTypeTableColumns.ObjectID.ToString(), hyperionWindowTypeData.ObjectID);
                 hyperionWindowTypeDB.Add(HyperionWindowTypeTableColumns.ParentID.ToString(), hyperionWindowTypeData.ParentID);
                 hyperionWindowTypeDB.Add(HyperionWindowTypeTableColumns.ParentType.ToString(), hyperionWindowTypeData.ParentType);
-                hyperionWindowTypeDB.Add(HyperionWindowTypeTableColumns.ETag.ToString(), hyperionWindowTypeData.Etag);
+                hyperionWindowTypeDB.Add(HyperionWindowTypeTableColumns.Etag.ToString(), hyperionWindowTypeData.Etag);
                 hyperionWindowTypeDB.Add(HyperionWindowTypeTableColumns.SortOrder.ToString(), hyperionWindowTypeData.SortOrder);
                 hyperionWindowTypeDB.Add(HyperionWindowTypeTableColumns.Name.ToString(), hyperionWindowTypeData.Name);
                 // The minimum and maximum heights are put into the row as given; this method does

@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         /// Sends these merged rows to the InfraredSensorConnection table, not to whatever table the
         /// parent names.
         /// </summary>
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.InfraredSensorConnection;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.IrSensorConnection;
 
         #endregion Properties
     }

@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 integrationCommandEventDB.Add(IntegrationCommandEventTableColumns.ExtendedObjectID.ToString(), integrationCommandEventData.ExtendedObjectID);
                 integrationCommandEventDB.Add(IntegrationCommandEventTableColumns.ParentID.ToString(), integrationCommandEventData.ParentID);
                 integrationCommandEventDB.Add(IntegrationCommandEventTableColumns.ParentType.ToString(), integrationCommandEventData.ParentType);
-                integrationCommandEventDB.Add(IntegrationCommandEventTableColumns.ETag.ToString(), integrationCommandEventData.Etag);
+                integrationCommandEventDB.Add(IntegrationCommandEventTableColumns.Etag.ToString(), integrationCommandEventData.Etag);
                 integrationCommandEventDB.Add(IntegrationCommandEventTableColumns.SortOrder.ToString(), integrationCommandEventData.SortOrder);
                 integrationCommandEventDB.Add(IntegrationCommandEventTableColumns.EventName.ToString(), integrationCommandEventData.EventName);
                 integrationCommandEventDB.Add(IntegrationCommandEventTableColumns.SystemEventType.ToString(), integrationCommandEventData.SystemEventType);

@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 integrationCommandPropertyDB.Add(IntegrationCommandPropertyTableColumns.ObjectID.ToString(), integrationCommandPropertyData.ObjectID);
                 integrationCommandPropertyDB.Add(IntegrationCommandPropertyTableColumns.ParentID.ToString(), integrationCommandPropertyData.ParentID);
                 integrationCommandPropertyDB.Add(IntegrationCommandPropertyTableColumns.ParentType.ToString(), integrationCommandPropertyData.ParentType);
-                integrationCommandPropertyDB.Add(IntegrationCommandPropertyTableColumns.ETag.ToString(), integrationCommandPropertyData.Etag);
+                integrationCommandPropertyDB.Add(IntegrationCommandPropertyTableColumns.Etag.ToString(), integrationCommandPropertyData.Etag);
                 integrationCommandPropertyDB.Add(IntegrationCommandPropertyTableColumns.SortOrder.ToString(), integrationCommandPropertyData.SortOrder);
                 integrationCommandPropertyDB.Add(IntegrationCommandPropertyTableColumns.PropertyName.ToString(), integrationCommandPropertyData.PropertyName);
                 // The property number and size are stored as given; this method does not check

@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 integrationCommandPropertySelectionDB.Add(IntegrationCommandPropertySelectionTableColumns.ObjectID.ToString(), integrationCommandPropertySelectionData.ObjectID);
                 integrationCommandPropertySelectionDB.Add(IntegrationCommandPropertySelectionTableColumns.ParentID.ToString(), integrationCommandPropertySelectionData.ParentID);
                 integrationCommandPropertySelectionDB.Add(IntegrationCommandPropertySelectionTableColumns.ParentType.ToString(), integrationCommandPropertySelectionData.ParentType);
-                integrationCommandPropertySelectionDB.Add(IntegrationCommandPropertySelectionTableColumns.ETag.ToString(), integrationCommandPropertySelectionData.Etag);
+                integrationCommandPropertySelectionDB.Add(IntegrationCommandPropertySelectionTableColumns.Etag.ToString(), integrationCommandPropertySelectionData.Etag);
                 integrationCommandPropertySelectionDB.Add(IntegrationCommandPropertySelectionTableColumns.SortOrder.ToString(), integrationCommandPropertySelectionData.SortOrder);
                 integrationCommandPropertySelectionDB.Add(IntegrationCommandPropertySelectionTableColumns.PropertySelectionName.ToString(), integrationCommandPropertySelectionData.PropertySelectionName);
                 // The selection number goes into the row as given; no range or uniqueness check is

@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 integrationCommandListDB.Add(IntegrationCommandTableColumns.ObjectID.ToString(), integrationCommandData.ObjectID);
                 integrationCommandListDB.Add(IntegrationCommandTableColumns.ParentID.ToString(), integrationCommandData.ParentID);
                 integrationCommandListDB.Add(IntegrationCommandTableColumns.ParentType.ToString(), integrationCommandData.ParentType);
-                integrationCommandListDB.Add(IntegrationCommandTableColumns.ETag.ToString(), integrationCommandData.Etag);
+                integrationCommandListDB.Add(IntegrationCommandTableColumns.Etag.ToString(), integrationCommandData.Etag);
                 integrationCommandListDB.Add(IntegrationCommandTableColumns.SortOrder.ToString(), integrationCommandData.SortOrder);
                 integrationCommandListDB.Add(IntegrationCommandTableColumns.Name.ToString(), integrationCommandData.Name);
                 // The command value is stored as given; it is not checked against the direction or

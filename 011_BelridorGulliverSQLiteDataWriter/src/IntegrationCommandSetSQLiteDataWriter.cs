@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 integrationCommandSetDB.Add(IntegrationCommandSetTableColumns.ObjectID.ToString(), integrationCommandSetData.ObjectID);
                 integrationCommandSetDB.Add(IntegrationCommandSetTableColumns.ParentID.ToString(), integrationCommandSetData.ParentID);
                 integrationCommandSetDB.Add(IntegrationCommandSetTableColumns.ParentType.ToString(), integrationCommandSetData.ParentType);
-                integrationCommandSetDB.Add(IntegrationCommandSetTableColumns.ETag.ToString(), integrationCommandSetData.Etag);
+                integrationCommandSetDB.Add(IntegrationCommandSetTableColumns.Etag.ToString(), integrationCommandSetData.Etag);
                 integrationCommandSetDB.Add(IntegrationCommandSetTableColumns.SortOrder.ToString(), integrationCommandSetData.SortOrder);
                 integrationCommandSetDB.Add(IntegrationCommandSetTableColumns.Name.ToString(), integrationCommandSetData.Name);
                 // StringFormat and Terminator are stored as given; this method does not parse or

@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 integrationControllerListDB.Add(IntegrationControllerTableColumns.ObjectID.ToString(), integrationControllerData.ObjectID);
                 integrationControllerListDB.Add(IntegrationControllerTableColumns.ParentID.ToString(), integrationControllerData.ParentID);
                 integrationControllerListDB.Add(IntegrationControllerTableColumns.ParentType.ToString(), integrationControllerData.ParentType);
-                integrationControllerListDB.Add(IntegrationControllerTableColumns.ETag.ToString(), integrationControllerData.Etag);
+                integrationControllerListDB.Add(IntegrationControllerTableColumns.Etag.ToString(), integrationControllerData.Etag);
                 integrationControllerListDB.Add(IntegrationControllerTableColumns.SortOrder.ToString(), integrationControllerData.SortOrder);
                 // The controller's component number and the comm-master component number and
                 // device ID go into separate columns; this method does not link or check them

@@ -65,15 +65,15 @@ namespace Belridor.Gulliver.SQLiteDataWriters { public class IntegrationDeviceSQ
 			// repeated key, so two column members that produce the same text would fail the whole
 			// call.
 			dataDictionary.Add(IntegrationDeviceTableColumns.Id.ToString(), data.ObjectID);
-			dataDictionary.Add(IntegrationDeviceTableColumns.ParentId.ToString(), data.ParentID);
+			dataDictionary.Add(IntegrationDeviceTableColumns.ParentID.ToString(), data.ParentID);
 			dataDictionary.Add(IntegrationDeviceTableColumns.ParentType.ToString(), data.ParentType);
 			dataDictionary.Add(IntegrationDeviceTableColumns.Etag.ToString(), data.Etag);
 			dataDictionary.Add(IntegrationDeviceTableColumns.SortOrder.ToString(), data.SortOrder);
-			dataDictionary.Add(IntegrationDeviceTableColumns.IntegrationId.ToString(), data.IntegrationID);
+			dataDictionary.Add(IntegrationDeviceTableColumns.IntegrationID.ToString(), data.IntegrationID);
 			dataDictionary.Add(IntegrationDeviceTableColumns.Name.ToString(), data.Name);
-			dataDictionary.Add(IntegrationDeviceTableColumns.ModelInfoId.ToString(), data.ModelInfoID);
+			dataDictionary.Add(IntegrationDeviceTableColumns.ModelInfoID.ToString(), data.ModelInfoID);
 			dataDictionary.Add(IntegrationDeviceTableColumns.SerialNumber.ToString(), data.SerialNumber);
-			dataDictionary.Add(IntegrationDeviceTableColumns.ProgrammingId.ToString(), data.ProgrammingID);
+			dataDictionary.Add(IntegrationDeviceTableColumns.ProgrammingID.ToString(), data.ProgrammingID);
 			dataDictionary.Add(IntegrationDeviceTableColumns.System.ToString(), data.System);
 			dataDictionary.Add(IntegrationDeviceTableColumns.ProcessorNumberSystem.ToString(), data.ProcessorNumberOnSystem);
 			dataDictionary.Add(IntegrationDeviceTableColumns.LinkNumberOnProc.ToString(), data.LinkNumberOnProc);
@@ -81,15 +81,15 @@ namespace Belridor.Gulliver.SQLiteDataWriters { public class IntegrationDeviceSQ
 			dataDictionary.Add(IntegrationDeviceTableColumns.SerialNumberState.ToString(), data.SerialNumberState);
 			dataDictionary.Add(IntegrationDeviceTableColumns.HardwareRevision.ToString(), data.HardwareRevision);
 			dataDictionary.Add(IntegrationDeviceTableColumns.ModelIsLocked.ToString(), data.ModelIsLocked);
-			dataDictionary.Add(IntegrationDeviceTableColumns.CommunicationsMasterDeviceId.ToString(), data.CommunicationsMasterDeviceID);
+			dataDictionary.Add(IntegrationDeviceTableColumns.CommunicationsMasterDeviceID.ToString(), data.CommunicationsMasterDeviceID);
 			dataDictionary.Add(IntegrationDeviceTableColumns.CommunicationsMasterDeviceType.ToString(), data.CommunicationsMasterDeviceType);
 			dataDictionary.Add(IntegrationDeviceTableColumns.NumComponents.ToString(), data.NumComponents);
 			dataDictionary.Add(IntegrationDeviceTableColumns.DeviceType.ToString(), data.DeviceType);
 			dataDictionary.Add(IntegrationDeviceTableColumns.DeviceClass.ToString(), data.DeviceClass);
 			dataDictionary.Add(IntegrationDeviceTableColumns.ManualProgrammed.ToString(), data.ManualProgrammed);
-			dataDictionary.Add(IntegrationDeviceTableColumns.BACnetId.ToString(), data.BACnetID);
+			dataDictionary.Add(IntegrationDeviceTableColumns.BACnetID.ToString(), data.BACnetID);
             dataDictionary.Add(IntegrationDeviceTableColumns.Notes.ToString(), data.Notes);
-            dataDictionary.Add(IntegrationDeviceTableColumns.IpAddress.ToString(), data.IpAddress);
+            dataDictionary.Add(IntegrationDeviceTableColumns.IPAddress.ToString(), data.IpAddress);
 			dataDictionary.Add(IntegrationDeviceTableColumns.PortNumber.ToString(), data.PortNumber);
             dataDictionary.Add(IntegrationDeviceTableColumns.PortNumberForProcessor.ToString(), data.PortNumberForProcessor);
             dataDictionary.Add(IntegrationDeviceTableColumns.RefCommandSet.ToString(), data.RefCommandSet);

@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters { public class IntegrationPortArea
 		if (data != null)
 		{
 			dataDictionary.Add(IntegrationPortAreaAssociationTableColumns.Id.ToString(), data.ObjectID);
-			dataDictionary.Add(IntegrationPortAreaAssociationTableColumns.ParentId.ToString(), data.ParentID);
+			dataDictionary.Add(IntegrationPortAreaAssociationTableColumns.ParentID.ToString(), data.ParentID);
 			dataDictionary.Add(IntegrationPortAreaAssociationTableColumns.ParentType.ToString(), data.ParentType);
 			dataDictionary.Add(IntegrationPortAreaAssociationTableColumns.Etag.ToString(), data.Etag);
 			dataDictionary.Add(IntegrationPortAreaAssociationTableColumns.SortOrder.ToString(), data.SortOrder);

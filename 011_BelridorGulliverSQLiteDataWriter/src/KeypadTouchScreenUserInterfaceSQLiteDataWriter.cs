@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters { public class KeypadTouchScreenUs
 		}
 	}
 
-	public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.KeypadTouchScreenUserInterface;
+	public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.KeypadTouchscreenUi;
 
 	protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
 	{
@@ -54,22 +54,22 @@ namespace Belridor.Gulliver.SQLiteDataWriters { public class KeypadTouchScreenUs
 		if (data != null)
 		{			
 			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.Id.ToString(), data.ObjectID);
-			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.ParentId.ToString(), data.ParentID);
+			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.ParentID.ToString(), data.ParentID);
 			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.ParentType.ToString(), data.ParentType);
 			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.Etag.ToString(), data.Etag);
 			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.SortOrder.ToString(), data.SortOrder);
 
 			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.DeviceComponentNumber.ToString(), data.DeviceComponentNumber);
 			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.CommMasterComponentNumber.ToString(), data.CommMasterComponentNumber);
-			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.CommMasterDeviceId.ToString(), data.CommMasterDeviceID);
+			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.CommMasterDeviceID.ToString(), data.CommMasterDeviceID);
 
 			// The TouchScreenKeypadInfoId column takes TouchscreenKeypadInfoID, and the key text
 			// comes from the column member, not from the property.
-			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.TouchScreenKeypadInfoId.ToString(), data.TouchscreenKeypadInfoID);
+			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.TouchscreenKeypadInfoID.ToString(), data.TouchscreenKeypadInfoID);
 			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.Name.ToString(), data.Name);			
 
 			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.PageIndex.ToString(), data.PageIndex);
-			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.PageTemplateId.ToString(), data.PageTemplateID);
+			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.PageTemplateID.ToString(), data.PageTemplateID);
 			// KeypadImage and KeypadText are stored as whatever objects the properties hold, with
 			// no conversion in this method.
 			dataDictionary.Add(KeypadTouchScreenUserInterfaceTableColumns.KeypadImage.ToString(), data.KeypadImage);

@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters { public class LabelTouchScreenUse
 	}
 
 
-	public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.LabelTouchScreenUserInterface;
+	public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.LabelTouchscreenUi;
 
 	protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
 	{
@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters { public class LabelTouchScreenUse
 		if (data != null)
 		{			
 			dataDictionary.Add(LabelTouchScreenUserInterfaceTableColumns.Id.ToString(), data.ObjectID);
-			dataDictionary.Add(LabelTouchScreenUserInterfaceTableColumns.ParentId.ToString(), data.ParentID);
+			dataDictionary.Add(LabelTouchScreenUserInterfaceTableColumns.ParentID.ToString(), data.ParentID);
 			dataDictionary.Add(LabelTouchScreenUserInterfaceTableColumns.ParentType.ToString(), data.ParentType);
 			dataDictionary.Add(LabelTouchScreenUserInterfaceTableColumns.Etag.ToString(), data.Etag);
 			dataDictionary.Add(LabelTouchScreenUserInterfaceTableColumns.SortOrder.ToString(), data.SortOrder);
@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters { public class LabelTouchScreenUse
 			// other rows.
 			dataDictionary.Add(LabelTouchScreenUserInterfaceTableColumns.DeviceComponentNumber.ToString(), data.DeviceComponentNumber);
 			dataDictionary.Add(LabelTouchScreenUserInterfaceTableColumns.CommMasterComponentNumber.ToString(), data.CommMasterComponentNumber);
-			dataDictionary.Add(LabelTouchScreenUserInterfaceTableColumns.CommMasterDeviceId.ToString(), data.CommMasterDeviceID);
+			dataDictionary.Add(LabelTouchScreenUserInterfaceTableColumns.CommMasterDeviceID.ToString(), data.CommMasterDeviceID);
 			dataDictionary.Add(LabelTouchScreenUserInterfaceTableColumns.LabelText.ToString(), data.LabelText);
 			// PositionInTemplate is the last entry, and any new column must use a member name that
 			// is not already in the map, or Add throws.

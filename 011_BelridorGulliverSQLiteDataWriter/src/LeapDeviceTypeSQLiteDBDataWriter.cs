@@ -7,7 +7,6 @@
 using Belridor.Gulliver.DBDataProviders;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,7 +55,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.LEAP_DEVICE_TYPE;
+                return SQLiteDBInfo.SQLiteTables.LeapDeviceType;
             }
         }
 
@@ -72,8 +71,8 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             Dictionary<string, object> dataDictionary = new Dictionary<string, object>();
             if (objData != null)
             {
-                dataDictionary.Add(SQLiteDBInfo.LeapDeviceTypeTableColumns.LEAP_DEVICE_TYPE_ID.ToString(), objData.LeapDeviceTypeID);
-                dataDictionary.Add(SQLiteDBInfo.LeapDeviceTypeTableColumns.LEAP_DEVICE_TYPE_VALUE.ToString(), objData.LeapDeviceTypeValue);
+                dataDictionary.Add(SQLiteDBInfo.LeapDeviceTypeTableColumns.LeapDeviceTypeID.ToString(), objData.LeapDeviceTypeID);
+                dataDictionary.Add(SQLiteDBInfo.LeapDeviceTypeTableColumns.LeapDeviceTypeValue.ToString(), objData.LeapDeviceTypeValue);
             }
             return dataDictionary;
         }

@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters { public class LedControllerSQLite
 		if (data != null)
 		{
 			dataDictionary.Add(LedControllerTableColumns.Id.ToString(), data.ObjectID);
-			dataDictionary.Add(LedControllerTableColumns.ParentId.ToString(), data.ParentID);
+			dataDictionary.Add(LedControllerTableColumns.ParentID.ToString(), data.ParentID);
 			dataDictionary.Add(LedControllerTableColumns.ParentType.ToString(), data.ParentType);
 			dataDictionary.Add(LedControllerTableColumns.Etag.ToString(), data.Etag);
 			dataDictionary.Add(LedControllerTableColumns.SortOrder.ToString(), data.SortOrder);
@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters { public class LedControllerSQLite
 			dataDictionary.Add(LedControllerTableColumns.CommMasterComponentNumber.ToString(), data.CommMasterComponentNumber);
 			// Reads CommMasterDeviceId, spelled differently from the CommMasterDeviceID used by
 			// the keypad and label writers, and the key still comes from the column member.
-			dataDictionary.Add(LedControllerTableColumns.CommMasterDeviceId.ToString(), data.CommMasterDeviceId);
+			dataDictionary.Add(LedControllerTableColumns.CommMasterDeviceID.ToString(), data.CommMasterDeviceId);
 			dataDictionary.Add(LedControllerTableColumns.DefaultNightlightIntensity.ToString(), data.DefaultNightlightIntensity);
 			dataDictionary.Add(LedControllerTableColumns.DefaultStatusOnIntensity.ToString(), data.DefaultStatusOnIntensity);
 			dataDictionary.Add(LedControllerTableColumns.FakeFeedbackTime.ToString(), data.FakeFeedbackTime);
@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters { public class LedControllerSQLite
 			dataDictionary.Add(LedControllerTableColumns.FlashOneOnTime.ToString(), data.FlashOneOnTime);
 			dataDictionary.Add(LedControllerTableColumns.FlashTwoOffTime.ToString(), data.FlashTwoOffTime);
 			dataDictionary.Add(LedControllerTableColumns.FlashTwoOnTime.ToString(), data.FlashTwoOnTime);
-			dataDictionary.Add(LedControllerTableColumns.ModelInfoId.ToString(), data.ModelInfoID);
+			dataDictionary.Add(LedControllerTableColumns.ModelInfoID.ToString(), data.ModelInfoID);
 			// The XId column takes the Xid property.
 			dataDictionary.Add(LedControllerTableColumns.XId.ToString(), data.Xid);
 		}

@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             {
                 // Every dictionary this writer builds is meant for LEDTable, whatever the LED's
                 // parent type.
-                return SQLiteDBInfo.SQLiteTables.LEDTable;
+                return SQLiteDBInfo.SQLiteTables.Led;
             }
         }
 

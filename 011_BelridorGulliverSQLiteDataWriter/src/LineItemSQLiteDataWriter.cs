@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             get
             {
                 // Fixes the destination of every line-item dictionary to LineItemTable.
-                return SQLiteDBInfo.SQLiteTables.LineItemTable;
+                return SQLiteDBInfo.SQLiteTables.LineItem;
             }
         }
 

@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             // Overriding only the table lets linear lamps reuse the inherited mapping while their
             // rows go to a table of their own.
-            get { return SQLiteDBInfo.SQLiteTables.LinearSmartLampTable; }
+            get { return SQLiteDBInfo.SQLiteTables.LinearSmartLamp; }
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             get
             {
                 // Every link-node dictionary is meant for LinkNodeTable.
-                return SQLiteDBInfo.SQLiteTables.LinkNodeTable;
+                return SQLiteDBInfo.SQLiteTables.LinkNode;
             }
         }
 
@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // The key text comes from the enum member's name, so renaming
                 // LinkNodeTableColumns.ModelnfoId would change the column name that is written.
                 dataDictionary.Add(LinkNodeTableColumns.ModelnfoId.ToString(), data.ModelnfoId);
-                dataDictionary.Add(LinkNodeTableColumns.RefLinkId.ToString(), data.RefLinkId);
+                dataDictionary.Add(LinkNodeTableColumns.RefLinkID.ToString(), data.RefLinkId);
                 // AddressOnLink is passed through unchanged; this writer does not check it against
                 // any link limit.
                 dataDictionary.Add(LinkNodeTableColumns.AddressOnLink.ToString(), data.AddressOnLink);

@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             get
             {
                 // Every link dictionary is meant for LinkTable.
-                return SQLiteDBInfo.SQLiteTables.LinkTable;
+                return SQLiteDBInfo.SQLiteTables.Link;
             }
         }
 
@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
                 dataDictionary.Add(LinkTableColumns.Etag.ToString(), data.Etag);
                 dataDictionary.Add(LinkTableColumns.SortOrder.ToString(), data.SortOrder);
-                dataDictionary.Add(LinkTableColumns.LinkInfoId.ToString(), data.LinkInfoId);
+                dataDictionary.Add(LinkTableColumns.LinkInfoID.ToString(), data.LinkInfoId);
 
                 dataDictionary.Add(LinkTableColumns.LinkType.ToString(), data.LinkType);
                 // Link numbering, address limits, subnet, repeater count and refresh rate are

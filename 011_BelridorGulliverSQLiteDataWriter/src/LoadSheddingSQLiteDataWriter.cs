@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             get
             {
                 // Every load-shedding dictionary is meant for LoadSheddingTable.
-                return SQLiteDBInfo.SQLiteTables.LoadSheddingTable;
+                return SQLiteDBInfo.SQLiteTables.LoadShed;
             }
         }
 

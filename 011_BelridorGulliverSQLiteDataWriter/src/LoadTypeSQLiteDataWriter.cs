@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             get
             {
                 // Every load-type dictionary is meant for LoadTypeTable.
-                return SQLiteDBInfo.SQLiteTables.LoadTypeTable;
+                return SQLiteDBInfo.SQLiteTables.LoadType;
             }
         }
 

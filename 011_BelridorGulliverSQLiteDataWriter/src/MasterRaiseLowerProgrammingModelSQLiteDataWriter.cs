@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             get
             {
                 // Every raise/lower programming dictionary is meant for this one table.
-                return SQLiteDBInfo.SQLiteTables.MasterRaiseLowerProgrammingModelTable;
+                return SQLiteDBInfo.SQLiteTables.MasterRaiseLowerProgrammingModel;
             }
         }
 

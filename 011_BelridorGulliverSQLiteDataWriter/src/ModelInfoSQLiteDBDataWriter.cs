@@ -6,7 +6,6 @@
 using Belridor.Gulliver.DBDataProviders;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
@@ -52,7 +51,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.MODEL_INFO;
+                return SQLiteDBInfo.SQLiteTables.ModelInfo;
             }
         }
 
@@ -69,11 +68,11 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
             if (objData != null)
             {
-                returnValue.Add(SQLiteDBInfo.ModelInfoTableColumns.MODEL_INFO_ID.ToString(), objData.ModelInfoID);
-                returnValue.Add(SQLiteDBInfo.ModelInfoTableColumns.MODEL_NUMBER.ToString(), objData.ModelNumber);
+                returnValue.Add(SQLiteDBInfo.ModelInfoTableColumns.ModelInfoID.ToString(), objData.ModelInfoID);
+                returnValue.Add(SQLiteDBInfo.ModelInfoTableColumns.ModelNumber.ToString(), objData.ModelNumber);
                 // The value comes from the record's LeapDeviceTypeID, the same property name the
                 // device type writer stores under a column with this name.
-                returnValue.Add(SQLiteDBInfo.ModelInfoTableColumns.LEAP_DEVICE_TYPE_ID.ToString(), objData.LeapDeviceTypeID);
+                returnValue.Add(SQLiteDBInfo.ModelInfoTableColumns.LeapDeviceTypeID.ToString(), objData.LeapDeviceTypeID);
             }
 
             return returnValue;

@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             {
                 // Overrides the inherited switch-leg table so that these rows go to
                 // MotorSWLegTable instead.
-                return SQLiteDBInfo.SQLiteTables.MotorSWLegTable;
+                return SQLiteDBInfo.SQLiteTables.MotorSwitchLegController;
             }
         }
 

@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             get
             {
                 // Every dictionary from this writer is meant for this one programming table.
-                return SQLiteDBInfo.SQLiteTables.NaturalLightOptimizerFadeFighterProgrammingTable;
+                return SQLiteDBInfo.SQLiteTables.NaturalLightOptimizerFadeFighterProgramming;
             }
         }
 

@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
     /// </summary>
     public class NloWeatherManagerSQLiteDataWriter: SQLiteDataWriterBaseWithInstance<NloWeatherManagerSQLiteDataWriter>
     {
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable { get { return SQLiteDBInfo.SQLiteTables.NloWeatherManager; } }
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable { get { return SQLiteDBInfo.SQLiteTables.NaturalLightOptimizerWeatherManager; } }
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
         {
             // A null input or another record type produces an empty dictionary.

@@ -5,7 +5,6 @@
  */
 using Belridor.Gulliver.DataProviderObjects;
 using System.Collections.Generic;
-using Belridor.Gulliver.Infrastructure.Helpers;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
@@ -35,7 +34,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             }
         }
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable { get { return SQLiteDBInfo.SQLiteTables.OccupancyActiveStateParameter; } }
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable { get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandOccupancyActiveStateParameter; } }
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
         {

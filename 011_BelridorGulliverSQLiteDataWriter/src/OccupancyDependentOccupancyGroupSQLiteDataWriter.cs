@@ -6,7 +6,6 @@
  */
 using Belridor.Gulliver.DataProviderObjects;
 using System.Collections.Generic;
-using Belridor.Gulliver.Infrastructure.Helpers;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 
 namespace Belridor.Gulliver.SQLiteDataWriters

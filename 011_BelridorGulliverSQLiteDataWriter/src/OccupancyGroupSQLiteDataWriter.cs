@@ -69,10 +69,10 @@ public class OccupancyGroupSQLiteDataWriter : SQLiteDataWriterBase
             dictionary.Add(OccupancyGroupTableColumns.ParentType.ToString(), occupancyGroupData.ParentType);
             dictionary.Add(OccupancyGroupTableColumns.Etag.ToString(), occupancyGroupData.Etag);
             dictionary.Add(OccupancyGroupTableColumns.SortOrder.ToString(), occupancyGroupData.SortOrder);
-            dictionary.Add(OccupancyGroupTableColumns.IntegrationId.ToString(), occupancyGroupData.IntegrationId);
+            dictionary.Add(OccupancyGroupTableColumns.IntegrationID.ToString(), occupancyGroupData.IntegrationId);
             dictionary.Add(OccupancyGroupTableColumns.Name.ToString(), occupancyGroupData.Name);
             dictionary.Add(OccupancyGroupTableColumns.IsDefaultGroup.ToString(), occupancyGroupData.IsDefaultGroup);
-            dictionary.Add(OccupancyGroupTableColumns.MasterProcId.ToString(), occupancyGroupData.MasterProcId);
+            dictionary.Add(OccupancyGroupTableColumns.MasterProcID.ToString(), occupancyGroupData.MasterProcId);
             dictionary.Add(OccupancyGroupTableColumns.OccupiedLevel.ToString(), occupancyGroupData.OccupiedLevel);
             dictionary.Add(OccupancyGroupTableColumns.Timeout.ToString(), occupancyGroupData.Timeout);
             dictionary.Add(OccupancyGroupTableColumns.UnoccupiedLevel.ToString(), occupancyGroupData.UnoccupiedLevel);

@@ -58,21 +58,21 @@ public class OccupancySensorSQLiteDataWriter : SQLiteDataWriterBase
             // The key comes from the IrControlGroupID column member, while the value comes from
             // the IRControlGroupID property; the two are paired here explicitly, not matched by
             // name.
-            dictionary.Add(OccupancySensorTableColumns.IrControlGroupID.ToString(), occupancySensorData.IRControlGroupID);
-            dictionary.Add(OccupancySensorTableColumns.ModelInfoId.ToString(), occupancySensorData.ModelInfoId);
+            dictionary.Add(OccupancySensorTableColumns.IRControlGroupID.ToString(), occupancySensorData.IRControlGroupID);
+            dictionary.Add(OccupancySensorTableColumns.ModelInfoID.ToString(), occupancySensorData.ModelInfoId);
             dictionary.Add(OccupancySensorTableColumns.RefSensorConnection.ToString(), occupancySensorData.RefSensorConnection);
             dictionary.Add(OccupancySensorTableColumns.SensorNumber.ToString(), occupancySensorData.SensorNumber);
             dictionary.Add(OccupancySensorTableColumns.Name.ToString(), occupancySensorData.Name);
             dictionary.Add(OccupancySensorTableColumns.SerialNumber.ToString(), occupancySensorData.SerialNumber);
             dictionary.Add(OccupancySensorTableColumns.SerialNumberState.ToString(), occupancySensorData.SerialNumberState);
-            dictionary.Add(OccupancySensorTableColumns.RefAreaObjectId.ToString(), occupancySensorData.RefAreaObjectId);
+            dictionary.Add(OccupancySensorTableColumns.RefAreaObjectID.ToString(), occupancySensorData.RefAreaObjectId);
             dictionary.Add(OccupancySensorTableColumns.UseRecessedMountingBracket.ToString(), occupancySensorData.UseRecessedMountingBracket);
             dictionary.Add(OccupancySensorTableColumns.UseLensMaskingKit.ToString(), occupancySensorData.UseLensMaskingKit);
-            dictionary.Add(OccupancySensorTableColumns.PowerSupplyOutputAssignedToId.ToString(), occupancySensorData.PowerSupplyOutputAssignedToId);
+            dictionary.Add(OccupancySensorTableColumns.PowerSupplyOutputAssignedToID.ToString(), occupancySensorData.PowerSupplyOutputAssignedToId);
             dictionary.Add(OccupancySensorTableColumns.BACnetID.ToString(), occupancySensorData.BACnetID);
-            dictionary.Add(OccupancySensorTableColumns.AssociatedTemplateId.ToString(), occupancySensorData.AssociatedTemplateId);
+            dictionary.Add(OccupancySensorTableColumns.AssociatedTemplateID.ToString(), occupancySensorData.AssociatedTemplateId);
             dictionary.Add(OccupancySensorTableColumns.ColorInfo.ToString(), occupancySensorData.ColorInfo);
-            dictionary.Add(OccupancySensorTableColumns.AssociatedOccupancyGroupId.ToString(), occupancySensorData.AssociatedOccupancyGroupId);
+            dictionary.Add(OccupancySensorTableColumns.AssociatedOccupancyGroupID.ToString(), occupancySensorData.AssociatedOccupancyGroupId);
         }
         // The returned map is created anew on each call and belongs to the caller.
         return dictionary;

@@ -34,7 +34,7 @@ public class OccupiedLevelParameterSQLiteDataWriter : SQLiteDataWriterBase
         }
     }
 
-    public override SQLiteTables SQLiteTable => SQLiteTables.OccupiedLevelParameters;
+    public override SQLiteTables SQLiteTable => SQLiteTables.AssignmentCommandOccupiedLevelParameter;
 
     protected override Dictionary<string, object> GetDataDictionary(IDataObject? dataObject)
     {

@@ -39,7 +39,7 @@ public class OpenCloseVenetianBlindParameterSQLiteDataWriter : SQLiteDataWriterB
         }
     }
 
-    public override SQLiteTables SQLiteTable => SQLiteTables.OpenCloseVenetianBlindParameters;
+    public override SQLiteTables SQLiteTable => SQLiteTables.AssignmentCommandOpenCloseVenetianBlindParameter;
 
     protected override Dictionary<string, object> GetDataDictionary(IDataObject? dataObject)
     {

@@ -33,7 +33,7 @@ public class OpenParameterSQLiteDataWriter : SQLiteDataWriterBase
         }
     }
 
-    public override SQLiteTables SQLiteTable => SQLiteTables.OpenParameters;
+    public override SQLiteTables SQLiteTable => SQLiteTables.AssignmentCommandOpenParameter;
 
     protected override Dictionary<string, object> GetDataDictionary(IDataObject? dataObject)
     {

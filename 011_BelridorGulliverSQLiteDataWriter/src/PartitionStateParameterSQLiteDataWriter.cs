@@ -34,7 +34,7 @@ public class PartitionStateParameterSQLiteDataWriter : SQLiteDataWriterBase
         }
     }
 
-    public override SQLiteTables SQLiteTable => SQLiteTables.PartitionStateParameters;
+    public override SQLiteTables SQLiteTable => SQLiteTables.AssignmentCommandPartitionStateParameter;
 
     protected override Dictionary<string, object> GetDataDictionary(IDataObject? dataObject)
     {

@@ -53,7 +53,7 @@ public class PartitionWallAreaAssociationSQLiteDataWriter : SQLiteDataWriterBase
             // from its own property.
             dictionary.Add(PartitionWallAreaAssociationTableColumns.AdjacentAreaID.ToString(), partitionWallAreaAssociationData.AdjacentAreaID);
             dictionary.Add(PartitionWallAreaAssociationTableColumns.AdjacentAreaNumber.ToString(), partitionWallAreaAssociationData.AdjacentAreaNumber);
-            dictionary.Add(PartitionWallAreaAssociationTableColumns.BACNetID.ToString(), partitionWallAreaAssociationData.BACNetID);
+            dictionary.Add(PartitionWallAreaAssociationTableColumns.BacnetID.ToString(), partitionWallAreaAssociationData.BACNetID);
         }
         // The caller receives a new map on every call, even when it is empty.
         return dictionary;

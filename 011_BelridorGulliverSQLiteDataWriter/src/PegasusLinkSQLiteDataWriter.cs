@@ -65,8 +65,8 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 dict.Add(SQLiteDBInfo.PegasusLinkTableColumns.SortOrder.ToString(), data.SortOrder);
                 dict.Add(SQLiteDBInfo.PegasusLinkTableColumns.LinkInfoID.ToString(), data.LinkInfoID);
                 dict.Add(SQLiteDBInfo.PegasusLinkTableColumns.Channel.ToString(), data.Channel);
-                dict.Add(SQLiteDBInfo.PegasusLinkTableColumns.PanID.ToString(), data.PanID);
-                dict.Add(SQLiteDBInfo.PegasusLinkTableColumns.ExtendedPanId.ToString(), data.ExtendedPanId);
+                dict.Add(SQLiteDBInfo.PegasusLinkTableColumns.PANID.ToString(), data.PanID);
+                dict.Add(SQLiteDBInfo.PegasusLinkTableColumns.ExtendedPANID.ToString(), data.ExtendedPanId);
                 dict.Add(SQLiteDBInfo.PegasusLinkTableColumns.NetworkName.ToString(), data.NetworkName);
                 dict.Add(SQLiteDBInfo.PegasusLinkTableColumns.NetworlorneRenKey.ToString(), data.NetworlorneRenKey);
                 dict.Add(SQLiteDBInfo.PegasusLinkTableColumns.Xid.ToString(), data.Xid);

@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // validation, so a fixture count of zero is written as given.
                 dict.Add(SQLiteDBInfo.PowerInterfaceAssignmentTableColumns.Name.ToString(), data.Name);
                 dict.Add(SQLiteDBInfo.PowerInterfaceAssignmentTableColumns.NumberOfFixtures.ToString(), data.NumberOfFixtures);
-                dict.Add(SQLiteDBInfo.PowerInterfaceAssignmentTableColumns.LoadInterfaceModelInfoId.ToString(), data.LoadInterfaceModelInfoId);
+                dict.Add(SQLiteDBInfo.PowerInterfaceAssignmentTableColumns.LoadInterfaceModelInfoID.ToString(), data.LoadInterfaceModelInfoId);
             }
             return dict;
         }

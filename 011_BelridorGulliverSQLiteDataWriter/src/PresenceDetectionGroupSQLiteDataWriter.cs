@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.DataProviderObjects.DataObject;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
+using TableColumnsEnum = Belridor.Gulliver.InfoObjects.SQLiteDBInfo.TableColumnsEnum;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
 {
@@ -43,7 +44,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             get
             {
                 // This is always the same table, whatever object is passed.
-                return SQLiteTables.PresenceDetectionGroupTable;
+                return SQLiteTables.PresenceDetectionGroup;
             }
         }
 
@@ -61,7 +62,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 dataDictionary.Add(TableColumnsEnum.PresenceDetectionGroupTableColumns.Xid.ToString(), presenceDetectionGroupData.Xid);
                 dataDictionary.Add(TableColumnsEnum.PresenceDetectionGroupTableColumns.ParentID.ToString(), presenceDetectionGroupData.ParentID);
                 dataDictionary.Add(TableColumnsEnum.PresenceDetectionGroupTableColumns.ParentType.ToString(), presenceDetectionGroupData.ParentType);
-                dataDictionary.Add(TableColumnsEnum.PresenceDetectionGroupTableColumns.Etag.ToString(), presenceDetectionGroupData.Etag);
+                dataDictionary.Add(TableColumnsEnum.PresenceDetectionGroupTableColumns.ETag.ToString(), presenceDetectionGroupData.Etag);
                 dataDictionary.Add(TableColumnsEnum.PresenceDetectionGroupTableColumns.SortOrder.ToString(), presenceDetectionGroupData.SortOrder);
                 dataDictionary.Add(TableColumnsEnum.PresenceDetectionGroupTableColumns.Name.ToString(), presenceDetectionGroupData.Name);
                 // The four timeouts are copied unchanged, with no unit conversion or range check,

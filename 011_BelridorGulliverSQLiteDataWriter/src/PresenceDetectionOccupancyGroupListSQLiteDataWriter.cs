@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteTables.PresenceDetectionOccupancyGroupListTable;
+                return SQLiteTables.PresenceDetectionOccupancyGroupList;
             }
         }
 

@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteTables.PresetAssignmentTable;
+                return SQLiteTables.PresetAssignment;
             }
         }
 

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteTables.PresetTable;
+                return SQLiteTables.Preset;
             }
         }
 

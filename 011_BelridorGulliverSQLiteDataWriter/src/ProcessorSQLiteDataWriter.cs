@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteTables.ProcessorTable;
+                return SQLiteTables.Processor;
             }
         }
 
@@ -64,23 +64,23 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 dataDictionary.Add(ProcessorTableColumns.SortOrder.ToString(), processorData.SortOrder);
                 // IntegrationId, ModelInfoId, SerialNumber and ProgrammingId are separate columns,
                 // and none is derived from another here.
-                dataDictionary.Add(ProcessorTableColumns.IntegrationId.ToString(), processorData.IntegrationId);
+                dataDictionary.Add(ProcessorTableColumns.IntegrationID.ToString(), processorData.IntegrationId);
                 dataDictionary.Add(ProcessorTableColumns.Name.ToString(), processorData.Name);
-                dataDictionary.Add(ProcessorTableColumns.ModelInfoId.ToString(), processorData.ModelInfoId);
+                dataDictionary.Add(ProcessorTableColumns.ModelInfoID.ToString(), processorData.ModelInfoId);
                 dataDictionary.Add(ProcessorTableColumns.SerialNumber.ToString(), processorData.SerialNumber);
-                dataDictionary.Add(ProcessorTableColumns.ProgrammingId.ToString(), processorData.ProgrammingId);
+                dataDictionary.Add(ProcessorTableColumns.ProgrammingID.ToString(), processorData.ProgrammingId);
                 dataDictionary.Add(ProcessorTableColumns.System.ToString(), processorData.System);
                 // ProcessorNumberOnSystem, LinkNumberOnProc and RFDeviceSlot are copied raw, with
                 // no range check against each other or against NumComponents.
                 dataDictionary.Add(ProcessorTableColumns.ProcessorNumberOnSystem.ToString(), processorData.ProcessorNumberOnSystem);
                 dataDictionary.Add(ProcessorTableColumns.LinkNumberOnProc.ToString(), processorData.LinkNumberOnProc);
-                dataDictionary.Add(ProcessorTableColumns.RFDeviceSlot.ToString(), processorData.RFDeviceSlot);
+                dataDictionary.Add(ProcessorTableColumns.RfDeviceSlot.ToString(), processorData.RFDeviceSlot);
                 dataDictionary.Add(ProcessorTableColumns.SerialNumberState.ToString(), processorData.SerialNumberState);
                 dataDictionary.Add(ProcessorTableColumns.HardwareRevision.ToString(), processorData.HardwareRevision);
                 dataDictionary.Add(ProcessorTableColumns.ModelIsLocked.ToString(), processorData.ModelIsLocked);
                 // CommunicationsMasterDeviceId and CommunicationsMasterDeviceType are two
                 // independent columns, and nothing checks that the type matches the id.
-                dataDictionary.Add(ProcessorTableColumns.CommunicationsMasterDeviceId.ToString(), processorData.CommunicationsMasterDeviceId);
+                dataDictionary.Add(ProcessorTableColumns.CommunicationsMasterDeviceID.ToString(), processorData.CommunicationsMasterDeviceId);
                 dataDictionary.Add(ProcessorTableColumns.CommunicationsMasterDeviceType.ToString(), processorData.CommunicationsMasterDeviceType);
                 dataDictionary.Add(ProcessorTableColumns.NumComponents.ToString(), processorData.NumComponents);
                 dataDictionary.Add(ProcessorTableColumns.DeviceType.ToString(), processorData.DeviceType);
@@ -91,21 +91,21 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 dataDictionary.Add(ProcessorTableColumns.Notes.ToString(), processorData.Notes);
                 // PowerSupplyOutputAssignedToId is stored as given, without checking that the
                 // referenced output exists.
-                dataDictionary.Add(ProcessorTableColumns.PowerSupplyOutputAssignedToId.ToString(), processorData.PowerSupplyOutputAssignedToId);
+                dataDictionary.Add(ProcessorTableColumns.PowerSupplyOutputAssignedToID.ToString(), processorData.PowerSupplyOutputAssignedToId);
                 dataDictionary.Add(ProcessorTableColumns.OrderOnCommunicationLink.ToString(), processorData.OrderOnCommunicationLink);
                 dataDictionary.Add(ProcessorTableColumns.IsSceneSaveEnabled.ToString(), processorData.IsSceneSaveEnabled);
                 dataDictionary.Add(ProcessorTableColumns.AddressOfProcessorInSystem.ToString(), processorData.AddressOfProcessorInSystem);
                 // MacAddress, IPAddress and DHCPEnabled are copied independently, and nothing here
                 // clears IPAddress when DHCPEnabled is set.
                 dataDictionary.Add(ProcessorTableColumns.MacAddress.ToString(), processorData.MacAddress);
-                dataDictionary.Add(ProcessorTableColumns.IPAddress.ToString(), processorData.IPAddress);
-                dataDictionary.Add(ProcessorTableColumns.RefSystemId.ToString(), processorData.RefSystemId);
+                dataDictionary.Add(ProcessorTableColumns.IpAddress.ToString(), processorData.IPAddress);
+                dataDictionary.Add(ProcessorTableColumns.RefSystemID.ToString(), processorData.RefSystemId);
                 dataDictionary.Add(ProcessorTableColumns.DHCPEnabled.ToString(), processorData.DHCPEnabled);
                 // The three RS232 values are copied separately, with no check that the baud rate
                 // and parameters suit the connection type.
-                dataDictionary.Add(ProcessorTableColumns.RS232ConnectionType.ToString(), processorData.RS232ConnectionType);
-                dataDictionary.Add(ProcessorTableColumns.RS232Baudrate.ToString(), processorData.RS232Baudrate);
-                dataDictionary.Add(ProcessorTableColumns.RS232Parameters.ToString(), processorData.RS232Parameters);
+                dataDictionary.Add(ProcessorTableColumns.Rs232ConnectionType.ToString(), processorData.RS232ConnectionType);
+                dataDictionary.Add(ProcessorTableColumns.Rs232BaudRate.ToString(), processorData.RS232Baudrate);
+                dataDictionary.Add(ProcessorTableColumns.Rs232Parameters.ToString(), processorData.RS232Parameters);
                 // Xid is added last, but lookups by key do not depend on the order of Add calls.
                 dataDictionary.Add(ProcessorTableColumns.Xid.ToString(), processorData.Xid);
             }

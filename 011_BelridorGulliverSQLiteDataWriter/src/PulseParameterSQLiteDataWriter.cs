@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.PulseParameter; }
+            get { return SQLiteDBInfo.SQLiteTables.AssignmentCommandPulseParameter; }
         }
 
         /// <summary>
@@ -67,9 +67,9 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // For a PulseParameterData with ObjectID 7, PulsedTime 5 and Delay 2, the result
                 // is OBJECTID → 7, PULSEDTIME → 5, DELAY → 2. For null or any other type, the
                 // result is empty.
-                dataDictionary.Add(SQLiteDBInfo.PulseParameterTableColumns.OBJECTID.ToString(), pulseParameterData.ObjectID);
-                dataDictionary.Add(SQLiteDBInfo.PulseParameterTableColumns.PULSEDTIME.ToString(), pulseParameterData.PulsedTime);
-                dataDictionary.Add(SQLiteDBInfo.PulseParameterTableColumns.DELAY.ToString(), pulseParameterData.Delay);
+                dataDictionary.Add(SQLiteDBInfo.PulseParameterTableColumns.ObjectID.ToString(), pulseParameterData.ObjectID);
+                dataDictionary.Add(SQLiteDBInfo.PulseParameterTableColumns.PulsedTime.ToString(), pulseParameterData.PulsedTime);
+                dataDictionary.Add(SQLiteDBInfo.PulseParameterTableColumns.Delay.ToString(), pulseParameterData.Delay);
             }
             return dataDictionary;
         }

@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
 
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_RFControllerInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.RfController;
         /// <summary>
         /// A null argument or one that is not an RFControllerData yields an empty dictionary, not
         /// an exception.
@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 myDict.Add(SQLiteDBInfo.RFControllerTableColumns.ObjectID.ToString(), rfControllerData.ObjectID);
                 myDict.Add(SQLiteDBInfo.RFControllerTableColumns.ParentID.ToString(), rfControllerData.ParentID);
                 myDict.Add(SQLiteDBInfo.RFControllerTableColumns.ParentType.ToString(), rfControllerData.ParentType);
-                myDict.Add(SQLiteDBInfo.RFControllerTableColumns.ETag.ToString(), rfControllerData.Etag);
+                myDict.Add(SQLiteDBInfo.RFControllerTableColumns.Etag.ToString(), rfControllerData.Etag);
                 myDict.Add(SQLiteDBInfo.RFControllerTableColumns.SortOrder.ToString(), rfControllerData.SortOrder);
                 myDict.Add(SQLiteDBInfo.RFControllerTableColumns.DeviceComponentNumber.ToString(), rfControllerData.DeviceComponentNumber);
                 // Column identifiers and property names are used exactly as they are spelled. Each

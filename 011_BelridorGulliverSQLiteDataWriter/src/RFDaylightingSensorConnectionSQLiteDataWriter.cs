@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
 
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_RFDaylightingSensorConnectionInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.RfDaylightingSensorConnection;
 
         /// <summary>
         /// Hands the work to the base mapping unchanged, so rows for this table carry the same

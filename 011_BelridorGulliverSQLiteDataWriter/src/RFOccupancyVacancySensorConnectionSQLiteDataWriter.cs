@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         /// This table override is the only difference from the base writer. A row built here
         /// therefore has the base writer's columns but is aimed at this table.
         /// </summary>
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_RFOccupancyVacancySensorConnectionInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.RfOccVacSensorConnection;
     }
 
 }

@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
 
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_RFPropertyAddressInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.RfPropertyAddress;
         /// <summary>
         /// Gives back an empty dictionary if dataObject is null or is a different data type, since
         /// the as cast then yields null and the fill block is skipped.
@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 myDict.Add(SQLiteDBInfo.RFPropertyAddressTableColumns.ObjectID.ToString(), rfPropertyAddressData.ObjectID);
                 myDict.Add(SQLiteDBInfo.RFPropertyAddressTableColumns.ParentID.ToString(), rfPropertyAddressData.ParentID);
                 myDict.Add(SQLiteDBInfo.RFPropertyAddressTableColumns.ParentType.ToString(), rfPropertyAddressData.ParentType);
-                myDict.Add(SQLiteDBInfo.RFPropertyAddressTableColumns.ETag.ToString(), rfPropertyAddressData.Etag);
+                myDict.Add(SQLiteDBInfo.RFPropertyAddressTableColumns.Etag.ToString(), rfPropertyAddressData.Etag);
                 myDict.Add(SQLiteDBInfo.RFPropertyAddressTableColumns.SortOrder.ToString(), rfPropertyAddressData.SortOrder);
                 myDict.Add(SQLiteDBInfo.RFPropertyAddressTableColumns.DeviceComponentNumber.ToString(), rfPropertyAddressData.DeviceComponentNumber);
                 myDict.Add(SQLiteDBInfo.RFPropertyAddressTableColumns.CommMasterComponentNumber.ToString(), rfPropertyAddressData.CommMasterComponentNumber);

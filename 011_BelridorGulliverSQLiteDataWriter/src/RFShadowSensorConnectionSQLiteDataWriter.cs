@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 return instance;
             }
         }
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_RFShadowSensorConnectionInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.RfShadowSensorConnection;
 
         /// <summary>
         /// Calls the base mapping unchanged, so the columns written here, and the empty result on a

@@ -35,6 +35,6 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         /// change the columns for this table alone, GetDataDictionary would also have to be
         /// overridden here.
         /// </summary>
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_RFTemperatureSensorConnectionInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.RfTemperatureSensorConnection;
     }
 }

@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
         public override SQLiteDBInfo.SQLiteTables SQLiteTable
         {
-            get { return SQLiteDBInfo.SQLiteTables.ReceptacleControlStationDevice; }
+            get { return SQLiteDBInfo.SQLiteTables.ReceptacleCsd; }
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             {
                 // Add throws on an existing key, so the base dictionary must not already contain
                 // this column for the write to succeed.
-                dataDictionary.Add(SQLiteDBInfo.ReceptacleCsdTableColumns.ASSOCIATEDFIXTUREASSIGNMENTID.ToString(), 
+                dataDictionary.Add(SQLiteDBInfo.ReceptacleCsdTableColumns.AssociatedFixtureAssignmentID.ToString(), 
                                                                         receptacleControlStationDeviceData.AssociatedFixtureAssignmentID);
             }
             return dataDictionary;

@@ -68,24 +68,24 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // The first five entries are the object id, parent id and type, etag and sort
                 // order, the same identity and ordering fields the project writer stores, each
                 // keyed by this table's own enum.
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.OBJECTID.ToString(), recurringExceptionScheduleData.ObjectID);
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.PARENTID.ToString(), recurringExceptionScheduleData.ParentID);
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.PARENTTYPE.ToString(), recurringExceptionScheduleData.ParentType);
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.ETAG.ToString(), recurringExceptionScheduleData.Etag);
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.SORTORDER.ToString(), recurringExceptionScheduleData.SortOrder);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.ObjectID.ToString(), recurringExceptionScheduleData.ObjectID);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.ParentID.ToString(), recurringExceptionScheduleData.ParentID);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.ParentType.ToString(), recurringExceptionScheduleData.ParentType);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.Etag.ToString(), recurringExceptionScheduleData.Etag);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.SortOrder.ToString(), recurringExceptionScheduleData.SortOrder);
                 // The start is written as three separate columns from StartYear, StartMonth and
                 // StartDate. No date is composed or validated here, so out-of-range values are
                 // stored unchanged.
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.STARTYEAR.ToString(), recurringExceptionScheduleData.StartYear);
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.STARTMONTH.ToString(), recurringExceptionScheduleData.StartMonth);
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.STARTDATE.ToString(), recurringExceptionScheduleData.StartDate);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.StartYear.ToString(), recurringExceptionScheduleData.StartYear);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.StartMonth.ToString(), recurringExceptionScheduleData.StartMonth);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.StartDate.ToString(), recurringExceptionScheduleData.StartDate);
                 // RecurrenceType, Recurrence, DayOrDate and DayOccurenceInMonth pass through as
                 // they are; this method does not check that they agree with one another.
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.RECURRENCETYPE.ToString(), recurringExceptionScheduleData.RecurrenceType);
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.RECURRENCE.ToString(), recurringExceptionScheduleData.Recurrence);
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.DAYORDATE.ToString(), recurringExceptionScheduleData.DayOrDate);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.RecurrenceType.ToString(), recurringExceptionScheduleData.RecurrenceType);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.Recurrence.ToString(), recurringExceptionScheduleData.Recurrence);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.DayOrDate.ToString(), recurringExceptionScheduleData.DayOrDate);
                 dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.DAYOCCURENCEINMONTH.ToString(), recurringExceptionScheduleData.DayOccurenceInMonth);
-                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.PRIORITY.ToString(), recurringExceptionScheduleData.Priority);
+                dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.Priority.ToString(), recurringExceptionScheduleData.Priority);
                 // The reusable routine reference is stored as whatever value the property holds.
                 // Nothing here confirms that it refers to an existing row.
                 dataDictionary.Add(SQLiteDBInfo.RecurringExceptionScheduleTableColumns.ASSOCIATEDREUSABLEROUTINE.ToString(), recurringExceptionScheduleData.AssociatedReusableRoutine);

@@ -62,8 +62,8 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // it holds only the two object ids. Each dictionary carries one pair, so a
                 // rentable space linked to three areas needs three dictionaries with the same
                 // RENTABLESPACEOBJECTID and different AREAOBJECTID values.
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceAreaListTableColumns.RENTABLESPACEOBJECTID.ToString(), rentableSpaceAreaListData.RentableSpaceObjectID);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceAreaListTableColumns.AREAOBJECTID.ToString(), rentableSpaceAreaListData.AreaObjectID);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceAreaListTableColumns.RentableSpaceObjectID.ToString(), rentableSpaceAreaListData.RentableSpaceObjectID);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceAreaListTableColumns.AreaObjectID.ToString(), rentableSpaceAreaListData.AreaObjectID);
             }
             return dataDictionary;
         }

@@ -68,38 +68,38 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             {
                 // ObjectID and ExtendedObjectID are stored as two independent columns; this method
                 // does not derive one from the other.
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.OBJECTID.ToString(), rentableSpaceProgrammingCriteriaData.ObjectID);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.EXTENDEDOBJECTID.ToString(), rentableSpaceProgrammingCriteriaData.ExtendedObjectID);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.PARENTID.ToString(), rentableSpaceProgrammingCriteriaData.ParentID);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.PARENTTYPE.ToString(), rentableSpaceProgrammingCriteriaData.ParentType);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.ETAG.ToString(), rentableSpaceProgrammingCriteriaData.Etag);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.SORTORDER.ToString(), rentableSpaceProgrammingCriteriaData.SortOrder);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.ObjectID.ToString(), rentableSpaceProgrammingCriteriaData.ObjectID);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.ExtendedObjectID.ToString(), rentableSpaceProgrammingCriteriaData.ExtendedObjectID);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.ParentID.ToString(), rentableSpaceProgrammingCriteriaData.ParentID);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.ParentType.ToString(), rentableSpaceProgrammingCriteriaData.ParentType);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.Etag.ToString(), rentableSpaceProgrammingCriteriaData.Etag);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.SortOrder.ToString(), rentableSpaceProgrammingCriteriaData.SortOrder);
                 // The action, rented-space state, automation flag, initial guest entry flag and
                 // turndown flag are copied unchanged. Any combination the data object allows is
                 // written as it stands.
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.ROOMPROGRAMMINGACTION.ToString(), rentableSpaceProgrammingCriteriaData.RoomProgrammingAction);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.RENTEDSPACESTATE.ToString(), rentableSpaceProgrammingCriteriaData.RentedSpaceState);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.RoomProgrammingAction.ToString(), rentableSpaceProgrammingCriteriaData.RoomProgrammingAction);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.RentedSpaceState.ToString(), rentableSpaceProgrammingCriteriaData.RentedSpaceState);
                 dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.ISAUTOMATIONENABLED.ToString(), rentableSpaceProgrammingCriteriaData.IsAutomationEnabled);
                 dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.INITIALGUESTENTRYPENDING.ToString(), rentableSpaceProgrammingCriteriaData.InitialGuestEntryPending);
                 dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.ISTURNDOWNSERVICEACTIVATED.ToString(), rentableSpaceProgrammingCriteriaData.IsTurnDownServiceActivated);
                 // The time-of-day window is stored as a start time and an end time, each with its
                 // own offset column. Nothing here combines a time with its offset or checks that
                 // the start precedes the end.
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.TIMEOFDAYSTARTTIME.ToString(), rentableSpaceProgrammingCriteriaData.TimeOfDayStartTime);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.TIMEOFDAYSTARTOFFSET.ToString(), rentableSpaceProgrammingCriteriaData.TimeOfDayStartOffset);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.TIMEOFDAYENDTIME.ToString(), rentableSpaceProgrammingCriteriaData.TimeOfDayEndTime);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.TIMEOFDAYENDOFFSET.ToString(), rentableSpaceProgrammingCriteriaData.TimeOfDayEndOffset);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.TimeOfDayStartTime.ToString(), rentableSpaceProgrammingCriteriaData.TimeOfDayStartTime);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.TimeOfDayStartOffset.ToString(), rentableSpaceProgrammingCriteriaData.TimeOfDayStartOffset);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.TimeOfDayEndTime.ToString(), rentableSpaceProgrammingCriteriaData.TimeOfDayEndTime);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.TimeOfDayEndOffset.ToString(), rentableSpaceProgrammingCriteriaData.TimeOfDayEndOffset);
                 // The date range is four separate month and day columns. No check is made that the
                 // day fits the month or that the range is in order, so a window running across
                 // year end is stored like any other.
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.STARTMONTHOFYEAR.ToString(), rentableSpaceProgrammingCriteriaData.StartMonthOfYear);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.STARTDAYOFMONTH.ToString(), rentableSpaceProgrammingCriteriaData.StartDayOfMonth);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.ENDMONTHOFYEAR.ToString(), rentableSpaceProgrammingCriteriaData.EndMonthOfYear);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.ENDDAYOFMONTH.ToString(), rentableSpaceProgrammingCriteriaData.EndDayOfMonth);
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.ACCESSTYPE.ToString(), rentableSpaceProgrammingCriteriaData.AccessType);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.StartMonthOfYear.ToString(), rentableSpaceProgrammingCriteriaData.StartMonthOfYear);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.StartDayOfMonth.ToString(), rentableSpaceProgrammingCriteriaData.StartDayOfMonth);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.EndMonthOfYear.ToString(), rentableSpaceProgrammingCriteriaData.EndMonthOfYear);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.EndDayOfMonth.ToString(), rentableSpaceProgrammingCriteriaData.EndDayOfMonth);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.AccessType.ToString(), rentableSpaceProgrammingCriteriaData.AccessType);
                 // The programming model reference is stored as given, without checking that it
                 // points at an existing record.
-                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.REFPROGRAMMINGMODELID.ToString(), rentableSpaceProgrammingCriteriaData.RefProgrammingModelID);
+                dataDictionary.Add(SQLiteDBInfo.RentableSpaceProgrammingCriteriaTableColumns.RefProgrammingModelID.ToString(), rentableSpaceProgrammingCriteriaData.RefProgrammingModelID);
             }
             // Returned filled for a matching record, empty otherwise.
             return dataDictionary;

@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
 
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_RentableSpaceInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.RentableSpace;
         /// <summary>
         /// Gives back an empty dictionary, without throwing, when dataObject is null or is not a
         /// RentableSpaceData, because the as cast yields null in both cases.
@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 myDict.Add(SQLiteDBInfo.RentableSpaceTableColumns.Name.ToString(), rentableSpaceData.Name);
                 myDict.Add(SQLiteDBInfo.RentableSpaceTableColumns.ParentID.ToString(), rentableSpaceData.ParentID);
                 myDict.Add(SQLiteDBInfo.RentableSpaceTableColumns.ParentType.ToString(), rentableSpaceData.ParentType);
-                myDict.Add(SQLiteDBInfo.RentableSpaceTableColumns.ETag.ToString(), rentableSpaceData.Etag);
+                myDict.Add(SQLiteDBInfo.RentableSpaceTableColumns.Etag.ToString(), rentableSpaceData.Etag);
                 myDict.Add(SQLiteDBInfo.RentableSpaceTableColumns.SortOrder.ToString(), rentableSpaceData.SortOrder);
                 myDict.Add(SQLiteDBInfo.RentableSpaceTableColumns.PrimaryProcID.ToString(), rentableSpaceData.PrimaryProcID);
             }

@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
 
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_ReusableRoutineInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.ReusableRoutine;
         /// <summary>
         /// Returns an empty dictionary when the argument is null or of another data type, since the
         /// as cast yields null rather than throwing.
@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 myDict.Add(SQLiteDBInfo.ReusableRoutineTableColumns.ObjectID.ToString(), reusableRoutineData.ObjectID);
                 myDict.Add(SQLiteDBInfo.ReusableRoutineTableColumns.ParentID.ToString(), reusableRoutineData.ParentID);
                 myDict.Add(SQLiteDBInfo.ReusableRoutineTableColumns.ParentType.ToString(), reusableRoutineData.ParentType);
-                myDict.Add(SQLiteDBInfo.ReusableRoutineTableColumns.ETag.ToString(), reusableRoutineData.Etag);
+                myDict.Add(SQLiteDBInfo.ReusableRoutineTableColumns.Etag.ToString(), reusableRoutineData.Etag);
                 myDict.Add(SQLiteDBInfo.ReusableRoutineTableColumns.SortOrder.ToString(), reusableRoutineData.SortOrder);
                 myDict.Add(SQLiteDBInfo.ReusableRoutineTableColumns.Name.ToString(), reusableRoutineData.Name);
                 // Values are stored as read from the object, with no conversion or range check

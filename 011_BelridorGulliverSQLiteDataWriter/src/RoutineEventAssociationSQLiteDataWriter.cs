@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
 
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_RoutineEventAssociationInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.RoutineEventAssociation;
         /// <summary>
         /// A null argument or one of another data type gives an empty dictionary. The as cast
         /// yields null instead of throwing an InvalidCastException.
@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 myDict.Add(SQLiteDBInfo.RoutineEventAssociationTableColumns.ObjectID.ToString(), routineEventAssociationData.ObjectID);
                 myDict.Add(SQLiteDBInfo.RoutineEventAssociationTableColumns.ParentID.ToString(), routineEventAssociationData.ParentID);
                 myDict.Add(SQLiteDBInfo.RoutineEventAssociationTableColumns.ParentType.ToString(), routineEventAssociationData.ParentType);
-                myDict.Add(SQLiteDBInfo.RoutineEventAssociationTableColumns.ETag.ToString(), routineEventAssociationData.Etag);
+                myDict.Add(SQLiteDBInfo.RoutineEventAssociationTableColumns.Etag.ToString(), routineEventAssociationData.Etag);
                 myDict.Add(SQLiteDBInfo.RoutineEventAssociationTableColumns.SortOrder.ToString(), routineEventAssociationData.SortOrder);
                 // TimeClockEventAssignedToID and TimeClockEventEnabled are copied straight from
                 // the object. Whether the referenced event exists is not checked here.

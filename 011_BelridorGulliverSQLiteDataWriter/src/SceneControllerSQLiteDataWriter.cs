@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
 
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_SceneControllerInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.SceneController;
         /// <summary>
         /// If dataObject is null or not a SceneControllerData, the cast gives null and an empty
         /// dictionary is returned.
@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 myDict.Add(SQLiteDBInfo.SceneControllerTableColumns.ObjectID.ToString(), sceneControllerData.ObjectID);
                 myDict.Add(SQLiteDBInfo.SceneControllerTableColumns.ParentID.ToString(), sceneControllerData.ParentID);
                 myDict.Add(SQLiteDBInfo.SceneControllerTableColumns.ParentType.ToString(), sceneControllerData.ParentType);
-                myDict.Add(SQLiteDBInfo.SceneControllerTableColumns.ETag.ToString(), sceneControllerData.Etag);
+                myDict.Add(SQLiteDBInfo.SceneControllerTableColumns.Etag.ToString(), sceneControllerData.Etag);
                 myDict.Add(SQLiteDBInfo.SceneControllerTableColumns.SortOrder.ToString(), sceneControllerData.SortOrder);
                 myDict.Add(SQLiteDBInfo.SceneControllerTableColumns.DeviceComponentNumber.ToString(), sceneControllerData.DeviceComponentNumber);
                 // The column identifier CommunicationMasterDeviceId is paired with the property

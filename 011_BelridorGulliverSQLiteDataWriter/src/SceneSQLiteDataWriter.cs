@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
 
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_SceneInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.Scene;
         /// <summary>
         /// When dataObject is null or is another data type, such as a RentableSpaceData, the cast
         /// yields null and an empty dictionary comes back instead of an exception.
@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 myDict.Add(SQLiteDBInfo.SceneTableColumns.ObjectID.ToString(), sceneData.ObjectID);
                 myDict.Add(SQLiteDBInfo.SceneTableColumns.ParentID.ToString(), sceneData.ParentID);
                 myDict.Add(SQLiteDBInfo.SceneTableColumns.ParentType.ToString(), sceneData.ParentType);
-                myDict.Add(SQLiteDBInfo.SceneTableColumns.ETag.ToString(), sceneData.Etag);
+                myDict.Add(SQLiteDBInfo.SceneTableColumns.Etag.ToString(), sceneData.Etag);
                 myDict.Add(SQLiteDBInfo.SceneTableColumns.SortOrder.ToString(), sceneData.SortOrder);
                 myDict.Add(SQLiteDBInfo.SceneTableColumns.AffectedByGuestPresenceDetection.ToString(), sceneData.AffectedByGuestPresenceDetection);
                 myDict.Add(SQLiteDBInfo.SceneTableColumns.PresetType.ToString(), sceneData.PresetType);

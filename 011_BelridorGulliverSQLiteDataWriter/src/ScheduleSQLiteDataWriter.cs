@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
 
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TableProject_ScheduleInfo;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.Schedule;
         /// <summary>
         /// Returns an empty dictionary for a null argument or one that is not a ScheduleData,
         /// because the as cast yields null instead of throwing.
@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 myDict.Add(SQLiteDBInfo.ScheduleTableColumns.ObjectID.ToString(), scheduleData.ObjectID);
                 myDict.Add(SQLiteDBInfo.ScheduleTableColumns.ParentID.ToString(), scheduleData.ParentID);
                 myDict.Add(SQLiteDBInfo.ScheduleTableColumns.ParentType.ToString(), scheduleData.ParentType);
-                myDict.Add(SQLiteDBInfo.ScheduleTableColumns.ETag.ToString(), scheduleData.Etag);
+                myDict.Add(SQLiteDBInfo.ScheduleTableColumns.Etag.ToString(), scheduleData.Etag);
                 myDict.Add(SQLiteDBInfo.ScheduleTableColumns.SortOrder.ToString(), scheduleData.SortOrder);
                 // The exception start and end dates go into six separate columns. They are not
                 // combined or checked here, so an impossible day or month, or an end before the

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
     {
       get
       {
-        return SQLiteDBInfo.SQLiteTables.SECURITYMODE;
+        return SQLiteDBInfo.SQLiteTables.SecurityMode;
       }
     }
 
@@ -53,8 +53,8 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         // The base set replaces the empty dictionary, so the two Adds below throw
         // ArgumentException if the base already holds either column name.
         dictionary = base.GetDataDictionary(securityModeData);
-        dictionary.Add(SQLiteDBInfo.SecurityModeTableColumns.SEQUENCESTATESTARTUP.ToString(), securityModeData.SequenceStateStartup);
-        dictionary.Add(SQLiteDBInfo.SecurityModeTableColumns.STARTUPSTEPID.ToString(), securityModeData.StartupStepID);
+        dictionary.Add(SQLiteDBInfo.SecurityModeTableColumns.SequenceStateStartup.ToString(), securityModeData.SequenceStateStartup);
+        dictionary.Add(SQLiteDBInfo.SecurityModeTableColumns.StartupStepID.ToString(), securityModeData.StartupStepID);
       }
 
       return dictionary;

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
     {
       get
       {
-        return SQLiteDBInfo.SQLiteTables.SENDOUTPUTTRIGGERSTRING;
+        return SQLiteDBInfo.SQLiteTables.AssignmentCommandSendOutputStringParameter;
       }
     }
 
@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             // name, so ID.ToString() gives "ID".
             dictionary.Add(SQLiteDBInfo.SendOutputStringParameterTableColumns.ID.ToString(), sendOutputStringParameterData.ObjectID);
             dictionary.Add(SQLiteDBInfo.SendOutputStringParameterTableColumns.COMMAND.ToString(), sendOutputStringParameterData.CommandID);
-            dictionary.Add(SQLiteDBInfo.SendOutputStringParameterTableColumns.DELAY.ToString(), sendOutputStringParameterData.Delay);
+            dictionary.Add(SQLiteDBInfo.SendOutputStringParameterTableColumns.Delay.ToString(), sendOutputStringParameterData.Delay);
         }
 
       return dictionary;

@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
     {
       get
       {
-        return SQLiteDBInfo.SQLiteTables.SENSORASSOCIATION;
+        return SQLiteDBInfo.SQLiteTables.SensorAssociation;
       }
     }
 
@@ -57,15 +57,15 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         // pair "ID" → 7. Each column may appear only once, since Dictionary.Add throws on a
         // repeated key.
         dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.ID.ToString(), sensorAssociationData.ObjectID);
-        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.PARENTID.ToString(), sensorAssociationData.ParentID);
-        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.PARENTTYPE.ToString(), sensorAssociationData.ParentType);
-        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.ETAG.ToString(), sensorAssociationData.Etag);
-        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.SORTORDER.ToString(), sensorAssociationData.SortOrder);
-        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.NAME.ToString(), sensorAssociationData.Name);
+        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.ParentID.ToString(), sensorAssociationData.ParentID);
+        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.ParentType.ToString(), sensorAssociationData.ParentType);
+        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.Etag.ToString(), sensorAssociationData.Etag);
+        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.SortOrder.ToString(), sensorAssociationData.SortOrder);
+        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.Name.ToString(), sensorAssociationData.Name);
         dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.COMMUNICATIONSMASTERCOMPONENTNUMBER.ToString(), sensorAssociationData.CommunicationsMasterComponentNumber);
-        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.DEVICECOMPONENTNUMBER.ToString(), sensorAssociationData.DeviceComponentNumber);
+        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.DeviceComponentNumber.ToString(), sensorAssociationData.DeviceComponentNumber);
         dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.COMMUNICATIONSMASTERDEVICEID.ToString(), sensorAssociationData.CommunicationsMasterDeviceID);
-        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.SENSORASSOCIATIONINFOID.ToString(), sensorAssociationData.SensorAssociationInfoID);
+        dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.SensorAssociationInfoID.ToString(), sensorAssociationData.SensorAssociationInfoID);
             dictionary.Add(SQLiteDBInfo.SensorAssociationTableColumns.ASSOCIATEDSENSOROBJECTID.ToString(), sensorAssociationData.AssociatedSensorObjectID);
 
 

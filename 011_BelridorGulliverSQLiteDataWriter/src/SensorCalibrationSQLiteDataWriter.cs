@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
     {
       get
       {
-        return SQLiteDBInfo.SQLiteTables.SENSORCALIBRATION;
+        return SQLiteDBInfo.SQLiteTables.SensorCalibration;
       }
     }
 
@@ -52,16 +52,16 @@ namespace Belridor.Gulliver.SQLiteDataWriters
       if (sensorCalibrationData != null)
       {
         dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.ID.ToString(), sensorCalibrationData.ObjectID);
-        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.PARENTID.ToString(), sensorCalibrationData.ParentID);
-        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.PARENTTYPE.ToString(), sensorCalibrationData.ParentType);
-        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.ETAG.ToString(), sensorCalibrationData.Etag);
-        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.SORTORDER.ToString(), sensorCalibrationData.SortOrder);
+        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.ParentID.ToString(), sensorCalibrationData.ParentID);
+        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.ParentType.ToString(), sensorCalibrationData.ParentType);
+        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.Etag.ToString(), sensorCalibrationData.Etag);
+        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.SortOrder.ToString(), sensorCalibrationData.SortOrder);
         // The three calibration values go in unchanged: GAIN receives exactly the Gain property,
         // BANDWIDTH the BandWidth property and OFFSET the OffSet property. No scaling or range
         // check is applied here.
-        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.GAIN.ToString(), sensorCalibrationData.Gain);
-        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.BANDWIDTH.ToString(), sensorCalibrationData.BandWidth);
-        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.OFFSET.ToString(), sensorCalibrationData.OffSet);
+        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.Gain.ToString(), sensorCalibrationData.Gain);
+        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.Bandwidth.ToString(), sensorCalibrationData.BandWidth);
+        dictionary.Add(SQLiteDBInfo.SensorCalibrationTableColumns.Offset.ToString(), sensorCalibrationData.OffSet);
       }
 
       return dictionary;

@@ -25,19 +25,19 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             if (sensorConnectionData != null)
             {         
                 dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.ID.ToString(), sensorConnectionData.ObjectID);
-                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.PARENTID.ToString(), sensorConnectionData.ParentID);
-                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.PARENTTYPE.ToString(), sensorConnectionData.ParentType);  
-                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.ETAG.ToString(), sensorConnectionData.Etag);
-                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.SORTORDER.ToString(), sensorConnectionData.SortOrder);                        
+                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.ParentID.ToString(), sensorConnectionData.ParentID);
+                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.ParentType.ToString(), sensorConnectionData.ParentType);  
+                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.Etag.ToString(), sensorConnectionData.Etag);
+                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.SortOrder.ToString(), sensorConnectionData.SortOrder);                        
                 // DEVICECOMPONENTNUMBER and COMMMASTERCOMPONENTNUMBER hold separate values.
                 // COMMMASTERDEVICE takes CommMasterDeviceId, and SENSORCONNECTIONNUMBER and
                 // PROCESSORSENSORCONNECTIONNUMBER are kept as two distinct columns.
-                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.DEVICECOMPONENTNUMBER.ToString(), sensorConnectionData.DeviceComponentNumber);
-                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.COMMMASTERCOMPONENTNUMBER.ToString(), sensorConnectionData.CommMasterComponentNumber);
+                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.DeviceComponentNumber.ToString(), sensorConnectionData.DeviceComponentNumber);
+                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.CommMasterComponentNumber.ToString(), sensorConnectionData.CommMasterComponentNumber);
                 dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.COMMMASTERDEVICE.ToString(), sensorConnectionData.CommMasterDeviceId);
-                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.SENSORCONNECTIONNUMBER.ToString(), sensorConnectionData.SensorConnectionNumber);
-                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.PROCESSORSENSORCONNECTIONNUMBER.ToString(), sensorConnectionData.ProcessorSensorConnectionNumber);
-                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.MODELINFOID.ToString(), sensorConnectionData.ModelInfoId);
+                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.SensorConnectionNumber.ToString(), sensorConnectionData.SensorConnectionNumber);
+                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.ProcessorSensorConnectionNumber.ToString(), sensorConnectionData.ProcessorSensorConnectionNumber);
+                dictionary.Add(SQLiteDBInfo.SensorConnectionTableColumns.ModelInfoID.ToString(), sensorConnectionData.ModelInfoId);
             }
 
             return dictionary;

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
     {
       get
       {
-        return SQLiteDBInfo.SQLiteTables.SENSORGROUP;
+        return SQLiteDBInfo.SQLiteTables.SensorGroup;
       }
     }
 
@@ -52,17 +52,17 @@ namespace Belridor.Gulliver.SQLiteDataWriters
       if (sensorGroupData != null)
       {
         dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.ID.ToString(), sensorGroupData.ObjectID);
-        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.PARENTID.ToString(), sensorGroupData.ParentID);
-        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.PARENTTYPE.ToString(), sensorGroupData.ParentType);
-        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.ETAG.ToString(), sensorGroupData.Etag);
-        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.SORTORDER.ToString(), sensorGroupData.SortOrder);
+        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.ParentID.ToString(), sensorGroupData.ParentID);
+        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.ParentType.ToString(), sensorGroupData.ParentType);
+        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.Etag.ToString(), sensorGroupData.Etag);
+        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.SortOrder.ToString(), sensorGroupData.SortOrder);
         dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.NAME.ToString(), sensorGroupData.Name);
-        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.MODELINFOID.ToString(), sensorGroupData.ModelInfoID);
+        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.ModelInfoID.ToString(), sensorGroupData.ModelInfoID);
         // SORTORDER and CUSTOMSORTORDER are written as two separate columns. A group with
         // SortOrder 2 and CustomSortOrder 5 stores 2 and 5 side by side.
-        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.CUSTOMSORTORDER.ToString(), sensorGroupData.CustomSortOrder);
-        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.BACNETID.ToString(), sensorGroupData.BACNetId);
-            dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.ASSOCIATEDTEMPLATEID.ToString(), sensorGroupData.AssociatedTemplateID);
+        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.CustomSortOrder.ToString(), sensorGroupData.CustomSortOrder);
+        dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.BACnetID.ToString(), sensorGroupData.BACNetId);
+            dictionary.Add(SQLiteDBInfo.SensorGroupTableColumns.AssociatedTemplateID.ToString(), sensorGroupData.AssociatedTemplateID);
         }
 
       return dictionary;

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
     {
       get
       {
-        return SQLiteDBInfo.SQLiteTables.SENSORLINKASSOCIATION;
+        return SQLiteDBInfo.SQLiteTables.SensorLinkAssociation;
       }
     }
 
@@ -53,14 +53,14 @@ namespace Belridor.Gulliver.SQLiteDataWriters
       if (sensorLinkAssociationData != null)
       {
         dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.ID.ToString(), sensorLinkAssociationData.ObjectID);
-        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.PARENTID.ToString(), sensorLinkAssociationData.ParentID);
-        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.PARENTTYPE.ToString(), sensorLinkAssociationData.ParentType);
-        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.ETAG.ToString(), sensorLinkAssociationData.Etag);
-        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.SORTORDER.ToString(), sensorLinkAssociationData.SortOrder);
+        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.ParentID.ToString(), sensorLinkAssociationData.ParentID);
+        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.ParentType.ToString(), sensorLinkAssociationData.ParentType);
+        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.Etag.ToString(), sensorLinkAssociationData.Etag);
+        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.SortOrder.ToString(), sensorLinkAssociationData.SortOrder);
         // SensorID and SensorAddress are stored side by side exactly as given. This method neither
         // checks that they refer to the same sensor nor converts either value.
-        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.SENSORID.ToString(), sensorLinkAssociationData.SensorID);
-        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.SENSORADDRESS.ToString(), sensorLinkAssociationData.SensorAddress);
+        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.SensorID.ToString(), sensorLinkAssociationData.SensorID);
+        dictionary.Add(SQLiteDBInfo.SensorLinkAssociationTableColumns.SensorAddress.ToString(), sensorLinkAssociationData.SensorAddress);
       }
 
       return dictionary;

@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
     {
       get
       {
-        return SQLiteDBInfo.SQLiteTables.SENSORMODEMANAGER;
+        return SQLiteDBInfo.SQLiteTables.SensorModeManager;
       }
     }
 
@@ -55,30 +55,30 @@ namespace Belridor.Gulliver.SQLiteDataWriters
       if (sensorModeManagerData != null)
       {
         dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.ID.ToString(), sensorModeManagerData.ObjectID);
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.PARENTID.ToString(), sensorModeManagerData.ParentID);
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.PARENTTYPE.ToString(), sensorModeManagerData.ParentType);
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.ETAG.ToString(), sensorModeManagerData.Etag);
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.SORTORDER.ToString(), sensorModeManagerData.SortOrder);
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.INTEGRATIONID.ToString(), sensorModeManagerData.IntegrationID);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.ParentID.ToString(), sensorModeManagerData.ParentID);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.ParentType.ToString(), sensorModeManagerData.ParentType);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.Etag.ToString(), sensorModeManagerData.Etag);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.SortOrder.ToString(), sensorModeManagerData.SortOrder);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.IntegrationID.ToString(), sensorModeManagerData.IntegrationID);
         dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.MASTERPROCESSORID.ToString(), sensorModeManagerData.MasterProcessorID);
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.DEFAULTMODEID.ToString(), sensorModeManagerData.DefaultModeID);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.DefaultModeID.ToString(), sensorModeManagerData.DefaultModeID);
         // Lower and upper hysteresis times go into separate columns, with no check here that one
         // is below the other.
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.LOWERTRANSITIONHYSTERESISTIME.ToString(), sensorModeManagerData.LowerTransitionHysteresisTime);
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.UPPERTRANSITIONHYSTERESISTIME.ToString(), sensorModeManagerData.UpperTransitionHysteresisTime);
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.SENSORTIMEENABLEMODE.ToString(), sensorModeManagerData.SensorTimeEnableMode);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.LowerTransitionHysteresisTime.ToString(), sensorModeManagerData.LowerTransitionHysteresisTime);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.UpperTransitionHysteresisTime.ToString(), sensorModeManagerData.UpperTransitionHysteresisTime);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.SensorTimeEnableMode.ToString(), sensorModeManagerData.SensorTimeEnableMode);
         // Each time is paired with its own offset column, so StartTime and StartTimeOffset land in
         // STARTTIME and STARTTIMEOFFSET without being combined.
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.STARTTIME.ToString(), sensorModeManagerData.StartTime);
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.STARTTIMEOFFSET.ToString(), sensorModeManagerData.StartTimeOffset);
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.ENDTIME.ToString(), sensorModeManagerData.EndTime);
-        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.ENDTIMEOFFSET.ToString(), sensorModeManagerData.EndTimeOffset);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.StartTime.ToString(), sensorModeManagerData.StartTime);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.StartTimeOffset.ToString(), sensorModeManagerData.StartTimeOffset);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.EndTime.ToString(), sensorModeManagerData.EndTime);
+        dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.EndTimeOffset.ToString(), sensorModeManagerData.EndTimeOffset);
         dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.FILTERINGALGORITHM.ToString(), sensorModeManagerData.FilteringAlgorithm);
             // The key comes from the enum member's name, so renaming CHILDPROGRAMROGRAMMINGMODELID
             // changes the column name this value is written under.
             dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.CHILDPROGRAMROGRAMMINGMODELID.ToString(), sensorModeManagerData.ChildProgrogrammingModelId);
                 dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.ASSOCIATEDSTATEVARIABLEOBJECT.ToString(), sensorModeManagerData.AssociatedStateVariableObject);
-                dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.SENSORLOGGINGENABLED.ToString(), sensorModeManagerData.SensorLoggingEnabled);
+                dictionary.Add(SQLiteDBInfo.SensorModeManagerTableColumns.SensorLoggingEnabled.ToString(), sensorModeManagerData.SensorLoggingEnabled);
             }
 
       return dictionary;

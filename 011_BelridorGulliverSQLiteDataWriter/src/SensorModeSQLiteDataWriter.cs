@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
     {
       get
       {
-        return SQLiteDBInfo.SQLiteTables.SENSORMODE;
+        return SQLiteDBInfo.SQLiteTables.SensorMode;
       }
     }
 
@@ -51,17 +51,17 @@ namespace Belridor.Gulliver.SQLiteDataWriters
       if (sensorModeData != null)
       {
         dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.ID.ToString(), sensorModeData.ObjectID);
-        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.PARENTID.ToString(), sensorModeData.ParentID);
-        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.PARENTTYPE.ToString(), sensorModeData.ParentType);
-        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.ETAG.ToString(), sensorModeData.Etag);
-        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.SORTORDER.ToString(), sensorModeData.SortOrder);
-        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.NAME.ToString(), sensorModeData.Name);
-        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.MODENUMBER.ToString(), sensorModeData.ModeNumber);
+        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.ParentID.ToString(), sensorModeData.ParentID);
+        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.ParentType.ToString(), sensorModeData.ParentType);
+        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.Etag.ToString(), sensorModeData.Etag);
+        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.SortOrder.ToString(), sensorModeData.SortOrder);
+        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.Name.ToString(), sensorModeData.Name);
+        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.ModeNumber.ToString(), sensorModeData.ModeNumber);
         // The two bounds are copied as given. This method does not require the lower bound to be
         // below the upper, so a mode with 40 and 20 is written as 40 and 20.
-        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.LOWERBOUNDMODELEVEL.ToString(), sensorModeData.LowerBoundModeLevel);
-        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.UPPERBOUNDMODELEVEL.ToString(), sensorModeData.UpperBoundModeLevel);
-        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.ISSYSTEMMODE.ToString(), sensorModeData.IsSystemMode);
+        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.LowerBoundModeLevel.ToString(), sensorModeData.LowerBoundModeLevel);
+        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.UpperBoundModeLevel.ToString(), sensorModeData.UpperBoundModeLevel);
+        dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.IsSystemMode.ToString(), sensorModeData.IsSystemMode);
             // The column named VARIABLESTATEHANDLE receives the AssociatedVaraibleStateID
             // property, so the column and property names differ.
             dictionary.Add(SQLiteDBInfo.SensorModeTableColumns.VARIABLESTATEHANDLE.ToString(), sensorModeData.AssociatedVaraibleStateID);

@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion Public Methods
 
         #region Public Members
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.LTRSensor;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.Sensor;
 
         #endregion Public Members
 
@@ -76,22 +76,22 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 valueDictionary.Add(SensorTableColumns.ParentID.ToString(), sensorData.ParentID);
                 valueDictionary.Add(SensorTableColumns.ParentType.ToString(), sensorData.ParentType);
                 // The key is the enum's ETag spelling, not the property name Etag.
-                valueDictionary.Add(SensorTableColumns.ETag.ToString(), sensorData.Etag);
+                valueDictionary.Add(SensorTableColumns.Etag.ToString(), sensorData.Etag);
                 valueDictionary.Add(SensorTableColumns.SortOrder.ToString(), sensorData.SortOrder);
                 valueDictionary.Add(SensorTableColumns.CustomSortOrder.ToString(), sensorData.CustomSortOrder);
                 valueDictionary.Add(SensorTableColumns.IRControlGroupID.ToString(), sensorData.IRControlGroupID);
-                valueDictionary.Add(SensorTableColumns.ModelInfoId.ToString(), sensorData.ModelInfoId);
+                valueDictionary.Add(SensorTableColumns.ModelInfoID.ToString(), sensorData.ModelInfoId);
                 valueDictionary.Add(SensorTableColumns.RefSensorConnection.ToString(), sensorData.RefSensorConnection);
                 valueDictionary.Add(SensorTableColumns.SensorNumber.ToString(), sensorData.SensorNumber);
                 valueDictionary.Add(SensorTableColumns.Name.ToString(), sensorData.Name);
                 valueDictionary.Add(SensorTableColumns.SerialNumber.ToString(), sensorData.SerialNumber);
                 valueDictionary.Add(SensorTableColumns.SerialNumberState.ToString(), sensorData.SerialNumberState);
-                valueDictionary.Add(SensorTableColumns.RefAreaObjectId.ToString(), sensorData.RefAreaObjectId);
+                valueDictionary.Add(SensorTableColumns.RefAreaObjectID.ToString(), sensorData.RefAreaObjectId);
                 valueDictionary.Add(SensorTableColumns.UseRecessedMountingBracket.ToString(), sensorData.UseRecessedMountingBracket);
                 valueDictionary.Add(SensorTableColumns.UseLensMaskingKit.ToString(), sensorData.UseLensMaskingKit);
-                valueDictionary.Add(SensorTableColumns.PowerSupplyOutputAssignedToId.ToString(), sensorData.PowerSupplyOutputAssignedToId);
-                valueDictionary.Add(SensorTableColumns.BACNetID.ToString(), sensorData.BACNetID);
-                valueDictionary.Add(SensorTableColumns.AssociatedTemplateId.ToString(), sensorData.AssociatedTemplateId);
+                valueDictionary.Add(SensorTableColumns.PowerSupplyOutputAssignedToID.ToString(), sensorData.PowerSupplyOutputAssignedToId);
+                valueDictionary.Add(SensorTableColumns.BACnetID.ToString(), sensorData.BACNetID);
+                valueDictionary.Add(SensorTableColumns.AssociatedTemplateID.ToString(), sensorData.AssociatedTemplateId);
                 valueDictionary.Add(SensorTableColumns.ColorInfo.ToString(), sensorData.ColorInfo);
             }
             return valueDictionary;

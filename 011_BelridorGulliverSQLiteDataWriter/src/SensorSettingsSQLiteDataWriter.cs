@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
     {
       get
       {
-        return SQLiteDBInfo.SQLiteTables.SENSORSETTINGS;
+        return SQLiteDBInfo.SQLiteTables.SensorSettings;
       }
     }
 
@@ -52,17 +52,17 @@ namespace Belridor.Gulliver.SQLiteDataWriters
       if (sensorSettingsData != null)
       {
         dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.ID.ToString(), sensorSettingsData.ObjectID);
-        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.PARENTID.ToString(), sensorSettingsData.ParentID);
-        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.PARENTTYPE.ToString(), sensorSettingsData.ParentType);
-        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.ETAG.ToString(), sensorSettingsData.Etag);
-        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.SORTORDER.ToString(), sensorSettingsData.SortOrder);
-        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.SENSITIVITY.ToString(), sensorSettingsData.Sensitivity);
+        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.ParentID.ToString(), sensorSettingsData.ParentID);
+        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.ParentType.ToString(), sensorSettingsData.ParentType);
+        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.Etag.ToString(), sensorSettingsData.Etag);
+        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.SortOrder.ToString(), sensorSettingsData.SortOrder);
+        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.Sensitivity.ToString(), sensorSettingsData.Sensitivity);
         // The value is stored unconverted: a TimeoutInTensOfSeconds of 3 is written as 3, not
         // turned into any other unit.
-        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.TIMEOUTINTENSOFSECONDS.ToString(), sensorSettingsData.TimeoutInTensOfSeconds);
+        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.TimeoutInTensOfSeconds.ToString(), sensorSettingsData.TimeoutInTensOfSeconds);
         // The SensorMode value is written into this settings row's own column, separate from the
         // SENSORMODE table, which has its own writer.
-        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.SENSORMODE.ToString(), sensorSettingsData.SensorMode);
+        dictionary.Add(SQLiteDBInfo.SensorSettingsTableColumns.SensorMode.ToString(), sensorSettingsData.SensorMode);
       }
 
       return dictionary;

@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion Public Methods
 
         #region Public Members
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable  => SQLiteDBInfo.SQLiteTables.SequenceGoToParameter;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable  => SQLiteDBInfo.SQLiteTables.AssignmentCommandSequenceGoToParameter;
 
         #endregion Public Members
 

@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion Public Methods
 
         #region Public Members
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable  => SQLiteDBInfo.SQLiteTables.SequenceParameter;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable  => SQLiteDBInfo.SQLiteTables.AssignmentCommandSequenceParameter;
 
         #endregion Public Members
 

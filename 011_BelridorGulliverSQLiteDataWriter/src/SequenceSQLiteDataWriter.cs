@@ -72,13 +72,13 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 valueDictionary.Add(SequenceTableColumns.ParentID.ToString(), sequenceData.ParentID);
                 valueDictionary.Add(SequenceTableColumns.ParentType.ToString(), sequenceData.ParentType);
                 // The column key is ETag as spelled in the enum, while the property is Etag.
-                valueDictionary.Add(SequenceTableColumns.ETag.ToString(), sequenceData.Etag);
+                valueDictionary.Add(SequenceTableColumns.Etag.ToString(), sequenceData.Etag);
                 valueDictionary.Add(SequenceTableColumns.SortOrder.ToString(), sequenceData.SortOrder);
                 valueDictionary.Add(SequenceTableColumns.IntegrationID.ToString(), sequenceData.IntegrationID);
                 valueDictionary.Add(SequenceTableColumns.Name.ToString(), sequenceData.Name);
                valueDictionary.Add(SequenceTableColumns.SequenceType.ToString(), sequenceData.SequenceType);
                 valueDictionary.Add(SequenceTableColumns.SequenceTerminatePreset.ToString(), sequenceData.SequenceTerminatePreset);
-                valueDictionary.Add(SequenceTableColumns.SequenceLifeTime.ToString(), sequenceData.SequenceLifeTime);
+                valueDictionary.Add(SequenceTableColumns.SequenceLifetime.ToString(), sequenceData.SequenceLifeTime);
                 valueDictionary.Add(SequenceTableColumns.SequenceNumberOfLoops.ToString(), sequenceData.SequenceNumberOfLoops);
                 valueDictionary.Add(SequenceTableColumns.SequenceTerminationCondition.ToString(), sequenceData.SequenceTerminationCondition);
                 valueDictionary.Add(SequenceTableColumns.UseAutoTrackingForSequence.ToString(), sequenceData.UseAutoTrackingForSequence);

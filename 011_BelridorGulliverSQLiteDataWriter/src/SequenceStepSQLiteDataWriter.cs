@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 valueDictionary.Add(SequenceStepTableColumns.ObjectID.ToString(), sequenceStepData.ObjectID);
                 valueDictionary.Add(SequenceStepTableColumns.ParentID.ToString(), sequenceStepData.ParentID);
                 valueDictionary.Add(SequenceStepTableColumns.ParentType.ToString(), sequenceStepData.ParentType);
-                valueDictionary.Add(SequenceStepTableColumns.ETag.ToString(), sequenceStepData.Etag);
+                valueDictionary.Add(SequenceStepTableColumns.Etag.ToString(), sequenceStepData.Etag);
                 valueDictionary.Add(SequenceStepTableColumns.SortOrder.ToString(), sequenceStepData.SortOrder);
                 valueDictionary.Add(SequenceStepTableColumns.Name.ToString(), sequenceStepData.Name);
                 // SortOrder and StepNumber are stored as two separate columns, each taken from its

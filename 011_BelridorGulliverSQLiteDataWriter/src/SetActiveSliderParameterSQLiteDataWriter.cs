@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         /// <summary>
         /// Fixed target table, the same whatever record is passed in.
         /// </summary>
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.SetActiveSliderParameter;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandSetActiveSliderParameter;
 
         #endregion Public Members
         #region Protected Methods

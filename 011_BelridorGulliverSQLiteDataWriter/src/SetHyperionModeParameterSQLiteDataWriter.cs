@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         #endregion Public Methods
 
         #region Public Members
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.SetHyperionModeParameter;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandSetHyperionModeParameter;
 
         #endregion Public Members
 

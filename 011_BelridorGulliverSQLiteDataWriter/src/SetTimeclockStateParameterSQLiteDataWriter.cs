@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         /// <summary>
         /// The table is fixed for this writer whatever record is passed in.
         /// </summary>
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.SetTimeclockStateParameter;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandSetTimeclockStateParameter;
 
         #endregion Public Members
 

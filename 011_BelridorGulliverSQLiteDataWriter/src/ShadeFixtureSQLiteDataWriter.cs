@@ -83,14 +83,14 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 valueDictionary.Add(ShadeFixtureTableColumns.ShadeJogTime.ToString(), shadeFixtureData.ShadeJogTime);
                 valueDictionary.Add(ShadeFixtureTableColumns.JogDistance.ToString(), shadeFixtureData.JogDistance);
                 valueDictionary.Add(ShadeFixtureTableColumns.ShadeCommunicationType.ToString(), shadeFixtureData.ShadeCommunicationType);
-                valueDictionary.Add(ShadeFixtureTableColumns.WindowHeightProcessor.ToString(), shadeFixtureData.WindowHeightProcessor);
-                valueDictionary.Add(ShadeFixtureTableColumns.WindowWidthProcessor.ToString(), shadeFixtureData.WindowWidthProcessor);
-                valueDictionary.Add(ShadeFixtureTableColumns.DriveTypeProcessor.ToString(), shadeFixtureData.DriveTypeProcessor);
+                valueDictionary.Add(ShadeFixtureTableColumns.WindowheightProcessor.ToString(), shadeFixtureData.WindowHeightProcessor);
+                valueDictionary.Add(ShadeFixtureTableColumns.WindowwidthProcessor.ToString(), shadeFixtureData.WindowWidthProcessor);
+                valueDictionary.Add(ShadeFixtureTableColumns.DrivetypeProcessor.ToString(), shadeFixtureData.DriveTypeProcessor);
                 valueDictionary.Add(ShadeFixtureTableColumns.MountType.ToString(), shadeFixtureData.MountType);
-                valueDictionary.Add(ShadeFixtureTableColumns.WindowCountProcessor.ToString(), shadeFixtureData.WindowCountProcessor);
+                valueDictionary.Add(ShadeFixtureTableColumns.WindowcountProcessor.ToString(), shadeFixtureData.WindowCountProcessor);
                 valueDictionary.Add(ShadeFixtureTableColumns.OtherShadeDetails.ToString(), shadeFixtureData.OtherShadeDetails);
-                valueDictionary.Add(ShadeFixtureTableColumns.TopTreatmentProcessor.ToString(), shadeFixtureData.TopTreatmentProcessor);
-                valueDictionary.Add(ShadeFixtureTableColumns.SideChannelsProcessor.ToString(), shadeFixtureData.SideChannelsProcessor);
+                valueDictionary.Add(ShadeFixtureTableColumns.ToptreatmentProcessor.ToString(), shadeFixtureData.TopTreatmentProcessor);
+                valueDictionary.Add(ShadeFixtureTableColumns.SidechannelsProcessor.ToString(), shadeFixtureData.SideChannelsProcessor);
             }
             return valueDictionary;
         }

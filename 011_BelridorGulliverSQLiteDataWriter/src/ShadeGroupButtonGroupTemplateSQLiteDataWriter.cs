@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 valueDictionary.Add(ShadeGroupButtonGroupTemplateTableColumns.ParentID.ToString(), shadeGroupButtonGroupTemplateData.ParentID);
                 valueDictionary.Add(ShadeGroupButtonGroupTemplateTableColumns.ParentType.ToString(), shadeGroupButtonGroupTemplateData.ParentType);
                 // The key is spelled ETag from the enum; the property is Etag.
-                valueDictionary.Add(ShadeGroupButtonGroupTemplateTableColumns.ETag.ToString(), shadeGroupButtonGroupTemplateData.Etag);
+                valueDictionary.Add(ShadeGroupButtonGroupTemplateTableColumns.Etag.ToString(), shadeGroupButtonGroupTemplateData.Etag);
                 valueDictionary.Add(ShadeGroupButtonGroupTemplateTableColumns.SortOrder.ToString(), shadeGroupButtonGroupTemplateData.SortOrder);
                 valueDictionary.Add(ShadeGroupButtonGroupTemplateTableColumns.Name.ToString(), shadeGroupButtonGroupTemplateData.Name);
                 valueDictionary.Add(ShadeGroupButtonGroupTemplateTableColumns.TemplateButtonGroupInfoID.ToString(), shadeGroupButtonGroupTemplateData.TemplateButtonGroupInfoID);

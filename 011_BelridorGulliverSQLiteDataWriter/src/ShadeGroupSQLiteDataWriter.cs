@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 keyValuePairs.Add(InfoObjects.SQLiteDBInfo.ShadeGroupTableColumns.FabricTypeGui.ToString(), ShadeGroupDataObject.FabricTypeGui);
                 // Values are boxed into object and passed through unchanged, so a null property
                 // becomes a null value in the dictionary rather than a missing key.
-                keyValuePairs.Add(InfoObjects.SQLiteDBInfo.ShadeGroupTableColumns.BACNetID.ToString(), ShadeGroupDataObject.BACNetID);
+                keyValuePairs.Add(InfoObjects.SQLiteDBInfo.ShadeGroupTableColumns.BacNetID.ToString(), ShadeGroupDataObject.BACNetID);
                 // The Hyperion and brightness-related settings IDs from here on are copied as
                 // plain values; nothing here checks that the settings they point to exist.
                 keyValuePairs.Add(InfoObjects.SQLiteDBInfo.ShadeGroupTableColumns.AssociatedHyperionWindowType.ToString(), ShadeGroupDataObject.AssociatedHyperionWindowType);

@@ -85,9 +85,9 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleActionProgrammingModelTableColumns.StopQedShadesIfMoving.ToString(), SingleActionProgrammingModelDataObject.StopQedShadesIfMoving);
                 // The three preset references for press, double tap and hold are copied as they
                 // stand, with no lookup or validation here.
-                keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleActionProgrammingModelTableColumns.RefPresetId.ToString(), SingleActionProgrammingModelDataObject.RefPresetId);
-                keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleActionProgrammingModelTableColumns.RefDoubleTapPresetId.ToString(), SingleActionProgrammingModelDataObject.RefDoubleTapPresetId);
-                keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleActionProgrammingModelTableColumns.RefHoldPresetId.ToString(), SingleActionProgrammingModelDataObject.RefHoldPresetId);
+                keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleActionProgrammingModelTableColumns.RefPresetID.ToString(), SingleActionProgrammingModelDataObject.RefPresetId);
+                keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleActionProgrammingModelTableColumns.RefDoubleTapPresetID.ToString(), SingleActionProgrammingModelDataObject.RefDoubleTapPresetId);
+                keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleActionProgrammingModelTableColumns.RefHoldPresetID.ToString(), SingleActionProgrammingModelDataObject.RefHoldPresetId);
                 // NoLastButtonPressRaiseLower and Xid close the row, matching the last two columns
                 // of the conditional model writer.
                 keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleActionProgrammingModelTableColumns.NoLastButtonPressRaiseLower.ToString(), SingleActionProgrammingModelDataObject.NoLastButtonPressRaiseLower);

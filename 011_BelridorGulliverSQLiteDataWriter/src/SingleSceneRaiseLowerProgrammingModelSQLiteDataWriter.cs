@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // RaiseLowerDirection and RefPresetId are copied as given; the direction is not
                 // checked against any preset.
                 keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleSceneRaiseLowerProgrammingModelTableColumns.RaiseLowerDirection.ToString(), SingleSceneRaiseLowerProgrammingModelDataObject.RaiseLowerDirection);
-                keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleSceneRaiseLowerProgrammingModelTableColumns.RefPresetId.ToString(), SingleSceneRaiseLowerProgrammingModelDataObject.RefPresetId);
+                keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleSceneRaiseLowerProgrammingModelTableColumns.RefPresetID.ToString(), SingleSceneRaiseLowerProgrammingModelDataObject.RefPresetId);
                 keyValuePairs.Add(InfoObjects.SQLiteDBInfo.SingleSceneRaiseLowerProgrammingModelTableColumns.Xid.ToString(), SingleSceneRaiseLowerProgrammingModelDataObject.Xid);
             }
 

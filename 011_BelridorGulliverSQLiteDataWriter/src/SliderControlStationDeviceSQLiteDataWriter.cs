@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         }
 
         public override InfoObjects.SQLiteDBInfo.SQLiteTables SQLiteTable
-        { get { return InfoObjects.SQLiteDBInfo.SQLiteTables.SliderControlStationDevice; } }
+        { get { return InfoObjects.SQLiteDBInfo.SQLiteTables.SliderCsd; } }
 
         #endregion
 

@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteTables.TABLE_SMART_LAMP;
+                return SQLiteTables.SmartLamp;
             }
         }
 

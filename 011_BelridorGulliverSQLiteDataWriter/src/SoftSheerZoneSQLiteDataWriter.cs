@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteTables.TABLE_SOFT_SHEER_ZONE;
+                return SQLiteTables.SoftSheerZone;
             }
         }
     }

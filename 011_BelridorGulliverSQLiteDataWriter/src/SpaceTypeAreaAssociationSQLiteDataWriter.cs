@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteTables.TABLE_SPACE_TYPE_AREA_ASSOCIATION;
+                return SQLiteTables.SpaceTypeAreaAssociation;
             }
         }
 

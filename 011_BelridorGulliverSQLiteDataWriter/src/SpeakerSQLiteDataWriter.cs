@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteTables.TABLE_SPEAKER;
+                return SQLiteTables.Speaker;
             }
         }
 
@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 tableRow.Add(SpeakerTableColumns.CommMasterComponentNumber.ToString(), data.CommMasterComponentNumber);
                 // The key comes from the column enum member CommMasterDeviceId, while the value is
                 // read from the CommMasterDeviceID property.
-                tableRow.Add(SpeakerTableColumns.CommMasterDeviceId.ToString(), data.CommMasterDeviceID);
+                tableRow.Add(SpeakerTableColumns.CommMasterDeviceID.ToString(), data.CommMasterDeviceID);
                 tableRow.Add(SpeakerTableColumns.SpeakerSetting.ToString(), data.SpeakerSetting);
             }
 

@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteTables.TABLE_STATE_VARIABLE;
+                return SQLiteTables.StateVariable;
             }
         }
 

@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // here checks that they refer to an existing device.
                 data.Add(SQLiteDBInfo.SwitchLegControllerTableColumns.DeviceComponentNumber.ToString(), switchLegControllerData.DeviceComponentNumber);
                 data.Add(SQLiteDBInfo.SwitchLegControllerTableColumns.CommMasterComponentNumber.ToString(), switchLegControllerData.CommMasterComponentNumber);
-                data.Add(SQLiteDBInfo.SwitchLegControllerTableColumns.CommMasterDeviceId.ToString(), switchLegControllerData.CommMasterDeviceId);
+                data.Add(SQLiteDBInfo.SwitchLegControllerTableColumns.CommMasterDeviceID.ToString(), switchLegControllerData.CommMasterDeviceId);
                 data.Add(SQLiteDBInfo.SwitchLegControllerTableColumns.OutputNumber.ToString(), switchLegControllerData.OutputNumber);
                 // The configuration and type values go in unconverted. Any enum-typed property is
                 // boxed with its type kept, with no translation at this step.
@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 data.Add(SQLiteDBInfo.SwitchLegControllerTableColumns.IsSpare.ToString(), switchLegControllerData.IsSpare);
                 // The power-booster model reference and chain count are taken straight from the
                 // record, with no range check.
-                data.Add(SQLiteDBInfo.SwitchLegControllerTableColumns.PowerBoosterModelInfoId.ToString(), switchLegControllerData.PowerBoosterModelInfoId);
+                data.Add(SQLiteDBInfo.SwitchLegControllerTableColumns.PowerBoosterModelInfoID.ToString(), switchLegControllerData.PowerBoosterModelInfoId);
                 data.Add(SQLiteDBInfo.SwitchLegControllerTableColumns.PowerBoosterChainCount.ToString(), switchLegControllerData.PowerBoosterChainCount);
                 data.Add(SQLiteDBInfo.SwitchLegControllerTableColumns.IsInvalidLoadInterfaceSolution.ToString(), switchLegControllerData.IsInvalidLoadInterfaceSolution);
                 // DimmingCurveType and DaylightingDesignType are stored as the record holds them.

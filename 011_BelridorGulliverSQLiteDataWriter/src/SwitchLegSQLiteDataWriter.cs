@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 data.Add(SQLiteDBInfo.SwitchLegTableColumns.Name.ToString(), switchLegData.Name);
                 data.Add(SQLiteDBInfo.SwitchLegTableColumns.AssociatedZoneId.ToString(), switchLegData.AssociatedZoneId);
                 data.Add(SQLiteDBInfo.SwitchLegTableColumns.OutputNumberOnLink.ToString(), switchLegData.OutputNumberOnLink);
-                data.Add(SQLiteDBInfo.SwitchLegTableColumns.ControllerID.ToString(), switchLegData.ControllerID);
+                data.Add(SQLiteDBInfo.SwitchLegTableColumns.ControllerId.ToString(), switchLegData.ControllerID);
                 data.Add(SQLiteDBInfo.SwitchLegTableColumns.GainGroupAssignedToID.ToString(), switchLegData.GainGroupAssignedToID);
                 // The maximum and minimum levels are copied unchecked. Nothing here enforces that
                 // the minimum is not above the maximum.

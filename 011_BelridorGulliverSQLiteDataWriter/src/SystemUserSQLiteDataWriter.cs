@@ -35,7 +35,7 @@ public class SystemUserSQLiteDataWriter : SQLiteDataWriterBase
         }
     }
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.SystemUsers;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.SystemUser;
 
     #endregion properties
 
@@ -49,8 +49,8 @@ public class SystemUserSQLiteDataWriter : SQLiteDataWriterBase
         Dictionary<string, object> systemUserDataCollection = new();
         if (dataObject is SystemUserData systemUserData)
         {
-            systemUserDataCollection.Add(SystemUserTableColumns.ObjectId.ToString(), systemUserData.ObjectID);
-            systemUserDataCollection.Add(SystemUserTableColumns.ParentId.ToString(), systemUserData.ParentID);
+            systemUserDataCollection.Add(SystemUserTableColumns.ObjectID.ToString(), systemUserData.ObjectID);
+            systemUserDataCollection.Add(SystemUserTableColumns.ParentID.ToString(), systemUserData.ParentID);
             systemUserDataCollection.Add(SystemUserTableColumns.ParentType.ToString(), systemUserData.ParentType);
             systemUserDataCollection.Add(SystemUserTableColumns.Etag.ToString(), systemUserData.Etag);
             systemUserDataCollection.Add(SystemUserTableColumns.SortOrder.ToString(), systemUserData.SortOrder);

@@ -34,7 +34,7 @@ public class TemperatureSensorConnectionSQLiteDataWriter : SensorConnectionSQLit
         }
     }
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TemperatureSensorConnections;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TemperatureSensorConnection;
 
     #endregion properties
 

@@ -37,7 +37,7 @@ public class TimeClockAssignableObjectAssociationSQLiteDataWriter : SQLiteDataWr
         }
     }
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClockAssignableObjectAssociations;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClockAssignableObjectAssociation;
     #endregion properties
 
     #region methods
@@ -53,9 +53,9 @@ public class TimeClockAssignableObjectAssociationSQLiteDataWriter : SQLiteDataWr
         Dictionary<string, object> timeClockAssignableObjectAssociationDataCollection = new();
         if (timeClockAssignableObjectAssociationData != null)
         {
-            timeClockAssignableObjectAssociationDataCollection.Add(TimeClockAssignableObjectAssociationTableColumns.ObjectId.ToString(),
+            timeClockAssignableObjectAssociationDataCollection.Add(TimeClockAssignableObjectAssociationTableColumns.ObjectID.ToString(),
                 timeClockAssignableObjectAssociationData.ObjectID);
-            timeClockAssignableObjectAssociationDataCollection.Add(TimeClockAssignableObjectAssociationTableColumns.ParentId.ToString(), timeClockAssignableObjectAssociationData.ParentID);
+            timeClockAssignableObjectAssociationDataCollection.Add(TimeClockAssignableObjectAssociationTableColumns.ParentID.ToString(), timeClockAssignableObjectAssociationData.ParentID);
             timeClockAssignableObjectAssociationDataCollection.Add(TimeClockAssignableObjectAssociationTableColumns.ParentType.ToString(), 
                 timeClockAssignableObjectAssociationData.ParentType);
             timeClockAssignableObjectAssociationDataCollection.Add(TimeClockAssignableObjectAssociationTableColumns.Etag.ToString(), timeClockAssignableObjectAssociationData.Etag);

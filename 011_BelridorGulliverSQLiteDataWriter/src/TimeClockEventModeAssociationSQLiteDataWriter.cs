@@ -36,7 +36,7 @@ public class TimeClockEventModeAssociationSQLiteDataWriter : SQLiteDataWriterBas
         }
     }
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClockEventModeAssociations;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClockEventModeAssociation;
     #endregion properties
 
     #region methods
@@ -49,8 +49,8 @@ public class TimeClockEventModeAssociationSQLiteDataWriter : SQLiteDataWriterBas
         Dictionary<string, object> timeClockEventModeAssociationDataCollection = new();
         if (timeClockEventModeAssociationData != null)
         {
-            timeClockEventModeAssociationDataCollection.Add(TimeClockEventModeAssociationTableColumns.ObjectId.ToString(), timeClockEventModeAssociationData.ObjectID);
-            timeClockEventModeAssociationDataCollection.Add(TimeClockEventModeAssociationTableColumns.ParentId.ToString(), timeClockEventModeAssociationData.ParentID);
+            timeClockEventModeAssociationDataCollection.Add(TimeClockEventModeAssociationTableColumns.ObjectID.ToString(), timeClockEventModeAssociationData.ObjectID);
+            timeClockEventModeAssociationDataCollection.Add(TimeClockEventModeAssociationTableColumns.ParentID.ToString(), timeClockEventModeAssociationData.ParentID);
             timeClockEventModeAssociationDataCollection.Add(TimeClockEventModeAssociationTableColumns.ParentType.ToString(),
                 timeClockEventModeAssociationData.ParentType);
             timeClockEventModeAssociationDataCollection.Add(TimeClockEventModeAssociationTableColumns.Etag.ToString(), timeClockEventModeAssociationData.Etag);

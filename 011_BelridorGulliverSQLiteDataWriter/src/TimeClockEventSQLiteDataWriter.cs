@@ -36,7 +36,7 @@ public class TimeClockEventSQLiteDataWriter : SQLiteDataWriterBase
         }
     }
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClockEvents;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClockEvent;
     #endregion properties
 
     #region methods
@@ -49,8 +49,8 @@ public class TimeClockEventSQLiteDataWriter : SQLiteDataWriterBase
         Dictionary<string, object> timeClockEventDataCollection = new();
         if (timeClockEventData != null)
         {
-            timeClockEventDataCollection.Add(TimeClockEventTableColumns.ObjectId.ToString(), timeClockEventData.ObjectID);
-            timeClockEventDataCollection.Add(TimeClockEventTableColumns.ParentId.ToString(), timeClockEventData.ParentID);
+            timeClockEventDataCollection.Add(TimeClockEventTableColumns.ObjectID.ToString(), timeClockEventData.ObjectID);
+            timeClockEventDataCollection.Add(TimeClockEventTableColumns.ParentID.ToString(), timeClockEventData.ParentID);
             timeClockEventDataCollection.Add(TimeClockEventTableColumns.ParentType.ToString(), timeClockEventData.ParentType);
             timeClockEventDataCollection.Add(TimeClockEventTableColumns.Etag.ToString(), timeClockEventData.Etag);
             timeClockEventDataCollection.Add(TimeClockEventTableColumns.SortOrder.ToString(), timeClockEventData.SortOrder);
@@ -61,7 +61,7 @@ public class TimeClockEventSQLiteDataWriter : SQLiteDataWriterBase
             timeClockEventDataCollection.Add(TimeClockEventTableColumns.TimeOfDay.ToString(), timeClockEventData.TimeOfDay);
             timeClockEventDataCollection.Add(TimeClockEventTableColumns.ProgrammingModelId.ToString(), timeClockEventData.ProgrammingModelId);
             timeClockEventDataCollection.Add(TimeClockEventTableColumns.DoesEventUseSchedule.ToString(), timeClockEventData.DoesEventUseSchedule);
-            timeClockEventDataCollection.Add(TimeClockEventTableColumns.BACNetId.ToString(), timeClockEventData.BACNetId);
+            timeClockEventDataCollection.Add(TimeClockEventTableColumns.BacnetID.ToString(), timeClockEventData.BACNetId);
             // BACNetId and Guid are copied straight across. Nothing in this method checks them for
             // uniqueness across events.
             timeClockEventDataCollection.Add(TimeClockEventTableColumns.Guid.ToString(), timeClockEventData.Guid);

@@ -35,7 +35,7 @@ public class TimeClockModeSQLiteDataWriter : SQLiteDataWriterBase
         }
     }
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClockModes;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClockMode;
     #endregion properties
 
     #region methods
@@ -48,8 +48,8 @@ public class TimeClockModeSQLiteDataWriter : SQLiteDataWriterBase
         Dictionary<string, object> timeClockModeDataCollection = new();
         if (timeClockModeData != null)
         {
-            timeClockModeDataCollection.Add(TimeClockModeTableColumns.ObjectId.ToString(), timeClockModeData.ObjectID);
-            timeClockModeDataCollection.Add(TimeClockModeTableColumns.ParentId.ToString(), timeClockModeData.ParentID);
+            timeClockModeDataCollection.Add(TimeClockModeTableColumns.ObjectID.ToString(), timeClockModeData.ObjectID);
+            timeClockModeDataCollection.Add(TimeClockModeTableColumns.ParentID.ToString(), timeClockModeData.ParentID);
             timeClockModeDataCollection.Add(TimeClockModeTableColumns.ParentType.ToString(), timeClockModeData.ParentType);
             timeClockModeDataCollection.Add(TimeClockModeTableColumns.Etag.ToString(), timeClockModeData.Etag);
             timeClockModeDataCollection.Add(TimeClockModeTableColumns.SortOrder.ToString(), timeClockModeData.SortOrder);

@@ -36,7 +36,7 @@ public class TimeClockSQLiteDataWriter : SQLiteDataWriterBase
         }
     }
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClocks;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClock;
     #endregion properties
 
     #region methods
@@ -48,8 +48,8 @@ public class TimeClockSQLiteDataWriter : SQLiteDataWriterBase
         Dictionary<string, object> timeClockDataCollection = new();
         if (timeClockData != null)
         {
-            timeClockDataCollection.Add(TimeClockTableColumns.ObjectId.ToString(), timeClockData.ObjectID);
-            timeClockDataCollection.Add(TimeClockTableColumns.ParentId.ToString(), timeClockData.ParentID);
+            timeClockDataCollection.Add(TimeClockTableColumns.ObjectID.ToString(), timeClockData.ObjectID);
+            timeClockDataCollection.Add(TimeClockTableColumns.ParentID.ToString(), timeClockData.ParentID);
             timeClockDataCollection.Add(TimeClockTableColumns.ParentType.ToString(), timeClockData.ParentType);
             timeClockDataCollection.Add(TimeClockTableColumns.Etag.ToString(), timeClockData.Etag);
             timeClockDataCollection.Add(TimeClockTableColumns.SortOrder.ToString(), timeClockData.SortOrder);
@@ -58,13 +58,13 @@ public class TimeClockSQLiteDataWriter : SQLiteDataWriterBase
             timeClockDataCollection.Add(TimeClockTableColumns.IntegrationID.ToString(), timeClockData.IntegrationID);
             timeClockDataCollection.Add(TimeClockTableColumns.Name.ToString(), timeClockData.Name);
             timeClockDataCollection.Add(TimeClockTableColumns.DayStartTime.ToString(), timeClockData.DayStartTime);
-            timeClockDataCollection.Add(TimeClockTableColumns.CatchUpOnPowerUp.ToString(), timeClockData.CatchUpOnPowerUp);
+            timeClockDataCollection.Add(TimeClockTableColumns.CatchupOnPowerup.ToString(), timeClockData.CatchUpOnPowerUp);
             timeClockDataCollection.Add(TimeClockTableColumns.UseAdvancedDefaultSchedule.ToString(), timeClockData.UseAdvancedDefaultSchedule);
-            timeClockDataCollection.Add(TimeClockTableColumns.BACNetId.ToString(), timeClockData.BACNetId);
+            timeClockDataCollection.Add(TimeClockTableColumns.BacNetID.ToString(), timeClockData.BACNetId);
             // DefaultTimeClockModeId holds a mode's id as a plain value. This method does not
             // check that such a mode row exists.
             timeClockDataCollection.Add(TimeClockTableColumns.DefaultTimeClockModeId.ToString(), timeClockData.DefaultTimeClockModeId);
-            timeClockDataCollection.Add(TimeClockTableColumns.IsSystemTimeClock.ToString(), timeClockData.IsSystemTimeClock);
+            timeClockDataCollection.Add(TimeClockTableColumns.IsSystemTimeclock.ToString(), timeClockData.IsSystemTimeClock);
             timeClockDataCollection.Add(TimeClockTableColumns.TimeClockType.ToString(), timeClockData.TimeClockType);
             // The DefaultModeStatus column is filled from the DefaultInitialState property. The
             // names differ, so renaming either side has to keep this pairing.

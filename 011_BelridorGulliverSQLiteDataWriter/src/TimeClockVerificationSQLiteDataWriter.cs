@@ -35,7 +35,7 @@ public class TimeClockVerificationSQLiteDataWriter : SQLiteDataWriterBase
         }
     }
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClockVerifications;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.TimeClockVerification;
     #endregion properties
 
     #region methods
@@ -48,16 +48,16 @@ public class TimeClockVerificationSQLiteDataWriter : SQLiteDataWriterBase
         Dictionary<string, object> timeClockVerificationDataCollection = new();
         if (timeClockVerificationData != null)
         {
-            timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.ObjectId.ToString(), timeClockVerificationData.ObjectID);
-            timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.ParentId.ToString(), timeClockVerificationData.ParentID);
+            timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.ObjectID.ToString(), timeClockVerificationData.ObjectID);
+            timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.ParentID.ToString(), timeClockVerificationData.ParentID);
             timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.ParentType.ToString(), timeClockVerificationData.ParentType);
             timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.Etag.ToString(), timeClockVerificationData.Etag);
             timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.SortOrder.ToString(), timeClockVerificationData.SortOrder);
             // The key is built from the enum member TimeclockId, with a lower-case c, while the
             // property is TimeclockID. The key string follows the enum spelling, so it comes out
             // as "TimeclockId".
-            timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.TimeclockId.ToString(), timeClockVerificationData.TimeclockID);
-            timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.SensorId.ToString(), timeClockVerificationData.SensorID);
+            timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.TimeclockID.ToString(), timeClockVerificationData.TimeclockID);
+            timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.SensorID.ToString(), timeClockVerificationData.SensorID);
             // SensorThresholdLevel is stored as given. No range is enforced here, so 0 or a
             // negative value reaches the map unchanged.
             timeClockVerificationDataCollection.Add(TimeClockVerificationTableColumns.SensorThresholdLevel.ToString(), timeClockVerificationData.SensorThresholdLevel);

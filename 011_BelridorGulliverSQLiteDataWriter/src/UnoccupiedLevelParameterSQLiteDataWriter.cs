@@ -37,7 +37,7 @@ public class UnoccupiedLevelParameterSQLiteDataWriter : SQLiteDataWriterBase
     }
 
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.UnoccupiedLevelParameter;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandUnoccupiedLevelParameter;
     #endregion properties
 
     #region methods
@@ -53,7 +53,7 @@ public class UnoccupiedLevelParameterSQLiteDataWriter : SQLiteDataWriterBase
         {
             // Only three keys are ever added. A matching record yields a map with Count 3, and a
             // non-matching one yields Count 0.
-            unoccupiedLevelParameterDataCollection.Add(UnoccupiedLevelParameterTableColumns.ObjectId.ToString(), unoccupiedLevelParameterData.ObjectID);
+            unoccupiedLevelParameterDataCollection.Add(UnoccupiedLevelParameterTableColumns.ObjectID.ToString(), unoccupiedLevelParameterData.ObjectID);
             unoccupiedLevelParameterDataCollection.Add(UnoccupiedLevelParameterTableColumns.Intensity.ToString(), unoccupiedLevelParameterData.Intensity);
             unoccupiedLevelParameterDataCollection.Add(UnoccupiedLevelParameterTableColumns.Delay.ToString(), unoccupiedLevelParameterData.Delay);
         }

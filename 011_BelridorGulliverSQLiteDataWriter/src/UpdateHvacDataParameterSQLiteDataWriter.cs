@@ -37,7 +37,7 @@ public class UpdateHvacDataParameterSQLiteDataWriter : SQLiteDataWriterBase
         }
     }
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.UpdateHvacDataParameter;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.AssignmentCommandUpdateHvacDataParameter;
     #endregion properties
 
     #region methods
@@ -53,7 +53,7 @@ public class UpdateHvacDataParameterSQLiteDataWriter : SQLiteDataWriterBase
         {
             // A matching record always yields eleven keys, one per column below, whatever the
             // values are.
-            updateHvacDataParameterCollection.Add(UpdateHvacDataParameterTableColumns.ObjectId.ToString(), updateHvacDataParameterData.ObjectID);
+            updateHvacDataParameterCollection.Add(UpdateHvacDataParameterTableColumns.ObjectID.ToString(), updateHvacDataParameterData.ObjectID);
             // Set points and modes are copied unchanged. No check here ensures, for example, that
             // HeatSetPoint is below CoolSetPoint.
             updateHvacDataParameterCollection.Add(UpdateHvacDataParameterTableColumns.HeatSetPoint.ToString(), updateHvacDataParameterData.HeatSetPoint);

@@ -35,7 +35,7 @@ public class VenetianFixtureSQLiteDataWriter : ShadeFixtureSQLiteDataWriter
         }
     }
 
-    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.VenetianFixtures;
+    public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.VenetianFixture;
     #endregion properties
 
     #region methods

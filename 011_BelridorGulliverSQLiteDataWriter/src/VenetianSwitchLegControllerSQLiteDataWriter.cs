@@ -6,7 +6,6 @@ using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
 {
@@ -56,7 +55,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.VENETIAN_SWITCH_LEG_CONTROLLER;
+                return SQLiteDBInfo.SQLiteTables.VenetianSwitchLegController;
             }
         }
     }

@@ -6,7 +6,6 @@ using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
@@ -52,7 +51,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.VENETIAN_SWITCH_LEG;
+                return SQLiteDBInfo.SQLiteTables.VenetianSwitchLeg;
             }
         }
 

@@ -8,7 +8,6 @@ using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
@@ -42,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.WEEKLY_EVENT_SCHEDULE;
+                return SQLiteDBInfo.SQLiteTables.WeeklyEventSchedule;
             }
         }
 
@@ -58,23 +57,23 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
             if (oData != null)
             {
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.OBJECT_ID.ToString(), oData.ObjectID);
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.PARENT_ID.ToString(), oData.ParentID);
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.PARENT_TYPE.ToString(), oData.ParentType);
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.ETAG.ToString(), oData.Etag);
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.SORT_ORDER.ToString(), oData.SortOrder);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.ObjectID.ToString(), oData.ObjectID);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.ParentID.ToString(), oData.ParentID);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.ParentType.ToString(), oData.ParentType);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.Etag.ToString(), oData.Etag);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.SortOrder.ToString(), oData.SortOrder);
                 // Each date part is its own column, copied as the record holds it, so start and
                 // end become six separate values. This method builds no date and does not compare
                 // start with end.
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.START_MONTH.ToString(), oData.StartMonth);
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.START_DAY_OF_MONTH.ToString(), oData.StartDayOfMonth);
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.START_YEAR.ToString(), oData.StartYear);
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.END_MONTH.ToString(), oData.EndMonth);
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.END_DAY_OF_MONTH.ToString(), oData.EndDayOfMonth);
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.END_YEAR.ToString(), oData.EndYear);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.StartMonth.ToString(), oData.StartMonth);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.StartDayOfMonth.ToString(), oData.StartDayOfMonth);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.StartYear.ToString(), oData.StartYear);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.EndMonth.ToString(), oData.EndMonth);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.EndDayOfMonth.ToString(), oData.EndDayOfMonth);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.EndYear.ToString(), oData.EndYear);
                 // DaysOfWeek fills one column, so all the selected days are stored in a single
                 // value.
-                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.DAYS_OF_WEEK.ToString(), oData.DaysOfWeek);
+                dataDictionary.Add(SQLiteDBInfo.WeeklyEventScheduleTableColumns.DaysOfWeek.ToString(), oData.DaysOfWeek);
             }
 
             return dataDictionary;

@@ -8,7 +8,6 @@ using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
@@ -50,7 +49,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.ZONE_BUTTON_GROUP_TEMPLATE;
+                return SQLiteDBInfo.SQLiteTables.ZoneButtonGroupTemplate;
             }
         }
 
@@ -62,17 +61,17 @@ namespace Belridor.Gulliver.SQLiteDataWriters
 
             if (oData != null)
             {
-                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.OBJECT_ID.ToString(), oData.ObjectID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.PARENT_ID.ToString(), oData.ParentID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.PARENT_TYPE.ToString(), oData.ParentType);
-                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.ETAG.ToString(), oData.Etag);
-                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.SORT_ORDER.ToString(), oData.SortOrder);
-                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.NAME.ToString(), oData.Name);
+                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.ObjectID.ToString(), oData.ObjectID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.ParentID.ToString(), oData.ParentID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.ParentType.ToString(), oData.ParentType);
+                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.Etag.ToString(), oData.Etag);
+                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.SortOrder.ToString(), oData.SortOrder);
+                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.Name.ToString(), oData.Name);
                 // TemplateButtonGroupInfoID fills BUTTON_GROUP_TEMPLATE_INFO_ID; the words are in
                 // a different order, so the two names do not match in a search. ZonesToControl
                 // goes into a single column as the record holds it.
                 dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.BUTTON_GROUP_TEMPLATE_INFO_ID.ToString(), oData.TemplateButtonGroupInfoID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.ZONES_TO_CONTROL.ToString(), oData.ZonesToControl);
+                dataDictionary.Add(SQLiteDBInfo.ZoneButtonGroupTemplateTableColumns.ZonesToControl.ToString(), oData.ZonesToControl);
             }
 
             return dataDictionary;

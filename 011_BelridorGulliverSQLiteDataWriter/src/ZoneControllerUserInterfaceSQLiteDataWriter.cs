@@ -10,7 +10,6 @@ using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
@@ -54,7 +53,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.ZONE_CONTROLLER_USER_INTERFACE;
+                return SQLiteDBInfo.SQLiteTables.ZoneControllerUserInterface;
             }
         }
 
@@ -70,19 +69,19 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // Dictionary.Add throws ArgumentException on a repeated key, so each column enum
                 // member may appear only once in this list. Lookups by key do not depend on the
                 // order of these Add calls.
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.OBJECT_ID.ToString(), oData.ObjectID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.PARENT_ID.ToString(), oData.ParentID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.PARENT_TYPE.ToString(), oData.ParentType);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ETAG.ToString(), oData.Etag);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.SORT_ORDER.ToString(), oData.SortOrder);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.DEVICE_COMPONENT_NUMBER.ToString(), oData.DeviceComponentNumber);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.COMM_MASTER_COMPONENT_NUMBER.ToString(), oData.CommMasterComponentNumber);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.COMM_MASTER_DEVICE_ID.ToString(), oData.CommMasterDeviceID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.CONTROL_NUMBER.ToString(), oData.ControlNumber);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.IS_SPARE.ToString(), oData.IsSpare);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCAL_BUTTON_DOUBLE_TAP_PRESET_LEVEL.ToString(), oData.LocalButtonDoubleTapPresetLevel);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ObjectID.ToString(), oData.ObjectID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ParentID.ToString(), oData.ParentID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ParentType.ToString(), oData.ParentType);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.Etag.ToString(), oData.Etag);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.SortOrder.ToString(), oData.SortOrder);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.DeviceComponentNumber.ToString(), oData.DeviceComponentNumber);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.CommMasterComponentNumber.ToString(), oData.CommMasterComponentNumber);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.CommMasterDeviceID.ToString(), oData.CommMasterDeviceID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ControlNumber.ToString(), oData.ControlNumber);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.IsSpare.ToString(), oData.IsSpare);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LocalButtonDoubleTapPresetLevel.ToString(), oData.LocalButtonDoubleTapPresetLevel);
                 dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCAL_BUTTON_DOUBLE_TAP_FADE_TIME_OR_RATE_VAULE.ToString(), oData.LocalButtonDoubleTapFadeTimeOrRateValue);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCAL_BUTTON_DOUBLE_TAP_FADE_TYPE.ToString(), oData.LocalButtonDoubleTapFadeType);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LocalButtonDoubleTapFadeType.ToString(), oData.LocalButtonDoubleTapFadeType);
                 // Here the property and column names differ: LocalButtonPresetLevel fills
                 // LOCAL_BUTTON_PRESSED_PRESET_LEVEL. The same happens below, where
                 // RefSwitchLegController fills REF_SWITCHLEG_CONTROLLER_ID, so a search by one
@@ -92,20 +91,20 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCAL_BUTTON_PRESSED_FADE_OFF_TYPE.ToString(), oData.LocalButtonPressFadeOffType);
                 dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCAL_BUTTON_PRESSED_FADE_ON_TIME_OR_RATE_VALUE.ToString(), oData.LocalButtonPressFadeOnTimeOrRateValue);
                 dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCAL_BUTTON_PRESSED_FADE_ON_TYPE.ToString(), oData.LocalButtonPressFadeOnType);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LONG_FADE_TO_OFF_PREFADE_TIME.ToString(), oData.LongFadeToOffPrefadeTime);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LONG_FADE_TO_OFF_TIME_OR_RATE_VALUE.ToString(), oData.LongFadeToOffTimeOrRateValue);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LONG_FADE_TO_OFF_FADE_TYPE.ToString(), oData.LongFadeToOffFadeType);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.RAISE_LOWER_RATE.ToString(), oData.RaiseLowerRate);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.SAVE_ALWAYS.ToString(), oData.SaveAlways);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.REF_ZONE_ID.ToString(), oData.RefZoneID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.IS_REMOTE_ZONE.ToString(), oData.IsRemoteZone);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LongFadeToOffPrefadeTime.ToString(), oData.LongFadeToOffPrefadeTime);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LongFadeToOffTimeOrRateValue.ToString(), oData.LongFadeToOffTimeOrRateValue);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LongFadeToOffFadeType.ToString(), oData.LongFadeToOffFadeType);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.RaiseLowerRate.ToString(), oData.RaiseLowerRate);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.SaveAlways.ToString(), oData.SaveAlways);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.RefZoneID.ToString(), oData.RefZoneID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.IsRemoteZone.ToString(), oData.IsRemoteZone);
                 dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.REF_SWITCHLEG_CONTROLLER_ID.ToString(), oData.RefSwitchLegController);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ZONE_ON_INDICATOR_INTENSITY.ToString(), oData.ZoneOnIndicatorIntensity);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ZONE_OFF_INDICATOR_INTENSITY.ToString(), oData.ZoneOffIndicatorIntensity);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ZoneOnIndicatorIntensity.ToString(), oData.ZoneOnIndicatorIntensity);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.ZoneOffIndicatorIntensity.ToString(), oData.ZoneOffIndicatorIntensity);
                 // Xid is stored alongside ObjectID, and both are passed through as the record
                 // holds them.
                 dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.XID.ToString(), oData.Xid);
-                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LOCAL_BUTTON_CONTROL_ENABLED.ToString(), oData.LocalButtonControlEnabled);
+                dataDictionary.Add(SQLiteDBInfo.ZoneControllerUserInterfaceTableColumns.LocalButtonControlEnabled.ToString(), oData.LocalButtonControlEnabled);
             }
 
             // Returned even when empty, so callers always receive a dictionary and never null.

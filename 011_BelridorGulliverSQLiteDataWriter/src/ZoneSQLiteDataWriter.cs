@@ -8,7 +8,6 @@ using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
@@ -42,7 +41,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.ZONE;
+                return SQLiteDBInfo.SQLiteTables.Zone;
             }
         }
 
@@ -56,25 +55,23 @@ namespace Belridor.Gulliver.SQLiteDataWriters
             if (oData != null)
             {
                 // Keys are enum member names via ToString, and a key listed twice would make Add
-                // throw, so each column appears exactly once. ZoneDesc fills ZONE_DESCRIPTION and
-                // BACNetId fills BACNET_ID, so searching by property name and by column name gives
-                // different results here.
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.OBJECT_ID.ToString(), oData.ObjectID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.PARENT_ID.ToString(), oData.ParentID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.PARENT_TYPE.ToString(), oData.ParentType);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ETAG.ToString(), oData.Etag);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.SORT_ORDER.ToString(), oData.SortOrder);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.INTEGRATION_ID.ToString(), oData.IntegrationId);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.RAISE_LOWER_CONFIGURATION.ToString(), oData.RaiseLowerConfiguration);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.NAME.ToString(), oData.Name);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ZONE_NUMBER.ToString(), oData.ZoneNumber);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.CONTROL_TYPE.ToString(), oData.ControlType);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ZONE_MASTER_ID.ToString(), oData.ZoneMasterId);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.BACNET_ID.ToString(), oData.BACNetId);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ADDRESS_ON_LINK.ToString(), oData.AddressOnLink);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ZONE_TYPE.ToString(), oData.ZoneType);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ZONE_DESCRIPTION.ToString(), oData.ZoneDesc);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.IS_ZONE_EXPOSED.ToString(), oData.IsZoneExposed);
+                // throw, so each column appears exactly once.
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ObjectID.ToString(), oData.ObjectID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ParentID.ToString(), oData.ParentID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ParentType.ToString(), oData.ParentType);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.Etag.ToString(), oData.Etag);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.SortOrder.ToString(), oData.SortOrder);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.IntegrationID.ToString(), oData.IntegrationId);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.RaiseLowerConfiguration.ToString(), oData.RaiseLowerConfiguration);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.Name.ToString(), oData.Name);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ZoneNumber.ToString(), oData.ZoneNumber);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ControlType.ToString(), oData.ControlType);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ZoneMasterID.ToString(), oData.ZoneMasterId);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.BacNetID.ToString(), oData.BACNetId);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.AddressOnLink.ToString(), oData.AddressOnLink);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ZoneType.ToString(), oData.ZoneType);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.ZoneDesc.ToString(), oData.ZoneDesc);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.IsZoneExposed.ToString(), oData.IsZoneExposed);
                 dataDictionary.Add(SQLiteDBInfo.ZoneTableColumns.XID.ToString(), oData.Xid);
             }
 

@@ -8,7 +8,6 @@ using Belridor.Gulliver.DataProviderObjects;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.SQLiteDataWriters
@@ -43,7 +42,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters
         {
             get
             {
-                return SQLiteDBInfo.SQLiteTables.ZONE_TOUCH_SCREEN_USER_INTERFACE;
+                return SQLiteDBInfo.SQLiteTables.ZoneTouchscreenUi;
             }
         }
 
@@ -59,23 +58,23 @@ namespace Belridor.Gulliver.SQLiteDataWriters
                 // The first five columns (object id, parent id, parent type, etag and sort order)
                 // are the same five that the zone, zone controller, button group template and
                 // weekly schedule writers also begin with. The rest are specific to this table.
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.OBJECT_ID.ToString(), oData.ObjectID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.PARENT_ID.ToString(), oData.ParentID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.PARENT_TYPE.ToString(), oData.ParentType);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ETAG.ToString(), oData.Etag);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.SORT_ORDER.ToString(), oData.SortOrder);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.DEVICE_COMPONENT_NUMBER.ToString(), oData.DeviceComponentNumber);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.COMM_MASTER_COMPONENT_NUMBER.ToString(), oData.CommMasterComponentNumber);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.COMM_MASTER_DEVICE_ID.ToString(), oData.CommMasterDeviceID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.NAME.ToString(), oData.Name);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ObjectID.ToString(), oData.ObjectID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ParentID.ToString(), oData.ParentID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ParentType.ToString(), oData.ParentType);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.Etag.ToString(), oData.Etag);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.SortOrder.ToString(), oData.SortOrder);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.DeviceComponentNumber.ToString(), oData.DeviceComponentNumber);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.CommMasterComponentNumber.ToString(), oData.CommMasterComponentNumber);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.CommMasterDeviceID.ToString(), oData.CommMasterDeviceID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.Name.ToString(), oData.Name);
                 // ZoneID and ZoneName are both stored, so the row carries the zone's name next to
                 // its id. TemplateID and ZoneImage are passed through as the record holds them.
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ZONE_ID.ToString(), oData.ZoneID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.PAGE_INDEX.ToString(), oData.PageIndex);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ZONE_NAME.ToString(), oData.ZoneName);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.TEMPLATE_ID.ToString(), oData.TemplateID);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ZONE_TYPE.ToString(), oData.ZoneType);
-                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ZONE_IMAGE.ToString(), oData.ZoneImage);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ZoneID.ToString(), oData.ZoneID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.PageIndex.ToString(), oData.PageIndex);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ZoneName.ToString(), oData.ZoneName);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.TemplateID.ToString(), oData.TemplateID);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ZoneType.ToString(), oData.ZoneType);
+                dataDictionary.Add(SQLiteDBInfo.ZoneTouchScreenUserInterfaceTableColumns.ZoneImage.ToString(), oData.ZoneImage);
             }
 
             // Always a new dictionary, empty when no record was mapped.

@@ -5,7 +5,6 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.InfoObjects;
 
 
 namespace Belridor.Gulliver.DataProviderObjects

@@ -6,10 +6,7 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
-using Belridor.Gulliver.InfoObjects.ReferenceInfo.Events.ProcessorDiagnostic;
-using Belridor.Gulliver.InfoObjects.ReferenceInfo.Faults;
 
 
 namespace Belridor.Gulliver.DataProviderObjects

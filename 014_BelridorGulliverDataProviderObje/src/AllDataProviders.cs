@@ -642,7 +642,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.ButtonPushAssignment;
+                return ObjectType.PresetAssignment;
             }
         }
 
@@ -1003,7 +1003,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.ButtonPushAssignment;
+                return ObjectType.PresetAssignment;
             }
         }
 
@@ -1052,7 +1052,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.ButtonPushAssignment;
+                return ObjectType.PresetAssignment;
             }
         }
 
@@ -1133,7 +1133,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.ButtonPushAssignment;
+                return ObjectType.PresetAssignment;
             }
         }
 
@@ -1179,7 +1179,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.ButtonPushAssignment;
+                return ObjectType.PresetAssignment;
             }
         }
 
@@ -1224,7 +1224,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.ButtonPushAssignment;
+                return ObjectType.PresetAssignment;
             }
         }
 
@@ -1234,7 +1234,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </summary>
         protected override bool IsObjectToBeWritten(IDomainObject domainObject)
         {
-            return base.IsObjectToBeWritten(domainObject) && ((PresetAssignment)domainObject).GetProcessorAssignmentCommandType() == AssignmentCommandType.SetTimeclockState;
+            return base.IsObjectToBeWritten(domainObject) && ((PresetAssignment)domainObject).GetProcessorAssignmentCommandType() == AssignmentCommandType.SetTimeClockState;
         }
 
         /// <summary>

@@ -11,7 +11,6 @@ using System;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.CachingFramework;
-using Belridor.Gulliver.Infrastructure.Framework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.DataProviderObjects
@@ -164,9 +163,9 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             // Each partitioning flag tests one PartitionType member with HasFlag, so several of
             // these five properties can be 1 at the same time. An area with both
-            // PartitioningReProgramming and PartitioningReZoning set gives 1 here, 1 for
+            // ReProgramming and ReZoning set gives 1 here, 1 for
             // PartitioningFlagReZoneing and 0 for the other three.
-            get { return Convert.ToUInt32(area.PartitionType.HasFlag(PartitionType.PartitioningReProgramming)); }
+            get { return Convert.ToUInt32(area.PartitionType.HasFlag(PartitionType.ReProgramming)); }
         }
 
         /// <summary>
@@ -177,7 +176,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </value>
         public long PartitioningFlagReZoneing
         {
-            get { return Convert.ToUInt32(area.PartitionType.HasFlag(PartitionType.PartitioningReZoning)); }
+            get { return Convert.ToUInt32(area.PartitionType.HasFlag(PartitionType.ReZoning)); }
         }
 
         /// <summary>
@@ -188,7 +187,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </value>
         public long PartitioningFlagReSceneing
         {
-            get { return Convert.ToUInt32(area.PartitionType.HasFlag(PartitionType.PartitioningReScening)); }
+            get { return Convert.ToUInt32(area.PartitionType.HasFlag(PartitionType.ReSceneing)); }
         }
 
         /// <summary>
@@ -200,8 +199,8 @@ namespace Belridor.Gulliver.DataProviderObjects
         public long PartitioningFlagZoneChaining
         {
             // Zone chaining and scene chaining are separate PartitionType members that are tested
-            // independently. This property reads ZoneChainingTogetherWithSceneChaining.
-            get { return Convert.ToUInt32(area.PartitionType.HasFlag(PartitionType.ZoneChainingTogetherWithSceneChaining)); }
+            // independently. This property reads ZoneChaining.
+            get { return Convert.ToUInt32(area.PartitionType.HasFlag(PartitionType.ZoneChaining)); }
         }
 
         /// <summary>
@@ -212,9 +211,9 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </value>
         public long PartitioningFlagSceneChaining
         {
-            // This property reads SceneChainingTogetherWithZoneChaining, the counterpart of the
+            // This property reads SceneChaining, the counterpart of the
             // member tested just above.
-            get { return Convert.ToUInt32(area.PartitionType.HasFlag(PartitionType.SceneChainingTogetherWithZoneChaining)); }
+            get { return Convert.ToUInt32(area.PartitionType.HasFlag(PartitionType.SceneChaining)); }
         }
 
 

@@ -51,8 +51,8 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </value>
         public long Fade
         {
-            // The FadeInSecs parameter is passed through with no unit conversion.
-            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.FadeInSecs)); }
+            // The Fade parameter is passed through with no unit conversion.
+            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.Fade)); }
         }
 
         /// <summary>
@@ -63,8 +63,8 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </value>
         public long Delay
         {
-            // Handled the same way as Fade, but reads the DelayInSecs parameter.
-            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.DelayInSecs)); }
+            // Handled the same way as Fade, but reads the Delay parameter.
+            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.Delay)); }
         }
 
         /// <summary>

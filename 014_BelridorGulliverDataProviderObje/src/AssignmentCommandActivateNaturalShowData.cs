@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </value>
         public long Fade
         {
-            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.FadeInSecs)); }
+            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.Fade)); }
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </value>
         public long Delay
         {
-            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.DelayInSecs)); }
+            get { return GetDefaultValue((long?)presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.Delay)); }
         }
         #endregion
 

@@ -5,7 +5,6 @@
 using System.Collections.Generic;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
 
 namespace Belridor.Gulliver.DataProviderObjects
 {

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.Infrastructure.Framework;
 
 namespace Belridor.Gulliver.DataProviderObjects
 {

@@ -7,7 +7,6 @@
 using System.Collections.Generic;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.DataProviderObjects

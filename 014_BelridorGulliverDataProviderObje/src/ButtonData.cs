@@ -11,6 +11,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.DataProviderObjects {
   public class ButtonData : TypedDataObjectBase<KeypadButton> {
@@ -71,15 +72,15 @@ namespace Belridor.Gulliver.DataProviderObjects {
     /// and Convert.ToUInt32 turns the bool into 1 or 0. For example, a result holding Press and
     /// Release gives TransmitPress 1, TransmitRelease 1 and TransmitHold 0.
     /// </summary>
-    public long TransmitHoldSeven { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.HoldSeven)); } }
-    public long TransmitHoldSix { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.HoldSix)); } }
-    public long TransmitHoldFive { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.HoldFive)); } }
-    public long TransmitHoldFour { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.HoldFour)); } }
-    public long TransmitHoldThree { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.HoldThree)); } }
-    public long TransmitHoldTwo { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.HoldTwo)); } }
-    public long TransmitHoldOne { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.HoldOne)); } }
-    public long TransmitHoldZero { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.HoldZero)); } }
-    public long TransmitMultitap { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Multitap)); } }
+    public long TransmitHoldSeven { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Hold7)); } }
+    public long TransmitHoldSix { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Hold6)); } }
+    public long TransmitHoldFive { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Hold5)); } }
+    public long TransmitHoldFour { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Hold4)); } }
+    public long TransmitHoldThree { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Hold3)); } }
+    public long TransmitHoldTwo { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Hold2)); } }
+    public long TransmitHoldOne { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Hold1)); } }
+    public long TransmitHoldZero { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Hold0)); } }
+    public long TransmitMultitap { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.MultiTap)); } }
     public long TransmitHold { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Hold)); } }
     public long TransmitRelease { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Release)); } }
     public long TransmitPress { get { return Convert.ToUInt32(TypedDomainObject.CalculateButtonActionsForProcessor().HasFlag(ModelInfo.ButtonActionTypes.Press)); } }

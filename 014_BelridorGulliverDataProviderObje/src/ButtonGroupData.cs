@@ -10,6 +10,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 
 namespace Belridor.Gulliver.DataProviderObjects {

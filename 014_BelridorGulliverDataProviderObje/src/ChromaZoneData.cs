@@ -1,6 +1,6 @@
 /*
  * Exposes a colour-tunable zone's IDs, zone number, control and zone type, and its default
- * warm-dim curve. The zone is cast from dynamicContext on every access, so the class keeps no
+ * warm-dim curve. The zone is cast from the base domain object on every access, so the class keeps no
  * field to release.
  */
 using Belridor.Gulliver.DomainObjects;
@@ -11,7 +11,8 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.DataProviderObjects {
   public class ChromaZoneData : DataObjectBase {
-    ChromaZone chromaZone => dynamicContext as ChromaZone;
+    public ChromaZoneData(IDomainObject domainObject) : base(domainObject) { }
+    ChromaZone chromaZone => domainObject as ChromaZone;
     public long IntegrationID { get { return GetDefaultValue((long?)chromaZone.IntegrationId); } }
     public long ZoneNumber { get { return chromaZone.ZoneNumber; } }
     public long LevelBACnetID { get { return GetDefaultValue((long?)chromaZone.BACNetId); } }

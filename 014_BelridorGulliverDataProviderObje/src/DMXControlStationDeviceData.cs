@@ -2,7 +2,6 @@
  * Adds nothing to ControlStationDeviceData, so a DMX control station is written with exactly its
  * base class's fields.
  */
-using Belridor.Gulliver.InfoObjects.DeviceInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.DataProviderObjects

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // Fixed for the provider's lifetime, so every read selects the same devices.
-                return ObjectType.DMX_CONTROL_STATION_DEVICE;
+                return ObjectType.DMXControlStationDevice;
             }
         }
 

@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // EC (gets child when a ED is iterated) and ED are taken for iteration as both are members of the EC and can have a DALI group set on them to contribute to test group results.
-                return new List<ObjectType> { ObjectType.EMERGENCY_DRIVER_CONTROLLER, ObjectType.EMITTER_CONTROLLER };
+                return new List<ObjectType> { ObjectType.EMERGENCY_DRIVER_CONTROLLER, ObjectType.EmitterController };
             }
         }
 

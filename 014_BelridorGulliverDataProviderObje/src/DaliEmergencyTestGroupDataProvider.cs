@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // A constant, so the provider reads the same object type for its whole lifetime.
-                return ObjectType.DALI_EMERGENCY_TEST_GROUP;
+                return ObjectType.DaliEmergencyTestGroup;
             }
         }
 

@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Shared with DomainDataProvider; changing it here moves only these records to
                 // another object type.
-                return ObjectType.PROCESSOR;
+                return ObjectType.Processor;
             }
         }
 

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </summary>
         public override ObjectType SourceDomainObjectType
         {
-            get { return ObjectType.PRESET_ASSIGNMENT; } // 44
+            get { return ObjectType.PresetAssignment; } // 44
         }
 
         #endregion Public properties
@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             // && short-circuits, so the cast to PresetAssignment runs only after the base check
             // passes; every other command type is skipped.
             return base.IsObjectToBeWritten(domainObject) &&
-                    ((PresetAssignment)domainObject).GetProcessorAssignmentCommandType() == AssignmentCommandType.DALI_EMERGENCY_TEST;
+                    ((PresetAssignment)domainObject).GetProcessorAssignmentCommandType() == AssignmentCommandType.DALIEmergencyTest;
         }
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)

@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // Fixed for the provider's lifetime.
-                return ObjectType.DALI_EMERGENCY_TEST_SCHEDULE;
+                return ObjectType.DaliEmergencyTestSchedule;
             }
         }
 

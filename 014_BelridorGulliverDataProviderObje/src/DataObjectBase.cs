@@ -159,6 +159,12 @@ namespace Belridor.Gulliver.DataProviderObjects
             => objectValue.GetValueOrDefault(0);
 
         /// <summary>
+        /// GetDefaultValue: null becomes the type's default (0 for numbers)
+        /// </summary>
+        protected T GetDefaultValue<T>(T? objectValue) where T : struct
+            => objectValue.GetValueOrDefault();
+
+        /// <summary>
         /// GetDefaultValue
         /// </summary>
         protected long GetDefaultValue(bool? objectValue)

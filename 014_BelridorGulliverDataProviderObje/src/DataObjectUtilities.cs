@@ -3,6 +3,7 @@
  * sunrise or sunset.
  */
 using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using System.Text;
 
 namespace Belridor.Gulliver.DataProviderObjects

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Shared with DateListFixedDatesDataProvider; keeping both on the same type is
                 // what makes the two record kinds describe the same lists.
-                return ObjectType.DATE_LIST;
+                return ObjectType.DateList;
             }
         }
 

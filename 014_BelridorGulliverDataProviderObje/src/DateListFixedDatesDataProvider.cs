@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.DATE_LIST;
+                return ObjectType.DateList;
             }
         }
 

@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Fixed for the provider's lifetime; this alone selects which domain objects this
                 // provider turns into records.
-                return ObjectType.DAYLIGHTING_GROUP;
+                return ObjectType.DaylightingGroup;
             }
         }
 

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // A constant, so the selected object type never changes between reads.
-                return ObjectType.DAYLIGHTING_REGION;
+                return ObjectType.DaylightingRegion;
             }
         }
 

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Fixed for the provider's lifetime, so every read selects the same connection
                 // objects.
-                return ObjectType.DAYLIGHTING_SENSOR_CONNECTION;
+                return ObjectType.DaylightingSensorConnection;
             }
         }
 

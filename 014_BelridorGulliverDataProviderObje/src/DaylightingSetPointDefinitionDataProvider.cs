@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // Returned on every read, so the selected object type never varies.
-                return ObjectType.DAYLIGHTING_SET_POINT_DEFINITION;
+                return ObjectType.DaylightingSetPointDefinition;
             }
         }
 

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // A constant, so the provider always reads the same object type.
-                return ObjectType.DAYLIGHTING_SET_POINT_LEVEL_ASSIGNMENT;
+                return ObjectType.DaylightingSetPointLevelAssignment;
             }
         }
 

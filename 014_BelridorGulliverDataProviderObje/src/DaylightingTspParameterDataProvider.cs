@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             // Shared with DaliEmergencyTestParameterDataProvider; only the filter below separates
             // the two.
-            get { return ObjectType.PRESET_ASSIGNMENT; } // 44
+            get { return ObjectType.PresetAssignment; } // 44
         }
 
         #endregion Public properties

@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // A constant, so the provider reads the same object type for its whole lifetime.
-                return ObjectType.DEFAULT_SCHEDULE;
+                return ObjectType.DefaultSchedule;
             }
         }
 

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return ObjectType.OCCUPANCY_GROUP;
+                return ObjectType.OccupancyGroup;
             }
         }
 

@@ -17,6 +17,12 @@ namespace Belridor.Gulliver.DataProviderObjects
     {
         private DeviceEmitterProperties deviceEmitterProperties;
 
+        public DeviceEmitterPropertiesData(IDomainObject domainObject)
+            : base(domainObject)
+        {
+            deviceEmitterProperties = (DeviceEmitterProperties)domainObject;
+        }
+
         public Int64 DeviceComponentNumber
         {
             get

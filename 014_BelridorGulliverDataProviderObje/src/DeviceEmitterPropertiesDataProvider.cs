@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // This type and the cast below have to agree: an object of this type that is not a
                 // DeviceEmitterProperties would make the cast throw.
-                return ObjectType.DEVICE_EMITTER_PROPERTIES;
+                return ObjectType.DeviceEmitterProperties;
             }
         }
 

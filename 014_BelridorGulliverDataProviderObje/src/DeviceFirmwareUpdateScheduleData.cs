@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Convert.ToUInt32 throws OverflowException on a negative value, so this field is
                 // never negative.
-                return Convert.ToUInt32(deviceFirmwareUpdateSchedule.GetAutoFirmwareUpgradeConfigurationTypeForCCXDevice());
+                return Convert.ToUInt32(AutoFirmwareUpgradeTypeGenerator.GetAutoFirmwareUpgradeConfigurationTypeForCCXDevice(deviceFirmwareUpdateSchedule));
             }
         }
 

@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // A constant, so every read selects the same object type for the provider's whole
                 // lifetime.
-                return ObjectType.DEVICE_FIRMWARE_UPDATE_SCHEDULE;
+                return ObjectType.DeviceFirmwareUpdateSchedule;
             }
         }
 

@@ -11,6 +11,12 @@ namespace Belridor.Gulliver.DataProviderObjects
     {
         private DimCurve dimCurve;
 
+        public DimCurveData(Belridor.Gulliver.Infrastructure.DomainObjectFramework.IDomainObject domainObject)
+            : base(domainObject)
+        {
+            dimCurve = (DimCurve)domainObject;
+        }
+
         public Int64 WarmDimCurveId
         {
             get

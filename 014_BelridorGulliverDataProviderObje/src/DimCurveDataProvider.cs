@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// <summary>
         ///     The source domain object type for this data provider.
         /// </summary>
-        public override ObjectType SourceDomainObjectType { get { return ObjectType.DIM_CURVE; } }
+        public override ObjectType SourceDomainObjectType { get { return ObjectType.DimCurve; } }
 
         /// <summary>
         /// Each access forwards to the shared static logger, so the provider keeps no logger field

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Shared with DaliEmergencyTestInfoDataProvider; changing it here moves only the
                 // domain records.
-                return ObjectType.PROCESSOR;
+                return ObjectType.Processor;
             }
         }
 

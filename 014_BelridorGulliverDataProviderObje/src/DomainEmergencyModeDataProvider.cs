@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // A constant, so the selected object type never changes between reads.
-                return ObjectType.DOMAIN_EMERGENCY_MODE;
+                return ObjectType.DomainEmergencyMode;
             }
         }
 

@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // A constant, so the provider reads the same object type on every read.
-                return ObjectType.DOMAIN_NIGHTLIGHT_MODE;
+                return ObjectType.DomainNightLightMode;
             }
         }
 

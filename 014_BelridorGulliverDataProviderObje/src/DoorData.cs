@@ -12,6 +12,12 @@ namespace Belridor.Gulliver.DataProviderObjects
     public class DoorData : DataObjectBase
     {
         private Door door;
+
+        public DoorData(IDomainObject domainObject)
+            : base(domainObject)
+        {
+            door = (Door)domainObject;
+        }
         public Int64 IntegrationID
         {
             get { return GetDefaultValue(door.IntegrationId); }

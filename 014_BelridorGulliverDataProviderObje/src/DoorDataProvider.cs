@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // This type and the Door cast below have to agree; an object of this type that is
                 // not a Door would make the cast throw.
-                return ObjectType.DOOR;
+                return ObjectType.Door;
             }
         }
 

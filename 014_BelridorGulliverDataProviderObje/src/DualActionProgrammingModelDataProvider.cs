@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // A constant, so every read selects the same object type.
-                return ObjectType.DUAL_ACTION_PROGRAMMING_MODEL;
+                return ObjectType.DualActionProgrammingModel;
             }
         }
 

@@ -11,6 +11,12 @@ namespace Belridor.Gulliver.DataProviderObjects
     {
         private EmitterChannelConfig EmitterChannelConfig;
 
+        public EmitterChannelConfigData(IDomainObject domainObject)
+            : base(domainObject)
+        {
+            EmitterChannelConfig = (EmitterChannelConfig)domainObject;
+        }
+
         /// <summary>
         /// Returns the ChannelConfigType of the EmitterChannelConfig
         /// </summary>

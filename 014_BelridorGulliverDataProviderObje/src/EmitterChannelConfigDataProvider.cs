@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.DataProviderObjects
                 // This type and the EmitterChannelConfig cast below have to agree. An object of
                 // this type that is not an EmitterChannelConfig would make the cast throw, so
                 // changing one means changing the other.
-                return ObjectType.EMITTER_CHANNEL_CONFIG;
+                return ObjectType.EmitterChannelConfig;
             }
         }
 

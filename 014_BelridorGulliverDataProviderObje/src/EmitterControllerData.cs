@@ -21,6 +21,12 @@ namespace Belridor.Gulliver.DataProviderObjects
     {
         private EmitterController emitterController;
 
+        public EmitterControllerData(IDomainObject domainObject)
+            : base(domainObject)
+        {
+            emitterController = (EmitterController)domainObject;
+        }
+
         /// <summary>
         /// This is the gain that GetInFixtureDaylightingGain reports for zones whose daylighting
         /// design is InFixture.

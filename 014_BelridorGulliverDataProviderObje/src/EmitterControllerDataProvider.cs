@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // An object of this type that is not an EmitterController would make the cast
                 // below throw, so the two have to change together.
-                return ObjectType.EMITTER_CONTROLLER;
+                return ObjectType.EmitterController;
             }
         }
 

@@ -21,6 +21,12 @@ namespace Belridor.Gulliver.DataProviderObjects
     {
         private Emitter emitter;
 
+        public EmitterData(IDomainObject domainObject)
+            : base(domainObject)
+        {
+            emitter = (Emitter)domainObject;
+        }
+
         /// <summary>
         /// Gets Integration Id.
         /// </summary>

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 // Has to agree with the Emitter cast below; an object of this type that is not an
                 // Emitter would make the cast throw.
-                return ObjectType.EMITTER;
+                return ObjectType.Emitter;
             }
         }
 

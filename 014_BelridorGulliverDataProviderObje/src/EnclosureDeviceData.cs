@@ -18,6 +18,12 @@ namespace Belridor.Gulliver.DataProviderObjects
     {
         private EnclosureDevice enclosureDevice;
 
+        public EnclosureDeviceData(Belridor.Gulliver.Infrastructure.DomainObjectFramework.IDomainObject domainObject)
+            : base(domainObject)
+        {
+            enclosureDevice = (EnclosureDevice)domainObject;
+        }
+
         /// <summary>
         /// Gets Name.
         /// </summary>

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using CacheLoader = Belridor.Gulliver.DomainObjects.CacheLoader;
 
 namespace Belridor.Gulliver.DataProviderObjects;
 

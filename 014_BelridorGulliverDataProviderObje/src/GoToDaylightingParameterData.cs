@@ -2,7 +2,6 @@
  * Supplies the fields of a go-to-daylighting command: the assignment's Delay parameter plus two
  * constants.
  */
-using Belridor.Gulliver.CoreInfrastructure.Deprecated;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 

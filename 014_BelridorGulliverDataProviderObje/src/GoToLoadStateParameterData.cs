@@ -30,7 +30,7 @@ public class GoToLoadStateParameterData : AssignmentCommandParameterDataBase
 
     public long? ColorSwatchTemplateID => this.GetParameterValueBasedOnIntensity(AssignmentCommandParameterType.ColorSwatchTemplateID);
 
-    public long? WarmDimCurveId => this.GetParameterValueBasedOnIntensity(AssignmentCommandParameterType.WarmDimCurveID);
+    public long? WarmDimCurveId => this.GetParameterValueBasedOnIntensity(AssignmentCommandParameterType.WarmDimCurveId);
 
     public long GUIAutoVibrancy => this.GetDefaultValue(this.presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.GUIAutoVibrancy));
 

@@ -36,7 +36,7 @@ public class GoToSceneParameterDataProvider : DataProviderBase
 
         base.IsObjectToBeWritten(domainObject)
         &&
-        (domainObject as PresetAssignment).GetProcessorAssignmentCommandType() == AssignmentCommandType.GoToScene;
+        (domainObject as PresetAssignment).GetProcessorAssignmentCommandType() == AssignmentCommandType.GotoScene;
 
     #endregion
 

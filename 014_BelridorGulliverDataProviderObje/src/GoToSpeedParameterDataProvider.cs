@@ -35,7 +35,7 @@ public class GoToSpeedParameterDataProvider : DataProviderBase
 
         base.IsObjectToBeWritten(domainObject)
         &&
-        (domainObject as PresetAssignment).GetProcessorAssignmentCommandType() == AssignmentCommandType.GoToSpeed;
+        (domainObject as PresetAssignment).GetProcessorAssignmentCommandType() == AssignmentCommandType.GotoSpeed;
 
     #endregion
 

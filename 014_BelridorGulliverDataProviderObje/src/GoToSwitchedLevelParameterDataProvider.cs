@@ -37,7 +37,7 @@ public class GoToSwitchedLevelParameterDataProvider : DataProviderBase
         base.IsObjectToBeWritten(domainObject)
         &&
         (domainObject as PresetAssignment).GetProcessorAssignmentCommandType() ==
-        AssignmentCommandType.GoToSwitchedLevel;
+        AssignmentCommandType.GotoSwitchedLevel;
 
     #endregion
 

@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public HvacScheduleEventDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
         { }
 
-        public override ObjectType SourceDomainObjectType => ObjectType.HVACScheduleEvent;
+        public override ObjectType SourceDomainObjectType => ObjectType.HvacScheduleEvent;
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {
@@ -98,7 +98,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public HvacZoneAreaAssociationDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
         { }
 
-        public override ObjectType SourceDomainObjectType => ObjectType.HVACZoneAreaAssociation;
+        public override ObjectType SourceDomainObjectType => ObjectType.HvacZoneAreaAssociation;
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {

@@ -23,6 +23,12 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </summary>
         private ThirdPartyDevice integrationDevice;
 
+        public IntegrationDeviceData(IDomainObject domainObject)
+            : base(domainObject)
+        {
+            integrationDevice = (ThirdPartyDevice)domainObject;
+        }
+
         /// <summary>
         /// Processor side property.
         /// </summary>

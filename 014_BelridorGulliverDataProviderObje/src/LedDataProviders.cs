@@ -17,7 +17,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public LedClassicFixtureDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
         { }
 
-        public override ObjectType SourceDomainObjectType => ObjectType.FCLedClassicFixture;
+        public override ObjectType SourceDomainObjectType => ObjectType.LedClassicFixture;
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {
@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public LedControllerDataProvider(IEnumerable<uint> systemIds) : base(systemIds) 
         { }
 
-        public override ObjectType SourceDomainObjectType => ObjectType.FCLedController;
+        public override ObjectType SourceDomainObjectType => ObjectType.LedController;
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {
@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public LedDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
         { }
 
-        public override ObjectType SourceDomainObjectType => ObjectType.FCLed;
+        public override ObjectType SourceDomainObjectType => ObjectType.Led;
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {
@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public LedFixtureDataProvider(IEnumerable<uint> systemIds) : base(systemIds)
         { }
 
-        public override ObjectType SourceDomainObjectType => ObjectType.FCLedFixture;
+        public override ObjectType SourceDomainObjectType => ObjectType.LedFixture;
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)
         {

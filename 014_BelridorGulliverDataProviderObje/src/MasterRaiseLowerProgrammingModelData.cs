@@ -101,7 +101,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                return Convert.ToUInt32(masterRaiseLowerProgrammingModel.GetRaiseLowerData(masterRaiseLowerProgrammingModel.Direction).HasFlag(Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.RaiseLowerDirection.LowerToLowEnd));
+                return Convert.ToUInt32(masterRaiseLowerProgrammingModel.GetRaiseLowerData(masterRaiseLowerProgrammingModel.Direction).HasFlag(Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.RaiseLowerDirection.Lower_To_Low_End));
             }
         }
         public long RaiseFromOff

@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             get
             {
                 // PreCondition comes from the PreCondition property as 1 or 0.
-                // OccupancyFlagPreCondition instead tests the PreConditionEnable bit from
+                // OccupancyFlagPreCondition instead tests the PreCondition bit from
                 // GetOccupancyFlags, so the two come from separate sources.
                 return Convert.ToUInt32(occupancyGroup.PreCondition);
             }
@@ -134,9 +134,9 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                // Tests only the PreConditionEnable bit, so other flags set on the group do not
+                // Tests only the PreCondition bit, so other flags set on the group do not
                 // affect the result.
-                return occupancyGroup.GetOccupancyFlags().HasFlag (OccupancyFlags.PreConditionEnable);
+                return occupancyGroup.GetOccupancyFlags().HasFlag (OccupancyFlags.PreCondition);
             }
         }
 
@@ -144,8 +144,8 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             get
             {
-                // Reads the GlobalReTripVacancy bit from a fresh GetOccupancyFlags call.
-                return occupancyGroup.GetOccupancyFlags ().HasFlag (OccupancyFlags.GlobalReTripVacancy);
+                // Reads the GracePeriod (re-trip vacancy) bit from a fresh GetOccupancyFlags call.
+                return occupancyGroup.GetOccupancyFlags ().HasFlag (OccupancyFlags.GracePeriod);
             }
         }
 

@@ -9,6 +9,7 @@ using System;
 
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.DataProviderObjects
 {

@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public override ObjectType SourceDomainObjectType
         {
             // Fixes the domain object type this provider reads.
-            get { return ObjectType.PhantomHvacZone; }
+            get { return ObjectType.PhantomHVACZone; }
         }
 
 

@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.DataProviderObjects
                 {
                     // Each flag getter tests a single bit with IsSet, so other bits set in
                     // PortMonitoringFlags never leak into the value.
-                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.DiagnosticLogDataNotification ) );
+                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.DiagMonitoring ) );
                 }
             }
 
@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 get
                 {
-                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.EventLogDataNotification ) );
+                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.EventMonitoring ) );
                 }
             }
 
@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.DataProviderObjects
                 {
                     // Photo, scene, timeclock, system variable, device, address, sequence, HVAC
                     // and mode monitoring each map to one PortMonitoringFlags bit.
-                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.PhotoSensorExtendedNotification ) );
+                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.PhotoMon ) );
                 }
             }
 
@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 get
                 {
-                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.SceneExtendedNotification ) );
+                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.SceneMon ) );
                 }
             }
 
@@ -122,7 +122,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 get
                 {
-                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.TimeclockNotification ) );
+                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.TimeclockMon ) );
                 }
             }
 
@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 get
                 {
-                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.SystemVariableNotification ) );
+                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.SysVarMon ) );
                 }
             }
 
@@ -138,7 +138,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 get
                 {
-                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.DevicePortOwnershipNotification ) );
+                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.DeviceMon ) );
                 }
             }
 
@@ -146,7 +146,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 get
                 {
-                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.AddressNotification ) );
+                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.AddressMon ) );
                 }
             }
 
@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 get
                 {
-                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.SequenceNotification ) );
+                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.SequenceMon ) );
                 }
             }
 
@@ -162,7 +162,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 get
                 {
-                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.HVACSummaryChangedNotification ) );
+                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.HVACMon ) );
                 }
             }
 
@@ -170,7 +170,7 @@ namespace Belridor.Gulliver.DataProviderObjects
             {
                 get
                 {
-                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.TimedModeSummaryNotification ) );
+                    return Convert.ToUInt32( port.PortMonitoringFlags.IsSet( PortMonitoringFlags.ModeMon ) );
                 }
             }
 

@@ -10,12 +10,19 @@ using System;
 
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects;
+using Compiler = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 
 namespace Belridor.Gulliver.DataProviderObjects
 {
   public   class PowerOnStateData : DataObjectBase
     {
       private PowerOnState powerOnState;
+
+      public PowerOnStateData(IDomainObject domainObject)
+          : base(domainObject)
+      {
+          powerOnState = (PowerOnState)domainObject;
+      }
 
         public Int64  Intensity
         {

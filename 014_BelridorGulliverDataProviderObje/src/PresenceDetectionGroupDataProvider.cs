@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         public override ObjectType SourceDomainObjectType
         {
             // Groups themselves are read here, not their indicator associations.
-            get { return ObjectType.PDGroup; }
+            get { return ObjectType.PresenceDetectionGroup; }
         }
 
      

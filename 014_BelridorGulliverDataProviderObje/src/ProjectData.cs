@@ -9,7 +9,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Gulliver.DataProviderInterfaces;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -112,7 +111,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// True for every demo status other than None, so all non-None statuses collapse into one
         /// flag.
         /// </summary>
-        public bool IsDemoMode { get => project.DemoModeStatus != ProjectDemoStatus.None; }
+        public bool IsDemoMode { get => project.DemoModeStatus != DemoModeStatus.Off; }
 
         public bool IsNetworkByBelridor { get => project.IsNetworkByBelridor; }
 
@@ -153,19 +152,19 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// holds only LightingLevel and OccupancyState, just those two getters return true and all
         /// the others return false.
         /// </summary>
-        public bool PowerSavingByPersonalControl { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingByPersonalControl); }
+        public bool PowerSavingByPersonalControl { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingsByPersonalControl); }
 
-        public bool PowerSavingByOccupancyScheduling { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingByOccupancyScheduling); }
+        public bool PowerSavingByOccupancyScheduling { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingsBySchedules); }
 
-        public bool PowerSavingByOccupancyVacancy { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingByOccupancyVacancy); }
+        public bool PowerSavingByOccupancyVacancy { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingsByOccupancyVacancy); }
 
-        public bool PowerSavingByDayLighting { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingByDayLighting); }
+        public bool PowerSavingByDayLighting { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingsByDayLighting); }
 
-        public bool PowerSavingByTuning { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingByTuning); }
+        public bool PowerSavingByTuning { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingsByTuning); }
 
-        public bool PowerSavingByLoadShedding { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingByLoadShedding); }
+        public bool PowerSavingByLoadShedding { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.PowerSavingsByLoadShedding); }
 
-        public bool LampNearingEndOfLife { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.LampNearingEndOfLife); }
+        public bool LampNearingEndOfLife { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.NumberofLoadswithLampsNearingEndofLife); }
 
         public bool ShadeGroupHyperionBrightnessSensorState { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.ShadeGroupHyperionBrightnessSensorState); }
 
@@ -197,15 +196,15 @@ namespace Belridor.Gulliver.DataProviderObjects
 
         public bool OccupiedLevel { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.OccupiedLevel); }
 
-        public bool UnoccupiedLevel { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.UnoccupiedLevel); }
+        public bool UnoccupiedLevel { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.UnOccupiedLevel); }
 
         public bool OccupancyState { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.OccupancyState); }
 
         public bool OccupancyEnabled { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.OccupancyEnabled); }
 
-        public bool DayLightingLevel { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.DayLightingLevel); }
+        public bool DayLightingLevel { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.DaylightingLevel); }
 
-        public bool DayLightingEnabled { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.DayLightingEnabled); }
+        public bool DayLightingEnabled { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.DaylightingEnabled); }
 
         public bool LightingScene { get => (project.BACNetAreaProperties).HasFlag(BACnetAreaPropertyType.LightingScene); }
 

@@ -2,7 +2,6 @@
  * Exposes an assignment command's pulse duration and delay as longs, each looked up by parameter
  * type from the assignment.
  */
-using Belridor.Gulliver.DataProviderInterfaces;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 namespace Belridor.Gulliver.DataProviderObjects

@@ -5,7 +5,6 @@
  * controller. Once Dispose has cleared the reference, reading any getter throws a
  * NullReferenceException.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System;

@@ -5,7 +5,6 @@
  * reads the wrapped map when called. The info-based getters also need that info object to be
  * present, because they dereference it directly.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System;

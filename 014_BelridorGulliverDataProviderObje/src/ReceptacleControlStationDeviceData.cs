@@ -2,7 +2,6 @@
  * Adds to the control-station device fields the ID of the fixture assignment linked to a
  * receptacle control station device.
  */
-using Belridor.Gulliver.DataProviderInterfaces;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 #nullable enable

@@ -3,7 +3,6 @@
  * how often it recurs, its priority, and the ID of the reusable routine it is linked to.
  * Enum-typed values are cast to int and widened to long.
  */
-using Belridor.Gulliver.DataProviderInterfaces;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 #nullable enable

@@ -2,7 +2,6 @@
  * Represents one link between a rentable space and an area as a pair of object IDs, taking the
  * space from the association's BelridorParent and the area from AssociatedArea.
  */
-using Belridor.Gulliver.DataProviderInterfaces;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 #nullable enable

@@ -1,7 +1,6 @@
 /*
  * Exposes a rentable space's extended object ID and the ID of its master processor.
  */
-using Belridor.Gulliver.DataProviderInterfaces;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 #nullable enable

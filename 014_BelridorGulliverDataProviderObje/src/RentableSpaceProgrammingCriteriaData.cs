@@ -4,7 +4,6 @@
  * rented-space state, access type and two guest-state flags come from a programming type looked up
  * through the criteria's guest presence detection type.
  */
-using Belridor.Gulliver.DataProviderInterfaces;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;

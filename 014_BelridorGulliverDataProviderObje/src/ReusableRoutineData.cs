@@ -1,7 +1,6 @@
 /*
  * Exposes a reusable routine's color and exception schedule type as long values.
  */
-using Belridor.Gulliver.DataProviderInterfaces;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 #nullable enable

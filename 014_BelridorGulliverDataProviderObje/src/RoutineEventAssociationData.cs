@@ -3,7 +3,6 @@
  * is assigned to, and whether that event is enabled. Both getters read the wrapped association
  * when called, and both throw once Dispose has cleared it.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System;

@@ -6,7 +6,6 @@
  * given moment.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -5,7 +5,6 @@
  * never read the scene. Byte arrays are built fresh on every read, using BitConverter, so their
  * byte order follows the machine running the code.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;

@@ -5,7 +5,6 @@
  * they throw after Dispose.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System;

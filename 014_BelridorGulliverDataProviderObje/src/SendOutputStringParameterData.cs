@@ -4,7 +4,6 @@
  * AssignmentCommandParameterDataBase and passed through the base's GetDefaultValue. No Dispose
  * override exists here, so cleanup is left to the base.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 

@@ -5,7 +5,6 @@
  * once Dispose has cleared it. Related objects are reduced to numbers by the base's GetDefaultID
  * rather than read directly.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 

@@ -3,7 +3,6 @@
  * unchanged from the wrapped Calibration when read and widened to long. Once Dispose has cleared
  * the reference, reading any of them throws.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 

@@ -4,7 +4,6 @@
  * number and model info ID, both taken from the connection's SensorConnectionDetailInfo. The RF
  * daylighting, shadow and temperature connection classes add nothing to it.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 

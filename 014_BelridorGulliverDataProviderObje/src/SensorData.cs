@@ -8,7 +8,6 @@
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 
 
 namespace Belridor.Gulliver.DataProviderObjects

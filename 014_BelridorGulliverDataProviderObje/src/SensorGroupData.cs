@@ -4,7 +4,6 @@
  * base's GetDefaultValue rather than tested with a HasBACNetId check. Every getter reads the
  * wrapped group when called.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 

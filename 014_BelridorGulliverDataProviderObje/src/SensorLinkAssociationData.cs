@@ -3,7 +3,6 @@
  * The ID comes through the base's GetDefaultID and the address through GetDefaultValue. Both are
  * read from the wrapped association when asked for.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 

@@ -4,7 +4,6 @@
  * bounds pass through the mode's own GetLevelValueForProcessor, so they are stored in the same
  * processor units and stay comparable.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System;

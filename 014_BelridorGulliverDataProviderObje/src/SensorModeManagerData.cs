@@ -7,7 +7,6 @@
  * other getter reads the wrapped manager when called.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 

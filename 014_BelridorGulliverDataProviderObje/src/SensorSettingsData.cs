@@ -3,7 +3,6 @@
  * sensor mode type. The two enums are stored as their integers and the timeout is copied
  * unchanged.
  */
-using Belridor.Gulliver.DataProviderObjects.DataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 

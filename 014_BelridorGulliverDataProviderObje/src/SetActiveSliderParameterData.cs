@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.DataProviderObjects
 
         public Int64 Delay
         {
-            get { return GetDefaultValue(presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.AssignmentCommandDelayTimeInSeconds)); }
+            get { return GetDefaultValue(presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.Delay)); }
         }
     }
 }

@@ -3,6 +3,7 @@
  * which is the fixed SoftSheer value for every instance.
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using ZonableControllerDataControlType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType;
 
 namespace Belridor.Gulliver.DataProviderObjects
 {

@@ -12,7 +12,7 @@ namespace Belridor.Gulliver.DataProviderObjects
 
 		public override ObjectType SourceDomainObjectType
 		{
-			get { return ObjectType.TimeClockAssignableObjectAssociation; }
+			get { return ObjectType.TimeclockAssignableObjectAssociation; }
 		}
 
         protected override IList<IDataObject> GetDataObjects(IDomainObject domainObject)

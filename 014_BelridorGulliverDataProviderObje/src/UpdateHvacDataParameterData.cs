@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.DataProviderObjects
 
         public long CoolSetPoint => presetAssignment.GetHvacCoolSetPoint();
 
-        public long OperatingMode => GetDefaultValue(presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.HVACOperatingMode));
+        public long OperatingMode => GetDefaultValue(presetAssignment.GetAssignmentCommandParameterValue(AssignmentCommandParameterType.HvacOperatingMode));
 
         public long FanMode => presetAssignment.GetHvacOperatingFanModeData();
 

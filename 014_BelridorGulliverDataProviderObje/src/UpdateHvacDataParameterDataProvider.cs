@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.DataProviderObjects
         {
             return base.IsObjectToBeWritten(domainObject) && 
                 ((PresetAssignment)domainObject).GetProcessorAssignmentCommandType() ==
-                AssignmentCommandType.UpdateHvacData;
+                AssignmentCommandType.UpdateHVACData;
         }
 
         /// <summary>

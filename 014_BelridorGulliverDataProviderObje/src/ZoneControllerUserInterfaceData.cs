@@ -8,7 +8,6 @@
  */
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.Auxiliary;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.DataProviderObjects;
@@ -54,14 +53,14 @@ public class ZoneControllerUserInterfaceData : TypedDataObjectBase<ZoneControlUI
 	/// raw on intensity is used when that lookup returns null. Any other parent uses the raw value
 	/// directly. Either way, the result passes through GetIntensityForProcessor with the parent.
 	/// </summary>
-	public long ZoneOnIndicatorIntensity => DomainUtilityFunctions.GetIntensityForProcessor(TypedDomainObject.BelridorParent, (TypedDomainObject.BelridorParent is ControlStationDevice componentParent) ? (DomainUtilityFunctions.GetOnLevelBrightnessIntensity(componentParent, DomainUtilityFunctions.GetRingActiveIntensityLevel(TypedDomainObject.ZoneOnIndicatorIntensity, TypedDomainObject.ZoneOffIndicatorIntensity)) ?? TypedDomainObject.ZoneOnIndicatorIntensity) : TypedDomainObject.ZoneOnIndicatorIntensity);
+	public long ZoneOnIndicatorIntensity => DomainUtilityFunctions.GetIntensityForProcessor(TypedDomainObject.BelridorParent, (TypedDomainObject.BelridorParent is ControlStationDevice componentParent) ? (DomainUtilityFunctions.GetOnLevelBrightnessIntensity(componentParent, (int)DomainUtilityFunctions.GetRingActiveIntensityLevel(TypedDomainObject.ZoneOnIndicatorIntensity, TypedDomainObject.ZoneOffIndicatorIntensity)) ?? TypedDomainObject.ZoneOnIndicatorIntensity) : TypedDomainObject.ZoneOnIndicatorIntensity);
 
 	/// <summary>
 	/// This mirrors ZoneOnIndicatorIntensity but uses the off-level lookup. Both properties derive
 	/// the active level from the same on/off pair, so the two indicator values are computed from
 	/// one shared level.
 	/// </summary>
-	public long ZoneOffIndicatorIntensity => DomainUtilityFunctions.GetIntensityForProcessor(TypedDomainObject.BelridorParent, (TypedDomainObject.BelridorParent is ControlStationDevice componentParent) ? (DomainUtilityFunctions.GetOffLevelBrightnessIntensity(componentParent, DomainUtilityFunctions.GetRingActiveIntensityLevel(TypedDomainObject.ZoneOnIndicatorIntensity, TypedDomainObject.ZoneOffIndicatorIntensity)) ?? TypedDomainObject.ZoneOffIndicatorIntensity) : TypedDomainObject.ZoneOffIndicatorIntensity);
+	public long ZoneOffIndicatorIntensity => DomainUtilityFunctions.GetIntensityForProcessor(TypedDomainObject.BelridorParent, (TypedDomainObject.BelridorParent is ControlStationDevice componentParent) ? (DomainUtilityFunctions.GetOffLevelBrightnessIntensity(componentParent, (int)DomainUtilityFunctions.GetRingActiveIntensityLevel(TypedDomainObject.ZoneOnIndicatorIntensity, TypedDomainObject.ZoneOffIndicatorIntensity)) ?? TypedDomainObject.ZoneOffIndicatorIntensity) : TypedDomainObject.ZoneOffIndicatorIntensity);
 
 	public long LongFadeToOffTimeOrRateValue => TypedDomainObject.LongFadeToOffTimeOrRateValue;
 

@@ -5,7 +5,6 @@
 using System;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Auxiliary;
 
 namespace Belridor.Gulliver.DataProviderObjects;
 
@@ -35,7 +34,7 @@ public class ZoneData : DataObjectBase
 	/// HasFlag returns a bool, and Convert.ToUInt32 turns it into 1 when the Exposed flag is set
 	/// and 0 when it is not.
 	/// </summary>
-	public long IsZoneExposed => Convert.ToUInt32(zone.ZoneConfiguration.HasFlag(ZoneConfigurations.Exposed));
+	public long IsZoneExposed => Convert.ToUInt32(zone.ZoneConfiguration.HasFlag(ZoneConfigurations.ZoneExposed));
 
 	public string Xid => zone.Xid;
 

@@ -10,7 +10,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.UIFramework.ViewModels;
 
 namespace Belridor.Gulliver.FloorPlan
 {

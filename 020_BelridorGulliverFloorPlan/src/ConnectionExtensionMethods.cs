@@ -9,11 +9,9 @@
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.Drawing;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.GraphicalObjectFramework;
 
 namespace Belridor.Gulliver.FloorPlan
 {

@@ -7,13 +7,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.DomainObjects.FloorPlan.ElectricalPanel;
-using Belridor.Gulliver.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.GraphicalObjectFramework;
 
 namespace Belridor.Gulliver.FloorPlan
 {

@@ -23,7 +23,6 @@ using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.DocumentFactory;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -15,8 +15,6 @@ using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.FloorPlan.Drawing.Utility.Snapping;
-using Belridor.Gulliver.FloorPlan.ExtentionsMethods.Shapes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -30,7 +30,6 @@ using ColorWindows =  System.Drawing.Color;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.FloorPlan.Animations;
 using System.Windows.Input;
 
 namespace Belridor.Gulliver.FloorPlan

@@ -110,7 +110,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 }
                 // When nothing is selected the control reports the fixed-time standard, so Offset
                 // then returns 0 and TimeOfDay reads the fixed time editor.
-                return TimeStandard.HundredMilliSecond;
+                return TimeStandard.FixedTime;
             }
         }
 
@@ -139,7 +139,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             get
             {
                 // Fixed-time events never carry an offset, whatever the offset boxes still show.
-                if (TimeClockEventType == TimeStandard.HundredMilliSecond)
+                if (TimeClockEventType == TimeStandard.FixedTime)
                 {
                     return 0;
                 }
@@ -205,7 +205,7 @@ namespace Belridor.Gulliver.CommonWpfControls
 
         private void PopulateAstronomicEventTypeComboBox()
         {
-            Utilities.PopulateComboBox(comboBoxSunriseSunset, typeof(AstronomicUtilities.AstronomicEventType));
+            Utilities.PopulateComboBox(comboBoxSunriseSunset, typeof(AstronomicEventType));
             comboBoxSunriseSunset.SelectedIndex = 0;
 
         }
@@ -437,7 +437,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             if (comboBoxEventType.SelectedValue != null)
             {
 
-                if ((TimeStandard)comboBoxEventType.SelectedValue == TimeStandard.HundredMilliSecond)
+                if ((TimeStandard)comboBoxEventType.SelectedValue == TimeStandard.FixedTime)
                 {
                     // Switching to fixed time hides the astronomic panel and clears its
                     // selections, so returning to astronomic later goes through the
@@ -459,7 +459,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                     }
                     if (comboBoxSunriseSunset.SelectedValue == null)
                     {
-                        comboBoxSunriseSunset.SelectedValue = AstronomicUtilities.AstronomicEventType.Sunrise;
+                        comboBoxSunriseSunset.SelectedValue = AstronomicEventType.Sunrise;
                     }
                     // A nonzero offset index with no direction selected defaults to Before.
                     if (comboBoxOffsetType.SelectedValue == null && comboBoxOffset.SelectedIndex != 0)
@@ -473,7 +473,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             {
                 // Assigning a value here raises this handler again when that value is among the
                 // items, which then runs the fixed-time branch and sets isDirty.
-                comboBoxEventType.SelectedValue = TimeStandard.HundredMilliSecond;
+                comboBoxEventType.SelectedValue = TimeStandard.FixedTime;
                 comboBoxOffset.SelectedIndex = 0;
                 comboBoxOffsetType.SelectedValue = null;
                 comboBoxSunriseSunset.SelectedIndex = 0;

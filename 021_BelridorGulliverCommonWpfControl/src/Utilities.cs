@@ -1,5 +1,9 @@
+using System;
+using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Media;
+using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.CommonWpfControls
 {
@@ -41,6 +45,18 @@ namespace Belridor.Gulliver.CommonWpfControls
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// Fills a combo box with the values of an enum, each shown by its I18N text; the box's
+        /// SelectedValue is the enum value. The values given after the type are left out.
+        /// </summary>
+        public static void PopulateComboBox(ComboBox comboBox, Type enumType, params Enum[] valuesLeftOut)
+        {
+            comboBox.DisplayMemberPath = nameof(EnumToComboObject.DisplayString);
+            comboBox.SelectedValuePath = nameof(EnumToComboObject.SelectedValue);
+            comboBox.ItemsSource = Enum.GetValues(enumType).Cast<Enum>().Where(value => !valuesLeftOut.Contains(value))
+                .Select(value => new EnumToComboObject { SelectedValue = value, DisplayString = value.GetValueString() }).ToList();
         }
 
         private static DependencyObject GetParent(DependencyObject child)

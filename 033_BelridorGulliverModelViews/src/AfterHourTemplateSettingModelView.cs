@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.Constants;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 

@@ -12,7 +12,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.ApplicationData;
-using Belridor.Gulliver.Infrastructure.Constants;
 using Belridor.Gulliver.Infrastructure.Utilities;
 
 namespace Belridor.Gulliver.ModelViews

@@ -7,7 +7,6 @@ using System;
 using System.IO;
 using System.Xml.Linq;
 using Belridor.Gulliver.DomainObjects.ApplicationData;
-using Belridor.Gulliver.DomainObjects.ASANoteData;
 
 namespace Belridor.Gulliver.ModelViews
 {

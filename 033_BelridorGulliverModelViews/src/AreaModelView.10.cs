@@ -17,19 +17,8 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Utilities;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Encoder;
-using Belridor.Gulliver.Infrastructure.Encoder.Command;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.BelteVan.Integration;
-using Belridor.Gulliver.ModelViews.Validation;
-using Belridor.Gulliver.MyProjectsImportExport.ImportHandling.AssetRulesEngine;
-using Belridor.Gulliver.UIFramework.Commands;
-using Belridor.Gulliver.UIFramework.ExtendedControls.Helpers;
-using Belridor.Gulliver.UIFramework.SharedScenes;
-using Belridor.Gulliver.UIFramework.Utility;
-using Belridor.Gulliver.UIFramework.ViewModelSupport;
-using Belridor.Gulliver.UIFramework.WindowManagement;
 
 namespace Belridor.Gulliver.ModelViews;
 

@@ -14,13 +14,11 @@ using System.Linq;
 using System.Threading;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Constants;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.ModelViews.DeviceModelView;
 
 namespace Belridor.Gulliver.ModelViews;
 

@@ -11,13 +11,8 @@
  */
 using System;
 using System.Linq;
-using Belridor.Gulliver.ApplicationServices;
-using Belridor.Gulliver.CommonApplicationServices;
 using Belridor.Gulliver.CommonServices;
-using Belridor.Gulliver.CommonServices.CommonServicesInterface;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreServices;
-using Belridor.Gulliver.CoreServices.Interfaces;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
@@ -26,18 +21,8 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.UIFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.ModelViews.DialogBindings;
-using Belridor.Gulliver.ModelViews.PresetMultiEdit;
-using Belridor.Gulliver.UIFramework.Converters;
-using Void = Belridor.Gulliver.CoreServices.LpaVoid;
-using Belridor.Gulliver.ModelViews.DMX;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.DisplayInfo;
-using Belridor.Gulliver.InfoObjects.ReferenceInfo.ADHOC_WIZARD_BACKUP;
-using Belridor.Gulliver.ModelViews.LinkPairing;
-using Belridor.Gulliver.Infrastructure.BusinessRules;
 
 
 namespace Belridor.Gulliver.ModelViews

@@ -18,16 +18,11 @@ using System.Windows;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.CoreFramework.GDKDomain;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.AppSettings;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.ModelViews.ReferenceAssigning;
-using Belridor.Gulliver.ModelViews.RepeaterCountCalculation;
-using Belridor.Gulliver.ModelViews.TextSubstitution;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using Belridor.Gulliver.CommonServices.Utilities;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
@@ -27,8 +26,6 @@ namespace Belridor.Gulliver.ModelViews
     /// <summary>
     /// This class represents the model view for <see cref="Area" />.
     /// </summary>
-    [ProxiedBy(ProxyType = typeof(AreaProxy))]
-    [BelridorLoggingAttribute]
     public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDisposable, IFirmwareUpgradeSupport, IParentModelViewType<AreaModelView, Area>, IParentModelViewType<DomainModelView, Domain>, IParentModelViewType<ProcessorSystemModelView, ProcessorSystem>, ISharedSceneParentModelView
     {
 

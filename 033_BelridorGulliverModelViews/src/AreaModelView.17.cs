@@ -9,82 +9,19 @@
  * and the alter actions are empty virtual methods, so any behavior comes from an override.
  */
 using Belridor.Gulliver.CoreInfrastructure.Utilities;
-using Belridor.Gulliver.DeviceIPComm.DeviceCollection;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.Infrastructure.Activities;
-using Belridor.Gulliver.Infrastructure.DataAccess;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Error;
-using Belridor.Gulliver.Infrastructure.BelridorMath;
-using Belridor.Gulliver.Infrastructure.BelridorSyntax;
-using Belridor.Gulliver.Infrastructure.ServiceProxy;
-using Belridor.Gulliver.Infrastructure.UICommon;
-using Belridor.Gulliver.Infrastructure.UserInterface;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Validation;
-using Belridor.Gulliver.Infrastructure.ViewModels;
-using Belridor.Gulliver.Infrastructure.Visitor;
-using Belridor.Gulliver.ModelViews.CommandManagement;
-using Belridor.Gulliver.ModelViews.EngravingManagement;
-using Belridor.Gulliver.ModelViews.PanelWizardManagement;
-using Belridor.Gulliver.Resources.DataResources;
-using Belridor.Gulliver.Visitor.Area;
-using Belridor.Gulliver.WPFApplication;
-using Belridor.Gulliver.Infrastructure.Extensions.Process;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.Syntax;
-using Belridor.Gulliver.ModelViews.Activities;
-using Belridor.Gulliver.ModelViews.PCDataServices;
-using Belridor.Gulliver.ModelViews.Reports;
-using Belridor.Gulliver.ProjectModelBusinessLogic.FrameworkImplementations;
-using Belridor.Gulliver.ProjectModelViewLogic;
-using Belridor.Gulliver.ProjectModelViewLogicFramework.Interfaces;
-using Belridor.PCDesigner.Core.Contracts;
-using WPF.Multilingual;
-using Belridor.Gulliver.Infrastructure.Extensions.String;
 using System.Windows.Threading;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.Infrastructure.Converters;
-using Belridor.Gulliver.Infrastructure.Utilities.Protectables;
-using Belridor.Gulliver.Infrastructure.Caliente;
-using Belridor.Gulliver.Infrastructure.ModelViews;
-using Belridor.Gulliver.Infrastructure.Variables;
-using Belridor.Gulliver.ModelViews.DeviceManagement.Firmware;
-using Belridor.Gulliver.ModelViews.ProjectModelCoordination;
-using Belridor.Gulliver.ModelViews.Reports.windowObject;
-using Belridor.Gulliver.ModelViews.SceneManagement;
-using Belridor.Gulliver.MyProjectsImportExport.Infrastructure;
-using Belridor.Gulliver.ModelViews.WirelessDeviceParingAndPlacementManagement;
-using Belridor.Gulliver.ProjectModelViewLogicFramework.ErrorHandling;
-using Belridor.Gulliver.WPFApplication.Ribbons;
-using Belridor.Gulliver.WPFApplication.Validation;
-using Belridor.Gulliver.ModelViews.DeviceManagement;
-using Belridor.Gulliver.ModelViews.HardwareManagement.BuyoutCalculation;
-using Belridor.Gulliver.ModelViews.Reports.ReportSettings.windowObject;
-using Belridor.Gulliver.ModelViews.Service;
 using System.Linq;
-using Belridor.Gulliver.ModelViews.DIlluminationCalculation;
-using Belridor.Gulliver.ModelViews.Reports.ReportManagement;
-using Belridor.Gulliver.Visitor.Device;
-using Belridor.Gulliver.InfoObjects.Databases;
 using System.Windows;
 using System.Collections.ObjectModel;
-using Belridor.Gulliver.ModelViews.ImportCommands;
 using System.Drawing;
-using Belridor.Gulliver.ModelViews.DataAccess;
-using Belridor.Gulliver.ModelViews.KeypadLabels;
-using Belridor.Gulliver.ModelViews.MyProjectsManagement;
-using Belridor.Gulliver.ModelViews.MyProjectsManagement.Helpers;
-using Belridor.Gulliver.ModelViews.ProjectModelEngine;
-using Belridor.Gulliver.ModelViews.Reports.StatisticsManagement;
-using Belridor.Gulliver.ModelViews.ShadeSequenceManagement;
-using Belridor.Gulliver.ModelViews.StagingManagement.ShadeSequenceManagement;
-using Belridor.Gulliver.ModelViews.Syntax;
 using System;
 using System.Collections.Generic;
-using Belridor.Gulliver.ModelViews.ThirdPartyShadeManagement;
-using Belridor.Gulliver.Visitor.Common;
 
 namespace Belridor.Gulliver.ModelViews;
 
@@ -189,42 +126,6 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
     }
   }
 
-  public IEnumerable<ControlStationModelView> ControlStationModelViewCollection
-  {
-    get
-    {
-      // A control station device is kept only when it is standalone or the indirect project model
-      // collection is not empty. Devices flagged IsBusinessServicePledge are then removed.
-      var controlStationDeviceViewsAll = DeviceModelViewCollection.OfType<ControlStationDeviceModelView>().Where(x => x.Device is ControlStationDevice controlStationDevice && (controlStationDevice.IsStandalone || !ProjectModelIndirectCollection.IsEmpty()));
-      var controlStationDeviceViews = controlStationDeviceViewsAll.Where(x => x.Device is ControlStationDevice controlStationDevice && !controlStationDevice.IsBusinessServicePledge);
-      var retval = new List<ControlStationModelView>();
-      foreach (var deviceModelView in controlStationDeviceViews)
-      {
-        var deviceGroup = (deviceModelView.Device as ControlStationDevice)?.DeviceGroup;
-        // For a device in an Aura button group, the device's own group is not used directly.
-        // Instead, every associated model view with the same serial number whose device is also in
-        // an Aura button group contributes its group model view, so one device can yield several
-        // control stations.
-        if (deviceGroup is ControlStation { IsAuraButtonGroup: true } )
-        {
-          // Serial numbers are compared with null propagation, so two associates whose Device or
-          // serial number is null on both sides also match.
-          var deviceModelViews = deviceModelView.AssociateModelViews
-            .Where(cs => cs.Device?.SerialNumber == deviceModelView.Device?.SerialNumber && (cs.Device as ControlStationDevice)?.DeviceGroup is ControlStation { IsAuraButtonGroup: true });
-          foreach ( var deviceView in deviceModelViews)
-            retval.AddIfNotNull(deviceView.DeviceGroupModelView as ControlStationModelView);
-        }
-        else
-        {
-          // Any other device contributes only its own group model view, and only when that group
-          // is a ControlStationModelView.
-          retval.AddIfNotNull(deviceModelView.DeviceGroupModelView as ControlStationModelView);
-        }
-      }
-
-      return retval;
-    }
-  }
 
   public IEnumerable<Microcontroller> MicrocontrollerCollection
   {
@@ -285,18 +186,6 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
     }
   }
 
-  /// <summary>
-  /// Return control station sensor model views
-  /// </summary>
-  public IEnumerable<SensorModelView> ControlStationSensorModelViewCollection
-  {
-    get
-    {
-      // Walks each control station, then each of its devices, then each device's sensors. No
-      // sensor type filter is applied, so HVAC and lighting sensors both appear.
-      return ControlStationModelViewCollection.SelectMany(k => k.ControlStationDeviceModelViewCollection).SelectMany(s => s.DeviceSensorModelViewCollection);
-    }
-  }
 
   /// <summary>
   /// Return only HVAC control station sensor model view
@@ -323,19 +212,6 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
     }
   }
 
-  /// <summary>
-  /// Returns zone model views of zones in an area having ShadeGroup Control collection
-  /// </summary>
-  public IEnumerable<ShadeGroupModelView> ShadeGroupModelViewCollection
-  {
-    get
-    {
-      // Only zones assigned to a shade group contribute, each mapped to its ShadeGroupControl.
-      // Because the source is ZoneModelViewCollection, every read also runs that getter's side
-      // effects.
-      return ZoneModelViewCollection.Where(x => x.IsAssignedToShadeGroup).Select(x => x.ShadeGroupControl);
-    }
-  }
 
   /// <summary>
   /// Return Sensor Event handlers of an area
@@ -367,79 +243,6 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
 
   #region Zone Collection Methods
 
-  /// <summary>
-  /// Returns all the zone model view in the current area
-  /// </summary>
-  public IEnumerable<ZoneModelView> ZoneModelViewCollection
-  {
-    get
-    {
-      // The area's zonable object group model views; the second loop below removes entries from
-      // this collection.
-      var zonableObjectGroups = Item.ModelViewAssociatedWithDomainObject<AreaModelView, ZonableObjectGroupModelView>(this, Area.ZonableObjectGroups);
-      var zonableModelViewsToBeRemoved = new List<ZonableObjectModelView>();
-      // Shade group model views for Area.ShadeGroups. They decide which zones are queued for
-      // removal and which zone entries are swapped for their shade group view.
-      var shadeGroupModelViews = Item.ModelViewAssociatedWithDomainObject<AreaModelView, ShadeGroupModelView>(this, Area.ShadeGroups);
-      // Zones reached through the area's devices are merged by Union with ShadeGroupZones, so a
-      // zone found both ways appears once. Sorting comes before the loop, so the side effects and
-      // the returned list follow the same order.
-      var zoneModelViewCollection = ModelViewAssociatedHelper.GetZoneCollectionAssociatedWith(DeviceModelViewCollection, out var switchLegControllerModelViews).Union(ShadeGroupZones);
-      zoneModelViewCollection = ZoneModelView.SortZoneModelViews(zoneModelViewCollection);
-
-      foreach (var zoneModelView in zoneModelViewCollection)
-      {
-        // Each zone must belong to this area or to no area.
-        BelridorAssert.IsTrue(zoneModelView.Area == Item || zoneModelView.Area == null);
-
-        // Looks up the zonable model view for this zone's domain object; it may be null, and each
-        // step below checks for that.
-        var zonableModelView = Item.ModelViewAssociatedWithDomainObject<AreaModelView, ZonableObjectModelView>(this, new UseCaseKeyListItem<ZonableObjectModelView>(zoneModelView.Zone));
-        
-        // A new framework element is attached only when all of these hold: a graphical area
-        // exists, no automatic discovery controller is set, and CheckZoneModelViewInGraphicalArea
-        // reports the zone as not yet placed. The new element is parented to the graphical area's
-        // top detail element.
-        if (GraphicalAreaModelView is not null && (AutomaticDiscoveryController == null) && zonableModelView != null && (!CheckZoneModelViewInGraphicalArea(zoneModelView)))
-          zonableModelView.ZoneFrameworkElement = new ZonableObjectFrameworkElement(GraphicalAreaModelView.TopDetailFrameworkElement);
-        // Every read of this property refreshes the lighting state of every zone, so its cost
-        // grows with the zone count.
-        if (zonableModelView != null)
-          zonableModelView.RefreshLightingState();
-
-        // When the area has no shade group model views, a zone that came in through
-        // ShadeGroupZones is queued for removal from the zonable object groups.
-        if (shadeGroupModelViews.Count() < 1 && (ShadeGroupZones.Any(a => a == zoneModelView)))// only in case if any shadeGroup assigned the zone to the zoneModelView so this statement is false
-        {
-          zonableModelViewsToBeRemoved.Add(zonableModelView);
-        }
-      }
-      //Doint this as in Scene runningin On time, we are removing the zonableModelView from the Collection. GLV- 10476
-      foreach (var zonable in zonableModelViewsToBeRemoved)
-      {
-        // Only the zonable object groups lose these entries; the zone itself stays in the list
-        // that is returned.
-        zonableObjectGroups.Remove(zonable);
-      }
-      // Replaces any zone whose domain object matches a shade group with that shade group model
-      // view, cast to ZoneModelView. If the cast fails the entry becomes null and the Where drops
-      // it. Example: zone Z with a shade group SG over Z is returned as SG, not as Z's own model
-      // view.
-      zoneModelViewCollection = zoneModelViewCollection.Select(zoneModelView =>
-      {
-        if (shadeGroupModelViews.Any(shadeGroupModelView => zoneModelView.Zone == shadeGroupModelView.Zone))
-        {
-            zoneModelView = shadeGroupModelViews.FirstOrDefault(shadeGroupModelView => zoneModelView.Zone == shadeGroupModelView.Zone) as ZoneModelView;
-        }
-
-        return zoneModelView;
-      }).Where(zoneModelView => zoneModelView != null).ToList();
-
-      // The result is a materialized list, so callers can enumerate it repeatedly, but each read
-      // of the property gathers it again.
-      return zoneModelViewCollection;
-    }
-  }
   #endregion
 
   #region Device Collection Methods
@@ -463,13 +266,6 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
     }
   }
 
-  public IEnumerable<EnclosureModelView> EnclosureModelViewCollection
-  {
-    get
-    {
-      return DeviceModelViewCollection.Where(p => p is EnclosureModelView).Cast<EnclosureModelView>();
-    }
-  }
 
   #endregion
 
@@ -478,17 +274,6 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
   /// </summary>
   public IService Service { get; private set; }
 
-  public IList<PresetModelView> PresetModelViewCollection
-  {
-    get
-    {
-      // Sorted by name with culture-sensitive string.Compare on every read; a null name sorts
-      // before any other name.
-      var presetModelViewCollection = GetModelViewAssociatedWithDomainObject<PresetModelView>(Area.AssociatedPresets);
-      presetModelViewCollection.Sort((x, y) => string.Compare(x.Name, y.Name));
-      return presetModelViewCollection;
-    }
-  }
 
   /// <summary>
   /// Column width collection by area category
@@ -599,11 +384,6 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
 
   #endregion
 
-  /// <summary>
-  /// Selects by domain object type and relies on every zone model view whose Zone is a SmartLamp
-  /// being a SmartLampModelView; otherwise Cast throws InvalidCastException during enumeration.
-  /// </summary>
-  public IEnumerable<SmartLampModelView> SmartLampModelViewCollection => ZoneModelViewCollection.Where(x => x.Zone is SmartLamp).Cast<SmartLampModelView>();
 
   /// <summary>
   /// Returns an IEnumerable of SwitchLegControllerModelViews associated with this area

@@ -9,17 +9,11 @@
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.EventAggregation;
-using Belridor.Gulliver.Infrastructure.Helper;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using System.Collections.ObjectModel;
 using System.Windows;
-using Belridor.Gulliver.Infrastructure.EnumAlias;
 using Belridor.Gulliver.UIFramework;
-using Belridor.Gulliver.UIFramework.Interfaces;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.UIFramework.Services;
-using static Belridor.Gulliver.Infrastructure.Utilities.FeatureFlag;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -18,20 +18,15 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.DeviceInfo;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.PropertyChangedAction;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.MyModelViews;
 using System.Windows;
 using System;
-using DS.LAPDB;
 using System.Windows.Controls;
 
 namespace Belridor.Gulliver.ModelViews
 {
-    using static Belridor.Gulliver.Infrastructure.Shell;
 
     public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDisposable, IFirmwareUpgradeSupport,
      IParentModelViewType<AreaModelView, Area>, IParentModelViewType<DomainModelView, Domain>,

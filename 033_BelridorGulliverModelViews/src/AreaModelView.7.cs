@@ -7,19 +7,15 @@
  * ControlStation, sensors, AreaTemplate). The model view then mirrors the result, for example by
  * setting AssociatedAreaTemplate after the domain assignment succeeds.
  */
+using Unity;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.CommonUtility;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.OperationMessages;
-using Belridor.Gulliver.Infrastructure.Providers;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.ModelViews.Delegates;
-using Microsoft.Practices.Unity;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Buffers;
@@ -37,8 +33,6 @@ using System.Xml.Linq;
 
 namespace Belridor.Gulliver.ModelViews
 {
-    [ProxiedBy(ProxyType = typeof(AreaProxy))]
-    [BelridorLogging]
     public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDisposable, IFirmwareUpgradeSupport, IParentModelViewType<AreaModelView, Area>, IParentModelViewType<DomainModelView, Domain>, IParentModelViewType<ProcessorSystemModelView, ProcessorSystem>, ISharedSceneParentModelView
     {
         #region HyperionValues 

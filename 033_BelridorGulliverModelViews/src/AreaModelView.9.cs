@@ -14,19 +14,11 @@ using System.Linq;
 using System.Windows.Media;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.Infrastructure.DataSetFramework.DomainObjectsDataSet;
-using Belridor.Gulliver.Infrastructure.DataSetFramework.InfoDataSet;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews.Collections;
-using Belridor.Gulliver.ModelViews.Converters;
-using Belridor.Gulliver.ModelViews.Events;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.UIFramework.CommandResultStateFramework;
-using Belridor.Gulliver.Infrastructure.DALServices;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.UIFramework.MVVMFramework.Contracts;
-using Belridor.Gulliver.CommonServices.Common;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -2,7 +2,6 @@
  * Empty concrete subclass of the abstract AreaModelView, which the ProxiedBy attribute names as
  * its proxy type.
  */
-using Belridor.Gulliver.ModelViews.Delegates;
 
 namespace Belridor.Gulliver.ModelViews
 {

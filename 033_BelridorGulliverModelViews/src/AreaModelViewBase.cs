@@ -25,7 +25,6 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.UI;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews.Utilities;
 

@@ -14,40 +14,19 @@ using System.Linq;
 
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.CultureResourceManagement;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Entities;
-using Belridor.Gulliver.Infrastructure.Hvac;
-using Belridor.Gulliver.Infrastructure.ModelViewFramework;
-using Belridor.Gulliver.Infrastructure.TaskFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.HeatingCooling;
-using Belridor.Gulliver.InfoObjects.Helpers;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.SharedScene;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.EntityFramework.EntityAssignmentControllers;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.Thermostat;
 using Microsoft.Extensions.Logging;
 using System.Collections.ObjectModel;
-using Belridor.Gulliver.ModelViews.Commands;
-using Belridor.Gulliver.Infrastructure.EntityFramework;
-using Belridor.Gulliver.Infrastructure.Enclosure;
 using System.Windows.Data;
-using Belridor.Gulliver.ModelViews.Commands.Project;
-using Belridor.Gulliver.Infrastructure.Thermostat;
-using Belridor.Gulliver.InfoObjects.IntegrationDB;
 using Belridor.Services.Core;
 using Belridor.Services.Core.LAPFramework;
 using System.Windows.Controls;
-using Belridor.Gulliver.ModelViews.Commands.Perform;
-using StandardValues = Belridor.Gulliver.Infrastructure.DomainObjectFramework.StandardValues;
-using Belridor.Gulliver.Infrastructure.Smart;
-using Belridor.Gulliver.ModelViews.Services;
 
-using Belridor.Gulliver.Infrastructure.Migration.Interfaces;
 
 namespace Belridor.Gulliver.ModelViews
 {

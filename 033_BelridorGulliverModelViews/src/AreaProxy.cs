@@ -22,7 +22,6 @@ using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.UIFramework.Frameworks;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Microsoft.Extensions.Logging;
 

@@ -10,7 +10,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.ModelViews.DevicePortInfo;
 namespace Belridor.Gulliver.ModelViews
 {
     public class AssignedAndNotInDatabaseDeviceModelViewCollection : ObservableCollection<ModelViewBase>

@@ -8,9 +8,7 @@
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.ExceptionManager;
 using System.Windows;
-using Belridor.Gulliver.InfoObjects.Energy;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.ModelViews

@@ -15,7 +15,6 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.BelteVan.Utilities;
-using Belridor.Gulliver.PlaceApiIntegration;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
 using System;

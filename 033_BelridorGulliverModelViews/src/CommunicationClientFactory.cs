@@ -13,7 +13,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.HardwareInformation;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Services.Core.LAPFramework;

@@ -2,8 +2,8 @@
  * Hands out the ICommunicationClientFactory registered in the Unity container assigned to
  * Container, resolving it again on every call.
  */
+using Unity;
 using Belridor.Gulliver.CoreInfrastructure;
-using Microsoft.Practices.Unity;
 
 namespace Belridor.Gulliver.ModelViews
 {

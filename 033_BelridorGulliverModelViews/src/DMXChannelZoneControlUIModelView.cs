@@ -3,7 +3,6 @@
  * underlying DMXChannelZoneControlUI domain object.
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.UIFramework;
 using Belridor.Gulliver.DomainObjects;
 
 namespace Belridor.Gulliver.ModelViews

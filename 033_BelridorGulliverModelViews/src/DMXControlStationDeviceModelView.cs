@@ -3,7 +3,6 @@
  * access to its DMXControlStationDevice domain object.
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.UIFramework;
 using Belridor.Gulliver.DomainObjects;
 
 namespace Belridor.Gulliver.ModelViews

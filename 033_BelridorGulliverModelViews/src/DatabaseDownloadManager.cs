@@ -10,7 +10,6 @@ using System.Linq;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.ProjectSyncManager;
 
 using Belridor.Gulliver.ModelViews;
 

@@ -2,8 +2,8 @@
  * Process-wide singleton that hands out the registered IDatabaseDownloaderFactory; Container must
  * be assigned before GetDatabaseDownloadFactory is called, because resolution goes through it.
  */
+using Unity;
 using Belridor.Gulliver.CoreInfrastructure;
-using Microsoft.Practices.Unity;
 
 namespace Belridor.Gulliver.ModelViews
 {

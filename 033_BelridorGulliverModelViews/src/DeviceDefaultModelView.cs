@@ -19,7 +19,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
-using Belridor.Gulliver.InfoObjects.UI_Layout;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -25,7 +25,7 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Windows;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using static Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -20,20 +20,15 @@ namespace Belridor.Gulliver.ModelViews
 
     using InfoObjects;
 
-    using Belridor.Gulliver.CommonServices.DataAccessServices;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.Configuration;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.IoC;
-    using Belridor.Gulliver.Infrastructure.ServiceProxy;
-    using Infrastructure.ServiceProxy.ServiceContracts;
 
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.DomainObjects;
     using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
-    using Belridor.Gulliver.ModelViews.FirmwareUpgradable;
     using Belridor.Gulliver.UIFramework.WpfCore;
 
     /// <summary>

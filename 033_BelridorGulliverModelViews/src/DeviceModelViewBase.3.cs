@@ -22,7 +22,6 @@ namespace Belridor.Gulliver.ModelViews
     using Belridor.Gulliver.CommonServices;
     using Belridor.Gulliver.DomainObjects;
     using Belridor.Gulliver.InfoObjects;
-    using Belridor.Gulliver.InfoObjects.DeviceFileInfo;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.InfoObjects.ReferenceInfo;
     using Belridor.Gulliver.Infrastructure;
@@ -34,8 +33,6 @@ namespace Belridor.Gulliver.ModelViews
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.Utilities;
-    using Belridor.Gulliver.Infrastructure.Utilities.Configuration;
-    using Belridor.Gulliver.UIFramework.WpfCore.Extenstions;
 
     /// <summary>
     /// Base device model view

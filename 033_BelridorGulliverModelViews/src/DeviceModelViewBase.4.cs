@@ -14,24 +14,14 @@ namespace Belridor.Gulliver.ModelViews
     using Infrastructure.DomainObjectFramework.Compiler;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
-    using Belridor.Gulliver.Infrastructure.Message;
-    using Belridor.Gulliver.Initialization;
-    using global::Gulliver.ViewModels;
-    using Belridor.Gulliver.Infrastructure.ErrorHandling;
     using Belridor.Gulliver.UIFramework.WpfCore;
-    using Belridor.Gulliver.ViewModelFramework;
     using Belridor.Services.Core.LAPFramework;
     using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.IO;
-    using InfoObjects.ModelInfo.ProtocolInfo;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using System.Diagnostics.CodeAnalysis;
-    using Belridor.Gulliver.Infrastructure.ModelViews;
-    using Belridor.Gulliver.Infrastructure.CustomValidationRules;
-    using DatabaseIcons = InfoObjects.ModelInfo.DatabaseIcons;
-    using Gulliver.Infrastructure.LoadWiringReport;
     /// <summary>
     /// DeviceModelViewBase class is used to organize the DeviceModelView foldering relationships of
     /// methods, events and constructors.

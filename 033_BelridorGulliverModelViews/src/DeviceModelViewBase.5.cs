@@ -8,13 +8,9 @@
  * terminal labels from a slot number and a load count.
  */
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.InterModuleInterface;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.ModelBaseLibrary;
-using Belridor.Gulliver.NetworkLibrary;
-using Belridor.Gulliver.ModelViews.Shared;
 using System;
 using System.ComponentModel;
 using System.Collections.Generic;

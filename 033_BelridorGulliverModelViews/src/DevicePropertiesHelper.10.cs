@@ -19,11 +19,9 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.Utility;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.ModelViews.ViewModeObjects;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -13,11 +13,9 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Belridor.Gulliver.UIFramework;
-using Belridor.Gulliver.InfoObjects.DesignModel;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.DomainObjects;
 
-using Belridor.Gulliver.InfoObjects.OccupancyGroup;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Utilities;

@@ -12,7 +12,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.ReferenceInfo.SmartBridge;
 using Belridor.Gulliver.DomainObjects;
 using System;
 using System.Collections;
@@ -20,21 +19,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Threading;
-using static Belridor.Gulliver.Infrastructure.BusinessRuleFramework.BusinessRuleFramework;
-using static Belridor.Gulliver.Infrastructure.LoggerProvider;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.FaceplateSystemInfo;
-using static Belridor.Gulliver.InfoObjects.ModelInfo.PaletteManagerInfo;
-using static Belridor.Gulliver.InfoObjects.ReferenceInfo.PaletteCollectionInfo;
-using static Belridor.Gulliver.InfoObjects.ReferenceInfo.ReferenceInfoBase;
-using static Belridor.Gulliver.InfoObjects.ReferenceInfo.ThemeCollectionInfo;
-using static Belridor.Gulliver.InfoObjects.ReferenceInfo.TileSetCollectionInfo;
-using static Belridor.Gulliver.InfoObjects.ReferenceInfo.ControlGroupEditorTypeReferenceInfo;
 using static Belridor.Gulliver.ModelViews.DeviceModelViewBase;
 using System.Windows;
-using Belridor.Gulliver.InfoObjects.ModelInfoExtenders;
 using Belridor.Gulliver.UIFramework;
-using static Belridor.Gulliver.InfoObjects.ModelInfo.ButtonLabelingInfo;
 
+using ProcessorType = Belridor.Gulliver.InfoObjects.ModelInfo.ProcessorType;
 namespace Belridor.Gulliver.ModelViews
 {
     public partial class DevicePropertiesHelper : NotifiableDependencyObjectBase

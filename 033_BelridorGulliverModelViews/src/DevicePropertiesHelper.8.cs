@@ -9,6 +9,7 @@
  * ModelCollection can reorder keypads and then reselects the model that matches the device's
  * current ModelInfo.
  */
+using Unity;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,12 +20,9 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LAPFramework;
-using Belridor.Gulliver.Infrastructure.UserInfo;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework;
-using Microsoft.Practices.Unity;
 
 namespace Belridor.Gulliver.ModelViews
 {

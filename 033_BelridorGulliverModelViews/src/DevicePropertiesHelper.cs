@@ -13,16 +13,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.DataAccess;
-using Belridor.Gulliver.InfoObjects.DbProjectDataAdapter;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ProjectData;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.DataModelFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ParentDataModelFramework;
-using Belridor.Gulliver.Infrastructure.Resources.StringResources;
 using Belridor.Gulliver.UIFramework;
 
 namespace Belridor.Gulliver.ModelViews

@@ -5,7 +5,6 @@
  * raise its own change notice.
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.InfoObjFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.ComponentModel;
 using System.Text;

@@ -25,7 +25,6 @@ namespace Belridor.Gulliver.ModelViews
 	using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 	using Belridor.Gulliver.InfoObjects.ModelInfo;
 	using Belridor.Gulliver.Infrastructure.I18N;
-	using Belridor.Gulliver.MyProjectsImportExport.FileDataModels;
 	using System.Net.NetworkInformation;
 	using Microsoft.Extensions.Logging;
 	using Belridor.Gulliver.CoreInfrastructure;

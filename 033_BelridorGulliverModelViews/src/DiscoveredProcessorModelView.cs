@@ -20,13 +20,10 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.InfoObjects.AuditTrail;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.AuditLogs;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.ConnectBridgeLAPFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.UIFramework;
 using Belridor.Gulliver.ModelViews.Utilities;
 
 namespace Belridor.Gulliver.ModelViews;

@@ -9,11 +9,9 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ModelviewFramework;
 using Belridor.Gulliver.DomainObjects;
 using System.Security.Cryptography;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.Infrastructure.UIFramework;
 
 namespace Belridor.Gulliver.ModelViews;
 

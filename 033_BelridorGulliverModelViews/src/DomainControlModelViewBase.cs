@@ -7,7 +7,6 @@
  * error.
  */
 using System;
-using Belridor.Gulliver.CoreInfrastructure.Collections;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;

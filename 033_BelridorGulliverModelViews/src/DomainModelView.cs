@@ -26,7 +26,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Utilities.CommandProcessor;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;

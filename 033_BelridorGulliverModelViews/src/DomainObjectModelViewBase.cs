@@ -24,15 +24,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.Diagnostics;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.ModelViews.Keypads;
-using Belridor.Gulliver.ModelViews.Sensors;
-using Belridor.Gulliver.ModelViews.Sequences.Mrf.FittingGroups;
-using Belridor.Gulliver.ModelViews.Spectrum;
-using Belridor.Gulliver.ModelViews.Sequences.Mrf;
-using Belridor.Gulliver.ModelViews.Sequences.Mrj2;
-using Belridor.Gulliver.ModelViews.Sequences.Mrj3;
-using Belridor.Gulliver.ModelViews.Sequences.NC;
-using Belridor.Gulliver.ModelViews.Sequences.Homeworks;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -9,25 +9,16 @@
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.EventManagement;
-using Belridor.Gulliver.Infrastructure.LanguageExtensionHelpers;
-using Belridor.Gulliver.Infrastructure.UnitOfWork;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
-using Belridor.Gulliver.InfoObjects.WarningMessages;
-using Belridor.Gulliver.ModelViews.Helpers;
 using Belridor.Gulliver.ModelViews.Interfaces;
-using Belridor.Gulliver.ModelViews.ModelViewBase;
-using Belridor.Gulliver.ModelViews.UnityHelpers;
-using Belridor.Gulliver.ModelViews.ViewParameter;
+using static Belridor.Gulliver.ModelViews.ModelViewBase;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Helper;
 using Belridor.Gulliver.Infrastructure.Services;
-using Belridor.Gulliver.Infrastructure.ShadeGroupEnums;
 
 namespace Belridor.Gulliver.ModelViews;
 

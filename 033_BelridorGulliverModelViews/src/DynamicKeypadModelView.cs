@@ -11,23 +11,15 @@ using System;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.UnitOfWork;
 using Belridor.Gulliver.ModelViews.Collections;
-using Belridor.Gulliver.ModelViews.Helpers;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Gulliver.Infrastructure.DeviceProperties.MainDevice;
-using Belridor.Gulliver.Infrastructure.DeviceProperties.CompositeDevice;
 using Belridor.Gulliver.CommonServices;
-using Belridor.Gulliver.Infrastructure.DeviceProperties.SubDevice;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews.Interfaces;
-using Belridor.Gulliver.ModelViews.ModelViewBase;
+using static Belridor.Gulliver.ModelViews.ModelViewBase;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
-using Belridor.Gulliver.InfoObjects.WarningMessages;
-using Belridor.Gulliver.Infrastructure.ServiceChecker;
-using LEAP=Belridor.Services.Core.LAPFramework.Helpers;
 
 namespace Belridor.Gulliver.ModelViews;
 

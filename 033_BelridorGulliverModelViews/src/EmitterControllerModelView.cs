@@ -10,9 +10,8 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.ModelViews.Helpers;
 using Belridor.Gulliver.ModelViews.Interfaces;
-using Belridor.Gulliver.ModelViews.ModelViewBase;
+using static Belridor.Gulliver.ModelViews.ModelViewBase;
 using System.ComponentModel;
 using System.Threading;
 

@@ -4,12 +4,10 @@
  * the zone and the area's daylighting counts.
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.WarningMessages;
 using Belridor.Gulliver.ModelViews.Interfaces;
 
 namespace Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.ModelViews.Helpers;
 using System.ComponentModel;
 
 public class EmitterFixtureAssignmentModelView : FixtureAssignmentModelView

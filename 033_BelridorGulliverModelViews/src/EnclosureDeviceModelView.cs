@@ -10,27 +10,17 @@
  * InitializeMyself must run before the parent's property change events are relayed, and every
  * refresh method activates the runtime before touching the runtime domain object.
  */
+using Unity;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Entities.Geometry.ImportData;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
-using Belridor.Gulliver.DomainObjects.Services;
-using Belridor.Gulliver.DomainObjects.Services.ProjectServices;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Attributes;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.FaultTolerance;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Statistics;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.ModelViews.MVModel;
-using Belridor.Gulliver.ModelViews.MVModel.LEDDrivers;
-using Belridor.Gulliver.ModelViews.ProjectWriter.Entities;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -20,7 +20,6 @@ using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews.Enums;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.ModelViews.ViewSupport;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -23,6 +23,7 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
+using ProcessorType = Belridor.Gulliver.InfoObjects.ModelInfo.ProcessorType;
 namespace Belridor.Gulliver.ModelViews
 {
     public partial class EnclosureModelView : DeviceGroupModelViewBase, IFirmwareUpgradeSupport, IParentModelViewType<AreaModelView, Area>

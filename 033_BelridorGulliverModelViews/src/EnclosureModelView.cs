@@ -27,7 +27,6 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.PCDesigner.DatabaseAccessServices.Model;
 
 namespace Belridor.Gulliver.ModelViews
 {

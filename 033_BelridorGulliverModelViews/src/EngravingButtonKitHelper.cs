@@ -10,13 +10,11 @@
 using System.ComponentModel;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.CoreExtensions;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.UIFramework;
 using System.Windows.Controls;
 using System.Windows.Markup;
 using System.Windows;
-using Belridor.Gulliver.Presentation.Modules.ProgrammingModel.Resources;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -12,13 +12,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.AssemblyInformation;
 using System.ComponentModel;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.StringConstants;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.CoreExtensions;
 using System.Windows;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 

@@ -6,7 +6,6 @@
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.StringConstants;
 
 namespace Belridor.Gulliver.ModelViews
 {

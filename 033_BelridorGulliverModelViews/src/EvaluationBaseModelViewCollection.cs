@@ -10,7 +10,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.DomainObjectModelViewBase;
+using static Belridor.Gulliver.ModelViews.DomainObjectModelViewBase;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.ModelViews;

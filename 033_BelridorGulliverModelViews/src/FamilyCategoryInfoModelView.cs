@@ -19,7 +19,6 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.InfoObjects.ModelInfo.PartInfoCharacteristics.FeatureInfoCharacteristics;
 using System.ComponentModel;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.ModelViews.Collections;

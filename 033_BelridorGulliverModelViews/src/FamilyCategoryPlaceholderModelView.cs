@@ -8,21 +8,12 @@
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.ConstraintQuery;
-using Belridor.Gulliver.InfoObjects.DeviceInterfaceInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.MyProjectsServiceInfo;
-using Belridor.Gulliver.InfoObjects.ObjectInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.RamsesBusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews.BaseClasses;
 using Belridor.Gulliver.ModelViews.Collections;
-using Belridor.Gulliver.ModelViews.ProgrammingModelView;
-using Belridor.Gulliver.UIFramework.BaseClasses;
-using Belridor.Gulliver.UIFramework.BaseClasses.UserControls;
-using Belridor.Gulliver.UIFramework.UserControls;
-using Belridor.Gulliver.UIFramework.UserControls.Faceplate;
+using static Belridor.Gulliver.ModelViews.ProgrammingModelView;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -20,7 +20,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.UIFramework.ModelViews;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
 using Belridor.Gulliver.ModelViews;
 using System;

@@ -9,10 +9,8 @@ using System.Collections;
 using System;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.DataAccess;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Utilities;
 
 namespace Belridor.Gulliver.ModelViews

@@ -20,7 +20,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using System.ComponentModel;
 using Belridor.Gulliver.Infrastructure.Diagnostics;
-using Belridor.Gulliver.Infrastructure.UndoRedo;
 using Belridor.Gulliver.Infrastructure.HVAC;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;

@@ -5,7 +5,6 @@
  * object, then looks up the matching model view in the relevant collection.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.Logging;
 
 namespace Belridor.Gulliver.ModelViews
 {

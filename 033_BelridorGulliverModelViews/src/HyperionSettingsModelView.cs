@@ -4,7 +4,6 @@
  * HyperionSettingPropertyData edits these members through one shared instance.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.ParameterValidation;
 
 
 namespace Belridor.Gulliver.ModelViews

@@ -8,12 +8,9 @@
  * change state on the zones they accept, either clearing or replacing their switch-leg
  * collections, so the order in which filters run matters.
  */
-using Belridor.Gulliver.ClearConnect.ModelViews.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
-using Belridor.Gulliver.InfoObjects.Utilities;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Events;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using System;
 using System.Collections;

@@ -16,10 +16,8 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.ViewModelFramework.AssignableFiltersManager;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.WizardControlsInfo;
 
 namespace Belridor.Gulliver.ModelViews
 {

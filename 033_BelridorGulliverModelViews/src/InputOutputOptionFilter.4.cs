@@ -15,8 +15,6 @@ using System.Linq;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.RuleEngine;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 namespace Belridor.Gulliver.ModelViews {

@@ -19,9 +19,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.SystemConfigurations;
-using Belridor.Gulliver.ModelViews.ZoneControlUI;
-using Belridor.Gulliver.ModelViews.HVACZoneControlUI;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -4,7 +4,6 @@
  */
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ModelViewFramework;
 
 namespace Belridor.Gulliver.ModelViews
 {

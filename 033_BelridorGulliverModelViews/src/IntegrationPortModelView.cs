@@ -10,7 +10,6 @@ using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ModelViewFramework;
 using System.Windows;
 
 namespace Belridor.Gulliver.ModelViews

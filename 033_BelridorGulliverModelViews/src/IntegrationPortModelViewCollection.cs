@@ -5,9 +5,8 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.LapFramework;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.DomainObjectModelViewBase;
+using static Belridor.Gulliver.ModelViews.DomainObjectModelViewBase;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.ModelViews;

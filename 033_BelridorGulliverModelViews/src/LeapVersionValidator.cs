@@ -3,7 +3,6 @@
  * reports that a firmware upgrade is required, and true for an empty list or when none does.
  * Cancellation comes out of Parallel.ForEach as an exception instead of a return value.
  */
-using Belridor.Gulliver.Infrastructure.Serialization;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using System.Collections.Generic;
 using System.Threading;

@@ -13,6 +13,7 @@ using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 
+using ImageType = Belridor.Gulliver.Infrastructure.FirmwareUpgrade.ImageType;
 namespace Belridor.Gulliver.ModelViews;
 
 /// <summary>
@@ -45,7 +46,7 @@ public class LocalManifestBasedCcxFirmwareInfoProvider : ICcxFirmwareInfoProvide
 	/// </summary>
 	/// <param name="device">Device to check for firmware info</param>
 	/// <returns>Returns deivce firmware status (isFirmwareUpgradeNeeded, externalFirmwareUpgradeStatus)</returns>
-	public (DeviceFirmwareUpgradeType? isFirmwareUpgradeNeeded, Dictionary<string, DeviceFirmwareUpgradeType>? externalFirmwareUpgradeStatus) GetDeviceFirmwareStatus(IFirmwareUpgradableObject device)
+	public (DeviceFirmwareUpgradeType? UpgradeNeeded, Dictionary<string, DeviceFirmwareUpgradeType>? ExternalFirmwareUpgradeNeeded) GetDeviceFirmwareStatus(IFirmwareUpgradableObject device)
 	{
 		if (device is null || device.FirmwareContent is null || !HasDeviceFirmwareInfo(device))
 		{

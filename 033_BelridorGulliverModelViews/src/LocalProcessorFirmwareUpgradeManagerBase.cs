@@ -9,7 +9,6 @@
  */
 using System;
 using System.Threading.Tasks;
-using Belridor.Gulliver.CoreInfrastructure.ErrorHandling;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Network;
 using Belridor.Gulliver.Infrastructure.FirmwareUpgrade;

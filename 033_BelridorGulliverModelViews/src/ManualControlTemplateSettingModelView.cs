@@ -10,7 +10,6 @@ namespace Belridor.Gulliver.ModelViews;
 
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ModelViewFramework;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;

@@ -1,3 +1,4 @@
+using Unity;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
@@ -5,12 +6,9 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.UtilityServices;
-using Belridor.Gulliver.ModelViewer.Common;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.UIFramework;
 using Microsoft.Extensions.Logging;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

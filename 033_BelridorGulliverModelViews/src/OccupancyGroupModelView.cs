@@ -14,21 +14,14 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Common;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.LoggingFramework;
-using Belridor.Gulliver.Infrastructure.PersistenceFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using System.Windows.Threading;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System.ComponentModel;
-using UIFramework.Dispatcher;
-using Belridor.Gulliver.Infrastructure.OperationContext;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Command;
-using Belridor.Gulliver.ModelViewData;
 
 namespace Belridor.Gulliver.ModelViews
 {

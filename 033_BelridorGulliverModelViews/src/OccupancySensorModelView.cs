@@ -12,18 +12,12 @@ using System.Collections.Generic;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.EventFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.PropertyServices;
-using Belridor.Gulliver.UIFramework.Interfaces;
 using System.ComponentModel;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.HelperClasses;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
-using SI = Belridor.Gulliver.ModelViews.Sixes.SIOWSelection;
-using SE = Belridor.Gulliver.Sixes.ExtenstionUtility;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -16,7 +16,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.UIFramework.Interfaces;
 
 namespace Belridor.Gulliver.ModelViews
 {

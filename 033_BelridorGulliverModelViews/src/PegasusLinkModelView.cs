@@ -12,7 +12,6 @@ using System.Windows.Threading;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.UIFramework.Interfaces;
 using System.Collections;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure;

@@ -4,10 +4,8 @@
  */
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.EventFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.UIFramework.Interfaces;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -9,7 +9,6 @@
 using System.ComponentModel;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.EventFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews.Utilities;
 

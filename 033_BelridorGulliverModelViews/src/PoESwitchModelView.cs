@@ -7,7 +7,6 @@
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.UIFramework.Interfaces;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -15,8 +15,6 @@ using System.Collections.Specialized;
 using System.Linq;
 
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.Collections;
-using Belridor.Gulliver.Resource;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;

@@ -10,10 +10,8 @@ using System.Text;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Collections;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Resource;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.I18N;
 

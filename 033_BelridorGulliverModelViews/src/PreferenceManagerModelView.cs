@@ -11,12 +11,11 @@ using System;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CommonServices.Generic;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceInfo;
+using static Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceInfo;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -18,7 +18,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.InfoObjects.Constants;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System.Linq;
 using System.Windows.Threading;

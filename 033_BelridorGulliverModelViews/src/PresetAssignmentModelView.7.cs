@@ -14,19 +14,12 @@ using System.Linq;
 using System.Text;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.ModelViews.ModelViewFramework;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.ModelViews.CommonUtilities.Enums;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.ModelViews.DomainModelViewFactory;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.ModelViews.Colors;
-using Belridor.Gulliver.Infrastructure.Communication.CommunicationImportExport;
-using Belridor.Gulliver.ModelViews.Messages;
-using Belridor.Gulliver.DomainObjects.Messages;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -9,8 +9,6 @@
  * fields, and find the enclosing Natural Light Optimizer stage through the parent chain.
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Creator;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Operation;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
@@ -20,8 +18,6 @@ using System.Collections.Generic;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.ThirdParty.Gadget;
-using Belridor.Gulliver.Infrastructure.IC;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -19,21 +19,13 @@ using System.Windows;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.DesignConsiderations;
-using Belridor.Gulliver.InfoObjects.DesignConsiderations.Interfaces;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.DictionaryService;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.HardwareAttributes;
-using Belridor.Gulliver.Infrastructure.Exceptions;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Interfaces;
-using Belridor.Gulliver.Infrastructure.UIInteraction;
-using Belridor.Gulliver.Resources;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -16,12 +16,10 @@ using System.Linq;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Containers;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.CustomEventArgs;
 
 namespace Belridor.Gulliver.ModelViews
 {

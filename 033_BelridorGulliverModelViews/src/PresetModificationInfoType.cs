@@ -5,16 +5,11 @@
  */
 using System.Linq;
 
-using Belridor.Gulliver.Infrastructure.IC;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Operation;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Utilities;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Creator;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Matchers;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.CoreInfrastructure.Logging;

@@ -12,6 +12,7 @@ using Belridor.Gulliver.Infrastructure.FirmwareUpgrade;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Services.Core.LAPFramework;
 
+using ImageType = Belridor.Gulliver.Infrastructure.FirmwareUpgrade.ImageType;
 namespace Belridor.Gulliver.ModelViews;
 
 /// <summary>
@@ -29,7 +30,7 @@ public class ProcBasedCcxFirmwareInfoProvider : ICcxFirmwareInfoProvider
     }
 
     /// <inheritdoc/>
-    public (DeviceFirmwareUpgradeType? deviceUpgradeStatus, Dictionary<string, DeviceFirmwareUpgradeType> externalLocationUpgradesMap) GetDeviceFirmwareStatus(IFirmwareUpgradableObject device)
+    public (DeviceFirmwareUpgradeType? UpgradeNeeded, Dictionary<string, DeviceFirmwareUpgradeType> ExternalFirmwareUpgradeNeeded) GetDeviceFirmwareStatus(IFirmwareUpgradableObject device)
     {
         // Returning (null, null) means no information, which callers can tell apart from a status
         // of None.

@@ -2,8 +2,8 @@
  * Singleton that hands out the processor firmware upgrade manager factory by resolving it from the
  * Unity container on each call, so the registered implementation decides which factory is used.
  */
+using Unity;
 using Belridor.Gulliver.CoreInfrastructure;
-using Microsoft.Practices.Unity;
 
 namespace Belridor.Gulliver.ModelViews;
 

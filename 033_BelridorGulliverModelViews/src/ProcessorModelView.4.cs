@@ -10,21 +10,16 @@
  * task. A separate check reads the unit's IPL, IPv4, HTTPS proxy and NTP settings back in that
  * order and stops at the first one that does not match.
  */
-using Belridor.Gulliver.ClientCloudServices.DataContracts;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Base;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.CrossCuttingServices;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Models;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.ModelViews.FirmwareUpgrade;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
@@ -40,6 +35,7 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using Microsoft.Extensions.Logging;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -23,58 +23,28 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using HardwareInformation;
 using Belridor.Services.Core.LAPFramework;
-using Belridor.Services.Core.LAPFramework.Attributes;
 using Belridor.Services.Core.LAPFramework.Enums;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Util;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Common;
-using Belridor.Gulliver.DomainObjects.Configuration;
-using Belridor.Gulliver.DomainObjects.Enums;
-using Belridor.Gulliver.DomainObjects.FeatureInfrastructure;
-using Belridor.Gulliver.DomainObjects.FeatureInfrastructure.Enums;
-using Belridor.Gulliver.DomainObjects.Headend;
-using Belridor.Gulliver.DomainObjects.RuntimeDOs;
-using Belridor.Gulliver.DomainObjects.VirtualBridge.Enums;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.Modelinfo.Common;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.EnergyScreenObjectInfo;
-using Belridor.Gulliver.Infrastructure.Exceptions;
 using Belridor.Gulliver.Infrastructure.FirmwareUpgrade;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.Enums;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfrastructureServices;
-using Belridor.Gulliver.InfrastructureServices.Protocols;
-using Belridor.Gulliver.ModelViews.Engraving;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.MyProjectsImportExport;
-using Belridor.Gulliver.MyProjectsImportExport.Enums;
-using Belridor.Gulliver.ProjectManifest;
-using Belridor.Gulliver.ProjectManifest.Enums;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.VirtualBridge.Common.AdapterConnections.BACnetConnection;
-using Belridor.Gulliver.VirtualBridge.Common.BacnetDOsCommon;
-using Belridor.Gulliver.VirtualBridge.Common.BacnetDOsCommon.Enums;
-using Belridor.Gulliver.VirtualBridge.Common.BacnetDOsCommon.Utils;
-using Belridor.Services.Core.LeapClientFramework.Enums;
-using Belridor.Services.Core.LeapFramework;
 
 using Microsoft.Win32;
 using Newtonsoft.Json;
 
-using static Belridor.Gulliver.ModelViews.AssignedDeviceModelView;
-using RSTS.Core.Contracts.Common.Enums;
-using PoEProfileName = Belridor.Gulliver.DomainObjects.Configuration.PoEProfile.Name;
 
 #endregion
 

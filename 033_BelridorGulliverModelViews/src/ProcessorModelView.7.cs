@@ -11,13 +11,10 @@
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
-using Belridor.Gulliver.Infrastructure.DeviceInfoFramework;
 using Belridor.Gulliver.Infrastructure.FirmwareUpgrade;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.DeviceInfoFramework;
-using Belridor.Gulliver.InfoObjects.Extensions;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;

@@ -34,7 +34,6 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.BelteVan;
 using Belridor.Gulliver.BelteVan.Utilities;
-using Belridor.Gulliver.Tasks;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;

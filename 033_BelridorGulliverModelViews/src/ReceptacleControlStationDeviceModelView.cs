@@ -4,7 +4,6 @@
  * lookup.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.ModelInfo.Specification;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 

@@ -104,8 +104,8 @@ namespace Belridor.Gulliver.ModelViews
             // enum name.
             return clientType switch
             {
-                CommunicationClientType.Mqtt => "Remote - MQTT",
-                CommunicationClientType.LocalTls => "Local - TLS",
+                CommunicationClientType.MQTTCommunicationClient => "Remote - MQTT",
+                CommunicationClientType.LeapCommunicationClient => "Local - TLS",
                 _ => clientType.ToString()
             };
         }

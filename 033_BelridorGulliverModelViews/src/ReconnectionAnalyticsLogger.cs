@@ -16,6 +16,7 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     public static partial class ReconnectionAnalyticsLogger
     {
+        private class LogT { }
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
 
         public static void LogReconnectionStarted(uint processorId, CommunicationClientType communicationClientType)

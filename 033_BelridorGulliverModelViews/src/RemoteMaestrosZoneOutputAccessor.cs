@@ -10,7 +10,6 @@ using System.Collections.Specialized;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Resources;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -15,7 +15,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Constants;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -9,10 +9,8 @@
  */
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Icons;
-using Belridor.Gulliver.Infrastructure.Collections;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Collections;
 using Belridor.Gulliver.CoreInfrastructure;
 using System.Linq;
 

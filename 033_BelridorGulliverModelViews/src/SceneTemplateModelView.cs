@@ -3,7 +3,6 @@
  * straight through to the SceneTemplate domain object.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.ParameterValidation;
 
 namespace Belridor.Gulliver.ModelViews;
 

@@ -15,12 +15,10 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
-using Belridor.Gulliver.DomainObjects.EntityInfo;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.ModelViews.AccessorsInfo;
 
 #endregion
 

@@ -19,17 +19,11 @@ using System.Windows;
 using Belridor.Gulliver.Engraving;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.Property;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.DeviceAssignments;
-using Belridor.Gulliver.Infrastructure.DomainObjectUpdateFramework;
-using Belridor.Gulliver.Infrastructure.Notifications;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.PersistentInformationObjects;
 using Belridor.Gulliver.DomainObjects.Reports.RuntimeReports;
-using static Belridor.Gulliver.UIFramework.BelridorUI;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 

@@ -20,8 +20,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Notifications;
-using static Belridor.Gulliver.UIFramework.BelridorUI;
 
 namespace Belridor.Gulliver.ModelViews;
 

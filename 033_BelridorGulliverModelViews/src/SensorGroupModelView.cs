@@ -13,7 +13,6 @@ using System.ComponentModel;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Exceptions;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects;
 

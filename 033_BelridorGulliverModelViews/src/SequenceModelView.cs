@@ -13,16 +13,11 @@ using System.Linq;
 using System.Text;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.BulkObjectLists;
-using Belridor.Gulliver.InfoObjects.Device;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.BulkObjectListCoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.EnergySavings;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Wpf;
 
 namespace Belridor.Gulliver.ModelViews
 {

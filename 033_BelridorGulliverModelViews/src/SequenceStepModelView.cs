@@ -11,14 +11,10 @@ using System.ComponentModel;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.BulkObjectLists;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.Infrastructure.BulkObjectListCoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.EnergySavings;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Wpf;
 
 namespace Belridor.Gulliver.ModelViews
 {

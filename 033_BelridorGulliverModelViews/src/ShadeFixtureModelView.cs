@@ -7,6 +7,7 @@
  * assignments. On initialization, a fixture that isn't user-defined pushes its model info to the
  * enclosure above its assigned switch-leg controller.
  */
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -18,7 +19,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Microsoft.Practices.Unity;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.ModelViews

@@ -11,7 +11,6 @@ namespace Belridor.Gulliver.ModelViews
     using Belridor.Gulliver.DomainObjects;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-    using Belridor.Gulliver.Infrastructure.DomainObjectFramework.DomainObjectMappers;
 
     public class ShortFormPropertyAddressMapModelView : DomainObjectModelViewBase,
         IParentModelViewType<ControlStationDeviceModelView, ControlStationDevice>,

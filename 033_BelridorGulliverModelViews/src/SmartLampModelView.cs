@@ -13,12 +13,9 @@ using System.Collections.Generic;
 
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Utility;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.EngraveInfo;
 using Belridor.Services.Core.LAPFramework;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.InfoObjects.LapInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.ModelViews

@@ -16,7 +16,6 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.TypesAndInterfaces;
 
 namespace Belridor.Gulliver.ModelViews
 {

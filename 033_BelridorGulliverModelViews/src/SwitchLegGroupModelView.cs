@@ -6,7 +6,6 @@
  */
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.ModelViews.Utility;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -7,7 +7,6 @@
 #nullable disable
 namespace Belridor.Gulliver.ModelViews;
 
-using Belridor.Gulliver.UIFramework.Messaging.Interfaces;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 /// <summary>

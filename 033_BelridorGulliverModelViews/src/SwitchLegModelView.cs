@@ -21,18 +21,14 @@ using System.Windows.Threading;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Collections;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.LoadShed;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews.Interfaces;
-using Belridor.Gulliver.InfoObjects.Common;
-using Belridor.Gulliver.ModelViews.Validation;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Services.Core.LAPFramework;
 

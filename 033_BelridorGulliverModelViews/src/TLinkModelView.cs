@@ -13,7 +13,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ViewTree;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 namespace Belridor.Gulliver.ModelViews

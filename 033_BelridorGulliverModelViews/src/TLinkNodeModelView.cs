@@ -14,13 +14,10 @@ using System.Collections.Specialized;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
-using Belridor.Gulliver.DomainObjects.CollectionDecorators;
-using Belridor.Gulliver.DomainObjects.Collections;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ViewTree;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 namespace Belridor.Gulliver.ModelViews

@@ -27,10 +27,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.DomainObjects.OptionsFramework;
-using Belridor.Gulliver.UIFramework.Commands;
-using Belridor.Gulliver.UIFramework.Interfaces.ScreenManagement;
-using Belridor.Gulliver.UIFramework.Localization;
+using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using TimeStandard = Belridor.Gulliver.InfoObjects.ReferenceInfo.TimeStandard;
 
 namespace Belridor.Gulliver.ModelViews

@@ -11,7 +11,6 @@ using System.Linq;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ViewTree;
 
 namespace Belridor.Gulliver.ModelViews
 {

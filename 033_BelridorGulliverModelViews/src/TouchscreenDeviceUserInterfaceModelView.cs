@@ -20,8 +20,6 @@ namespace Belridor.Gulliver.ModelViews
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-    using Belridor.Gulliver.Infrastructure.Interface.EventManagement;
-    using Belridor.Gulliver.ModelViews.Common;
 
     /// <summary>
     /// To represent a model view for Touchscreen device user interface.

@@ -10,7 +10,6 @@ using Belridor.Gulliver.DomainObjects;
 using System;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.Communications.CommandsAndResponses;
 
 namespace Belridor.Gulliver.ModelViews
 {

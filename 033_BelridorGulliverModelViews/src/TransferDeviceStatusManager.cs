@@ -14,6 +14,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Services.Core.LAPFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.ModelViews;
 

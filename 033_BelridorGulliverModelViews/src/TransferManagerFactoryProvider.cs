@@ -2,8 +2,8 @@
  * Hands out the ITransferManagerFactory registered in a Unity container through one shared
  * instance.
  */
+using Unity;
 using Belridor.Gulliver.CoreInfrastructure;
-using Microsoft.Practices.Unity;
 
 namespace Belridor.Gulliver.ModelViews
 {

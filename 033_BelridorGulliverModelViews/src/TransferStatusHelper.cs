@@ -9,12 +9,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.DeviceUploadProgressEvent;
+using static Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.DeviceUploadProgressEvent;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Services.Core.LAPFramework;
-using DomainObjectModelViewBase = Belridor.Gulliver.DomainObjects.DomainObjectModelViewBase;
 using MonitorClient = Belridor.Gulliver.DomainObjects.RuntimeDomainObjects.MonitorClient;
 
 namespace Belridor.Gulliver.ModelViews

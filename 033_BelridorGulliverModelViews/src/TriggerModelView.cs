@@ -14,7 +14,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ServiceProvider;
 
 namespace Belridor.Gulliver.ModelViews
 {

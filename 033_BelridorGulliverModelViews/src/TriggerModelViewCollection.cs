@@ -6,7 +6,7 @@
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.DomainObjectModelViewBase;
+using static Belridor.Gulliver.ModelViews.DomainObjectModelViewBase;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.ModelViews;

@@ -7,9 +7,9 @@
  */
 namespace Belridor.Gulliver.ModelViews
 {
-    using Microsoft.Practices.Unity;
 
-    using Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandlers;
+    using Unity;
+using Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandlers;
     using Belridor.Gulliver.ModelViews.Utilities.ProcessorDebugLogging;
 
     /// <summary>

@@ -16,14 +16,8 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.LAP;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.ConfigurationManagement;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.MessagingFramework;
-using Belridor.Gulliver.Infrastructure.ModelInfo;
-using Belridor.Gulliver.Infrastructure.PerformanceProfiler;
-using Belridor.Gulliver.Infrastructure.PersistenceSupport;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews.Utilities;
 #endregion

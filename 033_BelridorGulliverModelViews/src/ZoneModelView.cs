@@ -19,7 +19,6 @@ using System.ComponentModel;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.DeviceComponents;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
@@ -31,13 +30,10 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.ModelViews.DeviceComponents;
 using Belridor.Gulliver.ModelViews.Interfaces;
-using Belridor.Gulliver.ModelViews.Utilities.Communications;
 using System.Windows.Threading;
 using Belridor.Gulliver.ModelViews.ModelViews;
 using Debug = System.Diagnostics.Debug;
-using UserPreferenceConstants = Belridor.Gulliver.DomainObjects.Preferences.UserPreferenceConstants;
 using LoadType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.LoadType;
 
 namespace Belridor.Gulliver.ModelViews

@@ -8,7 +8,6 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.ModelViews.Properties;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;
 using System;

@@ -162,7 +162,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
       /// Combines the pages into a single DXF through the export handler and reports progress
       /// through the optional callback.
       /// </summary>
-      public void ExportMergedDxf(IList<IDxfPageModel> modelList, string path, Func<int, string> getFileNameForPage, ExportParameters exportParameters, Action<ProgressNotifier.ProgressEventArgs> progressCallback = null)
+      public void ExportMergedDxf(IList<IDxfPageModel> modelList, string path, Func<int, string> getFileNameForPage, ExportParameters exportParameters, Action<Infrastructure.ProgressNotifier.ProgressEventArgs> progressCallback = null)
       {
          CadlibExportHandler.ExportMergedDxf(modelList, path, getFileNameForPage, exportParameters, progressCallback);
       }
@@ -2208,7 +2208,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
 
             canvas.Width = bounds.Width * canvasDPI;
             canvas.Height = bounds.Height * canvasDPI;
-            canvas.Background = new SolidColorBrush(Colors.Transparent);
+            canvas.Background = new SolidColorBrush(System.Windows.Media.Colors.Transparent);
          }
 
          return canvas;

@@ -8,15 +8,12 @@
  * numbering follows a stored user preference.
  */
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
-using Belridor.Gulliver.DomainObjects.AppConfiguration;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Projects;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
-using Belridor.Gulliver.OneLineDrawLibrary.Properties;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System;

@@ -8,12 +8,6 @@
  * footer is filled.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DomainObjects.Localization;
-using Belridor.Gulliver.DomainObjects.Locking;
-using Belridor.Gulliver.DomainObjects.Belridor.DeviceLibraries;
-using Belridor.Gulliver.DomainObjects.Belridor.ModelInstances;
-using Belridor.Gulliver.DomainObjects.Belridor.Models;
-using Belridor.Gulliver.DomainObjects.MultiCommand;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.ModelViews;
 using Microsoft.Extensions.Logging;

@@ -10,7 +10,6 @@
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ReportInfo;
 using Belridor.Gulliver.OneLineDrawLibrary.ControlIntentReport;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;

@@ -20,6 +20,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
         /// </summary>
         /// <param name="model">Model represented by the page</param>
         /// <param name="pageNumber">The page number of the page to be drawn</param>
+        public DxfPageModel(object model) : this(model, 0)
+        {
+        }
+
         public DxfPageModel(object model, int pageNumber) : this(model, pageNumber, MeasurementUnit.Undefined)
         {
         }

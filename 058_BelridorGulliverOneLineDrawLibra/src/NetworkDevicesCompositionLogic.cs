@@ -21,8 +21,6 @@ using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.DomainObjects.Messages;
-using Belridor.Gulliver.DomainObjects.Processors;
 using WW.Cad.Model.Tables;
 
 

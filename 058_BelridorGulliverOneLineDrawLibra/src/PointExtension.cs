@@ -1,7 +1,6 @@
 /*
  * Adds extension methods that copy a WPF point's X and Y into CadLib's Point2D and Point3D types.
  */
-using WW.CodeContract;
 using WW.Math;
 using WindowsPointer = System.Windows;
 namespace Belridor.Gulliver.OneLineDrawLibrary

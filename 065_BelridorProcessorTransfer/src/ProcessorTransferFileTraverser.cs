@@ -4,36 +4,20 @@
  * only stores the status object, so the three writer collections stay null until something assigns
  * them.
  */
-using Infrastructure.KernelLog;
-using Belridor.Gulliver.CommonServices.FeatureFlagServiceProvider;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DataProviderObjects;
-using Belridor.Gulliver.DataProviderObjects.BusinessObjects;
 using Belridor.Gulliver.DBDataProviders;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.NetworkFormatter;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.DeviceParameters;
-using Belridor.Gulliver.Infrastructure.PersistentStores;
 using Belridor.Gulliver.Infrastructure.ProcessorSystemDataWriter;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.BelteVan.Managers;
-using Belridor.Gulliver.BelteVan.Models.Services;
-using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Processor.Core;
-using Belridor.Gulliver.Processor.ExtensionMethods;
-using Belridor.Gulliver.ProcessorCommands;
 using Belridor.Gulliver.SQLiteDataWriters;
-using Belridor.Gulliver.Technology.Database;
-using Belridor.SOS.Extensions;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using static Belridor.Gulliver.Infrastructure.VenueDataTypes;
-using static Belridor.Gulliver.Infrastructure.VenueDataTypes.LevelControlType;
-using Trace = Belridor.Gulliver.Infrastructure.BelridorTrace;
 
 namespace Belridor.ProcessorTransfer
 {

@@ -17,7 +17,7 @@ namespace Belridor.ProcessorTransfer
             Status = TransferStepStatus.NotStarted;
         }
 
-        public void Deconstruct(out bool status, out object data)
+        public void Deconstruct(out bool status, out dynamic data)
         {
             status = Success;
             data = Data;

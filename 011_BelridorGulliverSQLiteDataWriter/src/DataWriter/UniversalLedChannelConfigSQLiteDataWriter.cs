@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters.DataWriter
             }
         }
 
-        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.UniversalLEDChannelConfiguration;
+        public override SQLiteDBInfo.SQLiteTables SQLiteTable => SQLiteDBInfo.SQLiteTables.UniversalLedChannelConfig;
 
         protected override Dictionary<string, object> GetDataDictionary(IDataObject dataObject)
         {
@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.SQLiteDataWriters.DataWriter
             {
                 // The keys are enum member names, for example "CIE1931X", so the member names must
                 // match the table's column names.
-                dataDictionary.Add(SQLiteDBInfo.UniversalLedChannelConfigTableColumns.ObjectID.ToString(), universalLedChannelConfigData.ObjectID);
+                dataDictionary.Add(SQLiteDBInfo.UniversalLedChannelConfigTableColumns.EmitterChannelConfigID.ToString(), universalLedChannelConfigData.ObjectID);
                 dataDictionary.Add(SQLiteDBInfo.UniversalLedChannelConfigTableColumns.CCT.ToString(), universalLedChannelConfigData.CCT);
                 dataDictionary.Add(SQLiteDBInfo.UniversalLedChannelConfigTableColumns.CIE1931X.ToString(), universalLedChannelConfigData.CIE1931X);
                 dataDictionary.Add(SQLiteDBInfo.UniversalLedChannelConfigTableColumns.CIE1931Y.ToString(), universalLedChannelConfigData.CIE1931Y);

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Windows;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.Infrastructure.ProjectActions;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing;
 

@@ -13,7 +13,6 @@ using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Brushes = System.Windows.Media.Brushes;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.FloorPlan.Drawing.Shapes.Commands;
 using Belridor.Gulliver.FloorPlan.Properties;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing

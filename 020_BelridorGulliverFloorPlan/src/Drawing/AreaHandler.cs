@@ -21,26 +21,13 @@ using System.Windows.Media;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.FloorPlan.Drawing.ColorPaletteEditor;
-using Belridor.Gulliver.FloorPlan.Drawing.Components;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.FloorPlan.FloorObjectsEditor;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ViewModelInterfaces.Common;
-using Belridor.Gulliver.UIFramework.WPFCore.Utils;
-using Belridor.Gulliver.UIFramework.WPFCore.Utils.UIAutomation;
-using Belridor.Gulliver.UIFramework.WPFCore.ViewContainerFactory;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.Utils.EventProvider;
 using System.Linq;
-using Belridor.Gulliver.FloorPlan.Drawing.GhostImageGenerator;
-using Belridor.Gulliver.FloorPlan.Drawing.For3DView;
-using Belridor.Gulliver.FloorPlan.Drawing.Configuration;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using System.Collections.Generic;
-using Belridor.Gulliver.Infrastructure.ViewModelInterfaces.ConfigurationMode;
-using Belridor.Gulliver.Infrastructure.ViewModelInterfaces.DesignMode;
 using static Belridor.Gulliver.FloorPlan.FloorPlanEventConstants;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing

@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Controllers;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.Utilities;

@@ -10,12 +10,9 @@
  * each Enter, because Exit detaches it.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Extensions;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.FloorPlan.Drawing.DrawingUtilities;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.FloorPlan.ViewModels.ShapeDataModels;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;

@@ -15,11 +15,7 @@ using System.Windows.Input;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.DomainObjects.FloorPlan.Commands;
-using Belridor.Gulliver.DomainObjects.FloorPlan.LineQA;
-using Belridor.Gulliver.FloorPlan.Drawing.DrawingOperations;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
-using Belridor.Gulliver.FloorPlan.Drawing.RevertableOperations;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 

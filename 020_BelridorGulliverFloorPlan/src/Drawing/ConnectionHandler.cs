@@ -24,12 +24,10 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.FloorPlan.Drawing.Commands;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Providers;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.FloorPlan.Drawing.Strategies;
-using Belridor.Gulliver.UIFramework.WpfCore.CommandRelatedClasses;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing

@@ -21,25 +21,17 @@ using System.Windows.Media;
 
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.FloorPlan.Drawing.Services;
-using Belridor.Gulliver.FloorPlan.Drawing.Commands;
 using System.Reactive.Linq;
-using Belridor.Gulliver.FloorPlan.ViewModel;
-using Belridor.Gulliver.FloorPlan.Utilities;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.DomainObjects.Commands;
 using ShapeType = Belridor.Gulliver.DomainObjects.ShapeType;
-using Belridor.Gulliver.InfoObjects.FloorPlanManager;
 using Belridor.Gulliver.CoreInfrastructure;
 using Point = System.Windows.Point;
 using Stack = System.Collections.Generic.Stack<object>;
-using Belridor.Gulliver.FloorPlan.Animations;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.FloorPlan.Drawing.Shapes.Measurement;
-using Belridor.Gulliver.FloorPlan.Drawing.Shapes.Measurement.MeasureShapes;
 
 #endregion
 

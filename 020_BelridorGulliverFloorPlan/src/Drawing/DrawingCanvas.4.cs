@@ -18,7 +18,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.Infrastructure.DependancyResolver;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Controls;
@@ -29,7 +28,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.FloorPlan.Drawing.Handlers;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 /// <summary>

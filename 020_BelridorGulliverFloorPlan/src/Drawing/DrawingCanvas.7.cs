@@ -20,19 +20,10 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.FloorPlan.Association;
-using Belridor.Gulliver.FloorPlan.ContextMenu;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.FloorPlan.Drawing.Shapes.AreaShape;
 using Belridor.Gulliver.FloorPlan.Grouping;
-using Belridor.Gulliver.FloorPlan.ObservableEntities;
-using Belridor.Gulliver.FloorPlan.TTap;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.UIFramework.WpfCore.ComponentModel.StateMachine;
-using Belridor.Gulliver.UIFramework.WpfCore.InteractionHandling;
-using Belridor.Gulliver.UIFramework.WpfCore.Types.DeepCopyTypes;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using MouseButton = System.Windows.Input.MouseButton; // 'MouseActionType' is used
 

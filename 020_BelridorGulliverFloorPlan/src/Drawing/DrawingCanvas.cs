@@ -24,7 +24,6 @@ using System.Windows.Input;
 using System.Linq;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using System.Reflection;
 using System.Reactive.Subjects;
 using System.Windows.Shapes;
@@ -33,10 +32,8 @@ using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.FloorPlan.Grouping;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.FloorPlan.Utilities;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.FloorPlan.CompositeTypes.MultiplePartitionArea;
 using System.Diagnostics.CodeAnalysis;
 #endregion //Using Directives
 

@@ -7,9 +7,7 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Configuration;
-using Belridor.Gulliver.FloorPlan.Design;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.FloorPlan.Model;
 using System.Windows.Media;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing

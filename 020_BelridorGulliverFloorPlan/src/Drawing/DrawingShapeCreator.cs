@@ -25,13 +25,10 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.FloorPlan.Drawing.Strategies;
-using Belridor.Gulliver.FloorPlan.ReportGeneration;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.Services.FeatureFlag;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.Utils.FeatureFlag;
 
 using Microsoft.Extensions.Logging;
 

@@ -23,10 +23,8 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Configuration;
-using Belridor.Gulliver.FloorPlan.Drawing.Animation;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.FloorPlan.Drawing.Strategies;
-using Belridor.Gulliver.FloorPlan.ViewModel;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing
 {

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Drawing;
-using Belridor.Gulliver.FloorPlan.Drawing.ConnectionHandlerComponents;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -16,7 +16,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-namespace Belridor.Gulliver.FloorPlan.Drawing
+namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 {
     /// <summary>
     /// Represents a straight line segment on a floorplan.

@@ -13,7 +13,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Belridor.Gulliver.FloorPlan.Drawing.DisplayGroups;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing;

@@ -14,7 +14,6 @@
 #nullable disable
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using System;
 using System.Collections.Generic;

@@ -16,7 +16,6 @@ using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.FloorPlan.Drawing.Strategies;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.Infrastructure.DebugTools;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System;
 using System.ComponentModel;

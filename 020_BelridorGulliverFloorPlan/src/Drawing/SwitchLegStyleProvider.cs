@@ -12,7 +12,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
-using Belridor.Gulliver.FloorPlan.FixtureModel;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Linq;
 using System.Windows.Media;

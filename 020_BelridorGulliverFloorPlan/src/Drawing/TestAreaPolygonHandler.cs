@@ -4,7 +4,6 @@
  */
 using ALPDrawingLibrary.Handlers;
 using System.Windows.Input;
-using Belridor.Gulliver.UIFramework.Drawing;
 using System.Windows.Controls;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing;

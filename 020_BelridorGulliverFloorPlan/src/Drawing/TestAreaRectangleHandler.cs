@@ -3,7 +3,6 @@
  * overlaps another.
  */
 using ALPDrawingLibrary.Handlers;
-using Belridor.Gulliver.UIFramework.Drawing;
 using System.Windows.Input;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing;

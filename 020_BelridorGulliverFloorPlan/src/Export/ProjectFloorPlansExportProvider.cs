@@ -7,10 +7,7 @@ using System.Collections.Generic;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Peripherals;
-using Belridor.Gulliver.Infrastructure.Utility;
 using Belridor.Gulliver.OneLineDrawLibrary;
-using Belridor.Gulliver.OneLineDrawLibrary.ExportFormat;
 
 namespace Belridor.Gulliver.FloorPlan.Export
 {

@@ -25,7 +25,6 @@ using System.Drawing.Imaging;
 using System.Drawing;
 using System.Windows;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.FeatureFlag;
 using System.CodeDom;
 using Belridor.Gulliver.DomainObjects;
 using System.Threading;

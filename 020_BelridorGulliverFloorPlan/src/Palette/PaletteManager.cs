@@ -13,7 +13,6 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModelBase;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

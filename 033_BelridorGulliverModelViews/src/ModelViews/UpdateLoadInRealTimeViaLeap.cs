@@ -12,26 +12,19 @@
 using System;
 using System.Linq;
 using System.Net.NetworkInformation;
-using Belridor.DeviceIP.Communication;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Engraving;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Gulliver.Infrastructure.Health;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.TransportInfo;
-using Belridor.Gulliver.ModelViews.Wizards;
-using Belridor.Gulliver.Networking.ConnectionManager;
-using Belridor.Gulliver.NetworkFramework.Discovery;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Services.Core.LAPFramework;
 using Belridor.Services.Core.MQTTFramework;
 using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
-using DiscoveredNetDevice = Belridor.DeviceIP.Communication.DiscoveredNetDevice;
 
 namespace Belridor.Gulliver.ModelViews.ModelViews
 {

@@ -10,15 +10,10 @@
  * several device classes.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.InfoObjects.LinkInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.LogException;
-using Belridor.Gulliver.Infrastructure.LogException.LogException.Exceptions;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.ModelViews.LinkModelViews;
-using Belridor.Gulliver.ModelViews.ProjectModelViews;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -13,7 +13,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities {
     using System.Collections.Generic;
     using System.Linq;
     using Belridor.Gulliver.DomainObjects;
-    using Belridor.Gulliver.DomainObjects.Area;
+    using static Belridor.Gulliver.DomainObjects.Area;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.InfoObjects.ReferenceInfo;
     using Belridor.Gulliver.Infrastructure.Configuration;

@@ -15,9 +15,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.ModelViews.Utilities.LegionProductSelection.DryContactVirtualDevice;
 using Belridor.Gulliver.UIFramework;
-using static Belridor.Gulliver.Infrastructure.BusinessRuleFramework.OccupancyBusinessRule;
 
 namespace Belridor.Gulliver.ModelViews.Utilities
 {

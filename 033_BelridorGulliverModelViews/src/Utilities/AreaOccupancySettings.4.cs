@@ -15,14 +15,13 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.DomainObjects.Area;
+using static Belridor.Gulliver.DomainObjects.Area;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.UIFramework.Utilities;
 
 
 namespace Belridor.Gulliver.ModelViews.Utilities

@@ -16,16 +16,13 @@ using System.Linq;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Model.Observable;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Validation;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using System.Globalization;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Area;
-using Belridor.Gulliver.CoreInfrastructure.Extensions;
+using static Belridor.Gulliver.DomainObjects.Area;
 
 namespace Belridor.Gulliver.ModelViews.Utilities
 {

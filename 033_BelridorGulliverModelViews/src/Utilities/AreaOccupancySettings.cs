@@ -16,12 +16,11 @@ namespace Belridor.Gulliver.ModelViews.Utilities
   using System.Collections.Generic;
   using System.Linq;
   using DomainObjects;
-  using DomainObjects.Area;
+  using static DomainObjects.Area;
   using Infrastructure.Configuration;
   using InfoObjects;
   using InfoObjects.ModelInfo;
   using InfoObjects.ReferenceInfo;
-  using Infrastructure.Operational;
   using UIFramework;
   #endregion NameSpace
 

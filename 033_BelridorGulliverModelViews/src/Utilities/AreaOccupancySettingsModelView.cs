@@ -11,24 +11,16 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Belridor.Gulliver.ConnectionHandler;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.AreaOccupancySetting;
-using Belridor.Gulliver.Infrastructure.UndoEngine;
-using Belridor.Gulliver.Interfaces;
-using Belridor.Gulliver.Interfaces.NetworkFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.ModelViews.Undo;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.CoreInfrastructure;
 using Microsoft.Extensions.Logging;
 using Area = Belridor.Gulliver.DomainObjects.Area;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.ConnectionHandler.Enums;
-using Belridor.Gulliver.ModelViews.Dimming;
 
 namespace Belridor.Gulliver.ModelViews.Utilities
 {

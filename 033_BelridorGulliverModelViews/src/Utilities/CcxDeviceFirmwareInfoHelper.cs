@@ -15,6 +15,7 @@ using MF = Belridor.Gulliver.Infrastructure.FirmwareUpgrade.FirmwareFileProvider
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.CoreInfrastructure;
 
+using ImageType = Belridor.Gulliver.Infrastructure.FirmwareUpgrade.ImageType;
 namespace Belridor.Gulliver.ModelViews.Utilities
 {
     public static class CcxDeviceFirmwareInfoHelper

@@ -219,14 +219,14 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// Begins occupancy test mode.
         /// </summary>
         [I18NInformation(35885)]
-        [FeatureFlagType(FeatureFlagType.OccupancyTestModeEnabled)]
+        [FeatureFlagType(FeatureFlagType.OccupancyTestMode)]
         BeginOccupancyTestMode,
 
         /// <summary>
         /// Ends occupancy test mode.
         /// </summary>
         [I18NInformation(35886)]
-        [FeatureFlagType(FeatureFlagType.OccupancyTestModeEnabled)]
+        [FeatureFlagType(FeatureFlagType.OccupancyTestMode)]
         EndOccupancyTestMode,
     }
 }

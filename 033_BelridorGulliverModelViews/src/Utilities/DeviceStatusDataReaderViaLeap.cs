@@ -17,7 +17,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews.Enums;
-using Belridor.Gulliver.ModelViews.LogMessages;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Services.Core.LAPFramework;
 using Belridor.Services.Core.LAPFramework.RequestResponseParameters.CCX;

@@ -6,7 +6,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Services.Core.LAPFramework;
-using HardwareInformation;
 using System.IO;
 
 namespace Belridor.Gulliver.ModelViews.Utilities;

@@ -9,7 +9,6 @@ namespace Belridor.Gulliver.ModelViews.Utilities
     using DomainObjects;
     using InfoObjects.ModelInfo;
     using Belridor.Services.Core.LAPFramework;
-    using Belridor.Services.Core.LAPFramework.Config;
 
     public struct SupportFileParameter
     {

@@ -14,7 +14,6 @@ namespace Belridor.Gulliver.ModelViews.Utilities
     using Infrastructure.RuntimeDomainObjectFramework;
     using InfoObjects;
     using InfoObjects.ModelInfo;
-    using InfoObjects.Modeling.Node;
     using Belridor.Services.Core.LAPFramework;
     using Belridor.Services.Core.LAPFramework.LeapRequests;
     using Belridor.Services.Core.LAPFramework.RequestResponseParameters;

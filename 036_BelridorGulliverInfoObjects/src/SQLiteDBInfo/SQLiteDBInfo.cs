@@ -1641,8 +1641,7 @@ namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
   IsZoneExposed=15,
   ExtendedObjectID=16,
   // named by 011's writers
-  ZONE_DESCRIPTION = 17,
-  XID = 18
+  XID = 17
  }
 
  /// <summary>

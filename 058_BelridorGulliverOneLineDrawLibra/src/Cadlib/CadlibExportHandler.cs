@@ -20,7 +20,6 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Cadlib
     using WW.Cad.IO;
     using WW.Cad.Model;
     using WW.Math;
-    using WW.Math.Geometry;
 
     internal class CadlibExportHandler
     {

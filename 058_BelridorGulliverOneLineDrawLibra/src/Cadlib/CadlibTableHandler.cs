@@ -27,6 +27,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Cadlib
     [BelridorLogging]
     internal partial class CadlibTableHandler
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+
         /// <summary>
         /// Needs the style named by tableStyle in the model, and needs every data row's RowData to
         /// hold at least as many cells as there are headers, because each row is walked by header

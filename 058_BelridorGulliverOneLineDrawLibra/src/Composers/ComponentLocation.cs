@@ -1,6 +1,5 @@
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using System.Windows;
-using Belridor.Gulliver.OneLineDrawLibrary.Helpers;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
 {

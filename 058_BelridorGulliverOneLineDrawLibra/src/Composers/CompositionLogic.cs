@@ -7,10 +7,7 @@
  * the base by overriding GetBaseComponentName and add extra blocks by overriding GetSubComponents,
  * building each entry through AddComponent.
  */
-using Belridor.Gulliver.Base.Utilities.Commands;
-using Belridor.Gulliver.Base.Utilities.Extensions;
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.DomainObjects.Versioning.IncompatibilityHandling;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@
  * for one, and relies on the base class to resolve the block and to draw the base symbol.
  */
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.DomainObjects.OneLine.Companion;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
 using System.Collections.Generic;

@@ -19,17 +19,14 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Interfaces;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.OneLineDrawLibrary.Enum;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Utility;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.OneLineDrawLibrary.Utility;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
 

@@ -9,13 +9,11 @@
  * the same draw factory.
  */
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Interfaces;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
-using Belridor.Gulliver.OneLineDrawLibrary.Resources;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -319,15 +317,15 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.DxfCanvasExport
 
             if (deviceImageInfos.IsEmergency)
             {
-                imageName = deviceImageInfos.ModelInfo.GetImageName(ImageType.EmergencyImage);
+                imageName = deviceImageInfos.ModelInfo.GetImageName(ImageType.CanvasEmergency);
             }
             else if (deviceImageInfos.InsideThePanel)
             {
-                imageName = deviceImageInfos.ModelInfo.GetImageName(ImageType.ImageInsidePanel);
+                imageName = deviceImageInfos.ModelInfo.GetImageName(ImageType.CanvasInsideTheEnclosure);
             }
             else
             {
-                imageName = deviceImageInfos.ModelInfo.GetImageName(ImageType.NormalImage);
+                imageName = deviceImageInfos.ModelInfo.GetImageName(ImageType.CanvasDrawing);
             }
 
             return imageName;

@@ -26,6 +26,7 @@ using WW.Cad.Model.Tables;
 using Point = System.Windows.Point;
 using Size = System.Windows.Size;
 using Rectangle = System.Drawing.Rectangle;
+using Color = System.Drawing.Color;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
 {

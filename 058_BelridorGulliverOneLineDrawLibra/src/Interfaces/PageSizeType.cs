@@ -1,5 +1,5 @@
 /*
- * Two page sizes; Letter is 0 and so is the default.
+ * The page sizes; Letter is 0 and so is the default.
  */
 namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
 {
@@ -7,6 +7,11 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
     {
         Letter,
 
-        D
+        D,
+
+        // the members the page properties and breakers name, appended
+        A = 2,
+
+        LetterPortrait = 3
     }
 }

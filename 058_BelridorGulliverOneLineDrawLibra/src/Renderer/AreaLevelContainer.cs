@@ -6,8 +6,6 @@
  * and is switched off for good by CompleteEdit.
  */
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.OneLineDrawLibrary.DomainObject;
-using Belridor.Gulliver.OneLineDrawLibrary.Mapper;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -7,24 +7,14 @@
  * and the wattage text to the product-description form. The insertion point depends on
  * IsConnectedToLPOEEnabledProc and on the page size.
  */
-using Belridor.Gulliver.DomainObjects.Companion;
-using Belridor.Gulliver.DomainObjects.Connection.AWMPro3;
-using Belridor.Gulliver.DomainObjects.Load;
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.DomainObjects.Module;
-using Belridor.Gulliver.DomainObjects.Panel;
-using Belridor.Gulliver.DomainObjects.Sensor;
-using Belridor.Gulliver.DomainObjects.Cabinet;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using System.Collections.Generic;
-using Belridor.Gulliver.InfoObjects.ApplicationModules;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.DomainObjects.BMSDevices;
 using System.Windows;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Extenstions;
 using Belridor.Gulliver.DomainObjects.OneLine.Interfaces;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer

@@ -109,14 +109,14 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         /// <summary>
         /// Returns first OneLineItem from list. Or null if list is empty. If type is passed, then it returns First item from list of type that type..
         /// </summary>
-        public PhysicalPositionAwareDecorator GetFirstOrDefaultOneLineItem(int rowNumber, OneLineItemType type = OneLineItemType.Default)
+        public PhysicalPositionAwareDecorator GetFirstOrDefaultOneLineItem(int rowNumber, OneLineItemType type = OneLineItemType.UnKnown)
         {
             List<PhysicalPositionAwareDecorator> contentList = GetColumnContent(rowNumber);
             PhysicalPositionAwareDecorator required = null;
             if (contentList != null)
             {
                 // Default means "any type": only a type other than Default filters the row.
-                if (type != OneLineItemType.Default)
+                if (type != OneLineItemType.UnKnown)
                 {
                     required = contentList.FirstOrDefault(content => content.OneLineItemType == type);
                 }

@@ -6,7 +6,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.DomainObjects.OneLine.Commands;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using System.Windows;
 

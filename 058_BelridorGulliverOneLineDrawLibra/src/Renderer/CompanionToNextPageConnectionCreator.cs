@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System.Windows;
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.OneLineDrawLibrary.Logger;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer.OneLineItemDecorators;

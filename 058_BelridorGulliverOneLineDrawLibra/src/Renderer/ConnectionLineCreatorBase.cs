@@ -7,7 +7,6 @@
  */
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
-using Belridor.Gulliver.OneLineDrawLibrary.Logger;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

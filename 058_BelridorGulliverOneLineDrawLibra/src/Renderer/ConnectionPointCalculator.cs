@@ -10,7 +10,6 @@ using System.Collections.Concurrent;
 using System.Windows;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.OneLineDrawLibrary.Logger;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {
@@ -77,7 +76,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         internal static Point GetPhysicalPoint(int rowIndexInPage, int columnIndexInPage, int sectionIndex,
             IPage page, ConnectionTypeData attributeEssentials = null)
         {
-            PhysicalPositionAwareDecorator oneLineDecorator = page.Sections[sectionIndex].Columns[columnIndexInPage].GetFirstOrDefaultOneLineItem(rowIndexInPage,OneLineItemType.Default);
+            PhysicalPositionAwareDecorator oneLineDecorator = page.Sections[sectionIndex].Columns[columnIndexInPage].GetFirstOrDefaultOneLineItem(rowIndexInPage,OneLineItemType.UnKnown);
             return GetPhysicalPoint(rowIndexInPage, columnIndexInPage, sectionIndex, page, attributeEssentials, oneLineDecorator);
         }
 

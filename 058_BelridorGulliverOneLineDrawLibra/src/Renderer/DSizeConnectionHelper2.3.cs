@@ -8,16 +8,12 @@
  * must implement ITextReplacementContextAware. Smaller helpers decide which items take sensor
  * input numbers, find the ballast zone that owns a load, and pick the wire legend type for a link.
  */
-using Belridor.Gulliver.CoreInfrastructure.DataTypes;
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.InfoObjects.Device;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
-using Belridor.Gulliver.CoreInfrastructure.ExtensionMethods;
-using Belridor.Gulliver.DomainObjects.Innerject;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
@@ -25,10 +21,8 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using IPage = Belridor.Gulliver.OneLineDrawLibrary.Interfaces.IPage;
 using PageSizeType = Belridor.Gulliver.OneLineDrawLibrary.Interfaces.PageSizeType;
-using ZoneDivisionType = Belridor.Gulliver.OneLineDrawLibrary.Interfaces.ZoneDivisionType;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.CoreInfrastructure.Objects;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {

@@ -13,8 +13,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.OneLineDrawLibrary.CAD;
-using Belridor.Gulliver.OneLineDrawLibrary.Common;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System;

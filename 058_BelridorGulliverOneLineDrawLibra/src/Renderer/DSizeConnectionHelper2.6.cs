@@ -11,7 +11,6 @@
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
-using Belridor.Gulliver.OneLineDrawLibrary.OneLine;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System;
@@ -21,17 +20,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.OneLineDrawLibrary.Diff;
-using Belridor.Gulliver.OneLineDrawLibrary.TabProvider;
-using Belridor.Gulliver.DomainObjects.MediaResources;
-using Belridor.Gulliver.DomainObjects.OneLine.Accessories;
-using Belridor.Gulliver.Infrastructure.Extensions;
-using Belridor.Gulliver.Infrastructure.OneLine;
-using Belridor.Gulliver.OneLineDrawLibrary.ConfigFile;
-using Belridor.Gulliver.OneLineDrawLibrary.DataMatrix;
-using Belridor.Gulliver.Infrastructure.Platform;
-using Belridor.Gulliver.Infrastructure.Contracts;
-using Belridor.Gulliver.DomainObjects.Visitors.Load;
 using Belridor.Gulliver.DomainObjects.Reports;
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {

@@ -15,14 +15,11 @@ using System.Text;
 using System.Windows;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.DomainObjects.OneLine.Interfaces;
-using Belridor.Gulliver.DomainObjects.OneLine.Verification;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
-using Belridor.Gulliver.OneLineDrawLibrary.Shapes;
-using Belridor.Gulliver.OneLineDrawLibrary.ShapeTypes;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {

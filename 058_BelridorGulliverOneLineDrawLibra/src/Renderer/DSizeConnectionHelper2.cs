@@ -26,13 +26,12 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
     /// Stateless apart from the shared PageSizeType field, so results depend only on the grid, the
     /// page list and the connection objects passed in.
     /// </summary>
-    public static class DSizeConnectionHelper2
+    public static partial class DSizeConnectionHelper2
     {
         /// <summary>
         /// Static and shared by every call. The reference labels switch to section wording only
         /// when it equals PageSizeType.D and both ends sit on the same page.
         /// </summary>
-        private static PageSizeType PageSizeType;
 
         /// <summary>
         /// Add connections for PowerSupply Panel

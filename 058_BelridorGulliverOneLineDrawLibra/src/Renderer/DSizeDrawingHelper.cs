@@ -24,11 +24,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.CoreInfrastructure.Configuration;
     using Belridor.Gulliver.CoreInfrastructure.Logging;
-    using Belridor.Gulliver.DomainObjects.Catalog;
     using Belridor.Gulliver.DomainObjects.OneLine;
     using Belridor.Gulliver.DomainObjects.Preferences;
     using Belridor.Gulliver.DomainObjects.Reports;
-    using Belridor.Gulliver.InfoObjects.CatalogData;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.InfoObjects.ReferenceInfo;
     using Belridor.Gulliver.Infrastructure;
@@ -48,6 +46,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
     [BelridorLogging]
     public static partial class DSizeDrawingHelper
     {
+        private class LogT { }
+
         #region Public Methods
 
         /// <summary>

@@ -6,14 +6,12 @@
  * reverse over the station's active devices. The route is returned tagged Vertical and Hot, and
  * nothing is added to the page.
  */
-using Belridor.Gulliver.OneLineDrawLibrary.Components;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using Belridor.Gulliver.DomainObjects.Devices.Generic;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 

@@ -8,7 +8,6 @@
  * wire-legend decoration are added to the page, and the main route is returned.
  */
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.OneLineDrawLibrary.Components;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System.Collections.Generic;

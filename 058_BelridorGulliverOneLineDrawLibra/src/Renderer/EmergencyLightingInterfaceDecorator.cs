@@ -18,7 +18,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.OneLineDrawLibrary.Common;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.DomainObjects.Reports;
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer

@@ -16,7 +16,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using static Belridor.Gulliver.OneLineDrawLibrary.Renderer.ConnectionLineHelper;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {

@@ -15,7 +15,6 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
-using Belridor.Gulliver.OneLineDrawLibrary.Logging;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using Microsoft.Extensions.Logging;
 using System;

@@ -12,7 +12,6 @@
      */
     using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.DataModelInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;

@@ -19,10 +19,7 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
-using Belridor.Gulliver.OneLineDrawLibrary.Report.OneLine;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
-using Belridor.Gulliver.OneLineDrawLibrary.Visuals.LetterSizeOneLine;
-using Belridor.Gulliver.OneLineDrawLibrary.Extensions;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {

@@ -16,10 +16,8 @@ using System.Linq;
 using System.Windows;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
-using Belridor.Gulliver.OneLineDrawLibrary.Renderer.Helpers;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Component;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {

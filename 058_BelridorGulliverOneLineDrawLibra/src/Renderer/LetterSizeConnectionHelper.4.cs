@@ -13,10 +13,8 @@
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.DomainObjects.OneLine.Interfaces;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Resources.LocalizationResources;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.I18N.OneLineDraw;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System;

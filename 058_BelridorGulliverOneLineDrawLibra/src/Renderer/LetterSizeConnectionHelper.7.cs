@@ -10,7 +10,6 @@
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.DomainObjects.OneLine.Interfaces;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.OneLineDrawLibrary.Helper;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System;

@@ -14,9 +14,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.OneLineDrawLibrary.DataModelToOneLineDiagramType;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
-using Belridor.Gulliver.OneLineDrawLibrary.Renderer.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using Belridor.Gulliver.DomainObjects.OneLine;
 

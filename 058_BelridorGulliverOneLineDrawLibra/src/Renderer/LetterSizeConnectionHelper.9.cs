@@ -11,13 +11,9 @@ using System;
 using System.Linq;
 using System.Windows;
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.Infrastructure.Settings;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.SortAndSearch;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.OneLineDrawLibrary.Connections;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
-using Belridor.Gulliver.OneLineDrawLibrary.Renderer.Cells;
 using static Belridor.Gulliver.DomainObjects.OneLine.OneLineInformationItem;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer

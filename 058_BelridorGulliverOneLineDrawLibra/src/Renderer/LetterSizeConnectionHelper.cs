@@ -8,13 +8,10 @@
  * grouped text replacements (reference number, page or section, panel name, output number). Names
  * are shortened and wrapped by measuring WPF text widths.
  */
-using Belridor.Gulliver.DomainObjects.Cad;
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.DomainObjects.OneLine.Design;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.OneLineDrawLibrary.Extensions;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using OneLineDrawLibrary.Renderer._2020.LetterSize;

@@ -19,7 +19,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
-using Belridor.Gulliver.OneLineDrawLibrary.Interfaces.Enum;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System;
 using System.Linq;

@@ -13,7 +13,6 @@ using System.Linq;
 using System.Windows;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.Project;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;

@@ -11,7 +11,6 @@ using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer.OneLineItemDecorators;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
-using Belridor.Gulliver.OneLineDrawLibrary.Utilities;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using System.Windows;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.OneLineDrawLibrary.Common;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer

@@ -13,7 +13,6 @@ using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
-using Belridor.Gulliver.OneLineDrawLibrary.Renderer.TextReplacementConverters;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -20,7 +20,6 @@ using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using System.Collections.ObjectModel;
 using System;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.OneLineDrawLibrary.Engine;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {

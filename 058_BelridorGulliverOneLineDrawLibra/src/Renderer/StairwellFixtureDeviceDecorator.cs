@@ -7,7 +7,6 @@
 using System.Collections.Generic;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
-using Belridor.Gulliver.OneLineDrawLibrary.Engine;
 using System.Windows;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer

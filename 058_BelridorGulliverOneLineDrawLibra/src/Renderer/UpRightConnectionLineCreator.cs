@@ -19,7 +19,6 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 	using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 	using Belridor.Gulliver.OneLineDrawLibrary.Report;
 	using Belridor.Gulliver.DomainObjects.Reports;
-	using Belridor.Gulliver.OneLineDrawLibrary.Printing;
 
 	
 	public class UpRightConnectionLineCreator : ConnectionLineCreatorBase

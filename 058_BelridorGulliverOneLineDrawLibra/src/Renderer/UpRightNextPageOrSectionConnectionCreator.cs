@@ -14,8 +14,6 @@ using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
-using Belridor.Gulliver.OneLineDrawLibrary.Renderer.Template.Parameters;
-using Belridor.Gulliver.OneLineDrawLibrary.ViewModel;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer;
 

@@ -10,7 +10,6 @@ using System.Windows;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
-using Belridor.Gulliver.OneLineDrawLibrary.Renderer.Template.Parameters;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer;
 

@@ -8,7 +8,6 @@
  * so the cursor always ends past the widest thing placed. Ecosystem loop numbering draws on the
  * shared reportReference counter, which the processor code reserves before loops are placed.
  */
-using Belridor.Gulliver.InfoObjects.TridiumProject;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Report
 {
@@ -24,9 +23,6 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
     using Belridor.Gulliver.Infrastructure.Configuration;
     using Belridor.Gulliver.InfoObjects;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
-    using Belridor.Gulliver.OneLineDrawLibrary.Dynamic.Items;
-    using Belridor.Gulliver.OneLineDrawLibrary.GridSystem;
-    using Belridor.Gulliver.OneLineDrawLibrary.Properties;
 
     internal static partial class Dynamic8RowGridMaker
     {

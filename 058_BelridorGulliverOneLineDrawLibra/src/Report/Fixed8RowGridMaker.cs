@@ -6,7 +6,6 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
     using System.Drawing;
     using System.Linq;
     using System.Runtime.CompilerServices;
-    using Belridor.Gulliver.Core.Interfaces.PrintAndExport.Views;
     using Belridor.Gulliver.DomainObjects;
     using Belridor.Gulliver.DomainObjects.Interfaces;
     using Belridor.Gulliver.DomainObjects.OneLine;

@@ -54,7 +54,7 @@ public class BulkTransferCheckProcFirmwareStep : IProcessorTransferStep
         }
 
         // An empty processor list flags nothing, so the step succeeds.
-        status = processorConnectivityErrors.Count == 0 ? TransferStepStatus.Success : TransferStepStatus.Failed;
+        status = processorConnectivityErrors.Count == 0 ? TransferStepStatus.Succeeded : TransferStepStatus.Failed;
         processorInfoAdditionalResults.ProcessorConnectivityErrors = processorConnectivityErrors;
 
         Log.LogInformation("Bulk Transfer | Status of {StepType} is {Status}", StepType, status);

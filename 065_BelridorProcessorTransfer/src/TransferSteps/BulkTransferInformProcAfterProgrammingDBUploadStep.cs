@@ -11,6 +11,7 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.TelsaTra;
+using Microsoft.Extensions.Logging;
 using System.Dynamic;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -66,7 +67,7 @@ namespace Belridor.ProcessorTransfer.TransferSteps
           status = TransferStepStatus.Succeeded;
           // The reset comes before the save, so the saved project holds the reset id.
           Project.Fetch().ResetTransferGuid();
-          Project.SaveProject(shouldSaveProjectVersion: false, createBackupFile: true);
+          Project.SaveProject(false, true);
         }
       }
       catch (ServiceRequestFailureException srfex)
@@ -105,5 +106,7 @@ namespace Belridor.ProcessorTransfer.TransferSteps
       // Returns empty when the link is empty or has no match.
       return artifactVersionId;
     }
+
+    private static ILogger<BulkTransferInformProcAfterProgrammingDBUploadStep> Log => BelridorLogging<BulkTransferInformProcAfterProgrammingDBUploadStep>.Log;
   }
 }

@@ -61,7 +61,7 @@ public class ProcTransferRunAuditRuleStep : IProcessorTransferStep
                     .Where(validation =>
                         validation.Severity == BusinessRuleSeverity.Warning));
             if (errorMessages.Any()) auditErrors = errorMessages.Select(error => error.ErrorMessage).ToArray();
-            status = auditErrors.Length == 0 ? TransferStepStatus.Successful : TransferStepStatus.Failed;
+            status = auditErrors.Length == 0 ? TransferStepStatus.Succeeded : TransferStepStatus.Failed;
         }
         catch (Exception e)
         {

@@ -10,7 +10,7 @@ namespace Belridor.ProcessorTransfer.TransferSteps;
 public static class ProcTransferStepHelper
 {
     public static TransferStepResult CreateStepResult(TransferStepType stepType, TransferStepStatus status,
-        ExpandoObject? data)
+        ExpandoObject? data = null)
     {
         return new TransferStepResult(stepType)
         {

@@ -8,7 +8,6 @@
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.PlaceApiIntegration;
 using Microsoft.Extensions.Logging;
 using System.Dynamic;
 

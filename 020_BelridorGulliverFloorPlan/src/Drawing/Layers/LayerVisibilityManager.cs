@@ -10,9 +10,7 @@
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.FloorPlan.Interfaces;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.ErrorsInfo.Interface;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.Infrastructure.Configuration;

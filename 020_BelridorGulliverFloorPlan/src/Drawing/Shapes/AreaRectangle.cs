@@ -10,7 +10,6 @@ using System.Windows.Media;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Configuration;
-using Belridor.Gulliver.FloorPlan.Drawing.Interfaces;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 {

@@ -7,7 +7,6 @@ using System;
 using System.Windows;
 using System.Windows.Media;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.FloorPlan.Export.Utilities;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes

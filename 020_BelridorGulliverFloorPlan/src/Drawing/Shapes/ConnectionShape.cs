@@ -19,7 +19,6 @@ using System.ComponentModel;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.FloorPlan.Animations;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.FloorPlan.Drawing.Strategies;
 

@@ -6,9 +6,7 @@ using System;
 using System.Windows;
 
 using Belridor.Gulliver.OneLineDrawLibrary;
-using Belridor.Gulliver.OneLineDrawLibrary.Geometry;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.FloorPlan.Export;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes

@@ -13,7 +13,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.FloorPlan.Animations;
 using Belridor.Gulliver.FloorPlan.Automation;
 using Belridor.Gulliver.FloorPlan.Grouping;
 

@@ -19,7 +19,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
-using Belridor.Gulliver.FloorPlan.Drawing.Shapes.MoveHandlers;
 using Belridor.Gulliver.Infrastructure;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes

@@ -17,7 +17,6 @@ using System.Windows.Shapes;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Configuration;
-using Belridor.Gulliver.FloorPlan.Drawing.Shapes.MoveHandlers;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 {

@@ -11,7 +11,6 @@ using System.Linq;
 using System.Windows.Media;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System.Windows;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes

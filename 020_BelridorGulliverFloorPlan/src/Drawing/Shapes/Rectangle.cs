@@ -8,7 +8,6 @@ using System.Windows.Media;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.Infrastructure;
 

@@ -22,7 +22,6 @@ using System.Windows.Media;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.FloorPlan.Animations;
 using Belridor.Gulliver.FloorPlan.Automation;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.FloorPlan.Converters;

@@ -13,7 +13,6 @@ using System.Linq;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.UIFramework.MVVMFramework;
 using WM = System.Windows.Media;
 using Interfaces = Belridor.Gulliver.FloorPlan;
 using Diagrams = Belridor.Gulliver.FloorPlan.Drawing;

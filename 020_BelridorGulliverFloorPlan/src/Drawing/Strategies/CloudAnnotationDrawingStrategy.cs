@@ -7,20 +7,14 @@
  * shape data that StartRevertableOperation stored on the parent graphical item.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Reflection;
-using Belridor.Gulliver.Diagnostics;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Repository;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.FloorPlan.Configuration;
-using Belridor.Gulliver.FloorPlan.Configuration.DataContract;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.FloorPlan.Drawing.Strategies;
-using Belridor.Gulliver.FloorPlan.FeatureFlagHelper;
-using Belridor.Gulliver.FloorPlan.Drawing.Tools;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

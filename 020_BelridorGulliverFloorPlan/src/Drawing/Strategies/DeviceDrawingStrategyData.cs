@@ -16,7 +16,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.ELCD;
-using Belridor.Gulliver.DomainObjects.Facade;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;

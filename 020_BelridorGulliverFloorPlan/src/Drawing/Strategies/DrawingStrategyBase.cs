@@ -18,10 +18,8 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.DesignTool;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.Properties;
 using ContentAlignment = System.Drawing.ContentAlignment;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies

@@ -7,7 +7,6 @@
 using System.Linq;
 
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.DesignTool;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies

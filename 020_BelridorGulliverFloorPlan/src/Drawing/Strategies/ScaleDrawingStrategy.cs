@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Media;
 
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.Properties;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.CoreInfrastructure;

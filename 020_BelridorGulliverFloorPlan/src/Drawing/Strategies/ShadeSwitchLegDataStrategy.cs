@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Media;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Commands;
-using Belridor.Gulliver.DomainObjects.DesignTool;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;

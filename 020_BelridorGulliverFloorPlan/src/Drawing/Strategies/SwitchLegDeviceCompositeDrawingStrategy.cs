@@ -14,7 +14,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.InfoObjects.Enums;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System;
 using System.Collections.Generic;

@@ -1,17 +1,10 @@
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.RadioRA2;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.RadioRA2.LocalZone;
-using Belridor.Gulliver.Infrastructure.RepresentationFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.OutputObjects;
-using Belridor.Gulliver.InfoObjects.StateObjects;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
-using Device = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Device;
-using DeviceType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.DeviceType;
 using Point = System.Windows.Point;
 using Rectangle = System.Windows.Shapes.Rectangle;
 

@@ -8,9 +8,7 @@
  */
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.RepresentationFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.StateObjects;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Windows;
 using System.Windows.Controls;

@@ -19,7 +19,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.CommonWpfControls.Controls;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStationDeviceControl

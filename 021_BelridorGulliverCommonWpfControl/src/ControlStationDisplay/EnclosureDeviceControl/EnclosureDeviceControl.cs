@@ -7,7 +7,6 @@
  */
 using Belridor.Gulliver.CommonWpfControls.ControlStationDisplay;
 using Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ButtonControl;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.RadioRA2.LocalZone;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Windows;

@@ -5,7 +5,6 @@
  */
 using Belridor.Gulliver.Infrastructure;
 using System.Windows.Controls;
-using Belridor.Gulliver.CommonWpfControls.UserControls;
 using Belridor.Gulliver.CommonWpfControls.ControlStationDisplay;
 
 namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.EnclosureDeviceControl

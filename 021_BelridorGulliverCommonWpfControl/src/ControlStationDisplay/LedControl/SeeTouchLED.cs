@@ -6,12 +6,7 @@
  */
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.RadioRA2;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.RadioRA2.LocalZone;
-using Belridor.Gulliver.Infrastructure.RepresentationFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.OutputObjects;
-using Belridor.Gulliver.InfoObjects.StateObjects;
 using Belridor.Gulliver.CommonWpfControls.ControlStationDisplay;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Windows;

@@ -13,7 +13,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.OneLineDrawLibrary.Composers.Composition;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using Belridor.Gulliver.DomainObjects.OneLine;
 using System;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
-using Belridor.Gulliver.OneLineDrawLibrary.Resources;
 using System.Windows;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using System.Collections.Generic;

@@ -3,11 +3,11 @@
  * objects.
  */
 using System.Windows.Media;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.FloorPlan.Drawing.Shapes;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
  
-namespace Belridor.Torlanor.FloorPlan
+namespace Belridor.Gulliver.FloorPlan
 {
     [BelridorLogging]
     public struct FloorPlanImageLoadingResult

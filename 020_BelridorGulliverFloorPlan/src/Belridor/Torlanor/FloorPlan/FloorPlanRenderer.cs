@@ -15,19 +15,17 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.DomainObjects.FloorPlan;
-using Belridor.Torlanor.FloorPlan.Drawing;
-using Belridor.Torlanor.FloorPlan.Drawing.Shapes;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
+using Belridor.Gulliver.FloorPlan.Drawing;
+using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Microsoft.Extensions.Logging;
 using Point = System.Windows.Point;
-using Belridor.Torlanor.Infrastructure.ExtensionMethods;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.InfoObjects.Message;
+using Belridor.Gulliver.InfoObjects;
 
-namespace Belridor.Torlanor.FloorPlan
+namespace Belridor.Gulliver.FloorPlan
 {
     /// <summary>
     /// Represents the implementation of the floor plan renderer.

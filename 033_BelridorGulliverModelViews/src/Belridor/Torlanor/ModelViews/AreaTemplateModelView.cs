@@ -16,14 +16,9 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
-namespace Belridor.Torlanor.ModelViews
+namespace Belridor.Gulliver.ModelViews
 {
     /// <summary>
     /// Declared as a parent model view type for both AreaModelView over Area and ProjectModelView

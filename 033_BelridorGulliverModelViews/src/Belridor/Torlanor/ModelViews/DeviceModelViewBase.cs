@@ -7,17 +7,12 @@
  * and sensor connections into report rows, builds the device display name from area, group and
  * model number, and sets IsIREnabled on the infrared buttons of HWI keypads.
  */
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-namespace Belridor.Torlanor.ModelViews
+namespace Belridor.Gulliver.ModelViews
 {
     public partial class DeviceModelViewBase : AssignableObjectModelViewBase, IDeviceProperties, IDeviceModel, IProgrammableGroup, IActivatableObjectModelView, IPegasusFirmwareUpgradableObject, IFirmwareUpgradableObject
     {

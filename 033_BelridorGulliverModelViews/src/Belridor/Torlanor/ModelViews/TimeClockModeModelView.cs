@@ -8,11 +8,9 @@
  */
 using System;
 using System.Linq;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.BusinessRuleFramework;
-using Belridor.Torlanor.InfoObjects;
+using ReferenceInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
-namespace Belridor.Torlanor.ModelViews
+namespace Belridor.Gulliver.ModelViews
 {
     /// <summary>
     /// Class that encapsulates the TimeClockMode object

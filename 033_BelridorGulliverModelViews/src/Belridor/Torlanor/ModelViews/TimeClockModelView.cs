@@ -8,20 +8,13 @@
  * afterwards. The where-programmed members sort events into weekly and override lists, report
  * upward to the parent, and later render those lists as tree nodes.
  */
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.DomainObjectFramework;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.Infrastructure.Utilities;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.Infrastructure.Utilities.AstronomicUtilities;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 
-namespace Belridor.Torlanor.ModelViews
+namespace Belridor.Gulliver.ModelViews
 {
     /// <summary>
     /// Class that encapsulates the timeClock object

@@ -6,9 +6,7 @@
  * finds. PushBACnetNetworkSettingsUpdate sends back a settings object of the same type.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandlers.Helpers.BACnet;
 using Belridor.Services.Core.LAPFramework;
-using Belridor.Services.Core.LAPFramework.BacNet;
 using Belridor.Services.Core.LAPFramework.LeapRequests.BACnetNetworkRequest;
 using Microsoft.Extensions.Logging;
 using System;

@@ -2,8 +2,8 @@
  * Resolves the log downloader factory and the log uploader from a Unity container on every call.
  * Container must be set before either Get method is used.
  */
+using Unity;
 using Belridor.Gulliver.CoreInfrastructure;
-using Microsoft.Practices.Unity;
 
 namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload.Factory
 {

@@ -8,11 +8,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Torlanor.DomainObjects;
+using Belridor.Gulliver.DomainObjects;
 using System.Windows;
 using System.Windows.Media;
 
-namespace Belridor.Torlanor.FloorPlan.Drawing
+namespace Belridor.Gulliver.FloorPlan.Drawing
 {
     public class PolygonDecorator : IDecorator
     {

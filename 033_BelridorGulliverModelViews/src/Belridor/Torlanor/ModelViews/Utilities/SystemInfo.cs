@@ -11,13 +11,11 @@
 using System;
 using System.Collections.Generic;
 using System.Net.NetworkInformation;
-using Belridor.Torlanor.HardwareInformation;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.Infrastructure;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.HardwareInformation;
 using Microsoft.Win32;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 
-namespace Belridor.Torlanor.ModelViews.Utilities
+namespace Belridor.Gulliver.ModelViews.Utilities
 {
     public class SystemInfo
     {
@@ -215,7 +213,7 @@ namespace Belridor.Torlanor.ModelViews.Utilities
                     // IsDHCPEnable becomes the text True or False, and stays null when no IPv4
                     // properties are returned.
                     IPv4InterfaceProperties iPv4Properties = interfaceProperties.GetIPv4Properties();
-                    if (iPv4Properties != null)
+                    if (iPv4Properties != null && !OperatingSystem.IsLinux()) // Linux does not report DHCP (PlatformNotSupportedException), which dropped the adapter
                     {
                         networkInfo.IsDHCPEnable = iPv4Properties.IsDhcpEnabled.ToString();
                     }

@@ -7,9 +7,9 @@
  */
 using System;
 using System.IO;
-using Belridor.Torlanor.Infrastructure.ExceptionFramework;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 
-namespace Belridor.Torlanor.ModelViews.Utilities
+namespace Belridor.Gulliver.ModelViews.Utilities
 {
     public class SystemInfoLogger
     {

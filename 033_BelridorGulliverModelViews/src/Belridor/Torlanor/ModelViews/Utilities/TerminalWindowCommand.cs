@@ -12,14 +12,10 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Linq;
-using Belridor.Torlanor.CoreInfrastructure.Configuration;
-using Belridor.Torlanor.FeatureFlagServiceProvider;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.I18N;
 using Belridor.Torlanor.UIFramework.WpfCore;
 using System.IO;
 
-namespace Belridor.Torlanor.ModelViews.Utilities
+namespace Belridor.Gulliver.ModelViews.Utilities
 {
     /// <summary>
     /// An action a command offers: its action type and body name, with BodyName empty when the XML

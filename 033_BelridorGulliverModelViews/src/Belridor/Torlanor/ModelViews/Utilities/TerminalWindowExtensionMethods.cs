@@ -3,11 +3,8 @@
  * matching the configuration check, hold, double-tap and release actions are refused, and every
  * other action or product is allowed.
  */
-using Belridor.Torlanor.CoreInfrastructure.FeatureFlagging;
-using Belridor.Torlanor.Infrastructure.Configuration;
-using Belridor.Torlanor.Infrastructure.I18N;
 
-namespace Belridor.Torlanor.ModelViews.Utilities
+namespace Belridor.Gulliver.ModelViews.Utilities
 {
     public static class TerminalWindowExtensionMethods
     {

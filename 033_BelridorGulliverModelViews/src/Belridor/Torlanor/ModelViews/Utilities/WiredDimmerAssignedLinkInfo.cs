@@ -1,7 +1,7 @@
 /*
  * Pairs a link with an address on it; the address may be null.
  */
-namespace Belridor.Torlanor.ModelViews.Utilities
+namespace Belridor.Gulliver.ModelViews.Utilities
 {
     public struct WiredDimmerAssignedLinkInfo
     {

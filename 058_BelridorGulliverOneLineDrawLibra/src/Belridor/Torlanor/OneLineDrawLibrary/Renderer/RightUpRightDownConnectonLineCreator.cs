@@ -6,18 +6,16 @@
  * column. The page receives the line decorated with its sensor input number. The caller receives
  * the same corner points wrapped around the original line.
  */
-using Belridor.Torlanor.DomainObjects.OneLine;
-using Belridor.Torlanor.OneLineDrawLibrary.Report;
+using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Belridor.Torlanor.OneLineDrawLibrary.Interfaces;
-using Belridor.Torlanor.DomainObjects.OneLine.OneLineDerivedObjects;
+using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using System.Collections.ObjectModel;
-using Belridor.Torlanor.OneLineDrawLibrary.Services;
 
-namespace Belridor.Torlanor.OneLineDrawLibrary.Renderer
+namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {
     /// <summary>
     /// Draws right-up-right-down wires between two cells on one page, using the shared point

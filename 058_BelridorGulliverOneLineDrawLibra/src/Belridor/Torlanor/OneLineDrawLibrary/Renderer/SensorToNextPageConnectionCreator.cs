@@ -7,16 +7,16 @@
  * Whether that end lies too close to the right margin picks the reference style, and the sensor
  * position and section layout pick the reference wording.
  */
-using Belridor.Torlanor.DomainObjects.OneLine;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.OneLineDrawLibrary.Interfaces;
-using Belridor.Torlanor.OneLineDrawLibrary.Report;
+using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
+using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 
-namespace Belridor.Torlanor.OneLineDrawLibrary.Renderer
+namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {
     public static class SensorToNextPageConnectionCreator
     {

@@ -5,17 +5,17 @@
  * the device row, and is never allowed to run leftward. The returned decorator always uses
  * ReferenceType Horizontal and ConnectionLineType UpRight.
  */
-using Belridor.Torlanor.DomainObjects.OneLine;
-using Belridor.Torlanor.DomainObjects.Reports;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.OneLineDrawLibrary.Interfaces;
-using Belridor.Torlanor.OneLineDrawLibrary.Report;
+using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.DomainObjects.Reports;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
+using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text;
 using System.Windows;
 
-namespace Belridor.Torlanor.OneLineDrawLibrary.Renderer
+namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {
     class SetupKitToNextPageConnectionCreator
     {

@@ -7,17 +7,15 @@
  * and are adjusted by DSizeConnectionHelper for their type and direction. Each result gets a
  * powered-link legend whenever its destination device has a link.
  */
-using Belridor.Torlanor.DomainObjects.OneLine;
-using Belridor.Torlanor.DomainObjects.OneLine.OneLineDerivedObjects;
-using Belridor.Torlanor.OneLineDrawLibrary.Services;
-using Belridor.Torlanor.OneLineDrawLibrary.Interfaces;
-using Belridor.Torlanor.OneLineDrawLibrary.Report;
+using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
+using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 
-namespace Belridor.Torlanor.OneLineDrawLibrary.Renderer
+namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {
     class ShadeAndKeypadOnSamePSOConnectionCreator: ConnectionLineCreatorBase
     {

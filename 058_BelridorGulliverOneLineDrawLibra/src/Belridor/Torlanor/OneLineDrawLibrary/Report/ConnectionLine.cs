@@ -7,10 +7,10 @@
  * AddGroupTextReplacement appends to per-group lists keyed by an integer without checking for
  * repeated keys.
  */
-using Belridor.Torlanor.DomainObjects.OneLine;
+using Belridor.Gulliver.DomainObjects.OneLine;
 using System.Collections.Concurrent;
 
-namespace Belridor.Torlanor.OneLineDrawLibrary.Report
+namespace Belridor.Gulliver.OneLineDrawLibrary.Report
 {
     /// <summary>
     /// Connection Line

@@ -13,25 +13,17 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Belridor.Torlanor.CoreInfrastructure.Logging;
-using Belridor.Torlanor.DomainObjects.OneLine;
-using Belridor.Torlanor.InfoObjects;
-using Belridor.Torlanor.InfoObjects.ModelInfo;
-using Belridor.Torlanor.OneLine.DeviceDrawerLibrary;
-using Belridor.Torlanor.OneLineDrawLibrary.GridModel;
-using Belridor.Torlanor.OneLineDrawLibrary.GridModel.Impl;
-using Belridor.Torlanor.OneLineDrawLibrary.LinkMethodology;
-using Belridor.Torlanor.OneLineDrawLibrary.ModelTraversalExtension;
-using Belridor.Torlanor.OneLineDrawLibrary.Renderer;
-using Belridor.Torlanor.OneLineDrawLibrary.Utilities;
-using Belridor.Torlanor.OneLineDrawLibrary.Utilities.DrawingHelper;
-using Belridor.Torlanor.Report.ReportingExtension;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
 using GridCell = Belridor.Torlanor.OneLineDrawLibrary.GridModel.Impl.GridCell;
 using GridColumn = Belridor.Torlanor.OneLineDrawLibrary.GridModel.Impl.GridColumn;
 using IGridCell = Belridor.Torlanor.OneLineDrawLibrary.GridModel.IGridCell;
 using IGridColumn = Belridor.Torlanor.OneLineDrawLibrary.GridModel.IGridColumn;
 
-namespace Belridor.Torlanor.OneLineDrawLibrary.Report
+namespace Belridor.Gulliver.OneLineDrawLibrary.Report
 {
     internal static partial class Dynamic8RowGridMaker
     {

@@ -7,16 +7,16 @@
  * Point, one item height plus a fixed margin lower, so the Y coordinate only falls as content is
  * added.
  */
-using Belridor.Torlanor.DomainObjects.Reports;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.OneLineDrawLibrary.Factory;
-using Belridor.Torlanor.OneLineDrawLibrary.Report;
-using Belridor.Torlanor.OneLineDrawLibrary.Interfaces;
-using Belridor.Torlanor.OneLineDrawLibrary.Renderer;
+using Belridor.Gulliver.DomainObjects.Reports;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.OneLineDrawLibrary.Factory;
+using Belridor.Gulliver.OneLineDrawLibrary.Report;
+using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
+using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
 using System.Globalization;
 using System.Windows;
 
-namespace Belridor.Torlanor.OneLineDrawLibrary.RiserReport;
+namespace Belridor.Gulliver.OneLineDrawLibrary.RiserReport;
 /// <summary>
 /// Wiring Notes Composer
 /// </summary>

@@ -7,13 +7,13 @@
  * parent canvas. Link events are hooked only once the shape is added to a base setup layer canvas,
  * and Dispose unhooks both the link and the child handlers before the base cleanup runs.
  */
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.FloorPlan.Drawing.Layers;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
-namespace Belridor.Torlanor.FloorPlan.Drawing.Shapes
+namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 {
     /// <summary>
     /// Subclasses decide which device shapes are chained and in what order; this base only creates,

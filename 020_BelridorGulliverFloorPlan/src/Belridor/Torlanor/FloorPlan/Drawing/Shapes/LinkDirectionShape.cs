@@ -10,12 +10,12 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.FloorPlan.Configuration;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.FloorPlan.Configuration;
 using System.Collections.Generic;
 
-namespace Belridor.Torlanor.FloorPlan.Drawing.Shapes
+namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 {
     public class LinkDirectionShape:Shape<SinglePointData>
     {

@@ -8,13 +8,13 @@
  * shapes, those two are rejoined.
  */
 using System;
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.FloorPlan.Drawing.Layers;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.Specialized;
 
-namespace Belridor.Torlanor.FloorPlan.Drawing.Shapes
+namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 {
     public class PanelLinkConnectionShape : LinkConnectionShapeBase
     {

@@ -1,13 +1,13 @@
 /*
  * A single-point shape whose centroid is its stored point. Tracker moves return no geometry.
  */
-using Belridor.Torlanor.DomainObjects;
+using Belridor.Gulliver.DomainObjects;
 using System.Drawing;
 using System.Windows;
 using System.Windows.Media;
 using Point = System.Windows.Point;
 
-namespace Belridor.Torlanor.FloorPlan.Drawing.Shapes
+namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 {
     public class PointShape : Shape<SinglePointData>
     {

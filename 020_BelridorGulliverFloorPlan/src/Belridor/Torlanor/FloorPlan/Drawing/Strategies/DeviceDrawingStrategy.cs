@@ -8,13 +8,13 @@
  * load decorator and the canvas layer-controller type. The drawing type decides which parts
  * appear, with ghost-image previews getting fewer interaction features.
  */
-using Belridor.Torlanor.CoreInfrastructure;
-using Belridor.Torlanor.DomainObjects;
-using Belridor.Torlanor.DomainObjects.FloorPlan;
-using Belridor.Torlanor.FloorPlan.Configuration;
-using Belridor.Torlanor.FloorPlan.Drawing;
-using Belridor.Torlanor.FloorPlan.Drawing.Layers;
-using Belridor.Torlanor.FloorPlan.Drawing.Shapes;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.DomainObjects.FloorPlan;
+using Belridor.Gulliver.FloorPlan.Configuration;
+using Belridor.Gulliver.FloorPlan.Drawing;
+using Belridor.Gulliver.FloorPlan.Drawing.Layers;
+using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
@@ -23,7 +23,7 @@ using System.Windows;
 using System.Windows.Media;
 using Shape = Belridor.Torlanor.FloorPlan.Drawing.Shapes;
 
-namespace Belridor.Torlanor.FloorPlan.Drawing.Strategies
+namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 {
     /// <summary>
     /// Strategy for single-point device shapes; Shape.Shape is always treated as a Rectangle, and

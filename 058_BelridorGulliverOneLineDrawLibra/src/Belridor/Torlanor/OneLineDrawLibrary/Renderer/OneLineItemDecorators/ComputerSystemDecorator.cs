@@ -10,14 +10,13 @@
  */
 using System.Collections.Generic;
 using System.Text;
-using Belridor.Torlanor.DomainObjects.OneLine;
-using Belridor.Torlanor.DomainObjects.QSDManagementSystem;
-using Belridor.Torlanor.DomainObjects.Reports;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.OneLineDrawLibrary.Interfaces;
+using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.DomainObjects.Reports;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using System.Windows;
 
-namespace Belridor.Torlanor.OneLineDrawLibrary.Renderer.OneLineItemDecorators
+namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer.OneLineItemDecorators
 {
     /// <summary>
     /// Inherits ObjToDecorate, PageSizeType, InsertionPoint, PageNumber and AddTextReplacement from

@@ -5,14 +5,14 @@
  * state. FillTextReplacementContext chooses a bridged-to or connected-to phrase by the associated
  * network's type and formats it with the processor count.
  */
-using Belridor.Torlanor.DomainObjects.OneLine;
-using Belridor.Torlanor.DomainObjects.Reports;
-using Belridor.Torlanor.Infrastructure.I18N;
-using Belridor.Torlanor.OneLineDrawLibrary.Interfaces;
+using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.DomainObjects.Reports;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using System.Text;
 using System.Windows;
 
-namespace Belridor.Torlanor.OneLineDrawLibrary.Renderer.OneLineItemDecorators;
+namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer.OneLineItemDecorators;
 
 public class DeviceReferenceDecorator : PhysicalPositionAwareDecorator
 {

@@ -4,11 +4,11 @@
  * The decorated item must contain an IOneLineELCD, because its properties are read without a null
  * check.
  */
-using Belridor.Torlanor.DomainObjects.OneLine;
-using Belridor.Torlanor.OneLineDrawLibrary.Interfaces;
+using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using System.Windows;
 
-namespace Belridor.Torlanor.OneLineDrawLibrary.Renderer.OneLineItemDecorators
+namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer.OneLineItemDecorators
 {
     internal class ELCDDecorator : PhysicalPositionAwareDecorator
     {
