@@ -457,28 +457,28 @@ namespace Belridor.Gulliver.DomainObjects
 			{
 				switch (newLoadTypePropertiesType)
 				{
-					case LoadTypePropertiesType.eContactClosureOutputLoadTypeProperties:
+					case LoadTypePropertiesType.ContactClosureOutput:
 						currentLoadTypeProperties = new ContactClosureOutputLoadTypeProperties(this);
 						break;
 
-					case LoadTypePropertiesType.eFanLoadTypeProperties:
+					case LoadTypePropertiesType.Fan:
 						currentLoadTypeProperties = new FanLoadTypeProperties(this);
 						break;
 
-					case LoadTypePropertiesType.eHighVoltage3WireMotorLoadTypeProperties:
+					case LoadTypePropertiesType.HighVoltage3WireMotor:
 						currentLoadTypeProperties = new HighVoltage3WireMotorLoadTypeProperties(this);
 						break;
 
-					case LoadTypePropertiesType.eOblaniaLightingLoadTypeProperties:
+					case LoadTypePropertiesType.OblaniaLighting:
 						currentLoadTypeProperties = new OblaniaLightingLoadTypeProperties(this);
 						break;
 
-					case LoadTypePropertiesType.eLightingLoadTypeProperties:
+					case LoadTypePropertiesType.Lighting:
 						currentLoadTypeProperties = new LightingLoadTypeProperties(this);
 						break;
 
-					case LoadTypePropertiesType.eQSShadeLoadTypeProperties:
-					case LoadTypePropertiesType.eDraperyLoadTypeProperties:
+					case LoadTypePropertiesType.QSShade:
+					case LoadTypePropertiesType.QedShade:
 						// A shade keeps its communication type only when the object being replaced
 						// is already QS shade properties and that type is not eInvalid; otherwise
 						// the one-argument constructor is used. This case expects the fixture to
@@ -493,7 +493,7 @@ namespace Belridor.Gulliver.DomainObjects
 						}
 						break;
 
-					case LoadTypePropertiesType.eVenetianBlindLoadTypeProperties:
+					case LoadTypePropertiesType.VenetianBlind:
 						// Follows the same rule as the shade case above, but builds venetian blind
 						// properties.
 						if (currentLoadTypeProperties != null && currentLoadTypeProperties is QSShadeLoadTypeProperties && (this as ShadeFixture).ShadeCommunicationType != ShadeCommunicationType.eInvalid)
@@ -506,11 +506,11 @@ namespace Belridor.Gulliver.DomainObjects
 						}
 						break;
 
-					case LoadTypePropertiesType.eHeatingVentilationAirConditioningLoadTypeProperties:
+					case LoadTypePropertiesType.HeatingVentilationAirConditioning:
 						currentLoadTypeProperties = new HeatingVentilationAirConditioningLoadTypeProperties(this, loadType);
 						break;
 
-					case LoadTypePropertiesType.eReceptacleLoadTypeProperties:
+					case LoadTypePropertiesType.Receptacle:
 						currentLoadTypeProperties = new ReceptacleLoadTypeProperties(this);
 						break;
 

@@ -140,6 +140,16 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// </summary>
         public long DefaultPulseTime => ContactClosureProperties?.DefaultPulseTime ?? 0;
 
+        /// <summary>
+        /// Get the Fixture Contact Closure Load Type, Normal State Property (valid Contact Closure value only).
+        /// </summary>
+        public long NormalState => (long)(ContactClosureProperties?.NormalState ?? 0);
+
+        /// <summary>
+        /// Get the Fixture Contact Closure Load Type, Contact Closure Output Type Property (valid Contact Closure value only).
+        /// </summary>
+        public long ContactClosureOutputType => (long)(ContactClosureProperties?.ContactClosureOutputType ?? 0);
+
         // BELRIDOR dedicated acquisition fields - Fan
         /// <summary>
         /// Get the Fixture Fan Load Type, Hard Start Property (valid Fan value only).
@@ -273,6 +283,41 @@ namespace Belridor.Gulliver.DataProviderObjects
         public long MaxHeatSetpoint => Utilities.ConvertToQ87Format(HeatingProperties?.MaxHeatSetpoint ?? 0);
 
         /// <summary>
+        /// Get the Fixture HVAC Load Type, System Type Property (valid HVAC value only).
+        /// </summary>
+        public long SystemType => (long)(HeatingProperties?.SystemType ?? 0);
+
+        /// <summary>
+        /// Get the Fixture HVAC Load Type, Fan Type Property (valid HVAC value only).
+        /// </summary>
+        public long FanType => (long)(HeatingProperties?.FanType ?? 0);
+
+        /// <summary>
+        /// Get the Fixture HVAC Load Type, Change Over Type Property (valid HVAC value only).
+        /// </summary>
+        public long ChangeOverType => (long)(HeatingProperties?.ChangeOverType ?? 0);
+
+        /// <summary>
+        /// Get the Fixture HVAC Load Type, Temperature Units Property (valid HVAC value only).
+        /// </summary>
+        public long TemperatureUnit => (long)(HeatingProperties?.TemperatureUnits ?? 0);
+
+        /// <summary>
+        /// Get the Fixture HVAC Load Type, Available Operating Modes Property (valid HVAC value only).
+        /// </summary>
+        public long AvailableOperatingModes => (long)(HeatingProperties?.AvailableOperatingModes ?? 0);
+
+        /// <summary>
+        /// Get the Fixture HVAC Load Type, fan speeds as the processor gets them (valid HVAC value only).
+        /// </summary>
+        public long AvailableFanModes => (long)(HeatingProperties?.GetFanSpeeds() ?? 0);
+
+        /// <summary>
+        /// Get the Fixture HVAC Load Type, misc modes as the processor gets them (valid HVAC value only).
+        /// </summary>
+        public long AvailableMiscFeatures => (long)(HeatingProperties?.GetAvailableMiscModesForProcessor() ?? 0);
+
+        /// <summary>
         /// Gets a string representing the ID of the object. Not persisted to SQLite.
         /// </summary>
         public string Xid => fixture.Xid;
@@ -290,6 +335,16 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// Get the Fixture High Voltage Motor, Time To Off Property (valid Voltage Motor value only).
         /// </summary>
         public long TimeToOff => (uint)(HighVoltageProperties?.TimeToOff ?? 0);
+
+        /// <summary>
+        /// Get the Fixture High Voltage Motor, Interlock Delay Property (valid Voltage Motor value only).
+        /// </summary>
+        public long InterlockDelay => (long)(HighVoltageProperties?.InterlockDelay ?? 0);
+
+        /// <summary>
+        /// Get the Fixture High Voltage Motor, Jog To Latch Time Property (valid Voltage Motor value only).
+        /// </summary>
+        public long JogToLatchTime => (long)(HighVoltageProperties?.JogToLatchTime ?? 0);
 
         // BELRIDOR dedicated acquisition fields - LIGHTING
         /// <summary>
@@ -371,5 +426,45 @@ namespace Belridor.Gulliver.DataProviderObjects
         /// Get the Fixture Lighting Load Type, Ballast Factor Property (valid Lighting value only).
         /// </summary>
         public long BallastFactor => (long)(LightingProperties?.BallastFactor ?? BallastCalculator.DefaultBallastFactorValue);
+
+        /// <summary>
+        /// Get the Fixture Lighting Load Type, Blanking Pulse Property (valid Lighting value only).
+        /// </summary>
+        public long BlankingPulse => (long)(LightingProperties?.BlankingPulse ?? 0);
+
+        /// <summary>
+        /// Get the Fixture Lighting Load Type, Blip Time Offset Property (valid Lighting value only).
+        /// </summary>
+        public long BlipTimeOffset => (long)(LightingProperties?.BlipTimeOffset ?? 0);
+
+        /// <summary>
+        /// Get the Fixture Lighting Load Type, Blip Width Property (valid Lighting value only).
+        /// </summary>
+        public long BlipWidth => (long)(LightingProperties?.BlipWidth ?? 0);
+
+        /// <summary>
+        /// Get the Fixture Lighting Load Type, Frequency Filtering Property (valid Lighting value only).
+        /// </summary>
+        public long FrequencyFiltering => (long)(LightingProperties?.FrequencyFiltering ?? 0);
+
+        /// <summary>
+        /// Get the Fixture Lighting Load Type, Slushing Property (valid Lighting value only).
+        /// </summary>
+        public long Slushing => (long)(LightingProperties?.Slushing ?? 0);
+
+        /// <summary>
+        /// Get the Fixture Lighting Load Type, Software Pll Property (valid Lighting value only).
+        /// </summary>
+        public long SoftwarePll => (long)(LightingProperties?.SoftwarePll ?? 0);
+
+        /// <summary>
+        /// Get the Fixture Lighting Load Type, Lamp Type Property (valid Lighting value only).
+        /// </summary>
+        public long FixtureLampType => (long)(LightingProperties?.FixtureLampType ?? 0);
+
+        /// <summary>
+        /// Get the Fixture Lighting Load Type, Dimming Range Property (valid Lighting value only).
+        /// </summary>
+        public long DimmingRange => (long)(LightingProperties?.DimmingRange ?? 0);
     }
 }

@@ -116,12 +116,12 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 doubleTapPresetId = UnderlyingDomainObject.DoubleTapPreset?.Id;
             }
 
-            ExtendedObjectId = new TweakedProperty(TweakType.NoChange, extendedObjectId, extendedObjectId);
+            ExtendedObjectId = new TweakedProperty(TweakType.None, extendedObjectId, extendedObjectId);
             // The third argument is null for all three preset ids, unlike ExtendedObjectId, which
             // passes the same value twice.
-            this.onPresetID = new TweakedProperty(TweakType.NoChange, onPresetId, null);
-            this.offPresetID = new TweakedProperty(TweakType.NoChange, offPresetId, null);
-            this.doubleTapPresetID = new TweakedProperty(TweakType.NoChange, doubleTapPresetId, null);
+            this.onPresetID = new TweakedProperty(TweakType.None, onPresetId, null);
+            this.offPresetID = new TweakedProperty(TweakType.None, offPresetId, null);
+            this.doubleTapPresetID = new TweakedProperty(TweakType.None, doubleTapPresetId, null);
         }
         #endregion
 

@@ -174,15 +174,15 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 switch (syncedObject.PropertyNumber)
                 {
-                    case ConfigurationPropertyNumberEnum.CIE1931_X:
+                    case ConfigurationPropertyNumberEnum.CIE1931X:
                         colorValueFormatter.CIE1931XValueBefore = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.ConvertFromAssignmentCommandParameterValueToCIE(Convert.ToInt32(syncedObject.OriginalValue));
                         colorValueFormatter.CIE1931XValueAfter = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.ConvertFromAssignmentCommandParameterValueToCIE(Convert.ToInt32(syncedObject.UpdatedValue));
                         break;
-                    case ConfigurationPropertyNumberEnum.CIE1931_Y:
+                    case ConfigurationPropertyNumberEnum.CIE1931Y:
                         colorValueFormatter.CIE1931YValueBefore = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.ConvertFromAssignmentCommandParameterValueToCIE(Convert.ToInt32(syncedObject.OriginalValue));
                         colorValueFormatter.CIE1931YValueAfter = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.ConvertFromAssignmentCommandParameterValueToCIE(Convert.ToInt32(syncedObject.UpdatedValue));
                         break;
-                    case ConfigurationPropertyNumberEnum.CCT:
+                    case ConfigurationPropertyNumberEnum.CCTColor:
                         colorValueFormatter.CCTColorBefore = Convert.ToInt32(syncedObject.OriginalValue);
                         colorValueFormatter.CCTColorAfter = Convert.ToInt32(syncedObject.UpdatedValue);
                         break;
@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         colorValueFormatter.WarmDimCurveIDBefore = Convert.ToInt32(syncedObject.OriginalValue);
                         colorValueFormatter.WarmDimCurveIDAfter = Convert.ToInt32(syncedObject.UpdatedValue);
                         break;
-                    case ConfigurationPropertyNumberEnum.ColorSwatchID:
+                    case ConfigurationPropertyNumberEnum.ColorSwatchTemplateID:
                         // Only the original swatch ID is stored here. The updated value is not
                         // read for swatches.
                         colorValueFormatter.ColorSwatchID = Convert.ToInt32(syncedObject.OriginalValue);
@@ -226,21 +226,21 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     // The X case formats with the PARMTYPE_KELVIN parameter type, using a
                     // formatter that already holds both the X and Y values gathered for this
                     // assignment.
-                    case ConfigurationPropertyNumberEnum.CIE1931_X:
+                    case ConfigurationPropertyNumberEnum.CIE1931X:
                         textWithUpdatedValues = GetPresetAssignmentDisplayTextForOblaniaLoad(zone,
                             colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.PARMTYPE_KELVIN));
                         break;
-                    case ConfigurationPropertyNumberEnum.CIE1931_Y:
+                    case ConfigurationPropertyNumberEnum.CIE1931Y:
                         // Y gets a line of its own only when no X entry is present. If both
                         // changed, the X case produces the single line, so the change is not
                         // listed twice.
-                        if (!syncedObjectsForOblaniaLoads.Exists(syncObject => syncObject.PropertyNumber == ConfigurationPropertyNumberEnum.CIE1931_X))
+                        if (!syncedObjectsForOblaniaLoads.Exists(syncObject => syncObject.PropertyNumber == ConfigurationPropertyNumberEnum.CIE1931X))
                         {
                             textWithUpdatedValues = GetPresetAssignmentDisplayTextForOblaniaLoad(zone, 
                                 colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.PARMTYPE_COLOR_YVALUE));
                         }
                         break;
-                    case ConfigurationPropertyNumberEnum.CCT:
+                    case ConfigurationPropertyNumberEnum.CCTColor:
                         textWithUpdatedValues = GetPresetAssignmentDisplayTextForOblaniaLoad(zone,
                             colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.PARMTYPE_CCT_COLOR));
                         break;
@@ -251,7 +251,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     // Vibrancy needs to know whether vibrancy preview was on before and after, and
                     // that comes from a separate property entry rather than from the vibrancy
                     // value itself.
-                    case ConfigurationPropertyNumberEnum.WarmDimVibrancyValue:
+                    case ConfigurationPropertyNumberEnum.Vibrancy:
                         bool isVibrancyPreviewBefore = false;
                         bool isVibrancyPreviewAfter = false;
 
@@ -292,7 +292,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         }   
                         break;
 
-                    case ConfigurationPropertyNumberEnum.ColorSwatchID:
+                    case ConfigurationPropertyNumberEnum.ColorSwatchTemplateID:
                         textWithUpdatedValues = GetPresetAssignmentDisplayTextForOblaniaLoad(zone,
                             colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.PARMTYPE_COLORSWATCH));
                         break;
@@ -370,7 +370,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 // Only preset assignment changes are reported. Any other object type is logged and
                 // skipped.
-                if (syncedObject.ObjectType == ObjectType.PRESETASSIGNMENT)
+                if (syncedObject.ObjectType == ObjectType.PresetAssignment)
                 {
                     var pa = (PresetAssignment)projectSyncManager.GetSyncedDomainObject(syncedObject);
 
@@ -379,7 +379,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
                     // Assignments without an ancestor area, or whose parent is not a Preset of
                     // type PRESET, are dropped without logging.
-                    if (area != null && preset != null && preset.ObjectType == ObjectType.PRESET)
+                    if (area != null && preset != null && preset.ObjectType == ObjectType.Preset)
                     {
                         // The first change seen for an area creates all three dictionary levels in
                         // one go.
@@ -451,7 +451,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             var syncObjects = new List<SyncedObject>();
             // Only mock objects whose domain type is PRESET are looked at. Each one is cast to
             // PresetMockObject as the loop runs.
-            var presetMockObjs = projectSyncManager.ProjectMockObjectsCollection.Where(mockObject => mockObject.DomainObjectType == ObjectType.PRESET);
+            var presetMockObjs = projectSyncManager.ProjectMockObjectsCollection.Where(mockObject => mockObject.DomainObjectType == ObjectType.Preset);
             foreach (PresetMockObject presetMockObject in presetMockObjs)
             {
                 // Only child assignments whose tweak type is SetToUnaffectedProgramming are used,
@@ -500,7 +500,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             List<SyncedObject> syncObjects = new List<SyncedObject>();
             syncObjects.AddRange(CreateSyncObjectsForSceneWhereZoneSetToUnaffected(projectSyncManager));
 
-            var presetMockObjects = projectSyncManager.ProjectMockObjectsCollection.Where(mockObject => mockObject.DomainObjectType == ObjectType.PRESET);
+            var presetMockObjects = projectSyncManager.ProjectMockObjectsCollection.Where(mockObject => mockObject.DomainObjectType == ObjectType.Preset);
 
             foreach (PresetMockObject presetMockObject in presetMockObjects)
             {
@@ -521,14 +521,14 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     .Select(l => Tuple.Create(l.deletedMockObject, l.addedMockObject)))
                 {
 
-                    //IF deleted assignment command type is not PRESETUNAFFECTED, then create syncedObject w.r.t deleted assignment command.
+                    //IF deleted assignment command type is not Unaffected, then create syncedObject w.r.t deleted assignment command.
                     //For changes in newly added assignmentCommandType.
                     var pa = deletedMockObject.UnderlyingDomainObject;
                     // Here the project had real programming and the processor has the zone
                     // unaffected. Each mapped parameter gets an entry from its actual value to the
                     // fixed 0xFF00 value.
-                    if (pa.AssignmentCommandType != AssignmentCommandType.PRESETUNAFFECTED
-                                 && addedMockObject.PresetAssignmentCommandType == AssignmentCommandType.PRESETUNAFFECTED)
+                    if (pa.AssignmentCommandType != AssignmentCommandType.Unaffected
+                                 && addedMockObject.PresetAssignmentCommandType == AssignmentCommandType.Unaffected)
                     {
                         var commandParameters = AssignmentCommandParameterInfo.GetAssignmentCommandInfo(pa.AssignmentCommandType).ParameterList;
                         for (int i = 0; i < commandParameters.Count; i++)
@@ -548,8 +548,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
                             }
                         }
                     }
-                    else if ((pa.AssignmentCommandType == AssignmentCommandType.PRESETUNAFFECTED &&
-                                addedMockObject.PresetAssignmentCommandType != AssignmentCommandType.PRESETUNAFFECTED)
+                    else if ((pa.AssignmentCommandType == AssignmentCommandType.Unaffected &&
+                                addedMockObject.PresetAssignmentCommandType != AssignmentCommandType.Unaffected)
                                     || (pa.AssignmentCommandType == AssignmentCommandType.KET_SETTIMECLOCKGROUP &&
                                         addedMockObject.PresetAssignmentCommandType == AssignmentCommandType.KET_SETTIMECLOCKGROUP))
                     {
@@ -574,7 +574,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 // CalculateProcessorLevel. Other properties keep the raw processor
                                 // value.
                                 var syncedObject = new SyncedObject(pa.Id, configurationPropertyNum.Value, paramValue,
-                                    configurationPropertyNum.Equals(ConfigurationPropertyNumberEnum.LEVEL) ? Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.CalculateProcessorLevel(Convert.ToUInt32(newValue)) : newValue, 
+                                    configurationPropertyNum.Equals(ConfigurationPropertyNumberEnum.Level) ? Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.CalculateProcessorLevel(Convert.ToUInt32(newValue)) : newValue, 
                                     pa.ObjectType);
 
                                 if (projectSyncManager.ValidateAndCheckIfSyncedObjectIsUpdated(ref syncedObject, pa) && syncedObject.IsValid)
@@ -607,36 +607,36 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 case AssignmentCommandParameterType.PARMTYPE_LEVEL:
                 case AssignmentCommandParameterType.PARMTYPE_LOWER_RATE:
                 case AssignmentCommandParameterType.PARMTYPE_TILT_LEVEL:
-                    propertyNumber = ConfigurationPropertyNumberEnum.LEVEL;
+                    propertyNumber = ConfigurationPropertyNumberEnum.Level;
                     break;
                 // A raise rate counts as a fade only when the command type supports fades.
                 // Otherwise it falls through and the method returns null.
                 case AssignmentCommandParameterType.PARMTYPE_RAISE_RATE when commandType.IsFadeSupported():
-                    propertyNumber = ConfigurationPropertyNumberEnum.FTS_FADE;
+                    propertyNumber = ConfigurationPropertyNumberEnum.Fade;
                     break;
                 // A delay is reported only when the zone's control type supports delay.
                 case AssignmentCommandParameterType.PARMTYPE_DELAY when controlType.DoesSupportDelay():
-                    propertyNumber = ConfigurationPropertyNumberEnum.FTS_DELAY;
+                    propertyNumber = ConfigurationPropertyNumberEnum.Delay;
                     break;
                 // The Kelvin parameter is reported as the CIE 1931 x property, which is why the
-                // display code formats CIE1931_X with PARMTYPE_KELVIN.
+                // display code formats CIE1931X with PARMTYPE_KELVIN.
                 case AssignmentCommandParameterType.PARMTYPE_KELVIN:
-                    propertyNumber = ConfigurationPropertyNumberEnum.CIE1931_X;
+                    propertyNumber = ConfigurationPropertyNumberEnum.CIE1931X;
                     break;
                 case AssignmentCommandParameterType.PARMTYPE_COLOR_YVALUE:
-                    propertyNumber = ConfigurationPropertyNumberEnum.CIE1931_Y;
+                    propertyNumber = ConfigurationPropertyNumberEnum.CIE1931Y;
                     break;
                 case AssignmentCommandParameterType.PARMTYPE_CCT_COLOR:
-                    propertyNumber = ConfigurationPropertyNumberEnum.CCT;
+                    propertyNumber = ConfigurationPropertyNumberEnum.CCTColor;
                     break;
                 case AssignmentCommandParameterType.PARMTYPE_WARM_DIM_LUMINANCE_VALUE:
                     propertyNumber = ConfigurationPropertyNumberEnum.WarmDimCurveID;
                     break;
                 case AssignmentCommandParameterType.KET_WARMDIM_VIBRANCY:
-                    propertyNumber = ConfigurationPropertyNumberEnum.WarmDimVibrancyValue;
+                    propertyNumber = ConfigurationPropertyNumberEnum.Vibrancy;
                     break;
                 case AssignmentCommandParameterType.PARMTYPE_COLORSWATCH:
-                    propertyNumber = ConfigurationPropertyNumberEnum.ColorSwatchID;
+                    propertyNumber = ConfigurationPropertyNumberEnum.ColorSwatchTemplateID;
                     break;
                 case AssignmentCommandParameterType.PARMTYPE_CLOCKGROUP:
                     propertyNumber = ConfigurationPropertyNumberEnum.FTS_CLOCK_GROUP;

@@ -48,16 +48,16 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 buttonGroupInfoId = domainObject.ButtonGroupInfoId;
             }
 
-            ExtendedObjectID = new TweakedProperty(TweakType.NoChange, extendedObjectId, extendedObjectId);
-            SortOrder = new TweakedProperty(TweakType.NoChange, sortOrder, sortOrder);
-            Notes = new TweakedProperty(TweakType.NoChange, notes, notes);
-            ButtonGroupProgrammingType = new TweakedProperty(TweakType.NoChange, buttonGroupProgrammingType, buttonGroupProgrammingType);
-            GroupType = new TweakedProperty(TweakType.NoChange, groupType, groupType);
-            AllowRaiseLowerEvent = new TweakedProperty(TweakType.NoChange, raiseLowerEvent, raiseLowerEvent);
-            StandaloneQsTemplateButtonGroupInfoIdProcessor = new TweakedProperty(TweakType.NoChange, standAloneButtonGroupInfoId, standAloneButtonGroupInfoId);
+            ExtendedObjectID = new TweakedProperty(TweakType.None, extendedObjectId, extendedObjectId);
+            SortOrder = new TweakedProperty(TweakType.None, sortOrder, sortOrder);
+            Notes = new TweakedProperty(TweakType.None, notes, notes);
+            ButtonGroupProgrammingType = new TweakedProperty(TweakType.None, buttonGroupProgrammingType, buttonGroupProgrammingType);
+            GroupType = new TweakedProperty(TweakType.None, groupType, groupType);
+            AllowRaiseLowerEvent = new TweakedProperty(TweakType.None, raiseLowerEvent, raiseLowerEvent);
+            StandaloneQsTemplateButtonGroupInfoIdProcessor = new TweakedProperty(TweakType.None, standAloneButtonGroupInfoId, standAloneButtonGroupInfoId);
             // Unlike the other properties, this one gets ButtonGroupInfo.Fetch.
             // IsTweakedPropertyValid in ValidateState uses it to check the id.
-            ButtonGroupInfoID = new ModelInfoObjectsTweakedProperty<ButtonGroupInfo>(ButtonGroupInfo.Fetch, TweakType.NoChange, buttonGroupInfoId, buttonGroupInfoId);
+            ButtonGroupInfoID = new ModelInfoObjectsTweakedProperty<ButtonGroupInfo>(ButtonGroupInfo.Fetch, TweakType.None, buttonGroupInfoId, buttonGroupInfoId);
         }
 
         #region Public Properties

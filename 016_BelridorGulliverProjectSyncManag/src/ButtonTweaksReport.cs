@@ -257,20 +257,20 @@ namespace Belridor.Gulliver.ProjectSyncManager
             AddFormattedTextToDataRow(returnDataTable, keypadButtonMockObject.ReportDetails.DisplayName, indent);
 
             var valueChangedDetails = keypadButtonMockObject.ReportDetails.PropertyReportDetails;
-            if (valueChangedDetails.ContainsKey(TweakType.ValueChanged))
+            if (valueChangedDetails.ContainsKey(TweakType.Updated))
             {
-                foreach (string reportString in valueChangedDetails[TweakType.ValueChanged])
+                foreach (string reportString in valueChangedDetails[TweakType.Updated])
                 {
                     AddFormattedTextToDataRow(returnDataTable, reportString, indent.GetNextLevel());
                 }
             }
 
             var childReportDetails = keypadButtonMockObject.ReportDetails.ChildReportDetails;
-            if (childReportDetails.ContainsKey(TweakType.ValueChanged))
+            if (childReportDetails.ContainsKey(TweakType.Updated))
             {
                 // Only the first changed programming model is reported. Any further entries in
                 // this list are ignored.
-                ReportInformation programmingModel = childReportDetails[TweakType.ValueChanged][0];
+                ReportInformation programmingModel = childReportDetails[TweakType.Updated][0];
 
                 if (programmingModel.ChildReportDetails.Count > 0)
                 {
@@ -289,9 +289,9 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         presetChildReportDetails.AddRange(programmingModel.ChildReportDetails[TweakType.Added]);
                     }
 
-                    if (programmingModel.ChildReportDetails.Keys.Contains(TweakType.ValueChanged))
+                    if (programmingModel.ChildReportDetails.Keys.Contains(TweakType.Updated))
                     {
-                        presetChildReportDetails.AddRange(programmingModel.ChildReportDetails[TweakType.ValueChanged]);
+                        presetChildReportDetails.AddRange(programmingModel.ChildReportDetails[TweakType.Updated]);
                     }
 
                     foreach (var preset in presetChildReportDetails.OrderByDescending(preset => preset.DisplayName))

@@ -253,7 +253,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // schedule line.
             switch (syncedObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.Days:
+                case ConfigurationPropertyNumberEnum.HvacDaysAssignedTo:
                     // Days values are read as integers and named through
                     // GetWeekDaysNameFromInteger; Convert.ToInt32 throws if a value can't be read
                     // as a number.
@@ -326,7 +326,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
             switch (syncedObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.EnableEvent:
+                case ConfigurationPropertyNumberEnum.HvacEventEnabled:
                     // enable holds the label for the original value and disable the label for the
                     // updated value. Each is the enableStringId or disableStringId text, chosen by
                     // that value read as a boolean.
@@ -400,7 +400,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     }
 
                     break;
-                case ConfigurationPropertyNumberEnum.TimeOfDay:
+                case ConfigurationPropertyNumberEnum.HvacScheduleEventTime:
                     // Times are minutes from midnight, read with the current culture. For example,
                     // an original 390 and an updated 1020 show as 6:30 AM and 5:00 PM under an
                     // en-US pattern.
@@ -466,7 +466,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 switch (syncedObject.ObjectType)
                 {
-                    case ObjectType.HVACDailySchedule:
+                    case ObjectType.HvacDailySchedule:
                         // The cast throws InvalidCastException if the resolved domain object is
                         // not an HvacDailySchedule.
                         HvacDailySchedule hvacDailySchedule = (HvacDailySchedule)syncManager.GetSyncedDomainObject(syncedObject);
@@ -490,7 +490,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         }
                         hvacScheduleSyncObjects.SyncedObjectList.Add(syncedObject);
                         break;
-                    case ObjectType.HVACScheduleEvent:
+                    case ObjectType.HvacScheduleEvent:
                         HvacScheduleEvent hvacScheduleEvent = (HvacScheduleEvent)syncManager.GetSyncedDomainObject(syncedObject);
                         // An event record also creates its schedule's group when needed, so
                         // schedules with only event changes still get a heading line; their

@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     newObject = new TimeclockEventScheduleByDayMockObject(objectId, objectType, parentId, parentObjectType);
                     break;
 
-                case ObjectType.ScheduleDateList:
+                case ObjectType.DateList:
                     newObject = new ScheduleDateListMockObject(objectId, objectType, parentId, parentObjectType);
                     break;
 
@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     newObject = new PresetAssignmentMockObject(objectId, objectType, parentId, parentObjectType);
                     break;
 
-                case ObjectType.Timeclock:
+                case ObjectType.TimeClock:
                     newObject = new TimeclockMockObject(objectId, objectType, parentId, parentObjectType);
                     break;
 
@@ -147,7 +147,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     newObject = new KeypadControllerMockObject(objectId, objectType, parentId, parentObjectType);
                     break;
 
-                case ObjectType.LEDController:
+                case ObjectType.LedController:
                     newObject = new LedControllerMockObject(objectId, objectType, parentId, parentObjectType);
                     break;
 

@@ -1,6 +1,6 @@
 /*
  * Kinds of mock-object tree. AreaScene is pinned to 5, so 4 is unused and the members after it run
- * from 6 to 8.
+ * from 6 to 8; Blind and Shade follow at 9 and 10.
  */
 namespace Belridor.Gulliver.ProjectSyncManager
 {
@@ -13,6 +13,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
         AreaScene = 5,
         ActivatableObject,
         Area,
-        NaturalShow
+        NaturalShow,
+        Blind = 9,
+        Shade = 10
     }
 }

@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         /// <summary>
         /// The tree kind picks the list, not the root's runtime type, so ShareScene and AreaScene
         /// roots both go into PresetMockObject lists but are kept apart. Kinds with no case, such
-        /// as None, are ignored.
+        /// as Unknown, are ignored.
         /// </summary>
         public void AddNewTreeToCurrentHierarchy(MockObjectTreeType treeType, MockObject newTreeRootMockObject)
         {
@@ -156,10 +156,10 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
         public IEnumerable<MockObjectTreeType> GetAllMockObjectTreeTypes()
         {
-            // Yields every enum value except None, in declaration order; this order is also the
+            // Yields every enum value except Unknown, in declaration order; this order is also the
             // search order used by the other methods.
             return Enum.GetValues(typeof(MockObjectTreeType)).Cast<MockObjectTreeType>()
-                .Where(treeType => treeType != MockObjectTreeType.None);
+                .Where(treeType => treeType != MockObjectTreeType.Unknown);
         }
 
         /// <summary>

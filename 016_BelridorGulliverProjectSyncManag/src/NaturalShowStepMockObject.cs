@@ -17,6 +17,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
+using AstronomicUtilities = Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using Microsoft.Extensions.Logging;
 using ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
 
@@ -43,7 +44,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
         internal override IEnumerable<ObjectType> ParentObjectTypeList
         {
-            get { return new[] { ObjectType.NaturalShowObject }; }
+            get { return new[] { ObjectType.NaturalShow }; }
         }
 
         public NaturalShowStepMockObject(
@@ -107,7 +108,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         {
             switch (syncObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.NaturalStartAdjTime:
+                case ConfigurationPropertyNumberEnum.SignedTimeOffset:
                     {
                         // Example: an updated value of -30 gives SignedTimeOffset -30 and
                         // TimeOffset 30. The value must be a boxed int. Property numbers other
@@ -116,7 +117,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         SetPropertyInternal(TimeOffset, Math.Abs((int)syncObject.UpdatedValue));
                     }
                     break;
-                case ConfigurationPropertyNumberEnum.NaturalStartAdjType:
+                case ConfigurationPropertyNumberEnum.AstronomicEventType:
                     {
                         SetPropertyInternal(AstronomicEventType, (AstronomicUtilities.AstronomicEventType)syncObject.UpdatedValue);
                     }

@@ -103,7 +103,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         internal override void MergeValueTweak(SyncedObject syncObject)
         {
             // Only IP address updates are merged; all other properties are ignored.
-            if(syncObject.PropertyNumber != ConfigurationPropertyNumberEnum.IPaddress) return;
+            if(syncObject.PropertyNumber != ConfigurationPropertyNumberEnum.UnicastIPv6Address) return;
             string ipV6Address = null;
             try
             {

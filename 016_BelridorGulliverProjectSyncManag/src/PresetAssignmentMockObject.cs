@@ -497,17 +497,17 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         IsValid = false;
                         Log.LogInformation("PresetAssignment ID: {PresetAssignmentId}, AssignmentCommandParameterType: SceneNumber, New Scene Value: {NewSceneValue}. Marked invalid as new scene to set doesn't exist.", Id, parameterValue);
                         break;
-                    case AssignmentCommandParameterType.ColorInt16Vibrancy:
+                    case AssignmentCommandParameterType.Vibrancy:
                         // Accepts int.MinValue as well as 0 to 100 inclusive.
                         IsValid = parameterValue == int.MinValue || (parameterValue <= 100 && !(parameterValue < 0));
                         break;
-                    case AssignmentCommandParameterType.ColorDoubleCIEx:
-                    case AssignmentCommandParameterType.ColorDoubleCIEy:
+                    case AssignmentCommandParameterType.CIE1931X:
+                    case AssignmentCommandParameterType.CIE1931Y:
                         // Accepts 0 to 10000 inclusive, or int.MinValue. In reports,
                         // GetCIE1931Value passes int.MinValue through unconverted.
                         IsValid = (parameterValue <= 10000d && parameterValue >= 0d) || parameterValue == int.MinValue;
                         break;
-                    case AssignmentCommandParameterType.ColorInt16CCTValueFC450Type:
+                    case AssignmentCommandParameterType.CCT:
                         // The bounds 1400 and 10000 are passed to ColorModel.IsValidCCTValue,
                         // which makes the decision.
                         IsValid = ColorModel.IsValidCCTValue(parameterValue, 1400, 10000);
@@ -642,32 +642,32 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.LowerRateWithFlash);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
-                case ConfigurationPropertyNumberEnum.ColorInt16CCTValueFC450Type:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.ColorInt16CCTValueFC450Type);
+                case ConfigurationPropertyNumberEnum.CCTColor:
+                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.CCT);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
-                case ConfigurationPropertyNumberEnum.ColorDoubleCIEx:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.ColorDoubleCIEx);
+                case ConfigurationPropertyNumberEnum.CIE1931X:
+                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.CIE1931X);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
-                case ConfigurationPropertyNumberEnum.ColorDoubleCIEy:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.ColorDoubleCIEy);
+                case ConfigurationPropertyNumberEnum.CIE1931Y:
+                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.CIE1931Y);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
-                case ConfigurationPropertyNumberEnum.ColorInt16Vibrancy:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.ColorInt16Vibrancy);
+                case ConfigurationPropertyNumberEnum.Vibrancy:
+                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.Vibrancy);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
-                case ConfigurationPropertyNumberEnum.ColorInt16SwatchID:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.ColorInt16SwatchID);
+                case ConfigurationPropertyNumberEnum.ColorSwatchTemplateID:
+                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.ColorSwatchTemplateID);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
-                case ConfigurationPropertyNumberEnum.ColorInt16WarmDimID:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.ColorInt16WarmDimID);
+                case ConfigurationPropertyNumberEnum.WarmDimCurveID:
+                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.WarmDimCurveId);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
-                case ConfigurationPropertyNumberEnum.VibrancyDefaultFlag:
-                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.VibrancyDefaultFlag);
+                case ConfigurationPropertyNumberEnum.GUIAutoVibrancy:
+                    parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.AutoVibrancy);
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
             }
@@ -982,28 +982,28 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 }
                                 break;
 
-                            case AssignmentCommandParameterType.ColorDoubleCIEx:
+                            case AssignmentCommandParameterType.CIE1931X:
                                 // The formatter already holds every tweaked colour value, so the
                                 // CIEx entry describes the colour point.
-                                propertyDescription = colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.ColorDoubleCIEx);
+                                propertyDescription = colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.CIE1931X);
                                 break;
-                            case AssignmentCommandParameterType.ColorDoubleCIEy:
+                            case AssignmentCommandParameterType.CIE1931Y:
                                 // CIEy is described only when CIEx was not tweaked, so a change to
                                 // both yields a single entry, from the CIEx case.
-                                if (this.assignmentCommandParameters[this.parameterTypesForCommandType.IndexOf(AssignmentCommandParameterType.ColorDoubleCIEx)].TweakType == TweakType.None)
+                                if (this.assignmentCommandParameters[this.parameterTypesForCommandType.IndexOf(AssignmentCommandParameterType.CIE1931X)].TweakType == TweakType.None)
                                 {
-                                    propertyDescription = colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.ColorDoubleCIEy);
+                                    propertyDescription = colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.CIE1931Y);
                                 }
                                 break;
-                            case AssignmentCommandParameterType.ColorInt16CCTValueFC450Type:
-                                propertyDescription = colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.ColorInt16CCTValueFC450Type);
+                            case AssignmentCommandParameterType.CCT:
+                                propertyDescription = colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.CCT);
                                 break;
-                            case AssignmentCommandParameterType.ColorInt16Vibrancy:
+                            case AssignmentCommandParameterType.Vibrancy:
                                 // When the default flag was also tweaked, the VibrancyDefaultFlag
                                 // case describes both, so vibrancy adds nothing here.
-                                if (this.assignmentCommandParameters[this.parameterTypesForCommandType.IndexOf(AssignmentCommandParameterType.VibrancyDefaultFlag)].TweakType == TweakType.None)
+                                if (this.assignmentCommandParameters[this.parameterTypesForCommandType.IndexOf(AssignmentCommandParameterType.AutoVibrancy)].TweakType == TweakType.None)
                                 {
-                                    Tuple<int, int> defaultVibrancyFlagValues = this.GetOldAndNewValueOfParameterAtIndex(this.parameterTypesForCommandType.IndexOf(AssignmentCommandParameterType.VibrancyDefaultFlag));
+                                    Tuple<int, int> defaultVibrancyFlagValues = this.GetOldAndNewValueOfParameterAtIndex(this.parameterTypesForCommandType.IndexOf(AssignmentCommandParameterType.AutoVibrancy));
                                     var isDefaultVibrancyOld = Convert.ToBoolean(defaultVibrancyFlagValues.Item1);
                                     var isDefaultVibrancyNew = Convert.ToBoolean(defaultVibrancyFlagValues.Item2);
                                     // An old vibrancy of int.MinValue is replaced by the vibrancy
@@ -1013,18 +1013,18 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                     propertyDescription = colorValueFormatter.FormatVibrancyValues(isDefaultVibrancyOld, vibrancyOriginalValue, isDefaultVibrancyNew, newValue);
                                 }
                                 break;
-                            case AssignmentCommandParameterType.VibrancyDefaultFlag:
+                            case AssignmentCommandParameterType.AutoVibrancy:
                                 // Convert.ToBoolean reads any non-zero value as true.
                                 var isDefaultVibrancyFlagOld = Convert.ToBoolean(oldValue);
                                 var isDefaultVibrancyFlagNew = Convert.ToBoolean(newValue);
                                 // The flag is described together with the vibrancy values before
                                 // and after.
-                                Tuple<int, int> vibrancyValues = this.GetOldAndNewValueOfParameterAtIndex(this.parameterTypesForCommandType.IndexOf(AssignmentCommandParameterType.ColorInt16Vibrancy));
+                                Tuple<int, int> vibrancyValues = this.GetOldAndNewValueOfParameterAtIndex(this.parameterTypesForCommandType.IndexOf(AssignmentCommandParameterType.Vibrancy));
                                 var vibrancySwatchOldValue = GetVibrancyValue(vibrancyValues.Item1, colorValueFormatter.ColorSwatchID);
                                 propertyDescription = colorValueFormatter.FormatVibrancyValues(isDefaultVibrancyFlagOld, vibrancySwatchOldValue, isDefaultVibrancyFlagNew, vibrancyValues.Item2);
                                 break;
-                            case AssignmentCommandParameterType.ColorInt16WarmDimID:
-                                propertyDescription = colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.ColorInt16WarmDimID);
+                            case AssignmentCommandParameterType.WarmDimCurveId:
+                                propertyDescription = colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.WarmDimCurveId);
                                 break;
                             default:
                                 break;
@@ -1138,25 +1138,25 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
                         switch(this.parameterTypesForCommandType[index])
                         {
-                            case AssignmentCommandParameterType.ColorDoubleCIEx:
+                            case AssignmentCommandParameterType.CIE1931X:
                                 // CIE values pass through GetCIE1931Value, so int.MinValue stays
                                 // int.MinValue.
                                 colorValueFormatter.CIE1931XValueBefore = GetCIE1931Value(oldValue);
                                 colorValueFormatter.CIE1931XValueAfter = GetCIE1931Value(newValue);
                                 break;
-                            case AssignmentCommandParameterType.ColorDoubleCIEy:
+                            case AssignmentCommandParameterType.CIE1931Y:
                                 colorValueFormatter.CIE1931YValueBefore = GetCIE1931Value(oldValue);
                                 colorValueFormatter.CIE1931YValueAfter = GetCIE1931Value(newValue);
                                 break;
-                            case AssignmentCommandParameterType.ColorInt16CCTValueFC450Type:
+                            case AssignmentCommandParameterType.CCT:
                                 colorValueFormatter.CCTColorBefore = oldValue;
                                 colorValueFormatter.CCTColorAfter = newValue;
                                 break;
-                            case AssignmentCommandParameterType.ColorInt16WarmDimID:
+                            case AssignmentCommandParameterType.WarmDimCurveId:
                                 colorValueFormatter.WarmDimCurveIDBefore = oldValue;
                                 colorValueFormatter.WarmDimCurveIDAfter = newValue;
                                 break;
-                            case AssignmentCommandParameterType.ColorInt16SwatchID:
+                            case AssignmentCommandParameterType.ColorSwatchTemplateID:
                                 // Only the old swatch ID is recorded. GetVibrancyValue uses it to
                                 // look up the original vibrancy.
                                 colorValueFormatter.ColorSwatchID = oldValue;

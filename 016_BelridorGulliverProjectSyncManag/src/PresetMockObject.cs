@@ -12,6 +12,7 @@ using System.Linq;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Factory;
 using Belridor.Gulliver.Infrastructure;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;

@@ -99,11 +99,11 @@ namespace Belridor.Gulliver.ProjectSyncManager
                          && underlyingProgrammingModelObject.AllowDoubleTap.HasValue )
                     {
                         // Marked NoTweak because it carries the current domain value, not an edit.
-                        allowDoubleTap = new TweakedProperty( TweakType.NoTweak, underlyingProgrammingModelObject.AllowDoubleTap.Value );
+                        allowDoubleTap = new TweakedProperty( TweakType.None, underlyingProgrammingModelObject.AllowDoubleTap.Value );
                     }
                     else
                     {
-                        allowDoubleTap = new TweakedProperty( TweakType.NoTweak, null ); // For old projects will fetch null value
+                        allowDoubleTap = new TweakedProperty( TweakType.None, null ); // For old projects will fetch null value
                     }
                 }
                 return allowDoubleTap;
@@ -506,8 +506,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
         /// <param name="propertyDisplayValue">Property value to be added in the report details</param>
         public void AddPropertyDetails( object propertyDisplayValue )
         {
-            // Properties given without a group are filed as Modified.
-            this.AddPropertyDetails( TweakType.Modified, propertyDisplayValue );
+            // Properties given without a group are filed as Updated.
+            this.AddPropertyDetails( TweakType.Updated, propertyDisplayValue );
         }
 
         /// <summary>

@@ -24,6 +24,7 @@ using Belridor.Gulliver.DomainObjects.Factory;
 using Belridor.Gulliver.DomainObjects.SystemSyncUtils;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.InfoObjects;
+using SQLiteDBInfo = Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
@@ -640,19 +641,19 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 switch (syncedObject.ObjectType)
                 {
-                    case ObjectType.TIMECLOCKEVENT:
+                    case ObjectType.TimeClockEvent:
                         domainObject = TimeClockEvent.Fetch(syncedObject.ObjectId);
                         break;
-                    case ObjectType.PRESETASSIGNMENT:
+                    case ObjectType.PresetAssignment:
                         domainObject = PresetAssignment.Fetch(syncedObject.ObjectId);
                         break;
-                    case ObjectType.HVAC_DAILY_SCHEDULE:
+                    case ObjectType.HvacDailySchedule:
                         domainObject = HvacDailySchedule.Fetch(syncedObject.ObjectId);
                         break;
-                    case ObjectType.HVAC_SCHEDULE_EVENT:
+                    case ObjectType.HvacScheduleEvent:
                         domainObject = HvacScheduleEvent.Fetch(syncedObject.ObjectId);
                         break;
-                    case ObjectType.SWITCHLEG:
+                    case ObjectType.SwitchLeg:
                         domainObject = SwitchLeg.Fetch(syncedObject.ObjectId);
                         break;
                     default:
@@ -765,7 +766,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     BusinessRuleManager.GetInstance().PreValidate(parentObject.GetType(), parentObject, propertyName, propertyValue);
 
                     // If this is the Name Property, additional validation is required.
-                    if (syncedObjectForValidation.PropertyNumber == ConfigurationPropertyNumberEnum.PROPERTYNUM_NAME)
+                    if (syncedObjectForValidation.PropertyNumber == ConfigurationPropertyNumberEnum.Name)
                     {
                         // Names get a second check by NameValidationHelper on the value's string
                         // form, after the business rules have passed.
@@ -856,7 +857,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
             switch (presyncObject.ObjectType)
             {
-                case ObjectType.PRESETASSIGNMENT:
+                case ObjectType.PresetAssignment:
                     PresetAssignment preset = PresetAssignment.Fetch(presyncObject.ObjectId);
                     // The preset overload reads AssignableObject.ControlType for the release time
                     // property, so an assignment without an assignable object is rejected before
@@ -874,42 +875,42 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     }
 
                     break;
-                case ObjectType.HVAC_DAILY_SCHEDULE:
+                case ObjectType.HvacDailySchedule:
                     var hvacDailySchedule = HvacDailySchedule.Fetch(presyncObject.ObjectId);
                     isValueAdded = this.ValidateAndCheckIfSyncedObjectIsUpdated(ref presyncObject, hvacDailySchedule);
                     break;
-                case ObjectType.HVAC_SCHEDULE_EVENT:
+                case ObjectType.HvacScheduleEvent:
                     var hvacScheduleEventDO = HvacScheduleEvent.Fetch(presyncObject.ObjectId);
                     isValueAdded = this.ValidateAndCheckIfSyncedObjectIsUpdated(ref presyncObject, hvacScheduleEventDO);
                     break;
-                case ObjectType.SWITCHLEG:
+                case ObjectType.SwitchLeg:
                     var switchlegObject = SwitchLeg.Fetch(presyncObject.ObjectId);
                     isValueAdded = this.ValidateAndCheckIfSyncedObjectIsUpdated(ref presyncObject, switchlegObject);
                     break;
                 // Zones, shade groups, scenes, control stations and areas all resolve to the
                 // ProjectDomainObjectBase overload, which handles only the name property.
-                case ObjectType.ZONE:
+                case ObjectType.Zone:
                 case ObjectType.ZONE_WRAPPED_MLP:
                     var zoneDO = Zone.Fetch(presyncObject.ObjectId);
                     isValueAdded = this.ValidateAndCheckIfSyncedObjectIsUpdated(ref presyncObject, zoneDO);
                     break;
-                case ObjectType.SHADEGROUP:
+                case ObjectType.ShadeGroup:
                     var shadeGroupDO = ShadeGroup.Fetch(presyncObject.ObjectId);
                     isValueAdded = this.ValidateAndCheckIfSyncedObjectIsUpdated(ref presyncObject, shadeGroupDO);
                     break;
-                case ObjectType.SCENE:
+                case ObjectType.Scene:
                     var sceneDO = Scene.FetchScene(presyncObject.ObjectId);
                     isValueAdded = this.ValidateAndCheckIfSyncedObjectIsUpdated(ref presyncObject, sceneDO);
                     break;
-                case ObjectType.CONTROLSTATION:
+                case ObjectType.ControlStation:
                     var controlStationDO = ControlStation.Fetch(presyncObject.ObjectId);
                     isValueAdded = this.ValidateAndCheckIfSyncedObjectIsUpdated(ref presyncObject, controlStationDO);
                     break;
-                case ObjectType.AREA:
+                case ObjectType.Area:
                     var areaDO = Area.Fetch(presyncObject.ObjectId);
                     isValueAdded = this.ValidateAndCheckIfSyncedObjectIsUpdated(ref presyncObject, areaDO);
                     break;
-                case ObjectType.LED:
+                case ObjectType.Led:
                     var ledDO = Led.Fetch(presyncObject.ObjectId);
                     isValueAdded = this.ValidateAndCheckIfSyncedObjectIsUpdated(ref presyncObject, ledDO);
                     break;
@@ -1217,12 +1218,12 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
             switch (presyncObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_NAME:
+                case ConfigurationPropertyNumberEnum.Name:
                     // The name goes through the general overload, so it is normalized and
                     // name-validated like any other project object's name.
                     isValueAdded = this.ValidateAndCheckIfSyncedObjectIsUpdated(ref presyncObject, (ProjectDomainObjectBase)hvacDailyScheduleObject);
                     break;
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_DAYS_LOADED:
+                case ConfigurationPropertyNumberEnum.HvacDaysAssignedTo:
                     // DaysAssignedTo is read as a byte, and the update is turned into a
                     // DayOfWeekTypes value for validation. Equality is then tested on both as
                     // Int32.
@@ -1251,7 +1252,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             var isValueAdded = true;
             switch (presyncObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_EVENT_TIME_SLOT:
+                case ConfigurationPropertyNumberEnum.HvacScheduleEventTime:
                     // Event time is held as minutes since midnight: 6 hours 30 minutes gives an
                     // original value of 390.
                     presyncObject.OriginalValue = (ushort)((hvacScheduleEventObject.EventTimeHours * 60) + hvacScheduleEventObject.EventTimeMinutes);
@@ -1275,7 +1276,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     }
 
                     break;
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_EVENT_ENABLED:
+                case ConfigurationPropertyNumberEnum.HvacEventEnabled:
                     presyncObject.OriginalValue = hvacScheduleEventObject.EventEnabled;
                     // Validated with the SyncedObject's own UpdatedValue, then compared as
                     // booleans, so an update of 1 against a current true counts as unchanged.
@@ -1287,7 +1288,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
                     break;
 
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_HEAT_SET_POINT:
+                case ConfigurationPropertyNumberEnum.HvacHeatSetPoint:
                     presyncObject.OriginalValue = hvacScheduleEventObject.HeatSetPoint;
                     // Set points are compared as doubles, so 21 and 21.0 count as unchanged.
                     presyncObject.IsValid = this.IsSyncedObjectValid(presyncObject, hvacScheduleEventObject, "HeatSetPoint", presyncObject.UpdatedValue);
@@ -1298,7 +1299,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
                     break;
 
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_COOL_SET_POINT:
+                case ConfigurationPropertyNumberEnum.HvacCoolSetPoint:
                     presyncObject.OriginalValue = hvacScheduleEventObject.CoolSetPoint;
                     presyncObject.IsValid = this.IsSyncedObjectValid(presyncObject, hvacScheduleEventObject, "CoolSetPoint", presyncObject.UpdatedValue);
                     // Same double comparison as the heat set point, against CoolSetPoint.
@@ -1360,7 +1361,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         {
             var isValueAdded = true;
 
-            if (presyncObject.PropertyNumber == ConfigurationPropertyNumberEnum.PROPERTYNUM_NAME)
+            if (presyncObject.PropertyNumber == ConfigurationPropertyNumberEnum.Name)
             {
                 // The name is normalized for this object before validation, and the equality test
                 // uses the normalized name. An edit that normalizes to the current name is
@@ -1387,7 +1388,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         {
             var isValueAdded = true;
 
-            if (presyncObject.PropertyNumber == ConfigurationPropertyNumberEnum.PROPERTYNUM_LED_NUMBER_ON_LINK)
+            if (presyncObject.PropertyNumber == ConfigurationPropertyNumberEnum.LedNumberOnLink)
             {
                 // Checked under the same property name, LedNumberOnLink, that SyncTweakedData
                 // later passes to SetProperty, and compared as UInt16.
@@ -1422,7 +1423,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     parameterToCheck = InfoObjects.ReferenceInfo.AssignmentCommandParameterType.TargetIntensityProcessorSteps;
                     break;
                 case Infrastructure.RuntimeDomainObjectFramework.ConfigurationPropertyNumberEnum.PROPERTYNUM_TIME_SECONDS_TO_TARGET_INTENSITY:
-                    parameterToCheck = InfoObjects.ReferenceInfo.AssignmentCommandParameterType.FadeTimeInSecs;
+                    parameterToCheck = InfoObjects.ReferenceInfo.AssignmentCommandParameterType.FadeTimeInSeconds;
                     break;
                 case Infrastructure.RuntimeDomainObjectFramework.ConfigurationPropertyNumberEnum.PROPERTYNUM_LIGHTSENSOR_CALIBRATION_POINT_LUX:
                     parameterToCheck = InfoObjects.ReferenceInfo.AssignmentCommandParameterType.LightSensorCalibrationPointLux;
@@ -1470,7 +1471,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     {
                         switch (syncObject.ObjectType)
                         {
-                            case ObjectType.PRESETASSIGNMENT:
+                            case ObjectType.PresetAssignment:
                                 // Each object is fetched again by id. A value whose object has
                                 // gone since presync, or whose preset assignment has lost its
                                 // assignable object, is marked invalid and skipped instead of
@@ -1486,7 +1487,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 }
 
                                 break;
-                            case ObjectType.TIMECLOCKEVENT:
+                            case ObjectType.TimeClockEvent:
                                 var timeClockEventObject = TimeClockEvent.Fetch(syncObject.ObjectId);
                                 if (timeClockEventObject != null)
                                 {
@@ -1498,7 +1499,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 }
 
                                 break;
-                            case ObjectType.HVAC_DAILY_SCHEDULE:
+                            case ObjectType.HvacDailySchedule:
                                 var hvacDailyScheduleObject = HvacDailySchedule.Fetch(syncObject.ObjectId);
                                 if (hvacDailyScheduleObject != null)
                                 {
@@ -1510,7 +1511,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 }
 
                                 break;
-                            case ObjectType.HVAC_SCHEDULE_EVENT:
+                            case ObjectType.HvacScheduleEvent:
                                 var hvacScheduleEvent = HvacScheduleEvent.Fetch(syncObject.ObjectId);
                                 if (hvacScheduleEvent != null)
                                 {
@@ -1522,7 +1523,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 }
 
                                 break;
-                            case ObjectType.SWITCHLEG:
+                            case ObjectType.SwitchLeg:
                                 var switchlegObject = SwitchLeg.Fetch(syncObject.ObjectId);
                                 if (switchlegObject != null)
                                 {
@@ -1534,7 +1535,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 }
 
                                 break;
-                            case ObjectType.ZONE:
+                            case ObjectType.Zone:
                             case ObjectType.ZONE_WRAPPED_MLP:
                                 var zoneDO = Zone.Fetch(syncObject.ObjectId);
                                 if (zoneDO != null)
@@ -1550,7 +1551,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 }
 
                                 break;
-                            case ObjectType.SCENE:
+                            case ObjectType.Scene:
                                 var sceneDO = Scene.FetchScene(syncObject.ObjectId);
                                 if (sceneDO != null)
                                 {
@@ -1562,7 +1563,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 }
 
                                 break;
-                            case ObjectType.SHADEGROUP:
+                            case ObjectType.ShadeGroup:
                                 var shadeGroupDO = ShadeGroup.Fetch(syncObject.ObjectId);
                                 if (shadeGroupDO != null)
                                 {
@@ -1574,7 +1575,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 }
 
                                 break;
-                            case ObjectType.CONTROLSTATION:
+                            case ObjectType.ControlStation:
                                 var controlStationDO = ControlStation.Fetch(syncObject.ObjectId);
                                 if (controlStationDO != null)
                                 {
@@ -1586,7 +1587,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                 }
 
                                 break;
-                            case ObjectType.AREA:
+                            case ObjectType.Area:
                                 var areaDO = Area.Fetch(syncObject.ObjectId);
                                 if (areaDO != null)
                                 {
@@ -1610,7 +1611,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                     isInvalidObject = true;
                                 }
                                 break;
-                            case ObjectType.LED:
+                            case ObjectType.Led:
                                 var ledDO = Led.Fetch(syncObject.ObjectId);
                                 if (ledDO != null)
                                 {
@@ -1680,7 +1681,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         {
             string message = string.Empty;
 
-            if (syncObject.PropertyNumber == ConfigurationPropertyNumberEnum.PROPERTYNUM_LED_NUMBER_ON_LINK)
+            if (syncObject.PropertyNumber == ConfigurationPropertyNumberEnum.LedNumberOnLink)
             {
                 // Set by property name, the same name the presync check validated against.
                 led.SetProperty("LedNumberOnLink", Convert.ToUInt16(syncObject.UpdatedValue));
@@ -1703,7 +1704,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         private string SyncTweakedData(SyncedObject syncObject, ProjectDomainObjectBase projectDO, System.Windows.Threading.Dispatcher dispatcher)
         {
             string message = string.Empty;
-            if (syncObject.PropertyNumber == ConfigurationPropertyNumberEnum.PROPERTYNUM_NAME)
+            if (syncObject.PropertyNumber == ConfigurationPropertyNumberEnum.Name)
             {
                 // The lambda captures syncObject, so the assignment reads UpdatedValue whenever
                 // RunOnUIThread runs it with the given dispatcher.
@@ -1730,14 +1731,14 @@ namespace Belridor.Gulliver.ProjectSyncManager
             var message = string.Empty;
             switch (syncObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_LOADTYPE:
+                case ConfigurationPropertyNumberEnum.LoadType:
                     // Enum.Parse accepts either a member name or a number in string form. A string
                     // matching no LoadType member throws ArgumentException.
                     UtilityFunctions.RunOnUIThread(dispatcher, () => fixtureDO.LoadType = (LoadType)Enum.Parse(typeof(LoadType), Convert.ToString(syncObject.UpdatedValue)));
 
                     message = syncObject.UpdatedValue.ToString();
                     break;
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_5050_PHASE_CONTROL:
+                case ConfigurationPropertyNumberEnum.PhaseControl:
                     UtilityFunctions.RunOnUIThread(dispatcher, () => fixtureDO.PhaseControl = (PhaseControl)Enum.Parse(typeof(PhaseControl), Convert.ToString(syncObject.UpdatedValue)));
 
                     message = syncObject.UpdatedValue.ToString();
@@ -1760,7 +1761,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             string message = string.Empty;
             switch (syncObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_EVENT_TIME_SLOT:
+                case ConfigurationPropertyNumberEnum.HvacScheduleEventTime:
                     // Same minutes-since-midnight split as in presync: 1005 sets hours to 16 and
                     // minutes to 45.
                     var value = Convert.ToUInt16(syncObject.UpdatedValue);
@@ -1770,16 +1771,16 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     hvacScheduleEvent.EventTimeMinutes = minutes[0];
                     message = syncObject.UpdatedValue.ToString();
                     break;
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_EVENT_ENABLED:
+                case ConfigurationPropertyNumberEnum.HvacEventEnabled:
                     // Convert.ToBoolean turns 0 into false and any other number into true.
                     hvacScheduleEvent.EventEnabled = Convert.ToBoolean(syncObject.UpdatedValue);
                     message = syncObject.UpdatedValue.ToString();
                     break;
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_HEAT_SET_POINT:
+                case ConfigurationPropertyNumberEnum.HvacHeatSetPoint:
                     hvacScheduleEvent.HeatSetPoint = Convert.ToDouble(syncObject.UpdatedValue);
                     message = syncObject.UpdatedValue.ToString();
                     break;
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_COOL_SET_POINT:
+                case ConfigurationPropertyNumberEnum.HvacCoolSetPoint:
                     hvacScheduleEvent.CoolSetPoint = Convert.ToDouble(syncObject.UpdatedValue);
                     message = syncObject.UpdatedValue.ToString();
                     break;
@@ -1894,13 +1895,13 @@ namespace Belridor.Gulliver.ProjectSyncManager
             string message = string.Empty;
             switch (syncObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_TIME_OF_DAY:
+                case ConfigurationPropertyNumberEnum.TimeClockEventTime:
                     // TimeOfDay takes the value as ushort and Offset as int, and each conversion
                     // throws on values out of range for its type.
                     timeClockEvent.TimeOfDay = Convert.ToUInt16(syncObject.UpdatedValue);
                     message = syncObject.UpdatedValue.ToString();
                     break;
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_OFFSET_IN_MIN:
+                case ConfigurationPropertyNumberEnum.TimeclockEventTimeOffset:
                     timeClockEvent.Offset = Convert.ToInt32(syncObject.UpdatedValue);
                     message = syncObject.UpdatedValue.ToString();
                     break;
@@ -1923,14 +1924,14 @@ namespace Belridor.Gulliver.ProjectSyncManager
             string message = string.Empty;
             switch (syncObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_NAME:
+                case ConfigurationPropertyNumberEnum.Name:
                     // The name is set directly here, not through a dispatcher as in the project
                     // object overload.
                     hvacDailySchedule.Name = syncObject.UpdatedValue.ToString();
                     message = syncObject.UpdatedValue.ToString();
                     break;
 
-                case ConfigurationPropertyNumberEnum.PROPERTYNUM_DAYS_LOADED:
+                case ConfigurationPropertyNumberEnum.HvacDaysAssignedTo:
                     // SyncHomeOwnerEdits receives the raw value. The message is then read from
                     // DaysAssignedTo, so the log shows the days the schedule ended up with.
                     hvacDailySchedule.SyncHomeOwnerEdits(syncObject.UpdatedValue);
@@ -1983,14 +1984,14 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // Customizations which need to be synced should be added to the list below.
             switch (currentObjectType)
             {
-                case ObjectType.PRESETASSIGNMENT:
+                case ObjectType.PresetAssignment:
                     // A preset assignment is built through the tree only when its parent preset is
                     // shared or global. The parent is cast to Preset, so any other parent type
                     // throws InvalidCastException.
                     var preset = (Preset)objectToSync.BelridorParent;
                     isBuildable = preset.IsShared || preset.IsGlobal;
                     break;
-                case ObjectType.TIMECLOCKEVENT:
+                case ObjectType.TimeClockEvent:
                 case ObjectType.NOTIFICATION_EVENT:
                 case ObjectType.PHONE_NOTIFICATION_EVENT:
                 case ObjectType.MOBILE_APP_NOTIFICATION_EVENT:
@@ -2001,7 +2002,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             }
 
             // Objects which belong to a time schedule or a time clock event are built as well.
-            if (!isBuildable && objectToSync.GetAncestorObject(ObjectType.TIMESCHEDULE) != null || objectToSync.GetAncestorObject(ObjectType.TIMECLOCKEVENT) != null)
+            if (!isBuildable && objectToSync.GetAncestorObject(ObjectType.TIMESCHEDULE) != null || objectToSync.GetAncestorObject(ObjectType.TimeClockEvent) != null)
             {
                 isBuildable = true;
             }

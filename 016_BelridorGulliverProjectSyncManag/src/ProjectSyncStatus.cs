@@ -62,6 +62,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         [I18NInformation(nameof(I18NStringKey.SyncingARDModifications))]
         SyncingARDModifications,
         ARDSyncCompleted,
-        DuplicateObjectFound
+        DuplicateObjectFound,
+        Cancelled = 23
     }
 }

@@ -15,8 +15,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
             switch (projectSyncStatus)
             {
                 case ProjectSyncStatus.Cancelled:
-                case ProjectSyncStatus.TweaksPopulationFailed:
-                case ProjectSyncStatus.SyncFailed:
+                case ProjectSyncStatus.ErrorInPopulatingObjects:
+                case ProjectSyncStatus.ErrorInSyncingDatabase:
                 case ProjectSyncStatus.ActivationDataSyncedPartially:
                     toShow = true;
                     break;

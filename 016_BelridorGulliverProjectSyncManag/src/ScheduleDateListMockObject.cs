@@ -86,8 +86,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 {
                     this.parentObjectTypeList = new List<ObjectType>
                     {
-                        ObjectType.SchedulesByDate,
-                        ObjectType.SchedulesByDay
+                        ObjectType.ByDateEventSchedule,
+                        ObjectType.WeeklyEventSchedule
                     };
                 }
 
@@ -107,10 +107,10 @@ namespace Belridor.Gulliver.ProjectSyncManager
             DomainObjectBase parentDomainObject = null;
             switch (this.ParentObjectType)
             {
-                case ObjectType.SchedulesByDay:
+                case ObjectType.WeeklyEventSchedule:
                     parentDomainObject = TimeClockEventScheduleByDay.Fetch((uint)this.ParentId.OldValue);
                     break;
-                case ObjectType.SchedulesByDate:
+                case ObjectType.ByDateEventSchedule:
                     parentDomainObject = TimeClockEventScheduleByDate.Fetch((uint)this.ParentId.OldValue);
                     break;
             }
@@ -179,7 +179,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             var propertyNumber = (ConfigurationPropertyNumberEnum)syncObject.PropertyNumber;
             switch (propertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.ChangeableDate:
+                case ConfigurationPropertyNumberEnum.TimeClockScheduleDates:
                     {
                         var updatedDates = syncObject.UpdatedValue as IList<CustomDate>;
                         // The new list is stored only when ListComparison finds it different from
@@ -193,7 +193,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         break;
                     }
 
-                case ConfigurationPropertyNumberEnum.RecurrenceOverride:
+                case ConfigurationPropertyNumberEnum.ScheduleDateRecurrenceOverrrideSetting:
                     {
                         // The value is cast straight to the enum, so an integer outside the
                         // defined values passes here and is caught by ValidateState.

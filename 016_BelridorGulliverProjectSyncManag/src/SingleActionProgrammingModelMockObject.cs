@@ -300,7 +300,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     }
 
                     break;
-                case ConfigurationPropertyNumberEnum.SapmAllowDoubleTap:
+                case ConfigurationPropertyNumberEnum.AllowDoubleTap:
                     // The stored AllowDoubleTap flag is only written later, at the end of
                     // SyncChildObjectsState.
                     this.AllowDoubleTap.NewValue = Convert.ToBoolean(syncObject.UpdatedValue);

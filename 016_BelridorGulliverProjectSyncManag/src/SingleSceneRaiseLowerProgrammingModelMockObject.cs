@@ -269,7 +269,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                             {
                                 // With no stored preset, the new preset is always created as
                                 // ON_PRESET, whatever GetPresetType would return.
-                                Preset addedPreset = UnderlyingDomainObject.AddNewLocalPresetForPresetType(PresetMockObjectType.ON_PRESET);
+                                Preset addedPreset = UnderlyingDomainObject.AddNewLocalPresetForPresetType(PresetMockObjectType.OnPreset);
                                 addedPreset.UpdateDomainObjectId(presetMockObject.Id);
                                 addedPreset.UpdateXid(presetMockObject.ExtendedObjectId.NewValue.ToString());
                                 UnderlyingDomainObject.RaisePropertyChangeAndMarkDirty("OnLevelPreset");
@@ -304,12 +304,12 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
         protected override PresetMockObjectType GetPresetType(uint presetID)
         {
-            PresetMockObjectType presetType = PresetMockObjectType.PRESET_MOCK_OBJECT_TYPE_INVALID;
+            PresetMockObjectType presetType = PresetMockObjectType.None;
             // Both values are checked, so a preset still carrying the previous on-preset id also
             // resolves as ON_PRESET.
             if (presetID.Equals(OnPresetID.NewValue) || presetID.Equals(OnPresetID.OldValue))
             {
-                presetType = PresetMockObjectType.ON_PRESET;
+                presetType = PresetMockObjectType.OnPreset;
             }
          
             return presetType;
@@ -324,7 +324,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         private void ClearChildPreset(PresetMockObjectType presetType)
         {
             // In case of SSRLPM we should delete programming model (Press/Press-Off/DTP) and not Presets.
-            if (presetType == PresetMockObjectType.ON_PRESET)
+            if (presetType == PresetMockObjectType.OnPreset)
             {
                 // Clears the model's preset container rather than deleting the shared or global
                 // preset; other preset types leave it unchanged.

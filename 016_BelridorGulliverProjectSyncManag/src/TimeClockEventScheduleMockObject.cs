@@ -134,7 +134,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // Only schedule date lists are kept; any other child type is dropped silently.
             switch (childType)
             {
-                case ObjectType.ScheduleDateListMockObject:
+                case ObjectType.DateList:
                     this.ChildDateList.Add(childValue);
                     break;
                 default:
@@ -258,7 +258,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                         TimeClockEventScheduleByDay dayScheduleObject = (TimeClockEventScheduleByDay)this.UnderlyingDomainObject;
                                         switch ((DateListType)childMockObject.DateListType.NewValue)
                                         {
-                                            case DateListType.Disable:
+                                            case DateListType.TimeClockEventDisabledDates:
                                                 newDateList = dayScheduleObject.DisableDateList;
                                                 break;
                                             case DateListType.Exception:
@@ -272,7 +272,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                         TimeClockEventScheduleByDate dateScheduleObject = (TimeClockEventScheduleByDate)this.UnderlyingDomainObject;
                                         switch ((DateListType)childMockObject.DateListType.NewValue)
                                         {
-                                            case DateListType.Disable:
+                                            case DateListType.TimeClockEventDisabledDates:
                                                 newDateList = dateScheduleObject.DisableDateList;
                                                 break;
                                             case DateListType.Execution:

@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 // Recomputed on every read from the sync manager's mock object list, keeping only
                 // Timeclock-typed entries and casting them to TimeclockMockObject.
                 return ProjectSyncManagerInstance.ProjectMockObjectsCollection
-                    .FindAll(mockObject => mockObject.ObjectType.Equals(ObjectType.Timeclock))
+                    .FindAll(mockObject => mockObject.ObjectType.Equals(ObjectType.TimeClock))
                     .Cast<TimeclockMockObject>()
                     .ToList();
             }

@@ -310,19 +310,19 @@ namespace Belridor.Gulliver.ProjectSyncManager
         {
             switch (syncObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.TIME_OF_DAY: // 2051
+                case ConfigurationPropertyNumberEnum.TimeClockEventTime: // 2051
                     TimeOfDay.NewValue = Convert.ToUInt16(syncObject.UpdatedValue);
                     if (TimeOfDay.IsUpdated) { TimeOfDay.TweakType = TweakType.Updated; }
                     break;
-                case ConfigurationPropertyNumberEnum.OFFSET: // 2059
+                case ConfigurationPropertyNumberEnum.TimeclockEventTimeOffset: // 2059
                     Offset.NewValue = Convert.ToInt16(syncObject.UpdatedValue);
                     if (Offset.IsUpdated) { Offset.TweakType = TweakType.Updated; }
                     break;
-                case ConfigurationPropertyNumberEnum.BELRIDOR_NAME: // 2060
+                case ConfigurationPropertyNumberEnum.TimeclockEventName: // 2060
                     Name.NewValue = syncObject.UpdatedValue.ToString();
                     if (Name.IsUpdated) { Name.TweakType = TweakType.Updated; }
                     break;
-                case ConfigurationPropertyNumberEnum.BELRIDOR_PARENT_ID: //8
+                case ConfigurationPropertyNumberEnum.ParentID: //8
                     ParentId.NewValue = (uint)syncObject.UpdatedValue;
                     if (ParentId.IsUpdated) { ParentId.TweakType = TweakType.Updated; }
                     break;

@@ -22,7 +22,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         internal override BelridorDomainObject.TimeClockEventSchedule? UnderlyingDomainObject =>
             BelridorDomainObject.TimeClockEventScheduleByDate.Fetch(DomainObjectId);
 
-        public override TimeclockEventScheduleType ScheduleType => TimeclockEventScheduleType.Dates;
+        public override TimeclockEventScheduleType ScheduleType => TimeclockEventScheduleType.ByDate;
 
         /// <summary>
         /// No checks are made, so a by-date schedule is always valid here.

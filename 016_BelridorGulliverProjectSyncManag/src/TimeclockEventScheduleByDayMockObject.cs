@@ -164,7 +164,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // IsUpdated is true, even for a new schedule.
             switch (syncObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.StartDate:
+                case ConfigurationPropertyNumberEnum.WeeklyTimeClockEventStartDate:
                     {
                         StartDate.NewValue = syncObject.UpdatedValue as CustomDate;
                         if (StartDate.IsUpdated)
@@ -173,7 +173,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         }
                         break;
                     }
-                case ConfigurationPropertyNumberEnum.EndDate:
+                case ConfigurationPropertyNumberEnum.WeeklyTimeClockEventEndDate:
                     {
                         EndDate.NewValue = syncObject.UpdatedValue as CustomDate;
                         if (EndDate.IsUpdated)
@@ -182,7 +182,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         }
                         break;
                     }
-                case ConfigurationPropertyNumberEnum.WeekDays:
+                case ConfigurationPropertyNumberEnum.WeeklyTimeClockEventDaysOfWeek:
                     {
                         WeekDays.NewValue = (WeekDays)syncObject.UpdatedValue;
                         if (WeekDays.IsUpdated)

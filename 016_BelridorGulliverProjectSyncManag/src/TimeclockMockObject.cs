@@ -352,7 +352,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 ChildReusableRoutines.Add(childValue);
             }
-            else if (childType == ObjectType.TimeclockEvent)
+            else if (childType == ObjectType.TimeClockEvent)
             {
                 ChildTimeclockEvents.Add(childValue);
             }

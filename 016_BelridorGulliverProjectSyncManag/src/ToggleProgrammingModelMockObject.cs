@@ -177,7 +177,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
             switch (propertyNumberEnum)
             {
-                case ConfigurationPropertyNumberEnum.TPM_ON_PRESET_ID:
+                case ConfigurationPropertyNumberEnum.OnPresetNumber:
                     {
                         // NewValue is always stored, but the tweak is marked Updated only when it
                         // differs from OldValue, e.g. an incoming 12 against an old 12 leaves the
@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     }
                     break;
 
-                case ConfigurationPropertyNumberEnum.TPM_DOUBLE_TAP_PRESET_ID:
+                case ConfigurationPropertyNumberEnum.DoubleTapPresetNumber:
                     {
                         if (DoubleTapPresetID != null)
                         {
@@ -203,7 +203,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     }
                     break;
 
-                case ConfigurationPropertyNumberEnum.TPM_ALLOW_DOUBLE_TAP:
+                case ConfigurationPropertyNumberEnum.AllowDoubleTap:
                     {
                         // AllowDoubleTap is only recorded here; it is written to the model in
                         // SyncChildObjectsState.

@@ -14,6 +14,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
         Deleted,
         Updated,
         ForcedUpdate,
-        SetToUnaffectedProgramming
+        SetToUnaffectedProgramming,
+        Assigned = 6,
+        AssignedOldValue = 7
     }
 }

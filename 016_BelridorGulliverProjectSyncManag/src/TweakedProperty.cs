@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         {
             this.TweakType = tweakType;
         }
-        public TweakedProperty(TweakType tweakType, object oldValue, object newValue) : this(tweakType)
+        public TweakedProperty(TweakType tweakType, object oldValue, object newValue = null) : this(tweakType)
         {
             OldValue = oldValue;
             NewValue = newValue;

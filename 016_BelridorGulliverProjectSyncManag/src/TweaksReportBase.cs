@@ -21,6 +21,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.InfoObjects;
+using ReferenceInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.SQLiteDataReaders;
 
 namespace Belridor.Gulliver.ProjectSyncManager
@@ -271,7 +272,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 switch (propertyNumberEnum)
                 {
-                    case ConfigurationPropertyNumberEnum.PresetAssignmentValue:
+                    case ConfigurationPropertyNumberEnum.Level:
                         // For zones whose control type has named states, the integer is cast to
                         // the matching enum and shown as that enum's localized name; other control
                         // types keep the plain number, which the caller treats as a percent level.
@@ -303,8 +304,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         }
                         break;
 
-                    case ConfigurationPropertyNumberEnum.FadingAssignmentFadeTime:
-                    case ConfigurationPropertyNumberEnum.FadingAssignmentDelayTime:
+                    case ConfigurationPropertyNumberEnum.Fade:
+                    case ConfigurationPropertyNumberEnum.Delay:
                         // Fade and delay values are counts of seconds, for example 90 becomes "1
                         // <minute>, 30 <second>" with localized unit words.
                         syncValueString = GetSecondsInTimeFormat(Convert.ToInt32(syncValueObj));
@@ -359,7 +360,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             }
             switch (syncedObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.PresetAssignmentValue:
+                case ConfigurationPropertyNumberEnum.Level:
                     // Control station devices always use the scene format with both value strings,
                     // even when one side is unaffected.
                     if (presetAssignment.AssignableObject is ControlStationDevice)
@@ -411,13 +412,13 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
                     break;
 
-                case ConfigurationPropertyNumberEnum.ShadeGroupTiltLevel:
+                case ConfigurationPropertyNumberEnum.Tilt:
                     // Tilt values reach this point as plain integers or the unaffected marker,
                     // since GetSyncValueString has no special branch for tilt.
                     assignablePath += i18NReader.GetString((I18NStringKey)TweaksReportBase.tiltStringId, originalValueString, updatedValueString);
                     break;
 
-                case ConfigurationPropertyNumberEnum.FadingAssignmentFadeTime:
+                case ConfigurationPropertyNumberEnum.Fade:
                     // When one side is unaffected, the single-value fade format carries only the
                     // side that has a value; otherwise both times are shown.
                     if (isOriginalValueUnaffected && !isUpdatedValueUnaffected)
@@ -434,7 +435,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     }
                     break;
 
-                case ConfigurationPropertyNumberEnum.FadingAssignmentDelayTime:
+                case ConfigurationPropertyNumberEnum.Delay:
                     // Follows the same three-way choice as fade, using the delay strings.
                     if (isOriginalValueUnaffected && !isUpdatedValueUnaffected)
                     {

@@ -8,6 +8,8 @@ using Belridor.PCDesigner.SystemSync.OverallProcess;
 using Belridor.PCDesigner.SystemSync.Preprocess;
 using Belridor.PCDesigner.SystemSync.StagedDOGeneration;
 using Belridor.PCDesigner.SystemSync.SyncFromCloud;
+using Belridor.Gulliver.DomainObjects.SystemSyncUtils;
+using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.TelsaTra.Dto;
 using Belridor.PCDesigner.SystemSync.SyncingErrors;
 using Belridor.PCDesigner.SystemSync.SyncingWarnings;
@@ -126,5 +128,32 @@ public class SystemSyncTests
         Assert.All(modifications, m => Assert.Equal(EntityModificationType.Update, m.ModificationType));
         var error = Assert.Single(collector.RecoverableErrors.Keys);
         Assert.Equal("d", Assert.IsType<AreaParentRefMissingInDataSourceError>(error).AreaWithMissingParentRef);
+    }
+
+    [Fact]
+    public void CloudSyncRunsThroughItsContainerAndReportsAnEmptyDownload()
+    {
+        // As 047 joins it: the container gives the collector and the syncer over a CloudDataSource.
+        CloudSyncContainer.Instance.Init();
+        var collector = CloudSyncContainer.Instance.GetDiagnosticCollector()!;
+        var builder = GenesisData.GetBuilder().AddAreas([]);
+        Assert.Throws<ArgumentException>(() => builder.AddDevices([]));
+        var genesis = builder.AddMatcher(new ModelInfoMatcher(new ModelInfoSelector()))
+            .AddPolarisProductTranslatorApiService(new NoTranslator())
+            .AddDevices([]).Build();
+
+        var result = CloudSyncContainer.Instance.GetSystemSyncer(collector, new CloudDataSource(genesis), new DomainObjectLoader())!.Sync();
+
+        Assert.IsType<NoModificationFoundWarning>(Assert.Single(result.Warnings));
+        Assert.Empty(result.GetSyncedStagedObjects());
+        Assert.Empty(result.NonRecoverableErrors);
+    }
+
+    /// <summary>The cloud's product translator (it needs a signed-in user); with no devices nothing asks it.</summary>
+    private sealed class NoTranslator : IPolarisProductTranslatorApiService
+    {
+        public Task<List<Belridor.Gulliver.TelsaTra.Dto.PolarisProductTranslator.GetDesignerConfigurableProductsResponse>> GetDesignerConfigurableProducts(CancellationToken cancellationToken) => throw new NotSupportedException();
+        public Task<Belridor.Gulliver.TelsaTra.Dto.PolarisProductTranslator.DesignerConfigureResponse?> CreateDesignerConfiguredProducts(Belridor.Gulliver.TelsaTra.Dto.PolarisProductTranslator.DesignerConfigureRequest request, CancellationToken cancellationToken) => throw new NotSupportedException();
+        public Task<Belridor.Gulliver.TelsaTra.Dto.PolarisProductTranslator.TranslateToDesignerResponse> TranslateConfiguredProductToDesigner(string productReferenceKey, CancellationToken cancellationToken) => throw new NotSupportedException();
     }
 }

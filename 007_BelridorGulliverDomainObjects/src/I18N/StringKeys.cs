@@ -7,6 +7,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
 {
     public static class StringKeys
     {
+        public const string ADD_SWITCHLEG_WITH_ISSUE_MANUAL_FIX = "ADD_SWITCHLEG_WITH_ISSUE_MANUAL_FIX";
+        public const string ADD_SWITCHLEG_WITH_MANUAL_OVERRIDE_LEVEL_ISSUE_MANUAL_FIX = "ADD_SWITCHLEG_WITH_MANUAL_OVERRIDE_LEVEL_ISSUE_MANUAL_FIX";
         public const string APPLIANCES = "APPLIANCES";
         public const string AUDIO_VIDEO = "AUDIO_VIDEO";
         public const string AUDIO_VISUAL = "AUDIO_VISUAL";
@@ -26,6 +28,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string OnDynamicButtonName = "OnDynamicButtonName";
         public const string SCENES = "SCENES";
         public const string SHADES = "SHADES";
+        public const string OBJECTAUTOFIX_PROPERTY_SET = "OBJECTAUTOFIX_PROPERTY_SET";
         public const string STR_LOX_DOS_310 = "STR_LOX_DOS_310";
         public const string StairwellLoadMustBeAssignedToAStairwellFixtureDevice = "StairwellLoadMustBeAssignedToAStairwellFixtureDevice";
         public const string UnableToPasteKeypadToDynamicKeypadString = "UnableToPasteKeypadToDynamicKeypadString";

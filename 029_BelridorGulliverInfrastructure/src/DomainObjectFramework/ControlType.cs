@@ -762,5 +762,7 @@ public enum ControlType
     Cornice = 706,
     BIQ = 707,
     ExhaustControl = 708,
+    BinaryOnWithFeedback = 709,
+    PresetAssignment = 710,
 }
 }

@@ -65,6 +65,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       EcoSystem,
       // members named by 014, written here; numbers not in the first commit
       BlindController = 56,
-      RS485Shade = 57
+      RS485Shade = 57,
+      // member named by 045, written here; number not in the first commit
+      RepeaterProperties = 58
    }
 }

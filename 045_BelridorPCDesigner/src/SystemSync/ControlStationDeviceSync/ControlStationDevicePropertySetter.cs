@@ -178,7 +178,7 @@ namespace Belridor.PCDesigner.SystemSync.ControlStationDeviceSync
 				SetPropertyError<ControlStationDevice, uint> controlStationDevicePropertyError = new SetPropertyError<ControlStationDevice, uint>(controlStationDevice, "SerialNumber", stagedControlStationDevice.SerialNumber.Value, SystemSyncCommon.UserReportOptions.ShowAsNeedsUserAction, "Unable to set new SerialNumber due to prevalidation exception " + preValidationException.Message);
 				// Only a duplicate-serial rejection gets the auto-fix remedy. Every other
 				// prevalidation failure leaves the previous serial number.
-				if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.SerialNumberAlreadyExists)
+				if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.SerialNumberUniqueForDeviceIdenticalPropertiesException)
 				{
 					diagnosticCollector.AddAndRunRemedyForRecoverableError(controlStationDevicePropertyError, new ControlStationDeviceSerialNumberRecovery.ControlStationDeviceSerialNumberAutoFix(controlStationDevicePropertyError, stagedControlStationDevice, domainObjectLoader, stagedObjectsRepository));
 					return;

@@ -26,6 +26,7 @@ using Belridor.PCDesigner.SystemSync.StagedObjectsHelpers;
 using Belridor.PCDesigner.SystemSyncCommon;
 using Microsoft.Extensions.Logging;
 using static Belridor.PCDesigner.SystemSync.StagedObjectsHelpers.SyncUtilities;
+using ContactClosureOutputType = Belridor.Gulliver.DomainObjects.ContactClosureOutputType;
 
 namespace Belridor.PCDesigner.SystemSync.FixtureSync;
 
@@ -90,26 +91,26 @@ internal sealed class FixturePropertySetter
         SetNotes();
         SetFixtureDescription();
         // Exactly one group runs. Staged values that belong to other groups are ignored even when
-        // they carry values. For example, a fixture reporting FanProperties takes only HardStart
+        // they carry values. For example, a fixture reporting Fan properties takes only HardStart
         // from its group, and any staged lamp or HVAC fields are never read.
         switch (fixture.CurrentLoadTypePropertiesType)
         {
             // Plain lighting fixtures and repeaters share the same lighting group, so any setter
             // added to that group affects both.
-            case LoadTypePropertiesType.FixtureTypeProperties:
+            case LoadTypePropertiesType.Lighting:
             case LoadTypePropertiesType.RepeaterProperties:
                 SetLightingSpecificProperties();
                 break;
-            case LoadTypePropertiesType.ContactClosureOutputDeviceProperties:
+            case LoadTypePropertiesType.ContactClosureOutput:
                 SetContactClosureSpecificProperties();
                 break;
-            case LoadTypePropertiesType.FanProperties:
+            case LoadTypePropertiesType.Fan:
                 SetFanSpecificProperties();
                 break;
-            case LoadTypePropertiesType.HVAC_Properties:
+            case LoadTypePropertiesType.HVAC:
                 SetHvacSpecificProperties();
                 break;
-            case LoadTypePropertiesType.MotorProperties:
+            case LoadTypePropertiesType.HighVoltage3WireMotorZeroCrossFalse:
                 SetHVMotorSpecificProperties();
                 break;
             // For any other properties type no group is applied and only an informational log

@@ -116,13 +116,13 @@ namespace Belridor.PCDesigner.SystemSync.PegasusLinkNodeSync
                     var propertySetter = new PegasusLinkNodePropertySetter(pegasusLinkNode, stagedPegasusLinkNode, diagnosticCollector);
                     var error = new DomainObjectRelationAssignmentError<PegasusLinkNode, PegasusLink>(
                         pegasusLinkNode,
-                        nameof(PegasusLinkNode.PegasusLinkId),
+                        nameof(PegasusLinkNode.LinkAssignedTo),
                         pegasusLink,
                         UserReportOptions.ShowAsNeedsUserAction,
                         $"Business rule \"{preValidationException.BusinessRulesErrorCodeEnum}\" failed while creating association between PegasusLinkNode and PegasusLink with id: {stagedPegasusLinkNode.PegasusLinkId}");
                     // Only a full link gets a remedy, MaxDevicesOnLinkAutoFix, which runs
                     // immediately with the property setter. Any other rule code is only recorded.
-                    if (preValidationException.BusinessRulesErrorCodeEnum == Belridor.Gulliver.Infrastructure.BusinessRuleFramework.BusinessRulesErrorCodeEnum.MaximumDevicesAlreadyAssociatedToPegasusLink)
+                    if (preValidationException.BusinessRulesErrorCodeEnum == Belridor.Gulliver.Infrastructure.BusinessRuleFramework.BusinessRulesErrorCodeEnum.maximum_number_of_nodes_reached)
                     {
                         diagnosticCollector.AddAndRunRemedyForRecoverableError(
                             error,

@@ -59,7 +59,7 @@ static class SmartLampCreator
                 // the captured local that the null check below reads.
                 UtilityFunctions.RunOnApplicationDispatcher(delegate
                 {
-                    smartLamp = smartLampParent.AddNewSmartLamp(fixtureType, LoadType.Actual, null);
+                    smartLamp = smartLampParent.AddNewSmartLamp(fixtureType, LoadType.Undefined, null);
                 });
                 if (smartLamp is null)
                 {

@@ -114,7 +114,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                 Log.LogError(e);
                 // The error records the raw staged value rather than the converted one, so the
                 // report shows what the connected system sent.
-                SetPropertyError outputNumberOnLinkError = new
+                var outputNumberOnLinkError = new
                     SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
                         nameof(switchLeg.OuputNumberOnLink),
@@ -145,7 +145,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
             catch (System.Exception ex)
             {
                 Log.LogError(ex);
-                SetPropertyError ballastInterfaceError = new
+                var ballastInterfaceError = new
                     SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
                         nameof(switchLeg.BallastInterface),
@@ -172,7 +172,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
             catch (PreValidationException e)
             {
                 Log.LogError(e);
-                SetPropertyError feedError =
+                var feedError =
                     new SetPropertyError<SwitchLeg, string>(
                         switchLeg,
                         nameof(switchLeg.Feed),
@@ -214,7 +214,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
             catch (PreValidationException e)
             {
                 Log.LogError(e);
-                SetPropertyError controllableOutputNumberError =
+                var controllableOutputNumberError =
                     new SetPropertyError<SwitchLeg, string>(
                         switchLeg,
                         nameof(switchLeg.ControllableOutputNumber),
@@ -243,7 +243,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
             catch (PreValidationException e)
             {
                 Log.LogError(e);
-                SetPropertyError absoluteMinimumLevelError =
+                var absoluteMinimumLevelError =
                     new SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
                         nameof(switchLeg.AbsoluteMaximumLevel),
@@ -271,7 +271,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
             catch (PreValidationException e)
             {
                 Log.LogError(e);
-                SetPropertyError absoluteMinimumLevelError =
+                var absoluteMinimumLevelError =
                     new SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
                         nameof(switchLeg.AbsoluteMinimumLevel),
@@ -297,7 +297,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
             }
             catch (PreValidationException e)
             {
-                SetPropertyError manualOverrideLevelError =
+                var manualOverrideLevelError =
                     new SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
                         nameof(switchLeg.ManualOverrideLevel),
@@ -338,7 +338,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                 catch (PreValidationException e)
                 {
                     Log.LogError(e);
-                    SetPropertyError burnInTimeError = new
+                    var burnInTimeError = new
                         SetPropertyError<SwitchLeg, uint>(
                             switchLeg,
                             nameof(switchLeg.BurnInTime),
@@ -365,7 +365,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                 catch (PreValidationException e)
                 {
                     Log.LogError(e);
-                    SetPropertyError lampRunHoursThresholdError = new
+                    var lampRunHoursThresholdError = new
                         SetPropertyError<SwitchLeg, uint>(
                             switchLeg,
                             nameof(switchLeg.LampRunHoursThreshold),
@@ -396,7 +396,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                 Log.LogError(e);
                 // nameof yields only "LampPreWarningTime", so the error names the container member
                 // without the container path.
-                SetPropertyError lampPreWarningTimeError =
+                var lampPreWarningTimeError =
                     new SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
                         nameof(switchLeg.LampSettingsContainer.LampPreWarningTime),
@@ -423,7 +423,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
             catch (PreValidationException e)
             {
                 Log.LogError(e);
-                SetPropertyError lampLifeExpectancyError =
+                var lampLifeExpectancyError =
                     new SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
                         nameof(switchLeg.LampSettingsContainer.LampLifeExpectancy),
@@ -450,7 +450,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
             catch (PreValidationException e)
             {
                 Log.LogError(e);
-                SetPropertyError absoluteMinimumLevelError =
+                var absoluteMinimumLevelError =
                     new SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
                         nameof(switchLeg.ElectronicBypassLevel),
@@ -486,7 +486,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                 Log.LogError(e);
                 // This error is typed by the staged enum and holds the staged value before
                 // conversion.
-                SetPropertyError emergencyModeTypeError =
+                var emergencyModeTypeError =
                     new SetPropertyError<SwitchLeg, StagedEnums.EmergencyModeType>(
                         switchLeg,
                         nameof(switchLeg.EmergencyModeType),
@@ -520,10 +520,10 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
             catch (PreValidationException e)
             {
                 Log.LogError(e);
-                SetPropertyError emergencyLevelError =
+                var emergencyLevelError =
                     new SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
-                        nameof(switchLeg.EmergencyLevel),
+                        nameof(switchLeg.EmergencyModePresetAssignment),
                         stagedSwitchLeg.EmergencyLevel.Value,
                         UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
@@ -559,10 +559,10 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
             catch (PreValidationException e)
             {
                 Log.LogError(e);
-                SetPropertyError nightlightLevelError =
+                var nightlightLevelError =
                     new SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
-                        nameof(switchLeg.NightlightLevel),
+                        nameof(switchLeg.NightlightPresetAssignment),
                         stagedSwitchLeg.NightlightLevel.Value,
                         UserReportOptions.ShowAsNeedsUserAction,
                         e.Message);
@@ -585,7 +585,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                 catch (PreValidationException e)
                 {
                     Log.LogError(e);
-                    SetPropertyError inrushDelayError = new
+                    var inrushDelayError = new
                         SetPropertyError<SwitchLeg, uint>(
                             switchLeg,
                             nameof(switchLeg.InrushDelay),
@@ -635,7 +635,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
                 Log.LogError(e);
                 // The message adds the switch leg's Id and the setting name to the exception text,
                 // so the report identifies the object.
-                SetPropertyError lowEndError = new
+                var lowEndError = new
                     SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
                         nameof(switchLeg.LowEnd),
@@ -678,7 +678,7 @@ namespace Belridor.PCDesigner.SystemSync.SwitchLegSync
             {
                 Log.LogError(e);
                 // The message names the setting and includes the switch leg's Id, as in SetLowEnd.
-                SetPropertyError highEndError = new
+                var highEndError = new
                     SetPropertyError<SwitchLeg, uint>(
                         switchLeg,
                         nameof(switchLeg.HighEnd),

@@ -103,10 +103,9 @@ static class ZoneCreator
     
     private static void HandleZoneCreationException(Area zoneParent, StagedZone stagedZone, PreValidationException ex, IDiagnosticCollector diagnosticCollector, IDomainObjectLoader domainObjectLoader, IStagedObjectsRepository stagedObjectsRepository)
     {
-        // Values of two different enum types are compared by their integer codes; only the
-        // zone-count limit goes to the auto-fix, and any other rule failure becomes a
+        // Only the zone-count limit (the code 007's MaxNumberOfZonesPerArea rule raises) goes to the auto-fix, and any other rule failure becomes a
         // non-recoverable creation error.
-        if ((int)ex.BusinessRulesErrorCodeEnum == ((int)BusinessRuleErrorCode.ZoneCountExceedsLimitPerArea))
+        if ((int)ex.BusinessRulesErrorCodeEnum == ((int)BusinessRulesErrorCodeEnum.MaxZonesPerAreaErrorCode))
         {
             HandleMaxNumberOfZonesPerAreaViolation(zoneParent, stagedZone, diagnosticCollector, domainObjectLoader,
                 stagedObjectsRepository);

@@ -112,6 +112,16 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
+        /// Adds a new Control Station Device of the model at the end of the gang through the command's
+        /// override-auto-link-assignment form (the auto-link rules pass it without a link lookup), and returns it.
+        /// </summary>
+        public ControlStationDevice AddNewCSDAndOverrideAutoLinkAssignment(ModelInfo.ModelInfo modelInfo)
+        {
+            new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, true, modelInfo).Execute();
+            return ChildControlStationDevices[ChildControlStationDevices.Count - 1];
+        }
+
+        /// <summary>
         /// Adds a new named Control Station Device of the model at the end of the gang.
         /// </summary>
         public ControlStationDevice AddNewControlStationDevice(string name, ModelInfo.ModelInfo modelInfo)

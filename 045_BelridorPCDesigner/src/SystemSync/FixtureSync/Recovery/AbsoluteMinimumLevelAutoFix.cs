@@ -11,6 +11,7 @@ using Belridor.PCDesigner.SystemSync.ObjectSyncCommon;
 using Belridor.PCDesigner.SystemSyncCommon;
 using Microsoft.Extensions.Logging;
 using static Belridor.PCDesigner.SystemSync.StagedObjectsHelpers.SyncUtilities;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.PCDesigner.SystemSync.FixtureSync.Recovery
 {

@@ -1,6 +1,6 @@
 /*
  * Resolves a failed raise/lower configuration assignment on a zone by forcing the zone to
- * RaiseLower. TryRemedy stores the chosen value in newRaiseLowerConfig and then assigns it. The
+ * NotASwitch (the enum's default, plain raise/lower). TryRemedy stores the chosen value in newRaiseLowerConfig and then assigns it. The
  * success message and both log entries read that field, so they reflect whatever TryRemedy last
  * stored. On failure the error is raised to a modal dialog. On success the error's notification is
  * lowered to no message.
@@ -38,7 +38,7 @@ namespace Belridor.PCDesigner.SystemSync.ZoneSync.ZonePropertyRecovery
 
         protected override void TryRemedy()
         {
-            newRaiseLowerConfig = RaiseLowerConfiguration.RaiseLower;
+            newRaiseLowerConfig = RaiseLowerConfiguration.NotASwitch;
 
             setZoneRaiseLowerConfigError.ProblemDomainObject.RaiseLowerConfiguration = newRaiseLowerConfig;
         }

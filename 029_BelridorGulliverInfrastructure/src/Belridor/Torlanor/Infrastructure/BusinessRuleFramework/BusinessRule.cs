@@ -681,6 +681,8 @@ namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
         CannotFindComponentsOfGangRequest = 542,
         NoContactClosureBoxItemFound = 543,
         MissingInterfaceBoxSystemModelInfo = 544,
-        NotFoundControlStationModelImpactType = 545
+        NotFoundControlStationModelImpactType = 545,
+        // member named by 045, written here; number not in the first commit
+        BR_SWITCHLEG_UNDER_ZONE_NOT_ALLOWED = 546
     }
 }

@@ -1260,7 +1260,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         /// </summary>
         /// <param name="number"></param>
         /// <returns></returns>
-        public static double ConvertValueFromQ87FormatToDouble(ushort number)
+        public static double ConvertValueFromQ87FormatToDouble(this ushort number)
         {
             // All 16 bits are read as an unsigned magnitude: 2688 gives 21.0.
             return (number / 128.0);
@@ -1272,7 +1272,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler
         /// </summary>
         /// <param name="number"></param>
         /// <returns></returns>
-        public static ushort ConvertToQ87Format(double number)
+        public static ushort ConvertToQ87Format(this double number)
         {
             //  multiply the input by 2^7
             ushort temp = ushort.Parse(Math.Round(Math.Abs(number*TemperatureDivider)).ToString());
