@@ -757,6 +757,9 @@ namespace Belridor.Gulliver.DomainObjects
         Ellipse,
         BaseCircle = 4,
         HalfCircle = 5,
+        // named by 058, written here; numbers not in the first commit
+        Oval = 6,
+        Round = 7
     }
 
     public enum ControlImageType

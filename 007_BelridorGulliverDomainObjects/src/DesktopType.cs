@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformation(19892)]
         Laptop = 2,
+        // named by 058, written here; numbers not in the first commit
+        Standalone = 3
     }
 
     #endregion public enums

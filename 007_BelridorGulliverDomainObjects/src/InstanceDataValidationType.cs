@@ -32,6 +32,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Any other exception
         /// </summary>
-        Exception = 0x06
+        Exception = 0x06,
+        /// <summary>
+        /// Named by 030's import (InstanceDataImportResult, SystemDataImportService); not in the first commit
+        /// </summary>
+        Warning = 0x07,
+        ValidWithWarnings = 0x08
     }
 }

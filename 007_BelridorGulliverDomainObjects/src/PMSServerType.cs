@@ -12,6 +12,8 @@ namespace Belridor.Gulliver.DomainObjects
         ByOthers = 1,
 
         [I18NInformationAttribute(ResourceConstants.PMS_SERVER_TYPE_BY_BELRIDOR)]
-        ByBelridor = 2
+        ByBelridor = 2,
+        // named by 058, written here; numbers not in the first commit
+        HidawayKeyBoxServer = 3
     }
 }

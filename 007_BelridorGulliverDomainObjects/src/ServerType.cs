@@ -16,7 +16,9 @@ namespace Belridor.Gulliver.DomainObjects
         RackMount = 2,
 
         [I18NInformationAttribute(ResourceConstants.QUANTUM_SERVER_TYPE_BY_OTHERS)]
-        ByOthers = 3
+        ByOthers = 3,
+        // named by 058, written here; numbers not in the first commit
+        Hidaway = 4
     }
     #endregion
 }

@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
                 ObjectType.Button,
                 ObjectType.SensorConnection,
                 ObjectType.ShadeGroup,
-                ObjectType.SystemVariable,
+                ObjectType.SYSTEM_VARIABLE,
                 ObjectType.FMBExpansion,
                 ObjectType.Wattstopper,
                 ObjectType.Servitron,

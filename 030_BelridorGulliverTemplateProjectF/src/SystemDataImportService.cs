@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.TemplateProjectFramework
     [BelridorLogging]
     public class SystemDataImportService
     {
+        private static ILogger<SystemDataImportService> Log => BelridorLogging<SystemDataImportService>.Log;
+
         public SystemDataImportService() { }
 
         /// <summary>
@@ -102,7 +104,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
                     // otherwise it could never be reached. It marks the item with business-rule
                     // errors and uses the exception message as the info message.
                     result.ImportStatus = ImportStatus.Fail;
-                    result.DataValidationType = InstanceDataValidationType.InValidWithBusinessRuleErrors;
+                    result.DataValidationType = InstanceDataValidationType.BusinessRuleValidationFailed;
                     infoMessage = bre.Message;
 
                     Log.LogError(
@@ -118,7 +120,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
                     result.ImportStatus = ImportStatus.Fail;
                     // Any other exception marks the item with exception errors, so the two failure
                     // kinds can be told apart on the confirmation screen.
-                    result.DataValidationType = InstanceDataValidationType.InValidWithExceptionErrors;
+                    result.DataValidationType = InstanceDataValidationType.Exception;
                     infoMessage = ex.Message;
 
                     Log.LogError(ex, "myRoomXC | Failed to import {ObjectType}:{ObjectId}", instanceData.ObjectType, instanceData.Id);
@@ -156,7 +158,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
 
             switch(result.DataValidationType)
             {
-                case InstanceDataValidationType.Valid:
+                case InstanceDataValidationType.NoError:
                 case InstanceDataValidationType.ValidWithWarnings:
                     canProceedToImport = true;
                     break;

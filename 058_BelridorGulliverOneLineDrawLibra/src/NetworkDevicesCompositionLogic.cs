@@ -431,7 +431,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                             textReplacementPlaceHolder.Add(new OneLineTextReplacementPlaceHolder(0, "{Doorlock Text}", VisualIdManager.GetManager().GetString(I18NStringKey.CMD_ONE_LINE_PART_GRID_DOORLOCKS_VINGUARD, ReportUtilities.ReportCultureInfo).ToUpper()));
                         }
                         break;
-                    case RentaTiawareLicenseType.DoorLockSalto:
+                    case RentaTiawareLicenseType.DoorLock_Salto:
                         {
                             textReplacementPlaceHolder.Add(new OneLineTextReplacementPlaceHolder(0, "{Doorlock Text}", VisualIdManager.GetManager().GetString(I18NStringKey.CMD_ONE_LINE_PART_GRID_DOORLOCKS_SALTO, ReportUtilities.ReportCultureInfo).ToUpper()));
                             break;

@@ -1,5 +1,5 @@
 /*
- * Deletes LSI fixtures as not supported, recording them against the three-series platform.
+ * Deletes LSI fixtures as not supported, recording them against the LSI platform.
  * Applicability comes from the base class and is true whenever any LSI fixture exists.
  */
 using Belridor.Gulliver.DomainObjects;
@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.AthenaMigration
                     ForEach(fixture => FixtureHelper.Delete(fixture, ExceptionHandler, MessageLogger, 
                                                         cancellationToken,
                                                         ActionReasonType.NotSupportedInAthena, 
-                                                        InfoObjects.ModelInfo.ToolboxPlatformTypes.THREE_SERIES));
+                                                        InfoObjects.ModelInfo.ToolboxPlatformTypes.LSI));
             }
         }
         #endregion

@@ -30,14 +30,14 @@ namespace Belridor.Gulliver.AthenaMigration
                 // each annotation, after any deletions already made in this loop.
                 GetOblaniaAnnotations(migrationStepParameter.Project).ToList().
                     ForEach(annotation => PaletteHelper.Delete(annotation, ExceptionHandler, MessageLogger,cancellationToken,
-                              ActionReasonType.AnnotationNotSupported, InfoObjects.ModelInfo.ToolboxPlatformTypes.K_NET,migrationStepParameter.Project.HaveAnyKNetAnnotationsBeenStamped()
+                              ActionReasonType.AnnotationNotSupported, InfoObjects.ModelInfo.ToolboxPlatformTypes.Oblania,migrationStepParameter.Project.HaveAnyKNetAnnotationsBeenStamped()
                     ));
             }
         }
 
         protected override IEnumerable<Link> GetApplicableLinks(Project project)
         {
-            return project.GetDomains().SelectMany(d => d.GetLinks().Where(l=> !l.IsDeleted && l .LinkInfo .LinkType == InfoObjects.ModelInfo .LinkType .Belridor_Oblania));
+            return project.GetDomains().SelectMany(d => d.GetLinks().Where(l=> !l.IsDeleted && l .LinkInfo .LinkType == InfoObjects.ModelInfo .LinkType .OblaniaNet));
         }
 
         protected override IEnumerable<Fixture> GetApplicableFixtures(Project project)

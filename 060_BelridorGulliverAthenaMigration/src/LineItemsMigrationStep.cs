@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.AthenaMigration
           {
               // Both conditions must hold, so an assembly on an Athena platform is kept.
               return project.GetRootArea().GetChildLineItems().
-                  Where(lineItem => lineItem.LineItemPropertiesType == LineItemPropertiesType.Assembly && ModelInfoMigrationHelper .IsNonAthenaPlatform (lineItem .ModelInfo ));
+                  Where(lineItem => lineItem.LineItemPropertiesType == LineItemPropertiesType.BelridorModel && ModelInfoMigrationHelper .IsNonAthenaPlatform (lineItem .ModelInfo ));
           }
     }
 }

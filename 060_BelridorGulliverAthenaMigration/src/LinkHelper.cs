@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.AthenaMigration
                     // stand-alone link gives the stand-alone reasons. Each list is copied before
                     // its items are deleted.
                     link.GetAssignedSwitchLegsOnLink().ToList().ForEach(obj => SwitchlegHelper.Delete(obj, ExceptionHandler, MessageLogger, cancellationToken, linkNode != null ? ActionReasonType.EngravingStationNotSupportedInAthena : ActionReasonType.StandAloneLinkZoneNotSupported, toolboxPlatformTypes));
-                    link.GetAssignedSensorsOnLink().ToList().ForEach(obj => SensorHelper.Delete(obj, ExceptionHandler, MessageLogger, cancellationToken, linkNode != null ? ActionReasonType.ProcessorNotSupported : ActionReasonType.StandAloneLinkNotSupported, toolboxPlatformTypes));
+                    link.GetAssignedSensorsOnLink(SensorTypes.Any).ToList().ForEach(obj => SensorHelper.Delete(obj, ExceptionHandler, MessageLogger, cancellationToken, linkNode != null ? ActionReasonType.ProcessorNotSupported : ActionReasonType.StandAloneLinkNotSupported, toolboxPlatformTypes));
                     link.GetDirectAssignedDevices().Where(device => !device.IsDeleted).ToList().ForEach(device => { 
                     var deviceOwner = device.BelridorParent as ProjectDomainObjectBase;
                         // A device is left alone when its parent is not a ProjectDomainObjectBase
@@ -148,7 +148,7 @@ namespace Belridor.Gulliver.AthenaMigration
         }
 
         /// <summary>
-        /// Maps AehwIES to HW and CentralIES to Case; every other link type gives None.
+        /// Maps the owner-less link types to their platforms, StandAloneQS to StandaloneQS and PRGQS to myRoomPrime; every other link type gives None.
         /// </summary>
         private static ToolboxPlatformTypes GetToolboxPlatformTypesForOwnerLessLinkType(LinkType linkType)
         {
@@ -158,11 +158,11 @@ namespace Belridor.Gulliver.AthenaMigration
             {
                 switch (linkType)
                 {
-                    case LinkType.AehwIES:
-                        toolboxPlatformType = ToolboxPlatformTypes.HW;
+                    case LinkType.StandAloneQS:
+                        toolboxPlatformType = ToolboxPlatformTypes.StandaloneQS;
                         break;
-                    case LinkType.CentralIES:
-                        toolboxPlatformType = ToolboxPlatformTypes.Case;
+                    case LinkType.PRGQS:
+                        toolboxPlatformType = ToolboxPlatformTypes.myRoomPrime;
                         break;
                     default:
                         break;

@@ -1,6 +1,6 @@
 /*
  * Reduces a project with several processor systems to the one chosen in MigrationStepParameter.
- * Execute first runs the cross-connection evaluator in link-only mode and logs a Duplicate entry
+ * Execute first runs the cross-connection evaluator on its error rules and logs a Duplicate entry
  * for each audited object that has a link owned by a processor of the chosen system. It then
  * disables autosave, deletes every processor that is unassigned or assigned to another system, and
  * deletes the other processor systems on the application dispatcher. Any exception is logged and
@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.AthenaMigration
                     var crossConnectionEvaluator = Singleton<ServiceLocator>.Instance.Get<Belridor.Gulliver.DomainObjects.ICrossConnectionEvaluator>();
                     // The evaluation runs before any processor is deleted, so links to the chosen
                     // system's processors still exist when the loop below checks them.
-                    crossConnectionEvaluator.Evaluate(CrossSystemEvaluationType.LinkOnly);
+                    crossConnectionEvaluator.Evaluate(CrossSystemEvaluationType.Error);
                     foreach (ProjectDomainObjectBase domainObject in crossConnectionEvaluator.DomainObjectsWithAuditErrors)
                     {
                         // For example, an object with audit errors that has a link owned by a

@@ -42,9 +42,9 @@ namespace Belridor.Gulliver.AthenaMigration
                     project.IsProcessorAutoFirmwareUpgradeEnabled = GulliverConfiguration.Instance.ProductType.IsProcessorAutoFirmwareUpgradeEnabledByDefault();
                     if (GulliverConfiguration.Instance.ProductType.IsHyperionSupported())
                     {
-                        // The first domain returned by GetDomains is treated as the whole building
+                        // The first domain returned by GetDomains holds the whole building
                         // area.
-                        Area wholeBuildingArea = project.GetDomains()[0];
+                        Domain wholeBuildingArea = project.GetDomains()[0];
                         wholeBuildingArea.HyperionInfo.AddHyperionDefaultWindowInfo();
                     }
                 }

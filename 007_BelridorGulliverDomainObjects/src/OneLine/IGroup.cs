@@ -13,7 +13,11 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
     public enum GroupType
     {
         RowGroup = 0,
-        ColumnGroup = 1
+        ColumnGroup = 1,
+        // named by 058, written here; numbers not in the first commit
+        LINK_GROUP = 2,
+        Local = 3,
+        StringGroup = 4
     }
 
     public interface IGroup

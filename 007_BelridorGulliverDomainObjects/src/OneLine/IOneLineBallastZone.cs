@@ -23,6 +23,12 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         /// flag. By contrast, BMJ | XPJ is 3 and matches only those two flags.
         /// </summary>
         Mixed = int.MaxValue,
+        // named by 058, written here; numbers not in the first commit
+        Any = 128,
+        DIM = 256,
+        Interface1 = 512,
+        Interface2 = 1024,
+        ND = 2048
     }
 
     public interface IOneLineBallastZone : IOneLineZone, IConnectableOneLineItem

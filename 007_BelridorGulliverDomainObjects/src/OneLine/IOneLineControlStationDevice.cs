@@ -22,6 +22,14 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         LastOnlink = 1,
         InMiddleOnLink = 2, 
         OnlyDeviceOnLink = 3,
+        // named by 058, written here; numbers not in the first commit
+        Default = 4,
+        First = 5,
+        Intermediate = 6,
+        Last = 7,
+        Middle = 8,
+        None = 9,
+        Unknown = 10
         // members named by 007, written here; numbers not in the first commit
     }
 
@@ -31,7 +39,11 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
     public enum GangedSensorConnectionType
     {
         Self = 0,
-        Device = 1
+        Device = 1,
+        // named by 058, written here; numbers not in the first commit
+        AllInOneLine = 2,
+        Inline = 3,
+        OffScalePage = 4
     }
 
     public interface IOneLineControlStationDevice : IConnectableOneLineItem, IOneLineItem

@@ -9,5 +9,10 @@ namespace Belridor.Gulliver.DomainObjects.Reports
 		ThirdPartyDeviceBlock = 1,
 		CustomDeviceBlock = 2,
 		Pedestal = 4,
+		// named by 058, written here; numbers not in the first commit
+		Custom = 5,
+		Generic = 6,
+		OnSwitch = 7,
+		Part = 8
 	}
 }

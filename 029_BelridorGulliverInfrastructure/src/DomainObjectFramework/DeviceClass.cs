@@ -1790,7 +1790,14 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         HybridRA3 = 469959064,
         AnalogHighVoltageControlStation = 469959065,
         // named by 007 (ButtonGroup, as DeviceClassInfo.Identifiers.CCAD), written here; number not in the first commit
-        CCAD = 469959066
+        CCAD = 469959066,
+        // named by 058, written here; numbers not in the first commit
+        ControlyteBluetoothGen1 = 469959067,
+        ControlyteBluetoothGen2 = 469959068,
+        ControlyteGen1 = 469959069,
+        ControlyteGen2 = 469959070,
+        WirelessWallStationDimmingDevice = 469959071,
+        WirelessWallStationNonDimmingDevice = 469959072
     }
     #endregion
 }

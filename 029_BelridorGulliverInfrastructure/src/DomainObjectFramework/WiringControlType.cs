@@ -143,6 +143,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         NotConnectable = 48,
         RecepTacleLoad = 49,
         ContactClosureOutput = 50,
-        Undefined = 51
+        Undefined = 51,
+        // named by 058, written here; numbers not in the first commit
+        None = 52
     }
 }

@@ -1970,6 +1970,9 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         // members named by 007, written here; numbers not in the first commit
         DefaultFanCoilUnitControllerType = 1301,
         // named by 066's PlaceFirstUtilities; number not in the first commit
-        AthenaInstallerMigrationDisabled = 1302
+        AthenaInstallerMigrationDisabled = 1302,
+        // named by 058, written here; numbers not in the first commit
+        IncludeClass2DisconnectExternalWiring = 1303,
+        OneLineDrawingDeviceNumberVisible = 1304
     }
 }

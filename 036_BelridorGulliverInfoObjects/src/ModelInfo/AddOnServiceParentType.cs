@@ -27,6 +27,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         Service = 3,
         Hardware = 4,
-        Software = 5
+        Software = 5,
+        // named by 058, written here; numbers not in the first commit
+        Gateway = 6,
+        Network = 7,
+        Panel = 8
     }
 }

@@ -267,6 +267,24 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         CustomQuantumRound = 194,
         VS1WHFG8 = 195,
         Boost = 196,
+        // named by 058, written here; numbers not in the first commit
+        AradnaFaceplateAssembly = 197,
+        EuroSeeTouch = 198,
+        Faceplace = 199,
+        FaceplaceEnvisionEuro = 200,
+        FaceplaceWirRevWithMechDimmers = 201,
+        Faceplate = 202,
+        FaceplateKIT = 203,
+        GFPMP = 204,
+        Multigang = 205,
+        QSWIRGKit = 206,
+        QuietTouch = 207,
+        SqPal4Button = 208,
+        Vierti2Snap = 209,
+        Vierti2Twist = 210,
+        WasiAntennaKit = 211,
+        lRIDOWEB_Extended_FacePlateAssemblies = 212,
+        lRIDOWEB_FacePlateAssemblies = 213
     }
 
     /// <summary>

@@ -500,7 +500,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Tape = 94,
         // members named by 009, written here; numbers not in the first commit
         Faceplate = 95,
-        ThirdPartyContact = 96
+        ThirdPartyContact = 96,
+        // named by 058, written here; numbers not in the first commit
+        PowerPackForEmergencyDriverFixture = 97
     }
 
     /// <summary>
@@ -532,7 +534,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         QSPDNQ120240SP,
         All,
         PowerOnly,
-        ControlOnly
+        ControlOnly,
+        // named by 058, written here; numbers not in the first commit
+        ALPTrimSensorPanel = 17,
+        ALPandDSwitchPanel = 18,
+        DALIDINPanel = 19,
+        Keypad = 20
     }
 
     public enum ConfigurableProductFamily

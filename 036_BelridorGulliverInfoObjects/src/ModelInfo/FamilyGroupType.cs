@@ -417,6 +417,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         LVPP = 168,
         SeeTouchCustomButtonKitHybridQS = 169,
         SeeTouchCustomButtonKitQS = 170,
-        EuroseeTouchCustomButtonKitQS = 171
+        EuroseeTouchCustomButtonKitQS = 171,
+        // named by 058, written here; numbers not in the first commit
+        LineVoltagePowered = 172,
+        RepeaterPico = 173
     }
 }

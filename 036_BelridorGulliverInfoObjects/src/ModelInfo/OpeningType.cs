@@ -22,6 +22,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         DoubleInsert,
         ManualSingleInsert,
         Arch,
-        Horizontal
+        Horizontal,
+        // named by 058, written here; numbers not in the first commit
+        Insert = 11
     }
 }

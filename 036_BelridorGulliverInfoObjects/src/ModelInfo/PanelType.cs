@@ -56,7 +56,18 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Lighting = 27,
         Other = 28,
         Comprehensive = 29,
-        Generic = 30
+        Generic = 30,
+        // named by 058, written here; numbers not in the first commit
+        GpLabeledPowerPanel = 31,
+        GrafikeEyePanel = 32,
+        LEDISR = 33,
+        PowerPanel = 34,
+        PrevueAEnclosurePanel = 35,
+        W5_SA = 36,
+        W5_SA100 = 37,
+        W7_A = 38,
+        XpLabeledPowerPanel = 39,
+        XpLabeledShadePowerPanel = 40
 
     }
 }

@@ -37,6 +37,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Size24,
         LargerThanSize3,
         None,
-        Medium
+        Medium,
+        // named by 058, written here; numbers not in the first commit
+        Eight8PPanelType = 15,
+        Six6SPanelType = 16,
+        StandardAndAbove = 17,
+        Ten10SPanelType = 18,
+        Two2SPanelType = 19
     }
 }

@@ -181,7 +181,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Basic = 1073741887,
         // members named by 007, written here; numbers not in the first commit
         QuantumRemoteExcludingMobility = 1073741888,
-        QuantumMyWayWithRemote = 1073741889
+        QuantumMyWayWithRemote = 1073741889,
+        // named by 058, written here; numbers not in the first commit
+        DoorLockAllegion = 1073741890,
+        DoorLockVinguard = 1073741891,
+        GreenGlanceLicensePresent = 1073741892,
+        HotSoSLicencePresent = 1073741893,
+        MobileControlLicensePresent = 1073741894
 
     }
 }

@@ -224,5 +224,13 @@ public enum SensorTypes
     ArgusMagicKBridgeInput9000 = 1073741990,
     IOMotionSecurity = 1073741991,
     OccupancyHandheld = 1073741992,
-    OccupancyDualTech = 1073741993
+    OccupancyDualTech = 1073741993,
+    // named by 058, written here; numbers not in the first commit
+    EcoWallControl = 1073741994,
+    HPD3000 = 1073741995,
+    InCeilingIrSensor = 1073741996,
+    OPENSENSE = 1073741997,
+    PICO_WALL_CONTROL = 1073741998,
+    PSFP = 1073741999,
+    SensorGroup = 1073742000
 }

@@ -107,5 +107,14 @@ public enum ShadeType : byte
     BlackoutB = 74,
     KirbeD3000 = 75,
     Tension = 76,
-    SoftFold = 77
+    SoftFold = 77,
+    // named by 058, written here; numbers not in the first commit
+    CustomSizedInsulatedDrape = 78,
+    DecorativeDraperyShade = 79,
+    InsulatedDrape = 80,
+    KirbeShade = 81,
+    NotReported = 82,
+    TensionRoller = 83,
+    Threewidetrackiss = 84,
+    Twowidetrackiss = 85
 }

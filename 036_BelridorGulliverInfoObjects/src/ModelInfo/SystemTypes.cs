@@ -35,5 +35,7 @@ public enum SystemTypes
     // members named by 007, written here; numbers not in the first commit
     WDT = 16384,
     // members named by 007, written here; numbers not in the first commit
-    RF = 32768
+    RF = 32768,
+    // named by 058, written here; numbers not in the first commit
+    RECEIVE = 65536
 }

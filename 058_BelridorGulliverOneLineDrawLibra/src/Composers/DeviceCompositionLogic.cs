@@ -229,7 +229,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                                 // A non-repeater first device also gets a left connector when the
                                 // link's parent is a TrimCircuit or the link is a DALI link, and
                                 // it always gets a right connector after that.
-                                if (oneLineDevice.Link.Parent.OneLineItemType == OneLineItemType.TrimCircuit || oneLineDevice.Link.LinkType == LinkType.DALILink)
+                                if (oneLineDevice.Link.Parent.OneLineItemType == OneLineItemType.TrimCircuit || oneLineDevice.Link.LinkType == LinkType.DaliLink)
                                 {
                                     ComponentLocation leftLink = this.AddComponent(model, linkLeft, point);
                                     list.Add(leftLink);
@@ -269,7 +269,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                                 }
                                 else
                                 {
-                                    if (oneLineDevice.Link.Parent.OneLineItemType == OneLineItemType.TrimCircuit || oneLineDevice.Link.LinkType == LinkType.DALILink)
+                                    if (oneLineDevice.Link.Parent.OneLineItemType == OneLineItemType.TrimCircuit || oneLineDevice.Link.LinkType == LinkType.DaliLink)
                                     {
                                         ComponentLocation leftLink2 = this.AddComponent(model, linkLeft, point);
                                         list.Add(leftLink2);

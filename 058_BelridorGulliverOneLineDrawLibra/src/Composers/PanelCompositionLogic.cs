@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                         break;
                 }
             }
-            else if (oneLineItem.OneLineItemType == OneLineItemType.QsDinRailPanel)
+            else if (oneLineItem.OneLineItemType == OneLineItemType.QSDinRailPanel)
             {
                 // QS DIN rail items are keyed on the enclosure. Enclosure types other than the
                 // four listed leave the name empty.

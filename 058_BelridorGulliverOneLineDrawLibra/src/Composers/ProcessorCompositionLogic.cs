@@ -296,7 +296,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
             IList<Point> legendPoints = new List<Point>();
             // The branches are tested in order and only the first match adds points, so an
             // enclosure type that satisfies an earlier test never reaches a later one.
-            if (processor.EnclosureType == EnclosureType.Energi_TriPak_Hub)
+            if (processor.EnclosureType == EnclosureType.EnergiTriPakHub)
             {
                 legendPoints.Add(new Point(LinkAWiringLegendHorizontalCoOrdinate, LinkAWiringLegendVerticalCoOrdinate));
                 legendPoints.Add(new Point(LinkAWiringLegendHorizontalCoOrdinate, LinkBWiringLegendVerticalCoOrdinate));

@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Factory
                         logic = new ESNSetupKitCompositionLogic(oneLineItem);
                         break;
                     }
-                case OneLineItemType.GrafikEye:
+                case OneLineItemType.GRAFIKEye:
                     {
                         logic = new GrafikEyeCompositionLogic(oneLineItem);
                         break;
@@ -274,7 +274,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Factory
                         logic = new ELCDCompositionLogic(oneLineItem);
                         break;
                     }
-                case OneLineItemType.CCX_Connectable:
+                case OneLineItemType.CCXConnectable:
                     {
                         logic = new CCXConnectableCompositionLogic(oneLineItem);
                         break;

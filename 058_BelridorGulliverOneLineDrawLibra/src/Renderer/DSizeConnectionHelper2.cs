@@ -537,7 +537,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                         destinationConnectionPoint = ConnectionPointCalculator.GetPhysicalPoint(OneLineDrawingConstants.DeviceRowIndex, connectionEndPointIndexesDestination.DestinationCellColumnIndexInPage, xValue, 0, connectionEndPointIndexesDestination.DestinationCellSectionIndexInPage, destinationPage);
                     }
 
-                    var getPointAtFirstColumn = destinationPage.Sections[connectionEndPointIndexesDestination.DestinationCellSectionIndexInPage].Columns[connectionEndPointIndexesDestination.DestinationCellColumnIndexInPage - 1].GetFirstOrDefaultOneLineItem(OneLineDrawingConstants.DeviceRowIndex, OneLineItemType.Unknown).InsertionPoint;
+                    var getPointAtFirstColumn = destinationPage.Sections[connectionEndPointIndexesDestination.DestinationCellSectionIndexInPage].Columns[connectionEndPointIndexesDestination.DestinationCellColumnIndexInPage - 1].GetFirstOrDefaultOneLineItem(OneLineDrawingConstants.DeviceRowIndex, OneLineItemType.UnKnown).InsertionPoint;
                     getPointAtFirstColumn.X += OneLineDrawingConstants.ReferenceBlockOffest;
 
                     physicalPointList.Add(getPointAtFirstColumn);

@@ -55,7 +55,7 @@ public class DeviceDecorator : PhysicalPositionAwareDecorator
                 verticalOffsetFromInsertionPoint = -0.002;
                 horizontalOffsetFromInsertionPoint = 0.006;
                 break;
-            case OneLineItemType.KEYPAD:
+            case OneLineItemType.Keypad:
             case OneLineItemType.GRAFIKEYE_CONTROL_UNIT:
             case OneLineItemType.ECI_9102:
             case OneLineItemType.DRYCONTACTINTERFACE:
@@ -64,7 +64,7 @@ public class DeviceDecorator : PhysicalPositionAwareDecorator
                 verticalOffsetFromInsertionPoint = -0.002;
                 horizontalOffsetFromInsertionPoint = -0.605;
                 break;
-            case OneLineItemType.DAYLIGHTINGSENSOR:
+            case OneLineItemType.DaylightingSensor:
                 verticalOffsetFromInsertionPoint = -0.002;
                 horizontalOffsetFromInsertionPoint = -0.460;
                 break;
@@ -123,7 +123,7 @@ public class DeviceDecorator : PhysicalPositionAwareDecorator
             device.OneLineItemType == OneLineItemType.NETWORKDEVICE ||
             device.OneLineItemType == OneLineItemType.GRAFIKEYE_CONTROL_UNIT ||
             device.OneLineItemType == OneLineItemType.ECI_9102 ||
-            device.OneLineItemType == OneLineItemType.KEYPAD)
+            device.OneLineItemType == OneLineItemType.Keypad)
         {
             if (device.OneLineItemType == OneLineItemType.ECI_9102)
             {

@@ -502,7 +502,7 @@ internal static class HorizontalAndVerticalLoadWiresCalculator
                 // The sense input is placed at twice the sense-voltage factor, negated.
                 verticalLoadWire = -OneLineDrawingConstants.EmergencyLightingInterfaceSenseVoltageInput * 2;
             }
-            else if (destinationLoad.OneLineItemType == OneLineItemType.EmergencyLightingInterface_PowerSupply)
+            else if (destinationLoad.OneLineItemType == OneLineItemType.EmergencyLightingInterfacePowerSupply)
             {
                 verticalLoadWire = -OneLineDrawingConstants.EmergencyLightingInterfacePowerSupplyVerticalFactor;
                 // The power supply is the only destination in this group that also sets the
@@ -563,7 +563,7 @@ internal static class HorizontalAndVerticalLoadWiresCalculator
                     // The base vertical is chosen in order: DInRailPanel enclosure, then the
                     // PhoenixQP2L model, then the Phoenix1P2L2E model, and otherwise the QP2
                     // default.
-                    var baseVerticalFactor = processor.EnclosureType == EnclosureType.DInRailPanel
+                    var baseVerticalFactor = processor.EnclosureType == EnclosureType.DinRailPanel
                         ? OneLineDrawingConstants.BaseVerticalFactorForAthenaDinRailPanel
                         : processor.ModelAppearanceValue == ModelAppearanceType.QuantumHubs.PhoenixQP2L.ToString()
                             ? OneLineDrawingConstants.BaseVerticalFactorForPhoenixQP2LProcessorLink
@@ -580,7 +580,7 @@ internal static class HorizontalAndVerticalLoadWiresCalculator
                     {
                         // The PhoenixQP2L and PhoenixDin6 models share one horizontal, DIN-rail
                         // hubs have their own, and other Phoenix hubs use the processor default.
-                        horizontalLoadWire = processor.EnclosureType == EnclosureType.DInRailPanel
+                        horizontalLoadWire = processor.EnclosureType == EnclosureType.DinRailPanel
                             ? OneLineDrawingConstants.HorizontalFactorForDeviceConnectedToAthenaDinRailPanel
                             : processor.ModelAppearanceValue == ModelAppearanceType.QuantumHubs.PhoenixQP2L.ToString() ||
                               processor.ModelAppearanceValue == ModelAppearanceType.QuantumHubs.PhoenixDin6.ToString()
@@ -617,7 +617,7 @@ internal static class HorizontalAndVerticalLoadWiresCalculator
                 verticalLoadWire = OneLineDrawingConstants.LVPanelLinkAVerticalPosition - (horizontalLoadWire * OneLineDrawingConstants.LVPanelVerticalFactor);
                 horizontalLoadWire = OneLineDrawingConstants.LVPanelHorizontalFactor;
             }
-            else if (processor.EnclosureType == EnclosureType.MyRoomProcessor)
+            else if (processor.EnclosureType == EnclosureType.myRoomProcessor)
             {
                 // Here the incoming horizontal selects the link: 0 picks link A and any other
                 // value picks link B. It is then replaced by the fixed horizontal.
@@ -835,7 +835,7 @@ internal static class HorizontalAndVerticalLoadWiresCalculator
             verticalLoadWire = 0;
             horizontalLoadWire = OneLineDrawingConstants.HorizontalOffsetForPartitionSensorPowerSupply;
         }
-        else if (sourceDeviceType == OneLineItemType.GrafikEye)
+        else if (sourceDeviceType == OneLineItemType.GRAFIKEye)
         {
             // GrafikEye sources set only the vertical and keep the incoming horizontal.
             verticalLoadWire = OneLineDrawingConstants.GrafikEyeVerticalOffset;
@@ -890,7 +890,7 @@ internal static class HorizontalAndVerticalLoadWiresCalculator
             {
                 horizontalLoadFactor = OneLineDrawingConstants.StartIndex;
             }
-            else if (controlStationDeviceType == ControlStationDeviceType.QsSlider)
+            else if (controlStationDeviceType == ControlStationDeviceType.QSSlider)
             {
                 // For the slider end point, a first active device at index 1 gives gap times
                 // NumberOfGangsTakenByQSSlider and no further gaps. At index 3 it gives the same
@@ -935,7 +935,7 @@ internal static class HorizontalAndVerticalLoadWiresCalculator
                 horizontalLoadFactor = OneLineDrawingConstants.XPLPPanelHorizontalEndPointfactor;
             }
         }
-        else if (destinationLoad != null && destinationLoad.OneLineItemType == OneLineItemType.DMX_Input)
+        else if (destinationLoad != null && destinationLoad.OneLineItemType == OneLineItemType.DMXInput)
         {
             horizontalLoadFactor = OneLineDrawingConstants.HorizontalFactorForDMXInput;
         }
@@ -969,7 +969,7 @@ internal static class HorizontalAndVerticalLoadWiresCalculator
             connectorIndex++;
 
             if (controlStation.ControlStationDevices[0].ControlStationDeviceType ==
-                ControlStationDeviceType.QsSlider)
+                ControlStationDeviceType.QSSlider)
             {
                 // For the slider start point, a last placed device at index 0 gives connectorIndex
                 // 1 and so a single gap. Index 2 gives 3, and so gap times
@@ -1305,7 +1305,7 @@ internal static class HorizontalAndVerticalLoadWiresCalculator
                 // gives the reference factor minus 0.2.
                 verticalFactor = OneLineDrawingConstants.QSPanelVerticalFactorForRef - (horizontalLoadWire * 0.04);
             }
-            else if (oneLineItem.Parent.OneLineItemType == OneLineItemType.GrafikEye)
+            else if (oneLineItem.Parent.OneLineItemType == OneLineItemType.GRAFIKEye)
             {
                 // GrafikEye zones with power boosters are staggered by the horizontal; zones
                 // without boosters share a single offset.

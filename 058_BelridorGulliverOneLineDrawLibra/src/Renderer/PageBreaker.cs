@@ -51,8 +51,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             {
                 switch (deviceItem.OneLineItemType)
                 {
-                    case OneLineItemType.ZONE:
-                    case OneLineItemType.PROCESSOR:
+                    case OneLineItemType.Zone:
+                    case OneLineItemType.Processor:
                     case OneLineItemType.ESN_NONE_DRIVER_EMERGENCY_INTERFACE:
                     case OneLineItemType.ESN_DRIVER_EMERGENCY_INTERFACE:
                         // Receives the complete page list and the page size, so every page must
@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         protected bool IsEcoWallControlIRSensorAttachedToMultigangControlStation(IOneLineItem oneLineItem, out IOneLineSensor sensor)
         {
             sensor = null;
-            if (oneLineItem.OneLineItemType == OneLineItemType.SENSOR)
+            if (oneLineItem.OneLineItemType == OneLineItemType.Sensor)
             {
                 sensor = oneLineItem as IOneLineSensor;
                 if (sensor.IsEcoWallControlIRSensor || sensor.IsPicoWallMount)
@@ -125,7 +125,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 {
                     case OneLineItemType.HOMEWORKS_QSM:
                     case OneLineItemType.STANDALONE_POWER_SUPPLY:
-                    case OneLineItemType.STANDALONE_POWER_PACK:
+                    case OneLineItemType.StandalonePowerPack:
                     case OneLineItemType.REMOTE_50_VOLT_DC_REPEATER:
                     case OneLineItemType.LOAD_UNIT:
                     case OneLineItemType.LCC_CLASS_2_POWER_SUPPLY:
@@ -143,16 +143,16 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                         }
                         break;
                     case OneLineItemType.DIMMER:
-                    case OneLineItemType.SWITCH:
+                    case OneLineItemType.Switch:
                     case OneLineItemType.MONITORED_INPUT:
                     case OneLineItemType.MONITOR_INPUT_CLOSURE:
                     case OneLineItemType.ECO_SYSTEM:
-                    case OneLineItemType.PROCESSOR:
+                    case OneLineItemType.Processor:
                         // These types are always kept off the last row, whether or not they have
                         // sensors.
                         shouldDeviceBePlacedOnLastColumn = false;
                         break;
-                    case OneLineItemType.CONTROL_STATION:
+                    case OneLineItemType.ControlStation:
                         // A control station is kept off the last row when any of its dimmer or
                         // switch devices has at least one sensor.
                         if((deviceOneLineItem as IOneLineControlStation).ControlStationDevices.Where(csd => csd.IsDimmerOrSwitch() && csd.Sensors.Count > 0).Count() > 0)
@@ -190,14 +190,14 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             PhysicalPositionAwareDecorator newDevice = null;
             switch (oneLineItem.OneLineItemType)
             {
-                case OneLineItemType.PROGRAMMING_JACK:
+                case OneLineItemType.ProgrammingJack:
                     newDevice = new ProgrammingJackDecorator(oneLineItem, this.PageSizeType);
                     break;
                 case OneLineItemType.ZONE_INPUT_POWER:
                     newDevice = new ZoneInputPowerFeedDecorator(oneLineItem, PageSizeType);
                     break;
                 case OneLineItemType.DIMMER:
-                case OneLineItemType.SWITCH:
+                case OneLineItemType.Switch:
                 case OneLineItemType.QS_SWITCH_MODULE:
                 case OneLineItemType.MONITORED_INPUT:
                 case OneLineItemType.HIGH_VOLTAGE_INPUT:
@@ -221,34 +221,34 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 case OneLineItemType.TWO_POLE_PANELBOARD:
                 case OneLineItemType.TWO_POLE_TOP_FED_PANELBOARD:
                 case OneLineItemType.LCC_PANEL:
-                case OneLineItemType.SERVICE_PANEL:
+                case OneLineItemType.ServicePanel:
                     newDevice = new PanelDecorator(oneLineItem, this.PageSizeType);
                     break;
 
-                case OneLineItemType.CONTROL_STATION:
+                case OneLineItemType.ControlStation:
                     newDevice = new ControlStationDecorator(oneLineItem, this.PageSizeType);
                     break;
 
-                case OneLineItemType.HIGH_VOLTAGE_POWER_INPUT:
+                case OneLineItemType.HighVoltagePowerInput:
                     newDevice = new HighVoltagePowerInputDecorator(oneLineItem, this.PageSizeType);
                     break;
 
-                case OneLineItemType.SHADE:
+                case OneLineItemType.Shade:
                     newDevice = new ShadeDecorator(oneLineItem, this.PageSizeType);
                     break;
 
-                case OneLineItemType.ZONE:
+                case OneLineItemType.Zone:
                 case OneLineItemType.ZONE_ALL_UNSWITCHED:
                 case OneLineItemType.ZONE_ALL_UNSWITCHED_OBTAINING_POWER_FROM_EM:
                 case OneLineItemType.ZONE_POWERED_FROM_EM:
                     newDevice = new ZoneDecorator(oneLineItem, this.PageSizeType);
                     break;
 
-                case OneLineItemType.SWITCH_LEG:
+                case OneLineItemType.SwitchLeg:
                     newDevice = new SwitchLegDecorator(oneLineItem, this.PageSizeType);
                     break;
 
-                case OneLineItemType.SENSOR:
+                case OneLineItemType.Sensor:
                     newDevice = new SensorDecorator(oneLineItem, this.PageSizeType);
                     break;
 
@@ -256,7 +256,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     newDevice = new PowerBoosterDecorator(oneLineItem, this.PageSizeType);
                     break;
 
-                case OneLineItemType.BALLAST_INTERFACE:
+                case OneLineItemType.BallastInterface:
                     newDevice = new BallastInterfaceDecorator(oneLineItem, this.PageSizeType);
                     break;
 
@@ -273,38 +273,38 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 case OneLineItemType.ROUTER:
                 case OneLineItemType.STAND_ALONE_SUPPLY_MODULE:
                 case OneLineItemType.STANDALONE_POWER_PACK_SUPPLY:
-                case OneLineItemType.STANDALONE_POWER_PACK:
+                case OneLineItemType.StandalonePowerPack:
                 case OneLineItemType.HOMEWORKS_QSM:
                 case OneLineItemType.REMOTE_50_VOLT_DC_REPEATER:
                 case OneLineItemType.WP_REMOTE_UNIT:
 
                     newDevice = new PowerSupplyingDeviceDecorator(oneLineItem, PageSizeType);
                     break;
-                case OneLineItemType.STAIRWELL_FIXTURE:
+                case OneLineItemType.StairwellFixture:
                     newDevice = new StairwellFixtureDeviceDecorator(oneLineItem, PageSizeType);
                     break;
 
-                case OneLineItemType.ESN_SETUP_KIT:
+                case OneLineItemType.ESNSetupKit:
                     newDevice = new ESNSetupKitDecorator(oneLineItem, PageSizeType);
                     break;
 
                 case OneLineItemType.SERVICE_PARTITION:
-                case OneLineItemType.FIXTURE:
+                case OneLineItemType.Fixture:
                     // Service partitions and fixtures get the plain base decorator, with no
                     // type-specific subclass.
                     newDevice = new PhysicalPositionAwareDecorator(oneLineItem, PageSizeType);
                     break;
 
-                case OneLineItemType.T_TAP:
+                case OneLineItemType.TTap:
                     newDevice = new TTapDecorator(oneLineItem, PageSizeType);
                     break;
                 case OneLineItemType.AVAILABLE_OPTION:
                     newDevice = new AvailableOptionsDecorator(oneLineItem, PageSizeType);
                     break;
-                case OneLineItemType.PROCESSOR:
+                case OneLineItemType.Processor:
                     newDevice = new OneLineItemDecorators.ProcessorDecorator(oneLineItem, PageSizeType);
                     break;
-                case OneLineItemType.EMERGENCY_LIGHTING_INTERFACE:
+                case OneLineItemType.EmergencyLightingInterface:
                 case OneLineItemType.ESN_NONE_BALLAST_EMERGENCY_INTERFACE:
                 case OneLineItemType.EMERGENCY_LIGHTING_INTERFACE_ECO:
                 case OneLineItemType.ESN_BALLAST_EMERGENCY_INTERFACE:
@@ -315,8 +315,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     // types.
                     newDevice = new EmergencyLightingInterfaceDecorator(oneLineItem, PageSizeType);
                     break;
-                case OneLineItemType.GULLIVER_NETWORK:
-                case OneLineItemType.ETHERNET_DEVICE:
+                case OneLineItemType.GulliverNetwork:
+                case OneLineItemType.EthernetDevice:
                     newDevice = new GulliverNetworkDecorator(oneLineItem, PageSizeType);
                     break;
 
@@ -335,7 +335,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 case OneLineItemType.EMERGENCY_LIGHTING_CONTROL_DEVICE:
                     newDevice = new ComputerSystemDecorator(oneLineItem, PageSizeType);
                     break;
-                case OneLineItemType.DEVICE_REFERENCE:
+                case OneLineItemType.DeviceReference:
                     newDevice = new DeviceReferenceDecorator(oneLineItem, PageSizeType);
                     break;
                 case OneLineItemType.REMOTE_DWELLING_UNIT:
@@ -357,7 +357,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 case OneLineItemType.WH_KEYPAD_DEVICE:
                     newDevice = new Belridor.Gulliver.OneLineDrawLibrary.Renderer.OneLineItemDecorators.InformationItemDecorator(oneLineItem, PageSizeType);
                     break;
-                case OneLineItemType.REFERENCE:
+                case OneLineItemType.Reference:
                     newDevice = new ReferenceDecorator(oneLineItem, PageSizeType);
                     break;
                 case OneLineItemType.ETHERNET_DEVICE_WITH_POE_AND_PORT:

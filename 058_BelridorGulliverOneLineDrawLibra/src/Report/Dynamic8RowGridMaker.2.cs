@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                 // Only the exact QSD_In_Rail_Panel enclosure gets a column group, covering just
                 // the processor's own column; the broader IsQSDinRailPanel test below decides the
                 // layout of connected items separately.
-                if (oneLineProcessor.EnclosureType == EnclosureType.QSD_In_Rail_Panel)
+                if (oneLineProcessor.EnclosureType == EnclosureType.QSDinRailPanel)
                 {
                     grid.ColumnGroups.Add(CreateColumnGroup(parentDeviceColumnColumn, parentDeviceColumnColumn));
                 }

@@ -180,7 +180,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                 // occupy, using the width its helper returns. Unlisted types take a single column.
                 switch (oneLineItem.OneLineItemType)
                 {
-                    case Belridor.Gulliver.DomainObjects.OneLine.OneLineItemType.GrafikEye:
+                    case Belridor.Gulliver.DomainObjects.OneLine.OneLineItemType.GRAFIKEye:
                         Belridor.Gulliver.DomainObjects.OneLine.IOneLineGrafikEye graphicEye = oneLineItem as Belridor.Gulliver.DomainObjects.OneLine.IOneLineGrafikEye;
                         currentGridColumn += ArrangeItemsConnectedToGraphicEye(grid, currentGridColumn, graphicEye);
                         break;
@@ -260,7 +260,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                         currentGridColumn += ArrangeItemsConnectedToPowPakAndStairwell(grid, currentGridColumn, pwrPack);
                         break;
 
-                    case Belridor.Gulliver.DomainObjects.OneLine.OneLineItemType.ESN_ProgrammingInterface:
+                    case Belridor.Gulliver.DomainObjects.OneLine.OneLineItemType.ESNProgrammingInterface:
                         Belridor.Gulliver.DomainObjects.OneLine.Interfaces.IOnelineESNProgrammingInterface esnProgrammingInterface = oneLineItem as Belridor.Gulliver.DomainObjects.OneLine.Interfaces.IOnelineESNProgrammingInterface;
                         currentGridColumn += ArrangeItemsConnectedToESNProgrammingInterface(grid, currentGridColumn, esnProgrammingInterface);
                         break;
@@ -308,7 +308,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                         currentGridColumn += ArrangeItemsConnectedToQSPanel(grid, currentGridColumn, qsDinRailPanel, qsDinRailPanel.DigitialIODevices);
                         break;
 
-                    case Belridor.Gulliver.DomainObjects.OneLine.OneLineItemType.PoEPanel:
+                    case Belridor.Gulliver.DomainObjects.OneLine.OneLineItemType.POEPanel:
                         // The panel's own column is counted first, so its emergency interfaces
                         // start to its right. After each interface, the cursor moves by the count
                         // the shared helper reports through ref. That count is set to 0 once

@@ -332,7 +332,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                                 insertAtRow = insertAtRow + noOfRowsToBePlaced;
                             }
                         }
-                        else if (sensor.SensorType == SensorTypes.PhotoCell || (sensor.SiblingSensorsCount > 1) && connectedDevice.OneLineItemType != OneLineItemType.ShadePartition)
+                        else if (sensor.SensorType == SensorTypes.Photocell || (sensor.SiblingSensorsCount > 1) && connectedDevice.OneLineItemType != OneLineItemType.ShadePartition)
                         {
                             if (sensor.SequenceOnSensorConnection == 0)//some of the devices can have phocell only, so need to make sure enough rows are available for that device
                             {
@@ -414,7 +414,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                                 grid.Connections.Add(sensorconnection);
 
                                 //Link to connect the sensors. If only one sensor, first sensor gets connected to processor, so do not connect
-                                if (((sensor.SensorType == SensorTypes.PhotoCell) && (sensor.SiblingSensorsCount > 1)) || sensor.IsLastSiblingWithoutPowerSupply)
+                                if (((sensor.SensorType == SensorTypes.Photocell) && (sensor.SiblingSensorsCount > 1)) || sensor.IsLastSiblingWithoutPowerSupply)
                                 {
                                     ConnectionLine verticalLink = new ConnectionLine(insertAtRow - (sensor.SiblingSensorsCount - 1), insertAtColumn, insertAtRow, insertAtColumn, grid, connectionType, 0);
                                     grid.Connections.Add(verticalLink);
@@ -463,7 +463,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
         private static bool IsPhotoCellPackagePresent(IGrid grid, int insertAtColumn)
         {
             IOneLineSensor sensor = grid.GetFirstOrDefaultOneLineItem(0, insertAtColumn) as IOneLineSensor;
-            return (sensor != null && sensor.SensorType == SensorTypes.PhotoCell);
+            return (sensor != null && sensor.SensorType == SensorTypes.Photocell);
         }
         /// <summary>
         /// Same as the full overload with a solid line.

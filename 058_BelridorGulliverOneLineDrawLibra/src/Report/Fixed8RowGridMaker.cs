@@ -774,7 +774,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
                 // Types not listed take one column.
                 switch (device.OneLineItemType)
                 {
-                    case OneLineItemType.GrafikEye:
+                    case OneLineItemType.GRAFIKEye:
                         var oneLineGraphicEye = device as IOneLineGrafikEye;
                         currentGridColumn = currentGridColumn + ArrangeItemsConnectedToGraphicEye(grid, currentGridColumn, oneLineGraphicEye);
                         break;
@@ -2217,7 +2217,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
         {
             if (noOfColumnsAdded == 0)
             {
-                if (parentDevice.OneLineItemType == OneLineItemType.GrafikEye || parentDevice.OneLineItemType == OneLineItemType.ESN ||
+                if (parentDevice.OneLineItemType == OneLineItemType.GRAFIKEye || parentDevice.OneLineItemType == OneLineItemType.ESN ||
                     parentDevice.OneLineItemType == OneLineItemType.ESNZeroToTenSwitched || parentDevice.OneLineItemType == OneLineItemType.PakInSwitchingUnit || parentDevice.OneLineItemType == OneLineItemType.SeeTouchLED ||
                     parentDevice.OneLineItemType.IsPowPakOneLineItem())
                 {

@@ -256,7 +256,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                         break;
 
                     // DALI zones
-                    case LoadType.Dali:
+                    case LoadType.dALI:
                     case LoadType.DaliND:
                     case LoadType.DALIBIND:
                     case LoadType.DALIBIDIM:
@@ -264,7 +264,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                         loadType = Dali;
                         break;
 
-                    case LoadType.LedDali:
+                    case LoadType.LEDDALI:
                     case LoadType.XFLedDali:
                     case LoadType.XFLedDaliND:
                     case LoadType.DALIADR:
@@ -297,7 +297,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                         loadType = LEDEcoSys;
                         break;
 
-                    case LoadType.LED3wire:
+                    case LoadType.LED3Wire:
                         loadType = LED3wire;
                         break;
 

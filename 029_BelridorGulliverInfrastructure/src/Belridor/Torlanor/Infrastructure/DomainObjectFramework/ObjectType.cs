@@ -3634,6 +3634,16 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         SceneSwitch = 0x105E2,
         Tweak = 0x105E3,
         // named by 021's IconListControl (the area controller icon family); number not in the first commit
-        AreaController = 0x105E4
+        AreaController = 0x105E4,
+        // named by 030's DataExportServiceBase (the object types a template export walks); numbers not in the first commit
+        ComponentInterface = 0x105E5,
+        ControlStationDesign = 0x105E6,
+        AppearanceProgram = 0x105E7,
+        IOBoard = 0x105E8,
+        ConnectInterface = 0x105E9,
+        Dipswitch = 0x105EA,
+        FMBExpansion = 0x105EB,
+        Wattstopper = 0x105EC,
+        Servitron = 0x105ED
     }
 }

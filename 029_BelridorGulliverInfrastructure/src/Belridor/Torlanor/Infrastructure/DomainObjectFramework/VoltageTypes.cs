@@ -204,5 +204,11 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 		v208 = 1073741875,
 		v277 = 1073741876,
 		ONETWENTYVOLT = 1073741877,
+		// named by 058, written here; numbers not in the first commit
+		V120minus150 = 1073741878,
+		V120minus208 = 1073741879,
+		V120minus240 = 1073741880,
+		V120minus415 = 1073741881,
+		V277minus346 = 1073741882
 	}
 }

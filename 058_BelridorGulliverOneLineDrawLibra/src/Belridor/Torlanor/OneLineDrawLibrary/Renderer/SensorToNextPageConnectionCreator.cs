@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // sensor to be found, and a null here throws at the DevicesConnectedTo access.
             if (sensor == null)
             {
-                if (connectionLine.ToDestination.OneLineItemType == OneLineItemType.CONTROLSTATION)
+                if (connectionLine.ToDestination.OneLineItemType == OneLineItemType.ControlStation)
                 {
                     sensor = ((IOneLineControlStation)connectionLine.ToDestination).ControlStationDevices[connectionLine.ToGanagedIndex].OneLineSensor;
                 }
@@ -104,7 +104,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             }
 
             // Check if the item connected from is a standalone powerpack
-            else if (itemConnectedFrom.OneLineItemType == OneLineItemType.STANDALONEPOWERPACK)
+            else if (itemConnectedFrom.OneLineItemType == OneLineItemType.StandalonePowerPack)
             {
                 ConnectionTypeData connectionTypeDataForVerticalLoadLine = new ConnectionTypeData(DestinationType.R, 1);
                 Point sensorDestinationNextPageStartPoint = ConnectionPointCalculator.GetPhysicalPoint(sourceRowColumns.SourceCellRowIndexInPage,
@@ -185,7 +185,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 isNextPageonRight = true;
 
             referenceType = ReferenceType.None;
-            if (firstSensor || itemConnectedFrom.OneLineItemType == OneLineItemType.STANDALONEPOWERPACK)
+            if (firstSensor || itemConnectedFrom.OneLineItemType == OneLineItemType.StandalonePowerPack)
             {
                 // A section reference replaces the page reference only when the line comes from a
                 // previous section and the source is not in the last section on the page.
