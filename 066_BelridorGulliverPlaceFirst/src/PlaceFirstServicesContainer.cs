@@ -5,15 +5,15 @@
  * list are single instances (their callers set state through one call and read it through the
  * next), the GUI's pipe service to the connect-sync program is one instance too, and each pipe
  * client is new, for the pipe it is asked for. GetService gives null for a service that is not
- * registered, or before Init. The services whose classes wait for 007's domain objects are
- * registered in PlaceFirstServicesContainer.DomainObjects.cs.
+ * registered, or before Init.
  */
 using Autofac;
 using Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication;
+using Belridor.Gulliver.PlaceFirst.Services;
 
 namespace Belridor.Gulliver.PlaceFirst
 {
-    public static partial class PlaceFirstServicesContainer
+    public static class PlaceFirstServicesContainer
     {
         private static IContainer container;
 
@@ -24,12 +24,12 @@ namespace Belridor.Gulliver.PlaceFirst
             builder.RegisterType<BelridorConnectSaveMetaDataService>().AsSelf().SingleInstance();
             builder.RegisterType<BelridorDefinedTemplateDataService>().AsSelf().SingleInstance();
             builder.RegisterType<PipeClient>().As<IIpcClient>();
-            RegisterDomainObjectServices(builder);
+            builder.RegisterType<GuiToConnectSyncCommunicationService>().As<IGuiToConnectSyncServiceCommunicationService>().SingleInstance();
+            builder.RegisterType<BulkTransferMessageProcessingService>().As<IBulkTransferMessageProcessingService>();
+            builder.RegisterType<XCBulkOperationMessageProcessingService>().As<IXCBulkOperationMessageProcessingService>();
 
             container = builder.Build();
         }
-
-        static partial void RegisterDomainObjectServices(ContainerBuilder builder);
 
         public static T? GetService<T>() where T : class
         {
@@ -44,6 +44,16 @@ namespace Belridor.Gulliver.PlaceFirst
         public static BelridorDefinedTemplateDataService GetBelridorDefinedTemplateDataService()
         {
             return container.Resolve<BelridorDefinedTemplateDataService>();
+        }
+
+        public static IBulkTransferMessageProcessingService GetBulkTransferMessageProcessingService()
+        {
+            return container.Resolve<IBulkTransferMessageProcessingService>();
+        }
+
+        public static IXCBulkOperationMessageProcessingService GetXCBulkOperationMessageProcessingService()
+        {
+            return container.Resolve<IXCBulkOperationMessageProcessingService>();
         }
 
         /// <summary>
