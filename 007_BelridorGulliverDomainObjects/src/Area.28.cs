@@ -301,7 +301,20 @@ namespace Belridor.Gulliver.DomainObjects
             AfterHours = 1,
 
             [Belridor.Gulliver.Infrastructure.I18N.I18NInformation((ushort)Belridor.Gulliver.Infrastructure.I18N.StringResourcesStrings.Sensor)]
-            Sensor = 2
+            Sensor = 2,
+            // named by 033 (ModelViews), written here; numbers not in the first commit
+            AfterHoursEnabled = 3,
+            AfterHoursOnly = 4,
+            Auto = 5,
+            Incorrect = 6,
+            Manual = 7,
+            OCCUPANCYSENSOR = 8,
+            OccupancyEnabled = 9,
+            PartialBuildingControl = 10,
+            SENSORONLY = 11,
+            SensorAssistedAutoOn = 12,
+            Timed = 13,
+            WholeBuildingControl = 14
         }
 
         /// <summary>

@@ -449,6 +449,27 @@ namespace Belridor.Gulliver.DomainObjects
             return TelnetPortAreaAssociations.GetContents();
         }
 
+        // named by 033 (AreaEssentialState mirrors the area's integration and telnet port associations as model views)
+        public BelridorObservableReadOnlyCollection<IntegrationPortAreaAssociation> ObservableAssignedIntegrationPortAreaAssociations => IntegrationPortAreaAssociations.GetObservableContents();
+
+        public BelridorObservableReadOnlyCollection<TelnetPortAreaAssociation> ObservableAssignedTelnetPortAreaAssociations => TelnetPortAreaAssociations.GetObservableContents();
+
+        // named by 033 (LeafAreaModelView keeps the area's integration command systems in step with its integration
+        // commands): the systems stored with the area, and adding or removing one marks the area dirty
+        public ReadOnlyCollection<IntegrationCommandSystem> ObservableIntegrationCommandSystemParameters => ChildIntegrationCommandSystemList.GetReadOnlyIntegrationCommandSystemParameters();
+
+        public void AddIntegrationCommandSystem(InfoObjects.ReferenceInfo.IntegrationCommandSystemType integrationCommandSystemType)
+        {
+            ChildIntegrationCommandSystemList.Add(integrationCommandSystemType);
+            RaisePropertyChangeAndMarkDirty(MemberName.ObservableIntegrationCommandSystemParameters);
+        }
+
+        public void RemoveIntegrationCommandSystem(InfoObjects.ReferenceInfo.IntegrationCommandSystemType integrationCommandSystemType)
+        {
+            ChildIntegrationCommandSystemList.Delete(integrationCommandSystemType);
+            RaisePropertyChangeAndMarkDirty(MemberName.ObservableIntegrationCommandSystemParameters);
+        }
+
         private AssociationList<PartitionWallAreaAssociation, Area> PartitionWallAreaAssociations
         {
             get

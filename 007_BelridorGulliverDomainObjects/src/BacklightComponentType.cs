@@ -16,5 +16,8 @@ namespace Belridor.Gulliver.DomainObjects
         Display = 4,
         DisplayBacklight = 5,
         DisplayComponent = 6,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        ThermostatLCDBacklight = 7,
+        ThermostatNightLight = 8
     }
 }

@@ -26,6 +26,9 @@ namespace Belridor.Gulliver.DomainObjects
         CertifiedContractor,
         [I18NInformation(19086)]
         Other,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Canada = 4,
+        US = 5
     }
 
     /// <summary>
@@ -156,6 +159,11 @@ namespace Belridor.Gulliver.DomainObjects
         Template,
         [I18NInformation(21392)]
         Manual,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        BasicTemplateProgramming = 4,
+        CustomBasicProgramming = 5,
+        FunctionTemplate = 6,
+        TemplateProgramming = 7
     }
 
     public enum ButtonGroupObjectType
@@ -214,6 +222,8 @@ namespace Belridor.Gulliver.DomainObjects
         ColorTempertaureControls,
         [I18NInformation(36635)]
         NaturalLightOptimizer,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Occupancy = 14
     }
 
     /// <summary>
@@ -248,7 +258,9 @@ namespace Belridor.Gulliver.DomainObjects
         SameAreaAsTheControl,
         MultipleAreasOrAreasWhereTheControlIsNotLocated,
         // members named by 007, written here; numbers not in the first commit
-        NONE
+        NONE,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Home = 4
     }
 
     /// <summary>
@@ -332,7 +344,16 @@ namespace Belridor.Gulliver.DomainObjects
         MidStep1,
         MidStep2,
         RampUp,
-        RampDown
+        RampDown,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        BottomStep = 10,
+        MidStep = 11,
+        RampDownEndStep = 12,
+        RampUpEndStep = 13,
+        TopStep = 14,
+        // named by 016's NaturalShowStepMockObject (the day/night show's two steps); numbers not in the first commit
+        DaytimeStep = 15,
+        NightTimeStep = 16
     }
 
     public enum CriteriaTimeRange
@@ -374,6 +395,9 @@ namespace Belridor.Gulliver.DomainObjects
         Maintained,
         [I18NInformation(20754)]
         Momentary,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        One = 3,
+        Two = 4
     }
 
     /// <summary>
@@ -490,7 +514,9 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformation(36854)]
         WeatherAwareNLO = 65536,
         // members named by 007, written here; numbers not in the first commit
-        NLO = 131072
+        NLO = 131072,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Template = 262144
     }
 
     public enum AutoFirmwareUpgradeConfigurationType
@@ -726,7 +752,9 @@ namespace Belridor.Gulliver.DomainObjects
         NormallyClosed_DeviceManaged,
         // members named by 014, written here; numbers not in the first commit
         Programmable = 4,
-        PullUp = 5
+        PullUp = 5,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        OpenMomentary = 6
     }
 
     /// <summary>

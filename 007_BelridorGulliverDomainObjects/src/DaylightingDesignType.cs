@@ -12,6 +12,9 @@ namespace Belridor.Gulliver.DomainObjects
         // members named by 007, written here; numbers not in the first commit
         OutdoorNoControl = 4,
         // members named by 014, written here; numbers not in the first commit
-        InFixture = 5
+        InFixture = 5,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        D2_InFixture = 6,
+        IFS = 7
     }
 }

@@ -10,6 +10,13 @@ namespace Belridor.Gulliver.DomainObjects
         NoDaylighting = 0,
         Dimming,
         Switching,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        DefaultBelridor = 3,
+        DualNode = 4,
+        InFixtureCeilingLightSensor = 5,
+        None = 6,
+        StandAlone = 7,
+        Undefined = 8
     };
 
     #endregion public enums

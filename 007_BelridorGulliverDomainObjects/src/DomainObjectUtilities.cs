@@ -39,6 +39,9 @@ namespace Belridor.Gulliver.DomainObjects
     /// </summary>
     public static class DomainObjectUtilities
     {
+        // named by 020 (GraphicalDomainObjectExtension: coverage radii in feet to the floor plan's inches)
+        public const double FT_TO_IN_CONST = 12.0;
+
         #region "Member variables"
 
         /// <summary>
@@ -427,7 +430,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="connectable">The connectable object</param>
         /// <returns>the underneath device object</returns>
-        public static DomainDeviceBase GetDeviceFromConnectable(IConnectable connectable)
+        public static DomainDeviceBase GetDeviceFromConnectable(this IConnectable connectable)
         {
             // Resolves link nodes and sensors to their parent device, and returns a connectable
             // that is itself a DomainDeviceBase unchanged. GetUnderneathDomainObject sets the

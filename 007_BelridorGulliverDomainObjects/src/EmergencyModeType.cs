@@ -28,7 +28,13 @@ namespace Belridor.Gulliver.DomainObjects
         Conditional = 7,
         EmergencyOnly = 8,
         Standard = 9,
-        NA = 10
+        NA = 10,
+        // named by 060's AthenaLinearMigrationStep; number not in the first commit
+        Programmable = 11,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        ElectronicBypassHighAndOff100 = 12,
+        ElectronicBypassOff = 13,
+        EmergencyActive = 14
     }
 
     #endregion public enums

@@ -11,7 +11,9 @@ namespace Belridor.Gulliver.DomainObjects
         Unknown = 0,
         AllAreasSetToSameLevel,
         EachAreaIsSetToUniqueLevel,
-        EachSwitchLegIsSetToUniqueLevel
+        EachSwitchLegIsSetToUniqueLevel,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Manual = 4
     }
 
     #endregion public enums

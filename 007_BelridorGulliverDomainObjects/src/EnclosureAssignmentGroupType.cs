@@ -7,6 +7,12 @@ namespace Belridor.Gulliver.DomainObjects
     {
         Unknown = 0,
         SwitchLegController,
-        Link
+        Link,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Device = 3,
+        LinkEnclosureGroupAssignment = 4,
+        LinkToLink = 5,
+        SwitchLeg = 6,
+        XPModuleAssignmentGroupType = 7
     }
 }

@@ -45,6 +45,8 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformation(20381)]
         IsNotFrom,
         // members named by 007, written here; numbers not in the first commit
-        None = 11
+        None = 11,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        NoOperator = 12
     }
 }

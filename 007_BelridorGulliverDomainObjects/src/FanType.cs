@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformation(13351)]
         NoFan = 3,
         // members named by 007, written here; numbers not in the first commit
-        NotDefined = 4
+        NotDefined = 4,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        None = 5
     }
 }

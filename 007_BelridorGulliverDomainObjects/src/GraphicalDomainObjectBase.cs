@@ -110,6 +110,12 @@ namespace Belridor.Gulliver.DomainObjects
         public abstract void UpdateReferenceTextDrawingData(IShapeData shapeData = null);
 
         /// <summary>
+        /// The drawing data under the name 060's AthenaLinearMigrationStep sets through SetPropertyInternal; the typed
+        /// DrawingData of GraphicalDomainObject&lt;T, D&gt; hides it and handles that set.
+        /// </summary>
+        public IDrawingData DrawingData => (this as IGraphicalObject)?.GetDrawingData();
+
+        /// <summary>
         /// Updates the graphical power information internal.
         /// </summary>
         /// <param name="isPoweredByUpdated">if set to <c>true</c> [is powered by updated].</param>

@@ -27,6 +27,9 @@ namespace Belridor.Gulliver.DomainObjects
         // members named by 007, written here; numbers not in the first commit
         Void = 65536,
         // members named by 007, written here; numbers not in the first commit
-        FancyGraphics = 65537
+        FancyGraphics = 65537,
+        // named by 020 (the floor plan)
+        CrossSheetRefNote = 65538,
+        PoweredCircuit = 65539
     }
 }

@@ -8,5 +8,7 @@ namespace Belridor.Gulliver.DomainObjects
         NoAssociation = 1,
         PartialAssociation = 2,
         CompleteAssociation = 3,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Associated = 4
     }
 }

@@ -31,5 +31,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// All zones in same same as sensor
         /// </summary>
         AllZonesInSameAreaAsSensor = 0x04,
+        // named by 021's control-station display; numbers not in the first commit
+        DIMMED_LIGHTING = 5,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        DefaultAreaControl = 6,
+        DefaultZoneControl = 7,
+        LabGrkVive = 8
     }
 }

@@ -22,7 +22,10 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// a command to modify the registers of a modbus integration device
         /// </summary>
-        MODBUS
+        MODBUS,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Operational = 4,
+        User = 5
     }
 
     #endregion

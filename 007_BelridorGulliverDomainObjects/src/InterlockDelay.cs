@@ -31,6 +31,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// None
         /// </summary>
-        None = 0x03
+        None = 0x03,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Ignore = 0x4,
+        Random = 0x5
     }
 }

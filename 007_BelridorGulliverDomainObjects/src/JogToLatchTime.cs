@@ -40,7 +40,10 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// None
         /// </summary>
-        None = 0x04
+        None = 0x04,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        NotApplicable = 0x5,
+        Random = 0x6
     }
 
     #endregion

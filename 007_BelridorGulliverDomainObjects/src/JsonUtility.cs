@@ -16,7 +16,7 @@ public static class JsonUtility
     private class LogT { }
     public static void WriteDataToFile<T>(IEnumerable<T> items, string fileName)
     {
-        CreateDirectoryIfNotExists(Path.GetDirectoryName(fileName));
+        CreateDirectoryIfNotExists(fileName);
         // Serialization happens before the file is opened, so a serialization failure never
         // truncates an existing file.
         string serializedItems = JsonConvert.SerializeObject(items);

@@ -25,7 +25,10 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Unkown
         /// </summary>
-        Unknown = 0x04
+        Unknown = 0x04,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Immediate = 0x5,
+        RaiseorLowerSelect = 0x6
     }
 
     #endregion

@@ -23,6 +23,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// Defines Value For Levels For Switched Load 'On'
         /// </summary>
         [I18NInformation(1003)]
-        On = 0x64
+        On = 0x64,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Error = 0x65,
+        High = 0x66
     }
 }

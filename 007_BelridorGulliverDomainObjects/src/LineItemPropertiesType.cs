@@ -24,6 +24,8 @@ namespace Belridor.Gulliver.DomainObjects
         NonBelridorModel = 0x02,
         // members named by 009, written here; numbers not in the first commit
         SwitchLegLineItem = 3,
-        Generic = 4
+        Generic = 4,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Standard = 5
     }
 }

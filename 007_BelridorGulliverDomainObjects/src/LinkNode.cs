@@ -1177,6 +1177,14 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// True only when the grandparent is an Enclosure whose enclosure type is LV16.
         /// </summary>
+        /// <summary>
+        /// Loads the link this node owns can take; a node that does not own its link offers none.
+        /// </summary>
+        public int GetNumberOfAssignableLinks()
+        {
+            return this.LinkNodeInfo != null && this.LinkNodeInfo.IsLinkOwner && this.LinkAssignedTo != null ? (int)this.LinkAssignedTo.MaximumNumberOfLoads : 0;
+        }
+
         public bool IsAssignedToLV16()
         {
             bool isAssignedToLV16 = false;

@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.DomainObjects {
         /// <summary>
         /// Not Set
         /// </summary>
-        Unknown = 0xFF
+        Unknown = 0xFF,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        AUTO = 0x2
     }
 }

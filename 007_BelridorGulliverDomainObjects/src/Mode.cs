@@ -15,6 +15,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// Edit mode determines the availability of different controls and 
         /// methods for user uses to edit the properties of different domain objects.
         /// </summary>
-        Edit
+        Edit,
+
+        // named by 033 (SensorBaseModelView compares BACNetIdManager's mode with it), written here
+        AtomicOperation = 3
     }
 }

@@ -11,6 +11,16 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>An observable collection that can take several items at once.</summary>
     public class ObservableList<T> : ObservableCollection<T>
     {
+        public ObservableList()
+        {
+        }
+
+        /// <summary>Starts with the given items in their order (033's zone layers are built from a group of zones).</summary>
+        public ObservableList(IEnumerable<T> items)
+            : base(items)
+        {
+        }
+
         /// <summary>Adds the items in their order.</summary>
         public void AddRange(IEnumerable<T> items)
         {

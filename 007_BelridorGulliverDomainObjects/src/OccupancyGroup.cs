@@ -3399,7 +3399,9 @@ namespace Belridor.Gulliver.DomainObjects {
             AfterHours = 2,
             Both = 3,
             // members named by 007, written here; numbers not in the first commit
-            NOT_SET = 4
+            NOT_SET = 4,
+            // named by 033 (ModelViews), written here; numbers not in the first commit
+            CoverageZone = 5
         }
     }
 }

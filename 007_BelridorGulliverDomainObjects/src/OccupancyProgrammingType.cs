@@ -13,5 +13,15 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformationAttribute(ResourceConstants.OCCUPANCY_SCREEN_PRESENCE_GROUP_TYPE_VACANCY)]
         Vacancy,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        AudioVideo = 2,
+        Automatic = 3,
+        Continuous = 4,
+        EnableOnly = 5,
+        Full = 6,
+        NoProgram = 7,
+        OccupancyScheduleWithPreShutOffEvaluation = 8,
+        UntilVacant = 9,
+        VacancyOnly = 10
     }
 }

@@ -9,6 +9,8 @@ namespace Belridor.Gulliver.DomainObjects
     public enum PowerOnStateLevel
     {
         LastLevel,
-        FixedLevel
+        FixedLevel,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        PreviousLevel = 2
     }
 }

@@ -46,5 +46,9 @@ namespace Belridor.Gulliver.DomainObjects
         NumberOfCircuitSelectors,
         SCCR,
         IsCEDevice,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        HasCircuitBreaker = 28,
+        Panel = 32,
+        Voltage = 33,
     }
 }

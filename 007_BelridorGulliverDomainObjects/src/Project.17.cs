@@ -143,6 +143,61 @@ namespace Belridor.Gulliver.DomainObjects
             set { SetProjectPreferenceFlag(PreferenceInfoType.IsMyRoomTransferEnabled, value, "IsTransferAsMyRoomEnabled"); }
         }
 
+        // named by 033 (ProjectModelView), kept as project preferences like the flags above
+        public bool IsPalladiumThermostatEnabled
+        {
+            get { return GetProjectPreferenceFlag(PreferenceInfoType.PalladiumThermostatFeatureEnabled); }
+            set { SetProjectPreferenceFlag(PreferenceInfoType.PalladiumThermostatFeatureEnabled, value, "IsPalladiumThermostatEnabled"); }
+        }
+
+        public bool IsVingCardFeatureEnabled
+        {
+            get { return GetProjectPreferenceFlag(PreferenceInfoType.VingCardFeatureEnabled); }
+            set { SetProjectPreferenceFlag(PreferenceInfoType.VingCardFeatureEnabled, value, "IsVingCardFeatureEnabled"); }
+        }
+
+        public bool IsQSGEcoDaliFeatureEnabled
+        {
+            get { return GetProjectPreferenceFlag(PreferenceInfoType.QSGEcoDaliFeatureEnabled); }
+            set { SetProjectPreferenceFlag(PreferenceInfoType.QSGEcoDaliFeatureEnabled, value, "IsQSGEcoDaliFeatureEnabled"); }
+        }
+
+        public bool IsGRXAndGXIFeatureEnabled
+        {
+            get { return GetProjectPreferenceFlag(PreferenceInfoType.GRXAndGXIFeatureEnabled); }
+            set { SetProjectPreferenceFlag(PreferenceInfoType.GRXAndGXIFeatureEnabled, value, "IsGRXAndGXIFeatureEnabled"); }
+        }
+
+        public bool IsBACnetReportFeatureEnabled
+        {
+            get { return GetProjectPreferenceFlag(PreferenceInfoType.BACnetReportEnabled); }
+            set { SetProjectPreferenceFlag(PreferenceInfoType.BACnetReportEnabled, value, "IsBACnetReportFeatureEnabled"); }
+        }
+
+        public bool IsCircuitSelectorPanelVisible
+        {
+            get { return GetProjectPreferenceFlag(PreferenceInfoType.CircuitSelectorPanelVisiblity); }
+            set { SetProjectPreferenceFlag(PreferenceInfoType.CircuitSelectorPanelVisiblity, value, "IsCircuitSelectorPanelVisible"); }
+        }
+
+        public bool IsDRPPanelAndModuleFeatureEnabled
+        {
+            get { return GetProjectPreferenceFlag(PreferenceInfoType.DRPPanelsAndModulesFeatureEnabled); }
+            set { SetProjectPreferenceFlag(PreferenceInfoType.DRPPanelsAndModulesFeatureEnabled, value, "IsDRPPanelAndModuleFeatureEnabled"); }
+        }
+
+        public bool HideDeviceLocationsWithoutEngraving
+        {
+            get { return GetProjectPreferenceFlag(PreferenceInfoType.HideDeviceLocationsWithoutEngraving); }
+            set { SetProjectPreferenceFlag(PreferenceInfoType.HideDeviceLocationsWithoutEngraving, value, "HideDeviceLocationsWithoutEngraving"); }
+        }
+
+        // named by 033 (ProjectModelView): whether the project has a QS DBI or power panel link
+        public bool IsQSDbiOrPowerPanelLinkTypesInProject
+        {
+            get { return GetRootAreaParent().GetLinks(InfoObjects.ModelInfo.LinkType.Dbi, InfoObjects.ModelInfo.LinkType.PowerPanel).Count > 0; }
+        }
+
         private static bool GetProjectPreferenceFlag(PreferenceInfoType preference)
         {
             return ((bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(preference, PreferenceTypes.Project)).GetValueOrDefault();

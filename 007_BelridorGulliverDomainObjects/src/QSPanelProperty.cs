@@ -30,6 +30,9 @@ namespace Belridor.Gulliver.DomainObjects
         MaximumModuleCount,
         TotalModuleCount,
         ControlModuleCount,
-        DinModuleCount
+        DinModuleCount,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        LoadGroupingArrangement = 14,
+        SelectedBreakerSizeAndFeedType = 15
     }
 }

@@ -15,7 +15,9 @@ namespace Belridor.Gulliver.DomainObjects
         Reverse,
         [I18NInformationAttribute(ResourceConstants.AUTODETECT)]
         AutoDetect,
-        None = 3//Not localized. Don't use this for storing in DB as well, just for PG.
+        None = 3,//Not localized. Don't use this for storing in DB as well, just for PG.
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Ignore = 4
     }
 
     public enum TLinkNodeType
@@ -23,5 +25,7 @@ namespace Belridor.Gulliver.DomainObjects
         Unknown = 0,
         Link = 1,
         Device = 2,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        TTap = 3
     }
 }

@@ -28,6 +28,12 @@ namespace Belridor.Gulliver.DomainObjects
         LastOnLastOff,
 
         [I18NInformationAttribute(ResourceConstants.RAISE_LOWER_SLIDER_60_40)]
-        Slider4060
+        Slider4060,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        None = 7,
+        Reverse = 8,
+        SwitchedDimmed = 9,
+        SwitchedLoad = 10,
+        Unknown = 11
     }
 }

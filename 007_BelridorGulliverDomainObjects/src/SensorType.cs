@@ -30,6 +30,10 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformationAttribute(Infrastructure.I18N.ResourceConstants.IN_PROJECT_FILES_MIXED)]
         Mixed = 3,
         // members named by 007, written here; numbers not in the first commit
-        NotApplicable = 4
+        NotApplicable = 4,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Left = 5,
+        None = 6,
+        Right = 7
     }
 }

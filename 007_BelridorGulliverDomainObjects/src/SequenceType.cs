@@ -17,6 +17,9 @@ namespace Belridor.Gulliver.DomainObjects
         // members named by 007, written here; numbers not in the first commit
         Normal,
         // members named by 007, written here; numbers not in the first commit
-        Flash
+        Flash,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Immediate = 5,
+        SceneTimeClockRecall = 6
     }
 }

@@ -12,6 +12,7 @@ namespace Belridor.Gulliver.DomainObjects
         public SwitchLegControllerEnclosureGroupAssignment(int devicePosition, SwitchLegController switchLegController)
             : this(devicePosition, devicePosition, switchLegController)
         {
+            AssignmentIndex = null;
         }
 
         public SwitchLegControllerEnclosureGroupAssignment(int rpmNumber, int outputNumber, SwitchLegController switchLegController)
@@ -19,7 +20,14 @@ namespace Belridor.Gulliver.DomainObjects
             DevicePosition = rpmNumber;
             OutputNumber = outputNumber;
             SwitchLegController = switchLegController;
+            AssignmentIndex = outputNumber;
         }
+
+        // named by 033 (EnclosureModelView names the panel's switch-leg slots): the output of an RPM's assignment, none for a
+        // plain position, and the slot's name, "position-output" or the position alone
+        public int? AssignmentIndex { get; }
+
+        public string DisplayName => AssignmentIndex.HasValue ? DevicePosition + "-" + AssignmentIndex : DevicePosition.ToString();
 
         /// <summary>The position in the group, or the RPM module's number.</summary>
         public int DevicePosition { get; }

@@ -22,6 +22,8 @@ namespace Belridor.Gulliver.DomainObjects
         MultipleLoads,
         // members named by 007, written here; numbers not in the first commit
         NotDefined,
-        Undefined
+        Undefined,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Home = 5
     }
 }

@@ -38,6 +38,19 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformationAttribute(ResourceConstants.EVENT_COMMAND_TYPE_RAISE_CCT_SCHEDULE)]
         RaiseColorTemperatureSchedule,
         [I18NInformationAttribute(ResourceConstants.EVENT_COMMAND_TYPE_LOWER_CCT_SCHEDULE)]
-        LowerColorTemperatureSchedule
+        LowerColorTemperatureSchedule,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        FixedColorTemperatureLevel = 13,
+        LightOnExDaylight = 14,
+        LightOnInDaylight = 15,
+        Lower = 16,
+        Off = 17,
+        On = 18,
+        Raise = 19,
+        RelativeColorTemperatureLevel = 20,
+        ShadeEventEvening = 21,
+        ShadeEventMorning = 22,
+        WlwdTimeClockAutoOffBehavior = 23,
+        WlwdTimeClockOnBehavior = 24
     }
 }

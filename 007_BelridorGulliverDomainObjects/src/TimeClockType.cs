@@ -10,6 +10,9 @@ namespace Belridor.Gulliver.DomainObjects
         Default,
         VacationMode,
         // members named by 014, written here; numbers not in the first commit
-        Schedule = 2
+        Schedule = 2,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        AudioTimeClock = 3,
+        FivePointSystemTimeClock = 5
     }
 }

@@ -23,6 +23,11 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformationAttribute(ResourceConstants.QS_TOUCHSCREEN_AUDIO_ROW_CONFIG_TWO_LABELS)]
         TwoLabel,
         [I18NInformationAttribute(ResourceConstants.QS_TOUCHSCREEN_AUDIO_ROW_CONFIG_THREE_LABELS)]
-        ThreeLabel
+        ThreeLabel,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        DynamicSection = 7,
+        OnePlusDynamicLED = 8,
+        ThreeButtonsPlusDynamicLED = 9,
+        TwoButtonsPlusDynamicLED = 10
     }
 }

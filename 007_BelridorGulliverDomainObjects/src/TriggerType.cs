@@ -13,6 +13,10 @@ namespace Belridor.Gulliver.DomainObjects
         True = 5,
         False = 6,
         Constant = 8,
-        TimeClock = 7
+        TimeClock = 7,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Evaluation = 9,
+        KeypadButton = 10,
+        OnReadyEvent = 14,
     }
 }

@@ -25,6 +25,9 @@ namespace Belridor.Gulliver.DomainObjects
 		[I18NInformationAttribute(ResourceConstants.VARIABLE_TYPE_TIME_BASED)]
 		TimeBased,
 		[I18NInformationAttribute(ResourceConstants.VARIABLE_TYPE_VACATION_MODE)]
-		VacationMode
+		VacationMode,
+		// named by 033 (ModelViews), written here; numbers not in the first commit
+		Logic = 3,
+		QsDistributed = 4
 	}
 }

@@ -19,6 +19,14 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
+        /// Moves this zone's assignments of oldFixture to newFixture through an undoable command.
+        /// </summary>
+        public virtual void UpdateAssignedFixture(DomainObjectBase oldFixture, DomainObjectBase newFixture)
+        {
+            new UpdateAssignedFixtureCommand(this, oldFixture, newFixture).Execute();
+        }
+
+        /// <summary>
         /// Assigns newFixture to the given fixture assignments of this zone through an undoable command;
         /// the switch legs that move go to newZoneForSwitchLegsToUpdate when it is given.
         /// </summary>

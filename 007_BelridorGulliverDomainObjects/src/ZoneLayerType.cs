@@ -19,5 +19,7 @@ namespace Belridor.Gulliver.DomainObjects
         Artwork,
         [I18NInformationAttribute(ResourceConstants.ZONE_LAYER_NOT_A_LIGHT)]
         NotaLight,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        None = 5
     }
 }

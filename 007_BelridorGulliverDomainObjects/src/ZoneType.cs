@@ -46,6 +46,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         Spectrum = 16,
         SawDust = 17,
-        CCT_Intensity = 18
+        CCT_Intensity = 18,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        FixtureSwitchLeg = 19
     }
 }

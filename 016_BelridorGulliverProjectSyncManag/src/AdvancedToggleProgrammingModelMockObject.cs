@@ -227,21 +227,21 @@ namespace Belridor.Gulliver.ProjectSyncManager
         {
             switch ((ConfigurationPropertyNumberEnum)syncObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.OnLevelPresetId:
+                case ConfigurationPropertyNumberEnum.OnPresetNumber:
                     OnPresetID.NewValue = Convert.ToUInt32(syncObject.UpdatedValue);
                     if (OnPresetID.IsUpdated)
                     {
                         OnPresetID.TweakType = TweakType.Updated;
                     }
                     break;
-                case ConfigurationPropertyNumberEnum.OffLevelPresetId:
+                case ConfigurationPropertyNumberEnum.OffPresetNumber:
                     OffPresetID.NewValue = Convert.ToUInt32(syncObject.UpdatedValue);
                     if (OffPresetID.IsUpdated)
                     {
                         OffPresetID.TweakType = TweakType.Updated;
                     }
                     break;
-                case ConfigurationPropertyNumberEnum.DoubleTapPresetId:
+                case ConfigurationPropertyNumberEnum.DoubleTapPresetNumber:
                     if (DoubleTapPresetID != null)
                     {
                         DoubleTapPresetID.NewValue = Convert.ToUInt32(syncObject.UpdatedValue);

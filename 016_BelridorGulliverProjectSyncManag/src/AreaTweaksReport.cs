@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             PopulateDomainObjectsCollection();
             PopulatePrintableObjectsCollection();
 
-            DataTable dataTable = InitializeReturnDataTable(reportTemplate, returnMappedTable: true);
+            DataTable dataTable = InitializeReturnDataTable(reportTemplate, true);
 
             foreach (var dictOfAreaPreset in AreaSceneDisplayStringCollection)
             {
@@ -228,7 +228,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     // assignment.
                     case ConfigurationPropertyNumberEnum.CIE1931X:
                         textWithUpdatedValues = GetPresetAssignmentDisplayTextForOblaniaLoad(zone,
-                            colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.PARMTYPE_KELVIN));
+                            colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.ColorXValue));
                         break;
                     case ConfigurationPropertyNumberEnum.CIE1931Y:
                         // Y gets a line of its own only when no X entry is present. If both
@@ -237,16 +237,16 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         if (!syncedObjectsForOblaniaLoads.Exists(syncObject => syncObject.PropertyNumber == ConfigurationPropertyNumberEnum.CIE1931X))
                         {
                             textWithUpdatedValues = GetPresetAssignmentDisplayTextForOblaniaLoad(zone, 
-                                colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.PARMTYPE_COLOR_YVALUE));
+                                colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.ColorYValue));
                         }
                         break;
                     case ConfigurationPropertyNumberEnum.CCTColor:
                         textWithUpdatedValues = GetPresetAssignmentDisplayTextForOblaniaLoad(zone,
-                            colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.PARMTYPE_CCT_COLOR));
+                            colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.ColorCCT));
                         break;
                     case ConfigurationPropertyNumberEnum.WarmDimCurveID:
                         textWithUpdatedValues = GetPresetAssignmentDisplayTextForOblaniaLoad(zone,
-                            colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.PARMTYPE_WARM_DIM_LUMINANCE_VALUE));
+                            colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.ColorWarmDimCurveID));
                         break;
                     // Vibrancy needs to know whether vibrancy preview was on before and after, and
                     // that comes from a separate property entry rather than from the vibrancy
@@ -294,7 +294,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
                     case ConfigurationPropertyNumberEnum.ColorSwatchTemplateID:
                         textWithUpdatedValues = GetPresetAssignmentDisplayTextForOblaniaLoad(zone,
-                            colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.PARMTYPE_COLORSWATCH));
+                            colorValueFormatter.FormatColorValues(AssignmentCommandParameterType.ColorSwatchID));
                         break;
 
                     default:
@@ -374,7 +374,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 {
                     var pa = (PresetAssignment)projectSyncManager.GetSyncedDomainObject(syncedObject);
 
-                    var area = pa.GetAncestorObject(ClassConstants.TYPE_UNIVERSAL_AREA) as Area;
+                    var area = pa.GetAncestorObject(ObjectType.Area) as Area;
                     var preset = pa.BelridorParent as Preset;
 
                     // Assignments without an ancestor area, or whose parent is not a Preset of
@@ -604,38 +604,38 @@ namespace Belridor.Gulliver.ProjectSyncManager
             ConfigurationPropertyNumberEnum? propertyNumber = null;
             switch (commandParameterType)
             {
-                case AssignmentCommandParameterType.PARMTYPE_LEVEL:
-                case AssignmentCommandParameterType.PARMTYPE_LOWER_RATE:
-                case AssignmentCommandParameterType.PARMTYPE_TILT_LEVEL:
+                case AssignmentCommandParameterType.Level:
+                case AssignmentCommandParameterType.LowerRateWithFlash:
+                case AssignmentCommandParameterType.TiltLevel:
                     propertyNumber = ConfigurationPropertyNumberEnum.Level;
                     break;
                 // A raise rate counts as a fade only when the command type supports fades.
                 // Otherwise it falls through and the method returns null.
-                case AssignmentCommandParameterType.PARMTYPE_RAISE_RATE when commandType.IsFadeSupported():
+                case AssignmentCommandParameterType.RaiseRateWithFlash when commandType.IsFadeSupported():
                     propertyNumber = ConfigurationPropertyNumberEnum.Fade;
                     break;
                 // A delay is reported only when the zone's control type supports delay.
-                case AssignmentCommandParameterType.PARMTYPE_DELAY when controlType.DoesSupportDelay():
+                case AssignmentCommandParameterType.Delay when controlType.DoesSupportDelay():
                     propertyNumber = ConfigurationPropertyNumberEnum.Delay;
                     break;
                 // The Kelvin parameter is reported as the CIE 1931 x property, which is why the
                 // display code formats CIE1931X with PARMTYPE_KELVIN.
-                case AssignmentCommandParameterType.PARMTYPE_KELVIN:
+                case AssignmentCommandParameterType.ColorXValue:
                     propertyNumber = ConfigurationPropertyNumberEnum.CIE1931X;
                     break;
-                case AssignmentCommandParameterType.PARMTYPE_COLOR_YVALUE:
+                case AssignmentCommandParameterType.ColorYValue:
                     propertyNumber = ConfigurationPropertyNumberEnum.CIE1931Y;
                     break;
-                case AssignmentCommandParameterType.PARMTYPE_CCT_COLOR:
+                case AssignmentCommandParameterType.ColorCCT:
                     propertyNumber = ConfigurationPropertyNumberEnum.CCTColor;
                     break;
-                case AssignmentCommandParameterType.PARMTYPE_WARM_DIM_LUMINANCE_VALUE:
+                case AssignmentCommandParameterType.ColorWarmDimCurveID:
                     propertyNumber = ConfigurationPropertyNumberEnum.WarmDimCurveID;
                     break;
-                case AssignmentCommandParameterType.KET_WARMDIM_VIBRANCY:
+                case AssignmentCommandParameterType.ColorVibrancy:
                     propertyNumber = ConfigurationPropertyNumberEnum.Vibrancy;
                     break;
-                case AssignmentCommandParameterType.PARMTYPE_COLORSWATCH:
+                case AssignmentCommandParameterType.ColorSwatchID:
                     propertyNumber = ConfigurationPropertyNumberEnum.ColorSwatchTemplateID;
                     break;
                 case AssignmentCommandParameterType.PARMTYPE_CLOCKGROUP:

@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         AddEntryToObjectTypeToTweakedObjectsMap(syncedObject.ObjectType, domainObject, syncedObject);
                         break;
                     //Processor object is being rendered as area in tweaks
-                    case ObjectType.ProcessorDevice:
+                    case ObjectType.Processor:
                         ProjectDomainObjectBase PdomainObject = (ProjectDomainObjectBase)psm.GetSyncedDomainObject(syncedObject);
                         // Filed under Area, so processor renames appear under the area heading and
                         // use the area template.

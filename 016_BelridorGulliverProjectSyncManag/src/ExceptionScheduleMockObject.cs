@@ -180,11 +180,11 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // that same value.
             if (this.Year == 0)
             {
-                reusableRoutine.SetExceptionScheduleType(ExceptionScheduleType.Yearly, 0);
+                reusableRoutine.SetExceptionScheduleType(ExceptionScheduleType.RepeatAnnually, 0);
             }
             else
             {
-                reusableRoutine.SetExceptionScheduleType(ExceptionScheduleType.YearSpecific, this.Year);
+                reusableRoutine.SetExceptionScheduleType(ExceptionScheduleType.DifferentForEachYear, this.Year);
             }
 
             // The base sync runs only after the domain schedule and routine have been updated.

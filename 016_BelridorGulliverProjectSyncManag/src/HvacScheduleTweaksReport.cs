@@ -22,6 +22,7 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using static Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicUtilities;
 
 namespace Belridor.Gulliver.ProjectSyncManager
 {
@@ -123,7 +124,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // Letting it go too far without any lines immediately causes a crash.
             // Putting dummy data in here at the right spot ensures the column header 
             // gets printed.
-            DataTable dataTable = InitializeReturnDataTable(reportTemplate, isZoneObject: true);
+            DataTable dataTable = InitializeReturnDataTable(reportTemplate, true);
 
             // Iterate though the collections and fill the datatable row with Hvac Schedule
             // names and respective events
@@ -133,19 +134,19 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 // The schedule line goes in column 1, events in column 3 and property changes in
                 // column 6; the extra true argument is passed only for schedule rows.
                 AddDataRow(dataTable, hvacDailyScheduleDisplayString,
-                                           columnIndex: 1, true);
+                                           1, true);
 
                 foreach (string hvacScheduleEventsDisplayString in
                                      HvacScheduleDisplayStringCollection[hvacDailyScheduleDisplayString].Keys)
                 {
                     AddDataRow(dataTable, hvacScheduleEventsDisplayString,
-                                               columnIndex: 3);
+                                               3);
 
                     foreach (string eventPropertyDisplayString in
                                          HvacScheduleDisplayStringCollection[hvacDailyScheduleDisplayString][hvacScheduleEventsDisplayString])
                     {
                         AddDataRow(dataTable, eventPropertyDisplayString,
-                                                   columnIndex: 6);
+                                                   6);
                     }
                 }
             }
@@ -261,7 +262,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                             GetWeekDaysNameFromInteger(Convert.ToInt32(syncedObject.OriginalValue)),
                             GetWeekDaysNameFromInteger(Convert.ToInt32(syncedObject.UpdatedValue)));
                     break;
-                case ConfigurationPropertyNumberEnum.Description:
+                case ConfigurationPropertyNumberEnum.Name:
                     daysChangesDisplayText = BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)updatedHvacScheduleNameStringId,
                                 syncedObject.OriginalValue, syncedObject.UpdatedValue);
                     break;

@@ -579,16 +579,16 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 case PhysicalButtonType.PicoRaiseButton:
                     buttonText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KPDSTR_PicoRaiseButton, (CultureInfo)null);
                     break;
-                case PhysicalButtonType.PicoLowerButton:
+                case PhysicalButtonType.PICOseeTouchLower:
                     buttonText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KPDSTR_PicoLowerButton, (CultureInfo)null);
                     break;
-                case PhysicalButtonType.PicoFavoriteButton:
+                case PhysicalButtonType.PICOseeTouchFavorite:
                     buttonText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KPDSTR_FavoriteButton, (CultureInfo)null);
                     break;
-                case PhysicalButtonType.PicoOffButton:
+                case PhysicalButtonType.PICOseeTouchOff:
                     buttonText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KPDSTR_PicoOnButton, (CultureInfo)null);
                     break;
-                case PhysicalButtonType.PicoOnButton:
+                case PhysicalButtonType.PICOseeTouchOn:
                     buttonText = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KPDSTR_PicoOffButton, (CultureInfo)null);
                     break;
                 default:

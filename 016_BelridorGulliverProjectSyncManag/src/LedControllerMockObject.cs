@@ -97,6 +97,45 @@ namespace Belridor.Gulliver.ProjectSyncManager
             }
         }
         #endregion
+
+        #region Constructors
+        /// <summary>
+        /// Takes each property's old value from the stored controller, as KeypadControllerMockObject does; with no stored
+        /// controller every property starts with null values.
+        /// </summary>
+        public LedControllerMockObject(uint objectId, Infrastructure.DomainObjectFramework.ObjectType objectType, uint parentId, Infrastructure.DomainObjectFramework.ObjectType parentObjectType)
+            : base(objectId, objectType, parentId, parentObjectType)
+        {
+            object extendedObjectId = null, sortOrder = null, nightlight = null, statusOn = null, fakeFeedbackTime = null,
+                flashOneOff = null, flashOneOn = null, flashTwoOff = null, flashTwoOn = null, modelInfoId = null;
+            LedController controller = UnderlyingDomainObject;
+            if (controller != null)
+            {
+                extendedObjectId = controller.Xid;
+                sortOrder = controller.SortOrder;
+                nightlight = controller.DefaultNightlightIntensity;
+                statusOn = controller.DefaultStatusOnIntensity;
+                fakeFeedbackTime = controller.FakeFeedbackTime;
+                flashOneOff = controller.FlashOneOffTime;
+                flashOneOn = controller.FlashOneOnTime;
+                flashTwoOff = controller.FlashTwoOffTime;
+                flashTwoOn = controller.FlashTwoOnTime;
+                modelInfoId = controller.LedControllerInfo?.ModelInfo?.Id;
+            }
+
+            ExtendedObjectID = new TweakedProperty(TweakType.None, extendedObjectId, extendedObjectId);
+            SortOrder = new TweakedProperty(TweakType.None, sortOrder, sortOrder);
+            DefaultNightlightIntensity = new TweakedProperty(TweakType.None, nightlight, nightlight);
+            DefaultStatusOnIntensity = new TweakedProperty(TweakType.None, statusOn, statusOn);
+            FakeFeedbackTime = new TweakedProperty(TweakType.None, fakeFeedbackTime, fakeFeedbackTime);
+            FlashOneOffTime = new TweakedProperty(TweakType.None, flashOneOff, flashOneOff);
+            FlashOneOnTime = new TweakedProperty(TweakType.None, flashOneOn, flashOneOn);
+            FlashTwoOffTime = new TweakedProperty(TweakType.None, flashTwoOff, flashTwoOff);
+            FlashTwoOnTime = new TweakedProperty(TweakType.None, flashTwoOn, flashTwoOn);
+            ModelInfoID = new ModelInfoObjectsTweakedProperty<ModelInfo>(ModelInfo.Fetch, TweakType.None, modelInfoId, modelInfoId);
+        }
+        #endregion
+
         #region Internal Methods
         internal override Belridor.Gulliver.DomainObjects.ProjectDomainObjectBase GetUnderlyingDomainObject()
         {

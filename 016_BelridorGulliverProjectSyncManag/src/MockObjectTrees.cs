@@ -93,7 +93,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
         /// <summary>
         /// Builds a new list on every call. A kind with no case gives an empty list. Some object
-        /// types are needed by several kinds; for example AST_PRESET is listed for Timeclock,
+        /// types are needed by several kinds; for example Preset is listed for Timeclock,
         /// ShareScene and KeypadButton.
         /// </summary>
         public IEnumerable<ObjectType> GetObjectTypesRequiredForTreeType(MockObjectTreeType treeType)
@@ -103,39 +103,39 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 case MockObjectTreeType.Timeclock:
                     objectTypes.Add(ObjectType.AST_AREA_BRIDGE);
-                    objectTypes.Add(ObjectType.AST_DEVICE);
+                    objectTypes.Add(ObjectType.Device);
                     objectTypes.Add(ObjectType.AST_CUSTOM_APP);
                     objectTypes.Add(ObjectType.AST_CUSTOM_APP_BRIDGE);
-                    objectTypes.Add(ObjectType.AST_TIMECLOCK_SCHEDULE);
-                    objectTypes.Add(ObjectType.AST_TIMECLOCK_EVENT);
-                    objectTypes.Add(ObjectType.AST_PHYSICAL_STATION);
+                    objectTypes.Add(ObjectType.TimeClock);
+                    objectTypes.Add(ObjectType.TimeClockEvent);
+                    objectTypes.Add(ObjectType.ControlStationDevice);
                     objectTypes.Add(ObjectType.AST_TIMECLOCK_TIME_ARG);
-                    objectTypes.Add(ObjectType.AST_PRESET);
-                    objectTypes.Add(ObjectType.AST_PRESET_ASSIGNMENT);
+                    objectTypes.Add(ObjectType.Preset);
+                    objectTypes.Add(ObjectType.PresetAssignment);
                     break;
                 case MockObjectTreeType.ShareScene:
-                    objectTypes.Add(ObjectType.AST_PRESET);
-                    objectTypes.Add(ObjectType.AST_PRESET_ASSIGNMENT);
+                    objectTypes.Add(ObjectType.Preset);
+                    objectTypes.Add(ObjectType.PresetAssignment);
                     break;
                 case MockObjectTreeType.KeypadButton:
-                    objectTypes.Add(ObjectType.AST_BUTTON);
-                    objectTypes.Add(ObjectType.AST_BUTTON_GROUP);
-                    objectTypes.Add(ObjectType.AST_PHYSICAL_STATION);
+                    objectTypes.Add(ObjectType.KeypadButton);
+                    objectTypes.Add(ObjectType.ButtonGroup);
+                    objectTypes.Add(ObjectType.ControlStationDevice);
                     objectTypes.Add(ObjectType.AST_DEVICE_CONFIGURATION);
-                    objectTypes.Add(ObjectType.AST_DEVICE_GROUP);
+                    objectTypes.Add(ObjectType.DeviceGroup);
                     objectTypes.Add(ObjectType.AST_BUTTON_GROUP_CONFIGURATION);
                     objectTypes.Add(ObjectType.AST_BUTTON_LINK);
-                    objectTypes.Add(ObjectType.AST_PRESET);
-                    objectTypes.Add(ObjectType.AST_PRESET_ASSIGNMENT);
+                    objectTypes.Add(ObjectType.Preset);
+                    objectTypes.Add(ObjectType.PresetAssignment);
                     break;
                 case MockObjectTreeType.AreaScene:
-                    objectTypes.Add(ObjectType.AST_AREA_PRESET);
-                    objectTypes.Add(ObjectType.AST_PRESET_ASSIGNMENT);
+                    objectTypes.Add(ObjectType.Scene);
+                    objectTypes.Add(ObjectType.PresetAssignment);
                     break;
                 case MockObjectTreeType.ActivatableObject:
                     objectTypes.Add(ObjectType.AST_VIRTUAL_BUTTON);
                     objectTypes.Add(ObjectType.AST_VIRTUAL_BUTTON_GROUP);
-                    objectTypes.Add(ObjectType.AST_LEDDRIVER);
+                    objectTypes.Add(ObjectType.LEDDriver);
                     objectTypes.Add(ObjectType.AST_LEDDRIVER_GROUP);
                     objectTypes.Add(ObjectType.AST_RELAY_GROUP);
                     objectTypes.Add(ObjectType.AST_RELAYS);
@@ -143,11 +143,11 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     objectTypes.Add(ObjectType.AST_MASTER_RELAY);
                     objectTypes.Add(ObjectType.AST_KEYBOARD_LINK);
                     objectTypes.Add(ObjectType.AST_INPUT_DEVICE_LINK);
-                    objectTypes.Add(ObjectType.AST_AREA);
+                    objectTypes.Add(ObjectType.Area);
                     break;
                 case MockObjectTreeType.NaturalShow:
-                    objectTypes.Add(ObjectType.AST_NATURALSHOW);
-                    objectTypes.Add(ObjectType.AST_NATURALSHOW_PRESET);
+                    objectTypes.Add(ObjectType.NaturalShow);
+                    objectTypes.Add(ObjectType.NaturalShowStep);
                     break;
             }
 

@@ -221,7 +221,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 }
 
                 // Step6 is the last step, so only lower steps have a next step.
-                if (stepMOWithNo.Value < BasicNaturalShowStepNumber.Step6)
+                if (stepMOWithNo.Value < BasicNaturalShowStepNumber.RampDownStopStepNumber)
                 {
                     var nextStep = stepMOWithNo.Value.GetNextStep();
                     var (nextStepConfigTime, nextStepOffsetTime, nextStepId) = GetTimeAndOffsetFromMockOrDomainObject(newStepMOsWithNo, nextStep);
@@ -262,15 +262,15 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // and Step6.
             if (newStepMOsWithNo.Values.Any(step => step.IsRampUp()))
             {
-                validationSuccessful = DoesMidStepMatchCalculatedValue(newStepMOsWithNo, BasicNaturalShowStepNumber.Step1,
-                    BasicNaturalShowStepNumber.Step2, BasicNaturalShowStepNumber.Step3);
+                validationSuccessful = DoesMidStepMatchCalculatedValue(newStepMOsWithNo, BasicNaturalShowStepNumber.RampUpStartStepNumber,
+                    BasicNaturalShowStepNumber.RampUpMidStepNumber, BasicNaturalShowStepNumber.RampUpStopStepNumber);
             }
             if (validationSuccessful)
             {
                 if (newStepMOsWithNo.Values.Any(step => step.IsRampDown()))
                 {
-                    validationSuccessful = DoesMidStepMatchCalculatedValue(newStepMOsWithNo, BasicNaturalShowStepNumber.Step4,
-                        BasicNaturalShowStepNumber.Step5, BasicNaturalShowStepNumber.Step6);
+                    validationSuccessful = DoesMidStepMatchCalculatedValue(newStepMOsWithNo, BasicNaturalShowStepNumber.RampDownStartStepNumber,
+                        BasicNaturalShowStepNumber.RampDownMidStepNumber, BasicNaturalShowStepNumber.RampDownStopStepNumber);
                 }
             }
             return validationSuccessful;
@@ -371,8 +371,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // ValidateExecute result decides validity.
             if (validationSuccessful && propagatedRampUpModeSteps == BasicNaturalShowStepNumberExtenstion.AllRampUpSteps.Count)
             {
-                var (firstRampUpStepConfigTime, firstRampUpStepOffsetTime, _) = GetTimeAndOffsetFromMockOrDomainObject(newStepMOsWithNo, BasicNaturalShowStepNumber.Step3);
-                var (secondRampUpStepConfigTime, secondRampUpStepOffsetTime, _) = GetTimeAndOffsetFromMockOrDomainObject(newStepMOsWithNo, BasicNaturalShowStepNumber.Step4);
+                var (firstRampUpStepConfigTime, firstRampUpStepOffsetTime, _) = GetTimeAndOffsetFromMockOrDomainObject(newStepMOsWithNo, BasicNaturalShowStepNumber.RampUpStopStepNumber);
+                var (secondRampUpStepConfigTime, secondRampUpStepOffsetTime, _) = GetTimeAndOffsetFromMockOrDomainObject(newStepMOsWithNo, BasicNaturalShowStepNumber.RampDownStartStepNumber);
                 validationSuccessful = new SetDayTimeStepTimePropertiesCommand(GetUnderlyingDomainObject(), firstRampUpStepOffsetTime, firstRampUpStepConfigTime,
                     secondRampUpStepOffsetTime, secondRampUpStepConfigTime).ValidateExecute().IsValid;
             }
@@ -380,8 +380,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // Runs only after the day-time check passed, with the Step6 and Step3 times as given.
             if (validationSuccessful && propagatedRampDownModeSteps == BasicNaturalShowStepNumberExtenstion.AllRampDownSteps.Count)
             {
-                var (firstRampDownStepConfigTime, firstRampDownStepOffsetTime, _) = GetTimeAndOffsetFromMockOrDomainObject(newStepMOsWithNo, BasicNaturalShowStepNumber.Step6);
-                var (secondRampDownStepConfigTime, secondRampDownStepOffsetTime, _) = GetTimeAndOffsetFromMockOrDomainObject(newStepMOsWithNo, BasicNaturalShowStepNumber.Step3);
+                var (firstRampDownStepConfigTime, firstRampDownStepOffsetTime, _) = GetTimeAndOffsetFromMockOrDomainObject(newStepMOsWithNo, BasicNaturalShowStepNumber.RampDownStopStepNumber);
+                var (secondRampDownStepConfigTime, secondRampDownStepOffsetTime, _) = GetTimeAndOffsetFromMockOrDomainObject(newStepMOsWithNo, BasicNaturalShowStepNumber.RampUpStopStepNumber);
                 validationSuccessful = new SetNightTimeStepTimePropertiesCommand(GetUnderlyingDomainObject(), firstRampDownStepOffsetTime, firstRampDownStepConfigTime,
                     secondRampDownStepOffsetTime, secondRampDownStepConfigTime).ValidateExecute().IsValid;
             }

@@ -17,6 +17,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
+using RuntimeString = Belridor.Gulliver.Infrastructure.I18N.I18NStringKey;
 using AstronomicUtilities = Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using Microsoft.Extensions.Logging;
 using ObjectType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
@@ -152,8 +153,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
             if (GulliverConfiguration.Instance.ProductType.SupportsDayNightNaturalShowMode())
             {
                 ReportDetails.DisplayName = ((BasicNaturalShowStepNumber)StepNumber.NewValue == BasicNaturalShowStepNumber.DaytimeStep) ? 
-                    BelridorEnum.GetValueString(DayNightModeSettingsType.DayMode) : 
-                    BelridorEnum.GetValueString(DayNightModeSettingsType.NightMode);
+                    BelridorEnum.GetValueString(DayNightModeSettingsType.Day) : 
+                    BelridorEnum.GetValueString(DayNightModeSettingsType.Night);
                 changeStringKey = RuntimeString.DayNightShowStepChangedNotification;
             }
             else

@@ -217,7 +217,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
                 // MaintainCurrentLevel gets an empty parameter-type list, so no parameters are
                 // loaded and AddUpdateAssignmentCommandParameter ignores every index for it.
-                if (this.presetAssignmentCommandType == AssignmentCommandType.MaintainCurrentLevel)
+                if (this.presetAssignmentCommandType == AssignmentCommandType.LevelUnchanged)
                 {
                     this.parameterTypesForCommandType = new List<AssignmentCommandParameterType>();
                 }
@@ -293,7 +293,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     // PrepareDataForReports fetch it again.
                     this.assignableObject = DomainObjectFactory.GetAssignableObject(this.AssignableObjectType, this.AssignableObjectId);
 
-                    if (this.presetAssignmentCommandType != AssignmentCommandType.MaintainCurrentLevel)
+                    if (this.presetAssignmentCommandType != AssignmentCommandType.LevelUnchanged)
                     {
                         if (this.assignableObject != null)
                         {
@@ -391,13 +391,13 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // Any earlier MergeValueTweak that could not place its value invalidates the
             // assignment, and so does a MaintainCurrentLevel command on an assignment already in
             // the project.
-            if (this.hasInvalidTweaks || (this.PresetAssignmentCommandType == AssignmentCommandType.MaintainCurrentLevel && this.UnderlyingDomainObject != null))
+            if (this.hasInvalidTweaks || (this.PresetAssignmentCommandType == AssignmentCommandType.LevelUnchanged && this.UnderlyingDomainObject != null))
             {
                 this.IsValid = false;
                 return;
             }
             
-            if (this.PresetAssignmentCommandType != AssignmentCommandType.MaintainCurrentLevel)
+            if (this.PresetAssignmentCommandType != AssignmentCommandType.LevelUnchanged)
             {
                 // All returns true on an empty dictionary, so an assignment with no parameters, or
                 // with none changed, is invalid here. A new assignment passes only because
@@ -537,7 +537,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // conversion first narrows the value to 16 bits and casts the result to ushort.
             switch (presetAssignmentCommandType)
             {
-                case AssignmentCommandType.LOWER:
+                case AssignmentCommandType.Lower:
                         // For LOWER, an intensity value goes through the processor-level
                         // conversion, and any non-zero result becomes 100. So a converted 37 is
                         // stored as 100, and 0 stays 0.
@@ -547,7 +547,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                             parameterValue = parameterValue > 0 ? 100 : parameterValue;
                         }
                     break;
-                case AssignmentCommandType.RAISE:
+                case AssignmentCommandType.Raise:
                 case AssignmentCommandType.RaiseToLevel:
                         // RAISE and RaiseToLevel convert only the level parameter; their other
                         // parameters pass through as sent.
@@ -569,7 +569,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         }
                     break;
                 // For MaintainCurrentLevel, every parameter type is converted, not just one.
-                case AssignmentCommandType.MaintainCurrentLevel:
+                case AssignmentCommandType.LevelUnchanged:
                     parameterValue = (ushort)Utilities.GetProcessorLevelAs32BitUnsignedInteger((UInt16)parameterValue).Value;
                     break;
                 case AssignmentCommandType.LCTTimeSwitchedOff:
@@ -584,7 +584,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // of 20 sent for a Switched zone is stored as 0.
             if (assignmentCommandParameterType == AssignmentCommandParameterType.RaiseRateWithFlash)
             {
-                if (presetAssignmentCommandType == AssignmentCommandType.RaiseFan || presetAssignmentCommandType == AssignmentCommandType.LOWER)
+                if (presetAssignmentCommandType == AssignmentCommandType.RaiseFan || presetAssignmentCommandType == AssignmentCommandType.Lower)
                 {
                     parameterValue = 0;
                 }
@@ -611,7 +611,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
             switch (syncObject.PropertyNumber)
             {
-                case ConfigurationPropertyNumberEnum.AssignableLevel:
+                case ConfigurationPropertyNumberEnum.Level:
                     // The level property goes to the first parameter type that holds a level,
                     // scene number or enum level value, so whichever of these the command type
                     // lists first receives it. First throws when the list has none of them.
@@ -632,7 +632,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     });
                     index = parameterTypesForCommandType.IndexOf(parameterType);
                     break;
-                case ConfigurationPropertyNumberEnum.SwitchOnOrFadeIn:
+                case ConfigurationPropertyNumberEnum.Fade:
                     // Fade in maps to the RaiseRateWithFlash position; fade out, below, maps to
                     // LowerRateWithFlash.
                     parameterType = parameterTypesForCommandType.First(assignmentCommandParameterType => assignmentCommandParameterType == AssignmentCommandParameterType.RaiseRateWithFlash);
@@ -1057,7 +1057,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
                 // MaintainCurrentLevel adds the single unaffected line in addition to any
                 // parameter lines.
-                if (this.presetAssignmentCommandType == AssignmentCommandType.MaintainCurrentLevel)
+                if (this.presetAssignmentCommandType == AssignmentCommandType.LevelUnchanged)
                 {
                     ReportDetails.AddPropertyDetails(this.unaffectedString);
                 }
@@ -1362,7 +1362,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 // processor sent.
                 case ControlType.Switched:
                 case ControlType.SwitchedLevel:
-                    guiAssignmentCommandType = AssignmentCommandType.LOWER;
+                    guiAssignmentCommandType = AssignmentCommandType.Lower;
                     break;
 
                 case ControlType.FanSpeed:
@@ -1515,10 +1515,10 @@ namespace Belridor.Gulliver.ProjectSyncManager
         private string GetAssignableItemName()
         {
             // The item name depends on the command group recalculated at the start of
-            // PrepareDataForReports; AssignObjectType.None yields an empty name.
+            // PrepareDataForReports; AssignObjectType.Unknown yields an empty name.
             var assignableObjectType = PresetAssignment.GetAssignObjectType(this.assignableObject, this.presetAssignmentCommandGroup);
             
-            if (assignableObjectType == AssignObjectType.None)
+            if (assignableObjectType == AssignObjectType.Unknown)
             {
                 return string.Empty;
             }

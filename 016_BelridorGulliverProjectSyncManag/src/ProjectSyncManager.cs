@@ -701,7 +701,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 Log.LogInformation("{Message}", BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)projectSyncCompleted));
 
                 // Save project version to history
-                VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, VersionOperationTypes.Re_sync);
+                VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, VersionOperationTypes.HomeownerTweaks);
             }
             catch (Exception ex)
             {
@@ -1053,7 +1053,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                             }
 
                             break;
-                        case AssignmentCommandType.NoAction:
+                        case AssignmentCommandType.NoCommand:
                             // A NoAction assignment has no parameter to read, so OriginalValue is
                             // set to UNAFFECTED_LEVEL. The new value is converted without the
                             // UNAFFECTED_LEVEL check used above, and IsValid is left as it was. At
@@ -1149,7 +1149,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
                     // The rate case asks IsUnaffected, but this branch checks whether
                     // AssignmentCommandType is NoAction.
-                    if (presetAssignmentObject.AssignmentCommandType != AssignmentCommandType.NoAction)
+                    if (presetAssignmentObject.AssignmentCommandType != AssignmentCommandType.NoCommand)
                     {
                         // Get Assignment Command Parameter to validate and check if sync is required.
                         assignmentCommandParameterObject = presetAssignmentObject.GetAssignmentCommandParameter(AssignmentCommandParameterType.TimeToRelease);
@@ -1598,7 +1598,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                                     isInvalidObject = true;
                                 }
                                 break;
-                            case ObjectType.LOAD:
+                            case ObjectType.Load:
                                 // LOAD entries are applied to a Fixture through their own
                                 // overload, which handles load type and phase control.
                                 var loadDO = Fixture.Fetch(syncObject.ObjectId);
@@ -1825,7 +1825,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                             presetAssignment.UpdateParameter(AssignmentCommandParameterType.ReportableSceneNumberProcessorSteps, Convert.ToInt32(syncObject.UpdatedValue));
                             message = syncObject.UpdatedValue.ToString();
                             break;
-                        case AssignmentCommandType.NoAction:
+                        case AssignmentCommandType.NoCommand:
                             // A NoAction assignment is first turned into TriggerPresetWithFade, so
                             // the value is written as a preset step on that command type.
                             presetAssignment.AssignmentCommandType = AssignmentCommandType.TriggerPresetWithFade;
@@ -1841,7 +1841,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 case ConfigurationPropertyNumberEnum.PROPERTYNUM_RAISE_LOWER_RATE:
                     // Same NoAction conversion as above. It happens before the check below, so a
                     // converted assignment always gets its rate written.
-                    if (presetAssignment.AssignmentCommandType == AssignmentCommandType.NoAction)
+                    if (presetAssignment.AssignmentCommandType == AssignmentCommandType.NoCommand)
                     {
                         presetAssignment.AssignmentCommandType = AssignmentCommandType.TriggerPresetWithFade;
                     }
@@ -1856,7 +1856,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
                     break;
                 case ConfigurationPropertyNumberEnum.PROPERTYNUM_IR_TRANSMIT_TIME_IN_0_25_SECONDS_INCREMENTS:
-                    if (presetAssignment.AssignmentCommandType == AssignmentCommandType.NoAction)
+                    if (presetAssignment.AssignmentCommandType == AssignmentCommandType.NoCommand)
                     {
                         presetAssignment.AssignmentCommandType = AssignmentCommandType.TriggerPresetWithFade;
                     }
@@ -2024,8 +2024,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 switch (objectType)
                 {
-                    case ObjectType.BUTTON:
-                    case ObjectType.CSDEVICE:
+                    case ObjectType.Button:
+                    case ObjectType.ControlStationDevice:
                     case ObjectType.QS_BUTTON_LINK:
                         isActivatable = true;
                         break;
@@ -2047,9 +2047,9 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 // Keypads, dimming load link devices and control station devices count as
                 // activatable devices.
-                case ObjectType.KEYPAD_DEVICE:
+                case ObjectType.KeypadDevice:
                 case ObjectType.DIMMING_LOAD_LINK_DEVICE:
-                case ObjectType.CONTROLSTATION_DEVICE:
+                case ObjectType.ControlStationDevice:
                     isActivatableDevice = true;
                     break;
             }

@@ -27,41 +27,41 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // Each case creates a new handler, so no report state carries over between calls.
             switch (reportTemplate.ReportFunction.FunctionType)
             {
-                case ReportFunctionType.ButtonNameTweaks:
+                case ReportFunctionType.ButtonTweakReport:
                     tweakReportHandler = new ButtonTweaksReport();
                     break;
 
-                case ReportFunctionType.AreaNameTweaks:
+                case ReportFunctionType.AreaTweakReport:
                     tweakReportHandler = new AreaTweaksReport();
                     break;
 
-                case ReportFunctionType.ZoneNameTweaks:
+                case ReportFunctionType.ZoneTweakReport:
                     tweakReportHandler = new ZoneTweaksReport();
                     break;
 
-                case ReportFunctionType.TimeClockEventNameTweaks:
+                case ReportFunctionType.TimeClockEventTweakReport:
                     tweakReportHandler = new TimeClockEventTweakReport();
                     break;
 
-                case ReportFunctionType.SharedSceneNameTweaks:
+                case ReportFunctionType.SharedScenesTweakReport:
                     tweakReportHandler = new SharedSceneTweaksReport();
                     break;
 
-                case ReportFunctionType.ShadeGroupNameTweaks:
+                case ReportFunctionType.ShadeGroupsTweakReport:
                     tweakReportHandler = new ShadeGroupTweaksReport();
                     break;
 
-                case ReportFunctionType.HvacScheduleNameTweaks:
+                case ReportFunctionType.HvacScheduleTweaksReport:
                     tweakReportHandler = new HvacScheduleTweaksReport();
                     break;
 
-                case ReportFunctionType.DomainObjectNameTweaks:
+                case ReportFunctionType.DomainObjectNameTweakReport:
                     tweakReportHandler = new DomainObjectNameTweakReport();
                     break;
-                case ReportFunctionType.NaturalShowTweaks:
+                case ReportFunctionType.NaturalShowTweak:
                     tweakReportHandler = new TweaksReport.NaturalShowTweaksReport();
                     break;
-                case ReportFunctionType.ArdModificationTweaks:
+                case ReportFunctionType.ArdModification:
                     tweakReportHandler = new TweaksReport.ArdModificationReport();
                     break;
             }

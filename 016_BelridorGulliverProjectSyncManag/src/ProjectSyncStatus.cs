@@ -63,6 +63,12 @@ namespace Belridor.Gulliver.ProjectSyncManager
         SyncingARDModifications,
         ARDSyncCompleted,
         DuplicateObjectFound,
-        Cancelled = 23
+        Cancelled = 23,
+        // named by 033 (DatabaseDownloadManager), written here; numbers not in the first commit
+        ProcessorTrueNumFailed = 24,
+        ProcessorTrueNumSuccessful = 25,
+        ProcessorDbDownload = 26,
+        ProcessorDbDownloadSuccessful = 27,
+        ProcessorDbDownloadFailed = 28
     }
 }

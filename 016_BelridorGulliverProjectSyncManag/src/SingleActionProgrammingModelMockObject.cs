@@ -279,7 +279,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 // Each branch stores the converted value and marks the property Updated only when
                 // IsUpdated reports a change, so a value equal to the old one leaves the tweak
                 // type as it was.
-                case ConfigurationPropertyNumberEnum.OnPresetPointer:
+                case ConfigurationPropertyNumberEnum.OnPresetNumber:
                     this.OnPresetID.NewValue = Convert.ToUInt32(syncObject.UpdatedValue);
                     if (this.OnPresetID.IsUpdated)
                     {
@@ -287,7 +287,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                     }
 
                     break;
-                case ConfigurationPropertyNumberEnum.DoubleTapPresetPointer:
+                case ConfigurationPropertyNumberEnum.DoubleTapPresetNumber:
                     // DoubleTapPresetID is created on first read here if it is still null, so this
                     // test always passes.
                     if (this.DoubleTapPresetID != null)

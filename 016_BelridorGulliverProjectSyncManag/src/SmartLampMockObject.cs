@@ -17,7 +17,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 // The ??= operator builds the one-element list on first read and returns the
                 // cached list afterwards.
-                return parentObjectTypeList ??= [Gulliver.Infrastructure.DomainObjectFramework.ObjectType.BELRIDOR_DEVICE];
+                return parentObjectTypeList ??= [Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Device];
             }
         }
 

@@ -242,7 +242,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         }
                     }
 
-                    this.AddProgrammingChangesToDataTable(presetAssignmentDetails, returnDataTable, level, isPresetAssignmentReport: true);
+                    this.AddProgrammingChangesToDataTable(presetAssignmentDetails, returnDataTable, level, true);
                 }
             }
         }

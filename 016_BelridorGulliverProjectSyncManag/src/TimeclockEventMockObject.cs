@@ -12,6 +12,7 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
@@ -181,8 +182,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
             uint timeOfDay = Convert.ToUInt32(TimeOfDay.NewValue);
 
             //ValidateOffset
-            if (timeOfDay == (uint)TimeclockEventSpecialTime.AtSunrise ||
-                timeOfDay == (uint)TimeclockEventSpecialTime.AtSunset)
+            if (timeOfDay == (uint)AstronomicEventType.Sunrise ||
+                timeOfDay == (uint)AstronomicEventType.Sunset)
             {
                 //valid range is -720 to 720
                 if (offset < NoonInMinutesBeforeMidnight || offset > NoonInMinutesAfterMidnight)
@@ -203,8 +204,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
             //ValidateTimeOfDay
             if (timeOfDay < 0 || timeOfDay > MaxTimeInMinutesForFixedTimeclockEvent)
             {
-                if (timeOfDay != (uint)TimeclockEventSpecialTime.AtSunrise &&
-                    timeOfDay != (uint)TimeclockEventSpecialTime.AtSunset)
+                if (timeOfDay != (uint)AstronomicEventType.Sunrise &&
+                    timeOfDay != (uint)AstronomicEventType.Sunset)
                 {
                     IsValid = false;
                     return;
@@ -376,7 +377,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 tce => tce.Name.Equals(UnderlyingDomainObject.Name, StringComparison.InvariantCultureIgnoreCase));
             if (tsksWhoseNameAreChanged != null)
             {
-                var newName = timeclock.GetNextChildObjectName(ObjectType.TimeClockEvent, tsksWhoseNameAreChanged.Name);
+                var newName = timeclock.GetNextChildObjectName(ObjectType.TimeClockEvent, tsksWhoseNameAreChanged.Name, 3);
                 Log.LogInformation("Timeclock event {TimeClockEventName} (ID:{TimeClockEventId}) " +
                     "has been renamed to {NewName} to avoid conflicts with syncing timeclock events",
                     tsksWhoseNameAreChanged.Name, tsksWhoseNameAreChanged.Id, newName);
@@ -550,13 +551,13 @@ namespace Belridor.Gulliver.ProjectSyncManager
         private string GetDisplayTime(ushort timeOfDay, short offset)
         {
             string result = string.Empty;
-            if (timeOfDay != (ushort)TimeclockEventSpecialTime.AtSunrise && timeOfDay != (ushort)TimeclockEventSpecialTime.AtSunset)
+            if (timeOfDay != (ushort)AstronomicEventType.Sunrise && timeOfDay != (ushort)AstronomicEventType.Sunset)
             {
                 result = GetTimeString(timeOfDay);
             }
             else
             {
-                if (timeOfDay == (ushort)TimeclockEventSpecialTime.AtSunrise)
+                if (timeOfDay == (ushort)AstronomicEventType.Sunrise)
                 {
                     if (offset == 0)
                     {
@@ -571,7 +572,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         result = GetDurationString(Math.Abs(offset), (I18NStringKey)AfterSunriseString);
                     }
                 }
-                else if (timeOfDay == (ushort)TimeclockEventSpecialTime.AtSunset)
+                else if (timeOfDay == (ushort)AstronomicEventType.Sunset)
                 {
                     if (offset == 0)
                     {

@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 // If the schedule has no stored object yet, a null start date is still flagged
                 // Updated, so the new schedule reports the no-data indicator for it; otherwise a
                 // value is flagged only when IsUpdated is true.
-                case (uint)TimeClockEventScheduleByDay.PropertyNumberEnum.StartDateProp:
+                case (uint)ConfigurationPropertyNumberEnum.WeeklyTimeClockEventStartDate:
                     {
                         // The as cast turns a value of any other type into null rather than
                         // throwing.
@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         }
                         break;
                     }
-                case (uint)TimeClockEventScheduleByDay.PropertyNumberEnum.EndDateProp:
+                case (uint)ConfigurationPropertyNumberEnum.WeeklyTimeClockEventEndDate:
                     {
                         // The end date follows the same rule as the start date, including the
                         // special case for a new schedule with a null value.
@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                         }
                         break;
                     }
-                case (uint)TimeClockEventScheduleByDay.PropertyNumberEnum.WeekDaysProp:
+                case (uint)ConfigurationPropertyNumberEnum.WeeklyTimeClockEventDaysOfWeek:
                     {
                         // Unlike the dates, week days use a direct cast, so a value of another
                         // type throws here; there is also no special case for new schedules.

@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             {
                 if (parentObjectTypeList == null)
                 {
-                    parentObjectTypeList = new List<ObjectType>() { ObjectType.GulliverRoot };
+                    parentObjectTypeList = new List<ObjectType>() { ObjectType.Project };
                 }
                 return parentObjectTypeList;
             }
@@ -389,7 +389,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
         /// </summary>
         private string GetNextTimeclockEventName()
         {
-            string newTimeclockEventNameBaseString = BelridorI18N.I18N.GetString(I18NStringKey.STRING_ID_TIMECLOCK_EVENT_EDIT_SCREEN_TIMECLOCK_EVENT_NAME);
+            string newTimeclockEventNameBaseString = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.STRING_ID_TIMECLOCK_EVENT_EDIT_SCREEN_TIMECLOCK_EVENT_NAME);
             if (newTimeclockEventNameBaseString.Length > 0)
                 newTimeclockEventNameBaseString += " ";
 

@@ -353,14 +353,14 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
         protected override string GetProgrammingModelName()
         {
-            string programmingModelName = BelridorI18N.I18N.GetString(I18NStringKey.STRING_ID_COMMON_STRING_FORM_TOGGLE);
+            string programmingModelName = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.STRING_ID_COMMON_STRING_FORM_TOGGLE);
 
             //The following if condition may cause the modified mock object's name not displayed when programming model original object is not tweaked but its' child object,
             //i.e. when the xml is being processed and I use contractor software to open it for comparing with the device.
             if (AllowDoubleTap.TweakType == TweakType.Updated)
             {
-                programmingModelName = BelridorI18N.I18N.GetString(I18NStringKey.FORMAT_ID_SYNC_MANAGER_VIEW_FORMAT_MODEL_DISPLAY_NAME_FOR_MODIFIED,
-                    programmingModelName, BelridorI18N.I18N.GetString(I18NStringKey.ALLOW_DOUBLE_TAP_COMMON_STRING_BELRIDOR_OS), FormatDisplayName(AllowDoubleTap.OldValue, AllowDoubleTap.NewValue));
+                programmingModelName = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.FORMAT_ID_SYNC_MANAGER_VIEW_FORMAT_MODEL_DISPLAY_NAME_FOR_MODIFIED,
+                    programmingModelName, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ALLOW_DOUBLE_TAP_COMMON_STRING_BELRIDOR_OS), FormatDisplayName(AllowDoubleTap.OldValue, AllowDoubleTap.NewValue));
             }
             return programmingModelName;
         }

@@ -16,7 +16,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using WebSupergoo.ABCpdf13.Internal;
 using System.Diagnostics;
 using Belridor.Gulliver.Infrastructure.I18N;
-using AppMonitorLib;
 using Belridor.AppMonitorServices.Utilities;
 
 namespace Belridor.Gulliver.FloorPlan

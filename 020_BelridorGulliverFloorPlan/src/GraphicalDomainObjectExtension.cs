@@ -675,7 +675,7 @@ public static partial class GraphicalDomainObjectExtension
             if (graphicalObjectBase.GraphicalItemType == GraphicalItemType.CrossSheetRefNote &&
                 (graphicalObjectBase as GraphicalNote).BelridorParent is GraphicalDomainObjectBase graphicalCrossSheetRefNote)
             {
-                List<ProjectDomainObjectBase> connectedCrossSheetRefProjectDomainObjects = graphicalCrossSheetRefNote.GetCrossSheetConnectedObjects();
+                List<ProjectDomainObjectBase> connectedCrossSheetRefProjectDomainObjects = graphicalCrossSheetRefNote.GetCrossSheetConnectedObjects().ToList();
 
                 // Linked objects that have a default shape contribute that shape, and Distinct
                 // stops one shape shared by several linked objects from being read twice.
@@ -1893,5 +1893,6 @@ public static partial class GraphicalDomainObjectExtension
     /// Evaluated on each access through BelridorLogging for LogT; only IsHerculesFixtureAssignment
     /// writes to it.
     /// </summary>
+    private class LogT { }
     private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
 }

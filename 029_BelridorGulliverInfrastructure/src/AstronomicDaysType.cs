@@ -30,7 +30,9 @@ namespace Belridor.Gulliver.Infrastructure
         LongestDay = 4,
         ShortestDay = 5,
         CurrentDay = 6,
-        DayOnly = 7
+        DayOnly = 7,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Today = 8
     }
     #endregion
 }

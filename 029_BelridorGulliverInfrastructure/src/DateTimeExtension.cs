@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.Infrastructure
         /// </summary>
         /// <param name="dateTime">DateTime to convert</param>
         /// <returns>DateTime converted to International Standard Organization 8601 Date Time Format</returns>
-        public static string GetISO8601FormatString(DateTime dateTime)
+        public static string GetISO8601FormatString(this DateTime dateTime)
         {
             // The "s" pattern gives yyyy-MM-ddTHH:mm:ss. The Z is appended as text without
             // converting the value, so the value is written exactly as given.

@@ -131,7 +131,7 @@ public class AdvancedConditionalProgrammingModelView : ProgrammingModelView, IPa
         // text.
         if (displayObjectType != WhereProgrammedDisplayObjectType.Sensors)
         {
-            treeNode.DisplayText += string.Format(" ({0})", LutronI18NReader.GetReader().GetInstance().GetString(I18NStringKey.WhereProgrammed_Switch_local));
+            treeNode.DisplayText += string.Format(" ({0})", BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.WhereProgrammed_Switch_local));
         }
 
         // Only triggers also listed in ChildItemsForWhereProgrammed are visited, in trigger

@@ -141,6 +141,25 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
+        /// Gets the processor system model view collection; a system added to it brings its root
+        /// area into the area collection (ProcessorSystemModelViewCollection_CollectionChanged).
+        /// </summary>
+        public ProcessorSystemModelViewCollection ProcessorSystemModelViewCollection
+        {
+            get
+            {
+                if (processorSystemModelViewCollection == null)
+                {
+                    processorSystemModelViewCollection = new ProcessorSystemModelViewCollection(ownerMV.Area.ObservableProcessorSystems, ownerMV);
+                    processorSystemModelViewCollection.CollectionChanged += ProcessorSystemModelViewCollection_CollectionChanged;
+                    OnPropertyChanged("ProcessorSystemModelViewCollection");
+                }
+
+                return processorSystemModelViewCollection;
+            }
+        }
+
+        /// <summary>
         /// Gets the controlstation model view model collection.
         /// </summary>
         /// <value>

@@ -595,7 +595,7 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
             case AssignmentCommandParameterType.HvacScheduleState:
                 UpdateHvacScheduleStateValueForAllAreas(selectedAssignObjectType);
                 break;
-            case AssignmentCommandParameterType.AdjustSetPoint:
+            case AssignmentCommandParameterType.AdjustSetPoints:
                 UpdateAdjustSetPointsValueForAllAreas(selectedAssignObjectType);
                 break;
             case AssignmentCommandParameterType.AdjustDelta:
@@ -632,7 +632,7 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
             case AssignmentCommandParameterType.AutoVibrancy:
                 UpdateAutoVibrancyForAllAreas(selectedAssignObjectType);
                 break;
-            case AssignmentCommandParameterType.WarmDimCurveID:
+            case AssignmentCommandParameterType.WarmDimCurveId:
                 UpdateWarmDimCurveIdForAllAreas(selectedAssignObjectType);
                 break;
             case AssignmentCommandParameterType.NaturalShowSceneIndex:

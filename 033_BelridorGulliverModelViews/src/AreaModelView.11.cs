@@ -964,7 +964,7 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
                     // type is adopted, and any other current value becomes mixed. Example: NonDim,
                     // then a forwardPhase zone gives forwardPhase, then a magneticLV_ELV zone
                     // gives mixed, and later zones keep mixed.
-                    if (AssignedLoadType != AssignLoadType.mixed && AssignedLoadType != zoneModelView.AssignedLoadType)
+                    if (AssignedLoadType != AssignLoadType.Mixed && AssignedLoadType != zoneModelView.AssignedLoadType)
                     {
                         if (AssignedLoadType == AssignLoadType.NonDim)
                         {
@@ -972,7 +972,7 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
                         }
                         else
                         {
-                            this.SetAssignedLoadType(AssignLoadType.mixed);
+                            this.SetAssignedLoadType(AssignLoadType.Mixed);
                         }
                     }
                 }

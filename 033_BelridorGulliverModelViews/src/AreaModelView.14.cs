@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Area receives both values, so the fabric applies from creation onward instead of
             // being set afterwards.
-            ShadeGroup shadeGroup = Area.AddNewShadeGroup(shadeType, fabricType);
+            ShadeGroup shadeGroup = Area.AddNewShadeGroup(shadeType, fabricType, null);
 
             return ShadeGroupModelViewCollection.GetModelView(shadeGroup);
         }
@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.ModelViews
         public ShadeGroupModelView AddNewShadeGroupModelView(ShadeType shadeType)
         {
             // Area chooses the fabric here; only the shade type comes from the caller.
-            ShadeGroup shadeGroup = Area.AddNewShadeGroup(shadeType);
+            ShadeGroup shadeGroup = Area.AddNewShadeGroup(shadeType, null);
 
             return ShadeGroupModelViewCollection.GetModelView(shadeGroup);
         }
@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // The fabric is passed at creation together with the shade type; the zone lookup then
             // works as in the other shade overloads.
-            SwitchLeg switchLeg = Area.AddNewShade(shadeType, fabric) as SwitchLeg;
+            SwitchLeg switchLeg = Area.AddNewShade(shadeType, fabric, null) as SwitchLeg;
             return ZoneModelViewCollection.GetModelView(switchLeg.AssociatedZone) as ShadeZoneModelView;
         }
 
@@ -771,7 +771,7 @@ namespace Belridor.Gulliver.ModelViews
                     areAllObjectsAssigned
                         = (DescendantActiveControlThirdPartyDeviceCount == DescendantAssignableControlThirdPartyDeviceCount);
                     break;
-                case AssignObjectType.Device:
+                case AssignObjectType.Devices:
                     areAllObjectsAssigned
                         = (DescendantActiveControlDeviceCount == DescendantControlDeviceCount);
                     break;

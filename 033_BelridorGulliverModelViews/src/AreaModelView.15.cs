@@ -633,7 +633,7 @@ namespace Belridor.Gulliver.ModelViews
             switch (areaModelView.AssignedFanLoadType)
             {
                 case AssignLoadType.FAN_SPEED:
-                    if (AssignedFanLoadType == AssignLoadType.FAN_MIXED ||
+                    if (AssignedFanLoadType == AssignLoadType.FanMixed ||
                         AssignedFanLoadType == AssignLoadType.FAN_SPEED)
                     {
                         break;
@@ -644,12 +644,12 @@ namespace Belridor.Gulliver.ModelViews
                     }
                     else
                     {
-                        AssignedFanLoadType = AssignLoadType.FAN_MIXED;
+                        AssignedFanLoadType = AssignLoadType.FanMixed;
                     }
                     break;
 
                 case AssignLoadType.FAN_ONOFF:
-                    if (AssignedFanLoadType == AssignLoadType.FAN_MIXED ||
+                    if (AssignedFanLoadType == AssignLoadType.FanMixed ||
                         AssignedFanLoadType == AssignLoadType.FAN_ONOFF)
                     {
                         break;
@@ -660,12 +660,12 @@ namespace Belridor.Gulliver.ModelViews
                     }
                     else
                     {
-                        AssignedFanLoadType = AssignLoadType.FAN_MIXED;
+                        AssignedFanLoadType = AssignLoadType.FanMixed;
                     }
                     break;
 
-                case AssignLoadType.FAN_MIXED:
-                    this.AssignedFanLoadType = AssignLoadType.FAN_MIXED;
+                case AssignLoadType.FanMixed:
+                    this.AssignedFanLoadType = AssignLoadType.FanMixed;
                     break;
             }
         }
@@ -689,7 +689,7 @@ namespace Belridor.Gulliver.ModelViews
                 case AssignLoadType.LED:
                 case AssignLoadType.FLUORESCENT:
                 case AssignLoadType.MAGNETIC_LOW_VOLTAGE:
-                    if (AssignedLoadType == AssignLoadType.MIXED
+                    if (AssignedLoadType == AssignLoadType.Mixed
                         || AssignedLoadType == areaModelView.AssignedLoadType)
                     {
                         break;
@@ -700,12 +700,12 @@ namespace Belridor.Gulliver.ModelViews
                     }
                     else
                     {
-                        this.SetAssignedLoadType(AssignLoadType.MIXED);
+                        this.SetAssignedLoadType(AssignLoadType.Mixed);
                     }
                     break;
 
-                case AssignLoadType.MIXED:
-                    this.SetAssignedLoadType(AssignLoadType.MIXED);
+                case AssignLoadType.Mixed:
+                    this.SetAssignedLoadType(AssignLoadType.Mixed);
                     break;
             }
         }
@@ -917,6 +917,22 @@ namespace Belridor.Gulliver.ModelViews
         public virtual void AddRemovePropertyChangeAndUpdateAssignableObjectCount(DeviceModelViewBase device, int countToUpdate)
         {
             //do nothing
+        }
+
+        /// <summary>
+        /// Follows the device's changes and counts it as link-assignable.
+        /// </summary>
+        protected void AddPropertyChangeAndUpdateAssignableObjectCount(DeviceModelViewBase device)
+        {
+            AddRemovePropertyChangeAndUpdateAssignableObjectCount(device, 1);
+        }
+
+        /// <summary>
+        /// Stops following the device's changes and takes it out of the link-assignable count.
+        /// </summary>
+        protected void RemovePropertyChangeAndUpdateAssignableObjectCount(DeviceModelViewBase device)
+        {
+            AddRemovePropertyChangeAndUpdateAssignableObjectCount(device, -1);
         }
 
         /// <summary>

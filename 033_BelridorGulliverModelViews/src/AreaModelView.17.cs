@@ -373,12 +373,12 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
   /// <summary>
   /// Returns timeclock event
   /// </summary>
-  public IEnumerable<TimeclockEventModelView> TimeclockEventModelViewCollection
+  public IEnumerable<TimeClockEventModelView> TimeclockEventModelViewCollection
   {
     get
     {
       // Timeclock events come from AssociatedTimeclockEvents, not from the Area object directly.
-      return GetModelViewAssociatedWithDomainObject<TimeclockEventModelView>(AssociatedTimeclockEvents);
+      return GetModelViewAssociatedWithDomainObject<TimeClockEventModelView>(AssociatedTimeclockEvents);
     }
   }
 

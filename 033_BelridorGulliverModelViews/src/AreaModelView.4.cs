@@ -290,6 +290,23 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
+        /// Follows a plug-in power supply's link associations, so that assigning it to a link
+        /// updates the area's count of unassigned plug-in power supplies.
+        /// </summary>
+        protected void AddPowerSupplyLinkAssociationCollectionChange(EnclosureDeviceModelView enclosureDeviceModelView)
+        {
+            enclosureDeviceModelView.PowerSupplyLinkAssociationModelViewCollection.CollectionChanged += PowerSupplyLinkAssociationModelViewCollection_CollectionChanged;
+        }
+
+        /// <summary>
+        /// Stops following the power supply's link associations.
+        /// </summary>
+        protected void RemovePowerSupplyLinkAssociationCollectionChange(EnclosureDeviceModelView enclosureDeviceModelView)
+        {
+            enclosureDeviceModelView.PowerSupplyLinkAssociationModelViewCollection.CollectionChanged -= PowerSupplyLinkAssociationModelViewCollection_CollectionChanged;
+        }
+
+        /// <summary>
         /// Keeps the ordered and engraved counters in step with one control-station device. The
         /// counters are keyed by device Id.
         /// </summary>
@@ -310,7 +327,7 @@ namespace Belridor.Gulliver.ModelViews
                     // by 1.
                     UpdateDescendantOrderedEngravableDeviceCount(1, controlStationDevice.Id);
 
-                    if (controlStationDevice.AppliedEngravingCode != EngravingCodeType.None)
+                    if (controlStationDevice.AppliedEngravingCode != EngravingCodeType.NONE)
                     {
                         UpdateDescendantOrderedEngravedDeviceCount(1, controlStationDevice.Id);
                     }
@@ -319,7 +336,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     UpdateDescendantOrderedEngravableDeviceCount(-1, controlStationDevice.Id);
 
-                    if (controlStationDevice.AppliedEngravingCode != EngravingCodeType.None)
+                    if (controlStationDevice.AppliedEngravingCode != EngravingCodeType.NONE)
                     {
                         UpdateDescendantOrderedEngravedDeviceCount(-1, controlStationDevice.Id);
                     }
@@ -331,7 +348,7 @@ namespace Belridor.Gulliver.ModelViews
                 // changes here, while the ordered-engraved count changes only for ordered devices.
                 bool isOrderedForEngraving = controlStationDevice.IsDeviceOrderedForEngraving.HasValue && controlStationDevice.IsDeviceOrderedForEngraving.Value;
 
-                if (controlStationDevice.AppliedEngravingCode != EngravingCodeType.None)
+                if (controlStationDevice.AppliedEngravingCode != EngravingCodeType.NONE)
                 {
                     UpdateDescendantEngravedDeviceCount(1, controlStationDevice.Id);
 

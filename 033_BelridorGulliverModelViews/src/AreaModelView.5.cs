@@ -174,7 +174,7 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, Sys
             // The lighting-style types update both the zone totals and the touch-zone count. Every
             // other branch updates exactly one set of counts.
             case Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.Dimmed:
-            case Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.Relay:
+            case Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.RELAY:
             case Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.ThreeChTuning:
             case Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.NLChroma:
             case Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.NWKDayNight:
@@ -220,7 +220,7 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, Sys
                 this.OnPropertyChanged("HasDimmableLoad");
                 break;
 
-            case Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.Relay:
+            case Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.RELAY:
                 this.OnPropertyChanged("HasSwitchedLoad");
                 break;
 
@@ -413,9 +413,9 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, Sys
             // The integration IDs are reset, with false passed to each reset, before the counters
             // are zeroed. An instance area therefore ends with all five HVAC, thermostat and shade
             // integration counts at zero.
-            this.ResetIntegrationIdForHVACComponent(areaModelView, false);
-            this.ResetIntegrationIdForThermostatModeComponent(areaModelView, false);
-            this.ResetIntegrationIdForShadeGroup(areaModelView, false);
+            ResetIntegrationIdForHVACComponent(areaModelView, false);
+            ResetIntegrationIdForThermostatModeComponent(areaModelView, false);
+            ResetIntegrationIdForShadeGroup(areaModelView, false);
             this.DescendantThermostatModeComponentCount = 0;
             this.DescendantHvacComponentCount = 0;
             this.DescendantIntegrationIDThermostatModeComponentCount = 0;

@@ -3089,7 +3089,7 @@ namespace Belridor.Gulliver.ModelViews
             get
             {
                 if (this.descendantOrderedEngravableDevices == null)
-                    this.UpdateDescendantOrderedEngravableDeviceCount(0);
+                    this.UpdateDescendantOrderedEngravableDeviceCount(0, 0);
 
                 return descendantOrderedEngravableDeviceCount;
             }
@@ -4740,9 +4740,9 @@ namespace Belridor.Gulliver.ModelViews
                         ParameterValueDisplayObject lockedLevelValue = null;
                         // A bit test. The option matches when LevelOptions contains every bit of
                         // OFF_UNAFFECTED_WithResetFadeDelay, even if other bits are also set.
-                        if ((zoneModelView.AssociatedPresetAssignmentModelView.LevelOptions & (int)Enums.GoToLevelOption.OFF_UNAFFECTED_WithResetFadeDelay) == ((int)Enums.GoToLevelOption.OFF_UNAFFECTED_WithResetFadeDelay))
+                        if ((zoneModelView.AssociatedPresetAssignmentModelView.LevelOptions & (int)InfoObjects.ReferenceInfo.Enums.GoToLevelOption.OFF_UNAFFECTED_WithResetFadeDelay) == ((int)InfoObjects.ReferenceInfo.Enums.GoToLevelOption.OFF_UNAFFECTED_WithResetFadeDelay))
                         {
-                            lockedLevelValue = new ParameterValueDisplayObject(BelridorEnum.GetValueString(Enums.GoToLevelOption.OFF_UNAFFECTED_WithResetFadeDelay, null), zoneModelView.AssociatedPresetAssignmentModelView.LevelOptions, AssignmentCommandType.LockedLevel);
+                            lockedLevelValue = new ParameterValueDisplayObject(BelridorEnum.GetValueString(InfoObjects.ReferenceInfo.Enums.GoToLevelOption.OFF_UNAFFECTED_WithResetFadeDelay, null), zoneModelView.AssociatedPresetAssignmentModelView.LevelOptions, AssignmentCommandType.LockedLevel);
                             // For that option, switched loads update the switched restore level
                             // and all other loads update the restore level. The locked level is
                             // not updated in this case.

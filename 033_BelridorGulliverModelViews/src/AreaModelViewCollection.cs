@@ -14,6 +14,13 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLoggingAttribute]
 	public partial class AreaModelViewCollection : DomainObjectModelViewBase.ModelViewCollectionBase<Area, AreaModelView> 
 	{
+        // The constructor the area, group and processor model views call; it hooks up the sort-order handler below.
+        public AreaModelViewCollection(BelridorObservableReadOnlyCollection<Area> areaCollection, DomainObjectModelViewBase ownerModelView)
+            : base(areaCollection, ownerModelView)
+        {
+            CollectionChanged += AreaModelViewCollection_CollectionChanged;
+        }
+
         // PS-9812 : Updates Custom Sort order to the newly added item in Region
         private void AreaModelViewCollection_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {

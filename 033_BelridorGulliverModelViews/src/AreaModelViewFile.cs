@@ -147,7 +147,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // OfType drops entries that are not HVACZoneModelView, so those are never counted, and
             // phantom zones are excluded by their object type.
-            get { return DescendantAllHvacZones.OfType<HVACZoneModelView>().Count(zone => zone.ObjectType != ObjectType.PHANTOMHVACZONE); }
+            get { return DescendantAllHvacZones.OfType<HVACZoneModelView>().Count(zone => zone.ObjectType != ObjectType.PhantomHVACZone); }
         }
 
 
@@ -226,7 +226,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         public bool HasDaliCCTOnlyZone
         {
-            get { return AreChromaZonesofControlTypePresent(ControlType.DaliCCTOnly); }
+            get { return AreChromaZonesofControlTypePresent(ControlType.DALICCTOnly); }
         }
 
         /// <summary>
@@ -319,7 +319,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Checks four control types in turn through the general zone helper and stops at the
             // first one present.
-            get { return AreZonesOfControlTypePresent(ControlType.OblaniaKelvin) || AreZonesOfControlTypePresent(ControlType.DaliCCTOnly) || AreZonesOfControlTypePresent(ControlType.WhiteTuneSmartLamp) || AreZonesOfControlTypePresent(ControlType.ColorSmartLamp); }
+            get { return AreZonesOfControlTypePresent(ControlType.OblaniaKelvin) || AreZonesOfControlTypePresent(ControlType.DALICCTOnly) || AreZonesOfControlTypePresent(ControlType.WhiteTuneSmartLamp) || AreZonesOfControlTypePresent(ControlType.ColorSmartLamp); }
         }
 
         /// <summary>
@@ -360,7 +360,7 @@ namespace Belridor.Gulliver.ModelViews
                         case ControlType.Dimmed:
                         case ControlType.Switched:
                         case ControlType.Unswitched:
-                        case ControlType.Relay:
+                        case ControlType.RELAY:
                         case ControlType.RelayMaster:
                         case ControlType.DoorLatch:
                             return true;
@@ -397,7 +397,7 @@ namespace Belridor.Gulliver.ModelViews
                         {
                             case ControlType.Dimmed:
                             case ControlType.Switched:
-                            case ControlType.Relay:
+                            case ControlType.RELAY:
                             case ControlType.RelayMaster:
                                 return true;
                         }

@@ -23,6 +23,7 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
+using DragDropFramework = Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.ModelViews;
@@ -35,6 +36,9 @@ namespace Belridor.Gulliver.ModelViews;
 [BelridorLogging]
 public class AreaProxy : AreaModelView, IFirmwareUpgradeSupport
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     /// <summary>
     /// Selects the inner implementation. SetMemoryState builds a view only for Leaf and NonLeaf,
     /// which are the only values this class passes to it.

@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.ModelViews
                     controlTypes.Add(ControlType.MultipleControl);
                     controlTypes.Add(ControlType.RemoteKeypad);
                     controlTypes.Add(ControlType.KeypadControl);
-					controlTypes.Add(ControlType.Timeclock);
+					controlTypes.Add(ControlType.TimeClock);
 					controlTypes.Add(ControlType.VirtualOutput);
 					controlTypes.Add(ControlType.DayCycleConstantCircuitDevice);
                     break;
@@ -140,7 +140,7 @@ namespace Belridor.Gulliver.ModelViews
                     break;
 
                 case AssignObjectType.HVACGroup:
-                    controlTypes.Add(ControlType.HVAC);
+                    controlTypes.Add(ControlType.Hvac);
                     break;
 
                 case AssignObjectType.VolumeGroup:

@@ -181,7 +181,7 @@ namespace Belridor.Gulliver.ModelViews
                             return AssignLoadType.UnidimensionalElv;
                         case ControlType.UnidimensionalRftLed:
                             return AssignLoadType.UnidimensionalLed;
-                        case ControlType.FanSpeedControl:
+                        case ControlType.FanSpeedControlType:
                             return AssignLoadType.Fan;
                         case ControlType.InputOnlyGroupControl:
                             // InputOnlyGroupControl is the only type here defaulting to the
@@ -277,7 +277,7 @@ namespace Belridor.Gulliver.ModelViews
                     // FanControlledStatusLedButton defaults to KeypadLed.
                     switch (this.ControlType)
                     {
-                        case ControlType.FanSpeedControl:
+                        case ControlType.FanSpeedControlType:
                             return AssignLoadType.Fan;
                         case ControlType.FanControlledStatusLedButton:
                             return AssignLoadType.KeypadLed;
@@ -372,7 +372,7 @@ namespace Belridor.Gulliver.ModelViews
                     case ControlType.DimmedDaylightCool:
                     case ControlType.DimmedDaylightWarm:
                         return AssignmentCommandParameterType.LevelParameter;
-                    case ControlType.FanSpeedControl:
+                    case ControlType.FanSpeedControlType:
                         return AssignmentCommandParameterType.FanSpeedOff;
                     case ControlType.FanControlledStatusLedButton:
                         return AssignmentCommandParameterType.OperationModeDisabled;
@@ -604,7 +604,7 @@ namespace Belridor.Gulliver.ModelViews
         /// <summary>
         /// Returns the Hvac System Mode Parameter Type
         /// </summary>
-        public AssignmentCommandParameterType HVACSystemModeParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.HvacSystemMode : AssignmentCommandParameterType.None;
+        public AssignmentCommandParameterType HVACSystemModeParameterType => ControlType == ControlType.IRxHvac ? AssignmentCommandParameterType.HVACSystemMode : AssignmentCommandParameterType.None;
 
         /// <summary>
         /// Returns the Step Number Parameter Type

@@ -23,6 +23,8 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     internal static class BrokerProvisioningHelper
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Where is deferred, so the cache is checked each time the result is enumerated, not when
         /// this method is called, and each miss logs a warning inside GetMQTTConnectionParameters.

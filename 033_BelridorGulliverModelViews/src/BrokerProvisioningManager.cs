@@ -25,6 +25,8 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     public class BrokerProvisioningManager : IBrokerProvisioningManager
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Guards creation and reset of the shared instance.
         /// </summary>
@@ -278,6 +280,8 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     internal class MqttConnectionParametersCacheManager : Belridor.Gulliver.CoreInfrastructure.Singleton<MqttConnectionParametersCacheManager>
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Keyed by processor Id, and concurrent so that lookups and updates can come from
         /// different threads.

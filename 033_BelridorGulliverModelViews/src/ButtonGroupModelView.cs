@@ -474,7 +474,7 @@ namespace Belridor.Gulliver.ModelViews
                     PreferenceInfoType infoType = GetGroupProgrammingPrefernceUsingDevice();
                     if (infoType != PreferenceInfoType.None)
                     {
-                        PreferenceManagerModelView.GetInstance.SetPreferenceValue(infoType, PreferenceTypes.BooleanType, toggleGroupProgramming);
+                        PreferenceManagerModelView.GetInstance.SetPreferenceValue(infoType, PreferenceTypes.Boolean, toggleGroupProgramming);
                     }
 
                     OnPropertyChanged("ToggleGroupProgramming");
@@ -812,7 +812,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     //Setting initial Group Programming value based on ProductType
                     isGroupProgrammingEnabled = GulliverConfiguration.Instance.ProductType.IsGroupProgrammingEnabledByDefault();
-                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(infoType, PreferenceTypes.BooleanType, isGroupProgrammingEnabled);
+                    PreferenceManagerModelView.GetInstance.SetPreferenceValue(infoType, PreferenceTypes.Boolean, isGroupProgrammingEnabled);
                 }
                 else
                 {

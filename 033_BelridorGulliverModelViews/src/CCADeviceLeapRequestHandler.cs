@@ -19,6 +19,7 @@ using Belridor.Services.Core.LAPFramework.LeapRequests;
 using Belridor.Services.Core.LAPFramework.RequestResponseParameters;
 using Microsoft.Extensions.Logging;
 using ExceptionResponse = Belridor.Services.Core.LAPFramework.RequestResponseParameters.ExceptionResponse;
+using Belridor.Services.Core.LAPFramework.Enums;
 
 namespace Belridor.Gulliver.ModelViews;
 
@@ -82,8 +83,8 @@ public class CCADeviceLeapRequestHandler: ICCADeviceLeapRequestHandler
             // carrying InternalServerError or MethodNotAllowed, so the caller can read those
             // statuses itself. Any other reply, including null, is logged and null is returned.
             if (responseReceived is EnterOrExitAddressingModeResponse enterOrExitAddressingModeResponse && enterOrExitAddressingModeResponse.IsValid() ||
-                responseReceived is ExceptionResponse exceptionResponse && (exceptionResponse.Header?.StatusCode == LeapStatusCodeReference.InternalServerError ||
-                                                                            exceptionResponse.Header?.StatusCode == LeapStatusCodeReference.MethodNotAllowed))
+                responseReceived is ExceptionResponse exceptionResponse && (exceptionResponse.Header?.StatusCode == ProcessorResponseStatusCode.InternalServerError ||
+                                                                            exceptionResponse.Header?.StatusCode == ProcessorResponseStatusCode.MethodNotAllowed))
             {
                 response = responseReceived;
             }
@@ -115,7 +116,7 @@ public class CCADeviceLeapRequestHandler: ICCADeviceLeapRequestHandler
         using (LeapCommunicationManager communicationManager = new LeapCommunicationManager(processor))
         {
             var response = communicationManager.SendRequestAndGetBackResponse(request);
-            if (response?.Header?.StatusCode == LeapStatusCodeReference.NoContent)
+            if (response?.Header?.StatusCode == ProcessorResponseStatusCode.NoContent)
             {
                 isSuccessfulResponse = true;
             }
@@ -149,9 +150,9 @@ public class CCADeviceLeapRequestHandler: ICCADeviceLeapRequestHandler
     private static bool IsValidResponse(LeapCommandResponse? response)
     {
         bool isSuccesResponse = false;
-        if (response?.Header?.StatusCode == LeapStatusCodeReference.NoContent || 
-            response?.Header?.StatusCode == LeapStatusCodeReference.InternalServerError || 
-            response?.Header?.StatusCode == LeapStatusCodeReference.NotFound )
+        if (response?.Header?.StatusCode == ProcessorResponseStatusCode.NoContent || 
+            response?.Header?.StatusCode == ProcessorResponseStatusCode.InternalServerError || 
+            response?.Header?.StatusCode == ProcessorResponseStatusCode.NotFound )
         {
             isSuccesResponse = true;
         }

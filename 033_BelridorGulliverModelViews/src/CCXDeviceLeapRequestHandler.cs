@@ -6,6 +6,7 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Services.Core.LAPFramework;
 using Belridor.Services.Core.LAPFramework.LeapRequests;
 using Microsoft.Extensions.Logging;
+using Belridor.Services.Core.LAPFramework.Enums;
 
 namespace Belridor.Gulliver.ModelViews;
 
@@ -29,10 +30,10 @@ public class CCXDeviceLeapRequestHandler: ICCXDeviceLeapRequestHandler
         using (LeapCommunicationManager communicationManager = new LeapCommunicationManager(processor))
         {
             UnaddressCCXDeviceRequest unaddressCCXDeviceRequest = new UnaddressCCXDeviceRequest(deviceId);
-            var response = communicationManager.SendRequestAndGetBackResponse(unaddressCCXDeviceRequest, ResponseWaitTimeoutforUnaddressDeviceInMilliSecond);
+            var response = communicationManager.SendRequestAndGetBackResponse<LeapCommandResponse>(unaddressCCXDeviceRequest, ResponseWaitTimeoutforUnaddressDeviceInMilliSecond);
             // Only a NoContent status counts as success. A null response or any other status is
             // logged with the device id and gives false.
-            if (response != null && response.Header?.StatusCode == LeapStatusCodeReference.NoContent)
+            if (response != null && response.Header?.StatusCode == ProcessorResponseStatusCode.NoContent)
             {
                 successfulUnaddress = true;
             }

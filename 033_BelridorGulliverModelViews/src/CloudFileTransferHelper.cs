@@ -261,7 +261,7 @@ namespace Belridor.Gulliver.ModelViews
 			{
 				templatedSystemDTO = await TemplatedSystemApiService.GetTemplatedSystemAsync(templatedSystemId, CancellationToken.None);
 			}
-			catch (ServiceRequestFailureException ex) when (ex.FailureType == ServiceRequestFailureType.NOT_FOUND)
+			catch (ServiceRequestFailureException ex) when (ex.FailureType == ServiceRequestFailureType.ResourceNotFound)
 			{
 				Log.LogError(ex, "myRoomXC | An error occurred while getting templated system {TemplatedSystemId} from cloud {Message}", templatedSystemId, ex.Message);
 				string versionSystemDeployFailureErrorMessage = VisualIdManager.GetManager().GetString(I18NStringKey.TemplatedSystemInactiveOrDeletedInCloud);

@@ -43,8 +43,8 @@ namespace Belridor.Gulliver.ModelViews
             // Any other enum value throws NotImplementedException.
             return clientType switch
             {
-                CommunicationClientType.MqttClient => CreateMQTTCommunicationClient(processor, workSequencer),
-                CommunicationClientType.LeapClient => CreateLeapCommunicationClient(processor, tcpCommunicationTimeout),
+                CommunicationClientType.MQTTCommunicationClient => CreateMQTTCommunicationClient(processor, workSequencer),
+                CommunicationClientType.LeapCommunicationClient => CreateLeapCommunicationClient(processor, tcpCommunicationTimeout),
                 _ => throw new NotImplementedException(),
             };
         }
@@ -57,12 +57,12 @@ namespace Belridor.Gulliver.ModelViews
             // verification callback for TLS. The work sequencer is always null on this path, and a
             // null timeout is passed through unchanged.
             return new LeapCommunicationClient(
-                remoteHardwareAddress: processor.IPAddress,
-                deviceAppPort: (uint)GulliverConfiguration.Instance.LEAPConnectionPort,
-                clientCertificate: processor.SubSystemCertificate,
-                tlsCertificationVerificationCallback: processor.VerifyLeapConnection,
+                ipAddress: processor.IPAddress,
+                portNumber: GulliverConfiguration.Instance.LEAPConnectionPort,
+                certificate: processor.SubSystemCertificate,
+                certificateValidationCallback: processor.VerifyLeapConnection,
                 workSequencer: null,
-                tcpCommunicationTimeout: tcpCommunicationTimeout);
+                tcpConnectionTimeout: tcpCommunicationTimeout);
         }
 
         private ICommunicationClient CreateMQTTCommunicationClient(

@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     public class CommunicationClientProvider : Singleton<CommunicationClientProvider>
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Created when the singleton is first built, so background work goes through the
         /// dispatcher of the thread that built it. OnCleanUp rebuilds it on the cleaning thread's

@@ -72,7 +72,7 @@ public class ConditionModelView : EvaluationBaseModelView
                 }
                 else
                 {
-                    displayValue = LutronEnum.GetValueString(runtimeProperty);
+                    displayValue = BelridorEnum.GetValueString(runtimeProperty);
                 }
 
                 FirstOperands.Add(new KeyValuePair<RuntimePropertyNumberEnum, string>(runtimeProperty, displayValue));
@@ -94,7 +94,7 @@ public class ConditionModelView : EvaluationBaseModelView
             if (conditionObjectWrapper.ConditionType.Equals(ConditionType.LightingZone) && ((Zone)conditionObjectWrapper.ConditionObject).ControlType.Equals(ControlType.VaseTable) ||
                 conditionObjectWrapper.ConditionType.Equals(ConditionType.Receptacles))
             {
-                evaluationOperators = new List<KeyValuePair<EvaluationOperator, string>>() {new KeyValuePair<EvaluationOperator, string>(EvaluationOperator.Equal, LutronEnum.GetValueString(EvaluationOperator.Equal))};
+                evaluationOperators = new List<KeyValuePair<EvaluationOperator, string>>() {new KeyValuePair<EvaluationOperator, string>(EvaluationOperator.Equal, BelridorEnum.GetValueString(EvaluationOperator.Equal))};
             }
             else
             {
@@ -205,9 +205,9 @@ public class ConditionModelView : EvaluationBaseModelView
         return selectedValue;
     }
 
-    public Belridor.Gulliver.DomainObjects.LutronTime StartTimeType => RangeBasedCondition?.StartTimeType;
+    public Belridor.Gulliver.DomainObjects.BelridorTime StartTimeType => RangeBasedCondition?.StartTimeType;
 
-    public Belridor.Gulliver.DomainObjects.LutronTime EndTimeType => RangeBasedCondition?.EndTimeType;
+    public Belridor.Gulliver.DomainObjects.BelridorTime EndTimeType => RangeBasedCondition?.EndTimeType;
 
     /// <summary>
     /// For conditions that are not range-based, both clock event types default to Clock24Hr, and

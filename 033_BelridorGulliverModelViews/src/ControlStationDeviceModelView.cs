@@ -52,6 +52,9 @@ namespace Belridor.Gulliver.ModelViews
                                    IPoEPortConnectableModelView,
                                    IParentModelViewType<ControlStationModelView, ControlStation>
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region Private Declarations
         /// <summary>
         /// Parent station view-model. InitializeMyself sets it, and it is replaced when the device
@@ -2458,6 +2461,12 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         /// <param name="sender">Event sender.</param>
         /// <param name="e">Event args.</param>
+        private void SetUpZoneControlUICollectionChanged()
+        {
+            this.ZoneControlUIModelViewCollection.CollectionChanged -= this.ZoneControlUIModelViewCollection_CollectionChanged;
+            this.ZoneControlUIModelViewCollection.CollectionChanged += this.ZoneControlUIModelViewCollection_CollectionChanged;
+        }
+
         private void ZoneControlUIModelViewCollection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             // Only Add and Remove rebuild the station's placeholder collections. Replace, Move and

@@ -386,7 +386,7 @@ namespace Belridor.Gulliver.ModelViews
 		{
 			get
 			{
-				FaceplateStyle result = FaceplateStyle.Unknown;
+				FaceplateStyle result = InfoObjects.ModelInfo.FaceplateStyle.Unknown;
 				if (base.DeviceModelViewCollection.Count > 0)
 				{
 					ControlStationDeviceModelView controlStationDeviceModelView = (ControlStationDeviceModelView)deviceModelViewCollection.FirstOrDefault((DeviceModelViewBase i) => !i.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsGangableIrrespectiveOfOpeningType());
@@ -1113,7 +1113,7 @@ namespace Belridor.Gulliver.ModelViews
 					// fixtures warn and 25 do not. This reads index 0 of both the zone and
 					// switch-leg controller collections.
 					list = (from csd in base.DeviceModelViewCollection
-						where csd.ModelInfo.ModelAppearance == ModelAppearanceType.MaestroColorChangeKits && csd.ZoneControlUIModelViewCollection[0].AssignedZone != null && csd.ZoneControlUIModelViewCollection[0].AssignedZone.LoadType.IsZeroToTenVoltLoad() && csd.SwitchLegControllerModelViewCollection.Count > 0 && csd.SwitchLegControllerModelViewCollection[0].AssignedSwitchLeg.TotalFixtureQuantity > 25
+						where csd.ModelInfo.ModelAppearance is ModelAppearanceType.MaestroColorChangeKits && csd.ZoneControlUIModelViewCollection[0].AssignedZone != null && csd.ZoneControlUIModelViewCollection[0].AssignedZone.LoadType.IsZeroToTenVoltLoad() && csd.SwitchLegControllerModelViewCollection.Count > 0 && csd.SwitchLegControllerModelViewCollection[0].AssignedSwitchLeg.TotalFixtureQuantity > 25
 						select csd).ToList();
 				}
 				if (list != null)
@@ -1683,7 +1683,7 @@ namespace Belridor.Gulliver.ModelViews
 			if (deviceModelViewCollection != null && deviceModelViewCollection.Count > 0)
 			{
 				bool isStandAloneWirelessDevice = deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsStandAloneWirelessDevice();
-				if ((GulliverConfiguration.Instance.ProductType == ProductType.StandAlone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && (deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.MaestroWaveDimmer || DeviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.EcosystemSensorReceptacle || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.Architectural_Receptacle || isStandAloneWirelessDevice))
+				if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && (deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.MaestroWaveDimmer || DeviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.EcosystemSensorReceptacle || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.ArchitecturalReceptacle || isStandAloneWirelessDevice))
 				{
 					// Standalone wireless devices get the Function tab in front of the output and
 					// wireless sensor tabs.
@@ -1694,7 +1694,7 @@ namespace Belridor.Gulliver.ModelViews
 					list.Add(new ControlStationZoneControlUIAccessor(this, InputOutputOptionType.StandaloneQSOutput));
 					list.Add(new SensorAccessorForDeviceSensorAssociation(this, InputOutputOptionType.WirelessSensors));
 				}
-				else if ((GulliverConfiguration.Instance.ProductType == ProductType.StandAlone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsPicoOrShade4Button())
+				else if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsPicoOrShade4Button())
 				{
 					// If some device has its own input tab, both output and wireless sensors are
 					// shown. If only remote dimmers or switches are present, output alone is
@@ -1709,7 +1709,7 @@ namespace Belridor.Gulliver.ModelViews
 						list.Add(new ControlStationZoneControlUIAccessor(this, InputOutputOptionType.StandaloneQSOutput));
 					}
 				}
-				else if ((GulliverConfiguration.Instance.ProductType == ProductType.StandAlone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.TaskTunableCommercialWallDimmer)
+				else if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.TaskTunableCommercialWallDimmer)
 				{
 					// The later dimmer branches are checked only if the first one fails, so a
 					// group containing both device kinds gets the first matching set.
@@ -1730,7 +1730,7 @@ namespace Belridor.Gulliver.ModelViews
 						list.Add(new ControlStationZoneControlUIAccessor(this, InputOutputOptionType.StandaloneQSOutput));
 					}
 				}
-				else if (((GulliverConfiguration.Instance.ProductType == ProductType.StandAlone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsMaestroOccVacDimmerSwitch()) || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsDivaDimmerSwitch() || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.DaliDimmerInterface_Switch)
+				else if (((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsMaestroOccVacDimmerSwitch()) || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsDivaDimmerSwitch() || deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.DaliDimmerInterface_Switch)
 				{
 					// Function appears only when the first device supports function templates.
 					// Wireless sensors appear only when some device has its own input tab.
@@ -1744,7 +1744,7 @@ namespace Belridor.Gulliver.ModelViews
 						list.Add(new SensorAccessorForDeviceSensorAssociation(this, InputOutputOptionType.WirelessSensors));
 					}
 				}
-				else if ((GulliverConfiguration.Instance.ProductType == ProductType.StandAlone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsNovaDimmerSwitch())
+				else if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsNovaDimmerSwitch())
 				{
 					if (deviceModelViewCollection[0].IsFunctionTemplateSupported)
 					{
@@ -1758,12 +1758,12 @@ namespace Belridor.Gulliver.ModelViews
 						list.Add(new WiredInputSensorAccessor(this, InputOutputOptionType.Input));
 					}
 				}
-				else if ((GulliverConfiguration.Instance.ProductType == ProductType.StandAlone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.SerenaMotorizedShadeInterface)
+				else if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.SerenaMotorizedShadeInterface)
 				{
 					list.Add(new DeviceZoneOutputAccessor(this, InputOutputOptionType.StairwellOutput));
 					list.Add(new SensorAccessorForDeviceSensorAssociation(this, InputOutputOptionType.WirelessSensors));
 				}
-				else if ((GulliverConfiguration.Instance.ProductType == ProductType.StandAlone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsRemoteMaestro())
+				else if ((GulliverConfiguration.Instance.ProductType == ProductType.Standalone || (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.IsStandAloneDevice)) && deviceModelViewCollection[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsRemoteMaestro())
 				{
 					if (DeviceModelViewCollection.Count > DeviceNotHavingInputTabCount)
 					{
@@ -1799,7 +1799,7 @@ namespace Belridor.Gulliver.ModelViews
 					list.Add(item);
 					list.Add(new HoneywellHVACOutputZoneAccessor(this, InputOutputOptionType.PalladiomHVACZoneOutput));
 					// Sensor states are left out for the StandAlone product.
-					if (GulliverConfiguration.Instance.ProductType != ProductType.StandAlone)
+					if (GulliverConfiguration.Instance.ProductType != ProductType.Standalone)
 					{
 						list.Add(new SensorStatesAccessor(this, InputOutputOptionType.SensorState));
 					}
@@ -1841,7 +1841,7 @@ namespace Belridor.Gulliver.ModelViews
 							list.Add(new ControlStationZoneControlUIAccessor(this, InputOutputOptionType.GrafikEyeOutput));
 							if ((1 & (int)deviceModelViewCollection[0].ModelInfo.SystemTypes) != 0)
 							{
-								if (GulliverConfiguration.Instance.ProductType == ProductType.StandAlone)
+								if (GulliverConfiguration.Instance.ProductType == ProductType.Standalone)
 								{
 									list.Add(new WiredInputSensorAccessor(this, InputOutputOptionType.WiredSensors));
 								}
@@ -1850,7 +1850,7 @@ namespace Belridor.Gulliver.ModelViews
 									list.Add(new WiredInputSensorAccessor(this, InputOutputOptionType.Input));
 								}
 							}
-							if (GulliverConfiguration.Instance.ProductType == ProductType.StandAlone)
+							if (GulliverConfiguration.Instance.ProductType == ProductType.Standalone)
 							{
 								list.Add(new SensorAccessorForDeviceSensorAssociation(this, InputOutputOptionType.WirelessSensors));
 							}
@@ -1865,7 +1865,7 @@ namespace Belridor.Gulliver.ModelViews
 							// Compares the raw family category and family group numbers of the
 							// first family category to choose between the WiredSensors tab, the
 							// Input tab or neither.
-							if ((int)deviceModelViewCollection[0].ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType == 180 && GulliverConfiguration.Instance.ProductType == ProductType.StandAlone)
+							if ((int)deviceModelViewCollection[0].ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType == 180 && GulliverConfiguration.Instance.ProductType == ProductType.Standalone)
 							{
 								list.Add(new WiredInputSensorAccessor(this, InputOutputOptionType.WiredSensors));
 							}
@@ -1877,7 +1877,7 @@ namespace Belridor.Gulliver.ModelViews
 						// The ballast input tab is added only for StandAlone, when the bit with
 						// value 1 is set, and for the model ids accepted by
 						// VerifyModelNumberToDisplayBallastInputTab.
-						if (GulliverConfiguration.Instance.ProductType == ProductType.StandAlone && (1 & (int)deviceModelViewCollection[0].ModelInfo.SystemTypes) != 0 && VerifyModelNumberToDisplayBallastInputTab(DeviceModelViewCollection[0]))
+						if (GulliverConfiguration.Instance.ProductType == ProductType.Standalone && (1 & (int)deviceModelViewCollection[0].ModelInfo.SystemTypes) != 0 && VerifyModelNumberToDisplayBallastInputTab(DeviceModelViewCollection[0]))
 						{
 							// Passes along what the first GrafikEye-type link node is assigned to,
 							// or null when there is no such node.
@@ -1913,7 +1913,7 @@ namespace Belridor.Gulliver.ModelViews
 					case FamilyType.NovaDimmers:
 					case FamilyType.SunnataDimmers:
 					case FamilyType.Receptacles:
-					case FamilyType.PowerPacks:
+					case FamilyType.PowerPack:
 						list.Add(new DeviceZoneOutputAccessor(this, InputOutputOptionType.Output));
 						if (deviceModelViewCollection.Any((DeviceModelViewBase modelView) => modelView.Device.GetSensorConnections().Count() > 0))
 						{
@@ -1945,7 +1945,7 @@ namespace Belridor.Gulliver.ModelViews
 						// The masked AND checks that the default sensor type includes the
 						// four-wire momentary switch flag. For example, a type containing that
 						// flag and others still matches.
-						if (deviceModelViewCollection.Any((DeviceModelViewBase mv) => mv.Device.GetSensorConnections().Any((SensorConnection sc) => (sc.SensorConnectionDetailInfo.DefaultSensorType & SensorConnectionDetailFactory.SensorConnectionType.FourWireMomentarySwitch) == SensorConnectionDetailFactory.SensorConnectionType.FourWireMomentarySwitch)))
+						if (deviceModelViewCollection.Any((DeviceModelViewBase mv) => mv.Device.GetSensorConnections().Any((SensorConnection sc) => (sc.SensorConnectionDetailInfo.DefaultSensorType & SensorTypes.MomentarySwitch) == SensorTypes.MomentarySwitch)))
 						{
 							list.Add(new WiredInputSensorAccessor(this, InputOutputOptionType.MomentarySwitch));
 						}
@@ -2059,7 +2059,7 @@ namespace Belridor.Gulliver.ModelViews
 				}
 				for (int zoneIndex = 0; zoneIndex < zoneControlUIModelViewCollection.Count; zoneIndex++)
 				{
-					zoneControlUIModelViewCollection[zoneIndex].UnassignZone();
+					zoneControlUIModelViewCollection[zoneIndex].UnassignZone(false);
 				}
 				SwitchLegControllerModelViewCollection switchLegControllerModelViewCollection2 = deviceModelViewBase.SwitchLegControllerModelViewCollection;
 				for (int controllerIndex = 0; controllerIndex < switchLegControllerModelViewCollection2.Count; controllerIndex++)
@@ -2346,7 +2346,7 @@ namespace Belridor.Gulliver.ModelViews
 			get
 			{
 				// Starts from every style for the current product except Unknown.
-				List<FaceplateStyle> list = TypeSafeEnum.GetValuesForCurrentProduct<FaceplateStyle>().Where((FaceplateStyle i) => !i.Equals(FaceplateStyle.Unknown)).ToList();
+				List<FaceplateStyle> list = TypeSafeEnum.GetValuesForCurrentProduct<FaceplateStyle>().Where((FaceplateStyle i) => !i.Equals(InfoObjects.ModelInfo.FaceplateStyle.Unknown)).ToList();
 				ProjectModelView instance = ProjectModelView.GetInstance;
 				// The loop runs over a copy so styles can be removed from the list while
 				// iterating. A style is dropped if any device lacks a counterpart for it, or the
@@ -2368,7 +2368,7 @@ namespace Belridor.Gulliver.ModelViews
 				// HWI devices, and when every device is gangable regardless of opening type.
 				if ((hasHWILegacyDevice && hasNonHWILegacyDevice) || deviceModelViewCollection.All((DeviceModelViewBase i) => i.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsGangableIrrespectiveOfOpeningType()))
 				{
-					list.Remove(FaceplateStyle.NonInsertArchitectural);
+					list.Remove(InfoObjects.ModelInfo.FaceplateStyle.NonInsertArchitectural);
 				}
 				return list;
 			}

@@ -18,6 +18,21 @@ namespace Belridor.Gulliver.ModelViews
 {
     public class ControlStationSensorModelViewCollection : ObservableCollection<DomainObjectModelViewBase>
     {
+        // The constructor the area's essential state calls: the area's control stations and sensors in
+        // sorted order, kept in step with both collections.
+        public ControlStationSensorModelViewCollection(AreaModelView areaModelView)
+        {
+            UpdateControlStationSensorModelViewCollection(areaModelView);
+            if (areaModelView.ControlStationModelViewCollection != null)
+            {
+                areaModelView.ControlStationModelViewCollection.CollectionChanged += ModelViewCollection_CollectionChanged;
+            }
+            if (areaModelView.SensorModelViewCollection != null)
+            {
+                areaModelView.SensorModelViewCollection.CollectionChanged += ModelViewCollection_CollectionChanged;
+            }
+        }
+
         /// <summary>
         /// Collects control stations and then sensors into a temporary list, and copies them here
         /// in sorted order.

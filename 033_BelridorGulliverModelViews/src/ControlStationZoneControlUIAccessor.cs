@@ -40,6 +40,18 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
+        /// The zone control placeholders of the control station's devices; devices added or removed and a
+        /// changed ModelInfo reset the list.
+        /// </summary>
+        public ControlStationZoneControlUIAccessor(ControlStationModelView controlStation, InputOutputOptionType optionType)
+            : base(optionType)
+        {
+            Data = controlStation;
+            SubscribePropertyChange();
+            controlStation.DeviceModelViewCollection.CollectionChanged += DeviceModelViewCollection_CollectionChanged;
+        }
+
+        /// <summary>
         /// Initialize the input output option types 
         /// </summary>
         protected override void InitializeInputOutputOptions()

@@ -29,6 +29,26 @@ namespace Belridor.Gulliver.ModelViews
 
         public ObservableCollection<DMXChannelSwitchLegAccessor> DMXChannelSwitchLegAccessors { get; set; }
 
+        /// <summary>
+        /// One channel accessor for each DMX interface device of the enclosure, their rows joined in slot
+        /// order; DMX interfaces added to or removed from the enclosure join or leave it.
+        /// </summary>
+        public DMXCompositeChannelSwitchLegAccessor(EnclosureModelView enclosure, InputOutputOptionType optionType)
+            : base(optionType)
+        {
+            Data = enclosure;
+            channelSwitchLegControllerConnections = new ObservableCollection<SwitchLegControllerModelView>();
+            DMXChannelSwitchLegAccessors = new ObservableCollection<DMXChannelSwitchLegAccessor>();
+            foreach (DeviceModelViewBase deviceModelView in enclosure.DeviceModelViewCollection.Where(device => device.DeviceClassType == DeviceClass.DEVICE_CLASS_DMX_INTERFACE))
+            {
+                DMXChannelSwitchLegAccessor dmxChannelSwitchLegAccessor = new DMXChannelSwitchLegAccessor(enclosure, deviceModelView, optionType);
+                dmxChannelSwitchLegAccessor.PropertyChanged += dmxChannelSwitchLegAccessor_PropertyChanged;
+                DMXChannelSwitchLegAccessors.Add(dmxChannelSwitchLegAccessor);
+            }
+            PopulateChannelSwitchLegControllers();
+            enclosure.DeviceModelViewCollection.CollectionChanged += DeviceModelViewCollection_CollectionChanged;
+        }
+
         private void DeviceModelViewCollection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             DMXChannelSwitchLegAccessor dmxChannelSwitchLegAccessor = null;
@@ -37,7 +57,7 @@ namespace Belridor.Gulliver.ModelViews
                 case NotifyCollectionChangedAction.Add:
                     // Only the first new item is examined, and only devices of class DMXInterface
                     // get an accessor; other devices are ignored.
-                    if ((e.NewItems[0] as DeviceModelViewBase).DeviceClassType == DeviceClass.DMXInterface)
+                    if ((e.NewItems[0] as DeviceModelViewBase).DeviceClassType == DeviceClass.DEVICE_CLASS_DMX_INTERFACE)
                     {
                         dmxChannelSwitchLegAccessor = new DMXChannelSwitchLegAccessor(Data as EnclosureModelView, e.NewItems[0] as DeviceModelViewBase, Type);
                         dmxChannelSwitchLegAccessor.PropertyChanged += dmxChannelSwitchLegAccessor_PropertyChanged;

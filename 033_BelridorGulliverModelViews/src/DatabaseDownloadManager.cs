@@ -10,7 +10,7 @@ using System.Linq;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-
+using Belridor.Gulliver.ProjectSyncManager;
 using Belridor.Gulliver.ModelViews;
 
 namespace Belridor.Gulliver.ModelViews;
@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.ModelViews;
 public class DatabaseDownloadManager
     : IDisposable
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     private bool isDisposed;
     private List<SyncDatabaseDownloaderBase>? databaseDownloaders;
 

@@ -17,7 +17,7 @@ namespace Belridor.Gulliver.ModelViews
 		{
 			switch (processor.CommunicationClientType)
 			{
-				case CommunicationClientType.MQTT:
+				case CommunicationClientType.MQTTCommunicationClient:
 					return new CloudDatabaseDownloader(processor);
 				case CommunicationClientType.SFTP:
 					return new SftpDatabaseDownloader(processor);

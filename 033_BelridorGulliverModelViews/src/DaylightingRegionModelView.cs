@@ -39,6 +39,22 @@ namespace Belridor.Gulliver.ModelViews
             }
         }
 
+        /// <summary>
+        /// The gain groups of the region, built on first read over its observable gain groups.
+        /// </summary>
+        public GainGroupModelViewCollection GainGroupModelViewCollection
+        {
+            get
+            {
+                if (this.gainGroupModelViewCollection == null)
+                {
+                    this.gainGroupModelViewCollection = new GainGroupModelViewCollection(this.DaylightingRegion.ObservableGainGroups, this);
+                    this.gainGroupModelViewCollection.CollectionChanged += gainGroupModelViewCollection_CollectionChanged;
+                }
+                return this.gainGroupModelViewCollection;
+            }
+        }
+
         public DaylightingSetPointGainCalibrationType DaylightingSetPointGainCalibrationType
         {
             get

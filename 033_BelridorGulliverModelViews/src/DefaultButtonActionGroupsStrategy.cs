@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.ModelViews {
         ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>> advanceToggleCollection
            = new ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>>()
            {
-           new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.Toggle,
+           new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.ToggleProgrammingModel,
                                                                        LightingControlType.None)
            };
 
@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.ModelViews {
         {
       // A new list on each call holding the programming types of the SingleAction, AdvancedToggle
       // and DualAction groups, in that order.
-      return new List<ProgrammingModelType>() {ProgrammingModelType.Preset, ProgrammingModelType.Toggle, ProgrammingModelType.OnOff };
+      return new List<ProgrammingModelType>() {ProgrammingModelType.Preset, ProgrammingModelType.ToggleProgrammingModel, ProgrammingModelType.OnOff };
     }
   }
 }

@@ -106,11 +106,11 @@ namespace Belridor.Gulliver.ModelViews
                 // carry a faceplate color.
                 if (familyPlaceholder.ModelInfo.ControlStationDeviceInfo != null && familyPlaceholder.DeviceModel != null)
                 {
-                    FaceplateSystemGroupInfo faceplateSystemGroupInfo = DomainObjects.FaceplateSystemGroupManager.GetManager().GetFaceplateSystemGroupInfo(familyPlaceholder.ModelInfo.ControlStationDeviceInfo, PreferenceTypes.PROJECT);
+                    FaceplateSystemGroupInfo faceplateSystemGroupInfo = DomainObjects.FaceplateSystemGroupManager.GetManager().GetFaceplateSystemGroupInfo(familyPlaceholder.ModelInfo.ControlStationDeviceInfo, PreferenceTypes.Project);
                     if (faceplateSystemGroupInfo != null)
                     {
                         var colorPreferenceInfoType = DomainObjects.FaceplateSystemGroupManager.GetManager().GetColorPreferenceInfoType(faceplateSystemGroupInfo);
-                        var preference = Singleton<PreferenceManager>.Instance.GetPreference(colorPreferenceInfoType, PreferenceTypes.PROJECT);
+                        var preference = Singleton<PreferenceManager>.Instance.GetPreference(colorPreferenceInfoType, PreferenceTypes.Project);
                         if (preference != null)
                         {
                             // The preference value is converted to a color id. The color is

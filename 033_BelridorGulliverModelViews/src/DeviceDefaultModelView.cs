@@ -184,7 +184,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         public Enum ModelAppearance
         {
-            get { return ModelInfo.ModelAppearance; }
+            get { return (Enum)ModelInfo.ModelAppearance; }
         }
 
         /// <summary>

@@ -39,6 +39,22 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
+        /// The functions of one device of the group, or of every device when deviceModelView is null (then
+        /// devices added to or removed from the group add or remove their button groups).
+        /// </summary>
+        public DeviceGroupFunctionAccessor(DeviceGroupModelViewBase deviceGroup, DeviceModelViewBase deviceModelView, InputOutputOptionType optionType)
+            : base(optionType)
+        {
+            Data = deviceGroup;
+            DeviceModelView = deviceModelView;
+            if (deviceModelView == null)
+            {
+                deviceGroup.DeviceModelViewCollection.CollectionChanged += DeviceModelViewCollection_CollectionChanged;
+            }
+            deviceGroup.PropertyChanged += Any_PropertyChanged;
+        }
+
+        /// <summary>
         /// DeviceModelViewBase
         /// </summary>
         public DeviceModelViewBase DeviceModelView { get; private set; }
@@ -131,7 +147,7 @@ namespace Belridor.Gulliver.ModelViews
             var controlStationDeviceMV = deviceModelView as ControlStationDeviceModelView;
             if (deviceModelView.DeviceFamilyType == DeviceFamily.ControlStationDevice)
             {
-                var allButtonGroups = deviceModelView.ChildButtonGroupModelViewCollection.Where(buttongroup => buttongroup.ButtonGroup.LogicalButtonTypes == LogicalButtonTypes.Button).ToList();
+                var allButtonGroups = deviceModelView.ChildButtonGroupModelViewCollection.Where(buttongroup => buttongroup.ButtonGroup.LogicalButtonTypes == LogicalButtonTypes.Buttons).ToList();
                 // Worked example: ShadeGroupCount 2 and button-type groups [A, B, C, D] add A and
                 // B, then D as the last group. Having fewer groups than ShadeGroupCount, or none
                 // at all, throws ArgumentOutOfRangeException. When the count equals the number of
@@ -148,7 +164,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 foreach (ButtonGroupModelView buttonGroupModelView in deviceModelView.ChildButtonGroupModelViewCollection)
                 {
-                    if (buttonGroupModelView.ButtonGroup.LogicalButtonTypes == LogicalButtonTypes.Button &&
+                    if (buttonGroupModelView.ButtonGroup.LogicalButtonTypes == LogicalButtonTypes.Buttons &&
                     buttonGroupModelView.AllowableStandaloneQSTemplateInfosForThisButtonGroup.Any() &&
                     !AllButtonGroupCollection.Contains(buttonGroupModelView))
                     {
@@ -175,7 +191,7 @@ namespace Belridor.Gulliver.ModelViews
             }
             else if (deviceModelView.DeviceFamilyType == DeviceFamily.ControlStationDevice)
             {
-                var allButtonGroups = deviceModelView.ChildButtonGroupModelViewCollection.Where(buttongroup => buttongroup.ButtonGroup.LogicalButtonTypes == LogicalButtonTypes.Button).ToList();
+                var allButtonGroups = deviceModelView.ChildButtonGroupModelViewCollection.Where(buttongroup => buttongroup.ButtonGroup.LogicalButtonTypes == LogicalButtonTypes.Buttons).ToList();
                 // The empty guard covers only the last-group lookup; the loop still indexes
                 // ShadeGroupCount entries, matching the add path.
                 if (allButtonGroups.Count > 0)
@@ -194,7 +210,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // Removes every button-type group, including ones the add path skipped; Remove
                     // simply returns false for those.
-                    if (buttonGroupModelView.ButtonGroup.LogicalButtonTypes == LogicalButtonTypes.Button)
+                    if (buttonGroupModelView.ButtonGroup.LogicalButtonTypes == LogicalButtonTypes.Buttons)
                     {
                         AllButtonGroupCollection.Remove(buttonGroupModelView);
                     }

@@ -12,6 +12,7 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.ClientServerFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
+using CommunicationManager = Belridor.DeviceIP.CommunicationManager;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;

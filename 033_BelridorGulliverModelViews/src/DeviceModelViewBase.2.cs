@@ -259,7 +259,7 @@ namespace Belridor.Gulliver.ModelViews
                 // NOTE:
                 // If the device class of a PICO is too new for the version of caseta installed, it may not map through the gulliver mappings correctly.
                 // PICO without a device type will return 0 because SCDT_UNDEFINED = 0
-                if (this.DeviceClassType == DeviceClass.UNDEFINED)
+                if (this.DeviceClassType == DeviceClass.Undefined)
                 {
                     // The device type is used only when the slot's device class is UNDEFINED. Any
                     // defined class is returned as is, which also covers a pico whose type could
@@ -337,7 +337,7 @@ namespace Belridor.Gulliver.ModelViews
                     return this.ControlStationDeviceInfo.ControlStationDeviceType;
                 }
 
-                if (this.EnclosureDeviceInfo != null && this.EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.UNDEFINED)
+                if (this.EnclosureDeviceInfo != null && this.EnclosureDeviceInfo.EnclosureDeviceType != EnclosureDeviceType.Undefined)
                 {
                     return this.EnclosureDeviceInfo.EnclosureDeviceType;
                 }
@@ -851,7 +851,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Only the SeetouchKeypad type matches, and enclosure devices give false through the
             // null test.
-            get { return this.ControlStationDeviceInfo != null && this.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.SeetouchKeypad; }
+            get { return this.ControlStationDeviceInfo != null && this.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.SeeTouchKeypad; }
         }
 
         /// <summary>
@@ -1357,7 +1357,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Undefined slots, homeowner keypads and processors are never addressable. Every
                 // other device with a defined class is.
-                return this.DeviceClassType != DeviceClass.UNDEFINED && !this.IsHomeownerKeypad && !this.IsProcessor;
+                return this.DeviceClassType != DeviceClass.Undefined && !this.IsHomeownerKeypad && !this.IsProcessor;
             }
         }
 

@@ -202,7 +202,7 @@ namespace Belridor.Gulliver.ModelViews
                 // throwing.
                 if (this.ModelInfo != null &&
                     this.ModelInfo.EnclosureDeviceInfo != null &&
-                    this.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.RPM)
+                    this.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.Rpm)
                 {
                     isRMP = true;
                 }
@@ -1327,7 +1327,7 @@ namespace Belridor.Gulliver.ModelViews
                 LinkType? corressponddingLinkTypeOfQsSeetl = (this.ParentModelView as EnclosureModelView).DeviceModelViewCollection.FirstOrDefault(d => d.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.QuantumThermostatSeetl)?.LinkToCommunicationsMasterDevice?.LinkType;
                 // The result is true only when that sibling's link type is Hws or Myroom; a null
                 // link type gives false.
-                bool isQSSeetlDeviceControlledSupportedLink = corressponddingLinkTypeOfQsSeetl.HasValue && ((corressponddingLinkTypeOfQsSeetl.Value == LinkType.Hws) || (corressponddingLinkTypeOfQsSeetl.Value == LinkType.Myroom));
+                bool isQSSeetlDeviceControlledSupportedLink = corressponddingLinkTypeOfQsSeetl.HasValue && ((corressponddingLinkTypeOfQsSeetl.Value == LinkType.Hws) || (corressponddingLinkTypeOfQsSeetl.Value == LinkType.MyRoom));
                 return isQSSeetlDeviceControlledSupportedLink;
             }
 
@@ -1352,7 +1352,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // true maps to EMERGENCY and false to NORMAL. emergencyLevel is passed through
             // unchanged, with -1 when the caller leaves it out.
-            this.Device.ChangeEmergencyForAssignedNonEcoZones(emergencyModeType ? EmergencyModeType.EMERGENCY : EmergencyModeType.NORMAL, emergencyLevel);
+            this.Device.ChangeEmergencyForAssignedNonEcoZones(emergencyModeType ? EmergencyModeType.Emergency : EmergencyModeType.Normal, emergencyLevel);
             // ToList takes a snapshot of the non smart-load zones before their notifications are
             // raised. Smart-load zones get no EmergencyModeType notification here.
             foreach (ZoneModelView zoneModelView in LocallyAssignedZones.Where(p => !p.IsSmartLoadZone()).ToList())

@@ -675,7 +675,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // The zone name is made unique by the project from the area's name, so repeated
                 // calls give distinct names.
-                HVACZoneModelView hvacZone = this.AreaModelView.AddNewHVACZoneModelView(ProjectModelView.GetInstance.GetUniqueNameForHVACZone(this.AreaModelView.Area.Name));
+                HVACZoneModelView hvacZone = (HVACZoneModelView)this.AreaModelView.AddNewHVACZoneModelView(ProjectModelView.GetInstance.GetUniqueNameForHVACZone(this.AreaModelView.Area.Name));
                 SwitchLegModelView switchLeg = hvacZone.AddNewSwitchLegAndAssign(correspondingLoadType);
 
                 //Till the time we have associated Hvac zone , we dont allows to use any other ui control
@@ -926,11 +926,9 @@ namespace Belridor.Gulliver.ModelViews
         {
             List<string> blockNumberList = new List<string>();
             
-            // modelAppearance is an object, so Equals compares it with a boxed
-            // ModelAppearanceType: it matches only a value of that enum type, and a null
-            // modelAppearance throws. A value that matches neither kit type gets only the
-            // switch-leg labels below.
-            if (modelAppearance.Equals(ModelAppearanceType.DPMKits))
+            // modelAppearance is an object: the kit type is told by its enum type. A value that
+            // matches neither kit type gets only the switch-leg labels below.
+            if (modelAppearance is ModelAppearanceType.DPMKits)
             {
                 for (int switchLegIndex = 1; switchLegIndex <= maxNumberOfLoads; ++switchLegIndex)
                 {
@@ -942,7 +940,7 @@ namespace Belridor.Gulliver.ModelViews
                 // fill the HVAC Zone for Motorized DPM
                 blockNumberList.Add(VisualIdManager.GetManager().GetString(I18NStringKey.spkHVAC, slotNumber));
             }
-            else if (modelAppearance.Equals(ModelAppearanceType.RPMKits))
+            else if (modelAppearance is ModelAppearanceType.RPMKits)
             {
                 for (int switchLegIndex = 1; switchLegIndex <= maxNumberOfLoads; ++switchLegIndex)
                 {

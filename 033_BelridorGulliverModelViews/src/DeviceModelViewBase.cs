@@ -336,7 +336,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                if (((GulliverConfiguration.Instance.ProductType == ProductType.HomeworksQS) && (ModelInfo.PowerSupplyInfo != null)) ||
+                if (((GulliverConfiguration.Instance.ProductType == ProductType.HomeWorksQS) && (ModelInfo.PowerSupplyInfo != null)) ||
                     (DeviceClassType == DeviceClass.HWQSRP2DaylightSupplementalRelayPicoDeviceClass ||
                      this is EnclosureDeviceModelView enclosureDeviceModelView && enclosureDeviceModelView.EnclosureDeviceType == EnclosureDeviceType.SmartBridgePro2))
                 {
@@ -564,6 +564,37 @@ namespace Belridor.Gulliver.ModelViews
         /// thrown on every member that reads Device.
         /// </summary>
         public DomainDeviceBase Device { get { return (DomainDeviceBase)DomainObject; } }
+
+        /// <summary>
+        /// The sensor connections of the device, built on first read over its observable sensor connections; changes are signalled to the subscribed model views.
+        /// </summary>
+        public SensorConnectionModelViewCollection SensorConnectionModelViewCollection
+        {
+            get
+            {
+                if (this.sensorConnectionModelViewCollection == null)
+                {
+                    this.sensorConnectionModelViewCollection = new SensorConnectionModelViewCollection(this.Device.ObservableSensorConnections, this);
+                    this.sensorConnectionModelViewCollection.CollectionChanged += sensorConnectionModelViewCollection_CollectionChanged;
+                }
+                return this.sensorConnectionModelViewCollection;
+            }
+        }
+
+        /// <summary>
+        /// The buttons of the device, built on first read over its observable buttons.
+        /// </summary>
+        public KeypadButtonModelViewCollection KeypadButtonModelViewCollection
+        {
+            get
+            {
+                if (this.keypadButtonModelViewCollection == null)
+                {
+                    this.keypadButtonModelViewCollection = new KeypadButtonModelViewCollection(this.Device.ObservableButtons, this);
+                }
+                return this.keypadButtonModelViewCollection;
+            }
+        }
         public int PowerAssignmentGroupNumber { get { return Device.PowerAssignmentGroupNumber; } }
 
         public int OrderOnCommunicationLink { get { return Device.OrderOnCommunicationLink; } }
@@ -614,10 +645,10 @@ namespace Belridor.Gulliver.ModelViews
         /// controller, cast to ShadeSwitchLegModelView. A shade must therefore have at least one
         /// controller with a shade switch leg assigned.
         /// </summary>
-        public ShadeType ShadeType { get { return IsShade ? ((ShadeSwitchLegModelView)SwitchLegControllerModelViewCollection[0].AssignedSwitchLeg).ShadeType : ShadeType.None; } }
+        public ShadeType ShadeType { get { return IsShade ? ((ShadeSwitchLegModelView)SwitchLegControllerModelViewCollection[0].AssignedSwitchLeg).ShadeType : ShadeType.NONE; } }
 
         public Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo ModelInfo { get { return Device.ModelInfo; } }
-        public Enum ModelAppearance { get { return Device.ModelAppearance; } }
+        public Enum ModelAppearance { get { return (Enum)Device.ModelAppearance; } }
 
         public ColorInfo ColorInfo
         {
@@ -692,7 +723,7 @@ namespace Belridor.Gulliver.ModelViews
         /// For shades under any product type except the checked one, Description is returned here
         /// in place of the finished-good model number.
         /// </summary>
-        public string BelridorModelNumber { get { return (IsShade && GulliverConfiguration.Instance.ProductType != ProductType.HomeworksQS) ? Description : ((IFinishedGood)Device).BelridorModelNumber; } }
+        public string BelridorModelNumber { get { return (IsShade && GulliverConfiguration.Instance.ProductType != ProductType.HomeWorksQS) ? Description : ((IFinishedGood)Device).BelridorModelNumber; } }
 
         public ReadOnlyCollection<ModelInfo> CompatibleModelInfos { get { return Device.CompatibleModelInfos; } }
 

@@ -237,11 +237,11 @@ namespace Belridor.Gulliver.ModelViews
             {
                 switch (programmingLost)
                 {
-                    case ProgrammingLostType.ALL:
+                    case ProgrammingLostType.All:
                         // Both checks run in turn. If the product type passes the second check,
                         // its key replaces the first one; if it passes neither, the key stays
                         // null.
-                        if (GulliverConfiguration.Instance.ProductType == ProductType.STANDALONEQS)
+                        if (GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS)
                         {
                             key = StringKeys.STANDALONE_QS_NUMBER_OF_ZONES_CHANGED_WILL_ERASE_PROGRAMMING_LOST_ALL_CONFIRMATION_MSG;
                         }
@@ -250,7 +250,7 @@ namespace Belridor.Gulliver.ModelViews
                             key = StringKeys.NUMBER_OF_ZONES_CHANGED_WILL_ERASE_PROGRAMMING_LOST_ALL_CONFIRMATION_MSG;
                         }
                         break;
-                    case ProgrammingLostType.NONE:
+                    case ProgrammingLostType.None:
                         key = StringKeys.MODULE_CHANGED_WILL_ERASE_PROGRAMMING_LOST_NONE_CONFIRMATION_MSG;
                         break;
                     case ProgrammingLostType.SOME:
@@ -271,9 +271,9 @@ namespace Belridor.Gulliver.ModelViews
                         case ProgrammingLostType.SOME:
                             key = StringKeys.MODEL_CHANGED_WILL_ERASE_PROGRAMMING_LOST_SOME_CONFIRMATION_MSG;
                             break;
-                        case ProgrammingLostType.ALL:
+                        case ProgrammingLostType.All:
                             {
-                                if (GulliverConfiguration.Instance.ProductType == ProductType.STANDALONEQS)
+                                if (GulliverConfiguration.Instance.ProductType == ProductType.StandaloneQS)
                                 {
                                     // This key is looked up by its literal name rather than taken
                                     // from StringKeys.

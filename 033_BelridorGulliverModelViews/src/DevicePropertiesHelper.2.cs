@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.ModelViews
             // Candidates must match both the requested take-switch flag and the current
             // NumberOfSliders; this assumes at least one model survives, since the first element
             // of the FilterOnSystemType result is taken directly.
-            return FilterOnSystemType(ModelCollection.Cast<QSSliderFilterInfo>().ToList().Where(model =>
+            return (QSSliderFilterInfo)FilterOnSystemType(ModelCollection.Cast<QSSliderFilterInfo>().ToList().Where(model =>
                                     model.IncludesTakeSwitch == value &&
                                     model.NumberOfSliders == NumberOfSliders).ToList().ToArray(), selectedQSSliderInfo)[0];
         }
@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.ModelViews
             var selectedSesnorInfo = (SensorFilterInfo)SelectedModel;
             // Matches on exact coverage equality, so a null value only matches models whose
             // MaxCoverageRange is also null.
-            return FilterOnSystemType(ModelCollection.Cast<SensorFilterInfo>().Where(model =>
+            return (SensorFilterInfo)FilterOnSystemType(ModelCollection.Cast<SensorFilterInfo>().Where(model =>
                                     model.MaxCoverageRange == value).ToList().ToArray(), selectedSesnorInfo)[0];
         }
 
@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.ModelViews
             var selectedTableTopFilterInfo = (TableTopFilterInfo)SelectedModel;
             // Only the button count is matched here; any further narrowing comes from
             // FilterOnSystemType, and its first result is returned.
-            return FilterOnSystemType(ModelCollection.Cast<TableTopFilterInfo>().Where(model =>
+            return (TableTopFilterInfo)FilterOnSystemType(ModelCollection.Cast<TableTopFilterInfo>().Where(model =>
                                     model.NumberOfButtons == numberOfButtons).ToList().ToArray(), selectedTableTopFilterInfo)[0];
         }
 
@@ -243,7 +243,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Prefers a candidate whose appearance has the same localized display string as
                 // the selected model, so the finish or style stays the same across the change.
-                if (((PicoFilterInfo)this.SelectedModel).ModelInfo.ModelAppearance.GetValueString(typeof(I18NInformationAttribute)).Equals(picoFilterInfo.ModelInfo.ModelAppearance.GetValueString(typeof(I18NInformationAttribute))))
+                if (((Enum)((PicoFilterInfo)this.SelectedModel).ModelInfo.ModelAppearance).GetValueString(typeof(I18NInformationAttribute)).Equals(((Enum)picoFilterInfo.ModelInfo.ModelAppearance).GetValueString(typeof(I18NInformationAttribute))))
                 {
                     return picoFilterInfo;
                 }
@@ -283,7 +283,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Appearance match by localized display string, so a change in raise/lower keeps
                 // the same finish when one exists.
-                if (((PicoFilterInfo)this.SelectedModel).ModelInfo.ModelAppearance.GetValueString(typeof(I18NInformationAttribute)).Equals(picoFilterInfo.ModelInfo.ModelAppearance.GetValueString(typeof(I18NInformationAttribute))))
+                if (((Enum)((PicoFilterInfo)this.SelectedModel).ModelInfo.ModelAppearance).GetValueString(typeof(I18NInformationAttribute)).Equals(((Enum)picoFilterInfo.ModelInfo.ModelAppearance).GetValueString(typeof(I18NInformationAttribute))))
                 {
                     return picoFilterInfo;
                 }

@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.ModelViews
             // An appearance match wins; otherwise the first model in collection order is returned.
             foreach (PicoFilterInfo currentModel in filteredList)
             {
-                if (((PicoFilterInfo)SelectedModel).ModelInfo.ModelAppearance.GetValueString().Equals(currentModel.ModelInfo.ModelAppearance.GetValueString()))
+                if (((Enum)((PicoFilterInfo)SelectedModel).ModelInfo.ModelAppearance).GetValueString().Equals(((Enum)currentModel.ModelInfo.ModelAppearance).GetValueString()))
                 {
                     return currentModel;
                 }

@@ -290,7 +290,7 @@ namespace Belridor.Gulliver.ModelViews
                         // A demo project set to the ALL voltage has no single voltage to look up,
                         // so the minimum of the first power lookup entry is used; an empty lookup
                         // table leaves defaultMinPower null and the wattage as created.
-                        if (project.IsDemoProject && project.MostCommonVoltage == VoltageType.ALL)
+                        if (project.IsDemoProject && project.MostCommonVoltage == VoltageType.MixedVoltage)
                         {
                             // plugin devices in demo project are allowed with any voltage.
                             if (zoneControlUIModelView.AssignedSwitchLegControllerModelView.SwitchLegController.SwitchLegControllerInfo.PowerLookupInfos.Count > 0)
@@ -302,7 +302,7 @@ namespace Belridor.Gulliver.ModelViews
                         {
                             // Otherwise the minimum in watts for the fixture's voltage and load
                             // type is used; a null result leaves the wattage as created.
-                            defaultMinPower = zoneControlUIModelView.AssignedSwitchLegControllerModelView.SwitchLegController.SwitchLegControllerInfo.GetMinimumPower(fixtureModelView.Voltage, fixtureModelView.LoadType, PowerUnitType.WATT);
+                            defaultMinPower = zoneControlUIModelView.AssignedSwitchLegControllerModelView.SwitchLegController.SwitchLegControllerInfo.GetMinimumPower(fixtureModelView.Voltage, fixtureModelView.LoadType, PowerUnitType.Watt);
                         }
 
                         if (defaultMinPower.HasValue)

@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.ModelViews
                                 {
                                     // Key switches use a lookup by model Id and then apply the
                                     // same fetch, check and append steps for the current model.
-                                    ModelCollection = ReferenceInfo.ProductInfo.Instance.GetKeySwitchFilterInfosForFamily(ControlStationDevice.ModelInfo.Id).ToList();
+                                    ModelCollection = InfoObjects.ReferenceInfo.ProductInfo.Instance.GetKeySwitchFilterInfosForFamily(ControlStationDevice.ModelInfo.Id).ToList();
 
                                     var filterInfo = KeySwitchFilterInfo.Fetch(ControlStationDevice.ModelInfo.Id);
                                     if (filterInfo != null && !ModelCollection.Contains(filterInfo))

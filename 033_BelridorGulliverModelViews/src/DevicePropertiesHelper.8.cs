@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.ModelViews
             if (SelectedModel is not null)
             {
                 var projectModel = ProjectModelView.GetInstance;
-                var modelInfo = ((ModelInfo.ModelInfo)SelectedModel).EnclosureDeviceInfo.AlternateMountModel;
+                var modelInfo = ((InfoObjects.ModelInfo.ModelInfo)SelectedModel).EnclosureDeviceInfo.AlternateMountModel;
                 if (modelInfo is not null)
                 {
                     // The selection is replaced before the collection, so the ModelCollection
@@ -126,6 +126,19 @@ namespace Belridor.Gulliver.ModelViews
 
                 }
             }
+        }
+
+        /// <summary>
+        /// The entry of ModelCollection that stands for the given model: a filter info whose model it
+        /// is, or the model itself; null when the collection holds neither.
+        /// </summary>
+        private ModelInfoObjectBase GetSelectedFilterInfo(InfoObjects.ModelInfo.ModelInfo modelInfo)
+        {
+            if (modelInfo is null || ModelCollection is null)
+            {
+                return null;
+            }
+            return ModelCollection.OfType<ModelInfoObjectBase>().FirstOrDefault(entry => entry is FilterInfoBase filterInfo ? filterInfo.ModelInfo?.Id == modelInfo.Id : entry is InfoObjects.ModelInfo.ModelInfo model && model.Id == modelInfo.Id);
         }
 
         /// <summary>
@@ -838,9 +851,9 @@ namespace Belridor.Gulliver.ModelViews
                 // Counts the link nodes marked as link owners. For a non-ModelInfo selection the
                 // last computed count is returned. The getter updates the field without raising a
                 // change event.
-                if (SelectedModel is ModelInfo.ModelInfo)
+                if (SelectedModel is InfoObjects.ModelInfo.ModelInfo)
                 {
-                    numberOfLinks = ((ModelInfo.ModelInfo)SelectedModel).LinkNodeInfoList.Where(linkNodeInfo => linkNodeInfo.IsLinkOwner).Count();
+                    numberOfLinks = ((InfoObjects.ModelInfo.ModelInfo)SelectedModel).LinkNodeInfoList.Where(linkNodeInfo => linkNodeInfo.IsLinkOwner).Count();
                 }
                 return numberOfLinks;
             }
@@ -868,7 +881,7 @@ namespace Belridor.Gulliver.ModelViews
                     esnLinks = new List<int>();
                     // The foreach casts every entry, so each item in ModelCollection must be a
                     // ModelInfo.ModelInfo, or InvalidCastException is thrown.
-                    foreach (ModelInfo.ModelInfo modelInfo in ModelCollection)
+                    foreach (InfoObjects.ModelInfo.ModelInfo modelInfo in ModelCollection)
                     {
                         esnLinks.Add(modelInfo.LinkNodeInfoList.Where(linkNode => linkNode.IsLinkOwner).Count());
                     }

@@ -187,20 +187,19 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         private static Dictionary<ApplyToAllEnum, bool> applyToAllEnabledDictionary;
         /// <summary>
-        /// The readonly collection fields are created once per instance. Their references never
-        /// change, so contents can only be added or removed in place, and bindings to them keep
-        /// pointing at the same object.
+        /// The collection fields start as one empty list per instance; their setters replace
+        /// them with the lists the selected model gives.
         /// </summary>
-        private readonly IList<int> buttons = new List<int>();
+        private IList<int> buttons = new List<int>();
 
 
         /// <summary>
         /// Position and option lists start empty for each new helper. They hold no entries until
         /// something fills them.
         /// </summary>
-        private readonly IList<int> positions = new List<int>();
-        private readonly IList<KeyRemovalPositionType> keyRemovalOptions = new List<KeyRemovalPositionType>();
-        private readonly IList<ContactType> contactTypeOptions = new List<ContactType>();
+        private IList<int> positions = new List<int>();
+        private IList<KeyRemovalPositionType> keyRemovalOptions = new List<KeyRemovalPositionType>();
+        private IList<ContactType> contactTypeOptions = new List<ContactType>();
         /// <summary>
         /// The apply to all enabled dictionary for fan dimmer
         /// </summary>
@@ -209,23 +208,22 @@ namespace Belridor.Gulliver.ModelViews
         /// Separate empty lists for zones, shade groups and sliders. Each instance owns its own, so
         /// filling one device's list never affects another's.
         /// </summary>
-        private readonly IList<int> zones = new List<int>();
-        private readonly IList<int> shadeGroups = new List<int>();
-        private readonly IList<int> sliders = new List<int>();
+        private IList<int> zones = new List<int>();
+        private IList<int> shadeGroups = new List<int>();
+        private IList<int> sliders = new List<int>();
         /// <summary>
         /// Untyped ArrayList, so items are stored as object and readers must cast each entry back
         /// to its real type.
         /// </summary>
-        private readonly ArrayList masterSlider = new ArrayList();
+        private ArrayList masterSlider = new ArrayList();
         /// <summary>
-        /// Readonly and set to true here. No constructor shown assigns it, so it keeps the value
-        /// true for the life of the instance.
+        /// True until a slider model is selected, which sets it from that model's take switch.
         /// </summary>
-        private readonly bool includeTakeSwitch = true;
+        private bool includeTakeSwitch = true;
         /// <summary>
         /// Nullable ints, so an entry can be null as well as a number.
         /// </summary>
-        private readonly IList<int?> coverageRanges = new List<int?>();
+        private IList<int?> coverageRanges = new List<int?>();
         private List<ModelInfo> availableETPHubModelCollection;
         /// <summary>
         /// Null until assigned, like availableETPHubModelCollection above. Readers must handle a

@@ -23,6 +23,8 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     internal class DeviceTransferOperationStatusManager
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Private Properties
         /// <summary>
         /// Set by OnOperationStatusComplete to unblock HandleOperationStatus; because it resets

@@ -975,7 +975,7 @@ namespace Belridor.Gulliver.ModelViews
 			ProcessorModelView processorModelView = sender as ProcessorModelView;
 			switch (e.PropertyName)
 			{
-				case nameof(ModelViewBase.IsActivated):
+				case nameof(ProcessorModelView.IsActivated):
 
 					// When the linked processor becomes activated, this view is marked activated,
 					// and change notifications are raised for the address properties that read tag
@@ -991,14 +991,14 @@ namespace Belridor.Gulliver.ModelViews
 
 					break;
 
-				case nameof(PhysicalComponentModelView.Status):
+				case nameof(ProcessorModelView.Status):
 					// A processor returning to Good status refreshes only IPAddress.
 					if (processorModelView != null && processorModelView.Status == ProcessorStatus.Good)
 					{
 						this.OnPropertyChanged(nameof(this.IPAddress));
 					}
 					break;
-				case nameof(ModelViewBase.IsDeleted):
+				case nameof(ProcessorModelView.IsDeleted):
 					// Only unsubscribes; ActivatedDevice keeps referring to the deleted processor
 					// until it is reassigned.
 					this.RemoveProcessorPropertyChangeHandler();
@@ -1016,7 +1016,7 @@ namespace Belridor.Gulliver.ModelViews
 			BelridorConnectBridgeModelView belridorConnectBridgeModelView = sender as BelridorConnectBridgeModelView;
 			switch (e.PropertyName)
 			{
-				case nameof(ModelViewBase.IsActivated):
+				case nameof(ProcessorModelView.IsActivated):
 					// Mirrors the processor handler, applied to a linked bridge.
 					if (belridorConnectBridgeModelView != null && belridorConnectBridgeModelView.IsActivated)
 					{
@@ -1029,13 +1029,13 @@ namespace Belridor.Gulliver.ModelViews
 
 					break;
 
-				case nameof(PhysicalComponentModelView.Status):
+				case nameof(BelridorConnectBridgeModelView.Status):
 					if (belridorConnectBridgeModelView != null && belridorConnectBridgeModelView.Status == ProcessorStatus.Good)
 					{
 						this.OnPropertyChanged(nameof(this.IPAddress));
 					}
 					break;
-				case nameof(ModelViewBase.IsDeleted):
+				case nameof(ProcessorModelView.IsDeleted):
 					this.RemoveConnectBridgePropertyChangeHandler();
 					break;
 			}

@@ -31,6 +31,9 @@ namespace Belridor.Gulliver.ModelViews;
 [BelridorLogging]
 public class DiscoveredProcessorModelView : ModelViewBase
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     private IPAddress iPAddress;
     private ProcessorClaimStatus claimStatus;
     private ProcessorFirmwareStatus firmwareStatus;
@@ -455,24 +458,24 @@ public class DiscoveredProcessorModelView : ModelViewBase
                 case TxtRecordFields.ProcessorName:
                     ServiceName = kvp.Value;
                     break;
-                case TxtRecordFields.IPAddress:
+                case TxtRecordFields.IPADDRESS:
                     // IPAddress.Parse throws FormatException for text that is not an address, and
                     // nothing here catches it.
                     IPAddress = System.Net.IPAddress.Parse(kvp.Value);
                     break;
-                case TxtRecordFields.MacAddress:
+                case TxtRecordFields.MACADDR:
                     MacAddress = kvp.Value;
                     break;
-                case TxtRecordFields.SerialNumber:
+                case TxtRecordFields.SERNUM:
                     SerialNumber = kvp.Value;
                     break;
-                case TxtRecordFields.CodeVersion:
+                case TxtRecordFields.CODEVER:
                     CodeVersion = kvp.Value;
                     break;
-                case TxtRecordFields.DeviceClass:
+                case TxtRecordFields.DEVCLASS:
                     this.DeviceClassType = DeviceClassUtility.GetDeviceClassType(kvp.Value);
                     break;
-                case TxtRecordFields.ClaimStatus:
+                case TxtRecordFields.CLAIM_STATUS:
                     // Enum.IsDefined with a string checks for an exact, case-sensitive member
                     // name, so any other text maps to Unknown instead of throwing.
                     if (Enum.IsDefined(typeof (ProcessorClaimStatus), kvp.Value))
@@ -485,7 +488,7 @@ public class DiscoveredProcessorModelView : ModelViewBase
                         ClaimStatus = ProcessorClaimStatus.Unknown;
                     }
                     break;
-                case TxtRecordFields.FirmwareStatus:
+                case TxtRecordFields.FW_STATUS:
                     // Only the text after the last colon is used: "a:b" yields "b", and a value
                     // with no colon is used whole. A name that matches no member becomes
                     // InternalError.
@@ -499,7 +502,7 @@ public class DiscoveredProcessorModelView : ModelViewBase
                         FirmwareStatus = ProcessorFirmwareStatus.InternalError;
                     }
                     break;
-                case TxtRecordFields.NetworkStatus:
+                case TxtRecordFields.NW_STATUS:
                     // Uses the same last-colon rule as firmware status, and a name that matches no
                     // member is treated as InternetNotWorking.
                     var providedProcessorNetworkStatus = kvp.Value.Split(':').Last();

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.ModelViews
                         // it off writes directly, though autosave is still paused.
                         if (value)
                         {
-                            if (BACNetIdManager.GetManager().Mode == Mode.EditMode)
+                            if (BACNetIdManager.GetManager().Mode == Belridor.Gulliver.DomainObjects.Mode.Edit)
                             {
                                 DomainControl.SetProperty(nameof(HasBACNetId), value);
                             }
@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.ModelViews
                     ValidateBACnetId(value);
                     using (AutoSaveManager.Instance.DisableBlock())
                     {
-                        if (BACNetIdManager.GetManager().Mode == Mode.EditMode)
+                        if (BACNetIdManager.GetManager().Mode == Belridor.Gulliver.DomainObjects.Mode.Edit)
                         {
                             DomainControl.SetProperty(nameof(BACNetId), value);
                         }
@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // If an edit session is already open, the change joins it instead of opening a
                     // nested one.
-                    if (IntegrationIdManager.GetManager().Mode == Mode.EditMode)
+                    if (IntegrationIdManager.GetManager().Mode == Belridor.Gulliver.DomainObjects.Mode.Edit)
                     {
                         DomainControl.HasIntegrationId = value;
                     }
@@ -134,7 +134,7 @@ namespace Belridor.Gulliver.ModelViews
                     // The previous value is kept so the rollback in the catch block can restore
                     // it.
                     var oldValue = IntegrationId;
-                    if (IntegrationIdManager.GetManager().Mode == Mode.EditMode)
+                    if (IntegrationIdManager.GetManager().Mode == Belridor.Gulliver.DomainObjects.Mode.Edit)
                     {
                         DomainControl.IntegrationId = value;
                     }

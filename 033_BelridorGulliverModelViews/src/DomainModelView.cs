@@ -188,10 +188,10 @@ namespace Belridor.Gulliver.ModelViews
             {
                 if (!IsBACNetSettingEnabled)
                 {
-                    return BacNetSettingsStatus.DISABLED;
+                    return BacNetSettingsStatus.Disabled;
                 }
 
-                return BacNetSettingsStatus.ENABLED;
+                return BacNetSettingsStatus.Enabled;
             }
         }
 
@@ -1405,7 +1405,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         public void UpdateDaylightingAlwaysEnabled(bool daylightingAlwaysEnabled)
         {
-            Domain.DaylightingPropertiesDefinitionLevel = Domain.DaylightingDefinitionLevel.DomainLevel;
+            Domain.DaylightingPropertiesDefinitionLevel = Domain.DaylightingDefinitionLevel.DOMAIN;
             Domain.DaylightingAlwaysEnabled = daylightingAlwaysEnabled;
         }
 
@@ -1415,7 +1415,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         public void UpdateAllowDaylightingToTurnOfDimmedLoads(bool daylightingToOff)
         {
-            Domain.DaylightingPropertiesDefinitionLevel = Domain.DaylightingDefinitionLevel.DomainLevel;
+            Domain.DaylightingPropertiesDefinitionLevel = Domain.DaylightingDefinitionLevel.DOMAIN;
             Domain.DaylightingToOff = daylightingToOff;
         }
 
@@ -1764,6 +1764,117 @@ namespace Belridor.Gulliver.ModelViews
                 }
             }
             return zoneModelViewCollection;
+        }
+
+        /// <summary>
+        /// Every area of the tree, the root first, then each area followed by its child areas; the
+        /// result is a snapshot.
+        /// </summary>
+        private ObservableCollection<AreaModelView> GetAreaModelViewCollection()
+        {
+            var areaModelViewCollection = new ObservableCollection<AreaModelView>();
+            if (RootAreaModelView != null)
+            {
+                AddAreaAndChildAreas(RootAreaModelView, areaModelViewCollection);
+            }
+            return areaModelViewCollection;
+        }
+
+        private static void AddAreaAndChildAreas(AreaModelView areaModelView, ObservableCollection<AreaModelView> areaModelViewCollection)
+        {
+            areaModelViewCollection.Add(areaModelView);
+            foreach (var childAreaModelView in areaModelView.AreaModelViewCollection)
+            {
+                AddAreaAndChildAreas(childAreaModelView, areaModelViewCollection);
+            }
+        }
+
+        /// <summary>
+        /// The processor systems of the given area and of every area below it.
+        /// </summary>
+        internal ObservableCollection<ProcessorSystemModelView> GetAllProcessorSystemModelViewCollection(AreaModelView areaModelView)
+        {
+            var processorSystemModelViews = new ObservableCollection<ProcessorSystemModelView>();
+            if (areaModelView != null)
+            {
+                foreach (var processorSystemModelView in areaModelView.ProcessorSystemModelViewCollection)
+                {
+                    processorSystemModelViews.Add(processorSystemModelView);
+                }
+                foreach (var childAreaModelView in areaModelView.AreaModelViewCollection)
+                {
+                    foreach (var processorSystemModelView in GetAllProcessorSystemModelViewCollection(childAreaModelView))
+                    {
+                        processorSystemModelViews.Add(processorSystemModelView);
+                    }
+                }
+            }
+            return processorSystemModelViews;
+        }
+
+        /// <summary>
+        /// The events of every time clock of the domain, clock by clock; the result is a snapshot.
+        /// </summary>
+        private ObservableCollection<TimeClockEventModelView> GetTimeClockEventModelViewCollection()
+        {
+            var timeClockEventModelViewCollection = new ObservableCollection<TimeClockEventModelView>();
+            foreach (TimeClockModelView timeClockModelView in TimeClockModelViewCollection)
+            {
+                AddChildTimeClockEvetnsToCollection(timeClockModelView, timeClockEventModelViewCollection);
+            }
+            return timeClockEventModelViewCollection;
+        }
+
+        private static void AddChildTimeClockEvetnsToCollection(TimeClockModelView timeClockModelView, ObservableCollection<TimeClockEventModelView> timeClockEventModelViewCollection)
+        {
+            foreach (TimeClockEventModelView timeClockEventModelView in timeClockModelView.TimeClockEventModelViewCollection)
+            {
+                if (!timeClockEventModelViewCollection.Contains(timeClockEventModelView))
+                {
+                    timeClockEventModelViewCollection.Add(timeClockEventModelView);
+                }
+            }
+        }
+
+        private static void RemoveChildTimeClockEvetnsFromCollection(TimeClockModelView timeClockModelView, ObservableCollection<TimeClockEventModelView> timeClockEventModelViewCollection)
+        {
+            foreach (TimeClockEventModelView timeClockEventModelView in timeClockModelView.TimeClockEventModelViewCollection)
+            {
+                timeClockEventModelViewCollection.Remove(timeClockEventModelView);
+            }
+        }
+
+        /// <summary>
+        /// Devices come out in area order, then in each area's own device order; the result is a
+        /// snapshot.
+        /// </summary>
+        private ObservableCollection<DeviceModelViewBase> GetDeviceModelViewCollection()
+        {
+            var deviceModelViewCollection = new ObservableCollection<DeviceModelViewBase>();
+            foreach (var areaModelView in AllAreaModelViewCollection)
+            {
+                foreach (var deviceModelView in areaModelView.DeviceModelViewCollection)
+                {
+                    deviceModelViewCollection.Add(deviceModelView);
+                }
+            }
+            return deviceModelViewCollection;
+        }
+
+        /// <summary>
+        /// The zones, the devices and the time clocks of the domain, in that order; the result is a
+        /// snapshot that the three change handlers keep current.
+        /// </summary>
+        private ObservableCollection<DomainControlModelViewBase> GetDomainControlModelViewCollection()
+        {
+            var domainControlModelViewCollection = new ObservableCollection<DomainControlModelViewBase>();
+            foreach (var domainControlModelView in AllZoneModelViewCollection.Cast<DomainControlModelViewBase>()
+                .Concat(AllDeviceModelViewCollection)
+                .Concat(TimeClockModelViewCollection.OfType<DomainControlModelViewBase>()))
+            {
+                domainControlModelViewCollection.Add(domainControlModelView);
+            }
+            return domainControlModelViewCollection;
         }
 
         /// <summary>
@@ -2456,7 +2567,7 @@ namespace Belridor.Gulliver.ModelViews
             var qsmCollection = (from area in RootAreaModelView.GetAllLeafAreas(false)
                                  from enclosure in area.EnclosureModelViewCollection
                                  from q in enclosure.DeviceModelViewCollection
-                                 where (q.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.Qsm || q.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.QsmVive)
+                                 where (q.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.QSM || q.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.QsmVive)
                                      && q.ModelInfo.SystemTypes != SystemTypes.MyRoom
                                  select q).ToList();
 

@@ -263,11 +263,11 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     if (projDomainObj.RootAreaParent is Domain)
                     {
-                        rootAreaParentModelview = ModelViewCache.GetModelView<DomainModelView>(projDomainObj.RootAreaParent);
+                        rootAreaParentModelview = ModelViewCache.GetModelView<DomainModelView>((Domain)projDomainObj.RootAreaParent);
                     }
                     else if (projDomainObj.RootAreaParent is ProcessorSystem)
                     {
-                        rootAreaParentModelview = ModelViewCache.GetModelView<ProcessorSystemModelView>(projDomainObj.RootAreaParent);
+                        rootAreaParentModelview = ModelViewCache.GetModelView<ProcessorSystemModelView>((ProcessorSystem)projDomainObj.RootAreaParent);
                     }
                 }
                 return rootAreaParentModelview;
@@ -589,13 +589,13 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // if the rootareamodelview is null (i.e its a processor system level area,
                 // check if its the root area for that processor system for the area and remove the relevant paths
-                if (ObjectType != ObjectType.PROCESSOR_SYSTEM)
+                if (ObjectType != ObjectType.ProcessorSystem)
                 {
                     // Root-area and processor-system ancestors are found by walking
                     // ParentModelView, and this instance itself counts if it matches. A
                     // PROCESSOR_SYSTEM object skips this branch and keeps an empty prefix.
-                    var rootArea = GetAncestorObject(ObjectType.ROOT_AREA) as AreaModelView;
-                    ProcessorSystemModelView processor = (ProcessorSystemModelView)GetAncestorObject(ObjectType.PROCESSOR_SYSTEM);
+                    var rootArea = GetAncestorObject(ObjectType.RootArea) as AreaModelView;
+                    ProcessorSystemModelView processor = (ProcessorSystemModelView)GetAncestorObject(ObjectType.ProcessorSystem);
                     pathToBeRemoved = processor.Name + PathProvider.Separator;
                     if (rootArea != null)
                     {
@@ -1196,6 +1196,15 @@ namespace Belridor.Gulliver.ModelViews
                 return modelView;
             }
 
+            /// <summary>
+            /// The model view of one domain object of the collection, from the same lookup used
+            /// when filling, as ModelViewCollectionBase.GetModelView gives it.
+            /// </summary>
+            public ModelView GetModelView(DomainObject domainObject)
+            {
+                return InstantiateModelView(domainObject);
+            }
+
             protected virtual ModelView InstantiateModelView(DomainObject domainObject)
             {
                 return ModelViewCache.GetModelView<ModelView>(domainObject);
@@ -1255,6 +1264,17 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     AddCollectionChangeListenerForGainGroup(item);
                 }
+            }
+
+            /// <summary>
+            /// Fills the list from the regions whose first sensor is this sensor, then watches the
+            /// sensor's assigned regions for regions added later.
+            /// </summary>
+            public AssignedToSensorSwitchLegModelViewCollection(SensorModelView sensorModelView)
+            {
+                associstedSensor = sensorModelView;
+                UpdateAssignedSwitchlegModelViewCollection(sensorModelView);
+                sensorModelView.AssignedDaylightingRegionsModelViewCollection.CollectionChanged += AssignedDaylightingRegionsModelViewCollection_CollectionChanged;
             }
 
             /// <summary>
@@ -1383,6 +1403,16 @@ namespace Belridor.Gulliver.ModelViews
         {
             private readonly AreaModelView ownerArea;
 
+            // The constructor the area calls: its keypads, sensors and enclosures, kept in step with the area's
+            // sensors and devices.
+            public ProgrammableGroupModelViewCollection(AreaModelView areaModelView)
+            {
+                ownerArea = areaModelView;
+                UpdateProgrammableDeviceModelViewCollection(areaModelView);
+                areaModelView.SensorModelViewCollection.CollectionChanged += SensorModelViewCollection_CollectionChanged;
+                areaModelView.DeviceModelViewCollection.CollectionChanged += DeviceModelViewCollection_CollectionChanged;
+            }
+
             /// <summary>
             /// Updates the sort order after rearranging the collection
             /// </summary>
@@ -1398,7 +1428,7 @@ namespace Belridor.Gulliver.ModelViews
                 var templist = this.ToList();
 
                 // keypads
-                List<ControlStationModelView> keypadList = templist.Where<DomainObjectModelViewBase>(domainObject => domainObject.ObjectType == ObjectType.CONTROL_STATION).Cast<ControlStationModelView>().OrderBy(device => device.CustomSortOrder).ToList();
+                List<ControlStationModelView> keypadList = templist.Where<DomainObjectModelViewBase>(domainObject => domainObject.ObjectType == ObjectType.ControlStation).Cast<ControlStationModelView>().OrderBy(device => device.CustomSortOrder).ToList();
 
                 foreach (ControlStationModelView deviceMV in keypadList)
                 {
@@ -1418,7 +1448,7 @@ namespace Belridor.Gulliver.ModelViews
                 }
 
                 // enclosure
-                List<DomainObjectModelViewBase> enclosureModelViews = templist.Where<DomainObjectModelViewBase>(domainObject => domainObject.ObjectType == ObjectType.ENCLOSURE).OrderBy(device => device.Index).ToList();
+                List<DomainObjectModelViewBase> enclosureModelViews = templist.Where<DomainObjectModelViewBase>(domainObject => domainObject.ObjectType == ObjectType.Enclosure).OrderBy(device => device.Index).ToList();
                 foreach (EnclosureModelView deviceMV in enclosureModelViews)
                 {
                     int index = this.IndexOf(deviceMV);
@@ -1630,14 +1660,14 @@ namespace Belridor.Gulliver.ModelViews
 
                 switch (item.ObjectType)
                 {
-                    case ObjectType.CONTROL_STATION:
+                    case ObjectType.ControlStation:
 
                         foreach (DomainObjectModelViewBase collection in this)
                         {
                             // A keypad's block ends at the first sensor module or enclosure, so
                             // new keypads go after existing keypads but before any sensor module
                             // or enclosure.
-                            if (collection.ObjectType == ObjectType.SENSOR_MODULE || collection.ObjectType == ObjectType.ENCLOSURE)
+                            if (collection.ObjectType == ObjectType.SENSOR_MODULE || collection.ObjectType == ObjectType.Enclosure)
                             {
                                 break;
                             }
@@ -1653,7 +1683,7 @@ namespace Belridor.Gulliver.ModelViews
                         {
                             // A sensor's block ends at the first enclosure, so new sensors go
                             // after keypads and existing sensors.
-                            if (collection.ObjectType == ObjectType.ENCLOSURE)
+                            if (collection.ObjectType == ObjectType.Enclosure)
                             {
                                 break;
                             }

@@ -66,7 +66,7 @@ public class DoorModelView : AssignableObjectModelViewBase, IProgrammableItemMod
     {
         // With no programming model view, the type reads as SimpleConditional, so setting
         // SimpleConditional then changes nothing.
-        get => ProgrammingModelView != null ? ProgrammingModelView.ProgrammingModelType : ProgrammingModelType.SimpleConditional;
+        get => ProgrammingModelView != null ? ProgrammingModelView.ProgrammingModelType : ProgrammingModelType.SimpleConditionalProgrammingModel;
         set
         {
             if (ProgrammingModelType != value)

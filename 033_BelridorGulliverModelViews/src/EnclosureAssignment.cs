@@ -320,7 +320,7 @@ namespace Belridor.Gulliver.ModelViews
                         value = GetPhaseValueForXPPanels();
                     else if (deviceModelView.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseThreeWire)
                         value = GetPhaseValueForXPPanelsWithOnePhaseThreeWires();
-                    else if (deviceModelView.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseTwoWire)
+                    else if (deviceModelView.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseTwoWires)
                         value = VisualIdManager.GetManager().GetString(I18NStringKey.ValueSinglePhase);
 
                     break;
@@ -379,7 +379,7 @@ namespace Belridor.Gulliver.ModelViews
             // Two-wire feeds are always single phase. Three-wire alternates by index parity, with
             // odd giving ValueSinglePhase and even the neutral label. Three-phase rotates one
             // index per phase: 1 A, 2 B, 3 C, 4 A. Other feed types give an empty string.
-            if (enclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseTwoWire)
+            if (enclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseTwoWires)
             {
                 value = VisualIdManager.GetManager().GetString(I18NStringKey.ValueSinglePhase);
             }
@@ -437,7 +437,7 @@ namespace Belridor.Gulliver.ModelViews
             // Same pattern as GetPhaseValueForGPPanels but driven by devicePosition instead of the
             // group index. Example: position 5 on a three-phase feed gives 5 % 3 = 2, which is
             // phase B.
-            if (device.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseTwoWire)
+            if (device.EnclosureModelView.PowerPanelFeedType == PowerPanelFeedType.OnePhaseTwoWires)
             {
                 value = VisualIdManager.GetManager().GetString(I18NStringKey.ValueSinglePhase);
             }

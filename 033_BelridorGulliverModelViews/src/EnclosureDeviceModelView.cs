@@ -157,7 +157,7 @@ namespace Belridor.Gulliver.ModelViews
                 // True for either of two device classes, LUTEIPetal or DFC_DALI; every other class
                 // gives false.
                 return this.DeviceClassType == DeviceClass.LUTEIPetal ||
-                    this.DeviceClassType == DeviceClass.DFC_DALI;
+                    this.DeviceClassType == DeviceClass.DfcDali;
             }
         }
 
@@ -1049,7 +1049,7 @@ namespace Belridor.Gulliver.ModelViews
             // had no sensor at initialization.
             if (this.EnclosureDevice.Sensor != null)
             {
-                this.SensorModelView = ModelViews.SensorModelView.GetSensorModelViewFromCache(this.EnclosureDevice.Sensor);
+                this.SensorModelView = Belridor.Gulliver.ModelViews.SensorModelView.GetSensorModelViewFromCache(this.EnclosureDevice.Sensor);
             }
 
             // Adds this device to the area's integration ID count. DomainObject_PropertyChanged

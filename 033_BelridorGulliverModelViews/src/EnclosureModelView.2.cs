@@ -832,7 +832,7 @@ namespace Belridor.Gulliver.ModelViews
                     EnclosureDeviceType deviceType = this.DeviceModelViewCollection[0].EnclosureDeviceInfo.EnclosureDeviceType;
                     switch (deviceType)
                     {
-                        case EnclosureDeviceType.EMERGENCY_LIGHTING_INTERFACE:
+                        case EnclosureDeviceType.EmergencyLightingInterface:
                             isESNDevice = true;
                             break;
                     }
@@ -879,7 +879,7 @@ namespace Belridor.Gulliver.ModelViews
                 // communication mode is Ethernet, which requires that device to be a
                 // ThirdPartyDeviceModelView.
                 return (DeviceModelViewCollection[0] as EnclosureDeviceModelView).EnclosureDeviceType == EnclosureDeviceType.THIRDPARTY_ETHERNET ||
-                    ((DeviceModelViewCollection[0] as EnclosureDeviceModelView).EnclosureDeviceType == EnclosureDeviceType.THIRDPARTY_HVAC &&
+                    ((DeviceModelViewCollection[0] as EnclosureDeviceModelView).EnclosureDeviceType == EnclosureDeviceType.ThirdPartyHVAC &&
                     !IsResidentialHVAC && (DeviceModelViewCollection[0] as ThirdPartyDeviceModelView).CommunicationMode == CommunicationMode.Ethernet);
             }
         }

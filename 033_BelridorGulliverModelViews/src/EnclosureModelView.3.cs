@@ -49,7 +49,7 @@ public partial class EnclosureModelView : DeviceGroupModelViewBase, IFirmwareUpg
             // Only the first DMX device is checked. Devices whose EnclosureDeviceInfo is null are
             // skipped rather than dereferenced.
             DeviceModelViewBase dmxEnclosureDevice = DeviceModelViewCollection.FirstOrDefault(
-                device => device.EnclosureDeviceInfo != null && device.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.DMX);
+                device => device.EnclosureDeviceInfo != null && device.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.Dmx);
             if (dmxEnclosureDevice != null)
             {
                 isAllDmxZonesRemotelyAssigned =
@@ -200,8 +200,8 @@ public partial class EnclosureModelView : DeviceGroupModelViewBase, IFirmwareUpg
                 {
                     // Adds the assignable links of non-deleted link nodes only. For example, one
                     // live node offering 32 links plus 4 switch-leg controllers contributes 36.
-                    loadCount += (int)device.LinkNodes.Where(ln => !ln.IsObjectDeleted).Sum(node => node.GetNumberOfAssignableLinks());
-                    if (device.EnclosureDevice.EnclosureDeviceType == EnclosureDeviceType.DMX)
+                    loadCount += (int)device.LinkNodes.Where(ln => !ln.IsDeleted).Sum(node => node.GetNumberOfAssignableLinks());
+                    if (device.EnclosureDevice.EnclosureDeviceType == EnclosureDeviceType.Dmx)
                     {
                         // A DMX device contributes the configured maximum channel count in place
                         // of its controllers. That maximum depends on the project's
@@ -442,7 +442,7 @@ public partial class EnclosureModelView : DeviceGroupModelViewBase, IFirmwareUpg
         // For a MyrooM enclosure, the processor address is read before base.Delete removes it.
         // Afterwards every processor in the first processor system with a higher address moves
         // down by one. For example, deleting address 2 from 1, 2, 3 leaves 1 and 2.
-        if (EnclosureType == EnclosureType.MyrooM)
+        if (EnclosureType == EnclosureType.MyRoom)
         {
             // Requires the first device of a MyrooM enclosure to be a ProcessorModelView.
             uint addressOfMyRoom = ((ProcessorModelView)DeviceModelViewCollection[0]).AddressOfProcessorInSystemOneBased;

@@ -763,6 +763,21 @@ public partial class EnclosureModelView : DeviceGroupModelViewBase, IFirmwareUpg
         return EnclosureAssignmentCollection.IndexOf(EnclosureAssignment) + (int)linkNode.AddressOnLinkZeroBased.Value;
     }
 
+    /// <summary>
+    /// Each link of the group gets its empty slots, named from the group's one-based position,
+    /// one slot for every device the link can hold.
+    /// </summary>
+    private void CreateAssignmentCollectionForLink(EnclosureAssignmentGroup assignmentGroup, int assignmentGroupCollectionIndex)
+    {
+        foreach (LinkEnclosureGroupAssignment linkAssignment in assignmentGroup.Assignments.OfType<LinkEnclosureGroupAssignment>())
+        {
+            if (ModelViewCache.GetModelView(linkAssignment.Link, typeof(LinkModelView)) is LinkModelView linkModelView)
+            {
+                CreateEmptyEnclosureAssignmentsForLink(linkModelView, assignmentGroupCollectionIndex, linkModelView.MaximumNumberOfDevices);
+            }
+        }
+    }
+
     // maxEnclosureAssignmentCount - Maximum number of EnclosureAssignments that can occur on the link- 
     // ex. ECO/ESN or temporary panel with one link, maximum 99 EnclosureAssignment will be created on link.
     private void CreateEmptyEnclosureAssignmentsForLink(LinkModelView linkModelView, int loopCount, uint maxEnclosureAssignmentCount)

@@ -646,7 +646,7 @@ namespace Belridor.Gulliver.ModelViews
                     // This setter pattern repeats through the power-panel properties: the change
                     // is sent only when the value differs, and the argument carries the property
                     // id, the new value and the current value.
-                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.Model, value, PowerPanelModelSolution.ModelNumber));
+                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.ModelNumber, value, PowerPanelModelSolution.ModelNumber));
                 }
             }
         }
@@ -719,7 +719,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 if (MaximumLoadsSupported != value)
                 {
-                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.MaximumLoads, value, PowerPanelModelSolution.MaximumLoadsSupported));
+                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.MaximumLoadsSupported, value, PowerPanelModelSolution.MaximumLoadsSupported));
                 }
             }
         }
@@ -880,7 +880,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 if (PowerPanelFeedType != value)
                 {
-                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.FeedType, value, PowerPanelModelSolution.PowerPanelFeedType));
+                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.PowerPanelFeedType, value, PowerPanelModelSolution.PowerPanelFeedType));
                 }
             }
         }
@@ -920,7 +920,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // The old value is read from the property before the update, so it is the
                     // value currently held in the solution.
-                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.XPModule, value, XPModuleCount));
+                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.XPModuleCount, value, XPModuleCount));
                 }
             }
         }
@@ -939,7 +939,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 if (DimmingModuleCount != value)
                 {
-                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.DimmingModule, value, DimmingModuleCount));
+                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.DimmingModuleCount, value, DimmingModuleCount));
                 }
             }
         }
@@ -979,7 +979,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // Like the other module counts, the old value is the current count, read
                     // before the update is applied.
-                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.MotorModule, value, MotorModuleCount));
+                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.MotorModuleCount, value, MotorModuleCount));
                 }
             }
         }

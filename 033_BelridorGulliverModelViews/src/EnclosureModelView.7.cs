@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.ModelViews
         /// True only when the supported voltages contain both 120 and 347. A panel that supports
         /// just one of them, or neither, is not dual voltage.
         /// </summary>
-        public bool IsDualVoltagePanel => PowerPanelModelSolution.VoltagesSupportedByPowerPanel.Contains(VoltageTypes.Voltage120) && PowerPanelModelSolution.VoltagesSupportedByPowerPanel.Contains(VoltageTypes.Voltage347);
+        public bool IsDualVoltagePanel => PowerPanelModelSolution.VoltagesSupportedByPowerPanel.Contains((int)VoltageTypes.Voltage120) && PowerPanelModelSolution.VoltagesSupportedByPowerPanel.Contains((int)VoltageTypes.Voltage347);
 
 
         public ReadOnlyCollection<VoltageTypes> AvailableVoltagesForGenericPanel => PowerPanelModelSolution.AvailableVoltagesForGenericPanel;
@@ -461,7 +461,7 @@ namespace Belridor.Gulliver.ModelViews
                         // PreValidationException codes are caught here with no action, and other
                         // exception types propagate. Cancel is the prominent button, and only
                         // Continue unassigns the device and applies newModelInfo.
-                        if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRuleErrorCodeEnum.ProcessorUsedOnOtherDevice)
+                        if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ProcessorUsedOnOtherDevice)
                         {
                             if (ServiceLocator.Instance.GetMessageDialogService().ShowContinueCancel
                                 (I18NConstants.SharedProcessorSwitchProcessorMessage, null, CustomDialogProminentButton.Cancel, CustomDialogIcons.Warning) == CustomDialogResults.Continue)
@@ -520,7 +520,7 @@ namespace Belridor.Gulliver.ModelViews
                     }
                     catch (PreValidationException preValidationException)
                     {
-                        if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRuleErrorCodeEnum.ProcessorUsedOnOtherDevice)
+                        if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ProcessorUsedOnOtherDevice)
                         {
                             if (ServiceLocator.Instance.GetMessageDialogService().ShowContinueCancel
                                 (I18NConstants.SharedProcessorSwitchProcessorMessage, null, CustomDialogProminentButton.Cancel, CustomDialogIcons.Warning) == CustomDialogResults.Continue)

@@ -37,6 +37,9 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     public partial class EnclosureModelView : DeviceGroupModelViewBase, IFirmwareUpgradeSupport, IParentModelViewType<AreaModelView, Area>
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         private ProcessorModelViewCollection processorModelViewCollection;
         private PanelComponentModelViewCollection panelComponentModelViewCollection;
         /// <summary>
@@ -470,10 +473,10 @@ namespace Belridor.Gulliver.ModelViews
             {
                 if (this.AICRating != value)
                 {
-                    // Same pattern as FeedSize, tagged PowerPanelProperty.AIC; SCCR below follows
+                    // Same pattern as FeedSize, tagged PowerPanelProperty.AICRating; SCCR below follows
                     // it too.
                     this.UpdatePowerPanelModelSolution(
-                        new PowerPanelPropertyChangeArguments(PowerPanelProperty.AIC, value, PowerPanelModelSolution.AICRating));
+                        new PowerPanelPropertyChangeArguments(PowerPanelProperty.AICRating, value, PowerPanelModelSolution.AICRating));
                 }
             }
         }
@@ -516,7 +519,7 @@ namespace Belridor.Gulliver.ModelViews
                 if (this.NumberOfCircuitSelectors != value)
                 {
                     UpdatePowerPanelModelSolution(
-                        new PowerPanelPropertyChangeArguments(PowerPanelProperty.NumberOfCircuitSelector, value, this.Enclosure.NumberOfCircuitSelectors));
+                        new PowerPanelPropertyChangeArguments(PowerPanelProperty.NumberOfCircuitSelectors, value, this.Enclosure.NumberOfCircuitSelectors));
                 }
             }
         }
@@ -1242,6 +1245,40 @@ namespace Belridor.Gulliver.ModelViews
                     this.poESwitchModelViewCollection = new PoESwitchModelViewCollection(this.Enclosure.ObservablePoESwitches, this);
                 }
                 return this.poESwitchModelViewCollection;
+            }
+        }
+
+        /// <summary>
+        /// The processors of the enclosure, built on first read over its observable processors and
+        /// followed by ProcessorModelViewCollection_CollectionChanged.
+        /// </summary>
+        public ProcessorModelViewCollection ProcessorModelViewCollection
+        {
+            get
+            {
+                if (this.processorModelViewCollection == null)
+                {
+                    this.processorModelViewCollection = new ProcessorModelViewCollection(this.Enclosure.ObservableProcessors, this);
+                    this.processorModelViewCollection.CollectionChanged += ProcessorModelViewCollection_CollectionChanged;
+                }
+                return this.processorModelViewCollection;
+            }
+        }
+
+        /// <summary>
+        /// The panel components of the enclosure, built on first read over its observable
+        /// components and followed by PanelComponentModelViewCollection_CollectionChanged.
+        /// </summary>
+        public PanelComponentModelViewCollection PanelComponentModelViewCollection
+        {
+            get
+            {
+                if (this.panelComponentModelViewCollection == null)
+                {
+                    this.panelComponentModelViewCollection = new PanelComponentModelViewCollection(this.Enclosure.ObservablePanelComponents, this);
+                    this.panelComponentModelViewCollection.CollectionChanged += PanelComponentModelViewCollection_CollectionChanged;
+                }
+                return this.panelComponentModelViewCollection;
             }
         }
 

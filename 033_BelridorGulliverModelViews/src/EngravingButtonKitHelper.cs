@@ -21,6 +21,21 @@ namespace Belridor.Gulliver.ModelViews
     public class EngravingButtonKitHelper : NotifiableDependencyObjectBase
     {
         /// <summary>
+        /// The names of the properties whose changes this helper raises and follows.
+        /// </summary>
+        private static class Property
+        {
+            public const string AppliedEngravingCode = "AppliedEngravingCode";
+            public const string DescendantEngravableButtonKitCount = "DescendantEngravableButtonKitCount";
+            public const string DescendantOrderedEngravableButtonKitCount = "DescendantOrderedEngravableButtonKitCount";
+            public const string IsControlStationHavingOrderedCustomKeypad = "IsControlStationHavingOrderedCustomKeypad";
+            public const string IsOrderedForEngraving = "IsOrderedForEngraving";
+            public const string IsValid = "IsValid";
+            public const string NumberOfEngravableButtonKits = "NumberOfEngravableButtonKits";
+            public const string NumberOfOrderedButtonKits = "NumberOfOrderedButtonKits";
+        }
+
+        /// <summary>
         /// Holds the explicit order choice. The getter reads it only once isUserChecked is true;
         /// otherwise the order is derived from IsEngraved.
         /// </summary>

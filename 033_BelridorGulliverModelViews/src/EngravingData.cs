@@ -515,6 +515,14 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
+        /// The HWI members of the Euro seeTouch wall button kits.
+        /// </summary>
+        private bool IsHWIEuroModel()
+        {
+            return this.modelAppearance is ModelAppearanceType.EuroSeeTouchWallButtonKits kit && kit.ToString().StartsWith("HWIEuro", StringComparison.Ordinal);
+        }
+
+        /// <summary>
         /// Every instance shares the single SpellChecker instance, both for registration and for
         /// word lookups.
         /// </summary>

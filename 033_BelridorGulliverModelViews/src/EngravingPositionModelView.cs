@@ -30,6 +30,18 @@ namespace Belridor.Gulliver.ModelViews
                                        IParentModelViewType<KeypadButtonModelView, VoiceCommandButton>,
                                        IParentModelViewType<ContactClosureInputSensorConnectionModelView, ContactClosureInputSensorConnection>
     {
+        /// <summary>
+        /// The names of the domain object's properties whose changes this model view follows.
+        /// </summary>
+        private static class Property
+        {
+            public const string ButtonEngravingOption = "ButtonEngravingOption";
+            public const string EngravingStyle = "EngravingStyle";
+            public const string IconCharacter = "IconCharacter";
+            public const string Text = "Text";
+            public const string Text2 = "Text2";
+        }
+
         private EngravingPosition EngravingPosition
         {
             get

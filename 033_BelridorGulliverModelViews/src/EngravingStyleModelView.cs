@@ -12,6 +12,15 @@ namespace Belridor.Gulliver.ModelViews
     public class EngravingStyleModelView : DomainObjectModelViewBase,
                                         IParentModelViewType<ControlStationModelView, ControlStation>
     {
+        /// <summary>
+        /// The names of the domain object's properties whose changes this model view follows.
+        /// </summary>
+        private static class Property
+        {
+            public const string FontAlignment = "FontAlignment";
+            public const string FontSize = "FontSize";
+        }
+
         internal EngravingStyle EngravingStyle
         {
             get

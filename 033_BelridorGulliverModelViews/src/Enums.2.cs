@@ -23,7 +23,9 @@ namespace Belridor.Gulliver.ModelViews
         [I18NInformation(15772)]
         TiltLevel,
         [I18NInformation(24057)]
-        LiftAndTiltLevel
+        LiftAndTiltLevel,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        LiftAndTiltUp = 4
     }
     #endregion
 
@@ -76,6 +78,9 @@ namespace Belridor.Gulliver.ModelViews
         LocalServerModeIsNotReset = 17,
         [I18NInformation(38042)]
         NtpServerSettingFailed = 18,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Ok = 19,
+        UpToDate = 20
     }
     #endregion
 
@@ -131,6 +136,10 @@ namespace Belridor.Gulliver.ModelViews
         NotLEAPConnected = 6,
         [I18NInformation(35548)]
         ReactivationRequired = 7,//ReactivationRequired
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        CertificateNotReadable = 8,
+        OpenSSLCreationError = 9,
+        UnknownError = 10
     }
     #endregion
 
@@ -194,6 +203,8 @@ namespace Belridor.Gulliver.ModelViews
         None,
         Responding,
         NotResponding,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        PartiallyResponding = 3
     }
     #endregion
 
@@ -231,6 +242,8 @@ namespace Belridor.Gulliver.ModelViews
         ShadeGroupPresetTwo = 13,
         HoldPreset = 14,
         StepPreset = 15,
+        // named by 033's PresetContainerModelView, written here; number not in the first commit
+        HoldReleasePreset = 16,
     }
     #endregion
 
@@ -257,6 +270,10 @@ namespace Belridor.Gulliver.ModelViews
         TweakHvac = 0x400,
         [I18NInformation(25247)]
         BuildHvac = 0x404,
+        // named by 033's TelnetPortModelView, written here: each keep-mask clears its own group's bits
+        HvacResetter = 0xFBFB,
+        KeypadResetter = 0xFEFE,
+        TimeclockResetter = 0xFDFD
     }
     #endregion
 
@@ -319,7 +336,12 @@ namespace Belridor.Gulliver.ModelViews
         [I18NInformation(12627)]
         SharedScenes,
         [I18NInformation(27061)]
-        Door
+        Door,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        AreasLinkedPartitionListing = 16,
+        AudioTimeClock = 17,
+        NotPartOfPartition = 18,
+        SensorModes = 19
     }
     #endregion
 

@@ -35,7 +35,7 @@ public class ExecutionActionModelView : ActionBaseModelView
         // Climbs past ancestors that are not triggers and past Timeclock or KeypadButton triggers,
         // and returns the first trigger of any other type.
         while (!(obj is TriggerModelView trigger) || 
-            trigger.TriggerType == TriggerType.Timeclock ||
+            trigger.TriggerType == TriggerType.TimeClock ||
             trigger.TriggerType == TriggerType.KeypadButton)
         {
             obj = obj.ParentModelView;

@@ -344,7 +344,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                return this.ModelInfo.ModelAppearance;
+                return (Enum)this.ModelInfo.ModelAppearance;
             }
         }
 

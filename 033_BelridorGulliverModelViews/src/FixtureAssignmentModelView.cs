@@ -471,12 +471,12 @@ public class FixtureAssignmentModelView : DomainObjectModelViewBase, IParentMode
         {
             if (deviceModelView.LinkNodeModelViewCollection.Count > 0 && deviceModelView.LinkNodeModelViewCollection[0].LinkAssignedTo != null)
             {
-                domainObjectModelViewBase = deviceModelView.LinkNodeModelViewCollection[0].LinkAssignedTo.OwnerLinkNode.DeviceModelView.GetAncestorObject(ObjectType.Power_Supply);
+                domainObjectModelViewBase = deviceModelView.LinkNodeModelViewCollection[0].LinkAssignedTo.OwnerLinkNode.DeviceModelView.GetAncestorObject(ObjectType.PowerSupply);
             }
         }
         else
         {
-            domainObjectModelViewBase = SwitchLegModelView.ZonableControllerModelView.GetAncestorObject(ObjectType.Power_Supply);
+            domainObjectModelViewBase = SwitchLegModelView.ZonableControllerModelView.GetAncestorObject(ObjectType.PowerSupply);
         }
         // No notice is raised when no power supply was found.
         domainObjectModelViewBase?.OnPropertyChanged("DoesAutoDetectOrLEDLoadTypeExist");

@@ -105,7 +105,7 @@ namespace Belridor.Gulliver.ModelViews
                 // collection order. For example, three fixtures whose load types map to A, B, A
                 // give A with the first and third fixtures and B with the second. An empty group
                 // gives an empty dictionary.
-                return AssociatedFixtureModelViewCollection.GroupBy(f => ReferenceInfo.LoadTypeReference.Instance.GetControlTypeForGivenLoadType(f.LoadType)).ToDictionary(f => f.Key, f => f.ToList());
+                return AssociatedFixtureModelViewCollection.GroupBy(f => InfoObjects.ReferenceInfo.LoadTypeReference.Instance.GetControlTypeForGivenLoadType(f.LoadType)).ToDictionary(f => f.Key, f => f.ToList());
             }
         }
 

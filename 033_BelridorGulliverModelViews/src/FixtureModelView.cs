@@ -725,7 +725,7 @@ namespace Belridor.Gulliver.ModelViews
       {
         // Editable for lighting, Hvac and SceneController property types, except when the load
         // type is Generic.
-        return (this.CurrentLoadTypePropertiesType.IsLighting() || this.CurrentLoadTypePropertiesType == LoadTypePropertiesType.Hvac || this.CurrentLoadTypePropertiesType == LoadTypePropertiesType.SceneController) && this.LoadType != LoadType.Generic;
+        return (this.CurrentLoadTypePropertiesType.IsLighting() || this.CurrentLoadTypePropertiesType == LoadTypePropertiesType.HVAC || this.CurrentLoadTypePropertiesType == LoadTypePropertiesType.SceneController) && this.LoadType != LoadType.Generic;
       }
     }
 
@@ -1050,7 +1050,7 @@ namespace Belridor.Gulliver.ModelViews
         case "IsDeleted":
           // A deleted fixture's view leaves the cache, so later lookups do not return a stale
           // view.
-          ModelViewCache.Remove((ModelViewBase) this);
+          ModelViewCache.Remove(this);
           break;
         // Quantity and wattage read as 0 for non-lighting types, and ballast, controls and DALI
         // flags also depend on the load type, so all of them refresh.

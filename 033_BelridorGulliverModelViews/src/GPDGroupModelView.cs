@@ -82,10 +82,10 @@ namespace Belridor.Gulliver.ModelViews
 	    {
             base.InitializeMyself(domainObject);
 
-            entryProgrammingModelView = this.ModelViewCache.GetModelView<ProgrammingModelView>(GPDGroup.EntryProgrammingModel);
-            initialVacantProgrammingModelView = this.ModelViewCache.GetModelView<ProgrammingModelView>(GPDGroup.InitialVacantProgrammingModel);
-            delayedVacantProgrammingModelView = this.ModelViewCache.GetModelView<ProgrammingModelView>(GPDGroup.DelayedVacantProgrammingModel);
-            defaultProgrammingModelView = this.ModelViewCache.GetModelView<ProgrammingModelView>(GPDGroup.DefaultProgrammingModel);
+            entryProgrammingModelView = ModelViewCache.GetModelView<ProgrammingModelView>(GPDGroup.EntryProgrammingModel);
+            initialVacantProgrammingModelView = ModelViewCache.GetModelView<ProgrammingModelView>(GPDGroup.InitialVacantProgrammingModel);
+            delayedVacantProgrammingModelView = ModelViewCache.GetModelView<ProgrammingModelView>(GPDGroup.DelayedVacantProgrammingModel);
+            defaultProgrammingModelView = ModelViewCache.GetModelView<ProgrammingModelView>(GPDGroup.DefaultProgrammingModel);
         }
 
         /// <summary>

@@ -196,7 +196,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // NONE is returned when the zone has no ID. Otherwise the stored number is cast to
                 // the enum, and C# allows that cast even when the number matches no named member.
-                HVACZoneBACnetIDEnum hVACZoneBACnetID = HVACZoneBACnetIDEnum.NONE;
+                HVACZoneBACnetIDEnum hVACZoneBACnetID = HVACZoneBACnetIDEnum.None;
                 if (Zone.HasBACNetId)
                 {
                     hVACZoneBACnetID = (HVACZoneBACnetIDEnum)Zone.BACNetId.Value;
@@ -924,7 +924,7 @@ namespace Belridor.Gulliver.ModelViews
             // True only for a third-party residential controller whose setpoint type is SINGLE.
             return zoneController != null &&
                    zoneController.IsResidentialHVAC &&
-                   zoneController.ThirdPartyHVACPropertiesModelView.SetpointType == SetpointTypes.SINGLE;
+                   zoneController.ThirdPartyHVACPropertiesModelView.SetpointType == SetpointTypes.Single;
         }
 
         public bool IsCompatibleWithZoneConfiguration(ZoneControlUIModelView zoneControlUIModelView)

@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.ModelViews
                         if (CorrespondingFixtureModelView.TemperatureUnits == TemperatureUnitType.Fahrenheit)
                         {
                             double absoluteCelsius = TemperatureConverter.GetAbsoluteCelsius(value);
-                            byte relativeCelsiusConversion = TemperatureConverter.GetRelativeCelsius(CorrespondingFixtureModelView.SetPointHeatCoolDelta);
+                            byte relativeCelsiusConversion = (byte)TemperatureConverter.GetRelativeCelsius(CorrespondingFixtureModelView.SetPointHeatCoolDelta);
                             otherValue = TemperatureConverter.GetAbsoluteFahrenheit(absoluteCelsius + relativeCelsiusConversion);
                         }
 
@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.ModelViews
                         if (CorrespondingFixtureModelView.TemperatureUnits == TemperatureUnitType.Fahrenheit)
                         {
                             double absoluteCelsius = TemperatureConverter.GetAbsoluteCelsius(value);
-                            byte relativeCelsiusConversion = TemperatureConverter.GetRelativeCelsius(CorrespondingFixtureModelView.SetPointHeatCoolDelta);
+                            byte relativeCelsiusConversion = (byte)TemperatureConverter.GetRelativeCelsius(CorrespondingFixtureModelView.SetPointHeatCoolDelta);
                             otherValue = TemperatureConverter.GetAbsoluteFahrenheit(absoluteCelsius - relativeCelsiusConversion);
                         }
 

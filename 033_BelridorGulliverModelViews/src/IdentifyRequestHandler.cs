@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.ModelViews;
 [BelridorLoggingAttribute]
 public class IdentifyRequestHandler
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Duration text for the URL-only form, paired with the 60 * 1000 = 60,000 ms wait for the
     /// start reply sequence.

@@ -260,7 +260,7 @@ namespace Belridor.Gulliver.ModelViews
                         // legs. The thermostat test reads the station's first device, so the
                         // station must hold at least one device.
                         if (enclosure?.EnclosureType == EnclosureType.EMERGENCY_CONTROL_DEVICE
-                            || enclosure?.EnclosureType == EnclosureType.POWER_PACK
+                            || enclosure?.EnclosureType == EnclosureType.PowerPack
                             || (controlStation != null && ((ControlStationDeviceType)controlStation.DeviceModelViewCollection[0].DeviceType).IsThermostat()))
                         {
                             // Only keypad control UIs with no zone assigned are kept, so in this
@@ -295,7 +295,7 @@ namespace Belridor.Gulliver.ModelViews
                             .Where(p => compatibleLoadtypes.Contains(p.LoadType)).ToList();
 
                         if (enclosure?.EnclosureType == EnclosureType.EMERGENCY_CONTROL_DEVICE
-                            || enclosure?.EnclosureType == EnclosureType.POWER_PACK
+                            || enclosure?.EnclosureType == EnclosureType.PowerPack
                             || (controlStation != null && ((ControlStationDeviceType)controlStation.DeviceModelViewCollection[0].DeviceType).IsThermostat()))
                         {
                             assignableSwitchLegsList = FilterseeTempAndPalladiomThermostatKeypads(targetArea, selectedSlc).OfType<DomainObjectModelViewBase>().ToList();
@@ -325,7 +325,7 @@ namespace Belridor.Gulliver.ModelViews
                         if (enclosure != null)
                         {
                             if (enclosure.EnclosureType == EnclosureType.EMERGENCY_CONTROL_DEVICE
-                                || enclosure.EnclosureType == EnclosureType.POWER_PACK)
+                                || enclosure.EnclosureType == EnclosureType.PowerPack)
                             {
                                 assignableSwitchLegsList = FilterseeTempAndPalladiomThermostatKeypads(targetArea, selectedSlc)
                                     .Where(zcui => zcui.AssignedZone == null).OfType<DomainObjectModelViewBase>().ToList();
@@ -367,7 +367,7 @@ namespace Belridor.Gulliver.ModelViews
                         if (enclosure != null)
                         {
                             if (enclosure.EnclosureType == EnclosureType.EMERGENCY_CONTROL_DEVICE
-                                || enclosure.EnclosureType == EnclosureType.POWER_PACK)
+                                || enclosure.EnclosureType == EnclosureType.PowerPack)
                             {
                                 // For emergency devices and power packs every keypad control UI is
                                 // returned, assigned or not.

@@ -435,7 +435,7 @@ namespace Belridor.Gulliver.ModelViews
                         collection = areaModelView.ControlStationModelViewCollection
                                                   .SelectMany(t => t.DeviceModelViewCollection)
                                                   .Where(d => d.ModelInfo.ControlStationDeviceInfo != null
-                                                        && d.ModelInfo.ControlStationDeviceInfo.DeviceType == ModelInfo.DeviceType.EnergyModule4
+                                                        && d.ModelInfo.ControlStationDeviceInfo.DeviceType == InfoObjects.ModelInfo.DeviceType.EnergyModule4
                                                         && d.LinkNodeModelViewCollection.Count != 0
                                                         && d.LinkNodeModelViewCollection[0].LinkAssignedTo == null);
                         // In these modes the area's list holds the same devices as the returned
@@ -454,7 +454,7 @@ namespace Belridor.Gulliver.ModelViews
                         collection = areaModelView.ControlStationModelViewCollection
                                                   .SelectMany(t => t.DeviceModelViewCollection)
                                                   .Where(d => d.ModelInfo.ControlStationDeviceInfo != null
-                                                        && d.ModelInfo.ControlStationDeviceInfo.DeviceType == ModelInfo.DeviceType.EnergyModule4
+                                                        && d.ModelInfo.ControlStationDeviceInfo.DeviceType == InfoObjects.ModelInfo.DeviceType.EnergyModule4
                                                         && d.LinkNodeModelViewCollection.Count != 0);
                         if (areaModelView.IsLeaf)
                         {

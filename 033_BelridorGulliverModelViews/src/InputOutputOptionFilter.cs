@@ -469,7 +469,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // A switch leg must pass the link's assignment check and must not be controlled
                 // through an auto-added communications device.
-                if (switchLegModelView.CanAssignToLink(linkModelView).IsValid && !DoesSwitchlegHasAutoAddedDevice(switchLegModelView))
+                if (switchLegModelView.CanAssignToLink(linkModelView, null).IsValid && !DoesSwitchlegHasAutoAddedDevice(switchLegModelView))
                 {
                     filteredSwitchLegs.Add(switchLegModelView);
                 }
@@ -506,7 +506,7 @@ namespace Belridor.Gulliver.ModelViews
                     // leg is kept.
                     foreach (SwitchLegControllerModelView zonableControllerModelView in switchLegControllers)
                     {
-                        if (zonableControllerModelView.CanAssignSwitchLeg(switchLegModelView))
+                        if (zonableControllerModelView.CanAssignSwitchLeg(switchLegModelView, false))
                         {
                             filteredSwitchLegs.Add(switchLegModelView);
                             // The break stops a switch leg from being added once per accepting

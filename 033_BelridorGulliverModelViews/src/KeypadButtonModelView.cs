@@ -653,8 +653,8 @@ namespace Belridor.Gulliver.ModelViews
             {
                 switch (this.PhysicalButtonType)
                 {
-                    case PhysicalButtonType.SeeTouchOn:
-                    case PhysicalButtonType.SeeTouchOff:
+                    case PhysicalButtonType.seeTouchOn:
+                    case PhysicalButtonType.seeTouchOff:
                         return true;
                     default:
                         return false;
@@ -842,7 +842,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // The default answer is true when any engraving position on any button position
                 // allows an icon.
-                var isIconEngravingSupported = this.KeypadButton.ButtonPositionInfoList.Any(bp => bp.EngravingPositionInfoList.Any(ep => ep.AllowableIconPositions != Icon.None));
+                var isIconEngravingSupported = this.KeypadButton.ButtonPositionInfoList.Any(bp => bp.EngravingPositionInfoList.Any(ep => ep.AllowableIconPositions != EngravingIconPosition.None));
                 if (this.ParentControlStationDevice != null)
                 {
                     // For these three keypad families the option chosen overrides the layout

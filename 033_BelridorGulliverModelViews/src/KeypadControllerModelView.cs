@@ -47,9 +47,9 @@ namespace Belridor.Gulliver.ModelViews
 				// The preference is written only when it differs. With the preference at level A,
 				// choosing B updates both the controller and the preference, while choosing A
 				// again updates only the controller.
-				if (value != (LevelValuesForKeypadBacklightBrightness)PreferenceManagerModelView.GetInstance.GetPreferenceValue(Infrastructure.GeneralConstants.I18N.PreferenceValue.GeneralComponentName, Infrastructure.GeneralConstants.I18N.PreferenceValue.KeypadBacklightBrightness))
+				if (value != (LevelValuesForKeypadBacklightBrightness)PreferenceManagerModelView.GetInstance.GetPreferenceValue(DomainObjects.Preferences.PreferenceHelper.General, DomainObjects.Preferences.PreferenceHelper.KeypadBacklightBrightness))
 				{
-					PreferenceManagerModelView.GetInstance.SetPreferenceValue(Infrastructure.GeneralConstants.I18N.PreferenceValue.GeneralComponentName, Infrastructure.GeneralConstants.I18N.PreferenceValue.KeypadBacklightBrightness, (int)value);
+					PreferenceManagerModelView.GetInstance.SetPreferenceValue(DomainObjects.Preferences.PreferenceHelper.General, DomainObjects.Preferences.PreferenceHelper.KeypadBacklightBrightness, (int)value);
 				}
 			}
 		}

@@ -1311,6 +1311,21 @@ namespace Belridor.Gulliver.ModelViews
             }
         }
 
+        /// <summary>
+        /// Points the scene controller field at the model view of the area's current scene
+        /// controller (none when the area has none), and raises SceneController when it changed.
+        /// </summary>
+        private void InitializeSceneController()
+        {
+            var domainSceneController = this.Area.SceneController;
+            var sceneControllerModelView = domainSceneController != null ? ModelViewCache.GetModelView<SceneControllerModelView>(domainSceneController) : null;
+            if (this.sceneController != sceneControllerModelView)
+            {
+                this.sceneController = sceneControllerModelView;
+                this.OnPropertyChanged("SceneController");
+            }
+        }
+
         public override uint NumberOfDeviceFailure
         {
             get
@@ -1752,6 +1767,19 @@ namespace Belridor.Gulliver.ModelViews
                     }
 
                     break;
+            }
+        }
+
+        /// <summary>
+        /// A control station device's sensors join this area's occupancy sensor count as they
+        /// are added to or removed from it.
+        /// </summary>
+        private void SubscribeForPalladiomThermostatSensorCollectionChange(DeviceModelViewBase device)
+        {
+            if (device is ControlStationDeviceModelView controlStationDevice)
+            {
+                controlStationDevice.SensorModelViewCollection.CollectionChanged -= this.SensorDeviceModelViewCollection_CollectionChanged;
+                controlStationDevice.SensorModelViewCollection.CollectionChanged += this.SensorDeviceModelViewCollection_CollectionChanged;
             }
         }
 
@@ -4336,7 +4364,7 @@ namespace Belridor.Gulliver.ModelViews
                         this.UpdateLevelValueForAllNonLeafAreas();
                         break;
                     }
-                case AssignObjectType.OccupancyGroup:
+                case AssignObjectType.OccupancyGroups:
                     {
                         this.ResetLevelValue();
                         this.UpdateOccupancyStateValueForAllAreas();

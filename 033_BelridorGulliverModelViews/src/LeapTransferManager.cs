@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.ModelViews
         /// SftpConnectionInfo
         /// </summary>
         public SftpConnectionInfo SftpConnectionInfo { get; private set; }
-        internal override CommunicationClientType CommunicationClientType => CommunicationClientType.LEAP;
+        internal override CommunicationClientType CommunicationClientType => CommunicationClientType.LeapCommunicationClient;
         /// <summary>
         /// The temp file path is derived from the processor's IP address.
         /// </summary>

@@ -15,6 +15,8 @@ namespace Belridor.Gulliver.ModelViews;
 [BelridorLoggingAttribute]
 public class LeapVersionHandler
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     public LeapVersionResult ReadLeapVersion(ProcessorModelView processor)
     {
         // When an exception is caught, the caller gets this object with whatever defaults

@@ -26,6 +26,8 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     public static class LegacyPowerPanelUpgradeHelper
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Adds dynamic interface to the contained device based on contained model info in panel.
         /// </summary>
@@ -149,7 +151,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         /// <param name="enclosureDevices">Contained cards within a panel or power pack</param>
         /// <returns></returns>
-        public static List<List<SwitchLeg>> UnassignAllSwitchLegs(IEnumerable<EnclosureDevice> enclosureDevices)
+        public static List<List<SwitchLeg>> UnassignAllSwitchLegs(this IEnumerable<EnclosureDevice> enclosureDevices)
         {
             // There is one inner list per device, in enumeration order, and one entry per
             // controller.
@@ -180,7 +182,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         /// <param name="enclosureDevices">Contained cards within a panel or power pack</param>
         /// <param name="switchlegsAssignedToSwitchLegController">Enclosure device to switchleg controller mapping prior to this operation</param>
-        public static void AssignAllSwitchLegs(IEnumerable<EnclosureDevice> enclosureDevices, List<List<SwitchLeg>> switchlegsAssignedToSwitchLegController)
+        public static void AssignAllSwitchLegs(this IEnumerable<EnclosureDevice> enclosureDevices, List<List<SwitchLeg>> switchlegsAssignedToSwitchLegController)
         {
             //Remember what switch legs were assigned to switchlegcontroller for cards that remained in panel
             for (var enclosureIndex = 0; enclosureIndex < enclosureDevices.Count(); enclosureIndex++)

@@ -136,6 +136,22 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
+        /// The power supplies associated with the link, built on first read over its observable associations.
+        /// </summary>
+        public PowerSupplyLinkAssociationModelViewCollection PowerSupplyLinkAssociations
+        {
+            get
+            {
+                if (this.powerSupplyLinkAssociations == null)
+                {
+                    this.powerSupplyLinkAssociations = new PowerSupplyLinkAssociationModelViewCollection(this.Link.PowerSupplyLinkAssociations, this);
+                    this.powerSupplyLinkAssociations.CollectionChanged += powerSupplyLinkAssociations_CollectionChanged;
+                }
+                return this.powerSupplyLinkAssociations;
+            }
+        }
+
+        /// <summary>
         /// These limits are read from Link or its LinkInfo on every access; nothing is cached here
         /// and no change notice is raised for them.
         /// </summary>
@@ -1853,7 +1869,7 @@ namespace Belridor.Gulliver.ModelViews
             if (this.isTelemetryDataSubscriptionActive)
             {
                 this.LinkRuntimeDomainObject.PropertyChanged -= propertyChangedEventHandler;
-                this.LinkRuntimeDomainObject.UnregisterProperty((ushort)Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.TelnetProtocolActions.Version83.TelnetProtocolProperty.LinkUpdateProgress, true);
+                this.LinkRuntimeDomainObject.UnregisterProperty((ushort)Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.RuntimePropertyNumberEnum.UpdateProgress, true);
                 this.isTelemetryDataSubscriptionActive = false;
             }
         }
@@ -2007,7 +2023,7 @@ namespace Belridor.Gulliver.ModelViews
                             isDeviceUpdated = true;
                             break;
 
-                        case EnclosureDeviceType.Repeaters:
+                        case EnclosureDeviceType.Repeater:
                             this.UpdateDevicesDictionaries(DeviceTypesForActivationSummary.Repeaters, assignedCount, activatedCount);
                             isDeviceUpdated = true;
                             break;
@@ -2609,7 +2625,7 @@ namespace Belridor.Gulliver.ModelViews
                         {
                             if (oldLinkNodeModelView.LinkType != LinkType.FiveZoneSgRLink)
                             {
-                                sensor.DeactivateDevice();
+                                sensor.DeactivateDevice(null);
                             }
 
                             updatedCountForActivatedSensors++;
@@ -2949,7 +2965,7 @@ namespace Belridor.Gulliver.ModelViews
                                 isUpdated = true;
                                 break;
 
-                            case EnclosureDeviceType.Repeaters:
+                            case EnclosureDeviceType.Repeater:
                                 this.UpdateForSelectedDictionaries(linkNodeModelView, DeviceTypesForActivationSummary.Repeaters);
                                 isUpdated = true;
                                 break;

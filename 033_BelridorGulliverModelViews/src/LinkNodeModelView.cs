@@ -537,7 +537,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // A VIVE link reports the link's own NumberOfDevicesOnViveLink. Every other link,
                 // or no link, counts the device nodes.
-                if (LinkAssignedTo == null || LinkAssignedTo.LinkType != LinkType.VIVE)
+                if (LinkAssignedTo == null || LinkAssignedTo.LinkType != LinkType.Vive)
                 {
                     return DeviceNodesOnAssignedLink.Count;
                 }
@@ -1162,7 +1162,7 @@ namespace Belridor.Gulliver.ModelViews
                         case BallastStatusEnum.UNDEFINED:
                             BallastStatus = BallastStatus.MIA;
                             break;
-                        case BallastStatusEnum.NOT_ADDRESSED:
+                        case BallastStatusEnum.NotAddressed:
                             BallastStatus = BallastStatus.NotAddressed;
                             break;
                         case BallastStatusEnum.CONNECTED:
@@ -1172,7 +1172,7 @@ namespace Belridor.Gulliver.ModelViews
                                 BallastStatus = BallastStatus.LampFailure;
                             }
                             break;
-                        case BallastStatusEnum.BALLAST_MIA:
+                        case BallastStatusEnum.MIA:
                             BallastStatus = BallastStatus.MIA;
                             break;
                         case BallastStatusEnum.BALLAST_HW_FAILURE:

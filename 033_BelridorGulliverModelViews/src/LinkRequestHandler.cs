@@ -17,6 +17,8 @@ namespace Belridor.Gulliver.ModelViews;
 [BelridorLoggingAttribute]
 public class LinkRequestHandler : ILinkRequestHandler
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     #region public Methods
 
     /// <summary>

@@ -15,12 +15,15 @@ using Belridor.Gulliver.Infrastructure.FirmwareUpgrade;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;
+using Belridor.Services.Core.LAPFramework.Enums;
 
 namespace Belridor.Gulliver.ModelViews;
 
 [BelridorLogging]
 public abstract class LocalProcessorFirmwareUpgradeManagerBase(ProcessorModelView processor) : ProcessorFirmwareUpgradeManagerBase(processor)
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     internal override CommunicationClientType CommunicationClientType => CommunicationClientType.Local;
     /// <summary>
     /// Builds the request that opens an update session for the device definition at the given href;
@@ -62,7 +65,7 @@ public abstract class LocalProcessorFirmwareUpgradeManagerBase(ProcessorModelVie
                     SendCancelRequestAsync(firmwareUpdateSessionInformation.href).ConfigureAwait(false);
                 }
             }
-            else if (responseBody.ErrorCode == LeapCommandResponseErrorCode.CannotComplyWithRequest) //When the processor is busy executing the 2nd OTA
+            else if (responseBody.ErrorCode == ProcessorLEAPResponseErrorCode.InProgress) //When the processor is busy executing the 2nd OTA
             {
                 UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.UpgradeFailed, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.STR_FIRMWARE_UPGRADE_FAILURE_ALREADY_IN_PROGRESS));
 
@@ -132,7 +135,7 @@ public abstract class LocalProcessorFirmwareUpgradeManagerBase(ProcessorModelVie
         BeginFirmwareUpdateSessionCommandResponseBody firmwareUpdateSessionInformation = null;
         try
         {
-            using var client = new LeapCommunicationManager(Processor, CommunicationClientType, timeoutForDevicesMs: null);
+            using var client = new LeapCommunicationManager(Processor, CommunicationClientType, tcpCommunicationTimeout: null);
             var request = GetBeginFirmwareUpdateSessionRequest(href);
             var commandResponse = client.SendRequestAndGetBackResponse<BeginFirmwareUpdateSessionCommandResponse>(request);
             firmwareUpdateSessionInformation = HandleBeginFirmwareUpdateSessionResponse(commandResponse);
@@ -154,7 +157,7 @@ public abstract class LocalProcessorFirmwareUpgradeManagerBase(ProcessorModelVie
     {
         BeginFirmwareUpdateSessionCommandResponseBody retVal = null;
         if(commandResponse != null &&
-            commandResponse.ResponseType == LeapResponseType.BeginFirmwareUpdateSession)
+            commandResponse.ResponseType == LeapResponseType.BeginFirmwareUpdateSessionCommandResponse)
         {
             if(commandResponse.IsValid() && commandResponse.Body != null)
             {
@@ -176,7 +179,7 @@ public abstract class LocalProcessorFirmwareUpgradeManagerBase(ProcessorModelVie
             {
                 Log.LogWarning("Response not received from Processor {ProcessorIPAddress}", Processor.IPAddress);
             }
-            else if(commandResponse.ResponseType != LeapResponseType.BeginFirmwareUpdateSession)
+            else if(commandResponse.ResponseType != LeapResponseType.BeginFirmwareUpdateSessionCommandResponse)
             {
                 Log.LogWarning("Response received from Processor {ProcessorIPAddress}, but the response type was incorrect", Processor.IPAddress);
             }

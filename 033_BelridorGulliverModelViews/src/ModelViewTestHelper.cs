@@ -11,6 +11,7 @@ namespace Belridor.Gulliver.ModelViews
     using Infrastructure;
     using Infrastructure.myBelridorService;
     using Infrastructure.Configuration;
+    using Belridor.PCDesigner.DatabaseAccessServices;
 
     /// <summary>
     /// Helper class for functional tests.

@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.ModelViews
                 return thingName;
             }
         }
-        internal override CommunicationClientType CommunicationClientType => CommunicationClientType.MQTT;
+        internal override CommunicationClientType CommunicationClientType => CommunicationClientType.MQTTCommunicationClient;
         /// <summary>
         /// Named from the project's transfer GUID, not from the processor.
         /// </summary>

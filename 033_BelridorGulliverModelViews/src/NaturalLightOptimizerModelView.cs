@@ -297,7 +297,7 @@ public class NaturalLightOptimizerModelView : AssignableObjectModelViewBase, IPr
 
         // AdvancedConditional needs the derived view type, so the cache is asked for that type
         // rather than the base view.
-        if (type == ProgrammingModelType.AdvancedConditional)
+        if (type == ProgrammingModelType.AdvancedConditionalProgramModel)
         {
             ////Below Programming Model View is created here to avoid ModelViews ReSharper issue.
             displayProgrammingModel = ModelViewCache.GetModelView<AdvancedConditionalProgrammingModelView>(programmingModel);
@@ -433,7 +433,7 @@ public class NaturalLightOptimizerModelView : AssignableObjectModelViewBase, IPr
                 this.SetProgrammingModel(ProgrammingModelType.DaylightingPrioritized, LedLogicType.SingleControl);
                 break;
             case LightingControlType.RoomTimerOff:
-                this.SetProgrammingModel(ProgrammingModelType.SingleAction, LedLogicType.SingleControl);
+                this.SetProgrammingModel(ProgrammingModelType.SingleActionProgrammingModel, LedLogicType.SingleControl);
                 break;
             case LightingControlType.DaySceneCountdown:
                 this.SetProgrammingModel(ProgrammingModelType.Countdown, LedLogicType.SingleControl);

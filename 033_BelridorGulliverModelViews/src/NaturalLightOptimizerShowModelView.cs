@@ -435,7 +435,7 @@ namespace Belridor.Gulliver.ModelViews
       // Control types without a case here leave the assignment unchanged.
       switch (shadeGroupControlType)
         {
-        case ControlType.VENETIAN:
+        case ControlType.Venetian:
         case ControlType.MOVABLE_MULLION:
           // The assignment becomes NO_CHANGE only when both levels are 65280. If just one is, that
           // value is copied into Level or BlindsTilt like any other value.

@@ -203,7 +203,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // The domain show creates and adds the guide first. GetModelView then returns the
             // model view that the collection holds for that new domain object.
-            return NaturalShowCurveGuideModelViewCollection.GetModelView(NaturalShow.AddNewNaturalShowCurveGuide(assignableObject.AssignableObject));
+            return NaturalShowCurveGuideModelViewCollection.GetModelView(NaturalShow.AddNewNaturalShowCurveGuide((AssignableObjectBase)assignableObject.AssignableObject));
         }
 
         #endregion

@@ -12,6 +12,7 @@ using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 
 namespace Belridor.Gulliver.ModelViews
 {
@@ -77,17 +78,17 @@ namespace Belridor.Gulliver.ModelViews
                 // After_Dawn gives 390. Sunrise and Sunset ignore the offset.
                 switch (NaturalShowStep.TimeSettings.Id)
                 {
-                    case (int)TimeEventType.Dawn:
+                    case BelridorTimeType.BeforeSunrise:
                         return Singleton<ProjectAstronomicProperties>.Instance.GetSunriseTime(NaturalShowModelView.SelectedAstronomicDayType) - TimeOffset;
-                    case (int)TimeEventType.After_Dawn:
+                    case BelridorTimeType.AfterSunrise:
                         return Singleton<ProjectAstronomicProperties>.Instance.GetSunriseTime(NaturalShowModelView.SelectedAstronomicDayType) + TimeOffset;
-                    case (int)TimeEventType.Dusk:
+                    case BelridorTimeType.BeforeSunset:
                         return Singleton<ProjectAstronomicProperties>.Instance.GetSunsetTime(NaturalShowModelView.SelectedAstronomicDayType) - TimeOffset;
-                    case (int)TimeEventType.After_Dusk:
+                    case BelridorTimeType.AfterSunset:
                         return Singleton<ProjectAstronomicProperties>.Instance.GetSunsetTime(NaturalShowModelView.SelectedAstronomicDayType) + TimeOffset;
-                    case (int)TimeEventType.Sunrise:
+                    case BelridorTimeType.AtSunrise:
                         return Singleton<ProjectAstronomicProperties>.Instance.GetSunriseTime(NaturalShowModelView.SelectedAstronomicDayType);
-                    case (int)TimeEventType.Sunset:
+                    case BelridorTimeType.AtSunset:
                         return Singleton<ProjectAstronomicProperties>.Instance.GetSunsetTime(NaturalShowModelView.SelectedAstronomicDayType);
                     default:
                         // Any other time type uses the offset itself as the time.

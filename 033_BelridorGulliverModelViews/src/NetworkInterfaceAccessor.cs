@@ -73,6 +73,21 @@ namespace Belridor.Gulliver.ModelViews
         #region Methods
 
         /// <summary>
+        /// The monitored areas of the gateway device of an enclosure; an area added to or removed from one of
+        /// the device's integration ports rebuilds the list.
+        /// </summary>
+        public NetworkInterfaceAccessor(EnclosureModelView enclosure, InputOutputOptionType optionType, DeviceModelViewBase deviceModelView)
+            : base(optionType)
+        {
+            Data = enclosure;
+            DeviceModelView = deviceModelView;
+            foreach (IntegrationPortModelView integrationPort in deviceModelView.IntegrationPortModelViewCollection)
+            {
+                integrationPort.IntegrationPortAreaAssociationModelViewCollection.CollectionChanged += IntegrationPortAreaAssociationModelViewCollection_CollectionChanged;
+            }
+        }
+
+        /// <summary>
         /// Default InitializeInputOutputOptions that will initialize supported options
         /// based on type of inputOutput.
         /// </summary>

@@ -1158,6 +1158,16 @@ namespace Belridor.Gulliver.ModelViews
         public override int DescendantNonInstanceAreaShadeGroupCollectionCount => TemplatedAndNonTemplatedAreaCollection.Sum(area => area.DescendantNonInstanceAreaShadeGroupCollectionCount);
 
         /// <summary>
+        /// Follows the child areas' collection through AreaModelViewCollection_CollectionChanged;
+        /// the handler is removed first, so calling this again subscribes it only once.
+        /// </summary>
+        private void SubscribeForAreaModelView_CollectionChanged()
+        {
+            AreaModelViewCollection.CollectionChanged -= AreaModelViewCollection_CollectionChanged;
+            AreaModelViewCollection.CollectionChanged += AreaModelViewCollection_CollectionChanged;
+        }
+
+        /// <summary>
         /// Handle area model view collection change for non root area
         /// </summary>
         /// <param name="sender">The sender.</param>

@@ -150,6 +150,22 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
+        /// The groups that depend on this one, built on first read over the observable dependencies.
+        /// </summary>
+        public OccupancyDependentOccupancyGroupModelViewCollection OccupancyDependentOccupancyGroupModelViewCollection
+        {
+            get
+            {
+                if (this.occupancyDependentOccupancyGroupModelViewCollection == null)
+                {
+                    this.occupancyDependentOccupancyGroupModelViewCollection = new OccupancyDependentOccupancyGroupModelViewCollection(this.OccupancyGroup.GetOccupancyDependentOccupancyGroups(), this);
+                    this.occupancyDependentOccupancyGroupModelViewCollection.CollectionChanged += occupancyDependentOccupancyGroupModelViewCollection_CollectionChanged;
+                }
+                return this.occupancyDependentOccupancyGroupModelViewCollection;
+            }
+        }
+
+        /// <summary>
         /// Pass-through to the domain object; OccupancyProgrammingType and
         /// UpdateGracePeriodOnProgrammingModelChange also write it as side effects.
         /// </summary>
@@ -978,7 +994,7 @@ namespace Belridor.Gulliver.ModelViews
             // or replaced.
             if (GracePeriod)
             {
-                if (ProgrammingModelType == ProgrammingModelType.DualAction || ProgrammingModelType == ProgrammingModelType.MultiAction)
+                if (ProgrammingModelType == ProgrammingModelType.DualActionProgrammingModel || ProgrammingModelType == ProgrammingModelType.MultiAction)
                 {
                     GracePeriod = false;
                 }
@@ -1042,6 +1058,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Always None for an occupancy group.
                 return LightingControlType.None;
             }
+            set => throw new NotSupportedException();
         }
 
         public ProgrammingModelView ProgrammingModelView
@@ -1146,7 +1163,7 @@ namespace Belridor.Gulliver.ModelViews
 
             // The factory's return value is not used; the view is then read from
             // OccupancyGroup.WarningLevelProgrammingModel.
-            ProgrammingModelFactory.CreateProgrammingModel(this.ProgrammableItem, ProgrammingModelType.SingleAction);
+            ProgrammingModelFactory.CreateProgrammingModel(this.ProgrammableItem, ProgrammingModelType.SingleActionProgrammingModel);
             WarningLevelProgrammingModelView = GetProgrammingModelView(OccupancyGroup.WarningLevelProgrammingModel);
             // The shared deletion handler recognises a warning-level sender and resets
             // WarningLevel rather than the occupied and unoccupied levels.
@@ -1158,6 +1175,22 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         /// <param name="type"></param>
         /// <remarks></remarks>
+        /// <summary>
+        /// The model is rebuilt from the given view's type, as the other programmable items do.
+        /// </summary>
+        public void SetProgrammingModel(ProgrammingModelView programmingModelView)
+        {
+            SetProgrammingModel(programmingModelView.ProgrammingModelType);
+        }
+
+        /// <summary>
+        /// An occupancy group's lighting control type is always None, so none can be set.
+        /// </summary>
+        public void SetProgrammingModel(LightingControlType type)
+        {
+            throw new NotSupportedException();
+        }
+
         public void SetProgrammingModel(ProgrammingModelType type, LedLogicType ledLogic)
         {
 
@@ -1467,7 +1500,7 @@ namespace Belridor.Gulliver.ModelViews
                     }
                 }
 
-                return SensorTypes.UnknownType;
+                return SensorTypes.Unknown;
             }
         }
 

@@ -18,6 +18,8 @@ namespace Belridor.Gulliver.ModelViews;
 [BelridorLoggingAttribute]
 public class OperationStatusRequestHandler : IDisposable
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     #region Events
 
     /// <summary>

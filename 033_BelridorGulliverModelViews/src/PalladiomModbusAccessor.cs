@@ -41,6 +41,21 @@ namespace Belridor.Gulliver.ModelViews
         public override object Data { get; protected set; }
         #endregion
 
+        /// <summary>
+        /// The Modbus link slots of the control station's Palladiom thermostat; nodes joining or leaving its
+        /// Modbus link and a second zone control added or removed update the slots.
+        /// </summary>
+        public PalladiomModbusAccessor(ControlStationModelView controlStation, InputOutputOptionType optionType)
+            : base(optionType)
+        {
+            Data = controlStation;
+            if (Thermostat != null)
+            {
+                Thermostat.ModbusLinkNode.DeviceNodesOnAssignedLink.CollectionChanged += DeviceNodesOnAssignedLink_CollectionChanged;
+                Thermostat.ZoneControlUIModelViewCollection.CollectionChanged += ZoneControlUICollection_CollectionChanged;
+            }
+        }
+
         #region InputOutputAccessor Implementation
 
         protected override void InitializeInputOutputOptions()

@@ -71,6 +71,22 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
+        /// The devices the output powers, built on first read over its observable assigned devices.
+        /// </summary>
+        public DeviceModelViewCollection AssignedPowerDrawnDevices
+        {
+            get
+            {
+                if (this.assignedPowerDrawnDevices == null)
+                {
+                    this.assignedPowerDrawnDevices = new DeviceModelViewCollection(this.PowerSupplyOutput.ObservableAssignedPowerDrawnDevices, this);
+                    this.assignedPowerDrawnDevices.CollectionChanged += assignedPowerDrawnDevices_CollectionChanged;
+                }
+                return this.assignedPowerDrawnDevices;
+            }
+        }
+
+        /// <summary>
         /// Power supply remaining in this output
         /// </summary>
         public double RemainingPowerSupply => PowerSupplyOutput.RemainingPowerSupply;

@@ -360,7 +360,7 @@ namespace Belridor.Gulliver.ModelViews
                 else
                 {
                     // STRING is reported when no preference is attached.
-                    return PreferenceValueTypes.STRING;
+                    return PreferenceValueTypes.String;
                 }
             }
         }

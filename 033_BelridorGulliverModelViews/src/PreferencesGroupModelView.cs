@@ -656,7 +656,7 @@ namespace Belridor.Gulliver.ModelViews
             List<ParameterValueDisplayObject> collection = new List<ParameterValueDisplayObject>();
             // Starts from the default GoToLevel parameter list for a light control, then adjusts
             // it below.
-            collection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(Infrastructure.DomainObjectFramework.ControlType.Light, AssignmentCommandType.GoToLevel));
+            collection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(Infrastructure.DomainObjectFramework.ControlType.Light, AssignmentCommandType.GotoLevel));
             // Only the first entry with the TurnOn command is removed. A second TurnOn entry would
             // stay in the list.
             ParameterValueDisplayObject controlOutput = collection.FirstOrDefault(p => p.DisplayObjectCommand == AssignmentCommandType.TurnOn);
@@ -678,7 +678,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Hidden values are excluded. ToList materializes the helper's sequence so the caller
             // gets an ICollection.
-            return IntensityHelperMethods.GetIntensityEnumValues<RingActiveIntensityLevel>(includeHiddenValues: false).ToList();
+            return IntensityHelperMethods.GetIntensityEnumValues<RingActiveIntensityLevel>(includeCustomLevel: false).ToList();
         }
 
         private ICollection FillRingActiveIntensityLevelCollectionForDarter()
@@ -688,7 +688,7 @@ namespace Belridor.Gulliver.ModelViews
 
         private ICollection FillRingInactiveIntensityLevelCollection()
         {
-            return IntensityHelperMethods.GetIntensityEnumValues<RingInactiveIntensityLevel>(includeHiddenValues: false).ToList();
+            return IntensityHelperMethods.GetIntensityEnumValues<RingInactiveIntensityLevel>(includeCustomLevel: false).ToList();
         }
 
         private ICollection FillPalladiomBackLightIntensityCollection()
@@ -717,7 +717,7 @@ namespace Belridor.Gulliver.ModelViews
         private ICollection FillGrafikTBackLightIntensityCollection()
         {
             // GrafikT backlight offers only two levels, Level255 listed first, then Level128.
-            return new List<LevelValuesForGrafikTBacklightBrightness>() { LevelValuesForGrafikTBacklightBrightness.Level255, LevelValuesForGrafikTBacklightBrightness.Level128 };
+            return new List<LevelValuesForGrafikTBacklightBrightness>() { LevelValuesForGrafikTBacklightBrightness.High, LevelValuesForGrafikTBacklightBrightness.Low };
         }
 
         private ICollection FillGrafikTHybridBackLightIntensityCollection()

@@ -63,10 +63,10 @@ namespace Belridor.Gulliver.ModelViews
                         // subtracted there and the result is converted back, instead of
                         // subtracting the raw Fahrenheit delta.
                         if (presetAssignmentFixtureModelView.TemperatureUnits == TemperatureUnitType.Fahrenheit) {
-                            int valueCelsius = TemperatureConverter.GetAbsoluteCelsius(value);
-                                byte deltaValueCelsius = TemperatureConverter.GetRelativeCelsius(presetAssignmentFixtureModelView.SetPointHeatCoolDelta);
-                                newHeatSetPoint = TemperatureConverter
-                                    .GetAbsoluteFahrenheit(valueCelsius - deltaValueCelsius);
+                            int valueCelsius = (int)TemperatureConverter.GetAbsoluteCelsius((object)value);
+                                byte deltaValueCelsius = (byte)TemperatureConverter.GetRelativeCelsius(presetAssignmentFixtureModelView.SetPointHeatCoolDelta);
+                                newHeatSetPoint = (int)TemperatureConverter
+                                    .GetAbsoluteFahrenheit((object)(valueCelsius - deltaValueCelsius));
                         }
 
                         // The derived heat value is checked again with the new cool value; if that
@@ -124,9 +124,9 @@ namespace Belridor.Gulliver.ModelViews
                         // instead of subtracting it.
                         if (presetAssignmentFixtureModelView.TemperatureUnits == TemperatureUnitType.Fahrenheit)
                         {
-                            int valueCelsius = TemperatureConverter.GetAbsoluteCelsius(value);
-                            byte deltaValueCelsius = TemperatureConverter.GetRelativeCelsius(presetAssignmentFixtureModelView.SetPointHeatCoolDelta);
-                            newCoolSetPoint = TemperatureConverter.GetAbsoluteFahrenheit(valueCelsius + deltaValueCelsius);
+                            int valueCelsius = (int)TemperatureConverter.GetAbsoluteCelsius((object)value);
+                            byte deltaValueCelsius = (byte)TemperatureConverter.GetRelativeCelsius(presetAssignmentFixtureModelView.SetPointHeatCoolDelta);
+                            newCoolSetPoint = (int)TemperatureConverter.GetAbsoluteFahrenheit((object)(valueCelsius + deltaValueCelsius));
                         }
                         
                         // If the derived cool value still fails with the new heat value, the cool
@@ -480,7 +480,7 @@ namespace Belridor.Gulliver.ModelViews
                     // against the limited value.
                     AssignableObjectModelView.UpdatePresetAssignmentLevelInRealTime(AssignmentCommandType, this);
                     
-                    ValidateAndUpdateProgrammingLevelsForSoftSheerShade(value);
+                    ValidateAndUpdateProgrammingLevelsForSoftSheerShade(value, AssignableObjectModelView.BlindsTiltCommandParameterType);
                 }
             }
         }
@@ -1122,7 +1122,7 @@ namespace Belridor.Gulliver.ModelViews
                     // the result is replaced outright: phantom local dimmers give false, and any
                     // other gives true only when its preset is a hold preset, even if the On check
                     // above had set false.
-                    if (PresetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.DelayTime) == null)
+                    if (PresetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.DELAY_TIME) == null)
                     {
                         returnValue = false;
                     }
@@ -1138,7 +1138,7 @@ namespace Belridor.Gulliver.ModelViews
                             // whose Preset is this step's PresetModelView. When none matches, the
                             // null-conditional yields null, which is not HoldPreset, so the result
                             // is false.
-                            PresetContainerModelView presetContainerModelView = ((ProgrammingModelView)this.GetAncestorObject(OBJECTTYPE.PROGRAMMING)).PresetContainerModelViewCollection.FirstOrDefault(i => i.Preset == this.PresetModelView);
+                            PresetContainerModelView presetContainerModelView = ((ProgrammingModelView)this.GetAncestorObject(ObjectType.ProgrammingModel)).PresetContainerModelViewCollection.FirstOrDefault(i => i.Preset == this.PresetModelView);
                             returnValue = presetContainerModelView?.PresetType == PresetType.HoldPreset;
                         }
                     }

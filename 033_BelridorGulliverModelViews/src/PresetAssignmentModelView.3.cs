@@ -365,7 +365,7 @@ namespace Belridor.Gulliver.ModelViews
                         case ControlType.Zone:
                             this.levelParameterCollection = AssignableObjectModelViewBase.GetLevelCollectionForLockingCommand(this.AssignmentControlType, this.AssignmentCommandType, AssignmentCommandParameterType.OtherLockLevelOptions).ToList();
                             break;
-                        case ControlType.HVACZone:
+                        case ControlType.HvacZone:
                         case ControlType.ShadeZone:
                             this.levelParameterCollection = AssignableObjectModelViewBase.GetLevelCollectionForLockingCommand(this.AssignmentControlType, this.AssignmentCommandType, AssignmentCommandParameterType.LocalLockLevelOptions).ToList();
                             break;
@@ -404,7 +404,7 @@ namespace Belridor.Gulliver.ModelViews
                 // level.
                 if (this.AssignableObjectModelView.ShadeType.IsSoftSheerShade())
                 {
-                    this.levelParameterCollection = this.GetParametersForSoftSheer(this.levelParameterCollection, AssignmentCommandParameterType.OtherLockLevelOptions);
+                    this.levelParameterCollection = GetParametersForSoftSheer(this.levelParameterCollection, AssignmentCommandParameterType.OtherLockLevelOptions);
                 }
 
                 return this.levelParameterCollection;

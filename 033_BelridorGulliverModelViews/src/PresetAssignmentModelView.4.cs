@@ -300,7 +300,7 @@ namespace Belridor.Gulliver.ModelViews
                         }
 						else
 						{
-							this.level = (int)Utilities.GetUpperByte((ushort)flashCommapndParamter);
+							this.level = (int)Infrastructure.DomainObjectFramework.Compiler.Utilities.GetUpperByte((ushort)flashCommapndParamter);
                         }
                         break;
 					case AssignmentCommandType.ActivateTimeclock:

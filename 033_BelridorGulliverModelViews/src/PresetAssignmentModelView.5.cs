@@ -368,7 +368,7 @@ public partial class PresetAssignmentModelView : DomainObjectModelViewBase, IPar
 
                         warmDimCurveId = defaultWarmDimCurveID;
                         break;
-                    case AssignmentCommandParameterType.ColorSwatchId:
+                    case AssignmentCommandParameterType.ColorSwatchID:
                         colorSwatchTemplateId = InitializeAssignmentCommandParameterModelView(commandParameterType);
                         break;
                     case AssignmentCommandParameterType.CIE1931Vibrancy:

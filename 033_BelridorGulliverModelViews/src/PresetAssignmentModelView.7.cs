@@ -123,12 +123,12 @@ namespace Belridor.Gulliver.ModelViews
                             // Checks the heat bit in the fixture's available operating modes mask;
                             // the heat set point is converted to the project temperature unit only
                             // when that bit is set.
-                            if ((HVACZoneModelViewPtr.AssignedFixtureModelView.AvailableOperatingModes & HVACMode.AVAILABLEOPERATINGMODE_HEAT) == HVACMode.AVAILABLEOPERATINGMODE_HEAT)
+                            if ((HVACZoneModelViewPtr.AssignedFixtureModelView.AvailableOperatingModes & InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Heat) == InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Heat)
                             {
                                 heatSetPoint = PresetAssignment.GetTargetSetPointInTemperatureUnit(this.HeatSetPoint);
                             }
 
-                            if ((HVACZoneModelViewPtr.AssignedFixtureModelView.AvailableOperatingModes & HVACMode.AVAILABLEOPERATINGMODE_COOL) == HVACMode.AVAILABLEOPERATINGMODE_COOL)
+                            if ((HVACZoneModelViewPtr.AssignedFixtureModelView.AvailableOperatingModes & InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Cool) == InfoObjects.ModelInfo.ThirdPartyHvacDevices.OperatingModes.Cool)
                             {
                                 coolSetPoint = PresetAssignment.GetTargetSetPointInTemperatureUnit(this.CoolSetPoint);
                             }
@@ -353,14 +353,14 @@ namespace Belridor.Gulliver.ModelViews
 			switch (assignmentCommandParameter.ParameterType)
 			{
                 // All of these parameter types store their value as the assignment's Level.
-                case AssignmentCommandParameterType.LEVEL:
+                case AssignmentCommandParameterType.Level:
                 case AssignmentCommandParameterType.DIMDOWNBYPERCENT:
                 case AssignmentCommandParameterType.DIMUPBYPERCENT:
                 case AssignmentCommandParameterType.PRESETGOTOPRESET:
                 case AssignmentCommandParameterType.PANICGOTO:
                 case AssignmentCommandParameterType.ZONESETPOINTTEMPERATURE:
                 case AssignmentCommandParameterType.CANCEL_MAX_LEVEL_IN_SECURITY_MODE:
-                case AssignmentCommandParameterType.SCENE:
+                case AssignmentCommandParameterType.Scene:
                 case AssignmentCommandParameterType.ZONELOCALBUTTONMAIN:
                 case AssignmentCommandParameterType.ZONELOCALBUTTONACCENT:
                 case AssignmentCommandParameterType.ZONELOCALBUTTONOFF:
@@ -382,12 +382,12 @@ namespace Belridor.Gulliver.ModelViews
                         this.Level = assignmentCommandParameter.ParameterValue;
                         return;
                     }
-                case AssignmentCommandParameterType.DELAY:
+                case AssignmentCommandParameterType.Delay:
                     {
                         this.Delay = assignmentCommandParameter.ParameterValue;
                         return;
                     }
-                case AssignmentCommandParameterType.FADE:
+                case AssignmentCommandParameterType.Fade:
                     {
                         this.Fade = assignmentCommandParameter.ParameterValue;
                         return;
@@ -397,7 +397,7 @@ namespace Belridor.Gulliver.ModelViews
                         this.Trim = assignmentCommandParameter.ParameterValue;
                         return;
                     }
-                case AssignmentCommandParameterType.GREEN:
+                case AssignmentCommandParameterType.Green:
                     {
                         this.GreenOffset = assignmentCommandParameter.ParameterValue;
                         return;
@@ -436,13 +436,13 @@ namespace Belridor.Gulliver.ModelViews
                         this.HvacScheduleStateValue = (HvacScheduleState)assignmentCommandParameter.ParameterValue;
                         return;
                     }
-                case AssignmentCommandParameterType.ADJUSTSETPOINTS:
+                case AssignmentCommandParameterType.AdjustSetPoints:
                     {
                         // Any nonzero value means true, and 0 means false.
                         this.AdjustSetPoints = (assignmentCommandParameter.ParameterValue != 0);
                         return;
                     }
-                case AssignmentCommandParameterType.ADJUSTDELTAVALUES:
+                case AssignmentCommandParameterType.AdjustDeltaValues:
                     {
                         // Like the delta cases, writes the field directly and then raises the
                         // notification by hand.
@@ -450,20 +450,20 @@ namespace Belridor.Gulliver.ModelViews
                         OnPropertyChanged("AdjustDeltaValues");
                         break;
                     }
-                case AssignmentCommandParameterType.ADJUSTTARGET:
+                case AssignmentCommandParameterType.AdjustTarget:
                     {
                       this.adjustTarget = (assignmentCommandParameter.ParameterValue != 0);
                       OnPropertyChanged("AdjustTarget");
                       break;
                     }
-                  case AssignmentCommandParameterType.TARGETSETPOINT:
+                  case AssignmentCommandParameterType.TargetSetPoint:
                     {
                       // Stored as a raw value; WhereProgrammedDisplayString converts it to the
                       // temperature unit only when it is displayed.
                       this.TargetSetPoint = assignmentCommandParameter.ParameterValue;
                       break;
                     }
-                case AssignmentCommandParameterType.BLINDS_TILT:
+                case AssignmentCommandParameterType.BlindsTilt:
                     {
                         this.BlindsTilt = assignmentCommandParameter.ParameterValue;
                         break;
@@ -476,18 +476,18 @@ namespace Belridor.Gulliver.ModelViews
                         this.VenetianBlindAffectedValue = (VenetianBlindAffectedProperties)assignmentCommandParameter.ParameterValue;
                         break;
                     }
-                case AssignmentCommandParameterType.HVAC_OPERATING_MODE:
+                case AssignmentCommandParameterType.HvacOperatingMode:
                     {
                         this.HvacOperatingModeValue = (HvacOperatingMode)assignmentCommandParameter.ParameterValue;
                         break;
                     }
-                case AssignmentCommandParameterType.HVAC_FAN_SPEED:
+                case AssignmentCommandParameterType.HvacFanSpeed:
                     {
                         this.HvacFanSpeedValue = (HvacFanSpeed)assignmentCommandParameter.ParameterValue;
                         break;
                     }
                 case AssignmentCommandParameterType.LEVELOPTION:
-                case AssignmentCommandParameterType.LEVELOPTIONS:
+                case AssignmentCommandParameterType.LevelOptions:
                     {
                         // Both parameter types feed the single LevelOptions value that
                         // UpdateCommandAccordingToLevelOptions compares with LevelOption.None.

@@ -134,7 +134,7 @@ namespace Belridor.Gulliver.ModelViews
                         UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.CIE1931X, int.MinValue);
                         UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.CIE1931Y, int.MinValue);
                         UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.WarmDimCurveId, int.MinValue);
-                        UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateId, int.MinValue);
+                        UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateID, int.MinValue);
 
                         // With auto vibrancy on, the vibrancy is derived from the new colour
                         // temperature, which was just kept while every other colour source was
@@ -152,7 +152,7 @@ namespace Belridor.Gulliver.ModelViews
                         //Need to set the dependent parameters CCTValue, warmDimCurveId & ColorSwatchTemplateId to Null (0xFFFF)
                         UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.CCTValue, int.MinValue);
                         UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.WarmDimCurveId, int.MinValue);
-                        UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateId, int.MinValue);
+                        UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateID, int.MinValue);
                         
                         // An existing vibrancy is kept; the default colour vibrancy is written
                         // only when none is set yet. The Y case below applies the same rule.
@@ -170,7 +170,7 @@ namespace Belridor.Gulliver.ModelViews
                         //Need to set the dependent parameters CCTValue, WarmDimCurveId & ColorSwatchTemplateId to Null (0xFFFF)
                         UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.CCTValue, int.MinValue);
                         UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.WarmDimCurveId, int.MinValue);
-                        UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateId, int.MinValue);
+                        UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateID, int.MinValue);
                         
                         if (this.Vibrancy == int.MinValue)
                         {
@@ -179,7 +179,7 @@ namespace Belridor.Gulliver.ModelViews
                     }
 
                     break;
-                case AssignmentCommandParameterType.ColorSwatchTemplateId:
+                case AssignmentCommandParameterType.ColorSwatchTemplateID:
 
                     // A swatch rules out every other colour source, vibrancy included. This is the
                     // only case that clears Vibrancy instead of setting it.
@@ -203,7 +203,7 @@ namespace Belridor.Gulliver.ModelViews
                         UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.CIE1931X, int.MinValue);
                         UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.CIE1931Y, int.MinValue);
                         UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.CCTValue, int.MinValue);
-                        UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateId, int.MinValue);
+                        UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateID, int.MinValue);
 
                         //If warm dim curve is selected, set vibrancy to 25
                         UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.Vibrancy, 25);
@@ -226,7 +226,7 @@ namespace Belridor.Gulliver.ModelViews
                     }
 
                     //Need to set the dependent parameter colorSwatchTemplateId to Null (0xFFFF)
-                    UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateId, int.MinValue);
+                    UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateID, int.MinValue);
 
                     break;
 
@@ -237,7 +237,7 @@ namespace Belridor.Gulliver.ModelViews
                     if (this.Vibrancy != int.MinValue)
                     {
                         //Need to set the dependent parameter ColorSwatchTemplateId to Null (0xFFFF)
-                        UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateId, int.MinValue);
+                        UpdatePresetAssignmentParameterForOblaniaProgramming(AssignmentCommandParameterType.ColorSwatchTemplateID, int.MinValue);
                     }
                     break;
 
@@ -272,7 +272,7 @@ namespace Belridor.Gulliver.ModelViews
                         OnPropertyChanged("CIE1931Y");
                         break;
 
-                    case AssignmentCommandParameterType.ColorSwatchTemplateId:
+                    case AssignmentCommandParameterType.ColorSwatchTemplateID:
                         colorSwatchTemplateId = value;
                         OnPropertyChanged("ColorSwatchTemplateID");
                         break;

@@ -35,6 +35,9 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     public partial class PresetAssignmentModelView : DomainObjectModelViewBase, IParentModelViewType<PresetModelView, Preset>, IParentModelViewType<SceneModelView, Scene>
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Declared as variable to support the changes in the Level parameter collections
         /// </summary>
@@ -337,7 +340,7 @@ namespace Belridor.Gulliver.ModelViews
                 // A GoToLevel command stores its options under GoToDimOption and every other
                 // command type under GoToLevelOption. So changing the command type changes which
                 // parameter LevelOptions reads and writes.
-                return AssignmentCommandType == AssignmentCommandType.GoToLevel ? AssignmentCommandParameterType.GoToDimOption : AssignmentCommandParameterType.GoToLevelOption;
+                return AssignmentCommandType == AssignmentCommandType.GotoLevel ? AssignmentCommandParameterType.GoToDimOption : AssignmentCommandParameterType.GoToLevelOption;
             }
         }
 
@@ -354,7 +357,7 @@ namespace Belridor.Gulliver.ModelViews
         public bool HasLockedLevel
         {
             // True only for GoToLevel commands, independent of the options actually stored.
-            get { return AssignmentCommandType == AssignmentCommandType.GoToLevel; }
+            get { return AssignmentCommandType == AssignmentCommandType.GotoLevel; }
         }
 
         public bool IsChromaZoneProgramming
@@ -961,7 +964,7 @@ namespace Belridor.Gulliver.ModelViews
                         // 100, while 40 under GoToLevel stays 40.
                         if (AssignmentControlType == ControlType.DvrfCeilingFan || AssignmentControlType == ControlType.FanControl)
                         {
-                            if (value > 0 && AssignmentCommandType != AssignmentCommandType.GoToLevel)
+                            if (value > 0 && AssignmentCommandType != AssignmentCommandType.GotoLevel)
                             {
                                 level = MAX_LEVEL;
                             }

@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         // Rising and falling levels keep only the upper byte of the 16-bit value,
                         // as returned by GetUpperByte, so the lower byte never reaches level.
-                        level = Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.GetUpperByte((ushort)assignmentCommandParameterValue);
+                        level = (int)Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.GetUpperByte((ushort)assignmentCommandParameterValue);
                     }
                     break;
 
@@ -234,7 +234,7 @@ namespace Belridor.Gulliver.ModelViews
                     adjustTarget = assignmentCommandParameterValue != 0;
                     break;
 
-                case AssignmentCommandParameterType.TargetSetpoint:
+                case AssignmentCommandParameterType.TargetSetPoint:
                     targetSetPoint = assignmentCommandParameterValue;
                     break;
 
@@ -242,7 +242,7 @@ namespace Belridor.Gulliver.ModelViews
                     hvacOperatingModeValue = (HvacOperatingMode)assignmentCommandParameterValue;
                     break;
 
-                case AssignmentCommandParameterType.HvacFanSpeedParameter:
+                case AssignmentCommandParameterType.HVACFANSPEED_PARAMETER:
                     hvacFanSpeedValue = (HvacFanSpeed)assignmentCommandParameterValue;
                     break;
 

@@ -76,6 +76,22 @@ namespace Belridor.Gulliver.ModelViews
             }
         }
 
+        /// <summary>
+        /// The assignments of the preset, built on first read over its observable assignments; changes keep the security assignments and shade programming in sync.
+        /// </summary>
+        public PresetAssignmentModelViewCollection PresetAssignmentModelViewCollection
+        {
+            get
+            {
+                if (this.presetAssignmentModelViewCollection == null)
+                {
+                    this.presetAssignmentModelViewCollection = new PresetAssignmentModelViewCollection(this.Preset.ObservablePresetAssignments, this);
+                    this.presetAssignmentModelViewCollection.CollectionChanged += presetAssignmentModelViewCollection_CollectionChanged;
+                }
+                return this.presetAssignmentModelViewCollection;
+            }
+        }
+
         public bool IsGPDPreset
         {
             get
@@ -1146,7 +1162,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 foreach (var executionAction in executionActionColl.Select(i => ModelViewCache.GetModelView<ExecutionActionModelView>(i)))
                 {
-                    RootTriggerModelViewBase triggerModelView = executionAction.FindRootTriggerModelView();
+                    TriggerModelView triggerModelView = executionAction.FindRootTriggerModelView();
                     triggerModelView.AddChildToList(this, displayObjectType);
                 }
             }
@@ -1334,7 +1350,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 foreach (var executionAction in executionActionColl.Select(i => ModelViewCache.GetModelView<ExecutionActionModelView>(i)))
                 {
-                    RootTriggerModelViewBase triggerModelView = executionAction.FindRootTriggerModelView();
+                    TriggerModelView triggerModelView = executionAction.FindRootTriggerModelView();
                     triggerModelView.ClearWhereProgrammedChildList();
                 }
             }

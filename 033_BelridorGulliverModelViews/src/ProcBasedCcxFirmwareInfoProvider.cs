@@ -82,7 +82,7 @@ public class ProcBasedCcxFirmwareInfoProvider : ICcxFirmwareInfoProvider
                 // Each module adds a boot entry and an OS entry under its Type name; a module
                 // lacking either image adds nothing for that image.
                 AddExternalFirmwareUpdateInfo(locationName, ImageType.Boot, FirmwareContent.Boot, ref upToDateLocationsList, ref upgradeRequiredLocationList);
-                AddExternalFirmwareUpdateInfo(locationName, ImageType.Os, FirmwareContent.OS, ref upToDateLocationsList, ref upgradeRequiredLocationList);
+                AddExternalFirmwareUpdateInfo(locationName, ImageType.OS, FirmwareContent.OS, ref upToDateLocationsList, ref upgradeRequiredLocationList);
             }
         }
 

@@ -23,6 +23,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
+using Belridor.Services.Core.LAPFramework.Enums;
 
 namespace Belridor.Gulliver.ModelViews
 {
@@ -32,6 +33,8 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     public abstract class ProcessorFirmwareUpgradeManagerBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Wait time for processor to reboot after firmware upgrade.
         /// </summary>
@@ -271,7 +274,7 @@ namespace Belridor.Gulliver.ModelViews
             if (commandResponse != null &&
                 commandResponse.ResponseType == LeapResponseType.Response &&
                 commandResponse.Header != null &&
-                commandResponse.Header.StatusCode == LeapResponseCommandStatusConstants.Processing)
+                commandResponse.Header.StatusCode == ProcessorResponseStatusCode.Processing)
             {
                 Log.LogInformation("HandleFirmwareUpdateInstallResponse | Processor {ProcessorIPAddress} firmware upgrade Processing response received.", Processor.IPAddress);
                 // Waits up to FirmwareInstallationTimeout, 2100000 ms or 35 minutes. The return
@@ -323,7 +326,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Only NoContent counts as success; any other final status records failure but
                 // still releases the waiting thread.
-                isInstallationSuccessful = installFirmwareCommand.Header.StatusCode == LeapResponseCommandStatusConstants.NoContent;
+                isInstallationSuccessful = installFirmwareCommand.Header.StatusCode == ProcessorResponseStatusCode.NoContent;
                 Log.LogInformation("CommunicationManager_ResponseReceived | Processor {ProcessorIPAddress} firmware upgrade status code: {StatusCode}", Processor.IPAddress, installFirmwareCommand.Header.StatusCode);
                 responseWaitHandle.Set();
             }

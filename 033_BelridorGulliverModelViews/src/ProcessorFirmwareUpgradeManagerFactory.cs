@@ -23,7 +23,7 @@ public class ProcessorFirmwareUpgradeManagerFactory : IProcessorFirmwareUpgradeM
 
 		switch (processor.CommunicationClientType)
 		{
-			case Belridor.Services.Core.LAPFramework.CommunicationClientType.Leap:
+			case Belridor.Services.Core.LAPFramework.CommunicationClientType.LeapCommunicationClient:
 				// A Leap processor gets a remote manager only when the
 				// RemoteProcessorFirmwareUpgrade flag is on and this is not a device package
 				// upgrade; otherwise the result is null.

@@ -830,8 +830,8 @@ namespace Belridor.Gulliver.ModelViews
             {
                 PostClaimingStatus = PostClaimingStatus.PhysicallyClaimed;
             }
-            else if (sslConnectionStatus == SSLConnectionStatusTypes.ConnectionFailure ||
-                sslConnectionStatus == SSLConnectionStatusTypes.TimedOut ||
+            else if (sslConnectionStatus == SSLConnectionStatusTypes.ConnectionFailed ||
+                sslConnectionStatus == SSLConnectionStatusTypes.Timeout ||
                 sslConnectionStatus == SSLConnectionStatusTypes.ConnectionReset)
             {
                 PostClaimingStatus = PostClaimingStatus.Unknown;

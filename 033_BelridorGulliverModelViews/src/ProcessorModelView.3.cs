@@ -186,7 +186,7 @@ namespace Belridor.Gulliver.ModelViews
             int repeaterCount = 0;
 
             //for Janus the processors in hierarchy have qs repeaters, for others the devices might be anything, hence checking specifically
-            if (DeviceType == EnclosureDeviceType.JanusBelridorProcessor1 && IsActivated)
+            if (DeviceType.Equals(EnclosureDeviceType.JanusBelridorProcessor1) && IsActivated)
             {
                 repeaterCount = 1;
             }
@@ -471,11 +471,11 @@ namespace Belridor.Gulliver.ModelViews
         {
             if (qsLink.LinkType.IsPegasus())
             {
-                return Singleton<AddressCommunicationsProcessorManager>.Instance.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, DeviceLinkAddressingModeCommand.AddressingModeState.EnterAddressingMode, callingDisplay);
+                return Singleton<AddressCommunicationsProcessorManager>.Instance.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, DeviceLinkAddressingModeCommand.AddressingModeState.EnterMode, callingDisplay);
             }
             else
             {
-                return QSAddressingCommunicationsManager.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, DeviceLinkAddressingModeCommand.AddressingModeState.EnterAddressingMode, callingDisplay, isRFLink);
+                return QSAddressingCommunicationsManager.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, DeviceLinkAddressingModeCommand.AddressingModeState.EnterMode, callingDisplay, isRFLink);
             }
         }
 
@@ -485,7 +485,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         public bool EnterAddressingModeOnLink(LinkNodeModelView qsLink, ICommandReceiver callingDisplay, bool isRFLink, byte powerCyclesRequired)
         {
-            return QSAddressingCommunicationsManager.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, DeviceLinkAddressingModeCommand.AddressingModeState.EnterAddressingMode, callingDisplay, isRFLink, powerCyclesRequired);
+            return QSAddressingCommunicationsManager.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, DeviceLinkAddressingModeCommand.AddressingModeState.EnterMode, callingDisplay, isRFLink, powerCyclesRequired);
         }
 
         /// <summary>
@@ -509,11 +509,11 @@ namespace Belridor.Gulliver.ModelViews
         {
             if (qsLink.LinkType.IsPegasus())
             {
-                return Singleton<AddressCommunicationsProcessorManager>.Instance.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, DeviceLinkAddressingModeCommand.AddressingModeState.ExitAddressingMode, callingDisplay);
+                return Singleton<AddressCommunicationsProcessorManager>.Instance.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, DeviceLinkAddressingModeCommand.AddressingModeState.ExitMode, callingDisplay);
             }
             else
             {
-                return QSAddressingCommunicationsManager.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, DeviceLinkAddressingModeCommand.AddressingModeState.ExitAddressingMode, callingDisplay, isRFLink);
+                return QSAddressingCommunicationsManager.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, DeviceLinkAddressingModeCommand.AddressingModeState.ExitMode, callingDisplay, isRFLink);
             }
         }
 
@@ -529,7 +529,7 @@ namespace Belridor.Gulliver.ModelViews
             // communicator for this LinkNode. The request takes an IBallastAddressingCallback
             // instead of an ICommandReceiver, and no Processor is passed, so the link node alone
             // selects the target.
-            return BallastAddressingCommunicationsManager.Instance.GetBallastAddressingCommunicator(linkNodeOnDevice.LinkNode).RequestEnterOrExitAddressingModeCommand(DeviceLinkAddressingModeCommand.AddressingModeState.EnterAddressingMode, callingDisplay);
+            return BallastAddressingCommunicationsManager.Instance.GetBallastAddressingCommunicator(linkNodeOnDevice.LinkNode).RequestEnterOrExitAddressingModeCommand(DeviceLinkAddressingModeCommand.AddressingModeState.EnterMode, callingDisplay);
         }
 
         /// <summary>
@@ -542,7 +542,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Exit counterpart of EnterAddressingModeCommandForESN; the communicator is again
             // chosen from the link's LinkNode.
-            return BallastAddressingCommunicationsManager.Instance.GetBallastAddressingCommunicator(linkNodeOnDevice.LinkNode).RequestEnterOrExitAddressingModeCommand(DeviceLinkAddressingModeCommand.AddressingModeState.ExitAddressingMode, callingDisplay);
+            return BallastAddressingCommunicationsManager.Instance.GetBallastAddressingCommunicator(linkNodeOnDevice.LinkNode).RequestEnterOrExitAddressingModeCommand(DeviceLinkAddressingModeCommand.AddressingModeState.ExitMode, callingDisplay);
         }
 
         /// <summary>
@@ -573,7 +573,7 @@ namespace Belridor.Gulliver.ModelViews
             // Targets one device by serialNumber instead of a whole link, through the
             // serial-number overload of RequestEnterOrExitAddressingModeCommand. No Pegasus or RF
             // check is made here.
-            return QSAddressingCommunicationsManager.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, serialNumber, DeviceLinkAddressingModeCommand.AddressingModeState.EnterAddressingMode, callingDisplay);
+            return QSAddressingCommunicationsManager.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, serialNumber, DeviceLinkAddressingModeCommand.AddressingModeState.EnterMode, callingDisplay);
         }
 
         /// <summary>
@@ -588,7 +588,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Exit form of the serial-number request; it uses the same arguments with
             // ExitAddressingMode.
-            return QSAddressingCommunicationsManager.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, serialNumber, DeviceLinkAddressingModeCommand.AddressingModeState.ExitAddressingMode, callingDisplay);
+            return QSAddressingCommunicationsManager.RequestEnterOrExitAddressingModeCommand(this.Processor, qsLink.LinkNumber, serialNumber, DeviceLinkAddressingModeCommand.AddressingModeState.ExitMode, callingDisplay);
         }
 
         /// <summary>

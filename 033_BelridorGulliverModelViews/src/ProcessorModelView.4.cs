@@ -870,7 +870,7 @@ namespace Belridor.Gulliver.ModelViews
         private bool DoesNtpServerSettingsMatch(ProcessorLeapClient leapClient)
         {
 
-            if (!EnableNtpServerSettingsPageFlag.IsFeatureFlagEnabled())
+            if (!FeatureFlagType.NTPServerSettingsConfiguration.IsFeatureFlagEnabled())
             {
                 return true;
             }

@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.ModelViews {
                             // WaitForSecureChannelToReady returns nothing, so the IPL push is
                             // tried whether or not device status ever came back OK within the
                             // wait.
-                            WaitForSecureChannelToReady(CommunicationClientType.Leap);
+                            WaitForSecureChannelToReady(CommunicationClientType.LeapCommunicationClient);
                             if (leapClient.PushIplProperties(iplProperties) == false)
                             {
                                 status = ProcessorStatus.ValidationFailure;
@@ -446,7 +446,7 @@ namespace Belridor.Gulliver.ModelViews {
             }
             return new Socks5ProxyProperties
             {
-                EnabledState = AssignedProcessorSystemModelView!.IsSocksProxyEnabled ? SettingsState.enabled.ToString() : SettingsState.disabled.ToString(),
+                EnabledState = AssignedProcessorSystemModelView!.IsSocksProxyEnabled ? SettingsState.Enabled.ToString() : SettingsState.Disabled.ToString(),
                 Hostname = string.IsNullOrEmpty(AssignedProcessorSystemModelView.SocksProxyHostname) ? null : AssignedProcessorSystemModelView.SocksProxyHostname,
                 Port = string.IsNullOrEmpty(AssignedProcessorSystemModelView.SocksProxyPort) ? null : Convert.ToUInt16(AssignedProcessorSystemModelView.SocksProxyPort)
             };
@@ -457,7 +457,7 @@ namespace Belridor.Gulliver.ModelViews {
             var processorSystem = AssignedProcessorSystemModelView!.ProcessorSystem;
             var httpsProxyProperties = new HttpsProxyProperties
             {
-                EnabledState = processorSystem.IsHttpsProxyEnabled ? SettingsState.enabled.ToString() : SettingsState.disabled.ToString()
+                EnabledState = processorSystem.IsHttpsProxyEnabled ? SettingsState.Enabled.ToString() : SettingsState.Disabled.ToString()
             };
             // The enabled state is always sent, but a server address is attached only when both
             // hostname and port are non-empty; one without the other sends no address.

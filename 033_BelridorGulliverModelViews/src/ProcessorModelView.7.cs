@@ -315,7 +315,7 @@ namespace Belridor.Gulliver.ModelViews
             // since only the first is read. A HomeWorks area controller's path ends at the
             // enclosure name; any other appends the separator and ProcessorName. Example: prefix
             // P, enclosure E, processor X gives PE, or PE + Separator + X.
-            if ((this.ParentModelView as EnclosureModelView).ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.AreaController && (this.ParentModelView as EnclosureModelView).ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType == FamilyType.HomeWorks)
+            if ((this.ParentModelView as EnclosureModelView).ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.AreaController && (this.ParentModelView as EnclosureModelView).ModelInfo.FamilyCategoryInfoList[0].FamilyType == FamilyType.HomeWorks)
             {
                 path = this.Device.DisplayPathWithoutDeviceNameWithAreaNumber + this.ParentModelView.Name;
             }

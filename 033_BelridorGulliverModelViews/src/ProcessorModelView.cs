@@ -46,6 +46,9 @@ namespace Belridor.Gulliver.ModelViews
 	[BelridorLogging]
 	public partial class ProcessorModelView : EnclosureDeviceModelView, IFirmwareUpgradeSupport, IPoEPortConnectableModelView, IParentModelViewType<EnclosureModelView, Enclosure>, IClientManager
 	{
+		private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+		private class LogT { }
+
 		/// <summary>
 		/// Wait time to unclam processor after unclaiming and resetting to default if there is some error
 		/// </summary>
@@ -432,6 +435,38 @@ namespace Belridor.Gulliver.ModelViews
 			get
 			{
 				return (Processor)this.DomainObject;
+			}
+		}
+
+		/// <summary>
+		/// The phantom keypads assigned to the processor, built on first read over its observable phantom keypads; changes are mirrored into the ethernet-assigned items.
+		/// </summary>
+		public PhantomKeypadDeviceModelViewCollection AssignedPhantomKeypads
+		{
+			get
+			{
+				if (this.assignedPhantomKeypads == null)
+				{
+					this.assignedPhantomKeypads = new PhantomKeypadDeviceModelViewCollection(this.Processor.ObservablePhantomKeypads, this);
+					this.assignedPhantomKeypads.CollectionChanged += assignedEthernetDevices_CollectionChanged;
+				}
+				return this.assignedPhantomKeypads;
+			}
+		}
+
+		/// <summary>
+		/// The third-party devices assigned to the processor, built on first read over its observable third-party devices; changes are mirrored into the ethernet-assigned items.
+		/// </summary>
+		public ThirdPartyDeviceModelViewCollection AssignedThirdPartyDevices
+		{
+			get
+			{
+				if (this.assignedThirdPartyDevices == null)
+				{
+					this.assignedThirdPartyDevices = new ThirdPartyDeviceModelViewCollection(this.Processor.ObservableThirdPartyDevices, this);
+					this.assignedThirdPartyDevices.CollectionChanged += assignedEthernetDevices_CollectionChanged;
+				}
+				return this.assignedThirdPartyDevices;
 			}
 		}
 

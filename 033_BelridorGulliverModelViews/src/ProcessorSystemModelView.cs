@@ -247,6 +247,22 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
+        /// The processors assigned to the system, built on first read over its observable assigned processors.
+        /// </summary>
+        public ProcessorModelViewCollection ProcessorModelViewCollection
+        {
+            get
+            {
+                if (this.processorModelViewCollection == null)
+                {
+                    this.processorModelViewCollection = new ProcessorModelViewCollection(this.ProcessorSystem.ObservableAssignedProcessors, this);
+                    this.processorModelViewCollection.CollectionChanged += processorModelViewCollection_CollectionChanged;
+                }
+                return this.processorModelViewCollection;
+            }
+        }
+
+        /// <summary>
         /// Looked up in the model view cache on every read, unlike the cloud container and GPD
         /// group properties, which check for null first.
         /// </summary>
@@ -797,7 +813,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Passes PresetType.SharedScene to the domain so that the new preset is created as a
             // shared scene instead of a regular one.
-            return PresetModelViewCollection.GetModelView(ProcessorSystem.AddNewPreset(PresetType.SharedScene));
+            return PresetModelViewCollection.GetModelView(ProcessorSystem.AddNewPreset(Belridor.Gulliver.DomainObjects.PresetType.SharedScene));
         }
 
         public VariableModelView AddNewVariable()
@@ -1144,7 +1160,7 @@ namespace Belridor.Gulliver.ModelViews
         private bool FilterTimeClocks(object timeClockModelView)
         {
             // Keeps every time clock except those of the Vacation type.
-            return !(((TimeClockModelView)timeClockModelView).TimeClock.TimeClockType == TimeClockType.Vacation);
+            return !(((TimeClockModelView)timeClockModelView).TimeClock.TimeClockType == TimeClockType.VacationMode);
         }
 
         private bool FilterVariable(object timeClockModelView)

@@ -326,7 +326,7 @@ namespace Belridor.Gulliver.ModelViews
             // that new object.
             ProgrammingModel programmingModel = ProgrammingModelFactory.CreateProgrammingModel(ProgrammableItem, type);
 
-            if (type == ProgrammingModelType.AdvancedConditionalProgrammingModelType)
+            if (type == ProgrammingModelType.AdvancedConditionalProgramModel)
             {
                 // Advanced conditional models need their specialised view subclass. Every other
                 // type uses the plain view.

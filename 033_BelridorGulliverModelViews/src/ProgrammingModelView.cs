@@ -427,9 +427,9 @@ namespace Belridor.Gulliver.ModelViews
             {
                 switch (this.ProgrammingModelType)
                 {
-                    case ProgrammingModelType.SingleAction:
+                    case ProgrammingModelType.SingleActionProgrammingModel:
                         return (this.ProgrammingModel as SingleActionProgrammingModel).HeldButtonAction;
-                    case ProgrammingModelType.AdvancedToggle:
+                    case ProgrammingModelType.AdvancedToggleProgrammingModel:
                         return (this.ProgrammingModel as AdvancedToggleProgrammingModel).HeldButtonAction;
                 }
                 return HeldButtonActionType.Invalid;
@@ -597,10 +597,10 @@ namespace Belridor.Gulliver.ModelViews
         {
             switch (ProgrammingModelType)
             {
-                case ProgrammingModelType.SingleAction:
+                case ProgrammingModelType.SingleActionProgrammingModel:
                     ((this.ProgrammingModel as SingleActionProgrammingModel) as SingleActionProgrammingModel).AddGlobalPreset(presetModelView.Preset);
                     break;
-                case ProgrammingModelType.Toggle:
+                case ProgrammingModelType.ToggleProgrammingModel:
                     ((this.ProgrammingModel as ToggleProgrammingModel) as ToggleProgrammingModel).AddGlobalPreset(presetModelView.Preset);
                     break;
             }
@@ -612,13 +612,13 @@ namespace Belridor.Gulliver.ModelViews
         {   
             switch (ProgrammingModelType)
             {
-                case ProgrammingModelType.SingleAction:
+                case ProgrammingModelType.SingleActionProgrammingModel:
                     ((this.ProgrammingModel as SingleActionProgrammingModel) as SingleActionProgrammingModel).RemoveGlobalPreset();
                     break;
-                case ProgrammingModelType.Toggle:
+                case ProgrammingModelType.ToggleProgrammingModel:
                     ((this.ProgrammingModel as ToggleProgrammingModel) as ToggleProgrammingModel).RemoveGlobalPreset();
                     break;
-                case ProgrammingModelType.AdvancedToggle:
+                case ProgrammingModelType.AdvancedToggleProgrammingModel:
                     ((this.ProgrammingModel as AdvancedToggleProgrammingModel) as AdvancedToggleProgrammingModel).RemoveGlobalOnPreset();
                     ((this.ProgrammingModel as AdvancedToggleProgrammingModel) as AdvancedToggleProgrammingModel).RemoveGlobalOffPreset();
                     break;
@@ -966,7 +966,7 @@ namespace Belridor.Gulliver.ModelViews
             KeypadButtonModelView keypadButton = GetAncestorObject(ObjectType.KeypadButton) as KeypadButtonModelView;
             switch (ProgrammingModelType)
             {
-                case ProgrammingModelType.SingleAction:
+                case ProgrammingModelType.SingleActionProgrammingModel:
                     if (controlStationDeviceMV != null && controlStationDeviceMV.IsRFPico)
                     {
                         this.AllowHold = false;
@@ -996,7 +996,7 @@ namespace Belridor.Gulliver.ModelViews
                 // AdvancedToggle uses the same order but tests IR buttons instead of single-preset
                 // buttons, and it does not test for a fixture ancestor. Other programming types
                 // are not changed.
-                case ProgrammingModelType.AdvancedToggle:
+                case ProgrammingModelType.AdvancedToggleProgrammingModel:
                     if (controlStationDeviceMV != null && controlStationDeviceMV.IsRFPico)
                     {
                         this.AllowHold = false;
@@ -1031,10 +1031,10 @@ namespace Belridor.Gulliver.ModelViews
         {
             switch (ProgrammingModelType)
             {
-                case ProgrammingModelType.SingleAction:
-                case ProgrammingModelType.Toggle:
-                case ProgrammingModelType.AdvancedToggle:
-                case ProgrammingModelType.DualAction:
+                case ProgrammingModelType.SingleActionProgrammingModel:
+                case ProgrammingModelType.ToggleProgrammingModel:
+                case ProgrammingModelType.AdvancedToggleProgrammingModel:
+                case ProgrammingModelType.DualActionProgrammingModel:
                     AllowDoubleTap = allowDoubleTap;
                     break;
             }
@@ -1135,10 +1135,10 @@ namespace Belridor.Gulliver.ModelViews
         {
             switch (ProgrammingModelType)
             {
-                case ProgrammingModelType.SingleAction:
+                case ProgrammingModelType.SingleActionProgrammingModel:
                     (ProgrammingModel as SingleActionProgrammingModel).HeldButtonAction = heldButtonAction;
                     break;
-                case ProgrammingModelType.AdvancedToggle:
+                case ProgrammingModelType.AdvancedToggleProgrammingModel:
                     (ProgrammingModel as AdvancedToggleProgrammingModel).HeldButtonAction = heldButtonAction;
                     break;
             }
@@ -1168,7 +1168,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             switch (ProgrammingModelType)
             {
-                case ProgrammingModelType.SimpleConditional:
+                case ProgrammingModelType.SimpleConditionalProgrammingModel:
                     // The cast relies on the SimpleConditional type being backed by a
                     // SimpleConditionalProgrammingModelView instance; the AdvancedConditional
                     // branch relies on the same for its own class.
@@ -1183,7 +1183,7 @@ namespace Belridor.Gulliver.ModelViews
                         }
                     }
                     break;
-                case ProgrammingModelType.AdvancedConditional:
+                case ProgrammingModelType.AdvancedConditionalProgramModel:
                     AdvancedConditionalProgrammingModelView advancedConditionalProgrammingModelView = this as AdvancedConditionalProgrammingModelView;
                     if(advancedConditionalProgrammingModelView.IsProgrammed())
                     { 
@@ -1295,13 +1295,13 @@ namespace Belridor.Gulliver.ModelViews
             PresetContainerModelViewCollection.Clear();
             switch (ProgrammingModelType)
             {
-                case ProgrammingModelType.SingleAction:
+                case ProgrammingModelType.SingleActionProgrammingModel:
                     InitializeSingleActionProgrammingModel();
                     break;
-                case ProgrammingModelType.Toggle:
+                case ProgrammingModelType.ToggleProgrammingModel:
                     InitializeToggleProgrammingModel();
                     break;
-                case ProgrammingModelType.AdvancedToggle:
+                case ProgrammingModelType.AdvancedToggleProgrammingModel:
                     InitializeAdvanceToggleProgrammingModel();
                     break;
                 // Jog and handheld types have a single scene slot. These three label it
@@ -1316,10 +1316,10 @@ namespace Belridor.Gulliver.ModelViews
                 case ProgrammingModelType.SunnataHVACSetpointJogRaiseLower:
                     InitializeSingleSceneRaiseProgrammingModel(PresetType.RaisePreset);
                     break;
-                case ProgrammingModelType.DualAction:
+                case ProgrammingModelType.DualActionProgrammingModel:
                     InitializeDualActionProgrammingModel();
                     break;
-                case ProgrammingModelType.SimpleDualAction:
+                case ProgrammingModelType.SimpleDualActionProgrammingModel:
                     InitializeSimpleDualActionProgrammingModel();
                     break;
             }
@@ -1526,10 +1526,10 @@ namespace Belridor.Gulliver.ModelViews
             {
                 switch (this.ProgrammingModelType)
                 {
-                    case ProgrammingModelType.SingleAction:
+                    case ProgrammingModelType.SingleActionProgrammingModel:
                         presetContainerModelViewCollection.Add(new PresetContainerModelView((ProgrammingModel as SingleActionProgrammingModel).HoldPresetContainer, this, PresetType.HoldPreset));
                         break;
-                    case ProgrammingModelType.AdvancedToggle:
+                    case ProgrammingModelType.AdvancedToggleProgrammingModel:
                         presetContainerModelViewCollection.Add(new PresetContainerModelView((ProgrammingModel as AdvancedToggleProgrammingModel).HoldPresetContainer, this, PresetType.HoldPreset));
                         break;
                 }
@@ -1561,19 +1561,19 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         switch (this.ProgrammingModelType)
                         {
-                            case ProgrammingModelType.SingleAction:
+                            case ProgrammingModelType.SingleActionProgrammingModel:
                                 presetContainer.SetPresetContainer((ProgrammingModel as SingleActionProgrammingModel).DoubleTapPresetContainer);
                                 break;
-                            case ProgrammingModelType.Toggle:
+                            case ProgrammingModelType.ToggleProgrammingModel:
                                 presetContainer.SetPresetContainer((ProgrammingModel as ToggleProgrammingModel).DoubleTapPresetContainer);
                                 break;
-                            case ProgrammingModelType.AdvancedToggle:
+                            case ProgrammingModelType.AdvancedToggleProgrammingModel:
                                 presetContainer.SetPresetContainer((ProgrammingModel as AdvancedToggleProgrammingModel).DoubleTapPresetContainer);
                                 break;
-                            case ProgrammingModelType.DualAction:
+                            case ProgrammingModelType.DualActionProgrammingModel:
                                 presetContainer.SetPresetContainer((ProgrammingModel as DualActionProgrammingModel).DoubleTapPresetContainer);
                                 break;
-                            case ProgrammingModelType.SimpleDualAction:
+                            case ProgrammingModelType.SimpleDualActionProgrammingModel:
                                 presetContainer.SetPresetContainer((ProgrammingModel as SimpleDualActionProgrammingModel).DoubleTapPresetContainer);
                                 break;
                         }
@@ -1605,17 +1605,17 @@ namespace Belridor.Gulliver.ModelViews
             if (advancedToggleProgrammingType == null)
             {
                 advancedToggleProgrammingType = new ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>>() 
-                { new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.AdvancedToggle, LightingControlType.OnOff) }; 
+                { new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.AdvancedToggleProgrammingModel, LightingControlType.OnOff) }; 
             }
 
             var toggleProgrammingType = new ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>>() 
-                { new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.Toggle, LightingControlType.OnOff) };
+                { new KeyValuePair<ProgrammingModelType, LightingControlType>(ProgrammingModelType.ToggleProgrammingModel, LightingControlType.OnOff) };
             
 
             return new Dictionary<ProgrammingModelType, ObservableCollection<KeyValuePair<ProgrammingModelType, LightingControlType>>>() 
             { 
-                { ProgrammingModelType.AdvancedToggle,advancedToggleProgrammingType}, 
-                { ProgrammingModelType.Toggle,toggleProgrammingType}
+                { ProgrammingModelType.AdvancedToggleProgrammingModel,advancedToggleProgrammingType}, 
+                { ProgrammingModelType.ToggleProgrammingModel,toggleProgrammingType}
             };
         }
 
@@ -1635,7 +1635,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 switch (ProgrammingModelType)
                 {
-                    case ProgrammingModelType.SingleAction:
+                    case ProgrammingModelType.SingleActionProgrammingModel:
                         // SingleAction under RaiseLower control gets the time clock choices; any
                         // other control type gets the tracking and fade choices below.
                         if (LightingControlType == LightingControlType.RaiseLower)
@@ -1658,8 +1658,8 @@ namespace Belridor.Gulliver.ModelViews
                         break;
                     // Toggle types lack ThreePosFadeIntensity but add LoadIntensity on a dimmer or
                     // slider device.
-                    case ProgrammingModelType.Toggle:
-                    case ProgrammingModelType.AdvancedToggle:
+                    case ProgrammingModelType.ToggleProgrammingModel:
+                    case ProgrammingModelType.AdvancedToggleProgrammingModel:
                         ledLogicCollection.Add(new LedLogic(LedLogicType.LightingTrack));
                         ledLogicCollection.Add(new LedLogic(LedLogicType.FadeIntensity));
                         ledLogicCollection.Add(new LedLogic(LedLogicType.NightLight));
@@ -1670,9 +1670,9 @@ namespace Belridor.Gulliver.ModelViews
                             ledLogicCollection.Add(new LedLogic(LedLogicType.LoadIntensity));
 
                         break;
-                    case ProgrammingModelType.DualAction:
-                    case ProgrammingModelType.SimpleDualAction:
-                    case ProgrammingModelType.AdvancedConditional:
+                    case ProgrammingModelType.DualActionProgrammingModel:
+                    case ProgrammingModelType.SimpleDualActionProgrammingModel:
+                    case ProgrammingModelType.AdvancedConditionalProgramModel:
                         ledLogicCollection.Add(new LedLogic(LedLogicType.LightingTrack));
                         ledLogicCollection.Add(new LedLogic(LedLogicType.FadeIntensity));
                         ledLogicCollection.Add(new LedLogic(LedLogicType.NightLight));

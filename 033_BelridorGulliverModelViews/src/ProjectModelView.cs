@@ -39,6 +39,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using Belridor.Gulliver.ModelViews.Collections;
 using Belridor.Gulliver.ModelViews.Utilities;
+using MeasurementUnit = Belridor.Gulliver.Infrastructure.Utilities.MeasurementUnit;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Generic;
@@ -2957,7 +2958,7 @@ namespace Belridor.Gulliver.ModelViews
                 loadTypes.AddRange(Zone.AvailableZoneTypes);
                 loadTypes.AddRange(new List<ObjectType>()
                 {
-                    ObjectType.KeypadButtons,
+                    ObjectType.KeypadButton,
                     ObjectType.KeypadLED,
                     ObjectType.ControlStationButton,
                     ObjectType.ControlStationButtonLED
@@ -2976,7 +2977,7 @@ namespace Belridor.Gulliver.ModelViews
                     ObjectType.NaturalShowSystem,
                     ObjectType.NaturalShowDevice,
                     ObjectType.ShadeClass,
-                    ObjectType.LedDriver,
+                    ObjectType.LEDDriver,
                     ObjectType.EnclosureDevice,
                     ObjectType.DaliLedDriverDevice,
                     ObjectType.GrafikEyeDevice,
@@ -3004,7 +3005,7 @@ namespace Belridor.Gulliver.ModelViews
                     // Built over the passed domain object's domains rather than the static
                     // Project, and stored in the field directly to bypass the lazy getter.
                     this.domainModelViewCollection = new DomainModelViewCollection(((Project)domainObject).ObservableDomains, this);
-                    this.SelectedDomainModelView = this.DomainModelViewCollection[0];
+                    this.DomainModelView = this.DomainModelViewCollection[0];
 
                     // Computed eagerly and assigned through the setters, which raise a change for
                     // any value that differs from the lazy cache.
@@ -3199,7 +3200,7 @@ namespace Belridor.Gulliver.ModelViews
                 return this.DomainModelView.AllAreaModelViewCollection
                                                 .SelectMany(area => area.EnclosureModelViewCollection)
                                                 .Any(enclosure => enclosure.DeviceModelViewCollection
-                                                .Any(enclosureDevice => (enclosureDevice.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.DMX) &&
+                                                .Any(enclosureDevice => (enclosureDevice.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.Dmx) &&
                                                             ((enclosureDevice.AssignedSwitchLegs.Where(swl => swl.LoadType != LoadType.DmxColor).Count()) +
                                                              (enclosureDevice.AssignedSwitchLegs.Where(swl => swl.LoadType == LoadType.DmxColor).Count() * 3))
                                                                 > 32));
@@ -3572,12 +3573,12 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Open edit sessions of the integration id and BACnet id managers are ended before
             // saving, so the save never runs while either is still in Edit mode.
-            if (IntegrationIdManager.GetManager().Mode == Mode.Edit)
+            if (IntegrationIdManager.GetManager().Mode == DomainObjects.Mode.Edit)
             {
                 IntegrationIdManager.GetManager().EndEdit();
             }
 
-            if (BACNetIdManager.GetManager().Mode == Mode.Edit)
+            if (BACNetIdManager.GetManager().Mode == DomainObjects.Mode.Edit)
             {
                 BACNetIdManager.GetManager().EndEdit();
             }
@@ -4540,7 +4541,7 @@ namespace Belridor.Gulliver.ModelViews
                                     // the project sets.
                                     return this.AddNewReportTemplateModelView(reportFunctionInfo);
                                 }
-                            case ReportFunctionType.DmxScheduleReport:
+                            case ReportFunctionType.DMXScheduleReport:
                                 {
                                     // DMX schedule templates open on the Cue view option.
                                     ReportTemplateModelView reportTemplateModelView = this.AddNewReportTemplateModelView(reportFunctionInfo);

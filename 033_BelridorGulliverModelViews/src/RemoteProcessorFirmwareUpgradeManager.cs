@@ -21,6 +21,7 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
+using Belridor.Services.Core.LAPFramework.Enums;
 
 namespace Belridor.Gulliver.ModelViews
 {
@@ -30,6 +31,8 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     public class RemoteProcessorFirmwareUpgradeManager : ProcessorFirmwareUpgradeManagerBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Timeout in milliseconds to wait for a final response.
         /// </summary>
@@ -82,13 +85,13 @@ namespace Belridor.Gulliver.ModelViews
                 var commandResponseBody = BeginFirmwareUpdateSessionInternal(deviceDefinitionHref);
                 // The decision uses the status captured by the callback, not the Accepted status
                 // on the delayed response; NoContent together with a session yields the href.
-                if (responseStatus == LeapResponseCommandStatusConstants.NoContent &&
+                if (responseStatus == ProcessorResponseStatusCode.NoContent &&
                     commandResponseBody != null &&
                     commandResponseBody.FirmwareUpdateSession != null)
                 {
                     firmwareUpdateSessionHref = commandResponseBody.FirmwareUpdateSession.href;
                 }
-                else if  (responseStatus == LeapResponseCommandStatusConstants.BadRequest &&
+                else if  (responseStatus == ProcessorResponseStatusCode.BadRequest &&
                     commandResponseBody != null &&
                     commandResponseBody.ErrorCode == (int) BeginFirmwareUpdateSessionCommandErrorType.FirmwareUpdateInProgress)
                 {
@@ -163,7 +166,7 @@ namespace Belridor.Gulliver.ModelViews
             // the result is null.
             if (commandResponse != null && commandResponse.ResponseType == LeapResponseType.DelayedResponse)
             {
-                if (commandResponse?.Header?.StatusCode == LeapResponseCommandStatusConstants.Accepted)
+                if (commandResponse?.Header?.StatusCode == ProcessorResponseStatusCode.Accepted)
                 {
                     if (!string.IsNullOrEmpty(commandResponse?.Header?.ClientTag) &&
                         commandResponse.Header.ClientTag.Equals(clientTag))

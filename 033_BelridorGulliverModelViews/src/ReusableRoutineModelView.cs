@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.ModelViews
                 string appliedEventsDisplayText = "";
 
                 //If the routine is weekly and has event(s) associated with it, then display routine's name instead of desceiption.
-                if (IsWeeklyRoutine && ((TimeClockModelView)ParentModelView).TimeClockType == TimeClockType.DefaultRoutine && ObservableRoutineEventAssociations.Count > 0)
+                if (IsWeeklyRoutine && ((TimeClockModelView)ParentModelView).TimeClockType == TimeClockType.Default && ObservableRoutineEventAssociations.Count > 0)
                 {
                     appliedEventsDisplayText = Name;
                 }

@@ -46,6 +46,22 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         /// <summary>
+        /// The scenes of the controller, built on first read over its observable scenes.
+        /// </summary>
+        public SceneModelViewCollection SceneModelViewCollection
+        {
+            get
+            {
+                if (this.sceneModelViewCollection == null)
+                {
+                    this.sceneModelViewCollection = new SceneModelViewCollection(this.SceneController.ObservableScenes, this);
+                    this.sceneModelViewCollection.CollectionChanged += sceneModelViewCollection_CollectionChanged;
+                }
+                return this.sceneModelViewCollection;
+            }
+        }
+
+        /// <summary>
         /// Gets the Scene Controller's component number.
         /// </summary>
         public uint ComponentNumber

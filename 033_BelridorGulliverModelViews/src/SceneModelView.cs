@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Assumes the scene sits under an area, because the ancestor result is used
                 // without a null check.
                 case "Name":
-                    (GetAncestorObject(ObjectType.AREA) as AreaModelView).AreaOccupancySettings.UpdateAreaScenesCollections();
+                    (GetAncestorObject(ObjectType.Area) as AreaModelView).AreaOccupancySettings.UpdateAreaScenesCollections();
                     break;
                 case "Number":
                     // The parent's slider and DMX lists are ordered by number, so a renumbered
@@ -112,7 +112,7 @@ namespace Belridor.Gulliver.ModelViews
                     break;
 
 		        case "HasIntegrationId":
-                    var area = GetAncestorObject(ObjectType.AREA) as AreaModelView;
+                    var area = GetAncestorObject(ObjectType.Area) as AreaModelView;
                     // Counts up by one when the ID appears and down by one when it goes, and the
                     // scene's Id tells the area which scene changed.
                     var integrationIDChangeDirection = HasIntegrationId ? 1 : -1;
@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         private void UpdateOccupancySceneOnSceneNumberChanged()
         {
-            AreaModelView areaModelView = GetAncestorObject(ObjectType.AREA) as AreaModelView;
+            AreaModelView areaModelView = GetAncestorObject(ObjectType.Area) as AreaModelView;
             if (areaModelView != null)
             {
                 // Finds this scene by position among the dictionary values. That position matches
@@ -142,7 +142,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // The key is the occupancy scene mapped from this scene's number.
                     // Dictionary.Add throws if another scene already holds that key.
-                    areaModelView.OccupancyScenesDictionary.Add((int)ReferenceInfo.OccupancyScenesExtended.GetOccupancySceneForAreaScene((int)Number), this);
+                    areaModelView.OccupancyScenesDictionary.Add((int)InfoObjects.ReferenceInfo.OccupancyScenesExtended.GetOccupancySceneForAreaScene((int)Number), this);
                     areaModelView.AreaOccupancySettings.UpdateAreaScenesCollections();
                 }
                 else
@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.ModelViews
                         // The old entry is removed before the new key is added, so this scene
                         // never appears under two keys.
                         areaModelView.OccupancyScenesDictionary.Remove(areaModelView.OccupancyScenesDictionary.Keys.ToList()[index]);
-                        areaModelView.OccupancyScenesDictionary.Add((int)ReferenceInfo.OccupancyScenesExtended.GetOccupancySceneForAreaScene((int)Number), this);
+                        areaModelView.OccupancyScenesDictionary.Add((int)InfoObjects.ReferenceInfo.OccupancyScenesExtended.GetOccupancySceneForAreaScene((int)Number), this);
                         areaModelView.AreaOccupancySettings.UpdateAreaScenesCollections();
                     }
                 }
@@ -203,7 +203,7 @@ namespace Belridor.Gulliver.ModelViews
             base.InitializeMyself(domainObject);
             if (HasIntegrationId)
             {
-                var area = GetAncestorObject(ObjectType.AREA) as AreaModelView;
+                var area = GetAncestorObject(ObjectType.Area) as AreaModelView;
                 // Scenes loaded with an integration ID are counted here, and later toggles adjust
                 // this count through OnPropertyChanged.
                 area.UpdateIntegrationIDAreaScenesCount(1, this.Id);

@@ -77,7 +77,7 @@ public class SensorBaseModelView : RuntimeDomainObjectModelViewBase, IDeviceProp
                     // If the manager is already inside an atomic operation, the value is written
                     // directly. Otherwise the write is wrapped in its own BeginEdit/EndEdit pair,
                     // and the finally block closes that pair even when SetProperty throws.
-                    if (BACNetIdManager.GetManager().Mode == Mode.AtomicOperation)
+                    if (BACNetIdManager.GetManager().Mode == DomainObjects.Mode.AtomicOperation)
                     {
                         this.SensorBase.SetProperty(nameof(BACNetId), value);
                     }
@@ -114,7 +114,7 @@ public class SensorBaseModelView : RuntimeDomainObjectModelViewBase, IDeviceProp
                     // off is written directly.
                     if (value == true)
                     {
-                        if (BACNetIdManager.GetManager().Mode == Mode.AtomicOperation)
+                        if (BACNetIdManager.GetManager().Mode == DomainObjects.Mode.AtomicOperation)
                         {
                             this.SensorBase.SetProperty(nameof(HasBACNetId), value);
                         }

@@ -145,6 +145,22 @@ public partial class SensorConnectionModelViewBase : ProgrammableItemModelViewBa
     }
 
     /// <summary>
+    /// The sensors assigned to the connection, built on first read over its observable assigned sensors.
+    /// </summary>
+    public SensorModelViewCollection SensorModelViewCollection
+    {
+        get
+        {
+            if (this.sensorModelViewCollection == null)
+            {
+                this.sensorModelViewCollection = new SensorModelViewCollection(this.SensorConnection.ObservableAssignedSensors, this);
+                this.sensorModelViewCollection.CollectionChanged += SensorModelViewCollection_CollectionChanged;
+            }
+            return this.sensorModelViewCollection;
+        }
+    }
+
+    /// <summary>
     /// Component number 0 shows as 1. The sum is computed as int and cast back, so a component
     /// number of 65535 would wrap to 0.
     /// </summary>

@@ -21,16 +21,16 @@ namespace Belridor.Gulliver.ModelViews
             // Any object type not listed returns null.
             switch (sensorDevice.ObjectType)
             {
-                case ObjectType.SENSOR:
+                case ObjectType.Sensor:
                 case ObjectType.RINGO_SENSOR:
                     // A mismatch between ObjectType and the actual class makes the as cast yield
                     // null, and the member access then throws.
                     sensorEventHandlerModelView = (sensorDevice as SensorModelView).SensorEventHandlerModelView;
                     break;
-                case ObjectType.SENSORGROUP:
+                case ObjectType.SensorGroup:
                     sensorEventHandlerModelView = (sensorDevice as SensorGroupModelView).SensorEventHandlerModelView;
                     break;
-                case ObjectType.CONTROLSTATION:
+                case ObjectType.ControlStation:
                     // Only the first device of the control station is used, so the station must
                     // have at least one device and that device must have a sensor view.
                     sensorEventHandlerModelView = ((sensorDevice as ControlStationModelView).DeviceModelViewCollection[0] as ControlStationDeviceModelView).SensorModelView.SensorEventHandlerModelView;

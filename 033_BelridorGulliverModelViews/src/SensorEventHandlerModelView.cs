@@ -23,6 +23,7 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 
 namespace Belridor.Gulliver.ModelViews
 {
@@ -1216,10 +1217,10 @@ namespace Belridor.Gulliver.ModelViews
             // Derives the type from the stored code and offset. Assigning it through EndTimeType
             // while LoadedFromDB is true, as during the lazy load, caches it without rewriting the
             // stored values.
-            BelridorTime type = BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)this.EndTimeOfDay, this.EndTimeOffset);
+            BelridorTime type = BelridorTime.GetBelridorTime((AstronomicEventType)this.EndTimeOfDay, this.EndTimeOffset);
             if ((endTimeType == null) || (EndTimeType != type))
             {
-                EndTimeType = BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)this.EndTimeOfDay, this.EndTimeOffset);
+                EndTimeType = BelridorTime.GetBelridorTime((AstronomicEventType)this.EndTimeOfDay, this.EndTimeOffset);
             }
             else
             {
@@ -1239,10 +1240,10 @@ namespace Belridor.Gulliver.ModelViews
         private void SetStartTimeType()
         {
             // Mirrors SetEndTimeType for the start time.
-            BelridorTime type = BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)this.StartTimeOfDay, this.StartTimeOffset);
+            BelridorTime type = BelridorTime.GetBelridorTime((AstronomicEventType)this.StartTimeOfDay, this.StartTimeOffset);
             if ((startTimeType == null) || (StartTimeType != type))
             {
-                StartTimeType = BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)this.StartTimeOfDay, this.StartTimeOffset);
+                StartTimeType = BelridorTime.GetBelridorTime((AstronomicEventType)this.StartTimeOfDay, this.StartTimeOffset);
             }
             else
             {

@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.ModelViews
             // Accessors need the two-state-output sensor type flag, and they are unavailable for
             // product types matched by the configuration check.
             return !GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() &&
-                    ((this.SensorGroup.SensorTypes & Belridor.Gulliver.InfoObjects.ReferenceInfo.SensorTypes.TwoStateOutput) == Belridor.Gulliver.InfoObjects.ReferenceInfo.SensorTypes.TwoStateOutput);
+                    ((this.SensorGroup.SensorTypes & Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes.TwoStateOutput) == Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes.TwoStateOutput);
         }
 
         protected override void InitializeMyself(DomainObjectBase domainObject)
@@ -205,7 +205,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Same two-state-output flag test as DoesSensorSupportAccessors, without the product
             // type check.
-            return ((this.SensorGroup.SensorTypes & Belridor.Gulliver.InfoObjects.ReferenceInfo.SensorTypes.TwoStateOutput) == Belridor.Gulliver.InfoObjects.ReferenceInfo.SensorTypes.TwoStateOutput);
+            return ((this.SensorGroup.SensorTypes & Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes.TwoStateOutput) == Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes.TwoStateOutput);
         }
         /// <summary>
         /// Gets all Visor sensors.

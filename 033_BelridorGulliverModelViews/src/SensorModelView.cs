@@ -220,14 +220,14 @@ namespace Belridor.Gulliver.ModelViews
                     case SensorTypes.PICO_REMOTE:
                         assignedDeviceClassType = QSMAssignedDeviceClassType.PICO_LITE;
                         break;
-                    case SensorTypes.INFRARED_OCCUPANCY_SENSOR:
+                    case SensorTypes.InfraRedOccupancySensor:
                     case SensorTypes.INFRARED_VACANCY_SENSOR:
                         assignedDeviceClassType = QSMAssignedDeviceClassType.OCCUPANCY_SENSOR;
                         break;
                     case SensorTypes.SHADOW_DAYLIGHT_SENSOR:
                         assignedDeviceClassType = QSMAssignedDeviceClassType.SHADOW_DAYLIGHT_SENSOR;
                         break;
-                    case SensorTypes.DAYLIGHT_SENSOR:
+                    case SensorTypes.DaylightSensor:
                         assignedDeviceClassType = QSMAssignedDeviceClassType.DAYLIGHT_SENSOR;
                         break;
                     case SensorTypes.MULLION_DAYLIGHT_SENSOR:
@@ -282,7 +282,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // The wall-station flag and the momentary-switch flag both allow more sensors without
             // asking the domain object. Only other types defer to Sensor.CanAssignMoreSensor.
-            get { return ((SensorTypes & SensorTypes.WALL_STATION) > 0) || IsMomentarySwitchSensor || Sensor.CanAssignMoreSensor(); }
+            get { return ((SensorTypes & SensorTypes.WallStation) > 0) || IsMomentarySwitchSensor || Sensor.CanAssignMoreSensor(); }
         }
 
         public ModelInfo VoltageCompatiblePowerSupplyingDevice
@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Bitwise flag test, so a combined SensorTypes value that includes
                 // MOMENTARY_SWITCH also counts.
-                return (SensorTypes & SensorTypes.MOMENTARY_SWITCH) > 0;
+                return (SensorTypes & SensorTypes.MomentarySwitch) > 0;
             }
         }
 
@@ -459,7 +459,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             get
             {
-                return this.ModelInfo.ModelAppearance;
+                return (Enum)this.ModelInfo.ModelAppearance;
             }
         }
 
@@ -515,7 +515,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     return string.Empty;
                 }
-                return Sensor.GetControlAreas();
+                return DomainUtilityFunctions.GetControlAreas(Sensor);
             }
         }
 
@@ -552,6 +552,14 @@ namespace Belridor.Gulliver.ModelViews
                 // Counts sensor-to-connection associations, which is a separate collection from
                 // SensorConnectionAssignedTo. Both are used in the counting logic further down.
                 return SensorSensorConnectionAssociationCollection.Count > 0;
+            }
+        }
+
+        internal void InitializeDeviceSensorModelViewCollection()
+        {
+            if (deviceSensorAssociationModelViewCollection == null)
+            {
+                deviceSensorAssociationModelViewCollection = new DeviceSensorAssociationModelViewCollection(this.Sensor.ObservableAssignedDeviceSensorAssociation, this);
             }
         }
 
@@ -1001,7 +1009,7 @@ namespace Belridor.Gulliver.ModelViews
         private static bool ShouldShowInputNumberFromAccessor(EnclosureDeviceType enclosureDeviceType)
         {
             var shouldShowInputNumberFromAccessor = false;
-            if (enclosureDeviceType == EnclosureDeviceType.QSE_IO ||
+            if (enclosureDeviceType == EnclosureDeviceType.QSEIO ||
                 (enclosureDeviceType == EnclosureDeviceType.HID_VISIONA_MODULE) || (enclosureDeviceType == EnclosureDeviceType.HID_VISIONA_MODULE_BLACK) ||
                 (enclosureDeviceType == EnclosureDeviceType.HID_VISIONA_MODULE_SERIAL) || (enclosureDeviceType == EnclosureDeviceType.HID_VISIONA_MODULE_TL) ||
                 (enclosureDeviceType == EnclosureDeviceType.NAMEPLATE_FASTEN_PROSC) ||
@@ -1498,7 +1506,7 @@ namespace Belridor.Gulliver.ModelViews
             minimum = maximum = 0;
             // Asks the manager for the current minimum and maximum supply-air sensor IDs, which
             // come back through the ref arguments.
-            DomainObjects.BACNetIdManager.GetManager().GetMinMaxBacNetIdForSupplyAirTemperatureSensor(ref minimum, ref maximum);
+            DomainObjects.BACNetIdManager.GetManager().GetMinMaxBacNetIdForSupplyAirTemperatureSensor(out minimum, out maximum);
 
             // Example: with a range of 100 to 199, an ID of 250 is outside it, so HasBACNetId is
             // cleared and set again, which runs its setter through both changes.
@@ -1720,7 +1728,7 @@ namespace Belridor.Gulliver.ModelViews
 
             if (ModelInfo.SystemTypes == SystemTypes.QuantumControlSystem
                     && (SensorInfo.SensorTypes == SensorTypes.PICO_REMOTE ||
-                    SensorInfo.SensorTypes == SensorTypes.INFRARED_OCCUPANCY_SENSOR ||
+                    SensorInfo.SensorTypes == SensorTypes.InfraRedOccupancySensor ||
                     SensorInfo.SensorTypes == SensorTypes.INFRARED_VACANCY_SENSOR))
             {
                 parentAreaMV.UpdateLinkAssignableQSObjectCount(count);
@@ -1768,8 +1776,7 @@ namespace Belridor.Gulliver.ModelViews
                 // class, compared after casting between the two enum types.
                 return (controlStationDeviceMV != null) &&
                        (controlStationDeviceMV.DeviceClassType ==
-                        (Belridor.Gulliver.Infrastructure.DomainObjectFramework.DeviceClass)
-                            Belridor.Gulliver.InfoObjects.ModelInfo.DeviceClassType.QS_INFRARED_EYE_SENSOR);
+                        Belridor.Gulliver.Infrastructure.DomainObjectFramework.DeviceClass.QSIREye);
             }
         }
 
@@ -1802,7 +1809,7 @@ namespace Belridor.Gulliver.ModelViews
                                         sensorModelView =>
                                             !sensorModelView.ModelInfo.IsPico &&
                                             !sensorModelView.SensorTypes.IsPartitionSensor() &&
-                                            (sensorModelView.SensorTypes != SensorTypes.WALL_STATION)
+                                            (sensorModelView.SensorTypes != SensorTypes.WallStation)
                                     );
         }
 

@@ -185,7 +185,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // The loop-count half of the condition is kept. With loop count already on,
                     // turning time on gives BothTimeAndLoopCount, and otherwise it gives TimeOnly.
-                    Sequence.TerminationCondition = this.TerminateBasedOnLoopCount ? SequenceTerminationCondition.BothTimeAndLoopCount : SequenceTerminationCondition.TimeOnly;
+                    Sequence.TerminationCondition = this.TerminateBasedOnLoopCount ? SequenceTerminationCondition.LoopTimeAndCount : SequenceTerminationCondition.LoopTime;
 
                     if (isSecuritySequence)
                     {
@@ -199,7 +199,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // With loop count on, turning time off leaves LoopCountOnly. For security
                     // sequences the time is cleared after the notification.
-                    Sequence.TerminationCondition = this.TerminateBasedOnLoopCount ? SequenceTerminationCondition.LoopCountOnly : SequenceTerminationCondition.None;
+                    Sequence.TerminationCondition = this.TerminateBasedOnLoopCount ? SequenceTerminationCondition.LoopCount : SequenceTerminationCondition.LoopUntilStop;
                     OnPropertyChanged("TerminateBasedOnTime");
 
                     if (isSecuritySequence)
@@ -228,11 +228,11 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // Mirrors the time setter: the current time flag decides between the combined
                     // and single conditions.
-                    Sequence.TerminationCondition = this.TerminateBasedOnTime ? SequenceTerminationCondition.BothTimeAndLoopCount : SequenceTerminationCondition.LoopCountOnly;
+                    Sequence.TerminationCondition = this.TerminateBasedOnTime ? SequenceTerminationCondition.LoopTimeAndCount : SequenceTerminationCondition.LoopCount;
                 }
                 else
                 {
-                    Sequence.TerminationCondition = this.TerminateBasedOnTime ? SequenceTerminationCondition.TimeOnly : SequenceTerminationCondition.None;
+                    Sequence.TerminationCondition = this.TerminateBasedOnTime ? SequenceTerminationCondition.LoopTime : SequenceTerminationCondition.LoopUntilStop;
                 }
                 OnPropertyChanged("TerminateBasedOnLoopCount");
             }

@@ -458,7 +458,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // Assignments whose zone is not a ShadeZoneModelView, or whose shade zone has
                     // no group, are skipped.
-                    ShadeZoneModelView associatedShadeGroup = currentFixtureAssignmentModelView.ParentModelView.AssociatedZone as ShadeZoneModelView;
+                    ShadeZoneModelView associatedShadeGroup = currentFixtureAssignmentModelView.AssociatedZone as ShadeZoneModelView;
                     if (associatedShadeGroup != null && associatedShadeGroup.ShadeGroupAssignedTo != null)
                     {
                         // Raises the same property name on the shade group, so its bindings

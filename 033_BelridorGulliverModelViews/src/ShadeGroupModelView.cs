@@ -927,7 +927,7 @@ public class ShadeGroupModelView : AssignableObjectModelViewBase, IParentModelVi
         OnPropertyChanged(nameof(TopTreatment));
         OnPropertyChanged(nameof(MountType));
         OnPropertyChanged(nameof(OtherShadeDetails));
-        OnPropertyChanged(nameof(ShadeGroup.DescendantShadeGroupCount));
+        OnPropertyChanged(nameof(AreaModelView.DescendantShadeGroupCount));
         OnPropertyChanged(nameof(ShadeCommunicationType));
         OnPropertyChanged(nameof(SortedFabricTypes));
         OnPropertyChanged(nameof(PowerType));

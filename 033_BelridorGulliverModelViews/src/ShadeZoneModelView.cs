@@ -153,8 +153,8 @@ namespace Belridor.Gulliver.ModelViews
         {
             switch (e.PropertyName)
             {
-                case nameof(ShadeZone.LightLevel):
-                case nameof(ShadeZone.TiltLevel):
+                case nameof(DomainObjects.RuntimeDomainObjects.ZoneRuntimeDomainObject.LightLevel):
+                case nameof(DomainObjects.RuntimeDomainObjects.ZoneRuntimeDomainObject.TiltLevel):
                     // Any level or tilt event from the zone counts as a real-time response.
                     CurrentRealTimeStatus = RealTimeStatus.Responding;
                     // The group becomes PartiallyResponding if any of its shade-control zones is

@@ -42,6 +42,22 @@ namespace Belridor.Gulliver.ModelViews
             }
         }
 
+        /// <summary>
+        /// The states of the simple conditional programming model, built on first read over its observable conditional states.
+        /// </summary>
+        public ConditionalStateModelViewCollection ConditionalStateModelViewCollection
+        {
+            get
+            {
+                if (this.conditionalStateModelViewCollection == null)
+                {
+                    this.conditionalStateModelViewCollection = new ConditionalStateModelViewCollection(((SimpleConditionalProgrammingModel)ProgrammingModel).ObservableConditionalStates, this);
+                    this.conditionalStateModelViewCollection.CollectionChanged += conditionalStateModelViewCollection_CollectionChanged;
+                }
+                return this.conditionalStateModelViewCollection;
+            }
+        }
+
         private ConditionalStateModelViewCollection conditionalStateModelViewCollection;
         #endregion
 

@@ -22,6 +22,8 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     public class SmartLampDiscoveryRequestHandler
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Bounds the two-part subscription wait in normal runs. Test mode passes 500 instead, so
         /// tests never wait for the full 45,000.

@@ -12,6 +12,7 @@ using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;
+using Belridor.Services.Core.LAPFramework.Enums;
 
 namespace Belridor.Gulliver.ModelViews;
 
@@ -72,7 +73,7 @@ public class SubscribeDeviceHeardStatusRequestHandler : ISubscribeDeviceHeardSta
                 response = communicationManager.SendRequestAndGetBackResponse<DeviceHeardResponse>(new SubscribeDeviceHeardCommandRequest());
                 // Only a NoContent status counts as subscribed; any other status returns null. Any
                 // exception thrown in the try block is logged and also ends in null.
-                response = response.Header.StatusCode.Equals(LeapStatusCodeReference.NoContent) ? response : null;
+                response = response.Header.StatusCode.Equals(ProcessorResponseStatusCode.NoContent) ? response : null;
             }
         }
         catch (Exception ex)

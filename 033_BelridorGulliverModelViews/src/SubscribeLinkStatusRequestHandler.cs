@@ -18,6 +18,8 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     public sealed class SubscribeLinkStatusRequestHandler : IDisposable
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private readonly ProcessorModelView processor;
         private readonly uint linkId;
         private LeapCommunicationManager? communicationManager;

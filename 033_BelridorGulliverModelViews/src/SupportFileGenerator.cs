@@ -23,6 +23,8 @@ namespace Belridor.Gulliver.ModelViews
     [BelridorLogging]
     internal static class SupportFileGenerator
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// The error report is written next to the exported file in the support folder.
         /// </summary>

@@ -395,10 +395,10 @@ namespace Belridor.Gulliver.ModelViews
       {
         switch (supportFileType)
         {
-          case SupportFileTypes.Belridor:
+          case SupportFileTypes.BelridorSupportFile:
             CreateBelridorSupportFile();
             break;
-          case SupportFileTypes.Customer:
+          case SupportFileTypes.CustomerSupportFile:
             CreateCustomerSupportFile();
             break;
 
@@ -407,7 +407,7 @@ namespace Belridor.Gulliver.ModelViews
       catch (Exception ex)
       {
         Log.LogError(ex);
-        consumer.OnError(ex, SupportFileError.FileCreation, GetSupportFileCreationResult());
+        consumer.OnError(ex, SupportFileError.ErrorCreatingFile, GetSupportFileCreationResult());
       }
       finally
       {
@@ -1222,7 +1222,7 @@ namespace Belridor.Gulliver.ModelViews
       var stopWatch = Stopwatch.StartNew();
       try
       {
-        string statusMessage = supportFileType == SupportFileTypes.Belridor ?
+        string statusMessage = supportFileType == SupportFileTypes.BelridorSupportFile ?
                                ProjectModelView.GetI18NString(I18NStringKey.ETransferOutput_LogHelpTextCreating) :
                                ProjectModelView.GetI18NString(I18NStringKey.LogExport_Encrypting);
         UpdateConsumer(statusMessage);
@@ -1263,7 +1263,7 @@ namespace Belridor.Gulliver.ModelViews
       {
         stopWatch.Stop();
         zipFileCreationTimeInSec = Math.Round(stopWatch.ElapsedMilliseconds / 1000.0, 3);
-        consumer.OnError(ex, SupportFileError.FileCreation, GetSupportFileCreationResult());
+        consumer.OnError(ex, SupportFileError.ErrorCreatingFile, GetSupportFileCreationResult());
         return false;
       }
     }
@@ -1422,7 +1422,7 @@ namespace Belridor.Gulliver.ModelViews
       catch (Exception ex)
       {
         Log.LogError(ex, "Exception occurred while uploading support file");
-        consumer.OnError(ex, SupportFileError.Upload, GetSupportFileCreationResult());
+        consumer.OnError(ex, SupportFileError.ErrorUploadingFile, GetSupportFileCreationResult());
       }
       finally
       {

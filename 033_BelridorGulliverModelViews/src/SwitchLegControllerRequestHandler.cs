@@ -24,6 +24,8 @@ namespace Belridor.Gulliver.ModelViews;
 [BelridorLogging]
 public class SwitchLegControllerRequestHandler
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// UpdateTrimValues sets this before it waits. Status pushes are matched against it, so pushes
     /// about other operations never release the wait.

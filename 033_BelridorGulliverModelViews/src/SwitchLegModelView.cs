@@ -554,7 +554,7 @@ namespace Belridor.Gulliver.ModelViews
                     // Channel controllers get a ChannelSwitchLegControllerModelView from the
                     // cache, and every other controller type gets a plain
                     // SwitchLegControllerModelView. Both are returned as the base type.
-                    return this.SwitchLeg.SwitchLegControllerAssignedTo.ObjectType == ObjectType.ChannelSwitchlegController ? ModelViewCache.GetModelView(this.SwitchLeg.SwitchLegControllerAssignedTo, typeof(ChannelSwitchLegControllerModelView)) as SwitchLegControllerModelView : ModelViewCache.GetModelView(this.SwitchLeg.SwitchLegControllerAssignedTo, typeof(SwitchLegControllerModelView)) as SwitchLegControllerModelView;
+                    return this.SwitchLeg.SwitchLegControllerAssignedTo.ObjectType == ObjectType.ChannelSwitchLegController ? ModelViewCache.GetModelView(this.SwitchLeg.SwitchLegControllerAssignedTo, typeof(ChannelSwitchLegControllerModelView)) as SwitchLegControllerModelView : ModelViewCache.GetModelView(this.SwitchLeg.SwitchLegControllerAssignedTo, typeof(SwitchLegControllerModelView)) as SwitchLegControllerModelView;
                 }
 
                 return null;
@@ -632,7 +632,7 @@ namespace Belridor.Gulliver.ModelViews
                 if (this.SwitchLeg.EmergencyModeType.IsEmergencyModeType() != value)
                 {
                     this.SwitchLeg.SetEmergencyForSWLAndGraphicalItem(GetEmergencyModeType(value),
-                        this.SwitchLeg.GetAssignedGraphicalObjects().ToList());
+                        this.SwitchLeg.GetAssignedGraphicalObjects().ToList<GraphicalObjectBase>());
 
                     if (value == false)
                     {

@@ -18,6 +18,8 @@ namespace Belridor.Gulliver.ModelViews;
 [BelridorLogging]
 internal class SystemComponentServiceManager : Singleton<SystemComponentServiceManager>
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Set from the integration container at construction. The paging methods dereference it with
     /// the null-forgiving operator, so if it is null every page request throws, and the exception

@@ -6,6 +6,7 @@
  * must check the status code to tell a real time from the default.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;

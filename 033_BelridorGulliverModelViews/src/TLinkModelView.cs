@@ -35,6 +35,22 @@ namespace Belridor.Gulliver.ModelViews
             return (TLink)this.DomainObject;
          }
       }
+
+      /// <summary>
+      /// The nodes of the link, built on first read over its observable child nodes.
+      /// </summary>
+      public TLinkNodeModelViewCollection TLinkNodeModelViewCollection
+      {
+          get
+          {
+              if (this.tLinkNodeModelViewCollection == null)
+              {
+                  this.tLinkNodeModelViewCollection = new TLinkNodeModelViewCollection(this.TLink.ObservableChildTLinkNodes, this);
+                  this.tLinkNodeModelViewCollection.CollectionChanged += TLinkNodeModelViewCollection_CollectionChanged;
+              }
+              return this.tLinkNodeModelViewCollection;
+          }
+      }
       
       /// <summary>
       /// Runs on every add or remove in the node collection. For a power-supply chain that gains a

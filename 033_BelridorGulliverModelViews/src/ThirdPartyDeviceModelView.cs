@@ -425,7 +425,7 @@ namespace Belridor.Gulliver.ModelViews
             var productType = GulliverConfiguration.Instance.ProductType;
             if (productType.IsProcessorSystemBasedHierarchy())
             {
-                var processorSystemModelView = (ProcessorSystemModelView)GetAncestorObject(ObjectType.PROCESSOR_SYSTEM);
+                var processorSystemModelView = (ProcessorSystemModelView)GetAncestorObject(ObjectType.ProcessorSystem);
                 foreach (var integrationCommandSetMV in processorSystemModelView.IntegrationCommandSetModelViewCollection)
                 {
                     integrationCommandSetMV.PropertyChanged -= RefCommandSet_PropertyChanged;
@@ -433,7 +433,7 @@ namespace Belridor.Gulliver.ModelViews
             }
             else
             {
-                var domainModelView = (DomainModelView)GetAncestorObject(ObjectType.DOMAIN);
+                var domainModelView = (DomainModelView)GetAncestorObject(ObjectType.Domain);
                 foreach (var integrationCommandSetMV in domainModelView.IntegrationCommandSetModelViewCollection)
                 {
                     integrationCommandSetMV.PropertyChanged -= RefCommandSet_PropertyChanged;
@@ -477,14 +477,14 @@ namespace Belridor.Gulliver.ModelViews
             var productType = GulliverConfiguration.Instance.ProductType;
             if (productType.IsProcessorSystemBasedHierarchy())
             {
-                var processorSystemMV = (ProcessorSystemModelView)GetAncestorObject(ObjectType.PROCESSOR_SYSTEM);
+                var processorSystemMV = (ProcessorSystemModelView)GetAncestorObject(ObjectType.ProcessorSystem);
                 ModelViewCache.GetModelView<IntegrationCommandSetModelView>(
                     processorSystemMV.ProcessorSystem.GetChildIntegrationCommandSets()[0])
                     .AssignThirdPartyDevice(this);
             }
             else
             {
-                var domainMV = (DomainModelView)GetAncestorObject(ObjectType.DOMAIN);
+                var domainMV = (DomainModelView)GetAncestorObject(ObjectType.Domain);
                 ModelViewCache.GetModelView<IntegrationCommandSetModelView>(
                     domainMV.Domain.GetChildIntegrationCommandSets()[0])
                     .AssignThirdPartyDevice(this);
@@ -539,7 +539,7 @@ namespace Belridor.Gulliver.ModelViews
                 var isAssignedToLink = false;
                 // Non-serial modes count as linked when a processor is assigned. Serial mode
                 // defers to the base class's link logic.
-                if(CommunicationMode != CommunicationMode.SERIAL)
+                if(CommunicationMode != CommunicationMode.Serial)
                     isAssignedToLink = (ProcessorAssignedTo != null);
                 else
                     isAssignedToLink = base.IsAssignedToLink;
@@ -698,7 +698,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 var isModbusDevice = false;
                 // Serial mode is the only mode reported as Modbus; every other mode gives false.
-                if (CommunicationMode == CommunicationMode.SERIAL)
+                if (CommunicationMode == CommunicationMode.Serial)
                     isModbusDevice = true;
 
                 return isModbusDevice;
@@ -869,7 +869,7 @@ namespace Belridor.Gulliver.ModelViews
             // qualify, and only in serial mode.
             return (thirdPartyDeviceMV.ManufacturerType == ThirdPartyHVACControllerManufacturerType.TridiumXRT ||
                     thirdPartyDeviceMV.ManufacturerType == ThirdPartyHVACControllerManufacturerType.TridiumXRTV2) &&
-                   thirdPartyDeviceMV.CommunicationMode == CommunicationMode.SERIAL;
+                   thirdPartyDeviceMV.CommunicationMode == CommunicationMode.Serial;
         }
 
         public static bool IsDeviceAssignedOnPalladiomThermostat(DeviceModelViewBase device)

@@ -748,7 +748,7 @@ namespace Belridor.Gulliver.ModelViews
         /// Returns the first association whose routine has the clock's default schedule for the
         /// given day, or null when none does. The parent must be a TimeClock.
         /// </summary>
-        private RoutineEventAssociation GetRoutineEventAssociationForDayOfWeek(AstronomicUtilities.DayOfWeekType dayOfWeekType)
+        private RoutineEventAssociation GetRoutineEventAssociationForDayOfWeek(DayOfWeekType dayOfWeekType)
         {
             RoutineEventAssociation routineEventAssociation = null;
             foreach (RoutineEventAssociation currentRoutineEventAssociation in TimeClockEvent.RoutineEventAssociations)
@@ -780,7 +780,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 uint min = 0;
                 uint max = 0;
-                BACNetIdManager.GetManager().GetMinMaxBacNetId(ObjectType, ref min, ref max);
+                BACNetIdManager.GetManager().GetMinMaxBacNetId(ObjectType, out min, out max);
 
                 // Both bounds from the manager are inclusive: with a reported range of 1 to 100,
                 // both 1 and 100 pass while 0 and 101 throw.
@@ -939,7 +939,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // The type is derived from the stored values: TimeOfDay is read as an astronomic
                 // event marker together with the signed Offset.
-                BelridorTime time = BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)TimeOfDay, Offset);
+                BelridorTime time = BelridorTime.GetBelridorTime((AstronomicEventType)TimeOfDay, Offset);
                 if (TimeClockEventTimeType != time)
                 {
                     // Assigning a new type goes through the setter, so unless LoadedFromDB is set,
@@ -1125,7 +1125,7 @@ namespace Belridor.Gulliver.ModelViews
             // The type is derived again from the stored TimeOfDay and Offset rather than taken
             // from TimeClockEventTimeType, and no five-point labels are substituted. Hours,
             // Minutes and AMPM still come from the properties above.
-            BelridorTime time = BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)TimeOfDay, Offset);
+            BelridorTime time = BelridorTime.GetBelridorTime((AstronomicEventType)TimeOfDay, Offset);
             if (UtilityFunctions.ShowAMPMDesignator)
             {
                 return time.GetTimeString(Hours, Minutes, AMPM, null);

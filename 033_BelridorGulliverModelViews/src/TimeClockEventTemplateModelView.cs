@@ -20,6 +20,7 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects;
 using System.Collections.ObjectModel;
 using ReferenceInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 
 namespace Belridor.Gulliver.ModelViews
 {
@@ -697,7 +698,7 @@ namespace Belridor.Gulliver.ModelViews
             base.InitializeMyself(domainObject);
             // The field is set directly, not through TimeClockEventTimeType, so loading skips that
             // setter's switch and keeps the stored time and offset instead of its defaults.
-            timeClockEventTimeType = BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)TimeOfDay, Offset);
+            timeClockEventTimeType = BelridorTime.GetBelridorTime((AstronomicEventType)TimeOfDay, Offset);
         }
 
         /// <summary>

@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.ModelViews
                         zmv = ModelViewCache.GetModelView<ZoneModelView>(TouchScreenZoneUserInterface.AssociatedObject);                       
                     }
                     else if ((TouchScreenZoneUserInterface.AssociatedObject.ObjectType == ObjectType.HVACZone) ||
-                        (TouchScreenZoneUserInterface.AssociatedObject.ObjectType == ObjectType.HVACLoadGroup))
+                        (TouchScreenZoneUserInterface.AssociatedObject.ObjectType == ObjectType.HvacLoadGroup))
                     {
                         zmv = ModelViewCache.GetModelView<HVACZoneModelView>(TouchScreenZoneUserInterface.AssociatedObject);
                     }

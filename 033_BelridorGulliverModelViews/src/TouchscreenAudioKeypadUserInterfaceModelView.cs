@@ -230,11 +230,11 @@ namespace Belridor.Gulliver.ModelViews
                 case TouchscreenAudioKeypadRowConfigurationType.OnePlusDynamicLED:
                     count = 1;
                     break;
-                case TouchscreenAudioKeypadRowConfigurationType.TwoButtons:
+                case TouchscreenAudioKeypadRowConfigurationType.TwoButton:
                 case TouchscreenAudioKeypadRowConfigurationType.TwoButtonsPlusDynamicLED:
                     count = 2;
                     break;
-                case TouchscreenAudioKeypadRowConfigurationType.ThreeButtons:
+                case TouchscreenAudioKeypadRowConfigurationType.ThreeButton:
                 case TouchscreenAudioKeypadRowConfigurationType.ThreeButtonsPlusDynamicLED:
                     count = 3;
                     break;
@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.ModelViews
 
                             this.AudioRowLEDCollection.Add(rowLED);
                             break;
-                        case TouchscreenAudioKeypadRowConfigurationType.ThreeButtons:
+                        case TouchscreenAudioKeypadRowConfigurationType.ThreeButton:
                             rowLED.AddLEDData(null);            // first
                             rowLED.AddLEDData(null);            // second
                             rowLED.AddLEDData(null);            // third
@@ -349,7 +349,7 @@ namespace Belridor.Gulliver.ModelViews
                             rowLED.AddLEDData(null);            // third
                             this.AudioRowLEDCollection.Add(rowLED);
                             break;
-                        case TouchscreenAudioKeypadRowConfigurationType.TwoButtons:
+                        case TouchscreenAudioKeypadRowConfigurationType.TwoButton:
                             // Only two slots are added for this type, and both are null because no
                             // button is passed.
                             rowLED.AddLEDData(null);            // first

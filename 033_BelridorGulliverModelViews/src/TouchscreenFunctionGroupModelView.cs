@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.ModelViews
                         case TouchscreenFunctionGroupType.Lighting:
                             returnValue = areaModelView.HasLights;
                             break;
-                        case TouchscreenFunctionGroupType.Shade:
+                        case TouchscreenFunctionGroupType.Shades:
                             returnValue = areaModelView.HasShades;
                             break;
                         default:
@@ -158,7 +158,7 @@ namespace Belridor.Gulliver.ModelViews
                     switch (FunctionGroupType)
                     {
                         case TouchscreenFunctionGroupType.Lighting:
-                        case TouchscreenFunctionGroupType.Shade:
+                        case TouchscreenFunctionGroupType.Shades:
                         case TouchscreenFunctionGroupType.Climate:
                             this._DynamicKeypadLoadControlModelView = new DynamicKeypadLoadControlModelView(this);
                             break;

@@ -14,7 +14,8 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Services.Core.LAPFramework;
-using Belridor.Gulliver.InfoObjects.ModelInfo;
+// the links a device owns come as LEAP hyper references (href), not the catalogue LinkInfo
+using LinkInfo = Belridor.Services.Core.LAPFramework.HyperReference;
 
 namespace Belridor.Gulliver.ModelViews;
 

@@ -19,10 +19,10 @@ namespace Belridor.Gulliver.ModelViews
             ProcessorTransferManagerBase transferEngine = null;
             switch (processor.CommunicationClientType)
             {
-                case CommunicationClientType.MQTT:
+                case CommunicationClientType.MQTTCommunicationClient:
                     transferEngine = new MqttTransferManager(processor, transferStatusObject);
                     break;
-                case CommunicationClientType.LEAP:
+                case CommunicationClientType.LeapCommunicationClient:
                     transferEngine = new LeapTransferManager(processor, transferStatusObject);
                     break;
             }

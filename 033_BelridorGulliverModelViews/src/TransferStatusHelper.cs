@@ -59,11 +59,11 @@ namespace Belridor.Gulliver.ModelViews
 				// with UpdateRequired.
 				if (firmwareUpdateStatus == FirmwareUpdateStatus.UpdateRequired)
 				{
-					updateDeviceArguments.Add(ProcessDeviceStatus(processorTransferManager, status.Device.href, UploadStatus.Complete, firmwareUpdateStatus));
+					updateDeviceArguments.Add(ProcessDeviceStatus(processorTransferManager, status.Device.href, UploadStatus.Completed, firmwareUpdateStatus));
 				}
 				else if (IsDeviceTransferComplete(status))
 				{
-					updateDeviceArguments.Add(ProcessDeviceStatus(processorTransferManager, status.Device.href, UploadStatus.Complete, firmwareUpdateStatus));
+					updateDeviceArguments.Add(ProcessDeviceStatus(processorTransferManager, status.Device.href, UploadStatus.Completed, firmwareUpdateStatus));
 				}
 				else if (IsDeviceNotAvailable(status))
 				{
@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.ModelViews
 			PublishToMonitorClient(updateDeviceArguments);
 		}
 
-		private static UpdateDeviceArguments ProcessDeviceStatus(ProcessorTransferManagerBase processorTransferManager, string deviceHref, UploadStatus uploadStatus, FirmwareUpdateStatus firmwareUpdateStatus = FirmwareUpdateStatus.NoUpdateNeeded)
+		private static UpdateDeviceArguments ProcessDeviceStatus(ProcessorTransferManagerBase processorTransferManager, string deviceHref, UploadStatus uploadStatus, FirmwareUpdateStatus firmwareUpdateStatus = FirmwareUpdateStatus.None)
 		{
 			// Stays null when the href does not resolve to a device. PublishToMonitorClient
 			// filters these out.
@@ -91,7 +91,7 @@ namespace Belridor.Gulliver.ModelViews
 				// DeviceComponentMap.
 				switch (uploadStatus)
 				{
-					case UploadStatus.Complete:
+					case UploadStatus.Completed:
 						DeviceComponentMap.ProcessDeviceSuccess(device.Id);
 						break;
 					case UploadStatus.Unknown:
@@ -110,8 +110,8 @@ namespace Belridor.Gulliver.ModelViews
 				updateDeviceArguments = new UpdateDeviceArguments(
 					uploadStatus: uploadStatus,
 					uploadType: UploadType.Device,
-					deviceId: device.Id,
-					deviceType: device.ObjectType,
+					domainObjectId: device.Id,
+					objectType: device.ObjectType,
 					deviceHref: deviceHref,
 					processorId: processorTransferManager.Processor.Id,
 					firmwareUpdateStatus: firmwareUpdateStatus);
@@ -138,12 +138,12 @@ namespace Belridor.Gulliver.ModelViews
 
 		private static FirmwareUpdateStatus GetFirmwareUpdateStatus(DeviceStatus status)
 		{
-			FirmwareUpdateStatus firmwareUpdateStatus = FirmwareUpdateStatus.NoUpdateNeeded;
+			FirmwareUpdateStatus firmwareUpdateStatus = FirmwareUpdateStatus.None;
 
 			if (status is not null && status.FirmwareUpdateStatus is not null)
 			{
 				// Firmware info that does not require an update is reported as UpdateComplete. No
-				// firmware info at all gives NoUpdateNeeded.
+				// firmware info at all gives None.
 				firmwareUpdateStatus = status.FirmwareUpdateStatus.UpdateRequired ? FirmwareUpdateStatus.UpdateRequired : FirmwareUpdateStatus.UpdateComplete;
 			}
 			return firmwareUpdateStatus;

@@ -45,20 +45,20 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         internal static Dictionary<KeyValuePair<TriggerType, ObjectType>, string> TriggerNameList = new Dictionary<KeyValuePair<TriggerType, ObjectType>, string>
         {
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnPress, ObjectType.ButtonDevice), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnButtonDownEvent_Description) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnPress, ObjectType.ContactClosureInputSensorConnection), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSensorClosureEvent_Description) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnPress, ObjectType.LcdKeypad), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnKeypadButtonGroupDownEvent_Description) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnPress, ObjectType.SliderControlDevice), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSliderPressedEvent_Description) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnPress, ObjectType.ClickSystemOccupancyGroupAssociation), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSensorOpenEvent_Description) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnRelease, ObjectType.ButtonDevice), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnButtonUpEvent_Description) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnRelease, ObjectType.ContactClosureInputSensorConnection), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSensorOpenEvent_Description) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnRelease, ObjectType.LcdKeypad), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnKeypadButtonGroupUpEvent_Description) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnRelease, ObjectType.ClickSystemOccupancyGroupAssociation), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSensorClosureEvent_Description) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnDoubleTap, ObjectType.ButtonDevice), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnButtonDoubleTapEvent_Description) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnHold, ObjectType.ButtonDevice), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnButtonHoldEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Press, ObjectType.ButtonDevice), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnButtonDownEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Press, ObjectType.ContactClosureInputSensorConnection), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSensorClosureEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Press, ObjectType.LcdKeypad), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnKeypadButtonGroupDownEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Press, ObjectType.SliderControlDevice), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSliderPressedEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Press, ObjectType.ClickSystemOccupancyGroupAssociation), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSensorOpenEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Release, ObjectType.ButtonDevice), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnButtonUpEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Release, ObjectType.ContactClosureInputSensorConnection), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSensorOpenEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Release, ObjectType.LcdKeypad), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnKeypadButtonGroupUpEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Release, ObjectType.ClickSystemOccupancyGroupAssociation), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSensorClosureEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.DoubleTap, ObjectType.ButtonDevice), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnButtonDoubleTapEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Hold, ObjectType.ButtonDevice), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnButtonHoldEvent_Description) },
             { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnReadyEvent, ObjectType.TimeClockEvent), VisualIdManager.GetManager().GetString(I18NStringKey.EcosystemLocalTime) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnPress, ObjectType.OccupancySensor), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnOccupancyEvent_Description) },
-            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.OnPress, ObjectType.WirelessOccupancySensor), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnOccupancyEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Press, ObjectType.OccupancySensor), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnOccupancyEvent_Description) },
+            { new KeyValuePair<TriggerType, ObjectType>(TriggerType.Press, ObjectType.WirelessOccupancySensor), VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnOccupancyEvent_Description) },
         };
 
         #region properties
@@ -180,7 +180,7 @@ namespace Belridor.Gulliver.ModelViews
 
             if (parentCci != null && parentCci.ContactClosureInputNormalState == ContactNormalState.OpenMomentary)
             {
-                if (triggerModelView.TriggerType == TriggerType.OnPress)
+                if (triggerModelView.TriggerType == TriggerType.Press)
                 {
                     return VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSensorOpenEvent_Description);
                 }
@@ -195,12 +195,12 @@ namespace Belridor.Gulliver.ModelViews
             // other trigger types fall through to the table lookup.
             if (parentScd != null)
             {
-                if (triggerModelView.TriggerType == TriggerType.OnPress)
+                if (triggerModelView.TriggerType == TriggerType.Press)
                 {
                     return VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSliderHeadPressedEvent_Description);
                 }
 
-                if (triggerModelView.TriggerType == TriggerType.OnRelease)
+                if (triggerModelView.TriggerType == TriggerType.Release)
                 {
                     return VisualIdManager.GetManager().GetString(I18NStringKey.WhereProgrammed_OnSliderHeadReleasedEvent_Description);
                 }

@@ -13,6 +13,8 @@ namespace Belridor.Gulliver.ModelViews;
 [BelridorLoggingAttribute]
 public class UnsubscribeLinkStatusRequestHandler
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Only 204 NoContent is logged as success, but the reply is returned either way, so callers
     /// must check its status; null comes back when the manager returns none or an exception is

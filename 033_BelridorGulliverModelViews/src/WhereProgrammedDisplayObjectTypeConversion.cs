@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.ModelViews
                     whereProgrammedDisplayObjectType = WhereProgrammedDisplayObjectType.Occupancy; 
                     break;
 
-                case ObjectType.Timeclock: 
+                case ObjectType.TimeClock: 
                     whereProgrammedDisplayObjectType = WhereProgrammedDisplayObjectType.Timeclocks; 
                     break;
 

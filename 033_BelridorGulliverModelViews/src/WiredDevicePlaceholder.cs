@@ -32,7 +32,13 @@ namespace Belridor.Gulliver.ModelViews
         }
 
         public WiredDevicePlaceholder(SensorConnectionModelViewBase sensorConnModelViewBase, DeviceSensorAssociationModelView deviceSensorAssModelView)
-            : this(sensorConnModelViewBase, deviceSensorAssModelView, null)
+            : this(sensorConnModelViewBase, deviceSensorAssModelView, (SensorSensorConnectionAssociationModelView)null)
+        {
+        }
+
+        // named by EnclosureModelView: a placeholder for a sensor connection with neither association
+        public WiredDevicePlaceholder(SensorConnectionModelViewBase sensorConnModelViewBase)
+            : this(sensorConnModelViewBase, null)
         {
         }
 

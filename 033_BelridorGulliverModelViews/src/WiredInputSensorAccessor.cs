@@ -34,6 +34,18 @@ namespace Belridor.Gulliver.ModelViews
         public WiredInputSensorAccessor(DeviceGroupModelViewBase deviceGroupModelView, InputOutputOptionType optionType)
             : this(deviceGroupModelView, null, optionType)
         { }
+
+        /// <summary>
+        /// The wired inputs of one device of the group, or of the whole group when deviceModelView is null;
+        /// devices added to or removed from the group keep the list in step.
+        /// </summary>
+        public WiredInputSensorAccessor(DeviceGroupModelViewBase deviceGroupModelView, DeviceModelViewBase deviceModelView, InputOutputOptionType optionType)
+            : base(optionType)
+        {
+            Data = deviceGroupModelView;
+            DeviceModelView = deviceModelView;
+            deviceGroupModelView.DeviceModelViewCollection.CollectionChanged += DeviceModelViewCollection_CollectionChanged;
+        }
         #endregion
 
         #region Private Fields
@@ -464,25 +476,25 @@ namespace Belridor.Gulliver.ModelViews
 
             // The group number comes from the connection's detail when it names a device group.
             // Otherwise, for devices that are not DeviceMemberModelView, it is asked from the
-            // control station or from the enclosure's WiredInputSensorConnections, so Data must be
+            // control station or from the enclosure's InputSensorConnections, so Data must be
             // one of those two. For member devices it stays 0, and that value is never used,
             // because member devices take their number from
             // GetGroupNumberAndDisplayNameFromSensorConnection below.
             if (sensorConnectionModelView.SensorConnectionDetailInfo.DeviceGroup != DeviceModelViewGroup.NA)
-                groupNumber = sensorConnectionModelView.SensorConnectionDetailInfo.GroupNumber;
+                groupNumber = (int)sensorConnectionModelView.SensorConnectionDetailInfo.GroupNumber;
             else if (sensorConnectionModelView.SensorConnectionDetailInfo.DeviceGroup == DeviceModelViewGroup.NA && !(deviceModelView is DeviceMemberModelView))
-                groupNumber = Data is ControlStationModelView ? ((ControlStationModelView)Data).GetGroupNumberFromSensorConnection(sensorConnectionModelView) : ((EnclosureModelView)Data).WiredInputSensorConnections.GetGroupNumberFromSensorConnection(sensorConnectionModelView);
+                groupNumber = Data is ControlStationModelView ? ((ControlStationModelView)Data).GetGroupNumberFromSensorConnection(sensorConnectionModelView) : ((EnclosureModelView)Data).InputSensorConnections.GetGroupNumberFromSensorConnection(sensorConnectionModelView);
 
             // A null DisplayName also takes this branch, so such a connection shows as a single
             // unassigned row even when sensors are associated with it.
             if (sensorConnectionModelView.SensorSensorConnectionAssociationModelViewCollection.Count == 0 || sensorConnectionModelView.DisplayName == null)
             {
                 BelridorKeyValuePair<int, string> groupNumberDisplayName = deviceModelView is DeviceMemberModelView ?
-                    Data is ControlStationModelView ? ((ControlStationModelView)Data).GetGroupNumberAndDisplayNameFromSensorConnection(sensorConnectionModelView) : ((EnclosureModelView)Data).WiredInputSensorConnections.GetGroupNumberAndDisplayNameFromSensorConnection(sensorConnectionModelView)
+                    Data is ControlStationModelView ? ((ControlStationModelView)Data).GetGroupNumberAndDisplayNameFromSensorConnection(sensorConnectionModelView) : ((EnclosureModelView)Data).InputSensorConnections.GetGroupNumberAndDisplayNameFromSensorConnection(sensorConnectionModelView)
                     : new BelridorKeyValuePair<int, string>(groupNumber, sensorConnectionModelView.DisplayName);
 
                 // Only the number from the pair is used; its display name part is not read here.
-                WiredDevicePlaceholder wiredInputDevicePlaceholder = new WiredDevicePlaceholder(sensorConnectionModelView, null, groupNumberDisplayName.Key.ToString());
+                WiredDevicePlaceholder wiredInputDevicePlaceholder = new WiredDevicePlaceholder(sensorConnectionModelView, (DeviceSensorAssociationModelView)null, groupNumberDisplayName.Key.ToString());
                 BelridorKeyValuePair<object, WiredDevicePlaceholder> keyValue = new BelridorKeyValuePair<object, WiredDevicePlaceholder>(null, wiredInputDevicePlaceholder);
                 wiredInputSensorConnectionCollection.Add(keyValue);
             }
@@ -495,7 +507,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     BelridorKeyValuePair<int, string> groupNumberDisplayName = deviceModelView is DeviceMemberModelView ?
                         Data is ControlStationModelView ? ((ControlStationModelView)Data).GetGroupNumberAndDisplayNameFromSensorConnection(sensorConnectionModelView) :
-                        ((EnclosureModelView)Data).WiredInputSensorConnections.GetGroupNumberAndDisplayNameFromSensorConnection(sensorConnectionModelView) :
+                        ((EnclosureModelView)Data).InputSensorConnections.GetGroupNumberAndDisplayNameFromSensorConnection(sensorConnectionModelView) :
                         new BelridorKeyValuePair<int, string>(groupNumber, sensorConnectionModelView.DisplayName);
 
                     SensorModelView sensorModelView = (SensorModelView)sensorSensorConnection.ParentModelView;

@@ -541,7 +541,7 @@ public class ZoneLayerModelView : AssignableObjectModelViewBase
         {
             // Same scheme as IsVaryingFadeValue, using DelayEnabled, DoesSupportDelay and Delay.
             var firstZonePresetAssignment
-                = GenerateFirstPresetAssignmentFromZoneCollection(AssignmentCommandParameterType.DelayTime);
+                = GenerateFirstPresetAssignmentFromZoneCollection(AssignmentCommandParameterType.DELAY_TIME);
 
             var isVarying = false;
 
@@ -914,7 +914,7 @@ public class ZoneLayerModelView : AssignableObjectModelViewBase
         // own collectors. Level, fade and delay are not reset.
         switch (parameterType)
         {
-            case AssignmentCommandParameterType.GotoLevel:
+            case AssignmentCommandParameterType.GoToLevel:
             case AssignmentCommandParameterType.GotoLevelPercent:
                 UpdateLevelValueForZoneLayerFromZoneModelViewCollection();
                 break;
@@ -923,7 +923,7 @@ public class ZoneLayerModelView : AssignableObjectModelViewBase
                 UpdateFadeValueForZoneLayerFromZoneModelViewCollection();
                 break;
 
-            case AssignmentCommandParameterType.DelayTime:
+            case AssignmentCommandParameterType.DELAY_TIME:
                 UpdateDelayValueForZoneLayerFromZoneModelViewCollection();
                 break;
 
@@ -984,7 +984,7 @@ public class ZoneLayerModelView : AssignableObjectModelViewBase
         UpdateValueOfParameter(AssignmentCommandParameterType.LoadAutoVibrancy);
         UpdateValueOfParameter(AssignmentCommandParameterType.NaturalShowObjectId);
         UpdateValueOfParameter(AssignmentCommandParameterType.KaleidoDisplayID);
-        UpdateValueOfParameter(AssignmentCommandParameterType.GotoLevel);
+        UpdateValueOfParameter(AssignmentCommandParameterType.GoToLevel);
     }
 
     public void UpdateRestoreLevelValue(ParameterValueDisplayObject lockedLevelParameter)
@@ -1462,7 +1462,7 @@ public class ZoneLayerModelView : AssignableObjectModelViewBase
         if (!IsVaryingDelayValue)
         {
             var presetAssignment =
-                GenerateFirstPresetAssignmentFromZoneCollection(AssignmentCommandParameterType.DelayTime);
+                GenerateFirstPresetAssignmentFromZoneCollection(AssignmentCommandParameterType.DELAY_TIME);
             UpdateDelayValue(presetAssignment?.Delay);
         }
         else
@@ -1638,7 +1638,7 @@ public class ZoneLayerModelView : AssignableObjectModelViewBase
                             Zone.ControlType.DoesSupportFade())
                         .FirstOrDefault()?.AssociatedPresetAssignmentModelView;
 
-            case AssignmentCommandParameterType.DelayTime:
+            case AssignmentCommandParameterType.DELAY_TIME:
                 return
                     ActiveZoneCollection.Where(Zone =>
                             Zone.AssociatedPresetAssignmentModelView.DelayEnabled &&

@@ -232,6 +232,22 @@ namespace Belridor.Gulliver.ModelViews
     }
 
     /// <summary>
+    /// The areas the HVAC zone is associated with, built on first read over its observable associations.
+    /// </summary>
+    public HvacZoneAreaAssociationModelViewCollection HvacZoneAreaAssociationModelViewCollection
+    {
+      get
+      {
+        if (this.hvacZoneAreaAssociationModelViewCollection == null)
+        {
+          this.hvacZoneAreaAssociationModelViewCollection = new HvacZoneAreaAssociationModelViewCollection(this.Zone.ObservableHvacZoneAreaAssociations, this);
+          this.hvacZoneAreaAssociationModelViewCollection.CollectionChanged += hvacZoneAreaAssociationModelViewCollection_CollectionChanged;
+        }
+        return this.hvacZoneAreaAssociationModelViewCollection;
+      }
+    }
+
+    /// <summary>
     /// Gets/sets the RaiseLowerConfiguration property on the ZoneModelView
     /// </summary>
     public RaiseLowerConfiguration RaiseLowerConfiguration
@@ -1644,7 +1660,7 @@ namespace Belridor.Gulliver.ModelViews
               // Adaptive physical zones never consult the list; the level is always wrapped with
               // GoToLevel.
               parameterValueDisplayObject = GetParameterValueDisplayObject(
-                 zoneDomainObj, AssignmentCommandType.GoToLevel);
+                 zoneDomainObj, AssignmentCommandType.GotoLevel);
               break;
             default:
               var look = this.LevelParameterValueCollection.Where(parameterValues => parameterValues.DisplayValue == (int)zoneDomainObj.LightLevel);
@@ -1657,7 +1673,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Any other load shows an unlisted level as a percentage. Example: level 37 with
                 // no entry gives "37 %" with the culture's percent sign and the GoToLevel command.
                 parameterValueDisplayObject = new ParameterValueDisplayObject(
-                    ConvertLevelValueFromInt32ToString(zoneDomainObj.LightLevel.Value), (int)zoneDomainObj.LightLevel, AssignmentCommandType.GoToLevel);
+                    ConvertLevelValueFromInt32ToString(zoneDomainObj.LightLevel.Value), (int)zoneDomainObj.LightLevel, AssignmentCommandType.GotoLevel);
               }
 
               break;
@@ -1723,7 +1739,7 @@ namespace Belridor.Gulliver.ModelViews
           case AssignLoadType.Incandescent:
           case AssignLoadType.NeonCcfl:
             // Incandescent and neon/CCFL loads share one default list, built for GoToLevel.
-            levelParameterValueCollection = new ReadOnlyCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.IncandescentAndNeonCcfl, AssignmentCommandType.GoToLevel));
+            levelParameterValueCollection = new ReadOnlyCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.IncandescentAndNeonCcfl, AssignmentCommandType.GotoLevel));
             break;
           case AssignLoadType.Fluorescent:
             levelParameterValueCollection = new ReadOnlyCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Fluorescent));
@@ -2101,7 +2117,7 @@ namespace Belridor.Gulliver.ModelViews
         this.AreaModelView.UpdateIntegrationIDZoneCount(1, this.Id);
       }
     
-      else if (this.HasIntegrationId && this.ControlType == ControlType.HvacSystem)
+      else if (this.HasIntegrationId && this.ControlType == ControlType.HVACSystem)
         {
           this.AreaModelView.UpdateIntegrationIDHVACComponentCount(1, this.Id);
         }
@@ -2358,7 +2374,7 @@ namespace Belridor.Gulliver.ModelViews
       var selectedControlType = this.ControlType;
       this.Zone.DeleteZoneAndAssociatedZonables();
 
-      if (selectedControlType == ControlType.HvacSystem)
+      if (selectedControlType == ControlType.HVACSystem)
       {
         // Takes back the HVAC integration ID count that initialization added for HVAC zones.
         this.AreaModelView.UpdateIntegrationIDHVACComponentCount(-1, this.Id);
@@ -2841,7 +2857,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // True gives LeafZone and false gives Normal; no other configuration is reachable
             // through this method.
-            this.ZoneConfiguration = isLeaf ? ZoneConfigurations.LeafZone : ZoneConfigurations.Normal;
+            this.ZoneConfiguration = isLeaf ? ZoneConfigurations.Leaf : ZoneConfigurations.Normal;
         }
 
         public ReadOnlyCollection<ParameterValueDisplayObject> GetListOfDisplayParameterValues()
@@ -3097,6 +3113,16 @@ namespace Belridor.Gulliver.ModelViews
       }
     }
 
+    /// <summary>
+    /// Keeps the area's count of zones with a control UI (the link assignment filter) following
+    /// this zone's control UIs; calling it again does not attach the handler twice.
+    /// </summary>
+    internal void SetUpZoneForLinkAssignment()
+    {
+      this.AssociatedZoneControlUIModelViewCollection.CollectionChanged -= this.AssociatedZoneControlUIModelViewCollection_CollectionChanged;
+      this.AssociatedZoneControlUIModelViewCollection.CollectionChanged += this.AssociatedZoneControlUIModelViewCollection_CollectionChanged;
+    }
+
     private void AssociatedZoneControlUIModelViewCollection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
     {
       // The owning area holds the count of zones that have any control UI.
@@ -3213,7 +3239,7 @@ namespace Belridor.Gulliver.ModelViews
 
           // A zone that is neither lighting nor HVAC loses every touchscreen zone user interface
           // assigned to it.
-          if (!this.ControlType.IsLightingControlType() && this.ControlType != ControlType.HvacSystem)
+          if (!this.ControlType.IsLightingControlType() && this.ControlType != ControlType.HVACSystem)
           {
             var zoneUserInterfaces = new List<TouchscreenZoneUserInterface>();
       // The delete loop runs over a copy taken before any deletion.
@@ -3232,7 +3258,7 @@ namespace Belridor.Gulliver.ModelViews
           // integration ID count moves by one in the direction of the new flag.
           if (this.ObjectType != ObjectType.BelridorHelotropePhysicalZone)
           {
-            if (this.ControlType != ControlType.HvacSystem)
+            if (this.ControlType != ControlType.HVACSystem)
             {
               this.AreaModelView.UpdateIntegrationIDZoneCount(this.HasIntegrationId ? 1 : -1, this.Id);
             }

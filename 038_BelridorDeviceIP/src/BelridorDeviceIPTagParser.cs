@@ -29,6 +29,8 @@ namespace Belridor.DeviceIP {
 	public enum ValidationType {
 		Unknown,
 		Network,
-		UI
+		UI,
+		// named by 033's DiscoveredDeviceTagModelView, written here; number not in the first commit
+		Safe = 3
 	}
 }

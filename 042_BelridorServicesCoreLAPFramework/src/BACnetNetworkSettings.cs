@@ -11,12 +11,14 @@ namespace Belridor.Services.Core.LAPFramework
     {
         public string href { get; set; }
         public string EnabledState { get; set; }
-        public int? NetworkNumber { get; set; }
-        public int? DeviceInstance { get; set; }
+        // named by 033 (ProcessorModelView reads it when EnabledState does not parse)
+        public bool Enabled { get; set; }
+        public ushort NetworkNumber { get; set; }
+        public long DeviceInstance { get; set; }
         public string DeviceInstanceType { get; set; }
-        public int? Port { get; set; }
+        public ushort Port { get; set; }
         public string BBMDIPAddress { get; set; }
-        public int? BBMDTTL { get; set; }
+        public uint BBMDTTL { get; set; }
         public string InstanceStrategy { get; set; }
 
         /// <summary>

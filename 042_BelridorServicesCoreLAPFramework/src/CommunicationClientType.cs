@@ -8,5 +8,17 @@ namespace Belridor.Services.Core.LAPFramework
         Unknown,
         MQTTCommunicationClient,
         LeapCommunicationClient,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        AADB = 3,
+        BelridorOverLan = 4,
+        Cloud = 5,
+        CloudClient = 6,
+        GulliverLeapCommonUtilityClient = 7,
+        GulliverMqttCommonUtilityClient = 8,
+        Lan = 9,
+        Local = 11,
+        RealTime = 13,
+        SFTP = 14,
+        TCPBelridor = 15
 	}
 }

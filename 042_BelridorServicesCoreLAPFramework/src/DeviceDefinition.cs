@@ -64,6 +64,16 @@ namespace Belridor.Services.Core.LAPFramework
     {
         public string href { get; set; }
         public List<HyperReference> DeviceFirmwareUploadProgress { get; set; }
+
+        // named by 033 (LocalProcessorFirmwareUpgradeManagerBase uploads the package there over SFTP)
+        public FilePackageDestination FilePackageDestination { get; set; }
+    }
+
+    public class FilePackageDestination
+    {
+        public int Port { get; set; }
+        public string Username { get; set; }
+        public string Path { get; set; }
     }
 
     public class BeginFirmwareUpdateSessionCommandResponse : LeapCommandResponse

@@ -14,6 +14,7 @@ namespace Belridor.Services.Core.LAPFramework
         public string Availability { get; set; }
         public List<HyperReference> FailedTransfers { get; set; }
         public DeviceHeard DeviceHeard { get; set; }
+        public DeviceFirmwareUpdateStatus FirmwareUpdateStatus { get; set; }
     }
 
     public class DeviceExpandedStatus

@@ -14,6 +14,11 @@ namespace Belridor.Services.Core.LAPFramework
 		/// <summary>
 		/// Represents an instance type whether user is not allowed to modify the instance e.g. Scene Buttons on Mono Dim Keypad
 		/// </summary>
-		SystemObjectInstance
+		SystemObjectInstance,
+		// named by 033 (ModelViews), written here; numbers not in the first commit
+		Device = 3,
+		PhysicalDevice = 4,
+		System = 5,
+		VirtualDevice = 6
 	}
 }

@@ -33,6 +33,17 @@ namespace Belridor.Services.Core.LAPFramework
         ReadLinkStatusCommandResponse,
         ReadLinkInformationCommandResponse,
         LinkDiscoveryStatus,
-        LinkUpdateResponse
+        LinkUpdateResponse,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        BeginUnassociatedDeviceDiscovery = 22,
+        CommandResponse = 23,
+        DelayedResponse = 24,
+        Event = 25,
+        EventBroadcast = 26,
+        Multiple = 27,
+        Response = 29,
+        SubscribeResponse = 30,
+        SuccessResponse = 31,
+        UnassociatedDeviceEvent = 33
     }
 }

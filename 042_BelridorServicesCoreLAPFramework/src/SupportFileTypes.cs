@@ -6,6 +6,10 @@ namespace Belridor.Services.Core.LAPFramework
     public enum SupportFileTypes
     {
         BelridorSupportFile,
-        CustomerSupportFile
+        CustomerSupportFile,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        GeneralSupportFile = 2,
+        Standard = 3,
+        TimeStampedComprehensiveSupportFile = 4
     }
 }

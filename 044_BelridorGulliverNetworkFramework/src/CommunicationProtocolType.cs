@@ -10,6 +10,8 @@ namespace Belridor.Gulliver.NetworkFramework
         WSS,
         // the two that CommunicationPolicy.GetDefaultPolicy picks a policy for
         Default,
-        RemoteAccess
+        RemoteAccess,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Https = 5
     }
 }

@@ -80,7 +80,9 @@ namespace Belridor.Gulliver.NetworkFramework
 
     public enum BelridorProtocol
     {
-        IPL, DeviceIP
+        IPL, DeviceIP,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Belridor = 2
     }
 
     public interface IReceiver : IByteArrayMessageDispatcher, IDisposable

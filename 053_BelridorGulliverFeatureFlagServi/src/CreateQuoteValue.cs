@@ -9,6 +9,8 @@ namespace Belridor.Gulliver.FeatureFlagServiceProvider
         DTDTOnly,
         MuleSoftOnly,
         DTDTAndMuleSoftShowDTDT,
-        MuleSoftRLMOnly
+        MuleSoftRLMOnly,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        False = 5
     }
 }

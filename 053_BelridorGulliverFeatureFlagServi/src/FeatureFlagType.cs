@@ -2872,5 +2872,77 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    PPT142995_BacnetPromptForSwitchSeriesFix
+    PPT142995_BacnetPromptForSwitchSeriesFix,
+    // named by 033 (ModelViews), written here; numbers not in the first commit; plain flags, false by default like
+    // their neighbours
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CertificatelessClaiming = 317,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CreateOrCopyingPowerPackMixedFamilySensorBlock = 318,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CreateQuoteEnabled = 319,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableDeviceHealthV2 = 320,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableEcosystemDashboard = 321,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableGroupProgrammingForBasicPrograming = 322,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FLAG_165 = 323,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    Feature26232IntroduceCuratedContentLibrary = 324,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FeatureFlag_5000_2_18725 = 325,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    KaleidoDisplay = 326,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    OCELOT_INGTEGRATION_QA_BUILD = 327,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    Proxy = 328,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    QuickTestMePackage = 329,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    RemoteProcessorFirmwareUpgrade = 330,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    TSAgent = 331,
+    // named by 016's ProjectSyncManager; number not in the first commit
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    AmbietiqTweakExport = 332,
+    // named by 020 (the floor plan)
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableAreaTemplates = 333
 }

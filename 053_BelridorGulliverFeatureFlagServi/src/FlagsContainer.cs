@@ -507,4 +507,23 @@ public class FlagsContainer : IRoxContainer
     // The flags that 009 names.
     public RoxString MyProjectsTabPanels { get; private set; } = null!;
     public RoxString MergeConfigSummaryScheduleTemplateImportExport { get; private set; } = null!;
+
+    // The flags that 033, 016 and 020 name.
+    public RoxString CertificatelessClaiming { get; private set; } = null!;
+    public RoxString CreateOrCopyingPowerPackMixedFamilySensorBlock { get; private set; } = null!;
+    public RoxString CreateQuoteEnabled { get; private set; } = null!;
+    public RoxString EnableDeviceHealthV2 { get; private set; } = null!;
+    public RoxString EnableEcosystemDashboard { get; private set; } = null!;
+    public RoxString EnableGroupProgrammingForBasicPrograming { get; private set; } = null!;
+    public RoxString FLAG_165 { get; private set; } = null!;
+    public RoxString Feature26232IntroduceCuratedContentLibrary { get; private set; } = null!;
+    public RoxString FeatureFlag_5000_2_18725 { get; private set; } = null!;
+    public RoxString KaleidoDisplay { get; private set; } = null!;
+    public RoxString OCELOT_INGTEGRATION_QA_BUILD { get; private set; } = null!;
+    public RoxString Proxy { get; private set; } = null!;
+    public RoxString QuickTestMePackage { get; private set; } = null!;
+    public RoxString RemoteProcessorFirmwareUpgrade { get; private set; } = null!;
+    public RoxString TSAgent { get; private set; } = null!;
+    public RoxString AmbietiqTweakExport { get; private set; } = null!;
+    public RoxString EnableAreaTemplates { get; private set; } = null!;
 }

@@ -7,5 +7,8 @@ public enum CellContentColor
 {
     Black = 1,
     Gray = 2,
-    White = 3
+    White = 3,
+    // named by the services table composer; numbers not in the first commit
+    Blue = 4,
+    Yellow = 5
 }

@@ -18,6 +18,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                     return Colors.Gray;
                 case CellContentColor.White:
                     return Colors.White;
+                case CellContentColor.Blue:
+                    return Color.CreateFromRgb(0, 0, 255);
+                case CellContentColor.Yellow:
+                    return Color.CreateFromRgb(255, 255, 0);
                 
             }
 

@@ -61,24 +61,24 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
 
             // Each option counts only when its flag bits are all set in the mask; other bits don't
             // affect it.
-            bool showModelNumber = (currentBooleanOptions & PreferenceEnumerations.RiserReportOptions.ShowModelNumber) == PreferenceEnumerations.RiserReportOptions.ShowModelNumber;
+            bool showModelNumber = (currentBooleanOptions & PreferenceEnumerations.RiserReportOptions.ShowDeviceModelNumber) == PreferenceEnumerations.RiserReportOptions.ShowDeviceModelNumber;
             // Part numbers are drawn in red when shown.
             deviceStyle.ModelNumberStyle = new DxfLayerInfo(ModelNumberLayer) { IsEnabled = showModelNumber, LayerColor = System.Drawing.ColorTranslator.FromHtml("#FF0000") };
 
-            bool showParameter = (currentBooleanOptions & PreferenceEnumerations.RiserReportOptions.ShowParameterName) == PreferenceEnumerations.RiserReportOptions.ShowParameterName;
+            bool showParameter = (currentBooleanOptions & PreferenceEnumerations.RiserReportOptions.ShowDeviceName) == PreferenceEnumerations.RiserReportOptions.ShowDeviceName;
             deviceStyle.NameStyle = new DxfLayerInfo(DeviceNameLayer) { IsEnabled = showParameter };
 
-            bool showLocation = (currentBooleanOptions & PreferenceEnumerations.RiserReportOptions.ShowParameterLocation) == PreferenceEnumerations.RiserReportOptions.ShowParameterLocation;
+            bool showLocation = (currentBooleanOptions & PreferenceEnumerations.RiserReportOptions.ShowDeviceLocation) == PreferenceEnumerations.RiserReportOptions.ShowDeviceLocation;
             deviceStyle.LocationStyle = new DxfLayerInfo(DeviceLocationLayer) { IsEnabled = showLocation };
 
             // Quantity and faceplate labels are always hidden in riser output, whatever options
             // are set.
             deviceStyle.QuantityStyle = new DxfLayerInfo(QuantityLayer) { IsEnabled = false };
 
-            bool showDescription = (currentBooleanOptions & PreferenceEnumerations.RiserReportOptions.ShowParameterDescription) == PreferenceEnumerations.RiserReportOptions.ShowParameterDescription;
+            bool showDescription = (currentBooleanOptions & PreferenceEnumerations.RiserReportOptions.ShowDeviceDescription) == PreferenceEnumerations.RiserReportOptions.ShowDeviceDescription;
             deviceStyle.DescriptionStyle = new DxfLayerInfo(DeviceDescriptionLayer) { IsEnabled = showDescription };
 
-            bool showFunction = (currentBooleanOptions & PreferenceEnumerations.RiserReportOptions.ShowParameterFunction) == PreferenceEnumerations.RiserReportOptions.ShowParameterFunction;
+            bool showFunction = (currentBooleanOptions & PreferenceEnumerations.RiserReportOptions.ShowDeviceFunction) == PreferenceEnumerations.RiserReportOptions.ShowDeviceFunction;
             deviceStyle.FunctionStyle = new DxfLayerInfo(DeviceFunctionLayer) { IsEnabled = showFunction };
 
             deviceStyle.FaceplateStyle = new DxfLayerInfo(FaceplateDescriptionLayer) { IsEnabled = false };

@@ -187,9 +187,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
 
             // Only NetworkDeviceDecorator accepts the anchor points. For any other decorator the
             // computed offsets are discarded.
-            if (controlIntentItemDecorator is Belridor.Gulliver.DomainObjects.OneLine.NetworkDeviceDecorator)
+            if (controlIntentItemDecorator is Belridor.Gulliver.OneLineDrawLibrary.NetworkDeviceDecorator)
             {
-                ((Belridor.Gulliver.DomainObjects.OneLine.NetworkDeviceDecorator)controlIntentItemDecorator).FillBlockAttributes(productAssuredAttributes);
+                ((Belridor.Gulliver.OneLineDrawLibrary.NetworkDeviceDecorator)controlIntentItemDecorator).FillBlockAttributes(productAssuredAttributes);
             }
         }
 

@@ -286,9 +286,26 @@ namespace Belridor.Gulliver.AthenaMigration
             return fixture.LoadType.IsLegacyKNET();
         }
 
-        internal static bool IsOblaniaLinearFixture(Fixture fixture)
+        internal static bool IsOblaniaLinearFixture(this Fixture fixture)
         {
             return fixture.LoadType.IsOblaniaLinear();
+        }
+
+        /// <summary>
+        /// Sets a fixture property through the setter; a value the business rules refuse (a lamp quantity of zero for
+        /// the types counted by wattage) leaves the property as it was and returns false.
+        /// </summary>
+        internal static bool TrySetProperty<TValue>(this Fixture fixture, Action<Fixture, TValue> setter, TValue value)
+        {
+            try
+            {
+                setter(fixture, value);
+                return true;
+            }
+            catch (Belridor.Gulliver.Infrastructure.BusinessRuleFramework.PreValidationException)
+            {
+                return false;
+            }
         }
 
         internal static bool IsOrlunaFloorWashFixture(Fixture fixture)

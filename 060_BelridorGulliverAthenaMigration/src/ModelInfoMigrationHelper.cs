@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.AthenaMigration
         /// chain turns a null enclosure, model info or enclosure info into false instead of an
         /// exception.
         /// </summary>
-        internal static bool IsEnclosureToBeReplacedWithOblaniaLoad(Enclosure enclosure)
+        internal static bool IsEnclosureToBeReplacedWithOblaniaLoad(this Enclosure enclosure)
         {
             return ((enclosure?.ModelInfo?.EnclosureInfo != null) && enclosureTypeToOblaniaFixtureTypeMap.ContainsKey(enclosure.ModelInfo.EnclosureInfo.EnclosureType));
         }
@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.AthenaMigration
         /// Returns SmartLampFixtureType.None for any type not in the map, so callers can test the
         /// result against None; OblaniaN3Linear, for example, yields N3Linear.
         /// </summary>
-        internal static SmartLampFixtureType GetSmartLampFixtureTypeForConversion(EnclosureType enclosureType)
+        internal static SmartLampFixtureType GetSmartLampFixtureTypeForConversion(this EnclosureType enclosureType)
         {
             SmartLampFixtureType retType = SmartLampFixtureType.None;
 

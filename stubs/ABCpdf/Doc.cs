@@ -23,7 +23,14 @@ namespace WebSupergoo.ABCpdf13
 
     public partial class Doc : IDisposable
     {
-        private readonly PdfDocument document = new();
+        private PdfDocument document = new();
+
+        /// <summary>Opens the PDF file at path in place of the current document.</summary>
+        public void Read(string path)
+        {
+            document.Dispose();
+            document = PdfSharp.Pdf.IO.PdfReader.Open(path, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Modify);
+        }
 
         /// <summary>
         /// Sets the entry named type to value in the dictionary of object id; id 0 is the document's

@@ -24,6 +24,7 @@ public sealed class ConfiguredFolder : IDisposable
                 <add key="ApplicationTempDirectory" value="{Path.Combine(Folder, "Temp")}" />
                 <add key="IsI18NFeatureBeingTested" value="false" />
                 <add key="CrashOnMissingI18NStringKeys" value="false" />
+                <add key="DelayToUpdateGUIForTelemetry" value="20" />
               </appSettings>
               <hyperionDefaults />
             </configuration>

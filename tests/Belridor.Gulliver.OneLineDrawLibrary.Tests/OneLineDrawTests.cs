@@ -1,3 +1,4 @@
+using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.OneLineDrawLibrary;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
@@ -59,5 +60,21 @@ public class OneLineDrawTests
     {
         Assert.Null(((CadLIBDxfDraw)DxfDrawFactory.GetInstance()).ReadModel("Default", "NoSuchCatalog"));
         Assert.Empty(DxfDrawFactory.GetInstance().GetAllBlockNames("Default", "NoSuchCatalog"));
+    }
+    /// <summary>
+    /// The riser report's device labels (as 047's riser data creator sets them from the riser options): each
+    /// label layer is drawn only when its option is set, the part number in red, quantity and faceplate never,
+    /// and name and location are combined only when both are shown.
+    /// </summary>
+    [Fact]
+    public void RiserOptionsTurnTheDeviceLabelLayersOnAndOff()
+    {
+        DeviceDecoratorStyle style = DeviceDecoratorStyle.GetStyleForRiserOptions(
+            PreferenceEnumerations.RiserReportOptions.ShowDeviceModelNumber | PreferenceEnumerations.RiserReportOptions.ShowDeviceName | PreferenceEnumerations.RiserReportOptions.ShowDeviceFunction);
+
+        Assert.Equal((true, true, false, false, true), (style.ModelNumberStyle.IsEnabled, style.NameStyle.IsEnabled, style.LocationStyle.IsEnabled, style.DescriptionStyle.IsEnabled, style.FunctionStyle.IsEnabled));
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 0).ToArgb(), style.ModelNumberStyle.LayerColor.Value.ToArgb());
+        Assert.False(style.QuantityStyle.IsEnabled || style.FaceplateStyle.IsEnabled || style.ShouldCombineNameAndLocation);
+        Assert.True(DeviceDecoratorStyle.GetStyleForRiserOptions(PreferenceEnumerations.RiserReportOptions.All).ShouldCombineNameAndLocation);
     }
 }

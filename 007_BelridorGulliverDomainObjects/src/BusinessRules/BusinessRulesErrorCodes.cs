@@ -20,8 +20,11 @@ namespace Belridor.Gulliver.DomainObjects
     }
 
     /// <summary>Codes compared as the enum: a colour swatch's name taken (UniqueName, which ColorSwatchTemplate registers on Name).</summary>
-    internal static class BusinessRulesErrorCode
+    public static class BusinessRulesErrorCode
     {
         public const BusinessRulesErrorCodeEnum SwatchNameAlreadyExists = BusinessRulesErrorCodeEnum.DUPL_NAMEERROR;
+        // named by 033 (EnclosureModelView): the code CanAssignToPoEPort raises when a second port of a device group
+        // is connected to the building network
+        public const BusinessRulesErrorCodeEnum CanOnlyHaveOnePortConnectedToBuildingNetworkPerDeviceGroup = BusinessRulesErrorCodeEnum.CannotAssignToPoEPort;
     }
 }

@@ -22,5 +22,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const int TamperedIntegrationNameOrPasswordLengthExceed = 12;
         public const int VALIDATION_ERROR_NAME = 13;
         public const int ZONE_SPANNING_MULTIPLE_SYSTEMS = 14;
+        // named by 033 (EnclosureModelView), which hands it to the dialog as its message: a string key equal to its name,
+        // as the string tables write them
+        public const string SharedProcessorSwitchProcessorMessage = "SharedProcessorSwitchProcessorMessage";
     }
 }

@@ -327,5 +327,15 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string ZoneObject_ZoneDescriptionUnique = "ZoneObject_ZoneDescriptionUnique";
         public const string ZoneObject_ZoneNumberUnique = "ZoneObject_ZoneNumberUnique";
         public const string ZonesOfDifferentAreasCannotControlOneQSG = "ZonesOfDifferentAreasCannotControlOneQSG";
+        public static class OneLine
+        {
+            public static class OneLineDrawingElementsTable
+            {
+                public static class LineItem
+                {
+                    public const string BackboxSizeLine = "BackboxSizeLine";
+                }
+            }
+        }
     }
 }

@@ -32,5 +32,17 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string STR_LOX_DOS_310 = "STR_LOX_DOS_310";
         public const string StairwellLoadMustBeAssignedToAStairwellFixtureDevice = "StairwellLoadMustBeAssignedToAStairwellFixtureDevice";
         public const string UnableToPasteKeypadToDynamicKeypadString = "UnableToPasteKeypadToDynamicKeypadString";
+        // named by 033 (DevicePropertiesHelper)
+        public const string CLEAR_PROGRAMMING_CONFIRM = "CLEAR_PROGRAMMING_CONFIRM";
+        public const string MODEL_CHANGED_WILL_ERASE_PROGRAMMING_LOST_SOME_CONFIRMATION_MSG = "MODEL_CHANGED_WILL_ERASE_PROGRAMMING_LOST_SOME_CONFIRMATION_MSG";
+        public const string MODULE_CHANGED_WILL_ERASE_PROGRAMMING_LOST_NONE_CONFIRMATION_MSG = "MODULE_CHANGED_WILL_ERASE_PROGRAMMING_LOST_NONE_CONFIRMATION_MSG";
+        public const string MODULE_CHANGED_WILL_ERASE_PROGRAMMING_LOST_SOME_CONFIRMATION_MSG = "MODULE_CHANGED_WILL_ERASE_PROGRAMMING_LOST_SOME_CONFIRMATION_MSG";
+        public const string NUMBER_OF_ZONES_CHANGED_WILL_ERASE_PROGRAMMING_LOST_ALL_CONFIRMATION_MSG = "NUMBER_OF_ZONES_CHANGED_WILL_ERASE_PROGRAMMING_LOST_ALL_CONFIRMATION_MSG";
+        public const string SECONDS_UNIT_STRING_KEY = "SECONDS_UNIT_STRING_KEY";
+        public const string STANDALONE_QS_NUMBER_OF_ZONES_CHANGED_WILL_ERASE_PROGRAMMING_LOST_ALL_CONFIRMATION_MSG = "STANDALONE_QS_NUMBER_OF_ZONES_CHANGED_WILL_ERASE_PROGRAMMING_LOST_ALL_CONFIRMATION_MSG";
+        public const string PreviousPSource = "PreviousPSource";
+        public const string ProcessorLinkMessage = "ProcessorLinkMessage";
+        public const string SectionAppender = "SectionAppender";
+        public const string ToPageMessage = "ToPageMessage";
     }
 }

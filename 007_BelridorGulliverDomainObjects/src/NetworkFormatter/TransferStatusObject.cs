@@ -71,6 +71,29 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
 
         public string? CurrentTransferTable { get; set; }
 
+        // named by 033's transfer managers: the system being transferred and how many there are, the command in
+        // progress, a failed step (shown in the transfer log) and the start of the device upload report
+        public string? CurrentTransferSystem { get; set; }
+
+        public int TotalNumberOfSystems { get; set; }
+
+        public event EventHandler? DeviceUploadSubscription;
+
+        public void UpdateCurrentTransferCommand(string message)
+        {
+            CurrentTransferCommand = message;
+        }
+
+        public void UpdateFailureCommand(string message)
+        {
+            CurrentTransferLogDisplay = message;
+        }
+
+        public void RaiseDeviceUploadSubscriptionEvent()
+        {
+            DeviceUploadSubscription?.Invoke(this, EventArgs.Empty);
+        }
+
         public void RaiseNonTransferDataEvent(string message)
         {
             NonTransferDataEvent?.Invoke(this, new NonTransferDataEventArgs(message));

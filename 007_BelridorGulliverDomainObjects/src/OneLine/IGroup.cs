@@ -17,7 +17,8 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         // named by 058, written here; numbers not in the first commit
         LINK_GROUP = 2,
         Local = 3,
-        StringGroup = 4
+        StringGroup = 4,
+        Parent = 5
     }
 
     public interface IGroup

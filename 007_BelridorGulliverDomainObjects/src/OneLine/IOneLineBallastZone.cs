@@ -28,7 +28,11 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         DIM = 256,
         Interface1 = 512,
         Interface2 = 1024,
-        ND = 2048
+        ND = 2048,
+        Ballast_1 = 4096,
+        Ballast_2 = 8192,
+        UVMBZ = 16384,
+        UVMBZWithoutMB = 32768
     }
 
     public interface IOneLineBallastZone : IOneLineZone, IConnectableOneLineItem

@@ -29,7 +29,10 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         Last = 7,
         Middle = 8,
         None = 9,
-        Unknown = 10
+        Unknown = 10,
+        LeftEnd = 11,
+        LoopBack = 12,
+        RightEnd = 13
         // members named by 007, written here; numbers not in the first commit
     }
 

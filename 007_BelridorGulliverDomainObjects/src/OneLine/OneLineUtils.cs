@@ -389,7 +389,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             return oneLineLoadCategoryType;
         }
 
-        public static bool IsDinRailPanel(IOneLineItem item)
+        public static bool IsDinRailPanel(this IOneLineItem item)
         {
             IOneLineDevice oneLineDevice = item as IOneLineDevice;
             // Items that are not IOneLineDevice are never DIN rail panels.
@@ -501,7 +501,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             return deviceClass == DeviceClass.ViveMRP || deviceClass == DeviceClass.ViveHybrid86Node;
         }
 
-        public static bool IsViveReceptacle(IOneLineItem device)
+        public static bool IsViveReceptacle(this IOneLineItem device)
         {
             // Only control stations can qualify; true when any of their devices is a wireless
             // receptacle.
@@ -570,7 +570,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             return zone.GetAssignedSwitchLegs().Where(swl => !swl.IsEcoLoadWithELCDShownInOnelineReport());
         }
 
-        public static string GetZoneSequenceNumberString(List<int> zoneSequenceNumbers)
+        public static string GetZoneSequenceNumberString(this List<int> zoneSequenceNumbers)
         {
             string[] zones = zoneSequenceNumbers.Select(i => i.ToString()).ToArray();
             string result = string.Empty;
@@ -618,7 +618,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             return delimiter;
         }
 
-        public static bool IsHomeworksWiredProc(IOneLineItem processor)
+        public static bool IsHomeworksWiredProc(this IOneLineItem processor)
         {
             // Matches wired and wired Envision processor appearances, plus the two limited-voltage
             // panel kits, by comparing against the enum names as strings.
@@ -637,7 +637,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             }
         }
 
-        public static bool IsMyRoomWiredProc(IOneLineItem processor)
+        public static bool IsMyRoomWiredProc(this IOneLineItem processor)
         {
             OneLineProcessor processorObj = processor as OneLineProcessor;
             // Non-processor items give false; processors qualify only when their device class is a
@@ -645,13 +645,13 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             return processorObj != null && processorObj.DeviceClassType.IsMyRoomPhoenixWiredProcessorWithLinks();
         }
 
-        public static bool IsLVPanel(string modelAppearance)
+        public static bool IsLVPanel(this string modelAppearance)
         {
             return modelAppearance == ModelAppearanceType.PNLKits.LIMITED.ToString() ||
                 modelAppearance == ModelAppearanceType.PNLKits.HWQS_LIMITED.ToString();
         }
 
-        public static bool IsFirstRepeaterOnWiredProc(IOneLineDevice oneLineDevice)
+        public static bool IsFirstRepeaterOnWiredProc(this IOneLineDevice oneLineDevice)
         {
             // Requires a device with a link parent and a repeater item type; a null device or
             // missing link gives false.
@@ -667,7 +667,7 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
             return false;
         }
 
-        public static IOneLineDevice GetFirstRepeaterOnWiredProc(ReadOnlyCollection<IOneLineItem> oneLineItems)
+        public static IOneLineDevice GetFirstRepeaterOnWiredProc(this ReadOnlyCollection<IOneLineItem> oneLineItems)
         {
             // Returns the first match in collection order, or null when no item qualifies.
             return oneLineItems.OfType<IOneLineDevice>().FirstOrDefault(device => IsFirstRepeaterOnWiredProc(device));

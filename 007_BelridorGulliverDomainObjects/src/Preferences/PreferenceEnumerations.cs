@@ -837,6 +837,9 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_GO_TO_OCCUPIED)]
 			GoToOccupiedLevel = 1,
+			// named by 033 (ModelViews), written here; numbers not in the first commit
+			One = 2,
+			Zero = 3
 		}
 
 		/// <summary>
@@ -878,7 +881,20 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// The last level
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_LAST_LEVEL)]
-			LastLevel = 11
+			LastLevel = 11,
+			// named by 033 (ModelViews), written here; numbers not in the first commit
+			LevelEightyEight = 89,
+			LevelEleven = 90,
+			LevelSixtyThree = 91,
+			LevelThirteen = 92,
+			LevelThirtyEight = 93,
+			LevelZero = 94,
+			Level_0 = 95,
+			Level_11 = 96,
+			Level_13 = 97,
+			Level_38 = 98,
+			Level_63 = 99,
+			Level_88 = 100
 		}
 
 		/// <summary>
@@ -902,7 +918,12 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// Fixed
 			/// </summary>
 			[I18N.I18NInformation(stringId: 24005)]
-			Fixed = 2
+			Fixed = 2,
+			// named by 033 (ModelViews), written here; numbers not in the first commit
+			Auto = 3,
+			Automatic = 4,
+			Medium = 5,
+			On = 6
 		}
 
 		/// <summary>
@@ -1371,7 +1392,9 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// The graphical view
 			/// </summary>
-			GraphicalView = 2
+			GraphicalView = 2,
+			// named by 033 (ModelViews), written here; numbers not in the first commit
+			EcosystemView = 3
 		}
 
 		/// <summary>
@@ -1942,7 +1965,9 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// DMX Area View Option
 			/// </summary>
-			AreaView = 2
+			AreaView = 2,
+			// named by 033 (ModelViews), written here; numbers not in the first commit
+			Cue = 3
 		}
 
 		/// <summary>
@@ -2023,7 +2048,9 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// Controllable Output View Option
 			/// </summary>
-			ControllableOutputView = 2
+			ControllableOutputView = 2,
+			// named by 033 (ModelViews), written here; numbers not in the first commit
+			Address = 3
 		}
 		
 		/// <summary>
@@ -2252,7 +2279,10 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// Print Page Numbers
 			/// </summary>
-			Print
+			Print,
+			// named by 058, written here; numbers not in the first commit
+			Always = 2,
+			PageNumberAtBottom = 4
 		}
 		
 		/// <summary>

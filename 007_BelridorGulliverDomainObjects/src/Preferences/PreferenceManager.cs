@@ -397,6 +397,16 @@ public class PreferenceManager : CoreInfrastructure.Singleton<PreferenceManager>
         return preferenceInfo == null ? null : GetPreference(preferenceInfo.Id, type);
     }
 
+    /// <summary>
+    /// The preference of this group and name at the level it is kept at (its native level), or null
+    /// for a key outside the current product.
+    /// </summary>
+    public PreferenceDomainObjectBase GetPreference(string group, string name)
+    {
+        PreferenceInfo preferenceInfo = this.GetPreferenceInfo(group, name);
+        return preferenceInfo == null ? null : GetPreference(preferenceInfo.Id, preferenceInfo.NativeType);
+    }
+
     public PreferenceDomainObjectBase GetPreference(PreferenceInfoType infoType, PreferenceTypes type)
     {
         return this.GetPreference((uint)infoType, type);

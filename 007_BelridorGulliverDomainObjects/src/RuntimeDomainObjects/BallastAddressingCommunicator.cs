@@ -1211,7 +1211,7 @@ public class BallastAddressingCommunicator
     {
         int commandNumber = (componentNumber << 9);
         commandNumber = commandNumber | levelValue;
-        return SetBallastProperty((ushort)commandNumber, (byte) BallastCommandType.DALISetType.Arc);
+        return SetBallastProperty((ushort)commandNumber, (byte) DALISetType.Arc);
     }
 
     /// <summary>

@@ -1855,7 +1855,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             double y = referencePoint.Y;
 
             this.selectionRectangle = new SelectionRectangle(x, y, x, y) { CanExistWithoutDomainObject = true, IsTransparencyAllowed = false };
-            this.selectionRectangle.LayerType = LayerType.Tooltip;
+            this.selectionRectangle.LayerType = LayerType.ToolTip;
             canvas.AddShape(this.selectionRectangle);
             this.selectionRectangle.RefreshDrawing();
             canvas.CaptureMouse();

@@ -26,7 +26,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.DomainObjects.Commands;
-using ShapeType = Belridor.Gulliver.DomainObjects.ShapeType;
+using ShapeType = Belridor.Gulliver.InfoObjects.ModelInfo.ShapeType;
 using Belridor.Gulliver.CoreInfrastructure;
 using Point = System.Windows.Point;
 using Stack = System.Collections.Generic.Stack<object>;

@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         /// </summary>
         public static readonly DependencyProperty SelectedHandlerProperty =
             DependencyProperty.Register(nameof(SelectedHandler), typeof(IHandler), typeof(DrawingCanvas),
-                new FrameworkPropertyMetadata(null, OnSelectedHandlerPropertyChanged));
+                new FrameworkPropertyMetadata(null, SelectedHandlerChanged));
 
         /// <summary>
         /// Gets or sets the Selected Handler
@@ -592,7 +592,6 @@ DependencyProperty.Register(nameof(ChildOpacity), typeof(double), typeof(Drawing
         #endregion //Dependency properties
 
         #region Public properties
-        private GroupingEngineFactory groupingEngineFactory;
         /// <summary>
         /// Gets an instance to the factory containing various grouping engine operation
         /// </summary>

@@ -23,6 +23,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         /// <summary>
         /// Logger for the class
         /// </summary>
+        private class LogT { }
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
 
         /// <summary>

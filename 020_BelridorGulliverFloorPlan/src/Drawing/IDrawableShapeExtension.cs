@@ -5,6 +5,7 @@
  * it depends on which modifier keys are held at the moment of the call.
  */
 using Belridor.Gulliver.DomainObjects.FloorPlan;
+using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using System;
 using System.Linq;
 using System.Windows.Input;

@@ -84,6 +84,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
         public bool AllowMoreConnectable { get { return true; } }
 
+        // a placeholder stands for a link not yet made, so there is nothing deleted to skip
+        public bool IsDeleted => false;
+
         public int Order { get { throw new NotImplementedException(); } }
 
         public ReConnectResult ReConnect(IConnection targetConnection)

@@ -29,8 +29,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                         || modelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.HomeworksQSLABridge
                         || modelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.HomeworksQSPortForwarder
                         || modelInfo.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.RadioDataInterface))
-                || modelInfo.ControlStationDeviceInfo?.DeviceClassType == (uint)DeviceClassType.DaliHub
-                || modelInfo.ControlStationDeviceInfo?.DeviceClassType == (uint)DeviceClassType.LocalcaseXgp;
+                || modelInfo.ControlStationDeviceInfo?.DeviceClassType == DeviceClassTypes.DaliHub
+                || modelInfo.ControlStationDeviceInfo?.DeviceClassType == DeviceClassTypes.LocalcaseXgp;
         }
 
         /// <summary>

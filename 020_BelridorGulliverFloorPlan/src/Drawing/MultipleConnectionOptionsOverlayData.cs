@@ -124,7 +124,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // The results are flattened, so the sensor association and link below can come from
             // any connection type's result.
             var cons = connections.SelectMany(c => c.Connections).ToList();
-            var connection = cons.OfType<DeviceSensorAssociation>().FirstOrDefault();
+            IConnection connection = cons.OfType<DeviceSensorAssociation>().FirstOrDefault();
             if (connection != null)
             {
                 connOverlayItems.Add(connection);

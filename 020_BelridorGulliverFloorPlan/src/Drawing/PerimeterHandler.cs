@@ -17,7 +17,6 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
     using CoreInfrastructure;
     using DomainObjects;
     using DomainObjects.FloorPlan;
-    using InfoObjects.Drawing.Shapes;
 
     using Belridor.Gulliver.FloorPlan.Drawing.Layers;
     using Belridor.Gulliver.FloorPlan.Drawing.Shapes;

@@ -2,7 +2,6 @@
  * Sends mouse clicks on the drawing canvas during polygon area drawing to the base class's
  * double-click or single-click handling.
  */
-using ALPDrawingLibrary.Handlers;
 using System.Windows.Input;
 using System.Windows.Controls;
 

@@ -2,7 +2,6 @@
  * In drawing mode, a mouse button event only normalizes the drawn area and continues if it
  * overlaps another.
  */
-using ALPDrawingLibrary.Handlers;
 using System.Windows.Input;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing;

@@ -133,7 +133,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             List<PathSegment> pathSegments = new List<PathSegment>();
             foreach (var item in segments)
             {
-                pathSegments.Add(new LineSegment(item, true));
+                pathSegments.Add(new System.Windows.Media.LineSegment(item, true));
             }
            // The figure is left open (isClosed false), so only the listed segments are stroked and
            // the L shape does not close back to its start.

@@ -25,7 +25,7 @@ using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.FloorPlan.Drawing.Strategies;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using SupportedFeatureType = Belridor.Gulliver.DomainObjects.SupportedFeatureType;
+using SupportedFeatureType = Belridor.Gulliver.FloorPlan.Drawing.SupportedFeatureType;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing
 {

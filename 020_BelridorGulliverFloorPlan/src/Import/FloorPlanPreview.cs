@@ -17,8 +17,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Controls;
 using WebSupergoo.ABCpdf13.Internal;
-using WebSupergoo.ABCpdf13.Atoms;
-using WebSupergoo.ABCpdf13.Delegates;
 using WebSupergoo.ABCpdf13;
 using System.Windows.Media.Imaging;
 using System.Drawing.Imaging;

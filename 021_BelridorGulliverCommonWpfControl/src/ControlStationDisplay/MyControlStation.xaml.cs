@@ -266,14 +266,14 @@ public partial class MyControlStation : UserControl
             deviceGroupControl = new DeviceGroupControl(LogicalButtonTypes.DIMMER);
             DeviceBorder.Children.Add(deviceGroupControl);
         }
-        else if (logicalButtonTypes == LogicalButtonTypes.IR_REMOTE_CONTROL)
+        else if (logicalButtonTypes == LogicalButtonTypes.IR)
         {
-            deviceGroupControl = new DeviceGroupControl(LogicalButtonTypes.IR_REMOTE_CONTROL);
+            deviceGroupControl = new DeviceGroupControl(LogicalButtonTypes.IR);
             NotCSD.Children.Add(deviceGroupControl);
         }
-        else if (logicalButtonTypes == LogicalButtonTypes.PHANTOM_CONTROL)
+        else if (logicalButtonTypes == LogicalButtonTypes.Phantom)
         {
-            deviceGroupControl = new DeviceGroupControl(LogicalButtonTypes.PHANTOM_CONTROL);
+            deviceGroupControl = new DeviceGroupControl(LogicalButtonTypes.Phantom);
             DeviceBorder.Children.Add(deviceGroupControl);
         }
     }
@@ -363,7 +363,7 @@ public partial class MyControlStation : UserControl
             // Change the size of the Viewbox so all the devices show
             Scalable.Width = deviceGroupControl.Width*Scalable.Height/deviceGroupControl.Height;
         }
-        else if (logicalButtonTypes == LogicalButtonTypes.IR_REMOTE_CONTROL)
+        else if (logicalButtonTypes == LogicalButtonTypes.IR)
         {
             // DrawIRRemote can yield several controls for one model; each gets button and device
             // click handlers and its own spaced canvas, and afterwards the Viewbox width is fixed
@@ -384,7 +384,7 @@ public partial class MyControlStation : UserControl
             // Change the viewbox size to the NotCSD option
             Scalable.Width = 350;
         }
-        else if (logicalButtonTypes == LogicalButtonTypes.PHANTOM_CONTROL)
+        else if (logicalButtonTypes == LogicalButtonTypes.Phantom)
         {
             deviceCanvas = new Canvas();
 

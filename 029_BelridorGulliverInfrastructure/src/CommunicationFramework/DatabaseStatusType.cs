@@ -22,5 +22,7 @@ public enum DatabaseStatusType
     LinkingFailure = 4,
 
     [I18NInformation((int)I18NString.DatabaseObjectCreationFailed_32921)]
-    ObjectCreationFailure = 5
+    ObjectCreationFailure = 5,
+    // named by 033 (ModelViews), written here; numbers not in the first commit
+    CONSISTENT = 6
 }

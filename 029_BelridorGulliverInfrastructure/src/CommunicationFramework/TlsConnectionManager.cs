@@ -20,7 +20,16 @@ public enum SSLConnectionStatusTypes
     CertificateError,
     SocketConnectionError,
     NotConnectedAuthorizationFailed,
-    ConnectionTerminated
+    ConnectionTerminated,
+    // named by 033 (ModelViews), written here; numbers not in the first commit
+    ConnectionReset = 9,
+    Failure = 10,
+    GeneralFailure = 11,
+    NoUsableCertificateFound = 12,
+    SSLProtocolError = 13,
+    ServicesOverMulticast = 14,
+    Success = 15,
+    WebSocketHandshakeFailure = 17
 }
 
 /// <summary>

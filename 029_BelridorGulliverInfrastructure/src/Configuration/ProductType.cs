@@ -268,7 +268,34 @@ MainRepeater = 137,
 Processor = 138,
 GreenMountainCentraLites = 139,
 QsForMyHome = 140,
-BELRIDOR_ENGINEERING = 141
+BELRIDOR_ENGINEERING = 141,
+// named by 033 (ModelViews), written here; numbers not in the first commit
+Common = 142,
+ECOSYSTEM_DESIGNER = 143,
+GrafikEye = 144,
+HighWaterMark = 145,
+Hollywood = 146,
+HomeWorksProcessor = 147,
+Lightfooot = 148,
+Papa = 149,
+PlaceFirst = 150,
+Prism5 = 151,
+QED2 = 152,
+QSE_CI_NWK_E = 153,
+QSE_NWK_D = 154,
+QSE_NWK_E = 155,
+QSE_NWK_WBX_E = 156,
+QSE_R_BH_E = 157,
+QuantumDesigner = 158,
+QuantumStudio = 159,
+QuantumTotalConnect = 160,
+ROAIO = 161,
+RadiantAdvanced = 162,
+RadiantDesigner = 163,
+RadioRa3Processor = 164,
+Vive = 165,
+// named by 033 (AreaModelView), written here; numbers not in the first commit
+LumariPro = 166
 
 #endregion Enumeration Values
 

@@ -27,6 +27,10 @@ public enum CustomKeypadButtonType
     None = 4,
     RaiseLowerAndIRButtonWithStopButton = 5,
     RaiseLowerAndIRButtonWithoutStopButton = 6,
-    IR = 7
+    IR = 7,
+    // named by 033 (ModelViews), written here; numbers not in the first commit
+    IRLine = 8,
+    Line = 9,
+    RaiseLowerLine = 10
 }
 }

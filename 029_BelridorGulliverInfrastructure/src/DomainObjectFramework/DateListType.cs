@@ -19,6 +19,8 @@ public enum DateListType
     Inclusive = 6,
     DateList = 7,
     Execution = 8,
-    Exception = 9
+    Exception = 9,
+    // named by 016's ScheduleDateListMockObject (Inclusive's counterpart); number not in the first commit
+    Exclusive = 10
 }
 }

@@ -142,5 +142,22 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         System = 76,
         PCB = 77,
         QuantumSensor = 78,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        ControlStationDevice = 79,
+        EchoLinkDevice = 80,
+        Grafik = 81,
+        HomeAutomationWirelessDevices = 82,
+        KeypadSensor = 83,
+        MqttRemote = 84,
+        PresentationKey = 85,
+        QSShadeDevice = 86,
+        QuantumSystem = 87,
+        RemoteControlKeypad = 88,
+        Serena = 89,
+        ShadeAccessory = 90,
+        ShadeDevice = 91,
+        SivoiaQS = 92,
+        WireControl = 93,
+        WirelessDevice = 94
     }
 }

@@ -559,6 +559,11 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         RetractorLVRelayVFDLoad = 162,
         RetractorMultiTechnologyLoadLED = 163,
         Processor = 164,
-        Other = 165
+        Other = 165,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        RRD_SB = 166,
+        RRD_UR = 167,
+        RadioRa2Qs = 168,
+        RadioRa3Qs = 169
     }
 }

@@ -24,5 +24,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         Control = 10,
         Input = 11,
         InputOutput = 12,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Recieve = 13,
+        SendRecieve = 14
     }
 }

@@ -36,6 +36,13 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         StandAloneEngraving = 15,
         Engraving = 16,
         // members named by 009, written here; numbers not in the first commit
-        NonAlpha = 17
+        NonAlpha = 17,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        CustomEngraving = 18,
+        EngravingEgr = 19,
+        HardwareOrSvgNoWallplateLabel = 20,
+        HardwareOrSvgWithWallplateLabel = 21,
+        PostDefinedPalladiomFaceplate = 22,
+        PreEngraved = 23
     }
 }

@@ -15,6 +15,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         DMX_out44_PacketPerSecond,
         // members named by 007, written here; numbers not in the first commit
         RECOMMENDED = 3,
-        Fast = 4
+        Fast = 4,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Undefined = 5
     }
 }

@@ -986,6 +986,25 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       TypeTWire = 592,
       XFLedDali = 593,
       XFLedDaliND = 594,
-      XFLedcv = 595
+      XFLedcv = 595,
+      // named by 060's AthenaLinearMigrationStep (the linear fixtures a replaced enclosure gets); numbers not in the first commit
+      Oblania_0_10V_Linear = 596,
+      Oblania_L_Ink_Linear = 597,
+      // named by 033 (ModelViews), written here; numbers not in the first commit
+      CcoLighting = 598,
+      DMXChannelSlider = 599,
+      DMXColorLight = 600,
+      DMXRgblwLight = 601,
+      DMXWhiteLight = 602,
+      DmxColor = 603,
+      Generic = 604,
+      Leviton_CL = 605,
+      NonDimmedButCannotDetermine = 606,
+      RelayLoad = 607,
+      ZoneLoadDefault = 608,
+      // named by 020 (the floor plan)
+      OblaniaNode = 609,
+      // named by 058, written here; numbers not in the first commit
+      CCO_Mserver_Relay = 610
    }
 }

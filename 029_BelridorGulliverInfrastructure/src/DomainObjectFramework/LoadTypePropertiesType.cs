@@ -67,6 +67,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       BlindController = 56,
       RS485Shade = 57,
       // member named by 045, written here; number not in the first commit
-      RepeaterProperties = 58
+      RepeaterProperties = 58,
+      // named by 033 (ModelViews), written here; numbers not in the first commit
+      SceneController = 59
    }
 }

@@ -31,6 +31,8 @@ namespace Belridor.Gulliver.Infrastructure.FirmwareUpgrade
 		/// pre-boot image type. Please use CURRENT_PRE_BOOT_PART_ADDR flag to determine the
 		/// current application version.
 		/// </summary>
-		Preboot = 0x04
+		Preboot = 0x04,
+		// named by 033's CCX firmware info providers, written here; number not in the first commit
+		OS = 0x5
 	}
 }

@@ -7,6 +7,9 @@ namespace Belridor.Gulliver.Infrastructure.I18N
 {
     public static class BelridorStrings
     {
+        // named by 033 (TimeClockEventModelView)
+        public static readonly I18NStringKey BACNetIDInUse = "BACNetIDInUse";
+        public static readonly I18NStringKey BACNetIDRange = "BACNetIDRange";
         public static readonly I18NStringKey DiskFullFirmwareDownload = "DiskFullFirmwareDownload";
         public static readonly I18NStringKey InvalidFirmwareFile = "InvalidFirmwareFile";
         public static readonly I18NStringKey STR_GULLIVER_PRODUCT_PROPERTY_PHYSICAL_HIGH_END_DEFAULT_VALUE_ERROR_MSG = "STR_GULLIVER_PRODUCT_PROPERTY_PHYSICAL_HIGH_END_DEFAULT_VALUE_ERROR_MSG";

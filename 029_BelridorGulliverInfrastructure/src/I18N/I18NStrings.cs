@@ -134,5 +134,12 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string UOW_LoadAllParamNull_MessageFormat = "UOW_LoadAllParamNull_MessageFormat";
         public const string ValidateOccSensorsAssignmentOnMyRoomRule_Description = "ValidateOccSensorsAssignmentOnMyRoomRule_Description";
         public const string ValidateOccSensorsAssignmentOnMyRoomRule_DisplayName = "ValidateOccSensorsAssignmentOnMyRoomRule_DisplayName";
+
+        // named by 033 (KeypadButtonModelView), which casts them to uint ids: numbered ids from 1, as the other numbered tables
+        public const int ButtonDefaultName = 1;
+        public const int WhereProgrammedButton = 2;
+        public const int WhereProgrammedHybridZone = 3;
+        public const int BelridorListeningDevicePico3BRaiseBtnLab = 4;
+        public const int BelridorListeningDevicePico3BLowerBtnLab = 5;
     }
 }

@@ -104,5 +104,16 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         ApplyReportGroupByFilter = 80,
         IncludePricing = 81,
         ReportGroupBy = 82,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        AreaSheetReportGroupBy = 83,
+        ColumnButtonWidth = 84,
+        ColumnLoadWidth = 85,
+        ColumnOtherWidth = 86,
+        DMXReport_ViewOption = 87,
+        ShowDevicesReportFilterBy = 88,
+        ShowLoadSchedulePreferenceValue = 89,
+        ShowLoadScheduleReportFilterBy = 90,
+        ShowLoadScheduleReportSortBy = 91,
+        ShowShadeScheduleReportFilterBy = 92
     }
 }

@@ -21,6 +21,10 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         FailedNormal = 0x07,
         FailedEmergencyNormal = 0x08,
         // members named by 007, written here; numbers not in the first commit
-        NEW = 0x9
+        NEW = 0x9,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        BALLAST_HW_FAILURE = 0xA,
+        CONNECTED = 0xC,
+        UNDEFINED = 0xD
     }
 }

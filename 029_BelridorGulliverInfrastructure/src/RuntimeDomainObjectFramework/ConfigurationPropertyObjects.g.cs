@@ -744,5 +744,27 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
 		propSwitchLegLampSetOrig_LampLifeExpectancy = 0xFB1A,
 		propSwitchLegLampSetOrig_LampPreWarningTime = 0xFB1B,
 		propModelControllableSettings_HighEnd = 0xFB1C,
+		// named by 016's mock objects (tweak properties, in the 0x08xx block; the enum is ushort and full at its top); numbers not in the first commit
+		SwitchOffOrFadeOut = 0x812,
+		ExtId = 0x813,
+		// named by 016's ProjectSyncManager (programming-model and device tweak properties, in the 0x08xx block); numbers not in the first commit
+		PROPERTYNUM_RAISE_LOWER_RATE = 0x814,
+		PROPERTYNUM_RAISE_LOWER_OPTION = 0x815,
+		PROPERTYNUM_IR_TRANSMIT_TIME_IN_0_25_SECONDS_INCREMENTS = 0x816,
+		PROPERTYNUM_TARGET_INTENSITY_IN_PROCESSOR_STEPS = 0x817,
+		PROPERTYNUM_TIME_SECONDS_TO_TARGET_INTENSITY = 0x818,
+		PROPERTYNUM_TARGET_TEMP_DEGREEC = 0x819,
+		PROPERTYNUM_LIGHTSENSOR_CALIBRATION_POINT_LUX = 0x81A,
+		PROPERTYNUM_LUX_DEADBAND = 0x81B,
+		PROPERTYNUM_LUX_INTEGRAL_GAIN = 0x81C,
+		PROPERTYNUM_LED_OFF_DELAY_MINUTES = 0x81D,
+		PROPERTYNUM_SWITCH_LEG_NUMBER = 0x81E,
+		PROPERTYNUM_STANDALONE_SWITCH_LEG_NUMBER = 0x81F,
+		// named by 016's tweak reports (in the 0x08xx block); numbers not in the first commit
+		WarmDimIsVibrancyPresent = 0x820,
+		FTS_CLOCK_GROUP = 0x821,
+		Alias = 0x822,
+		HVACScheduleEventSetpointCelsius = 0x823,
+		HVACScheduleEventSetpointFahrenheit = 0x824
 	}
 }

@@ -19,6 +19,9 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         Flash = 0x2,
         ExitIdentify = 0x3,
         Identify = 0x4,
-        DeviceStart = 0x5
+        DeviceStart = 0x5,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        NotStarted = 0x6,
+        Started = 0x7
     }
 }

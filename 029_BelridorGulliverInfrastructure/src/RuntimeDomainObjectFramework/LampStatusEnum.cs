@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         NotApplicable = 0x06,
         NotVerifiable = 0x07,
         // members named by 007, written here; numbers not in the first commit
-        NEW = 0x8
+        NEW = 0x8,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        FAILURE = 0x9
     }
 }

@@ -46,6 +46,20 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         MotorZoneBOpen = 79,
         MotorZoneBClose = 80,
         // members named by 014, written here; numbers not in the first commit
-        DimToLowEnd = 81
+        DimToLowEnd = 81,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Close = 82,
+        CloverOpenCloseHold = 83,
+        DaySceneCountdown = 84,
+        GradualOnOffScheduling = 85,
+        Invalid = 86,
+        LowerDisabled = 87,
+        Normal = 88,
+        Open = 89,
+        PushButtonGroup = 90,
+        RaiseDisabled = 91,
+        Reverse = 92,
+        Stop = 93,
+        SwitchedScheduling = 94
     }
 }

@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities;
 /// <summary>
 /// Abstracts Culture specific calculations.
 /// </summary>
-public class I18NUtilities
+public static class I18NUtilities
 {
 
 
@@ -66,7 +66,7 @@ public class I18NUtilities
     /// </summary>
     /// <param name="value">The value.</param>
     /// <returns></returns>
-    public static string ConvertToPercentString(uint value, bool truncateSpace = false)
+    public static string ConvertToPercentString(this uint value, bool truncateSpace = false)
     {
         NumberFormatInfo numberFormat = GetNumberFormatInfo(truncateSpace);
 
@@ -80,7 +80,7 @@ public class I18NUtilities
     /// </summary>
     /// <param name="value">The value.</param>
     /// <returns></returns>
-    public static string ConvertToPercentString(double value, bool truncateSpace = false)
+    public static string ConvertToPercentString(this double value, bool truncateSpace = false)
     {
         // GetNumberFormatInfo sets zero decimals, and the next line overrides that: 12.5 gets one
         // digit and 12.25 gets two.
@@ -95,7 +95,7 @@ public class I18NUtilities
     /// </summary>
     /// <param name="value">The value.</param>
     /// <returns></returns>
-    public static string ConvertToKelvinString(uint value)
+    public static string ConvertToKelvinString(this uint value)
     {
         // Always puts exactly one space between the number and the sign, whatever the culture.
         return String.Format("{0} {1}",
@@ -144,7 +144,7 @@ public class I18NUtilities
     /// </summary>
     /// <param name="value">The value.</param>
     /// <returns></returns>
-    public static string ConvertToPercentString(int value, bool truncateSpace = false)
+    public static string ConvertToPercentString(this int value, bool truncateSpace = false)
     {
         NumberFormatInfo numberFormat = GetNumberFormatInfo(truncateSpace);
 
@@ -181,7 +181,7 @@ public class I18NUtilities
     /// <param name="value">The value.</param>
     /// <param name="decimalPoints">Number of decimal points</param>
     /// <returns></returns>
-    public static string ConvertToPercentString(double value, int decimalPoints)
+    public static string ConvertToPercentString(this double value, int decimalPoints)
     {
         //Setup a specific number format
         NumberFormatInfo numberFormat = (NumberFormatInfo)(I18NManager.CurrentCulture.NumberFormat).Clone();
@@ -300,7 +300,7 @@ public class I18NUtilities
     /// <param name="value">string value</param>
     /// <param name="errorStringKey">error string key</param>
     /// <returns>valid integer value</returns>
-    public static int GetIntegerValueFromPercentString(string value, I18NStringKey errorStringKey)
+    public static int GetIntegerValueFromPercentString(this string value, I18NStringKey errorStringKey)
     {
         // Null, empty or non-integer input, including decimals such as "12.5", raises
         // PreValidationException with the given key.

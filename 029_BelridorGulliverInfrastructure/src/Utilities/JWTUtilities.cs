@@ -75,7 +75,7 @@ public static partial class JWTUtilities
         return Convert.ToBase64String(publicKeyCollection.GetDerEncoded());
     }
 
-    public static T GetPayload<T>(string jwt)
+    public static T GetPayload<T>(this string jwt)
     {
         var handler = new JwtSecurityTokenHandler();
         // ReadJwtToken only parses the token and does not check the signature; a malformed string

@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         private Action<ObservableCollection<T>> sortCriteria;
         private readonly ObservableCollection<T> sourceCollection;
         private bool disposed = false;
-        public ObservableSortedCollection(ObservableCollection<T> collection, Action<ObservableCollection<T>> sortCriteria, string[] properties) : base()
+        public ObservableSortedCollection(ObservableCollection<T> collection, Action<ObservableCollection<T>> sortCriteria, params string[] properties) : base()
         {
 
             // The source is copied and sorted in a separate collection first, so this collection

@@ -231,6 +231,13 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
         Pricing_USD = 4611686018427387904,
         Superuser = 4611686018427387905,
         OblaniaSystemChannel = 4611686018427387906,
-        NoChannels = 4611686018427387907
+        NoChannels = 4611686018427387907,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        DirectToDistributorSSOUser = 4611686018427387908,
+        QSE_CI_NWK_E = 4611686018427387909,
+        QSE_NWK_D = 4611686018427387910,
+        QSE_NWK_E = 4611686018427387911,
+        QSE_NWK_WBX_E = 4611686018427387912,
+        QSE_R_BH_E = 4611686018427387913
     }
 }

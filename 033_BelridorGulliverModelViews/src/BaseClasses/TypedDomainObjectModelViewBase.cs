@@ -7,5 +7,9 @@ namespace Belridor.Gulliver.ModelViews.BaseClasses
 	/// </summary>
 	public class TypedDomainObjectModelViewBase<T> : DomainObjectModelViewBase where T : DomainObjectBase
 	{
+		/// <summary>
+		/// The domain object as its own type.
+		/// </summary>
+		protected T TypedDomainObject => (T)DomainObject;
 	}
 }

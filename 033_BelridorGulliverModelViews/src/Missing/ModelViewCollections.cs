@@ -8,9 +8,9 @@ using static Belridor.Gulliver.ModelViews.DomainObjectModelViewBase;
 
 namespace Belridor.Gulliver.ModelViews
 {
-    public class SmartLampModelViewCollection : ModelViewCollectionBase<SmartLamp, SmartLampModelView>
+    public class SmartLampModelViewCollection : ModelViewCollectionBase<SmartLampBase, SmartLampModelView>
     {
-        public SmartLampModelViewCollection(BelridorObservableReadOnlyCollection<SmartLamp> domainObjectCollection, DomainObjectModelViewBase ownerModelView)
+        public SmartLampModelViewCollection(BelridorObservableReadOnlyCollection<SmartLampBase> domainObjectCollection, DomainObjectModelViewBase ownerModelView)
             : base(domainObjectCollection, ownerModelView)
         {
         }

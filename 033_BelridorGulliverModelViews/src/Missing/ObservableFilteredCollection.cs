@@ -19,6 +19,11 @@ namespace Belridor.Gulliver.ModelViews
         private readonly IEnumerable<T> source;
         private readonly string[] propertyNames;
 
+        /// <summary>
+        /// One shared empty view (of an empty source), for the lists a base class does not hold.
+        /// </summary>
+        public static readonly ObservableFilteredCollection<T> DUMMY_FILTERED_COLLECTION = new ObservableFilteredCollection<T>(null, new List<T>());
+
         public ObservableFilteredCollection(Predicate<T> filter, IEnumerable<T> source, params string[] propertyNames)
         {
             this.filter = filter;

@@ -46,6 +46,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
         /// generation.
         /// </summary>
         private static ILogger Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         /// <summary>
         /// Default text font, used for wallplate physical engraving slots and for ordinary keypad
@@ -496,7 +497,8 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                            areaModelView.ParentAreaModelView.FullPathWithoutRootArea, areaModelView.Name, enclosureDeviceModelView.ParentModelView.Id);
                     }
                     // Enclosure devices always get gang position 1 and a literal true flag; the
-                    // last argument carries the device's own IsEngravingSupported value.
+                    // argument after the id carries the device's own IsEngravingSupported value; it is neither
+                    // a control station device nor ordered.
                     EngravingManager.DeviceNode.Create(enclosureDeviceModelView.Name,
                          enclosureDeviceModelView.ModelNumber,
                          1,
@@ -506,7 +508,9 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                          areaModelView.Name,
                          enclosureDeviceModelView.ParentModelView.Name,
                          enclosureDeviceModelView.Id,
-                         enclosureDeviceModelView.IsEngravingSupported);
+                         enclosureDeviceModelView.IsEngravingSupported,
+                         false,
+                         false);
                 }
             }
 
@@ -643,7 +647,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                 else
                 {
                     controlStationDevice = EngravingManager.DeviceNode.Create(csdModelView.Name, csdModelView.ModelNumber, csdModelView.GangPosition, csdModelView.BelridorModelNumber, false,
-                        areaModelView.ParentAreaModelView.FullPathWithoutRootArea, areaModelView.Name, parentControlStation.Name, csdModelView.Id, devideSupportsFaceplate, true);
+                        areaModelView.ParentAreaModelView.FullPathWithoutRootArea, areaModelView.Name, parentControlStation.Name, csdModelView.Id, devideSupportsFaceplate, true, false);
                 }
             }
             else if(csdModelView.DeviceClassType == DeviceClass.DaliControlMount)
@@ -671,7 +675,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                 // The fourth argument is empty for RF dart keypads in products where
                 // IsQuantumOrStandAloneQS holds, and the plain model number in every other case.
                 controlStationDevice = EngravingManager.DeviceNode.Create(csdModelView.Name, csdModelView.ModelNumber, csdModelView.GangPosition, hashedModelNumber, false,
-                areaModelView.ParentAreaModelView.FullPathWithoutRootArea, areaModelView.Name, parentControlStation.Name, csdModelView.Id, devideSupportsFaceplate, true);
+                areaModelView.ParentAreaModelView.FullPathWithoutRootArea, areaModelView.Name, parentControlStation.Name, csdModelView.Id, devideSupportsFaceplate, true, false);
                 // AddButtonKitNode is true except for 4-button engravable models, which reach this
                 // branch when Is4BPico is false.
                 controlStationDevice.AddButtonKitNode = !csdModelView.ModelInfo.Is4ButtonEngravable;

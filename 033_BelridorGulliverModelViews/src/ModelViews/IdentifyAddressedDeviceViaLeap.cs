@@ -18,6 +18,8 @@ namespace Belridor.Gulliver.ModelViews.ModelViews;
 [BelridorLogging]
 public class IdentifyAddressedDeviceViaLeap : IIdentifyAddressedDeviceCommand
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Method to start the Identify on the Device via Leap.
     /// </summary>

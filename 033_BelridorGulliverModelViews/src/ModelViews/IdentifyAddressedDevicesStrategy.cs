@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.ModelViews.ModelViews;
 [BelridorLogging]
 public class IdentifyAddressedDevicesStrategy
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Assigned exactly once on every constructor branch, so it is never null after construction;
     /// being readonly, the protocol choice cannot change for the life of the instance.

@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.ModelViews.ModelViews;
 [BelridorLogging]
 public class IdentifyAddressedLoadViaLeap : IIdentifyAddressedDeviceCommand
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Method to start the Identify on the Device via Leap.
     /// </summary>

@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.ModelViews.ModelViews;
 [BelridorLogging]
 public class IdentifyUnaddressedDeviceViaLeap : IIdentifyUnaddressedDeviceCommand
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Method to start the Identify for unaddress device from the Detected System.
     /// </summary>

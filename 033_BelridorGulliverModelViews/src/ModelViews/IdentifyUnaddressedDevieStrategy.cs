@@ -16,6 +16,8 @@ namespace Belridor.Gulliver.ModelViews.ModelViews;
 [BelridorLogging]
 public class IdentifyUnaddressedDevieStrategy
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Assigned on both constructor branches; it holds either IdentifyUnaddressedDeviceViaLeap or
     /// IdentifyViaIpl.

@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.ModelViews.ModelViews;
 [BelridorLogging]
 public class IdentifyViaIpl : IIdentifyUnaddressedDeviceCommand, IIdentifyAddressedDeviceCommand
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Method to start the Identify process on the Device via Ipl.
     /// </summary>

@@ -34,6 +34,8 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
     [BelridorLogging]
     public static class UpdateLoadInRealTimeViaLeap
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// A 45-second time span written as hours:minutes:seconds.fraction. ZoneIdentifyCommand
         /// passes it unchanged as the timeout argument of StartIdentifyCommand.
@@ -104,7 +106,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                     break;
                 // GoToLevel has no shade group command here, so nothing is sent and the status is
                 // not touched.
-                case AssignmentCommandType.GoToLevel:
+                case AssignmentCommandType.GotoLevel:
                     break;
                 default:
                     shadeGroupModelView.CurrentRealTimeStatus = RealTimeStatus.None;
@@ -129,7 +131,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                 case AssignmentCommandType.ShadeGroupLevel:
                     // The scene controller's scenes are looked up by Number, so the level must
                     // equal an existing scene number.
-                    SceneController sceneController = shadeGroupModelView.SceneController;
+                    SceneControllerModelView sceneController = shadeGroupModelView.SceneController;
                     // Worked example: a level of 3 selects the scene whose Number is 3, and that
                     // scene's Id, not the number, is sent. Single throws if no scene has that
                     // number or if several share it.
@@ -163,7 +165,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                     RaiseLowerLiftTilt(shadeGroupModelView, assignmentCommandType, level);
                     break;
                 // GoToLevel is accepted but sends nothing, matching the preset path.
-                case AssignmentCommandType.GoToLevel:
+                case AssignmentCommandType.GotoLevel:
                     break;
                 default:
                     shadeGroupModelView.CurrentRealTimeStatus = RealTimeStatus.None;
@@ -227,10 +229,10 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                 // listed are reset to None.
                 switch (zoneModelView.ControlType)
                 {
-                    case ControlType.Relay:
+                    case ControlType.RELAY:
                     case ControlType.RelayRGBE:
                         if ((assignmentCommandType == AssignmentCommandType.SwitchedLevel) || (assignmentCommandType == AssignmentCommandType.BluetoothSwitchLevel) ||
-                            (assignmentCommandType == AssignmentCommandType.GoToLevel))
+                            (assignmentCommandType == AssignmentCommandType.GotoLevel))
                         {
                             // Finds the level parameter whose DisplayValue equals the preset's
                             // Level and sends its DisplayString as the switched level. First
@@ -242,7 +244,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                         }
                         break;
                     case ControlType.Dimmer:
-                        if ((assignmentCommandType == AssignmentCommandType.Level) || (assignmentCommandType == AssignmentCommandType.GoToLevel))
+                        if ((assignmentCommandType == AssignmentCommandType.Level) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
                         {
                             // Dimmers take the numeric preset level directly, with both fade and
                             // delay converted to strings.
@@ -252,7 +254,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                         }
                         break;
                     case ControlType.Fan1SpeedSwitch:
-                        if ((assignmentCommandType == AssignmentCommandType.FanSpeed) || (assignmentCommandType == AssignmentCommandType.GoToLevel))
+                        if ((assignmentCommandType == AssignmentCommandType.FanSpeed) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
                         {
                             var fanSpeedString = presetAssignmentModelView.LevelParameterCollection.First(level => level.DisplayValue == presetAssignmentModelView.Level).DisplayString;
                             // Removes every hyphen and trims only the outer whitespace. Spaces
@@ -265,7 +267,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                         break;
 
                     case ControlType.CCO:
-                        if ((assignmentCommandType == AssignmentCommandType.CCOLevel) || (assignmentCommandType == AssignmentCommandType.GoToLevel))
+                        if ((assignmentCommandType == AssignmentCommandType.CCOLevel) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
                         {
                             // The CCO level is sent as the description string of the matching
                             // CCOLevel member. GetCCOLevelForCommand does that mapping.
@@ -274,7 +276,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                         }
                         break;
                     case ControlType.Receptacle:
-                        if ((assignmentCommandType == AssignmentCommandType.SwitchedLevel) || (assignmentCommandType == AssignmentCommandType.GoToLevel))
+                        if ((assignmentCommandType == AssignmentCommandType.SwitchedLevel) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
                         {
                             // Receptacles use the display string of the matching level parameter,
                             // the same way relays do, together with a delay.
@@ -323,10 +325,10 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
             PresetAssignmentModelView presetAssignmentModelView = zoneModelView.AssociatedPresetAssignmentModelView;
             switch (zoneModelView.ControlType)
             {
-                case ControlType.Relay:
+                case ControlType.RELAY:
                 case ControlType.RelayRGBE:
                     if ((assignmentCommandType == AssignmentCommandType.SwitchedLevel) || (assignmentCommandType == AssignmentCommandType.BluetoothSwitchLevel) ||
-                        (assignmentCommandType == AssignmentCommandType.GoToLevel))
+                        (assignmentCommandType == AssignmentCommandType.GotoLevel))
                     {
                         // The level argument is the DisplayValue key in the preset's level table.
                         // First throws if the table has no such key.
@@ -335,7 +337,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                     }
                     break;
                 case ControlType.Dimmer:
-                    if ((assignmentCommandType == AssignmentCommandType.Level) || (assignmentCommandType == AssignmentCommandType.GoToLevel))
+                    if ((assignmentCommandType == AssignmentCommandType.Level) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
                     {
                         // The integer level is widened to the float the dimmed level command
                         // takes. Fade and delay still come from the associated preset.
@@ -344,7 +346,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                     }
                     break;
                 case ControlType.Fan1SpeedSwitch:
-                    if ((assignmentCommandType == AssignmentCommandType.FanSpeed) || (assignmentCommandType == AssignmentCommandType.GoToLevel))
+                    if ((assignmentCommandType == AssignmentCommandType.FanSpeed) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
                     {
                         // Same hyphen removal and outer trim as the preset path, so both paths
                         // send the same fan speed string for the same level.
@@ -355,7 +357,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                     break;
 
                 case ControlType.CCO:
-                    if ((assignmentCommandType == AssignmentCommandType.CCOLevel) || (assignmentCommandType == AssignmentCommandType.GoToLevel))
+                    if ((assignmentCommandType == AssignmentCommandType.CCOLevel) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
                     {
                         // The level is mapped through the preset's table to a CCOLevel description
                         // string.
@@ -364,7 +366,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                     }
                     break;
                 case ControlType.Receptacle:
-                    if ((assignmentCommandType == AssignmentCommandType.SwitchedLevel) || (assignmentCommandType == AssignmentCommandType.GoToLevel))
+                    if ((assignmentCommandType == AssignmentCommandType.SwitchedLevel) || (assignmentCommandType == AssignmentCommandType.GotoLevel))
                     {
                         // Receptacle levels are resolved through the same display-value table as
                         // relays.

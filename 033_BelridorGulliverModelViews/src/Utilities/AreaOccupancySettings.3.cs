@@ -638,7 +638,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                             }
                             else if (IsValueContainedInDefaultValuesOfOccupancyGroup(valueToBeSet) && this.AssociatedAreaModelView.OccupancyGroupModelView != null && this.AssociatedAreaModelView.OccupancyGroupModelView.OccupiedLevel == Convert.ToInt32(valueToBeSet, CultureInfo.InvariantCulture))
                             {
-                                UpdateOccupiedLevelOnAreaSceneUpdation(AssociatedAreaModelView, DimmedLevels.UnaffectedParamValue);
+                                UpdateOccupiedLevelOnAreaSceneUpdation(AssociatedAreaModelView, ProgrammingHelper.UNAFFECTED_LEVEL_VALUE);
                                 RecalculateAfterHourControlTypeAndOccupancyProgrammingTypeOnTree(AssociatedAreaModelView.ParentAreaModelView);
                             }
                             else
@@ -761,7 +761,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                         // A rejected value puts WarningLevelString back to the label of the stored
                         // level, or to null if none was ever stored. Rejected text is therefore
                         // not left on display.
-                        this.WarningLevelString = this.warningLevel == null ? null : this.GetParameterDisplayStringForValue(this.OccupiedLevelCollection, this.warningLevel.Value);
+                        this.WarningLevelString = this.warningLevel == null ? null : GetParameterDisplayStringForValue(this.OccupiedLevelCollection, this.warningLevel.Value);
                     }
                 }
             }
@@ -779,7 +779,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
             // While the occupancy group is UntilVacant, only the unaffected level is stored, and
             // other levels are silently dropped. An area without an occupancy group always stores
             // the value.
-            if (this.AssociatedAreaModelView.OccupancyGroupModelView == null || this.AssociatedAreaModelView.OccupancyGroupModelView.OccupancyProgrammingType != OccupancyProgrammingType.UntilVacant || occupiedLevelVaue == DimmedLevels.UnaffectedParamValue)
+            if (this.AssociatedAreaModelView.OccupancyGroupModelView == null || this.AssociatedAreaModelView.OccupancyGroupModelView.OccupancyProgrammingType != OccupancyProgrammingType.UntilVacant || occupiedLevelVaue == ProgrammingHelper.UNAFFECTED_LEVEL_VALUE)
             {
                 this.occupiedLevelString = valueToBeSet;
                 this.OccupiedLevel = occupiedLevelVaue;
@@ -792,7 +792,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// </summary>
         private void UpdateWarningLevelString(string valueToBeSet, int warningLevelValue)
         {
-            if (this.AssociatedAreaModelView.OccupancyGroupModelView == null || this.AssociatedAreaModelView.OccupancyGroupModelView.OccupancyProgrammingType != OccupancyProgrammingType.UntilVacant || warningLevelValue == DimmedLevels.UnaffectedParamValue)
+            if (this.AssociatedAreaModelView.OccupancyGroupModelView == null || this.AssociatedAreaModelView.OccupancyGroupModelView.OccupancyProgrammingType != OccupancyProgrammingType.UntilVacant || warningLevelValue == ProgrammingHelper.UNAFFECTED_LEVEL_VALUE)
             {
                 this.warningLevelString = valueToBeSet;
                 this.WarningLevel = warningLevelValue;

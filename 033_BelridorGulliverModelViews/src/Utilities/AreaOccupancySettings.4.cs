@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                                 unoccupiedLevelString = parameterValue.DisplayString;
                                 UnoccupiedLevel = parameterValue.DisplayValue;
                             }
-                            else if (this.IsValueContainedInDefaultValuesOfOccupancyGroup(valueToBeSet) && AssociatedAreaModelView.OccupancyGroupModelView != null &&
+                            else if (IsValueContainedInDefaultValuesOfOccupancyGroup(valueToBeSet) && AssociatedAreaModelView.OccupancyGroupModelView != null &&
                                         AssociatedAreaModelView.OccupancyGroupModelView.UnoccupiedLevel == Convert.ToInt32(valueToBeSet, System.Globalization.CultureInfo.InvariantCulture))
                             {
                                 // Taken only when the number is one of the occupancy group

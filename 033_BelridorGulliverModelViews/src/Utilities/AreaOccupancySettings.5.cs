@@ -269,12 +269,12 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                     {
                         if (isAreaContainedNoneOccupancyControlType)
                         {
-                            UpdateAreaOccupancyControlType(Area.OccupancyControlType.NONE, this);
+                            UpdateAreaOccupancyControlType(Area.OccupancyControlType.None, this);
                             RecalculateAfterHourControlTypeAndOccupancyProgrammingTypeOnTree(AssociatedAreaModelView.ParentAreaModelView);
                         }
                     }
                 }
-                else if (AssociatedAreaModelView.AreaOccupancyControlType == Area.OccupancyControlType.NONE)
+                else if (AssociatedAreaModelView.AreaOccupancyControlType == Area.OccupancyControlType.None)
                 {
                     if (!isAreaContainedNoneOccupancyControlType)
                     {

@@ -236,7 +236,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         // For this one product type the flag is set before copying, so
         // UpdateSettingsWithOccupancyGroupValues runs its ancestor recalculation at once instead
         // of through the dispatcher.
-        if (GulliverConfiguration.Instance.ProductType == ProductType.Homeworks)
+        if (GulliverConfiguration.Instance.ProductType == ProductType.HomeWorks)
         {
           occupancySettingsInitialized = true;
         }
@@ -251,9 +251,9 @@ namespace Belridor.Gulliver.ModelViews.Utilities
           // Raw group levels become display strings by looking them up in a level collection; the
           // warning level is looked up in the occupied-level collection, not in a collection of
           // its own.
-          this.OccupiedLevelString = this.GetParameterDisplayStringForValue(this.OccupiedLevelCollection, this.AssociatedAreaModelView.OccupancyGroupModelView.OccupiedLevel);
-          this.UnoccupiedLevelString = this.GetParameterDisplayStringForValue(this.UnoccupiedLevelCollection, this.AssociatedAreaModelView.OccupancyGroupModelView.UnoccupiedLevel);
-          this.WarningLevelString = this.GetParameterDisplayStringForValue(this.OccupiedLevelCollection, this.AssociatedAreaModelView.OccupancyGroupModelView.WarningLevel);
+          this.OccupiedLevelString = GetParameterDisplayStringForValue(this.OccupiedLevelCollection, this.AssociatedAreaModelView.OccupancyGroupModelView.OccupiedLevel);
+          this.UnoccupiedLevelString = GetParameterDisplayStringForValue(this.UnoccupiedLevelCollection, this.AssociatedAreaModelView.OccupancyGroupModelView.UnoccupiedLevel);
+          this.WarningLevelString = GetParameterDisplayStringForValue(this.OccupiedLevelCollection, this.AssociatedAreaModelView.OccupancyGroupModelView.WarningLevel);
           // Runs after the level strings are set, then pushes the after-hours flag to the project.
           UpdateSettingsWithOccupancyGroupValues();
           UpdateAreaHasAfterHourEnabled();
@@ -708,7 +708,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
       bool isAfterHourEnabled = AssociatedAreaModelView.OccupancyGroupModelView.IsAfterHoursEnabledAreaPresentInGroup;
       if (!AssociatedAreaModelView.OccupancyGroupModelView.IsDefaultGroup && isAfterHourEnabled == true)
       {
-        this.UpdateAreaOccupancyControlType(OccupancyControlType.AfterHours, this);
+        UpdateAreaOccupancyControlType(OccupancyControlType.AfterHours, this);
         // Total = after-hours timeout + warning timeout, both taken from the group.
         SetInternalTotalTimeout(AssociatedAreaModelView.OccupancyGroupModelView.AfterHoursTimeout + AssociatedAreaModelView.OccupancyGroupModelView.WarningLevelTimeout, AssociatedAreaModelView.OccupancyGroupModelView.WarningLevelTimeout);
         WarningLevelTimeout = AssociatedAreaModelView.OccupancyGroupModelView.WarningLevelTimeout;

@@ -67,8 +67,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 if (sensorModelView.ParentModelView.ObjectType == Infrastructure.DomainObjectFramework.ObjectType.ControlStationDevice)
                 {
                     if ((((sensorModelView.ParentModelView as ControlStationDeviceModelView).DeviceClassType).IsPICOKeypad()
-                        && ((sensorModelView.ParentModelView as ControlStationDeviceModelView).ModelInfo.SystemTypes & ModelInfo.SystemType.Lighting) > 0)
-                        || (sensorModelView.ParentModelView as ControlStationDeviceModelView).DeviceType == ModelInfo.ControlStationDeviceType.AvienaPico)
+                        && ((sensorModelView.ParentModelView as ControlStationDeviceModelView).ModelInfo.SystemTypes & ModelInfo.SystemTypes.Lighting) > 0)
+                        || (sensorModelView.ParentModelView as ControlStationDeviceModelView).DeviceType.Equals(ModelInfo.ControlStationDeviceType.AvienaPico))
                     {
                         containsInfrared = true;
                         return containsInfrared;
@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 if (sensorModelView.ParentModelView.ObjectType == ObjectType.OccupancyGroup
                     && sensorModelView.ParentModelView as SensorGroupModelView is SensorGroupModelView view
                     && (!view.HasSecondarySensor.Equals(true)
-                    && (view.ModelInfo.SystemTypes & ModelInfo.SystemType.Lighting) > 0))
+                    && (view.ModelInfo.SystemTypes & ModelInfo.SystemTypes.Lighting) > 0))
                 {
                     containsInfrared = true;
                 }

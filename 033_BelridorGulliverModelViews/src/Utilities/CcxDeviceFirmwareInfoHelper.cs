@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// The offered app and boot versions are read from the same content. A missing OS or Boot
         /// section gives null, which CanUpgrade treats as no upgrade.
         /// </summary>
-        internal static DeviceFirmwareUpgradeType GetUpgradeType(FirmwareContent content)
+        internal static DeviceFirmwareUpgradeType GetUpgradeType(this FirmwareContent content)
         {
             return GetUpgradeType(content,
                 content.OS?.AvailableForUpload?.DisplayName,
@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// internal boot line comes before the internal app line, then each external content adds
         /// its boot line before its app line.
         /// </summary>
-        internal static string GetFirmwareUpToDateString(IFirmwareUpgradableObject device)
+        internal static string GetFirmwareUpToDateString(this IFirmwareUpgradableObject device)
         {
             List<string> allFirmwareVersions = new List<string>();
 
@@ -134,7 +134,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// The up-to-date section comes first. Each section is headed by its localized title and
         /// left out entirely when its list is empty.
         /// </summary>
-        public static string BuildFirmwareStatusSummary(List<string> upToDateList,
+        public static string BuildFirmwareStatusSummary(this List<string> upToDateList,
             List<string> updateAvailableList)
         {
             List<string> lines = new List<string>();
@@ -240,7 +240,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// The boot wrapper passes the boot wording for both the current-version line and the
         /// offered-version line.
         /// </summary>
-        internal static void AddBootFirmwareUpdateInfo(string currentVersion,
+        internal static void AddBootFirmwareUpdateInfo(this string currentVersion,
             string availableVersion,
             ref List<string> upToDate,
             ref List<string> updateList)
@@ -256,7 +256,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// <summary>
         /// The app wrapper is the same as the boot one but passes the app wording.
         /// </summary>
-        internal static void AddAppFirmwareUpdateInfo(string currentVersion,
+        internal static void AddAppFirmwareUpdateInfo(this string currentVersion,
             string availableVersion,
             ref List<string> upToDate,
             ref List<string> updateList)
@@ -336,7 +336,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// Only when they are None are the external flags checked, and a null external map counts
         /// as nothing to update.
         /// </summary>
-        public static bool IsFirmwareUpgradeNeeded(IFirmwareUpgradableObject device)
+        public static bool IsFirmwareUpgradeNeeded(this IFirmwareUpgradableObject device)
         {
             if (device.DeviceFirmwareUpgradeType == DeviceFirmwareUpgradeType.None)
             {

@@ -48,13 +48,13 @@ namespace Belridor.Gulliver.ModelViews.Utilities
             // getters.
             return CcxStrength switch
             {
-                CcxLinkHealthStatus.Strong => BelridorI18NReader.GetReader().GetInstance()
+                CcxLinkHealthStatus.Good => BelridorI18NReader.GetReader().GetInstance()
                     .GetString(I18NStringKey.ELEMENT_38994),
-                CcxLinkHealthStatus.Fair => BelridorI18NReader.GetReader().GetInstance()
+                CcxLinkHealthStatus.Okay => BelridorI18NReader.GetReader().GetInstance()
                     .GetString(I18NStringKey.ELEMENT_24945),
-                CcxLinkHealthStatus.Weak => BelridorI18NReader.GetReader().GetInstance()
+                CcxLinkHealthStatus.Poor => BelridorI18NReader.GetReader().GetInstance()
                     .GetString(I18NStringKey.ELEMENT_38993),
-                CcxLinkHealthStatus.Down => BelridorI18NReader.GetReader().GetInstance()
+                CcxLinkHealthStatus.Offline => BelridorI18NReader.GetReader().GetInstance()
                     .GetString(I18NStringKey.ELEMENT_3202),
                 _ => BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ELEMENT_48976),
             };
@@ -74,170 +74,170 @@ namespace Belridor.Gulliver.ModelViews.Utilities
             resolutionMap = new()
             {
                 {
-                    (CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Strong,
-                            CcxLinkHealthStatus.Strong),
+                    (CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Good,
+                            CcxLinkHealthStatus.Good),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_2233882048_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Fair,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Okay,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_3327649590_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Weak,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Poor,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_3327649590_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Strong,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Good,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_451921621_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Fair,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Okay,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_451921621_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Weak,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Poor,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_185455651_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Strong,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Good,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_2506999758_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Fair,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Okay,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_2506999758_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Weak,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Poor,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_2506999758_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Strong,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Good,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_2905427999_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Fair,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Okay,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_3327649590_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Weak,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Poor,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_185455651_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Strong,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Good,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_3609663435_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Fair,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Okay,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_3609663435_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Weak,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Poor,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_427648419_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Strong,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Good,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_427648419_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Fair,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Okay,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_427648419_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Weak,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Poor,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_427648419_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Strong,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Good,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_853206086_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Fair,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Okay,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_853206086_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Strong, CcxLinkHealthStatus.Weak,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Good, CcxLinkHealthStatus.Poor,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_853206086_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Strong,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Good,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_853206086_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Fair,
-                            CcxLinkHealthStatus.Fair),
+                    (CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Okay,
+                            CcxLinkHealthStatus.Okay),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_853206086_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Fair, CcxLinkHealthStatus.Weak,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Okay, CcxLinkHealthStatus.Poor,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_853206086_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Strong,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Good,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_853206086_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Fair,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Okay,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_853206086_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Weak, CcxLinkHealthStatus.Weak,
-                            CcxLinkHealthStatus.Weak),
+                    (CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Poor, CcxLinkHealthStatus.Poor,
+                            CcxLinkHealthStatus.Poor),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.RESOLUTION_0_853206086_LUTRONGULLIVERSIDEA)
                 },
                 {
-                    (CcxLinkHealthStatus.Down, CcxLinkHealthStatus.Down, CcxLinkHealthStatus.Down,
-                            CcxLinkHealthStatus.Down),
+                    (CcxLinkHealthStatus.Offline, CcxLinkHealthStatus.Offline, CcxLinkHealthStatus.Offline,
+                            CcxLinkHealthStatus.Offline),
                         BelridorI18NReader.GetReader().GetInstance()
                             .GetString(I18NStringKey.Resolution_Unresolved_BelridorGulliverSIDEA)
                 },

@@ -228,5 +228,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         [I18NInformation(35886)]
         [FeatureFlagType(FeatureFlagType.OccupancyTestMode)]
         EndOccupancyTestMode,
+        // named by TerminalWindowCommand, written here; numbers not in the first commit
+        GetSensorReading = 36,
+        GetAmbientLightSensorReading = 37,
     }
 }

@@ -325,7 +325,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // With processOnlyAvailableDevices false, every remaining device is updated,
                 // including those without an entry. For those, UpdateStatus only sets the
                 // diagnostics status, and a null status becomes NotResponding.
-                if (processOnlyAvailableDevices && deviceStatus != Availability.Available.ToString()) continue;
+                if (processOnlyAvailableDevices && deviceStatus != DeviceStatusResult.Available) continue;
 
                 // ControllingProcessor was checked for null by ReadAllDevicesStatusAssignedOnLink
                 // before polling began.
@@ -481,8 +481,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 discoverableLinkDeviceIdentifyData.ErrorCode = readingError;
                 // The counts become null when no count info came back, replacing any earlier
                 // values.
-                discoverableLinkDeviceIdentifyData.DiscoveredLightsCount = deviceCountInfo?.DiscoveredDevices;
-                discoverableLinkDeviceIdentifyData.CommunicatingLightsCount = deviceCountInfo?.CommunicatingDevices;
+                discoverableLinkDeviceIdentifyData.DiscoveredLightsCount = deviceCountInfo?.Found;
+                discoverableLinkDeviceIdentifyData.CommunicatingLightsCount = deviceCountInfo?.Onboarded;
             }
         }
 

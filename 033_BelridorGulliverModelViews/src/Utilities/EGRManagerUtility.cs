@@ -157,7 +157,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// </summary>
         /// <param name="contentPosition">Content position.</param>
         /// <returns>Returns the vertical alignment from content position for physical engravings.</returns>
-        public static PhysicalEngravingVerticalAlignment GetVerticalAlignmentFromContentPosition(EngravingContentPosition contentPosition)
+        public static PhysicalEngravingVerticalAlignment GetVerticalAlignmentFromContentPosition(this EngravingContentPosition contentPosition)
         {
             // Only Below maps to Bottom; every other position, including Right, maps to Top.
             // Together with the horizontal mapping below, Below gives (Center, Bottom) and Right

@@ -28,6 +28,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
     [BelridorLogging]
     public class EngravingValidator
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Test engraving data provider for validating engraving assembly.
         /// </summary>

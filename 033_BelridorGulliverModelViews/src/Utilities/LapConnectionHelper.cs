@@ -26,6 +26,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
     [BelridorLogging]
     internal static class LapConnectionHelper
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         #region Constants
 
         private const string ResidentialCertificateFileName = "residential_local_access.pfx";
@@ -53,8 +55,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // other product type gets the commercial file.
                 switch (GulliverConfiguration.Instance.ProductType)
                 {
-                    case ProductType.Ra3:
-                    case ProductType.Homeworks:
+                    case ProductType.RA3:
+                    case ProductType.HomeWorks:
                         return ResidentialCertificateFileName;
                     case ProductType.MyRoom:
                         return MyRoomCertificateFileName;
@@ -73,10 +75,10 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // expect the MyRoom and Athena subjects.
                 switch (GulliverConfiguration.Instance.ProductType)
                 {
-                    case ProductType.Ra3:
+                    case ProductType.RA3:
                         return new List<string> { RootCertificateNameRa3 };
 
-                    case ProductType.Homeworks:
+                    case ProductType.HomeWorks:
                         return new List<string> { RootCertificateNameHwqs };
 
                     case ProductType.Quantum:
@@ -141,8 +143,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 // use the MyRoom development subject.
                 switch (GulliverConfiguration.Instance.ProductType)
                 {
-                    case ProductType.Ra3:
-                    case ProductType.Homeworks:
+                    case ProductType.RA3:
+                    case ProductType.HomeWorks:
                         return RootCertificateNameForDevelopHwqs;
                     case ProductType.Quantum:
                         return RootCertificateNameForDevelopQuantum;

@@ -23,6 +23,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities;
 [BelridorLogging]
 public class ProcessorLogsUploader : IProcessorLogsUploader
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Sends the logs upload request to a list of processors and tracks the event to Azure Analytics
     /// </summary>

@@ -167,7 +167,7 @@ public class SensorOccupancySettings : NotifiableDependencyObjectBase
                 case nameof(SensorManualTimeout):
                     validationResult = SetSensorManualTimeout(value);
                     break;
-                case nameof(OccupancyType):
+                case "OccupancyType":
                     validationResult = SetOccupancyType(value);
                     break;
                 case nameof(TotalTimeout):

@@ -23,6 +23,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
     [BelridorLogging]
     public class ExtractDeviceLogManager
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Keyed by progress resource href; a null value is a placeholder for a processor whose
         /// request succeeded but which has not sent a usable summary yet. It is replaced at the
@@ -111,7 +113,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         {
             var result = false;
             if (processorMV.GetCommunicationClient() is null ||
-                processorMV.ProcessorResponseState is DeviceResponseStateEnum.UnableToCommunicateWithDevice)
+                processorMV.ProcessorResponseState is DeviceResponseStateEnum.NotResponding)
             {
                 Log.LogError("Device Log Extraction | {reference} | Unable to communicate with the processor", GetReferenceLogText(processorMV));
                 return result;
@@ -336,6 +338,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities
     [BelridorLogging]
     public class ProcessorDeviceLogExtractionHandler : IDisposable
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private readonly LeapCommunicationManager leapCommunicationManager;
         /// <summary>
         /// Signalled by the response callback; the wait in WaitForExtractDeviceLogCreateToFinish
@@ -413,7 +417,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 int maximumTimeoutInMilliSecond = SupportFileProviderHelper.GetMaximumTimeInMiliSecondForExtractingDeviceLog(new List<ProcessorModelView>() { this.processor });
                 if (this.responseWaitHandle.WaitOne(maximumTimeoutInMilliSecond))
                 {
-                    if (this.requestResponse?.Header is ResponseHeader responseHeader &&
+                    if (this.requestResponse?.Header is LeapCommandResponseHeader responseHeader &&
                         responseHeader.StatusCode == "201 Created" &&
                         responseHeader.MessageBodyType == "OneFilePackageDefinition")
                     {

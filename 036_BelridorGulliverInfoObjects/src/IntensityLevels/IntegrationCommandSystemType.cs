@@ -23,6 +23,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// <summary>
         /// Brand Name of a PMS Provider (Not a Constant Value)
         /// </summary>
-        HOTSOS = 3
+        HOTSOS = 3,
+        // named by 033, written here; numbers not in the first commit
+        None = 4
     }
 }

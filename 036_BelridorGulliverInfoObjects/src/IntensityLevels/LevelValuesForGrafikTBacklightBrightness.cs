@@ -18,5 +18,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         [I18NInformation(I18NLabels.High)]
         High = 255,
+        // named by 033, written here; numbers not in the first commit
+        Dimmed = 256,
+        Max = 257
     }
 }

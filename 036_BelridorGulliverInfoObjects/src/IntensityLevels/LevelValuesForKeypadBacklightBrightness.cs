@@ -36,5 +36,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         [I18NInformation(I18NLabels.High)]
         High = 255,
+        // named by 033, written here; numbers not in the first commit
+        On = 256
     }
 }

@@ -30,6 +30,11 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // members named by 007, written here; numbers not in the first commit
         BTOM = 0,
         TOP = 1,
-        TILT = 2
+        TILT = 2,
+        // named by 016's PresetAssignmentMockObject; numbers not in the first commit
+        RaiseTo0 = 3,
+        RaiseTo25 = 4,
+        RaiseTo50 = 5,
+        RaiseTo75 = 6
     }
 }

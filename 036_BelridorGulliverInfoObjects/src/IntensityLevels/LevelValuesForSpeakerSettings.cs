@@ -13,6 +13,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// <summary>
         /// Off
         /// </summary>
-        Off = 1
+        Off = 1,
+        // named by 033, written here; numbers not in the first commit
+        Muted = 2,
+        MutedButClick = 3
     }
 }

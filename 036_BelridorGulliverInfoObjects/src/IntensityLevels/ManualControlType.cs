@@ -35,5 +35,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Wall = 8,
         TouchscreenQuickControl = 16,
         WallStation = 32,
+        // named by 033, written here; numbers not in the first commit
+        Button = 64,
+        PictureWallScene = 128,
+        Schedule = 256
     }
 }

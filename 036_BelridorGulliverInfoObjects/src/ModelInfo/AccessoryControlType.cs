@@ -30,6 +30,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         GrafikTLockout = 5,
         Raise_Lower = 6,
-        On_Off = 7
+        On_Off = 7,
+        // named by 033, written here; numbers not in the first commit
+        ForwardPhase = 8,
+        ReversePhase = 9
     }
 }

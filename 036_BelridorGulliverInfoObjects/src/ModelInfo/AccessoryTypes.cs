@@ -25,5 +25,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         [I18NInformation(27370)]
         USBReceptacle = 2,
+        // named by 033, written here; numbers not in the first commit
+        FanController = 3,
+        LowVoltageVCRSwitch = 4
     }
 }

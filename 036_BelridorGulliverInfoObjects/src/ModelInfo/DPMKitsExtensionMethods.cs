@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// outside the four DALI cases falls out of the switch, which has no default, and reaches
         /// the final false.
         /// </summary>
-        public static bool IsDPMDali(Enum modelAppearanceType)
+        public static bool IsDPMDali(this Enum modelAppearanceType)
         {
             if(modelAppearanceType is ModelAppearanceType.DPMKits)
             {

@@ -18,6 +18,18 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         public const DeviceClass QSWallCascadeLightingKeypad = (DeviceClass)0x1D080101;
         // the DMX interface that 007's MaxChannelCountOnDMX names (as DeviceClasses) and 007's DMXChannelReport reads as DEVICE_CLASS_DMX_INTERFACE
         public const DeviceClass BelridorDLTDMXDevice = DeviceClass.DEVICE_CLASS_DMX_INTERFACE;
+        // the classes 021's control-station display names; numbers not in the first commit
+        public const DeviceClass DEVICE_CLASS_TT_WCI_GWALLSTATION = (DeviceClass)0x1D090101;
+        public const DeviceClass DEVICE_CLASS_TT_WCI_SEETOUCH_4SCENE = (DeviceClass)0x1D0A0101;
+        public const DeviceClass DEVICE_CLASS_TT_WCI_SN = (DeviceClass)0x1D0B0101;
+        public const DeviceClass DEVICE_CLASS_TT_WCI_SN_MAINREPEATER = (DeviceClass)0x1D0C0101;
+        public const DeviceClass DEVICE_CLASS_TT_WCI_STS_KEYPAD = (DeviceClass)0x1D0D0101;
+        // the GRAFIK Eye classes 058's grid maker names; numbers not in the first commit
+        public const DeviceClass NS = (DeviceClass)0x1D0E0101;
+        public const DeviceClass LRF2 = (DeviceClass)0x1D0F0101;
+        // the classes 020's ModelInfoExtensionsForFloorPlan names (as DeviceClassType); numbers not in the first commit
+        public const DeviceClass DaliHub = (DeviceClass)0x1D100101;
+        public const DeviceClass LocalcaseXgp = (DeviceClass)0x1D110101;
 
         public static class StandardDeviceClasses
         {

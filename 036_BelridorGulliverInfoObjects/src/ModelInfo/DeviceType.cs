@@ -280,6 +280,34 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         Oblania = 0x11D,
         // members named by 014, written here; numbers not in the first commit
-        WhiteTune_ = 0x11E
+        WhiteTune_ = 0x11E,
+        // named by 021's control-station display; numbers not in the first commit
+        GrafikEyeFour = 287,
+        GrafikEyeQuantum1 = 288,
+        GrafikEyeQuantum2 = 289,
+        GrafikEyeThree = 290,
+        IR_PILED = 291,
+        IR_SEETOUCH_LED_KEYPAD = 292,
+        KEYPAD_AND_KEYPADGROUPCONTROLLER = 293,
+        KEYPAD_GRAFIKEYE = 294,
+        MOMENTARY_CONTACT = 295,
+        PRO_SERIES_FAST_KEYPAD_7_OR_5_BUTTON_W_LCD = 296,
+        RF_HYBRID_SEETOUCH_KEYPAD = 297,
+        RF_SEETOUCH_KEYPAD = 298,
+        RF_SIDE_REPEATED = 299,
+        RF_STANZA_1_INTERNAL = 300,
+        SeeTouch = 301,
+        Sensor = 302,
+        TouchTuneModule = 303,
+        WallStation = 304,
+        // named by 033, written here; numbers not in the first commit
+        Dimmer = 0x131,
+        EnergyModule4 = 0x132,
+        H48QEDWiredCrestronInterface = 0x133,
+        H48WiredDimmer = 0x134,
+        ModularInterface = 0x135,
+        PowPakModuleDMX = 0x136,
+        RPDIN = 0x137,
+        RPDOUT = 0x138
     }
 }

@@ -53,5 +53,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Undefined,
         OffOn,
         Full,
+        // named by 033, written here; numbers not in the first commit
+        ZeroPointOnePercent = 11
     }
 }

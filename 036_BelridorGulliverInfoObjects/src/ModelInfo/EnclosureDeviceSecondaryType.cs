@@ -77,6 +77,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         SoftSwitchRelayPanel = 27,
         XPModule = 28,
         MotorModule = 29,
-        FanModule = 30
+        FanModule = 30,
+        // named by 033, written here; numbers not in the first commit
+        ModularEnclosureV3Padded = 31,
+        XplinkOrXpressModule = 32
     }
 }

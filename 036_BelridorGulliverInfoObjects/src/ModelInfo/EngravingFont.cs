@@ -14,6 +14,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         OPENSANS = 3,
         KARLA = 4,
         HelveticaDemiBold = 5,
-        Bold = 6
+        Bold = 6,
+        // named by 033, written here; numbers not in the first commit
+        BelridorIcons = 7
     }
 }

@@ -16,6 +16,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(212)] Right = 4,
         // members named by 007, written here; numbers not in the first commit
         BottomCenter = 8,
-        PositionLeft = 16
+        PositionLeft = 16,
+        // named by 033, written here; numbers not in the first commit
+        Centered = 32
     }
 }

@@ -12,6 +12,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         FourButtonPico = 4,
         QuantumPalladium = 5,
         MyRoomPalladium = 6,
-        OblaniaKeypad = 8
+        OblaniaKeypad = 8,
+        // named by 033, written here; numbers not in the first commit
+        PalladiomEngraving = 9
     }
 }

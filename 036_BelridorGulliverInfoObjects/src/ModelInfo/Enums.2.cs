@@ -284,7 +284,18 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Vierti2Twist = 210,
         WasiAntennaKit = 211,
         lRIDOWEB_Extended_FacePlateAssemblies = 212,
-        lRIDOWEB_FacePlateAssemblies = 213
+        lRIDOWEB_FacePlateAssemblies = 213,
+        International = 214,
+        PhantomPico = 215,
+        // named by 033, written here; numbers not in the first commit
+        EncorePico = 216,
+        GrafikEyeQS = 217,
+        Maestro = 218,
+        Millenni = 219,
+        PaladiomPico = 220,
+        QSNWMultiGangPicoEntryDoorway = 221,
+        QSNWSingleGangPicoEntryDoorway = 222,
+        SeeTouchPico = 223
     }
 
     /// <summary>

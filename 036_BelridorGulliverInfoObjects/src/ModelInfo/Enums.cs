@@ -115,7 +115,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         None = 29,
         White = 30,
         CustomFinish = 31,
-        Custom = 32
+        Custom = 32,
+        // named by 033, written here; numbers not in the first commit
+        ColorGrade = 33,
+        CorrespondsToFaceplateSystem = 34,
+        // named by 058, written here; numbers not in the first commit
+        Black = 35,
+        UnknownColor = 36
     }
 
     public enum ButtonEngravingType
@@ -199,7 +205,15 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Text,
         SmallText,
         Undefined,
-        Null
+        Null,
+        // named by 033, written here; numbers not in the first commit
+        Both = 14,
+        IconText = 15,
+        ListProvidedEngravingAndDefaultIcon = 16,
+        NoEngravingDefaultIcon = 17,
+        OneLineOfText = 18,
+        Text1IconText2 = 19,
+        Text1Text2 = 20
     }
 
     /// <summary>
@@ -281,6 +295,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Unknown = 16,
         NotSpecified = 32,
         Unassigned = 64,
+        // named by 033, written here; numbers not in the first commit
+        _2A = 4096,
+        _8A = 8192
     }
 
     public enum CaseSize
@@ -313,7 +330,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(217)]
         Green,
         [I18NInformation(218)]
-        Blue
+        Blue,
+        // named by 033 (DevicePropertiesHelper), written here; numbers not in the first commit
+        Red = 3,
+        White = 4
     }
 
     public enum BallastSuportType
@@ -502,7 +522,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Faceplate = 95,
         ThirdPartyContact = 96,
         // named by 058, written here; numbers not in the first commit
-        PowerPackForEmergencyDriverFixture = 97
+        PowerPackForEmergencyDriverFixture = 97,
+        // named by 033, written here; numbers not in the first commit
+        BacklightColorOption = 98,
+        Module = 99,
+        Recessed = 100,
+        RemoteSensorBackbox = 101,
+        ShadeDrawingPowerSupply = 102
     }
 
     /// <summary>

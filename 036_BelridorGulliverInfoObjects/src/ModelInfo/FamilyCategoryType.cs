@@ -1354,6 +1354,20 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         RailMounting = 604,
         QuantumTrimBoosterSeries = 605,
-        CommercialControlStation = 606
+        CommercialControlStation = 606,
+        // named by 033, written here; numbers not in the first commit
+        CCIAndLocalEcosystemSensor = 607,
+        GrafikEye3Light = 608,
+        GrafikEye3System = 609,
+        Landscape = 610,
+        LandscapeKeypad = 611,
+        NonDimmableLoadControllers = 612,
+        NonSelectableLoadControllers = 613,
+        SceneControllers = 614,
+        SwitchedAndDimmedReceptacles = 615,
+        WirelessSensor = 616,
+        // named by 058, written here; numbers not in the first commit
+        GRXSensors = 617,
+        SensorBlockClipProductFamily = 618
     }
 }

@@ -420,6 +420,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         EuroseeTouchCustomButtonKitQS = 171,
         // named by 058, written here; numbers not in the first commit
         LineVoltagePowered = 172,
-        RepeaterPico = 173
+        RepeaterPico = 173,
+        AdaptiveLighting = 174,
+        // named by 033, written here; numbers not in the first commit
+        DRPBreakerLoadCenter = 175,
+        Standard = 176
     }
 }

@@ -387,7 +387,16 @@ public interface IModelInfoResourceManager
         Image = 14,
         Device = 15,
         // members named by 007, written here; numbers not in the first commit
-        Mounting = 16
+        Mounting = 16,
+        // named by 018's realistic controls; numbers not in the first commit
+        FrontImage = 17,
+        // named by 033, written here; numbers not in the first commit
+        BodyImage = 18,
+        CatalogSensor = 19,
+        FaceplateSection = 20,
+        OddFaceplateSquare = 21,
+        ThumbnailImage = 22,
+        ThumbnailMedium = 23
     }
 
     /// <summary>
@@ -489,7 +498,16 @@ public interface IModelInfoResourceManager
         NoType = 64,
         Logical_IRButtonKeypad = 128,
         Tap = 256,
-        EndUser = 512
+        EndUser = 512,
+        // named by 021's control-station display; numbers not in the first commit
+        DIMMER = 1024,
+        DevicePhantom = 2048,
+        Led = 4096,
+        Visible = 8192,
+        // named by 033, written here; numbers not in the first commit
+        ButtonKit = 16384,
+        Column = 32768,
+        Shade = 65536
     }
 
     /// <summary>
@@ -1202,6 +1220,85 @@ public interface IModelInfoResourceManager
         UCV = 295,
         VRExtender = 296,
         VRLink = 297,
-        WiredProcessor = 298
+        WiredProcessor = 298,
+        // named by 020 (the floor plan)
+        ApplyClearConnectXConfiguration = 299,
+        ApplySideboardConfiguration = 300,
+        ApplyTransferConfiguration = 301,
+        CCA = 302,
+        ClearConnectQuantum = 303,
+        ClearConnectQuantum24Vdc = 304,
+        Monet = 305,
+        QsStandalone = 306,
+        QuantumDLink = 307,
+        RA2Select = 308,
+        // named by 058, written here; numbers not in the first commit
+        LVLinkSLV = 299,
+        OneLine = 300,
+        System = 301,
+        // named by 033, written here; numbers not in the first commit
+        BelridorELINetwork = 309,
+        BelridorOpenProtocolEthernet = 310,
+        ColorChase = 311,
+        ContactClosureControlStationEthernet = 312,
+        DALIOneDotZeroLink = 313,
+        DBILink = 314,
+        DMXOutputLink = 315,
+        EnclosureContactClosureInput = 316,
+        EnclosureEthernet = 317,
+        EnclosurePoEPhysicalLink = 318,
+        EnclosureProcessor = 319,
+        EnclosureShadeLogicEthernet = 320,
+        FiveZoneSgRLink = 321,
+        GrafikEye = 322,
+        H48Q96 = 323,
+        H48ShadeLink = 324,
+        HYBRIDHIGHRFLINK = 325,
+        HYBRIDLIGHTINGRFLINK = 326,
+        HomeworksProcessorEthernet = 327,
+        Hws = 328,
+        Hy07102MPM = 329,
+        ModbusLink = 330,
+        ModbusSerialRTU = 331,
+        MultiplexSerial = 332,
+        OutputControlLink = 333,
+        PLUGGED = 334,
+        ProcessorDiagnosticsLink = 335,
+        QS0To10VLink = 336,
+        QSDMX512WithPflPassthroughLink = 337,
+        QSE = 338,
+        QSIOLink = 339,
+        QSLightRaPLink = 340,
+        QSLink120VLvCattyLink = 341,
+        QSLink120VSwitchingLink = 342,
+        QSLink24VLvCattyLink = 343,
+        QSLink24VSignalLink = 344,
+        QSLink24VSwitchingLink = 345,
+        QSLvSigFadeDimmingLink = 346,
+        QSLvSigFluorescentLink = 347,
+        QSNet = 348,
+        QSWiredSensorLink = 349,
+        QUANTUMLAMP = 350,
+        QsDaliLink = 351,
+        Qsps = 352,
+        QsslLink = 353,
+        QuantumEnclosedDriverWiredLink = 354,
+        QuantumHighBayLink = 355,
+        QuantumHz = 356,
+        QuantumInterface = 357,
+        QuantumTenZone = 358,
+        QuiklookSerial = 359,
+        RadioStarTouchLedController = 360,
+        Repeater = 361,
+        SpcPair = 362,
+        StandaloneLinkForDevices = 363,
+        SwitchKeypad = 364,
+        TimeClockLinkOutput = 365,
+        WIRELESSLIGHTORIR = 366,
+        WallBoxPowerModule = 367,
+        WiredDimmerLink = 368,
+        WiredLink = 369,
+        WirelessPhaseSimulatorWireWirelessSetupChannel = 370,
+        eBUS = 371
     }
 }

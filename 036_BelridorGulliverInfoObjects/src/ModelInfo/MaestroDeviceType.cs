@@ -82,7 +82,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         AdaptiveDimmerWithLedDriver6NDDimmer = 31,
         ZeroToTenVolt6NDNeutralDimmer = 32,
-        AdaptiveDimmer6ND = 33
+        AdaptiveDimmer6ND = 33,
+        // named by 033, written here; numbers not in the first commit
+        IcelingMultiButtonLightKit = 34,
+        MaestroMultiButtonWithColorChange = 35,
+        MaestroOcc10VDimmerLightKit = 36,
+        SunnataLoadControlLightKit = 37
     }
 
 

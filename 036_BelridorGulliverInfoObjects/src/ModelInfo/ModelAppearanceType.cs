@@ -476,6 +476,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// ATS_D
             /// </summary>
             ATS_D,
+            // named by 058, written here; numbers not in the first commit
+            Dimming = 6,
+            FluorescentNonInductive = 7,
+            Incandescent = 8,
+            LED = 9,
+            Switching = 10
         };
 
         /// <summary>
@@ -616,7 +622,19 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             DPmHomeBridge,
             DPMEmergencyLoadControlMax,
             DPKitOne3CCTHC,
-            DPKitOne12CHCMLVController
+            DPKitOne12CHCMLVController,
+            // named by 058, written here; numbers not in the first commit
+            AdaptivePhaseSelectableMyRoomRELECO = 34,
+            AdaptivePhaseSelectableMyRoomRELNXT = 35,
+            AdaptivePhaseSelectableMyRoomRELTUNE = 36,
+            // named by 033, written here; numbers not in the first commit
+            AFCIDRPFeedThroughBreakerAndLightingOrMotor = 37,
+            DPMDali2 = 38,
+            DPMEcoSystem = 39,
+            DPMMotor = 40,
+            DPMZeroToTen = 41,
+            HCTModularSegmentFT_4Position = 42,
+            HCTModularSegmentFT_8Position = 43
 
         };
 
@@ -736,7 +754,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             Gen2_UniversalDali_S,
             // members named by 007, written here; numbers not in the first commit
             DomesticUniversalDali,
-            Adaptive
+            Adaptive,
+            // named by 033, written here; numbers not in the first commit
+            MERPs = 24
         };
 
         /// <summary>
@@ -1700,7 +1720,28 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// 1 Column - 1 Button, 2 Toggles
             /// </summary>
-            OneColumn_1T2B
+            OneColumn_1T2B,
+            // named by 033, written here; numbers not in the first commit
+            AvienaButton = 21,
+            AvienaButton_Above_SimpleRaiseLower = 22,
+            AvienaButton_AvienaButton = 23,
+            AvienaButton_AvienaButton_AvienaButton_AvienaButton = 24,
+            AvienaButton_AvienaButton_SimpleRaiseLower_SimpleRaiseLower = 25,
+            Horizontal_AvienaButton_AvienaButton_AvienaButton = 26,
+            Horizontal_AvienaButton_AvienaButton_AvienaButton_AvienaButton = 27,
+            Horizontal_AvienaButton_AvienaButton_SimpleRaiseLower = 28,
+            Horizontal_AvienaButton_SimpleRaiseLower_SimpleRaiseLower = 29,
+            Horizontal_SimpleRaiseLower_AvienaButton_AvienaButton = 30,
+            Horizontal_SimpleRaiseLower_SimpleRaiseLower_AvienaButton = 31,
+            SimpleRaiseLower_Above_AvienaButton = 32,
+            SimpleRaiseLower_AvienaButton = 33,
+            SimpleRaiseLower_AvienaButton_SimpleRaiseLower_AvienaButton = 34,
+            SimpleRaiseLower_SimpleRaiseLower_AvienaButton_AvienaButton = 35,
+            SimpleRaiseLower_SimpleRaiseLower_TallAvienaButton = 36,
+            TallSimpleRaiseLower_AvienaButton_AvienaButton = 37,
+            Vertical_AvienaButton_AvienaButton_AvienaButton = 38,
+            Vertical_AvienaButton_SimpleRaiseLower_SimpleRaiseLower = 39,
+            Vertical_SimpleRaiseLower_SimpleRaiseLower_AvienaButton = 40
         };
 
         #region TSERIES
@@ -1759,7 +1800,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             HI1Percent,
             None,
             LMF,
-            BMJWBX
+            BMJWBX,
+            // named by 058, written here; numbers not in the first commit
+            BLMF = 15,
+            BallastInterface2 = 16,
+            BallastInterface3 = 17,
+            BallastInterface7 = 18,
+            BallastInterface8 = 19,
+            HiLum015TVInterface = 20,
+            HiLum03TVInterface = 21,
+            TviBmj = 22
         };
 
         /// <summary>
@@ -1823,7 +1873,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             Empty,
             // members named by 007, written here; numbers not in the first commit
             HaikuBatteryMotorizedShade,
-            HaikuCordedMotorizedShade
+            HaikuCordedMotorizedShade,
+            // named by 058, written here; numbers not in the first commit
+            Door = 11
         }
         #endregion
 
@@ -1852,7 +1904,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Mounted shadow sensor
             /// </summary>
-            Belridor_Shadow_Sensor
+            Belridor_Shadow_Sensor,
+            // named by 058, written here; numbers not in the first commit
+            ECD_ECDIR = 5,
+            ECIR = 6,
+            LRF2_DCRB = 7,
+            LRF2_SSW = 8
         }
         #endregion
 
@@ -1904,7 +1961,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             LOS2_CIR,
             // members named by 007, written here; numbers not in the first commit
             LS2_CDT,
-            LS2_CIR
+            LS2_CIR,
+            // named by 058, written here; numbers not in the first commit
+            LRF2_OCR2B = 12,
+            LRF2_OCRB = 13,
+            // named by 033, written here; numbers not in the first commit
+            LowCostCeilingMount = 14
         }
         #endregion
 
@@ -2323,7 +2385,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Empty
             /// </summary>
-            Empty
+            Empty,
+            // named by 058, written here; numbers not in the first commit
+            TELNERIA180_CPN6111 = 5,
+            TELNERIA_CPN6111 = 6,
+            TELNERIA_CPN6562 = 7
         }
         #endregion
 
@@ -2737,7 +2803,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             MaestroOccupancy10VDimmer,
             // members named by 007, written here; numbers not in the first commit
             MaestroColorChangeKits_3way = 28,
-            MaestroColorChangeKits_4way = 29
+            MaestroColorChangeKits_4way = 29,
+            // named by 033, written here; numbers not in the first commit
+            MaestroOcc10VDimmerLightKit = 30,
+            // named by 020 (the floor plan)
+            InFloorWcm = 31,
+            MaestroRfPll = 32,
+            PLL54 = 33
             
         };
 
@@ -2757,7 +2829,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Third Party Occupancy Sensor
             /// </summary>
-            ThirdPartyOccSensor
+            ThirdPartyOccSensor,
+            // named by 058, written here; numbers not in the first commit
+            Bullseye = 3
         };
 
         /// <summary>
@@ -2830,7 +2904,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Monarch PMS INT
             /// </summary>
-            MP_INT
+            MP_INT,
+            // named by 058, written here; numbers not in the first commit
+            QS19R_MS = 7,
+            QS19R_MS2L = 8
         };
 
         /// <summary>
@@ -3665,7 +3742,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             Pico2ButtonRaiseLowerArrow,
             Pico3ButtonRaiseLowerArrow,
             Pico4ButtonRaiseLowerArrow,
-            Pico4ButtonScene
+            Pico4ButtonScene,
+            // named by 058, written here; numbers not in the first commit
+            PaddlePico = 168
         };
 
         /// <summary>
@@ -3908,7 +3987,25 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             kto2_a = 51,
             LIMITED = 52,
             HWQS_LIMITED = 53,
-            Parametric = 54
+            Parametric = 54,
+            // named by 058, written here; numbers not in the first commit
+            QS19R = 55,
+            // named by 033, written here; numbers not in the first commit
+            PNLBalancedAFCISurface = 56,
+            PNLBalancedAFCISurfaceDual = 57,
+            PNLBalancedAFCISurfaceInductive = 58,
+            PNLBalancedAFCISurfaceTrim = 59,
+            PNLEnclosure12prMatchingJunction = 60,
+            PNLEnclosure12prRPMCl2 = 61,
+            PNLEnclosure20prMatchingJunction = 62,
+            PNLEnclosure20prRPMCl2 = 63,
+            PNLEnclosure20prTrimKitRPMCl2 = 64,
+            PNLEnclosure20prWirelessRepeaterRPM = 65,
+            PNLEnclosure20prWirelessRepeaterTrimKit = 66,
+            PNLEnclosure8prRPMCl2 = 67,
+            PNLKit = 68,
+            // named by 020 (the floor plan)
+            LoadScheduledPnlKit = 69
         };
 
         /// <summary>
@@ -4189,7 +4286,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// VivePowPakPNEDV
             /// </summary>
-            VivePowPakPNEDV
+            VivePowPakPNEDV,
+            // named by 058, written here; numbers not in the first commit
+            SixChannelPowPakBoxPhaseControl = 55,
+            ThreeChannelPowPakBoxPhaseControl = 56,
+            ViveIntegratedControlPowPakBoxCircadianKiwiOccupancy = 57,
+            ViveIntegratedControlPowPakBoxCircadianKiwiVacancy = 58
         };
 
         /// <summary>
@@ -4284,7 +4386,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             Empty,
             // members named by 007, written here; numbers not in the first commit
             None,
-            Wbx8
+            Wbx8,
+            // named by 058, written here; numbers not in the first commit
+            COPwBP1HPIntegralPowerSupplyADEX = 19,
+            COPwDIH1HExternalPowerSupplyADEX = 20,
+            PowerModule1 = 21,
+            PowerModule2 = 22
         };
         /// <summary>
         /// Enum Power Pack
@@ -4304,7 +4411,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Momentary Switch
             /// </summary>
-            MomentarySwitch
+            MomentarySwitch,
+            // named by 058, written here; numbers not in the first commit
+            Dry_Contact_Closure = 3
         };
 
         /// <summary>
@@ -4469,7 +4578,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             H_RF,
             // members named by 007, written here; numbers not in the first commit
             WiredProcessor,
-            WiredEnvisionProcessor
+            WiredEnvisionProcessor,
+            // named by 058, written here; numbers not in the first commit
+            QS_1L = 18,
+            QS_2L = 19
         };
 
         /// <summary>
@@ -4535,7 +4647,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// 5 Link (2 Links, 2 Eclipse, 1 Ext Light, 1 Int Light, 1 LED Link)
             /// </summary>
-            QP5_2L_EM
+            QP5_2L_EM,
+            // named by 058, written here; numbers not in the first commit
+            PhoenixDin6 = 12,
+            PhoenixQP2L = 13
         };
         
         /// <summary>
@@ -4587,7 +4702,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Ethernet
             /// </summary>
-            Ethernet
+            Ethernet,
+            // named by 020 (the floor plan)
+            QpbAsystemInterface = 4
         };
 
         /// <summary>
@@ -5056,7 +5173,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             TwelveAmpRPMShadeKit,
             TwentyAmpRPMShadeKit,
             RPMHomeBridge,
-            RPM
+            RPM,
+            // named by 033, written here; numbers not in the first commit
+            RPMBreakerModule = 12,
+            RPMDimmedBreakerModule = 13,
+            RPMModule = 14,
+            RPMRelayModule = 15,
+            RPMSwitchedBreakerModule = 16
         };
 
         /// <summary>
@@ -5236,7 +5359,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Empty
             /// </summary>
-            Empty
+            Empty,
+            // named by 058, written here; numbers not in the first commit
+            LRF2_OWLB = 5
         }
 
         /// <summary>
@@ -5315,7 +5440,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// third_party_downstream_receptacle- Third Party Downstream Receptacle
             /// </summary>
-            ThirdPartyDownstreamReceptacle
+            ThirdPartyDownstreamReceptacle,
+            // named by 058, written here; numbers not in the first commit
+            Wiser = 3
         };
 
 
@@ -5359,7 +5486,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Daylight Transmitter Package
             /// </summary>
-            DaylightTransmitterPackage
+            DaylightTransmitterPackage,
+            // named by 058, written here; numbers not in the first commit
+            GEMSLINKTransmitter = 3
         }
 
         /// <summary>

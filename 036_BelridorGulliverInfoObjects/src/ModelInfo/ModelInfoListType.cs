@@ -20,6 +20,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         ControlStationDevice = 32,
         PlugInPowerUnit = 256,
         MechanicalPowerPanel = 512,
-        Enclosure = 64
+        Enclosure = 64,
+        // named by 033, written here; numbers not in the first commit
+        DesignControls = 1024,
+        Thermostats = 2048
     }
 }

@@ -24,6 +24,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Arch,
         Horizontal,
         // named by 058, written here; numbers not in the first commit
-        Insert = 11
+        Insert = 11,
+        // named by 021's control-station display; numbers not in the first commit
+        STANDARD = 12,
+        // named by 058, written here; numbers not in the first commit
+        Key = 13
     }
 }

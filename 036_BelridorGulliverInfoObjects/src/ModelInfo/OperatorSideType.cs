@@ -11,6 +11,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         Outside = 3,
         NotApplicable = 4,
-        Default = 5
+        Default = 5,
+        // named by 033, written here; numbers not in the first commit
+        Any = 6
     }
 }

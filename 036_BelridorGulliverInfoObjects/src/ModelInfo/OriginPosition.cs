@@ -17,6 +17,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         Left = 8,
         Top = 9,
-        Center = 10
+        Center = 10,
+        // named by 020 (the floor plan)
+        Bottom = 11,
+        Right = 12
     }
 }

@@ -67,7 +67,17 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         W5_SA100 = 37,
         W7_A = 38,
         XpLabeledPowerPanel = 39,
-        XpLabeledShadePowerPanel = 40
+        XpLabeledShadePowerPanel = 40,
+        // named by 033, written here; numbers not in the first commit
+        Athena = 41,
+        GPBehindDoor = 42,
+        GP_LP = 43,
+        LP = 44,
+        LegacyPanelIcare = 45,
+        MustangXLDS = 46,
+        NotSet = 47,
+        SwitchingOnly = 48,
+        XPBehindDoor = 49
 
     }
 }

@@ -53,6 +53,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(24221)]
         PoE,
         // members named by 007, written here; numbers not in the first commit
-        PowerSupplyOut = 14
+        PowerSupplyOut = 14,
+        // named by 020 (the floor plan)
+        Input = 15
     }
 }

@@ -22,6 +22,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 
 
 		[I18NInformation(4162)]
-		InternationalseeTouchScrewTerminal = 4
+		InternationalseeTouchScrewTerminal = 4,
+		// named by 021's control-station display; numbers not in the first commit
+		ScrewTerm2Pin = 5,
+		ScrewTerm3Pin = 6,
+		VCRX_ASA = 7
     }
 }

@@ -19,7 +19,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         DualGroup,
 
         [I18NInformation(25310)]
-        ToggleGroup
+        ToggleGroup,
+        // named by 033, written here; numbers not in the first commit
+        DefineMultiple = 5,
+        Off4B = 6,
+        Off4BWithRL = 7,
+        ScenePreset4B = 8,
+        Standard = 9
 
     }
 }

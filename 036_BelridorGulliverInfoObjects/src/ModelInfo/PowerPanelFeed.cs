@@ -78,6 +78,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         SinglePhase = 17,
         TwoPhase = 18,
         ThreePhase = 19,
+        // named by 033, written here; numbers not in the first commit
+        Aux = 20,
+        MCBOnly = 21
         // members named by 007, written here; numbers not in the first commit
     }
 }

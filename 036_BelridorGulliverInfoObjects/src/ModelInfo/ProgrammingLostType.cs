@@ -12,6 +12,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Partial = 1,
         All = 2,
         // members named by 007, written here; numbers not in the first commit
-        ProgrammingLost = 3
+        ProgrammingLost = 3,
+        // named by 033, written here; numbers not in the first commit
+        SOME = 4
     }
 }

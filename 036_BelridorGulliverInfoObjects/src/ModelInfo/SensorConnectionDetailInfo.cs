@@ -54,6 +54,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 			get { return groupNumber; }
 		}
 
+		// named by 033's WiredInputSensorAccessor: a connection whose detail carries a group number names a device group
+		public DeviceModelViewGroup DeviceGroup => groupNumber == 0 ? DeviceModelViewGroup.NA : DeviceModelViewGroup.Grouped;
+
 		public bool IsContactClosureInputSensorConnection
 		{
 			get

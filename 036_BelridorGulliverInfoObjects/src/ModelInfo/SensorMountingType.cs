@@ -42,5 +42,7 @@ public enum SensorMountingType
     DoorSensor = 19,
     BelowFixtureController = 20,
     SENSOR_MOUNTING_TYPE_D1ESN_INTEGRATED_MODULE = 21,
-    MyRoomDoor = 22
+    MyRoomDoor = 22,
+    // named by 033, written here; numbers not in the first commit
+    INVALID = 23
 }

@@ -40,4 +40,10 @@ public enum ShadeCommunicationType : byte
     Dry = 21,
     GrafikeEye = 22,
     DIN = 23,
+    // named by 033, written here; numbers not in the first commit
+    CentraLINQ = 24,
+    DigitalSerialInterface = 25,
+    SerialNotSpecified = 26,
+    SerialPulsedControl = 27,
+    WiredWireless = 28
 }

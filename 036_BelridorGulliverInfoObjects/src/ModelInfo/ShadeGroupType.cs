@@ -29,5 +29,8 @@ public enum ShadeGroupType
     Roller = 15,
     Screen = 16,
     Drapery = 17,
-    KeypadOnly = 18
+    KeypadOnly = 18,
+    // named by 033, written here; numbers not in the first commit
+    Serial = 19,
+    Tables = 20
 }

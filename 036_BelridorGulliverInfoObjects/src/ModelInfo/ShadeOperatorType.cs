@@ -19,5 +19,7 @@ public enum ShadeOperatorType : byte
     TigerOperatorClass2 = 7,
     TigerOperatorClass3 = 8,
     QSBridge = 9,
-    NotApplicable = 10
+    NotApplicable = 10,
+    // named by 033, written here; numbers not in the first commit
+    Automatic = 11
 }

@@ -116,5 +116,11 @@ public enum ShadeType : byte
     NotReported = 82,
     TensionRoller = 83,
     Threewidetrackiss = 84,
-    Twowidetrackiss = 85
+    Twowidetrackiss = 85,
+    // named by 033, written here; numbers not in the first commit
+    FormFit = 86,
+    SoftShearShadingSystem = 87,
+    UniversalRollerShade = 88,
+    Unused = 89,
+    VenetianWindowShade = 90
 }

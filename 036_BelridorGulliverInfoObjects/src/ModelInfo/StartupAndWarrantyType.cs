@@ -20,4 +20,7 @@ public enum StartupAndWarrantyType
     ThirdPartyStartupAndWarranty = 9,
     RemoteSetup = 10,
     OnSite = 11,
+    // named by 033, written here; numbers not in the first commit
+    Yes = 12,
+    Yes15Years = 13
 }

@@ -15,5 +15,7 @@ public enum SwitchType
     EmergencyPortsSwitch = 4,
     // members named by 007, written here; numbers not in the first commit
     PhoenixClearConnectXSw1_16_1 = 5,
-    EthernetSwitch320 = 6
+    EthernetSwitch320 = 6,
+    // named by 033, written here; numbers not in the first commit
+    GhubEnclosureSwitch = 7
 }

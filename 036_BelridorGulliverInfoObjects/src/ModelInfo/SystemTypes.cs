@@ -37,5 +37,16 @@ public enum SystemTypes
     // members named by 007, written here; numbers not in the first commit
     RF = 32768,
     // named by 058, written here; numbers not in the first commit
-    RECEIVE = 65536
+    RECEIVE = 65536,
+    // named by 033 (AssignmentHelper), written here; numbers not in the first commit
+    Lighting = 131072,
+    // named by 033, written here; numbers not in the first commit
+    Belridor = 131072,
+    MyRoom = 262144,
+    NWK = 524288,
+    PhantomHybrid = 1048576,
+    QuantumControlSystem = 2097152,
+    Radio = 4194304,
+    WiredSystem = 8388608,
+    WirelessQSMSystem = 16777216
 }

@@ -48,6 +48,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         GlobalScene = 9,
         LightingZone = 10,
         ShadeGroup = 11,
-        AdvancedAreaController = 12
+        AdvancedAreaController = 12,
+        // named by 033, written here; numbers not in the first commit
+        Climate = 13,
+        HVAC = 14,
+        HVACDisplay = 15,
+        Lighting = 16
     }
 }

@@ -35,6 +35,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         SwitchedZone = 10,
         // members named by 007, written here; numbers not in the first commit
-        Audio = 14
+        Audio = 14,
+        // named by 033, written here; numbers not in the first commit
+        TouchscreenKeypad = 15
     }
 }

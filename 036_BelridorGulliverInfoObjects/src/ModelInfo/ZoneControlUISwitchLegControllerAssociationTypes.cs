@@ -22,6 +22,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         AlwaysLocal = 16,
         AlwaysRemote = 32,
         LocallyAssigned = 4,
-        SharedSwitchLegZoneControlUIAssociation = 8
+        SharedSwitchLegZoneControlUIAssociation = 8,
+        // named by 033, written here; numbers not in the first commit
+        LocalAndRemoteZone = 64,
+        NotAssigned = 128,
+        RemoteSwitchControlled = 256
     }
 }

@@ -20,6 +20,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         DesignHvac = 5,
         Normal = 6,
-        HVAC = 7
+        HVAC = 7,
+        // named by 033, written here; numbers not in the first commit
+        HVAC_Controller_Preset1 = 8,
+        SeeTempKeypadZone = 9
     }
 }

@@ -23,6 +23,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [I18NInformation((int)GeneralLanguageResourceIdApps.AfterHoursActive)]
         AfterHoursActive = 3,
         // members named by 007, written here; numbers not in the first commit
-        AvailabilityEnabled = 4
+        AvailabilityEnabled = 4,
+        // named by 033, written here; numbers not in the first commit
+        EnableAfterHours = 5,
+        EnableOccupancyVacancy = 6
     };
 }

@@ -59,6 +59,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // members named by 007, written here; numbers not in the first commit
         Scene = 262144,
         RaiseLower = 524288,
-        Delay = 1048576
+        Delay = 1048576,
+        // named by 033, written here; numbers not in the first commit
+        AutoShades = 2097152,
+        AutoTemperature = 4194304
     }
 }

@@ -35,5 +35,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         [I18NInformation(32771)]
         Vibrancy,
+        // named by 033, written here; numbers not in the first commit
+        ColorSwatch = 5,
+        Level = 6
     }
 }

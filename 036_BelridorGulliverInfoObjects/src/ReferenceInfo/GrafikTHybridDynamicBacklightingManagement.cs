@@ -11,5 +11,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Disable = 0x00,
         [I18NInformation(2325)]
         Enable = 0x01,
+        // named by 033, written here; numbers not in the first commit
+        Off = 0x2,
+        On = 0x3
     }
 }

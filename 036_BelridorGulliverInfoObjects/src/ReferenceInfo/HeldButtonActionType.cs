@@ -29,5 +29,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         NoRepeatingAction = 14,
         AutomaticPress = 15,
         OnForHeldAndOffForDoubleTap = 16,
+        // named by 033, written here; numbers not in the first commit
+        Invalid = 17,
+        StartNightModeIfOffASC3VoiceCommandOnLargeKeypad = 18,
+        StartNightModeIfOffASC3VoiceCommandOnSmallKeypad = 19
     }
 }

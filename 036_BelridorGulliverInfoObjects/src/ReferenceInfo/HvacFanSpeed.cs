@@ -43,6 +43,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Circulate = 0x101,
         NotExist = 0x102,
         NotAssigned = 0x103,
-        None = 0x104
+        None = 0x104,
+        // named by 033, written here; numbers not in the first commit
+        Null = 0x105
     }
 }

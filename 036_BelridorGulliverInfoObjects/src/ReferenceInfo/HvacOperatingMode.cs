@@ -43,6 +43,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         NotExist = 0x102,
         PowerOff = 0x103,
         NotAssigned = 0x104,
-        None = 0x105
+        None = 0x105,
+        // named by 033, written here; numbers not in the first commit
+        Null = 0x106
     }
 }

@@ -15,6 +15,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Run = 0x01,
         // members named by 007, written here; numbers not in the first commit
         Occupied = 0x100,
-        Unoccupied = 0x101
+        Unoccupied = 0x101,
+        // named by 033, written here; numbers not in the first commit
+        Illegal = 0x102,
+        NoChange = 0x103,
+        Null = 0x104
     }
 }

@@ -221,7 +221,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// IsCustomIntensity test. A ring backlight is checked as an inactive ring level and a ring
         /// status as an active one. Other command types return false.
         /// </summary>
-        public static bool IsCustomIntensity(int intensity, AssignmentCommandType assignmentCommandType, Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType controlType)
+        public static bool IsCustomIntensity(this int intensity, AssignmentCommandType assignmentCommandType, Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType controlType)
         {
             bool isCustomIntensity = false;
             switch (assignmentCommandType)

@@ -176,7 +176,14 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         BelridorTime = 15,
         NORMAL = 16,
         // members named by 007, written here; numbers not in the first commit
-        Relative = 17
+        Relative = 17,
+        // named by 033, written here; numbers not in the first commit
+        AstronomicClockEvent = 18,
+        Clock24Hr = 19,
+        Offset = 20,
+        RealTimeClockEvent = 21,
+        SolarNoon = 22,
+        StandardTime = 23
     }
 
     /// <summary>
@@ -436,7 +443,16 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         High = 100,
 
         [I18NInformation(20065)]
-        CustomLevel = 255
+        CustomLevel = 255,
+        // named by 033, written here; numbers not in the first commit
+        Default = 256,
+        DimHigh = 257,
+        DimLow = 258,
+        HighAlt = 259,
+        HighMid = 260,
+        LowAlt = 261,
+        LowMid = 262,
+        Max = 263
     }
 
     /// <summary>
@@ -496,7 +512,16 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         High = 100,
 
         [I18NInformation(20065)]
-        CustomLevel = 255
+        CustomLevel = 255,
+        // named by 033, written here; numbers not in the first commit
+        Default = 256,
+        DimHigh = 257,
+        DimLow = 258,
+        HighAlt = 259,
+        HighMid = 260,
+        LowAlt = 261,
+        LowMid = 262,
+        Max = 263
     }
 
     /// <summary>
@@ -737,6 +762,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Device = 1073741841,
         Int = 536870912,
         NONINTERACTIVE = 1073741842,
+        // named by 033, written here; numbers not in the first commit
+        Country = 1073741843,
+        Faceplate = 1073741844,
+        GlobalPreferences = 1073741845,
+        ProjectCustom = 1073741846,
+        VisibilityPreferences = 1073741847
     }
 
     /// <summary>

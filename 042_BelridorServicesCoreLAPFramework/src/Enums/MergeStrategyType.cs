@@ -6,6 +6,8 @@ namespace Belridor.Services.Core.LAPFramework.Enums
     public enum MergeStrategyType
     {
         Overwrite,
-        ExistingWins
+        ExistingWins,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        None = 2
     }
 }

@@ -10,6 +10,10 @@ namespace Belridor.Services.Core.LAPFramework.Enums
     {
         Unknown = 0,
         DHCP,
-        StaticIP
+        StaticIP,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Dynamic = 3,
+        Fixed = 4,
+        Static = 5
     }
 }

@@ -12,4 +12,6 @@ public enum NtpServerConfigurationType
     // members named by 007, written here; numbers not in the first commit
     Remote = 4,
     Unspecified = 5,
+    // named by 033 (ModelViews), written here; numbers not in the first commit
+    Automatic = 6
 }

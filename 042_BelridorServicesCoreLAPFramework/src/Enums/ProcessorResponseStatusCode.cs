@@ -15,5 +15,7 @@ namespace Belridor.Services.Core.LAPFramework.Enums
         public const string MethodNotAllowed = "405 MethodNotAllowed";
         public const string NotFound = "404 NotFound";
         public const string InternalServerError = "500 InternalServerError";
+        // named by 033, written here
+        public const string NoContent = "204 NoContent";
     }
 }

@@ -9,6 +9,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 		Cancel,
 		Continue,
 		Delete,
-		ChangeAll
+		ChangeAll,
+		// named by 033's LinkModelView, written here; number not in the first commit
+		Second = 5
 	}
 }

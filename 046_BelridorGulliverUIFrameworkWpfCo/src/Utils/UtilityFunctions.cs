@@ -240,7 +240,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// </summary>
         /// <param name="cancellationTokenSource">the cancellationTokenSource</param>
         /// <returns>the cancellation token</returns>
-        public static CancellationToken GetCancellationToken(CancellationTokenSource cancellationTokenSource)
+        public static CancellationToken GetCancellationToken(this CancellationTokenSource cancellationTokenSource)
         {
             // An already cancelled source yields None and not its cancelled token. A Task.Run or
             // Task.WaitAll started with the result therefore does not fail at once with
@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// <param name="tasks">array of tasks</param>
         /// <param name="cancellationTokenSource">the cancellationTokenSource</param>
         /// <returns>array of tasks</returns>
-        public static Task WaitAll(Task[] tasks, CancellationTokenSource cancellationTokenSource)
+        public static Task WaitAll(this Task[] tasks, CancellationTokenSource cancellationTokenSource)
         {
             // Task.WaitAll blocks, so it is wrapped in Task.Run and the caller can await
             // completion without tying up its own thread. Faults from the awaited tasks are caught

@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
 			var item = this.oneLineItem.GetObjectOfType<IOneLineBallastInterface>();
             switch (item.Type)
             {
-                case InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface.Bmj:
+                case InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface.BMJ:
                     // Emergency BMJ, XPJ and BMJ+WBX ballasts use one block on every page size;
                     // for example a non-emergency XPJ on a non-D page gives "Load XPJ LSize",
                     // while an emergency one gives "Load XPJ Emg".
@@ -80,13 +80,13 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                     else
                         componentName = EmgBallastBMJ;
 					break;
-                case InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface.Xpj:
+                case InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface.XPJ:
                     if (!item.IsEmergency)
                         componentName = this.pageSize == PageSizeType.D ? BallastXPJ : BallastXPJLSize;
                     else
                         componentName = EmgBallastXPJ;
 					break;
-                case InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface.BmjWbx:
+                case InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface.BMJWBX:
                     if (!item.IsEmergency)
 						componentName = this.pageSize == PageSizeType.D ? BallastBMJWBX : BallastBMJWBXLSize;
 					else
@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
 					else
 						componentName = EmBlstHiLume0Point1Percent;
 					break;
-				case InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface.Lmf:
+				case InfoObjects.ModelInfo.ModelAppearanceType.BallastInterface.LMF:
 					if (!item.IsEmergency)
 						componentName = BallastTVILMF;
 					else

@@ -1155,7 +1155,7 @@ internal class ControlStationCompositionLogic : DeviceCompositionLogic
         {
             // True only on a HomeWorks Quantum link and only for the listed wall, tabletop and
             // Palladiom keypad types.
-            isWirelessDeviceOnRFLink = link.LinkType.IsHomeWorksQuantumLink() && (device.ControlStationDeviceType == ControlStationDeviceType.ScarletMacawBPMS2 || device.ControlStationDeviceType == ControlStationDeviceType.MacawBPMS2 || device.ControlStationDeviceType == ControlStationDeviceType.MacawBPS2 || device.ControlStationDeviceType == ControlStationDeviceType.SeeTouchTabletop || device.ControlStationDeviceType == ControlStationDeviceType.SeeTouchTabletopCCO || device.ControlStationDeviceType == ControlStationDeviceType.SeeTouchPalladiomKeypads || device.ControlStationDeviceType == ControlStationDeviceType.SeeTouchPalladiomKeypadsCCO || device.ControlStationDeviceType == ControlStationDeviceType.ScarletMacawPalladiom);
+            isWirelessDeviceOnRFLink = link.LinkType.IsHomeWorksQuantumLink() && (device.ControlStationDeviceType == ControlStationDeviceType.ScarletMacawBPMS2 || device.ControlStationDeviceType == ControlStationDeviceType.MacawBPMS2 || device.ControlStationDeviceType == ControlStationDeviceType.MacawBPS2 || device.ControlStationDeviceType == ControlStationDeviceType.SeeTouchTableTop || device.ControlStationDeviceType == ControlStationDeviceType.SeeTouchTabletopCCO || device.ControlStationDeviceType == ControlStationDeviceType.SeeTouchPalladiomKeypads || device.ControlStationDeviceType == ControlStationDeviceType.SeeTouchPalladiomKeypadsCCO || device.ControlStationDeviceType == ControlStationDeviceType.ScarletMacawPalladiom);
         }
 
         return isWirelessDeviceOnRFLink;

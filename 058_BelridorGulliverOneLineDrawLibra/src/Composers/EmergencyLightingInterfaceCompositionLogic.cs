@@ -17,6 +17,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
     [BelridorLogging]
     internal class EmergencyLightingInterfaceCompositionLogic : DeviceCompositionLogic
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private const string LUTELIonPanelLink = "onPanelLink";
         private const string TelneriaEliWithoutPowerSupply = "WithoutPowerSupply";
         private const string PowerPackBlockNormal = "PowerPackBlockNormal";

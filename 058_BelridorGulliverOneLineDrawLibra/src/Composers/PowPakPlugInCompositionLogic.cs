@@ -3,6 +3,7 @@
  * text follows the same wireless rule as the standalone pack.
  */
 using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

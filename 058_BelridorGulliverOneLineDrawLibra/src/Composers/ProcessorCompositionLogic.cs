@@ -546,7 +546,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                     // Finds the first device on the link that draws power from the processor,
                     // either the device itself or, for a control station, any of its control
                     // station devices.
-                    IOneLineDevice deviceTakingPowerFromProcLink = currentProcLink.Devices.GetAllDevicesOnLink().FirstOrDefault(device =>
+                    IOneLineDevice deviceTakingPowerFromProcLink = OneLineLink.GetAllDevicesOnLink(currentProcLink.Devices).FirstOrDefault(device =>
                             device.IsTakingpowerFromProcessor
                             || ((device is IOneLineControlStation)
                                 && ((device as IOneLineControlStation).ControlStationDevices.Any(csd => csd.IsTakingpowerFromProcessor)))) as IOneLineDevice;

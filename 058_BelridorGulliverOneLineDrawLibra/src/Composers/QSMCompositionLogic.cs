@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
         {
             // qsm is used without a null check, so the wrapped item must carry an IOneLineQSM.
             IOneLineQSM qsm = oneLineItem.GetObjectOfType<IOneLineQSM>();
-            IList<ComponentLocation> componentLocations = new List<ComponentLocation>();
+            List<ComponentLocation> componentLocations = new List<ComponentLocation>();
 
             //For devices with Receive only subcomponent, add the componentlocation corresponding to that subcomponent
             if ((qsm.QSMType & SystemTypes.RECEIVE).Equals(SystemTypes.RECEIVE))

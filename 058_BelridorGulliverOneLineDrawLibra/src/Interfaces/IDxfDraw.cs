@@ -127,7 +127,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
 
         void DrawLines(ReadOnlyCollection<Point> points, IDxfPageComponent pageComponent, DxfLayerInfo layerInfo);
         
-        void DrawRectangle(Rect rectangle, IDxfPageModel pageModel, LineType lineType, DxfLayerInfo dxfLayerInfo);
+        void DrawRectangle(Rect rectangle, IDxfPageModel pageModel, LineType lineType, DxfLayerInfo dxfLayerInfo = null);
 
         /// <summary>
         /// params lengths lets callers pass any number of extra doubles after the layer info,
@@ -145,13 +145,13 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
 
         void DrawText(string text, IDxfPageModel pageModel, Point insertionPoint, Font font, DxfAttachmentPoint attachmentPoint, double rotationAngle);
         
-        void DrawText(string text, IDxfPageModel pageModel, Point insertionPoint, Font font, double textHeight, double textWidth);
+        void DrawText(string text, IDxfPageModel pageModel, Point insertionPoint, Font font, double textHeight, double textWidth = double.NaN);
 
         void DrawText(string text, IDxfPageModel pageModel, Point insertionPoint, Font font, double textHeight, double textWidth, DxfAttachmentPoint attachmentPoint);
 
         void DrawText(string text, IDxfPageModel pageModel, Point insertionPoint, Font font, double textHeight, double textWidth, DxfAttachmentPoint attachmentPoint, double rotationAngle);
         
-        void DrawText(string text, IDxfPageComponent pageComponent, Point insertionPoint, Font font, double textHeight, double textWidth);
+        void DrawText(string text, IDxfPageComponent pageComponent, Point insertionPoint, Font font, double textHeight, double textWidth = double.NaN);
         
         void DrawTable(IBelridorTable belridorTable, IDxfPageModel model, Point insertionPoint, double tableWidth, TableStyle tableStyle);
 
@@ -212,7 +212,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
         /// Measures text at an explicit height and width, the same pair the matching DrawText
         /// overloads take.
         /// </summary>
-        Bounds GetBoundsOfText(string text, Font font, double textHeight, double textWidth);
+        Bounds GetBoundsOfText(string text, Font font, double textHeight, double textWidth = double.NaN);
 
         Bounds GetBoundsOfDxfTable(IBelridorTable table, double tableWidth, TableStyle tableStyle);
 

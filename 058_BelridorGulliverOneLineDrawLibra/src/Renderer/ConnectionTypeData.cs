@@ -9,7 +9,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer {
         {
         }
 
-        public ConnectionTypeData(DestinationType destinationType, int connectionLineWireIndex)
+        public ConnectionTypeData(DestinationType destinationType, int connectionLineWireIndex = 0)
         {
             this.destinationType = destinationType;
             this.connectionLineWireIndex = connectionLineWireIndex;

@@ -34,6 +34,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
     using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 
     using Point = System.Windows.Point;
+    using ColorFinish = Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish;
 
     /// <summary>
     /// Control station Decorator class.

@@ -738,7 +738,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                                 }
                             }
                             // below connection go like ---->         ss | | ---->
-                            else if (destinationSensor != null && destinationSensor.SensorType == OneLineSensorType.SensorSwitch)
+                            else if (destinationSensor != null && destinationSensor.SensorType == SensorTypes.SensorSwitch)
                             {
                                 connectionLineCreator = new RightUpRightDownConnectonLineCreator();
                             }

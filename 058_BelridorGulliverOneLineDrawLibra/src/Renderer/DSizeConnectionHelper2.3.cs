@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         /// <param name="replaceTo"></param>
         /// <param name="replaceWith"></param>
         /// <returns></returns>
-        internal static IConnectionLine AddToSectionReference(IConnectionLine connectionLine, string replaceTo, string replaceWith)
+        internal static IConnectionLine AddToSectionReference(this IConnectionLine connectionLine, string replaceTo, string replaceWith)
         {
             ((ITextReplacementContextAware)connectionLine).AddTextReplacement(replaceTo, replaceWith, true);
             // The cast assumes the line implements ITextReplacementContextAware. The third
@@ -215,7 +215,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         /// </summary>
         /// <param name="oneLineItem"></param>
         /// <returns></returns>
-        public static IOneLineBallastZone GetZoneInOneLineItem(IOneLineItem oneLineItem)
+        public static IOneLineBallastZone GetZoneInOneLineItem(this IOneLineItem oneLineItem)
         {
             // Stays null when the item matches none of the shapes below, or when the ancestor
             // tested is not a ballast zone.

@@ -21,7 +21,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using CADDocument = WW.Cad.Model.Document;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 {
@@ -69,14 +68,14 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 {
                     // This offset is handed to GetStartPoint. The call never writes it back,
                     // because the update flag is left false.
-                    horizontalLoadWire = Common.OneLineDrawingConstants.EmergencyLightingInterfaceHorizontalFactor;
+                    horizontalLoadWire = OneLineDrawingConstants.EmergencyLightingInterfaceHorizontalFactor;
                     Point source = GetStartPoint(sourceDevice, destinationLoad, connectionEndPointIndexes,
                         ref horizontalLoadWire, page);
 
                     // The route steps left from the start by a fixed amount before it turns, which
                     // gives four points: start, left step, bend level with the destination,
                     // destination.
-                    Point point1 = new Point(source.X - Common.OneLineDrawingConstants.FireAlarmControlPanelXFactor, source.Y);
+                    Point point1 = new Point(source.X - OneLineDrawingConstants.FireAlarmControlPanelXFactor, source.Y);
                     // The destination anchor is taken 8 units in from the destination cell's base,
                     // with no vertical offset. point2 shares point1's X and dest's Y, so the drop
                     // between them is straight.
@@ -98,7 +97,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     horizontalLoadWire = OneLineDrawingConstants.EmergencyLightingInterfaceHorizontalFactor;
                     Point source = GetStartPoint(sourceDevice, destinationLoad, connectionEndPointIndexes,
                         ref horizontalLoadWire, page);
-                    Point point1 = new Point(source.X - Common.OneLineDrawingConstants.SenseVoltageInputXFactor, source.Y);
+                    Point point1 = new Point(source.X - OneLineDrawingConstants.SenseVoltageInputXFactor, source.Y);
                     Point dest = ConnectionPointCalculator.GetPhysicalPoint(connectionEndPointIndexes.DestinationCellRowIndexInPage,
                         connectionEndPointIndexes.DestinationCellColumnIndexInPage, 8d,
                         0, connectionEndPointIndexes.DestinationCellSectionIndexInPage, page);

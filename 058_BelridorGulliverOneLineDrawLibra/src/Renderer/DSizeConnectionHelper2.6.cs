@@ -278,7 +278,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         /// This method is here for convenience in functional programming. It was felt that having the source first is more intuitive not 
         /// for the signature, but for the consumer
         /// </summary>
-        private static IConnectionLine AddFromPageReference(ReadOnlyCollection<IPage> pageList, IConnectionLine connectionLine)
+        internal static IConnectionLine AddFromPageReference(ReadOnlyCollection<IPage> pageList, IConnectionLine connectionLine)
         {
             // Passes false, so a page found for the source cell produces real "From Page" text
             // instead of a blank.
@@ -319,7 +319,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         /// <param name="showEmptyText">If previous page is NULL, we will exit early unless this value is ture.</param>
         /// <returns>The connectionLine with the replacement. This is done for convenience if the consumer wants to use
         /// functional syntax.</returns>
-        internal static IConnectionLine AddFromPageReference(int pageNumber, IConnectionLine connectionLine, bool showEmptyText)
+        internal static IConnectionLine AddFromPageReference(int pageNumber, IConnectionLine connectionLine, bool showEmptyText = false)
         {
             // No copy is made: the replacement is added to the caller's connection object itself.
             var finalConnectionLine = connectionLine;

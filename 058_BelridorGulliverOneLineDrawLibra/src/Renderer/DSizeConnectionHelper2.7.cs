@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     || HorizontalAndVerticalLoadWiresCalculator.IsHiddenBallastReferenceItem(deviceInformation)
                     || (deviceInformation is OneLineInformationItem && deviceInformation.OneLineItemType != OneLineItemType.OccupancySensorInHidden))
                 {
-                    processorLinkConnection = new ConnectionLinePhysicalPointsDecorator(processorLinkConnection, new UpRightConnectionLineCreator().GetConnectionPointsForUpRight(pageList, page, cEPIndexes, processorLinkConnection, false), ReferenceType.To, connectionType: ConnectionLineType.UpRight);
+                    processorLinkConnection = new ConnectionLinePhysicalPointsDecorator(processorLinkConnection, new UpRightConnectionLineCreator().GetConnectionPointsForUpRight(pageList, page, cEPIndexes, processorLinkConnection, false), ReferenceType.To, connectionLineType: ConnectionLineType.UpRight);
                     return processorLinkConnection;
                 }
             }
@@ -98,7 +98,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             
             // Uses whatever connectionPoints holds at this moment, which is the QP4 path when the
             // branch above ran.
-            processorLinkConnection = new ConnectionLinePhysicalPointsDecorator(processorLinkConnection, connectionPoints.AsReadOnly(), ReferenceType.Across, connectionType: ConnectionLineType.Horizontal);
+            processorLinkConnection = new ConnectionLinePhysicalPointsDecorator(processorLinkConnection, connectionPoints.AsReadOnly(), ReferenceType.Across, connectionLineType: ConnectionLineType.Horizontal);
             // The two replacements below fill text groups of this reference: group 1's {P} gets
             // the line's ReferenceNumber, and group 2 gets the processor-link label localised in
             // the report culture.

@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // Most values are localized by VisualIdManager in ReportUtilities.ReportCultureInfo
             // and then uppercased. ToUpperInvariant ignores culture, while the lighting-note
             // tokens and {WL30} to {WL32} use ToUpper, which follows the current culture.
-            VisualIdManager visualIdMgr = VisualIdManager.GetManager();
+            IVisualIdManager visualIdMgr = VisualIdManager.GetManager();
             // Page numbering is printed only when the stored preference equals Always. In that
             // case a page that is part of a report package gets just its bare number, for example
             // "7", while a standalone report gets the localized page-of-count text built from
@@ -264,7 +264,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             if (((PreferenceEnumerations.PrintPageNumberUserOptions)Singleton<PreferenceManager>.Instance.GetPreferenceValue(
                     "PrintPageNumbersUserOptions",
                     "PrintPageNumbersOptions",
-                    PreferenceTypes.Bool)) == PreferenceEnumerations.PrintPageNumberUserOptions.Always)
+                    PreferenceTypes.Boolean)) == PreferenceEnumerations.PrintPageNumberUserOptions.Always)
             {
                 ((ITextReplacementContextAware)reportPage).AddTextReplacement(
                     "{D7}",

@@ -686,7 +686,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                                 }
                             }
                         }
-                        else if (decoratedOneLineItem.OneLineItemType == OneLineItemType.Dimmer ||
+                        else if (decoratedOneLineItem.OneLineItemType == OneLineItemType.DIMMER ||
                                  decoratedOneLineItem.OneLineItemType == OneLineItemType.OccupancySensor ||
                                  decoratedOneLineItem is EmergencyLightingInterfaceDecorator && (
                                      decoratedOneLineItem.OneLineItemType == OneLineItemType.ELInterface ||

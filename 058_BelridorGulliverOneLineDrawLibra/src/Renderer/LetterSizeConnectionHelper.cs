@@ -14,7 +14,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
-using OneLineDrawLibrary.Renderer._2020.LetterSize;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -89,8 +88,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // Keeps wires from a shade power panel to a destination fed by that panel, either as a
             // control station with an active device powered by it or as an item whose own
             // PowerSupplyAssignedTo is the panel.
-            var shadePowerOutputConnections = grid.Connections.Where(connectionLine => connectionLine.FromSource.OneLineItemType == OneLineItemType.SHADE_POWER_PANEL && 
-                                                                                       (connectionLine.ToDestination.OneLineItemType == OneLineItemType.CONTROL_STATION && 
+            var shadePowerOutputConnections = grid.Connections.Where(connectionLine => connectionLine.FromSource.OneLineItemType == OneLineItemType.ShadePowerPanel && 
+                                                                                       (connectionLine.ToDestination.OneLineItemType == OneLineItemType.ControlStation && 
                                                                                         ((IOneLineControlStation)connectionLine.ToDestination).ControlStationDevices.Any(csd => csd.IsActive &&
                                                                                         csd.PowerSupplyAssignedTo == connectionLine.FromSource) || 
                                                                                         connectionLine.ToDestination.PowerSupplyAssignedTo == connectionLine.FromSource));
@@ -150,7 +149,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     // a control station, is a single T-tap, has more than one device, or has a
                     // first device with sensors; the inverse of the one-device case in
                     // CanPlaceItemDirectlyOverPowerSupply.
-                    if (placedPowerSupplyOutput.OneLinePowerDrawingItems.Where(item => item.OneLineItemType != OneLineItemType.SENSOR).Any(item => !(item is IOneLineControlStation) ||
+                    if (placedPowerSupplyOutput.OneLinePowerDrawingItems.Where(item => item.OneLineItemType != OneLineItemType.Sensor).Any(item => !(item is IOneLineControlStation) ||
                                                                                                                                                             (item as IOneLineControlStation).IsSingleTTapDevice ||
                                                                                                                                                             (item as IOneLineControlStation).ControlStationDevices.Count > 1 ||
                                                                                                                                                             (item as IOneLineControlStation).ControlStationDevices[0].Sensors.Count > 0))
@@ -238,7 +237,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 
                 // Euro Seetouch stations need a different horizontal end offset; only the first
                 // device of the station is checked.
-                double xOffset = destinationItem.OneLineItemType == OneLineItemType.CONTROL_STATION &&
+                double xOffset = destinationItem.OneLineItemType == OneLineItemType.ControlStation &&
                     ((IOneLineControlStation)destinationItem).ControlStationDevices[0].IsEuroSeetouch ?
                    OneLineDrawingConstants.ShadePowerPanelPointEuro2XOffset :
                    OneLineDrawingConstants.ShadePowerPanelPoint2XOffset;
@@ -300,7 +299,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 // Vertical drop to just past the destination row's physical Y.
                 Point point6 = new Point(point5.X, physicalPoint.Y + 0.125);
                 double xOffset = 0.0;
-                if (destinationItem.OneLineItemType == OneLineItemType.CONTROL_STATION && ((IOneLineControlStation)destinationItem).ControlStationDevices[0].IsEuroSeetouch)
+                if (destinationItem.OneLineItemType == OneLineItemType.ControlStation && ((IOneLineControlStation)destinationItem).ControlStationDevices[0].IsEuroSeetouch)
                 {
                     xOffset = 0.05;
                 }
@@ -380,7 +379,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 // Begins one unit off and moves down by GapBetweenControlStationDevice for each
                 // device listed before the first active one, so the line meets that device.
                 double y_offset = -1.0;
-                if (connectionLine.ToDestination != null && connectionLine.ToDestination.OneLineItemType == OneLineItemType.CONTROL_STATION)
+                if (connectionLine.ToDestination != null && connectionLine.ToDestination.OneLineItemType == OneLineItemType.ControlStation)
                 {
                     IOneLineControlStation controlStation = connectionLine.ToDestination.GetObjectOfType<IOneLineControlStation>();
                     int index = controlStation.ControlStationDevices.IndexOf(controlStation.ControlStationDevices.Where(device => device.IsActive).FirstOrDefault());
@@ -409,7 +408,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 
                 // Gets the straight reference type, the UpRight line type and the wire legend from
                 // GetWireLegend.
-                IConnectionLine connectionLinePhysicalPointsForEcolink = new ConnectionLinePhysicalPointsDecorator(connectionLine,pointListForEcolink.AsReadOnly(), ReferenceType.STRAIGHT, ConnectionLineType.UpRight)
+                IConnectionLine connectionLinePhysicalPointsForEcolink = new ConnectionLinePhysicalPointsDecorator(connectionLine,pointListForEcolink.AsReadOnly(), ReferenceType.Straight, ConnectionLineType.UpRight)
                 {
                     WireLegend = wireLegend
                 };
@@ -465,7 +464,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         {
             // Only the first device is checked, and the cast needs the concrete
             // OneLineControlStation type.
-            return device.OneLineItemType == OneLineItemType.CONTROL_STATION &&
+            return device.OneLineItemType == OneLineItemType.ControlStation &&
                    ((OneLineControlStation)device).ControlStationDevices[0].IsDimmerOrSwitch();
         }
 
@@ -492,10 +491,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // Item types not listed in the switch give false.
             switch (item.OneLineItemType)
             {
-                case OneLineItemType.SENSOR:
+                case OneLineItemType.Sensor:
                     canPlaceItemDirectlyOverPowerSupply = true;
                     break;
-                case OneLineItemType.CONTROL_STATION:
+                case OneLineItemType.ControlStation:
                     IOneLineControlStation controlStation = (IOneLineControlStation)item;
                     // A lone non-T-tap device is drawn in line with its power supply; several
                     // devices or a T-tap are not.

@@ -387,7 +387,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         {
             double factor = 0;
 
-            if (sourceItem.OneLineItemType == OneLineItemType.GrafikEye)
+            if (sourceItem.OneLineItemType == OneLineItemType.GRAFIKEye)
             {
                 if (destinationItem.OneLineItemType == OneLineItemType.Zone)
                 {
@@ -437,7 +437,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         {
             double factor = 0;
 
-            if (oneLineItem.OneLineItemType == OneLineItemType.GrafikEye || oneLineItem.OneLineItemType == OneLineItemType.ControlStation)
+            if (oneLineItem.OneLineItemType == OneLineItemType.GRAFIKEye || oneLineItem.OneLineItemType == OneLineItemType.ControlStation)
             {
                 factor = GetGraphicEyeLoadConnectionPointX(noOfLoads);
             }
@@ -532,7 +532,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             switch (sourceDevice.OneLineItemType)
             {
                 case OneLineItemType.DRPO:
-                case OneLineItemType.GrafikEye:
+                case OneLineItemType.GRAFIKEye:
                 case OneLineItemType.ControlStation:
                     {
                         verticalFactor = OneLineDrawingConstants.GraphicEyeFirstLoadConnectionPointY;

@@ -2657,5 +2657,18 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         /// The spacing between companion and device
         /// </summary>
         public static double SpaceBetweenCompanionAndLoadForDartDevice { get { return 0.1; } }
+
+        // named by the connection helpers and line creators; not in the first commit
+        /// <summary>
+        /// The wire index of a control station's first sensor input: an input at this index is not shifted
+        /// </summary>
+        public static int SensorIndexOne { get { return 1; } }
+
+        /// <summary>
+        /// String keys of the page and section references (keys equal to their names)
+        /// </summary>
+        public const string PAGE_FORMAT = "PAGE_FORMAT";
+        public const string SECTION_PAGE_FORMAT = "SECTION_PAGE_FORMAT";
+        public const string STATION_SECTION_PAGE_DETAILS = "STATION_SECTION_PAGE_DETAILS";
     }
 }

@@ -424,7 +424,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                     OneLineItemDecorator decorator = column.GetFirstOrDefaultOneLineItem(OneLineDrawingConstants.DeviceRowIndex, OneLineItemType.AssignedItem);
                     if (decorator is not null)
                     {
-                        PhysicalPositionAwareDecorator physicalDecorator = decorator;
+                        PhysicalPositionAwareDecorator physicalDecorator = (PhysicalPositionAwareDecorator)decorator;
                         if (maximumBoundMaxYLocal < physicalDecorator.Bound.MaxY)
                         {
                             maximumBoundMaxYLocal = physicalDecorator.Bound.MaxY;

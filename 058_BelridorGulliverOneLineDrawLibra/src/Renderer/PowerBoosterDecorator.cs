@@ -9,6 +9,7 @@ using System.Windows;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.InfoObjects;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer

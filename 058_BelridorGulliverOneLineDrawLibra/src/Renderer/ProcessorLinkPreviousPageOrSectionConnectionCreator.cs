@@ -34,8 +34,8 @@ internal class ProcessorLinkPreviousPageOrSectionConnectionCreator : ConnectionL
         // rather than at the neighbouring device's insertion point.
         relativePoint.X += OneLineDrawingConstants.ReferenceBlockOffest;
         Point physicalPoint = ConnectionPointCalculator.GetPhysicalPoint(connectionEndPointIndexes.DestinationCellRowIndexInPage, connectionEndPointIndexes.DestinationCellColumnIndexInPage, connectionEndPointIndexes.DestinationCellSectionIndexInPage, page, new ConnectionTypeData(DestinationType.Q));
-        // isFacingLeft is false because the wire enters the destination from its left side.
-        physicalPoint = DSizeConnectionHelper.GetCalculatedPointForConnectionLine(physicalPoint, isFacingLeft: false, processorLinkConnection.ToDestination);
+        // isSource is false because the wire enters the destination from its left side.
+        physicalPoint = DSizeConnectionHelper.GetCalculatedPointForConnectionLine(physicalPoint, isSource: false, processorLinkConnection.ToDestination);
         list.Add(relativePoint);
         list.Add(physicalPoint);
         processorLinkConnection = new ConnectionLinePhysicalPointsDecorator(processorLinkConnection, list.AsReadOnly(), ReferenceType.ProcessorLink, ConnectionLineType.UpRight);

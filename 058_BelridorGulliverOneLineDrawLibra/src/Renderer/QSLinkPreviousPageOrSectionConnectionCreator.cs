@@ -16,6 +16,7 @@ using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer;
@@ -29,7 +30,7 @@ internal class QSLinkPreviousPageOrSectionConnectionCreator : ConnectionLineCrea
         ReferenceType referenceType = ReferenceType.QSLink;
         ConnectionEndPointIndexes connectionEndPointIndexes = new ConnectionEndPointIndexes(page, connectionLine);
         Point physicalPoint = ConnectionPointCalculator.GetPhysicalPoint(connectionEndPointIndexes.DestinationCellRowIndexInPage, connectionEndPointIndexes.DestinationCellColumnIndexInPage, connectionEndPointIndexes.DestinationCellSectionIndexInPage, page, new ConnectionTypeData(DestinationType.Q));
-        physicalPoint = DSizeConnectionHelper.GetCalculatedPointForConnectionLine(physicalPoint, isFacingLeft: false, connectionLine.ToDestination);
+        physicalPoint = DSizeConnectionHelper.GetCalculatedPointForConnectionLine(physicalPoint, isSource: false, connectionLine.ToDestination);
         // Both possible start points take physicalPoint.Y, so the segment is always horizontal
         // whichever margin is chosen.
         Point item = (isFromPreviousSection ? new Point(OneLineDrawingConstants.QSLinkLeftMargin, physicalPoint.Y) : new Point(DSizeConnectionHelper2.OffsetWithPageMargin(OneLineDrawingConstants.FromPageInsertionPoint), physicalPoint.Y));

@@ -8,6 +8,7 @@
  * legend.
  */
 using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
@@ -57,9 +58,9 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             }
 
             Point sourcePoint = ConnectionPointCalculator.GetPhysicalPoint(connectionEndPointIndexes.SourceCellRowIndexInPage, connectionEndPointIndexes.SourceCellColumnIndexInPage, connectionEndPointIndexes.SourceCellSectionIndexInPage, page, new ConnectionTypeData(DestinationType.Q));
-            // isFacingLeft is true on the source side, the opposite of the destination-side
+            // isSource is true on the source side, the opposite of the destination-side
             // adjustment used for incoming wires.
-            sourcePoint = DSizeConnectionHelper.GetCalculatedPointForConnectionLine(sourcePoint, isFacingLeft: true, sourceOneLineItem);
+            sourcePoint = DSizeConnectionHelper.GetCalculatedPointForConnectionLine(sourcePoint, isSource: true, sourceOneLineItem);
 
             // The second point keeps the source Y and moves to QSLinkRightMarginX less
             // QSLinkFromPageRightFactor, so the wire runs horizontally to where the to-page label

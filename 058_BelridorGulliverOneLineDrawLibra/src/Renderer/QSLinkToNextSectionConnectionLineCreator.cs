@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             }
 
             System.Windows.Point toPoint = ConnectionPointCalculator.GetPhysicalPoint(connectionEndPointIndexes.DestinationCellRowIndexInPage, connectionEndPointIndexes.DestinationCellColumnIndexInPage, connectionEndPointIndexes.DestinationCellSectionIndexInPage, page, new ConnectionTypeData(DestinationType.Q));
-            toPoint = DSizeConnectionHelper.GetCalculatedPointForConnectionLine(toPoint, isFacingLeft: false, destinationOneLine);
+            toPoint = DSizeConnectionHelper.GetCalculatedPointForConnectionLine(toPoint, isSource: false, destinationOneLine);
             // Only the destination's Y is kept; the wire ends at the QS link left margin instead
             // of at the device.
             toPoint.X = OneLineDrawingConstants.QSLinkLeftMargin;

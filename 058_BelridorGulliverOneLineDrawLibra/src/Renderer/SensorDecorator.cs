@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 var parameters = new List<OneLineItemDescriptionParameter>
                 {
                     new OneLineItemDescriptionParameter(sensor.ModelNumberDisplay),
-                    new OneLineItemDescriptionParameter(sensor.ModelAppearance.GetValueString(ReportUtilities.ReportCultureInfo)),
+                    new OneLineItemDescriptionParameter(((Enum)sensor.ModelAppearance).GetValueString(ReportUtilities.ReportCultureInfo)),
                     new OneLineItemDescriptionParameter(sensor.AreaName),
                     new OneLineItemDescriptionParameter(sensor.DisplayName)
                 };

@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
 				// device at ToGanagedIndex must be active; otherwise -1 indexes the reversed list
 				// and throws ArgumentOutOfRangeException.
 				var index = controlStation.ActiveControlStationDevices.ToList().IndexOf(controlStation.ControlStationDevices[connectionLine.ToGanagedIndex]);
-				ganagedIndex = controlStation.ControlStationDevices.IndexOf(controlStation.ActiveControlStationDevices.ToList().Reverse().ToList()[index]);
+				ganagedIndex = controlStation.ControlStationDevices.IndexOf(controlStation.ActiveControlStationDevices.Reverse().ToList()[index]);
 
 			}
 			// The wire index is 1-based, so slot 3 asks for wire 4. Other destinations use

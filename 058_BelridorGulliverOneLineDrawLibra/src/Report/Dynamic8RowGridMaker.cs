@@ -27,6 +27,16 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
     [BelridorLogging]
     internal static partial class Dynamic8RowGridMaker
     {
+        private static Microsoft.Extensions.Logging.ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
+        /// <summary>
+        /// The grid rows that AddDevicesInGrid names: devices sit on the bottom row.
+        /// </summary>
+        private static class RowIndex
+        {
+            public const int DeviceRow = DeviceInsertionRow;
+        }
         /// <summary>
         /// Rows are indexed 0 to 7. The bottom row, 7, is DeviceInsertionRow, where end-of-link
         /// control stations are placed.

@@ -801,7 +801,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
 
                         // Stations with any GrafikTSlider gang use the slider layout; all others
                         // use the general control station layout.
-                        if (controlStation.ControlStationDevices.Any(device => device.DeviceClassType == DeviceClassType.GrafikTSlider))
+                        if (controlStation.ControlStationDevices.Any(device => device.DeviceClassType == DeviceClass.GrafikTSlider))
                         {
                             currentGridColumn = currentGridColumn + Fixed8RowGridMaker.ArrangeItemsConnectedToGrafikTSlider(grid, currentGridColumn, controlStation);
                         }

@@ -14,7 +14,7 @@ using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using HandlerType = Belridor.Gulliver.FloorPlan.Drawing.DrawingCanvas.HandlerType;
+using HandlerType = Belridor.Gulliver.FloorPlan.Drawing.HandlerType;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
 {

@@ -24,7 +24,6 @@ using Belridor.Gulliver.FloorPlan.Automation;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Strategies;
 using Belridor.Gulliver.FloorPlan.Grouping;
-using DaldeVo;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 {

@@ -20,6 +20,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.Infrastructure;
+using PointData = Belridor.Gulliver.DomainObjects.PointData;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 {

@@ -18,7 +18,7 @@ using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using static Belridor.Gulliver.DomainObjects.DomainObjectUtilities;
-using static Belridor.Gulliver.FloorPlan.Drawing.Shapes.DrawingShapeCreator;
+using static Belridor.Gulliver.FloorPlan.Drawing.DrawingShapeCreator;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 {

@@ -179,7 +179,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ButtonContro
             // IsChecked is set for every type, but only QSMaestroKeypad also redraws its content.
             // The type check keeps the cast to MaestroButtonDraw from running on other drawing
             // infos.
-            if (this.buttonPositionInfo.PhysicalButtonType == PhysicalButtonType.QSMaestroKeypad)
+            if (this.buttonPositionInfo.PhysicalButtonType == PhysicalButtonType.MaestroLargeButton)
             {
                 // Re-reading the table returns the same shared instance the constructor stored.
                 this.buttonDrawingInfo = buttonDict[this.buttonPositionInfo.PhysicalButtonType];
@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ButtonContro
         public void DrawAsUnclicked()
         {
             this.IsChecked = false;
-            if (this.buttonPositionInfo.PhysicalButtonType == PhysicalButtonType.QSMaestroKeypad)
+            if (this.buttonPositionInfo.PhysicalButtonType == PhysicalButtonType.MaestroLargeButton)
             {
                 this.buttonDrawingInfo = buttonDict[this.buttonPositionInfo.PhysicalButtonType];
                 ((MaestroButtonDraw)this.buttonDrawingInfo).DrawAsUnclicked(this);
@@ -238,44 +238,44 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ButtonContro
                 buttonDict = new Dictionary<PhysicalButtonType, ButtonDrawingInfo>();
                 // Unassigned is stored as null rather than left out, so looking it up does not
                 // throw.
-                buttonDict.Add(PhysicalButtonType.Unassigned, null);
+                buttonDict.Add(PhysicalButtonType.Unknown, null);
                 buttonDict.Add(PhysicalButtonType.QSMaestroKeypadUserDefined, new QSButtonDraw());
-                buttonDict.Add(PhysicalButtonType.SeeTouchLowerButton, new LowButtonDraw());
-                buttonDict.Add(PhysicalButtonType.SeeTouchRaiseButton, new RaiseButtonDraw());
-                buttonDict.Add(PhysicalButtonType.SeeTouchButton, new SeeTouchDraw());
+                buttonDict.Add(PhysicalButtonType.seeTouchLower, new LowButtonDraw());
+                buttonDict.Add(PhysicalButtonType.seeTouchRaise, new RaiseButtonDraw());
+                buttonDict.Add(PhysicalButtonType.seeTouch, new SeeTouchDraw());
                 // SeeTouchButton, SeeTouchFavoriteButton and SeeTouchOnOffButton each get their
                 // own SeeTouchDraw. Of these, only the on/off button is drawn gray, through
                 // IsGrayButton.
                 buttonDict.Add(PhysicalButtonType.SeeTouchFavoriteButton, new SeeTouchDraw());
                 buttonDict.Add(PhysicalButtonType.SeeTouchOnOffButton, new SeeTouchDraw());
                 buttonDict.Add(PhysicalButtonType.SeeTouchRaiseLower, new SeeTouchWithIRDraw());
-                buttonDict.Add(PhysicalButtonType.SlimDimmer, new SlimDraw());
-                buttonDict.Add(PhysicalButtonType.Grx8ITButton, new Grx8ITRoundDraw());
-                buttonDict.Add(PhysicalButtonType.Grx8ITRaiseButton, new Grx8ITRaiseDraw());
-                buttonDict.Add(PhysicalButtonType.Grx8ITLowerButton, new Grx8ITLowerDraw());
-                buttonDict.Add(PhysicalButtonType.IRTransmitter, new IRTransmitterHalfHeightDraw());
+                buttonDict.Add(PhysicalButtonType.Slim, new SlimDraw());
+                buttonDict.Add(PhysicalButtonType.Grx8ITRound, new Grx8ITRoundDraw());
+                buttonDict.Add(PhysicalButtonType.Grx8ITRaise, new Grx8ITRaiseDraw());
+                buttonDict.Add(PhysicalButtonType.Grx8ITLower, new Grx8ITLowerDraw());
+                buttonDict.Add(PhysicalButtonType.IRTransmitterHalfHeight, new IRTransmitterHalfHeightDraw());
                 buttonDict.Add(PhysicalButtonType.IRTransmitterRaiseLower, new IRTransmitterRaiseLowerDraw());
                 // Here the constructor argument picks the color inside IRFavoriteDraw.Draw: orange
                 // for Favorite1, gray for Favorite2.
-                buttonDict.Add(PhysicalButtonType.IRTransmitterFavorite1, new IRFavoriteDraw(PhysicalButtonType.IRTransmitterFavorite1));
-                buttonDict.Add(PhysicalButtonType.IRTransmitterFavorite2, new IRFavoriteDraw(PhysicalButtonType.IRTransmitterFavorite2));
+                buttonDict.Add(PhysicalButtonType.CFlrcFavorite, new IRFavoriteDraw(PhysicalButtonType.CFlrcFavorite));
+                buttonDict.Add(PhysicalButtonType.MirItfsFavorite, new IRFavoriteDraw(PhysicalButtonType.MirItfsFavorite));
                 buttonDict.Add(PhysicalButtonType.SmartKeypad, new SZKeypadDraw());
                 buttonDict.Add(PhysicalButtonType.DimmerSwitchButton1, new SZDimmerSwitchDraw(PhysicalButtonType.DimmerSwitchButton1));
                 buttonDict.Add(PhysicalButtonType.DimmerSwitchButton2, new SZDimmerSwitchDraw(PhysicalButtonType.DimmerSwitchButton2));
-                buttonDict.Add(PhysicalButtonType.StanzaButton, new StanzaSocketDimmerDraw());
-                buttonDict.Add(PhysicalButtonType.QSMaestroKeypad, new MaestroButtonDraw());
+                buttonDict.Add(PhysicalButtonType.StanzaSocketDimmer, new StanzaSocketDimmerDraw());
+                buttonDict.Add(PhysicalButtonType.MaestroLargeButton, new MaestroButtonDraw());
                 buttonDict.Add(PhysicalButtonType.RepeaterButton, new RepeaterButtonDraw());
                 buttonDict.Add(PhysicalButtonType.PicoSeeTouchButton, new PICOseeTouchDraw());
                 buttonDict.Add(PhysicalButtonType.PicoButton1, new PICOseeTouchDraw());
-                buttonDict.Add(PhysicalButtonType.PicoButton2, new PICOseeTouchRaiseDraw());
-                buttonDict.Add(PhysicalButtonType.PicoButton3, new PICOseeTouchLowerDraw());
-                buttonDict.Add(PhysicalButtonType.PicoButton4, new PICOseeTouchFavoriteDraw());
+                buttonDict.Add(PhysicalButtonType.PICOseeTouchRaise, new PICOseeTouchRaiseDraw());
+                buttonDict.Add(PhysicalButtonType.PICOseeTouchLower, new PICOseeTouchLowerDraw());
+                buttonDict.Add(PhysicalButtonType.PICOseeTouchFavorite, new PICOseeTouchFavoriteDraw());
                 // PicoRaiseButton reuses the same drawer class as SeeTouchRaiseButton, and
                 // PicoButton1 shares PICOseeTouchDraw with PicoSeeTouchButton.
                 buttonDict.Add(PhysicalButtonType.PicoRaiseButton, new RaiseButtonDraw());
                 buttonDict.Add(PhysicalButtonType.PICO2BOnOff, new PICO2BOnOffDraw());
                 buttonDict.Add(PhysicalButtonType.PicoButton2BUpperHalf, new PICO2BOnOffDraw());
-                buttonDict.Add(PhysicalButtonType.PicoButton3BMiddleButton, new PICO3BFavoriteDraw());
+                buttonDict.Add(PhysicalButtonType.Pico3BFavorite, new PICO3BFavoriteDraw());
 
             }
         }
@@ -486,11 +486,11 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ButtonContro
 
             // Any type other than the two favorites gets no Background here and keeps whatever the
             // style supplies.
-            if (buttonType == PhysicalButtonType.IRTransmitterFavorite2)
+            if (buttonType == PhysicalButtonType.MirItfsFavorite)
             {
                 bc.Background = (Brush)new BrushConverter().ConvertFromString("#FFC7C7C5");  // gray
             }
-            else if (buttonType == PhysicalButtonType.IRTransmitterFavorite1)
+            else if (buttonType == PhysicalButtonType.CFlrcFavorite)
             {
                 bc.Background = (Brush)new BrushConverter().ConvertFromString("#FFFA6D02");  // orange
             }
@@ -620,6 +620,17 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ButtonContro
         private readonly ModelInfo modelInfo;
 
         public ModelInfo ModelInfo { get { return modelInfo; } }
+
+        /// <summary>
+        /// Lists the buttons of the device the picker stands for; the selected item is a KeypadButton.
+        /// </summary>
+        public PhantomButtonControl(object tagDevice, ModelInfo modelInfo)
+        {
+            this.modelInfo = modelInfo;
+            this.Tag = tagDevice;
+            this.MergeDictionary();
+            this.ItemsSource = (tagDevice as Belridor.Gulliver.DomainObjects.DomainDeviceBase)?.GetChildButtons();
+        }
 
         /// <summary>
         /// Merges the same ButtonsStyle.xaml dictionary that ButtonControl merges, so resources

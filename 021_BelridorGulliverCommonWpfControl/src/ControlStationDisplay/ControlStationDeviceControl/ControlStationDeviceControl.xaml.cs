@@ -127,21 +127,21 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
                 // same class can map to different controls under different types.
                 switch (deviceInfo.DeviceType)
                 {
-                    case DeviceType.KEYPAD:
+                    case DeviceType.Keypad:
                     case DeviceType.KEYPAD_AND_KEYPADGROUPCONTROLLER:
                         // Example: a KEYPAD with class STNZA_LAMP_DIMMER gets a StanzaLampDimmer;
                         // any other keypad class gets a BasicKeypad built from its OpeningType.
                         // The break inside the if leaves the switch, so the BasicKeypad line never
                         // overwrites the dimmer.
-                        if (deviceInfo.DeviceClassType == DeviceClass.STNZA_LAMP_DIMMER)
+                        if (deviceInfo.DeviceClassType == DeviceClass.StanzaLampModule)
                         {
                             controlStationDeviceControl = new StanzaLampDimmer();
                             break;
                         }
                         controlStationDeviceControl = new BasicKeypad(deviceInfo.OpeningType);
                         break;
-                    case DeviceType.GRAFIKEYE:
-                    case DeviceType.GRAFIKEYE_QS:
+                    case DeviceType.GrafikEye:
+                    case DeviceType.QSGrafikEye:
                     case DeviceType.KEYPAD_GRAFIKEYE:
                     case DeviceType.MOMENTARY_CONTACT:
                     case DeviceType.PRO_SERIES_FAST_KEYPAD_7_OR_5_BUTTON_W_LCD:
@@ -179,7 +179,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
                                 break;
                         }
                         break;
-                    case DeviceType.SENSOR:
+                    case DeviceType.Sensor:
                         // Unlike the group above, an unmatched sensor class falls back to an
                         // IRKeypad rather than null.
                         switch (deviceInfo.DeviceClassType)
@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
                             case DeviceClass.PICOCA_4_2_B_X2:
                                 controlStationDeviceControl = new PICOseeTouchKeypad(deviceInfo.ModelInfo);
                                 break;
-                            case DeviceClass.STNZA_LAMP_DIMMER:
+                            case DeviceClass.StanzaLampModule:
                                 controlStationDeviceControl = new StanzaLampDimmer();
                                 break;
                             case DeviceClass.UC_GRAFIKEYE_2SW:
@@ -203,16 +203,16 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
                             case DeviceClass.MS_START22:
                                 controlStationDeviceControl = new RadioRA2VCRX();
                                 break;
-                            case DeviceClass.RF_VCRX:
+                            case DeviceClass.RadioRA2VCRX:
                                 // Chooses the RF control from the first sensor's mounting type,
                                 // and any mounting type other than ceiling or wall leaves the
                                 // result null.
                                 switch (deviceInfo.ModelInfo.FirstSensorInfo.SensorMountingType)
                                 {
-                                    case SensorMountingType.CEILING_MOUNT:
+                                    case SensorMountingType.Ceiling:
                                         controlStationDeviceControl = new RFCeilingMountOccupancySensor();
                                         break;
-                                    case SensorMountingType.WALL_MOUNT:
+                                    case SensorMountingType.Wall:
                                         controlStationDeviceControl = new RFWallMountOccupancySensor();
                                         break;
                                 }
@@ -378,7 +378,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
                     {
                         foreach (var wtbi in wti.GetWirelessTransmitterButtonInfosForModelInfo(modelInfo))
                         {
-                            CreateButtonControl(wtbi.ButtonInfo, wtbi.ButtonPositionInfo);
+                            CreateButtonControl(wtbi.ButtonInfo, wtbi.ButtonPositionInfo, null, false);
                         }
                     }
                 }
@@ -563,7 +563,7 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
 
                 switch (DeviceInfo.OpeningType)
                 {
-                    case OpeningType.NONE:
+                    case OpeningType.NoOpening:
                         panelCanvas.Children.Add(background);
                         panelCanvas.Children.Add(insert);
                         break;

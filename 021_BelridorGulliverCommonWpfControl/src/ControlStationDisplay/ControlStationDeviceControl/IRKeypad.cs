@@ -65,10 +65,10 @@ namespace Belridor.Gulliver.CommonWpfControls.ControlStationDisplay.ControlStati
                 // other than Area or Zone leaves just the opening drawn.
                 switch (DeviceInfo.ModelInfo.IRKeypadInfo.DeviceControllableTypeList[0])
                 {
-                    case DeviceControllableType.Area:
+                    case DeviceControllableType.LightingAreas:
                         DrawLightingAreasControlKeypad();
                         break;
-                    case DeviceControllableType.Zone:
+                    case DeviceControllableType.LightingZones:
                         DrawLightingZonesControlKeypad();
                         break;
                 }

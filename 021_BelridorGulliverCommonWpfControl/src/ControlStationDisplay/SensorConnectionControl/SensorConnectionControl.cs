@@ -78,16 +78,16 @@ public abstract class SensorConnectionControl : ToggleButton
                 {
                     switch (positionInfo.PhysicalSensorConnectionType)
                     {
-                        case PhysicalSensorConnectionType.VCRX:
+                        case PhysicalSensorConnectionType.vcrxScrewTerminal:
                         case PhysicalSensorConnectionType.VCRX_ASA:
                             sensorConnectionControl = new VCRXIOScrewTerminalDraw();
                             sensorConnectionControl.SensorConnectionDetailInfo = detailInfo;
                             break;
-                        case PhysicalSensorConnectionType.SEETOUCH:
+                        case PhysicalSensorConnectionType.seeTouchScrewTerminal:
                             sensorConnectionControl = new SeeTouchScrewTerminalDraw();
                             sensorConnectionControl.SensorConnectionDetailInfo = detailInfo;
                             break;
-                        case PhysicalSensorConnectionType.SEETOUCH_INTERNATIONAL:
+                        case PhysicalSensorConnectionType.InternationalseeTouchScrewTerminal:
                             sensorConnectionControl = new InternationalSeeTouchScrewTerminalDraw();
                             sensorConnectionControl.SensorConnectionDetailInfo = detailInfo;
                             break;

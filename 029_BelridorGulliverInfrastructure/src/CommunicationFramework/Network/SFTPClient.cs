@@ -9,7 +9,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Network
     {
         Unknown,
         Successful,
-        Failed
+        Failed,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Complete = 3
     }
 
     public enum SFTPDownloadStatus

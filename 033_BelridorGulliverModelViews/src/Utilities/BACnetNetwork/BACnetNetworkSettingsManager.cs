@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities.BACnetNetwork
 	[BelridorLogging]
     public class BACnetNetworkSettingsManager
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Returns the running task; callers can await it for the final status, while the
         /// continuations update the processor independently.

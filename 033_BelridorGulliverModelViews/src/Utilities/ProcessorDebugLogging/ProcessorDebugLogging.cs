@@ -9,12 +9,15 @@ using Belridor.Services.Core.LAPFramework.LeapRequests;
 using Microsoft.Extensions.Logging;
 using System.Collections.Generic;
 using System.Linq;
+using Belridor.Services.Core.LAPFramework.Enums;
 
 namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorDebugLogging
 {
     [BelridorLogging]
     public class ProcessorDebugLogging : IProcessorDebugLogging
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Triggers debug logging request on the given processor for the given period.
         /// </summary>
@@ -32,7 +35,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorDebugLogging
                 ReadMultipleDeviceDefinitionCommandResponse? readDeviceDefinitionCommandResponse = communicationManager.SendRequestAndGetBackResponse<ReadMultipleDeviceDefinitionCommandResponse>(readDeviceDefinitionRequest);
                 // A null response, a missing header or any status other than OK leaves the list
                 // empty.
-                if (readDeviceDefinitionCommandResponse != null && readDeviceDefinitionCommandResponse.Header?.StatusCode == Status.OK)
+                if (readDeviceDefinitionCommandResponse != null && readDeviceDefinitionCommandResponse.Header?.StatusCode == ProcessorResponseStatusCode.OK)
                 {
                     deviceDefinitions = readDeviceDefinitionCommandResponse.Body.Devices;
                 }
@@ -49,7 +52,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorDebugLogging
                     SetLoggingLevelCommandResponse? setLoggingLevelCommandResponse = communicationManager.SendRequestAndGetBackResponse<SetLoggingLevelCommandResponse>(setLoggingLevelRequest);
                     // The logging request succeeds only with status NoContent; OK or any other
                     // status is treated as failure.
-                    if (setLoggingLevelCommandResponse != null && setLoggingLevelCommandResponse.Header?.StatusCode == Status.NoContent)
+                    if (setLoggingLevelCommandResponse != null && setLoggingLevelCommandResponse.Header?.StatusCode == ProcessorResponseStatusCode.NoContent)
                     {
                         return true;
                     }

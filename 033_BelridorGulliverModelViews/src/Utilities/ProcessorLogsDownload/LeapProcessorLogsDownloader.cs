@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
     [BelridorLogging]
     public class LeapProcessorLogsDownloader : ProcessorLogsDownloaderBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Stored here because UpdateConnectionInfo, which may run from the response event, reads
         /// it rather than receiving it as a parameter.
@@ -162,7 +164,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
         {
             // The event may carry other response types; only support file responses are handled,
             // and only they release the wait.
-            if (response != null && response.ResponseType == LeapResponseType.SupportFileResponse)
+            if (response != null && response.ResponseType == LeapResponseType.SupportFileCommandResponse)
             {
                 HandleSupportFileResponse(response as SupportFileRequestResponse);
                 // Set after handling, so isLogsGenerated and connectionInfo are already updated

@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
     [BelridorLogging]
     public class MqttProcessorLogsDownloader : ProcessorLogsDownloaderBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         public MqttProcessorLogsDownloader(ProcessorModelView processor) : base(processor)
         {
 
@@ -180,7 +182,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
             {
                 MACAddress = Processor.MacAddress,
                 TrackerCode = iotSupportFileUploadDto.TrackerCode,
-                Type = SupportFileTypes.GeneralSupportFile
+                Type = (int)SupportFileTypes.GeneralSupportFile
             };
             Log.LogInformation("ProcessorLogsMetaData MACAddress : {MACAddress} | Tracker Code : {TrackerCode} | UploadUrl: {UploadUrl}", 
                 processorLogsMetaData.MACAddress, 
@@ -228,7 +230,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
         {
             // Only remote support file responses are handled and release the wait; all other
             // responses are ignored.
-            if (response != null && response.ResponseType == LeapResponseType.RemoteSupportFileResponse)
+            if (response != null && response.ResponseType == LeapResponseType.RemoteSupportFileCommandResponse)
             {
                 HandleSupportFileResponse(response as RemoteSupportFileRequestResponse);
                 responseWaitHandle.Set();

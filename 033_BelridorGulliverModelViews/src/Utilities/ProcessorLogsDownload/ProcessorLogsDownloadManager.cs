@@ -32,6 +32,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
     [BelridorLogging]
     public class ProcessorLogsDownloadManager : IDisposable
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private bool isDisposed;
         /// <summary>
         /// Longest wait, in milliseconds, for discovery to resolve every DHCP processor's address;
@@ -112,7 +114,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
                 });
 
                 //Creating Processor Logs Meta Data File
-                if (processors.Exists(p => p.CommunicationClientType == CommunicationClientType.Mqtt))
+                if (processors.Exists(p => p.CommunicationClientType == CommunicationClientType.MQTTCommunicationClient))
                 {
                     string metaDataFileLocation = Path.Combine(tempLogFolder, ProcessorMetaDataFileName);
                     Log.LogInformation("Started creating Processor Logs Meta data file at location: {ProcessorLogsMetaDataFileLocation}", metaDataFileLocation);

@@ -70,6 +70,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         Intelligent = 512,
         Off = 1024,
         Circulate = 2048,
+        // named by 033, written here; numbers not in the first commit
+        Always = 4096,
+        ECO = 8192,
+        Ignore = 16384,
+        NoValue = 32768
     }
 
     /// <summary>
@@ -134,6 +139,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         FanOnly = 16384,
         DryAir = 32768,
         Occupied = 4096,
+        // named by 033, written here; numbers not in the first commit
+        EcoOff = 65536,
+        Ignore = 131072,
+        NoValue = 262144,
+        Variable = 524288
     }
 
     /// <summary>
@@ -251,7 +261,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         Kaden = 27,
         Resideo = 28,
         Siemens = 29,
-        MitsubishiOtherThanMLC = 30
+        MitsubishiOtherThanMLC = 30,
+        // named by 033, written here; numbers not in the first commit
+        SchneiderElectric = 31,
+        TridiumXRT = 32,
+        TridiumXRTV2 = 33,
+        s_Controls = 34
     }
 
     /// <summary>
@@ -287,6 +302,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         Standard = 256,
         ZoneWithSensor = 512,
         ZoneWithBuiltInSensor = 1024,
+        // named by 033, written here; numbers not in the first commit
+        InlineOnly = 2048,
+        None = 4096,
+        SeparateCoolingZoneGroupPerIEM = 8192,
+        SingleZone = 16384,
+        SplitZoneOnly = 32768,
+        ThreeHVACOneFan = 65536,
+        VirtualZonePerStagePerIEM = 131072,
+        Zone1 = 262144,
+        Zone2 = 524288
     }
 
     /// <summary>
@@ -314,7 +339,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         MODBUS = 1 << 1,
         // members named by 007, written here; numbers not in the first commit
         Serial = 4,
-        RS485 = 8
+        RS485 = 8,
+        // named by 033, written here; numbers not in the first commit
+        IP = 16,
+        Undefined = 32
     }
 
     #endregion

@@ -2647,6 +2647,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey FP_POPUP_INVALID_WIDTH_HINT = new("FP_POPUP_INVALID_WIDTH_HINT");
         public static readonly I18NStringKey FP_POPUP_WIDTH_INVALID_TOOLTIP = new("FP_POPUP_WIDTH_INVALID_TOOLTIP");
         public static readonly I18NStringKey FROM_BRIDGE_LIGHTS_TEXT = new("FROM_BRIDGE_LIGHTS_TEXT");
+        public static readonly I18NStringKey FromPageNumber_LoopNumber = new("FromPageNumber_LoopNumber");
         public static readonly I18NStringKey FS25 = new("FS25");
         public static readonly I18NStringKey FTRTXT_THIS_PAGE = new("FTRTXT_THIS_PAGE");
         public static readonly I18NStringKey FW_SH_TYPE_MISMATCH_MESSAGE = new("FW_SH_TYPE_MISMATCH_MESSAGE");
@@ -8610,5 +8611,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey WavelinxDimming = new("WavelinxDimming");
         public static readonly I18NStringKey Wired = new("Wired");
         public static readonly I18NStringKey Wireless = new("Wireless");
+        // keys that 016's NaturalShowStepMockObject names as RuntimeString.<Name>
+        public static readonly I18NStringKey DayNightShowStepChangedNotification = new("DayNightShowStepChangedNotification");
+        public static readonly I18NStringKey ShowStepChangedNotification = new("ShowStepChangedNotification");
     }
 }

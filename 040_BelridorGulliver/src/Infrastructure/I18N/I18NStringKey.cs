@@ -41,6 +41,12 @@ namespace Belridor.Gulliver.Infrastructure.I18N
             return new I18NStringKey($"migrated.{stringId}");
         }
 
+        // named by 033 (KeypadButtonModelView passes its numbered ids as uint)
+        public static I18NStringKey? Get(uint stringId)
+        {
+            return Get((int)stringId);
+        }
+
         public static I18NStringKey? Get(int? stringId)
         {
             return stringId is null ? null : Get(stringId.GetValueOrDefault());

@@ -39,6 +39,10 @@ namespace Belridor.Services.Core.LAPFramework
         public string MessageBodyType { get; set; }
 
         public string ClientTag { get; set; }
+
+        // named by 033 (DeviceRequestHandler pages through the expanded device status with it)
+        public Paging Paging { get; set; }
+        public System.Collections.Generic.List<HyperReference> ProgressResources { get; set; }
     }
 
     /// <summary>

@@ -25,5 +25,10 @@ namespace Belridor.SupportFileEncryption.FileEncryption.MetaData
         /// The file is specifically a gulliver remote support file.
         /// </summary>
         RemoteFile,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        CopyFile = 4,
+        DoNothing = 5,
+        EncryptedFile = 6,
+        MetaDataFile = 7
     }
 }

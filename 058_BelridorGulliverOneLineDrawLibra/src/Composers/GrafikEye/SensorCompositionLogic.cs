@@ -438,7 +438,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
             // tests its runtime type in order, and the first match wins.
             object modelAppearanceType = sensor.ModelAppearance;
             // A wired Pico wall mount takes the Pico path even when its SensorType is not Pico.
-            if(sensor.SensorType == SensorType.Pico || (!sensor.IsWireLess && sensor.IsPicoWallMount))
+            if(sensor.SensorType == SensorTypes.Pico || (!sensor.IsWireLess && sensor.IsPicoWallMount))
             {
                 if (sensor.IsPicoWallMount)
                 {
@@ -555,10 +555,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                             // The clip product family selects the surface block and any other
                             // family the end block, e.g. TELNERIA180_CPN6111 outside the clip family
                             // gives "SensorBlock HighBayEnd180".
-                            componentName = sensor.FamilyCategoryType == FamilyCategory.SensorBlockClipProductFamily ? TELNERIA180CPN6111 : TELNERIA180CPN6112;
+                            componentName = sensor.FamilyCategoryType == FamilyCategoryType.SensorBlockClipProductFamily ? TELNERIA180CPN6111 : TELNERIA180CPN6112;
                             break;
                         case ModelAppearanceType.SurfaceMountOccSensorKits.TELNERIA_CPN6111:
-                            componentName = sensor.FamilyCategoryType == FamilyCategory.SensorBlockClipProductFamily ? LUTCPN6111 : LUTCPN6112;
+                            componentName = sensor.FamilyCategoryType == FamilyCategoryType.SensorBlockClipProductFamily ? LUTCPN6111 : LUTCPN6112;
                             break;
                         case ModelAppearanceType.SurfaceMountOccSensorKits.TELNERIA_CPN6562:
                             componentName = LUTCPN6562;
@@ -827,7 +827,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers.GrafikEye
                 Point descriptionTextOffset = OneLineDrawingConstants.CCALinkSensorDescriptionReferencePosition;
                 // GRX sensors replace both default offsets with their own pair, so the reference
                 // and description texts move together.
-                if (sensor.FamilyCategoryType == FamilyCategory.GRXSensors)
+                if (sensor.FamilyCategoryType == FamilyCategoryType.GRXSensors)
                 {
                     refTextOffset = OneLineDrawingConstants.CCALinkGRXSensorReferencePosition;
                     descriptionTextOffset = OneLineDrawingConstants.CCALinkGRXSensorDescriptionReferencePosition;

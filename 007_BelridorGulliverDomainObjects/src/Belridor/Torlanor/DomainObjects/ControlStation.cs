@@ -112,6 +112,35 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
+        /// Named by 033 (ControlStationModelView.AddNewDeviceInPredictiveMode): runs the add command in predictive
+        /// mode at the end of the gang or at the index, as Enclosure.AddNewEnclosureDeviceInPredictiveMode does, and
+        /// clears the static predictive flag afterwards even when the command throws.
+        /// </summary>
+        public void AddNewControlStationDeviceInPredictiveMode(ModelInfo.ModelInfo modelInfo)
+        {
+            try
+            {
+                new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, modelInfo, true).Execute();
+            }
+            finally
+            {
+                CommandBase.IsInPredictiveEvaluationMode = false;
+            }
+        }
+
+        public void AddNewControlStationDeviceInPredictiveMode(int index, ModelInfo.ModelInfo modelInfo)
+        {
+            try
+            {
+                new AddNewControlStationChildCommand(this, ObjectType.ControlStationDevice, index, modelInfo, true).Execute();
+            }
+            finally
+            {
+                CommandBase.IsInPredictiveEvaluationMode = false;
+            }
+        }
+
+        /// <summary>
         /// Adds a new Control Station Device of the model at the end of the gang through the command's
         /// override-auto-link-assignment form (the auto-link rules pass it without a link lookup), and returns it.
         /// </summary>

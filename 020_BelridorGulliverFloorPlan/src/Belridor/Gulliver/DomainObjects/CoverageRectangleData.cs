@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case OriginPosition.BottomRight:
                     tempStartPoint = new(x: tempStartPoint.X - length, tempStartPoint.Y - width);
                     break;
-                case OriginPosition.CenterLeft:
+                case OriginPosition.LeftCenter:
                     // CenterLeft only moves the point when there is no clipping angle, and then
                     // only along Y by half the width. With any non-zero clipping angle the anchor
                     // is returned as is.

@@ -15,5 +15,7 @@ namespace Belridor.Gulliver.Infrastructure
         NotSpecified,
         HalfCelsius,
         // members named by 007, written here; numbers not in the first commit
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Metric = 6
     }
 }

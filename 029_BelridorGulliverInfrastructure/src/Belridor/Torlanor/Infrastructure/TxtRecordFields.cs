@@ -20,6 +20,10 @@ namespace Belridor.Gulliver.Infrastructure
         MACADDR,
         CODEVER,
         FW_STATUS,
-        NW_STATUS
+        NW_STATUS,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        HW_ADDR = 11,
+        IPV4 = 12,
+        ProcessorName = 14,
     }
 }

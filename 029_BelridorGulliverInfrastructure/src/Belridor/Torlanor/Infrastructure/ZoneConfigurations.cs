@@ -12,7 +12,9 @@ namespace Belridor.Gulliver.Infrastructure
         ZoneExposed = 0x0001,
         // members named by 007, written here; numbers not in the first commit
         Standard = 0x2,
-        Leaf = 0x4
+        Leaf = 0x4,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        Normal = 0x10
     }
 
     public enum ZoneSortingPaths

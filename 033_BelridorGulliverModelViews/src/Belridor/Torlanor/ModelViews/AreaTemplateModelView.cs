@@ -17,6 +17,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure;
 
 namespace Belridor.Gulliver.ModelViews
 {
@@ -490,7 +491,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Fetched only while auto-off uses AfterHour. With any other type, the getter
                 // returns whatever the field already holds, which is null until a first fetch.
-                if (this.AutoOffTemplateType == AreaTemplateType.AfterHour)
+                if (this.AutoOffTemplateType == AreaTemplateType.AfterHours)
                 {
                     if (this.afterHourTemplateSetting == null)
                     {
@@ -1050,7 +1051,7 @@ namespace Belridor.Gulliver.ModelViews
                     return this.OccupancyTemplateSetting.VacancySummary;
                 }
             }
-            else if (this.AreaTemplate.AutoOffTemplateType == AreaTemplateType.AfterHour)
+            else if (this.AreaTemplate.AutoOffTemplateType == AreaTemplateType.AfterHours)
             {
                 // Reading the property fetches the after-hours model view here, since the auto-off
                 // type is AfterHour in this branch.
@@ -1297,7 +1298,7 @@ namespace Belridor.Gulliver.ModelViews
                         }
                         this.hyperionTemplateSetting = null;
                         break;
-                    case ObjectType.GuestPresenceDetectionTemplateSettings:
+                    case ObjectType.GuestPresenceDetectionTemplateSetting:
                         modelView = ModelViewCache.GetModelView<GuestPresenceDetectionTemplateModelView>(domainObject);
                         if (modelView != null)
                         {

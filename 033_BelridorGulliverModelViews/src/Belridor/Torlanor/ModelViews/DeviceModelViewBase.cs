@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.ModelViews
 {

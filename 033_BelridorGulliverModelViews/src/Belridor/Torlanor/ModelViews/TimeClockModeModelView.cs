@@ -9,6 +9,7 @@
 using System;
 using System.Linq;
 using ReferenceInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 
 namespace Belridor.Gulliver.ModelViews
 {

@@ -13,6 +13,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 
 namespace Belridor.Gulliver.ModelViews
 {
@@ -501,7 +502,7 @@ namespace Belridor.Gulliver.ModelViews
             if (itemAdded && ParentModelView != null)
             {
                 // Check if it is an audio event in the timeclock
-                WhereProgrammedDisplayObjectType updateType = (TimeClockType == TimeClockType.AudioTimeClock ? WhereProgrammedDisplayObjectType.AudioTimeClock : WhereProgrammedDisplayObjectType.TimeClock);
+                WhereProgrammedDisplayObjectType updateType = (TimeClockType == TimeClockType.AudioTimeClock ? WhereProgrammedDisplayObjectType.AudioTimeClock : WhereProgrammedDisplayObjectType.Timeclocks);
                 ParentModelView.AddChildToList(this, updateType);
             }
 

@@ -7,6 +7,7 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Services.Core.LAPFramework;
+using Belridor.Services.Core.LAPFramework.Enums;
 using Belridor.Services.Core.LAPFramework.LeapRequests.BACnetNetworkRequest;
 using Microsoft.Extensions.Logging;
 using System;
@@ -17,6 +18,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandle
     [BelridorLogging]
     public class BACnetNetworkSettingsRequestHandler : IBACnetNetworkSettingsRequestHandler
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Compared with == against each service's type, so matching is exact and case-sensitive.
         /// </summary>
@@ -37,7 +40,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandle
                 {
                     var readBactnetResponse = communicationManager.SendRequestAndGetBackResponse<BACnetReadServiceCommandResponse>(new ReadBACNetServiceRequest());
 
-                    if (readBactnetResponse?.Header?.StatusCode == Status.OK)
+                    if (readBactnetResponse?.Header?.StatusCode == ProcessorResponseStatusCode.OK)
                     {
                         // Takes the first service whose type is BACnet. A missing body, service
                         // list, matching service, properties or settings link gives null.
@@ -77,7 +80,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandle
                     var pushNetworkSettingsCommand = communicationManager.SendRequestAndGetBackResponse<BACnetNetworkSettingCommandResponse>(new PushNetworkSettingsRequest(bACnetNetworkSettings));
 
                     // A status other than OK returns false without a log entry.
-                    if (pushNetworkSettingsCommand?.Header?.StatusCode == Status.OK)
+                    if (pushNetworkSettingsCommand?.Header?.StatusCode == ProcessorResponseStatusCode.OK)
                     {
                         // The sent settings object checks the response, and the push is reported
                         // successful only when VerifyResponseIsValid returns true.
@@ -121,7 +124,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandle
 
                     // Exactly one device must come back; zero or more than one is treated as
                     // failure and logged.
-                    if (readDeviceResourceResponse?.Header?.StatusCode == Status.OK && readDeviceResourceResponse.Body?.Devices?.Count == 1)
+                    if (readDeviceResourceResponse?.Header?.StatusCode == ProcessorResponseStatusCode.OK && readDeviceResourceResponse.Body?.Devices?.Count == 1)
                     {
                         processorHref = readDeviceResourceResponse.Body.Devices.First().href;
                     }
@@ -156,7 +159,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandle
 
                     // Exactly one settings entry is accepted; an empty or multi-entry list is
                     // treated as failure.
-                    if (procNetworkSettingAndInstanceResponse?.Header?.StatusCode == Status.OK && procNetworkSettingAndInstanceResponse.Body?.BACnetNetworkSettings?.Count == 1)
+                    if (procNetworkSettingAndInstanceResponse?.Header?.StatusCode == ProcessorResponseStatusCode.OK && procNetworkSettingAndInstanceResponse.Body?.BACnetNetworkSettings?.Count == 1)
                     {
                         bACnetNetworkSettings = procNetworkSettingAndInstanceResponse.Body.BACnetNetworkSettings.First();
                     }

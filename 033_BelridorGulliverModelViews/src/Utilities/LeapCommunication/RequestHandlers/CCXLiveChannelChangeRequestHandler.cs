@@ -19,6 +19,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandle
     [BelridorLogging]
     public class CCXLiveChannelChangeRequestHandler
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Shared between the blocked caller and the event handler, which releases the wait.
         /// </summary>

@@ -15,6 +15,8 @@ namespace Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandle
     [BelridorLogging]
     public class FirmwareImageDefinitionRequestHandler
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Read firmware image definition from the processor for respective device
         /// </summary>

@@ -15,11 +15,11 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload.Factory
 
             switch (processorModelView.CommunicationClientType)
             {
-                case CommunicationClientType.Mqtt:
+                case CommunicationClientType.MQTTCommunicationClient:
                     processorLogsDownloader = new MqttProcessorLogsDownloader(processorModelView);
                     break;
 
-                case CommunicationClientType.Leap:
+                case CommunicationClientType.LeapCommunicationClient:
                     processorLogsDownloader = new LeapProcessorLogsDownloader(processorModelView);
                     break;
             }

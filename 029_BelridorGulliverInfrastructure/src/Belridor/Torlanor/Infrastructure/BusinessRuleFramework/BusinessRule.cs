@@ -683,6 +683,33 @@ namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
         MissingInterfaceBoxSystemModelInfo = 544,
         NotFoundControlStationModelImpactType = 545,
         // member named by 045, written here; number not in the first commit
-        BR_SWITCHLEG_UNDER_ZONE_NOT_ALLOWED = 546
+        BR_SWITCHLEG_UNDER_ZONE_NOT_ALLOWED = 546,
+        // member named by 060, written here; number not in the first commit
+        DisplayInfoNumberExceedsLimit = 547,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        ButtonEngravingOptionMustNotbeSetToDifferentSetforIRReceiverSeeTempColorZone = 548,
+        CannotChangeModelLocked = 549,
+        CannotCreateDuplicateElement = 550,
+        DaliEmergencyTestDurationValueNotValid = 551,
+        EmergencyModeTypeNotApplicable = 552,
+        EmergencyModeTypeRequired = 553,
+        EntityLocked = 554,
+        GrafikEyeModelCannotBeChanged = 555,
+        GreenfieldModelCannotBeChangedUnlessSoftware = 556,
+        GreenfieldStationModelCannotBeChangedWhenDevicesAreAssigned = 557,
+        MaestroModelMustBeChangedToRemoteControl = 558,
+        ModelChangeNotPossible = 559,
+        NoEnabledEventsInHVACSchedule = 560,
+        OccupancySensorMaxCoverageRangeMissing = 561,
+        PalladiomModelCannotBeChanged = 562,
+        PreValidationFailed = 563,
+        RemoteControlModelMustBeChangedToMaestro = 564,
+        SensorPropertiesRequired = 565,
+        SliderModelCannotBeChanged = 566,
+        SwitchEPRMissingValue = 567,
+        ValidationFailedForSelectedDimmingRange = 568,
+        VoltageRequired = 569,
+        // named by 033 (EnclosureModelView), written here; numbers not in the first commit
+        ProcessorUsedOnOtherDevice = 570
     }
 }

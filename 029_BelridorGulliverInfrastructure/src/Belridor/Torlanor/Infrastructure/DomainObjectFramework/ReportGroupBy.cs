@@ -45,6 +45,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         Area,
         SubArea,
         Model,
-        ControlType
+        ControlType,
+        // named by 033 (ModelViews), written here; numbers not in the first commit
+        ByFamily = 11
     }
 }

@@ -209,6 +209,15 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 		V120minus208 = 1073741879,
 		V120minus240 = 1073741880,
 		V120minus415 = 1073741881,
-		V277minus346 = 1073741882
+		V277minus346 = 1073741882,
+		// named by 033 (ModelViews), written here; numbers not in the first commit
+		AutoDetect = 1073741883,
+		NotAssigned = 1073741884,
+		Unset = 1073741885,
+		Voltage190 = 1073741886,
+		Voltage220 = 1073741887,
+		Voltage230 = 1073741888,
+		Voltage240 = 1073741889,
+		Voltage347 = 1073741890
 	}
 }

@@ -61,7 +61,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         {
             None = 0x00,
             True = 0x01,
-            False = 0x02
+            False = 0x02,
+            // named by 033 (ModelViews), written here; numbers not in the first commit
+            UpdateComplete = 0x3,
+            UpdateRequired = 0x4
         }
 
         /// <summary>

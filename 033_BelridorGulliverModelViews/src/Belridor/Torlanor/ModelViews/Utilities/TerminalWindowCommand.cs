@@ -12,7 +12,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Linq;
-using Belridor.Torlanor.UIFramework.WpfCore;
+using Belridor.Gulliver.FeatureFlagServiceProvider;
+using Belridor.Gulliver.UIFramework.WpfCore;
 using System.IO;
 
 namespace Belridor.Gulliver.ModelViews.Utilities

@@ -13,6 +13,7 @@ using Belridor.Gulliver.OneLineDrawLibrary.Composers;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
+using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System;
 using System.Linq;
 using System.Windows;

@@ -7,6 +7,7 @@
  * the same corner points wrapped around the original line.
  */
 using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System;
 using System.Collections.Generic;
@@ -50,7 +51,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // position. All other destinations land on the D connection point of the destination
             // cell.
             if (connectedToItem is IOneLineControlStation ||
-                (sensorGroup != null && sensorGroup.SensorType == SensorType.MITRSensor))
+                (sensorGroup != null && sensorGroup.SensorType == SensorTypes.MITRSensor))
             { // Check if the connecting item is a keypad
 
                 // Calculated point where the load will connect to

@@ -8,6 +8,7 @@
  * position and section layout pick the reference wording.
  */
 using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;

@@ -18,10 +18,6 @@ using Belridor.Gulliver.DomainObjects.OneLine;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
-using GridCell = Belridor.Torlanor.OneLineDrawLibrary.GridModel.Impl.GridCell;
-using GridColumn = Belridor.Torlanor.OneLineDrawLibrary.GridModel.Impl.GridColumn;
-using IGridCell = Belridor.Torlanor.OneLineDrawLibrary.GridModel.IGridCell;
-using IGridColumn = Belridor.Torlanor.OneLineDrawLibrary.GridModel.IGridColumn;
 
 namespace Belridor.Gulliver.OneLineDrawLibrary.Report
 {

@@ -21,7 +21,7 @@ using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
-using Shape = Belridor.Torlanor.FloorPlan.Drawing.Shapes;
+using Shape = Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 {
@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
         /// Same as the other constructor but derives the strategy data from model info; name
         /// repositioning is again enabled.
         /// </summary>
-        public DeviceDrawingStrategy(GraphicalItemType graphicalItemType, DrawingType drawingType, Belridor.Torlanor.InfoObjects.ModelInfo.ModelInfo deviceModelInfo, IEnumerable<CanvasImage> imageSources)
+        public DeviceDrawingStrategy(GraphicalItemType graphicalItemType, DrawingType drawingType, Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo deviceModelInfo, IEnumerable<CanvasImage> imageSources)
            : base(new DeviceDrawingStrategyData(graphicalItemType, drawingType, deviceModelInfo, imageSources), drawingType)
         {
             CanUpdateDeviceNameShapePosition = true;

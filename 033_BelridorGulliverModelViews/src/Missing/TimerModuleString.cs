@@ -1,0 +1,16 @@
+/*
+ * String table TimerModuleString: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 029 and 007 wrote theirs): each member is a string key equal to its own name.
+ * Only the members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.Infrastructure.I18N
+{
+    public static class TimerModuleString
+    {
+        public const string ManualTimeOutIsLessThanTimeOutValidationMessage = "ManualTimeOutIsLessThanTimeOutValidationMessage";
+        public const string RangeValidationMessage = "RangeValidationMessage";
+        public const string SensorTimeout = "SensorTimeout";
+        public const string TimeoutTextBoxEmptyValidationMessage = "TimeoutTextBoxEmptyValidationMessage";
+        public const string TotalTimeout = "TotalTimeout";
+    }
+}
