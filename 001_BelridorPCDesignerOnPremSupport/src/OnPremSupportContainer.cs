@@ -42,9 +42,7 @@ namespace Belridor.PCDesigner.OnPremSupport
             builder.RegisterType<OnPremSupportLogger>().As<IOnPremSupportLogger>();
             builder.RegisterType<ZipUnzipService>().As<IZipService>();
             builder.RegisterType<OnPremPackageUploader>().As<IOnPremPackageUploader>();
-#if !WAITS_FOR_033
             builder.RegisterType<OnPremPackageCreator>().As<IOnPremPackageCreator>();
-#endif
             builder.Register(c=> CommonServicesContainer.GetFileUploadService())
                 .As<IFileUploadService>();
             // Each resolve runs this delegate and constructs a new provider with 30 and true. The

@@ -13,7 +13,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Controls;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.Command;
 using Belridor.Gulliver.ModelViews;
 
 namespace Belridor.Gulliver.CommonWpfControls
@@ -33,7 +32,7 @@ namespace Belridor.Gulliver.CommonWpfControls
             DependencyProperty.Register("DisplayMode",
                                         typeof(ModelViewModes),
                                         typeof(ConditionControl),
-                                        new PropertyMetadata(ModelViewModes.Online));
+                                        new PropertyMetadata(ModelViewModes.View));
         
         public static DependencyProperty ConditionChangedProperty =
             DependencyProperty.Register("ConditionChanged",

@@ -489,13 +489,13 @@ namespace Belridor.Gulliver.CommonWpfControls
         #region TargetAssignmentType
 
         /// <summary>
-        /// Columns that never set this report SingleAction.
+        /// Columns that never set this report Unknown.
         /// </summary>
         public static readonly DependencyProperty TargetAssignmentTypeProperty =
         DependencyProperty.RegisterAttached(
             "TargetAssignmentType",
             typeof(AssignmentTypeEnum),
-            typeof(ExtendedDataGridColumnBehaviour), new UIPropertyMetadata(AssignmentTypeEnum.SingleAction));
+            typeof(ExtendedDataGridColumnBehaviour), new UIPropertyMetadata(AssignmentTypeEnum.Unknown));
 
         public static AssignmentTypeEnum GetTargetAssignmentType(DependencyObject obj)
         {

@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 "Mode",
                 typeof(ModelViewModes),
                 typeof(ExtendedListBoxTreeItem),
-             new UIPropertyMetadata(ModelViewModes.NORMAL, new PropertyChangedCallback(ModePropertyChangedCallback)));
+             new UIPropertyMetadata(ModelViewModes.View, new PropertyChangedCallback(ModePropertyChangedCallback)));
 
         public static readonly DependencyProperty ShowExpandCollapseIconProperty =
             DependencyProperty.Register(

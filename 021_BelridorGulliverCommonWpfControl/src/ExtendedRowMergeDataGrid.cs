@@ -22,6 +22,11 @@ namespace Belridor.Gulliver.CommonWpfControls
     public class ExtendedRowMergeDataGrid : ExtendedDataGrid
     {
         /// <summary>
+        /// The items view's marker for the grid's blank new-item row.
+        /// </summary>
+        private static object NewItemPlaceholder => CollectionView.NewItemPlaceholder;
+
+        /// <summary>
         /// Wraps the caller's collection. It is recreated on each new original source and is read
         /// by the sort and merge-lookup methods.
         /// </summary>

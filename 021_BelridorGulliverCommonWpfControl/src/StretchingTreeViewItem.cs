@@ -49,14 +49,14 @@ namespace Belridor.Gulliver.CommonWpfControls
 
         /// <summary>
         /// Registered under the name Mode, which is the name bindings and styles use; the default
-        /// is ACTIVATE_MODE.
+        /// is View.
         /// </summary>
         public static readonly DependencyProperty OperationModeProperty =
             DependencyProperty.Register(
                 "Mode",
                 typeof(ModelViewModes),
                 typeof(StretchingTreeViewItem),
-                new UIPropertyMetadata(ModelViewModes.ACTIVATE_MODE)
+                new UIPropertyMetadata(ModelViewModes.View)
             );
 
         /// <summary>

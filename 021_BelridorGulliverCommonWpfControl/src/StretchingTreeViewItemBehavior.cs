@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.CommonWpfControls
 			StretchingTreeViewItem stretchingTreeViewItem = sender as StretchingTreeViewItem;
 			if (!stretchingTreeViewItem.IsKeyboardFocusWithin)
 			{
-				stretchingTreeViewItem.Mode = Belridor.Gulliver.ModelViews.ModelViewModes.TwoDimensional;
+				stretchingTreeViewItem.Mode = Belridor.Gulliver.ModelViews.ModelViewModes.View;
 			}
 		}
 		#endregion

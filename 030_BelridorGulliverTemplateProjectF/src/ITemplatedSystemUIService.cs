@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
         /// </summary>
         /// <param name="updateRecord">Contains all the data needed to use the update endpoint on the cloud API</param>
         /// <returns>Has update result and string path for the artifact</returns>
-        (TemplatedSystemUpdateResult, string) UpdateCloudConnectedTemplatedSystem(TemplatedSystemUpdateRecord updateRecord);
+        (TemplatedSystemUpdateResult Result, string ErrorMessage) UpdateCloudConnectedTemplatedSystem(TemplatedSystemUpdateRecord updateRecord);
 
         /// <summary>
         /// Transfers the given instance data to the overall project's instance data dictionary, for use

@@ -7,6 +7,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
     {
         NotImported,
         Success,
-        Fail
+        Fail,
+        Delete = 3
     }
 }

@@ -11,10 +11,7 @@ using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.InfoObject;
-using Belridor.Gulliver.InfoObject;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Dialog.Models;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.PCDesigner.DatabaseAccessServices;
@@ -25,12 +22,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Belridor.Gulliver.Infrastructure.Import;
-using Belridor.Gulliver.Infrastructure.Upgrade;
-using Belridor.Gulliver.Infrastructure.Upgrade.Results;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
-using Belridor.Gulliver.TemplateProjectFramework.ConnectSyncServices;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.TemplateProjectFramework
@@ -67,7 +60,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             Guid placeId = payload.PlaceId;
             Log.LogInformation("myRoomXC | Template type selected: {SourceTemplateType}",payload.SourceTemplateType);
             // Any template type other than User is treated as maker-defined.
-            if (payload.SourceTemplateType == TemplateType.User)
+            if (payload.SourceTemplateType == TemplateType.UserDefined)
             {
                 CreateUserDefinedConnectedTemplate(placeId, sourceTemplateId, newTemplateName);
             }
@@ -172,8 +165,8 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             else
             {
                 Log.LogWarning("myRoomXC | File path could not been retrieved from Connect Sync Service. Status Code: {StatusCode}", connectSyncToGuiOpenTemplateResponse?.StatusCode);
-                // With no response, the message for UnhandledError is shown.
-                TemplatedProjectServicesContainer.GetProjectTemplateUIService().ShowError(PlaceFirstUtilities.GetServiceErrorMessage(connectSyncToGuiOpenTemplateResponse?.ErrorType ?? Belridor.Gulliver.CommonServices.ServiceRequestFailureType.UnhandledError));
+                // With no response, the message for Unknown is shown.
+                TemplatedProjectServicesContainer.GetProjectTemplateUIService().ShowError(PlaceFirstUtilities.GetServiceErrorMessage(connectSyncToGuiOpenTemplateResponse?.ErrorType ?? Belridor.Gulliver.CommonServices.ServiceRequestFailureType.Unknown));
                 //Refresh template and place screen to show error badge and remove loader
                 UICommunicationEventArgs eventArgs = new UICommunicationEventArgs(UICommunicationType.RefreshPlaceScreen, PlaceFirstUtilities.PlaceFirstScreen);
                 Singleton<ServiceLocator>.Instance.GetEventMessenger().PublishUICommunicationEvent(eventArgs);

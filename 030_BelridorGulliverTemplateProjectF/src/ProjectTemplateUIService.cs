@@ -246,7 +246,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             UIFramework.WpfCore.Services.DialogHandle templateDialog = dialogService.PrepareDialog("ProjectWizard");
             eventArgs = new UICommunicationEventArgs(UICommunicationType.ProjectWizardOpenedForOldDB);
             EventMessenger.PublishUICommunicationEvent(eventArgs);
-            dialogService.ShowDialog(templateDialog, BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)BelridorI18NStringKey.X16633XModalDialogTitle), true, newTemplateName);
+            dialogService.ShowDialog(templateDialog, BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)I18NStringKey.X16633XModalDialogTitle), true, newTemplateName);
         }
 
         /// <summary>
@@ -299,7 +299,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
                 var templatePlaceId = await CreatePlaceForTemplatedProduct(raiseEventToDisableProjectWizard, raiseEventToEnableProjectWizard);
                 if (templatePlaceId == Guid.Empty)
                 {
-                    CoreInfrastructure.Singleton<Utilities.ServiceLocator>.Instance.GetMessageDialogService().ShowError(languageManager.GetString(BelridorI18NStringKey.X36320XStarterTemplateFailedCreatingPlaceAsTemplateProduct), false);
+                    CoreInfrastructure.Singleton<Utilities.ServiceLocator>.Instance.GetMessageDialogService().ShowError(languageManager.GetString(I18NStringKey.X36320XStarterTemplateFailedCreatingPlaceAsTemplateProduct), false);
                     shouldCloseProjectWizard = false;
                 }
                 else
@@ -321,7 +321,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             var status = TemplatedProjectServicesContainer.GetProjectTemplateDBService().MakeCurrentProjectAsTemplateProject(placeId);
             if (!status)
             {
-                CoreInfrastructure.Singleton<Utilities.ServiceLocator>.Instance.GetMessageDialogService().ShowError(BelridorI18NReader.GetReader().GetInstance().GetString(BelridorI18NStringKey.X36434XTemplateProjectMakeProjectAsTemplateFileFailed), false);
+                CoreInfrastructure.Singleton<Utilities.ServiceLocator>.Instance.GetMessageDialogService().ShowError(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.X36434XTemplateProjectMakeProjectAsTemplateFileFailed), false);
             }
         }
 

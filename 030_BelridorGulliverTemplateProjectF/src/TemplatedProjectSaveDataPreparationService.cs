@@ -11,26 +11,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Common;
-using Belridor.Gulliver.Infrastructure.Exceptions;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.DeviceInfo;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.BelteVan;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.TemplatedProjectCommon;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
-using Belridor.Gulliver.CommonServices.ValidationService;
-using Belridor.Gulliver.UIFramework.SaveUI;
-using Belridor.Gulliver.UIFramework.FileManagement;
-using Belridor.Gulliver.UIFramework.Dialogs;
-using Belridor.Gulliver.UIFramework.Models;
-using Belridor.Gulliver.UIFramework.Usability.WPF.View;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
@@ -40,6 +30,9 @@ namespace Belridor.Gulliver.TemplateProjectFramework
     [BelridorLogging]
     public static class TemplatedProjectSaveDataPreparationService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
 
         /// <summary>
         /// Returns a filled envelope on both paths; isTemplate alone picks the payload type, and

@@ -21,7 +21,10 @@ namespace Belridor.Gulliver.TemplateProjectFramework
 {
     [BelridorLogging]
     public static class TemplatedProjectUtilities
-    {      
+    {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+      
          /// <summary>
         /// Sets the current logged in user's information on the primary installer contact.
         /// </summary>
@@ -58,9 +61,9 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             if(!success && AttachProjectDatabase(projectPath))
             {
                 projectConversionResult = ProjectTypeConversionManager.ConvertProjectIfNeeded();
-                // Any status other than ConversionSuccess counts as a failure and is logged with
+                // Any status other than Success counts as a failure and is logged with
                 // its error message.
-                success = projectConversionResult.status == ProjectConversionStatus.ConversionSuccess;
+                success = projectConversionResult.status == ProjectConversionStatus.Success;
                 if(!success)
                 {
                     Log.LogInformation("myRoomXC | Failed to convert the database: {ProjectPath} conversion status: {ConversionStatus} Error Message:{ErrorMessage}",
@@ -76,7 +79,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             {
                 // Reached only in test mode, where the result is marked successful without
                 // touching the database.
-                projectConversionResult.status = ProjectConversionStatus.ConversionSuccess;
+                projectConversionResult.status = ProjectConversionStatus.Success;
             }
 
             return projectConversionResult;
@@ -122,7 +125,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
         /// </summary>
         public static bool CanOpenTemplatedSystemInLiveEdit()
         {
-            ITemplatedSystemDBService TemplatedSystemService = TemplatedProjectServicesContainer.GetTemplatedSystemDBService();
+            TemplatedSystemDBService TemplatedSystemService = TemplatedProjectServicesContainer.GetTemplatedSystemDBService();
             // Live edit is allowed only when the templated system contains an activated processor.
             return TemplatedSystemService.ContainsActivatedProcessor();
         }

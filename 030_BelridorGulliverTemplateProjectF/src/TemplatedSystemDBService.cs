@@ -155,7 +155,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             Log.LogInformation("myRoomXC | Making Current Project As system Project: Setting Primary installer information to current user.");
 
             // Forces the application view preference to Classic, whatever it was before.
-            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ApplicationView, PreferenceTypes.Enumeration, PreferenceEnumerations.ApplicationView.Classic);
+            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ApplicationView, PreferenceTypes.Project, PreferenceEnumerations.ApplicationView.ListView);
             Log.LogInformation("myRoomXC | Project Mode is set to Classic view.");
 
             project.ResetCCXNetworkCredentials();
@@ -231,7 +231,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             Project project =Project.Fetch();
             // Treats the first processor system as the root and writes the system ID into its
             // cloud syncable object details.
-            DomainDeviceBase rootDeviceBase = project.AllProcessorSystems[0];
+            ProcessorSystem rootDeviceBase = project.AllProcessorSystems[0];
             var cloudSyncableObjectDetails = rootDeviceBase.GetCloudSyncableObjectDetails();
             cloudSyncableObjectDetails.UpdateCloudObjectDetails((Guid)templatedSystemObject.SystemID);
         }
@@ -281,12 +281,12 @@ namespace Belridor.Gulliver.TemplateProjectFramework
             bool isSuccess = false;
 
             // Conversion runs first and the system is stored only when the status is
-            // ConversionStartedAndCompleted; the converter's error message is returned either way,
+            // Success; the converter's error message is returned either way,
             // so a failed conversion gives (false, its message).
             var result = convertProjectDatabase(filePath);
 
 
-            if (result.status == ProjectConversionStatus.ConversionStartedAndCompleted)
+            if (result.status == ProjectConversionStatus.Success)
             {
                 isSuccess = SetTemplatedSystem(templatedSystemDTO);
             }

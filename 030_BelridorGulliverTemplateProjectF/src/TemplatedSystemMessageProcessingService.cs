@@ -218,7 +218,7 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
             result.ServiceRequestFailureType = templateFilePathResult?.ErrorType;
             Log.LogWarning("myRoomXC | Template File path could not been retrieved from Connect Sync Service. PlaceId : {PlaceId}, templateId: {TemplateId}, systemId: {SystemId}",
                 workflowResponse.TemplatedSystemDTO.PlaceId, workflowResponse.TemplatedSystemDTO.TemplateId, workflowResponse.TemplatedSystemDTO.Id);
-            this.ShowErrorAndRefreshScreen(PlaceFirstUtilities.GetServiceErrorMessage(templateFilePathResult?.ErrorType ?? ServiceRequestFailureType.UnknownReason));
+            this.ShowErrorAndRefreshScreen(PlaceFirstUtilities.GetServiceErrorMessage(templateFilePathResult?.ErrorType ?? ServiceRequestFailureType.Unknown));
 	    }
         
         return result;
@@ -272,7 +272,7 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
             // Unlike the create path, a UI-service failure here sets Failure status and passes on
             // its error message, but this method shows nothing for it.
             var (wasSuccessful, errorMessage) = this.templatedSystemUIService.OpenCloudConnectedTemplatedSystem(templatedSystemOpenRecord);
-            openTemplatedSystemResult.StatusCode = wasSuccessful ? StatusCode.Success : StatusCode.Failure;
+            openTemplatedSystemResult.StatusCode = wasSuccessful ? StatusCode.Success : StatusCode.Error;
             openTemplatedSystemResult.ErrorDetails = errorMessage;
             openTemplatedSystemResult.SystemFilePath = templatedSystemOpenRecord.SystemFilePath;
         }
@@ -281,7 +281,7 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
             // The null-conditional reads keep a null download response on this failure path: the
             // failure type stays null and the message falls back to UnknownReason.
             openTemplatedSystemResult.ServiceRequestFailureType = templatedSystemDownloadResponse?.ErrorType;
-            openTemplatedSystemResult.ErrorDetails = PlaceFirstUtilities.GetServiceErrorMessage(templatedSystemDownloadResponse?.ErrorType ?? ServiceRequestFailureType.UnknownReason);
+            openTemplatedSystemResult.ErrorDetails = PlaceFirstUtilities.GetServiceErrorMessage(templatedSystemDownloadResponse?.ErrorType ?? ServiceRequestFailureType.Unknown);
             Log.LogWarning("myRoomXC | Templated system File path could not been retrieved from Connect Sync Service for SystemId:{SystemId}", openTemplatedSystemRequestPayload.SystemId);
             this.ShowErrorAndRefreshScreen(openTemplatedSystemResult.ErrorDetails);
         }
@@ -373,7 +373,7 @@ public class TemplatedSystemMessageProcessingService : ITemplatedSystemMessagePr
     private (TemplatedSystemUpdateResult UpdateResult, string ErrorMessage) UpdateCloudConnectedTemplatedSystem(TemplatedSystemUpdateRecord updateRecord)
     {
         var (wasSuccessful, errorMessage) = TemplatedProjectServicesContainer.GetTemplatedSystemDBService().PrepareTemplatedSystem(updateRecord);
-        var updateResult = TemplatedSystemUpdateResult.UpdateNotApplied;
+        var updateResult = TemplatedSystemUpdateResult.ProjectOpenedWithoutApplyingUpdate;
         if (wasSuccessful)
         {
             // Live edit is checked only after preparation has succeeded. When live edit is not

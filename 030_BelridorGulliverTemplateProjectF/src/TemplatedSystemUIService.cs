@@ -11,8 +11,7 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.BACnetFramework;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.DomainObjects.NetworkFormatter;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
@@ -20,7 +19,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.UserTransactionFramework;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.PlaceFirst;
@@ -46,6 +44,9 @@ namespace Belridor.Gulliver.TemplateProjectFramework;
 [BelridorLogging]
 public class TemplatedSystemUIService : ITemplatedSystemUIService
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     #region Private Variables
 
     /// <summary>
@@ -188,7 +189,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
 
     public (TemplatedSystemUpdateResult Result, string ErrorMessage) UpdateCloudConnectedTemplatedSystem(TemplatedSystemUpdateRecord updateRecord)
     {
-        var updateResult = TemplatedSystemUpdateResult.None;
+        var updateResult = TemplatedSystemUpdateResult.NoUpdate;
         var errorMessage = string.Empty;
         try
         {
@@ -204,7 +205,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
                     updateRecord.TemplatedSystemRecord.TemplateArtifactLatestVersionId, updateRecord.SystemFilePath);
                 errorMessage = languageManager.GetString(I18NStringKey.DBE_OP_Instance_Export_Failed);
                 ShowErrorMessageAndRaiseEventToRefreshPlaces(errorMessage);
-                return (TemplatedSystemUpdateResult.CannotExportSystemData, errorMessage);
+                return (TemplatedSystemUpdateResult.SystemDataExportFailed, errorMessage);
             }
 
             // Live Edit updates take the template data from ExportTemplateProjectInstanceData,
@@ -215,7 +216,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
             {
                 if(!ExportTemplateProjectInstanceData(updateRecord.TemplatedSystemRecord.TemplateFilePath, updateRecord.TemplatedSystemRecord.TemplateArtifactLatestVersionId))
                 {
-                    return (TemplatedSystemUpdateResult.TemplatedDataExportFailed, errorMessage);
+                    return (TemplatedSystemUpdateResult.TemplateDataExportFailed, errorMessage);
                 }
             }
             else
@@ -240,7 +241,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
                 // TemplateUpdateWaiting or ContactCertifiedTechProcessorNotFound. Its result is
                 // passed through unchanged, and errorMessage stays empty here.
                 updateResult = ImportSystemDataAndSave(exportedSystemData, updateRecord);
-                if (updateResult == TemplatedSystemUpdateResult.Success)
+                if (updateResult == TemplatedSystemUpdateResult.UpdateSucceeded)
                 {
                     Log.LogInformation("myRoomXC | Sync Successful! System project: {SystemId}:{SystemFilePath} is synced with Template project: {TemplateId}:{TemplateFilePath} and VersionID:{TemplateVersionId}",
                     updateRecord.TemplatedSystemRecord.SystemId, updateRecord.SystemFilePath, updateRecord.TemplatedSystemRecord.TemplateId, updateRecord.TemplatedSystemRecord.TemplateFilePath,
@@ -253,7 +254,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
             {
                 // A failed creation returns None with an empty message. Unlike the earlier
                 // failures, no dialog is shown and places are not refreshed.
-                updateResult = TemplatedSystemUpdateResult.None;
+                updateResult = TemplatedSystemUpdateResult.NoUpdate;
                 Log.LogError("myRoomXC | Failed to create new templated system project: {SystemId} from template: {TemplateId} and VersionID:{TemplateVersionId}",
                 updateRecord.TemplatedSystemRecord.SystemId, updateRecord.TemplatedSystemRecord.TemplateId, updateRecord.TemplatedSystemRecord.TemplateArtifactLatestVersionId);
             }
@@ -611,7 +612,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
     {
         // Starts as a failure, so an exception during import or save yields
         // FailedToImportTemplatedData unless a branch has already set a value.
-        var updateResult = TemplatedSystemUpdateResult.FailedToImportTemplatedData;
+        var updateResult = TemplatedSystemUpdateResult.SystemDataImportFailed;
         try
         {
             var importResult = TemplatedProjectServicesContainer.GetSystemDataImportService().Import(exportedData);
@@ -627,7 +628,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
                 Log.LogInformation("myRoomXC | Import Finished successfully, now proceeding to save system project");
                 if (SaveProjectAfterImport(updateRecord, exportedData))
                 {
-                    updateResult = TemplatedSystemUpdateResult.Success;
+                    updateResult = TemplatedSystemUpdateResult.UpdateSucceeded;
                 }
             }
         }
@@ -698,7 +699,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
 
     private TemplatedSystemUpdateResult HandleImportFailure(IList<InstanceDataImportResult> importResult, Dictionary<ObjectType, IList<InstanceData>> exportedData, TemplatedSystemUpdateRecord updateRecord)
     {
-        var updateResult = TemplatedSystemUpdateResult.FailedToImportTemplatedData;
+        var updateResult = TemplatedSystemUpdateResult.SystemDataImportFailed;
         // Non-empty info messages from all results are joined, one per line, for logging and for
         // the dialogs below.
         var infoMessages = string.Join(Environment.NewLine, importResult.Where(x => !string.IsNullOrEmpty(x.InfoMessage)).Select(result => result.InfoMessage));
@@ -714,7 +715,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
             Log.LogInformation("myRoomXC | Import Finished with some warnings, now proceeding to apply template and save system project.");
             // A tolerated import returns Success only if SaveProjectAfterImport succeeds;
             // otherwise it returns None.
-            updateResult = SaveProjectAfterImport(updateRecord, exportedData) ? TemplatedSystemUpdateResult.Success : TemplatedSystemUpdateResult.None;
+            updateResult = SaveProjectAfterImport(updateRecord, exportedData) ? TemplatedSystemUpdateResult.UpdateSucceeded : TemplatedSystemUpdateResult.NoUpdate;
             if (currentApplicationMode == ApplicationModeType.Configurator && !string.IsNullOrEmpty(infoMessages))
             {
                 Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowInformation(
@@ -810,9 +811,9 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
             // continuation is skipped and no dialog, deletion or update follows.
             Task.WhenAll(unclaimTasks).ContinueWith((status) =>
             {
-                // Success means every unclaim task reported Online. Only then are all the
+                // Success means every unclaim task reported Good. Only then are all the
                 // collected processors deleted and the update re-run on the UI thread.
-                if (unclaimTasks.TrueForAll(task => task.Result == ProcessorStatus.Online))
+                if (unclaimTasks.TrueForAll(task => task.Result == ProcessorStatus.Good))
                 {
                     Log.LogInformation("myRoomXC | Update Room | Unclaimed deleted Processors successfully.");
                     UtilityFunctions.RunOnUIThread(currentUiDispatcher, () =>
@@ -824,13 +825,13 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
                 {
                     // Failures are identified by each model view's Status after unclaiming. Their
                     // id, status and tooltip are logged together.
-                    var processorFailedToDeactivate = processorsToDeactivate.FindAll(x => x.Status != ProcessorStatus.Online);
+                    var processorFailedToDeactivate = processorsToDeactivate.FindAll(x => x.Status != ProcessorStatus.Good);
                     Log.LogError("myRoomXC | Update Room | Failed to unclaim deleted Processors: {ProcessorFailures}", 
                         string.Join(", ", processorFailedToDeactivate.Select(x => $"{x.Id}| {x.Status}| {x.StatusToolTipMessage}")));
                     UtilityFunctions.RunOnUIThread(currentUiDispatcher, () =>
                     {
                         if(Singleton<ServiceLocator>.Instance.GetMessageDialogService()
-                            .ShowYesNo(languageManager.GetString(I18NStringKey.ProcessorUnclaimFailWarning)) == CustomDialogResults.Yes)
+                            .ShowYesNo(languageManager.GetString(I18NStringKey.ProcessorUnclaimFailWarning), CustomDialogIcons.Warning) == CustomDialogResults.Yes)
                         {
                             // Answering Yes deactivates only the processors that failed to
                             // unclaim, and only these are passed on for deletion and the update
@@ -877,7 +878,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
         // Recursive re-entry into UpdateCloudConnectedTemplatedSystem. .Result here is the Result
         // element of the returned tuple, not a Task, so nothing blocks on a task.
         var updateResult = UpdateCloudConnectedTemplatedSystem(updateRecord).Result;
-        if (updateResult != TemplatedSystemUpdateResult.Success)
+        if (updateResult != TemplatedSystemUpdateResult.UpdateSucceeded)
         {
             Log.LogWarning("myRoomXC | Update Room | After deactivating deleted processor, Import failed with result : {UpdateResult} for system: {SystemId} and template database: {TemplateId}",
             updateResult, updateRecord.TemplatedSystemRecord.SystemId, updateRecord.TemplatedSystemRecord.TemplateId);
@@ -968,7 +969,7 @@ public class TemplatedSystemUIService : ITemplatedSystemUIService
             // cache has no project-type key, the indexer throws, and an empty list throws as well.
             var name = Singleton<TemplatedProjectLiveEditData>.Instance.ProjectTemplateInstanceData?[ProjectConstants.ProjectObjectType.ObjectTypeId][0].Name;
             Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowInformation(languageManager.GetString(I18NStringKey.StndProjectUpdatedInLiveEdit, name),
-                languageManager.GetString(I18NStringKey.General_Information), isLongText: false);
+                languageManager.GetString(I18NStringKey.General_Information));
         }
     }
     #endregion Private Functions

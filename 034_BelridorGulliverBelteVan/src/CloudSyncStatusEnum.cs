@@ -29,7 +29,11 @@ namespace Belridor.Gulliver.BelteVan
         SystemMovedToDifferentPlace = 5,
 
         [I18NInformation(I18NStringKey.CloudSyncStatusSystemNotFound)]
-        SystemNotFound = 6
+        SystemNotFound = 6,
+
+        // named by 030's TemplatedProjectSaveBackendService; numbers not in the first commit
+        Activated = 7,
+        ActivationFailed = 8
     }
 
     public interface ISyncStatusObserver

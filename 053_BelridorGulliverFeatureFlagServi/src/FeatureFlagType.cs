@@ -2944,5 +2944,15 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    EnableAreaTemplates = 333
+    EnableAreaTemplates = 333,
+    // named by 065's BulkTransferTweakSyncStep
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    PegasusSohoJuno = 334,
+    // named by 030's TemplatedSystemUIService
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    VITCONNECTUseSpin = 335
 }

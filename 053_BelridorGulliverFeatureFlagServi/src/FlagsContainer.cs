@@ -526,4 +526,6 @@ public class FlagsContainer : IRoxContainer
     public RoxString TSAgent { get; private set; } = null!;
     public RoxString AmbietiqTweakExport { get; private set; } = null!;
     public RoxString EnableAreaTemplates { get; private set; } = null!;
+    public RoxString PegasusSohoJuno { get; private set; } = null!;
+    public RoxString VITCONNECTUseSpin { get; private set; } = null!;
 }

@@ -115,7 +115,9 @@ namespace Belridor.Gulliver.CommonServices
         BelridorUpdateAvailableAndInstalled = 22,
         // named by 015's PlaceFirstNotificationService; numbers not in the first commit
         MarkedForDeletion = 23,
-        TemplateRevisionConflict = 24
+        TemplateRevisionConflict = 24,
+        // named by 030's TemplatedProjectSaveBackendService; number not in the first commit
+        TooManyRequests = 25
     }
 
     public static class BelridorCloudPushRequestStageExtensionMethods

@@ -45,6 +45,14 @@ namespace Belridor.Gulliver.PlaceFirst
         UpdateSucceeded,
         CannotConvert,
         TemplateDataExportFailed,
-        ActivatedProcessorRemovedFromTemplate
+        ActivatedProcessorRemovedFromTemplate,
+        // members named by 030, written here; numbers not in the first commit
+        CannotOpenTemplateDb = 10,
+        ContactCertifiedTechProcessorNotFound = 11,
+        TemplateUpdateWaiting = 12,
+        TemplatedSystemProcessingFailure = 13,
+        TemplateChangedSuccessfully = 14,
+        NoContentUpdateRequired = 15,
+        FailedToApplyTemplateChanges = 16
     }
 }

@@ -43,7 +43,9 @@ namespace Belridor.Gulliver.PlaceFirst
         /// <summary>
         /// Requests with this priority will discard old requests present in Queue and will be processed as soon as possible
         /// </summary>
-        DiscardOldRequest
+        DiscardOldRequest,
+        // named by 030's TemplatedProjectSaveDataPreparationService; number not in the first commit
+        Critical = 6
     }
     /// <summary>
     /// Describes the type of the request
@@ -74,6 +76,8 @@ namespace Belridor.Gulliver.PlaceFirst
         /// </summary>
         DiscardSameAndLowerPriorityRequests,
         // named by 056's upload (a failure of this type is never discarded); number not in the first commit
-        TSU_UPSAVE = 4
+        TSU_UPSAVE = 4,
+        // named by 030's TemplatedProjectSaveDataPreparationService; number not in the first commit
+        RequestResponse = 5
     }
 }

@@ -10,6 +10,7 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Xunit;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 
 // The feature-flag service, the communication manager and the TCP client manager are process-wide.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -33,6 +34,13 @@ internal sealed class WakeupRecorder : IServant
 
 public class ProcessorLinkTests : IClassFixture<ServiceFolder>
 {
+    // The program subscribes to ExceptionProcessor at its start (047's App); with no subscriber it raises the Windows
+    // Forms thread exception, which does not load on Linux. The link's receiver reports the read that the teardown below
+    // cuts off on a thread of its own, after the test, so the subscription stays for the run, as the program's does.
+    private static readonly System.Collections.Concurrent.ConcurrentBag<ExceptionEventArgs> Reported = new();
+
+    static ProcessorLinkTests() => ExceptionProcessor.ExceptionEventHandler += Reported.Add;
+
     [Fact]
     public void AProcessorsEventReachesTheHostOverTcpAndIsAcknowledged()
     {

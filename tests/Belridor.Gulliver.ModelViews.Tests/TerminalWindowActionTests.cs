@@ -34,6 +34,7 @@ namespace Belridor.Gulliver.ModelViews.Tests
     }
 
     // Job 6, terminal window: which button actions the terminal may simulate for the configured product.
+    [Collection("Settings")]
     public class TerminalWindowActionTests : IClassFixture<ConfiguredFolder>
     {
         public TerminalWindowActionTests(ConfiguredFolder configured) { }

@@ -151,4 +151,22 @@ public class OnPremSupportTests(SiteServerFixture fixture)
         exporter.ExportProjectDB(package);
         Assert.True(Directory.Exists(Path.Combine(package, "ProjectDB")));
     }
+    [Fact]
+    public async Task PackageCreatorFetchesTheUrlThenStopsAtTheExportWithoutAProject()
+    {
+        // As the program resolves it from the container. The JSON export (OnPremExportService over
+        // Project.Fetch) needs a project and 007's WPF-shaped model, which Linux can't load, so that
+        // step fails here and the package folder is removed.
+        var creator = OnPremSupportContainer.GetService<IOnPremPackageCreator>();
+        string package = Directory.CreateTempSubdirectory("onprem-package").FullName;
+        var steps = new List<OnPremPackageCreationStep>();
+
+        OnPremPackageCreateResult result = await creator.CreatePackage(package, "P-9",
+            OnPremSupportContainer.GetService<IOnPremPackageUploader>(), (step, _, _) => steps.Add(step));
+
+        Assert.False(result.IsSuccess);
+        Assert.Equal(OnPremPackageCreationStep.ExportJsonData, result.FailedStep);
+        Assert.Equal(new[] { OnPremPackageCreationStep.FetchApiUrl, OnPremPackageCreationStep.FetchApiUrl, OnPremPackageCreationStep.ExportJsonData }, steps);
+        Assert.False(Directory.Exists(package));
+    }
 }

@@ -144,10 +144,10 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                                 // the method.
                                 switch (type)
                                 {
-                                    case DocumentSourceType.BitmapImage:
+                                    case DocumentSourceType.Image:
                                         BitmapConverter.Convert(path, imageName);
                                         break;
-                                    case DocumentSourceType.PDFDocument:
+                                    case DocumentSourceType.PDF:
                                         MemoryStream memoryStream = new MemoryStream(DocumentFactory.GetDocument(path).GetPageImage(((FloorPlanImage) gSheet.DrawingData).PageNumber));
                                         BitmapConverter.Convert(memoryStream, imageName);
                                         break;
@@ -159,7 +159,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                             {
                                 switch (type)
                                 {
-                                    case DocumentSourceType.BitmapImage:
+                                    case DocumentSourceType.Image:
                                         using (FileStream fileStream = new FileStream(path, FileMode.Open, FileAccess.Read))
                                         {
                                             using (Image image = Image.FromStream(fileStream))
@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                                             }
                                         }
                                         break;
-                                    case DocumentSourceType.PDFDocument:
+                                    case DocumentSourceType.PDF:
                                         using (Image image = Image.FromStream(new MemoryStream(DocumentFactory.GetDocument(path).GetPageImage(((FloorPlanImage) gSheet.DrawingData).PageNumber))))
                                         {
                                             image.Save(imageName, ImageFormat.Png);

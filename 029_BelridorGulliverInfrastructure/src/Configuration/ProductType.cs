@@ -295,7 +295,9 @@ RadiantDesigner = 163,
 RadioRa3Processor = 164,
 Vive = 165,
 // named by 033 (AreaModelView), written here; numbers not in the first commit
-LumariPro = 166
+LumariPro = 166,
+// named by 030's TemplatedSystemMessageProcessingService; number not in the first commit
+Synergy = 167
 
 #endregion Enumeration Values
 

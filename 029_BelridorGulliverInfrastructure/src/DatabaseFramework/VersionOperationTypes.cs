@@ -90,6 +90,9 @@ public enum VersionOperationTypes
     AutoSaved = 0x400000,
     await_project_export = 0x800000,
     CreatedPrinceProVersion = 0x1000000,
-    ProPrototypeFileUpdated = 0x2000000
+    ProPrototypeFileUpdated = 0x2000000,
+    // members named by 030's TemplatedSystemUIService, written here; numbers not in the first commit
+    CloudLinkTemplateUI = 0x4000000,
+    CloudLinkUpdateTemplate = 0x8000000
 }
 }

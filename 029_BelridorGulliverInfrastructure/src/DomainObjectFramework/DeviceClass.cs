@@ -2013,7 +2013,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         Pico_BTRT_2Button = 469959282,
         PJ2_2BRLWH = 469959283,
         Pico_BTRT_2Button_WLD = 469959284,
-        Pico_BTRT_3Button_RRWithRemote = 469959285
+        Pico_BTRT_3Button_RRWithRemote = 469959285,
+        // named by 058's DualUpRightConnectionLineCreator; number not in the first commit
+        GQSTB = 469959286
     }
     #endregion
 }

@@ -295,7 +295,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         PaladiomPico = 220,
         QSNWMultiGangPicoEntryDoorway = 221,
         QSNWSingleGangPicoEntryDoorway = 222,
-        SeeTouchPico = 223
+        SeeTouchPico = 223,
+        // named by 018 (RealisticControlBase: the default faceplate system); number not in the first commit
+        NotApplicable = 224
     }
 
     /// <summary>

@@ -1299,6 +1299,8 @@ public interface IModelInfoResourceManager
         WiredDimmerLink = 368,
         WiredLink = 369,
         WirelessPhaseSimulatorWireWirelessSetupChannel = 370,
-        eBUS = 371
+        eBUS = 371,
+        // named by 030's SystemDataExportService; number not in the first commit
+        V3XLinkUnicast = 372
     }
 }

@@ -1690,12 +1690,12 @@ internal class ControlStationCompositionLogic : DeviceCompositionLogic
         if (isIndirectlyOnLink)
         {
             // The start X depends on the faceplate style. Indirectly placed keypads use 0.35 for
-            // FacePlate100 and 0.23 for 300/400. Otherwise FacePlate100 uses 0.12, and every other
+            // HorizontalRectangle and 0.23 for VerticalRectangle/Square. Otherwise HorizontalRectangle uses 0.12, and every other
             // case uses 0.
             scBtnStartX = AvienaVisualInfo.GetVintageFacePlateStyle(modelAppearanceType) switch
             {
-                AvienaFacePlateStyle.FacePlate100 => buttonDistFactorWithEncloseForB2,
-                AvienaFacePlateStyle.FacePlate400 or AvienaFacePlateStyle.FacePlate300 => buttonDistFactorWithEnclose,
+                AvienaFacePlateStyle.HorizontalRectangle => buttonDistFactorWithEncloseForB2,
+                AvienaFacePlateStyle.Square or AvienaFacePlateStyle.VerticalRectangle => buttonDistFactorWithEnclose,
                 _ => buttonDist100Series,
             };
         }
@@ -1703,13 +1703,13 @@ internal class ControlStationCompositionLogic : DeviceCompositionLogic
         {
             scBtnStartX = AvienaVisualInfo.GetVintageFacePlateStyle(modelAppearanceType) switch
             {
-                AvienaFacePlateStyle.FacePlate100 => buttonDistFactorFor100Series,
+                AvienaFacePlateStyle.HorizontalRectangle => buttonDistFactorFor100Series,
                 _ => buttonDist100Series,
             };
         }
 
         // Narrower grids are centred by half a button per missing column. For example, 2 columns,
-        // index 1, FacePlate100, direct: 0.12 + ((4 - 2) × 0.5 + 1) × 0.15 = 0.42.
+        // index 1, HorizontalRectangle, direct: 0.12 + ((4 - 2) × 0.5 + 1) × 0.15 = 0.42.
         return scBtnStartX + (((MAX_GANG_COUNT - arrLen) * leftMargin) + index) * buttonGridDistanceFactor;
     }
 
@@ -1734,14 +1734,14 @@ internal class ControlStationCompositionLogic : DeviceCompositionLogic
         {
             scBtnStartY = AvienaVisualInfo.GetVintageFacePlateStyle(modelAppearanceType) switch
             {
-                AvienaFacePlateStyle.FacePlate400 or AvienaFacePlateStyle.FacePlate100 => buttonDistFactorFor100Series,
-                AvienaFacePlateStyle.FacePlate300 => buttonDistFactorWithEnclose,
+                AvienaFacePlateStyle.Square or AvienaFacePlateStyle.HorizontalRectangle => buttonDistFactorFor100Series,
+                AvienaFacePlateStyle.VerticalRectangle => buttonDistFactorWithEnclose,
                 _ => buttonDist100Series,
             };
         }
 
         // Row 0 is the top, since rows are counted from the bottom (arrLen - index - 1). For
-        // example, 3 rows, row 0, FacePlate300, direct: 0.21 + (0.5 + 2) × 0.15 = 0.585. A
+        // example, 3 rows, row 0, VerticalRectangle, direct: 0.21 + (0.5 + 2) × 0.15 = 0.585. A
         // row-span cell, with arrLen 1 and row 0, gets start + 0.225.
         return scBtnStartY + ((MAX_GANG_COUNT - arrLen) * topMargin + (arrLen - index - 1)) * buttonGridDistanceFactor;
     }
@@ -1753,12 +1753,12 @@ internal class ControlStationCompositionLogic : DeviceCompositionLogic
     /// <returns>The block name of the Aviena faceplate.</returns>
     private static string GetAvienaFaceplate(ModelAppearanceType.AvienaKeypad modelAppearance)
     {
-        // FacePlate100 maps to the horizontal rectangle and FacePlate300 to the vertical
+        // HorizontalRectangle maps to the horizontal faceplate and VerticalRectangle to the vertical
         // rectangle. Every other style uses the square faceplate.
         return AvienaVisualInfo.GetVintageFacePlateStyle(modelAppearance) switch
         {
-            AvienaFacePlateStyle.FacePlate100 => AvienaRectHorizontalFaceplate,
-            AvienaFacePlateStyle.FacePlate300 => AvienaRectVerticalFaceplate,
+            AvienaFacePlateStyle.HorizontalRectangle => AvienaRectHorizontalFaceplate,
+            AvienaFacePlateStyle.VerticalRectangle => AvienaRectVerticalFaceplate,
             _ => AvienaSquareFaceplate,
         };
     }

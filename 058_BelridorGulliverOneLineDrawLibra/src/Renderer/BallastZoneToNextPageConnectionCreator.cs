@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // The second point starts at the device row under the source column, but its Y is then
             // replaced by the intermediate height, so only its X comes from this call.
             var secondPoint = ConnectionPointCalculator.GetPhysicalPoint(destinationRowIndex, indexes.SourceCellColumnIndexInPage, indexes.SourceCellSectionIndexInPage, page);
-            secondPoint.Y = DSizeConnectionHelper.GetIntermediatePointLocation(indexes, connectionTypeData, page);
+            secondPoint.Y = DSizeConnectionHelper.GetIntermediatePointLocation(indexes, connectionTypeData, page, false);
             var section = page.Sections[indexes.SourceCellSectionIndexInPage];
             // The third point lies in the column returned for the section's insertion point and
             // shares the second point's Y, so the segment from second to third is horizontal.

@@ -102,7 +102,7 @@ internal class DBILoopLoadPreviousPageOrSectionConnectionCreator : ConnectionLin
 
             // isFirstConnection is always passed as true here, even when this branch runs only
             // because the item is the first DBI zone.
-            DSizeConnectionHelper2.AddConnectionToNextSectionOrPage(connectionLine, page, null, sourceItemLoop, cellValuePoints, pageList, isFirstConnection: true);
+            DSizeConnectionHelper2.AddConnectionToNextSectionOrPage(connectionLine, page, null, sourceItemLoop, cellValuePoints, pageList, itemExistInFirstColumn: true);
         }
 
         if (connectionType == ReferenceType.EOLType1)
@@ -143,7 +143,7 @@ internal class DBILoopLoadPreviousPageOrSectionConnectionCreator : ConnectionLin
             {
                 // The line returned here is the one wrapped below; a destination reference is
                 // added only for connections after the first.
-                connectionLine = DSizeConnectionHelper2.AddFromPageReference(pageList, connectionLine, addDestinationReference: !isFirstConnection);
+                connectionLine = DSizeConnectionHelper2.AddFromPageReference(pageList, connectionLine, showEmptyText: !isFirstConnection);
             }
 
             updatedConnectionLine = new ConnectionLinePhysicalPointsDecorator(

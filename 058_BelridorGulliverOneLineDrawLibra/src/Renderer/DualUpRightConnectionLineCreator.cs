@@ -12,6 +12,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Media.Animation;
 using Belridor.Gulliver.DomainObjects.OneLine;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System.Windows;
@@ -44,7 +45,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer {
             // A source control station holding any GQSTB device moves the destination end by a
             // fixed 0.05 along Y, and every later point that takes destinationPoint.Y inherits the
             // shift.
-            if (connectionLine.FromSource is IOneLineControlStation fromControlStation && fromControlStation.ControlStationDevices.Any(d => d.DeviceClassType == DeviceType.GQSTB))
+            if (connectionLine.FromSource is IOneLineControlStation fromControlStation && fromControlStation.ControlStationDevices.Any(d => d.DeviceClassType == DeviceClass.GQSTB))
             {
                 destinationPoint.Y -= 0.05;
             }

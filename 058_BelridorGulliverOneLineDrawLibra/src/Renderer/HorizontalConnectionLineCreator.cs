@@ -110,7 +110,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                         //  this code will work for Source -> TTap -> Models(Destination) connections , otherwise we continue with the reguler Connection process for Horizontal
                         if ((connectionLine.ToCell.Value != (connectionLine.FromCell.Value + 1)))
                         {
-                            returnConnection = DSizeConnectionHelper2.DecorateTTapConnectionLine(ReferenceType.SmallCircle , connectionPoints, connectionLine, page);
+                            returnConnection = DSizeConnectionHelper2.DecorateTTapConnectionLine(ReferenceType.SmallCircle , connectionPoints, connectionLine, page, string.Empty);
                             goto EXITOUT;
                         }
                     }
@@ -308,7 +308,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 // number shown in the reference text.
                 var CurrentPageInPageList = pageList.Where(currentPage => currentPage.ColumnIndexesFromGrid.IndexOf(processorLinkConnection.ToCell.Value) >= 0).FirstOrDefault();
                 // adds to section reference
-                DSizeConnectionHelper2.AddToSectionReference(processorLinkConnection, "To Page ###");
+                DSizeConnectionHelper2.AddToSectionReference(processorLinkConnection, "To Page ###", string.Empty);
                 // Group 1 swaps the {P} token for the line's reference number, and group 2 swaps
                 // the placeholder line for the localized to-connector text built with the
                 // destination page number in the report culture.

@@ -52,7 +52,7 @@ namespace Belridor.ProcessorTransfer.TransferSteps
             if (!isAllStepsSuccess || (transferStepResults == null || transferStepResults.Processors == null) || remoteTransferRequest == null)
             {
                 Log.LogError($"Bulk Transfer| Step {StepType} Check processor is failed");
-                return ProcTransferStepHelper.CreateStepResult(typeof(ProcTransferStepHelper), StepType, stepStatus, transferStepResults);
+                return ProcTransferStepHelper.CreateStepResult(StepType, stepStatus, transferStepResults);
             }
 
             // Sync is considered only when the first processor system has an activated
@@ -78,7 +78,7 @@ namespace Belridor.ProcessorTransfer.TransferSteps
             }
 
             Log.LogInformation("Bulk Transfer | Status of {StepType} is {Status}", StepType, stepStatus);
-            return ProcTransferStepHelper.CreateStepResult(typeof(ProcTransferStepHelper), StepType, stepStatus, transferStepResults);
+            return ProcTransferStepHelper.CreateStepResult(StepType, stepStatus, transferStepResults);
         }
 
         private bool TryToSyncTweaks(ProcessorDto processor)

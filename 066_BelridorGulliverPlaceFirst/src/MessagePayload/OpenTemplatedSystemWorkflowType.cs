@@ -14,6 +14,11 @@ namespace Belridor.Gulliver.PlaceFirst.MessagePayload
         CreateVersionAndDownload = 5,
         DownloadButNoCreateTemplateVersion = 6,
         WorkflowSameVersion = 7,
-        UpgradeOrRevertNoChange = 8
+        UpgradeOrRevertNoChange = 8,
+        // members named by 030's TemplatedSystemMessageProcessingService, written here; numbers not in the first commit
+        FirstTimeLocalOpen = 9,
+        SubsequentLocalOpen = 10,
+        TemplatedSystemUpdateChecks = 11,
+        TemplatedSystemUpdateMigration = 12
     }
 }

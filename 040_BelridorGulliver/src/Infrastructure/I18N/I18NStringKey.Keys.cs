@@ -8614,5 +8614,9 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         // keys that 016's NaturalShowStepMockObject names as RuntimeString.<Name>
         public static readonly I18NStringKey DayNightShowStepChangedNotification = new("DayNightShowStepChangedNotification");
         public static readonly I18NStringKey ShowStepChangedNotification = new("ShowStepChangedNotification");
+        // keys that 030's ProjectTemplateUIService names
+        public static readonly I18NStringKey X16633XModalDialogTitle = new("X16633XModalDialogTitle");
+        public static readonly I18NStringKey X36320XStarterTemplateFailedCreatingPlaceAsTemplateProduct = new("X36320XStarterTemplateFailedCreatingPlaceAsTemplateProduct");
+        public static readonly I18NStringKey X36434XTemplateProjectMakeProjectAsTemplateFileFailed = new("X36434XTemplateProjectMakeProjectAsTemplateFileFailed");
     }
 }

@@ -26,6 +26,12 @@ namespace Belridor.Gulliver.Infrastructure
         public Exception exception;
         [DataMember]
         public string exceptionMessage;
+        // 030's TemplatedSystemUIService takes the result apart as (status, error message)
+        public void Deconstruct(out ProjectConversionStatus status, out string errorMessage)
+        {
+            status = this.status;
+            errorMessage = this.errorMessage;
+        }
     }
     public enum ProjectConversionStatus
     {

@@ -24,6 +24,7 @@ using Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication;
 using Belridor.Gulliver.TemplateProjectFramework;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
+using System.IO;
 
 namespace Belridor.Gulliver.PlaceFirst
 {
@@ -161,7 +162,7 @@ namespace Belridor.Gulliver.PlaceFirst
                 {
                     syncStatusObserver.CloudSyncStatus = CloudSyncStatusEnum.Failed;
                 }
-                else if ((ex.FailureType == ServiceRequestFailureType.NotFound && IsSystemClusterNotFound(ex.Message))
+                else if ((ex.FailureType == ServiceRequestFailureType.ResourceNotFound && IsSystemClusterNotFound(ex.Message))
                         || ex.FailureType == ServiceRequestFailureType.TooManyRequests)
                 {
                     // Reached for a NotFound whose message parses to the cluster-not-found code,
@@ -398,7 +399,7 @@ namespace Belridor.Gulliver.PlaceFirst
                     if (projectTemplateDbService.SetTemplate(createTemplateResponseDTO.Id, createTemplateResponseDTO.ArtifactId))
                     {
                         Log.LogInformation("myRoomXC | Saved Cloud Template Entities in Database.");
-                        Project.SaveProject(shouldAutosave: false,isSaveForTemplate: true);
+                        Project.SaveProject();
                         templateEntitiesPresent = true;
                     }
                     else

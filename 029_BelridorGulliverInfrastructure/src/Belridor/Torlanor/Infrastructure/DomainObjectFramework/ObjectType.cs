@@ -3816,6 +3816,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         LampGroup = 0x10691,
         Area_Base = 0x10692,
         // named by 020 (the floor plan)
-        ColorChangeFixture = 67219
+        ColorChangeFixture = 67219,
+        // named by 030's SystemDataExportService; numbers not in the first commit
+        DiagnosticParameter = 0x10694,
+        MonitorParameter = 0x10695
     }
 }
