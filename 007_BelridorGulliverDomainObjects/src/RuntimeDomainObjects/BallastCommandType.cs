@@ -65,7 +65,5 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 		FetchGUIName = 1001,
 		FetchShortAddress = 1002,
 		RefreshWholeLoop = 1003,
-		// members named by 007, written here; numbers not in the first commit
-		DALISetType = 1004
 	}
 }
