@@ -10,7 +10,5 @@ namespace Belridor.Gulliver.OneLineDrawLibrary;
 public enum CellContentType
 {
     String = 0,
-    Block = 1,
-    // named by LetterSizeConnectionHelper; number not in the first commit
-    LoadSheddingControl = 2
+    Block = 1
 }

@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
                     DxfDrawFactory.GetInstance().DrawText(annotation.AnnotationID.ToString(), pageInstanceModel, annotation.InsertionPointForAnnotationID, PageProperties.DefaultFont, PageProperties.AnnotationTextHeight);
                     // The annotation text wraps at the width of one area box, which is read from
                     // the global PageProperties.PageSize; for a D page that width is 9.
-                    DxfDrawFactory.GetInstance().DrawText(annotation.AnnotationString, pageInstanceModel, annotation.InsertionPoint, PageProperties.DefaultFont, wrapTextWidth: PageProperties.AreaWidth);
+                    DxfDrawFactory.GetInstance().DrawText(annotation.AnnotationString, pageInstanceModel, annotation.InsertionPoint, PageProperties.DefaultFont, double.NaN, textWidth: PageProperties.AreaWidth);
                 }
             }
 

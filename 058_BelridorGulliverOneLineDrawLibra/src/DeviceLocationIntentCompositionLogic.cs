@@ -666,7 +666,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary
             {
                 var pageModel = DxfDrawutility.CreatePageModel();
                 var customBlock = CreateCustomDeviceBlock(pageModel, reportBlockInfo);
-                DxfDrawutility.InsertComponentInPageModel(customBlock, pageModel);
+                DxfDrawutility.InsertComponentInPageModel(customBlock, pageModel, new Point(0, 0));
                 return DxfDrawutility.GetBoundsOfContentsOfPage(pageModel);
             }
             else

@@ -40,6 +40,11 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
         ReadOnlyCollection<int> ColumnIndexesFromGrid { get; }
 
         /// <summary>
+        /// The rows of the grid that this page holds (LetterSizeConnectionHelper reads their lowest and highest).
+        /// </summary>
+        ReadOnlyCollection<int> RowIndexesFromGrid { get; }
+
+        /// <summary>
         /// List of connections on this page
         /// </summary>
         ReadOnlyCollection<IConnectionLine> Connections { get; }

@@ -34,6 +34,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
         public override int ReferenceNumber => objToDecorate.ReferenceNumber;
         public override ConcurrentDictionary<int, IList<OneLineTextReplacementPlaceHolder>> GroupTextReplacementContexts => objToDecorate.GroupTextReplacementContexts;
         public override int ToGanagedIndex => objToDecorate.ToGanagedIndex;
+        public override IOneLineZone LoadShedZone => objToDecorate.LoadShedZone;
+        public override Interfaces.IPage ReferencingPage => objToDecorate.ReferencingPage;
     }
 
     internal class ConnectionLinePhysicalPointsDecorator : ConnectionLineDecorator, IPhysicalPointsDecorator

@@ -323,15 +323,14 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             bool isLoadShedNeeded = toPageConnections.Where(
                     x => x.LoadShedZone != null).Count() > 0;
 
-            // Keeps one line per zone using the zone comparer. Lines without a source cell are
-            // dropped, and the rest are kept only if they come from a load-shedding control cell
-            // or from a column on this page.
-            var triacConnections = GetTriacZoneConnectionsOfNextPages(toPageConnections).Distinct(IConnectionLineZoneComparer.Instance).Where(x => x.FromCell != null && (x.FromCell.ContentType == CellContentType.LoadSheddingControl || page.ColumnIndexesFromGrid.Contains(x.FromCell.Value)));
+            // Keeps one line per zone using the zone comparer, and only the lines whose source
+            // column is on this page.
+            var triacConnections = GetTriacZoneConnectionsOfNextPages(toPageConnections).Distinct(IConnectionLineZoneComparer.Instance).Where(x => page.ColumnIndexesFromGrid.Contains(x.FromCell.Value));
             foreach (IConnectionLine toLine in triacConnections)
             {
                 // Each triac line is decorated with next-page references and added to the current
                 // page.
-                IConnectionLine fromQuickLine = DecorateTriacZoneToNextPageReferences(pageList, page, toLine, false);
+                IConnectionLine fromQuickLine = DecorateTriacZoneToNextPageReferences(pageList, page, toLine, false, 0);
                 page.AddConnection(fromQuickLine);
             }
 
@@ -423,7 +422,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 {
                     // A sensor is drawn when its source is on this page or when the page holds a
                     // wireless sensor.
-                    IConnectionLine toLine = DecorateSensorToNextPageReferences(pageList, page, sensorConnectionLine, sensorConnectionLinesCount, needsShadePowerSupplySpace, isLoadShedNeeded);
+                    IConnectionLine toLine = DecorateSensorToNextPageReferences(pageList, page, sensorConnectionLine, sensorConnectionLinesCount, needsShadePowerSupplySpace, isLoadShedNeeded, false, 0);
                     page.AddConnection(toLine);
                     needsShadePowerSupplySpace = false;
                 }
@@ -436,7 +435,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 {
                     // Setup kit lines receive the shade-space flag as the sensor loop left it, so
                     // they reserve space only when no sensor was placed.
-                    IConnectionLine setupKitLine = DecorateSetupKitToNextPageReferences(pageList, page, setupKitConnectionLine, needsShadePowerSupplySpace, isLoadShedNeeded);
+                    IConnectionLine setupKitLine = DecorateSetupKitToNextPageReferences(pageList, page, setupKitConnectionLine, needsShadePowerSupplySpace, isLoadShedNeeded, false, 0);
                     page.AddConnection(setupKitLine);
                 }
 
@@ -470,7 +469,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 {
                     // Companion lines are drawn only when the flag is true. If it is false, the
                     // loop adds nothing.
-                    IConnectionLine toLine = DecorateCompanionToNextPageReferences(pageList, page, loadSensingConnection, numOfLoadSensingConnections, shadePowerRequired, true, true);
+                    IConnectionLine toLine = DecorateCompanionToNextPageReferences(pageList, page, loadSensingConnection, numOfLoadSensingConnections, shadePowerRequired, true, true, 0);
                     page.AddConnection(toLine);
                     shadePowerRequired = false;
                 }

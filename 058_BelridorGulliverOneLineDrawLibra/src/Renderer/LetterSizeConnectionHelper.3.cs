@@ -524,7 +524,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 // Always uses the multi-input text with no input label, whatever
                 // numberOfCompanionConnections is.
                 var VId = (I18NStringKey)16836;//"To Page ### for input";
-                connectionLine = AddToPageReference(pageList, connectionLine, "To Page {###} for input {####}", VId, string.Empty);
+                connectionLine = AddToPageReference(pageList, connectionLine, "To Page {###} for input {####}", VId, string.Empty, null);
             }
             reference = ReferenceType.FromPowerPack;
             // Applied to the connection returned by either reference call, after the reference

@@ -491,7 +491,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             int managedIndex = connectionLine.ToGanagedIndex;
             if (sensor != null) //Control Station Sensor
             {
-                foreach (var connectionPoint in sensor.DevicesConnectedTo)
+                foreach (IOneLineControlStationDevice connectionPoint in sensor.DevicesConnectedTo)
                 {
                     byte index = connectionPoint.GangPosition;
                     var control = connectionPoint.Parent;

@@ -43,7 +43,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // Picks connections whose destination row lies between the page's lowest and highest
             // grid row and whose destination column belongs to the page, minus the shade power
             // panel wires already handled.
-            foreach (var connectionLine in grid.Connections.Where(connectionLine => connectionLine.ToCell.Key >= page.RowIndexesFromGrid.RowIndexesFromGrid.Min() && connectionLine.ToCell.Key <= page.RowIndexesFromGrid.RowIndexesFromGrid.Max() && page.ColumnIndexesFromGrid.Contains(connectionLine.ToCell.Value)).Except(alreadyAddedShadePowerOutputConnections))
+            foreach (var connectionLine in grid.Connections.Where(connectionLine => connectionLine.ToCell.Key >= page.RowIndexesFromGrid.Min() && connectionLine.ToCell.Key <= page.RowIndexesFromGrid.Max() && page.ColumnIndexesFromGrid.Contains(connectionLine.ToCell.Value)).Except(alreadyAddedShadePowerOutputConnections))
             {
                 // Computes the physical points before the eco links are attached and the line is
                 // added to the page.
@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             // Same row and column filter, but a destination row beyond the page maximum also
             // passes when a DrawLineAcrossMultipalSheet entry matches the destination cell and its
             // dx falls between the page's lowest column minus 2 and highest column plus 1.
-            IEnumerable<IConnectionLine> connectionLines = grid.Connections.Where(connectionLine => connectionLine.ToCell.Key >= page.RowIndexesFromGrid.RowIndexesFromGrid.Min() && (connectionLine.ToCell.Key <= page.RowIndexesFromGrid.RowIndexesFromGrid.Max()
+            IEnumerable<IConnectionLine> connectionLines = grid.Connections.Where(connectionLine => connectionLine.ToCell.Key >= page.RowIndexesFromGrid.Min() && (connectionLine.ToCell.Key <= page.RowIndexesFromGrid.Max()
             || OneLineDrawingDefinitions.convertor.DrawLineAcrossMultipalSheet.Any(prev => prev.x == connectionLine.ToCell.Key && prev.y == connectionLine.ToCell.Value
                                                                                         && (page.ColumnIndexesFromGrid.Min() - 2 <= prev.dx && prev.dx <= page.ColumnIndexesFromGrid.Max() + 1)))
                                                                                            && page.ColumnIndexesFromGrid.Contains(connectionLine.ToCell.Value));
@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             int largerColumnIndex = page.ColumnIndexesFromGrid.Max();
             // Same test as the previous-page query, but the dx window is shifted right: from the
             // lowest column plus 1 up to the highest column plus 2.
-            IEnumerable<IConnectionLine> connectionLinesForNextPage = grid.Connections.Where(connectionLine => connectionLine.ToCell.Key >= page.RowIndexesFromGrid.RowIndexesFromGrid.Min() && (connectionLine.ToCell.Key <= page.RowIndexesFromGrid.RowIndexesFromGrid.Max()
+            IEnumerable<IConnectionLine> connectionLinesForNextPage = grid.Connections.Where(connectionLine => connectionLine.ToCell.Key >= page.RowIndexesFromGrid.Min() && (connectionLine.ToCell.Key <= page.RowIndexesFromGrid.Max()
            || OneLineDrawingDefinitions.convertor.DrawLineAcrossMultipalSheet.Any(prev => prev.x == connectionLine.ToCell.Key && prev.y == connectionLine.ToCell.Value
                                                                       && (page.ColumnIndexesFromGrid.Min() + 1 <= prev.dx && prev.dx <= page.ColumnIndexesFromGrid.Max() + 2)))
                                                                           && page.ColumnIndexesFromGrid.Contains(connectionLine.ToCell.Value));

@@ -85,7 +85,7 @@ public class LetterSizePageBreaker : PageBreaker
                         esn = item.Parent.GetObjectOfType<IOneLineESN>();
                         break;
                     case OneLineItemType.EmergencyBallastWiringInterface:
-                        if ((item as OneLineBallastInterface).Type != ModelAppearanceType.BallastInterface)
+                        if ((item as OneLineBallastInterface).Type != ModelAppearanceType.BallastInterface.Unknown)
                         {
                             currentZone = item.Parent.GetObjectOfType<IOneLineZone>();
                             esn = item.Parent.Parent.GetObjectOfType<IOneLineESN>();

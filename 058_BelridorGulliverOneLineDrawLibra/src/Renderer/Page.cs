@@ -66,6 +66,11 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
             }
         }
 
+        /// <summary>
+        /// A page takes every row of the grid columns it covers, row for row: rows 0 to its row count less one
+        /// </summary>
+        public ReadOnlyCollection<int> RowIndexesFromGrid => Enumerable.Range(0, NumberOfRows).ToList().AsReadOnly();
+
         public void AddConnection(IConnectionLine connection)
         {
             connections.Add(connection);

@@ -34,5 +34,15 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
         /// column, then a placeholder key and its value.
         /// </summary>
         void AddGroupTextReplacement(int key1, string key2, string value);
+
+        /// <summary>
+        /// The load-shed zone the line feeds, if any (LetterSizeConnectionHelper reads it).
+        /// </summary>
+        IOneLineZone LoadShedZone { get; }
+
+        /// <summary>
+        /// The page the line's reference points to, if any (LetterSizeConnectionHelper groups by it).
+        /// </summary>
+        Interfaces.IPage ReferencingPage { get; }
     }
 }

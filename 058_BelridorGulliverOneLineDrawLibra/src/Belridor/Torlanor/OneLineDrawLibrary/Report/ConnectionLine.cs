@@ -139,6 +139,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
         /// </summary>
         public virtual ConcurrentDictionary<int, IList<OneLineTextReplacementPlaceHolder>> GroupTextReplacementContexts { get; set; }
 
+        public virtual IOneLineZone LoadShedZone { get; set; }
+
+        public virtual Interfaces.IPage ReferencingPage { get; set; }
+
         /// <summary>
         /// Adds Group Text Replacement
         /// </summary>
