@@ -263,7 +263,8 @@ namespace Belridor.Gulliver.Infrastructure
                     Log.LogInformation("{LogPrefix} | File {FilePath} exists already. Deleting it.", logPrefix, filePath);
                     // Sends the file to the recycle bin, with only error dialogs shown, instead of
                     // deleting it permanently.
-                    FileSystem.DeleteFile(filePath, UIOption.OnlyErrorDialogs, RecycleOption.SendToRecycleBin);
+                    // Elsewhere than on Windows there is no recycle bin: the file is deleted.
+                    if (OperatingSystem.IsWindows()) FileSystem.DeleteFile(filePath, UIOption.OnlyErrorDialogs, RecycleOption.SendToRecycleBin); else File.Delete(filePath);
                 }
             }
             catch (Exception e)

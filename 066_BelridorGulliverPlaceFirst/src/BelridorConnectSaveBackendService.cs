@@ -397,7 +397,7 @@ namespace Belridor.Gulliver.PlaceFirst
                 PlaceFirstMessageDto messageDto = new PlaceFirstMessageDto
                 {
                     ID = Guid.NewGuid().ToString(),
-                    MessageType = Enum.GetName(typeof(PlaceFirstMessageTypeEnum), PlaceFirstMessageTypeEnum.UploadFile),
+                    MessageType = Enum.GetName(typeof(PlaceFirstMessageTypeEnum), PlaceFirstMessageTypeEnum.UploadPlaceFirst),
                     Payload = saveArtifactRequestDto,
                     Timestamp = PlaceFirstUtilities.GetParentFolderName(saveArtifactRequestDto.LocalFilePath),
                     RequestType = saveArtifactRequestDto.GetPlaceFirstRequestType(),

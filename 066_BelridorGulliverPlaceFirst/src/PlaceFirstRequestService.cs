@@ -409,7 +409,7 @@ namespace Belridor.Gulliver.PlaceFirst
         public string GetFilteredLogMessage(string message)
         {
             // Set Context message should not be logged fully because CSS Token is part of it
-            if (PlaceFirstMessageDto.GetMessageType(message).Equals(PlaceFirstMessageTypeEnum.SetContextType))
+            if (PlaceFirstMessageDto.GetMessageType(message).Equals(PlaceFirstMessageTypeEnum.SetContext))
             {
                 PlaceFirstMessageDto.TryParse(message, out var messageDto, typeof(SetContextDto));
                 

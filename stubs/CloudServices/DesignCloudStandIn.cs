@@ -15,7 +15,9 @@
  *   artifact's href; a new version carries a pre-signed upload address of the file storage stand-in;
  *   once the file is there the version reads FileUploaded with a download address;
  * - broker provisioning: each device with a thing name, MAC address and type gets a broker with its
- *   own credentials and LEAP topics; a device without them is refused (400);
+ *   own credentials and LEAP topics; a device sent by its thing name alone takes the MAC address and
+ *   type of the processor the cloud holds under that name (Put "thing/{name}"); a device without them
+ *   is refused (400);
  * - deployments: the uploaded configuration artifact of a system cluster is deployed to every
  *   processor provisioned so far, and each processor's config address downloads it; a system
  *   cluster lists its one deployed cluster, and a deployed cluster the systems (thing names) it
@@ -55,7 +57,7 @@ using System.Text.RegularExpressions;
 
 namespace CloudServices
 {
-    public sealed class DesignCloudStandIn : LoopbackHttpService
+    public sealed partial class DesignCloudStandIn : LoopbackHttpService
     {
         private const int PageSize = 2;
         private static readonly string[] PagedCollections = ["area-summary", "drawnareas", "template", "templated-system-cluster", "artifact/version"];
@@ -117,6 +119,11 @@ namespace CloudServices
 
             string key = Key(path);
             string method = request.HttpMethod;
+            if (AnswerPlaceArtifact(context, method, key, body))
+            {
+                return;
+            }
+
             switch (method)
             {
                 case "POST" when key == "share/code":
@@ -440,9 +447,18 @@ namespace CloudServices
         private void Provision(HttpListenerContext context, JsonNode body)
         {
             var devices = new JsonArray();
-            foreach (JsonNode device in body?["devices"] as JsonArray ?? [])
+            foreach (JsonNode sent in body?["devices"] as JsonArray ?? [])
             {
+                JsonNode device = sent;
                 string thing = (string)device["thing_name"];
+                // A device sent by its thing name alone is the processor the cloud holds under that name
+                // (Put "thing/{name}"): it takes that one's MAC address and type.
+                if (!string.IsNullOrEmpty(thing) && string.IsNullOrEmpty((string)device["mac_address"]) && Get($"thing/{thing}") is JsonObject known)
+                {
+                    device = device.DeepClone();
+                    device["mac_address"] = known["mac_address"]?.DeepClone();
+                    device["device_type"] = known["device_type"]?.DeepClone();
+                }
                 if (string.IsNullOrEmpty(thing) || string.IsNullOrEmpty((string)device["mac_address"]) || string.IsNullOrEmpty((string)device["device_type"]))
                 {
                     Send(context, 400, JsonValue.Create("A device needs a thing name, a MAC address and a device type."));

@@ -35,6 +35,9 @@ namespace CloudServices
             this.channels = channels;
         }
 
+        /// <summary>The account's user id, sent with its details when set (the notification centre keys its cache by it).</summary>
+        public string UserGuid { get; set; }
+
         /// <summary>Whether this service issued the given security token at a sign-in or refresh.</summary>
         public bool HasIssued(string securityToken) => securityToken != null && securityTokens.ContainsKey(securityToken);
 
@@ -106,6 +109,10 @@ namespace CloudServices
             refreshTokens[refreshToken] = true;
             securityTokens[securityToken] = true;
             var user = new JsonObject { ["Username"] = username, ["Email"] = username, ["Channels"] = new JsonArray(channels.Select(c => (JsonNode)c).ToArray()) };
+            if (UserGuid != null)
+            {
+                user["UserGuid"] = UserGuid;
+            }
             Write(context, 200, new JsonObject { ["SecurityToken"] = securityToken, ["RefreshToken"] = refreshToken, ["Result"] = AuthenticationSuccess, ["User"] = user });
         }
 

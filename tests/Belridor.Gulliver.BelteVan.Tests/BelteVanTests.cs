@@ -103,6 +103,25 @@ public class BelteVanTests : IClassFixture<ServiceFolder>, IDisposable
     }
 
     [Fact]
+    public async Task APlacesActiveSystemClustersAreGatheredPageByPageAndASignedOutAskGetsNone()
+    {
+        // Clusters made for a design option and moved to the place, as the program's move-system dialog lists them.
+        ISystemClusterAPIService clusters = TelsaTraContainer.GetSystemClusterAPIService();
+        Guid option = Guid.NewGuid(), place = Guid.NewGuid();
+        foreach (var (name, status) in new[] { ("Hall_1", SystemClusterStatus.Active), ("Hall_2", SystemClusterStatus.InActive), ("Hall_3", SystemClusterStatus.Active), ("Annex", SystemClusterStatus.Active) })
+        {
+            SystemClusterDTO created = await clusters.CreateNewSystemClusterAsync(option, new SystemClusterDTO { Name = name, ClientSystemClusterId = name, Status = status }, default);
+            await clusters.MoveAsync(Guid.Parse(created.Href.Split('/').Last()), new MoveSystemClusterDTO { PlaceId = place, Name = name, ClientSystemClusterId = name }, default);
+        }
+
+        List<SystemClusterDTO> active = await SystemClusterHelper.GetSystemClustersForAPlace(place, default);   // more than one page
+        Assert.Equal(["Annex", "Hall_1", "Hall_3"], active.Select(c => c.Name).Order());
+
+        UserManager.Instance.RemoveUserDetail();
+        Assert.Empty(await SystemClusterHelper.GetSystemClustersForAPlace(place, default));
+    }
+
+    [Fact]
     public void OnlyFourSyncStatusesCountAsFailed() =>
         Assert.Equal([CloudSyncStatusEnum.Failed, CloudSyncStatusEnum.AccessDenied, CloudSyncStatusEnum.ConflictingState, CloudSyncStatusEnum.SystemMovedToDifferentPlace],
             Enum.GetValues<CloudSyncStatusEnum>().Where(status => status.IsFailed()));

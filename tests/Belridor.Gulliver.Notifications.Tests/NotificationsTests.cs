@@ -8,7 +8,15 @@ using Belridor.Gulliver.Infrastructure.Container;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationService;
 using Belridor.Gulliver.Infrastructure.Services.myBelridorService.AuthenticationService;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.PlaceFirst;
+using Belridor.Gulliver.PlaceFirst.ConnectSyncCommunication;
+using Belridor.Gulliver.UIFramework.WpfCore.Events;
+using Belridor.Gulliver.UIFramework.WpfCore.Utils;
+using Belridor.Gulliver.TelsaTra;
 using CloudServices;
+using CommunityToolkit.Mvvm.Messaging;
+using Unity;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -29,6 +37,14 @@ internal sealed class SignInPage : IAuthorizationFlowService
     public Task StartSignOutFlowAsync(string logoutUrl) => Task.CompletedTask;
 }
 
+/// <summary>The address the internet check asks: answers while Up, refuses (503) otherwise.</summary>
+public sealed class InternetProbe : LoopbackHttpService
+{
+    public volatile bool Up = true;
+
+    protected override void Answer(HttpListenerContext context) => context.Response.StatusCode = Up ? 200 : 503;
+}
+
 /// <summary>
 /// The program's folder with its settings file and the service settings that ApiConstants reads once:
 /// the sign-in service (which also answers the internet check) and the notification service. The user
@@ -36,7 +52,11 @@ internal sealed class SignInPage : IAuthorizationFlowService
 /// </summary>
 public sealed class ServiceFolder : IDisposable
 {
-    public static SignInServiceStandIn SignInService { get; } = new("designer@example.test", "LDAlpha");
+    // With a user id, as the manager keys its cache and starts its pollers only for a user that has one.
+    public static SignInServiceStandIn SignInService { get; } = new("designer@example.test", "LDAlpha") { UserGuid = Guid.NewGuid().ToString() };
+    public static InternetProbe Internet { get; } = new();
+    public static TokenValidationStandIn TokenCheck { get; } = new(SignInService);
+    public static DesignCloudStandIn Cloud { get; } = new(SignInService, new FileStorageStandIn(), new Dictionary<string, decimal>(), "support-key");
     public static NotificationServiceStandIn Messages { get; } = new(SignInService);
 
     public string Folder { get; } = Directory.CreateTempSubdirectory("notifications-tests").FullName;
@@ -48,8 +68,9 @@ public sealed class ServiceFolder : IDisposable
             "<configuration><appSettings><add key=\"GulliverBinDirectory\" value=\"\" /><add key=\"ApplicationCulture\" value=\"en-US\" />" +
             "<add key=\"IsI18NFeatureBeingTested\" value=\"false\" /><add key=\"CrashOnMissingI18NStringKeys\" value=\"false\" /></appSettings></configuration>");
         File.WriteAllText(Path.Combine(Folder, "ServicesConfig.json"),
-            $"{{\"EnvironmentKey\": \"Production\", \"InternetConnectivityURLList\": [\"{SignInService.BaseUrl}\"], " +
-            $"\"MyBelridorLoginServiceURL\": \"{SignInService.BaseUrl}\", \"NotificationsApiBaseUrl\": \"{Messages.BaseUrl}\"}}");
+            $"{{\"EnvironmentKey\": \"Production\", \"InternetConnectivityURLList\": [\"{Internet.BaseUrl}\"], " +
+            $"\"MyBelridorLoginServiceURL\": \"{TokenCheck.BaseUrl}\", \"NotificationsApiBaseUrl\": \"{Messages.BaseUrl}\", " +
+            $"\"DTDTApiBaseUrl\": \"{Cloud.BaseUrl.TrimEnd('/')}\"}}");
         Environment.CurrentDirectory = Folder;
         ConfigAgent.SetConfigFileSearchOrder(new[] { ConfigFileSearchLocation.CurrentDirectory });
         GulliverCoreConfiguration.Instance.Reset();
@@ -59,6 +80,13 @@ public sealed class ServiceFolder : IDisposable
         CoreServicesContainer.Instance.Init();
         CommonServicesContainer.Init();
         NotificationServicesContainer.Init();
+        // The bootstrapper's event messenger, and the connect-sync service's pipe under a name of this run's own.
+        var container = new UnityContainer();
+        container.RegisterInstance<IUIEventMessenger>(new UIEventMessenger(new StrongReferenceMessenger(), null));
+        Singleton<ServiceLocator>.Instance.Container = container;
+        PlaceFirstUtilities.PipeName = "notifications-" + Guid.NewGuid().ToString("N");
+        PlaceFirstServicesContainer.Init();
+        ((GuiToConnectSyncCommunicationService)PlaceFirstServicesContainer.GetService<IGuiToConnectSyncServiceCommunicationService>()).IsInTestMode = true;
     }
 
     public void Dispose()
@@ -73,16 +101,21 @@ public sealed class ServiceFolder : IDisposable
 /// service the manager's poller calls), signed in at the sign-in stand-in, from the notification
 /// stand-in on loopback.
 /// </summary>
-public class NotificationsTests : IClassFixture<ServiceFolder>, IDisposable
+public partial class NotificationsTests : IClassFixture<ServiceFolder>, IDisposable
 {
     private readonly IUserManager users = UserManager.Instance;
 
     public NotificationsTests(ServiceFolder folder)
     {
         Assert.Equal(AuthenticationResult.AuthenticationSuccess, users.AuthenticateNewUser());
+        TelsaTraContainer.Init();
     }
 
-    public void Dispose() => users.RemoveUserDetail();
+    public void Dispose()
+    {
+        StopManager();
+        users.RemoveUserDetail();
+    }
 
     private static string AppVersion => GulliverCoreConfiguration.Instance.GetEntryAssembly().GetName().Version.ToString();
 

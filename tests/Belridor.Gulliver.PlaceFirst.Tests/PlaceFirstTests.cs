@@ -44,7 +44,7 @@ public class MessageTests
     [Fact]
     public void A_notification_is_read_as_the_current_manifest_with_the_request_it_reports_on()
     {
-        string save = "{\"type\":\"SaveArtifactRequest\",\"id\":\"1\",\"payload\":{\"GuiGuid\":\"g-1\",\"Action\":\"RegisterInCache\"}}";
+        string save = "{\"type\":\"UploadPlaceFirst\",\"id\":\"1\",\"payload\":{\"GuiGuid\":\"g-1\",\"Action\":\"RegisterInCache\"}}";
         string manifest = $"{{\"type\":\"PlaceFirstNotification\",\"id\":\"2\",\"payload\":{{\"Status\":0,\"RequestMessage\":{save}}}}}";
 
         Assert.True(PlaceFirstMessageDto.TryParse(manifest, out var dto));
@@ -54,6 +54,25 @@ public class MessageTests
 
         Assert.True(NotificationManifestDto.TryParse(JsonConvert.SerializeObject(notification), out NotificationManifestDto again));
         Assert.IsType<SaveArtifactRequestDto>(again.RequestMessage.Payload);
+    }
+}
+
+public class BulkOperationTests
+{
+    [Fact]
+    public void Each_system_is_reported_failed_when_its_copy_of_the_program_cannot_start()
+    {
+        // Here the running program (the test host) has no executable copy beside it to start.
+        var results = new ConcurrentBag<XCBulkOperationSystemResult>();
+        var bulk = new XCBulkOperationMessageProcessingService();
+        bulk.OnSystemResultReceived += results.Add;
+        string[] clusters = [Guid.NewGuid().ToString(), Guid.NewGuid().ToString()];
+
+        bulk.MultiSystemQSFirmwareUpgrade(new BulkUploadDto { PlaceId = Guid.NewGuid(), SystemClusters = clusters.Select(id => new SystemClusterInfo { Id = id, Name = "Floor " + id[..4] }).ToList() });
+
+        Assert.Equal(clusters.Order(), results.Select(r => r.SystemClusterId).Order());
+        Assert.All(results, r => Assert.False(r.Success));
+        Assert.All(results, r => Assert.False(string.IsNullOrEmpty(r.ErrorMessage)));
     }
 }
 

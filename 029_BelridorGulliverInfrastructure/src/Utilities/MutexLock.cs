@@ -14,7 +14,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
 
         public MutexLock(string mutexName)
         {
-            this._mutex = new Mutex(false, mutexName);
+            // A named mutex elsewhere than on Windows is a file, whose name takes no '/' (callers name it by a path).
+            this._mutex = new Mutex(false, OperatingSystem.IsWindows() ? mutexName : mutexName.Replace('/', '_'));
 
             try
             {
