@@ -794,6 +794,9 @@ namespace Belridor.Gulliver.DomainObjects
     {
         Static,
         Custom,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        CustomImage = 2,
+        StaticImage = 3,
     }
 
     public enum CanvasImageType
@@ -801,6 +804,12 @@ namespace Belridor.Gulliver.DomainObjects
         Unknown,
         Interface,
         SystemTypeIcon,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        Default = 3,
+        Fixture = 4,
+        ProductFamilyImage = 5,
+        System = 6,
+        SystemType = 7,
     }
 
     public enum ActionStatus

@@ -15,6 +15,10 @@ namespace Belridor.Gulliver.DomainObjects
         InFixture = 5,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         D2_InFixture = 6,
-        IFS = 7
+        IFS = 7,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        InsideSensor = 8,
+        NotSet = 9,
+        PerRow = 10,
     }
 }

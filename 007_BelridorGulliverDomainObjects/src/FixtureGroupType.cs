@@ -21,6 +21,10 @@ namespace Belridor.Gulliver.DomainObjects
         NonSimultaneous,
         Qcomp,
         Driver,
-        Smart
+        Smart,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        Breakers = 16,
+        Csl = 17,
+        Custom = 18,
     }
 }

@@ -7,7 +7,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// <summary>
     /// The interface for the drawing shapes
     /// </summary>
-    public interface IShapeData : IDrawingData
+    public interface IShapeData : IDrawingData, System.ComponentModel.INotifyPropertyChanged
     {
         /// <summary>
         /// the line width

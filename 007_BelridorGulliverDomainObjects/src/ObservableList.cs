@@ -29,5 +29,14 @@ namespace Belridor.Gulliver.DomainObjects
                 Add(item);
             }
         }
+
+        /// <summary>Removes the items (each one once, where it is in the list).</summary>
+        public void RemoveRange(IEnumerable<T> items)
+        {
+            foreach (T item in items.ToList())
+            {
+                Remove(item);
+            }
+        }
     }
 }

@@ -253,5 +253,14 @@ namespace Belridor.Gulliver.DomainObjects
         {
             OnPropertyChanged("PoEWarnings");
         }
+
+        /// <summary>
+        /// PoE warnings (020's unassigned icon on PoE devices) apply once the project holds a panel
+        /// that supplies Power over Ethernet.
+        /// </summary>
+        public bool IsPoEWarningApplicable()
+        {
+            return GetRootArea().GetAllEnclosures().Any(enclosure => enclosure.IsPowerOverEthernetSupported);
+        }
     }
 }

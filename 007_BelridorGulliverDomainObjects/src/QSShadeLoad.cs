@@ -26,6 +26,8 @@ namespace Belridor.Gulliver.DomainObjects
         Link = 1,
         Device = 2,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        TTap = 3
+        TTap = 3,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        Virtual = 4,
     }
 }

@@ -33,6 +33,18 @@ namespace Belridor.Gulliver.DomainObjects
             this.connectionInfoDataList.Add(new ConnectionInfoData(isConnectionRepresentative));
         }
 
+        /// <summary>
+        /// Written for 020's DeviceHandler, which marks the shape data of a receptacle load device
+        /// as a zoning device.
+        /// </summary>
+        public SinglePointData(bool isZoningDevice, bool isConnectionRepresentative = true)
+            : this(isConnectionRepresentative)
+        {
+            this.IsZoningDevice = isZoningDevice;
+        }
+
+        public bool IsZoningDevice { get; }
+
         public SinglePointData(Point point, ContentAlignment pointPosition)
             : this(true)
         {

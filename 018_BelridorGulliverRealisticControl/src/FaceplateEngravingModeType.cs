@@ -15,6 +15,8 @@ namespace Belridor.Gulliver.RealisticControls
 		EngravableOnMouseOver,
 
         /// <summary>Single gang style faceplate.</summary>
-        SingleGangFaceplate
+        SingleGangFaceplate,
+        // named by 018, written here; numbers not in the first commit
+        NotEngravable = 4
     }
 }

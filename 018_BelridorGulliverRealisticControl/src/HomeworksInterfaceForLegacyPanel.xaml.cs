@@ -6,7 +6,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.Capabilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using System.Windows;

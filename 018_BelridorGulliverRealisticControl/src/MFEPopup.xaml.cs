@@ -16,7 +16,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using Belridor.Gulliver.Infrastructure.Logging;
+using Belridor.Gulliver.CoreInfrastructure.MicroWebControls;
 using Belridor.Gulliver.UIFramework.WpfCore;
 #endregion
 

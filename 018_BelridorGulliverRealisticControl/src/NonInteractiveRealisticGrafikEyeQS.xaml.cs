@@ -17,15 +17,13 @@ using System.ComponentModel;
 
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.UIFramework.WpfCore.Resources;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.Tracing;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.DataStructures;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using ColorFinish = Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish;
 
 namespace Belridor.Gulliver.RealisticControls
 {
@@ -122,7 +120,7 @@ namespace Belridor.Gulliver.RealisticControls
             get
             {
                 PreferenceManager preferenceManager = Singleton<Belridor.Gulliver.DomainObjects.Preferences.PreferenceManager>.Instance;
-                Preference preference = preferenceManager.GetPreference(EngravingReportPrintOptionPreferenceGroup, PrintInColor, PreferenceTypes.ConnectedUser);
+                PreferenceDomainObjectBase preference = preferenceManager.GetPreference(EngravingReportPrintOptionPreferenceGroup, PrintInColor, PreferenceTypes.ConnectedUser);
                 // The stored value is cast straight to int. The getter returns true only for
                 // exactly 1, so 0 or any other number means no colour printing.
                 int isNoColorPrintChecked = (int)preference.PreferenceValue;

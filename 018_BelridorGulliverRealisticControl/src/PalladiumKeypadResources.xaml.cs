@@ -78,14 +78,14 @@ namespace Belridor.Gulliver.RealisticControls
         {
             switch (newButtonKit)
             {
-                case Palladiom2Button:
-                case Palladiom2ButtonOnOff:
-                case Palladiom2ButtonWelcomeText:
-                case Palladiom2ButtonPrivacyServiceText:
+                case Palladiom2B:
+                case Palladiom2BOnOff:
+                case Palladiom2BWelcome:
+                case Palladiom2BPrivacyService:
                 case StandardPalladiom2ButtonOnOff:
-                case MyRoomPalladiom2ButtonOnOff:
-                case MyRoomPalladiom2ButtonWelcomeText:
-                case MyRoomPalladiom2ButtonPrivacyServiceText:
+                case Palladiom2BOnOffMyRoom:
+                case Palladiom2BWelcomeMyRoom:
+                case Palladiom2BPrivacyServiceMyRoom:
                 case MyRoomStandardPalladiom2ButtonOnOff:
                     {
                         // The as cast yields null when the resource exists but isn't a
@@ -100,9 +100,9 @@ namespace Belridor.Gulliver.RealisticControls
                     }
                 // The plain three-button kit and both OnPresetOff kits share this faceplate and
                 // spacing.
-                case Palladiom3Button:
-                case Palladiom3ButtonOnPresetOff:
-                case MyRoomPalladiom3ButtonOnPresetOff:
+                case Palladiom3B:
+                case Palladiom3BOnPresetOff:
+                case Palladiom3BOnPresetOffMyRoom:
                     {
                         csd.Device.Fill = csd.FindResource("Palladiom3B") as System.Windows.Media.DrawingBrush;
                         // Three buttons give a height of about 63.60, so tops of 65 and 127 sit
@@ -136,22 +136,22 @@ namespace Belridor.Gulliver.RealisticControls
                         SetButtonEngravingHeight(csd, 4);
                         break;
                     }
-                case Palladiom4Button:
+                case Palladiom4B:
                 case Palladiom4ButtonOnOffRaiseLower:
                 case Palladiom4ButtonRaiseLower:
                 case Palladiom4ButtonOnOff:
                 case PalladiomDefault4Button:
-                case PalladiomShadeText4Button:
-                case PalladiomSheerText4Button:
-                case PalladiomBlackoutText4Button:
+                case Palladiom4BShadeText:
+                case Palladiom4BSheer:
+                case Palladiom4BBlackout:
                 case PalladiomNextText4Button:
                 case MyRoomPalladiom4ButtonOnOffRaiseLower:
                 case MyRoomPalladiom4ButtonRaiseLower:
                 case MyRoomPalladiom4ButtonOnOff:
                 case MyRoomPalladiomDefault4Button:
-                case MyRoomPalladiomShadeText4Button:
-                case MyRoomPalladiomSheerText4Button:
-                case MyRoomPalladiomBlackoutText4Button:
+                case Palladiom4BShadeTextMyRoom:
+                case Palladiom4BSheerMyRoom:
+                case Palladiom4BBlackoutMyRoom:
                 case MyRoomPalladiomNextText4Button:
                     {
                         csd.Device.Fill = csd.FindResource("Palladiom4B") as System.Windows.Media.DrawingBrush;
@@ -218,9 +218,9 @@ namespace Belridor.Gulliver.RealisticControls
             {
                 // These kits get all four stacked areas even with two or three buttons. Each area
                 // takes the height set for the kit in SetupDrawingBrushes.
-                case Palladiom2Button:
-                case Palladiom3Button:
-                case Palladiom4Button:
+                case Palladiom2B:
+                case Palladiom3B:
+                case Palladiom4B:
                 case PalladiomStandard3Button:
                     {
                         csd.Button1Engraving.Visibility = Visibility.Visible;
@@ -230,13 +230,13 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     }
                 // Two-button kits use the top location plus BottomButtonTopLeftEngravingLocation.
-                case Palladiom2ButtonOnOff:
-                case Palladiom2ButtonWelcomeText:
-                case Palladiom2ButtonPrivacyServiceText:
+                case Palladiom2BOnOff:
+                case Palladiom2BWelcome:
+                case Palladiom2BPrivacyService:
                 case StandardPalladiom2ButtonOnOff:
-                case MyRoomPalladiom2ButtonOnOff:
-                case MyRoomPalladiom2ButtonWelcomeText:
-                case MyRoomPalladiom2ButtonPrivacyServiceText:
+                case Palladiom2BOnOffMyRoom:
+                case Palladiom2BWelcomeMyRoom:
+                case Palladiom2BPrivacyServiceMyRoom:
                 case MyRoomStandardPalladiom2ButtonOnOff:
                     {
                         csd.TopButtonTopLeftEngravingLocation.Visibility = Visibility.Visible;
@@ -249,17 +249,17 @@ namespace Belridor.Gulliver.RealisticControls
                 case Palladiom4ButtonRaiseLower:
                 case Palladiom4ButtonOnOff:
                 case PalladiomDefault4Button:
-                case PalladiomShadeText4Button:
-                case PalladiomSheerText4Button:
-                case PalladiomBlackoutText4Button:
+                case Palladiom4BShadeText:
+                case Palladiom4BSheer:
+                case Palladiom4BBlackout:
                 case PalladiomNextText4Button:
                 case MyRoomPalladiom4ButtonOnOffRaiseLower:
                 case MyRoomPalladiom4ButtonRaiseLower:
                 case MyRoomPalladiom4ButtonOnOff:
                 case MyRoomPalladiomDefault4Button:
-                case MyRoomPalladiomShadeText4Button:
-                case MyRoomPalladiomSheerText4Button:
-                case MyRoomPalladiomBlackoutText4Button:
+                case Palladiom4BShadeTextMyRoom:
+                case Palladiom4BSheerMyRoom:
+                case Palladiom4BBlackoutMyRoom:
                 case MyRoomPalladiomNextText4Button:
                     {
                         csd.TopButtonTopLeftEngravingLocation.Visibility = Visibility.Visible;
@@ -270,8 +270,8 @@ namespace Belridor.Gulliver.RealisticControls
                     }
                 // The three-button kits use their own _3B pair in place of the lower two
                 // four-button locations.
-                case Palladiom3ButtonOnPresetOff:
-                case MyRoomPalladiom3ButtonOnPresetOff:
+                case Palladiom3BOnPresetOff:
+                case Palladiom3BOnPresetOffMyRoom:
                     {
                         csd.TopButtonTopLeftEngravingLocation.Visibility = Visibility.Visible;
                         csd.CenterButtonTopLeftEngravingLocation_3B.Visibility = Visibility.Visible;
@@ -310,14 +310,14 @@ namespace Belridor.Gulliver.RealisticControls
                 {
                     // Example: Palladiom2ButtonOnOff shows only the top and bottom locations,
                     // which receive OnButtonLampIcon and OffButtonLampIcon.
-                    case Palladiom2ButtonOnOff:
+                    case Palladiom2BOnOff:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("OnButtonLampIcon");
 
                             csd.BottomButtonTopLeftEngravingLocation.Content = csd.FindResource("OffButtonLampIcon");
                             break;
                         }
-                    case MyRoomPalladiom2ButtonOnOff:
+                    case Palladiom2BOnOffMyRoom:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("MyRoomOnButtonLampIcon");
 
@@ -406,7 +406,7 @@ namespace Belridor.Gulliver.RealisticControls
                             csd.LastButtonTopLeftEngravingLocation.Content = csd.FindResource("FilledSquareButtonIcon");
                             break;
                         }
-                    case PalladiomShadeText4Button:
+                    case Palladiom4BShadeText:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("ShadeTextIcon");
 
@@ -417,7 +417,7 @@ namespace Belridor.Gulliver.RealisticControls
                             csd.LastButtonTopLeftEngravingLocation.Content = csd.FindResource("FilledSquareButtonIcon");
                             break;
                         }
-                    case MyRoomPalladiomShadeText4Button:
+                    case Palladiom4BShadeTextMyRoom:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("MyRoomShadeTextIcon");
 
@@ -428,7 +428,7 @@ namespace Belridor.Gulliver.RealisticControls
                             csd.LastButtonTopLeftEngravingLocation.Content = csd.FindResource("FilledSquareButtonIcon");
                             break;
                         }
-                    case PalladiomSheerText4Button:
+                    case Palladiom4BSheer:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("SheerTextIcon");
 
@@ -439,7 +439,7 @@ namespace Belridor.Gulliver.RealisticControls
                             csd.LastButtonTopLeftEngravingLocation.Content = csd.FindResource("FilledSquareButtonIcon");
                             break;
                         }
-                    case MyRoomPalladiomSheerText4Button:
+                    case Palladiom4BSheerMyRoom:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("MyRoomSheerTextIcon");
 
@@ -450,7 +450,7 @@ namespace Belridor.Gulliver.RealisticControls
                             csd.LastButtonTopLeftEngravingLocation.Content = csd.FindResource("FilledSquareButtonIcon");
                             break;
                         }
-                    case PalladiomBlackoutText4Button:
+                    case Palladiom4BBlackout:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("BlackoutTextIcon");
 
@@ -461,7 +461,7 @@ namespace Belridor.Gulliver.RealisticControls
                             csd.LastButtonTopLeftEngravingLocation.Content = csd.FindResource("FilledSquareButtonIcon");
                             break;
                         }
-                    case MyRoomPalladiomBlackoutText4Button:
+                    case Palladiom4BBlackoutMyRoom:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("MyRoomBlackoutTextIcon");
 
@@ -504,28 +504,28 @@ namespace Belridor.Gulliver.RealisticControls
                             csd.BottomButtonTopLeftEngravingLocation.Content = csd.FindResource("FilledSquareButtonIcon");
                             break;
                         }
-                    case Palladiom2ButtonWelcomeText:
+                    case Palladiom2BWelcome:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("WelcomeTextLampIcon");
 
                             csd.BottomButtonTopLeftEngravingLocation.Content = csd.FindResource("MasterOffTextLampIcon");
                             break;
                         }
-                    case MyRoomPalladiom2ButtonWelcomeText:
+                    case Palladiom2BWelcomeMyRoom:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("MyRoomWelcomeTextLampIcon");
 
                             csd.BottomButtonTopLeftEngravingLocation.Content = csd.FindResource("MyRoomMasterOffTextLampIcon");
                             break;
                         }
-                    case Palladiom2ButtonPrivacyServiceText:
+                    case Palladiom2BPrivacyService:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("PrivacyTextLampIcon");
 
                             csd.BottomButtonTopLeftEngravingLocation.Content = csd.FindResource("ServiceTextLampIcon");
                             break;
                         }
-                    case MyRoomPalladiom2ButtonPrivacyServiceText:
+                    case Palladiom2BPrivacyServiceMyRoom:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("MyRoomPrivacyTextLampIcon");
 
@@ -534,7 +534,7 @@ namespace Belridor.Gulliver.RealisticControls
                         }
                     // Writes to the _3B locations to match the visibility set for this kit;
                     // content put in the raise or lower locations would stay hidden.
-                    case Palladiom3ButtonOnPresetOff:
+                    case Palladiom3BOnPresetOff:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("OnButtonLampIcon");
 
@@ -543,7 +543,7 @@ namespace Belridor.Gulliver.RealisticControls
                             csd.BottomButtonTopLeftEngravingLocation_3B.Content = csd.FindResource("OffButtonLampIcon");
                             break;
                         }
-                    case MyRoomPalladiom3ButtonOnPresetOff:
+                    case Palladiom3BOnPresetOffMyRoom:
                         {
                             csd.TopButtonTopLeftEngravingLocation.Content = csd.FindResource("MyRoomOnButtonLampIcon");
 

@@ -376,8 +376,7 @@ namespace Belridor.Gulliver.RealisticControls
                             {
                                 // Architrave-appearance keypads get the plain Architectural
                                 // template with engraving turned off.
-                                if (ModelAppearanceType.ArchitraveKeypads.Equals(
-                                    deviceInfo.ModelInfo.ModelAppearance))
+                                if (deviceInfo.ModelInfo.ModelAppearance is ModelAppearanceType.ArchitraveKeypads)
                                 {
                                     cs.ShowFaceplateEngraving = false;
                                     style =
@@ -747,7 +746,7 @@ namespace Belridor.Gulliver.RealisticControls
 
             if (showFaceplateEngraving && deviceModel != null)
             {
-                if (ModelAppearanceType.seeTouchWallButtonKits.Equals(deviceModel.ModelAppearance))
+                if (deviceModel.ModelAppearance is ModelAppearanceType.seeTouchWallButtonKits)
                 {
                     showFaceplateEngraving = false;
                 }

@@ -61,7 +61,7 @@ public partial class RealisticAccessory : RealisticControlBase
         // does not depend on which kit was shown before.
         switch ((AccessoryKits)e.NewValue)
         {
-            case AccessoryKits.NTR15:
+            case AccessoryKits.NTR_15:
                 // FindResource searches this element, then its ancestors, then application
                 // resources, and throws if the key is absent. The cast throws if the resource
                 // found is not a DrawingBrush. So every key in this switch must exist as a
@@ -73,36 +73,36 @@ public partial class RealisticAccessory : RealisticControlBase
             case AccessoryKits.NTR15VT:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NTR-15-TR-DrawingBrush");
                 break;
-            case AccessoryKits.NTR15DFDU:
+            case AccessoryKits.NTR_15_DFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NTR-15-DFDU-DrawingBrush");
                 break;
-            case AccessoryKits.NTR15GFTR:
+            case AccessoryKits.NTR_15_GFTR:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NTR-15-GFTR-DrawingBrush");
                 break;
-            case AccessoryKits.NTR15HFDU:
+            case AccessoryKits.NTR_15_HFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NTR-15-HFDU-DrawingBrush");
                 break;
-            case AccessoryKits.NTR15IGOR:
+            case AccessoryKits.NTR_15_IG_OR:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NTR-15-IG-OR-DrawingBrush");
                 break;
 
             // The 20 group repeats the 15 group above with the same suffixes and a 20 in the key.
-            case AccessoryKits.NTR20:
+            case AccessoryKits.NTR_20:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NTR-20-DrawingBrush");
                 break;
             case AccessoryKits.NTR20VT:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NTR-20-TR-DrawingBrush");
                 break;
-            case AccessoryKits.NTR20DFDU:
+            case AccessoryKits.NTR_20_DFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NTR-20-DFDU-DrawingBrush");
                 break;
-            case AccessoryKits.NTR20GFTR:
+            case AccessoryKits.NTR_20_GFTR:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NTR-20-GFTR-DrawingBrush");
                 break;
-            case AccessoryKits.NTR20HFDU:
+            case AccessoryKits.NTR_20_HFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NTR-20-HFDU-DrawingBrush");
                 break;
-            case AccessoryKits.NTR20IGOR:
+            case AccessoryKits.NTR_20_IG_OR:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NTR-20-IG-OR-DrawingBrush");
                 break;
 
@@ -125,7 +125,7 @@ public partial class RealisticAccessory : RealisticControlBase
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("NT-PJ8X3-DrawingBrush");
                 break;
 
-            case AccessoryKits.CAR15:
+            case AccessoryKits.CAR_15:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("CAR-15-DrawingBrush");
                 break;
             // The key keeps the CARS spelling from the enum name and the VT-to-TR suffix pattern
@@ -133,20 +133,20 @@ public partial class RealisticAccessory : RealisticControlBase
             case AccessoryKits.CARS15VT:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("CARS-15-TR-DrawingBrush");
                 break;
-            case AccessoryKits.CAR15DFDU:
+            case AccessoryKits.CAR_15_DFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("CAR-15-DFDU-DrawingBrush");
                 break;
-            case AccessoryKits.CAR15GFTR:
+            case AccessoryKits.CAR_15_GFTR:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("CAR-15-GFTR-DrawingBrush");
                 break;
-            case AccessoryKits.CAR15HFDU:
+            case AccessoryKits.CAR_15_HFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("CAR-15-HFDU-DrawingBrush");
                 break;
 
-            case AccessoryKits.CAR20DFDU:
+            case AccessoryKits.CAR_20_DFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("CAR-20-DFDU-DrawingBrush");
                 break;
-            case AccessoryKits.CAR20HFDU:
+            case AccessoryKits.CAR_20_HFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("CAR-20-HFDU-DrawingBrush");
                 break;
 
@@ -160,13 +160,13 @@ public partial class RealisticAccessory : RealisticControlBase
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("CA_PJH-DrawingBrush");
                 break;
 
-            case AccessoryKits.SCR15UBTR:
+            case AccessoryKits.SCR_15_UBTR:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-15-UBTR-DrawingBrush");
                 break;
-            case AccessoryKits.SCR15ACTR:
+            case AccessoryKits.SCR_15_ACTR:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-15-ACTR-DrawingBrush");
                 break;
-            case AccessoryKits.SCR15CCTR:
+            case AccessoryKits.SCR_15_CCTR:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-15-CCTR-DrawingBrush");
                 break;
             case AccessoryKits.SCR15UBVT:
@@ -174,38 +174,38 @@ public partial class RealisticAccessory : RealisticControlBase
                 // it a picture of its own needs both a new resource and a new key here.
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-15-UBTR-DrawingBrush");
                 break;
-            case AccessoryKits.SCR15:
+            case AccessoryKits.SCR_15:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-15-DrawingBrush");
                 break;
             // These two keys do not follow the enum names: GFST takes the GFCI brush and GFVT
             // takes a key spelled SCR-GFST. Building keys from the enum names by pattern would
             // therefore break them.
-            case AccessoryKits.SCR15GFST:
+            case AccessoryKits.SCR_15_GFST:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-15-GFCI-DrawingBrush");
                 break;
             case AccessoryKits.SCR15GFVT:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-GFST-DrawingBrush");
                 break;
-            case AccessoryKits.SCR15DFDU:
+            case AccessoryKits.SCR_15_DFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-15-DFDU-DrawingBrush");
                 break;
-            case AccessoryKits.SCR15HFDU:
+            case AccessoryKits.SCR_15_HFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-15-HFDU-DrawingBrush");
                 break;
             case AccessoryKits.SCRS15VT:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCRS-15-TR-DrawingBrush");
                 break;
 
-            case AccessoryKits.SCR20:
+            case AccessoryKits.SCR_20:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-20-DrawingBrush");
                 break;
-            case AccessoryKits.SCR20DFDU:
+            case AccessoryKits.SCR_20_DFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-20-DFDU-DrawingBrush");
                 break;
-            case AccessoryKits.SCR20GFTR:
+            case AccessoryKits.SCR_20_GFTR:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-20-GFTR-DrawingBrush");
                 break;
-            case AccessoryKits.SCR20HFDU:
+            case AccessoryKits.SCR_20_HFDU:
                 casted.AccessoryImage.Fill = (DrawingBrush)casted.FindResource("SCR-20-HFDU-DrawingBrush");
                 break;
             case AccessoryKits.SCRS20VT:

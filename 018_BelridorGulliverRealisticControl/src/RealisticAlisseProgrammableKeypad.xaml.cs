@@ -11,9 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using Belridor.Gulliver.InfoObjects.GlobalSettings;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
-using Belridor.Gulliver.UIFramework.ViewModels;
 
 namespace Belridor.Gulliver.RealisticControls
 {

@@ -11,7 +11,7 @@ using System.Windows;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System.Windows.Media;
-using static Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.RealisticControls
 {
@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.RealisticControls
         /// </summary>
         void SetTextBlocksText()
         {
-            if (ReportData.ModelAppearance.Equals(ModelAppearanceType.DPMKits))
+            if (ReportData.ModelAppearance is ModelAppearanceType.DPMKits)
             {
                 TextBlock1.Text = VisualIdManager.GetManager().GetString(I18NStringKey.LOAD_WIRINGGUI_3095, 1);
                 TextBlock2.Text = VisualIdManager.GetManager().GetString(I18NStringKey.LOAD_WIRINGGUI_3095, 1);

@@ -10,6 +10,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using Belridor.Gulliver.ModelViews;
 using static Belridor.Gulliver.ModelViews.EngravingData;
 using Belridor.Gulliver.UIFramework.WpfCore;
 

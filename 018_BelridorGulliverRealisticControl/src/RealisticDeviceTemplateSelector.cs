@@ -488,7 +488,7 @@ namespace Belridor.Gulliver.RealisticControls
                         return RealisticGPPanelTemplate;
                     }
 
-                    case EnclosureType.PC_Desktop:
+                    case EnclosureType.PCDesktop:
                     {
                         return RealisticPCDesktopTemplate;
                     }
@@ -590,7 +590,7 @@ namespace Belridor.Gulliver.RealisticControls
                     case EnclosureDeviceType.AuxiliaryRepeater:
 	                    return RealisticAuxRepeaterTemplate;
 
-                    case EnclosureDeviceType.HybridRepeater:
+                    case EnclosureDeviceType.HYBRID_REPEATER:
 	                    return RealisticHybridRepeaterTemplate;
 
                     case EnclosureDeviceType.ConnectBridge:
@@ -605,10 +605,10 @@ namespace Belridor.Gulliver.RealisticControls
                             return RealisticTemplateForProcessors(modelInfo);
                     }
 
-                    case EnclosureDeviceType.QS_IO:
+                    case EnclosureDeviceType.QSIO:
 	                    return RealisticQSIOTemplate;
 
-                    case EnclosureDeviceType.RF_IO:
+                    case EnclosureDeviceType.RFIO:
                     {
                         return RealisticRFIOTemplate;
                     }
@@ -651,7 +651,7 @@ namespace Belridor.Gulliver.RealisticControls
                     }
 
                     case EnclosureDeviceType.HybridMod84:
-                    case EnclosureDeviceType.QS_M:
+                    case EnclosureDeviceType.QSM:
                     case EnclosureDeviceType.HWIQSM:
                     {
                         return RealisticHWIMITemplate;
@@ -798,7 +798,7 @@ namespace Belridor.Gulliver.RealisticControls
 				{
 					case SensorTypes.PIR:
 					case SensorTypes.DualTech:
-					case SensorTypes.Ultrasonic:
+					case SensorTypes.UltraSonic:
 					case SensorTypes.WallSwitch:
 						// Occupancy-type sensors choose by mounting: ceiling, the three wall
 						// variants, the two surface variants, high-bay end and unusual each map to
@@ -1255,12 +1255,12 @@ namespace Belridor.Gulliver.RealisticControls
                         return RealisticMomentarySwitchTemplate;
                     }
 
-                    case ControlStationDeviceType.VIVEReceptacle: // 'VIVE
+                    case ControlStationDeviceType.ViveReceptacle: // 'VIVE
                     {
                         return RealisticViveReceptacleTemplate;
                     }
 
-                    case ControlStationDeviceType.ThirdPartyDownstreamReceptacle:
+                    case ControlStationDeviceType.ThirdPartyDownStreamReceptacle:
                     case ControlStationDeviceType.ThirdPartyDownstreamOrReceptacle: // 'VIVE third party receptacle
                     {
                         return RealisticThirdPartyDownstreamReceptacleTemplate;
@@ -1454,7 +1454,7 @@ namespace Belridor.Gulliver.RealisticControls
 						return RealisticQP_1LTemplate;
 					case ModelAppearanceType.QuantumHubs.QP_2L:
 						return RealisticQP_2LTemplate;
-					case ModelAppearanceType.QuantumHubs.QP_2L_1E_CPN_8369:
+					case ModelAppearanceType.QuantumHubs.QP_2L1E_CPN8369:
 						return RealisticQP_2L1E_CPN8369Template;
 				}
 			}
@@ -1512,6 +1512,12 @@ namespace Belridor.Gulliver.RealisticControls
         #endregion
 
         #region Private Methods
+
+        // Called by SelectTemplate, declared nowhere: the bound model view's ModelInfo, null for any other item.
+        private static ModelInfo GetModelInfo(object item)
+        {
+            return (item as IDeviceModel)?.ModelInfo;
+        }
 
         private DataTemplate GetTemplateForDefault(object item)
         {

@@ -5,7 +5,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
-using Belridor.Gulliver.PresentationFramework.Assets;
 
 namespace Belridor.Gulliver.RealisticControls;
 

@@ -11,7 +11,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Belridor.Gulliver.PresentationFramework.Assets;
 
 namespace Belridor.Gulliver.RealisticControls;
 

@@ -8,7 +8,6 @@ namespace Belridor.Gulliver.RealisticControls
     using System.Diagnostics.CodeAnalysis;
     using System.Windows;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
-    using Belridor.Gulliver.UIFramework.Composite.ProductCatalog;
 
     /// <summary>
     /// Interaction logic for RealisticESNDaliDomestic.xaml

@@ -195,7 +195,7 @@ namespace Belridor.Gulliver.RealisticControls
             // 0, "SetUpKit-Brush"), while any other enclosure type gives null.
             return model is not null && model.EnclosureDeviceInfo is not null && model.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.Lrc
                 ? RealisticDeviceDecorator.Create("QSE-CI-DRAWINGBRUSH")
-                : model is not null && model.EnclosureDeviceInfo is not null && model.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.Esn
+                : model is not null && model.EnclosureDeviceInfo is not null && model.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.ESN
                 ? RealisticDeviceDecorator.Create(350, 0, "SetUpKit-Brush")
                 : null!;
         }

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
-using Belridor.Gulliver.PresentationFramework.Assets;
 
 namespace Belridor.Gulliver.RealisticControls;
 

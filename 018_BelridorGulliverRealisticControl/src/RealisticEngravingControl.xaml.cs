@@ -17,6 +17,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
+using Belridor.Gulliver.ModelViews;
 using static Belridor.Gulliver.ModelViews.EngravingData;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Brush = System.Windows.Media.Brush;
@@ -213,7 +214,7 @@ namespace Belridor.Gulliver.RealisticControls
                 {
                     bool isChanged = false;
 
-                    // Each MaxSizeExceeded rejection drops the last character and tries again. For
+                    // Each rejection (ValidationRuleFailedDefault) drops the last character and tries again. For
                     // example, "ABCDE" is rejected, "ABCD" is accepted, and the caret is set to 4.
                     while (!isChanged)
                     {
@@ -224,7 +225,7 @@ namespace Belridor.Gulliver.RealisticControls
                         }
                         catch (PreValidationException ex)
                         {
-                            if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.MaxSizeExceeded)
+                            if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault)
                             {
                                 textString = textString.Substring(0, textString.Length - 1);
                             }
@@ -255,7 +256,7 @@ namespace Belridor.Gulliver.RealisticControls
                     }
                     catch (PreValidationException ex)
                     {
-                        if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.MaxSizeExceeded)
+                        if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault)
                         {
                             int caretIndex = engravingTextBox.CaretIndex;
                             // One position before the caret, never below 0. This is the start
@@ -286,7 +287,7 @@ namespace Belridor.Gulliver.RealisticControls
         }
 
         /// <summary>
-        /// Writes text to data.Text and, on each MaxSizeExceeded rejection, drops the last
+        /// Writes text to data.Text and, on each rejection (ValidationRuleFailedDefault), drops the last
         /// character, lowers startIndex by one (not below 0) and calls itself again. For example,
         /// "ABCDEFG" with startIndex 3 is retried as "ABCDEF" with 2, and so on. Recursion ends
         /// when the setter accepts the text or the guard below fails.
@@ -301,7 +302,7 @@ namespace Belridor.Gulliver.RealisticControls
             {
                 // Any other PreValidationException, or a startIndex outside 0 to text.Length, is
                 // swallowed and ends the recursion.
-                if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.MaxSizeExceeded && startIndex >= 0 && startIndex <= text.Length)
+                if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault && startIndex >= 0 && startIndex <= text.Length)
                 {
                     startIndex = startIndex == 0 ? 0 : startIndex - 1;
                     text = text.Remove(text.Length - 1, 1);

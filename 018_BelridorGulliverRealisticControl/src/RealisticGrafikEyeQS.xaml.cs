@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.ModelViews.ControlModel.ViewModelBases.RealisticControlViewModel;
 
 namespace Belridor.Gulliver.RealisticControls;
 

@@ -11,7 +11,7 @@ namespace Belridor.Gulliver.RealisticControls
     using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
     using System.Windows.Media;
     using Belridor.Gulliver.UIFramework;
-    using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfoConstants;
+    using static Belridor.Gulliver.ModelViews.ModelInfoConstants;
     /// <summary>
     /// Interaction logic for RealisticGrafikTDeviceNonProgrammable.xaml
     /// </summary>

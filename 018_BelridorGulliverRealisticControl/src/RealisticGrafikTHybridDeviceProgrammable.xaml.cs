@@ -21,6 +21,7 @@ namespace Belridor.Gulliver.RealisticControls
     using Belridor.Gulliver.UIFramework;
     using System.Windows.Media;
     
+    using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
     using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
     #endregion
 

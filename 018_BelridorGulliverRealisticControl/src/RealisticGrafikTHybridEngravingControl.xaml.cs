@@ -3,7 +3,7 @@
  * EngravingData in DataContext: the first box feeds Text and the second, tagged "2", feeds Text2.
  * Each TextChanged or Paste normalizes the text, then hands it to ChangeEngravingDataText or
  * ChangeEngravingDataText2. When the model rejects a value with PreValidationException code
- * COMMON_CODE_3229, these retry with the last character dropped until it is accepted, and they
+ * ValidationRuleFailedDefault, these retry with the last character dropped until it is accepted, and they
  * also keep the caret where the user expects it. CanPaste measures the text that would result and
  * allows the paste only if it fits the model's justified width. Changing EngravingTextColor
  * recolours the three icon brushes in the control's resources.
@@ -174,7 +174,7 @@ namespace Belridor.Gulliver.RealisticControls
                 if (textString.Length == engravingTextBox.CaretIndex)
                 {
                     bool isChanged = false;
-                    // Example: if the model rejects "ABCD" with COMMON_CODE_3229 but accepts
+                    // Example: if the model rejects "ABCD" with ValidationRuleFailedDefault but accepts
                     // "ABC", the first pass fails, the second stores "ABC", and the caret ends at
                     // 3.
                     while (!isChanged)
@@ -192,7 +192,7 @@ namespace Belridor.Gulliver.RealisticControls
                             {
                                 isChanged = true;
                             }
-                            else if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.COMMON_CODE_3229)
+                            else if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault)
                             {
                                 textString = textString.Substring(0, textString.Length - 1);
                             }
@@ -226,7 +226,7 @@ namespace Belridor.Gulliver.RealisticControls
                     }
                     catch (PreValidationException ex)
                     {
-                        if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.COMMON_CODE_3229)
+                        if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault)
                         {
                             int engravingCaretIndex = engravingTextBox.CaretIndex;
                             // Only passed on to ChangeEngravingText as a range guard; it does not
@@ -282,7 +282,7 @@ namespace Belridor.Gulliver.RealisticControls
                             {
                                 isChanged = true;
                             }
-                            else if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.COMMON_CODE_3229)
+                            else if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault)
                             {
                                 textString = textString.Substring(0, textString.Length - 1);
                             }
@@ -310,7 +310,7 @@ namespace Belridor.Gulliver.RealisticControls
                     }
                     catch (PreValidationException ex)
                     {
-                        if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.COMMON_CODE_3229)
+                        if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault)
                         {
                             int engravingCaretIndex = engravingTextBox.CaretIndex;
                             int textStringChangedCaretIndex = engravingCaretIndex == 0 ? 0 : engravingCaretIndex - 1;
@@ -352,7 +352,7 @@ namespace Belridor.Gulliver.RealisticControls
                 // Both startIndex and the length shrink by one per step, so a startIndex that
                 // starts within 0..Length stays within it. Example: "ABCDE" with startIndex 3 is
                 // retried as "ABCD" with 2, then "ABC" with 1.
-                if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.COMMON_CODE_3229 && text.Length > 0 && (startIndex >= 0 && startIndex <= text.Length))
+                if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault && text.Length > 0 && (startIndex >= 0 && startIndex <= text.Length))
                 {
                     startIndex = startIndex == 0 ? 0 : startIndex - 1;
                     text = text.Remove(text.Length - 1, 1);

@@ -50,7 +50,7 @@ public partial class RealisticHWIKeypadDevice : RealisticControlBase
     public static readonly DependencyProperty ButtonKitProperty =
        DependencyProperty.Register("ButtonKit", typeof(ModelAppearanceType.seeTouchWallButtonKits),
                 typeof(RealisticHWIKeypadDevice),
-                defaultMetadata: new FrameworkPropertyMetadata(ModelAppearanceType.seeTouchWallButtonKits.Empty,
+                typeMetadata: new FrameworkPropertyMetadata(ModelAppearanceType.seeTouchWallButtonKits.Empty,
                     FrameworkPropertyMetadataOptions.AffectsRender, new PropertyChangedCallback(ButtonKitChanged)));
 
     /// <summary>

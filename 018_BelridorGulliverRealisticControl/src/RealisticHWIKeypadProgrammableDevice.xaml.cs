@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.RealisticControls
                     that.ButtonKitColorBottomRectangle.Visibility = Visibility.Hidden;
                     break;
 
-                case ModelAppearanceType.seeTouchWallButtonKits.seeTouch_1B:
+                case ModelAppearanceType.seeTouchWallButtonKits.seeTouch1B:
                     // FindResource searches this element, its ancestors and the application
                     // resources, and throws ResourceReferenceKeyNotFoundException when the key is
                     // absent; the as cast gives a null Fill if the key holds something other than
@@ -348,7 +348,7 @@ namespace Belridor.Gulliver.RealisticControls
             switch (newButtonKit)
             {
                 // Only one button is shown, moved up one unit from the shared 69 to 68.
-                case ModelAppearanceType.seeTouchWallButtonKits.seeTouch_1B:
+                case ModelAppearanceType.seeTouchWallButtonKits.seeTouch1B:
                     Button4.Visibility = Visibility.Visible;
                     Button4.SetValue(Canvas.TopProperty, 68.0);
                     SelectedComponent = Button4;

@@ -11,7 +11,6 @@
 #region Using Directives
 
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.DependencyInjection;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;

@@ -13,7 +13,6 @@ using System.Windows.Media;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews.ResourceInfo;
 
-using Belridor.Gulliver.ModelViews.DeviceModelViews.Maestro;
 
 
 

@@ -43,13 +43,13 @@ namespace Belridor.Gulliver.RealisticControls
     private void FillDrawingBrush()
     {
       // FindResource throws if the key is missing from every resource the control can reach.
-      if (ReportData.LoadWiringDeviceType != LoadWiringDeviceType.Feedthrough)
+      if (ReportData.LoadWiringDeviceType != LoadWiringDeviceType.FeedThrough)
         Device.Fill = (DrawingBrush)FindResource("Motor_Feedthrough");
     }
 
     private void ReArrangeBlocksAndTextBlocks()
     {
-      if (ReportData.LoadWiringDeviceType != LoadWiringDeviceType.Feedthrough)
+      if (ReportData.LoadWiringDeviceType != LoadWiringDeviceType.FeedThrough)
       {
         // Thickness order is left, top, right, bottom. Each label row shares its top with the
         // matching BlockNumber: TextBlock1 and BlockNumber1 both sit at top 105, with the labels
@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.RealisticControls
 
     private void ReArrangeLoadsAndInterfaces()
     {
-      if (ReportData.LoadWiringDeviceType != LoadWiringDeviceType.Feedthrough)
+      if (ReportData.LoadWiringDeviceType != LoadWiringDeviceType.FeedThrough)
       {
         // Each load sits 100 further right and 89 higher than the one before, going from Load4 to
         // Load1 (left 0 to 300, top 392 to 125).

@@ -8,7 +8,6 @@
  * property with a white default and no callback.
  */
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
-using Belridor.Gulliver.InfoObjects.ModelInfo.ModelConnection;
 using Belridor.Gulliver.UIFramework;
 using System.Collections.Generic;
 using System.Windows;

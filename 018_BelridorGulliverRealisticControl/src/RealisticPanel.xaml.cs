@@ -110,13 +110,13 @@ namespace Belridor.Gulliver.RealisticControls
                     realisticPanel.Device.Fill = realisticPanel.FindResource("HWI-PNL-5-DrawingBrush") as DrawingBrush;
                     break;
 
-                case ModelAppearanceType.PNLKits.DRP_2:
+                case ModelAppearanceType.PNLKits.DRP2:
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("DRP2-Panel-Brush") as DrawingBrush;
                     break;
 
-                case ModelAppearanceType.PNLKits.DRP_4_120:
+                case ModelAppearanceType.PNLKits.DRP4_120:
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("DRP4-120-Panel-Brush") as DrawingBrush;
@@ -141,7 +141,7 @@ namespace Belridor.Gulliver.RealisticControls
                     }
                     break;
 
-                case ModelAppearanceType.PNLKits.DRP_5_120:
+                case ModelAppearanceType.PNLKits.DRP5_120:
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("DRP5-120-Panel-Brush") as DrawingBrush;
@@ -177,7 +177,7 @@ namespace Belridor.Gulliver.RealisticControls
                     }
                     break;
 
-                case ModelAppearanceType.PNLKits.DRP_8_120:
+                case ModelAppearanceType.PNLKits.DRP8_120:
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("DRP8-120-Panel-Brush") as DrawingBrush;
@@ -185,7 +185,7 @@ namespace Belridor.Gulliver.RealisticControls
 
                 // The single-phase and three-phase AFCI kits share the 380 by 600 size and differ
                 // only in their brush.
-                case ModelAppearanceType.PNLKits.DRP_8_AFCI_1PHASE:
+                case ModelAppearanceType.PNLKits.DRP8_AFCI_1_Phase:
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("DRP8_AFCI_1_Phase-Panel-Brush") as DrawingBrush;
@@ -206,7 +206,7 @@ namespace Belridor.Gulliver.RealisticControls
                     realisticPanel.Device.Fill = realisticPanel.FindResource("HWR-PD-8-120FT-Panel-Brush") as DrawingBrush;
                     break;
 
-                case ModelAppearanceType.PNLKits.DRP_8_AFCI_3PHASE:
+                case ModelAppearanceType.PNLKits.DRP8_AFCI_3_Phase:
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("DRP8_AFCI_3_Phase-Panel-Brush") as DrawingBrush;
@@ -227,7 +227,7 @@ namespace Belridor.Gulliver.RealisticControls
                     }
                     break;
 
-                case ModelAppearanceType.PNLKits.DRP_9_120:
+                case ModelAppearanceType.PNLKits.DRP9_120:
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("DRP9-120-Panel-Brush") as DrawingBrush;
@@ -309,27 +309,27 @@ namespace Belridor.Gulliver.RealisticControls
                     break;
 
                 // The DV kits from here on all use 380 by 600, each with its own brush.
-                case ModelAppearanceType.PNLKits.PD_2_16T_DV:
+                case ModelAppearanceType.PNLKits.PD2_16T_DV:
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("PD2-16T-DV-Panel-Brush") as DrawingBrush;
                     break;
-                case ModelAppearanceType.PNLKits.PD_6_42T_DV:                   
+                case ModelAppearanceType.PNLKits.PD6_42T_DV:                   
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("PD6-42T-DV-Panel-Brush") as DrawingBrush;
                     break;
-                case ModelAppearanceType.PNLKits.PD_10_65T_DV:
+                case ModelAppearanceType.PNLKits.PD10_65T_DV:
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("PD10-65T-DV-Panel-Brush") as DrawingBrush;
                     break;
-                case ModelAppearanceType.PNLKits.PD_4_42T_DV:
+                case ModelAppearanceType.PNLKits.PD4_42T_DV:
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("PD4-42T-DV-Panel-Brush") as DrawingBrush;
                     break;
-                case ModelAppearanceType.PNLKits.PD_8_65T_DV:
+                case ModelAppearanceType.PNLKits.PD8_65T_DV:
                     realisticPanel.Device.Height = 600;
                     realisticPanel.Device.Width = 380;
                     realisticPanel.Device.Fill = realisticPanel.FindResource("PD8-65T-DV-Panel-Brush") as DrawingBrush;

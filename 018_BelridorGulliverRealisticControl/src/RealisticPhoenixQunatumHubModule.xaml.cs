@@ -9,6 +9,7 @@ using System.Windows.Media;
 
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
+using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType.QuantumHubs;
 
 namespace Belridor.Gulliver.RealisticControls
 {

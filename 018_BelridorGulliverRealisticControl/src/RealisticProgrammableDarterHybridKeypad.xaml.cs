@@ -81,13 +81,13 @@ namespace Belridor.Gulliver.RealisticControls
             // is missing, and a resource that is not a DrawingBrush leaves Fill null.
             switch (newModel)
             {
-                case ModelAppearanceType.DarterDevices.DarterHybridKeypad2B:
+                case ModelAppearanceType.DarterDevices.DarterHybridKeypad_2B:
                     csd.RFDarterKeypad.Fill = csd.FindResource("DarterHybridKeypad2B") as DrawingBrush;
                     break;
-                case ModelAppearanceType.DarterDevices.DarterHybridKeypad3BRL:
+                case ModelAppearanceType.DarterDevices.DarterHybridKeypad_3BRL:
                     csd.RFDarterKeypad.Fill = csd.FindResource("DarterHybridKeypad3BRL") as DrawingBrush;
                     break;
-                case ModelAppearanceType.DarterDevices.DarterHybridKeypad4B:
+                case ModelAppearanceType.DarterDevices.DarterHybridKeypad_4B:
                     csd.RFDarterKeypad.Fill = csd.FindResource("DarterHybridKeypad4B") as DrawingBrush;
                     break;
                 // Models not listed keep the previous faceplate brush.
@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.RealisticControls
             CollapseAllEngravingLocations();
             switch (newModel)
             {
-                case ModelAppearanceType.DarterDevices.DarterHybridKeypad2B:
+                case ModelAppearanceType.DarterDevices.DarterHybridKeypad_2B:
                     this.Button2.Visibility = Visibility.Visible;
                     this.Button5.Visibility = Visibility.Visible;
 
@@ -155,7 +155,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // selection never points at a collapsed button after a model change.
                     SelectedComponent = this.Button2;
                     break;
-                case ModelAppearanceType.DarterDevices.DarterHybridKeypad4B:
+                case ModelAppearanceType.DarterDevices.DarterHybridKeypad_4B:
                     this.Button1.Visibility = Visibility.Visible;
                     this.Button3.Visibility = Visibility.Visible;
                     this.Button4.Visibility = Visibility.Visible;
@@ -189,7 +189,7 @@ namespace Belridor.Gulliver.RealisticControls
 
                     SelectedComponent = this.Button1;
                     break;
-                case ModelAppearanceType.DarterDevices.DarterHybridKeypad3BRL:
+                case ModelAppearanceType.DarterDevices.DarterHybridKeypad_3BRL:
                     this.Button1.Visibility = Visibility.Visible;
                     this.Button3.Visibility = Visibility.Visible;
                     this.Button4.Visibility = Visibility.Visible;
@@ -258,7 +258,7 @@ namespace Belridor.Gulliver.RealisticControls
 
             switch (newModel)
             {
-                case ModelAppearanceType.DarterDevices.DarterHybridKeypad2B:
+                case ModelAppearanceType.DarterDevices.DarterHybridKeypad_2B:
                     csd.Button2Engraving.Visibility = Visibility.Visible;
                     csd.Button5Engraving.Visibility = Visibility.Visible;
                     csd.Button1_2bEngravingImage.Visibility = Visibility.Visible;
@@ -266,7 +266,7 @@ namespace Belridor.Gulliver.RealisticControls
                     break;
                 // The three-button model shows the same areas as the four-button model except
                 // Button6Engraving and Button4_4bEngravingImage.
-                case ModelAppearanceType.DarterDevices.DarterHybridKeypad3BRL:
+                case ModelAppearanceType.DarterDevices.DarterHybridKeypad_3BRL:
                     csd.Button1Engraving.Visibility = Visibility.Visible;
                     csd.Button3Engraving.Visibility = Visibility.Visible;
                     csd.Button4Engraving.Visibility = Visibility.Visible;
@@ -274,7 +274,7 @@ namespace Belridor.Gulliver.RealisticControls
                     csd.Button2_4bEngravingImage.Visibility = Visibility.Visible;
                     csd.Button3_4bEngravingImage.Visibility = Visibility.Visible;
                     break;
-                case ModelAppearanceType.DarterDevices.DarterHybridKeypad4B:
+                case ModelAppearanceType.DarterDevices.DarterHybridKeypad_4B:
                     csd.Button1Engraving.Visibility = Visibility.Visible;
                     csd.Button3Engraving.Visibility = Visibility.Visible;
                     csd.Button4Engraving.Visibility = Visibility.Visible;

@@ -95,16 +95,16 @@ namespace Belridor.Gulliver.RealisticControls
             // model keeps the previous Fill.
             switch (newModel)
             {
-                case ModelAppearanceType.DarterDevices.Darter2B:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_2B:
                     device.RFDarterKeypad.Fill = device.FindResource("DarterKeypad2B") as DrawingBrush;
                     break;
-                case ModelAppearanceType.DarterDevices.Darter3B:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_3B:
                     device.RFDarterKeypad.Fill = device.FindResource("DarterKeypad3B") as DrawingBrush;
                     break;
-                case ModelAppearanceType.DarterDevices.Darter3BRL:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_3BRL:
                     device.RFDarterKeypad.Fill = device.FindResource("DarterKeypad3BRL") as DrawingBrush;
                     break;
-                case ModelAppearanceType.DarterDevices.Darter4B:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_4B:
                     device.RFDarterKeypad.Fill = device.FindResource("DarterKeypad4B") as DrawingBrush;
                     break;
                 default:
@@ -152,7 +152,7 @@ namespace Belridor.Gulliver.RealisticControls
                 #region DARTER 2B
                 // Two rows of 110 give 220, the height of the EngravingControls canvas. Button1 is
                 // collapsed, so Button2 is the top row and becomes the default selection.
-                case ModelAppearanceType.DarterDevices.Darter2B:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_2B:
                     Button2.Visibility = Visibility.Visible;
                     Button6.Visibility = Visibility.Visible;
 
@@ -182,7 +182,7 @@ namespace Belridor.Gulliver.RealisticControls
                 #region DARTER 3B
                 // Three rows of 73 give 219, one short of the 220-unit canvas. Button1, Button4
                 // and Button7 are used, spread down the seven-slot stack.
-                case ModelAppearanceType.DarterDevices.Darter3B:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_3B:
                     Button1.Visibility = Visibility.Visible;
                     Button4.Visibility = Visibility.Visible;
                     Button7.Visibility = Visibility.Visible;
@@ -215,7 +215,7 @@ namespace Belridor.Gulliver.RealisticControls
                 #region DARTER 4B
                 // Four rows of 55 give 220, and Button1, Button3, Button5 and Button7 are the
                 // visible rows.
-                case ModelAppearanceType.DarterDevices.Darter4B:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_4B:
                     Button1.Visibility = Visibility.Visible;
                     Button3.Visibility = Visibility.Visible;
                     Button5.Visibility = Visibility.Visible;
@@ -252,7 +252,7 @@ namespace Belridor.Gulliver.RealisticControls
                 #region DARTER 3BRL
                 // Three rows of 55 give 165. The raise and lower buttons and their overlays are
                 // shown, but their heights are not set here.
-                case ModelAppearanceType.DarterDevices.Darter3BRL:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_3BRL:
                     Button1.Visibility = Visibility.Visible;
                     Button3.Visibility = Visibility.Visible;
                     Button5.Visibility = Visibility.Visible;
@@ -329,7 +329,7 @@ namespace Belridor.Gulliver.RealisticControls
             switch (newModel)
             {
                 #region DARTER 2B
-                case ModelAppearanceType.DarterDevices.Darter2B:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_2B:
                     csd.Button2Engraving.Visibility = Visibility.Visible;
                     csd.Button6Engraving.Visibility = Visibility.Visible;
 
@@ -339,7 +339,7 @@ namespace Belridor.Gulliver.RealisticControls
                     break;
                 #endregion
                 #region DARTER 3B
-                case ModelAppearanceType.DarterDevices.Darter3B:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_3B:
                     csd.Button1Engraving.Visibility = Visibility.Visible;
                     csd.Button4Engraving.Visibility = Visibility.Visible;
                     csd.Button7Engraving.Visibility = Visibility.Visible;
@@ -350,7 +350,7 @@ namespace Belridor.Gulliver.RealisticControls
                     break;
                 #endregion
                 #region DARTER 3BRL
-                case ModelAppearanceType.DarterDevices.Darter3BRL:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_3BRL:
                     csd.Button1Engraving.Visibility = Visibility.Visible;
                     csd.Button3Engraving.Visibility = Visibility.Visible;
                     csd.Button5Engraving.Visibility = Visibility.Visible;
@@ -363,7 +363,7 @@ namespace Belridor.Gulliver.RealisticControls
                 #region DARTER 4B
                 // Four locations pair with four images named Button1_3b, Button2_4b, Button3_4b
                 // and Button4_4b. 3BRL reuses the first three of these.
-                case ModelAppearanceType.DarterDevices.Darter4B:
+                case ModelAppearanceType.DarterDevices.DarterKeypad_4B:
                     csd.Button1Engraving.Visibility = Visibility.Visible;
                     csd.Button3Engraving.Visibility = Visibility.Visible;
                     csd.Button5Engraving.Visibility = Visibility.Visible;

@@ -15,7 +15,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.Model;
 using Belridor.Gulliver.ModelViews.Utilities;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
 

@@ -91,7 +91,7 @@ namespace Belridor.Gulliver.RealisticControls
                     return GetResourceNameForESNSwitchDRPMSwitch(modelInfo);
                 case EnclosureDeviceType.ESN_Motor:
                     return "ESN_Motor_DrawingBrush";
-                case EnclosureDeviceType.ESN_ECO:
+                case EnclosureDeviceType.eSN_Eco:
                     return GetResourceNameForEsnEcoNonUS(modelInfo);
                 case EnclosureDeviceType.DPMShade_20A:
                 case EnclosureDeviceType.DPMShade_Fan:

@@ -10,13 +10,10 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
-using Belridor.Gulliver.InfoObjects.ModelInfo.ModelInterfaces;
 using System.Windows;
 using System.Windows.Shapes;
 using System.Windows.Media;
 using System.Windows.Controls;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.ModelViews.ModelBrowser.Management;
 
 namespace Belridor.Gulliver.RealisticControls
 {

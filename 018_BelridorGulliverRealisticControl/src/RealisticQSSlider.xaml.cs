@@ -12,8 +12,6 @@ using System.Windows.Controls;
 
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.ModelViews.ModelBrowser.Management;
-using Belridor.Gulliver.InfoObjects.ModelInfo.ModelInterfaces;
 using Belridor.Gulliver.InfoObjects;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
 

@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.RealisticControls
 
             // Only RFEIO selects RFEIOBrush; every other enum value, including ones not named
             // here, falls back to RFIOBrush.
-            var brushKey = (ModelAppearanceType.Interfaces)e.NewValue == ModelAppearanceType.Interfaces.RFEIO ? "RFEIOBrush" : "RFIOBrush";
+            var brushKey = (ModelAppearanceType.Interfaces)e.NewValue == ModelAppearanceType.Interfaces.RFE_IO ? "RFEIOBrush" : "RFIOBrush";
             // FindResource throws when no resource in reach has the key, and the cast throws if
             // the resource found is not a DrawingBrush.
             realisticRFIO.Device.Fill = (System.Windows.Media.DrawingBrush)realisticRFIO.FindResource(brushKey);

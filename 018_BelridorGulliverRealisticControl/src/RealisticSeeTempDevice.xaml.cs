@@ -10,7 +10,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews.ResourceInfo;
 
 
-using Belridor.Gulliver.ModelViews.DeviceModelViews.Maestro;
 
 
 namespace Belridor.Gulliver.RealisticControls

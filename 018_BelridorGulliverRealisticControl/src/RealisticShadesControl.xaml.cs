@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.RealisticControls
                     }
                 // The key spells SawDust with a capital D. String resource keys match
                 // case-sensitively, so the dictionary entry must use that exact spelling.
-                case ShadeKits.Sawdust:
+                case ShadeKits.SawDust:
                     {
                         control.Device.Fill = control.FindResource("SawDustShade-DrawingBrush") as DrawingBrush;
                         break;

@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.RealisticControls
 
                 // The enum name uses an underscore while the resource key uses a hyphen, since a
                 // hyphen cannot appear in a C# identifier.
-                case ThirdPartyAccessories.TJ_Vierti:
+                case ThirdPartyAccessories.TJVierti:
                     realisticThirdPartyAccessory.RealisticThirdPartyAccessoryRectangle.Fill = (System.Windows.Media.DrawingBrush)realisticThirdPartyAccessory.FindResource("TJ-Vierti-DrawingBrush");
                     break;
                 // None and any other unlisted value leave the current fill in place.

@@ -10,7 +10,6 @@
 using System;
 using System.Windows.Controls;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
-using Belridor.Gulliver.ModelAppearance.ModelViews.ViewHelpers;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Effects;

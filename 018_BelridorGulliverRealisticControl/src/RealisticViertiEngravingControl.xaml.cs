@@ -96,10 +96,10 @@ namespace Belridor.Gulliver.RealisticControls
 
         private void ViertiEngravingTextBoxControl_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
-            // Only ReadOnly is promoted to Editable; any other mode is left as it is.
-            if (this.Mode == EngravingData.EngravingControlModes.ReadOnly)
+            // Only View is promoted to Edit; any other mode is left as it is.
+            if (this.Mode == EngravingData.EngravingControlModes.View)
             {
-                this.Mode = EngravingData.EngravingControlModes.Editable;
+                this.Mode = EngravingData.EngravingControlModes.Edit;
             }
         }
 

@@ -13,7 +13,6 @@ using System.Windows.Media.Animation;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
 using Belridor.Gulliver.RealisticControls;
 using Belridor.Gulliver.UIFramework;
-using Belridor.Gulliver.UIFramework.ModelViews;
 
 namespace Belridor.Gulliver.RealisticControls
 {

@@ -4,7 +4,6 @@
  * there is no logic here.
  */
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.Constants;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using System.Windows;

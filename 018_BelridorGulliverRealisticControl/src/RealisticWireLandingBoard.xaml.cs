@@ -4,7 +4,6 @@
  * markup.
  */
 using System.Windows;
-using Belridor.Gulliver.InfoObjects.I18N;
 using Belridor.Gulliver.RealisticControls;
 
 namespace Belridor.Gulliver.RealisticControls

@@ -15,7 +15,6 @@ using System.ComponentModel;
 
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.CoreInfrastructure.Extensions.Geometry;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
 
 namespace Belridor.Gulliver.RealisticControls

@@ -4,7 +4,6 @@
  * corners and hides Plate. Both static callbacks cast the sender back to this control and reach
  * named XAML elements, so they depend on InitializeComponent having run in the constructor.
  */
-using Belridor.Gulliver.Infrastructure.Resource;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using ModelAppearanceType = Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
 using System.Windows;

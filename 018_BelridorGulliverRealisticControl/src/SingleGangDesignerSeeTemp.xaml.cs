@@ -6,7 +6,6 @@
  * finish path depends on the handler attached in the constructor, after InitializeComponent has
  * created the named elements it touches.
  */
-using Belridor.Gulliver.Infrastructure.Resource;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using ColorFinish = Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish;
 using ModelAppearanceType = Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
@@ -68,7 +67,7 @@ namespace Belridor.Gulliver.RealisticControls
 				case ModelAppearanceType.seeTempKits.SeeTemp:
 					sd.Device.Fill = sd.FindResource("SeeTempDrawingBrush") as DrawingBrush;
 					break;
-				case ModelAppearanceType.seeTempKits.SeeTempCelsius:
+				case ModelAppearanceType.seeTempKits.seeTempCelsius:
 					sd.Device.Fill = sd.FindResource("SeeTempCelsiusDrawingBrush") as DrawingBrush;
 					break;
 				// Every insert other than the two display kinds leaves Device with no fill.

@@ -13,6 +13,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.RealisticControls
 

@@ -10,6 +10,7 @@
 using Belridor.Gulliver.InfoObjects;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.RealisticControls
 {

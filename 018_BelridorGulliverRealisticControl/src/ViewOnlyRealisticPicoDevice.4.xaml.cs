@@ -298,40 +298,6 @@ namespace Belridor.Gulliver.RealisticControls
             this.InitializeComponent();
         }
 
-        #region Dependency properties
-        // Is light pico dependency property
-        public static readonly DependencyProperty IsLightPicoProperty =
-          DependencyProperty.Register("IsLightPico", typeof(bool), typeof(ViewOnlyRealisticPicoDevice),
-              new UIPropertyMetadata(true, new PropertyChangedCallback(IsLightPicoChanged)));
-
-        // Pico color dependency property
-        public static readonly DependencyProperty PicoColorProperty =
-          DependencyProperty.Register("PicoColor", typeof(string), typeof(ViewOnlyRealisticPicoDevice),
-                new UIPropertyMetadata("", new PropertyChangedCallback(PicoColorChanged)));
-
-        // Is custom engraving supported dependency property
-        public static readonly DependencyProperty IsCustomEngravingSupportedProperty =
-          DependencyProperty.Register("IsCustomEngravingSupported", typeof(bool), typeof(ViewOnlyRealisticPicoDevice),
-              new UIPropertyMetadata(false));
-
-        // Engraving color dependency property
-        public static readonly DependencyProperty PicoEngravingColor1Property =
-          DependencyProperty.Register("PicoEngravingColor1", typeof(Brush), typeof(ViewOnlyRealisticPicoDevice),
-                new UIPropertyMetadata(new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(192, 0, 0, 0))));
-
-        /// <summary>
-        /// Second engraving brush. It differs from the first only for the "WG" finish, where
-        /// UpdateButtons makes it white.
-        /// </summary>
-        public static readonly DependencyProperty PicoEngravingColor2Property =
-          DependencyProperty.Register("PicoEngravingColor2", typeof(Brush), typeof(ViewOnlyRealisticPicoDevice),
-                new UIPropertyMetadata(new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(192, 0, 0, 0))));
-
-        // Pico type dependency property
-        public static readonly DependencyProperty PicoTypeProperty =
-          DependencyProperty.Register("PicoType", typeof(Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType.PicoKits), typeof(ViewOnlyRealisticPicoDevice),
-              new UIPropertyMetadata(default(Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType.PicoKits), new PropertyChangedCallback(PicoTypeChanged)));
-        #endregion Dependency properties
     }
 
     #region Engraving Classes

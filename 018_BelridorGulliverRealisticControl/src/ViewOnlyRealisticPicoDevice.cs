@@ -10,14 +10,13 @@
 using System.Text;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.UIFramework;
-using Belridor.Gulliver.UIFramework.Pico;
 using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.Infrastructure;
 using System.Windows.Media;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Microsoft.Extensions.Logging;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.RealisticControls
 {

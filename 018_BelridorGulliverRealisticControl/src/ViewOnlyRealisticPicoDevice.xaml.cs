@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.RealisticControls
         /// A control whose type is never set keeps the highlight sizes from its markup.
         /// </summary>
         public static readonly DependencyProperty PicoTypeProperty =
-            DependencyProperty.Register("PicoType", typeof(ModelAppearanceType.PicoKits), typeof(ViewOnlyRealisticPicoDevice), new PropertyMetadata(ModelAppearanceType.PicoKits.UNKNOWN, PicoTypeChanged));
+            DependencyProperty.Register("PicoType", typeof(ModelAppearanceType.PicoKits), typeof(ViewOnlyRealisticPicoDevice), new PropertyMetadata(ModelAppearanceType.PicoKits.Unknown, PicoTypeChanged));
 
         public ModelAppearanceType.PicoKits PicoType
         {
@@ -299,7 +299,7 @@ namespace Belridor.Gulliver.RealisticControls
                     break;
                 // UNKNOWN breaks without writing anything. If PicoType changes from a known model
                 // back to UNKNOWN, the highlight keeps the size set for that previous model.
-                case ModelAppearanceType.PicoKits.UNKNOWN:
+                case ModelAppearanceType.PicoKits.Unknown:
                     break;
                 // Reached by any enum value not listed above, including values added to PicoKits
                 // later. These get a fractional height and side margins instead of a fixed width.

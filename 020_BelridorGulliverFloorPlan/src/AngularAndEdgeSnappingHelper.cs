@@ -253,7 +253,7 @@ namespace Belridor.Gulliver.FloorPlan
         /// </summary>
         /// <param name="isEdgeConsidered">bool for edge</param>
         /// <returns></returns>
-        internal static double GetSnippingLineOffsetDistance(bool isEdgeConsidered)
+        internal static double GetSnippingLineOffsetDistance(this bool isEdgeConsidered)
         {
             // Same pattern as GetSnappingLineOffsetDistance, but based on AreaSnippingOffset: the
             // area gap is added only when the flag is set.

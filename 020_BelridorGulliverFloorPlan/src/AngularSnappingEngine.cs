@@ -138,9 +138,9 @@ namespace Belridor.Gulliver.FloorPlan
                 // stays put.
                 origin = new Point(snappingLines.ContainsKey(SnappingLineOrientation.Vertical) ? snappingLines[SnappingLineOrientation.Vertical].Item2.Start.X : 0,
                                     snappingLines.ContainsKey(SnappingLineOrientation.Horizontal) ? snappingLines[SnappingLineOrientation.Horizontal].Item2.Start.Y : 0);
-                LineOrientation lineOrientation = LineOrientation.horizontal;
+                SnappingLineOrientation lineOrientation = SnappingLineOrientation.Horizontal;
                 snappingPoint = CalculateIntersectionPointWithHorizontalAndVerticalLinesFromOrigin(origin, referencePoint, lastClickedPoint, out lineOrientation);
-                if (lineOrientation == LineOrientation.horizontal)
+                if (lineOrientation == SnappingLineOrientation.Horizontal)
                 {
                     Tuple<Line, Line, bool> horizontalSnappingLineTuple = snappingLines.ContainsKey(SnappingLineOrientation.Horizontal) ? snappingLines[SnappingLineOrientation.Horizontal] : null;
                     if (horizontalSnappingLineTuple != null)
@@ -248,7 +248,7 @@ namespace Belridor.Gulliver.FloorPlan
         /// <param name="referencePoint">Snapping reference point</param>
         /// <param name="lastClickedPoint">Last clicked point</param>
         /// <returns>Intersection Point</returns>
-        private Point CalculateIntersectionPointWithHorizontalAndVerticalLinesFromOrigin(Point origin, Point referencePoint, Point lastClickedPoint, out LineOrientation lineOrientation)
+        private Point CalculateIntersectionPointWithHorizontalAndVerticalLinesFromOrigin(Point origin, Point referencePoint, Point lastClickedPoint, out SnappingLineOrientation lineOrientation)
         {
             // Both candidates lie on the line through lastClickedPoint and referencePoint.
             // Example: last (0,0), reference (10,12), origin (20,10) give slope 1.2. The
@@ -261,12 +261,12 @@ namespace Belridor.Gulliver.FloorPlan
 
             if (horizontalOffsetDistance > verticalOffsetDistance)
             {
-                lineOrientation = LineOrientation.vertical;
+                lineOrientation = SnappingLineOrientation.Vertical;
                 return verticalIntersectPoint;
             }
             else
             {
-                lineOrientation = LineOrientation.horizontal;
+                lineOrientation = SnappingLineOrientation.Horizontal;
                 return horizontalIntersectPoint;
             }
         }
@@ -363,7 +363,7 @@ namespace Belridor.Gulliver.FloorPlan
             // at (0,0) and the test below runs against the axes through the canvas origin.
             Point origin = GetOriginPointForSnappingLine(angularSnappingData, referencePoint);
             Point lastClickedPoint = angularSnappingData.PreviousPoint;
-            LineOrientation lineOrientation = LineOrientation.horizontal;
+            SnappingLineOrientation lineOrientation = SnappingLineOrientation.Horizontal;
             Point intersectPoint = CalculateIntersectionPointWithHorizontalAndVerticalLinesFromOrigin(origin, referencePoint, lastClickedPoint, out lineOrientation);
             // Two thresholds from the area snapping configuration apply. Within
             // AreaSnappingLineOffset, a full-canvas guide is drawn through origin, replacing any
@@ -374,7 +374,7 @@ namespace Belridor.Gulliver.FloorPlan
             {
                 Point snappingLineStart;
                 Point snappingLineEnd;
-                if (lineOrientation == LineOrientation.horizontal)
+                if (lineOrientation == SnappingLineOrientation.Horizontal)
                 {
                     snappingLineStart = new Point(0, origin.Y);
                     snappingLineEnd = new Point(canvas.ActualWidth, origin.Y);

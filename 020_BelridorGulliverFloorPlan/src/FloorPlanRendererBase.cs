@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.FloorPlan
                 // returns.
                 foreach (var graphicalObject in graphicalObjects.Where((gdo) => ShouldAddGraphicalObject(gdo) && gdo.GraphicalItemType != Belridor.Gulliver.DomainObjects.GraphicalItemType.CoveRegion))
                 {
-                    var domianObject = graphicalObject.GetAssociatedDomainObject();
+                    var domianObject = ((IGraphicalDomainObject)graphicalObject).GetAssociatedDomainObject();
 
                     // Objects with no Area ancestor are skipped completely: no shape, no gathered
                     // links and no registration with the connection factory.
@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.FloorPlan
                                     // ShouldCreateConnection to show a connection for this
                                     // connectable.
                                     if (graphicalObjects.Contains(connectedGraphicalObject) &&
-                                        connectedGraphicalObject.ShouldCreateConnection(connectable))
+                                        ((IGraphicalDomainObject)connectedGraphicalObject).ShouldCreateConnection(connectable))
                                     {
                                         // Only connections whose owner's assigned graphical object
                                         // is the current object are drawn, so a connectable shared
@@ -584,7 +584,7 @@ namespace Belridor.Gulliver.FloorPlan
             Log.LogDebug("Processing graphical object ID:{ObjectId}", ownerGraphicalItem.Id);
 
             var graphicalObjectShape = canvas.GetCompositeShape(ownerGraphicalItem);
-            var connectionOwner = ownerGraphicalItem.GetAssociatedDomainObject() as Belridor.Gulliver.DomainObjects.IConnectionOwner;
+            var connectionOwner = ((IGraphicalDomainObject)ownerGraphicalItem).GetAssociatedDomainObject() as Belridor.Gulliver.DomainObjects.IConnectionOwner;
             if (connectionOwner != null)
             {
                 // A null result from GetConnectedObjects, or an owner that is not an
@@ -605,7 +605,7 @@ namespace Belridor.Gulliver.FloorPlan
                         // connection here.
                         if (connectedGraphicalObject != null &&
                             ownerGraphicalItem.DefaultParentFloor == connectedGraphicalObject.DefaultParentFloor &&
-                            connectedGraphicalObject.ShouldCreateConnection(connectable))
+                            ((IGraphicalDomainObject)connectedGraphicalObject).ShouldCreateConnection(connectable))
                         {
                             var connectedGraphicalObjectShape = canvas.GetCompositeShape(connectedGraphicalObject);
                             foreach (var connection in connections)
@@ -631,7 +631,7 @@ namespace Belridor.Gulliver.FloorPlan
         private void CreateConnectionsForConnectableOwner(DrawingCanvas canvas, GraphicalObjectBase connectableOwner)
         {
             // Items whose domain object is not an IConnectableOwner are ignored.
-            var ownerGraphicalObject = connectableOwner.GetAssociatedDomainObject() as Belridor.Gulliver.DomainObjects.IConnectableOwner;
+            var ownerGraphicalObject = ((IGraphicalDomainObject)connectableOwner).GetAssociatedDomainObject() as Belridor.Gulliver.DomainObjects.IConnectableOwner;
 
             if (ownerGraphicalObject != null)
             {
@@ -646,7 +646,7 @@ namespace Belridor.Gulliver.FloorPlan
 
                 foreach (var connectableObject in connectables)
                 {
-                    if (connectableOwnerParent.ShouldCreateConnection(connectableObject))
+                    if (((IGraphicalDomainObject)connectableOwnerParent).ShouldCreateConnection(connectableObject))
                     {
                         // Only a fixture assignment whose fixture is not a smart load fixture
                         // needs special handling; everything else starts from the owner itself.

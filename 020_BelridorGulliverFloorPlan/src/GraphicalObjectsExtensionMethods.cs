@@ -5,7 +5,7 @@
  * and the zonable items it controls. Each helper branches on the item's runtime type or
  * GraphicalItemType, casts to the matching graphical class, and follows AssociatedDomainObject.
  * The helpers share no state. A null input, or an item type that no branch handles, gives the
- * default result: null, or Undefined for the platform type.
+ * default result: null, or None for the platform type.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -139,11 +139,11 @@ namespace Belridor.Gulliver.FloorPlan
 
         /// <summary>
         /// Returns a flags value that lists every platform the item may belong to. Types not listed
-        /// in the switch stay Undefined.
+        /// in the switch stay None.
         /// </summary>
         public static ToolboxPlatformTypes GetSystemPlateformType(this IGraphicalDomainObject graphicalDomainObject)
         {
-            var systemType = ToolboxPlatformTypes.Undefined;
+            var systemType = ToolboxPlatformTypes.None;
             if (graphicalDomainObject != null)
             {
                 var graphicalItemType = (graphicalDomainObject as GraphicalDomainObjectBase).GraphicalItemType;
@@ -153,8 +153,8 @@ namespace Belridor.Gulliver.FloorPlan
                     case GraphicalItemType.ControlStation:
                     case GraphicalItemType.Keypad:
                         // The flags of all device templates are ORed into systemType, starting
-                        // from Undefined. For example, two templates with flags A and B give A |
-                        // B. If there are no templates, the result stays Undefined.
+                        // from None. For example, two templates with flags A and B give A |
+                        // B. If there are no templates, the result stays None.
                         graphicalDomainObject.GetAssociatedTemplate().OfType<DeviceTemplateBase>().ForEach(dt => systemType = dt.ModelInfo.ToolboxPlatformTypes | systemType);
                         break;
 
@@ -170,17 +170,17 @@ namespace Belridor.Gulliver.FloorPlan
                         // gets the broad set of platforms below.
                         if (isOblaniaKeypad)
                         {
-                            // Oblania_Keypads replaces the whole value rather than being ORed in, so
+                            // Oblania replaces the whole value rather than being ORed in, so
                             // a Oblania-controlled assembly matches only that platform.
-                            systemType = ToolboxPlatformTypes.Oblania_Keypads;
+                            systemType = ToolboxPlatformTypes.Oblania;
                         }
                         else
                         {
                             systemType = ToolboxPlatformTypes.ECO |
-                                ToolboxPlatformTypes.HomeWorks_QS | ToolboxPlatformTypes.HomeWorks_QSX |
-                                ToolboxPlatformTypes.RadioRA3 | ToolboxPlatformTypes.Limelight_ControlClassicTouch |
-                                ToolboxPlatformTypes.Limelight_Control10inTouch | ToolboxPlatformTypes.Limelight_ControlAnywhere |
-                                ToolboxPlatformTypes.Limelight_AtelierTouch | ToolboxPlatformTypes.Limelight_AvenTouch |
+                                ToolboxPlatformTypes.HomeworksQS | ToolboxPlatformTypes.HomeWorks_QSX |
+                                ToolboxPlatformTypes.RA3 | ToolboxPlatformTypes.Limelight |
+                                ToolboxPlatformTypes.Limelight | ToolboxPlatformTypes.Limelight |
+                                ToolboxPlatformTypes.Limelight | ToolboxPlatformTypes.Limelight |
                                 ToolboxPlatformTypes.LuxoraTouchscreens | ToolboxPlatformTypes.HWSPECIALORDER;
                         }
 
@@ -192,11 +192,11 @@ namespace Belridor.Gulliver.FloorPlan
                     case GraphicalItemType.SmartLamp:
                         // This is the same fixed platform set used for non-Oblania fixture
                         // assemblies.
-                        systemType = ToolboxPlatformTypes.ECO | ToolboxPlatformTypes.HomeWorks_QS |
-                                        ToolboxPlatformTypes.HomeWorks_QSX | ToolboxPlatformTypes.RadioRA3 |
-                                        ToolboxPlatformTypes.Limelight_ControlClassicTouch | ToolboxPlatformTypes.Limelight_Control10inTouch |
-                                        ToolboxPlatformTypes.Limelight_ControlAnywhere | ToolboxPlatformTypes.Limelight_AtelierTouch |
-                                        ToolboxPlatformTypes.Limelight_AvenTouch | ToolboxPlatformTypes.LuxoraTouchscreens | ToolboxPlatformTypes.HWSPECIALORDER;
+                        systemType = ToolboxPlatformTypes.ECO | ToolboxPlatformTypes.HomeworksQS |
+                                        ToolboxPlatformTypes.HomeWorks_QSX | ToolboxPlatformTypes.RA3 |
+                                        ToolboxPlatformTypes.Limelight | ToolboxPlatformTypes.Limelight |
+                                        ToolboxPlatformTypes.Limelight | ToolboxPlatformTypes.Limelight |
+                                        ToolboxPlatformTypes.Limelight | ToolboxPlatformTypes.LuxoraTouchscreens | ToolboxPlatformTypes.HWSPECIALORDER;
                         break;
                 }
             }

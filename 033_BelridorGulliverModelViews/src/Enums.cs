@@ -219,6 +219,10 @@ namespace Belridor.Gulliver.ModelViews {
         /// <summary>
         /// DRPWithBreaker
         /// </summary>
-        DRPWithBreaker
+        DRPWithBreaker,
+        // named by 018, written here; numbers not in the first commit
+        Banked = 6,
+        DIMMERSWITCH = 7,
+        ZeroToTenFeedThrough = 8
     }
 }

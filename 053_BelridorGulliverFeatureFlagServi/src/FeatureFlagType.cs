@@ -2954,5 +2954,23 @@ public enum FeatureFlagType
     [DefaultValueForProductType(false)]
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
-    VITCONNECTUseSpin = 335
+    VITCONNECTUseSpin = 335,
+    // named by 020 (the floor plan), written here; numbers not in the first commit; a plain flag, false by default
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FeatureFlag_202099_EnableInFixtureDaylightingVisualization = 336,
+    // named by 018 (the Darter and Vierti pictures' MFE popup), written here; numbers not in the first commit; plain flags, false by default
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    MFE_ML5_EngravingUpdates = 337,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    TeoLoadTwoAndGroupControlOnPadOn = 338,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    Visual_Studio_MFE_Calls_CORE_Flow = 339,
 }

@@ -528,4 +528,8 @@ public class FlagsContainer : IRoxContainer
     public RoxString EnableAreaTemplates { get; private set; } = null!;
     public RoxString PegasusSohoJuno { get; private set; } = null!;
     public RoxString VITCONNECTUseSpin { get; private set; } = null!;
+    public RoxString FeatureFlag_202099_EnableInFixtureDaylightingVisualization { get; private set; } = null!;
+    public RoxString MFE_ML5_EngravingUpdates { get; private set; } = null!;
+    public RoxString TeoLoadTwoAndGroupControlOnPadOn { get; private set; } = null!;
+    public RoxString Visual_Studio_MFE_Calls_CORE_Flow { get; private set; } = null!;
 }

@@ -5,6 +5,8 @@ namespace Belridor.Gulliver.DomainObjects.DeviceExtendedPropertiesData
 {
     public enum BacklightColor
     {
-        White, Red, Green
+        White, Red, Green,
+        // named by 018 (BacklightColorToBrushConverter), written here; number not in the first commit
+        Off = 3
     }
 }

@@ -7,7 +7,19 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
     {
         On,
         Off,
-        Partial
+        Partial,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        ALL = 3,
+        Active = 4,
+        Enabled = 5,
+        HideSimulationMode = 6,
+        HideStyle = 7,
+        Locked = 8,
+        None = 9,
+        Normal = 10,
+        ReadOnly = 11,
+        Shown = 12,
+        Visible = 13,
     }
 
     public enum ChildLayerStateOperation

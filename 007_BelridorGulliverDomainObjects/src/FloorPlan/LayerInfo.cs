@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
         /// }
         /// </code>
         /// </example>
-        public LayerInfo(string name, LayerType type, ILayerOwner layerOwner, string ownerPropertyNameControllingState, PreferenceInfoType prefInfoType)
+        public LayerInfo(string name, LayerType type, ILayerOwner layerOwner, string ownerPropertyNameControllingState, PreferenceInfoType prefInfoType = default)
         {
             this.Name = name;
             this.Type = type;

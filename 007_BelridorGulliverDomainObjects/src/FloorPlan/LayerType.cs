@@ -287,6 +287,8 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
         cloudLabel = 327,
         cloudPoly = 328,
         cloudText = 329,
-        powerDistribution = 330
+        powerDistribution = 330,
+        // named by 020 (ShapeHandlerBase), written here; number not in the first commit
+        Conductor = 331
     }
 }

@@ -11,6 +11,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string AdvanceIRButtonInReport = "AdvanceIRButtonInReport";
         public const string AreaValue = "AreaValue";
         public const string DashSomeSpace = "DashSomeSpace";
+        public const string Description = "Description";
         public const string InputAndSensorConnection = "InputAndSensorConnection";
         public const string OffCommand = "OffCommand";
         public const string OnCommand = "OnCommand";
@@ -19,6 +20,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string RecallSharedScene = "RecallSharedScene";
         public const string ShadeKeyword = "ShadeKeyword";
         public const string SimpleConditionalProgrammingModelKeypadRpts = "SimpleConditionalProgrammingModelKeypadRpts";
+        public const string Symbol = "Symbol";
         public const string TerminatePresetLabel = "TerminatePresetLabel";
         public const string TimeClockName = "TimeClockName";
     }

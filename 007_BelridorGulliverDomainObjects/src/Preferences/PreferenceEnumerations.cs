@@ -1865,7 +1865,10 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 				  | ShowCCXConnections
 				  | ShowCCXHubRange
 				  | ShowCCXLampRange
-				  | ShowPoEConnections
+				  | ShowPoEConnections,
+				  // named by 020 (the floor plan), written here; numbers not in the first commit
+				  ShowLightingLayoutSet = 8796093022208,
+				  ShowShadeDriveLayoutSet = 17592186044416,
 		}
 
 		/// <summary>

@@ -28,7 +28,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System.Linq;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using System.Collections.Generic;
-using static Belridor.Gulliver.FloorPlan.FloorPlanEventConstants;
+using PointData = Belridor.Gulliver.DomainObjects.PointData;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing
 {

@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 // other areas. The drawing utility's EmptyPoint comes back when no usable point
                 // exists, and then nothing is appended.
                 Point newPoint = this.GetOptimizedPointWithoutOverlapping(canvas, destinationClickPoint);
-                if(newPoint != Drawing.DrawingUtilityFactory.GetDrawingUtility.EmptyPoint)
+                if(newPoint != DrawingUtilityFactory.GetDrawingUtility.EmptyPoint)
                 {
                     activeDrawingShape.AddPoint(newPoint);
                     isLastPointAdded = true;

@@ -695,14 +695,14 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 return false;
             }
 
-            return layerInfo.LayerState == LayerState.ON;
+            return layerInfo.LayerState == LayerState.On;
         }
 
         private bool IsRiserLayerOn()
         {
             var layerInfo = this.GetRiserLayer();
             // Off as well when no canvas or no riser layer is found.
-            return layerInfo != null && layerInfo.LayerState == LayerState.ON;
+            return layerInfo != null && layerInfo.LayerState == LayerState.On;
         }
 
         /// <summary>
@@ -967,10 +967,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // and its layer is on, and otherwise the name pill; in all other cases the base bounds
             // are used.
             if ((shapeBoundsType == ShapeBoundsTypes.Popup)
-                && GetLayerInfo(LayerType.GraphicalAreaNames).LayerState == LayerState.ON)
+                && GetLayerInfo(LayerType.GraphicalAreaNames).LayerState == LayerState.On)
             {
                 if (this.IsRFIBadgeShapePresent()
-                    && this.GetLayerInfo(LayerType.FloorPlanRFIBadgeLayer).LayerState == LayerState.ON)
+                    && this.GetLayerInfo(LayerType.FloorPlanRFIBadgeLayer).LayerState == LayerState.On)
                 {
                     return this.rFIBadgeShape.GetBounds();
                 }
@@ -992,7 +992,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         {
             // The warning popup anchors to the name pill while names are shown, and to the whole
             // area otherwise.
-            if (GetLayerInfo(LayerType.GraphicalAreaNames).LayerState == LayerState.ON)
+            if (GetLayerInfo(LayerType.GraphicalAreaNames).LayerState == LayerState.On)
             {
                 return this.textShape.GetBounds();
             }
@@ -1500,7 +1500,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // the fill and riser layers are hooked.
             base.OnAddedInCanvas();
             LayerInfo areaFillColorLayer = this.GetAreaFillColorLayer();
-            bool isAreaColorLayerOn = areaFillColorLayer != null && areaFillColorLayer.LayerState == LayerState.ON;
+            bool isAreaColorLayerOn = areaFillColorLayer != null && areaFillColorLayer.LayerState == LayerState.On;
             this.ResetAreaShapeColor(isAreaColorLayerOn);
             if (this.IsInstanceAreaShape)
             {
@@ -1947,7 +1947,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // The line runs from the bottom-left (0, 10) to the top-right (10, 0) of a 10 by 10
             // viewbox.
             figure.StartPoint = new Point(0, fontSize);
-            LineSegment segment = new LineSegment(new Point(fontSize, 0), true);
+            System.Windows.Media.LineSegment segment = new System.Windows.Media.LineSegment(new Point(fontSize, 0), true);
             figure.Segments.Add(segment);
             PathGeometry geometry = new PathGeometry();
             geometry.Figures = new PathFigureCollection();
@@ -2630,7 +2630,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // is off: names are shown for areas with device warnings and hidden for the others.
             var areaNameLayer = Singleton<LayerInfoManager>.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.GraphicalAreaNames, null);
             var drawingCanvas = this.GetParentDrawingCanvas();
-            if (drawingCanvas != null && drawingCanvas.DrawingLayerController.ControllerType == LayerControlerType.FloorPlan && areaNameLayer != null && areaNameLayer.LayerState == LayerState.OFF)
+            if (drawingCanvas != null && drawingCanvas.DrawingLayerController.ControllerType == LayerControlerType.FloorPlan && areaNameLayer != null && areaNameLayer.LayerState == LayerState.Off)
             {
                 // Warnings force the name layer's children back in so that warnings stay
                 // reachable.
@@ -2663,7 +2663,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                     {
                         if (this.IsCommited)
                         {
-                            this.ResetAreaShapeColor(refreshOpacity: false, refreshShape: true, isAreaTemplateLayerOn: layerInfo.LayerState == LayerState.ON);
+                            this.ResetAreaShapeColor(refreshOpacity: false, refreshShape: true, isAreaTemplateLayerOn: layerInfo.LayerState == LayerState.On);
                         }
                     }
                     else if (layerInfo.Type == LayerType.Riser)
@@ -2673,13 +2673,13 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                             this.ResetAreaShapeColor(refreshOpacity: false, refreshShape: true);
                         }
                     }
-                    else if (layerInfo.LayerState == LayerState.OFF)
+                    else if (layerInfo.LayerState == LayerState.Off)
                     {
                         // Switching a layer off removes its children from the visuals while they
                         // stay in the child list.
                         this.RemoveChildShapes(layerInfo);
                     }
-                    else if (layerInfo.LayerState == LayerState.ON)
+                    else if (layerInfo.LayerState == LayerState.On)
                     {
                         // Switching a layer on re-inserts its children in priority order.
                         this.AddChildShapes(layerInfo);
@@ -2787,7 +2787,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             if (layerInfo != null)
             {
                 layerInfo.PropertyChanged += this.LayerInfo_PropertyChanged;
-                if (layerInfo.LayerState == LayerState.OFF
+                if (layerInfo.LayerState == LayerState.Off
                     && !(childShape.LayerType == LayerType.GraphicalAreaNames && this.areaShapeData != null && (this.areaShapeData.IsAreaMissingDevices() || this.areaShapeData.IsAreaContainingUnusedDevices())))
                 {
                     this.Children.Remove(childShape as System.Windows.Media.Visual);

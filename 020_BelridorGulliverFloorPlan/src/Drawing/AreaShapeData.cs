@@ -161,7 +161,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         {
             // True only when the given object is an area template and equals this area's template
             // under ==; a null argument, a deleted area or an area without a template gives false.
-            return template != null && template.ObjectType == NamingNavigationInfo.ObjectTypes.AreaTemplate 
+            return template != null && template.ObjectType == Infrastructure.DomainObjectFramework.ObjectType.AreaTemplate 
                 && GetAreaTemplate() == template; 
         }
 
@@ -334,9 +334,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
                         // Only downstream-receptacle control stations and switch-leg groups look
                         // up switch legs; every other shape keeps a null switch leg.
-                        if (sourceShape.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.ControlStation && sourceShape.ParentGraphicalItem.IsDownStreamReceptacle())
+                        if (sourceShape.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.ControlStation && ((IGraphicalDomainObject)sourceShape.ParentGraphicalItem).IsDownStreamReceptacle())
                         {
-                            switchLegsAssociated=  sourceShape.ParentGraphicalItem.GetAllAssociatedSwitchLegs();
+                            switchLegsAssociated=  ((IGraphicalDomainObject)sourceShape.ParentGraphicalItem).GetAllAssociatedSwitchLegs();
                         }
                         else if (sourceShape.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.SwitchLegGroup)
                         {
@@ -359,7 +359,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                         // Collects every child shape whose item is assigned to the leg, with the
                         // connection representative first; the ! asserts that each such item's
                         // drawing data is SinglePointData.
-                        fixtureShapes = childShapes.Where(s => fixtureGDOs.Contains(s.ParentGraphicalItem)).OrderByDescending(fixture => (fixture.ParentGraphicalItem.GetDrawingData() as SinglePointData)!.IsConnectionRepresentative).ToList();
+                        fixtureShapes = childShapes.Where(s => fixtureGDOs.Contains(s.ParentGraphicalItem)).OrderByDescending(fixture => (((IGraphicalObject)fixture.ParentGraphicalItem).GetDrawingData() as SinglePointData)!.IsConnectionRepresentative).ToList();
 
                         GraphicalDomainObjectBase? controllerGDO = null;
 
@@ -368,7 +368,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                         // link's ConnectionOwner.
                         if (correspondingSwitchLeg.ZonableControllerAssignedTo != null)
                         {
-                            controllerGDO = correspondingSwitchLeg.ZonableControllerAssignedTo.BelridorParent.GetAssignedGraphicalObject();
+                            controllerGDO = ((IDaylightable)correspondingSwitchLeg.ZonableControllerAssignedTo.BelridorParent).GetAssignedGraphicalObject();
                         }
                         else if (correspondingSwitchLeg.AssociatedBallastLink != null)
                         {

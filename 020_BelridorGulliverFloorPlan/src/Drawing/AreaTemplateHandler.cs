@@ -129,19 +129,19 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 case nameof(TemplateToBeAssigned.LightsType):
                 case nameof(TemplateToBeAssigned.ShadesType):
                 case nameof(TemplateToBeAssigned.AutoOnTemplateType):
-                case nameof(TemplateToBeAssigned.IsOccupancyEnabled):
+                case nameof(OccupancyTemplateSetting.IsOccupancyEnabled):
                 case nameof(TemplateToBeAssigned.AutoOffTemplateType):
                 case nameof(TemplateToBeAssigned.AdditionalFunctions):
                 case nameof(TemplateToBeAssigned.IsDaylightHarvestingEnabled):
-                case nameof(TemplateToBeAssigned.IsPropertyManagementEnabled):
+                case nameof(GuestPresenceDetectionTemplateSetting.IsPropertyManagementEnabled):
                 case nameof(TemplateToBeAssigned.AutoControlShadeTemplateType):
                 case nameof(TemplateToBeAssigned.IsTemperatureEnabled):
                 case nameof(TemplateToBeAssigned.AutoControlTemperatureTemplateType):
-                case nameof(TemplateToBeAssigned.ChildManualControlTemplateSettings):
-                case nameof(TemplateToBeAssigned.ChildSecuredAccessTemplateSettings):
+                case "ChildManualControlTemplateSettings":
+                case "ChildSecuredAccessTemplateSettings":
                 case nameof(TemplateToBeAssigned.QuantumFunctions):
-                case nameof(TemplateToBeAssigned.HyperionOverride):
-                case nameof(TemplateToBeAssigned.IsDayNightWelcomeEnabled):
+                case nameof(HyperionTemplateSettings.HyperionOverride):
+                case nameof(GuestPresenceDetectionTemplateSetting.IsDayNightWelcomeEnabled):
                     OnSelectedTemplateChange();
                     break;
                 case nameof(TemplateToBeAssigned.IsUnappliedAndEmptyAreaTemplate):

@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
                         // For a shade fixture whose shade is drawn, the markers lose rotation
                         // support and keep their orientation while the shade rotates.
-                        if (parentShape.ParentGraphicalItem.IsShadeFixture())
+                        if (((IGraphicalDomainObject)parentShape.ParentGraphicalItem).IsShadeFixture())
                         {
                             var graphicalShadeSwitchLeg = parentShape.ParentGraphicalItem as GraphicalShadeSwitchLeg;
                             if (graphicalShadeSwitchLeg.IsShadeDrawn)
@@ -259,7 +259,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         {
             IList<IDrawableShape> warningIconShape = new List<IDrawableShape>();
             IEnumerable<DomainDeviceBase> devices = new List<DomainDeviceBase>();
-            var associatedDomainObject = parentShape.ParentGraphicalItem.GetAssociatedDomainObject();
+            var associatedDomainObject = ((IGraphicalDomainObject)parentShape.ParentGraphicalItem).GetAssociatedDomainObject();
             if(associatedDomainObject is ControlStation)
             {
                 var controlStation = associatedDomainObject as ControlStation;

@@ -163,9 +163,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
             // The fixture end is added even when the layer query misses it, so it still gets a
             // number component and becomes selectable.
-            if (!shapes.Contains(selectedShapeForFirstOrder))
+            if (!shapes.Contains(selectedShapeForFirstOrder as IDrawableShape))
             {
-                shapes.Add(selectedShapeForFirstOrder);
+                shapes.Add(selectedShapeForFirstOrder as IDrawableShape);
             }
 
             shapes.ForEach(shape =>

@@ -346,7 +346,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         {
             // The test-mode check lets automated tests stand in for a real double click; click
             // counts above 2 fall through to neither branch.
-            if (e.ClickCount == 2 || e.IsMouseDoubleClickedInTestMode())
+            if (e.ClickCount == 2 || UtilityFunctions.IsMouseDoubleClickedInTestMode(e))
             {
                 HandleMouseDoubleClick(canvas, e);
             }

@@ -799,7 +799,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             }
             var daylightCursorImageWidth = daylightCursorImageShape.Right - daylightCursorImageShape.Left;
             var cursorImageAndTextComposite = new CompositeShape(new Rectangle { BorderColor = Colors.Transparent }, new SinglePointData(), UIElementShapeType.Unknown);
-            cursorImageAndTextComposite.SetDrawingStrategy(new DefaultDrawingStrategy(), isSelectivelyRefreshable: true);
+            cursorImageAndTextComposite.SetDrawingStrategy(new DefaultDrawingStrategy(), true);
             cursorImageAndTextComposite.Shape = daylightCursorImageShape;
             if (isAcrossFloor)
             {

@@ -329,7 +329,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             if (ShouldAppendRubberBand() && e.Key == Key.Enter)
             {
                 // When DeleteRubberBand reports false, the base handler also processes the key.
-                if (Singleton<SameCircuitLoadsStampingHandler>.Instance.DeleteRubberBand(enterPressed: true) == false)
+                if (Singleton<SameCircuitLoadsStampingHandler>.Instance.DeleteRubberBand(true) == false)
                 {
                     base.HandleKeyDown(canvas, e);
                 }
@@ -439,7 +439,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                     Type,
                     canvas,
                     EndPointType.Destination,
-                    shouldPerformUndoOperationForThisCommand: false,
+                    false,
                     ConnectionHandlerMode.Connect);
 
                 canvas.RaiseConnectionShapeAddedCommand(newConnectionParam);

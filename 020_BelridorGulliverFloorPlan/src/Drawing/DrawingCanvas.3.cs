@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                     // With no existing shape, one is built from the note's drawing data, tied to
                     // the note, and added to the item shape's DependentShapes so it is kept with
                     // that shape.
-                    referenceShape = DrawingShapeCreator.CreateShapeForReferenceText(childNotes.DrawingData, layerType);
+                    referenceShape = DrawingShapeCreator.CreateShapeForReferenceText((SinglePointData)childNotes.DrawingData, layerType);
                     referenceShape.ParentGraphicalItem = childNotes;
                     referenceShape.DependeeShape = graphicalItemShape; 
                     referenceShape.RefreshDrawing();
@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                         // The owner connection is read after the item's cross-floor connections
                         // are attached. With no owner the line supports no features; otherwise it
                         // takes the default feature type of that connection's types.
-                        connectionShape.AddConnections(graphicalItem.GetCrossFloorConnections());
+                        connectionShape.AddConnections(((IGraphicalDomainObject)graphicalItem).GetCrossFloorConnections());
                         var domainConnection = connectionShape.GetOwnerConnection();
                         if (domainConnection == null)
                         {

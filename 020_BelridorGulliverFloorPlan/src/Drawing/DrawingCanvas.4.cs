@@ -349,7 +349,7 @@ public sealed partial class DrawingCanvas : Canvas, IShape, IDisposable, ICanvas
     /// </summary>
     /// <param name="shapes">The new shapes to be added to selection </param>
     /// <param name="removeIfAlreadyPresent">If true, the shape will get removed from selected list if already present</param>
-    internal void AppendSelection(IEnumerable<IDrawableShape> shapes, bool removeIfAlreadyPresent)
+    internal void AppendSelection(IEnumerable<IDrawableShape> shapes, bool removeIfAlreadyPresent = false)
     {
         // Finds which incoming shapes are already selected; this list drives both removal and what
         // is left to add.

@@ -53,6 +53,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
     [BelridorLogging(CollectSendLogData = true, CollectLogDataForDisplay = true, DisplayCompactLogData = true)]
     public sealed partial class DrawingCanvas : Canvas, IShape, IDisposable, ICanvas, IContainerShape, IRestrictable
     {
+        private class LogT { }
+        private static Microsoft.Extensions.Logging.ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+
         #region Dependency properties
 
         /// <summary>
@@ -772,7 +775,7 @@ DependencyProperty.Register(nameof(ChildOpacity), typeof(double), typeof(Drawing
             ObservableSelectedShapes.CollectionChanged += SelectedShapes_CollectionChanged;
 
             AddTransparentRectangle(controllerType);
-            HookLayerItemCollectionChanged(isAttaching: true);
+            HookLayerItemCollectionChanged(hookEvent: true);
         }
 
         /// <summary>
@@ -802,7 +805,7 @@ DependencyProperty.Register(nameof(ChildOpacity), typeof(double), typeof(Drawing
                         // Brings links between the same two endpoints into the same selection
                         // state as the links just added.
                         UpdateSelectionInternalForConnectionShapes(drawableShapes, true);
-                        SetAdditionalShapeHighlighting(drawableShapes, isSelected: true);
+                        SetAdditionalShapeHighlighting(drawableShapes, isHighlighted: true);
                         UpdateOccupancyCoverageRange(drawableShapes);
                         // Includes coverage shapes nested at any depth inside composite shapes, so
                         // selecting a composite also redraws its children's coverage layers.
@@ -817,7 +820,7 @@ DependencyProperty.Register(nameof(ChildOpacity), typeof(double), typeof(Drawing
                         // sibling links that still differ in state.
                         UpdateSelectionInternal(drawableShapes, false);
                         UpdateSelectionInternalForConnectionShapes(drawableShapes, false);
-                        SetAdditionalShapeHighlighting(drawableShapes, isSelected: false);
+                        SetAdditionalShapeHighlighting(drawableShapes, isHighlighted: false);
                         UpdateOccupancyCoverageRange(drawableShapes);
                         var coverageShapesInSelectedShapes = GetCoverageShapes(drawableShapes);
                         coverageChangedLayers.AddRange(coverageShapesInSelectedShapes.Select(shape => shape.LayerType));
@@ -865,7 +868,7 @@ DependencyProperty.Register(nameof(ChildOpacity), typeof(double), typeof(Drawing
             return coverageShapes;
         }
 
-        private void UpdateSelectionInternal(IEnumerable<IDrawableShape> newlyUpdatedShapes, bool isSelected)
+        private void UpdateSelectionInternal(IEnumerable<IDrawableShape> newlyUpdatedShapes, bool isSelected = true)
         {
             foreach (IDrawableShape shape in newlyUpdatedShapes)
             {

@@ -31,6 +31,7 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 using Microsoft.Extensions.Logging;
+using PointData = Belridor.Gulliver.DomainObjects.PointData;
 
 /// <summary>
 ///     Factory to create shapes out of domain objects
@@ -38,6 +39,9 @@ using Microsoft.Extensions.Logging;
 [BelridorLogging]
 public static class DrawingShapeCreator
 {
+    private class LogT { }
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+
     /// <summary>
     ///     Create shape for a given <see cref="GraphicalObjectBase"/>
     /// </summary>
@@ -194,7 +198,7 @@ public static class DrawingShapeCreator
 
                 if (!layerType.HasValue)
                 {
-                    layerType = fixtureItem.AssociatedDomainObject.BelridorParent.IsSmartLoad
+                    layerType = ((SwitchLeg)fixtureItem.AssociatedDomainObject.BelridorParent).IsSmartLoad
                                     ? LayerType.Ballast
                                     : default(LayerType?);
                 }
@@ -224,7 +228,7 @@ public static class DrawingShapeCreator
                     // drawing strategy, so it is drawn by that strategy along with the switch leg.
                     if (fixtureItem.AssociatedFixture.IsOblaniaLinearOrSmartLampFixture && fixtureItem.AssociatedFixture.FixtureSize != int.MaxValue)
                     {
-                        var drawingStrategy = new FixtureLengthShapeComponent(parent: null, compositeShape);
+                        var drawingStrategy = new FixtureLengthShapeComponent(graphicalDomainObject: null, compositeShape);
                         drawingStrategy.SetLength(fixtureItem.AssociatedFixture.FixtureSize);
                         compositeShape.DrawingStrategy.AddChildShapeComponent(drawingStrategy);
                     }
@@ -794,7 +798,7 @@ public static class DrawingShapeCreator
     /// <param name="connection"></param>
     /// <param name="connectionSource"></param>
     /// <param name="connectionDestination"></param>
-    internal static ConnectionShape GetConnectionShape(IConnection connection, Belridor.Gulliver.FloorPlan.Drawing.Shapes.IDrawableShape connectionSource, Belridor.Gulliver.FloorPlan.Drawing.Shapes.IDrawableShape connectionDestination)
+    internal static ConnectionShape GetConnectionShape(IConnection connection = null, Belridor.Gulliver.FloorPlan.Drawing.Shapes.IDrawableShape connectionSource = null, Belridor.Gulliver.FloorPlan.Drawing.Shapes.IDrawableShape connectionDestination = null)
     {
         Log.LogDebug("Creating connection shape.");
         // A null style means this connection is not drawn; the method then returns null, so
@@ -936,10 +940,10 @@ public static class DrawingShapeCreator
                                 UIElementShapeType.ReferenceText);
 
         // The view is resolved through the service locator for
-        // ChildViewType.ConnectionReferenceText, with the composite as context, and the
+        // ChildViewType.ReferenceTextView, with the composite as context, and the
         // composite's RefreshDrawing is passed to the container as its callback.
         UIElementContainerShape container = new UIElementContainerShape(
-                Singleton<ServiceLocator>.Instance.Get<ICanvasChildViewProvider>().GetCanvasChildView(ChildViewType.ConnectionReferenceText, compositeShape) as UIElement,
+                Singleton<ServiceLocator>.Instance.Get<ICanvasChildViewProvider>().GetCanvasChildView(ChildViewType.ReferenceTextView, compositeShape) as UIElement,
                 new RectangleData(),
                 compositeShape.RefreshDrawing)
         {
@@ -1165,10 +1169,10 @@ public static class DrawingShapeCreator
         // The parent shade item is attached before the view is requested and detached again near
         // the end, so it is present only while the view is created.
         compositeShape.SetParentGraphicalItem(parentShadeGDO, false);
-        // The view is requested for ChildViewType.ShadeCallOut with the composite and the
+        // The view is requested for ChildViewType.ShadeCallOutView with the composite and the
         // drawingType.
         UIElementContainerShape container = new UIElementContainerShape(
-                Singleton<ServiceLocator>.Instance.Get<ICanvasChildViewProvider>().GetCanvasChildView(ChildViewType.ShadeCallOut, compositeShape, drawingType) as UIElement,
+                Singleton<ServiceLocator>.Instance.Get<ICanvasChildViewProvider>().GetCanvasChildView(ChildViewType.ShadeCallOutView, compositeShape, drawingType) as UIElement,
                 new RectangleData(),
                 compositeShape.RefreshDrawing)
         {
@@ -1337,7 +1341,7 @@ public static class DrawingShapeCreator
 
         // This centers the text in the rectangle; for example, width 16.5 and text 10 wide gives a
         // horizontal shift of 3.25.
-        textShape.Move(((scaledWidth - textShape.Right) / 2), ((scaledHeight - textShape.Bottom) / 2), rotate: false);
+        textShape.Move(((scaledWidth - textShape.Right) / 2), ((scaledHeight - textShape.Bottom) / 2), refreshDrawing: false);
         textShape.SupportedFeatureType = SupportedFeatureType.None;
         roundLabelComposite.AddShape(textShape, ChildRelationType.DirectChild);
         return roundLabelComposite;

@@ -423,7 +423,7 @@ public static class DrawingStyleFactory
 
         // Only the first connection type decides the style; First throws when ConnectionTypes is
         // empty.
-        var deviceConnection = connection.ConnectionTypes.First() as ModelInfo.ConnectionType;
+        var deviceConnection = connection.ConnectionTypes.First() as InfoObjects.ModelInfo.ConnectionType;
 
         if (deviceConnection is InputConnection inputConnection)
         {
@@ -529,11 +529,11 @@ public static class DrawingStyleFactory
         }
         // Connection types that are not input, output or link are matched against the Daylight and
         // PowerOverEthernet values; anything else gets the default style.
-        if (deviceConnection == ModelInfo.ConnectionType.Daylight)
+        if (deviceConnection == InfoObjects.ModelInfo.ConnectionType.Daylight)
         {
             return Singleton<FloorPlanShapeConfigurationManager>.Instance.DaylightConnectionConfiguration;
         }
-        if (deviceConnection == ModelInfo.ConnectionType.PowerOverEthernet)
+        if (deviceConnection == InfoObjects.ModelInfo.ConnectionType.PowerOverEthernet)
         {
             return Singleton<FloorPlanShapeConfigurationManager>.Instance.PoEConnectionConfiguration;
         }

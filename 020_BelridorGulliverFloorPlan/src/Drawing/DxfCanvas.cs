@@ -17,6 +17,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.OneLineDrawLibrary;
 using Belridor.Gulliver.OneLineDrawLibrary.DxfCanvasExport;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using System;
@@ -124,7 +125,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
          {
             // Without a saved image, the plan's extent is still shown as a rectangle from the
             // origin to the canvas size.
-            dxfDrawUtility.DrawRectangle(new Rect(0.0, 0.0, dxfCanvasSize.Width, dxfCanvasSize.Height), DxfPageModel);
+            dxfDrawUtility.DrawRectangle(new Rect(0.0, 0.0, dxfCanvasSize.Width, dxfCanvasSize.Height), DxfPageModel, OneLineDrawLibrary.Report.LineType.Solid);
          }
       }
 
@@ -294,7 +295,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                              new Size(DXFShapeHelper.GetValueInSelectedUnits(rectangleData.Right - rectangleData.Left, DxfCanvasFloorPlanScaleFactor),
                                       DXFShapeHelper.GetValueInSelectedUnits(rectangleData.Bottom - rectangleData.Top, DxfCanvasFloorPlanScaleFactor)));
 
-            dxfDrawUtility.DrawRectangle(areaRect, pageModel);
+            dxfDrawUtility.DrawRectangle(areaRect, pageModel, OneLineDrawLibrary.Report.LineType.Solid);
          }
          return null;
       }

@@ -685,7 +685,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
    }     
    
    /// <summary>
-   /// Holds either a fixture with LoadType.NONE or a load type with a null fixture. Private setters
+   /// Holds either a fixture with LoadType.None or a load type with a null fixture. Private setters
    /// limit construction to the two factories.
    /// </summary>
    public class FixtureStampParameters
@@ -695,7 +695,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
       public static FixtureStampParameters GetFixtureStampParameters(ProjectDomainObjectBase fixture)
       {
-         return new FixtureStampParameters() { SelectedFixture = fixture, SelectedLoadType = LoadType.NONE };
+         return new FixtureStampParameters() { SelectedFixture = fixture, SelectedLoadType = LoadType.None };
       }
 
       public static FixtureStampParameters GetFixtureStampParameters(LoadType loadType)

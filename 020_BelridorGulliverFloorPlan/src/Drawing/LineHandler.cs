@@ -118,8 +118,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             RectangleData rectangleData = new RectangleData() { Left = referencePoint.X, Top = referencePoint.Y };
             CompositeShapeData shapeData = new CompositeShapeData(lineData);
             shapeData.ChildShapeDatas.Add(rectangleData);
-            this.activeDrawingShape = DrawingShapeCreator.CreateShapeForLineWithText(shapeData: shapeData, text: this.Text, fontSize: this.scaledFontSize,
-                 textPadding: this.scaledTextPadding, lineColor: this.lineColor);
+            this.activeDrawingShape = DrawingShapeCreator.CreateShapeForLineWithText(drawingData: shapeData, lineText: this.Text, scaledFontSize: this.scaledFontSize,
+                 scaledTextPadding: this.scaledTextPadding, lineColor: this.lineColor);
             // New lines go on the informational drawing layer.
             activeDrawingShape.LayerType = LayerType.InformationalDrawing;
             return this.activeDrawingShape;

@@ -838,12 +838,12 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 // The brush is cloned so the ghost image gets its own copy of the icon's image
                 // brush.
                 Brush brush = canvasImage.Image.Clone();
-                Rectangle image = new Rectangle(new RectangleData(0.0, 0.0, canvasImage.Width / zoomFactor, canvasImage.Height / zoomFactor)
+                Rectangle image = new Rectangle(new RectangleData(0.0, 0.0, canvasImage.Width / zoomFactor, canvasImage.Height / zoomFactor))
                 {
                     FillBrush = brush,
                     BorderColor = Colors.Transparent,
                     SupportedFeatureType = SupportedFeatureType.None
-                });
+                };
 
                 var ghost = new CompositeShape(new Rectangle { BorderColor = Colors.Transparent }, new SinglePointData(), UIElementShapeType.Unknown)
                 {
@@ -868,7 +868,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
         protected string GetGhostImageResource()
         {
-            return nameof(Resources.Resources.AreaPolygonCursor);
+            return "AreaPolygonCursor";
         }
 
         /// <summary>

@@ -34,6 +34,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
     [BelridorLogging]
     internal class PointerHandler : ShapeHandlerBase
     {
+        private class LogT { }
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+
         /// <summary>
         /// Gesture in progress. It is set on mouse down or by StartEditing, read by the move, up
         /// and key handlers, and set back to None when capture is lost, except that Popup survives

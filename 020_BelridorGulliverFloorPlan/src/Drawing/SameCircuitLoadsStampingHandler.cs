@@ -215,7 +215,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                     case GraphicalItemType.FixtureAssignment:
                         // A fixture assignment has exactly one switch leg, its parent, wrapped in
                         // a one-item list.
-                        switchLegs = new List<SwitchLeg> { ((GraphicalFixtureAssignment)graphicalObject).AssociatedDomainObject.BelridorParent };
+                        switchLegs = new List<SwitchLeg> { (SwitchLeg)((GraphicalFixtureAssignment)graphicalObject).AssociatedDomainObject.BelridorParent };
                         break;
                     case GraphicalItemType.SwitchLegGroup:
                         // One switch leg is taken per association of the group, without removing

@@ -28,6 +28,7 @@ using System.Windows.Media;
 using Rectangle = Belridor.Gulliver.FloorPlan.Drawing.Shapes.Rectangle;
 using Point = System.Windows.Point;
 using Brush = System.Windows.Media.Brush;
+using PointData = Belridor.Gulliver.DomainObjects.PointData;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing
 {
@@ -234,11 +235,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             {
                 this.shapeHasStampStrategy = true;
                 ShadeSwitchLegDrawingStrategy drawingStrategy = new ShadeSwitchLegDrawingStrategy(DrawingType.DrawingOnCanvas, this.SelectedShadeParameter.ShadeFixture);
-                compositeShape.SetDrawingStrategy((IShapeDrawingStrategy)drawingStrategy, true);
+                compositeShape.SetDrawingStrategy((IDrawingStrategy)drawingStrategy, true);
             }
             // The flat end cap marks the shape as being edited. Both commit and restore set the
             // cap back to Triangle.
-            compositeShape.ShapeData.EndLineCap = PenLineCap.Flat;
+            ((ShapeData)compositeShape.ShapeData).EndLineCap = PenLineCap.Flat;
             compositeShape.IsChildShapeRecreationRequired = true;
             compositeShape.RefreshDrawing();
             // Watching IsDeleted lets the handler reset itself if the edited shade is deleted from
@@ -758,12 +759,12 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 {
                     ShadeFixture = this.SelectedShadeFixture
                 }, DrawingType.DrawingOnCanvas);
-                activeDrawingShape.SetDrawingStrategy((IShapeDrawingStrategy)shadeStampingStrategy, true);
+                activeDrawingShape.SetDrawingStrategy((IDrawingStrategy)shadeStampingStrategy, true);
                 this.shapeHasStampStrategy = false;
             }
             else
             {
-                activeDrawingShape.ShapeData.EndLineCap = PenLineCap.Triangle;
+                ((ShapeData)activeDrawingShape.ShapeData).EndLineCap = PenLineCap.Triangle;
             }
             activeDrawingShape.IsChildShapeRecreationRequired = true;
             this.activeDrawingShape.RefreshDrawing();
@@ -794,7 +795,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             if (activeDrawingShape != null)
             {
                 // The Triangle end cap replaces the flat cap used during editing.
-                activeDrawingShape.ShapeData.EndLineCap = PenLineCap.Triangle;
+                ((ShapeData)activeDrawingShape.ShapeData).EndLineCap = PenLineCap.Triangle;
                 activeDrawingShape.RefreshDrawing();
             }
             if (this.drawingMode == ShadeDrawHandler.ShadeDrawingMode.Drawing)
@@ -857,7 +858,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                     PointData pointData = new PointData();
                     pointData.Points.Add(this.activeDrawingShape.GetCentroid());
                     pointData.Points.Add(pointOriginal);
-                    pointOriginal = canvas.SnapObjectOnMove(e, (ISnappingData)new AngularSnappingData(pointData), this.activeDrawingShape, 5, AngularSnapZone.GetDefaultAngularSnapZone());
+                    pointOriginal = canvas.SnapObjectOnMove(e, new AngularSnappingData(pointData), this.activeDrawingShape, 5, AngularSnapZone.GetDefaultAngularSnapZone());
                 }
                 // Length snapping measures from the last point. When it runs after angular
                 // snapping, it starts from the angle-snapped point.

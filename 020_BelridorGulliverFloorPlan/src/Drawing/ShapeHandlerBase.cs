@@ -280,7 +280,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             {
                 // The conductor layer is sent to the back before the cursor, selection and tooltip
                 // are set up.
-                canvas.SendLayerToBack(LayerType.Conductor);
+                canvas.SendLayerToBack(DomainObjects.FloorPlan.LayerType.Conductor);
                 canvas.SetCursor(this.Cursor);
                 if (isSelectionClearRequired)
                 {

@@ -22,6 +22,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
+using PointData = Belridor.Gulliver.DomainObjects.PointData;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing
 {

@@ -96,5 +96,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
         // Supports all possible operations for shape using bitwise or of all.
         All = 0x3ffffff,
+        // named by the floor plan's own files; numbers not in the first commit
+        ConnectCursor = 67108864,
+        ContainerDrawing = 134217728,
+        DaylightAssignment = 268435456,
+        Resize = 536870912,
+        ZoneAssignment = 1073741824,
     }
 }

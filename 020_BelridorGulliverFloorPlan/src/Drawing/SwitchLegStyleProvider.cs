@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         {
             if (drawingType.PreserveConnections())
             {
-                if (layerControllerType.HasValue && Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControllerType.Value, DomainObjects.FloorPlan.LayerType.ZoningLayer, null).LayerState == LayerViewState.ON)
+                if (layerControllerType.HasValue && Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControllerType.Value, DomainObjects.FloorPlan.LayerType.ZoningLayer, null).LayerState == DomainObjects.FloorPlan.LayerState.On)
                 {
                     if (zoneColorInfo != null)
                     {
@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
             if (drawingType.PreserveConnections())
             {
-                if (layerControllerType.HasValue && Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControllerType.Value, DomainObjects.FloorPlan.LayerType.ZoningLayer, null).LayerState == LayerViewState.ON)
+                if (layerControllerType.HasValue && Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControllerType.Value, DomainObjects.FloorPlan.LayerType.ZoningLayer, null).LayerState == DomainObjects.FloorPlan.LayerState.On)
                 {
                     Zone zone = zonable.AssociatedZone;
                     // A zone whose colour is not supported is drawn grey, the same as no zone at
@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         {
             if (drawingType.PreserveConnections())
             {
-                if (layerControllerType.HasValue && Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControllerType.Value, DomainObjects.FloorPlan.LayerType.ZoningLayer, null).LayerState == LayerViewState.ON)
+                if (layerControllerType.HasValue && Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControllerType.Value, DomainObjects.FloorPlan.LayerType.ZoningLayer, null).LayerState == DomainObjects.FloorPlan.LayerState.On)
                 {
                     if (zoneColor != null)
                     {
@@ -273,7 +273,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         /// </summary>
         public SwitchLegStyleVO GetDaylightRowStyle(IZonable zonable)
         {
-            if (layerControllerType.HasValue && Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControllerType.Value, DomainObjects.FloorPlan.LayerType.ZoningLayer, null).LayerState == LayerViewState.ON)
+            if (layerControllerType.HasValue && Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControllerType.Value, DomainObjects.FloorPlan.LayerType.ZoningLayer, null).LayerState == DomainObjects.FloorPlan.LayerState.On)
             {
                 if (zonable != null)
                 {

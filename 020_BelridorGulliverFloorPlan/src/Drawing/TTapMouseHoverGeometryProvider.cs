@@ -28,7 +28,7 @@ public class TTapMouseHoverGeometryProvider : TTapShapeGeometryProvider
             verticalLineMultiple = -1;
         }
 
-        verticalLine.Segments.Add(new LineSegment()
+        verticalLine.Segments.Add(new System.Windows.Media.LineSegment()
         {
             Point = DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(
                 verticalLine.StartPoint,

@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                         tTapShape.HorizontalLineLength / 2,
                         false)
                 };
-                parentConnectionMiddlepart.Segments.Add(new LineSegment()
+                parentConnectionMiddlepart.Segments.Add(new System.Windows.Media.LineSegment()
                 {
                     Point = DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(tTapStartPoint,
                         parentConnectionShapeConnectionDestination,
@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             {
                 verticalLine.StartPoint = connectedShapeStartPoint;
 
-                verticalLine.Segments.Add(new LineSegment()
+                verticalLine.Segments.Add(new System.Windows.Media.LineSegment()
                 {
                     Point = DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(
                         connectedShapeStartPoint,

@@ -302,7 +302,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             }
             mouseClickedPoint = lastClickedPoint = e.GetPosition(canvas);
             selectionRectangleStartPoint = lastClickedPoint;
-            lastClickedShape = DrawingUtilityFactory.GetDrawingUtility.GetFirstShapeOnPoint(canvas, lastClickedPoint, DomainObjects.SupportedFeatureType.Zoning) as IDrawableShape;
+            lastClickedShape = DrawingUtilityFactory.GetDrawingUtility.GetFirstShapeOnPoint(canvas, lastClickedPoint, SupportedFeatureType.Zoning) as IDrawableShape;
             if(lastClickedShape == null)
                 base.HandleMouseClick(canvas, e);
             if(hightlightedBallast != null)
@@ -330,7 +330,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 bool IscontrolKeyPressed = HandlerCommonFuncitons.CanMultipleSelect();
                 HandlerCommonFuncitons.HandleShapeSelection(canvas, lastClickedShape, IscontrolKeyPressed);
                 Singleton<SnappingUtility>.Instance.SetSnappingSource(canvas);
-                if(lastClickedShape.IsSelected || ((lastClickedShape.SupportedFeatureType & DomainObjects.SupportedFeatureType.SelectableChild) == DomainObjects.SupportedFeatureType.SelectableChild))
+                if(lastClickedShape.IsSelected || ((lastClickedShape.SupportedFeatureType & SupportedFeatureType.SelectableChild) == SupportedFeatureType.SelectableChild))
                 {
                     this.newlySelectedShapes.Add(lastClickedShape);
                     RaiseZoningCommand(canvas, IscontrolKeyPressed);
@@ -431,14 +431,14 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         {
             Singleton<ShapeToolTipGenerator>.Instance.UpdateTooltip(string.Empty);
 
-            var selectedShape = DrawingUtilityFactory.GetDrawingUtility.GetFirstShapeOnPoint(canvas, referencePoint, DomainObjects.SupportedFeatureType.Zoning) as IDrawableShape;
+            var selectedShape = DrawingUtilityFactory.GetDrawingUtility.GetFirstShapeOnPoint(canvas, referencePoint, SupportedFeatureType.Zoning) as IDrawableShape;
             if (selectedShape != hitTestShape)
             {
                 if(hightlightedBallast != null)
                 {
                     hightlightedBallast.RemoveFromCanvas();
                 }
-                if((selectedShape != null) && ((selectedShape.SupportedFeatureType & DomainObjects.SupportedFeatureType.SelectableChild) == DomainObjects.SupportedFeatureType.SelectableChild))
+                if((selectedShape != null) && ((selectedShape.SupportedFeatureType & SupportedFeatureType.SelectableChild) == SupportedFeatureType.SelectableChild))
                 {
                     var graphicalItem = selectedShape.ParentGraphicalItem;
                     var parent = selectedShape.GetParentDrawingCanvas().GetShape<IDrawableShape>(graphicalItem);
@@ -454,17 +454,17 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
            }
             // Only fixture groups, fixture instances and smart lamps get tooltip text; every other
             // item type keeps the empty tooltip.
-            if((selectedShape != null) && ((selectedShape.SupportedFeatureType & DomainObjects.SupportedFeatureType.ToolTip) == DomainObjects.SupportedFeatureType.ToolTip) && (selectedShape.ParentGraphicalItem != null))
+            if((selectedShape != null) && ((selectedShape.SupportedFeatureType & SupportedFeatureType.ToolTip) == SupportedFeatureType.ToolTip) && (selectedShape.ParentGraphicalItem != null))
             {
                 switch(selectedShape.ParentGraphicalItem.GraphicalItemType)
                 {
-                    case GraphicalItemType.FIXTURE_GROUP:
+                    case GraphicalItemType.FixtureGroup:
                     case GraphicalItemType.FIXTURE_INSTANCE:
                         var fixtureToolTipMessage = Singleton<ShapeToolTipGenerator>.Instance.GetToolTipForFixtureAssignment(selectedShape);
                         Singleton<ShapeToolTipGenerator>.Instance.UpdateTooltip(fixtureToolTipMessage);
                         break;
 
-                    case GraphicalItemType.SMARTLAMP:
+                    case GraphicalItemType.SmartLamp:
                         var smartLampToolTipMessage = Singleton<ShapeToolTipGenerator>.Instance.GetToolTipForSmartLamp(selectedShape);
                         Singleton<ShapeToolTipGenerator>.Instance.UpdateTooltip(smartLampToolTipMessage);
                         break;
@@ -746,7 +746,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             if(!isAcrossFloor)
             {
                 this.selectedShapesFromZoningStartCanvas.Clear();
-                this.selectedShapesFromZoningStartCanvas.AddRange(canvas.SelectedShapes.Where(shape => (shape.SupportedFeatureType & DomainObjects.SupportedFeatureType.Zoning) == DomainObjects.SupportedFeatureType.Zoning));
+                this.selectedShapesFromZoningStartCanvas.AddRange(canvas.SelectedShapes.Where(shape => (shape.SupportedFeatureType & SupportedFeatureType.Zoning) == SupportedFeatureType.Zoning));
             }
         }
 

@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             // while SelectedZoneControlType notifies only if it was not already NONE. Zones is
             // left unchanged.
             SelectedZonables = new List<IZonable>();
-            SelectedZoneControlType = ControlType.NONE;
+            SelectedZoneControlType = ControlType.None;
             SelectedZone = null;
             IsInUserInputMode = false;
             Canvas = null;

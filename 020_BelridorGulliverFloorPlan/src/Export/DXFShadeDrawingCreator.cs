@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
             // Window widths are used as DXF lengths as they are, with no scale factor, for the
             // panel and drape. The coupler loop divides them by the scale factor to get canvas
             // offsets.
-            var windowWidths = graphicalShadeSwitchLeg.AssociatedDomainObject.WindowWidths;
+            IEnumerable<double> windowWidths = graphicalShadeSwitchLeg.AssociatedDomainObject.WindowWidths;
             //Changing Window Width as per DXF units
             if (pageModel.DXFDrawingUnit == MeasurementUnit.mm)
                 windowWidths = graphicalShadeSwitchLeg.AssociatedDomainObject.WindowWidths.Select(width => width * InchesToMillimeter);
@@ -211,7 +211,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
             var lines = new List<Point>();
             lines.Add(driveTubeLocation);
             lines.Add(calloutShapeLocation);
-            dxfDrawUtility.DrawLines(lines.AsReadOnly(), pageModel, new DxfLayerInfo(layerName));
+            dxfDrawUtility.DrawLines(lines.AsReadOnly(), pageModel, new DxfLayerInfo(layerName), null);
 
             // The callout is inserted at angle 0, so it stays upright whatever the shade's
             // rotation. Its attribute values fill the block's EDU, NAME and TYPE tags.
@@ -235,9 +235,9 @@ namespace Belridor.Gulliver.FloorPlan.Export
             // the default shade colour.
             switch (graphicalShadeSwitchLeg.AssociatedDomainObject.Fabric)
             {
-                case FabricType.BLACKOUT:
+                case FabricType.Blackout:
                     return floorPlanConfig.DXFExportBlackoutRollerShadeColorConfiguration.ColorName.FillColor;
-                case FabricType.SHEER:
+                case FabricType.Sheer:
                     return floorPlanConfig.DXFExportSheerRollerShadeColorConfiguration.ColorName.FillColor;
                 default:
                     return floorPlanConfig.DXFExportDefaultShadeColorConfiguration.ColorName.FillColor;

@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
                 dxfCanvasShape = new DxfCanvasShape() { PageComponent = blockComponent };
                 // Device blocks always land on the Devices layer, separate from the Shades layer
                 // used by the shade methods below.
-                dxfCanvasShape.DxfCanvasLayerType = Drawing.Shapes.DxfCanvasLayerType.Devices;
+                dxfCanvasShape.DxfCanvasLayerType = DxfCanvasLayerType.Devices;
 
 			}
 
@@ -104,7 +104,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
             if (blockComponent != null)
             {
                 dxfCanvasShape = new DxfCanvasShape() { PageComponent = blockComponent };
-                dxfCanvasShape.DxfCanvasLayerType = Drawing.Shapes.DxfCanvasLayerType.Devices;
+                dxfCanvasShape.DxfCanvasLayerType = DxfCanvasLayerType.Devices;
             }
 
             // Null when the composer produced no block for this template.
@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
             {
                 dxfCanvasShape = new DxfCanvasShape() { PageComponent = blockComponent };
                 // Shade drives, couplers and callouts all share the Shades layer.
-                dxfCanvasShape.DxfCanvasLayerType = Drawing.Shapes.DxfCanvasLayerType.Shades;
+                dxfCanvasShape.DxfCanvasLayerType = DxfCanvasLayerType.Shades;
 
 			}
             return dxfCanvasShape;
@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
             if (blockComponent != null)
             {
                 dxfCanvasShape = new DxfCanvasShape() { PageComponent = blockComponent };
-                dxfCanvasShape.DxfCanvasLayerType = Drawing.Shapes.DxfCanvasLayerType.Shades;
+                dxfCanvasShape.DxfCanvasLayerType = DxfCanvasLayerType.Shades;
 			}
             return dxfCanvasShape;
         }
@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
             if (blockComponent != null)
             {
                 dxfCanvasShape = new DxfCanvasShape() { PageComponent = blockComponent };
-                dxfCanvasShape.DxfCanvasLayerType = Drawing.Shapes.DxfCanvasLayerType.Shades;
+                dxfCanvasShape.DxfCanvasLayerType = DxfCanvasLayerType.Shades;
             }
             return dxfCanvasShape;
         }

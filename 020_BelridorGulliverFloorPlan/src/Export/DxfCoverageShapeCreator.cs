@@ -89,11 +89,11 @@ namespace Belridor.Gulliver.FloorPlan.Export
                                         // example, MinX 1, MinY 2 and MaxY 6 give the anchor (1,
                                         // 4).
                                         coverageBasePoint = new Point(bounds.MinX, (bounds.MaxY + bounds.MinY) / 2.0);
-                                        dxfBlockBasepointPositon = DxfBlockBasepointPositon.MiddleLeft;
+                                        dxfBlockBasepointPositon = DxfBlockBasepointPositon.LeftCenter;
                                         break;
                                     case OriginPosition.Centroid:
                                         coverageBasePoint = bounds.BasePoint;
-                                        dxfBlockBasepointPositon = DxfBlockBasepointPositon.Centroid;
+                                        dxfBlockBasepointPositon = DxfBlockBasepointPositon.Centre;
                                         break;
                                 }
                                 // Height, width and ClippingAngle are passed as given. The

@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
                                                                                                             legendTableDecorator.InsertionPoint,
                                                                                                           
                                                                                                             legendTableDecorator.Bound.Width,
-                                                                                                            model.DXFDrawingUnit == Infrastructure.Utilities.MeasurementUnit.mm ? OneLineDrawLibrary.TableStyle.ShowMultipleLines : OneLineDrawLibrary.TableStyle.Default,
+                                                                                                            model.DXFDrawingUnit == Infrastructure.Utilities.MeasurementUnit.mm ? OneLineDrawLibrary.TableStyle.MillimeterLegendTable : OneLineDrawLibrary.TableStyle.LegendTable,
                                                                                                             Infrastructure.I18N.BelridorEnum.GetValueString(DxfCanvasLayerType.Legends), out sizeOfLegendTable);
             }
 

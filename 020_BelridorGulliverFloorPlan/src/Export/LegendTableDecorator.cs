@@ -160,7 +160,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
                 {
                     // Device rows already exist, so the shade title is added as a data row
                     // instead. Its first cell spans two columns and is styled like the data text.
-                    belridorDataRow.AddCellData(new BelridorTableCellContent(CellContentType.Text, (VisualIdManager.GetManager().GetString(I18NStringKey.Shade)).ToUpper() + " " + VisualIdManager.GetManager().GetString(I18NStringKey.SymbolsLegend).ToUpper(), new BelridorTableCellStyle()
+                    belridorDataRow.AddCellData(new BelridorTableCellContent(CellContentType.String, (VisualIdManager.GetManager().GetString(I18NStringKey.Shade)).ToUpper() + " " + VisualIdManager.GetManager().GetString(I18NStringKey.SymbolsLegend).ToUpper(), new BelridorTableCellStyle()
                     {
                         HorizontalMargin = legendPageProperties.LegendsTableHorizontalMarginBetweenCellText,
                         VerticalMargin = legendPageProperties.LegendsTableVerticalMarginBetweenCellText,
@@ -178,7 +178,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
                 // The shade callout symbol row holds a block sized from the page properties, with
                 // no image parameter and no style, spanning two columns. An empty text cell
                 // follows it.
-                belridorDataRow.AddCellData(new BelridorTableCellContent(CellContentType.BlockContentTable, new BlockContent(SHADECALLOUT_LEGEND, new Bounds()
+                belridorDataRow.AddCellData(new BelridorTableCellContent(CellContentType.Block, new BlockContent(SHADECALLOUT_LEGEND, new Bounds()
                 {
                     Width = legendPageProperties.ShadeLegendShapeWidth,
                     Height = legendPageProperties.ShadeLegendShapeHeight
@@ -206,7 +206,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
                 // drawn. The cast throws InvalidCastException if a parent is of another type. The
                 // swatch is a 50 by 15 rectangle filled with the fill colour configured for DXF
                 // export of that fabric.
-                if (project.GetShadeFixtures().OfType<ShadeFixture>().Any(shadeTemplate => shadeTemplate.Fabric == FabricType.BlackOut && shadeTemplate.GetAllFixtureAssignments().Any(sfa => ((ShadeSwitchLeg)sfa.BelridorParent).IsShadeDrawn)))
+                if (project.GetShadeFixtures().OfType<ShadeFixture>().Any(shadeTemplate => shadeTemplate.Fabric == FabricType.Blackout && shadeTemplate.GetAllFixtureAssignments().Any(sfa => ((ShadeSwitchLeg)sfa.BelridorParent).IsShadeDrawn)))
                 {
                     belridorDataRow = new BelridorDataRow();
                     ControlRectangleImageParam param = new ControlRectangleImageParam(shapeConfigurationManager.DXFExportBlackoutRollerShadeColorConfiguration.ColorName.FillColor.ToString(), new Rect(new System.Windows.Size()
@@ -284,7 +284,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
         /// </summary>
         private BelridorTableCellContent GetShadesSubHeadingText(I18NStringKey stringKey)
         {
-            return new BelridorTableCellContent(CellContentType.Text, VisualIdManager.GetManager().GetString(stringKey), new BelridorTableCellStyle()
+            return new BelridorTableCellContent(CellContentType.String, VisualIdManager.GetManager().GetString(stringKey), new BelridorTableCellStyle()
             {
                 HorizontalMargin = legendPageProperties.LegendsTableHorizontalMarginBetweenCellText,
                 VerticalMargin = legendPageProperties.LegendsTableVerticalMarginBetweenCellText,
@@ -301,7 +301,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
         /// </summary>
         private BelridorTableCellContent GetShadesSubHeadingBlock(IControlCustomImageParam param, string blockName)
         {
-            return new BelridorTableCellContent(CellContentType.BlockContentTable, new BlockContent(blockName, new Bounds()
+            return new BelridorTableCellContent(CellContentType.Block, new BlockContent(blockName, new Bounds()
             {
                 Width = 50.0,
                 Height = 15.0
@@ -323,7 +323,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
                 // The custom control parameter is read without a null check, and its Bounds supply
                 // the symbol's width and height.
                 var customControlParameter = ((CustomControlDeviceTemplate)legendItem).DeviceTemplateParameters.GetProperty<IControlCustomImageParam>(Parameter.CustomControlData);
-                dataRow.AddCellData(new BelridorTableCellContent(CellContentType.BlockContentTable,
+                dataRow.AddCellData(new BelridorTableCellContent(CellContentType.Block,
                                                    new BlockContent(((CustomControlDeviceTemplate)legendItem).GetFullBelridorModelNumber(),
                                                                         new Bounds()
                                                                         {
@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
                                                                             Height = customControlParameter.Bounds.Height
                                                                         },
                                                                        legendItem.ModelInfo.BelridorModelNumberBase,
-                                                                       customControlParameter)
+                                                                       customControlParameter), (BelridorTableCellStyle)null
                                                                 )
                                                                );
             }
@@ -353,14 +353,14 @@ namespace Belridor.Gulliver.FloorPlan.Export
                     basename = legendItem.ModelInfo.GetImageName(ImageType.IconImage);
                 }
 
-                dataRow.AddCellData(new BelridorTableCellContent(CellContentType.BlockContentTable,
+                dataRow.AddCellData(new BelridorTableCellContent(CellContentType.Block,
                                                                new BlockContent(legendItem.ModelInfo.GetImageName(ImageType.IconImage),
                                                                               new Bounds()
                                                                               {
                                                                                   Width = legendItem.CanvasImage.Width,
                                                                                   Height = legendItem.CanvasImage.Height
                                                                               },
-                                                                              basename)
+                                                                              basename), (BelridorTableCellStyle)null
                                                                 )
                                                             );
             }
@@ -369,8 +369,8 @@ namespace Belridor.Gulliver.FloorPlan.Export
             // invariant culture, and the model number, passed through GetValidBlockName, follows
             // in parentheses. For example, "Wall" + NewLine + "Dimmer" becomes "WALLDIMMER (" plus
             // the cleaned model number and ")".
-            dataRow.AddCellData(new BelridorTableCellContent(CellContentType.Text,
-                $"{legendItem.Description.Replace(Environment.NewLine, string.Empty).ToUpperInvariant()} ({legendItem.ModelNumber.GetValidBlockName()})",
+            dataRow.AddCellData(new BelridorTableCellContent(CellContentType.String,
+                $"{legendItem.Description.Replace(Environment.NewLine, string.Empty).ToUpperInvariant()} ({DxfReportUtility.GetValidBlockName(legendItem.ModelNumber)})",
                 new BelridorTableCellStyle()
                 {
                     HorizontalMargin = legendPageProperties.LegendsTableHorizontalMarginBetweenCellText,
@@ -395,7 +395,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
             Bounds bounds = null;
             if (LegendsTable != null)
             {
-                bounds = DxfDrawFactory.GetInstance().GetBoundsOfDxfTable(LegendsTable, legendPageProperties.LegendsTableWidth);
+                bounds = DxfDrawFactory.GetInstance().GetBoundsOfDxfTable(LegendsTable, legendPageProperties.LegendsTableWidth, TableStyle.LegendTable);
             }
             return bounds;
         }
@@ -406,7 +406,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
         /// </summary>
         private BelridorTableCellContent GetCellContent(string content, CellContentColor contentColor)
         {
-            return new BelridorTableCellContent(CellContentType.Text, content, new BelridorTableCellStyle()
+            return new BelridorTableCellContent(CellContentType.String, content, new BelridorTableCellStyle()
             {
                 HorizontalMargin = legendPageProperties.LegendsTableHorizontalMarginBetweenCellText,
                 VerticalMargin = legendPageProperties.LegendsTableVerticalMarginBetweenCellText,
@@ -423,7 +423,7 @@ namespace Belridor.Gulliver.FloorPlan.Export
         /// </summary>
         private BelridorHeader GenerateHeader(string headerText, double headerWidth, int rowSpan = 1,  int colSpan = 1)
         {
-            return new BelridorHeader(CellContentType.Text,
+            return new BelridorHeader(CellContentType.String,
                                         headerText,
                                         new BelridorTableCellStyle()
                                         {

@@ -210,7 +210,7 @@ namespace Belridor.Gulliver.FloorPlan.Import
                         // warning, and Cancel ends the change with false.
                         if (imageData.IsNewImageWithinRange(absoluteSourcePath, doc.GetPageDPI(pageNumber)))
                         {
-                            continueProcess = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(Belridor.Gulliver.Infrastructure.I18N.I18NStringKey.DPIWarning), CustomDialogIcons.WarningIcon) == CustomDialogResults.Ok;
+                            continueProcess = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(Belridor.Gulliver.Infrastructure.I18N.I18NStringKey.DPIWarning), CustomDialogIcons.WarningIcon) == CustomDialogResults.OK;
                         }
 
                         if (continueProcess)
@@ -247,7 +247,7 @@ namespace Belridor.Gulliver.FloorPlan.Import
                                         // The old file is removed only after the update succeeded,
                                         // so a validation failure keeps the previous image on
                                         // disk.
-                                        existingImagePath.DeleteFileAsync();
+                                        DomainUtilityFunctions.DeleteFileAsync(existingImagePath);
                                     }
 
                                     createNewFile = true;

@@ -6,5 +6,7 @@ namespace Belridor.Gulliver.FloorPlan.Import;
 public enum ImportFloorPlanWizardViewMode
 {
     Import,
-    Change
+    Change,
+    // named by the floor plan's own files; numbers not in the first commit
+    ImageDisplay = 2,
 }

@@ -12,6 +12,8 @@ namespace Belridor.Gulliver.Infrastructure.Configuration
     public enum CanvasDrawingIconType
     {
         Raster,
-        XAML
+        XAML,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        Vector = 2,
     }
 }

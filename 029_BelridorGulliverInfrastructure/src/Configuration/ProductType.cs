@@ -297,9 +297,10 @@ Vive = 165,
 // named by 033 (AreaModelView), written here; numbers not in the first commit
 LumariPro = 166,
 // named by 030's TemplatedSystemMessageProcessingService; number not in the first commit
-Synergy = 167
+Synergy = 167,
+// named by 020 (the floor plan), written here; number not in the first commit
+Residential = 168
 
 #endregion Enumeration Values
-
 }
 }

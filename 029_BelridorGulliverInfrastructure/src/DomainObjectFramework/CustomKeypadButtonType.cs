@@ -31,6 +31,10 @@ public enum CustomKeypadButtonType
     // named by 033 (ModelViews), written here; numbers not in the first commit
     IRLine = 8,
     Line = 9,
-    RaiseLowerLine = 10
+    RaiseLowerLine = 10,
+    // named by 018, written here; numbers not in the first commit
+    DoubleTapHold = 11,
+    Hold = 12,
+    Tap = 13
 }
 }

@@ -564,6 +564,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         RRD_SB = 166,
         RRD_UR = 167,
         RadioRa2Qs = 168,
-        RadioRa3Qs = 169
+        RadioRa3Qs = 169,
+        // named by 018, written here; numbers not in the first commit
+        STAC = 170
     }
 }

@@ -10,6 +10,9 @@ namespace Belridor.Gulliver.Infrastructure.Services
         Enabled,
         NoInternet,
         // members named by 007, written here; numbers not in the first commit
-        Connected
+        Connected,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        Inactive = 4,
+        Valid = 5,
     }
 }

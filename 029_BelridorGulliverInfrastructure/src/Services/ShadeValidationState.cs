@@ -22,6 +22,15 @@ namespace Belridor.Gulliver.Infrastructure.Services
         UnderRevalidation,
         WaitingForRevalidation,
         NotSet,
-        ValidationSkipped
+        ValidationSkipped,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        EDU = 15,
+        InvalidShade = 16,
+        NearSwitchLegCapacity = 17,
+        None = 18,
+        ValidShade = 19,
+        ValidShadeWithError = 20,
+        ValidShadeWithNotice = 21,
+        ValidShadeWithWarning = 22,
     }
 }

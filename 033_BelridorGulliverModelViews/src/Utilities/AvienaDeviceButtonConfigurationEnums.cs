@@ -7,13 +7,17 @@ namespace Belridor.Gulliver.ModelViews.Utilities
     {
         Unknown,
         Toggle,
-        Push
+        Push,
+        // named by 018, written here; numbers not in the first commit
+        ToggleButton = 3
     }
 
     public enum AvienaFacePlateStyle
     {
         Square,
         HorizontalRectangle,
-        VerticalRectangle
+        VerticalRectangle,
+        // named by 018, written here; numbers not in the first commit
+        Rectangle = 3
     }
 }

@@ -56,7 +56,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Undefined = 30,
         NoFabric = 31,
         NotApplicable = 32,
-        Unknown = 33
+        Unknown = 33,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        BlackoutFabric = 34,
+        NotSpecified = 35,
+        SheerFabric = 36,
+        SheerShade = 37,
     }
 
     /// <summary>
@@ -297,7 +302,47 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         QSNWSingleGangPicoEntryDoorway = 222,
         SeeTouchPico = 223,
         // named by 018 (RealisticControlBase: the default faceplate system); number not in the first commit
-        NotApplicable = 224
+        NotApplicable = 224,
+        // named by 018, written here; numbers not in the first commit
+        Architectural = 225,
+        BelridorClassicIns3G = 226,
+        BelridorClassicNonDecoIns3G = 227,
+        Caseta = 228,
+        Classic = 229,
+        DecoraInsAddOn = 230,
+        DecoraInsClassic = 231,
+        DecoraInsClassicSplit = 232,
+        DualColumn = 233,
+        EwallCapture = 234,
+        FourGangPico = 235,
+        GrafikTHybrid = 236,
+        LargeArchrave = 237,
+        LargeArchravePicolike = 238,
+        NarrowDualColumn = 239,
+        OslaEuro = 240,
+        Rectangular = 241,
+        RectangularWithBevel = 242,
+        Row = 243,
+        STAC_DimmerDeco = 244,
+        STAC_DimmerDecorator = 245,
+        STAC_DimmerMinimal = 246,
+        STAC_DimmerTraditional = 247,
+        SeeTouchWallbutton = 248,
+        SignatureBTOWithPlasticFaceplate = 249,
+        SignatureE = 250,
+        SignatureLightergyWithPlasticFaceplate = 251,
+        SignatureWithPlasticFaceplate = 252,
+        SmallSingleFaceplate = 253,
+        TaskTune = 254,
+        TektonicReverseBevel = 255,
+        TektonicStandard = 256,
+        ThirdParty = 257,
+        ViertiSingleColumn = 258,
+        ViertiTwoColumn = 259,
+        ViertiTwoColumnLefted = 260,
+        ViertiTwoColumnRighted = 261,
+        Vive3GangPico = 262,
+        Vive6GangPico = 263
     }
 
     /// <summary>

@@ -121,7 +121,15 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         CorrespondsToFaceplateSystem = 34,
         // named by 058, written here; numbers not in the first commit
         Black = 35,
-        UnknownColor = 36
+        UnknownColor = 36,
+        // named by 018, written here; numbers not in the first commit
+        ALUMINUM = 37,
+        Anodized = 38,
+        BrushedAluminum = 39,
+        BrushedStainlessSteel = 40,
+        NA = 41,
+        PolishedBrushedChrome = 42,
+        TEKTONIC = 43
     }
 
     public enum ButtonEngravingType
@@ -528,7 +536,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Module = 99,
         Recessed = 100,
         RemoteSensorBackbox = 101,
-        ShadeDrawingPowerSupply = 102
+        ShadeDrawingPowerSupply = 102,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        ProcDisconnectedLPOEI = 103,
     }
 
     /// <summary>

@@ -424,6 +424,19 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         AdaptiveLighting = 174,
         // named by 033, written here; numbers not in the first commit
         DRPBreakerLoadCenter = 175,
-        Standard = 176
+        Standard = 176,
+        // named by 018, written here; numbers not in the first commit
+        Ind = 177,
+        Int = 178,
+        Oac = 179,
+        OacIntl = 180,
+        Spf = 181,
+        SpfIntl = 182,
+        // named by 018, written here; numbers not in the first commit
+        BreakerPanel = 183,
+        DRIIConnect4 = 184,
+        DRP_Panels = 185,
+        LV16_PANEL = 186,
+        VIDEO_ARCHITECTURE_LARGE_BREAKER_PANELS = 187
     }
 }

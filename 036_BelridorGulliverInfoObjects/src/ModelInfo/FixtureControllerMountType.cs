@@ -34,6 +34,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     Standard = 3,
     None = 4,
     Integrated = 5,
-    Wired = 6
+    Wired = 6,
+    // named by 020 (the floor plan), written here; numbers not in the first commit
+    ExternalToFixture = 7,
   }
 }

@@ -77,5 +77,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     LargeCheckerboard,
     OutlinedDiamond,
     SolidDiamond,
+    // named by 020 (the floor plan), written here; numbers not in the first commit
+    Solid = 54,
   }
 }

@@ -22,5 +22,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     None = 0,
     ShowWarning = 1,
     Draw = 2,
+    // named by 020 (the floor plan), written here; numbers not in the first commit
+    IncreaseCoverage = 4,
   }
 }

@@ -396,7 +396,13 @@ public interface IModelInfoResourceManager
         FaceplateSection = 20,
         OddFaceplateSquare = 21,
         ThumbnailImage = 22,
-        ThumbnailMedium = 23
+        ThumbnailMedium = 23,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        Canvas = 24,
+        CutSheetDrawing = 25,
+        Folded = 26,
+        Front = 27,
+        IconImage = 28,
     }
 
     /// <summary>
@@ -1301,6 +1307,23 @@ public interface IModelInfoResourceManager
         WirelessPhaseSimulatorWireWirelessSetupChannel = 370,
         eBUS = 371,
         // named by 030's SystemDataExportService; number not in the first commit
-        V3XLinkUnicast = 372
+        V3XLinkUnicast = 372,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        BallastLink = 373,
+        CCX = 374,
+        Circuit = 375,
+        DMX512_Generic = 376,
+        DigitalThermostatNetwork = 377,
+        DiscreteTotalPointThermostat = 378,
+        EcoLoad = 379,
+        Guestroom = 380,
+        LimelightLink = 381,
+        OblaniaLink = 382,
+        PdX = 383,
+        Roomview = 384,
+        StandaloneAnalogThermostatNetwork = 385,
+        TwoWireHybrid = 386,
+        WirelessCircuit = 387,
+        WirelessRoomview = 388,
     }
 }

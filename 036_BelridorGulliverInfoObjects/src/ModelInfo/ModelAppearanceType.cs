@@ -439,7 +439,102 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// LTR_15_CCTR holds 90, the highest AccessoryKits value; a new member added after it
             /// would take 91 without moving any existing value.
             /// </summary>
-            LTR_15_CCTR
+            LTR_15_CCTR,
+            // named by 018, written here; numbers not in the first commit
+            CARS15VT = 91,
+            D810B = 92,
+            D820S = 93,
+            D830B = 94,
+            D860B = 95,
+            D880B = 96,
+            MHDTBSC = 97,
+            MHDTBSCGFST = 98,
+            MHDTSC = 99,
+            MHDTSCGFST = 100,
+            MS1PS = 101,
+            MS2PBUS = 102,
+            MS2PS = 103,
+            MS2PSBS = 104,
+            MS3PCNL = 105,
+            MS4P = 106,
+            MS5P = 107,
+            MS5PC = 108,
+            NTR15VT = 109,
+            NTR20VT = 110,
+            NTRMS1PS = 111,
+            NTRMS2PSBS = 112,
+            NTRMS3PM = 113,
+            NTRMS3PSBS = 114,
+            NTRMS_GFST = 115,
+            SC = 116,
+            SCDFDU = 117,
+            SCGFTR = 118,
+            SCR15GFVT = 119,
+            SCR15UBVT = 120,
+            SCRS15VT = 121,
+            SCRS20VT = 122,
+            SCtest1 = 123,
+            SCtest2 = 124,
+            SCtest3 = 125,
+            _12M2U = 126,
+            _18CJ = 127,
+            _18PC5EL = 128,
+            _18PJ = 129,
+            _1BML = 130,
+            _1PBD = 131,
+            _1PBG = 132,
+            _1PBN = 133,
+            _2BMK1L = 134,
+            _2BMK1LML = 135,
+            _2BMK1LMLOIM = 136,
+            _2BMK1LMLWD = 137,
+            _2BMK1LWD = 138,
+            _2BRL2BRL = 139,
+            _3B2BRL = 140,
+            _3B3B = 141,
+            _3B3BPK = 142,
+            _3B3BRTRTRER = 143,
+            _3B3BRTRTRER8 = 144,
+            _3B3BRTRTRExtrowDVDDV = 145,
+            _3B3BRTRTRExtrowDVDDV8 = 146,
+            _3BRL = 147,
+            _3BTRBS = 148,
+            _3M2R = 149,
+            _3M2U = 150,
+            _3PF = 151,
+            _3PFC3L = 152,
+            _3PFC5EL = 153,
+            _3PFC6L = 154,
+            _3PFSA = 155,
+            _3PFSCBLC = 156,
+            _3PFSCBMTRJ = 157,
+            _3PFSCBSC = 158,
+            _3PFSCBST = 159,
+            _4BMK1L = 160,
+            _4BMK1LML = 161,
+            _4BMK1LMLOIM = 162,
+            _4BMK1LMLWD = 163,
+            _4BMK1LOIM = 164,
+            _4BMK2L = 165,
+            _4BMK2LML = 166,
+            _5BRLIR = 167,
+            _5BTRBS = 168,
+            _6BRL = 169,
+            _6BRLGFST = 170,
+            _6M2R = 171,
+            _6M2U = 172,
+            _6PF = 173,
+            _7B = 174,
+            _7BPK = 175,
+            ctest1 = 176,
+            ctest2 = 177,
+            ctest3 = 178,
+            ntest1 = 179,
+            ntest2 = 180,
+            ntest3 = 181,
+            ntest5 = 182,
+            ntest6 = 183,
+            ntest7 = 184
         };
 
         /// <summary>
@@ -634,7 +729,23 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             DPMMotor = 40,
             DPMZeroToTen = 41,
             HCTModularSegmentFT_4Position = 42,
-            HCTModularSegmentFT_8Position = 43
+            HCTModularSegmentFT_8Position = 43,
+            // named by 018, written here; numbers not in the first commit
+            ESN_DALI_TW = 44,
+            HOSPITALITY_THREE = 45,
+            HOSPITALITY_THREE_STANDALONE = 46,
+            HOSPITALITY_TWO = 47,
+            LQSE4T20_D = 48,
+            SSK_1A = 49,
+            SSK_1D = 50,
+            SSK_1DS = 51,
+            SSK_2A_DRPM = 52,
+            SSK_2DS = 53,
+            SSK_3A_DRPM = 54,
+            SSK_4A_DRPM = 55,
+            SSK_4D_Shade = 56,
+            SSK_8AN = 57,
+            SSK_Quantum_Switch = 58
 
         };
 
@@ -756,7 +867,25 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             DomesticUniversalDali,
             Adaptive,
             // named by 033, written here; numbers not in the first commit
-            MERPs = 24
+            MERPs = 24,
+            // named by 018, written here; numbers not in the first commit
+            ESNT = 25,
+            ESN_Adaptive_5A = 26,
+            ESN_UNV_DALI = 27,
+            InternationalUniversalEsnDali = 28,
+            QSN1DALUNV = 29,
+            QSN2_1DALUNV_D = 30,
+            QSN2_2DAL = 31,
+            QSN2_2DALUNV_D = 32,
+            QSN2_2ECO_S = 33,
+            QSN2_4S20_S = 34,
+            QSN2_4T20_S = 35,
+            QSN2_4T20_S_347 = 36,
+            QSN4S20 = 37,
+            QSN4T20 = 38,
+            QSS_0To10VInter = 39,
+            QSS_4D_Shade = 40,
+            QSS_Fan = 41
         };
 
         /// <summary>
@@ -782,7 +911,15 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Empty
             /// </summary>
-            Empty
+            Empty,
+            // named by 018, written here; numbers not in the first commit
+            BRLIR1 = 4,
+            BRLIR4 = 5,
+            Four = 6,
+            FourButton = 7,
+            None = 8,
+            One = 9,
+            SixButton = 10
         };
 
         /// <summary>
@@ -933,7 +1070,59 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             // members named by 007, written here; numbers not in the first commit
             EurTknSeeTouchWallButtonKit1Button,
             EurTknSeeTouchWallButtonKit2Button,
-            EurTknSeeTouchWallButtonKit3Button
+            EurTknSeeTouchWallButtonKit3Button,
+            // named by 018, written here; numbers not in the first commit
+            Base4 = 31,
+            Base4WithRaiseLower = 32,
+            Base4WithRaiseLowerAndIRSupport = 33,
+            Base8WithRaiseLower = 34,
+            Base8WithRaiseLowerAndIRSupport = 35,
+            DOUBLEVARIANT = 36,
+            Euro10B = 37,
+            Euro2B = 38,
+            Euro3B = 39,
+            Euro4B = 40,
+            Euro5B = 41,
+            Euro5BIR = 42,
+            Euro6B8cust = 43,
+            Euro7B8cust = 44,
+            Euro8B = 45,
+            Euro8BIR = 46,
+            EuroButtonKit15 = 47,
+            EuroButtonKit17 = 48,
+            EuroButtonKit2 = 49,
+            EuroButtonKit7 = 50,
+            EuroButtonKit9 = 51,
+            EuroSeeTouch10B = 52,
+            EuroSeeTouch5B = 53,
+            EuroSeeTouch6B = 54,
+            EuroSeeTouch6BI = 55,
+            EuroSeeTouch7B = 56,
+            EuroSeeTouch8B = 57,
+            EuroSeeTouch8BI = 58,
+            FIVEBYNINEZONE = 59,
+            MT_10BALL_0_2_0_2_2_ = 60,
+            MT_2BAL2_2_2_2_2_ = 61,
+            MT_2BALL_2_2_2_2_2_ = 62,
+            MT_3BALL_2_2_2_2_2_ = 63,
+            MT_4BALL_2_2_2_2_2_ = 64,
+            MT_5BALL_2_2_2_2_2_ = 65,
+            MT_6BALL_0_0_2_2_2_ = 66,
+            MT_6BALL_2_2_2_2_2_ = 67,
+            MT_7BALL_0_2_0_2_2_ = 68,
+            MT_8BALL_0_2_0_2_2_ = 69,
+            MT_8BALL_0_2_0_2_2_IR_ = 70,
+            NO_BUTTONS = 71,
+            NO_BUTTON_KIT = 72,
+            SILHOUETTEFANLOWOFF = 73,
+            SILHOUETTERAINFANLOW = 74,
+            SILHOUETTEVCRBLINDSSHADESMMPOWERMUSIC = 75,
+            SILHOUETTEVCRMMPOWER = 76,
+            SILHOUETTEVCRMMPOWERMUSIC = 77,
+            SIXTYANDTENDEGREEBLINDS = 78,
+            SIXTYANDTENDEGREEBLINDSFULFCUSTOM = 79,
+            SIXTYANDTENDEGREEBLINDSFULFCUSTOMIR = 80,
+            WINDOWSHADESAVANTONLY = 81
         };
 
         /// <summary>
@@ -1000,7 +1189,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// 2 Module Keyswitch with No Integral Key Insert
             /// </summary>
-            QSKeySwitchNonInsert_2MAC
+            QSKeySwitchNonInsert_2MAC,
+            // named by 018, written here; numbers not in the first commit
+            Konnect3Position = 9,
+            Konnect3PositionIEC = 10,
+            QSKeySwitch1Position = 11,
+            QSKeySwitch1PositionIEC = 12,
+            QSKeySwitch2PositionMiddle = 13,
+            QSKeySwitch2PositionMiddleIEC = 14,
+            QSKeySwitch3Position = 15,
+            QSKeySwitch3PositionIEC = 16
         };
 
         /// <summary>
@@ -1181,7 +1379,62 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// FourB_MyRoomStandardEngraving_M03
             /// </summary>
-            FourB_MyRoomStandardEngraving_M03
+            FourB_MyRoomStandardEngraving_M03,
+            // named by 018, written here; numbers not in the first commit
+            None = 35,
+            Palladiom2B = 36,
+            Palladiom2BOnOff = 37,
+            Palladiom2BOnOffMyRoom = 38,
+            Palladiom2BOpenClose = 39,
+            Palladiom2BOpenCloseMyRoom = 40,
+            Palladiom2BPrivacyService = 41,
+            Palladiom2BPrivacyServiceMyRoom = 42,
+            Palladiom2BWelcome = 43,
+            Palladiom2BWelcomeMyRoom = 44,
+            Palladiom3B = 45,
+            Palladiom3BOnPresetOff = 46,
+            Palladiom3BOnPresetOffMyRoom = 47,
+            Palladiom3BRL = 48,
+            Palladiom3BRLOnPresetOff = 49,
+            Palladiom3BRLOnPresetOffMyRoom = 50,
+            Palladiom3BRLShade = 51,
+            Palladiom3BRLShadeMyRoom = 52,
+            Palladiom4B = 53,
+            Palladiom4BBlackout = 54,
+            Palladiom4BBlackoutMyRoom = 55,
+            Palladiom4BGeneralReadingNightlight = 56,
+            Palladiom4BGeneralReadingNightlightMyRoom = 57,
+            Palladiom4BOnRaiseLowerOff = 58,
+            Palladiom4BOnRaiseLowerOffMyRoom = 59,
+            Palladiom4BScenes = 60,
+            Palladiom4BScenesMyRoom = 61,
+            Palladiom4BShade = 62,
+            Palladiom4BShadeMyRoom = 63,
+            Palladiom4BShadeText = 64,
+            Palladiom4BShadeTextMyRoom = 65,
+            Palladiom4BSheer = 66,
+            Palladiom4BSheerMyRoom = 67,
+            Palladiom4BTwoZones = 68,
+            Palladiom4BTwoZonesMyRoom = 69,
+            Undefined = 70,
+            // named by 018, written here; numbers not in the first commit
+            MyRoomPalladiom4ButtonDefault = 71,
+            MyRoomPalladiom4ButtonOnOff = 72,
+            MyRoomPalladiom4ButtonOnOffPreset = 73,
+            MyRoomPalladiom4ButtonOnOffRaiseLower = 74,
+            MyRoomPalladiom4ButtonRaiseLower = 75,
+            MyRoomPalladiomDefault4Button = 76,
+            MyRoomPalladiomNextText4Button = 77,
+            MyRoomStandardPalladiom2ButtonOnOff = 78,
+            Palladiom4ButtonDefault = 79,
+            Palladiom4ButtonOnOff = 80,
+            Palladiom4ButtonOnOffPreset = 81,
+            Palladiom4ButtonOnOffRaiseLower = 82,
+            Palladiom4ButtonRaiseLower = 83,
+            PalladiomDefault4Button = 84,
+            PalladiomNextText4Button = 85,
+            PalladiomStandard3Button = 86,
+            StandardPalladiom2ButtonOnOff = 87
         };
 
         /// <summary>
@@ -1217,7 +1470,14 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Palladiom15A_USBCC
             /// </summary>
-            Palladiom15A_USBCC
+            Palladiom15A_USBCC,
+            // named by 018, written here; numbers not in the first commit
+            Button1 = 6,
+            Button2 = 7,
+            Button3 = 8,
+            Button4 = 9,
+            Button5 = 10,
+            Empty = 11
         };
 
         /// <summary>
@@ -1450,7 +1710,93 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             FourB_BE = 45,
             FourB_Takelock = 46,
             RgblghtRLFourB = 47,
-            RgblghtRLFourB_Takelock = 48
+            RgblghtRLFourB_Takelock = 48,
+            // named by 018, written here; numbers not in the first commit
+            International22 = 49,
+            International24 = 50,
+            International2R = 51,
+            International42 = 52,
+            International44 = 53,
+            International4R = 54,
+            InternationalFourButtonBlackout = 55,
+            InternationalFourButtonBlackoutT = 56,
+            InternationalFourButtonC = 57,
+            InternationalFourButtonCT = 58,
+            InternationalFourButtonHospitality = 59,
+            InternationalFourButtonHospitalityT = 60,
+            InternationalFourButtonRaiseLower = 61,
+            InternationalFourButtonRaiseLowerT = 62,
+            InternationalFourButtonScene = 63,
+            InternationalFourButtonSceneOn = 64,
+            InternationalFourButtonSceneOnT = 65,
+            InternationalFourButtonSceneT = 66,
+            InternationalFourButtonShade = 67,
+            InternationalFourButtonShadeT = 68,
+            InternationalFourButtonSheer = 69,
+            InternationalFourButtonSheerT = 70,
+            InternationalR2 = 71,
+            InternationalR4 = 72,
+            InternationalRR = 73,
+            InternationalStandardThreeButtonCER = 74,
+            InternationalStandardThreeButtonCET = 75,
+            InternationalThreeButtonC = 76,
+            InternationalThreeButtonCT = 77,
+            InternationalTwoButtonCCF = 78,
+            InternationalTwoButtonCCFT = 79,
+            InternationalTwoButtonCCI = 80,
+            InternationalTwoButtonCCIT = 81,
+            InternationalTwoButtonCCO = 82,
+            InternationalTwoButtonCCOT = 83,
+            InternationalTwoButtonCE = 84,
+            InternationalTwoButtonCET = 85,
+            Intl_Palladiom2B_OnOff_Kit = 86,
+            Intl_Palladiom2B_OnOff_MyRoom_Kit = 87,
+            Intl_Palladiom2B_PrivacyService_Kit = 88,
+            Intl_Palladiom2B_PrivacyService_MyRoom_Kit = 89,
+            Intl_Palladiom2B_Shade_Kit = 90,
+            Intl_Palladiom2B_Shade_MyRoom_Kit = 91,
+            Intl_Palladiom2B_WelcomeMasterOff_Kit = 92,
+            Intl_Palladiom2B_WelcomeMasterOff_MyRoom_Kit = 93,
+            Intl_Palladiom3BRL_OnPresetOff_Kit = 94,
+            Intl_Palladiom3BRL_OnPresetOff_MyRoom_Kit = 95,
+            Intl_Palladiom3BRL_Shade_Kit = 96,
+            Intl_Palladiom3BRL_Shade_MyRoom_Kit = 97,
+            Intl_Palladiom3B_OnPresetOff_Kit = 98,
+            Intl_Palladiom3B_OnPresetOff_MyRoom_Kit = 99,
+            Intl_Palladiom4B_Blackout_Kit = 100,
+            Intl_Palladiom4B_Blackout_MyRoom_Kit = 101,
+            Intl_Palladiom4B_GeneralReadingNightlight_Kit = 102,
+            Intl_Palladiom4B_GeneralReadingNightlight_MyRoom_Kit = 103,
+            Intl_Palladiom4B_OnRaiseLowerOff_Kit = 104,
+            Intl_Palladiom4B_OnRaiseLowerOff_MyRoom_Kit = 105,
+            Intl_Palladiom4B_Scenes_Kit = 106,
+            Intl_Palladiom4B_Scenes_MyRoom_Kit = 107,
+            Intl_Palladiom4B_ShadeText_Kit = 108,
+            Intl_Palladiom4B_ShadeText_MyRoom_Kit = 109,
+            Intl_Palladiom4B_Shade_Kit = 110,
+            Intl_Palladiom4B_Shade_MyRoom_Kit = 111,
+            Intl_Palladiom4B_Sheer_Kit = 112,
+            Intl_Palladiom4B_Sheer_MyRoom_Kit = 113,
+            Intl_Palladiom4B_TwoZoneOnOff_Kit = 114,
+            Intl_Palladiom4B_TwoZoneOnOff_MyRoom_Kit = 115,
+            Intl_Row_Large_Palladiom3B_with_DimInt_Kit = 116,
+            Intl_Standard_Palladiom22SplitRoomBar = 117,
+            Intl_Standard_Palladiom24SplitRoomBar = 118,
+            Intl_Standard_Palladiom2R2SplitRoomBar = 119,
+            Intl_Standard_Palladiom42SplitRoomBar = 120,
+            Intl_Standard_Palladiom44SplitRoomBar = 121,
+            Intl_Standard_Palladiom4R4SplitRoomBar = 122,
+            Intl_Standard_PalladiomR22SplitRoomBar = 123,
+            Intl_Standard_PalladiomR44SplitRoomBar = 124,
+            Intl_StdPalladiomRRWith2SplitRoomBar = 125,
+            NoPalladiomInternationalKit = 126,
+            NotSelected = 127,
+            Palladiom2B_With_DimInternational_Kit = 128,
+            Palladiom3B_With_DimInternational_Kit = 129,
+            Palladiom4B_With_DimInternational_Kit = 130,
+            StandardThreeButtonCER = 131,
+            StandardThreeButtonCET = 132,
+            TwoBSC = 133
         };
 
         #region Archframe Faceplate Type
@@ -1533,7 +1879,22 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Slim5ButtonIR
             /// </summary>
-            Slim5ButtonIR
+            Slim5ButtonIR,
+            // named by 018, written here; numbers not in the first commit
+            FiveBrightnessKeypad = 11,
+            FiveBrightnessKeypadWithStandardGraphic = 12,
+            FiveButton = 13,
+            FiveButtonIntregratedBrightnessKeypad = 14,
+            FiveButtonIntregratedBrightnessKeypadStandardGraphic = 15,
+            HWISlim10B = 16,
+            HWISlim15B = 17,
+            HWISlim5B = 18,
+            HWISlim5BWithIR = 19,
+            None = 20,
+            SevenBrightnessKeypad = 21,
+            SevenBrightnessKeypadWithStandardGraphic = 22,
+            Slim5BNoIR = 23,
+            TenButton = 24
         };
 
         /// <summary>
@@ -1609,7 +1970,35 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// 2 Columns - 3,1 Buttons
             /// </summary>
-            TwoColumn_3B_1B
+            TwoColumn_3B_1B,
+            // named by 018, written here; numbers not in the first commit
+            AlisseKeypads_1Column1B = 14,
+            AlisseKeypads_1Column2B = 15,
+            AlisseKeypads_1Column3B = 16,
+            AlisseKeypads_2Column1B1B = 17,
+            AlisseKeypads_2Column1B3B = 18,
+            AlisseKeypads_2Column2B2B = 19,
+            AlisseKeypads_2Column3B1B = 20,
+            AlisseKeypads_2Column3B3B = 21,
+            AlisseKeypads_3Column1B1B1B = 22,
+            AlisseKeypads_3Column1B3B3B = 23,
+            AlisseKeypads_3Column2B2B2B = 24,
+            AlisseKeypads_3Column3B3B1B = 25,
+            AlisseKeypads_3Column3B3B3B = 26,
+            AlisseKeypads_Unknown = 27,
+            Column1B = 28,
+            Column1B1B = 29,
+            Column1B1B1B = 30,
+            Column2B = 31,
+            Column2B1B = 32,
+            Column2B2B = 33,
+            Column2B2B2B = 34,
+            Column3B = 35,
+            Column3B1B = 36,
+            Column3B1B1B = 37,
+            Column3B3B = 38,
+            Column3B3B1B = 39,
+            Column3B3B3B = 40
         };
 
         /// <summary>
@@ -1809,7 +2198,17 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             BallastInterface8 = 19,
             HiLum015TVInterface = 20,
             HiLum03TVInterface = 21,
-            TviBmj = 22
+            TviBmj = 22,
+            // named by 018, written here; numbers not in the first commit
+            Custom = 23,
+            Fluorescent = 24,
+            GeneralElectricEcoFlex = 25,
+            HiLumen = 26,
+            HighPressureSodium = 27,
+            MPFFiveChannel = 28,
+            MetronomePLede = 29,
+            QSeriesFiveChannel = 30,
+            Sylvania = 31
         };
 
         /// <summary>
@@ -1825,7 +2224,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// TSeriesDali
             /// </summary>
-            TSeriesDali
+            TSeriesDali,
+            // named by 018, written here; numbers not in the first commit
+            Ballast2 = 2,
+            DAM0_10v = 3
         };
         #endregion
 
@@ -1875,7 +2277,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             HaikuBatteryMotorizedShade,
             HaikuCordedMotorizedShade,
             // named by 058, written here; numbers not in the first commit
-            Door = 11
+            Door = 11,
+            // named by 018, written here; numbers not in the first commit
+            Datdim3 = 12,
+            Dcodim3 = 13,
+            Dcodim3p = 14,
+            Dfdim3_dfdim3p = 15,
+            Dodim3 = 16,
+            Door_Lock_Sensor = 17,
+            Dsdim3 = 18,
+            Dsodim3p = 19
         }
         #endregion
 
@@ -1909,7 +2320,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             ECD_ECDIR = 5,
             ECIR = 6,
             LRF2_DCRB = 7,
-            LRF2_SSW = 8
+            LRF2_SSW = 8,
+            // named by 018, written here; numbers not in the first commit
+            DaylightIRSensor = 9,
+            DaylightSensor = 10,
+            IRSensor = 11
         }
         #endregion
 
@@ -1966,7 +2381,19 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             LRF2_OCR2B = 12,
             LRF2_OCRB = 13,
             // named by 033, written here; numbers not in the first commit
-            LowCostCeilingMount = 14
+            LowCostCeilingMount = 14,
+            // named by 018, written here; numbers not in the first commit
+            C_LOS_CDT = 15,
+            C_LOS_CDT_WLS = 16,
+            C_LOS_CIR = 17,
+            C_LOS_CIR_Wls = 18,
+            C_LOS_CUS = 19,
+            OS_C_CDT = 20,
+            OS_NAV = 21,
+            RemoteTempKit = 22,
+            SC_C_CDT = 23,
+            SC_C_CDT_WLN = 24,
+            SC_NAV = 25
         }
         #endregion
 
@@ -2034,7 +2461,24 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             ///  Fan control device for sunnata locus
             /// </summary>
-            SunnataFanControl
+            SunnataFanControl,
+            // named by 018, written here; numbers not in the first commit
+            Dimmer = 13,
+            DimmerPhantom = 14,
+            Fan = 15,
+            FourB = 16,
+            Hybrid2B = 17,
+            Hybrid3BRL = 18,
+            Hybrid4B = 19,
+            None = 20,
+            Sunnata_FanSpeedControl = 21,
+            Switch = 22,
+            SwitchPhantom = 23,
+            ThreeB = 24,
+            ThreeBRl = 25,
+            TouchDimmer = 26,
+            TouchSwitch = 27,
+            TwoBrl = 28
         }
 
         /// <summary>
@@ -2137,7 +2581,27 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// </summary>
             dkpTouch3S,
             // members named by 007, written here; numbers not in the first commit
-            None
+            None,
+            // named by 018, written here; numbers not in the first commit
+            BRL_M = 20,
+            Eight = 21,
+            Eleven = 22,
+            Empty = 23,
+            Five = 24,
+            Five_M = 25,
+            Four = 26,
+            Four_M = 27,
+            Fourteen = 28,
+            Hui_M = 29,
+            Nine = 30,
+            One = 31,
+            Seven = 32,
+            Six = 33,
+            Ten = 34,
+            Thirteen = 35,
+            Three = 36,
+            Twelve = 37,
+            Two = 38
             
         }
         
@@ -2169,7 +2633,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Empty
             /// </summary>
-            Empty
+            Empty,
+            // named by 018, written here; numbers not in the first commit
+            DefaultClickable = 5,
+            FourSix = 6,
+            FourTen = 7,
+            Six = 8,
+            Two = 9
         }
         /// <summary>
         /// Enum class InLine Device
@@ -2256,7 +2726,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             Integrale_GRX_GXI,
             // members named by 007, written here; numbers not in the first commit
             EU,
-            AU
+            AU,
+            // named by 018, written here; numbers not in the first commit
+            GXI = 7,
+            Undefined = 8,
+            WindFwc = 9
         }
         #endregion
 
@@ -2282,7 +2756,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Integral Wallbox IO and IR Input Port
             /// </summary>
-            IntegraleHWI
+            IntegraleHWI,
+            // named by 018, written here; numbers not in the first commit
+            HwiFwd = 4,
+            Integrale = 5,
+            LWPM = 6
         }
         #endregion
 
@@ -2333,7 +2811,15 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Airzone Controller
             /// </summary>
-            AirzoneHVACController
+            AirzoneHVACController,
+            // named by 018, written here; numbers not in the first commit
+            BelridorController = 9,
+            GulliverTools_CoastalNode = 10,
+            HoneywellTHC3 = 11,
+            Hospitality = 12,
+            None = 13,
+            RaspberryPi_BACnet = 14,
+            Residential = 15
         }
 
 
@@ -2358,7 +2844,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Empty
             /// </summary>
-            Empty
+            Empty,
+            // named by 018, written here; numbers not in the first commit
+            HB_EM180_CDT = 4,
+            HB_EM360_CDT = 5,
+            OS_HB_EM180_CDT = 6,
+            OS_NAV = 7
         }
 
         /// <summary>
@@ -2389,7 +2880,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             // named by 058, written here; numbers not in the first commit
             TELNERIA180_CPN6111 = 5,
             TELNERIA_CPN6111 = 6,
-            TELNERIA_CPN6562 = 7
+            TELNERIA_CPN6562 = 7,
+            // named by 018, written here; numbers not in the first commit
+            OS_SURFACE_MNT_NAN = 8,
+            Outdoor_360_CDT = 9,
+            SurfaceMount180_CDT = 10,
+            SurfaceMount180_OS_CDT = 11,
+            SurfaceMount360_CDT = 12
         }
         #endregion
 
@@ -2573,7 +3070,39 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             OblaniaKeypad3GangKit = 20,
             OblaniaKeypad4GangKit = 21,
             OblaniaKeypad4x2GangKit = 22,
-            OblaniaKeypad6GangKit = 23
+            OblaniaKeypad6GangKit = 23,
+            // named by 018, written here; numbers not in the first commit
+            B00 = 24,
+            B01 = 25,
+            B02 = 26,
+            B03 = 27,
+            B04 = 28,
+            B05 = 29,
+            B06 = 30,
+            B07 = 31,
+            B09 = 32,
+            BR06 = 33,
+            BR09 = 34,
+            BR12 = 35,
+            BR14 = 36,
+            BR17 = 37,
+            BR20 = 38,
+            OblaniaB00 = 39,
+            OblaniaB01 = 40,
+            OblaniaB03 = 41,
+            OblaniaB04 = 42,
+            OblaniaB05 = 43,
+            OblaniaB06 = 44,
+            OblaniaB07 = 45,
+            OblaniaB08 = 46,
+            OblaniaB09 = 47,
+            OblaniaB10 = 48,
+            OblaniaB11 = 49,
+            OblaniaB12 = 50,
+            OblaniaB13 = 51,
+            OblaniaB14 = 52,
+            OblaniaB15 = 53,
+            Undefined = 54
         };
 
         /// <summary>
@@ -2625,7 +3154,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Wireless Gateway
             /// </summary>
-            CellularGateWay
+            CellularGateWay,
+            // named by 018, written here; numbers not in the first commit
+            LimelightMasterGWEthernet = 6,
+            LimelightMasterGWLarge = 7
         };
 
         /// <summary>
@@ -2654,7 +3186,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             LI_WBX_LBX,
             // members named by 007, written here; numbers not in the first commit
             LoadBoxInterface2,
-            LoadBoxInterface3
+            LoadBoxInterface3,
+            // named by 018, written here; numbers not in the first commit
+            Generic = 6,
+            Pollak = 7,
+            Wieland = 8
         };
 
         /// <summary>
@@ -2809,7 +3345,57 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             // named by 020 (the floor plan)
             InFloorWcm = 31,
             MaestroRfPll = 32,
-            PLL54 = 33
+            PLL54 = 33,
+            // named by 018, written here; numbers not in the first commit
+            Blank = 34,
+            CountdownTimer = 35,
+            DimmerPaddleOnly = 36,
+            DimmerRockerOnly = 37,
+            DimmerWithLEDsAndRocker = 38,
+            DimmerWithLEDsAndRockerDualZone = 39,
+            DimmerWithLEDsAndRockerIR = 40,
+            DimmerWithLEDsAndRockerIRDualZone = 41,
+            DoubleWideFanControl = 42,
+            DoubleWideLightTimer = 43,
+            DualDimmerSwitch = 44,
+            DualDimmerTimerControl = 45,
+            DualLightFanDimmer = 46,
+            DualLightFanDimmerRemote = 47,
+            DualLightFanRemoteDimmer = 48,
+            DualZoneIRKit = 49,
+            DualZoneKit = 50,
+            Empty = 51,
+            FanSpeedControl = 52,
+            IR = 53,
+            MaestroColorChangeAuCapShortCutSeeTouch2BRL2BRLDimmer = 54,
+            MaestroColorChangeAuCapShortCutSeeTouch3B2BRLDimmer = 55,
+            MaestroColorChangeAuCapShortCutSeeTouch3B3BDimmer = 56,
+            NoLEDs_Button = 57,
+            NoLEDs_Dimmer = 58,
+            NoLEDs_Remote_Dimmer = 59,
+            NoLEDs_Remote_Switch = 60,
+            None = 61,
+            Occupancy10VDimmer = 62,
+            OneLED = 63,
+            OneLEDCreative = 64,
+            RFSensorDimmer = 65,
+            RFSensorSwitch = 66,
+            SensorDimmer = 67,
+            SensorSwitch = 68,
+            TwoWayCircuit = 69,
+            Undefined = 70,
+            WithLEDS_DualZone_NoIR = 71,
+            WithLEDs_DualZone = 72,
+            WithLEDs_Switch = 73,
+            _10ButtonBasic = 74,
+            _3ButtonBasic = 75,
+            _5ButtonBasic = 76,
+            _7ButtonBasic = 77,
+            blackMCCK = 78,
+            grayMCCK = 79,
+            ivoryMCCK = 80,
+            maestroColorChangeKit = 81,
+            whiteMCCK = 82
             
         };
 
@@ -2907,7 +3493,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             MP_INT,
             // named by 058, written here; numbers not in the first commit
             QS19R_MS = 7,
-            QS19R_MS2L = 8
+            QS19R_MS2L = 8,
+            // named by 018, written here; numbers not in the first commit
+            MyRoomProcessor = 9,
+            MyRoomProcessorHO2Port = 10,
+            MyRoomXC2PortAppliance = 11,
+            MyRoomXCAppliance = 12,
+            MyRoomXCHotelIntegrationAppliance = 13
         };
 
         /// <summary>
@@ -3744,7 +4336,754 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             Pico4ButtonRaiseLowerArrow,
             Pico4ButtonScene,
             // named by 058, written here; numbers not in the first commit
-            PaddlePico = 168
+            PaddlePico = 168,
+            // named by 018, written here; numbers not in the first commit
+            Button1Pico = 169,
+            Button1PicoFlush = 170,
+            Button1PicoPlain = 171,
+            Button1PicoSeTouch = 172,
+            Button2Pico = 173,
+            Button2Pico3B = 174,
+            Button2PicoCeiling2Prec = 175,
+            Button2PicoCeilingFlush = 176,
+            Button2PicoCeilingRL3B3 = 177,
+            Button2PicoCeilingRL3B3Portrait = 178,
+            Button2PicoCeilingRL3B3PrecPortrait = 179,
+            Button2PicoFlush = 180,
+            Button2PicoFlushPlain = 181,
+            Button2PicoFlushPlainRL3B3 = 182,
+            Button2PicoFlushRL = 183,
+            Button2PicoFlushRL3B3 = 184,
+            Button2PicoIllum = 185,
+            Button2PicoIllumRL3B3 = 186,
+            Button2PicoIllumRL3B3Prec = 187,
+            Button2PicoLED = 188,
+            Button2PicoPlain = 189,
+            Button2PicoPushLargeCvrRL3B3 = 190,
+            Button2PicoPushLargeRL3B3Plain = 191,
+            Button2PicoPushLrg = 192,
+            Button2PicoRL3B3 = 193,
+            Button2PicoRL3B3Plain = 194,
+            Button2PicoRLPushLrg = 195,
+            Button2PicoRLPushLrg3B = 196,
+            Button3Pico = 197,
+            Button4Pico = 198,
+            Button4PicoFlush = 199,
+            Button5PicoFlush = 200,
+            Button6Pico = 201,
+            Button6PicoFlush = 202,
+            Button6PicoPlain = 203,
+            ButtonCeiling1Pico = 204,
+            ButtonCeiling1PicoFlush3 = 205,
+            ButtonCeiling2Pico = 206,
+            ButtonCeiling2PicoFlush = 207,
+            ButtonCeiling3Pico = 208,
+            ButtonCeiling4Pico = 209,
+            ButtonCeiling4PicoIllum = 210,
+            ButtonCeiling5Pico = 211,
+            ButtonCeiling5PicoFlush = 212,
+            ButtonCeilingFlush2PIllumPortrait = 213,
+            ButtonCeilingFlush2PicoIllum = 214,
+            ButtonCeilingFlush3Pico = 215,
+            Futon21Pico = 216,
+            Futon21PicoFlush = 217,
+            Futon52PicoRL3B3PlainCntr = 218,
+            GrafikEyeKeypad12 = 219,
+            GrafikEyeKeypad123 = 220,
+            GrafikEyeKeypad1234 = 221,
+            GrafikEyeKeypad1234Flush = 222,
+            GrafikEyeKeypad1234Illum = 223,
+            GrafikEyeKeypad1234KM = 224,
+            GrafikEyeKeypad1234KMV = 225,
+            GrafikEyeKeypad1234Plain = 226,
+            GrafikEyeKeypad1234Portrait = 227,
+            GrafikEyeKeypad1234V = 228,
+            GrafikEyeKeypad123Flush = 229,
+            GrafikEyeKeypad123Illum = 230,
+            GrafikEyeKeypad123KM = 231,
+            GrafikEyeKeypad123KMV = 232,
+            GrafikEyeKeypad123Plain = 233,
+            GrafikEyeKeypad123Portrait = 234,
+            GrafikEyeKeypad123V = 235,
+            GrafikEyeKeypad12Flush = 236,
+            GrafikEyeKeypad12Illum = 237,
+            GrafikEyeKeypad12KM = 238,
+            GrafikEyeKeypad12KMV = 239,
+            GrafikEyeKeypad12Plain = 240,
+            GrafikEyeKeypad12Portrait = 241,
+            GrafikEyeKeypad12V = 242,
+            GrafikEyeKeypadCustom = 243,
+            GrafikEyeKeypadCustomKM = 244,
+            KeypadKit3PicoPB3BRLUK = 245,
+            KeypadKit3PicoPB3UK = 246,
+            KeypadKit3PicoPB3USA = 247,
+            KeypadKit3PicoRL3B3 = 248,
+            Kurei2Pico = 249,
+            Kurei2PicoFlush3 = 250,
+            Kurei3Pico = 251,
+            Kurei3PicoFlush = 252,
+            LED3Pico = 253,
+            LED4Pico = 254,
+            LED5Pico = 255,
+            LED6Pico = 256,
+            MiniPicoFlushRL3P3B = 257,
+            MiniPicoIllumRL3P3B = 258,
+            MiniPicoRL3P3B = 259,
+            Op3Pico = 260,
+            PIMultiZone = 261,
+            PIMultiZoneCoupler = 262,
+            PedestalPicoButton = 263,
+            Pico2BVC = 264,
+            Pico3BVCUS = 265,
+            PicoOnOff1OP = 266,
+            PicoOnOff2OP = 267,
+            PicoOnOff2OPFlush = 268,
+            PicoOnOff2OPIllum = 269,
+            PicoOnOff2OPPlain = 270,
+            PicoOnOff2OPRev = 271,
+            PicoOnOff3OP = 272,
+            PicoOnOff3OPFlush = 273,
+            PicoOnOff3OPIllum = 274,
+            PicoOnOff3OPRev = 275,
+            STBRB1PicoKit = 276,
+            Switch1pico = 277,
+            Switch1picoFlush = 278,
+            Switch2PicoFltIllum = 279,
+            Switch2PicoFlushRL = 280,
+            Switch2PicoFlushRL3 = 281,
+            Switch2PicoIllum = 282,
+            Switch2PicoRL = 283,
+            Switch2PicoRL3 = 284,
+            Switch2pico = 285,
+            Switch2picoFlush = 286,
+            Switch2picoFlushPlain = 287,
+            Switch2picoIllum = 288,
+            Switch2picoPlain = 289,
+            Switch2picoPushLarge = 290,
+            Switch2picoRLCeiling = 291,
+            Switch2picoRLFlush = 292,
+            Switch2picoRLIllum = 293,
+            Switch2picoRLIlluminate = 294,
+            Switch2picoRLPlain = 295,
+            Switch2picoRLPushLarge = 296,
+            Switch2picoSailingShip = 297,
+            Switch3Pico = 298,
+            Switch3pico = 299,
+            Switch3pico3B = 300,
+            Switch3picoFlush = 301,
+            Switch3picoFlush3B = 302,
+            Switch3picoSBB3UK = 303,
+            Switch3picoSBB3USA = 304,
+            Switch3picoSailingShip = 305,
+            Switch4Pico = 306,
+            SwitchCustom = 307,
+            VingCard2B = 308,
+            VingCard3B = 309,
+            // named by 018, written here; numbers not in the first commit
+            AUDIOPICO1DO = 310,
+            AUDIOPICO1DO2BRL = 311,
+            AUDIOPICO2BRL = 312,
+            Debug_PJ2BAFDB = 313,
+            Debug_RALPH = 314,
+            E23PHWSQ3 = 315,
+            E23PHWSQ3H = 316,
+            E23PHWSQ3V = 317,
+            E23PHWSQ3W = 318,
+            E23PHWSQ4 = 319,
+            E23PHWSQ4H = 320,
+            E23PHWSQ4V = 321,
+            E23PHWSQ4W = 322,
+            E23PHWSQ6 = 323,
+            EmulateMain_RIPB = 324,
+            HPASPICO2S = 325,
+            HPASPICO2SS = 326,
+            HPJ_0BRL_LTD_GWH_E_10_000 = 327,
+            HQLP2RL5ASHAP = 328,
+            HQP2D6RLJAYA = 329,
+            HQP2D6RLJAYA01 = 330,
+            HQP2D6RLJSAP = 331,
+            HQP2RW1DOD6RLJSAP = 332,
+            HQP2RW1DOD6RLJSAXL = 333,
+            HQP2RW2CD8DO4RLJAP = 334,
+            HQP2RW2CD8DO4RLJAYA = 335,
+            HQP2RW2CD8DO4RLJAYA01 = 336,
+            HQP2RW2CD8DO6RLJAP = 337,
+            HQP2RW2CD8DO6RLJAP2 = 338,
+            HQP2RW2CD8DO6RLJAP3 = 339,
+            HQP2S2BXLAP = 340,
+            HQP2S2RL3RLBXLAP = 341,
+            HQP2S2RL3RLXLAP = 342,
+            HQP2S2RLXLAP = 343,
+            HQP3BRW2CD6RLJSAP = 344,
+            HQP3CWLAP = 345,
+            HQP3CWLBXLAP = 346,
+            HQP3CWRLJ = 347,
+            HQP3D6RLJAYA = 348,
+            HQP3D6RLJAYA01 = 349,
+            HQP3D6RLJSAP = 350,
+            HQP3DAM6RLJSAP = 351,
+            HQP3S3BXLAP = 352,
+            HQP4M3RL3RLXLAP = 353,
+            HQP4M4RL4RLXLAP = 354,
+            HQP4M4RLM4RLXLAP = 355,
+            HQP4M4RLXLAP = 356,
+            HQP4S2M6CR3RLJ = 357,
+            HQP4S2W6BRLXLAP = 358,
+            HQP4S3M3RLXLAP = 359,
+            HQP4S3RL3RLXLAP = 360,
+            HQP4S4RL4RLXLAP = 361,
+            HQP4S4RLM4RLXLAP = 362,
+            HQP4S4RLXLAP = 363,
+            HQP4S6BCWCR8DO6RLJAP = 364,
+            HQP4S6BCWCR8DO6RLJROWAP = 365,
+            HQP4S6CR2RLAP = 366,
+            HQP4S6CR3RLJ = 367,
+            HQP4S6CR4RLJ = 368,
+            HQP4S6CR4RLJ6FS1EXLAP = 369,
+            HQP4S6CR4RLJ6FS3KXLAP = 370,
+            HQP4S6CR4RLJ6FSEXLAP = 371,
+            HQP4S6CR4RLJ6FSKXLAP = 372,
+            HQP4S6CR4RLJAP = 373,
+            HQP4S6CR6FS1EXLAP = 374,
+            HQP4S6CR6FS3KXLAP = 375,
+            HQP4S6CR6FSEXLAP = 376,
+            HQP4S6CR6FSKXLAP = 377,
+            HQP4S6CR6RLJ = 378,
+            HQP4S6CR6RLJ3FWOMEXL = 379,
+            HQP4S6CR6RLJ3FWOXLAP = 380,
+            HQP4S6CR6RLJAP = 381,
+            HQP4S6CR6RLJDYPSAP = 382,
+            HQP4S6CR6RLJFAP = 383,
+            HQP4S6CR6RLJSAP = 384,
+            HQP4S6CR_LINEAR_RAISER_4B3BTS = 385,
+            HQP4S6CR_LINEAR_RAISER_4B3BTSAP = 386,
+            HQP4S6CR_LINEAR_RAISER_4B3BTSXLAP = 387,
+            HQP4S6CR_LINEAR_RAISER_M_4B3BTS = 388,
+            HQP4S6CR_LINEAR_RAISER_M_4B3BTSAP = 389,
+            HQP4S6CR_LINEAR_RAISER_M_4B3BTSXLAP = 390,
+            HQP4S6CR_LINEAR_RAISER_P_4B3BTS = 391,
+            HQP4S6CR_LINEAR_RAISER_P_4B3BTSAP = 392,
+            HQP4S6CWCR8DO6RLJROWAP = 393,
+            HQP4S6MR1DO6CRJAP = 394,
+            HQP4S6MR1DO6RLJLMT = 395,
+            HQP4S6MR_LINEAR_RAISER_4B3BTS = 396,
+            HQP4S6MR_LINEAR_RAISER_4B3BTSAP = 397,
+            HQP4S6MR_LINEAR_RAISER_4B3BTSXLAP = 398,
+            HQP4S6MR_LINEAR_RAISER_M_4B3BTS = 399,
+            HQP4S6MR_LINEAR_RAISER_M_4B3BTSAP = 400,
+            HQP4S6MR_LINEAR_RAISER_P_4B3BTS = 401,
+            HQP4S6MR_LINEAR_RAISER_P_4B3BTSAP = 402,
+            HQP4S6RW2CD6RLJAYA = 403,
+            HQP4S6RW2CD6RLJAYA01 = 404,
+            HQP4S6S3RL3RLXLAP = 405,
+            HQP4S6S4RL4RLXLAP = 406,
+            HQP4S6S4RLM4RLXLAP = 407,
+            HQP4S6S4RLXLAP = 408,
+            HQP6CR6RLJAP = 409,
+            HQP6M2W6CR1DO4SXLAP = 410,
+            HQP6M2W6CR3RLJ = 411,
+            HQP6M2W6CR6E = 412,
+            HQP6RW2CD6RLJAYA = 413,
+            HQP6S3RW2CD2AM4RLJAYA = 414,
+            HQP6S3RW2CD2AM4RLJAYA01 = 415,
+            HQP7CW3RW2CD2AM4RLJSAP = 416,
+            HQP7CW6CR4RLJAP = 417,
+            HQP7CWCR8DO6RLJROWXL = 418,
+            HQP7CWRLBXL_S = 419,
+            HQP7CWRLBXL_SL = 420,
+            HQP7CWRLBXL_SR = 421,
+            HQP7S2RW1RO4DOXR = 422,
+            HQP7S6CR1DO6RLJ6SAP = 423,
+            HQP7S6CR1DO6RLJ6SAXL = 424,
+            HQP7S6CR1DO6RLJ6SMP = 425,
+            HQP7S6CR1DO6RLJ6SWH = 426,
+            HQP7S6CR1DO6RLJ6SWRM = 427,
+            HQP7S6CR2AM2DO6RLJ6SAXL = 428,
+            HQP7S6CR2AM2DO6RLJ6SMEXL = 429,
+            HQP7S6CR3DO6RLJ6SAXL = 430,
+            HQP8CWCR1RW1DO6RLJAP = 431,
+            HQP8CWCR1RW1DO6RLJAP2 = 432,
+            HQP8CWCR2RW6RLJAP = 433,
+            HQP8CWCR6RLJAP = 434,
+            HQPMP_HM4M_NEG = 435,
+            HQPMP_HM4M_NEG_WH = 436,
+            HQPMP_HM4M_PM = 437,
+            HQPMP_HM4M_POS = 438,
+            HQPMP_HM4M_POSAP = 439,
+            HQPRW1DOBCD8DO4RLJAP = 440,
+            HQPRW1DOCD8DO4RLJAAP = 441,
+            HQPRW2PDCCN_1F = 442,
+            HQPRW2PDN_1FEXL = 443,
+            HQPRW2PDN_SXL = 444,
+            HQPRW2PDN_WH_1FAP = 445,
+            HQRYKITS3W1DO = 446,
+            HQRYKITS3W3BRL3RL = 447,
+            HQRYKITS3W3BRLVXLREV = 448,
+            HQRYKITS3W3BRLXLAP = 449,
+            HQRYKITS3W3DO = 450,
+            HandPico_2BG = 451,
+            HandPico_2BLM = 452,
+            HandPico_2BNR = 453,
+            HandPico_2BRLBC_BC = 454,
+            HandPico_2BRLBL = 455,
+            HandPico_2BRLBL_XWX01 = 456,
+            HandPico_2BRLBR_BR = 457,
+            HandPico_2BRLGR_GR = 458,
+            HandPico_2BRLIV_IV = 459,
+            HandPico_2BRLLA_LA = 460,
+            HandPico_2BRLLM = 461,
+            HandPico_2BRLMN_MN = 462,
+            HandPico_2BRLNR = 463,
+            HandPico_2BRLSR_SR = 464,
+            HandPico_2BRLWG = 465,
+            HandPico_2BRLWH_WH = 466,
+            HandPico_3BRLNR = 467,
+            HandPico_3BRLNR_9_HW = 468,
+            HandPico_3BRLNR_9_LA = 469,
+            HandPico_3BRLNR_9_SN = 470,
+            HandPico_3BRLNR_9_WG = 471,
+            HandPico_3BRLNR_9_WH = 472,
+            HandPico_3BRLN_HW = 473,
+            HandPico_3BRLN_LA = 474,
+            HandPico_3BRLN_SN = 475,
+            HandPico_3ECBRLNLPH_VC = 476,
+            HandPico_4BBC = 477,
+            HandPico_4BBC_4BNAS = 478,
+            HandPico_4BGR_4BNAS = 479,
+            HandPico_4BNR = 480,
+            HandPico_4BRLNR = 481,
+            HandPico_5BRLBC_BC = 482,
+            HandPico_5BRLNR = 483,
+            KPJ_2RL_GWH_L_10_000 = 484,
+            KPJ_2RL_GWH_L_20_000 = 485,
+            KPJ_2R_GWH_L_10_000 = 486,
+            KPJ_3R_GWH_L_10_000 = 487,
+            KPJ_3R_GWH_L_20_000 = 488,
+            KPJ_4R_GWH_L_10_000 = 489,
+            KPJ_4R_GWH_L_20_000 = 490,
+            KPJ_5R_GWH_L_10_000 = 491,
+            KPJ_5R_GWH_L_20_000 = 492,
+            L12WD = 493,
+            L12WH = 494,
+            L12WRLJ = 495,
+            OblaniaPico_KPK6T_6C = 496,
+            OblaniaPico_KPK6T_6W = 497,
+            OblaniaPico_KPK8T_8C = 498,
+            OblaniaPico_KPK8T_8W = 499,
+            PHW3BDWH = 500,
+            PHW3RLJ = 501,
+            PHW3RLJAP = 502,
+            PJ_1BRL_GWH_L_10_000 = 503,
+            PJ_2B_GWH_L_40_000 = 504,
+            PJ_2B_GWH_L_50_000 = 505,
+            PJ_2B_GWH_L_60_000 = 506,
+            PJ_3BRLNSE_GWH_L_10_000 = 507,
+            PJ_3BRLNSE_GWH_L_20_000 = 508,
+            PJ_3BRLNSE_GWH_L_30_000 = 509,
+            PJ_3BRLNSE_GWH_L_40_000 = 510,
+            PJ_3BRL_DHW_GWH_L_10_000 = 511,
+            PJ_3BRL_DHW_GWH_L_20_000 = 512,
+            PJ_3BRL_DHW_GWH_L_30_000 = 513,
+            PJ_3BRL_DHW_GWH_L_40_000 = 514,
+            PJ_3BRL_GWH_L_10_000 = 515,
+            PJ_3BRL_GWH_L_20_000 = 516,
+            PJ_3BRL_GWH_L_30_000 = 517,
+            PJ_3BRL_GWH_L_40_000 = 518,
+            PJ_3B_DHW_GWH_L_10_000 = 519,
+            PJ_3B_DHW_GWH_L_20_000 = 520,
+            PJ_3B_DHW_GWH_L_30_000 = 521,
+            PJ_3B_DHW_GWH_L_40_000 = 522,
+            PJ_3B_DHW_GWH_L_50_000 = 523,
+            PJ_3B_DHW_GWH_L_60_000 = 524,
+            PJ_3B_D_GWH_L_10_000 = 525,
+            PJ_3B_D_GWH_L_20_000 = 526,
+            PJ_3B_D_GWH_L_30_000 = 527,
+            PJ_3B_D_GWH_L_40_000 = 528,
+            PJ_3B_D_GWH_L_50_000 = 529,
+            PJ_3B_D_GWH_L_60_000 = 530,
+            PJ_4BRL_DHW_GWH_L_10_000 = 531,
+            PJ_4BRL_DHW_GWH_L_20_000 = 532,
+            PJ_4BRL_DHW_GWH_L_30_000 = 533,
+            PJ_4BRL_DHW_GWH_L_40_000 = 534,
+            PJ_4BRL_GWH_L_10_000 = 535,
+            PJ_4BRL_GWH_L_20_000 = 536,
+            PJ_4BRL_GWH_L_30_000 = 537,
+            PJ_4BRL_GWH_L_40_000 = 538,
+            PJ_4B_DHW_GWH_L_10_000 = 539,
+            PJ_4B_DHW_GWH_L_20_000 = 540,
+            PJ_4B_DHW_GWH_L_30_000 = 541,
+            PJ_4B_DHW_GWH_L_40_000 = 542,
+            PJ_4B_DHW_GWH_L_50_000 = 543,
+            PJ_4B_DHW_GWH_L_60_000 = 544,
+            PJ_4B_D_GWH_L_10_000 = 545,
+            PJ_4B_D_GWH_L_20_000 = 546,
+            PJ_4B_D_GWH_L_30_000 = 547,
+            PJ_4B_D_GWH_L_40_000 = 548,
+            PJ_4B_D_GWH_L_50_000 = 549,
+            PJ_4B_D_GWH_L_60_000 = 550,
+            PJ_5BRL_DHW_GWH_L_10_000 = 551,
+            PJ_5BRL_DHW_GWH_L_20_000 = 552,
+            PJ_5BRL_DHW_GWH_L_30_000 = 553,
+            PJ_5BRL_DHW_GWH_L_40_000 = 554,
+            PJ_5BRL_DHW_GWH_L_50_000 = 555,
+            PJ_5BRL_DHW_GWH_L_60_000 = 556,
+            PJ_5BRL_GWH_L_10_000 = 557,
+            PJ_5BRL_GWH_L_20_000 = 558,
+            PJ_5BRL_GWH_L_30_000 = 559,
+            PJ_5BRL_GWH_L_40_000 = 560,
+            PJ_5BRL_GWH_L_50_000 = 561,
+            PJ_5BRL_GWH_L_60_000 = 562,
+            PJ_5B_DWH_GWH_L_10_000 = 563,
+            PJ_5B_DWH_GWH_L_20_000 = 564,
+            PJ_5B_DWH_GWH_L_30_000 = 565,
+            PJ_5B_DWH_GWH_L_40_000 = 566,
+            PJ_5B_DWH_GWH_L_50_000 = 567,
+            PJ_5B_DWH_GWH_L_60_000 = 568,
+            POR_PJ2BDB_A_X01 = 569,
+            Pico3BD = 570,
+            R2RW1DO6RLJAPSMXLlE6 = 571,
+            REPEATERVCLEAR = 572,
+            RK_G_GWH_L_10_000 = 573,
+            RK_W_GWH_L_10_000 = 574,
+            RLOPICOM = 575,
+            RRST_2BRLPSSE_GWH_L_10_000 = 576,
+            RRST_2BRLSE_GWH_L_10_000 = 577,
+            RRST_3BRLNSE_GWH_L_10_000 = 578,
+            RRST_3BRLSE_GWH_L_10_000 = 579,
+            RRST_3BRLSE_GWH_L_20_000 = 580,
+            RRST_3BRLSE_GWH_L_30_000 = 581,
+            RRST_4BRLSE_GWH_L_10_000 = 582,
+            RRST_4BRLSE_GWH_L_20_000 = 583,
+            RRST_4BRLSE_GWH_L_30_000 = 584,
+            RRST_4BRLSE_GWH_L_40_000 = 585,
+            RRST_4BSE_GWH_L_10_000 = 586,
+            RRST_4B_GWH_L_10_000 = 587,
+            RRST_5BRLSE_GWH_L_20_000 = 588,
+            RRST_5BRLSE_GWH_L_30_000 = 589,
+            RRST_V3BRPSE_GWH_L_10_000 = 590,
+            RRST_V3BRSE_GWH_L_10_000 = 591,
+            RRST_W3BRPSE_GWH_L_10_000 = 592,
+            RRST_W3BRSE_GWH_L_10_000 = 593,
+            SOC_FSTPG5000 = 594,
+            SOC_VH_3BALWH = 595,
+            SOC_VH_3BWH = 596,
+            TabletopController_TTDPLCAS11X_X01 = 597,
+            VaeroSingleOutputShade_Optional_LED_SSPT1UOSZ = 598,
+            VisorControlBlack_VE00B = 599,
+            VisorControlLightAlmond_VE00L = 600,
+            VisorControlLightAlmond_VE00LM = 601,
+            VisorControlLightAlmond_VEF4LA = 602,
+            VisorControlWhite_VE00W = 603,
+            VisorReceiver_VE00VR = 604,
+            WPJ_2BRLSE_GWH_E_10_000 = 605,
+            WPJ_2BRLSE_GWH_L_10_000 = 606,
+            WPJ_2BSE_LTD_GWH_L_10_000 = 607,
+            WPJ_3BRLNSE_GWH_L_10_000 = 608,
+            WPJ_3BRLSE_GWH_L_10_000 = 609,
+            WPJ_4BRLSE_GWH_L_10_000 = 610,
+            WPJ_5BRL_GWH_L_10_000 = 611,
+            seeTouchZigbee_VCRX = 612,
+            // named by 018, written here; numbers not in the first commit
+            HotelKeyPico = 613,
+            MRF2B2L = 614,
+            MRF3B = 615,
+            MRF4B2BRL = 616,
+            MRFPico2B = 617,
+            MRFPico2BR = 618,
+            MRFPico3B2 = 619,
+            MRFPico3B2L = 620,
+            MRFPico3B2RL = 621,
+            MRFVA2B = 622,
+            MRFVA2BL = 623,
+            MRFVA2BLN = 624,
+            MRFVA2BN = 625,
+            MRFVA2BO = 626,
+            MRFVA2BOL = 627,
+            MRFVA2BU = 628,
+            MRFVA3BRL = 629,
+            MRFVA3BRLN = 630,
+            MRFVA3BRNO = 631,
+            MRFVA3BRO = 632,
+            MRFVA3BROL = 633,
+            MRFVA3BRU = 634,
+            MRFVA3BRW = 635,
+            MRFVA3BRWN = 636,
+            MrfPicRemote3B2RL = 637,
+            MrfPicoRemote3B2R = 638,
+            MrfPicoRemote3B2RLN = 639,
+            None = 640,
+            Pico1ButtonLight = 641,
+            Pico1ButtonLightType2 = 642,
+            Pico1ButtonNoEngraving = 643,
+            Pico1ButtonToggle = 644,
+            Pico2B = 645,
+            Pico2BB = 646,
+            Pico2BBL = 647,
+            Pico2BBLN = 648,
+            Pico2BBOL = 649,
+            Pico2BBR = 650,
+            Pico2BBRL = 651,
+            Pico2BBRLN = 652,
+            Pico2BL = 653,
+            Pico2BR = 654,
+            Pico2BRL = 655,
+            Pico2BRLN = 656,
+            Pico2ButtonDrapeOpenClose = 657,
+            Pico2ButtonNoEngraving = 658,
+            Pico2ButtonNoEngravingType2 = 659,
+            Pico2ButtonOnOff = 660,
+            Pico2ButtonRaiseLowerLight = 661,
+            Pico2ButtonRaiseLowerType2 = 662,
+            Pico2ButtonRaiseLowerType3 = 663,
+            Pico2ButtonShadeRaiseLower = 664,
+            Pico2WH = 665,
+            Pico2WHN = 666,
+            Pico3B = 667,
+            Pico3B2 = 668,
+            Pico3B2L = 669,
+            Pico3B2R = 670,
+            Pico3B2RL = 671,
+            Pico3BB = 672,
+            Pico3BBL = 673,
+            Pico3BBLN = 674,
+            Pico3BBN = 675,
+            Pico3BBOL = 676,
+            Pico3BBR = 677,
+            Pico3BBRL = 678,
+            Pico3BBRLN = 679,
+            Pico3BOL = 680,
+            Pico3BR = 681,
+            Pico3BRL = 682,
+            Pico3BRLN = 683,
+            Pico3ButtonNoEngraving = 684,
+            Pico3ButtonNoEngravingType2 = 685,
+            Pico3W = 686,
+            Pico3WN = 687,
+            Pico4B2BNO = 688,
+            Pico4B2BO = 689,
+            Pico4B2BRL = 690,
+            Pico4B2BRLN = 691,
+            Pico4B2BRLO = 692,
+            Pico4B2BRO = 693,
+            Pico4B2BRUL = 694,
+            Pico4B2BR_Row_L_Row = 695,
+            Pico4B2BR_Row_R_Row = 696,
+            Pico4B2BU = 697,
+            Pico4BB = 698,
+            Pico4BB2B = 699,
+            Pico4BB2BL = 700,
+            Pico4BBL = 701,
+            Pico4BBLNO = 702,
+            Pico4BBLU = 703,
+            Pico4BBOL = 704,
+            Pico4BBR = 705,
+            Pico4BBRN = 706,
+            Pico4BBU = 707,
+            Pico4BRL = 708,
+            Pico4BRLNO = 709,
+            Pico4BRLOL = 710,
+            Pico4BRLU = 711,
+            Pico4BRUL = 712,
+            Pico4BR_Row_L = 713,
+            Pico4BR_Row_R = 714,
+            Pico4BU = 715,
+            Pico4ButtonBlind = 716,
+            Pico4ButtonCookingDining = 717,
+            Pico4ButtonCookingDiningText = 718,
+            Pico4ButtonDrape = 719,
+            Pico4ButtonDrapeBlind = 720,
+            Pico4ButtonEntertainMovie = 721,
+            Pico4ButtonEntertainMovieText = 722,
+            Pico4ButtonEntertainRelax = 723,
+            Pico4ButtonEntertainRelaxText = 724,
+            Pico4ButtonLightShade = 725,
+            Pico4ButtonNoEngraving = 726,
+            Pico4ButtonNoEngravingType2 = 727,
+            Pico4ButtonNumbers = 728,
+            Pico4ButtonPowerNumbers = 729,
+            Pico4ButtonSceneFavorite = 730,
+            Pico4ButtonSceneFavoriteStyle2 = 731,
+            Pico4ButtonSceneLight = 732,
+            Pico4ButtonSceneLightType2 = 733,
+            Pico4ButtonSceneLightType3 = 734,
+            Pico4ButtonSceneOnLevels = 735,
+            Pico4ButtonSceneRaiseLower = 736,
+            Pico4ButtonSceneRecord = 737,
+            Pico4ButtonSceneRecordStyle2 = 738,
+            Pico4ButtonSceneWindow = 739,
+            Pico4ButtonSceneWindowStyle2 = 740,
+            Pico4ButtonSceneWindowStyle3 = 741,
+            Pico4ButtonSceneWindowStyle4 = 742,
+            Pico4ButtonSceneWindowStyle5 = 743,
+            Pico4ButtonSceneWindowStyle6 = 744,
+            Pico4ButtonSceneWindowStyle7 = 745,
+            Pico4ButtonShadePresets = 746,
+            Pico4ButtonShadeRaiseLower = 747,
+            Pico4ButtonSunLevels = 748,
+            Pico4ButtonSunMoon = 749,
+            Pico4ButtonSunRaiseLower = 750,
+            Pico4ButtonTwoShades = 751,
+            Pico4ButtonTwoZones = 752,
+            Pico5Button = 753,
+            Pico5ButtonNoEngraving = 754,
+            Pico5ButtonNoEngravingType2 = 755,
+            PicoKitBulkGroup = 756,
+            PicoKitBulkGroupWithMid = 757,
+            PicoKitBulkGroupWithRaiseLower = 758,
+            PicoKitBulkGroupWithRaiseLowerType2 = 759,
+            PicoKitDrape = 760,
+            PicoKitDrapeWithMid = 761,
+            PicoKitDrapeWithRaiseLower = 762,
+            PicoKitDrapeWithRaiseLowerType2 = 763,
+            PicoKitLight = 764,
+            PicoKitLightWithMid = 765,
+            PicoKitLightWithRaiseLower = 766,
+            PicoKitLightWithRaiseLowerType2 = 767,
+            PicoKitShade = 768,
+            PicoKitShadeWithMid = 769,
+            PicoKitShadeWithRaiseLower = 770,
+            PicoKitShadeWithRaiseLowerType2 = 771,
+            PicoNoEngraving = 772,
+            PicoRemote2B = 773,
+            PicoRemote2B2L = 774,
+            PicoRemote2BB = 775,
+            PicoRemote2BBR = 776,
+            PicoRemote2BBRLN = 777,
+            PicoRemote2BOL = 778,
+            PicoRemote2BR = 779,
+            PicoRemote2BR2L = 780,
+            PicoRemote2BRL = 781,
+            PicoRemote2BRLN = 782,
+            PicoRemote3B = 783,
+            PicoRemote3B2 = 784,
+            PicoRemote3B2L = 785,
+            PicoRemote3B2LN = 786,
+            PicoRemote3B2R = 787,
+            PicoRemote3B2RL = 788,
+            PicoRemote3BB = 789,
+            PicoRemote3BBL = 790,
+            PicoRemote3BBR = 791,
+            PicoRemote3W = 792,
+            PicoRemote3WN = 793,
+            PicoRemoteVA2B = 794,
+            PicoRemoteVA2BL = 795,
+            PicoRemoteVA2BLN = 796,
+            PicoRemoteVA2BN = 797,
+            PicoRemoteVA2BNO = 798,
+            PicoRemoteVA2BO = 799,
+            PicoRemoteVA2BOL = 800,
+            PicoRemoteVA2BU = 801,
+            PicoRemoteVA3BRL = 802,
+            PicoRemoteVA3BRLN = 803,
+            PicoRemoteVA3BRNO = 804,
+            PicoRemoteVA3BRO = 805,
+            PicoRemoteVA3BROL = 806,
+            PicoRemoteVA3BRU = 807,
+            PicoRemoteVA3BRW = 808,
+            PicoRemoteVA3BRWN = 809,
+            PicoVA2B = 810,
+            PicoVA2BL = 811,
+            PicoVA2BLN = 812,
+            PicoVA2BLO = 813,
+            PicoVA2BN = 814,
+            PicoVA2BNO = 815,
+            PicoVA2BO = 816,
+            PicoVA2BOL = 817,
+            PicoVA2BU = 818,
+            PicoVA2BUL = 819,
+            PicoVA2BW = 820,
+            PicoVA2BWN = 821,
+            PicoVA3BRL = 822,
+            PicoVA3BRLN = 823,
+            PicoVA3BRLO = 824,
+            PicoVA3BRNO = 825,
+            PicoVA3BRO = 826,
+            PicoVA3BROL = 827,
+            PicoVA3BRU = 828,
+            PicoVA3BRUL = 829,
+            PicoVA3BRW = 830,
+            PicoVA3BRWN = 831,
+            VA2ButtonAlertGoodNight = 832,
+            VA2ButtonAlertGoodNightText = 833,
+            VA2ButtonAppliance = 834,
+            VA2ButtonBlackoutText = 835,
+            VA2ButtonBlank = 836,
+            VA2ButtonBlankType2 = 837,
+            VA2ButtonCorridorPrivacy = 838,
+            VA2ButtonDrape = 839,
+            VA2ButtonDrapeIcon = 840,
+            VA2ButtonDrapeText = 841,
+            VA2ButtonHomeAway = 842,
+            VA2ButtonHomeAwayText = 843,
+            VA2ButtonLight = 844,
+            VA2ButtonLightText = 845,
+            VA2ButtonLightType2 = 846,
+            VA2ButtonLightType3 = 847,
+            VA2ButtonLightType4 = 848,
+            VA2ButtonMoonPower = 849,
+            VA2ButtonNightLight = 850,
+            VA2ButtonPower = 851,
+            VA2ButtonScreenIcon = 852,
+            VA2ButtonScreenIconType2 = 853,
+            VA2ButtonScreenText = 854,
+            VA2ButtonServicePrivacy = 855,
+            VA2ButtonShade = 856,
+            VA2ButtonShade1Text = 857,
+            VA2ButtonShade2Text = 858,
+            VA2ButtonShadeText = 859,
+            VA2ButtonSheerText = 860,
+            VA2ButtonSunPower = 861,
+            VA3ButtonDrape = 862,
+            VA3ButtonLight = 863,
+            VA3ButtonLightOnOn = 864,
+            VA3ButtonLightText = 865,
+            VA3ButtonLightType2 = 866,
+            VA3ButtonLightType3 = 867,
+            VA3ButtonShade = 868,
+            VA4ButtonDrape = 869,
+            VA4ButtonLight = 870,
+            VA4ButtonLightLeftRight = 871,
+            VA4ButtonLightLeftRightType2 = 872,
+            VA4ButtonLightLeftRightType3 = 873,
+            VA4ButtonLightText = 874,
+            VA4ButtonOpenCloseLeftRight = 875,
+            VA4ButtonShade = 876,
+            VA5ButtonAudio = 877,
+            VA5ButtonAudioNoText = 878,
+            VA5ButtonBlackoutOpenClose = 879,
+            VA5ButtonBlackoutOpenCloseType2 = 880,
+            VA5ButtonBlackoutText = 881,
+            VA5ButtonBlindOpenClose = 882,
+            VA5ButtonBlindOpenCloseType2 = 883,
+            VA5ButtonBlindText = 884,
+            VA5ButtonBlindWithMiddleIcon = 885,
+            VA5ButtonDrape = 886,
+            VA5ButtonDrapeText = 887,
+            VA5ButtonDraperyOpenClose = 888,
+            VA5ButtonDraperyOpenCloseType2 = 889,
+            VA5ButtonFan = 890,
+            VA5ButtonLight = 891,
+            VA5ButtonLightText = 892,
+            VA5ButtonLightType2 = 893,
+            VA5ButtonLightType3 = 894,
+            VA5ButtonLightType4 = 895,
+            VA5ButtonNightLight = 896,
+            VA5ButtonOpenClose = 897,
+            VA5ButtonOpenCloseType2 = 898,
+            VA5ButtonScreenText = 899,
+            VA5ButtonShade = 900,
+            VA5ButtonShade1Text = 901,
+            VA5ButtonShade2Text = 902,
+            VA5ButtonShadeBlind = 903,
+            VA5ButtonShadeOpenClose = 904,
+            VA5ButtonShadeOpenCloseType2 = 905,
+            VA5ButtonShadeText = 906,
+            VA5ButtonSheerOpenClose = 907,
+            VA5ButtonSheerOpenCloseType2 = 908,
+            VA5ButtonSheerText = 909,
+            VA5ButtonSkylightOpenClose = 910,
+            VA5ButtonSkylightOpenCloseType2 = 911,
+            VingCardPico = 912
         };
 
         /// <summary>
@@ -3775,7 +5114,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Outdoor plug-in switch
             /// </summary>
-            OutdoorPluginSwitch
+            OutdoorPluginSwitch,
+            // named by 018, written here; numbers not in the first commit
+            OutdoorPlugInDimmer = 5,
+            SinglePlugInDimmer = 6,
+            SinglePlugInSwitch = 7,
+            Switch = 8
         };
 
         /// <summary>
@@ -4005,7 +5349,63 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             PNLEnclosure8prRPMCl2 = 67,
             PNLKit = 68,
             // named by 020 (the floor plan)
-            LoadScheduledPnlKit = 69
+            LoadScheduledPnlKit = 69,
+            // named by 018, written here; numbers not in the first commit
+            DRP_9 = 70,
+            DR_4F = 71,
+            HQ8SUB_8_120 = 72,
+            HQDR_10path = 73,
+            HQDR_10path_120 = 74,
+            HQDR_10path_240 = 75,
+            HQDR_12path_240 = 76,
+            HQDR_2US_T = 77,
+            HQDR_4US = 78,
+            HQDR_4US_120 = 79,
+            HQDR_5US_120 = 80,
+            HQDR_8path = 81,
+            HQDR_8path_120 = 82,
+            HQDR_8path_240 = 83,
+            HQDR_9path_240 = 84,
+            HQDR_USB_2_US = 85,
+            HQ_LV16 = 86,
+            HQ_LV21_120 = 87,
+            HWAP_8D_120_NFR_5_120_NF_X14 = 88,
+            HWAP_8D_208_NFR_8_120NF = 89,
+            HWBP_2S = 90,
+            HWBP_2S_120 = 91,
+            HWBP_2S_208 = 92,
+            HWBP_4S = 93,
+            HWBP_8D_120_NFR_5_120NF_X34 = 94,
+            HWBP_8D_208_NFR_8_120NF_X32 = 95,
+            HWI_LV17_120 = 96,
+            HWI_PNL_5D = 97,
+            HWI_PNL_8D = 98,
+            HWI_P_120 = 99,
+            HWR_PD_5_120 = 100,
+            HWR_PD_8_120 = 101,
+            HWR_PD_8_240 = 102,
+            HWR_PD_8_AFCI_120_240 = 103,
+            HWR_PD_9_120 = 104,
+            HW_AP4D = 105,
+            HW_AP6D = 106,
+            HW_BP6D = 107,
+            HW_BP8D = 108,
+            LV14cb_120 = 109,
+            LV16_120_3W_22 = 110,
+            LV16_208_120_3W_344 = 111,
+            LV17cb_120 = 112,
+            LV17e_120 = 113,
+            L_LV14_230 = 114,
+            MRLV16 = 115,
+            None = 116,
+            PD_10 = 117,
+            PD_5 = 118,
+            PD_8F = 119,
+            PD_8_SUB = 120,
+            PNLNone = 121,
+            POE = 122,
+            POE_EM = 123,
+            Trasformer_P1_A = 124
         };
 
         /// <summary>
@@ -4291,7 +5691,62 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             SixChannelPowPakBoxPhaseControl = 55,
             ThreeChannelPowPakBoxPhaseControl = 56,
             ViveIntegratedControlPowPakBoxCircadianKiwiOccupancy = 57,
-            ViveIntegratedControlPowPakBoxCircadianKiwiVacancy = 58
+            ViveIntegratedControlPowPakBoxCircadianKiwiVacancy = 58,
+            // named by 018, written here; numbers not in the first commit
+            PowPakModularW16R = 59,
+            PowPakPlugInDimmerSeriesW = 60,
+            PowPakPlugInDimmerW = 61,
+            PowPakRelaySwitchingW16R = 62,
+            PowPakRelayW5 = 63,
+            ViceVisorPowPakActivationCCO = 64,
+            ViceVisorPowPakActivationECO = 65,
+            ViceVisorPowPakActivationOneToTenOutput = 66,
+            ViceVisorPowPakActivationPlugInDimmer = 67,
+            ViceVisorPowPakActivationPlugInSwitch = 68,
+            ViceVisorPowPakActivationWithFixtureController = 69,
+            ViceVisorPowPakActivationWithFixtureControllerOneToTenOutput = 70,
+            ViceVisorPowPakActivationWithFixtureControllerWithSensor = 71,
+            ViceVisorPowPakActivationX20 = 72,
+            ViceVisorPowPakActivationZeroToTen = 73,
+            ViceVisorPowPakECO = 74,
+            ViceVisorPowPakECOOneToTenOutput = 75,
+            ViceVisorPowPakECOWithFixtureController = 76,
+            ViceVisorPowPakECOWithFixtureControllerOneToTenOutput = 77,
+            ViceVisorPowPakECOWithFixtureControllerWithSensor = 78,
+            ViceVisorPowPakModularX20Output = 79,
+            VisorPowPakECOX5 = 80,
+            VisorPowPakX5 = 81,
+            Vive865FixtureControllerOneToTenOutput = 82,
+            Vive865SeriesDaliSingleZoneDriver04 = 83,
+            Vive865SeriesDaliSingleZoneDriver32 = 84,
+            Vive865VisorPowPakCCOX24Output = 85,
+            Vive865VisorPowPakModularX16 = 86,
+            Vive865VisorPowPakX8Output = 87,
+            Vive868941SeriesDaliSingleZoneDriver04 = 88,
+            Vive868941SeriesDaliSingleZoneDriver32 = 89,
+            Vive868FixtureControllerOneToTenWithSensorOutput = 90,
+            Vive868L941SeriesDaliSingleZoneDriver04 = 91,
+            Vive868L941SeriesDaliSingleZoneDriver32 = 92,
+            Vive868LFixtureControllerOneToTenWithSensorOutput = 93,
+            Vive868LVisorPowPakCCOX24Output = 94,
+            Vive868LVisorPowPakModularX16 = 95,
+            Vive868LVisorPowPakPakRelayX5Output = 96,
+            Vive868LVisorPowPakX8Output = 97,
+            Vive868VisorPowPakCCOX24Output = 98,
+            Vive868VisorPowPakModularX16 = 99,
+            Vive868VisorPowPakPakRelayX5Output = 100,
+            Vive868VisorPowPakX8Output = 101,
+            Vive934SeriesEcoDimmingZeroToTenOutputX04 = 102,
+            Vive934SeriesEcoDimmingZeroToTenOutputX32 = 103,
+            VivePowPakCCOX24Output = 104,
+            VivePowPakCCOX5Output = 105,
+            VivePowPakInlineDimmer = 106,
+            VivePowPakModularX16 = 107,
+            VivePowPakRelayX5Output = 108,
+            VivePowPakX8Output = 109,
+            VivePowPakZeroToTenActivation = 110,
+            ViveVisorPowPakECONeutralX8Output = 111,
+            ViveVisorPowPakModularRelaySwitchingX16 = 112
         };
 
         /// <summary>
@@ -4391,7 +5846,21 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             COPwBP1HPIntegralPowerSupplyADEX = 19,
             COPwDIH1HExternalPowerSupplyADEX = 20,
             PowerModule1 = 21,
-            PowerModule2 = 22
+            PowerModule2 = 22,
+            // named by 018, written here; numbers not in the first commit
+            ChiCa = 23,
+            Dimmer = 24,
+            FavorIEType1 = 25,
+            FavorType2 = 26,
+            LargeInterPanel = 27,
+            NonDimmingPanel = 28,
+            PDS = 29,
+            Relay = 30,
+            SwitchVoltage = 31,
+            WBX = 32,
+            nStage_1A = 33,
+            xChiCa = 34,
+            xInterlock = 35
         };
         /// <summary>
         /// Enum Power Pack
@@ -4488,7 +5957,24 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// ShadesSupply10PNL sits at 8 and Shade at 3, so the shade-related members are spread
             /// across the enum.
             /// </summary>
-            QSShadePowerSupply30Panel
+            QSShadePowerSupply30Panel,
+            // named by 018, written here; numbers not in the first commit
+            NonPowerSupply = 13,
+            PowerPack = 14,
+            PowerSupplyThreePortTrim = 15,
+            QSPS_24V_DIN = 16,
+            QSPS_24V_JBox = 17,
+            QSPS_35V_Cellular_JBox = 18,
+            QSPS_35V_DIN = 19,
+            QSPS_35V_Individual_Cellular_JBox_EU = 20,
+            QSPS_35V_Individual_Cellular_JBox_UK = 21,
+            QSPS_35V_JBox = 22,
+            QSShadePanel4021 = 23,
+            QsPowerSupply30PNL = 24,
+            QsPowerSupplyWithRoomController = 25,
+            SPD_24V_DIN = 26,
+            SPD_35V_Tiny_DIN = 27,
+            ThreePortPowerSupply = 28
         };
 
         /// <summary>
@@ -4581,7 +6067,24 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             WiredEnvisionProcessor,
             // named by 058, written here; numbers not in the first commit
             QS_1L = 18,
-            QS_2L = 19
+            QS_2L = 19,
+            // named by 018, written here; numbers not in the first commit
+            ClearConnect = 20,
+            GCU_1ChLink = 21,
+            GCU_2ChLink = 22,
+            HQP6_1Link = 23,
+            HQP6_2Link = 24,
+            Janus = 25,
+            MDU_1ChLink = 26,
+            MDU_2ChLink = 27,
+            P1L2E = 28,
+            P2L2E = 29,
+            P2P1L2E = 30,
+            P2P2L2E = 31,
+            PhoenixHubQuantumProcessor = 32,
+            PhoenixHubQuantumProcessorResi = 33,
+            PhoenixTestBench = 34,
+            QuantumProcessor = 35
         };
 
         /// <summary>
@@ -4650,7 +6153,18 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             QP5_2L_EM,
             // named by 058, written here; numbers not in the first commit
             PhoenixDin6 = 12,
-            PhoenixQP2L = 13
+            PhoenixQP2L = 13,
+            // named by 018, written here; numbers not in the first commit
+            PhoenixQP5_2L = 14,
+            // named by 018, written here; numbers not in the first commit
+            LEDLM1L = 15,
+            LEDLM2L = 16,
+            Phonenix1L2ELinear = 17,
+            LEDLM4L = 18,
+            Recessed1L2E = 19,
+            Recessed2L2E = 20,
+            Recessed2L1E = 21,
+            FeatureHub2E1L = 22
         };
         
         /// <summary>
@@ -4927,7 +6441,44 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             M03_M04 = 64,
             S01_S01_Empty = 65,
             S01_S01_S01 = 66,
-            S06_S06 = 67
+            S06_S06 = 67,
+            // named by 018, written here; numbers not in the first commit
+            Vierti_2B_OfflineImagePullDownMenu = 68,
+            Vierti_2B_RecentlyAddedImagePullDownMenu = 69,
+            Vierti_2B_StartingImagePullDownMenu = 70,
+            Vierti_3BRL_OfflineImagePullDownMenu = 71,
+            Vierti_3BRL_RecentlyAddedImagePullDownMenu = 72,
+            Vierti_3BRL_StartingImagePullDownMenu = 73,
+            Vierti_4BGang2B3BRL_OfflineImagePullDownMenu = 74,
+            Vierti_4BGang2B3BRL_RecentlyAddedImagePullDownMenu = 75,
+            Vierti_4BGang2B3BRL_StartingImagePullDownMenu = 76,
+            Vierti_4BGang2B4B_OfflineImagePullDownMenu = 77,
+            Vierti_4BGang2B4B_RecentlyAddedImagePullDownMenu = 78,
+            Vierti_4BGang2B4B_StartingImagePullDownMenu = 79,
+            Vierti_4BGang2B_OfflineImagePullDownMenu = 80,
+            Vierti_4BGang2B_RecentlyAddedImagePullDownMenu = 81,
+            Vierti_4BGang2B_StartingImagePullDownMenu = 82,
+            Vierti_4BGang3BRL2B_OfflineImagePullDownMenu = 83,
+            Vierti_4BGang3BRL2B_RecentlyAddedImagePullDownMenu = 84,
+            Vierti_4BGang3BRL2B_StartingImagePullDownMenu = 85,
+            Vierti_4BGang3BRL3BRL_OfflineImagePullDownMenu = 86,
+            Vierti_4BGang3BRL3BRL_RecentlyAddedImagePullDownMenu = 87,
+            Vierti_4BGang3BRL3BRL_StartingImagePullDownMenu = 88,
+            Vierti_4BGang3BRL4B_OfflineImagePullDownMenu = 89,
+            Vierti_4BGang3BRL4B_RecentlyAddedImagePullDownMenu = 90,
+            Vierti_4BGang3BRL4B_StartingImagePullDownMenu = 91,
+            Vierti_4BGang4B2B_OfflineImagePullDownMenu = 92,
+            Vierti_4BGang4B2B_RecentlyAddedImagePullDownMenu = 93,
+            Vierti_4BGang4B2B_StartingImagePullDownMenu = 94,
+            Vierti_4BGang4B3BRL_OfflineImagePullDownMenu = 95,
+            Vierti_4BGang4B3BRL_RecentlyAddedImagePullDownMenu = 96,
+            Vierti_4BGang4B3BRL_StartingImagePullDownMenu = 97,
+            Vierti_4BGang4B4B_OfflineImagePullDownMenu = 98,
+            Vierti_4BGang4B4B_RecentlyAddedImagePullDownMenu = 99,
+            Vierti_4BGang4B4B_StartingImagePullDownMenu = 100,
+            Vierti_4B_OfflineImagePullDownMenu = 101,
+            Vierti_4B_RecentlyAddedImagePullDownMenu = 102,
+            Vierti_4B_StartingImagePullDownMenu = 103
         };
 
         /// <summary>
@@ -5129,7 +6680,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Short antenna hybrid repeater
             /// </summary>
-            ShortAntennaHybridRepeater
+            ShortAntennaHybridRepeater,
+            // named by 018, written here; numbers not in the first commit
+            AuxiliaryRepeater_FromBigAntenna = 4,
+            AuxiliaryRepeater_FromSmallAntenna = 5
         };
 
         /// <summary>
@@ -5179,7 +6733,14 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             RPMDimmedBreakerModule = 13,
             RPMModule = 14,
             RPMRelayModule = 15,
-            RPMSwitchedBreakerModule = 16
+            RPMSwitchedBreakerModule = 16,
+            // named by 018, written here; numbers not in the first commit
+            KIT = 17,
+            _4A = 18,
+            _4F = 19,
+            _4M = 20,
+            _4R = 21,
+            _4U = 22
         };
 
         /// <summary>
@@ -5276,7 +6837,25 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// PeacockDrapery holds 20, the highest ShadeKits value; a member appended after it
             /// takes 21 and moves nothing.
             /// </summary>
-            PeacockDrapery
+            PeacockDrapery,
+            // named by 018, written here; numbers not in the first commit
+            BlackoutRollerShade = 21,
+            BottomUpShade = 22,
+            DoubleRollerShade = 23,
+            Drapery = 24,
+            FashionDrapery = 25,
+            FashionRollerShade = 26,
+            HorizontalSheerBlind = 27,
+            KirbeShade = 28,
+            MountaineerRollerShade = 29,
+            MountaineerSkylightShade = 30,
+            None = 31,
+            PleatedShade = 32,
+            RollerShade = 33,
+            RomanShade = 34,
+            SkylightShade = 35,
+            TriathlonHoneycombShade = 36,
+            TriathlonHorizontalSheerBlind = 37
         };
 
         /// <summary>
@@ -5328,7 +6907,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Temperature sensor
             /// </summary>
-            TempSensor
+            TempSensor,
+            // named by 018, written here; numbers not in the first commit
+            NewTempSensor = 2
         };
         
         /// <summary>
@@ -5361,7 +6942,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// </summary>
             Empty,
             // named by 058, written here; numbers not in the first commit
-            LRF2_OWLB = 5
+            LRF2_OWLB = 5,
+            // named by 018, written here; numbers not in the first commit
+            WallMountOccSensorBaseKit = 6,
+            WallMountOccSensorWdtKit = 7,
+            WallMountOccSensorWirelessKit = 8
         }
 
         /// <summary>
@@ -5419,7 +7004,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// </summary>
             TJVierti,
             // members named by 007, written here; numbers not in the first commit
-            AisleLight
+            AisleLight,
+            // named by 018, written here; numbers not in the first commit
+            None = 11
         };
 
         /// <summary>
@@ -5467,7 +7054,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             TouchscreenKeypadBlack,
             // members named by 007, written here; numbers not in the first commit
             Touchscreen,
-            WallStation
+            WallStation,
+            // named by 018, written here; numbers not in the first commit
+            TouchscreenKeypad_DarkStartingImagePullDownMenu = 5,
+            TouchscreenKeypad_LightStartingImagePullDownMenu = 6
         };
 
         /// <summary>
@@ -5488,7 +7078,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// </summary>
             DaylightTransmitterPackage,
             // named by 058, written here; numbers not in the first commit
-            GEMSLINKTransmitter = 3
+            GEMSLINKTransmitter = 3,
+            // named by 018, written here; numbers not in the first commit
+            Sensor = 4,
+            SensorPack = 5,
+            _Blank = 6
         }
 
         /// <summary>
@@ -5519,7 +7113,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Empty
             /// </summary>
-            Empty
+            Empty,
+            // named by 018, written here; numbers not in the first commit
+            OS_UNSUAL_NAV = 5,
+            OS_WLCU = 6,
+            RMJS = 7,
+            URMJS = 8
         }
 
         /// <summary>
@@ -5536,6 +7135,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// Venetian Blindss
             /// </summary>
             VenetianBlinds,
+            // named by 018, written here; numbers not in the first commit
+            VenetianBlindsKits_None = 2,
+            VenetianBlindsKits_Wood = 3
         };
 
 
@@ -5568,7 +7170,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             /// <summary>
             /// Vive Duplex Receptacle 20A
             /// </summary>
-            ViveDuplexReceptacle20
+            ViveDuplexReceptacle20,
+            // named by 018, written here; numbers not in the first commit
+            DuplexReceptacle15A = 5,
+            DuplexReceptacle20A = 6,
+            Simplex = 7,
+            Split15A = 8,
+            Split20A = 9
         };
 
 		#region SeeTemp Kits
@@ -5590,7 +7198,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 			/// <summary>
 			/// Temperature in Celsius
 			/// </summary>
-			seeTempCelsius
+			seeTempCelsius,
+			// named by 018, written here; numbers not in the first commit
+			Celsius = 3,
+			Fahrenheit = 4,
+			None = 5,
+			SeeTemp = 6
 		};
 		#endregion
 
@@ -5634,7 +7247,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 			/// <summary>
 			/// See Touch 15 Network and Remote Wire Shades
 			/// </summary>
-			seeTouchT15Shades
+			seeTouchT15Shades,
+			// named by 018, written here; numbers not in the first commit
+			Empty = 7,
+			NoKitSelected = 8,
+			T10 = 9,
+			T10R = 10,
+			T15 = 11,
+			T15R = 12,
+			T5 = 13,
+			T5R = 14
 		};
 
 		#endregion
@@ -6038,7 +7660,168 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
 			TouchpanelKeypad5,
 			TknSeeTouchWallButtonKit2Button,
 			TknSeeTouchWallButtonKit3Button,
-			TknSeeTouchWallButtonKit1ButtonPD3
+			TknSeeTouchWallButtonKit1ButtonPD3,
+			// named by 018, written here; numbers not in the first commit
+			Blank = 87,
+			ButtonKit = 88,
+			CompactWall_2B = 89,
+			Custom = 90,
+			CustomGraphicPyramid = 91,
+			FiveButton = 92,
+			FourButton = 93,
+			GrafikTHybrid2B = 94,
+			GrafikTHybrid4B2B = 95,
+			GrafikTHybrid5B2B = 96,
+			GrafikTHybrid6B2B = 97,
+			HWILargeButtonKeypad6BKit = 98,
+			Keypad = 99,
+			NEWOnly_2B = 100,
+			NEWOnly_3BA = 101,
+			NEWOnly_3BRL = 102,
+			NEWOnly_3SA = 103,
+			NEWOnly_4B_A_WithSpaces = 104,
+			NEWOnly_4FS = 105,
+			NEWOnly_4S = 106,
+			NEWOnly_5B = 107,
+			NEWOnly_5BRL = 108,
+			NEWOnly_5FS = 109,
+			NEWOnly_6B = 110,
+			NEWOnly_6BRL = 111,
+			NEWOnly_6BRLA = 112,
+			NEWOnly_7B = 113,
+			NEWSerial_2BRL2BRL_IR = 114,
+			NEWSerial_3B_2BR_IR = 115,
+			NEW_1B_ILDDrawingBrush = 116,
+			NEW_2BRDrawingBrush = 117,
+			NEW_3B3B_IR = 118,
+			NoButtonIconRules = 119,
+			NoKeypad = 120,
+			OLDOnlyRpsOpenCloseRDrawingBrush = 121,
+			OLD_3BR_3BR = 122,
+			OldSerialILDIR_2B_WithSpaces = 123,
+			OldSerialILDIR_3BRL_WithSpaces = 124,
+			OldSerialILDIR_3BRL_WithSpaces_A = 125,
+			OldSerialILDIR_3B_WithSpaces = 126,
+			OldSerialILDIR_5B_WithSpaces = 127,
+			OldSerialILD_1B = 128,
+			OldSerialILD_2BR_2BRA_3Space = 129,
+			OldSerialILD_2BR_2BRSpace = 130,
+			OldSerialILD_3BR_2BRA_3Space = 131,
+			OldSerialILD_3B_2BR_3Space = 132,
+			OldSerialILD_3S = 133,
+			OldSerialILD_4S = 134,
+			OldSerialILD_7B = 135,
+			OldSerial_2B_ILD = 136,
+			OldSerial_4B_IL_WithSpaces = 137,
+			Old_2BR_IL = 138,
+			Old_3BR_IL = 139,
+			Old_3B_IL = 140,
+			Palm1B = 141,
+			Palm2B = 142,
+			Palm2BRL = 143,
+			Palm2BRL2BRL = 144,
+			Palm2BRL2BRLDoubleSwitch = 145,
+			Palm2BRLIR = 146,
+			Palm3B = 147,
+			Palm3B2BRL = 148,
+			Palm3B2BRL2BRLDoubleSwitch = 149,
+			Palm3B2BRLDoubleSwitch = 150,
+			Palm3B2BRLWithSpaces = 151,
+			Palm3B3B = 152,
+			Palm3BRL = 153,
+			Palm3BRL2BRLWithSpaces = 154,
+			Palm3BRLIR = 155,
+			Palm3S = 156,
+			Palm3SDoubleSwitch = 157,
+			Palm4S = 158,
+			Palm4SDoubleSwitch = 159,
+			Palm5B = 160,
+			Palm5BRL = 161,
+			Palm5BRLIR = 162,
+			Palm5BRLWithSpacesDoubleSwitch = 163,
+			Palm6BRL = 164,
+			Palm6BRLSingleSwitch = 165,
+			Palm7B = 166,
+			Round_Mate_Lace_4b_IR = 167,
+			SeeTouch4B_NoSpaces_ApsTest = 168,
+			SerialDrawingBrush_2BRlIR = 169,
+			SerialDrawingBrush_2B_WithSpaces = 170,
+			SerialDrawingBrush_3BRL_WithSpaces = 171,
+			SerialDrawingBrush_3BRlIR = 172,
+			SerialDrawingBrush_3B_WithSpaces = 173,
+			SerialDrawingBrush_3S = 174,
+			SerialDrawingBrush_4SA = 175,
+			SerialDrawingBrush_4SIR = 176,
+			SerialDrawingBrush_5BRL = 177,
+			SerialDrawingBrush_5BRLA = 178,
+			SerialDrawingBrush_5BRlIR = 179,
+			SerialDrawingBrush_5B_WithSpaces = 180,
+			SerialDrawingBrush_6B = 181,
+			SerialDrawingBrush_6BRl = 182,
+			SerialDrawingBrush_7BIR = 183,
+			SixButton = 184,
+			TwoButton = 185,
+			Undefined = 186,
+			_1B = 187,
+			_2AFS = 188,
+			_2B = 189,
+			_2Button = 190,
+			_2brl = 191,
+			_2brl2brl = 192,
+			_3B = 193,
+			_3BRL = 194,
+			_3BRL_IR = 195,
+			_3b = 196,
+			_3b2brl = 197,
+			_3b3b = 198,
+			_3b_custom = 199,
+			_3bns = 200,
+			_3brl = 201,
+			_4B = 202,
+			_4BFS = 203,
+			_4BRL = 204,
+			_4BRL_IR = 205,
+			_4BRL_WithIR = 206,
+			_4Button = 207,
+			_4S = 208,
+			_4b = 209,
+			_4b2rl = 210,
+			_4c2rl = 211,
+			_4s = 212,
+			_4s413ns = 213,
+			_5B = 214,
+			_5BFS = 215,
+			_5BRL = 216,
+			_5Button = 217,
+			_5b = 218,
+			_5b_custom = 219,
+			_5brl = 220,
+			_5brl_custom = 221,
+			_5s = 222,
+			_6B = 223,
+			_6BRL = 224,
+			_6Button = 225,
+			_6b = 226,
+			_6b_custom = 227,
+			_6brl = 228,
+			_7B = 229,
+			_7b = 230,
+			kit7D = 231,
+			kit7DNoD7 = 232,
+			kitD5BRL = 233,
+			kitD5BRLD7 = 234,
+			kitD5BRLIR = 235,
+			kitD5BRLIRD7I = 236,
+			kitD6BRL = 237,
+			kitD6BRLD7 = 238,
+			kitD6BRLD7I = 239,
+			kitD6BRLIR = 240,
+			kitRaiseLowerOnly = 241,
+			kitRaiseLowerStop = 242,
+			kitRaiseStopLower = 243,
+			kitStdRaiseLower = 244,
+			kitStdRaiseOff = 245,
+			sevenSeriesKit3Button = 246
 			
 		};
 

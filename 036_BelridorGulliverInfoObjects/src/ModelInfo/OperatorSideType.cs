@@ -13,6 +13,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         NotApplicable = 4,
         Default = 5,
         // named by 033, written here; numbers not in the first commit
-        Any = 6
+        Any = 6,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        MOTORISED = 7,
+        UNDEFINED = 8,
     }
 }

@@ -20,6 +20,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Center = 10,
         // named by 020 (the floor plan)
         Bottom = 11,
-        Right = 12
+        Right = 12,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        Centroid = 13,
+        MiddleLeft = 14,
     }
 }

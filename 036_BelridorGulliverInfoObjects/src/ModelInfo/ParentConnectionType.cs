@@ -55,6 +55,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         PowerSupplyOut = 14,
         // named by 020 (the floor plan)
-        Input = 15
+        Input = 15,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        TLink = 16,
     }
 }

@@ -221,6 +221,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         PicoRaiseLower = 108,
         PicoRaiseOnly = 109,
         Puck = 110,
-        RaiseButton = 111
+        RaiseButton = 111,
+        // named by 018, written here; numbers not in the first commit
+        AvienaMercury = 112
     }
 }

@@ -80,7 +80,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         ThreePhase = 19,
         // named by 033, written here; numbers not in the first commit
         Aux = 20,
-        MCBOnly = 21
+        MCBOnly = 21,
+        // named by 018, written here; numbers not in the first commit
+        MidFeed = 22
         // members named by 007, written here; numbers not in the first commit
     }
 }

@@ -44,5 +44,18 @@ public enum SensorMountingType
     SENSOR_MOUNTING_TYPE_D1ESN_INTEGRATED_MODULE = 21,
     MyRoomDoor = 22,
     // named by 033, written here; numbers not in the first commit
-    INVALID = 23
+    INVALID = 23,
+    // named by 018, written here; numbers not in the first commit
+    CeilingAnchorRail = 24,
+    CeilingMounted = 25,
+    ClipOnDoor = 26,
+    CorridorSensor = 27,
+    MotionCorridorSensor = 28,
+    Surface = 29,
+    SurfaceH = 30,
+    SurfaceV = 31,
+    Unusual = 32,
+    WallH = 33,
+    WallMounted = 34,
+    WallV = 35
 }

@@ -293,5 +293,19 @@ public enum SensorTypes
     MITRSensor = 1073742054,
     SensorSwitch = 1073742055,
     // named by 020 (the floor plan)
-    RoomTemperature = 1073742056
+    RoomTemperature = 1073742056,
+    // named by 018, written here; numbers not in the first commit
+    CCODaylightPackage = 1073742057,
+    CeilingMountedAdvanced = 1073742058,
+    CeilingMountedBasic = 1073742059,
+    DaylightPackage = 1073742060,
+    DualTech = 1073742061,
+    InteliBulb = 1073742062,
+    Mullion = 1073742063,
+    OccupancySensing = 1073742064,
+    PIR = 1073742065,
+    PackageControl = 1073742066,
+    RfShadow = 1073742067,
+    Sentrol = 1073742068,
+    WallSwitch = 1073742069
 }

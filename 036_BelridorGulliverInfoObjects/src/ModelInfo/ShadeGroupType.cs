@@ -32,5 +32,7 @@ public enum ShadeGroupType
     KeypadOnly = 18,
     // named by 033, written here; numbers not in the first commit
     Serial = 19,
-    Tables = 20
+    Tables = 20,
+    // named by 020 (the floor plan), written here; numbers not in the first commit
+    DRAPE = 21,
 }

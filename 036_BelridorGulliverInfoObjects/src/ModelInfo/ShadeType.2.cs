@@ -122,5 +122,8 @@ public enum ShadeType : byte
     SoftShearShadingSystem = 87,
     UniversalRollerShade = 88,
     Unused = 89,
-    VenetianWindowShade = 90
+    VenetianWindowShade = 90,
+    // named by 020 (the floor plan), written here; numbers not in the first commit
+    STHEAVYDRAPE = 91,
+    STLIGHTDRAPE = 92,
 }

@@ -150,6 +150,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         HWProcessors = 4194304,
         QSProcessors = 8388608,
-        RA3 = 16777216
+        RA3 = 16777216,
+        // named by 020 (LoopLayoutReportRenderer), written here; number not in the first commit
+        ShadeDrive = 33554432,
+        // named by 020 (GraphicalObjectsExtensionMethods' platform sets), written here; numbers not in the first commit
+        ECO = 67108864,
+        HomeWorks_QSX = 134217728,
+        LuxoraTouchscreens = 268435456,
+        HWSPECIALORDER = 536870912
     }
 }

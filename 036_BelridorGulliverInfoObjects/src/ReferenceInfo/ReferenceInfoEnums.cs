@@ -767,7 +767,13 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Faceplate = 1073741844,
         GlobalPreferences = 1073741845,
         ProjectCustom = 1073741846,
-        VisibilityPreferences = 1073741847
+        VisibilityPreferences = 1073741847,
+        // named by 018, written here; numbers not in the first commit
+        ConnectedUser = 1073741848,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        Administrator = 1073741849,
+        DesignPreferences = 1073741850,
+        Enum = 1073741851,
     }
 
     /// <summary>

@@ -11,6 +11,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 		Exclamation,
 		Stop,
 		Warning,
-		Success
+		Success,
+		// named by 020 (the floor plan), written here; numbers not in the first commit
+		Confirmation = 7,
+		WarningIcon = 8,
 	}
 }

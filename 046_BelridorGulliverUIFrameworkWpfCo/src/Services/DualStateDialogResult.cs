@@ -8,6 +8,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 		Button1,
 		Button2,
 		Close,
-		None
+		None,
+		// named by 020 (the floor plan), written here; numbers not in the first commit
+		StateOne = 4,
 	}
 }

@@ -14,7 +14,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// <summary>
         /// The nearest visual ancestor of type T, or null.
         /// </summary>
-        public static T FindVisualParent<T>(DependencyObject element) where T : DependencyObject
+        public static T FindVisualParent<T>(this DependencyObject element) where T : DependencyObject
         {
             DependencyObject parent = element == null ? null : VisualTreeHelper.GetParent(element);
             while (parent != null && !(parent is T))
@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
             return parent as T;
         }
 
-        public static List<T> FindVisualChildren<T>(DependencyObject element) where T : DependencyObject
+        public static List<T> FindVisualChildren<T>(this DependencyObject element) where T : DependencyObject
         {
             return UtilityFunctions.FindVisualChildren<T>(element).ToList();
         }

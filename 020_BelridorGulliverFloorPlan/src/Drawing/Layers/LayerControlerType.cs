@@ -12,5 +12,12 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
         AreaTemplateReportPackage = 4,
         ShadeDriveLayoutReport = 5,
         ShadeDriveLayoutReportPackage = 6,
+        // named by the floor plan's own files; numbers not in the first commit
+        BaseSetupLayer = 7,
+        MainShadeDriveLayoutReport = 8,
+        OutputLayoutReport = 9,
+        Plan = 10,
+        ZoneLayoutReport = 11,
+        SingleLayerController = 12,
     }
 }

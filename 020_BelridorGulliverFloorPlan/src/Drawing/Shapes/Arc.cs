@@ -173,7 +173,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             var controllerType = GetParentDrawingCanvas()?.DrawingLayerController.ControllerType ?? LayerControlerType.FloorPlan;
             // The controller type comes from the parent canvas, or is the floor plan controller
             // when the shape has no canvas; it selects which layer settings are read.
-            if (Singleton<LayerInfoManager>.Instance.GetLayerInfo(controllerType, LayerType).LayerState == LayerState.On)
+            if (Singleton<LayerInfoManager>.Instance.GetLayerInfo(controllerType, LayerType).LayerState == DomainObjects.FloorPlan.LayerState.On)
             {
                 Rect bounds = GetShapeGeometry(ShapeGeometryTypes.CompleteShapeGeometry).Bounds;
                 // RectangleData takes its arguments here in top, left, right, bottom order.

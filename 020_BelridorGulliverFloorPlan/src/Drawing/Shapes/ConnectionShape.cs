@@ -211,7 +211,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                     DrawingCanvas parentDrawingCanvas = GetParentDrawingCanvas();
                     // With a multi-layer controller, no item shape is looked up or hooked. The
                     // field therefore keeps its previous value, which was already unhooked above.
-                    if (parentDrawingCanvas == null || parentDrawingCanvas.DrawingLayerController.ControllerType == ControllerTypes.SingleLayerController)
+                    if (parentDrawingCanvas == null || parentDrawingCanvas.DrawingLayerController.ControllerType == Layers.LayerControlerType.SingleLayerController)
                     {
                         sourceGraphicalItemShape = GetGraphicalItemShape(connectionSource);
                         HookPropertyChange(sourceGraphicalItemShape, Source_PropertyChanged, false);
@@ -279,7 +279,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 
                     // Same layer rule as the source: on a multi-layer canvas the destination item
                     // shape is neither looked up nor hooked.
-                    if (parentDrawingCanvas == null || parentDrawingCanvas.DrawingLayerController.ControllerType == ControllerTypes.SingleLayerController)
+                    if (parentDrawingCanvas == null || parentDrawingCanvas.DrawingLayerController.ControllerType == Layers.LayerControlerType.SingleLayerController)
                     {
                         destinationGraphicalItemShape = GetGraphicalItemShape(connectionDestination);
                         HookPropertyChange(destinationGraphicalItemShape, Destination_PropertyChanged, false);
@@ -352,7 +352,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                 // leaves every other flag in place.
                 if (GetOwnerConnection() != null && GetStyle() == null)
                 {
-                    supportedFeatureType &= ~SupportedFeatureType.Selectable;
+                    supportedFeatureType &= ~SupportedFeatureType.Selection;
                 }
 
                 return supportedFeatureType;
@@ -877,7 +877,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 
                         // Each new connection goes through ValidateConnection. The style is
                         // rebuilt if any is accepted, and that rebuild may fade the link out.
-                        AddConnections(gdo.GetCrossFloorConnections());
+                        AddConnections(((IGraphicalDomainObject)gdo).GetCrossFloorConnections());
 
                         // Supported features are reset from the owner connection's types. A link
                         // without an owner gets no features at all.
@@ -1143,7 +1143,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
         /// Internal entry to the same fade-and-delete path, which lets other drawing code choose
         /// its own timing values.
         /// </summary>
-        internal void DeleteWithFade(double fadeOutTime, double fadeInterval)
+        internal void DeleteWithFade(double fadeOutTime = 200, double fadeInterval = 5)
         {
             DeleteWithFadingEffect(fadeOutTime, fadeInterval);
         }
@@ -1357,7 +1357,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             // On a single-layer canvas the connection handlers are hooked again. Because hooking
             // removes the handler first, they still fire only once.
             DrawingCanvas drawingCanvas = GetParentDrawingCanvas();
-            if (drawingCanvas != null && drawingCanvas.DrawingLayerController.ControllerType == ControllerTypes.SingleLayerController)
+            if (drawingCanvas != null && drawingCanvas.DrawingLayerController.ControllerType == Layers.LayerControlerType.SingleLayerController)
             {
                 foreach (IConnection connection in connections)
                 {

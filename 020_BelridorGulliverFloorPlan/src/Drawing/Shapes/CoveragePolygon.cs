@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                 // the previous vertex; for StartPoint (10, 10) the pair (0, 5) gives the vertex
                 // (5, 10).
                 endPoint = new Point(this.StartPoint.X - kvp.Value * Math.Cos(kvp.Key), this.StartPoint.Y - kvp.Value * Math.Sin(kvp.Key));
-                pathSegments.Add(new LineSegment(endPoint, true));
+                pathSegments.Add(new System.Windows.Media.LineSegment(endPoint, true));
             }
 
             // The figure starts at StartPoint and is closed, so StartPoint is itself a vertex,

@@ -176,16 +176,16 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                 // -5), (10, -5), (10, 5) and (5, 5). The pointed left end is StartPoint, and the
                 // horizontal extent equals Width.
                 Point vertex = new Point(this.StartPoint.X + correction, this.StartPoint.Y - Width / 2);
-                pathFigure.Segments.Add(new LineSegment(vertex, true));
+                pathFigure.Segments.Add(new System.Windows.Media.LineSegment(vertex, true));
 
                 vertex = new Point(vertex.X - correction + this.Width, vertex.Y);
-                pathFigure.Segments.Add(new LineSegment(vertex, true));
+                pathFigure.Segments.Add(new System.Windows.Media.LineSegment(vertex, true));
 
                 vertex = new Point(vertex.X, vertex.Y + this.Width);
-                pathFigure.Segments.Add(new LineSegment(vertex, true));
+                pathFigure.Segments.Add(new System.Windows.Media.LineSegment(vertex, true));
 
                 vertex = new Point(vertex.X - this.Width + correction, vertex.Y);
-                pathFigure.Segments.Add(new LineSegment(vertex, true));
+                pathFigure.Segments.Add(new System.Windows.Media.LineSegment(vertex, true));
 
                 rectPathGeometry = new PathGeometry();
                 ((PathGeometry)rectPathGeometry).Figures.Add(pathFigure);

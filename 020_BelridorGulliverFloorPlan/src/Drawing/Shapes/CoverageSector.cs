@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             Point startPoint = new Point(this.Center.X - this.Radius * Math.Cos(startAngle), this.Center.Y - this.Radius * Math.Sin(startAngle));
             Point endPoint = new Point(this.Center.X - this.Radius * Math.Cos(endAngle), this.Center.Y - this.Radius * Math.Sin(endAngle));
 
-            pathSegments.Add(new LineSegment(startPoint, true));
+            pathSegments.Add(new System.Windows.Media.LineSegment(startPoint, true));
             // Above 180 degrees the large-arc flag makes the arc take the long way round; the
             // clockwise sweep carries the example from (50, 100) up to (100, 50).
             pathSegments.Add(new ArcSegment(endPoint, new Size(this.Radius, this.Radius), 0, (this.SectorAngle > 180), SweepDirection.Clockwise, true));

@@ -80,12 +80,12 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                 // area-height lookup.
                 double areaHeight = 0;
                 if (CoverageDependsOnHeight)
-                    areaHeight = ParentGraphicalItem.GetAreaHeight();
+                    areaHeight = FloorPlanScaleFactorProvider.GetAreaHeight(ParentGraphicalItem);
 
                 if (this.parentCanvas != null)
                     ResetShapeDimensions(this.parentCanvas.FloorPlanScaleFactorProvider.FloorPlanScaleFactor, areaHeight);
                 else
-                    ResetShapeDimensions(ParentGraphicalItem.DefaultParentFloor.GetFloorScaleFactor(), areaHeight);
+                    ResetShapeDimensions(FloorPlanUtilities.GetFloorScaleFactor(ParentGraphicalItem.DefaultParentFloor), areaHeight);
 
                 RefreshDrawing();
             }
@@ -177,13 +177,13 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             {
                 // True only when the IncreaseCoverage flag is set in the chosen behavior, whatever
                 // other flags it holds.
-                IsRequired = (HeightSuccessBehavior.IncreaseCoverage == (coverageInfo.MinHeightBreachBehavior & HeightSuccessBehavior.IncreaseCoverage));
+                IsRequired = (HeightBehavior.IncreaseCoverage == (coverageInfo.MinHeightBreachBehavior & HeightBehavior.IncreaseCoverage));
             }
             else if (coverageInfo.MaximumHeight > -1 && coverageInfo.MaximumHeight < areaHeight)
             {
-                IsRequired = (HeightSuccessBehavior.IncreaseCoverage == (coverageInfo.MaxHeightBreachBehavior & HeightSuccessBehavior.IncreaseCoverage));
+                IsRequired = (HeightBehavior.IncreaseCoverage == (coverageInfo.MaxHeightBreachBehavior & HeightBehavior.IncreaseCoverage));
             } //Case for Succses behavior directly visible
-            else if (HeightSuccessBehavior.IncreaseCoverage == (coverageInfo.SuccessHeightBehavior & HeightSuccessBehavior.IncreaseCoverage))
+            else if (HeightBehavior.IncreaseCoverage == (coverageInfo.SuccessHeightBehavior & HeightBehavior.IncreaseCoverage))
             {
                 IsRequired = true;
             }

@@ -409,9 +409,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             DrawingCanvas drawingCanvas = GetParentDrawingCanvas();
             // A shape not yet on a canvas is judged against the FloorPlan layer.
             LayerControlerType drawingLayer = drawingCanvas == null ? LayerControlerType.FloorPlan : drawingCanvas.DrawingLayerController.ControllerType;
-            LayerState onScreenLayerState = Singleton<LayerInfoManager>.Instance.GetLayerInfo(drawingLayer, LayerType, null).LayerState;
+            DomainObjects.FloorPlan.LayerState onScreenLayerState = Singleton<LayerInfoManager>.Instance.GetLayerInfo(drawingLayer, LayerType, null).LayerState;
 
-            if (onScreenLayerState == LayerState.On)
+            if (onScreenLayerState == DomainObjects.FloorPlan.LayerState.On)
             {
                 // Arguments run top, left, right, bottom, and give the axis box of the unrotated
                 // radii.

@@ -19,4 +19,7 @@ public enum EndPointType
     ///     Endpoint is the drain for connection.
     /// </summary>
     Destination = 2,
+    // named by the floor plan's own files; numbers not in the first commit
+    DifferentDestination = 3,
+    DifferentSource = 4,
 }

@@ -10,5 +10,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
         bool CoverageDependsOnHeight { get; }
 
         void ResetShapeDimensions(double scaleFactor, double areaHeight);
+
+        // The layer the coverage is drawn on
+        Belridor.Gulliver.DomainObjects.FloorPlan.LayerType LayerType { get; }
     }
 }

@@ -42,6 +42,15 @@ public interface IDrawableShape : IShape, IDisposable
     /// </summary>
     Transform ShapeTransform { get; }
 
+    /// <summary>The visual the shape is drawn in (the canvas or a composite shape).</summary>
+    DependencyObject Parent { get; }
+
+    /// <summary>The pen the shape's outline is drawn with.</summary>
+    Pen BorderPen { get; }
+
+    /// <summary>The frame the shape's decorator draws in.</summary>
+    Rect BoundingFrame { get; set; }
+
     /// <summary>
     /// Clipping geometry; it is settable, whereas ShapeTransform can only be read here and changes
     /// go through ApplyTransform.
@@ -223,7 +232,7 @@ public interface IDrawableShape : IShape, IDisposable
     /// true, normalizes the shape geometry, other than the input parameter
     /// default operations will be performed on the shape
     /// </param>
-    bool Commit(bool revertLastPoint, bool normalizeShapeOnly);
+    bool Commit(bool revertLastPoint = false, bool normalizeShapeOnly = false);
 
     /// <summary>
     /// Operates on ShapePoint passed as input
@@ -249,7 +258,7 @@ public interface IDrawableShape : IShape, IDisposable
     /// <param name="deltaX">Delta on X coordinate</param>
     /// <param name="deltaY">Delta on Y coordinate</param>
     /// <param name="refreshDrawing">To determine if the trigger is a memory level change or a trigger to refresh the drawing</param>
-    void Move(double deltaX, double deltaY, bool refreshDrawing);
+    void Move(double deltaX, double deltaY, bool refreshDrawing = true);
 
     /// <summary>
     /// Paints the given overlapping geometries with the supplied brush, apart from the normal Draw
@@ -322,7 +331,7 @@ public interface IDrawableShape : IShape, IDisposable
     /// <param name="opacityOption">The opacity option.</param>
     void UpdateOpactity(
         OpacityOptions opacityOption,
-        double opacityLevel);
+        double opacityLevel = 1.0);
 
     /// <summary>
     /// Takes a WPF Transform, the same type that ShapeTransform exposes read-only.

@@ -584,7 +584,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             // Without a parent canvas, the layer state is looked up for the floor-plan controller
             // type.
             LayerControlerType canvasType = (canvas == null) ? LayerControlerType.FloorPlan : canvas.DrawingLayerController.ControllerType;
-            if (Singleton<LayerInfoManager>.Instance.GetLayerInfo(canvasType, this.LayerType).LayerState == LayerState.Active)
+            if (Singleton<LayerInfoManager>.Instance.GetLayerInfo(canvasType, this.LayerType).LayerState == DomainObjects.FloorPlan.LayerState.Active)
             {
                 // Example: points (2,5) and (8,1) give Left 2, Right 8, Top 1, Bottom 5; Top is
                 // the smallest Y.

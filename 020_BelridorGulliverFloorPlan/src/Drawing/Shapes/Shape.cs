@@ -143,7 +143,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                     {
                         label = ((GraphicalFixtureAssignment)ParentGraphicalItem).AssociatedFixtureName;
                     }
-                    else if (ParentGraphicalItem.GraphicalItemType == GraphicalItemType.Fixture_Group)
+                    else if (ParentGraphicalItem.GraphicalItemType == GraphicalItemType.FixtureGroup)
                     {
                         label = ((GraphicalSwitchLegGroup)ParentGraphicalItem).AssociatedFixtureGroupName;
                     }
@@ -1581,7 +1581,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
         /// </param>
         /// <returns>True if successful.</returns>
         /// <remarks>This method is for use when drawing the shape.</remarks>
-        public bool Commit(bool revertLastPoint, bool normalizeShapeOnly)
+        public bool Commit(bool revertLastPoint = false, bool normalizeShapeOnly = false)
         {
             // A group that claims commit commits on behalf of the whole group, and its result is
             // unboxed to bool.
@@ -1777,7 +1777,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
         /// <param name="deltaX">X value of the vector.</param>
         /// <param name="deltaY">Y value of the vector.</param>
         /// <param name="refreshDrawing">Causes the shape to be redrawn afterwards.</param>
-        public void Move(double deltaX, double deltaY, bool refreshDrawing)
+        public void Move(double deltaX, double deltaY, bool refreshDrawing = true)
         {
             // A grouped move goes to the engine, which moves the group. Otherwise MoveInternal
             // runs, and its base version only raises Position, leaving the geometry to subclasses.
@@ -1962,7 +1962,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
         /// </summary>
         /// <param name="opacityOption">Specified option to whether to apply opacity on border or background.</param>
         /// <param name="opacityLevel">Opacity level value.</param>
-        public virtual void UpdateOpactity(OpacityOptions opacityOption, double opacityLevel)
+        public virtual void UpdateOpactity(OpacityOptions opacityOption, double opacityLevel = 1.0)
         {
             // Stop any animations that may be occuring
             StopAnimation();

@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                 // A T-tap whose line ends at another T-tap on a different canvas cannot be patched
                 // locally, because the event hooks are tied to this canvas; a full reload rebuilds
                 // every line and every hook instead.
-                if (ttapShapeBeingConnected.ParentConnectionShape.ConnectionDestination.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.Ttap && !drawingCanvas.Equals(ttapShapeBeingConnected.GetParentDrawingCanvas()))
+                if (ttapShapeBeingConnected.ParentConnectionShape.ConnectionDestination.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.TTap && !drawingCanvas.Equals(ttapShapeBeingConnected.GetParentDrawingCanvas()))
                 {
                     //if the ttap in this canvas is connected to the ttap which is not in this canvas then reload all the connection as the tlinknode hook will be lost when we change the drawing canvas
                     ReLoadAllConnection();
@@ -720,7 +720,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
         private void ReHookTlinkPropertyChange(TLink tlink)
         {
             DrawingCanvas drawingCanvas = GetParentDrawingCanvas();
-            if (drawingCanvas != null && drawingCanvas.DrawingLayerController.ControllerType == DrawingLayerControllerType.FloorPlan)
+            if (drawingCanvas != null && drawingCanvas.DrawingLayerController.ControllerType == LayerControlerType.FloorPlan)
             {
                 // Removing before adding keeps at most one subscription from this shape, so
                 // repeated rehooks never double the handler calls.
@@ -993,10 +993,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             }
             else
             {
-                DomainDeviceBase sourceDevice = GetDeviceFromConnectable(sourceShape.ParentGraphicalItem.ConnectionInfo.GetConnectedConnectables(Connection)?.FirstOrDefault());
+                DomainDeviceBase sourceDevice = DomainObjectUtilities.GetDeviceFromConnectable(((IGraphicalDomainObject)sourceShape.ParentGraphicalItem).ConnectionInfo.GetConnectedConnectables(Connection)?.FirstOrDefault());
                 if (sourceDevice != null)
                 {
-                    DomainDeviceBase destinationDevice = GetDeviceFromConnectable(destinationShape.ParentGraphicalItem.ConnectionInfo.GetConnectedConnectables(Connection)?.FirstOrDefault());
+                    DomainDeviceBase destinationDevice = DomainObjectUtilities.GetDeviceFromConnectable(((IGraphicalDomainObject)destinationShape.ParentGraphicalItem).ConnectionInfo.GetConnectedConnectables(Connection)?.FirstOrDefault());
                     if (destinationDevice != null)
                     {
                         // Without an owner among the two, the device with the lower SortOrder is
@@ -1024,7 +1024,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                 RemoveConnectionLinesFrom(sourceShape);
 
                 //add connection shape to next device i.e. from source shape to destination shape
-                DomainDeviceBase destinationDevice = GetDeviceFromConnectable(destinationShape.ParentGraphicalItem.ConnectionInfo.GetConnectedConnectables(Connection)?.FirstOrDefault());
+                DomainDeviceBase destinationDevice = DomainObjectUtilities.GetDeviceFromConnectable(((IGraphicalDomainObject)destinationShape.ParentGraphicalItem).ConnectionInfo.GetConnectedConnectables(Connection)?.FirstOrDefault());
                 AddConnectionShapeToNextDevice(destinationShape, destinationDevice);
             }
             else if (Connection.ConnectionOwner != null && Connection.ConnectionOwner.GetAssignedGraphicalObject() == destinationShape.ParentGraphicalItem)
@@ -1033,17 +1033,17 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                 RemoveConnectionLinesFrom(destinationShape);
 
                 //add connection shape to next device i.e. from source shape to destination shape
-                DomainDeviceBase sourceDevice = GetDeviceFromConnectable(sourceShape.ParentGraphicalItem.ConnectionInfo.GetConnectedConnectables(Connection)?.FirstOrDefault());
+                DomainDeviceBase sourceDevice = DomainObjectUtilities.GetDeviceFromConnectable(((IGraphicalDomainObject)sourceShape.ParentGraphicalItem).ConnectionInfo.GetConnectedConnectables(Connection)?.FirstOrDefault());
                 AddConnectionShapeToNextDevice(sourceShape, sourceDevice);
             }
             else
             {
                 // Of all devices the shape is connected to over this connection, the one with the
                 // highest link order is taken; an empty set gives null and nothing happens.
-                DomainDeviceBase sourceDevice = sourceShape.ParentGraphicalItem.ConnectionInfo.GetConnectedConnectables(Connection).Select(conn=>GetDeviceFromConnectable(conn)).OrderBy(device=>device.GetLinkOrder()).LastOrDefault();
+                DomainDeviceBase sourceDevice = ((IGraphicalDomainObject)sourceShape.ParentGraphicalItem).ConnectionInfo.GetConnectedConnectables(Connection).Select(conn=>DomainObjectUtilities.GetDeviceFromConnectable(conn)).OrderBy(device=>device.GetLinkOrder()).LastOrDefault();
                 if (sourceDevice != null)
                 {
-                    DomainDeviceBase destinationDevice = destinationShape.ParentGraphicalItem.ConnectionInfo.GetConnectedConnectables(Connection).Select(conn => GetDeviceFromConnectable(conn)).OrderBy(device => device.GetLinkOrder()).LastOrDefault();
+                    DomainDeviceBase destinationDevice = ((IGraphicalDomainObject)destinationShape.ParentGraphicalItem).ConnectionInfo.GetConnectedConnectables(Connection).Select(conn => DomainObjectUtilities.GetDeviceFromConnectable(conn)).OrderBy(device => device.GetLinkOrder()).LastOrDefault();
                     if (destinationDevice != null)
                     {
                         // Only the side whose shape is on this shape's canvas is rewired; the
@@ -1182,7 +1182,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
 
         private void HandleInBetweenTTapConnections(ConnectionShape connectionShape, IDrawableShape sourceShape)
         {
-            DomainDeviceBase sourceDevice = GetDeviceFromConnectable(sourceShape.ParentGraphicalItem.ConnectionInfo.GetConnectedConnectables(Connection)?.FirstOrDefault());
+            DomainDeviceBase sourceDevice = DomainObjectUtilities.GetDeviceFromConnectable(((IGraphicalDomainObject)sourceShape.ParentGraphicalItem).ConnectionInfo.GetConnectedConnectables(Connection)?.FirstOrDefault());
             if (sourceDevice != null)
             {
                 TLinkNode sourceNode = GetTLinkNodeOfDevice(sourceDevice);
@@ -1246,7 +1246,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
             if (this.Parent != null)
             {
                 DrawingCanvas drawingCanvas = GetParentDrawingCanvas();
-                if (drawingCanvas != null && drawingCanvas.DrawingLayerController.ControllerType == DrawingLayerControllerType.FloorPlan)
+                if (drawingCanvas != null && drawingCanvas.DrawingLayerController.ControllerType == LayerControlerType.FloorPlan)
                 {
                     ReHookTlinkPropertyChange(this.TLink);
                 }

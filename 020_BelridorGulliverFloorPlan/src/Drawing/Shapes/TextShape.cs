@@ -451,7 +451,7 @@ public class TextShape : RectangleBase
         {
             // Non-editable labels follow a Name change only when IsUsingLabel is set, and they
             // show base.Label.
-            if (e.PropertyName == nameof(this.Name) && this.IsUsingLabel)
+            if (e.PropertyName == "Name" && this.IsUsingLabel)
             {
                 this.RefreshText(this.Label);
             }
@@ -567,7 +567,7 @@ public class TextShape : RectangleBase
         this.RefreshDrawing();
     }
 
-    internal void StartEditing(bool isAutoCommitOnFocusLost)
+    internal void StartEditing(bool isAutoCommitOnFocusLost = false)
     {
         DrawingCanvas canvas = this.GetParentDrawingCanvas();
         // Nothing happens unless the shape is on a canvas and editable.

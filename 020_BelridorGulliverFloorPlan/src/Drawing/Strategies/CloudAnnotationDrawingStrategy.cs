@@ -21,6 +21,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Media;
+using PointData = Belridor.Gulliver.DomainObjects.PointData;
 
 namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 {
@@ -240,7 +241,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 				Shape.UpdateShapeData(savedShapeData);
 
 				//update only the polygon and not the complete descendants
-				((Shape.Shape as Polygon).UpdateShapeData((PointData)savedShapeData.ShapeData));
+				(Shape.Shape as Polygon).UpdateShapeData((PointData)savedShapeData.ShapeData);
 				// The polygon gets the saved point data directly, because the composite update
 				// above is not relied on to restore its descendants.
 				opSucceeded = true;

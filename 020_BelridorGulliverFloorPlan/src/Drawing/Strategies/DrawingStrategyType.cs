@@ -9,6 +9,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
         DeviceDrawingStrategy = 0,
 
         // Switchleg Drawing Strategy
-        SwitchlegDrawingStrategy = 1
+        SwitchlegDrawingStrategy = 1,
+        // named by the floor plan's own files; numbers not in the first commit
+        EccoDaliDrawingStrategy = 2,
     }
 }

@@ -398,7 +398,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             {
                 // Sets a flat end cap on the outer shape; AddChildShapes copies the outer end cap
                 // onto the polyline on later refreshes.
-                this.Shape.ShapeData.EndLineCap = PenLineCap.Flat;
+                ((ShapeData)this.Shape.ShapeData).EndLineCap = PenLineCap.Flat;
 
                 Point firstPoint = fabricPanels.ShapeData.Points.First();
                 // While only the first panel exists, the direction of the click fixes the shade's
@@ -643,7 +643,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             // For a right operator side the list is reversed, so the widths run from the far end
             // toward the drive.
             if (Shape.ParentGraphicalItem is GraphicalShadeSwitchLeg &&
-                (Shape.ParentGraphicalItem as GraphicalShadeSwitchLeg).AssociatedDomainObject.OperatorSideType == OperatorSideType.RIGHT)
+                (Shape.ParentGraphicalItem as GraphicalShadeSwitchLeg).AssociatedDomainObject.OperatorSideType == OperatorSideType.Right)
             {
                 panelWidths.Reverse();
             }
@@ -716,7 +716,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 Point lastPoint = previousPoint;
                 // The polyline's end cap follows the outer shape, which AddNewFabricPanel sets to
                 // Flat once a panel is valid.
-                this.fabricPanels.ShapeData.EndLineCap = this.Shape.ShapeData.EndLineCap;
+                ((ShapeData)this.fabricPanels.ShapeData).EndLineCap = ((ShapeData)this.Shape.ShapeData).EndLineCap;
 
                 // Label i belongs to the segment from point i-1 to point i and keeps its text;
                 // labels with no matching segment are left where they are.
@@ -888,12 +888,12 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 LayerType = LayerType.ShadeVisual
             };
 
-            fabricPanels.ShapeData.StartLineCap = this.Shape.ShapeData.StartLineCap;
+            ((ShapeData)fabricPanels.ShapeData).StartLineCap = ((ShapeData)this.Shape.ShapeData).StartLineCap;
 
             if (this.Shape.ParentGraphicalItem is GraphicalShadeSwitchLeg)
             {
                 // The end cap is copied only when a shade leg is the parent.
-                fabricPanels.ShapeData.EndLineCap = this.Shape.ShapeData.EndLineCap;
+                ((ShapeData)fabricPanels.ShapeData).EndLineCap = ((ShapeData)this.Shape.ShapeData).EndLineCap;
             }
 
             if (this.Shape.IsChildShapeRecreationRequired && this.Shape.ParentGraphicalItem is GraphicalShadeSwitchLeg)

@@ -495,9 +495,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 
             // A device shape is made only when the controller has a default graphical object. The
             // indicator icons use the model of that controller, cast to Enclosure.
-            if (fixtureController != null && fixtureController.DefaultAssignedGraphicalObject != null)
+            if (fixtureController != null && ((ProjectDomainObjectBase)fixtureController).DefaultAssignedGraphicalObject != null)
             {
-                GraphicalDomainObjectBase graphicalControllerItem = fixtureController.DefaultAssignedGraphicalObject;
+                GraphicalDomainObjectBase graphicalControllerItem = ((ProjectDomainObjectBase)fixtureController).DefaultAssignedGraphicalObject;
 
                 // Unlike the path without a parent item, this device keeps the placement that
                 // CreateDeviceShape gives it beside the fixture name and is not re-centred on the

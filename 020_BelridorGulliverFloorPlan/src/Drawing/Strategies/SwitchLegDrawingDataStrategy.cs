@@ -326,7 +326,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                     bool canShowELCD = CanShowELCD();
                     bool canShowInterface = CanShowInterface();
 
-                    switch (ParentGraphicalItem.GetAssociatedDomainObject())
+                    switch (((IGraphicalDomainObject)ParentGraphicalItem).GetAssociatedDomainObject())
                     {
                         case SwitchLegFixtureAssignment switchLegFixtureAssignment:
                             var graphicalFixtureAssignment = (GraphicalFixtureAssignment)ParentGraphicalItem;
@@ -769,7 +769,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             bool canShowELCD = false;
             if (drawingType != DrawingType.DrawingForGhostImage && ParentGraphicalItem != null)
             {
-                switch (ParentGraphicalItem.GetAssociatedDomainObject())
+                switch (((IGraphicalDomainObject)ParentGraphicalItem).GetAssociatedDomainObject())
                 {
                     case EmitterFixtureAssignment fa:
                         canShowELCD = false;

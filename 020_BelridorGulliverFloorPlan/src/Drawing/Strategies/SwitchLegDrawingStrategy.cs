@@ -924,13 +924,13 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 // Reads points 0 to 5, so UpdateBackgroundPolygonPoints must have run first; an
                 // empty point list would throw here.
                 Point start = fixtureNamePolygon.ShapeData.Points[0];
-                LineSegment[] lineSegments = new LineSegment[]
+                System.Windows.Media.LineSegment[] lineSegments = new System.Windows.Media.LineSegment[]
                 {
-                    new LineSegment(fixtureNamePolygon.ShapeData.Points[1], isStroked: true),
-                    new LineSegment(fixtureNamePolygon.ShapeData.Points[2], isStroked: true),
-                    new LineSegment(fixtureNamePolygon.ShapeData.Points[3], isStroked: true),
-                    new LineSegment(fixtureNamePolygon.ShapeData.Points[4], isStroked: true),
-                    new LineSegment(fixtureNamePolygon.ShapeData.Points[5], isStroked: true)
+                    new System.Windows.Media.LineSegment(fixtureNamePolygon.ShapeData.Points[1], isStroked: true),
+                    new System.Windows.Media.LineSegment(fixtureNamePolygon.ShapeData.Points[2], isStroked: true),
+                    new System.Windows.Media.LineSegment(fixtureNamePolygon.ShapeData.Points[3], isStroked: true),
+                    new System.Windows.Media.LineSegment(fixtureNamePolygon.ShapeData.Points[4], isStroked: true),
+                    new System.Windows.Media.LineSegment(fixtureNamePolygon.ShapeData.Points[5], isStroked: true)
                 };
                 PathFigure figures = new PathFigure(start, lineSegments, closed: true);
                 var geometry = new PathGeometry(new PathFigure[] { figures });
@@ -950,11 +950,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                     // bottom-left point to the top-right point. Ghost images of new-style
                     // emergency append fixtures get it as well.
                     start = fixtureNamePolygon.ShapeData.Points[2];
-                    LineSegment[] emergencyLineSegments = new LineSegment[]
+                    System.Windows.Media.LineSegment[] emergencyLineSegments = new System.Windows.Media.LineSegment[]
                     {
-                        new LineSegment(fixtureNamePolygon.ShapeData.Points[3], isStroked: true),
-                        new LineSegment(fixtureNamePolygon.ShapeData.Points[4], isStroked: true),
-                        new LineSegment(fixtureNamePolygon.ShapeData.Points[5], isStroked: true)
+                        new System.Windows.Media.LineSegment(fixtureNamePolygon.ShapeData.Points[3], isStroked: true),
+                        new System.Windows.Media.LineSegment(fixtureNamePolygon.ShapeData.Points[4], isStroked: true),
+                        new System.Windows.Media.LineSegment(fixtureNamePolygon.ShapeData.Points[5], isStroked: true)
                     };
                     PathFigure emergencyFigures = new PathFigure(start, emergencyLineSegments, closed: true);
                     drawingContext.DrawGeometry(new SolidColorBrush(emergencyBackground), null, new PathGeometry(new PathFigure[] { emergencyFigures }));
@@ -977,11 +977,11 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             using (DrawingContext drawingContext = drawingGroup.Open())
             {
                 Point start = fixtureNameText.DrawingRectangle.TopLeft;
-                LineSegment[] lineSegments = new LineSegment[]
+                System.Windows.Media.LineSegment[] lineSegments = new System.Windows.Media.LineSegment[]
                 {
-                    new LineSegment(fixtureNameText.DrawingRectangle.TopRight,isStroked:true),
-                    new LineSegment(fixtureNameText.DrawingRectangle.BottomRight,isStroked:true),
-                    new LineSegment(fixtureNameText.DrawingRectangle.BottomLeft,isStroked:true)
+                    new System.Windows.Media.LineSegment(fixtureNameText.DrawingRectangle.TopRight,isStroked:true),
+                    new System.Windows.Media.LineSegment(fixtureNameText.DrawingRectangle.BottomRight,isStroked:true),
+                    new System.Windows.Media.LineSegment(fixtureNameText.DrawingRectangle.BottomLeft,isStroked:true)
                 };
 
                 PathFigure figures = new PathFigure(start, lineSegments, true);
@@ -999,10 +999,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 if (this.SwitchLegDrawingDataStrategy.IsEmergencyFixture)
                 {
                     start = fixtureNameText.DrawingRectangle.TopRight;
-                    LineSegment[] emergencyLineSegments = new LineSegment[]
+                    System.Windows.Media.LineSegment[] emergencyLineSegments = new System.Windows.Media.LineSegment[]
                     {
-                        new LineSegment(fixtureNameText.DrawingRectangle.BottomRight,isStroked:true),
-                        new LineSegment(fixtureNameText.DrawingRectangle.BottomLeft,isStroked:true)
+                        new System.Windows.Media.LineSegment(fixtureNameText.DrawingRectangle.BottomRight,isStroked:true),
+                        new System.Windows.Media.LineSegment(fixtureNameText.DrawingRectangle.BottomLeft,isStroked:true)
                     };
                     PathFigure emergencyFigures = new PathFigure(start, emergencyLineSegments, true);
                     drawingContext.DrawGeometry(new SolidColorBrush(emergencyBackground), null, new PathGeometry(new PathFigure[] { emergencyFigures }));
@@ -1189,7 +1189,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                     var linkColorAssociations = new List<IZonable>();
                     // A smart lamp gets its own load number and takes the emitters among the
                     // zonables for its loop names.
-                    var smartLamp = this.SwitchLegDrawingDataStrategy.ParentGraphicalItem.GetAssociatedDomainObject() as SmartLamp;
+                    var smartLamp = ((IGraphicalDomainObject)this.SwitchLegDrawingDataStrategy.ParentGraphicalItem).GetAssociatedDomainObject() as SmartLamp;
                     if (smartLamp != null)
                     {
                         this.shapeLoadDecorator.AddLoadNumberShape(new List<SmartLamp>() {smartLamp});

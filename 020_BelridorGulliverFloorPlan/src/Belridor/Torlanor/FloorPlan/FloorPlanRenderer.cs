@@ -925,7 +925,7 @@ namespace Belridor.Gulliver.FloorPlan
                         {
                             // Picks the first fixture assignment connected to this item that has
                             // the same parent as the given one; if none matches, nothing changes.
-                            var fAToSet = graphicalItem.ConnectionInfo.GetConnectedConnectables().OfType<FixtureAssignment>()
+                            var fAToSet = ((IGraphicalDomainObject)graphicalItem).ConnectionInfo.GetConnectedConnectables().OfType<FixtureAssignment>()
                                     .FirstOrDefault(fA => fA.BelridorParent == currentFA.BelridorParent);
                             if (fAToSet != null)
                             {
@@ -948,7 +948,7 @@ namespace Belridor.Gulliver.FloorPlan
         {
             // Each connected connectable is paired with the first thing it is connected to, kept
             // only if that is a Link, and with its device.
-            var domainObjectLinqTupleDevices = graphicalItem.ConnectionInfo.GetConnectedConnectables().Select(conn =>
+            var domainObjectLinqTupleDevices = ((IGraphicalDomainObject)graphicalItem).ConnectionInfo.GetConnectedConnectables().Select(conn =>
                             new
                             {
                                 Link = conn.ConnectedTo().FirstOrDefault() as Link,

@@ -3819,6 +3819,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         ColorChangeFixture = 67219,
         // named by 030's SystemDataExportService; numbers not in the first commit
         DiagnosticParameter = 0x10694,
-        MonitorParameter = 0x10695
+        MonitorParameter = 0x10695,
+        // named by 020 (the floor plan), written here; numbers not in the first commit
+        AreaUDO = 67222,
+        DaylightableOutputDevice = 67223,
     }
 }

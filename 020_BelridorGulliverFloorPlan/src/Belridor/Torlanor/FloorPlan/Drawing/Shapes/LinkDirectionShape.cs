@@ -163,12 +163,12 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                 List<PathSegment> pathSegments = new List<PathSegment>();
                 Point rectDirectionPoint = DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(CenterPoint, sourcePoint, (arrowHeadHeight / 2), false);
                
-                pathSegments.Add(new LineSegment(DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(rectDirectionPoint, sourcePoint, (arrowHeadWidth / 2), true), true));
-                pathSegments.Add(new LineSegment(DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(rectDirectionPoint, sourcePoint, (arrowHeadWidth / 2) - arrowDirectionLineWidth, true), true));
+                pathSegments.Add(new System.Windows.Media.LineSegment(DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(rectDirectionPoint, sourcePoint, (arrowHeadWidth / 2), true), true));
+                pathSegments.Add(new System.Windows.Media.LineSegment(DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(rectDirectionPoint, sourcePoint, (arrowHeadWidth / 2) - arrowDirectionLineWidth, true), true));
                 double angle = Math.Atan(arrowHeadHeight / (arrowHeadWidth / 2));
-                pathSegments.Add(new LineSegment(DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(CenterPoint, destinationPoint, (arrowHeadHeight / 2) - Math.Tan(angle) * arrowDirectionLineWidth, false), true));
-                pathSegments.Add(new LineSegment(DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(rectDirectionPoint, destinationPoint, (arrowHeadWidth / 2) - arrowDirectionLineWidth, true), true));
-                pathSegments.Add(new LineSegment(DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(rectDirectionPoint, destinationPoint, (arrowHeadWidth / 2), true), true));
+                pathSegments.Add(new System.Windows.Media.LineSegment(DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(CenterPoint, destinationPoint, (arrowHeadHeight / 2) - Math.Tan(angle) * arrowDirectionLineWidth, false), true));
+                pathSegments.Add(new System.Windows.Media.LineSegment(DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(rectDirectionPoint, destinationPoint, (arrowHeadWidth / 2) - arrowDirectionLineWidth, true), true));
+                pathSegments.Add(new System.Windows.Media.LineSegment(DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(rectDirectionPoint, destinationPoint, (arrowHeadWidth / 2), true), true));
 
                 PathFigure arrowFigure = new PathFigure(DrawingUtilityFactory.GetDrawingUtility.GetPointOnLineAtDistance(CenterPoint, destinationPoint, (arrowHeadHeight / 2), false), pathSegments, true);
                 linkShapeGeometry.Figures.Add(arrowFigure);

@@ -53,10 +53,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                     return;
                 }
 
-                DomainDeviceBase sourceDevice = DomainObjectUtilities.GetDeviceFromConnectable(sourceShape.ParentGraphicalItem.ConnectionInfo.GetConnectedConnectables(Connection).FirstOrDefault());
+                DomainDeviceBase sourceDevice = DomainObjectUtilities.GetDeviceFromConnectable(((IGraphicalDomainObject)sourceShape.ParentGraphicalItem).ConnectionInfo.GetConnectedConnectables(Connection).FirstOrDefault());
                 if (sourceDevice != null)
                 {
-                    DomainDeviceBase destinationdevice = DomainObjectUtilities.GetDeviceFromConnectable(destinationShape.ParentGraphicalItem.ConnectionInfo.GetConnectedConnectables(Connection).FirstOrDefault());
+                    DomainDeviceBase destinationdevice = DomainObjectUtilities.GetDeviceFromConnectable(((IGraphicalDomainObject)destinationShape.ParentGraphicalItem).ConnectionInfo.GetConnectedConnectables(Connection).FirstOrDefault());
                     if (destinationdevice != null)
                     {
                         if (sourceDevice.OrderOnCommunicationLink < destinationdevice.OrderOnCommunicationLink)
@@ -74,10 +74,10 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Shapes
                 // On different floors, only the shape on this composite's canvas is handled. If it
                 // is ordered before the other, its outgoing lines are removed; otherwise it is
                 // linked to the next device.
-                DomainDeviceBase sourceDevice = DomainObjectUtilities.GetDeviceFromConnectable(sourceShape.ParentGraphicalItem.ConnectionInfo.GetConnectedConnectables(Connection).FirstOrDefault());
+                DomainDeviceBase sourceDevice = DomainObjectUtilities.GetDeviceFromConnectable(((IGraphicalDomainObject)sourceShape.ParentGraphicalItem).ConnectionInfo.GetConnectedConnectables(Connection).FirstOrDefault());
                 if (sourceDevice != null)
                 {
-                    DomainDeviceBase destinationdevice = DomainObjectUtilities.GetDeviceFromConnectable(destinationShape.ParentGraphicalItem.ConnectionInfo.GetConnectedConnectables(Connection).FirstOrDefault());
+                    DomainDeviceBase destinationdevice = DomainObjectUtilities.GetDeviceFromConnectable(((IGraphicalDomainObject)destinationShape.ParentGraphicalItem).ConnectionInfo.GetConnectedConnectables(Connection).FirstOrDefault());
                     if (destinationdevice != null)
                     {
                         if (sourceShape.GetParentDrawingCanvas() == GetParentDrawingCanvas())

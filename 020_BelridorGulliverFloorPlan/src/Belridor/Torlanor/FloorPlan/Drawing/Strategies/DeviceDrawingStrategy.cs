@@ -180,7 +180,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
             UpdateOuterRectangleCoordinatesWithChildShape();
             UpdateShapePositionForSinglePointData(Shape.ChildShapes.ElementAt(0), FixedPointPosition, (SinglePointData)Shape.ShapeData);
 
-            ((Belridor.Torlanor.FloorPlan.Drawing.Shapes.Rectangle)Shape.Shape).Draw(drawingContext);
+            ((Belridor.Gulliver.FloorPlan.Drawing.Shapes.Rectangle)Shape.Shape).Draw(drawingContext);
             // Children draw themselves after the frame, so they paint over it.
             foreach (IDrawableShape childShape in Shape.ChildShapes)
             {
@@ -340,7 +340,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                     var imageWidth = (imageShape.Right - imageShape.Left);
                     var imageheight = (imageShape.Bottom - imageShape.Top);
 
-                    imageShape.Left = devicebounds.Right + Singleton<Belridor.Torlanor.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.FixtureInterfaceLineWidth;
+                    imageShape.Left = devicebounds.Right + Singleton<Belridor.Gulliver.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.FixtureInterfaceLineWidth;
                     imageShape.Right = imageShape.Left + imageWidth;
                     imageShape.Top = devicebounds.CenterPoint.Y - (imageheight / 2);
                     imageShape.Bottom = imageShape.Top + imageheight;
@@ -348,9 +348,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
                 }
                 // The configured line height becomes the stroke width, while the configured line
                 // width is the horizontal length of the gap.
-                lineBetweenImageAndDevice.LineWidth = Singleton<Belridor.Torlanor.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.FixtureInterfaceLineHeight;
+                lineBetweenImageAndDevice.LineWidth = Singleton<Belridor.Gulliver.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.FixtureInterfaceLineHeight;
                 lineBetweenImageAndDevice.Start = new Point(devicebounds.Right, devicebounds.CenterPoint.Y);
-                lineBetweenImageAndDevice.End = new Point(devicebounds.Right + Singleton<Belridor.Torlanor.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.FixtureInterfaceLineWidth, lineBetweenImageAndDevice.Start.Y);
+                lineBetweenImageAndDevice.End = new Point(devicebounds.Right + Singleton<Belridor.Gulliver.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.FixtureInterfaceLineWidth, lineBetweenImageAndDevice.Start.Y);
             }
         }
 
