@@ -9,8 +9,6 @@
  */
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfoObjects.Common;
-using Belridor.Gulliver.InfoObjects.Common.CommonUIElements;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
 using Belridor.Gulliver.ModelViews;
 using System.Text;

@@ -16,7 +16,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.ModelViews.Feature;
 
 namespace Belridor.Gulliver.RealisticControls
 {
@@ -39,7 +38,7 @@ namespace Belridor.Gulliver.RealisticControls
             // keeps its current content. The null test comes first, and && stops as soon as it
             // fails, so the appearance type is never read from a null reference. Any other value
             // passes the guard, including types that no case below lists.
-            if (csd != null && csd.PicoType != ModelInfo.ModelAppearanceType.Unknown)
+            if (csd != null && csd.PicoType != ModelAppearanceType.PicoKits.Unknown)
             {
                 //
                 // set the engravings for the control based on type and the number of buttons
@@ -84,7 +83,7 @@ namespace Belridor.Gulliver.RealisticControls
                 // share one body.
                 switch (csd.PicoType)
                 {
-                    case ModelInfo.ModelAppearanceType.Unknown:
+                    case ModelAppearanceType.PicoKits.Unknown:
                         break;
                     // This is the only case that reads the light flag. When the flag is set, slots
                     // 1 and 2 get the on and off keys; otherwise they get the open and close keys.
@@ -92,7 +91,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // key in the light branch and the 2B more key in the other. The four slot
                     // assignments come after the if/else so that both branches share them, and
                     // each block is placed only once.
-                    case ModelInfo.ModelAppearanceType.PicoRimScence:
+                    case ModelAppearanceType.PicoKits.PicoRimScence:
                         if (csd.IsLightPico)
                         {
                             // Each label is fetched through the manager chain, with the string key
@@ -130,7 +129,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // does not check the light flag. Here each block is placed right after its
                     // text is set. That order does not change the result, because the block is
                     // finished before the method returns.
-                    case ModelInfo.ModelAppearanceType.Pico2BRLOpenClose:
+                    case ModelAppearanceType.PicoKits.Pico2BRLOpenClose:
                         control1.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_TOP_LEFT_ON, null);
                         csd.EngravingLocation1.Content = control1;
                         control2.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_BOTTOM_RIGHT_OFF, null);
@@ -143,7 +142,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // Same keys as the non-light branch of the first case: open and close on slots
                     // 1 and 2, the 2BRL less key on slot 3 and the 2B more key on slot 5. The flag
                     // is not read, so the result depends only on the appearance type.
-                    case ModelInfo.ModelAppearanceType.PicoRimOpenClose:
+                    case ModelAppearanceType.PicoKits.PicoRimOpenClose:
                         control1.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2B_TOP_LEFT_OPEN, null);
                         csd.EngravingLocation1.Content = control1;
                         control2.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2B_BOTTOM_RIGHT_CLOSE, null);
@@ -157,7 +156,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // for slot 1. Slot 2 always takes the 2B close key, slot 3 the 2BRL less key
                     // and slot 5 the 2B more key. A further type of this kind would copy one block
                     // and change only its first key.
-                    case ModelInfo.ModelAppearanceType.Pico2BRLRollerShade:
+                    case ModelAppearanceType.PicoKits.Pico2BRLRollerShade:
                         // The slot 1 key for this roller-shade type is named for a bottom-left
                         // deploy label. It still goes into EngravingLocation1, the same slot that
                         // the top-left keys of the neighbouring cases use.
@@ -173,7 +172,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // For the drape type, slot 1 takes the drape-open key. Like the roller-shade
                     // key, it is named for a bottom-left position. Slots 2, 3 and 5 are as in the
                     // cases around it.
-                    case ModelInfo.ModelAppearanceType.Pico2BRLDrape:
+                    case ModelAppearanceType.PicoKits.Pico2BRLDrape:
                         control1.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_BOTTOM_LEFT_DRAPE_OPEN, null);
                         csd.EngravingLocation1.Content = control1;
                         control2.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2B_BOTTOM_RIGHT_CLOSE, null);
@@ -186,7 +185,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // For the shade type, slot 1 takes the top-left shade-open key. The close,
                     // less and more labels on slots 2, 3 and 5 are the same as in the other cases
                     // of this run.
-                    case ModelInfo.ModelAppearanceType.Pico2BRLShade:
+                    case ModelAppearanceType.PicoKits.Pico2BRLShade:
                         control1.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_TOP_LEFT_SHADE_OPEN, null);
                         csd.EngravingLocation1.Content = control1;
                         control2.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2B_BOTTOM_RIGHT_CLOSE, null);
@@ -198,7 +197,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // For the screen type, slot 1 takes the top-left screen-open key. The
                     // remaining three slots use the shared close, less and more keys.
-                    case ModelInfo.ModelAppearanceType.Pico2BRLScreen:
+                    case ModelAppearanceType.PicoKits.Pico2BRLScreen:
                         control1.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_TOP_LEFT_SCREEN_OPEN, null);
                         csd.EngravingLocation1.Content = control1;
                         control2.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2B_BOTTOM_RIGHT_CLOSE, null);
@@ -210,7 +209,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // For the sheer type, slot 1 takes the top-left sheer-open key. The other
                     // three slots are unchanged from the pattern above.
-                    case ModelInfo.ModelAppearanceType.Pico2BRLSheer:
+                    case ModelAppearanceType.PicoKits.Pico2BRLSheer:
                         control1.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_TOP_LEFT_SHEER_OPEN, null);
                         csd.EngravingLocation1.Content = control1;
                         control2.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2B_BOTTOM_RIGHT_CLOSE, null);
@@ -222,7 +221,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // For the blackout type, slot 1 takes the top-left blackout-open key. This is
                     // the last case that follows the one-key-varies pattern.
-                    case ModelInfo.ModelAppearanceType.Pico2BRLBlackout:
+                    case ModelAppearanceType.PicoKits.Pico2BRLBlackout:
                         control1.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_TOP_LEFT_BLACKOUT_OPEN, null);
                         csd.EngravingLocation1.Content = control1;
                         control2.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2B_BOTTOM_RIGHT_CLOSE, null);
@@ -238,8 +237,8 @@ namespace Belridor.Gulliver.RealisticControls
                     // and its parents, then the application resources, and throws if it finds the
                     // key nowhere. A misspelt key therefore stops the method partway, after the
                     // earlier slots in the case have already changed.
-                    case ModelInfo.ModelAppearanceType.Pico2BRLLightShade:
-                    case ModelInfo.ModelAppearanceType.Pico3BRLLightShade:
+                    case ModelAppearanceType.PicoKits.Pico2BRLLightShade:
+                    case ModelAppearanceType.PicoKits.Pico3BRLLightShade:
                         // Slot 1 shows the bulb icon, and slots 6 and 7 show the up and down
                         // arrows. The three-button light case below uses the same three resources.
                         csd.EngravingLocation1.Content = csd.FindResource("BulbIcon");
@@ -249,7 +248,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // Same three slots as the light/shade case, with the shade icon on slot 1 in
                     // place of the bulb. The arrows in slots 6 and 7 are the same up and down
                     // resources.
-                    case ModelInfo.ModelAppearanceType.Pico2BRLRollerShadeRaiseLower:
+                    case ModelAppearanceType.PicoKits.Pico2BRLRollerShadeRaiseLower:
                         csd.EngravingLocation1.Content = csd.FindResource("ShadeIcon");
                         csd.EngravingLocation6.Content = csd.FindResource("UpArrowIcon");
                         csd.EngravingLocation7.Content = csd.FindResource("DownArrowIcon");
@@ -258,7 +257,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // arrow resources, one named for arrows sharing a base and one for arrows
                     // sharing a point. The drape raise/lower cases near the end of the switch use
                     // the same pair, there in slots 3 and 11.
-                    case ModelInfo.ModelAppearanceType.Pico2BRLDrapeRaiseLower:
+                    case ModelAppearanceType.PicoKits.Pico2BRLDrapeRaiseLower:
                         csd.EngravingLocation1.Content = csd.FindResource("DrapeIcon");
                         csd.EngravingLocation6.Content = csd.FindResource("HorizontalUpDownArrowSameBaseIcon");
                         csd.EngravingLocation7.Content = csd.FindResource("HorizontalUpDownArrowSamePointIcon");
@@ -266,7 +265,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // A text case that uses the on and off keys for slots 1 and 2. Slot 3 gets the
                     // lower-center on key rather than the less key most text cases use, and slot 5
                     // keeps the 2BRL more key.
-                    case ModelInfo.ModelAppearanceType.PicoRimSceneOnlyDye:
+                    case ModelAppearanceType.PicoKits.PicoRimSceneOnlyDye:
                         control1.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_TOP_LEFT_ON, null);
                         csd.EngravingLocation1.Content = control1;
                         control2.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_BOTTOM_RIGHT_OFF, null);
@@ -279,7 +278,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // Four different keys: shade-up and shade-down for slots 1 and 2, and
                     // lower-center on and upper-center off for slots 3 and 5. It is the only case
                     // in this method that uses the upper-center off key.
-                    case ModelInfo.ModelAppearanceType.PicoRimSmartBulb:
+                    case ModelAppearanceType.PicoKits.PicoRimSmartBulb:
                         control1.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_BOTTOM_LEFT_SHADE_UP, null);
                         csd.EngravingLocation1.Content = control1;
                         control2.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_BOTTOM_RIGHT_SHADE_DOWN, null);
@@ -292,7 +291,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // Writes the same four keys as the light branch of the first case, and the
                     // same keys as the open/close light case above it, each placed right after its
                     // text is set.
-                    case ModelInfo.ModelAppearanceType.PicoRimSceneRaiseLower:
+                    case ModelAppearanceType.PicoKits.PicoRimSceneRaiseLower:
                         control1.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_TOP_LEFT_ON, null);
                         csd.EngravingLocation1.Content = control1;
                         control2.Text = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.PICO_CONFIG_2BRL_BOTTOM_RIGHT_OFF, null);
@@ -304,19 +303,19 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Only slot 1 is written, with the bulb icon. Slots 6 and 7 are left as they
                     // are, so arrows placed there by an earlier call on the same control remain.
-                    case ModelInfo.ModelAppearanceType.Pico2BRLLightfan:
+                    case ModelAppearanceType.PicoKits.Pico2BRLLightfan:
                         csd.EngravingLocation1.Content = csd.FindResource("BulbIcon");
                         break;
                     // Same three icons in the same slots as the stacked light/shade pair above:
                     // the bulb on slot 1, and the up and down arrows on slots 6 and 7.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLLight:
+                    case ModelAppearanceType.PicoKits.Pico3BRLLight:
                         csd.EngravingLocation1.Content = csd.FindResource("BulbIcon");
                         csd.EngravingLocation6.Content = csd.FindResource("UpArrowIcon");
                         csd.EngravingLocation7.Content = csd.FindResource("DownArrowIcon");
                         break;
                     // The kits type leaves every slot unchanged. The blocks built before the
                     // switch are simply dropped when the method returns.
-                    case ModelInfo.ModelAppearanceType.PicoKits:
+                    case ModelAppearanceType.PicoKits.PicoKits:
                         break;
                     // The architectural two-button family writes three slots. The first is the top
                     // button's top-left slot. The second is the bottom button's top-left slot with
@@ -325,36 +324,36 @@ namespace Belridor.Gulliver.RealisticControls
                     // resource. The suffix lists the layouts that use a slot. The three-button
                     // cases put their bottom icon in the _VA2BRL3B3BRL top-left slot, not the
                     // _VA2B one.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BDrape:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BDrape:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VADrapeOpenIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("VADrapeCloseIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Light-on icon on top, light-off icon on the bottom, and the same logo
                     // resource in the shared bottom-left slot.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BLight:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BLight:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("VALightOffIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // The appliance open/close type uses its own open and close resources in the
                     // same two top-left slots as the architectural cases, with the same logo.
-                    case ModelInfo.ModelAppearanceType.PicoApplianceOpenClose:
+                    case ModelAppearanceType.PicoKits.PicoApplianceOpenClose:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("AppliancePicoOpenIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("AppliancePicoCloseIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // The appliance light type is identical to the architectural light case: on
                     // and off icons plus the logo in the same three slots.
-                    case ModelInfo.ModelAppearanceType.PicoApplianceLight:
+                    case ModelAppearanceType.PicoKits.PicoApplianceLight:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("VALightOffIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // The international and hotel light types share this body, which matches the
                     // plain architectural light case slot for slot.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BLightInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BLightHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BLightInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BLightHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("VALightOffIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
@@ -362,7 +361,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // Adds a fourth slot, the top button's center slot with the _VA2B suffix,
                     // which gets the nightlight circle icon. The top-left on icon, bottom off icon
                     // and logo are the same as in the plain light case.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BLightNightlight:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BLightNightlight:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.TopButtonCenterEngravingLocation_VA2B.Content = csd.FindResource("VANightLightCircleIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("VALightOffIcon");
@@ -370,14 +369,14 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Power-on and power-off resources take the two top-left positions, and the
                     // logo goes in the usual shared bottom-left slot.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BPower:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BPower:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VAPowerOnIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("VAPowerOffIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Shade open and close icons on the top and bottom buttons, plus the logo, in
                     // the same three slots as the rest of this family.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BShade:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BShade:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VAShadeOpenIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("VAShadeCloseIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
@@ -386,35 +385,35 @@ namespace Belridor.Gulliver.RealisticControls
                     // ones. The bottom button has two center slots: _2BH for the main icon and
                     // _2BL for the logo. The logo resource here is the small variant, not the one
                     // the architectural cases use.
-                    case ModelInfo.ModelAppearanceType.PicoInternational2BSun:
+                    case ModelAppearanceType.PicoKits.PicoInternational2BSun:
                         csd.TopButtonCenterEngravingLocation_VA2B.Content = csd.FindResource("VAInternationalSunIconLarge");
                         csd.BottomButtonCenterEngravingLocation_2BH.Content = csd.FindResource("PowerIcon");
                         csd.BottomButtonCenterEngravingLocation_2BL.Content = csd.FindResource("VABelridorLogoSmall");
                         break;
                     // Same layout as the sun case: the moon icon replaces the sun in the top
                     // center slot, and the power icon and small logo are unchanged.
-                    case ModelInfo.ModelAppearanceType.PicoInternational2BMoon:
+                    case ModelAppearanceType.PicoKits.PicoInternational2BMoon:
                         csd.TopButtonCenterEngravingLocation_VA2B.Content = csd.FindResource("MoonIcon");
                         csd.BottomButtonCenterEngravingLocation_2BH.Content = csd.FindResource("PowerIcon");
                         csd.BottomButtonCenterEngravingLocation_2BL.Content = csd.FindResource("VABelridorLogoSmall");
                         break;
                     // Drape open and close icons go in the top and bottom center slots, with the
                     // small logo below them in the _2BL slot.
-                    case ModelInfo.ModelAppearanceType.PicoInternational2BDrape:
+                    case ModelAppearanceType.PicoKits.PicoInternational2BDrape:
                         csd.TopButtonCenterEngravingLocation_VA2B.Content = csd.FindResource("DrapeIconOpen");
                         csd.BottomButtonCenterEngravingLocation_2BH.Content = csd.FindResource("DrapeIconClose");
                         csd.BottomButtonCenterEngravingLocation_2BL.Content = csd.FindResource("VABelridorLogoSmall");
                         break;
                     // Home and away icons on the architectural two-button slots, with the
                     // full-size logo on the shared bottom-left slot.
-                    case ModelInfo.ModelAppearanceType.Pico2BHomeAway:
+                    case ModelAppearanceType.PicoKits.Pico2BHomeAway:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("ButtonHomeIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("ButtonAwayIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Alert and good-night icons on the same two slots as the home/away case, plus
                     // the logo.
-                    case ModelInfo.ModelAppearanceType.Pico2BAlertGoodNight:
+                    case ModelAppearanceType.PicoKits.Pico2BAlertGoodNight:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("ButtonAlertIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("ButtonGoodNightIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
@@ -422,14 +421,14 @@ namespace Belridor.Gulliver.RealisticControls
                     // Home and away shown through resources whose names say they are text images.
                     // Unlike the text cases further down, they are not EngravingTextBlocks, so the
                     // words are whatever those resources contain.
-                    case ModelInfo.ModelAppearanceType.Pico2BHomeAwayText:
+                    case ModelAppearanceType.PicoKits.Pico2BHomeAwayText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("HomeTextButtonIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("AwayTextButtonIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Alert and good-night as text-image resources, in the same slots as the
                     // home/away text case.
-                    case ModelInfo.ModelAppearanceType.Pico2BAlertGoodNightText:
+                    case ModelAppearanceType.PicoKits.Pico2BAlertGoodNightText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("AlertTextButtonIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("GoodNightTextButtonIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
@@ -440,7 +439,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // words use the one-argument constructor and whatever size it sets. The action
                     // word under the heading goes in a fourth slot, the top button's bottom-left
                     // slot with the _VA2B suffix.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BBlackoutText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BBlackoutText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Blackout", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Open");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Close");
@@ -448,7 +447,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Drape heading with the Open and Close words, in the same four slots as the
                     // blackout text case.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BDrapeText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BDrapeText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Drape", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Open");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Close");
@@ -456,14 +455,14 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Light heading with the words On and Off instead of Open and Close. The slots
                     // are the same as in the other two-button text cases.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BLightText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BLightText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Light", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("On");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Off");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Screen heading with Open and Close, in the same slot layout.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BScreenText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BScreenText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Screen", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Open");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Close");
@@ -474,7 +473,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // button's top-right slot at size 13, and no action words are written. The
                     // hotel case below repeats this body instead of sharing it through a stacked
                     // label.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BScreenInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BScreenInternational:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("Icon69");
                         csd.TopButtonTopRightEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Screen", 13);
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("Icon70");
@@ -482,14 +481,14 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Same four assignments as the international screen case just above, written
                     // out again for the hotel type.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BScreenHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BScreenHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("Icon69");
                         csd.TopButtonTopRightEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Screen", 13);
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("Icon70");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Shade heading with the Open and Close words, in the usual text-family slots.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BShadeText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BShadeText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Shade", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Open");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Close");
@@ -497,14 +496,14 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The digit is part of the literal heading string "Shade 1". Changing the
                     // number means editing the string; nothing is computed from it.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BShade1Text:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BShade1Text:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Shade 1", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Open");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Close");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Same as the case above with the heading "Shade 2".
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BShade2Text:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BShade2Text:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Shade 2", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Open");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Close");
@@ -512,7 +511,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Sheer heading with Open and Close. This is the last of the two-button text
                     // cases.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BSheerText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BSheerText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Sheer", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Open");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = new EngravingTextBlock("Close");
@@ -524,7 +523,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // international and hotel variants instead use the raise button's left slot
                     // and the lower button's right slot. They put the off or close icon in the
                     // bottom top-left slot with the _VA2BRL3B3BRL suffix.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BRLDrape:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BRLDrape:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VADrapeOpenIcon");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VADrapeSpreadIcon");
                         csd.LowerButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VADrapeCoverIcon");
@@ -532,7 +531,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Light-on icon on top, the shared raise and lower icons in the center slots,
                     // and the logo at the bottom.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BRLLight:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BRLLight:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -541,7 +540,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // Adds an off icon on the bottom button, and moves the raise and lower icons
                     // to the left and right slots. The bottom slot is the _VA2BRL3B3BRL one, not
                     // the _VA2B slot used by the two-button cases.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BRLLightOnOff:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BRLLightOnOff:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonRightEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -551,7 +550,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // The international shade type uses the resources named Icon72 on top and
                     // Icon71 on the bottom button. Several international and hotel 3BRL cases
                     // further down use the same pair in the same slots.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BRLShadeInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BRLShadeInternational:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("Icon72");
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonRightEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -560,8 +559,8 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The international and hotel light types share this body, which matches the
                     // OnOff light case above slot for slot.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BRLLightInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BRLLightHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BRLLightInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BRLLightHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonRightEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -571,7 +570,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // Shade-open icon on top, raise and lower in the center slots, and the logo.
                     // There is no bottom icon, like the plain drape and light cases of this
                     // family.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BRLShade:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BRLShade:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VAShadeOpenIcon");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -581,7 +580,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // with the _VA2BRL3B3BRL suffix, not the _VA2B slot used by the two-button
                     // text cases. Off goes to the matching _VA2BRL3B3BRL bottom slot. The raise
                     // and lower center icons sit between the two.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural2BRLLightText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural2BRLLightText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Light", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2BRL3B3BRL.Content = new EngravingTextBlock("On");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -593,14 +592,14 @@ namespace Belridor.Gulliver.RealisticControls
                     // _4B suffix, and puts the logo in the bottom-left slot named with _4Button.
                     // The raise and lower slots often hold scene, preset or group icons, so their
                     // names mark a position on the remote, not what the button does.
-                    case ModelInfo.ModelAppearanceType.Pico4BLightScene:
+                    case ModelAppearanceType.PicoKits.Pico4BLightScene:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("OnButtonSixIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("VALightShadeLowerIcon");
                         csd.BottomButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("OnButtonIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_4Button.Content = csd.FindResource("VABelridorLogo");
                         break;
-                    case ModelInfo.ModelAppearanceType.Pico4BPowerGroups:
+                    case ModelAppearanceType.PicoKits.Pico4BPowerGroups:
                         // Four power resources named one to four, one per button from top to
                         // bottom, with the logo below.
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("PowerWithOne");
@@ -611,7 +610,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Scene icon on top, the on icon on the raise position, and shade open and
                     // close icons on the lower and bottom positions.
-                    case ModelInfo.ModelAppearanceType.Pico4BLightShade:
+                    case ModelAppearanceType.PicoKits.Pico4BLightShade:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("OnButtonSixIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("OnButtonIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("ShadeOpenIcon");
@@ -620,7 +619,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Shade open and close on the top and bottom positions, with the shared raise
                     // and lower icons between them.
-                    case ModelInfo.ModelAppearanceType.Pico4BShadeRaiseLower:
+                    case ModelAppearanceType.PicoKits.Pico4BShadeRaiseLower:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("ShadeOpenIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -629,7 +628,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Three preset icons named six, five and four from the top down, followed by
                     // the off icon on the bottom position.
-                    case ModelInfo.ModelAppearanceType.Pico4BLightPreset:
+                    case ModelAppearanceType.PicoKits.Pico4BLightPreset:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("OnButtonSixIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("OnButtonFiveIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("OnButtonFourIcon");
@@ -638,7 +637,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Shade presets from fully open at the top, through the resources named for 75
                     // and 25 percent open, to closed at the bottom.
-                    case ModelInfo.ModelAppearanceType.Pico4BShadePreset:
+                    case ModelAppearanceType.PicoKits.Pico4BShadePreset:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("ShadeOpenIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("Shade75PercentOpenIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("Shade25PercentOpenIcon");
@@ -647,7 +646,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Group-one and group-two icons on the top and lower positions. The plain
                     // on-button resource is requested for both the raise and the bottom positions.
-                    case ModelInfo.ModelAppearanceType.Pico4BLightTwoGroup:
+                    case ModelAppearanceType.PicoKits.Pico4BLightTwoGroup:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("OnButtonOneIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("OnButtonIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("OnButtonTwoIcon");
@@ -656,7 +655,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Shade open icons for group one and group two on the top and lower positions.
                     // The close resource is requested for both the raise and bottom positions.
-                    case ModelInfo.ModelAppearanceType.Pico4BShadeTwoGroup:
+                    case ModelAppearanceType.PicoKits.Pico4BShadeTwoGroup:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("ShadeOpenIconWithOne");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("ShadeCloseIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("ShadeOpenIconWithTwo");
@@ -666,7 +665,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // The international four-button layout uses the _4BH center slots, one per
                     // button, and the small logo in the _4BL slot. The slots and the order of
                     // buttons are the same in the other international four-button cases.
-                    case ModelInfo.ModelAppearanceType.Pico4BInternationalSun:
+                    case ModelAppearanceType.PicoKits.Pico4BInternationalSun:
                         csd.TopButtonCenterEngravingLocation_4BH.Content = csd.FindResource("VAInternationalSunIconLarge");
                         csd.RaiseButtonCenterEngravingLocation_4BH.Content = csd.FindResource("VACustomSunIconLarge");
                         csd.LowerButtonCenterEngravingLocation_4BH.Content = csd.FindResource("LowSunIcon");
@@ -675,7 +674,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Sun icon on top, the raise and lower icons in the middle, and power on the
                     // bottom button.
-                    case ModelInfo.ModelAppearanceType.Pico4BInternationalRaiseLower:
+                    case ModelAppearanceType.PicoKits.Pico4BInternationalRaiseLower:
                         csd.TopButtonCenterEngravingLocation_4BH.Content = csd.FindResource("VAInternationalSunIconLarge");
                         csd.RaiseButtonCenterEngravingLocation_4BH.Content = csd.FindResource("RaiseIcon");
                         csd.LowerButtonCenterEngravingLocation_4BH.Content = csd.FindResource("LowerIcon");
@@ -684,7 +683,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Same as the international sun case, except that the moon icon takes the
                     // lower position.
-                    case ModelInfo.ModelAppearanceType.Pico4BInternationalSunMoon:
+                    case ModelAppearanceType.PicoKits.Pico4BInternationalSunMoon:
                         csd.TopButtonCenterEngravingLocation_4BH.Content = csd.FindResource("VAInternationalSunIconLarge");
                         csd.RaiseButtonCenterEngravingLocation_4BH.Content = csd.FindResource("VACustomSunIconLarge");
                         csd.LowerButtonCenterEngravingLocation_4BH.Content = csd.FindResource("MoonIcon");
@@ -693,7 +692,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Blind open and close on the top and bottom buttons, with the raise and lower
                     // icons between them.
-                    case ModelInfo.ModelAppearanceType.Pico4BInternationalBlind:
+                    case ModelAppearanceType.PicoKits.Pico4BInternationalBlind:
                         csd.TopButtonCenterEngravingLocation_4BH.Content = csd.FindResource("BlindOpen");
                         csd.RaiseButtonCenterEngravingLocation_4BH.Content = csd.FindResource("RaiseIcon");
                         csd.LowerButtonCenterEngravingLocation_4BH.Content = csd.FindResource("LowerIcon");
@@ -702,7 +701,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Drape open and close icons on the outer buttons, and the drape open and
                     // drape close resources on the raise and lower positions.
-                    case ModelInfo.ModelAppearanceType.Pico4BInternationalDrape:
+                    case ModelAppearanceType.PicoKits.Pico4BInternationalDrape:
                         csd.TopButtonCenterEngravingLocation_4BH.Content = csd.FindResource("DrapeIconOpen");
                         csd.RaiseButtonCenterEngravingLocation_4BH.Content = csd.FindResource("DrapeOpen");
                         csd.LowerButtonCenterEngravingLocation_4BH.Content = csd.FindResource("DrapeClose");
@@ -711,7 +710,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Drape open on top, drape close on the raise position, blind open on the
                     // lower position and drape close again on the bottom.
-                    case ModelInfo.ModelAppearanceType.Pico4BInternationalDrapeBlind:
+                    case ModelAppearanceType.PicoKits.Pico4BInternationalDrapeBlind:
                         csd.TopButtonCenterEngravingLocation_4BH.Content = csd.FindResource("DrapeIconOpen");
                         csd.RaiseButtonCenterEngravingLocation_4BH.Content = csd.FindResource("DrapeIconClose");
                         csd.LowerButtonCenterEngravingLocation_4BH.Content = csd.FindResource("BlindOpen");
@@ -721,7 +720,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // Scene types of the four-button layout: the six-style on icon on top and the
                     // plain on icon at the bottom. The middle two positions change from case to
                     // case.
-                    case ModelInfo.ModelAppearanceType.Pico4BSceneEntertainMovie:
+                    case ModelAppearanceType.PicoKits.Pico4BSceneEntertainMovie:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("OnButtonSixIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("ButtonEntertainIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("ButtonMovieIcon");
@@ -730,7 +729,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Cooking and dining icons on the middle two positions. The top, bottom and
                     // logo are the same as in the entertain/movie case.
-                    case ModelInfo.ModelAppearanceType.Pico4BSceneCookingDining:
+                    case ModelAppearanceType.PicoKits.Pico4BSceneCookingDining:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("OnButtonSixIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("ButtonCookingIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("ButtonDiningIcon");
@@ -739,7 +738,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Entertain and relax icons on the middle positions, with the rest as in the
                     // other scene cases.
-                    case ModelInfo.ModelAppearanceType.Pico4BSceneEntertainRelax:
+                    case ModelAppearanceType.PicoKits.Pico4BSceneEntertainRelax:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("OnButtonSixIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("ButtonEntertainIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("ButtonRelaxIcon");
@@ -748,7 +747,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Numbered icons one to four from top to bottom, the first one combined with a
                     // light. The logo goes below.
-                    case ModelInfo.ModelAppearanceType.Pico4BNumbered:
+                    case ModelAppearanceType.PicoKits.Pico4BNumbered:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("ButtonOneWithLightIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("ButtonTwoIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("ButtonThreeIcon");
@@ -757,7 +756,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The text variants of the scene cases use text-image resources: bright on
                     // top, off at the bottom, and the scene words on the middle positions.
-                    case ModelInfo.ModelAppearanceType.Pico4BTextEntertainMovie:
+                    case ModelAppearanceType.PicoKits.Pico4BTextEntertainMovie:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("BrightTextButtonIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("EntertainTextButtonIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("MovieTextButtonIcon");
@@ -766,7 +765,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Cooking and dining words on the middle positions, with bright and off as in
                     // the case above.
-                    case ModelInfo.ModelAppearanceType.Pico4BTextCookingDining:
+                    case ModelAppearanceType.PicoKits.Pico4BTextCookingDining:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("BrightTextButtonIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("CookingTextButtonIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("DiningTextButtonIcon");
@@ -775,7 +774,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Entertain and relax words on the middle positions, with the same outer
                     // words.
-                    case ModelInfo.ModelAppearanceType.Pico4BTextEntertainRelax:
+                    case ModelAppearanceType.PicoKits.Pico4BTextEntertainRelax:
                         csd.TopButtonTopLeftEngravingLocation_4B.Content = csd.FindResource("BrightTextButtonIcon");
                         csd.RaiseButtonCenterEngravingLocation_4B.Content = csd.FindResource("EntertainTextButtonIcon");
                         csd.LowerButtonCenterEngravingLocation_4B.Content = csd.FindResource("RelaxTextButtonIcon");
@@ -786,14 +785,14 @@ namespace Belridor.Gulliver.RealisticControls
                     // slot has the _VA3B suffix. The bottom button's icon goes in the
                     // _VA2BRL3B3BRL top-left slot shared with the 2BRL cases. The logo slot is the
                     // same shared bottom-left one.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BDrape:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BDrape:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VADrapeOpenIcon");
                         csd.MiddleButtonTopLeftEngravingLocation_VA3B.Content = csd.FindResource("VADrapePresetIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2BRL3B3BRL.Content = csd.FindResource("VADrapeCloseIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Light on, light preset and light off, from top to bottom.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BLight:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BLight:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.MiddleButtonTopLeftEngravingLocation_VA3B.Content = csd.FindResource("VALightPresetIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2BRL3B3BRL.Content = csd.FindResource("VALightOffIcon");
@@ -801,7 +800,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The favorite variant requests the light-on resource for both the top and
                     // middle slots. Only the bottom off icon and the logo differ from the top one.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BLightFavorite:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BLightFavorite:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.MiddleButtonTopLeftEngravingLocation_VA3B.Content = csd.FindResource("VALightOnIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2BRL3B3BRL.Content = csd.FindResource("VALightOffIcon");
@@ -809,15 +808,15 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The international and hotel light types share this body, which matches the
                     // plain three-button light case.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BLightInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BLightHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BLightInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BLightHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.MiddleButtonTopLeftEngravingLocation_VA3B.Content = csd.FindResource("VALightPresetIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2BRL3B3BRL.Content = csd.FindResource("VALightOffIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Shade open, shade preset and shade close, plus the logo.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BShade:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BShade:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VAShadeOpenIcon");
                         csd.MiddleButtonTopLeftEngravingLocation_VA3B.Content = csd.FindResource("VAShadePresetIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2BRL3B3BRL.Content = csd.FindResource("VAShadeCloseIcon");
@@ -826,7 +825,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // Three-button text case with a size-13 Light heading and the words On, Preset
                     // and Off. On uses the _VA2BRL3B3BRL bottom-left slot of the top button, and
                     // Preset uses the middle button's _VA3B slot.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BLightText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BLightText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Light", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2BRL3B3BRL.Content = new EngravingTextBlock("On");
                         csd.MiddleButtonTopLeftEngravingLocation_VA3B.Content = new EngravingTextBlock("Preset");
@@ -835,7 +834,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The 3BRL cases use the same slot names as the 2BRL ones, so this body writes
                     // exactly what the 2BRL drape case writes.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLDrape:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLDrape:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VADrapeOpenIcon");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VADrapeSpreadIcon");
                         csd.LowerButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VADrapeCoverIcon");
@@ -843,7 +842,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Same four slots and resources as the 2BRL light case: on icon, center raise
                     // and lower, and the logo.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLLight:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLLight:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -851,7 +850,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Same as the 2BRL OnOff light case: the raise and lower icons sit in the left
                     // and right slots, and the off icon goes on the bottom button.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLLightOnOff:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLLightOnOff:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonRightEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -863,7 +862,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // top-left and raise-left stay shared. This variant also writes the word Audio
                     // at size 13 in the top-right slot. That word is the only difference from the
                     // other audio case below.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLAudio2:
+                    case ModelAppearanceType.PicoKits.Pico3BRLAudio2:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("PlayPauseIcon");
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonRightEngravingLocation_3BRLAudioPico.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -874,7 +873,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // The ceiling-fan type reuses the audio slots: fan on and fan off in the
                     // top-left and audio bottom slots, the raise and lower icons, and the logo in
                     // the audio logo slot.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLLightCeilingFan:
+                    case ModelAppearanceType.PicoKits.Pico3BRLLightCeilingFan:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("FanOnIcon");
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonRightEngravingLocation_3BRLAudioPico.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -883,7 +882,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Same five assignments as the first audio case, without the Audio word. The
                     // top-right slot is left as it was.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLAudioPico:
+                    case ModelAppearanceType.PicoKits.Pico3BRLAudioPico:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("PlayPauseIcon");
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonRightEngravingLocation_3BRLAudioPico.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -892,8 +891,8 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The international and hotel light types share this body. It matches the 3BRL
                     // OnOff light case.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLLightInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLLightHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLLightInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLLightHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonRightEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -902,7 +901,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Like the OnOff light case, plus the middle button's center slot with the
                     // _VA3BRL suffix, which gets the nightlight moon icon.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLLightNightlight:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLLightNightlight:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VALightOnIcon");
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonRightEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -912,7 +911,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Shade open on top, raise and lower in the center slots, and the logo, as in
                     // the 2BRL shade case.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLShade:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLShade:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VAShadeOpenIcon");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -921,8 +920,8 @@ namespace Belridor.Gulliver.RealisticControls
                     // The international and hotel shade types share this body: Icon72 and Icon71
                     // on the outer buttons, with the raise and lower icons in the left and right
                     // slots.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLShadeInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLShadeHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLShadeInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLShadeHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("Icon72");
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
                         csd.LowerButtonRightEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeLowerIcon");
@@ -931,7 +930,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Blackout heading at size 13 with the words Open and Close, and the shared
                     // raise and lower icons in the center slots.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLBlackoutText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLBlackoutText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Blackout", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2BRL3B3BRL.Content = new EngravingTextBlock("Open");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -942,8 +941,8 @@ namespace Belridor.Gulliver.RealisticControls
                     // The international and hotel blackout types put the resource named Icon72
                     // top-left and the word Blackout top-right. Raise and lower go in the left and
                     // right slots, and Icon71 on the bottom button.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLBlackoutInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLBlackoutHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLBlackoutInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLBlackoutHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("Icon72");
                         csd.TopButtonTopRightEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Blackout", 13);
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -953,7 +952,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The blind text type uses the blind raise and lower resources instead of the
                     // light/shade ones used by the other text cases of this family.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLBlindText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLBlindText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Blind", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2BRL3B3BRL.Content = new EngravingTextBlock("Open");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VABlindRaiseIcon");
@@ -964,8 +963,8 @@ namespace Belridor.Gulliver.RealisticControls
                     // The international and hotel blind types use the resources named Icon68 and
                     // Icon67 on the raise and lower slots in place of the shared raise and lower
                     // icons.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLBlindInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLBlindHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLBlindInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLBlindHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("Icon72");
                         csd.TopButtonTopRightEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Blind", 13);
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("Icon68");
@@ -975,7 +974,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Drape heading with Open and Close, and the drape spread and cover icons on
                     // the center slots, as in the drape icon cases.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLDrapeText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLDrapeText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Drape", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2BRL3B3BRL.Content = new EngravingTextBlock("Open");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VADrapeSpreadIcon");
@@ -985,7 +984,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Light heading with On and Off in the same slots as the 2BRL light text case,
                     // with raise and lower in the centers.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLLightText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLLightText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Light", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2BRL3B3BRL.Content = new EngravingTextBlock("On");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -994,7 +993,7 @@ namespace Belridor.Gulliver.RealisticControls
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Screen heading with Open and Close, and the shared raise and lower icons.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLScreenText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLScreenText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Screen", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2BRL3B3BRL.Content = new EngravingTextBlock("Open");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -1003,7 +1002,7 @@ namespace Belridor.Gulliver.RealisticControls
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Shade heading with Open and Close, and the shared raise and lower icons.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLShadeText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLShadeText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Shade", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2BRL3B3BRL.Content = new EngravingTextBlock("Open");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -1013,8 +1012,8 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The international and hotel shade-text types share this body. It matches the
                     // international blackout case with the word Shade in place of Blackout.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLShadeTextInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLShadeTextHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLShadeTextInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLShadeTextHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("Icon72");
                         csd.TopButtonTopRightEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Shade", 13);
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -1026,7 +1025,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // differences. It adds the resource named VABrownThrasherIcon in the middle
                     // button's center slot. It uses the shared raise and lower icons, not Icon68
                     // and Icon67.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLBlindCustom:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLBlindCustom:
                         csd.MiddleButtonCenterEngravingLocation_VA3BRL.Content = csd.FindResource("VABrownThrasherIcon");
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("Icon72");
                         csd.TopButtonTopRightEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Blind", 13);
@@ -1038,7 +1037,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // Shade/blind combination icon on top, the resources named Icon68 and Icon67
                     // on the raise and lower slots, and Icon71 on the bottom button, like the
                     // international blind case.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLShadeBlind:
+                    case ModelAppearanceType.PicoKits.Pico3BRLShadeBlind:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("ShadeBlindIcon");
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("Icon68");
                         csd.LowerButtonRightEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("Icon67");
@@ -1047,7 +1046,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The heading string "Shade 1" includes its number, with Open and Close and
                     // the center raise and lower icons.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLShade1Text:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLShade1Text:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Shade 1", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2BRL3B3BRL.Content = new EngravingTextBlock("Open");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -1056,7 +1055,7 @@ namespace Belridor.Gulliver.RealisticControls
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Same layout as the case above with the heading "Shade 2".
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLShade2Text:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLShade2Text:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Shade 2", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2BRL3B3BRL.Content = new EngravingTextBlock("Open");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -1065,7 +1064,7 @@ namespace Belridor.Gulliver.RealisticControls
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Sheer heading with Open and Close and the shared center icons.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLSheerText:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLSheerText:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Sheer", 13);
                         csd.TopButtonBottomLeftEngravingLocation_VA2BRL3B3BRL.Content = new EngravingTextBlock("Open");
                         csd.RaiseButtonCenterEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -1075,8 +1074,8 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The international and hotel sheer types share this body. It is the
                     // international text pattern with the word Sheer.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLSheerInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLSheerHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLSheerInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLSheerHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("Icon72");
                         csd.TopButtonTopRightEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Sheer", 13);
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -1085,8 +1084,8 @@ namespace Belridor.Gulliver.RealisticControls
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         break;
                     // Same pattern with the word Skylight in the top-right slot.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLSkylightInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLSkylightHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLSkylightInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLSkylightHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("Icon72");
                         csd.TopButtonTopRightEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Skylight", 13);
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -1096,8 +1095,8 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Same pattern with the word Drapery. This is the last of the international
                     // and hotel 3BRL cases.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLDraperyInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BRLDraperyHotel:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLDraperyInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BRLDraperyHotel:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("Icon72");
                         csd.TopButtonTopRightEngravingLocation_VA2B2BRL3B3BRL.Content = new EngravingTextBlock("Drapery", 13);
                         csd.RaiseButtonLeftEngravingLocation_VA2BRL3BRL.Content = csd.FindResource("VALightShadeRaiseIcon");
@@ -1108,39 +1107,39 @@ namespace Belridor.Gulliver.RealisticControls
                     // The numbered preset layout uses EngravingLocation 8, 9 and 10. Two-preset
                     // types such as this one write 8 and 10 and leave 9 untouched. Three-preset
                     // types write all three. Each body here is shared by two stacked types.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLLight2:
-                    case ModelInfo.ModelAppearanceType.PicoRimSceneOnly2:
+                    case ModelAppearanceType.PicoKits.Pico3BRLLight2:
+                    case ModelAppearanceType.PicoKits.PicoRimSceneOnly2:
                         csd.EngravingLocation8.Content = csd.FindResource("BulbOn");
                         csd.EngravingLocation10.Content = csd.FindResource("BulbOff");
                         break;
                     // Roller blind at one third and fully lowered, on slots 8 and 10. Slot 9 keeps
                     // its previous content.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLShade2BlindSingleDouble:
+                    case ModelAppearanceType.PicoKits.Pico3BRLShade2BlindSingleDouble:
                         csd.EngravingLocation8.Content = csd.FindResource("RollerBlindOneThird");
                         csd.EngravingLocation10.Content = csd.FindResource("RollerBlindFull");
                         break;
                     // The curtain version of the case above: one third and full curtain on slots 8
                     // and 10.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLDrape2BlindSingleDouble:
+                    case ModelAppearanceType.PicoKits.Pico3BRLDrape2BlindSingleDouble:
                         csd.EngravingLocation8.Content = csd.FindResource("CurtainOneThird");
                         csd.EngravingLocation10.Content = csd.FindResource("CurtainFull");
                         break;
                     // Three presets: bulb on, bulb medium and bulb off, on slots 8, 9 and 10 from
                     // first to last.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLScene2:
-                    case ModelInfo.ModelAppearanceType.PicoRimSceneOnlyDye2:
+                    case ModelAppearanceType.PicoKits.Pico3BRLScene2:
+                    case ModelAppearanceType.PicoKits.PicoRimSceneOnlyDye2:
                         csd.EngravingLocation8.Content = csd.FindResource("BulbOn");
                         csd.EngravingLocation9.Content = csd.FindResource("BulbMedium");
                         csd.EngravingLocation10.Content = csd.FindResource("BulbOff");
                         break;
                     // Roller blind at one third, two thirds and full, on slots 8, 9 and 10.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLShade2:
+                    case ModelAppearanceType.PicoKits.Pico3BRLShade2:
                         csd.EngravingLocation8.Content = csd.FindResource("RollerBlindOneThird");
                         csd.EngravingLocation9.Content = csd.FindResource("RollerBlindTwoThird");
                         csd.EngravingLocation10.Content = csd.FindResource("RollerBlindFull");
                         break;
                     // Curtain at one third, two thirds and full, on slots 8, 9 and 10.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLDrape2:
+                    case ModelAppearanceType.PicoKits.Pico3BRLDrape2:
                         csd.EngravingLocation8.Content = csd.FindResource("CurtainOneThird");
                         csd.EngravingLocation9.Content = csd.FindResource("CurtainTwoThird");
                         csd.EngravingLocation10.Content = csd.FindResource("CurtainFull");
@@ -1148,8 +1147,8 @@ namespace Belridor.Gulliver.RealisticControls
                     // The raise/lower variants add arrows in slots 3 and 11. Slot 3 is the same
                     // EngravingLocation3 that holds control3's text in the text cases, so that
                     // slot shows text or an arrow depending on the appearance type.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLLight2RaiseLower:
-                    case ModelInfo.ModelAppearanceType.PicoRimSceneOnly2RaiseLower:
+                    case ModelAppearanceType.PicoKits.Pico3BRLLight2RaiseLower:
+                    case ModelAppearanceType.PicoKits.PicoRimSceneOnly2RaiseLower:
                         csd.EngravingLocation8.Content = csd.FindResource("BulbOn");
                         csd.EngravingLocation10.Content = csd.FindResource("BulbOff");
                         csd.EngravingLocation3.Content = csd.FindResource("UpArrowIcon");
@@ -1157,7 +1156,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Roller blind one-third and full on slots 8 and 10, with up and down arrows
                     // on slots 3 and 11.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLShade2BlindSingleDoubleRaiseLower:
+                    case ModelAppearanceType.PicoKits.Pico3BRLShade2BlindSingleDoubleRaiseLower:
                         csd.EngravingLocation8.Content = csd.FindResource("RollerBlindOneThird");
                         csd.EngravingLocation10.Content = csd.FindResource("RollerBlindFull");
                         csd.EngravingLocation3.Content = csd.FindResource("UpArrowIcon");
@@ -1165,7 +1164,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // The curtain variant uses the horizontal arrow pair on slots 3 and 11 instead
                     // of the vertical arrows.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLDrape2BlindSingleDoubleRaiseLower:
+                    case ModelAppearanceType.PicoKits.Pico3BRLDrape2BlindSingleDoubleRaiseLower:
                         csd.EngravingLocation8.Content = csd.FindResource("CurtainOneThird");
                         csd.EngravingLocation10.Content = csd.FindResource("CurtainFull");
                         csd.EngravingLocation3.Content = csd.FindResource("HorizontalUpDownArrowSameBaseIcon");
@@ -1173,8 +1172,8 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Bulb on and bulb off on slots 8 and 10, plus the up and down arrows on slots
                     // 3 and 11. Two stacked types share this body.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLScene2RaiseLower:
-                    case ModelInfo.ModelAppearanceType.PicoRimSceneOnlyDye2RaiseLower:
+                    case ModelAppearanceType.PicoKits.Pico3BRLScene2RaiseLower:
+                    case ModelAppearanceType.PicoKits.PicoRimSceneOnlyDye2RaiseLower:
                         csd.EngravingLocation8.Content = csd.FindResource("BulbOn");
                         csd.EngravingLocation10.Content = csd.FindResource("BulbOff");
                         csd.EngravingLocation3.Content = csd.FindResource("UpArrowIcon");
@@ -1182,7 +1181,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Roller blind one-third and full with vertical arrows, in the same four slots
                     // as the other raise/lower cases.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLShade2RaiseLower:
+                    case ModelAppearanceType.PicoKits.Pico3BRLShade2RaiseLower:
                         csd.EngravingLocation8.Content = csd.FindResource("RollerBlindOneThird");
                         csd.EngravingLocation10.Content = csd.FindResource("RollerBlindFull");
                         csd.EngravingLocation3.Content = csd.FindResource("UpArrowIcon");
@@ -1190,7 +1189,7 @@ namespace Belridor.Gulliver.RealisticControls
                         break;
                     // Curtain one-third and full with the horizontal arrow pair, in the same four
                     // slots.
-                    case ModelInfo.ModelAppearanceType.Pico3BRLDrape2RaiseLower:
+                    case ModelAppearanceType.PicoKits.Pico3BRLDrape2RaiseLower:
                         csd.EngravingLocation8.Content = csd.FindResource("CurtainOneThird");
                         csd.EngravingLocation10.Content = csd.FindResource("CurtainFull");
                         csd.EngravingLocation3.Content = csd.FindResource("HorizontalUpDownArrowSameBaseIcon");
@@ -1200,7 +1199,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // slots, adds the logo, and then gives Details a fixed margin. No case in this
                     // method restores that margin, so it stays after a later call for another
                     // type.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BSecurity:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BSecurity:
                         csd.TopButtonTopLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("ServiceIcon");
                         csd.BottomButtonTopLeftEngravingLocation_VA2B.Content = csd.FindResource("PrivacyIcon");
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
@@ -1212,8 +1211,8 @@ namespace Belridor.Gulliver.RealisticControls
                     // alignment. Every architectural case uses this slot for its logo and none
                     // resets these two properties. A later call on the same control therefore
                     // draws the logo centred, with this margin.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BSecurityInternational:
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BHotelSecurity:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BSecurityInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BHotelSecurity:
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Content = csd.FindResource("VABelridorLogo");
                         // Left margin 5 and bottom margin 18; the top and right margins are zero.
                         csd.BottomButtonBottomLeftEngravingLocation_VA2B2BRL3B3BRL.Margin = new Thickness(5, 0, 0, 18);
@@ -1223,7 +1222,7 @@ namespace Belridor.Gulliver.RealisticControls
                     // center, the bottom center with the _VA2BH suffix, and a bottom-center logo
                     // slot with the _VA2BL suffix. It sets Details to the same fixed margin values
                     // as the security case.
-                    case ModelInfo.ModelAppearanceType.PicoArchitectural3BHotelSecurityInternational:
+                    case ModelAppearanceType.PicoKits.PicoArchitectural3BHotelSecurityInternational:
                         csd.TopButtonCenterEngravingLocation_VA2B.Content = csd.FindResource("CoridorLight");
                         csd.BottomButtonCenterEngravingLocation_VA2BH.Content = csd.FindResource("PrivacyIcon");
                         csd.BottomButtonBottomCenterEngravingLocation_VA2BL.Content = csd.FindResource("VABelridorLogo");

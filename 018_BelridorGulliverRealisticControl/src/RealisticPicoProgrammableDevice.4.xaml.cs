@@ -8,7 +8,6 @@
  * were in before the call.
  */
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.ModelViews.ModelViewUtilities;
 using System.Windows;
 
 namespace Belridor.Gulliver.RealisticControls

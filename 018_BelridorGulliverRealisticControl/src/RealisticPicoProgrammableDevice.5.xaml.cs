@@ -103,7 +103,7 @@ namespace Belridor.Gulliver.RealisticControls
                     break;
                 // This kit uses the same "PICO_2B_Firecrest" brush for both the white/gray and the
                 // light shapes, and only the dark shape gets its own resource.
-                case ModelAppearanceType.PicoKits.PICO_2B_Firecrest:
+                case ModelAppearanceType.PicoKits.Pico2BFirecrest:
                     csd.Pico_Buttons.Fill = csd.FindResource("PICO_2B_Firecrest") as DrawingBrush;
                     csd.Pico_Buttons_For_Light_Colors.Fill = csd.FindResource("PICO_2B_Firecrest") as DrawingBrush;
                     csd.Pico_Buttons_For_Dark_Colors.Fill = csd.FindResource("PICO_2B_Firecrest_Dark") as DrawingBrush;
@@ -281,7 +281,7 @@ namespace Belridor.Gulliver.RealisticControls
                 case ModelAppearanceType.PicoKits.MRF5_4BD:
                 case ModelAppearanceType.PicoKits.MRF5_4BRLD:
                 case ModelAppearanceType.PicoKits.PICO_4B:
-                case ModelAppearanceType.PicoKits.PICO_4BRL:
+                case ModelAppearanceType.PicoKits.Pico4BRL:
                 case ModelAppearanceType.PicoKits.PICO_4BL:
                 case ModelAppearanceType.PicoKits.PICO_4BRL_BL:
                 case ModelAppearanceType.PicoKits.PJS4:

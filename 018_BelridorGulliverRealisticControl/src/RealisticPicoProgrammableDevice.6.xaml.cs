@@ -15,25 +15,6 @@ namespace Belridor.Gulliver.RealisticControls
     public partial class RealisticPicoProgrammableDevice
     {
         /// <summary>
-        /// Faceplate colour code read by UpdateButtons and matched exactly against fixed codes.
-        /// Null or an unlisted code falls to the light-colour branch. The setter raises nothing, so
-        /// changing it redraws nothing until UpdateButtons runs again.
-        /// </summary>
-        public string PicoColor { get; set; }
-
-        /// <summary>
-        /// Written by UpdateButtons: white for the dark codes, otherwise black at alpha 192 of 255,
-        /// about 75% opaque.
-        /// </summary>
-        public Brush PicoEngravingColor1 { get; set; }
-
-        /// <summary>
-        /// Differs from PicoEngravingColor1 only for "WG", where this one is white and the first is
-        /// translucent black.
-        /// </summary>
-        public Brush PicoEngravingColor2 { get; set; }
-
-        /// <summary>
         /// Sets every named engraving element to Collapsed, so none draws or takes layout space.
         /// Nothing in this code makes them visible again. It is static and works on the instance
         /// passed in, so that instance's InitializeComponent must already have run.

@@ -5,16 +5,9 @@
  * with the old and new values. The two engraving brushes have no callback, so they affect only
  * what reads them.
  */
-using Belridor.Gulliver.CommonWpfControls.Libraries;
-using Belridor.Gulliver.ControlHelper.Abstractions;
-using Belridor.Gulliver.CoreInfrastructure.Events;
-using Belridor.Gulliver.CoreInfrastructure.Extension;
-using Belridor.Gulliver.CoreInfrastructure.Messages;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.DesignTimeProperties;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ScreenInfo;
 using System;
 using System.Windows;
 using System.Windows.Controls;

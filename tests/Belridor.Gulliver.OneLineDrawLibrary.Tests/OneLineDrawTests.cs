@@ -3,6 +3,8 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.OneLineDrawLibrary;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
+using Belridor.Gulliver.OneLineDrawLibrary.Report;
+using Belridor.Gulliver.DomainObjects.OneLine;
 using WW.Cad.IO;
 using WW.Cad.Model;
 using WW.Cad.Model.Entities;
@@ -76,5 +78,28 @@ public class OneLineDrawTests
         Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 0).ToArgb(), style.ModelNumberStyle.LayerColor.Value.ToArgb());
         Assert.False(style.QuantityStyle.IsEnabled || style.FaceplateStyle.IsEnabled || style.ShouldCombineNameAndLocation);
         Assert.True(DeviceDecoratorStyle.GetStyleForRiserOptions(PreferenceEnumerations.RiserReportOptions.All).ShouldCombineNameAndLocation);
+    }
+
+    /// <summary>
+    /// The one-line grid that the grid makers fill and the page breakers read: eight fixed rows, and columns grown in
+    /// whole steps of 12 to take an item past the end, the earlier items kept; a row past the eighth is no cell and
+    /// an item put there is refused.
+    /// </summary>
+    [Fact]
+    public void OneLineGridGrowsItsColumnsAndRefusesANinthRow()
+    {
+        Grid grid = new(GridType.Fixed8RowInfiniteColumn);
+        IOneLineItem key = new OneLineInformationItem(OneLineItemType.SubsystemKey);
+        IOneLineItem note = new OneLineInformationItem(OneLineItemType.ContactClosureNote);
+
+        grid.AddItemInCellContent(key, 0, 2);
+        grid.AddItemInCellContent(note, 7, 40);
+
+        Assert.Equal((8, 48), (grid.NumberOfRows, grid.NumberOfColums));
+        Assert.Same(key, grid.GetFirstOrDefaultOneLineItem(0, 2));
+        Assert.Same(note, grid.GetFirstOrDefaultOneLineItem(7, 40));
+        Assert.Equal((40, 7), (grid.IndexOfLastUsedColumn, grid.IndexOfLastUsedRow));
+        Assert.False(grid.IsCellValid(8, 0));
+        Assert.Throws<IndexOutOfRangeException>(() => grid.AddItemInCellContent(note, 8, 0));
     }
 }
