@@ -1,13 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using System.Windows.Media;
 
 namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
 {
     /// <summary>
     /// Walks the WPF trees from a control: up to the nearest ancestor of a type, or down to its
-    /// descendants (those through UtilityFunctions).
+    /// descendants (the visual walks through UtilityFunctions).
     /// </summary>
     public static class UIHelper
     {
@@ -16,12 +15,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// </summary>
         public static T FindVisualParent<T>(this DependencyObject element) where T : DependencyObject
         {
-            DependencyObject parent = element == null ? null : VisualTreeHelper.GetParent(element);
-            while (parent != null && !(parent is T))
-            {
-                parent = VisualTreeHelper.GetParent(parent);
-            }
-            return parent as T;
+            return UtilityFunctions.FindParent<T>(element);
         }
 
         /// <summary>
