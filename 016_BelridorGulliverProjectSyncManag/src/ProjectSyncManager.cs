@@ -358,7 +358,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // Only EDIT rows are checked against the GUI; ADD and REMOVE rows are ignored here.
             // Count on the next line runs this lazy filter once for the log, and the loop runs it
             // again.
-            var dbModifications = databaseModifications.Where(dbData => dbData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.EDIT);
+            var dbModifications = databaseModifications.Where(dbData => dbData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.Update);
             Log.LogInformation("ProjectSyncManager | Started checking duplicate objects in GUI for {ObjectTweakCount} object tweaks", dbModifications.Count());
             foreach (var edit in dbModifications)
                 {
@@ -390,7 +390,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // Only ADD rows become SyncedObject values. EDIT and REMOVE rows reach
             // CreateMockObjectsAndTree through the full databaseModifications passed further down.
             // ToList runs the filter once and allows the indexed loop below.
-            var databaseModificationsDBDatas = databaseModifications.Where(dbData => dbData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.ADD).ToList();
+            var databaseModificationsDBDatas = databaseModifications.Where(dbData => dbData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.Insert).ToList();
             Log.LogInformation("{Message}", BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)beginProcessingCommands));
             // Holds values for objects that are built through the mock object tree instead of
             // being applied property by property. It lives only for this call and is handed to the
@@ -482,8 +482,8 @@ namespace Belridor.Gulliver.ProjectSyncManager
             // EDIT and REMOVE rows become mock objects; ADD rows were handled as SyncedObject
             // values by PopulateTweaks. This filter is lazy and runs once in the loop below.
             var modificationForSupportedActions = databaseModificationsDBDatas.Where(modificationsDBData =>
-            modificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.EDIT ||
-            modificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.REMOVE);
+            modificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.Update ||
+            modificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.Delete);
 
             // Mock objects grouped by their DomainObjectType, the shape MockObjectsTreeBuilder
             // takes. For example, two mocks of DomainObjectType ZONE and one of SCENE give two
@@ -500,7 +500,7 @@ namespace Belridor.Gulliver.ProjectSyncManager
                 // A REMOVE row becomes an ATTRIBUTE mock object rather than a mock of the removed
                 // object itself. The removed object's own id and type are passed where an EDIT row
                 // passes its parent's.
-                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.REMOVE)
+                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.Delete)
                 {
                     // Create an attribute mock object.
                     mockObject = MockObjectFactory.CreateMockObject(

@@ -33,12 +33,12 @@ public class GoToLevelParameterSQLiteDataReader : ProcessorDBDataReaderBase, ITw
         {
             switch (databaseModificationsDBData.DatabaseUpdateAction)
             {
-                case DatabaseUpdateActions.Add:
+                case DatabaseUpdateActions.Insert:
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.LevelTKINT, goToLevelParameterDBData.Level);
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.FadeTKINT, goToLevelParameterDBData.Fade);
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.DelayTKINT, goToLevelParameterDBData.Delay);
                     break;
-                case DatabaseUpdateActions.Edit:
+                case DatabaseUpdateActions.Update:
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.Level, goToLevelParameterDBData.Level);
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.Fade, goToLevelParameterDBData.Fade);
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.Delay, goToLevelParameterDBData.Delay);

@@ -36,7 +36,7 @@ public class GoToLoadStateParameterSQLiteDataReader : ProcessorDBDataReaderBase,
         {
             switch (databaseModificationsDBData.DatabaseUpdateAction)
             {
-                case DatabaseUpdateActions.Add:
+                case DatabaseUpdateActions.Insert:
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.IntensityTKINT, goToLoadStateDBData.Intensity);
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.FadeTKINT, goToLoadStateDBData.Fade);
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.DelayTKINT, goToLoadStateDBData.Delay);
@@ -50,7 +50,7 @@ public class GoToLoadStateParameterSQLiteDataReader : ProcessorDBDataReaderBase,
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.WARMDIMCURVE, GetColorParameterValue(goToLoadStateDBData.WarmDimCurveID));
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.GUIAUTOVIBRANCY, goToLoadStateDBData.GUIAutoVibrancy);
                     break;
-                case DatabaseUpdateActions.Edit:
+                case DatabaseUpdateActions.Update:
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.Intensity, goToLoadStateDBData.Intensity);
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.Fade, goToLoadStateDBData.Fade);
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.Delay, goToLoadStateDBData.Delay);

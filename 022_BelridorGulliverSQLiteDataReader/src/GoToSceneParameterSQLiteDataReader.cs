@@ -33,11 +33,11 @@ public class GoToSceneParameterSQLiteDataReader : ProcessorDBDataReaderBase, ITw
         {
             switch (databaseModificationsDBData.DatabaseUpdateAction)
             {
-                case DatabaseUpdateActions.Add:
+                case DatabaseUpdateActions.Insert:
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.SceneTKINT, goToSceneParameterDBData.SceneNumber);
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.DelayTKINT, goToSceneParameterDBData.Delay);
                     break;
-                case DatabaseUpdateActions.Edit:
+                case DatabaseUpdateActions.Update:
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.Scene, goToSceneParameterDBData.SceneNumber);
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.Delay, goToSceneParameterDBData.Delay);
                     break;

@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders
             {
                 databaseModificationsDBData.ParentID = ledControllerDBData.ParentID;
                 databaseModificationsDBData.ParentType = ledControllerDBData.ParentType;
-                if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.Edit)
+                if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.Update)
                 {
                     // Edit sends every editable column, flash on and off times included, under the
                     // plain property ids rather than the TK-style ids other readers use for Add.

@@ -35,10 +35,10 @@ public class PegasusLinkNodeSQLiteDataReader : ProcessorDBDataReaderBase, ITweak
             databaseModificationsDBData.ParentType = pegasusLinkNodeDBData.ParentType;
             switch (databaseModificationsDBData.DatabaseUpdateAction)
             {
-                case DatabaseUpdateActions.Add:
+                case DatabaseUpdateActions.Insert:
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.UnicastIPv6AddressTKSTR, pegasusLinkNodeDBData.UnicastIPv6Address);
                     break;
-                case DatabaseUpdateActions.Edit:
+                case DatabaseUpdateActions.Update:
                     // Edit uses the plain UnicastIPv6Address id, not the TKSTR id used for Add.
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.UnicastIPv6Address, pegasusLinkNodeDBData.UnicastIPv6Address);
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.AddressOnLink, pegasusLinkNodeDBData.AddressOnLink);

@@ -28,7 +28,7 @@ public class PresetAssignmentSQLiteDataReader : ProcessorDBDataReaderBase, ITwea
         {
             databaseModificationsDBData.ParentID = presetAssignmentDBData.ParentID;
             databaseModificationsDBData.ParentType = presetAssignmentDBData.ParentType;
-            if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.Edit)
+            if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.Update)
             {
                 databaseModificationsDBData.AddProperty((uint)PropertySelection.AssignableObjectID, presetAssignmentDBData.AssignableObjectId);
                 // The three enum-typed fields are sent as their uint values.

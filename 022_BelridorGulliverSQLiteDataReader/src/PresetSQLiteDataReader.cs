@@ -32,7 +32,7 @@ public class PresetSQLiteDataReader : ProcessorDBDataReaderBase, ITweakedPropert
         {
             databaseModificationsDBData.ParentID = presetDBData.ParentID;
             databaseModificationsDBData.ParentType = presetDBData.ParentType;
-            if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.Edit)
+            if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.Update)
             {
                 databaseModificationsDBData.AddProperty((uint)PropertySelection.ExtendedObjectID, presetDBData.ExtendedObjectID);
                 // The row's Etag is sent unchanged under the ETag property id.

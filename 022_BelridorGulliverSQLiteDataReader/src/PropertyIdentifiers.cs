@@ -1,10 +1,16 @@
 /*
  * Written for the build (the first commit lacks them): the property numbers under which the change-record
  * builders (PopulatePropertyData) key the values of a changed object for the processor sync, and the
- * column codes of the first reader generation. Only the names the readers use are listed. The numbers the
- * processor gives these properties are not in the first commit, so each name simply takes its own number
- * in the order written here; the readers use them only as distinct keys.
+ * column codes of the first reader generation. Only the names the readers use are listed. 016's
+ * ProjectSyncManager reads the keys of an inserted object's entry as 029's ConfigurationPropertyNumberEnum
+ * (PopulateTweaks), so a change-log key takes the number of the property it carries there: its own name,
+ * or for the TK keys of an insert the property that 016's mock objects merge it as (a load state's
+ * intensity, a level's level and a scene's number are the Level property, as PresetAssignmentMockObject
+ * takes them; the colour TK keys are CCTColor, CIE1931X, CIE1931Y, ...). The other numbers are not in the
+ * first commit: each name takes its own number, from 0x4000, which that enum does not use.
  */
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
+
 namespace Belridor.Gulliver.SQLiteDataReaders
 {
     public enum ObjectSQLiteColumns
@@ -12,60 +18,61 @@ namespace Belridor.Gulliver.SQLiteDataReaders
         ObjectID,
         ParentPAObjectID,
         IsMapped,
-        Name
+        Name = (int)ConfigurationPropertyNumberEnum.Name
     }
 
     public enum PropertySelection
     {
-        AddressOnLink,
+        AddressOnLink = 0x4000,
         AssignableObjectID,
         AssignableObjectType,
         AssignmentCommandGroup,
         AssignmentCommandType,
         CCT,
         CIEx,
-        CIExTK,
         CIEy,
-        CIEyTK,
-        COLOR_SWATCH_TEMPLATE_ID,
-        ColorSwatchTemplateID,
-        ColorTK,
         DefaultNightlightIntensity,
         DefaultStatusOnIntensity,
-        Delay,
-        DelayTKINT,
         ETag,
         EUI64,
         ExtendedObjectID,
-        Fade,
-        FadeTKINT,
         FakeFeedbackTime,
         FlashOneOffTime,
         FlashOneOnTime,
         FlashTwoOffTime,
         FlashTwoOnTime,
-        GUIAUTOVIBRANCY,
-        GUIAutoVibrancy,
         Intensity,
-        IntensityTKINT,
-        JoinerCredentials,
-        Level,
-        LevelTKINT,
         LinkNodeNumber,
         ModelInfoID,
-        Name,
-        NameTKSTR,
         PegasusLinkID,
         PresetType,
         Scene,
-        SceneTKINT,
         SortOrder,
-        UnicastIPv6Address,
-        UnicastIPv6AddressTKSTR,
-        Vibrancy,
-        VibrancyTK,
-        WARMDIMCURVE,
-        WarmDimCurveID
+        // the properties of 029's ConfigurationPropertyNumberEnum, under their own names and as the TK keys of an insert
+        CIExTK = (int)ConfigurationPropertyNumberEnum.CIE1931X,
+        CIEyTK = (int)ConfigurationPropertyNumberEnum.CIE1931Y,
+        COLOR_SWATCH_TEMPLATE_ID = (int)ConfigurationPropertyNumberEnum.ColorSwatchTemplateID,
+        ColorSwatchTemplateID = (int)ConfigurationPropertyNumberEnum.ColorSwatchTemplateID,
+        ColorTK = (int)ConfigurationPropertyNumberEnum.CCTColor,
+        Delay = (int)ConfigurationPropertyNumberEnum.Delay,
+        DelayTKINT = (int)ConfigurationPropertyNumberEnum.Delay,
+        Fade = (int)ConfigurationPropertyNumberEnum.Fade,
+        FadeTKINT = (int)ConfigurationPropertyNumberEnum.Fade,
+        GUIAUTOVIBRANCY = (int)ConfigurationPropertyNumberEnum.GUIAutoVibrancy,
+        GUIAutoVibrancy = (int)ConfigurationPropertyNumberEnum.GUIAutoVibrancy,
+        IntensityTKINT = (int)ConfigurationPropertyNumberEnum.Level,
+        JoinerCredentials = (int)ConfigurationPropertyNumberEnum.JoinerCredentials,
+        Level = (int)ConfigurationPropertyNumberEnum.Level,
+        LevelTKINT = (int)ConfigurationPropertyNumberEnum.Level,
+        Name = (int)ConfigurationPropertyNumberEnum.Name,
+        NameTKSTR = (int)ConfigurationPropertyNumberEnum.Name,
+        SceneTKINT = (int)ConfigurationPropertyNumberEnum.Level,
+        UnicastIPv6Address = (int)ConfigurationPropertyNumberEnum.UnicastIPv6Address,
+        UnicastIPv6AddressTKSTR = (int)ConfigurationPropertyNumberEnum.UnicastIPv6Address,
+        Vibrancy = (int)ConfigurationPropertyNumberEnum.Vibrancy,
+        VibrancyTK = (int)ConfigurationPropertyNumberEnum.Vibrancy,
+        WARMDIMCURVE = (int)ConfigurationPropertyNumberEnum.WarmDimCurveID,
+        WarmDimCurveID = (int)ConfigurationPropertyNumberEnum.WarmDimCurveID
     }
 
     public enum FixtureObjectProperties
@@ -216,7 +223,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders
     {
         public enum PROPERTYDEFINITIONS
         {
-            SUBNETADDRESS
+            SUBNETADDRESS = (int)ConfigurationPropertyNumberEnum.SubnetAddress
         }
     }
 }

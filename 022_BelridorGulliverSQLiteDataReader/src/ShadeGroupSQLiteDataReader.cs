@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders
                 databaseModificationsDBData.ParentID = shadeGroupDBData.ParentID;
                 databaseModificationsDBData.ParentType = shadeGroupDBData.ParentType;
                 // The name is the only column carried for a new group.
-                if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.Add)
+                if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.Insert)
                 {
                     databaseModificationsDBData.AddProperty((uint)PropertySelection.NameTKSTR, shadeGroupDBData.Name);
                 }

@@ -33,7 +33,7 @@ public class SingleActionProgrammingModelSQLiteDataReader : ProcessorDBDataReade
             databaseModificationsDBData.ParentID = singleActionProgrammingModelDBData.ParentID;
             databaseModificationsDBData.ParentType = singleActionProgrammingModelDBData.ParentType;
 
-            if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.Edit)
+            if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.Update)
             {
                 databaseModificationsDBData.AddProperty((uint)PropertySelection.ExtendedObjectID, singleActionProgrammingModelDBData.ExtendedObjectID);
             }

@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders
             {
                 databaseModificationsDBData.ParentID = databaseData.ParentID;
                 databaseModificationsDBData.ParentType = databaseData.ParentType;
-                if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.New)
+                if (databaseModificationsDBData.DatabaseUpdateAction == DatabaseUpdateActions.Insert)
                 {
                     databaseModificationsDBData.AddProperty(
                       (uint)SmartLampBaseTableColumns.SerialNumber, databaseData.SerialNumber);

@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders
                 {
                     // New events also carry the parent ID as a property, alongside name, time and
                     // offset.
-                    case DatabaseUpdateActions.New:
+                    case DatabaseUpdateActions.Insert:
                         databaseModificationsDBData.AddProperty(
                            (uint)ScheduleBaseTableColumns.ParentId, databaseData.ParentID);
                         databaseModificationsDBData.AddProperty(

@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders
                 databaseModificationsDBData.ParentType = databaseData.ParentType;
                 switch (databaseModificationsDBData.DatabaseUpdateAction)
                 {
-                    case DatabaseUpdateActions.New:
+                    case DatabaseUpdateActions.Insert:
                         // Both dates pass their parts in month, day, year order; keep that order
                         // in every call.
                         databaseModificationsDBData.AddProperty(

@@ -134,7 +134,7 @@ public sealed class ProcessorRecordTests : IDisposable
         Assert.Null(change.ParentID);                     // the change log has no ParentID column
         Assert.Equal(ObjectType.Unknown, change.ParentType);
         Assert.Equal(ObjectType.Zone, change.ObjectType);
-        Assert.Equal(DatabaseUpdateActions.REMOVE, change.DatabaseUpdateAction);
+        Assert.Equal(DatabaseUpdateActions.Delete, change.DatabaseUpdateAction);
         change.AddProperty(5, "a");
         change.AddProperty(5, "b");
         Assert.Equal("b", Assert.Single(change.PropertyData).Value);

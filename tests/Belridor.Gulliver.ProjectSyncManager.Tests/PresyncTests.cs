@@ -3,7 +3,9 @@ using Belridor.Gulliver.DBDataProviders;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLite;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.SQLiteDataReaders;
 using Belridor.Gulliver.SQLiteDataWriterService;
 using Belridor.PCDesigner.DatabaseAccessServices.Sqlite;
@@ -44,6 +46,36 @@ namespace Belridor.Gulliver.ProjectSyncManager.Tests
             Assert.Equal(1, ProjectSyncManager.Instance.UnsupportedObjectsCount);
             Assert.Empty(ProjectSyncManager.Instance.ProjectMockObjectsCollection);
             Assert.Equal([ProjectSyncStatus.NoTweaksFound], statuses);
+        }
+
+        [Fact]
+        public void ANewLevelReachesTheSyncUnderTheLevelFadeAndDelayProperties()
+        {
+            const uint systemId = 22;
+            using var file = new SQLiteProcessorSystemDataFile(systemId);
+            File.Delete(file.FileName);
+            Execute(file, $"CREATE TABLE {nameof(SQLiteTables.DatabaseModifications)} ({string.Join(",", Enum.GetNames<DatabaseModificationsTableColumns>())})");
+            Write(file, nameof(SQLiteTables.DatabaseModifications), Change(51, 1, ObjectType.PresetAssignment, DatabaseUpdateActions.Insert));
+            Execute(file, $"CREATE TABLE {nameof(SQLiteTables.PresetAssignment)} ({string.Join(",", Enum.GetNames<PresetAssignmentTableColumns>())})");
+            Write(file, nameof(SQLiteTables.PresetAssignment), new Dictionary<string, object>
+            {
+                ["ObjectID"] = 51L, ["ParentID"] = 21L, ["ParentType"] = (long)ObjectType.Preset, ["RefAssignableObject"] = 31L, ["AssignableObjectType"] = (long)ObjectType.Zone,
+                ["AssignmentCommandGroup"] = 1L, ["AssignmentCommand"] = (long)AssignmentCommandType.GotoLevel, ["ExtendedObjectID"] = "pa51",
+            });
+            Execute(file, $"CREATE TABLE {nameof(SQLiteTables.AssignmentCommandGoToLevelParameter)} ({string.Join(",", Enum.GetNames<GoToLevelParamTableColumns>())})");
+            var level = Enum.GetNames<GoToLevelParamTableColumns>().ToDictionary(column => column, column => (object)0L);
+            (level["ObjectID"], level["Level"], level["Fade"], level["Delay"]) = (51L, 75L, 2L, 1L);
+            Write(file, nameof(SQLiteTables.AssignmentCommandGoToLevelParameter), level);
+
+            using var changeLog = new DatabaseModificationsSQLiteDataReader(systemId, new DateTime(2026, 12, 16, 1, 0, 0).GetJulianDayNumber());
+            var entry = Assert.Single(changeLog.ProcessorDBDataCollection.OfType<DatabaseModificationsDBData>());
+
+            // PopulateTweaks reads each key of an inserted object's entry as a ConfigurationPropertyNumberEnum.
+            var tweaks = entry.PropertyData.ToDictionary(property => (ConfigurationPropertyNumberEnum)property.Key, property => property.Value);
+            Assert.Equal(new Dictionary<ConfigurationPropertyNumberEnum, object>
+            {
+                [ConfigurationPropertyNumberEnum.Level] = 75u, [ConfigurationPropertyNumberEnum.Fade] = 2u, [ConfigurationPropertyNumberEnum.Delay] = 1u,
+            }, tweaks);
         }
 
         private static Dictionary<string, object> Change(long objectId, long id, ObjectType type, DatabaseUpdateActions action) =>

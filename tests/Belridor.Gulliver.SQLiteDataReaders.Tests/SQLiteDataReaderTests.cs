@@ -1,3 +1,4 @@
+using System.Data.SQLite;
 using Belridor.Gulliver.DBDataProviders;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -8,6 +9,9 @@ using Belridor.Gulliver.InfoObjects.SQLiteDBInfo;
 using Belridor.Gulliver.SQLiteDataReaders.DataReader;
 using Belridor.Gulliver.SQLiteDataReaders.DataReader.GlobalDatabaseReaders;
 using Belridor.PCDesigner.DatabaseAccessServices;
+using Belridor.PCDesigner.SystemSync;
+using Belridor.PCDesigner.SystemSync.SyncingErrors;
+using Belridor.PCDesigner.SystemSyncCommon;
 using Xunit;
 
 namespace Belridor.Gulliver.SQLiteDataReaders.Tests;
@@ -71,13 +75,13 @@ public class SQLiteDataReaderTests(ConfiguredFolder fixture) : IClassFixture<Con
             Assert.Equal(["Evening", "Away"], presets.ProcessorDBDataCollection.Cast<PresetDBData>().Select(preset => preset.Name));
 
             // An Edit carries the preset's fields; an object id with no row leaves the entry as it came.
-            DatabaseModificationsDBData edit = DataFiles.Modification(file, 22, (int)ObjectType.Preset, (int)DatabaseUpdateActions.Edit);
+            DatabaseModificationsDBData edit = DataFiles.Modification(file, 22, (int)ObjectType.Preset, (int)DatabaseUpdateActions.Update);
             presets.PopulatePropertyData(edit);
             Assert.Equal((5u, ObjectType.Area), (edit.ParentID.Value, edit.ParentType));
             Assert.Equal("Away", edit.PropertyData[(uint)PropertySelection.Name]);
             Assert.Equal(4L, edit.PropertyData[(uint)PropertySelection.PresetType]);
 
-            DatabaseModificationsDBData missing = DataFiles.Modification(file, 99, (int)ObjectType.Preset, (int)DatabaseUpdateActions.Edit);
+            DatabaseModificationsDBData missing = DataFiles.Modification(file, 99, (int)ObjectType.Preset, (int)DatabaseUpdateActions.Update);
             presets.PopulatePropertyData(missing);
             Assert.Null(missing.ParentID);
             Assert.Empty(missing.PropertyData);
@@ -162,6 +166,33 @@ public class SQLiteDataReaderTests(ConfiguredFolder fixture) : IClassFixture<Con
     }
 
     [Fact]
+    public void ChangeLogActionsAreTheOnesTheSystemSyncReadsFromTheSameRows()
+    {
+        const uint systemId = 14;
+        using var file = new SQLiteProcessorSystemDataFile(systemId);
+        File.Delete(file.FileName);
+        DataFiles.CreateTable(file, nameof(SQLiteTables.DatabaseModifications), Enum.GetNames<DatabaseModificationsTableColumns>());
+        // The numbers as the processor stores them: 2 a new zone, 1 an edited zone, 3 a removed area.
+        DataFiles.Write(file, nameof(SQLiteTables.DatabaseModifications), Stored(31, 1, ObjectType.Zone, 2), Stored(32, 2, ObjectType.Zone, 1), Stored(61, 3, ObjectType.Area, 3));
+        DataFiles.CreateTable(file, nameof(SQLiteTables.Zone), Enum.GetNames<ZoneTableColumns>());
+        DataFiles.Write(file, nameof(SQLiteTables.Zone), Zone(31, "Foyer"), Zone(32, "Porch"));
+        uint lastSync = new DateTime(2026, 12, 16, 1, 0, 0).GetJulianDayNumber();
+
+        using var changeLog = new DatabaseModificationsSQLiteDataReader(systemId, lastSync);
+        var entries = changeLog.ProcessorDBDataCollection.Cast<DatabaseModificationsDBData>().OrderBy(entry => entry.ObjectID).ToList();
+        Assert.Equal([(31u, DatabaseUpdateActions.Insert), (32u, DatabaseUpdateActions.Update), (61u, DatabaseUpdateActions.Delete)], entries.Select(entry => (entry.ObjectID, entry.DatabaseUpdateAction)));
+        // A new zone carries its name alone, an edited one its columns.
+        Assert.Equal([(uint)ObjectSQLiteColumns.Name], entries[0].PropertyData.Keys);
+        Assert.Equal("Porch", entries[1].PropertyData[(uint)ZoneTableColumns.Name]);
+
+        using var connection = new SQLiteConnection(file.ConnectionString);
+        connection.Open();
+        var modifications = new SQLiteProcessorDataSource(connection).GetProcessorModifications(new DiagnosticCollector(), lastSync);
+        Assert.Equal([(31u, EntityModificationType.Create), (32u, EntityModificationType.Update), (61u, EntityModificationType.Delete)],
+            modifications.OrderBy(modification => modification.ObjectID).Select(modification => (modification.ObjectID, modification.ModificationType)));
+    }
+
+    [Fact]
     public void SchemaVersionIsTheNumericallyHighestOfTheSkeletonDatabase()
     {
         var file = new PlainFile(Path.Combine(fixture.Folder, "belridor-athena-db-skeleton.sqlite"));
@@ -174,6 +205,14 @@ public class SQLiteDataReaderTests(ConfiguredFolder fixture) : IClassFixture<Con
 
     private static Dictionary<string, object> Change(long objectId, long id, ObjectType type, DatabaseUpdateActions action, string timestamp = "2026-12-16T02:00:00Z") =>
         new() { ["ObjectID"] = objectId, ["DatabaseModificationsID"] = id, ["ObjectType"] = (long)type, ["ModifiedTimestamp"] = timestamp, ["DatabaseUpdateAction"] = (long)action };
+
+    private static Dictionary<string, object> Stored(long objectId, long id, ObjectType type, long action) =>
+        new() { ["ObjectID"] = objectId, ["DatabaseModificationsID"] = id, ["ObjectType"] = (long)type, ["ModifiedTimestamp"] = "2026-12-16T02:00:00Z", ["DatabaseUpdateAction"] = action };
+
+    private static Dictionary<string, object> Zone(long objectId, string name) => new()
+    {
+        ["ObjectID"] = objectId, ["ParentID"] = 5L, ["ParentType"] = (long)ObjectType.Area, ["Name"] = name, ["ZoneNumber"] = 2L, ["AddressOnLink"] = 9L, ["IsZoneExposed"] = 1L, ["ExtendedObjectID"] = $"z{objectId}",
+    };
 
     private static Dictionary<string, object> FixedDate(long objectId, long parentId, long month, long day) =>
         new() { ["ObjectID"] = objectId, ["ParentID"] = parentId, ["Month"] = month, ["DayOfMonth"] = day, ["Year"] = 2027L };

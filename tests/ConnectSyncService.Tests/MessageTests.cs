@@ -148,7 +148,7 @@ public class MessageTests : IClassFixture<SignedInService>
 
         ErrorManifestDto failure = Answer<UploadFailuresResponseDto>(Send("GetUploadFailures", null)).UploadFailures!.Single(f => f.ArtifactId == artifact);
         Assert.Equal((place, "failing-1", Operation.UploadFile), (failure.PlaceId, failure.RequestId, failure.ErrorInformation!.Operation));
-        NotificationManifestDto notice = Answer<NotificationsResponseDto>(Send("GetCssNotifications", null)).Notifications!.Single(n => n.RequestMessage.ID == "failing-1");
+        NotificationManifestDto notice = Answer<NotificationsResponseDto>(Send("GetNotificationsRequest", null)).Notifications!.Single(n => n.RequestMessage.ID == "failing-1");
         Assert.Equal(failure.ErrorInformation.Code, notice.NotificationInformation.Code);
     }
 
@@ -250,13 +250,13 @@ public class MessageTests : IClassFixture<SignedInService>
         {
             var accepted = Answer<ExportPlaceResponseDto>(Send("ExportPlaces", new ExportPlaceRequestDto { PlaceID = place.ToString(), PlaceName = "Lakeside", ExportPath = package }, "export-1"));
             Assert.Equal(StatusCode.Success, accepted.RequestStatus);
-            await Until(() => Answer<NotificationsResponseDto>(Send("GetCssNotifications", null)).Notifications!.Any(n => n.RequestMessage.ID == "export-1" && n.Status != StatusCode.InProgress));
+            await Until(() => Answer<NotificationsResponseDto>(Send("GetNotificationsRequest", null)).Notifications!.Any(n => n.RequestMessage.ID == "export-1" && n.Status != StatusCode.InProgress));
         }
         finally
         {
             PlaceFirstUtilities.IsInTestMode = true;
         }
-        Assert.Equal(StatusCode.Success, Answer<NotificationsResponseDto>(Send("GetCssNotifications", null)).Notifications!.Single(n => n.RequestMessage.ID == "export-1").Status);
+        Assert.Equal(StatusCode.Success, Answer<NotificationsResponseDto>(Send("GetNotificationsRequest", null)).Notifications!.Single(n => n.RequestMessage.ID == "export-1").Status);
 
         // The package opens as a local place: its place, its template and the template's project database.
         try

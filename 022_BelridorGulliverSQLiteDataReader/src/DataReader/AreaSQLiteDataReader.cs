@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 databaseModificationsDBData.ParentType = databaseData.ParentType;
                 switch (databaseModificationsDBData.DatabaseUpdateAction)
                 {
-                    case DatabaseUpdateActions.New:
+                    case DatabaseUpdateActions.Insert:
                         databaseModificationsDBData.AddProperty(
                            (uint)AreaTableColumns.Name, databaseData.Name);
                         break;

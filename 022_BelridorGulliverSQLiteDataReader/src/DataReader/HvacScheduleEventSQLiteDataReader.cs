@@ -49,7 +49,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
 
                 // Only ADD copies values. Updates and every other action get the parent fields and
                 // nothing more, and no action throws here.
-                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.ADD)
+                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.Insert)
                 {
                     // Each enum member is cast to uint to act as the property id, so the record's
                     // keys follow the enum's numeric values.

@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 switch (databaseModificationsDBData.DatabaseUpdateAction)
                 {
                     // An addition sends one value and nothing else from the row.
-                    case SQLiteDBInfo.DatabaseUpdateActions.ADD:
+                    case SQLiteDBInfo.DatabaseUpdateActions.Insert:
                         {
                             // We need to add because we are not able to remove a row from an attached database. This thing will not be seen in the schema
                             // But StoreLoader and TableLookUp relies on this value. Once we have a way to delete a row, we can remove this as well
@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
 
                             break;
                         }
-                    case SQLiteDBInfo.DatabaseUpdateActions.UPDATE:
+                    case SQLiteDBInfo.DatabaseUpdateActions.Update:
                         {
                             // An update re-sends all nine values as the object currently holds
                             // them, whether or not each one changed.

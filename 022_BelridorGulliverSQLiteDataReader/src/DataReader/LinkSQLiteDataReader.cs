@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 // The subnet address id comes from LinkPropertyDefinitions, not from
                 // LinkTableColumns. Updates and other actions copy only the parent and never
                 // throw.
-                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.ADD)
+                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.Insert)
                 {
                     //back door way to write to the property table, this mimics how writeback applications have to access property data
                     databaseModificationsDBData.AddProperty((uint)LinkPropertyDefinitions.PROPERTYDEFINITIONS.SUBNETADDRESS, projectLinkDBData.SubnetAddress);

@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 // UPDATE is the only case, so an ADD for this table ends up in the default branch.
                 switch (databaseModificationsDBData.DatabaseUpdateAction)
                 {
-                    case SQLiteDBInfo.DatabaseUpdateActions.UPDATE:
+                    case SQLiteDBInfo.DatabaseUpdateActions.Update:
                         {
                             // The extended object id, raise/lower direction, LED logic,
                             // reverse-LED flag and lighting control type are all sent on every

@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                         break;
                 }
 
-                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.ADD)
+                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.Insert)
                 {
                     // When the string did not parse, an addition still gets its parent id but
                     // neither time property.

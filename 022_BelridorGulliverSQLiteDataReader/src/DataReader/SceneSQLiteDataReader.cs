@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 databaseModificationsDBData.ParentType = sceneDBData.ParentType;
 
                 // Updates and other actions get only the parent fields, and none of them throw.
-                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.ADD)
+                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.Insert)
                 {
                     databaseModificationsDBData.AddProperty((uint)SQLiteDBInfo.SceneTableColumns.Name, sceneDBData.Name);
                 }

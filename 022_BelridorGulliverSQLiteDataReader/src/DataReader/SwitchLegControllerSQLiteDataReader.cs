@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 databaseModificationsDBData.ParentType = switchLegControllerDBData.ParentType;
                 // Additions and other actions get the parent fields only, with no values and no
                 // exception.
-                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.UPDATE)
+                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.Update)
                 {
                     // Each value is passed as the data object holds it, with no conversion, under
                     // the enum member's numeric value as its id.

@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 {
                     // An addition sends just the two trim ends. The remaining row values are not
                     // copied on this path.
-                    case SQLiteDBInfo.DatabaseUpdateActions.ADD:
+                    case SQLiteDBInfo.DatabaseUpdateActions.Insert:
                         {
                             // We need to add because we are not able to remove a row from an attached database. This thing will not be seen in the schema
                             // But StoreLoader and TableLookUp relies on this value. Once we have a way to delete a row, we can remove this as well
@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                         break;
                     // An update re-sends the whole row as the object currently holds it, whether
                     // or not each value changed.
-                    case SQLiteDBInfo.DatabaseUpdateActions.UPDATE:
+                    case SQLiteDBInfo.DatabaseUpdateActions.Update:
                         {
                             // The ends use the same conversion as in the ADD case, so both paths
                             // store the same value format, only under different ids.

@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.SQLiteDataReaders.DataReader
                 databaseModificationsDBData.ParentType = userInterfaceDBData.ParentType;
 
                 // An ADD record gets only ParentID and ParentType, with no property values.
-                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.UPDATE)
+                if (databaseModificationsDBData.DatabaseUpdateAction == SQLiteDBInfo.DatabaseUpdateActions.Update)
                 {
                     // Every value is copied as the data object holds it, with no conversion, and
                     // the whole row is re-sent on each update whether or not a value changed.

@@ -865,6 +865,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           }
           break;
 
+        // The four chroma zone types refuse the early Unaffected check (029's
+        // IsUnaffectedAssignmentCommandTypeSupported) and take the colour rules below.
+        case ControlType.Oblania:
+        case ControlType.DALICCTOnly:
+        case ControlType.WhiteTuneSmartLamp:
+        case ControlType.ColorSmartLamp:
         case ControlType.CasetaFan:
           switch (assignmentCommandType)
           {

@@ -1,22 +1,14 @@
 /*
  * Written for the build (the first commit lacks it): the action of a change-log row
- * (DatabaseModificationsTableColumns.DatabaseUpdateAction). The readers of the log name each of
- * the three actions under several names (Insert, Add, ADD, New; Update, Edit, EDIT, UPDATE;
- * Delete, REMOVE), so every name stands for the one stored number of its action.
+ * (DatabaseModificationsTableColumns.DatabaseUpdateAction). The stored numbers are those of 043's
+ * EntityModificationType (Update 1, Create 2, Delete 3), through which 045 reads the same rows.
  */
 namespace Belridor.Gulliver.InfoObjects.SQLiteDBInfo
 {
     public enum DatabaseUpdateActions
     {
-        Insert = 1,
-        Update = 2,
-        Delete = 3,
-        Add = Insert,
-        ADD = Insert,
-        New = Insert,
-        Edit = Update,
-        EDIT = Update,
-        UPDATE = Update,
-        REMOVE = Delete
+        Update = 1,
+        Insert = 2,
+        Delete = 3
     }
 }

@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.ConnectSyncService.GuiCommunication
                             return null;
                         });
 
-                    case TelsaTra.PlaceFirstMessageTypeEnum.GetCssNotifications:
+                    case TelsaTra.PlaceFirstMessageTypeEnum.GetNotificationsRequest:
                         // The generator method is passed directly as the handler, so its returned
                         // DTO is serialized as the reply.
                         return RequestHandler(message, messageType, ConnectSyncServiceNotificationsGenerator.GetCssNotifications);

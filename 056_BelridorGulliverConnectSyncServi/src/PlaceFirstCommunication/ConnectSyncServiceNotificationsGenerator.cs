@@ -151,7 +151,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
             return new PlaceFirstMessageDto
             {
                 ID = requestDto.ID,
-                MessageType = PlaceFirstMessageTypeEnum.CSSNotifications.ToString(),
+                MessageType = PlaceFirstMessageTypeEnum.GetNotificationsResponse.ToString(),
                 Payload = new NotificationsResponseDto
                 {
                     Notifications = GetNotificationManifestDtos(),
