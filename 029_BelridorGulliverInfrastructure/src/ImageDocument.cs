@@ -1,8 +1,8 @@
 /*
  * Declared nowhere in the first commit; written from IDocument and its callers: a JPEG or PNG file
  * as a one-page document. The page image is the file's own bytes; at a given DPI the picture is
- * scaled from its own resolution and encoded as PNG through WPF's imaging. The image has no PDF form
- * here: that would need the PDF library's document, which the first commit does not hold.
+ * scaled from its own resolution and encoded as PNG through WPF's imaging. Its PDF-library document is
+ * one page the size of the picture at its resolution, holding the picture.
  */
 using System;
 using System.Collections.Generic;
@@ -51,7 +51,14 @@ namespace Belridor.Gulliver.Infrastructure
 
         public PDFDocumentBase GetPDFDocument(int pageNumber)
         {
-            throw new NotSupportedException("No PDF library document is available for an image.");
+            using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(Path))
+            {
+                PDFDocumentBase document = PDFProvider.GetPDFDocument(image.Width, image.Height, image.HorizontalResolution);
+                document.AddPage();
+                document.SetPageNumber(1);
+                document.AddImage(image);
+                return document;
+            }
         }
 
         public double GetPageDPI(int pageNumber)

@@ -1,13 +1,14 @@
 /*
  * The base of the PDF documents that IDocument hands out and IPDFDocument describes, absent from the
- * first commit; each PDF library's document derives from it.
+ * first commit; each PDF library's document derives from it. Its callers hold one in using blocks and
+ * dispose of it when saved, so it is disposable.
  */
 using System.Drawing;
 using System.Windows;
 
 namespace Belridor.Gulliver.Infrastructure
 {
-    public abstract class PDFDocumentBase : IPDFDocument
+    public abstract class PDFDocumentBase : IPDFDocument, System.IDisposable
     {
         public abstract void AddXps(string path);
         public abstract void Save(string outputPath);
@@ -42,5 +43,6 @@ namespace Belridor.Gulliver.Infrastructure
         public abstract void AddContentAsPDFLayer(string displayName, PDFDocumentBase documentIn, int pageNumber);
         public abstract PDFDocumentBase GetBlankPDFFromPDF(int pageNumber);
         public abstract void SetValidPatternTypeForEveryInvalidPage();
+        public abstract void Dispose();
     }
 }

@@ -4,8 +4,8 @@
  * ABCPDFDoc's licence, which the ABCpdf stand-in refuses: the constructor throws its PDFException,
  * which 007's FloorplanFileClient catches). Past the licence, the pages (numbered from 1) are counted
  * and rendered by Docnet.Core (PDFium) at the given DPI, 72 (the page's own size in points) when none
- * is given, and encoded as PNG through WPF's imaging. The first commit holds no PDF library document
- * (PDFDocumentBase) to hand out for a page.
+ * is given, and encoded as PNG through WPF's imaging. A page's PDF-library document is a new document of
+ * that page alone.
  */
 using System;
 using System.Collections.Generic;
@@ -21,7 +21,7 @@ namespace Belridor.Gulliver.Infrastructure
     {
         private const double PointsPerInch = 72;
 
-        private readonly ABCPDFDocument document;
+        private readonly PDFDocumentBase document;
 
         public PDFFileDocument(string path)
         {
@@ -60,7 +60,9 @@ namespace Belridor.Gulliver.Infrastructure
 
         public PDFDocumentBase GetPDFDocument(int pageNumber)
         {
-            throw new NotSupportedException("The first commit holds no PDF library document for a page.");
+            PDFDocumentBase page = document.GetBlankPDFFromPDF(pageNumber);
+            page.AddPDFDocument(document, pageNumber);
+            return page;
         }
 
         public double GetPageDPI(int pageNumber) => PointsPerInch;

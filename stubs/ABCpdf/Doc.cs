@@ -2,7 +2,8 @@
  * Stand-in for the ABCpdf 13 PDF library (not served here), written from the members that 029 calls:
  * a document, its info entries, its text, and the installation of a redistribution licence. The
  * document is a PDFsharp document. No licence key can be verified here, so every key is refused:
- * InstallRedistributionLicense always throws. Objects.cs adds the object-level members that 046 calls.
+ * InstallRedistributionLicense always throws. Objects.cs adds the object-level members that 046 calls,
+ * Pages.cs the page-level members that 029's ABCPDFDocument calls.
  */
 using System.Text;
 using PdfSharp.Pdf;
@@ -30,6 +31,7 @@ namespace WebSupergoo.ABCpdf13
         {
             document.Dispose();
             document = PdfSharp.Pdf.IO.PdfReader.Open(path, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Modify);
+            pageNumber = PageCount > 0 ? 1 : 0;
         }
 
         /// <summary>
@@ -128,8 +130,8 @@ namespace WebSupergoo.ABCpdf13
 
 namespace WebSupergoo.ABCpdf13.Internal
 {
-    /// <summary>The error a document operation or a licence installation raises.</summary>
-    public class PDFException : Exception
+    /// <summary>The error a document operation or a licence installation raises (047 handles it as an ApplicationException).</summary>
+    public class PDFException : ApplicationException
     {
         public PDFException(string message) : base(message)
         {

@@ -8,7 +8,7 @@
  * made when missing); a key followed by "[]" holds an array, to which SetInfo appends. The part after
  * ":" says how a value is written: Name, Num, Text (a string; a date as a PDF date), Ref (the object
  * with that number), Bool; without it a number, a /name or else a string. GetInfo(id, "Compress")
- * compresses the data of a stream object.
+ * compresses the data of a stream object. ObjectSoup lists the indirect objects, each with its ID.
  */
 using System.Globalization;
 using PdfSharp.Pdf;
@@ -73,6 +73,9 @@ namespace WebSupergoo.ABCpdf13
                 _ => 0
             };
         }
+
+        internal IEnumerable<PdfDictionary> Dictionaries() => document.Internals.GetAllObjects().OfType<PdfDictionary>()
+            .Where(o => o.Reference != null).OrderBy(o => o.Reference.ObjectNumber);
 
         internal PdfDictionary GetDictionary(int id)
         {
@@ -331,7 +334,7 @@ namespace WebSupergoo.ABCpdf13
 namespace WebSupergoo.ABCpdf13.Objects
 {
     /// <summary>The indirect objects of a document, by object number.</summary>
-    public class ObjectSoup
+    public class ObjectSoup : IEnumerable<IndirectObject>
     {
         private readonly Doc doc;
 
@@ -348,6 +351,13 @@ namespace WebSupergoo.ABCpdf13.Objects
                 return dictionary.Stream != null ? new StreamObject(dictionary) : new IndirectObject(dictionary);
             }
         }
+
+        /// <summary>Every indirect object that is a dictionary (streams included), in object-number order.</summary>
+        public IEnumerator<IndirectObject> GetEnumerator() => doc.Dictionaries()
+            .Select(dictionary => dictionary.Stream != null ? new StreamObject(dictionary) : new IndirectObject(dictionary))
+            .GetEnumerator();
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class IndirectObject : IDisposable
@@ -358,6 +368,8 @@ namespace WebSupergoo.ABCpdf13.Objects
         }
 
         internal PdfDictionary Dictionary { get; }
+
+        public int ID => Dictionary.Reference.ObjectNumber;
 
         /// <summary>The object stays in its document; this view of it holds nothing to release.</summary>
         public void Dispose()
