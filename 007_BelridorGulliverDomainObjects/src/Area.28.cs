@@ -314,7 +314,12 @@ namespace Belridor.Gulliver.DomainObjects
             SENSORONLY = 11,
             SensorAssistedAutoOn = 12,
             Timed = 13,
-            WholeBuildingControl = 14
+            WholeBuildingControl = 14,
+            // members named by 047, written here; numbers not in the first commit
+            NULL = 15,
+            // named by 047 (the occupancy programming screens), written here; numbers not in the first commit
+            Either = 16,
+            LowProfile = 17
         }
 
         /// <summary>

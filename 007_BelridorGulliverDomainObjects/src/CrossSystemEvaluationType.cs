@@ -7,6 +7,9 @@ namespace Belridor.Gulliver.DomainObjects
     {
         All,
         Warning,
-        Error
+        Error,
+        // members named by 047, written here; numbers not in the first commit
+        Device = 3,
+        MoreThanMaxProcessors = 4
     }
 }

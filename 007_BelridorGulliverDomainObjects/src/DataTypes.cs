@@ -28,7 +28,13 @@ namespace Belridor.Gulliver.DomainObjects
         Other,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         Canada = 4,
-        US = 5
+        US = 5,
+        // members named by 047, written here; numbers not in the first commit
+        International = 6,
+        // named by 047's engraving order billing step (EngravingOrderBillingDetailsViewModel)
+        NONE = 7,
+        CUSTOMER = 8,
+        DEALER = 9
     }
 
     /// <summary>
@@ -143,7 +149,9 @@ namespace Belridor.Gulliver.DomainObjects
         NLOShade,
         // members named by 007, written here; numbers not in the first commit
         ColorTuneAllLights,
-        ShadePosition
+        ShadePosition,
+        // members named by 047, written here; numbers not in the first commit
+        UnresolvedItem = 55
     }
 
     /// <summary>
@@ -163,7 +171,19 @@ namespace Belridor.Gulliver.DomainObjects
         BasicTemplateProgramming = 4,
         CustomBasicProgramming = 5,
         FunctionTemplate = 6,
-        TemplateProgramming = 7
+        TemplateProgramming = 7,
+        // members named by 047, written here; numbers not in the first commit
+        Bridging = 8,
+        GangControl = 9,
+        NotSelected = 10,
+        PomOverride = 11,
+        QuantumButtonByButton = 12,
+        SingleSwitch = 13,
+        StandAlone = 14,
+        StandAloneQuantum = 15,
+        StandardQuantumTemplate = 16,
+        Toggle = 17,
+        WalkAround = 18
     }
 
     public enum ButtonGroupObjectType
@@ -223,7 +243,28 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformation(36635)]
         NaturalLightOptimizer,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        Occupancy = 14
+        Occupancy = 14,
+        // members named by 047, written here; numbers not in the first commit
+        AdditionalFunctionalSettings = 15,
+        AutoOffSettings = 16,
+        AutoOnSettings = 17,
+        ColorTemperature = 18,
+        DaylightHarvestingSettings = 19,
+        FanType = 20,
+        HyperionAndCcoFixtureControl = 21,
+        HyperionNLOControl = 22,
+        LightColumn = 23,
+        Lights = 24,
+        LightsAutoOn15Minutes = 25,
+        LightsAutoOn1Minute = 26,
+        ManualControl = 27,
+        ManualShadeControlsSettings = 28,
+        MultipleZones = 29,
+        NoAreaTemplateType = 30,
+        QSAC = 31,
+        SecuredAccess = 32,
+        SequenceOfOperationSettings = 33,
+        ShadeColumn = 34
     }
 
     /// <summary>
@@ -250,6 +291,16 @@ namespace Belridor.Gulliver.DomainObjects
         HyperionScheduleEnds,
         [I18NInformation(26698)]
         HyperionSensitivity,
+        // members named by 047, written here; numbers not in the first commit
+        CivilTwilight = 9,
+        HyperionBehavior = 10,
+        HyperionEndBehaviour = 11,
+        HyperionEndTime = 12,
+        HyperionInterimControl = 13,
+        HyperionOverrideTime = 14,
+        HyperionStartTime = 15,
+        HyperionWorkingEndTime = 16,
+        HyperionWorkingStartTime = 17
     }
 
     public enum AreaSceneButtonGroupTemplateAreasToControl
@@ -353,7 +404,14 @@ namespace Belridor.Gulliver.DomainObjects
         TopStep = 14,
         // named by 016's NaturalShowStepMockObject (the day/night show's two steps); numbers not in the first commit
         DaytimeStep = 15,
-        NightTimeStep = 16
+        NightTimeStep = 16,
+        // members named by 047, written here; numbers not in the first commit
+        Step1 = 17,
+        Step2 = 18,
+        Step3 = 19,
+        Step4 = 20,
+        Step5 = 21,
+        Step6 = 22
     }
 
     public enum CriteriaTimeRange
@@ -362,7 +420,9 @@ namespace Belridor.Gulliver.DomainObjects
         EndTime,
         // members named by 007, written here; numbers not in the first commit
         Start,
-        Daily
+        Daily,
+        // members named by 047, written here; numbers not in the first commit
+        End = 4
     }
 
     public enum AccessoryDimmerType
@@ -397,7 +457,9 @@ namespace Belridor.Gulliver.DomainObjects
         Momentary,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         One = 3,
-        Two = 4
+        Two = 4,
+        // members named by 047, written here; numbers not in the first commit
+        Undefined = 5
     }
 
     /// <summary>
@@ -434,6 +496,16 @@ namespace Belridor.Gulliver.DomainObjects
         SystemDesigner,
         [I18NInformation(12721)]
         SystemsProvider,
+        // members named by 047, written here; numbers not in the first commit
+        BILLING = 15,
+        BelridorContact = 16,
+        BelridorRepresentative = 17,
+        Contractor = 18,
+        EndCustomer = 19,
+        INSTALLERSITE = 20,
+        Manufacturer = 21,
+        OWNERSITE = 22,
+        Representative = 23
     }
 
     /// <summary>
@@ -446,6 +518,9 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformation(17798)]
         Hex = 2,
         Unicode = 3,
+        // members named by 047, written here; numbers not in the first commit
+        ASCIIText = 4,
+        IRClass2 = 5
     }
 
     /// <summary>
@@ -524,6 +599,8 @@ namespace Belridor.Gulliver.DomainObjects
         Disabled,
         Scheduled,
         RentableSpaceStateBased,
+        // members named by 047, written here; numbers not in the first commit
+        AutoUpgradeOnRentableSpaceEmptinessDetect = 3
     }
 
     /// <summary>
@@ -551,6 +628,28 @@ namespace Belridor.Gulliver.DomainObjects
         AlreadyAssigned,
         [I18NInformation(31393)]
         NotImplemented,
+        // members named by 047, written here; numbers not in the first commit
+        AlreadyConnected = 6,
+        AlreadyFull = 7,
+        AssociatedDeviceAlreadyConnected = 8,
+        CircuitNotCompatible = 9,
+        ConnectedTo = 10,
+        ConnectionAdditionalInfoNeeded = 11,
+        ConnectionNotAvailable = 12,
+        ConnectionNotPossible = 13,
+        DeviceAlreadyAssigned = 14,
+        DeviceAlreadyConnected = 15,
+        DeviceOrConnectorNotSelected = 16,
+        Duplicate = 17,
+        ErrorInDirectConnection = 18,
+        EthernetConnectionsNumberExceeded = 19,
+        Fail = 20,
+        InvalidEthernetConnection = 21,
+        NotConnectable = 22,
+        NotImplementedYet = 23,
+        SameController = 24,
+        SourceOrDestinationDeviceIsMissing = 25,
+        Success = 26
     }
 
     /// <summary>
@@ -578,7 +677,9 @@ namespace Belridor.Gulliver.DomainObjects
         // members named by 007, written here; numbers not in the first commit
         OblaniaNetMacro,
         OblaniaNetBlock,
-        MachineTemplate
+        MachineTemplate,
+        // members named by 047, written here; numbers not in the first commit
+        Undefined = 7
     }
 
     /// <summary>
@@ -754,7 +855,10 @@ namespace Belridor.Gulliver.DomainObjects
         Programmable = 4,
         PullUp = 5,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        OpenMomentary = 6
+        OpenMomentary = 6,
+        // members named by 047, written here; numbers not in the first commit
+        Closed = 7,
+        Open = 8
     }
 
     /// <summary>
@@ -787,7 +891,10 @@ namespace Belridor.Gulliver.DomainObjects
         HalfCircle = 5,
         // named by 058, written here; numbers not in the first commit
         Oval = 6,
-        Round = 7
+        Round = 7,
+        // members named by 047, written here; numbers not in the first commit
+        Area = 8,
+        RiserPanelTypicalLayerIcon = 9
     }
 
     public enum ControlImageType
@@ -818,6 +925,16 @@ namespace Belridor.Gulliver.DomainObjects
         InProgress,
         Successful,
         Failed,
+        // members named by 047, written here; numbers not in the first commit
+        Completed = 4,
+        Error = 5,
+        Failure = 6,
+        None = 7,
+        NotCompleted = 8,
+        NotStarted = 9,
+        Pending = 10,
+        Success = 11,
+        Valid = 12
     }
 
     /// <summary>
@@ -840,6 +957,11 @@ namespace Belridor.Gulliver.DomainObjects
         None,
         ParentArea,
         Custom,
+        // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
+        Area = 3,
+        AreaGroup = 4,
+        // members named by 047, written here; numbers not in the first commit
+        CustomGroup = 5
     }
 
     /// <summary>
@@ -861,6 +983,9 @@ namespace Belridor.Gulliver.DomainObjects
         Connections,
         Project,
         Scene,
+        // members named by 047, written here; numbers not in the first commit
+        AddNewObject = 14,
+        Load = 15
     }
 
     /// <summary>
@@ -898,6 +1023,13 @@ namespace Belridor.Gulliver.DomainObjects
         Fan,
         CircuitSelector,
         QuakerParrot,
+        // members named by 047, written here; numbers not in the first commit
+        DimmingModule = 9,
+        ELVModule = 10,
+        FanSpeedModule = 11,
+        MAXSWCount = 12,
+        TVM = 13,
+        VLEDModule = 14
     }
 
     /// <summary>

@@ -20,5 +20,20 @@ namespace Belridor.Gulliver.DomainObjects
         InsideSensor = 8,
         NotSet = 9,
         PerRow = 10,
+        // members named by 047, written here; numbers not in the first commit
+        ActiveDaylight = 11,
+        Continuous = 12,
+        DaylightingDesigner = 13,
+        Indeterminate = 14,
+        Manual = 15,
+        NOTASSIGNED = 16,
+        None = 17,
+        NotDaylit = 18,
+        Occupancy = 19,
+        Qsf = 20,
+        Sensor = 21,
+        Stacking = 22,
+        Switching = 23,
+        VirtualControl = 24
     }
 }

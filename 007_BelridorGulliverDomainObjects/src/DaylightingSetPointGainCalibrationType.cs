@@ -11,6 +11,8 @@ namespace Belridor.Gulliver.DomainObjects
         SwitchLeg,
         // members named by 007, written here; numbers not in the first commit
         FixtureManager = 4,
-        Balanced = 5
+        Balanced = 5,
+        // members named by 047, written here; numbers not in the first commit
+        JustifyGainFlatAndSwitchingOff = 6
     }
 }

@@ -12,6 +12,10 @@ namespace Belridor.Gulliver.DomainObjects
         DemoModeOff = 3,
         AuthenticatedDemoMode = 4,
         AnonymousDemoMode = 5,
-        Normal = 6
+        Normal = 6,
+        // members named by 047, written here; numbers not in the first commit
+        Demo = 7,
+        NotOn = 8,
+        OnForSession = 9
     }
 }

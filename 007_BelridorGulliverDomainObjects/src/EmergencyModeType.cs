@@ -34,7 +34,12 @@ namespace Belridor.Gulliver.DomainObjects
         // named by 033 (ModelViews), written here; numbers not in the first commit
         ElectronicBypassHighAndOff100 = 12,
         ElectronicBypassOff = 13,
-        EmergencyActive = 14
+        EmergencyActive = 14,
+        // members named by 047, written here; numbers not in the first commit
+        None = 15,
+        SetAsEmergency = 16,
+        Unset = 17,
+        nonEmergency = 18
     }
 
     #endregion public enums

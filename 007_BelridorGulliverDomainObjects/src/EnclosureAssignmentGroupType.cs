@@ -13,6 +13,14 @@ namespace Belridor.Gulliver.DomainObjects
         LinkEnclosureGroupAssignment = 4,
         LinkToLink = 5,
         SwitchLeg = 6,
-        XPModuleAssignmentGroupType = 7
+        XPModuleAssignmentGroupType = 7,
+        // members named by 047, written here; numbers not in the first commit
+        DigitalLoadSubGroup = 8,
+        EmitterLinkNode = 9,
+        KeypadLinkNode = 10,
+        Switch = 11,
+        VingCardLinkNode = 12,
+        WiredDimmerLinkNode = 13,
+        X5XXLinkNode = 14
     }
 }

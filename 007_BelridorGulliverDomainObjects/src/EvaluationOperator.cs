@@ -47,6 +47,8 @@ namespace Belridor.Gulliver.DomainObjects
         // members named by 007, written here; numbers not in the first commit
         None = 11,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        NoOperator = 12
+        NoOperator = 12,
+        // members named by 047, written here; numbers not in the first commit
+        Null = 13
     }
 }

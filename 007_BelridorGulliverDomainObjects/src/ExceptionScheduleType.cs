@@ -22,6 +22,9 @@ namespace Belridor.Gulliver.DomainObjects
         // named by 033 (ModelViews), written here; numbers not in the first commit
         Annual = 3,
         AnnuallyRepeated = 4,
-        Calendar = 5
+        Calendar = 5,
+        // members named by 047, written here; numbers not in the first commit
+        Holiday = 6,
+        Weekend = 7
     }
 }

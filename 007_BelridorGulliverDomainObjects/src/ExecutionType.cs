@@ -26,5 +26,8 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformation(20375)]
         Stop,
+        // members named by 047, written here; numbers not in the first commit
+        ApplyPreset = 5,
+        None = 6
     }
 }

@@ -26,5 +26,7 @@ namespace Belridor.Gulliver.DomainObjects
         Breakers = 16,
         Csl = 17,
         Custom = 18,
+        // members named by 047, written here; numbers not in the first commit
+        Undefined = 19
     }
 }

@@ -7,6 +7,9 @@ namespace Belridor.Gulliver.DomainObjects
     {
         Unknown,
         AnnotationNote,
-        CrossFloorReference
+        CrossFloorReference,
+        // members named by 047, written here; numbers not in the first commit
+        CrossSheetConnection = 3,
+        DimNote = 4
     }
 }

@@ -9,6 +9,10 @@ namespace Belridor.Gulliver.DomainObjects
         PartialAssociation = 2,
         CompleteAssociation = 3,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        Associated = 4
+        Associated = 4,
+        // members named by 047, written here; numbers not in the first commit
+        No = 5,
+        ParentAreaHasAssociation = 6,
+        Yes = 7
     }
 }

@@ -28,5 +28,20 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformation(26971)]
         IndirectLightLevelThresholdValue,
+        // members named by 047, written here; numbers not in the first commit
+        AdvanceDownAngle = 7,
+        AdvanceDownMinPercent = 8,
+        AdvanceUpAngle = 9,
+        AdvanceUpMinPercent = 10,
+        ElevationAngleAdjustOffSiteMinutes = 11,
+        LowMedThreshold = 12,
+        MaxAzimuthAngle = 13,
+        MaxToMinPercentage = 14,
+        MinAzimuthAngle = 15,
+        MinToMaxPercentage = 16,
+        ShadeGroupingMethod = 17,
+        ShadowMapNarrowNarrowType = 18,
+        UseElevationAzimuthAndMinPercentThresholds = 19,
+        VeryHighMaxPercentage = 20
     }
 }

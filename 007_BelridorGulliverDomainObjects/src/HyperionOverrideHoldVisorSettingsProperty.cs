@@ -21,6 +21,17 @@ namespace Belridor.Gulliver.DomainObjects
         Hysteresis,
 
         [I18NInformation(28058)]
-        RampSlope
+        RampSlope,
+        // members named by 047, written here; numbers not in the first commit
+        CutOffPercentage = 5,
+        MinHoldVisorBlockageFactor = 6,
+        Override = 7,
+        RampSlopePresets = 8,
+        RampSlopePropertyRef = 9,
+        ScalingFactor = 10,
+        UseElevationAzimuthThresholds = 11,
+        VisorDownAngle = 12,
+        VisorMinOpen = 13,
+        VisorUpAngle = 14
     }
 }

@@ -24,6 +24,19 @@ namespace Belridor.Gulliver.DomainObjects
         Hysteresis,
 
         [I18NInformation(28057)]
-        RampSlope
+        RampSlope,
+        // members named by 047, written here; numbers not in the first commit
+        AdvanceDownAngle = 6,
+        AdvanceUpAngle = 7,
+        ElevationAngleAdjustOffSiteMinutes = 8,
+        LowMedThreshold = 9,
+        MaxAzimuthAngle = 10,
+        MaxToMinPercentage = 11,
+        MedHighThreshold = 12,
+        MinAzimuthAngle = 13,
+        MinToMaxPercentage = 14,
+        RampSlopePresets = 15,
+        ShadeGroupingMethod = 16,
+        UseElevationAzimuthThresholds = 17
     }
 }

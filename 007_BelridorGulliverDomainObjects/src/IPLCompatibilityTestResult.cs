@@ -59,5 +59,10 @@ namespace Belridor.Gulliver.DomainObjects
         /// The IPL version is higher
         /// </summary>
         IPLHigherVersion = 0x0A,
+        // members named by 047, written here; numbers not in the first commit
+        ProcessorConnectedToFinalIPLExceeded = 11,
+        ProcessorConnectedToMultipleIPLTypes = 12,
+        RFIntensityDimmerConnectedToNonRF = 13,
+        RadioDeviceConnectedToNonRF = 14
     }
 }

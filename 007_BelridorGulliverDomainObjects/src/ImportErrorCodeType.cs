@@ -21,6 +21,13 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Import File corrupted
         /// </summary>
-        FileCorrupted = 0x03
+        FileCorrupted = 0x03,
+        // members named by 047, written here; numbers not in the first commit
+        FileNotRead = 4,
+        ImportAllFailure = 5,
+        ImportFailure = 6,
+        InsufficientMatch = 7,
+        NoError = 8,
+        NoImport = 9
     }
 }

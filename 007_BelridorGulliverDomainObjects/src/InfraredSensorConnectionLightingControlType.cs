@@ -36,6 +36,15 @@ namespace Belridor.Gulliver.DomainObjects
         // named by 033 (ModelViews), written here; numbers not in the first commit
         DefaultAreaControl = 6,
         DefaultZoneControl = 7,
-        LabGrkVive = 8
+        LabGrkVive = 8,
+        // members named by 047, written here; numbers not in the first commit
+        AllDevicesInCurrentArea = 9,
+        AllDevicesInZone = 10,
+        Ballast = 11,
+        LightingDeviceTypeAllLighting = 12,
+        LightingDeviceTypeSpecificZone = 13,
+        Loadcontroller = 14,
+        NotApplicable = 15,
+        TopAndBottomButton = 16
     }
 }

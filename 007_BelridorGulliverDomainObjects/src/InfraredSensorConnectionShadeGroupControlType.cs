@@ -25,6 +25,13 @@ namespace Belridor.Gulliver.DomainObjects
         /// Specific shade groups
         /// </summary>
         [I18NInformation(22200)]
-        SpecificShadeGroups = 0x03
+        SpecificShadeGroups = 0x03,
+        // members named by 047, written here; numbers not in the first commit
+        Preset = 4,
+        ShadeGroupControlTypeNoControls = 5,
+        ShadeGroupControlTypeShadeGroupOne = 6,
+        ShadeGroupControlTypeShadeGroupTwo = 7,
+        TwoAdaptive = 8,
+        Zone = 9
     }
 }

@@ -42,5 +42,12 @@ namespace Belridor.Gulliver.DomainObjects
         //</summary>
         [I18NInformation(15503)]
         Six = 6,
+        // members named by 047, written here; numbers not in the first commit
+        Full = 7,
+        High = 8,
+        Low = 9,
+        Medium = 10,
+        MediumHigh = 11,
+        Off = 12
     }
 }

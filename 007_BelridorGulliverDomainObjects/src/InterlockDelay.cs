@@ -34,6 +34,9 @@ namespace Belridor.Gulliver.DomainObjects
         None = 0x03,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         Ignore = 0x4,
-        Random = 0x5
+        Random = 0x5,
+        // members named by 047, written here; numbers not in the first commit
+        Deactivated = 6,
+        ParadiseFanControl = 7
     }
 }

@@ -43,7 +43,10 @@ namespace Belridor.Gulliver.DomainObjects
         None = 0x04,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         NotApplicable = 0x5,
-        Random = 0x6
+        Random = 0x6,
+        // members named by 047, written here; numbers not in the first commit
+        Deactivated = 7,
+        ParadiseFanControl = 8
     }
 
     #endregion

@@ -213,7 +213,18 @@ namespace Belridor.Gulliver.DomainObjects
         Advanced = 0x52,
         ControlledByKeypadButton = 0x53,
         DynaliteConventional = 0x54,
-        Remote = 0x55
+        Remote = 0x55,
+        // members named by 047, written here; numbers not in the first commit
+        GreenMode = 86,
+        NonDimming = 87,
+        OpenStopCloseStop = 88,
+        Quantum = 89,
+        ShadeSibling = 90,
+        ShadeToggle = 91,
+        SmartFlipAndTilt = 92,
+        Sunnata = 93,
+        ToggleShade = 94,
+        Undefined = 95
     }
 
     #endregion LightingControlType Enumeration Definition

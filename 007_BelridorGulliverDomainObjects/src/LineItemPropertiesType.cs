@@ -26,6 +26,11 @@ namespace Belridor.Gulliver.DomainObjects
         SwitchLegLineItem = 3,
         Generic = 4,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        Standard = 5
+        Standard = 5,
+        // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
+        BasicLineItemProperties = 6,
+        Selected = 7,
+        // members named by 047, written here; numbers not in the first commit
+        Device = 8
     }
 }

@@ -56,7 +56,15 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Merge process is not supported as more than 255 processors are found
         /// </summary>
-        MaxNumProcessorsExceeded    = 0x100
+        MaxNumProcessorsExceeded    = 0x100,
+        // members named by 047, written here; numbers not in the first commit
+        CloudKeyMismatch = 0x200,
+        CommissionUpgradeStatusBackup = 0x400,
+        IncompatibleProjectDatabaseVersion = 0x800,
+        MergeOperationFailure = 0x1000,
+        MissingCloudServerSetting = 0x2000,
+        MissingRequiredSoftwarePackage = 0x4000,
+        SecondSelectedDatabaseFileAndAttachedPacfilesAreInvalid = 0x8000
 
     }
 

@@ -18,6 +18,8 @@ namespace Belridor.Gulliver.DomainObjects
         Edit,
 
         // named by 033 (SensorBaseModelView compares BACNetIdManager's mode with it), written here
-        AtomicOperation = 3
+        AtomicOperation = 3,
+        // members named by 047, written here; numbers not in the first commit
+        Create = 4
     }
 }

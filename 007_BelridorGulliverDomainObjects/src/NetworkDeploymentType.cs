@@ -13,5 +13,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformationAttribute(ResourceConstants.MYROOM_DEPLOYMENT_TYPE_SERVERMODE)]
         ServerMode = 1,
+        // members named by 047, written here; numbers not in the first commit
+        Server = 2
     }
 }

@@ -17,7 +17,12 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformationAttribute(ResourceConstants.NL_MIN_LEVEL_ALWAYS)]
         MinLevelAlways,
         [I18NInformationAttribute(ResourceConstants.NL_MIN_LEVEL_WHEN_UNOCCUPIED)]
-        MinLevelWhenUnoccupied
+        MinLevelWhenUnoccupied,
+        // members named by 047, written here; numbers not in the first commit
+        LightsAreAlwaysEqualOrAboveNightlightLevel = 4,
+        LightsCanOptionallyDropBelowNightlightLevel = 5,
+        NightlightIsDisabled = 6,
+        NightlightIsNotSupported = 7
     }
 
     public enum NightlightSetLevelType

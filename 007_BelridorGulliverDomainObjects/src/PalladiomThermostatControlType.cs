@@ -14,6 +14,8 @@ namespace Belridor.Gulliver.DomainObjects
         BACnet = 1,
         RemoteZone = 2,
         // members named by 007, written here; numbers not in the first commit
-        Default = 3
+        Default = 3,
+        // members named by 047, written here; numbers not in the first commit
+        Dual = 4
     }
 }

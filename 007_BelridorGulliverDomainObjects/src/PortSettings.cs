@@ -16,6 +16,8 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformation(ResourceConstants.HI_INTERFACE_2)]
         HI2_Protocol,
+        // members named by 047, written here; numbers not in the first commit
+        UnSpecified = 2
     }
 
     public enum Parity

@@ -7,6 +7,8 @@ namespace Belridor.Gulliver.DomainObjects
     {
         None = 0,
         PowerSupplyingDeviceInTTap = 1,
-        InCompatibleDeviceInTTap = 2
+        InCompatibleDeviceInTTap = 2,
+        // members named by 047, written here; numbers not in the first commit
+        NoError = 3
     }
 }

@@ -24,6 +24,15 @@ namespace Belridor.Gulliver.DomainObjects
         CloseFile,
         MergeFile,
         SaveFile,
-        ReloadFile
+        ReloadFile,
+        // members named by 047, written here; numbers not in the first commit
+        Close = 5,
+        Load = 6,
+        LoadSelected = 7,
+        Merge = 8,
+        ReLoad = 9,
+        Reload = 10,
+        Save = 11,
+        SaveProjectFile = 12
     }
 }

@@ -13,6 +13,10 @@ namespace Belridor.Gulliver.DomainObjects
         PartiallySuccessful = 1,
         Failed = 2,
         FileCorrupted = 3,
-        CannotImportSanctionedCountry = 4
+        CannotImportSanctionedCountry = 4,
+        // members named by 047, written here; numbers not in the first commit
+        Corrupted = 5,
+        InvalidVersion = 6,
+        Success = 7
     }
 }

@@ -34,7 +34,14 @@ namespace Belridor.Gulliver.DomainObjects
         SerialNumberAssigned = 15,
         Undefined = 16,
         Unset = 17,
-        Valid = 18
+        Valid = 18,
+        // members named by 047, written here; numbers not in the first commit
+        AssignedToDevice = 19,
+        IsAssigned = 20,
+        NotInstalled = 21,
+        NotProgrammed = 22,
+        Required = 23,
+        Unclaimed = 24
     }
 
     /// <summary>
@@ -50,7 +57,16 @@ namespace Belridor.Gulliver.DomainObjects
         Default = Discard,   //Default should be treated as Discard.
 
         Extract = 1,
-        RetryExtract = 2
+        RetryExtract = 2,
+        // members named by 047, written here; numbers not in the first commit
+        ACTIVATED = 3,
+        ACTIVATION_IN_PROGRESS = 4,
+        Activated = 5,
+        ActivationInProgress = 6,
+        InActive = 7,
+        Inactive = 8,
+        NotActivated = 9,
+        PartiallyActive = 10
     }
 
     /// <summary>

@@ -17,7 +17,10 @@ namespace Belridor.Gulliver.DomainObjects
         AutoDetect,
         None = 3,//Not localized. Don't use this for storing in DB as well, just for PG.
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        Ignore = 4
+        Ignore = 4,
+        // members named by 047, written here; numbers not in the first commit
+        AutoSelect = 5,
+        ReverseCurtain = 6
     }
 
     public enum TLinkNodeType
@@ -29,5 +32,13 @@ namespace Belridor.Gulliver.DomainObjects
         TTap = 3,
         // named by 020 (the floor plan), written here; numbers not in the first commit
         Virtual = 4,
+        // members named by 047, written here; numbers not in the first commit
+        ControlDevice = 5,
+        DaisyChain = 6,
+        Junction = 7,
+        Node = 8,
+        PS = 9,
+        Processor = 10,
+        TLink = 11
     }
 }

@@ -24,6 +24,8 @@ namespace Belridor.Gulliver.DomainObjects
         Deleted = 3,
 
         [SortingAttribute(-1)]
-        Hidden = 4
+        Hidden = 4,
+        // members named by 047, written here; numbers not in the first commit
+        Void = 5
     }
 }

@@ -18,6 +18,9 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformationAttribute(ResourceConstants.NOTE_TYPE_NAME)]
         [SortingAttribute(1)]
-        Notes = 2
+        Notes = 2,
+        // members named by 047, written here; numbers not in the first commit
+        New = 3,
+        Questions = 4
     }
 }

@@ -34,6 +34,11 @@ namespace Belridor.Gulliver.DomainObjects
         Reverse = 8,
         SwitchedDimmed = 9,
         SwitchedLoad = 10,
-        Unknown = 11
+        Unknown = 11,
+        // members named by 047, written here; numbers not in the first commit
+        DownOnlySlmV3 = 12,
+        ProgrammingInProgress = 13,
+        UnknownEnumValue = 14,
+        UpDownSlmV3 = 15
     }
 }

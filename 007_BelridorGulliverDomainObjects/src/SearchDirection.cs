@@ -8,6 +8,8 @@ namespace Belridor.Gulliver.DomainObjects
         Unknown  = 0,
         Upward   = 1,
         Downward = 2,
-        Both     = Upward | Downward
+        Both     = Upward | Downward,
+        // members named by 047, written here; numbers not in the first commit
+        Forward = 4
     }
 }

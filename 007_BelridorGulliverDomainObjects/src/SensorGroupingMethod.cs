@@ -16,5 +16,9 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformationAttribute(ResourceConstants.SENSOR_GROUP_ALIGNED)]
         Aligned,
+        // members named by 047, written here; numbers not in the first commit
+        Direction = 3,
+        Hybrid = 4,
+        Sensor = 5
     }
 }

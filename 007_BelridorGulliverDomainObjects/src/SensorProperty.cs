@@ -18,6 +18,17 @@ namespace Belridor.Gulliver.DomainObjects
         SensorLensAngleType,
         SensorUsageType,
         SensorVoltageType,
-        PoleType
+        PoleType,
+        // members named by 047, written here; numbers not in the first commit
+        Family = 11,
+        Model = 12,
+        ModelFilter = 13,
+        SensorCoverageRange = 14,
+        SensorModelInfo = 15,
+        SensorMountType = 16,
+        SensorMountingType = 17,
+        SensorPoleType = 18,
+        SensorSystemType = 19,
+        Technology = 20
     }
 }

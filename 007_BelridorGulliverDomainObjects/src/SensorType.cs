@@ -34,6 +34,16 @@ namespace Belridor.Gulliver.DomainObjects
         // named by 033 (ModelViews), written here; numbers not in the first commit
         Left = 5,
         None = 6,
-        Right = 7
+        Right = 7,
+        // named by 047's design and programming screens, written here; numbers not in the first commit
+        CurtainChannel = 8,
+        Default = 9,
+        Double = 10,
+        Exists = 11,
+        NoSideChannel = 12,
+        NotExists = 13,
+        NotSet = 14,
+        ShadeChannel = 15,
+        Single = 16
     }
 }

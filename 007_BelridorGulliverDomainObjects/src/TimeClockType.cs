@@ -13,6 +13,14 @@ namespace Belridor.Gulliver.DomainObjects
         Schedule = 2,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         AudioTimeClock = 3,
-        FivePointSystemTimeClock = 5
+        FivePointSystemTimeClock = 5,
+        // members named by 047, written here; numbers not in the first commit
+        ActiveTimeClock = 6,
+        Astro = 7,
+        Emergency = 8,
+        OlaOla = 9,
+        SolarClock = 10,
+        Standard = 11,
+        VacationModeTimeClock = 12
     }
 }

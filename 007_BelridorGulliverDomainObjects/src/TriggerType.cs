@@ -18,5 +18,7 @@ namespace Belridor.Gulliver.DomainObjects
         Evaluation = 9,
         KeypadButton = 10,
         OnReadyEvent = 14,
+        // members named by 047, written here; numbers not in the first commit
+        Default = 15
     }
 }

@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.DomainObjects
         [I18NInformationAttribute(ResourceConstants.ZONE_LAYER_NOT_A_LIGHT)]
         NotaLight,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        None = 5
+        None = 5,
+        // members named by 047, written here; numbers not in the first commit
+        Unassigned = 6
     }
 }

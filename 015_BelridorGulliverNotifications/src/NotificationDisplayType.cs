@@ -13,6 +13,8 @@ namespace Belridor.Gulliver.Notifications
         NotificationCenter,
         Banner,
         Popup,
-        Email
+        Email,
+        // members named by 047, written here; numbers not in the first commit
+        Modal = 4
     }
 }

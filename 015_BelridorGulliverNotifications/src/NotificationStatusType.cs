@@ -14,6 +14,10 @@ namespace Belridor.Gulliver.Notifications
         [TypeSnooze]
         SnoozedUntilNextAppOpen,
         Cleared,
-        Shown
+        Shown,
+        // members named by 047, written here; numbers not in the first commit
+        OffForTheDay = 7,
+        OffUntilDismissed = 8,
+        Unread = 9
     }
 }

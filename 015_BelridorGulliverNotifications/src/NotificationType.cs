@@ -22,6 +22,14 @@ namespace Belridor.Gulliver.Notifications
         AppUpdateFailed,
         OlderDesignOpened,
         ProjectSpecific,
-        ReportGeneration
+        ReportGeneration,
+        // members named by 047, written here; numbers not in the first commit
+        Download = 10,
+        LocalModeNotification = 11,
+        MultipleInstanceRunning = 12,
+        ProjectLoadInProgress = 13,
+        ProjectNotOfflineCompatible = 14,
+        UpdateNotAllowedFileOpen = 15,
+        UpdateNotAllowedProjectOpened = 16
     }
 }

@@ -8,6 +8,8 @@ namespace Belridor.Gulliver.Notifications
         Unknown,
         ModifiedHalogenCurveFirmwareCheck,
         LinkAssignedOmnikeetControllerFirmwareCheck,
-        StubProjectNotificationCheck
+        StubProjectNotificationCheck,
+        // members named by 047, written here; numbers not in the first commit
+        Project_InfoManager = 4
     }
 }

@@ -69,6 +69,29 @@ namespace Belridor.Gulliver.ProjectSyncManager
         ProcessorTrueNumSuccessful = 25,
         ProcessorDbDownload = 26,
         ProcessorDbDownloadSuccessful = 27,
-        ProcessorDbDownloadFailed = 28
+        ProcessorDbDownloadFailed = 28,
+        // members named by 047, written here; numbers not in the first commit
+        Completed = 29,
+        DbModificationsRetrievalFailed = 30,
+        DownloadedDatabase = 31,
+        Error = 32,
+        NoModificationsFound = 33,
+        NoProcessor = 34,
+        NoSyncableObjects = 35,
+        NotConnected = 36,
+        PartialSyncCompleted = 37,
+        ProcessorDateTimeMismatch = 38,
+        ProcessorIsBusy = 39,
+        ProcessorIsOnOlderSchema = 40,
+        ProcessorIsResetDueToReacquireFailure = 41,
+        ReadingDatabaseModifications = 42,
+        ReadyToDownload = 43,
+        ReadyToSync = 44,
+        Started = 45,
+        SyncingAppliedLastTweak = 46,
+        SyncingCompleted = 47,
+        SyncingDeviceActivationStatus = 48,
+        TweaksFailed = 49,
+        WaitingForSyncConfirmation = 50
     }
 }

@@ -7,5 +7,7 @@ namespace Belridor.Gulliver.CommonWpfControls
     {
         RGB,
         CMYK,
+        // members named by 047, written here; numbers not in the first commit
+        RGBKey = 2
     }
 }

@@ -8,4 +8,6 @@ public enum OrderStatus
     Open = 0,
     Ordered = 1,
     Cancelled = 2,
+    // members named by 047, written here; numbers not in the first commit
+    Unordered = 3
 }

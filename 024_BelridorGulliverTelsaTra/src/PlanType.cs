@@ -16,4 +16,6 @@ public enum PlanType
     /// </summary>
     [EnumMember(Value = "floor_plan")]
     FloorPlan,
+    // members named by 047, written here; numbers not in the first commit
+    Indoor = 1
 }

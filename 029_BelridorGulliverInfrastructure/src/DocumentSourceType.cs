@@ -14,6 +14,9 @@ namespace Belridor.Gulliver.Infrastructure
         MultiPageMock,
         // members named by 007, written here; numbers not in the first commit
         BitmapImage,
-        PDFDocument
+        PDFDocument,
+        // members named by 047, written here; numbers not in the first commit
+        Bitmap = 7,
+        OnlyRasterPDF = 8
     }
 }

@@ -13,6 +13,14 @@ namespace Belridor.Gulliver.ModelViews
 
 		FadeOffRate,
 
-		DelayedLongFadeToOff
+		DelayedLongFadeToOff,
+		// members named by 047, written here; numbers not in the first commit
+		BacklightIntensity = 5,
+		Dimmer = 6,
+		FanSpeed = 7,
+		InlineFan = 8,
+		LED = 9,
+		LockedPreset = 10,
+		None = 11
 	}
 }

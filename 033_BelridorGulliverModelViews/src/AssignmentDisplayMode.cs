@@ -28,6 +28,12 @@ namespace Belridor.Gulliver.ModelViews
 		UnAssign = 20,
 		UnassignedAndAssignedCompatibleAndIncompatible = 21,
 		UnassignedCompatibleAndAssigned = 22,
-		UnassignedCompatibleAndIncompatibleAndAssigned = 23
+		UnassignedCompatibleAndIncompatibleAndAssigned = 23,
+		// members named by 047, written here; numbers not in the first commit
+		AdvancedDisplay = 24,
+		AllAssigned = 25,
+		AllAvailable = 26,
+		ByArea = 27,
+		NormalDisplay = 28
 	}
 }

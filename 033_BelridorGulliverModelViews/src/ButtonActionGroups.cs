@@ -39,6 +39,12 @@ namespace Belridor.Gulliver.ModelViews
 		ShadeToggle, //IDS_MT_BUTTON_ACTION_GROUP_SHADE_TOGGLE = 21016
 
 		[I18NInformation(35718)]
-		SceneToggle //IDS_MT_BUTTON_ACTION_GROUP_SCENE_TOGGLE = 35718
+		SceneToggle,
+		// members named by 047, written here; numbers not in the first commit
+		Master_Lower = 8,
+		Master_Raise = 9,
+		Master_Raise_Lower = 10,
+		Page = 11,
+		Undefined = 12 //IDS_MT_BUTTON_ACTION_GROUP_SCENE_TOGGLE = 35718
 	}
 }

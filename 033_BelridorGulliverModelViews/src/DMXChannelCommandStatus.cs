@@ -7,6 +7,10 @@ namespace Belridor.Gulliver.ModelViews
 	{
 		Unknown,
 		Succeeded,
-		Failed
+		Failed,
+		// members named by 047, written here; numbers not in the first commit
+		CommandIssuedSucceeded = 3,
+		CommandNotIssued = 4,
+		Error = 5
 	}
 }

@@ -21,6 +21,32 @@ namespace Belridor.Gulliver.ModelViews
 		Waiting,
 
 		[I18NInformation(12062)] //IDS_MT_FIRMWARE_STATUS_GOOD = 12062
-		Good
+		Good,
+		// members named by 047, written here; numbers not in the first commit
+		ASSIGNED = 5,
+		Activated = 6,
+		ActivatedAccepted = 7,
+		ActivatedAndDisplayed = 8,
+		Activating = 9,
+		ActivatingCanceled = 10,
+		AddressingMode = 11,
+		AlreadyActivated = 12,
+		Assigned = 13,
+		ConnectionError = 14,
+		Deactivated = 15,
+		Done = 16,
+		DoneWithError = 17,
+		Error = 18,
+		InProcess = 19,
+		Inactivating = 20,
+		Initialized = 21,
+		Normal = 22,
+		NotActivated = 23,
+		NotActivatedOrManualPairingRequired = 24,
+		NotStarted = 25,
+		RunningActivate = 26,
+		SendingSerialNumber = 27,
+		UNASSIGNED = 28,
+		WaitingForActivation = 29
 	}
 }

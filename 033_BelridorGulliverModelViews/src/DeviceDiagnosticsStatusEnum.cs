@@ -37,6 +37,23 @@ namespace Belridor.Gulliver.ModelViews {
         /// Indicates that the device's status is currently unknown - such a device may or may not need upgrade. This is used when Device Heard indicates that
         /// the device is responding but a request to retrieve the device's firmware information has timed out, or the device firmware is not a verified version. 
         /// </summary>
-        Unknown
+        Unknown,
+        // members named by 047, written here; numbers not in the first commit
+        Aborted = 7,
+        ActivatableDeviceRequireFirmwareUpdate = 8,
+        ActivatedCommunicationError = 9,
+        Checking = 10,
+        Connected = 11,
+        DeviceUnreachable = 12,
+        Issue = 13,
+        LeapDeviceConnected = 14,
+        NonActivatableDevice = 15,
+        None = 16,
+        NotApplicable = 17,
+        NotConnected = 18,
+        Offline = 19,
+        RequireFirmwareUpdate = 20,
+        Skipped = 21,
+        UpdateInProgress = 22
     }
 }

@@ -19,6 +19,13 @@ namespace Belridor.Gulliver.ModelViews {
         InstallationInProgress,
         InstallationCompleted,
         InstallationFailed,
-        ValidationTimedOut
+        ValidationTimedOut,
+        // members named by 047, written here; numbers not in the first commit
+        AwaitFirmwareAllocation = 13,
+        DeviceVersionUptodate = 14,
+        StableVersionAvailable = 15,
+        Unknown = 16,
+        UpdateAvailable = 17,
+        UpgradeRequired = 18
     }
 }

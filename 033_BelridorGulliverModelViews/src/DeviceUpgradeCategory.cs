@@ -11,6 +11,9 @@ namespace Belridor.Gulliver.ModelViews
     {
         None,
         Normal,
-        Background
+        Background,
+        // members named by 047, written here; numbers not in the first commit
+        BackgroundUpgrade = 3,
+        OnDemandUpgrade = 4
     }
 }

@@ -80,7 +80,51 @@ namespace Belridor.Gulliver.ModelViews
         NtpServerSettingFailed = 18,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         Ok = 19,
-        UpToDate = 20
+        UpToDate = 20,
+        // members named by 047, written here; numbers not in the first commit
+        Activatable = 21,
+        ActivatableWithWSS = 22,
+        Activated = 23,
+        ActivatedClaimed = 24,
+        ActivatedOffline = 25,
+        ActivatedRepeaterMode = 26,
+        ActivationFailed_Leap_2_257_OrAbove_MustBeUsed = 27,
+        ActivationInProgress = 28,
+        Active = 29,
+        Cancelled = 30,
+        Communicating = 31,
+        ConfigurationFileReadError = 32,
+        ConfigurationNotOverriden = 33,
+        Connected = 34,
+        ConnectionEstablished = 35,
+        ConnectionFailed = 36,
+        ConnectionSuccessful = 37,
+        CouldNotRetrieveVersion = 38,
+        DatabaseUploaded = 39,
+        DhcpOrStaticMustBeReenabled = 40,
+        ErrorEnableNTPSettings = 41,
+        FirmwareUpdateRequired = 42,
+        HardwareFactoryResetFailed = 43,
+        HardwareFactoryResetSucceeded = 44,
+        IncompatibleFirmwareVersion = 45,
+        InvalidResponse = 46,
+        LeapVersionIncompatible = 47,
+        LeapVersionValidationFailed_nonFatal = 48,
+        NTPServerAddressNotSet = 49,
+        NoDatabase = 50,
+        NotActivatable = 51,
+        NotFound = 52,
+        ProtocolMismatch = 53,
+        ReadyForActivation = 54,
+        ReimageActivatable = 55,
+        Removed = 56,
+        SoftwareVersionNotSupported = 57,
+        Success = 58,
+        SystemVersionMismatch = 59,
+        Timeout = 60,
+        Unreachable = 61,
+        UpdateFail = 62,
+        UpdateFailed = 63
     }
     #endregion
 
@@ -99,7 +143,16 @@ namespace Belridor.Gulliver.ModelViews
         Connected = 1,
         Disconnected = 2,
         Updating = 3,
-        ActivationStateChanging = 4
+        ActivationStateChanging = 4,
+        // members named by 047, written here; numbers not in the first commit
+        Activating = 5,
+        DataMatch = 6,
+        Deactivating = 7,
+        Discovered = 8,
+        None = 9,
+        Online = 10,
+        Rebooting = 11,
+        UpdatingConfiguration = 12
     }
     #endregion
 
@@ -139,7 +192,31 @@ namespace Belridor.Gulliver.ModelViews
         // named by 033 (ModelViews), written here; numbers not in the first commit
         CertificateNotReadable = 8,
         OpenSSLCreationError = 9,
-        UnknownError = 10
+        UnknownError = 10,
+        // members named by 047, written here; numbers not in the first commit
+        ActivationSettingsMissingOrCorrupted = 11,
+        Disabled = 12,
+        Enabled = 13,
+        Enabling = 14,
+        ErrorEnablingProject = 15,
+        Fail = 16,
+        Failed = 17,
+        FailedToDecryptSecureKeyForConnectedProcessor = 18,
+        Ignore = 19,
+        InProgress = 20,
+        MasterDeviceListFailure = 21,
+        NetworkFailure = 22,
+        None = 23,
+        RelockStatusUpdatePending = 24,
+        Secured = 25,
+        SecuritySetupFailedAndIgnored = 26,
+        SecuritySetupFailedAsNotConnected = 27,
+        SecuritySetupFailedWithException = 28,
+        SecuritySetupSkippedAssuccssful = 29,
+        Started = 30,
+        UnsupportedFirmware = 31,
+        UpToDate = 32,
+        Update = 33
     }
     #endregion
 
@@ -167,7 +244,17 @@ namespace Belridor.Gulliver.ModelViews
         DownloadFailed = 13,
         AlreadyUptoDate = 14,
         FirmwareUpgradeNeeded = 15,
-        NotAvailableForDeviceUpgrade = 16
+        NotAvailableForDeviceUpgrade = 16,
+        // members named by 047, written here; numbers not in the first commit
+        CheckNotRequired = 17,
+        DeviceImageOnProcessorUpToDate = 18,
+        Failed = 19,
+        NotAvailable = 20,
+        Pending = 21,
+        Ready = 22,
+        Required = 23,
+        Success = 24,
+        UpToDate = 25
     }
     #endregion
 
@@ -194,6 +281,9 @@ namespace Belridor.Gulliver.ModelViews
         ClaimedButUnknownError,//Or, an internal error type
         RootCertificateMissing,
         RegistryKeyMissing,
+        // members named by 047, written here; numbers not in the first commit
+        ClaimAndDeactivateAfterTimeOut = 7,
+        Deactivating = 8
     }
     #endregion
 
@@ -244,6 +334,31 @@ namespace Belridor.Gulliver.ModelViews
         StepPreset = 15,
         // named by 033's PresetContainerModelView, written here; number not in the first commit
         HoldReleasePreset = 16,
+        // named by 047's DeviceAssignableObjectTreeViewModel, written here; numbers not in the first commit
+        LoadProgramming = 17,
+        RFDSK = 18,
+        SecurityInput = 19,
+        // members named by 047, written here; numbers not in the first commit
+        DoubleTapForSpace = 20,
+        HoldForSpace = 21,
+        NoPreset = 22,
+        Normal = 23,
+        PressForSpace = 24,
+        PressForSpaceIfPressed = 25,
+        RampForSpace = 26,
+        ReleaseForSpace = 27,
+        TYPE_ZONAR_TIMECLOCK = 28,
+        // members named by 047, written here; numbers not in the first commit
+        PressOff = 29,
+        PressandRelease = 30,
+        Sequence = 31,
+        // named by 047's occupancy and preset-selection grids, written here; numbers not in the first commit
+        OccupiedPreset = 32,
+        UnoccupiedPreset = 33,
+        WarningPreset = 34,
+        TimeClockSchedule = 35,
+        // named by 047's preset assignment grid sort; number not in the first commit
+        DeviceDelayPreset = 36
     }
     #endregion
 
@@ -296,6 +411,9 @@ namespace Belridor.Gulliver.ModelViews
         MULLION_SENSOR = 19,
         MAX_PROGRAMMING_DEVICE_TYPES = 20,
         PROGRAMMING_DEVICE_TYPE_GLOBAL = 0xFF,
+        // members named by 047, written here; numbers not in the first commit
+        TemperatureHumiditySensor = 256,
+        TemperatureSensor = 257
     }
     #endregion
 
@@ -341,7 +459,23 @@ namespace Belridor.Gulliver.ModelViews
         AreasLinkedPartitionListing = 16,
         AudioTimeClock = 17,
         NotPartOfPartition = 18,
-        SensorModes = 19
+        SensorModes = 19,
+        // members named by 047, written here; numbers not in the first commit
+        CCI = 20,
+        ColorCCTFavorite = 21,
+        DayLightingConfiguration = 22,
+        GPDGroup = 23,
+        GlobalFade = 24,
+        KeypadButton = 25,
+        MusicSetting = 26,
+        NaturalLightingConfiguration = 27,
+        Scene = 28,
+        SecurityModeSequence = 29,
+        Sequence = 30,
+        SharedPreset = 31,
+        SpectrumTuneable = 32,
+        TimeSchedule = 33,
+        Zone = 34
     }
     #endregion
 
@@ -355,6 +489,12 @@ namespace Belridor.Gulliver.ModelViews
         Suggestions,
         [I18NInformation(13154)]
         Custom,
+        // members named by 047, written here; numbers not in the first commit
+        ViertiAdvancedCustom = 4,
+        ViertiAdvancedSuggested = 5,
+        ViertiStandard = 6,
+        // named by 047's design screens, written here; numbers not in the first commit
+        Advanced = 7
     }
     #endregion
 
@@ -374,7 +514,11 @@ namespace Belridor.Gulliver.ModelViews
         LimitSetModeInactiveInvalidDevice = 0x05,//The addressed shade controller did not return a valid response
         LimitSetModeInactiveDeviceNotResponding = 0x06,//The addressed shade controller is not responding
         LimitSetModeUnknownInternalError = 0xFE,
-        LimitSetModeInvalidStatus = 0xFF
+        LimitSetModeInvalidStatus = 0xFF,
+        // members named by 047, written here; numbers not in the first commit
+        LinkNotIdle = 256,
+        ShadeIsOfflineError = 257,
+        UnratedProcessorShade = 258
     }
     #endregion
 
@@ -387,6 +531,10 @@ namespace Belridor.Gulliver.ModelViews
         Success = 0,
         Failed = 1,
         Cancelled = 2,
+        // members named by 047, written here; numbers not in the first commit
+        UnexpectedFailure = 3,
+        Unknown = 4,
+        UserCancelled = 5
     }
     #endregion
 
@@ -397,6 +545,9 @@ namespace Belridor.Gulliver.ModelViews
         DatabaseTransfer = 1,
         TransferToAllDevices = 2,
         TransferToFailedDevice = 3,
+        // members named by 047, written here; numbers not in the first commit
+        Components = 4,
+        InstantTransfer = 5
     }
     #endregion
 }

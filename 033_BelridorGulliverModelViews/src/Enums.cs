@@ -27,7 +27,39 @@ namespace Belridor.Gulliver.ModelViews {
     public enum ModelViewModes {
         Add,
         Edit,
-        View
+        View,
+        // members named by 047, written here; numbers not in the first commit
+        AssigningPresetLevel = 3,
+        Collapsed = 4,
+        Create = 5,
+        Creation = 6,
+        Default = 7,
+        DefaultMode = 8,
+        Delete = 9,
+        Display = 10,
+        EditController = 11,
+        EditInline = 12,
+        EditMode = 13,
+        Editing = 14,
+        Evaluate = 15,
+        Existing = 16,
+        Modify = 17,
+        NEW = 18,
+        New = 19,
+        NonEditable = 20,
+        None = 21,
+        Normal = 22,
+        PasteMode = 23,
+        Preview = 24,
+        ProjectDesign = 25,
+        Read = 26,
+        ReadOnly = 27,
+        ReadOnlyMode = 28,
+        ReadWrite = 29,
+        Segmented_Layout = 30,
+        Update = 31,
+        Viewing = 32,
+        Visible = 33
     }
 
     /// <summary>
@@ -39,7 +71,9 @@ namespace Belridor.Gulliver.ModelViews {
         Equipment,
         Repeaters,
         Devices,
-        Shades
+        Shades,
+        // members named by 047, written here; numbers not in the first commit
+        Repeater = 5
     }
 
     /// <summary>
@@ -53,7 +87,13 @@ namespace Belridor.Gulliver.ModelViews {
         UpgradeInProgress,
         UpgradeSucceeded,
         UpgradeFailed,
-        UpgradeNeedsRetry
+        UpgradeNeedsRetry,
+        // members named by 047, written here; numbers not in the first commit
+        Fail = 5,
+        InProgress = 6,
+        NoUpdate = 7,
+        Retry = 8,
+        Success = 9
     }
 
     /// <summary>
@@ -68,7 +108,12 @@ namespace Belridor.Gulliver.ModelViews {
         Ok,
         ProcessorNotResponding,
         DeviceNotResponding,
-        SomeInternalError
+        SomeInternalError,
+        // members named by 047, written here; numbers not in the first commit
+        CheckNetwork = 5,
+        Failed = 6,
+        GotResponseForUpdate = 7,
+        Timeout = 8
     }
 
     /// <summary>
@@ -127,7 +172,17 @@ namespace Belridor.Gulliver.ModelViews {
         /// HyperionSensitivity
         /// </summary>
         [I18NInformation(26698)]
-        HyperionSensitivity
+        HyperionSensitivity,
+        // members named by 047, written here; numbers not in the first commit
+        CivilTwilight = 9,
+        EndHyperionBehaviour = 10,
+        EndHyperionTime = 11,
+        HyperionBehavior = 12,
+        HyperionLowerLimit = 13,
+        HyperionUpperLimit = 14,
+        OverrideTime = 15,
+        ShadeOverrideTime = 16,
+        StartHyperionTime = 17
     }
 
     /// <summary>
@@ -163,7 +218,11 @@ namespace Belridor.Gulliver.ModelViews {
         /// Shade Group Two Control
         /// </summary>
         [I18NInformation(22205)]
-        ShadeGroupTwoControl
+        ShadeGroupTwoControl,
+        // members named by 047, written here; numbers not in the first commit
+        LightingPreset = 3,
+        ShadeGroupOnePreset = 4,
+        ShadeGroupTwoPreset = 5
     }
 
     /// <summary>
@@ -184,7 +243,10 @@ namespace Belridor.Gulliver.ModelViews {
         /// AreaScenes = 10 is the highest value, so a new kind needs the next unused number to keep
         /// two names from sharing a value.
         /// </summary>
-        AreaScenes = 10
+        AreaScenes = 10,
+        // members named by 047, written here; numbers not in the first commit
+        ShadeGroups = 11,
+        Variables = 12
     }
 
     /// <summary>
@@ -223,6 +285,10 @@ namespace Belridor.Gulliver.ModelViews {
         // named by 018, written here; numbers not in the first commit
         Banked = 6,
         DIMMERSWITCH = 7,
-        ZeroToTenFeedThrough = 8
+        ZeroToTenFeedThrough = 8,
+        // members named by 047, written here; numbers not in the first commit
+        DriverServiceModule = 9,
+        EcoSystemModule = 10,
+        QuantumMicrosystemModule = 11
     }
 }

@@ -725,6 +725,13 @@ namespace Belridor.Gulliver.ModelViews
                 // below depend on that null to skip work.
                 return base.ParentModelView as ILinkAssignableModelView;
             }
+
+            // Written here (not in the first commit): 047's activate-devices xaml sets it on a
+            // placeholder link node (one with no domain object), whose parent is then the device.
+            set
+            {
+                base.ParentModelView = value as DomainObjectModelViewBase;
+            }
         }
 
         public uint DeviceSerialNumber

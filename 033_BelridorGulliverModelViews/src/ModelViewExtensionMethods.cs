@@ -28,7 +28,7 @@ public static class ModelViewExtensionMethods
     /// Example: "/devices/42" gives 42. A null href, a trailing slash (empty last segment), "abc",
     /// "-1" or a number above uint.MaxValue all give null.
     /// </summary>
-    public static uint? GetIdFromHref(string href)
+    public static uint? GetIdFromHref(this string href)
     {
         string idString = href?.Split('/').LastOrDefault();
         if (string.IsNullOrEmpty(idString) || !uint.TryParse(idString, out uint id))
@@ -38,7 +38,7 @@ public static class ModelViewExtensionMethods
         return id;
     }
 
-    public static DomainObjectModelViewBase GetDomainObjectModelViewBase(string href)
+    public static DomainObjectModelViewBase GetDomainObjectModelViewBase(this string href)
     {
         uint? id = GetIdFromHref(href);
         if(id == null)
@@ -48,7 +48,7 @@ public static class ModelViewExtensionMethods
         return GetDomainObjectModelViewBase(id);
     }
 
-    public static DomainObjectModelViewBase GetDomainObjectModelViewBase(uint? objectId)
+    public static DomainObjectModelViewBase GetDomainObjectModelViewBase(this uint? objectId)
     {
         DomainObjectModelViewBase domainObjectModelViewBase = null;
         if (objectId.HasValue)

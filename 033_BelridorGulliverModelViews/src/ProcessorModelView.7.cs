@@ -594,7 +594,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         /// <param name="status">The status object which contains status message and percentage.</param>
         /// <param name="message">The message for the current status.</param>
-        public void UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus status, string message)
+        public void UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus status, string message = null)
         {
             // The status holder is created on first use; later calls overwrite Status and Message
             // on the same instance.

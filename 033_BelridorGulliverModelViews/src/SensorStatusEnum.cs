@@ -23,7 +23,15 @@ namespace Belridor.Gulliver.ModelViews
         [I18NInformation(27415)]
         NotActivated = 0x10,
         [I18NInformation(12039)]
-        Updating = 0x20
+        Updating = 0x20,
+        // members named by 047, written here; numbers not in the first commit
+        All = 0x40,
+        ConnectionError = 0x80,
+        Failed = 0x100,
+        Inactive = 0x200,
+        OK = 0x400,
+        Pending = 0x800,
+        Stale = 0x1000
     }
 
     [Flags]

@@ -368,7 +368,7 @@ namespace Belridor.Gulliver.ModelViews
         /// unassign, so the area notice and the optional delete still reach the zone that was
         /// assigned.
         /// </summary>
-        public void UnassignZone(bool deleteAssignedZone)
+        public void UnassignZone(bool deleteAssignedZone = false)
         {
             if (this.AssignedZone != null)
             {

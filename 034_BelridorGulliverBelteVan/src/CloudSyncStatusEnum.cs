@@ -33,7 +33,13 @@ namespace Belridor.Gulliver.BelteVan
 
         // named by 030's TemplatedProjectSaveBackendService; numbers not in the first commit
         Activated = 7,
-        ActivationFailed = 8
+        ActivationFailed = 8,
+        // members named by 047, written here; numbers not in the first commit
+        InSync = 9,
+        NonAccessiblePlace = 10,
+        UserDoesNotHaveAccessToPlace = 11,
+        // named by 047's place sync (PlaceIntegrationSyncHelper): the cloud's system cluster belongs to another place
+        SystemClusterMismatch = 12
     }
 
     public interface ISyncStatusObserver

@@ -8,5 +8,7 @@ namespace Belridor.Services.Core.LAPFramework
         Unknown,
         Disabled,
         Enabled,
+        // members named by 047, written here; numbers not in the first commit
+        Pending = 3
     }
 }

@@ -19,6 +19,14 @@ namespace Belridor.Services.Core.LAPFramework
         Local = 11,
         RealTime = 13,
         SFTP = 14,
-        TCPBelridor = 15
+        TCPBelridor = 15,
+        // members named by 047, written here; numbers not in the first commit
+        LAP = 16,
+        Mqtt = 17,
+        None = 18,
+        Passive = 19,
+        Remote = 20,
+        WANClient = 21,
+        WiredClient = 22
 	}
 }

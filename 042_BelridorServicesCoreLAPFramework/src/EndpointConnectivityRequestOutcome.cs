@@ -13,5 +13,8 @@ namespace Belridor.Services.Core.LAPFramework
 		ServerError,
 		NoResponse,
 		Unexpected,
+		// members named by 047, written here; numbers not in the first commit
+		ConnectionFailed = 8,
+		Success = 9
 	}
 }

@@ -44,6 +44,12 @@ namespace Belridor.Services.Core.LAPFramework
         Response = 29,
         SubscribeResponse = 30,
         SuccessResponse = 31,
-        UnassociatedDeviceEvent = 33
+        UnassociatedDeviceEvent = 33,
+        // members named by 047, written here; numbers not in the first commit
+        DeviceHeard = 34,
+        DeviceHeardResponse = 35,
+        EnterOrExitAddressingMode = 36,
+        RemoveAllDevicesOnLinkResponse = 37,
+        RequestExceptionResponse = 38
     }
 }

@@ -16,5 +16,7 @@ namespace Belridor.PCDesigner.SystemSyncCommon
         Update = 1,
         Create = 2,
         Delete = 3,
+        // members named by 047, written here; numbers not in the first commit
+        Modify = 4
     }
 }

@@ -75,6 +75,9 @@ namespace Belridor.PCDesigner.SystemSyncCommon
         /// This error is not recoverable, and it will be shown as such.
         /// </summary>
         ShowAsNonRecoverableError,
-        ShowAsLeftDefault
+        ShowAsLeftDefault,
+        // members named by 047, written here; numbers not in the first commit
+        ReportAsError = 6,
+        Unspecified = 7
     }
 }

@@ -13,6 +13,13 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
 		Copy = 2,
 		Paste = 4,
 		PasteSpecial = 8,
-		Duplicate = 16
+		Duplicate = 16,
+		// members named by 047, written here; numbers not in the first commit
+		Delete = 0x20,
+		DeleteRow = 0x40,
+		Edit = 0x80,
+		Select = 0x100,
+		ShowPasteSpecialDialog = 0x200,
+		Zone = 0x400
 	}
 }

@@ -1,7 +1,8 @@
 /*
  * Forwards every KeyDown event on the attached element to a bindable command, passing the
  * KeyEventArgs as the parameter; CanExecute is not checked first, and an unset command means
- * nothing happens.
+ * nothing happens. 047's DALI emergency test view writes it as <KeyDownBehavior Key="Enter"
+ * Command="..."/>: when Key is set, only that key runs Command, with the element as parameter.
  */
 using System.Windows;
 using System.Windows.Input;
@@ -22,6 +23,22 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             set { SetValue(KeyDownCommandProperty, value); }
         }
 
+        public static readonly DependencyProperty KeyProperty =
+             DependencyProperty.Register("Key", typeof(Key?), typeof(KeyDownBehavior));
+        public Key? Key
+        {
+            get { return (Key?)GetValue(KeyProperty); }
+            set { SetValue(KeyProperty, value); }
+        }
+
+        public static readonly DependencyProperty CommandProperty =
+             DependencyProperty.Register("Command", typeof(ICommand), typeof(KeyDownBehavior));
+        public ICommand Command
+        {
+            get { return (ICommand)GetValue(CommandProperty); }
+            set { SetValue(CommandProperty, value); }
+        }
+
         protected override void OnAttached()
         {
             base.OnAttached();
@@ -38,6 +55,10 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
         {
             // Handled is left untouched, so the event keeps routing after the command runs.
             KeyDownCommand?.Execute(e);
+            if (Key.HasValue && e.Key == Key.Value)
+            {
+                Command?.Execute(AssociatedObject);
+            }
         }
     }
 }

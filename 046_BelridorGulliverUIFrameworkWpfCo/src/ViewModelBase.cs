@@ -40,6 +40,12 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
         /// <summary>
         /// Passed unchanged to UtilityFunctions.StartProcessWithURL by OpenTroubleshootingLink.
         /// </summary>
+        /// <summary>
+        /// The key under which views keep their UI context in their resources (047's views write
+        /// Resources[ViewModelBase.UiContext]; the others write the same key as "UIContext").
+        /// </summary>
+        public const string UiContext = "UIContext";
+
         private const string TroubleshootingGuideLink = "https://support.example/athenaitguide";
 
         /// <summary>
@@ -536,12 +542,23 @@ namespace Belridor.Gulliver.UIFramework.WpfCore
             EventMessenger.SubscribeToEvent<TEventType, TArgs, TToken>(this, action, token, filter, runOnUIThread);
         }
 
-        protected void SubscribeToUICommunicationEvent<TEventType>(Action<UICommunicationEventArgs> action, UICommunicationType communicationType, Predicate<UICommunicationEventArgs>? filter = null, bool runOnUIThread = false)
+        protected void SubscribeToUICommunicationEvent<TEventType>(Action<UICommunicationEventArgs> action, UICommunicationType communicationType, Predicate<UICommunicationEventArgs>? filter = null, bool runOnUIThread = false, bool useLoosePubSub = false)
             where TEventType : UIEventBase<UICommunicationEventArgs>
         {
+            // useLoosePubSub asks for a subscription that does not keep this view model alive; the
+            // messenger here (a weak-reference messenger) subscribes every recipient that way.
             // The communication type is supplied as the TToken of the tokenized messenger
             // overload.
             EventMessenger.SubscribeToEvent<TEventType, UICommunicationEventArgs, UICommunicationType>(this, action, communicationType, filter, runOnUIThread);
+        }
+
+        /// <summary>
+        /// The same through the plain UI communication event (UICommunicationEvent), the form 047's
+        /// view models call without a type argument.
+        /// </summary>
+        protected void SubscribeToUICommunicationEvent(Action<UICommunicationEventArgs> action, UICommunicationType communicationType, Predicate<UICommunicationEventArgs>? filter = null, bool runOnUIThread = false)
+        {
+            SubscribeToUICommunicationEvent<UICommunicationEvent>(action, communicationType, filter, runOnUIThread);
         }
 
         private bool RemoveFromLifetimeManager()

@@ -11,7 +11,7 @@
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.RealisticControls;
 using Microsoft.Extensions.Configuration;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -35,23 +35,17 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.PrerequisiteInstallation;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Common.DesignerAsBackgroundService;
-using Belridor.Gulliver.QuantumResi.External.Interfaces;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.ActionParsing;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity.ObjectBuilder;
-using static Belridor.Gulliver.CoreInfrastructure.GulliverCoreConstants;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.UIFramework.WpfCore.DesignPatterns;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using System.Security.Claims;
-using Belridor.Gulliver.QuantumResi.CustomerLicense;
 using Belridor.Gulliver.WpfResources;
-using Belridor.Gulliver.InfoObjects.ResourceModel;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 
 namespace Belridor.Gulliver.QuantumResi
@@ -62,6 +56,8 @@ namespace Belridor.Gulliver.QuantumResi
     [BelridorLogging]
     public partial class App : Application
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Exact argument that marks a relaunch. CheckForCommandLineArgumentsUsedInGUI also uses
         /// its presence to keep startup on the GUI path instead of the background service.

@@ -5,7 +5,6 @@
 using System;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Microsoft.Data.SqlClient;
-using Belridor.Gulliver.CoreInfrastructure.Log;
 using Belridor.Gulliver.DomainObjects;
 
 namespace Belridor.Gulliver.QuantumResi

@@ -322,7 +322,7 @@ namespace Belridor.Gulliver.QuantumResi
             // Nothing is shown when all three flags are false.
             if (fileLoadErrorMessage != null)
             {
-                MessageDialogService.ShowDialogBoxOnActiveWindow(fileLoadErrorMessage, VisualIdManager.GetManager().GetString(I18NStringKey._3984), CustomDialogButtons.None, CustomDialogIcons.Warning);
+                MessageDialogService.ShowDialogBoxOnActiveWindow(fileLoadErrorMessage, VisualIdManager.GetManager().GetString(I18NStringKey._3984), CustomDialogButtons.OK, CustomDialogIcons.Warning);
             }
         }
 

@@ -7,7 +7,6 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan;
-using Belridor.Gulliver.FloorPlan.Presentation;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -14,8 +14,6 @@ using Belridor.Gulliver.DomainObjects.AsBuilt;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Import;
-using Belridor.Gulliver.FloorPlan.Presentation;
-using Belridor.Gulliver.Infrastructure.CommandLine;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -442,7 +440,7 @@ namespace Belridor.Gulliver.QuantumResi
         {
             // True only when the user chooses Delete; the message names the floor through the
             // sheet's associated domain object.
-            return (MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AsBuiltErrorMessageDelete, graphicalFloorPlan.AssociatedDomainObject.Name)) == CustomDialogResults.Delete);
+            return (MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AsBuiltErrorMessageDelete, graphicalFloorPlan.AssociatedDomainObject.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete);
         }
 
         /// <summary>

@@ -193,7 +193,7 @@ namespace Belridor.Gulliver.QuantumResi
             SaveFileService.DefaultExt = GulliverConfiguration.Instance.SaveFileExtension;
             // Only an explicit true result starts the save, so cancelling the dialog leaves
             // IsSaveInProgress unchanged.
-            if (SaveFileService.ShowDialog(isSaveDialog: true, GulliverConfiguration.Instance.SaveFileExtension) == true)
+            if (SaveFileService.ShowDialog(doCustomFileNameValidation: true, GulliverConfiguration.Instance.SaveFileExtension) == true)
             {
                 IsSaveInProgress = true;
                 // The path of the first Q file entry is the source, and the name the user chose is

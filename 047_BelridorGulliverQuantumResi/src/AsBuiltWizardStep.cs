@@ -7,7 +7,6 @@
  */
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.QuantumResi.ViewModel;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

@@ -3,13 +3,10 @@
  * Error string, which ShowError sets and ClearError resets to null. A change notification is
  * raised only when the Error value differs from the current one.
  */
-using Belridor.Gulliver.ModelViews.Common;
-using Belridor.Gulliver.QuantumResi.Enum;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.ActionParsing;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Microsoft.Practices.Unity;
-using Microsoft.Xaml.Behaviors.Layout;
+using Unity;
 
 namespace Belridor.Gulliver.QuantumResi
 {

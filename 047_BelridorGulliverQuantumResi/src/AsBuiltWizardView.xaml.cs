@@ -6,7 +6,6 @@
  */
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Interfaces;
-using Microsoft.Practices.ObjectBuilder2;
 using System;
 using System.Windows;
 using System.Windows.Controls;

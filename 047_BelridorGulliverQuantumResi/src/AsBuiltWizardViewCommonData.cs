@@ -24,13 +24,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.AsBuilt;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.DataAcces;
-using Belridor.Gulliver.Infrastructure.Constants;
-using Belridor.Gulliver.Infrastructure.Messaging;
 using Belridor.Gulliver.Infrastructure.Services;
-using Belridor.Gulliver.Infrastructure.ThemeConfigurationProvider;
-using Belridor.Gulliver.UIFramework.WpfCore.ExceptionServices;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 namespace Belridor.Gulliver.QuantumResi

@@ -9,20 +9,18 @@
  * OnCleanUp releases the pipeline, the recovery handle and the path.
  */
 using Belridor.Gulliver.CoreInfrastructure;
+using JetBrains.Annotations;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.InfoObjects.Licensing;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Licensing;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.UIServices.UltraThinServices;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.AthenaMigration;
 using Microsoft.Extensions.Logging;
@@ -307,7 +305,7 @@ namespace Belridor.Gulliver.QuantumResi
                     try
                     {
                         // Reset GulliverConfiguration and open the project
-                        _ = GulliverConfiguration.Instance.ResetApplication(ProductType.Athena);
+                        GulliverConfiguration.Instance.ResetApplication(ProductType.Athena);
 
                         // Set NameOnFeatureFlagServerAttribute for current product
                         var currentProductName = NameOnFeatureFlagServerAttribute.GetName(GulliverConfiguration.Instance.ProductType);
@@ -547,7 +545,8 @@ namespace Belridor.Gulliver.QuantumResi
                                                                                 fileName,
                                                                                 openAsNew: true,
                                                                                 CheckAndProceed,
-                                                                                cancellationToken: cancellationToken);
+                                                                                CloseProject: null,
+                                                                                loadToken: cancellationToken);
 
             // Copy paste feature flow has changed. Getting exception handled in open thread instead of async.
             // Exception should come into catch block to show error.
@@ -599,7 +598,7 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 // Opens the file, and OnStartConversion reports Converting to the UI if a
                 // conversion begins.
-                projectConversionResult = ProjectTypeConversionManager.ProceedWithOpen(filePath, null, OnStartConversion, cancellationToken: cancellationToken);
+                projectConversionResult = ProjectTypeConversionManager.ProceedWithOpen(filePath, null, OnStartConversion, null, null, cancellationToken, null);
             }
 
             return projectConversionResult;

@@ -8,6 +8,7 @@
  * marks the shared status Completed. The folder path, the project path, the migrated file path and
  * the status all live on that singleton and are shared with the wizard's other pages.
  */
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -19,18 +20,14 @@ using Belridor.Gulliver.AthenaMigration;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
-using Belridor.Gulliver.Infrastructure.Common;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.CommonServices.MetadataService;
 using Belridor.Gulliver.QuantumResi;
 using Belridor.Gulliver.QuantumResi.AthenaMigrationWizard;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Common.Wizard;
-using Belridor.Gulliver.QuantumResi.Constants;
 using Belridor.Gulliver.QuantumResi.PlaceIntegration;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -287,7 +284,7 @@ namespace Belridor.Gulliver.QuantumResi
                         // export is skipped in test mode.
                         await Task.Run(() =>
                         {
-                            Project.SaveProject(isDatabaseSaveAs: false, isSkipConflictResultPopulation: true);
+                            Project.SaveProject(false, true);
                             if (!UtilityFunctions.IsInTestMode)
                             {
                                 ProjectFileManager.ExportProject(migratedProjectPath);
@@ -370,9 +367,9 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         private void SaveProjectInPlaceFirst()
         {
-            Project.SaveProject(isDatabaseSaveAs: false, isSkipConflictResultPopulation: true);
+            Project.SaveProject(false, true);
             PlaceFirstServicesContainer.GetBelridorConnectSaveMetaDataService()
-                .SetSaveMetaData(VersionOperationTypes.AthenaMigration,
+                .SetSaveMetaData(VersionOperationTypes.MigratedToAthena,
                                  ApplicationViewModel.Instance.IsOlderOrLocalProject,
                                  null);
             string placeFirstFilePath = PlaceFirstUtilities.GetPlaceFirstFileSavePath(true, Project.Fetch().Guid);

@@ -7,7 +7,6 @@
  */
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.QuantumResi.Common.Wizard;
-using Belridor.Gulliver.QuantumResi.Constants;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 

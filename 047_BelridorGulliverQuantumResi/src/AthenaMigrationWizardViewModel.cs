@@ -8,6 +8,7 @@
  * clears cached model data, resets the product configuration and releases the singleton.
  */
 using System.ComponentModel;
+using System.IO;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
@@ -17,9 +18,7 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.PlaceFirst;
-using Belridor.Gulliver.QuantumResi.Common.Constants;
 using Belridor.Gulliver.QuantumResi.Common.Wizard;
-using Belridor.Gulliver.QuantumResi.Core;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
@@ -73,9 +72,9 @@ public class AthenaMigrationWizardViewModel : WizardViewModel
         // name, compared through `ToString()` on the event data. Both routes lead to the same
         // shutdown handler.
         SubscribeToUICommunicationEvent<ModalDialogOpenClose>(OnClosingMigrationWizardView, UICommunicationType.ClearModalDialog,
-            (UICommunicationEventArgs args) => args.Data != null && args.Data.ToString() == ViewNames.AthenaMigrationWizardView, false);
+            (UICommunicationEventArgs args) => args.Data != null && args.Data.ToString() == nameof(AthenaMigrationWizardView), false);
         SubscribeToUICommunicationEvent<UICommunicationEvent>(OnClosingMigrationWizardView, UICommunicationType.ClosingModelessDialog,
-            (UICommunicationEventArgs args) => args.Data != null && args.Data.ToString() == ViewNames.AthenaMigrationWizardView, false);
+            (UICommunicationEventArgs args) => args.Data != null && args.Data.ToString() == nameof(AthenaMigrationWizardView), false);
     }
 
     protected override bool CanMoveToNextPage(object sender)
@@ -88,7 +87,7 @@ public class AthenaMigrationWizardViewModel : WizardViewModel
             string? viewName = Pages?[CurrentPageIndex]?.ViewName;
             switch (viewName)
             {
-                case ViewNames.AthenaMigrationImportProjectView:
+                case QuantumResiConstants.AthenaMigrationImportProjectView:
                     // The two cloud options are nullable, and null means the user has not chosen
                     // yet. Both must be set, along with a non-empty path, before leaving the
                     // import page.
@@ -96,7 +95,7 @@ public class AthenaMigrationWizardViewModel : WizardViewModel
                         && Singleton<AthenaMigrationCommonData>.Instance.EnableCloudSync != null
                         && Singleton<AthenaMigrationCommonData>.Instance.EnableUsageTrackingFromPlaceAPI != null;
                     break;
-                case ViewNames.AthenaMigrationValidateProjectView:
+                case QuantumResiConstants.AthenaMigrationValidateProjectView:
                     canExecute = Singleton<AthenaMigrationCommonData>.Instance.Status.IsValidStatus();
                     break;
             }
@@ -142,7 +141,7 @@ public class AthenaMigrationWizardViewModel : WizardViewModel
     {
         // Finish requires both the final migration page and a valid status. Pages being null makes
         // the comparison false.
-        return Pages?[CurrentPageIndex].ViewName == ViewNames.AthenaMigrationView && Singleton<AthenaMigrationCommonData>.Instance.Status.IsValidStatus();
+        return Pages?[CurrentPageIndex].ViewName == QuantumResiConstants.AthenaMigrationView && Singleton<AthenaMigrationCommonData>.Instance.Status.IsValidStatus();
     }
 
     protected override void Finish(object parameter)

@@ -15,7 +15,9 @@ namespace Belridor.Gulliver.QuantumResi
         [I18NInformation(Id.IDS_PROCESSOR_SYSTEM)] ProcessorSystem = 4,
         [I18NInformation(Id.IDS_THERMOSTAT_MODE)] ThermostatMode = 5,
         [I18NInformation(Id.IDS_SUPPLY_AIR_TEMPERATURE_SENSOR)] SupplyAirTemperatureSensor = 6,
-        [I18NInformation(Id.IDS_HVAC_ZONE_ID)] HvacZone = 7
+        [I18NInformation(Id.IDS_HVAC_ZONE_ID)] HvacZone = 7,
+        // named by DoesSupportBaseAddress (BACnetIdAssignableObjectTypeExtension), written here; number not in the first commit
+        FloorPlan = 8
 
 
     }

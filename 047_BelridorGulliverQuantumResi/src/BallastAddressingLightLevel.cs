@@ -17,5 +17,7 @@ namespace Belridor.Gulliver.QuantumResi
         Off = 3,
         [I18NInformation(Id.IDS_FLASH)]
         Flash = 4,
+        // members named by 047, written here; numbers not in the first commit
+        NA = 5,
     }
 }

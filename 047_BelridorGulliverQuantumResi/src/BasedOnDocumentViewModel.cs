@@ -14,17 +14,13 @@ using System.Windows.Input;
 
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Validation;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.FloorPlan;
-using Belridor.Gulliver.DomainObjects.ViewExport2;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Tracing;
-using Belridor.Gulliver.DomainObjects.Preferences.PopulatePreferences;
 
 namespace Belridor.Gulliver.QuantumResi
 {
@@ -141,12 +137,12 @@ namespace Belridor.Gulliver.QuantumResi
             // sheets.
             Singleton<Belridor.Gulliver.DomainObjects.Preferences.PreferenceManager>.Instance
                .SetPreferenceValue(
-               (PreferenceInfoType)(PreferenceType.BasedOnDocumentName),
+               (PreferenceInfoType)(PreferenceInfoType.BasedOnDocumentName),
                (PreferenceTypes)PreferenceTypes.Quote,
                SelectedGraphicalFloorPlan.ObservableFloorPlanImages[0].BasedOnDocumentName);
             Singleton<Belridor.Gulliver.DomainObjects.Preferences.PreferenceManager>.Instance
                 .SetPreferenceValue(
-                    (PreferenceInfoType)(PreferenceType.BasedOnDocumentDate),
+                    (PreferenceInfoType)(PreferenceInfoType.BasedOnDocumentDate),
                     (PreferenceTypes)PreferenceTypes.Quote,
                     SelectedGraphicalFloorPlan.ObservableFloorPlanImages[0].BasedOnDocumentDate);
 

@@ -9,12 +9,12 @@
  * uses. Step durations go out through AddAnalyticToBeLoggedIntoAnalyticEvent, and product-type
  * changes rebuild the application context.
  */
+using Belridor.Gulliver.ModelViews;
+using Unity.Injection;
 using Autofac;
 using CommunityToolkit.Mvvm.Messaging;
-using CoreInfrastructure;
 using Belridor.Gulliver.AthenaMigration;
 using Belridor.Gulliver.BLEActivation;
-using Belridor.Gulliver.CloudCommunication;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
@@ -22,7 +22,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.PolarisProductTranslator;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Container;
-using Belridor.Gulliver.DomainObjects.Utilities;
 using Belridor.Gulliver.Engraving;
 using Belridor.Gulliver.ExternalLibraries;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
@@ -36,7 +35,6 @@ using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.Infrastructure.NonProductSpecificGlobalPreferences;
-using Belridor.Gulliver.Infrastructure.PCLSupport;
 using Belridor.Gulliver.Infrastructure.Services.myBelridorService.AuthenticationService;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.Utilities.IFileSystem;
@@ -44,39 +42,25 @@ using Belridor.Gulliver.Infrastructure.WebViewCommunication;
 using Belridor.Gulliver.MyProjectsImportExport;
 using Belridor.Gulliver.Notifications;
 using Belridor.Gulliver.PlaceFirst;
-using Belridor.Gulliver.PlaceFirst.Utilities;
-using Belridor.Gulliver.PlaceFirst.ViewModel;
 using Belridor.Gulliver.QuantumResi.Activate;
 using Belridor.Gulliver.QuantumResi.Activation;
-using Belridor.Gulliver.QuantumResi.BOM;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Constants;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Events;
 using Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Services;
-using Belridor.Gulliver.QuantumResi.Export;
-using Belridor.Gulliver.QuantumResi.Login.ViewModel;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.QuantumResi.Main.Login;
-using Belridor.Gulliver.QuantumResi.Main.Menu.OpenSaveProject;
 using Belridor.Gulliver.QuantumResi.Main.Training;
-using Belridor.Gulliver.QuantumResi.MyProjects;
 using Belridor.Gulliver.QuantumResi.NetworkDiagnostics;
-using Belridor.Gulliver.QuantumResi.Notification;
 using Belridor.Gulliver.QuantumResi.PlaceDataServices;
-using Belridor.Gulliver.QuantumResi.ProjectSettings.Main;
-using Belridor.Gulliver.QuantumResi.Quantum.ProductImportExport;
 using Belridor.Gulliver.QuantumResi.Reports;
-using Belridor.Gulliver.QuantumResi.SystemSettings;
 using Belridor.Gulliver.Quote.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Behaviours;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.MessageBox;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.UsbCommunicationFramework;
-using Belridor.PCDesigner.DatabaseAccessServices.CommonServices;
 using Belridor.PCDesigner.OnPremSupport;
 using Belridor.PCDesigner.SystemSync.OverallProcess.DI;
 using Belridor.PCDesigner.SystemSync.SyncFromCloud;
@@ -85,7 +69,8 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Practices.Composite.Presentation.Regions;
 using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Composite.UnityExtensions;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Newtonsoft.Json;
 using System;
 using System.Diagnostics;
@@ -651,7 +636,7 @@ namespace Belridor.Gulliver.QuantumResi
                 case ProductType.MyRoom:
                     Singleton<ServiceLocator>.Instance.ApplicationContext = new MyRoomApplicationContext(Container);
                     break;
-                case ProductType.HomeworksQS:
+                case ProductType.HomeWorksQS:
                     Singleton<ServiceLocator>.Instance.ApplicationContext = new HWQSApplicationContext(Container);
                     break;
                 case ProductType.RadioRA3:

@@ -12,7 +12,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.InfoObjects.UIInfos;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 

@@ -47,6 +47,9 @@ namespace Belridor.Gulliver.QuantumResi
     [BelridorLogging]
     public class ChromaZoneAssignableObjectViewModel : ViewModelBase
     {
+        private static ILogger Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Backing field for AssociatedPresetAssignmentModelView. Assign through the property so
         /// the PresetAssignment_PropertyChanged listener follows whichever assignment is current.
@@ -96,7 +99,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// VIEW means no swatch is being named. AddNewSwatch switches this to NEW on the first
         /// click and back to VIEW once the swatch is saved.
         /// </summary>
-        private ModelViewModes savingColorMode = ModelViewModes.VIEW;
+        private ModelViewModes savingColorMode = ModelViewModes.View;
         /// <summary>
         /// Starts true and only ever turns false, when a listener cancels the add-assignment event.
         /// After that, InitializePresetAssignmentModelViewIfNull never publishes again for this
@@ -349,7 +352,7 @@ namespace Belridor.Gulliver.QuantumResi
             else
             {
                 whiteTuneZoneColorModel = assignableObjectModelView.ControlType.IsWhiteTuneSmartLamp() ||
-                                          assignableObjectModelView.ControlType == ControlType.CONTROL_TYPE_COLOR_SML;
+                                          assignableObjectModelView.ControlType == ControlType.ColorSmartLamp;
             }
 
             if (whiteTuneZoneColorModel)
@@ -366,7 +369,7 @@ namespace Belridor.Gulliver.QuantumResi
                 // Every other object, including all zone layers, gets the same fixed control type,
                 // with 10000 and 1400 in the high-end and low-end positions the emitter branch
                 // uses.
-                ColorModel = new ColorModel(ControlType.CONTROL_TYPE_OBLANIA, 10000, 1400);
+                ColorModel = new ColorModel(ControlType.Oblania, 10000, 1400);
             }
 
             InitializeColorModelProperties();
@@ -444,8 +447,8 @@ namespace Belridor.Gulliver.QuantumResi
         private PresetEditingActionType GetEditingSharedPresetUserActionForZoneLayer(ZoneLayerModelView zoneLayerModelView)
         {
             // Asks the same question as for other objects, but passes
-            // AssignmentCommandGroup.NO_VALUE_SET instead of a control-type default.
-            return QuantumResiUtilities.GetEditingSharedPresetUserAction(zoneLayerModelView, selectedPresetModelView, PresetContainerModelView, AssignmentCommandGroup.NO_VALUE_SET,
+            // AssignmentCommandGroup.UnknownOrNotSet instead of a control-type default.
+            return QuantumResiUtilities.GetEditingSharedPresetUserAction(zoneLayerModelView, selectedPresetModelView, PresetContainerModelView, AssignmentCommandGroup.UnknownOrNotSet,
                        AssignObjectTypeHandler, AssignObjectType.LightingZone, true);
         }
 
@@ -582,7 +585,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         private void CancelNewColorSwatch(object param)
         {
-            if (SavingColorMode != ModelViewModes.VIEW)
+            if (SavingColorMode != ModelViewModes.View)
             {
                 ResetSavingColorMode();
             }
@@ -595,7 +598,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         private void ResetSavingColorMode()
         {
-            SavingColorMode = ModelViewModes.VIEW;
+            SavingColorMode = ModelViewModes.View;
             this.colorSwatchName = null;
             this.OnPropertyChanged("ColorSwatchName");
         }
@@ -844,23 +847,23 @@ namespace Belridor.Gulliver.QuantumResi
         {
             // Checks run from the least capable type upwards, and the first true flag wins. An
             // area with a DALI CCT zone and a colour smart-lamp zone becomes
-            // CONTROL_TYPE_DALI_CCT. If no flag is true, ControlType keeps its current value, but
+            // DALICCTOnly. If no flag is true, ControlType keeps its current value, but
             // the change events are still raised.
             if (isDaliCCTPresent)
             {
-                this.ControlType = ControlType.CONTROL_TYPE_DALI_CCT;
+                this.ControlType = ControlType.DALICCTOnly;
             }
             else if (isSmartLampWhiteTunePresent)
             {
-                this.ControlType = ControlType.CONTROL_TYPE_WHITE_TUNE_SML;
+                this.ControlType = ControlType.WhiteTuneSmartLamp;
             }
             else if (isColorSmartLampPresent)
             {
-                this.ControlType = ControlType.CONTROL_TYPE_COLOR_SML;
+                this.ControlType = ControlType.ColorSmartLamp;
             }
             else if (isOblaniaPresent)
             {
-                this.ControlType = ControlType.CONTROL_TYPE_OBLANIA;
+                this.ControlType = ControlType.Oblania;
             }
 
             OnPropertyChanged("IsCCTOnly");
@@ -1141,7 +1144,7 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 if (string.IsNullOrEmpty(this.colorSwatchName))
                 {
-                    this.colorSwatchName = Project.Fetch().GetNextAvailableNameInList(ObjectType.COLOR_SWATCH_TEMPLATE, 3);
+                    this.colorSwatchName = Project.Fetch().GetNextAvailableNameInList(ObjectType.ColorSwatchTemplate, 3);
                 }
 
                 return this.colorSwatchName;
@@ -1240,11 +1243,11 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         public LoadType LoadType
         {
-            // Only a chroma zone has a load type. Areas and zone layers report NO_VALUE_SET, which
+            // Only a chroma zone has a load type. Areas and zone layers report Unknown, which
             // is what the swatch provider receives for them in Initialize.
             get 
             {
-                LoadType loadType = LoadType.NO_VALUE_SET;
+                LoadType loadType = LoadType.Unknown;
                 if (this.assignableObjectModelView is ChromaZoneModelView chromazone)
                 {
                     loadType = chromazone.LoadType;
@@ -1871,7 +1874,7 @@ namespace Belridor.Gulliver.QuantumResi
                     return ControlType.IsWhiteTuneSmartLamp();
                 }
 
-                return areaModelView.DescendantDimmedAndSwitchedZones.Where(zone => zone.ObjectType == ObjectType.CHROMA_ZONE).All(zone => zone.ControlType.IsWhiteTuneSmartLamp());
+                return areaModelView.DescendantDimmedAndSwitchedZones.Where(zone => zone.ObjectType == ObjectType.ChromaZone).All(zone => zone.ControlType.IsWhiteTuneSmartLamp());
 
             }
         }
@@ -1950,7 +1953,7 @@ namespace Belridor.Gulliver.QuantumResi
                 // True only for a chroma zone whose control type is a white-tune or colour smart
                 // lamp.
                 return assignableObjectModelView is ChromaZoneModelView
-                  && (assignableObjectModelView.ControlType == ControlType.CONTROL_TYPE_WHITE_TUNE_SML || assignableObjectModelView.ControlType == ControlType.CONTROL_TYPE_COLOR_SML);
+                  && (assignableObjectModelView.ControlType == ControlType.WhiteTuneSmartLamp || assignableObjectModelView.ControlType == ControlType.ColorSmartLamp);
             }
         }
 
@@ -2033,7 +2036,7 @@ namespace Belridor.Gulliver.QuantumResi
                 // off.
                 if (CurrentProductType.IsRadioRa3Product())
                 {
-                    if ((this.ControlType == ControlType.CONTROL_TYPE_WHITE_TUNE_SML || this.ControlType.IsColorSmartLamp()) && !ProjectModelView.GetInstance.IsRealTimeModeEnabled)
+                    if ((this.ControlType == ControlType.WhiteTuneSmartLamp || this.ControlType.IsColorSmartLamp()) && !ProjectModelView.GetInstance.IsRealTimeModeEnabled)
                     {
                         return true;
                     }
@@ -2075,12 +2078,12 @@ namespace Belridor.Gulliver.QuantumResi
                 {
                     if (this.IsNaturalShowSelected)
                     {
-                        AssignObjectTypeHandler.UpdateAssignmentCommandTypeOfZones(assignableObjectModelView, ControlType.CONTROL_TYPE_OBLANIA, AssignmentCommandType.NATURAL_SHOW_DAY_NIGHT_MODE_COMMAND);
+                        AssignObjectTypeHandler.UpdateAssignmentCommandTypeOfZones(assignableObjectModelView, ControlType.Oblania, AssignmentCommandType.NATURAL_SHOW_DAY_NIGHT_MODE_COMMAND);
                     }
 
                     if (this.IsKaleidoDisplaySelected)
                     {
-                        AssignObjectTypeHandler.UpdateAssignmentCommandTypeOfZones(assignableObjectModelView, ControlType.CONTROL_TYPE_OBLANIA, AssignmentCommandType.NATURAL_SHOW_DAY_NIGHT_MODE_COMMAND);
+                        AssignObjectTypeHandler.UpdateAssignmentCommandTypeOfZones(assignableObjectModelView, ControlType.Oblania, AssignmentCommandType.NATURAL_SHOW_DAY_NIGHT_MODE_COMMAND);
                     }
 
                     // Each of these writes uses the shared write path, so a None answer to the

@@ -341,7 +341,7 @@ namespace Belridor.Gulliver.QuantumResi
                 // completion notice over the error.
                 DomainObjectSerializationManager
                     .Serialize<ColorSwatchSerializableDTO>(
-                        SerializationFormatType.Json,
+                        SerializationFormatType.JSON,
                         ObjectType.ColorSwatchTemplate,
                         fileName)
                     .ContinueWith(result =>
@@ -373,7 +373,7 @@ namespace Belridor.Gulliver.QuantumResi
             if (UtilityFunctions.ValidateFileName(selectedFilePath, true, BelridorColorFileExtension) && UtilityFunctions.HasReadAccessToFolder(selectedFilePath))
             {
                 DomainObjectSerializationManager.DeSerlializerFromFile(
-                    SerializationFormatType.Json,
+                    SerializationFormatType.JSON,
                     Project.Fetch(),
                     ObjectType.ColorSwatchTemplate,
                     selectedFilePath)

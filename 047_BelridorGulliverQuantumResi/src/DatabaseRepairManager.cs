@@ -12,7 +12,6 @@ using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Properties;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
@@ -84,7 +83,7 @@ namespace Belridor.Gulliver.QuantumResi
                 DatabaseRepairer.CreateInstance(localDBInstanceName);
             }
             Log.LogInformation("Checking local db connection started.");
-            // The first scan passes true for recheckWithExtendedSearchTimeout, while the
+            // The first scan passes true for needToCheckLocalDbCorruption, while the
             // verification after repair passes false.
             var corruptInstances = DatabaseHealthChecker.GetAllCorruptedInstances(true);
 
@@ -107,7 +106,7 @@ namespace Belridor.Gulliver.QuantumResi
                 Log.LogInformation("Repairing database completed ");
                 // Any instance still corrupted after repair is treated as fatal and ends the
                 // process the same way.
-                if (DatabaseHealthChecker.GetAllCorruptedInstances(recheckWithExtendedSearchTimeout: false).Any())
+                if (DatabaseHealthChecker.GetAllCorruptedInstances(needToCheckLocalDbCorruption: false).Any())
                 {
                     Log.LogInformation("Repairing Failed.");
                     MessageDialogService messageDialogService = new MessageDialogService();

@@ -8,7 +8,6 @@
  * serve several features.
  */
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.UIFramework.WpfCore.UIContexts;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
@@ -951,7 +950,7 @@ namespace Belridor.Gulliver.QuantumResi
             RegisterView(typeof(ProjectColorSelection.ProjectColorSelectionView), QuantumResiUIContext.ProjectColorSelection);
 
             // PRODUCT SELECTION
-            RegisterView(typeof(Main.LoginView), UIFramework.WpfCore.UIContext.Application);
+            RegisterView(typeof(Main.Login.LoginView), UIFramework.WpfCore.UIContext.Application);
             // Login, privacy settings, user profile, notification center, product selection,
             // acknowledgment, exception cache and workflow selection views are all unkeyed in the
             // framework Application context.

@@ -6,6 +6,8 @@
  * build the view with no model and never read the registry. Every call creates a fresh instance,
  * nothing is cached here, and a name that no case matches returns null.
  */
+using IBusinessModelView = Belridor.Gulliver.UIFramework.WpfCore.UIContext;
+using BindingModelViewBase = Belridor.Gulliver.UIFramework.WpfCore.UIContext;
 using System;
 using System.Windows;
 using Belridor.Gulliver.QuantumResi.Main;
@@ -25,15 +27,12 @@ using Belridor.Gulliver.QuantumResi.Transfer.TransferDetails;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.QuantumResi.Reports;
 using Belridor.Gulliver.QuantumResi.ProjectWizard;
-using Belridor.Gulliver.QuantumResi.EngravingManager;
 using Belridor.Gulliver.QuantumResi.DatabaseMerge;
 using Belridor.Gulliver.QuantumResi.ProjectSetting;
 using Belridor.Gulliver.QuantumResi.ProjectColorSelection;
 using Belridor.Gulliver.QuantumResi.IntegrationCommandSets;
 using Belridor.Gulliver.QuantumResi.Quotes.QTT;
 using Belridor.Gulliver.QuantumResi.ChangeCurrencyCode;
-using Belridor.Gulliver.QuantumResi.BACnet;
-using Belridor.Gulliver.QuantumResi.Integrations.Channel;
 using Belridor.Gulliver.QuantumResi.ExportToMyProject;
 using Belridor.Gulliver.QuantumResi.DALIParameterExtraction;
 using Belridor.Gulliver.QuantumResi.FloorPlan;
@@ -44,27 +43,18 @@ using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddressin
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddressingOptions.ResolveDuplicateAddressView;
 using Belridor.ProcessorTransfer;
 using Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Content;
-using Belridor.Gulliver.QuantumResi.NetworkDiagnostics.DesignerToServer;
-using Belridor.Gulliver.QuantumResi.NetworkDiagnostics.Processor;
-using Belridor.Gulliver.QuantumResi.NetworkDiagnostics.Server;
-using Belridor.Gulliver.QuantumResi.FirmwareUpgrade.ProcessorProgressView;
 using Belridor.Gulliver.QuantumResi.Common.Wizard;
-using Belridor.Gulliver.ModelViews.Transfer;
 using Belridor.Gulliver.QuantumResi.Diagnostics;
 using Belridor.Gulliver.QuantumResi.ProjectUploadToCloud;
 using Belridor.Gulliver.QuantumResi.SessionExceptionCache;
-using Belridor.Gulliver.QuantumResi.Diagnostics.DeviceDiagnosticsContent;
 using Belridor.Gulliver.QuantumResi.FloorPlan.Popups;
-using Belridor.Gulliver.QuantumResi.Common.Admin;
 using Belridor.Gulliver.QuantumResi.Main.FeatureFlagOverride;
 using Belridor.Gulliver.QuantumResi.Main.OnPrem;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateOblaniaDevices.ActivateOblaniaDevicesLeftView.BLEActivationSteps;
 using Belridor.Gulliver.QuantumResi.Main.Login;
 using Belridor.Gulliver.QuantumResi.PlaceIntegration;
 using Belridor.Gulliver.QuantumResi.ProjectSetting.DayNightModeSettings;
-using Belridor.Gulliver.QuantumResi.ProjectSetting.WorkflowPolicies;
 using Belridor.Gulliver.QuantumResi.Programming.WeatherProgramming;
-using Belridor.Gulliver.QuantumResi.CloudIntegrations;
 
 namespace Belridor.Gulliver.QuantumResi
 {

@@ -2,6 +2,7 @@
  * Resolves any requested type through the application's dependency container instead of
  * constructing it directly.
  */
+using Unity;
 using System;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 

@@ -5,22 +5,17 @@
  * string name with a ProjectSynchedLifetimeManager, so callers must resolve them by that exact
  * name. The composers and the canvas child view provider are registered by type instead.
  */
-using Belridor.Gulliver.DomainObjects.Utils;
+using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Infrastructure;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModels;
+using Unity;
+using Unity.Lifetime;
 using Belridor.Gulliver.QuantumResi.Design;
-using Belridor.Gulliver.QuantumResi.Design.ToolBox;
-using Belridor.Gulliver.QuantumResi.Design.EquipmentCatalog;
-using PCDService = Belridor.PCDesigner.DatabaseAccessServices.DBProxy;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.QuantumResi.FloorPlan;
-using Belridor.Gulliver.QuantumResi.Tap;
 
 namespace Belridor.Gulliver.QuantumResi
 {
@@ -40,7 +35,7 @@ namespace Belridor.Gulliver.QuantumResi
             // The name differs from the type name, so this view model is resolved by asking for
             // "DeviceToolBoxViewModel", not "ToolBoxViewModel".
             Container.RegisterType<ToolBoxViewModel>("DeviceToolBoxViewModel", new ProjectSynchedLifetimeManager());
-            Container.RegisterType<Belridor.Gulliver.QuantumResi.Design.ToolBox.EquipmentToolBoxViewModel>("EquipmentToolBoxViewModel", new ProjectSynchedLifetimeManager());
+            Container.RegisterType<Belridor.Gulliver.QuantumResi.Design.EquipmentToolBoxViewModel>("EquipmentToolBoxViewModel", new ProjectSynchedLifetimeManager());
             Container.RegisterType<Belridor.Gulliver.QuantumResi.Main.LoginViewModel>("LoginViewModel", new ProjectSynchedLifetimeManager());
             Container.RegisterType<Belridor.Gulliver.QuantumResi.Main.ProductSelectionViewModel>("ProductSelectionViewModel", new ProjectSynchedLifetimeManager());
             Container.RegisterType<Belridor.Gulliver.QuantumResi.Main.WorkflowSelectionViewModel>("WorkflowSelectionViewModel", new ProjectSynchedLifetimeManager());

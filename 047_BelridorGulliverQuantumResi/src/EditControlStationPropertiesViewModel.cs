@@ -12,15 +12,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.CommonShape;
-using Belridor.Gulliver.DomainObjects.Services;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.ApplicationModelInfo;
-using Belridor.Gulliver.InfoObjects.Canvas;
-using Belridor.Gulliver.InfoObjects.FoundationalEvents;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Pubsub.Events;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 

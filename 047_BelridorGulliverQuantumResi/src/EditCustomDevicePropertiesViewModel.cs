@@ -16,6 +16,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using Parameter = Belridor.Gulliver.DomainObjects.Parameter;
 
 namespace Belridor.Gulliver.QuantumResi
 {

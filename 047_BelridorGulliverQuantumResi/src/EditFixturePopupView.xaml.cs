@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.QuantumResi
     /// <summary>
     /// Interaction logic for EditFixturePopupView.xaml
     /// </summary>
-    public partial class EditFixturePopupView : UserControl, ICallOutView
+    public partial class EditFixturePopupView : UserControl, ICallOutView, IView
     {
         public EditFixturePopupView(UIContext uiContext)
         {

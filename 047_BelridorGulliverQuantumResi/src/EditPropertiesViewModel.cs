@@ -23,14 +23,12 @@ using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan;
 using System.Windows.Input;
-using Belridor.Gulliver.QuantumResi.ViewModels;
 using Belridor.Gulliver.QuantumResi.FloorPlan;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects.PowerPanels.QSPanels;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using System.Windows.Data;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.DomainObjects.Extensions;
 
 namespace Belridor.Gulliver.QuantumResi
 {

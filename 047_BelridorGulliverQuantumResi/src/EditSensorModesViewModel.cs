@@ -10,13 +10,11 @@
 using System.Windows.Input;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.VisualIdFramework;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.QuantumResi.Events;
 
 namespace Belridor.Gulliver.QuantumResi
 {
@@ -187,7 +185,7 @@ namespace Belridor.Gulliver.QuantumResi
 
             // The confirmation text is built from the mode's name; Yes permits the delete and No
             // cancels it.
-            var customDialogResults = this.MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.DeletionConfirmation, sensorMode.Name));
+            var customDialogResults = this.MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.DeletionConfirmation, sensorMode.Name), CustomDialogIcons.Question);
             switch (customDialogResults)
             {
                 case CustomDialogResults.Yes:

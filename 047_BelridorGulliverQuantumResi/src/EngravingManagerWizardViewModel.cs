@@ -22,21 +22,17 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
-using Belridor.Gulliver.CoreInfrastructure.FeatureFlags;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.FlyInDialog;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects.Reports.RuntimeReports;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Helper;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.BaseImplementation;
 using Belridor.Gulliver.QuantumResi.Common.Wizard;
 using Belridor.Gulliver.QuantumResi.Reports;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -86,9 +82,9 @@ namespace Belridor.Gulliver.QuantumResi
 
         /// <summary>
         /// Changed only by WizardFinished events that carry a status value. While it stays
-        /// SubmittingOrder, Finish is disabled on the processing page.
+        /// Sending, Finish is disabled on the processing page.
         /// </summary>
-        private EngravingOrderProcessStatus engravingOrderProcessStatus = EngravingOrderProcessStatus.SubmittingOrder;
+        private EngravingOrderProcessStatus engravingOrderProcessStatus = EngravingOrderProcessStatus.Sending;
         private const string FONT_NAME = "0";
         private const float FONT_SIZE = 10;
         private const string FONT_STYLE = "Regular";
@@ -255,7 +251,7 @@ namespace Belridor.Gulliver.QuantumResi
             }
             else if (this.CurrentPageIndex == EngravingOrderProcessingPage)
             {
-                if (this.engravingOrderProcessStatus != EngravingOrderProcessStatus.SubmittingOrder)
+                if (this.engravingOrderProcessStatus != EngravingOrderProcessStatus.Sending)
                 {
                     rvalue = true;
                 }
@@ -357,7 +353,7 @@ namespace Belridor.Gulliver.QuantumResi
             else
             {
                 this.MessageDialogService.ShowWarning(VisualIdManager.GetManager().
-                    GetI18NManager().GetString(I18NStringKey.FillAllMandatoryFields), securityCode: false);
+                    GetI18NManager().GetString(I18NStringKey.FillAllMandatoryFields));
             }
         }
 
@@ -718,7 +714,7 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 // The user preference is a flag set, and the cover-page option counts as on only
                 // when the EngravingMillingList bit is set.
-                return ((PreferenceEnumerations.PrintCoverPageUserOptions)CoreInfrastructure.Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceDomains.PrintCoverPageUserOptions.ToString(), PreferenceNames.PrintCoverPageOptions.ToString(), PreferenceTypes.User) & PreferenceEnumerations.PrintCoverPageUserOptions.EngravingMillingList) == PreferenceEnumerations.PrintCoverPageUserOptions.EngravingMillingList;
+                return ((PreferenceEnumerations.PrintCoverPageUserOptions)CoreInfrastructure.Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceHelper.PrintCoverPagePreferenceGroup, PreferenceHelper.PrintCoverPagePreferenceName, PreferenceTypes.User) & PreferenceEnumerations.PrintCoverPageUserOptions.EngravingMillingList) == PreferenceEnumerations.PrintCoverPageUserOptions.EngravingMillingList;
             }
         }
 
@@ -911,7 +907,7 @@ namespace Belridor.Gulliver.QuantumResi
         {
             // An account number is required only for the StandAlone product type; every other
             // product type passes whatever the billing data holds.
-            return GulliverConfiguration.Instance.ProductType != ProductType.StandAlone || !string.IsNullOrEmpty(billingInfo.AccountNumber);
+            return GulliverConfiguration.Instance.ProductType != ProductType.Standalone || !string.IsNullOrEmpty(billingInfo.AccountNumber);
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// </summary>
         public static bool IsDeviceControllable(ModelInfo modelInfo)
         {
-            return modelInfo is not null && ((modelInfo.ControlStationDeviceInfo is not null && modelInfo.IsDeviceLockable(ObjectType.ControlStationDevice)) ||
+            return modelInfo is not null && ((modelInfo.ControlStationDeviceInfo is not null && modelInfo.IsDeviceLockable(ObjectType.ControlStationDevice, true)) ||
                 (modelInfo.EnclosureDeviceInfo is not null && modelInfo.IsDeviceLockable(ObjectType.EnclosureDevice, false)));
         }
 

@@ -10,7 +10,6 @@ using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Infrastructure.ModelViews;
 using syswin = System.Windows;
 
 namespace Belridor.Gulliver.QuantumResi

@@ -5,21 +5,15 @@
 using System.IO;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.EventAggregator;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.UIFramework.Threading;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 
 using System.Windows.Controls;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.UIFramework.WpfCore.Shell;
 
-using Belridor.Gulliver.QuantumResi.ProgrammingCommon;
 using Belridor.Gulliver.UIFramework;
-using Belridor.Gulliver.CommonWpfControls.Simple;
-using Belridor.Gulliver.Infrastructure.Manager;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using System.Windows;
 

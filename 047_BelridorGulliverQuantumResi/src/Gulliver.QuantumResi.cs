@@ -174,7 +174,7 @@ public class FlexibleBacnetConversionViewModel : ViewModelBase
 		int noOfDigits = 0;
 		// The address is passed by ref, so the utility may adjust it. It also reports a digit
 		// count, and the adjusted value is the one used from here on.
-		bool isValid = BacnetUtility.IsBaseAddressValidForBacnet(ref baseAddress, ref noOfDigits);
+		bool isValid = BacnetUtility.IsBaseAddressValidForBacnet(ref baseAddress, out noOfDigits);
 		ShowBacnetMessage(isValid, noOfDigits, baseAddress);
 	}
 
@@ -226,7 +226,7 @@ public class FlexibleBacnetConversionViewModel : ViewModelBase
 		// The left button publishes an event that shows the conversion message again, so the user
 		// can try another value. Any other result applies the fixed default and clears the entered
 		// value.
-		if (base.MessageDialogService.ShowDualStateMessageBox(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.HeightBACNetValueExceedsMessage), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.HeightAndQuotesAfterWillBeGenerated), languageManager.GetString(I18NStringKey.GeneratePid), languageManager.GetString(I18NStringKey.None), CustomDialogIcons.Warning, false, null) == DualStateDialogResult.Left)
+		if (base.MessageDialogService.ShowDualStateMessageBox(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.HeightBACNetValueExceedsMessage), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.HeightAndQuotesAfterWillBeGenerated), languageManager.GetString(I18NStringKey.GeneratePid), languageManager.GetString(I18NStringKey.None), CustomDialogIcons.Warning, false, null) == DualStateDialogResult.Button1)
 		{
 			UICommunicationEventArgs eventArgs = new UICommunicationEventArgs(UIContext, (UICommunicationType)QuantumResiUICommunicationType.ShowFlexibleBacnetConversionMessage, new object[0]);
 			EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(eventArgs);

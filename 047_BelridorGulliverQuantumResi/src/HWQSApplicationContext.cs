@@ -12,26 +12,18 @@ using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.EventAggregator;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Logging.LoggingAdapter;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.Common;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.OnPremSupport;
 using Belridor.Gulliver.QuantumResi;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.QuantumResi.Presets;
-using Belridor.Gulliver.QuantumResi.Presets.DevicePresetIconConversion;
 using Belridor.Gulliver.QuantumResi.ProjectSetting;
 using Belridor.Gulliver.QuantumResi.Programming;
-using Belridor.Gulliver.QuantumResi.ProgrammingCommon;
 using Belridor.Gulliver.QuantumResi.Reports;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Belridor.Gulliver.QuantumResi
 {

@@ -11,6 +11,7 @@ using System.Windows;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore.Converters;
+using Belridor.Gulliver.CommonWpfControls.Converters;
 
 namespace Belridor.Gulliver.QuantumResi
 {

@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 // Open pages are the ones OnSelectWizardPage has not yet moved to Visiting, so
                 // clicking them does nothing; Visiting and later pages can be revisited.
-                if (p.PageState != PageState.Open)
+                if (p.PageState != PageState.NotVisited)
                 {
                     CurrentPageIndex = Pages.IndexOf(p);
                 }
@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.QuantumResi
                     // Example: with states [Complete, Visiting, Open, Open] and Data 3 the loop
                     // stops at index 2, the first Open page, so the user cannot skip past an
                     // unvisited page. The loop includes the requested index itself.
-                    if (Pages[index].PageState == PageState.Open)
+                    if (Pages[index].PageState == PageState.NotVisited)
                     {
                         CurrentPageIndex = index;
                         result = true;
@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.QuantumResi
                 }
                 //If Pages before the current page are visited or complete, then they remain the same
                 //and current page changes its state to visiting.
-                if (Pages[CurrentPageIndex].PageState == PageState.Open)
+                if (Pages[CurrentPageIndex].PageState == PageState.NotVisited)
                 {
                     Pages[CurrentPageIndex].PageState = PageState.Visiting;
                 }

@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.QuantumResi
                 Log.LogInformation("ConvertToCompatibleLegacyPanel : Linktype {LinkType} LegacyPanel {LegacyPanel} TTapShape {TTapShape}", linkType, panel?.GraphicalFullPathWithoutRootAreaAndProcessorSystemNameWithAngleSeparator.ToString(), ttShape?.ToString());
 
                 // Only processor and QS links trigger a swap; NoLink leaves the panel as it is.
-                bool isAssignedOnProcOrQSLink = linkType switch { LinkType.ProcessorLink or LinkType.QsLink => true , _ => false };
+                bool isAssignedOnProcOrQSLink = linkType switch { LinkType.ProcessorLink or LinkType.QSLink => true , _ => false };
  
                 if (panel != null && isAssignedOnProcOrQSLink)
                 {
@@ -251,7 +251,7 @@ namespace Belridor.Gulliver.QuantumResi
             TTapShape tTapShape = connectionShape.ConnectionDestination as TTapShape;
             if (tTapShape != null && IsAthenaQSLink(tTapShape) || connectionShape.ConnectionSource is TTapShape tTapShape2 && IsAthenaQSLink(tTapShape2))
             {
-                return LinkType.QsLink;
+                return LinkType.QSLink;
             }
             else if (IsAssignedOnLink(connectionShape.ConnectionDestination?.UnderneathDomainObject))
             {
@@ -284,17 +284,17 @@ namespace Belridor.Gulliver.QuantumResi
                 }
                 // The bitwise test needs only the Athena bit set; other platform bits may also be
                 // present.
-                if ((processor.ModelInfo.ToolboxPlatformTypes & ToolboxPlatformType.Athena) == ToolboxPlatformType.Athena)
+                if ((processor.ModelInfo.ToolboxPlatformTypes & ToolboxPlatformTypes.Athena) == ToolboxPlatformTypes.Athena)
                 {
-                    if (processor.GetChildProcessors().Any(processor => processor.GetLinkNodes().Any(link => link.LinkType == LinkType.QsLink)))
+                    if (processor.GetChildProcessors().Any(processor => processor.GetLinkNodes().Any(link => link.LinkType == LinkType.QSLink)))
                     {
-                        return LinkType.QsLink;
+                        return LinkType.QSLink;
                     }
                 }
             }
             else if (shape is TTapShape tt && IsAthenaQSLink(tt)) // if shape is a tt-shape only, check the link itself
             {
-                return LinkType.QsLink;
+                return LinkType.QSLink;
             }
             else if ((shape?.UnderneathDomainObject is ControlStation || shape?.UnderneathDomainObject is Enclosure)) // recursively get the LinkType from the control station or the panel shape
             {
@@ -324,7 +324,7 @@ namespace Belridor.Gulliver.QuantumResi
             }
             if (links.Any(IsAthenaQSLink))
             {  
-                return LinkType.QsLink;
+                return LinkType.QSLink;
             }
             return LinkType.NoLink;
         }
@@ -340,7 +340,7 @@ namespace Belridor.Gulliver.QuantumResi
             // Enclosure with the Athena platform bit. After that, any Link among the parent
             // connection shape's connections with IsQSLink set is enough.
             if ((tt.ParentConnectionShape.GetOwnerConnection().ConnectionOwner as Processor) is Processor processor
-                && (processor.BelridorParent as Enclosure) is Enclosure enclosure && ((enclosure.ModelInfo.ToolboxPlatformTypes & ToolboxPlatformType.Athena) == ToolboxPlatformType.Athena))
+                && (processor.BelridorParent as Enclosure) is Enclosure enclosure && ((enclosure.ModelInfo.ToolboxPlatformTypes & ToolboxPlatformTypes.Athena) == ToolboxPlatformTypes.Athena))
             {
                 return tt.ParentConnectionShape.Connections.Any(conn => (conn as Link) is Link link && link.IsQSLink);
             }
@@ -357,9 +357,9 @@ namespace Belridor.Gulliver.QuantumResi
             // Uses the same owner test as the TTap overload, but the answer comes from this link's
             // own LinkInfo.LinkType rather than from IsQSLink.
             if ((link.ConnectionOwner as Processor) is Processor processor
-               && (processor.BelridorParent as Enclosure) is Enclosure enclosure && ((enclosure.ModelInfo.ToolboxPlatformTypes & ToolboxPlatformType.Athena) == ToolboxPlatformType.Athena))
+               && (processor.BelridorParent as Enclosure) is Enclosure enclosure && ((enclosure.ModelInfo.ToolboxPlatformTypes & ToolboxPlatformTypes.Athena) == ToolboxPlatformTypes.Athena))
             {
-                return link.LinkInfo.LinkType == LinkType.QsLink;
+                return link.LinkInfo.LinkType == LinkType.QSLink;
             }
             return false;
         }
@@ -395,5 +395,6 @@ namespace Belridor.Gulliver.QuantumResi
 
         // Logger used by BelridorLogging attribute.
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
     }
 }

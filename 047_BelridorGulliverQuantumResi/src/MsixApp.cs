@@ -35,7 +35,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using IWshRuntimeLibrary;
 
 namespace Belridor.Gulliver.QuantumResi;
 
@@ -248,7 +247,7 @@ internal class MsixApp : Singleton<MsixApp>
                 {
                     Directory.Delete(firmwareFolderPathInAppData, true);
                 }
-                throw new BelridorException(36056u, e.HResult, e, ExceptionSeverity.Critical);
+                throw new BelridorException(36056, e.HResult, e, ExceptionSeverity.Critical);
             }
         }
     }

@@ -15,6 +15,7 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
+using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 
 namespace Belridor.Gulliver.QuantumResi
 {
@@ -119,7 +120,7 @@ namespace Belridor.Gulliver.QuantumResi
                 // Combines the stored time-of-day code, cast to AstronomicEventType, with the
                 // signed start offset; the enum cast does not check that the code is a defined
                 // member.
-                return BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)HyperionStartTimeOfDay, OffsetStartTimeOfDay);
+                return BelridorTime.GetBelridorTime((AstronomicEventType)HyperionStartTimeOfDay, OffsetStartTimeOfDay);
             }
 
         }
@@ -187,7 +188,7 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 // Built the same way as HyperionStartTimeType, from the end code and the end
                 // offset.
-                return BelridorTime.GetBelridorTime((AstronomicUtilities.AstronomicEventType)HyperionEndTimeOfDay, OffsetEndTimeOfDay);
+                return BelridorTime.GetBelridorTime((AstronomicEventType)HyperionEndTimeOfDay, OffsetEndTimeOfDay);
             }
         }
 

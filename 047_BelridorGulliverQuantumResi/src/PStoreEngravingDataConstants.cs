@@ -3,10 +3,8 @@
  * PStore model. Nothing here is computed; callers compare against these strings or use them as
  * keys.
  */
-using Belridor.Gulliver.Infrastructure.DataPersistenceFramework;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.ServiceInterfaces;
 
 namespace Belridor.Gulliver.QuantumResi
 {

@@ -16,13 +16,9 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Proficiency.Infrastructure.DomainObjectFramework;
-using Belridor.Proficiency.Infrastructure.UIFramework.I18N;
-using Belridor.Gulliver.Infrastructure.Context;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ModelInfo;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Microsoft.Extensions.Logging;
@@ -31,7 +27,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.TableTop.Infrastructure.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.TemplateProjectFramework;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
@@ -49,6 +44,8 @@ namespace Belridor.Gulliver.QuantumResi
     [BelridorLogging]
     public static class ProjectOpenedHandler
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         ///<summary>
         /// Handle
         ///</summary>
@@ -103,7 +100,7 @@ namespace Belridor.Gulliver.QuantumResi
                     {
                         // Every processor in the root area is passed in;
                         // HandleViveAssignmentOnViveHub picks out the hub processors itself.
-                        List<Processor> projectViveHubs = Project.Fetch().GetRootArea().GetAllProcessors();
+                        List<Processor> projectViveHubs = Project.Fetch().GetRootArea().GetAllProcessors().ToList();
                         stringList.Add(HandleViveAssignmentOnViveHub(projectViveHubs));
                     }
                 }
@@ -114,7 +111,7 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 // Repairs the order of every CCA link owned by the root area's parent, not only
                 // links under the root area.
-                Collection<Link> ccaLinks = Project.Fetch().GetRootAreaParent().GetLinks(LinkType.CCA);
+                Collection<Link> ccaLinks = new Collection<Link>(Project.Fetch().GetRootAreaParent().GetLinks(LinkType.CCA));
                 foreach (Link ccaLink in ccaLinks)
                 {
                     ILinkAssignable firstRepeaterOnCCALink = ccaLink.GetFirstRepeaterOnCCALink();
@@ -272,7 +269,7 @@ namespace Belridor.Gulliver.QuantumResi
                 // All entries would be this same template, so the Contains check keeps the list to
                 // at most one item. Deleting only after the loop keeps the template alive while
                 // its remaining users are updated.
-                if (templateUser.UpdateColorInfoForAssociatedTemplate(deviceTemplate, colorInfo) &&
+                if (DomainObjectUtilities.UpdateColorInfoForAssociatedTemplate(templateUser, deviceTemplate, colorInfo) &&
                     !deviceTemplatesToDelete.Contains(deviceTemplate))
                 {
                     deviceTemplatesToDelete.Add(deviceTemplate);
@@ -405,10 +402,10 @@ namespace Belridor.Gulliver.QuantumResi
 
                 if (domain.DomainNightlightMode is null)
                 {
-                    domainModeType = ObjectType.DomainNightlightMode;
+                    domainModeType = ObjectType.DomainNightLightMode;
                     Log.LogInformation("Domain mode: {ObjectType} is missing and adding a new one.", domainModeType);
 
-                    domain.AddNewDomainMode(ObjectType.DomainNightlightMode);
+                    domain.AddNewDomainMode(ObjectType.DomainNightLightMode);
                 }
 
                 // The two checks are independent. If adding the nightlight mode throws, the
@@ -1352,7 +1349,7 @@ namespace Belridor.Gulliver.QuantumResi
                             if (!rootArea.Name.Equals(childArea.Name, StringComparison.CurrentCultureIgnoreCase) &&
                                 messageDialog.ShowDualStateMessageBox(uiReader.GetString(I18NStringKey.ChildAreaRenameMessage, childArea.Name, rootArea.Name),
                                     uiReader.GetString(I18NStringKey.WarningTitle),
-                                    uiReader.GetString(I18NStringKey.ChangeTheNameMessage), uiReader.GetString(I18NStringKey.Update), CustomDialogIcons.Exclamation) == DualStateDialogResult.CheckBox1)
+                                    uiReader.GetString(I18NStringKey.ChangeTheNameMessage), uiReader.GetString(I18NStringKey.Update), CustomDialogIcons.Exclamation) == DualStateDialogResult.Button1)
                             {
                                 childArea.Name = rootArea.Name;
 

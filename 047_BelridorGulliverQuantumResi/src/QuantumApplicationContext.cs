@@ -14,7 +14,8 @@ using Belridor.Gulliver.QuantumResi.Programming;
 using Belridor.Gulliver.QuantumResi.ProjectSetting;
 using Belridor.Gulliver.QuantumResi.Reports;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 
 namespace Belridor.Gulliver.QuantumResi
 {

@@ -1518,6 +1518,10 @@ namespace Belridor.Gulliver.QuantumResi
         public const string PegasusFirmwareUpgradeDeviceSelectionTreeView = "PegasusFirmwareUpgradeDeviceSelectionTreeView";
         public const string PegasusFirmwareUpgradeProcessorSelectionView = "PegasusFirmwareUpgradeProcessorSelectionView";
         public const string PegasusFirmwareQueryResultView = "PegasusFirmwareQueryResultView";
+        // regions of the firmware upgrade wizards, named by their composers and declared nowhere in the first commit
+        public const string ProcessorFirmwareUpgradeRegion = "ProcessorFirmwareUpgradeRegion";
+        public const string PegasusFirmwareUpgradeLinkSelectionRegion = "PegasusFirmwareUpgradeLinkSelectionRegion";
+        public const string PegasusFirmwareUpgradeDeviceSelectionRegion = "PegasusFirmwareUpgradeDeviceSelectionRegion";
 
 
 

@@ -338,6 +338,11 @@ namespace Belridor.Gulliver.QuantumResi
 		public static UIContext PegasusFirmwareUpgradeProcessorSelection = new QuantumResiUIContext(FirmwareUpgrade);
 		public static UIContext PegasusFirmwareUpgradeDeviceSelection = new QuantumResiUIContext(FirmwareUpgrade);
 		public static UIContext PegasusFirmwareUpgradeLinkSelection = new QuantumResiUIContext(FirmwareUpgrade);
+		// the firmware upgrade wizard's popup key (its view model closes the popup and matches the closed-view message by it);
+		// named by the view model, declared nowhere in the first commit
+		public const string PegasusFirmwareUpgradeWizardView = "PegasusFirmwareUpgradeWizardView";
+		// the dialog name of the engraving report's project details (ProjectDetailPopupView closes "ProjectDetailView"); written here
+		public const string ProjectDetailView = "ProjectDetailView";
 		public static UIContext ApplyPostActivationSettings = new QuantumResiUIContext();
 		public static UIContext PhaseControlHelperView = new QuantumResiUIContext();
 		public static readonly UIContext NotificationView = new QuantumResiUIContext();

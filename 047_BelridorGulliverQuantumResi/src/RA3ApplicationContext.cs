@@ -8,10 +8,10 @@
  */
 using System;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 
 using Belridor.Gulliver.QuantumResi.Reports;
-using Belridor.Gulliver.InfoObjects;
+using ReferenceInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 using DeviceLocationsViewModel = Belridor.Gulliver.QuantumResi.Design.DeviceLocationsViewModel;
 using DeviceLocationPropertiesViewModel = Belridor.Gulliver.QuantumResi.Design.DeviceLocationPropertiesViewModel;

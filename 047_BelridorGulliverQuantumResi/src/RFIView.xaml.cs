@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.UIFramework.ManagedClipboard;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Controls;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;

@@ -27,7 +27,6 @@ using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.InfoObjects.Utilities;
 
 namespace Belridor.Gulliver.QuantumResi
 {

@@ -14,7 +14,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Quote.Common.Interfaces;
 using Belridor.Gulliver.QuantumResi.FloorPlan;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing;
@@ -27,12 +26,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
-using Belridor.Gulliver.Infrastructure.Service;
-using Belridor.Gulliver.UIFramework.WpfCore.Skinning.ExtensionMethods;
-using BelridorUserVisualIdNames = Belridor.Gulliver.Infrastructure.I18N.BelridorUserVisualIdNames;
-using Belridor.Gulliver.Infrastructure.Service.Authentication;
-using static Belridor.Gulliver.DomainObjects.CommonExtensionMethods;
+using BelridorUserVisualIdNames = Belridor.Gulliver.Infrastructure.I18N.I18NStringKey;
 using Belridor.Gulliver.InfoObjects;
+using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
 
 namespace Belridor.Gulliver.QuantumResi

@@ -9,10 +9,9 @@
 namespace Belridor.Gulliver.QuantumResi
 {
     using System;
-    using Belridor.Gulliver.Infrastructure.Logging;
     using Belridor.Gulliver.QuantumResi.Reports;
     using Belridor.Gulliver.UIFramework.WpfCore;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// QuantumResi standalone application context object extended from DesignToolApplicationContext.

@@ -212,8 +212,8 @@ namespace Belridor.Gulliver.QuantumResi
                             VisualIdManager.GetManager().GetString(UIFrameworkResources.EditAll),
                             VisualIdManager.GetManager().GetString(ToolTipKeys.Cancel),
                             CustomDialogIcons.Warning,
-                            width: 550,
-                            grayButtonPosition: GrayButtonPosition.Right);
+                            dialogWidth: 550,
+                            positionOfGrayButton: GrayButtonPosition.Right);
 
                 if (triStateDialogResult == TriStateDialogResult.OK)
                 {

@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.QuantumResi
             CopyCommand = new DelegateCommand<object>(Copy, CanCopy);
             CutCommand = new DelegateCommand<object>(Cut, CanCut);
             PasteCommand = new DelegateCommand<object>(Paste, CanPaste);
-            EditCommand = new DelegateCommand<object>(Edit, CanEdit, requiresApplicationToBeInEditMode: true);
+            EditCommand = new DelegateCommand<object>(Edit, CanEdit);
             ExpandCollapseAllCommand = new DelegateCommand<object>(ToggleExpandCollapseAllState);
         }
 

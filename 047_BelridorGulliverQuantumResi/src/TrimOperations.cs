@@ -11,6 +11,8 @@ namespace Belridor.Gulliver.QuantumResi
         ReadTrimValues = 3,
         VerifyHighEndTrimValues = 4,
         VerifyLowEndTrimValues = 5,
-        ResettingTrimValues = 6
+        ResettingTrimValues = 6,
+        // members named by 047, written here; numbers not in the first commit
+        NoTrimOperation = 7
     }
 }

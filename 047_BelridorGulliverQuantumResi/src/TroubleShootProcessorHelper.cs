@@ -37,6 +37,9 @@ namespace Belridor.Gulliver.QuantumResi
     [BelridorLogging]
     public static class TroubleShootProcessorHelper
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Shows confirmation dialog to user for processor troubleshooting.
         /// </summary>
@@ -45,7 +48,7 @@ namespace Belridor.Gulliver.QuantumResi
         public static DualStateDialogResult ShouldStartTroubleshooting(ProcessorInterConnectionResult processorInterConnectionResult)
         {
             // Stays No unless the dialog call below assigns the user's answer.
-            var result = DualStateDialogResult.No;
+            var result = DualStateDialogResult.Button2;
             Log.LogInformation("Showing troubleshooting message to the user");
             // Retry is docked right and Cancel left; they reach the dialog as button1 and button2.
             ButtonStyleForMessageDialog retryButton = new ButtonStyleForMessageDialog()

@@ -16,7 +16,6 @@ using System.Globalization;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.QuantumResi.Common.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.AppAutoUpdater;
@@ -679,7 +678,7 @@ namespace Belridor.Gulliver.QuantumResi
         {
             // Asks for confirmation using the window type's name; any answer other than Yes leaves
             // everything unchanged.
-            if (selectedWindowTypeModelView != null && MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.ConfirmWindowTypeDelete, new object[] { selectedWindowTypeModelView.Name })) == CustomDialogResults.Yes)
+            if (selectedWindowTypeModelView != null && MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.ConfirmWindowTypeDelete, new object[] { selectedWindowTypeModelView.Name }), CustomDialogProminentButton.Cancel) == CustomDialogResults.Yes)
             {
                 try
                 {

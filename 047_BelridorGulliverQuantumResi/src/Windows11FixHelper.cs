@@ -5,6 +5,7 @@
  * exception is logged and swallowed, so callers never see a failure.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.Utilities;
@@ -20,6 +21,8 @@ namespace Belridor.Gulliver.QuantumResi
     [BelridorLogging]
     public static class Windows11FixHelper
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         public static void RecordWindows11SectorSizeFix()
         {
             try

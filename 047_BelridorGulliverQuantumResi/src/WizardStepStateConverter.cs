@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.QuantumResi
                 var currentPage = (PageInfo)values[0];
 
                 //if the page is current then the condition should be true
-                if (currentPage.PageState == PageState.Current)
+                if (currentPage.PageState == PageState.Visiting)
                 {
                     buttonState = true;
                 }
@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.QuantumResi
                     if (pageInfoCollection.Count > ++nextPage)
                     {
 
-                        if (pageInfoCollection[nextPage].PageState == PageState.Current)
+                        if (pageInfoCollection[nextPage].PageState == PageState.Visiting)
                         {
                             buttonState = true;
                         }

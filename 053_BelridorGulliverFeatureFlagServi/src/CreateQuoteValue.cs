@@ -11,6 +11,18 @@ namespace Belridor.Gulliver.FeatureFlagServiceProvider
         DTDTAndMuleSoftShowDTDT,
         MuleSoftRLMOnly,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        False = 5
+        False = 5,
+        // named by 047 (the application's quote menu items), written here; numbers not in the first commit
+        Level2Or4 = 6,
+        SFPushPullFT = 7,
+        SpencerPack = 8,
+        ManageQuote = 9,
+        // named by 047 (the application), written here; numbers not in the first commit
+        OQT = 10,
+        MapWholeHospDTDTCurrent = 11,
+        CloudQaNewProductSharding = 12,
+        CloudQaMulesoftOnly = 13,
+        CloudQaMulesoftFallback = 14,
+        QttTagModifications = 15
     }
 }

@@ -2973,4 +2973,550 @@ public enum FeatureFlagType
     [FeatureFlagNamespace("BelridorDesigner")]
     [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
     Visual_Studio_MFE_Calls_CORE_Flow = 339,
+    // named by 047 (the application's menu and programming actions), written here; numbers not in the first commit; plain flags, false by default
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    Configuration = 340,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CreateandUploadOnPremPackage = 341,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CuratedContentForResi = 342,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    LegacyExportMyProjects = 343,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    MSIXTroubleshooting = 344,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    MergeLatestProjectData = 345,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    Move_System_Cluster = 346,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    PresenceDetection = 347,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    SwitchServiceconfig = 348,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    UploadServicesCloudPost = 349,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    Weather = 350,
+    // named by 047 (the application), written here; numbers not in the first commit
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ShowDevicesOrQSDevices = 351,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    DisableSecureChannel = 352,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FF_GRAVITY_WIRELESS_HUB_COMPATIBLE = 353,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    AllowNonCcaActivationWithPegasus = 354,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    SupportCcxActivation = 355,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CCA_CCX_ASSIGNMENT_SCREEN = 356,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ShowNewCcaCcxDeviceActivationScreen = 357,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    APP_BASED_PROCESSOR_ACTIVATION = 358,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    LEAPCOMMUNICATION = 359,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CACHINGFIX = 360,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    IPLSecureServiceMode = 361,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    SsrccaActivationFeatureFlag = 362,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    UnassociatedDeviceDiscovery = 363,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    QrCcaCcxDeviceActivationChangesOct24 = 364,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    QUANTUM_ENABLE_NTP_SETTINGS = 365,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    QUANTUM_RESI_WSS_ENABLE = 366,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FF_WSS_RESTORE = 367,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EPM_ADD_OBLANIA_SUPPORT_FOR_CCX_PRO = 368,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CCS_ReleaseGate = 369,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FlashEnabled_ActivatedDeviceOnLeap = 370,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FlashOnLeap_Device = 371,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FlashEnabled_ActivatedLoadOnLeap = 372,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    PlaceIntegration_ABPASync = 373,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    NewRefreshDevicesExperience = 374,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    QuantumResiDoors = 375,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    V26_0 = 376,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    Kaleidoscope_Support = 377,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CuratedContent_Support = 378,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    TemplatedProjectUnifiedFlow = 379,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    NewReleaseNotesUrl = 380,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    TemplatedProjectEditLive = 381,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    RentableSpace = 382,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    RoomMiscellaneousLoad = 383,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    QRA943AreaEventMonitoringCchanges = 384,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    LightingLayers = 385,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    LSCCXFirmwareChangeUnreachableKBLink = 386,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    RadioRa3DeviceLimits = 387,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CrashOnNullI18nKeys = 388,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    AthenaGroupProgrammingPhase2 = 389,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    DBTransferBetweenAthenaHelios = 390,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    RealTimeTransferBetweenHeliosQuantum = 391,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    IncrementalSyncEnabled = 392,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FW_CSEL_473_WarmDimPresetWindow = 393,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    StandAloneQS = 394,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    OBLANIA_MDT_SA_CHANGE_LENS_COLOR = 395,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableQuantumResiButtonColorCustomization = 396,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableQuantumResiAdapterColorCustomization = 397,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableMarketUSATJPalladiomComponentSelection = 398,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ShowDoorSensorTypeForQsResidential = 399,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    TemperatureForwardingOverBACnet = 400,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ShowAllDevices = 401,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    STX_132_F = 402,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    StatusDisplayEnabled = 403,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableSonosAudioControl = 404,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    IsShadeConfigSettingsEnabled = 405,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    IsLocalPowerManagementEnabled = 406,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    NPIModels = 407,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    HWQS_XPUI_DeviceSensorContextMenu = 408,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FR_XPUI_PowerOnLevel = 409,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    OBLANIAWhiteTune = 410,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    DimmingGEN3 = 411,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    HideSLOnlyLoadType = 412,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableDynamicSH = 413,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    NetworkStrengthAndChannel = 414,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FloorPlan = 415,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    OptimiseFirmwareUpdateTime = 416,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ShowProcessorDetails = 417,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    LocalHttpServerReadysetAndV25PolarisEncapProtocol = 418,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FlushMountedLoadDevicesFeatureFlag = 419,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    SplitOrder = 420,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ConfigureCanvasSearchAdvancedFeatures = 421,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    GulliverFloorPlanCanvasViewSearchBoxResi = 422,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    AUP_133703_LIT_10476_DTRP_DTRP_8232 = 423,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    AquamarineVisualDesign = 424,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    DuplicateFloorWithAssociatedAreaShapes = 425,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EliminationOfCopyPaintFromActionRequiredCommand = 426,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CcaAndCcxDeviceActivation = 427,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    QuantumDRDesignNotificationCenter = 428,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    None = 429,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    IS_PLACE_GENESIS_MIGRATION_ENABLED = 430,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EarlyAccessFeature = 431,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    Is_Server_Mode_Enabled = 432,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ESN = 433,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableRemoteServicesSessionInfo = 434,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    RFFY_130_TAP_Extract_Device_Logs_Flag = 435,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableDatabaseTroubleshooting = 436,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    PointOfContactMonitoring = 437,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    OfflineServerMode = 438,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    GLV60_TSP_Distributed_European_Digital_Lighting_Control__MU2 = 439,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    InFixtureSensorInOccupancy = 440,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    DoorSensorReadOnly = 441,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    QuantumResi_SunriseSunset = 442,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FF_ENABLE_STATIC_NAT_SHOW_TEMPLATES = 443,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    PresenceDetectionAdditionalCriteria = 444,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    IFSDaylighting = 445,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FlRd401943CuratedContentLibrary = 446,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FlRd450434ShowGulliverWeather = 447,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FlRd449839ShowGulliverPresenceDetection = 448,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    BridgeKaleidoscopeFlag = 449,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    DawnDuskInFixtureSensorConfig = 450,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    MotorizedFrontDoor = 451,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    BelridorCloudIntegrationTemporaryFeatureFlag = 452,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    HospitalityFeatureFlag = 453,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    belridorEG53738AutomatedEngraving = 454,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    UpdateProjectLocationSettings = 455,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    DisableAutoFirmwareUpgradeDuringBackup = 456,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableRFChannelizationScheme = 457,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableDemoProjectMode = 458,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    FullQuote = 459,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ShowLeadTime = 460,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    LiaPricingUpdates = 461,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    LTR264621_Belridor_Prompt_Reports_BOM_Editable_Line_Items = 462,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    ShowReportsUIInPermitGeneration = 463,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    PowAwarenessPowSystemTypeSettings = 464,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    WHITEBOX_130_PROGRESS_ELEMENT = 465,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    RFIToolImprovement = 466,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    EnableRFIInlineResponseOption = 467,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    HideReportIfAllModelsHaveSpecsheets = 468,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    SubProcessToGeneratePDF = 469,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    CcsProfessionalEnableExportToMyProjects = 470,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    uiDed3899ConseqSwRev1dot5Ltraox0 = 471,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    IsColorualCanvasViewEnabled = 472,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    BLEUpgradeRestrictionPageNewMessageText = 473,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    IPLv8NStatusVerification = 474,
+    [DefaultValueForProductType(false)]
+    [FeatureFlagNamespace("BelridorDesigner")]
+    [ToProperty(typeof(FlagsContainer), typeof(RoxString))]
+    OnPremProjectUploadToBelridorCloud = 475,
 }

@@ -29,5 +29,13 @@ namespace Belridor.Gulliver.FeatureFlagServiceProvider
         [NameOnFeatureFlagServer("MSIXChannelType")]
         [SystemPropertyValueTypeOnServer(SystemPropertyValueType.String)]
         MSIXChannelType = 4,
+        // members named by 047, written here; numbers not in the first commit
+        AppUserId = 5,
+        AppVersion = 6,
+        IsRunningAsWindowsPackage = 7,
+        PackageType = 8,
+        Product = 9,
+        ProductName = 10,
+        UserId = 11
     };
 }

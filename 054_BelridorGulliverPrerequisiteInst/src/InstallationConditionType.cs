@@ -11,5 +11,7 @@ namespace Belridor.Gulliver.PrerequisiteInstallation
         RegistryDataEqual,
         RegistryVersionGreaterThan,
         RegistryExists,
+        // members named by 047, written here; numbers not in the first commit
+        IS_REQUIRED_VERSION_OF_SQL_LOCALDB_INSTALLED = 5
     }
 }

@@ -21,7 +21,10 @@ namespace Belridor.Gulliver.CommonServices
         InProgress = 2,
         Completed = 3,
         Failed = 4,
-        Aborted = 5
+        Aborted = 5,
+        // members named by 047, written here; numbers not in the first commit
+        Succeeded = 6,
+        Success = 7
     }
     [JsonConverter(typeof(StringEnumConverter))]
     public enum BelridorCloudPushRequestStage
@@ -117,7 +120,34 @@ namespace Belridor.Gulliver.CommonServices
         MarkedForDeletion = 23,
         TemplateRevisionConflict = 24,
         // named by 030's TemplatedProjectSaveBackendService; number not in the first commit
-        TooManyRequests = 25
+        TooManyRequests = 25,
+        // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
+        AtvError = 26,
+        ConfigProductAvailabilityPriceListForbidden = 27,
+        ConfigProductAvailabilityPriceListUnauthorized = 28,
+        OK = 29,
+        PricingRequestForbidden = 30,
+        // members named by 047, written here; numbers not in the first commit
+        ConnectionSecureChannelFailure = 31,
+        HttpRequestNotAuthorized = 32,
+        LocalCancel = 33,
+        NoDataFound = 34,
+        NoProcessorFoundForSystem = 35,
+        PlaceNotFound = 36,
+        Request = 37,
+        RequestCanceled = 38,
+        SystemClusterNotFound = 39,
+        SystemClusterPlaceMismatch = 40,
+        Timeout = 41,
+        UserCancelled = 42,
+        // members named by 047, written here; numbers not in the first commit
+        ConnectionFailed = 43,
+        ConnectionTimedOut = 44,
+        EndpointNotFound = 45,
+        NetworkError = 46,
+        NonSuccessResponse = 47,
+        ServiceFailure = 48,
+        UserSessionExpired = 49
     }
 
     public static class BelridorCloudPushRequestStageExtensionMethods

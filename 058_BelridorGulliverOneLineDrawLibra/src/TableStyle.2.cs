@@ -10,5 +10,7 @@ public enum TableStyle
     LegendTable = 1,
     BelridorServicesTable = 2,
     PowerRequirementTable = 3,
-    MillimeterLegendTable = 4
+    MillimeterLegendTable = 4,
+    // members named by 047, written here; numbers not in the first commit
+    LeftRightBorder = 5
 }

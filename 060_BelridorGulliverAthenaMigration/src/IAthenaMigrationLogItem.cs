@@ -13,6 +13,10 @@ namespace Belridor.Gulliver.AthenaMigration
         Drop,
         Update,
         Duplicate,
+        // members named by 047, written here; numbers not in the first commit
+        NoAction = 4,
+        NumberOfObjectsDropped = 5,
+        PotentialNumberOfObjectsToBeDropped = 6
     }
 
     /// <summary>

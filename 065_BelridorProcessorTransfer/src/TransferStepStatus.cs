@@ -7,5 +7,7 @@ public enum TransferStepStatus
 {
     NotStarted,
     Failed,
-    Succeeded
+    Succeeded,
+    // members named by 047, written here; numbers not in the first commit
+    Error = 3
 }

@@ -15,6 +15,9 @@ namespace Belridor.Gulliver.PlaceFirst
         Local = 2,
         Runtime = 3,
         Configurator = 4,
-        Standalone = 5
+        Standalone = 5,
+        // members named by 047, written here; numbers not in the first commit
+        OnPremi = 6,
+        BelridorConnect = 7
     }
 }

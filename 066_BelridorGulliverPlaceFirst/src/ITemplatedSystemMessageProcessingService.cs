@@ -53,6 +53,8 @@ namespace Belridor.Gulliver.PlaceFirst
         TemplatedSystemProcessingFailure = 13,
         TemplateChangedSuccessfully = 14,
         NoContentUpdateRequired = 15,
-        FailedToApplyTemplateChanges = 16
+        FailedToApplyTemplateChanges = 16,
+        // members named by 047, written here; numbers not in the first commit
+        TypeNotApplicableForProject = 17
     }
 }

@@ -59,6 +59,40 @@ namespace WebSupergoo.ABCpdf13
 
         public void Save(string path) => document.Save(path);
 
+        /// <summary>Deletes the page whose object number is id (as Page gives it); the current page stays in range.</summary>
+        public void Delete(int id)
+        {
+            PdfPage page = document.Pages.Cast<PdfPage>().FirstOrDefault(p => p.Reference?.ObjectNumber == id)
+                ?? throw new PDFException($"No page with id {id}.");
+            document.Pages.Remove(page);
+            pageNumber = Math.Min(pageNumber, PageCount);
+        }
+
+        /// <summary>Adds the pages of source after the last page of this document.</summary>
+        public void Append(Doc source)
+        {
+            using MemoryStream data = new();
+            source.document.Save(data, false);
+            data.Position = 0;
+            using PdfDocument pages = PdfSharp.Pdf.IO.PdfReader.Open(data, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import);
+            foreach (PdfPage page in pages.Pages)
+            {
+                document.AddPage(page);
+            }
+            if (pageNumber == 0 && PageCount > 0)
+            {
+                pageNumber = 1;
+            }
+        }
+
+        /// <summary>Empties the document: no pages, no current page.</summary>
+        public void Clear()
+        {
+            document.Dispose();
+            document = new PdfDocument();
+            pageNumber = 0;
+        }
+
         /// <summary>Draws the page of source into rect on the current page; returns the form's object number.</summary>
         public int AddImageDoc(Doc source, int page, XRect rect)
         {

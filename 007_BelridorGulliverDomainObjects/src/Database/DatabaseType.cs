@@ -9,6 +9,10 @@ namespace Belridor.Gulliver.DomainObjects.Database
     {
         ModelInfo,
         ReferenceInfo,
-        Project = 3
+        Project = 3,
+        // members named by 047, written here; numbers not in the first commit
+        AppMonitoring = 4,
+        CurrentUserSettings = 5,
+        NotificationCenter = 6
     }
 }

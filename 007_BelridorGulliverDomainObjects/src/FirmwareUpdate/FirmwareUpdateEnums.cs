@@ -62,7 +62,14 @@ namespace Belridor.Gulliver.DomainObjects.FirmwareUpdate
         UpdateOfAllLinksAreSubmitted,
         OsAllDevicesOfThisFamilyHaveBeenUpdatedEvent,
         CleaningFileSystem,
-        UploadingFile
+        UploadingFile,
+        // members named by 047, written here; numbers not in the first commit
+        Failed = 14,
+        Finished = 15,
+        FirmwareUpdateProcessCompleted = 16,
+        OpeningSession = 17,
+        Starting = 18,
+        UpdatingDevice = 19
     }
 
     /// <summary>

@@ -29,6 +29,9 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
     {
         None,
         PDF,
-        DXF
+        DXF,
+        // members named by 047, written here; numbers not in the first commit
+        CAD = 3,
+        RCP = 4
     }
 }

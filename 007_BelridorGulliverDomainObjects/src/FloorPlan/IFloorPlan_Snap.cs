@@ -20,6 +20,15 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
         ReadOnly = 11,
         Shown = 12,
         Visible = 13,
+        // members named by 047, written here; numbers not in the first commit
+        Disabled = 14,
+        Hidden = 15,
+        Hide = 16,
+        Inactive = 17,
+        Invisible = 18,
+        NotApplicable = 19,
+        Preferences = 20,
+        Show = 21
     }
 
     public enum ChildLayerStateOperation

@@ -25,5 +25,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         // named by 033 (EnclosureModelView), which hands it to the dialog as its message: a string key equal to its name,
         // as the string tables write them
         public const string SharedProcessorSwitchProcessorMessage = "SharedProcessorSwitchProcessorMessage";
+        // named by 047, written here (keys equal to their names, as the string tables write them)
+        public const string CancelButton = "CancelButton";
+        public const string DialogHeader_Information = "DialogHeader_Information";
     }
 }

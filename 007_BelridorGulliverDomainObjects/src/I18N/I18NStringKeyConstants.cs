@@ -13,5 +13,21 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string IDS_OPERATION_NOT_ALLOWED_AS_MAX_NUM_FIXTURES_PER_SWITCHLEG_X = "IDS_OPERATION_NOT_ALLOWED_AS_MAX_NUM_FIXTURES_PER_SWITCHLEG_X";
         public const string IDS_SWITCH_LEG_IN_SWITCHLEG_GROUP_CANNOT_BE_INCLUDED_MORE_THAN_2_TIMES_BY_DIFFERENT_ZONES = "IDS_SWITCH_LEG_IN_SWITCHLEG_GROUP_CANNOT_BE_INCLUDED_MORE_THAN_2_TIMES_BY_DIFFERENT_ZONES";
         public const string InvalidArgumentOfClassType = "InvalidArgumentOfClassType";
+        // named by 047, written here (keys equal to their names, as the string tables write them)
+        public const string GEN_LEARNMORE = "GEN_LEARNMORE";
+        public const string ctlccx_buttonText_ChangeChannels = "ctlccx_buttonText_ChangeChannels";
+        public const string ctlccx_warning_ConfirmationCheckbox = "ctlccx_warning_ConfirmationCheckbox";
+        public const string ctlccx_warning_UnknownSerialNumbers = "ctlccx_warning_UnknownSerialNumbers";
+        public const string ctlccx_warning_changeChannelsConfirmationPromptCaption = "ctlccx_warning_changeChannelsConfirmationPromptCaption";
+        public const string ctlccx_warning_channelChangeCompleted = "ctlccx_warning_channelChangeCompleted";
+        public const string ctlccx_warning_offlineDevicesWillNotBeChangedNote = "ctlccx_warning_offlineDevicesWillNotBeChangedNote";
+        public const string ctlccx_warning_warnAboutChangingChannelSelectChanged = "ctlccx_warning_warnAboutChangingChannelSelectChanged";
+        public const string ctlccx_warning_warnAboutChangingChannelSelectChangedQR = "ctlccx_warning_warnAboutChangingChannelSelectChangedQR";
+        // named by 047, written here (each a key equal to its name)
+        public const string Error_BallastNotSelected = "Error_BallastNotSelected";
+        public const string OverrideIRSensorGroupSensorWithDaylightSensorGroupMessage = "OverrideIRSensorGroupSensorWithDaylightSensorGroupMessage";
+        public const string OverrideSensorGroup = "OverrideSensorGroup";
+        public const string Panel_Enclosure_Selection_0_10V_ScrewlessMessage = "Panel_Enclosure_Selection_0_10V_ScrewlessMessage";
+        public const string QPO_ScrewlessNotCompatible = "QPO_ScrewlessNotCompatible";
     }
 }

@@ -3,6 +3,8 @@
  * plainest working form (as 029 wrote its tables): each member is a string key equal to its own name. Only the
  * members that the callers name are listed.
  */
+// 047's My Projects import summary names these keys in its xaml through the i18n xml namespace (see 029's TextExtension)
+
 namespace Belridor.Gulliver.Infrastructure.I18N
 {
     public static class I18NStringKeys
@@ -337,5 +339,61 @@ namespace Belridor.Gulliver.Infrastructure.I18N
                 }
             }
         }
+        // named by 047's My Projects import summary (xaml)
+        public const string myProjects_PopupScrollmenu_autoScroll = "myProjects_PopupScrollmenu_autoScroll";
+        public const string myProjects_AppPopup_ImportSummaryHeading = "myProjects_AppPopup_ImportSummaryHeading";
+        public const string myProjects_AppPopup_ImportMessagesHeading = "myProjects_AppPopup_ImportMessagesHeading";
+        // named by 047's BACnet report and its network-setting and device columns
+        public const string BACNetIDSettingsHeader = "BACNetIDSettingsHeader";
+        public const string BACNetIdZoneNameColumnHeader = "BACNetIdZoneNameColumnHeader";
+        public const string BACNetReport = "BACNetReport";
+        public const string BACNetReportHeader = "BACNetReportHeader";
+        public const string BACNetReportNote = "BACNetReportNote";
+        public const string BBMDIP = "BBMDIP";
+        public const string BBMDTTL = "BBMDTTL";
+        public const string BacNetNetworkNote = "BacNetNetworkNote";
+        public const string DeviceHeader = "DeviceHeader";
+        public const string DynamicObjectCctZoneLevelsCategoryHeader = "DynamicObjectCctZoneLevelsCategoryHeader";
+        public const string DynamicObjectShadeGroupsCategoryHeader = "DynamicObjectShadeGroupsCategoryHeader";
+        public const string DynamicObjectZoneLevelsCategoryHeader = "DynamicObjectZoneLevelsCategoryHeader";
+        public const string FixedProcessorBACnetObjectsNote = "FixedProcessorBACnetObjectsNote";
+        public const string GlobalVariablesLabel = "GlobalVariablesLabel";
+        public const string GlobalVariablesName = "GlobalVariablesName";
+        public const string NetworkNumber = "NetworkNumber";
+        public const string Port_Name = "Port_Name";
+        public const string ProcessorNameDataCell = "ProcessorNameDataCell";
+        public const string SystemFixedObjectInstancesHeader = "SystemFixedObjectInstancesHeader";
+        public const string ZoneLevelsSectionHeader = "ZoneLevelsSectionHeader";
+        public const string Common_ProgrammAssignmentOverwrite = "Common_ProgrammAssignmentOverwrite";
+        public const string Programming_ProgrammingTab_ClearAlertMessageDevice = "Programming_ProgrammingTab_ClearAlertMessageDevice";
+        public const string QRSViewDevicePropertyApp = "QRSViewDevicePropertyApp";
+        public const string QRS_ProgrammingTab_ClearAlertMessage = "QRS_ProgrammingTab_ClearAlertMessage";
+        public const string QRS_ProgrammingTab_ClearAlertMessageButtonGroup = "QRS_ProgrammingTab_ClearAlertMessageButtonGroup";
+        public const string QRS_ProgrammingTab_ClearAlertMessageDevice = "QRS_ProgrammingTab_ClearAlertMessageDevice";
+        public const string QRS_ProgrammingTab_ClearAlertMessageOnButton = "QRS_ProgrammingTab_ClearAlertMessageOnButton";
+        public const string QRS_ProgrammingTab_ClearAlertMessageProgrammingOnly = "QRS_ProgrammingTab_ClearAlertMessageProgrammingOnly";
+        public const string QRS_ProgrammingTab_ClearAlertMessageSensorConnection = "QRS_ProgrammingTab_ClearAlertMessageSensorConnection";
+        public const string QRS_Programming_CannotPasteProgrammingOnButtonMessage = "QRS_Programming_CannotPasteProgrammingOnButtonMessage";
+        // named by 047, written here (each a key equal to its name)
+        public const string ActivateBallastsLedsLoop = "ActivateBallastsLedsLoop";
+        public const string DELETE_SLIDER_ZONE_ID = "DELETE_SLIDER_ZONE_ID";
+        public const string Error = "Error";
+        public const string LOAD_COLOR_GANG_WARNING_KEY = "LOAD_COLOR_GANG_WARNING_KEY";
+        public const string MyProjects_Import_Skip = "MyProjects_Import_Skip";
+        public const string general_unavailable = "general_unavailable";
+        public const string myProjects_AppPopup_ImportSummaryTableArea = "myProjects_AppPopup_ImportSummaryTableArea";
+        public const string myProjects_AppPopup_ImportSummaryTableDevice = "myProjects_AppPopup_ImportSummaryTableDevice";
+        public const string myProjects_Importfailure_MessageString = "myProjects_Importfailure_MessageString";
+        public const string myProjects_engraving_import_failed = "myProjects_engraving_import_failed";
+        public const string myProjects_engraving_import_start = "myProjects_engraving_import_start";
+        public const string myProjects_engraving_import_success = "myProjects_engraving_import_success";
+        public const string myProjects_engraving_import_warning = "myProjects_engraving_import_warning";
+        public const string myProjects_loaderror_MessageString = "myProjects_loaderror_MessageString";
+        public const string myProjects_sync_check_message_string_p1p4p5_part1 = "myProjects_sync_check_message_string_p1p4p5_part1";
+        public const string myProjects_sync_check_message_string_p1p4p5_part2 = "myProjects_sync_check_message_string_p1p4p5_part2";
+        public const string myProjects_sync_check_message_string_part1 = "myProjects_sync_check_message_string_part1";
+        public const string myProjects_sync_check_message_string_part2 = "myProjects_sync_check_message_string_part2";
+        public const string myProjects_sync_check_message_string_x3_part1 = "myProjects_sync_check_message_string_x3_part1";
+        public const string myProjects_webpg_message_string_x3_part2 = "myProjects_webpg_message_string_x3_part2";
     }
 }

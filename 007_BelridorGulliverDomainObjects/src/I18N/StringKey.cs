@@ -13,5 +13,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string SpecControllerStainlessColorNotAllowedGang_ErrMsg = "SpecControllerStainlessColorNotAllowedGang_ErrMsg";
         public const string NORESID_SAVE_FAILURE_ON_CLOUD = "NORESID_SAVE_FAILURE_ON_CLOUD";
         public const string NORESID_AUTO_SAVE_FAILURE_ON_CLOUD = "NORESID_AUTO_SAVE_FAILURE_ON_CLOUD";
+        public const string EnumValNameDisabled = "EnumValNameDisabled";
+        public const string TxtEnabled = "TxtEnabled";
     }
 }

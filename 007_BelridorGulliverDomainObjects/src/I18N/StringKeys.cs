@@ -44,5 +44,29 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string ProcessorLinkMessage = "ProcessorLinkMessage";
         public const string SectionAppender = "SectionAppender";
         public const string ToPageMessage = "ToPageMessage";
+        // named by 047, written here (keys equal to their names, as the string tables write them)
+        public const string EQUIPMENT_LOCATION_LINK_DOES_NOT_SUPPORT_WIRELESS_SENSOR_ERROR_MESSAGE = "EQUIPMENT_LOCATION_LINK_DOES_NOT_SUPPORT_WIRELESS_SENSOR_ERROR_MESSAGE";
+        // named by 047's export to My Projects (ExportToMyProjectViewModel)
+        public const string CSVFileName = "CSVFileName";
+        public const string GetMyProjectsListErrorResponse = "GetMyProjectsListErrorResponse";
+        public const string GetMyProjectsListGenericError = "GetMyProjectsListGenericError";
+        public const string NoInternetHeading = "NoInternetHeading";
+        public const string ProjectDisplayIdInParenthesesLabelEndLineTaskInformationView = "ProjectDisplayIdInParenthesesLabelEndLineTaskInformationView";
+        public const string ProjectDisplayIdInParenthesesLabelStartLineTaskInformationView = "ProjectDisplayIdInParenthesesLabelStartLineTaskInformationView";
+        public const string SR30WindowsProductName = "SR30WindowsProductName";
+        public const string ShowErrorsWindowHeading = "ShowErrorsWindowHeading";
+        public const string UploadToMyProjectsNoErrorsOccuredWhileReportingErrorsViewModel = "UploadToMyProjectsNoErrorsOccuredWhileReportingErrorsViewModel";
+        public const string UploadToMyProjectsServiceIsOfflineMessageExportViewModel = "UploadToMyProjectsServiceIsOfflineMessageExportViewModel";
+        public const string MSG_PROGRAM_COMMAND_PARAMETER_PRESETS_CAN_BE_ASSIGNED_VIA_DEVICE_DETAILS = "MSG_PROGRAM_COMMAND_PARAMETER_PRESETS_CAN_BE_ASSIGNED_VIA_DEVICE_DETAILS";
+        public const string MSG_PROGRAM_CONFIGURE_IR_BUTTON_OPTION_VIA_DEVICE_DETAILS = "MSG_PROGRAM_CONFIGURE_IR_BUTTON_OPTION_VIA_DEVICE_DETAILS";
+        public const string MSG_PROGRAM_CONFIGURE_PRESET_PROGRAMMING = "MSG_PROGRAM_CONFIGURE_PRESET_PROGRAMMING";
+        public const string MSG_PROGRAM_DAYLIGHT_SENSOR_PRESETS_CAN_BE_ASSIGNED_VIA_SENSOR_DETAILS = "MSG_PROGRAM_DAYLIGHT_SENSOR_PRESETS_CAN_BE_ASSIGNED_VIA_SENSOR_DETAILS";
+        public const string MSG_PROGRAM_INFRARED_SENSOR_PRESETS_CAN_BE_ASSIGNED_VIA_SENSOR_DETAILS = "MSG_PROGRAM_INFRARED_SENSOR_PRESETS_CAN_BE_ASSIGNED_VIA_SENSOR_DETAILS";
+        public const string MSG_PROGRAM_PRESETS_FOR_SENSORS_CAN_BE_ASSIGNED_FROM_SENSOR_DETAILS_VIEW = "MSG_PROGRAM_PRESETS_FOR_SENSORS_CAN_BE_ASSIGNED_FROM_SENSOR_DETAILS_VIEW";
+        public const string MSG_PROGRAM_SELECT_BUTTON_CREATED_FOR_DEVICE = "MSG_PROGRAM_SELECT_BUTTON_CREATED_FOR_DEVICE";
+        public const string MSG_PROGRAM_SELECT_CONTACT_CLOSURE_INPUT_FOR_KEYPAD = "MSG_PROGRAM_SELECT_CONTACT_CLOSURE_INPUT_FOR_KEYPAD";
+        public const string MSG_PROGRAM_SELECT_LUTRONDEVICE_BUTTON_TO_APPLY_PRESET = "MSG_PROGRAM_SELECT_LUTRONDEVICE_BUTTON_TO_APPLY_PRESET";
+        public const string MSG_PROGRAM_SENSORLOGIC_DOORSENSOR_APPLIED = "MSG_PROGRAM_SENSORLOGIC_DOORSENSOR_APPLIED";
+        public const string MSG_PROGRAM_SENSORLOGIC_DOORSENSOR_APPLIED_READONLY = "MSG_PROGRAM_SENSORLOGIC_DOORSENSOR_APPLIED_READONLY";
     }
 }

@@ -18,7 +18,12 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
         TextFiles = 2,
         XMLFiles = 4,
         CSVFiles = 8,
-        XMLContainingDomainObjects = 16
+        XMLContainingDomainObjects = 16,
+        // members named by 047, written here; numbers not in the first commit
+        DeltaLogs = 32,
+        DoNotLog = 64,
+        FullLogs = 128,
+        SaveToFile = 256,
     }
     public enum ProcessorAction
     {

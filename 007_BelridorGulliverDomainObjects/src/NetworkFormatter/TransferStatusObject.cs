@@ -4,7 +4,9 @@
  * 047 create and watch it, but the first commit declares it nowhere. Written from 007's callers:
  * the progress values the evaluator sets, the transfer phases, the pre-compile step report, and
  * the audit-results event whose handler answers whether the errors may be ignored. The members
- * that only 030, 033 and 047 name come with those parts.
+ * that only 030, 033 and 047 name come with those parts: for 047's transfer and audit views, each
+ * progress value raises PropertyChanged with a snapshot of them all, and the objects and systems
+ * set are counted.
  */
 using System;
 using System.Collections.Generic;
@@ -45,19 +47,58 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
         /// <summary>Raised when the audit finds objects with broken rules; the handler answers whether they may be ignored.</summary>
         public event AuditResultsEventHandler? AuditResults;
 
-        public int TotalNumberOfObjectTypes { get; set; }
+        /// <summary>Raised after one of the progress values below changes, with a snapshot of them all (047's transfer and audit views).</summary>
+        public event TransferStatusObjectPropertyChangedEventHandler? PropertyChanged;
 
-        public int OneBasedIndexOfCurrentTransferObjectType { get; set; }
+        public delegate void TransferStatusObjectPropertyChangedEventHandler(object sender, TransferStatusObjectPropertyChangedEventArgs e);
 
-        public TransferPhase CurrentTransferObjectTypeStatus { get; set; }
+        private int totalNumberOfObjectTypes;
+        private int oneBasedIndexOfCurrentTransferObjectType;
+        private TransferPhase currentTransferObjectTypeStatus;
+        private ObjectType currentTransferObjectType;
+        private int totalNumberOfObjectsOfCurentObjectType;
+        private IDomainObject? currentTransferObject;
+        private string? currentTransferCommand;
+        private int totalNumberOfTables;
+        private int oneBasedIndexOfCurrentTransferTable;
+        private string? currentTransferTable;
+        private string? currentTransferSystem;
+        private int totalNumberOfSystems;
 
-        public ObjectType CurrentTransferObjectType { get; set; }
+        public int TotalNumberOfObjectTypes { get => totalNumberOfObjectTypes; set => Set(ref totalNumberOfObjectTypes, value); }
 
-        public int TotalNumberOfObjectsOfCurentObjectType { get; set; }
+        public int OneBasedIndexOfCurrentTransferObjectType { get => oneBasedIndexOfCurrentTransferObjectType; set => Set(ref oneBasedIndexOfCurrentTransferObjectType, value); }
 
-        public IDomainObject? CurrentTransferObject { get; set; }
+        public TransferPhase CurrentTransferObjectTypeStatus { get => currentTransferObjectTypeStatus; set => Set(ref currentTransferObjectTypeStatus, value); }
 
-        public string? CurrentTransferCommand { get; set; }
+        /// <summary>A new object type starts its objects' count again.</summary>
+        public ObjectType CurrentTransferObjectType
+        {
+            get => currentTransferObjectType;
+            set
+            {
+                OneBasedIndexOfCurrentTransferObject = 0;
+                Set(ref currentTransferObjectType, value);
+            }
+        }
+
+        public int TotalNumberOfObjectsOfCurentObjectType { get => totalNumberOfObjectsOfCurentObjectType; set => Set(ref totalNumberOfObjectsOfCurentObjectType, value); }
+
+        /// <summary>Each object set is counted in OneBasedIndexOfCurrentTransferObject.</summary>
+        public IDomainObject? CurrentTransferObject
+        {
+            get => currentTransferObject;
+            set
+            {
+                OneBasedIndexOfCurrentTransferObject++;
+                Set(ref currentTransferObject, value);
+            }
+        }
+
+        /// <summary>The place of the current object among those of its type: counted as they are set.</summary>
+        public int OneBasedIndexOfCurrentTransferObject { get; private set; }
+
+        public string? CurrentTransferCommand { get => currentTransferCommand; set => Set(ref currentTransferCommand, value); }
 
         public string? CurrentTransferLogDisplay { get; set; }
 
@@ -65,17 +106,29 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
         // written, how many there are, and a transferable object that is left out of it (047's transfer view lists it).
         public event EventHandler<NonTransferDataEventArgs>? NonTransferDataEvent;
 
-        public int TotalNumberOfTables { get; set; }
+        public int TotalNumberOfTables { get => totalNumberOfTables; set => Set(ref totalNumberOfTables, value); }
 
-        public int OneBasedIndexOfCurrentTransferTable { get; set; }
+        public int OneBasedIndexOfCurrentTransferTable { get => oneBasedIndexOfCurrentTransferTable; set => Set(ref oneBasedIndexOfCurrentTransferTable, value); }
 
-        public string? CurrentTransferTable { get; set; }
+        public string? CurrentTransferTable { get => currentTransferTable; set => Set(ref currentTransferTable, value); }
 
         // named by 033's transfer managers: the system being transferred and how many there are, the command in
         // progress, a failed step (shown in the transfer log) and the start of the device upload report
-        public string? CurrentTransferSystem { get; set; }
+        /// <summary>Each system set is counted in OneBasedIndexOfCurrentTransferSystem.</summary>
+        public string? CurrentTransferSystem
+        {
+            get => currentTransferSystem;
+            set
+            {
+                OneBasedIndexOfCurrentTransferSystem++;
+                Set(ref currentTransferSystem, value);
+            }
+        }
 
-        public int TotalNumberOfSystems { get; set; }
+        /// <summary>The place of the current system among those transferred: counted as they are set.</summary>
+        public int OneBasedIndexOfCurrentTransferSystem { get; private set; }
+
+        public int TotalNumberOfSystems { get => totalNumberOfSystems; set => Set(ref totalNumberOfSystems, value); }
 
         public event EventHandler? DeviceUploadSubscription;
 
@@ -89,9 +142,23 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
             CurrentTransferLogDisplay = message;
         }
 
+        private void Set<T>(ref T field, T value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = "")
+        {
+            field = value;
+            PropertyChanged?.Invoke(this, new TransferStatusObjectPropertyChangedEventArgs(propertyName, this));
+        }
+
         public void RaiseDeviceUploadSubscriptionEvent()
         {
             DeviceUploadSubscription?.Invoke(this, EventArgs.Empty);
+        }
+
+        // 047's project sync ends the transfer's current command through this when a sync fails
+        public event EventHandler? CurrentCommandFailed;
+
+        public void RaiseCurrentCommandFailedEvent()
+        {
+            CurrentCommandFailed?.Invoke(this, EventArgs.Empty);
         }
 
         public void RaiseNonTransferDataEvent(string message)
@@ -114,6 +181,56 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
             AuditResultsEventHandler? handler = AuditResults;
             return handler == null || handler(this, new AuditResultsEventArgs(domainObjectsWithAuditErrors));
         }
+    }
+
+    /// <summary>
+    /// Which progress value of a TransferStatusObject changed, with all of them as they stood then (the
+    /// handlers run later, on the UI thread, so they read this snapshot, not the live object).
+    /// </summary>
+    public class TransferStatusObjectPropertyChangedEventArgs : EventArgs
+    {
+        public TransferStatusObjectPropertyChangedEventArgs(string propertyName, TransferStatusObject status)
+        {
+            PropertyName = propertyName;
+            TotalNumberOfObjectTypes = status.TotalNumberOfObjectTypes;
+            OneBasedIndexOfCurrentTransferObjectType = status.OneBasedIndexOfCurrentTransferObjectType;
+            CurrentTransferPhase = status.CurrentTransferObjectTypeStatus;
+            CurrentTransferObjectType = status.CurrentTransferObjectType;
+            TotalNumberOfObjectsOfCurrentObjectType = status.TotalNumberOfObjectsOfCurentObjectType;
+            OneBasedIndexOfCurrentTransferObject = status.OneBasedIndexOfCurrentTransferObject;
+            CurrentTransferCommand = status.CurrentTransferCommand;
+            TotalNumberOfTables = status.TotalNumberOfTables;
+            OneBasedIndexOfCurrentTransferTable = status.OneBasedIndexOfCurrentTransferTable;
+            CurrentTransferTable = status.CurrentTransferTable;
+            TotalNumberOfSystems = status.TotalNumberOfSystems;
+            OneBasedIndexOfCurrentTransferSystem = status.OneBasedIndexOfCurrentTransferSystem;
+        }
+
+        public string PropertyName { get; }
+
+        public int TotalNumberOfObjectTypes { get; }
+
+        public int OneBasedIndexOfCurrentTransferObjectType { get; }
+
+        public TransferStatusObject.TransferPhase CurrentTransferPhase { get; }
+
+        public ObjectType CurrentTransferObjectType { get; }
+
+        public int TotalNumberOfObjectsOfCurrentObjectType { get; }
+
+        public int OneBasedIndexOfCurrentTransferObject { get; }
+
+        public string? CurrentTransferCommand { get; }
+
+        public int TotalNumberOfTables { get; }
+
+        public int OneBasedIndexOfCurrentTransferTable { get; }
+
+        public string? CurrentTransferTable { get; }
+
+        public int TotalNumberOfSystems { get; }
+
+        public int OneBasedIndexOfCurrentTransferSystem { get; }
     }
 
     /// <summary>The message of a non-transfer-data warning: "parent type, parent name > object type, object name".</summary>

@@ -43,7 +43,18 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
 		QuantumNetwrk = 27,
 		QuantumOpen = 28,
 		Repeater = 29,
-		VivePhoenixOpen = 30
+		VivePhoenixOpen = 30,
+		// members named by 047, written here; numbers not in the first commit
+		Both = 31,
+		Cellular = 32,
+		Gulliver = 33,
+		LimelightCellular = 34,
+		Oblania = 35,
+		Quantum = 36,
+		QuantumDynetCS = 37,
+		QuantumDynetHW = 38,
+		Vive = 39,
+		ViveVue = 40
 	}
 
 	/// <summary>

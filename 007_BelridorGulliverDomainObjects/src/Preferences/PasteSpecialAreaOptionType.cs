@@ -43,6 +43,10 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 		LineItems = 6,
 		// named by 033 (ModelViews), written here; numbers not in the first commit
 		ControlStation = 7,
-		ControlStationToAddSensorTo = 8
+		ControlStationToAddSensorTo = 8,
+		// members named by 047, written here; numbers not in the first commit
+		AutoAssignPedestalControlsEnabled = 9,
+		DuplicateEquationValues = 10,
+		PerformPasteSpecialInsideArea = 11
 	}
 }

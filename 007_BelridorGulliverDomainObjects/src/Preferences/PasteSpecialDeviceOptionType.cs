@@ -41,6 +41,8 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 		/// </summary>
 		[I18NInformation(String_ID.IDS_LOCATIONS)]
 		DeviceLocation = 6,
+		// members named by 047, written here; numbers not in the first commit
+		DuplicateEquationValues = 7
 
 	}
 }

@@ -24,6 +24,10 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 		/// It will paste device in place physically assigned zone fixture. If device has no zone information then it will not link but it will be paste in no physical zone
 		/// </summary>
 		[I18NInformation(String_ID.IDS_INPUT_OUTPUT_LINKED)]
-		AutoZoneFixtures = 3
+		AutoZoneFixtures = 3,
+		// members named by 047, written here; numbers not in the first commit
+		DuplicateInSameArea = 4,
+		IncrementName = 5,
+		StampColor = 6
 	}
 }

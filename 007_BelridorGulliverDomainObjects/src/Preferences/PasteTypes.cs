@@ -38,5 +38,26 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 		SmartLamp,
 
 		Emitter,
+		// members named by 047, written here; numbers not in the first commit
+		Areas = 15,
+		ControlStationsPasteType = 16,
+		CopyFixtureWithLoad = 17,
+		Cut = 18,
+		DeviceLocations = 19,
+		DeviceLocationsPasteType = 20,
+		DeviceWithProgramming = 21,
+		DuplicateSwitchLeg = 22,
+		EmitterGroup = 23,
+		Group = 24,
+		PasteAssignedLocation = 25,
+		PasteInSelAreaOrleaf = 26,
+		Paste_LoadProperties = 27,
+		PhaseSpecificDeviceLocation = 28,
+		Recent = 29,
+		ShowDeviceNameExistWarningPopup = 30,
+		ShowPasteAreaWarningPopup = 31,
+		TaskColor = 32,
+		TaskLightGroup = 33,
+		Zonable = 34
 	}
 }

@@ -894,7 +894,15 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			Level_13 = 97,
 			Level_38 = 98,
 			Level_63 = 99,
-			Level_88 = 100
+			Level_88 = 100,
+			// named by 047's design and programming screens, written here; numbers not in the first commit
+			Decrease10 = 101,
+			Increase1 = 102,
+			Increase10 = 103,
+			Med = 104,
+			MedHigh = 105,
+			MedLow = 106,
+			NoChange = 107
 		}
 
 		/// <summary>
@@ -923,7 +931,11 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			Auto = 3,
 			Automatic = 4,
 			Medium = 5,
-			On = 6
+			On = 6,
+			// members named by 047, written here; numbers not in the first commit
+			Bright = 7,
+			Dim = 8,
+			UseSceneAmbientLight = 9
 		}
 
 		/// <summary>
@@ -1394,7 +1406,24 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// </summary>
 			GraphicalView = 2,
 			// named by 033 (ModelViews), written here; numbers not in the first commit
-			EcosystemView = 3
+			EcosystemView = 3,
+			// members named by 047, written here; numbers not in the first commit
+			Advanced = 4,
+			Applied = 5,
+			Basic = 6,
+			Canvas = 7,
+			CanvasView = 8,
+			Exploration = 9,
+			FileBased = 10,
+			FloorPlan = 11,
+			Legacy = 12,
+			MultipleDwellingUnit = 13,
+			PanelView = 14,
+			Project = 15,
+			ProjectTreeView = 16,
+			SingleView = 17,
+			// named by 047's header (HeaderViewModel), the classic work-area view
+			Classic = 18
 		}
 
 		/// <summary>
@@ -1508,7 +1537,12 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			Voltage = 1 << 9,
 			FixtureWattage = 1 << 10,
 			FixtureQuantity = 1 << 11,
-			InterfaceQuantity = 1 << 12
+			InterfaceQuantity = 1 << 12,
+			// members named by 047, written here; numbers not in the first commit
+			ControllableOutput = 0x2000,
+			FeedCircuit = 0x4000,
+			Quantity = 0x8000,
+			Zone = 0x10000
 		}
 
 		/// <summary>
@@ -1528,7 +1562,11 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			Quantity = 1 << 3,
 			LineItemPricing = 1 << 4,
 			TotalPricing = 1 << 5,
-			ProductType = 1 << 6
+			ProductType = 1 << 6,
+			// members named by 047, written here; numbers not in the first commit
+			Description = 0x80,
+			ExtendedTotal = 0x100,
+			Price = 0x200
 		}
 
 		/// <summary>
@@ -1592,7 +1630,10 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// The Processor IP column of the device
 			/// </summary>
-			ProcessorIP = 1 << 5
+			ProcessorIP = 1 << 5,
+			// members named by 047, written here; numbers not in the first commit
+			PanelName = 0x40,
+			ProcessorName = 0x80
 		}
 
 		/// <summary>
@@ -1609,6 +1650,11 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// The Processor View
 			/// </summary>
 			ProcessorView = 2,
+			// members named by 047, written here; numbers not in the first commit
+			LayoutAndDevicesList = 3,
+			LayoutOnly = 4,
+			View_By_Area = 5,
+			View_By_Processor = 6
 		}
 
 		/// <summary>
@@ -1626,7 +1672,9 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			ModelNumber = 1 << 1,
 			LoadName = 1 << 2,
 			LoadNumber = 1 << 3,
-			PowerBooster = 1 << 4
+			PowerBooster = 1 << 4,
+			// members named by 047, written here; numbers not in the first commit
+			PowerBooter = 0x20
 		}
 
 		/// <summary>
@@ -1869,6 +1917,104 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 				  // named by 020 (the floor plan), written here; numbers not in the first commit
 				  ShowLightingLayoutSet = 8796093022208,
 				  ShowShadeDriveLayoutSet = 17592186044416,
+				  // members named by 047's reports, written here; numbers not in the first commit: nineteen take the free bits (those the converter casts to long among them), the rest numbers past the bits (they do not combine as flags)
+				  HideSystemLeds = 1UL << 25,
+				  ShowDigitalDevices = 1UL << 45,
+				  ShowShadeAnnotation = 1UL << 46,
+				  ShowPowerUsageInfo = 1UL << 47,
+				  ShowOblaniaDevices = 1UL << 48,
+				  IncludeLoopNames = 1UL << 49,
+				  HideShadesPowersAndZone = 1UL << 50,
+				  ShowLimelightModel = 1UL << 51,
+				  ShowLightBarModel = 1UL << 52,
+				  Wall_NightLights_NLD_Device_Name = 1UL << 53,
+				  SkipLoopLayoutReportShadeIdGroupContentFromExport = (1UL << 63) + 79,
+				  SkipLoopLayoutReportBlindGroupContentFromExport = (1UL << 63) + 80,
+				  ShowZoneCondition = (1UL << 63) + 81,
+				  ShowStandaloneLinkModel = (1UL << 63) + 82,
+				  ShowQuantumLinkModel = (1UL << 63) + 83,
+				  ShowQsVirtualLinks = (1UL << 63) + 84,
+				  ShowQsLinks = (1UL << 63) + 85,
+				  ShowPowerSupplyModel = (1UL << 63) + 86,
+				  ShowPowerSupplyCondition = (1UL << 63) + 87,
+				  All_Device_Name = (1UL << 63) + 1,
+				  H = 1UL << 54,
+				  Height = 1UL << 55,
+				  IncludeConnectors = (1UL << 63) + 4,
+				  IncludeDMXLoads = (1UL << 63) + 5,
+				  IncludeDalixLoads = (1UL << 63) + 6,
+				  IncludeFloorPlanGraphics = (1UL << 63) + 7,
+				  IncludeLinkDevicesGraphicsAndModelNumbers = (1UL << 63) + 8,
+				  IncludeLoopApplicationControllerGraphics = (1UL << 63) + 9,
+				  IncludeLoopBackBoxGraphics = (1UL << 63) + 10,
+				  IncludeLoopDMXLoadGraphics = (1UL << 63) + 11,
+				  IncludeLoopDalixLoadGraphics = (1UL << 63) + 12,
+				  IncludeLoopDimmedLoadGraphics = (1UL << 63) + 13,
+				  IncludeLoopFanGraphics = (1UL << 63) + 14,
+				  IncludeLoopHubGraphics = (1UL << 63) + 15,
+				  IncludeLoopInterfaceGraphics = (1UL << 63) + 16,
+				  IncludeLoopKeypadGraphics = (1UL << 63) + 17,
+				  IncludeLoopMultiLoadGraphics = (1UL << 63) + 18,
+				  IncludeLoopOccupancyGraphics = (1UL << 63) + 19,
+				  IncludeLoopPanelGraphics = (1UL << 63) + 20,
+				  IncludeLoopPhotoSensorGraphics = (1UL << 63) + 21,
+				  IncludeLoopPowerSupplyGraphics = (1UL << 63) + 22,
+				  IncludeLoopReceptacleGraphics = (1UL << 63) + 23,
+				  IncludeLoopRepeaterGraphics = (1UL << 63) + 24,
+				  IncludeLoopRoomControllerGraphics = (1UL << 63) + 25,
+				  IncludeLoopShadeGraphics = (1UL << 63) + 26,
+				  IncludeLoopShadeMultipurposeLoadGraphics = (1UL << 63) + 27,
+				  IncludeLoopSwitchedLoadGraphics = (1UL << 63) + 28,
+				  IncludeLoopWirelessDeviceGraphics = (1UL << 63) + 29,
+				  IncludeLoopsMultiLoadsGraphics = (1UL << 63) + 30,
+				  IncludeShadeImages = (1UL << 63) + 31,
+				  IncludeSwitchedLoads = (1UL << 63) + 32,
+				  IncludeUniqueLoads = (1UL << 63) + 33,
+				  IncludeUnknownLoadEndArrows = (1UL << 63) + 34,
+				  IncludeUnknownLoads = (1UL << 63) + 35,
+				  IsShowShadesChecked = (1UL << 63) + 36,
+				  Occupancy_Device_Name = (1UL << 63) + 37,
+				  OmitLimelightBlinkStatus = (1UL << 63) + 38,
+				  PBMDIS = 1UL << 56,
+				  PBMDefault = 1UL << 57,
+				  PBMSetting = 1UL << 58,
+				  PBMSystem = 1UL << 59,
+				  Sensor_Associated_Device_Name = (1UL << 63) + 43,
+				  Shadeincludefabricandheading = (1UL << 63) + 44,
+				  ShowClearConnectTypeXLinkModel = (1UL << 63) + 45,
+				  ShowClearConnectTypeXModel = (1UL << 63) + 46,
+				  ShowConnectionIndicatorsAtBezels = (1UL << 63) + 47,
+				  ShowConnectionIndicatorsAtFixtures = (1UL << 63) + 48,
+				  ShowConnectionsToDevices = (1UL << 63) + 49,
+				  ShowConnectionsToNonSmartFixtures = (1UL << 63) + 50,
+				  ShowConnectionsToSmartFixtures = (1UL << 63) + 51,
+				  ShowDeviceID = (1UL << 63) + 52,
+				  ShowDeviceModel = (1UL << 63) + 53,
+				  ShowDevicePowersAndZones = (1UL << 63) + 54,
+				  ShowDevicesWOScene = (1UL << 63) + 55,
+				  ShowETPLinkModel = (1UL << 63) + 56,
+				  ShowEcosystemLinks = (1UL << 63) + 57,
+				  ShowFixtureModel = (1UL << 63) + 58,
+				  ShowFloorPlanInVivid = (1UL << 63) + 59,
+				  ShowIndoorControllerModel = (1UL << 63) + 60,
+				  ShowLabel = (1UL << 63) + 61,
+				  ShowLimelightLinkModel = (1UL << 63) + 62,
+				  ShowLimelinkModel = (1UL << 63) + 63,
+				  ShowLineFlow = (1UL << 63) + 64,
+				  ShowMasterDeviceID = (1UL << 63) + 65,
+				  ShowMyRoomLinkModel = (1UL << 63) + 66,
+				  ShowNetShareID = (1UL << 63) + 67,
+				  ShowOblaniaLinearFixtureModel = (1UL << 63) + 68,
+				  ShowOblaniaLinkModel = (1UL << 63) + 69,
+				  ShowOblaniaModelDisplayOverride = (1UL << 63) + 70,
+				  ShowPCEModel = (1UL << 63) + 71,
+				  ShowPoEModel = (1UL << 63) + 72,
+				  ShowPortDetailsOnPortedDevice = (1UL << 63) + 73,
+				  ShowTextInPrintableColor = (1UL << 63) + 74,
+				  ShowWallstationModel = (1UL << 63) + 75,
+				  W = 1UL << 60,
+				  W_BTM = 1UL << 61,
+				  Width = 1UL << 62
 		}
 
 		/// <summary>
@@ -1889,6 +2035,14 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			ModelNumber = 1 << 5,
 			Length = 1 << 6,
 			Type = 1 << 7,
+			// members named by 047, written here; numbers not in the first commit
+			FixtureLength = 0x100,
+			FixtureType = 0x200,
+			FixtureVariantName = 0x400,
+			IsIntegrated = 0x800,
+			LightingControlType = 0x1000,
+			Notes = 0x2000,
+			Quantity = 0x4000
 		}
 
 		/// <summary>
@@ -1903,6 +2057,9 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			None = 0,
 			QRCode = 1 << 0,
 			IncludeSpecSheets = 1 << 1,
+			// members named by 047, written here; numbers not in the first commit
+			GenerateQRCode = 0x4,
+			PrintIndividualSpecSheet = 0x8
 		}
 
 		/// <summary>
@@ -1939,7 +2096,14 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			Nightlight = 1 << 20,
 			ZoneDescription = 1 << 21,
 			ELCDModelNumber = 1 << 22,
-			Address = 1 << 23
+			Address = 1 << 23,
+			// members named by 047, written here; numbers not in the first commit
+			ArcFaultCircuitInterrupter = 0x1000000,
+			EmergencyOverride = 0x2000000,
+			FixtureName = 0x4000000,
+			FixtureQuantity = 0x8000000,
+			LoadAddress = 0x10000000,
+			LoadContactorDeviceModelInfo = 0x20000000
 		}
 
 		/// <summary>
@@ -1954,6 +2118,9 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			None = 0,
 			DMXInputLink = 1 << 0,
 			DMXOutputLink = 1 << 1,
+			// members named by 047, written here; numbers not in the first commit
+			Controls_Links = 0x4,
+			Links = 0x8
 		}
 
 		/// <summary>
@@ -1970,7 +2137,11 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// </summary>
 			AreaView = 2,
 			// named by 033 (ModelViews), written here; numbers not in the first commit
-			Cue = 3
+			Cue = 3,
+			// members named by 047, written here; numbers not in the first commit
+			AllChannels = 4,
+			ByEngravingNumber = 5,
+			ChannelGroups = 6
 		}
 
 		/// <summary>
@@ -2006,7 +2177,13 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			Fullness = 1 << 19,
 			FabricModelNumber = 1 << 20 ,
 			ShadeGroupName = 1 << 21,
-			ShadeStyle = 1 << 22
+			ShadeStyle = 1 << 22,
+			// members named by 047, written here; numbers not in the first commit
+			FabricDescription = 0x800000,
+			OperatorType = 0x1000000,
+			ShadeFullness = 0x2000000,
+			ShadeType = 0x4000000,
+			TechnologyType = 0x8000000
 		}
 
 		/// <summary>
@@ -2021,7 +2198,11 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// Controllable Output View Option
 			/// </summary>
-			ControllableOutputView = 2
+			ControllableOutputView = 2,
+			// members named by 047, written here; numbers not in the first commit
+			AreaForFixtureDescription = 3,
+			GroupByZone = 4,
+			LoadControlPointDescription = 5
 		}
 
 		/// <summary>
@@ -2037,6 +2218,11 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// Zone Name
 			/// </summary>
 			ZoneName = 2,
+			// members named by 047, written here; numbers not in the first commit
+			ID = 3,
+			Location = 4,
+			SortByZoneName = 5,
+			SortByZoneNumber = 6
 		}
 
 		/// <summary>
@@ -2053,7 +2239,11 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// </summary>
 			ControllableOutputView = 2,
 			// named by 033 (ModelViews), written here; numbers not in the first commit
-			Address = 3
+			Address = 3,
+			// members named by 047, written here; numbers not in the first commit
+			IndividualAndGroup = 4,
+			SortByGroup = 5,
+			SortByWindow = 6
 		}
 		
 		/// <summary>
@@ -2074,7 +2264,11 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			FabricType = 1 << 5,
 			DrawSide = 1 << 6,
 			ClosureType = 1 << 7,
-			TopTreatment = 1 << 8
+			TopTreatment = 1 << 8,
+			// members named by 047, written here; numbers not in the first commit
+			ShadeFixture = 0x200,
+			ShadeZone = 0x400,
+			TrackLength = 0x800
 		}
 
 		/// <summary>
@@ -2095,7 +2289,14 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			Emergency = 1 << 5,
 			Fixture = 1 << 6,
 			FixtureQuantity = 1 << 7,
-			DeviceImage = 1 << 8
+			DeviceImage = 1 << 8,
+			// members named by 047, written here; numbers not in the first commit
+			EmergencyCheckedState = 0x200,
+			FixtureCheckedState = 0x400,
+			Image = 0x800,
+			InterfaceCheckedState = 0x1000,
+			LoadTypeCheckedState = 0x2000,
+			VoltageCheckedState = 0x4000
 		}
 
 		/// <summary>
@@ -2130,7 +2331,13 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			LoadName = 1 << 6,
 			FixtureDescription = 1 << 7,
 			EmergencyController = 1 << 8,
-			Voltage = 1 << 9
+			Voltage = 1 << 9,
+			// members named by 047, written here; numbers not in the first commit
+			AreaName = 0x400,
+			CommercialCircuitEds = 0x800,
+			FeedCircuit = 0x1000,
+			FixtureName = 0x2000,
+			FixtureNotes = 0x4000
 		}
 
 		/// <summary>
@@ -2153,7 +2360,9 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// <summary>
 			/// Do NOT display the total
 			/// </summary>
-			DoNotShowPricing = 4
+			DoNotShowPricing = 4,
+			// members named by 047, written here; numbers not in the first commit
+			TotalSystemPrice = 5
 		}
 
 		/// <summary>
@@ -2178,7 +2387,15 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 				| ShowDeviceName
 				| ShowDeviceDescription
 				| ShowDeviceLocation
-				| ShowDeviceFunction
+				| ShowDeviceFunction,
+			// members named by 047's reports, written here; numbers not in the first commit
+			ByRoomAndFloor = 1 << 5,
+			ByRoomOnly = 1 << 6,
+			DisplayAreaStandardNotation = 1 << 7,
+			DisplayEdgeIDForEdgeDevice = 1 << 8,
+			DisplayKeypadExcluded = 1 << 9,
+			DisplayParentButton = 1 << 10,
+			DisplayRoomTypeNotation = 1 << 11
 		}
 
 		/// <summary>
@@ -2204,7 +2421,9 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// Do Not Designate a Space for Replies
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringID.IDS_RFI_REPLY_NO_SPACE_DESIGNATED)]
-			DontIncludeSpaceForReplies
+			DontIncludeSpaceForReplies,
+			// members named by 047, written here; numbers not in the first commit
+			Print = 3
 		}
 
 		/// <summary>
@@ -2221,7 +2440,11 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			PrintCoverPage = 1 << 0,
 			DisplayMoreInformation = 1 << 1,
 			DisplayStandardText = 1 << 2,
-			DisplayApprovalBlock = 1 << 3
+			DisplayApprovalBlock = 1 << 3,
+			// members named by 047, written here; numbers not in the first commit
+			Approval = 0x10,
+			ShowRevisionApprovalBlock = 0x20,
+			ShowStatusRevisionInformation = 0x40
 		}
 
 		/// <summary>
@@ -2263,6 +2486,10 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			SpecSheetsReport = 1 << 23,
 			OblaniaConfigurationReport = 1 << 24,
 			DevicesReport = 1 << 25,
+			// members named by 047's reports, written here; numbers not in the first commit (bit 17 is unassigned)
+			OptimalBOM = 1 << 17,
+			// named by 047's engraving order wizard (its cover-page option); bit 18 is unassigned
+			EngravingMillingList = 1 << 18
 
 		}
 
@@ -2285,7 +2512,16 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			Print,
 			// named by 058, written here; numbers not in the first commit
 			Always = 2,
-			PageNumberAtBottom = 4
+			PageNumberAtBottom = 4,
+			// members named by 047, written here; numbers not in the first commit
+			Application = 0x8,
+			HideCountsandPrices = 0x10,
+			No = 0x20,
+			Option1 = 0x40,
+			Option2 = 0x80,
+			PrintPageNumber = 0x100,
+			PrintPageNumbers = 0x200,
+			Yes = 0x400
 		}
 		
 		/// <summary>

@@ -32,6 +32,10 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         Oblania = 19,
         Athena = 20,
         CCX = 21,
-        QsDinPanel = 22
+        QsDinPanel = 22,
+        // members named by 047, written here; numbers not in the first commit
+        MrProcessor = 23,
+        MySwitchingDimmingModule = 24,
+        Panel = 25
     }
 }

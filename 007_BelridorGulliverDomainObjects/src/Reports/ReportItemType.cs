@@ -8,6 +8,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         Unknown=0,
         GeneratedItem=1,
         LineItem=2,
-        All=GeneratedItem|LineItem
+        All=GeneratedItem|LineItem,
+        // members named by 047, written here; numbers not in the first commit
+        BoM = 4,
+        GroupTotal = 5
     }
 }

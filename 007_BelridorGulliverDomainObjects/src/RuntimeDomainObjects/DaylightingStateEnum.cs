@@ -10,6 +10,9 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         Unknown=0x02,
         Mixed=0x03,
         // members named by 007, written here; numbers not in the first commit
-        Enabled = 0x4
+        Enabled = 0x4,
+        // members named by 047, written here; numbers not in the first commit
+        Adjust = 5,
+        ProjectDesign = 6
     }
 }

@@ -102,5 +102,12 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         DaylightAssignment = 268435456,
         Resize = 536870912,
         ZoneAssignment = 1073741824,
+        // members named by 047, written here; numbers not in the first commit
+        CanDragInEnclosure = 1073741825,
+        CopyPaste = 1073741826,
+        Load = 1073741827,
+        ShadeBinder = 1073741828,
+        SplineConversion = 1073741829,
+        StampToDeviceAssociation = 1073741830,
     }
 }

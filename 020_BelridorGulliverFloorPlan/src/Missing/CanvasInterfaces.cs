@@ -172,7 +172,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
     }
 
     /// <summary>A view that the host places on the canvas as a shape's child (047's popup views).</summary>
-    public interface ICanvasChildView
+    public interface ICanvasChildView : Belridor.Gulliver.UIFramework.WpfCore.IView
     {
         Func<bool> Close { get; set; }
     }

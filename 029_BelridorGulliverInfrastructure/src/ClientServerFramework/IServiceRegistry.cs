@@ -144,7 +144,10 @@ public enum FilePublishResult : byte
     PublishAborted = 11,
     PDFExceptionError = 12,
     FloorplanImagePublishFailureNotInFileShareMode = 13,
-    Success = 14
+    Success = 14,
+    // members named by 047, written here; numbers not in the first commit
+    FailedtoZipFiles = 15,
+    Successfully = 16
 }
 
 /// <summary>

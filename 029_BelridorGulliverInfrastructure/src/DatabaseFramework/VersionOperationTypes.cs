@@ -93,6 +93,19 @@ public enum VersionOperationTypes
     ProPrototypeFileUpdated = 0x2000000,
     // members named by 030's TemplatedSystemUIService, written here; numbers not in the first commit
     CloudLinkTemplateUI = 0x4000000,
-    CloudLinkUpdateTemplate = 0x8000000
+    CloudLinkUpdateTemplate = 0x8000000,
+    // members named by 047 (the shell's saves and the cloud save), written here; numbers not in the first commit
+    Ra3ServerSaved = 0x10000000,
+    SILENT_EDIT = 0x20000000,
+    ALEAngeEscalation = 0x40000000,
+    // no operation: the cloud save takes it for "not given"
+    Invalid = -1,
+    // members named by 047, written here; numbers not in the first commit
+    BACKGROUND_SERVICE_MIGRATION_TO_BELRIDOR_CONNECT_FROM_SERVER_MODE = 1073741825,
+    CreateControlSystem = 1073741826,
+    SAVE_METADATA_ABOUT_DATABASE_VERSION = 1073741827,
+    SaveMetadata = 1073741828,
+    Unspecified = 1073741829,
+    Upgrade = 1073741830,
 }
 }

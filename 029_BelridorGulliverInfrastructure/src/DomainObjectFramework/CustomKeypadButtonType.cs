@@ -35,6 +35,8 @@ public enum CustomKeypadButtonType
     // named by 018, written here; numbers not in the first commit
     DoubleTapHold = 11,
     Hold = 12,
-    Tap = 13
+    Tap = 13,
+    // members named by 047, written here; numbers not in the first commit
+    Scene = 14
 }
 }

@@ -26,6 +26,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         InputOutput = 12,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         Recieve = 13,
-        SendRecieve = 14
+        SendRecieve = 14,
+        // members named by 047, written here; numbers not in the first commit
+        Unspecified = 15
     }
 }

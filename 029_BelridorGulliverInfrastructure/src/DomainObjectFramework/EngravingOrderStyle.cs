@@ -43,6 +43,14 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         HardwareOrSvgNoWallplateLabel = 20,
         HardwareOrSvgWithWallplateLabel = 21,
         PostDefinedPalladiomFaceplate = 22,
-        PreEngraved = 23
+        PreEngraved = 23,
+        // members named by 047, written here; numbers not in the first commit
+        ButtonKitWiseOrder = 24,
+        Custom = 25,
+        DefaultOrder = 26,
+        FromTop2To1 = 27,
+        PreAssembled = 28,
+        RearBasedCustom = 29,
+        RearBasedStandard = 30
     }
 }

@@ -37,7 +37,10 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         HyperionNotConfigured,
 
         [I18NInformation(I18NStrings.HyperionEnablement_HyperionAreaMaxSteadyState)]
-        HyperionAreaMaxSteadyState
+        HyperionAreaMaxSteadyState,
+        // members named by 047, written here; numbers not in the first commit
+        DISABLE = 7,
+        NA = 8
     }
 
     public enum HyperionValuesEnum : byte

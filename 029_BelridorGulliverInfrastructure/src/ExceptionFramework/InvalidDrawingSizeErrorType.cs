@@ -7,5 +7,8 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
     {
         FileTooLarge,
         MultiPageFile,
+        // members named by 047, written here; numbers not in the first commit
+        TooSmallAtSpecificPages = 2,
+        TooSmallToImport = 3
     }
 }

@@ -141,5 +141,34 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const int WhereProgrammedHybridZone = 3;
         public const int BelridorListeningDevicePico3BRaiseBtnLab = 4;
         public const int BelridorListeningDevicePico3BLowerBtnLab = 5;
+        // named by 047's tools menu (ToolsMenuItem)
+        public const string M_01_Item1 = "M_01_Item1";
+        public const string ToolsMenuItem_ProcessorsOSUpgrade = "ToolsMenuItem_ProcessorsOSUpgrade";
+        public const string ToolsMenuItem_QSGOSUpgrade = "ToolsMenuItem_QSGOSUpgrade";
+        public const string ToolsMenuItem_SetShadeLimits = "ToolsMenuItem_SetShadeLimits";
+        public const string ToolsMenuItem_SetRemoteIHASpeedAlignment = "ToolsMenuItem_SetRemoteIHASpeedAlignment";
+        public const string ToolsMenuItem_RunTerminalWindow = "ToolsMenuItem_RunTerminalWindow";
+        public const string ToolsMenuItem_RemoteConnection = "ToolsMenuItem_RemoteConnection";
+        public const string ToolsMenuItem_ShowEditCommandSets = "ToolsMenuItem_ShowEditCommandSets";
+        // named by 047's reports menu (ReportsMenuHandler)
+        public const string ReportCenter_Title = "ReportCenter_Title";
+        // named by 047, written here (each a key equal to its name)
+        public const string Cancel = "Cancel";
+        public const string DaylightingCalibrationWizardGatherMeasurementsProgressStatusText = "DaylightingCalibrationWizardGatherMeasurementsProgressStatusText";
+        public const string DaylightingCalibrationWizardGatherMeasurementsRestartCalibrationPOn = "DaylightingCalibrationWizardGatherMeasurementsRestartCalibrationPOn";
+        public const string DaylightingCalibrationWizardGatherMeasurementsRestartCalibrationPoffLessThanMaxReading = "DaylightingCalibrationWizardGatherMeasurementsRestartCalibrationPoffLessThanMaxReading";
+        public const string DaylightingCalibrationWizardGatherMeasurementsRestartCalibrationPoffLessThanMinReading = "DaylightingCalibrationWizardGatherMeasurementsRestartCalibrationPoffLessThanMinReading";
+        public const string DaylightingCalibrationWizardGatherMeasurementsRestartCalibrationPoffMoreThanWirelessSensorReading = "DaylightingCalibrationWizardGatherMeasurementsRestartCalibrationPoffMoreThanWirelessSensorReading";
+        public const string DeleteConfirmation = "DeleteConfirmation";
+        public const string DeleteMasterPalladiomThermostat = "DeleteMasterPalladiomThermostat";
+        public const string DeleteSeeTempKeypad = "DeleteSeeTempKeypad";
+        public const string DeleteWithExistingCompanionPalladiomThermostats = "DeleteWithExistingCompanionPalladiomThermostats";
+        public const string HelpButton = "HelpButton";
+        public const string LabelNo = "LabelNo";
+        public const string LabelYes = "LabelYes";
+        public const string P1RDevicesDeleteWarning = "P1RDevicesDeleteWarning";
+        public const string SeeTempKeypadDeviceDeleteMessage = "SeeTempKeypadDeviceDeleteMessage";
+        public const string Warning = "Warning";
+        public const string WhiteTunableZoneDeletionFailed = "WhiteTunableZoneDeletionFailed";
     }
 }

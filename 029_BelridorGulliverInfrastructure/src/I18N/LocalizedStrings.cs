@@ -41,5 +41,12 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         Shade_OpenCloseStop = 32,
         Shade_QSLabel = 33,
         Shade_VenetianBlindLabel = 34,
+        // members named by 047, written here; numbers not in the first commit
+        HRSensorConnectionMessageText = 35,
+        IRSensorMessageText = 36,
+        LIT_DRAGGED_A_PANEL_INTO_ROOM_TITLE = 37,
+        MoreThanOneIrSensorMessage = 38,
+        PCD3GlobalSensorMessage = 39,
+        SensorConnectionWarningMessage = 40
     }
 }

@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.Infrastructure.Occupancy
         Disabled,
         [I18NInformation(ResourceIndex.EnabledString)]
         Enabled,
-        MasterLeader
+        MasterLeader,
+        // members named by 047, written here; numbers not in the first commit
+        FORCE_OCCUPIED = 4
     }
 }

@@ -26,6 +26,11 @@ namespace Belridor.Gulliver.Infrastructure.ProgressNotifier
         PostUpgradeDatabase,
         Saving,
         Closing,
-        LoadingAssemblies
+        LoadingAssemblies,
+        // members named by 047, written here; numbers not in the first commit
+        AfterSettingExternalDependencies = 14,
+        BeforeLoading = 15,
+        LoadingFile = 16,
+        MappingFiles = 17
     }
 }

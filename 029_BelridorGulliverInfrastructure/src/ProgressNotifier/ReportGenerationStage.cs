@@ -21,6 +21,14 @@ namespace Belridor.Gulliver.Infrastructure.ProgressNotifier
 		[I18NInformation(ResourceIndex.ProgressDialogReportingExporting)]
 		Exporting,
 		[I18NInformation(ResourceIndex.ProgressDialogReportingMerging)]
-		Merging
+		Merging,
+		// members named by 047, written here; numbers not in the first commit
+		CreatingDxfFile = 4,
+		DxfData = 5,
+		DxfExport = 6,
+		Export = 7,
+		PerformingLayout = 8,
+		RenderingDxf = 9,
+		ReportData = 10
 	}
 }

@@ -114,6 +114,20 @@ namespace Belridor.Gulliver.Infrastructure.ReportingFramework
         ShowLoadSchedulePreferenceValue = 89,
         ShowLoadScheduleReportFilterBy = 90,
         ShowLoadScheduleReportSortBy = 91,
-        ShowShadeScheduleReportFilterBy = 92
+        ShowShadeScheduleReportFilterBy = 92,
+        // members named by 047, written here; numbers not in the first commit
+        Choice_Sort_Option_Zone = 93,
+        DevicesReportViewOptionsParameter = 94,
+        GroupBy = 95,
+        GroupByParameter = 96,
+        NonSystemDevicesPricingFactor = 97,
+        SORT_OPTION = 98,
+        ShadeDevicesPricingFactor = 99,
+        ShadeScheduleViewOption = 100,
+        SystemDevicesPricingFactor = 101,
+        User_Input_Choice_View_Option = 102,
+        VIEW_OPTION = 103,
+        ViewOption = 104,
+        ViewType = 105
     }
 }

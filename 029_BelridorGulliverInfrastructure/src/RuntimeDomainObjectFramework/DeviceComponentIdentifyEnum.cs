@@ -22,6 +22,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         DeviceStart = 0x5,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         NotStarted = 0x6,
-        Started = 0x7
+        Started = 0x7,
+        // members named by 047, written here; numbers not in the first commit
+        FlashWiggle = 8
     }
 }

@@ -236,6 +236,12 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         ShadeResponseCommand = 0x34,
         DeviceEngravingResponseCommand = 0x35,
         ShadeIdentifyResponseCommand = 0x36,
-        RFDeviceLinkAddressingModeResponseCommand = 0x37
+        RFDeviceLinkAddressingModeResponseCommand = 0x37,
+        // members named by 047, written here; numbers not in the first commit
+        CommandResponsePacket = 56,
+        DevicePresentCommand = 57,
+        MultipleResponseDomainCommand = 58,
+        PreSetAndAddressingCommand = 59,
+        QSDResponse = 60
     }
 }

@@ -60,6 +60,8 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         RaiseDisabled = 91,
         Reverse = 92,
         Stop = 93,
-        SwitchedScheduling = 94
+        SwitchedScheduling = 94,
+        // members named by 047, written here; numbers not in the first commit
+        Touch = 95
     }
 }

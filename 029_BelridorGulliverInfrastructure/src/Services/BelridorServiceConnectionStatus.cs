@@ -13,5 +13,7 @@ namespace Belridor.Gulliver.Infrastructure.Services
         FirewallBlockingBelridorService,
         NetworkBlockingBelridorService,
         TimeOut,
+        // members named by 047, written here; numbers not in the first commit
+        CONNECTED = 7
     }
 }

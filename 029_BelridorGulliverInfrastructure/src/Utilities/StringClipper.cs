@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
     {
         private const string Ellipsis = "...";
 
-        public static string TruncateStringToAvailableLines(string text, FontFamily fontFamily, int linesCount, double fontSize, double availableWidth, int margin, bool appendEllipsis)
+        public static string TruncateStringToAvailableLines(string text, FontFamily fontFamily, int linesCount, double fontSize, double availableWidth, int margin = 0, bool appendEllipsis = false)
         {
             if (string.IsNullOrEmpty(text) || linesCount <= 0)
             {

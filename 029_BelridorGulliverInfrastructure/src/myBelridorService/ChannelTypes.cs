@@ -238,6 +238,21 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
         QSE_NWK_D = 4611686018427387910,
         QSE_NWK_E = 4611686018427387911,
         QSE_NWK_WBX_E = 4611686018427387912,
-        QSE_R_BH_E = 4611686018427387913
+        QSE_R_BH_E = 4611686018427387913,
+        // named by 047 (the application), written here; numbers not in the first commit
+        SDK = 4611686018427387914,
+        ClientServer = 4611686018427387915,
+        Specifier = 4611686018427387916,
+        PoE = 4611686018427387917,
+        // named by 047 (the application), written here; numbers not in the first commit
+        Owner = 4611686018427387918,
+        Development = 4611686018427387919,
+        GenericOffline = 4611686018427387920,
+        RetailerGeneral = 4611686018427387921,
+        RetailerSpecific = 4611686018427387922,
+        ManufacturerNonSpecific = 4611686018427387923,
+        MyALSChannel = 4611686018427387924,
+        LegacyQuoteChannel = 4611686018427387925,
+        SpecUpChannel = 4611686018427387926
     }
 }

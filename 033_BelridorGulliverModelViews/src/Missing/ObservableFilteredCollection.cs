@@ -13,7 +13,7 @@ using System.Linq;
 
 namespace Belridor.Gulliver.ModelViews
 {
-    public class ObservableFilteredCollection<T> : ObservableCollection<T>
+    public class ObservableFilteredCollection<T> : ObservableCollection<T>, IDisposable
     {
         private readonly Predicate<T> filter;
         private readonly IEnumerable<T> source;
@@ -61,6 +61,22 @@ namespace Belridor.Gulliver.ModelViews
                 else if (at != i)
                 {
                     Move(at, i);
+                }
+            }
+        }
+
+        /// <summary>Stops following the source and its items (the view keeps what it holds).</summary>
+        public void Dispose()
+        {
+            if (source is INotifyCollectionChanged notifying)
+            {
+                notifying.CollectionChanged -= OnSourceChanged;
+            }
+            foreach (T item in source)
+            {
+                if (item is INotifyPropertyChanged notifyingItem)
+                {
+                    notifyingItem.PropertyChanged -= OnItemPropertyChanged;
                 }
             }
         }

@@ -10,5 +10,9 @@ namespace Belridor.Gulliver.ModelViews
         Lowest = 0,
         Practical = 1,
         Highest = 2,
+        // members named by 047, written here; numbers not in the first commit
+        FullPrivacy = 3,
+        FullPrivacy5050View = 4,
+        FullView = 5
     }
 }

@@ -192,5 +192,20 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// </summary>
         OccupancyModeTestType = 0x59,
         Unknown = 0x5A,
+        // members named by 047, written here; numbers not in the first commit
+        DetailedStatus = 91,
+        LiftAndTilt = 92,
+        LowerLift = 93,
+        LowerTilt = 94,
+        MotorCommand = 95,
+        RaiseLift = 96,
+        RaiseTilt = 97,
+        SendToLevel = 98,
+        SendToTiltLevel = 99,
+        SetLevel = 100,
+        SimulateCCI_TryCompleteSync = 101,
+        Status = 102,
+        TGRDown = 103,
+        TGRUp = 104
     }
  }

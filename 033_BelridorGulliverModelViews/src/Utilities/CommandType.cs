@@ -231,5 +231,32 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         // named by TerminalWindowCommand, written here; numbers not in the first commit
         GetSensorReading = 36,
         GetAmbientLightSensorReading = 37,
+        // members named by 047, written here; numbers not in the first commit
+        ExtractLogsByLink = 38,
+        GetCumulativeOccupancyState = 39,
+        GetPirTestModeStatus = 40,
+        LedState = 41,
+        LoadShedStatus = 42,
+        LoadSheddingGroup = 43,
+        LowerButton = 44,
+        OccupancyLevel = 45,
+        OccupancyMode = 46,
+        OffButton = 47,
+        OnButton = 48,
+        PButton = 49,
+        ProcessorHealthLink = 50,
+        ProcessorLinkAssignStatus = 51,
+        ProcessorLinkPingStatus = 52,
+        ProcessorStatus = 53,
+        QuantumStandardCommand = 54,
+        QuantumUIStandardCommand = 55,
+        RaiseButton = 56,
+        ReadLocalOccupancySensorCounter = 57,
+        RunOccupancyTest = 58,
+        ShadeLevel = 59,
+        ShadeTilt = 60,
+        TimeclockScheduleStatus = 61,
+        ZoneLevel = 62,
+        ZoneSwitchedLevel = 63
     }
 }

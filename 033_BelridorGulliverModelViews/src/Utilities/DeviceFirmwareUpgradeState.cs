@@ -23,6 +23,10 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         /// <summary>
         /// The upgrade for firmware is complete.
         /// </summary>
-        UpgradeComplete
+        UpgradeComplete,
+        // members named by 047, written here; numbers not in the first commit
+        Finalizing = 4,
+        ReSyncComplete = 5,
+        ReSyncing = 6
     }
 }

@@ -10,6 +10,9 @@ namespace Belridor.Gulliver.ModelViews.Utilities
     {
         Wired = 1,
         Wireless = 2,
-        Both = Wired | Wireless
+        Both = Wired | Wireless,
+        // members named by 047, written here; numbers not in the first commit
+        Inline = 0x4,
+        LinkBased = 0x8
     }
 }

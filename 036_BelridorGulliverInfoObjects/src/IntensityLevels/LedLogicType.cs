@@ -158,6 +158,13 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         TimeClock_FadeIntensity = 61,
         TimeClock_NightLight = 62,
         Undefined = 63,
-        UserIndicate = 64
+        UserIndicate = 64,
+        // members named by 047, written here; numbers not in the first commit
+        AdvancedMultiStage = 65,
+        Intensity = 66,
+        Latching = 67,
+        PresetController = 68,
+        ProgramTimeclocks = 69,
+        ShowButtonPress = 70
     }
 }

@@ -50,6 +50,11 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Flash3Hz = 259,
         StaticDim = 260,
         LedOff = 261,
-        StepActive = 262
+        StepActive = 262,
+        // members named by 047, written here; numbers not in the first commit
+        BlinkingFast = 263,
+        BlinkingSlow = 264,
+        Pulsing = 265,
+        Solid = 266
     }
 }

@@ -20,6 +20,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         High = 255,
         // named by 033, written here; numbers not in the first commit
         Dimmed = 256,
-        Max = 257
+        Max = 257,
+        // members named by 047, written here; numbers not in the first commit
+        Level_128 = 258
     }
 }

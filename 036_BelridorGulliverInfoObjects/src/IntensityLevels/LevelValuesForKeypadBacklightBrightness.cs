@@ -37,6 +37,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [I18NInformation(I18NLabels.High)]
         High = 255,
         // named by 033, written here; numbers not in the first commit
-        On = 256
+        On = 256,
+        // members named by 047, written here; numbers not in the first commit
+        Custom = 257,
+        Dimmed = 258
     }
 }

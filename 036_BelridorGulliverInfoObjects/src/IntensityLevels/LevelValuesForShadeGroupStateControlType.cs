@@ -35,6 +35,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         RaiseTo0 = 3,
         RaiseTo25 = 4,
         RaiseTo50 = 5,
-        RaiseTo75 = 6
+        RaiseTo75 = 6,
+        // members named by 047, written here; numbers not in the first commit
+        AutoPosition = 7,
+        AutoPositionWithModeOn = 8
     }
 }

@@ -16,6 +16,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Off = 1,
         // named by 033, written here; numbers not in the first commit
         Muted = 2,
-        MutedButClick = 3
+        MutedButClick = 3,
+        // members named by 047, written here; numbers not in the first commit
+        Mute = 4
     }
 }

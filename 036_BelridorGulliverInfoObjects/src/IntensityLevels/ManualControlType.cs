@@ -38,6 +38,11 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // named by 033, written here; numbers not in the first commit
         Button = 64,
         PictureWallScene = 128,
-        Schedule = 256
+        Schedule = 256,
+        // members named by 047, written here; numbers not in the first commit
+        ColorTemperature = 0x200,
+        Column = 0x400,
+        None = 0x800,
+        WholeRoom = 0x1000
     }
 }

@@ -31,6 +31,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // named by 058, written here; numbers not in the first commit
         Gateway = 6,
         Network = 7,
-        Panel = 8
+        Panel = 8,
+        // members named by 047, written here; numbers not in the first commit
+        PostStartup = 9,
+        PreStartup = 10,
+        Startup = 11
     }
 }

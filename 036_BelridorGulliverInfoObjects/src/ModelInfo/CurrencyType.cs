@@ -74,6 +74,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Renminbi,
         // members named by 007, written here; numbers not in the first commit
         USD = 11,
-        None = 12
+        None = 12,
+        // members named by 047, written here; numbers not in the first commit
+        CAD = 13,
+        MSRP1 = 14,
+        MSRP2 = 15,
+        US = 16
     }
 }

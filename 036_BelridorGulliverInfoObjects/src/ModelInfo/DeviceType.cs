@@ -308,6 +308,22 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         ModularInterface = 0x135,
         PowPakModuleDMX = 0x136,
         RPDIN = 0x137,
-        RPDOUT = 0x138
+        RPDOUT = 0x138,
+        // members named by 047, written here; numbers not in the first commit
+        Button = 313,
+        DRY_CONTACT = 314,
+        DaliDevice = 315,
+        DoorContactDevice = 316,
+        DualCircuitOn_OffLoad = 317,
+        GraficEyeQsEthernet = 318,
+        GrafikEyeQS = 319,
+        InFloor_Seetouch_Gesture = 320,
+        Link = 321,
+        NonAutomaticHoldingFixture = 322,
+        RD2 = 323,
+        Virtual = 324,
+        WallDimmer38 = 325,
+        WiredDimmerH48 = 326,
+        Wiser8ConnectionShadeGW21 = 327
     }
 }

@@ -80,6 +80,17 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         FanModule = 30,
         // named by 033, written here; numbers not in the first commit
         ModularEnclosureV3Padded = 31,
-        XplinkOrXpressModule = 32
+        XplinkOrXpressModule = 32,
+        // members named by 047, written here; numbers not in the first commit
+        DimmingModule = 33,
+        ECOModule = 34,
+        ELVModule = 35,
+        FanSpeedModule = 36,
+        OnOffModule = 37,
+        PluginAndBreakerModule = 38,
+        QSN_HH_ELV = 39,
+        RelayPowerModuleRPMDA10 = 40,
+        TenVoltDimmingModule = 41,
+        VLedModule = 42
     }
 }

@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // named by 033, written here; numbers not in the first commit
         Below = 6,
         Right = 7,
-        TextTop = 8
+        TextTop = 8,
+        // members named by 047, written here; numbers not in the first commit
+        None = 9
     }
 }

@@ -18,6 +18,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         BottomCenter = 8,
         PositionLeft = 16,
         // named by 033, written here; numbers not in the first commit
-        Centered = 32
+        Centered = 32,
+        // members named by 047, written here; numbers not in the first commit
+        CenterRight = 0x40,
+        Top = 0x80,
+        Unknown = 0x100
     }
 }

@@ -62,6 +62,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         NotSpecified = 35,
         SheerFabric = 36,
         SheerShade = 37,
+        // members named by 047, written here; numbers not in the first commit
+        Wood = 38
     }
 
     /// <summary>
@@ -342,7 +344,15 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         ViertiTwoColumnLefted = 260,
         ViertiTwoColumnRighted = 261,
         Vive3GangPico = 262,
-        Vive6GangPico = 263
+        Vive6GangPico = 263,
+        // members named by 047, written here; numbers not in the first commit
+        GangedDevices = 264,
+        New = 265,
+        NumberOfButtons = 266,
+        PalladiomGlassReceptacle = 267,
+        Seetouch = 268,
+        Unspecified = 269,
+        kCCL3 = 270
     }
 
     /// <summary>

@@ -129,7 +129,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         BrushedStainlessSteel = 40,
         NA = 41,
         PolishedBrushedChrome = 42,
-        TEKTONIC = 43
+        TEKTONIC = 43,
+        // members named by 047, written here; numbers not in the first commit
+        GlassFaceplate = 44,
+        GlossNickel = 45,
+        QSFaceplate = 46,
+        Silver = 47
     }
 
     public enum ButtonEngravingType
@@ -221,7 +226,14 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         NoEngravingDefaultIcon = 17,
         OneLineOfText = 18,
         Text1IconText2 = 19,
-        Text1Text2 = 20
+        Text1Text2 = 20,
+        // members named by 047, written here; numbers not in the first commit
+        CustomIcon = 21,
+        CustomIconText = 22,
+        ShowStandardEngraving = 23,
+        UseCustomEngraving = 24,
+        UseStandardEngraving = 25,
+        UseSuggestedEngraving = 26
     }
 
     /// <summary>
@@ -305,7 +317,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Unassigned = 64,
         // named by 033, written here; numbers not in the first commit
         _2A = 4096,
-        _8A = 8192
+        _8A = 8192,
+        // members named by 047, written here; numbers not in the first commit
+        BS_15A = 0x4000,
+        BS_20A = 0x8000,
+        // named by 047's design and programming screens, written here; numbers not in the first commit
+        Not_Specified = 32769
     }
 
     public enum CaseSize
@@ -365,7 +382,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Adapter = 2,
         // members named by 007, written here; numbers not in the first commit
         ButtonColorableParts = 3,
-        StrapColorableParts = 4
+        StrapColorableParts = 4,
+        // members named by 047, written here; numbers not in the first commit
+        AdapterColor = 5,
+        ButtonColor = 6
     }
 
     public enum CeilingDeviceType
@@ -539,6 +559,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         ShadeDrawingPowerSupply = 102,
         // named by 020 (the floor plan), written here; numbers not in the first commit
         ProcDisconnectedLPOEI = 103,
+        // members named by 047, written here; numbers not in the first commit
+        NotApplicable = 104,
+        SilvusDriver = 105,
+        Wireharness = 106
     }
 
     /// <summary>
@@ -575,7 +599,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         ALPTrimSensorPanel = 17,
         ALPandDSwitchPanel = 18,
         DALIDINPanel = 19,
-        Keypad = 20
+        Keypad = 20,
+        // members named by 047, written here; numbers not in the first commit
+        Combo = 21
     }
 
     public enum ConfigurableProductFamily
@@ -676,7 +702,23 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         CommissioningServices = 0x10000000,
         ProfessionalPreWireVisitServices = 0x20000000,
         OnSitePreWire = 0x1000000,
-        PreWire = 0x2000000
+        PreWire = 0x2000000,
+        // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
+        OnSiteService = 0x40000000,
+        // named by 047's one-line report, written here; numbers not in the first commit: the two free bits, then numbers past the bits (those do not combine as flags)
+        HostedPanelOption = 0x80,
+        FullSystemCommissioningSupport = 1 << 31,
+        VolumeLicensing = 0x40000001,
+        RemoteSystemInterface = 0x40000002,
+        ProjectSupport = 0x40000003,
+        RemoteSystemCommissioning = 0x40000004,
+        ETACommissioning = 0x40000005,
+        DistributedPanelBoardingFirmwareSupport = 0x40000006,
+        InstallationSupportServiceOnsite = 0x40000007,
+        InstallationSupportServiceRemote = 0x40000008,
+        InstallationSupportServiceOpenDraft = 0x40000009,
+        InstallationSupportServiceOpenConstruction = 0x4000000A,
+        InstallationSupportServiceMyRoom = 0x4000000B
     }
 
     public enum ComponentType

@@ -1368,6 +1368,24 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         WirelessSensor = 616,
         // named by 058, written here; numbers not in the first commit
         GRXSensors = 617,
-        SensorBlockClipProductFamily = 618
+        SensorBlockClipProductFamily = 618,
+        // members named by 047, written here; numbers not in the first commit
+        GenericLoadController = 619,
+        GenericLoadControllerNonDimmed = 620,
+        MyRoomDevice = 621,
+        MyRoomGlxAll = 622,
+        MyRoomPalladiomThermostat = 623,
+        MyRoomQsThermostatVantage = 624,
+        NonWireLandingBoard = 625,
+        PowerBooster = 626,
+        PowerPackModule = 627,
+        QsNumpad = 628,
+        QuarteverDoorSensor = 629,
+        SivoiaCircuitSelectors = 630,
+        SivoiaControlPanels = 631,
+        kGrafikEyeControlInterfaceFamilyCategoryType = 632,
+        kGrafikEyeHUBFamilyCategoryTYpe = 633,
+        // named by 047 (the programmable button selector), written here; numbers not in the first commit
+        SensorUnknown = 634
     }
 }

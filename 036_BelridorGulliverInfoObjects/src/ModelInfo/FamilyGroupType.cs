@@ -437,6 +437,20 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         DRIIConnect4 = 184,
         DRP_Panels = 185,
         LV16_PANEL = 186,
-        VIDEO_ARCHITECTURE_LARGE_BREAKER_PANELS = 187
+        VIDEO_ARCHITECTURE_LARGE_BREAKER_PANELS = 187,
+        // members named by 047, written here; numbers not in the first commit
+        CSM = 188,
+        CustomKeypad = 189,
+        CustomKeypadModule = 190,
+        CustomizableQSKeypad = 191,
+        CustomizableQSKeypadInternational = 192,
+        GPX1 = 193,
+        LegacyDaliDevices = 194,
+        LoudnessControllers = 195,
+        RenewableEnergyKeypads = 196,
+        SeeTouchExpansionPackModules = 197,
+        SensorRuggedized = 198,
+        SensorVandal = 199,
+        SivoiaAccessories = 200
     }
 }

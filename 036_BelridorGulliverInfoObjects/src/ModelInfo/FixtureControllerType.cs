@@ -41,6 +41,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     Oblania = 0x4000,
     GatewayX = 0x8000,
     MultiEqGateway = 0x10000,
-    FixturePowerSupply = 0x20000
+    FixturePowerSupply = 0x20000,
+    // members named by 047, written here; numbers not in the first commit
+    ECoSystem = 0x40000,
+    Integrated = 0x80000,
+    IntegratedSystem = 0x100000
   }
 }

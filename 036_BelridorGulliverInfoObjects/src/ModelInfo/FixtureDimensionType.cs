@@ -50,5 +50,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     Type = 27,
     InputLoadType = 28,
     FixtureControlType = 29,
+    // members named by 047, written here; numbers not in the first commit
+    FixtureOption = 30,
+    FixtureSize = 31
   }
 }

@@ -48,5 +48,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Three = 22,
         Five = 23,
         Zero = 24,
+        // members named by 047, written here; numbers not in the first commit
+        CustomMaintenanceAndServicePlan = 25,
+        EnterpriseSystem = 26,
+        OnDemand = 27,
+        PriorityPlus = 28,
+        PriorityPlusElite = 29,
+        QuantumEnterpriseSystem = 30,
+        QuantumPriorityPlus = 31
     }
 }

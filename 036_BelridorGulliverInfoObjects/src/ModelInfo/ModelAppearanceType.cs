@@ -745,7 +745,27 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             SSK_4A_DRPM = 55,
             SSK_4D_Shade = 56,
             SSK_8AN = 57,
-            SSK_Quantum_Switch = 58
+            SSK_Quantum_Switch = 58,
+            // members named by 047, written here; numbers not in the first commit
+            DPM_Cachar = 59,
+            DPM_ControlAssemblyRealistic = 60,
+            DPM_DaliECOSysWithdriver = 61,
+            DPM_DimectSwitch = 62,
+            Eco_Dali2W = 63,
+            // named by 047's wiring report, written here; numbers not in the first commit
+            DPMKit_4_TE_2 = 64,
+            DPMKit_2_TE_2 = 65,
+            DPMKit_4_LV_3 = 66,
+            DPMKit_3_LV_3 = 67,
+            DPMKit_2_LV_3 = 68,
+            DPMKit_5_TE_2 = 69,
+            DPMKit_3_TE_2 = 70,
+            DPMKit_6_TE_2 = 71,
+            DPMKit_1_TE_2 = 72,
+            DPMKit_8_LV = 73,
+            DPMKit_2_DV_1 = 74,
+            DPMKit_1_DV_1 = 75,
+            DPMKit_1_DV_2 = 76
 
         };
 
@@ -2886,7 +2906,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             Outdoor_360_CDT = 9,
             SurfaceMount180_CDT = 10,
             SurfaceMount180_OS_CDT = 11,
-            SurfaceMount360_CDT = 12
+            SurfaceMount360_CDT = 12,
+            // members named by 047, written here; numbers not in the first commit
+            HighBayOutdoor = 13
         }
         #endregion
 
@@ -3395,7 +3417,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             grayMCCK = 79,
             ivoryMCCK = 80,
             maestroColorChangeKit = 81,
-            whiteMCCK = 82
+            whiteMCCK = 82,
+            // named by 047's project-open handler, written here; numbers not in the first commit
+            MC_REMOTE_COVER_PLATE_U = 83,
+            MC_REMOTE_COVER_PLATE_D = 84
             
         };
 
@@ -5586,7 +5611,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             PicoRimSceneOnlyDye2 = 1411,
             PicoRimSceneOnlyDye2RaiseLower = 1412,
             PicoRimSceneRaiseLower = 1413,
-            PicoRimSmartBulb = 1414
+            PicoRimSmartBulb = 1414,
+            // members named by 047, written here; numbers not in the first commit
+            PicoPedestalKit = 1415,
+            PicoWallplateKit = 1416
         };
 
         /// <summary>
@@ -5908,7 +5936,24 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             PNLNone = 121,
             POE = 122,
             POE_EM = 123,
-            Trasformer_P1_A = 124
+            Trasformer_P1_A = 124,
+            // members named by 047, written here; numbers not in the first commit
+            EveryenPanel = 125,
+            FarpointPanel = 126,
+            FortyEightChannelDinRailPowerPanel = 127,
+            INTEGRATORMODULEENUM_24STATION = 128,
+            SLIMII_BP6B_4_TRSm = 129,
+            SLIMII_BP6B_4_TRSmBf = 130,
+            SLIMII_BP6B_8_TRSM = 131,
+            SLIMII_BP6B_8_TRSmBf = 132,
+            SixtyChannelDinRailPowerPanel = 133,
+            SlImI_BP6B_4_TRSm = 134,
+            SlImI_BP6B_8_TRSM = 135,
+            ThirtySixChannelDinRailPowerPanel = 136,
+            TimerPanel = 137,
+            TwelveChannelDinRailPowerPanel = 138,
+            TwentyFourChannelDinRailPowerPanel = 139,
+            YaleDinRailPanel = 140
         };
 
         /// <summary>
@@ -6363,7 +6408,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             WBX = 32,
             nStage_1A = 33,
             xChiCa = 34,
-            xInterlock = 35
+            xInterlock = 35,
+            // members named by 047, written here; numbers not in the first commit
+            Interface = 36
         };
         /// <summary>
         /// Enum Power Pack
@@ -6667,7 +6714,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             Recessed1L2E = 19,
             Recessed2L2E = 20,
             Recessed2L1E = 21,
-            FeatureHub2E1L = 22
+            FeatureHub2E1L = 22,
+            // named by 047's PoE report, written here; numbers not in the first commit
+            v1 = 23,
+            v2 = 24,
+            v3 = 25,
+            v10 = 26
         };
         
         /// <summary>
@@ -7243,7 +7295,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
             _4F = 19,
             _4M = 20,
             _4R = 21,
-            _4U = 22
+            _4U = 22,
+            // named by 047's wiring report, written here; numbers not in the first commit
+            RPMKit_4_HV_1 = 23,
+            RPMKit_3_HV_1 = 24,
+            RPMKit_2_HV_1 = 25,
+            RPMKit_1_HV_1 = 26,
+            RPMKit_1_HV_2 = 27
         };
 
         /// <summary>

@@ -23,6 +23,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Enclosure = 64,
         // named by 033, written here; numbers not in the first commit
         DesignControls = 1024,
-        Thermostats = 2048
+        Thermostats = 2048,
+        // members named by 047, written here; numbers not in the first commit
+        AllDevices = 0x1000,
+        Equipments = 0x2000,
+        ProductTemplates = 0x4000,
+        QuantumToolbox = 0x8000
     }
 }

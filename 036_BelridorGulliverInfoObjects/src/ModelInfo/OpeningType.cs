@@ -28,6 +28,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // named by 021's control-station display; numbers not in the first commit
         STANDARD = 12,
         // named by 058, written here; numbers not in the first commit
-        Key = 13
+        Key = 13,
+        // members named by 047, written here; numbers not in the first commit
+        EngravableFlat = 14
     }
 }

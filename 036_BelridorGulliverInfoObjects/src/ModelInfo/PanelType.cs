@@ -77,7 +77,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         MustangXLDS = 46,
         NotSet = 47,
         SwitchingOnly = 48,
-        XPBehindDoor = 49
+        XPBehindDoor = 49,
+        // members named by 047, written here; numbers not in the first commit
+        CeneralControlPanel = 50,
+        Commercial = 51,
+        Enclosure = 52,
+        InterfaceExpansionPanel = 53,
+        LPDimmer = 54,
+        PowerSupply = 55,
+        QSNWK_W6S = 56,
+        SingleAthena120Vac = 57
 
     }
 }

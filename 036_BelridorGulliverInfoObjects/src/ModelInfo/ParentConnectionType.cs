@@ -58,5 +58,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Input = 15,
         // named by 020 (the floor plan), written here; numbers not in the first commit
         TLink = 16,
+        // members named by 047, written here; numbers not in the first commit
+        DALILink = 17,
+        Default = 18,
+        Location = 19,
+        NONE = 20,
+        None = 21
     }
 }

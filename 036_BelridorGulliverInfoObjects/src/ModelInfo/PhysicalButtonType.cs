@@ -223,6 +223,22 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Puck = 110,
         RaiseButton = 111,
         // named by 018, written here; numbers not in the first commit
-        AvienaMercury = 112
+        AvienaMercury = 112,
+        // members named by 047, written here; numbers not in the first commit
+        Control = 113,
+        FavoritePresetA = 114,
+        FavoritePresetB = 115,
+        GHOShownAsSceneLowerButton = 116,
+        GHOShownAsSceneRaiseButton = 117,
+        HiBeam = 118,
+        KeypadStandaloneSaveButton = 119,
+        LargeSwitchBottom = 120,
+        LargeSwitchTop = 121,
+        LowBeam = 122,
+        NonMappedOtherButton = 123,
+        RemotePushbutton = 124,
+        ShadesLower = 125,
+        TClickShownAsSceneLowerButton = 126,
+        TClickShownAsSceneRaiseButton = 127
     }
 }

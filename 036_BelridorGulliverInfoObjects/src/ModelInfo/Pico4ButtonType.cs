@@ -25,7 +25,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Off4B = 6,
         Off4BWithRL = 7,
         ScenePreset4B = 8,
-        Standard = 9
+        Standard = 9,
+        // members named by 047, written here; numbers not in the first commit
+        Milliken = 10,
+        Pico4ButtonDualScene = 11,
+        Pico4ButtonRaiseLower = 12,
+        Pico4ButtonScenePreset = 13
 
     }
 }

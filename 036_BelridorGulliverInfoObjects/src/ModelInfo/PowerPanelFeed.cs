@@ -82,7 +82,21 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Aux = 20,
         MCBOnly = 21,
         // named by 018, written here; numbers not in the first commit
-        MidFeed = 22
+        MidFeed = 22,
+        // members named by 047, written here; numbers not in the first commit
+        Double = 23,
+        Dual = 24,
+        ESN = 25,
+        Eco = 26,
+        HotFeed = 27,
+        MultiPhaseWithNeutral = 28,
+        MultiPhaseWithNeutralFeedThrough = 29,
+        SplitPhase = 30,
+        ThreePhaseWye = 31,
+        Unfed = 32,
+        none = 33,
+        special = 34,
+        split = 35
         // members named by 007, written here; numbers not in the first commit
     }
 }

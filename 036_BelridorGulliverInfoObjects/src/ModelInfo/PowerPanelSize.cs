@@ -43,6 +43,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Six6SPanelType = 16,
         StandardAndAbove = 17,
         Ten10SPanelType = 18,
-        Two2SPanelType = 19
+        Two2SPanelType = 19,
+        // members named by 047, written here; numbers not in the first commit
+        Invalid = 20
     }
 }

@@ -37,6 +37,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         /// </summary>
         ProductMasterList = 3,
         // members named by 007, written here; numbers not in the first commit
-        Servicing = 4
+        Servicing = 4,
+        // members named by 047, written here; numbers not in the first commit
+        EcoSystemDevices = 5
     }
 }

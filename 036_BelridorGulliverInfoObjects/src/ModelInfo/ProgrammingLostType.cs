@@ -14,6 +14,13 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         ProgrammingLost = 3,
         // named by 033, written here; numbers not in the first commit
-        SOME = 4
+        SOME = 4,
+        // members named by 047, written here; numbers not in the first commit
+        AllProgramming = 5,
+        BoxModeChange = 6,
+        DeviceTypeChanged = 7,
+        ModelTypeChange = 8,
+        NoProgrammingLost = 9,
+        Unknown = 10
     }
 }

@@ -81,5 +81,16 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Band2 = 4194304,
         Band3 = 8388608,
         Band4 = 16777216,
+        // members named by 047, written here; numbers not in the first commit
+        Freq865_867MHz = 0x2000000,
+        Freq868MHz = 0x4000000,
+        Freq915MHz = 0x8000000,
+        Freq923_925MHz = 0x10000000,
+        Freq924_928MHz = 0x20000000,
+        // named by 047's design and programming screens, written here; numbers not in the first commit
+        NoRF = 536870913,
+        Radio2300MHz = 536870914,
+        Radio433MHz = 536870915,
+        Radio434MHz = 536870916
     }
 }

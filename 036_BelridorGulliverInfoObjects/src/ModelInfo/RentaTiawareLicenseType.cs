@@ -187,7 +187,25 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         DoorLockVinguard = 1073741891,
         GreenGlanceLicensePresent = 1073741892,
         HotSoSLicencePresent = 1073741893,
-        MobileControlLicensePresent = 1073741894
-
+        MobileControlLicensePresent = 1073741894,
+        // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
+        AbstractSceneControl = 1073741895,
+        BACnetRemoteActivation = 1073741896,
+        BaseSceneControl = 1073741897,
+        BelridorAthenaTouchEssential = 1073741898,
+        BelridorMicrosoftTeamsEditionSoftwareLicense = 1073741899,
+        CertifiedQuantumProfessional = 1073741900,
+        EveryWhereAdvancedSceneControl = 1073741901,
+        EveryWhereBaseSceneControl = 1073741902,
+        HumanExperiencePanel = 1073741903,
+        IlluminateSceneControl = 1073741904,
+        MyRoomPlusAdvanceLightingControl = 1073741905,
+        NetworkEssential = 1073741906,
+        PersonnaPCUserLicense = 1073741907,
+        QuantumEssential = 1073741908,
+        RadioRa3HubSWLicense = 1073741909,
+        RemoteActivationPCServer = 1073741910,
+        SoftwareLicenseBuiltInGraphicalFloorplanDesign = 1073741911,
+        WebsiteDesignLicense = 1073741912
     }
 }

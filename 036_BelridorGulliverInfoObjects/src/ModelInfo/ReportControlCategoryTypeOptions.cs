@@ -123,5 +123,26 @@ public enum ReportControlCategoryTypeOptions : ulong
     SmartLampFixture = 0x8000000000000025,
     TapeAndReel = 0x8000000000000026,
     // members named by 009, written here; numbers not in the first commit
-    Fixtures = 0x8000000000000027
+    Fixtures = 0x8000000000000027,
+    // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
+    BillOfMaterials = 0x8000000000000028,
+    Cables = 0x8000000000000029,
+    Fluorescent = 0x800000000000002a,
+    LED = 0x800000000000002b,
+    LEDDriver = 0x800000000000002c,
+    Licensing = 0x800000000000002d,
+    Oblania = 0x800000000000002e,
+    UNVConnectWifi = 0x800000000000002f,
+    // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
+    LegacyDevices = 0x8000000000000030,
+    SmartLampWithEdisonBase = 0x8000000000000031,
+    SXB = 0x8000000000000032,
+    QProcessorExpansionModule = 0x8000000000000033,
+    KCB = 0x8000000000000034,
+    BallastKit = 0x8000000000000035,
+    // members named by 047's reports, written here; numbers not in the first commit
+    GATEWAY = 0x8000000000000036,
+    MECAItemBomDescriptionItemsGroup = 0x8000000000000037,
+    POWER = 0x8000000000000038,
+    POWERCONTROL = 0x8000000000000039
 }

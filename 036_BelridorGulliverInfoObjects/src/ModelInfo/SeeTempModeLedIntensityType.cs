@@ -11,6 +11,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(13148)] Low = 1,
         [I18NInformation(16548)] High = 2,
         // members named by 007, written here; numbers not in the first commit
-        Off = 3
+        Off = 3,
+        // members named by 047, written here; numbers not in the first commit
+        Undefined = 4
     }
 }

@@ -57,5 +57,16 @@ public enum SensorMountingType
     Unusual = 32,
     WallH = 33,
     WallMounted = 34,
-    WallV = 35
+    WallV = 35,
+    // members named by 047, written here; numbers not in the first commit
+    CeilingLongRangeWallShortRange = 36,
+    CeilingLongRangeWindowAndWallShortRange = 37,
+    DualTechnology = 38,
+    Generic = 39,
+    HighBay = 40,
+    LowBay = 41,
+    Pendant = 42,
+    PendantMountLowBay = 43,
+    Recess = 44,
+    Track = 45
 }

@@ -307,5 +307,36 @@ public enum SensorTypes
     PackageControl = 1073742066,
     RfShadow = 1073742067,
     Sentrol = 1073742068,
-    WallSwitch = 1073742069
+    WallSwitch = 1073742069,
+    // members named by 047, written here; numbers not in the first commit (past the bits, as the members before)
+    ProgrammableSensor = 1073742070,
+    Switched = 1073742071,
+    // named by 047's design and programming screens, written here; numbers not in the first commit
+    Baby = 1073742072,
+    Ballast = 1073742073,
+    ButtonLed = 1073742074,
+    CCI_SENSOR = 1073742075,
+    Ceiling = 1073742076,
+    DALISensor = 1073742077,
+    DaylightHR = 1073742078,
+    Dual = 1073742079,
+    EmergencySignalingDeviceInterfaceWDFilter = 1073742080,
+    EvolveDaylight = 1073742081,
+    HighPowerSensor = 1073742082,
+    HvacControllerSensor = 1073742083,
+    MozartFSGSensor = 1073742084,
+    MyRoom = 1073742085,
+    MyRoomDoor = 1073742086,
+    MyRoomOccupancyMaster = 1073742087,
+    MyRoomOccupancyMicro = 1073742088,
+    NoSensorType = 1073742089,
+    OAS = 1073742090,
+    PalmKeypadSensor = 1073742091,
+    Phantom_Button = 1073742092,
+    SlabTemperature = 1073742093,
+    SlabTemperatureSensor = 1073742094,
+    SpaceTrackerMicropro = 1073742095,
+    Sunnata = 1073742096,
+    // named by 047's design screens, written here; numbers not in the first commit
+    BelridorEli = 1073742097
 }

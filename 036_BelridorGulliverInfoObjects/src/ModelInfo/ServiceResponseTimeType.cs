@@ -15,5 +15,9 @@ public enum ServiceResponseTimeType
     [I18NInformation(37476)] FourtyEightHoursOrLess = 4,
     // members named by 007, written here; numbers not in the first commit
     PRIORITY_RESPONSE_1_YEAR = 5,
-    NextBusinessDay = 6
+    NextBusinessDay = 6,
+    // members named by 047, written here; numbers not in the first commit
+    FourHour = 7,
+    NextAvailable = 8,
+    TwoHour = 9
 }

@@ -45,5 +45,18 @@ public enum ShadeCommunicationType : byte
     DigitalSerialInterface = 25,
     SerialNotSpecified = 26,
     SerialPulsedControl = 27,
-    WiredWireless = 28
+    WiredWireless = 28,
+    // members named by 047, written here; numbers not in the first commit
+    GHOST = 29,
+    HardWired = 30,
+    Q96 = 31,
+    QedQ96 = 32,
+    QedWired = 33,
+    Quantum = 34,
+    Serial = 35,
+    ShadeCommunicationType_Omni = 36,
+    Undefined = 37,
+    WaveRF = 38,
+    // named by 047's design screens, written here; numbers not in the first commit
+    Centralized = 39
 }

@@ -28,5 +28,7 @@ public enum ShadeFullness
     DoubleFull = 16,
     HalfFull = 17,
     SingleFull = 18,
-    NotApplicable = 19
+    NotApplicable = 19,
+    // members named by 047, written here; numbers not in the first commit
+    Undefined = 20
 }

@@ -35,4 +35,7 @@ public enum ShadeGroupType
     Tables = 20,
     // named by 020 (the floor plan), written here; numbers not in the first commit
     DRAPE = 21,
+    // members named by 047, written here; numbers not in the first commit
+    Group_Center = 22,
+    LIGHTILT = 23
 }

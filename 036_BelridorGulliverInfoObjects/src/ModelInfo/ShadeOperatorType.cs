@@ -21,5 +21,7 @@ public enum ShadeOperatorType : byte
     QSBridge = 9,
     NotApplicable = 10,
     // named by 033, written here; numbers not in the first commit
-    Automatic = 11
+    Automatic = 11,
+    // members named by 047, written here; numbers not in the first commit
+    Undefined = 12
 }

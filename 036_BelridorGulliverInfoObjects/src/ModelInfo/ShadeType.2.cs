@@ -126,4 +126,33 @@ public enum ShadeType : byte
     // named by 020 (the floor plan), written here; numbers not in the first commit
     STHEAVYDRAPE = 91,
     STLIGHTDRAPE = 92,
+    // named by 047 (the loop layout legend's shade styles), written here; numbers not in the first commit
+    SheerRoller = 93,
+    SheerDrapery = 94,
+    // members named by 047, written here; numbers not in the first commit
+    Curtain = 95,
+    Default = 96,
+    DualVenetianShade = 97,
+    Emere = 98,
+    FashionShade = 99,
+    GRAYLUX_HONEYCOMB = 100,
+    GRAYLUX_HONEYCOMB_SOLITAIRE = 101,
+    Godwit = 102,
+    Linea = 103,
+    QED = 104,
+    QSWC2Blinds = 105,
+    ROLLER_TDBU = 106,
+    Roller = 107,
+    SawDustShade = 108,
+    SawdustShade = 109,
+    SheerBandsAndBlinds = 110,
+    Sheer_Shade_Bottom_To_Top = 111,
+    Shutters = 112,
+    SizeablePleatedShade_Systra = 113,
+    Type5 = 114,
+    VenetianBlind = 115,
+    VenetianShade = 116,
+    VerticalFabricBlind = 117,
+    WoodBlind = 118,
+    sm_PureDraw = 119
 }

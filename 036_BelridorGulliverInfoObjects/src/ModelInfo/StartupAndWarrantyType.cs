@@ -22,5 +22,11 @@ public enum StartupAndWarrantyType
     OnSite = 11,
     // named by 033, written here; numbers not in the first commit
     Yes = 12,
-    Yes15Years = 13
+    Yes15Years = 13,
+    // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
+    RemoteStartup = 14,
+    // members named by 047, written here; numbers not in the first commit
+    BAS3Year = 15,
+    BAS5Year = 16,
+    FullScopeOnsiteMax = 17
 }

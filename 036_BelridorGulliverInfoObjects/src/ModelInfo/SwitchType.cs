@@ -17,5 +17,7 @@ public enum SwitchType
     PhoenixClearConnectXSw1_16_1 = 5,
     EthernetSwitch320 = 6,
     // named by 033, written here; numbers not in the first commit
-    GhubEnclosureSwitch = 7
+    GhubEnclosureSwitch = 7,
+    // members named by 047, written here; numbers not in the first commit
+    LTE = 8
 }

@@ -48,5 +48,13 @@ public enum SystemTypes
     QuantumControlSystem = 2097152,
     Radio = 4194304,
     WiredSystem = 8388608,
-    WirelessQSMSystem = 16777216
+    WirelessQSMSystem = 16777216,
+    // members named by 047, written here; numbers not in the first commit
+    QSOrMyRoom = 33554432,
+    QuantumCommercial = 67108864,
+        // members named by 047's reports, written here; numbers not in the first commit
+        UnGroupedWireless = 134217728,
+        // named by 047's design screens, written here; numbers not in the first commit
+        EnhancedRoomController = 268435456,
+        WallCommunicationsProcessor = 536870912
 }

@@ -13,6 +13,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(16696)] High = 2,
         [I18NInformation(16695)] NoDim = 3,
         // members named by 007, written here; numbers not in the first commit
-        Off = 4
+        Off = 4,
+        // members named by 047, written here; numbers not in the first commit
+        Undefined = 5
     }
 }

@@ -58,4 +58,6 @@ public enum TemplateType
     QuantumHardware = 47,
     ElectronicDevice = 48,
     SwitchPositionLabel = 49,
+    // members named by 047, written here; numbers not in the first commit
+    DeviceSensor = 50
 }

@@ -157,6 +157,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         ECO = 67108864,
         HomeWorks_QSX = 134217728,
         LuxoraTouchscreens = 268435456,
-        HWSPECIALORDER = 536870912
+        HWSPECIALORDER = 536870912,
+        // members named by 047, written here; numbers not in the first commit
+        QuantumSystem = 0x40000000
     }
 }

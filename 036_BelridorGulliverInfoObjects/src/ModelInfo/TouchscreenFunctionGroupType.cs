@@ -53,6 +53,14 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Climate = 13,
         HVAC = 14,
         HVACDisplay = 15,
-        Lighting = 16
+        Lighting = 16,
+        // members named by 047, written here; numbers not in the first commit
+        Global = 17,
+        PlaceTileFunctionGroup = 18,
+        ZoneControl = 19,
+        Zones = 20,
+        Zoning = 21,
+        // named by 047 (the dynamic keypad load control), written here; numbers not in the first commit
+        LightingControl = 22
     }
 }

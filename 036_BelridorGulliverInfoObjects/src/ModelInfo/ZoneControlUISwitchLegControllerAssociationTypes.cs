@@ -26,6 +26,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // named by 033, written here; numbers not in the first commit
         LocalAndRemoteZone = 64,
         NotAssigned = 128,
-        RemoteSwitchControlled = 256
+        RemoteSwitchControlled = 256,
+        // members named by 047, written here; numbers not in the first commit
+        Input = 0x200
     }
 }

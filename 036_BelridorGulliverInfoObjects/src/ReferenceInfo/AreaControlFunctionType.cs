@@ -62,6 +62,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Delay = 1048576,
         // named by 033, written here; numbers not in the first commit
         AutoShades = 2097152,
-        AutoTemperature = 4194304
+        AutoTemperature = 4194304,
+        // members named by 047, written here; numbers not in the first commit
+        Generic = 0x800000,
+        QSAC = 0x1000000
     }
 }

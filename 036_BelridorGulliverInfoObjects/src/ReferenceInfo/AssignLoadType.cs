@@ -119,6 +119,21 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         VCRXSceneRecall = 57,
         forwardPhase = 58,
         forwardPhase_BK = 59,
-        magneticLV_ELV = 60
+        magneticLV_ELV = 60,
+        // members named by 047, written here; numbers not in the first commit
+        ColorTuning = 61,
+        DMXBulbDaliPlug = 62,
+        DimmedOrSwitchedlvl = 63,
+        DmxReceptacles = 64,
+        Emergency = 65,
+        Halogen = 66,
+        LevelOrShadelvl = 67,
+        Lighting = 68,
+        MLV = 69,
+        MotorShadelvl = 70,
+        Neochroma = 71,
+        Nolvl = 72,
+        Shadelvl = 73,
+        Switchedlvl = 74
     }
 }

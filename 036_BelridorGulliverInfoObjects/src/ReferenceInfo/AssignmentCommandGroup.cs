@@ -427,6 +427,29 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         UnoccupiedScheduleState = 236,
         VENETIANBLIND_LEVEL = 237,
         WallControlDynamicKeypadLED = 238,
-        ZoneAudio = 239
+        ZoneAudio = 239,
+        // members named by 047, written here; numbers not in the first commit: the free numbers below 256 (the preset
+        // assignment stores the group in a byte column); the names that find no free number are not written
+        Hyperion = 13,
+        All = 16,
+        AssignableObject = 17,
+        EnableBacklightIntensity = 18,
+        EnableStatusIntensity = 43,
+        DimmedScene = 240,
+        UnknownOrNotSet = 241,
+        ActiveScene = 242,
+        ControlStationState = 243,
+        InactiveScene = 244,
+        NaturalLightOptimizerGroup = 245,
+        NightlightTimeout = 246,
+        OccupancyOccupied = 247,
+        OccupancyUnoccupied = 248,
+        OccupancyVacant = 249,
+        OccupantSensingLevelGroup = 250,
+        SwitchedOutput = 251,
+        UnoccupantSensingLevelGroup = 252,
+        ColorScene = 253,
+        CreateTemperatureOffset = 254,
+        FadeAndDelay = 255,
     }
 }

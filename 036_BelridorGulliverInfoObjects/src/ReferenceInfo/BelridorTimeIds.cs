@@ -8,6 +8,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
     public enum BelridorTimeIds
     {
         SUNRISE_TIME_ID = 2,
-        SUNSET_TIME_ID = 5
+        SUNSET_TIME_ID = 5,
+        // members named by 047, written here; numbers not in the first commit
+        AtSunrise = 6,
+        AtSunset = 7
     }
 }

@@ -16,6 +16,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [I18NInformation(36928)]
         Floor = 2,
         [I18NInformation(36929)]
-        Sheet = 3
+        Sheet = 3,
+        // members named by 047, written here; numbers not in the first commit
+        CurrentFloor = 4,
+        OnlyOpenCanvas = 5,
+        PresentlyOpenCanvases = 6
     }
 }

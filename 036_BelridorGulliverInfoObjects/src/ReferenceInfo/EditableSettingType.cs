@@ -37,6 +37,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Vibrancy,
         // named by 033, written here; numbers not in the first commit
         ColorSwatch = 5,
-        Level = 6
+        Level = 6,
+        // members named by 047, written here; numbers not in the first commit
+        Keypad = 7,
+        Shade = 8
     }
 }

@@ -22,5 +22,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         MediumHigh = 0x21,
         [I18NInformation(6339)]
         High = 0x31,
+        // members named by 047, written here; numbers not in the first commit
+        Level0 = 50
     }
 }

@@ -32,6 +32,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // named by 033, written here; numbers not in the first commit
         Invalid = 17,
         StartNightModeIfOffASC3VoiceCommandOnLargeKeypad = 18,
-        StartNightModeIfOffASC3VoiceCommandOnSmallKeypad = 19
+        StartNightModeIfOffASC3VoiceCommandOnSmallKeypad = 19,
+        // members named by 047, written here; numbers not in the first commit
+        Undefined = 20
     }
 }

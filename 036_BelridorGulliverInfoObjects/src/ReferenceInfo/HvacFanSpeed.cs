@@ -45,6 +45,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         NotAssigned = 0x103,
         None = 0x104,
         // named by 033, written here; numbers not in the first commit
-        Null = 0x105
+        Null = 0x105,
+        // members named by 047, written here; numbers not in the first commit
+        NoChange = 262
     }
 }

@@ -45,6 +45,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         NotAssigned = 0x104,
         None = 0x105,
         // named by 033, written here; numbers not in the first commit
-        Null = 0x106
+        Null = 0x106,
+        // members named by 047, written here; numbers not in the first commit
+        NoChange = 263
     }
 }

@@ -183,7 +183,15 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Offset = 20,
         RealTimeClockEvent = 21,
         SolarNoon = 22,
-        StandardTime = 23
+        StandardTime = 23,
+        // members named by 047, written here; numbers not in the first commit
+        AmPm = 24,
+        AstronomicalTime = 25,
+        EffectiveTime = 26,
+        European = 27,
+        EventTime = 28,
+        Solar = 29,
+        Standard = 30
     }
 
     /// <summary>
@@ -408,7 +416,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Medium = 0x02,
 
         [I18NInformation(6339)]
-        High = 0x03
+        High = 0x03,
+        // members named by 047, written here; numbers not in the first commit
+        Lowest = 4
     }
 
     /// <summary>
@@ -452,7 +462,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         HighMid = 260,
         LowAlt = 261,
         LowMid = 262,
-        Max = 263
+        Max = 263,
+        // members named by 047, written here; numbers not in the first commit
+        Custom = 264
     }
 
     /// <summary>
@@ -774,6 +786,73 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Administrator = 1073741849,
         DesignPreferences = 1073741850,
         Enum = 1073741851,
+        // members named by 047, written here; numbers not in the first commit (past the bits, as the members before)
+        CommandLevelControl = 1073741852,
+        Database = 1073741853,
+        GLOBALPROPERTY = 1073741854,
+        LoadControllerShadeResponse = 1073741855,
+        QuantumPrefs = 1073741856,
+        // members named by 047's design, programming and settings screens, written here; numbers not in the first commit (past the bits, as the members before)
+        Current = 1073741857,
+        CurrentProject = 1073741858,
+        DatabaseValue = 1073741859,
+        DesignerPreference = 1073741860,
+        Display = 1073741861,
+        EnumValue = 1073741862,
+        GlobalUserCurrentProjectPreference = 1073741863,
+        GlobalUserWorkspacePreference = 1073741864,
+        Initialization = 1073741865,
+        Integer = 1073741866,
+        Library = 1073741867,
+        LogicalDevicePreferences = 1073741868,
+        NewProject = 1073741869,
+        NextProject = 1073741870,
+        PartitionZone = 1073741871,
+        ProjectSettingPreference = 1073741872,
+        QsxmlValue = 1073741873,
+        Quantum = 1073741874,
+        QuantumResi = 1073741875,
+        TemplateSettingPreference = 1073741876,
+        Workstation = 1073741877,
+        // members named by 047's reports, written here; numbers not in the first commit (past the bits, as the members before)
+        AlwaysShowPlaceHolders = 1073741878,
+        AppDataPreference = 1073741879,
+        ApplicationPreference = 1073741880,
+        CommonPrintPreferenceType = 1073741881,
+        Computed = 1073741882,
+        Design = 1073741883,
+        DomainPreferences = 1073741884,
+        FloorPlanPDFExportSettings = 1073741885,
+        GeneralPrinting = 1073741886,
+        Hidden = 1073741887,
+        InstallerPreference = 1073741888,
+        IntType = 1073741889,
+        LetterSizeFloorPlan = 1073741890,
+        Option4 = 1073741891,
+        PREFERENCE_CURRENT_USER = 1073741892,
+        PersonaVersionSpecificPreference = 1073741893,
+        PersonalPreference = 1073741894,
+        ProjectLevelUserPreference = 1073741895,
+        Quote = 1073741896,
+        RealValue = 1073741897,
+        ReportPageSizeForFloorsConnectionDiagram = 1073741898,
+        Reports = 1073741899,
+        StringValue = 1073741900,
+        UI = 1073741901,
+        UserLevel = 1073741902,
+        UserLocalPreference = 1073741903,
+        UserPref = 1073741904,
+        UserScope = 1073741905,
+        UserSpecific = 1073741906,
+        Web = 1073741907,
+        // members named by 047, written here; numbers not in the first commit
+        FloorPlanScaleCanvasValue = 1073741908,
+        FloorPlanScalePhysicalValue = 1073741909,
+        GlobalPreference = 1073741910,
+        PC = 1073741911,
+        PleiadesProject = 1073741912,
+        SoftwarePreferences = 1073741913,
+        SystemDefault = 1073741914,
     }
 
     /// <summary>
@@ -841,7 +920,11 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         Float = 21,
         Enum = 22,
         MultiSelectEnum = 23,
-        Int = 24
+        Int = 24,
+        // members named by 047, written here; numbers not in the first commit
+        DaliWattage = 25,
+        IntegerWithoutMinMax = 26,
+        ProgrammingColor = 27
     }
     /// <summary>Processor level values for fan speed control</summary>
     public enum ProcessorLevelValuesForFanSpeedControlType
@@ -984,7 +1067,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [CCXDeviceRingIntensityLevel(20065, 0)]
         CustomLevel = 255,
         // members named by 007, written here; numbers not in the first commit
-        In000 = 256
+        In000 = 256,
+        // members named by 047, written here; numbers not in the first commit
+        Alight = 257
     }
 
     /// <summary>
@@ -1025,6 +1110,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         [I18NInformation(20065)]
         [CCXDeviceRingIntensityLevel(20065, 0)]
-        CustomLevel = 255
+        CustomLevel = 255,
+        // members named by 047, written here; numbers not in the first commit
+        Alight = 256
     }
 }

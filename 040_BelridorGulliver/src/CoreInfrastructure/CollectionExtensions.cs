@@ -1,6 +1,7 @@
 /*
  * LINQ-style helpers: ForEach runs an action on each item at once, and Except drops every item
- * equal to one value, using object.Equals so null values compare too.
+ * equal to one value, using object.Equals so null values compare too. AddRange (written for 047's
+ * quote sender, which adds a result's errors to an observable collection) adds items in order.
  */
 using System;
 using System.Collections.Generic;
@@ -21,6 +22,14 @@ namespace Belridor.Gulliver.CoreInfrastructure
         public static IEnumerable<T> Except<T>(this IEnumerable<T> items, T excludeItem)
         {
             return items.Where(item => !Equals(item, excludeItem));
+        }
+
+        public static void AddRange<T>(this ICollection<T> items, IEnumerable<T> range)
+        {
+            foreach (T item in range)
+            {
+                items.Add(item);
+            }
         }
     }
 }

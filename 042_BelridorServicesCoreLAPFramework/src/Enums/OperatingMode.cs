@@ -33,6 +33,8 @@ namespace Belridor.Services.Core.LAPFramework.Enums
         /// <summary>
         /// Mode in which there is an error that dictates the need to enter service mode.
         /// </summary>
-        Error
+        Error,
+        // members named by 047, written here; numbers not in the first commit
+        RemoteLimitSet = 5
     }
 }

@@ -7,6 +7,8 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework
 	{
 		Drop,
 		Hover,
-		ExtendedHover
+		ExtendedHover,
+		// members named by 047, written here; numbers not in the first commit
+		HoveredOverItem = 3
 	}
 }

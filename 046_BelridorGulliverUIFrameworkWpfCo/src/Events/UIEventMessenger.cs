@@ -378,6 +378,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
     /// </summary>
     public static class UIEventMessengerExtensionMethods
     {
+        // Recipients subscribed with persistsUntilUnsubscribed, held until they unsubscribe.
+        private static readonly HashSet<object> persistentRecipients = new(ReferenceEqualityComparer.Instance);
+
         // The form without a type argument that 066, 015, 030 and 047 call: the application's UICommunicationEvent.
         public static void PublishUICommunicationEvent(this IUIEventMessenger eventMessenger, UICommunicationEventArgs eventArgs)
             => eventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(eventArgs);
@@ -404,9 +407,15 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
         /// Subscribes the specified action to the UICommunicationType
         /// Subscribe to UIEventType
         /// </summary>
-        public static void SubscribeToUICommunicationEvent<TEventType>(this IUIEventMessenger eventMessenger, object recipient, Action<UICommunicationEventArgs> action, UICommunicationType communicationType, Predicate<UICommunicationEventArgs>? filter = null, bool runOnUIThread = false)
+        public static void SubscribeToUICommunicationEvent<TEventType>(this IUIEventMessenger eventMessenger, object recipient, Action<UICommunicationEventArgs> action, UICommunicationType communicationType, Predicate<UICommunicationEventArgs>? filter = null, bool runOnUIThread = false, bool persistsUntilUnsubscribed = false)
             where TEventType : UIEventBase<UICommunicationEventArgs>
         {
+            // The messenger holds recipients weakly; with persistsUntilUnsubscribed the recipient is
+            // held here until it unsubscribes, so its subscription outlives its other references.
+            if (persistsUntilUnsubscribed)
+            {
+                lock (persistentRecipients) persistentRecipients.Add(recipient);
+            }
             // The communicationType given here is the token, so the action runs only for published
             // args whose UICommunicationType equals it.
             eventMessenger.SubscribeToEvent<TEventType, UICommunicationEventArgs, UICommunicationType>(recipient, action, communicationType, filter, runOnUIThread);
@@ -419,6 +428,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Events
         public static void UnsubscribeToUICommunicationEvent<TEventType>(this IUIEventMessenger eventMessenger, object recipient, UICommunicationType communicationType)
             where TEventType : UIEventBase<UICommunicationEventArgs>
         {
+            lock (persistentRecipients) persistentRecipients.Remove(recipient);
             // Removes only the registration for this communication type; others for the same
             // TEventType remain.
             eventMessenger.UnsubscribeToEvent<TEventType, UICommunicationEventArgs, UICommunicationType>(recipient, communicationType);

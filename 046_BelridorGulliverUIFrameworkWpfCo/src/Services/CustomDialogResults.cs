@@ -14,6 +14,30 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 		Continue,
 		Delete,
 		Close,
-		ChangeAll
+		ChangeAll,
+		// members named by 047, written here; numbers not in the first commit
+		Button1 = 10,
+		Button2 = 11,
+		ButtonContinue = 12,
+		ButtonDelete = 13,
+		Button_3 = 14,
+		Button_4 = 15,
+		ContinueButton = 16,
+		Custom1 = 17,
+		DeleteButton = 18,
+		DoNotShowThisMessage = 19,
+		MB_NO = 20,
+		MB_YES = 21,
+		NoToAll = 22,
+		OtherOption = 23,
+		Primary = 24,
+		Second = 25,
+		Secondary = 26,
+		True = 27,
+		UnplanUnplug = 28,
+		YesButton = 29,
+		YesSelected = 30,
+		YesToAll = 31,
+		YesorOkorRetry = 32
 	}
 }

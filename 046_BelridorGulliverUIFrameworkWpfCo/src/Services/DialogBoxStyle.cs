@@ -6,6 +6,9 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 	public enum DialogBoxStyle
 	{
 		GradientStyle,
-		FlatStyle
+		FlatStyle,
+		// members named by 047, written here; numbers not in the first commit
+		Floorplan = 2,
+		Legacy = 3
 	}
 }

@@ -44,6 +44,11 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
         /// Appears as the fourth button from the left
         /// </summary>
         Forth,
+        // members named by 047, written here; numbers not in the first commit
+        Center = 5,
+        Left = 6,
+        Middle = 7,
+        Right = 8
     }
 
     /// <summary>
@@ -856,5 +861,48 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
         /// Only used to specify the null value.Not an option to be displayed to user(Button)
         /// </summary>
         None,
+        // members named by 047, written here; numbers not in the first commit
+        Accept = 4,
+        Blue = 5,
+        Button1Result = 6,
+        Button2Result = 7,
+        Cancel = 8,
+        Continue = 9,
+        Custom = 10,
+        First = 11,
+        FirstOption = 12,
+        Gray = 13,
+        GrayButtonClicked = 14,
+        GrayPlace = 15,
+        Ignore = 16,
+        LeftButton = 17,
+        LeftResult = 18,
+        MiddleResult = 19,
+        NegativeDialog = 20,
+        NeutralDialog = 21,
+        No = 22,
+        NoAndSkip = 23,
+        NoButton = 24,
+        OK = 25,
+        Option1 = 26,
+        Option2 = 27,
+        Option3 = 28,
+        Other = 29,
+        PositiveDialog = 30,
+        Primary = 31,
+        PrimaryButton = 32,
+        Red = 33,
+        RedPlace = 34,
+        Result1 = 35,
+        Result2 = 36,
+        Result3 = 37,
+        RightResult = 38,
+        Second = 39,
+        SecondOption = 40,
+        Secondary = 41,
+        SecondaryButton = 42,
+        Third = 43,
+        ThirdOption = 44,
+        Yes = 45
     }
 }

@@ -12,6 +12,10 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
 		Retry,
 		Ignore,
 		Yes,
-		No
+		No,
+		// members named by 047, written here; numbers not in the first commit
+		DialogOK = 8,
+		ResultOk = 9,
+		Success = 10
 	}
 }

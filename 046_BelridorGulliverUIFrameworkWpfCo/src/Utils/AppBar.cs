@@ -110,6 +110,11 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// Gray adorner
         /// </summary>
         Gray = 2,
+        // members named by 047, written here; numbers not in the first commit
+        Base2 = 3,
+        Big = 4,
+        More = 5,
+        Normal = 6
     }
 
     /// <summary>

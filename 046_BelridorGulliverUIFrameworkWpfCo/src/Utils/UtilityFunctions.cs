@@ -449,7 +449,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// Scroll to selected list item within a ListBox
         /// </summary>
         /// <param name="listBox">ListBox where selected item need to be scrolled</param>
-        public static void ScrollSelectedItemIntoView(ListBox listBox)
+        public static void ScrollSelectedItemIntoView(this ListBox listBox)
         {
             // Contains guards against a SelectedItem that is no longer in Items. UpdateLayout runs
             // first so item containers are generated and sized before ScrollIntoView computes
@@ -515,7 +515,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// Add focus with selection to text box
         /// </summary>
         /// <param name="textbox">UI element</param>
-        public static void FocusTextBoxWithSelection(TextBox textbox)
+        public static void FocusTextBoxWithSelection(this TextBox textbox)
         {
             if (textbox != null)
             {
@@ -674,7 +674,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// <typeparam name="childItem">type of the visual child</typeparam>
         /// <param name="obj">DependencyObject</param>
         /// <returns></returns>
-        public static childItem FindVisualChild<childItem>(DependencyObject obj, bool findVisibleChild = false) where childItem : DependencyObject
+        public static childItem FindVisualChild<childItem>(this DependencyObject obj, bool findVisibleChild = false) where childItem : DependencyObject
         {
             IEnumerable<childItem> visualChildren;
             // Returns the first match in the order of the chosen search and stops enumerating
@@ -702,7 +702,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// <typeparam name="childItem">type of the visual child</typeparam>
         /// <param name="obj">DependencyObject</param>
         /// <returns></returns>
-        public static List<childItem> FindVisualChildList<childItem>(DependencyObject obj, bool findVisibleChild = false) where childItem : DependencyObject
+        public static List<childItem> FindVisualChildList<childItem>(this DependencyObject obj, bool findVisibleChild = false) where childItem : DependencyObject
         {
             // Runs the whole search at once, unlike FindVisualChild. The list is a snapshot, so
             // later changes to the tree do not alter it.
@@ -815,7 +815,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// with a different name, is searched below, so a match nested under a same-type element is
         /// still found. A null parent gives null.
         /// </summary>
-        public static T FindChild<T>(DependencyObject parent, string childName) where T : DependencyObject
+        public static T FindChild<T>(this DependencyObject parent, string childName) where T : DependencyObject
         {
             if (parent == null)
             {
@@ -919,7 +919,7 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Utils
         /// </summary>
         /// <param name="parentContainer">The parent container.</param>
         /// <param name="isExpanded">to expand or not</param>
-        public static void ExpandCollapseTreeNodes(ItemsControl parentContainer, bool isExpanded)
+        public static void ExpandCollapseTreeNodes(this ItemsControl parentContainer, bool isExpanded)
         {
             // Only items whose TreeViewItem containers already exist are touched.
             // ContainerFromItem returns null for items without a generated container, and those

@@ -26,8 +26,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DevOrLinkInitializeCommand;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceOrLinkCommandStatusCommand;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using System.Runtime.Versioning;
 using Belridor.Gulliver.QuantumResi.Common;
@@ -35,6 +33,8 @@ using System.Windows.Threading;
 using Belridor.Gulliver.Infrastructure;
 using System.Timers;
 using System.Threading;
+using Status = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceOrLinkCommandStatusCommand.Status;
+using static Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DevOrLinkInitializeCommand;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
 {
@@ -44,6 +44,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
     [BelridorLogging]
     public class ActivateBallastsDetailsViewModel : ActivateBallastsViewModelBase, IBallastAddressingCallback
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Current mode in which addressing command is being sent.
         /// </summary>

@@ -21,29 +21,21 @@ using System.Windows.Threading;
 using Microsoft.Extensions.Logging;
 
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.SmartSystemCommandSet;
-using Belridor.Gulliver.Modules.ProcessorCommunication;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.ProjectNode;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.MessageTypes;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Modules.SystemConfiguration;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common;
-using Belridor.Gulliver.ServerCommands.ProcessorCommands;
-using Belridor.Gulliver.Quote.ViewModels;
-using Belridor.Gulliver.ServerCommands.Entities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.Utilities;
+using CommandType = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
 namespace Belridor.Gulliver.QuantumResi.Activate
 {
     /// <summary>
@@ -55,6 +47,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
     public abstract class ActivateBallastsViewModelBase : ActivationViewModelBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region Fields
 
         //indices of ballasts and LEDs
@@ -262,7 +257,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 // is left unchanged.
                 if (IsActivationVerificationInProgress)
                 {
-                    if (SelectedBallast != null && SelectedBallast.LinkNodeInfo.ModelInfo.BallastInfo != null && SelectedBallast.LinkNodeInfo.ModelInfo.BallastInfo.LoadType == LoadType.DALIEmergencyUnit)
+                    if (SelectedBallast != null && SelectedBallast.LinkNodeInfo.ModelInfo.BallastInfo != null && SelectedBallast.LinkNodeInfo.ModelInfo.BallastInfo.LoadType == LoadType.DaliEmergencyUnit)
                     {
                         Thread.Sleep(DALIEmergencyUnitVerificationDelay);
                     }
@@ -374,7 +369,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     if (this.IsActivationVerificationInProgress)
                     {
                         //Specific Type of code for DaliEmergency Ballast
-                        if (SelectedBallast != null && SelectedBallast.LinkNodeInfo.ModelInfo.BallastInfo != null && SelectedBallast.LinkNodeInfo.ModelInfo.BallastInfo.LoadType == LoadType.DALIEmergencyUnit)
+                        if (SelectedBallast != null && SelectedBallast.LinkNodeInfo.ModelInfo.BallastInfo != null && SelectedBallast.LinkNodeInfo.ModelInfo.BallastInfo.LoadType == LoadType.DaliEmergencyUnit)
                         {
                             // These are the same blocking waits as on the level path: 12000 ms for
                             // a DALI emergency unit and 1750 ms for other ballasts.
@@ -599,7 +594,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 // Short-circuiting means choosing No skips SaveProject; either No or a failed save
                 // cancels activation. The method returns true when no save was needed or the save
                 // succeeded.
-                if (dialogResult == DualStateDialogResult.Secondary || !SaveProject())
+                if (dialogResult == DualStateDialogResult.Button2 || !SaveProject())
                 {
                     CancelActivation();
                     returnVal = false;

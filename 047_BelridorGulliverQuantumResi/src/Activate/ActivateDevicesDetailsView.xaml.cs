@@ -8,7 +8,6 @@ using Belridor.Gulliver.CommonWpfControls;
 
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.Literals;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;

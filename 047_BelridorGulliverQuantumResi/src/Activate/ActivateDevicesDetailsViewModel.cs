@@ -15,7 +15,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Bootstrapper;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
 using Belridor.Gulliver.Infrastructure.Configuration;
@@ -23,17 +22,11 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.InfoObjectInterfaces;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Quantum.Activation;
-using Belridor.Gulliver.Quantum.Main;
-using Belridor.Gulliver.Quantum.RuntimeModelViewsHelper;
 using Belridor.Gulliver.QuantumResi.Activate;
 using Belridor.Gulliver.QuantumResi.Activation;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.QuantumResi.UI;
-using Belridor.Gulliver.QuantumResi.UI.UIActions;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
@@ -2986,7 +2979,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                                                                          languageManager.GetString(I18NStringKey.Button_ActivationWizard_UpdateDevice),
                                                                          languageManager.GetString(I18NStringKey.Button_ActivationWizard_KeepCurrent),
                                                                          CustomDialogIcons.Warning)
-                                == DualStateDialogResult.Primary)
+                                == DualStateDialogResult.Button1)
                             {
                                 device.IsAuto = false;
                                 device.ChangeModelInfo(newModelInfoIfRequired);

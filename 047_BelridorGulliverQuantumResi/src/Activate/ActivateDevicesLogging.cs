@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate {
             string productTypeShortName = PRODUCT_SHORT_NAME_UNKNOWN;
 
             switch (GulliverConfiguration.Instance.ProductType) {
-                case ProductType.Radiora2:
+                case ProductType.RadioRA2:
                     productTypeShortName = PRODUCT_SHORT_NAME_RADIORA;
                     break;
                 case ProductType.Athena:

@@ -15,8 +15,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Messaging;
-using Belridor.Gulliver.Infrastructure.ServiceAbstractFactory;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
@@ -25,11 +23,9 @@ using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.QuantumResi.Transfer;
-using Belridor.Gulliver.QuantumResiUICommunicationProtocol.ResponseManagement;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.Utilities.UI;
 
 using System;
 using System.Collections;
@@ -702,7 +698,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                                 }
                                 break;
                             }
-                        case DeviceFamily.Hvac:
+                        case DeviceFamily.HVAC:
                             {
                                 // Each HVAC class maps to its own key. HybridLoadControl also
                                 // switches text when the RF channel differs, and classes not
@@ -758,7 +754,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                                 {
                                     instructions = languageManager.GetString((I18NStringKey)15733);
                                 }
-                                else if (SelectedDeviceModelView.ModelInfo.SystemTypes == SystemTypes.RadioRa2)
+                                else if (SelectedDeviceModelView.ModelInfo.SystemTypes == SystemTypes.Radiora2)
                                 {
                                     instructions = languageManager.GetString((I18NStringKey)25891);
                                 }
@@ -2543,7 +2539,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             linkType = LinkAssignableItemType.HWQSRFDevices;
                             break;
                         }
-                    case LinkType.RadioRa2: { linkType = LinkAssignableItemType.MyRoomRF; break; }
+                    case LinkType.RadioRA2: { linkType = LinkAssignableItemType.MyRoomRF; break; }
                     //Bug C4GT5A-496 getting the specific link type device in case of link type not getting all the device (QSMotorControl also)
                     case LinkType.HWQSRFHigh:
                     case LinkType.HWQSRFMed:

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.Utilities.Helpers;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.QuantumResi.Activate

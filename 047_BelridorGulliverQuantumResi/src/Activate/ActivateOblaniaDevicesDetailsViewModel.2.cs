@@ -20,45 +20,22 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using Autofac;
-using Enums;
-using LAPFramework.Common;
-using LAPFramework.Common.Enums;
-using LAPFramework.Common.Exceptions;
-using LAPFramework.Common.Receivers;
-using LAPFramework.Common.SharedModels;
-using LAPFramework.Common.Types.Messages;
-using Belridor.Gulliver.CommonServices.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Architecture;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DataAccess;
-using Belridor.Gulliver.Device.Common;
-using Belridor.Gulliver.Device.Common.Utility;
-using Belridor.Gulliver.DevicePackage;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Datasets;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Preferences;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.ServerSecurity.Authentication;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.PrerequisiteInstallation;
-using Belridor.Gulliver.ProcessorFirmware;
-using Belridor.Gulliver.Project.Common;
 using Belridor.Gulliver.ProjectSyncManager;
-using Belridor.Gulliver.ProjectSyncManager.AppCentricModel;
-using Belridor.Gulliver.ProjectSyncManager.AppCentricModel.ProjectCompareAgent;
-using Belridor.Gulliver.ProjectSyncManager.Constants;
 using Belridor.Gulliver.QuantumResi.Activation;
-using Belridor.Gulliver.QuantumResi.Addressing;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.QuantumResi.Sync;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Services.Core.LAPFramework;
@@ -248,7 +225,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // or its number; a string that matches no member makes Enum.Parse throw. The heard
             // device class is cleared on every mode change.
             SelectedActivationMode = (ActivationMode)Enum.Parse(typeof(ActivationMode), args.Data.ToString());
-            HeardDeviceClassType = DeviceClass.NONE;
+            HeardDeviceClassType = DeviceClass.None;
             // Mode-specific setup happens only in addressing mode; outside it, only the mode and
             // the heard class change.
             if (IsInAddressingMode)
@@ -370,11 +347,11 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         return;
                     }
 
-                    HeardDeviceClassType = DeviceClass.NONE;
+                    HeardDeviceClassType = DeviceClass.None;
                 }
                 else
                 {
-                    HeardDeviceClassType = DeviceClass.NONE;
+                    HeardDeviceClassType = DeviceClass.None;
                 }
             }
         }
@@ -416,7 +393,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             if (CurrentActivationSection == ActivationSection.ButtonPressSection)
             {
                 deviceIdentified = null;
-                HeardDeviceClassType = DeviceClass.NONE;
+                HeardDeviceClassType = DeviceClass.None;
                 var eventArgs = new UIEventArgs(UIContext, selectedDevice.DeviceModelView);
 
                 EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(eventArgs);

@@ -19,18 +19,15 @@ using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorPr
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.PresentationFramework.Utility;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Activation;
-using Belridor.Gulliver.QuantumResi.Activation.LeapCommunication.Instrumentation.Ethernet;
-using Belridor.Gulliver.QuantumResi.ErrorHandling;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Services.Core.LAPFramework;
 using System.Linq;
-using Belridor.Gulliver.QuantumResi.WOR;
 using Microsoft.Extensions.Logging;
 using System;
+using Status = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceOrLinkCommandStatusCommand.Status;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
 {
@@ -446,7 +443,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         break;
                     // Both a timeout and a refusal caused by another device in universal-assign
                     // mode reset the device to not activated. Any other status is ignored.
-                    case Status.TimeOut:
+                    case Status.Timeout:
                         UpdateDeviceStatusOnErrorDeActivating(deviceCommandSentForCca);
                         break;
                     case Status.RefusedOtherDeviceInUniversalAssignMode:
@@ -566,7 +563,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         break;
                     // A timeout and a universal-assign refusal are handled alike as activation
                     // errors; other statuses are ignored.
-                    case Status.TimeOut:
+                    case Status.Timeout:
                         UpdateDeviceStatusOnErrorActivating(deviceCommandSentForCca);
                         break;
                     case Status.RefusedOtherDeviceInUniversalAssignMode:

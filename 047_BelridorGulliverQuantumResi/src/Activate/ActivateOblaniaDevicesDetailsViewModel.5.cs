@@ -24,6 +24,7 @@ using Belridor.Gulliver.QuantumResi.Activation;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Microsoft.Extensions.Logging;
+using CommandType = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
 
 namespace Belridor.Gulliver.QuantumResi.Activate;
 
@@ -44,11 +45,11 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
         {
             switch (Convert.ToUInt32(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.STATUS_CODE)))
             {
-                case (uint)CommandType.DeviceOrLinkCommandStatusCommand.Status.SUCCESS:
+                case (uint)CommandType.DeviceOrLinkCommandStatusCommand.Status.Success:
                     UpdateDisplayOnExitingAddressingModeForCca();
                     break;
 
-                case (uint)CommandType.DeviceOrLinkCommandStatusCommand.Status.TIMEOUT:
+                case (uint)CommandType.DeviceOrLinkCommandStatusCommand.Status.Timeout:
                     UpdateDisplayOnAddressingModeTimeout();
                     break;
 
@@ -146,8 +147,8 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
                 string systemName = Convert.ToString(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.SYSTEM_NAME));
                 switch (statusCode)
                 {
-                    case CommandType.DeviceOrLinkCommandStatusCommand.Status.SUCCESS:
-                        if ((byte)incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.COMPLETE_DESCRIPTION_FLAGS) == (byte)CommandType.CompleteDescriptions.SUBNET_DEFENSE_SUCCEEDED)
+                    case CommandType.DeviceOrLinkCommandStatusCommand.Status.Success:
+                        if ((byte)incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.COMPLETE_DESCRIPTION_FLAGS) == (byte)CommandType.CompleteDescriptions.SubnetDefenseSucceeded)
                         {
                             SelectedProcLinkNodeModelView.LinkAssignedTo.SubnetAddress = (ushort)incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.COMPLETE_DESCRIPTION_PEGASUS_SUBNET_ADDRESS);
                             SelectedProcLinkNodeModelView.LinkAssignedTo.SystemRFChannel = (byte)incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.COMPLETE_DESCRIPTION_SYSTEM_RF_CHANNEL);
@@ -160,7 +161,7 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
                         }
 
                         break;
-                    case CommandType.DeviceOrLinkCommandStatusCommand.Status.TIMEOUT:
+                    case CommandType.DeviceOrLinkCommandStatusCommand.Status.Timeout:
                     case CommandType.DeviceOrLinkCommandStatusCommand.Status.ERROR_NO_LINK_CONNECTED:
                         UpdateDisplayOnAddressingModeTimeout();
                         DisposeTimerAndStopWaitingForResponse();
@@ -195,7 +196,7 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
             string systemName = Convert.ToString(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.SYSTEM_NAME));
             switch (statusCode)
             {
-                case CommandType.DeviceOrLinkCommandStatusCommand.Status.SUCCESS:
+                case CommandType.DeviceOrLinkCommandStatusCommand.Status.Success:
                     var completeDescription = (CommandType.CompleteDescriptions)(byte)(incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.COMPLETE_DESCRIPTION_FLAGS));
                     // The link assigned to the Pegasus node is expected to be a
                     // PegasusLinkModelView here. The null-forgiving operators below do not guard
@@ -226,7 +227,7 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
                     UpdateStatusOfUnActivatedDevices(DeviceActivationStates.InProcess);
                     break;
 
-                case CommandType.DeviceOrLinkCommandStatusCommand.Status.TIMEOUT:
+                case CommandType.DeviceOrLinkCommandStatusCommand.Status.Timeout:
                 case CommandType.DeviceOrLinkCommandStatusCommand.Status.ERROR_NO_LINK_CONNECTED:
                     UpdateDisplayOnAddressingModeTimeout();
                     DisposeTimerAndStopWaitingForResponse();
@@ -292,10 +293,10 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
             Log.LogInformation("Activation status ({ActivationStatus}) received for device with serial number {SerialNumber}", status, serialNumber);
             switch (status)
             {
-                case CommandType.DeviceOrLinkCommandStatusCommand.Status.SUCCESS:
+                case CommandType.DeviceOrLinkCommandStatusCommand.Status.Success:
                     UpdateDeviceStatusOnActivation(serialNumber);
                     break;
-                case CommandType.DeviceOrLinkCommandStatusCommand.Status.TIMEOUT:
+                case CommandType.DeviceOrLinkCommandStatusCommand.Status.Timeout:
                 case CommandType.DeviceOrLinkCommandStatusCommand.Status.ACTION_IS_COMPLETE:
                     UpdateDeviceStatusOnErrorActivating(serialNumber);
                     break;
@@ -322,11 +323,11 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
             {
                 switch (statusCode)
                 {
-                    case CommandType.DeviceOrLinkCommandStatusCommand.Status.SUCCESS:
+                    case CommandType.DeviceOrLinkCommandStatusCommand.Status.Success:
                         UpdateDeviceStatusOnDeActivating(assignedDevice);
                         break;
 
-                    case CommandType.DeviceOrLinkCommandStatusCommand.Status.TIMEOUT:
+                    case CommandType.DeviceOrLinkCommandStatusCommand.Status.Timeout:
                     case CommandType.DeviceOrLinkCommandStatusCommand.Status.ACTION_IS_COMPLETE:
                         UpdateDeviceStatusOnDeActivating(assignedDevice, isActivationSucceded: false);
                         break;

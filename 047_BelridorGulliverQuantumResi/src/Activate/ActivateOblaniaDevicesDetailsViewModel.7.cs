@@ -10,33 +10,23 @@
  * deviceIdentified and deviceCommandSentForCca tie each response to its request, so they must be
  * set before a command goes out.
  */
-using Belridor.Gulliver.Activator.Services;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.ResponseForInterfaceCommand;
-using Belridor.Gulliver.Infrastructure.DataController;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.LoggingInformation;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.ModelViewCollection;
-using Belridor.Gulliver.ModelViewServices.CategoryViews;
-using Belridor.Gulliver.Quote.Common.Excel;
 using Belridor.Gulliver.QuantumResi.Activation;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.QuantumResi.OpenFileDialogServicesWrapper;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Mvvm;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.PCDesigner.DatabaseAccessServices.LoadUtilitiesManager;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
@@ -49,6 +39,7 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
+using CommandType = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
 {
@@ -449,7 +440,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     {
                         // The right-hand button is the change-to-correct-model choice; Cancel
                         // leaves the device untouched.
-                        if (this.MessageDialogService.ShowDualStateMessageBox(LanguageManager.GetString(I18NStringKey.AU_DimmerNotActivated), LanguageManager.GetString(I18NStringKey.Cancel), LanguageManager.GetString(I18NStringKey.IncorrectModelInfoAssigned), LanguageManager.GetString(I18NStringKey.ChangeToCorrectModelInfo), CustomDialogIcons.Warning) == DualStateDialogResult.Right)
+                        if (this.MessageDialogService.ShowDualStateMessageBox(LanguageManager.GetString(I18NStringKey.AU_DimmerNotActivated), LanguageManager.GetString(I18NStringKey.Cancel), LanguageManager.GetString(I18NStringKey.IncorrectModelInfoAssigned), LanguageManager.GetString(I18NStringKey.ChangeToCorrectModelInfo), CustomDialogIcons.Warning) == DualStateDialogResult.Button2)
                         {
                             // Clearing IsAuto before changing the model info records the new model
                             // as a manual choice.

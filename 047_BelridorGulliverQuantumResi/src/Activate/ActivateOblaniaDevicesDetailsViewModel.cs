@@ -29,7 +29,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Services.Core.LAPFramework;
 using System.Windows.Threading;
-using Belridor.Gulliver.QuantumResi.QuantumAssigner;
 using Belridor.Gulliver.FloorPlan;
 using System.ComponentModel;
 

@@ -8,8 +8,6 @@
 using System.Windows;
 
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Quote.Common.ViewModels;
-using Belridor.Gulliver.UIFramework.Regions;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 

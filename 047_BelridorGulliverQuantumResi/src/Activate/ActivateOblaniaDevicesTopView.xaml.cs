@@ -6,7 +6,6 @@
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Activities;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System.Windows;
 using System.Windows.Controls;

@@ -7,6 +7,8 @@ namespace Belridor.Gulliver.QuantumResi.Activate
     {
         UnKnown = 0,
         AppBasedActivation = 1,
-        LinkByLinkActivation = 2
+        LinkByLinkActivation = 2,
+        // members named by 047, written here; numbers not in the first commit
+        DeviceByDeviceActivation = 3,
     }
 }

@@ -20,7 +20,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Quote.Common;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.QuantumResi.Properties;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
@@ -658,7 +657,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // processor is enough.
             if (ShowActivationRequiringLinks)
             {
-                filterareas = processors.Any(p => p.GetLinksAssignedTo().Any(link => link.GetAssignedActivatables().Any(activatable => activatable.SerialNumberState == DomainObjects.SerialNumberState.Unassigned)));
+                filterareas = processors.Any(p => p.GetLinksAssignedTo().Any(link => link.GetAssignedActivatables().Any(activatable => activatable.SerialNumberState == DomainObjects.SerialNumberState.UnAssigned)));
             }
             else
             {

@@ -1177,7 +1177,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     // Lost events are matched by service name rather than by MAC address. Unknown
                     // names are ignored.
-                    DiscoveredProcessorModelView discoveredProcessor = DiscoveredProcessorModelViewCollection.FirstOrDefault(processor => processor.ServiceName == txtRecord[TxtRecordFields.ServiceName]);
+                    DiscoveredProcessorModelView discoveredProcessor = DiscoveredProcessorModelViewCollection.FirstOrDefault(processor => processor.ServiceName == txtRecord[TxtRecordFields.SERVICENAME]);
 
                     if (discoveredProcessor != null)
                     {

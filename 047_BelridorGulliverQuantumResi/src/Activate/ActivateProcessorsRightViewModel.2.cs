@@ -24,12 +24,8 @@ using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Network;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Validation;
-using Belridor.Gulliver.Initialization;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -37,7 +33,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.QuantumResi;
-using Belridor.Gulliver.QuantumResi.Models;
 using LAPEnums = Belridor.Services.Core.LAPFramework.Enums;
 
 namespace Belridor.Gulliver.QuantumResi.Activate

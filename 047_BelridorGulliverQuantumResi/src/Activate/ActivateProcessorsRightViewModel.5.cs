@@ -18,17 +18,12 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Device;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.UIFramework.WpfCore.Controls;
-using Belridor.Gulliver.CommonWpfControls.UserControls;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Core.Events;
-using Belridor.Gulliver.DaldeVo.ApplicationLogs;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Infrastructure;
 using Belridor.Services.Core.LAPFramework;
 using System;
 using System.Diagnostics.CodeAnalysis;
@@ -41,7 +36,6 @@ using System.Threading.Tasks;
 using System.Windows.Threading;
 using System.Collections.Concurrent;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.QuantumResi.UI.Workflow;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.QuantumResi.Activate

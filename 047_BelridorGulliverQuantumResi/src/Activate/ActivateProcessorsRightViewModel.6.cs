@@ -11,40 +11,22 @@
  * messenger.
  */
 using Autofac;
-using Belridor.Applications.UpdateManager.Core;
-using Belridor.Gulliver.AthenaMigration.Control;
 using Belridor.Gulliver.CommonServices;
-using Belridor.Gulliver.CommonServices.Interfaces;
 using Belridor.Gulliver.CommonWpfControls;
-using Belridor.Gulliver.Console;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.ExternalServices.PCDesignerInternetManagerServiceRef;
-using Belridor.Gulliver.CoreInfrastructure.ExternalServices.VisualIdService;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Logging.FileLogging;
-using Belridor.Gulliver.DomainObjectHelpers;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Config;
-using Belridor.Gulliver.Infrastructure.Constants;
-using Belridor.Gulliver.Infrastructure.DalLogic;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ProcessorTransfer;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.TemplateProjectFramework.Common;
-using Belridor.Gulliver.TemplateProjectFramework.Interfaces;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModels;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModels.Parameters;
-using Belridor.Gulliver.VisualRepresentation;
 using Belridor.PCDesigner.OnPremSupport;
 using Belridor.Services.Core.LAPFramework;
 using Belridor.Services.Core.LAPFramework.Enums;
@@ -256,7 +238,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     case ActivateProcessorsRightViewModel.DHCP_KEY:
                         // The type follows the model's current DHCPEnabled flag: false gives
                         // Static and true gives Dhcp.
-                        iplProperties.Type = !processorModelView.DHCPEnabled ? (NetworkInterfaceTypes.Static).ToString() : (NetworkInterfaceTypes.Dhcp).ToString();
+                        iplProperties.Type = !processorModelView.DHCPEnabled ? (NetworkInterfaceTypes.Static).ToString() : (NetworkInterfaceTypes.DHCP).ToString();
                         break;
                     case ActivateProcessorsRightViewModel.IP_ADDRESS_KEY:
                         iplProperties.IP = processorModelView.IPAddress.ToString();

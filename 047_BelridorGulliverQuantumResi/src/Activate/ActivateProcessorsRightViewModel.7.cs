@@ -23,22 +23,17 @@ using Autofac;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Entities;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Config;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.DatabaseFramework.Models;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.GroupManagers;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.Views;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
 {
@@ -93,7 +88,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                                                                                     ViewModelBase.languageManager.GetString(I18NStringKey.Yes, I18NManager.CurrentUICulture),
                                                                                     ViewModelBase.languageManager.GetString(I18NStringKey.No, I18NManager.CurrentUICulture),
                                                                                     ViewModelBase.languageManager.GetString(I18NStringKey.YesAll, I18NManager.CurrentUICulture),
-                                                                                    CustomDialogIcons.QUESTION,
+                                                                                    CustomDialogIcons.Question,
                                                                                     ignoreButtonPosition: GrayButtonPosition.Middle);
 
                         // Yes makes no further assignment, so the address stays as the rejected
@@ -480,7 +475,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         // Choosing Yes discards the pending edits for the current system and lets
                         // the switch continue; choosing No leaves both the edits and the current
                         // selection in place.
-                        result = ServiceLocator.Instance.GetMessageDialogService().ShowYesNo(VisualIdManager.GetManager().GetString(I18NStringKey.DiscardProcessorConfigurationChanges), CustomDialogIcons.QUESTION, VisualIdManager.GetManager().GetString(I18NStringKey.NoUnsavedProcessorConfigurationChanges), true);
+                        result = ServiceLocator.Instance.GetMessageDialogService().ShowYesNo(VisualIdManager.GetManager().GetString(I18NStringKey.DiscardProcessorConfigurationChanges), CustomDialogIcons.Question, VisualIdManager.GetManager().GetString(I18NStringKey.NoUnsavedProcessorConfigurationChanges), true);
 
                         if (result == CustomDialogResults.Yes)
                         {
@@ -722,7 +717,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             SetNetworkSettingVisible();
         }
 
-        private UICommunicationEventArgs PublishSaveProjectEvent(VersionOperationTypes versionOperationType = VersionOperationTypes.SaveVersion)
+        private UICommunicationEventArgs PublishSaveProjectEvent(VersionOperationTypes versionOperationType = VersionOperationTypes.Save)
         {
             // Publishes the save request and returns the same args object, so anything subscribers
             // set on it during publishing is visible to the caller.

@@ -6,19 +6,11 @@
  * nested PropertyUpdateStatus enum lists the outcomes Unknown, Successful, PartialSuccessful and
  * Failed.
  */
-using Belridor.Gulliver.CoreInfrastructure.Config;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Constants;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.Enums;
-using Belridor.Gulliver.Infrastructure.HardwareSynchronization;
-using Belridor.Gulliver.Infrastructure.Helpers;
-using Belridor.Gulliver.Infrastructure.Managers;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.ActionManagement;
-using Belridor.Gulliver.ModelViews.Managers;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Services.Core.LAPFramework;
 using System;
@@ -30,7 +22,6 @@ using Belridor.Gulliver.DomainObjects;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
 {
-    [BelridorLogging]
     public partial class ActivateProcessorsRightViewModel : ActivateProcessorsAndBridgeBaseViewModel
     {
         /// <summary>
@@ -147,6 +138,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             Successful,
             PartialSuccessful,
             Failed,
+            // members named by 047, written here; numbers not in the first commit
+            UpdationFailed = 4,
+            UpdationPartiallyFailed = 5,
         }
         #endregion
     }

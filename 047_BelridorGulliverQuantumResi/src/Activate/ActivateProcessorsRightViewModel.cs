@@ -25,7 +25,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.EventAggregation;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ProcessorInformation;
 using Belridor.Gulliver.Infrastructure.Utilities;
@@ -460,7 +459,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         value.IPAddress.ToString());
                     // The reset comes after both writes, so anything it re-creates reads the newly
                     // chosen address.
-                    CommunicationHelper.ResetCommunication();
+                    ModelViews.CommunicationHelper.ResetCommunication();
                     OnPropertyChanged("SelectedLocalNicIPAddress");
                 }
             }

@@ -14,9 +14,7 @@
 #nullable disable
 
 using Belridor.Gulliver.CommonWpfControls;
-using Belridor.Gulliver.Infrastructure.AddressableEntityFramework;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Caching;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
 using Belridor.Gulliver.Infrastructure.Configuration;
@@ -37,7 +35,6 @@ using System.Windows.Threading;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModels;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
 {
@@ -376,7 +373,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         // sensor. The flag is then set again, so the second call for this sensor
                         // takes the activate branch: it clears the flag, publishes null and claims
                         // the serial.
-                        if (result == DualStateDialogResult.ButtonLeft)
+                        if (result == DualStateDialogResult.Button1)
                         {
                             ActivateDeactivateDevice(previousSensorModelView);
                             IsAnyInactivatedSensorButtonPressedInSpace = true;

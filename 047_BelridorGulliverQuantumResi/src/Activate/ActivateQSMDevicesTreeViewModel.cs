@@ -475,7 +475,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 this.InstructionsToBeRepeatedForAllDevicesOnQSM = null;
                 // Occupancy sensors need a mounting-specific text, so the mounting type is derived
                 // from the selected sensor. All other sensor kinds use the Generic texts.
-                if (qsmAssignedDeviceClassType == QSMAssignedDeviceClassType.OccupancySensor)
+                if (qsmAssignedDeviceClassType == QSMAssignedDeviceClassType.OCCUPANCY_SENSOR)
                 {
                     SensorMountingType occupancySensorMountingType = GetSensorMountingType();
                     this.RFChannelInstructions = qsmAssignedDeviceClassType.GetSensorChannelInstruction(occupancySensorMountingType);
@@ -498,7 +498,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             else if (parameter is SensorMountingType deviceHeardSensorMounting)
             {
                 this.InstructionsToBeRepeatedForAllDevicesOnQSM = null;
-                QSMAssignedDeviceClassType sensorType = QSMAssignedDeviceClassType.OccupancySensor;
+                QSMAssignedDeviceClassType sensorType = QSMAssignedDeviceClassType.OCCUPANCY_SENSOR;
                 this.RFChannelInstructions = sensorType.GetSensorChannelInstruction(deviceHeardSensorMounting);
                 this.InstructionsPopUpHeader = sensorType.GetSensorChannelInstructionHeader(deviceHeardSensorMounting);
                 if (SelectedEnclosureDeviceModelView.GetAssignedSensorCount(sensorType, deviceHeardSensorMounting) > 1)

@@ -15,25 +15,17 @@ using System.Runtime.Serialization.Json;
 using System.Windows.Data;
 using System.Windows.Threading;
 using Autofac;
-using Belridor.Gulliver.CoreInfrastructure.ObjectSearchSupport;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.UtilityAndExtensions;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.UIResource;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Transfer;
-using Belridor.Gulliver.QuantumResi.Tridium;
-using Belridor.Gulliver.QuantumResi.UIResource;
-using Belridor.Gulliver.QuantumResi.ViewDataContext.FilterExtensions;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.WPFCommon.ViewDataContext;
 using System.Windows.Controls;
 using System.Collections.Generic;
-using Belridor.Gulliver.Infrastructure.View;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
 {

@@ -7,7 +7,6 @@
  * for CCA and CCX devices carry a bool that picks which left tree to show.
  */
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.QuantumResi.Activate.ActivateDeviceBase;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddressingOptions;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddressingOptions.ResolveDuplicateAddressView;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddressingOptions.RemapBallastAddressView;

@@ -6,7 +6,6 @@
  * Instances reach listeners inside ActivationProgressEventArgs.
  */
 using System.ComponentModel;
-using Belridor.Gulliver.QuantumResi.ApplicationTimer;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
 {

@@ -43,6 +43,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate;
 [BelridorLogging]
 public abstract class ActivationViewModelBase : ProcessorCommunicationBase, ICommandReceiver, ISynchronizeInvoke
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     #region Incoming Command Parameters
 
     /// <summary>

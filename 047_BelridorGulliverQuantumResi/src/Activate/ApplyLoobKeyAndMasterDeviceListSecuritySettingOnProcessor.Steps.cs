@@ -24,6 +24,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 {
     public partial class ApplyLoobKeyAndMasterDeviceListSecuritySettingOnProcessor : ISecuritySettingStep
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Determines whether this instance can execute.
         /// </summary>

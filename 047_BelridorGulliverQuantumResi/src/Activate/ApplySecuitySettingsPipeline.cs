@@ -28,7 +28,7 @@ public class ApplySecuitySettingsPipeline
         // If the token handed to Task.Run is already canceled, the task ends canceled without
         // running either stage, and the OnlyOnFaulted continuation does not log that.
         var task = Task.Run(async () => await ApplySecuritySettingsInternal(processorSystemModelView, cancellationTokenSource),UtilityFunctions.GetCancellationToken(cancellationTokenSource));
-        task.ContinueWith(t => LogError(Log, t.Exception), TaskContinuationOptions.OnlyOnFaulted);
+        task.ContinueWith(t => Log.LogError(t.Exception), TaskContinuationOptions.OnlyOnFaulted);
         return task;
     }
 
@@ -39,7 +39,7 @@ public class ApplySecuitySettingsPipeline
             // failure is only logged.
             result = await ApplyLoobKeyAndMasterDeviceListSecuritySettingOnProcessorSystem(processorSystemModelView, cancellationTokenSource);
             if (!result.IsSuccessful) {
-                LogInformation(Log, "ApplyLoobKeyAndMasterDeviceList failed with ProcessorSecurityStatus - {ProcessorSecurityStatus}", result.ProcessorSecurityStatus);
+                Log.LogInformation("ApplyLoobKeyAndMasterDeviceList failed with ProcessorSecurityStatus - {ProcessorSecurityStatus}", result.ProcessorSecurityStatus);
             }
 
             // Processors needing reactivation are captured before the WSS stage and have that
@@ -68,7 +68,7 @@ public class ApplySecuitySettingsPipeline
             result.IsSuccessful = false;
         } catch ( Exception ex ) {
             result.IsSuccessful = false;
-            LogError(Log, ex);
+            Log.LogError(ex);
         }
 
         return result;
@@ -87,7 +87,7 @@ public class ApplySecuitySettingsPipeline
                 result = await step.Execute(activatedProcessor, cancellationTokenSource).RunAsync();
             }
         } else {
-            LogInformation(Log, "No activated processor found to apply LoobKey and master device list");
+            Log.LogInformation("No activated processor found to apply LoobKey and master device list");
         }
         // Checked again after the step, so a cancel while it ran reaches the caller as
         // OperationCanceledException rather than as a result.
@@ -106,7 +106,7 @@ public class ApplySecuitySettingsPipeline
                 result = await step.Execute(activatedProcessor, cancellationTokenSource).RunAsync();
             }
         } else {
-            LogInformation(Log, "No activated processor found to apply LoobKey and master device list");
+            Log.LogInformation("No activated processor found to apply LoobKey and master device list");
         }
         return GetResult(result);
     }
@@ -123,7 +123,7 @@ public class ApplySecuitySettingsPipeline
             try {
                 pipelineResult = await UpdateLoobKeyAndMasterDeviceListSecuritySettingOnProcessor(processorModelView, cancellationTokenSource);
                 if (!pipelineResult.IsSuccessful) {
-                    LogInformation(Log, "ApplyLoobKeyAndMasterDeviceList failed for proc {ProcessorId} with ProcessorSecurityStatus - {ProcessorSecurityStatus}",
+                    Log.LogInformation("ApplyLoobKeyAndMasterDeviceList failed for proc {ProcessorId} with ProcessorSecurityStatus - {ProcessorSecurityStatus}",
                         processorModelView.Id, pipelineResult.ProcessorSecurityStatus);
                 }
 
@@ -142,7 +142,7 @@ public class ApplySecuitySettingsPipeline
                 pipelineResult.IsSuccessful = false;
             } catch ( Exception ex ) {
                 pipelineResult.IsSuccessful = false;
-                LogError(Log, ex);
+                Log.LogError(ex);
             }
 
             return pipelineResult;
@@ -152,7 +152,7 @@ public class ApplySecuitySettingsPipeline
         // never reach it.
         task.ContinueWith(t => {
             // When unexpected exception occurs then update the proc's status to failed so the UI will be in sync w/ background process
-            LogError(Log, t.Exception);
+            Log.LogError(t.Exception);
             processorModelView.UpdateProcessorStatus(ProcessorStatus.Failed);
         }, TaskContinuationOptions.OnlyOnFaulted);
         return task;

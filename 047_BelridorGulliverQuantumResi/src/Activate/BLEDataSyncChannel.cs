@@ -15,6 +15,8 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// <summary>
         /// MANUAL IMPORT and EXPORT - FTP/File Systems/Other Devices
         /// </summary>
-        [I18NInformation(Id.IDS_USING_MANUAL_FILE_TRANSFER)] ManualFileTransfer = 1
+        [I18NInformation(Id.IDS_USING_MANUAL_FILE_TRANSFER)] ManualFileTransfer = 1,
+        // members named by 047, written here; numbers not in the first commit
+        Auto = 2,
     }
 }

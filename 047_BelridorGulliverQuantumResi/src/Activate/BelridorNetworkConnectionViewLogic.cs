@@ -12,7 +12,10 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         Unknown,
         NeedUpdation,
         UpdationFailed,
-        Updating
+        Updating,
+        // members named by 047, written here; numbers not in the first commit
+        Failed = 4,
+        Successful = 5,
     }
 
     public enum WSSEnableStatus

@@ -7,13 +7,10 @@
  * writes fade and delay-to-off times to the area's runtime object, pausing after each write.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.DomainObjects;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.ErrorHandling;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.UIFramework.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System;

@@ -317,7 +317,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             }
 
             // Restore Occupancy State.
-            SelectedArea.SetDaylightingState(DaylightingStateEnum.ON);
+            SelectedArea.SetDaylightingState(DaylightingStateEnum.On);
             SelectedArea.SetDaylightingHyperionEnableState(hyperionEnableStateEnum);
             SelectedArea.AreaRuntimeDomainObject.OccupancyProcessingState = currentOccupancyProcessingStateEnum;
 
@@ -687,7 +687,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             hyperionEnableStateEnum = GetHyperionCurrentState();
             currentOccupancyProcessingStateEnum = SelectedArea.AreaRuntimeDomainObject.OccupancyProcessingState;
 
-            SelectedArea.SetDaylightingState(DaylightingStateEnum.OFF);
+            SelectedArea.SetDaylightingState(DaylightingStateEnum.Off);
             SelectedArea.SetDaylightingHyperionEnableState(HyperionEnableStateEnum.DISABLE);
             SelectedArea.AreaRuntimeDomainObject.OccupancyProcessingState = OccupancyProcessingStateEnum.FORCE_OCCUPIED;
 

@@ -7,7 +7,6 @@
  * cancellation, three validations can set RestartCalibration or show a warning. OnWizardClosed
  * cancels a running worker and blocks until it has finished.
  */
-using Belridor.Gulliver.CoreInfrastructure.Framework;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;

@@ -993,11 +993,11 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     // The mode depends on link type, so HandleReceivedCommand sends QS and RF
                     // responses to different parsers.
-                    CurrentAddressingCommandMode = CurrentAddressingCommandMode.QueryingCurrentQSDevicesOnLink_Mode;
+                    CurrentAddressingCommandMode = CurrentAddressingCommandMode.QueryingCurrentQSDevicesOnLinkMode;
                 }
                 else
                 {
-                    CurrentAddressingCommandMode = CurrentAddressingCommandMode.QueryingCurrentRFDevicesOnLink_Mode;
+                    CurrentAddressingCommandMode = CurrentAddressingCommandMode.QueryingCurrentRFDevicesOnLinkMode;
                 }
 
                 // Unsubscribing first keeps the handler from being attached twice when discovery
@@ -1428,11 +1428,11 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 // Responses arriving in an unlisted mode are ignored.
                 switch (CurrentAddressingCommandMode)
                 {
-                    case CurrentAddressingCommandMode.QueryingCurrentQSDevicesOnLink_Mode:
+                    case CurrentAddressingCommandMode.QueryingCurrentQSDevicesOnLinkMode:
                         HandleQSDeviceResponse(incomingCommand);
                         break;
 
-                    case CurrentAddressingCommandMode.QueryingCurrentRFDevicesOnLink_Mode:
+                    case CurrentAddressingCommandMode.QueryingCurrentRFDevicesOnLinkMode:
                         HandleQueryingCurrentRFDevicesOnLinkModeCommandResponse(incomingCommand);
                         break;
 
@@ -1586,7 +1586,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             }
 
             if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.DevicePresentOnLinkQueryResponseCustomization) &&
-               (CurrentAddressingCommandMode == CurrentAddressingCommandMode.QueryingCurrentQSDevicesOnLink_Mode))
+               (CurrentAddressingCommandMode == CurrentAddressingCommandMode.QueryingCurrentQSDevicesOnLinkMode))
             {
                 HandleQSDeviceResponse(incomingCommand);
             }
@@ -1661,7 +1661,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 }
             }
             else if (incomingCommand.ContainsParameter(ParameterTypeInIncomingCommandParametersDictionary.DevicePresentOnLinkQueryResponseCustomization) &&
-               (CurrentAddressingCommandMode == CurrentAddressingCommandMode.QueryingCurrentRFDevicesOnLink_Mode))
+               (CurrentAddressingCommandMode == CurrentAddressingCommandMode.QueryingCurrentRFDevicesOnLinkMode))
             {
                 HandleQueryingCurrentRFDevicesOnLinkNodeResponse(incomingCommand);
             }
@@ -1767,7 +1767,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 case CurrentAddressingCommandMode.SendingShadeIdentifyCommand_Mode:
                     StopWaitingForEarlierSentCommand();
                     break;
-                case CurrentAddressingCommandMode.QueryingCurrentRFDevicesOnLink_Mode:
+                case CurrentAddressingCommandMode.QueryingCurrentRFDevicesOnLinkMode:
                     //Retry edge case when the link is not successful
                     isWaitingForCommandResponse = false;
                     ResetCommandModeAndWaitingForCommandResponseStates();

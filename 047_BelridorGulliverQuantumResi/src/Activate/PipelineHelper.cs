@@ -23,6 +23,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate;
 [BelridorLogging]
 public static partial class PipelineHelper {
     private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
 
     public static async Task PingAllProcsInSystem ( ProcessorModelView processorModelView, CancellationTokenSource cancellationTokenSource ) {
         // In test mode nothing is checked and no status changes.
@@ -57,7 +58,7 @@ public static partial class PipelineHelper {
                         return;
                     }
 
-                    LogInformation(Log, "Retrying ping again for proc {IPAddress}", proc.IPAddress);
+                    Log.LogInformation("Retrying ping again for proc {IPAddress}", proc.IPAddress);
                     proc.WaitForNetworkRestart(30000);
                     proc.PingProcessorAndUpdateStatus(cancellationTokenSource);
                 });
@@ -66,7 +67,7 @@ public static partial class PipelineHelper {
             }
             await UtilityFunctions.WaitAll([.. tasks], cancellationTokenSource);
         } catch (Exception ex) {
-            LogError(Log, ex);
+            Log.LogError(ex);
         }
     }
 }

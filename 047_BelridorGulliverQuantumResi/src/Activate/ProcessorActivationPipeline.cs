@@ -10,14 +10,10 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.ControlFramework;
-using Belridor.Gulliver.Infrastructure.PortableFactoryResetEngine;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.UIFramework.WpfCore.AppAccessor;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Services.Core.AppMonitor.ProcessorCommunication;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.QuantumResi.Activate;

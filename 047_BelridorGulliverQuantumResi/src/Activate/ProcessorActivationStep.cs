@@ -10,11 +10,15 @@ using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.ModelViews;
 using System.Threading.Tasks;
 
+using Microsoft.Extensions.Logging;
 namespace Belridor.Gulliver.QuantumResi.Activate
 {
     [BelridorLogging]
     public partial class ProcessorActivationStep : IProcessorActivationStep
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Discovered processor
         /// </summary>

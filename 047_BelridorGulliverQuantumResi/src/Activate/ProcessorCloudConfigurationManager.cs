@@ -5,7 +5,7 @@
  * and runs the firmware version gate only when configuring. It then handles each processor in
  * parallel with ConfigureCloudURLForActivatedProc and collects the outcomes to set each
  * processor's status and the overall return value. A failed version check shows a dialog only in
- * ApplicationModeType.None.
+ * ApplicationModeType.UserInteractionMode.
  */
 using System;
 using System.Collections.Concurrent;
@@ -14,12 +14,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Message;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.PlaceFirst;
-using Belridor.Gulliver.UIFramework.WpfCore.AppAccessor;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.PCDesigner.OnPremSupport;
 using Belridor.PCDesigner.OnPremSupport.UrlProvider;
@@ -48,12 +46,12 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
 		private static ILogger<ProcessorCloudConfigurationManager> Log => BelridorLogging<ProcessorCloudConfigurationManager>.Log;
 
-		public bool UpdateCloudURLForActivatedProcs(ApplicationModeType applicationMode = ApplicationModeType.None)
+		public bool UpdateCloudURLForActivatedProcs(ApplicationModeType applicationMode = ApplicationModeType.UserInteractionMode)
 		{
 			return ConfigureCloudURLForActivatedProcs(shouldClear: false, applicationMode);
 		}
 
-		public bool ClearCloudURLForActivatedProcs(ApplicationModeType applicationMode = ApplicationModeType.None)
+		public bool ClearCloudURLForActivatedProcs(ApplicationModeType applicationMode = ApplicationModeType.UserInteractionMode)
 		{
 			return ConfigureCloudURLForActivatedProcs(shouldClear: true, applicationMode);
 		}
@@ -78,7 +76,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 				Log.LogWarning("Leap version check failed. Aborting OnPrem configuration update. {ErrorMessage}", errorMessage);
 				// When the check stopped on a processor whose version could not be validated, the
 				// message is empty and no dialog appears.
-				if (!string.IsNullOrWhiteSpace(errorMessage) && applicationMode == ApplicationModeType.None)
+				if (!string.IsNullOrWhiteSpace(errorMessage) && applicationMode == ApplicationModeType.UserInteractionMode)
 				{
 					Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowError(errorMessage);
 				}

@@ -28,6 +28,7 @@ public static partial class ProcessorSystemConnectionIntegrityHelper
     /// Gets the logger instance for logging messages.
     /// </summary>
     private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
 
     /// <summary>
     /// Retrieves the interconnection status of all processors in the specified processor system.

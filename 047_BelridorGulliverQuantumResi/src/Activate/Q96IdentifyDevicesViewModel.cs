@@ -14,7 +14,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Input;
-using static Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using static Belridor.Gulliver.UIFramework.WpfCore.Events.UIEventMessengerExtensionMethods;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
@@ -22,7 +22,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using ControlFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Activate;
 

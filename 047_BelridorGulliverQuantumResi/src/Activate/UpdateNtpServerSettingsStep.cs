@@ -39,7 +39,7 @@ public class UpdateNtpServerSettingsStep : IUpdateNtpServerSettingsStep, IActiva
     {
         // Both conditions must hold. The properties come from the processor's assigned system, so
         // every processor in one system gets the same answer for the configuration-type check.
-        return FeatureFlagType.QUANTUM_ENABLE_NTP_SETTINGS.IsFeatureFlagEnabled() && GetNtpServerProperties(processor).ConfigurationType != NtpServerConfigurationType.NONE;
+        return FeatureFlagType.QUANTUM_ENABLE_NTP_SETTINGS.IsFeatureFlagEnabled() && GetNtpServerProperties(processor).ConfigurationType != NtpServerConfigurationType.None;
     }
 
     /// <summary>
@@ -118,7 +118,7 @@ public class UpdateNtpServerSettingsStep : IUpdateNtpServerSettingsStep, IActiva
                 var ntpServerSettings = new NtpServerSettings
                 {
                     ConfigurationType = ntpServerProperties.ConfigurationType.ToString(),
-                    StaticNTPServers = ntpServerProperties.ConfigurationType == NtpServerConfigurationType.STATIC ? new[] { new NtpServerAddress { Host = ntpServerProperties.Hostname } }
+                    StaticNTPServers = ntpServerProperties.ConfigurationType == NtpServerConfigurationType.Static ? new[] { new NtpServerAddress { Host = ntpServerProperties.Hostname } }
                                                                                                                         : Array.Empty<NtpServerAddress>(),
                 };
 

@@ -51,7 +51,7 @@ public class UpdateWssStatusOnProcessorSystemStep : IUpdateWssStatusProcessorSys
             item.UpdateProcessorSecurityStatus(ProcessorSecurityStatus.Update);
         }
 
-        LogInformation(Log, "Post Activation Steps: Updating WSS status for processorSystemId :{ProcessorSystemId}", processorModelView.AssignedProcessorSystemModelView.Id);
+        Log.LogInformation("Post Activation Steps: Updating WSS status for processorSystemId :{ProcessorSystemId}", processorModelView.AssignedProcessorSystemModelView.Id);
 
         var updateWssStatusTask = Task.Run(() => { // i.e UpdateWssStatusOnProcessorSystemStep task
             try {
@@ -73,7 +73,7 @@ public class UpdateWssStatusOnProcessorSystemStep : IUpdateWssStatusProcessorSys
                             var wssTask = wssUpdateStepForProc.Execute(activatedProc, cancellationTokenSource);
                             wssStatusTasks.Add(Tuple.Create(activatedProc, wssTask));
                         } else {
-                            LogInformation(Log, "Post Activation Steps: Did not enable WSS on processor.");
+                            Log.LogInformation("Post Activation Steps: Did not enable WSS on processor.");
                         }
                     } catch {
                     }
@@ -90,19 +90,19 @@ public class UpdateWssStatusOnProcessorSystemStep : IUpdateWssStatusProcessorSys
                 if (wssStatusTasks.Select(result => result.Item2)
                                   .Any(t => t.Result != ProcessorSecurityStatus.Ignore)) {
                     status = ProcessorSecurityStatus.Failed;
-                    LogInformation(Log, "Post Activation Steps: Updating WSS failed on processors.");
+                    Log.LogInformation("Post Activation Steps: Updating WSS failed on processors.");
                 }
             } catch (OperationCanceledException) {
-                LogInformation(Log, "Post Activation Steps: Operation was canceled while updating WSS for processor {ProcessorId}, {IPAddress}", processorModelView.Id, processorModelView.IPAddress);
+                Log.LogInformation("Post Activation Steps: Operation was canceled while updating WSS for processor {ProcessorId}, {IPAddress}", processorModelView.Id, processorModelView.IPAddress);
             } catch (Exception ex) {
-                LogError(Log, ex, "Post Activation Steps: An exception occured while updating WSS for processor {ProcessorId}, {IPAddress}", processorModelView.Id, processorModelView.IPAddress);
+                Log.LogError(ex, "Post Activation Steps: An exception occured while updating WSS for processor {ProcessorId}, {IPAddress}", processorModelView.Id, processorModelView.IPAddress);
             }
 
             return status;
         },UtilityFunctions.GetCancellationToken(cancellationTokenSource));
 
         // if task execution ends abruptly then log the exception
-        updateWssStatusTask.ContinueWith(t => LogError(Log, t.Exception),TaskContinuationOptions.OnlyOnFaulted);
+        updateWssStatusTask.ContinueWith(t => Log.LogError(t.Exception),TaskContinuationOptions.OnlyOnFaulted);
         return updateWssStatusTask;
     }
 

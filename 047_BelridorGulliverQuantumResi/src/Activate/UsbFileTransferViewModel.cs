@@ -34,7 +34,6 @@ namespace Belridor.Gulliver.QuantumResi.Activate
     using Microsoft.Extensions.Logging;
     using Belridor.Gulliver.UIFramework.WpfCore.Services;
     using Belridor.Gulliver.ModelViews;
-    using Belridor.Gulliver.InfoObjects.Platform;
 
     /// <summary>
     /// View model for USB claim-data sync. It builds on BleapFileTransferViewModelBase and replaces
@@ -294,6 +293,15 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // catch this one event here because we don't want the base logic,
             // and we don't want to much with base.ConfigureEventSubscriptions except for replacing with this specific handler.
             ClosePopup();
+        }
+
+        /// <summary>
+        /// Written here (not in the first commit): the base's next step. ConfigureCommands clears
+        /// the next-step command on this screen, where the sync itself is the last step, so there
+        /// is no step to go to.
+        /// </summary>
+        protected override void ProceedToNextStep(object obj)
+        {
         }
 
         /// <summary>

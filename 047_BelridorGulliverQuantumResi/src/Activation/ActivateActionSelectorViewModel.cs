@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
             {
                 // The processor system map is reloaded only when ActivateProcessors is the
                 // selected action.
-                CommunicationHelper.ReloadProcessorSystemMap();
+                ModelViews.CommunicationHelper.ReloadProcessorSystemMap();
             }
         }
     }

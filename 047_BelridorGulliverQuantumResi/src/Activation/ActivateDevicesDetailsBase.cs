@@ -9,20 +9,18 @@
  * wait for a countdown and a wait handle before being sent as a batch. Processor error codes
  * become localized messages shown on the UI thread.
  */
+using static Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DevicePresentCommand;
+using static Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.ResponseForInterfaceCommand;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DevicePresentCommand;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.ResponseForInterfaceCommand;
-using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.SPCalculateInterfaceCommand;
+using DeviceDefinition = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DevicePresentCommand.DeviceDefinition;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Threading;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews.ModelViews;
 using Belridor.Gulliver.ModelViews.Utilities.LeapCommunication.RequestHandlers;
@@ -105,7 +103,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
         /// </summary>
         private uint? activatedDeviceSerialNumber;
         protected internal IdentifyAddressedDevicesStrategy identifyStrategy;
-        protected const ParameterTypeInIncomingCommandParametersDictionary incomingCommandDeviceDefinitions = ParameterTypeInIncomingCommandParametersDictionary.CommandDevicesDefinitions;
+        protected const ParameterTypeInIncomingCommandParametersDictionary incomingCommandDeviceDefinitions = ParameterTypeInIncomingCommandParametersDictionary.DeviceDefintions;
         protected System.Timers.Timer rfDeviceButtonPressCommandWaitTimer;
         /// <summary>
         /// Starts true and is cleared only when the user ticks the show-again box in
@@ -773,7 +771,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                         // On Yes, the other device is deactivated, and then the serial is set and
                         // the row activated again. The failed first attempt is retried from the
                         // start, not resumed.
-                        if (dialogResult == UIFramework.WpfCore.Services.DualStateDialogResult.First)
+                        if (dialogResult == UIFramework.WpfCore.Services.DualStateDialogResult.Button1)
                         {
                             var existingDeviceView = (ILinkAssignableModelView)QuantumResi.Common.ApplicationViewModel.GetDeviceModelView(duplicatedSerialNumberDevice);
                             DeactivateCcaDevice(existingDeviceView);
@@ -1251,7 +1249,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                 // The serial is taken from the first device definition, if any. An exception while
                 // reading the parameter leaves the serial null, and the command is then treated as
                 // a new press.
-                var deviceDefinitions = incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.CommandDevicesDefinitions) as List<DeviceDefinition>;
+                var deviceDefinitions = incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.DeviceDefintions) as List<DeviceDefinition>;
                 if (deviceDefinitions != null && deviceDefinitions.Count > 0)
                 {
                     serialNumber = deviceDefinitions[0].SerialNumberOfDevice;

@@ -6,13 +6,10 @@
  * system's certificate, builds the processor database and uploads the first system's .sqlite file.
  */
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
-using Belridor.Gulliver.CoreInfrastructure.Extensions;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Utilities;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.Infrastructure.DataStructures.Extensions;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.Framework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
@@ -136,7 +133,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
 
         // Yes means overwrite the cloud tweaks, giving false so AppSyncing continues; Cancel or
         // any other result gives true and stops the sync.
-        isTweakFound = result != DualStateDialogResult.YES;
+        isTweakFound = result != DualStateDialogResult.Button1;
       }
       else
       {

@@ -15,5 +15,6 @@ namespace Belridor.Gulliver.QuantumResi.Activation
         internal const string UserInteraction = nameof(UserInteraction);
         internal const string UnassociatedDeviceDiscovery = nameof(UnassociatedDeviceDiscovery);
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
     }
 }

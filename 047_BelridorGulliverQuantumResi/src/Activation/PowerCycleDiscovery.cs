@@ -13,5 +13,6 @@ namespace Belridor.Gulliver.QuantumResi.Activation
         public const string AllDevices = nameof(PowerCycleDiscovery.AllDevices);
         public const string PowerCycledDevices = nameof(PowerCycleDiscovery.PowerCycledDevices);
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
     }
 }

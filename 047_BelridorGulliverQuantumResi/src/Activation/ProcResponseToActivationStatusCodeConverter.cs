@@ -51,5 +51,6 @@ namespace Belridor.Gulliver.QuantumResi.Activation
         }
 
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
     }
 }

@@ -5,11 +5,8 @@
  * result by header. Opening the Program tab or a ToggleMyRoomPrimeTransfer message raises a change
  * notification, so bindings read the list again.
  */
-using Belridor.Gulliver.Behaviors;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Utilities.EventAggregation.EventAggregationCache.Event;
-using Belridor.Gulliver.Infrastructure.Utilities.ExceptionHandling;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.DomainObjects;

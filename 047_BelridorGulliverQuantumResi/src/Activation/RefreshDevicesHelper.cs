@@ -19,7 +19,6 @@ using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.Interface;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Activate;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
@@ -211,7 +210,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                 // meets neither test is dropped.
                 if (activatedDevice == null || !activatedDevice.IsActivated)
                 {
-                    if (CurrentProductType == ProductType.Homeworks || CurrentProductType == ProductType.Guardian)
+                    if (CurrentProductType == ProductType.HomeWorks || CurrentProductType == ProductType.Guardian)
                     {
                         if (device.DeviceClass != 0)
                         {

@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.QuantumResi.ChangeOrderDataService
                         // revisions are dropped. When there is no blanket revision, null flows
                         // through CreateOqtQuoteRevisionData and the opportunity is skipped
                         // entirely.
-                        var opptyData = this.CreateOqtQuoteRevisionData(opportunity.Revisions.FirstOrDefault(revision => revision.RevisionType == RevisionType.Blanket));
+                        var opptyData = this.CreateOqtQuoteRevisionData(opportunity.Revisions.FirstOrDefault(revision => revision.RevisionType == RevisionType.BL));
                         if (opptyData != null)
                         {
                             opptyData.OpportunityId = opportunity.OpportunityId;
@@ -142,11 +142,11 @@ namespace Belridor.Gulliver.QuantumResi.ChangeOrderDataService
                 {
                     if (operationResponse.ServiceOperationResponseType == Infrastructure.ServiceOperationResponseType.NoRevisionsFound)
                     {
-                        throw new ServiceRequestFailureException(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LAPErrorMessageTNoRevisionsFound), ServiceRequestFailureType.NoDataFound);
+                        throw new ServiceRequestFailureException(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LAPErrorMessageTNoRevisionsFound), ServiceRequestFailureType.ResourceNotFound);
                     }
                     else if (operationResponse.ServiceOperationResponseType == Infrastructure.ServiceOperationResponseType.NoQuoteFoundOrItDoesNotBelongToYou)
                     {
-                        throw new ServiceRequestFailureException(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LAPErrorMessageTNoQuoteFoundOrItDoesNotBelongToYou), ServiceRequestFailureType.NoDataFound);
+                        throw new ServiceRequestFailureException(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LAPErrorMessageTNoQuoteFoundOrItDoesNotBelongToYou), ServiceRequestFailureType.ResourceNotFound);
                     }
                 }
                 return null;
@@ -206,7 +206,7 @@ namespace Belridor.Gulliver.QuantumResi.ChangeOrderDataService
                 revisionData = new OqtQuoteRevisionData()
                 {
                     RevisionId = revisionInfo.RevisionId,
-                    CreatedOn = revisionInfo.RevisionType == RevisionType.Blanket ? DateTime.MinValue : revisionInfo.CreatedOn.Value,
+                    CreatedOn = revisionInfo.RevisionType == RevisionType.BL ? DateTime.MinValue : revisionInfo.CreatedOn.Value,
                     RevisionRID = revisionInfo.RevisionRID,
                     Status = revisionInfo.OrderStatus,
                     RevisionType = revisionInfo.RevisionType,
@@ -229,7 +229,7 @@ namespace Belridor.Gulliver.QuantumResi.ChangeOrderDataService
         {
             // Blanket revisions always get fixed localized name and description texts, ignoring
             // any DesignOption the service sent.
-            if (revisionInfo.RevisionType == RevisionType.Blanket)
+            if (revisionInfo.RevisionType == RevisionType.BL)
             {
                 oqtQuoteRevisionData.DesignOptionName = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LAPBlanketRevisionDisplayName);
                 oqtQuoteRevisionData.DesignOptionDescription = VisualIdManager.GetManager().GetString(I18NStringKey.LAPTooltipForBlanketRevisionDescription);
@@ -244,7 +244,7 @@ namespace Belridor.Gulliver.QuantumResi.ChangeOrderDataService
                     oqtQuoteRevisionData.DesignOptionName = revisionInfo.DesignOption.Name;
                     oqtQuoteRevisionData.DesignOptionDescription = revisionInfo.DesignOption.Description;
                 }
-                else if (revisionInfo.RevisionType == RevisionType.Original || revisionInfo.RevisionType == RevisionType.Revision)
+                else if (revisionInfo.RevisionType == RevisionType.N || revisionInfo.RevisionType == RevisionType.A)
                 {
                     oqtQuoteRevisionData.DesignOptionName = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LAPStandardDesignOptionDisplayName);
                 }

@@ -9,7 +9,6 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System.Collections.Generic;
-using Belridor.Gulliver.UIFramework.WpfCore.Common;
 using Microsoft.Practices.Composite.Events;
 
 namespace Belridor.Gulliver.QuantumResi.Common

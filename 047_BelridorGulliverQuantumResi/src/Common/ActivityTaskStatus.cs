@@ -14,6 +14,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
         Succeeded,
         Failed,
         Cancelled,
-        Warning
+        Warning,
+        // members named by 047, written here; numbers not in the first commit
+        NoStatus = 6
     }
 }

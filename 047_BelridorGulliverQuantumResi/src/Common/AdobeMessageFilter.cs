@@ -6,6 +6,7 @@
  * or an enclosing one. The host is found through the internal adapter control by reflection. The
  * filter acts only once it is registered as an application message filter.
  */
+using Timer = System.Windows.Forms.Timer;
 using System;
 using System.Linq;
 using System.Windows.Forms;

@@ -12,6 +12,7 @@
 namespace Belridor.Gulliver.QuantumResi.Common
 {
 	using System;
+	using System.Collections;
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	using System.IO;
@@ -51,10 +52,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
 	using global::Belridor.Gulliver.UIFramework.WpfCore;
 	using global::Belridor.Gulliver.UIFramework.WpfCore.Events;
 	using global::Belridor.Gulliver.UIFramework.WpfCore.Services;
+	using static global::Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
+	using CollectionChangeEventArgs = global::Belridor.Gulliver.UIFramework.WpfCore.CollectionChangeEventArgs;
+	using User = global::Belridor.Gulliver.Infrastructure.myBelridorService.User;
 	using global::Belridor.Gulliver.UIFramework.WpfCore.Utils;
 	using global::Belridor.Gulliver.CommonWpfControls;
 	using Microsoft.Extensions.Logging;
 	using Belridor.Gulliver.TemplateProjectFramework;
+	using global::Belridor.Gulliver.Infrastructure.Configuration;
 	using Clipboard = global::Belridor.Gulliver.UIFramework.WpfCore.Clipboard;
 
 	/// <summary>
@@ -64,6 +69,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
 	[BelridorLogging]
 	public class ApplicationViewModel : ViewModelBase
 	{
+		private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+		private class LogT { }
 		#region Constants
 		/// <summary>
 		/// Model info ids used in the fixed device sets below. AddDevicesToDeviceBucket resolves
@@ -287,7 +294,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 		private void OnCSDModelChangeCompleted(CSDModelInfoCompletedEventArgs args)
 		{
 			ControlStationDevice csd = args.Device;
-			ModelViewCache.GetModelView<ControlStationDeviceModelView>(csd).UpdateCSDAfterModelInfoChange(csd.ModelInfo, args.OldOpeningType, args.OldFamilyGroupType);
+			ModelViewCache.GetModelView<ControlStationDeviceModelView>(csd).UpdateCSDAfterModelInfoChange(csd.ModelInfo, args.OldOpeningType, args.OldFamilyGroupType, null);
 		}
 
 		/// <summary>
@@ -534,7 +541,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 				{
 					useCurrentAreaSharedScenes = value;
 					RaisePropertyChangedEvent("UseCurrentAreaSharedScenes");
-					UICommunicationEventArgs args = new UICommunicationEventArgs(QuantumResiUICommunicationType.UseCurrentAreaSharedScreenChanged, value: useCurrentAreaSharedScenes);
+					UICommunicationEventArgs args = new UICommunicationEventArgs(QuantumResiUICommunicationType.UseCurrentAreaSharedScreenChanged, data: useCurrentAreaSharedScenes);
 					EventMessenger.PublishUICommunicationEvent(args);
 				}
 			}

@@ -332,7 +332,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     if (!deviceAssignmentDictionary.ContainsKey(processor.AssignedProcessorSystemModelView))
                     {
-                        deviceAssignmentDictionary.Add(processor.AssignedProcessorSystemModelView, processor.AssignedProcessorSystemModelView.GetMasterDeviceList(showProgressBar: true, forceLeapRead: false));
+                        deviceAssignmentDictionary.Add(processor.AssignedProcessorSystemModelView, processor.AssignedProcessorSystemModelView.GetMasterDeviceList(true, false));
                     }
                     var masterDeviceListResult = deviceAssignmentDictionary[processor.AssignedProcessorSystemModelView];
 

@@ -39,6 +39,7 @@ using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Microsoft.Extensions.Logging;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Common
 {
@@ -836,7 +837,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // context. Cut, copy, paste and paste special requests raised elsewhere run through
             // the same methods as the tree's own commands.
             base.ConfigureEventSubscriptions();
-            SubscribeToUICommunicationEvent<UICommunicationEvent>(this.ExpandCollapseStateChanged, UICommunicationType.LeftNavExpandCollapseStateChanged, uiCommunication => uiCommunication.UIContext == this.UIContext);
+            SubscribeToUICommunicationEvent<UICommunicationEvent>(this.ExpandCollapseStateChanged, QuantumResiUICommunicationType.LeftNavExpandCollapseStateChanged, uiCommunication => uiCommunication.UIContext == this.UIContext);
             // Area-to-area drag-drop is handled only when the drop originated in this tree's
             // context.
             SubscribeToEvent<DragDropEvent, DragDropEventArgs, DragDropCommunicationType>(this.OnAreaDropped, DragDropCommunicationType.AreaToAreaDragDrop, args => args.DragDropData.DragDropUIContext == this.UIContext);
@@ -853,7 +854,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             SubscribeToUICommunicationEvent<UICommunicationEvent>(this.ToggleTopExpandCollapseState, QuantumResiUICommunicationType.TopNavExpandCollapseChanged, args => args.UIContext == this.UIContext);
             SubscribeToUICommunicationEvent<UICommunicationEvent>(this.ValidateAllAreas, QuantumResiUICommunicationType.StartAreaValidationForAreaTemplate);
             SubscribeToUICommunicationEvent<UICommunicationEvent>(this.OnProjectModeChange, QuantumResiUICommunicationType.SwitchApplicationView);
-            SubscribeToUICommunicationEvent<UICommunicationEvent>(this.OnContentViewLoaded, QuantumResiUICommunicationType.ContentViewLoaded, isLastSubscriber: true);
+            SubscribeToUICommunicationEvent<UICommunicationEvent>(this.OnContentViewLoaded, QuantumResiUICommunicationType.ContentViewLoaded);
         }
 
         protected override void OnDispose()
@@ -1300,7 +1301,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // Marks a paste as in progress for the whole operation. The finally block clears
                 // the flag on every exit, including the early returns.
                 ProjectModelView.PasteCommandInProgress = true;
-                var dialogResult = DualStateDialogResult.Cancel;
+                var dialogResult = DualStateDialogResult.Close;
                 // Nothing happens unless the application-wide paste check passes and the clipboard
                 // holds an area.
                 if (ApplicationViewModel.Instance.ValidateCanExecutePasteOperation(I18NStringKey.AreaPasteWarningText))
@@ -1362,7 +1363,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             }
                             // For a copy (not cut), isCopy is true, so CanMoveArea skips the room
                             // check for presence detection groups.
-                            if (dialogResult != DualStateDialogResult.Secondary && CanMoveArea(pasteAreaModelView, selectedModelView, !pasteAreaModelView.IsCut[this.UIContext]))
+                            if (dialogResult != DualStateDialogResult.Button2 && CanMoveArea(pasteAreaModelView, selectedModelView, !pasteAreaModelView.IsCut[this.UIContext]))
                             {
                                 try
                                 {
@@ -1711,7 +1712,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // Default options are merged into the clipboard options before they are read. Keys
                 // already set by the user are kept.
                 this.UpdateClipboardWithPreferences();
-                this.ClosePopupView(PopupNames.PasteSpecialUnitLevelPopupView);
+                this.ClosePopupView("PasteSpecialAreaView");
 
                 if (pastingModelView != null)
                 {
@@ -1781,7 +1782,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 }
                 // Closes the paste special popup on the normal path. The early returns above skip
                 // this step.
-                this.ClosePopupView(PopupNames.PasteSpecialAreaPopupView);
+                this.ClosePopupView("PasteSpecialAreaView");
             }
             finally
             {
@@ -1915,7 +1916,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 languageManager.GetString(I18NStringKey.BusinessRuleOptionMoveUp),
                 languageManager.GetString(I18NStringKey.Cancel), CustomDialogIcons.CannotField);
 
-            if (dialogResult == DualStateDialogResult.Primary)
+            if (dialogResult == DualStateDialogResult.Button1)
             {
                 var unresolvedDevices = areaModelView.Area.MoveZoneToItsControllerArea(crossConnectedDevices);
                 if (unresolvedDevices.Any())
@@ -1990,7 +1991,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     {
                         if (device.ControlStationDeviceInfo != null && device.ControlStationDeviceInfo.DeviceType == DeviceType.RD2 && device.LinkNodeModelViewCollection.Count >0 && device.LinkNodeModelViewCollection[0].LinkAssignedTo != null)
                         {
-                            WiredDimmerAssignedLinkInfo info;
+                            WiredDimmerAssignedLinkInfo info = new WiredDimmerAssignedLinkInfo();
                             info.AddressOnLink = device.LinkNodeModelViewCollection[0].AddressOnLink;
                             info.Link = device.LinkNodeModelViewCollection[0].LinkAssignedTo;
                             wiredDimmerAssignedLinkInfo.Add(info);
@@ -2049,11 +2050,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
             else if (areaModelView.GetAllLeafAreas().Any(area => area.SmartLampModelViewCollection.Any(lamp => lamp.IsActivated)) 
                 || areaModelView.GetAllLeafAreas().Any(area => area.DeviceModelViewCollection.Any(device => device.IsActivated && device.PegasusLinkNode != null)))
             {
-                canDelete = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DeleteAreaOnlineDevicesForOneProcessor), languageManager.GetString(I18NStringKey.DeleteButton), CustomDialogProminentButton.Secondary, CustomDialogIcons.Warning) == CustomDialogResults.Primary;
+                canDelete = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DeleteAreaOnlineDevicesForOneProcessor), languageManager.GetString(I18NStringKey.DeleteButton), CustomDialogProminentButton.Second, CustomDialogIcons.Warning) == CustomDialogResults.Primary;
             }
             else if (areaModelView.GetAllLeafAreas().Any(area => area.EnclosureModelViewCollection.Any(enclosure => enclosure.ModelInfo.EnclosureInfo.EnclosureType.IsClearConnectTypeXHub() && enclosure.ProcessorModelViewCollection.Any(processor => processor.NumberOfActivatedDevices > 0))))
             {
-                canDelete = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DeleteAreaConnectBridgeDuplicateConnectionType), languageManager.GetString(I18NStringKey.Delete), CustomDialogProminentButton.Secondary, CustomDialogIcons.Warning) == CustomDialogResults.Primary;
+                canDelete = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DeleteAreaConnectBridgeDuplicateConnectionType), languageManager.GetString(I18NStringKey.Delete), CustomDialogProminentButton.Second, CustomDialogIcons.Warning) == CustomDialogResults.Primary;
             }
             else
             {
@@ -2339,7 +2340,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                 // A default Cancel from the graphical check counts as permission.
                                 // Only an explicit Cancel choice in the floor-change warning stops
                                 // the move.
-                                if (HandleGraphicalInformationDeletion(draggedNode, sibling) != DualStateDialogResult.Secondary && CanMoveArea(draggedNode, sibling.ParentAreaModelView))
+                                if (HandleGraphicalInformationDeletion(draggedNode, sibling) != DualStateDialogResult.Button2 && CanMoveArea(draggedNode, sibling.ParentAreaModelView))
                                 {
                                     sibling.ParentAreaModelView.MoveArea(draggedNode, sibling, isBefore);
                                 }
@@ -2356,7 +2357,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                                                                               VisualIdManager.GetManager().GetString(I18NStringKey.BasedOnTargetPosition),
                                                                                               VisualIdManager.GetManager().GetString(I18NStringKey.Cancel),
                                                                                               CustomDialogIcons.Question, CustomDialogProminentButton.Primary);
-                                if ((choice == TriStateDialogResult.Primary || choice == TriStateDialogResult.Secondary) && HandleGraphicalInformationDeletion(draggedNode, newParent) != DualStateDialogResult.Secondary)
+                                if ((choice == TriStateDialogResult.Primary || choice == TriStateDialogResult.Secondary) && HandleGraphicalInformationDeletion(draggedNode, newParent) != DualStateDialogResult.Button2)
                                 {
                                     if (choice == TriStateDialogResult.Primary && CanMoveArea(draggedNode, newParent))
                                     {
@@ -2372,7 +2373,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             {
                                 // A candidate that already holds non-area children gets no prompt;
                                 // the area is placed beside the drop target.
-                                if (HandleGraphicalInformationDeletion(draggedNode, sibling) != DualStateDialogResult.Secondary && CanMoveArea(draggedNode, sibling.ParentAreaModelView))
+                                if (HandleGraphicalInformationDeletion(draggedNode, sibling) != DualStateDialogResult.Button2 && CanMoveArea(draggedNode, sibling.ParentAreaModelView))
                                 {
                                     sibling.ParentAreaModelView.MoveArea(draggedNode, sibling, isBefore);
                                 }
@@ -2434,7 +2435,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // Prompts only when the dragged area has a default graphical object and would change
             // floor. When no prompt is needed it returns Cancel, which callers treat as
             // permission.
-            DualStateDialogResult result = DualStateDialogResult.Cancel;
+            DualStateDialogResult result = DualStateDialogResult.Close;
             if (draggedNode.Area.DefaultAssignedGraphicalObject != null && IsGraphicalAreaMovingToDifferentFloor(draggedNode.Area, sibling.Area))
             {
                 result = this.MessageDialogService.ShowDualStateMessageBox(VisualIdManager.GetManager().GetString(I18NStringKey.GraphicalInformationDeletionWarningMessage, draggedNode.Area.Name),

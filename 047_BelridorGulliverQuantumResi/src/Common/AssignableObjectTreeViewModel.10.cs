@@ -18,7 +18,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Common;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
 namespace Belridor.Gulliver.QuantumResi.Common

@@ -17,19 +17,13 @@ using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.ConfigDB.EntityCommands.MasterData;
-using Belridor.Gulliver.Infrastructure.ConfigurationManager;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.DataImportExportFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Programming;
-using Belridor.Gulliver.QuantumResi.Properties;
-using Belridor.Gulliver.UIFramework.UnityFramework;
-using Belridor.Gulliver.UIFramework.UIControls;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 
@@ -733,7 +727,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             }
             else
             {
-                displayString = Utilities.GetDisplayParameterStringByDisplayValue(controlType, assignmentCommandType, level);
+                displayString = ControlTypeCommandTypeParameterTypeReference.Instance.GetDisplayParameterStringByDisplayValue(controlType, assignmentCommandType, level);
             }
 
             // The returned object keeps the raw level and command type alongside the text, so it
@@ -779,7 +773,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // gives "75".
             if (assignmentCommandType == AssignmentCommandType.SwitchOnTimer)
             {
-                displayString = Utilities.GetDisplayParameterStringByDisplayValue(controlType, assignmentCommandType, displayValue);
+                displayString = ControlTypeCommandTypeParameterTypeReference.Instance.GetDisplayParameterStringByDisplayValue(controlType, assignmentCommandType, displayValue);
                 return new ParameterValueDisplayObject(displayString, displayValue, assignmentCommandType);
             }
             else

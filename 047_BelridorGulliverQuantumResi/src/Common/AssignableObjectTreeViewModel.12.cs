@@ -14,60 +14,25 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Threading;
-using Belridor.Gulliver.IAPI;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Access;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Configuration.QSido;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.DomainObjectHandlers;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Interface;
-using Belridor.Gulliver.Infrastructure.Threading;
-using Belridor.Gulliver.Infrastructure.UnitConversionFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Utilities.Configuration;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Design.Views;
-using Belridor.Gulliver.DomainObjects.CoreObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common.GroupProgramming;
-using QuantumResi.Design.Common;
-using Belridor.Gulliver.QuantumResi.Common.ErrorCheckingFramework;
-using Belridor.Gulliver.QuantumResi.Common.Mode_NLO;
-using Belridor.Gulliver.QuantumResi.Common.Views;
-using QuantumResi.CommonServices;
-using Belridor.Gulliver.QuantumResi.Common.ErrorCheckingFramework.ModelBasedErrorCheckers;
-using QuantumResi.ProgrammingStateChecker;
-using Belridor.Gulliver.QuantumResi.Common.ErrorCheckingFramework.CustomDialog;
-using Belridor.Gulliver.QuantumResi.Common.OccupancyEditor;
-using Belridor.Gulliver.QuantumResi.ErrorCheckingFramework;
-using Belridor.Gulliver.QuantumResi.Common.Services;
-using Belridor.Gulliver.QuantumResi.I18N;
-using Belridor.Gulliver.QuantumResi.Utilities;
-using Belridor.Gulliver.QuantumResi.Common.Integration;
-using Belridor.Gulliver.QuantumResi.Common.Services.CCT_Offset;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore.Validation;
-using Belridor.Gulliver.QuantumResi.Common.PresetToFadeProgrammer;
-using Belridor.Gulliver.QuantumResi.Common.LightningProgrammer;
-using Belridor.Gulliver.QuantumResi.Common.QED;
-using Belridor.Gulliver.BelridorCloudServices.CrossPlatformQuoter;
-using Belridor.Gulliver.ModelViews.OccupancyEditor;
-using Belridor.Gulliver.OccupancyCore;
-using Belridor.Gulliver.DomainObjects.OccupancyConfiguration;
-using Belridor.Gulliver.QuantumResi.Common.Commands;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.ErrorHandling;
-using Belridor.Gulliver.DaldeVo;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Clipboard = Belridor.Gulliver.UIFramework.WpfCore.Clipboard;
 
 namespace Belridor.Gulliver.QuantumResi.Common
@@ -744,7 +709,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 // The security-mode conflict check runs first. The create-and-delete check runs
                 // only when it passes, because the && operator stops early.
-                if (CheckNewPresetAssignmentConflictsWithSecurityModeAssignment() && CheckIfCanCreateNewPresetAssignmentAndDeleteOld())
+                if (CheckNewPresetAssignmentConflictsWithSecurityModeAssignment(SelectedNode as AssignableObjectModelViewBase) && CheckIfCanCreateNewPresetAssignmentAndDeleteOld(SelectedNode as AssignableObjectModelViewBase))
                 {
                     try
                     {

@@ -11,15 +11,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.CustomTaskLogger.Enums;
-using Belridor.Gulliver.CoreInfrastructure.DeviceAssociation;
-using Belridor.Gulliver.CoreInfrastructure.Enums.Enums;
-using Belridor.Gulliver.CoreInfrastructure.PlatformDeviceDefinition;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.Enums;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.UIFramework.WpfCommands;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 

@@ -284,7 +284,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.OccupantSensingLevelGroup;
                 if (userAction != PresetEditingActionType.CancelChange)
                 {
-                    AssignmentCommand associatedParameter = this.AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.OccupantSensingLevelGroup);
+                    PresetAssignmentModelView associatedParameter = this.AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.OccupantSensingLevelGroup);
                     // A new assignment is added only when the object has none for the
                     // occupant-sensing group, so repeated edits reuse one assignment instead of
                     // adding another each time. Unlike the room-property helper, a null value is
@@ -354,7 +354,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                 if (userAction != PresetEditingActionType.CancelChange)
                 {                  
-                    AssignmentCommand associatedParameter = this.AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.UnoccupantSensingLevelGroup);
+                    PresetAssignmentModelView associatedParameter = this.AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.UnoccupantSensingLevelGroup);
 
                     if (associatedParameter == null)
                     {
@@ -480,7 +480,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     // Transfer switches, shade groups and HVAC groups get the fixed default list
                     // for the Relay, Shade and HVAC control types.
-                    switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Relay));
+                    switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.RELAY));
                 }
                 else if (this.SelectedAssignObjectType == AssignObjectType.ShadeGroup)
                 {
@@ -488,7 +488,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 }
                 else if (this.SelectedAssignObjectType == AssignObjectType.HVACGroup)
                 {
-                    switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.HVAC));
+                    switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Hvac));
                 }
 
                 return switchedLevelParameterValueCollection;

@@ -17,9 +17,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.PCDesigner.Cloud.ViewModels;
-using Belridor.Gulliver.Presentation.UI.Resources;
-using Belridor.Gulliver.Presentation.ViewModels;
 using Belridor.Gulliver.QuantumResi;
 using Belridor.Gulliver.Quote.Common;
 using Belridor.Gulliver.UIFramework;
@@ -143,7 +140,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // Preset Designation level check for any chromaZone in the space.
                 if (selectedArea != null && SelectedAssignObjectType == AssignObjectType.PresetModelView)
                 {
-                    doesAnyChromaZoneExist = selectedArea.AllZoneModelViewList.Any(zone => zone.ObjectType == Belridor.Gulliver.Infrastructure.PersistentObjectField.ObjectType.PCDColorTvZone);
+                    doesAnyChromaZoneExist = selectedArea.AllZoneModelViewList.Any(zone => zone.ObjectType == Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.ChromaZone);
                     return doesAnyChromaZoneExist;
                 }
 
@@ -151,7 +148,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 var selectedZoneLayer = SelectedNode as ZoneLayerModelView;
                 if (selectedZoneLayer != null)
                 {
-                    doesAnyChromaZoneExist = selectedZoneLayer.ZoneCollection.Any(zone => zone.ObjectType == Belridor.Gulliver.Infrastructure.PersistentObjectField.ObjectType.PCDColorTvZone);
+                    doesAnyChromaZoneExist = selectedZoneLayer.ZoneCollection.Any(zone => zone.ObjectType == Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.ChromaZone);
                     return doesAnyChromaZoneExist;
                 }
 

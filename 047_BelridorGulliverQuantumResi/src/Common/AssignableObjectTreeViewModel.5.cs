@@ -16,10 +16,8 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
-using Microsoft.Practices.Composite.Presentation.Commands;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.QuantumResi.Programming;
-using Belridor.Gulliver.AthenaMigration.Services;
 using System.Collections;
 using System.Windows;
 using System.Windows.Data;
@@ -455,7 +453,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 ParameterValueDisplayObject intensityData = this.SelectedBacklightIntensity;
                 if (intensityData != null)
                 {
-                    value = I18NUtilities.ConvertToPercentString(intensityData.DisplayValue, isLoggingRequired: false);
+                    value = I18NUtilities.ConvertToPercentString(intensityData.DisplayValue);
                 }
 
                 return value;
@@ -518,7 +516,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     // Formatted the same way as CurrentBacklightIntensity, with an empty string
                     // when no status intensity is selected.
-                    value = I18NUtilities.ConvertToPercentString(intensityData.DisplayValue, isLoggingRequired: false);
+                    value = I18NUtilities.ConvertToPercentString(intensityData.DisplayValue);
                 }
 
                 return value;

@@ -27,7 +27,6 @@ using Belridor.Gulliver.QuantumResi.Programming;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using DomainObject = Belridor.Gulliver.DomainObjects.DomainObject;
 
 namespace Belridor.Gulliver.QuantumResi.Common
 {

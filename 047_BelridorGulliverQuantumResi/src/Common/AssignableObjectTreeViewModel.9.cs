@@ -14,7 +14,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Microsoft.Practices.Unity;
+using Unity;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -23,7 +23,6 @@ using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.DomainObjects.ReferenceInfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.QuantumResi.Programming;
 using Belridor.Gulliver.QuantumResi.Common.GroupProgramming;
@@ -88,7 +87,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                     isAPresetAssignmentExistingInDescendants = areaModelView.DescendantActiveLeafAreaCount == 0;
                     break;
-                case AssignObjectType.DMXIntegrationZone:
+                case AssignObjectType.DmxIntegrationZone:
 
                     isAPresetAssignmentExistingInDescendants = areaModelView.DescendantActiveDMXIntegrationZoneObjectCount == 0;
                     break;

@@ -10,40 +10,21 @@
  * re-raise their property asynchronously without storing it, so the bound control reads the
  * unchanged model value back.
  */
-using Belridor.Gulliver.Common;
-using Belridor.Gulliver.Common.QuantumResi;
-using Belridor.Gulliver.Common.Services;
-using Belridor.Gulliver.Common.TransparentCaching;
-using Belridor.Gulliver.Common.Utilities;
-using Belridor.Gulliver.Common.ViewModels;
-using Belridor.Gulliver.Common.ViewModels.MessageOnDragView;
 using Belridor.Gulliver.CommonWpfControls;
-using Belridor.Gulliver.CommonWpfControls.Utilities;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.QuantumResi;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.InternalSettings;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.QSResI;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.SystemMenuSystemEventTypes;
 using Belridor.Gulliver.Notifications;
-using Belridor.Gulliver.OnPremSupport;
-using Belridor.Gulliver.QuantumResi.Common.Services;
 using Belridor.Gulliver.QuantumResi.Programming;
-using Belridor.Gulliver.QuantumResi.TecMenuSystemEventTypeViews;
-using Belridor.Gulliver.QuantumResi.UndoRedo;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Behaviors.Selectors;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Filters;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Semantics;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -52,6 +33,7 @@ using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
 using MessageBoxImage = System.Windows.MessageBoxImage;
+using ReferenceInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Common
 {
@@ -595,7 +577,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                 // When editing a shared preset resolves to DontApply, nothing is written. The
                 // async notification then restores the displayed delay.
-                if(GetEditingSharedPresetUserAction(assignableObject) != SharedPresetUserAction.DontApply)
+                if(GetEditingSharedPresetUserAction(assignableObject) != PresetEditingActionType.CancelChange)
                 {
                     // A null value creates no assignment and writes nothing, but the property is
                     // still raised so the field redisplays.

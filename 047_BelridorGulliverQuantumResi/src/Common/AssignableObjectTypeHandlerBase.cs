@@ -943,7 +943,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
                     // Used when the object has no assignment; the default delay comes from the
                     // object's control type and command type.
-                    return GetDefaultValueBasedOnControlTypeAndAssignmentCommandType(assignableObjectModelView.ControlType, assignableObjectModelView.PresetAssignmentCommandType, AssignmentCommandParameterType.DelayTime, usePreference);
+                    return GetDefaultValueBasedOnControlTypeAndAssignmentCommandType(assignableObjectModelView.ControlType, assignableObjectModelView.PresetAssignmentCommandType, AssignmentCommandParameterType.DELAY_TIME, usePreference);
                 }
             }
             else
@@ -1002,7 +1002,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 // The DelayTime branch writes Delay only when the assignment's command parameter
                 // collection contains a delay; otherwise the value is dropped without error.
-                this.UpdateParameterValueOfAssignableObject(assignableObjectModelView, parameterValue, AssignmentCommandParameterType.DelayTime);
+                this.UpdateParameterValueOfAssignableObject(assignableObjectModelView, parameterValue, AssignmentCommandParameterType.DELAY_TIME);
             }
         }
 
@@ -1010,13 +1010,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             // The delay is spread over the area's leaf descendants through the recursive area
             // update.
-            this.UpdateParameterValueForArea(areaModelView, parameterValue, AssignmentCommandParameterType.DelayTime);
+            this.UpdateParameterValueForArea(areaModelView, parameterValue, AssignmentCommandParameterType.DELAY_TIME);
         }
 
         protected virtual void SetDelayValueForZoneLayer(ZoneLayerModelView zoneLayerModelView, int delayValue)
         {
             // Forwards to the zone-layer update hook, which does nothing in the base class.
-            this.UpdateParameterValueForAssignableObjectUsingZoneLayer(zoneLayerModelView, delayValue, AssignmentCommandParameterType.DelayTime);
+            this.UpdateParameterValueForAssignableObjectUsingZoneLayer(zoneLayerModelView, delayValue, AssignmentCommandParameterType.DELAY_TIME);
         }
 
         /// <summary>
@@ -1464,7 +1464,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         // InvalidCastException.
                         assignableObject.AssociatedPresetAssignmentModelView.Fade = (int)value;
                         break;
-                    case AssignmentCommandParameterType.DelayTime:
+                    case AssignmentCommandParameterType.DELAY_TIME:
                         if (assignableObject.AssociatedPresetAssignmentModelView.IsDelayPresentInCommandParameterCollection)
                         {
                             assignableObject.AssociatedPresetAssignmentModelView.Delay = (int)value;
@@ -1766,6 +1766,27 @@ namespace Belridor.Gulliver.QuantumResi.Common
             return listOfAssignableObject;
         }
 
+        /// <summary>
+        /// Base handlers add nothing; each handler adds the objects of its kind that the leaf area holds.
+        /// </summary>
+        protected virtual void GetListOfAllAssignableObjectInLeafAreaInternal(AssignableObjectModelViewBase assignableObjectModelViewBase, ICollection<AssignableObjectModelViewBase> listOfAssignableObject)
+        {
+        }
+
+        /// <summary>
+        /// Base handlers keep the level options; the zone handler sets the enter and exit presets of
+        /// restore commands.
+        /// </summary>
+        public virtual void UpdateLevelOptionsForPresetAssignmentForArea(AreaModelView areaMV, AssignmentCommandParameterType commandType = AssignmentCommandParameterType.Level)
+        {
+        }
+
+        public virtual void UpdateLevelOptionsForEnterAndExitPresetRestoreSettings(PresetAssignmentModelView exitPresetAssignmentMV,
+            Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums.GoToLevelOption levelOptionForExitTab = Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums.GoToLevelOption.RestoreAllSettings,
+            Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums.GoToLevelOption levelOptionForEnterTab = Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums.GoToLevelOption.RestoreAllSettings)
+        {
+        }
+
         public virtual bool IsParentNode(AssignableObjectModelViewBase assignableObject)
         {
             // Only areas count as parents in the base class; GetDelayValue uses this test.
@@ -1969,6 +1990,18 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
+        /// Default of null for handlers that have no room properties.
+        /// </summary>
+        protected virtual ParameterValueDisplayObject GetRoomPropertyParameterSelectedLevelValueInternal(RentableSpaceModelView rentableSpaceModelView, AssignmentCommandParameterType parameterType)
+        {
+            return null;
+        }
+
+        protected virtual void SetRoomPropertyParameterSelectedLevelInternal(AssignableObjectModelViewBase assignableObject, ParameterValueDisplayObject valueToSet)
+        {
+        }
+
+        /// <summary>
         /// Default of an empty list for handlers that have no room properties.
         /// </summary>
         protected virtual ICollection<ParameterValueDisplayObject> GetRoomPropertyParameterLevelValuesInternal(AssignmentCommandParameterType parameterType)
@@ -2062,6 +2095,70 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
         }
 
+        /// <summary>
+        /// Base handlers have no occupancy, NLO or Hyperion selection: the getters below give null
+        /// unless a handler of that kind overrides them.
+        /// </summary>
+        protected virtual ParameterValueDisplayObject GetSelectedOccupiedLevelValueInternal(AssignableObjectModelViewBase assignableObject)
+        {
+            return null;
+        }
+
+        protected virtual ParameterValueDisplayObject GetSelectedOccupiedLevelValueForAreaInternal(AreaModelView area)
+        {
+            return null;
+        }
+
+        protected virtual ParameterValueDisplayObject GetSelectedUnoccupiedLevelValueInternal(AssignableObjectModelViewBase assignableObject)
+        {
+            return null;
+        }
+
+        protected virtual ParameterValueDisplayObject GetSelectedUnoccupiedLevelValueForAreaInternal(AreaModelView area)
+        {
+            return null;
+        }
+
+        protected virtual ParameterValueDisplayObject GetSelectedOccupancyStateInternal(AssignableObjectModelViewBase assignableObject)
+        {
+            return null;
+        }
+
+        protected virtual ParameterValueDisplayObject GetSelectedOccupancyStateForAreaInternal(AreaModelView area)
+        {
+            return null;
+        }
+
+        protected virtual ParameterValueDisplayObject GetSelectedNLOStateInternal(AssignableObjectModelViewBase assignableObject)
+        {
+            return null;
+        }
+
+        protected virtual ParameterValueDisplayObject GetSelectedNLOStateForAreaInternal(AreaModelView area)
+        {
+            return null;
+        }
+
+        protected virtual ParameterValueDisplayObject GetSelectedHyperionStateInternal(AssignableObjectModelViewBase assignableObject)
+        {
+            return null;
+        }
+
+        protected virtual ParameterValueDisplayObject GetSelectedHyperionStateForAreaInternal(AreaModelView area)
+        {
+            return null;
+        }
+
+        protected virtual ParameterValueDisplayObject GetSelectedHyperionModeInternal(AssignableObjectModelViewBase assignableObject)
+        {
+            return null;
+        }
+
+        protected virtual ParameterValueDisplayObject GetSelectedHyperionModeForAreaInternal(AreaModelView area)
+        {
+            return null;
+        }
+
         internal List<ParameterValueDisplayObject> GetOccupiedStateValues(DomainObjectModelViewBase selectNode)
         {
             // The three state-list getters all return the same level list. A node that is not an
@@ -2143,7 +2240,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             return selectedState;
         }
 
-        internal ParameterValueDisplayObject GetSelectedNLOState(object selectedNode)
+        public virtual ParameterValueDisplayObject GetSelectedNLOState(DomainObjectModelViewBase selectedNode)
         {
             ParameterValueDisplayObject selectedState = null;
             var assignableObject = this.GetAssignableObjectForSelectedNode(selectedNode);

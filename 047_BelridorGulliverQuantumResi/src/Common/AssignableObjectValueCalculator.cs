@@ -271,32 +271,32 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 case "Level":
                     {
-                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.level);
+                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.Level);
                         break;
                     }
                 case "Fade":
                     {
-                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.fade);
+                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.Fade);
                         break;
                     }
                 case "Delay":
                     {
-                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.delay);
+                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.Delay);
                         break;
                     }
                 case "SwitchedLevel":
                     {
-                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.switched_level);
+                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.SwitchedLevel);
                         break;
                     }
                 case "ColorSwatchTemplateID":
                     {
-                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.color_swatch_template_id);
+                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.ColorSwatchTemplateID);
                         break;
                     }
                 case "Vibrancy":
                     {
-                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.vibrancy);
+                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.Vibrancy);
                         break;
                     }
                 case "IsAutoVibrancyOn":
@@ -306,7 +306,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
                 case "NaturalShowObjectId":
                     {
-                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.natural_show_id);
+                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.NaturalShowID);
                         break;
                     }
                 case "KaleidoDisplayID":
@@ -316,22 +316,22 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
                 case "WarmDimCurveId":
                     {
-                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.warm_dim_curve_id);
+                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.WarmDimCurveId);
                         break;
                     }
                 case "CIE1931X":
                     {
-                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.cie_1931_x);
+                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.CIE1931X);
                         break;
                     }
                 case "CIE1931Y":
                     {
-                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.cie_1931_y);
+                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.CIE1931Y);
                         break;
                     }
                 case "CCTValue":
                     {
-                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.cct);
+                        zoneLayerModelView.UpdateValueOfParameter(AssignmentCommandParameterType.CCT);
                         break;
                     }
             }
@@ -379,7 +379,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         }
                     case "Level":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.level, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.Level, this.selectedAssignObjectType);
 
                             // A device sensor association also refreshes the level of its
                             // associated HVAC zone. Because this sits inside the area loop, it
@@ -394,32 +394,32 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         }
                     case "Fade":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.fade, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.Fade, this.selectedAssignObjectType);
                             break;
                         }
                     case "Delay":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.delay, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.Delay, this.selectedAssignObjectType);
                             break;
                         }
                     case "HeatSetPoint":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.heat_set_point, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.HeatSetPoint, this.selectedAssignObjectType);
                             break;
                         }
                     case "CoolSetPoint":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.cool_set_point, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.CoolSetPoint, this.selectedAssignObjectType);
                             break;
                         }
                     case "NegativeDeltaValue":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.negative_delta_value, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.NegativeDeltaValue, this.selectedAssignObjectType);
                             break;
                         }
                     case "PositiveDeltaValue":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.positive_delta_value, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.PositiveDeltaValue, this.selectedAssignObjectType);
                             break;
                         }
                     case "HvacScheduleStateValue":
@@ -437,52 +437,52 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         }
                     case "AdjustSetPoints":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.adjust_set_points, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.AdjustSetPoints, this.selectedAssignObjectType);
                             break;
                         }
                     case "Trim":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.trim, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.TRIM, this.selectedAssignObjectType);
                             break;
                         }
                     case "GreenOffset":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.green_offset, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.GreenOffset, this.selectedAssignObjectType);
                             break;
                         }
                     case "LevelOptions":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.level_options, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.LevelOptions, this.selectedAssignObjectType);
                             break;
                         }
                     case "AdjustTarget":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.adjust_target, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.AdjustTarget, this.selectedAssignObjectType);
                             break;
                         }
                     case "TargetSetPoint":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.target_set_point, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.TargetSetPoint, this.selectedAssignObjectType);
                             break;
                         }
                     case "CIE1931X":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.cie_1931_x, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.CIE1931X, this.selectedAssignObjectType);
                             break;
                         }
                     case "CIE1931Y":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.cie_1931_y, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.CIE1931Y, this.selectedAssignObjectType);
                             break;
                         }
                     case "Vibrancy":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.vibrancy, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.Vibrancy, this.selectedAssignObjectType);
                             break;
                         }
                     case "ColorSwatchTemplateID":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.color_swatch_template_id, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.ColorSwatchTemplateID, this.selectedAssignObjectType);
                             break;
                         }
                     case "IsAutoVibrancyOn":
@@ -492,17 +492,17 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         }
                     case "WarmDimCurveId":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.warm_dim_curve_id, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.WarmDimCurveId, this.selectedAssignObjectType);
                             break;
                         }
                     case "NaturalShowObjectId":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.natural_show_id, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.NaturalShowID, this.selectedAssignObjectType);
                             break;
                         }
                     case "CCTValue":
                         {
-                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.cct, this.selectedAssignObjectType);
+                            ancestorArea.UpdateValueForAllAreas(AssignmentCommandParameterType.CCT, this.selectedAssignObjectType);
                             break;
                         }
                     case "KaleidoDisplayID":

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 
 namespace Belridor.Gulliver.QuantumResi.Common
 {
-    public class AutoRefreshProgressBar : ProgressBar
+    public class AutoRefreshProgressBar : System.Windows.Controls.ProgressBar
     {
         protected override void OnMaximumChanged(double oldMaximum, double newMaximum)
         {

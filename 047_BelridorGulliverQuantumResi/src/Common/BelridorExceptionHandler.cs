@@ -25,6 +25,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
     internal static class BelridorExceptionHandler
     {
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         /// <summary>
         /// Compared with the exception's HResult, and only for PDFException or SEHException.

@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 // The confirmation text is chosen by IsMyRoomRFLink.
                 string message = LinkTypeExtensionMethods.IsMyRoomRFLink(selectedLinkModelView.LinkType) ? VisualIdManager.GetManager().GetString(I18NStringKey.R2WRF1Warningtext) : VisualIdManager.GetManager().GetString(I18NStringKey.CCAChannelChanges);
-                if (messageDialogService.ShowYesNo(message) == CustomDialogResults.Yes)
+                if (messageDialogService.ShowYesNo(message, CustomDialogIcons.Question) == CustomDialogResults.Yes)
                 {
                     try
                     {

@@ -5,6 +5,7 @@
  * checks as passed. Failures are reported through the interaction handler and then rethrown to the
  * caller.
  */
+using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.Utilities;
@@ -16,6 +17,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
     [BelridorLogging]
     public class CcxChannelChangeAtDesignTimeStrategy : ICcxChannelChangeStrategy
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private readonly IAppMonitor appMonitor;
 
         public CcxChannelChangeAtDesignTimeStrategy(IAppMonitor appMonitor = null)

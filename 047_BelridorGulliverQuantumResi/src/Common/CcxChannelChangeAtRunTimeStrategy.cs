@@ -5,6 +5,7 @@
  * previous channel back to the link. Exceptions are logged and reported but not rethrown, so
  * callers always receive a status.
  */
+using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.Configuration;
@@ -22,6 +23,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
     [BelridorLogging]
     public class CcxChannelChangeAtRunTimeStrategy : ICcxChannelChangeStrategy
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// Default wait passed to the request handler. Test mode uses 1000 instead.
         /// </summary>

@@ -8,23 +8,14 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.Contracts;
-using Belridor.Gulliver.Infrastructure.Database;
-using Belridor.Gulliver.Infrastructure.EnumerationManager;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.QuantumResi.Common.Constants;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.QuantumResi.Common.Models;
-using Belridor.Gulliver.QuantumResi.Common.SearchResultInteractions;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.UIElements;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.UserControls;
-using Belridor.Gulliver.UIFramework.WpfCore.Views;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections;
@@ -39,6 +30,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
     [BelridorLogging]
     public static class CcxChannelChangeInteractionHandler
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         #region Public
 

@@ -18,9 +18,7 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.UIEnums;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewDescriptors;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;
 using System;
@@ -141,7 +139,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // any other answer leaves the link unchanged.
                 var popUpResult = CcxChannelChangeInteractionHandler.ShowChannelChangeConfirmationPopup(prerequisiteCheckResult.NotRespondingDevices, belridorI18NReader);
 
-                if (popUpResult == DualStateDialogResult.RightOption)
+                if (popUpResult == DualStateDialogResult.Button2)
                 {
                     // The old value is captured before the link takes the new channel, so the
                     // faulted continuation in UpdateChannelAtRuntime can put it back.

@@ -8,6 +8,8 @@
 #region -- Using directives --
 
 using Belridor.Gulliver.CommonServices;
+using ServiceRequestFailureException = Belridor.Gulliver.CommonServices.ServiceRequestFailureException;
+using ServiceRequestFailureType = Belridor.Gulliver.CommonServices.ServiceRequestFailureType;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -27,6 +29,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
     public static class CommonServicesUtilities
     {
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         /// <summary>
         /// Returns the message for a particular execption from a service call. The messages are tailored based on the response

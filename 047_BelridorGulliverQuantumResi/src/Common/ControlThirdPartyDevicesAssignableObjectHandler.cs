@@ -9,7 +9,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Helpers;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

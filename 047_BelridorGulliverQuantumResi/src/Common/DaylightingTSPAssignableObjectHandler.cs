@@ -11,7 +11,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Interfaces.DomainObjectModelViews;
 using System.Collections.Generic;
 using System.Linq;
 namespace Belridor.Gulliver.QuantumResi.Common

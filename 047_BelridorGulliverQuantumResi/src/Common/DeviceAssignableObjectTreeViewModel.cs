@@ -10,6 +10,7 @@
  */
 #region Imports
 
+using PresetType = Belridor.Gulliver.ModelViews.PresetType;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -21,7 +22,7 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Programming;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 
 #endregion
 
@@ -356,7 +357,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 				// unchanged.
 				var assignmentCommand = (level.DisplayObjectCommand == AssignmentCommandType.On ||
 										 level.DisplayObjectCommand == AssignmentCommandType.Off ||
-										 level.DisplayObjectCommand == AssignmentCommandType.GoToLevel) ?
+										 level.DisplayObjectCommand == AssignmentCommandType.GotoLevel) ?
 										AssignmentCommandType.OnWithTimeVariable : level.DisplayObjectCommand;
 
 				goToValueCollection.Add(new ParameterValueDisplayObject(level.DisplayString, level.DisplayValue, assignmentCommand));

@@ -53,6 +53,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// does not clear it, so it keeps the previous device.
         /// </summary>
         private ControlStationDeviceModelView selectedControlStationDevice;
+        public ControlStationDeviceModelView SelectedControlStationDevice => selectedControlStationDevice;
         private KeypadButtonModelView currentKeypadButton;
         /// <summary>
         /// All of the work below runs only when a different button reference arrives;
@@ -300,7 +301,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (_engravingIconTypeValues == null)
                 {
-                    _engravingIconTypeValues = selectedControlStationDevice.ComputeEngravingIconTypeValues();
+                    _engravingIconTypeValues = EngravingViewExtensions.ComputeEngravingIconTypeValues(selectedControlStationDevice);
                 }
 
                 return _engravingIconTypeValues;

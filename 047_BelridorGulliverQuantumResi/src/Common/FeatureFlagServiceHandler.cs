@@ -31,6 +31,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
     internal static class FeatureFlagServiceHandler
     {
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         /// <summary>
         /// Initializes the feature flag service.

@@ -17,9 +17,6 @@ namespace Belridor.Gulliver.QuantumResi.Common
 	using Belridor.Gulliver.PlaceFirst;
 	using Belridor.Gulliver.InfoObjects;
 	using Belridor.Gulliver.QuantumResi;
-	using Belridor.Gulliver.Infrastructure.PresentationMessaging;
-	using Belridor.Gulliver.ModelViews.Quote;
-	using Belridor.Gulliver.InfoObjects.Quote;
 	using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 	using Belridor.Gulliver.DomainObjects;
 

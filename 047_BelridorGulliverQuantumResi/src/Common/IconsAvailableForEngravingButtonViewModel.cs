@@ -14,7 +14,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.EventAggregation;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using System;
@@ -24,7 +23,6 @@ using System.Windows;
 using System.Windows.Input;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Icons;
-using Belridor.Gulliver.QuantumResi.Main.ViewModels;
 
 
 namespace Belridor.Gulliver.QuantumResi.Common

@@ -16,9 +16,6 @@ namespace Belridor.Gulliver.QuantumResi.Common
 	using Belridor.Gulliver.PlaceFirst;
 	using Belridor.Gulliver.InfoObjects;
 	using Belridor.Gulliver.QuantumResi;
-	using Belridor.Gulliver.Infrastructure.PresentationMessaging;
-	using Belridor.Gulliver.ModelViews.Quote;
-	using Belridor.Gulliver.InfoObjects.Quote;
 	using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 	using Belridor.Gulliver.DomainObjects;
 
@@ -32,6 +29,15 @@ namespace Belridor.Gulliver.QuantumResi.Common
         public LightingAreasAssignableObjectHandler()
                 : base(AssignObjectType.LightingAreas)
         {
+        }
+
+        /// <summary>
+        /// Only areas are listed by this handler, and their values come from GetLevelValueCollectionForAreasInternal;
+        /// any other object has no values.
+        /// </summary>
+        protected override ICollection<ParameterValueDisplayObject> GetLevelValueCollectionInternal(AssignableObjectModelViewBase assignableObjectModelView)
+        {
+            return new List<ParameterValueDisplayObject>();
         }
 
         protected override ICollection<ParameterValueDisplayObject> GetLevelValueCollectionForAreasInternal(AreaModelView areaModelView)

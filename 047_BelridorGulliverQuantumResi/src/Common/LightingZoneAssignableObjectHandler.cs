@@ -21,6 +21,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 	using Belridor.Gulliver.Infrastructure.I18N;
 	using Belridor.Gulliver.Infrastructure.Utilities;
 	using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+	using Enums = Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 	using Belridor.Gulliver.ModelViews;
 	using System;
 	using System.Collections.Generic;
@@ -76,8 +77,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
 				// First expects the list to hold a GoTo entry.
 				if (assignableObjectModelView.AssociatedPresetAssignmentModelView.IsDimmerLocalLoad)
 				{
-					updatedLevelValueCollection.Remove(updatedLevelValueCollection.First(x => x.DisplayObjectCommand == AssignmentCommandType.GoTo));
-					updatedLevelValueCollection.Insert(0, new ParameterValueDisplayObject(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.REF_CONTROL_ASSIGNMENT_DIM_TXT), -1, AssignmentCommandType.GoTo));
+					updatedLevelValueCollection.Remove(updatedLevelValueCollection.First(x => x.DisplayObjectCommand == AssignmentCommandType.Goto));
+					updatedLevelValueCollection.Insert(0, new ParameterValueDisplayObject(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.REF_CONTROL_ASSIGNMENT_DIM_TXT), -1, AssignmentCommandType.Goto));
 				}
 			}
 			else
@@ -91,7 +92,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					case ControlType.Lighting:
 						// Lighting choices are the GoTo defaults followed by the Raise defaults;
 						// the list keeps the order of the AddRange calls.
-						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.GoTo));
+						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Goto));
 						updatedLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Raise));
 						if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
 						{
@@ -109,12 +110,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					case ControlType.ColorTemp:
 						// Colour-temperature choices are the GoTo defaults plus the zone's own
 						// ColorTempDisplayParameterValues.
-						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.GoTo));
+						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Goto));
 						updatedLevelValueCollection.AddRange(zoneModelView.ColorTempDisplayParameterValues);
 						break;
 					case ControlType.Switching:
 						// Handle Switching dialog
-						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.GoTo));
+						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Goto));
 						// Switching choices are GoTo then Toggle. PulseOutput follows only under
 						// the product check, for a zone view whose load is not a CCO load type.
 						updatedLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Toggle));
@@ -395,7 +396,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 										// Raise.
 										if (displayValue.DisplayValue == 65280)
 										{
-											zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GoTo;
+											zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.Goto;
 										}
 										else
 										{
@@ -434,7 +435,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					// PreValidationException from these setters leaves this method.
 					zoneCollection.Where(zone => zone.ControlType == ControlType.ColorTemp).ToList().ForEach(zone =>
 					{
-						if (displayValue.DisplayObjectCommand == AssignmentCommandType.GoTo)
+						if (displayValue.DisplayObjectCommand == AssignmentCommandType.Goto)
 						{
 							zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = displayValue.DisplayObjectCommand;
 							zone.AssociatedPresetAssignmentModelView.Level = displayValue.DisplayValue;
@@ -478,14 +479,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
 							{
 								// With no lock or flash involved, a GoTo option is copied as it
 								// is.
-								if (displayValue.DisplayObjectCommand == AssignmentCommandType.GoTo)
+								if (displayValue.DisplayObjectCommand == AssignmentCommandType.Goto)
 								{
 									zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = displayValue.DisplayObjectCommand;
 									zone.AssociatedPresetAssignmentModelView.Level = displayValue.DisplayValue;
 								}
 								else if (displayValue.DisplayObjectCommand == AssignmentCommandType.SetCCTandVibrancy && displayValue.DisplayValue == 65280)
 								{
-									zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GoTo;
+									zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.Goto;
 									zone.AssociatedPresetAssignmentModelView.Level = -1;
 								}
 								else
@@ -494,7 +495,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 									// into Toggle, then sets the level to 0 or 100. A value of 0
 									// or below gives 0 and anything above gives 100: 75 becomes
 									// 100 and -1 becomes 0.
-									if (zone.AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GoTo || zone.AssociatedPresetAssignmentModelView.AssignmentCommandType.IsFlashCommand())
+									if (zone.AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.Goto || zone.AssociatedPresetAssignmentModelView.AssignmentCommandType.IsFlashCommand())
 									{
 										if (zone.ControlType == ControlType.Switching)
 										{
@@ -998,9 +999,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			// GetLevelValueCollectionInternal puts at the top of its list. All other objects use
 			// the base selection.
 			if (associatedPresetAssignmentModelView != null && associatedPresetAssignmentModelView.IsDimmerLocalLoad &&
-				associatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GoTo)
+				associatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.Goto)
 			{
-				return new ParameterValueDisplayObject(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.REF_CONTROL_ASSIGNMENT_DIM_TXT), -1, AssignmentCommandType.GoTo);
+				return new ParameterValueDisplayObject(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.REF_CONTROL_ASSIGNMENT_DIM_TXT), -1, AssignmentCommandType.Goto);
 			}
 
 			return base.GetSelectedLevelValueInternal(assignableObjectModelView);
@@ -1138,7 +1139,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			AreaModelView area = assignableObjectModelViewBase as AreaModelView;
 			if (area != null)
 			{
-				ControlType zoneControlType = AssignObjectTypeToControlType.Instance.AssignObjectTypeToControlTypesDictionary[this.CurrentAssignObjectType];
+				var zoneControlType = AssignObjectTypeToControlType.Instance.AssignObjectTypeToControlTypesDictionary[this.CurrentAssignObjectType];
 
 				List<ZoneModelView> allZones;
 				// For security mode preset, get all dimmed and switched zones. else get all lighting zones..
@@ -1316,7 +1317,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 						}
 
 						// In this case all levels will be the same
-						if (presetAssignment.AssignmentCommandType == AssignmentCommandType.Trim)
+						if (presetAssignment.AssignmentCommandType == AssignmentCommandType.TRIM)
 						{
 							// The trim is converted with an int cast, both for the percent text
 							// and for the value.

@@ -419,7 +419,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 				{
 					// The list is rebuilt from the zone trim defaults plus the new value, so a
 					// custom value merged earlier is dropped when another one is added.
-					var loadShedParameterValueTrimCollection = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ZONE, AssignmentCommandType.SetTrimValue));
+					var loadShedParameterValueTrimCollection = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Zone, AssignmentCommandType.SetTrimValue));
 
 					loadShedParameterValueTrimCollection.Add(valueToAddInCollection);
 					// Sorting keeps the list in the order that the next BinarySearch depends on.
@@ -486,7 +486,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			var nodeMV = this.SelectedNode as AssignableObjectModelViewBase;
 			if (nodeMV is ZoneModelView || nodeMV is AreaModelView)
 			{
-				this.TrimParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ZONE, AssignmentCommandType.SetTrimValue));
+				this.TrimParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Zone, AssignmentCommandType.SetTrimValue));
 			}
 		}
 
@@ -604,7 +604,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 		{
 			// A typed level for a dimmed zone is stored as a SetTrimValue parameter for
 			// ControlType.ZONE through AssignObjectTypeHandler.
-			AssignObjectTypeHandler.SetSelectedLevelValue(this.SelectedNode as AssignableObjectModelViewBase, this.GetParameterValueDisplayObjectForAssignmentCommandType(expectedLevel, AssignmentCommandType.SetTrimValue, ControlType.ZONE));
+			AssignObjectTypeHandler.SetSelectedLevelValue(this.SelectedNode as AssignableObjectModelViewBase, this.GetParameterValueDisplayObjectForAssignmentCommandType(expectedLevel, AssignmentCommandType.SetTrimValue, ControlType.Zone));
 		}
 
 		/// <summary>

@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
     public class PartitionWallAssignableObjectHandler : AssignableObjectTypeHandlerBase
     {
         public PartitionWallAssignableObjectHandler()
-            : base(AssignObjectType.PARTITION_WALL)
+            : base(AssignObjectType.PartitionWall)
         { }
 
         protected override ICollection<ParameterValueDisplayObject> GetLevelValueCollectionInternal(AssignableObjectModelViewBase assignableObjectModelView)
@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
         protected override ICollection<ParameterValueDisplayObject> GetLevelValueCollectionForAreasInternal(AreaModelView areaModelView)
         {
-            return ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.AREA, AssignmentCommandGroup.PARTITIONWALL);
+            return ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.Area, AssignmentCommandGroup.PARTITIONWALL);
         }
 
         protected override void GetListOfAllAssignableObjectInLeafAreaInternal(AssignableObjectModelViewBase assignableObjectModelViewBase, ICollection<AssignableObjectModelViewBase> listOfAssignableObject)
@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // The count drops by the whole collection size, but only walls that pass the
                 // filter below lose their assignment. For example, with three walls of which two
                 // match, the count falls by 3 and two assignments are removed.
-                area.UpdateTheActiveAssignableObjectCount(-area.PartitionWallModelViewCollection.Count, AssignObjectType.PARTITION_WALL);
+                area.UpdateTheActiveAssignableObjectCount(-area.PartitionWallModelViewCollection.Count, AssignObjectType.PartitionWall);
                 foreach (AssignableObjectModelViewBase assignableObjectModelView in area.PartitionWallModelViewCollection)
                 {
                     if (controlTypes.Contains(assignableObjectModelView.ControlType))
@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     var area = partitionWallModelView.AreaModelView;
                     // Links the wall back to the assignment that names it.
                     partitionWallModelView.AssociatedPresetAssignmentModelView = presetAssignmentModelView;
-                    area.UpdateTheActiveAssignableObjectCount(1, AssignObjectType.PARTITION_WALL);
+                    area.UpdateTheActiveAssignableObjectCount(1, AssignObjectType.PartitionWall);
                     // Single throws unless exactly one parameter matches both the stored level and
                     // the command type. A level that is absent from the wall's list, or listed
                     // twice, stops the loop at this point.

@@ -7,7 +7,6 @@
  * the resulting view state. The export and the counts both read that cached list, so the upgrade
  * view event must arrive before the result page, or both see an empty list.
  */
-using Belridor.Gulliver.CoreInfrastructure.Events;
 using Belridor.Gulliver.Infrastructure.FirmwareUpgrade;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -27,6 +26,7 @@ using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 
@@ -659,7 +659,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// </summary>
         private string GetFullName(IPegasusFirmwareUpgradableObject device)
         {
-            if (device.ObjectType == DomainObjectTypeEnum.SmartLampDeviceObject)
+            if (device.ObjectType == ObjectType.SmartLamp)
             {
                 var smartLamp = device as SmartLampModelView;
                 return string.Format("{0} ({1})", smartLamp.EmitterModelView.AssociatedZone.FullPathWithoutAreaWithAngleSeparator, smartLamp.Name);

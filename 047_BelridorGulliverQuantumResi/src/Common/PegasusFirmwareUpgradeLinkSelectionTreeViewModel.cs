@@ -18,13 +18,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 	using System.Windows;
 	using System.Windows.Controls;
 	using System.Windows.Input;
-    using Belridor.Gulliver.InfrastructureInterface.PersistentGroupAccess;
     using Belridor.Gulliver.ModelViews;
-    using Belridor.Gulliver.UICommonServices;
-    using Belridor.Gulliver.UIFramework.IUIFramework;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
-    using Belridor.Gulliver.ModelViews.DeviceProperties;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
 

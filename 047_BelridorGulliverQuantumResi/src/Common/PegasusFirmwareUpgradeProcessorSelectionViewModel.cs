@@ -431,7 +431,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                VisualIdManager.GetManager().GetString(UrcLanguageData.UIN_STR_DEVICE_INTERNET_CONNECTION_STATUS_CAPTION1, notResponding, totalProcessor),
                                VisualIdManager.GetManager().GetString(UrcLanguageData.UIN_STR_DEVICE_INTERNET_CONNECTION_STATUS_CAPTION2),
                                VisualIdManager.GetManager().GetString(UrcLanguageData.UIN_STR_YES),
-                               VisualIdManager.GetManager().GetString(UrcLanguageData.UIN_STR_NO), CustomDialogIcons.Warning) == DualStateDialogResult.Affirmative)
+                               VisualIdManager.GetManager().GetString(UrcLanguageData.UIN_STR_NO), CustomDialogIcons.Warning) == DualStateDialogResult.Button1)
                             {
                                 // Proceeds with every selected processor, including the ones not
                                 // responding, because the map is built from selection only.

@@ -17,11 +17,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             // Each child composer is added to its own region and then named; both calls act on the
             // same instance, so the registered composer carries the view name.
-            AddViewComposerToRegion(Constants.RegionNames.PegasusFirmwareUpgradeLinkSelectionRegion, linkSelectionViewComposer);
-            linkSelectionViewComposer.ViewName = Constants.ViewNames.PegasusFirmwareUpgradeLinkSelectionTreeView;
+            AddViewComposerToRegion(QuantumResiConstants.PegasusFirmwareUpgradeLinkSelectionRegion, linkSelectionViewComposer);
+            linkSelectionViewComposer.ViewName = QuantumResiConstants.PegasusFirmwareUpgradeLinkSelectionTreeView;
 
-            AddViewComposerToRegion(Constants.RegionNames.PegasusFirmwareUpgradeDeviceSelectionRegion, deviceSelectionViewComposer);
-            deviceSelectionViewComposer.ViewName = Constants.ViewNames.PegasusFirmwareUpgradeDeviceSelectionTreeView;
+            AddViewComposerToRegion(QuantumResiConstants.PegasusFirmwareUpgradeDeviceSelectionRegion, deviceSelectionViewComposer);
+            deviceSelectionViewComposer.ViewName = QuantumResiConstants.PegasusFirmwareUpgradeDeviceSelectionTreeView;
         }
     }
 }

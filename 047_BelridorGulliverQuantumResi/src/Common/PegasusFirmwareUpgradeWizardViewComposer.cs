@@ -8,7 +8,6 @@
  */
 using System.Collections.Generic;
 
-using Belridor.Gulliver.Infrastructure.RequestResponse;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.QuantumResi.Common.Wizard;
@@ -39,21 +38,21 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             // This composer is left out of the page array and added to a region instead, so it
             // never counts as a wizard step.
-            upgradeFirmwareViewComposer.ViewName = Constants.ViewNames.ProcessorFirmwareUpgradeView;
-            AddViewComposerToRegion(Constants.RegionNames.ProcessorFirmwareUpgradeRegion, upgradeFirmwareViewComposer);
-            selectFirmwareViewComposer.ViewName = Constants.ViewNames.FirmwareSelectionView;
-            processorSelectionViewComposer.ViewName = Constants.ViewNames.PegasusFirmwareUpgradeProcessorSelectionView;
-            firmwareQueryResultComposer.ViewName = Constants.ViewNames.PegasusFirmwareQueryResultView;
-            pegasusFirmwareUpgradeSelectLinksAndDevicesViewComposer.ViewName = Constants.ViewNames.PegasusFirmwareUpgradeSelectLinksAndDevicesView;
+            upgradeFirmwareViewComposer.ViewName = QuantumResiConstants.ProcessorFirmwareUpgradeView;
+            AddViewComposerToRegion(QuantumResiConstants.ProcessorFirmwareUpgradeRegion, upgradeFirmwareViewComposer);
+            selectFirmwareViewComposer.ViewName = QuantumResiConstants.FirmwareSelectionView;
+            processorSelectionViewComposer.ViewName = QuantumResiConstants.PegasusFirmwareUpgradeProcessorSelectionView;
+            firmwareQueryResultComposer.ViewName = QuantumResiConstants.PegasusFirmwareQueryResultView;
+            pegasusFirmwareUpgradeSelectLinksAndDevicesViewComposer.ViewName = QuantumResiConstants.PegasusFirmwareUpgradeSelectLinksAndDevicesView;
 
             // Each PageInfo pairs a title with a view name set above. The first and last titles
             // are localized strings, while the middle two reuse the view name as their title.
             var pageInfos = new List<PageInfo>
             {
-                new PageInfo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.FirmwareSelectionPageTitle), Constants.ViewNames.FirmwareSelectionView),
-                new PageInfo(Constants.ViewNames.PegasusFirmwareUpgradeProcessorSelectionView, Constants.ViewNames.PegasusFirmwareUpgradeProcessorSelectionView),
-                new PageInfo(Constants.ViewNames.PegasusFirmwareQueryResultView, Constants.ViewNames.PegasusFirmwareQueryResultView),
-                new PageInfo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.SelectLinksAndDeviceStep), Constants.ViewNames.PegasusFirmwareUpgradeSelectLinksAndDevicesView)
+                new PageInfo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.FirmwareSelectionPageTitle), QuantumResiConstants.FirmwareSelectionView),
+                new PageInfo(QuantumResiConstants.PegasusFirmwareUpgradeProcessorSelectionView, QuantumResiConstants.PegasusFirmwareUpgradeProcessorSelectionView),
+                new PageInfo(QuantumResiConstants.PegasusFirmwareQueryResultView, QuantumResiConstants.PegasusFirmwareQueryResultView),
+                new PageInfo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.SelectLinksAndDeviceStep), QuantumResiConstants.PegasusFirmwareUpgradeSelectLinksAndDevicesView)
 			};
 
             // Assigned last, after every view name has been set.

@@ -10,12 +10,11 @@
 using Belridor.Gulliver.Infrastructure.Diagnostics;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.FirmwareUpgrade;
-using Belridor.Gulliver.Infrastructure.FirmwareUpgrade.FirmwareFileDownload;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ProcessorInfo;
 using Belridor.Gulliver.ModelViews;
+using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.QuantumResi.Common.Wizard;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -32,7 +31,6 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.ModelViews.Core;
 
 namespace Belridor.Gulliver.QuantumResi.Common
 {
@@ -583,7 +581,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             if (isUpgradeInProgress && PegasusFirmwareUpgradeViewState == PegasusFirmwareUpgradeViewState.UpgradingDevices)
             {
                 MessageDialogService.ShowWarning(VisualIdManager.GetManager().GetString(I18NStringKey.PegasusFirmwareUpgradeErrorCloseWizardDuringUpgradeProcess),
-                       showCloseButton: true);
+                       hideCloseButton: false);
                 EventMessenger.PublishUICommunicationEvent(new UICommunicationEventArgs(UICommunicationType.ClearModalDialog));
             }
 

@@ -10,6 +10,7 @@
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.ModelViews;
+using PresetType = Belridor.Gulliver.ModelViews.PresetType;
 using System;
 using System.ComponentModel;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
@@ -102,17 +103,17 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 return string.Empty;
             }
             AssignableObjectModelViewBase assignableObjectModelView = modelView.AssignableObjectModelView;
-            if (assignableObjectModelView.ControlType == ControlType.HVACZone)
+            if (assignableObjectModelView.ControlType == ControlType.HvacZone)
             {
                 if (assignableObjectModelView is HVACZoneModelView hvacModelView)
                 {
-                    return PresetAssignmentDisplayParameterConverter.DisplayValue(modelView.HeatSetPoint, modelView.CoolSetPoint, assignableObjectModelView.ControlType, modelView.AdjustSetPoints, modelView.HvacScheduleStateValue, ProjectModelView.GetInstance.TemperatureUnits, modelView.HvacOperatingModeValue, modelView.HvacFanSpeedValue, hvacModelView.AvailableSetPointValueForHVACZones, assignableObjectModelView, modelView.PositiveDeltaValue, modelView.NegativeDeltaValue, modelView.TargetSetPoint, modelView.AdjustDeltaValues, modelView.AdjustTarget, hvacModelView.AssignedFixtureModelView.AvailableOperatingModes);
+                    return PresetAssignmentDisplayParameterConverter.DisplayValue(new object[] { modelView.HeatSetPoint, modelView.CoolSetPoint, assignableObjectModelView.ControlType, modelView.AdjustSetPoints, modelView.HvacScheduleStateValue, ProjectModelView.GetInstance.TemperatureUnits, modelView.HvacOperatingModeValue, modelView.HvacFanSpeedValue, hvacModelView.AvailableSetPointValueForHVACZones, assignableObjectModelView, modelView.PositiveDeltaValue, modelView.NegativeDeltaValue, modelView.TargetSetPoint, modelView.AdjustDeltaValues, modelView.AdjustTarget, hvacModelView.AssignedFixtureModelView.AvailableOperatingModes });
                 }
             }
 
             // Reached for an HVAC zone only when its model view is not an HVACZoneModelView, since
             // that type already returned above.
-            if (assignableObjectModelView.ControlType == ControlType.HVACZone && modelView.AssignmentCommandType == AssignmentCommandType.SetThermostat)
+            if (assignableObjectModelView.ControlType == ControlType.HvacZone && modelView.AssignmentCommandType == AssignmentCommandType.SetThermostat)
             {
                 return stringReader.GetString(I18NStringKey.NoPreset);
             }
@@ -134,7 +135,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                 if (assignableObjectModelView.ControlType == ControlType.VenetianBlind)
                 {
-                    return PresetAssignmentDisplayParameterConverter.DisplayValue(modelView.VenetianBlindAffectedValue, modelView.VenetianAffectedParameterCollection, assignableObjectModelView.ControlType);
+                    return PresetAssignmentDisplayParameterConverter.DisplayValue(new object[] { modelView.VenetianBlindAffectedValue, modelView.VenetianAffectedParameterCollection, assignableObjectModelView.ControlType });
                 }
 
                 return "-";
@@ -146,7 +147,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (assignableObjectModelView.ControlType == ControlType.VenetianBlind)
                 {
-                    return PresetAssignmentDisplayParameterConverter.DisplayValue(modelView.VenetianBlindAffectedValue, modelView.VenetianAffectedParameterCollection, assignableObjectModelView.ControlType);
+                    return PresetAssignmentDisplayParameterConverter.DisplayValue(new object[] { modelView.VenetianBlindAffectedValue, modelView.VenetianAffectedParameterCollection, assignableObjectModelView.ControlType });
                 }
 
                 return "-";
@@ -167,10 +168,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // All remaining cases, including Chroma zones while load shed is being defined, use
             // the general level display, which also takes locked-level data and the view model's
             // UI context.
-            return PresetAssignmentDisplayParameterConverter.DisplayValue(modelView.Level, 
+            return PresetAssignmentDisplayParameterConverter.DisplayValue(new object[] { modelView.Level, 
                 modelView.LevelParameterCollection, assignableObjectModelView.ControlType, modelView.AssignmentCommandType, 
                 assignableObjectModelView, modelView.IsDimmerLocalLoad, modelView.LockedLevel, 
-                modelView.LockedLevelParameterValueCollection, presetAssignmentViewModel.UIContext);
+                modelView.LockedLevelParameterValueCollection, presetAssignmentViewModel.UIContext });
         }
 
         /// <summary>
@@ -273,7 +274,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // HVAC zones show the green offset in the project's temperature unit. Celsius goes
             // through a relative conversion, and any other unit is treated as Fahrenheit and shown
             // unconverted.
-            if (modelView.AssignableObjectModelView.ControlType == ControlType.HVACZone)
+            if (modelView.AssignableObjectModelView.ControlType == ControlType.HvacZone)
             {
                 if (ProjectModelView.GetInstance.TemperatureUnits == TemperatureUnitType.Celsius)
                 {
@@ -291,7 +292,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // through to the no-preset text.
             if (modelView.AssignableObjectModelView is ZoneModelView zoneModelView && zoneModelView.DoesSupportLoadShed)
             {
-                return PresetAssignmentDisplayParameterConverter.DisplayValue(modelView.Trim, modelView.AssignmentCommandType, modelView.AssignableObjectModelView.ControlType);
+                return PresetAssignmentDisplayParameterConverter.DisplayValue(new object[] { modelView.Trim, modelView.AssignmentCommandType, modelView.AssignableObjectModelView.ControlType });
             }
 
             return stringReader.GetString(I18NStringKey.NoPreset);

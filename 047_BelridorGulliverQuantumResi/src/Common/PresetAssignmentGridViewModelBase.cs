@@ -18,6 +18,7 @@ using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
+using PresetType = Belridor.Gulliver.ModelViews.PresetType;
 using Belridor.Gulliver.QuantumResi.Common.GroupProgramming;
 using Belridor.Gulliver.QuantumResi.Programming;
 using Belridor.Gulliver.QuantumResi.Transfer;
@@ -797,7 +798,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             // For example, picking an OccupyWithEvaluate entry on a row whose
                             // IsOccupyWithEvaluate is false stores OccupyWithoutEvaluate.
                             if (SelectedPresetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.OccupyPresetAssignment
-                                && value.DisplayObjectCommand != AssignmentCommandType.GoToLevel)
+                                && value.DisplayObjectCommand != AssignmentCommandType.GotoLevel)
                             {
                                 if (SelectedPresetAssignmentModelView.IsOccupyWithEvaluate == true)
                                 {
@@ -813,7 +814,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                 }
                             }
                             else if (SelectedPresetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.UnoccupyPresetAssignment
-                                && value.DisplayObjectCommand != AssignmentCommandType.GoToLevel)
+                                && value.DisplayObjectCommand != AssignmentCommandType.GotoLevel)
                             {
                                 if (SelectedPresetAssignmentModelView.IsUnoccupyWithEvaluate == true)
                                 {
@@ -843,7 +844,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             // IntensityHelperMethods. When it reports a custom intensity, the
                             // level is left as it was, although the command above has already been
                             // written.
-                            if(!IsCustomIntensity(value.DisplayValue, value.DisplayObjectCommand, SelectedPresetAssignmentModelView.AssignmentControlType))
+                            if(!value.DisplayValue.IsCustomIntensity(value.DisplayObjectCommand, SelectedPresetAssignmentModelView.AssignmentControlType))
                             {
                                 SelectedPresetAssignmentModelView.Level = value.DisplayValue;
                             }
@@ -1047,7 +1048,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // FlashWithOptions rows get 65280; all other rows get UnaffectedLevelValue
                     // (-1). The shade or non-shade path below then turns that number into a level
                     // and a command.
-                    if (displayValue.Trim().Equals(BelridorEnum.GetValueString(AssignmentCommandType.GoToLevel)) ||
+                    if (displayValue.Trim().Equals(BelridorEnum.GetValueString(AssignmentCommandType.GotoLevel)) ||
                         displayValue.Trim().Equals(languageManager.GetString(I18NStringKey.Highlight)))
                     {
                         if (SelectedPresetAssignmentModelView.AssignableObjectModelView.ControlType == ControlType.MotorizedShadeGroup)
@@ -1058,7 +1059,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         {
                             displayValue = UNAFFECTED_GREEN_TRIM_VALUE.ToString();
                         }
-                        else if (SelectedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GoToLevelWithOptions
+                        else if (SelectedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GotoLevelWithOptions
                             || SelectedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.FlashWithOptions)
                         {
                             displayValue = UNAFFECTED_GOTOLEVELWITHOPTIONS_VALUE.ToString();
@@ -1084,7 +1085,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     {
                         if (displayValue.Equals(SelectedLevelValue.DisplayValue.ToString()) && IsFlashAvailableForThisView() && IsEditingAllowedForSharedScene())
                         {
-                            SelectedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GoToLevelWithOptions;
+                            SelectedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GotoLevelWithOptions;
                             SelectedPresetAssignmentModelView.Level = 100;
                         }
                     }
@@ -1783,7 +1784,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     lockedLevelParameterValueCollection.AddRange(
                         ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(
                             SelectedPresetAssignmentModelView.AssignmentControlType,
-                            AssignmentCommandType.GoToLevelWithOptions));
+                            AssignmentCommandType.GotoLevelWithOptions));
                 }
 
                 return lockedLevelParameterValueCollection;
@@ -1825,7 +1826,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                         // Captured before the command is overwritten below, since that write would
                         // hide whether the row started on plain GoToLevel.
-                        bool isPreviousLevel = (SelectedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GoToLevel);
+                        bool isPreviousLevel = (SelectedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GotoLevel);
 
                         //If the command is one of the flash set of commands, we don't want to change the command
                         if (!SelectedPresetAssignmentModelView.AssignmentCommandType.IsFlashCommand())
@@ -2548,7 +2549,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             switch (levelValue)
             {
                 case UnaffectedLevelValue:
-                    SelectedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GoToLevel;
+                    SelectedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GotoLevel;
                     break;
                 case StopLevelValue:
                     SelectedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.StopRunning;
@@ -2567,7 +2568,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     break;
                 // 65280 equals the three UNAFFECTED_* constants.
                 case 65280:
-                    SelectedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GoToLevelWithOptions;
+                    SelectedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GotoLevelWithOptions;
                     break;
                 default:
                     SelectedPresetAssignmentModelView.AssignmentCommandType = DefaultAssignableObjectValues.Instance.GetDefaultCommandType(SelectedPresetAssignmentModelView.AssignableObjectModelView.ControlType);
@@ -2624,7 +2625,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
                     // Single requires exactly one entry with value 0 and the GoToScene command.
                     // Removing it and adding it again moves it to the end of the list.
-                    ParameterValueDisplayObject openData = levelParameterValueCollection.Where(p => p.DisplayValue == 0 && p.DisplayObjectCommand == AssignmentCommandType.GoToScene).Single();
+                    ParameterValueDisplayObject openData = levelParameterValueCollection.Where(p => p.DisplayValue == 0 && p.DisplayObjectCommand == AssignmentCommandType.GotoScene).Single();
                     levelParameterValueCollection.Remove(openData);
                     levelParameterValueCollection.Add(openData);
                 }
@@ -2632,8 +2633,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     // The first GoToLevel entry is replaced by a Highlight entry with value -1,
                     // placed at the top of the list.
-                    levelParameterValueCollection.Remove(levelParameterValueCollection.First(x => x.DisplayObjectCommand == AssignmentCommandType.GoToLevel));
-                    levelParameterValueCollection.Insert(0, new ParameterValueDisplayObject(languageManager.GetString(I18NStringKey.Highlight), UnaffectedLevelValue, AssignmentCommandType.GoToLevel));
+                    levelParameterValueCollection.Remove(levelParameterValueCollection.First(x => x.DisplayObjectCommand == AssignmentCommandType.GotoLevel));
+                    levelParameterValueCollection.Insert(0, new ParameterValueDisplayObject(languageManager.GetString(I18NStringKey.Highlight), UnaffectedLevelValue, AssignmentCommandType.GotoLevel));
                 }
 
                 // Only the first flash entry is removed, which matches the views where
@@ -3242,7 +3243,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // row's command, stopping at 0. For example, from level 5 with entries 0, 1, 2 and
                 // 5, the loop checks 4 and 3 and lands on 2. Areas step down only when the scene
                 // directly below exists.
-                case AssignmentCommandType.GoToScene:
+                case AssignmentCommandType.GotoScene:
                     {
                         previousScene = parameterPresetAssignment.Level - 1;
                         if (selectedEditableSetting == EditableSettingType.Shade &&
@@ -3371,7 +3372,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         return;
                     }
                     break;
-                case AssignmentCommandType.GoToScene:
+                case AssignmentCommandType.GotoScene:
                     {
                         // Shade groups below 30 move to the next scene value if any entry has it,
                         // and otherwise jump straight to 30; for example, from 7 with no entry for

@@ -21,7 +21,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.QuantumResiProcessorFirmwareUpgradeWizard.Common.Models;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Timer = System.Timers.Timer;

@@ -8,6 +8,7 @@
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.QuantumResi.Common.Wizard;
 using Belridor.Gulliver.UIFramework.WpfCore;
+using Belridor.Gulliver.UIFramework.WpfCore.Events;
 
 namespace Belridor.Gulliver.QuantumResi.Common;
 

@@ -6,7 +6,6 @@
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.ProjectUploadToCloud;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.ModalDialog;
 using System.Windows.Input;
 
 namespace Belridor.Gulliver.QuantumResi.Common
@@ -34,18 +33,18 @@ namespace Belridor.Gulliver.QuantumResi.Common
             PlaceIntegrationSyncHelper.Instance.ResetLocalAndCloudData(true);
             // The close comes only after the reset call returns, so the dialog stays open while
             // the reset runs.
-            CloseDialog(DialogName.ProcessorNotRespondingView.ToString());
+            CloseDialog(QuantumResiConstants.ProcessorNotRespondingView.ToString());
         }
 
         private void DeactivateAllProcessors(object obj)
         {
             ProjectModelView.GetInstance.ResetActivationDataForAllDevices(true, false);
-            CloseDialog(DialogName.ProcessorNotRespondingView.ToString());
+            CloseDialog(QuantumResiConstants.ProcessorNotRespondingView.ToString());
         }
 
         private void ClosePopup(object obj)
         {
-            CloseDialog(DialogName.ProcessorNotRespondingView.ToString());
+            CloseDialog(QuantumResiConstants.ProcessorNotRespondingView.ToString());
         }
     }
 }

@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 bool result = false;
 
                 if (this.IsProcessorSelectionValid(this.SelectedDOModelView)
-                    && GulliverConfiguration.Instance.ProductType == ProductType.RadioRa3
+                    && GulliverConfiguration.Instance.ProductType == ProductType.RadioRA3
                     && Project.GetMaximumProcessorsAllowedForRadioRa3() > 1)
                 {
                     if (this.SelectedDOModelView is AreaModelView)
@@ -493,7 +493,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 ControlStation cs = deviceModelViewCollection.First().Device.BelridorParent as ControlStation;
                 // The handler is chosen by the station's object type and the target processor, and
                 // is limited to devices the user has activated.
-                IAutoLinkConnectiontHandler autoLinkConnectiontHandler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(cs.ObjectType, newProcessorModelView.Processor, connectOnlyDevicesActivatedByUser: true);
+                IAutoLinkConnectiontHandler autoLinkConnectiontHandler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(cs.ObjectType, newProcessorModelView.Processor);
 
                 // Feasibility for the whole station is checked before any device is connected, so
                 // a refusal throws before anything has moved.
@@ -528,7 +528,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // or when the zone is already on the target processor.
             if (newProcessorModelView != null && smartLamps != null && smartLamps.Any() && this.GetControllingProcessorFromDevice(chromaZone) != newProcessorModelView.Processor)
             {
-                IAutoLinkConnectiontHandler autoLinkConnectiontHandler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(ObjectType.SmartLamp, newProcessorModelView.Processor, connectOnlyDevicesActivatedByUser: true);
+                IAutoLinkConnectiontHandler autoLinkConnectiontHandler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(ObjectType.SmartLamp, newProcessorModelView.Processor);
 
                 // Chroma zones are checked by load capacity on a compatible link instead of by
                 // group connectability.
@@ -590,7 +590,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // The domain Enclosure is taken from the parent of the first device in the
                 // collection.
                 Enclosure enclosure = deviceModelViewCollection.First().Device.BelridorParent as Enclosure;
-                IAutoLinkConnectiontHandler autoLinkConnectiontHandler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(enclosure.ObjectType, newProcessorModelView.Processor, connectOnlyDevicesActivatedByUser: true);
+                IAutoLinkConnectiontHandler autoLinkConnectiontHandler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(enclosure.ObjectType, newProcessorModelView.Processor);
 
                 // Feasibility for the whole enclosure is checked before any device is connected,
                 // so a refusal throws before anything has moved.
@@ -624,7 +624,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // The handler is chosen from the shade group's own domain object and the target
                 // processor.
                 ShadeGroup shadeGroup = shadeGroupModelView.AssignableObject as ShadeGroup;
-                IAutoLinkConnectiontHandler autoLinkConnectiontHandler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(shadeGroup.ObjectType, newProcessorModelView.Processor, connectOnlyDevicesActivatedByUser: true);
+                IAutoLinkConnectiontHandler autoLinkConnectiontHandler = AutoLinkConnectionHandlerProvider.GetAutoAssignmentHandler(shadeGroup.ObjectType, newProcessorModelView.Processor);
 
                 if (autoLinkConnectiontHandler != null &&
                     autoLinkConnectiontHandler.CanConnectOnLinkAsGroup(shadeGroup))

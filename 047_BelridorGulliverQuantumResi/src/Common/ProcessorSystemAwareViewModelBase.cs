@@ -8,7 +8,6 @@
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.UiFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Common
 {

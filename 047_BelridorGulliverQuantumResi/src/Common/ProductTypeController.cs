@@ -10,7 +10,6 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.FeatureFlagServiceProvider.CommonLib;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -22,7 +21,6 @@ using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.UiFramework;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System;
 using System.Collections.Generic;
@@ -200,7 +198,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			// overridden-systems list then narrows it further: channels giving A, B and C with
 			// overrides B and D leaves only B.
 			availableProductTypes = userManager.GetCurrentUser().AllChannelTypes.GetProductTypes().Intersect(userProductTypes).ToList();
-			var overriddenSystems = Singleton<Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration>.Instance.OverriddenSystems.Distinct();
+			var overriddenSystems = Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.OverriddenSystems.Distinct();
 			if (overriddenSystems.Any())
 			{
 				availableProductTypes = overriddenSystems.Intersect(availableProductTypes).ToList();

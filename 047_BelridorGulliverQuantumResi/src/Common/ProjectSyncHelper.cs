@@ -22,7 +22,6 @@ namespace Belridor.Gulliver.QuantumResi.Common
     using System.Text;
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.CoreInfrastructure.Logging;
-    using Belridor.Gulliver.CoreInfrastructure.Utils;
     using Belridor.Gulliver.DomainObjects;
     using Belridor.Gulliver.DomainObjects.CcxActivation;
     using Belridor.Gulliver.DomainObjects.NetworkFormatter;
@@ -431,16 +430,16 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                 // Accept opens the Windows date and time settings page and stops
                                 // this sync; Reject continues; Cancel stops; any other result
                                 // leaves canContinue true.
-                                if (result == DualStateDialogResult.Accept)
+                                if (result == DualStateDialogResult.Button1)
                                 {
                                     System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ms-settings:dateandtime") { UseShellExecute = true });
                                     canContinue = false;
                                 }
-                                else if (result == DualStateDialogResult.Reject)
+                                else if (result == DualStateDialogResult.Button2)
                                 {
                                     canContinue = true;
                                 }
-                                else if (result == DualStateDialogResult.Cancel)
+                                else if (result == DualStateDialogResult.Close)
                                 {
                                     canContinue = false;
                                 }
@@ -643,7 +642,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     // Saves at once, without a backup, because device or programming changes have
                     // already been written into the project.
-                    Project.SaveProject(createBackupIfRequired: false, saveImmediately: true);
+                    Project.SaveProject(false, true);
                 }
 
 
@@ -680,7 +679,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 // Starts at No, so only an explicit Accept lets the sync go on; closing the dialog
                 // counts as declining.
-                DualStateDialogResult result = DualStateDialogResult.No;
+                DualStateDialogResult result = DualStateDialogResult.Button2;
                 this.ShowDialogMessage(
                    () =>
                    {
@@ -694,7 +693,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         null);
                    });
 
-                canProceedBaseProcess = result == DualStateDialogResult.Accept;
+                canProceedBaseProcess = result == DualStateDialogResult.Button1;
             }
 
             return canProceedBaseProcess;
@@ -1180,11 +1179,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             // despite the errors; only Continue lets it proceed.
                             canProceedBaseProcess = CustomDialogResults.Continue == this.MessageDialogService.ShowContinueCancel(displayMessage,
                                                      stringReaderLegacy.GetString(I18NStringKey.DialogCheckBoxProceedToTransfer),
-                                                     defaultButton: CustomDialogProminentButton.Right, icon: this.dialogPopupIcon, maxWidth: errorDialogWidth);
+                                                     prominentButton: CustomDialogProminentButton.Right, dialogIcon: this.dialogPopupIcon, dialogWidth: errorDialogWidth);
                         }
                         else
                         {
-                            MessageDialogService.ShowError(displayMessage, maxWidth: errorDialogWidth);
+                            MessageDialogService.ShowError(displayMessage, dialogWidth: errorDialogWidth);
                         }
                     });
                     break;
@@ -1197,11 +1196,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
                          if (this.IsSyncRequestedFromTransfer)
                          {
                              canProceedBaseProcess = CustomDialogResults.Continue == this.MessageDialogService.ShowContinueCancel(displayMessage, stringReaderLegacy.GetString(I18NStringKey.DialogCaptionError),
-                                            defaultButton: CustomDialogProminentButton.Right, icon: this.dialogPopupIcon, maxWidth: errorDialogWidth);
+                                            prominentButton: CustomDialogProminentButton.Right, dialogIcon: this.dialogPopupIcon, dialogWidth: errorDialogWidth);
                          }
                          else
                          {
-                             this.MessageDialogService.ShowWarning(displayMessage, maxWidth: errorDialogWidth);
+                             this.MessageDialogService.ShowWarning(displayMessage, dialogWidth: errorDialogWidth);
                          }
                       });
                      break;
@@ -1295,7 +1294,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 // The older-schema message is filled with the processor's schema version and the
                 // version this application expects.
-                displayMessage = this.ProjectSyncStatus.GetValueString(CoreInfrastructure.Singleton<SchemaVersionProvider>.Instance.GetInvalidProcessorSchemaVersion(), CoreInfrastructure.Singleton<SchemaVersionProvider>.Instance.SchemaVersion);
+                displayMessage = BelridorEnum.GetValueString(this.ProjectSyncStatus, CoreInfrastructure.Singleton<SchemaVersionProvider>.Instance.GetInvalidProcessorSchemaVersion(), CoreInfrastructure.Singleton<SchemaVersionProvider>.Instance.SchemaVersion);
             }
             else
             {

@@ -47,8 +47,9 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
+using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using FeatureFlags = Belridor.Gulliver.FeatureFlagServiceProvider;
-using Resources = Belridor.Gulliver.QuantumResi.Properties.Resources;
+using ProcessorDiscoverer = Belridor.Gulliver.Infrastructure.ProcessorInformation.ProcessorDiscoverer;
 
 namespace Belridor.Gulliver.QuantumResi.Common
 {
@@ -402,13 +403,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// Picks one of two support addresses: ProductType.Homeworks gets its own, and every other
+        /// Picks one of two support addresses: ProductType.HomeWorks gets its own, and every other
         /// product type shares the second. The optional prefix makes the result usable as a mailto
         /// link.
         /// </summary>
         internal static string GetSupportEmailAddress(bool includeMailtoPrefix = false)
         {
-            string emailAddress = GulliverConfiguration.Instance.ProductType == ProductType.Homeworks ? "hwsupport@vendor.example" : "systemsupport@vendor.example";
+            string emailAddress = GulliverConfiguration.Instance.ProductType == ProductType.HomeWorks ? "hwsupport@vendor.example" : "systemsupport@vendor.example";
 
             return !includeMailtoPrefix ? emailAddress : "mailto:" + emailAddress;
         }
@@ -433,7 +434,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // unchanged NIC keeps its current connection.
             if (!currentIPAddress.Equals(GulliverConfiguration.Instance.LocalIPAddressForProcessorCommunications))
             {
-                CommunicationHelper.ResetCommunication();
+                ModelViews.CommunicationHelper.ResetCommunication();
             }
 
         }
@@ -682,19 +683,19 @@ namespace Belridor.Gulliver.QuantumResi.Common
             var result = true;
 
             if ((!projectDomainObject.AreELCDsAllowedInProjectPreference.HasValue || projectDomainObject.AreELCDsAllowedInProjectPreference.Value) 
-                && !(bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.ShowWarningForEmergencyPowPakLoadConnection, (PreferenceTypes)PreferenceLevel.ProjectLevel))
+                && !(bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.ShowWarningForEmergencyPowPakLoadConnection, (PreferenceTypes)PreferenceTypes.ProjectLevel))
             {
                 // Only the second button counts as acceptance; any other answer returns false and
                 // leaves the preference unchanged, so the warning appears again next time.
                 result = ServiceLocator.Instance.GetMessageDialogService().ShowAlternateDualStateMessageBox(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Default_3462_34899),
                      BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Default_3521_18617),
-                                     BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Default_9922_13976), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Default_9187_30523), false, 530) == DualStateDialogResult.Result2;
+                                     BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Default_9922_13976), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Default_9187_30523), false, 530) == DualStateDialogResult.Button2;
 
                 if (result)
                 {
                     // Acceptance is stored as a project preference and saved at once, so later
                     // calls skip the dialog and return true.
-                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.ShowWarningForEmergencyPowPakLoadConnection, PreferenceLevel.ProjectLevel, true);
+                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.ShowWarningForEmergencyPowPakLoadConnection, PreferenceTypes.ProjectLevel, true);
                     PreferenceManager.Instance.SaveProjectPreferences();
                 }
             }
@@ -716,7 +717,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     modelInfo.BelridorModelNumberBase),
                     BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Default_11843_34905),
                     BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Default_3462_34885), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Default_3462_34886),
-                    true, 530) == DualStateDialogResult.Result2);
+                    true, 530) == DualStateDialogResult.Button2);
             }
         }
 
@@ -783,7 +784,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 case ProductType.Quantum:
                     url = null;
                     break;
-                case ProductType.Homeworks:
+                case ProductType.HomeWorks:
                     url = HomeworksNetworkingGuide;
                     break;
                 case ProductType.PremierLighting:
@@ -807,7 +808,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             string url;
             switch (GulliverConfiguration.Instance.ProductType)
             {
-                case ProductType.Homeworks:
+                case ProductType.HomeWorks:
                     url = HomeworksQSTroubleshootingGuide;
                     break;
                 case ProductType.AthenaLighting:
@@ -923,6 +924,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// used.
         /// </summary>
         private static ILogger<LogT> Log { get { return BelridorLogging<LogT>.Log; } }
+        private class LogT { }
         
         /// <summary>
         /// Returns true only when the user agreed and a new processor enclosure was added, so the
@@ -958,7 +960,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     Infrastructure.GuiFramework.ClipboardContext.Instance.CopyPasteExceptions.Remove(BusinessRulesErrorCodeEnum.PreAddValidationFailed);
 
                     // Any answer except the second button adds the processor.
-                    if (dialogResult != DualStateDialogResult.Result2)
+                    if (dialogResult != DualStateDialogResult.Button2)
                     {
                         Processor processorAssignedForLatestLink = Project.Fetch().AutoLinkAssigmentManager.LastUsedProcessor;
 
@@ -973,7 +975,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         // on that area's default floor plan.
                         if (enclosure.DefaultAssignedGraphicalObject != null)
                         {
-                            FloorPlan.FloorPlanRenderer.Instance.AddGraphicalItemsOnCanvas(recentProcessorParentArea.DefaultParentFloor, new List<GraphicalObjectBase> { enclosure.DefaultAssignedGraphicalObject });
+                            global::Belridor.Gulliver.FloorPlan.FloorPlanRenderer.Instance.AddGraphicalItemsOnCanvas(recentProcessorParentArea.DefaultParentFloor, new List<GraphicalObjectBase> { enclosure.DefaultAssignedGraphicalObject });
                         }
                         
                         // Announces the new processor so views that show link assignments can
@@ -1299,7 +1301,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// Buckets a duration for reporting: 100 ms steps below 1 s, 1 s steps up to 15 s, then 18
         /// s, 20 s, 30 s, 1 min and 2 min. Bounds are strict, so exactly 1000 ms gives "&lt; 2s".
         /// </summary>
-        internal static  string ConvertTimeIntoTimeRange(double timeTakenInMs)
+        internal static  string ConvertTimeIntoTimeRange(this double timeTakenInMs)
         {
             string timeRange;
 
@@ -1375,7 +1377,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         public static string GetChannelNameForMSIXPackages()
         {
             if (CoreInfrastructureUtilities.IsRunningAsWindowsPackage)
-                return CurrentPackageInfo.Instance.PackageType.GetValueString(true);
+                return BelridorEnum.GetValueString(CurrentPackageInfo.Instance.PackageType, true);
             else
                 return string.Empty;
         }
@@ -1422,8 +1424,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// rules.
         /// </summary>
         internal static (bool, string) CanAreaOccupancyProgrammingDeletedOnAssignment(ControlStationDevice device, OccupancySensor occupancySensor) =>
-             CanAreaOccupancyProgrammingDeletedOnAssignment(device.GetModelView<ControlStationDeviceModelView>(),
-                occupancySensor.GetModelView<OccupancySensorModelView>()
+             CanAreaOccupancyProgrammingDeletedOnAssignment(ModelViewCache.GetModelView<ControlStationDeviceModelView>(device),
+                ModelViewCache.GetModelView<OccupancySensorModelView>(occupancySensor)
             );
 
 
@@ -1457,8 +1459,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// views first.
         /// </summary>
         internal static (bool, string) CanDaylightProgrammingDeletedOnAssignment(ControlStationDevice device, Sensor sensor) =>
-            CanDaylightProgrammingDeletedOnAssignment(device.GetModelView<ControlStationDeviceModelView>(),
-                sensor.GetModelView<SensorModelView>()
+            CanDaylightProgrammingDeletedOnAssignment(ModelViewCache.GetModelView<ControlStationDeviceModelView>(device),
+                ModelViewCache.GetModelView<SensorModelView>(sensor)
             );
 
         #endregion Internal Methods

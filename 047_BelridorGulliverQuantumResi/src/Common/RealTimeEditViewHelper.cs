@@ -155,7 +155,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                        SetRealTimeModeAndPublishEvent();
                                        SetRunTimePropertyForAllPresetAssignments();
                                        break;
-                                   case DeviceResponseStateEnum.NotResponded:
+                                   case DeviceResponseStateEnum.NOT_RESPONDED:
                                    case DeviceResponseStateEnum.Unknown:
                                        PublishRealTimeModeNotEnteredEvent(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.NotEditLiveInProcessorNotResponding));
                                        break;
@@ -308,7 +308,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             return null;
                         }), DispatcherPriority.Background, new object());
                         break;
-                    case DeviceResponseStateEnum.NotResponded:
+                    case DeviceResponseStateEnum.NOT_RESPONDED:
                         List<ProcessorModelView> processors = SelectedProcessorSystem.ProcessorModelViewCollection.ToList();
                         // The warning is published only when no processor in the system is still
                         // responding. For example, with two processors where one stops responding

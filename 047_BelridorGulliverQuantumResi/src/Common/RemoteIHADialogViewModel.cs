@@ -21,7 +21,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.DataManager;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
@@ -1276,7 +1275,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             // Closes only on Yes; any other answer leaves the dialog and its pending request as
             // they are.
-            if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)confirmCloseRemoteIHADialogMessage)) == CustomDialogResults.Yes)
+            if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)confirmCloseRemoteIHADialogMessage), CustomDialogIcons.Question) == CustomDialogResults.Yes)
             {
                 DisposeCommandTimer();
                 ResetGUI();
@@ -1872,13 +1871,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                                     switch (commandType)
                                     {
-                                        case PingLinkDeviceStatusCommand.Status.Offline:
+                                        case PingLinkDeviceStatusCommand.Status.DeviceDidNotRespond:
                                             UtilityFunctions.SetDefaultCursor();
                                             MessageDialogService.ShowError(BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)shadeOfflineErrorMessage));
                                             IsShadeSelectionEnabled = true;
                                             break;
 
-                                        case PingLinkDeviceStatusCommand.Status.Online:
+                                        case PingLinkDeviceStatusCommand.Status.DeviceResponded:
 
                                             IsShadeSelectionEnabled = true;
 

@@ -876,7 +876,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             SubscribeToUICommunicationEvent<UICommunicationEvent>(this.HandleEnterRemoteLimitSetModeSubscription, UICommunicationType.EnterRemoteLimitSetMode);
             // holdMessage is passed as false only for the open request; the other subscriptions
             // use the default.
-            SubscribeToUICommunicationEvent<UICommunicationEvent>(this.HandleOpenRemoteLimitSetDialogSubscription, UICommunicationType.OpenRemoteLimitSetDialog, holdMessage: false);
+            SubscribeToUICommunicationEvent<UICommunicationEvent>(this.HandleOpenRemoteLimitSetDialogSubscription, UICommunicationType.OpenRemoteLimitSetDialog);
             SubscribeToUICommunicationEvent<UICommunicationEvent>(this.HandleDeviceDidNotRespondSubscription, UICommunicationType.DeviceDidNotRespond);
             SubscribeToUICommunicationEvent<UICommunicationEvent>(this.HandlePingDeviceCommandTimeOutSubscription, UICommunicationType.PingDeviceCommandTimeOut);
             SubscribeToUICommunicationEvent<UICommunicationEvent>(HandleRemoteLimitSetModeCommandTimeOutSubscription, UICommunicationType.RemoteLimitSetModeCommandTimeOut);
@@ -2261,7 +2261,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     {
                         switch (responseStatus)
                         {
-                            case PingLinkDeviceStatusCommand.Status.NoResponse:
+                            case PingLinkDeviceStatusCommand.Status.DeviceDidNotRespond:
                                 {
                                     // A shade that did not answer the ping is reported through
                                     // DeviceDidNotRespond, which
@@ -2271,7 +2271,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                     break;
 
                                 }
-                            case PingLinkDeviceStatusCommand.Status.ResponseReceived:
+                            case PingLinkDeviceStatusCommand.Status.DeviceResponded:
                                 {
                                     // A one-shot timer: the constructor gives no period, and
                                     // Change sets a 5000 ms due time with Timeout.Infinite as the

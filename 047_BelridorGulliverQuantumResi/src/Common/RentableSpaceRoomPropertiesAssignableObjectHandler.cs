@@ -12,7 +12,7 @@ using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using static Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 
 namespace Belridor.Gulliver.QuantumResi.Common
 {

@@ -12,6 +12,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
 {
     #region Imports
 
+    using Programming;
+    using Belridor.Gulliver.QuantumResi.Programming;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Linq;
@@ -22,7 +24,6 @@ namespace Belridor.Gulliver.QuantumResi.Common
     using InfoObjects.ReferenceInfo;
     using InfoObjects.ReferenceInfo.Enums;
     using ModelViews;
-    using Programming;
     using UIFramework.WpfCore.Events;
 
     #endregion
@@ -161,7 +162,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                         // When no entry matches, FirstOrDefault gives null and the remove leaves
                         // the collection unchanged.
-                        levelCollection.Remove(levelCollection.FirstOrDefault(p => p.DisplayValue.ToString().IsUnaffectedValue()));
+                        levelCollection.Remove(levelCollection.FirstOrDefault(p => ProgrammingHelper.IsUnaffectedValue(p.DisplayValue.ToString())));
                     }
                 }
 
@@ -191,7 +192,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         levelCollection.Add(this.restoreCommandObject);
                     }
 
-                    levelCollection.Remove(levelCollection.FirstOrDefault(p => p.DisplayValue.ToString().IsUnaffectedValue()));
+                    levelCollection.Remove(levelCollection.FirstOrDefault(p => ProgrammingHelper.IsUnaffectedValue(p.DisplayValue.ToString())));
                 }
 
                 // Every read returns a fresh collection from the helper.

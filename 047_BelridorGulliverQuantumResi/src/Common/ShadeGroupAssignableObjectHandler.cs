@@ -237,7 +237,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     if (areaModelView.DescendantShadeGroupsCollection.Any(
                                                                           assignableObjectModelView =>
                                                                           assignableObjectModelView.ShadeType ==
-                                                                          ShadeType.Sawdust))
+                                                                          ShadeType.SawDust))
                     {
                         modifiedLevelValueForSawDustShade =
                             new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForShadeGroupStateControlType.
@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     if (areaModelView.DescendantShadeGroupsCollection.Any(
                                                                           assignableObjectModelView =>
                                                                           assignableObjectModelView.ShadeType ==
-                                                                          ShadeType.Sawdust))
+                                                                          ShadeType.SawDust))
                     {
                         modifiedLevelValueForSawDustShade =
                             new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForShadeGroupStateControlType.
@@ -278,7 +278,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (shadeGroup.ShadeType == ShadeType.Venetian)
                     UpdateParameterValueOfAssignableObject(shadeGroup, value, assignmentCommandParameterType);
-                else if (shadeGroup.ShadeType == ShadeType.Sawdust)
+                else if (shadeGroup.ShadeType == ShadeType.SawDust)
                     UpdateParameterValueOfAssignableObject(shadeGroup, modifiedLevelValueForSawDustShade,
                                                            assignmentCommandParameterType);
                 else if (assignmentCommandParameterType != AssignmentCommandParameterType.AutoPosition)

@@ -5,7 +5,6 @@
  */
 using Autofac;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Programming;
 using Belridor.Gulliver.UIFramework.WpfCore;

@@ -11,15 +11,12 @@ using System.Linq;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Programming;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.QuantumResi.OpenHub.Import.Mappers;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModelHelper;
 
 namespace Belridor.Gulliver.QuantumResi.Common
 {

@@ -9,8 +9,6 @@
  * describe the most recent download. Outcomes return through the callbacks into the state
  * PrepareSpecSheetForPrinting returns, and through watcher notifications.
  */
-using Belridor.Gulliver.CoreInfrastructure.FileFramework;
-using Belridor.Gulliver.Infrastructure.HttpClientLib;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.Infrastructure.Utilities;
@@ -25,7 +23,6 @@ namespace Belridor.Gulliver.QuantumResi.Common
     using Belridor.Gulliver.Infrastructure.ReportingFramework;
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.DomainObjects.FloorPlan;
-    using Belridor.Gulliver.InfoObjects.FinishConformity;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.DomainObjects.Reports;
@@ -406,7 +403,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
             // The paginator is pointed at the PDF path before the download writes to it, so
             // printing reads the downloaded file.
-            string path = TempFile.GetTempFileName(Belridor.Gulliver.DomainObjects.FloorPlan.FloorPlanExportType.Pdf.GetFileExtension());
+            string path = TempFile.GetTempFileName(Belridor.Gulliver.DomainObjects.FloorPlan.FloorPlanExportType.PDF.GetFileExtension());
             paginator.SetDocumentPath(path);
 
 

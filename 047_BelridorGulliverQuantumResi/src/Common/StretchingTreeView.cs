@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 // The clearing helper works on a list, so the single context menu is wrapped in
                 // one.
-                new List<ContextMenu> { ContextMenu }.ClearContextMenuInternalItems();
+                UtilityFunctions.ClearContextMenuInternalItems(new List<ContextMenu> { ContextMenu });
             }
         }
 

@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                 // Only a Yes result copies the text; any other result just closes the dialog, and
                 // isValid stays false either way.
-                if (this.messageDialogService.LogMessageDialogBox(BelridorI18NReader.GetReader().GetInstance().GetString(I18NLanguageFileKeys.QR20014_0002_Cross_System_ConnectionArror), errorMessages, BelridorI18NReader.GetReader().GetInstance().GetString(I18NLanguageFileKeys.QR20014_0007_Cross_System_ConnectionGroupText), BelridorI18NReader.GetReader().GetInstance().GetString(I18NLanguageFileKeys.PJP0016_OKButton), BelridorI18NReader.GetReader().GetInstance().GetString(I18NLanguageFileKeys.QR20014_0008_Cross_System_CopyToClipboard), CustomDialogIcons.Warning) == DualStateDialogResult.Yes)
+                if (this.messageDialogService.LogMessageDialogBox(BelridorI18NReader.GetReader().GetInstance().GetString(I18NLanguageFileKeys.QR20014_0002_Cross_System_ConnectionArror), errorMessages, BelridorI18NReader.GetReader().GetInstance().GetString(I18NLanguageFileKeys.QR20014_0007_Cross_System_ConnectionGroupText), BelridorI18NReader.GetReader().GetInstance().GetString(I18NLanguageFileKeys.PJP0016_OKButton), BelridorI18NReader.GetReader().GetInstance().GetString(I18NLanguageFileKeys.QR20014_0008_Cross_System_CopyToClipboard), CustomDialogIcons.Warning) == DualStateDialogResult.Button1)
                 {
                     Clipboard.SetText(errorMessages);
                 }

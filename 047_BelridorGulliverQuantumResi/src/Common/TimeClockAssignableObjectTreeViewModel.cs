@@ -14,6 +14,7 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Programming;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Common
 {

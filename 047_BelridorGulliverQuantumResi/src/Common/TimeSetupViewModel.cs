@@ -294,7 +294,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 }
                 else
                 {
-                    return this.TimeType.GetTimeString(this.Hours, this.Minutes);
+                    return this.TimeType.GetTimeString(this.Hours, this.Minutes, null);
                 }
             }
         }
@@ -476,7 +476,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 this.SetLocalTimeProperties((ITimeProvider)sender);
                 this.UpdateLocalProperties();
             }
-            else if (e.PropertyName == nameof(IDataStateInfo.IsDeleted))
+            else if (e.PropertyName == nameof(DomainObjectBase.IsDeleted))
             {
                 // A deleted provider makes the view model unsubscribe, after which it no longer
                 // follows the provider.

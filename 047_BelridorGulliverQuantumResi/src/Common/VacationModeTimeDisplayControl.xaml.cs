@@ -255,7 +255,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 // Formats the current Hours, Minutes and AMPM through the selected type for the
                 // read-only templates.
-                return this.SelectedTimeType.GetTimeSummaryText(this.Hours, this.Minutes, this.AMPM);
+                return TimeSettingCommonFunctions.GetTimeSummaryText(this.SelectedTimeType, this.Hours, this.Minutes, this.AMPM);
             }
         }
 

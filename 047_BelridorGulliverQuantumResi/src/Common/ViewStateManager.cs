@@ -52,9 +52,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
             this.LayerInfoExpandedState.Add(key: LayerType.Dimmers, value: false);
             this.LayerInfoExpandedState.Add(key: LayerType.AddOnGraphicalObjects, value: false);
             //default drawing handler state for area drawing tools on the canvas
-            CurrentAreaDrawingToolCanvasValue = HandlerType.None;
+            CurrentAreaDrawingToolCanvasValue = HandlerType.NONE;
             //default drawing handler state for zone daylighting drawing tools on the canvas
-            CurrentZoneDaylightingToolCanvasValue = HandlerType.None;
+            CurrentZoneDaylightingToolCanvasValue = HandlerType.NONE;
 
             // Default left grid width; ResetViewState writes the same 155.
             this.MainLeftViewGridWidthCanvasValue = 155d;
@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // found or its default object is not a graphical area.
                 if (this.SelectedAreaId > 0)
                 {
-                    Area area = Area.Fetch(areaId: this.SelectedAreaId);
+                    Area area = Area.Fetch(id: this.SelectedAreaId);
                     if (area != null)
                     {
                         GraphicalDomainObjectBase graphicalObject = area.DefaultAssignedGraphicalObject;
@@ -175,7 +175,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 }
                 else if (this.SelectedAreaId > 0)
                 {
-                    Area area = Area.Fetch(areaId: this.SelectedAreaId);
+                    Area area = Area.Fetch(id: this.SelectedAreaId);
                     if (area != null)
                     {
                         GraphicalDomainObjectBase graphicalObject = area.DefaultAssignedGraphicalObject;
@@ -294,13 +294,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 // Yields false when the preference is missing or does not hold a bool; only a
                 // stored true shows the floor.
-                return Singleton<PreferenceManager>.Instance.GetPreferenceValue(preferenceInfoType: PreferenceInfoType.IsShowFloor, preferenceTypes: PreferenceTypes.QuantumPrefs) is bool isShowFloor && isShowFloor;
+                return Singleton<PreferenceManager>.Instance.GetPreferenceValue(infoType: PreferenceInfoType.IsShowFloor, type: PreferenceTypes.QuantumPrefs) is bool isShowFloor && isShowFloor;
             }
             set
             {
                 // The preference is written before the event, so handlers that read ShowFloor see
                 // the new value; the event fires even when the value is unchanged.
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(preferenceInfoType: PreferenceInfoType.IsShowFloor, preferenceTypes: PreferenceTypes.QuantumPrefs, value: value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(infoType: PreferenceInfoType.IsShowFloor, type: PreferenceTypes.QuantumPrefs, prefrenceValue: value);
                 OnPropertyChanged(propertyName: "ShowFloor");
             }
         }
@@ -331,9 +331,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
             this.MainLeftViewGridWidthCanvasValue = 155d;
             //default drawing handler state for area drawing tools on the canvas
-            CurrentAreaDrawingToolCanvasValue = HandlerType.None;
+            CurrentAreaDrawingToolCanvasValue = HandlerType.NONE;
             //default drawing handler state for zone daylighting drawing tools on the canvas
-            CurrentZoneDaylightingToolCanvasValue = HandlerType.None;
+            CurrentZoneDaylightingToolCanvasValue = HandlerType.NONE;
         }
 
         #region INotifyPropetyChanged Members

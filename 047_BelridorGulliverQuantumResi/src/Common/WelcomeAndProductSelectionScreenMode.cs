@@ -14,6 +14,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// Switches to 'Create new project' mode.
         /// </summary>
         CreateNewProjectInPlaces,
-        CreateNewProjectFromFileBased
+        CreateNewProjectFromFileBased,
+        // members named by 047, written here; numbers not in the first commit
+        PlaceFirstWelcomeScreen = 3
     }
 }

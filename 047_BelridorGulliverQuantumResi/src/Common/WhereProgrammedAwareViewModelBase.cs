@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             base.ConfigureCommands();
             // Created after the base commands are configured; both delegates are virtual so
             // subclasses can change what opens and when.
-            this.OpenWhereProgrammedWindowCommand = new DelegateCommand<object>(execute: this.OpenWhereProgrammedWindow, canExecute: this.CanOpenWhereProgrammedWindow);
+            this.OpenWhereProgrammedWindowCommand = new DelegateCommand<object>(executeMethod: this.OpenWhereProgrammedWindow, canExecuteMethod: this.CanOpenWhereProgrammedWindow);
         }
 
         /// <summary>
@@ -53,17 +53,17 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     (presetModelView != null && presetModelView.IsAppliedOnProgramming) ||
                     instance is PresetAssignmentModelView)
                 {
-                    var dialogHandle = this.PrepareDialog(dialogName: "WhereProgrammedView");
+                    var dialogHandle = this.PrepareDialog(key: "WhereProgrammedView");
                     // Published after the dialog is prepared and before it is shown, carrying the
                     // selected item tagged with the WhereProgrammed context.
                     EventMessenger.PublishEvent<WhereProgrammedObjectSelectionEvent<DomainObjectModelViewBase>, UIEventArgs<DomainObjectModelViewBase>>(
-                        args: new UIEventArgs<DomainObjectModelViewBase>(context: QuantumResiUIContext.WhereProgrammed, eventData: instance));
-                    this.ShowViewAsModelessDialog(dialogHandle: dialogHandle, title: languageManager.GetString(key: I18NStringKey.GulliverStrings_WindowTitle_WhereProgrammedAssignableObject));
+                        args: new UIEventArgs<DomainObjectModelViewBase>(uiContext: QuantumResiUIContext.WhereProgrammed, data: instance));
+                    this.ShowViewAsModelessDialog(handle: dialogHandle, title: languageManager.GetString(stringKey: I18NStringKey.GulliverStrings_WindowTitle_WhereProgrammedAssignableObject));
                 }
                 else if (assignable != null || presetModelView != null)
                 {
                     //Display notification when where programmed window launched when assignable object and preset assignment is not programmed
-                    MessageDialogService.ShowError(message: languageManager.GetString(key: I18NStringKey.GulliverStrings_Warning_NotProgrammedWhereProgKeypad), useYesNoButtons: false);
+                    MessageDialogService.ShowError(message: languageManager.GetString(stringKey: I18NStringKey.GulliverStrings_Warning_NotProgrammedWhereProgKeypad));
                 }
             }
         }

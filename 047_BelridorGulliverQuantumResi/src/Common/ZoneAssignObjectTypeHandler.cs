@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // PreValidationException, both values are put back.
                     if (value is ParameterValueDisplayObject integrationDisplayValue)
                     {
-                        listOfZoneMV.Where(zone => zone.ControlType == ControlType.HVAC || zone.ControlType == ControlType.MiscPreset).Select(zone =>
+                        listOfZoneMV.Where(zone => zone.ControlType == ControlType.Hvac || zone.ControlType == ControlType.MiscPreset).Select(zone =>
                         {
                             var backupLevel = zone.AssociatedPresetAssignmentModelView.Level;
                             var backupCommandType = zone.AssociatedPresetAssignmentModelView.AssignmentCommandType;
@@ -222,7 +222,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                                 // other value.
                                                 if (parameterDisplayValue.DisplayValue == 65280)
                                                 {
-                                                    zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GoToLevel;
+                                                    zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GotoLevel;
                                                 }
                                                 else
                                                 {
@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                  // Second pass: ChromaZone zones accept only GoToLevel, taking
                                  // both the command and the display value. The call at the end of
                                  // this branch may overwrite these levels for chroma zones.
-                                 if (parameterDisplayValue.DisplayObjectCommand == AssignmentCommandType.GoToLevel)
+                                 if (parameterDisplayValue.DisplayObjectCommand == AssignmentCommandType.GotoLevel)
                                  {
                                      zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = parameterDisplayValue.DisplayObjectCommand;
                                      zone.AssociatedPresetAssignmentModelView.Level = parameterDisplayValue.DisplayValue;
@@ -298,7 +298,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                                         zone.AssociatedPresetAssignmentModelView.UpdateLevelAccordingToCommandType(parameterDisplayValue.DisplayValue);
                                     }
-                                    else if (parameterDisplayValue.DisplayObjectCommand == AssignmentCommandType.GoToLevel)
+                                    else if (parameterDisplayValue.DisplayObjectCommand == AssignmentCommandType.GotoLevel)
                                     {
                                         zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = parameterDisplayValue.DisplayObjectCommand;
                                         zone.AssociatedPresetAssignmentModelView.Level = parameterDisplayValue.DisplayValue;
@@ -306,7 +306,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                     else if (parameterDisplayValue.DisplayObjectCommand == AssignmentCommandType.GoFBProgPausedState &&
                                         parameterDisplayValue.DisplayValue == 65280)
                                     {
-                                        zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GoToLevel;
+                                        zone.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GotoLevel;
                                         zone.AssociatedPresetAssignmentModelView.Level = -1;
                                     }
                                     else
@@ -315,7 +315,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                         // the go-to-level command of the zone's own control type.
                                         // Note that EloVVariableReplay zones take CCOGoToLevel,
                                         // the same as CCO zones.
-                                        if (zone.AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GoToLevel ||
+                                        if (zone.AssociatedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GotoLevel ||
                                             zone.AssociatedPresetAssignmentModelView.AssignmentCommandType.IsFlashCommand())
                                         {
                                             if (zone.ControlType == ControlType.CCO || zone.ControlType == ControlType.EloVVariableReplay)
@@ -450,7 +450,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                             // The check uses the command saved before this update. A zone that was
                             // on GoToLevel gets level 65280 whatever the new option is.
-                            if (backupCommandtype == AssignmentCommandType.GoToLevel)
+                            if (backupCommandtype == AssignmentCommandType.GotoLevel)
                             {
                                 zone.AssociatedPresetAssignmentModelView.Level = 65280;
                             }
@@ -857,7 +857,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // RestoreDualColorLighting leaves the level untouched; GoToLevel stores 65280,
                     // and any other command stores the display value.
                     if (parameterValueDisplayObject.DisplayObjectCommand != AssignmentCommandType.RestoreDualColorLighting)
-                        zone.AssociatedPresetAssignmentModelView.Level = (parameterValueDisplayObject.DisplayObjectCommand == AssignmentCommandType.GoToLevel ?
+                        zone.AssociatedPresetAssignmentModelView.Level = (parameterValueDisplayObject.DisplayObjectCommand == AssignmentCommandType.GotoLevel ?
                             65280 : parameterValueDisplayObject.DisplayValue);
                 }
                 catch (PreValidationException)

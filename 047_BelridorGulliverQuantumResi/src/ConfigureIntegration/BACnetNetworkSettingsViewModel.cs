@@ -22,13 +22,12 @@ using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System.Threading;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.QuantumResi.Activate.ProcessorTransfer;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.UIFramework.WpfCore.Forms;
 using Belridor.Gulliver.InfoObjects;
 using System.Windows;
 using System.Windows.Threading;
 using Belridor.Gulliver.TemplateProjectFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.QuantumResi.ConfigureIntegration
 {
@@ -104,7 +103,7 @@ namespace Belridor.Gulliver.QuantumResi.ConfigureIntegration
                 // Short-circuits on the license count, and only scans processors when that count
                 // is zero; IPLink enclosures never count.
                 return QuantumLicenseManager.Instance.AthenaProcessorsCount > 0? true:
-                    QuantumLicenseManager.Instance.GetAllProcessors().Any(proc => proc.EnclosureType != ModelInfo.EnclosureType.IPLink && proc.IsMyRoomHydraProcessor());
+                    QuantumLicenseManager.Instance.GetAllProcessors().Any(proc => proc.EnclosureType != InfoObjects.ModelInfo.EnclosureType.IPLink && proc.IsMyRoomHydraProcessor());
             }
         }
 
@@ -851,7 +850,7 @@ namespace Belridor.Gulliver.QuantumResi.ConfigureIntegration
                 // example, with a pending port change, Primary followed by a successful push
                 // clears the records, so closing goes ahead.
                 var dialogResult = PromptApplyOrDiscardChangesMessage();
-                if (dialogResult == DualStateDialogResult.Primary)
+                if (dialogResult == DualStateDialogResult.Button1)
                 {
                     OpenApplyAllSettingsPopup(null);
                     canclose = !IsAnyProcessorEdited();
@@ -878,7 +877,7 @@ namespace Belridor.Gulliver.QuantumResi.ConfigureIntegration
                 string bacnetSettingMessage = languageManager.GetString(i18NStatusMessageKey);
                 // In the mismatch case, Yes opens the apply dialog, but closing goes ahead
                 // whatever the answer.
-                var dialogResult = MessageDialogService.ShowYesNo(bacnetSettingMessage, CustomDialogIcons.Warning, handleCloseBtn: true);
+                var dialogResult = MessageDialogService.ShowYesNo(bacnetSettingMessage, CustomDialogIcons.Warning, hideCloseButton: true);
                 if (dialogResult == CustomDialogResults.Yes)
                 {
                     OpenApplyAllSettingsPopup(null);
@@ -962,7 +961,7 @@ namespace Belridor.Gulliver.QuantumResi.ConfigureIntegration
                 languageManager.GetString(I18NStringKey.BACNetUnsavedBACNetNetworkSettingChangesMessage),
                 languageManager.GetString(I18NStringKey.ProjectTransferRequiredViewCaptionString),
                 languageManager.GetString(I18NStringKey.BACNetApplyBACNetSettingsChanges),
-                languageManager.GetString(I18NStringKey.BACNetDiscardSettingsChanges));
+                languageManager.GetString(I18NStringKey.BACNetDiscardSettingsChanges), CustomDialogIcons.Warning);
         }
 
         /// <summary>

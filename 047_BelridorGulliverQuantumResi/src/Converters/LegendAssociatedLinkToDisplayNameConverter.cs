@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.QuantumResi.Converters
                     {
                         var oblaniaDevice = (DomainDeviceBase)linkNode.BelridorParent;
 
-                        sb.Append(oblaniaDevice.BelridorParent.BelridorParent.Path.FullPathWithoutRootArea);
+                        sb.Append(((ProjectDomainObjectBase)oblaniaDevice.BelridorParent.BelridorParent).Path.FullPathWithoutRootArea);
                         sb.Append(PathProvider.Separator);
                         sb.Append(oblaniaDevice.BelridorParent.Name);
                         // Non-DBI links also get the text for string key 374 with the owner node's

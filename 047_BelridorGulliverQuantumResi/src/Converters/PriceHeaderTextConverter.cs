@@ -10,11 +10,6 @@ using System.Windows.Data;
 
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.ModelViews.Display.Interfaces;
-using Belridor.Gulliver.ModelViews.Extensions;
-using Belridor.Gulliver.QuantumResi.Inventory;
-using Belridor.Gulliver.QuantumResi.LightEdit;
-using Belridor.Gulliver.QuantumResi.LightTune;
 
 namespace Belridor.Gulliver.QuantumResi.Converters
 {

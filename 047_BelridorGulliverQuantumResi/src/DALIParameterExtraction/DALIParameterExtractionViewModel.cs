@@ -26,7 +26,6 @@ using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
-using Belridor.Gulliver.DomainObjects.Import;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;

@@ -13,7 +13,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
     /// <summary>
     /// A ViewComposer is a control that mediates between a View and a ViewModel by creating and managing dependencies.
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.QUANTUM, ProductType.QS, ProductType.QSE })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.Quantum, ProductType.QS, ProductType.QSE })]
     public class AddSensorModeViewComposer : ViewComposer
     {
         #region Constructor

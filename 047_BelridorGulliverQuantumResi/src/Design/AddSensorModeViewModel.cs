@@ -371,12 +371,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                 // Each message is either set or cleared, so a field that passed this time loses
                 // its stale error. A null dictionary leaves both messages unchanged.
-                if (propertyWithErrors.Contains(SensorPropertyValidationName.NAME))
-                    NameError = propertyWithErrors[SensorPropertyValidationName.NAME].ToString();
+                if (propertyWithErrors.Contains(SensorPropertyValidationName.Name))
+                    NameError = propertyWithErrors[SensorPropertyValidationName.Name].ToString();
                 else
                     NameError = null;
-                if (propertyWithErrors.Contains(SensorPropertyValidationName.RANGE))
-                    RangeError = propertyWithErrors[SensorPropertyValidationName.RANGE].ToString();
+                if (propertyWithErrors.Contains(SensorPropertyValidationName.Range))
+                    RangeError = propertyWithErrors[SensorPropertyValidationName.Range].ToString();
                 else
                     RangeError = null;
             }

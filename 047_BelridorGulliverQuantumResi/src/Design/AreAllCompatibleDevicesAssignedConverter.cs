@@ -6,7 +6,6 @@
  * Quantum or MyRoom products, the mixed state also needs some device to be on this very link.
  */
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.UIExtensionService;
 using Belridor.Gulliver.ModelViews;
 using System;
 using System.Collections.Generic;

@@ -1,13 +1,13 @@
 using System.Diagnostics.CodeAnalysis;
 
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Services.Container;
+using Configuration = Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 namespace Belridor.Gulliver.QuantumResi.Design
 {   
     /// <summary>

@@ -480,7 +480,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         ManualControlTemplateSettingModelView manualFunction = SelectedAreaTemplate.ManualControlTemplateSettingModelViewCollection[i];
                         // A button counts as lighting only when all bits of LightingType are set
                         // in its FunctionType flags.
-                        if ((manualFunction.StandAloneQSTemplateButtonGroupInfo.FunctionType & ManualControlFunctionType.LightingType) == ManualControlFunctionType.LightingType)
+                        if ((manualFunction.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction)
                         {
                             manualFunction.Delete();
                         }
@@ -529,7 +529,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         ManualControlTemplateSettingModelView manualFunction = SelectedAreaTemplate.ManualControlTemplateSettingModelViewCollection[i];
                         // A shade button is one whose FunctionType includes all bits of
                         // RaiseLowerRoomType.
-                        if ((manualFunction.StandAloneQSTemplateButtonGroupInfo.FunctionType & ManualControlFunctionType.RaiseLowerRoomType) == ManualControlFunctionType.RaiseLowerRoomType)
+                        if ((manualFunction.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualShadeFunction) == AreaControlFunctionType.ManualShadeFunction)
                         {
                             manualFunction.Delete();
                         }
@@ -1140,7 +1140,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             // A deferred query, evaluated again by each Count and Single below against the
             // template's current buttons.
-            var functionalLightButtons = from function in SelectedAreaTemplate.ManualControlTemplateSettingModelViewCollection where (function.StandAloneQSTemplateButtonGroupInfo.FunctionType & ManualControlFunctionType.LightingType) == ManualControlFunctionType.LightingType select function;
+            var functionalLightButtons = from function in SelectedAreaTemplate.ManualControlTemplateSettingModelViewCollection where (function.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualLightFunction) == AreaControlFunctionType.ManualLightFunction select function;
             // One lighting button: its description is selected and appended if it is not among the
             // common ones. Example: a lone custom button adds its own text at the end.
             if (functionalLightButtons.Count() == 1)
@@ -1195,7 +1195,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             this.mostCommonShadeFunctions.Insert(0, ManualFunction_None);
 
             // Shade buttons are those whose FunctionType includes all bits of RaiseLowerRoomType.
-            var functionalShadeButtons = from function in SelectedAreaTemplate.ManualControlTemplateSettingModelViewCollection where (function.StandAloneQSTemplateButtonGroupInfo.FunctionType & ManualControlFunctionType.RaiseLowerRoomType) == ManualControlFunctionType.RaiseLowerRoomType select function;
+            var functionalShadeButtons = from function in SelectedAreaTemplate.ManualControlTemplateSettingModelViewCollection where (function.StandAloneQSTemplateButtonGroupInfo.FunctionType & AreaControlFunctionType.ManualShadeFunction) == AreaControlFunctionType.ManualShadeFunction select function;
             // More than one shade button selects the appended "mixed" entry.
             if (functionalShadeButtons.Count() > 1)
             {
@@ -1241,7 +1241,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // in the dialog.
             if (SelectedAreaTemplate.IsDirty)
             {
-                if (MessageDialogService.ShowOkCancel(languageManager.GetString(19969), CustomDialogIcons.Confirmation, languageManager.GetString(13984)) == CustomDialogResults.Ok)
+                if (MessageDialogService.ShowOkCancel(languageManager.GetString(19969), CustomDialogIcons.Confirmation, languageManager.GetString(13984)) == CustomDialogResults.OK)
                 {
                     return true;
                 }

@@ -10,7 +10,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework;
-using Belridor.Gulliver.UIFramework.WpfCore.Navigation;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

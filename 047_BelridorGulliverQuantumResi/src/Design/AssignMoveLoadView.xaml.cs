@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.QuantumResi.UI;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;

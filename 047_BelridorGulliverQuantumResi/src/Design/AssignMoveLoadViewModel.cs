@@ -26,6 +26,7 @@ using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
+using Clipboard = Belridor.Gulliver.UIFramework.WpfCore.Clipboard;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -3,7 +3,6 @@
  * communications link, is selected in the link-assignment context, and returns them as a list
  * sorted by OrderOnCommunicationLink.
  */
-using Belridor.Gulliver.Infrastructure.UIExtensionService;
 using Belridor.Gulliver.ModelViews;
 using System;
 using System.Linq;

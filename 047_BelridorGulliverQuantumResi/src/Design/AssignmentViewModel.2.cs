@@ -18,7 +18,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.ExceptionHandling;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -27,15 +26,10 @@ using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Validation;
 using Belridor.Gulliver.QuantumResi;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Design.I18N;
-using Belridor.Gulliver.QuantumResi.Services.Core;
-using Belridor.Gulliver.QuantumResi.ModelViews;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.UIFramework.Services;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.QuantumResi.Architecture;
 using Belridor.Gulliver.CoreInfrastructure;
 
 namespace Belridor.Gulliver.QuantumResi.Design

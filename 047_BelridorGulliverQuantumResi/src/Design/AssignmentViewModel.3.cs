@@ -13,31 +13,18 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Belridor.Gulliver.ApplicationViews.ViewModels.Design;
-using Belridor.Gulliver.ApplicationViews.ViewModels.Evaluate;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.ControlProcessor;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Evaluate;
-using Belridor.Gulliver.Infrastructure.Model;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Common.Converter;
-using Belridor.Gulliver.QuantumResi.Localization.Properties;
-using Belridor.Gulliver.QuantumResi.Localization.Taggers;
-using Belridor.Gulliver.QuantumResi.Solutioning.Helpers;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.Infrastructure.ControlProcessor.Component.Monitoring;
 using Belridor.Gulliver.ModelViews.Interfaces;
-using Belridor.Gulliver.QuantumResi.Design.ConfigureButtons;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.ConfigureButtons;
-using Belridor.Gulliver.UIFramework.WpfCore.MVVM;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -498,7 +485,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                                 // Zone targets and zone-control UI rows get the zone itself.
                                 // Controller and link rows get the zone's last zonable item.
-                                if (TargetAssignmentType == AssignmentTypeEnum.zones)
+                                if (TargetAssignmentType == AssignmentTypeEnum.Zones)
                                     Assign(gweNewZone);
                                 else if (selectedRow is SwitchLegControllerModelView || selectedRow is LinkModelView)
                                     Assign(gweNewZone.AssociatedZonableModelViewCollection.Last());

@@ -22,7 +22,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.CommonBehavior;
 using System.Collections;
 using System.Collections.Concurrent;
 
@@ -301,7 +300,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // the search matches any LightBarSlim fixture regardless of loadType.
             if (createLightBarSlimFxiture)
             {
-                voltage = VoltageTypes.V277;
+                voltage = VoltageTypes.v277;
                 fixture = ProjectModelView.FixtureModelViewCollection.FirstOrDefault(fix =>
                     fix.FixtureProductType == Gulliver.Infrastructure.DomainObjectFramework.SmartLampFixtureType.LightBarSlim);
             }

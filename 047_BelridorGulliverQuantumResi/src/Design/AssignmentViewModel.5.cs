@@ -13,21 +13,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CommonWpfControls.NavigationTree;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.UIFramework.Localization;
-using Belridor.Gulliver.UIFramework.WpfCore.InfoUpdates;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews.Collections;
-using Belridor.Gulliver.ModelViews.QsysFrameworkModelView;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Constants;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.CoreInfrastructure.Events;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

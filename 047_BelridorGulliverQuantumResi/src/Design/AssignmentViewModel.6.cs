@@ -18,14 +18,12 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.ModelViews.Design;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Data;
-using UIControls.ModelViews.Common;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -17,14 +17,11 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Actions;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Dialog.Wizards;
-using Belridor.Gulliver.QuantumResi.UI.Common;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.QuantumResi.Design
@@ -234,7 +231,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
 
                         break;
-                    case ObjectType.Thermostat:
+                    case ObjectType.THERMOSTAT:
 
                         // Items with object type value 211 are cast to HVACZoneModelView. Unless
                         // the parent control station type passes the thermostat check below, they

@@ -20,11 +20,11 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
+using PNLKits = Belridor.Gulliver.InfoObjects.ModelInfo.ModelAppearanceType.PNLKits;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

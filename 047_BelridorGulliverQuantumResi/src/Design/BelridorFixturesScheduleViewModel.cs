@@ -12,17 +12,14 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.CoreFramework.DomainFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using DelegateCommand = Belridor.Gulliver.UIFramework.WpfCore.Commands.DelegateCommand;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -45,12 +42,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
         protected override void ConfigureCommands()
         {
             base.ConfigureCommands();
-            BelridorFixturePropertyModifiedCommand = new Belridor.Gulliver.UIFramework.WpfCore.Commands.DelegateCommand<DataGridCellArgs>(BelridorFixturePropertyModified);
-            AddNewBelridorFixtureCommand = new Belridor.Gulliver.UIFramework.WpfCore.Commands.DelegateCommand<Object>(AddNewBelridorFixture);
+            BelridorFixturePropertyModifiedCommand = new Belridor.Gulliver.UIFramework.WpfCore.DelegateCommand<DataGridCellArgs>(BelridorFixturePropertyModified);
+            AddNewBelridorFixtureCommand = new Belridor.Gulliver.UIFramework.WpfCore.DelegateCommand<Object>(AddNewBelridorFixture);
             AddPropertyChangeListener(ProjectModelView.BelridorFixtureModelViewCollection, BelridorFixtureModelViewCollection_PropertyChanged);
             // Delete is enabled only through CanDeleteBelridorFixture, which needs a current
             // selection and a BelridorFixtureModelView as the command parameter.
-            DeleteBelridorFixtureCommand = new Belridor.Gulliver.UIFramework.WpfCore.Commands.DelegateCommand<Object>(DeleteFixture, CanDeleteBelridorFixture);
+            DeleteBelridorFixtureCommand = new Belridor.Gulliver.UIFramework.WpfCore.DelegateCommand<Object>(DeleteFixture, CanDeleteBelridorFixture);
         }
         /// <summary>
         /// Finds the row position by casting the collection of values to

@@ -101,7 +101,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private string GetFirstButtonGroupOrientation(ControlStationDeviceType controlStationDeviceType)
         {
             string buttonGroupNumber = string.Empty;
-            if (controlStationDeviceType == ControlStationDeviceType.PICO) //PICO ETCH is reversed with respect to UP DOWN
+            if (controlStationDeviceType == ControlStationDeviceType.Pico) //PICO ETCH is reversed with respect to UP DOWN
             {
                 buttonGroupNumber =
                     i18NManager.GetString(I18NStringKey.PICOButtonGroup);
@@ -116,7 +116,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private string GetSecondButtonGroupOrientation(ControlStationDeviceType controlStationDeviceType)
         {
             string buttonGroupNumber = string.Empty;
-            if (controlStationDeviceType == ControlStationDeviceType.PICO) //PICO ETCH is reversed with respect to UP DOWN
+            if (controlStationDeviceType == ControlStationDeviceType.Pico) //PICO ETCH is reversed with respect to UP DOWN
             {
                 // Unlike the other lookups, this PICO string comes from VisualIdManager rather
                 // than the cached i18N reader.

@@ -20,9 +20,12 @@ using Belridor.Services.Core.LAPFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
-    [BelridorLogging<LogT>]
+    [BelridorLogging]
     public static partial class CcxChannelChangeStrategyFactory
     {
+        private static ILogger Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         public static async Task<ICcxChannelChangeStrategy> GetStrategyAsync(PegasusLink pegasusLink, IAppMonitor appMonitor = null)
         {
             // The parent of the link's owner node must be a Processor; anything else, null

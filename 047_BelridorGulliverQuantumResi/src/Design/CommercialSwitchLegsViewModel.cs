@@ -20,8 +20,6 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LightingFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -38,6 +36,7 @@ using System.Resources;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
+using Preferences = Belridor.Gulliver.DomainObjects.Preferences;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -915,7 +914,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // flag for this UIContext, and only then are both paste commands asked to re-query
             // CanExecute, which reads IsCut through CanPasteSwitchLegGroup.
             Singleton<UIFramework.WpfCore.Clipboard>.Instance.SetData(switchLegGroupModelView, this.UIContext);
-            ClipboardContext.Instance.Options.Add(Preferences.PasteTypes.Switchleggroup, true);
+            ClipboardContext.Instance.Options.Add(Preferences.PasteTypes.SwitchLegGroup, true);
             switchLegGroupModelView.IsCut[this.UIContext] = isCutOperation;
             RaiseCanExecuteChanged<object>(PasteFixtureAssignmentUICommand);
             RaiseCanExecuteChanged<object>(PasteCommand);
@@ -1299,10 +1298,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 ZoneModelView associatedZone = null;
                 try
                 {
-                    ClipboardContext.Instance.Options.Remove(Preferences.PasteTypes.Switchleg);
-                    if (!ClipboardContext.Instance.Options.Keys.Contains(Preferences.PasteTypes.Switchleggroup))
+                    ClipboardContext.Instance.Options.Remove(Preferences.PasteTypes.SwitchLeg);
+                    if (!ClipboardContext.Instance.Options.Keys.Contains(Preferences.PasteTypes.SwitchLegGroup))
                     {
-                        ClipboardContext.Instance.Options.Add(Preferences.PasteTypes.Switchleggroup, true);
+                        ClipboardContext.Instance.Options.Add(Preferences.PasteTypes.SwitchLegGroup, true);
                     }
                     SwitchLegGroupModelView switchLegGroup = areaModelView.PasteSwitchLegGroup(switchLegToPaste.AssociatedSwitchLegGroupModelViews.First());
                     if (switchLegToPaste.LoadType.DoesLoadTypeSupportZoning())

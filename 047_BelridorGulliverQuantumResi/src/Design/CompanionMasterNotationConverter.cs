@@ -11,7 +11,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Data;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.I18N.MarkupExtensions;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

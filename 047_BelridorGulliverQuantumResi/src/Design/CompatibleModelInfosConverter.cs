@@ -184,7 +184,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 case FamilyType.DirectPlugInDimmerVcrb:
                 case FamilyType.SunnataSolo:
-                case FamilyType.Tabletop:
+                case FamilyType.TableTop:
                 case FamilyType.Satellite:
                 case FamilyType.SunnataKeypad:
                 case FamilyType.RadioRa3Solo:

@@ -5,9 +5,7 @@
 using System.Windows.Controls;
 
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.QuantumResi.Design.Properties;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.QuantumResi.Programming.Designer.Tools;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -37,6 +37,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
     using System.Windows.Input;
 
     using CollectionChangeEventArgs = Belridor.Gulliver.UIFramework.WpfCore.CollectionChangeEventArgs;
+    using ColorFinish = Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish;
 
     /// <summary>
     /// View Model that is responsible for control station color and faceplate
@@ -1308,7 +1309,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // Without faceplate groups, the color is stored as the user preference for
                         // the first device's type. Types that map to UNKNOWN store nothing.
                         PreferenceInfoType devicePreferenceInfoType = Project.GetDevicePreferenceType(this.SelectedControlStation.DeviceModelViewCollection[0].ControlStationDeviceInfo.ControlStationDeviceType);
-                        if (devicePreferenceInfoType != PreferenceInfoType.UNKNOWN)
+                        if (devicePreferenceInfoType != PreferenceInfoType.Unknown)
                         {
                             Singleton<PreferenceManager>.Instance.SetPreferenceValue(
                             devicePreferenceInfoType, PreferenceTypes.User, this.SelectedControlStation.ColorInfo);

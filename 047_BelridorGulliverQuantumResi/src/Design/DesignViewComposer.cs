@@ -7,7 +7,6 @@
  */
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.AppEventMessenger;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
@@ -16,6 +15,7 @@ using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.QuantumResi.Programming;
+using Belridor.Gulliver.QuantumResi.Design;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // Radiora3 projects start on DefineLoads and all other products on DefineControls;
             // this value is used only when the view state manager has no selection.
-            SelectedTab = GulliverConfiguration.Instance.ProductType == ProductType.Radiora3 ?  DesignAction.DefineLoads : DesignAction.DefineControls;
+            SelectedTab = GulliverConfiguration.Instance.ProductType == ProductType.RadioRA3 ?  DesignAction.DefineLoads : DesignAction.DefineControls;
 
             // These region names must match the RegionName values in DesignView.xaml.
             RegisterTabbedRegion("ConfigurationRegion", ConfigureConfigurationRegion);

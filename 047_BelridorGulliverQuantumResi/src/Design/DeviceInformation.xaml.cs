@@ -6,17 +6,13 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ProjectManagement;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.UIFramework.Common;
-using Belridor.Gulliver.UIFramework.Plugin;
 using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.Quote.Common;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.Messaging;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -9,10 +9,8 @@
  */
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.InfoObjects.DeviceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Resources;
 using Belridor.Gulliver.RealisticControls;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
@@ -27,6 +25,8 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Controls.Ribbon;
 using System.Windows.Input;
+using StretchingTreeView = Belridor.Gulliver.QuantumResi.Common.StretchingTreeView;
+using StretchingTreeViewItem = Belridor.Gulliver.QuantumResi.Common.StretchingTreeViewItem;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

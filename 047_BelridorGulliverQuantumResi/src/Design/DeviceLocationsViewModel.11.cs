@@ -19,24 +19,17 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.Infrastructure.Authorization;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.SystemEnvironment;
-using Belridor.Gulliver.Infrastructure.UndoFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.MigrationFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.Reports;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.PropertyModelViews;
-using Belridor.Gulliver.ModelViews.UndoFramework;
-using Belridor.Gulliver.ModelViews.Validation.Areas;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 #endregion
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -425,7 +418,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     controlStationDeviceModelView.ControlStationModelView.ColorInfo = newColorInfo;
 
                     // Pendant SeeTouch controls never get a backbox added back here.
-                    if (availableBackboxId != null && controlStationDeviceModelView.DeviceClassType != DeviceClassType.PendantSeeTouchControl)
+                    if (availableBackboxId != null && controlStationDeviceModelView.DeviceClassType != DeviceClass.PendantSeeTouchControl)
                     {
                         controlStationDeviceModelView.AddNewBackBox(ModelInfoController.GetController().GetModelInfo(availableBackboxId.Value));
                         ApplicationViewModel.Instance.EnableApplyBackboxToAllSeeTouches = true;

@@ -34,7 +34,6 @@ namespace Belridor.Gulliver.QuantumResi.Design
     using Belridor.Gulliver.UIFramework.WpfCore.Services;
     using Belridor.Gulliver.DomainObjects;
     using DomainObjects = Belridor.Gulliver.DomainObjects;
-    using Belridor.Gulliver.UIFramework.WpfCore.ProgrammingLogic;
     using Models = Belridor.Gulliver.ModelViews;
 
     public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
@@ -169,7 +168,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // Drop the selected ControlStationDevice to the empty location.
                             this.MoveAssociatedZoneOfHVAC(parentControlStationModelView);
                             this.MoveAssociatedZoneForControlStationDevice(sourceMvt, zonesMovedCollection);
-                            if (parentControlStationModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.WallDimmer && !this.UnassignAssociatedZoneOfSlider(parentControlStationModelView))
+                            if (parentControlStationModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.WallDimmer && !this.UnassignAssociatedZoneOfSlider(parentControlStationModelView))
                             {
                                 return;
                             }
@@ -197,7 +196,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // colour change for the incoming model, or for the equivalent-colour
                             // model if one was found. Cancel skips the move and leaves result
                             // false.
-                            if (!this.IsColorUpdateRequired(csModelView, modelViewWithEqvColor ?? sourceMvt.ModelInfo) || this.MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(QuantumResiI18NStringKey.QRE_ColorChangeDialogMessage), CustomDialogIcons.Warning, null) == CustomDialogResults.Ok)
+                            if (!IsColorUpdateRequired(csModelView, modelViewWithEqvColor ?? sourceMvt.ModelInfo) || this.MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(QuantumResiI18NStringKey.QRE_ColorChangeDialogMessage), CustomDialogIcons.Warning, null) == CustomDialogResults.OK)
                             {
                                 // MoveDevice's return value decides whether this move counts as a
                                 // completed paste.
@@ -207,7 +206,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                     // The moved device is read as the last entry in the target
                                     // keypad's device list.
                                     targetMvt = (ControlStationDeviceModelView)csModelView.DeviceModelViewCollection.Last();
-                                    this.SetColorInfo(targetMvt, selectedColor);
+                                    SetColorInfo(targetMvt, selectedColor);
                                 }
 
                                 // When an international keypad's available options differ from
@@ -251,7 +250,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         {
                             var modelViewWithEqvColor = this.FetchModelCorrespondingToFaceplateStyle(sourceMvt.ControlStationDeviceInfo, targetCSModelView);
                             reassignColors = modelViewWithEqvColor != null;
-                            if (!this.IsColorUpdateRequired(targetCSModelView, modelViewWithEqvColor ?? sourceMvt.ModelInfo) || this.MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(QuantumResiI18NStringKey.QRE_ColorChangeDialogMessage), CustomDialogIcons.Warning, null) == CustomDialogResults.Ok)
+                            if (!IsColorUpdateRequired(targetCSModelView, modelViewWithEqvColor ?? sourceMvt.ModelInfo) || this.MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(QuantumResiI18NStringKey.QRE_ColorChangeDialogMessage), CustomDialogIcons.Warning, null) == CustomDialogResults.OK)
                             {
                                 // PasteDevice adds a copy while the source stays where it is, and
                                 // the copy is read as the last device of the target keypad.
@@ -259,7 +258,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 targetMvt = (ControlStationDeviceModelView)targetCSModelView.DeviceModelViewCollection.Last();
                                 if (reassignColors)
                                 {
-                                    this.SetColorInfo(targetMvt, selectedColor);
+                                    SetColorInfo(targetMvt, selectedColor);
                                 }
 
                                 result = true;
@@ -306,7 +305,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 // Drop the selected ControlStation to the empty location.
                                 this.MoveAssociatedZoneOfHVAC(sourceCSModelView);
                                 this.MoveAssociatedZoneForControlStation(sourceCSModelView, zonesMovedCollection);
-                                if (sourceCSModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.WallDimmer && !this.UnassignAssociatedZoneOfSlider(sourceCSModelView))
+                                if (sourceCSModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.WallDimmer && !this.UnassignAssociatedZoneOfSlider(sourceCSModelView))
                                 {
                                     return;
                                 }
@@ -335,7 +334,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 int newIndex = this.GetDeviceLocation(currentIndex, typeof(ControlStationModelView));
                                 this.MoveAssociatedZoneOfHVAC(sourceCSModelView);
                                 this.MoveAssociatedZoneForControlStation(sourceCSModelView, zonesMovedCollection);
-                                if (sourceCSModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.WallDimmer && !this.UnassignAssociatedZoneOfSlider(sourceCSModelView))
+                                if (sourceCSModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.WallDimmer && !this.UnassignAssociatedZoneOfSlider(sourceCSModelView))
                                 {
                                     return;
                                 }
@@ -547,7 +546,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // the keypad belongs to another area. Within the same area nothing is unassigned, and
             // the caller stops the paste.
             bool canCutPaste = false;
-            if (csModelView.DeviceModelViewCollection.Count > 0 && csModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.WallDimmer && csModelView.ParentModelView != this.SelectedArea)
+            if (csModelView.DeviceModelViewCollection.Count > 0 && csModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.WallDimmer && csModelView.ParentModelView != this.SelectedArea)
             {
                 bool preserveZones = false;
                 var buttonResult = CustomDialogResults.None;
@@ -606,7 +605,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // Only a keypad whose first device has the thermostat class yields a zone, taken from
             // that device's first zone control. Otherwise, or when nothing is assigned, the result
             // is null.
-            if (controlStationModelView.DeviceModelViewCollection.Count > 0 && controlStationModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.PalladiomThermostat)
+            if (controlStationModelView.DeviceModelViewCollection.Count > 0 && controlStationModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.PalladiomThermostat)
             {
                 hvacZone = controlStationModelView.DeviceModelViewCollection.First().ZoneControlUIModelViewCollection.First().AssignedZone;
             }
@@ -636,7 +635,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // For an EnclosedLEDSwitch keypad from another area, the zone linked to its first
             // switch leg is moved into the selected area. This move is not recorded in
             // zonesMovedCollection, so Paste's catch block leaves it in the selected area.
-            if (csModelView.DeviceModelViewCollection.Count > 0 && csModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.EnclosedLEDSwitch)
+            if (csModelView.DeviceModelViewCollection.Count > 0 && csModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.EnclosedLEDSwitch)
             {
                 if (csModelView.ParentModelView != this.SelectedArea)
                 {

@@ -10,7 +10,6 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Enums;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
@@ -24,6 +23,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Clipboard = Belridor.Gulliver.UIFramework.WpfCore.Clipboard;
+using Belridor.Gulliver.CoreInfrastructure;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

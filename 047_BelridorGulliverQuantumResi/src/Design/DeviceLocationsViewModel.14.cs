@@ -15,7 +15,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 
-using Belridor.Gulliver.Core.Helpers;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
@@ -24,7 +23,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Quote.Common.Design;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
@@ -466,7 +464,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         {
                             // Only the Secondary result of the two-button dialog goes ahead. Any
                             // other answer keeps the current control type and assignment.
-                            if (MessageDialogService.ShowDualStateMessageBox(languageManager.GetString(I18NStringKey.Str_UnassignControlForTheZone), languageManager.GetString(I18NStringKey.Str_cancel), languageManager.GetString(I18NStringKey.Str_yes), languageManager.GetString(I18NStringKey.Str_OverWriteControl), CustomDialogIcons.Question, false) == DualStateDialogResult.Secondary)
+                            if (MessageDialogService.ShowDualStateMessageBox(languageManager.GetString(I18NStringKey.Str_UnassignControlForTheZone), languageManager.GetString(I18NStringKey.Str_cancel), languageManager.GetString(I18NStringKey.Str_yes), languageManager.GetString(I18NStringKey.Str_OverWriteControl), CustomDialogIcons.Question, false) == DualStateDialogResult.Button2)
                             {
                                 try
                                 {

@@ -9,13 +9,9 @@
  * written to the shared ContinueMultipleAssignment property.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Models;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ProgrammingInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Models;
-using Belridor.Gulliver.Infrastructure.Services.FeatureFlag;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
@@ -74,7 +70,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // leaves the link untouched.
             bool isDeviceUnassigned = false;
             var unassignMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UnassignFromCurrentLinkToAssignSensorConnection, CultureInfo.CurrentUICulture);
-            if (MessageDialogService.ShowOkCancel(unassignMessage, CustomDialogIcons.Alert, null) == CustomDialogResults.Ok)
+            if (MessageDialogService.ShowOkCancel(unassignMessage, CustomDialogIcons.Alert, null) == CustomDialogResults.OK)
             {
                 DeviceModelViewBase deviceMV = sensorConnectionModelView.DeviceModelView;
                 deviceMV.LinkToCommunicationsMasterDevice.UnassignLinkNode(deviceMV.LinkNodeResponsibleForLinkAssignment);
@@ -279,7 +275,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // The Ok or Cancel answer sets both local flags and
                         // ContinueMultipleAssignment, so declining stops this assignment and also
                         // records the refusal on the shared property.
-                        askBeforeReplacement = MessageDialogService.ShowOkCancel(ViewModelBase.languageManager.GetString(I18NStringKey.AssigningSensorPopUpMessage, null), CustomDialogIcons.AttentionNew, ViewModelBase.languageManager.GetString(I18NStringKey.WarningHeader, null)) == CustomDialogResults.Ok;
+                        askBeforeReplacement = MessageDialogService.ShowOkCancel(ViewModelBase.languageManager.GetString(I18NStringKey.AssigningSensorPopUpMessage, null), CustomDialogIcons.AttentionNew, ViewModelBase.languageManager.GetString(I18NStringKey.WarningHeader, null)) == CustomDialogResults.OK;
                         ContinueMultipleAssignment = askBeforeReplacement;
                         continueAssignment = askBeforeReplacement;
                         if (!continueAssignment)

@@ -15,43 +15,24 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Composite.Presentation.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.UIFramework.WpfCore.State;
-using Belridor.Gulliver.Common.UI.ViewModel;
 using LG3= Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.QuantumResiServices.Design;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System.Collections;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.UIFramework.WpfCore.Windows;
-using Belridor.Gulliver.UIFramework.WpfCore.Gestures;
-using Belridor.Gulliver.Common.UI.Behaviors;
-using Belridor.Gulliver.UIFramework.WpfCore.Selection;
-using Belridor.Gulliver.Infrastructure.DataGateway;
-using Belridor.Gulliver.Infrastructure.DatabaseAccessServices;
-using Belridor.Gulliver.UIFramework.WpfCore.Behaviors;
-using Belridor.Gulliver.UIFramework.WpfCore.Infrastructure.RuleEngine;
-using Belridor.Gulliver.Infrastructure.BusinessRepositoryFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.UIFramework.WpfCore.UserControls;
 using Microsoft.Windows.Themes;
-using Belridor.Gulliver.Common.WpfControls;
 using System.Collections.Concurrent;
 using System.Threading.Tasks.Dataflow;
-using Belridor.Gulliver.Common.WpfControls.ViewModel;
-using Belridor.Gulliver.FloorPlan.ViewModel;
-using Belridor.Gulliver.Infrastructure.CanvasEntities;
-using Belridor.Gulliver.DomainObjects.QuantumResiServices.CloudService;
-using Belridor.Gulliver.Quote.Common.Services;
+using Belridor.Gulliver.QuantumResi;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -89,7 +70,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // The out flags tell whether the daylight and occupancy (IR) connections are
                 // already taken. A true return value stops all assignment and triggers the drop
                 // error at the end.
-                isAnySensorAssignedToProcessor = DeviceUtils.FindAssignmentStatusOfIRAndDaylightSensorsOnSensorConnection(sensorConnectionModelViewCollection, out isDaylightSensorConnectionAssigned, out isIRSensorConnectionAssigned);
+                isAnySensorAssignedToProcessor = DeviceUtils.FindAssignmentStatusOfIRAndDaylightSensorsOnSensorConnection(sensorConnectionModelViewCollection, ref isDaylightSensorConnectionAssigned, ref isIRSensorConnectionAssigned);
 
                 if (!isAnySensorAssignedToProcessor)
                 {
@@ -169,7 +150,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     bool isDaylightSensorConnectionAssigned = false;
                     bool isIRSensorConnectionAssigned = false;
 
-                    isAnySensorAssignedToProcessor = DeviceUtils.FindAssignmentStatusOfIRAndDaylightSensorsOnSensorConnection(sensorConnectionModelViewCollection, out isDaylightSensorConnectionAssigned, out isIRSensorConnectionAssigned);
+                    isAnySensorAssignedToProcessor = DeviceUtils.FindAssignmentStatusOfIRAndDaylightSensorsOnSensorConnection(sensorConnectionModelViewCollection, ref isDaylightSensorConnectionAssigned, ref isIRSensorConnectionAssigned);
 
                     // This runs before the processor check, so a refused ceiling check returns
                     // false without showing the drop error.

@@ -8,46 +8,14 @@
  * handlers swap fan-coil controllers, clear switch-leg assignments for the selected zone, and warn
  * when a climate zone's controller is not reachable through a processor.
  */
-using Belridor.Gulliver.AppAutoUpdater.Utility;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Application;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.PagedList;
-using Belridor.Gulliver.CoreInfrastructure.Undo;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Analytics;
-using Belridor.Gulliver.Infrastructure.DisplayPage;
-using Belridor.Gulliver.Infrastructure.Interfaces;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Preferences;
-using Belridor.Gulliver.Infrastructure.TaskMode;
-using Belridor.Gulliver.Infrastructure.WpfControls;
-using Belridor.Gulliver.InfoObjects.ControlMessageInfo;
-using Belridor.Gulliver.InfoObjects.FanCoilUnitControl;
-using Belridor.Gulliver.InfoObjects.IntegrationAPI;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.PartInfo;
-using Belridor.Gulliver.InfoObjects.ProcessorProgramming;
-using Belridor.Gulliver.InfoObjects.VirtualButton;
-using Belridor.Gulliver.InfoObjects.Faceplate;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.CommonWpfControls;
-using Belridor.Gulliver.ModelViews.Helper;
-using Belridor.Gulliver.ModelViews.Printing;
-using Belridor.Gulliver.ModelViews.ProjectCatalog.Helpers;
-using Belridor.Gulliver.ModelViews.ProjectCatalog.Services;
-using Belridor.Gulliver.ModelViews.UserSettings;
-using Belridor.Gulliver.PrerequisiteInstallation.Events;
-using Belridor.Gulliver.QuantumResi.Design.Commands;
-using Belridor.Gulliver.QuantumResi.Design.Validation;
-using Belridor.Gulliver.QuantumResi.Design.Views.Popups;
-using Belridor.Gulliver.QuantumResi.Design.Views.PopupView;
-using Belridor.Gulliver.QuantumResi.Design.Services;
-using Belridor.Gulliver.QuantumResi.Design.Services.ProcessorProgrammingModeServices;
-using Belridor.Gulliver.QuantumResi.Design.Views;
 using Belridor.Gulliver.TemplateProjectFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Clipboard;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
@@ -59,6 +27,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Microsoft.Extensions.Logging;
+using Clipboard = Belridor.Gulliver.UIFramework.WpfCore.Clipboard;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -468,9 +437,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // Marks the move-loads popup as open, then closes the remote-load assignment dialog
             // and the assignment popup before opening the move-loads view as a modeless dialog.
             IsAssignMoveLoadsPopupClosed = false;
-            CloseDialog(Views.QuantumResiViewLocation.AssignRemoteMaestroLoadView);
-            ClosePopupView(QuantumResiViewLocation.AssignmentView);
-            var handle = PrepareDialog(Views.QuantumResiViewLocation.AssignMoveLoadView);
+            CloseDialog(ViewNames.AssignRemoteMaestroLoadView);
+            ClosePopupView(ViewNames.AssignmentView);
+            var handle = PrepareDialog(ViewNames.AssignMoveLoadView);
             ShowViewAsModelessDialog(handle, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.SMID_Grafik_Eye_Assign_Move_Loads_DialogTitle));
 
         }

@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // slot, or one already holding SelectedZone, goes on silently.
                     if (zoneControlUIModelView != null && zoneControlUIModelView.AssignedZone != SelectedZone && zoneControlUIModelView.AssignedZone != null)
                     {
-                        if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_0450_DEVICE_ASSIGNED_TO_ANOTHER_ZONE), CustomDialogIcons.Querstion, null, true) == CustomDialogResults.MB_NO)
+                        if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_0450_DEVICE_ASSIGNED_TO_ANOTHER_ZONE), CustomDialogIcons.Question, null, true) == CustomDialogResults.MB_NO)
                         {
                             return;
                         }
@@ -239,7 +239,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // A null EmergencyModeType counts as false here.
                         if (SelectedZone.EmergencyModeType.GetValueOrDefault())
                         {
-                            if (MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_9968_NON_CRITICAL_DEVICE_LOAD_1), CustomDialogIcons.Querstion) == CustomDialogResults.OK)
+                            if (MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_9968_NON_CRITICAL_DEVICE_LOAD_1), CustomDialogIcons.Question) == CustomDialogResults.OK)
                             {
                                 // On OK the device's emergency setting for its non-eco zones is
                                 // changed with false and -1, the zone's emergency mode is cleared,
@@ -262,7 +262,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 // On an emergency controller the user picks between two actions;
                                 // only Yes connects the zone, otherwise nothing is assigned and
                                 // the code falls through to the rethrow check.
-                                if (MessageDialogService.ShowDualStateMessageBox(languageManager.GetString(I18NStringKey.I18N_8349_PORTED_DESIGNER_MESSAGE_BOX_LOAD_IS_UPIDUABLE_TO_CONNECT_1), languageManager.GetString(I18NStringKey.I18N_3985_QUANTUM_DESIGNER_FOR_INCORRECT_NORMAL_LOAD_Q_IN_3_LEAD_EC_3), languageManager.GetString(I18NStringKey.I18N_4513_CONNECT_AS_CRITICAL_LOAD), languageManager.GetString(I18NStringKey.I18N_3976_MOVE_TO_EC4_ZONE), CustomDialogIcons.Querstion) == DualStateDialogResult.Yes)
+                                if (MessageDialogService.ShowDualStateMessageBox(languageManager.GetString(I18NStringKey.I18N_8349_PORTED_DESIGNER_MESSAGE_BOX_LOAD_IS_UPIDUABLE_TO_CONNECT_1), languageManager.GetString(I18NStringKey.I18N_3985_QUANTUM_DESIGNER_FOR_INCORRECT_NORMAL_LOAD_Q_IN_3_LEAD_EC_3), languageManager.GetString(I18NStringKey.I18N_4513_CONNECT_AS_CRITICAL_LOAD), languageManager.GetString(I18NStringKey.I18N_3976_MOVE_TO_EC4_ZONE), CustomDialogIcons.Question) == DualStateDialogResult.Button1)
                                 {
                                     ConnectAsEmergencyLoad(zoneControlUIPlaceHolder);
                                 }
@@ -271,7 +271,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             {
                                 // Cancel returns at once and skips the rethrow check below; the
                                 // finally block still publishes.
-                                if (MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(message), CustomDialogIcons.Querstion) == CustomDialogResults.OK)
+                                if (MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(message), CustomDialogIcons.Question) == CustomDialogResults.OK)
                                 {
                                     ConnectAsEmergencyLoad(zoneControlUIPlaceHolder);
                                 }
@@ -287,7 +287,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // On OK the zone's emergency mode is cleared and it is assigned to the
                         // slot directly, without another pass through the rule handling in
                         // AssignZone.
-                        if (MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_22241_ASSIGN_ECO_LOAD_TO_CONTROL_STATION_DEVICE_IN_RADIO), CustomDialogIcons.Querstion) == CustomDialogResults.OK)
+                        if (MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_22241_ASSIGN_ECO_LOAD_TO_CONTROL_STATION_DEVICE_IN_RADIO), CustomDialogIcons.Question) == CustomDialogResults.OK)
                         {
                             SelectedZone.EmergencyModeType = false;
                             zoneControlUIPlaceHolder.ZoneControlUIModelView.AssignZone(SelectedZone);
@@ -342,7 +342,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void UnassignPartiallyAssignedZoneAndAssignToTargetDevice(object parameter, AssignmentType assignmentType)
         {
-            if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_5209_LOAD_IS_PARTIALLY_ASSIGN_TO_STATION_DO_YOU_WISH_TO_UNASSIGN_1_ZN_UNASSIGN_AND_CONTINUE_RESSING), CustomDialogIcons.Querstion, null, true) == CustomDialogResults.MB_YES)
+            if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18N_5209_LOAD_IS_PARTIALLY_ASSIGN_TO_STATION_DO_YOU_WISH_TO_UNASSIGN_1_ZN_UNASSIGN_AND_CONTINUE_RESSING), CustomDialogIcons.Question, null, true) == CustomDialogResults.MB_YES)
             {
                 UnassignAllSwitchLegAssignedForZone();
                 AssignZone(parameter, assignmentType);

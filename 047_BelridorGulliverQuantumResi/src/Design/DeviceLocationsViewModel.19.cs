@@ -339,7 +339,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
 						else if (cutZoneControlUIModelView is HVACZoneControlUIModelView || SelectedZoneControlUIPlaceHolder.ZoneControlUIModelView is HVACZoneControlUIModelView)
 						{
 							// if the control station is a SeeTemp keypad then paste is disabled
-							if (cutZoneControlUIModelView.AssignedZone!.ObjectType == DomainObjectType.HVACZone
+							if (cutZoneControlUIModelView.AssignedZone!.ObjectType == ObjectType.HVACZone
 								&& SelectedZoneControlUIPlaceHolder.ZoneControlUIModelView.ParentControlStationDevice.IsSeeTempKeypad)
 							{
 								canExecute = false;

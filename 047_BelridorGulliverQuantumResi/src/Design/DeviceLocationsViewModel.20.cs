@@ -33,6 +33,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
 using Utilities = Belridor.Gulliver.ModelViews.Utilities;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 /// <summary>
 /// Provide data and perform action requested for Design Mode.
@@ -63,7 +64,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
             if (!(GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                 && CheckIfSensorAlreadyAssignedToDevice(((ControlStationModelView)SelectedDeviceModelView!).DeviceModelViewCollection[0], SelectedSensor!))
             {
-                if (SelectedSensor!.SensorInfo.SensorTypes == ModelInfo.SensorTypes.BelridorEli)
+                if (SelectedSensor!.SensorInfo.SensorTypes == InfoObjects.ModelInfo.SensorTypes.BelridorEli)
                 {
                     MessageDialogService.ShowError(languageManager.GetString(I18NStringKey.CannotAssignMultipleSameEntityOnControlStationError), false);
                 }
@@ -89,7 +90,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                     // For the BelridorEli type, AssignLUTELI runs on the placeholder first. The
                     // general assignment below is not in an else branch, so it runs afterwards for
                     // that type as well.
-                    if (SelectedSensor.SensorInfo.SensorTypes == ModelInfo.SensorTypes.BelridorEli)
+                    if (SelectedSensor.SensorInfo.SensorTypes == InfoObjects.ModelInfo.SensorTypes.BelridorEli)
                     {
                         AssignLUTELI(wiredDevicePlaceholder);
                     }
@@ -124,7 +125,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                             }
                             // The confirmation text is always built with the BelridorEli type name,
                             // whatever type the selected sensor has.
-                            var sensorTypeString = languageManager.GetString(I18NStringKey.SensorReplaceConfirmationText, BelridorEnum.GetValueString(ModelInfo.SensorTypes.BelridorEli));
+                            var sensorTypeString = languageManager.GetString(I18NStringKey.SensorReplaceConfirmationText, BelridorEnum.GetValueString(InfoObjects.ModelInfo.SensorTypes.BelridorEli));
                             // Answering No leaves the existing sensor in place. The command states
                             // are still refreshed below, and the finally block still clears the
                             // selection.
@@ -361,7 +362,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                 var sensorGroup = sensor.ParentModelView as SensorGroupModelView;
                 foreach (var tempSensor in sensorGroup!.ChildSensors)
                 {
-                    if ((tempSensor.SensorInfo.SensorTypes == ModelInfo.SensorTypes.Infrared)
+                    if ((tempSensor.SensorInfo.SensorTypes == InfoObjects.ModelInfo.SensorTypes.Infrared)
                         && (tempSensor.SensorConnectionAssignedTo == null))
                     {
                         return true;
@@ -385,7 +386,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
             var sensorGroup = sensorConnectionView!.SensorModelViewCollection[0].ParentModelView as SensorGroupModelView;
             foreach (var tempSensor in sensorGroup!.ChildSensors)
             {
-                if ((tempSensor.SensorInfo.SensorTypes == ModelInfo.SensorTypes.Infrared)
+                if ((tempSensor.SensorInfo.SensorTypes == InfoObjects.ModelInfo.SensorTypes.Infrared)
                     && (tempSensor.SensorConnectionAssignedTo == null))
                 {
                     DeviceGroupModelViewBase? deviceGroupModelViewBase = SelectedDeviceModelView as DeviceGroupModelViewBase;
@@ -393,7 +394,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                      && deviceGroupModelViewBase.DeviceModelViewCollection.Count > 0)
                     {
                         //get correate sensor connection model view
-                        var sensorConnectionModel = sensorConnectionView.DeviceModelView.GetCompatibleSensorConnection(sensorConnectionView, ModelInfo.SensorTypes.Infrared);
+                        var sensorConnectionModel = sensorConnectionView.DeviceModelView.GetCompatibleSensorConnection(sensorConnectionView, InfoObjects.ModelInfo.SensorTypes.Infrared);
                         {
                             // The compatible connection is looked up again for every matching
                             // child, so each infrared child is placed by its own call.
@@ -422,7 +423,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                 var sensorGroup = sensor.ParentModelView as SensorGroupModelView;
                 foreach (var tempSensor in sensorGroup!.ChildSensors)
                 {
-                    if ((tempSensor.SensorInfo.SensorTypes == ModelInfo.SensorTypes.Infrared)
+                    if ((tempSensor.SensorInfo.SensorTypes == InfoObjects.ModelInfo.SensorTypes.Infrared)
                         && (tempSensor.SensorConnectionAssignedTo != null))
                     {
                         canExecute = true;
@@ -446,7 +447,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                 var sensorGroup = sensorConnectionModel.SensorModelViewCollection[0].ParentModelView as SensorGroupModelView;
                 foreach (var tempSensor in sensorGroup!.ChildSensors)
                 {
-                    if (tempSensor.SensorInfo.SensorTypes == ModelInfo.SensorTypes.Infrared)
+                    if (tempSensor.SensorInfo.SensorTypes == InfoObjects.ModelInfo.SensorTypes.Infrared)
                     {
                         tempSensor.SensorConnectionAssignedTo!.UnassignSensor(tempSensor);
                     }

@@ -158,7 +158,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             DeviceSensorAssociationModelView deviceSensorAssociationModelView = (DeviceSensorAssociationModelView)clipboardObject;
 
                             if ((deviceSensorAssociationModelView.AssociatedSensor != null) &&
-                                (deviceSensorAssociationModelView.AssociatedSensor.SensorInfo.SensorTypes == SensorTypes.WirelessPhotoCell)
+                                (deviceSensorAssociationModelView.AssociatedSensor.SensorInfo.SensorTypes == SensorTypes.WirelessPhotocell)
                                 && (WiredDevicePlaceholder != null) && (WiredDevicePlaceholder.DeviceSensorAssociationModelView != null))
                             {
                                 // isCompatible stays true only when the placeholder association
@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                             // WirelessPhotoCell, so this error fires unless the
                                             // sensor is the fire alarm interface or the device is
                                             // an emergency controller.
-                                            if (tempDragginSensor.SensorInfo.SensorTypes == SensorTypes.WirelessPhotoCell &&
+                                            if (tempDragginSensor.SensorInfo.SensorTypes == SensorTypes.WirelessPhotocell &&
                                                 !IsLUTELIFireAlarmInterface(tempDragginSensor) && !SelectedSensorConnectionModelView.DeviceModelView.IsEmergencyController)
                                             {
                                                 MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.SensorUIMessageUnassignOutdoorPhotoSensor), false);
@@ -284,7 +284,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (Clipboard.Instance.CurrentUIContext == UIContext && (Clipboard.Instance.CurrentClipboardObject is SensorBaseModelView ||
                         (Clipboard.Instance.CurrentClipboardObject is DeviceSensorAssociationModelView) &&
                             ((DeviceSensorAssociationModelView)Clipboard.Instance.CurrentClipboardObject).AssociatedSensor != null &&
-                            ((DeviceSensorAssociationModelView)Clipboard.Instance.CurrentClipboardObject).AssociatedSensor.SensorInfo.SensorTypes == SensorTypes.WirelessPhotoCell)
+                            ((DeviceSensorAssociationModelView)Clipboard.Instance.CurrentClipboardObject).AssociatedSensor.SensorInfo.SensorTypes == SensorTypes.WirelessPhotocell)
                )
             {
                 isValid = true;
@@ -574,7 +574,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (deviceModelView.IsAnyNonSmartEmergencyLoadAssigned || isAssignedToSemiEmergencySensor)
             {
                 //SwitchPack, Trio switch and Trio power packs shouldn't be assigned to emergency by default
-                if (deviceModelView.ControlStationDeviceInfo.DeviceClassType != DeviceClassType.SwitchPack ||
+                if (deviceModelView.ControlStationDeviceInfo.DeviceClassType != DeviceClass.SwitchPack ||
                     zoneControlUIPlaceHolder.ZoneControlUIModelView.AssignedSwitchLegControllerModelView.SwitchLegControllerInfo.IsTriacSwitchLegController)
                     ZoneModelView.EmergencyModeType = true;
             }

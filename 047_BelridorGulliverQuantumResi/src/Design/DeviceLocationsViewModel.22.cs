@@ -265,7 +265,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
 
             // When the placeholder carries a wireless sensor, its device-sensor association also
             // becomes the selected association.
-            if (this.IsWirelessSensorAssignedOnWiredDevicePlaceHolder(wiredDevicePlaceholder))
+            if (IsWirelessSensorAssignedOnWiredDevicePlaceHolder(wiredDevicePlaceholder))
             {
                 this.UpdateSelectedDeviceSensorAssociation(wiredDevicePlaceholder.DeviceSensorAssociationModelView);
             }

@@ -25,7 +25,6 @@ namespace Belridor.Gulliver.QuantumResi.Design
     using Belridor.Gulliver.QuantumResi.Common;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
-    using Belridor.Gulliver.UIFramework.WpfCore.Framework;
     using Belridor.Gulliver.UIFramework.WpfCore.Services;
     using Microsoft.Extensions.Logging;
 

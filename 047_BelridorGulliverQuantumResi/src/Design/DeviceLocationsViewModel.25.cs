@@ -22,22 +22,18 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.ReferenceInfo.Presentation;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.Quote.Common;
-using Belridor.Gulliver.QuantumResi.Programming.Designer.Tools;
 using Belridor.Gulliver.QuantumResi.Programming.TimeClock;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.BackgroundTasks;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Need = Belridor.Gulliver.UIFramework.WpfCore.ApplicationShell.Regions.ExplorerRegion.Interfaces.IDeviceTreeNodeNeed;
 using FamilyCategoryPlaceholderModelView = Belridor.Gulliver.ModelViews.FamilyCategoryPlaceholderModelView;
 using Belridor.Gulliver.QuantumResi.Programming;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.UIFramework.WpfCore.Behaviors;
 using System.Windows.Controls;
+using Belridor.Gulliver.QuantumResi.Programming.Designer.Tools;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -8,12 +8,8 @@
  * ConfigureCommands overrides the base setup and calls it first, and each command's can-execute
  * predicate decides whether the matching button or menu item is enabled.
  */
-using Belridor.Gulliver.CoreInfrastructure.Definitions;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Migration;
-using Belridor.Gulliver.Infrastructure.Telnet;
-using Belridor.Gulliver.Infrastructure.Telnet.Entities;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -21,29 +17,19 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Text;
-using Migration = Belridor.Gulliver.QuantumResi.Common.Migration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.ModelViews.Common;
-using Belridor.Gulliver.DomainObjects.Common;
 using System.Windows;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.QuantumResi.Views.Common;
 using Belridor.Gulliver.QuantumResi.Design;
-using Belridor.Gulliver.ModelViews.Sensors;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.QuantumResi.Views.ModeViews;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.ModelViews.Hvac;
 using System.Windows.Threading;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.ModelViews.Sensors.Common;
 using System.Collections;
-using Belridor.Gulliver.ModelViews.Common.ModeViews;
-using Belridor.Gulliver.QuantumResi.Views.Projects.ViewModels;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

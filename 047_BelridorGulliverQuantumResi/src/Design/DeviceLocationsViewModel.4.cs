@@ -18,19 +18,15 @@ using System.Windows.Controls;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.CommandResult;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.ButtonModelViews.Common;
-using Belridor.Gulliver.ModelViews.DesignModelViews;
-using Belridor.Gulliver.ModelViews.DesignModelViews.Common;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Helpers;
 using ZoneControlUIPlaceHolder = Belridor.Gulliver.ModelViews.ZoneControlUIPlaceHolder;
+using Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresentation;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -70,21 +66,21 @@ namespace Belridor.Gulliver.QuantumResi.Design
             SubscribeToUICommunicationEvent<UICommunicationEvent>(ClosePasteSpecialDeviceLocationPopup,
                                                               QuantumResiUICommunicationType.PasteSpecialPopupClosed, args => args.UIContext == UIContext);
             SubscribeToEvent<EscapeKeyPressedEvent, UICommunicationEventArgs>(OnEscapeKeyPressed, args => args.UIContext == UIContext.Application && args.UICommunicationType == QuantumResiUICommunicationType.EscapeKeyPress);
-            SubscribeToUICommunicationEvent<UICommunicationEvent>(CutDeviceOrDeviceLocation, UICommunicationType.CutObject, args => args.UIContext == UIContext);
-            SubscribeToUICommunicationEvent<UICommunicationEvent>(CopyDeviceOrDeviceLocation, UICommunicationType.CopyObject, args => args.UIContext == UIContext);
-            SubscribeToUICommunicationEvent<UICommunicationEvent>(PasteDeviceOrDeviceLocation, UICommunicationType.PasteObject, args => args.UIContext == UIContext);
+            SubscribeToUICommunicationEvent<UICommunicationEvent>(CutDeviceOrDeviceLocation, QuantumResiUICommunicationType.CutObject, args => args.UIContext == UIContext);
+            SubscribeToUICommunicationEvent<UICommunicationEvent>(CopyDeviceOrDeviceLocation, QuantumResiUICommunicationType.CopyObject, args => args.UIContext == UIContext);
+            SubscribeToUICommunicationEvent<UICommunicationEvent>(PasteDeviceOrDeviceLocation, QuantumResiUICommunicationType.PasteObject, args => args.UIContext == UIContext);
 
-            SubscribeToUICommunicationEvent<UICommunicationEvent>(ShowPasteSpecialPopup, UICommunicationType.ShowPasteSpecialPopup, args => args.UIContext == UIContext);
+            SubscribeToUICommunicationEvent<UICommunicationEvent>(ShowPasteSpecialPopup, QuantumResiUICommunicationType.ShowPasteSpecialPopup, args => args.UIContext == UIContext);
             SubscribeToUICommunicationEvent<UICommunicationEvent>(AddNewDeviceLocation,
                                                               QuantumResiUICommunicationType.AddNewDevice, args => args.UIContext == QuantumResiUIContext.DefineControls);
             // This subscription and the glass faceplate one below have no filter, so one handler
             // reacts to both kinds of faceplate change from any context.
             SubscribeToUICommunicationEvent<UICommunicationEvent>(OnSelectedFaceplateStyle,
-                                                                  UICommunicationType.FaceplateStyleChanged);
+                                                                  QuantumResiUICommunicationType.FaceplateStyleChanged);
             SubscribeToUICommunicationEvent<UICommunicationEvent>(OnSelectedFaceplateStyle,
-                                                                 UICommunicationType.GlassFaceplateChanged);
+                                                                 QuantumResiUICommunicationType.GlassFaceplateChanged);
             SubscribeToUICommunicationEvent<UICommunicationEvent>(OnAutoCreateLoadChanged,
-                                                                UICommunicationType.AutoCreateLoadChanged);
+                                                                QuantumResiUICommunicationType.AutoCreateLoadChanged);
             SubscribeToUICommunicationEvent<UICommunicationEvent>(AssignSelecteditems,
                                                               QuantumResiUICommunicationType.AssignSelectedItems,
                                                               args => args.UIContext == QuantumResiUIContext.DefineControls);
@@ -92,7 +88,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                                               QuantumResiUICommunicationType.RefreshTargetAssignmentTypeForDevice,
                                                               args => args.UIContext == QuantumResiUIContext.DefineControls);
             SubscribeToUICommunicationEvent<UICommunicationEvent>(OnCustomKeypadFamilyGroupTypeChanged,
-                                                                UICommunicationType.CustomKeypadFamilyGroupTypeChanged);
+                                                                QuantumResiUICommunicationType.CustomKeypadFamilyGroupTypeChanged);
             SubscribeToUICommunicationEvent<UICommunicationEvent>(OnPropertiesModalDialogClosed, UICommunicationType.DevicePropertiesModalDialogClosed);
         }
 

@@ -13,27 +13,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Belridor.Gulliver.Characterization.BelridorWPFTracing.Instrumentation;
-using Belridor.Gulliver.ControlUIFramework;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.LocalizationManager;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Entities.Circuits;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.QuantumResi.Infrastructure.ReportingLib.InternalTypes;
-using Belridor.Gulliver.QuantumResi.Infrastructure.Services.Interfaces;
-using Belridor.Gulliver.QuantumResi.Infrastructure.Services.ViewModels.Interfaces;
-using Belridor.Gulliver.QuantumResi.PCDesigner.DatabaseAccessServices.Authorization;
-using Belridor.Gulliver.QuantumResi.PCDesigner.DeviceConfigurationManager.Workspace.Interfaces;
-using Belridor.Gulliver.QuantumResi.PCDesigner.DeviceConfigurationManager.Workspace.Support;
-using Belridor.Gulliver.QuantumResi.PCDesigner.DeviceConfigurationManager.Workspace.ViewModels.Dialogs.ConnectionPropertyViewModels;
-using Belridor.Gulliver.QuantumResi.PCDesigner.DeviceConfigurationManager.Workspace.ViewModels.Dialogs.Organizational;
-using Belridor.Gulliver.QuantumResi.PCDesigner.DeviceConfigurationManager.Workspace.ViewModels.Dialogs.Organizational.Base;
-using Belridor.Gulliver.QuantumResi.PCDesigner.DeviceConfigurationManager.Workspace.ViewModels.Dialogs.TwoDPlan;
-using Belridor.Gulliver.QuantumResi.PCDesigner.DeviceConfigurationManager.Workspace.ViewModels.Tree;
-using Belridor.Gulliver.QuantumResi.ProjectDataModification;
 using Shapes = System.Windows.Shapes;
 
 namespace Belridor.Gulliver.QuantumResi.Design
@@ -170,7 +154,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     {
                         // Same circular scan as the zone branch, but a slot counts as free when
                         // IsSensorAssignedOnWiredDevicePlaceHolder returns false for its value.
-                        if (index >= 0 && !this.IsSensorAssignedOnWiredDevicePlaceHolder(
+                        if (index >= 0 && !IsSensorAssignedOnWiredDevicePlaceHolder(
                                 inputAccessor.WiredInputSensorConnectionCollection[index].Value))
                         {
                             isSelectionDone = true;

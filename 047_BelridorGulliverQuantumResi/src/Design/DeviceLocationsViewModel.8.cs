@@ -9,45 +9,24 @@
  * confirmation.
  */
 using Autofac;
-using AutoDatabaseFramework;
-using EventAggregatorHelperCode;
-using LAPFramework.Services.CommandProcessing;
-using LAPFramework.Services.RepositoryAccess;
-using LAPInterfaceFramework.Serializer;
-using Belridor.Gulliver.CommonServices.LoadPhaseControlIntegration;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Data;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Commands;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Domains;
-using Belridor.Gulliver.Infrastructure.HelperClasses;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ServiceClient;
-using Belridor.Gulliver.Infrastructure.TransactionAuditing;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.DesignTool;
-using Belridor.Gulliver.ModelViews.DeviceDetails;
-using Belridor.Gulliver.ModelViews.Quote;
-using Belridor.Gulliver.ModelViews.Quote.Arguments;
-using Belridor.Gulliver.ModelViews.Quote.QuoteUIElements;
-using Belridor.Gulliver.ModelViews.QuoteCommon;
 using Belridor.Gulliver.BelteVan;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.ModelViews.SelectionTool;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Validation;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModels;
-using Microsoft.Practices.Composite.Presentation.Commands;
 using Microsoft.Practices.Composite.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Newtonsoft.Json;
 using System;
 using System.Data;
@@ -55,11 +34,7 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Threading;
-using Belridor.Gulliver.CommonWpfControls.UserControls.QuoteSummaryDashboard;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.ModelViews.HelperClasses;
-using Belridor.Gulliver.ModelViews.NetworkDesigner;
-using PANEL_ENGRAVING_PART_TYPE_ENUM = Belridor.Gulliver.InfoObjects.ApplicationInfo.PartTypeEnum;
 using ControlStationDeviceType = Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType;
 using ModelInfoObjectBase = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfoObjectBase;
 
@@ -220,13 +195,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
             }
 
-            CustomDialogResults dialogResults = CustomDialogResults.Ok;
+            CustomDialogResults dialogResults = CustomDialogResults.OK;
             // With no message the result stays Ok and no dialog appears. With a message the add
             // goes ahead only if the user answers Ok in the question dialog.
             if (!string.IsNullOrEmpty(errorMessage)) dialogResults = MessageDialogService.ShowOkCancel(errorMessage, CustomDialogIcons.QuestionMark);
 
 
-            return dialogResults == CustomDialogResults.Ok;
+            return dialogResults == CustomDialogResults.OK;
         }
 
         private static bool IsColorUpdateRequired(ControlStationModelView targetControlStation, ModelInfo addedControlStationDevice)

@@ -23,24 +23,13 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.ComponentBasedObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.SILInfoObjects;
-using Belridor.Gulliver.InfoObjects.Utility;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Applications;
-using Belridor.Gulliver.ModelViews.Management;
-using Belridor.Gulliver.ModelViews.MultiViews;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Management;
-using Belridor.Gulliver.QuantumResiDesign.ModelViews.ProductionInformationManagement;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.View;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModel;
 #endregion
 
 namespace Belridor.Gulliver.QuantumResi.Design
@@ -122,7 +111,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 								isAnyPegasusDeviceActive = MessageDialogService.ShowContinueCancel(
 									languageManager.GetString(I18NStrings.P1RDevicesDeleteWarning),
 									languageManager.GetString(I18NStrings.Warning),
-									CustomDialogProminentButton.ContinueButton) == CustomDialogResults.ContinueButton;
+									CustomDialogProminentButton.Continue) == CustomDialogResults.ContinueButton;
 							}
 							if (isAnyPegasusDeviceActive)
 							{
@@ -148,7 +137,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 										// link nodes, or whose first node has no assigned link, is
 										// skipped.
 										if (device.ControlStationDeviceInfo != null
-											&& device.ControlStationDeviceInfo.DeviceType == DeviceType.WIRED_DIMMER
+											&& device.ControlStationDeviceInfo.DeviceType == DeviceType.WiredDimmer
 											&& device.LinkNodeModelViewCollection.Count > 0
 											&& device.LinkNodeModelViewCollection[0].LinkAssignedTo != null)
 
@@ -201,7 +190,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 								result = MessageDialogService.ShowContinueCancel(
 												languageManager.GetString(I18NStrings.P1RDevicesDeleteWarning),
 												languageManager.GetString(I18NStrings.Warning),
-												CustomDialogProminentButton.ContinueButton) == CustomDialogResults.ContinueButton;
+												CustomDialogProminentButton.Continue) == CustomDialogResults.ContinueButton;
 							}
 
 							// For a master thermostat with companions, the confirmation gets a
@@ -253,7 +242,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 								foreach (ControlStationDeviceModelView device in assocZoneCSMV.DeviceModelViewCollection)
 								{
 									if (device.ControlStationDeviceInfo != null
-										&& device.ControlStationDeviceInfo.DeviceType == DeviceType.WIRED_DIMMER
+										&& device.ControlStationDeviceInfo.DeviceType == DeviceType.WiredDimmer
 										&& device.LinkNodeModelViewCollection.Count > 0
 										&& device.LinkNodeModelViewCollection[0].LinkAssignedTo != null)
 
@@ -319,7 +308,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 					if (MessageDialogService.ShowContinueCancel(
 						rntPreEx.Message + spacesToDisableGPD,
 						null,
-						CustomDialogProminentButton.CancelButton) == CustomDialogResults.ContinueButton)
+						CustomDialogProminentButton.Cancel) == CustomDialogResults.ContinueButton)
 					{
 						RentableSpace.DisablePresenceDetectionForAssociatedRentableSpaces(associatedRentableSpaces);
 

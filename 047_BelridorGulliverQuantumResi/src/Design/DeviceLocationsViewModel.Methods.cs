@@ -34,7 +34,6 @@ namespace Belridor.Gulliver.QuantumResi.Design
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.Properties;
     using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
     /// <summary>

@@ -16,12 +16,9 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 
-using Microsoft.Practices.Composite.Presentation.Commands;
 
-using Belridor.Gulliver.ModelViews.Common;
 using Belridor.Gulliver.ModelViews;
 
-using Belridor.Gulliver.Design.Common;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -30,16 +27,10 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework;
-using Belridor.Gulliver.ModelViews.GenericWhereProgrammed;
-using QuantumQrqDBEntities;
-using Belridor.Gulliver.DomainObjects.ViewModels.ReconfigProgramming;
 using Belridor.Gulliver.InfoObjects;
 using System.Linq.Expressions;
 using System.Diagnostics.CodeAnalysis;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.InfoObjects.UIElementInfo.ListControl;
-using Belridor.Gulliver.CoreInfrastructure.Structures;
-using Belridor.Gulliver.ModelViews.ELink;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

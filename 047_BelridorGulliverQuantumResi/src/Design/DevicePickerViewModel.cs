@@ -39,7 +39,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
-using Microsoft.Xaml.Behaviors.Core;
+using CollectionChangeEventArgs = Belridor.Gulliver.UIFramework.WpfCore.CollectionChangeEventArgs;
 
 namespace Belridor.Gulliver.QuantumResi.Design;
 
@@ -2787,7 +2787,7 @@ public class DevicePickerViewModel : ViewModelBase
                 // For certain product types, legacy panels need confirmation. Only the primary
                 // button adds the device; dismissing leaves the bucket unchanged.
                 DualStateDialogResult result = this.MessageDialogService.ShowDualStateMessageBox(message, title, primaryBtn, secondaryBtn, CustomDialogIcons.CheckMark, false, null);
-                if (result == DualStateDialogResult.Primary)
+                if (result == DualStateDialogResult.Button1)
                 {
                     AddDevice(placeholder, familyCategoryInfoModelView);
                 }

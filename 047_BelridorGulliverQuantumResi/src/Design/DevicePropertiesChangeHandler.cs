@@ -31,6 +31,9 @@ namespace Belridor.Gulliver.QuantumResi.Design;
 [BelridorLogging]
 public static class DevicePropertiesChangeHandler
 {
+    private static ILogger Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     /// <summary>
     /// Fetched from the I18N reader on every access; nothing is cached in the class, and other
     /// methods reach the same reader directly.
@@ -144,7 +147,7 @@ public static class DevicePropertiesChangeHandler
                             // assigns it again, but the other branches keep it, which skips both
                             // the removal dialog and the model update.
                             isLoadGetRemove = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowOkCancel(messageString, CustomDialogIcons.Warning,
-                            VisualIdManager.GetManager().GetString(VisualID.OkText)) == CustomDialogResults.Ok ? true : false;
+                            VisualIdManager.GetManager().GetString(VisualID.OkText)) == CustomDialogResults.OK ? true : false;
                         }
                     }
                 }
@@ -346,7 +349,7 @@ public static class DevicePropertiesChangeHandler
                         string CommonMessageStr = string.Format(I18NManager.CurrentUICulture, "{0}: {1}", VisualIdManager.GetManager().GetString(VisualID.NemaRating), !enclosureModelView.IsNemaRated);
                         string FinalMessage = string.Format(I18NManager.CurrentUICulture, "{0}{1}{2}", VisualIdManager.GetManager().GetString(VisualID.UL924LoadsLimitMessage), Environment.NewLine, CommonMessageStr);
                         canChangeExtraModuleCount = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowOkCancel(FinalMessage, CustomDialogIcons.Warning,
-                        VisualIdManager.GetManager().GetString(VisualID.OkText)) == CustomDialogResults.Ok ? true : false;
+                        VisualIdManager.GetManager().GetString(VisualID.OkText)) == CustomDialogResults.OK ? true : false;
                     }
                 }
             }
@@ -409,7 +412,7 @@ public static class DevicePropertiesChangeHandler
         // warning and goes straight to selection.
         if (sensorFamilyGroup != updatedSensorFamilyGroup && selectedModel.IsSensorAssignedOnDevice)
         {
-            canContinue = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(VisualID.ConnectionChangeWarning, I18NManager.CurrentUICulture), CustomDialogIcons.Warning) == CustomDialogResults.Ok;
+            canContinue = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(VisualID.ConnectionChangeWarning, I18NManager.CurrentUICulture), CustomDialogIcons.Warning) == CustomDialogResults.OK;
             if (canContinue)
             {
                 // Only the old family group decides what is undone; sensors of other groups are
@@ -530,7 +533,7 @@ public static class DevicePropertiesChangeHandler
         foreach (SwitchLegModelView switchLeg in switchlegs)
         {
             result = ShowMessageForExtraTenVoltModule(switchLeg, changedLoadType);
-            if (result == CustomDialogResults.Ok)
+            if (result == CustomDialogResults.OK)
             {
                 break;
             }
@@ -551,7 +554,7 @@ public static class DevicePropertiesChangeHandler
         foreach (SwitchLegModelView switchLeg in switchlegs)
         {
             result = ShowMessageForExtraTenVoltModule(switchLeg, fixtureModelView);
-            if (result == CustomDialogResults.Ok)
+            if (result == CustomDialogResults.OK)
             {
                 break;
             }
@@ -600,7 +603,7 @@ public static class DevicePropertiesChangeHandler
                 string genericPanelVoltageString = BelridorEnum.GetValueString(genericPanelVoltage);
                 // The panel voltage text is passed as both format arguments of the message.
                 string message = VisualIdManager.GetManager().GetString(VisualID.VoltageMismatchForAssignedLoadsErrorStr, genericPanelVoltageString, genericPanelVoltageString);
-                continueAction = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowOkCancel(message, CustomDialogIcons.Question, VisualIdManager.GetManager().GetString(VisualID.OkText)) == CustomDialogResults.Ok ? true : false;
+                continueAction = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowOkCancel(message, CustomDialogIcons.Question, VisualIdManager.GetManager().GetString(VisualID.OkText)) == CustomDialogResults.OK ? true : false;
                 if (continueAction)
                 {
                     // Each collected switch leg must have a fixture assignment with an assigned
@@ -1256,7 +1259,7 @@ public static class DevicePropertiesChangeHandler
             if (loadsToBeRemovedFromSWLC.Count == 0)
             {
                 isLoadGetRemove = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowOkCancel(messageTobeShown.ToString(), CustomDialogIcons.Question,
-                VisualIdManager.GetManager().GetString(VisualID.OkText)) == CustomDialogResults.Ok ? true : false;
+                VisualIdManager.GetManager().GetString(VisualID.OkText)) == CustomDialogResults.OK ? true : false;
             }
             else
             {
@@ -1432,7 +1435,7 @@ public static class DevicePropertiesChangeHandler
         if (updatedValuesForModules.Count != 0 && loadsToBeRemovedFromSWLC.Count == 0)
         {
             isContinued = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowOkCancel(messageTobeShown, CustomDialogIcons.Question,
-            VisualIdManager.GetManager().GetString(VisualID.OkText)) == CustomDialogResults.Ok ? true : false;
+            VisualIdManager.GetManager().GetString(VisualID.OkText)) == CustomDialogResults.OK ? true : false;
         }
         else if (loadsToBeRemovedFromSWLC.Count > 0)
         {

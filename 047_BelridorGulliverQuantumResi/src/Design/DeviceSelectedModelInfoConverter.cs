@@ -14,6 +14,7 @@ using Belridor.Gulliver.ModelViews;
 using System.Windows;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.DomainObjects.Preferences;
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -12,17 +12,11 @@ using System.Windows;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ProjectConfigurationInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Adorners;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Events.EventArgs;
-using Belridor.Gulliver.UIFramework.WpfCore.KeyboardShortcuts;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.Infrastructure.Messaging;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 
 
 namespace Belridor.Gulliver.QuantumResi.Design

@@ -457,7 +457,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         protected void ViewAssignmentsInternal(object args)
         {
-            DialogHandle view = PrepareDialog(ProjectViewNames.AssignmentView);
+            DialogHandle view = PrepareDialog(ViewNames.AssignmentView);
             var communicationArgs = new UICommunicationEventArgs(UIContext, QuantumResiUICommunicationType.OpenAssignmentViewPopup, Array.Empty<object>());
             EventMessenger.PublishUICommunicationEvent(communicationArgs);
             IsAssignmentViewPopupClosed = false;
@@ -637,7 +637,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void OpenAndPublishZonePropertiesView(ZoneModelView zoneModelView)
         {
-            DialogHandle view = PrepareDialog(ProjectViewNames.ZonePropertiesView);
+            DialogHandle view = PrepareDialog(ViewNames.ZonePropertiesView);
             UIEventArgs uiEventArgs = new UIEventArgs(QuantumResiUIContext.ZoneProperties, zoneModelView);
             EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(uiEventArgs);
             ShowViewAsModalDialog(view, I18NLanguageManager.GetString(I18NStringKey.ZONE_PROPERTIES, null));
@@ -698,7 +698,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         protected virtual void CloseAssignmentView()
         {
-            ClosePopupView(ProjectViewNames.AssignmentView);
+            ClosePopupView(ViewNames.AssignmentView);
         }
 
         /// <summary>
@@ -841,7 +841,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 {
                     if (controlStationModelView.DeviceModelViewCollection[0].ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.WirelessModule
                         || controlStationModelView.DeviceModelViewCollection[0].DeviceClassType.IsDeviceClassForWallboxPowerModule()
-                        || controlStationModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.myRoomPlus404PowerModule
+                        || controlStationModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.myRoomPlus404PowerModule
                         || controlStationModelView.DeviceModelViewCollection[0].ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.RF8SERPowerModule
                         || controlStationModelView.DeviceModelViewCollection[0].ModelInfo.IsGRXLegacyDevice())
                     {

@@ -21,7 +21,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.PropertyEditors;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
 namespace Belridor.Gulliver.QuantumResi.Design

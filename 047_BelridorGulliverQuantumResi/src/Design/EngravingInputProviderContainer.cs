@@ -13,6 +13,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
     using Belridor.Gulliver.CommonWpfControls;
     using Belridor.Gulliver.Engraving;
     using Belridor.Gulliver.Infrastructure.myBelridorService;
+    using Belridor.Gulliver.CoreInfrastructure.MicroWebControls;
 
     public class EngravingInputProviderContainer
     {

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             switch (engravingType)
             {
-                case EngravingType.Standard:
+                case EngravingType.Suggestions:
                     selectedEngravingModeType = SelectedEngravingModeType.Suggestions;
                     break;
                 case EngravingType.Custom:

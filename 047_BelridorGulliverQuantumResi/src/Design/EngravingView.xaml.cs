@@ -15,6 +15,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;
+    using Belridor.Gulliver.CoreInfrastructure.MicroWebControls;
 
     public partial class EngravingView : UserControl, IView, IUIContextAware
     {

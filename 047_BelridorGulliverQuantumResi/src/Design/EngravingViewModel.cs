@@ -17,21 +17,14 @@ using System.Linq;
 using System.Windows.Input;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.DataStructures;
 using Belridor.Gulliver.CoreInfrastructure.MicroWebControls;
-using Belridor.Gulliver.CoreInfrastructure.Singletons;
 using Belridor.Gulliver.DomainObjects.Icons;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Processor.Commands;
-using Belridor.Gulliver.InfoObjects.Clonable;
-using Belridor.Gulliver.InfoObjects.Enums;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ModelProperty;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.PCDesigner.UITransition;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Common.Engraving;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -40,8 +33,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
 using Microsoft.Practices.Composite.Events;
-using Belridor.Gulliver.Infrastructure.Extensions;
-using Belridor.Gulliver.AthenaMigration.Interfaces;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

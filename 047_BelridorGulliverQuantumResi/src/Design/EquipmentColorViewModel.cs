@@ -240,7 +240,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             CustomDialogResults result = this.MessageDialogService.ShowOkCancel(message, CustomDialogIcons.Warning, languageManager.GetString(I18NStringKey._13984_Faceplate_Color));
 
             // Any result other than Ok cancels the whole change.
-            return result == CustomDialogResults.Ok;
+            return result == CustomDialogResults.OK;
         }
         private void RefreshEnclosureColorState()
         {

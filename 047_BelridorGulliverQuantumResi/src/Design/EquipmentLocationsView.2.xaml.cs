@@ -13,27 +13,17 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Gulliver.ApplicationVersioning;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Command;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Validation;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.EventAggregation;
-using Belridor.Gulliver.QuantumResi.ModelViews;
-using Belridor.Gulliver.QuantumResi.ModelViews.NavigationControlItem;
-using Belridor.Gulliver.QuantumResi.QmlConverter;
-using Belridor.Gulliver.QuantumResi.Services;
-using Belridor.Gulliver.UIFramework.WPF;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.Views;
 using Application = System.Windows.Application;
 using Clipboard = System.Windows.Clipboard;
 using Control = System.Windows.Controls.Control;
@@ -149,10 +139,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // configured product type is not EPF) advance from the second-to-last
                         // assignment of the loop that holds the current position. That loop
                         // therefore needs at least two entries.
-                        if ((int)SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == (int)DeviceClassType.BarcodeDaylightReceiver_9085
-                            || (int)SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == (int)DeviceClassType.BarcodeDaylightReceiver_24_7
-                            || (int)SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == (int)DeviceClassType.BarcodeDaylightReceiver_NLLSelector
-                            || ((int)SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == (int)DeviceClassType.BarcodeDaylightReceiver_Aurora && Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.ProductType != ProductType.EPF))
+                        if ((int)SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == (int)DeviceClass.BarcodeDaylightReceiver_9085
+                            || (int)SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == (int)DeviceClass.BarcodeDaylightReceiver_24_7
+                            || (int)SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == (int)DeviceClass.BarcodeDaylightReceiver_NLLSelector
+                            || ((int)SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == (int)DeviceClass.BarcodeDaylightReceiver_Aurora && Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.ProductType != ProductType.EPF))
                         {
                             EnclosureAssignment enclosureAssignment = null;
                             // A current position that is not on loop 1 is taken to be on loop 2.
@@ -516,7 +506,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // This branch covers PowerPak or QSM enclosures, and enclosures whose selected
                 // component is a ControlPointInterface device.
                 if (SelectedEnclosureModelView.EnclosureType.IsPowerPakOrQSM() || (SelectedEnclosureModelView.DeviceModelViewCollection.Any() && SelectedEnclosureModelView.SelectedComponent is EnclosureDeviceModelView &&
-                    ((EnclosureDeviceModelView)SelectedEnclosureModelView.SelectedComponent).DeviceClassType == DeviceClassType.ControlPointInterface))
+                    ((EnclosureDeviceModelView)SelectedEnclosureModelView.SelectedComponent).DeviceClassType == DeviceClass.ControlPointInterface))
                 {
                     if (SelectedEnclosureModelView.SelectedInputOutputOption is WiredInputSensorAccessor)
                     {

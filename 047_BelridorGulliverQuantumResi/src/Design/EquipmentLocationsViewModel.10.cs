@@ -26,8 +26,6 @@ using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModelEventPublishers;
-using Belridor.Gulliver.UIFramework.WpfCore.Views;
 using Microsoft.Extensions.Configuration;
 using System;
 using System.Collections;

@@ -16,10 +16,8 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.DiagnosticsFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
@@ -257,7 +255,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // ShadeFixtureModelView using QEd; the parameter only has to be a DeviceAssignment,
             // while the slot actually used is selectedDeviceAssignment.
             if (zoneToBeAssigned is ShadeZoneModelView shadeZone &&
-                (shadeZone.AssignedFixtureModelView as ShadeFixtureModelView).ShadeCommunicationType == ShadeCommunicationType.QEd &&
+                (shadeZone.AssignedFixtureModelView as ShadeFixtureModelView).ShadeCommunicationType == ShadeCommunicationType.Qed &&
                 parameter is DeviceAssignment)
             {
                 // shade is being assigned to an enclosure position.

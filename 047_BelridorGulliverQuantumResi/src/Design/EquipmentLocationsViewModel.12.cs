@@ -19,47 +19,25 @@ using System.Text;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.DuplicateLogic;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.BaseIntf;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.BusinessRuleFramework.BusinessRules;
-using Belridor.Gulliver.Infrastructure.BusinessRuleFramework.Types;
 using Belridor.Gulliver.Infrastructure.CommandFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.PersistenceFramework;
-using Belridor.Gulliver.Infrastructure.RelationshipFramework;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.OsramInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.GraphicalAssignment.AssignmentContext;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.ClipboardFramework;
-using Belridor.Gulliver.Infrastructure.RelationshipFramework.PathFinder;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewConfiguration;
-using Belridor.Gulliver.UIFramework.WpfCore.UserInteractionModel.Actors;
 using System.Windows;
-using Belridor.Gulliver.ModelViews.PresetManagement;
-using Belridor.Gulliver.ModelViews.PresetCollection;
-using Belridor.Gulliver.UIFramework.WpfCore.Views;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using System.ComponentModel.DataAnnotations;
-using Belridor.Gulliver.InfoObjects.OsramInfo.OsramCommands;
-using Belridor.Gulliver.Infrastructure.Security;
-using Belridor.Gulliver.ModelViews.Support;
 using System.ComponentModel.Design;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Microsoft.Win32;
-using Belridor.Gulliver.DomainObjects.Request;
-using Belridor.Gulliver.DomainObjects.Request.Interface;
-using Belridor.Gulliver.DomainObjects.ModelInfoLoader;
-using Belridor.Gulliver.ModelViews.Request;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.InfoObjects.ExternalDeviceInfo;
+using Clipboard = Belridor.Gulliver.UIFramework.WpfCore.Clipboard;
 
 #endregion
 
@@ -250,8 +228,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // Reselection happens only when the enclosure's first device is not one of the
                     // excluded device classes tested here. The last slot must also still belong to
                     // the selected enclosure, and the available-components popup must be closed.
-                    if ((SelectedEnclosureModelView != null) && (SelectedEnclosureModelView.DeviceModelViewCollection.Count > 0) && !SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType.IsHomeWorksDali() && SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType != DeviceClassType.QuantumHighDensityTenV && 
-                        SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType != DeviceClassType.QuantumHighDensityDali && SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType != DeviceClassType.QuantumHighDensityDim && SelectedEnclosureModelView.EnclosureAssignmentCollection.Contains(enclosureAssignment) && !isAvailableComponentsPopupOpen)
+                    if ((SelectedEnclosureModelView != null) && (SelectedEnclosureModelView.DeviceModelViewCollection.Count > 0) && !SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType.IsHomeWorksDali() && SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType != DeviceClass.QuantumHighDensityTenV && 
+                        SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType != DeviceClass.QuantumHighDensityDali && SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType != DeviceClass.QuantumHighDensityDim && SelectedEnclosureModelView.EnclosureAssignmentCollection.Contains(enclosureAssignment) && !isAvailableComponentsPopupOpen)
                     {
                         if (enclosureAssignment!=null)
                          HandleSelectionForEnclosureAssignment(enclosureAssignment);

@@ -16,16 +16,13 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.UserDefinedCollection;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.MVVM.Base;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.Quantum.ViewModels;
 
 
 namespace Belridor.Gulliver.QuantumResi.Design
@@ -531,7 +528,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                     (linkAssignment.LoadModelView is SwitchLegModelView switchView && switchView.IsBallastAddressed)))
                             {
                                 result =
-                                        MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DevicedectivatedonProjectModeChangeWarningMessage)) == CustomDialogResults.Ok;
+                                        MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DevicedectivatedonProjectModeChangeWarningMessage)) == CustomDialogResults.OK;
                             }
 
                             if (result)

@@ -22,9 +22,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.ModelViews;
-    using Belridor.Gulliver.UIFramework.WpfCore.Common.Constants;
     using Belridor.Gulliver.UIFramework.WpfCore.Services;
-    using Belridor.Gulliver.UIFramework.WpfCore.ViewModelBase;
+    using Belridor.Gulliver.UIFramework.WpfCore;
+    using Belridor.Gulliver.DomainObjects;
 
     /// <summary>
     /// Represents the View Model for the user control - Equipment Locations file (Design\Views:EquipmentLocationsView)

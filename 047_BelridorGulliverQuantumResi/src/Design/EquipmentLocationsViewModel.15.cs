@@ -13,25 +13,20 @@ namespace Belridor.Gulliver.QuantumResi.Design
 {
 	using Autofac.Core.Registration;
 	using Belridor.Gulliver.CoreInfrastructure.Logging;
-	using Belridor.Gulliver.CoreInfrastructure.WPF.Key;
-	using Belridor.Gulliver.Equipment;
 	using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 	using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 	using Belridor.Gulliver.Infrastructure.I18N;
-	using Belridor.Gulliver.Infrastructure.PersistentServices;
 	using Belridor.Gulliver.ModelViews;
 	using Belridor.Gulliver.ModelViews.Utilities;
 	using Belridor.Gulliver.QuantumResi.Common;
 	using Belridor.Gulliver.UIFramework.WpfCore;
 	using Belridor.Gulliver.UIFramework.WpfCore.Events;
-	using Belridor.Gulliver.UIFramework.WpfCore.Properties;
 	using Belridor.Gulliver.UIFramework.WpfCore.Services;
 	using System;
 	using System.Collections.Generic;
 	using System.Globalization;
 	using System.Linq;
 	using System.Windows.Input;
-	using Belridor.Gulliver.CoreInfrastructure.Coroutines;
 	using Belridor.Gulliver.InfoObjects.ModelInfo;
 	using Belridor.Gulliver.InfoObjects;
 	using Belridor.Gulliver.CoreInfrastructure;
@@ -306,7 +301,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			this.SetWiredDevicePlaceholder(parameter);
 			// When the resolved placeholder is null or fails CanAssignSensor, nothing is
 			// attempted, no event is published and the pending items are not reset.
-			if (wiredDevicePlaceholder != null && this.CanAssignSensor(wiredDevicePlaceholder))
+			if (wiredDevicePlaceholder != null && CanAssignSensor(wiredDevicePlaceholder))
 			{
 				try
 				{

@@ -18,8 +18,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Menu;
-using Belridor.Gulliver.Infrastructure.Project;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;

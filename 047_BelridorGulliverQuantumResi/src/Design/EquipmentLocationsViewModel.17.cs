@@ -15,12 +15,13 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.UserResources;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using System;
 using System.Linq;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresentation;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -319,11 +320,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
             var preConditionResult = true;
             // The limit applies only when both enclosures are known and the target is an emergency
             // lighting interface enclosure; every other case returns true.
-            if (cutEnclosureModelView != null && targetEnclosureModelView != null && targetEnclosureModelView.EnclosureType == ModelInfo.EnclosureType.BelridorEmergencyLightingInterface)
+            if (cutEnclosureModelView != null && targetEnclosureModelView != null && targetEnclosureModelView.EnclosureType == InfoObjects.ModelInfo.EnclosureType.BelridorEmergencyLightingInterface)
             {
                 var assignedTelneriaEliCountOnDevice = cutSensorModelView.DeviceCountAssignedToTelneriaELI;
                 var assignedTelneriaEliCountOnCutEnclosure = 0;
-                if (cutEnclosureModelView.EnclosureType == ModelInfo.EnclosureType.BelridorEmergencyLightingInterface)
+                if (cutEnclosureModelView.EnclosureType == InfoObjects.ModelInfo.EnclosureType.BelridorEmergencyLightingInterface)
                 {
                     // For an ELI source enclosure, devices carrying an ELI association are halved
                     // with integer division, so 5 such devices count as 2.
@@ -399,7 +400,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     {
                         //Check if the Sensor is not a Palladiom Thermostat
                         if (cutControlStationDeviceModelView.DeviceClassType.IsDeviceClassForPalladiomThermostat() &&
-                            SelectedEnclosureDeviceModelView != null && SelectedEnclosureDeviceModelView.DeviceClassType == DeviceClassType.QSM_III_Palladiom)
+                            SelectedEnclosureDeviceModelView != null && SelectedEnclosureDeviceModelView.DeviceClassType == DeviceClass.QSM_III_Palladiom)
                         {
                             isPasteEnabled = false;
                         }
@@ -560,11 +561,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // An enclosure qualifies only with exactly one device, and that device must be
                     // a wireless bridge thermostat assembly or have an assignable control type.
                     canOpenWhereProgrammedWin = enclosureModelView.DeviceModelViewCollection.Count == 1 &&
-                                                (enclosureModelView.DeviceModelViewCollection[0].ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == ModelInfo.EnclosureDeviceType.WirelessBridgeThermostatAssembly ||
+                                                (enclosureModelView.DeviceModelViewCollection[0].ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == InfoObjects.ModelInfo.EnclosureDeviceType.WirelessBridgeThermostatAssembly ||
                                                  enclosureModelView.DeviceModelViewCollection[0].ControlType.IsControlTypeCanBeAssignable());
                     break;
                 case EnclosureDeviceModelView enclosureDeviceModelView:
-                    canOpenWhereProgrammedWin = enclosureDeviceModelView.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == ModelInfo.EnclosureDeviceType.WirelessBridgeThermostatAssembly ||
+                    canOpenWhereProgrammedWin = enclosureDeviceModelView.ModelInfo.EnclosureDeviceInfo.EnclosureDeviceType == InfoObjects.ModelInfo.EnclosureDeviceType.WirelessBridgeThermostatAssembly ||
                                         enclosureDeviceModelView.ControlType.IsControlTypeCanBeAssignable();
                     break;
                 case PowerSupplyOutputModelView powerSupplyOutputModelView:

@@ -18,13 +18,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
 	using Belridor.Gulliver.CoreInfrastructure.Logging;
 	using Belridor.Gulliver.InfoObjects.ModelInfo;
-	using Belridor.Gulliver.Infrastructure.UIServices;
 	using Belridor.Gulliver.Infrastructure.I18N;
 	using Belridor.Gulliver.Infrastructure.Configuration;
 	using Belridor.Gulliver.ModelViews;
 	using Belridor.Gulliver.ModelViews.Utilities;
 	using Belridor.Gulliver.UIFramework.WpfCore;
-	using Belridor.Gulliver.UIFramework.WpfCore.Extensions;
 	using Belridor.Gulliver.UIFramework.WpfCore.Services;
 	using Belridor.Gulliver.QuantumResi.Common;
 

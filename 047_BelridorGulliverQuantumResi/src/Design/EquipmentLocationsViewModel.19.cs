@@ -14,39 +14,17 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Constants;
-using Belridor.Gulliver.Infrastructure.Enums;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.MessageFramework;
-using Belridor.Gulliver.Infrastructure.ProjectTemplates;
-using Belridor.Gulliver.Infrastructure.UIServices;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Events;
-using Belridor.Gulliver.Presentation.Infrastructure.I18N;
-using Belridor.Gulliver.Presentation.Infrastructure.Services;
-using Belridor.Gulliver.Presentation.Infrastructure.ViewLoader;
-using Belridor.Gulliver.Presentation.Services;
-using Belridor.Gulliver.QuantumDesignSystem;
-using Belridor.Gulliver.QuantumDesignSystem.ReviewAndFinalize;
 using Belridor.Gulliver.Quote.Common;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.PCDesigner.DatabaseAccessServices.DataAccessLayer;
-using BelridorThreeLineLibrary;
-using BelridorThreeLineLibrary.Events;
-using Misc;
-using Misc.ThreeLineXml.Design;
-using Misc.ThreeLineXml.Install;
-using Misc.ThreeLineXml.Shared.Model.Document.Device;
-using SerilogTracing;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using System.Xml.Serialization;
-using ModelViewProps = Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDevice.ModelViewProps;
-using WindowTitles = Belridor.Gulliver.QuantumDesignSystem.WindowTitles;
 
 
 namespace Belridor.Gulliver.QuantumResi.Design
@@ -217,7 +195,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             List<SensorTypes> sensorInfos = new List<SensorTypes>()
                                                 {
                                                     SensorTypes.Daylight,
-                                                    SensorTypes.InfraRed
+                                                    SensorTypes.Infrared
                                                 };
 
             // The search always starts from the enclosure's first device and casts
@@ -256,7 +234,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // The fallback drops IR from the required types so that a ballast with only a free
                 // daylight connection qualifies. The group then goes through the full interactive
                 // path starting from that ballast's first connection.
-                sensorInfos.Remove(SensorTypes.InfraRed);
+                sensorInfos.Remove(SensorTypes.Infrared);
 
                 preferredBallast =
                         SelectedEnclosureModelView.DeviceModelViewCollection[0].GetBallastWithAvailableSensorConnections(
@@ -304,7 +282,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 {
                     // IR sensors are skipped here because their target is occupied or the
                     // replacement was declined.
-                    if (sensor.SensorInfo.SensorTypes != SensorTypes.InfraRed)
+                    if (sensor.SensorInfo.SensorTypes != SensorTypes.Infrared)
                     {
                         // For the two single device types, every non-IR sensor goes onto the
                         // clicked connection's own slot. Other devices use the slot mapped for
@@ -411,7 +389,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     else if (sensorConnectionSet.Value.SensorModelViewCollection.Count != 0 &&
                              (sensorConnectionSet.Key.SensorInfo.SensorTypes == SensorTypes.Daylight &&
                              sensorConnectionSet.Value != sensorConnectionModelView || 
-                             sensorConnectionSet.Key.SensorInfo.SensorTypes == SensorTypes.InfraRed))
+                             sensorConnectionSet.Key.SensorInfo.SensorTypes == SensorTypes.Infrared))
                     {
                         isIRSensorConnectionAssigned = true;
                         break;
@@ -459,7 +437,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                     foreach (SensorModelView sensor in sensorConnectionModelViewCollection.Keys)
                     {
-                        if (sensor.SensorInfo.SensorTypes != SensorTypes.InfraRed)
+                        if (sensor.SensorInfo.SensorTypes != SensorTypes.Infrared)
                         {
                             sensorConnectionModelView.DeviceModelView.SensorConnectionModelViewCollection[sensorConnectionModelView.Index - 1].
                                  AssignSensor(sensor);
@@ -621,7 +599,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // hold at least one. A dialog is offered only when that sensor is
                             // daylight or IR.
                             if(sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Daylight
-                               || sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.InfraRed)
+                               || sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Infrared)
                             {
                                 userDecisionDialogResults =
                                         DeviceUtils.ShowDialogsForSensorGroupOnBallastSensorConnection(isDaylightSensorConnectionAssigned, isIRSensorConnectionAssigned);

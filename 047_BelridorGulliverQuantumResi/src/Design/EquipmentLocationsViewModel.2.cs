@@ -21,19 +21,12 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
-using Belridor.Gulliver.TelsaTra.QuoteManagerIntegration;
-using Belridor.Gulliver.BelteVan.ProjectModelView;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.MainWindow;
-using Belridor.Gulliver.QuantumResi.Services.Quotes;
-using Belridor.Gulliver.QuantumResi.Services.Quotes.ViewModels;
-using Belridor.Gulliver.RealisticControls.OverlayRectangle;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.Services.ProjectAccess;
-using Microsoft.Practices.Unity;
+using Unity;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -92,7 +85,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // not IsHomeWorksDali, or for four of the listed enclosure types, or when the
                 // selected enclosure device has one of three device classes.
                 if ((SelectedEnclosureModelView.SelectedComponent as EnclosureDeviceModelView)?.DeviceClassType.IsDeviceClassForESN() == true && (!(SelectedEnclosureModelView.SelectedComponent as EnclosureDeviceModelView)?.DeviceClassType.IsHomeWorksDali() == true) || (SelectedEnclosureModelView.EnclosureType == EnclosureType.EnhancedSeeTouchArchitrave || SelectedEnclosureModelView.EnclosureType == EnclosureType.Project3AE1SRFQSIODevice || SelectedEnclosureModelView.EnclosureType == EnclosureType.SiteworxA10Tagline || SelectedEnclosureModelView.EnclosureType == EnclosureType.SiteWorxA10Architrave || SelectedEnclosureModelView.EnclosureType == EnclosureType.SiteworxS12inchCommercial ||
-                    (SelectedEnclosureDeviceModelView != null && (SelectedEnclosureDeviceModelView.DeviceClassType == DeviceClassType.SiteWorxA10Architrave || SelectedEnclosureDeviceModelView.DeviceClassType == DeviceClassType.SiteworxS12inchCommercial || SelectedEnclosureDeviceModelView.DeviceClassType == DeviceClassType.SiteworxA10Tagline))))
+                    (SelectedEnclosureDeviceModelView != null && (SelectedEnclosureDeviceModelView.DeviceClassType == DeviceClass.SiteWorxA10Architrave || SelectedEnclosureDeviceModelView.DeviceClassType == DeviceClass.SiteworxS12inchCommercial || SelectedEnclosureDeviceModelView.DeviceClassType == DeviceClass.SiteworxA10Tagline))))
                 {
                     // Falls back to the link model view so an unassigned row can still be
                     // highlighted.
@@ -229,7 +222,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // For these three device classes, an assigned row is paired when its occupancy
                 // connection has sensors or its assignment has a switch leg. An unassigned row
                 // stays false.
-                if (SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.SiteWorxA10Architrave || SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.SiteworxS12inchCommercial || SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.SiteworxA10Tagline)
+                if (SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.SiteWorxA10Architrave || SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.SiteworxS12inchCommercial || SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.SiteworxA10Tagline)
                 {
                     if (enclosureAssignment.Assignment != null)
                     {
@@ -431,7 +424,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// by InitializeSetupKitCollection, which must assign setUpKitCollection or every read
         /// calls it again.
         /// </summary>
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.Quantum, ProductType.HWQS, ProductType.Hybrid, ProductType.SOC, ProductType.HomeworksIllum })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.Quantum, ProductType.Hwqs, ProductType.HYBRID, ProductType.SOC, ProductType.HomeworksIllum })]
         public ObservableCollection<object> SetUpKitCollection
         {
             get

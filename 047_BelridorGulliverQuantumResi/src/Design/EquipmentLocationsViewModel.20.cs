@@ -24,8 +24,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModel;
-using Belridor.PCDesigner.DatabaseAccessServices.Models;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

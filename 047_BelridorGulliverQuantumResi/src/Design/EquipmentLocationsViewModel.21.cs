@@ -21,14 +21,11 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.ModelViews.InternalServices;
-using Belridor.Gulliver.InfoObjects.Interfaces;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.OneWireClimatePoints;
-using Belridor.Gulliver.ModelViews.RuleBase;
-using Belridor.Gulliver.ModelViews.OneWireClimate;
 using System.Windows.Controls;
 using Belridor.Gulliver.ModelViews.Interfaces;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -409,8 +406,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // && binds tighter than ||, so the parameter-type check applies only to the
                 // IsDeviceClassForPalladiomThermostat classes. The two hardwired classes always
                 // take the zone branch.
-                if (ControlStationDeviceToBeAssigned.DeviceClassType == DeviceClassType.HardwiredVPHD4t ||
-                        ControlStationDeviceToBeAssigned.DeviceClassType == DeviceClassType.HardwiredVPHDQth ||
+                if (ControlStationDeviceToBeAssigned.DeviceClassType == DeviceClass.HardwiredVPHD4t ||
+                        ControlStationDeviceToBeAssigned.DeviceClassType == DeviceClass.HardwiredVPHDQth ||
                        ControlStationDeviceToBeAssigned.DeviceClassType.IsDeviceClassForPalladiomThermostat() && !(parameter is DeviceSensorAssociationModelView))
                 {
                     ZoneModelView zoneModelView = null;
@@ -455,8 +452,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     SensorModelView sensorModelView = (SensorModelView)ControlStationDeviceToBeAssigned.SensorModelView;
                     if (sensorModelView.DeviceSensorAssociationModelViewCollection.Count > 0)
                     {
-                        if ((ControlStationDeviceToBeAssigned.DeviceClassType != DeviceClassType.HardwiredVPHD4t &&
-                        ControlStationDeviceToBeAssigned.DeviceClassType != DeviceClassType.HardwiredVPHDQth &&
+                        if ((ControlStationDeviceToBeAssigned.DeviceClassType != DeviceClass.HardwiredVPHD4t &&
+                        ControlStationDeviceToBeAssigned.DeviceClassType != DeviceClass.HardwiredVPHDQth &&
                         !ControlStationDeviceToBeAssigned.DeviceClassType.IsDeviceClassForPalladiomThermostat()) ||
                         !(parameter is DeviceSensorAssociationModelView))
                         {

@@ -14,11 +14,9 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System;
 using System.Linq;
-using static Belridor.Gulliver.QuantumResi.Common.DeviceUtils;
 
 
 namespace Belridor.Gulliver.QuantumResi.Design
@@ -76,7 +74,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // flag stays false and the method returns false with nothing changed.
                 if (!isSensorUnassignedFromDevice && AskUserToReplacePreAssignedSensor(deviceSensorAssociation.AssociatedSensor.SensorInfo.SensorTypes))
                 {
-                    if (HasMoreThan16DaylightSensorsProgrammed(_enclosureDeviceModelView.FirstEcoSystemLinkOfDevice, sensorModelView.SensorInfo.SensorTypes))
+                    if (_enclosureDeviceModelView.FirstEcoSystemLinkOfDevice.HasMoreThan16DaylightSensorsProgrammed(sensorModelView.SensorInfo.SensorTypes))
                     {
                         if (EquipmentLocationsUtility.IsIncompatibleSensorAssigningOnLink(_enclosureDeviceModelView, sensorModelView))
                         {
@@ -126,7 +124,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // Here no prompt about replacement is needed because the sensor only goes to a
                 // blank slot; it proceeds only when the daylight check returns true.
-                if (HasMoreThan16DaylightSensorsProgrammed(_enclosureDeviceModelView.FirstEcoSystemLinkOfDevice, sensorModelView.SensorInfo.SensorTypes))
+                if (_enclosureDeviceModelView.FirstEcoSystemLinkOfDevice.HasMoreThan16DaylightSensorsProgrammed(sensorModelView.SensorInfo.SensorTypes))
                 {
                     if (shouldSensorBeUnassignedFromDevice)
                     {
@@ -199,7 +197,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // the replacement prompt.
                 if (!isSensorUnassignedFromDevice && AskUserToReplacePreAssignedSensor(((SensorModelView)availableSensorSensorConnectionAssociation.ParentModelView).SensorInfo.SensorTypes))
                 {
-                    if (HasMoreThan16DaylightSensorsProgrammed(_enclosureDeviceModelView.FirstEcoSystemLinkOfDevice, sensorModelView.SensorInfo.SensorTypes))
+                    if (_enclosureDeviceModelView.FirstEcoSystemLinkOfDevice.HasMoreThan16DaylightSensorsProgrammed(sensorModelView.SensorInfo.SensorTypes))
                     {
                         if (EquipmentLocationsUtility.IsIncompatibleSensorAssigningOnLink(_enclosureDeviceModelView, sensorModelView))
                         {
@@ -258,7 +256,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // A parentless target means the sensor goes to the first blank matching connection
                 // on the first device, again only when the daylight check returns true.
-                if (HasMoreThan16DaylightSensorsProgrammed(_enclosureDeviceModelView.FirstEcoSystemLinkOfDevice, sensorModelView.SensorInfo.SensorTypes))
+                if (_enclosureDeviceModelView.FirstEcoSystemLinkOfDevice.HasMoreThan16DaylightSensorsProgrammed(sensorModelView.SensorInfo.SensorTypes))
                 {
                     if (shouldSensorBeUnassignedFromDevice)
                     {

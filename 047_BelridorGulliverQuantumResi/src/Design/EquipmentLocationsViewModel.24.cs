@@ -13,22 +13,14 @@
 using System;
 using System.Linq;
 using System.Text;
-using CommonServices;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Interfaces;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using DomainObjectType = Belridor.Gulliver.Infrastructure.DomainObjectType;
-using InventoryEnclosureDisplayContext = Belridor.Gulliver.ModelViews.InventoryEnclosureDisplayContext;
-using InventoryPreference = Belridor.Gulliver.QuantumResi.Common.InventoryPreference;
-using InventorySelection = Belridor.Gulliver.ModelViews.InventorySelection;
-using AllowLoadingOfObjectsAssociatedWithUnsupportedDomainObjectsPreference = Belridor.Gulliver.ModelViews.AllowLoadingOfObjectsAssociatedWithUnsupportedDomainObjectsPreference;
-using AllowLoadingOfUnsupportedDomainObjectsPreference = Belridor.Gulliver.ModelViews.AllowLoadingOfUnsupportedDomainObjectsPreference;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Diagnostics;
 

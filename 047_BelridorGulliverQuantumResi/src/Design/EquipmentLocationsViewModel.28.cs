@@ -8,16 +8,13 @@
  * needs. The expand flags publish UI communication events, and RelayCommand_Init binds every
  * command to its handlers.
  */
-using Belridor.Gulliver.CoreInfrastructure.GulliverDispatcher;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.MetaData;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.WpfHelper;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Microsoft.Extensions.Logging;

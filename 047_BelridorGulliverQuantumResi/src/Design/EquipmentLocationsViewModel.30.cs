@@ -8,27 +8,26 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Gulliver.CoreInfrastructure.ErrorHandling;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Helpers;
-using Belridor.Gulliver.Infrastructure.PlaceFirst;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.DeviceSettings.Common;
-using Belridor.Gulliver.QuantumResi.DomainObjects.QuantumResi;
-using Belridor.Gulliver.QuantumResi.DomainObjects.QuantumResi.Base;
-using Belridor.Gulliver.QuantumResi.DomainObjects.QuantumResi.Equipment;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.QuantumResi.ModelView.QuantumResiModelViews.Handlers;
-using Belridor.Gulliver.QuantumResi.ModelView.QuantumResiModelViews.Utitlity.Validator;
-using Belridor.Gulliver.RealisticControls.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
     public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
     {
+        /// <summary>
+        /// Whether the enclosure's input/output options are its accessors. No enclosure does for
+        /// every product; the product view models (Quantum, standalone QS) name the ones that do.
+        /// </summary>
+        public virtual bool IsEnclosureSupportAccesors(EnclosureModelView enclosure)
+        {
+            return false;
+        }
+
         public IList<InputOutputOptionType> GetInputOutputOptions(
             EnclosureModelView enclosure)
         {

@@ -16,23 +16,11 @@ using System.Windows.Controls;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.InfoObjects.Interfaces;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.UndoRedoFramework;
-using Belridor.Gulliver.Infrastructure.ValidationFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.Infrastructure.NotifyStatusConfirmationFramework;
-using Belridor.Gulliver.Infrastructure.Ilm;
-using Belridor.Gulliver.QuestionAnswerRulesServices;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.InfoObjects.ModelInfo.BallastInfo;
 using Belridor.Gulliver.DomainObjects.Interfaces;
-using Belridor.Gulliver.ModelViews.DrawingServices;
-using Belridor.Gulliver.Infrastructure.CommandProcessorServices;
-using Belridor.Gulliver.Infrastructure.Extensions;
-using Belridor.Gulliver.InfoObjects.EuroReferenceInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.HomeControlInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 
 namespace Belridor.Gulliver.QuantumResi.Design
@@ -184,7 +172,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             this.AddOptionToListAtIndex(0, optionTypes, InputOutputOptionType.DeviceName);
                         }
                         break;
-                    case EnclosureType.DESKTOP:
+                    case EnclosureType.Desktop:
                     case EnclosureType.HOMEWORKSQUANTUMSHADESYSTEM:
                     case EnclosureType.HOMEWORKSQUANTUMLOWVOLTAGESHADESYSTEM:
                         // These enclosures always put DeviceName first, ahead of anything already

@@ -156,7 +156,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             // On OK the responsible link node is unassigned before true is returned; on Cancel
             // nothing changes and false is returned.
-            if (this.MessageDialogService.ShowOkCancel(informationMessage, CustomDialogIcons.Information) == CustomDialogResults.Ok)
+            if (this.MessageDialogService.ShowOkCancel(informationMessage, CustomDialogIcons.Information) == CustomDialogResults.OK)
             {
                 links.UnassignLinkNode(device.LinkNodeResponsibleForLinkAssignment, true);
                 decisionConfirmed = true;

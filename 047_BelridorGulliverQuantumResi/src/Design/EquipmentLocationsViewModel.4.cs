@@ -573,7 +573,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             }
                         }
                         break;
-                    case ObjectType.Shadegroup:
+                    case ObjectType.ShadeGroup:
                     case ObjectType.ShadeZone:
                     case ObjectType.ShadeGroupZone:
                         var shadeZones = toBeAssignedItems.OfType<ShadeZoneModelView>().ToList();

@@ -12,28 +12,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Belridor.Gulliver.AssignmentFramework.ModelViews;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.Devices;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.EventAggregator;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Services.ActivityLog;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.HardwareFramework.Common;
-using Belridor.Gulliver.PCDesignerCore.Common;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Design.Locations.EquipmentLocations.Services;
-using Belridor.Gulliver.QuantumResi.EventAggregator;
-using Belridor.Gulliver.UIFramework.EventAggregator;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Interaction;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -15,13 +15,10 @@ using System.Linq;
 using Autofac;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
-using Belridor.Gulliver.CoreInfrastructure.DateAndTimeFramework;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.RestService;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Base.Logging;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -30,32 +27,14 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.Facade;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.Result;
-using Belridor.Gulliver.Infrastructure.BusinessRules;
-using Belridor.Gulliver.Infrastructure.DataObjects.InstallationInformation;
-using Belridor.Gulliver.Infrastructure.Validations;
-using Belridor.Gulliver.PCDesigner.DatabaseAccessServices;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.TelsaTra.RequestResponse.LastCommissionedFootprint;
 using Belridor.Gulliver.BelteVan;
-using Belridor.Gulliver.CoreInfrastructure.SoftwareFeatureFlag;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.LoadInterfaceValidators;
 using Belridor.Gulliver.RealisticControls;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.DatabaseAccessServices;
-using static Autofac.Builder.ExternalOwnershipExtensions;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewNavigation;
-using Belridor.Gulliver.DomainObjects.BleCommBridgeChanges;
 using System.Collections;
 
-using Belridor.Gulliver.ThirdParty.API;
-using Belridor.Gulliver.Framework.Services.Core.AsyncRequestProcessor;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModels;
-using Belridor.Gulliver.ModelViews.UIContexts;
-using Belridor.Gulliver.InfoObjects.Actions;
 
 
 #endregion
@@ -71,7 +50,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// and selected. A PreValidationException is rethrown when auto-assignment is supported and
         /// otherwise shown as an error; other exceptions propagate.
         /// </summary>
-        protected override void AddNewEquipment(ModelInfo modelInfo, int index)
+        protected virtual void AddNewEquipment(ModelInfo modelInfo, int index)
         {
             // Declared outside the try so the finally block can inspect it; it stays null if
             // AddNewDeviceGroup throws, and the finally block then does nothing.

@@ -21,17 +21,11 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Navigation;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.Attributes;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
-using Belridor.Gulliver.UIFramework.WpfCore.Integration;
-using Belridor.Gulliver.Infrastructure.Startup;
-using Belridor.Gulliver.RealisticControls.Page;
 using Belridor.Gulliver.UIFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.CommonWpfControls.Popup;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.CoreInfrastructure;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -79,7 +73,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (enclosureObjectToMove.DeviceModelViewCollection.Count > 0 && enclosureObjectToMove.ParentModelView != SelectedArea)
             {
                 // If the selected object was in a different Zone then make sure they know that they're changing zones
-                if (enclosureObjectToMove.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.SwitchLegController)
+                if (enclosureObjectToMove.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.SwitchLegController)
                 {
                     // For a switch-leg controller, the zone comes from the first enclosure
                     // assignment, so the enclosure needs at least one assignment here.
@@ -297,7 +291,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private void DeleteEquipmentLocation(EnclosureModelView enclosureModelView)
         {
             // The assignment popup is closed first, even when nothing is deleted afterwards.
-            ClosePopupView(QuantumResiPopupKeys.AssignmentView);
+            ClosePopupView(ViewNames.AssignmentView);
             if (enclosureModelView == null)
             {
                 // A command without a parameter falls back to the current selection.

@@ -4,26 +4,9 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ModelViewCollectionFramework;
-using Belridor.Gulliver.Infrastructure.PersistenceFramework;
-using Belridor.Gulliver.Infrastructure.PersistenceObjects;
-using Belridor.Gulliver.Infrastructure.PresentationModelFramework;
-using Belridor.Gulliver.Infrastructure.ProjectSupportFramework.ElectricalCalculations;
-using Belridor.Gulliver.Infrastructure.ProjectSupportFramework.PropertyMapperFramework;
-using Belridor.Gulliver.Infrastructure.Validation;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Navigation;
-using Belridor.Gulliver.QuantumResi.Navigation.General;
-using Belridor.Gulliver.QuantumResi.Navigation.IWS;
-using Belridor.Gulliver.QuantumResi.Navigation.LVPower;
-using Belridor.Gulliver.QuantumResi.Navigation.MLVPowerConnect;
-using Belridor.Gulliver.QuantumResi.Navigation.MLVPowerDirect;
-using Belridor.Gulliver.QuantumResi.Navigation.MLVPowerFC;
-using Belridor.Gulliver.QuantumResi.Navigation.MLVPowerIW;
-using Belridor.Gulliver.QuantumResi.Navigation.PowerMidroll;
-using Belridor.Gulliver.QuantumResi.Navigation.Sundry;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.Generic;
 using System.Windows;
 using EventAggregator = Microsoft.Practices.Composite.Events.EventAggregator;

@@ -7,49 +7,20 @@
  * it is already assigned. The assignment flag is always passed to FireFilterChangedEvent for the
  * DefineEquipment context before the row, or null, is returned.
  */
-using Belridor.Gulliver.QuantumResi.Infrastructure.Constants;
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Windows;
-using Belridor.Gulliver.Infrastructure.ApplicationAction;
-using Belridor.Gulliver.Infrastructure.ApplicationExitNotifier;
-using Belridor.Gulliver.Infrastructure.AsyncWork;
-using Belridor.Gulliver.Infrastructure.ContextManager;
-using Belridor.Gulliver.Infrastructure.EntityModel;
-using Belridor.Gulliver.Infrastructure.Enums;
-using Belridor.Gulliver.Infrastructure.Events;
-using Belridor.Gulliver.Infrastructure.Extensions;
-using Belridor.Gulliver.Infrastructure.FilterManagement;
-using Belridor.Gulliver.Infrastructure.KeylineManager;
-using Belridor.Gulliver.Infrastructure.Manager;
-using Belridor.Gulliver.Infrastructure.Preferences;
-using Belridor.Gulliver.Infrastructure.Properties;
-using Belridor.Gulliver.Infrastructure.ProvisioningFramework;
-using Belridor.Gulliver.Infrastructure.Repository;
-using Belridor.Gulliver.Infrastructure.ReturnManager;
-using Belridor.Gulliver.Infrastructure.ScholarPreferences;
-using Belridor.Gulliver.Infrastructure.Selection;
 using Belridor.Gulliver.Infrastructure.Services;
-using Belridor.Gulliver.Infrastructure.Services.ProgressBarManager;
-using Belridor.Gulliver.Infrastructure.Services.ProgressBarManager.Utilities;
-using Belridor.Gulliver.Infrastructure.Services.WorkSpaceManager.Events;
-using Belridor.Gulliver.Infrastructure.StatusBarManager;
-using Belridor.Gulliver.Infrastructure.ThreadManager.Utilities;
-using Belridor.Gulliver.Infrastructure.UIManager.ViewModels;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.WebBrowser;
-using Belridor.Gulliver.Infrastructure.WebBrowser.Enums;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Configuration;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.PCDesigner.DatabaseAccessServices.Enums;
-using Belridor.Gulliver.QuantumResi.Infrastructure.Monitoring.Events;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -288,7 +259,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // the enclosure's first device. Such panels read their wired sensors from the
                 // wired input accessor; other enclosures read from InputSensorConnections.
                 if (SelectedEnclosureModelView.EnclosureType == EnclosureType.QSDinRailPanel ||
-                    SelectedEnclosureModelView.DeviceModelViewCollection.Count > 0 && SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClassType.QsdinRailPanel)
+                    SelectedEnclosureModelView.DeviceModelViewCollection.Count > 0 && SelectedEnclosureModelView.DeviceModelViewCollection[0].DeviceClassType == DeviceClass.QsdinRailPanel)
                 {
                     if (SelectedEnclosureModelView.Accessors != null && SelectedEnclosureModelView.Accessors.Count > 0 && SelectedEnclosureModelView.Accessors.OfType<WiredInputSensorAccessor>().Count() > 0)
                     {
@@ -357,7 +328,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if (SelectedEnclosureModelView.DeviceModelViewCollection != null && SelectedEnclosureModelView.DeviceModelViewCollection.Count > 0)
                 {
                     //DMX
-                    var deviceModelView = SelectedEnclosureModelView.DeviceModelViewCollection.Where(p => p.DeviceClassType == DeviceClassType.AbInteg).ToList().FirstOrDefault();
+                    var deviceModelView = SelectedEnclosureModelView.DeviceModelViewCollection.Where(p => p.DeviceClassType == DeviceClass.AbInteg).ToList().FirstOrDefault();
                     if (deviceModelView != null && deviceModelView.SwitchLegControllerModelViewCollection != null && deviceModelView.SwitchLegControllerModelViewCollection.Count > 0)
                     {
                         rowType = deviceModelView.SwitchLegControllerModelViewCollection[0];

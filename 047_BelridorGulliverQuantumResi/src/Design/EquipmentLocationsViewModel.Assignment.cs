@@ -13,19 +13,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using Belridor.Gulliver.CommonWpfControls.Popups.ViewModels;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Actions;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.PlaceFirst.ViewModels;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
@@ -50,7 +46,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             int addressInGroup = (int)enclosureAssignment.AssignmentIndexInGroup;
             // The maximum check comes first, so a full link shows an error and the switch leg is
             // never assigned to it.
-            if (this.IsMaximumNumberOfSwitchlegOnLinkAssigned(enclosureAssignment))
+            if (IsMaximumNumberOfSwitchlegOnLinkAssigned(enclosureAssignment))
             {
                 MessageDialogService.ShowError(languageManager.GetString(I18NStringKey.CannotAssignMaximumSwitchLegReached), false);
                 return;

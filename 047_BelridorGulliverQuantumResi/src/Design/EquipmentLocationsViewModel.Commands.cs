@@ -16,16 +16,14 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.UIFramework.DataConnectivity;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -176,7 +174,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 false,
                                 null);
 
-                            if (dtResult == DualStateDialogResult.Yes)
+                            if (dtResult == DualStateDialogResult.Button1)
                             {
                                 try
                                 {
@@ -199,7 +197,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             */
 
                             if (this.MessageDialogService.ShowOkCancel(ViewModelBase.languageManager.GetString(I18NStringKey.ConnectAsEmergencyLoadWarningMessage),
-                                CustomDialogIcons.Question, null) == CustomDialogResults.Ok)
+                                CustomDialogIcons.Question, null) == CustomDialogResults.OK)
                             {
                                 // Unlike the two-option path, this retry is not wrapped. A second
                                 // PreValidationException leaves AddLoad, with the finally block
@@ -220,7 +218,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             ? I18NStringKey.ConfirmConnectAsNormalLoadMessage
                             : I18NStringKey.ConfirmConnectAsEmergencyLoadMessage;
                         if (this.MessageDialogService.ShowOkCancel(ViewModelBase.languageManager.GetString(confirmationMessageKey), CustomDialogIcons.Question, null)
-                            == CustomDialogResults.Ok)
+                            == CustomDialogResults.OK)
                         {
                             // The flag is set on the associated zone, not the load, before
                             // reassigning, so the retried prevalidation sees the new mode. A

@@ -13,34 +13,21 @@ namespace Belridor.Gulliver.QuantumResi.Design;
 
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CrossSiteAccess;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.BusinessLogic;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ModelViewFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.ViewModelFramework;
-using Belridor.Gulliver.InfoObjects.DeviceInfo;
-using Belridor.Gulliver.InfoObjects.LinkElementInfo;
-using Belridor.Gulliver.InfoObjects.LinkInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.NotificationInfo;
-using Belridor.Gulliver.InfoObjects.RefGroupObject;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Notifications;
-using Belridor.Gulliver.PrerequisiteInstallation.HelperClasses;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Data;
-using Belridor.Gulliver.QuantumResi.Quote.Quantum;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.RealisticControls;
-using Belridor.Services.Core.LAPFramework.Services.ContractModels.Segments;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections;
@@ -52,6 +39,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Collections.ObjectModel;
+using ThirdPartyHvacDevices = Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
+using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
 
 [BelridorLogging]
 public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
@@ -305,7 +294,7 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
         {
             // RadioRa3 gets the "-L" suffix and every other product gets "-LR". The suffix is
             // passed as the format argument of the localized dialog text.
-            string modelSuffix = GulliverConfiguration.Instance.ProductType == ProductType.RadioRa3 ? "-L" : "-LR";
+            string modelSuffix = GulliverConfiguration.Instance.ProductType == ProductType.RadioRA3 ? "-L" : "-LR";
             return BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.AidooProModelDialogText, modelSuffix);
         }
     }
@@ -374,7 +363,7 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
     /// menu depends on current product type.
     /// Not Supported for: QS
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.Quantum, ProductType.RadioRa3, ProductType.QuantumResi })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.Quantum, ProductType.RadioRA3, ProductType.QuantumResi })]
     public bool ShowEditColorTable => true;
 
     /// <summary>

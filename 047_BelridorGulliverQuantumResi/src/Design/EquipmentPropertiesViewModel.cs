@@ -9,25 +9,17 @@
  * when edited.
  */
 using Autofac;
-using Belridor.Gulliver.AthenaMigration.QuantumResi.ShowHostAndLivingSpaces;
-using Belridor.Gulliver.CommonServices.Common;
-using Belridor.Gulliver.CommonServices.Logging.Attributes;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfrastructureAbstractions.CrossModuleMessaging;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.OnPremSupport;
-using Belridor.Gulliver.PcDesigner.Common;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.QuantumResi.FeatureFlags;
-using Belridor.Gulliver.QuantumResi.QME;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,5 @@
 namespace Belridor.Gulliver.QuantumResi.Design
 {
-    using Belridor.Gulliver.QuantumResi.Design.ToolBox;
 
     /// <inheritdoc/>
     public class EquipmentToolBoxViewComposer : ToolBoxViewComposer

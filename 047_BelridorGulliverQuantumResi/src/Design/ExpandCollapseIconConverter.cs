@@ -17,6 +17,8 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using ProductTypeEnum = Belridor.Gulliver.Infrastructure.Configuration.ProductType;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresentation;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -131,7 +133,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 // Only shade zones whose fixture uses centralized communication
                                 // are counted as visible.
                                 totalVisbleCount += areaModelView.ZoneModelViewCollection.Where(zone => zone.LoadType.IsShadeLoadType() &&
-                                    ((ShadeFixtureModelView)zone.AssignedFixtureModelView).ShadeCommunicationType == ModelInfo.ShadeCommunicationType.Centralized).ToList().Count;
+                                    ((ShadeFixtureModelView)zone.AssignedFixtureModelView).ShadeCommunicationType == InfoObjects.ModelInfo.ShadeCommunicationType.Centralized).ToList().Count;
                                 // A shade zone counts as assigned when its first switch leg's
                                 // controller device draws from a power supply output whose
                                 // enclosure is the Wiser8ConnectionShadeGW21 type. The null checks

@@ -29,5 +29,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
         ClosureType,
         LoadType,
         LoadNumber,
+        // named by ConverterHelper, written here; numbers not in the first commit
+        Zone = 21,
+        PanelId = 22,
     }
 }

@@ -28,7 +28,6 @@ using System.Windows.Input;
 using ZonableModelViewBaseCollection = System.Collections.Generic.ICollection<Belridor.Gulliver.ModelViews.IZonableModelView>;
 using SwitchLegModelViewBaseCollection = System.Collections.Generic.ICollection<Belridor.Gulliver.ModelViews.SwitchLegModelView>;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.QuantumResi.Design.Util;
 using System.Windows.Controls;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;

@@ -8,7 +8,6 @@
  */
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Adornment;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using DispatcherPriority = System.Windows.Threading.DispatcherPriority;
 
@@ -23,7 +22,7 @@ public class FixtureScheduleViewComposer : CompositeViewComposer<FixtureSchedule
 		// Myroom product never reaches the later checks of this chain even if it would satisfy
 		// them.
 		ProductType productType = GulliverConfiguration.Instance.ProductType;
-		if (productType == ProductType.Myroom)
+		if (productType == ProductType.MyRoom)
 		{
 			// Myroom uses the standalone QS variant for the custom tab and gets the widest set of
 			// tabs: LED, Belridor fixtures, ecosystem-embedded, white tuning and legacy KNET.

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Windows.Input;
 
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DataModel.Implementation;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure;
@@ -19,7 +18,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Models;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
@@ -27,7 +25,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.RealisticControls.RealisticSwitch;
 using Belridor.Gulliver.CommonWpfControls;
 
 namespace Belridor.Gulliver.QuantumResi.Design
@@ -104,7 +101,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             if (canDelete && SelectedZoneModelView != null)
             {
-                if(SelectedZoneModelView.ObjectType==DomainObjectType.HVACZone )
+                if(SelectedZoneModelView.ObjectType==ObjectType.HVACZone )
                 {
                     canDelete = false;
                 }
@@ -119,7 +116,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             bool cut = base.CanExecuteCutZone(parameter);
             if (cut && SelectedZoneModelView != null)
             {
-                if (SelectedZoneModelView.ObjectType == DomainObjectType.HVACZone)
+                if (SelectedZoneModelView.ObjectType == ObjectType.HVACZone)
                 {
                     cut = false;
                 }

@@ -16,27 +16,17 @@ using System.Windows;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.UnitsOfMeasure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.ReferenceInfo.Presentation;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.QuantumResi.Design.CorbisOverrides;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.ApplicationShell.Regions.ToolsRegion.Interfaces;
-using Belridor.Gulliver.UIFramework.WpfCore.Behaviors;
-using Belridor.Gulliver.UIFramework.WpfCore.BackgroundTasks;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Events.Commands;
-using Belridor.Gulliver.UIFramework.WpfCore.Messaging;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.QuantumResi.Programming;
-using Belridor.Gulliver.QuantumResi.Programming.Logintellect.Events;
 using Belridor.Gulliver.QuantumResi.Programming.TimeClock;
-using Need = Belridor.Gulliver.UIFramework.WpfCore.ApplicationShell.Regions.ExplorerRegion.Interfaces.IDeviceTreeNodeNeed;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

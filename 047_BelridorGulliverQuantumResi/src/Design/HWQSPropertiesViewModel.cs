@@ -4,14 +4,9 @@
  * keypad model with link nodes and an existing link assignment. Backlight level change options are
  * hidden for four specific control station device types.
  */
-using Belridor.Gulliver.InfoObjects.ArchitectContainer;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.SystemObjects.NodePath;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Device.ClipActions;
-using Belridor.Gulliver.QuantumResi.Services;
-using Belridor.Gulliver.QuantumResi.Services.Interfaces;
 namespace Belridor.Gulliver.QuantumResi.Design
 {
     /// <summary>

@@ -2,9 +2,6 @@
  * A quick action that takes a typed value. It reports its QuickActionType, a maximum value and a
  * message, checks input with ValidateValue, and runs with ExecuteAction.
  */
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Properties;
-using Belridor.Gulliver.Infrastructure.PubSub;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.ModelViews;
 

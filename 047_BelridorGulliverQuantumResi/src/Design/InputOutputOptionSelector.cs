@@ -14,8 +14,6 @@ using Belridor.Gulliver.ModelViews;
 
 using static Belridor.Gulliver.InfoObjects.ModelInfo.FamilyTypeExtensionMethods;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureTypeExtensionMethods;
-using static Belridor.Gulliver.InfoObjects.ModelInfo.SystemModelInfoExtensionMethods;
-using static Belridor.Gulliver.InfoObjects.ModelInfo.CategoryTypeExtensionMethods;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

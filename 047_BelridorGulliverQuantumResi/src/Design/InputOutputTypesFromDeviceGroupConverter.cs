@@ -18,7 +18,6 @@ using System.Windows;
 using System.Windows.Data;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.CommonModelView;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 public class InputOutputTypesFromDeviceGroupConverter : System.Windows.Data.IMultiValueConverter

@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.CommonModelView;
 
 namespace Belridor.Gulliver.QuantumResi.Design;
 

@@ -364,7 +364,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
                 // On an existing row an error is shown only when it carries a non-default
                 // business-rule error code. On a new row every failure is shown.
-                if (ex.BusinessRulesErrorCodeEnum != default(Belridor.Gulliver.InfrastructureObjects.BusinessRuleFramework.BusinessRulesErrorCode) || isNewItem)
+                if (ex.BusinessRulesErrorCodeEnum != default(Belridor.Gulliver.Infrastructure.BusinessRuleFramework.BusinessRulesErrorCodeEnum) || isNewItem)
                 {
                     MessageDialogService.ShowError(ex.Message);
                 }

@@ -5,7 +5,6 @@
  */
 using Belridor.Gulliver.UIFramework.WpfCore;
 
-using Belridor.Gulliver.QuantumResi.Design.PartitionWalls;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

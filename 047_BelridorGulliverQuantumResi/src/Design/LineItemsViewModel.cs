@@ -27,6 +27,7 @@ using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Microsoft.Extensions.Logging;
+using Preferences = Belridor.Gulliver.DomainObjects.Preferences;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -12,7 +12,6 @@
  */
 using System.Collections.ObjectModel;
 using System.Linq;
-using Belridor.Gulliver.CommonServices.Helper;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -21,21 +20,13 @@ using ProductInfoHelper = Belridor.Gulliver.DomainObjects.ProductInfoHelper;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Belridor.Gulliver.Infrastructure.AccessServices;
-using Belridor.Gulliver.Infrastructure.AccessServicesImpl;
 using System.Linq.Expressions;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.ModelViews.Search;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.CommonServices;
-using Belridor.Gulliver.InfoObjects.ModelViews.Search;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.PCDesigner.OnPremSupport;
-using Belridor.Gulliver.ModelViews.DeviceSpecificPlugin;
-using Belridor.Gulliver.ModelViews.Tools;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.ModelViews.Tools.ExportToExcel;
-using Belridor.Services.Core.LAPFramework.Debug;
 namespace Belridor.Gulliver.QuantumResi.Design
 {
 	/// <summary>
@@ -53,7 +44,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 		{
 			// flag is true only for the stand_alone product type, and flag2 only for Quantum or
 			// myRoom products.
-			bool flag = GulliverConfiguration.Instance.ProductType == ProductType.stand_alone;
+			bool flag = GulliverConfiguration.Instance.ProductType == ProductType.Standalone;
 			bool flag2 = GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct();
 			EnclosureDeviceModelView enclosureDevice = device as EnclosureDeviceModelView;
 			// A device that cannot be assigned directly stays in play only for these product
@@ -95,14 +86,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				// Rejects the device if the panel holds a processor other than this device. If
 				// this device is itself the processor, it is rejected when a link of a type other
 				// than quantum, quantumRTISystem or stand_alone is given.
-				if (enclosureModelView.PanelComponentModelViewCollection.Any((IPanelComponentModelView component) => component is ProcessorModelView && (component != enclosureDevice || (link != null && link.LinkType != LinkType.quantum && link.LinkType != LinkType.quantumRTISystem && link.LinkType != LinkType.stand_alone))))
+				if (enclosureModelView.PanelComponentModelViewCollection.Any((IPanelComponentModelView component) => component is ProcessorModelView && (component != enclosureDevice || (link != null && link.LinkType != LinkType.Quantum && link.LinkType != LinkType.quantumRTISystem && link.LinkType != LinkType.StandAlone))))
 				{
 					return false;
 				}
 				// The device must be the lowest-positioned panel component that has link nodes;
 				// components with equal positions keep their collection order. The link-type
 				// restriction is checked again here.
-				if (enclosureModelView.PanelComponentModelViewCollection.OrderBy((IPanelComponentModelView e) => e.Position).FirstOrDefault((IPanelComponentModelView component) => component.ComponentModelInfo.LinkNodeInfoList.Any()) != enclosureDevice || (link != null && link.LinkType != LinkType.quantum && link.LinkType != LinkType.quantumRTISystem && link.LinkType != LinkType.stand_alone))
+				if (enclosureModelView.PanelComponentModelViewCollection.OrderBy((IPanelComponentModelView e) => e.Position).FirstOrDefault((IPanelComponentModelView component) => component.ComponentModelInfo.LinkNodeInfoList.Any()) != enclosureDevice || (link != null && link.LinkType != LinkType.Quantum && link.LinkType != LinkType.quantumRTISystem && link.LinkType != LinkType.StandAlone))
 				{
 					return false;
 				}
@@ -166,19 +157,19 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				// The option is mapped to its link type; DBI, for example, maps to digital.
 				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(GetLinkTypeFromLinkAssignableItemType(selectedFilterOption));
 			case LinkAssignableItemType.H48Devices:
-				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.h48);
+				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.H48);
 			case LinkAssignableItemType.HWIDevices:
-				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.hwi);
+				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.HWI);
 			case LinkAssignableItemType.GRXDevices:
 				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.serialBus);
 			case LinkAssignableItemType.HwqsPowerPanel:
-				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.hwqsPowerPanel);
+				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.HwqsPowerPanel);
 			case LinkAssignableItemType.MODBUSDevices:
 			{
 				// MODBUS needs a third-party device in RS485 mode whose node accepts the modbus
 				// link type.
 				ThirdPartyDeviceModelView thirdPartyDeviceModelView = device as ThirdPartyDeviceModelView;
-				return thirdPartyDeviceModelView != null && thirdPartyDeviceModelView.LinkNodeResponsibleForLinkAssignment != null && thirdPartyDeviceModelView.CommunicationMode == ThirdPartyHvacDevices.CommunicationMode.RS485 && device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.modbus);
+				return thirdPartyDeviceModelView != null && thirdPartyDeviceModelView.LinkNodeResponsibleForLinkAssignment != null && thirdPartyDeviceModelView.CommunicationMode == ThirdPartyHvacDevices.CommunicationMode.RS485 && device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.MODBUS);
 			}
 			case LinkAssignableItemType.ThermostatDevice:
 			{
@@ -224,7 +215,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			case LinkAssignableItemType.RA2RFDevices:
 				// The two in-room shade classes skip the RF checks; other devices need the WaveRF
 				// bit and ra2Rf compatibility.
-				if (device.DeviceClassType == DeviceClassType.InRoomShade || device.DeviceClassType == DeviceClassType.InRoomShade2)
+				if (device.DeviceClassType == DeviceClass.InRoomShade || device.DeviceClassType == DeviceClass.InRoomShade2)
 				{
 					flag3 = true;
 				}
@@ -352,7 +343,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 						// Keypads cover keypad families, plug-in tables and specific-plugin
 						// bridges, plus the two PicoGeneric GRX classes. PicoGeneric_GRX2 matches
 						// whatever its family.
-						if (device.ControlStationDeviceInfo.DeviceFamilyType.IsKeyPadDeviceFamily() || device.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.PlugInTable || device.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.BridgingDeviceSpecificPlugin || (device.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.BridgingDeviceGeneric && device.DeviceClassType == DeviceClassType.PicoGeneric_GRX) || device.DeviceClassType == DeviceClassType.PicoGeneric_GRX2)
+						if (device.ControlStationDeviceInfo.DeviceFamilyType.IsKeyPadDeviceFamily() || device.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.PlugInTable || device.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.BridgingDeviceSpecificPlugin || (device.ControlStationDeviceInfo.DeviceFamilyType == DeviceFamily.BridgingDeviceGeneric && device.DeviceClassType == DeviceClass.PicoGeneric_GRX) || device.DeviceClassType == DeviceClass.PicoGeneric_GRX2)
 						{
 							return true;
 						}
@@ -583,11 +574,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			{
 				switch (linkType)
 				{
-				case LinkType.quantum:
-				case LinkType.stand_alone:
+				case LinkType.Quantum:
+				case LinkType.StandAlone:
 				case LinkType.panelPowerSupplyWireless:
-				case LinkType.myRoomPrime:
-				case LinkType.myRoomPlus:
+				case LinkType.MyRoomPrime:
+				case LinkType.MyRoomPlus:
 				case LinkType.quantumRTISystem:
 				case LinkType.myRoomPlusIP:
 					if (device.SwitchLegControllerModelViewCollection[0].AssociatedZone != null && (device.SwitchLegControllerModelViewCollection[0].AssociatedZone.AssignedFixtureModelView as ShadeFixtureModelView).ShadeCommunicationType == ShadeCommunicationType.Quantum)
@@ -618,7 +609,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			switch (linkAssignebleItemType)
 			{
 			case LinkAssignableItemType.StandAloneQSDevices:
-				return LinkType.stand_alone;
+				return LinkType.StandAlone;
 			case LinkAssignableItemType.QSDevices:
 				// QSDevices maps to quantum for Quantum, stand-alone and myRoom products, and to
 				// quantumRTISystem for all other products.
@@ -626,11 +617,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				{
 					return LinkType.quantumRTISystem;
 				}
-				return LinkType.quantum;
+				return LinkType.Quantum;
 			case LinkAssignableItemType.DBI:
 				return LinkType.digital;
 			case LinkAssignableItemType.HwqsPowerPanel:
-				return LinkType.hwqsPowerPanel;
+				return LinkType.HwqsPowerPanel;
 			case LinkAssignableItemType.HWQSRFDevices:
 				return LinkType.wave_rf;
 			case LinkAssignableItemType.MyRoomRF:
@@ -642,15 +633,15 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			case LinkAssignableItemType.RA2RFDevices:
 				return LinkType.ra2Rf;
 			case LinkAssignableItemType.myRoomPrimeDevices:
-				return LinkType.myRoomPrime;
+				return LinkType.MyRoomPrime;
 			case LinkAssignableItemType.myRoomPlusDevices:
-				return LinkType.myRoomPlus;
+				return LinkType.MyRoomPlus;
 			case LinkAssignableItemType.ETPRFDevices:
 				return LinkType.etpRf;
 			case LinkAssignableItemType.LimelightConnectionDevices:
-				return LinkType.limelight;
+				return LinkType.Limelight;
 			case LinkAssignableItemType.OblaniaNetDevices:
-				return LinkType.oblaniaNet;
+				return LinkType.OblaniaNet;
 			case LinkAssignableItemType.WirelessPegasus:
 				return LinkType.wirelessPegasus;
 			default:

@@ -13,30 +13,17 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.I18N.Interface;
-using Belridor.Gulliver.Infrastructure.Logging.Interface;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.UtilityService.HashCodeGeneratorService.Interface;
-using Belridor.Gulliver.Infrastructure.UtilityService.SerializationTypes;
-using Belridor.Gulliver.Infrastructure.UtilityService.XmlFileServices;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.Main.Wpf.Common.ViewModels;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Common.ItemAssignmentHelper;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.UIFramework.PopupCoordinator;
-using Belridor.Gulliver.UIFramework.PopupCoordinator.Services;
-using Belridor.Gulliver.UIFramework.Utils;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Input;
-using Belridor.Gulliver.UIFramework.WpfCore.RegionManagement;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.Views;
-using Belridor.PCDesigner.Common.CommonServices;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -54,10 +41,8 @@ using Belridor.AppMonitorServices.Utilities;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModels;
-using Belridor.Services.Core.CommonServicesLib;
 using Belridor.Gulliver.TemplateProjectFramework;
-using Belridor.Gulliver.Infrastructure.Utilities.Synchronization;
+using DaldeVoUtilities = Belridor.Gulliver.DomainObjects.DaldeVoUtilities;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -954,7 +939,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// The getter always returns true; the ValidProductTypes attribute lists the stand-alone
         /// product types the property belongs to.
         /// </summary>
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.StandAlone, ProductType.StandAloneRadioRa3, ProductType.StandAloneQs })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.Standalone, ProductType.StandAloneRadioRa3, ProductType.StandaloneQS })]
         public bool ShowAssignDevicesLoadsLink
         {
             get { return true; }
@@ -2343,7 +2328,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 bool shouldUnassign = false;
                 if (device.ModelInfo?.IsClearConnectTypeXDevice() ?? false)
                 {
-                    shouldUnassign = MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.QuantumResi_common_BUT_MOD_6406), ViewModelBase.languageManager.GetString(I18NStringKey.CommonWpfControls_MessageDialogService_ButtonLabel_Continue), CustomDialogProminentButton.CancelButton,
+                    shouldUnassign = MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.QuantumResi_common_BUT_MOD_6406), ViewModelBase.languageManager.GetString(I18NStringKey.CommonWpfControls_MessageDialogService_ButtonLabel_Continue), CustomDialogProminentButton.Cancel,
                     CustomDialogIcons.Warning) == CustomDialogResults.Continue;
                 }
                 else
@@ -2850,7 +2835,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             if (smartLamps.Any(lamp => lamp.LinkNodeModelView.LinkAssignedTo != null && lamp.IsActivated) || assignableDevices.Any(device => DeviceUtils.IsActivatedCcxDevice(device)))
                             {
                                 if (MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.QuantumResi_todo_LinkAssignment_chasingCCAandCCX_20170627_1852_1042304819),
-                                             ViewModelBase.languageManager.GetString(I18NStringKey.CommonWpfControls_MessageDialogService_ButtonLabel_Continue), CustomDialogProminentButton.CancelButton,
+                                             ViewModelBase.languageManager.GetString(I18NStringKey.CommonWpfControls_MessageDialogService_ButtonLabel_Continue), CustomDialogProminentButton.Cancel,
                                              CustomDialogIcons.Warning) == CustomDialogResults.Cancel)
                                 {
                                     RaisePropertyChangedEvent("IsAssignmentFailure");
@@ -2922,7 +2907,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     if (linkNodeToUnassign.LinkAssignedTo != null)
                     {
                         if (!lamp.IsActivated || MessageDialogService.ShowContinueCancel(ViewModelBase.languageManager.GetString(I18NStringKey.QuantumResi_common_BUT_MOD_6406),
-                                         ViewModelBase.languageManager.GetString(I18NStringKey.CommonWpfControls_MessageDialogService_ButtonLabel_Continue), CustomDialogProminentButton.CancelButton,
+                                         ViewModelBase.languageManager.GetString(I18NStringKey.CommonWpfControls_MessageDialogService_ButtonLabel_Continue), CustomDialogProminentButton.Cancel,
                                          CustomDialogIcons.Warning) == CustomDialogResults.Continue)
                         {
                             linkNodeToUnassign.LinkAssignedTo.UnassignLinkNode(linkNodeToUnassign);

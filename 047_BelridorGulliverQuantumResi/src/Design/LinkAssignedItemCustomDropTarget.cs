@@ -7,8 +7,6 @@
  * region and the tooltip, and clear the dragging flag on the source node.
  */
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Common.ResirioProductRules;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.ModelViews;
 using System;
 using System.Collections.Generic;
@@ -22,11 +20,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System.Windows.Threading;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.Infrastructure.TemplateUtils;
-using Belridor.Gulliver.QuantumResi.Common.LogManager;
-using Belridor.Gulliver.UIFramework.WpfCore.Services.ServicesInterfaces;
-using Belridor.Gulliver.DomainObjects.Enclosure;
-using Belridor.Gulliver.WPFBinding.Commands;
 using System.Runtime.CompilerServices;
 
 namespace Belridor.Gulliver.QuantumResi.Design;

@@ -24,7 +24,6 @@ using Belridor.Gulliver.Infrastructure.Services;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
@@ -1291,7 +1290,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             else if (sourceTLinkNodeModelView.TLinkNodeType == TLinkNodeType.TTap)
             {
                 var powerRequiredByTTap = sourceTLinkNodeModelView.GetPowerRequiredByTTapAndVerifyIsCompatibleWithPowerSupplyingDevice(
-                    powerSupplyOutput.ParentModelView as DeviceModelViewBase, ref errorCode);
+                    powerSupplyOutput.ParentModelView as DeviceModelViewBase, out errorCode);
 
                 if (errorCode == PowerRequiredByTTapErrorCode.NoError && powerSupplyOutput.RemainingPowerSupply > powerRequiredByTTap)
                 {

@@ -16,7 +16,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCommandForms;
 using Belridor.Gulliver.ModelViews;
 
 namespace Belridor.Gulliver.QuantumResi.Design

@@ -4,8 +4,7 @@
  */
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Windows;
-using LDSCommonResources;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

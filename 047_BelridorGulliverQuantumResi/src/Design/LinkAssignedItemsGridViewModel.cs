@@ -973,7 +973,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 //if current device is not a power supply and it is being powered by other single device or port supply,look back ward until you see a powersupply
                 else if (this.SelectedLinkModelView.DevicesOnLink[i].GetAssociatedPowerSupplyOutputModelViewCollection(SelectedLinkModelView).Count == 0
                     && (this.SelectedLinkModelView.DevicesOnLink[i].PowerSupplyOutputAssignedTo == null ||
-                    ((this.SelectedLinkModelView.DevicesOnLink[i].DeviceClassType == DeviceClassType.SpecificPowerSupply) && this.SelectedLinkModelView.DevicesOnLink[i].PowerSupplyOutputAssignedTo != null && this.SelectedLinkModelView.DevicesOnLink[i].PowerSupplyOutputAssignedTo.PowerSupplyDevice.IsDeviceSpecificPluginPowerSupply)))
+                    ((this.SelectedLinkModelView.DevicesOnLink[i].DeviceClassType == DeviceClass.SpecificPowerSupply) && this.SelectedLinkModelView.DevicesOnLink[i].PowerSupplyOutputAssignedTo != null && this.SelectedLinkModelView.DevicesOnLink[i].PowerSupplyOutputAssignedTo.PowerSupplyDevice.IsDeviceSpecificPluginPowerSupply)))
                 {
                     previousOrderedDevice = this.SelectedLinkModelView.DevicesOnLink[i];
                     break;
@@ -1029,7 +1029,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     ReOrderDevices(deviceToMove, ((PowerSupplyOutputModelView)deviceAtTarget).PowerSupplyDevice, (PowerSupplyOutputModelView)deviceAtTarget);
                 }
             }
-            else if (deviceAtTarget is DeviceModelViewBase && ((DeviceModelViewBase)deviceAtTarget).DeviceClassType == DeviceClassType.SpecificPowerSupply && ((DeviceModelViewBase)deviceAtTarget).IsGettingPowerFromDeviceSpecificPluginPowerSupply)
+            else if (deviceAtTarget is DeviceModelViewBase && ((DeviceModelViewBase)deviceAtTarget).DeviceClassType == DeviceClass.SpecificPowerSupply && ((DeviceModelViewBase)deviceAtTarget).IsGettingPowerFromDeviceSpecificPluginPowerSupply)
             {
                 ReOrderDevices(deviceToMove, deviceAtTarget, null);
             }
@@ -1493,8 +1493,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (asDevice != null)
             {
                 return (asDevice.PowerSupplyOutputModelViewCollection.Count > 0
-                      || (asDevice.DeviceClassType == DeviceClassType.SpecificPowerSupply && asDevice.IsGettingPowerFromDeviceSpecificPluginPowerSupply)
-                      || (asDevice.DeviceClassType == DeviceClassType.SelfPowered)
+                      || (asDevice.DeviceClassType == DeviceClass.SpecificPowerSupply && asDevice.IsGettingPowerFromDeviceSpecificPluginPowerSupply)
+                      || (asDevice.DeviceClassType == DeviceClass.SelfPowered)
                       || (asDevice.LinkToCommunicationsMasterDevice != null && !asDevice.LinkToCommunicationsMasterDevice.LinkType.IsTTapSupported())
                       || (asDevice.IsProcessor));
             }

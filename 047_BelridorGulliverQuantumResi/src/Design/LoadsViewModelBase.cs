@@ -29,8 +29,8 @@ using Belridor.Gulliver.Infrastructure.GuiFramework;
 using System.Text;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.QuantumResi.Design;
-using Belridor.Gulliver.Infrastructure.Reports.BillOfMaterials;
 using Belridor.Gulliver.QuantumResi.Common;
+using Clipboard = Belridor.Gulliver.UIFramework.WpfCore.Clipboard;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -519,7 +519,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                     // On OK, slider zone controls are unassigned from the zone and
                                     // the move is retried. ToList copies them first, so the loop
                                     // runs over a fixed set.
-                                    if (MessageDialogService.ShowOkCancel(languageManager.GetString((I18NStringKey)23162), CustomDialogIcons.Question, null) == CustomDialogResults.Ok)
+                                    if (MessageDialogService.ShowOkCancel(languageManager.GetString((I18NStringKey)23162), CustomDialogIcons.Question, null) == CustomDialogResults.OK)
                                     {
                                         foreach (ZoneControlUIModelView zoneControl in zoneToBePasted.AssociatedZoneControlUIModelViewCollection.Where(zoneControlUIModelView => zoneControlUIModelView is SliderZoneControlUIModelView).ToList())
                                         {
@@ -536,7 +536,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 {
                                     // On OK, the first DMX channel zone control is unassigned
                                     // through its slider base type and the move is retried.
-                                    if (MessageDialogService.ShowOkCancel(languageManager.GetString((I18NStringKey)25106), CustomDialogIcons.Question, null) == CustomDialogResults.Ok)
+                                    if (MessageDialogService.ShowOkCancel(languageManager.GetString((I18NStringKey)25106), CustomDialogIcons.Question, null) == CustomDialogResults.OK)
                                     {
                                         ((SliderZoneControlUIModelView)zoneToBePasted.AssociatedZoneControlUIModelViewCollection.OfType<DMXChannelZoneControlUIModelView>().First()).UnassignZone(false);
                                         selectedAreaModelViewForPasting.MoveZone(zoneToBePasted);
@@ -822,7 +822,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // any zone is created.
                     if (SelectedAreaModelView.IsAreaExcludedFromVue())
                     {
-                        if (switchLegModelView == null || switchLegModelView != null && switchLegModelView.LoadType.IsLoadTypeControllable())
+                        if (switchLegModelView == null || switchLegModelView != null && ExcludedAreaFromVueHelper.IsLoadTypeControllable(switchLegModelView.LoadType))
                         {
                             if (!ExcludedAreaFromVueHelper.GetUserResponse())
                                 return;

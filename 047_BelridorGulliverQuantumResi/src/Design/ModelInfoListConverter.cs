@@ -25,6 +25,7 @@ using Belridor.Gulliver.Infrastructure;
 using System.Collections;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.DomainObjects.Preferences;
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 
 
 

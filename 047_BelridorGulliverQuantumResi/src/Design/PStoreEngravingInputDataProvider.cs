@@ -16,6 +16,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading;
+using Belridor.Gulliver.CoreInfrastructure.MicroWebControls;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -16,7 +16,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using System.Windows.Controls;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.UIFramework.WpfCore.ApplicationShell.Regions.WorkspaceRegion.Interfaces;
 using System.Windows;
 
 using Belridor.Gulliver.Quote.Common;

@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // changed. This branch always filters on CustomKeypad, whatever value was
                     // requested.
                     bool isRestoreInternationalSeeTouchColor = false;
-                    if (SelectedCSD.ModelInfo.FamilyCategoryInfoList[0].FamilyGroupType == FamilyGroupType.SeeTouch && SelectedCSD.ModelInfo.ControlStationDeviceInfo.FaceplateStyle == FaceplateStyle.Designer)
+                    if (SelectedCSD.ModelInfo.FamilyCategoryInfoList[0].FamilyGroupType == FamilyGroupType.seeTouch && SelectedCSD.ModelInfo.ControlStationDeviceInfo.FaceplateStyle == FaceplateStyle.Designer)
                     {
                         isRestoreInternationalSeeTouchColor = true;
                         var style = GetFaceplateStyleForInternationalSeeTouch();

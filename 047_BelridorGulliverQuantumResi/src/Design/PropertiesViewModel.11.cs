@@ -9,38 +9,23 @@
  * bindings. Intensity setters update SelectedCSD or shared backing fields and then re-evaluate
  * CanExecute on the matching apply-to-all commands.
  */
-using DevApps.Shell.UIFramework.Regions;
-using Belridor.Gulliver.CoreInfrastructure.CommonHelpers;
-using Belridor.Gulliver.CoreInfrastructure.CommonServices;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.EntityUtilities;
-using Belridor.Gulliver.Infrastructure.Events;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ProductFilter;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.DataObjectInfo;
-using Belridor.Gulliver.InfoObjects.Enumerations;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.PreSpecInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.PresentationLogicComponents;
-using Belridor.Gulliver.PresentationLogicComponents.Autofac;
 using Belridor.Gulliver.Quote.Common;
-using Belridor.Gulliver.Quote.Common.Constants;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.ProcessorTransfer.Common.Typedefs;
 using Microsoft.Practices.Composite.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Threading;
-using static Belridor.Gulliver.QuantumResi.QuantumResiLogic;
-using static Belridor.Gulliver.QuantumResi.Services.PropertiesViewUtility;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -300,7 +300,7 @@ public partial class PropertiesViewModel : ViewModelBase
     /// <returns></returns>
     private PalladiomAmbientLightLevel GetPalladiomAmbientLightLevel(ushort lightLevel)
     {
-        PalladiomAmbientLightLevel keyLightLevel = PalladiomAmbientLightLevel.Custom;
+        PalladiomAmbientLightLevel keyLightLevel = PalladiomAmbientLightLevel.CustomLevel;
 
         foreach (Object key in Enum.GetValues(typeof(PalladiomAmbientLightLevel)))
         {
@@ -321,7 +321,7 @@ public partial class PropertiesViewModel : ViewModelBase
     /// <returns></returns>
     private PalladiomIntlAmbientLightLevel GetPalladiomIntlAmbientLightLevel(ushort lightLevel)
     {
-        PalladiomIntlAmbientLightLevel keyLightLevel = PalladiomIntlAmbientLightLevel.Custom;
+        PalladiomIntlAmbientLightLevel keyLightLevel = PalladiomIntlAmbientLightLevel.CustomLevel;
 
         foreach (Object key in Enum.GetValues(typeof(PalladiomIntlAmbientLightLevel)))
         {
@@ -342,7 +342,7 @@ public partial class PropertiesViewModel : ViewModelBase
     /// <returns></returns>
     private PalladiomStatusIntensity GetPalladiomKeypadStatusIntensityLevel(int lightLevel)
     {
-        PalladiomStatusIntensity keyLightLevel = PalladiomStatusIntensity.Custom;
+        PalladiomStatusIntensity keyLightLevel = PalladiomStatusIntensity.CustomLevel;
 
         foreach (Object key in Enum.GetValues(typeof(PalladiomStatusIntensity)))
         {

@@ -7,26 +7,19 @@
  * the selected device's backbox to HomeworksQS keypads in every leaf area and disables that action
  * again. The warning methods return true when the caller may go on with the change.
  */
-using Belridor.Gulliver.CoreInfrastructure.Analytics;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfoObjects.Common;
-using Belridor.Gulliver.InfoObjects.CSVFile;
-using Belridor.Gulliver.InfoObjects.Filtering;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.InfoObjects.TemplateProject;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Design;
-using Belridor.Gulliver.PromptDialogServices;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.TreeView;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using ColorFinish = Belridor.Gulliver.InfoObjects.ModelInfo.ColorFinish;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

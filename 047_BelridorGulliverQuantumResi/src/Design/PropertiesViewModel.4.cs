@@ -423,7 +423,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // The selected device is excluded because it is the source of the value. ToList builds
             // the target list once, before any keypad is changed.
-            List<ControlStationDeviceModelView> grafikTHybrids = this.GetAllGrafikTHybridKeypads().Where(x => x != this.SelectedCSD).ToList();
+            List<ControlStationDeviceModelView> grafikTHybrids = GetAllGrafikTHybridKeypads().Where(x => x != this.SelectedCSD).ToList();
             this.LogBulkChangeAnalytics(this.SelectedCSD.DeviceType?.ToString());
             
             grafikTHybrids.ForEach(csd =>
@@ -452,7 +452,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // This mirrors the fade-off handler, using FadeOnRate and the DefaultFadeOnRate
             // preference.
-            List<ControlStationDeviceModelView> grafikTHybrids = this.GetAllGrafikTHybridKeypads().Where(x => x != this.SelectedCSD).ToList();
+            List<ControlStationDeviceModelView> grafikTHybrids = GetAllGrafikTHybridKeypads().Where(x => x != this.SelectedCSD).ToList();
             this.LogBulkChangeAnalytics(this.SelectedCSD.DeviceType?.ToString());
             
             grafikTHybrids.ForEach(csd =>
@@ -474,7 +474,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <param name="parameter">Parameter</param>
         private void ApplyToAllLockedPresetGrafikTHybrids(object parameter)
         {
-            List<ControlStationDeviceModelView> grafikTHybrids = this.GetAllGrafikTHybridKeypads().Where(x => x != this.SelectedCSD).ToList();
+            List<ControlStationDeviceModelView> grafikTHybrids = GetAllGrafikTHybridKeypads().Where(x => x != this.SelectedCSD).ToList();
             this.LogBulkChangeAnalytics(this.SelectedCSD.DeviceType?.ToString());
 
             // When locked presets are on, the selected value is copied to the other keypads. When
@@ -546,7 +546,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // If the list includes the selected keypad, that keypad compares equal to itself
                 // and never enables the button on its own.
-                result = this.GetAllGrafikTHybridKeypads().Any(csd => csd.PropertiesModelView.FadeOffRate != this.SelectedCSD.PropertiesModelView.FadeOffRate);
+                result = GetAllGrafikTHybridKeypads().Any(csd => csd.PropertiesModelView.FadeOffRate != this.SelectedCSD.PropertiesModelView.FadeOffRate);
             }
 
             return result;
@@ -571,7 +571,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             if (!result)
             {
-                result = this.GetAllGrafikTHybridKeypads().Any(csd => csd.PropertiesModelView.FadeOnRate != this.SelectedCSD.PropertiesModelView.FadeOnRate);
+                result = GetAllGrafikTHybridKeypads().Any(csd => csd.PropertiesModelView.FadeOnRate != this.SelectedCSD.PropertiesModelView.FadeOnRate);
             }
 
             return result;
@@ -609,7 +609,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // A keypad enables the button if either its locked-preset flag or its preset value
                 // differs from the selected device. The value is compared even when locked presets
                 // are off.
-                result = this.GetAllGrafikTHybridKeypads().Any(csd => 
+                result = GetAllGrafikTHybridKeypads().Any(csd => 
                 csd.PropertiesModelView.UseLockedPreset != this.SelectedCSD.PropertiesModelView.UseLockedPreset || 
                 csd.PropertiesModelView.LockedPresetValue != this.SelectedCSD.PropertiesModelView.LockedPresetValue);
             }

@@ -11,7 +11,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Belridor.Gulliver.InfoObjects.CaddInfo;
 using Belridor.Gulliver.ModelViews;
 
 using Belridor.Gulliver.Infrastructure;
@@ -22,10 +21,8 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.AthenaMigration;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Common.Interfaces;
 using System.Collections.Immutable;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.QuantumCommonInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

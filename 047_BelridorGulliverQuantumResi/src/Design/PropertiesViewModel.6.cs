@@ -12,36 +12,22 @@ using Autofac.Features.AttributeFilters;
 using System.Collections.Generic;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Sites;
 using Belridor.Gulliver.Infrastructure.Services;
-using Belridor.Gulliver.Infrastructure.Preferences;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.DatabaseObjects.NetObjects;
-using Belridor.Gulliver.InfoObjects.Models;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ProjectManager.Modules;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Design.FloorPlan;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Linq;
 using System.Windows;
-using Belridor.Gulliver.QuantumResi.MainMenu.XAMLControls;
-using Belridor.Gulliver.QuantumResi.Design.FloorPlan.Services;
-using Belridor.Gulliver.Infrastructure.Analytics;
 using Belridor.Gulliver.QuantumResi.Design;
-using Belridor.Gulliver.QuantumResi.Design.Controls;
 using static Belridor.Gulliver.QuantumResi.Common.ApplicationViewModel;
-using Belridor.Gulliver.Infrastructure.Extensions;
-using Belridor.Gulliver.Infrastructure.FeaturePackaging;
 using Belridor.Gulliver.RealisticControls;
 using Belridor.Gulliver.UIFramework.WpfCore.Interfaces;
 using Microsoft.Extensions.Logging;
-using static Belridor.Gulliver.UIFramework.WpfCore.Services.DispatcherService;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.ProjectManager.WpfInfrastructure;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -12,19 +12,14 @@ using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Models;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ProductInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Design.Resources;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Helpers;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.Services.Dialogs;
 using Microsoft.Practices.Composite.Events;
 using System;
 using System.Collections.Generic;
@@ -106,13 +101,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 case ApplyToAllEnumForPalladiomThermostat.ActiveBacklightTimeout:
                     // Convert.ToByte throws OverflowException if the stored preference lies
                     // outside 0–255, so the preference must hold a byte-sized timeout.
-                    byte backLightTimeout = Convert.ToByte(PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.PalladiomThermostatActiveBacklightTimeout, PreferenceTypes.Project));
+                    byte backLightTimeout = Convert.ToByte(PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.PalladiomThermostat_Active_BacklightTimeout, PreferenceTypes.Project));
                     // Example: preference 10 and ActiveBackLightTimeout 15 give true, and the
                     // device scan below is skipped.
                     enableApplyToAllButton = ActiveBackLightTimeout != backLightTimeout;
                     break;
                 case ApplyToAllEnumForPalladiomThermostat.SetPointDisplay:
-                    byte setPointDisplayTimeout = Convert.ToByte(PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.PalladiomThermostatSetPointDisplayTimeout, PreferenceTypes.Project));
+                    byte setPointDisplayTimeout = Convert.ToByte(PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.PalladiomThermostat_SetPoint_DisplayTimeout, PreferenceTypes.Project));
                     enableApplyToAllButton = SetPointDisplayTimeout != setPointDisplayTimeout;
                     break;
                 case ApplyToAllEnumForPalladiomThermostat.DefaultDisplay:

@@ -11,8 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Threading;
-using Belridor.Gulliver.QuantumResi.Design.InterfaceControllers;
-using Belridor.Gulliver.QuantumResi.InterfaceControllers;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure;
@@ -22,10 +20,8 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.ProjectTemplateLayers;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
-using Belridor.Gulliver.Infrastructure.PubSubMessageBus;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

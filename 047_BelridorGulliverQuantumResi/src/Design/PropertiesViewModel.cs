@@ -8,36 +8,24 @@
  * each speed, the next higher speed, the speed itself and the next lower one. Both configuration
  * overrides call their base version before adding their own commands or subscriptions.
  */
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
-using Belridor.Gulliver.AthenaMigration.DomainModelView;
-using Belridor.Gulliver.CoreInfrastructure.Caching;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Analytics;
-using Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Helper;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.PrerequisiteInstallation.Extensions;
-using Belridor.Gulliver.QuantumResi.Models;
-using Belridor.Gulliver.QuantumResi.Views;
-using Belridor.Gulliver.QuantumResi.Shared;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 using System.Linq;
-using Belridor.Gulliver.QuantumResi.Shared.ViewModels.Passings;
 using Belridor.Gulliver.TemplateProjectFramework;
-using Belridor.Gulliver.DomainObjects.LIPEnums;
 using System.Collections.Concurrent;
-using Belridor.Gulliver.QuantumResi.Shared.Helpers;
-using Belridor.Gulliver.PlaceFirst.Shared;
-using Belridor.Gulliver.CommonServices.EventManager;
+using PalladiomTStatAmbientLightOptions = Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.PalladiomTStatAmbientLightOptions;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -454,7 +442,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <summary>
         /// Defines the motion sensitivity types list.
         /// </summary>
-        private List<Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums.MotionSensitivityType>
+        private List<Belridor.Gulliver.DomainObjects.MotionSensitivityType>
         motionSenstivityTypes;
 
         private List<Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums.DisplayComponentDisplayType>

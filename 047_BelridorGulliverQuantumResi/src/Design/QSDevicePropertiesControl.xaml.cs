@@ -9,14 +9,8 @@
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Belridor.Gulliver.Infrastructure.Attributes;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.Infrastructure.MVVMBase;
-using Microsoft.Practices.Composite.Presentation.Commands;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Wpf.UserControls.FlexibleRadioButtonCtrl;
-using Belridor.Gulliver.InfoObjects.ModelInfo.LoadModelInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.Plc;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -12,6 +12,7 @@ using System;
 using System.Globalization;
 using System.Text;
 using System.Windows.Data;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -43,7 +44,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     }
                     else if (panelComponent is EnclosureDevice privateScreen)
                     {
-                        name = privateScreen.DeviceClassType == DeviceClassType.PRIVACY_SCREEN ? Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Privacy__Screen) : privateScreen.EnclosureDeviceType.GetAbbreviation();
+                        name = privateScreen.DeviceClassType == DeviceClass.PRIVACY_SCREEN ? Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Privacy__Screen) : privateScreen.EnclosureDeviceType.GetAbbreviation();
                     }
                 }
                 else if (value is IPanelComponentModelView panelComponentModelView)

@@ -12,14 +12,10 @@ using System.Linq;
 using System.Windows.Input;
 
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.Persistence.NHibernate;
-using Belridor.Gulliver.Infrastructure.Persistence.Queries;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.UI;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
-using SensorType = Belridor.Gulliver.Infrastructure.Constants.SensorType;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -5,6 +5,7 @@
  */
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
+using Belridor.Gulliver.QuantumResi.Design;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

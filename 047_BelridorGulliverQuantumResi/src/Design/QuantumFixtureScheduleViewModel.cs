@@ -6,7 +6,6 @@
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.CoreFramework.DomainFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -16,10 +15,8 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using DelegateCommand = Belridor.Gulliver.UIFramework.WpfCore.Commands.DelegateCommand;
 using SmartLampModelView = Belridor.Gulliver.ModelViews.SmartLampModelView;
 using System.Windows;
 

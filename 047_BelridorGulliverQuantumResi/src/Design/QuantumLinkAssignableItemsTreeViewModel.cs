@@ -5,14 +5,12 @@
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.BusinessLogic;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Messages;
 using Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Common.LogManager;
 using Belridor.Gulliver.ModelViews;
 using System.Windows;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 
 namespace Belridor.Gulliver.QuantumResi.Design
@@ -29,6 +27,6 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// SelectedLinkModelView must be set before this is read; only QSQuadLinkSystem links
         /// return true.
         /// </summary>
-        public override bool IsOutOfBoxRequired => SelectedLinkModelView.LinkType == ModelInfo.LinkType.QSQuadLinkSystem;
+        public override bool IsOutOfBoxRequired => SelectedLinkModelView.LinkType == InfoObjects.ModelInfo.LinkType.QSQuadLinkSystem;
     }
 }

@@ -3,7 +3,6 @@
  * load type, lamp wattage and lamp quantity are locked, while dimming range, lamp type and ballast
  * are supported.
  */
-using Belridor.Gulliver.InfoObjects.CoreFramework.DomainFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -11,7 +10,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
 using System.Collections.Generic;
-using DelegateCommand = Belridor.Gulliver.UIFramework.WpfCore.Commands.DelegateCommand;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

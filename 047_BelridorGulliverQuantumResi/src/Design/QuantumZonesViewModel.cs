@@ -9,7 +9,6 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using Belridor.Gulliver.CommonWpfControls;
-using Belridor.Gulliver.CommonWpfControls.DataGridComponents;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

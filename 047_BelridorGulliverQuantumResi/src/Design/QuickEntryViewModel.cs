@@ -12,7 +12,6 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Utilities.TypeDescriptors;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
@@ -59,14 +58,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         private void Close(object parameter)
         {
-            ClosePopupView(QuantumResiViewNames.QuickEntryView);
+            ClosePopupView(ViewNames.QuickEntryView);
         }
 
         private void ExecuteAction(object parameter)
         {
             // The popup closes before the action runs, so it is already gone when the action
             // reports an error.
-            ClosePopupView(QuantumResiViewNames.QuickEntryView);
+            ClosePopupView(ViewNames.QuickEntryView);
             // When auto assignment is supported, the action is passed as a delegate to
             // QuantumResiUtilities.AddDeviceToNextProcessor together with Value, instead of being
             // called directly.

@@ -6,8 +6,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Belridor.Gulliver.Infrastructure.Attributes;
-using Microsoft.Practices.Composite.Presentation.Commands;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -11,10 +11,7 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.QuantumResi.Design.Loads.SwitchLegsView;
-using Belridor.Gulliver.UIFramework.WpfCore.Messaging;
-using Belridor.Gulliver.InfoObjects.ProjectObjects;
-using Belridor.Gulliver.InfoObjects.SupportingObjects.QuantumResi;
+using Events = Belridor.Gulliver.UIFramework.WpfCore.Events;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

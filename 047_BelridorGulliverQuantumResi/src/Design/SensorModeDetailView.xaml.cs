@@ -8,10 +8,7 @@
  * hour and minute boxes also reload from the source on focus, before selecting.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModel;
-using Belridor.Gulliver.UIFramework.WpfCore.Views;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // Remove drops only the first QED entry and does nothing when QED is absent.
                 if (!ProjectModelView.GetInstance.IsQedQ96FeatureEnabled || RemoveQedForGodwitShade(value[0]))
-                    commTypeCollection.Remove(ShadeCommunicationType.QED);
+                    commTypeCollection.Remove(ShadeCommunicationType.Qed);
             }
             return commTypeCollection;          
         }

@@ -19,7 +19,6 @@ using System.Data;
 using System.Windows.Data;
 using System.Windows.Input;
 
-using Belridor.Common.Configuration;
 using Belridor.Common.DTO;
 
 using Belridor.Gulliver.CommonWpfControls;
@@ -267,9 +266,9 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                 // Fixed list, created on first read; callers receive the same list instance every
                 // time.
                 this.sideChannelTypes = [];
-                this.sideChannelTypes.Add(SideChannelTypes.ShadeChannel);
-                this.sideChannelTypes.Add(SideChannelTypes.CurtainChannel);
-                this.sideChannelTypes.Add(SideChannelTypes.NotSet);
+                this.sideChannelTypes.Add(Belridor.Gulliver.DomainObjects.SideChannelTypes.ShadeChannel);
+                this.sideChannelTypes.Add(Belridor.Gulliver.DomainObjects.SideChannelTypes.CurtainChannel);
+                this.sideChannelTypes.Add(Belridor.Gulliver.DomainObjects.SideChannelTypes.NotSet);
             }
 
             return this.sideChannelTypes;
@@ -592,7 +591,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
         {
             try
             {
-                ShadeType shadeType = ShadeType.None;
+                ShadeType shadeType = ShadeType.NONE;
                 switch (propertyPath)
                 {
                     case "ShadeGroupNumber":
@@ -778,8 +777,8 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                                 if (this.IsShadeTemplateAffectingDrawState(parameter))
                                 {
                                     if (this.MessageDialogService.ShowContinueCancel(
-                                            this.languageManager!.GetString(I18NStringKey.ShadeAffectingOnState, null),
-                                            this.languageManager.GetString(I18NStringKey.Warning, null),
+                                            languageManager!.GetString(I18NStringKey.ShadeAffectingOnState, null),
+                                            languageManager.GetString(I18NStringKey.Warning, null),
                                             CustomDialogProminentButton.SecondButtonIsProminent)
                                             != CustomDialogResults.Continue)
                                     {
@@ -1062,7 +1061,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     if (parameter.NewValue is string
                         || !(parameter.NewValue as ShadeFixtureModelView)!.IsShadeDrawable
                         || ((((ShadeZoneModelView)shadeZoneModelView).AssignedFixtureModelView as ShadeFixtureModelView)!.ShadeCommunicationType == ShadeCommunicationType.Serial
-                            && (parameter.NewValue as ShadeFixtureModelView)!.ShadeCommunicationType == ShadeCommunicationType.Rf))
+                            && (parameter.NewValue as ShadeFixtureModelView)!.ShadeCommunicationType == ShadeCommunicationType.RF))
                     {
                         return true;
                     }
@@ -1107,7 +1106,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     // Zero skips the range check, so 0 is always accepted as no width.
                     if (windowWidth != 0)
                     {
-                        var key = windowWidth.GetShadeSwitchlegWindowWidthValidationWarningStringKey();
+                        var key = DomainObjectUtilities.GetShadeSwitchlegWindowWidthValidationWarningStringKey(windowWidth);
                         if (key != null)
                         {
                             throw new PreValidationException(key);
@@ -1166,7 +1165,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
         // columns add a default-type shade and write the typed value to its fixture. Returns the
         // new shade, or null when nothing was created.
         ShadeZoneModelView? modifyingShadeModelView = null;
-        ShadeType shadeType = ShadeType.None;
+        ShadeType shadeType = ShadeType.NONE;
         switch (propertyPath)
         {
             case "ShadeType":
@@ -1265,7 +1264,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     }
                     else
                     {
-                        this.MessageDialogService.ShowError(this.languageManager!.GetString(I18NStringKey.NumericValueValidation, null), false, null);
+                        this.MessageDialogService.ShowError(languageManager!.GetString(I18NStringKey.NumericValueValidation, null), false, null);
                     }
                 }
 
@@ -1302,7 +1301,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     }
                     else
                     {
-                        this.MessageDialogService.ShowError(this.languageManager!.GetString(I18NStringKey.NumericValueValidation, null), false, null);
+                        this.MessageDialogService.ShowError(languageManager!.GetString(I18NStringKey.NumericValueValidation, null), false, null);
                     }
                 }
 
@@ -1370,7 +1369,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     // no shade is created.
                     if (!double.TryParse(propertyNewValue.ToString(), out newWindowHeight))
                     {
-                        this.MessageDialogService.ShowError(this.languageManager!.GetString(I18NStringKey.ErrorWindowHeight, null), false, null);
+                        this.MessageDialogService.ShowError(languageManager!.GetString(I18NStringKey.ErrorWindowHeight, null), false, null);
                         break;
                     }
 
@@ -1403,7 +1402,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
 
                         if (newWindowWidth != 0)
                         {
-                            var key = newWindowWidth.GetShadeSwitchlegWindowWidthValidationWarningStringKey();
+                            var key = DomainObjectUtilities.GetShadeSwitchlegWindowWidthValidationWarningStringKey(newWindowWidth);
                             if (key != null)
                             {
                                 throw new PreValidationException(key);
@@ -1575,7 +1574,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                 {
                     // If a Alphanumeric value is entered, clear the new row.
                     modifyingShadeModelView.DeleteZoneAndAssociatedZonables();
-                    this.MessageDialogService.ShowError(this.languageManager!.GetString(I18NStringKey.NumericValueValidation, null), false, null);
+                    this.MessageDialogService.ShowError(languageManager!.GetString(I18NStringKey.NumericValueValidation, null), false, null);
                 }
             }
             catch (PreValidationException e)
@@ -1612,7 +1611,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                         if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct()
                             && (modifyingShadeModelView.ShadeGroupAssignedTo.ShadeType != shadeGroupModelView.ShadeType
                                 && this.MessageDialogService.ShowYesNo(
-                                    this.languageManager!.GetString(
+                                    languageManager!.GetString(
                                         I18NStringKey.WarningChangeInShadeType,
                                         modifyingShadeModelView.ShadeGroupAssignedTo.ShadeGroupNumber,
                                         shadeGroupModelView.ShadeGroupNumber,
@@ -1635,7 +1634,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
             }
             else
             {
-                this.MessageDialogService.ShowError(this.languageManager!.GetString(I18NStringKey.NumericValueValidation, null), false, null);
+                this.MessageDialogService.ShowError(languageManager!.GetString(I18NStringKey.NumericValueValidation, null), false, null);
             }
         }
     }
@@ -1649,11 +1648,11 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
         if (modifyingShadeGroupModelView.AssociatedZoneModelViewCollection.Count > 1)
         {
             TriStateDialogResult triStateDialogResult = this.MessageDialogService.ShowTriStateMessageBoxWithGrayButton(
-                this.languageManager!.GetString(I18NStringKey.ShadeGroupNumberModificationMessage),
-                this.languageManager.GetString(I18NStringKey.MoveAllShades),
-                this.languageManager.GetString(I18NStringKey.MovedSelectedShade),
-                this.languageManager.GetString(I18NStringKey.KeepPreviousValues),
-                this.languageManager.GetString(I18NStringKey.Cancel),
+                languageManager!.GetString(I18NStringKey.ShadeGroupNumberModificationMessage),
+                languageManager.GetString(I18NStringKey.MoveAllShades),
+                languageManager.GetString(I18NStringKey.MovedSelectedShade),
+                languageManager.GetString(I18NStringKey.KeepPreviousValues),
+                languageManager.GetString(I18NStringKey.Cancel),
                 CustomDialogIcons.Warning);
 
             if (triStateDialogResult == TriStateDialogResult.First)
@@ -1683,13 +1682,13 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
             if (modifyingShadeGroupModelView.AssociatedZoneModelViewCollection.Count == 1)
             {
                 moveShadeConfirmation = this.MessageDialogService.ShowOkCancel(
-                this.languageManager!.GetString(I18NStringKey.MasterMoveShadeConfirmation, modifyingShadeGroupModelView.Name, existingShadeGroupModelView.Name),
+                languageManager!.GetString(I18NStringKey.MasterMoveShadeConfirmation, modifyingShadeGroupModelView.Name, existingShadeGroupModelView.Name),
                 CustomDialogIcons.Warning);
             }
             else
             {
                 moveShadeConfirmation = this.MessageDialogService.ShowOkCancel(
-                this.languageManager!.GetString(I18NStringKey.MasterMoveShadeMessageOnMultiShadeGroup, modifyingShadeGroupModelView.Name, existingShadeGroupModelView.Name),
+                languageManager!.GetString(I18NStringKey.MasterMoveShadeMessageOnMultiShadeGroup, modifyingShadeGroupModelView.Name, existingShadeGroupModelView.Name),
                 CustomDialogIcons.Warning);
             }
 
@@ -1703,8 +1702,8 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
             if (GulliverConfiguration.Instance.ProductType == ProductType.Quantum && this.IsshadeGroupAffectingShadeGroup(existingShadeGroupModelView, modifyingShadeModelView))
             {
                 if (this.MessageDialogService.ShowContinueCancel(
-                    this.languageManager!.GetString(I18NStringKey.ShadeAffectingOnState, null),
-                    this.languageManager.GetString(I18NStringKey.Warning, null),
+                    languageManager!.GetString(I18NStringKey.ShadeAffectingOnState, null),
+                    languageManager.GetString(I18NStringKey.Warning, null),
                     CustomDialogProminentButton.SecondButtonIsProminent)
                     == CustomDialogResults.Continue)
                 {
@@ -1741,7 +1740,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                 && existingShadeGroupModelView.AssociatedZoneModelViewCollection[0].AssociatedShadeSwitchLeg.IsShadeDrawable)
             {
                 if (!modifyingShadeModelView.AssociatedShadeSwitchLeg.IsShadeDrawable
-                    || ((existingShadeGroupModelView.AssignedFixtureModelView as ShadeFixtureModelView)!.ShadeCommunicationType == ShadeCommunicationType.Rf
+                    || ((existingShadeGroupModelView.AssignedFixtureModelView as ShadeFixtureModelView)!.ShadeCommunicationType == ShadeCommunicationType.RF
                         && (modifyingShadeModelView.AssignedFixtureModelView as ShadeFixtureModelView)!.ShadeCommunicationType == ShadeCommunicationType.Serial))
                 {
                     return true;
@@ -1825,7 +1824,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
                     if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct()
                         && (shadeModelView.ShadeGroupAssignedTo.ShadeType != shadeGroupModelViewExisting.ShadeType
                             && this.MessageDialogService.ShowYesNo(
-                                this.languageManager!.GetString(
+                                languageManager!.GetString(
                                     I18NStringKey.WarningChangeInShadeType,
                                     shadeModelView.ShadeGroupAssignedTo.Name,
                                     shadeGroupModelViewExisting.Name,
@@ -1860,11 +1859,11 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
         if (modifyingShadeGroupModelView.AssociatedZoneModelViewCollection.Count > 1)
         {
             TriStateDialogResult triStateDialogResult = this.MessageDialogService.ShowTriStateMessageBoxWithGrayButton(
-                this.languageManager!.GetString(I18NStringKey.ShadeGroupNameModificationMessage),
-                this.languageManager.GetString(I18NStringKey.MoveAllShades),
-                this.languageManager.GetString(I18NStringKey.MovedSelectedShade),
-                this.languageManager.GetString(I18NStringKey.KeepPreviousValues),
-                this.languageManager.GetString(I18NStringKey.Cancel),
+                languageManager!.GetString(I18NStringKey.ShadeGroupNameModificationMessage),
+                languageManager.GetString(I18NStringKey.MoveAllShades),
+                languageManager.GetString(I18NStringKey.MovedSelectedShade),
+                languageManager.GetString(I18NStringKey.KeepPreviousValues),
+                languageManager.GetString(I18NStringKey.Cancel),
                 CustomDialogIcons.Warning);
 
             if (triStateDialogResult == TriStateDialogResult.First)

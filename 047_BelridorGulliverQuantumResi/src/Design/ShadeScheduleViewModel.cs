@@ -362,9 +362,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if (sideChannelTypes == null)
                 {
                     sideChannelTypes = new List<SideChannelTypes>();
-                    this.sideChannelTypes.Add(SideChannelTypes.Exists);
-                    this.sideChannelTypes.Add(SideChannelTypes.NotExists);
-                    this.sideChannelTypes.Add(SideChannelTypes.Default);
+                    this.sideChannelTypes.Add(Belridor.Gulliver.DomainObjects.SideChannelTypes.Exists);
+                    this.sideChannelTypes.Add(Belridor.Gulliver.DomainObjects.SideChannelTypes.NotExists);
+                    this.sideChannelTypes.Add(Belridor.Gulliver.DomainObjects.SideChannelTypes.Default);
                 }
 
                 return sideChannelTypes;
@@ -736,17 +736,17 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // The new shades change values the grid derives from the group, such as
                     // fabric, drive and controlling processor. These notifications make the cells
                     // re-read them.
-                    selectedShadeGroup.OnPropertyChanged(StringExtensions.GetPropertyName<ShadeGroupModelView>(view => view.SortedFabricTypes));
-                    selectedShadeGroup.OnPropertyChanged(StringExtensions.GetPropertyName<ShadeGroupModelView>(view => view.Fabric));
-                    selectedShadeGroup.OnPropertyChanged(StringExtensions.GetPropertyName<ShadeGroupModelView>(view => view.DriveTypes));
-                    selectedShadeGroup.OnPropertyChanged(StringExtensions.GetPropertyName<ShadeGroupModelView>(view => view.DriveType));
-                    selectedShadeGroup.OnPropertyChanged(StringExtensions.GetPropertyName<ShadeGroupModelView>(view => view.ControllingProcessor));
+                    selectedShadeGroup.OnPropertyChanged(DomainConstants.GetPropertyName<ShadeGroupModelView>(view => view.SortedFabricTypes));
+                    selectedShadeGroup.OnPropertyChanged(DomainConstants.GetPropertyName<ShadeGroupModelView>(view => view.Fabric));
+                    selectedShadeGroup.OnPropertyChanged(DomainConstants.GetPropertyName<ShadeGroupModelView>(view => view.DriveTypes));
+                    selectedShadeGroup.OnPropertyChanged(DomainConstants.GetPropertyName<ShadeGroupModelView>(view => view.DriveType));
+                    selectedShadeGroup.OnPropertyChanged(DomainConstants.GetPropertyName<ShadeGroupModelView>(view => view.ControllingProcessor));
 
                     // Products using power supply devices: notify the AssociatedZone of the power supply output to update the Remote Assign Screen values.
                     if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct() &&
                         selectedShadeGroup.AssociatedZoneModelViewCollection[0].AssociatedShadeSwitchLeg.SwitchLegControllerAssignedTo.DeviceModelView.PowerSupplyOutputAssignedTo != null)
                     {
-                        selectedShadeGroup.AssociatedZoneModelViewCollection[0].AssociatedShadeSwitchLeg.SwitchLegControllerAssignedTo.DeviceModelView.PowerSupplyOutputAssignedTo.OnPropertyChanged(StringExtensions.GetPropertyName<SwitchLegModelView>(view => view.AssociatedZone));
+                        selectedShadeGroup.AssociatedZoneModelViewCollection[0].AssociatedShadeSwitchLeg.SwitchLegControllerAssignedTo.DeviceModelView.PowerSupplyOutputAssignedTo.OnPropertyChanged(DomainConstants.GetPropertyName<SwitchLegModelView>(view => view.AssociatedZone));
                     }
                     // The count is taken from the collection instead of ShadesCount, so the
                     // display shows what was actually created.
@@ -837,7 +837,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // consent, so closing or cancelling the dialog returns false.
             return (MessageDialogService.ShowDeleteCancel(
                         languageManager.GetString(I18NStringKey.RemoteModifier_DeleteShadeGroupMessage, deletedShadeGroupModelView.Name),
-                        CustomDialogProminentButton.DeleteButton)
+                        CustomDialogProminentButton.Delete)
                     == CustomDialogResults.Delete);
         }
 
@@ -1076,7 +1076,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                     // notification, so their displayed model can refresh.
                                     foreach (var controller in controllersToUpdate)
                                         if (!controller.IsAssignedToLink)
-                                            controller.OnPropertyChanged(StringExtensions.GetPropertyName<DeviceModelView>(mv => mv.ModelInfo));
+                                            controller.OnPropertyChanged(DomainConstants.GetPropertyName<DeviceModelViewBase>(mv => mv.ModelInfo));
                                 }
                                 // Raised for every non-bool communication-type edit, including one
                                 // that picks the current value.
@@ -1108,7 +1108,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 // dialog. Any other answer keeps the current fixture.
                                 if (IsShadeTemplateAffectingDrawState(parameter))
                                 {
-                                    if (MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.ChangeShadeDrawabilityMessageTitle), languageManager.GetString(I18NStringKey.ChangeShadeDrawabilityMessageText), CustomDialogProminentButton.ContinueButton, CustomDialogIcons.Warning) == CustomDialogResults.Continue)
+                                    if (MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.ChangeShadeDrawabilityMessageTitle), languageManager.GetString(I18NStringKey.ChangeShadeDrawabilityMessageText), CustomDialogProminentButton.Continue, CustomDialogIcons.Warning) == CustomDialogResults.Continue)
                                     {
                                         shadeGroup.AssignedFixtureModelView = propertyNewValue as FixtureModelView;                                      
                                     }
@@ -1152,7 +1152,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             {
                                 FacadeModelView shadefaceDirection = ShadeFacingDirectionTypes.FirstOrDefault(Shadefacade => Shadefacade.Description == parameter.NewValue.ToString());
                                 shadeGroup.FacadeAssignedTo = shadefaceDirection;
-                                shadeGroup.OnPropertyChanged(StringExtensions.GetPropertyName<ShadeGroupModelView>(view => view.FacadeDirection));
+                                shadeGroup.OnPropertyChanged(DomainConstants.GetPropertyName<ShadeGroupModelView>(view => view.FacadeDirection));
                                 // Published so other screens can react to the group's new facing
                                 // direction. The group is passed as the event data.
                                 UICommunicationEventArgs eventargs = new UICommunicationEventArgs(UIContext, QuantumResiUICommunicationType.ShadeFacingDirectionChanged, shadeGroup);
@@ -1377,7 +1377,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if ((preException.BusinessRulesErrorCodeEnum)==BusinessRulesErrorCodeType.SHADEGROUP_INVALID_SHADETYPE)
                 {
                     string changeAllMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ChangeShadeTypeForAllShadesMessage, BelridorEnum.GetValueString(shadeType.GetShadeGroupTypeForShadeType(), null));
-                    if (MessageDialogService.ShowChangeAllCancel(changeAllMessage, string.Empty, CustomDialogProminentButton.ChangeAllButton) == CustomDialogResults.ChangeAll)
+                    if (MessageDialogService.ShowChangeAllCancel(changeAllMessage, string.Empty, CustomDialogProminentButton.ChangeAll) == CustomDialogResults.ChangeAll)
                     {
                         // The busy indicator text is cleared before the indicator's scope starts,
                         // and the using block ends that scope after the project-wide change and
@@ -1420,7 +1420,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if ((preException.BusinessRulesErrorCodeEnum)==BusinessRulesErrorCodeType.SHADEGROUP_INVALID_SHADETYPE)
                 {
                     string changeAllMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ChangeShadeTypeForAllShadesMessage, BelridorEnum.GetValueString(shadetype.GetShadeGroupTypeForShadeType(), null));
-                    if (MessageDialogService.ShowChangeAllCancel(changeAllMessage, string.Empty, CustomDialogProminentButton.ChangeAllButton) == CustomDialogResults.ChangeAll)
+                    if (MessageDialogService.ShowChangeAllCancel(changeAllMessage, string.Empty, CustomDialogProminentButton.ChangeAll) == CustomDialogResults.ChangeAll)
                     {
                         BusyAnimationIndicator.BusyText = string.Empty;
                         // Uses the pop-up window form of the busy indicator, unlike the other
@@ -1458,7 +1458,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if ((preException.BusinessRulesErrorCodeEnum)==BusinessRulesErrorCodeType.SHADEGROUP_INVALID_SHADETYPE)
                 {
                     string changeAllMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ChangeShadeTypeForAllShadesMessage, BelridorEnum.GetValueString(shadeType.GetShadeGroupTypeForShadeType(), null));
-                    if (MessageDialogService.ShowChangeAllCancel(changeAllMessage, string.Empty, CustomDialogProminentButton.ChangeAllButton) == CustomDialogResults.ChangeAll)
+                    if (MessageDialogService.ShowChangeAllCancel(changeAllMessage, string.Empty, CustomDialogProminentButton.ChangeAll) == CustomDialogResults.ChangeAll)
                     {
                         BusyAnimationIndicator.BusyText = string.Empty;
                         using (BusyAnimationIndicator.Instance)

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Contracts;
 using System.Windows.Data;
 
 namespace Belridor.Gulliver.QuantumResi.Design

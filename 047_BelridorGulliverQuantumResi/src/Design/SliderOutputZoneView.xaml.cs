@@ -5,7 +5,6 @@
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
-using Belridor.Gulliver.Infrastructure.Attributes;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

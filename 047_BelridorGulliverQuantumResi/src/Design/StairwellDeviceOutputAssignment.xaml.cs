@@ -4,7 +4,6 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using Belridor.Gulliver.Infrastructure.Attributes;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -7,8 +7,6 @@ namespace Belridor.Gulliver.QuantumResi.Design
     using Belridor.Gulliver.Engraving;
     using Belridor.Gulliver.QuantumResi.Common;
     using Microsoft.Extensions.Logging;
-    using Belridor.Gulliver.CoreInfrastructure.ProxyFactory;
-    using Belridor.Gulliver.InfoObjects.ArchitectContainer;
     using Belridor.Gulliver.UIFramework;
     using Belridor.Gulliver.CoreInfrastructure.Logging;
 

@@ -5,7 +5,6 @@
  */
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.ModelViews;
-using DelegateCommand = Belridor.Gulliver.UIFramework.WpfCore.Commands.DelegateCommand;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -3,19 +3,15 @@
  * constructor, flags itself as a standalone product, and sends every unassignment down one base
  * overload whatever the link type.
  */
-using Belridor.Gulliver.QuantumResi.BusinessLogic;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework;
-using Belridor.Gulliver.QuantumResi.Messages;
 using System.Windows;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.QuantumResi.Common.LogManager;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.CoreInfrastructure.MWM;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

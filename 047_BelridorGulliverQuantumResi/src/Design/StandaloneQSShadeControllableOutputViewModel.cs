@@ -9,9 +9,7 @@
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
-using Belridor.Gulliver.Infrastructure.Resources;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.LAPIntegration;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;

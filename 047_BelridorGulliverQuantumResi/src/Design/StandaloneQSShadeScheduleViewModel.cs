@@ -2,7 +2,6 @@
  * Sets which options this shade schedule offers: fabric, top treatment and power supply choices
  * are available, while shade group numbering, power type, side channel and mount type are not.
  */
-using Belridor.Gulliver.VisualProgramming.Design.ViewModels;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

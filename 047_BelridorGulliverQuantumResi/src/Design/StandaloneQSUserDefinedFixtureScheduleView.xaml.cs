@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.CoreFramework.UtilityFramework;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;

@@ -98,7 +98,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // YES leaves the fixture untouched.
                 CustomDialogResults deleteLoadResult = MessageDialogService.ShowDeleteCancel(ViewModelBase.languageManager.GetString(I18NStringKeyGulliver.SureToDeleteLoadType, fixtureToBeDeleted.LoadType.GetValueString(TextFlavor.Singular)));
 
-                if (CustomDialogResults.YES == deleteLoadResult)
+                if (CustomDialogResults.Yes == deleteLoadResult)
                 {
                     //Note down the index before deleting the fixture as the index will be -1 after its been deleted
                     int index = GetIndex(fixtureToBeDeleted);

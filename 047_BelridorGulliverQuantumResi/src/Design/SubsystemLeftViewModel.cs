@@ -20,7 +20,6 @@ namespace Belridor.Gulliver.QuantumResi.Design
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.QuantumResi.Common;
-    using Belridor.Gulliver.QuantumResi.Infrastructure;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
     using Belridor.Gulliver.UIFramework.WpfCore.Services;

@@ -8,11 +8,10 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.QuantumResi.Design.Loads.SwitchLegsView;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Messaging;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
+using Events = Belridor.Gulliver.UIFramework.WpfCore.Events;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -15,7 +15,6 @@ using System.Collections.ObjectModel;
 using System.Dynamic;
 using System.Linq;
 using System.Windows.Input;
-using Belridor.Gulliver.Contracts.Enumerators;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
@@ -24,17 +23,12 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.Fixtures;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.SwitchLegViewModelValidation;
-using Belridor.Gulliver.Quote.Common.Views;
-using Belridor.Gulliver.QuantumResi.Quote;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.WhereProgrammed;
-using Belridor.Gulliver.Utility.KeyBinding;
-using Belridor.Gulliver.Utility.PartsAvailableOnQG;
+using Belridor.Gulliver.InfoObjects.ReferenceInfo;
+using ReferenceInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Design;
 

@@ -10,8 +10,6 @@
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.ExtendedDataObjects;
-using Belridor.Gulliver.FloorPlan.Assemblies.Belridor.Gulliver.FloorPlan.ViewModels;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework;
@@ -19,7 +17,7 @@ using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

@@ -12,7 +12,6 @@
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.BusinessObjectFramework.BusinessHierarchy;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -24,8 +23,7 @@ using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.VisualStudio.UI.Infrastructure.CommonWpfControls;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -579,7 +579,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
           if (result != -1)
           {
             isEmergenecyOn = true;
-            if (this.SelectedSwitchLegModelView.ControlType == ControlType.Cct)
+            if (this.SelectedSwitchLegModelView.ControlType == ControlType.CCT)
               cctPercentage = this.SelectedSwitchLegModelView.GetColorTempPercentage((ushort) result);
             else
               cctPercentage = result;

@@ -4,7 +4,6 @@
  */
 namespace Belridor.Gulliver.QuantumResi.Design
 {
-    using Belridor.Gulliver.QuantumResi.Design.ToolBox;
     using Belridor.Gulliver.UIFramework.WpfCore;
 
     /// <summary>

@@ -3,7 +3,6 @@
  * control's resources before the markup loads and closes the popup through the view model when the
  * control is unloaded. It also exposes DataContext through IView.
  */
-using Belridor.Gulliver.QuantumResi.Assets;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Windows.Controls;
 

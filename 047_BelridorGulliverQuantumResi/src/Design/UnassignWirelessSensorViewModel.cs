@@ -9,7 +9,6 @@
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.ModelViews.Utilities.UIContext;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;

@@ -24,21 +24,15 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.Device;
-using Belridor.Gulliver.DomainObjects.DeviceIndependence;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.DeviceIndependence;
-using Belridor.Gulliver.ModelViews.Grid;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Debugging;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.DomainObjects.ModuleConfiguration;
 using Belridor.Gulliver.CoreInfrastructure;
 
 namespace Belridor.Gulliver.QuantumResi.Design
@@ -126,12 +120,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         public DimmingRangeType DefaultValueOfDimmingRange
         {
-            get { return DimmingRangeType.None; }
+            get { return DimmingRangeType.NONE; }
         }
 
         public LampType DefaultValueOfLampType
         {
-            get { return LampType.NONE; }
+            get { return LampType.None; }
         }
 
         protected CollectionView fixturesCollectionView;

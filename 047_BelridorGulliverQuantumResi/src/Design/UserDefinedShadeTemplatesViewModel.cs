@@ -24,7 +24,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Persistence;
 using Belridor.Gulliver.Infrastructure.Services;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
@@ -232,9 +231,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // The order of these Add calls is the order in which the side channel choices
                     // are listed.
                     sideChannelTypes = new List<SideChannelTypes>();
-                    sideChannelTypes.Add(SideChannelTypes.Double);
-                    sideChannelTypes.Add(SideChannelTypes.Single);
-                    sideChannelTypes.Add(SideChannelTypes.NoSideChannel);
+                    sideChannelTypes.Add(Belridor.Gulliver.DomainObjects.SideChannelTypes.Double);
+                    sideChannelTypes.Add(Belridor.Gulliver.DomainObjects.SideChannelTypes.Single);
+                    sideChannelTypes.Add(Belridor.Gulliver.DomainObjects.SideChannelTypes.NoSideChannel);
                 }
                 return sideChannelTypes;
             }
@@ -694,7 +693,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 // is checked, and a returned warning key means it is rejected.
                                 if (windowWidth != 0)
                                 {
-                                    I18NStringKey stringKey = windowWidth.GetShadeSwitchlegWindowWidthValidationWarningStringKey();
+                                    I18NStringKey stringKey = DomainObjectUtilities.GetShadeSwitchlegWindowWidthValidationWarningStringKey(windowWidth);
                                     // A rejected width deletes a just-created fixture, shows the
                                     // warning text and leaves the width unchanged; the break skips
                                     // the assignment below.

@@ -27,6 +27,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
+using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -96,7 +97,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             get
             {
-                return FixtureGroupModelView.GetAvailableOptions(WhiteTuningFixtureDimensionType.MANUFACTURER);
+                return FixtureGroupModelView.GetAvailableOptions(WhiteTuningFixtureDimensionType.Manufacturer);
             }
         }
 
@@ -108,7 +109,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             get
             {
-                return FixtureGroupModelView.GetAvailableOptions(WhiteTuningFixtureDimensionType.MODELNUMBER);
+                return FixtureGroupModelView.GetAvailableOptions(WhiteTuningFixtureDimensionType.ModelNumber);
             }
         }
         /// <summary>
@@ -699,7 +700,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // Only the colour-temperature fixture's model number is checked. When it is a
                 // catalogue code, both fixtures are cleared, so an edited group is not left
                 // labelled with a catalogue model. A custom typed model number is kept.
-                if (FixtureGroupModelView.GetAvailableOptions(WhiteTuningFixtureDimensionType.MODELNUMBER).Select(mfg => mfg.Code).Contains(whiteTuningFixtureGroupModelView.ColorTemperatureFixtureModelView.ManufacturerModel))
+                if (FixtureGroupModelView.GetAvailableOptions(WhiteTuningFixtureDimensionType.ModelNumber).Select(mfg => mfg.Code).Contains(whiteTuningFixtureGroupModelView.ColorTemperatureFixtureModelView.ManufacturerModel))
                 {
                     whiteTuningFixtureGroupModelView.ColorTemperatureFixtureModelView.ManufacturerModel = string.Empty;
                     whiteTuningFixtureGroupModelView.IntensityFixtureModelView.ManufacturerModel = string.Empty;

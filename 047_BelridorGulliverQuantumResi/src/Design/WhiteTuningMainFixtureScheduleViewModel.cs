@@ -1,7 +1,6 @@
 /*
  * View model for the tuneable-white fixture schedule; it adds nothing to FixtureScheduleViewModel.
  */
-using Belridor.Gulliver.Application;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -9,9 +9,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Belridor.Gulliver.Infrastructure.Attributes;
 using Belridor.Gulliver.ModelViews;
-using Microsoft.Practices.Composite.Presentation.Commands;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

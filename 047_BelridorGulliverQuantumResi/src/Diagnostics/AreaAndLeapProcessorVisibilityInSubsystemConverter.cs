@@ -8,7 +8,6 @@
  */
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.CommonSynergyDesignerFramework;
 using System;
 using System.Linq;
 using System.Windows;

@@ -6,7 +6,6 @@
  * shown when they suit device verification but not LEAP. With a single value, the item is taken as
  * a link node and judged only for the ballast tree. The result is a boxed bool.
  */
-using Belridor.Gulliver.InfoObjects.CommonInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using System;
@@ -105,7 +104,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     // type is ballast controlling is shown; with no such device it is shown only
                     // if IsLinkTypeBallast holds for its link type. Ecosystem links are always
                     // shown here.
-                    if ((linkModelView.LinkType == LinkType.Ecosystem) || (linkModelView.LinkType == LinkType.Ecosystem_HighCapacity) ||
+                    if ((linkModelView.LinkType == LinkType.EcoSystem) || (linkModelView.LinkType == LinkType.Ecosystem_HighCapacity) ||
                             (((linkModelView.LinkType == LinkType.Ballast_Lightwave) || (linkModelView.LinkType == LinkType.Ballast_Lightwave_HighCapacity)) && linkModelView.DeviceNodesOnAssignedLink.Select(n => n.DeviceModelView as DeviceModelViewBase)
                                 .Count(p => p?.EnclosureDeviceInfo != null && EnclosureDeviceTypeExtensionMethods.IsBallastControllingDevice(p.EnclosureDeviceInfo.EnclosureDeviceType)) > 0) || linkModelView.LinkType.IsLinkTypeBallast())
                     {
@@ -128,7 +127,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             bool canShow = false;
             if (isBallastTree)
             {
-                canShow = processorModelView.LinkNodeModelViewCollection.Any((linkModelView) => ((linkModelView.LinkType == LinkType.Ecosystem) || (linkModelView.LinkType == LinkType.Ecosystem_HighCapacity) ||
+                canShow = processorModelView.LinkNodeModelViewCollection.Any((linkModelView) => ((linkModelView.LinkType == LinkType.EcoSystem) || (linkModelView.LinkType == LinkType.Ecosystem_HighCapacity) ||
                     (((linkModelView.LinkType == LinkType.Ballast_Lightwave) || (linkModelView.LinkType == LinkType.Ballast_Lightwave_HighCapacity)) && linkModelView.DeviceNodesOnAssignedLink.Select(n => n.DeviceModelView as DeviceModelViewBase).Count(p => p?.EnclosureDeviceInfo != null && EnclosureDeviceTypeExtensionMethods.IsBallastControllingDevice(p.EnclosureDeviceInfo.EnclosureDeviceType)) > 0)));
             }
             else

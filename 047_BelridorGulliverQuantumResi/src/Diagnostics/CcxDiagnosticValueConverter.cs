@@ -9,6 +9,7 @@ using Belridor.Gulliver.ModelViews;
 using System;
 using System.Windows.Data;
 using Belridor.Gulliver.Infrastructure.I18N;
+using Utilities = Belridor.Gulliver.ModelViews.Utilities;
 
 namespace Belridor.Gulliver.QuantumResi.Diagnostics
 {

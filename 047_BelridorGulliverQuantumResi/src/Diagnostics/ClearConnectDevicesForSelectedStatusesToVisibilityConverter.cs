@@ -7,7 +7,6 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
-using Belridor.Gulliver.InfoObjects.Vol4;
 using Belridor.Gulliver.ModelViews;
 
 namespace Belridor.Gulliver.QuantumResi.Diagnostics

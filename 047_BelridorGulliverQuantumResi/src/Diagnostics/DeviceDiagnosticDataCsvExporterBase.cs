@@ -139,7 +139,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         /// </summary>
         /// <param name="device">The Firmware Upgradable device object.</param>
         /// <returns>The Room model view if exists, null otherwise.</returns>
-        protected static AreaModelView GetParentArea(IFirmwareUpgradableObject device) => device.GetAncestorObject(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.AREA) as AreaModelView;
+        protected static AreaModelView GetParentArea(IFirmwareUpgradableObject device) => device.GetAncestorObject(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.Area) as AreaModelView;
 
         /// <summary>
         /// Evaluates the selected drop-down status filter for a device and determines if it should be exported.

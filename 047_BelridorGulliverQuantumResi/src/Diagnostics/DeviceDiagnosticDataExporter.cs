@@ -19,7 +19,6 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.ModelViews.Utilities;
-    using Belridor.Gulliver.ModelViews.Wrappers;
     using Belridor.Services.Core.LAPFramework.RequestResponseParameters.CCX;
 
     /// <summary>

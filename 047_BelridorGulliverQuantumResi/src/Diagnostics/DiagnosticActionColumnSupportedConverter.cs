@@ -4,7 +4,6 @@
  * Values that are not ControlType give false.
  */
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DynamicViewManagementFramework;
 using System;
 using System.Globalization;
 using System.Linq;

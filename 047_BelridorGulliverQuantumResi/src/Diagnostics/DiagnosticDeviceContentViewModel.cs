@@ -19,7 +19,6 @@ using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.QuantumResi.Transfer;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.UIFramework.WpfCore.ActionSelectors;
 using System.Linq.Expressions;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;

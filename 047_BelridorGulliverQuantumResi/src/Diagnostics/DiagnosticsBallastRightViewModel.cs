@@ -31,7 +31,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
-using Belridor.Gulliver.DomainObjects.UtilityObjects;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Activate;
 using Belridor.Gulliver.UIFramework.WpfCore;

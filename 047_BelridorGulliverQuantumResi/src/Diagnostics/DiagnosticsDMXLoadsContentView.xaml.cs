@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.ActionSelectors;
 using Belridor.Gulliver.QuantumResi.Main;
 
 

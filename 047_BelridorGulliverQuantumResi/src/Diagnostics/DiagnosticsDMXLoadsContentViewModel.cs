@@ -6,7 +6,6 @@
 using System;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Regions;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Transfer;

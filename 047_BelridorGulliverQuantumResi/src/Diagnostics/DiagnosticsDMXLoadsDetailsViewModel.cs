@@ -25,7 +25,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Windows.Input;
-using Belridor.Gulliver.UIFramework.WpfCore.ExceptionFramework;
 using Belridor.Gulliver.QuantumResi.Main;
 #endregion
 

@@ -18,7 +18,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System.Collections.Generic;
 using Belridor.Gulliver.QuantumResi.Common;
 using System.Linq;
-using Belridor.Gulliver.UIFramework.WpfCore.ActionSelectors;
 using Belridor.Gulliver.QuantumResi.Main;
 
 namespace Belridor.Gulliver.QuantumResi.Diagnostics

@@ -40,11 +40,15 @@ using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Services.Core.LAPFramework;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 
+using Microsoft.Extensions.Logging;
 namespace Belridor.Gulliver.QuantumResi.Diagnostics
 {
     [BelridorLogging]
     public class DiagnosticsIdentifyLoadsRightViewModel : ViewModelBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region Fields
         /// <summary>
         /// Area to identify data for its switch legs and emitters that pass GetValidLoadsFromArea.

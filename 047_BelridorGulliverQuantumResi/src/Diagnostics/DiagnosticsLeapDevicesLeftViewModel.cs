@@ -23,7 +23,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using DaldeVo;
 
 namespace Belridor.Gulliver.QuantumResi.Diagnostics
 {

@@ -15,7 +15,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.ModelInfo.ProcessorInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -35,7 +34,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Input;
-using LeapModels = Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticModels.LeapModels;
+using Timer = System.Timers.Timer;
 
 namespace Belridor.Gulliver.QuantumResi.Diagnostics
 {

@@ -35,6 +35,9 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
     [BelridorLogging]
     public class DiagnosticsSensorLeftViewModel : TreeViewModel
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region Events/Delegates
 
         #endregion

@@ -3,10 +3,7 @@
  * model to the ViewComposer base, for the QSQuantum and QSQuantumWired product types.
  */
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.EventRegistrar;
-using Belridor.Gulliver.Infrastructure.EventRegistrar.Events;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;

@@ -4,11 +4,8 @@
  * context, shows it modeless, then clears the flag and announces the window closed. The busy flag
  * is a bindable property that notifies only on real changes. No other state is kept.
  */
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.EventRegistrar;
-using Belridor.Gulliver.Infrastructure.EventRegistrar.Events;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;

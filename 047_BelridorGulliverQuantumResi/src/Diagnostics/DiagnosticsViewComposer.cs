@@ -5,7 +5,6 @@
  * pair. Whenever a tab's content loads, the composer first publishes an application-level
  * selection of the Diagnostics main tab and then lets the base class make that tab current.
  */
-using Belridor.Gulliver.Infrastructure.Events;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Content;
 using Belridor.Gulliver.QuantumResi.Main;

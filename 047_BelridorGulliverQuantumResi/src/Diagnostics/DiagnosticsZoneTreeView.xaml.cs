@@ -6,7 +6,6 @@
  */
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.ProjectExplorer;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System.Windows.Controls;
 using System.Windows.Input;

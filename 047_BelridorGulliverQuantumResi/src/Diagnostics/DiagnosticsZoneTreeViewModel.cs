@@ -497,7 +497,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 {
                     this.motorStates = new List<AssignmentCommandType>(
                         ControlTypeCommandTypeParameterTypeReference.Instance.GetAssignmentCommandTypeList(
-                            controlType: ControlType.Motorized,
+                            controlType: ControlType.MOTORIZED,
                             assignmentCommandGroup: AssignmentCommandGroup.MotorLevelOPT));
                     this.motorStates.Remove(AssignmentCommandType.SingleActivate);
                 }
@@ -768,7 +768,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             if (checkedProcessors.Count > 0)
             {
                 // Reset communication before sending verify command.
-                CommunicationHelper.ResetCommunicationIfRequired();
+                QuantumResi.CommunicationHelper.ResetCommunicationIfRequired();
                 var processorResponse = ProjectModelView.GetInstance.DomainModelView.PingWithResponseState(checkedProcessors).ProcessorResponseStateEnum;
                 // Errors, NoResponse and any state not listed count as not responding; every
                 // Completed state and PingCompleted count as responding.

@@ -123,7 +123,7 @@ public class LoadIdentifyData : BaseIdentifyLoad
                         break;
                     case ControlType.SwitchedLevel:
                     case ControlType.SwitchedLevelReceptacle:
-                        levelParameterValueCollection = ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(this.Load.ControlType, AssignmentCommandType.GoToSwitchedLevel);
+                        levelParameterValueCollection = ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(this.Load.ControlType, AssignmentCommandType.GotoSwitchedLevel);
                         break;
                 }
             }

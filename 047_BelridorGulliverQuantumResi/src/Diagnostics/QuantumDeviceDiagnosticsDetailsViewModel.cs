@@ -39,6 +39,7 @@ using System.Text;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using System.Text.RegularExpressions;
 using Belridor.Gulliver.DomainObjects.Reports;
+using System.IO;
 
 /// <summary>
 /// ViewModel for diagnostics
@@ -46,6 +47,9 @@ using Belridor.Gulliver.DomainObjects.Reports;
 [BelridorLogging]
 public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     #region Private Fields
 
     /// <summary>
@@ -1185,7 +1189,7 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                     }
                     // Communication is reset if required before the link is asked to refresh its
                     // device states.
-                    CommunicationHelper.ResetCommunicationIfRequired();
+                    QuantumResi.CommunicationHelper.ResetCommunicationIfRequired();
                     cancellationTokenSource?.Token.ThrowIfCancellationRequested();
                     // Send Diagnostics Message.
                     linkNodeModelView.LinkAssignedTo.RefreshDeviceStateWithoutBallasts(cancellationTokenSource?.Token ?? default);

@@ -18,6 +18,8 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Belridor.Gulliver.CommonServices;
+using ServiceRequestFailureException = Belridor.Gulliver.Infrastructure.ServiceRequestFailureException;
+using ServiceRequestFailureType = Belridor.Gulliver.Infrastructure.ServiceRequestFailureType;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
@@ -27,7 +29,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.MyProjectsImportExport;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.ModelView;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
@@ -701,7 +702,7 @@ public class ExportToMyProjectViewModel : ViewModelBase
                 }
                 // An empty path, as when the save dialog is dismissed, writes nothing; in test
                 // mode the file is written but not opened.
-                var saveFilePath = UtilityFunctions.GetFileNameFromFileService(CsvFilterString, ExportToCsvDefaultFilename, saveFile: true, CsvFileExtension);
+                var saveFilePath = UtilityFunctions.GetFileNameFromFileService(CsvFilterString, ExportToCsvDefaultFilename, doCustomFileNameValidation: true, CsvFileExtension);
                 if (!string.IsNullOrEmpty(saveFilePath))
                 {
                     ImportExportCsvUtility.ExportCSVFile(csv.ToString(), saveFilePath);

@@ -28,12 +28,12 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.DialogBox;
-using Belridor.Gulliver.UIFramework.WpfCore.UserControls;
 using Belridor.Gulliver.UIFramework.WpfCore.Controls;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
+using ProcessorProtocolActions = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions;
+using Timer = System.Timers.Timer;
 
 namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
 {

@@ -8,6 +8,7 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System;
 using System.Windows;
 using System.Windows.Data;
+using Belridor.Gulliver.ModelViews;
 
 namespace Belridor.Gulliver.QuantumResi.FirmwareUpgrade
 {

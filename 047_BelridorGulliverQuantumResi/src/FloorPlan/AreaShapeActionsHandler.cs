@@ -15,9 +15,6 @@ using System.Linq;
 using System.Windows;
 using Microsoft.Extensions.Logging;
 using Autofac.Core;
-using Belridor.Gulliver.AthenaMigration.Features.FloorPlan;
-using Belridor.Gulliver.AthenaMigration.Features.GraphicalDeviceRendering;
-using Belridor.Gulliver.AthenaMigration.Interfaces.FloorPlan;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CommonWpfControls;
@@ -34,9 +31,6 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logger;
-using Belridor.Gulliver.Infrastructure.Options;
-using Belridor.Gulliver.RealisticControls.CustomUIControls.UITableView.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
@@ -297,7 +291,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                                 .GetString(BelridorI18NKey.LevelMarkupOverlapsWithlevelMarkupOfOtherFloorMsg1),
                             CustomDialogIcons.Error,
                             VisualIdManager.GetManager().GetString(BelridorI18NKey.Continue));
-                        if (result == CustomDialogResults.Ok)
+                        if (result == CustomDialogResults.OK)
                         {
                             // All enclosed fixtures are passed as newly added and none as removed.
                             // The result is the fixtures that share a switch leg with an enclosed
@@ -613,7 +607,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                                 .GetString(BelridorI18NKey.LevelMarkupOverlapsWithlevelMarkupOfOtherFloorMsg1),
                             CustomDialogIcons.Error,
                             VisualIdManager.GetManager().GetString(BelridorI18NKey.Continue));
-                        if (result == CustomDialogResults.Ok)
+                        if (result == CustomDialogResults.OK)
                         {
                             // The fixtures to split are those that left the area, plus, for each
                             // fixture that came in, the other fixtures on its switch leg that

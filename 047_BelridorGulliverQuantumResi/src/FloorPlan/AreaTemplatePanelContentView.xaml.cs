@@ -11,9 +11,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.Logs;
 using Belridor.Gulliver.Quote.Common;
-using Belridor.Gulliver.Quote.Common.Quote;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 

@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             AddPropertyChangeListener(ViewStateManager.Instance, ViewStateManager_PropertyChanged);
         }
 
-        public PaletteType PaletteType => PaletteType.AreaTemplatePalette;
+        public PaletteType PaletteType => PaletteType.AreaTemplate;
 
         public IShape FloorPlanCanvas => FloorPlanViewCommonData.GetInstance().FloorPlanCanvas;
 
@@ -728,7 +728,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             // Expands the area template palette if it is registered, so the new template is
             // visible.
-            PaletteData paletteData = PaletteManager.Instance.Palettes.FirstOrDefault(Palette => Palette.PaletteType == PaletteType.AreaTemplatePalette);
+            PaletteData paletteData = PaletteManager.Instance.Palettes.FirstOrDefault(Palette => Palette.PaletteType == PaletteType.AreaTemplate);
 
             if (paletteData != null)
             {

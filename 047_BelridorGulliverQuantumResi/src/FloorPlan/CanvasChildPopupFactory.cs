@@ -10,18 +10,15 @@
 using System;
 using System.Collections.Generic;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.Eventing.DIFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing;
-using Belridor.Gulliver.FloorPlan.Drawing.ElectronicShadeMapping;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.FloorPlan.Drawing.Shapes.ElectronicShade;
 using Belridor.Gulliver.QuantumResi.FloorPlan.Popups;
 using ServiceLocator = Belridor.Gulliver.UIFramework.WpfCore.Utils.ServiceLocator;
 

@@ -14,9 +14,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
     using Belridor.Gulliver.FeatureFlagServiceProvider;
     using Belridor.Gulliver.FloorPlan;
     using Belridor.Gulliver.FloorPlan.Drawing;
-    using Belridor.Gulliver.FloorPlan.Resources.Properties;
     using Belridor.Gulliver.Infrastructure.Configuration;
-    using Belridor.Gulliver.Infrastructure.DeviceCatalog;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.ModelViews;

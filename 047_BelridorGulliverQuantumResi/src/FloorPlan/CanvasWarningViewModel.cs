@@ -21,7 +21,6 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.QuantumResi.Common;
-    using Belridor.Gulliver.QuantumResi.SetupMode;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
 

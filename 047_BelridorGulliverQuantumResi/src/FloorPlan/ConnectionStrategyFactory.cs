@@ -144,7 +144,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
 
             // In reconnect mode the creator is chosen without looking at what the two objects are.
-            if (connectionHandlerMode == ConnectionHandlerMode.Reconnect)
+            if (connectionHandlerMode == ConnectionHandlerMode.ReConnect)
             {
                 connectionCreator = new ReConnectionStrategy();
             }

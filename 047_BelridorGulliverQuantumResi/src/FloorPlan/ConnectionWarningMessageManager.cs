@@ -7,19 +7,18 @@
  * the owner's drawn links, and then compares anchor-point distances against the hub's circular
  * coverage radii. No state is shared between calls other than the one lazily created instance.
  */
-using Belridor.Gulliver.Common.FloorPlan;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.PlaceFirstInterface;
 using Belridor.Gulliver.QuantumResi.Common;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
 using Point = System.Windows.Point;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {

@@ -24,7 +24,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModels;
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {
     public static class DaylightActionHandler
@@ -101,7 +100,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     case DaylightActions.SELECTEDROWASSIGNMENT:
                         AssignDaylightRow(daylightParameter, popupReferencePoint);
                         break;
-                    case DaylightActions.SENSORASSIGNMENT:
+                    case DaylightActions.SensorAssignment:
                         OnSensorAssignment(daylightParameter, popupReferencePoint);
                         break;
                 }
@@ -172,13 +171,13 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 try
                 {
-                    daylightable.DaylightingDesignType = DaylightingDesignType.INFIXTURE;
+                    daylightable.DaylightingDesignType = DaylightingDesignType.InFixture;
                 }
                 catch (PreValidationException preValidationException)
                 {
                     // Switch legs are cast to SwitchLeg and all other kinds to IConnectable, each
                     // to reach its first assigned graphical object for locating the warning shape.
-                    GraphicalDomainObjectBase assignedGraphicalObject = daylightable.ObjectType != ObjectType.SWITCH_LEG ? ((IConnectable)daylightable).GetAssignedGraphicalObjects().FirstOrDefault() : ((SwitchLeg)daylightable).GetAssignedGraphicalObjects().FirstOrDefault();
+                    GraphicalDomainObjectBase assignedGraphicalObject = daylightable.ObjectType != ObjectType.SwitchLeg ? ((IConnectable)daylightable).GetAssignedGraphicalObjects().FirstOrDefault() : ((SwitchLeg)daylightable).GetAssignedGraphicalObjects().FirstOrDefault();
                     IDrawableShape parentShape = Singleton<DaylightPreferences>.Instance.Canvas.GetCompositeShape(assignedGraphicalObject);
                     CommonActionHandler.ShowSoftWarningMessage(preValidationException.Message, parentShape);
                 }
@@ -197,7 +196,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     daylightable.GainGroupAssignedTo.UnassignDaylightable(daylightable);
                 }
-                else if (daylightable.DaylightingDesignType == DaylightingDesignType.INFIXTURE)
+                else if (daylightable.DaylightingDesignType == DaylightingDesignType.InFixture)
                 {
                     daylightable.DaylightingDesignType = DaylightingDesignType.NOTASSIGNED;
                 }
@@ -244,7 +243,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     switch (parentArea.DaylightingType)
                     {
-                        case DaylightingType.DIMMING:
+                        case DaylightingType.Dimming:
                             isValidDaylightableForAssignment = firstControlType.IsDimmedDaylightControlType();
                             break;
                         case DaylightingType.HUE_TUNING:
@@ -287,11 +286,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     switch (sensor.ObjectType)
                     {
-                        case ObjectType.SENSOR:
+                        case ObjectType.Sensor:
                         case ObjectType.CCO_SENSOR:
                             AssociateSensorAndDaylightables((Sensor)sensor, Singleton<DaylightPreferences>.Instance.Daylightables, daylightParameter.DaylightRow.RowNumber, popupReferencePoint);
                             break;
-                        case ObjectType.SENSOR_GROUP:
+                        case ObjectType.SensorGroup:
                             // For a sensor group, only its first child sensor receives the
                             // assignment.
                             AssociateSensorAndDaylightables(((SensorGroup)sensor).GetChildSensors().First(), Singleton<DaylightPreferences>.Instance.Daylightables, daylightParameter.DaylightRow.RowNumber, popupReferencePoint);
@@ -328,12 +327,12 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 switch (sensorShapeBase.ParentGraphicalItem.GraphicalItemType)
                 {
-                    case GraphicalItemType.SENSOR:
+                    case GraphicalItemType.Sensor:
                     {
                         sensor = ((GraphicalSensor)sensorShapeBase.ParentGraphicalItem).AssociatedDomainObject;
                     }
                     break;
-                    case GraphicalItemType.CONTROL_STATION:
+                    case GraphicalItemType.ControlStation:
                     {
                        var devices = ((GraphicalControlStation)sensorShapeBase.ParentGraphicalItem).AssociatedDomainObject.ObservableControlStationDevices;
                        ControlStationDevice device1 = devices.FirstOrDefault(c =>c.IsDaylightingSensor);
@@ -420,16 +419,16 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 ProjectDomainObjectBase associatedDomainObject = shape.UnderneathDomainObject;
                 switch (associatedDomainObject.ObjectType)
                 {
-                    case ObjectType.SWITCH_LEG:
+                    case ObjectType.SwitchLeg:
                         daylightables.Add((IDaylightable)associatedDomainObject);
                         break;
-                    case ObjectType.SWITCH_LEG_GROUP:
+                    case ObjectType.SwitchLegGroup:
                         daylightables.AddRange(((SwitchLegGroup)associatedDomainObject).GetAssociatedSwitchLegs());
                         break;
-                    case ObjectType.FIXTURE_ASSIGNMENT:
+                    case ObjectType.FixtureAssignment:
                         daylightables.Add((IDaylightable)((FixtureAssignment)associatedDomainObject).BelridorParent);
                         break;
-                    case ObjectType.SMART_LAMP:
+                    case ObjectType.SmartLamp:
                         var smartLamp = (SmartLamp)associatedDomainObject;
                         daylightables.Add((IDaylightable)smartLamp.Emitter);
                         break;
@@ -468,7 +467,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 GraphicalDomainObjectBase graphicalObject = null;
                 switch (keyObject.ObjectType)
                 {
-                    case ObjectType.FIXTURE_ASSIGNMENT:
+                    case ObjectType.FixtureAssignment:
                         var assignment = keyObject as FixtureAssignment;
                         var switchLeg = assignment.BelridorParent as SwitchLeg;
                         // A fixture whose switch leg belongs to a switch-leg group is refreshed
@@ -508,8 +507,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         break;
                     // Switch-leg groups and smart lamps always move their default to the closest
                     // shape before the refresh.
-                    case ObjectType.SWITCH_LEG_GROUP:
-                    case ObjectType.SMART_LAMP:
+                    case ObjectType.SwitchLegGroup:
+                    case ObjectType.SmartLamp:
                         FloorPlanRenderer.Instance.SetClosestShapeAsDefault(keyValue.Value, null);
                         graphicalObject = keyObject.DefaultAssignedGraphicalObject;
                         break;

@@ -29,6 +29,7 @@ public static partial class DeviceAssocationActionHandler
     /// Gets the Logger to use for this class (which manages logging with the <see cref="BelridorLoggingAttribute"/> attribute).
     /// </summary>
     private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
 
     /// <summary>
     /// Method to handle the Device Assignment to Area.

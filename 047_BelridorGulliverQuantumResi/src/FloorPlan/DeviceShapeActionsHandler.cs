@@ -10,24 +10,17 @@
  * shapes found there.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Domain.BusinessRules.Validations.Shared.Delegates;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Caseta;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing;
-using Belridor.Gulliver.FloorPlan.Drawing.DataTypes;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.FloorPlan.Drawing.Shapes.DeviceShapes;
-using Belridor.Gulliver.FloorPlan.Drawing.Shapes.Row.Polygon.Enclosures;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.StatusBar;
-using Belridor.Gulliver.Infrastructure.Strings;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
@@ -680,7 +673,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 if (template.GetProperty<ColorInfo>(Parameter.ColorInfo) == null
                     || parentGraphicalControlStation.AssociatedDomainObject.ColorInfo.Equals(template.GetProperty<ColorInfo>(Parameter.ColorInfo))
                     || Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKeys.LOAD_COLOR_GANG_WARNING_KEY, null), CustomDialogIcons.Warning, null)
-                    == CustomDialogResults.Ok)
+                    == CustomDialogResults.OK)
                 {
                     return true;
                 }

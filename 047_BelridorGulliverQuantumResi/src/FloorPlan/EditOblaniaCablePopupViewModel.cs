@@ -8,13 +8,11 @@
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfrastructureExtension;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using Belridor.Gulliver.FloorPlan;
-using Belridor.Gulliver.InfrastructureExtension.AttachedPropertyHelpers;
 using System;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan

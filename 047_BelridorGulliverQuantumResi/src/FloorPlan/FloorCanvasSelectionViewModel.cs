@@ -53,6 +53,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
     [BelridorLogging]
 	public class FloorCanvasSelectionViewModel : ViewModelBase
 	{
+	    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+	    private class LogT { }
+
 		/// <summary>
 		/// Set to true just before the import closes the dialog, so that
 		/// OnClosingImportFloorPlanWizard skips the cancel confirmation; it is reset to false each
@@ -981,7 +984,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 // The primary button discards the new batch, although its previews stay hooked. A
                 // secondary answer, or no dialog (None), adds the batch.
-                if (quesResult == DualStateDialogResult.PrimaryButton)
+                if (quesResult == DualStateDialogResult.Button1)
                 {
                     ResetViewModelProperties(false);
                 }

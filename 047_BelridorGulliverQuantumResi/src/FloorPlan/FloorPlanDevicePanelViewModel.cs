@@ -80,7 +80,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         #region IPaletteViewModel Members
         public PaletteType PaletteType
         {
-            get { return PaletteType.DevicePalette; }
+            get { return PaletteType.Device; }
         }
 
         public BelridorObservableReadOnlyCollection<DeviceTemplateReadOnly> ToolBoxItems
@@ -326,7 +326,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Any active tool other than None clears the palette selection. When the tool becomes
             // None, no earlier branch matches, so the change falls to the final branch and is only
             // forwarded.
-            if ((e.PropertyName == "SelectedHandlerType") && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.None)
+            if ((e.PropertyName == "SelectedHandlerType") && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.NONE)
             {
                 SelectedTemplate = null;
             }

@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         public PaletteType PaletteType
         {
             // Fixed value that identifies this palette among the floor-plan palettes.
-            get { return PaletteType.Fixtures; }
+            get { return PaletteType.Fixture; }
         }
 
         /// <summary>
@@ -218,7 +218,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         // copies the fixture and load type back into these properties; the
                         // equality guards keep that from looping.
                         floorPlanViewCommonData.SelectedFixtureParameters = FixtureStampParameters.GetFixtureStampParameters(
-                            Infrastructure.DomainObjectFramework.LoadType.Hvac);
+                            Infrastructure.DomainObjectFramework.LoadType.HVAC);
                     }
 
                     RaisePropertyChangedEventAsync("IsHVACFixtureSelected");

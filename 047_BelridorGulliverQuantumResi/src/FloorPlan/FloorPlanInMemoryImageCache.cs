@@ -11,10 +11,7 @@ using System.Collections.Specialized;
 using System.Windows;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan;
-using Belridor.Gulliver.Infrastructure.Gulliver40Data;
-using Belridor.Gulliver.Infrastructure.Migration_10;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.Utils.Cache;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {

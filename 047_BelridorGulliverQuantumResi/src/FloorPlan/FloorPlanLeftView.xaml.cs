@@ -10,14 +10,10 @@
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan;
-using Belridor.Gulliver.Infrastructure.Gulliver40Data;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Properties;
-using Belridor.Gulliver.QuantumResi.RftResources;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework;
-using Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework.DataSphere;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Data.SqlClient;
 using System;
@@ -26,6 +22,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Utilities = Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework.Utilities;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {

@@ -40,7 +40,6 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.FloorPlan;
-using Belridor.Gulliver.Infrastructure.KeyManagement;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.CommonWpfControls;

@@ -63,7 +63,7 @@ public class FloorPlanRiserPanelContentViewModel : ViewModelBase, IPaletteViewMo
         FloorPlanViewCommonData.GetInstance().PropertyChanged += FloorPlanViewCommonData_PropertyChanged;
     }
 
-    public PaletteType PaletteType => PaletteType.RiserPalette;
+    public PaletteType PaletteType => PaletteType.Riser;
 
     public ObservableCollection<Riser> Risers
     {
@@ -416,7 +416,7 @@ public class FloorPlanRiserPanelContentViewModel : ViewModelBase, IPaletteViewMo
 
     private void AddRiser(object parameter)
     {
-        PaletteData palette = PaletteManager.Instance.Palettes.FirstOrDefault((PaletteData Palette) => Palette.PaletteType == PaletteType.RiserPalette);
+        PaletteData palette = PaletteManager.Instance.Palettes.FirstOrDefault((PaletteData Palette) => Palette.PaletteType == PaletteType.Riser);
         if (palette != null)
         {
             // The palette is expanded so the new riser is visible.

@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         /// Gets the type of the palette.
         /// </summary>
         /// <value>The type of the palette.</value>
-        public PaletteType PaletteType => PaletteType.SmartLightsAttribute;
+        public PaletteType PaletteType => PaletteType.SmartLights;
 
         /// <summary>
         /// Gets the project.

@@ -896,7 +896,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 case HandlerType.AreaPolygon:
                 case HandlerType.Delete:
                 case HandlerType.AreaArcRectangle:
-                case HandlerType.None:
+                case HandlerType.NONE:
                     // These types need only the canvas, not a selection.
                     handler = HandlerFactory.GenerateHandler(handlerType, floorPlanCanvas as DrawingCanvas, ZoomLevel, CanvasIconOpacity);
                     break;
@@ -1198,7 +1198,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 // Clearing the template leaves Device for None only when Device is active, so
                 // other tools are not interrupted.
-                SelectedHandlerType = HandlerType.None;
+                SelectedHandlerType = HandlerType.NONE;
             }
             // Runs CleanUp again when Device is active after the switch; nothing happens for other
             // types.
@@ -1250,7 +1250,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 // Clearing the template drops back to None only from one of the four annotation
                 // handlers.
-                SelectedHandlerType = HandlerType.None;
+                SelectedHandlerType = HandlerType.NONE;
             }
         }
 
@@ -1267,7 +1267,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else if (SelectedHandlerType == HandlerType.Riser)
             {
-                SelectedHandlerType = HandlerType.None;
+                SelectedHandlerType = HandlerType.NONE;
             }
         }
 
@@ -1300,7 +1300,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else if (SelectedHandlerType == HandlerType.Area)
             {
-                SelectedHandlerType = HandlerType.None;
+                SelectedHandlerType = HandlerType.NONE;
             }
         }
 
@@ -1315,7 +1315,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else if (SelectedHandlerType == HandlerType.Fixture)
             {
-                SelectedHandlerType = HandlerType.None;
+                SelectedHandlerType = HandlerType.NONE;
             }
             // Also reached from Fixture_PropertyChanged. There the handler is already Fixture, so
             // only this CleanUp runs for the edited fixture.
@@ -1340,7 +1340,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else if (SelectedHandlerType == HandlerType.SmartLight)
             {
-                SelectedHandlerType = HandlerType.None;
+                SelectedHandlerType = HandlerType.NONE;
             }
             switch (SelectedHandlerType)
             {
@@ -1362,7 +1362,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else if (SelectedHandlerType.IsShadeHandler())
             {
-                SelectedHandlerType = HandlerType.None;
+                SelectedHandlerType = HandlerType.NONE;
             }
             // CleanUp runs on whichever shade handler is active after the change.
             if (SelectedHandlerType.IsShadeHandler())
@@ -1409,7 +1409,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else if (SelectedHandlerType == HandlerType.RFI)
             {
-                SelectedHandlerType = HandlerType.None;
+                SelectedHandlerType = HandlerType.NONE;
             }
         }
 
@@ -1425,7 +1425,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else if (SelectedHandlerType == HandlerType.AreaFunction)
             {
-                SelectedHandlerType = HandlerType.None;
+                SelectedHandlerType = HandlerType.NONE;
             }
         }
 
@@ -1440,7 +1440,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else if (SelectedHandlerType == HandlerType.PowerSupply)
             {
-                SelectedHandlerType = HandlerType.None;
+                SelectedHandlerType = HandlerType.NONE;
             }
         }
 
@@ -1460,7 +1460,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             // Example: LastSelectedHandlerType AreaCopyPaste with SelectedHandlerType None gives
             // false; every other pair gives true.
-            return !((LastSelectedHandlerType == HandlerType.AreaCopyPaste) && (SelectedHandlerType == HandlerType.None));
+            return !((LastSelectedHandlerType == HandlerType.AreaCopyPaste) && (SelectedHandlerType == HandlerType.NONE));
         }
 
         private void Fixture_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -1543,7 +1543,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             if (this.LastSelectedHandlerType == HandlerType.ScaleFloor && this.SelectedHandlerType == HandlerType.AreaCopyPaste)
             {
                 this.SelectedHandlerType = this.LastSelectedHandlerType;
-                this.LastSelectedHandlerType = HandlerType.None;
+                this.LastSelectedHandlerType = HandlerType.NONE;
             }
             else if (this.SelectedHandlerType == HandlerType.CopyPaste)
             {
@@ -1557,7 +1557,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else
             {
-                this.SelectedHandlerType = HandlerType.None;
+                this.SelectedHandlerType = HandlerType.NONE;
             }
         }
 

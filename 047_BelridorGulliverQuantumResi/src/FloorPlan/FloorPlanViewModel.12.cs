@@ -19,8 +19,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.Localization;
-using Belridor.Gulliver.PresentationInfrastructure.Constants;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan

@@ -22,27 +22,21 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.CoreInfrastructure.Logging;
     using Belridor.Gulliver.DomainObjects;
-    using Belridor.Gulliver.DomainObjects.AcousticDesigner;
     using Belridor.Gulliver.DomainObjects.Commands;
     using Belridor.Gulliver.DomainObjects.FloorPlan;
     using Belridor.Gulliver.FloorPlan;
     using Belridor.Gulliver.FloorPlan.Drawing;
-    using Belridor.Gulliver.FloorPlan.Drawing.Annotations;
     using Belridor.Gulliver.FloorPlan.Drawing.Layers;
     using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
     using Belridor.Gulliver.InfoObjects;
     using Belridor.Gulliver.Infrastructure;
-    using Belridor.Gulliver.Infrastructure.Cabling;
     using Belridor.Gulliver.Infrastructure.Configuration;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.PCDesigner.OnPremSupport.Extensions;
     using Belridor.Gulliver.QuantumResi.Common;
-    using Belridor.Gulliver.QuantumResi.Wiring;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using Microsoft.Practices.Composite.Events;
-    using Microsoft.Practices.Composite.Presentation.Commands;
-    using Microsoft.Practices.Unity;
-    using static Belridor.Gulliver.QuantumResi.Utils.AlternateImageDisplayUtility;
+    using Unity;
+    using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
     public partial class FloorPlanViewModel : ViewModelBase
     {

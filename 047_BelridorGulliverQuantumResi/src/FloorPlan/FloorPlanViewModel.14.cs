@@ -31,20 +31,6 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         #region Reconnect & Reassign option
 
         /// <summary>
-        /// Gets or sets the type of the selected handler.
-        /// </summary>
-        /// <value>
-        /// The type of the selected handler.
-        /// </value>
-        public HandlerType SelectedHandlerType
-        {
-            // Read by ReconnectLink to pick the reconnect handler from HandlerFactory, so it must
-            // be set before that command runs.
-            get;
-            set;
-        }
-
-        /// <summary>
         /// Shows the warning message on multiple device unassignment from link.
         /// </summary>
         /// <param name="selectedShapes">The selected shapes.</param>

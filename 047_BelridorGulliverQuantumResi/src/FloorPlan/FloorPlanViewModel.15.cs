@@ -15,7 +15,6 @@ using System.Data;
 using System.Linq;
 using Belridor.Gulliver.QuantumResi;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Utility;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.FloorPlan;
@@ -24,15 +23,12 @@ using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.DaldeVo;
-using Belridor.Gulliver.ModelViews.DomainExtension;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System.Linq.Expressions;
 using static Belridor.Gulliver.InfoObjects.ModelInfo.LinkTypeExtensionMethods;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.QuantumResi.Constants;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {

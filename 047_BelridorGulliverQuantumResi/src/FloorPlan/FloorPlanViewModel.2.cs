@@ -7,8 +7,7 @@
  * this in reverse: it detaches event handlers, then releases the shared keyboard, renderer, layer,
  * connection and tooltip state that the canvas used.
  */
-using Microsoft.Practices.Composite.UnityExtensions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Xaml.Behaviors;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -17,38 +16,22 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Belridor.Gulliver.AthenaMigration.Repositories;
 using Belridor.Gulliver.CommonServices;
-using Belridor.Gulliver.CommonServices.Messages;
 using Belridor.Gulliver.CommonWpfControls;
-using Belridor.Gulliver.Controller.Presenter;
-using Belridor.Gulliver.Controller.View;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Commands;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.Exceptions;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing;
-using Belridor.Gulliver.FloorPlan.Drawing.Controllers;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.FloorPlan.Drawing.Utility;
-using Belridor.Gulliver.FloorPlan.Print;
-using Belridor.Gulliver.FloorPlan.Styles;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Services;
-using Belridor.Gulliver.InfoObjects.Fixtures;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.LAPInfrastructure;
 using Belridor.Gulliver.TelsaTra.Services;
-using Belridor.Gulliver.ModelViews.ModelData;
 using Belridor.Gulliver.Quote.Common;
-using Belridor.Gulliver.QuantumResi.Controls.DeviceSelectionPopup;
-using Belridor.Gulliver.QuantumResi.Controls.DaylightZoneSelectionPopup;
-using Belridor.Gulliver.QuantumResi.Controls.ShadeItemSelection;
-using Belridor.Gulliver.QuantumResi.Uielements;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 

@@ -16,7 +16,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
 using System.Xml.Serialization;
-using Belridor.Gulliver.AthenaMigration.Extension;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
@@ -24,15 +23,10 @@ using Belridor.Gulliver.DomainObjects.FloorPlan;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.FloorPlan.Forms;
 using Belridor.Gulliver.FloorPlan.I18N;
-using Belridor.Gulliver.Infrastructure.CcaAreaTemplate;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Selectors;
-using Belridor.Gulliver.Infrastructure.Exceptions;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Properties;
 using Belridor.Gulliver.Infrastructure.Services;
 using Belridor.Gulliver.Quote.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -40,23 +34,11 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.AreaTemplateManager;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.JobData;
-using Belridor.Gulliver.Infrastructure.WallStation;
-using Belridor.Gulliver.Massive;
-using Belridor.Gulliver.ModelViews.Columns;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Common.Support.Views.TemplateView;
-using Belridor.Gulliver.QuantumResi.Common.Views.Dialogs.MissingTemplate;
-using Belridor.Gulliver.QuantumResi.Common.Views.Dialogs.ValidationMessages;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Commands;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Forms;
-using Belridor.Gulliver.QuantumResi.FloorPlan.PopupViewModel;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {
-    [BelridorLogging]
     public partial class FloorPlanViewModel : ViewModelBase
     {
         /// <summary>
@@ -440,7 +422,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 var shade = ((GraphicalShadeSwitchLeg)compositeShape.ParentGraphicalItem).AssociatedDomainObject;
                 if (shade.ShadeValidationState == ShadeValidationState.Missing ||
-                    shade.ShadeValidationState == ShadeValidationState.InValid ||
+                    shade.ShadeValidationState == ShadeValidationState.Invalid ||
                     shade.ShadeValidationState == ShadeValidationState.NotFound ||
                     shade.ShadeValidationState == ShadeValidationState.RequiresUpdate ||
                     (shade.ShadeValidationState == ShadeValidationState.Validating &&

@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // If even one selected item is non-emergency, every item becomes emergency; only when
             // all are already emergency does the action return them to normal.
             bool setAsEmergency = this.IsAnySelectedItemNonEmergency;
-            var emergencyModeType = setAsEmergency ? EmergencyModeType.emergency : EmergencyModeType.nonEmergency;
+            var emergencyModeType = setAsEmergency ? EmergencyModeType.Emergency : EmergencyModeType.nonEmergency;
             CanvasMenuItemViewModel selectedItem = parameter as CanvasMenuItemViewModel;
             // With the fixture tag, only the selected fixture shapes change. Otherwise each switch
             // leg is set together with all of its assigned shapes.

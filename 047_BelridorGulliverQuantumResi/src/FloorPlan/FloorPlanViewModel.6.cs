@@ -10,44 +10,14 @@
  * command parameter, without any of the checks.
  */
 using Belridor.Gulliver.AthenaMigration;
-using Belridor.Gulliver.AthenaMigration.Tasks.Legacy;
-using Belridor.Gulliver.AthenaMigration.Services;
-using Belridor.Gulliver.AthenaMigration.Validator;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DataAccess.Process;
-using Belridor.Gulliver.Design;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Designable;
-using Belridor.Gulliver.DomainObjects.ProcessorDesign;
-using Belridor.Gulliver.FixtureProfileSettings;
-using Belridor.Gulliver.FixtureProfileSettings.FixtureTypeSettings.Light.Dimmer;
-using Belridor.Gulliver.FixtureProfileSettings.Interface;
-using Belridor.Gulliver.FixtureProfileSettings.Quantum;
-using Belridor.Gulliver.FixtureProfileSettings.ReadOnly.Interface;
-using Belridor.Gulliver.FixtureProfileSettings.TypeConverters.TimeConverters;
-using Belridor.Gulliver.FixtureProfileSettings.Utility;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.Communication;
-using Belridor.Gulliver.Infrastructure.Communication.IoService;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Configuration.Design;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Messaging.Events;
-using Belridor.Gulliver.OutputFramework;
-using Belridor.Gulliver.OutputFramework.Helper;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Control;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Drawing;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Drawing.Events;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Drawing.Shapes.BleAp;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Drawing.Shapes.Connectors;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Drawing.Shapes.Connectors.DimmingControlLink;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Drawing.Shapes.Sensor;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Drawing.Shapes.SmartBelridorControls;
-using Belridor.Gulliver.QuantumResi.FloorPlan.Drawing.Shapes.SmartMeter;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
@@ -58,12 +28,8 @@ using System.Text;
 using I18nStrKey = Belridor.Gulliver.Infrastructure.I18N.I18NStringKey;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing;
-using Belridor.Gulliver.FloorPlan.Control;
-using Belridor.Gulliver.FloorPlan.Utilities;
 using System.Windows;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.ModuleBase;
-using Belridor.Gulliver.UIFramework.WpfCore.EventHelper;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
@@ -298,11 +264,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             null
                             );
                         // The right-hand button cancels the whole deletion.
-                        if (deleteAreaWarningPopup == DualStateDialogResult.Right)
+                        if (deleteAreaWarningPopup == DualStateDialogResult.Button2)
                         {
                             should = false;
                         }
-                        else if (deleteAreaWarningPopup == DualStateDialogResult.Left)
+                        else if (deleteAreaWarningPopup == DualStateDialogResult.Button1)
                         {
                             // The left-hand button keeps should true but sets isContinue false, so
                             // DeleteShapes removes the shapes without their domain objects. Any

@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 if (MessageDialogService.ShowDualStateMessageBox(ex.Message, languageManager.GetString(I18NStringKey.BusinessRuleViolation),
                     languageManager.GetString(I18NStringKey.Yes), languageManager.GetString(I18NStringKey.No),
-                    CustomDialogIcons.Warning) == DualStateDialogResult.DualStateOption1)
+                    CustomDialogIcons.Warning) == DualStateDialogResult.Button1)
                 {
                     var modifiedDevices = associatedArea.MoveZoneToItsControllerArea(cryCandidateDevices);
 

@@ -20,44 +20,21 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.UndoRedo;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Comparer;
 using Belridor.Gulliver.FloorPlan;
-using Belridor.Gulliver.FloorPlan.Actions;
 using Belridor.Gulliver.FloorPlan.Drawing;
-using Belridor.Gulliver.FloorPlan.Drawing.Factories;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.FloorPlan.Palette;
-using Belridor.Gulliver.FloorPlan.Palette.Converter;
-using Belridor.Gulliver.FloorPlan.Util;
 using Belridor.Gulliver.Infrastructure.Services;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.ZoningViewsMV;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.ReferenceDataPresenter.SelectSwitchLegWithPower;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.FloorPlan.Drawing.Services;
-using Belridor.Gulliver.DomainObjects.Interface;
-using Belridor.Gulliver.ModelViews.QuantumWindowMV.SelectedItemAttributes;
-using Belridor.Gulliver.InfoObjects.QuantumViewInfo;
-using Belridor.Gulliver.DomainObjects.Services;
-using Belridor.Gulliver.QuantumResi.Product_Imports;
-using Belridor.Gulliver.QuantumResi.ReferenceDataPresenter.ManualPowerAssignment;
-using Belridor.Gulliver.UIFramework.WpfCore.Helpers;
 using System.Windows.Media.Effects;
-using Belridor.Gulliver.FloorPlan.Common;
 using System.Windows.Shapes;
-using Belridor.Gulliver.OnPremiseProcessorTransfer.Common;
-using Belridor.Gulliver.UIFramework.WpfCore.UserControls;
-using Belridor.Gulliver.UIFramework.WpfCore.Events.EventArguements;
-using Belridor.Gulliver.InfoObjects.QuantumWindowInfo;
-using Belridor.Gulliver.QuantumResi.ReferenceDataPresenterMV.Daylight;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.FloorPlan.CadImport;
 using Belridor.Gulliver.CoreInfrastructure;
 using ContextMenu = System.Windows.Controls.ContextMenu;
 using DataFormats = System.Windows.DataFormats;
@@ -359,9 +336,9 @@ public partial class FloorPlanViewModel : ViewModelBase
     {
         get
         {
-            // Returns the first palette of type Select, or null when no such palette is
+            // Returns the first palette of type Navigation, or null when no such palette is
             // registered.
-            return PaletteManager.Instance.Palettes.FirstOrDefault(Palette => Palette.PaletteType == PaletteType.Select);
+            return PaletteManager.Instance.Palettes.FirstOrDefault(Palette => Palette.PaletteType == PaletteType.Navigation);
         }
     }
 

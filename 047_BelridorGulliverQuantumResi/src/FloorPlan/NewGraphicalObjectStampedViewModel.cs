@@ -15,12 +15,10 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Belridor.Gulliver.CommonWpfControls.CustomDialog;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing;
-using Belridor.Gulliver.FloorPlan.ShapeFactories;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.CanvasAssistant;
@@ -562,7 +560,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             Area area = ((GraphicalArea)this.SelectedGraphicalDomainObject).AssociatedDomainObject;
 
             // Defaults to Ok, so when no confirmation is needed the value is committed directly.
-            CustomDialogResults result = CustomDialogResults.Ok;
+            CustomDialogResults result = CustomDialogResults.OK;
             bool closeAreaStampPopup;
             // The parameter's text is parsed as a bool: "True" closes the popup after a successful
             // commit, and null or unparsable text means stay open.
@@ -583,7 +581,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 result = MessageDialogService.ShowOkCancel(languageManager.GetString(Infrastructure.I18N.I18NStringKey.Gulliver_FloorPlan_ConvertTemplateAreaToNormalAreaWrnMsg));
             }
 
-            if (result == CustomDialogResults.Ok)
+            if (result == CustomDialogResults.OK)
             {
                 try
                 {

@@ -63,12 +63,12 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         // only on an existing link that GetLinkConnection finds.
                         if (GulliverConfiguration.Instance.ProductType.DoesSupportCanvasAdvanceFeatures())
                         {
-                            if (currentLinkType == LinkType.Standalone)
+                            if (currentLinkType == LinkType.StandAlone)
                             {
                                 TLink.LinkAssignmentType = LinkAssignmentType.Standalone;
                                 Project.Fetch().GetDomains()[0].AddNewStandaloneLinkAndAssignDevices(powerSupplyDevices, false);
                             }
-                            else if (currentLinkType ==LinkType.MyroomPrime )
+                            else if (currentLinkType ==LinkType.MyRoomPrime )
                             {
                                 Project.Fetch().GetDomains()[0].AddNewMyRoomPrimeLinkAndAssignDevices(powerSupplyDevices, false);
                             }

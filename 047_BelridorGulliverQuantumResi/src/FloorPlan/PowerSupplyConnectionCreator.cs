@@ -20,7 +20,6 @@ using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.ExtensionMethods;
 using Belridor.Gulliver.Infrastructure.I18N;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan;

@@ -16,6 +16,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
     [BelridorLogging]
     public static class RFIActionsHandler
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         public static void OnRFIAssignment(ShapeCommandParameters assignmentParameter)
         {
             var selectedRFI = FloorPlanViewCommonData.GetInstance().SelectedRFI;

@@ -31,6 +31,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Area = Belridor.Gulliver.DomainObjects.Area;
+using User = Belridor.Gulliver.Infrastructure.myBelridorService.User;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {

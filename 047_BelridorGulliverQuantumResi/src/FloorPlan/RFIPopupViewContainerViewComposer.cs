@@ -3,7 +3,6 @@
  * into the container's "RFIPopupRegion" region.
  */
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewComposers;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {

@@ -19,6 +19,7 @@ using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
+using Belridor.Gulliver.ModelViews;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {

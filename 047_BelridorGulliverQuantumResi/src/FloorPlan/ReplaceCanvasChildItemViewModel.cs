@@ -24,14 +24,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.ModifyEvaluators;
-    using Belridor.Gulliver.Infrastructure.PropertyValidators;
-    using Belridor.Gulliver.Infrastructure.Status;
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.QuantumResi.Common;
     using Belridor.Gulliver.QuantumResi.Design;
-    using Belridor.Gulliver.UIFramework.CommonViews;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
     using Belridor.Gulliver.UIFramework.WpfCore.Services;

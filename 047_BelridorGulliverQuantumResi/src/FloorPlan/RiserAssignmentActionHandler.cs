@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private static GraphicalArea GetGraphicalAreaFromShape(IDrawableShape shape)
         {
             if (shape.ParentGraphicalItem != null
-                && shape.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.AREA)
+                && shape.ParentGraphicalItem.GraphicalItemType == GraphicalItemType.Area)
             {
                 return shape.ParentGraphicalItem as GraphicalArea;
             }

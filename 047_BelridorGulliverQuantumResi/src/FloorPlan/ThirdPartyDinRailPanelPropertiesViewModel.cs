@@ -11,7 +11,6 @@ using System.Windows.Input;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.QuantumResi.Drawing;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {

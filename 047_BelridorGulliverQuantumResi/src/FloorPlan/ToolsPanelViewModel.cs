@@ -29,8 +29,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.VisualExperience;
-using Belridor.Gulliver.VisualExperience.Palettes;
+using CollectionChangeEventArgs = Belridor.Gulliver.UIFramework.WpfCore.CollectionChangeEventArgs;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {
@@ -85,7 +84,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             get
             {
-                return PaletteType.Annotations;
+                return PaletteType.Tools;
             }
         }
 

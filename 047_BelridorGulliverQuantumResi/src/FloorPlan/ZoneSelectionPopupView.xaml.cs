@@ -3,8 +3,6 @@
  * handler here, which calls the Close delegate assigned by the host. Releasing the left button
  * anywhere on the control therefore dismisses the popup.
  */
-using Belridor.Gulliver.Drawing.Controls;
-using Belridor.Gulliver.QuantumResi.Drawing;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System;
 using System.Windows;

@@ -15,7 +15,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.QuantumResi.Drawing;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.ComponentModel;
 

@@ -519,7 +519,7 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
 				}
 				else
 				{
-					SelectedIntegrationCommandSetModelView.RS232TerminatorString = HexAndASCIIStringConversionUtilities.GetASCIIFromHex(RS232TerminatorsMappingWithHexStrings[RS232Terminator]);
+					SelectedIntegrationCommandSetModelView.RS232TerminatorString = HexAndASCIIStringConversionUtilities.GetASCIIFromHex(RS232TerminatorsMappingWithHexStrings[RS232Terminator], true);
 				}
 			}
 		}

@@ -19,14 +19,11 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.Configuration;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.QsysIntegrationServices;
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.QuantumResi.Common;
     using Belridor.Gulliver.UIFramework.WpfCore;
-    using Belridor.Gulliver.UIFramework.WpfCore.Constants;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
     using Belridor.Gulliver.UIFramework.WpfCore.Services;
-    using ML = Belridor.Gulliver.UIFramework.Properties.Resources;
 
     /// <summary>
     /// Class for left navigator to add, update, delete and edit Integration command set for Quantum Resi

@@ -11,7 +11,6 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
     using Belridor.Gulliver.Infrastructure.Utilities;
     using Belridor.Gulliver.QuantumResi.IntegrationCommandSets;
     using Belridor.Gulliver.UIFramework.WpfCore;
-    using ML = Belridor.Gulliver.UIFramework.Properties.Resources;
 
     /// <summary>
     /// View composer for AdvanceIntegration Group Main views.

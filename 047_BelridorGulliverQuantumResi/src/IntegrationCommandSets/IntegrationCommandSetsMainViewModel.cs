@@ -7,7 +7,6 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
 {
     using System.Windows.Input;
     using Belridor.Gulliver.UIFramework.WpfCore;
-    using ML = Belridor.Gulliver.UIFramework.Properties.Resources;
 
     /// <summary>
     /// Provides view model for IntegrationCommandSets Main view.This is the main UI for Advance Integration Group Page

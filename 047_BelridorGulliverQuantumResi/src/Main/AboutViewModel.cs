@@ -97,11 +97,11 @@ namespace Belridor.Gulliver.QuantumResi.Main
 				}
 				catch( Win32Exception )
 				{
-					this.MessageDialogService.ShowInformation( BelridorI18NReader.GetReader().GetInstance().GetString( I18NStringKey.EulaDidNotOpenMessage ), shouldLogMessage: false );
+					this.MessageDialogService.ShowInformation( BelridorI18NReader.GetReader().GetInstance().GetString( I18NStringKey.EulaDidNotOpenMessage ) );
 				}
 			}
 			else
-				this.MessageDialogService.ShowInformation( languageManager.GetString( I18NStringKey.ErrSureNoLicenseAgreementFiles ), shouldLogMessage: false );
+				this.MessageDialogService.ShowInformation( languageManager.GetString( I18NStringKey.ErrSureNoLicenseAgreementFiles ) );
 		}
 
 		private void CloseAboutView( object parameter )

@@ -18,6 +18,9 @@ namespace Belridor.Gulliver.QuantumResi.Main;
 [BelridorLogging]
 public class ActionTriggerInfoViewModel : ViewModelBase
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     private const string ModalHeaderString = "Action Trigger String";
     /// <summary>
     /// Shown in place of the identifier when the event supplies a null or empty string.
@@ -51,7 +54,7 @@ public class ActionTriggerInfoViewModel : ViewModelBase
         // ActionString.
         if (ActionString == null) { return; }
         
-        Clipboard.SetText(ActionString);
+        System.Windows.Clipboard.SetText(ActionString);
     }
     
     public string ActionString

@@ -17,6 +17,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
 	[BelridorLogging]
 	public static class AgreementTypeExtensions
 	{
+		private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+		private class LogT { }
+
 		public static Version GetCurrentVersion(this AgreementType type)
 		{
 			// A zero version is returned when the attribute, file or text is missing or

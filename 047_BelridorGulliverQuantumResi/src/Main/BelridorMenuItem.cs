@@ -197,8 +197,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
 				return !isOfflineSession // hidden in offline server mode session
 					&& MenuItemType.IsValidForCurrentProductType()	// hidden according to product
 					&& MenuItemType.IsFeatureFlagEnabled()
-					&& MenuItemType.IsValidForCurrentProduct() // hidden if a certain report is active
-					&& typeof(MenuItemTypes).GetMember(MenuItemType.ToString()).FirstOrDefault().IsValidForCurrentChannelType()
+					&& ReportTypeAttribute.IsValidForCurrentProduct(MenuItemType) // hidden if a certain report is active
+					&& ChannelAttribute.IsValidForCurrentChannelType(typeof(MenuItemTypes).GetMember(MenuItemType.ToString()).FirstOrDefault())
 					&& IsAvailableInTemplatedProject()
 					&& !IsMenuWithNoAvailableChildren();
 			}

@@ -284,7 +284,7 @@ public class ClassicContentViewModel : ViewModelBase
     /// Gets a collection of the system to be used by the tabs list view and the subsystem
     /// manager list view.
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRa2, ProductType.RadioRa3, ProductType.GrafikEye })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRA2, ProductType.RadioRA3, ProductType.GrafikEye })]
     public ObservableCollection<ProcessorSystemModelView> ProcessorSystemsCollection
     {
         get
@@ -718,7 +718,7 @@ public class ClassicContentViewModel : ViewModelBase
         // Restores only in the Legacy application view and only if something was saved. Assigning
         // through SelectedAction republishes the change events and can show the wait cursor for
         // link assignment.
-        if (ApplicationViewModel.Instance.CurrentApplicationView == ApplicationView.Legacy
+        if (ApplicationViewModel.Instance.CurrentApplicationView == Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.ApplicationView.Legacy
             && ViewStateManager.Instance.SelectedTab != null)
         {
             this.SelectedAction = ViewStateManager.Instance.SelectedTab;
@@ -838,7 +838,7 @@ public class ClassicContentViewModel : ViewModelBase
     /// <summary>
     /// Gets the RealTimeModeCommand
     /// </summary>
-    [ApplicableProjectType(isConnectedProject: true)]
+    [ApplicableProjectType(hiddenInProjectTemplate: true, hiddenInTemplatedSystem: true)]
     public ICommand RealTimeModeCommand
     {
         get;
@@ -848,7 +848,7 @@ public class ClassicContentViewModel : ViewModelBase
     /// <summary>
     /// Gets the EditProcessorSubSystemsCommand
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRa2, ProductType.RadioRa3, ProductType.Oblania, ProductType.GrafikEye })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRA2, ProductType.RadioRA3, ProductType.Oblania, ProductType.GrafikEye })]
     public ICommand EditProcessorSubSystemsCommand
     {
         get;
@@ -864,7 +864,7 @@ public class ClassicContentViewModel : ViewModelBase
     /// <summary>
     /// Gets the HotKeyTaskSelectionCommand
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRa2, ProductType.RadioRa3, ProductType.Oblania, ProductType.GrafikEye })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.RadioRA2, ProductType.RadioRA3, ProductType.Oblania, ProductType.GrafikEye })]
     public ICommand HotKeyTaskSelectionCommand
     {
         get;
@@ -1066,10 +1066,11 @@ public class ClassicContentViewModel : ViewModelBase
                 message,
                 BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ExitMessageHeader),
                 BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ExitRealTimeModeTransferOption),
-                BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ExitRealTimeModeNoTransferOption));
+                BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ExitRealTimeModeNoTransferOption),
+                CustomDialogIcons.Question);
 
             //Start transfer if yes is clicked...
-            if (response == DualStateDialogResult.Yes)
+            if (response == DualStateDialogResult.Button1)
             {
                 // Switches to the transfer tab at index 3. Because the live-edit flag is already
                 // cleared, a tab-change handler reaching OnTabOtherThanProgrammingTabSelected does
@@ -1182,7 +1183,7 @@ public class ClassicContentViewModel : ViewModelBase
         // The result decides the path. No re-runs EnterExitRealTimeMode, whose branch depends on
         // IsRealTimeModeEnabled at that moment. Other publishes an exit that keeps changes and
         // asks again if a subscriber cancels it. Any other result exits and discards changes.
-        TriStateDialogResult response = this.MessageDialogService.ShowTriStateMessageBoxWithGrayButton(message, title, exitRealTimeText, stayRealTimeText, retryRealTimeText);
+        TriStateDialogResult response = this.MessageDialogService.ShowTriStateMessageBoxWithGrayButton(message, title, exitRealTimeText, stayRealTimeText, retryRealTimeText, CustomDialogIcons.Warning);
 
         if (response == TriStateDialogResult.No)
         {

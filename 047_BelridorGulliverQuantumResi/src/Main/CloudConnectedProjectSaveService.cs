@@ -7,6 +7,7 @@
  * to the cloud and rewrites the local file. State is shared through the flags on
  * ApplicationViewModel.Instance, which this class both reads and clears.
  */
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -15,7 +16,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
@@ -142,7 +142,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         belridorConnectMetaDataService.SaveMetadata.MilestoneType.GetAllVersionOperationTypes().Any();
                     if (!isVersioningTriggered)
                     {
-                        SetSaveMetaDataForPlaceFirst(VersionOperationTypes.ManualSave);
+                        SetSaveMetaDataForPlaceFirst(VersionOperationTypes.Save);
                     }
                 }
 
@@ -242,7 +242,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     }
 
                     Log.LogInformation("Place-first | Setting Save Meta data to Manual Save.");
-                    belridorConnectMetaDataService.SetSaveMetaData(VersionOperationTypes.ManualSave, ApplicationViewModel.Instance.IsOlderOrLocalProject);
+                    belridorConnectMetaDataService.SetSaveMetaData(VersionOperationTypes.Save, ApplicationViewModel.Instance.IsOlderOrLocalProject);
                 }
             }
         }

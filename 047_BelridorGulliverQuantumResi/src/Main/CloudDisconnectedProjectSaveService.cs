@@ -5,9 +5,9 @@
  * save path is added to the most-recently-used list on the UI thread, provided a project is loaded
  * and its path is not empty.
  */
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System.Windows;
 using System.Windows.Threading;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;

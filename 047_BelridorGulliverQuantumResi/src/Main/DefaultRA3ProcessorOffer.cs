@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 			null);
 
 			// Project zones remained in hidden zone, don't do anything else
-			if (showAllDevicesOfferResult != DualStateDialogResult.First)
+			if (showAllDevicesOfferResult != DualStateDialogResult.Button1)
 			{
 				return;
 			}
@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 			// Store that RA3 processor should be used from now on
 			Singleton<PreferenceManager>.Instance.SetPreferenceValue(
 				PreferenceInfoType.DefaultRA3ProcessorCheckBox,
-				PreferenceTypes.GlobalPreference,
+				PreferenceTypes.Global,
 				true);
 
 			// Both caches are emptied before refiltering, so the filter and the color update work

@@ -7,7 +7,6 @@
  */
 using System.Windows;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.Utilities.Events;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Design;
@@ -15,7 +14,6 @@ using Belridor.Gulliver.QuantumResi.FloorPlan;
 using Belridor.Gulliver.QuantumResi.ProjectSetting;
 using Belridor.Gulliver.QuantumResi.Transfer;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Behavior;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 

@@ -7,7 +7,6 @@
  * every subscription is dropped on Destroy.
  */
 using System.Windows.Controls;
-using Belridor.Gulliver.DomainObjects.FirmwareUpgrade;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure.Configuration;
@@ -19,7 +18,6 @@ using Belridor.Gulliver.QuantumResi.FloorPlan;
 using Belridor.Gulliver.QuantumResi.Programming;
 using Belridor.Gulliver.QuantumResi.Transfer;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Behavior;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 

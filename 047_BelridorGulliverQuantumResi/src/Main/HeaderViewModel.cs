@@ -10,7 +10,6 @@
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.LicensePermissions;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
@@ -40,7 +39,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             get
             {
                 // The stored preference is cast directly to bool, so it must hold a boolean.
-                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Infrastructure.Utilities.PreferenceInfoType.QuantumResiDesignOnlyBuildMessageAcknowledged, PreferenceTypes.GLOBAL);
+                return (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Infrastructure.Utilities.PreferenceInfoType.QuantumResiDesignOnlyBuildMessageAcknowledged, PreferenceTypes.Global);
             }
 
             set
@@ -49,7 +48,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // which has no backing field and is recomputed from this value.
                 if (IsWarningAcknowledged != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(Infrastructure.Utilities.PreferenceInfoType.QuantumResiDesignOnlyBuildMessageAcknowledged, PreferenceTypes.GLOBAL, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(Infrastructure.Utilities.PreferenceInfoType.QuantumResiDesignOnlyBuildMessageAcknowledged, PreferenceTypes.Global, value);
                     Singleton<PreferenceManager>.Instance.SaveGlobalPreferences();
                 }
 
@@ -102,7 +101,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
                 if (isThemeChangeSupported)
                 {
-                    if (ProjectModelView.IsProjectNull is false && ApplicationViewModel.Instance.CurrentApplicationView == ApplicationView.Classic)
+                    if (ProjectModelView.IsProjectNull is false && ApplicationViewModel.Instance.CurrentApplicationView == Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.ApplicationView.Classic)
                     {
                         isThemeChangeSupported = ThemeManager.IsThemeSupportedForCanvasViewEnabled;
                     }

@@ -7,6 +7,7 @@
  * exports, so the exported file carries the synced state. A successful save updates the
  * most-recently-used list on the UI thread.
  */
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -14,7 +15,6 @@ using System.Windows.Threading;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.BelteVan;
@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 {
                     var dialogResult = MessageDialogService.ShowContinueCancel(
                         languageManager.GetString(I18NStringKey.RFIView_DeleteEmptyRFIs_Message),
-                        icon: CustomDialogIcons.Warning);
+                        dialogIcon: CustomDialogIcons.Warning);
                     // Continue deletes every empty RFI and lets the save proceed. Any other result
                     // returns false and stops the save, leaving the RFIs untouched.
                     if (dialogResult is CustomDialogResults.Continue)

@@ -20,6 +20,7 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
+using AuthenticationService = Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationService;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
@@ -176,7 +177,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 			// await completes.
 			var authenticationstatus = await Task.Run(() => UserManager.AuthenticateCurrentUser(true));
 			ProcessAuthentication(authenticationstatus);
-			return authenticationstatus is AuthenticationService.AuthenticationResult.AuthenticationSucceed;
+			return authenticationstatus is AuthenticationService.AuthenticationResult.AuthenticationSuccess;
 		}
 		
 		private bool IsUserAuthorizedForCurrentProduct()
@@ -214,11 +215,11 @@ namespace Belridor.Gulliver.QuantumResi.Main
 			AuthenticationResultStatus = authenticationStatus;
 			switch (authenticationStatus)
 			{
-				case AuthenticationService.AuthenticationResult.AuthenticationSucceed:
+				case AuthenticationService.AuthenticationResult.AuthenticationSuccess:
 					IsAuthenticationFailed = false;
 					UpdateUserReferenceId();
 					break;
-				case AuthenticationService.AuthenticationResult.ValidationFailed:
+				case AuthenticationService.AuthenticationResult.AuthenticationFailure:
 					IsAuthenticationFailed = true;
 					AuthenticationFailedMessage = VisualIdManager.GetManager().GetString(I18NStringKey.M22485);
 					break;
@@ -292,8 +293,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
 			}
 			else
 			{
-				// Called without the argument that OpenOfflineServerModeProject passes as true.
-				UserManager.AuthenticateWithoutInternetAccess();
+				// Called with null (a real user counts as signed in, the guest does not), where
+				// OpenOfflineServerModeProject passes true.
+				UserManager.AuthenticateWithoutInternetAccess(null);
 				IsAuthenticationFailed = !UserManager.GetCurrentUser().IsAuthenticated;
 				if (IsAuthenticationFailed)
 				{

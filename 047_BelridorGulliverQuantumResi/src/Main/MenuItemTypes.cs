@@ -12,7 +12,6 @@
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Model;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.QuantumResi.Reports;
@@ -56,7 +55,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             /// Four product lines are listed here; Homeowner, which ImportFloorPlans allows, is not
             /// among them.
             /// </summary>
-            [I18NInformation(35858), ValidProductTypes(ProductTypes = [ProductType.HomeWork, ProductType.Radiora2, ProductType.Spencer, ProductType.QuantumResi])]
+            [I18NInformation(35858), ValidProductTypes(ProductTypes = [ProductType.HomeWork, ProductType.RadioRA2, ProductType.Spencer, ProductType.QuantumResi])]
             ExportToFile,
             [I18NInformation(9721)]
             SaveAs,
@@ -97,7 +96,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             /// Of the clipboard entries, only PasteSpecial is limited by product line; Cut, Copy
             /// and Paste have no ValidProductTypes.
             /// </summary>
-            [I18NInformation(16306), ValidProductTypes(ProductTypes = [ProductType.HomeWork, ProductType.Spencer, ProductType.Homeowner, ProductType.Radiora2])]
+            [I18NInformation(16306), ValidProductTypes(ProductTypes = [ProductType.HomeWork, ProductType.Spencer, ProductType.Homeowner, ProductType.RadioRA2])]
             PasteSpecial,
         #endregion
 
@@ -146,15 +145,14 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 ReportCenterSeparator,
                 /// <summary>
                 /// Each report entry pairs a caption key with a ReportFunctionType, and the member
-                /// name need not match that value. For example, DMXChannelReport maps to
-                /// LoopChannelReport, LoopLayoutReport to LoopLayout and RFIReport to RfReport, so
-                /// look up the ReportType rather than the name.
+                /// name need not match that value. For example, BOMReport maps to BillOfMaterial,
+                /// so look up the ReportType rather than the name.
                 /// </summary>
-                [I18NInformation(29653),ReportType(ReportFunctionType.RfReport), ApplicableProjectType(false, true)]
+                [I18NInformation(29653),ReportType(ReportFunctionType.RFIReport), ApplicableProjectType(false, true)]
                 RFIReport,
-                [I18NInformation(15408), ReportType(ReportFunctionType.BillOfMaterialsReport)]
+                [I18NInformation(15408), ReportType(ReportFunctionType.BillOfMaterial)]
                 BOMReport,
-                [I18NInformation(18277),ReportType(ReportFunctionType.LoopChannelReport)]
+                [I18NInformation(18277),ReportType(ReportFunctionType.DMXChannelReport)]
                 DMXChannelReport,
                 [I18NInformation(28818),ReportType(ReportFunctionType.FixtureAssumptionsReport)]
                 FixtureAssumptionsReport,
@@ -162,7 +160,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 PanelScheduleReport,
                 [I18NInformation(29127),ReportType(ReportFunctionType.ShadeDriveLayoutReport)]
                 ShadeDriveLayoutReport,
-                [I18NInformation(24620), ReportType(ReportFunctionType.LoopLayout)]
+                [I18NInformation(24620), ReportType(ReportFunctionType.LoopLayoutReport)]
                 LoopLayoutReport,
                 [I18NInformation(15587),ReportType(ReportFunctionType.WiringReport)]
                 WiringReport,
@@ -176,7 +174,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 SequenceOfOperationsReport,
                 [I18NInformation(28665),ReportType(ReportFunctionType.GraphicalAreaTemplatesReport)]
                 GraphicalAreaTemplatesReport,
-                [I18NInformation(27912),ReportType(ReportFunctionType.ControlIntentReport)]
+                [I18NInformation(27912),ReportType(ReportFunctionType.ControlIntent)]
                 ControlIntentReport,
                 [I18NInformation(29582),ReportType(ReportFunctionType.SpecSheetsCoverReport)]
                 SpecSheetsCoverReport,
@@ -184,15 +182,11 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 KeypadProgrammingReport,
                 [I18NInformation(9725),ReportType(ReportFunctionType.IntegrationReport)]
                 IntegrationReport,
-                /// <summary>
-                /// The member is spelled BACnetReport, while the ReportFunctionType value it maps
-                /// to is BACNetReport.
-                /// </summary>
-                [I18NInformation(6259),ReportType(ReportFunctionType.BACNetReport)]
+                [I18NInformation(6259),ReportType(ReportFunctionType.BACnetReport)]
                 BACnetReport,
                 [I18NInformation(18727), ReportType(ReportFunctionType.DeviceInstallationReport)]
                 DeviceInstallationReport,
-                [I18NInformation(21450), ReportType(ReportFunctionType.LoadWiring)]
+                [I18NInformation(21450), ReportType(ReportFunctionType.LoadWiringReport)]
                 LoadWiringReport,
                 /// <summary>
                 /// MoreReports carries only a caption and no ReportType, unlike the entries
@@ -206,7 +200,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     /// EngravingReport is the only entry after MoreReports that also carries a
                     /// project-kind pair.
                     /// </summary>
-                    [I18NInformation(13652),ReportType(ReportFunctionType.EngravingReport), ApplicableProjectType(false, true)]
+                    [I18NInformation(13652),ReportType(ReportFunctionType.Engraving), ApplicableProjectType(false, true)]
                     EngravingReport,
                     [I18NInformation(13651),ReportType(ReportFunctionType.LoadScheduleReport)]
                     LoadScheduleReport,
@@ -222,7 +216,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     /// The member is PreStartupChecklist, while the ReportFunctionType value is
                     /// PreStartUpChecklist.
                     /// </summary>
-                    [I18NInformation(21600),ReportType(ReportFunctionType.PreStartUpChecklist)]
+                    [I18NInformation(21600),ReportType(ReportFunctionType.PreStartupChecklistReport)]
                     PreStartupChecklist,
                 ReportPackageSeparator,
                 /// <summary>
@@ -241,18 +235,18 @@ namespace Belridor.Gulliver.QuantumResi.Main
             ProjectSettings,
             [I18NInformation(29980), ValidProductTypes(ProductTypes = [ProductType.HomeWork])]
             GenerateFinalRecordSet,
-            [I18NInformation(34078), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.QuantumResi])]
+            [I18NInformation(34078), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.QuantumResi])]
             SyncAppEdits,
-            [I18NInformation(32861), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.QuantumResi])]
+            [I18NInformation(32861), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.QuantumResi])]
             GenesisImport,
             /// <summary>
             /// This entry is gated by UploadServicesCloudPost. The separator after it and the
             /// on-prem server entries later in the list use CreateandUploadOnPremPackage, so
             /// switching one flag does not affect the others.
             /// </summary>
-            [I18NInformation(37752), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.QuantumResi, ProductType.Homeowner]), FeatureFlagTypeAttribute(FeatureFlagType.UploadServicesCloudPost)]
+            [I18NInformation(37752), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.QuantumResi, ProductType.Homeowner]), FeatureFlagTypeAttribute(FeatureFlagType.UploadServicesCloudPost)]
             CreateAndUploadOnPremPackage,
-            [FeatureFlagTypeAttribute(FeatureFlagType.CreateandUploadOnPremPackage), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.QuantumResi, ProductType.Homeowner])]
+            [FeatureFlagTypeAttribute(FeatureFlagType.CreateandUploadOnPremPackage), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.QuantumResi, ProductType.Homeowner])]
             OnPremMenuSeparator,
             [I18NInformation(35159)]
             BelridorCloudConnectivity,
@@ -260,11 +254,11 @@ namespace Belridor.Gulliver.QuantumResi.Main
             /// ExportToMyProjects is gated by LegacyExportMyProjects. SyncWithMyProjects has the
             /// same two product lines but no feature flag.
             /// </summary>
-            [FeatureFlagTypeAttribute(FeatureFlagType.LegacyExportMyProjects), I18NInformation(36110), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.QuantumResi])]
+            [FeatureFlagTypeAttribute(FeatureFlagType.LegacyExportMyProjects), I18NInformation(36110), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.QuantumResi])]
             ExportToMyProjects,
-            [I18NInformation(33527), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.QuantumResi])]
+            [I18NInformation(33527), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.QuantumResi])]
             SyncWithMyProjects,
-            [I18NInformation(21206), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi])]
+            [I18NInformation(21206), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi])]
             WhereProgrammed,
             [I18NInformation(20780)]
             RepairProjectFileInTools,
@@ -284,34 +278,34 @@ namespace Belridor.Gulliver.QuantumResi.Main
             /// The separator's product list matches ConfigureBACNet's, which excludes QuantumResi,
             /// but it carries no project-kind pair.
             /// </summary>
-            [ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner])]
+            [ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner])]
             ConfigureBACNetSeparator,
-            [I18NInformation(21337), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.QuantumResi, ProductType.Homeowner])]
+            [I18NInformation(21337), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.QuantumResi, ProductType.Homeowner])]
             ConfigureIntegration,
-            [I18NInformation(34251), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner]), ApplicableProjectType(true, false)]
+            [I18NInformation(34251), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner]), ApplicableProjectType(true, false)]
             ConfigureBACNet,
-            [ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true, false)]
+            [ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true, false)]
             SetShadeLimitsSeparator,
-            [I18NInformation(35600), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.QuantumResi, ProductType.Spencer])]
+            [I18NInformation(35600), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.QuantumResi, ProductType.Spencer])]
             VerifyDimmerLowEnd,
-            [I18NInformation(18129),ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true,false)]
+            [I18NInformation(18129),ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true,false)]
             SetShadeLimits,
-            [I18NInformation(18134),ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true,false)]
+            [I18NInformation(18134),ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true,false)]
             SetShadeSpeedAlignment,
             /// <summary>
             /// The separator shares both its product list and its (true, false) pair with
             /// UpgradeProcessors and UpgradeCCXDevices. UpgradeQSDevices and UpgradeQSGWPMDevices
             /// drop QuantumResi.
             /// </summary>
-            [ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true, false)]
+            [ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true, false)]
             UpgradeProcessorsSeparator,
-            [I18NInformation(33275), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true, false)]
+            [I18NInformation(33275), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true, false)]
             UpgradeProcessors,
-            [I18NInformation(33134), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner]), ApplicableProjectType(true, false)]
+            [I18NInformation(33134), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner]), ApplicableProjectType(true, false)]
             UpgradeQSDevices,
-            [I18NInformation(33277), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner]), ApplicableProjectType(true, false)]
+            [I18NInformation(33277), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner]), ApplicableProjectType(true, false)]
             UpgradeQSGWPMDevices,
-            [I18NInformation(34112),ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true, false)]
+            [I18NInformation(34112),ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true, false)]
             UpgradeCCXDevices,
             [ValidProductTypes(ProductTypes = [ProductType.Spencer, ProductType.Homeowner]), ApplicableProjectType(true, false)]
             NetworkModeSeparator,
@@ -327,27 +321,27 @@ namespace Belridor.Gulliver.QuantumResi.Main
             Offline,
             [ApplicableProjectType(false, true)]
             ProjectSettingsSeparator,
-            [I18NInformation(35175), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true,true)]
+            [I18NInformation(35175), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true,true)]
             RestoreFromCloud,
             /// <summary>
             /// MoveSystemCluster has the same product and project-kind filters as RestoreFromCloud,
             /// plus the Move_System_Cluster flag.
             /// </summary>
-            [FeatureFlagTypeAttribute(FeatureFlagType.Move_System_Cluster),I18NInformation(35879), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true,true)]
+            [FeatureFlagTypeAttribute(FeatureFlagType.Move_System_Cluster),I18NInformation(35879), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true,true)]
             MoveSystemCluster,
-            [ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]),ApplicableProjectType(true, false)]
+            [ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]),ApplicableProjectType(true, false)]
             ExtractDaliParameterValuesSeparator,
             /// <summary>
             /// Only Radiora2 is listed here, although the separator before it allows four product
             /// lines.
             /// </summary>
-            [I18NInformation(27730), ValidProductTypes(ProductTypes = [ProductType.Radiora2])]
+            [I18NInformation(27730), ValidProductTypes(ProductTypes = [ProductType.RadioRA2])]
             ExtractDaliParameterValues,
             /// <summary>
             /// C# merges attributes written in separate bracket sections on one member, so Terminal
             /// is filtered exactly as if both lists were written together.
             /// </summary>
-            [I18NInformation(18130), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi])]
+            [I18NInformation(18130), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi])]
             [ApplicableProjectType(true, false)]
             Terminal,
             [ApplicableProjectType(true, false)]
@@ -372,13 +366,13 @@ namespace Belridor.Gulliver.QuantumResi.Main
             LoadBoostPrecentageSeparator,
             [I18NInformation(12793), ApplicableProjectType(false, true)]
             LoadBoostPrecentage,
-            [I18NInformation(32877), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.HomeWork]), ApplicableProjectType(false, true)]
+            [I18NInformation(32877), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.HomeWork]), ApplicableProjectType(false, true)]
             CreateEditColors,
             [I18NInformation(20505)]
             ProjectInformation,
-            [I18NInformation(37724), FeatureFlagTypeAttribute(FeatureFlagType.CreateandUploadOnPremPackage), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.QuantumResi, ProductType.Homeowner])]
+            [I18NInformation(37724), FeatureFlagTypeAttribute(FeatureFlagType.CreateandUploadOnPremPackage), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.QuantumResi, ProductType.Homeowner])]
             ConfigureOnPremServer,
-            [I18NInformation(38059), FeatureFlagTypeAttribute(FeatureFlagType.CreateandUploadOnPremPackage), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.QuantumResi, ProductType.Homeowner])]
+            [I18NInformation(38059), FeatureFlagTypeAttribute(FeatureFlagType.CreateandUploadOnPremPackage), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.QuantumResi, ProductType.Homeowner])]
             DeletePlacesOnServer,
             /// <summary>
             /// FeatureFlagOverrides has neither a caption key nor a product filter and is gated
@@ -390,7 +384,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             /// These two attribute sections combine into one list. The entry needs the
             /// CreateandUploadOnPremPackage flag as well as the product and project-kind filters.
             /// </summary>
-            [FeatureFlagTypeAttribute(FeatureFlagType.CreateandUploadOnPremPackage), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true,false)]
+            [FeatureFlagTypeAttribute(FeatureFlagType.CreateandUploadOnPremPackage), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.Spencer, ProductType.Homeowner, ProductType.QuantumResi]), ApplicableProjectType(true,false)]
             [I18NInformation(37961)]
             SwitchBetweenOnPremAndBelridorConnectMode,
             /// <summary>
@@ -420,15 +414,15 @@ namespace Belridor.Gulliver.QuantumResi.Main
             /// ApplicationNotes through FindCompatibleLEDs are all limited to Radiora2 and
             /// QuantumResi.
             /// </summary>
-            [I18NInformation(25085), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.QuantumResi])]
+            [I18NInformation(25085), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.QuantumResi])]
             ApplicationNotes,
-            [I18NInformation(37844), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.QuantumResi])]
+            [I18NInformation(37844), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.QuantumResi])]
             TrainingSubMenu,
-            [I18NInformation(20960), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.QuantumResi])]
+            [I18NInformation(20960), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.QuantumResi])]
             OnlineTraining,
-            [I18NInformation(37794), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.QuantumResi])]
+            [I18NInformation(37794), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.QuantumResi])]
             SaveTrainingFile,
-            [I18NInformation(29190), ValidProductTypes(ProductTypes = [ProductType.Radiora2, ProductType.QuantumResi])]
+            [I18NInformation(29190), ValidProductTypes(ProductTypes = [ProductType.RadioRA2, ProductType.QuantumResi])]
             FindCompatibleLEDs,
             [I18NInformation(30207)]
             Shortcuts,

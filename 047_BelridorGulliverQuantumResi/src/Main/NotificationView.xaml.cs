@@ -7,6 +7,7 @@
  * instead. UIContext is kept in the control's resources, where XAML can resolve it.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.Notifications;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -25,6 +26,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
     [BelridorLogging]
     public partial class NotificationView : UserControl, IView, IUIContextAware, IDisposable
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         private bool disposedValue;
 
         public NotificationView(UIContext uiContext)

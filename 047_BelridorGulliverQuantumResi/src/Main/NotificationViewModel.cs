@@ -10,6 +10,7 @@
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Notifications;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -19,6 +20,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using System.Windows.Input;
 
 namespace Belridor.Gulliver.QuantumResi.Main
@@ -29,6 +31,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
     [BelridorLogging]
     public class NotificationViewModel : ViewModelBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         private NotificationUIData activeNotification;
         private DurationType selectedSnoozeDuration;
         private Timer activeNotificationTimeout;

@@ -38,6 +38,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
     [BelridorLogging]
     public class OnPremPackageUploadViewModel : OnPremViewModelBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Used only to push CreateAndUploadPackageAsync off the UI thread; injected once and never
         /// replaced.

@@ -15,6 +15,7 @@ namespace Belridor.Gulliver.QuantumResi.Main;
 [BelridorLogging]
 static internal partial class PlaceFirstDataManager
 {
+	internal class LogT { }
 	public static bool GetPlaceFirstDataForUser()
 	{
 		// This default is returned when no preference record exists for the current user.

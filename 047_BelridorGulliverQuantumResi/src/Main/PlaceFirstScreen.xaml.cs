@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.Infrastructure.Utilities.Logging;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.Infrastructure.Configuration;
@@ -27,6 +26,9 @@ namespace Belridor.Gulliver.QuantumResi.Main;
 [BelridorLogging]
 public partial class PlaceFirstScreen : UserControl
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
 	public PlaceFirstScreen()
 	{
 		this.InitializeComponent();

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Synchronization;
 
 namespace Belridor.Gulliver.QuantumResi.Main;
 

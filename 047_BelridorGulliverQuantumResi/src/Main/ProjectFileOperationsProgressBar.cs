@@ -4,6 +4,7 @@
  * the control's UI thread before calling the matching progress method. Dispose removes the same
  * four handlers. IncrementProgress takes the same thread-marshalling path as the increment event.
  */
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading;
@@ -12,9 +13,6 @@ using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.QuantumResi.Common.FileOperationResultStates;
-using Microsoft.Practices.ServiceLocation;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 

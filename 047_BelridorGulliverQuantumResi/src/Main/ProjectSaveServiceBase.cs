@@ -292,7 +292,7 @@ public abstract class ProjectSaveServiceBase : IProjectSaveService
                            languageManager.GetString(I18NStringKey.Warning),
                            languageManager.GetString(I18NStringKey.PotentiallyImpactedFixturegroupLearnMore),
                            languageManager.GetString(I18NStringKey.OK),
-                           CustomDialogIcons.Warning) == DualStateDialogResult.Cancel)
+                           CustomDialogIcons.Warning) == DualStateDialogResult.Close)
                 {
                     Clipboard.SetText(potentiallyImpacteedFixtureGroupsString);
                 }
@@ -313,7 +313,7 @@ public abstract class ProjectSaveServiceBase : IProjectSaveService
             {
                 try
                 {
-                    CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.FloorPlanImage);
+                    DomainObjects.CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.FloorPlanImage);
                     var floorPlanImages = CacheManager.GetAll(ObjectType.FloorPlanImage).OfType<FloorPlanImage>().Where(image => !string.IsNullOrEmpty(image.AbsoluteImagePath)).ToList();
 
                     // When no image has a path, nothing is deleted, so an empty image list never

@@ -2,13 +2,7 @@
  * Fills the Quantum classic work area with all standard tabs, plus two pop-ups registered under
  * string keys.
  */
-using Belridor.Gulliver.Common;
-using Belridor.Gulliver.Common.Composition;
-using Belridor.Gulliver.Common.ServiceInterface;
-using Belridor.Gulliver.Common.View;
-using Belridor.Gulliver.Common.ViewModel;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Interface;
 using Belridor.Gulliver.QuantumResi.Programming;
 using Belridor.Gulliver.QuantumResi.Reports;
 using Belridor.Gulliver.QuantumResi.Transfer;

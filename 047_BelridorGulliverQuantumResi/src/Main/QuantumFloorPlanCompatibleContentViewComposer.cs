@@ -4,8 +4,6 @@
  * its own view. Others name a view-model/view pair joined at registration. The registration order
  * has no effect that the shown code depends on.
  */
-using Belridor.Gulliver.Common.Composition;
-using Belridor.Gulliver.Common.ViewModel;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.FirmwareUpgrade;
 using Belridor.Gulliver.QuantumResi.Programming;

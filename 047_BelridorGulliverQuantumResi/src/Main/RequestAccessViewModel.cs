@@ -27,6 +27,9 @@ namespace Belridor.Gulliver.QuantumResi.Main;
 [BelridorLogging]
 public class RequestAccessViewModel : ViewModelBase
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     /// <summary>
     /// Id of the Other entry in the role list. Picking it asks for a typed role in CustomRole,
     /// which is sent instead of the role's description.

@@ -22,6 +22,7 @@ namespace Belridor.Gulliver.QuantumResi.Main;
 [BelridorLogging]
 internal static partial class SaveFileServiceExtensions
 {
+    private class LogT { }
     private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
 
     public static bool ShowSaveDialogAndExecuteAction(this ISaveFileService saveFileService, string filePath, Func<bool> action)

@@ -186,7 +186,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             // must arrive on the UI thread. This path always uses the general modalDialogAdorner.
             isModalDialogVisible = true;
             LayoutRoot.IsEnabled = false;
-            UtilityFunctions.ShowingModalDialog(mainPanel, modalDialogAdorner);
+            UtilityFunctions.ShowingModalDialog(mainPanel, modalDialogAdorner, AdornerOpacity.Transparent);
         }
 
         /// <summary>

@@ -31,7 +31,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows.Controls;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.QuantumResi.Main.FeatureFlagOverride;
@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             RegisterViewAsPopUp<PhaseControlHelperViewModel, PhaseControlHelperView>("PhaseControlHelperView");
             // Looks up the login view model under the "LoginViewModel" key and hands it to the
             // shell view model as its login controller.
-            shellViewModel.LoginController = Singleton<ServiceLocator>.Instance.GetViewModel<LoginViewModel>("LoginViewModel");
+            shellViewModel.LoginController = Singleton<ServiceLocator>.Instance.GetViewModel<LoginViewModel>();
             RegisterViewAsPopUp<ActionTriggerInfoViewModel, ActionTriggerInfoView>("ActionTriggerInfoView");
             RegisterViewAsPopUp<LastSessionExceptionCacheViewModel, LastSessionExceptionCacheView>("LastSessionExceptionCacheView");
             AddViewComposerToRegion("UserAcknowlegmentsRegion", userAcknowlegmentViewComposer);
@@ -212,8 +212,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // a previously loaded project does not carry into this one.
                 if (GulliverConfiguration.Instance.IsProjectSupportFloorPlan)
                 {
-                    FloorPlan.Palette.PaletteManager.Instance.ResetPaletteData();
-                    FloorPlan.Import.FloorPlanImportManager.Instance.Reset();
+                    Belridor.Gulliver.FloorPlan.Palette.PaletteManager.Instance.ResetPaletteData();
+                    Belridor.Gulliver.FloorPlan.Import.FloorPlanImportManager.Instance.Reset();
                 }
             }
             else
@@ -250,8 +250,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
             // empty palette and import state.
             if (GulliverConfiguration.Instance.IsProjectSupportFloorPlan)
             {
-                FloorPlan.Palette.PaletteManager.Instance.ResetPaletteData();
-                FloorPlan.Import.FloorPlanImportManager.Instance.Reset();
+                Belridor.Gulliver.FloorPlan.Palette.PaletteManager.Instance.ResetPaletteData();
+                Belridor.Gulliver.FloorPlan.Import.FloorPlanImportManager.Instance.Reset();
             }
             
             if (!this.ServiceLocator.GetDialogService().IsViewRegistered("MoveSystemClusterView"))

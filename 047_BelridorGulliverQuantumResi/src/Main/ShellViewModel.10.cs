@@ -11,122 +11,40 @@
  */
 #region USING STATEMENTS
 
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using FluentFTP;
 using Belridor.Gulliver.AppAutoUpdater;
-using Belridor.Gulliver.CloudDataManagementService;
-using Belridor.Gulliver.CommonServices.Services;
-using Belridor.Gulliver.CommonWpfControls.RealisticControls;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Services;
-using Belridor.Gulliver.Descriptor;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.AreaEntities;
-using Belridor.Gulliver.DomainObjects.AuditLogFramework;
 using Belridor.Gulliver.DomainObjects.Database;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
-using Belridor.Gulliver.DomainObjects.Devices;
-using Belridor.Gulliver.DomainObjects.Devices.Boundaries;
-using Belridor.Gulliver.DomainObjects.EPC;
-using Belridor.Gulliver.DomainObjects.EPC.Boundaries;
-using Belridor.Gulliver.DomainObjects.IntegrationManager;
-using Belridor.Gulliver.DomainObjects.License;
-using Belridor.Gulliver.DomainObjects.Missing_Info;
-using Belridor.Gulliver.DomainObjects.Migration.AthenaToQuantum.Common.Mapper;
-using Belridor.Gulliver.DomainObjects.MigrationDuplicator;
-using Belridor.Gulliver.DomainObjects.ProductCatalog;
-using Belridor.Gulliver.DomainObjects.ProjectEntities;
-using Belridor.Gulliver.DomainObjects.ProjectEntities.Boundaries;
-using Belridor.Gulliver.DomainObjects.ProjectEntities.ProjectAttribute;
-using Belridor.Gulliver.DomainObjects.ProjectEntities.ProjectInfo;
-using Belridor.Gulliver.DomainObjects.ProjectEntities.ProjectManager;
-using Belridor.Gulliver.DomainObjects.ProjectEntities.ProjectUserPin;
-using Belridor.Gulliver.DomainObjects.ProjectInfo;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Upgrade;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.FloorPlan.Common;
-using Belridor.Gulliver.FloorPlan.DomainObjectViewModelBridge;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Persistence;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.Library;
 using Belridor.Gulliver.BelteVan;
-using Belridor.Gulliver.BelteVan.Authentication;
-using Belridor.Gulliver.BelteVan.CloudDataSync;
-using Belridor.Gulliver.BelteVan.CloudDataSync.DataTransferObject;
-using Belridor.Gulliver.BelteVan.Models;
-using Belridor.Gulliver.BelteVan.MoveSystemCluster;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Services.Sharing;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.PrerequisiteInstallation;
 using Belridor.Gulliver.QuantumResi.Activate;
-using Belridor.Gulliver.QuantumResi.ActivateAndAssign;
-using Belridor.Gulliver.QuantumResi.AppUpgrade;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Diagnostics;
 using Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport;
 using Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Utils;
 using Belridor.Gulliver.QuantumResi.FirmwareUpgrade;
-using Belridor.Gulliver.QuantumResi.FirmwareUpgrade.UIInteraction.NotificationManager;
-using Belridor.Gulliver.QuantumResi.HelpTutorials;
-using Belridor.Gulliver.QuantumResi.BelridorConnect;
-using Belridor.Gulliver.QuantumResi.MigrationDuplicator;
-using Belridor.Gulliver.QuantumResi.ModelViewExtensions;
 using Belridor.Gulliver.QuantumResi.MoveSystemCluster;
-using Belridor.Gulliver.QuantumResi.MoveSystemCluster.ViewModels;
-using Belridor.Gulliver.QuantumResi.MoveSystemCluster.Views;
 using Belridor.Gulliver.QuantumResi.NetworkDiagnostics;
-using Belridor.Gulliver.QuantumResi.NetworkDiagnostics.View;
-using Belridor.Gulliver.QuantumResi.Properties;
-using Belridor.Gulliver.QuantumResi.Report;
-using Belridor.Gulliver.QuantumResi.Script;
-using Belridor.Gulliver.QuantumResi.Search;
-using Belridor.Gulliver.QuantumResi.Search.ViewModels;
-using Belridor.Gulliver.QuantumResi.Search.Views;
-using Belridor.Gulliver.QuantumResi.Templates;
-using Belridor.Gulliver.QuantumResi.Test;
-using Belridor.Gulliver.QuantumResi.Test.IPLPManager;
-using Belridor.Gulliver.QuantumResi.Tracker;
-using Belridor.Gulliver.QuantumResi.Tracker.Views;
-using Belridor.Gulliver.QuantumResi.UIDatastore;
-using Belridor.Gulliver.QuantumResi.UIDatastore.Cautions;
-using Belridor.Gulliver.QuantumResi.UIDatastore.DevicesAndAreas;
-using Belridor.Gulliver.QuantumResi.UIDatastore.ETray;
-using Belridor.Gulliver.QuantumResi.UIDatastore.FileMenu;
-using Belridor.Gulliver.QuantumResi.UIDatastore.Lighting;
-using Belridor.Gulliver.QuantumResi.UIDatastore.Scenes;
-using Belridor.Gulliver.QuantumResi.UIDatastore.Schedules;
-using Belridor.Gulliver.QuantumResi.UtilityServices;
-using Belridor.Gulliver.QuantumResi.ValidationFramework;
-using Belridor.Gulliver.QuantumResi.ViewModel.Dialogs;
-using Belridor.Gulliver.QuantumResi.ViewModel.Dialogs.ViewModels;
-using Belridor.Gulliver.QuantumResi.ViewModel.Dialogs.Views;
-using Belridor.Gulliver.QuantumResi.ViewModel.ImportExport;
-using Belridor.Gulliver.QuantumResi.WizardFramework.ProgressNotification;
-using Belridor.Gulliver.QuantumResi.WizardFramework.ProgressNotification.View;
-using Belridor.Gulliver.QuantumResi.WizardFramework.ProgressNotification.ViewModel;
 using Belridor.Gulliver.RealisticControls;
-using Belridor.Gulliver.RealisticControls.Dashboard;
-using Belridor.Gulliver.RealisticControls.Systems.Views.Interfaces;
-using Belridor.Gulliver.RealisticControls.UI.ViewModel.AreaControl;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.UIDataStore;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using DaldeVo;
-using DaldeVo.Implementation;
-using DaldeVo.Implementation.EventData;
-using BelridorSharedControls;
-using BelridorShell;
 using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Concurrent;
@@ -141,7 +59,6 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
-using static Belridor.Gulliver.QuantumResi.WizardFramework.ProgressNotification.Models.Enum;
 
 #endregion USING STATEMENTS
 
@@ -393,7 +310,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             {
                 if (ShouldValidateProcessorStatusForSupportFile())
                 {
-                    ProcessorResponse processorResponse = ModelViews.ProjectModelView.GetInstance.DomainModelView.PingAllProcessorsWithResponse();
+                    Belridor.Gulliver.DomainObjects.RuntimeDomainObjects.ProcessorsResponse processorResponse = ModelViews.ProjectModelView.GetInstance.DomainModelView.PingAllProcessorsWithResponse();
 
                     // Only PartialSuccess and Failed are handled; any other state falls through
                     // and leaves the result true.

@@ -10,56 +10,29 @@
  * matching enclosure type.
  */
 using Autofac;
-using Belridor.Gulliver.AthenaMigration.Services;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.DatabaseTypeAccess;
-using Belridor.Gulliver.Infrastructure.DeviceTransferViewModel;
-using Belridor.Gulliver.Infrastructure.Diagnostics.FirmwareUpgradeTracker;
-using Belridor.Gulliver.Infrastructure.Diagnostics.GlobalExceptionHandler;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Exceptions;
-using Belridor.Gulliver.Infrastructure.FileConsumer;
 using Belridor.Gulliver.Infrastructure.FirmwareUpgrade;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Licensing;
-using Belridor.Gulliver.Infrastructure.Manager;
-using Belridor.Gulliver.Infrastructure.Mediator;
-using Belridor.Gulliver.Infrastructure.ModelViewEntitySync.SyncParameter;
-using Belridor.Gulliver.Infrastructure.Mvvm;
-using Belridor.Gulliver.Infrastructure.PerfTracer;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.BelteVan;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.ModelAssembly;
-using Belridor.Gulliver.OnPremSupport;
-using Belridor.Gulliver.PlaceFirst.Impl;
 using Belridor.Gulliver.PlaceFirst.MessagePayload;
-using Belridor.Gulliver.PlaceFirst.MessageProcessor.MessageHandler;
-using Belridor.Gulliver.PlaceFirst.MessageProcessor.MessageProcessor;
-using Belridor.Gulliver.PlaceFirst.ModelView;
-using Belridor.Gulliver.Quote.Common.Helper;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Common.Constants;
-using Belridor.Gulliver.QuantumResi.Common.FirmwareBinding;
-using Belridor.Gulliver.QuantumResi.Common.FirmwareBinding.Event;
-using Belridor.Gulliver.QuantumResi.Common.SaveOnClose;
 using Belridor.Gulliver.QuantumResi.Common.SyncFramework;
 using Belridor.Gulliver.QuantumResi.FirmwareUpgrade;
-using Belridor.Gulliver.QuantumResi.Instruction;
-using Belridor.Gulliver.QuantumResi.LicenseList;
 using Belridor.Gulliver.RealisticControls;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using ShadeCommands;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,10 +43,8 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using ProcessorTransfer;
 using Clipboard = Belridor.Gulliver.UIFramework.WpfCore.Clipboard;
 using Directory = System.IO.Directory;
-using LogLevel = Belridor.Gulliver.UIFramework.WpfCore.Events.LogLevel;
 
 namespace Belridor.Gulliver.QuantumResi.Main
 {

@@ -27,13 +27,8 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.PlaceFirst;
-using Belridor.Gulliver.PlaceFirst.WorkflowDataModel;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Common.EventArgsCollection;
-using Belridor.Gulliver.QuantumResi.Common.Services;
-using Belridor.Gulliver.QuantumResi.HelperServices;
 using Belridor.Gulliver.QuantumResi.Main.Training;
-using Belridor.Gulliver.QuantumResi.UIFramework.ProjectProperties.IntegrationCommandSets;
 using Belridor.Gulliver.TemplateProjectFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
@@ -603,7 +598,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         /// <summary>
         /// Gets the repair project file command as ICommand Type
         /// </summary>
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRa3 })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA3 })]
         public ICommand RepairProjectFileCommand { get; private set; }
 
         /// <summary>
@@ -790,13 +785,13 @@ namespace Belridor.Gulliver.QuantumResi.Main
         /// <summary>
         ///  Gets or sets the HelpManual Command
         /// </summary>
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRa3 })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA3 })]
         public ICommand HelpManualCommand { get; private set; }
 
         /// <summary>
         /// Gets the product selection menu command
         /// </summary>
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRa3 })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA3 })]
         public ICommand ProductSelectionMenuCommand { get; private set; }
 
         /// <summary>

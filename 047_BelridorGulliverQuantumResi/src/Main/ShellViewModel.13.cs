@@ -11,46 +11,31 @@
  */
 namespace Belridor.Gulliver.QuantumResi.Main
 {
+    using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.CoreInfrastructure.Logging;
     using Belridor.Gulliver.DomainObjects;
-    using Belridor.Gulliver.DomainObjects.Database.DAO;
-    using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
-    using Belridor.Gulliver.DomainObjects.UploadDetails;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.Configuration;
     using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-    using Belridor.Gulliver.Infrastructure.DBInitializationServiceContract;
-    using Belridor.Gulliver.Infrastructure.Framework;
     using Belridor.Gulliver.Infrastructure.FirmwareUpgrade;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationService;
     using Belridor.Gulliver.Infrastructure.Services;
     using Belridor.Gulliver.Infrastructure.Utilities;
     using Belridor.Gulliver.TelsaTra;
-    using Belridor.Gulliver.TelsaTra.CloudSync;
-    using Belridor.Gulliver.TelsaTra.Controller;
     using Belridor.Gulliver.ModelViews;
-    using Belridor.Gulliver.ModelViews.ExtensionMethods;
     using Belridor.Gulliver.PlaceFirst;
-    using Belridor.Gulliver.PlaceFirst.Models;
-    using Belridor.Gulliver.QuantumResi.API;
-    using Belridor.Gulliver.QuantumResi.Authentication;
     using Belridor.Gulliver.QuantumResi.Common;
-    using Belridor.Gulliver.QuantumResi.Common.Views;
     using Belridor.Gulliver.QuantumResi.Quotes;
     using Belridor.Gulliver.UIFramework.WpfCore;
-    using Belridor.Gulliver.UIFramework.WpfCore.Classes;
-    using Belridor.Gulliver.UIFramework.WpfCore.Commands;
     using Belridor.Gulliver.UIFramework.WpfCore.Controls;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
     using Belridor.Gulliver.UIFramework.WpfCore.Interfaces;
     using Belridor.Gulliver.UIFramework.WpfCore.Services;
-    using Belridor.Gulliver.UIFramework.WpfCore.UIEventMessenger;
     using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-    using Belridor.Gulliver.UIFramework.WpfCore.Views;
     using Microsoft.Extensions.Logging;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -109,7 +94,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             RunOnUIThread(() =>
             {
                 //After Save, we want always to get update the Titlebar to removing Asterix mark
-                UICommunicationEventArgs uiCommunicationEventArg = new(UICommunicationType.SaveProject, VersionOperationTypes.MIGRATE_ONPREM_TO_REGULAR_PROJECT);
+                UICommunicationEventArgs uiCommunicationEventArg = new(UICommunicationType.SaveProject, VersionOperationTypes.ServerModeToConnectModeConversion);
                 EventMessenger.PublishUICommunicationEvent(uiCommunicationEventArg);
             });
         }
@@ -152,7 +137,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     var tuple = new ValueTuple<string, string, DatabaseVersion, bool>(null, null, null, true);
                     UICommunicationEventArgs ucea = new(UIContext, UICommunicationType.RefreshProjectMigrationInformationView, tuple);
                     EventMessenger.PublishUICommunicationEvent(ucea);
-                    ShowViewAsModalDialog(viewHandle, languageManager.GetString(I18NStringKey.SUPPORT_OLDER_VERSION), parentWindow: null);
+                    ShowViewAsModalDialog(viewHandle, languageManager.GetString(I18NStringKey.SUPPORT_OLDER_VERSION));
                 });
                 // The confirmation result is read from this field after the dialog closes; when it
                 // is false nothing about the project has been changed yet.
@@ -166,8 +151,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
                 // The version history record is written before the PlaceFirst save metadata, and
                 // both are tagged with the same private-project migration operation.
-                VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, VersionOperationTypes.MIGRATE_PRIVATE_PROJECT);
-                this.SetSaveMetaDataForPlaceFirst(optionalVersion : VersionOperationTypes.MIGRATE_PRIVATE_PROJECT);
+                VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, VersionOperationTypes.MigrateToBelridorConnect);
+                this.SetSaveMetaDataForPlaceFirst(data: VersionOperationTypes.MigrateToBelridorConnect);
 
                 // Both properties depend on the on-premises flag that was just cleared, so
                 // bindings must re-read them.
@@ -201,10 +186,10 @@ namespace Belridor.Gulliver.QuantumResi.Main
             DialogHandle viewHandle = PrepareDialog("LinkAndDeviceTypeSelectionView");
             UICommunicationEventArgs ucea = new(QuantumResiUIContext.LinkAndDeviceTypeSelectionView, QuantumResiUICommunicationType.OpenLinkAndDeviceTypeSelectionPopup);
             EventMessenger.PublishUICommunicationEvent(ucea);
-            ShowViewAsModalDialog(viewHandle, languageManager.GetString(I18NStringKey.LINK_05_MIGRATION_TOOL), parentWindow: null);
+            ShowViewAsModalDialog(viewHandle, languageManager.GetString(I18NStringKey.LINK_05_MIGRATION_TOOL));
         }
 
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QUANTUM_RESI, ProductType.IWP_PREMIUM })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.IWP_PREMIUM })]
         public ICommand ShowShortcutDialogCommand { get; private set; }
 
         /// <summary>
@@ -253,7 +238,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             {
                 DialogHandle viewHandle = PrepareDialog("PegasusFirmwareUpgradeWizardView");
                 EventMessenger.PublishUICommunicationEvent(new UICommunicationEventArgs(UIContext, QuantumResiUICommunicationType.OpenPegasusDevicesFirmwareUpgradeView));
-                ShowViewAsModalDialog(viewHandle, languageManager.GetString(I18NStringKey.FIRMWARE_UPGRADE_WIZARD_TITLE), parentWindow: null);
+                ShowViewAsModalDialog(viewHandle, languageManager.GetString(I18NStringKey.FIRMWARE_UPGRADE_WIZARD_TITLE));
             }
             else
             {
@@ -347,8 +332,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // until it completes, so its continuation does not need the thread that is
                 // waiting.
                 var tuple = Task.Run(async () => await SendQuoteManager.GetManageQuotesUrl(CancellationToken.None)).Result;
-                manageQuotesUrl = tuple.url;
-                errorMessage = tuple.message;
+                manageQuotesUrl = tuple.Item1;
+                errorMessage = tuple.Item2;
             }
             return (manageQuotesUrl, errorMessage);
         }
@@ -374,7 +359,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         {
             // Services are checked only for the Quantum Resi product and only when the internet is
             // reachable; in every other case the method does nothing.
-            if (GulliverConfiguration.Instance.ProductType == ProductType.QUANTUM_RESI && RemoteServiceUtilities.GetInternetStatus())
+            if (GulliverConfiguration.Instance.ProductType == ProductType.QuantumResi && RemoteServiceUtilities.GetInternetStatus())
             {
                 // The myBelridor check runs synchronously on the calling thread, so its status
                 // message appears before the other checks start.
@@ -435,7 +420,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // The root area listener is removed only for products other than Quantum Resi that
                 // have a selected root area parent; the project listener is always removed when a
                 // project exists.
-                if (GulliverConfiguration.Instance.ProductType != ProductType.QUANTUM_RESI && ApplicationViewModel.Instance.SelectedRootAreaParentModelView != null)
+                if (GulliverConfiguration.Instance.ProductType != ProductType.QuantumResi && ApplicationViewModel.Instance.SelectedRootAreaParentModelView != null)
                 {
                     RemovePropertyChangeListener(RootAreaModelView, RootAreaModelView_PropertyChanged);
                 }
@@ -528,7 +513,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 string filePath = PlaceFirstUtilities.GetConversionFilePath(ApplicationViewModel.Instance.IsInPlaceFirstMode, ProjectModelView.GetInstance.CurrentFileName);
                 // The save runs synchronously, and SetProjectSavePathAfterSave is handed over as
                 // the after-save callback to record the new location.
-                ProjectFileSaveService fileSaveService = ProjectSaveServiceStrategy.GetProjectFileSaveService(new SaveProjectParameter()
+                IProjectSaveService fileSaveService = ProjectSaveServiceStrategy.GetProjectFileSaveService(new SaveProjectParameter()
                 {
                     FilePath = filePath,
                     IsAsync = false,
@@ -611,12 +596,12 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // carries the name from before the conversion.
                 UploadMetaDataPreparationService.FileName = ProjectModelView.GetInstance.CurrentFileName;
 
-                SetSaveMetaDataForPlaceFirst(optionalVersion : VersionOperationTypes.MIGRATE_PRIVATE_PROJECT_TO_CLOUD);
+                SetSaveMetaDataForPlaceFirst(data: VersionOperationTypes.MigrateToBelridorConnect);
             }
 
             if (isConvertedProject)
             {
-                SetSaveMetaDataForPlaceFirst(optionalVersion: VersionOperationTypes.LOCAL_IMPORT);
+                SetSaveMetaDataForPlaceFirst(data: VersionOperationTypes.ImportLocalFile);
             }
         }
 

@@ -9,6 +9,7 @@
  * PreferenceManager singleton and the FaceplateSystemGroupManager, and must run in the order
  * shown: reset, migrate, then check.
  */
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -19,7 +20,6 @@ using System.Windows.Threading;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Conversion;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
@@ -225,7 +225,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     // Quantum bit, set selectionViewIgnored. Each match overwrites
                     // fpGroupInfoForNonInsertGroup, so the last matching device's group is the one
                     // kept, and that value may be null.
-                    if (csDevice.ControlStationDeviceInfo.ControlStationDeviceType.IsGangableIrrespectiveOfOpeningType() || (csDevice.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.ContactClosure && ((int)csDevice.ModelInfo.SystemTypes & (int)SystemTypes.Quantum) == (int)SystemTypes.Quantum))
+                    if (csDevice.ControlStationDeviceInfo.ControlStationDeviceType.IsGangableIrrespectiveOfOpeningType() || (csDevice.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.ContactClosure && ((int)csDevice.ModelInfo.SystemTypes & (int)SystemTypes.QuantumControlSystem) == (int)SystemTypes.QuantumControlSystem))
                     {
                         selectionViewIgnored = true;
                         fpGroupInfoForNonInsertGroup = fpGroupInfo;

@@ -8,6 +8,7 @@
  * ProjectStatusFlags pass through the dispatcher to OnProjectStatusChanged, which raises the
  * property notifications and command CanExecute events that depend on project state.
  */
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -26,11 +27,7 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Utilities;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Database;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
-using Belridor.Gulliver.DomainObjects.LEAP;
-using Belridor.Gulliver.DomainObjects.Preferences.StartupDefaultProjects;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
-using Belridor.Gulliver.DomainObjects.Utilities;
 using Belridor.Gulliver.Engraving;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
@@ -39,12 +36,9 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.DeviceDataTypes;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Enums;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Interfaces;
 using Belridor.Gulliver.Infrastructure.Services;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.BelteVan.Utilities;
@@ -53,19 +47,14 @@ using Belridor.Gulliver.ModelViews.Collections;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.OneLineDrawLibrary;
 using Belridor.Gulliver.PlaceFirst;
-using Belridor.Gulliver.QuantumResi.Assembly;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Common.Utility;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.QuantumResi.FloorPlan;
-using Belridor.Gulliver.QuantumResi.GenerateQuote;
 using Belridor.Gulliver.QuantumResi.PlaceIntegration;
 using Belridor.Gulliver.QuantumResi.ProjectUploadToCloud;
 using Belridor.Gulliver.QuantumResi.Reports;
-using Belridor.Gulliver.QuantumResi.Reports.Controls;
 using Belridor.Gulliver.QuantumResi.Reports.PoEConnection.Connections;
-using Belridor.Gulliver.QuantumResi.Reports.PoEReport;
-using Belridor.Gulliver.QuantumResi.Reports.PoEReport.Controls;
 using Belridor.Gulliver.TemplateProjectFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework;
@@ -125,7 +114,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                {
                   // The prompt is given the name of the first Timeclock entry in the live-edit
                   // template instance data.
-                  string tempName = Singleton<TemplatedProjectLiveEditData>.Instance.ProjectTemplateInstanceData[ObjectType.Timeclock][0].Name;
+                  string tempName = Singleton<TemplatedProjectLiveEditData>.Instance.ProjectTemplateInstanceData[ObjectType.TimeClock][0].Name;
                   answer = MessageDialogService.ShowYesNoCancel(languageManager.GetString(I18NStringKey.CloseTemplatedProjectSavePrompt, tempName),
                                                                CustomDialogIcons.Warning);
                }
@@ -443,7 +432,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
          }
 
          // OnPremUtility.Cleanup in OnProjectClosed is the counterpart of this load.
-         OnPremUtility.LoadRoomAreaDtoAsync();
+         OnPremUtility.LoadRoomAreaDtoAsync(System.Threading.CancellationToken.None);
       }
 
       private void ProcessorSystemModelViewCollection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -508,7 +497,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
          Log.LogInformation("ShellViewModel: Delete the Project Database");
          // The database name comes from the common connection string, and the database is dropped
          // on every close; any save has already happened in CheckIfNeedToSaveBeforeProceeding.
-         ProjectFileManager.DropProjectDatabase(GulliverConfiguration.Instance.CommonProjectConnectionString.GetDatabaseFromConnectionString());
+         ProjectFileManager.DropProjectDatabase(Belridor.Gulliver.CoreInfrastructure.CoreInfrastructureUtilities.GetDatabaseFromConnectionString(GulliverConfiguration.Instance.CommonProjectConnectionString));
          Project.ClearModelInfoCachedData();
          Singleton<LayerInfoManager>.Cleanup();
          Singleton<ReportItemCache>.Cleanup();

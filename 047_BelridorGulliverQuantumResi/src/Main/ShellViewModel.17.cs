@@ -22,76 +22,23 @@ using Belridor.Gulliver.AppAutoUpdater;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Preferences;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.FeatureFlagShared;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.AddrugTracking;
-using Belridor.Gulliver.Infrastructure.Analytics;
-using Belridor.Gulliver.Infrastructure.Authentication;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.ConnectionMatrixProcessing;
-using Belridor.Gulliver.Infrastructure.Database;
-using Belridor.Gulliver.Infrastructure.DatabaseProjectData;
-using Belridor.Gulliver.Infrastructure.DevicePanelization;
-using Belridor.Gulliver.Infrastructure.DgisChecker;
-using Belridor.Gulliver.Infrastructure.FileReadWrite;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
-using Belridor.Gulliver.Infrastructure.HelpProvider;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.InfoModel;
-using Belridor.Gulliver.Infrastructure.InjectableProvider;
-using Belridor.Gulliver.Infrastructure.Licensing;
-using Belridor.Gulliver.Infrastructure.LicensingRoleSetup;
-using Belridor.Gulliver.Infrastructure.LogUploadToolHelper;
 using Belridor.Gulliver.Infrastructure.NonProductSpecificGlobalPreferences;
-using Belridor.Gulliver.Infrastructure.PcDesignerInterop;
-using Belridor.Gulliver.Infrastructure.Printing;
-using Belridor.Gulliver.Infrastructure.ProcessMonitoring;
-using Belridor.Gulliver.Infrastructure.Rabbit;
-using Belridor.Gulliver.Infrastructure.SingleInstanceApp;
-using Belridor.Gulliver.Infrastructure.SingleInstanceApp.WPF;
-using Belridor.Gulliver.Infrastructure.SimpleTextEditorDialog;
-using Belridor.Gulliver.Infrastructure.SupportRequest;
-using Belridor.Gulliver.Infrastructure.Tasks;
-using Belridor.Gulliver.Infrastructure.Threading;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Version;
-using Belridor.Gulliver.Infrastructure.ProjectData;
-using Belridor.Gulliver.Infrastructure.ProductSearch;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Daylighting;
-using Belridor.Gulliver.ModelViews.Daylighting.DaylightingDataStore;
-using Belridor.Gulliver.ModelViews.DeviceInstallation;
-using Belridor.Gulliver.ModelViews.DWF;
-using Belridor.Gulliver.ModelViews.FC;
-using Belridor.Gulliver.ModelViews.Fetching;
-using Belridor.Gulliver.RouterframeworkExtensions;
-using Belridor.Gulliver.RulesEngine;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Device;
-using Belridor.Gulliver.QuantumResi.FirstInstallAndUpdate;
-using Belridor.Gulliver.QuantumResi.LayoutEditor;
-using Belridor.Gulliver.QuantumResi.Router;
-using Belridor.Gulliver.QuantumResi.Settings;
 using Belridor.Gulliver.QuantumResi.Transfer;
 using Belridor.Gulliver.QuantumResi.Reports;
-using Belridor.Gulliver.QuantumResi.WindowsFormInteractions;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.UIFramework.WpfCore.Validation;
 using Belridor.Gulliver.TemplateProjectFramework;
-using Belridor.Gulliver.Infrastructure.ViewManager;
-using Belridor.Gulliver.CommonWpfControls.MainWindowTabControl;
-using Belridor.Gulliver.QuantumResi.ViewManager;
-using Belridor.Gulliver.FloorPlan.SourceModels;
-using Belridor.Gulliver.FloorPlan.Pages;
-using Belridor.Gulliver.Logging.RemoteLoggingWithConsent;
-using Belridor.Gulliver.Infrastructure.RemoteLogging;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.Infrastructure.OnPremiseServices;
 
 
 namespace Belridor.Gulliver.QuantumResi.Main
@@ -465,7 +412,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             UtilityFunctions.RunOnUIThreadAsync(Dispatcher.CurrentDispatcher, new Action(() =>
             {
                 // To show Last session exception view
-                DialogHandle dialogHandle = PrepareDialog(nameof(LastSessionExceptionCacheView));
+                DialogHandle dialogHandle = PrepareDialog(nameof(SessionExceptionCache.LastSessionExceptionCacheView));
                 // Prepares the dialog by the view's name, then shows it as a modal dialog with a
                 // localized message.
                 ShowViewAsModalDialog(dialogHandle, true, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.PleaseMaximizedExceedingViewManager));

@@ -487,7 +487,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 		/// </summary>
 		public bool ShowFirmwareUpgradeToolsMenu => GulliverConfiguration.Instance.ShowFirmwareUpdateInDiagnostics;
 
-		public bool IsStandaloneProject => ProductType.StandAlone == GulliverConfiguration.Instance.ProductType;
+		public bool IsStandaloneProject => ProductType.Standalone == GulliverConfiguration.Instance.ProductType;
 
 
 		public bool IsUsernameDisplayed => IsUserAccessAllowedForCurrentProduct && !IsOfflineServerModeSession;
@@ -618,7 +618,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 						languageManager.GetString(I18NStringKey.QuDevicePicker),
 						languageManager.GetString(I18NStringKey.OfflineServerModeSupportedDevicesMessage),
 						languageManager.GetString(I18NStringKey.OK),
-						CustomDialogIcons.Question, languageManager.GetString(I18NStringKey.TC_314)) == DualStateDialogResult.DialogBoxOKBtn )
+						CustomDialogIcons.Question, languageManager.GetString(I18NStringKey.TC_314)) == DualStateDialogResult.Button1 )
             {
 				// The device picker is closed before the preference is written and the project is
 				// saved and closed.
@@ -689,7 +689,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // The opportunity id is read before saving and written back after the reset, so
                 // the new design option keeps the same opportunity id.
                 string opportunityId = ProjectModelView.GetInstance.ProjectQuotationDetails.OpportunityId;
-                ISaveProject saveProjectService = ProjectSaveServiceStrategy.GetProjectFileSaveService(new SaveProjectParameter { FilePath = saveAsNewDesignOptionParams.NewDesignOptionLocation, AfterSaveProject = SetProjectSavePathAfterSave });
+                IProjectSaveService saveProjectService = ProjectSaveServiceStrategy.GetProjectFileSaveService(new SaveProjectParameter { FilePath = saveAsNewDesignOptionParams.NewDesignOptionLocation, AfterSaveProject = SetProjectSavePathAfterSave });
                 if (saveProjectService.SaveExistingProject())
                 {
                     // Local and cloud data are reset only after a successful save; on failure the

@@ -23,40 +23,21 @@ using Belridor.Gulliver.AthenaMigration;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ActivationLogic;
-using Belridor.Gulliver.Infrastructure.AthenaMigration;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
-using Belridor.Gulliver.Infrastructure.SaveMetaData;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.WebViewCommunication;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.ModelViewLogic;
 using Belridor.Gulliver.Notifications;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.QuantumResi.Activate;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Common.ProtocolSupport;
-using Belridor.Gulliver.QuantumResi.Farms.Design;
-using Belridor.Gulliver.QuantumResi.MainInterface;
-using Belridor.Gulliver.QuantumResi.Project;
-using Belridor.Gulliver.QuantumResi.Spaces;
-using Belridor.Gulliver.QuantumResi.Spaces.Design;
-using Belridor.Gulliver.QuantumResi.Spaces.Simulate;
-using Belridor.Gulliver.QuantumResi.SystemManager;
-using Belridor.Gulliver.QuantumResi.SystemManager.SystemManagerLogic;
-using Belridor.Gulliver.QuantumResi.SystemWiring;
-using Belridor.Gulliver.QuantumResi.Topology.Logic;
-using Belridor.Gulliver.QuantumResi.Topology.UI;
 using Belridor.Gulliver.QuantumResi.Transfer;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.Services.WpfImplementation;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
 using Microsoft.Win32;
@@ -343,7 +324,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         {
             // If the payload is not recognised, the operation stays NONE and the notes stay null.
             // SetSaveMetaDataForPlaceFirst then records the save as a manual one.
-            VersionOperationTypes saveOperation = VersionOperationTypes.NONE;
+            VersionOperationTypes saveOperation = VersionOperationTypes.None;
             string savedNotes = null;
 
             // Two payload shapes are accepted. One is SaveProjectWithNotesEventArgs, which carries
@@ -365,7 +346,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             // CanSaveProject allows it or if the request is SILENT_EDIT. For example, a
             // SAVE_SCHEDULED request while CanSaveProject returns false is skipped, and Cancel is
             // not set.
-            if (saveOperation == VersionOperationTypes.SAVE_MANUAL_WITH_NOTES ? CanSaveWithNotes(null) : CanSaveProject(null) || saveOperation == VersionOperationTypes.SILENT_EDIT)
+            if (saveOperation == VersionOperationTypes.SaveWithNotes ? CanSaveWithNotes(null) : CanSaveProject(null) || saveOperation == VersionOperationTypes.SILENT_EDIT)
             {
                 // Metadata is recorded before SaveProject runs. Outside place-first mode this call
                 // writes nothing.
@@ -374,7 +355,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // Only a scheduled save during a templated-system live edit takes the
                 // three-argument path. A manual save in the same state still uses
                 // SaveProject(false).
-                if (ApplicationViewModel.Instance.IsTemplatedSystemInLiveEdit && saveOperation == VersionOperationTypes.SAVE_SCHEDULED)
+                if (ApplicationViewModel.Instance.IsTemplatedSystemInLiveEdit && saveOperation == VersionOperationTypes.AutoSaved)
                 {
                     // Auto save does not perform backup and local save for Templated System 
                     saveSuccessful = this.SaveProject(false, false, false);
@@ -407,7 +388,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 if (data is VersionOperationTypes)
                 {
                     VersionOperationTypes requestedSaveMetaDataType = (VersionOperationTypes)data;
-                    if (requestedSaveMetaDataType != VersionOperationTypes.NONE)
+                    if (requestedSaveMetaDataType != VersionOperationTypes.None)
                     {
                         Log.LogInformation("Place-first | Setting Save Meta data to {OperationType}", requestedSaveMetaDataType);
                         PlaceFirstServicesContainer.GetBelridorConnectSaveMetaDataService().SetSaveMetaData(requestedSaveMetaDataType,
@@ -416,7 +397,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     }
                 }
                 Log.LogInformation("Place-first | Setting Save Meta data to Manual Save.");
-                PlaceFirstServicesContainer.GetBelridorConnectSaveMetaDataService().SetSaveMetaData(VersionOperationTypes.SAVE_MANUAL,
+                PlaceFirstServicesContainer.GetBelridorConnectSaveMetaDataService().SetSaveMetaData(VersionOperationTypes.Save,
                     ApplicationViewModel.Instance.IsOlderOrLocalProject, comments);
             }
         }
@@ -567,7 +548,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 this.SaveFileService.Filter = ProjectDatabaseFileExtension.GetFilterForSaveDialog(ViewModelBase.languageManager.GetString((I18NStringKey)belridorProjectsMessage));
                 this.SaveFileService.FileName = Path.GetFileNameWithoutExtension(sourcepath);
                 this.SaveFileService.OverwritePrompt = true;
-                this.SaveFileService.DefaultExt = this.GetDefaultExtension();
+                this.SaveFileService.DefaultExt = GetDefaultExtension();
                 if (this.SaveFileService.ShowDialog(Application.Current.MainWindow) == true)
                 {
                     // The copy overwrites the chosen target. The extracted file is then deleted,
@@ -721,7 +702,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             this.CloseDialog("LoginView");
             // Access is revoked before the prompt, whatever the user answers.
             IsUserAccessAllowedForCurrentProduct = false;
-            var result = MessageDialogService.ShowYesNo(languageManager.GetString((I18NStringKey)34379));
+            var result = MessageDialogService.ShowYesNo(languageManager.GetString((I18NStringKey)34379), CustomDialogIcons.Question);
             if (result == CustomDialogResults.Yes)
             {
                 // The request-access dialog is offered only when there is an internet connection.

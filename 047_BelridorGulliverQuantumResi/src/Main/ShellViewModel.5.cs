@@ -10,6 +10,7 @@
  * can execute, so each handler that changes them raises CanExecuteChanged or property
  * notifications afterwards.
  */
+using myBelridorService = Belridor.Gulliver.Infrastructure.myBelridorService;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,28 +19,13 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Input;
-using Belridor.ALS;
 using Belridor.Gulliver.AppAutoUpdater;
 using Belridor.Gulliver.AthenaMigration;
-using Belridor.Gulliver.Auditing;
-using Belridor.Gulliver.CloudService.TransferManager.Messages;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.CustomEvents;
-using Belridor.Gulliver.DomainObjects.CustomEvents.Reports;
-using Belridor.Gulliver.DomainObjects.DataImporter;
 using Belridor.Gulliver.DomainObjects.Database;
-using Belridor.Gulliver.DomainObjects.Enumerations;
-using Belridor.Gulliver.DomainObjects.Exceptions;
-using Belridor.Gulliver.DomainObjects.LoadTypeObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.ProductCatalog;
-using Belridor.Gulliver.DomainObjects.Reports.ReportFilters;
-using Belridor.Gulliver.DomainObjects.Reports.ReportSettings;
-using Belridor.Gulliver.DomainObjects.SettableString;
-using Belridor.Gulliver.DomainObjects.SmartBridge;
-using Belridor.Gulliver.DomainObjects.WebAccess;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.CanvasAssistant;
@@ -50,17 +36,10 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.Infrastructure.Services;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.DeviceInformation;
-using Belridor.Gulliver.InfoObjects.GridInformation;
-using Belridor.Gulliver.InfoObjects.KeyPadInformation;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Legacy;
-using Belridor.Gulliver.ModelViews.LocationsAndGroups;
-using Belridor.Gulliver.ModelViews.Visitors;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.PlaceFirst;
-using Belridor.Gulliver.PlaceFirst.Enums;
 using Belridor.Gulliver.PrerequisiteInstallation;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Transfer;
@@ -70,8 +49,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using Clipboard = Belridor.Gulliver.QuantumResi.Common.Clipboard;
-using DesignHistory = Belridor.Gulliver.QuantumResi.Common.DesignHistory;
 
 namespace Belridor.Gulliver.QuantumResi.Main
 {
@@ -302,7 +279,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         /// </summary>
         private void OnUserAcknowlegmentsSaved(UIFramework.WpfCore.Events.UICommunicationEventArgs args)
         {
-            CloseDialog(DataTemplateType.UserAcknowlegmentView);
+            CloseDialog(QuantumResiConstants.UserAcknowlegmentView);
             OnPropertyChanged("DoesShowUserAcknowlegmentScreen");
             OnPropertyChanged("IsUserProfileEnabled");
             OnPropertyChanged("ShowAccountPrivacySettings");
@@ -345,7 +322,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         /// </summary>
         private void InitializeAndShowAthenaMigrationWizard(object obj)
         {
-            if (!CanCloseProject(null) || CloseProject(Silently: true))
+            if (!CanCloseProject(null) || CloseProject(checkIfNeedToSave: false))
             {
                 OpenAthenaMigrationWizard(obj);
             }
@@ -359,7 +336,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         private void OpenAthenaMigrationWizard(object obj)
         {
             EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(new UICommunicationEventArgs(UICommunicationType.OpenAthenaMigrationWizard));
-            var dialogHandle = PrepareDialog(viewType: DataTemplateType.AthenaMigrationWizardView);
+            var dialogHandle = PrepareDialog(nameof(AthenaMigrationWizardView));
             ShowAthenaMigrationWizard = true;
             try
             {
@@ -398,7 +375,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         {
             // Uses the same close-then-proceed rule as the migration wizard: the as-built wizard
             // opens only if there was nothing to close or the silent close succeeded.
-            if (!CanCloseProject(null) || CloseProject(Silently: true))
+            if (!CanCloseProject(null) || CloseProject(checkIfNeedToSave: false))
             {
                 ShowAsBuiltWizard();
             }
@@ -524,7 +501,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                         {
                             // Setting default view as Panel View.
-                            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.PID_APPVIEW, PreferenceTypes.USER, PreferenceEnumerations.ApplicationView.PanelView);
+                            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.PID_APPVIEW, PreferenceTypes.User, PreferenceEnumerations.ApplicationView.PanelView);
                         }
                     });
                 }
@@ -645,7 +622,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         /// </summary>
         public void MergeDatabase(object commandArgs)
         {
-            PrepareDialog(viewType: DataTemplateType.DatabaseMergeView);
+            PrepareDialog(QuantumResiConstants.DatabaseMergeView);
             var args = new UICommunicationEventArgs((UICommunicationType)QuantumResiUICommunicationType.OpenDatabaseMergeView);
             EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(args);
         }
@@ -682,7 +659,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         {
             if (CanSyncWithMyProjects(null))
             {
-                var dialogHandle = PrepareDialog(DataTemplateType.MyProjectsImportSummaryView);
+                var dialogHandle = PrepareDialog(QuantumResiConstants.MyProjectsImportSummaryView);
                 var args = new UICommunicationEventArgs((UICommunicationType)QuantumResiUICommunicationType.MyProjectsImporySummaryDialogLoading, myProjectOperationType);
                 EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(args);
                 ShowViewAsModalDialog(dialogHandle, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.I18NStringsPropForMyProjects));
@@ -717,7 +694,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
         public void ExportToMyProject(object commandArgs)
         {
-            PrepareDialog(DataTemplateType.ExportToMyProjectView);
+            PrepareDialog(QuantumResiConstants.ExportToMyProjectView);
             var args = new UICommunicationEventArgs((UICommunicationType)QuantumResiUICommunicationType.OpenExportToMyProjectView);
             EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(args);
         }
@@ -738,7 +715,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
         private void ImportFloorPlan(object commandArgs)
         {
-            PrepareDialog(DataTemplateType.FloorCanvasSelectionView);
+            PrepareDialog(QuantumResiConstants.FloorCanvasSelectionView);
             // The event carries the current UIContext and no data. The floor-canvas selection view
             // prepared just above handles it.
             var args = new UICommunicationEventArgs(UIContext, (UICommunicationType)QuantumResiUICommunicationType.ImportFloorPlan, null);

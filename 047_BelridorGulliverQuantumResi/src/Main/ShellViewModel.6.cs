@@ -23,7 +23,6 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Restriction;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Transfer;
@@ -100,7 +99,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         private void OnServiceConfigChange(object commandArg)
         {
             BelridorServiceConnectionUrlProvider.SwitchServiceConfig();
-            MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.AllInformationAboutTheProductWillBeAvailableInTooltipWhenCloudConnectIsntAvailable_1), showOption: false);
+            MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.AllInformationAboutTheProductWillBeAvailableInTooltipWhenCloudConnectIsntAvailable_1));
             UpdateSwitchServiceConfigMenuItemHeader();
         }
 
@@ -143,19 +142,19 @@ namespace Belridor.Gulliver.QuantumResi.Main
             if (isDatabaseTroubleShootingEnabledForMSIX)
             {
                 GulliverCoreConfiguration.Instance.DisableDatabaseTroubleShooting();
-                MessageDialogService.ShowInformation("Database troubleshooting is disabled and application restart is required.", showOption: false);
+                MessageDialogService.ShowInformation("Database troubleshooting is disabled and application restart is required.");
             }
             else
             {
                 // The package type is passed by name, and isReleaseFromWeb is true only for the
                 // MSI package type.
                 var packageType = AppAutoUpdater.CurrentPackageInfo.Instance.PackageType;
-                string instanceName = GulliverCoreConfiguration.Instance.EnableDatabaseTroubleShooting(packageType.ToString(), isReleaseFromWeb: packageType == AppAutoUpdater.Enum.MSIXPackageType.MSI);
+                string instanceName = GulliverCoreConfiguration.Instance.EnableDatabaseTroubleShooting(packageType.ToString(), packageType == AppAutoUpdater.Enum.MSIXPackageType.MSI);
                 // Captures instanceName so that clicking the dialog text copies the full
                 // "(localdb)\name" form, not just the bare name.
                 MoreInformationDelegate copyInstanceNameToClipboardDelegate = () =>
                 {
-                    Clipboard.SetText($"(localdb)\\{instanceName}");
+                    System.Windows.Clipboard.SetText($"(localdb)\\{instanceName}");
                 };
                 // The segment wrapped in "$#" and "#$" is the clickable text that
                 // ShowInformationWithClickableText pairs with the copy delegate.
@@ -234,7 +233,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         // File.Exists is checked first, so no prompt appears for a missing file.
                         // The prompt goes through Dispatcher.Invoke so the dialog is shown on the
                         // UI thread whichever thread calls this.
-                        if (File.Exists(sampleProjectFullPathName) && Dispatcher.Invoke(() => MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.OpenSampleProjectHelpFileQuestion_1))) == CustomDialogResults.OK)
+                        if (File.Exists(sampleProjectFullPathName) && Dispatcher.Invoke(() => MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.OpenSampleProjectHelpFileQuestion_1), CustomDialogIcons.Question)) == CustomDialogResults.OK)
                         {
                             LaunchSelectedFile(sampleProjectFullPathName, true);
                         }
@@ -352,6 +351,20 @@ namespace Belridor.Gulliver.QuantumResi.Main
             }
         }
         /// <summary>
+        /// Loads the chosen project file (written from its callers; the first commit lacks it): the
+        /// load gets a new abort source, which AbortProjectLoad cancels, then 007's
+        /// ProjectTypeConversionManager.OpenFile imports the file and hands it to ProceedWithOpen
+        /// (conversion and the post-open chain); a failed import or an aborted load closes the
+        /// project without asking to save.
+        /// </summary>
+        private void OpenFileSelected(string fileName, OpenProjectEventArgs openProjectEventArgs)
+        {
+            abortLoadTokenSource = new CancellationTokenSource();
+            Belridor.Gulliver.DomainObjects.ProjectTypeConversionManager.OpenFile(openProjectEventArgs.FilePath, fileName, openProjectEventArgs.OpenAsNewProject,
+                ProceedWithOpen, CloseProject, abortLoadTokenSource.Token, ShowBelridorConnectMigrationConfirmationView);
+        }
+
+        /// <summary>
         /// Returns false only when the file is missing. True means the load was scheduled, not that
         /// it succeeded.
         /// </summary>
@@ -368,7 +381,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 Singleton<ProjectFileAccessProvider>.Instance.ReleaseLock();
                 // The missing path is also removed from the most-recently-used list, so it is not
                 // offered again.
-                GuiFramework.MRUManager.RemoveMRUItem(filePath);
+                Belridor.Gulliver.Infrastructure.GuiFramework.MRUManager.RemoveMRUItem(filePath);
                 return false;
             }
 
@@ -437,7 +450,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     }
                     // When a HomeworksQSX user has no access to the place, the project's GUID and
                     // cloud data are cleared so that a new place can be created on a later sync.
-                    if (GulliverConfiguration.Instance.ProductType == ProductType.HomeworksQSX && ModelViews.ProjectModelView.GetInstance.CloudSyncStatus == BelteVan.CloudSyncStatusEnum.UserDoesNotHaveAccessToPlace)
+                    if (GulliverConfiguration.Instance.ProductType == ProductType.HomeWorksQSX && ModelViews.ProjectModelView.GetInstance.CloudSyncStatus == BelteVan.CloudSyncStatusEnum.UserDoesNotHaveAccessToPlace)
                     {
                         Log.LogInformation("User does not have access to current place hence resetting the data so that new place could be created.");
                         DomainObjects.Project.Fetch().ResetGUIDAndCloudDataForNonTemplatedProject();
@@ -482,7 +495,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 return false;
             }
 
-            var lastOperationOnProject = DomainObjects.VersionHistoryManager.Instance.GetVersionHistory().FirstOrDefault(r => r.OperationType.HasFlag(Infrastructure.DatabaseFramework.VersionOperationTypes.Ra3ServerSaved) || r.OperationType.HasFlag(Infrastructure.DatabaseFramework.VersionOperationTypes.Ra3ServerTemplateSaved));
+            var lastOperationOnProject = DomainObjects.VersionHistoryManager.Instance.GetVersionHistory().FirstOrDefault(r => r.OperationType.HasFlag(Infrastructure.DatabaseFramework.VersionOperationTypes.Ra3ServerSaved) || r.OperationType.HasFlag(Infrastructure.DatabaseFramework.VersionOperationTypes.Ra3ServerSaved));
             if (lastOperationOnProject == null)
             {
                 return false;
@@ -599,17 +612,17 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     // file with channel access always continues there.
                     if (!UtilityFunctions.IsInTestMode)
                     {
-                        // finalMessage is filled by reference, first by the validity check and
+                        // finalMessage is filled as an out argument, first by the validity check and
                         // then by the warning check. The same text is shown to the user and
                         // written to the report.
-                        if (!DomainObjects.Database.Ra2ProjectChecker.IsValidRa2Project(filePath, ref finalMessage))
+                        if (!DomainObjects.Database.Ra2ProjectChecker.IsValidRa2Project(filePath, out finalMessage))
                         {
                             MessageDialogService.ShowError(finalMessage);
                             continueOpen = false;
                         }
-                        else if (DomainObjects.Database.Ra2ProjectChecker.GetWarningMessage(filePath, ref finalMessage))
+                        else if (DomainObjects.Database.Ra2ProjectChecker.GetWarningMessage(filePath, out finalMessage))
                         {
-                            if (MessageDialogService.LogMessageDialogBox(messageToShow, finalMessage, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UpgradeFailureLogTitle), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Message), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KeepIssuesY)) == DualStateDialogResult.Button2)
+                            if (MessageDialogService.LogMessageDialogBox(messageToShow, finalMessage, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UpgradeFailureLogTitle), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Message), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KeepIssuesY), CustomDialogIcons.Warning) == DualStateDialogResult.Button2)
                             {
                                 continueOpen = false;
                             }

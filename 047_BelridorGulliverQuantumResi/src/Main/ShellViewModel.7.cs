@@ -18,22 +18,13 @@ using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Constants;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.ShadeTuning;
-using Belridor.Gulliver.DomainObjects.UserSecurity;
-using Belridor.Gulliver.DomainObjects.Validation;
 using Belridor.Gulliver.FloorPlan;
+using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Presentation.Api.PublicApi.v1;
-using Belridor.Gulliver.Presentation.ModelViews;
-using Belridor.Gulliver.Quote.Common.DomainObjects.Vendors;
-using Belridor.Gulliver.Quote.Common.ViewModels;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.ModelViews;
-using Belridor.Gulliver.Resources;
 using Belridor.Gulliver.TemplateProjectFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
@@ -48,21 +39,8 @@ using System.Threading;
 using System.Windows.Input;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
-using Belridor.Gulliver.TemplateProjectFramework.DataObjects;
-using Belridor.Gulliver.TemplateProjectFramework.DataObjects.BelridorCloudDTO;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.AthenaMigration.AppService.BelridorCloudServices;
-using Belridor.Gulliver.DomainObjects.CloudSync;
-using Belridor.Gulliver.TelsaTra.ApiAccess;
-using Belridor.Gulliver.TelsaTra.ApiAccess.UserAccess;
-using Belridor.Gulliver.DomainObjects.ProjectBalancing;
-using Belridor.Gulliver.UIFramework.WpfCore.Providers;
-using Belridor.Gulliver.TelsaTra.ApiAccess.CloudConfiguration;
-using Belridor.Gulliver.DomainObjects.CloudSync.FileMetadata;
-using Belridor.Gulliver.TelsaTra.ApiAccess.LiveEdit;
-using Belridor.Gulliver.TelsaTra.ApiAccess.Promote;
 using Belridor.Gulliver.PlaceFirst;
-using Belridor.Gulliver.DomainObjects.DeviceFirmwareUpgrades;
 using System.ComponentModel;
 
 namespace Belridor.Gulliver.QuantumResi.Main
@@ -162,11 +140,11 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 false,
                 400);
 
-            if (dualStateResult == DualStateDialogResult.Yes)
+            if (dualStateResult == DualStateDialogResult.Button1)
             {
                 Log.LogInformation("Place-first | Remote cloud services disabled. User selected to open file in File-Based view");
             }
-            else if (dualStateResult == DualStateDialogResult.No)
+            else if (dualStateResult == DualStateDialogResult.Button2)
             {
                 Log.LogInformation("Place-first | Remote cloud services disabled. User selected to turn on the cloud service");
                 // Update the app preference and the state in view model
@@ -175,7 +153,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // read the new value.
                 ApplicationViewModel.Instance.OnPropertyChanged(nameof(ApplicationViewModel.IsInPlaceFirstMode));
             }
-            else if (dualStateResult == DualStateDialogResult.Cancel)
+            else if (dualStateResult == DualStateDialogResult.Close)
             {
                 Log.LogInformation("Place-first | Remote cloud services disabled. User cancel to open the projects");
                 result = false;
@@ -272,14 +250,14 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     languageManager.GetString(I18NStringKey.ServerModeMigrationYesMessage),
                     languageManager.GetString(I18NStringKey.ServerModeMigrationCancelMessage),
                     languageManager.GetString(I18NStringKey.AlternateMessageBoxCancel),
-                    CustomDialogIcons.Warning) != DualStateDialogResult.Yes)
+                    CustomDialogIcons.Warning) != DualStateDialogResult.Button1)
                 {
                     return;
                 }
                 // The version-history record and the save metadata are written before the save, so
                 // the saved file includes both.
-                VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, VersionOperationTypes.OnPremTransformation);
-                SetSaveMetaDataForPlaceFirst(VersionOperationTypes.OnPremTransformation);
+                VersionHistoryManager.SaveVersionHistoryRecord(DatabaseVersionManager.CurrentProjectVersion, VersionOperationTypes.MigrateToServerMode);
+                SetSaveMetaDataForPlaceFirst(VersionOperationTypes.MigrateToServerMode);
 
                 // A synchronous save, so the pre-migration state is on disk before the server-mode
                 // flag and the GUID change below.
@@ -294,7 +272,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // Clears the save path so the migrated project is no longer tied to its previous
                 // file. The two notifications refresh the bindings on the cloud-sync and
                 // server-mode flags.
-                SetProjectSavePath(string.Empty);
+                SetProjectSavePath(string.Empty, string.Empty);
                 OnPropertyChanged(nameof(IsProjectCloudSyncEnabled));
                 OnPropertyChanged(nameof(IsOnPremProject));
 
@@ -423,7 +401,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 if (result.exception is BelridorException belridorException)
                 {
                     // QS-4642, some x.x project file can't covert to current version due to any reasons, proccess it and delete converted project  
-                    belridorException.ProcessException(ExceptionSeverity.Warning);
+                    ExceptionProcessor.ProcessException(belridorException, ExceptionSeverity.Warning);
 
                     // Retry budget for deletion; DeleteProject rethrows if the file still exists
                     // after the retries.
@@ -437,11 +415,11 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 isOpenSuccessful = false;
             }
 
-            // From here on, every failure or cancel ends in CloseProject(isCancel: false) and the
+            // From here on, every failure or cancel ends in CloseProject(checkIfNeedToSave: false) and the
             // method returns the result as it stands.
             if (!isOpenSuccessful || openToken.IsCancellationRequested)
             {
-                CloseProject(isCancel: false);
+                CloseProject(checkIfNeedToSave: false);
             }
             else
             {
@@ -471,7 +449,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
                 if (!isOpenSuccessful || openToken.IsCancellationRequested)
                 {
-                    CloseProject(isCancel: false);
+                    CloseProject(checkIfNeedToSave: false);
                 }
                 else
                 {
@@ -491,7 +469,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
                     if (openToken.IsCancellationRequested)
                     {
-                        CloseProject(isCancel: false);
+                        CloseProject(checkIfNeedToSave: false);
 
                     }
                     else
@@ -503,7 +481,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         if (isFeatureEnabled && !FeatureFlagServiceProvider.FeatureFlagTypeExtentionMethods.IsFeatureFlagEnabled(FeatureFlagServiceProvider.FeatureFlagType.Is_Server_Mode_Enabled))
                         {
                             MessageDialogService.ShowError(languageManager.GetString(I18NStringKey.ServerModeFeatureErrorMessage));
-                            CloseProject(isCancel: false);
+                            CloseProject(checkIfNeedToSave: false);
                             result.status = ProjectConversionStatus.OpenCanceled;
                             return result;
                         }
@@ -518,9 +496,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
                                 languageManager.GetString(I18NStringKey.WindowTitle_Warning),
                                 languageManager.GetString(I18NStringKey.AlternateMessageBoxCancel),
                                 languageManager.GetString(I18NStringKey.ServerMode_OpenCloudVersionButton),
-                                CustomDialogIcons.Alert) != DualStateDialogResult.No)
+                                CustomDialogIcons.Alert) != DualStateDialogResult.Button2)
                         {
-                            CloseProject(isCancel: false);
+                            CloseProject(checkIfNeedToSave: false);
                             result.status = ProjectConversionStatus.OpenCanceled;
                             return result;
                         }
@@ -544,7 +522,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         if (!string.IsNullOrEmpty(countryCompatibilityResult))
                         {
                             MessageDialogService.ShowError(countryCompatibilityResult);
-                            CloseProject(isCancel: false);
+                            CloseProject(checkIfNeedToSave: false);
                             result.status = ProjectConversionStatus.OpenCanceled;
 
                             return result;
@@ -552,7 +530,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
                         if (openToken.IsCancellationRequested)
                         {
-                            CloseProject(isCancel: false);
+                            CloseProject(checkIfNeedToSave: false);
                         }
                         else
                         {
@@ -561,7 +539,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                             Log.LogInformation("Start Reloading UI");
                             // Reloaded only after conversion and every post-open handler have
                             // finished, so the UI shows the migrated data.
-                            ReloadUI();
+                            ReloadUI(isNewProject: false);
                             Log.LogInformation("End Reloading UI");
 
                             //QS-15419
@@ -709,7 +687,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
         {
             // Opens the save-with-notes dialog modally with a localized title; this method saves
             // nothing itself.
-            var dialogHandle = PrepareDialog(nameof(SaveWithNotesDialog));
+            var dialogHandle = PrepareDialog("SaveWithNotesDialog");
             ShowViewAsModalDialog(dialogHandle, languageManager.GetString(I18NStringKey.SaveWithNotesTitle));
         }
 

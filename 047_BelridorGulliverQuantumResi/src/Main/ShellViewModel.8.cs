@@ -10,12 +10,12 @@
  */
 #region [ Usings ] 
 
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Engraving;
 using Belridor.Gulliver.Infrastructure;
@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             try
             {
                 
-                PlaceFirstServicesContainer.GetBelridorConnectSaveMetaDataService()!.SetSaveMetaData(VersionOperationTypes.ExportPlaceAsFile, ApplicationViewModel.Instance.IsOlderOrLocalProject);
+                PlaceFirstServicesContainer.GetBelridorConnectSaveMetaDataService()!.SetSaveMetaData(VersionOperationTypes.ExportToFile, ApplicationViewModel.Instance.IsOlderOrLocalProject);
                 // The export handler gets the dispatcher, SaveProject and RemoveMilestone as
                 // callbacks, so saving and milestone removal run from inside the export flow.
                 PlaceFirstProjectExportHandler.Instance.ExportProject(Dispatcher,SaveProject,UploadMetaDataPreparationService.RemoveMilestone);
@@ -140,7 +140,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 // invoked off the UI thread.
                 Dispatcher.Invoke(() =>
                 {
-                    MessageDialogService.ShowError(languageManager.GetString(I18NStringKey.BelridorConnect_PlaceRequiresInternetToCreateNewProject), isNhaCompatableMessage: false);
+                    MessageDialogService.ShowError(languageManager.GetString(I18NStringKey.BelridorConnect_PlaceRequiresInternetToCreateNewProject));
                 });
                 CreateOrOpenProjectDialogCancelled();
             }
@@ -170,7 +170,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             FileOperationInProgress = false;
             Singleton<ProductTypeController>.Instance.SetProductType((ProductType)args.Data);
             ProjectStatusFlags.GetInstance.SetRecoveryNotNeeded();
-            CreateNewProjectAndDisableAutoSave();
+            CreateNewProjectAndDisableAutoSave(isCreatedFromMyProjects: false);
         }
 
         /// <summary>
@@ -379,7 +379,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         { "Project Mode", ApplicationViewModel.Instance.IsInPlaceFirstMode? "PlaceFirst":"FileBased" }
                     });
 
-                TearDownUI();
+                TearDownUI(false);
 
                 // Releases this instance's claim on the project file so other instances may open
                 // it; the load-in-progress notification is hidden in case the close interrupted a
@@ -446,7 +446,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     // The privacy notice preference is set to false and saved globally when it
                     // exists, unless the first-run dialog is open, so the notice does not appear
                     // again.
-                    if (Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.ShowPrivacyNoticeDialog) && !DialogService.IsFirstDialogOpened)
+                    if (Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.ShowPrivacyNoticeDialog) && !Belridor.Gulliver.UIFramework.WpfCore.Services.DialogService.IsFirstDialogOpened)
                     {
                         Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShowPrivacyNoticeDialog, ReferenceInfo.PreferenceTypes.User, false);
                         Singleton<PreferenceManager>.Instance.SaveGlobalPreferences();
@@ -535,7 +535,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                           languageManager.GetString(I18NStringKey.UpdateAndClose),
                           languageManager.GetString(I18NStringKey.Cancel),
                           languageManager.GetString(I18NStringKey.MultipleInstanceInstallingInfo),
-                          CustomDialogIcons.Information) == DualStateDialogResult.Right)
+                          CustomDialogIcons.Information) == DualStateDialogResult.Button2)
                     {
                         return false;
                     }

@@ -39,8 +39,8 @@ using Reports;
 using Microsoft.Extensions.Logging;
 using VisualIdManager = Infrastructure.I18N.VisualIdManager;
 using Belridor.Gulliver.QuantumResi.Quotes;
-using static Belridor.Gulliver.Infrastructure.I18N.UIStrings;
 using static Belridor.Gulliver.FeatureFlagServiceProvider.FeatureFlagUtilities;
+using static Belridor.Gulliver.QuantumResi.UIStrings;
 
 /// <summary>
 /// Represents the ViewModel for the shell, the main window containing the
@@ -91,7 +91,7 @@ public partial class ShellViewModel : UIFramework.WpfCore.ViewModelBase, ISuppor
         {
             // The condition above covers both false and null, so an unknown answer gets the same
             // no-access dialog as a refusal.
-            MessageDialogService.ShowDialogBoxOnActiveWindow(VisualIdManager.GetManager().GetString(ID10_CREATE_QUOTE_NO_ACCESS), VisualIdManager.GetManager().GetString(ID10_CANT_CREATE_QUOTE), CustomDialogButtons.OK);
+            MessageDialogService.ShowDialogBoxOnActiveWindow(VisualIdManager.GetManager().GetString(ID10_CREATE_QUOTE_NO_ACCESS), VisualIdManager.GetManager().GetString(ID10_CANT_CREATE_QUOTE), CustomDialogButtons.OK, CustomDialogIcons.Information);
         }
         return canCreateQuote;
     }
@@ -307,7 +307,7 @@ public partial class ShellViewModel : UIFramework.WpfCore.ViewModelBase, ISuppor
         if (ApplicationViewModel.Instance.IsInPlaceFirstMode && result[0] is bool refreshPlacesScreen && refreshPlacesScreen == false)
         {
             Log.LogInformation("Place-First | Saving file after new project creation");
-            SaveProject(useSaveAs: false);
+            SaveProject(isAsync: false);
         }
     }
     #endregion
@@ -467,7 +467,7 @@ public partial class ShellViewModel : UIFramework.WpfCore.ViewModelBase, ISuppor
     #endregion
 
     #region ----Show Keypad Link Window
-    [ValidProductTypes(ProductTypes = new[] { ProductType.HWQS, ProductType.QSX, ProductType.QSS })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.Hwqs, ProductType.QSX, ProductType.QSS })]
     public ICommand ShowWhereProgrammedWindowCommand { get; private set; }
 
     private void ShowWhereProgrammedWindow(object commandArgs)
@@ -484,7 +484,7 @@ public partial class ShellViewModel : UIFramework.WpfCore.ViewModelBase, ISuppor
 
     #region ---- Show Dimmer Verify Low End Window ----
 
-    [ValidProductTypes(ProductTypes = new[] { ProductType.HWQS, ProductType.QSS })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.Hwqs, ProductType.QSS })]
     public ICommand ShowVerifyDimmerLowEndWindowCommand { get; private set; }
 
     private void ShowVerifyDimmerLowEndWindow(object commandArgs)
@@ -546,7 +546,7 @@ public partial class ShellViewModel : UIFramework.WpfCore.ViewModelBase, ISuppor
             return;
         }
 
-        var result = MessageDialogService.ShowYesNo(languageManager.GetString((I18NStringKey)clearMruConfirmationMessage));
+        var result = MessageDialogService.ShowYesNo(languageManager.GetString((I18NStringKey)clearMruConfirmationMessage), CustomDialogIcons.Question);
         // Clearing happens only when the dialog returns Second; any other answer keeps the list.
         if (result == CustomDialogResults.Second)
         {

@@ -38,6 +38,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
     [BelridorLogging]
     public partial class ShellViewModel : ViewModelBase, ISupportFileConsumer
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Gets the CRUD menu items.
         /// </summary>

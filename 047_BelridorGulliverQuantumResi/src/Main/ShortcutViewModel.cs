@@ -9,20 +9,12 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreModel.DomainObjectExceptions;
-using Belridor.Gulliver.CoreModel.DomainObjectExceptions.Types;
-using Belridor.Gulliver.DomainObjects.TelsaTra;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.ModelViews.ViewModel.Presales;
-using Belridor.Gulliver.ModelViews.Xml;
-using Belridor.Gulliver.ProjectManagement;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.ModalDialog;
-using Belridor.PCDesigner.DatabaseAccessServices.IntegrationService;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json.Linq;
 using System;

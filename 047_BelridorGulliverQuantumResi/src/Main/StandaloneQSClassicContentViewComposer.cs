@@ -2,8 +2,6 @@
  * Builds the standalone QS work area from a design composer supplied by the caller, rather than
  * from the standard tab set. It adds two integration pop-ups and supplies its own content view.
  */
-using Belridor.Gulliver.Common.Composition;
-using Belridor.Gulliver.Common.ViewModel;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;

@@ -6,7 +6,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Microsoft.Practices.Unity;
+using Unity;
 
 
 namespace Belridor.Gulliver.QuantumResi.Main

@@ -5,9 +5,7 @@
  */
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.QuantumResi.DomainObjects;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Settings;
 using System.Windows;
 using System.Windows.Controls;
 namespace Belridor.Gulliver.QuantumResi.Main

@@ -462,7 +462,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     return languageManager.GetString(I18NStringKey.STR_33296);
                 case ProductType.QsWireless:
                     return languageManager.GetString(I18NStringKey.STR_37847);
-                case ProductType.Ra3:
+                case ProductType.RA3:
                     return languageManager.GetString(I18NStringKey.STR_12498);
                 case ProductType.BelridorHomebaseWireless:
                     return languageManager.GetString(I18NStringKey.STR_36441);
@@ -624,7 +624,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 canCreateSupportFile = MessageDialogService.ShowContinueCancel(
                     languageManager.GetString(I18NStringKey.STR_29784),
                     languageManager.GetString(I18NStringKey.STR_397),
-                    CustomDialogProminentButton.PrimaryButton,
+                    CustomDialogProminentButton.Primary,
                     CustomDialogIcons.Warning) != CustomDialogResults.Cancel;
                 effectiveIncludeProcessorLogs = false;
             }
@@ -687,7 +687,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             }
 
             var dialogResult = FolderBrowserService.ShowDialog();
-            if (dialogResult == FolderBrowserCustomDialogResults.Ok)
+            if (dialogResult == FolderBrowserCustomDialogResults.OK)
             {
                 // Cleared before the copy, so a copy that throws leaves it false and the close
                 // prompt still warns.

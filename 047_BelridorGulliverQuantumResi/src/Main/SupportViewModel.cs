@@ -102,7 +102,7 @@ public class SupportViewModel : ViewModelBase
 
 	public string EmailLink
 	{
-		get => QuantumResiUtilities.GetSupportEmailAddress(includePrefix: false);
+		get => QuantumResiUtilities.GetSupportEmailAddress(includeMailtoPrefix: false);
 	}
 
 	public bool ProjectExists
@@ -266,7 +266,7 @@ public class SupportViewModel : ViewModelBase
 		// With the summary collapsed the field is null and the clipboard is left untouched.
 		if (this.RemoteServicesSummaryInfo != null)
 		{
-			Clipboard.SetText(this.RemoteServicesSummaryInfo.SummaryText);
+			System.Windows.Clipboard.SetText(this.RemoteServicesSummaryInfo.SummaryText);
 		}
 	}
 
@@ -324,7 +324,7 @@ public class SupportViewModel : ViewModelBase
 		// ProjectExists unchanged.
 		this.SubscribeToUICommunicationEvent(this.OnProjectClosed, UICommunicationType.CloseProject, ((args) => args.UIContext == UIContext.Application));
 		this.SubscribeToUICommunicationEvent(this.OnOpenSupportDialog, UICommunicationType.OpenSupportDialog);
-		this.SubscribeToUICommunicationEvent(this.OnResetSupportToolConfiguration, UICommunicationType.ResetSupportToolConfiguration, isStronglyReferenced: true);
+		this.SubscribeToUICommunicationEvent(this.OnResetSupportToolConfiguration, UICommunicationType.ResetSupportToolConfiguration);
 	}
 
 	private void OnProjectLoaded(UIEventArgs eventArgs)
@@ -375,7 +375,7 @@ public class SupportViewModel : ViewModelBase
 	{
 		// Collapsing first drops the fetched summary before the popup closes.
 		this.IsRemoteServicesSummaryExpanded = false;
-		this.ClosePopupView(nameof(Belridor.Gulliver.QuantumResi.Main.SupportDialog));
+		this.ClosePopupView("SupportDialog");
 	}
 
 	private void ShowShowSupportCommunityLinkCommand(object commandArgs)
@@ -385,15 +385,15 @@ public class SupportViewModel : ViewModelBase
 
 	private void OpenEmailWindow(object obj)
 	{
-		QuantumResiUtilities.StartProcessWithURL(QuantumResiUtilities.GetSupportEmailAddress(includePrefix: true));
+		QuantumResiUtilities.StartProcessWithURL(QuantumResiUtilities.GetSupportEmailAddress(includeMailtoPrefix: true));
 	}
 
 	private void ShowSupportFileDialog(object commandArgs)
 	{
 		// Closes the support popup before the file dialog. The OpenSupportFileDialog event is
 		// published after the dialog is prepared and before it is shown.
-		this.ClosePopupView(nameof(SupportDialog));
-		var supportFileDialog = this.PrepareDialog(nameof(SupportFileDialog));
+		this.ClosePopupView("SupportDialog");
+		var supportFileDialog = this.PrepareDialog("SupportFileDialog");
 		
 		this.EventMessenger.PublishUICommunicationEvent(new UICommunicationEventArgs(this.UIContext, UICommunicationType.OpenSupportFileDialog));
 		this.ShowViewAsModelessDialog(supportFileDialog, languageManager.GetString(I18NStringKey.ResourceString_8855_SupportFileCaption));
@@ -519,7 +519,7 @@ public class SupportViewModel : ViewModelBase
 		this.IsLoggingInProgress = true;
 		var proceed = true;
 
-		var response = await Task.Run(() => ProjectModelView.GetInstance.DomainModelView.GetProcessorResponseState(ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection.SelectMany(x => x.ProcessorModelViewCollection).ToList(), useLeapResponseTimeout: true)); 
+		var response = await Task.Run(() => ProjectModelView.GetInstance.DomainModelView.GetProcessorResponseState(ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection.SelectMany(x => x.ProcessorModelViewCollection).ToList(), verifyLeapResponseState: true)); 
 		var processorResponseState = response.ProcessorResponseStateEnum;
 
 		// If every processor is silent, it stops with an error. If some are silent, it asks the
@@ -534,7 +534,7 @@ public class SupportViewModel : ViewModelBase
 				}
 			case DeviceResponseStateEnum.ProcessorProjectSomeNotResponding:
 				{
-					proceed = this.MessageDialogService.ShowOkCancel(VisualIdManager.GetManager().GetString(I18NStringKey.String_0030_VirtualDevices_ConfirmationMessage)) != CustomDialogResults.Cancel;
+					proceed = this.MessageDialogService.ShowOkCancel(VisualIdManager.GetManager().GetString(I18NStringKey.String_0030_VirtualDevices_ConfirmationMessage), CustomDialogIcons.Question) != CustomDialogResults.Cancel;
 					break;
 				}
 		}

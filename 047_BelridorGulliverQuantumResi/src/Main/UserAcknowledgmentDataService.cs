@@ -21,6 +21,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
 	[BelridorLogging]
 	public class UserAcknowledgmentDataService : IUserAcknowledgmentDataService
 	{
+		private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+		private class LogT { }
+
 		private const string userAcknowledgmentFileName = "UserAcknowledgementData.json";
 		private readonly string userAcknowledgmentDataFilePath;
 

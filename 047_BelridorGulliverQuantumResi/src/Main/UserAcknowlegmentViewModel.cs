@@ -22,6 +22,9 @@ namespace Belridor.Gulliver.QuantumResi.Main
 	[BelridorLogging]
 	public class UserAcknowlegmentViewModel : ViewModelBase
 	{
+		private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+		private class LogT { }
+
 		#region Public Properties
 		public ICommand SaveAndContinueCommand { get; private set; }
 		public ICommand OpenAgreementDocumentCommand { get; private set; }

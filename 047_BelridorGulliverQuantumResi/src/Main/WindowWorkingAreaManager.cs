@@ -52,10 +52,10 @@ namespace Belridor.Gulliver.QuantumResi.Main
 		private static MINMAXINFO AdjustWorkingAreaForAutoHide(IntPtr monitorContainingApplication, MINMAXINFO mmi)
 		{
 			// Find taskbar window
-			IntPtr taskbarWindow = NativeMethods.FindWindow("Shell_TrayWnd", null);
+			IntPtr taskbarWindow = UtilityFunctions.FindWindow("Shell_TrayWnd", null);
 
 			// Find monitor that contains taskbar window
-			IntPtr monitorContainingTaskbar = NativeMethods.MonitorFromWindow(taskbarWindow, MONITOR_DEFAULTTONEAREST);
+			IntPtr monitorContainingTaskbar = UtilityFunctions.MonitorFromWindow(taskbarWindow, MONITOR_DEFAULTTONEAREST);
 
 			if (monitorContainingApplication.Equals(monitorContainingTaskbar) == false)
 			{
@@ -72,13 +72,13 @@ namespace Belridor.Gulliver.QuantumResi.Main
 			taskbarData.hWnd = taskbarWindow;
 
 			// Populate the structure using the Shell API
-			NativeMethods.SHAppBarMessage((int)ABMsg.ABM_GETTASKBARPOS, ref taskbarData);
+			UtilityFunctions.SHAppBarMessage((int)ABMsg.ABM_GETTASKBARPOS, ref taskbarData);
 
 			// Get screen edge the taskbar is docked on
 			int edge = GetEdge(taskbarData.rc);
 
 			// Get state of auto-hide for this taskbar
-			bool autoHide = Convert.ToBoolean(NativeMethods.SHAppBarMessage((int)ABMsg.ABM_GETSTATE, ref taskbarData));
+			bool autoHide = Convert.ToBoolean(UtilityFunctions.SHAppBarMessage((int)ABMsg.ABM_GETSTATE, ref taskbarData));
 
 			if (autoHide == false)
 			{
@@ -92,27 +92,27 @@ namespace Belridor.Gulliver.QuantumResi.Main
 			switch (edge)
 			{
 				// Left
-				case (int)Screenedge.ABE_LEFT:
+				case (int)ABEdge.ABE_LEFT:
 					mmi.ptMaxPosition.x += 2;
 					mmi.ptMaxTrackSize.x -= 2;
 					mmi.ptMaxSize.x -= 2;
 					break;
 				
 				// Right
-				case (int)Screenedge.ABE_RIGHT:
+				case (int)ABEdge.ABE_RIGHT:
 					mmi.ptMaxSize.x -= 2;
 					mmi.ptMaxTrackSize.x -= 2;
 					break;
 				
 				// Top
-				case (int)Screenedge.ABE_TOP:
+				case (int)ABEdge.ABE_TOP:
 					mmi.ptMaxPosition.y += 2;
 					mmi.ptMaxTrackSize.y -= 2;
 					mmi.ptMaxSize.y -= 2;
 					break;
 
 				// Bottom
-				case (int)Screenedge.ABE_BOTTOM:
+				case (int)ABEdge.ABE_BOTTOM:
 					mmi.ptMaxSize.y -= 2;
 					mmi.ptMaxTrackSize.y -= 2;
 					break;
@@ -137,19 +137,19 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
 			if (rc.top == rc.left && rc.bottom > rc.right)
 			{
-				uEdge = (int)Screenedge.ABE_LEFT;
+				uEdge = (int)ABEdge.ABE_LEFT;
 			}
 			else if (rc.top == rc.left && rc.bottom < rc.right)
 			{
-				uEdge = (int)Screenedge.ABE_TOP;
+				uEdge = (int)ABEdge.ABE_TOP;
 			}
 			else if (rc.top > rc.left)
 			{
-				uEdge = (int)Screenedge.ABE_BOTTOM;
+				uEdge = (int)ABEdge.ABE_BOTTOM;
 			}
 			else
 			{
-				uEdge = (int)Screenedge.ABE_RIGHT;
+				uEdge = (int)ABEdge.ABE_RIGHT;
 			}
 
 			return uEdge;
@@ -190,12 +190,12 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
 			// Adjust the maximized size and position to fit the work area of the correct monitor
 			
-			IntPtr monitor = NativeMethods.MonitorFromWindow(hwnd, MONITOR_DEFAULTTONEAREST);
+			IntPtr monitor = UtilityFunctions.MonitorFromWindow(hwnd, MONITOR_DEFAULTTONEAREST);
 
 			if (monitor != IntPtr.Zero)
 			{
 				var monitorData = new MONITORINFO();
-				NativeMethods.GetMonitorInfo(monitor, monitorData);
+				UtilityFunctions.GetMonitorInfo(monitor, monitorData);
 				RECT rcWorkArea = monitorData.rcWork;
 				RECT rcMonitorArea = monitorData.rcMonitor;
 

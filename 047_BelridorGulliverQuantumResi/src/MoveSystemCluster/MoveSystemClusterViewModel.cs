@@ -407,7 +407,7 @@ namespace Belridor.Gulliver.QuantumResi.MoveSystemCluster
 
         {
 
-            var eventArgs = new UICommunicationEventArgs(UICommunicationType.SaveProject, VersionOperationTypes.OnMoveSystem);
+            var eventArgs = new UICommunicationEventArgs(UICommunicationType.SaveProject, VersionOperationTypes.MoveSystemCluster);
 
             EventMessenger.PublishUICommunicationEvent(eventArgs);
 

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using Belridor.Gulliver.CoreInfrastructure.ErrorHandling;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Microsoft.Extensions.Logging;
 using Org.BouncyCastle.Asn1;
@@ -21,6 +20,7 @@ namespace Belridor.Gulliver.QuantumResi.NetworkDiagnostics
     public static partial class CertificateChainDiagnostics
     {
         private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         /// <summary>
         /// Standard X.509 extension identifiers, used as lookup keys into the certificate's

@@ -24,6 +24,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.QuantumResi.Common;
 using Microsoft.Extensions.Logging;
 using Microsoft.Practices.Composite;
+using Clipboard = System.Windows.Clipboard;
 
 namespace Belridor.Gulliver.QuantumResi.NetworkDiagnostics;
 

@@ -4,7 +4,6 @@
  * refresh tab access.
  */
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.UserControlManager;
 using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.QuantumResi.NetworkDiagnostics;

@@ -37,8 +37,8 @@ public sealed class ProcessorDiscovererDiscovery : INetworkDiagnosticsDiscovery
         // A device is reported only when its text records hold both a serial number and an address
         // that parses as an IP address. Any other device is dropped without notice.
         if (e is DeviceDiscoveryEventArgs deviceArgs
-            && deviceArgs.TextRecords.TryGetValue(TxtRecordFields.SerialNumber, out string? serialNumber)
-            && deviceArgs.TextRecords.TryGetValue(TxtRecordFields.NWKAdv, out string? ipAddress)
+            && deviceArgs.TextRecords.TryGetValue(TxtRecordFields.SERNUM, out string? serialNumber)
+            && deviceArgs.TextRecords.TryGetValue(TxtRecordFields.IPADDRESS, out string? ipAddress)
             && IPAddress.TryParse(ipAddress, out IPAddress? parsedAddress))
         {
             onProcessorFound?.Invoke(serialNumber, parsedAddress);

@@ -28,6 +28,7 @@ using System.Windows.Threading;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;
+using Clipboard = System.Windows.Clipboard;
 
 namespace Belridor.Gulliver.QuantumResi.NetworkDiagnostics;
 

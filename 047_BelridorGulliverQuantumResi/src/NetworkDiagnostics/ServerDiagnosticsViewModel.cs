@@ -28,6 +28,7 @@ using Belridor.PCDesigner.OnPremSupport;
 using Microsoft.Extensions.Logging;
 using Microsoft.Practices.Composite;
 using Newtonsoft.Json;
+using Clipboard = System.Windows.Clipboard;
 
 namespace Belridor.Gulliver.QuantumResi.NetworkDiagnostics
 {
@@ -338,11 +339,11 @@ namespace Belridor.Gulliver.QuantumResi.NetworkDiagnostics
             }
 
             ServerDiagnosticsCheckResults.AddRange(records);
-            // Only a failed row makes the verdict HasFail, so rows that were not checked count
-            // toward AllPass. For example, three passes and one not-checked row give AllPass.
+            // Only a failed row makes the verdict FailuresDetected, so rows that were not checked count
+            // toward AllPassed. For example, three passes and one not-checked row give AllPassed.
             OverallResult = records.Any(record => record.StatusKind == "fail")
-                ? NetworkDiagnosticsRunResult.HasFail
-                : NetworkDiagnosticsRunResult.AllPass;
+                ? NetworkDiagnosticsRunResult.FailuresDetected
+                : NetworkDiagnosticsRunResult.AllPassed;
             LogDesignerToServerNetworkDiagnosticResults(records);
         }
 

@@ -16,6 +16,7 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.TelsaTra;
+using AreaType = Belridor.Gulliver.TelsaTra.AreaType;
 
 namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
 {
@@ -44,7 +45,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
             if (cloudAreaDataFilter.IsIncluded(area, filterDtos?.AreaFilters))
             {
                 // When no filters are given, grouping defaults to GroupBySheet.
-                flattenedAreaDto = this.CreateAreaComponent(area, false, filterDtos?.GroupBy ?? ReportGroupBy.GroupBySheet);
+                flattenedAreaDto = this.CreateAreaComponent(area, false, filterDtos?.GroupBy ?? ReportGroupBy.Sheet);
 
                 bool isLeafAreaWithoutProducts = false;
 
@@ -80,7 +81,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                 {
                     // The wrapper has a null Id and IsDependentProduct set, so the mapping update
                     // skips it; if the root is a sheet it also consumes a section number.
-                    var sectionRootAreaDto = this.CreateAreaComponent(area, true, ReportGroupBy.GroupBySheet);
+                    var sectionRootAreaDto = this.CreateAreaComponent(area, true, ReportGroupBy.Sheet);
                     sectionRootAreaDto.DesignAreas = new List<DesignAreaDto> { flattenedAreaDto };
                     areaDtos.Add(sectionRootAreaDto);
 
@@ -140,7 +141,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
             {
                 Name = area.Name,
                 Id = isDependantProduct ? null : area.GetCloudSyncableObjectDetails().CloudObjectId,
-                AreaType = AreaType.Area,
+                AreaType = AreaType.Room,
                 SortOrder = area.SortOrder,
                 MetaData = new SyncableDtoMetaData
                 {
@@ -153,41 +154,41 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
             // all others keep AreaType.Area and their own SortOrder.
             switch (groupBy)
             {
-                case ReportGroupBy.GroupBySection:
+                case ReportGroupBy.Project:
                     if (area.IsRoot)
                     {
-                        areaDto.AreaType = AreaType.Section;
+                        areaDto.AreaType = AreaType.Floor;
                         areaDto.SortOrder = this.sectionSortOrder++;
                     }
                     break;
 
-                case ReportGroupBy.GroupByFloor:
+                case ReportGroupBy.Floor:
                     if (area.IsFloor())
                     {
-                        areaDto.AreaType = AreaType.Section;
+                        areaDto.AreaType = AreaType.Floor;
                         areaDto.SortOrder = this.sectionSortOrder++;
                     }
                     break;
 
-                case ReportGroupBy.GroupByArea:
+                case ReportGroupBy.Area:
                     if (area.IsLeaf)
                     {
                         // Example: a leaf whose path below the root is A, separator, B is named
                         // "A\B"; template areas also get the localized unit-count suffix.
                         areaDto.Name = area.Path.FullPathWithoutRootArea.Replace(PathProvider.Separator, "\\") +
                                        (area.IsTemplateArea ? " " + this.languageManager.GetString(I18NStringKey.TemplateAreaWithUniteCount, area.MultiplierCount) : string.Empty);
-                        areaDto.AreaType = AreaType.Section;
+                        areaDto.AreaType = AreaType.Floor;
                         areaDto.SortOrder = this.sectionSortOrder++;
                     }
                     break;
 
-                case ReportGroupBy.GroupBySheet:
+                case ReportGroupBy.Sheet:
                     if (area.IsSheet())
                     {
                         // Sheet sections are named after their parent and the sheet, joined by a
                         // backslash.
                         areaDto.Name = area.BelridorParent.Name + "\\" + area.Name;
-                        areaDto.AreaType = AreaType.Section;
+                        areaDto.AreaType = AreaType.Floor;
                         areaDto.SortOrder = this.sectionSortOrder++;
                     }
                     break;

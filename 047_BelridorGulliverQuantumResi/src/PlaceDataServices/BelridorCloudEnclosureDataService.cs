@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
             // enclosure model. Only the first device is examined. If it is not a ThirdPartyDevice
             // or has no model info id, no row is added here, though the associated line item, ELCD
             // and panel id steps below still run.
-            if (enclosure.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.ThirdPartyHVAC)
+            if (enclosure.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.ThirdPartyHVACDevice)
             {
                 if (enclosure.ObservableEnclosureDevices.FirstOrDefault() is ThirdPartyDevice thirdPartyDevice)
                 {
@@ -303,7 +303,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
             {
                 instanceDtos.Add(CreatePhysicalProductInstanceDto(thirdPartyDevice,
                                  accessory.BelridorModelNumberBase,
-                                 BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.Accessory),
+                                 BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.Accessories),
                                  true,
                                  string.Empty,
                                  string.Empty,

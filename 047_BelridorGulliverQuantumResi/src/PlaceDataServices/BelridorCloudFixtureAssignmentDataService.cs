@@ -70,7 +70,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                     productCategory = BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.Fluorescent);
                     break;
                 case EcosystemEmbeddedFixture:
-                    productCategory = BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.Other);
+                    productCategory = BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.OtherEquipment);
                     break;
                 case LSIFixture:
                     productCategory = BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.Lighting);
@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                 ledClassicFixture.LedClassicFixtureInfo.ControlOption == LedClassicFixtureControlOptions.Pulse)
             {
                 AvailableOptionalModelInfo availableOptionWithDriver = ledClassicFixture.ModelInfo.AvailableOptionalModelInfoList
-                                                                                    .FirstOrDefault(a => a.AvailableOptionalModelType == AvailableOptionalModelType.SilvusDriver);
+                                                                                    .FirstOrDefault(a => a.AvailableOptionalModelType == AvailableOptionalModelType.SilvusFixtureLEDLightingController);
 
                 if (availableOptionWithDriver != null)
                 {

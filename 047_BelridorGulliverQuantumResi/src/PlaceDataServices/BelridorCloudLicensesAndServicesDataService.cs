@@ -22,7 +22,7 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.QuantumResi.Quotes.QTT;
 using CollectionExtensions = Belridor.Gulliver.CoreInfrastructure.CollectionExtensions;
-using ProductDetailsHelper = Belridor.Gulliver.BelteVan.ProductDetailsHelper;
+using ProductDetailsHelper = Belridor.Gulliver.QuantumResi.PlaceDataServices.ProductDetailsHelper;
 
 
 namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
@@ -263,7 +263,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                                                     FirstOrDefault(startupInfo => startupInfo.PrewireIncluded == isOnsitePrewireSelected &&
                                                                                   startupInfo.RemotePrewireIncluded == isRemotePrewireSelected &&
                                                                                   startupInfo.TrainingIncluded == isTrainingPackageSelected &&
-                                                                                  startupInfo.ModelInfo.ToolboxPlatformTypes.HasFlag(ToolboxPlatformTypes.QuantumSystem))?.ModelInfo;
+                                                                                  startupInfo.ModelInfo.ToolboxPlatformTypes.HasFlag(ToolboxPlatformTypes.Quantum))?.ModelInfo;
 
                 if (activeQuantumStartupInfo != null)
                 {
@@ -285,7 +285,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                                                     FirstOrDefault(startupInfo => startupInfo.PrewireIncluded == isOnsitePrewireSelected &&
                                                                                   startupInfo.RemotePrewireIncluded == isRemotePrewireSelected &&
                                                                                   startupInfo.TrainingIncluded == isTrainingPackageSelected &&
-                                                                                  startupInfo.ModelInfo.ToolboxPlatformTypes.HasFlag(ToolboxPlatformTypes.ATHENA))?.ModelInfo;
+                                                                                  startupInfo.ModelInfo.ToolboxPlatformTypes.HasFlag(ToolboxPlatformTypes.Athena))?.ModelInfo;
 
                 if (activeAthenaStartupInfo != null)
                 {
@@ -389,7 +389,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                     listToReturn.AddRange(CreateNonPhysicalProductDto(serviceInfo.ModelInfo, ReportUtilities.GetAddOnServiceQuantity(serviceInfo)));
 
                     //Adding prewire related services based value
-                    if (serviceInfo.AddOnServiceType == AddOnServiceType.Prewire)
+                    if (serviceInfo.AddOnServiceType == AddOnServiceType.PreWire)
                     {
                         // A chosen prewire service may pull in the country's first on-site service
                         // as one extra DTO, when ReportUtilities reports the prewire visit as
@@ -414,7 +414,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
 
             // With a custom plan the base plan, extended coverage and SMA items are all skipped,
             // but the maintenance items added after this block still run.
-            if (project.MaintenanceAndServicePlanType != MaintenanceAndServicePlanType.CustomMaintenanceAndServicePlan)
+            if (project.MaintenanceAndServicePlanType != MaintenanceAndServicePlanType.Custom)
             {
                 //Service plan
                 servicePlanAndDurationInfo = ReportUtilities.GetBaseMaintenanceAndServicePlanModelInfo(project);
@@ -835,7 +835,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                 // Replaces each '$' in the raw base model number of model info 5204 with the
                 // period, so a period of 3 turns every '$' into '3'; the resulting string bypasses
                 // the culture-aware overload and is filed under Others.
-                listToReturn.Add(CreateNonPhysicalProductDto(athenaDashboardModelInfo.BelridorModelNumberBase.Replace("$", quantity.ToString()), ReportControlCategoryTypeOptions.Others.GetValueString()));
+                listToReturn.Add(CreateNonPhysicalProductDto(athenaDashboardModelInfo.BelridorModelNumberBase.Replace("$", quantity.ToString()), ReportControlCategoryTypeOptions.OtherEquipment.GetValueString()));
             }
             return listToReturn;
         }

@@ -43,7 +43,7 @@ public class BelridorCloudLineItemDataService : PhysicalProductDataServiceBase
     {
         var instanceDtos = new List<PhysicalProductInstanceDto>();
         // Every entry this service builds shares this one category string.
-        var productCategory = ModelInfo.ReportControlCategoryTypeOptions.LegacyDevices.GetValueString();
+        var productCategory = ReportControlCategoryTypeOptions.LegacyDevices.GetValueString();
 
         if (lineItem!.LineItemPropertiesType == LineItemPropertiesType.BasicLineItemProperties)
         {
@@ -85,7 +85,7 @@ public class BelridorCloudLineItemDataService : PhysicalProductDataServiceBase
             }
             else
             {
-                instanceDtos.Add(this.CreatePhysicalProductInstanceDto(lineItem, lineItem.GetModelNumber(), productCategory, false, string.Empty, string.Empty, false));
+                instanceDtos.Add(this.CreatePhysicalProductInstanceDto(lineItem, DomainUtilityFunctions.GetModelNumber(lineItem), productCategory, false, string.Empty, string.Empty, false));
             }
         }
         else

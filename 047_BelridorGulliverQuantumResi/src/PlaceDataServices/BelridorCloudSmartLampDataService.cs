@@ -44,7 +44,7 @@ public class BelridorCloudSmartLampDataService : PhysicalProductDataServiceBase
 
         // The category text is localized with the report culture, so an entry matches only if its
         // category was produced in that same culture.
-        var productCategory = ModelInfo.ReportControlCategoryTypeOptions.SmartLampWithEdisonBase.GetDescription(ReportUtilities.ReportCultureInfo);
+        var productCategory = ReportControlCategoryTypeOptions.SmartLampWithEdisonBase.GetDescription(ReportUtilities.ReportCultureInfo);
 
         // Only the first matching entry is rewritten. If none matches, the entries are returned
         // unchanged.

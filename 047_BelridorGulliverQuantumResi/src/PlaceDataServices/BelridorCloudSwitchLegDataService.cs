@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
         private void AddELCD(List<PhysicalProductInstanceDto> physicalProductInstanceDtos, SwitchLeg switchLeg) {
             if (DomainObjectUtilities.IsELCDVisibleFor(switchLeg)) {
                 physicalProductInstanceDtos.Add(CreatePhysicalProductInstanceDto(switchLeg, switchLeg.ELCDModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo),
-                    BelridorEnum.GetValueString(ModelInfo.ReportControlCategoryTypeOptions.SXB), true));
+                    BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.SXB), true));
             }
         }
         private void AddPowerModulesForSwitchLegController(List<PhysicalProductInstanceDto> physicalProductInstanceDtos, SwitchLeg switchLeg) {
@@ -67,13 +67,13 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                 SwitchLegController switchLegController = switchLeg.SwitchLegControllerAssignedTo;
                 // A QS booster interface adds exactly one entry, under QProcessorExpansionModule,
                 // whatever PowerBoosterChainCount is.
-                if (switchLegController.PowerBoosterModelInfo.LoadInterfaceInfo.InterfaceType == ModelInfo.InterfaceType.QS) {
+                if (switchLegController.PowerBoosterModelInfo.LoadInterfaceInfo.InterfaceType == InterfaceType.QS) {
                     physicalProductInstanceDtos.Add(CreatePhysicalProductInstanceDto(switchLeg, switchLegController.PowerBoosterModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo),
-                       BelridorEnum.GetValueString(ModelInfo.ReportControlCategoryTypeOptions.QProcessorExpansionModule), true));
+                       BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.QProcessorExpansionModule), true));
                 }
                 //Don't need to add inPanels to the BOM.
                 else if (!switchLegController.PowerBoosterModelInfo.LoadInterfaceInfo.InterfaceType.IsContainedInPanel()) {
-                    String productCategory = BelridorEnum.GetValueString(ModelInfo.ReportControlCategoryTypeOptions.SXB);
+                    String productCategory = BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.SXB);
                     // Each booster in the chain adds either every optional model, looked up by id
                     // through ModelInfoController, or the booster model itself when it has no
                     // options. For example, a chain count of 2 with three options gives 6 entries,
@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                     if (oblaniaCable.OblaniaCableInfo != null && oblaniaCable.OblaniaCableInfo.CableLength > 0) {
                         physicalProductInstanceDtos.Add(CreatePhysicalProductInstanceDto(switchLeg,
                             oblaniaCable.OblaniaCableInfo.ModelInfo.GetBelridorModelNumberWithColor(oblaniaCable.OblaniaCableInfo.CableColor.Abbreviation),
-                            BelridorEnum.GetValueString(ModelInfo.ReportControlCategoryTypeOptions.KCB), true));
+                            BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.KCB), true));
                     }
                 }
             }
@@ -160,7 +160,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                                 else
                                 {
                                     physicalProductInstanceDtos.Add(CreatePhysicalProductInstanceDto(switchLeg, fixtureAssignment.AssignedFixture.BallastInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo),
-                                        BelridorEnum.GetValueString(ModelInfo.ReportControlCategoryTypeOptions.BallastKit), true));
+                                        BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.BallastKit), true));
                                 }
                             }
                         }
@@ -182,26 +182,26 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                     // A non-QS enclosure interface adds each optional model as a BallastKit entry,
                     // or the interface model itself under SXB when it has no options. A QS
                     // interface adds the interface under QProcessorExpansionModule.
-                    if (ballastModelInfo.EnclosureDeviceInfo.InterfaceTypeForEnclosure != ModelInfo.InterfaceType.QS)
+                    if (ballastModelInfo.EnclosureDeviceInfo.InterfaceTypeForEnclosure != InterfaceType.QS)
                     {
                         if (ballastModelInfo.AllAvailableOptionalModelInfoList.Count > 0)
                         {
                             ballastModelInfo.AllAvailableOptionalModelInfoList.ToList().ForEach(availableOption => {
                                 ModelInfo availableOptionModelInfo = ModelInfoController.GetController().GetModelInfo(availableOption.AvailableOptionalModelInfoId);
                                 physicalProductInstanceDtos.Add(CreatePhysicalProductInstanceDto(switchLeg, availableOptionModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo),
-                                    BelridorEnum.GetValueString(ModelInfo.ReportControlCategoryTypeOptions.BallastKit), true));
+                                    BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.BallastKit), true));
                             });
                         }
                         else
                         {
                             physicalProductInstanceDtos.Add(CreatePhysicalProductInstanceDto(switchLeg, ballastModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo),
-                                BelridorEnum.GetValueString(ModelInfo.ReportControlCategoryTypeOptions.SXB), true));
+                                BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.SXB), true));
                         }
                     }
                     else
                     {
                         physicalProductInstanceDtos.Add(CreatePhysicalProductInstanceDto(switchLeg, ballastModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo),
-                            BelridorEnum.GetValueString(ModelInfo.ReportControlCategoryTypeOptions.QProcessorExpansionModule), true));
+                            BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.QProcessorExpansionModule), true));
                     }
                 }
             }
@@ -217,7 +217,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
                 for (int i = 0; i < quantity; i++)
                 {
                     physicalProductInstanceDtos.Add(CreatePhysicalProductInstanceDto(switchLeg, kvp.Key.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo),
-                        BelridorEnum.GetValueString(ModelInfo.ReportControlCategoryTypeOptions.BallastKit), true));
+                        BelridorEnum.GetValueString(ReportControlCategoryTypeOptions.BallastKit), true));
                 }
             }
         }

@@ -29,6 +29,9 @@ namespace Belridor.Gulliver.QuantumResi.PlaceDataServices
     [BelridorLogging]
     public class DesignOptionDataService : IDesignOptionDataService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         public async Task<DesignOptionDto> CreateDesignOptionDtoAsync(CancellationToken cancellationToken, string designOptionDescription = "", DesignOptionQuoteFilters filterDtos = null)
         {
             try

@@ -8,7 +8,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.ErrorHandling;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Container;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Interfaces;

@@ -8,6 +8,7 @@
  * local path yet, asked to pick a file to export to; the static ShouldShowSaveLocallyPopup flag
  * turns the warning off once a file has been chosen.
  */
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System.Windows;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
@@ -19,7 +20,6 @@ using Belridor.Gulliver.BelteVan;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.TelsaTra;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System.Threading.Tasks;
 using System;
 using System.Windows.Threading;
@@ -37,6 +37,9 @@ namespace Belridor.Gulliver.QuantumResi.PlaceIntegration
     [BelridorLogging]
     public class BelridorConnectSaveUIService : IBelridorConnectSaveUIService 
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// The flag is static, so building the single instance sets it to true for the whole
         /// process.
@@ -198,7 +201,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceIntegration
         {
             // Uploads without the sync callback or observer, and resets the save metadata whether
             // or not the upload succeeded.
-            var isSavedToCloud = belridorConnectSaveBackendService.SaveProject(filePath);
+            var isSavedToCloud = belridorConnectSaveBackendService.SaveProject(filePath, null, null);
             PlaceFirstServicesContainer.GetBelridorConnectSaveMetaDataService().ResetSaveMetaData();
             return isSavedToCloud;
         }

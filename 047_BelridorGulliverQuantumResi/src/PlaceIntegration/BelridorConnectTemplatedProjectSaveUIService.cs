@@ -36,6 +36,9 @@ namespace Belridor.Gulliver.QuantumResi.PlaceIntegration
     [BelridorLogging]
     public class BelridorConnectTemplatedProjectSaveUIService : IBelridorConnectTemplatedProjectSaveUIService
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Takes the application's dispatcher, which is null when no WPF application is running.
         /// The work sequencer is built from that dispatcher and later runs the name change as

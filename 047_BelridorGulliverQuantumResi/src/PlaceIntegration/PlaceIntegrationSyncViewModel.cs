@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.QuantumResi.PlaceIntegration
                 // Reads the name back from the model rather than reusing CloudEntityName, so it
                 // records whatever the Name setter kept.
                 UploadMetaDataPreparationService.NewProjectName = ProjectModelView.GetInstance.Name;
-                SetPlaceFirstSaveMetaDataIfInPlaceFirstMode(Infrastructure.DatabaseFramework.VersionOperationTypes.RenameProject);
+                SetPlaceFirstSaveMetaDataIfInPlaceFirstMode(Infrastructure.DatabaseFramework.VersionOperationTypes.RenamedProject);
             } catch (Exception ex) {
                 // Clears both names so a failed rename leaves no half-set pair behind; the logged
                 // current name may already be the cloud name if the failure came after the
@@ -116,14 +116,14 @@ namespace Belridor.Gulliver.QuantumResi.PlaceIntegration
                 if (TemplatedProjectServicesContainer.GetProjectTemplateDBService().IsTemplateDB) {
                     TemplatedProjectServicesContainer.GetProjectTemplateDBService().ResetProjectDetailsForTemplatedProject();
                 } else {
-                    PlaceIntegrationSyncHelper.Instance.ResetLocalAndCloudData();
+                    PlaceIntegrationSyncHelper.Instance.ResetLocalAndCloudData(false);
                 }
                 // The flags are cleared before the milestone is recorded, so SetSaveMetaData reads
                 // IsOlderOrLocalProject after the reset.
                 ApplicationViewModel.Instance.IsOlderVersionProjectInPlaces = false;
                 ApplicationViewModel.Instance.IsLocalProject = false;
                 Singleton<GuiNotificationService>.Instance.HideNotification(NotificationType.ProjectNotOfflineCompatible);
-                SetPlaceFirstSaveMetaDataIfInPlaceFirstMode(Infrastructure.DatabaseFramework.VersionOperationTypes.CreateNewProject);
+                SetPlaceFirstSaveMetaDataIfInPlaceFirstMode(Infrastructure.DatabaseFramework.VersionOperationTypes.Save);
             } catch (Exception ex) {
                 // Failures are only logged here, with no error dialog, and the cursor is still
                 // restored below.

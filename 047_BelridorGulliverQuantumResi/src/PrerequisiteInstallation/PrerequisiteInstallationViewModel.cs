@@ -7,6 +7,7 @@
  * dictionary is shared by the timer thread, the install task and the UI, so every status write is
  * marshalled to the application dispatcher.
  */
+using Timer = System.Timers.Timer;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -19,9 +20,11 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.PrerequisiteInstallation;
 using Belridor.Gulliver.QuantumResi.Common;
+using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
+using Utils = Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.QuantumResi.PrerequisiteInstallation
@@ -184,7 +187,7 @@ namespace Belridor.Gulliver.QuantumResi.PrerequisiteInstallation
                         {
                             if (localDBRegistryNeedsToBeInstalled)
                             {
-                                messageDialogService.ShowInformation(LanguageManager.GetString(I18NStringKey.PreRequisitesRequireSystemRestart), null, false);
+                                messageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.PreRequisitesRequireSystemRestart), null, false);
                             }
 
                             this.RestartApplication();
@@ -227,7 +230,7 @@ namespace Belridor.Gulliver.QuantumResi.PrerequisiteInstallation
                         new Action(() =>
                         {
                             messageDialogService.ShowWarning(
-                                LanguageManager.GetString(I18NStringKey.PrerequisitesRequireAdministratorProvileges));
+                                languageManager.GetString(I18NStringKey.PrerequisitesRequireAdministratorProvileges));
 
                             RestartApplicationAsAdmin();
                         }),

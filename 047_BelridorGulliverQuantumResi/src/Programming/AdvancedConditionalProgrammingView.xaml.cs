@@ -12,7 +12,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Belridor.Gulliver.QuantumResi.Common;
 
 namespace Belridor.Gulliver.QuantumResi.Programming

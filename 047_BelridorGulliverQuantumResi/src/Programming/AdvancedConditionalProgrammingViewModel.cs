@@ -10,25 +10,20 @@
  * follow one pattern: the node being worked on is put in Delete mode, and other nodes fall back to
  * Preview, for instance when the mouse leaves them.
  */
-using Belridor.Gulliver.CommonWpfControls.Programming;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Helpers;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.ModelViews.Programming;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using DaldeVo;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -577,7 +572,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 if (SelectedTrigger != null)
                 {
                     parentController = (ControlStationDeviceModelView)SelectedTrigger.GetAncestorObject(ObjectType.ControlStationDevice);
-                    if (parentController != null && parentController.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.HWIKeypad)
+                    if (parentController != null && parentController.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.HWIKeyPad)
                     {
                         CSHoldTime = ProgrammingModelView.GetHWIHoldTimes();
                     }
@@ -693,7 +688,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     {
                         new KeyValuePair<EvaluationOperator, string>(EvaluationOperator.Null, "Then"),
                         new KeyValuePair<EvaluationOperator, string>(EvaluationOperator.And, BelridorEnum.GetValueString(EvaluationOperator.And)),
-                        new KeyValuePair<EvaluationOperator, string>(EvaluationOperator.Or, BelridorEnum.GetValueString(EvaluationOperator.Or)),
+                        new KeyValuePair<EvaluationOperator, string>(EvaluationOperator.OR, BelridorEnum.GetValueString(EvaluationOperator.OR)),
                     };
                 }
 

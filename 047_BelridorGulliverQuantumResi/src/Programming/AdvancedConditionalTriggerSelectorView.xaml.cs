@@ -4,10 +4,8 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using Belridor.Gulliver.Infrastructure.Persistence.Exceptions;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.QuantumResi.Programming.Devices.AdvancedConditional;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Infrastructure.I18N;
 

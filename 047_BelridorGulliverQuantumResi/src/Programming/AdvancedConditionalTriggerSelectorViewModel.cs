@@ -12,10 +12,8 @@ using System.Collections;
 using System.Linq;
 using System.Windows.Input;
 using System.Windows.Markup;
-using Belridor.Gulliver.Infrastructure.Persistence.Exceptions;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.QuantumResi.Programming.Devices.AdvancedConditional;
 using Belridor.Gulliver.ModelViews;
 using System;
 using System.Collections.Generic;
@@ -26,6 +24,7 @@ using System.Windows.Data;
 using System.Globalization;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

@@ -423,7 +423,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 catch (PreValidationException preValidationException)
                 {
                     var message = preValidationException.Message;
-                    if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRuleBrokenErrorCodeEnum.DELETE_OCCUPANCY_GROUP_RELATION_WITH_SCHEDULED_EVENT_NOT_ALLOWED)
+                    if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.DELETE_OCCUPANCY_GROUP_RELATION_WITH_SCHEDULED_EVENT_NOT_ALLOWED)
                     {
                         // For this error code the space name is appended to the message text.
                         message += selectedRentableSpace.Name;

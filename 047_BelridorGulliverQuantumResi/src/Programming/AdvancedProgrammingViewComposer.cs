@@ -10,7 +10,6 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.Services;
 using Belridor.Gulliver.Infrastructure.Services;
 using Belridor.Gulliver.QuantumResi.Common;
  

@@ -14,7 +14,6 @@ using System.Windows.Data;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LggLogger;
 using Belridor.Gulliver.ModelViews;
 
 namespace Belridor.Gulliver.QuantumResi.Programming

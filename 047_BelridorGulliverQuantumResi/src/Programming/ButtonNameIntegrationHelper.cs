@@ -4,7 +4,6 @@
  * so callers can use them in any order. Name visibility also depends on the selected programmable
  * item. The editing check adds a model-info test for one PICO variant.
  */
-using Belridor.Gulliver.Core.Common;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 

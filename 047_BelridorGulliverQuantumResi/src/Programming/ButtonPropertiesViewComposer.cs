@@ -8,7 +8,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 {
     public class ButtonPropertiesViewComposer : ViewComposer
     {
-        public ButtonPropertiesViewComposer(ButtonPropertiesViewModel buttonPropertiesViewModel) : base(buttonPropertiesViewModel)
+        public ButtonPropertiesViewComposer(HWQSButtonPropertiesViewModel buttonPropertiesViewModel) : base(buttonPropertiesViewModel)
         {
         }
 

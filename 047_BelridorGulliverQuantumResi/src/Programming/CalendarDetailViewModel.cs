@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ObjectManagement;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -7,26 +7,13 @@
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Services.ServiceProviders;
-using Belridor.Gulliver.Infrastructure.ServicesV2.ServiceProviders;
-using Belridor.Gulliver.DomainObjects.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Microsoft.Practices.Composite.Events;
-using Belridor.Gulliver.Infrastructure.SharedScenes;
 using Belridor.Gulliver.UIFramework;
-using Belridor.Gulliver.Infrastructure.ServicesV2;
-using Belridor.Gulliver.Infrastructure.LoggingUtility;
-using Belridor.Gulliver.Infrastructure.ContainerExtensions;
-using Belridor.Gulliver.CommonServices.Logging.Aggregators;
-using Belridor.Gulliver.Infrastructure.LockFramework;
 using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.AssignableIOV2Services;
-using Belridor.Gulliver.Infrastructure.SharedScenesTemplate.Services;
-using Belridor.Gulliver.UIFramework.Controls;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.Quote.UI.Framework;
 using System.Windows.Controls.Primitives;
 using System.CodeDom;
 

@@ -14,7 +14,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
   public class CloudIntegrationDetailsViewComposer : CompositeViewComposer<CloudIntegrationDetailsView>
   {
     public CloudIntegrationDetailsViewComposer(CloudIntegrationDetailsViewModel detailviewModel,
-      CloudIntegrationTreeAndGridViewComposer presetAssignmentTreeAndGridViewComposer, PresetSelectionViewComposer presetSelectionViewComposer, HWQSButtonPropertiesViewComposer propertiesViewComposer)
+      CloudIntegrationTreeAndGridViewComposer presetAssignmentTreeAndGridViewComposer, PresetSelectionViewComposer presetSelectionViewComposer, ButtonPropertiesViewComposer propertiesViewComposer)
       : base(detailviewModel)
     {
       // These region names match the RegionName values in CloudIntegrationDetailsView.xaml, so

@@ -7,11 +7,9 @@
  */
 using System.Windows;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.AssignableIOV2Services;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.Infrastructure.LinkingV2;
 using Microsoft.Practices.Composite.Events;
 using Belridor.Gulliver.QuantumResi.Common;
 
@@ -68,7 +66,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
                 // The programming model view is published as a second selection only when its type
                 // is not CloudIntegrationKeypadButton, while deselection always publishes it.
-                if (SelectedButton.ProgrammingModelView.ObjectType != DomainObjectType.CloudIntegrationKeypadButton)
+                if (SelectedButton.ProgrammingModelView.ObjectType != Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.CloudIntegrationKeypadButton)
                 {
                     selectedArgs = new UIEventArgs(UIContext, SelectedButton.ProgrammingModelView);
                     EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(selectedArgs);

@@ -127,7 +127,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // A valid CCT takes precedence over xy colour. An invalid CCT falls through to the
                 // colour branch.
-                if (this.HasCCT && ColorModel.IsValidCCTValue(this.CCTValue.Value))
+                if (this.HasCCT && ColorModel.IsValidCCTValue(this.CCTValue.Value, ColorModel.MinimumAllowCCTValue, ColorModel.MaximumAllowCCTValue))
                 {
                     // The ColorModel is disposed once its RGB colour is read. The brush keeps the
                     // Color struct value it was given.

@@ -5,7 +5,6 @@
  * query republishes the current choice for listeners that ask later.
  */
 using System.Collections.Generic;
-using Belridor.Gulliver.DomainObjects.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 namespace Belridor.Gulliver.QuantumResi.Programming

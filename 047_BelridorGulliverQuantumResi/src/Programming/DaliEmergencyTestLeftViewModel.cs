@@ -24,13 +24,18 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Infrastructure.PrismApis;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {
     public class DaliEmergencyTestLeftViewModel : ViewModelBase
     {
+        /// <summary>
+        /// The schedule count at which the view shows its empty-list text; the view compares
+        /// the Count of its schedule lists to it (an int, so the comparison needs no conversion).
+        /// </summary>
+        public const int ZeroInteger = 0;
+
         private DaliEmergencyTestGroupModelView selectedDaliEmergencyTestGroup;
         private DaliEmergencyTestScheduleModelView selectedTestSchedule;
         private ObservableCollection<BelridorTime> timeTypes;
@@ -282,7 +287,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     });
                     // The dialog is shown only when some clash exists; unless it returns No, the
                     // clashing dates are removed.
-                    if (commonDates.Any() && MessageDialogService.ShowDualStateMessageBox(messageToShow + Environment.NewLine + languageManager.GetString(I18NStringKey.DualStateDialogMessage_DaliEmergencyExecutionDateMessage), languageManager.GetString(I18NStringKey.No), languageManager.GetString(I18NStringKey.Keep), languageManager.GetString(I18NStringKey.Warning), CustomDialogIcons.WarningOrError) != DualStateDialogResult.No)
+                    if (commonDates.Any() && MessageDialogService.ShowDualStateMessageBox(messageToShow + Environment.NewLine + languageManager.GetString(I18NStringKey.DualStateDialogMessage_DaliEmergencyExecutionDateMessage), languageManager.GetString(I18NStringKey.No), languageManager.GetString(I18NStringKey.Keep), languageManager.GetString(I18NStringKey.Warning), CustomDialogIcons.WarningOrError) != DualStateDialogResult.Button2)
                     {
                         // ToHashSet drops repeated dates before removal, since the same date can
                         // be collected once for each schedule it clashes with; the removal acts on
@@ -330,7 +335,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // When IsRecurring already holds a value it is flipped without asking; when it is
                 // null, the user must confirm with Ok before the change is applied.
-                if (eventScheduleModelView.IsRecurring != null || MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.MsgBx_Text_TC_RecurringCheckbox), CustomDialogIcons.WarningOrError, null) == CustomDialogResults.Ok)
+                if (eventScheduleModelView.IsRecurring != null || MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.MsgBx_Text_TC_RecurringCheckbox), CustomDialogIcons.WarningOrError, null) == CustomDialogResults.OK)
                 {
                     eventScheduleModelView.IsRecurring = !eventScheduleModelView.IsRecurring;
                 }

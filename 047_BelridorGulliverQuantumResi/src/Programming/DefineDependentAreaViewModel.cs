@@ -7,7 +7,6 @@
  * failures surface as PreValidationException and are shown in an error dialog.
  */
 using System;
-using Belridor.Gulliver.Infrastructure.Logging;
 using System.Windows.Input;
 using System.Collections;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
@@ -17,7 +16,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.InfoObjects;
 using System.Windows.Threading;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.QuantumResi.Common;

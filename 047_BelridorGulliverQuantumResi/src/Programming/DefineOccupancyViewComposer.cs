@@ -3,7 +3,6 @@
  * dependent area editor as a popup, which its view model later closes by the same name.
  */
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.InfoObjects.CommunityPrograms;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 

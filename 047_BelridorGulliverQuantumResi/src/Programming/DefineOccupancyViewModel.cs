@@ -14,23 +14,20 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.DomainObjects.Area;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.CompositeCommand;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Serialization;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModels;
+using OccupancyControlType = Belridor.Gulliver.DomainObjects.Area.OccupancyControlType;
 
 
 namespace Belridor.Gulliver.QuantumResi.Programming

@@ -329,7 +329,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 {
                     return DefaultAssignableObjectValues.MinNumberOfScenesPerPuredraw;
                 }
-                return DefaultAssignableObjectValues.MinNumberOfScenesPerShadeGroup;
+                return DefaultAssignableObjectValues.Instance.MinNumberOfScenesPerShadeGroup;
             }
         }
 

@@ -429,7 +429,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 if (button.IsChecked == true)
                 {
-                    if (controlStationModel.IsMultilineEngravingSupported())
+                    if (EngravingViewExtensions.IsMultilineEngravingSupported(controlStationModel))
                     {
                         curSelectedButtonMultilineTextBoxList = button.FindVisualChildList<TextBox>();
                         break;
@@ -453,7 +453,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             // In the multiline case, every text box of the checked button becomes read-only, one
             // per engraving line.
-            if (controlStationModel.IsMultilineEngravingSupported())
+            if (EngravingViewExtensions.IsMultilineEngravingSupported(controlStationModel))
             {
                 foreach (TextBox unSelectedTextBox in curSelectedButtonMultilineTextBoxList)
                 {
@@ -737,7 +737,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         // Convert.ToUInt32 with the invariant culture accepts either a numeric tag
                         // or a numeric string tag.
                         selectedComponentNumber = Convert.ToUInt32(button.Tag, System.Globalization.CultureInfo.InvariantCulture);
-                        if (currentDevice.IsMultilineEngravingSupported())
+                        if (EngravingViewExtensions.IsMultilineEngravingSupported(currentDevice))
                         {
                             // Leaving with selectedTextBox still null means the popup is not
                             // opened.

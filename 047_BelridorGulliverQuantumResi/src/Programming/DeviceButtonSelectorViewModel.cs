@@ -28,6 +28,8 @@ using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.RealisticControls;
+using EngravingHelper = Belridor.Gulliver.QuantumResi.Common.Engraving.EngravingHelper;
+using Belridor.Gulliver.CoreInfrastructure.MicroWebControls;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

@@ -11,7 +11,6 @@ using System.Linq;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Data;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Actions;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -22,6 +21,7 @@ using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.Infrastructure.Utilities;
+using PresetType = Belridor.Gulliver.ModelViews.PresetType;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {
@@ -31,6 +31,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     /// </summary>
     public class DevicePresetAssignmentGridViewModel : PresetAssignmentGridViewModelBase
     {
+        private const int ZeroFadeTime = 0;
+
         #region Member Methods
 
         protected override void OnProgrammingModelChanged()
@@ -98,7 +100,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 foreach (PresetContainerModelView presetContainerModelView in this.SelectedProgrammingModelView.PresetContainerModelViewCollection)
                 {
-                    if (presetContainerModelView.PresetType == PresetType.Hold)
+                    if (presetContainerModelView.PresetType == PresetType.HoldPreset)
                     {
                         return presetContainerModelView.Preset;
                     }
@@ -116,7 +118,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             bool isDoubleTapAction = base.IsDoubleTapAction();
             if (this.PresetContainerModelView != null)
             {
-                if (this.PresetContainerModelView.PresetType == PresetType.DoubleTap)
+                if (this.PresetContainerModelView.PresetType == PresetType.DoubleTapPreset)
                 {
                     isDoubleTapAction = true;
                 }
@@ -219,7 +221,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // A double-tap container with no preset yet reports ZeroFadeTime instead of the
                 // base fade.
-                if (PresetContainerModelView != null && PresetContainerModelView.PresetType == PresetType.DoubleTap && PresetContainerModelView.Preset == null)
+                if (PresetContainerModelView != null && PresetContainerModelView.PresetType == PresetType.DoubleTapPreset && PresetContainerModelView.Preset == null)
                 {
                     return ZeroFadeTime;
                 }

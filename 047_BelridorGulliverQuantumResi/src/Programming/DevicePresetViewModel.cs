@@ -404,7 +404,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                                     ProgrammingModelType.SingleZoneRaiseLower ||
                                     ProgrammingModelView.IsSingleSceneRaiseLower(programmingModelView.ProgrammingModelType) ||
                                     (programmingModelView.ProgrammingModelType == ProgrammingModelType.SimpleBinary &&
-                                     parentControlStationDeviceModelView.DeviceClassType == DeviceClassType.Class2Routing))
+                                     parentControlStationDeviceModelView.DeviceClassType == DeviceClass.Class2Routing))
                                 {
                                     IsPresetAssignmentRegionVisible = true;
                                 }

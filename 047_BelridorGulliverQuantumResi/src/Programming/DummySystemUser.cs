@@ -9,7 +9,6 @@
  */
 using System.Collections.Generic;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.IntegrationIds;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.I18N;

@@ -3,7 +3,6 @@
  * and gives that view model to its context menus.
  */
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.SensorModelviews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Windows;
 using System.Windows.Controls;

@@ -4,7 +4,6 @@
  * the view model.
  */
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.SensorModelviews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 namespace Belridor.Gulliver.QuantumResi.Programming

@@ -18,7 +18,6 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     using System.Windows.Input;
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.DomainObjects;
-    using Belridor.Gulliver.DomainObjects.ModelInfo;
     using Belridor.Gulliver.DomainObjects.Preferences;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -26,8 +25,6 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.QuantumResi.Common;
-    using Belridor.Gulliver.QuantumResi.Common.Infrastructure;
-    using Belridor.Gulliver.QuantumResi.OnPremSupport;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
     using Belridor.Gulliver.UIFramework.WpfCore.Services;
@@ -103,7 +100,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 KeypadButtonModelView keypadButtonModelView = SelectedProgrammableItem as KeypadButtonModelView;
                 PreferenceManagerModelView preferenceManager = PreferenceManagerModelView.GetInstance;
-                PreferenceDomainObjectBase projectPreferenceDomainObj = preferenceManager.GetProjectPreference(Utilities.PreferenceInfoType.DesignatedProgrammingModelType);
+                PreferenceDomainObjectBase projectPreferenceDomainObj = preferenceManager.GetProjectPreference(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.DesignatedProgrammingModelType);
                 // Assignable is used when the project has no preference stored for the designated
                 // programming model type.
                 ProgrammingModelType programmingModelType = ProgrammingModelType.Assignable;
@@ -270,7 +267,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             var device = tobeSelectedDevice as DeviceModelViewBase;
             // The base rules must pass as well. The is check on DeviceType guards the cast to
             // ControlStationDeviceType, and only DYNAMIC_KEYPAD devices are accepted.
-            return base.IsDeviceTypeSupported(tobeSelectedDevice) && device != null && device.DeviceType is ControlStationDeviceType && (ControlStationDeviceType)device.DeviceType == ControlStationDeviceType.DYNAMIC_KEYPAD;
+            return base.IsDeviceTypeSupported(tobeSelectedDevice) && device != null && device.DeviceType is ControlStationDeviceType && (ControlStationDeviceType)device.DeviceType == ControlStationDeviceType.DynamicKeypad;
         }
 
         public bool IsConfigureDKPInformationPopupVisible

@@ -229,7 +229,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     string i18nConfirmationMessage = VisualIdManager.GetManager().GetString(I18NStringKey.UnassignAreaUiStringId);
                     // Only Yes removes the UI. No and Cancel both leave it in place and raise the
                     // failure flag.
-                    if (this.MessageDialogService.ShowYesNo(i18nConfirmationMessage, CustomDialogIcons.Question, showCancel: true) == CustomDialogResults.Yes)
+                    if (this.MessageDialogService.ShowYesNoCancel(i18nConfirmationMessage, CustomDialogIcons.Question) == CustomDialogResults.Yes)
                     {
                         area.UnassignTouchscreenAreaUserInterface(tsAreaUserInterface);
 

@@ -12,6 +12,7 @@ using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {
@@ -155,7 +156,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 switch (functionGroup.FunctionGroupType)
                 {
-                    case ModelInfo.TouchscreenFunctionGroupType.Zone:
+                    case InfoObjects.ModelInfo.TouchscreenFunctionGroupType.LightingZone:
                         if (selecting)
                         {
                             tuiz.AssociatedZone.CurrentTouchScreenZone = tuiz;
@@ -166,7 +167,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             tuiz.AssociatedZone.CurrentTouchScreenZone = null;
                         }
                         break;
-                    case ModelInfo.TouchscreenFunctionGroupType.ShadeGroup:
+                    case InfoObjects.ModelInfo.TouchscreenFunctionGroupType.ShadeGroup:
                         if (selecting)
                         {
                             tuiz.AssociatedShadeGroup.CurrentTouchScreenZone = tuiz;
@@ -177,7 +178,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             tuiz.AssociatedShadeGroup.CurrentTouchScreenZone = null;
                         }
                         break;
-                    case ModelInfo.TouchscreenFunctionGroupType.LightingControl:
+                    case InfoObjects.ModelInfo.TouchscreenFunctionGroupType.LightingControl:
                         if (selecting)
                         {
                             tuiz.AssociatedZone.CurrentTouchScreenZone = tuiz;
@@ -200,10 +201,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             switch (SelectedLoadControl.ParentModelView.FunctionGroupType)
             {
-                case ModelInfo.TouchscreenFunctionGroupType.Zone:
+                case InfoObjects.ModelInfo.TouchscreenFunctionGroupType.LightingZone:
                     childObjectType = ObjectType.Zone;
                     break;
-                case ModelInfo.TouchscreenFunctionGroupType.ShadeGroup:
+                case InfoObjects.ModelInfo.TouchscreenFunctionGroupType.ShadeGroup:
                     childObjectType = ObjectType.ShadeGroup;
                     break;
                 default:
@@ -274,11 +275,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             switch (SelectedLoadControl.ParentModelView.FunctionGroupType)
             {
-                case ModelInfo.TouchscreenFunctionGroupType.Zone:
+                case InfoObjects.ModelInfo.TouchscreenFunctionGroupType.LightingZone:
                     exclude = areaModelView.DescendantAllZones.Values.Count(
                         zone => zone.ControlType.IsLightingControlType()) == areaModelView.DescendantTouchScreenZoneUICount;
                     break;
-                case ModelInfo.TouchscreenFunctionGroupType.ShadeGroup:
+                case InfoObjects.ModelInfo.TouchscreenFunctionGroupType.ShadeGroup:
                     exclude = areaModelView.DescendantShadeGroups.Count == areaModelView.DescendantTouchScreenShadeGroupUICount;
                     break;
                 default:
@@ -295,10 +296,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
                 switch (SelectedLoadControl.ParentModelView.FunctionGroupType)
                 {
-                    case ModelInfo.TouchscreenFunctionGroupType.Zone:
+                    case InfoObjects.ModelInfo.TouchscreenFunctionGroupType.LightingZone:
                         this.RunOnUIThreadAsync(() => areaModelView.OnPropertyChanged("DescendantTouchScreenZoneUICount"));
                         break;
-                    case ModelInfo.TouchscreenFunctionGroupType.ShadeGroup:
+                    case InfoObjects.ModelInfo.TouchscreenFunctionGroupType.ShadeGroup:
                         this.RunOnUIThreadAsync(() => areaModelView.OnPropertyChanged("DescendantTouchScreenShadeGroupUICount"));
                         break;
                     default:
@@ -313,7 +314,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 var touchScreenZoneUserInterface = zone.CurrentTouchScreenZone;
 
-                if (SelectedLoadControl.ParentModelView.FunctionGroupType == ModelInfo.TouchscreenFunctionGroupType.LightingControl &&
+                if (SelectedLoadControl.ParentModelView.FunctionGroupType == InfoObjects.ModelInfo.TouchscreenFunctionGroupType.LightingControl &&
                     SelectedLoadControl.ParentModelView.TouchScreenZoneUserInterfaceModelViewCollection.Count == 1)
                 {
                     var deleteConfirmationMessage = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.MessageDeleteLastLightingEntityHitYesDeleteSettings, null);
@@ -330,7 +331,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         ((touchScreenZoneUserInterface.ParentModelView as TouchscreenFunctionGroupModelView).
                             ParentModelView as TouchscreenDeviceUserInterfaceModelView).TouchScreenFeatureGroupList.Find(
                             touchScreenFeatureGroup =>
-                            touchScreenFeatureGroup.FeatureType == ModelInfo.TouchscreenFunctionGroupType.LightingControl)
+                            touchScreenFeatureGroup.FeatureType == InfoObjects.ModelInfo.TouchscreenFunctionGroupType.LightingControl)
                             .IsFeatureIncluded = false;
                     }
                 }
@@ -393,7 +394,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             switch (SelectedLoadControl.ParentModelView.FunctionGroupType)
             {
-                case ModelInfo.TouchscreenFunctionGroupType.Zone:
+                case InfoObjects.ModelInfo.TouchscreenFunctionGroupType.LightingZone:
                     lightingZoneModelViewCollection = areaModelView.ZoneModelViewCollection.Where(zone => zone.ControlType.IsLightingControlType());
                     if (exclude)
                     {
@@ -409,7 +410,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         var remainingCount = lightingZoneModelViewCollection.Count() - areaModelView.DescendantTouchScreenZoneUICount;
                         if (remainingCount > availableCount)
                         {
-                            remainingCount = availableCount;
+                            remainingCount = (int)availableCount;
                         }
 
                         areaModelView.UpdateTouchScreenZoneUICount(remainingCount);
@@ -417,7 +418,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         IncludeTouchZoneForCollection(lightingZoneModelViewCollection);
                     }
                     break;
-                case ModelInfo.TouchscreenFunctionGroupType.ShadeGroup:
+                case InfoObjects.ModelInfo.TouchscreenFunctionGroupType.ShadeGroup:
                     if (exclude)
                     {
                         areaModelView.UpdateTouchScreenShadeGroupUICount(-areaModelView.DescendantShadeGroups.Count);
@@ -432,7 +433,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                         var remainingCount = areaModelView.DescendantShadeGroups.Count - areaModelView.DescendantTouchScreenShadeGroupUICount;
                         if (remainingCount > availableCount)
                         {
-                            remainingCount = availableCount;
+                            remainingCount = (int)availableCount;
                         }
 
                         areaModelView.UpdateTouchScreenShadeGroupUICount(remainingCount);

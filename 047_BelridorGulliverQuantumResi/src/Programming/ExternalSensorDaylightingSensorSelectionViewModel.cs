@@ -18,7 +18,6 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.QuantumResi.Utility;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 

@@ -9,7 +9,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     public class HWQSTimeClockDetailViewComposer : TimeClockDetailBaseViewComposer
     {
         public HWQSTimeClockDetailViewComposer(TimeClockDetailViewModel timeClockDetailViewModel,
-                                         HWQSButtonPropertiesViewComposer hwqsTimeClockPropertiesViewComposer,
+                                         ButtonPropertiesViewComposer hwqsTimeClockPropertiesViewComposer,
                                          TimeClockTreeAndGridViewComposer timeClockTreeAndGridViewComposer,
                                          AdvancedConditionalProgrammingViewComposer timeClockAdvancedConditionalProgrammingViewComposer,
                                          AdvancedConditionalTriggerSelectorViewComposer advancedConditionalTriggerSelectorViewComposer)

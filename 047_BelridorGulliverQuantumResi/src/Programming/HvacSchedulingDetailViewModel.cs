@@ -93,7 +93,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 						CurrentHvacZone = null;
 					}
                 }
-			    else if (eventArgs.Value.PropertyName == nameof(currentHvacZone.SetpointType))
+			    else if (eventArgs.Value.PropertyName == "SetpointType")
 			    {
 				    // The enable-another answer comes from the zone itself, so a setpoint type
 				    // change makes bound controls ask the zone again.
@@ -435,7 +435,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     // The flag starts true and only a No answer clears it. The prompt text is
                     // built from the schedule's name.
                     bool deleteItem = true;
-                    string message = this.LanguageManager.GetString(I18NStringKey.Prompt_DeleteProgramObject, currentViewModel.Name);
+                    string message = languageManager.GetString(I18NStringKey.Prompt_DeleteProgramObject, currentViewModel.Name);
 
                     var userResponse = MessageDialogService.ShowYesNo(message, CustomDialogIcons.Warning);
 

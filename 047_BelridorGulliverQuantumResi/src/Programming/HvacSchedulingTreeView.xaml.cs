@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		/// <param name="e"></param>
 		private void ViewModel_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
 		{
-			if (e.PropertyName == nameof(ViewModel.SelectedHvacZoneType))
+			if (e.PropertyName == "SelectedHvacZoneType")
             {
 				this.SelectTabItem();
 			}

@@ -12,11 +12,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfrastructureInterfaces.DataManager;
-using Belridor.Gulliver.InfrastructureInterfaces.EventManager;
-using Belridor.Gulliver.InfrastructureInterfaces.FPEdit;
-using Belridor.Gulliver.InfrastructureInterfaces.Validation;
-using Belridor.Gulliver.InfrastructureInterfaces.ViewManager;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
@@ -29,7 +24,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using static Belridor.Gulliver.DomainObjects.HyperionSettingProperties;
+using Belridor.Gulliver.DomainObjects.HyperionSettingProperties;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
@@ -222,7 +217,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             get
             {
-                TimeStandard result = TimeStandard.ClockTime;
+                TimeStandard result = TimeStandard.CLOCK_TIME;
                 if (HyperionStartTimeOfDay == 2000u ||
                     HyperionStartTimeOfDay == 2001u)
                 {
@@ -264,7 +259,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             get
             {
-                TimeStandard result = TimeStandard.ClockTime;
+                TimeStandard result = TimeStandard.CLOCK_TIME;
                 if (HyperionEndTimeOfDay == 2000u || HyperionEndTimeOfDay == 2001u)
                 {
                     result = TimeStandard.EventTime;

@@ -16,7 +16,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.ExtensionMethods;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using System;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@
  * are not sensors, never reach the handler.
  */
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Microsoft.Practices.Composite.Presentation.Commands;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.ModelViews;
 

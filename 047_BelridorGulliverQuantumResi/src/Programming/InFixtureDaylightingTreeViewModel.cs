@@ -16,10 +16,8 @@ using Belridor.Gulliver;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.ModelViews.Utilities;
-using Belridor.Gulliver.ModelViews.ModelViewCollections;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.ModelViews.ExtensionMethods;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.QuantumResi.Programming

@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // result false.
                 switch (tempDataContext.ObjectType)
                 {
-                    case Infrastructure.DomainObjectFramework.ObjectType.zone:
+                    case Infrastructure.DomainObjectFramework.ObjectType.Zone:
                     // A device takes the zone path, so its data context is cast to ZoneModelView.
                     case Infrastructure.DomainObjectFramework.ObjectType.daliemergencytestdevice:
                         // Example: a zone with load A unassigned and load B in another group gives
@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                                 (zonableModelView.ZonableControllerModelView.DaliEmergencyTestGroupAssignedTo == null ||
                                 daliTestGroup.Equals(zonableModelView.ZonableControllerModelView.DaliEmergencyTestGroupAssignedTo)));
                         break;
-                    case Infrastructure.DomainObjectFramework.ObjectType.area:
+                    case Infrastructure.DomainObjectFramework.ObjectType.Area:
                         // Areas apply the same rule to their emergency programming loads.
                         boolResult = ((AreaModelView)tempDataContext).GetDaliEmergencyProgrammingLoads().Any(load =>
                                 (load.ZonableControllerModelView.DaliEmergencyTestGroupAssignedTo == null ||

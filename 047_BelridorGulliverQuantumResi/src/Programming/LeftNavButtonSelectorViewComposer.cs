@@ -7,13 +7,10 @@
  * registered as a pop-up that shares the panel's view model. Its control is destroyed when the
  * project closes, and the help view is detached and disposed when the composer is destroyed.
  */
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Programming.Devices.LeftNavButtonSelector.ProgrammableButtonSelector;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.EventUnsubscriptionHelpers;
-using Belridor.Gulliver.UIFramework.WpfCore.PopUp;
 using System.Windows;
 
 namespace Belridor.Gulliver.QuantumResi.Programming

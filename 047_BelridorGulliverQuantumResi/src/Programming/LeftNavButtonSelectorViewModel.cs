@@ -14,7 +14,6 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     using System.IO;
     using Common;
     using Belridor.Gulliver.Infrastructure.Configuration;
-    using Belridor.Gulliver.Infrastructure.Logging;
     using ModelViews;
     using UIFramework;
     using UIFramework.WpfCore;
@@ -191,7 +190,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         [ValidProductTypes(ProductTypes = new[] {
             ProductType.Quantum,
             ProductType.MyRoom,
-            ProductType.HWQS})]
+            ProductType.Hwqs})]
         public bool ShowAllMaestros
         {
             get

@@ -26,6 +26,7 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.QuantumResi.Main;
+using CollectionChangeEventArgs = Belridor.Gulliver.UIFramework.WpfCore.CollectionChangeEventArgs;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {
@@ -413,7 +414,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Navigation starts from the Area ancestor of the selected group, not from
             // SelectedArea. The result is null when no group is selected or the ancestor is not an
             // AreaModelView, and a null result disables both navigation commands.
-            IDomainObject parent = null;
+            DomainObjectModelViewBase parent = null;
             if (SelectedDeviceGroupModelView != null)
                 parent = SelectedDeviceGroupModelView.GetAncestorObject(ObjectType.Area);
 
@@ -824,7 +825,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // The base handler always runs afterwards.
             if (eventArguments.UIContext == UIContext.Application)
             {
-                ApplicationMainTab? tabName = eventArguments.Data as ApplicationMainTab?;
+                ApplicationMainTab? tabName = eventArguments.Data as ApplicationMainTab;
                 if (tabName != null && tabName == ApplicationMainTab.Program)
                 {
                     GetFirstSelectedAreaWithDevices(eventArguments);

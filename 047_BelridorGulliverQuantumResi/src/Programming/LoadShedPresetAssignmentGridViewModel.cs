@@ -10,7 +10,6 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 
 namespace Belridor.Gulliver.QuantumResi.Programming;
 

@@ -4,10 +4,8 @@
  * description when they agree, or a localized mixed-facade message when they differ.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.InfoObjects.SharedInfo;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.ShadeControls;
 using System;
 using System.Collections;
 using System.Collections.Generic;

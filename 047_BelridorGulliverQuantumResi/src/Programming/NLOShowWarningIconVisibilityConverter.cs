@@ -5,8 +5,6 @@
  */
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Programming;
-using Belridor.Gulliver.QuantumResi.ShadeControls;
-using Belridor.Gulliver.QuantumResi.SharedInterfaces;
 using System;
 using System.Globalization;
 using System.Windows;
@@ -15,7 +13,7 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

@@ -31,7 +31,6 @@ using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
-using EventMessenger = UIFramework.WpfCore.EventMessenger;
 
 /// <summary>
 /// It is the view model for the natural light optimization <see cref="RightPanelViewModel"/>.

@@ -609,7 +609,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 			{
 				return;
 			}
-			Singleton<NaturalLightOptimizerManager>.Instance.GetNaturalLightOptimizer(areaModel?.Area, createNewNLO: true);
+			Singleton<NaturalLightOptimizerManager>.Instance.GetNaturalLightOptimizer(areaModel?.Area, createIfNotExists: true);
 		}
 
 		/// <summary>
@@ -622,7 +622,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		{
 			if (areaModelView.IsLeaf)
 			{
-				Singleton<NaturalLightOptimizerManager>.Instance.GetNaturalLightOptimizer(areaModelView?.Area, createNewNLO: true);
+				Singleton<NaturalLightOptimizerManager>.Instance.GetNaturalLightOptimizer(areaModelView?.Area, createIfNotExists: true);
 				return;
 			}
 			foreach (AreaModelView item in (from area in areaModelView.ChildLeafAreaModelViewList
@@ -631,7 +631,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 			{
 				if (item.DescendantShadeGroupsCollectionForVenetianandSawDust.Any())
 				{
-					Singleton<NaturalLightOptimizerManager>.Instance.GetNaturalLightOptimizer(item?.Area, createNewNLO: true);
+					Singleton<NaturalLightOptimizerManager>.Instance.GetNaturalLightOptimizer(item?.Area, createIfNotExists: true);
 				}
 			}
 		}
@@ -655,7 +655,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 					// the localized heading.
 					message += $"{Environment.NewLine}{facadeDirection.FullPathWithoutAreaWithAngleSeparator}";
 				});
-				MessageDialogService.ShowDialogBoxOnActiveWindow(message, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UI_NLO_ErrorAssigningNLOPresetSelected));
+				MessageDialogService.ShowDialogBoxOnActiveWindow(message, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UI_NLO_ErrorAssigningNLOPresetSelected), CustomDialogButtons.OK, CustomDialogIcons.Warning);
 				return;
 			}
 			UICommunicationEventArgs data = new UICommunicationEventArgs(base.UIContext, QuantumResiUICommunicationType.AddPresetAssignmentForAssignableObjectInArea);
@@ -712,7 +712,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 				{
 					// Alert only: isAddRemoveSuccessful stays false, so
 					// RaiseProgrammingPropertyChanged skips the commit and the full refresh.
-					MessageDialogService.ShowDialogBoxOnActiveWindow(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UI_NLO_ShadeFacingDirectionNotAssigned), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UI_ID_ALERT));
+					MessageDialogService.ShowDialogBoxOnActiveWindow(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UI_NLO_ShadeFacingDirectionNotAssigned), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UI_ID_ALERT), CustomDialogButtons.OK, CustomDialogIcons.Warning);
 					isAddRemoveSuccessful = false;
 				}
 				else
@@ -751,7 +751,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 			// Once the area's NLO has no programming left, weather is switched off for it.
 			if (naturalLightOptimizerModelView != null && !naturalLightOptimizerModelView.HasProgramming)
 			{
-				naturalLightOptimizerModelView.ToggleWeather(weatherStateEnabled: false);
+				naturalLightOptimizerModelView.ToggleWeather(enable: false);
 			}
 		}
 
@@ -1421,7 +1421,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 						string text2 = Environment.NewLine + item.FullPathWithoutAreaWithAngleSeparator;
 						text += text2;
 					}
-					MessageDialogService.ShowDialogBoxOnActiveWindow(text, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UI_NLO_ErrorAssigningNLOPresetSelected));
+					MessageDialogService.ShowDialogBoxOnActiveWindow(text, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.UI_NLO_ErrorAssigningNLOPresetSelected), CustomDialogButtons.OK, CustomDialogIcons.Warning);
 					return;
 				}
 				// Held while the show is applied, so the add paths do not pick a default show
@@ -1693,7 +1693,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		/// Recomputed on every read as a new list: the shade groups held directly by non-instance
 		/// leaf areas that have NLO programming.
 		/// </summary>
-		public List<ShadeGroupModelView> ShadeGroupsCollectionForVenetianandSawDustNLOProgrammed => (from shadeGroup in RootAreaModelView.GetAllLeafAreas(includeInstanceArea: false).SelectMany((AreaModelView areamodelView) => areamodelView.ShadeGroupModelViewCollection)
+		public List<ShadeGroupModelView> ShadeGroupsCollectionForVenetianandSawDustNLOProgrammed => (from shadeGroup in RootAreaModelView.GetAllLeafAreas().Where(leafArea => !leafArea.IsInstanceArea).SelectMany((AreaModelView areamodelView) => areamodelView.ShadeGroupModelViewCollection)
 			where shadeGroup.HasNLOProgramming
 			select shadeGroup).ToList();
 
@@ -1701,7 +1701,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		/// True when any non-instance leaf area has a shade in its
 		/// DescendantShadeGroupsCollectionForVenetianandSawDust.
 		/// </summary>
-		public bool IsNLOCompatibleShadeAvailable => RootAreaModelView.GetAllLeafAreas(includeInstanceArea: false).SelectMany((AreaModelView areamodelView) => areamodelView.DescendantShadeGroupsCollectionForVenetianandSawDust).Any();
+		public bool IsNLOCompatibleShadeAvailable => RootAreaModelView.GetAllLeafAreas().Where(leafArea => !leafArea.IsInstanceArea).SelectMany((AreaModelView areamodelView) => areamodelView.DescendantShadeGroupsCollectionForVenetianandSawDust).Any();
 
 		/// <summary>
 		/// Shared singleton that holds the start and end time types; the time type commands write
@@ -1727,8 +1727,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 		/// </summary>
 		private void InitializeTimeEvents()
 		{
-			NaturalLightOptimizerSettingManager.LoadStartTimeEventTimeType(isUndoRedo: false);
-			NaturalLightOptimizerSettingManager.LoadEndTimeEventTimeType(isUndoRedo: false);
+			NaturalLightOptimizerSettingManager.LoadStartTimeEventTimeType();
+			NaturalLightOptimizerSettingManager.LoadEndTimeEventTimeType();
 		}
 
 		/// <summary>

@@ -7,7 +7,6 @@
  * maximum and mid-step scale. A null guide yields empty lists rather than an error.
  */
 using Belridor.Gulliver.CommonWpfControls;
-using Belridor.Gulliver.CommonWpfControls.Helpers;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;

@@ -6,13 +6,8 @@
  * so other views follow. Commands bound from the view toggle a guide's auto vibrancy, delete a
  * guide, or open a modeless assignment popup.
  */
-using Belridor.Gulliver.InfoObjects.ShadesInfo;
-using Belridor.Gulliver.InfoObjects.ShadesInfo.ClearSkyInfo;
-using Belridor.Gulliver.Infrastructure.Constants;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.QuantumResi.FuturePlan.Utils;
 using Belridor.Gulliver.QuantumResi.Programming;
-using Belridor.Gulliver.QuantumResi.SecureComm.Services;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
@@ -21,14 +16,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Microsoft.Win32;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.UACSpecifications;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.QuantumResi.Projectengine.Services;
-using Belridor.Gulliver.InfoObjects.ProjectInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.ClearSky;
 using System.Windows.Controls;
-using Belridor.Gulliver.UIFramework.WpfCore.CloneObject;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

@@ -8,11 +8,12 @@
  * HidePresetDetailsViews.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Area;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using OccupancyControlType = Belridor.Gulliver.DomainObjects.Area.OccupancyControlType;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {
@@ -160,9 +161,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             if (occupancyGroupModelView.ProgrammingModelView == null)
             {
-                occupancyGroupModelView.SetProgrammingModel(ProgrammingModelType.PRESET);
+                occupancyGroupModelView.SetProgrammingModel(ProgrammingModelType.Preset);
             }
-            if (GulliverConfiguration.Instance.ProductType == Belridor.Gulliver.Infrastructure.Configuration.ProductType.RadioRa3 && occupancyGroupModelView.WarningLevelProgrammingModelView == null)
+            if (GulliverConfiguration.Instance.ProductType == Belridor.Gulliver.Infrastructure.Configuration.ProductType.RadioRA3 && occupancyGroupModelView.WarningLevelProgrammingModelView == null)
             {
                 occupancyGroupModelView.SetWarningLevelProgrammingModel();
             }

@@ -15,7 +15,6 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Data;
 using System.Windows.Threading;
-using BelridorLanguageManager;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -28,6 +27,8 @@ using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
+using Belridor.Gulliver.UIFramework;
+using PresetType = Belridor.Gulliver.ModelViews.PresetType;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

@@ -146,7 +146,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Holds one entry per indicator found; leaf areas without indicators add nothing, and
             // an empty list later means unchecked.
             List<bool> presenceDetectionIndicators = new();
-            ReadOnlyCollection<Area> allLeafAreas = rootArea.GetAllChildAreas(true);
+            ReadOnlyCollection<Area> allLeafAreas = rootArea.GetAllChildAreas(true).AsReadOnly();
             foreach (var current in allLeafAreas)
             {
                 // Only areas that report IsLeaf contribute; every other returned area is skipped.

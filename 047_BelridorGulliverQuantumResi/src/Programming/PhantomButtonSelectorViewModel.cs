@@ -5,16 +5,11 @@
  * model gets the project's default model, or ButtonsToggle if no preference is set. The add and
  * delete commands act on the selected device and button.
  */
-using Belridor.Gulliver.CommonServices.Business;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.PDOX;
-using Belridor.Gulliver.Infrastructure.Repositories;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Utilities.Extensions;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.PersistenceAdapter.Factory;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using System.Text;
@@ -83,7 +78,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             // The as-cast result is checked first, so the base check and IsPhantomKeypad run only
             // for control stations.
-            return controlStationMW != null && base.IsDeviceTypeSupported(tobeSelectedDevice) && controlStationMW.DeviceType.IsPhantomKeypad();
+            return controlStationMW != null && base.IsDeviceTypeSupported(tobeSelectedDevice) && ((ControlStationDeviceType)controlStationMW.DeviceType).IsPhantomKeypad();
         }
 
         private void DeleteButton(object parameter)
@@ -95,7 +90,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             KeypadButtonModelView button = (KeypadButtonModelView)SelectedProgrammableItem;
 
             // The button is deleted only when the user picks OK; Cancel leaves it unchanged.
-            if (MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.DeleteOKButtonQuestionText, button.Name)) == CustomDialogResults.OK)
+            if (MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.DeleteOKButtonQuestionText, button.Name), CustomDialogIcons.Question) == CustomDialogResults.OK)
                 button.Delete();
         }
 

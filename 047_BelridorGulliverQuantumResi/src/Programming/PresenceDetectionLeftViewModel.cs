@@ -419,7 +419,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // settings view model already holds the space when the dialog appears.
             DialogHandle dialogHandle = this.PrepareDialog("AdvancedPresenceDetectionSettingView");
             // initializing AdvancedPresenceDetectionSettingsViewModel with UIContext, selected rentable space object
-            var e = new UIEventArgs(this.QuantumResiUIContext.AdvancedPresenceDetectionSettings, this.SelectedRentableSpace);
+            var e = new UIEventArgs(QuantumResiUIContext.AdvancedPresenceDetectionSettings, this.SelectedRentableSpace);
             EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(e);
             this.ShowViewAsModalDialog(dialogHandle, languageManager.GetString(I18NStringKey.AdvancedPresenceDetectionSettings_AdvancedPresenceDetectionSettings), false);
         }
@@ -437,7 +437,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             if (this.SelectedRentableSpace.IsPresenceDetectionEnabled)
             {
                 var result = this.MessageDialogService.ShowYesNo(
-                    languageManager.GetString(I18NStringKey.PresenceDetection_DisablePresenceDetectionIndication, this.SelectedRentableSpace.Name));
+                    languageManager.GetString(I18NStringKey.PresenceDetection_DisablePresenceDetectionIndication, this.SelectedRentableSpace.Name), CustomDialogIcons.Question);
 
                 // On No, the model is left unchanged.
                 if (CustomDialogResults.Yes == result)

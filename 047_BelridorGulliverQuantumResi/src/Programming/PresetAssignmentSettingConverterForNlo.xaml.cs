@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
                 // createIfNotFound is false, so building this display text never adds an optimizer
                 // to the area.
-                var nlo = ModelViewCache.GetModelView<NaturalLightOptimizerModelView>(Belridor.Gulliver.DomainObjects.NaturalLightOptimizerManager.Instance.GetNaturalLightOptimizer(((AreaModelView)shadeGroup.ParentModelView).Area, createIfNotFound: false));
+                var nlo = ModelViewCache.GetModelView<NaturalLightOptimizerModelView>(Belridor.Gulliver.DomainObjects.NaturalLightOptimizerManager.Instance.GetNaturalLightOptimizer(((AreaModelView)shadeGroup.ParentModelView).Area, createIfNotExists: false));
                 // All three lookups search for the same facade entry; when no entry matches the
                 // group's facade, or the group has no facade, each stage is null and its slot in
                 // the text stays empty.

@@ -5,7 +5,6 @@
 using System.Windows.Controls;
 
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.ModelViews.Services;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

@@ -2,7 +2,6 @@
  * Pairs a PresetSelectionViewModel with a PresetSelectionView that the service locator resolves by
  * view type and ViewName.
  */
-using Belridor.Gulliver.ModelViews.Services;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 namespace Belridor.Gulliver.QuantumResi.Programming

@@ -19,6 +19,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System;
 using System.Collections.Specialized;
 using System.Linq;
+using PresetType = Belridor.Gulliver.ModelViews.PresetType;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

@@ -79,33 +79,33 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// is always false for these four.
         /// </summary>
         [I18NInformation(I18NStringKey.ProgramThermostat)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.Homeworks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.HomeWorks })]
         [NotSupportedInTemplateSystemEditLive]
         public static readonly ProgramAction ProgramThermostat =
             new ProgramAction(ActionCode.ProgramThermostat, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.ProgramDevice), ShowPanel.Left);
 
         [I18NInformation(I18NStringKey.DefineSharedScene)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.Homeworks, ProductType.Smartbridge })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks, ProductType.Smartbridge })]
         public static readonly ProgramAction DefineSharedScene =
             new ProgramAction(ActionCode.DefineSharedScene, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);
 
         [I18NInformation(I18NStringKey.DefineSequence)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.Homeworks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks })]
         public static readonly ProgramAction DefineSequences =
             new ProgramAction(ActionCode.DefineSequences, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);
 
         [I18NInformation(I18NStringKey.DefineShadePreset)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.Homeworks, ProductType.Smartbridge })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks, ProductType.Smartbridge })]
         public static readonly ProgramAction DefineShadePresets =
             new ProgramAction(ActionCode.DefineShadePresets, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);
 
         [I18NInformation(I18NStringKey.DefineAreaScene)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.Homeworks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks })]
         public static readonly ProgramAction DefineAreaScenes =
             new ProgramAction(ActionCode.DefineAreaScenes, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);       
 
         [I18NInformation(I18NStringKey.ProgramNaturalShow)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.Homeworks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks })]
         public static readonly ProgramAction NaturalShow =
             new ProgramAction(ActionCode.NaturalShow, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);
 
@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
           new ProgramAction(ActionCode.DefineSecurityMode, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.None);
 
         [I18NInformation(I18NStringKey.ProgramDaylightingSensors)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.RadioRA2, ProductType.Homeworks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.RadioRA2, ProductType.HomeWorks })]
         public static readonly ProgramAction ProgramDaylightingSensors =
           new ProgramAction(ActionCode.ProgramDaylightingSensors, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.ProgramDevice), ShowPanel.Left);
 
@@ -155,7 +155,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             new ProgramAction(ActionCode.ProgramShadowSensors, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.ProgramDevice), ShowPanel.Left);
 
         [I18NInformation(I18NStringKey.DefineVariables)]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.Homeworks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks })]
         [NotSupportedInTemplateSystemEditLive]
         public static readonly ProgramAction DefineVariable =
             new ProgramAction(ActionCode.DefineVariable, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.DefineScene), ShowPanel.Left);
@@ -211,7 +211,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// caught at compile time.
         /// </summary>
         [I18NInformation("program.curatedContent.featureName")]
-        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.Homeworks })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.Athena, ProductType.RadioRA2, ProductType.HomeWorks })]
         [FeatureFlagTypeAttribute(FeatureFlagType.CuratedContentForResi)]
         public static readonly ProgramAction CuratedContentLibrary =
              new ProgramAction(ActionCode.CuratedContentLibrary, VisualIdManager.GetManager()

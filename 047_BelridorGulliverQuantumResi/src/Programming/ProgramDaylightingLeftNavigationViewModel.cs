@@ -10,7 +10,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Input;
-using Belridor.Gulliver.Infrastructure.DaylightingDesignRule;
 
 using Belridor.Gulliver.ModelViews;
 

@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         /// </summary>
         public bool IsDeviceTypeSupported(DomainObjectModelViewBase deviceModel)
         {
-            return ViewModel.IsDeviceTypeSupported(deviceModel);
+            return ((VM)ViewModel).IsDeviceTypeSupported(deviceModel);
         }
     }
 }

@@ -12,7 +12,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using Belridor.Gulliver.AssemblyInfraStructure;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -824,7 +823,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // True when any sensor on the connection has SensorTypes.Unknown, or when its first
             // family category is SensorUnknown. It reads index 0 of FamilyCategoryInfoList for
             // every sensor it checks.
-            return CCISensorConnectionMV.SensorModelViewCollection.Any(SensorMV => SensorMV.SensorInfo.SensorTypes == SensorTypes.Unknown || SensorMV.ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType == FamilyCategoryTypes.SensorUnknown);
+            return CCISensorConnectionMV.SensorModelViewCollection.Any(SensorMV => SensorMV.SensorInfo.SensorTypes == SensorTypes.Unknown || SensorMV.ModelInfo.FamilyCategoryInfoList[0].FamilyCategoryType == FamilyCategoryType.SensorUnknown);
         }
 
         private bool IsProgrammableItemSame()
@@ -1425,7 +1424,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 CustomDialogIcons.Warning,
                 title);
             // Only Ok confirms, and Cancel or closing the dialog returns false.
-            if (result == CustomDialogResults.Ok)
+            if (result == CustomDialogResults.OK)
                 confirmed = true;
             return confirmed;
         }

@@ -9,129 +9,25 @@
  */
 using System.Windows.Controls;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Demo;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Diag;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Security;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfrastructureWpfCore.Dialogs;
-using Belridor.Gulliver.LedCalculator;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Common;
-using Belridor.Gulliver.ModelViews.DomainModelViews;
-using Belridor.Gulliver.ModelViews.DomainModelViews.Programming.NaturalLight;
-using Belridor.Gulliver.ModelViews.Programming.DaliEmergencyTest;
-using Belridor.Gulliver.ModelViews.Programming.GPD;
-using Belridor.Gulliver.ModelViews.Programming.LoadShed;
-using Belridor.Gulliver.ModelViews.Programming.Presence;
-using Belridor.Gulliver.ModelViews.Programming.Weather;
-using Belridor.Gulliver.OptionalProductViews;
-using Belridor.Gulliver.Reports;
-using Belridor.Gulliver.Resources.Strings;
 using Belridor.Gulliver.Quote.Common;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Configuration;
-using Belridor.Gulliver.QuantumResi.CuratedContentLibrary.Main;
-using Belridor.Gulliver.QuantumResi.DaliEmergencyTest;
-using Belridor.Gulliver.QuantumResi.Demo;
 using Belridor.Gulliver.QuantumResi.FloorPlan;
-using Belridor.Gulliver.QuantumResi.LoadShed;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.QuantumResi.NaturalLight;
-using Belridor.Gulliver.QuantumResi.NaturalShow;
-using Belridor.Gulliver.QuantumResi.NaturalShow.Left;
-using Belridor.Gulliver.QuantumResi.Presence;
-using Belridor.Gulliver.QuantumResi.ProcessorAssignment;
-using Belridor.Gulliver.QuantumResi.Programming.AreaNeighborhood;
-using Belridor.Gulliver.QuantumResi.Programming.Chase;
-using Belridor.Gulliver.QuantumResi.Programming.CloudIntegration;
-using Belridor.Gulliver.QuantumResi.Programming.DeviceLedConfiguration;
-using Belridor.Gulliver.QuantumResi.Programming.DeviceLedConfiguration.ContactClosureInputComponents.ContactClosureInputSensor;
-using Belridor.Gulliver.QuantumResi.Programming.DeviceLedConfiguration.LedConfigurationOptions;
-using Belridor.Gulliver.QuantumResi.Programming.DeviceLedConfiguration.LedConfigurationOptions.LedConfigurationColors;
-using Belridor.Gulliver.QuantumResi.Programming.DeviceLedConfiguration.LedConfigurationOptions.LedConfigurationRangePage;
-using Belridor.Gulliver.QuantumResi.Programming.DeviceLedConfiguration.LoadControls.Left;
-using Belridor.Gulliver.QuantumResi.Programming.DevicePreset;
-using Belridor.Gulliver.QuantumResi.Programming.Door;
-using Belridor.Gulliver.QuantumResi.Programming.GPD;
-using Belridor.Gulliver.QuantumResi.Programming.HvacComponents.Scheduling;
-using Belridor.Gulliver.QuantumResi.Programming.InfraredPreset;
-using Belridor.Gulliver.QuantumResi.Programming.NaturalLightOptimization;
-using Belridor.Gulliver.QuantumResi.Programming.LedDriver;
-using Belridor.Gulliver.QuantumResi.Programming.LedDriver.Components.LedDriver;
-using Belridor.Gulliver.QuantumResi.Programming.LoadShed;
-using Belridor.Gulliver.QuantumResi.Programming.Occupancy;
-using Belridor.Gulliver.QuantumResi.Programming.OccupancyFunction;
-using Belridor.Gulliver.QuantumResi.Programming.Presence;
-using Belridor.Gulliver.QuantumResi.Programming.SceneDefinition;
-using Belridor.Gulliver.QuantumResi.Programming.SceneDefinition.Left;
-using Belridor.Gulliver.QuantumResi.Programming.Sensors;
-using Belridor.Gulliver.QuantumResi.Programming.Sensors.DaylightingSensors;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.InputCondition;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.Chase;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.DeviceLedConfiguration;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.GroupAction;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.LedDriver;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.LedRowControl;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.LoadControl;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.QsWirelessRelay;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.SceneControl;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.SceneFeedback;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.SequenceAction;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.ShadePreset.Left;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.SleepMode;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.Thermostat;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.Thermostat.ThermostatDeadband;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.Thermostat.ThermostatPassThrough;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.Thermostat.ThermostatRelay.Left;
-using Belridor.Gulliver.QuantumResi.Programming.Sequence.OutputAction.Ventilation;
-using Belridor.Gulliver.QuantumResi.Programming.SetPoint;
-using Belridor.Gulliver.QuantumResi.Programming.SetPointHeatPump;
-using Belridor.Gulliver.QuantumResi.Programming.SetPointHvac;
-using Belridor.Gulliver.QuantumResi.Programming.SetPointSplit2Heat;
-using Belridor.Gulliver.QuantumResi.Programming.SettingsNightLight;
-using Belridor.Gulliver.QuantumResi.Programming.Shared;
-using Belridor.Gulliver.QuantumResi.Programming.Sharing.CNSEWNS;
-using Belridor.Gulliver.QuantumResi.Programming.Sharing.SequencersExistOnDevice;
-using Belridor.Gulliver.QuantumResi.Programming.Sharing.SingleRoom;
-using Belridor.Gulliver.QuantumResi.Programming.Sharing.SingleRoom.NewWizard;
-using Belridor.Gulliver.QuantumResi.Programming.Shedding;
-using Belridor.Gulliver.QuantumResi.Programming.ShadowSensor;
-using Belridor.Gulliver.QuantumResi.Programming.ShadowSensor.SpecificSettings;
-using Belridor.Gulliver.QuantumResi.Programming.ShadowSensor.SunDescription;
-using Belridor.Gulliver.QuantumResi.Programming.ShadowSensor.SunDescription.SchedulerDescription;
-using Belridor.Gulliver.QuantumResi.Programming.Shading;
-using Belridor.Gulliver.QuantumResi.Programming.SharedScenes.Left;
-using Belridor.Gulliver.QuantumResi.Programming.SharedScenes.QuantumLeft;
-using Belridor.Gulliver.QuantumResi.Programming.Thermostat;
-using Belridor.Gulliver.QuantumResi.Programming.Thermostat.Left;
-using Belridor.Gulliver.QuantumResi.Programming.Thermostat.Outkick;
-using Belridor.Gulliver.QuantumResi.Programming.Timeclocks;
-using Belridor.Gulliver.QuantumResi.Programming.TimeClocks;
-using Belridor.Gulliver.QuantumResi.Programming.TimeClocks.Details;
-using Belridor.Gulliver.QuantumResi.Programming.Templates;
-using Belridor.Gulliver.QuantumResi.Programming.Templates.CCO;
-using Belridor.Gulliver.QuantumResi.Programming.Templates.LedCCO;
-using Belridor.Gulliver.QuantumResi.Programming.TimeClockTypeProvider;
-using Belridor.Gulliver.QuantumResi.Programming.Triggers;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Dialogs;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.QuantumResi.Programming.Variables;
-using Belridor.Gulliver.QuantumResi.Programming.Weather;
-using Belridor.Gulliver.RadioRa3.Shading;
+using Belridor.Gulliver.QuantumResi.Programming;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {
     /// <summary>
     /// Tags this composer with the four product types it is valid for.
     /// </summary>
-    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumTotalIntegrationSystem, ProductType.RadioRa3, ProductType.RadioRa3HomeWorks, ProductType.Quantum })]
+    [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumTotalIntegrationSystem, ProductType.RadioRA3, ProductType.RadioRa3HomeWorks, ProductType.Quantum })]
     public class ProgrammingViewComposer : ActionSelectCompositeViewComposer<ProgrammingView, ProgramAction>
     {
         // Kept so the selection handlers can fall back to the device preset view. It stays null
@@ -243,7 +139,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             region.RegisterTab<LeftNavButtonSelectorViewComposer>(ProgramAction.ProgramDevices, nameof(LeftNavButtonSelectorView));
             region.RegisterTab<DefineScenesViewComposer>(ProgramAction.DefineAreaScenes, nameof(DefineScenesView));
-            region.RegisterTab<DefineShadePresetsViewComposer>(ProgramAction.DefineShadePresets, nameof(DefineShadePresetView));
+            region.RegisterTab<DefineShadePresetsViewComposer>(ProgramAction.DefineShadePresets, nameof(DefineShadePresetsView));
             // The first product check wins, so a product matching both checks gets
             // HWQSDefineOccupancyViewComposer. A product matching neither check gets no occupancy
             // left tab.

@@ -19,13 +19,13 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using view = Belridor.Gulliver.Infrastructure.GULLIVER2_LABELFILE_LABELS;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.QuantumResi.Common;
+using CollectionChangeEventArgs = Belridor.Gulliver.UIFramework.WpfCore.CollectionChangeEventArgs;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

@@ -2,16 +2,8 @@
  * A programming view model subclass that keeps the base panel layout unchanged.
  */
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.Diag;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.DaliEmergencyTest;
 using Belridor.Gulliver.QuantumResi.FloorPlan;
-using Belridor.Gulliver.QuantumResi.LoadShed;
-using Belridor.Gulliver.QuantumResi.Programming.Presence;
-using Belridor.Gulliver.QuantumResi.Programming.Sensors.DaylightingSensors;
-using Belridor.Gulliver.QuantumResi.Programming.Thermostat.Left;
-using Belridor.Gulliver.QuantumResi.ProcessorAssignment;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 
 namespace Belridor.Gulliver.QuantumResi.Programming

@@ -159,7 +159,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             // Nothing is published on Cancel. On Ok the payload pairs the guest presence detection
             // programming type with the new standard.
-            if (MessageDialogService.ShowContinueCancel("If you continue, all programming time ranges will be changed. Proceed?", languageManager.GetString(I18NStringKey.TweakingManagerTitle)) == CustomDialogResults.Ok)
+            if (MessageDialogService.ShowContinueCancel("If you continue, all programming time ranges will be changed. Proceed?", languageManager.GetString(I18NStringKey.TweakingManagerTitle)) == CustomDialogResults.OK)
             {
                 var daysAndTimeStandard = new Tuple<PresenceDetectionProgrammingType, TimeStandard>(RentableSpaceProgrammingCriteria.GuestPresenceDetectionProgrammingType, timeStandard);
                 var eventArgs = new Belridor.Gulliver.UIFramework.WpfCore.Events.UICommunicationEventArgs(UIContext, (UICommunicationType)QuantumResiUICommunicationType.PresenceDetectionProgrammingCriteriaTimeStandardChange, daysAndTimeStandard);
@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 // Outside the AmPm case, exact sunrise or sunset uses a localized phrase. Every
                 // other kind formats only the offset's magnitude, so -95 gives hour 1 and minute
                 // 35 and the sign is dropped here.
-                switch (time.Id)
+                switch ((BelridorTimeIds)time.Id)
                 {
                     case BelridorTimeIds.AtSunrise:
                         return BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.AtSunrise);

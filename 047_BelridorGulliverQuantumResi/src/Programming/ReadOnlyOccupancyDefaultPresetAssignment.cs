@@ -8,7 +8,6 @@ using System.Linq;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.Infrastructure;
 using Belridor.Gulliver.UIFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
@@ -54,7 +53,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     && SelectedPresetModelViewForpreset.PresetAssignmentModelViewCollection.Count != 0)
                     {
                         var occupancyPresetAssignment = SelectedPresetModelViewForpreset.PresetAssignmentModelViewCollection
-                                                         .FirstOrDefault(x => x.AssignmentCommandGroup == AssignmentCommandGroup.MV_ASSIGNMENT_COMMAND_GRP_UNOCCUPIED);
+                                                         .FirstOrDefault(x => x.AssignmentCommandGroup == AssignmentCommandGroup.UnoccupiedLevel);
                         sceneName = SelectedArea.AreaOccupancySettings.OccupiedLevelCollection.FirstOrDefault(ol => ol.DisplayValue == occupancyPresetAssignment?.Level)?.DisplayString;
                     }
                     else if (PresetContainerDefaultName == BelridorI18NReader.GetReader().GetInstance().GetString((I18NStringKey)ResiI18NStrings.OCCUPIED_SCENE_DEFAULT_NAME))

@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
       base.Initialize();
       // The colour model is built with the control type shown and the arguments 10000 and 1400.
       // Its MinimumCCTValue and MaximumCCTValue are later passed to every natural show wrapper.
-      this.colorModel = new ColorModel(ControlType.OBLANIA, 10000, 1400);
+      this.colorModel = new ColorModel(ControlType.Oblania, 10000, 1400);
       // The model is cleared before ColorModel_PropertyChanged is attached, so this reset cannot
       // run that handler's deselection logic.
       this.ResetColorModel();
@@ -344,7 +344,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         // Builds new wrappers on every enumeration. Each one gets a null colour model and the
         // current minimum and maximum CCT from ColorModel.
         foreach (NaturalShowModelView naturalShowModelView in (Collection<NaturalShowModelView>) this.NaturalShowModelViewCollection)
-          yield return new NaturalShowDisplayViewModel(naturalShowModelView, (ColorModel) null, this.ColorModel.MinimumCCTValue, this.ColorModel.MaximumCCTValue);
+          yield return new NaturalShowDisplayViewModel(naturalShowModelView, (AssignableObjectModelViewBase) null, this.ColorModel.MinimumCCTValue, this.ColorModel.MaximumCCTValue);
       }
     }
 
@@ -1123,7 +1123,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
       this.IsColorSetToUnaffected = false;
       this.ResetColorModel();
       this.SelectedColorSwatch = (ColorSwatchListItemViewModel) null;
-      ControlType controlType = ControlType.OBLANIA;
+      ControlType controlType = ControlType.Oblania;
       if (SceneDetailViewModel.DoesAreaContainsZoneOfControlType(this.selectedAreaModelView, ControlType.SMARTDWNLGT))
         controlType = ControlType.SMARTDWNLGT;
       else if (SceneDetailViewModel.DoesAreaContainsZoneOfControlType(this.selectedAreaModelView, ControlType.SMARTLAMP))
@@ -1205,7 +1205,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     /// Chroma here means a zone of any of the four control types tested, which are the same four
     /// ResetColorVibrancyToDefaultValues chooses between.
     /// </summary>
-    private static bool DoesAreaContainsChromaZone(AreaModelView area) => SceneDetailViewModel.DoesAreaContainsZoneOfControlType(area, ControlType.OBLANIA) || SceneDetailViewModel.DoesAreaContainsZoneOfControlType(area, ControlType.SMARTDWNLGT) || SceneDetailViewModel.DoesAreaContainsZoneOfControlType(area, ControlType.SMARTLAMP) || SceneDetailViewModel.DoesAreaContainsZoneOfControlType(area, ControlType.MCTAPESTA);
+    private static bool DoesAreaContainsChromaZone(AreaModelView area) => SceneDetailViewModel.DoesAreaContainsZoneOfControlType(area, ControlType.Oblania) || SceneDetailViewModel.DoesAreaContainsZoneOfControlType(area, ControlType.SMARTDWNLGT) || SceneDetailViewModel.DoesAreaContainsZoneOfControlType(area, ControlType.SMARTLAMP) || SceneDetailViewModel.DoesAreaContainsZoneOfControlType(area, ControlType.MCTAPESTA);
 
     /// <summary>
     /// Area and scene selections arrive as separate events, and any other payload type is ignored.
@@ -1504,7 +1504,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // The choices are tried in priority order, and only the first one present is written:
             // unaffected, swatch, show, display, then curve, CCT, or CIE x and y. Only that last
             // group also writes vibrancy and the auto flag.
-            case ControlType.OBLANIA:
+            case ControlType.Oblania:
               if (this.IsColorSetToUnaffected)
               {
                 this.UpdatePresetAssignmentToUnaffectedValues(assignmentModelView);

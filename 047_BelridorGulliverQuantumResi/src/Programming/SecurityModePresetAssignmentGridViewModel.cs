@@ -17,9 +17,9 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.PDCD.Framework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.DomainObjects;
+using Enums = Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

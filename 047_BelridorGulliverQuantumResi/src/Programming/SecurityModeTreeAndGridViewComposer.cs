@@ -4,7 +4,6 @@
  * grid view model and view. The constructor then gives the tree composer and the grid composer
  * fixed view names.
  */
-using Belridor.Gulliver.PDCD.Framework;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 

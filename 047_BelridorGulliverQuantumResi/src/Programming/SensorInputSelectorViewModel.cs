@@ -20,7 +20,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModelState;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

@@ -3,8 +3,6 @@
  * key UIContext.
  */
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Interfaces.CommonModel;
-using Belridor.Gulliver.UIFramework.WpfCore.Interfaces.ReferenceCollections;
 using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.Infrastructure;

@@ -22,14 +22,14 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             SubscribeToEvent<ObjectSelectedEvent, UIEventArgs>(ShowSequenceDetailsRegion,
                 args=> args.Data is SequenceModelView
-                    && ((SequenceModelView)args.Data).ObjectType != ModelViews.ObjectType.ShadeLinkSequence
+                    && ((SequenceModelView)args.Data).ObjectType != Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.ShadeLinkSequence
                     &&  args.UIContext == QuantumResiUIContext.DefineSequences);
 
             // Uses the same filter as selection, so only objects that can show the region can hide
             // it.
             SubscribeToEvent<ObjectDeSelectedEvent, UIEventArgs>(HideSequenceDetailsRegion,
                               args => args.Data is SequenceModelView
-                                  && ((SequenceModelView)args.Data).ObjectType != ModelViews.ObjectType.ShadeLinkSequence 
+                                  && ((SequenceModelView)args.Data).ObjectType != Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.ShadeLinkSequence 
                                   && args.UIContext == QuantumResiUIContext.DefineSequences);
         }
 

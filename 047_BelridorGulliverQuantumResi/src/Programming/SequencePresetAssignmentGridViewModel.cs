@@ -15,14 +15,12 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Utils;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.VisualResources;
 using Belridor.Gulliver.DomainObjects;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
@@ -122,7 +120,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             VisualIdManager.GetManager().GetString(StringResources.PRESET_ASSIGNMENT_CREATE_NEW_SCENE),
                             VisualIdManager.GetManager().GetString(StringResources.PRESET_ASSIGNMENT__NAVIGATE_TO_SCENE),
                             VisualIdManager.GetManager().GetString(StringResources.CANCEL_BUTTON),
-                            CustomDialogIcons.WARNING,
+                            CustomDialogIcons.Warning,
                             null, null, GrayButtonPosition.Center);
                         if (result == TriStateDialogResult.Yes)
                         {

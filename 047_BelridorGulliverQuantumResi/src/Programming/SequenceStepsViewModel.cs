@@ -20,7 +20,6 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.Services.Configuration;
     using Belridor.Gulliver.InfoObjects.ReferenceInfo;
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.QuantumResi.Common;

@@ -666,7 +666,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 this.IsSoftSheerShadegroupSelected = true;
             }
-            else if (shadeType == ShadeType.Sawdust)
+            else if (shadeType == ShadeType.SawDust)
             {
                 this.IsSawDustShadegroupSelected = true;
             }

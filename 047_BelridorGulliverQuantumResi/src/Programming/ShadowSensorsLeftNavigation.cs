@@ -21,6 +21,7 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
+using Popup = System.Windows.Controls.Primitives.Popup;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

@@ -147,7 +147,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 return null;
             }
             // Walks up from the device to its AREA ancestor.
-            return SelectedDeviceModelView.GetAncestorObject(ObjectType.AREA) as AreaModelView;
+            return SelectedDeviceModelView.GetAncestorObject(ObjectType.Area) as AreaModelView;
         }
 
         protected override int CurrentIndexOfSelectedDeviceInArea(AreaModelView area)

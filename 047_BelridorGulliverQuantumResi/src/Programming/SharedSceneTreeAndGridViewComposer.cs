@@ -8,12 +8,9 @@ using System.Windows;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Push;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using viewLabels = Belridor.Gulliver.Infrastructure.GULLIVER2_LABELFILE_LABELS;
 using Belridor.Gulliver.QuantumResi.Common;
 
 namespace Belridor.Gulliver.QuantumResi.Programming

@@ -15,7 +15,6 @@ using System.Windows.Input;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.ObjectModel.Projects;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
@@ -183,7 +182,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // A weak subscription that filters on the action only, not on the UI context, so
             // choosing Define Shared Scene in any context calls ProgramActionChanged.
             SubscribeToEvent<ActionSelectorChangedEvent<ProgramAction>, UIEventArgs<ProgramAction>>
-                (ProgramActionChanged, args => args.Data == ProgramAction.DefineSharedScene, isStrongSubscription: false);
+                (ProgramActionChanged, args => args.Data == ProgramAction.DefineSharedScene);
             // Clipboard-clear and select-shared-scene messages are accepted only when they carry
             // this view model's UIContext.
             SubscribeToUICommunicationEvent<UICommunicationEvent>(OnClipboardClear,

@@ -8,14 +8,12 @@
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.IntegrationIds;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using System.Text.RegularExpressions;
 using System.Collections.ObjectModel;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.DomainObjects.CommonOptions;
 using System.Linq;
 using System.Collections.Generic;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;

@@ -504,7 +504,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // Only the Secondary answer deletes the listed logins and lets the close go on;
                 // any other answer returns false.
-                if (ConfirmUserForProceeding() == DualStateDialogResult.Secondary)
+                if (ConfirmUserForProceeding() == DualStateDialogResult.Button2)
                 {
                     DeleteAllLoginsWithoutPassphrase();
                     if (isClosingDialog)

@@ -8,11 +8,8 @@
  * tab and which command set it should show.
  */
 using Belridor.Gulliver.CommonWpfControls;
-using Belridor.Gulliver.CommonWpfControls.DataModels.KeypadCommands;
-using Belridor.Gulliver.CommonWpfControls.Parameters;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.VisualElementTracking;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.UIFramework.WpfCore;

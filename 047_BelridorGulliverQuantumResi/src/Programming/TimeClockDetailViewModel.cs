@@ -6,8 +6,6 @@
 using System;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.Interfaces;
-using Belridor.Gulliver.Infrastructure.PersistenceServices;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Quote.Common;
 using Belridor.Gulliver.TemplateProjectFramework;

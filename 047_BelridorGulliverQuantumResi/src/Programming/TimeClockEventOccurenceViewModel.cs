@@ -7,7 +7,6 @@
  * view's UI context and clears the flag on the previous selection. The static brushes supply
  * calendar day backgrounds.
  */
-using Belridor.Gulliver.CoreInfrastructure.Providers;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;

@@ -8,11 +8,8 @@
  * they stop bubbling. A composer class pairs the view with its view model and registers a calendar
  * popup.
  */
-using Belridor.Gulliver.Infrastructure.Events;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Events;
-using Belridor.Gulliver.QuantumResi.Resources.EventSegregation;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System;

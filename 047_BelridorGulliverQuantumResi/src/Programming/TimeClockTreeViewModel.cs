@@ -29,6 +29,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Microsoft.Extensions.Logging;
+using Clipboard = Belridor.Gulliver.UIFramework.WpfCore.Clipboard;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

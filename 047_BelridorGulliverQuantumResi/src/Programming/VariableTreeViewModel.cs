@@ -180,8 +180,8 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             // Both subscriptions stay active for the life of the view model; the filters pass only
             // selections whose data is a variable and only the Define Variable action.
-            this.SubscribeToEvent<ObjectSelectedEvent, UIEventArgs>(OnVariableSelected, args => args.Data is VariableModelView, disposeAfterFirstPublication: false);
-            this.SubscribeToEvent<ActionSelectorChangedEvent<ProgramAction>, UIEventArgs<ProgramAction>>(OnProgramActionChanged, args => args.Data == ProgramAction.DefineVariable, disposeAfterFirstPublication: false);
+            this.SubscribeToEvent<ObjectSelectedEvent, UIEventArgs>(OnVariableSelected, args => args.Data is VariableModelView);
+            this.SubscribeToEvent<ActionSelectorChangedEvent<ProgramAction>, UIEventArgs<ProgramAction>>(OnProgramActionChanged, args => args.Data == ProgramAction.DefineVariable);
         }
 
         protected override bool CanOpenWhereProgrammedWindow(object parameter)

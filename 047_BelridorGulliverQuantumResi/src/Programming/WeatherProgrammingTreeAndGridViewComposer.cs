@@ -3,6 +3,7 @@
  * composer, and gives each child composer a name that is specific to weather.
  */
 using Belridor.Gulliver.QuantumResi.Common;
+using Belridor.Gulliver.UIFramework.WpfCore;
 
 namespace Belridor.Gulliver.QuantumResi.Programming
 {

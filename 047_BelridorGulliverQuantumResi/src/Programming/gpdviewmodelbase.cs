@@ -4,7 +4,6 @@
  * notification is what makes bound views read it again.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.ConfigurationParameter;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;

@@ -12,7 +12,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfoObjects.Extensions;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -272,7 +271,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         protected virtual void OnHyperionTabChanged(UICommunicationEventArgs args)
         {
             // Counts are refreshed only while the Basic tab is the selected one.
-            if (ProgrammingHyperionCommonData.SelectedTab == QuantumResiCommonEnums.ProgrammingTabEnum.Basic)
+            if (ProgrammingHyperionCommonData.SelectedTab == HyperionTab.Basic)
             {
                 UpdateCountOfParticipatingShades();
             }
@@ -286,7 +285,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             // The null check covers the popup closing before the list has ever been loaded;
             // counting is skipped then.
-            if (ProgrammingHyperionCommonData.SelectedTab == QuantumResiCommonEnums.ProgrammingTabEnum.Basic && AreaShadeGroupList != null)
+            if (ProgrammingHyperionCommonData.SelectedTab == HyperionTab.Basic && AreaShadeGroupList != null)
             {
                 UpdateCountOfParticipatingShades();
             }
@@ -521,7 +520,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             bool presetProgrammed = false;
             foreach (Scene preset in shadeGroup.SceneController.GetChildScenes())
             {
-                if (shadeGroup.IsPresetUsedInProgramming(preset.Number) && windowType.SceneTemplate.GetChildSceneTemplateByNumber(preset.Number) != null)
+                if (shadeGroup.IsPresetUsedInProgramming(preset.Number, true) && windowType.SceneTemplate.GetChildSceneTemplateByNumber((int)preset.Number) != null)
                 {
                     presetProgrammed = true;
                     break;

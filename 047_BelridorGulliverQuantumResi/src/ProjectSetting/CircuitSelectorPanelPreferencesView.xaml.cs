@@ -4,7 +4,6 @@
  * DataContext through IView so the framework can attach the view model.
  */
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Keyboard;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -7,15 +7,11 @@
  * project flag and publishes a communication event for other screens. Project loaded and closed
  * events keep ProjectExists current, and a settings import re-walks only the global collections.
  */
-using Belridor.Common.ErrorHandling.EventArgs;
-using Belridor.Gulliver.Data;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.Domainobjects.GlobalSettings;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.BelridorProjectFile;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,7 +90,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             CircuitSelectorPanelSupportPreferenceCategory = PreferencesCategoryModelView.GetCategoryModelViewById((uint)Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.PreferenceCategoryType.CircuitSelectorPanel.Code);
 
             //Initialize Global Project Preferences
-            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreference);
+            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreferences);
 
 
             //Load preferences from project
@@ -130,13 +126,13 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
         /// Method which process all the preferences for its current type of either project or global, to 
         /// display its value in the UI properties.
         /// </summary>
-        /// <param name="preferenceType">Preference type to process i.e. Either <see cref="InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreference" /> 
+        /// <param name="preferenceType">Preference type to process i.e. Either <see cref="InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreferences" /> 
         /// or <see cref="InfoObjects.ReferenceInfo.PreferenceTypes.ProjectPreference" /></param>
         private void InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes preferenceType)
         {
             // Both branches walk the same groups and differ only in which collection they pass.
             // Any other preference type does nothing.
-            if (preferenceType == Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreference)
+            if (preferenceType == Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreferences)
             {
                 foreach (PreferencesGroupModelView group in CircuitSelectorPanelSupportPreferenceCategory.GroupsCollection)
                 {
@@ -221,7 +217,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             CircuitSelectorPanelSupportPreferenceCategory = PreferencesCategoryModelView.GetCategoryModelViewById((uint)Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.PreferenceCategoryType.CircuitSelectorPanel.Code);
             // Runs global values first and project values second, in the same order as Initialize,
             // so the project's value wins for the panel flag.
-            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreference);
+            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreferences);
             //Load preferences from project
             InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.ProjectPreference);
             // Set unconditionally here, without the IsProjectNull check that Initialize makes.
@@ -248,7 +244,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             // Re-walks only the global collections, which re-attaches their listeners and
             // reapplies any matching global item to the project flag. Project collections are left
             // untouched.
-            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreference);
+            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreferences);
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.ModelViews.SceneScheduler;
+using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
 
 namespace Belridor.Gulliver.QuantumResi.ProjectSetting
 {
@@ -199,21 +199,21 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             // high ends of one Lumaris load type. Assigning the backing fields directly raises no
             // property notification for the models.
             this.lumarisDaylightColorModel = new ColorModel((int)daylightCCT);
-            this.lumarisDaylightColorModel.MinimumCCTValue = (int)ModelInfo.LoadTypeDefaultValues.GetPhysicalLowEnd(LoadType.Lumaris_DaylightSourcePlusSingleChannel).Value;
-            this.lumarisDaylightColorModel.MaximumCCTValue = (int)ModelInfo.LoadTypeDefaultValues.GetPhysicalHighEnd(LoadType.Lumaris_DaylightSourcePlusSingleChannel).Value;
+            this.lumarisDaylightColorModel.MinimumCCTValue = (int)InfoObjects.ModelInfo.LoadTypeDefaultValues.GetPhysicalLowEnd(LoadType.Lumaris_DaylightSourcePlusSingleChannel).Value;
+            this.lumarisDaylightColorModel.MaximumCCTValue = (int)InfoObjects.ModelInfo.LoadTypeDefaultValues.GetPhysicalHighEnd(LoadType.Lumaris_DaylightSourcePlusSingleChannel).Value;
             // Subscribing after the bounds are set means setting up the model does not feed back
             // into DaylightCCT.
             this.lumarisDaylightColorModel.PropertyChanged += LumarisDaylightColorModel_PropertyChanged;
 
             this.lumarisSoftWhiteColorModel = new ColorModel((int)softWhiteCCT);
-            this.lumarisSoftWhiteColorModel.MinimumCCTValue = (int)ModelInfo.LoadTypeDefaultValues.GetPhysicalLowEnd(LoadType.Lumaris_WarmTuning_02).Value;
-            this.lumarisSoftWhiteColorModel.MaximumCCTValue = (int)ModelInfo.LoadTypeDefaultValues.GetPhysicalHighEnd(LoadType.Lumaris_WarmTuning_02).Value;
+            this.lumarisSoftWhiteColorModel.MinimumCCTValue = (int)InfoObjects.ModelInfo.LoadTypeDefaultValues.GetPhysicalLowEnd(LoadType.Lumaris_WarmTuning_02).Value;
+            this.lumarisSoftWhiteColorModel.MaximumCCTValue = (int)InfoObjects.ModelInfo.LoadTypeDefaultValues.GetPhysicalHighEnd(LoadType.Lumaris_WarmTuning_02).Value;
             this.lumarisSoftWhiteColorModel.PropertyChanged += LumarisSoftWhiteColorModel_PropertyChanged;
 
             this.lumarisMultichannelColorModel = new ColorModel((int)multiChannelCCT)
             {
-                MinimumCCTValue = (int)ModelInfo.LoadTypeDefaultValues.GetPhysicalLowEnd(LoadType.Lumaris_MultiChannel).Value,
-                MaximumCCTValue = (int)ModelInfo.LoadTypeDefaultValues.GetPhysicalHighEnd(LoadType.Lumaris_MultiChannel).Value
+                MinimumCCTValue = (int)InfoObjects.ModelInfo.LoadTypeDefaultValues.GetPhysicalLowEnd(LoadType.Lumaris_MultiChannel).Value,
+                MaximumCCTValue = (int)InfoObjects.ModelInfo.LoadTypeDefaultValues.GetPhysicalHighEnd(LoadType.Lumaris_MultiChannel).Value
             };
             this.lumarisMultichannelColorModel.PropertyChanged += LumarisMultichannelColorModel_PropertyChanged;
             #endregion

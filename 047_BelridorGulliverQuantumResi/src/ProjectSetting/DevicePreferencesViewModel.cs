@@ -10,9 +10,9 @@
  */
 namespace Belridor.Gulliver.QuantumResi.ProjectSetting
 {
+    using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.DomainObjects.Preferences;
-    using Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.Utilities;
     using Belridor.Gulliver.InfoObjects;

@@ -4,8 +4,8 @@
  * preferences the display value is returned unchanged. Only a few preference ids have their
  * display string matched against a rebuilt list of candidates. Conversion runs one way only.
  */
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;

@@ -29,7 +29,6 @@ using Belridor.Gulliver.QuantumResi.Reports;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Microsoft.Extensions.Logging;
-using static Belridor.Gulliver.QuantumResi.Common.DeFeatureUtilities;
 
 namespace Belridor.Gulliver.QuantumResi.ProjectSetting
 {
@@ -745,7 +744,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             // Bitwise test: the obsolete option shows when PersonnaPCUserLicenses is among the
             // selected licence flags. It is written to the field so no change is raised during
             // setup.
-            isObsoleteLicensesOptionVisible = (QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.PersonnaPCUserLicenses) == RentaTiawareLicenseType.PersonnaPCUserLicenses;
+            isObsoleteLicensesOptionVisible = (QuantumLicenseManager.Instance.SelectedRentaTiawareLicenses & RentaTiawareLicenseType.PersonnaPCUserLicense) == RentaTiawareLicenseType.PersonnaPCUserLicense;
         }
 
         protected override void ConfigureCommands()

@@ -16,11 +16,10 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.AthenaMigration.PrivateEditions.Presentation.MoveProject.Message;
 using DomainObjectEnumerations = Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using PreferenceManager = Belridor.Gulliver.DomainObjects.Preferences.PreferenceManager;
 using PreferenceUtilities = Belridor.Gulliver.DomainObjects.Preferences.PreferenceUtilities;
-using SingletonPattern = Belridor.Gulliver.CoreInfrastructure.Singleton;
+using SingletonPattern = Belridor.Gulliver.CoreInfrastructure.Singleton<Belridor.Gulliver.DomainObjects.Preferences.PreferenceManager>;
 using ProductInfoHelper = Belridor.Gulliver.DomainObjects.ProductInfoHelper;
 using Belridor.Gulliver.DomainObjects.ApplicationData;
 using LoadType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.LoadType;
@@ -162,7 +161,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                         intensityLevelValueCollection = new List<ParameterValueDisplayObject>();
                         // Starts from the default slider-value parameter list for the handheld
                         // control type, then takes one entry out.
-                        intensityLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.HANDHELD, AssignmentCommandType.SliderValue));
+                        intensityLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.Handheld, AssignmentCommandType.SliderValue));
                         //removed CCO option
                         var ccoValue = intensityLevelValueCollection.FirstOrDefault(p => p.DisplayValue == 65280);
                         // Removes only the first matching entry. If the default list has no such
@@ -466,7 +465,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                                     // Looks up the preference definition at the same global or
                                     // project level, then parses its default value with the
                                     // definition's value and enum type strings.
-                                    var preference = SingletonPattern<PreferenceManager>.Instance.GetPreference(preferenceModelView.PreferenceInfoType,
+                                    var preference = SingletonPattern.Instance.GetPreference(preferenceModelView.PreferenceInfoType,
                                     preferenceType);
                                     if (preference != null)
                                     {

@@ -5,7 +5,6 @@
  * source's current value.
  */
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Keyboard;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

@@ -8,11 +8,10 @@
  * read them again.
  */
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Configuration;
-using Belridor.Gulliver.Infrastructure.Configuration.UI;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.ModelViews;

@@ -17,6 +17,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Converters;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
+using Belridor.Gulliver.CommonWpfControls.Converters;
 
 namespace Belridor.Gulliver.QuantumResi.ProjectSetting;
 

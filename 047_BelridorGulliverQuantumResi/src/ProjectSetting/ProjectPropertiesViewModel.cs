@@ -34,7 +34,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Practices.Composite.Presentation.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Belridor.Gulliver.QuantumResi.ProjectSetting
 {
@@ -174,7 +174,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 bool visibility = false;
                 switch (GulliverConfiguration.Instance.ProductType)
                 {
-                    case ProductType.RadioRa3:
+                    case ProductType.RadioRA3:
                     case ProductType.RadioRa3Tablet: visibility = true; break;
                     case ProductType.Gulliver:
                     case ProductType.QuantumGecko:

@@ -24,7 +24,6 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.BelteVan;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.Repository;
 using Belridor.Gulliver.Quote.Common;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json.Linq;

@@ -12,6 +12,7 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.TelsaTra;
+using Belridor.Gulliver.BelteVan;
 using Belridor.Gulliver.BelteVan.Utilities;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.PlaceFirst;
@@ -30,6 +31,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
     [BelridorLogging]
     public class PlaceIntegrationSyncHelper : IPlaceIntegrationSyncHelper
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Holds the single instance, created on first read of Instance with the default
         /// thread-safe Lazy mode. Reset swaps in a new Lazy, so the next read builds a fresh helper
@@ -211,7 +215,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
                 // another place apart from any other cluster-place mismatch.
                 if (CloudUtilities.IsSystemMovedToDifferentPlaceException(ex))
                 {
-                    ProjectModelView.GetInstance.CloudSyncStatus = CloudSyncStatusEnum.SystemClusterMoved;
+                    ProjectModelView.GetInstance.CloudSyncStatus = CloudSyncStatusEnum.SystemMovedToDifferentPlace;
                 }
                 else
                 {

@@ -10,12 +10,12 @@
 using System.Windows.Input;
 
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
-using Belridor.Gulliver.InfrastructureProduct;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.UIFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -241,7 +241,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
 
                 // The reset runs before SaveProject is published, so the save happens against the
                 // reset data.
-                PlaceIntegrationSyncHelper.Instance.ResetLocalAndCloudData(createNewManualOption: true);
+                PlaceIntegrationSyncHelper.Instance.ResetLocalAndCloudData(true);
 
                 UtilityFunctions.SetDefaultCursor();
 
@@ -294,7 +294,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
             {
                 // Unlike CreateNewProject, save and close run here on every path, and the save is
                 // tagged with PlaceFirstProjectSave.
-                var args = new UICommunicationEventArgs(UICommunicationType.SaveProject, VersionOperationTypes.PlaceFirstProjectSave);
+                var args = new UICommunicationEventArgs(UICommunicationType.SaveProject, VersionOperationTypes.Save);
                 EventMessenger.PublishUICommunicationEvent(args);
 
                 ClosePopupView(nameof(ProjectNameConfirmationView));

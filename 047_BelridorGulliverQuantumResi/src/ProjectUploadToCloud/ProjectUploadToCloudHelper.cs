@@ -9,6 +9,7 @@
  * Instance access builds a new one.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.BelteVan.Utilities;

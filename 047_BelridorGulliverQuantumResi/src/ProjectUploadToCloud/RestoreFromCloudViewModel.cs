@@ -9,6 +9,8 @@
  * stops whatever is running.
  */
 using Belridor.Gulliver.CommonServices;
+using ServiceRequestFailureException = Belridor.Gulliver.CommonServices.ServiceRequestFailureException;
+using ServiceRequestFailureType = Belridor.Gulliver.CommonServices.ServiceRequestFailureType;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
@@ -631,8 +633,8 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
             {
                 // A cancelled request returns the dialog to the list state instead of the failed
                 // state.
-                SetDownloadStatusAndLog(ex, ex.FailureType == ServiceRequestFailureType.OperationCancelled);
-                // ErrorString is set even for a cancelled request. OperationCancelled has no case
+                SetDownloadStatusAndLog(ex, ex.FailureType == ServiceRequestFailureType.TaskCancelledException);
+                // ErrorString is set even for a cancelled request. TaskCancelledException has no case
                 // of its own in the mapping, so it gives the unexpected-error text.
                 ErrorString = GetCloudRestoreServiceErrorMessage(ex.FailureType);
             }
@@ -938,9 +940,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
                     List<ArtifactVersionDto> latestArtifactVersion = pagedDTO.Items;
 
                     // A version matches when it has no tags at all, or when its Milestone tag
-                    // equals the description of VersionOperationTypes.TransferToQuantum. The first
+                    // equals the description of VersionOperationTypes.Transferred. The first
                     // match on a page is taken.
-                    lastTransferredVersion = latestArtifactVersion.FirstOrDefault(x => x.ArtifactTags == null || (x.ArtifactTags.ContainsKey("Milestone") && x.ArtifactTags["Milestone"] == VersionOperationTypes.TransferToQuantum.GetDescription()));
+                    lastTransferredVersion = latestArtifactVersion.FirstOrDefault(x => x.ArtifactTags == null || (x.ArtifactTags.ContainsKey("Milestone") && x.ArtifactTags["Milestone"] == VersionOperationTypes.Transferred.GetDescription()));
                 } while (lastTransferredVersion == null && !string.IsNullOrWhiteSpace(continuationToken));
             }
             catch (Exception ex)
@@ -1040,16 +1042,16 @@ namespace Belridor.Gulliver.QuantumResi.ProjectUploadToCloud
             switch (failureType)
             {
                 // No connection and gateway timeout both show the check-internet message.
-                case ServiceRequestFailureType.NoInternetConnection:
-                case ServiceRequestFailureType.NetworkGetwayTimeOut:
+                case ServiceRequestFailureType.InternetNotAvailable:
+                case ServiceRequestFailureType.TimeOutException:
                     message = languageManager.GetString(I18NStringKey.Button_Upload_RestoreFromCloud_CheckInternet);
                     break;
                 // Request timeout and server down share the timeout message.
-                case ServiceRequestFailureType.RequestTimeout:
-                case ServiceRequestFailureType.CloudServerDown:
+                case ServiceRequestFailureType.RequestTimedOut:
+                case ServiceRequestFailureType.NotResponding:
                     message = languageManager.GetString(I18NStringKey.Button_Upload_RestoreFromCloud_RequestTimeout);
                     break;
-                case ServiceRequestFailureType.AuthorizationFailed:
+                case ServiceRequestFailureType.Unauthorized:
                     message = languageManager.GetString(I18NStringKey.Button_Upload_RestoreFromCloud_CheckCredentials);
                     break;
                 default:

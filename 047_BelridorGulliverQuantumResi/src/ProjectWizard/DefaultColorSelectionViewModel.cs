@@ -16,7 +16,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 
-using Microsoft.Practices.Unity;
+using Unity;
 
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure;
@@ -36,7 +36,6 @@ using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.Infrastructure.ReferenceLazyLoad;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.ModelViews.MessageServices;
 
 
 namespace Belridor.Gulliver.QuantumResi.ProjectWizard

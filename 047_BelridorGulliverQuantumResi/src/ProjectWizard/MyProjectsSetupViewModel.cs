@@ -24,6 +24,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard;
 [BelridorLogging]
 public class MyProjectsSetupViewModel : PrivacyNoticeAwareViewModelBase
 {
+    private static ILogger Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     #region Fields
     private MyProjectModelView selectedMyProject;
 

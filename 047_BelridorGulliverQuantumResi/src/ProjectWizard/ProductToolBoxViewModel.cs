@@ -13,7 +13,6 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Common.DataObjectWrapper;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -22,7 +22,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.UIFramework.WpfCore.Commands;
 using System.Windows.Input;
 using Newtonsoft.Json;
 using System.Windows.Threading;
@@ -61,7 +60,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         }
 
        
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.RadioRa3,ProductType.Homeworks,ProductType.Athena})]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.RadioRA3,ProductType.HomeWorks,ProductType.Athena})]
         public bool ShowProjectAndQuotationNumber
         {
             get
@@ -79,7 +78,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 }
             }
         }
-        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.RadioRa3,ProductType.Homeworks,ProductType.Athena })]
+        [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.RadioRA3,ProductType.HomeWorks,ProductType.Athena })]
         public bool IsProjectTypeVisible
         {
             get

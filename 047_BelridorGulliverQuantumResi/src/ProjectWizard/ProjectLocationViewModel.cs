@@ -17,7 +17,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Input;
 using System.Windows.Threading;
-using LAPFramework;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.ApplicationData;
@@ -35,8 +34,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.ModelViews.Collections;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.QuantumResi.ProjectSetting;
-using Belridor.Gulliver.QuantumResi.Properties;
-using Belridor.Gulliver.UIFramework.NystoCommon;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
@@ -856,7 +853,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
   /// </summary>
   private void ChangeProjectCountry(LocationCountryModelView newCountry)
   {
-    if (base.MessageDialogService.ShowDualStateMessageBox(languageManager.GetString(I18NStringKey.ChangingCountryCauseProjReload), languageManager.GetString(I18NStringKey.CauseProjectToCloseAndReopen), languageManager.GetString(I18NStringKey.ChangeCountryAndCloseProject), languageManager.GetString(I18NStringKey.KeepOriginalCountrySetting)) == DualStateDialogResult.LeftStateSelected)
+    if (base.MessageDialogService.ShowDualStateMessageBox(languageManager.GetString(I18NStringKey.ChangingCountryCauseProjReload), languageManager.GetString(I18NStringKey.CauseProjectToCloseAndReopen), languageManager.GetString(I18NStringKey.ChangeCountryAndCloseProject), languageManager.GetString(I18NStringKey.KeepOriginalCountrySetting)) == DualStateDialogResult.Button1)
     {
       selectedCountry = newCountry;
       LocationStates = selectedCountry.LocationStateModelViewCollection;

@@ -485,7 +485,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                                     languageManager.GetString(I18NStringKey.DemoModeUnavailableTitle, null),
                                     languageManager.GetString(I18NStringKey.DemoModeEnableAllDevicesButton, null),
                                     languageManager.GetString(I18NStringKey.DemoModeCancelButton, null),
-                                    CustomDialogIcons.Warning, true, null) == DualStateDialogResult.FirstState)
+                                    CustomDialogIcons.Warning, true, null) == DualStateDialogResult.Button1)
                             {
                                 var enableAllDevicesEventArg = new UICommunicationEventArgs(QuantumResiUICommunicationType.EnableAllDevices);
                                 EventMessenger.PublishUICommunicationEvent(enableAllDevicesEventArg);
@@ -858,7 +858,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         /// <summary>
         /// gets a value indicating whether a last saved toolbox is available.
         /// </summary>
-        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.StandAlone, ProductType.MyRoom })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.Standalone, ProductType.MyRoom })]
         public bool IsLastSavedToolBoxAvailable
         {
             // True once the application data holds at least one saved device toolbox.
@@ -870,7 +870,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         /// <summary>
         /// gets a value indicating whether HVAC devices are supported
         /// </summary>
-        [ValidProductTypes(ProductTypes = new[] { ProductType.RadioRa3, ProductType.StandAlone, ProductType.MyRoom })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.RadioRA3, ProductType.Standalone, ProductType.MyRoom })]
         public bool IsHVACDeviceSupported
         {
             get
@@ -896,7 +896,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         /// <summary>
         /// gets and sets a value indicating whether last saved toolbox is to be used in case of Quantum.
         /// </summary>
-        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.StandAlone, ProductType.MyRoom })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.Standalone, ProductType.MyRoom })]
         public bool UseLastLoadedToolBox
         {
             get { return useLastLoadedToolBox; }
@@ -933,7 +933,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             {
                 // RF settings show for QuantumResi, StandAlone and MyRoom, unless the current
                 // user's channel types support RF-only projects.
-                return ((new[] { ProductType.QuantumResi, ProductType.StandAlone, ProductType.MyRoom }).Contains(GulliverConfiguration.Instance.ProductType) && !UserManager.Instance.GetCurrentUser().ChannelTypes.SupportsRFOnlyProject());
+                return ((new[] { ProductType.QuantumResi, ProductType.Standalone, ProductType.MyRoom }).Contains(GulliverConfiguration.Instance.ProductType) && !UserManager.Instance.GetCurrentUser().ChannelTypes.SupportsRFOnlyProject());
             }
         }
 
@@ -963,7 +963,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             // always true for demo projects.
             get
             {
-                return (new[] { ProductType.QuantumResi, ProductType.StandAlone }).Contains(GulliverConfiguration.Instance.ProductType)
+                return (new[] { ProductType.QuantumResi, ProductType.Standalone }).Contains(GulliverConfiguration.Instance.ProductType)
                     && selectedProjectSettingsMode == ProjectSettingsMode.CurrentProjectSettings && IsALCRSupported;
             }
         }
@@ -1767,7 +1767,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             }
         }
 
-        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.StandAlone, ProductType.MyRoom })]
+        [ValidProductTypes(ProductTypes = new[] { ProductType.QuantumResi, ProductType.Standalone, ProductType.MyRoom })]
         public bool AreInternationalCurrenciesSupported 
         { 
             get 

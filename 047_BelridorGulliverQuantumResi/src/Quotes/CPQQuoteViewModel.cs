@@ -11,11 +11,9 @@
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Configuration;
-using Belridor.Gulliver.CoreInfrastructure.Extension;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Serialization;
-using Belridor.Gulliver.Infrastructure.BillOfMaterialDataFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -410,7 +408,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes
       this.FailureMessage = languageManager.GetString(I18NStringKey.Quote_Timeout_DialogWindow_Header);
       this.FailureDetailsMessage = languageManager.GetString(I18NStringKey.Quote_Timeout_DialogWindow_Contents);
       var messageDialogService = Singleton<ServiceLocator>.Instance.GetMessageDialogService();
-      messageDialogService.ShowDialogBoxOnActiveWindow(this.FailureDetailsMessage, this.FailureMessage, CustomDialogButtons.Ok, CustomDialogIcons.Error);
+      messageDialogService.ShowDialogBoxOnActiveWindow(this.FailureDetailsMessage, this.FailureMessage, CustomDialogButtons.OK, CustomDialogIcons.Stop);
     }
 
     private void OnQuoteCreationFailure(string Message)
@@ -427,7 +425,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes
         this.FailureDetailsMessage = Message;
       }
       var messageDialogService = Singleton<ServiceLocator>.Instance.GetMessageDialogService();
-      messageDialogService.ShowDialogBoxOnActiveWindow(this.FailureDetailsMessage, this.FailureMessage, CustomDialogButtons.Ok, CustomDialogIcons.Error);
+      messageDialogService.ShowDialogBoxOnActiveWindow(this.FailureDetailsMessage, this.FailureMessage, CustomDialogButtons.OK, CustomDialogIcons.Stop);
     }
 
     private void OnSuccessfulQuoteCreation()
@@ -637,7 +635,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes
         // GetSortingOrder rather than the enum's numeric values.
         return Enum.GetValues(typeof(ReportGroupBy))
           .Cast<ReportGroupBy>()
-          .Where(type => type != ReportGroupBy.None)
+          .Where(type => type != ReportGroupBy.Unknown)
           .OrderBy(type => type.GetSortingOrder())
           .ToList().AsReadOnly();
       }
@@ -765,9 +763,8 @@ namespace Belridor.Gulliver.QuantumResi.Quotes
     private void InitializeFloorsAndSheetSelection()
     {
       Project project = Project.Fetch();
-      // The return value of InitializeAreaGroups is discarded. Only the area groups it sets up on
-      // the project are used below.
-      _ = project.InitializeAreaGroups();
+      // InitializeAreaGroups sets up the area groups on the project; only those are used below.
+      project.InitializeAreaGroups();
 
       // Keeps only groups of type AreaGroup that have a default parent floor and buckets them by
       // the floor that owns that parent. Each bucket becomes one floor filter.
@@ -925,10 +922,10 @@ namespace Belridor.Gulliver.QuantumResi.Quotes
 
     private void InitializeMaterialFilterSelection()
     {
-      IPlaceAreaDataService areaDataService = PlaceDataServicesContainer.GetAreaDataService();
+      IAreaDataService areaDataService = PlaceDataServicesContainer.GetAreaDataService();
       // Area DTOs are rebuilt from the project's root area before FillMaterialFilters reads the
       // category map.
-      areaDataService.CreateAreaDtos(Project.Fetch().GetRootArea());
+      areaDataService.CreateAreaDtos(Project.Fetch().GetRootArea(), null);
       this.FillMaterialFilters();
 
       // Uses local time in the format held by lastRefreshedTimestampFormat.

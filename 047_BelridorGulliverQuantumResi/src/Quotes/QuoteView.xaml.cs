@@ -6,14 +6,9 @@
  * button.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.DomainOperations;
-using Belridor.Gulliver.QuantumResi.Quotes.ProductAddDragView;
-using Belridor.Gulliver.QuantumResi.Quotes.ProductAddDragView.MotorGroupDetailView;
-using Belridor.Gulliver.QuantumResi.Quotes.RoomAddDragView;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 

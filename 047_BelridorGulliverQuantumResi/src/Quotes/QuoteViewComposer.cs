@@ -4,7 +4,6 @@
  */
 using System.Windows.Controls;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.DomainOperations;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Controls;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;

@@ -22,12 +22,14 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using Belridor.Gulliver.CommonServices;
-using Belridor.Gulliver.CommonServices.SessionRecording;
+using ServiceRequestFailureException = Belridor.Gulliver.CommonServices.ServiceRequestFailureException;
+using ServiceRequestFailureType = Belridor.Gulliver.CommonServices.ServiceRequestFailureType;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Serialization;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
+using Configuration = Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -533,7 +535,7 @@ public class QuoteViewModel : ViewModelBase
     {
         // Built fresh on every read. It holds all ReportGroupBy values except None, ordered by
         // GetSortingOrder rather than by declaration order.
-        get => Enum.GetValues(typeof(ReportGroupBy)).Cast<ReportGroupBy>().Where(type => type != ReportGroupBy.None).OrderBy(type => type.GetSortingOrder()).ToList().AsReadOnly();
+        get => Enum.GetValues(typeof(ReportGroupBy)).Cast<ReportGroupBy>().Where(type => type != ReportGroupBy.Unknown).OrderBy(type => type.GetSortingOrder()).ToList().AsReadOnly();
     }
 
     /// <summary>
@@ -610,12 +612,12 @@ public class QuoteViewModel : ViewModelBase
     /// <summary>
     /// Gets the OpportunitiesWithNonBlanketTypeRevisions.
     /// </summary>
-    public IEnumerable<OqtQuoteOpportunityData> OpportunitiesWithNonBlanketTypeRevisions => this.OpportunitiesWithRevisions?.Where(opp => opp.Revisions.Any(revision => revision.RevisionType != RevisionType.Blanket)).Select(opportunity => new OqtQuoteOpportunityData
+    public IEnumerable<OqtQuoteOpportunityData> OpportunitiesWithNonBlanketTypeRevisions => this.OpportunitiesWithRevisions?.Where(opp => opp.Revisions.Any(revision => revision.RevisionType != RevisionType.BL)).Select(opportunity => new OqtQuoteOpportunityData
     {
         OpportunityId = opportunity.OpportunityId,
         OpportunityName = opportunity.OpportunityName,
         QuoteId = opportunity.QuoteId,
-        Revisions = opportunity.Revisions.Where(revision => revision.RevisionType != RevisionType.Blanket).ToList()
+        Revisions = opportunity.Revisions.Where(revision => revision.RevisionType != RevisionType.BL).ToList()
     });
 
     /// <summary>
@@ -712,10 +714,10 @@ public class QuoteViewModel : ViewModelBase
             {
                 designOptionName = this.SelectedQuoteRevisionData.DesignOptionName + " Rev " + this.SelectedQuoteRevisionData.RevisionId;
 
-                if (this.SelectedQuoteRevisionData.RevisionType == RevisionType.Blanket)
+                if (this.SelectedQuoteRevisionData.RevisionType == RevisionType.BL)
                 {
                     designOptionName = this.IsBlanketSelectedForChangeOrder && this.AnyChangeOrderFilterSelected
-                        ? ViewModelBase.languageManager.GetString(I18NStringGuids.QVM_ChangeOrderQtyHeader)
+                        ? ViewModelBase.languageManager.GetString(I18NStringKey.QVM_ChangeOrderQtyHeader)
                         : this.SelectedQuoteRevisionData.DesignOptionName;
                 }
             }
@@ -734,12 +736,12 @@ public class QuoteViewModel : ViewModelBase
             // Defaults to the localized revision label. For a blanket it becomes the
             // corresponding-revision quantity text in the ticked change-order case, and otherwise
             // the blanket's own design option description.
-            var designOptionDescription = ViewModelBase.languageManager.GetString(I18NStringGuids.QVM_Revision);
+            var designOptionDescription = ViewModelBase.languageManager.GetString(I18NStringKey.QVM_Revision);
 
-            if (this.SelectedQuoteRevisionData?.RevisionType == RevisionType.Blanket)
+            if (this.SelectedQuoteRevisionData?.RevisionType == RevisionType.BL)
             {
                 designOptionDescription = this.IsBlanketSelectedForChangeOrder && this.AnyChangeOrderFilterSelected
-                    ? ViewModelBase.languageManager.GetString(I18NStringGuids.QVM_CorrespondingRevQty)
+                    ? ViewModelBase.languageManager.GetString(I18NStringKey.QVM_CorrespondingRevQty)
                     : this.SelectedQuoteRevisionData?.DesignOptionDescription;
             }
 
@@ -767,17 +769,17 @@ public class QuoteViewModel : ViewModelBase
                 if (selectedOpportunity != null)
                 {
                     toolTipText = string.Join(", ", selectedOpportunity.Revisions
-                        .Where(rev => rev.RevisionType != RevisionType.Blanket && rev.Status == OrderStatus.Ordered)
+                        .Where(rev => rev.RevisionType != RevisionType.BL && rev.Status == OrderStatus.Ordered)
                         .Select(rev => rev.RevisionId));
                     if (!string.IsNullOrWhiteSpace(toolTipText))
                     {
-                        toolTipText = ViewModelBase.languageManager.GetString(I18NStringGuids.OrderedRevision) + Environment.NewLine + toolTipText;
+                        toolTipText = ViewModelBase.languageManager.GetString(I18NStringKey.OrderedRevision) + Environment.NewLine + toolTipText;
                     }
                 }
 
                 if (this.AnyChangeOrderFilterSelected)
                 {
-                    toolTipText = toolTipText + Environment.NewLine + ViewModelBase.languageManager.GetString(I18NStringGuids.UnorderedChangeOrders) + Environment.NewLine + string.Join(", ", this.UnorderedChangeOrderRevisions.Where(changeOrderRev => changeOrderRev.IsIncluded).Select(changeOrderRev => changeOrderRev.RevisionId));
+                    toolTipText = toolTipText + Environment.NewLine + ViewModelBase.languageManager.GetString(I18NStringKey.UnorderedChangeOrders) + Environment.NewLine + string.Join(", ", this.UnorderedChangeOrderRevisions.Where(changeOrderRev => changeOrderRev.IsIncluded).Select(changeOrderRev => changeOrderRev.RevisionId));
                 }
             }
 
@@ -990,7 +992,7 @@ public class QuoteViewModel : ViewModelBase
     /// comparison case that keeps released quantities, sends ticked change orders and adds
     /// change-order columns to the CSV.
     /// </summary>
-    public bool IsBlanketSelectedForChangeOrder => this.InitialQuoteOrDiffModeType != QuoteOrDiffModeType.ExistingQuoteRevisionView && this.SelectedQuoteRevisionData?.RevisionType == RevisionType.Blanket;
+    public bool IsBlanketSelectedForChangeOrder => this.InitialQuoteOrDiffModeType != QuoteOrDiffModeType.ExistingQuoteRevisionView && this.SelectedQuoteRevisionData?.RevisionType == RevisionType.BL;
     /// <summary>
     /// Gets whether all the material filters are selected.
     /// </summary>
@@ -1040,23 +1042,23 @@ public class QuoteViewModel : ViewModelBase
             string text;
             if (this.CurrentQuoteOrDiffModeType != QuoteOrDiffModeType.DiffView)
             {
-                text = ViewModelBase.languageManager.GetString(I18NStringGuids.QVM_QuoteOption);
+                text = ViewModelBase.languageManager.GetString(I18NStringKey.QVM_QuoteOption);
             }
             else if (this.QuoteGenerationStatus == ActivityTaskStatus.Succeeded)
             {
-                text = this.CurrentQuoteOrDiffModeType == QuoteOrDiffModeType.GenerateChangeOrderView ? ViewModelBase.languageManager.GetString(I18NStringGuids.GenerateChangeOrderSuccessMessage) : ViewModelBase.languageManager.GetString(I18NStringGuids.QuoteGenerationSuccessMessage);
+                text = this.CurrentQuoteOrDiffModeType == QuoteOrDiffModeType.GenerateChangeOrderView ? ViewModelBase.languageManager.GetString(I18NStringKey.GenerateChangeOrderSuccessMessage) : ViewModelBase.languageManager.GetString(I18NStringKey.QuoteGenerationSuccessMessage);
             }
             else if (this.CurrentQuoteOrDiffModeType == QuoteOrDiffModeType.ExistingQuoteRevisionView || this.CurrentQuoteOrDiffModeType == QuoteOrDiffModeType.UpdateQuoteView)
             {
-                text = ViewModelBase.languageManager.GetString(I18NStringGuids.FullQuote);
+                text = ViewModelBase.languageManager.GetString(I18NStringKey.FullQuote);
             }
             else if (this.CurrentQuoteOrDiffModeType == QuoteOrDiffModeType.DiffView && !this.IsQuoteCompared)
             {
-                text = ViewModelBase.languageManager.GetString(I18NStringGuids.QVM_SkipedQuoteComparision);
+                text = ViewModelBase.languageManager.GetString(I18NStringKey.QVM_SkipedQuoteComparision);
             }
             else
             {
-                text = ViewModelBase.languageManager.GetString(I18NStringGuids.MaterialDifferenceGridHeader);
+                text = ViewModelBase.languageManager.GetString(I18NStringKey.MaterialDifferenceGridHeader);
             }
 
             return text;
@@ -1128,7 +1130,7 @@ public class QuoteViewModel : ViewModelBase
     private void OpenLicensesAndServices(object parameter)
     {
         var dialogHandle = this.PrepareDialog("LicensesAndServicesView");
-        this.ShowViewAsModalDialog(dialogHandle, true, ViewModelBase.languageManager.GetString(I18NStringGuids.ApplyingLicensesTitle));
+        this.ShowViewAsModalDialog(dialogHandle, true, ViewModelBase.languageManager.GetString(I18NStringKey.ApplyingLicensesTitle));
     }
 
     /// <summary>
@@ -1143,7 +1145,7 @@ public class QuoteViewModel : ViewModelBase
     private void ShowQuoteInfo()
     {
         var dialogHandle = this.PrepareDialog("QuoteInfoView");
-        this.ShowViewAsModalDialog(dialogHandle, true, ViewModelBase.languageManager.GetString(I18NStringGuids.GeneratingQuote));
+        this.ShowViewAsModalDialog(dialogHandle, true, ViewModelBase.languageManager.GetString(I18NStringKey.GeneratingQuote));
     }
 
     private void LogAppCenterEvent(string eventName, string eventPropertyName, string eventPropertyValue) => DaldeVoUtilities.LogAppCenterEvent(eventName, new Dictionary<string, string>() { { eventPropertyName, eventPropertyValue } });
@@ -1218,7 +1220,7 @@ public class QuoteViewModel : ViewModelBase
         // CompareWithSelectedRevision both ensure. The revision type is logged as Change Order,
         // Blanket or Quote Revision. QuoteGenerationStatus is reset so HeaderString no longer
         // shows an earlier success.
-        var selectedRevisionType = this.SelectedQuoteRevisionData.RevisionType == RevisionType.ChangeOrder ? "Change Order" : this.SelectedQuoteRevisionData.RevisionType == RevisionType.Blanket ? "Blanket" : "Quote Revision";
+        var selectedRevisionType = this.SelectedQuoteRevisionData.RevisionType == RevisionType.C ? "Change Order" : this.SelectedQuoteRevisionData.RevisionType == RevisionType.BL ? "Blanket" : "Quote Revision";
         this.LogAppCenterEvent("Quote File Comparision", "File Compared With", selectedRevisionType);
         this.LogAppCenterEvent("Skip Quote Comparision", "Skip Quote Comparision", "No");
         this.QuoteGenerationStatus = ActivityTaskStatus.Unknown;
@@ -1243,7 +1245,7 @@ public class QuoteViewModel : ViewModelBase
                 if (this.CurrentQuoteOrDiffModeType == QuoteOrDiffModeType.UpdateQuoteView)
                 {
                     this.Description = revision.DesignOptionDescription;
-                    if (this.SelectedQuoteRevisionData.RevisionType == RevisionType.ChangeOrder)
+                    if (this.SelectedQuoteRevisionData.RevisionType == RevisionType.C)
                     {
                         this.SelectedChangeOrderData = revision;
                         // CompareWithBlanketAsync replaces SelectedQuoteRevisionData with the
@@ -1318,7 +1320,7 @@ public class QuoteViewModel : ViewModelBase
 
     private void RefreshDifference()
     {
-        _ = UtilityFunctions.RunAsyncMethod(this.RefreshDifferenceAsync());
+        UtilityFunctions.RunAsyncMethod(this.RefreshDifferenceAsync());
     }
 
     /// <summary>
@@ -1391,7 +1393,7 @@ public class QuoteViewModel : ViewModelBase
                 // SetComparisonFailureErrorMessage.
                 if (!this.MaterialFilters.Any() && this.CanFetchMaterialDifference)
                 {
-                    throw new ServiceRequestFailureException(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringGuids.NoFiltersTheApplication), ServiceRequestFailureType.DataNotFound);
+                    throw new ServiceRequestFailureException(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.NoFiltersTheApplication), ServiceRequestFailureType.ResourceNotFound);
                 }
 
                 this.CompareDesignOptionsStatus = ActivityTaskStatus.InProgress;
@@ -1513,7 +1515,7 @@ public class QuoteViewModel : ViewModelBase
         this.InitializeFloorsAndSheetSelection();
         this.InitializeMaterialFilterSelection();
         var dialogHandle = this.PrepareDialog("QuoteView");
-        this.ShowViewAsModelessDialog(dialogHandle, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringGuids.MaterialDifferenceHeader));
+        this.ShowViewAsModelessDialog(dialogHandle, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.MaterialDifferenceHeader));
     }
 
     private void RaiseEventToDisableMainWindow(bool isRefreshingMaterialDifference)
@@ -1529,7 +1531,7 @@ public class QuoteViewModel : ViewModelBase
         this.OqtQuoteProjectData = null;
         this.FetchDesignOptionsStatus = ActivityTaskStatus.Unknown;
         this.SelectedQuoteRevisionData = null;
-        _ = UtilityFunctions.RunAsyncMethod(this.FillOqtQuoteRevisionDatas());
+        UtilityFunctions.RunAsyncMethod(this.FillOqtQuoteRevisionDatas());
     }
 
     /// <summary>
@@ -1557,22 +1559,22 @@ public class QuoteViewModel : ViewModelBase
 
                 if (this.CurrentQuoteOrDiffModeType != QuoteOrDiffModeType.DiffView && this.OqtQuoteProjectData == null)
                 {
-                    throw new ServiceRequestFailureException(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringGuids.OqtQuote_QuoteIdNotPresentInOqt), ServiceRequestFailureType.DataNotFound);
+                    throw new ServiceRequestFailureException(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.OqtQuote_QuoteIdNotPresentInOqt), ServiceRequestFailureType.ResourceNotFound);
                 }
 
                 if (this.CurrentQuoteOrDiffModeType == QuoteOrDiffModeType.ExistingQuoteRevisionView && (this.OpportunitiesWithRevisions == null || !this.OpportunitiesWithRevisions.Any()) && (this.OpportunitiesWithoutRevisions == null || !this.OpportunitiesWithoutRevisions.Any()))
                 {
-                    throw new ServiceRequestFailureException(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringGuids.Oqt_QuoteIdNoRevisionPresentInOqt), ServiceRequestFailureType.DataNotFound);
+                    throw new ServiceRequestFailureException(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Oqt_QuoteIdNoRevisionPresentInOqt), ServiceRequestFailureType.ResourceNotFound);
                 }
 
                 if (this.CurrentQuoteOrDiffModeType == QuoteOrDiffModeType.UpdateQuoteView && (this.OpportunitiesWithNonBlanketTypeRevisions == null || !this.OpportunitiesWithNonBlanketTypeRevisions.Any()))
                 {
-                    throw new ServiceRequestFailureException(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringGuids.Oqt_OppAllRevisionBlankets), ServiceRequestFailureType.DataNotFound);
+                    throw new ServiceRequestFailureException(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Oqt_OppAllRevisionBlankets), ServiceRequestFailureType.ResourceNotFound);
                 }
 
                 if (this.CurrentQuoteOrDiffModeType == QuoteOrDiffModeType.GenerateChangeOrderView && (this.OpportunitiesWithRevisions == null || !this.OpportunitiesWithRevisions.Any()))
                 {
-                    throw new ServiceRequestFailureException(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringGuids.Oqt_QuoteIdNoRevisionPresentInOqt), ServiceRequestFailureType.DataNotFound);
+                    throw new ServiceRequestFailureException(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Oqt_QuoteIdNoRevisionPresentInOqt), ServiceRequestFailureType.ResourceNotFound);
                 }
             }
 
@@ -1609,7 +1611,7 @@ public class QuoteViewModel : ViewModelBase
         try
         {
             this.CompareDesignOptionsStatus = ActivityTaskStatus.InProgress;
-            this.SelectedQuoteRevisionData = this.OpportunitiesWithRevisions.FirstOrDefault(opportunity => opportunity?.OpportunityId == blanketOppId).Revisions.FirstOrDefault(revision => revision.RevisionType == RevisionType.Blanket);
+            this.SelectedQuoteRevisionData = this.OpportunitiesWithRevisions.FirstOrDefault(opportunity => opportunity?.OpportunityId == blanketOppId).Revisions.FirstOrDefault(revision => revision.RevisionType == RevisionType.BL);
             // Clearing the old fetch message lets the check below judge only this lookup.
             this.DesignOptionsFailureMessage = null;
         }
@@ -1630,7 +1632,7 @@ public class QuoteViewModel : ViewModelBase
         {
             this.RaiseEventToClearMainWindow(true);
             this.CompareDesignOptionsStatus = ActivityTaskStatus.Failed;
-            this.FailureMessage = !string.IsNullOrEmpty(this.DesignOptionsFailureMessage) ? this.DesignOptionsFailureMessage : ViewModelBase.languageManager.GetString(I18NStringGuids.QVM_CompareToQuoteError);
+            this.FailureMessage = !string.IsNullOrEmpty(this.DesignOptionsFailureMessage) ? this.DesignOptionsFailureMessage : ViewModelBase.languageManager.GetString(I18NStringKey.QVM_CompareToQuoteError);
         }
     }
 
@@ -1645,11 +1647,11 @@ public class QuoteViewModel : ViewModelBase
             if (exception is ServiceRequestFailureException commonServiceFailureException
                 && commonServiceFailureException.FailureType == ServiceRequestFailureType.ResourceNotFound)
             {
-                this.DesignOptionsFailureMessage = ViewModelBase.languageManager.GetString(I18NStringGuids.ProjectNotFoundError);
+                this.DesignOptionsFailureMessage = ViewModelBase.languageManager.GetString(I18NStringKey.ProjectNotFoundError);
             }
             else
             {
-                this.DesignOptionsFailureMessage = ViewModelBase.languageManager.GetString(I18NStringGuids.FilteredDesignsGetError);
+                this.DesignOptionsFailureMessage = ViewModelBase.languageManager.GetString(I18NStringKey.FilteredDesignsGetError);
             }
         }
     }
@@ -1662,7 +1664,7 @@ public class QuoteViewModel : ViewModelBase
         this.FailureMessage = Common.CommonServicesUtilities.GetCommonServiceFailureErrorMessage(exception);
         if (string.IsNullOrEmpty(this.FailureMessage))
         {
-            this.FailureMessage = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringGuids.ComparisonFetchError);
+            this.FailureMessage = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.ComparisonFetchError);
         }
     }
 
@@ -1677,7 +1679,7 @@ public class QuoteViewModel : ViewModelBase
         if (FeatureFlagType.FullQuote.IsFeatureFlagEnabled() && this.InitialQuoteOrDiffModeType != QuoteOrDiffModeType.ExistingQuoteRevisionView)
         {
             var unorderedChangeOrders = this.OqtQuoteProjectData?.Opportunities?.FirstOrDefault(opportuntiy => opportuntiy.OpportunityId == this.OpportunityId)?.Revisions?
-                .Where(rev => rev.RevisionType == RevisionType.ChangeOrder && rev.Status == OrderStatus.Unordered).OrderByDescending(rev => rev.CreatedOn);
+                .Where(rev => rev.RevisionType == RevisionType.C && rev.Status == OrderStatus.Open).OrderByDescending(rev => rev.CreatedOn);
             if (unorderedChangeOrders != null && unorderedChangeOrders.Any())
             {
                 foreach (var rev in unorderedChangeOrders)
@@ -2101,7 +2103,7 @@ public class QuoteViewModel : ViewModelBase
         // a save request, and a no or a cancelled save stops generation.
         if (string.IsNullOrEmpty(ProjectModelView.GetInstance.ProjectSavePath))
         {
-            var messageBoxResult = this.MessageDialogService.ShowYesNo(ViewModelBase.languageManager.GetString(I18NStringGuids.CannotGenerateQuoteNoSavePath), CustomDialogIcons.Question, null, true);
+            var messageBoxResult = this.MessageDialogService.ShowYesNo(ViewModelBase.languageManager.GetString(I18NStringKey.CannotGenerateQuoteNoSavePath), CustomDialogIcons.Question, null, true);
             if (messageBoxResult == CustomDialogResults.Yes)
             {
                 var args = new UICommunicationEventArgs(UICommunicationType.SaveProject);
@@ -2143,7 +2145,7 @@ public class QuoteViewModel : ViewModelBase
             // is read from the project's quotation details.
             var uploadQuoteDataParameters = new UploadQuoteDataParameters
             {
-                RevisionType = RevisionType.Quote,
+                RevisionType = RevisionType.N,
                 ParentRevisionId = 0,
                 RevisionId = 0,
                 ChangeOrderRevisionIds = this.GetSelectedUnorderedChangeOrderRevisionIds(),
@@ -2160,7 +2162,7 @@ public class QuoteViewModel : ViewModelBase
             // the opportunity's newest quote revision, or 0 when it has none.
             if (this.InitialQuoteOrDiffModeType == QuoteOrDiffModeType.GenerateChangeOrderView)
             {
-                uploadQuoteDataParameters.RevisionType = RevisionType.ChangeOrder;
+                uploadQuoteDataParameters.RevisionType = RevisionType.C;
                 if (this.SelectedChangeOrderData != null)
                 {
                     uploadQuoteDataParameters.ParentRevisionId = this.SelectedChangeOrderData.RevisionRID;
@@ -2187,7 +2189,7 @@ public class QuoteViewModel : ViewModelBase
             }
             else
             {
-                var quoteProject = this.OqtQuoteProjectData?.Opportunities?.FirstOrDefault(opportunity => string.Equals(opportunity.OpportunityId, this.OpportunityId))?.Revisions?.OrderByDescending(rev => rev.CreatedOn).FirstOrDefault(rev => rev.RevisionType == RevisionType.Quote);
+                var quoteProject = this.OqtQuoteProjectData?.Opportunities?.FirstOrDefault(opportunity => string.Equals(opportunity.OpportunityId, this.OpportunityId))?.Revisions?.OrderByDescending(rev => rev.CreatedOn).FirstOrDefault(rev => rev.RevisionType == RevisionType.N);
                 if (quoteProject != null)
                 {
                     uploadQuoteDataParameters.ParentRevisionId = quoteProject.RevisionRID;
@@ -2410,7 +2412,7 @@ public class QuoteViewModel : ViewModelBase
             case QuoteOrDiffModeType.UpdateQuoteView:
                 // UpdateQuoteView picks the event from the selected revision's type; any type
                 // other than Quote or ChangeOrder logs nothing.
-                if (this.SelectedQuoteRevisionData.RevisionType == RevisionType.Quote)
+                if (this.SelectedQuoteRevisionData.RevisionType == RevisionType.N)
                 {
                     DaldeVoUtilities.LogAppCenterEvent("Quote Revision Updated", new Dictionary<string, string>()
                     {
@@ -2449,7 +2451,7 @@ public class QuoteViewModel : ViewModelBase
                         }
                     });
                 }
-                else if (this.SelectedQuoteRevisionData.RevisionType == RevisionType.ChangeOrder)
+                else if (this.SelectedQuoteRevisionData.RevisionType == RevisionType.C)
                 {
                     DaldeVoUtilities.LogAppCenterEvent("Change Order Updated", new Dictionary<string, string>()
                     {
@@ -2500,25 +2502,25 @@ public class QuoteViewModel : ViewModelBase
     {
         // A cancelled upload is reported as a timeout, with its header and details shown in an
         // error dialog on the active window.
-        this.FailureMessage = ViewModelBase.languageManager.GetString(I18NStringGuids.QuoteGenerationTimeoutMessageHeader);
-        this.FailureDetailsMessage = ViewModelBase.languageManager.GetString(I18NStringGuids.QuoteGenerationTimeoutMessage);
-        Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowDialogBoxOnActiveWindow(this.FailureDetailsMessage, this.FailureMessage, CustomDialogButtons.Ok, CustomDialogIcons.Error);
+        this.FailureMessage = ViewModelBase.languageManager.GetString(I18NStringKey.QuoteGenerationTimeoutMessageHeader);
+        this.FailureDetailsMessage = ViewModelBase.languageManager.GetString(I18NStringKey.QuoteGenerationTimeoutMessage);
+        Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowDialogBoxOnActiveWindow(this.FailureDetailsMessage, this.FailureMessage, CustomDialogButtons.OK, CustomDialogIcons.Stop);
     }
 
     private void OnQuoteCreationFailure(string Message)
     {
-        this.FailureMessage = ViewModelBase.languageManager.GetString(I18NStringGuids.QuoteGenerationErrorMessageHeader);
+        this.FailureMessage = ViewModelBase.languageManager.GetString(I18NStringKey.QuoteGenerationErrorMessageHeader);
         // Shows the service's message when there is one, and otherwise a generic generation error.
         if (string.IsNullOrWhiteSpace(Message))
         {
-            this.FailureDetailsMessage = ViewModelBase.languageManager.GetString(I18NStringGuids.QuoteGenerationErrorMessage);
+            this.FailureDetailsMessage = ViewModelBase.languageManager.GetString(I18NStringKey.QuoteGenerationErrorMessage);
         }
         else
         {
             this.FailureDetailsMessage = Message;
         }
 
-        Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowDialogBoxOnActiveWindow(this.FailureDetailsMessage, this.FailureMessage, CustomDialogButtons.Ok, CustomDialogIcons.Error);
+        Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowDialogBoxOnActiveWindow(this.FailureDetailsMessage, this.FailureMessage, CustomDialogButtons.OK, CustomDialogIcons.Stop);
     }
 
     private void OnSuccessfulQuoteCreation()
@@ -2529,7 +2531,7 @@ public class QuoteViewModel : ViewModelBase
         // success.
         if (SendQuoteManager.CopyFileAndClearDetails(Path.Combine(Path.GetDirectoryName(ProjectModelView.GetInstance.ProjectSavePath), this.GetCopiedFileName())))
         {
-            this.PostQuoteGenerationSuccessMessage = ViewModelBase.languageManager.GetString(I18NStringGuids.AfterQuoteGenerationMessage, ProjectModelView.GetInstance.ProjectSavePath);
+            this.PostQuoteGenerationSuccessMessage = ViewModelBase.languageManager.GetString(I18NStringKey.AfterQuoteGenerationMessage, ProjectModelView.GetInstance.ProjectSavePath);
         }
         else
         {

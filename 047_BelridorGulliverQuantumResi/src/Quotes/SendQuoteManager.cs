@@ -154,13 +154,13 @@ public class SendQuoteManager : IDisposable
         {
             // LocalCancel is treated like a user cancellation; every other failure type gets its
             // own message, with unlisted types falling back to UploadQuote_Error.
-            if (ex.FailureType != ServiceRequestFailureType.LocalCancel)
+            if (ex.FailureType != ServiceRequestFailureType.TaskCancelledException)
             {
                 var errorMessage = ex.FailureType switch
                 {
                     ServiceRequestFailureType.OK or ServiceRequestFailureType.AtvError => VisualIdManager.GetManager().GetString(I18NStringKey.UploadQuote_InternalError),
-                    ServiceRequestFailureType.Timeout => VisualIdManager.GetManager().GetString(I18NStringKey.UploadQuote_TimeoutError),
-                    ServiceRequestFailureType.HttpRequestNotAuthorized => VisualIdManager.GetManager().GetString(I18NStringKey.UploadQuote_AuthorizeError),
+                    ServiceRequestFailureType.TimeOutException => VisualIdManager.GetManager().GetString(I18NStringKey.UploadQuote_TimeoutError),
+                    ServiceRequestFailureType.Unauthorized => VisualIdManager.GetManager().GetString(I18NStringKey.UploadQuote_AuthorizeError),
                     _ => VisualIdManager.GetManager().GetString(I18NStringKey.UploadQuote_Error)
                 };
 

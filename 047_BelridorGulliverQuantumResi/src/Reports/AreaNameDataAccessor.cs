@@ -3,7 +3,6 @@
  * DataRow's AreaName value and an automatic width. Each cell is fixed to a single row and column.
  */
 using System.Data;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Reports;
 using System.Windows;

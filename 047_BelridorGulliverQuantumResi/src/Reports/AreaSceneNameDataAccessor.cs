@@ -3,7 +3,6 @@
  * from the AreaScene_Report_ColumnName key, not an Integration_Report key.
  */
 using System.Data;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Reports;
 using System.Windows;

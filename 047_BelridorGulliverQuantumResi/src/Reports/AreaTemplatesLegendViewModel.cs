@@ -7,10 +7,8 @@
  */
 using System.Collections;
 using System.Collections.Generic;
-using Belridor.Gulliver.ApplicationServices;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.Helper;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using I18NStringKey = Belridor.Gulliver.Infrastructure.I18N.I18NStringKey;

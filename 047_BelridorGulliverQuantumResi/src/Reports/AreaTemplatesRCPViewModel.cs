@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <summary>Gets layer controller type.</summary>
         protected override LayerControlerType LayerControlerType
         {
-            get { return LayerControlerType.AreaTemplatesReport; }
+            get { return LayerControlerType.AreaTemplateReport; }
         }
 
         /// <summary>Dispose object overridable method</summary>

@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <summary>Gets layer controller type.</summary>
         protected override LayerControlerType LayerControlerType
         {
-            get { return LayerControlerType.AreaTemplatesReport; }
+            get { return LayerControlerType.AreaTemplateReport; }
         }
 
         /// <summary>Configure event subscription(s)</summary>
@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // Any other failure is turned into a message by the common export handler before
                 // it is shown as an error.
-                var errorMessage = Common.BelridorExceptionHandler.HandleExportPDFException(ex);
+                var errorMessage = QuantumResi.Common.BelridorExceptionHandler.HandleExportPDFException(ex);
                 this.Dispatcher.Invoke((Action)(() => this.MessageDialogService.ShowError(errorMessage, false)));
             }
             finally

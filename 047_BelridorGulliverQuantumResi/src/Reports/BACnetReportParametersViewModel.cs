@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return ((SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintBACnetCloudCoverPage) == PreferenceEnumerations.PrintCoverPageUserOptions.PrintBACnetCloudCoverPage);
+                return ((SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.BACnetReport) == PreferenceEnumerations.PrintCoverPageUserOptions.BACnetReport);
             }
             set
             {
@@ -30,9 +30,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // Only the cloud cover-page bit is set or cleared; the other bits of the
                     // stored value are kept.
                     if (value)
-                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintBACnetCloudCoverPage;
+                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.BACnetReport;
                     else
-                        SelectedPrintCoverPageUserOption &= ~(PreferenceEnumerations.PrintCoverPageUserOptions.PrintBACnetCloudCoverPage);
+                        SelectedPrintCoverPageUserOption &= ~(PreferenceEnumerations.PrintCoverPageUserOptions.BACnetReport);
 
                     OnPropertyChanged("PrintCoverPage");
                     PublishReportParamsChanged(ReportType.BACnet);

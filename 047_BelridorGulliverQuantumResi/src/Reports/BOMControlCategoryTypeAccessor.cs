@@ -15,8 +15,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using InfoObjectModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Utilities.Xps;
-using Belridor.Gulliver.ModelViews.Reports.ReportDoc;
 using Belridor.Gulliver.Infrastructure.Utilities;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -100,10 +98,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <returns>bool </returns>
         public override bool GetIfColumnHeaderRequired(ReportGroupBy reportGroupBy)
         {
-            // Any grouping other than ReportGroupBy.None turns the header on; with None the
+            // Any grouping other than ReportGroupBy.Unknown turns the header on; with Unknown the
             // category column gets no header row.
             bool required = false;
-            if (reportGroupBy != ReportGroupBy.None)
+            if (reportGroupBy != ReportGroupBy.Unknown)
             {
                 required = true;
             }

@@ -11,8 +11,6 @@ using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Utilities.Xps;
-using Belridor.Gulliver.ModelViews.Reports.ReportDoc;
 using InfoObjectModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -30,7 +28,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return VisualIdManager.GetManager().GetString(ReportStrings.Description, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.Description, ReportUtilities.ReportCultureInfo);
             }
         }
 

@@ -15,8 +15,6 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Utilities.Xps;
-using Belridor.Gulliver.ModelViews.Reports.ReportDoc;
 using Belridor.Gulliver.RealisticControls;
 using InfoObjectModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
@@ -62,7 +60,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return VisualIdManager.GetManager().GetString(ReportStrings.Icon, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.Icon, ReportUtilities.ReportCultureInfo);
             }
         }
 

@@ -11,8 +11,6 @@ using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Utilities.Xps;
-using Belridor.Gulliver.ModelViews.Reports.ReportDoc;
 using InfoObjectModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -44,7 +42,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 		{
 			get
 			{
-                return VisualIdManager.GetManager().GetString(ReportStrings.LeadTime, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.LeadTime, ReportUtilities.ReportCultureInfo);
 			}
 		}
 
@@ -62,7 +60,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // String Equals is an exact ordinal comparison, so the price text must match the
                 // localized no-cost string character for character. CostAsString must not be null,
                 // or the call throws.
-                string noCostString = VisualIdManager.GetManager().GetString(ReportStrings.NoCostForSale, ReportUtilities.ReportCultureInfo);
+                string noCostString = VisualIdManager.GetManager().GetString(I18NStringKey.NoCostForSale, ReportUtilities.ReportCultureInfo);
                 if (reportItem.CostAsString.Equals(noCostString))
                     value = noCostString;
                 else

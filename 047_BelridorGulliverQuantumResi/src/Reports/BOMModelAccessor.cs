@@ -12,8 +12,6 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Utilities.Xps;
-using Belridor.Gulliver.ModelViews.Reports.ReportDoc;
 using InfoObjectModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -48,7 +46,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // Looked up on every read instead of being stored, so the header follows whatever
                 // ReportUtilities.ReportCultureInfo holds at the moment it is asked for.
-                return VisualIdManager.GetManager().GetString(ReportStrings.Model, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.Model, ReportUtilities.ReportCultureInfo);
             }
         }
 

@@ -10,6 +10,7 @@
  */
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
+	using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 	using System;
 	using System.Collections.Generic;
 	using System.Collections.ObjectModel;
@@ -123,7 +124,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 					// Grouping by room area shows the per-room total cost; any other grouping
 					// shows the cost across all rooms, matching the quantity column chosen in
 					// GetColumnAccessors.
-					if (bomGroupByParameter == ReportGroupBy.RoomArea)
+					if (bomGroupByParameter == ReportGroupBy.Area)
 					{
 						columnAccessors.Add(new BOMTotalCostAccessor());
 					}
@@ -188,7 +189,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 				{
 					// Room-area grouping shows per-room quantity; other groupings show the total
 					// quantity across rooms.
-					if (bomGroupByParameter == ReportGroupBy.RoomArea)
+					if (bomGroupByParameter == ReportGroupBy.Area)
 					{
 						columnAccessors.Add(new BOMQuantityAccessor());
 					}

@@ -9,6 +9,7 @@
  * type, reorder control categories and their items in the shared sync manager collection, or move
  * area groups within the project.
  */
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -19,10 +20,7 @@ using System.Windows.Input;
 
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.PersonaliseAttribute;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
-using Belridor.Gulliver.Infrastructure.Authentication;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
@@ -30,7 +28,6 @@ using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.InfoObjects.CollectionClasses;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
@@ -276,7 +273,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         public bool PrintCoverPage
         {
-            get => (SelectedPrintCoverPageUserOption & PrintCoverPageUserOptions.PrintCoverPage) == PrintCoverPageUserOptions.PrintCoverPage;
+            get => (SelectedPrintCoverPageUserOption & PrintCoverPageUserOptions.BillOfMaterial) == PrintCoverPageUserOptions.BillOfMaterial;
             set
             {
                 if (PrintCoverPage != value)
@@ -284,12 +281,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     if (value)
                     {
                         // add the option to bitmask
-                        SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.PrintCoverPage;
+                        SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.BillOfMaterial;
                     }
                     else
                     {
                         // remove the option from bitmask
-                        SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.PrintCoverPage;
+                        SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.BillOfMaterial;
                     }
 
                     OnPropertyChanged(nameof(PrintCoverPage));
@@ -308,8 +305,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // Persists before updating the field and notifying, so the preference holds
                     // the new choice by the time the report refresh is published.
                     Singleton<PreferenceManager>.Instance.SetPreferenceValue(
-                        PreferenceGroup.Reports,
-                        PreferenceName.ShowHWILegacyDevicesOptions,
+                        PreferenceHelper.ReportsGroupName,
+                        PreferenceHelper.ShowHWILegacyDevicesOptionsPreferenceName,
                         value,
                         PreferenceTypes.AppDataPreference);
                     displayHWILegacyDevices = value;
@@ -326,7 +323,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// does nothing, and other values go through SetCustomNotes, which enforces the length
         /// limit.
         /// </summary>
-        [ApplicableProjectType(isEprojectWeb: false, isEproject: true)]
+        [ApplicableProjectType(false, true)]
         public string CustomNotes
         {
             get
@@ -334,8 +331,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 if (customNotes == null)
                 {
                     customNotes = (string)Singleton<PreferenceManager>.Instance.GetPreferenceValue(
-                        PreferenceGroup.Reports,
-                        PreferenceName.BOMCustomNotes,
+                        PreferenceHelper.ReportsGroupName,
+                        PreferenceHelper.BomNotesPreferenceName,
                         PreferenceTypes.AppDataPreference);
                 }
 
@@ -411,8 +408,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     selectedColumnOption = value;
 
                     Singleton<PreferenceManager>.Instance.SetPreferenceValue(
-                        PreferenceGroup.Reports,
-                        PreferenceName.ShowBOMReportColumnsOptions,
+                        PreferenceHelper.ReportsGroupName,
+                        PreferenceHelper.BOMReportColumnsOptionPreferenceName,
                         (int)selectedColumnOption,
                         PreferenceTypes.AppDataPreference);
 
@@ -456,14 +453,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public ProductTypes SelectedProductOptions
         {
             get => (ProductTypes)Singleton<PreferenceManager>.Instance.GetPreferenceValue(
-                            PreferenceGroup.Reports,
-                            PreferenceName.BOMProductTypes,
+                            PreferenceHelper.ReportsGroupName,
+                            PreferenceHelper.ProductTypesPreferenceName,
                             PreferenceTypes.AppDataPreference);
             set
             {
                 Singleton<PreferenceManager>.Instance.SetPreferenceValue(
-                    PreferenceGroup.Reports,
-                    PreferenceName.BOMProductTypes,
+                    PreferenceHelper.ReportsGroupName,
+                    PreferenceHelper.ProductTypesPreferenceName,
                     value,
                     PreferenceTypes.AppDataPreference);
 
@@ -609,8 +606,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Assigns the field directly so that loading neither persists nor publishes.
             // SetSelectedPricingOption may then adjust it through the property.
             selectedColumnOption = (BomReportColumns)Singleton<PreferenceManager>.Instance.GetPreferenceValue(
-                           PreferenceGroup.Reports,
-                           PreferenceName.ShowBOMReportColumnsOptions,
+                           PreferenceHelper.ReportsGroupName,
+                           PreferenceHelper.BOMReportColumnsOptionPreferenceName,
                            PreferenceTypes.AppDataPreference);
 
             SetSelectedPricingOption();
@@ -827,12 +824,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // this class's property name as the string. Validity changes in OQT update the warning
             // state and open the BOM items section when any product is invalid.
             if ((e.Value.PropertyName == nameof(BOMReportDataSyncManager.SelectedReportControlCategoryTypeOption))
-               || (e.Value.PropertyName == nameof(IsDirty)))
+               || (e.Value.PropertyName == "IsDirty"))
             {
                 PublishReportParamsChanged(ReportType.BillOfMaterial);
                 OnPropertyChanged(nameof(AreAllControlCategoriesSelected));
             }
-            else if (e.Value.PropertyName == nameof(CommonManufacturerProductDetails.IsValidProductInOQT))
+            else if (e.Value.PropertyName == nameof(IBOMReportItem.IsValidProductInOQT))
             {
                 OnPropertyChanged(nameof(IsAnyInValidProductInOQT));
                 OnPropertyChanged(nameof(AreAllControlCategoriesSelected));
@@ -1262,8 +1259,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             if (value.Length <= customNotesCharactersLimit)
             {
                 Singleton<PreferenceManager>.Instance.SetPreferenceValue(
-                                PreferenceGroup.Reports,
-                                PreferenceName.BOMCustomNotes,
+                                PreferenceHelper.ReportsGroupName,
+                                PreferenceHelper.BomNotesPreferenceName,
                                 value,
                                 PreferenceTypes.AppDataPreference);
 

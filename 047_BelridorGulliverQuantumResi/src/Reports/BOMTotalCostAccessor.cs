@@ -12,8 +12,6 @@ using Belridor.Gulliver.DomainObjects.Reports;
 using InfoObjectModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Utilities.Xps;
-using Belridor.Gulliver.ModelViews.Reports.ReportDoc;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -36,13 +34,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 CurrencyType selectedCurrencyType = DomainUtilityFunctions.GetCurrencyType();
                 if (selectedCurrencyType == CurrencyType.USD)
                 {
-                    return VisualIdManager.GetManager().GetString(ReportStrings.TotalCostInUSD, ReportUtilities.ReportCultureInfo);
+                    return VisualIdManager.GetManager().GetString(I18NStringKey.TotalCostInUSD, ReportUtilities.ReportCultureInfo);
                 }
                 else
                 {
                     // For any currency other than USD, its localized name is handed to GetString
                     // with the TotalCostInCurrency string.
-                    return VisualIdManager.GetManager().GetString(ReportStrings.TotalCostInCurrency, ReportUtilities.ReportCultureInfo, BelridorEnum.GetValueString(selectedCurrencyType, ReportUtilities.ReportCultureInfo));
+                    return VisualIdManager.GetManager().GetString(I18NStringKey.TotalCostInCurrency, ReportUtilities.ReportCultureInfo, BelridorEnum.GetValueString(selectedCurrencyType, ReportUtilities.ReportCultureInfo));
                 }
             }
            

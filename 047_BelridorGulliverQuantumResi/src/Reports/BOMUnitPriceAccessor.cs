@@ -13,8 +13,6 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Utilities.Xps;
-using Belridor.Gulliver.ModelViews.Reports.ReportDoc;
 using InfoObjectModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -37,14 +35,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // changes names the new one.
                 if (DomainUtilityFunctions.GetCurrencyType() == CurrencyType.USD)
                 {
-                    return VisualIdManager.GetManager().GetString(ReportStrings.UnitPriceInUSD, ReportUtilities.ReportCultureInfo);
+                    return VisualIdManager.GetManager().GetString(I18NStringKey.UnitPriceInUSD, ReportUtilities.ReportCultureInfo);
                 }
                 else
                 {
                     // For any currency other than USD, the currency is fetched again and its
                     // display name in the report culture is passed to GetString with the
                     // UnitPriceInCurrency string.
-                    return VisualIdManager.GetManager().GetString(ReportStrings.UnitPriceInCurrency, ReportUtilities.ReportCultureInfo, BelridorEnum.GetValueString(DomainUtilityFunctions.GetCurrencyType(), ReportUtilities.ReportCultureInfo));
+                    return VisualIdManager.GetManager().GetString(I18NStringKey.UnitPriceInCurrency, ReportUtilities.ReportCultureInfo, BelridorEnum.GetValueString(DomainUtilityFunctions.GetCurrencyType(), ReportUtilities.ReportCultureInfo));
                 }
             }
 

@@ -121,7 +121,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     // The image is shown by a disabled single-device station list box that uses
                     // the chosen template, scaled into a viewbox no taller than 60.
-                    realisticObj = new SingleDeviceRealisticControlStationListBox(modelInfo);
+                    realisticObj = new SingleDeviceRealisticControlStationListBox(modelInfo, null);
                     realisticObj.IsEnabled = false;
                     realisticObj.ItemTemplate = selectedTemplate;
 

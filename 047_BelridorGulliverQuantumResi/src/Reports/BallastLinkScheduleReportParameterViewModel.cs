@@ -198,7 +198,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // Reads the stored option on every access, so a change made elsewhere to the
                 // preference shows here.
-                return this.SelectedPrintCoverPageUserOption.HasFlag(PrintCoverPageUserOptions.PrintCoverPage);
+                return this.SelectedPrintCoverPageUserOption.HasFlag(PrintCoverPageUserOptions.BallastLinkSchedule);
             }
 
             set
@@ -209,11 +209,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     if (value)
                     {
-                        this.SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.PrintCoverPage;
+                        this.SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.BallastLinkSchedule;
                     }
                     else
                     {
-                        this.SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.PrintCoverPage;
+                        this.SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.BallastLinkSchedule;
                     }
 
                     this.OnPropertyChanged("PrintCoverPage");

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.PreferenceObjects;
 using Belridor.Gulliver.ModelViews;
 using System.Globalization;
 using System.Linq;

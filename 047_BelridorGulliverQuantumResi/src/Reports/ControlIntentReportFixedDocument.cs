@@ -26,12 +26,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     using Belridor.Gulliver.InfoObjects.ReferenceInfo;
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.DomainObjects;
-    using Belridor.Gulliver.DomainObjects.Infrastructure;
     using Belridor.Gulliver.DomainObjects.Preferences;
     using Belridor.Gulliver.DomainObjects.Reports;
     using Belridor.Gulliver.FloorPlan.Configuration;
     using Belridor.Gulliver.ModelViews;
-    using Belridor.Gulliver.ModelViews.Reports;
     using Belridor.Gulliver.OneLineDrawLibrary;
     using Belridor.Gulliver.OneLineDrawLibrary.Factory;
     using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
@@ -119,7 +117,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
             // Localized report title, typeset in the current culture and flow direction with the
             // base header typeface and size, in black, at a pixels-per-dip of 1.
-            HeaderText = new FormattedText(languageManager.GetString(ReportResourceKeys.ControlIntentReportHeader), System.Globalization.CultureInfo.CurrentCulture, CurrentCultureFlowDirection, headerHeadingTypeface, headerFontSize, Brushes.Black,1);
+            HeaderText = new FormattedText(languageManager.GetString(I18NStringKey.ControlIntentReportHeader), System.Globalization.CultureInfo.CurrentCulture, CurrentCultureFlowDirection, headerHeadingTypeface, headerFontSize, Brushes.Black,1);
         }
 
         /// <summary>
@@ -343,7 +341,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // Builds each page's label from the localized DXF page header, the project
                     // name and the page number.
                     Func<int, string> rowLabelFactory = pageNumber =>
-                        VisualIdManager.GetManager().GetString(DxfReportResourceKeys.DXFPageHeader, ProjectModelView.GetInstance.Name, pageNumber);
+                        VisualIdManager.GetManager().GetString(I18NStringKey.DXFPageHeader, ProjectModelView.GetInstance.Name, pageNumber);
 
                     var dxfExportConfiguration = FloorPlanShapeConfigurationManager.Instance.DxfExportConfiguration;
                     // Enum.Parse throws if the configured orientation string is not an
@@ -386,7 +384,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             // Rewrites the busy indicator text with the stage's display string and its percent,
             // using the localized progress format.
-            BusyAnimationIndicator.BusyText = string.Format(languageManagerUI.GetString(UIResourceKeys.ReportGenerationProgress, eventArgs.ReportGenerationStage.GetValueString(),
+            BusyAnimationIndicator.BusyText = string.Format(languageManagerUI.GetString(I18NStringKey.ReportGenerationProgress, eventArgs.ReportGenerationStage.GetValueString(),
                  eventArgs.PercentOfWorkDone));
         }
         #endregion

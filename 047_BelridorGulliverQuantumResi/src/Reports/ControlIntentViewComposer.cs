@@ -6,7 +6,6 @@
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
 
-    using Belridor.Gulliver.ModelViews.Reports;
     using Belridor.Gulliver.UIFramework.WpfCore;
 
 

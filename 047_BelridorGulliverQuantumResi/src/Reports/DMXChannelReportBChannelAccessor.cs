@@ -3,6 +3,7 @@
  * value and a fixed width. The report document subtracts that width from the controllable-output
  * column, so raising it narrows the space left for the output text.
  */
+using RuntimeReports = Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports;
 using Belridor.Gulliver.Infrastructure.I18N;

@@ -3,6 +3,7 @@
  * ControllableOutput value and an Auto width. Its pixel width is held in Width instead, which the
  * report document sets to the space left after the fixed channel columns.
  */
+using RuntimeReports = Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports;
 using Belridor.Gulliver.Infrastructure.I18N;

@@ -6,6 +6,7 @@
  * header is drawn, because it creates the HeaderText that GetHeaderVisual draws. A null or empty
  * result only marks the document as empty.
  */
+using RuntimeReports = Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports;
 using Belridor.Gulliver.InfoObjects;

@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // True only when the DMX channel cover-page bit is set, whatever else is stored.
                 // For example, if the stored flags hold this bit and the schedule report's bit,
                 // masking keeps this bit and the comparison passes.
-                return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintDMXChannelReportCoverPageOption) == PreferenceEnumerations.PrintCoverPageUserOptions.PrintDMXChannelReportCoverPageOption;
+                return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.DMXChannel) == PreferenceEnumerations.PrintCoverPageUserOptions.DMXChannel;
             }
 
             set
@@ -62,11 +62,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         // cover-page bit, so only this report's bit is set or cleared. Each
                         // compound assignment reads the stored flags, changes one bit and writes
                         // the whole value back.
-                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintDMXChannelReportCoverPageOption;
+                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.DMXChannel;
                     }
                     else
                     {
-                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintDMXChannelReportCoverPageOption;
+                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.DMXChannel;
                     }
 
                     // Notification follows the preference write, so a listener that re-reads

@@ -8,6 +8,7 @@
  * header font size that SetPageProperties sets. GetHeaderVisual draws the title and the matching
  * description, each followed by a rule.
  */
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -18,7 +19,6 @@ using System.Windows.Media;
 
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;

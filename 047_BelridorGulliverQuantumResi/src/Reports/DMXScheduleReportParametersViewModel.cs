@@ -139,7 +139,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // Tests only the schedule report's bit of the shared cover-page flags; the DMX
                 // channel parameters use the same preference with their own bit.
-                return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintDMXScheduleReportCoverPageOption) == PreferenceEnumerations.PrintCoverPageUserOptions.PrintDMXScheduleReportCoverPageOption;
+                return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.DMXSchedule) == PreferenceEnumerations.PrintCoverPageUserOptions.DMXSchedule;
             }
 
             set
@@ -150,11 +150,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     {
                         // Each compound assignment reads the stored flags, sets or clears this one
                         // bit and writes all of them back, leaving other reports' bits unchanged.
-                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintDMXScheduleReportCoverPageOption;
+                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.DMXSchedule;
                     }
                     else
                     {
-                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintDMXScheduleReportCoverPageOption;
+                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.DMXSchedule;
                     }
 
                     OnPropertyChanged("PrintCoverPage");

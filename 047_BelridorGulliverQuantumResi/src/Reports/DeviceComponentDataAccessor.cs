@@ -4,7 +4,6 @@
  * width.
  */
 using System.Data;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Reports;
 using System.Windows;

@@ -3,7 +3,6 @@
  * ComponentName from each DataRow with a localized header and an automatic width.
  */
 using System.Data;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Reports;
 using System.Windows;

@@ -5,7 +5,6 @@
  */
 using System.Data;
 using System.Windows;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -18,7 +18,6 @@ using System.Windows.Media;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using Belridor.Gulliver.DomainObjects.Reports.RuntimeReports;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -26,7 +25,7 @@ using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using System.Windows.Controls;
-using PDB = Belridor.Gulliver.DomainObjects.Projects.Project;
+using PDB = Belridor.Gulliver.DomainObjects.Project;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
@@ -75,7 +74,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // The cover page title is the localized report name, drawn in black at a
             // pixels-per-dip of 1.0, in the current culture's flow direction.
             CoverPageHeaderText = new FormattedText(ReportDocumentBase.languageManager.
-                           GetString(I18NStringKey.InternalName.QuantumResi.DeviceInstallationReportCoverPageHeader, //"Device Installation Report" 
+                           GetString(I18NStringKey.DeviceInstallationReportCoverPageHeader, //"Device Installation Report" 
                            DomainObjects.Reports.ReportUtilities.ReportCultureInfo),
                            CultureInfo.CurrentCulture, this.CurrentCultureFlowDirection,
                            coverPageHeaderHeadingTypeface,
@@ -281,7 +280,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             double padding = headerTextPadding;
 
             HeaderText = new FormattedText(ReportDocumentBase.languageManager.
-                           GetString(I18NStringKey.InternalName.QuantumResi.DeviceInstallationReportCoverPageHeader, 
+                           GetString(I18NStringKey.DeviceInstallationReportCoverPageHeader, 
                            DomainObjects.Reports.ReportUtilities.ReportCultureInfo),
                            CultureInfo.CurrentCulture, this.CurrentCultureFlowDirection,
                            headerHeadingTypeface,

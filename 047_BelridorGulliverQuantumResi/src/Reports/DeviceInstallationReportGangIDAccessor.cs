@@ -2,9 +2,9 @@
  * Supplies the Gang ID column for device rows. It gives the column a localized heading, a fixed
  * width of 120 units and a gang number shifted up by one for display.
  */
+using static Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using System.Windows;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             get
             {
                 // The heading is looked up in the report culture, not the UI culture.
-                return VisualIdManager.GetManager().GetString(I18NStringKey.InternalName.QuantumResi.GangID, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.GangID, ReportUtilities.ReportCultureInfo);
             }
         }
 

@@ -2,9 +2,9 @@
  * Supplies a Load Name column for device rows, with a localized heading and a fixed width of 120
  * units. GetColumnAccessorsForControlStationDevices does not add it to the column list.
  */
+using static Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using System.Windows;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             get
             {
                 // The heading is looked up in the report culture, not the UI culture.
-                return VisualIdManager.GetManager().GetString(I18NStringKey.InternalName.QuantumResi.LoadName, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.LoadName, ReportUtilities.ReportCultureInfo);
             }
         }
         

@@ -3,9 +3,9 @@
  * The cell shows the row's LoadName under the localized Load heading, at a fixed width of 120
  * units.
  */
+using static Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using System.Windows;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
@@ -24,7 +24,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             get
             {
                 // The heading is looked up in the report culture, not the UI culture.
-                return VisualIdManager.GetManager().GetString(I18NStringKey.InternalName.QuantumResi.Load, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.Load, ReportUtilities.ReportCultureInfo);
             }
         }
         

@@ -2,9 +2,9 @@
  * Supplies the Model column for device rows. It shows each device's model number under a localized
  * heading, in a fixed column of 140 units, which is wider than the other fixed columns.
  */
+using static Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using System.Windows;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             get
             {
                 // The heading is looked up in the report culture, not the UI culture.
-                return VisualIdManager.GetManager().GetString(I18NStringKey.InternalName.QuantumResi.Model, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.Model, ReportUtilities.ReportCultureInfo);
             }
         }
 

@@ -11,7 +11,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
 /// </summary>
 /// <seealso cref="System.Windows.Controls.UserControl" />
 /// <seealso cref="Belridor.Gulliver.UIFramework.WpfCore.IView" />
-public partial class DeviceInstallationReportParametersView : IView
+public partial class DeviceInstallationReportParametersView : System.Windows.Controls.UserControl, IView
 {
     /// <summary>
     /// Initializes a new instance of the <see cref="DeviceInstallationReportParametersView" /> class.

@@ -116,7 +116,7 @@ public class DeviceInstallationReportParametersViewModel : ReportParametersViewM
         {
             // The cover page choice has no backing field, so the preference is read on every get.
             // Checked is tested as one flag among any others in the stored value.
-            return (this.SelectedPrintCoverPageUserOption & PrintCoverPageUserOptions.Checked) == PrintCoverPageUserOptions.Checked;
+            return (this.SelectedPrintCoverPageUserOption & PrintCoverPageUserOptions.DeviceInstallation) == PrintCoverPageUserOptions.DeviceInstallation;
         }
 
         set
@@ -127,13 +127,13 @@ public class DeviceInstallationReportParametersViewModel : ReportParametersViewM
             {
                 if (value)
                 {
-                    this.SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.Checked;
+                    this.SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.DeviceInstallation;
                 }
                 else
                 {
                     // Clearing with AND-NOT removes only the Checked flag and leaves the other
                     // bits of the stored option as they were.
-                    this.SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.Checked;
+                    this.SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.DeviceInstallation;
                 }
 
                 this.OnPropertyChanged(nameof(this.PrintCoverPage));

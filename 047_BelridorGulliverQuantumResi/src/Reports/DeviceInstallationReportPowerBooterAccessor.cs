@@ -3,9 +3,9 @@
  * option is set. The cell shows each device row's PowerBooter value under a localized heading, at
  * a fixed width of 120 units.
  */
+using static Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using System.Windows;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
@@ -24,7 +24,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             get
             {
                 // The heading is looked up in the report culture, not the UI culture.
-                return VisualIdManager.GetManager().GetString(I18NStringKey.InternalName.QuantumResi.PowerBooter, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.PowerBooter, ReportUtilities.ReportCultureInfo);
             }
         }
 

@@ -3,7 +3,6 @@
  * composer and the shared report view composer.
  */
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.Infrastructure.PrismExtension;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Reports

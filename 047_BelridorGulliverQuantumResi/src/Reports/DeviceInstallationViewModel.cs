@@ -4,7 +4,6 @@
  */
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.DomainObjects.Reports.RuntimeReports;
-using Belridor.Gulliver.InfoObjects.ReportingFramework;
 using Belridor.Gulliver.ModelViews;
 
 namespace Belridor.Gulliver.QuantumResi.Reports

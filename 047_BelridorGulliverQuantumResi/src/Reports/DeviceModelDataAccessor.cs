@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return VisualIdManager.GetManager().GetString(QuantumResiI18NStrings.DeviceModelReportHeaderName, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.DeviceModelReportHeaderName, ReportUtilities.ReportCultureInfo);
             }
         }
         public override object GetValue(object parameter)

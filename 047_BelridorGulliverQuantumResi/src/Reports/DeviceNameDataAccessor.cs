@@ -9,7 +9,6 @@ using System.Windows;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using Belridor.Gulliver.Infrastructure.I18N;
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -281,7 +281,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 if (enclosureInfo.EnclosureType is EnclosureType.H4NBox) category = ReportControlCategoryTypeOptions.POWER;
                 else if (enclosureInfo.EnclosureType is EnclosureType.EcoSysTIDModule) category = ReportControlCategoryTypeOptions.GATEWAY;
-                else if (enclosureInfo.EnclosureType is EnclosureType.Box) category = ReportControlCategoryTypeOptions.NONE;
+                else if (enclosureInfo.EnclosureType is EnclosureType.Box) category = ReportControlCategoryTypeOptions.None;
             }
             else if (deviceTemplate.ModelInfo.ControlStationDeviceInfo is ControlStationDeviceInfo controlStationDeviceInfo &&
                            controlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.StandardWindowShade)

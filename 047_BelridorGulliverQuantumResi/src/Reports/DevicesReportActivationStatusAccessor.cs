@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // A DBNull value is returned as is here, not replaced with the placeholder the
                 // location columns use.
-                value = dataRow[ReportConstants.DevicesReportColumns.ActivationStatus.Text];
+                value = dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.ActivationStatus.Text];
             }
 
             return value;

@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
             if (parameter is DataRow dataRow)
             {
-                value = dataRow[ReportConstants.DevicesReportColumns.AreaName.Text];
+                value = dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.AreaName.Text];
             }
 
             return value;

@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             var dataRow = parameter as System.Data.DataRow;
             if (dataRow != null)
             {
-                value = dataRow[ReportConstants.DevicesReportColumns.DeviceName.Text];
+                value = dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.DeviceName.Text];
             }
 
             return value;

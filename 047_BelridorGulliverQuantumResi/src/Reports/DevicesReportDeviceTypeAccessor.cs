@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             var dataRow = parameter as System.Data.DataRow;
             if (dataRow != null)
             {
-                value = dataRow[ReportConstants.DevicesReportColumns.DeviceType.Text];
+                value = dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.DeviceType.Text];
             }
 
             return value;

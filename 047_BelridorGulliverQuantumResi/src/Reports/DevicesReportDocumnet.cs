@@ -322,16 +322,16 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // follow first appearance in the result.
                     if (viewOption == PreferenceEnumerations.DevicesReportViewOptions.View_By_Area)
                     {
-                        string areaHeaderName = row[ReportConstants.DevicesReportColumns.AreaName.Text].ToString();
-                        int areaId = Convert.ToInt32(row[ReportConstants.DevicesReportColumns.AreaId.Text]);
+                        string areaHeaderName = row[DomainObjects.Reports.ReportConstants.DevicesReportColumns.AreaName.Text].ToString();
+                        int areaId = Convert.ToInt32(row[DomainObjects.Reports.ReportConstants.DevicesReportColumns.AreaId.Text]);
                         if (!areaIdDict.ContainsKey(areaId))
                         {
                             areaIdDict.Add(areaId, areaId.ToString());
-                            DataRow[] areaRows = reportData.Select(ReportConstants.DevicesReportColumns.AreaId.Text + "=" + areaId.ToString());
+                            DataRow[] areaRows = reportData.Select(DomainObjects.Reports.ReportConstants.DevicesReportColumns.AreaId.Text + "=" + areaId.ToString());
                             // Group rows are sorted by processor name; Field<string> turns DBNull
                             // into null, and the default string order puts those unassigned
                             // devices first.
-                            DrawReportMap(areaRows.AsEnumerable().OrderBy(column => column.Field<string>(ReportConstants.DevicesReportColumns.Processor.Text)).ToList(), accesorsList, areaHeaderName);
+                            DrawReportMap(areaRows.AsEnumerable().OrderBy(column => column.Field<string>(DomainObjects.Reports.ReportConstants.DevicesReportColumns.Processor.Text)).ToList(), accesorsList, areaHeaderName);
                         }
                     }
                     else if (viewOption == PreferenceEnumerations.DevicesReportViewOptions.View_By_Processor)
@@ -340,7 +340,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         int processorId;
                         // Devices without a processor share id -1 and the localized unassigned
                         // header, so they form one group.
-                        if (row[ReportConstants.DevicesReportColumns.Processor.Text].Equals(System.DBNull.Value))
+                        if (row[DomainObjects.Reports.ReportConstants.DevicesReportColumns.Processor.Text].Equals(System.DBNull.Value))
                         {
                             processorHeaderName = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Ruby_Notification_UnassignedProcessor);
                             processorId = -1;
@@ -350,19 +350,19 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                             // Header joins equipment room, panel and processor with backslashes,
                             // then the IP after a dash, e.g. Room A\Panel 1\Proc 1 followed by a
                             // dash and the IP.
-                            processorHeaderName = row[ReportConstants.DevicesReportColumns.EquipmentRoom.Text].ToString() + "\\" +
-                                                  row[ReportConstants.DevicesReportColumns.Panel.Text].ToString() + "\\" +
-                                                  row[ReportConstants.DevicesReportColumns.Processor.Text].ToString() + " - " +
-                                                  row[ReportConstants.DevicesReportColumns.ProcessorIP.Text].ToString();
-                            processorId = Convert.ToInt32(row[ReportConstants.DevicesReportColumns.ProcessorId.Text]);
+                            processorHeaderName = row[DomainObjects.Reports.ReportConstants.DevicesReportColumns.EquipmentRoom.Text].ToString() + "\\" +
+                                                  row[DomainObjects.Reports.ReportConstants.DevicesReportColumns.Panel.Text].ToString() + "\\" +
+                                                  row[DomainObjects.Reports.ReportConstants.DevicesReportColumns.Processor.Text].ToString() + " - " +
+                                                  row[DomainObjects.Reports.ReportConstants.DevicesReportColumns.ProcessorIP.Text].ToString();
+                            processorId = Convert.ToInt32(row[DomainObjects.Reports.ReportConstants.DevicesReportColumns.ProcessorId.Text]);
                         }
                         if (!areaIdDict.ContainsKey(processorId))
                         {
                             areaIdDict.Add(processorId, processorId.ToString());
                             // Selects all rows with this processor id by a DataTable filter
                             // expression, then sorts them like the area groups.
-                            DataRow[] processorRows = reportData.Select(ReportConstants.DevicesReportColumns.ProcessorId.Text + "=" + processorId.ToString());
-                            DrawReportMap(processorRows.AsEnumerable().OrderBy(column => column.Field<string>(ReportConstants.DevicesReportColumns.Processor.Text)).ToList(), accesorsList, processorHeaderName);
+                            DataRow[] processorRows = reportData.Select(DomainObjects.Reports.ReportConstants.DevicesReportColumns.ProcessorId.Text + "=" + processorId.ToString());
+                            DrawReportMap(processorRows.AsEnumerable().OrderBy(column => column.Field<string>(DomainObjects.Reports.ReportConstants.DevicesReportColumns.Processor.Text)).ToList(), accesorsList, processorHeaderName);
                         }
                     }
                }

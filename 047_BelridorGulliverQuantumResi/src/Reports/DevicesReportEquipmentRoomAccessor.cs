@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // DBNull in the EquipmentRoom column becomes
                 // DevicesReportDocumnet.DefaultReportData, so a device with no equipment room
                 // shows the shared placeholder; any other value passes through unchanged.
-                value = !dataRow[ReportConstants.DevicesReportColumns.EquipmentRoom.Text].Equals(System.DBNull.Value) ? dataRow[ReportConstants.DevicesReportColumns.EquipmentRoom.Text] : DevicesReportDocumnet.DefaultReportData;
+                value = !dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.EquipmentRoom.Text].Equals(System.DBNull.Value) ? dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.EquipmentRoom.Text] : DevicesReportDocumnet.DefaultReportData;
             }
 
             return value;

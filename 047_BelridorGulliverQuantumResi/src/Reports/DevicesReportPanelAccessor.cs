@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The column name comes from ReportConstants, so the query result must include it
                 // or the DataRow indexer throws.
-                value = !dataRow[ReportConstants.DevicesReportColumns.Panel.Text].Equals(System.DBNull.Value) ? dataRow[ReportConstants.DevicesReportColumns.Panel.Text] : DevicesReportDocumnet.DefaultReportData;
+                value = !dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.Panel.Text].Equals(System.DBNull.Value) ? dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.Panel.Text] : DevicesReportDocumnet.DefaultReportData;
             }
 
             return value;

@@ -107,16 +107,16 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return (SelectedPrintCoverPageUserOption & PrintCoverPageUserOptions.PrintCoverPage) == PrintCoverPageUserOptions.PrintCoverPage;
+                return (SelectedPrintCoverPageUserOption & PrintCoverPageUserOptions.DevicesReport) == PrintCoverPageUserOptions.DevicesReport;
             }
             set
             {
                 if (PrintCoverPage != value)
                 {
                     if (value)
-                        SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.PrintCoverPage;
+                        SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.DevicesReport;
                     else
-                        SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.PrintCoverPage;
+                        SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.DevicesReport;
                     OnPropertyChanged(nameof(PrintCoverPage));
                     PublishReportParamsChanged(ReportType.DevicesReport);
                 }

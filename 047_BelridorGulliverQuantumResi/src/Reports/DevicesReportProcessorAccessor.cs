@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The unassigned text is fetched without the report culture, the same text
                 // CreateDocument uses for the unassigned group header in the by-processor view.
-                value = dataRow[ReportConstants.DevicesReportColumns.Processor.Text].Equals(System.DBNull.Value) ? BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Ruby_Notification_UnassignedProcessor) : dataRow[ReportConstants.DevicesReportColumns.Processor.Text];
+                value = dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.Processor.Text].Equals(System.DBNull.Value) ? BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Ruby_Notification_UnassignedProcessor) : dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.Processor.Text];
             }
 
             return value;

@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             if (dataRow != null)
             {
                 // DBNull becomes the shared placeholder text.
-                value = !dataRow[ReportConstants.DevicesReportColumns.ProcessorIP.Text].Equals(System.DBNull.Value) ? dataRow[ReportConstants.DevicesReportColumns.ProcessorIP.Text] : DevicesReportDocumnet.DefaultReportData;
+                value = !dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.ProcessorIP.Text].Equals(System.DBNull.Value) ? dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.ProcessorIP.Text] : DevicesReportDocumnet.DefaultReportData;
             }
 
             return value;

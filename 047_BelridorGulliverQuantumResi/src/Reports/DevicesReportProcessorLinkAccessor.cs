@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // A DBNull link value becomes the shared placeholder text; other values pass
                 // through.
-                value = !dataRow[ReportConstants.DevicesReportColumns.ProcessorLink.Text].Equals(System.DBNull.Value) ? dataRow[ReportConstants.DevicesReportColumns.ProcessorLink.Text] : DevicesReportDocumnet.DefaultReportData;
+                value = !dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.ProcessorLink.Text].Equals(System.DBNull.Value) ? dataRow[DomainObjects.Reports.ReportConstants.DevicesReportColumns.ProcessorLink.Text] : DevicesReportDocumnet.DefaultReportData;
             }
 
             return value;

@@ -165,7 +165,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             else
             {
                 // get the relevant engraving buttons
-                TextBox textBox = button.FindVisualChild<TextBox>(false);
+                TextBox textBox = UtilityFunctions.FindVisualChild<TextBox>(button, false);
 
                 // if the engraving box is keyboard focus
                 // this ensure the popup is not shrinked, i.e. opened at a
@@ -402,11 +402,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     if (currentDevice != null && currentDevice.IsPalladiomKeypad)
                     {
-                        txtBoxList = (btn as DependencyObject).FindVisualChildList<TextBox>(false);
+                        txtBoxList = UtilityFunctions.FindVisualChildList<TextBox>(btn as DependencyObject, false);
                     }
                     else
                     {
-                        txtBox = (btn as DependencyObject).FindVisualChild<TextBox>(false);
+                        txtBox = UtilityFunctions.FindVisualChild<TextBox>(btn as DependencyObject, false);
                     }
                     
                     break;
@@ -485,7 +485,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 if (btn.IsChecked.GetValueOrDefault())
                 {
-                    txtBoxList = (btn as DependencyObject).FindVisualChildList<TextBox>(false);
+                    txtBoxList = UtilityFunctions.FindVisualChildList<TextBox>(btn as DependencyObject, false);
                     break;
                 }
             }

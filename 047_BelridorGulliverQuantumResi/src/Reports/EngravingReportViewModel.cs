@@ -8,6 +8,7 @@
  * running. Selecting a device builds an input provider and helper, and these are disposed on the
  * next selection or on disposal.
  */
+using Belridor.Gulliver.CoreInfrastructure.MicroWebControls;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -313,7 +314,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // Tests only the PrintCoverPage bit. For example, a stored value with this bit and
                 // one other bit set gives true, whatever the other bit is.
-                return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage) == PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.Engraving) == PreferenceEnumerations.PrintCoverPageUserOptions.Engraving;
             }
             set
             {
@@ -323,11 +324,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     {
                         // Setting ORs in the bit and clearing ANDs with its complement, so other
                         // cover-page flags in the same preference stay as they are.
-                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.Engraving;
                     }
                     else
                     {
-                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.Engraving;
                     }
                     RaisePropertyChangedEvent(nameof(PrintCoverPage));
                     PublishReportParamsChanged();
@@ -917,7 +918,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             // The engraving manager wizard dialog is prepared before the order message is
             // published under this screen's context.
-            PrepareDialog(QuantumResiUIContext.EngravingManagerWizard);
+            PrepareDialog(QuantumResiUIContext.EngravingManagerWizard.ToString());
 
             UICommunicationEventArgs eventArgs = new UICommunicationEventArgs(
                 UIContext, QuantumResiUICommunicationType.EngravingOrderPlaced);
@@ -926,7 +927,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
         private void ViewTotalCreditsLink(object parameter)
         {
-            UserManager userManagerInstance = UserManager.Instance;
+            IUserManager userManagerInstance = UserManager.Instance;
             Accounts userAccount = userManagerInstance.GetCurrentUser().Accounts;
             // Stays empty when the user has no account, so the address then ends right after the
             // fixed prefix.
@@ -1242,7 +1243,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // Both engraving-support and engraving-type bindings are refreshed, since they
                     // depend on the order style.
                     device.OnPropertyChanged(nameof(device.IsEngravingSupported));
-                    device.OnPropertyChanged(nameof(device.SelectedEngravingType));
+                    device.OnPropertyChanged("SelectedEngravingType");
                 }
             }
         }
@@ -1322,7 +1323,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             if (numberOfRadioRa3Keypads > 0)
             {
                 // Show Mounting Plate message
-                Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowInformation(BelridorI18NReader.GetReader().GetInstance().GetString(Gulliver.Infrastructure.I18N.BelridorI18NStringKey.Desc_RadiRa3Keypad_MountingPlate, (int)Math.Ceiling(numberOfRadioRa3Keypads * 0.5)));
+                Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowInformation(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Desc_RadiRa3Keypad_MountingPlate, (int)Math.Ceiling(numberOfRadioRa3Keypads * 0.5)));
             }
             // Clears the runtime report cache before the print message goes out.
             RuntimeReportManager.ClearCache();
@@ -1346,8 +1347,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
 
             // Project details are shown as a modal dialog with a localized title.
-            DialogHandle dialogHandle = PrepareDialog(QuantumResiUIContext.ProjectDetailView);
-            ShowViewAsModalDialog(dialogHandle, true, VisualIdManager.GetManager().GetString(Gulliver.Infrastructure.I18N.VisualIdStringKey.Title_ProjectDetail));
+            DialogHandle dialogHandle = PrepareDialog(QuantumResiUIContext.ProjectDetailView.ToString());
+            ShowViewAsModalDialog(dialogHandle, true, VisualIdManager.GetManager().GetString(I18NStringKey.Title_ProjectDetail));
         }
         #endregion
 

@@ -4,7 +4,6 @@
  */
 using System;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.QuantumResi.Reports

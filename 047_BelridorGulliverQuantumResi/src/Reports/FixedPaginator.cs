@@ -7,6 +7,7 @@
  * starts one record after the last record of the page before it. The shared cancellation token is
  * checked between layout steps so a long layout can be stopped.
  */
+using Belridor.Gulliver.FloorPlan.Drawing;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;

@@ -15,12 +15,8 @@ using System.Drawing.Imaging;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Infrastructure;
-using Belridor.Gulliver.DomainObjects.Infrastructure.ObjectCaching;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Errors;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
@@ -85,7 +81,7 @@ public class FixtureAssumptionsReportParametersViewModel : ReportParametersViewM
     /// </summary>
     public new bool PrintCoverPage
     {
-        get => (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage) == PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+        get => (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.FixtureAssumptions) == PreferenceEnumerations.PrintCoverPageUserOptions.FixtureAssumptions;
         set
         {
             if (PrintCoverPage != value)
@@ -94,11 +90,11 @@ public class FixtureAssumptionsReportParametersViewModel : ReportParametersViewM
                 {
                     // OR sets the bit, and the AND with the complement below clears it, so any
                     // other option bits are kept either way.
-                    SelectedPrintCoverPageUserOption = SelectedPrintCoverPageUserOption | PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                    SelectedPrintCoverPageUserOption = SelectedPrintCoverPageUserOption | PreferenceEnumerations.PrintCoverPageUserOptions.FixtureAssumptions;
                 }
                 else
                 {
-                    SelectedPrintCoverPageUserOption = SelectedPrintCoverPageUserOption & ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                    SelectedPrintCoverPageUserOption = SelectedPrintCoverPageUserOption & ~PreferenceEnumerations.PrintCoverPageUserOptions.FixtureAssumptions;
                 }
 
                 this.OnPropertyChanged(nameof(PrintCoverPage));
@@ -163,7 +159,7 @@ public class FixtureAssumptionsReportParametersViewModel : ReportParametersViewM
         get => FixtureAssumptionsReportDisplayOptionsProvider.GetDisplayOptions().ShouldShowModelNumberColumn;
     }
 
-    [ApplicableProjectType(isApplicableToDwellLink: false, isApplicableToResi: true)]
+    [ApplicableProjectType(false, true)]
     public string CustomNotes
     {
         get

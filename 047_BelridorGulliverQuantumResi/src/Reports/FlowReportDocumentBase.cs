@@ -278,24 +278,24 @@ public abstract class FlowReportDocumentBase : ReportDocumentBase
                 {
                     // Introduction: a bold heading followed by a plain paragraph, both formatted
                     // with the current system name.
-                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(ReportI18NStringKeys.NoteToContractorIntroductionMessage,
+                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(I18NStringKey.NoteToContractorIntroductionMessage,
                         ReportUtilities.ReportCultureInfo, DomainObjectUtilities.CurrentSystemName), true, true);
-                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(ReportI18NStringKeys.NoteToContractorIntroductionMessagePartTwo, ReportUtilities.ReportCultureInfo, DomainObjectUtilities.CurrentSystemName), false, false);
+                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(I18NStringKey.NoteToContractorIntroductionMessagePartTwo, ReportUtilities.ReportCultureInfo, DomainObjectUtilities.CurrentSystemName), false, false);
                 }
                 break;
             case ReportDataType.Information:
                 {
                     // Information: a bold heading followed by four plain lines.
-                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(ReportI18NStringKeys.NoteToContractorInformationHeading, ReportUtilities.ReportCultureInfo), true, true);
-                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(ReportI18NStringKeys.NoteToContractorInformationLineOne, ReportUtilities.ReportCultureInfo), false, false);
-                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(ReportI18NStringKeys.NoteToContractorInformationLineTwo, ReportUtilities.ReportCultureInfo), false, false);
-                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(ReportI18NStringKeys.NoteToContractorInformationLineThird, ReportUtilities.ReportCultureInfo), false, false);
-                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(ReportI18NStringKeys.NoteToContractorInformationLineFourth, ReportUtilities.ReportCultureInfo), false, false);
+                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(I18NStringKey.NoteToContractorInformationHeading, ReportUtilities.ReportCultureInfo), true, true);
+                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(I18NStringKey.NoteToContractorInformationLineOne, ReportUtilities.ReportCultureInfo), false, false);
+                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(I18NStringKey.NoteToContractorInformationLineTwo, ReportUtilities.ReportCultureInfo), false, false);
+                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(I18NStringKey.NoteToContractorInformationLineThird, ReportUtilities.ReportCultureInfo), false, false);
+                    dataTable.Rows.Add(VisualIdManager.GetManager().GetString(I18NStringKey.NoteToContractorInformationLineFourth, ReportUtilities.ReportCultureInfo), false, false);
                 }
                 break;
             case ReportDataType.Warning:
                 // Warning: a single bold line that keeps body size because it is not a heading.
-                dataTable.Rows.Add(VisualIdManager.GetManager().GetString(ReportI18NStringKeys.NoteToContractorWarningTable, ReportUtilities.ReportCultureInfo), false, true);
+                dataTable.Rows.Add(VisualIdManager.GetManager().GetString(I18NStringKey.NoteToContractorWarningTable, ReportUtilities.ReportCultureInfo), false, true);
                 break;
         }
         // A data type not handled above yields an empty table.

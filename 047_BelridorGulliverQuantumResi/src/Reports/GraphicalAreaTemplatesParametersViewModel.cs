@@ -5,16 +5,12 @@
  * GraphicalAreaTemplates. The floor-plan fade value is read once at initialization and written
  * back whenever the base reports a change.
  */
-using Belridor.Gulliver.ApplicationServices;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.Infrastructure.CrossCutting.Interfaces;
-using Belridor.Gulliver.Infrastructure.Interfaces;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.BaseViewModels;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System;
 using UIConstants = Belridor.Gulliver.UIFramework.WpfCore.Constants;

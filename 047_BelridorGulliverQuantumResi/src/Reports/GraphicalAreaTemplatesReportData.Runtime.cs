@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                 if (!layerType.IsLayerSupportedOnAreaTemplatesReport())
                 {
-                    layerInfo.LayerState = LayerState.Hidden;
+                    layerInfo.LayerState = LayerState.Off;
                     continue;
                 }
 
@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                 if (!((bool)preferenceValue))
                 {
-                    state = LayerState.Hidden;
+                    state = LayerState.Off;
                 }
             }
 
@@ -151,7 +151,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 LayerInfo layerInfo = Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, layerType, annotationTemplate);
                 // Every annotation template's own layer ends up Hidden here, whatever its display
                 // state.
-                layerInfo.LayerState = LayerState.Hidden;
+                layerInfo.LayerState = LayerState.Off;
 
                 annotationTemplate.ReportDisplayState = state;
             }

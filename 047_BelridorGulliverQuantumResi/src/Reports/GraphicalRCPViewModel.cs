@@ -364,13 +364,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 OnSelectedFloorPlanChanged();
             }
 
-            // Changes to zoom, fit-to-container or the selected sheet, or a switch into Lo layout
+            // Changes to zoom, fit-to-container or the selected sheet, or a switch into preview layout
             // mode, cancel the active input handler.
             if (e.Value.PropertyName == "EditingModeZoomLevel" ||
                 e.Value.PropertyName == "FitToContainerCommandInvoker" ||
                 e.Value.PropertyName == "SelectedGraphicalFloorPlan"
                 || (e.Value.PropertyName == "LayoutMode"
-                && LayoutMode == LoopLayoutMode.Lo))
+                && LayoutMode == LoopLayoutMode.Preview))
             {
                 // Reset the selected handler type (Zoom, etc...)
                 SelectedHandlerType = HandlerType.InvalidInputMode;

@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // These four sizes are always candidates, in this order; the sequence then goes
             // through AddMetricPageSizesIfEnabled and is copied into a new list on each call.
             return new List<FloorPlanReportPageType> { FloorPlanReportPageType.Autodetect,
-                    FloorPlanReportPageType.Arch_D, FloorPlanReportPageType.ANSI, FloorPlanReportPageType.CardDeck }.
+                    FloorPlanReportPageType.ArchD, FloorPlanReportPageType.ANSI, FloorPlanReportPageType.CardDeck }.
                     AddMetricPageSizesIfEnabled().ToList();
         }
 

@@ -9,7 +9,6 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.DomainObjects.GraphicalReports;
 using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
@@ -428,7 +427,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                     document.SetDrawingArea(document.GetMediaBox());
 
-                    canvas.RenderInMemory();
+                    UtilityFunctions.RenderInMemory(canvas);
 
                     document.AddXps(XpsUtilities.GetXpsDocumentPath(canvas));
 

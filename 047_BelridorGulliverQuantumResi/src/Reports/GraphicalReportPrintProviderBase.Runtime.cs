@@ -3,7 +3,6 @@
  */
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.ModelViews.PrintServices;
 using System.Printing;
 
 namespace Belridor.Gulliver.QuantumResi.Reports

@@ -19,6 +19,7 @@ using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
+using CollectionChangeEventArgs = Belridor.Gulliver.UIFramework.WpfCore.CollectionChangeEventArgs;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.CoreInfrastructure;
 

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // Looked up on every read, so the header follows whatever
                 // ReportUtilities.ReportCultureInfo holds when it is read.
-                return VisualIdManager.GetManager().GetString(ReportResourceKeys.HWQSShadeTypeInReports, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.HWQSShadeTypeInReports, ReportUtilities.ReportCultureInfo);
             }
         }
 

@@ -5,7 +5,6 @@
  * seen.
  */
 using System.Data;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System;
 using Belridor.Gulliver.DomainObjects.Reports;

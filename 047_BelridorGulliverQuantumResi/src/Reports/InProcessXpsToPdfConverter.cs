@@ -5,7 +5,6 @@
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
     using System.Collections.Generic;
-    using Belridor.Gulliver.PDFEngine;
 
     /// <summary>
     /// Converts xps to pdf in-process using ABCpdf directly.

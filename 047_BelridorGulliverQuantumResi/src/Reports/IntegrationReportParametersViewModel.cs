@@ -57,8 +57,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // True only when the IntegrationReportCoverPage bit is set; the other bits in the
                 // stored value do not matter.
                 return ((int)this.SelectedPrintCoverPageUserOption &
-                    (int)PreferenceEnumerations.PrintCoverPageUserOptions.IntegrationReportCoverPage )
-                    == (int)PreferenceEnumerations.PrintCoverPageUserOptions.IntegrationReportCoverPage;
+                    (int)PreferenceEnumerations.PrintCoverPageUserOptions.Integration )
+                    == (int)PreferenceEnumerations.PrintCoverPageUserOptions.Integration;
             }
 
             set
@@ -71,11 +71,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     {
                         // OR sets only this bit and AND with the complement clears only this bit,
                         // so every other flag in the preference keeps its value.
-                        this.SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.IntegrationReportCoverPage;
+                        this.SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.Integration;
                     }
                     else
                     {
-                        this.SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.IntegrationReportCoverPage;
+                        this.SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.Integration;
                     }
 
                     // Notification follows the preference write, so a listener that re-reads

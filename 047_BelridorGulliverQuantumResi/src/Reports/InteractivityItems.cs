@@ -7,6 +7,7 @@ using Microsoft.Xaml.Behaviors;
 using System.Collections.Generic;
 using System.Windows;
 using TriggerBase = Microsoft.Xaml.Behaviors.TriggerBase;
+using TriggerCollection = Microsoft.Xaml.Behaviors.TriggerCollection;
 
 namespace Belridor.Gulliver.QuantumResi.Reports;
 

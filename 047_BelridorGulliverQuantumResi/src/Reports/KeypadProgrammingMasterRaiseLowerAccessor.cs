@@ -15,12 +15,10 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo; 
 using Belridor.Gulliver.InfoObjects.ModelInfo; 
 using Belridor.Gulliver.CommonWpfControls; 
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSetTableAdapters; 
 using Belridor.Gulliver.DomainObjects.Reports; 
 using Belridor.Gulliver.UIFramework.WpfCore.Converters; 
 using static Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet; 
 using CommonDomainReports = Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports;
-using CommonReportDataSet = Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.ReportDataSet;
 
 namespace Belridor.Gulliver.QuantumResi.Reports 
 { 

@@ -7,7 +7,6 @@
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSetTableAdapters;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;

@@ -117,7 +117,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     return ((ControlStationDeviceModelView)SelectedDevice).FaceplateEngravingTextColor;
                 }
                 // Falls back to black text for devices that are not control stations.
-                return ColorInfo.Fetch((uint)InfoObjects.ModelInfo.ColorInfo.EnumeratedColors.Black);
+                return ColorInfo.Fetch((uint)InfoObjects.ModelInfo.BelridorColors.Black);
             }
         }
 

@@ -23,7 +23,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Converters;
 using System.Linq;
 using System.Data.Common;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.Interfaces;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -10,13 +10,10 @@
  * into the addendum helpers, so those helpers only produce a proper title after CreateDocument has
  * set them.
  */
-using Belridor.Gulliver.CoreInfrastructure.RuntimeReports;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.DomainObjects.Reports.RuntimeReports;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.ModelViews.Reports.RuntimeReports;
-using Belridor.Gulliver.ModelViews.Styles;
 using System;
 using System.Collections.Generic;
 using System.Data;

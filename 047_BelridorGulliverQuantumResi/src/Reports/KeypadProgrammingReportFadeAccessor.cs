@@ -22,8 +22,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.UIFramework.WpfCore.Converters;
 using System.Linq;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.InfoObjects.Interfaces;
-using Belridor.Gulliver.UIFramework.WpfCore.Themes;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

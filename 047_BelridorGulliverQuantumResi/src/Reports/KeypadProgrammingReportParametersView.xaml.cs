@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     /// <summary>
     /// The view to display Keypad Programming report parameters.
     /// </summary>
-    public partial class KeypadProgrammingReportParametersView : IView
+    public partial class KeypadProgrammingReportParametersView : System.Windows.Controls.UserControl, IView
     {
         #region Constructors
         /// <summary>

@@ -6,6 +6,7 @@
  * column-update command that only republishes, and it tracks report template selections from its
  * own UI context. When page numbering changes, it flags the keypad report for refresh.
  */
+using Utilities = Belridor.Gulliver.Infrastructure.Utilities;
 using System;
 using System.Linq;
 using System.Windows.Input;
@@ -53,7 +54,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // True only when the PrintCoverPage bit is set; other flags in the stored value do
                 // not affect the result.
-                return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage) == PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.KeypadProgramming) == PreferenceEnumerations.PrintCoverPageUserOptions.KeypadProgramming;
             }
             set
             {
@@ -66,11 +67,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         // Sets or clears only the PrintCoverPage bit. Each compound assignment
                         // reads the preference, changes that one bit and writes it back, so the
                         // other flags keep their stored values.
-                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.KeypadProgramming;
                     }
                     else
                     {
-                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.KeypadProgramming;
                     }
 
                     this.OnPropertyChanged("PrintCoverPage");

@@ -8,7 +8,6 @@ using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports;
 using static Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSetTableAdapters;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
@@ -22,8 +21,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Converters = Belridor.Gulliver.QuantumResi.Converters;
 using CommonDomainReports = Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports;
-using CommonDomainReportTableAdapter = Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSetTableAdapters;
-using CommonReportDataSet = Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.ReportDataSet;
 
 namespace Belridor.Gulliver.QuantumResi.Reports 
 {
@@ -89,7 +86,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // The addendum text depends on the type of the object the preset assignment targets.
             switch (presetAssignment.AssignableObjectType)
             {
-                case AssignObjectType.PRESET:
+                case AssignObjectType.Preset:
                     // Joins the area-scene label, the localized NA text, the area name, "->" and
                     // the object's name. This needs the assigned object's AreaModelView to be set.
                     addendum = string.Format("{0}{1}{2}->{3}",

@@ -21,7 +21,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore.Converters;
-using Belridor.Gulliver.InfoObjects.Interfaces;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -4,7 +4,6 @@
  */
 using System.Windows.Controls;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using tb = Belridor.Gulliver.Infrastructure.I18N.I18NTextBundle<Belridor.Gulliver.UIFramework.WpfCore.Styles.ResourceKeys>;
 
 namespace Belridor.Gulliver.QuantumResi.Reports;
 

@@ -7,7 +7,6 @@ using System.Data;
 using Belridor.Gulliver.DomainObjects.Reports;
 using GulliverCommon = Belridor.Gulliver.Infrastructure.I18N.VisualIdManager;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.I18N.Properties;
 using System.Collections.Generic;
 
 namespace Belridor.Gulliver.QuantumResi.Reports

@@ -8,6 +8,7 @@
  * that GetHeaderVisual and DrawReportMap measure. CreateDocument checks a shared cancellation
  * token between steps and logs each step's duration.
  */
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -102,7 +103,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
              isPartOfReportPackage, reportTemplates)
         {
             // Uses the same string key as the page header set in SetPageProperties.
-            this.CoverPageHeaderText = new FormattedText(RD.GetString(I18NStringKey.Massive_Loadinfo), CultureInfo.CurrentCulture, this.CurrentCultureFlowDirection, this.coverPageHeaderHeadingTypeface,
+            this.CoverPageHeaderText = new FormattedText(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Massive_Loadinfo), CultureInfo.CurrentCulture, this.CurrentCultureFlowDirection, this.coverPageHeaderHeadingTypeface,
                 this.coverPageHeaderFontSize, Brushes.Black, 1d);
 
             // Computed only here, so it reflects PageSize and the margins as they are at
@@ -617,11 +618,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Base properties are set first, then this report's header fields overwrite or extend
             // them.
             base.SetPageProperties();
-            tableHeaderFontSize = ReportUtility.GetFontSize(ReportStyles.ReportColumnFontStyle.ToString());
+            tableHeaderFontSize = ReportUtility.GetFontSize("ReportColumnFontStyle");
             // Example: font size 10 and headerTextPadding 4 give 10 + 2 × 4 = 18.
             headerTableColumnHt = tableHeaderFontSize + 2 * headerTextPadding;
 
-            this.HeaderText = new FormattedText(RD.GetString(I18NStringKey.Massive_Loadinfo), CultureInfo.CurrentCulture,
+            this.HeaderText = new FormattedText(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Massive_Loadinfo), CultureInfo.CurrentCulture,
                 this.CurrentCultureFlowDirection, this.headerHeadingTypeface, this.headerFontSize, Brushes.Black, 1d);
             // Example: footerFontSize 8 gives (8 + 10) × 2 = 36.
             this.footerHeight = (this.footerFontSize + 10)*2;
@@ -679,7 +680,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             if (reportWriter.Type.Equals(WriteTo.Csv))
             {
                 ((CsvWriter)reportWriter).FileEncoding = System.Text.Encoding.UTF8;
-                var reportTitle = RD.GetString(I18NStringKey.Report_Load_Schedule);
+                var reportTitle = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Report_Load_Schedule);
                 IList<IReportColumnAccessor> columnAccessorsForLoadScheduleReport = null;
 
                 // The title is followed by a blank line before the common CSV header.

@@ -6,7 +6,7 @@ using Belridor.Gulliver.UIFramework.WpfCore;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
-    public partial class LoadScheduleReportParametersView : IView, IUIContextAware
+    public partial class LoadScheduleReportParametersView : System.Windows.Controls.UserControl, IView, IUIContextAware
     {
         /// <summary>
         /// Initilize instance of LoadScheduleReportParametersView

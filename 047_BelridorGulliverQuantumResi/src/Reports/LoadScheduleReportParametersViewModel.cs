@@ -170,7 +170,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             // Read straight from the preference each time. Only the Title bit decides the answer,
             // and other bits are ignored.
-            get { return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.Title) == PreferenceEnumerations.PrintCoverPageUserOptions.Title; }
+            get { return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.LoadSchedule) == PreferenceEnumerations.PrintCoverPageUserOptions.LoadSchedule; }
             set
             {
                 if (PrintCoverPage != value)
@@ -179,9 +179,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // are kept. For example, a stored value of Title plus one other flag becomes
                     // just that other flag when the box is unchecked.
                     if (value)
-                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.Title;
+                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.LoadSchedule;
                     else
-                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.Title;
+                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.LoadSchedule;
 
                     OnPropertyChanged("PrintCoverPage");
                     PublishReportParamsChanged(ReportType.LoadSchedule);

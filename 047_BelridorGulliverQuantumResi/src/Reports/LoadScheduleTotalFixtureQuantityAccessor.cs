@@ -6,7 +6,6 @@ using System.Windows;
 using Belridor.Gulliver.DomainObjects.Reports;
 using GulliverCommon = Belridor.Gulliver.Infrastructure.I18N.VisualIdManager;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.I18N.Properties;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

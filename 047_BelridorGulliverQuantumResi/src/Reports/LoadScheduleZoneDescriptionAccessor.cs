@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         public override string Name
         {
-            get { return RD.GetString(I18NStringKey.Zone_Description); }
+            get { return BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Zone_Description); }
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         public override string Name
         {
-            get { return RD.GetString(I18NStringKey.ZoneName); }
+            get { return BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ZoneName); }
         }
 
         /// <summary>

@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         public override string Name
         {
-            get { return RD.GetString(I18NStringKey.Zone) + " #"; }
+            get { return BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Zone) + " #"; }
         }
 
         /// <summary>

@@ -7,16 +7,9 @@ using System.Data;
 using System.Resources;
 using System.Windows;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.CentraLiteModuleInfo;
-using Belridor.Gulliver.InfoObjects.MSystemModuleInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Gulliver.InfoObjects.NodeInfo;
-using Belridor.Gulliver.InfoObjects.PropertyData.CentraLiteModuleInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.BelridorAppLibrary;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.BuildingHierarchyTree;
-using Belridor.Gulliver.QuantumResi.Controls;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System.Windows.Controls;
 

@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // non-PNLKits path.
             uint slaveEnclID = enclosureIDs[0];
             EnclosureModelView slaveEnclosure = ModelViewCache.GetModelView(slaveEnclID, typeof(EnclosureModelView)) as EnclosureModelView;
-            if (slaveEnclosure.ModelAppearance == ModelAppearanceType.PNLKits)
+            if (slaveEnclosure.ModelAppearance is ModelAppearanceType.PNLKits)
                 FillConfigurationAndEnclosureIDForRPM(enclosureSlots.Keys.ToList(), slaveEnclosure);
             else
                 FillEnclosureIDForDPM(enclosureIDs);

@@ -26,7 +26,7 @@ public class LoadWiringReportParametersViewModel : ReportParametersViewModelBase
     {
         // Masking isolates the one bit, so other flags stored in the same value never affect the
         // result.
-        get => (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintGraphicalCoverPage) == PreferenceEnumerations.PrintCoverPageUserOptions.PrintGraphicalCoverPage;
+        get => (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.LoadWiring) == PreferenceEnumerations.PrintCoverPageUserOptions.LoadWiring;
 
         set
         {
@@ -36,17 +36,17 @@ public class LoadWiringReportParametersViewModel : ReportParametersViewModelBase
             {
                 if (value)
                 {
-                    SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintGraphicalCoverPage;
+                    SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.LoadWiring;
                 }
                 else
                 {
                     // Clearing with AND-NOT leaves every other option bit as it was. For example,
                     // a stored value holding the graphical bit plus another flag keeps only the
                     // other flag.
-                    SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintGraphicalCoverPage;
+                    SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.LoadWiring;
                 }
 
-                OnPropertyChanged(() => PrintCoverPage);
+                OnPropertyChanged(nameof(PrintCoverPage));
                 //Notify other parts of the application
                 PublishReportParamsChanged(ReportType.LoadWiring);
             }

@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     pagesBefore,
                     pagesAfter,
                     LayerControlerType.Report),
-                Belridor.Gulliver.DomainObjects.FloorPlan.FloorPlanExportType.Pdf);
+                Belridor.Gulliver.DomainObjects.FloorPlan.FloorPlanExportType.PDF);
         }
     }
 }

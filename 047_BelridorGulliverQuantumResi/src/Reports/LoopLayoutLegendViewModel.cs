@@ -203,7 +203,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     // The filter compares the exact LinkType, so each call collects a single link
                     // type; the three blocks differ only in the type they pass.
-                    Func<LinkType, bool> linkFilter = l => l == LinkType.QsLink;
+                    Func<LinkType, bool> linkFilter = l => l == LinkType.QSLink;
                     GetGraphicalLinkColorAssociations(linkFilter, graphicalFloorPlan)
                         .ForEach((association) =>
                         {
@@ -288,7 +288,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 else
                 {
                     // Any other graphical object reports its assigned links directly.
-                    List<Link> links = item.GetLinksAssignedTo();
+                    List<Link> links = item.GetLinksAssignedTo().ToList();
                     foreach (var link in links)
                     {
                         if (link.AssociatedGraphicalLinkColorAssociation != null &&
@@ -637,7 +637,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 if (zonable.GetAssociatedFixtures().Any(f => f.FixtureControllerModelInfo?.IsHerculesController() == true))
                 {
                     modelNumber = BelridorI18NReader.GetReader().GetInstance().GetString(
-                        I18NTid.tidTemplateCatalogNumberforHercules, modelNumber);
+                        I18NStringKey.tidTemplateCatalogNumberforHercules, modelNumber);
                 }
             }
 
@@ -848,15 +848,15 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // added when at least one fabric row exists.
                     legendItems.Add(new ShadeCouplerDriveAndEDUCalloutLegendItem());
                     legendItems.Add(new LegendItemHeader(
-                        BelridorI18NReader.GetReader().GetInstance().GetString(I18NTid.tidSpCellTemplParameter)));
+                        BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.tidSpCellTemplParameter)));
                     legendItems.AddRange(shadeLegendItems);
 
                     // The style header is added when any recorded style is not Undefined.
-                    if (usedShadeArrangements.Any(style => style != ShadeGroupStyle.Undefined))
+                    if (usedShadeArrangements.Any(style => style != ShadeGroupStyle.Unknown))
                     {
                         List<ShadeStyleLegendItem> stylelItems = new List<ShadeStyleLegendItem>();
                         legendItems.Add(new LegendItemHeader(
-                            BelridorI18NReader.GetReader().GetInstance().GetString(I18NTid.tidShadeStyle)));
+                            BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.tidShadeStyle)));
                         // Only Roller and Drapery get style rows, always in that order whatever
                         // order they were found in.
                         if (usedShadeArrangements.Contains(ShadeGroupStyle.Roller))

@@ -19,7 +19,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.QuantumResi.Reports;
-using Belridor.Gulliver.Infrastructure.Reports.CommonModel.PageFooter;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
@@ -301,7 +300,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             switch (shadeType)
             {
-                case ShadeType.Roller:
+                case ShadeType.RollerShade:
                 case ShadeType.SheerRoller:
                     return ShadeGroupStyle.Roller;
                 case ShadeType.Drapery:

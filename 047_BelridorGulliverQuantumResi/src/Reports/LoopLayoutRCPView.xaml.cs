@@ -5,7 +5,6 @@
 using System.Windows;
 using System.Windows.Controls;
 
-using Belridor.Gulliver.CommonWpfControls.Controls.FloorPlanSpecificControls;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 namespace Belridor.Gulliver.QuantumResi.Reports

@@ -8,7 +8,6 @@ using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.FloorPlan.Render;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
@@ -37,7 +36,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
         protected override LayerControlerType LayerControlerType
         {
-            get { return LayerControlerType.LoopLayoutReport; }
+            get { return LayerControlerType.Report; }
         }
 
         /// <summary>

@@ -12,17 +12,9 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.InfoObjects.Preferences;
 using System.Windows;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.Infrastructure.Service;
-using Belridor.Gulliver.UIFramework.WpfCore.DataTransferService;
-using Belridor.Gulliver.DomainObjects.Units;
-using Belridor.Gulliver.InfoObjects.Unit;
-using Belridor.Gulliver.InfoObjects.Project;
-using Belridor.Gulliver.InfoObjects.ComponentInfo;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.FloorPlan.Service;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -63,19 +63,19 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Loop names drive the loop and grouped loop layers here, shade group content below,
             // and the shade ID rule further down.
             bool showLoopNames = (settings & LoopLayoutReportBooleanOptions.IncludeLoopNames) == LoopLayoutReportBooleanOptions.IncludeLoopNames;
-            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.Loop, null).LayerState = showLoopNames ? LayerState.Show : LayerState.Hide;
-            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.GroupedLoop, null).LayerState = showLoopNames ? LayerState.Show : LayerState.Hide;
+            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.Loop, null).LayerState = showLoopNames ? LayerState.On : LayerState.Off;
+            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.GroupedLoop, null).LayerState = showLoopNames ? LayerState.On : LayerState.Off;
             // Blind group content uses a skip flag, so its sense is inverted: the layer shows
             // unless the flag is set.
             bool skipBlindGroup = (settings & LoopLayoutReportBooleanOptions.SkipLoopLayoutReportBlindGroupContentFromExport) == LoopLayoutReportBooleanOptions.SkipLoopLayoutReportBlindGroupContentFromExport;
-            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.BlindGroupContent, null).LayerState = skipBlindGroup ? LayerState.Hide : LayerState.Show;
+            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.BlindGroupContent, null).LayerState = skipBlindGroup ? LayerState.Off : LayerState.On;
             // Shade group content follows the loop name option, not a shade option of its own.
-            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.ShadeGroupContent, null).LayerState = showLoopNames ? LayerState.Show : LayerState.Hide;
+            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.ShadeGroupContent, null).LayerState = showLoopNames ? LayerState.On : LayerState.Off;
 
             SetLayerState(settings, LoopLayoutReportBooleanOptions.IncludeConnectors, layerControlerType, LayerType.Connectors);
             // The generic annotations layer is always hidden here; each annotation's own layer is
             // set later from its template.
-            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.Annotations, null).LayerState = LayerState.Hide;
+            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.Annotations, null).LayerState = LayerState.Off;
 
             // From here on, each load option maps to exactly one layer through SetLayerState.
             SetLayerState(settings, LoopLayoutReportBooleanOptions.IncludeUniqueLoads, layerControlerType, LayerType.UniqueMultiloads);
@@ -126,7 +126,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             }
 
             // LTE modem warnings follow the project's own setting rather than the report options.
-            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.LTEModemWarnings, null).LayerState = Project.Fetch().EnableWarningForLTEModem ? LayerState.Show : LayerState.Hide;
+            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.LTEModemWarnings, null).LayerState = Project.Fetch().EnableWarningForLTEModem ? LayerState.On : LayerState.Off;
             // Shade ID and callout layers need a combined rule, so they are set apart from the
             // one-flag helper.
             SetLayerStateForShades(settings, layerControlerType);
@@ -161,9 +161,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             bool showLoopNames = (currentBooleanOptions & LoopLayoutReportBooleanOptions.IncludeLoopNames) == LoopLayoutReportBooleanOptions.IncludeLoopNames;
             bool skipLoopIds =   (currentBooleanOptions & LoopLayoutReportBooleanOptions.SkipLoopLayoutReportShadeIdGroupContentFromExport) == LoopLayoutReportBooleanOptions.SkipLoopLayoutReportShadeIdGroupContentFromExport;
             bool hideShadeIdGrpContent = skipLoopIds && !showLoopNames;
-            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.ShadeIdsGroupContent, null).LayerState = hideShadeIdGrpContent ? LayerState.Hide : LayerState.Show;
+            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.ShadeIdsGroupContent, null).LayerState = hideShadeIdGrpContent ? LayerState.Off : LayerState.On;
             // Switch shade ID content always takes the same state as shade ID content.
-            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.SwitchShadeIdsGroupContent, null).LayerState = hideShadeIdGrpContent ? LayerState.Hide : LayerState.Show;
+            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.SwitchShadeIdsGroupContent, null).LayerState = hideShadeIdGrpContent ? LayerState.Off : LayerState.On;
         
             // The fabric-and-heading option matters only for the callout layer below.
             bool additionalShadingInfo = (currentBooleanOptions & LoopLayoutReportBooleanOptions.Shadeincludefabricandheading) == LoopLayoutReportBooleanOptions.Shadeincludefabricandheading;
@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
             // The coupler/drive and EDU callout layer hides only when shade ID content is hidden
             // and the fabric-and-heading option is also set; in every other case it shows.
-            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.ShadeCouplerDriveAndEDUCallout, null).LayerState =  hideShadeIdGrpContent ? (additionalShadingInfo ? LayerState.Hide : LayerState.Show) : LayerState.Show;
+            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, LayerType.ShadeCouplerDriveAndEDUCallout, null).LayerState =  hideShadeIdGrpContent ? (additionalShadingInfo ? LayerState.Off : LayerState.On) : LayerState.On;
         }
 
         /// <summary>
@@ -218,31 +218,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             var isLayerEnabled = (currentBooleanOptions & layerOption) == layerOption;
             // Layer info is looked up with a null object, so it is the fixed layer for this
             // controller type, not a per-annotation one.
-            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, layerType, null).LayerState = isLayerEnabled ? LayerState.Show : LayerState.Hide;
+            Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, layerType, null).LayerState = isLayerEnabled ? LayerState.On : LayerState.Off;
         }
     }
     #endregion //LoopLayoutResiReportData
-
-    #region LoopLayoutReportDataForView
-
-    /// <summary>
-    /// View-side layout data; its common data is the view singleton, and ClearData releases this
-    /// class's own singleton.
-    /// </summary>
-    public class LoopLayoutReportDataForView : LoopLayoutReportData<LoopLayoutReportDataForView>
-    {
-
-        protected override IGraphicalReportCommonDataForView GraphicalReportCommonData
-        {
-            get { return Singleton<LoopLayoutReportCommonDataForView>.Instance; }
-        }
-
-        public override void ClearData()
-        {
-            Singleton<LoopLayoutReportDataForView>.Cleanup();
-        }
-    }
-    #endregion //LoopLayoutResiReportDataForView
 
     #region LoopLayoutResiReportDataForExport
 

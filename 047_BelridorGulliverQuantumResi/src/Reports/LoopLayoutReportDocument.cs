@@ -11,10 +11,8 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Reports;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.FloorPlan.ModelViews;
 using System.Windows;
 using System.Windows.Documents;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
@@ -62,7 +60,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <value>
         /// The type of the layer controler.
         /// </value>
-        protected override FloorPlan.Drawing.Layers.LayerControlerType LayerControlerType => FloorPlan.Drawing.Layers.LayerControlerType.ExportedLayout;
+        protected override Belridor.Gulliver.FloorPlan.Drawing.Layers.LayerControlerType LayerControlerType => Belridor.Gulliver.FloorPlan.Drawing.Layers.LayerControlerType.ExportedLayout;
 
         /// <summary>
         /// Gets the content.

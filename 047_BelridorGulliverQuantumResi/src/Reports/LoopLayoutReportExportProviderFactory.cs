@@ -11,7 +11,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     {
         public static IFloorPlanExportProvider GetProvider(GraphicalReportExportPrintParameters parameters, FloorPlanExportType type)
         {
-            if (type == FloorPlanExportType.Pdf)
+            if (type == FloorPlanExportType.PDF)
             {
                 return new LoopLayoutReportPDFExportProvider(parameters);
             }

@@ -1,9 +1,6 @@
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
-    using ABCpdf;
-    using Belridor.Gulliver.Commanding;
     using Belridor.Gulliver.FloorPlan.Drawing.Strategies;
-    using Belridor.Gulliver.QuantumResi.Properties;
     using System.Linq;
     using System.Windows;
     using CoreInfrastructure;

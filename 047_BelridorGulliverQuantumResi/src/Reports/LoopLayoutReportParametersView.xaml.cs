@@ -5,7 +5,6 @@
  */
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
-    using Belridor.Gulliver.I18NResources;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using System.CodeDom.Compiler;
     using System.Windows;

@@ -9,6 +9,7 @@
  * annotation templates and floor areas feed back into the option lists and the default-graphics
  * notice through property-change notifications.
  */
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -116,7 +117,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         public LoopLayoutReportParametersViewModel()
         {
-            ((BindableBase)Singleton<LayerVisibilityManager>.Instance).PropertyChanged += LayerVisibilityManager_PropertyChanged;
+            ((System.ComponentModel.INotifyPropertyChanged)Singleton<LayerVisibilityManager>.Instance).PropertyChanged += LayerVisibilityManager_PropertyChanged;
             // The layer visibility subscription above is removed in OnDispose. Outside the design
             // or bid phase, deviations are shown by default. The assignment goes through the
             // IsDeviationVisible setter, so when the value differs it also saves the preference
@@ -556,7 +557,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // and otherwise it is removed. Each assignment here goes through the
             // CurrentBooleanOptions setter, so each separate step saves the preference and
             // publishes.
-            if ((this.CurrentBooleanOptions & option) == LoopLayoutReportBooleanOptions.Default)
+            if ((this.CurrentBooleanOptions & option) == LoopLayoutReportBooleanOptions.None)
             {
                 this.CurrentBooleanOptions = this.CurrentBooleanOptions | option;
             }
@@ -571,18 +572,18 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // it was set.
                 if (option == LoopLayoutReportBooleanOptions.ShowFixtureModel)
                 {
-                    if ((CurrentBooleanOptions & LoopLayoutReportBooleanOptions.ShowZoneCondition) != LoopLayoutReportBooleanOptions.Default)
+                    if ((CurrentBooleanOptions & LoopLayoutReportBooleanOptions.ShowZoneCondition) != LoopLayoutReportBooleanOptions.None)
                     {
                         CurrentBooleanOptions &= ~LoopLayoutReportBooleanOptions.ShowZoneCondition;
                     }
-                    if ((CurrentBooleanOptions & LoopLayoutReportBooleanOptions.ShowPowerSupplyCondition) != LoopLayoutReportBooleanOptions.Default)
+                    if ((CurrentBooleanOptions & LoopLayoutReportBooleanOptions.ShowPowerSupplyCondition) != LoopLayoutReportBooleanOptions.None)
                     {
                         CurrentBooleanOptions &= ~LoopLayoutReportBooleanOptions.ShowPowerSupplyCondition;
                     }
                 }
                 // Turning off ShowShadeAnnotation also clears IncludeShadeImages when that flag is
                 // set.
-                if (option == LoopLayoutReportBooleanOptions.ShowShadeAnnotation && (CurrentBooleanOptions & LoopLayoutReportBooleanOptions.IncludeShadeImages) != LoopLayoutReportBooleanOptions.Default)
+                if (option == LoopLayoutReportBooleanOptions.ShowShadeAnnotation && (CurrentBooleanOptions & LoopLayoutReportBooleanOptions.IncludeShadeImages) != LoopLayoutReportBooleanOptions.None)
                 {
                     CurrentBooleanOptions &= ~LoopLayoutReportBooleanOptions.IncludeShadeImages;
                 }
@@ -591,22 +592,22 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // OmitLimelightBlinkStatus flags that are set.
                 if (option == LoopLayoutReportBooleanOptions.ShowLimelinkModel)
                 {
-                    if ((CurrentBooleanOptions & LoopLayoutReportBooleanOptions.ShowLightBarModel) != LoopLayoutReportBooleanOptions.Default)
+                    if ((CurrentBooleanOptions & LoopLayoutReportBooleanOptions.ShowLightBarModel) != LoopLayoutReportBooleanOptions.None)
                     {
                         CurrentBooleanOptions &= ~LoopLayoutReportBooleanOptions.ShowLightBarModel;
                     }
-                    if ((CurrentBooleanOptions & LoopLayoutReportBooleanOptions.ShowLimelightModel) != LoopLayoutReportBooleanOptions.Default)
+                    if ((CurrentBooleanOptions & LoopLayoutReportBooleanOptions.ShowLimelightModel) != LoopLayoutReportBooleanOptions.None)
                     {
                         CurrentBooleanOptions &= ~LoopLayoutReportBooleanOptions.ShowLimelightModel;
                     }
-                    if ((CurrentBooleanOptions & LoopLayoutReportBooleanOptions.OmitLimelightBlinkStatus) != LoopLayoutReportBooleanOptions.Default)
+                    if ((CurrentBooleanOptions & LoopLayoutReportBooleanOptions.OmitLimelightBlinkStatus) != LoopLayoutReportBooleanOptions.None)
                     {
                         CurrentBooleanOptions &= ~LoopLayoutReportBooleanOptions.OmitLimelightBlinkStatus;
                     }
                 }
 
                 // Clearing ShowTextInPrintableColor also clears ShowFloorPlanInVivid.
-                if (option == LoopLayoutReportBooleanOptions.ShowTextInPrintableColor && (CurrentBooleanOptions & LoopLayoutReportBooleanOptions.ShowFloorPlanInVivid) != LoopLayoutReportBooleanOptions.Default)
+                if (option == LoopLayoutReportBooleanOptions.ShowTextInPrintableColor && (CurrentBooleanOptions & LoopLayoutReportBooleanOptions.ShowFloorPlanInVivid) != LoopLayoutReportBooleanOptions.None)
                 {
                     CurrentBooleanOptions &= ~LoopLayoutReportBooleanOptions.ShowFloorPlanInVivid;
                 }
@@ -869,7 +870,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Undoes the subscriptions made in the constructor and in ConfigureCommands, starting
             // with the template hooks.
             base.OnDispose();
-            ((BindableBase)Singleton<LayerVisibilityManager>.Instance).PropertyChanged -= this.LayerVisibilityManager_PropertyChanged;
+            ((System.ComponentModel.INotifyPropertyChanged)Singleton<LayerVisibilityManager>.Instance).PropertyChanged -= this.LayerVisibilityManager_PropertyChanged;
             foreach (AnnotationTemplate template in Project.Fetch().ObservableAnnotationTemplates)
             {
                 this.HookAnnotationsPropertyChange(template, true);

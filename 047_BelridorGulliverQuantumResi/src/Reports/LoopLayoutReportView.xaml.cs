@@ -4,8 +4,6 @@
  * so markup can reach it as a resource.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.FloorPlan.ModelViews;
-using Belridor.Gulliver.FloorPlan.Views;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System.Windows;

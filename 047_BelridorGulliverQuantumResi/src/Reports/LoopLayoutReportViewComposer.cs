@@ -7,8 +7,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.Messages;
-using Belridor.Gulliver.FloorPlan.ModelViews;
 using System.Windows;
 
 namespace Belridor.Gulliver.QuantumResi.Reports

@@ -11,7 +11,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using InfoObjects = Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModels;
 using Belridor.Gulliver.QuantumResi.Common;
 using System.Windows.Threading;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -20,13 +19,8 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.QuantumResi.Apps;
 using System.ComponentModel;
-using Belridor.Gulliver.ModelViews.Reports;
-using Belridor.Gulliver.FloorPlan.ModelViews;
-using Belridor.Gulliver.FloorPlan.ModelViews.ModelElementViews;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
-using Belridor.Gulliver.FloorPlan.Interfaces;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
@@ -67,7 +61,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <value>
         /// The type of the layer controler.
         /// </value>
-        protected override LayerControlerType LayerControlerType => LayerControlerType.LoopLayoutReport;
+        protected override LayerControlerType LayerControlerType => LayerControlerType.Report;
 
         #endregion Properties
 
@@ -121,7 +115,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             try
             {
                 // Exports to whatever SaveFileService.FileName holds when the work runs.
-                var provider = LoopLayoutReportExportProviderFactory.GetProvider(GetExportPrintParameters(), FloorPlanExportType.Pdf);
+                var provider = LoopLayoutReportExportProviderFactory.GetProvider(GetExportPrintParameters(), FloorPlanExportType.PDF);
                 provider.Export(SaveFileService.FileName);
             }
             catch (System.ComponentModel.Win32Exception)

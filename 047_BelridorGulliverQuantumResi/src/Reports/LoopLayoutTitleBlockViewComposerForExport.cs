@@ -7,7 +7,6 @@
  * isolated scope.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.FloorPlan.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System.Windows;
 

@@ -2,7 +2,6 @@
  * Reuses the title-block logic unchanged and only points it at the export report data singletons.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.InfoObjects.Common;
 
 namespace Belridor.Gulliver.QuantumResi.Reports;
 

@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return VisualIdManager.GetManager().GetString(QuantumResiI18NStrings.IDReportHeaderName, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.IDReportHeaderName, ReportUtilities.ReportCultureInfo);
             }
         }
 
@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return VisualIdManager.GetManager().GetString(QuantumResiI18NStrings.IntegrationIDReportHeaderName, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.IntegrationIDReportHeaderName, ReportUtilities.ReportCultureInfo);
             }
         }
 
@@ -183,7 +183,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return VisualIdManager.GetManager().GetString(QuantumResiI18NStrings.VariableNameReportHeaderName, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.VariableNameReportHeaderName, ReportUtilities.ReportCultureInfo);
             }
         }
 
@@ -229,7 +229,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                string sequenceNameHeader = VisualIdManager.GetManager().GetString(QuantumResiI18NStrings.SequenceNameReportHeaderName, ReportUtilities.ReportCultureInfo);
+                string sequenceNameHeader = VisualIdManager.GetManager().GetString(I18NStringKey.SequenceNameReportHeaderName, ReportUtilities.ReportCultureInfo);
                 return sequenceNameHeader;
             }
         }

@@ -9,17 +9,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Documents;
-using ABCpdf;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.InfoObjects.NodeInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
-using Belridor.Gulliver.OneLineDrawLibrary.DrawShape;
-using Belridor.Gulliver.OneLineDrawLibrary.Utilities;
 using System.Windows;
-using Belridor.Gulliver.OneLineDrawLibrary.Library;
-using Belridor.Gulliver.InfoObjects.SubNetworkInfo;
 
 namespace Belridor.Gulliver.QuantumResi.Reports;
 

@@ -28,7 +28,6 @@ using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.OneLineDrawLibrary;
 using Belridor.Gulliver.OneLineDrawLibrary.Controls;
-using Belridor.Gulliver.OneLineDrawLibrary.Extension;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
@@ -420,7 +419,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // any other value exports into a new folder.
             if (CoreInfrastructure.Singleton<FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.NumberOfPagesToGroup == 0)
             {
-                string fileString = UtilityFunctions.GetFileNameFromFileService(ReportDocumentBase.dxfFilterString, $"{Project.Fetch().Name} - {defaultFileName}", true, ReportDocumentBase.dxfFileExtension);
+                string fileString = UtilityFunctions.GetFileNameFromFileService(this.dxfFilterString, $"{Project.Fetch().Name} - {defaultFileName}", true, ReportDocumentBase.dxfFileExtension);
                 // Export ends silently when the dialog is cancelled or the chosen file's parent
                 // directory does not exist.
                 if (string.IsNullOrEmpty(fileString) || !Directory.GetParent(fileString).Exists)

@@ -15,7 +15,6 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.DomainObjects;
     using Belridor.Gulliver.DomainObjects.Preferences;
-    using Belridor.Gulliver.DomainObjects.Preferences.PreferenceDataObjects;
     using Belridor.Gulliver.FeatureFlagServiceProvider;
     using Belridor.Gulliver.InfoObjects.ReferenceInfo;
     using Belridor.Gulliver.Infrastructure;
@@ -26,6 +25,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
+    using AddOnServiceType = Belridor.Gulliver.InfoObjects.ModelInfo.AddOnServiceType;
 
     /// <summary>
     /// The Parameter ViewModel for the One Line Report.
@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // Tests only the one-line bit. For example, stored flags holding both the one-line
                 // and panel-schedule bits give true here, and so does the one-line bit on its own.
-                return ((SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPageInOneLine) == PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPageInOneLine);
+                return ((SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.OneLine) == PreferenceEnumerations.PrintCoverPageUserOptions.OneLine);
             }
 
             set
@@ -71,13 +71,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         // Each compound assignment reads the whole flags value from the
                         // preference, changes this bit and writes it back, so the panel schedule's
                         // cover-page bit keeps its state.
-                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPageInOneLine;
+                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.OneLine;
                     }
                     else
                     {
                         // Clearing with the complement removes only the one-line bit and leaves
                         // every other bit as stored.
-                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPageInOneLine;
+                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.OneLine;
                     }
 
                     this.OnPropertyChanged("PrintCoverPage");
@@ -215,19 +215,19 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Each term tests one bit of the AddOnServiceType flags, and any one of these thirteen
             // bits is enough. For example, a project with only the project-support bit set returns
             // true, while one whose flags hold only bits not listed here returns false.
-            return ((projectObj.AddOnServiceType & AddOnServicesType.HostedPanelOption) == AddOnServicesType.HostedPanelOption ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.FullSystemCommissioningSupport) == AddOnServicesType.FullSystemCommissioningSupport ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.VolumeLicensing) == AddOnServicesType.VolumeLicensing ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.RemoteSystemInterface) == AddOnServicesType.RemoteSystemInterface ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.ProjectSupport) == AddOnServicesType.ProjectSupport ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.RemoteSystemCommissioning) == AddOnServicesType.RemoteSystemCommissioning ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.ETACommissioning) == AddOnServicesType.ETACommissioning ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.DistributedPanelBoardingFirmwareSupport) == AddOnServicesType.DistributedPanelBoardingFirmwareSupport ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.InstallationSupportServiceOnsite) == AddOnServicesType.InstallationSupportServiceOnsite ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.InstallationSupportServiceRemote) == AddOnServicesType.InstallationSupportServiceRemote ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.InstallationSupportServiceOpenDraft) == AddOnServicesType.InstallationSupportServiceOpenDraft ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.InstallationSupportServiceOpenConstruction) == AddOnServicesType.InstallationSupportServiceOpenConstruction ||
-                    (projectObj.AddOnServiceType & AddOnServicesType.InstallationSupportServiceMyRoom) == AddOnServicesType.InstallationSupportServiceMyRoom);
+            return ((projectObj.AddOnServiceType & AddOnServiceType.HostedPanelOption) == AddOnServiceType.HostedPanelOption ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.FullSystemCommissioningSupport) == AddOnServiceType.FullSystemCommissioningSupport ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.VolumeLicensing) == AddOnServiceType.VolumeLicensing ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.RemoteSystemInterface) == AddOnServiceType.RemoteSystemInterface ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.ProjectSupport) == AddOnServiceType.ProjectSupport ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.RemoteSystemCommissioning) == AddOnServiceType.RemoteSystemCommissioning ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.ETACommissioning) == AddOnServiceType.ETACommissioning ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.DistributedPanelBoardingFirmwareSupport) == AddOnServiceType.DistributedPanelBoardingFirmwareSupport ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.InstallationSupportServiceOnsite) == AddOnServiceType.InstallationSupportServiceOnsite ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.InstallationSupportServiceRemote) == AddOnServiceType.InstallationSupportServiceRemote ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.InstallationSupportServiceOpenDraft) == AddOnServiceType.InstallationSupportServiceOpenDraft ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.InstallationSupportServiceOpenConstruction) == AddOnServiceType.InstallationSupportServiceOpenConstruction ||
+                    (projectObj.AddOnServiceType & AddOnServiceType.InstallationSupportServiceMyRoom) == AddOnServiceType.InstallationSupportServiceMyRoom);
         }
 
         /// <summary>

@@ -7,6 +7,7 @@
  * event. When the PDF is to be opened, the call returns as soon as the process has been started.
  */
 using System.Diagnostics;
+using System.IO;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;

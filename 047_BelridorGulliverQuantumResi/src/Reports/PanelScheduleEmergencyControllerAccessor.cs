@@ -7,7 +7,6 @@
 using System.Data;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Reports.ReportFrameworkCore;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
@@ -39,7 +38,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return VisualIdManager.GetManager().GetI18NManager().GetString(Res.GTXT_Ph_PanelSchedule_EmergencyController_Header, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.GTXT_Ph_PanelSchedule_EmergencyController_Header, ReportUtilities.ReportCultureInfo);
             }
         }
 

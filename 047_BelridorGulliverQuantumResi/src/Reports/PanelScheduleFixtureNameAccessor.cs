@@ -6,7 +6,6 @@
 using System.Data;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Reports.ReportFrameworkCore;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
@@ -40,7 +39,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The header text comes from the panel-schedule fixture-name resource in the
                 // report culture.
-                return VisualIdManager.GetManager().GetI18NManager().GetString(Res.GTXT_Page_PanelSchedule_FixtureNameHeader, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.GTXT_Page_PanelSchedule_FixtureNameHeader, ReportUtilities.ReportCultureInfo);
             }
         }
 

@@ -6,7 +6,6 @@
 using System.Data;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Reports.ReportFrameworkCore;
 using Belridor.Gulliver.Infrastructure.Utilities;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -41,7 +40,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The header uses the general Name string, fetched through the I18N manager in the
                 // report culture.
-                return VisualIdManager.GetManager().GetI18NManager().GetString(Res.GTXT_Name, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.GTXT_Name, ReportUtilities.ReportCultureInfo);
             }
         }
 

@@ -8,7 +8,6 @@ using System;
 using System.Data;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Reports.ReportFrameworkCore;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -41,7 +40,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return VisualIdManager.GetManager().GetI18NManager().GetString(Res.GTXT_LoadType, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.GTXT_LoadType, ReportUtilities.ReportCultureInfo);
             }
         }
 

@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.DomainObjects.Results;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System.Globalization;

@@ -12,7 +12,6 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System.Windows.Controls;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.Infrastructure.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using System.Globalization;
 

@@ -3,7 +3,6 @@
  * PanelSchedulePhaseAccessor except the cell style key.
  */
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Reports.ReportFrameworkCore;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -9,6 +9,8 @@
  * placed as a summary table at breaks and at the end, while WriteReport repeats the same grouping
  * for CSV with its own text builders.
  */
+using static Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
+using ReferenceInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -27,7 +29,6 @@ using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.DomainObjects.Reports.DomainObjectReports.RuntimeReports.ReportDataSet;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
@@ -604,7 +605,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // xpPanelData is non-null only for XP panels with a circuit breaker, so this
                 // branch covers those and all non-power panels; the else branch handles the
                 // remaining power panels with the max-load accessor.
-                if ((xpPanelData != null) || !this.IsPowerPanel(enclosureType))
+                if ((xpPanelData != null) || !IsPowerPanel(enclosureType))
                 {
                     List<DataRow> rowsToAdd = GetRowsToAddForPanel(panel, enclosureType);
 
@@ -1254,7 +1255,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // more row; it is added even when there are no load types.
             if (feedCircuittoInterfaceWired)
             {
-                Label FeedCircuittoLabel = new Label { Content = VisualIdManagerUI.GetManager().GetString(I18NStringKey.J71_PrimaryLoadToInterface,ReportUtilities.ReportCultureInfo), Style = ReportUtility.GetResource<Style>("PanelReportLabelStyle") };
+                Label FeedCircuittoLabel = new Label { Content = VisualIdManager.GetManager().GetString(I18NStringKey.J71_PrimaryLoadToInterface,ReportUtilities.ReportCultureInfo), Style = ReportUtility.GetResource<Style>("PanelReportLabelStyle") };
 
                 // Measure the label 
                 FeedCircuittoLabel.Measure(

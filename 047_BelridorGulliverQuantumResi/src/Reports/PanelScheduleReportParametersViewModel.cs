@@ -23,7 +23,6 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
-    using Belridor.Gulliver.UIFramework.WpfCore.RegionManagement;
     using Point = System.Windows.Point;
 
     /// <summary>
@@ -77,7 +76,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // Tests only the panel-schedule bit of the flags value that the one-line view
                 // model also reads and writes.
-                return ((SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPageInPanelSchedule) == PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPageInPanelSchedule);
+                return ((SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PanelSchedule) == PreferenceEnumerations.PrintCoverPageUserOptions.PanelSchedule);
             }
 
             set
@@ -88,11 +87,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     {
                         // The read-modify-write through SelectedPrintCoverPageUserOption keeps the
                         // one-line bit as stored.
-                        this.SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPageInPanelSchedule;
+                        this.SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PanelSchedule;
                     }
                     else
                     {
-                        this.SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPageInPanelSchedule;
+                        this.SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PanelSchedule;
                     }
 
                     this.OnPropertyChanged("PrintCoverPage");

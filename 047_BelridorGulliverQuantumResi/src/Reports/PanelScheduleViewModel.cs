@@ -2,13 +2,11 @@
  * Report container view model for the panel schedule. It only chooses which report template the
  * container loads.
  */
-using Belridor.Gulliver.PreferenceViewer.Core;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Reports.ReportFrameworkCore;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -7,7 +7,6 @@
 using System.Data;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Reports.ReportFrameworkCore;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
@@ -41,7 +40,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The header is looked up with ReportUtilities.ReportCultureInfo, so it follows
                 // the report culture rather than whatever culture is current.
-                return VisualIdManager.GetManager().GetString(Res.GTXT_Ph_PowerPanelReport_ULabel_TagHeader, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetString(I18NStringKey.GTXT_Ph_PowerPanelReport_ULabel_TagHeader, ReportUtilities.ReportCultureInfo);
             }
         }
 

@@ -6,7 +6,6 @@
 using System.Data;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Reports.ReportFrameworkCore;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
@@ -38,7 +37,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return VisualIdManager.GetManager().GetI18NManager().GetString(Res.GTXT_Wattage, ReportUtilities.ReportCultureInfo);
+                return VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.GTXT_Wattage, ReportUtilities.ReportCultureInfo);
             }
         }
 

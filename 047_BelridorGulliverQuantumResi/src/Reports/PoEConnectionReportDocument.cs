@@ -7,6 +7,8 @@
  * repairs the page models and reports progress through the busy indicator text. Page size comes
  * from a saved preference, which gets a region-based default on first use.
  */
+using Belridor.Gulliver.OneLineDrawLibrary;
+using Belridor.Gulliver.Infrastructure.ProgressNotifier;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
@@ -219,11 +221,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // NumberOfPagesToGroup left at its default of zero puts all pages into one
                     // group.
                     var exportParameters = new ExportParameters(
-                        (ItemsLayoutOrientation)Enum.Parse(typeof(ItemsLayoutOrientation), Singleton<FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.ItemsLayoutOrientation),
-                        Singleton<FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.MaxPagesPerRowOrColumn,
-                        Singleton<FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.NumberOfPagesToGroup == default ? pageModelData.Count : Singleton<FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.NumberOfPagesToGroup,
-                        Singleton<FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.HorizontalMargin,
-                        Singleton<FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.VerticalMargin
+                        (ItemsLayoutOrientation)Enum.Parse(typeof(ItemsLayoutOrientation), Singleton<Belridor.Gulliver.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.ItemsLayoutOrientation),
+                        Singleton<Belridor.Gulliver.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.MaxPagesPerRowOrColumn,
+                        Singleton<Belridor.Gulliver.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.NumberOfPagesToGroup == default ? pageModelData.Count : Singleton<Belridor.Gulliver.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.NumberOfPagesToGroup,
+                        Singleton<Belridor.Gulliver.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.HorizontalMargin,
+                        Singleton<Belridor.Gulliver.FloorPlan.Configuration.FloorPlanShapeConfigurationManager>.Instance.DxfExportConfiguration.VerticalMargin
                         );
                     // Progress starts at 0, and the export callback then reports its percent done.
                     UpdateReportProgress(ReportGenerationStage.DxfExport, 0);

@@ -17,8 +17,6 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using System.Linq;
-using Belridor.Gulliver.Infrastructure.Commands;
-using Belridor.Gulliver.OneLineReports.Commands;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -6,7 +6,6 @@
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.UIContainerFramework;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.Infrastructure.Utilities;
@@ -14,7 +13,6 @@ using Microsoft.Extensions.Logging;
 using System.Windows;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Reports.ReportFrameworkCore;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -4,14 +4,10 @@
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.Interfaces;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.PreferenceViewer.Core;
-using Belridor.Gulliver.Infrastructure.UIContainerFramework;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.DomainObjects.Reports.ReportFrameworkCore;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -14,7 +14,6 @@ using System.Linq;
 using System.Text;
 using DomainObjects = Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
-using Belridor.Gulliver.OneLineReports.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -76,7 +75,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             tbTemplatePlacements.Add(new OneLineTextReplacementPlaceHolder(0, ReportHeader, args.Header));
             // general notes
             tbTemplatePlacements.Add(new OneLineTextReplacementPlaceHolder(1, GeneralNotes,
-                VisualIdManager.GetManager().GetString(Res.GTXT_ReportWatermark_GeneralNotes,
+                VisualIdManager.GetManager().GetString(I18NStringKey.GTXT_ReportWatermark_GeneralNotes,
                                         DomainObjects.Reports.ReportUtilities.ReportCultureInfo).ToUpper(DomainObjects.Reports.ReportUtilities.ReportCultureInfo)
                 ));
             // The three note lines are gathered into one string that replaces the single "{gn}"
@@ -85,13 +84,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Each line is a number, a dot, four spaces, then the note uppercased with the report
             // culture, for example "1.    " followed by the note text. Casing follows the report
             // culture's rules, not the current culture's.
-            text.AppendLine($"1.{LeftMarginConstant}{VisualIdManager.GetManager().GetString(Res.GTXT_PoEGNLine1, DomainObjects.Reports.ReportUtilities.ReportCultureInfo).ToUpper(DomainObjects.Reports.ReportUtilities.ReportCultureInfo)}");
+            text.AppendLine($"1.{LeftMarginConstant}{VisualIdManager.GetManager().GetString(I18NStringKey.GTXT_PoEGNLine1, DomainObjects.Reports.ReportUtilities.ReportCultureInfo).ToUpper(DomainObjects.Reports.ReportUtilities.ReportCultureInfo)}");
             // The extra newline after each AppendLine leaves a blank line between notes. The third
             // line ends with a single newline and no blank line.
             text.Append(Environment.NewLine);
-            text.AppendLine($"2.{LeftMarginConstant}{VisualIdManager.GetManager().GetString(Res.GTXT_PoEGNLine2, DomainObjects.Reports.ReportUtilities.ReportCultureInfo).ToUpper(DomainObjects.Reports.ReportUtilities.ReportCultureInfo)}");
+            text.AppendLine($"2.{LeftMarginConstant}{VisualIdManager.GetManager().GetString(I18NStringKey.GTXT_PoEGNLine2, DomainObjects.Reports.ReportUtilities.ReportCultureInfo).ToUpper(DomainObjects.Reports.ReportUtilities.ReportCultureInfo)}");
             text.Append(Environment.NewLine);
-            text.AppendLine($"3.{LeftMarginConstant}{VisualIdManager.GetManager().GetString(Res.GTXT_PoEGNLine3, DomainObjects.Reports.ReportUtilities.ReportCultureInfo).ToUpper(DomainObjects.Reports.ReportUtilities.ReportCultureInfo)}");
+            text.AppendLine($"3.{LeftMarginConstant}{VisualIdManager.GetManager().GetString(I18NStringKey.GTXT_PoEGNLine3, DomainObjects.Reports.ReportUtilities.ReportCultureInfo).ToUpper(DomainObjects.Reports.ReportUtilities.ReportCultureInfo)}");
 
 
             // Placeholder indices run 0 to 3 in the order the texts are added. Index 2 carries the
@@ -99,7 +98,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             tbTemplatePlacements.Add(new OneLineTextReplacementPlaceHolder(2, GeneralNotesPlaceHolder, text.ToString()));
             // wirelegend
             tbTemplatePlacements.Add(new OneLineTextReplacementPlaceHolder(3, WireLegend,
-                VisualIdManager.GetManager().GetString(Res.GTXT_WireLegend,
+                VisualIdManager.GetManager().GetString(I18NStringKey.GTXT_WireLegend,
                             DomainObjects.Reports.ReportUtilities.ReportCultureInfo).ToUpper(DomainObjects.Reports.ReportUtilities.ReportCultureInfo)));
 
             // The block is looked up by catalog source and block name. The placeholder texts are

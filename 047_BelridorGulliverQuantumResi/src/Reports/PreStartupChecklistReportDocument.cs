@@ -631,7 +631,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             // The guard is needed here because the header blocks drawn next come from fixed
             // strings and would otherwise print even with no room data.
-            if (this.checkOffListData != null && this.checkOffListData.ContainsKey(ChecklistType.MyRoomPlus))
+            if (this.checkOffListData != null && this.checkOffListData.ContainsKey(ChecklistType.myRoomPlus))
             {
                 // header is cleared so the room tables, which pass this.header to AddRowsInGroup,
                 // draw with an empty group title.
@@ -651,7 +651,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             // Same guard, order and starting estimate as the room-plus section, applied to the
             // prime data.
-            if (this.checkOffListData != null && this.checkOffListData.ContainsKey(ChecklistType.MyRoomPrime))
+            if (this.checkOffListData != null && this.checkOffListData.ContainsKey(ChecklistType.myRoomPrime))
             {
                 this.header = string.Empty;
                 this.AddHeaderFormyRoomPrime();
@@ -684,7 +684,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private void AddCheckListFormyRoomLighting()
         {
             this.header = HWQSUILanguageManager.GetString(I18NStringKey.T_PreStartupChecklist, ReportCultureInfo) + "\n\n" + HWQSUILanguageManager.GetString(I18NStringKey.O_QSW_16AM_4AM_6AM_LIGHTING_MODULES, ReportCultureInfo);
-            this.AddCheckOffList(ChecklistType.MyRoomLighting, this.header);
+            this.AddCheckOffList(ChecklistType.myRoomLighting, this.header);
         }
 
         /// <summary>
@@ -693,7 +693,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private void AddCheckListFormyRoomHVAC()
         {
             this.header = HWQSUILanguageManager.GetString(I18NStringKey.T_PreStartupChecklist, ReportCultureInfo) + "\n\n" + HWQSUILanguageManager.GetString(I18NStringKey.H_HVACS, ReportCultureInfo);
-            this.AddCheckOffList(ChecklistType.MyRoomHVAC, this.header);
+            this.AddCheckOffList(ChecklistType.myRoomHVAC, this.header);
         }
 
         /// <summary>
@@ -702,7 +702,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private void AddCheckListFormyRoomShades()
         {
             this.header = HWQSUILanguageManager.GetString(I18NStringKey.T_PreStartupChecklist, ReportCultureInfo) + "\n\n" + HWQSUILanguageManager.GetString(I18NStringKey.H_QS_INTERFACE_SHADE_INTERFACE_KITS, ReportCultureInfo);
-            this.AddCheckOffList(ChecklistType.MyRoomShades, this.header);
+            this.AddCheckOffList(ChecklistType.myRoomShades, this.header);
         }
 
         /// <summary>
@@ -711,7 +711,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private void AddCheckListFormyRoomCELS()
         {
             this.header = HWQSUILanguageManager.GetString(I18NStringKey.T_PreStartupChecklist, ReportCultureInfo) + "\n\n" + HWQSUILanguageManager.GetString(I18NStringKey.H_MULTI_LOAD_ENERGY_MANAGMENT_PANELS, ReportCultureInfo);
-            this.AddCheckOffList(ChecklistType.MyRoomCELS, this.header);
+            this.AddCheckOffList(ChecklistType.myRoomCELS, this.header);
         }
 
         /// <summary>
@@ -720,7 +720,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private void AddCheckListFormyRoomPMS()
         {
             this.header = HWQSUILanguageManager.GetString(I18NStringKey.T_PreStartupChecklist, ReportCultureInfo) + "\n\n" + HWQSUILanguageManager.GetString(I18NStringKey.H_QUANTUM_PANELS, ReportCultureInfo);
-            this.AddCheckOffList(ChecklistType.MyRoomPMS, this.header);
+            this.AddCheckOffList(ChecklistType.myRoomPMS, this.header);
         }
 
         /// <summary>
@@ -729,7 +729,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private void AddCheckListFormyRoomHotSOS()
         {
             this.header = HWQSUILanguageManager.GetString(I18NStringKey.T_PreStartupChecklist, ReportCultureInfo) + "\n\n" + HWQSUILanguageManager.GetString(I18NStringKey.K_HOT_SOS_CONTROLS, ReportCultureInfo);
-            this.AddCheckOffList(ChecklistType.MyRoomHotSOS, this.header);
+            this.AddCheckOffList(ChecklistType.myRoomHotSOS, this.header);
         }
 
         /// <summary>
@@ -858,7 +858,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             this.ReportDocument.RunningHeight = usedHeight;
             // The dictionary indexer throws if the key is missing. AddCheckListFormyRoomPrime only
             // calls this method after ContainsKey has succeeded.
-            DataTable reportData = this.checkOffListData[ChecklistType.MyRoomPrime];
+            DataTable reportData = this.checkOffListData[ChecklistType.myRoomPrime];
             // ToTable with distinct set to true yields each GroupID once, in order of first
             // appearance, so groups print in data order. Every group has at least one row, because
             // the IDs come from the same table.
@@ -1224,7 +1224,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             double widthMargin = 5;
             double textHeight = 0;
             this.ReportDocument.RunningHeight = usedHeight;
-            DataTable reportData = this.checkOffListData[ChecklistType.MyRoomPlus];
+            DataTable reportData = this.checkOffListData[ChecklistType.myRoomPlus];
             // The distinct GroupID table sets the group order; outerCount tells the first group,
             // which alone gets the sample row, apart from the rest.
             DataTable uniqueGroupID = reportData.DefaultView.ToTable(true, "GroupID");
@@ -1367,22 +1367,22 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 case ChecklistType.MrProcessor:
                     this.endOfReportText = HWQSUILanguageManager.GetString(I18NStringKey.H_END_PRE_STARTUP_MY_ROOM_PROCESSOR, ReportCultureInfo);
                     break;
-                case ChecklistType.MyRoomLighting:
+                case ChecklistType.myRoomLighting:
                     this.endOfReportText = HWQSUILanguageManager.GetString(I18NStringKey.H_END_PRE_STARTUP_MY_ROOM_LIGHTING, ReportCultureInfo);
                     break;
-                case ChecklistType.MyRoomHVAC:
+                case ChecklistType.myRoomHVAC:
                     this.endOfReportText = HWQSUILanguageManager.GetString(I18NStringKey.H_END_PRE_STARTUP_MY_ROOM_HVAC, ReportCultureInfo);
                     break;
-                case ChecklistType.MyRoomShades:
+                case ChecklistType.myRoomShades:
                     this.endOfReportText = HWQSUILanguageManager.GetString(I18NStringKey.H_END_PRE_STARTUP_MY_ROOM_SHADES, ReportCultureInfo);
                     break;
-                case ChecklistType.MyRoomCELS:
+                case ChecklistType.myRoomCELS:
                     this.endOfReportText = HWQSUILanguageManager.GetString(I18NStringKey.H_END_PRE_STARTUP_MY_ROOM_CELS, ReportCultureInfo);
                     break;
-                case ChecklistType.MyRoomPMS:
+                case ChecklistType.myRoomPMS:
                     this.endOfReportText = HWQSUILanguageManager.GetString(I18NStringKey.H_END_PRE_STARTUP_MY_ROOM_PMS, ReportCultureInfo);
                     break;
-                case ChecklistType.MyRoomHotSOS:
+                case ChecklistType.myRoomHotSOS:
                     this.endOfReportText = HWQSUILanguageManager.GetString(I18NStringKey.H_END_PRE_STARTUP_MY_ROOM_HOT_SOS, ReportCultureInfo);
                     break;
                 case ChecklistType.MySwitchingDimmingModule:

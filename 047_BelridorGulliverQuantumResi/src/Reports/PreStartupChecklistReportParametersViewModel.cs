@@ -12,7 +12,6 @@ using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.Model;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
@@ -32,7 +31,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // True only when the PrintQSCoverPage bit is set, whatever other option bits the
                 // stored value carries.
                 return (SelectedPrintCoverPageUserOption & 
-                    PreferenceEnumerations.PrintCoverPageUserOptions.PrintQSCoverPage)== PreferenceEnumerations.PrintCoverPageUserOptions.PrintQSCoverPage;
+                    PreferenceEnumerations.PrintCoverPageUserOptions.PreStartupCheckListReport)== PreferenceEnumerations.PrintCoverPageUserOptions.PreStartupCheckListReport;
             }
             set
             {
@@ -42,13 +41,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     if(value == true)
                     {
-                        SelectedPrintCoverPageUserOption = SelectedPrintCoverPageUserOption | PreferenceEnumerations.PrintCoverPageUserOptions.PrintQSCoverPage;
+                        SelectedPrintCoverPageUserOption = SelectedPrintCoverPageUserOption | PreferenceEnumerations.PrintCoverPageUserOptions.PreStartupCheckListReport;
                     }
                     else
                     {
                         // The OR sets and the AND-NOT clears only this bit, keeping any other
                         // stored options.
-                        SelectedPrintCoverPageUserOption = SelectedPrintCoverPageUserOption &~PreferenceEnumerations.PrintCoverPageUserOptions.PrintQSCoverPage;
+                        SelectedPrintCoverPageUserOption = SelectedPrintCoverPageUserOption &~PreferenceEnumerations.PrintCoverPageUserOptions.PreStartupCheckListReport;
                     }
                     OnPropertyChanged("PrintCoverPage");
                     PublishReportParamsChanged(ReportType.PreStartupChecklist);

@@ -3,6 +3,7 @@
  * fetched from the project model view on each read and returned in a new one-element array.
  */
 using Belridor.Gulliver.ModelViews;
+using Belridor.Gulliver.Infrastructure.ReportingFramework;
 
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -13,7 +14,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-        	   	return new ReportTemplateModelView[] {ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.PreStartupChecklist)};
+        	   	return new ReportTemplateModelView[] {ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.PreStartupChecklistReport)};
 				
             }
         }

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Threading;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.Utilities.TypeExtensions;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;

@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
 /// <summary>
 /// Interaction logic for ProjectInformationReportParametersView.xaml
 /// </summary>
-public partial class ProjectInformationReportParametersView : IView
+public partial class ProjectInformationReportParametersView : System.Windows.Controls.UserControl, IView
 {
     #region Properties
 

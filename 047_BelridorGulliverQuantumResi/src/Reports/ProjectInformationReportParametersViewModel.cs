@@ -7,11 +7,11 @@
  * flags through SelectedSectionOption. Its setter saves the preference, raises change notification
  * and publishes that this report's parameters changed.
  */
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -102,7 +102,7 @@ public class ProjectInformationReportParametersViewModel : ReportParametersViewM
     {
         // There is no backing field: each read goes to the preference, and only the
         // PrintCoverPageInProjectInfoSpecSheet bit is tested.
-        get => (SelectedPrintCoverPageUserOption & PrintCoverPageUserOptions.PrintCoverPageInProjectInfoSpecSheet) == PrintCoverPageUserOptions.PrintCoverPageInProjectInfoSpecSheet;
+        get => (SelectedPrintCoverPageUserOption & PrintCoverPageUserOptions.ProjectInformation) == PrintCoverPageUserOptions.ProjectInformation;
         set
         {
             if (PrintCoverPage != value)
@@ -112,11 +112,11 @@ public class ProjectInformationReportParametersViewModel : ReportParametersViewM
                     // The |= and &= ~ forms change only this bit and keep any other cover-page
                     // bits stored in the same preference. Each compound assignment reads the
                     // preference once and writes it once.
-                    SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.PrintCoverPageInProjectInfoSpecSheet;
+                    SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.ProjectInformation;
                 }
                 else
                 {
-                    SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.PrintCoverPageInProjectInfoSpecSheet;
+                    SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.ProjectInformation;
                 }
                 OnPropertyChanged(nameof(PrintCoverPage));
                 PublishReportParamsChanged(ReportType.ProjectInformation);

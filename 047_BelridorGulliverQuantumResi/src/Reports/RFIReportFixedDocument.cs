@@ -24,7 +24,6 @@ using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.GulliverServices;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -6,6 +6,7 @@
  * throw BelridorException before storing anything when a date cannot be parsed, is too early, or
  * breaks the request-before-reply order.
  */
+using ReferenceInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using System.Collections.Generic;
 using System.Data.SqlTypes;
 using System.Globalization;
@@ -252,8 +253,8 @@ public class RFIReportParametersViewModel : ReportParametersViewModelBase
         //This event will handle the Initialize the RFI ProjectInformationMainViewModel with the selected RFI ContactInformation.
         UICommunicationEventArgs UIComevent = new UICommunicationEventArgs(
             uiContext: UIContext,
-            commType: QuantumResiUICommunicationType.OpeningProjectInformationFromRfiReport,
-            payLoad: parameter);
+            communicationType: QuantumResiUICommunicationType.OpeningProjectInformationFromRfiReport,
+            data: parameter);
         // This is published after the dialog is prepared and before it is shown, and it carries
         // the command parameter as its payload.
         EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(UIComevent);

@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
 /// <summary>
 /// Interaction logic for ReportCenterView.xaml
 /// </summary>
-public partial class ReportCenterView : IView
+public partial class ReportCenterView : System.Windows.Controls.UserControl, IView
 {
     /// <summary>
     /// A single adorner instance is created in the constructor and reused for every show and clear.

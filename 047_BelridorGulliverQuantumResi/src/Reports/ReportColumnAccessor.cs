@@ -10,7 +10,6 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 {
     using System.Windows;
 
-    using Belridor.Gulliver.CoreInfrastructure.ResourceLib;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
     /// <summary>

@@ -5,6 +5,7 @@
  * methods forward to UI framework constants.
  */
 using System.Windows.Media;
+using Belridor.Gulliver.Infrastructure.Configuration;
 
 namespace Belridor.Gulliver.QuantumResi.Reports;
 

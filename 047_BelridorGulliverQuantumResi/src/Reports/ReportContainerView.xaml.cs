@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     /// Interaction logic for ReportContainerView
     /// </summary>
 
-    public partial class ReportContainerView : IView, IUIContextAware
+    public partial class ReportContainerView : System.Windows.Controls.UserControl, IView, IUIContextAware
     {
         public ReportContainerView(UIContext uiContext)
         {

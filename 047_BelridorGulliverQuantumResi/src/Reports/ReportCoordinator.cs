@@ -112,4 +112,5 @@ public static partial class ReportCoordinator
 	}
 	// ReSharper disable once InconsistentNaming - Must use "Log" as property name to use BelridorLogging source generator.
 	private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+	private class LogT { }
 }

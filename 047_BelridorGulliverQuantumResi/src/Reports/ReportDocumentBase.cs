@@ -9,6 +9,7 @@
  * service locator. FillColumnDictionary sizes table columns before a writer from CreateWriter
  * produces PDF, Excel or CSV output.
  */
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -318,7 +319,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 return ((ProjectInformationSectionOptions)PreferenceManager.Instance.GetPreferenceValue(
                         projectInformationReportSectionOptionsPreferenceGroup,
                         projectInformationSectionOptionsPreferenceName, PreferenceTypes.Integer)
-                    & ProjectInformationSectionOptions.MoreInfo) == ProjectInformationSectionOptions.MoreInfo;
+                    & ProjectInformationSectionOptions.DisplayMoreInformation) == ProjectInformationSectionOptions.DisplayMoreInformation;
             }
         }
 
@@ -448,13 +449,22 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public abstract Paginator GetReportPaginator();
 
         /// <summary>
+        /// Loads the report's rows in the background and hands them to the callback; the report
+        /// package calls it on its fixed-page documents, which override it (FixedReportDocumentBase).
+        /// </summary>
+        internal virtual void CreateReportDataAsync(Action<IList, ReportType> reportDataGeneratedCallBack, int previousPageCount, int totalPageCount)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
         /// Sets the page properties.
         /// </summary>
         ///
         public virtual void SetPageProperties()
         {
             // Default layout is ANSI_D in landscape, reached through the two overloads below.
-            SetPageProperties(FloorPlanReportPageType.ANSI_D);
+            SetPageProperties(FloorPlanReportPageType.AnsiD);
         }
 
         /// <summary>

@@ -359,7 +359,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private Table GenerateNewGroupTable(IList<IReportColumnAccessor> accessors, string groupheader, double availableHeight, double maxRowHeight)
         {
             // Convenience form that applies no grouping to column headers and always shows them.
-            return GenerateNewGroupTable(accessors, groupheader, availableHeight, maxRowHeight, ReportGroupBy.None, true);
+            return GenerateNewGroupTable(accessors, groupheader, availableHeight, maxRowHeight, ReportGroupBy.Unknown, true);
         }
 
         /// <summary>
@@ -1243,7 +1243,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 else if (element is CIE1931Color)
                 {
                     // A null brush is drawn transparent, so the outline still shows.
-                    var brush = GetColorBrush(element as CIE1931Color);
+                    var brush = GetColorBrush((CIE1931Color)element);
                     wrapper.Children.Add(new Rectangle()
                     {
                         Fill = brush == null ? Brushes.Transparent : brush,
@@ -2186,11 +2186,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             if (showHeaderOnFirstPage == true)
             {
                 // Adds the new column and group header
-                table = GenerateNewGroupTable(accessors, groupheader, originalAvailableHeight, OneRowHeight, ReportGroupBy.None, showHeader);
+                table = GenerateNewGroupTable(accessors, groupheader, originalAvailableHeight, OneRowHeight, ReportGroupBy.Unknown, showHeader);
             }
             else
             {
-                table = GenerateNewGroupTable(accessors, string.Empty, originalAvailableHeight, OneRowHeight, ReportGroupBy.None, showHeader);
+                table = GenerateNewGroupTable(accessors, string.Empty, originalAvailableHeight, OneRowHeight, ReportGroupBy.Unknown, showHeader);
             }
 
             // When the group must stay together and its first row does not fit under the headers,
@@ -2201,7 +2201,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 GetBlockCollection().Remove(table);
                 InsertBreak();
 
-                table = GenerateNewGroupTable(accessors, groupheader, availableHeight, OneRowHeight, ReportGroupBy.None, showHeader);
+                table = GenerateNewGroupTable(accessors, groupheader, availableHeight, OneRowHeight, ReportGroupBy.Unknown, showHeader);
             }
 
             // Clearing the header here affects only tables generated after this point, which are
@@ -2282,7 +2282,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         // the field, after which it is no longer reachable here.
                         rowCount = 0;
                         RemoveExtraCellsFromTable(table);
-                        table = GenerateNewGroupTable(accessors, groupheader, availableHeight, height, ReportGroupBy.None, showHeader);
+                        table = GenerateNewGroupTable(accessors, groupheader, availableHeight, height, ReportGroupBy.Unknown, showHeader);
 
                         // The offset taken from the first page is given back once the first
                         // overflow has happened.
@@ -2394,7 +2394,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <param name="Groupheader">Header for the group</param>
         /// <param name="availableHeight">height available for the group</param>
         /// <param name="heightHeader"></param>
-        public void AddRowsInGroup<T>(List<T> dataList, IList<IReportColumnAccessor> accessors, string groupheader, double availableHeight, double heightHeader, string controlCategoryDescription, IReportColumnAccessor verticalColumnAccessor, ReportGroupBy groupByReport = ReportGroupBy.None, bool showHeader = true)
+        public void AddRowsInGroup<T>(List<T> dataList, IList<IReportColumnAccessor> accessors, string groupheader, double availableHeight, double heightHeader, string controlCategoryDescription, IReportColumnAccessor verticalColumnAccessor, ReportGroupBy groupByReport = ReportGroupBy.Unknown, bool showHeader = true)
         {
             // The first accessor is expected to be a BOMControlCategoryTypeAccessor whose cell
             // runs beside the products on a page; its height is computed up front from how many
@@ -2678,7 +2678,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <param name="HeaderName">Header name for the first page</param>
         /// <param name="Groupheader">Group Header for the group</param>
         /// <param name="availableHeight">Height available for the group</param>
-        public void AddRowsInGroup<T>(IList<T> dataList, IList<IReportColumnAccessor> accessors, bool pageBreakNotRequired, string HeaderName, string Groupheader, double availableHeight, Style dataTableStyle, string totalText)
+        public void AddRowsInGroup<T>(IList<T> dataList, IList<IReportColumnAccessor> accessors, bool pageBreakNotRequired, string HeaderName, string Groupheader, double availableHeight, Style dataTableStyle, string totalText = null)
         {
             if (dataList == null)
             {

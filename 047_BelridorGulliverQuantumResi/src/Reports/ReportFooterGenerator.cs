@@ -12,9 +12,7 @@ using System.Windows;
 using System.Windows.Media;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.InfoObjects.Reports;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Drawings;
 using Belridor.Gulliver.QuantumResi.Reports;
 
 namespace Belridor.Gulliver.QuantumResi.Reports;

@@ -8,7 +8,6 @@
  * those masks. ClearReportOptions and Cleanup reset the shared list, and Cleanup also empties the
  * cache.
  */
-using Belridor.Gulliver.CoreInfrastructure.Diagnostics;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;

@@ -11,7 +11,6 @@
 using System.Collections;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Common;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
@@ -90,7 +89,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
         /// </summary>
         private int controlIntentEndPageNumber = -1;
 
-        public ReportPackageDocumentViewerDataContext(bool printCoverPage, ReportType reportType, ReportTemplateModelView[] reportTemplates) :
+        public ReportPackageDocumentViewerDataContext(bool printCoverPage, ReportType reportType, ReportTemplateModelView[] reportTemplates = null) :
             base(printCoverPage, reportType, reportTemplates)
         {
         }

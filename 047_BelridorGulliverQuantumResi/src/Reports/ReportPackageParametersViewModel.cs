@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
             // Assigns the field directly, so no change notification is raised for Reports; the
             // list is replaced rather than cleared and refilled.
-            this.reports = ReportOption.GetAllOptions(showAllReport: false);
+            this.reports = ReportOption.GetAllOptions(refreshAllReports: false);
 
             foreach (ReportOption reportOption in this.Reports)
             {
@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         protected override void PublishReportPrintPageNumbersChanged()
         {
             // We want to inform page count has been updated so, we need to regenerate the report package report in Report center on Print click.
-            ReportOption reportOption = ReportOption.GetAllOptions(showAllReport: false).Where(report => report.ReportType == ReportType.ReportPackage).FirstOrDefault();
+            ReportOption reportOption = ReportOption.GetAllOptions(refreshAllReports: false).Where(report => report.ReportType == ReportType.ReportPackage).FirstOrDefault();
             // Sets the refresh flag before the base publishes the page-number change, so it is
             // already in place when listeners react.
             reportOption.IsReportRefreshRequired = true;
@@ -320,7 +320,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             get
             {
                 // The flag is read from the preference on every get and is never cached.
-                return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage) == PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.ReportPackage) == PreferenceEnumerations.PrintCoverPageUserOptions.ReportPackage;
             }
 
             set
@@ -332,11 +332,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     if ( value )
 			        {
-				        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+				        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.ReportPackage;
 			        }
 			        else
 			        {
-                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.ReportPackage;
 			        }     
                     OnPropertyChanged("PrintCoverPage");
 

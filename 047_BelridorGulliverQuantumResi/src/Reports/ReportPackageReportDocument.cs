@@ -7,8 +7,6 @@
  * total page count stored during numbering, and GetHeaderVisual resets the header typeface and
  * size fields that section headers also use.
  */
-using Belridor.ActorModel;
-using Belridor.Gulliver.CoreInfrastructure.Actors;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -26,9 +24,7 @@ using System.Windows.Controls;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using System.Windows.Xps.Packaging;
-using Belridor.Gulliver.DomainObjects.Constants;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.CoreInfrastructure.Reports;
 using Belridor.Gulliver.CoreInfrastructure;
 using PrintPageNumberUserOptions = Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.PrintPageNumberUserOptions;
 

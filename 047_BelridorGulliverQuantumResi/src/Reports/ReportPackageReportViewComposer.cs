@@ -3,19 +3,13 @@
  * unchanged.
  */
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.QuantumResi.Reports.BACnetObject;
 using System.Windows.Threading;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Helpers;
-using Belridor.Gulliver.DomainObjects.Shades;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.PrerequisiteInstallation;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
-using Belridor.Gulliver.QuantumResi.Services.ExtendedShadeMigration;
-using Belridor.Gulliver.InfoObjects.PaperSize;
 using Belridor.Gulliver.UIFramework.WpfCore;
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

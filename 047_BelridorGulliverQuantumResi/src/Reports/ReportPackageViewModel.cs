@@ -2,7 +2,6 @@
  * Filters report refresh requests. The base refresh runs only when the event data is a
  * ReportOption marked visible; any other payload, including null, is ignored.
  */
-using Belridor.Gulliver.QuantumResi.Analytics;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;

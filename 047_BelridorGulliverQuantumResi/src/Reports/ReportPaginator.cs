@@ -7,6 +7,7 @@
  * cache of weak references. GetFixedPage and GetVisual both go through GetPage. Cover pages use
  * the cover size and cover margins; report pages use the document's page size and margins.
  */
+using Belridor.Gulliver.FloorPlan.Drawing;
 using System;
 using System.Windows;
 using System.Windows.Documents;

@@ -10,7 +10,6 @@
  */
 using System.Linq;
 using System.Collections.ObjectModel;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.QuantumResi.Common;
 using PreferenceTypes = Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes;

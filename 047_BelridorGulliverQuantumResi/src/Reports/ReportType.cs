@@ -25,7 +25,6 @@ using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.QuantumResi.Utilities;
 using TC_ReportCenterUserOptions = Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.TC_ReportCenterUserOptions;
 
 #endregion
@@ -341,7 +340,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType None = new ReportType(
             code: 0,
             uiContext: UIContext.Application,
-            reportFunctionType:ReportFunctionType.None,
+            reportFunctionType:ReportFunctionType.Unknown,
             regionName: null,
             userOptions: TC_ReportCenterUserOptions.None,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => null);
@@ -354,9 +353,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType ProjectInformation = new ReportType(
             code: 1,
             uiContext: QuantumResiUIContext.ProjectInformationReport,
-            reportFunctionType: ReportFunctionType.ProjectInformation,
+            reportFunctionType: ReportFunctionType.ProjectInformationReport,
             regionName: "ProjectInformationReportRegion",
-            userOptions: TC_ReportCenterUserOptions.ProjectInformationReport,
+            userOptions: TC_ReportCenterUserOptions.ProjectInformation,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new ProjectInformationReportDocument(pc, isPartOfReportPackage, templates)
             );
 
@@ -366,11 +365,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         [I18NName(29648), I18NInformation(29174)]
         [Channel(ChannelTypes.ClientServer | ChannelTypes.SDK | ChannelTypes.Specifier)]
         [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.L_RP, ProductType.LP, ProductType.L_HUB })]
-        [ApplicableProjectType(isApplicableForASP: false, isApplicableForHO: true)]
+        [ApplicableProjectType(false, true)]
         public static readonly ReportType RFIReport = new ReportType(
             code: 2,
             uiContext: QuantumResiUIContext.RFIReport,
-            reportFunctionType: ReportFunctionType.BOMReports,
+            reportFunctionType: ReportFunctionType.BOM,
             regionName: "RFIRegion",
             userOptions: TC_ReportCenterUserOptions.RFIReport,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new RFIReportFixedDocument(pc,isPartOfReportPackage,templates)
@@ -383,9 +382,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType BillOfMaterial = new ReportType(
             code: 3,
             uiContext: QuantumResiUIContext.BillOfMaterial,
-            reportFunctionType: ReportFunctionType.BillOfMaterials,
+            reportFunctionType: ReportFunctionType.BillOfMaterial,
             regionName: "BOMReportRegion",
-            userOptions: TC_ReportCenterUserOptions.BillOfMaterialsReport,
+            userOptions: TC_ReportCenterUserOptions.BillOfMaterial,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new BOMReportDocument(pc, isPartOfReportPackage, templates)
             );
 
@@ -415,7 +414,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             uiContext: QuantumResiUIContext.PanelSchedule,
             reportFunctionType: ReportFunctionType.PanelSchedule,
             regionName: "PanelScheduleReportRegion",
-            userOptions: TC_ReportCenterUserOptions.PanelScheduleReport,
+            userOptions: TC_ReportCenterUserOptions.PanelSchedule,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new PanelScheduleReportDocument(pc, isPartOfReportPackage, templates)
             );
 
@@ -430,7 +429,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             uiContext: QuantumResiUIContext.LoadScheduleReport,
             reportFunctionType: ReportFunctionType.LoadSchedule,
             regionName: "LoadScheduleReportRegion",
-            userOptions: TC_ReportCenterUserOptions.LoadScheduleReport,
+            userOptions: TC_ReportCenterUserOptions.LoadSchedule,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new LoadScheduleReportDocument(pc, isPartOfReportPackage, templates)
             );
 
@@ -445,7 +444,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             uiContext: QuantumResiUIContext.DMXScheduleReport,
             reportFunctionType: ReportFunctionType.DMXSchedule,
             regionName: "DMXScheduleReportRegion",
-            userOptions: TC_ReportCenterUserOptions.DMXSchedule,
+            userOptions: TC_ReportCenterUserOptions.DMXScheduleReport,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new DMXScheduleReportDocument(pc, isPartOfReportPackage, templates)
             );
 
@@ -475,7 +474,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
            uiContext: QuantumResiUIContext.ShadeScheduleReport,
            reportFunctionType: ReportFunctionType.ShadeSchedule,
            regionName: "ShadeScheduleReportRegion",
-           userOptions: TC_ReportCenterUserOptions.ShadeSchedule,
+           userOptions: TC_ReportCenterUserOptions.ShadeScheduleReport,
            reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new ShadeScheduleReportDocument(pc, isPartOfReportPackage, templates)
            );
 
@@ -488,9 +487,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType ShadeDriveLayout = new ReportType(
            code: 10,
            uiContext: QuantumResiUIContext.ShadeDriveLayoutReport,
-           reportFunctionType: ReportFunctionType.ShadeDriveLayout,
+           reportFunctionType: ReportFunctionType.ShadeDriveLayoutReport,
            regionName: "ShadeDriveLayoutReportRegion",
-           userOptions: TC_ReportCenterUserOptions.ShadeDriveLayout,
+           userOptions: TC_ReportCenterUserOptions.ShadeDriveLayoutReport,
            reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new ShadeDriveLayoutReportDocument(pc, isPartOfReportPackage, templates)
            );
 
@@ -502,9 +501,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType LoopLayout = new ReportType(
             code: 11,
                   uiContext: QuantumResiUIContext.LoopLayoutReport,
-                  reportFunctionType: ReportFunctionType.LoopLayout,
+                  reportFunctionType: ReportFunctionType.LoopLayoutReport,
                   regionName: "LoopLayoutReportRegion",
-              userOptions: TC_ReportCenterUserOptions.LoopLayout,
+              userOptions: TC_ReportCenterUserOptions.LoopLayoutReport,
               reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new LoopLayoutReportDocument(pc, isPartOfReportPackage, templates)
               );
 
@@ -517,7 +516,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType Wiring = new ReportType(
           code: 12,
           uiContext: QuantumResiUIContext.WiringReport,
-          reportFunctionType: ReportFunctionType.Wiring,
+          reportFunctionType: ReportFunctionType.WiringReport,
           regionName: "WiringReportRegion",
           userOptions: TC_ReportCenterUserOptions.WiringReport,
           reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new WiringReportDocument(pc, isPartOfReportPackage, templates)
@@ -532,7 +531,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType OneLine = new ReportType(
           code: 13,
           uiContext: QuantumResiUIContext.OneLineReport,
-          reportFunctionType: ReportFunctionType.Oneline,
+          reportFunctionType: ReportFunctionType.OneLineReport,
           regionName: "OneLineReportRegion",
           userOptions: TC_ReportCenterUserOptions.OneLineReport,
           reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new OneLineReportFixedDocument(pc, isPartOfReportPackage, templates)
@@ -547,7 +546,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType PoEConnectionReport = new ReportType(
           code: 14,
           uiContext: QuantumResiUIContext.PoEConnectionReport,
-          reportFunctionType: ReportFunctionType.PoEConnection,
+          reportFunctionType: ReportFunctionType.PoEConnectionReport,
           regionName: "PoEConnectionReportRegion",
           userOptions: TC_ReportCenterUserOptions.PoEConnectionReport,
           reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new PoEConnectionReportDocument(pc, isPartOfReportPackage, templates)
@@ -573,13 +572,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         [I18NName(805), I18NInformation(13286)]
         [Channel(ChannelTypes.ClientServer | ChannelTypes.SDK)]
-        [ApplicableProjectType(isApplicableForASP: false, isApplicableForHO: true)]
+        [ApplicableProjectType(false, true)]
         public static readonly ReportType Engraving = new ReportType(
          code: 16,
          uiContext: QuantumResiUIContext.EngravingReport,
          reportFunctionType: ReportFunctionType.Engraving,
          regionName: "EngravingReportRegion",
-         userOptions: TC_ReportCenterUserOptions.EngravingDrawingReport,
+         userOptions: TC_ReportCenterUserOptions.Engraving,
                reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => {
                    // Reads the preference on every document build, so a change takes effect on the
                    // next GetDocument without rebuilding this static value. The cast unboxes
@@ -605,9 +604,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType KeypadProgramming = new ReportType(
            code: 17,
            uiContext: QuantumResiUIContext.KeypadProgramming,
-           reportFunctionType: ReportFunctionType.KeypadProgramming,
+           reportFunctionType: ReportFunctionType.KeypadProgrammingReport,
            regionName: "KeypadProgrammingReportRegion",
-           userOptions: TC_ReportCenterUserOptions.KeypadProgrammingReport,
+           userOptions: TC_ReportCenterUserOptions.KeypadProgramming,
            reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new KeypadProgrammingReportDocument(pc, isPartOfReportPackage, templates)
            );
         /// <summary>
@@ -619,7 +618,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType SequenceOfOperations = new ReportType(
            code: 18,
            uiContext: QuantumResiUIContext.SequenceOfOperations,
-           reportFunctionType: ReportFunctionType.SequenceOfOperations,
+           reportFunctionType: ReportFunctionType.SequenceOfOperationsReport,
            regionName: "SequenceOfOperationsReportRegion",
            userOptions: TC_ReportCenterUserOptions.SequenceOfOperations,
            reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new SequenceOfOperationsReportDocument(pc, isPartOfReportPackage, templates)
@@ -653,7 +652,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
            uiContext: QuantumResiUIContext.ControlIntent,
            reportFunctionType: ReportFunctionType.ControlIntent,
            regionName: "ControlIntentReportRegion",
-           userOptions: TC_ReportCenterUserOptions.ControlIntentReport,
+           userOptions: TC_ReportCenterUserOptions.ControlIntent,
            reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new ControlIntentReportFixedDocument(pc, isPartOfReportPackage, templates)
         );
 
@@ -666,7 +665,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType Integration = new ReportType(
           code: 21,
           uiContext: QuantumResiUIContext.IntegrationReport,
-          reportFunctionType: ReportFunctionType.Integration,
+          reportFunctionType: ReportFunctionType.IntegrationReport,
           regionName: "IntegrationReportRegion",
           userOptions: TC_ReportCenterUserOptions.IntegrationReport,
           reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new IntegrationReportDocument(pc, isPartOfReportPackage, templates)
@@ -681,9 +680,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType BACnet = new ReportType(
             code: 22,
                    uiContext: QuantumResiUIContext.BACnetReport,
-                   reportFunctionType: ReportFunctionType.BACnet,
+                   reportFunctionType: ReportFunctionType.BACnetReport,
                    regionName: "BACnetReportRegion",
-              userOptions: TC_ReportCenterUserOptions.BACNetReport,
+              userOptions: TC_ReportCenterUserOptions.BACnetReport,
               reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new BACnetReportDocument(pc, isPartOfReportPackage, templates)
               );
 
@@ -711,7 +710,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType DeviceInstallation = new ReportType(
                   code: 24,
                   uiContext: QuantumResiUIContext.DeviceInstallationReport,
-                  reportFunctionType: ReportFunctionType.DeviceInstallation,
+                  reportFunctionType: ReportFunctionType.DeviceInstallationReport,
                   regionName: "DeviceInstallationReportRegion",
                   userOptions: TC_ReportCenterUserOptions.DeviceInstallationReport,
                   reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new DeviceInstallationReportDocument(pc, isPartOfReportPackage, templates)
@@ -741,9 +740,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType PreStartupChecklist = new ReportType(
                   code: 26,
                   uiContext: QuantumResiUIContext.PreStartupChecklistReport,
-                  reportFunctionType: ReportFunctionType.PreStartupChecklist,
+                  reportFunctionType: ReportFunctionType.PreStartupChecklistReport,
                   regionName: "PreStartupChecklistReportRegion",
-                  userOptions: TC_ReportCenterUserOptions.PreStartupChecklistReport,
+                  userOptions: TC_ReportCenterUserOptions.PreStartupCheckListReport,
               reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new PreStartupChecklistReportDocument(pc, isPartOfReportPackage, templates)
               );
 
@@ -756,9 +755,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType SpecSheetsCover = new ReportType(
             code: 27,
             uiContext: QuantumResiUIContext.SpecSheetsCover,
-            reportFunctionType: ReportFunctionType.SpecSheetsCover,
+            reportFunctionType: ReportFunctionType.SpecSheetsCoverReport,
             regionName: "SpecSheetsCoverReportRegion",
-            userOptions: TC_ReportCenterUserOptions.SpecSheetsCover,
+            userOptions: TC_ReportCenterUserOptions.SpecSheets,
             reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new SpecSheetsCoverReportDocument(pc, isPartOfReportPackage, templates)
 		);
 
@@ -785,7 +784,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType ReportPackage = new ReportType(
                   code: 29,
                   uiContext: QuantumResiUIContext.ReportPackage,
-                  reportFunctionType: ReportFunctionType.Package,
+                  reportFunctionType: ReportFunctionType.ReportPackage,
                   regionName: "ReportPackageRegion",
                   userOptions: TC_ReportCenterUserOptions.ReportPackage,
                   reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new ReportPackageReportDocument(pc, isPartOfReportPackage, templates)
@@ -799,7 +798,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType HomeOwnerEdits = new ReportType(
                   code: 30,
                   uiContext: QuantumResiUIContext.HomeOwnerEditReport,
-                  reportFunctionType: ReportFunctionType.None,
+                  reportFunctionType: ReportFunctionType.Unknown,
                   regionName: "StandaloneReportRegion",
                   isStandalone: true,
                   reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new HomeOwnerEditReportDocument(false, isPartOfReportPackage, templates)
@@ -813,7 +812,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType VacationModeTimeClockEvents = new ReportType(
                   code: 31,
                   uiContext: QuantumResiUIContext.VacationModeTimeClockEventsReport,
-                  reportFunctionType: ReportFunctionType.TimeClock,
+                  reportFunctionType: ReportFunctionType.VacationModeTimeClockEventsReport,
                   regionName: "VacationModeEventStandaloneReportRegion",
                   isStandalone: true,
                   reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new VacationModeTimeClockEventsReportDocument(false, isPartOfReportPackage, templates)
@@ -827,7 +826,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType EngravingBomCombined = new ReportType(
           code: 32,
           uiContext: QuantumResiUIContext.EngravingManagerWizard,
-          reportFunctionType: ReportFunctionType.EngravingAndBOM_Wizard,
+          reportFunctionType: ReportFunctionType.EngravingBomCombined,
           regionName: "EngravingBOMReportRegion",
           isStandalone: true,
           reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new Belridor.Gulliver.QuantumResi.Reports.EngravingBOM.EngravingBOMReport.EngravingBomCombinedReportDocument(pc, isPartOfReportPackage, false, templates) 
@@ -841,7 +840,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType EngravingBomCombinedStandard = new ReportType(
           code: 34,
           uiContext: QuantumResiUIContext.EngravingManagerWizard,
-          reportFunctionType: ReportFunctionType.EngravingAndBOM_Standard,
+          reportFunctionType: ReportFunctionType.EngravingStandardBOMReportCombined,
           regionName: "EngravingBOMReportRegion",
           isStandalone: true,
           reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new Belridor.Gulliver.QuantumResi.Reports.EngravingBOM.EngravingBOMReport.EngravingBomCombinedReportDocument(pc, isPartOfReportPackage, true, templates)
@@ -855,7 +854,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType EngravingBOM = new ReportType(
          code: 33,
          uiContext: QuantumResiUIContext.EngravingManagerWizard,
-         reportFunctionType: ReportFunctionType.EngravingAndBOM,
+         reportFunctionType: ReportFunctionType.EngravingBOM,
          regionName: "EngravingBOMReportRegion",
          isStandalone: true,
          reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new EngravingBOMReportFixedDocument(pc, isPartOfReportPackage, templates)
@@ -896,7 +895,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static readonly ReportType EngravingBOMStandard = new ReportType(
          code: 36,
          uiContext: QuantumResiUIContext.EngravingManagerWizard,
-         reportFunctionType: ReportFunctionType.EngravingBOM_Standard,
+         reportFunctionType: ReportFunctionType.EngravingBOMReportStandard,
          regionName: "EngravingBOMReportRegion",
          isStandalone: true,
          reportDocumentGenerator: (bool pc, bool isPartOfReportPackage, ReportTemplateModelView[] templates) => new EngravingBOMReportFixedDocument(pc, isPartOfReportPackage, templates)

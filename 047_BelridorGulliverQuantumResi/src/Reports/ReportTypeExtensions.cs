@@ -114,29 +114,29 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         public static PreferenceEnumerations.PrintCoverPageUserOptions GetPrintCoverPageUserOption(this ReportType type)
         {
-            if (type.UIContext == QuantumResiUIContext.BillOfMaterial) return PreferenceEnumerations.PrintCoverPageUserOptions.BOM;
+            if (type.UIContext == QuantumResiUIContext.BillOfMaterial) return PreferenceEnumerations.PrintCoverPageUserOptions.BillOfMaterial;
             if (type.UIContext == QuantumResiUIContext.LoadScheduleReport) return PreferenceEnumerations.PrintCoverPageUserOptions.LoadSchedule;
             if (type.UIContext == QuantumResiUIContext.DevicesReport) return PreferenceEnumerations.PrintCoverPageUserOptions.DevicesReport;
             if (type.UIContext == QuantumResiUIContext.ShadeScheduleReport) return PreferenceEnumerations.PrintCoverPageUserOptions.ShadeSchedule;
-            if (type.UIContext == QuantumResiUIContext.EngravingReport) return PreferenceEnumerations.PrintCoverPageUserOptions.EngravingList;
+            if (type.UIContext == QuantumResiUIContext.EngravingReport) return PreferenceEnumerations.PrintCoverPageUserOptions.Engraving;
             if (type.UIContext == QuantumResiUIContext.ReportPackage) return PreferenceEnumerations.PrintCoverPageUserOptions.ReportPackage;
             if (type.UIContext == QuantumResiUIContext.ProjectInformationReport) return PreferenceEnumerations.PrintCoverPageUserOptions.ProjectInformation;
-            if (type.UIContext == QuantumResiUIContext.IntegrationReport) return PreferenceEnumerations.PrintCoverPageUserOptions.IntegrationReport;
-            if (type.UIContext == QuantumResiUIContext.OneLineReport) return PreferenceEnumerations.PrintCoverPageUserOptions.OneLineReport;
-            if (type.UIContext == QuantumResiUIContext.WiringReport) return PreferenceEnumerations.PrintCoverPageUserOptions.WiringReport;
-            if (type.UIContext == QuantumResiUIContext.DMXChannelReport) return PreferenceEnumerations.PrintCoverPageUserOptions.DMXChannelReport;
-            if (type.UIContext == QuantumResiUIContext.DeviceInstallationReport) return PreferenceEnumerations.PrintCoverPageUserOptions.DeviceInstallationReport;
+            if (type.UIContext == QuantumResiUIContext.IntegrationReport) return PreferenceEnumerations.PrintCoverPageUserOptions.Integration;
+            if (type.UIContext == QuantumResiUIContext.OneLineReport) return PreferenceEnumerations.PrintCoverPageUserOptions.OneLine;
+            if (type.UIContext == QuantumResiUIContext.WiringReport) return PreferenceEnumerations.PrintCoverPageUserOptions.Wiring;
+            if (type.UIContext == QuantumResiUIContext.DMXChannelReport) return PreferenceEnumerations.PrintCoverPageUserOptions.DMXChannel;
+            if (type.UIContext == QuantumResiUIContext.DeviceInstallationReport) return PreferenceEnumerations.PrintCoverPageUserOptions.DeviceInstallation;
             if (type.UIContext == QuantumResiUIContext.PanelSchedule) return PreferenceEnumerations.PrintCoverPageUserOptions.PanelSchedule;
             if (type.UIContext == QuantumResiUIContext.BallastLinkScheduleReport) return PreferenceEnumerations.PrintCoverPageUserOptions.BallastLinkSchedule;
-            if (type.UIContext == QuantumResiUIContext.SequenceOfOperations) return PreferenceEnumerations.PrintCoverPageUserOptions.SequenceOfOperations;
-            if (type.UIContext == QuantumResiUIContext.LoadWiringReport) return PreferenceEnumerations.PrintCoverPageUserOptions.LoadWiringReport;
+            if (type.UIContext == QuantumResiUIContext.SequenceOfOperations) return PreferenceEnumerations.PrintCoverPageUserOptions.SequenceOfSummary;
+            if (type.UIContext == QuantumResiUIContext.LoadWiringReport) return PreferenceEnumerations.PrintCoverPageUserOptions.LoadWiring;
             if (type.UIContext == QuantumResiUIContext.BACnetReport) return PreferenceEnumerations.PrintCoverPageUserOptions.BACnetReport;
-            if (type.UIContext == QuantumResiUIContext.DMXScheduleReport) return PreferenceEnumerations.PrintCoverPageUserOptions.DMXScheduleReport;
-            if (type.UIContext == QuantumResiUIContext.KeypadProgramming) return PreferenceEnumerations.PrintCoverPageUserOptions.KeypadProgrammingReport;
+            if (type.UIContext == QuantumResiUIContext.DMXScheduleReport) return PreferenceEnumerations.PrintCoverPageUserOptions.DMXSchedule;
+            if (type.UIContext == QuantumResiUIContext.KeypadProgramming) return PreferenceEnumerations.PrintCoverPageUserOptions.KeypadProgramming;
             if (type.UIContext == QuantumResiUIContext.FixtureAssumptions) return PreferenceEnumerations.PrintCoverPageUserOptions.FixtureAssumptions;
-            if (type.UIContext == QuantumResiUIContext.PreStartupChecklistReport) return PreferenceEnumerations.PrintCoverPageUserOptions.PreStartup;
-            if (type.UIContext == QuantumResiUIContext.SpecSheetsCover) return PreferenceEnumerations.PrintCoverPageUserOptions.SpecSheets;
-            if (type.UIContext == QuantumResiUIContext.OblaniaConfigurationReport) return PreferenceEnumerations.PrintCoverPageUserOptions.Oblania;
+            if (type.UIContext == QuantumResiUIContext.PreStartupChecklistReport) return PreferenceEnumerations.PrintCoverPageUserOptions.PreStartupCheckListReport;
+            if (type.UIContext == QuantumResiUIContext.SpecSheetsCover) return PreferenceEnumerations.PrintCoverPageUserOptions.SpecSheetsReport;
+            if (type.UIContext == QuantumResiUIContext.OblaniaConfigurationReport) return PreferenceEnumerations.PrintCoverPageUserOptions.OblaniaConfigurationReport;
             return PreferenceEnumerations.PrintCoverPageUserOptions.None;
         }
     }

@@ -10,14 +10,11 @@
  * initialization.
  */
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.Quote.Common.BusinessObjects.QuoteIntegration.ImportToMyProjects;
-using Belridor.Gulliver.Quote.Common.BusinessObjects.ShoppingCart;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Common.BusinessObjects;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using System;
 using System.Collections;
@@ -37,21 +34,14 @@ using System.Windows.Threading;
 using Font = System.Drawing.Font;
 using Size = System.Windows.Size;
 using TextAlignment = System.Windows.TextAlignment;
-using Belridor.Gulliver.CommonServices.Interface;
-using Belridor.Gulliver.DependencyResolver;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.UIFramework.Converters;
-using Belridor.Gulliver.QuantumResi.Common.HardwareQuote;
-using Belridor.Gulliver.Quote.Common.BusinessObjects;
-using Belridor.Gulliver.Quote.Common.Interfaces;
-using Belridor.Gulliver.InfoObjects.AppSetting;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
     /// <summary>
     /// Common utility class to generate the reports
     /// </summary>
-    public class ReportUtility
+    public static class ReportUtility
     {
         /// <summary>
         /// Curent application version as text (lazy init, important to reset in cases where assembly versions change)
@@ -884,7 +874,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <param name="currentPageSizes">Starting enumerable of page sizes</param>
         /// <returns>The original page sizes with the metrics added</returns>
         public static IEnumerable<FloorPlanReportPageType> AddMetricPageSizesIfEnabled(
-            IEnumerable<FloorPlanReportPageType> currentPageSizes)
+            this IEnumerable<FloorPlanReportPageType> currentPageSizes)
         {
             // With metric enabled, the original sizes keep their order and missing metric
             // equivalents are appended. For example, [Letter, Tabloid] becomes [Letter, Tabloid,
@@ -937,7 +927,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <param name="pageSize">Page size whose enum value should be retrieved</param>
         /// <returns></returns>
         public static FloorPlanReportPageType GetEquivalentImperialPageSize(
-            FloorPlanReportPageType pageSize)
+            this FloorPlanReportPageType pageSize)
         {
             FloorPlanReportPageType newPageSize;
 

@@ -43,6 +43,7 @@ using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.Infrastructure.Services.myProjects;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
+using EngravingManager = Belridor.Gulliver.Infrastructure.Utilities.EngravingManager;
 using Belridor.Gulliver.ModelViews.ModelViews;
 using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.QuantumResi.Common;
@@ -73,6 +74,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     [BelridorLogging]
     public class ReportViewModel : ViewModelBase
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Set when the engraving wizard is opened and cleared only when its view unloads. Because
         /// it is static, every report screen hides its print button and its engraving entry while
@@ -834,7 +838,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private void CancelSpecSheetDownload(object obj)
         {
             SpecSheetDownloadState = SpecSheetDownloadState.None;
-            if (this.ReportType is not ReportType.BillOfMaterial)
+            if (this.ReportType != ReportType.BillOfMaterial)
             {
                 Singleton<ReportCancellationTokenProvider>.Instance.RequestSaveToPdfCancel();
                 return;
@@ -1516,7 +1520,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             }
             catch (Exception e)
             {
-                this.Log.LogError(e, "Exception occurred while generating engraving report pdf");
+                Log.LogError(e, "Exception occurred while generating engraving report pdf");
                 this.MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(
                     I18NStringKey.DocViewerPrintFail,
                     this.GetReportHeaderString()), false);
@@ -1564,7 +1568,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             AddPropertyChangeListener(engravingBOMDVDataContext, EngravingBOMDVDataContext_PropertyChanged);
             // Renders into the temp BOM path, not the user's path; the file the user chose is
             // written only by the merge.
-            engravingBOMDVDataContext.PrintPDFReport(engravingBOMPdfFileName, PdfGenerationErrorCallback);
+            engravingBOMDVDataContext.PrintPDFReport(engravingBOMPdfFileName, PdfGenerationErrorCallback, false);
             // Also listens for the current engraving context finishing, which sets the engraving
             // PDF flag.
             if (DVDataContext != null)
@@ -2276,19 +2280,19 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct())
             {
                 projectReportInfo = reportTemplateModelView.GenerateReport(false, true, Project.Fetch().ObservableAreaGroups.Where(areaGroup => areaGroup.IsActive).ToList());
-                allReportItemsToDisplay = ((List<object>)projectReportInfo.GetGroupsKey()).SelectMany(groupKey => projectReportInfo.GetItemGroup(groupKey).GetReportItems()).ToList();
+                allReportItemsToDisplay = ((List<object>)projectReportInfo.GetGroupsKey()).SelectMany(groupKey => projectReportInfo.GetItemGroup(groupKey).GetReportItems(ReportItemType.All)).ToList();
                 this.RunOnUIThread(() => allReportItemsToDisplay = Singleton<BOMReportDataSyncManager>.Instance.SyncAndFilterReportData(allReportItemsToDisplay));
             }
             else
             {
                 projectReportInfo = reportTemplateModelView.GenerateReport(true, true);
-                allReportItemsToDisplay = ((List<object>)projectReportInfo.GetGroupsKey()).SelectMany(groupKey => projectReportInfo.GetItemGroup(groupKey).GetReportItems()).ToList();
+                allReportItemsToDisplay = ((List<object>)projectReportInfo.GetGroupsKey()).SelectMany(groupKey => projectReportInfo.GetItemGroup(groupKey).GetReportItems(ReportItemType.All)).ToList();
             }
 
             foreach (var groupKey in (List<object>)projectReportInfo.GetGroupsKey())
             {
                 // Keeps only items that survived the sync filtering, in their filtered order.
-                var projectReportItems = projectReportInfo.GetItemGroup(groupKey).GetReportItems()
+                var projectReportItems = projectReportInfo.GetItemGroup(groupKey).GetReportItems(ReportItemType.All)
                                                     .Where(items => allReportItemsToDisplay.Contains(items))
                                                     .OrderBy(item => allReportItemsToDisplay.IndexOf(item))
                                                     .ToList();
@@ -2377,26 +2381,26 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             string prevGroupByParamValue = reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ReportGroupBy).Value;
             try
             {
-                reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ReportGroupBy).Value = ReportGroupBy.None.ToString();
+                reportTemplateModelView.GetReportTemplateParameterValue(ReportFunctionParameterType.ReportGroupBy).Value = ReportGroupBy.Unknown.ToString();
 
 
                 List<ProjectReportItem> allReportItemsToDisplay = null;
                 if (GulliverConfiguration.Instance.ProductType.IsQuantumOrStandAloneOrMyRoomProduct())
                 {
                     projectReportInfo = reportTemplateModelView.GenerateReport(false, true, Project.Fetch().ObservableAreaGroups.Where(areaGroup => areaGroup.IsActive).ToList());
-                    allReportItemsToDisplay = ((List<object>)projectReportInfo.GetGroupsKey()).SelectMany(groupKey => projectReportInfo.GetItemGroup(groupKey).GetReportItems()).ToList();
+                    allReportItemsToDisplay = ((List<object>)projectReportInfo.GetGroupsKey()).SelectMany(groupKey => projectReportInfo.GetItemGroup(groupKey).GetReportItems(ReportItemType.All)).ToList();
                     this.RunOnUIThread(() => allReportItemsToDisplay = Singleton<BOMReportDataSyncManager>.Instance.SyncAndFilterReportData(allReportItemsToDisplay));
                 }
                 else
                 {
                     projectReportInfo = reportTemplateModelView.GenerateReport(true, true);
-                    allReportItemsToDisplay = ((List<object>)projectReportInfo.GetGroupsKey()).SelectMany(groupKey => projectReportInfo.GetItemGroup(groupKey).GetReportItems()).ToList();
+                    allReportItemsToDisplay = ((List<object>)projectReportInfo.GetGroupsKey()).SelectMany(groupKey => projectReportInfo.GetItemGroup(groupKey).GetReportItems(ReportItemType.All)).ToList();
                 }
 
                 int ind = 0;
                 foreach (var groupKey in (List<object>)projectReportInfo.GetGroupsKey())
                 {
-                    var projectReportItems = projectReportInfo.GetItemGroup(groupKey).GetReportItems()
+                    var projectReportItems = projectReportInfo.GetItemGroup(groupKey).GetReportItems(ReportItemType.All)
                                                         .Where(items => allReportItemsToDisplay.Contains(items))
                                                         .OrderBy(item => allReportItemsToDisplay.IndexOf(item))
                                                         .ToList();
@@ -2533,7 +2537,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
 
             ProjectPriceDto projectPriceDto = new ProjectPriceDto();
-            projectPriceDto.ResponseCode = ServiceResponseCode.Error;
+            projectPriceDto.ResponseCode = ServiceResponseCode.Failure;
             ResponseDetailDto responseDetailDto = new ResponseDetailDto();
             responseDetailDto.OperationResponse = new List<OperationResponseDto>();
             responseDetailDto.OperationResponse.Add(new OperationResponseDto()

@@ -115,7 +115,7 @@ public class ResizableContentControl : ContentControl
 		// Detaches at once so the ancestor lookup and the SizeChanged subscription happen only on
 		// the first load.
 		base.Loaded -= ResizableContentControl_Loaded;
-		parentCanvas = DragDropFramework.Utilities.FindAncestor(typeof(Canvas), this) as Canvas;
+		parentCanvas = Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework.Utilities.FindAncestor(typeof(Canvas), this) as Canvas;
 		parentCanvas.SizeChanged += ParentCanvas_SizeChanged;
 	}
 

@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
         private void PopulatePageSizes()
         {
-            PageSizes = new List<FloorPlanReportPageType>() { FloorPlanReportPageType.A1, FloorPlanReportPageType.ELevenInchByTwentyFourInch, FloorPlanReportPageType.ARCHD, FloorPlanReportPageType.ISOA0 };
+            PageSizes = new List<FloorPlanReportPageType>() { FloorPlanReportPageType.A1, FloorPlanReportPageType.ELevenInchByTwentyFourInch, FloorPlanReportPageType.ArchD, FloorPlanReportPageType.ISOA0 };
         }
 
         private void InitialisePageType()

@@ -5,6 +5,7 @@
  * Each matching entry's text is appended through AddText, and an empty result becomes the string
  * for key NONE. ConvertBack returns null, so the binding only works one way.
  */
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using System;
 using System.Collections;
 using System.Collections.ObjectModel;
@@ -12,7 +13,6 @@ using System.Globalization;
 using System.Windows.Data;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 
@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     // An entry is included when it shares any bit with the selection, so each
                     // selected flag in the candidate list adds its own text.
-                    if ((layerState & selectedLayerStates) != LoopLayoutReportBooleanOptions.NONE)
+                    if ((layerState & selectedLayerStates) != LoopLayoutReportBooleanOptions.None)
                     {
                         //Bug-10719:In SP, the button layout was shown as "Button design style". So setting up the value manually
                         if (GulliverConfiguration.Instance.ProductType == ProductType.SmartProject && (long)layerState == 512)

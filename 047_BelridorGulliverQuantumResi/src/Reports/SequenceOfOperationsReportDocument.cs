@@ -28,7 +28,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Reports;
 using Belridor.Gulliver.Quote.Common;
 using Belridor.PCDesigner.DatabaseAccessServices;
 

@@ -112,8 +112,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The masked value is compared with the flag itself, so this is true exactly when
                 // that one bit is set, whatever other bits are stored.
-                return (this.SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintStartingPointReportCoverPage) ==
-                        PreferenceEnumerations.PrintCoverPageUserOptions.PrintStartingPointReportCoverPage;
+                return (this.SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.SequenceOfSummary) ==
+                        PreferenceEnumerations.PrintCoverPageUserOptions.SequenceOfSummary;
             }
             set
             {
@@ -126,11 +126,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                         // Only this bit is set or cleared, and the other reports' cover-page bits
                         // are kept. For example, if stored flags 0b101 hold this flag in bit 0,
                         // clearing it leaves 0b100.
-                        this.SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintStartingPointReportCoverPage;
+                        this.SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.SequenceOfSummary;
                     }
                     else
                     {
-                        this.SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintStartingPointReportCoverPage;
+                        this.SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.SequenceOfSummary;
                     }
                     OnPropertyChanged("PrintCoverPage");
                     PublishReportParamsChanged(ReportType.SequenceOfOperations);
@@ -242,7 +242,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // The page size is stored under a shared preference key rather than the report's
                 // own group, so other reports may also read and write it.
-                FloorPlanReportPageType pageType = (FloorPlanReportPageType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Gulliver.PSOP.PSOPPreferenceInfoType.ReportPageSize, PreferenceTypes.UserSpecific);
+                FloorPlanReportPageType pageType = (FloorPlanReportPageType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ReportPageSize, PreferenceTypes.UserSpecific);
                 // When the metric system is off, the stored size is shown as its imperial
                 // equivalent. The stored value itself is left unchanged.
                 if (!ProjectModelView.IsMetricSystemEnabled)
@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // gets stored. Choosing the size the getter already shows therefore does nothing.
                 if (this.SelectedPageSize != value)
                 {
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(Gulliver.PSOP.PSOPPreferenceInfoType.ReportPageSize, PreferenceTypes.UserSpecific, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ReportPageSize, PreferenceTypes.UserSpecific, value);
                     base.RaisePropertyChangedEvent("SelectedPageSize");
                     PublishReportParamsChanged(ReportType.SequenceOfOperations);
                 }

@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         private void ReportViewCommonData_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(ShadeDriveLayoutCommonDataForView.ReLoadViewOnFloorChange))
+            if (e.PropertyName == "ReLoadViewOnFloorChange")
             {
                 LoadContent();
             }

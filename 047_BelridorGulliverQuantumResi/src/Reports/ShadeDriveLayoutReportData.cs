@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // Unsupported layers are hidden whatever the preferences say.
                     if (!supported)
                     {
-                        layerInfo.LayerState = LayerState.Hidden;
+                        layerInfo.LayerState = LayerState.Off;
                     }
                     else
                     {
@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     // throws.
                     if (!(bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShadeDriveLayoutReportTagsVisibility, PreferenceTypes.Web))
                     {
-                        layerState = LayerState.Hidden;
+                        layerState = LayerState.Off;
                     }
                     break;
 
@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                     if (!(bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShadeDriveLayoutReportHVACUnitsVisibility, PreferenceTypes.Web))
                     {
-                        layerState = LayerState.Hidden;
+                        layerState = LayerState.Off;
                     }
                     break;
 
@@ -126,7 +126,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                     if (!(bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShadeDriveLayoutReportAnnotationsVisibility, PreferenceTypes.Web))
                     {
-                        layerState = LayerState.Hidden;
+                        layerState = LayerState.Off;
                     }
                     break;
             }
@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 }
                 LayerInfo dynamicLayerInfo = Singleton<LayerInfoManager>.Instance.GetLayerInfo(layerControlerType, layerType, annotationTemplate);
                 // Every template layer is hidden; no preference controls these.
-                dynamicLayerInfo.LayerState = LayerState.Hidden;
+                dynamicLayerInfo.LayerState = LayerState.Off;
             }
         }
 

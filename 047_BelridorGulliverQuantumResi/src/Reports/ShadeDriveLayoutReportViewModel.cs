@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // Writes to the file name already held by SaveFileService. A Win32Exception here
                 // is reported with the reader-not-installed message rather than as a general
                 // export error.
-                ShadeDriveLayoutReportExportProviderFactory.GetProvider(GetExportPrintParameters(), FloorPlanExportType.Pdf).Export(this.SaveFileService.FileName);
+                ShadeDriveLayoutReportExportProviderFactory.GetProvider(GetExportPrintParameters(), FloorPlanExportType.PDF).Export(this.SaveFileService.FileName);
             }
             catch (Win32Exception ex)
             {

@@ -3,7 +3,6 @@
  * DataRow and taking its header from the localized strings in the report culture.
  */
 using System.Data;
-using Belridor.Gulliver.Infrastructure.Extensions;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects.Reports;
 using System.Windows;

@@ -22,13 +22,10 @@ using System.Threading;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.Project;
 using Belridor.Gulliver.DomainObjects.Reports;
-using Belridor.Gulliver.Printers.Writers;
 
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.Infrastructure.Reports;
 using Belridor.Gulliver.Infrastructure.Services;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;

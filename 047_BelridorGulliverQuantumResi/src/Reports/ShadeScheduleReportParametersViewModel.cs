@@ -15,8 +15,6 @@ using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.InfoObjects.JsonInfo;
-using Belridor.Gulliver.InfoObjects.JsonInfo.Gru;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
@@ -212,7 +210,7 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
     {
         // True only when the PrintCoverPage bit is set in the stored mask, whatever other bits are
         // present.
-        get => (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage) == PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+        get => (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.ShadeSchedule) == PreferenceEnumerations.PrintCoverPageUserOptions.ShadeSchedule;
         set
         {
             // Only the PrintCoverPage bit is set or cleared, and the other bits in the stored mask
@@ -222,11 +220,11 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
             {
                 if (value)
                 {
-                    SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                    SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.ShadeSchedule;
                 }
                 else
                 {
-                    SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                    SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.ShadeSchedule;
                 }
                 OnPropertyChanged(nameof(PrintCoverPage));
                 base.PublishReportParamsChanged(ReportType.ShadeSchedule);
@@ -391,7 +389,7 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
     /// Gets a value indicating whether [show mount type column].
     /// </summary>
     /// <value><c>true</c> if Show Mount Type column otherwise, <c>false</c>.</value>
-    [ValidProductTypes(ProductTypes = new ProductType[] {ProductType.QuantumResi, ProductType.RadioRa3})]
+    [ValidProductTypes(ProductTypes = new ProductType[] {ProductType.QuantumResi, ProductType.RadioRA3})]
     public bool ShowMountTypeColumn
     {
         // Returns a constant true. Any product restriction rests on the ValidProductTypes
@@ -406,7 +404,7 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
     /// Gets a value indicating whether [show side channels column].
     /// </summary>
     /// <value><c>true</c> if Show Side Channels column otherwise, <c>false</c>.</value>
-    [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRa3 })]
+    [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA3 })]
     public bool ShowSideChannelsColumn
     {
         get
@@ -452,7 +450,7 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
     /// Gets a value indicating whether [is power type customizable].
     /// </summary>
     /// <value><c>true</c> if [is power Type customizable]; otherwise, <c>false</c>.</value>        
-    [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRa3 })]
+    [ValidProductTypes(ProductTypes = new ProductType[] { ProductType.QuantumResi, ProductType.RadioRA3 })]
     public static bool IsPowerTypeCustomizable
     {
         // Is static, so it can be read without an instance, and always returns true.

@@ -10,7 +10,7 @@ using Belridor.Gulliver.Infrastructure.ReportingFramework;
 using Belridor.Gulliver.QuantumResi.Reports;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 
 public class ShadeScheduleViewComposer : ReportContainerViewComposer
 {

@@ -22,7 +22,6 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     using DomainObjects.Preferences;
     using DomainObjects.Reports;
     using Infrastructure.I18N;
-    using Infrastructure.ModelInfo;
     using InfoObjects.ReferenceInfo;
     using Infrastructure.ReportingFramework;
     using CoreInfrastructure;
@@ -192,7 +191,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // set in the preference written by SpecSheetsCoverReportParametersViewModel.
             if((specSheetsReportOptions & PreferenceEnumerations.SpecSheetsReportOptions.PrintIndividualSpecSheet)== PreferenceEnumerations.SpecSheetsReportOptions.PrintIndividualSpecSheet)
             {
-                SpecSheets.PreviewReportDocument previewReportDocument = new SpecSheets.PreviewReportDocument(Infrastructure.ReportingFramework.ReportType.SpecSheetsCover, false, true, null);
+                SpecSheets.PreviewReportDocument previewReportDocument = new SpecSheets.PreviewReportDocument(ReportType.SpecSheetsCover, false, true, null);
                 reportPaginators.Add(previewReportDocument.GetReportPaginator());
             }
 

@@ -13,7 +13,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.Infrastructure.ReportingFramework;

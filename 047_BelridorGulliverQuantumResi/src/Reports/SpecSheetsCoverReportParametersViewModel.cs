@@ -45,16 +45,16 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         public bool PrintCoverPage
         {
-            get { return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage) ==
-                    PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage; }
+            get { return (SelectedPrintCoverPageUserOption & PreferenceEnumerations.PrintCoverPageUserOptions.SpecSheetsReport) ==
+                    PreferenceEnumerations.PrintCoverPageUserOptions.SpecSheetsReport; }
             set
             {
                 if (PrintCoverPage != value)
                 {
                     if (value)
-                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                        SelectedPrintCoverPageUserOption |= PreferenceEnumerations.PrintCoverPageUserOptions.SpecSheetsReport;
                     else 
-                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.PrintCoverPage;
+                        SelectedPrintCoverPageUserOption &= ~PreferenceEnumerations.PrintCoverPageUserOptions.SpecSheetsReport;
 
                     OnPropertyChanged("PrintCoverPage");
                     PublishReportParamsChanged(ReportType.SpecSheetsCover);

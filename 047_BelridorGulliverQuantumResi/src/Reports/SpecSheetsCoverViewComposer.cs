@@ -6,7 +6,6 @@
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
     using ModelViews;
-    using UIFramework.Core;
     using UIFramework.WpfCore;
 
     public class SpecSheetsCoverViewComposer : ReportContainerViewComposer

@@ -16,7 +16,6 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     using System.Windows;
     using System.Windows.Media;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.ModelInfo;
     using Belridor.Gulliver.Infrastructure.ReportingFramework;
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.QuantumResi;

@@ -11,6 +11,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 	using Belridor.Gulliver.ModelViews;
 	using Belridor.Gulliver.UIFramework.WpfCore;
 	using Belridor.Gulliver.UIFramework.WpfCore.Events;
+	using Belridor.Gulliver.Infrastructure.I18N;
 
 	/// <summary>
 	///     ViewModel for the Vacation Mode Time Clock Events report container.
@@ -65,7 +66,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 			this.EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>( refreshParam );
 
 			// Show the report dialog.
-			this.ShowViewAsModalDialog( dialogHandle, languageManager.GetString( ResourceConstants.VacationModeTimeClockEventsReport ) );
+			this.ShowViewAsModalDialog( dialogHandle, languageManager.GetString( I18NStringKey.VacationModeTimeClockEventsReport ) );
 		}
 
 		#endregion

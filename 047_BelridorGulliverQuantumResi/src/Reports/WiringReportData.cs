@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 		/// <summary>
 		///     Gets this ReportData's max input.
 		/// </summary>
-		public string MaxInput => this.reportDataRow[ "MaxInput" ].ToString() + VisualIdManager.GetManager().GetI18NManager().GetString( QuantumResiResources.AmpsShortForm );
+		public string MaxInput => this.reportDataRow[ "MaxInput" ].ToString() + VisualIdManager.GetManager().GetI18NManager().GetString( I18NStringKey.AmpsShortForm );
 
 		/// <summary>
 		///     Gets this ReportData's voltage.

@@ -7,6 +7,7 @@
  * device's rows and draws its module rows. Column sets are rebuilt from the user's column-option
  * preference, and DrawReportMap sizes each table from the header and footer visuals.
  */
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -24,10 +25,7 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.UIFramework.Views.Widgets;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.ViewModels.Reports;
-using Belridor.Gulliver.InfoObjects.ReferenceInfo.Glossary;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {
@@ -477,7 +475,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // A single feed sums every row without checking the Phase column; e.g. "120", NA
                 // and "60" give 180.
-                case PowerPanelFeedType.single:
+                case PowerPanelFeedType.Single:
                     int totalWattageBySummingUpDevicesOnL1 = dataRows.Where(load => !string.IsNullOrEmpty(load.Field<string>(wattageConsumedByDevice)) && load.Field<string>(wattageConsumedByDevice) != languageManager.GetString(I18NStringKey.ID_NA, ReportUtilities.ReportCultureInfo)).Sum(load => Convert.ToInt32(load.Field<string>(wattageConsumedByDevice), ReportDocumentBase.NumberFormat));
                     string phaseLabel = languageManager.GetString(I18NStringKey.ID_SINGLE_L1, ReportUtilities.ReportCultureInfo);
                     string totalWattage = (totalWattageBySummingUpDevicesOnL1 == 0) ? languageManager.GetString(I18NStringKey.ID_NA, ReportUtilities.ReportCultureInfo) : totalWattageBySummingUpDevicesOnL1.ToString(ReportDocumentBase.NumberFormat) + " " + languageManager.GetString(I18NStringKey.ID_5093);
@@ -498,7 +496,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     break;
                 // A three-phase feed gives three lines, matching Phase text against the localized
                 // A, B and C labels in turn.
-                case PowerPanelFeedType.threephase:
+                case PowerPanelFeedType.ThreePhase:
                     string phaseAToSum = languageManager.GetString(I18NStringKey.ID_PHASE_A, ReportUtilities.ReportCultureInfo);
                     string phaseBToSum = languageManager.GetString(I18NStringKey.ID_PHASE_B, ReportUtilities.ReportCultureInfo);
                     string phaseCToSum = languageManager.GetString(I18NStringKey.ID_PHASE_C, ReportUtilities.ReportCultureInfo);

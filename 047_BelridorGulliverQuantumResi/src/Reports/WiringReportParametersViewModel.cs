@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 			{
 				// Only the Include bit matters here; other bits in the stored value do not affect
 				// the result.
-				return (this.SelectedPrintCoverPageUserOption & PrintCoverPageUserOptions.Include) == PrintCoverPageUserOptions.Include;
+				return (this.SelectedPrintCoverPageUserOption & PrintCoverPageUserOptions.Wiring) == PrintCoverPageUserOptions.Wiring;
 			}
 
 			set
@@ -104,13 +104,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 					{
 						// Read-modify-write of the stored option: a stored 0 becomes Include, and
 						// any other bits stay as they were.
-						this.SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.Include;
+						this.SelectedPrintCoverPageUserOption |= PrintCoverPageUserOptions.Wiring;
 					}
 					else
 					{
 						// Clears only Include, so a stored value of Include plus another bit
 						// leaves just that other bit.
-						this.SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.Include;
+						this.SelectedPrintCoverPageUserOption &= ~PrintCoverPageUserOptions.Wiring;
 					}
 
 					this.OnPropertyChanged( nameof( this.PrintCoverPage ) );

@@ -6,6 +6,7 @@
  * here; the breaker and output number subclasses override it, and because GetColumnWidth reads the
  * virtual Name, their translated header is what gets measured.
  */
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System;
 using System.Windows;
 using Belridor.Gulliver.DomainObjects;
@@ -63,26 +64,26 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // The DeviceModelAppearance cell must hold either an RPMKits member name as a
                 // string or a value of the enum's underlying type; Enum.IsDefined throws for any
                 // other type and for a null reference.
-                if(Enum.IsDefined(typeof(ModelInfo.ModelAppearanceType.RPMKits), dataRow["DeviceModelAppearance"]))
+                if(Enum.IsDefined(typeof(ModelAppearanceType.RPMKits), dataRow["DeviceModelAppearance"]))
                 {
                     // Parsing the ToString() form works for both cases, because Enum.Parse accepts
                     // a member name or a numeric string.
-                    var checkModelAppearance = (ModelInfo.ModelAppearanceType.RPMKits)Enum.Parse(typeof(ModelInfo.ModelAppearanceType.RPMKits), dataRow["DeviceModelAppearance"].ToString());
+                    var checkModelAppearance = (ModelAppearanceType.RPMKits)Enum.Parse(typeof(ModelAppearanceType.RPMKits), dataRow["DeviceModelAppearance"].ToString());
                     switch (checkModelAppearance)
                     {
-                        case ModelInfo.ModelAppearanceType.RPMKits.RPMKit_4_HV_1:
-                        case ModelInfo.ModelAppearanceType.RPMKits.RPMKit_3_HV_1:
-                        case ModelInfo.ModelAppearanceType.RPMKits.RPMKit_2_HV_1:
+                        case ModelAppearanceType.RPMKits.RPMKit_4_HV_1:
+                        case ModelAppearanceType.RPMKits.RPMKit_3_HV_1:
+                        case ModelAppearanceType.RPMKits.RPMKit_2_HV_1:
                             // The label index counts four per position: Position 2 with SerialNum
                             // 3 gives 4 * (2 - 1) + 3 = 7. Both cells go through Convert.ToInt32,
                             // which throws if either one is not numeric.
                             var lcIndex = (4 * (Convert.ToInt32(dataRow["Position"]) - 1)) + Convert.ToInt32(dataRow["SerialNum"]);
                             retValue = VisualIdManager.GetManager().GetString(DeviceModelViewBase.GetValidStringKeyOnBasisOfLocation(I18NStringKey.DEVICE_SERIAL_NUMBER_BASED_ON_LP_POSITION), ReportUtilities.ReportCultureInfo, lcIndex);
                             break;
-                        case ModelInfo.ModelAppearanceType.RPMKits.RPMKit_1_HV_1:
+                        case ModelAppearanceType.RPMKits.RPMKit_1_HV_1:
                             retValue = VisualIdManager.GetManager().GetString(I18NStringKey.DEVICE_SERIAL_NUMBER_DOWN_LIGHTING, ReportUtilities.ReportCultureInfo, dataRow["SerialNum"]);
                             break;
-                        case ModelInfo.ModelAppearanceType.RPMKits.RPMKit_1_HV_2:
+                        case ModelAppearanceType.RPMKits.RPMKit_1_HV_2:
                             // The raw SerialNum is the format argument, as in the previous case,
                             // but the key is first passed through
                             // DeviceModelViewBase.GetValidStringKeyOnBasisOfLocation.
@@ -90,25 +91,25 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                             break;
                     }
                 }
-                else if(Enum.IsDefined(typeof(ModelInfo.ModelAppearanceType.DPMKits), dataRow["DeviceModelAppearance"]) && Convert.ToBoolean(dataRow["IsModularPanel"]))
+                else if(Enum.IsDefined(typeof(ModelAppearanceType.DPMKits), dataRow["DeviceModelAppearance"]) && Convert.ToBoolean(dataRow["IsModularPanel"]))
                 {
                     // DPM kits are relabelled only when IsModularPanel converts to true;
                     // otherwise, and for kits not listed below, the raw SerialNum is kept.
                     var dimLightingIndex = 0;
-                    var checkModelAppearance = (ModelInfo.ModelAppearanceType.DPMKits)Enum.Parse(typeof(ModelInfo.ModelAppearanceType.DPMKits), dataRow["DeviceModelAppearance"].ToString());
+                    var checkModelAppearance = (ModelAppearanceType.DPMKits)Enum.Parse(typeof(ModelAppearanceType.DPMKits), dataRow["DeviceModelAppearance"].ToString());
                     switch (checkModelAppearance)
                     {
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_4_TE_2:
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_2_TE_2:
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_4_LV_3:
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_3_LV_3:
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_2_LV_3:
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_5_TE_2:
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_3_TE_2:
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_6_TE_2:
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_1_TE_2:
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_8_LV:
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_2_DV_1:
+                        case ModelAppearanceType.DPMKits.DPMKit_4_TE_2:
+                        case ModelAppearanceType.DPMKits.DPMKit_2_TE_2:
+                        case ModelAppearanceType.DPMKits.DPMKit_4_LV_3:
+                        case ModelAppearanceType.DPMKits.DPMKit_3_LV_3:
+                        case ModelAppearanceType.DPMKits.DPMKit_2_LV_3:
+                        case ModelAppearanceType.DPMKits.DPMKit_5_TE_2:
+                        case ModelAppearanceType.DPMKits.DPMKit_3_TE_2:
+                        case ModelAppearanceType.DPMKits.DPMKit_6_TE_2:
+                        case ModelAppearanceType.DPMKits.DPMKit_1_TE_2:
+                        case ModelAppearanceType.DPMKits.DPMKit_8_LV:
+                        case ModelAppearanceType.DPMKits.DPMKit_2_DV_1:
                             // TryParse lets a non-numeric SerialNum fall back to the raw value
                             // instead of throwing. A numeric one uses the same four-per-position
                             // index, so Position 1 with SerialNum 4 gives 4.
@@ -122,10 +123,10 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                                 retValue = dataRow["SerialNum"];
                             }
                             break;
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_1_DV_1:
+                        case ModelAppearanceType.DPMKits.DPMKit_1_DV_1:
                             retValue = VisualIdManager.GetManager().GetString(I18NStringKey.DEVICE_SERIAL_NUMBER_DOWN_LIGHTING, ReportUtilities.ReportCultureInfo, dataRow["SerialNum"]);
                             break;
-                        case ModelInfo.ModelAppearanceType.DPMKits.DPMKit_1_DV_2:
+                        case ModelAppearanceType.DPMKits.DPMKit_1_DV_2:
                             // Both cells are converted here with no fallback, so non-numeric input
                             // throws. Position 3 with SerialNum 2 gives 4 * 2 + 2 = 10, and the
                             // result is the translated text for 10 followed by ", +2/-2".

@@ -652,7 +652,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
               // the model has phantom buttons; otherwise only the cleared clipboard flags remain.
               if (!deviceModel.ModelInfo.HasPhantomButton)
                 return;
-              myControlStation.CreateControlStation(LogicalButtonTypes.PHANTOM);
+              myControlStation.CreateControlStation(LogicalButtonTypes.Phantom);
               myControlStation.AddDevice(deviceModel.ModelInfo, (object) null, 0);
               // The phantom path reads the first keypad button model view, so it expects at least
               // one; a button without ButtonInfoId leaves the selection unset.

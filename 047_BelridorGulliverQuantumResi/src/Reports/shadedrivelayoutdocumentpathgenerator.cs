@@ -21,7 +21,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                0.8,
                pagesBefore,
                pagesAfter,
-               LayerControlerType.QuantumResi), FloorPlanDomain.FloorPlanExportType.Pdf);
+               LayerControlerType.QuantumResi), FloorPlanDomain.FloorPlanExportType.PDF);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
 /// <summary>
 /// Interaction logic for ShadeDriveLayoutDSizeTitleBlockContentView.xaml
 /// </summary>
-public partial class ShadeDriveLayoutDSizeTitleBlockContentView : IView
+public partial class ShadeDriveLayoutDSizeTitleBlockContentView : System.Windows.Controls.UserControl, IView
 {
     public ShadeDriveLayoutDSizeTitleBlockContentView(UIContext uiContext)
     {

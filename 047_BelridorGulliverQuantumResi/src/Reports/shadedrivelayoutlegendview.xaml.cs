@@ -11,7 +11,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
 /// <summary>
 /// Interaction logic for ShadeDriveLayoutLegendView.xaml
 /// </summary>
-public partial class ShadeDriveLayoutLegendView : IView
+public partial class ShadeDriveLayoutLegendView : System.Windows.Controls.UserControl, IView
 {
     public ShadeDriveLayoutLegendView(UIContext uiContext)
     {

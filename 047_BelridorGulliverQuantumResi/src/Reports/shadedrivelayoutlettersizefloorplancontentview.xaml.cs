@@ -9,7 +9,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports;
 /// <summary>
 /// Interaction logic for ShadeDriveLayoutLetterSizeFloorPlanContentView.xaml
 /// </summary>
-public partial class ShadeDriveLayoutLetterSizeFloorPlanContentView : IView
+public partial class ShadeDriveLayoutLetterSizeFloorPlanContentView : System.Windows.Controls.UserControl, IView
 {
     public ShadeDriveLayoutLetterSizeFloorPlanContentView(UIContext uiContext)
     {

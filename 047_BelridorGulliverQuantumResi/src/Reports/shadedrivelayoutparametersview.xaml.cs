@@ -8,7 +8,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
     /// <summary>
     /// Interaction logic for View.xaml
     /// </summary>
-    public partial class ShadeDriveLayoutParametersView : Belridor.Gulliver.UIFramework.WpfCore.IView
+    public partial class ShadeDriveLayoutParametersView : System.Windows.Controls.UserControl, Belridor.Gulliver.UIFramework.WpfCore.IView
         , Belridor.Gulliver.UIFramework.WpfCore.IUIContextAware
     {
         #region Constructors

@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // here.
                 if (IsEDUCalloutVisible != value)
                 {
-                    _ = Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsEduCalloutVisible, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsEduCalloutVisible, PreferenceTypes.User, value);
                     this.IsShadeEnabled = value;
                     this.OnPropertyChanged(nameof(IsEDUCalloutVisible));
                     if (value)
@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // no other switch.
                 if (IsConnectionVisible != value)
                 {
-                    _ = Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsConnectionCalloutVisible, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsConnectionCalloutVisible, PreferenceTypes.User, value);
                     this.OnPropertyChanged(nameof(IsConnectionVisible));
                     this.PublishReportParamsChanged(ReportType.ShadeDriveLayout);
                 }
@@ -109,7 +109,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // effect on the other switches.
                 if (IsAreaVisible != value)
                 {
-                    _ = Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsAreaCalloutVisible, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsAreaCalloutVisible, PreferenceTypes.User, value);
                     this.OnPropertyChanged(nameof(IsAreaVisible));
                     this.PublishReportParamsChanged(ReportType.ShadeDriveLayout);
                 }
@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 if (this.isErrorVisible != value)
                 {
-                    _ = Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsShadeErrorEnabled, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsShadeErrorEnabled, PreferenceTypes.User, value);
                     this.isErrorVisible = value;
                     this.OnPropertyChanged(nameof(IsErrorVisible));
                     this.PublishReportParamsChanged(ReportType.ShadeSchedule);
@@ -177,7 +177,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 if (this.isWarningVisible != value)
                 {
-                    _ = Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsShadeWarningEnabled, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsShadeWarningEnabled, PreferenceTypes.User, value);
                     this.isWarningVisible = value;
                     this.OnPropertyChanged(nameof(IsWarningVisible));
                     this.PublishReportParamsChanged(ReportType.ShadeSchedule);
@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 if (this.isDeviationVisible != value)
                 {
-                    _ = Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsShadeDeviationEnabled, PreferenceTypes.User, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_IsShadeDeviationEnabled, PreferenceTypes.User, value);
                     this.isDeviationVisible = value;
                     this.OnPropertyChanged(nameof(IsDeviationVisible));
                     this.PublishReportParamsChanged(ReportType.ShadeSchedule);
@@ -264,7 +264,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         protected override void OnSelectedFloorPlanFadedValueChanged(double value)
         {
-            _ = Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_SelectedFloorPlanFadedValue, PreferenceTypes.User, value);
+            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.QResi_SelectedFloorPlanFadedValue, PreferenceTypes.User, value);
         }
 
         /// <summary>

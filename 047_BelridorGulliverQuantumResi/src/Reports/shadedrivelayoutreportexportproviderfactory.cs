@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         public static FloorPlanDomain.IFloorPlanExportProvider GetProvider(GraphicalReportExportPrintParameters parameters, FloorPlanDomain.FloorPlanExportType type)
         {
             // A new provider is created on each call; nothing is cached.
-            if (type == FloorPlanDomain.FloorPlanExportType.Pdf)
+            if (type == FloorPlanDomain.FloorPlanExportType.PDF)
             {
                 return new ShadeDriveLayoutReportPDFExportProvider(parameters);
             }

@@ -10,7 +10,6 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.FloorPlan.Drawing.Layers;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
-using ABCpdf;
 
 using System.Windows;
 using FloorplanDomain = Belridor.Gulliver.DomainObjects.FloorPlan;

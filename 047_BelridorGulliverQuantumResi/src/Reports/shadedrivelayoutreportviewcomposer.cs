@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Interaction;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
 {

@@ -8,7 +8,6 @@
  * override turns LED-status commands into a get request on that id.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainServices;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;

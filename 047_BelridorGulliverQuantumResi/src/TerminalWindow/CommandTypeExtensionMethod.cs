@@ -5,6 +5,7 @@
  */
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews.Utilities;
+using Belridor.Gulliver.ModelViews;
 
 namespace Belridor.Gulliver.QuantumResi.TerminalWindow
 {

@@ -6,6 +6,7 @@
 namespace Belridor.Gulliver.QuantumResi.TerminalWindow
 {
     using Newtonsoft.Json;
+    using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.ModelViews.Utilities;
     using Belridor.Gulliver.Infrastructure.Utilities;
 

@@ -6,6 +6,8 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
     public enum LogAction
     {
         DeleteLog,
-        SaveLog
+        SaveLog,
+        // members named by 047, written here; numbers not in the first commit
+        Clear = 2,
     }
 }

@@ -26,16 +26,19 @@ using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.QuantumResi.TerminalWindow.Parser;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
+using CommandType = Belridor.Gulliver.ModelViews.Utilities.CommandType;
 
 namespace Belridor.Gulliver.QuantumResi.TerminalWindow;
 
 [BelridorLogging]
 public partial class TerminalWindowViewModel : ViewModelBase
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
+
     /// <summary>
     /// Defines the default CustomPrompt text  
     /// </summary>

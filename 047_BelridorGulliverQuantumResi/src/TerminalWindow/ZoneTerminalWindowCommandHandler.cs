@@ -15,6 +15,7 @@ using Belridor.Gulliver.QuantumResi.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ActionType = Belridor.Gulliver.ModelViews.Utilities.ActionType;
 
 namespace Belridor.Gulliver.QuantumResi.TerminalWindow
 {
@@ -248,7 +249,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                                 AddDataSource(typeof(ZoneOblaniaLevel), SelectionLevel.Seventh);
                                 break;
                             }
-                        case ControlType.DaliCCT:
+                        case ControlType.DALI_CCT:
                             {
                                 ControlTypeOfSelectedZone = controlType;
                                 EnableSubsequentLevels(SelectionLevel.Sixth);
@@ -370,7 +371,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                 case ControlType.Oblania:
                     request = RequestMessageForOblaniaLoads();
                     break;
-                case ControlType.DaliCCT:
+                case ControlType.DALI_CCT:
                 case ControlType.Lumaris:
                     request = RequestMessageForWhiteTuningSmartLoads();
                     break;

@@ -8,12 +8,12 @@
  * the operation name rather than thrown; ConfigureProcessorUrls reports through its return value,
  * and SaveMigratedRoom reports nothing to its caller.
  */
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System;
 using System.IO;
 using System.Threading.Tasks;
 using Autofac;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.BelteVan.Interfaces;

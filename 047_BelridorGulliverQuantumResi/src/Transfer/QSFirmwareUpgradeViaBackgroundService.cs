@@ -15,9 +15,6 @@ using System.Threading;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FirmwareUpdate;
-using Belridor.Gulliver.InfoObjects.AreaFramework;
-using Belridor.Gulliver.Infrastructure.DeviceAccess;
-using Belridor.Gulliver.Infrastructure.DomainFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
@@ -174,7 +171,7 @@ public class QSFirmwareUpgradeViaBackgroundService
 
             WriteProgressToPipe(5, 4, "Finding Palladiom upgrades. Please wait", true);
             // Called with the activated processor's MAC address before any device state is read.
-            CommunicationHelper.ResetCommunication(activatedProcessor.MacAddress);
+            ModelViews.CommunicationHelper.ResetCommunication(activatedProcessor.MacAddress);
 
             bool readDeviceRevisionsFromProcessorFromGeneric = ReadDeviceFirmwareFromProc();
             if (!readDeviceRevisionsFromProcessorFromGeneric)

@@ -72,5 +72,9 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
         CompleteDatabaseTransfer,
         WriteFile,
         TweakAndSync,
+        // members named by 047, written here; numbers not in the first commit
+        CompletingActivateOffline = 33,
+        SuccessfulWithErrors = 34,
+        TransferComplete = 35,
     }
 }

@@ -6,7 +6,6 @@ using Belridor.Gulliver.QuantumResi.Transfer.TransferDetails;
 using Belridor.Gulliver.QuantumResi.Transfer.TransferInput;
 using Belridor.Gulliver.QuantumResi.Transfer.TransferOutput;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.BaseClasses;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 namespace Belridor.Gulliver.QuantumResi.Transfer

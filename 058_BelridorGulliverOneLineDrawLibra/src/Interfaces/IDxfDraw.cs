@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
         /// Does the same lookup driven by a ReportBlockInfo; here dxfLayerInfo has no default and
         /// must be passed, even as null.
         /// </summary>
-        IDxfPageComponent GetDxfBlock(ReportBlockInfo blockInfo, IDxfPageModel model, IList<OneLineTextReplacementPlaceHolder> textPlaceholders, DxfLayerInfo dxfLayerInfo, IDxfConfigurationProvider dxfConfiguration = null);
+        IDxfPageComponent GetDxfBlock(ReportBlockInfo blockInfo, IDxfPageModel model, IList<OneLineTextReplacementPlaceHolder> textPlaceholders, DxfLayerInfo dxfLayerInfo = null, IDxfConfigurationProvider dxfConfiguration = null);
         
         /// <summary>
         /// pageNumber and addMultipleModels match the arguments that IPageComposer.ComposePage
@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
         /// rotationAngle is nullable, so null means no angle is given, which differs from an
         /// explicit 0.
         /// </summary>
-        void InsertComponentInPageModel(IDxfPageComponent componentToInsert, IDxfPageModel pageModel, Point insertionPoint, string layerName, double? rotationAngle, ScaleFactor scaleFactor);
+        void InsertComponentInPageModel(IDxfPageComponent componentToInsert, IDxfPageModel pageModel, Point insertionPoint, string layerName = null, double? rotationAngle = null, ScaleFactor scaleFactor = null);
 
         void InsertComponentInPageModel(IDxfPageComponent componentToInsert, IDxfPageModel pageModel, Point insertionPoint, string layerName, double? rotationAngle, ScaleFactor scaleFactor,IDictionary<string, string> attributeMapping);
         
@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
         /// </summary>
         void InsertBlock(IDxfPageModel model, string catalogKey, string blockName, Point point, IList<OneLineTextReplacementPlaceHolder> iDictionary);
 
-        void InsertBlock(IDxfPageModel model, string catalogKey, string blockName, Point point, IList<OneLineTextReplacementPlaceHolder> iDictionary, ScaleFactor scaleFactor, DxfLayerInfo dxfLayerInfo);
+        void InsertBlock(IDxfPageModel model, string catalogKey, string blockName, Point point, IList<OneLineTextReplacementPlaceHolder> iDictionary, ScaleFactor scaleFactor, DxfLayerInfo dxfLayerInfo = null);
         
         /// <summary>
         /// LineType here is Report.LineType, so only Solid or Dashed.
@@ -121,7 +121,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Interfaces
         /// <summary>
         /// lineColor is nullable, so a caller can pass null instead of a colour.
         /// </summary>
-        void DrawLines(ReadOnlyCollection<Point> points, IDxfPageModel pageModel, DxfLayerInfo dxfLayerInfo, Color? lineColor);
+        void DrawLines(ReadOnlyCollection<Point> points, IDxfPageModel pageModel, DxfLayerInfo dxfLayerInfo, Color? lineColor = null);
         
         void DrawLines(ReadOnlyCollection<Point> points, IDxfPageComponent pageComponent, LineType connectionLineType);
 

@@ -13,6 +13,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Report
         /// <summary>
         /// Dashed lines are displaued for lines between vectors
         /// </summary>
-        Dashed
+        Dashed,
+        // members named by 047, written here; numbers not in the first commit
+        Normal = 2,
+        RiserMainShell = 3,
+        RiserPanelBorder = 4
     }
 }

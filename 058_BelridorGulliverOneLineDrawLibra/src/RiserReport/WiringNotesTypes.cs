@@ -30,6 +30,16 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.RiserReport
         /// This member takes the highest of the sixteen bits, so a new member needs the value 1
         /// &lt;&lt; 16 or higher.
         /// </summary>
-        POE = 0b_1000_0000_0000_0000
+        POE = 0b_1000_0000_0000_0000,
+        // members named by 047's riser report, written here; numbers not in the first commit
+        GeneralNotes = 1 << 16,
+        Generic = 1 << 17,
+        LegendHWQSQTPMultiDrop = 1 << 18,
+        LegendMyRoomPlusLink = 1 << 19,
+        LegendRF3LinkDrivingPairs = 1 << 20,
+        LegendCrossover = 1 << 21,
+        LegendGrafikEyeStandalone = 1 << 22,
+        LegendPowPakStandAlone = 1 << 23,
+        LegendPowPakCrossover = 1 << 24
     }
 }

@@ -19,6 +19,11 @@ namespace Belridor.Gulliver.PlaceFirst.MessagePayload
         FirstTimeLocalOpen = 9,
         SubsequentLocalOpen = 10,
         TemplatedSystemUpdateChecks = 11,
-        TemplatedSystemUpdateMigration = 12
+        TemplatedSystemUpdateMigration = 12,
+        // members named by 047, written here; numbers not in the first commit
+        DownloadAndLoad = 13,
+        DownloadAndLoadWithWarningHandling = 14,
+        NoEditDownload = 15,
+        ProjectLoaded = 16
     }
 }

@@ -9,6 +9,9 @@ namespace Belridor.Gulliver.BLEActivation
         Misc = 1,
         ProductMismatch = 2,
         ProjectMismatch = 3,
+        // members named by 047, written here; numbers not in the first commit
+        WrongHostIdOrSubnetID = 4,
+        WrongRoomID = 5
     }
 
     public static class CommuniqueTypes

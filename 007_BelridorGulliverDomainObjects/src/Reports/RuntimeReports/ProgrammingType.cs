@@ -14,6 +14,14 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 		// members named by 007, written here; numbers not in the first commit
 		SharedPreset,
 		Standard,
-		StandardSensor
+		StandardSensor,
+		// members named by 047, written here; numbers not in the first commit
+		ForwardPhasePreset = 9,
+		LowEndTrim = 10,
+		Preset = 11,
+		ReversePhasePreset = 12,
+		Scenes = 13,
+		Sequence = 14,
+		Shades = 15
 	}
 }

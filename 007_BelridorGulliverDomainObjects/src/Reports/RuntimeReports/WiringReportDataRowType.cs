@@ -8,5 +8,9 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 		PanelSummaryDataRow,
 		SwitchLegDataRow,
 		SubTotalRow,
+		// members named by 047, written here; numbers not in the first commit
+		Device = 3,
+		Module = 4,
+		Output = 5
 	}
 }

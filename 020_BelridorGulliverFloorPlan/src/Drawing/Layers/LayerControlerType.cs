@@ -19,5 +19,25 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
         Plan = 10,
         ZoneLayoutReport = 11,
         SingleLayerController = 12,
+        // members named by 047, written here; numbers not in the first commit
+        AreaTemplates = 13,
+        CADLayer = 14,
+        CCA = 15,
+        Canvas = 16,
+        ContractOnlyShadeReportController = 17,
+        DisplayOptions = 18,
+        Document = 19,
+        ExportedLayout = 20,
+        FloorPlanLayerController = 21,
+        FloorPlayLayer = 22,
+        GeneralContractorOnlyShadeReportController = 23,
+        Normal = 24,
+        QuantumResi = 25,
+        Vector = 26,
+        // named by 047's shade drive layout report, written here; numbers not in the first commit
+        ShadeDriveLayoutLayer = 27,
+        ShadeDriveLayoutReportDocument = 28,
+        ShadeDriveView = 29,
+        VideoDriveView = 30
     }
 }

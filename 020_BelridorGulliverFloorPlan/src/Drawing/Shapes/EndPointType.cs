@@ -22,4 +22,12 @@ public enum EndPointType
     // named by the floor plan's own files; numbers not in the first commit
     DifferentDestination = 3,
     DifferentSource = 4,
+    // members named by 047, written here; numbers not in the first commit
+    End = 5,
+    In = 6,
+    Out = 7,
+    Radius = 8,
+    Request = 9,
+    Right = 10,
+    Start = 11
 }

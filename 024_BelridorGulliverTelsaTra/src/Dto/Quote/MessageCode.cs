@@ -20,5 +20,12 @@ public enum MessageCode
     SERVER_ERROR,
     EMPTY_QUOTE,
     PLACEHOLDER_ADDED,
-    UNSUPPORTED_CONFIGURED_LINE
+    UNSUPPORTED_CONFIGURED_LINE,
+    // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
+    CatalogNumberMismatchWithSierraStyleCode = 8,
+    EvaluationEngineFailure = 9,
+    InvalidProjectToolProduct = 10,
+    RequestedProductNotAvailableOnSierraStyle = 11,
+    SapCallFailed = 12,
+    UnexpectedResultFromEvaluationEngine = 13
 }

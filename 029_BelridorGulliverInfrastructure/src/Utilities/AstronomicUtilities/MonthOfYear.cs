@@ -53,6 +53,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
         // members named by 007, written here; numbers not in the first commit
         Feb = 13,
         Any = 14,
-        Jan = 15
+        Jan = 15,
+        // members named by 047, written here; numbers not in the first commit
+        None = 16
     }
 }

@@ -40,6 +40,8 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
         ThirdToLastWeek = 8,
 
         [I18NInformation(I18NStringIDs.FourthToLastWeek)]
-        FourthToLastWeek = 9
+        FourthToLastWeek = 9,
+        // members named by 047, written here; numbers not in the first commit
+        None = 10
     }
 }

@@ -17,6 +17,13 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationServi
         UnAuthorize,
         BadRequest,
         InternalError,
-        UserCancelled
+        UserCancelled,
+        // named by 047's login screen (LoginViewModel), which shows its own message for each
+        DatabaseAccessNotAllowed = 12,
+        UnableToRetrieveUserInformation = 13,
+        QuantumLogicalModelUnsupported = 14,
+        FetchRolesFromServerFailed = 15,
+        QuantumLogicalModelNotEnabled = 16,
+        DbEditingTemporarilyBlocked = 17
     }
 }

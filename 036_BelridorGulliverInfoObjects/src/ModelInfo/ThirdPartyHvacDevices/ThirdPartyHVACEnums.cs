@@ -143,7 +143,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         EcoOff = 65536,
         Ignore = 131072,
         NoValue = 262144,
-        Variable = 524288
+        Variable = 524288,
+        // members named by 047, written here; numbers not in the first commit
+        None = 0x100000,
+        Undefined = 0x200000
     }
 
     /// <summary>
@@ -311,7 +314,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         ThreeHVACOneFan = 65536,
         VirtualZonePerStagePerIEM = 131072,
         Zone1 = 262144,
-        Zone2 = 524288
+        Zone2 = 524288,
+        // members named by 047, written here; numbers not in the first commit
+        Singles = 0x100000,
+        SplitZoneCool = 0x200000,
+        Undefined = 0x400000
     }
 
     /// <summary>
@@ -342,7 +349,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices
         RS485 = 8,
         // named by 033, written here; numbers not in the first commit
         IP = 16,
-        Undefined = 32
+        Undefined = 32,
+        // members named by 047, written here; numbers not in the first commit
+        Extended = 0x40,
+        SerialRtu = 0x80
     }
 
     #endregion

@@ -10,6 +10,8 @@ namespace Belridor.Gulliver.CoreInfrastructure.Configuration
         unknown=0,
         fileOK,
         environmentalVariableDoesNotExist,
-        fileNotFound
+        fileNotFound,
+        // members named by 047, written here; numbers not in the first commit
+        LoadedSuccessfully = 4
     }
 }

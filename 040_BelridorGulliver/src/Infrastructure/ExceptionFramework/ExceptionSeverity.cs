@@ -114,6 +114,12 @@ namespace Belridor.Gulliver.Infrastructure.ExceptionFramework
         LOW = 36,
         Exception = 37,
         Hard = 38,
-        Notification = 39
+        Notification = 39,
+        // members named by 047, written here; numbers not in the first commit
+        ExceptionDebugStop = 40,
+        FatalError = 41,
+        Printed = 42,
+        Retry = 43,
+        UserFacing = 44
     }
 }

@@ -79,6 +79,16 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         }
 
         /// <summary>
+        /// The form [I18NInformation(flavor, sharedMessageID: id)] (047's My Projects import summary): the numeric id of
+        /// a shared message, which names its text as any numeric string id does. The id is unsigned, so the positional
+        /// (flavor, id) form still takes the int constructor above.
+        /// </summary>
+        public I18NInformationAttribute(TextFlavor textFlavor, uint sharedMessageID)
+            : this(textFlavor, (int)sharedMessageID)
+        {
+        }
+
+        /// <summary>
         /// The form [I18NInformation("Key.Name", id)]: the string key, with the numeric id that the
         /// same text had before keys were named, kept in NameTag.
         /// </summary>

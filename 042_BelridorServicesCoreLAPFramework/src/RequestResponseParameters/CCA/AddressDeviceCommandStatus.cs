@@ -77,6 +77,23 @@ namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters.CCA
         /// <summary>
         /// Serial number of the device has already been activated in system.
         /// </summary>
-        SerialNumberAlreadyActivated
+        SerialNumberAlreadyActivated,
+        // members named by 047, written here; numbers not in the first commit
+        CommunicationWithTheDeviceFailed = 17,
+        DeviceAlreadyActivated = 18,
+        DeviceAlreadyActivatedInDifferentDevice = 19,
+        DeviceAlreadyActivatedInDifferentLink = 20,
+        DeviceIsBlocking = 21,
+        DeviceLockedWaitingForUpgrade = 22,
+        EnclosureSynchronizationState = 23,
+        MacroInProgress = 24,
+        PartitionSynchronizationState = 25,
+        ProcessorSleeping = 26,
+        RFInterferenceDetected = 27,
+        RepeaterActivationFailed = 28,
+        SerialNumberInvalid = 29,
+        SynchronizationInProgress = 30,
+        UnableToActivateMultipleRfDevicesInSameDeviceGroup = 31,
+        UpgradePackageIsActive = 32
     }
 }

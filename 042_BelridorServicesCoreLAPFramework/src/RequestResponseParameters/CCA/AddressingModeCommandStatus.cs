@@ -61,6 +61,9 @@ namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters.CCA
         /// <summary>
         /// Represents the enter/exit addressing command request was invalid
         /// </summary>
-        Invalid = 255
+        Invalid = 255,
+        // members named by 047, written here; numbers not in the first commit
+        CcaRepeaterRequestStarted = 256,
+        ProcessorIsSleeping = 257
     }
 }

@@ -8,6 +8,12 @@ namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters.CCX
         Offline,
         Poor,
         Okay,
-        Good
+        Good,
+        // members named by 047, written here; numbers not in the first commit
+        CcxModerate = 4,
+        CcxOffline = 5,
+        CcxStrong = 6,
+        CcxWeak = 7,
+        OK = 8
     }
 }

@@ -45,7 +45,7 @@ namespace Belridor.Gulliver.QuantumResi.AssignableObjectTree.Converters
       string displayString = string.Empty;
       AreaModelView areaModelView = (AreaModelView) values[0];
       AssignObjectType assignObjectType = (AssignObjectType) values[1];
-      if (assignObjectType == AssignObjectType.Hvac)
+      if (assignObjectType == AssignObjectType.HVAC)
       {
         TemperatureUnitType temperatureUnit = (TemperatureUnitType) values[values.Length - 1];
         // The layout is: area, type, set point display object, varying flag, zone count, unit.

@@ -20,7 +20,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Areas;
 using Belridor.Gulliver.QuantumResi.Programming;
 using static Belridor.Gulliver.ModelViews.AreaModelView;
 

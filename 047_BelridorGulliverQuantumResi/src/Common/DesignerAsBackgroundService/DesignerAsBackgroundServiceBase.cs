@@ -7,12 +7,12 @@
  * down logging and exits with Environment.ExitCode. Derived operations talk to the parent through
  * SendPipeMessage and show errors with ReportFailure.
  */
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System;
 using System.Threading;
 using System.Xaml;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DatabaseFramework.SQLServer;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -35,6 +35,8 @@ namespace Belridor.Gulliver.QuantumResi.Common.DesignerAsBackgroundService;
 [BelridorLogging]
 public abstract class DesignerAsBackgroundServiceBase
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Static, so one lock is shared by every instance in the process; CleanUpAndExit holds it
     /// through the database drop, logger shutdown and exit, so two callers can't interleave those

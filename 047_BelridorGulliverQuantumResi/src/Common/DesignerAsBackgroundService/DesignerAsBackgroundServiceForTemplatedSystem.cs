@@ -8,13 +8,13 @@
  * FinalizeAndCleanup sends the terminal result, removes the staging folder on success and runs the
  * caller's cleanup, such as CleanUp.
  */
+using static Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using System;
 using System.IO;
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -26,7 +26,8 @@ using Belridor.Gulliver.PlaceFirst.MessagePayload;
 using Belridor.Gulliver.RuntimeServerProxy;
 using Belridor.Gulliver.TemplateProjectFramework;
 using Microsoft.Extensions.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Newtonsoft.Json;
 
 namespace Belridor.Gulliver.QuantumResi.Common.DesignerAsBackgroundService;
@@ -38,6 +39,8 @@ namespace Belridor.Gulliver.QuantumResi.Common.DesignerAsBackgroundService;
 [BelridorLogging]
 public abstract class DesignerAsBackgroundServiceForTemplatedSystem : DesignerAsBackgroundServiceBase
 {
+    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+    private class LogT { }
     /// <summary>
     /// Cluster System Id of the cluster being operated on.
     /// </summary>

@@ -6,6 +6,7 @@
  * validated and written to the device, or an error dialog is shown; device changes to id, model or
  * colour rebuild the request input. Dispose detaches both handlers and releases the references.
  */
+using Belridor.Gulliver.CoreInfrastructure.MicroWebControls;
 using System.ComponentModel;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.InfoObjects.ModelInfo;

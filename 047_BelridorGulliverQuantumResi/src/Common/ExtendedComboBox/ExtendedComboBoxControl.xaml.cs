@@ -14,6 +14,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using Belridor.Gulliver.Infrastructure.I18N;
 using static Belridor.Gulliver.Infrastructure.I18N.I18NStringKey;
 
 namespace Belridor.Gulliver.QuantumResi.Common.ExtendedComboBox
@@ -79,7 +80,7 @@ namespace Belridor.Gulliver.QuantumResi.Common.ExtendedComboBox
                  "TextBox2ReadOnly", typeof(bool), typeof(ExtendedComboBoxControl), new UIPropertyMetadata(false));
 
         public static DependencyProperty ShadeTypeProperty = DependencyProperty.Register(
-                 "ShadeType", typeof(ShadeType), typeof(ExtendedComboBoxControl), new UIPropertyMetadata(ShadeType.None));
+                 "ShadeType", typeof(ShadeType), typeof(ExtendedComboBoxControl), new UIPropertyMetadata(ShadeType.NONE));
 
         public ExtendedComboBoxControl()
         {

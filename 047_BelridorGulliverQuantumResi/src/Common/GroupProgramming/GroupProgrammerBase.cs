@@ -22,6 +22,8 @@ namespace Belridor.Gulliver.QuantumResi.Common.GroupProgramming
     [BelridorLogging]
     public abstract class GroupProgrammerBase : IGroupProgrammer
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         private const int DefaultLevelForFavoriteButtonTiltOnlyBlind = 25;
 
         /// <summary>

@@ -25,6 +25,8 @@ namespace Belridor.Gulliver.QuantumResi.Common.GroupProgramming
     [BelridorLogging]
     internal static class GroupProgrammingLevelProvider
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
         /// <summary>
         /// File name inside the application data directory; the manifest resource name below
         /// identifies the embedded copy that is written there.

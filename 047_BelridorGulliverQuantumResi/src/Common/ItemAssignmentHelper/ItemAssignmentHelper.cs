@@ -7,7 +7,6 @@
  */
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.ModelViews.Oblania;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;

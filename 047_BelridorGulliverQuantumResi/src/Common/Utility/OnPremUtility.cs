@@ -51,6 +51,7 @@ namespace Belridor.Gulliver.QuantumResi.Common.Utility
         /// call.
         /// </summary>
         private static Microsoft.Extensions.Logging.ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
 
         /// <summary>
         /// Cached DTD area data for the room the project is associated with. Populated by

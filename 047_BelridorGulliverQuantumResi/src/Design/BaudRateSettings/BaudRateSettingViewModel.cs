@@ -15,7 +15,6 @@ namespace Belridor.Gulliver.QuantumResi.Design.BaudRateSettings
     using Belridor.Gulliver.InfoObjects.ModelInfo;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.SoftwareFeatureChecker;
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;

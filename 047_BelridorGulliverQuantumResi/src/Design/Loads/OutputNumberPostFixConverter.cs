@@ -17,7 +17,6 @@ using Belridor.Gulliver.ModelViews;
 
 using Belridor.Gulliver.DomainObjects;
 
-using Belridor.Gulliver.InfoObjects.ControlStationInfo;
 
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
@@ -145,7 +144,7 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads
                     var enclosureDeviceModelView = (EnclosureDeviceModelView)deviceModelView;
                     postFixString = GetPostFixForGPCardOrQSInterface(enclosureDeviceModelView, controllerOutputNumber);
                     break;
-                case EnclosureDeviceType.RPM:
+                case EnclosureDeviceType.Rpm:
                     var rpm = (EnclosureDeviceModelView)deviceModelView;
                     postFixString = GetPostFixForRPM(rpm, controllerOutputNumber);
                     break;

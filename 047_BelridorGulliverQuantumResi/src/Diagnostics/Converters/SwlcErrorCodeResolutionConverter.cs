@@ -9,7 +9,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 
-using Belridor.Gulliver.CoreInfrastructure.Attributes;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsIdentifyLoads;

@@ -7,10 +7,8 @@
 using System.Collections.Generic;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Belridor.Gulliver.Controls.FloorPlan.Popups;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.FloorPlan;
-using Belridor.Gulliver.Documentation.Reports;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.Infrastructure.I18N;

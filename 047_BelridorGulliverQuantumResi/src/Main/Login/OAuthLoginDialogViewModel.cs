@@ -198,7 +198,7 @@ namespace Belridor.Gulliver.QuantumResi.Main.Login
 
                     // GetView receives the URL to load. The start-of-navigation hook can only be
                     // attached when the returned element is a WebView2 control.
-                    var webViewInstance = guiWebView.GetView(authorizationUrl);
+                    var webViewInstance = guiWebView.GetView(authorizationUrl, null);
 
                     if (webViewInstance is Microsoft.Web.WebView2.Wpf.WebView2 webView)
                     {

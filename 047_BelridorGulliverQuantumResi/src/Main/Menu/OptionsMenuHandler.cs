@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.QuantumResi.Main.Menu
             // a localized title.
             var dialogService = ServiceLocator.Instance.GetDialogService();
             var handle = dialogService.PrepareDialog("LoadBoostPercentageWindow");
-            dialogService.ShowDialog(handle, languageManager.GetString(I18NStringKey.ID_LBL_LOAD_BOOST_PERCENTAGE), false, null);
+            dialogService.ShowDialog(handle, languageManager.GetString(I18NStringKey.ID_LBL_LOAD_BOOST_PERCENTAGE), false, (Belridor.Gulliver.UIFramework.WpfCore.Services.DialogStyle)null);
         }
 
         private bool CanShowLoadBoostPercentageWindow(object commandArgs)

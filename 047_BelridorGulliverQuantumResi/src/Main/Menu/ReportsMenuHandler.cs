@@ -78,7 +78,7 @@ public class ReportsMenuHandler : Singleton<ReportsMenuHandler>
         UICommunicationEventArgs eventArgs = new(QuantumResiUIContext.ReportCenter, QuantumResiUICommunicationType.ShowReport, reportType);
         eventMessenger.PublishUICommunicationEvent(eventArgs);
 
-        dialogService.Show(handle, dialogModal: false, languageManager.GetString(I18NStrings.ReportCenter_Title));
+        dialogService.Show(handle, setOwner: false, languageManager.GetString(I18NStrings.ReportCenter_Title));
     }
 
     /// <summary>

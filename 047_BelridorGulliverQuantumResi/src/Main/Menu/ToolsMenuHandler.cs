@@ -146,7 +146,7 @@ public class ToolsMenuHandler : Singleton<ToolsMenuHandler>
         // after Show returns.
         UICommunicationEventArgs args = new((UICommunicationType)QuantumResiUICommunicationType.TerminalWindowOpening);
         eventMessenger.PublishUICommunicationEvent(args);
-        dialogService.Show(handle, dialogModal: false, languageManager.GetString(I18NStrings.ToolsMenuItem_RunTerminalWindow));
+        dialogService.Show(handle, setOwner: false, languageManager.GetString(I18NStrings.ToolsMenuItem_RunTerminalWindow));
         args = new UICommunicationEventArgs((UICommunicationType)QuantumResiUICommunicationType.TerminalWindowClosed);
         eventMessenger.PublishUICommunicationEvent(args);
     }

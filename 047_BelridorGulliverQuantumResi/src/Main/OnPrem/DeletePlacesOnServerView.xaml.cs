@@ -9,7 +9,7 @@ namespace Belridor.Gulliver.QuantumResi.Main.OnPrem
     /// <summary>
     /// Interaction logic for DeletePlacesOnServerView.xaml
     /// </summary>
-    public partial class DeletePlacesOnServerView : IView
+    public partial class DeletePlacesOnServerView : System.Windows.Controls.UserControl, IView
     {
         public DeletePlacesOnServerView()
         {

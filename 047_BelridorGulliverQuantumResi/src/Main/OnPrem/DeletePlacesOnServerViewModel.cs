@@ -19,7 +19,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.PCDesigner.OnPremSupport;
 using Microsoft.Extensions.Logging;
 using Microsoft.Practices.Composite;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Net;
 using System.Windows.Input;
 
@@ -298,7 +298,7 @@ public class DeletePlacesOnServerViewModel : OnPremViewModelBase
             }));
 
         var rebuiltItems = new ThreadSafeObservableCollection<OnPremServerPlaceItem>();
-        rebuiltItems.AddRange(placeItems);
+        foreach (var placeItem in placeItems) { rebuiltItems.Add(placeItem); }
         Items = rebuiltItems;
     }
 

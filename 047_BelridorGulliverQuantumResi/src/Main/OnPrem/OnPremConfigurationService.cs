@@ -2,7 +2,6 @@
  * Reads and saves the on-premises connection settings through BelridorServiceConnectionUrlProvider,
  * and returns an empty string instead of failing when a key is missing or has no value.
  */
-using Belridor.Gulliver.CoreInfrastructure.DI;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure;
 using System.Collections.Generic;

@@ -18,6 +18,7 @@ namespace Belridor.Gulliver.QuantumResi.Main.OnPrem;
 [BelridorLogging]
 internal static partial class PlaceXidHelper
 {
+    private class LogT { }
     private const string PlaceXidMetadataKey = "PlaceXidMetadata";
 
     /// <summary>

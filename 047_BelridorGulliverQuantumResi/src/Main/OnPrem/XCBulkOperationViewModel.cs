@@ -378,7 +378,7 @@ namespace Belridor.Gulliver.QuantumResi.Main.OnPrem
         private void OnConfigureClicked()
         {
             // Close this dialog and open the server configuration dialog
-            ClosePopupView(nameof(ViewID.XCBulkOperationDialog));
+            ClosePopupView("XCBulkOperationDialog");
             // The configuration dialog is opened through the instance container after this dialog
             // is asked to close.
             InstanceContainer.Get<IOnPremConfigurationValidator>().OpenConfigureOnPremDialog();

@@ -148,7 +148,7 @@ internal class TrainingFileSaveHandler(IMessageDialogService messageDialogServic
         CreateFileInZip(zip, entryName, (string tempFileName) =>
         {
             Log.LogDebug("Exporting project file to {TempFile}...", tempFileName);
-            Database.ProjectFileManagerDAO.ProjectFileManager.ExportProject(tempFileName);
+            Belridor.Gulliver.DomainObjects.Database.ProjectFileManagerDAO.ProjectFileManager.ExportProject(tempFileName);
             Log.LogDebug("Project file exported to {TempFile}.", tempFileName);
         });
     }

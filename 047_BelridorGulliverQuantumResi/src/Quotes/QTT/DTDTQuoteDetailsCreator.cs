@@ -7,6 +7,7 @@
  * products become ErrorResponse entries. Every exception is caught at the entry point and mapped
  * to a Cancelled or Failed status, and the semaphore is released on every path.
  */
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,7 +89,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.QTT
         {
             // The result starts as success with a localized message and an empty list. The success
             // path replaces only Item3, while each catch branch replaces the whole tuple.
-            var result = (ActivityTaskStatus.Succeeded, VisualIdManager.GetManager().GetString(VisualIdKey.CreateOrModifyQuoteViewModelSuccess), new List<ErrorResponse>());
+            var result = (ActivityTaskStatus.Succeeded, VisualIdManager.GetManager().GetString(I18NStringKey.CreateOrModifyQuoteViewModelSuccess), new List<ErrorResponse>());
 
             // Nothing escapes this method: the catch blocks below turn every exception into a
             // status. This includes the one that HandleDTDTQuoteGenerationResponse throws for a
@@ -105,14 +106,14 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.QTT
             {
                 // A token cancellation and a service-reported RequestCanceled failure produce the
                 // same Cancelled result. Both use the CreateChangeWaypointCancelled message key.
-                result = (ActivityTaskStatus.Cancelled, VisualIdManager.GetManager().GetString(VisualIdKey.CreateChangeWaypointCancelled), new List<ErrorResponse>());
+                result = (ActivityTaskStatus.Cancelled, VisualIdManager.GetManager().GetString(I18NStringKey.CreateChangeWaypointCancelled), new List<ErrorResponse>());
                 Log.LogInformation("Operation was cancelled.");
             }
-            catch (ServiceRequestFailureException ex) when (ex.FailureType == ServiceRequestFailureType.RequestCanceled)
+            catch (ServiceRequestFailureException ex) when (ex.FailureType == ServiceRequestFailureType.TaskCancelledException)
             {
                 // The filter lets only RequestCanceled through. Any other
                 // ServiceRequestFailureType falls to the general catch and is reported as Failed.
-                result = (ActivityTaskStatus.Cancelled, VisualIdManager.GetManager().GetString(VisualIdKey.CreateChangeWaypointCancelled), new List<ErrorResponse>());
+                result = (ActivityTaskStatus.Cancelled, VisualIdManager.GetManager().GetString(I18NStringKey.CreateChangeWaypointCancelled), new List<ErrorResponse>());
                 Log.LogInformation("Operation was cancelled.");
             }
             catch (Exception ex)
@@ -212,7 +213,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.QTT
             List<ErrorResponse> errorResponses = new List<ErrorResponse>();
 
             // Only Succeeded is processed. Every other status is turned into an exception below.
-            if (quoteRequestStatusDto.RequestStatus == BelridorCloudPushRequestStatus.Succeeded)
+            if (quoteRequestStatusDto.RequestStatus == BelridorCloudPushRequestStatus.Completed)
             {
                 Log.LogInformation("Quote generated via DTDT. P: {ProjectId}, Q: {QuoteNumber}, R: {RevisionNumber}, " +
                     "RID: {RevisionRID}, DisplayName: {RevisionDisplayName}",
@@ -310,21 +311,21 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.QTT
         private string GetRejectedModelError(string modelNumber)
         {
             // The commodity message is the default for any category not matched below.
-            string error = VisualIdManager.GetManager().GetString(VisualIdKey.DTDTRejectedCommodityModelError);
+            string error = VisualIdManager.GetManager().GetString(I18NStringKey.DTDTRejectedCommodityModelError);
             var category = Singleton<ModelToCategoryMap>.Instance.GetModelCategory(modelNumber);
 
             // Accessories is checked first. A model in the Accessories category whose number
             // contains "third party" therefore still gets the accessories message.
-            if (category == ModelInfo.ReportControlCategoryTypeOptions.Accessories.GetValueString())
+            if (category == ReportControlCategoryTypeOptions.Accessories.GetValueString())
             {
-                error = VisualIdManager.GetManager().GetString(VisualIdKey.DTDTRejectedAccessoriesModelError);
+                error = VisualIdManager.GetManager().GetString(I18NStringKey.DTDTRejectedAccessoriesModelError);
             }
-            else if (category == ModelInfo.ReportControlCategoryTypeOptions.Unknown.GetValueString() ||
+            else if (category == ReportControlCategoryTypeOptions.UnknownOrInvalid.GetValueString() ||
                     modelNumber.ToUpper().Contains("THIRD PARTY"))
             {
                 // ToUpper makes the "THIRD PARTY" check case-insensitive, so "Third Party Sensor"
                 // gets the unknown message even when its category is known.
-                error = VisualIdManager.GetManager().GetString(VisualIdKey.DTDTRejectedUnknownModelError);
+                error = VisualIdManager.GetManager().GetString(I18NStringKey.DTDTRejectedUnknownModelError);
             }
 
             return error;

@@ -96,7 +96,7 @@ public class DesignOptionDifferenceCalculator : Singleton<DesignOptionDifference
                     {
                        // Registers the model under whatever category the map already reports for
                        // it, together with the line item name.
-                       Singleton<ModelToCategoryMap>.Instance.AddModelNumberAndCategory(Singleton<ModelToCategoryMap>.Instance.GetModelCategory(diff.ModelNumber), diff.ModelNumber, lineItemName: diff.LineItemName);
+                       Singleton<ModelToCategoryMap>.Instance.AddModelNumberAndCategory(Singleton<ModelToCategoryMap>.Instance.GetModelCategory(diff.ModelNumber), diff.ModelNumber, additionalInfo: diff.LineItemName);
                     });
                 }
             }
@@ -108,7 +108,7 @@ public class DesignOptionDifferenceCalculator : Singleton<DesignOptionDifference
 
             if (response.RequestStatus == BelridorCloudPushRequestStatus.Failed)
             {
-                throw new ServiceRequestFailureException(response.ErrorMessage, type: ServiceRequestFailureType.Request);
+                throw new ServiceRequestFailureException(response.ErrorMessage, failureType: ServiceRequestFailureType.BadRequest);
             }
         }
         

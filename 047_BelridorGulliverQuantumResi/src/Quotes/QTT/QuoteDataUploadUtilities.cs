@@ -10,6 +10,7 @@
  */
 namespace Belridor.Gulliver.QuantumResi.Quotes.QTT
 {
+    using Belridor.Gulliver.QuantumResi.Reports;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -18,6 +19,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.QTT
     using System.Threading;
     using System.Threading.Tasks;
 
+    using Belridor.Gulliver.CoreInfrastructure;
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.Configuration;
     using Belridor.Gulliver.Infrastructure.ExceptionFramework;
@@ -39,6 +41,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.QTT
         /// a field.
         /// </summary>
         private static ILogger<LogT> Log { get => Belridor.Gulliver.CoreInfrastructure.Logging.BelridorLogging<LogT>.Log; }
+        private class LogT { }
 
         #endregion
 
@@ -228,7 +231,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.QTT
 
                 // exception displayed already
             }
-            else if (projectDTO.ProjectId > 0 && projectDTO.QuoteNumber > 0 && projectDTO.ResponseCode != ServiceResponseCode.Failure && projectDTO.ResponseCode != ServiceResponseCode.Error)
+            else if (projectDTO.ProjectId > 0 && projectDTO.QuoteNumber > 0 && projectDTO.ResponseCode != ServiceResponseCode.Failure && projectDTO.ResponseCode != ServiceResponseCode.Failure)
             {
                 // Success needs positive project and quote numbers and a code other than Failure
                 // or Error, so PartialSuccess also lands here; the returned numbers are written
@@ -253,7 +256,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.QTT
                 // Error is checked first and then Failure; only when the code is neither does a
                 // non-positive ProjectId or QuoteNumber choose the message, and if nothing matches
                 // the message stays empty while the state is still Failed.
-                if (projectDTO.ResponseCode == ServiceResponseCode.Error)
+                if (projectDTO.ResponseCode == ServiceResponseCode.Failure)
                 {
                     oqtResponseMessage = BelridorI18N.ExportOQTError;
                 }

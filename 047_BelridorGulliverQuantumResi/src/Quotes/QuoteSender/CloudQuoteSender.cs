@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.QuoteSender
         /// reason. Only ServiceRequestFailureException is caught and turned into false plus a
         /// localized reason; other exceptions reach the caller.
         /// </summary>
-        public override async Task<(bool canUserCreatePricedQuote, string quoteAccessErrorReason)> CanUserCreateQuote(CancellationToken cancellationToken)
+        public override async Task<(bool canUserCreateQuote, string denialReason)> CanUserCreateQuote(CancellationToken cancellationToken)
         {
             try
             {
@@ -125,7 +125,7 @@ namespace Belridor.Gulliver.QuantumResi.Quotes.QuoteSender
                 // which the catch below logs and rethrows.
                 if (cancellationToken.IsCancellationRequested)
                 {
-                    throw new ServiceRequestFailureException("Send Quote Cancelled.", ServiceRequestFailureType.UserCancelled);
+                    throw new ServiceRequestFailureException("Send Quote Cancelled.", ServiceRequestFailureType.TaskCancelledException);
                 }
 
                 // No bill-of-materials preparation happens in this method, so that step is marked

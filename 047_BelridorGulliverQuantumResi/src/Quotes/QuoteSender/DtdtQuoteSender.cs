@@ -21,6 +21,8 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.CommonServices;
+using ServiceRequestFailureException = Belridor.Gulliver.CommonServices.ServiceRequestFailureException;
+using ServiceRequestFailureType = Belridor.Gulliver.CommonServices.ServiceRequestFailureType;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.TelsaTra;
@@ -138,7 +140,7 @@ internal class DtdtQuoteSender : QuoteSenderBase
     /// </summary>
     private async Task ProcessPollingResponse(UploadQuoteDataParameters quoteDetails, DesignOptionRequestStatusDto response, CancellationToken cancellationToken)
     {
-        if (response.RequestStatus == BelridorCloudPushRequestStatus.Success)
+        if (response.RequestStatus == BelridorCloudPushRequestStatus.Completed)
         {
             await OnPollingSuccess(quoteDetails, response, cancellationToken);
         }
@@ -213,7 +215,7 @@ internal class DtdtQuoteSender : QuoteSenderBase
             // carries only the localized store error message.
             RaiseStatusUpdateEventToQuoteManager(SendToQuotesToolStep.UploadingData, ActivityTaskStatus.Failed, concatErrorMessage);
             Log.LogError("Design Option creation w.r.t to RequestId {RequestId} failed. Message: {ErrorMessage}", response.RequestId, concatErrorMessage);
-            throw new ServiceRequestFailureException(VisualIdManager.GetManager().GetString(I18NStringKey.StringErrorStore), ServiceRequestFailureType.ConnectionError);
+            throw new ServiceRequestFailureException(VisualIdManager.GetManager().GetString(I18NStringKey.StringErrorStore), ServiceRequestFailureType.NotResponding);
         }
         else
         {
@@ -238,7 +240,7 @@ internal class DtdtQuoteSender : QuoteSenderBase
 
         // A quote-ready stage counts as success whatever the reported status is; otherwise the
         // service's status decides.
-        return response.RequestStage.IsQuoteReady() ? BelridorCloudPushRequestStatus.Success : response.RequestStatus;
+        return response.RequestStage.IsQuoteReady() ? BelridorCloudPushRequestStatus.Completed : response.RequestStatus;
     }
 
     private async Task UpdateLocalDatabaseAsync(
@@ -300,7 +302,7 @@ internal class DtdtQuoteSender : QuoteSenderBase
             RaiseStatusUpdateEventToQuoteManager(SendToQuotesToolStep.CreatingQuote, ActivityTaskStatus.Failed, message);
             // A failed quote creation is reported as a connection failure that carries the
             // creator's message.
-            throw new ServiceRequestFailureException(message, ServiceRequestFailureType.ConnectionError);
+            throw new ServiceRequestFailureException(message, ServiceRequestFailureType.NotResponding);
         }
     }
 

@@ -9,7 +9,6 @@ using System.Linq;
 using System.Windows;
 
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.OneLineDrawLibrary.Common;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;

@@ -8,7 +8,6 @@
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.FloorPlan.ViewModels;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEReportData;
 
@@ -109,7 +108,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection
 			{
 				itemData.DeviceType = PoEDeviceType.LTEModem;
 			}
-			else if ((port.BelridorParent as PoESwitch).SwitchType == SwitchType.InputPOESwitch)
+			else if ((port.BelridorParent as PoESwitch).SwitchType == SwitchType.InputPoESwitch)
 			{
 				itemData.DeviceType = PoEDeviceType.InputPOESwitch;
 			}

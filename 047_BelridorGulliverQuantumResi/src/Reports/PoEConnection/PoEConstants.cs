@@ -15,6 +15,6 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection
         /// Computed once when the type initializes and upper-cased with the report culture in
         /// effect at that moment.
         /// </summary>
-        public static string NoteHeader = VisualIdManager.GetManager().GetString(References.Strings.StringRess_Reports_PoEReport_Notes.Id, ReportUtilities.ReportCultureInfo).ToUpper(ReportUtilities.ReportCultureInfo);
+        public static string NoteHeader = VisualIdManager.GetManager().GetString(I18NStringKey.StringRess_Reports_PoEReport_Notes, ReportUtilities.ReportCultureInfo).ToUpper(ReportUtilities.ReportCultureInfo);
     }
 }

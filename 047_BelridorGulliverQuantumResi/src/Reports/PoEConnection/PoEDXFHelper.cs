@@ -28,7 +28,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.Infrastructure.RemoteAccessServices;
 
 namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection
 {

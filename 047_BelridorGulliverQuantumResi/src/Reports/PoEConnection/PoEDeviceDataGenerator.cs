@@ -9,7 +9,6 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.DomainObjects;
 
 using System.Linq;
-using Belridor.Gulliver.FloorPlan.ViewModels;
 using Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEReportData;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 
@@ -58,7 +57,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection
 
 			deviceData.PanelId = poeSwitch.BelridorParent.Id;
 			deviceData.PanelFullPath = 
-				BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Id_3027_Location) + ": " + DOPathSplitter.GetFullPathWithoutRootArea(poeSwitch.BelridorParent);
+				BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Id_3027_Location) + ": " + DOPathSplitter.GetFullPathWithoutRootArea((ProjectDomainObjectBase)poeSwitch.BelridorParent);
 
             // An RxQPOE enclosure overrides the switch's own type.
             if (poeSwitch.ParentPanel.ModelInfo?.EnclosureInfo?.EnclosureType == EnclosureType.RxQPOE)
@@ -94,7 +93,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection
             {
                 case SwitchType.PoESwitch:
                     return PoEDeviceType.PoESwitch;
-                case SwitchType.InputPOESwitch:
+                case SwitchType.InputPoESwitch:
                     return PoEDeviceType.InputPOESwitch;
                 case SwitchType.LTE:
                     return PoEDeviceType.LTEModem;

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.FloorPlan.ViewModels;
 using Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEReportData;
 using Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEReportDataGenerator;
 

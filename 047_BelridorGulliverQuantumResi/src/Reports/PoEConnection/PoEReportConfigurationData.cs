@@ -35,7 +35,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection
 
 		public static LineConfiguration ConnectionLineConfiguration { get; private set; }
 		public static Thickness DeviceLabelMargin { get; private set;}
-		public static FontConfiguration PageFooterFontConfiguration { get; private set;}
+		public static Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration PageFooterFontConfiguration { get; private set;}
 		public static CrossPageConnectionConfiguration CrossPageConnectionConfiguration { get; private set; }
 
 		/// <summary>

@@ -10,7 +10,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 {
     public abstract class RiserAnnotationData
     {
-        public RiserAnnotationData(AnnotationType annotationType, string displayText, System.Nullable<System.Windows.Media.Color> color, string layerName, string resourceName, FontConfiguration fontConfiguration)
+        public RiserAnnotationData(AnnotationType annotationType, string displayText, System.Nullable<System.Windows.Media.Color> color, string layerName, string resourceName, Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration fontConfiguration)
         {
             AnnotationType = annotationType;
             DisplayText = displayText;
@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 
         public string ResourceName { get; protected set; }
 
-        public FontConfiguration FontConfiguration { get; protected set; }
+        public Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration FontConfiguration { get; protected set; }
 
 		/// <summary>
 		/// Unlike the other properties, only this base constructor can set it; subclasses cannot

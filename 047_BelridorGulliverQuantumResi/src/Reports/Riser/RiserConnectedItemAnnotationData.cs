@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
         /// <summary>
         /// Private, so GetAnnotationData is the only way to create instances.
         /// </summary>
-        private RiserConnectedItemAnnotationData(AnnotationType annotationType, string displayText, System.Nullable<System.Windows.Media.Color> color, string layerName, string resourceName, FontConfiguration fontConfiguration)
+        private RiserConnectedItemAnnotationData(AnnotationType annotationType, string displayText, System.Nullable<System.Windows.Media.Color> color, string layerName, string resourceName, Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration fontConfiguration)
             : base(annotationType, displayText, color, layerName, resourceName, fontConfiguration)
         {
 
@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
         /// <summary>
         /// Unlike the Link overload, this one accepts a null configuration.
         /// </summary>
-        public static RiserAnnotationData GetAnnotationData(ConnectionType connectionType, RiserPanelViewConfiguration configuration)
+        public static RiserAnnotationData GetAnnotationData(ConnectionType connectionType, RiserPanelViewConfiguration configuration = null)
         {
             Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration fontConfiguration = null;
             // Without a configuration, the border is black and there is no font. A configuration

@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 
             // Grouping by panel bounds the connection by this panel's own drawing. Any other
             // grouping uses the parent view's drawing as the grid.
-            RiserGroupBy groupBy = (RiserGroupBy)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceGroup.Reports.ToString(), RiserPreferenceType.RiserReportGroupBy.ToString());
+            RiserGroupBy groupBy = (RiserGroupBy)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceHelper.ReportsGroupName, RiserPreferenceType.RiserReportGroupBy.ToString());
             if (groupBy == RiserGroupBy.Panel)
             {
                 riserGridDrawingData = riserDrawingData;

@@ -12,6 +12,7 @@ using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.OneLineDrawLibrary;
+using Report = Belridor.Gulliver.OneLineDrawLibrary.Report;
 using Belridor.Gulliver.OneLineDrawLibrary.ControlIntentReport;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;
 using Belridor.Gulliver.OneLineDrawLibrary.RiserReport;

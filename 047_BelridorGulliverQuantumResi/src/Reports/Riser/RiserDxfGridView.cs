@@ -10,6 +10,7 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.OneLineDrawLibrary;
+using Report = Belridor.Gulliver.OneLineDrawLibrary.Report;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -53,7 +54,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 {
                     var startPoint = RiserTransformationGroup.Transform(drawingData.RowPoints[i]);
                     var lineStartPoints = new List<System.Windows.Point> { startPoint, new System.Windows.Point(startPoint.X + gridBounds.Width, startPoint.Y) };
-                    dxfDrawUtility.DrawLines(lineStartPoints.AsReadOnly(), dxfPageModel, Report.LineType.Continuous);
+                    dxfDrawUtility.DrawLines(lineStartPoints.AsReadOnly(), dxfPageModel, Report.LineType.Solid);
                 }
 
                 // The last column point draws no line. With 5 column points, 4 dashed lines run

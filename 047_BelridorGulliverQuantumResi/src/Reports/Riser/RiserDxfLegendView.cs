@@ -12,6 +12,7 @@ using System.Drawing;
 using Belridor.Gulliver.OneLineDrawLibrary.Interfaces;
 
 using Belridor.Gulliver.OneLineDrawLibrary;
+using Report = Belridor.Gulliver.OneLineDrawLibrary.Report;
 using Belridor.Gulliver.OneLineDrawLibrary.RiserReport;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.OneLineDrawLibrary.Renderer;
@@ -58,7 +59,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 
 
             // The frame is drawn last, around the full transformed legend bounds.
-            dxfDrawUtility.DrawRectangle(bounds, DxfPageModel, Report.LineType.Continuous, null);
+            dxfDrawUtility.DrawRectangle(bounds, DxfPageModel, Report.LineType.Solid, null);
         }
 
         private Belridor.Gulliver.OneLineDrawLibrary.Renderer.Bounds ComposeProjectInformationSection(Rect rectangleData, RiserLegendViewData riserLegendViewData)

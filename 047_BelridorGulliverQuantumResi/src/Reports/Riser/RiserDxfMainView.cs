@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 Point insertionPoint = transformedBounds.TopLeft;
                 // A direct cast, so an InvalidCastException is thrown if the main view's
                 // configuration is not a RiserGridViewConfiguration.
-                FontConfiguration pageFooterFont = ((RiserGridViewConfiguration)riserViewData.DrawingConfiguration).PageFooterFont;
+                Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration pageFooterFont = ((RiserGridViewConfiguration)riserViewData.DrawingConfiguration).PageFooterFont;
 
                 var font = new Font(pageFooterFont.FontFamily.Source, (float)pageFooterFont.FontSize);
                 // Passing NaN as the width gives the footer no wrapping width, unlike panel text,

@@ -13,7 +13,6 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.OneLineDrawLibrary;
 using Belridor.Gulliver.OneLineDrawLibrary.Report;
-using Belridor.Gulliver.QuantumResi.Resources;
 using Font = System.Drawing.Font;
 
 namespace Belridor.Gulliver.QuantumResi.Reports.Riser

@@ -409,7 +409,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
         /// the text block.
         /// </returns>
         private static TextBlock GetTextBlock(
-            string textToDisplay, FontConfiguration fontConfiguration,
+            string textToDisplay, Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration fontConfiguration,
             HorizontalAlignment horizontalAlignment = HorizontalAlignment.Center, VerticalAlignment verticalAlignment = VerticalAlignment.Center)
         {
             // The defaults centre the text; floor names override them to left and bottom.

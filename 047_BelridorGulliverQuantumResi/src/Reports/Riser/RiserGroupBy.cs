@@ -13,6 +13,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
         [I18NInformation(313)]
         Area = 1,
         [I18NInformation(30510)]
-        RoomType = 2
+        RoomType = 2,
+        // named by 047 (the report centre, quotes and cloud quote data), written here; numbers not in the first commit
+        Panel = 3
     }
 }

@@ -6,6 +6,10 @@
  * PopulateWareHouseAreaDevices overrides the base hook so that all warehouse areas are reported
  * under a single area.
  */
+using Belridor.Gulliver.FloorPlan.Configuration;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.CoreInfrastructure;
 namespace Belridor.Gulliver.QuantumResi.Reports.Riser;
 public class RiserGroupByAreaViewDataCreator : RiserReportDataCreatorBase
 {

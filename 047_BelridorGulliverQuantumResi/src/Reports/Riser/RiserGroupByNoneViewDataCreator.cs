@@ -5,6 +5,12 @@
  * wired devices are placed in that container regardless of area. AddOrUpdateDevice changes how
  * device quantities are counted for this report.
  */
+using Belridor.Gulliver.FloorPlan.Configuration;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.DomainObjects.Reports;
+using Belridor.Gulliver.CoreInfrastructure;
 namespace Belridor.Gulliver.QuantumResi.Reports.Riser;
 
 /// <summary>

@@ -52,6 +52,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
         }
 
         /// <summary>
+        /// A single group is laid out as a range of one.
+        /// </summary>
+        public void AddChild(IRiserView childView)
+        {
+            AddChildRange(new[] { childView });
+        }
+
+        /// <summary>
         /// Example: a group whose second child holds three panels puts its first child at row 1,
         /// column 0, with row span 3, and the three panels at rows 1, 2 and 3 in column 1; the next
         /// group then starts at row 4. Children that are not RiserPanelView are skipped.

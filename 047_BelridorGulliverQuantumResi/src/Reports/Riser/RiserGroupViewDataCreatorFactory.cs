@@ -2,6 +2,7 @@
  * Maps a grouping choice and a show-connection flag to a newly created riser data creator, inside
  * a singleton class whose constructor is private.
  */
+using Belridor.Gulliver.CoreInfrastructure;
 namespace Belridor.Gulliver.QuantumResi.Reports.Riser;
 public class RiserGroupViewDataCreatorFactory : Singleton<RiserGroupViewDataCreatorFactory>
 {

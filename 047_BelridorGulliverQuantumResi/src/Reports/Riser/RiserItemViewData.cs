@@ -427,6 +427,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             get { throw new NotSupportedException(); }
         }
 
+        /// <summary>
+        /// A riser drawing's connection is made for the report and is never a deleted domain object.
+        /// </summary>
+        public bool IsDeleted => false;
+
         public IEnumerable<ConnectionType> ConnectionTypes
         {
             get

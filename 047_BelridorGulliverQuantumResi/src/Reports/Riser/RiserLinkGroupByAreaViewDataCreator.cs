@@ -7,9 +7,10 @@
  * see only the leftovers. Three dictionaries remember the first panel drawn for each area, so that
  * leftovers join that panel instead of starting a new one.
  */
+using Configuration = Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.CoreInfrastructure;
-using Belridor.Gulliver.CoreInfrastructure.Extensions;
 using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using System.Collections.Generic;
 using System.Linq;

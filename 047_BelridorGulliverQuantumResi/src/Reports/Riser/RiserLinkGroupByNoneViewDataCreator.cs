@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 {
     public class RiserLinkGroupByNoneViewDataCreator : RiserReportDataCreatorBase
     {
-        public override IRiserViewData CreateGroupViewData(Area floor, Riser riser, IRiserViewData parentViewData)
+        public override IRiserViewData CreateGroupViewData(Area floor, DomainObjects.Riser riser, IRiserViewData parentViewData)
         {
             uint floorID = floor.Id;
             // A null riser gives riser ID 0.

@@ -221,16 +221,16 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                     // right; in the default direction In is on the right.
                     if (this.GetRiserFlowDirection() == FlowDirection.RightToLeft)
                     {
-                        viewDrawingData.ConnectionPoints.Add(new ConnectionPoint(Drawing.Shapes.EndPointType.Out,
+                        viewDrawingData.ConnectionPoints.Add(new ConnectionPoint(Belridor.Gulliver.FloorPlan.Drawing.Shapes.EndPointType.Out,
                             new Point(viewDrawingData.Bounds.Right + connectorWidth, viewDrawingData.Bounds.Bottom - itemWidth)));
-                        viewDrawingData.ConnectionPoints.Add(new ConnectionPoint(Drawing.Shapes.EndPointType.In,
+                        viewDrawingData.ConnectionPoints.Add(new ConnectionPoint(Belridor.Gulliver.FloorPlan.Drawing.Shapes.EndPointType.In,
                             new Point(viewDrawingData.Bounds.Left - connectorWidth, viewDrawingData.Bounds.Bottom - itemWidth)));
                     }
                     else
                     {
-                        viewDrawingData.ConnectionPoints.Add(new ConnectionPoint(Drawing.Shapes.EndPointType.In,
+                        viewDrawingData.ConnectionPoints.Add(new ConnectionPoint(Belridor.Gulliver.FloorPlan.Drawing.Shapes.EndPointType.In,
                             new Point(viewDrawingData.Bounds.Right + connectorWidth, viewDrawingData.Bounds.Bottom - itemWidth)));
-                        viewDrawingData.ConnectionPoints.Add(new ConnectionPoint(Drawing.Shapes.EndPointType.Out,
+                        viewDrawingData.ConnectionPoints.Add(new ConnectionPoint(Belridor.Gulliver.FloorPlan.Drawing.Shapes.EndPointType.Out,
                             new Point(viewDrawingData.Bounds.Left - connectorWidth, viewDrawingData.Bounds.Bottom - itemWidth)));
                     }
                 }

@@ -78,9 +78,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 		/// style when no configuration is given. The panel is returned but not attached, so the
 		/// caller must add it to parentContainerViewData.
 		/// </summary>
-		protected IRiserViewData GetDeviceContainer(IRiserViewData parentContainerViewData, string containerText, IEnumerable<ProjectDomainObjectBase> devices, FloorPlan.Configuration.IRiserViewConfiguration drawingConfiguration)
+		protected IRiserViewData GetDeviceContainer(IRiserViewData parentContainerViewData, string containerText, IEnumerable<ProjectDomainObjectBase> devices, Belridor.Gulliver.FloorPlan.Configuration.IRiserViewConfiguration drawingConfiguration = null)
 		{
-			FloorPlan.Configuration.IRiserViewConfiguration configuration = drawingConfiguration ?? floorPlanConfiguration.RiserDevicePanelConfiguration;
+			Belridor.Gulliver.FloorPlan.Configuration.IRiserViewConfiguration configuration = drawingConfiguration ?? floorPlanConfiguration.RiserDevicePanelConfiguration;
 			RiserViewData riserViewData = new RiserViewData(RiserViewType.PanelView, parentContainerViewData)
 			{
 				DrawingConfiguration = configuration,
@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 		/// data, drops nulls and adds the rest in SortOrder. contextLink is passed through to the
 		/// grouping step.
 		/// </summary>
-		protected void AddDevicesInContainerViewData(IRiserViewData deviceContainerViewData, IEnumerable<ProjectDomainObjectBase> devices, IEnumerable<ModelInfo> ancillaryDevicesModelInfo = null, Link contextLink = null)
+		protected void AddDevicesInContainerViewData(IRiserViewData deviceContainerViewData, IEnumerable<ProjectDomainObjectBase> devices = null, IEnumerable<ModelInfo> ancillaryDevicesModelInfo = null, Link contextLink = null)
 		{
 			IEnumerable<IRiserViewData> viewDataItems = from item in (from dxfDevice in GetDevicesGroupedByQuantity(devices, ancillaryDevicesModelInfo, contextLink)
 				select GetRiserDeviceViewData(dxfDevice, deviceContainerViewData, dxfDevice.Quantity)).Where((IRiserViewData viewData) => viewData != null)
@@ -325,8 +325,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 			IEnumerable<ProjectDomainObjectBase> ungroupedAncillaryDevices;
 			IEnumerable<ModelInfo> ancillaryModelInfos;
 			IEnumerable<ProjectDomainObjectBase> ungroupedDevices;
-			FloorPlan.Configuration.IRiserViewConfiguration devicePanelConfiguration;
-			FloorPlan.Configuration.IRiserViewConfiguration linkConnectablePanelConfiguration;
+			Belridor.Gulliver.FloorPlan.Configuration.IRiserViewConfiguration devicePanelConfiguration;
+			Belridor.Gulliver.FloorPlan.Configuration.IRiserViewConfiguration linkConnectablePanelConfiguration;
 			// A missing dictionary key means the area has nothing in that category, so an empty
 			// list is used instead of throwing.
 			if (parentArea != null)

@@ -251,8 +251,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             // Suggests "<project name> - <defaultFileName>" with the DXF extension. An empty
             // result means the user cancelled.
             string dxfFile = UtilityFunctions.GetFileNameFromFileService(dxfFilterString,
-                string.Format("{0} - {1}", Project.Fetch().Name, defaultFileName), saveType: true,
-                defaultExtension: ReportDocumentBase.dxfFileExtension);
+                string.Format("{0} - {1}", Project.Fetch().Name, defaultFileName), doCustomFileNameValidation: true,
+                defaultFileExtension: ReportDocumentBase.dxfFileExtension);
             if (!string.IsNullOrEmpty(dxfFile))
             {
                 // The export is skipped silently when the chosen folder does not exist.

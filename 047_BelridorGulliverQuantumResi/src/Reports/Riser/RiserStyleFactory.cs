@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                     case LinkType.MyRoomPrimeLink:
                     case LinkType.RinconPrimeLink:
                         return "Belridor - MyRoom Prime Link Wiring";
-                    case LinkType.RfLink:
+                    case LinkType.RFLink:
                         return "Belridor - Vive Link";
                 }
             }
@@ -109,7 +109,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 // All three RF link kinds share the RF style, though only RfLink has a layer name.
                 case LinkType.NetworkRf:
                 case LinkType.WirelessKeypadLink:
-                case LinkType.RfLink:
+                case LinkType.RFLink:
                     return Singleton<FloorPlanShapeConfigurationManager>.Instance.RfLinkConnectionConfiguration;
                 case LinkType.PseudoLink:
                     return Singleton<FloorPlanShapeConfigurationManager>.Instance.WiredInputConnectionConfiguration;

@@ -23,14 +23,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                                                       Color color,
                                                       string layerName,
                                                       string resourceName,
-                                                      FontConfiguration fontConfiguration
+                                                      Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration fontConfiguration
                                                       )
             : base(annotationType, displayText, color, layerName, resourceName, fontConfiguration)
         {
 
         }
 
-        public static RiserAnnotationData GetAnnotationData(RoomType roomType, int quantity, FontConfiguration fontConfiguration)
+        public static RiserAnnotationData GetAnnotationData(RoomType roomType, int quantity, Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration fontConfiguration)
         {
 
             // Black is used when the room type has no template color info, so a room type without
@@ -40,17 +40,17 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             if (roomType.TemplateColorInfo != null)
                 background = (Color)ColorConverter.ConvertFromString((roomType.TemplateColorInfo as TemplateColorInfo).BackgroundColor);
 
-            var quantityString = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance().GetString(StringsID.RiserQuantityText, quantity);
+            var quantityString = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.RiserQuantityText, quantity);
             // For the name "Suite A" and quantity 3, the typical format receives "SUITE A", and
             // the result reads "<typical text> (<quantity text>)".
-            var displayText = string.Format("{0} ({1})", VisualIdManager.GetManager().GetString(StringsID.R2RiserRoomTypeTypicalText, roomType.Name.ToUpperInvariant()), quantityString);
+            var displayText = string.Format("{0} ({1})", VisualIdManager.GetManager().GetString(I18NStringKey.R2RiserRoomTypeTypicalText, roomType.Name.ToUpperInvariant()), quantityString);
             return new RiserTypicalAreaAnnotationData(AnnotationType.Typical, displayText, background, string.Empty, roomType.Label, fontConfiguration);
         }
 
-        public static RiserAnnotationData GetAnnotationData(AreaTemplate areaTemplate, int quantity, FontConfiguration fontConfiguration)
+        public static RiserAnnotationData GetAnnotationData(AreaTemplate areaTemplate, int quantity, Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration fontConfiguration)
         {
-            var quantityString = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance().GetString(StringsID.RiserQuantityText, quantity);
-            var displayText = string.Format("{0} ({1})", VisualIdManager.GetManager().GetString(StringsID.R2RiserRoomTypeTypicalText, areaTemplate.Name.ToUpperInvariant()), quantityString);
+            var quantityString = Belridor.Gulliver.Infrastructure.I18N.BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.RiserQuantityText, quantity);
+            var displayText = string.Format("{0} ({1})", VisualIdManager.GetManager().GetString(I18NStringKey.R2RiserRoomTypeTypicalText, areaTemplate.Name.ToUpperInvariant()), quantityString);
             // Unlike the room type overload, this one has no Black default: the template's color
             // info is converted directly.
             return new RiserTypicalAreaAnnotationData(AnnotationType.Typical, displayText, (Color)ColorConverter.ConvertFromString((areaTemplate.TemplateColorInfo as TemplateColorInfo).BackgroundColor), string.Empty, areaTemplate.Label, fontConfiguration);

@@ -21,11 +21,10 @@ using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.OneLineDrawLibrary;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.ViewsFramework;
 
 namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 {
-    public class RiserUtility
+    public static class RiserUtility
     {
         /// <summary>
         /// Gets the topmost <see cref="RiserMainView" /> parent of the specified element.
@@ -42,7 +41,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
         /// <param name="pointToTranslate">The point to translate.</param>
         /// <param name="relativeTo">The relative object.</param>
         /// <returns></returns>
-        public static Point TranslatedPoint(UIElement item, Point pointToTranslate, UIElement relativeTo) => item.TranslatePoint(pointToTranslate, relativeTo);
+        public static Point TranslatedPoint(this UIElement item, Point pointToTranslate, UIElement relativeTo) => item.TranslatePoint(pointToTranslate, relativeTo);
 
         /// <summary>
         /// Walks up ParentViewData recursively and returns the first view data whose ViewType is
@@ -91,7 +90,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
         /// <param name="value">The original value.</param>
         /// <param name="scaleFactor">The scale factor.</param>
         /// <returns></returns>
-        public static double GetScaledValue(double value, double scaleFactor) => value * scaleFactor;
+        public static double GetScaledValue(this double value, double scaleFactor) => value * scaleFactor;
 
         /// <summary>
         /// Gets the scale factor.
@@ -174,7 +173,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
         /// <returns>
         ///   <c>true</c> if the specified sheet has any visible device; otherwise, <c>false</c>.
         /// </returns>
-        public static bool IsSheetHasAnyVisibleDevice(GraphicalSheet sheet)
+        public static bool IsSheetHasAnyVisibleDevice(this GraphicalSheet sheet)
         {
             // A sheet qualifies when any of its graphical areas has a showable device or, on the
             // sheet that area is defined on, any interface or driver. The warehouse area is

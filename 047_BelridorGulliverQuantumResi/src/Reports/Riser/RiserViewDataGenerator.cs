@@ -16,14 +16,11 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Reports;
 using Belridor.Gulliver.DomainObjects.OneLine;
-using Belridor.Gulliver.FloorPlan.Enclosures;
-using Belridor.Gulliver.InfoObjects.Geometry;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.OneLineDrawLibrary.RiserReport;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.FloorPlan.Configuration;
 using Belridor.Gulliver.DomainObjects.Preferences;
-using Belridor.Gulliver.DomainObjects.DeviceMap;
 
 namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 {
@@ -41,7 +38,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
         public bool IsPartOfReportPackage { get; set; }
     }
 
-    public class RiserViewDataGenerator
+    public class RiserViewDataGenerator : IRiserViewDataGenerator
     {
         /// <summary>
         /// Resolved once per generator; the main view and grid share its grid settings, while the
@@ -71,14 +68,14 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             return dataCollection;
         }
         
-        private IRiserViewData GetRiserGridViewData(IEnumerable<Area> floors, IList<Riser> risers)
+        private IRiserViewData GetRiserGridViewData(IEnumerable<Area> floors, IList<DomainObjects.Riser> risers)
         {
             var gridData = new RiserGridViewData { DrawingConfiguration = floorPlanConfiguration.RiserGridConfiguration };
             GetCellsViewData(gridData, floors, risers);
             return gridData;
         }
 
-        private void GetCellsViewData(RiserGridViewData gridData, IEnumerable<Area> floors, IList<Riser> risers)
+        private void GetCellsViewData(RiserGridViewData gridData, IEnumerable<Area> floors, IList<DomainObjects.Riser> risers)
         {
             bool hasSectionedColumns = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue("Reports", "ShowRiserSectionsRiserReport");
             // Keeps floors with at least one graphical sheet showing a visible device, then
@@ -143,7 +140,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             return false;
         }
 
-        private IRiserViewData GetCellViewData(Area floor, Riser riser, IRiserViewData parentViewData)
+        private IRiserViewData GetCellViewData(Area floor, DomainObjects.Riser riser, IRiserViewData parentViewData)
         {
             // Both preferences are read again for every cell.
             RiserGroupBy groupBy = (RiserGroupBy)Singleton<PreferenceManager>.Instance.GetPreferenceValue("Reports", "RiserReportGroupBy");
@@ -217,7 +214,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 
             if (NetworkInformationProvider.IsQuantumNetworkShownInReport())
             {
-                wiringNotesType |= WiringNotesTypes.LegendHWQSMultipleHWQS;
+                wiringNotesType |= WiringNotesTypes.QuantumNetwork;
             }
 
             // Exactly one of these two notes is added when any supported link type is a QS link,
@@ -226,17 +223,17 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             {
                 if (QuantumLicenseManager.Instance.DoesProjectContainAthenaProcessor)
                 {
-                    wiringNotesType |= WiringNotesTypes.LegendAthenaPA;
+                    wiringNotesType |= WiringNotesTypes.AthenaQS;
                 }
                 else
                 {
-                    wiringNotesType |= WiringNotesTypes.LegendHWQSLink;
+                    wiringNotesType |= WiringNotesTypes.QSLink;
                 }
             }
 
             if (RiserPlaceHolderLinkHelper.SupportedLinkTypes.Any(l => l.IsPowerPanelLink()))
             {
-                wiringNotesType |= WiringNotesTypes.LegendPowerPanelLink;
+                wiringNotesType |= WiringNotesTypes.PanelLink;
             }
 
             // The general note is added for either link kind, then each specific note is added for
@@ -245,20 +242,20 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             {
                 wiringNotesType |= WiringNotesTypes.LegendMyRoomPlusLink;
 
-                if (RiserPlaceHolderLinkHelper.SupportedLinkTypes.Any(l => l == LinkType.MyRoom_Prime))
+                if (RiserPlaceHolderLinkHelper.SupportedLinkTypes.Any(l => l == LinkType.MyRoomPrime))
                 {
-                    wiringNotesType |= WiringNotesTypes.LegendMyRoomPrime;
+                    wiringNotesType |= WiringNotesTypes.MyRoomPrime;
                 }
 
-                if (RiserPlaceHolderLinkHelper.SupportedLinkTypes.Any(l => l == LinkType.MyRoom_Plus))
+                if (RiserPlaceHolderLinkHelper.SupportedLinkTypes.Any(l => l == LinkType.MyRoomPlus))
                 {
-                    wiringNotesType |= WiringNotesTypes.LegendMyRoomPlus;
+                    wiringNotesType |= WiringNotesTypes.MyRoomPlus;
                 }
             }
 
             if (RiserPlaceHolderLinkHelper.SupportedLinkTypes.Any(l => l.IsEcoOrDaliLink()))
             {
-                wiringNotesType |= WiringNotesTypes.LegendDaliLink;
+                wiringNotesType |= WiringNotesTypes.EcosystemLoop;
             }
 
             if (RiserPlaceHolderLinkHelper.SupportedLinkTypes.Any(l => l == LinkType.Quantum_ZoneBox))
@@ -299,7 +296,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             // grid cells.
             if (RiserPlaceHolderLinkHelper.CreatePlaceHolderLinks)
             {
-                wiringNotesType |= WiringNotesTypes.Placeholder;
+                wiringNotesType |= WiringNotesTypes.PlaceHolderLinks;
             }
 
             return new RiserWiringNotesViewData(wiringNotesType, null) { DrawingConfiguration = floorPlanConfiguration.RiserNetwrokPanelConfiguration };

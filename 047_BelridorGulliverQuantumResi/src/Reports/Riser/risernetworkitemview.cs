@@ -15,7 +15,6 @@ using System.Windows.Data;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
-using Belridor.Gulliver.FloorPlan.Interfaces.Helpers;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.OneLineDrawLibrary;
 using Belridor.Gulliver.OneLineDrawLibrary.Factory;

@@ -19,6 +19,9 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 	[BelridorLogging]
 	public class MajorStepInfo
 	{
+	    private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+	    private class LogT { }
+
 		/// <summary>
 		/// Have to use Instance for a singleton because it is also switching between online and offline mode.
 		/// </summary>

@@ -19,40 +19,20 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
     using System.Threading.Tasks;
     using System.Timers;
     using System.Windows.Threading;
-    using Belridor.Gulliver.Activation.ViewModels;
     using Belridor.Gulliver.QuantumResi.Common;
-    using Belridor.Gulliver.CoreInfrastructure.AssetLocator;
-    using Belridor.Gulliver.CoreInfrastructure.AssetLocator.Business;
     using Belridor.Gulliver.CoreInfrastructure.Logging;
     using Belridor.Gulliver.DomainObjects.NetworkFormatter;
     using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
     using Belridor.Gulliver.Infrastructure.I18N;
-    using Belridor.Gulliver.Infrastructure.ProcessorErrors;
-    using Belridor.Gulliver.InfrastructureObjects;
-    using Belridor.Gulliver.Lumitouch2CloudApiIntegration;
     using Belridor.Gulliver.BelteVan;
-    using Belridor.Gulliver.BelteVan.MessageQueue;
-    using Belridor.Gulliver.BelridorCloudResources.Operations;
     using Belridor.Gulliver.ModelViews;
-    using Belridor.Gulliver.OSUpgrade.Orchestrator.DataType;
-    using Belridor.Gulliver.QuantumResi.CustomerRegistration;
-    using Belridor.Gulliver.QuantumResi.CustomerRegistration.Common;
     using Belridor.Gulliver.QuantumResi.MoveSystemCluster;
-    using Belridor.Gulliver.Quantum.MessageQueue;
-    using Belridor.Gulliver.QuantumDataTransferObject;
-    using Belridor.Gulliver.RemoteFileMgntServices.Public.Services;
-    using Belridor.Gulliver.RemoteFileMgntServices.Public.Services.CIController;
-    using Belridor.Gulliver.RemoteFileMgntServices.Public.Services.Dataset;
-    using Belridor.Gulliver.RetryQueueFramework;
     using Belridor.Gulliver.UIFramework.WpfCore;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
     using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-    using Belridor.Services.Core.ConnectHub.MessageExchange;
     using Belridor.Services.Core.LAPFramework;
     using Microsoft.Extensions.Logging;
-    using Microsoft.Practices.Composite.Wpf.Bootstrap;
     using Newtonsoft.Json;
-    using Belridor.Gulliver.ModelViews.VersionUpgrade;
 
     public partial class TransferDetailsViewModel : OSUpgradeBase
     {

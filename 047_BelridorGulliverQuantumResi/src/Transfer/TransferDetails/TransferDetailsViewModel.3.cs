@@ -20,14 +20,8 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using AblePayTransferPlugin;
-using LINQtoCSV;
-using Belridor.Agility.Discovery.Model;
 using Belridor.Gulliver.AthenaMigration;
-using Belridor.Gulliver.Auth.Model;
 using Belridor.Gulliver.CommonServices;
-using Belridor.Gulliver.CommonServices.DocumentSynchronization;
-using Belridor.Gulliver.CommonWpfControls.Charting;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
@@ -37,50 +31,22 @@ using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LeapSupport;
-using Belridor.Gulliver.Infrastructure.LeapSupport.LeapClientProcessorService;
-using Belridor.Gulliver.Infrastructure.LeapSupport.LeapClientServerService;
-using Belridor.Gulliver.Infrastructure.Lip;
-using Belridor.Gulliver.Infrastructure.Model;
-using Belridor.Gulliver.Infrastructure.ModelObjectFramework;
-using Belridor.Gulliver.Infrastructure.NotificationMessenger;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
-using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.LinkInformation;
-using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework.LinkInformation.KeypadMapDataObjects;
-using Belridor.Gulliver.Infrastructure.SingleSocketTransfers;
-using Belridor.Gulliver.InterProcessComm;
-using Belridor.Gulliver.Logging;
 using Belridor.Gulliver.TelsaTra;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.OnPremSupport;
-using Belridor.Gulliver.OnPremSupport.Utils;
 using Belridor.Gulliver.PrerequisiteInstallation;
-using Belridor.Gulliver.ProcessorTransfer;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.Transfer.TransferDetails.EnterLOOBWindow.ViewModels;
-using Belridor.Gulliver.QuantumResi.Transfer.TransferDetails.SelectVDFForTransfer;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.ExtensionMethods;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Belridor.Gulliver.UIFramework.WpfCore.Threading;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.PCDesigner.DatabaseAccessServices;
-using Belridor.PCDesigner.DatabaseAccessServices.AsyncMethodsForDatabaseTransfer;
 using Belridor.PCDesigner.OnPremSupport;
 using Belridor.Services.Core.LAPFramework.Common;
-using Belridor.Services.Core.LAPFramework.Common.Service;
-using Belridor.Services.Core.LAPFramework.Common.Service.ConfigurationService;
-using Belridor.Services.Core.LAPFramework.Common.SoftwareLicensing;
 using Microsoft.Extensions.Logging;
-using static Belridor.Gulliver.CommonServices.IRemoteTransfer;
-using static Belridor.Gulliver.QuantumResi.Common.ActivityMessageUtility;
-using static Belridor.Gulliver.QuantumResi.Common.PostTransferActionManager;
-using static Belridor.Gulliver.QuantumResi.Tranfer.TransferDetails.EnterLOOBWindow.Messages.EnterLOOBWindowMessages;
 using FileInfo = System.IO.FileInfo;
 using IServiceProvider = System.IServiceProvider;
 using Timer = System.Timers.Timer;
-using ILogger = Belridor.Gulliver.Infrastructure.Logging.ILogger;
 
 namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 {
@@ -207,11 +173,11 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             {
                 // Upgrading hands control to the wizard. The transfer can resume only through
                 // OnProcessorFirmwareUpgradeWizardClosed.
-                case DualStateDialogResult.PositiveDialog:
+                case DualStateDialogResult.Button1:
                     PerformOSUpgrade();
                     break;
 
-                case DualStateDialogResult.NegativeDialog:
+                case DualStateDialogResult.Button2:
                     CancelOSUpgrade();
                     break;
             }

@@ -28,9 +28,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
     using Belridor.Gulliver.ModelViews;
     using Belridor.Gulliver.QuantumResi.Activate;
     using Belridor.Gulliver.QuantumResi.Common;
-    using Belridor.Gulliver.QuantumResi.Transfer.ViewEvents;
     using Belridor.Gulliver.UIFramework.WpfCore;
-    using Belridor.Gulliver.UIFramework.WpfCore.Commands;
     using Belridor.Gulliver.UIFramework.WpfCore.Events;
     using Belridor.Gulliver.UIFramework.WpfCore.Services;
     using Belridor.Gulliver.UIFramework.WpfCore.Utils;
@@ -39,7 +37,6 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
     using System.Threading.Tasks;
     using System.Windows;
     using System.Windows.Threading;
-    using Belridor.Gulliver.ProcessorTransfer;
 
     #endregion
 
@@ -103,7 +100,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                 // The result picks one of three paths: Yes troubleshoots, Cancel cancels the
                 // transfer, and any other result continues without troubleshooting.
                 var result = TroubleShootProcessorHelper.ShouldStartTroubleshooting(processorInterConnectionResult);
-                if (result == DualStateDialogResult.Yes)
+                if (result == DualStateDialogResult.Button1)
                 {
                     isTroubleShootingStarted = true;
                     LogMajorActivity(languageManager.GetString(I18NStringKey.PerfomingTransferSecuritySettingsStep), 100, ActivityTaskStatus.Succeeded);
@@ -111,7 +108,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                     // first one, and its status drives the dialogs below.
                     troubleshootingResult = TroubleShootProcessorHelper.GetTroubleShootingStatus(this.TransferInputObject.ProcessorSystemsToTransferTo, cancellationTokenSource);
                 }
-                else if (result == DualStateDialogResult.Cancel)
+                else if (result == DualStateDialogResult.Close)
                 {
                     this.CancelTransfer();
                 }
@@ -155,7 +152,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 
                         // Any result other than Yes, including closing the dialog, cancels the
                         // transfer.
-                        if (dialogResult != DualStateDialogResult.Yes)
+                        if (dialogResult != DualStateDialogResult.Button1)
                         {
                             this.CancelTransfer();
                         }
@@ -176,7 +173,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                         CustomDialogIcons.Warning);
 
                         // Only OK lets the transfer go on; every other result cancels it.
-                        if (dialogResult != DualStateDialogResult.OK)
+                        if (dialogResult != DualStateDialogResult.Button1)
                         {
                             this.CancelTransfer();
                         }
@@ -194,7 +191,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                         languageManager.GetString(I18NStringKey.MessageBoxOKButtonContent),
                         CustomDialogIcons.Warning);
 
-                        if (dialogResult != DualStateDialogResult.OK)
+                        if (dialogResult != DualStateDialogResult.Button1)
                         {
                             this.CancelTransfer();
                         }
@@ -211,7 +208,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                            languageManager.GetString(I18NStringKey.MessageBoxCancelButtonContent),
                            CustomDialogIcons.Warning);
 
-                        if (dialogResult != DualStateDialogResult.Yes)
+                        if (dialogResult != DualStateDialogResult.Button1)
                         {
                             this.CancelTransfer();
                         }

@@ -10,9 +10,7 @@
  * retry the configuration settings or cancel.
  */
 using Autofac;
-using Belridor.Gulliver.AthenaMigration.MigrationUtilities;
 using Belridor.Gulliver.CommonServices.Helpers;
-using Belridor.Gulliver.CommonServices.LoadShedProgrammingUtilities;
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
@@ -20,46 +18,21 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 using Belridor.Gulliver.DomainObjects.NetworkFormatter;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.Infrastructure.CacheFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
-using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.CoastalSourceExtensions;
 using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.LoggingFramework;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.Platform;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.ModelViews.Utilities.BACnetNetwork;
-using Belridor.Gulliver.ModelViews.Utilities.Commands;
-using Belridor.Gulliver.ModelViews.ViewModels;
 using Belridor.Gulliver.PrerequisiteInstallation;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.QuantumResi.DatabaseAccessServices.Cleanup;
-using Belridor.Gulliver.QuantumResi.DatabaseAccessServices.CloudConnect;
-using Belridor.Gulliver.QuantumResi.DatabaseAccessServices.DataContracts;
-using Belridor.Gulliver.QuantumResi.DatabaseAccessServices.LEAP;
-using Belridor.Gulliver.QuantumResi.DatabaseAccessServices.ProjectTransfer;
-using Belridor.Gulliver.QuantumResi.Interfaces;
-using Belridor.Gulliver.QuantumResi.BelridorCloudIntegration;
-using Belridor.Gulliver.QuantumResi.Plugins;
 using Belridor.Gulliver.QuantumResi.ProjectUploadToCloud;
-using Belridor.Gulliver.QuantumResi.SQLiteCreator;
-using Belridor.Gulliver.UIFramework.Framework;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.Controllers;
-using Belridor.Gulliver.UIFramework.WpfCore.IntegrationInfrastructure;
-using Belridor.Gulliver.UIFramework.WpfCore.Navigation;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Belridor.Gulliver.UIFramework.WpfCore.ViewModels;
-using Belridor.Gulliver.UIFramework.WpfCore.Views.Dialogs.Dynamic;
-using Belridor.Gulliver.UIFramework.WpfCore.WpfUIContracts;
 using Belridor.ProcessorTransfer;
-using Microsoft.Practices.Composite.Logging;
-using Microsoft.Practices.Composite.Unity;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -73,18 +46,9 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
 using IsolationLevel = System.Data.IsolationLevel;
-using BelridorApp = Belridor.Gulliver.QuantumResi.LAP;
-using Resources = Belridor.Gulliver.InfoObjects.LocalizedResources;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
-using Belridor.Gulliver.UIFramework.WpfCore.Resources;
-using Belridor.Gulliver.QuantumResi.ZPG.Model;
-using Belridor.Gulliver.QuantumResi.GroupTransfer.ProcessorTransferExtentions;
-using Belridor.Gulliver.Infrastructure.Reporting.QuantumResi;
-using Belridor.Gulliver.DomainObjects.ConfigurationCorruption;
 using Belridor.Services.Core.LAPFramework;
-using static Belridor.Services.Core.LAPFramework.Constants;
 using Microsoft.Extensions.Logging;
-using LogManager = Belridor.Gulliver.Infrastructure.LoggingFramework.LogManager;
 
 namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 {
@@ -634,7 +598,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             var taskArray = tasks.ToArray();
             Task.WaitAll(taskArray);
 
-            return tasks.All(task => task.Result == ProcessorStatus.OK);
+            return tasks.All(task => task.Result == ProcessorStatus.Ok);
          });
       }
 

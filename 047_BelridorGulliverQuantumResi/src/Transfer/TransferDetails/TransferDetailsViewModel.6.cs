@@ -57,13 +57,13 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                 {
                     // The result is preset to No. If the dialog result is never assigned, the
                     // transfer therefore goes on.
-                    messageDialogResult = Belridor.Gulliver.UIFramework.WpfCore.Services.DualStateDialogResult.No;
+                    messageDialogResult = Belridor.Gulliver.UIFramework.WpfCore.Services.DualStateDialogResult.Button2;
                     this.RunOnUIThread(() =>
                     {
                         messageDialogResult = this.MessageDialogService.ShowDualStateMessageBox(warningMessage, Belridor.Gulliver.Infrastructure.I18N.VisualIdManager.GetManager().GetString(Belridor.Gulliver.Infrastructure.I18N.I18NStringKey.QuantumResi_Warning_Text_String, Belridor.Gulliver.Infrastructure.I18N.I18NManager.CurrentUICulture), Belridor.Gulliver.Infrastructure.I18N.VisualIdManager.GetManager().GetString(Belridor.Gulliver.Infrastructure.I18N.I18NStringKey.QuantumResi_Common_Continue_String, Belridor.Gulliver.Infrastructure.I18N.I18NManager.CurrentUICulture), Belridor.Gulliver.Infrastructure.I18N.VisualIdManager.GetManager().GetString(Belridor.Gulliver.Infrastructure.I18N.I18NStringKey.Quantum_Resi_TransferDetailsView_CancelButton_String, Belridor.Gulliver.Infrastructure.I18N.I18NManager.CurrentUICulture), Belridor.Gulliver.UIFramework.WpfCore.Services.CustomDialogIcons.Warning, true, null);
                     });
                     // Any dialog result other than No calls CancelTransfer.
-                    if (messageDialogResult != Belridor.Gulliver.UIFramework.WpfCore.Services.DualStateDialogResult.No)
+                    if (messageDialogResult != Belridor.Gulliver.UIFramework.WpfCore.Services.DualStateDialogResult.Button2)
                     {
                         this.CancelTransfer();
                     }

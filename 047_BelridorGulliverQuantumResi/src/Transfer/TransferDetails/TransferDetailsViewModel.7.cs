@@ -10,9 +10,7 @@ using System.Windows;
 //----------------------------------All Project Includes----------------------
 
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.SingletonsManagement;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.Infrastructure.AthenaMigrationService;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions;
 using Belridor.Gulliver.Infrastructure.Configuration;
@@ -26,6 +24,7 @@ using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using UploadStatus = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.DeviceUploadProgressEvent.UploadStatus;
 using FirmwareUpdateStatus = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType.DeviceUploadProgressEvent.FirmwareUpdateStatus;
+using EventType = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType;
 
 namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 {
@@ -36,11 +35,6 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
     {
         #region Delegates
 
-        /// <summary>
-        /// Signature used to wrap ShowRemoteTransferDialogueMessage for Dispatcher.Invoke, so a
-        /// call from a background thread can re-run the same method on the dispatcher thread.
-        /// </summary>
-        private delegate void NoParameterDelegate();
         #endregion Delegates
 
         #region Private Mothods

@@ -28,16 +28,12 @@ using System.Threading.Tasks;
 using System.Windows;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
-using Belridor.Gulliver.FeatureFlagServiceProvider.FeatureFlagServiceProvider;
-using Belridor.Gulliver.FeatureFlagServiceProvider.Configuration;
 using Belridor.Gulliver.PrerequisiteInstallation;
 using System.Threading.Channels;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using DaldeVo;
-using Belridor.Gulliver.QuantumResi.Common.Settings;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Services.Core.LAPFramework;
 

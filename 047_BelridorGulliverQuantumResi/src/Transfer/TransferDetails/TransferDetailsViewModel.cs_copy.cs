@@ -12,26 +12,16 @@
  */
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CoreInfrastructure.Serialization;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure;
-using Belridor.Gulliver.Infrastructure.BusinessRules;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Belridor.Gulliver.Infrastructure.VersionManagement;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.Setup;
-using Belridor.Gulliver.Telem;
 using Belridor.Gulliver.DomainObjects.NetworkFormatter;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Quote.Common;
-using Belridor.Gulliver.RuntimeDomainObjects;
-using Belridor.Gulliver.QuantumResi.Common.Telem;
-using Belridor.Gulliver.QuantumResi.Transfer.InformationCollector;
-using Belridor.Gulliver.QuantumResi.Transfer.Install;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
@@ -43,27 +33,15 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using Belridor.Gulliver.QuantumResi.Common.TransferDeviceUploadParameters;
-using Belridor.Gulliver.QuantumResi.EcosystemSoftwareViewer.ViewModels;
 using System.Windows.Threading;
-using Belridor.Gulliver.FeatureFlagServiceProvider.Library.Core;
-using DaldeVo;
 using Belridor.Gulliver.PrerequisiteInstallation;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.EventType;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework;
-using Belridor.Gulliver.QuantumResi.Common.OpenDatabase;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.QuantumResi.Transfer.TransferMigration;
-using Microsoft.Xaml.Behaviors.Core;
-using Belridor.Gulliver.QuantumResi.Transfer.AuditInformationCollector;
 using Belridor.Gulliver.AppAutoUpdater;
-using static DaldeVo.ProcessorResponseRecoveryHandler;
 using Belridor.Gulliver.CommonWpfControls;
-using Belridor.Gulliver.Analytics;
-using Belridor.Gulliver.FeatureManagement;
 using System.Text;
-using Belridor.Gulliver.QuantumResi.Transfer.Legacy;
 
 namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 {
@@ -396,8 +374,6 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
         {
             UpdateMajorProgressForComponents(totalComponentsExpected, totalComponentsExpected);
         }
-
-        private delegate void UpdateMajorProgressForComponentsHandler(uint totalComponents, uint componentsCompleted);
 
         /// <summary>
         /// May be called from the upload thread. If the dispatcher runs on a foreground thread

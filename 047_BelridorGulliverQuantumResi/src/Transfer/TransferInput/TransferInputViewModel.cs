@@ -754,7 +754,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
             clockTimer = new System.Timers.Timer(1000);
             clockTimer.Elapsed += new ElapsedEventHandler(clockTimer_Elapsed);
             processorPingWorkersTasks = new ThreadSafeObservableCollection<Task>();
-            CommunicationHelper.ResetCommunication();
+            ModelViews.CommunicationHelper.ResetCommunication();
             if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct())
             {
                 NetworkWriterLoggingMode = Project.GetNetworkWriterLoggingModeFromConfig();
@@ -978,7 +978,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
         {
             // Each lookup returns the first activated matching device or null; any non-null result
             // among the keypad and three lobby panel types turns the notice on.
-            var qsgKeypad = DoesThisControlStationDeviceTypeNeedUpgrade(ControlStationDeviceType.GrafikEyeQs);
+            var qsgKeypad = DoesThisControlStationDeviceTypeNeedUpgrade(ControlStationDeviceType.GrafikEyeQS);
 
             // Lobby Panel variants
             var qsgLobbyPanel = DoesThisControlStationDeviceTypeNeedUpgrade(ControlStationDeviceType.QsgLobbyPanel10B);
@@ -1470,7 +1470,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
                     activeProcessors = activeProcessors.Where(proc => proc.IsActivated).ToList();
                     if (activeProcessors.Any())
                     {
-                        CommunicationHelper.ResetCommunication();
+                        ModelViews.CommunicationHelper.ResetCommunication();
                         processorState = DomainModelView.PingWithResponseState(activeProcessors);
                     }
                 }
@@ -2361,7 +2361,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
                         string.Empty,
                         firstButtonStyle,
                         secondButtonStyle,
-                        CustomDialogIcons.Exclamation) == DualStateDialogResult.Action1)
+                        CustomDialogIcons.Exclamation) == DualStateDialogResult.Button1)
                 {
                     return false;
                 }

@@ -5,7 +5,6 @@
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.BaseClasses;
 
 namespace Belridor.Gulliver.QuantumResi.Transfer.TransferOutput
 {

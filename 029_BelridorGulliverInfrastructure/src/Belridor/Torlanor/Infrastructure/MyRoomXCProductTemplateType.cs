@@ -9,6 +9,10 @@ namespace Belridor.Gulliver.Infrastructure
     public enum MyRoomXCProductTemplateType
     {
         None,
-        [I18NInformation(36279)]Connected
+        [I18NInformation(36279)]Connected,
+        // members named by 047, written here; numbers not in the first commit
+        MyRoomXCPreset = 2,
+        MyRoomXCTemplate = 3,
+        PendantPlus = 4
     }
 }

@@ -26,6 +26,10 @@ namespace Belridor.Gulliver.Infrastructure
         public Exception exception;
         [DataMember]
         public string exceptionMessage;
+        // named by 047's project open (ShellViewModel's CheckAndProceed): the product type stored in the opened file,
+        // and whether the open goes on; not serialized
+        public Belridor.Gulliver.Infrastructure.Configuration.ProductType FileType;
+        public bool Proceed;
         // 030's TemplatedSystemUIService takes the result apart as (status, error message)
         public void Deconstruct(out ProjectConversionStatus status, out string errorMessage)
         {
@@ -46,6 +50,10 @@ namespace Belridor.Gulliver.Infrastructure
         ErrorOpeningNewVersionProjectFile = 5,
         Success = 6,
         ConversionFailed = 7,
-        UpgradeGULLIVERNeeded = 8
+        UpgradeGULLIVERNeeded = 8,
+        // members named by 047, written here; numbers not in the first commit
+        DatabaseVersionNewerThanApplication = 9,
+        Error = 10,
+        OpenCanceled = 11
     }
 }

@@ -8,6 +8,9 @@ namespace Belridor.Gulliver.Infrastructure
         RecoveryNotNeeded,
         RecoveryNeeded,
         NotRecoverable,
-        Unknown
+        Unknown,
+        // members named by 047, written here; numbers not in the first commit
+        AvailableForRecovery = 4,
+        CannotBeRecovered = 5
     }
 }

@@ -29,6 +29,9 @@ namespace Belridor.Gulliver.Infrastructure
         [EnumMember]
         Service = 8,
         [EnumMember]
-        Adjustment = 9
+        Adjustment = 9,
+        // members named by 047, written here; numbers not in the first commit
+        AssemblyTitle = 10,
+        LineItem = 11
     }
 }

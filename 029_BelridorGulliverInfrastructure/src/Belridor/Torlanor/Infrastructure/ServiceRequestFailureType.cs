@@ -7,6 +7,10 @@ namespace Belridor.Gulliver.Infrastructure
     {
         HttpRequestException,
         SocketException,
-        ErrorResponse
+        ErrorResponse,
+        // members named by 047, written here; numbers not in the first commit
+        Unauthorized = 3,
+        // named by 047's export to My Projects (ExportToMyProjectViewModel): the service is offline
+        ProviderNotFound = 4
     }
 }

@@ -10,6 +10,10 @@ namespace Belridor.Gulliver.Infrastructure
         Success,
         Failure,
         Warning,
-        InvalidUser
+        InvalidUser,
+        // named by 047 (the quotes and the cloud quote data), written here; numbers not in the first commit
+        PartialSuccess = 5,
+        // members named by 047, written here; numbers not in the first commit
+        Error = 6
     }
 }

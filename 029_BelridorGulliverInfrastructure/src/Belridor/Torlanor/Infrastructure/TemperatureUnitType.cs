@@ -16,6 +16,8 @@ namespace Belridor.Gulliver.Infrastructure
         HalfCelsius,
         // members named by 007, written here; numbers not in the first commit
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        Metric = 6
+        Metric = 6,
+        // members named by 047, written here; numbers not in the first commit
+        C = 7
     }
 }

@@ -25,5 +25,7 @@ namespace Belridor.Gulliver.Infrastructure
         HW_ADDR = 11,
         IPV4 = 12,
         ProcessorName = 14,
+        // members named by 047, written here; numbers not in the first commit
+        MacAddress = 15
     }
 }

@@ -35,8 +35,8 @@ public class NotifiableDependencyObjectBase : DependencyObject, INotifyPropertyC
     /// <summary>
     /// Raise a property changed event.
     /// </summary>
-    /// <param name="propertyName">Name of the changed property.</param>
-    public virtual void OnPropertyChanged(string? propertyName)
+    /// <param name="propertyName">Name of the changed property (by default the calling member, as 047's setters call it).</param>
+    public virtual void OnPropertyChanged([CallerMemberName] string? propertyName = null)
     { 
         // Handlers run synchronously on the calling thread and nothing here marshals to the UI
         // thread; callers on other threads reach the UI thread through

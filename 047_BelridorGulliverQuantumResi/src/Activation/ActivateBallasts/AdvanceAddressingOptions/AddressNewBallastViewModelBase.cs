@@ -13,7 +13,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Belridor.Gulliver.Infrastructure.LoggingFramework;
 using System.Data;
 using System.Windows.Input;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -26,12 +25,12 @@ using Belridor.Gulliver.ModelViews;
 using System.Threading.Tasks;
 using Belridor.Gulliver.CommonWpfControls;
 using Microsoft.Win32;
-using Belridor.Gulliver.DomainObjects.DatabaseAccessWrappers;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions;
 using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using static Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DevOrLinkInitializeCommand;
 using static Belridor.Gulliver.DomainObjects.EnclosureDevice;
 using Belridor.Gulliver.QuantumResi.Activate;
+using CommandType = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
 
 namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddressingOptions
 {

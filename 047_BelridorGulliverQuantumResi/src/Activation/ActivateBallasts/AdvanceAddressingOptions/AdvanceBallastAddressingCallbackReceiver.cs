@@ -9,8 +9,6 @@
  * ballasts from the communicator's bitmap.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.DomainObjects.Device;
-using Belridor.Gulliver.DomainObjects.DeviceRealisticGraphic;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -18,7 +16,6 @@ using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.Infrastructure.LoggingFramework;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,8 +26,7 @@ using System.Windows.Controls;
 using static Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common.AdvanceBallastInfo;
 using static Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DevOrLinkInitializeCommand;
 using Belridor.Gulliver.QuantumResi.Activate;
-using Belridor.PCDesigner.DatabaseAccessServices.Entities;
-using Belridor.Gulliver.QuantumResi.QuantumResiDiagnostics;
+using CommandType = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
 
 namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddressingOptions
 {
@@ -291,7 +287,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
             {
                 errorMessage = Environment.NewLine + languageManager.GetString(I18NStringKey.EnterActivationModeFailed, processorBeingQueried.DeviceName);
             }
-            else if (CommandType.DeviceOrLinkCommandStatusCommand.Status.SUCCESS == (CommandType.DeviceOrLinkCommandStatusCommand.Status)System.Convert.ToUInt32(commandStatus[daliLoopBeingQueried.LinkNode].GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.CommandStatus)))
+            else if (CommandType.DeviceOrLinkCommandStatusCommand.Status.Success == (CommandType.DeviceOrLinkCommandStatusCommand.Status)System.Convert.ToUInt32(commandStatus[daliLoopBeingQueried.LinkNode].GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.CommandStatus)))
             {
                 // Marks the mode as entered and arms a 300 s timer for the initialize reply before
                 // sending the request.
@@ -303,7 +299,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
                     BallastAddressingCommunicationsManager.Instance.GetBallastAddressingCommunicator(daliLoopBeingQueried.LinkNode).RequestInitializeAddressingModeCommand(InitializeState.COM_ADDR_CLASS_1);
                 });
             }
-            else if (CommandType.DeviceOrLinkCommandStatusCommand.Status.FAIL == (CommandType.DeviceOrLinkCommandStatusCommand.Status)System.Convert.ToUInt32(commandStatus[daliLoopBeingQueried.LinkNode].GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.CommandStatus))
+            else if (CommandType.DeviceOrLinkCommandStatusCommand.Status.Fail == (CommandType.DeviceOrLinkCommandStatusCommand.Status)System.Convert.ToUInt32(commandStatus[daliLoopBeingQueried.LinkNode].GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.CommandStatus))
                 || CommandType.DeviceOrLinkCommandStatusCommand.Status.INVALID_REQUEST == (CommandType.DeviceOrLinkCommandStatusCommand.Status)System.Convert.ToUInt32(commandStatus[daliLoopBeingQueried.LinkNode].GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.CommandStatus)))
             {
                 string errMessageDetail = System.Convert.ToString(commandStatus[daliLoopBeingQueried.LinkNode].GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ErrorMessage));
@@ -358,7 +354,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
             string errMessageDetail = System.Convert.ToString(commandStatus[daliLoopBeingQueried.LinkNode].GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.ErrorMessage));
             switch (status)
             {
-                case CommandType.DeviceOrLinkCommandStatusCommand.Status.FAIL:
+                case CommandType.DeviceOrLinkCommandStatusCommand.Status.Fail:
                 case CommandType.DeviceOrLinkCommandStatusCommand.Status.INVALID_REQUEST:
                     errorMessage = languageManager.GetString(I18NStringKey.RequestedOperationFailed) + Environment.NewLine + Environment.NewLine + errMessageDetail;
                     break;

@@ -17,7 +17,6 @@ using System.Windows;
 using System.Windows.Input;
 using Autofac;
 using Microsoft.Extensions.Logging;
-using Belridor.Gulliver.Activation.ActivateDevices.DALIDiagnostics;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -25,9 +24,7 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common;
 using Belridor.Gulliver.QuantumResi.Activate;
 using Belridor.Gulliver.QuantumResi.Main;
-using Belridor.Gulliver.QuantumResi.ModelServices;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.UIFramework.WpfCore.DialogManagement;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
@@ -41,6 +38,9 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
     [BelridorLogging]
     public class AdvanceBallastAddressingDetailViewModel : AdvanceBallastAddressingCallbackReceiver
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         #region Fields
         private BallastInformationFetchStatus ballastInformationFetchStatus;
         /// <summary>

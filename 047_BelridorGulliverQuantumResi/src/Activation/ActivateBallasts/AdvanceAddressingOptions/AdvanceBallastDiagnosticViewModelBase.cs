@@ -19,7 +19,6 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Activate;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common;
 using Belridor.Gulliver.QuantumResi.Common;
-using Belridor.Gulliver.Quote.Common.Command;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System;
@@ -37,8 +36,7 @@ using ParameterType = Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramew
 using static Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DevOrLinkInitializeCommand;
 using static Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceOrLinkCommandStatusCommand;
 using static Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DuplicateBallastAddressResponseCommand;
-using static Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common.BallastConstants;
-using static Belridor.Gulliver.QuantumResi.Common.QuantumResiConstants;
+using CommandType = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
 
 namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddressingOptions
 {

@@ -8,7 +8,6 @@
  * finalized or an error is shown.
  */
 using Belridor.Gulliver.Infrastructure.I18N;
-using Belridor.Gulliver.Infrastructure.InfrastructureCore.DataManager;
 using Belridor.Gulliver.QuantumResi.Activate;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;

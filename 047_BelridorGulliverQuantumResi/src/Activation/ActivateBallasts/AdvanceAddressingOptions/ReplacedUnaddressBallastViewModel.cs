@@ -11,16 +11,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Belridor.Gulliver.Quantum.ProgrammingModel;
-using Belridor.Gulliver.Quantum.ProgrammingModel.ModelViews;
-using Belridor.Gulliver.Quantum.ProgrammingModel.ModelViews.BallastModelEditor.UnaddressedBallasts;
-using Belridor.Gulliver.Quantum.Prompts;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Behaviours;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Belridor.Gulliver.QuantumResi.Activate;
 using AddressingActivationState = Belridor.Gulliver.QuantumResi.Activate.ActivationState;
 

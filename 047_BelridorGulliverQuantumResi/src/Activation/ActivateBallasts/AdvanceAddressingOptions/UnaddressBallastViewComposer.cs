@@ -2,7 +2,6 @@
  * Builds the un-addressing screen. The constructor passes an UnaddressBallastViewModel to the
  * ViewComposer base, and CreateView gets an UnaddressBallastView from the ServiceLocator.
  */
-using Belridor.Gulliver.Quantum.ProgrammingModel;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddressingOptions

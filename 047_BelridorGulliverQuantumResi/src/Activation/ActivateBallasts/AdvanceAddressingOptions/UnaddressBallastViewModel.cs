@@ -4,7 +4,6 @@
  * fetching, and un-addressing. When un-addressing completes it finalizes addressing straight away.
  * It counts as active only while the selected addressing mode is UnAddressBallast.
  */
-using Belridor.Gulliver.Quantum.ProgrammingModel;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure.I18N;

@@ -106,7 +106,11 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common
         HighEndTrim = 254,        
 
         [I18NInformation(13154)]
-        Custom = 0xFFFF
+        Custom = 0xFFFF,
+        // members named by 047, written here; numbers not in the first commit (the ushort is full above
+        // Custom, so unused values below it that are no DALI level, as Custom is not)
+        MaximumLevel = 0xFFFD,
+        MinimumLevel = 0xFFFE,
     }
 
     /// <summary>

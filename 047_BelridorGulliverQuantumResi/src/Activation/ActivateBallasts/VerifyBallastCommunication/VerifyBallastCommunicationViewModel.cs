@@ -15,7 +15,6 @@ using System.Linq;
 using System.Timers;
 using System.Windows;
 using System.Windows.Input;
-using Belridor.Gulliver.Infrastructure.ExceptionHandling;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddressingOptions;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common;

@@ -11,7 +11,6 @@ using System.Windows;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.ModelViews;
-using Belridor.Gulliver.InfoObjects.Location;
 
 namespace Belridor.Gulliver.QuantumResi.Design.Devices.EquipmentLocations
 {
@@ -27,9 +26,9 @@ namespace Belridor.Gulliver.QuantumResi.Design.Devices.EquipmentLocations
                 // they assume the device sits in an enclosure. The device-class tests run first
                 // and skip those casts when one of them matches.
                 if (deviceModelViewCollection[0].DeviceClassType.IsLowCostModule() ||
-                    deviceModelViewCollection[0].DeviceClassType == DeviceClassType.RPS ||
-                    deviceModelViewCollection[0].DeviceClassType == DeviceClassType.FixtureSensor ||
-                    deviceModelViewCollection[0].DeviceClassType == DeviceClassType.AuxPortDevice ||
+                    deviceModelViewCollection[0].DeviceClassType == DeviceClass.RPS ||
+                    deviceModelViewCollection[0].DeviceClassType == DeviceClass.FixtureSensor ||
+                    deviceModelViewCollection[0].DeviceClassType == DeviceClass.AuxPortDevice ||
                     ((EnclosureModelView)deviceModelViewCollection[0].ParentModelView).EnclosureType == InfoObjects.ModelInfo.EnclosureType.ProjectorScreenMCAMGroup ||
                     ((EnclosureModelView)deviceModelViewCollection[0].ParentModelView).EnclosureType == InfoObjects.ModelInfo.EnclosureType.ELVLtbullDriver
                     )

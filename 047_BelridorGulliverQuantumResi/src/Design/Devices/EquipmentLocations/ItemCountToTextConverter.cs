@@ -6,7 +6,6 @@
  */
 using Belridor.Gulliver.CommonWpfControls;
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.Location;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.QuantumResi.Design.Devices.EquipmentLocations;
 using System;

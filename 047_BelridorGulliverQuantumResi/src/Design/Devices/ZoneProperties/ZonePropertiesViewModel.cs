@@ -6,8 +6,6 @@
  * Dispose clears it as well.
  */
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
-using Belridor.Gulliver.InfoObjects.General;
-using Belridor.Gulliver.InfoObjects.Location;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;

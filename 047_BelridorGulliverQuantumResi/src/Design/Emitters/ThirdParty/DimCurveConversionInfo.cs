@@ -9,7 +9,6 @@
 using System;
 using System.Threading.Tasks;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
-using Belridor.Gulliver.RealisticControls.Control.Core.ViewModel.ModelView;
 
 namespace Belridor.Gulliver.QuantumResi.Design.Emitters.ThirdParty
 {

@@ -128,8 +128,8 @@ namespace Belridor.Gulliver.QuantumResi.Design.EquipmentLocations.Converters
         {
             if (!GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
             {
-                return enclosureAssignment.LinkModelView.FilteredDeviceOnLink.Any(d => d.DeviceClassType == DeviceClassType.MotorisedCurtain ||
-                       d.DeviceClassType == DeviceClassType.MotorisedRollerShadeESE);
+                return enclosureAssignment.LinkModelView.FilteredDeviceOnLink.Any(d => d.DeviceClassType == DeviceClass.MotorisedCurtain ||
+                       d.DeviceClassType == DeviceClass.MotorisedRollerShadeESE);
             }
             return true;
         }

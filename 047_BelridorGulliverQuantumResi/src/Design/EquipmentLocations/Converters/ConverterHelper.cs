@@ -7,7 +7,6 @@
  * Collapsed. A column not named in a case falls to false in the enclosure table but stays visible
  * in the device table.
  */
-using Belridor.Gulliver.InfoObjects.Location;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.QuantumResi.Design.Devices.EquipmentLocations;
 using System.Windows;

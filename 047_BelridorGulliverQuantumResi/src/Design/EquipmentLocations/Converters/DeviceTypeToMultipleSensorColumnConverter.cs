@@ -4,7 +4,6 @@
  * classes.
  */
 using Belridor.Gulliver.DomainObjects;
-using Belridor.Gulliver.InfoObjects.Location;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Design.Devices.EquipmentLocations;
 using System;
@@ -29,8 +28,8 @@ namespace Belridor.Gulliver.QuantumResi.Design.EquipmentLocations.Converters
                 {
                     isMultipleSensor = true;
                 }
-                else if (enclosureDevice.DeviceClassType == DeviceClassType.OmnidirectionalHybridSensor ||
-                        enclosureDevice.DeviceClassType == DeviceClassType.MultidirectionalHybridSensor)
+                else if (enclosureDevice.DeviceClassType == DeviceClass.OmnidirectionalHybridSensor ||
+                        enclosureDevice.DeviceClassType == DeviceClass.MultidirectionalHybridSensor)
                 {
                     isMultipleSensor = true;
                 }

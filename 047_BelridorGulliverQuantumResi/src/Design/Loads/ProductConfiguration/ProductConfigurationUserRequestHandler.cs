@@ -15,7 +15,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
-using Belridor.Gulliver.CommonWpfControls.ViewModels;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.TelsaTra.Dto.PolarisProductTranslator;
 using Belridor.Gulliver.ModelViews;

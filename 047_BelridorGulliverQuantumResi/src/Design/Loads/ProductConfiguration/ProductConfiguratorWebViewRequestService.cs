@@ -297,33 +297,33 @@ public class ProductConfiguratorWebViewRequestService : IWebViewRequestService
     private static readonly List<ModelOption> PossibleModelOptions = new List<ModelOption>
     {
         new ModelOption(
-            modelNumber: "OT--T1LC-D",
-            description: "Orluna Luminaire",
-            locationAvailability: LocationAvailability.International),
+            ModelNumber: "OT--T1LC-D",
+            Description: "Orluna Luminaire",
+            LocationAvailability: LocationAvailability.International),
         new ModelOption(
-            modelNumber: "OT--T1LC-ST",
-            description: "Orluna Surface & Track",
-            locationAvailability: LocationAvailability.International),
+            ModelNumber: "OT--T1LC-ST",
+            Description: "Orluna Surface & Track",
+            LocationAvailability: LocationAvailability.International),
         new ModelOption(
-            modelNumber: "OT--T1LC-L",
-            description: "Orluna Linear",
-            locationAvailability: LocationAvailability.International),
+            ModelNumber: "OT--T1LC-L",
+            Description: "Orluna Linear",
+            LocationAvailability: LocationAvailability.International),
         new ModelOption(
-            modelNumber: "CM-DE[12]OTT1",
-            description: "Orluna Downlights",
-            locationAvailability: LocationAvailability.Domestic),
+            ModelNumber: "CM-DE[12]OTT1",
+            Description: "Orluna Downlights",
+            LocationAvailability: LocationAvailability.Domestic),
         new ModelOption(
-            modelNumber: "CM-CE[12]OTT1",
-            description: "Orluna Cylinder",
-            locationAvailability: LocationAvailability.Domestic),
+            ModelNumber: "CM-CE[12]OTT1",
+            Description: "Orluna Cylinder",
+            LocationAvailability: LocationAvailability.Domestic),
         new ModelOption(
-            modelNumber: "UN-PE1OTT1",
-            description: "Orluna Pathlights",
-            locationAvailability: LocationAvailability.Domestic),
+            ModelNumber: "UN-PE1OTT1",
+            Description: "Orluna Pathlights",
+            LocationAvailability: LocationAvailability.Domestic),
         new ModelOption(
-            modelNumber: "UN-DE[12][AFW]",
-            description: "Orluna Downlight Trim",
-            locationAvailability: LocationAvailability.Domestic)
+            ModelNumber: "UN-DE[12][AFW]",
+            Description: "Orluna Downlight Trim",
+            LocationAvailability: LocationAvailability.Domestic)
     };
 
     /// <summary>

@@ -25,8 +25,6 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Co
 	using global::Belridor.Gulliver.UIFramework.WpfCore;
 	using global::Belridor.Gulliver.UIFramework.WpfCore.Events;
 	using global::Belridor.Gulliver.CommonWpfControls;
-	using global::Belridor.Gulliver.CoreInfrastructure.FileStorage;
-	using global::Belridor.Gulliver.CoreInfrastructure.Security;
 	using global::Belridor.Gulliver.CoreInfrastructure.Logging;
 	using global::Belridor.Gulliver.UIFramework.WpfCore.Utils;
 	using global::Belridor.Gulliver.CoreInfrastructure.Configuration;

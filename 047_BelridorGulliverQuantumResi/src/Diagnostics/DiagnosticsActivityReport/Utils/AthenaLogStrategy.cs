@@ -18,11 +18,15 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Logs;
 using Belridor.Gulliver.DomainObjects.Reports;
 
+using Microsoft.Extensions.Logging;
 namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Utils
 {
     [BelridorLogging]
     class AthenaLogStrategy : ILogStrategy
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Each instance gets a fresh random folder under the temp path; ParseFiles creates it and
         /// only CleanDecompressedFileDirectory removes it.

@@ -5,20 +5,19 @@
  * dialog services. Next it initialises the QR code, floor plan, engraving and BOM quote
  * singletons, and it sets the application context last.
  */
+using Belridor.Gulliver.ExternalLibraries;
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.QuantumResi.Common.DesignerAsBackgroundService;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
-using Belridor.Gulliver.UIFramework.WpfCore.ExternalUI.ViewBases;
-using Belridor.Gulliver.UIFramework.WpfCore.ExternalUI.WindowContainers;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Belridor.Gulliver.Infrastructure.Container;
 using Belridor.Gulliver.FloorPlan.Import;
 using Belridor.Gulliver.ExternalLibraries;
 using CommunityToolkit.Mvvm.Messaging;
 using Belridor.Gulliver.UIFramework.WpfCore;
-using Belridor.Gulliver.DomainObjects.ApplicationLoggingFramework;
 using Belridor.Gulliver.Engraving;
 using Belridor.Gulliver.DomainObjects.UnifiedBOMQuoteLogic.Container;
 

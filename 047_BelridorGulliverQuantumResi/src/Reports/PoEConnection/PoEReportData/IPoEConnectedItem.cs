@@ -6,7 +6,6 @@
 using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.InfoObjects;
-using Belridor.Gulliver.Infrastructure.Logging;
 using Belridor.Gulliver.PlaceFirst;
 
 namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEReportData

@@ -9,6 +9,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEReportData
         BuildingNetwork,
         ProcInSidePanel,
         PowerDrawingDevice,
-        PoEPort
+        PoEPort,
+        // named by 047 (the report centre, quotes and cloud quote data), written here; numbers not in the first commit
+        SP = 5,
+        SPPoECablePass = 6
     }
 }

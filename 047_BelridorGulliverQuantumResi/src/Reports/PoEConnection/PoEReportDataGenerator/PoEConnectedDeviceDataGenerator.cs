@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEReportDataGener
             {
                 item.DeviceType = PoEDeviceType.ScarletMacawTouchScreenKeypad;
             }
-            else if (device.ModelInfo.EnclosureInfo != null && device.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.LteModem)
+            else if (device.ModelInfo.EnclosureInfo != null && device.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.LTEModem)
             {
                 item.DeviceType = PoEDeviceType.LTEModem;
             }

@@ -6,6 +6,7 @@
  * point where a wire enters the device. Both callbacks read live layout, so they depend on the
  * view already sitting inside a page and having been laid out.
  */
+using Belridor.Gulliver.QuantumResi.Reports.Riser;
 using System.Windows;
 using System.Windows.Controls;
 

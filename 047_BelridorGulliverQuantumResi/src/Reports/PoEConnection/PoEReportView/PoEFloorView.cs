@@ -2,6 +2,7 @@
  * Shows a floor name as a wrapping text label and registers a callback that gives its export
  * rectangle and anchor point.
  */
+using Belridor.Gulliver.QuantumResi.Reports.Riser;
 using System.Windows;
 using System.Windows.Controls;
 

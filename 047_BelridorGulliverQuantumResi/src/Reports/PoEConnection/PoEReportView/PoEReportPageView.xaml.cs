@@ -26,7 +26,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEReportView
         {
             DataContext = poePageData;
             InitializeComponent();
-            FontConfiguration config = PoEReportConfigurationData.PageFooterFontConfiguration;
+            Belridor.Gulliver.FloorPlan.Configuration.FontConfiguration config = PoEReportConfigurationData.PageFooterFontConfiguration;
             // The footer shows the text from ReportUtility, styled with the page footer font
             // configuration.
             FooterTextBlock.Text = ReportUtility.GetVersionText();

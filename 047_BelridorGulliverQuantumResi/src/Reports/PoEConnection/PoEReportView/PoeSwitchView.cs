@@ -6,6 +6,7 @@
  * group, so all points and wires share that grid's coordinates. The out-point provider also
  * returns a routing margin and, for wires leaving the group, the group's layout slot.
  */
+using Belridor.Gulliver.QuantumResi.Reports.Riser;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;

@@ -47,6 +47,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         Model,
         ControlType,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        ByFamily = 11
+        ByFamily = 11,
+        // named by 047 (the bill of materials and the CPQ quote), written here; numbers not in the first commit
+        SpecificationType = 12,
+        ByVendorPartNumber = 13
     }
 }

@@ -26,5 +26,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         ScheduleByDay = 6,
         ScheduleByDate = 7,
         Normal = 8,
+        // members named by 047, written here; numbers not in the first commit
+        OverrideEventsType = 9,
+        WeeklyDayType = 10
     }
 }

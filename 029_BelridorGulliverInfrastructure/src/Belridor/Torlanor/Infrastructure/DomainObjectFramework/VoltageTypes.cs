@@ -218,6 +218,22 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 		Voltage220 = 1073741887,
 		Voltage230 = 1073741888,
 		Voltage240 = 1073741889,
-		Voltage347 = 1073741890
+		Voltage347 = 1073741890,
+		// named by 047's design and programming screens, written here; numbers not in the first commit
+		Any = 1073741891,
+		Invalid = 1073741892,
+		NA = 1073741893,
+		Not_Applicable = 1073741894,
+		Not_Specified = 1073741895,
+		Phase_Cut_Forward = 1073741896,
+		Phase_Cut_Reverse = 1073741897,
+		VAC_277 = 1073741898,
+		VAC_415 = 1073741899,
+		VoltageMulti = 1073741900,
+		Voltage_0_10V_DualChannelSeriesConnected = 1073741901,
+		Voltage_0_10V_SingleChannel = 1073741902,
+		Volts265_277 = 1073741903,
+		Volts347 = 1073741904,
+		VoltsDefaultElectronicLowVoltage = 1073741905
 	}
 }

@@ -32,6 +32,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// <summary>
         /// MaxValue carries no text id, unlike every other member here.
         /// </summary>
-        MaxValue = 255
+        MaxValue = 255,
+        // members named by 047, written here; numbers not in the first commit
+        Began = 256,
+        NoDevicesFoundError = 257
     }
 }

@@ -127,7 +127,13 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             InitializeAll = 255,
             // members named by 007, written here; numbers not in the first commit
             InitializeNewDevices = 256,
-            InitializeAllDevices = 257
+            InitializeAllDevices = 257,
+            // members named by 047, written here; numbers not in the first commit
+            COM_ADDR_CLASS_1 = 258,
+            IdleState = 259,
+            IntializeAdvanced = 260,
+            IntializeBasic = 261,
+            Reset = 262
         }
     }
 }

@@ -62,7 +62,36 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             RefreshComplete = 4,
             // members named by 007, written here; numbers not in the first commit
             Rejected = 5,
-            Received = 6
+            Received = 6,
+            // members named by 047, written here; numbers not in the first commit
+            ACTION_IS_COMPLETE = 7,
+            AckOrOperationInProgress = 8,
+            CallbackActivationCodeSet = 9,
+            ChecksumFailedOrIncorrect = 10,
+            CompleteOrIdle = 11,
+            CompleteWithErrors = 12,
+            DEVICE_OR_LINK_NOT_PRESENT = 13,
+            DeviceAlreadyActiveOrArrayFull = 14,
+            ERROR_NO_LINK_CONNECTED = 15,
+            ErrReportedByHwConsultTheError = 16,
+            ErrorBusy = 17,
+            ErrorCommunicationTimedOut = 18,
+            Fail = 19,
+            FAILWITHOUTDETAIL = 20,
+            Failed = 21,
+            FailedAtGenerator = 22,
+            INVALID_REQUEST = 23,
+            NAKd = 24,
+            NetworkBusy = 25,
+            NoResponse = 26,
+            OK = 27,
+            OperationFailedBallast = 28,
+            PROCESSOR_BUSY = 29,
+            Success = 30,
+            Accepted = 31,
+            AcceptedAndExecuting = 32,
+            Refused = 33,
+            RefusedOtherDeviceInUniversalAssignMode = 34,
         }
 
         public enum DataType

@@ -87,7 +87,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         public enum CommandStatus
         {
             Busy,
-            Completed
+            Completed,
+            // members named by 047, written here; numbers not in the first commit
+            Success = 2
         }
 
         public override object UnmarshalResponse(CLBuffer buffer)

@@ -53,6 +53,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         /// Unknown. It and MaxValue carry no text id.
         /// </summary>
         LinkUninitialized = 34,
-        MaxValue = 255
+        MaxValue = 255,
+        // members named by 047, written here; numbers not in the first commit
+        BootLoaderActive = 256,
+        LinkInPanicMode = 257
     }
 }

@@ -156,7 +156,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             /// <summary>
             ///     HorizontalReference = 2.
             /// </summary>
-            HorizontalReference = 2
+            HorizontalReference = 2,
+            // members named by 047, written here; numbers not in the first commit
+            AssignClosedLimit = 3,
+            AssignOpenLimit = 4
         }
 
         #endregion Public enum

@@ -143,7 +143,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             /// <summary>
             ///     LowerState = 0.
             /// </summary>
-            LowerState = 0
+            LowerState = 0,
+            // members named by 047, written here; numbers not in the first commit
+            Lower = 2,
+            Raise = 3
         }
 
         /// <summary>
@@ -175,7 +178,10 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             /// <summary>
             ///     TiltAction = 1.
             /// </summary>
-            TiltAction = 1
+            TiltAction = 1,
+            // members named by 047, written here; numbers not in the first commit
+            Lift = 2,
+            Tilt = 3
         }
         #endregion Public enum
     }

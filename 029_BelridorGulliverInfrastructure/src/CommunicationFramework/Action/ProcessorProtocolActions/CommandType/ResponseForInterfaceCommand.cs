@@ -53,7 +53,13 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             /// <summary>
             /// return data will indicate that the port activation command failed due to the interface not being able to enter the activation menu
             /// </summary>
-            Q96FailedToEnterActivation
+            Q96FailedToEnterActivation,
+            // members named by 047, written here; numbers not in the first commit
+            InterfaceBusyFlashingTheQEDShade = 6,
+            InterfaceBusyMovingTheQEDShade = 7,
+            InterfaceNotInAddressingModeAnymore = 8,
+            UARTErrorDuringLastCommandExecution = 9,
+            UnrecognizedCommandSentToTheInterface = 10
         }
 
         /// <summary>

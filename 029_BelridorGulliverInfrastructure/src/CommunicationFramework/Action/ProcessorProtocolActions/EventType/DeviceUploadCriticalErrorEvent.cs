@@ -71,6 +71,16 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             /// Unknown or undefined critical error.
             /// </summary>
             UnknownError = 0xFF,
+            // members named by 047, written here; numbers not in the first commit (the byte enum is full above its max, so the lowest unused values)
+            ExtendedReferenceChannelInconsistency = 0,
+            InvalidConfiguration = 10,
+            MaximumReferenceChannels = 11,
+            MaximumTransferSize = 12,
+            ProcessorFailure = 13,
+            ReferenceChannelAllocationError = 14,
+            RoutingTable = 15,
+            UploadError = 16,
+            UploadTimeout = 17,
         }
 
         /// <summary>

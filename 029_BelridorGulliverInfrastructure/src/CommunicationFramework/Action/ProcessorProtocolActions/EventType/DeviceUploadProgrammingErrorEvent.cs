@@ -76,6 +76,19 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             /// Unknown or undefined error.
             /// </summary>
             UnknownError = 0xFF,
+            // members named by 047, written here; numbers not in the first commit (the byte enum is full above its max, so the lowest unused values)
+            BadROMdata = 0,
+            ButtonTypeError = 9,
+            ButtonTypeError_DualAction = 10,
+            ButtonTypeError_DualAction_Off = 11,
+            FireAlarmInvalid = 12,
+            FireAlarmMissing = 13,
+            GPDCheckFail = 14,
+            LEDNumberCheckFail = 15,
+            LEDSelectError = 16,
+            StepError = 17,
+            TimeClockProcessorAssignmentMissing = 18,
+            Unknown = 19,
         }
 
         /// <summary>

@@ -33,7 +33,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             // members named by 007, written here; numbers not in the first commit
             DeviceSuccess = 0x7,
             Presets = 0x8,
-            CompressedComponent = 0x9
+            CompressedComponent = 0x9,
+            // members named by 047, written here; numbers not in the first commit
+            PresetDevice = 10,
         }
 
         /// <summary>
@@ -54,7 +56,15 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             Completed = 0x8,
             Failed = 0x9,
             CompletedWithWarning = 0xA,
-            DisconnectedWithWarning = 0xB
+            DisconnectedWithWarning = 0xB,
+            // members named by 047, written here; numbers not in the first commit (the byte enum is full above its max, so the lowest unused values)
+            DeviceDisconnected = 12,
+            DeviceUnAddressed = 13,
+            FirmwareUpdate = 14,
+            PstFailure = 15,
+            RefDeviceMalfuntionFound = 16,
+            Start = 17,
+            StartUploadCompressedDatabase = 18,
         }
 
         public enum FirmwareUpdateStatus
@@ -64,7 +74,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             False = 0x02,
             // named by 033 (ModelViews), written here; numbers not in the first commit
             UpdateComplete = 0x3,
-            UpdateRequired = 0x4
+            UpdateRequired = 0x4,
+            // members named by 047, written here; numbers not in the first commit
+            FirmwareUpdateRequired = 5
         }
 
         /// <summary>

@@ -8,8 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.Common;
-using Belridor.Gulliver.CommonWpfControls.ErrorConfig;
-using Belridor.Gulliver.CommonWpfControls.VirtualizedDataGrid;
 
 namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddressingOptions.RemapBallastAddressView
 {

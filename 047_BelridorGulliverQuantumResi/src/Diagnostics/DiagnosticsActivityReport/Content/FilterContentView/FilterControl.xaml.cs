@@ -5,15 +5,12 @@
  */
 using System.Windows;
 using System.Windows.Controls;
-using Belridor.Gulliver.InfoObjects.Diagnostics.DiagnosticsActivityReport;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Microsoft.Practices.Composite.Presentation.Events;
 using Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Content.GridContentView;
 using Belridor.Gulliver.Infrastructure.I18N;
-using Microsoft.Practices.Composite.Logging;
-using Belridor.Gulliver.Infrastructure.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 using Belridor.Gulliver.Infrastructure;
 using System.Runtime.CompilerServices;
 using Microsoft.Practices.Composite;

@@ -8,9 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Belridor.Gulliver.CommonWpfControls;
-using Belridor.Gulliver.InfoObjects.Diagnostics.DiagnosticsActivityReport;
 using Belridor.Gulliver.Infrastructure.Utilities;
-using Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Content.AthenaGridDetail;
 namespace Belridor.Gulliver.QuantumResi.Diagnostics.DiagnosticsActivityReport.Content.GridContentView
 {
     /// <summary>

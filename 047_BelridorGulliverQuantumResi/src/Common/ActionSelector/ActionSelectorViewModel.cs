@@ -1,0 +1,51 @@
+/*
+ * The action selector of a work tab (Design, Program, Activate, Diagnostics), written from its
+ * callers (the first commit lacks it): it offers the tab's actions for the current product and
+ * holds the chosen one. Choosing an action publishes ActionSelectorChangingEvent, on which the
+ * tab's ActionSelectCompositeViewComposer loads and shows that action's content, then
+ * ActionSelectorChangedEvent, both in the view model's UIContext. The first offered action is
+ * chosen when the view model is initialized. Subclasses narrow ActionOptions.
+ */
+using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.UIFramework.WpfCore;
+using Belridor.Gulliver.UIFramework.WpfCore.Events;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Belridor.Gulliver.QuantumResi.Common
+{
+    public class ActionSelectorViewModel<TAction> : ViewModelBase
+        where TAction : ActionSelectorTypeEnum
+    {
+        private TAction selectedAction;
+
+        public virtual IList<TAction> ActionOptions
+        {
+            get { return TypeSafeEnum.GetValuesForCurrentProduct<TAction>(); }
+        }
+
+        public TAction SelectedAction
+        {
+            get { return selectedAction; }
+            set
+            {
+                if ((object)value != (object)selectedAction)
+                {
+                    selectedAction = value;
+                    RaisePropertyChangedEvent(nameof(SelectedAction));
+                    EventMessenger.PublishEvent<ActionSelectorChangingEvent<TAction>, UIEventArgs<TAction>>(new UIEventArgs<TAction>(UIContext, value));
+                    EventMessenger.PublishEvent<ActionSelectorChangedEvent<TAction>, UIEventArgs<TAction>>(new UIEventArgs<TAction>(UIContext, value));
+                }
+            }
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+            if (selectedAction == null)
+            {
+                SelectedAction = ActionOptions.FirstOrDefault();
+            }
+        }
+    }
+}

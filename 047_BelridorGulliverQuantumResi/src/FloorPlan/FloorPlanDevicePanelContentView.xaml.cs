@@ -1,0 +1,30 @@
+/*
+ * Written here (not in the first commit): the view of the floor plan's device palette, in the form of the other
+ * floor-plan palette views. The UIContext is kept in the control's resources under the "UIContext" key.
+ */
+using System.Windows.Controls;
+using Belridor.Gulliver.UIFramework.WpfCore;
+
+namespace Belridor.Gulliver.QuantumResi.FloorPlan
+{
+    public partial class FloorPlanDevicePanelContentView : UserControl, IView
+    {
+        public FloorPlanDevicePanelContentView(UIContext uiContext)
+        {
+            InitializeComponent();
+            UIContext = uiContext;
+        }
+
+        public UIContext UIContext
+        {
+            get { return Resources["UIContext"] as UIContext; }
+            private set { Resources["UIContext"] = value; }
+        }
+
+        object IView.DataContext
+        {
+            get { return DataContext; }
+            set { DataContext = value; }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+/*
+ * String table QuantumResiStringKey: the generated table is absent from the first commit, so it is written here in its
+ * plainest working form (as 007 wrote its tables): each member is a string key equal to its own name. Only the
+ * members that the callers name are listed.
+ */
+namespace Belridor.Gulliver.QuantumResi
+{
+    public static class QuantumResiStringKey
+    {
+        public const string ActivationInProgressWarningMessage = "ActivationInProgressWarningMessage";
+        public const string ActivationInProgressWarningTitle = "ActivationInProgressWarningTitle";
+        public const string hyperionDialogTitle = "hyperionDialogTitle";
+    }
+}

@@ -1,0 +1,86 @@
+/*
+ * The headless report run ("-report"): the helper process that BackgroundServiceReportPdfProvider launches with a copy of
+ * the open project. It reads the arguments that provider passes (-project, -product, -type, -path, -original,
+ * -progresspipe, -openpdf), opens the project copy, builds the report's document as the report centre does
+ * (DocumentViewerDataContextProvider) and prints it to the PDF path through FlowDocumentThreadReportPdfProvider, telling
+ * the parent its progress over the progress pipe. Cleanup drops the copy's database (IsProjectLoadAttempted).
+ */
+using System;
+using System.Threading;
+using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.Infrastructure.myBelridorService;
+using Belridor.Gulliver.QuantumResi.Common.DesignerAsBackgroundService;
+using Microsoft.Extensions.Logging;
+
+namespace Belridor.Gulliver.QuantumResi.Reports
+{
+    [BelridorLogging]
+    public class ReportPDFGenerateViaBackgroundService : DesignerAsBackgroundServiceBase
+    {
+        private static ILogger<ReportPDFGenerateViaBackgroundService> Log => BelridorLogging<ReportPDFGenerateViaBackgroundService>.Log;
+
+        private readonly string projectPath;
+        private readonly string reportTypeName;
+        private readonly string outputPath;
+        private readonly string progressPipeName;
+        private readonly bool openPdf;
+
+        public ReportPDFGenerateViaBackgroundService(string[] args, IUserManager userManager)
+            : base(args, userManager)
+        {
+            OperationName = "Report PDF";
+            LogDirectoryName = "ReportGeneration";
+            projectPath = Args.GetArgument<string>("-project=");
+            reportTypeName = Args.GetArgument<string>("-type=");
+            outputPath = Args.GetArgument<string>("-path=");
+            progressPipeName = Args.GetOptionalArgument<string>("-progresspipe=");
+            openPdf = Args.HasFlag("-openpdf");
+            ProductType = Args.GetOptionalArgument("-product=", GulliverConfiguration.Instance.ProductType);
+        }
+
+        protected override void InitializeContainers()
+        {
+        }
+
+        protected override void Execute()
+        {
+            IBelridorI18NReaderInstance languageManager = BelridorI18NReader.GetReader().GetInstance();
+            try
+            {
+                ReportType reportType = ReportType.FromName(reportTypeName);
+                Log.LogInformation("Report PDF | {ReportType} of {Project} to {OutputPath}", reportTypeName, projectPath, outputPath);
+                SendProgress(languageManager.GetString("reports.export.preparingMessage"));
+
+                IsProjectLoadAttempted = true;
+                AsBuiltUtility.OpenProjectFile(projectPath, true, null, null);
+
+                DocumentViewerDataContext documentViewerDataContext = new DocumentViewerDataContextProvider().GetDocumentViewerDataContext(reportType);
+                new FlowDocumentThreadReportPdfProvider()
+                    .InitiateGenerationAsync(documentViewerDataContext, outputPath, openPdf, CancellationToken.None)
+                    .GetAwaiter().GetResult()
+                    .GetAwaiter().GetResult();
+
+                SendProgress(outputPath);
+                Environment.ExitCode = 0;
+            }
+            catch (Exception ex)
+            {
+                Log.LogError(ex, "Report PDF | {ReportType} failed", reportTypeName);
+                SendProgress(ex.Message);
+                ReportFailure(ex);
+                Environment.ExitCode = 1;
+            }
+        }
+
+        private void SendProgress(string message)
+        {
+            if (!string.IsNullOrEmpty(progressPipeName))
+            {
+                SendPipeMessage(progressPipeName, message);
+            }
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.QuantumResi.Common.DesignerAsBackgroundService;
+using Xunit;
+
+namespace Belridor.Gulliver.QuantumResi.Tests;
+
+/// <summary>What the start reads before any window: the settings file beside the program, and the headless mode's arguments.</summary>
+public class StartTests
+{
+    [Fact]
+    public void TheStartReadsTheProductsItMayRunAsFromTheSettingsFileAndRefusesAMissingFile()
+    {
+        // The settings file the program ships, beside it (and beside this test).
+        Assert.Equal(
+            new[] { ProductType.PlaceByBelridor, ProductType.eStandalone, ProductType.eRealizeMyLighting, ProductType.ePCDesignerOQPlus, ProductType.eContractorUI },
+            AppConfiguration.AuthorisedProductTypes);
+        Assert.Equal(30, AppConfiguration.NoOfDaysForPrivacyNoticeDismiss);
+        Assert.False(string.IsNullOrEmpty(AppConfiguration.Configuration()["SQLLocalDBInstanceName"]));
+
+        // Refused: the file is not optional.
+        string file = Path.Combine(AppContext.BaseDirectory, "QuantumResi.appsettings.json");
+        File.Move(file, file + ".away");
+        try
+        {
+            Assert.Throws<FileNotFoundException>(() => AppConfiguration.Configuration());
+        }
+        finally
+        {
+            File.Move(file + ".away", file);
+        }
+    }
+
+    [Fact]
+    public void TheHeadlessModeReadsItsArgumentsAsTheReportRunIsStartedAndRefusesAMissingOne()
+    {
+        // As BackgroundServiceReportPdfProvider starts the report run.
+        var args = new DesignerAsBackgroundServiceStartupArgument(["-report", "-project=/tmp/a=b.db", "-product=RadioRA3", "-openpdf", "-retries=3", "-quiet=false"]);
+        Assert.True(args.HasFlag("-report"));
+        Assert.True(args.HasFlag("-OPENPDF"));
+        Assert.False(args.HasFlag("-quiet"));
+        Assert.False(args.HasFlag("-rt"));
+        Assert.Equal("/tmp/a=b.db", args.GetArgument<string>("-project="));
+        Assert.Equal(ProductType.RadioRA3, args.GetOptionalArgument("-product=", ProductType.Unknown));
+        Assert.Equal(3, args.GetOptionalArgument("-retries=", 1));
+        Assert.Equal(1, args.GetOptionalArgument("-missing=", 1));
+
+        // Refused: a required argument that is absent, or given as a bare flag.
+        Assert.Throws<ArgumentException>(() => args.GetArgument<string>("-path="));
+        Assert.Throws<ArgumentException>(() => args.GetArgument<string>("-openpdf"));
+    }
+}
