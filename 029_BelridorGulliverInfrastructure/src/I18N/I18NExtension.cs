@@ -4,13 +4,14 @@
  * string id or key name, as I18NStringKey takes them); the value is the localized text from the
  * reader, as I18NResourceManager gives it.
  */
-using System;
 using System.Windows.Markup;
 
 namespace Belridor.Gulliver.Infrastructure.I18N
 {
+    /// <summary>The reader's text for the key, as I18NResourceManager gives it, under the name the xaml writes; the key
+    /// comes as an I18NStringKey or a string, whose text is the key.</summary>
     [MarkupExtensionReturnType(typeof(string))]
-    public class I18NExtension : MarkupExtension
+    public class I18NExtension : I18NResourceManager
     {
         public I18NExtension()
         {
@@ -18,15 +19,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
 
         public I18NExtension(object key)
         {
-            Key = key;
-        }
-
-        [ConstructorArgument("key")]
-        public object Key { get; set; }
-
-        public override object ProvideValue(IServiceProvider serviceProvider)
-        {
-            return BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.FromObject(Key));
+            Key = key?.ToString();
         }
     }
 }

@@ -5,25 +5,17 @@
  * maps; an assembly attribute mapping it would name WPF's System.Xaml, which does not load where 029 runs without
  * WPF). The value is the localized text of the key, as I18NResourceManager gives it.
  */
-using System;
 using System.Windows.Markup;
-
 
 namespace Belridor.Gulliver.Infrastructure.I18N
 {
+    /// <summary>The reader's text for the key, as I18NResourceManager gives it, under the name the xaml writes.</summary>
     [MarkupExtensionReturnType(typeof(string))]
-    public class TextExtension : MarkupExtension
+    public class TextExtension : I18NResourceManager
     {
         public TextExtension(string key)
         {
             Key = key;
-        }
-
-        public string Key { get; set; }
-
-        public override object ProvideValue(IServiceProvider serviceProvider)
-        {
-            return BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.FromObject(Key));
         }
     }
 }
