@@ -148,6 +148,10 @@ namespace Belridor.DeviceIP.StandIns
             catch (ObjectDisposedException)
             {
             }
+            catch (NullReferenceException)
+            {
+                // Closed while a receive was starting: UdpClient.Close drops its socket under the waiting call.
+            }
         }
 
         private static List<KeyValuePair<string, string>> Parse(string command)
