@@ -1204,6 +1204,15 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
+        /// Gets a value indicating whether the device is an RRD-8ANS, whose incandescent halogen non-dim loads 047's
+        /// ProjectOpenedHandler re-assigns when a project opens (the rule is read from that handler's name).
+        /// </summary>
+        public bool IsRetrofitDimDevice
+        {
+            get { return ModelInfo.BelridorModelNumberBase?.StartsWith("RRD-8ANS", StringComparison.Ordinal) == true; }
+        }
+
+        /// <summary>
         /// Gets a value indicating whether the device is supporting engraving or not.
         /// Returns a true if any of the buttons or engraving members are engravable.
         /// </summary>

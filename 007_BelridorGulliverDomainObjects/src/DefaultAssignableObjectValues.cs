@@ -287,6 +287,10 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
     }
   }
 
+  // Named by 047's DefineShadePresetsViewModel (the fewest presets a PureDraw shade group takes), written here: no file
+  // gives the PureDraw minimum, so it is the shade group minimum and the PureDraw branch changes nothing until it is known.
+  public static int MinNumberOfScenesPerPuredraw => Instance.MinNumberOfScenesPerShadeGroup;
+
   public uint NumberOfDefinedScenesPerArea
   {
     get

@@ -134,7 +134,7 @@ public static class DefaultLoadHelper
     /// </summary>
     /// <param name="switchLegController">Switch Leg controller which need to check for default load.</param>
     /// <returns>Default Load Type string name</returns>
-    public static LoadType GetDefaultLoadType(SwitchLegController switchLegController)
+    public static LoadType GetDefaultLoadType(this SwitchLegController switchLegController)
     {
         // Undefined is returned unchanged, and never passed to the product filter, when the
         // controller is null or its ControllableLoadTypeList is null or empty.
@@ -201,7 +201,7 @@ public static class DefaultLoadHelper
     /// </summary>
     /// <param name="zoneControlUI">Zone control UI which need to check for default load.</param>
     /// <returns>Default Load Type string name</returns>
-    public static LoadType GetDefaultLoadType(ZoneControlUI zoneControlUI)
+    public static LoadType GetDefaultLoadType(this ZoneControlUI zoneControlUI)
     {
         // Undefined is returned without product filtering when the UI, its
         // AssociatedSwitchLegController or that controller's ControllableLoadTypeList is null, or

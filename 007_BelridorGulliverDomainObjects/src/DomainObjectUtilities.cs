@@ -399,7 +399,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="connectableObject">The <see cref="LinkNode"/> object.</param>
         /// <returns>The graphical assignment object or null.</returns>
-        public static GraphicalDomainObjectBase GetGraphicalObject(IConnectable connectableObject)
+        public static GraphicalDomainObjectBase GetGraphicalObject(this IConnectable connectableObject)
         {
             // The connectable's own graphical assignment always wins; the fallback below runs only
             // when that assignment is null.
@@ -444,7 +444,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <typeparam name="T">The DomainObject type</typeparam>
         /// <param name="connectable">The connectable whose underlying DomainObject needs to be found.</param>
         /// <returns>The underlying domainObject</returns>
-        public static T GetUnderneathDomainObject<T>(IConnectable connectable) where T : ProjectDomainObjectBase
+        public static T GetUnderneathDomainObject<T>(this IConnectable connectable) where T : ProjectDomainObjectBase
         {
             // Stays null when the connectable matches none of the branches, when it is null, or
             // when the object found is not a T.
@@ -481,7 +481,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>
         /// [true] if [is device in werehouese area] [the specified device]; otherwise, [false].
         /// </returns>
-        public static bool IsDeviceInWerehoueseArea(DomainDeviceBase device)
+        public static bool IsDeviceInWerehoueseArea(this DomainDeviceBase device)
         {
             // The nearest Area ancestor decides the answer. A device with no Area ancestor is
             // reported as not being in the warehouse area.
@@ -520,7 +520,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="connection">The connection.</param>
         /// <returns>The underlying link</returns>
-        public static Link GetLinkFromConnection(IConnection connection)
+        public static Link GetLinkFromConnection(this IConnection connection)
         {
             // A connection that is already a Link is returned as it is.
             Link currentLink = connection as Link;
@@ -661,7 +661,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="domainDevice">The domain device.</param>
         /// <returns>all the child and shade devices after the givn device</returns>
-        public static IEnumerable<int> GetLinkOrderOfDeviceAndShadesAfterDevice(DomainDeviceBase domainDevice)
+        public static IEnumerable<int> GetLinkOrderOfDeviceAndShadesAfterDevice(this DomainDeviceBase domainDevice)
         {
             // The list is nullable because GetLinkOrder may give null for the device or for a
             // following shade. Those entries are kept here and filtered out at the end.
@@ -689,7 +689,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>
         /// A collection of sort orders.
         /// </returns>
-        public static IEnumerable<int> GetSortOrderOfDeviceAndShadesAfterDevice(TLinkNode tLinkNode)
+        public static IEnumerable<int> GetSortOrderOfDeviceAndShadesAfterDevice(this TLinkNode tLinkNode)
         {
             // Returns an empty list for a null node. Otherwise the node's own SortOrder comes
             // first, followed by the SortOrder of each shade node after it.
@@ -791,7 +791,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="linkConnection">The link connection.</param>
         /// <param name="device">The device to filter the child devices. If not passed, computed the mapping for all devices on link.</param>
-        public static Dictionary<IConnection, List<GraphicalSheet>> GetAllConnectionsFloorPlanMapping(Link linkConnection, DomainDeviceBase device = null)
+        public static Dictionary<IConnection, List<GraphicalSheet>> GetAllConnectionsFloorPlanMapping(this Link linkConnection, DomainDeviceBase device = null)
         {
             // The link itself is always a key, even when no device on it has a floor. A null link
             // returns an empty dictionary with no keys.
@@ -1201,7 +1201,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="parentFloorPlan">The parent floor plan.</param>
         /// <returns>canvas pixels per in GC4 scaling</returns>
-        public static double GetFloorScaleFactor(GraphicalSheet parentFloorPlan)
+        public static double GetFloorScaleFactor(this GraphicalSheet parentFloorPlan)
         {
             // Falls back to 1 when there is no floor plan or the floor plan has no image.
             double scaleFactor = 1;

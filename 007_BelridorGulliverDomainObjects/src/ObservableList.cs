@@ -1,7 +1,7 @@
 /*
  * Written for the build: the project keeps its preferred shade-panel widths in an ObservableList and
  * hands it out as an ObservableCollection, but the first commit declares the type nowhere. It is an
- * ObservableCollection with the AddRange that its callers use.
+ * ObservableCollection with the AddRange, RemoveRange and ReplaceRange that its callers use.
  */
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -28,6 +28,14 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 Add(item);
             }
+        }
+
+        /// <summary>Replaces the whole content with the items in their order (047's shade palette after a reorder).</summary>
+        public void ReplaceRange(IEnumerable<T> items)
+        {
+            List<T> newItems = items.ToList();
+            Clear();
+            AddRange(newItems);
         }
 
         /// <summary>Removes the items (each one once, where it is in the list).</summary>

@@ -13,5 +13,9 @@ namespace Belridor.Gulliver.DomainObjects
         public static readonly string PowerSupplyModelInfoId = "PowerSupplyModelInfoId";
         public static readonly string RequiresPicoPedestal = "RequiresPicoPedestal";
         public static readonly string RequiresTranslucentLid = "RequiresTranslucentLid";
+        // named by 047's custom-device properties (the control station device's and the custom device's property names)
+        public static readonly string CustomDeviceDescription = "CustomDeviceDescription";
+        public static readonly string CustomDeviceModelNumber = "CustomDeviceModelNumber";
+        public static readonly string Name = "Name";
     }
 }

@@ -21,6 +21,8 @@ namespace Belridor.Gulliver.DomainObjects
         Notes = 2,
         // members named by 047, written here; numbers not in the first commit
         New = 3,
-        Questions = 4
+        Questions = 4,
+        // named by 047's floor plan (the type shown when no RFI is selected), written here; number not in the first commit
+        General = 5
     }
 }

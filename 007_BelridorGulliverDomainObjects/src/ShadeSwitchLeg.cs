@@ -474,6 +474,13 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
 
+        /// <summary>
+        /// Named by 047's shade shape handler (only an editable leg that is not a ring function takes its operator side
+        /// from the drawn shape), written here: no file says when a shade is a ring function, so no leg is one yet and
+        /// every editable leg takes its operator side from the shape.
+        /// </summary>
+        public bool IsRingFunction => false;
+
         public ShadeValidationResultDetail ShadeValidationResult
         {
             get

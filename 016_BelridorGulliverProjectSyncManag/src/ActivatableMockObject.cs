@@ -38,6 +38,9 @@ namespace Belridor.Gulliver.ProjectSyncManager
 
         public TweakedProperty SerialNumberState { get; set; }
 
+        // read by 047's ProjectSyncHelper, which logs the activation data of the mock objects that carry it
+        public Belridor.Gulliver.DomainObjects.CcxActivation.ActivatableObjectAnalyticsData ActivationAnalyticsData { get; set; }
+
         internal override ProjectDomainObjectBase GetUnderlyingDomainObject()
         {
             return UnderlyingDomainObject;

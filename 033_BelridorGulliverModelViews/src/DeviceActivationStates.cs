@@ -47,6 +47,8 @@ namespace Belridor.Gulliver.ModelViews
 		RunningActivate = 26,
 		SendingSerialNumber = 27,
 		UNASSIGNED = 28,
-		WaitingForActivation = 29
+		WaitingForActivation = 29,
+		// named by 047's wireless activation (as QuantumResiActivationStates.DeviceActivationInterrupted); number not in the first commit
+		DeviceActivationInterrupted = 30
 	}
 }

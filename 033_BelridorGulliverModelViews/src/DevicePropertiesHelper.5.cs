@@ -207,6 +207,77 @@ namespace Belridor.Gulliver.ModelViews
             }
         }
 
+        /// <summary>
+        /// Written from 047's PropertiesViewModel (the dimmers' "Apply to all" command): the command may run while the
+        /// button of the setting is enabled, as UpdateApplyToAll stores it (a fan controller's locked preset in its
+        /// own dictionary). The parameter is the ApplyToAllEnum value or its name.
+        /// </summary>
+        public bool CanApplyToAllExecute(object parameter)
+        {
+            if (parameter == null || !Enum.TryParse(parameter.ToString(), out ApplyToAllEnum applyToAll))
+            {
+                return false;
+            }
+
+            var enabledDictionary = IsCurrentControlStationFanController && applyToAll == ApplyToAllEnum.LockedPresetLevel
+                ? ApplyToAllEnabledDictionaryForFanDimmer : ApplyToAllEnabledDictionary;
+            return enabledDictionary.TryGetValue(applyToAll, out bool isEnabled) && isEnabled;
+        }
+
+        /// <summary>
+        /// Written from 047's PropertiesViewModel (the dimmers' "Apply to all" command): copies the device's value of
+        /// the setting to the zone controls of the devices that UpdateApplyToAll compares it with, through
+        /// ApplyToAllZoneControlUIs, then updates the button. All copies the four settings, as UpdateApplyToAll
+        /// checks them. Inferred: the stored preference is left as it is (no caller says which key to write).
+        /// </summary>
+        public void ApplyToAllSettings(object parameter)
+        {
+            if (parameter == null || !Enum.TryParse(parameter.ToString(), out ApplyToAllEnum applyToAll))
+            {
+                return;
+            }
+
+            if (applyToAll == ApplyToAllEnum.All)
+            {
+                ApplyToAllSettings(ApplyToAllEnum.FadeOnRate);
+                ApplyToAllSettings(ApplyToAllEnum.FadeOffRate);
+                ApplyToAllSettings(ApplyToAllEnum.LockedPresetLevel);
+                ApplyToAllSettings(ApplyToAllEnum.DelayedLongFadeToOff);
+                return;
+            }
+
+            int value;
+            switch (applyToAll)
+            {
+                case ApplyToAllEnum.FadeOnRate:
+                    value = FadeOnRate;
+                    break;
+                case ApplyToAllEnum.FadeOffRate:
+                    value = FadeOffRate;
+                    break;
+                case ApplyToAllEnum.DelayedLongFadeToOff:
+                    value = DelayedLongFadeToOff;
+                    break;
+                case ApplyToAllEnum.LockedPresetLevel:
+                    // The value UpdateApplyToAll compares: the locked preset, else -1 for a fan controller and 0 otherwise.
+                    value = UseLockedPreset ? LockedPresetValue : IsCurrentControlStationFanController ? -1 : 0;
+                    break;
+                default:
+                    return;
+            }
+
+            // The devices UpdateApplyToAll scans (fan controllers for a fan controller; else QResi dimmers and 0-10
+            // PowerPaks, or every control station device for an SO4PJ).
+            var allDevices = ControlStationDevice.DomainModelView.AllDeviceModelViewCollection
+                .Where(device => (device is ControlStationDeviceModelView)
+                    && (!IsCurrentControlStationFanController && (device.IsQResiDimmerOrZeroToTenPowerPak
+                    || ControlStationDevice.ControlStationDeviceInfo.ControlStationDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType.SO4PJ)
+                    || IsCurrentControlStationFanController && device.IsFanSpeedController))
+                .ToList();
+            allDevices.ForEach(device => device.ApplyToAllZoneControlUIs(applyToAll, value));
+            UpdateApplyToAll(applyToAll);
+        }
+
         public ReadOnlyCollection<LowEndType> SliderLowEndTypes
         {
             get

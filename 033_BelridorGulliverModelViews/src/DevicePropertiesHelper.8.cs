@@ -132,7 +132,7 @@ namespace Belridor.Gulliver.ModelViews
         /// The entry of ModelCollection that stands for the given model: a filter info whose model it
         /// is, or the model itself; null when the collection holds neither.
         /// </summary>
-        private ModelInfoObjectBase GetSelectedFilterInfo(InfoObjects.ModelInfo.ModelInfo modelInfo)
+        public ModelInfoObjectBase GetSelectedFilterInfo(InfoObjects.ModelInfo.ModelInfo modelInfo)
         {
             if (modelInfo is null || ModelCollection is null)
             {

@@ -8,6 +8,7 @@
  */
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using System;
@@ -71,5 +72,15 @@ namespace Belridor.Gulliver.ModelViews
         ILinkAssignable GetLinkAssignableObject();
 
         ReadOnlyCollection<PowerSupplyOutputModelView> GetAssociatedPowerSupplyOutputModelViewCollection(LinkModelView linkModelView);
+
+        // named by 047's diagnostics, transfer and activation views through LinkNodeModelView.DeviceModelView;
+        // the device model view (the one class that implements this) has them
+        DeviceResponseStateEnum DeviceResponseState { get; set; }
+
+        DeviceResponseStateEnum DeviceResponseStateWithoutBallasts { get; }
+
+        string GetFullPath();
+
+        string GetFullPathWithoutRootArea();
     }
 }

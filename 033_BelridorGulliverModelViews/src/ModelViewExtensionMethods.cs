@@ -68,7 +68,7 @@ public static class ModelViewExtensionMethods
     /// Asks the cache for the id under each device model view type in turn and keeps the first
     /// result that is a DeviceModelViewBase. A null id returns null.
     /// </summary>
-    public static DeviceModelViewBase GetDeviceModelViewBase(uint? objectId)
+    public static DeviceModelViewBase GetDeviceModelViewBase(this uint? objectId)
     {
         DeviceModelViewBase deviceMV = null;
         if (objectId.HasValue)

@@ -49,12 +49,12 @@ namespace Belridor.Gulliver.ModelViews
         /// <summary>
         /// fadeTime and delayTime are passed on as given; nothing here checks their format.
         /// </summary>
-        public GoToDimmedLevelRequestResponse? GoToDimmedLevelCommand(ProcessorModelView processor, uint zoneId , float level, string fadeTime, string delayTime)
+        public GoToDimmedLevelRequestResponse? GoToDimmedLevelCommand(ProcessorModelView processor, uint zoneId , float level, string fadeTime = null, string delayTime = null)
         {
             GoToDimmedLevelRequest request = new GoToDimmedLevelRequest(zoneId, level, fadeTime, delayTime);
             return SendCommand<GoToDimmedLevelRequestResponse>(processor, request);
         }
-        public GoToSwitchedLevelRequestResponse? GoToSwitchedLevelCommand(ProcessorModelView processor, uint zoneId, string level, string delayTime)
+        public GoToSwitchedLevelRequestResponse? GoToSwitchedLevelCommand(ProcessorModelView processor, uint zoneId, string level, string delayTime = null)
         {
             GoToSwitchedLevelRequest request = new GoToSwitchedLevelRequest(zoneId, level, delayTime);
             return SendCommand<GoToSwitchedLevelRequestResponse>(processor, request);
@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.ModelViews
             return SendCommand<GoToFanSpeedRequestResponse>(processor, request);
         }
 
-        public GoToReceptacleLevelRequestResponse? GoToReceptacleLevelCommand(ProcessorModelView processor, uint zoneId, string level, string delayTime)
+        public GoToReceptacleLevelRequestResponse? GoToReceptacleLevelCommand(ProcessorModelView processor, uint zoneId, string level, string delayTime = null)
         {
             GoToReceptacleLevelRequest request = new GoToReceptacleLevelRequest(zoneId, level, delayTime);
             return SendCommand<GoToReceptacleLevelRequestResponse>(processor, request);

@@ -32,6 +32,11 @@ namespace Belridor.Services.Core.LAPFramework
         public uint SerialNumber { get; set; }
         public string DiscoveryMechanism { get; set; }
         public DeviceHeardClass DeviceClass { get; set; }
+
+        /// <summary>
+        /// The link the device was heard on (047's identify tree compares its href with the selected link).
+        /// </summary>
+        public LinkParam Link { get; set; }
     }
 
     /// <summary>

@@ -9,6 +9,9 @@ namespace Belridor.Services.Core.LAPFramework
     public class EndpointConnectivityTestSessionInfo
     {
         public string href { get; set; }
+
+        // named by 047's processor network diagnostics: when the processor started the session
+        public string StartedAt { get; set; }
     }
 
     public class EndpointConnectivityTestSessionCreateResponse : LeapCommandResponse

@@ -37,7 +37,7 @@ namespace Belridor.Services.Core.LAPFramework
 
     public class DeviceDiscoverySession
     {
-        public string href { get; set; }
+        public string Href { get; set; }
         public string Status { get; set; }
         public List<DeviceHeard> DevicesHeard { get; set; }
     }

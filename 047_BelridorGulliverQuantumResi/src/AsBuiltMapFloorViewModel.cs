@@ -358,13 +358,13 @@ namespace Belridor.Gulliver.QuantumResi
                 // provider by the chosen floor's project path, both ignoring case.
                 var qDataProvider = AsBuiltMergeManager.Instance.DataProviders.FirstOrDefault(provider => string.Equals(provider.ProjectFilePath, AsBuiltWizardViewCommonData.Instance.QFileDisplayInfos[0].FilePath,StringComparison.OrdinalIgnoreCase));
                 var ldDataProvider = AsBuiltMergeManager.Instance.DataProviders.FirstOrDefault(provider => string.Equals(provider.ProjectFilePath, matchedLDFloor.ProjectFileDisplayInfo.FilePath, StringComparison.OrdinalIgnoreCase));
-                // Resolving with AddNewObject creates the source floor in the target project; the
-                // cache then maps the source floor ID to the new target floor ID, which is used to
+                // Resolving one floor (FloorResolver, a nonzero source ID) creates the source floor in the target project; the
+                // cache then maps the source floor ID to the new target floor ID (under GraphicalSheet, as every resolver reads it), which is used to
                 // find the floor below.
-                var resolver = AsBuiltObjectResolverProvider.Instance.GetResolver(ldDataProvider, qDataProvider, AsBuiltResolveType.AddNewObject);
+                var resolver = AsBuiltObjectResolverProvider.Instance.GetResolver(ldDataProvider, qDataProvider, AsBuiltResolveType.Floor);
                 resolver.Resolve(matchedLDFloor.ID);
 
-                var floor = ((IQuantumDomainObjectProvider)qDataProvider).GetFloors().First(floor => floor.Id == AsBuiltCacheManager.Instance.GetCache(ldDataProvider.Guid).GetTargetID(ObjectType.FloorPlan, matchedLDFloor.ID));
+                var floor = ((IQuantumDomainObjectProvider)qDataProvider).GetFloors().First(floor => floor.Id == AsBuiltCacheManager.Instance.GetCache(ldDataProvider.Guid).GetTargetID(ObjectType.GraphicalSheet, matchedLDFloor.ID));
 
                 // When the source floor has a preview image, it is copied onto the new target
                 // floor so both sides show the same plan.

@@ -646,9 +646,9 @@ namespace Belridor.Gulliver.QuantumResi
                         });
                      });
 
-                     // Resolution for every designer file is done before the Q-Designer floors are
-                     // matched below.
-                     Singleton<AsBuiltObjectResolverProvider>.Instance.GetResolver(ldPlusProvider, qDesignProvider, AsBuiltResolveType.Load).Resolve();
+                     // Every designer file's floors are paired with the target's (FloorResolver with source ID 0: pairing
+                     // only, nothing copied) before the Q-Designer floors are matched below.
+                     Singleton<AsBuiltObjectResolverProvider>.Instance.GetResolver(ldPlusProvider, qDesignProvider, AsBuiltResolveType.Floor).Resolve(0);
                   }
                   // Each Q-Designer floor gets one match, keyed by floor ID. A new match is
                   // created with its preview; an existing match has its selection replaced, so a

@@ -245,7 +245,7 @@ namespace Belridor.Gulliver.QuantumResi
             if (colorSwatchItem != null)
             {
                 var prompt = languageManager.GetString(I18NStringKey.PRODUCT_SETTINGS_COLORSWATCH_DELETEMESSAGE);
-                var result = MessageDialogService.ShowDeleteCancel(prompt);
+                var result = MessageDialogService.ShowDeleteCancel(prompt, CustomDialogProminentButton.Cancel);
 
                 if (result == CustomDialogResults.Delete)
                 {

@@ -127,7 +127,7 @@ namespace Belridor.Gulliver.QuantumResi
             base.ConfigureEventSubscriptions();
             // Only events passing ShouldSubscribeOpenCanvasShapePopup reach the handler, so other
             // popups opened through the same event type are ignored.
-            SubscribeToUICommunicationEvent<UICommunicationEvent>(OnSelectThermostatOfReceptacleViewWithPopup, (UICommunicationType)QuantumResiUICommunicationType.OpenCanvasShapePopup, args => ShouldSubscribeOpenCanvasShapePopup(args), linkToLifetimeOfView: false);
+            SubscribeToUICommunicationEvent<UICommunicationEvent>(OnSelectThermostatOfReceptacleViewWithPopup, (UICommunicationType)QuantumResiUICommunicationType.OpenCanvasShapePopup, args => ShouldSubscribeOpenCanvasShapePopup(args));
         }
 
         private bool ShouldSubscribeOpenCanvasShapePopup(UICommunicationEventArgs args)

@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.QuantumResi
                 // again raises no notification.
                 if (SelectedAccessoryModelInfo != value)
                 {
-                    GetSelectedMyRoomPowerSupplyDevice()?.SetPropertyInternal(nameof(EnclosureDevice.SelectedAccessory), value);
+                    GetSelectedMyRoomPowerSupplyDevice()?.SetPropertyInternal("SelectedAccessory", value);
                     OnPropertyChanged(nameof(SelectedAccessoryModelInfo));
                 }
             }
@@ -84,13 +84,11 @@ namespace Belridor.Gulliver.QuantumResi
         {
             base.ConfigureEventSubscriptions();
 
-            // Only events not already marked handled reach the handler, and the filter below must
-            // accept them first.
+            // The filter below must accept the events first.
             SubscribeToUICommunicationEvent<UICommunicationEvent>(
                 OnEditEnclosureViewOpen,
                 (UICommunicationType)QuantumResiUICommunicationType.OpenCanvasShapePopup,
-                (args) => ShouldSubscribeOpenCanvasShapePopup(args),
-                includeHandledEvents: false
+                (args) => ShouldSubscribeOpenCanvasShapePopup(args)
             );
         }
 

@@ -435,9 +435,9 @@ public class EditFixturePopupViewModel : ViewModelBase
                     // The lambdas defer wait indicator and URL handling to the moment the tape
                     // light view model uses them.
                     this.SwitchLegsDetails[0].TapeLightConfiguration = new TapeLightConfigurationViewModel(new TapeLightConfigurationViewModelContext(
-                        eventMessenger: new Lazy<IUIEventMessenger>(this.EventMessenger),
-                        waitIndicatorFactory: () => WaitIndicator.Instance,
-                        htmDisplayer: url => QuantumResiUtilities.StartProcessWithURL(url)));
+                        EventMessenger: new Lazy<IUIEventMessenger>(this.EventMessenger),
+                        CreateWaitScope: () => BusyAnimationIndicator.Instance,
+                        StartProcess: url => QuantumResiUtilities.StartProcessWithURL(url)));
                 }
 
                 // The parent graphical item, not the picked child shape, drives the fixture
@@ -534,7 +534,7 @@ public class EditFixturePopupViewModel : ViewModelBase
                 // switch buttons gives the index of the matching control station device. Three
                 // buttons give positions 0 to 2, and a shape outside that list gives -1.
                 int count = (from childShape in selectedShape.GetParentDrawingCanvas().GetShape<CompositeShape>(selectedShape.ParentGraphicalItem).ChildShapes
-                             where childShape.SupportedFeatureType.HasFlag(Belridor.Gulliver.FloorPlan.Drawing.KeypadButtonFeatureType.SwitchButton)
+                             where childShape.SupportedFeatureType.HasFlag(Belridor.Gulliver.FloorPlan.Drawing.SupportedFeatureType.SwitchButton)
                              select childShape).ToList().IndexOf(selectedShape);
 
                 // This branch requires the domain object to be a ControlStation.

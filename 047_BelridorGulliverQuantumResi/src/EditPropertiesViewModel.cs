@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.QuantumResi
                 // A new grouped view is built on every read from a ToList snapshot of the panel's
                 // components, grouped by ModuleType, so it only reflects changes once
                 // RaisePropertyChangeEvents raises this name and the binding reads it again.
-                var deviceCollectionView = new ObservableListCollectionView(SelectedPanel.GetObservablePanelComponentCollection().ToList(), "EditPropertiesView")
+                var deviceCollectionView = new ObservableListCollectionView(DomesticAthenaPanelHelper.GetObservablePanelComponentCollection(SelectedPanel).ToList(), "EditPropertiesView")
                 {
                     GroupDescriptions = { new PropertyGroupDescription("ModuleType") }
                 };
@@ -294,7 +294,7 @@ namespace Belridor.Gulliver.QuantumResi
 
                     if (value != null)
                     {
-                        AvailablePoEPortsForBuildingNetwork.FirstOrDefault(port => port == value).ConnectPortToBuildingNetworkAndRedrawConectionLine();
+                        GraphicalItemExtensions.ConnectPortToBuildingNetworkAndRedrawConectionLine(AvailablePoEPortsForBuildingNetwork.FirstOrDefault(port => port == value));
                     }
 
                     this.OnPropertyChanged("PoEPortConnectedToBuildingNetwork");
@@ -356,7 +356,7 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 // Computed by the panel on each read; refreshed only when
                 // RaisePropertyChangeEvents raises PanelLabel.
-                return SelectedPanel.GetPanelLabel();
+                return DomesticAthenaPanelHelper.GetPanelLabel(SelectedPanel);
             }
         }
 
@@ -673,7 +673,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// <value>
         /// <c>true</c> if the panel is a control DIN rail panel; otherwise, <c>false</c>.
         /// </value>
-        public bool IsControlPanelType => SelectedPanel.IsControlDinRailPanel();
+        public bool IsControlPanelType => DomainObjectUtilities.IsControlDinRailPanel(SelectedPanel);
 
         /// <summary>
         /// Gets or sets the value showing whether BACnet is enabled on the hub.
@@ -925,7 +925,7 @@ namespace Belridor.Gulliver.QuantumResi
                     // runs before DeleteDeviceFromGraphicalPanel removes the processor.
                     if (panelComponent is Processor)
                     {
-                        CommonActionHandler.SplitLinksFor(panelComponent.ParentPanel.DefaultAssignedGraphicalObject, true);
+                        CommonActionHandler.SplitLinksFor((IGraphicalDomainObject)panelComponent.ParentPanel.DefaultAssignedGraphicalObject, true);
                     }
 
                     parentPanelDeviceGraphicalObject.DeleteDeviceFromGraphicalPanel(panelComponent);
@@ -984,7 +984,7 @@ namespace Belridor.Gulliver.QuantumResi
                         }
                     }
 
-                    panelComponentToReplace.Delete();
+                    ((DomainObjectBase)panelComponentToReplace).Delete();
 
                     // The link is reversed only when IsLinkReversalRequired says so for the
                     // captured link.

@@ -131,16 +131,16 @@ namespace Belridor.Gulliver.QuantumResi
         }
 
         /// <summary>
-        /// The PloadHandler tool gives true regardless of selection. The fixture tool and the
+        /// The smart-light (placed load) tool gives true regardless of selection. The fixture tool and the
         /// device template tool give true only when the selected fixture or template passes the
         /// checks above, and any other handler gives false.
         /// </summary>
         public static bool CheckIfControllableDeviceBeingStamped()
         {
             HandlerType selectedHandlerType = FloorPlanViewCommonData.GetInstance().SelectedHandlerType;
-            return (selectedHandlerType is HandlerType.PloadHandler) ||
-                (selectedHandlerType is HandlerType.FixtureHandler && FloorPlanViewCommonData.GetInstance().SelectedFixture is not null && ExcludedAreaFromVueHelper.IsControllableDeviceOrFixture(FloorPlanViewCommonData.GetInstance().SelectedFixture)) ||
-                (selectedHandlerType is HandlerType.DeviceTemplateHandler && FloorPlanViewCommonData.GetInstance().SelectedTemplate is not null && ExcludedAreaFromVueHelper.IsDeviceControllable(FloorPlanViewCommonData.GetInstance().SelectedTemplate.ModelInfo));
+            return (selectedHandlerType is HandlerType.SmartLight) ||
+                (selectedHandlerType is HandlerType.Fixture && FloorPlanViewCommonData.GetInstance().SelectedFixture is not null && ExcludedAreaFromVueHelper.IsControllableDeviceOrFixture(FloorPlanViewCommonData.GetInstance().SelectedFixture)) ||
+                (selectedHandlerType is HandlerType.Device && FloorPlanViewCommonData.GetInstance().SelectedTemplate is not null && ExcludedAreaFromVueHelper.IsDeviceControllable(FloorPlanViewCommonData.GetInstance().SelectedTemplate.ModelInfo));
         }
     }
 }

@@ -35,6 +35,7 @@ using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
+using IWshRuntimeLibrary;
 
 namespace Belridor.Gulliver.QuantumResi;
 

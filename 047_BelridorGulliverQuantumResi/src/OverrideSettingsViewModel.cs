@@ -16,6 +16,8 @@ using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities;
+// The time-of-day codes compared here are the ones cast to AstronomicEventType beside them.
+using EventType = Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities.AstronomicEventType;
 
 namespace Belridor.Gulliver.QuantumResi
 {

@@ -1247,7 +1247,7 @@ namespace Belridor.Gulliver.QuantumResi
                 var viveSensorsInProject = viveHubs.SelectMany(viveHub => viveHub.GetDeviceSensorAssociations()
                                                               .Select(ds => ds.AssociatedSensor))
                                                               .Where(sensor => sensor is not null
-                                                              && sensor.SensorTypes == SensorBase.SensorType.Room)
+                                                              && sensor.SensorTypes == SensorTypes.Room)
                                                               .Distinct();
 
                 viveSensorsInProject.ForEach(sensor =>

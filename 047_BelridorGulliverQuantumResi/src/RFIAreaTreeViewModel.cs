@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.QuantumResi
                         // Example: if a room below floor F is attached and the user clicks F, some
                         // child of F is attached, so the floor/room message appears. An area with
                         // no attached descendants is assigned straight away.
-                        if (area.IsSheet() || area.IsFloor() || area.BelridorParent.IsRoot)
+                        if (area.IsSheet() || area.IsFloor() || area.BelridorParent is Area { IsRoot: true })
                         {
                             showAssigningWarning =
                                 area.GetAllChildAreas()

@@ -271,7 +271,7 @@ namespace Belridor.Gulliver.QuantumResi
                 return;
             }
             bool isBeforeDropPosition = dragDropEventArgs.DragDropData.IsBeforeTargetPosition;
-            using (WaitIndicator.Instance)
+            using (BusyAnimationIndicator.Instance)
             {
                 // The dragged RFI first takes the target's category and is then moved before or
                 // after it, so a drop into another group both reassigns and reorders.
@@ -340,12 +340,12 @@ namespace Belridor.Gulliver.QuantumResi
             UICommunicationEventArgs eventArgs = new UICommunicationEventArgs(UIContext, QuantumResiUICommunicationType.RFIAreaTree, (RFI)paramter);
             //Before showing the dialog, publish an event, so that the area tree VM(s) can initialize relevant properties                                                                               
             EventMessenger.PublishUICommunicationEvent(eventArgs);
-            this.ShowViewAsModalDialog(showInDialogHandle, dialogTitle: languageManager.GetString(I18NStringKey.RFIAssignment));
+            this.ShowViewAsModalDialog(showInDialogHandle, title: languageManager.GetString(I18NStringKey.RFIAssignment));
         }
 
         private void DeleteRFI(object paramter)
         {
-            bool Deleteconfirm = MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.DeleteMsgConfirmation)) == CustomDialogResults.Delete;
+            bool Deleteconfirm = MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.DeleteMsgConfirmation), CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete;
             if (Deleteconfirm)
             {
                 RFI rfi = (RFI)paramter;
@@ -372,7 +372,7 @@ namespace Belridor.Gulliver.QuantumResi
                 rfi.Details = rfi.Description;
                 return;
             }
-            if (!rfi.Details.Equals(rfi.Description) && this.MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ReplaceDetailsWithDescription)) == CustomDialogResults.OK)
+            if (!rfi.Details.Equals(rfi.Description) && this.MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ReplaceDetailsWithDescription), CustomDialogIcons.Warning) == CustomDialogResults.OK)
             {
                 rfi.Details = rfi.Description;
             }

@@ -491,7 +491,7 @@ namespace Belridor.Gulliver.QuantumResi
                     GraphicalEnclosure graphicalEnclosure = panelComponent.ParentPanel.DefaultAssignedGraphicalObject as GraphicalEnclosure;
                     if (panelComponent is Processor)
                     {
-                        CommonActionHandler.SplitLinksFor(panelComponent.ParentPanel.DefaultAssignedGraphicalObject, true);
+                        CommonActionHandler.SplitLinksFor((IGraphicalDomainObject)panelComponent.ParentPanel.DefaultAssignedGraphicalObject, true);
                     }
                     graphicalEnclosure.DeleteDeviceFromGraphicalPanel(panelComponent);
                     CommonActionHandler.UpdateDeviceWarning(panelComponent.ComponentModelInfo);
@@ -554,7 +554,7 @@ namespace Belridor.Gulliver.QuantumResi
                             availableLink = powerSupplyLinkAssociation.LinkAssignedTo;
                         }
                     }
-                    previousComponent.Delete();
+                    ((DomainObjectBase)previousComponent).Delete();
                     // Only a link found above is considered, and its direction is set only when
                     // reversal is required.
                     if (availableLink != null && availableLink.IsLinkReversalRequired(availableLink))

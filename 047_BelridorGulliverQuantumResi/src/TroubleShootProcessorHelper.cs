@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// <returns>Processor Interconnection result</returns>
         public static DualStateDialogResult ShouldStartTroubleshooting(ProcessorInterConnectionResult processorInterConnectionResult)
         {
-            // Stays No unless the dialog call below assigns the user's answer.
+            // Stays Button2 (No) unless the dialog call below assigns the user's answer.
             var result = DualStateDialogResult.Button2;
             Log.LogInformation("Showing troubleshooting message to the user");
             // Retry is docked right and Cancel left; they reach the dialog as button1 and button2.
@@ -113,9 +113,9 @@ namespace Belridor.Gulliver.QuantumResi
         /// <returns>Processor Interconnection result</returns>
         private static DualStateDialogResult ShowPopupForTroubleshootMessage(string message, string title, ButtonStyleForMessageDialog button1, ButtonStyleForMessageDialog button2)
         {
-            // Shows an information-icon dialog with a don't-show-again check box and returns which
+            // Shows an information-icon dialog and returns which
             // of the two buttons was chosen.
-            return ServiceLocator.Instance.GetMessageDialogService().ShowUserDualStateMessageBox(message: message, title: title, button1: button1, button2: button2, icon: CustomDialogIcons.Information, showDontShowAgainCheckBox: true);
+            return ServiceLocator.Instance.GetMessageDialogService().ShowUserDualStateMessageBox(message: message, caption: title, button1: button1, button2: button2, icon: CustomDialogIcons.Information);
         }
 
         /// <summary>
@@ -438,8 +438,8 @@ namespace Belridor.Gulliver.QuantumResi
 
                         token.Token.ThrowIfCancellationRequested();
                         // The device list comes from the design's assigned system, requested with
-                        // isExternal true and forceOnline false.
-                        var processorMasterDeviceListFromGUI = processorModelView.AssignedProcessorSystemModelView.GetMasterDeviceList(isExternal: true, forceOnline: false);
+                        // generateNew true and allowEmpty false.
+                        var processorMasterDeviceListFromGUI = processorModelView.AssignedProcessorSystemModelView.GetMasterDeviceList(true, false);
                         token.Token.ThrowIfCancellationRequested();
                         var isMatched = processorModelView.MatchProcAndGUIMasterDeviceList(processorMasterDeviceListFromGUI);
                         token.Token.ThrowIfCancellationRequested();

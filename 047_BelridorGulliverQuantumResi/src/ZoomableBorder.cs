@@ -14,6 +14,7 @@ using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework;
+using DragDropFramework = Belridor.Gulliver.UIFramework.WpfCore.DragDropFramework;
 using System;
 using System.IO;
 using System.Linq;

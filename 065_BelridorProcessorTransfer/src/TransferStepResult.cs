@@ -6,7 +6,7 @@ namespace Belridor.ProcessorTransfer
 
         public TransferStepType StepType { get; }
 
-        public object Data { get; set; }
+        public dynamic Data { get; set; }
 
         public TransferStepStatus Status { get; set; }
 

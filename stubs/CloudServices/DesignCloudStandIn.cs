@@ -300,6 +300,10 @@ namespace CloudServices
                     string place = key[..^"/area-summary".Length];
                     SendPage(context, Children(place + "/area"), request.QueryString);
                     break;
+                case "GET" when key == "place/filter":
+                    // The places the signed-in user reaches, a page at a time (024's GetPlacesWithPaginationAsync).
+                    SendPage(context, Children("place"), request.QueryString);
+                    break;
                 case "GET" when resources.TryGetValue(key, out JsonNode resource):
                     Send(context, 200, Uploaded(key, resource));
                     break;

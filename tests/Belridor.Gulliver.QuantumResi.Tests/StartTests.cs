@@ -48,4 +48,23 @@ public class StartTests
         Assert.Throws<ArgumentException>(() => args.GetArgument<string>("-path="));
         Assert.Throws<ArgumentException>(() => args.GetArgument<string>("-openpdf"));
     }
+
+    [Fact]
+    public void TheHeadlessModeRunsTheRunnerOfTheFirstFlagInItsOrderAndRefusesARunnerWithoutItsArguments()
+    {
+        // As App.OnStartup hands the command line to the factory: the report run (as the report centre starts it), and
+        // a remote transfer that wins over it; each runner reads its arguments when it is made.
+        string system = Guid.NewGuid().ToString(), place = Guid.NewGuid().ToString();
+        Assert.IsType<Belridor.Gulliver.QuantumResi.Reports.ReportPDFGenerateViaBackgroundService>(
+            DesignerAsBackgroundServiceFactory.GetDesignerBackgroundService(["-REPORT", "-project=/tmp/p.db", "-type=BillOfMaterial", "-path=/tmp/p.pdf"]));
+        Assert.IsType<Belridor.Gulliver.QuantumResi.Transfer.RemoteTransferViaBackgroundService>(
+            DesignerAsBackgroundServiceFactory.GetDesignerBackgroundService(["-report", "-rt", $"-SystemId={system}", $"-PlaceId={place}"]));
+        Assert.IsType<Belridor.Gulliver.QuantumResi.Transfer.QSFirmwareUpgradeViaBackgroundService>(
+            DesignerAsBackgroundServiceFactory.GetDesignerBackgroundService(["-rqsf", "-rorm", $"-SystemId={system}", $"-PlaceId={place}", "-firmwareFilePath= /tmp/qs.bin"]));
+        // Arguments that name no runner give none (the GUI start runs instead).
+        Assert.Null(DesignerAsBackgroundServiceFactory.GetDesignerBackgroundService(["-project=/tmp/p.db"]));
+
+        // Refused: the report run without the path of its PDF.
+        Assert.Throws<ArgumentException>(() => DesignerAsBackgroundServiceFactory.GetDesignerBackgroundService(["-report", "-project=/tmp/p.db", "-type=BillOfMaterial"]));
+    }
 }

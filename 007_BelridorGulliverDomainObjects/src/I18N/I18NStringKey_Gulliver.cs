@@ -8,5 +8,7 @@ namespace Belridor.Gulliver.Infrastructure.I18N
     public static class I18NStringKey_Gulliver
     {
         public const string IsNull = "IsNull";
+        // named by 047's standalone QS fixture schedule (as I18NStringKeyGulliver)
+        public const string SureToDeleteLoadType = "SureToDeleteLoadType";
     }
 }

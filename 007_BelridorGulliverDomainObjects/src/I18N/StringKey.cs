@@ -15,5 +15,8 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public const string NORESID_AUTO_SAVE_FAILURE_ON_CLOUD = "NORESID_AUTO_SAVE_FAILURE_ON_CLOUD";
         public const string EnumValNameDisabled = "EnumValNameDisabled";
         public const string TxtEnabled = "TxtEnabled";
+        // named by 047's device screen (split-zone change prompts)
+        public const string Device_SplitZoneAssignmentExists = "Device_SplitZoneAssignmentExists";
+        public const string Device_SplitZoneConfigurationRevert = "Device_SplitZoneConfigurationRevert";
     }
 }

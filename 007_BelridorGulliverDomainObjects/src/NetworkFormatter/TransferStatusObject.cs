@@ -10,6 +10,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using Belridor.Gulliver.DomainObjects.BusinessRules;
 
 namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
@@ -131,6 +132,12 @@ namespace Belridor.Gulliver.DomainObjects.NetworkFormatter
         public int TotalNumberOfSystems { get => totalNumberOfSystems; set => Set(ref totalNumberOfSystems, value); }
 
         public event EventHandler? DeviceUploadSubscription;
+
+        // 047's transfer view: asks the user whether to go on when the processor's persistent data cannot be extracted
+        public event EventHandler? ExtractPersistentDataFailed;
+
+        // 047's transfer view sets it once it has shown the command in progress, releasing whoever waits to run the next one
+        public AutoResetEvent CurrentCommandExecuteWaitHandle { get; } = new AutoResetEvent(false);
 
         public void UpdateCurrentTransferCommand(string message)
         {

@@ -58,6 +58,8 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 		ShowPasteAreaWarningPopup = 31,
 		TaskColor = 32,
 		TaskLightGroup = 33,
-		Zonable = 34
+		Zonable = 34,
+		// named by 047's line items (a cut or copy is in progress), written here; number not in the first commit
+		IsCutCopy = 35
 	}
 }

@@ -1423,7 +1423,12 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			ProjectTreeView = 16,
 			SingleView = 17,
 			// named by 047's header (HeaderViewModel), the classic work-area view
-			Classic = 18
+			Classic = 18,
+			// named by 047's floor plan (FloorPlanViewModel), written here; numbers not in the first commit
+			SingleFloorPlan = 19,
+			WholeProject = 20,
+			// named by 047's design converters, written here; numbers not in the first commit
+			ModelView = 21
 		}
 
 		/// <summary>

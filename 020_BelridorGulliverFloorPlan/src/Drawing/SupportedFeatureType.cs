@@ -11,7 +11,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
     ///     shapes will reformat its data, if we rotate, Ex: Shade arc
     /// </summary>
     [Flags]
-    public enum SupportedFeatureType
+    public enum SupportedFeatureType : long
     {
         // Mouse clicks are ignored by the shape
         None = 0,
@@ -102,12 +102,24 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         DaylightAssignment = 268435456,
         Resize = 536870912,
         ZoneAssignment = 1073741824,
-        // members named by 047, written here; numbers not in the first commit
-        CanDragInEnclosure = 1073741825,
-        CopyPaste = 1073741826,
-        Load = 1073741827,
-        ShadeBinder = 1073741828,
-        SplineConversion = 1073741829,
-        StampToDeviceAssociation = 1073741830,
+        // members named by 047, written here; numbers not in the first commit (each its own bit: the type is long, as
+        // the first 31 bits are taken)
+        CanDragInEnclosure = 1L << 31,
+        CopyPaste = 1L << 32,
+        Load = 1L << 33,
+        ShadeBinder = 1L << 34,
+        SplineConversion = 1L << 35,
+        StampToDeviceAssociation = 1L << 36,
+        MenuEditOptions = 1L << 37,
+        DragAndDropToEnclosure = 1L << 38,
+        DefaultArea = 1L << 39,
+        Enclosure = 1L << 40,
+        AllLegConnections = 1L << 41,
+        Pattern = 1L << 42,
+        CIRCUIT_BREAKER = 1L << 43,
+        EditProperties = 1L << 44,
+        // named by 047's EditFixturePopupViewModel (as KeypadButtonFeatureType.SwitchButton, a keypad's switch-button
+        // shapes), written here: no shape of the first commit carries it, so the test on it is false
+        SwitchButton = 1L << 45,
     }
 }

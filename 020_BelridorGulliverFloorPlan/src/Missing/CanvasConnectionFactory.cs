@@ -3,7 +3,8 @@
  * creator per owner of chained graphical objects. The renderer registers every graphical object it draws; an object
  * that belongs to a chain owner (a switch leg's fixture assignments, ChainConnectionsCreator.GetChainConnectionOwner)
  * gets one ChainConnectionsCreator for that owner, which draws the chain once the renderer hands over the shape map
- * and keeps it in step while ListenPropertyChanges is on. A creator unregisters itself when its owner is deleted.
+ * and keeps it in step while ListenPropertyChanges is on; RecreateConnections redraws the links of one object of a
+ * registered owner. A creator unregisters itself when its owner is deleted.
  */
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
@@ -16,6 +17,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         void CreateConnection(ICanvas canvas, Dictionary<uint, IShape> shapeMap);
 
         bool IsConnectionCreatedByCreator(ConnectionShape connectionShape);
+
+        void RecreateConnections(IGraphicalDomainObject graphicalDomainObject);
     }
 
     public class CanvasConnectionFactory : IDisposable
@@ -42,6 +45,15 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         public void UnRegister(IGraphicalData owner)
         {
             connectionCreators.Remove(owner);
+        }
+
+        /// <summary>Redraws the chain links of one object of a registered owner (after it is pasted, restored or reassigned).</summary>
+        public void RecreateConnections(System.ComponentModel.INotifyPropertyChanged owner, IGraphicalDomainObject graphicalDomainObject)
+        {
+            if (owner is IGraphicalData graphicalData && connectionCreators.TryGetValue(graphicalData, out ICanvasConnectionCreator creator))
+            {
+                creator.RecreateConnections(graphicalDomainObject);
+            }
         }
 
         public void CreateConnection(ICanvas canvas, Dictionary<uint, IShape> shapeMap)

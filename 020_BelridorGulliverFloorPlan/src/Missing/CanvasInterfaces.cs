@@ -62,9 +62,21 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
         Cursor Cursor { get; }
 
+        void Enter(DrawingCanvas canvas, bool isSelectionClearRequired);
+
         void Exit(DrawingCanvas canvas);
 
-        void CleanUp(DrawingCanvas canvas, bool disposing);
+        void Reset(DrawingCanvas canvas);
+
+        void OnFloorChanged(DrawingCanvas oldCanvas, DrawingCanvas newCanvas);
+
+        void CleanUp(DrawingCanvas canvas, bool disposing = false);
+
+        void HandleMouseMoveOnOtherSource(MouseEventArgs args);
+
+        void InitializeAppendFixtureModeOn(IDrawableShape drawableShape, DrawingCanvas canvas, double opacity);
+
+        void InitializeReconnectModeOn(ConnectionShape connectionShape, DrawingCanvas canvas);
 
         void StartEditing(IDrawableShape shape);
 
@@ -161,6 +173,14 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         IShapeData GetConnectionStyle();
 
         LayerType GetLayerType();
+
+        // What the host's connection menu asks of a strategy (FloorPlanViewModel); a strategy that does not say offers
+        // none of them.
+        bool CanEditProperties() => false;
+
+        bool IsReConnectSupported() => false;
+
+        bool CanReorderConnection() => false;
     }
 
     /// <summary>An animation that a shape runs on itself (Shape.ApplyAnimation starts it, StopAnimation stops it).</summary>

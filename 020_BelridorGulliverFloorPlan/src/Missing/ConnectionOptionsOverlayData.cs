@@ -12,7 +12,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
     {
         public ConnectionOptionsOverlayData(List<ConnectionType> connectionTypes, IConnectionOwner connectionOwner, List<IConnection> connections, bool isGroupedByConnectionOwner = false)
         {
-            ConnectionTypes = connectionTypes;
+            ConnectionType = connectionTypes;
             ConnectionOwner = connectionOwner;
             Connections = connections;
             IsGroupedByConnectionOwner = isGroupedByConnectionOwner;
@@ -24,7 +24,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
             ConnectionResult = connectionResult;
         }
 
-        public List<ConnectionType> ConnectionTypes { get; }
+        public List<ConnectionType> ConnectionType { get; }
 
         public IConnectionOwner ConnectionOwner { get; }
 

@@ -456,5 +456,8 @@ CasetaCommercial = 267,
     LightingQuantum = 318,
     Liveport = 319,
     ALL = 320,
+    MyRoomXCPlus = 321,
+    PowPak = 322,
+    CastleOnPrem = 323,
 }
 }

@@ -1139,6 +1139,8 @@ public enum ControlType
     WindSensor = 1080,
     WindowSensor = 1081,
     ZONE_OBLANIA = 1082,
-    ZONE_SWITCHED = 1083
+    ZONE_SWITCHED = 1083,
+    // named by 047 (the diagnostics load identify levels); number not in the first commit
+    PWM = 1084
 }
 }

@@ -2355,7 +2355,46 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         SwitchLegController = 469959619,
         SwitchPack = 469959620,
         WallDimmer = 469959621,
-        myRoomPlus404PowerModule = 469959622
+        myRoomPlus404PowerModule = 469959622,
+        // named by 047's floor plan, written here; numbers not in the first commit
+        PFR = 469959623,
+        Wallpod = 469959624,
+        // named by 047's activation screens (DeviceHeardInfo), written here; numbers not in the first commit
+        LegacyMotor = 469959625,
+        AcquiredChannelMotor = 469959626,
+        SilentChannelMotor = 469959627,
+        QuiteChannelMotorWithIntegratedEncoder = 469959628,
+        BiDirectionalContactClosureOutputInterface = 469959629,
+        UnidirectionalContactClosureOutputInterface = 469959630,
+        NarrowModelMotor = 469959631,
+        FortyMmDiameterThirtySixVdcMotor = 469959632,
+        FortySevenMmDiameterTwentyFourVdcMotor = 469959633,
+        FortySevenMmDiameterThirtySixVdcMotor = 469959634,
+        SeventyEightMmThirtySixVdcMotor = 469959635,
+        QuietThirtySixVdcMotor = 469959636,
+        IntelliknobPanel = 469959637,
+        IntelliknobPanelVariant = 469959638,
+        VivePanel = 469959639,
+        AustralianQspFrontPanel = 469959640,
+        SwissQspFrameV2 = 469959641,
+        AustralianKeypadDimmer = 469959642,
+        // named by 047's equipment screen (AthenaDeviceClassType), written here; numbers not in the first commit
+        OccupancyCategoryElementGroup = 469959643,
+        CeilingDevice = 469959644,
+        Relay = 469959645,
+        // named by 047's wireless activation (as WPDeviceClass.OblaniaSlidingShadeDevice), written here; number not in the first commit
+        OblaniaSlidingShadeDevice = 469959646,
+        // named by 047's LEAP identify (as DeviceClassificationType.X), written here; numbers not in the first commit
+        CCA_Repeater = 469959647,
+        RA3_BTPD = 469959648,
+        // named by 047's RemoteIHADialogViewModel (as DeviceClassType.X), written here; numbers not in the first commit
+        Quantum_Venetian_Blind = 469959649,
+        TwoOutputInterface_Venetian_Blind = 469959650,
+        Quantum_CellularShade = 469959651,
+        Quantum_QED_Shade = 469959652,
+        // named by 047's LinkAssignedPowerGroupDropTarget (as BgController.DeviceClass.DIN_MODULE, the DIN module power
+        // supplies), written here; numbers not in the first commit: no device has it yet, so its branches stay dormant
+        DIN_MODULE = 469959653
     }
     #endregion
 }

@@ -1070,6 +1070,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
       UnknownEnumValue = 669,
       // named by 047's design screens, written here; numbers not in the first commit
       LOAD_TYPE_TW_DAY_MODE = 670,
-      LOAD_TYPE_TW_NIGHT_MODE = 671
+      LOAD_TYPE_TW_NIGHT_MODE = 671,
+      // named by 047's EditFixturePopupViewModel (the tape luminaire whose length limit doubles), written here;
+      // numbers not in the first commit: no zone has it yet, so the doubled limit stays dormant
+      LuminaireTape = 672
    }
 }

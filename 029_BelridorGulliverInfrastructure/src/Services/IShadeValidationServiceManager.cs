@@ -12,7 +12,7 @@ namespace Belridor.Gulliver.Infrastructure.Services
 {
     public interface IShadeValidationServiceManager : INotifyPropertyChanged
     {
-        ServiceStatus Status { get; }
+        ServiceStatus Status { get; set; }
 
         Dictionary<string, Fabric> FabricModelNumbers { get; }
 

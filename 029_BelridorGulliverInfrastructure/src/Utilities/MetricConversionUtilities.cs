@@ -43,7 +43,7 @@ namespace Belridor.Gulliver.Infrastructure.Utilities
         /// </summary>
         /// <param name="feet"></param>
         /// <returns></returns>
-        public static double ConvertFeetToMeters(double feet)
+        public static double ConvertFeetToMeters(this double feet)
         {
             // For example 3 ft gives 0.9144 m, and ConvertMetersToFeet divides by the same factor
             // to go back.

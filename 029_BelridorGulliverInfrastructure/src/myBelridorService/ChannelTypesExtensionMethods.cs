@@ -226,6 +226,18 @@ namespace Belridor.Gulliver.Infrastructure.myBelridorService
       }
 
       /// <summary>
+      /// The display names of the channels that allow the product type (their ValidProductTypes attributes), for a message
+      /// that tells a user which channel a product needs.
+      /// </summary>
+      /// <param name="productType">Product type</param>
+      /// <returns>The channel display names, comma separated</returns>
+      public static string GetChannelType(ProductType productType)
+      {
+         FillChannelDisplayNames();
+         return string.Join(", ", displayNameToChannelTypeMap.Where(map => map.Value.GetProductTypes().Contains(productType)).Select(map => map.Key));
+      }
+
+      /// <summary>
       /// For the given ChannelType, GetChannelDisplayName provides the Channel Display Name.
       /// </summary>
       /// <param name="channelType">Channel Type</param>

@@ -206,6 +206,12 @@ namespace Belridor.Gulliver.ModelViews.Utilities
         SimulateCCI_TryCompleteSync = 101,
         Status = 102,
         TGRDown = 103,
-        TGRUp = 104
+        TGRUp = 104,
+        // members named by 047's zone terminal window, written here; numbers not in the first commit
+        Pulse = 105,
+        GetStatus = 106,
+        SetFanDirection = 107,
+        SetHvacModeAuto = 108,
+        Reset = 109
     }
  }

@@ -1190,6 +1190,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         kHyperIon = 919,
         kNetworkedAuxiliaryControl = 920,
         kSunnataDaliInWallControlStation = 921,
-        kTuneableWhite1 = 922
+        kTuneableWhite1 = 922,
+        Sivoia_QS_Scene_Master_2_Button = 923,
+        // named by 047's floor plan (power packs ganged for multiphase circuiting); number not in the first commit
+        PowerPackMultiPhase = 924
     }
 }

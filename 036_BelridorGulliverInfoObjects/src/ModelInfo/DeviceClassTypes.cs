@@ -30,6 +30,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // the classes 020's ModelInfoExtensionsForFloorPlan names (as DeviceClassType); numbers not in the first commit
         public const DeviceClass DaliHub = (DeviceClass)0x1D100101;
         public const DeviceClass LocalcaseXgp = (DeviceClass)0x1D110101;
+        // the classes 047's QuantumResiUtilities combines (ProcessorBaseDevice | ControlStationDevice, ControlDevice |
+        // ControlStationDevice) and compares a device's class with; numbers not in the first commit
+        public const DeviceClass ProcessorBaseDevice = (DeviceClass)0x1D120101;
+        public const DeviceClass ControlStationDevice = (DeviceClass)0x1D130101;
+        public const DeviceClass ControlDevice = (DeviceClass)0x1D140101;
 
         public static class StandardDeviceClasses
         {

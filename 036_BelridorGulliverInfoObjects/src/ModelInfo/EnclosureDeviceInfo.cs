@@ -228,6 +228,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
     /// Returns true if the current enclosured device type is DMX Output type, else returns false.
     /// </summary>
     public bool IsDMXOutputDevice => this.EnclosureDeviceType == EnclosureDeviceType.DMXOutput;
+
+    // named by 047's ApplicationViewModel (an eco panel switch leaves its link with the clipboard); declared nowhere in
+    // the first commit: the ESN ECO panel output, the one ECO panel class the code names (033's AccessorsProvider)
+    public bool IsEcoPanelSwitch() => this.DeviceClassType == DeviceClass.ESNECOPanelOutput;
     #endregion // Properties
 
     #region Public Methods

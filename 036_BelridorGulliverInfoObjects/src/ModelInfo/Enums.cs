@@ -718,7 +718,12 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         InstallationSupportServiceRemote = 0x40000008,
         InstallationSupportServiceOpenDraft = 0x40000009,
         InstallationSupportServiceOpenConstruction = 0x4000000A,
-        InstallationSupportServiceMyRoom = 0x4000000B
+        InstallationSupportServiceMyRoom = 0x4000000B,
+        // named by 047's licences and services screen, which clears them with AND NOT and expects the other add-ons to stay:
+        // no bit is free (the project stores the set in an int column), so 0: never selected, and clearing them changes nothing
+        ViveComponentsReplacement = 0,
+        OnsiteViveSupport = 0,
+        OnsiteViveProgramming = 0
     }
 
     public enum ComponentType

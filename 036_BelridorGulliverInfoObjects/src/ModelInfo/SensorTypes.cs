@@ -338,5 +338,21 @@ public enum SensorTypes
     SpaceTrackerMicropro = 1073742095,
     Sunnata = 1073742096,
     // named by 047's design screens, written here; numbers not in the first commit
-    BelridorEli = 1073742097
+    BelridorEli = 1073742097,
+    // named by 047's ProjectOpenedHandler (as SensorBase.SensorType.Room); number not in the first commit
+    Room = 1073742098,
+    // named by 047's floor plan (AreaShapeActionsHandler), written here; number not in the first commit
+    IS_WALL_SENSOR = 1073742099,
+    // named by 047's daylighting calibration (GatherMeasurementsViewModel tests a sensor's types against it); no bit is free, number not in the first commit
+    RF = 1073742100,
+    // named by 047's terminal window (as Infrastructure.Common.SupportedSensorType.X); number not in the first commit
+    BinaryThirdPartyLogicProcessor = 1073742101,
+    // named by 047's device screens (as 048's SensorType.X, Configuration.SensorType.X and SensorFilterType.X, compared with
+    // a sensor's SensorTypes); numbers not in the first commit
+    DryContact = 1073742102,
+    BelridorDigitalData = 1073742103,
+    LightingMicrophoneInput = 1073742104,
+    PresenceSensor = 1073742105,
+    RFSensor = 1073742106,
+    kVisionSensor = 1073742107
 }

@@ -56,5 +56,12 @@ public enum SystemTypes
         UnGroupedWireless = 134217728,
         // named by 047's design screens, written here; numbers not in the first commit
         EnhancedRoomController = 268435456,
-        WallCommunicationsProcessor = 536870912
+        WallCommunicationsProcessor = 536870912,
+        // named by 047's DevicePropertiesChangeHandler (as SensorConnectionSystemType.X), the last two bits; numbers not in the first commit
+        ContactClosureOutput = 1073741824,
+        Occ4W12V = unchecked((int)0x80000000),
+        // named by 047's DevicePickerViewModel (the mask of the system types the toolbox offers only in a Quantum
+        // toolbox), written here; numbers not in the first commit: no bit is free and no file gives the mask's
+        // members, so it is empty and the toolbox keeps every system type
+        AllQuantumToolboxProducts = None
 }

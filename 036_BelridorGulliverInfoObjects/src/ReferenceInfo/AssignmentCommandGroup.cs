@@ -5,7 +5,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
     /// <summary>
     /// Command Group
     /// </summary>
-    public enum AssignmentCommandGroup : byte
+    public enum AssignmentCommandGroup : ushort
     {
         /// <summary>
         /// Unknown
@@ -428,8 +428,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         VENETIANBLIND_LEVEL = 237,
         WallControlDynamicKeypadLED = 238,
         ZoneAudio = 239,
-        // members named by 047, written here; numbers not in the first commit: the free numbers below 256 (the preset
-        // assignment stores the group in a byte column); the names that find no free number are not written
+        // members named by 047, written here; numbers not in the first commit: the free numbers below 256 first, then 256 on
+        // (so the enum is ushort; the preset assignment's byte column keeps only the members below 256)
         Hyperion = 13,
         All = 16,
         AssignableObject = 17,
@@ -451,5 +451,25 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         ColorScene = 253,
         CreateTemperatureOffset = 254,
         FadeAndDelay = 255,
+        Default = 256,
+        LightingAreas = 257,
+        LoadLevelPresetAssignment = 258,
+        LoadShed = 259,
+        MotorDirectionPresetAssignment = 260,
+        MotorLevelOPT = 261,
+        NaturalShow = 262,
+        OccupancyVacancyAssignment = 263,
+        OccupiedUnoccupiedLighting = 264,
+        OccupiedUnoccupiedLightingZone = 265,
+        OccupyPresetAssignment = 266,
+        PARTITIONWALL = 267,
+        Raise = 268,
+        StatusIntensityPresetAssignment = 269,
+        SwitchedZoneIntensity = 270,
+        TurnOnTurnOffToggle = 271,
+        UnoccupyPresetAssignment = 272,
+        UpdateThermostatModes = 273,
+        WhiteTuningScene = 274,
+        ZoneSwitchedOutput = 275,
     }
 }

@@ -32,6 +32,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// </summary>
         public string RFChannelString => channel.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
+        /// <summary>
+        /// How many times a device blinks to show this channel (047's activation tree shows it with the exit
+        /// instructions); null where the row has no such column or value.
+        /// </summary>
+        public short? NumberOfBlinks { get; private set; }
+
         internal static ChannelInfo CreateNewIfNotInCacheElseReturnCachedVersion(IBelridorDataReader reader)
         {
             ChannelInfo channelInfo = (ChannelInfo)ReferenceInfoObjectCache.GetCache().Cache.Get(ReferenceInfoObjectType.ChannelInfo, reader.GetNotNullUInt32("ChannelInfoID"));
@@ -50,6 +56,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             Id = reader.GetNotNullUInt32("ChannelInfoID");
             channel = reader.GetByte("Channel");
             Frequency = reader.GetStringIfFieldNameExists("Frequency");
+            NumberOfBlinks = reader.ColumnExists("NumberOfBlinks") ? reader.GetInt16("NumberOfBlinks") : null;
         }
     }
 }

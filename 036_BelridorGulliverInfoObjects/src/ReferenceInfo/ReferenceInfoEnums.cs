@@ -853,6 +853,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         PleiadesProject = 1073741912,
         SoftwarePreferences = 1073741913,
         SystemDefault = 1073741914,
+        ServerPreferences = 1073741915,
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 /*
  * LINQ-style helpers: ForEach runs an action on each item at once, and Except drops every item
  * equal to one value, using object.Equals so null values compare too. AddRange (written for 047's
- * quote sender, which adds a result's errors to an observable collection) adds items in order.
+ * quote sender, which adds a result's errors to an observable collection) adds items in order; AnyAndNotNull (047's device screen) is false for a missing or empty collection.
  */
 using System;
 using System.Collections.Generic;
@@ -30,6 +30,12 @@ namespace Belridor.Gulliver.CoreInfrastructure
             {
                 items.Add(item);
             }
+        }
+
+        // named by 047's device screen: true when the collection is there and holds an item
+        public static bool AnyAndNotNull<T>(this IEnumerable<T> items)
+        {
+            return items != null && items.Any();
         }
     }
 }

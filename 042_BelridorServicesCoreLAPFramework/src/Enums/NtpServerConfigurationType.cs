@@ -13,5 +13,7 @@ public enum NtpServerConfigurationType
     Remote = 4,
     Unspecified = 5,
     // named by 033 (ModelViews), written here; numbers not in the first commit
-    Automatic = 6
+    Automatic = 6,
+    // named by 047 (the processor settings screen), written here; number not in the first commit
+    Master = 7
 }

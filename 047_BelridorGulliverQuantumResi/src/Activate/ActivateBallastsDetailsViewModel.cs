@@ -34,6 +34,7 @@ using Belridor.Gulliver.Infrastructure;
 using System.Timers;
 using System.Threading;
 using Status = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceOrLinkCommandStatusCommand.Status;
+using DeviceOrLinkCommandResult = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceOrLinkCommandStatusCommand.DeviceOrLinkCommandResult;
 using static Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DevOrLinkInitializeCommand;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
@@ -602,7 +603,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // BallastAddressingLightLevel payload. The ballast that is flashing now is flashed
             // again with the new level, outside the verification timer.
             selectedBallastLightLevel = (BallastAddressingLightLevel)eventArgs.Data;
-            FlashSelectedBallast(currentlyFlashingBallastIndex, managedByTimer: false);
+            FlashSelectedBallast(currentlyFlashingBallastIndex, isFlashingForActivationVerification: false);
         }
 
         /// <inheritdoc />
@@ -986,7 +987,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             
                 // The index comes from the ballast's own zero-based address, not from
                 // initialisedBallasts. SelectedBallast must be set before this call.
-                this.FlashSelectedBallast((int)SelectedBallast.AddressOnLinkZeroBased, managedByTimer: true);
+                this.FlashSelectedBallast((int)SelectedBallast.AddressOnLinkZeroBased, isFlashingForActivationVerification: true);
             }
         }
 

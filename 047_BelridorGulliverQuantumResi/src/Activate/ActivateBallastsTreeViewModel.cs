@@ -338,7 +338,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     }
                     else
                     {
-                        return ((SelectedNode as LC).DeviceModelView.LinkNodeOnControllingProcessor.DeviceModelView);
+                        return ((DomainObjectModelViewBase)(SelectedNode as LC).DeviceModelView.LinkNodeOnControllingProcessor.DeviceModelView);
                     }
                 }
                 else if (SelectedNode is ProcessorModelView)

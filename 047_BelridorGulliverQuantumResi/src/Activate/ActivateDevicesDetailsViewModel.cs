@@ -51,6 +51,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
     [BelridorLogging]
     public class ActivateDevicesDetailsViewModel : ActivateDevicesDetailsBase, Services.Core.LAPFramework.ILeapCommandReceiver
     {
+        private static ILogger<LogT> Log => BelridorLogging<LogT>.Log;
+        private class LogT { }
+
         /// <summary>
         /// Wait window for the enter-addressing reply on links that are not H48.
         /// OnEnterAddressingModeOnLink arms AddressingModeWaitTimer with it (65 s) once the manager
@@ -1430,7 +1433,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // The interface arrives zero-based as the timer state; for example, interface 0 is
             // shown to the user as 1.
             var displayableInterfaceNumber = ((uint)interfaceNumber) + 1; //Display the next inteface 1 based
-            string errorMessage = this.languageManager.GetString(I18NStringKey.VID_Quantum_ActivateDevices_Q96InterfaceNotRespondingForWiggling, displayableInterfaceNumber);
+            string errorMessage = languageManager.GetString(I18NStringKey.VID_Quantum_ActivateDevices_Q96InterfaceNotRespondingForWiggling, displayableInterfaceNumber);
             base.Dispatcher.BeginInvoke(new DispatcherOperationCallback(delegate
             {
                 // Outside next/previous mode the message is a dialog. In that mode it is published
@@ -2986,7 +2989,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
                                 if (currentModelInfo != null)
                                 {
-                                    device.UpdateLoadInterfaceForDevice((uint)device.SwitchLegControllerModelViewCollection.First().OutputNumber, newModelInfoIfRequired, currentModelInfo, LinkType.QuantumAdvantageLink);
+                                    device.UpdateLoadInterfaceForDevice((uint)device.SwitchLegControllerModelViewCollection.First().OutputNumber, newModelInfoIfRequired, currentModelInfo, device.SwitchLegControllerModelViewCollection.First().PowerBoosterChainCount);
                                 }
 
                                 // After the model change the device goes through activate or

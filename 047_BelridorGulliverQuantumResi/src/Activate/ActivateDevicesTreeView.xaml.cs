@@ -106,7 +106,7 @@ public partial class ActivateDevicesTreeView : UserControl, IView, IUIContextAwa
             {
                 // Runs while the list still holds every check box, before the handlers are
                 // detached and the list is cleared.
-                checkBoxCollection.ClearCheckBoxInternalValues();
+                UtilityFunctions.ClearCheckBoxInternalValues(checkBoxCollection);
                 checkBoxCollection.ForEach(checkBox => checkBox.Loaded -= ShowActivationRequiringLinksCheckBox_Loaded);
                 checkBoxCollection.Clear();
             }

@@ -2520,7 +2520,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             else
             {
                 LinkNodeModelView selectedLink = (LinkNodeModelView)SelectedNode;
-                DomainObjectModelViewBase selectedLinkRootParentModelView = selectedLink.RootAreaParentModelView;
+                IRootAreaParentModelView selectedLinkRootParentModelView = selectedLink.RootAreaParentModelView;
                 AreaModelView selectedLinkRootAreaModelView = selectedLinkRootParentModelView.RootAreaModelView;
 
                 

@@ -484,7 +484,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             }
             // Notifications for the link node, subnet address and RF channel are raised
             // asynchronously at Render priority.
-            this.RaisePropertyChangedEventAsync(nameof(SelectedLinkNodeModelView), DispatcherPriority.Render);
+            this.RaisePropertyChangedEventAsync("SelectedLinkNodeModelView", DispatcherPriority.Render);
             this.RaisePropertyChangedEventAsync(nameof(SubnetAddress), DispatcherPriority.Render);
             this.RaisePropertyChangedEventAsync(nameof(SystemRFChannel), DispatcherPriority.Render);
             // Link-by-link activation is kept; any other top view state switches to

@@ -28,6 +28,7 @@ using System.Linq;
 using Microsoft.Extensions.Logging;
 using System;
 using Status = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DeviceOrLinkCommandStatusCommand.Status;
+using EnclosureDeviceType = Belridor.Gulliver.InfoObjects.ModelInfo.EnclosureDeviceType;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
 {
@@ -230,7 +231,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             if (processorModelView != null)
             {
                 var processorTypeForRepeaterCount = processorModelView!.DeviceType;
-                if (processorTypeForRepeaterCount == DeviceConstants.MainRepeaterTypes.RA2Gateway)
+                if (processorTypeForRepeaterCount is EnclosureDeviceType.RadioRA2MainRepeater)
                     totalRepeatersCount++;
             }
             if (IsOSUpgradeDoneSuccessfully)
@@ -715,7 +716,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 if (deviceIdentified != null && deviceIdentified.SerialNumberOfDevice == serialNumber)
                 {
                     HeardDeviceClassType = DeviceClass.Unknown;
-                    DeviceHeardEventArgs deviceHeardEventArgs = new DeviceHeardEventArgs(UIContext, Mode: null);
+                    DeviceHeardEventArgs deviceHeardEventArgs = new DeviceHeardEventArgs(UIContext, data: null);
                     EventMessenger.PublishEvent<DeviceHeardEvent, DeviceHeardEventArgs>(deviceHeardEventArgs);
                 }
                 currentAddressingCommandMode = GetCurrentAddressingCommandMode();

@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 // communication error box with the device name and no status code.
                 if (oblaniaDeviceModelView != null && !processorLink.ControllingProcessor.GoToLevel(oblaniaDeviceModelView, processorLink.LinkNumber, level))
                 {
-                    ShowCommErrorMessageBox(linkNodeModelView.ActivatableParentModelView.Name, null);
+                    ShowCommErrorMessageBox(oblaniaDeviceModelView.Name, null);
                 }
             }
             else
@@ -195,7 +195,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // The user must choose Continue. Cancel leaves the device and its status unchanged.
             if (MessageDialogService.ShowContinueCancel(
                    languageManager.GetString(I18NStringKey.ContinueDevicePair), languageManager.GetString(I18NStringKey.ContinueToDeactivateMsg),
-                    iconType: CustomDialogIcons.Question) == CustomDialogResults.Continue)
+                    dialogIcon: CustomDialogIcons.Question) == CustomDialogResults.Continue)
             {
                 // Passes isForcedDeactivation as true, so the record is deactivated without a
                 // deactivation timestamp and no command is sent to the device.
@@ -519,9 +519,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // without asking and stores the current UTC time.
             if (deactivateDevice || (MessageDialogService.ShowContinueCancel(
                     languageManager.GetString(I18NStringKey.UnableToContactDeactivateDevice), languageManager.GetString(I18NStringKey.Deactivate),
-                    iconType: CustomDialogIcons.Question) == CustomDialogResults.Continue))
+                    dialogIcon: CustomDialogIcons.Question) == CustomDialogResults.Continue))
             {
-                this.Deactivate(device, !deactivateDevice);
+                Deactivate(device, !deactivateDevice);
             }
             else
             {

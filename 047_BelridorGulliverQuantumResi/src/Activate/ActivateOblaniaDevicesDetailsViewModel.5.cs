@@ -173,7 +173,7 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
                         // message; any other value uses the plain form.
                         if ((byte)incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.COMPLETE_DESCRIPTION_FLAGS) == 0x01)
                         {
-                            UpdateDisplayOnAddressingModeError(systemName, isPegasusFailed: true);
+                            UpdateDisplayOnAddressingModeError(systemName, exitAddressingMode: true);
                         }
                         else
                         {
@@ -241,7 +241,7 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
                     DisposeTimerAndStopWaitingForResponse();
                     if ((byte)incomingCommand.GetParameterValue(ParameterTypeInIncomingCommandParametersDictionary.COMPLETE_DESCRIPTION_FLAGS) == 0x01)
                     {
-                        UpdateDisplayOnAddressingModeError(systemName, isPegasusFailed: true);
+                        UpdateDisplayOnAddressingModeError(systemName, exitAddressingMode: true);
                     }
                     else
                     {
@@ -324,12 +324,12 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
                 switch (statusCode)
                 {
                     case CommandType.DeviceOrLinkCommandStatusCommand.Status.Success:
-                        UpdateDeviceStatusOnDeActivating(assignedDevice);
+                        UpdateDeviceStatusOnDeActivating(assignedDevice, deactivateDevice: true);
                         break;
 
                     case CommandType.DeviceOrLinkCommandStatusCommand.Status.Timeout:
                     case CommandType.DeviceOrLinkCommandStatusCommand.Status.ACTION_IS_COMPLETE:
-                        UpdateDeviceStatusOnDeActivating(assignedDevice, isActivationSucceded: false);
+                        UpdateDeviceStatusOnDeActivating(assignedDevice, deactivateDevice: false);
                         break;
 
                     default:
@@ -356,7 +356,7 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
         if (SelectedProcPegasusLinkNodeModelView is not null)
         {
             IEnumerable<LinkNodeModelView> devices = ((LinkNodeModelView)SelectedProcPegasusLinkNodeModelView).DeviceNodesOnAssignedLinkFiltered.Where((LinkNodeModelView device) => device.ActivatableParentModelView.SerialNumber != 0);
-            if (isTimedOut || !devices.Any((LinkNodeModelView device) => device.ActivatableParentModelView.DeviceStatus != DeviceActivationStates.NotStarted && device.ActivatableParentModelView.DeviceStatus != QuantumResiActivationStates.DeviceActivationInterrupted))
+            if (isTimedOut || !devices.Any((LinkNodeModelView device) => device.ActivatableParentModelView.DeviceStatus != DeviceActivationStates.NotStarted && device.ActivatableParentModelView.DeviceStatus != DeviceActivationStates.DeviceActivationInterrupted))
             {
                 ExitActivation();
 
@@ -478,7 +478,7 @@ public partial class ActivateOblaniaDevicesDetailsViewModel : ActivateDevicesDet
             if (deviceModelViewBase is not null && (deviceHeardInfo.IsDeviceClassSupported || deviceHeardInfo.IsHeardDeviceShade) && deviceHeardInfo.DeviceClass == deviceCommandSentForCca.DeviceClassType)
             {
                 deviceModelViewBase.DeviceStatus = DeviceActivationStates.None;
-                SendCommandToActivateDevice(deviceCommandSentForCca, serialNumber);
+                SendCommandToActivateDevice(deviceCommandSentForCca, serialNumber, false);
                 return;
             }
         }

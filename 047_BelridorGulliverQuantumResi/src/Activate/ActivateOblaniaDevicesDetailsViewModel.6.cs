@@ -42,6 +42,7 @@ using System.Timers;
 using System.Windows;
 using Timer = System.Timers.Timer;
 using LinkType = Belridor.Gulliver.InfoObjects.ModelInfo.LinkType;
+using WPDeviceClass = Belridor.Gulliver.Infrastructure.DomainObjectFramework.DeviceClass;
 
 
 namespace Belridor.Gulliver.QuantumResi.Activate
@@ -452,7 +453,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     if (FeatureFlagType.SupportCcxActivation.IsFeatureFlagEnabled())
                     {
                         var lstProcessorPath = processorModelView.AssignedProcessorSystemModelView.ProcessorModelViewCollection.Where(proc => proc.IsActivated && proc.ProcessorResponseState == DeviceResponseStateEnum.ResponseError).Select(proc => GetProcessorPath(proc));
-                        MessageDialogService.ShowError(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.EnableGatewayMode, environmentalVariables: new object[] { "\n" + string.Join("\n", lstProcessorPath) + "\n" }));
+                        MessageDialogService.ShowError(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.EnableGatewayMode, tokenReplacementValues: new object[] { "\n" + string.Join("\n", lstProcessorPath) + "\n" }));
                     }
                     else
                     {

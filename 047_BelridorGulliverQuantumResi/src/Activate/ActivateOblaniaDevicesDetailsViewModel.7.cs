@@ -40,6 +40,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using CommandType = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType;
+using static Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.ResponseForInterfaceCommand;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
 {
@@ -440,7 +441,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     {
                         // The right-hand button is the change-to-correct-model choice; Cancel
                         // leaves the device untouched.
-                        if (this.MessageDialogService.ShowDualStateMessageBox(LanguageManager.GetString(I18NStringKey.AU_DimmerNotActivated), LanguageManager.GetString(I18NStringKey.Cancel), LanguageManager.GetString(I18NStringKey.IncorrectModelInfoAssigned), LanguageManager.GetString(I18NStringKey.ChangeToCorrectModelInfo), CustomDialogIcons.Warning) == DualStateDialogResult.Button2)
+                        if (this.MessageDialogService.ShowDualStateMessageBox(languageManager.GetString(I18NStringKey.AU_DimmerNotActivated), languageManager.GetString(I18NStringKey.Cancel), languageManager.GetString(I18NStringKey.IncorrectModelInfoAssigned), languageManager.GetString(I18NStringKey.ChangeToCorrectModelInfo), CustomDialogIcons.Warning) == DualStateDialogResult.Button2)
                         {
                             // Clearing IsAuto before changing the model info records the new model
                             // as a manual choice.
@@ -451,7 +452,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             {
                                 // The load interface of the first switch leg's output is rebuilt
                                 // against the new model so the power booster stays attached.
-                                controlStationDevice.UpdateLoadInterfaceForDevice(controlStationDevice.SwitchLegControllerModelViewCollection.First().OutputNumber, deviceClassModelinfo, powerBoosterModelInfo, LoadUtilityManager.LoadType.PowerBooster);
+                                controlStationDevice.UpdateLoadInterfaceForDevice(controlStationDevice.SwitchLegControllerModelViewCollection.First().OutputNumber, deviceClassModelinfo, powerBoosterModelInfo, controlStationDevice.SwitchLegControllerModelViewCollection.First().PowerBoosterChainCount);
                             }
                             // Once the model matches the hardware, activation of the device is
                             // started.

@@ -43,7 +43,7 @@ public class ActivateOblaniaDevicesLeftViewComposer : CompositeViewComposer<Acti
         EventMessenger.SubscribeToUICommunicationEvent<UICommunicationEvent>(
                 this,
             OnOblaniaActivationTaskChanged,
-            (int)QuantumResiUICommunicationType.ActivationEvents, args =>
+            QuantumResiUICommunicationType.ActivationEvents, args =>
                 ReferenceEquals(args.UIContext, QuantumResiUIContext.ActivateOblaniaDevices) && args.Data is BLEActivateTask, false);
     }
 

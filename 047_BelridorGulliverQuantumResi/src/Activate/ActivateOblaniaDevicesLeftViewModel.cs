@@ -261,8 +261,8 @@ public class ActivateOblaniaDevicesLeftViewModel : ViewModelBase
         SubscribeToEvent<ObjectSelectedEvent, UIEventArgs>(OnObjectSelected);
         SubscribeToEvent<ObjectDeSelectedEvent, UIEventArgs>(OnObjectDeSelected, args=>ReferenceEquals(args.UIContext, QuantumResiUIContext.ActivateOblaniaDevices) && args.Data is PegasusLinkNodeModelView);
 
-        SubscribeToUICommunicationEvent<UICommunicationEvent>(OnActivationEvents, (int)QuantumResiUICommunicationType.ActivationEvents);
-        SubscribeToUICommunicationEvent<UICommunicationEvent>(UIContextChanged, (int)QuantumResiUICommunicationType.ApplicationTabChageRequested, args =>
+        SubscribeToUICommunicationEvent<UICommunicationEvent>(OnActivationEvents, QuantumResiUICommunicationType.ActivationEvents);
+        SubscribeToUICommunicationEvent<UICommunicationEvent>(UIContextChanged, QuantumResiUICommunicationType.ApplicationTabChageRequested, args =>
             ReferenceEquals(args.UIContext, UIContext.Application));
     }
 
@@ -283,13 +283,13 @@ public class ActivateOblaniaDevicesLeftViewModel : ViewModelBase
 
     private void PublishSwitchToLinkByLinkActivation(object parameter)
     {
-        var args = new UICommunicationEventArgs(QuantumResiUIContext.ActivateCcaAndCcxDevices, (int)QuantumResiUICommunicationType.ChangeActivationScreenLinkByLink);
+        var args = new UICommunicationEventArgs(QuantumResiUIContext.ActivateCcaAndCcxDevices, QuantumResiUICommunicationType.ChangeActivationScreenLinkByLink);
         EventMessenger.PublishUICommunicationEvent(args);
     }
     
     private void PublishGoBackToAppBasedActivation(object parameter)
     {
-        var args = new UICommunicationEventArgs(QuantumResiUIContext.ActivateCcaAndCcxDevices, (int)QuantumResiUICommunicationType.ChangeActivationScreenAppBasedActivation);
+        var args = new UICommunicationEventArgs(QuantumResiUIContext.ActivateCcaAndCcxDevices, QuantumResiUICommunicationType.ChangeActivationScreenAppBasedActivation);
         EventMessenger.PublishUICommunicationEvent(args);
     }
 
@@ -338,7 +338,7 @@ public class ActivateOblaniaDevicesLeftViewModel : ViewModelBase
     /// </summary>
     private void InvokeLeftViewUpdateEvent(bool isCcxLink)
     {
-        var args = new UICommunicationEventArgs(QuantumResiUIContext.ActivateCcaAndCcxDevices, (int)QuantumResiUICommunicationType.ActivationEvents, isCcxLink);
+        var args = new UICommunicationEventArgs(QuantumResiUIContext.ActivateCcaAndCcxDevices, QuantumResiUICommunicationType.ActivationEvents, isCcxLink);
         EventMessenger.PublishUICommunicationEvent(args);
     }
     
@@ -538,7 +538,7 @@ public class ActivateOblaniaDevicesLeftViewModel : ViewModelBase
     /// </summary>
     private void RaiseActivationTaskEvent(BLEActivateTask newTask)
     {
-        var args = new UICommunicationEventArgs(QuantumResiUIContext.ActivateOblaniaDevices, (int)QuantumResiUICommunicationType.ActivationEvents, newTask);
+        var args = new UICommunicationEventArgs(QuantumResiUIContext.ActivateOblaniaDevices, QuantumResiUICommunicationType.ActivationEvents, newTask);
         EventMessenger.PublishUICommunicationEvent(args);
     }
 

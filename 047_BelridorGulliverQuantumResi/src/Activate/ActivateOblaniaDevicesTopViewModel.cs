@@ -179,7 +179,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             this.SubscribeToUICommunicationEvent<UICommunicationEvent>(OnTabChangeRequested,
                 QuantumResiUICommunicationType.ApplicationTabChageRequested,
                 args => args.UIContext == Belridor.Gulliver.UIFramework.WpfCore.UIContext.Application
-                        && args.Data[1] is ApplicationMainTab && (ApplicationMainTab)args.Data[1] == ApplicationMainTab.Activate);
+                        && (args.Data as object[])?[1] is ApplicationMainTab && (ApplicationMainTab)(args.Data as object[])[1] == ApplicationMainTab.Activate);
 
             this.SubscribeToUICommunicationEvent<UICommunicationEvent>(
                 this.SwitchToLinkByLinkActivation,

@@ -806,7 +806,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                                                                         .ToList()
                                                                         .Where(linkNodeModelView => linkNodeModelView.ActivatableParentModelView.IsActivationSupported && !linkNodeModelView.IsDeleted && (showOnlyUnactivatedDevices.HasValue &&
                                !showOnlyUnactivatedDevices.Value || !linkNodeModelView.ActivatableParentModelView.IsActivated))
-                                                                        .ToList();
+                                                                        .ToList<LinkNodeModelView>();
             }
             return new List<LinkNodeModelView>();
         }

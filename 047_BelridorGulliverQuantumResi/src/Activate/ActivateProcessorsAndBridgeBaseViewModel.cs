@@ -217,7 +217,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 this.editedProcessorData[subsystemId][processorId].
                     First(propertyData => string.Compare(propertyData.PropertyName, propertyNamekey) == 0).NewValue = newValue.ToString();
                 OnPropertyChanged(nameof(EditedProcessorData));
-                OnPropertyChanged(nameof(IsAnyProcessorUpdating));
+                OnPropertyChanged(nameof(ActivateProcessorsRightViewModel.IsAnyProcessorUpdating));
             }
         }
 
@@ -241,7 +241,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 this.editedProcessorData[subsystemId][processorId].
                     First(propertyData => string.Compare(propertyData.PropertyName, propertyNamekey) == 0).ProcessorPropertyStatus = processorPropertyStatus;
                 OnPropertyChanged(nameof(EditedProcessorData));
-                OnPropertyChanged(nameof(IsAnyProcessorUpdating));
+                OnPropertyChanged(nameof(ActivateProcessorsRightViewModel.IsAnyProcessorUpdating));
             }
         }
 
@@ -286,7 +286,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             {
                 result = ServiceLocator.Instance.GetMessageDialogService().ShowYesNo(
                     VisualIdManager.GetManager().GetString(I18NStringKey.SettingsChangesWillDiscarded), CustomDialogIcons.Warning,
-                    VisualIdManager.GetManager().GetString(I18NStringKey.ProcessorLossMayOccur), useRichText: true
+                    VisualIdManager.GetManager().GetString(I18NStringKey.ProcessorLossMayOccur)
                     );
             }
             return result;

@@ -656,7 +656,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             {
                 // Casts to a nullable enum: any data that is not an ApplicationMainTab gives null,
                 // and the comparison below then fails.
-                var tab = args.Data as ApplicationMainTab?;
+                var tab = args.Data as ApplicationMainTab;
 
                 if (tab != null && tab == ApplicationMainTab.Activate)
                 {

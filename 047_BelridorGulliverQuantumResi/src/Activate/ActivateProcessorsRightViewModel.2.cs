@@ -575,5 +575,177 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         }
 
         #endregion
+
+        #region members named by ApplyAllSettings, written here (absent from the first commit)
+        // Written from ApplyAllSettings, their one caller, and their names; what each infers is said
+        // on it. The text keys are QuantumResiIDs' (keys equal their names).
+
+        /// <summary>Key of the activation mode in the edited data and in the failed-property set.</summary>
+        internal const string ACTIVATION_MODE_KEY = "ACTIVATIONMODE";
+
+        /// <summary>Name of the apply-changes dialog, closed with the progress dialog on a clean result.</summary>
+        private const string ApplyChangesDialog = "ApplyChangesDialog";
+
+        /// <summary>Outcome of the invitation-code check that runs before an apply.</summary>
+        private enum InvitationCodeSate
+        {
+            NotRequired,
+            CodeNotPresent,
+            VerificationFailed,
+            CodeRegisterdInDifferentAccount,
+        }
+
+        /// <summary>
+        /// Localized key of each processor property the edited data holds. The language keys are
+        /// not in the first commit, so each is the property key itself (keys equal their names),
+        /// which is also how ApplyAllSettings removes ACTIVATION_MODE_KEY from the failed set.
+        /// </summary>
+        private static class ProcessorPropertyLanguageTranslationKeyMap
+        {
+            private static readonly Dictionary<string, string> Map = new[]
+            {
+                DHCP_KEY, IP_ADDRESS_KEY, SUBNET_ADDRESS_KEY, GATEWAY_ADDRESS_KEY, PROCESSOR_NUMBER_KEY,
+                SYSTEM_NUMBER_KEY, SYSTEM_ADDRESS_KEY, DNS_ADDRESS_KEY, ALTERNATE_DNS_ADDRESS_KEY,
+                USE_PROXY_KEY, PROXY_HOST_NAME_KEY, PROXY_HOST_PORT_KEY, HTTPS_USE_PROXY_KEY,
+                HTTPS_PROXY_HOST_NAME_KEY, HTTPS_PROXY_HOST_PORT_KEY, NTP_SERVER_CONFIGURATION_TYPE_KEY,
+                ACTIVATION_MODE_KEY,
+            }.ToDictionary(key => key, key => key);
+
+            public static string GetLocalizedKey(string propertyName) => Map.TryGetValue(propertyName, out var key) ? key : propertyName;
+
+            public static List<string> GetAllProcessorPropertyLocalizedKeys() => Map.Values.ToList();
+        }
+
+        /// <summary>
+        /// The first commit holds no invitation code (no property, no service that verifies one), so
+        /// none is present: the user is asked before the apply goes on, as ApplyAllSettings does for a
+        /// missing code (inferred).
+        /// </summary>
+        private InvitationCodeSate ValidateBeforeApplyingInvitationCode()
+        {
+            return InvitationCodeSate.CodeNotPresent;
+        }
+
+        /// <summary>Asks whether to apply without an invitation code; true on Continue.</summary>
+        private bool ShowPopUpForInvitationCode()
+        {
+            return MessageDialogService.ShowContinueCancel(languageManager.GetString(QuantumResiIDs.InvitationCodeNotPresentMessage)) == CustomDialogResults.Continue;
+        }
+
+        private List<ProcessorPropertyData> GetEditedPropertyDataOfProcessor(ProcessorModelView processor)
+        {
+            return editedProcessorData.TryGetValue(selectedProcessorSystem.Id, out var processors) && processors.TryGetValue(processor.Id, out var properties) ? properties : new List<ProcessorPropertyData>();
+        }
+
+        /// <summary>
+        /// Runs when the processor's update task completed: the update removed the entries it
+        /// applied and marked the failed ones, so its entries still Updating were applied and become
+        /// Successful (inferred from the name).
+        /// </summary>
+        private void OnSettingsUpdateSuccessful(ProcessorModelView processor, bool systemPropertyModified)
+        {
+            foreach (ProcessorPropertyData propertyData in GetEditedPropertyDataOfProcessor(processor).Where(prop => prop.ProcessorPropertyStatus == ProcessorPropertyStatus.Updating).ToList())
+            {
+                UpdateProcessorPropertyStatus(selectedProcessorSystem.Id, processor.Id, propertyData.PropertyName, ProcessorPropertyStatus.Successful);
+            }
+        }
+
+        /// <summary>True when the processor has edits and every one of them failed.</summary>
+        private bool DoesCommunicationSettingsUpdateFailForProcessor(ProcessorModelView processor)
+        {
+            var properties = GetEditedPropertyDataOfProcessor(processor);
+            return properties.Any() && properties.All(prop => prop.ProcessorPropertyStatus is ProcessorPropertyStatus.UpdationFailed or ProcessorPropertyStatus.Failed);
+        }
+
+        /// <summary>
+        /// Gives the localized keys of the processor's failed edits; true when there is one. System
+        /// properties count only when the system's properties were modified in this apply.
+        /// </summary>
+        private bool DoesCommunicationSettingsUpdateFailForProcessor(ProcessorModelView processor, bool systemPropertyModified, out HashSet<string> propertyList)
+        {
+            propertyList = GetEditedPropertyDataOfProcessor(processor)
+                .Where(prop => prop.ProcessorPropertyStatus is ProcessorPropertyStatus.UpdationFailed or ProcessorPropertyStatus.Failed)
+                .Where(prop => systemPropertyModified || !SystemProperties.Contains(prop.PropertyName))
+                .Select(prop => ProcessorPropertyLanguageTranslationKeyMap.GetLocalizedKey(prop.PropertyName))
+                .ToHashSet();
+            return propertyList.Count > 0;
+        }
+
+        /// <summary>
+        /// After the update, an entry still Updating got no outcome (its success handler did not run,
+        /// the apply being cancelled): it takes UpdationFailed, so it stays pending and is reported
+        /// (inferred).
+        /// </summary>
+        private void SetProcessorUpdationStatusBasedOnEditedPropertyStatus(ProcessorModelView processor)
+        {
+            foreach (ProcessorPropertyData propertyData in GetEditedPropertyDataOfProcessor(processor).Where(prop => prop.ProcessorPropertyStatus == ProcessorPropertyStatus.Updating).ToList())
+            {
+                UpdateProcessorPropertyStatus(selectedProcessorSystem.Id, processor.Id, propertyData.PropertyName, ProcessorPropertyStatus.UpdationFailed);
+            }
+        }
+
+        /// <summary>True when one of the processor's edits has the status.</summary>
+        private bool ProcessorPropertyStatusHasFlag(ProcessorModelView processor, ProcessorPropertyStatus status)
+        {
+            return GetEditedPropertyDataOfProcessor(processor).Any(prop => prop.ProcessorPropertyStatus == status);
+        }
+
+        private void RemoveEditedDataWithSuccessfulStatus(ProcessorModelView processor)
+        {
+            foreach (ProcessorPropertyData propertyData in GetEditedPropertyDataOfProcessor(processor).Where(prop => prop.ProcessorPropertyStatus == ProcessorPropertyStatus.Successful).ToList())
+            {
+                RemoveEditedProcessorData(selectedProcessorSystem.Id, processor.Id, propertyData.PropertyName);
+            }
+        }
+
+        /// <summary>
+        /// The security settings are applied over a connection to the address the project holds for
+        /// each processor. After an address (DHCP, IP) change was applied, the discovery list still
+        /// hears the processor at its old address: then a rediscovery must be initialized, and is
+        /// needed, before they can be applied. Checked for the given processors, or all of the
+        /// selected system's (inferred from the names and ApplyAllSettings' comment; an applied NTP
+        /// change leaves no trace to check).
+        /// </summary>
+        private bool DoesSecuritySettingNeedInitializeRediscovery(out bool needsRediscovery, IEnumerable<ProcessorModelView>? processors = null, bool allProcessors = false)
+        {
+            var considered = allProcessors || processors == null ? SelectedProcessorSystem.ProcessorModelViewCollection : processors;
+            needsRediscovery = considered.Any(processor => processor.IsActivated && processor.IPAddress != null
+                && DeviceIPModelView.Instance.GetDeviceWithMacAddress(processor.MacAddress) is DiscoveredDeviceModelView discovered
+                && string.Compare(discovered.IPAddress, processor.IPAddress.ToString(), true) != 0);
+            return needsRediscovery;
+        }
+
+        /// <summary>
+        /// Asks the user to rediscover the processors (as a warning with showWarning); on Continue a
+        /// discover request is sent, and with showApplySettings the security settings are applied
+        /// again (inferred from the names).
+        /// </summary>
+        private void ShowRediscoverDialog(bool showWarning, bool showApplySettings)
+        {
+            var message = languageManager.GetString(showWarning ? QuantumResiIDs.RediscoverProcessorsWarningMessage : QuantumResiIDs.RediscoverProcessorsMessage);
+            if (MessageDialogService.ShowContinueCancel(message, dialogIcon: showWarning ? CustomDialogIcons.Warning : CustomDialogIcons.Information) == CustomDialogResults.Continue)
+            {
+                SendDiscover();
+                if (showApplySettings)
+                {
+                    ApplySecuritySettingsAsync();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The processors' cloud registration is the configuration URL they hold: after their
+        /// settings changed it is sent again, for on-prem projects, as RefreshProcessorStatusAsync
+        /// does (inferred).
+        /// </summary>
+        private void SendCloudRegistrationUpdateMessage()
+        {
+            if (Project.Instance.IsOnPremProject)
+            {
+                SendOnPremConfigurationUrlsToActivatedProcessors();
+            }
+        }
+
+        #endregion
     }
 }

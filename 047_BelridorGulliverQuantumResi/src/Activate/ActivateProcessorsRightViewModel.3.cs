@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// </summary>
         private void SetProcessorUpdating(bool value)
         {
-            UICommunicationEventArgs e = new UICommunicationEventArgs(UIContext, (UICommunicationType)Events.QuantumResiUICommunicationType.DeviceDataUpdating, value);
+            UICommunicationEventArgs e = new UICommunicationEventArgs(UIContext, (UICommunicationType)QuantumResiUICommunicationType.DeviceDataUpdating, value);
             EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(e);
             ProcessorUpdating = value;
         }

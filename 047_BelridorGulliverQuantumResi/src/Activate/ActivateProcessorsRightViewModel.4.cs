@@ -41,6 +41,7 @@ using static Belridor.Gulliver.ModelViews.ProcessorSystemModelView;
 using System.Drawing.Drawing2D;
 using System.Xml.XPath;
 using Timer = System.Threading.Timer;
+using LeapCommunicationManager = Belridor.Services.Core.LAPFramework.LeapCommunicationManager;
 #endregion
 
 namespace Belridor.Gulliver.QuantumResi.Activate

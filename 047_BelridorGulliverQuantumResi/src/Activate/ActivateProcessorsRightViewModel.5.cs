@@ -35,6 +35,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Microsoft.Extensions.Logging;
 
@@ -68,7 +69,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 ProcessorLeapClient leapClient = null;
                 // leapClient is assigned inside the background lambda and is read only after this
                 // await has completed.
-                await Sequencer.ScheduleBackgroundWork(() => leapClient = ProcessorLeapClient.OpenProcessorLeapClient(processorModelView));
+                await Sequencer.ScheduleBackgroundWork(() => leapClient = processorModelView.CreateLeapConnection());
 
                 // With the flag on, the status check is invoked inside Task.Run. Otherwise it is
                 // called directly and its result is handed to UtilityFunctions.RunAsync. Both
@@ -743,6 +744,32 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// <returns>true if any modification is failed to update on the processors, otherwise false</returns>
         public bool HasProxyUpdateFailed =>
             GetFailedEditedPropertyData(ProxyProperties).Any() || GetFailedEditedPropertyData(HttpsProxyProperties).Any();
+        #endregion
+
+        #region members named by OnDeactivateProcessor, written here (absent from the first commit)
+
+        /// <summary>
+        /// A deactivation cancelled midway leaves the processor as it was: the activation-state
+        /// change announced before the deactivation is closed, so listeners re-read its state
+        /// (inferred from the name and the in-place deactivation path).
+        /// </summary>
+        private void CancelledProcessorDeactivation(ProcessorModelView processorModelView)
+        {
+            Log.LogInformation("Deactivation of processor {ProcessorName} was cancelled", processorModelView.Name);
+            RaiseEventForProcessorActivationStateChanged();
+        }
+
+        /// <summary>
+        /// The deactivated processor left its system's activated nodes: as after an in-place
+        /// deactivation, the activation-state change is announced and the project saved. The
+        /// processors migrated along (none in the first commit) are saved with it (inferred).
+        /// </summary>
+        private void PublishSystemNodeRemovedCommunicationEvent(IEnumerable<AssignedProcessors> assignedProcessors)
+        {
+            RaiseEventForProcessorActivationStateChanged();
+            PublishSaveProjectEvent();
+        }
+
         #endregion
     }
 }

@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                                                                                     ViewModelBase.languageManager.GetString(I18NStringKey.No, I18NManager.CurrentUICulture),
                                                                                     ViewModelBase.languageManager.GetString(I18NStringKey.YesAll, I18NManager.CurrentUICulture),
                                                                                     CustomDialogIcons.Question,
-                                                                                    ignoreButtonPosition: GrayButtonPosition.Middle);
+                                                                                    positionOfGrayButton: GrayButtonPosition.Middle);
 
                         // Yes makes no further assignment, so the address stays as the rejected
                         // setter left it. No and Ignore both set the bypass flag and assign again.
@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             SelectedProcessorSystem.UpdateProcessorStatusForTCPConnection();
             if (notified == true)
             {
-                MessageDialogService.ShowInformation(VisualIdManager.GetManager().GetString(I18NStringKey.InformationIPAddressDeviceMismatchAtActivation), isShowContinueControl: false);
+                MessageDialogService.ShowInformation(VisualIdManager.GetManager().GetString(I18NStringKey.InformationIPAddressDeviceMismatchAtActivation));
             }
         }
 
@@ -212,7 +212,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             }
                             else if (processor.Status == ProcessorStatus.ActivatedOffline)
                             {
-                                MessageDialogService.ShowInformation(VisualIdManager.GetManager().GetString(I18NStringKey.InformationActivationOffline, processor.FullPathWithoutRootArea), isShowContinueControl: false);
+                                MessageDialogService.ShowInformation(VisualIdManager.GetManager().GetString(I18NStringKey.InformationActivationOffline, processor.FullPathWithoutRootArea));
                             }
                             else if (processor.Status == ProcessorStatus.ActivatedRepeaterMode)
                             {
@@ -731,7 +731,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // Being async void, this returns to the caller at the first await and cannot be
             // awaited. The shared CancellationTokenSource is passed so a cancel on that source can
             // stop the apply.
-            await ApplySecuritySettings(this.CancellationTokenSource).RunAsync();
+            await UtilityFunctions.RunAsync(ApplySecuritySettings(this.CancellationTokenSource));
         }
         #endregion
     }

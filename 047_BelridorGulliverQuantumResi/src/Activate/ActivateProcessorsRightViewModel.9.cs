@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
                     // A null status means the ping got no answer. Only a non-null status with no
                     // cancellation refreshes the network-settings match.
-                    var status = PingProcessor(processor, ref leapCommunicationManager);
+                    var status = EvaluatePing(processor, ref leapCommunicationManager);
                     if (status != null && !cancellationToken.IsCancellationRequested)
                     {
                         processor.UpdateNetworkSettingsMatchStatus();
@@ -84,7 +84,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
                     // The ping outcome is passed as a flag. The returned manager replaces the
                     // local one, so the next pass reuses it.
-                    leapCommunicationManager = await CheckPairedProcessorNetworkingSettingsAsync(processor, leapCommunicationManager, status != null, cancellationToken);
+                    leapCommunicationManager = await ProcessorExpectedToBeConnected(processor, leapCommunicationManager, status != null, cancellationToken);
                 }
                 catch (Exception ex)
                 {
@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     // A failure is logged and treated like an unanswered ping. The networking
                     // check still runs with false and its manager is kept, and then the loop goes
                     // on to the next pass.
-                    leapCommunicationManager = await CheckPairedProcessorNetworkingSettingsAsync(processor, leapCommunicationManager, false, cancellationToken);
+                    leapCommunicationManager = await ProcessorExpectedToBeConnected(processor, leapCommunicationManager, false, cancellationToken);
                 }
             }
         }

@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         /// the selection and does not write the TCP address back to the processor system.
         /// </summary>
         private bool intialized = false;
-        private ActivateAction currentActivateAction = ActivateAction.DEACTIVATE;
+        private ActivateAction currentActivateAction = null;
         /// <summary>
         /// Filled on the first read of LocalNicIPAddresses with one entry per IPv4 network
         /// interface of this machine.

@@ -259,7 +259,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     // but is not re-registered.
                     if (!IsInAddressingMode && (serialNumberBeforeModified != serialNumberAfterModified))
                     {                       
-                        modifiedSensorModelView.DeactivateDevice();
+                        modifiedSensorModelView.DeactivateDevice(null);
                         activatedSensors.Remove(serialNumberBeforeModified);
                         if (serialNumberAfterModified != INVALID_SERIAL_NUMBER)
                         {
@@ -280,7 +280,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             // Blanking the serial in activation mode deactivates the sensor and
                             // removes its old key, so a later heard button with that serial counts
                             // as unmatched.
-                            modifiedSensorModelView.DeactivateDevice();
+                            modifiedSensorModelView.DeactivateDevice(null);
                             activatedSensors.Remove(serialNumberBeforeModified);
                         }                        
                     }
@@ -327,7 +327,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             if (sensorModelView.IsActivated)
             {
                 activatedSensors.Remove(sensorModelView.SerialNumber);
-                sensorModelView.DeactivateDevice();
+                sensorModelView.DeactivateDevice(null);
                 // When the deactivated sensor is the one the heard device matched, the heard info
                 // keeps its serial but loses its sensor, and the flag is set so the heard device
                 // is shown as unmatched again.
@@ -367,7 +367,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         // sensors in the project, so its AssignedTo can be shown in the warning.
                         var previousSensorModelView = ProjectModelView.GetInstance.DomainModelView.RootAreaModelView.GetAllSensors()[DeviceHeardInfo.SerialNumber];
                         string message = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.WARNING_8, previousSensorModelView.AssignedTo, sensorModelView.AssignedTo, previousSensorModelView.AssignedTo);
-                        var result = MessageDialogService.ShowDualStateMessageBox(message,  BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.WARNING_TXT), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.AUTO_RESOLVE), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.CANCEL));                        
+                        var result = MessageDialogService.ShowDualStateMessageBox(message,  BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.WARNING_TXT), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.AUTO_RESOLVE), BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.CANCEL), CustomDialogIcons.Warning);                        
                         // Auto-resolve runs in two recursive steps. First the earlier owner is
                         // deactivated, which removes its map entry and may clear the heard info's
                         // sensor. The flag is then set again, so the second call for this sensor
@@ -619,7 +619,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         // On Success the default channel for the module's RF frequency type is
                         // compared with the channel stored on the module. When they differ, the
                         // user is told and addressing mode is left instead of entered.
-                        var UpdatedRFChanelNumber = ReferenceInfo.RFChannelInfoDataProvider.GetProvider().GetDefaultRFChannelForFrequencyType(SelectedQSM.RFController.RFFrequencyType);
+                        var UpdatedRFChanelNumber = RFChannelInfoDataProvider.GetProvider().GetDefaultRFChannelForFrequencyType(SelectedQSM.RFController.RFFrequencyType);
                         if (UpdatedRFChanelNumber != SelectedQSM.RFController.RFChannelNumber)
                         {
                             // X2 formats the channel as two upper-case hex digits, so channel 15

@@ -435,7 +435,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         private byte GetDefaultRFChannelOfQSM()
         {
             byte qsmDefaultChannel = 0;
-            if (this.SelectedEnclosureDeviceModelView.DeviceClassType == DeviceClassType.QuantumSensorModule &&
+            if (this.SelectedEnclosureDeviceModelView.DeviceClassType == DeviceClass.QSM &&
                 this.SelectedEnclosureDeviceModelView.RFController != null)
             {
                 qsmDefaultChannel = RFChannelInfoDataProvider.GetProvider().GetDefaultRFChannelForFrequencyType(this.SelectedEnclosureDeviceModelView.RFController.RFFrequencyType);

@@ -236,7 +236,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
                 OnPropertyChanged(nameof(NormalizedGainGroup));
                 OnPropertyChanged(nameof(MasterGainValue));
-                OnPropertyChanged(nameof(MaximumGain));
+                OnPropertyChanged("MaximumGain");
                 OnPropertyChanged(nameof(ShowAdvanced));
                 OnPropertyChanged(nameof(AllSwitchLegsOff));
                 OnPropertyChanged(nameof(AnyGainsAbove64));
@@ -333,6 +333,16 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 }
             }
 
+        }
+
+        /// <summary>
+        /// The fixture light feedback the sensor's daylighting connection holds (what the light-level
+        /// measurement wrote there); 0 when the sensor has no daylighting connection, which skips the
+        /// check. Absent from the first commit; written from its callers and the measurement pages.
+        /// </summary>
+        private static uint GetFixtureFeedback(SensorModelView sensor)
+        {
+            return (sensor?.SensorConnectionAssignedTo as DaylightingSensorConnectionModelView)?.FixtureLightFeedbackSetting ?? 0;
         }
 
     }

@@ -84,7 +84,7 @@ public class ApplySecuitySettingsPipeline
             var step = ActivationStepContainer.GetProcessorSystemLoobKeyAndDeviceMasterListStep();
             cancellationTokenSource.Token.ThrowIfCancellationRequested();
             if (step.CanExecute(activatedProcessor)) {
-                result = await step.Execute(activatedProcessor, cancellationTokenSource).RunAsync();
+                result = await UtilityFunctions.RunAsync(step.Execute(activatedProcessor, cancellationTokenSource));
             }
         } else {
             Log.LogInformation("No activated processor found to apply LoobKey and master device list");
@@ -103,7 +103,7 @@ public class ApplySecuitySettingsPipeline
         if (activatedProcessor != null) {
             var step = ActivationStepContainer.GetProcessorSystemWSSStep();
             if (step.CanExecute(activatedProcessor)) {
-                result = await step.Execute(activatedProcessor, cancellationTokenSource).RunAsync();
+                result = await UtilityFunctions.RunAsync(step.Execute(activatedProcessor, cancellationTokenSource));
             }
         } else {
             Log.LogInformation("No activated processor found to apply LoobKey and master device list");
@@ -162,7 +162,7 @@ public class ApplySecuitySettingsPipeline
         var result = ProcessorSecurityStatus.Ignore;
         var step = ActivationStepContainer.GetProcessorLoobKeyAndDeviceMasterListStep();
         if (step.CanExecute(processorModelView)) {
-            result = await step.Execute(processorModelView, cancellationTokenSource).RunAsync();
+            result = await UtilityFunctions.RunAsync(step.Execute(processorModelView, cancellationTokenSource));
         }
         return GetResult(result);
     }
@@ -176,7 +176,7 @@ public class ApplySecuitySettingsPipeline
             // The interconnection status is set on the step only when the step will run, and
             // always before Execute is called.
             step.ProcessorInterconnectionStatus = connectionStatusForMigratedProject;
-            result = await step.Execute(processorModelView, cancellationTokenSource).RunAsync();
+            result = await UtilityFunctions.RunAsync(step.Execute(processorModelView, cancellationTokenSource));
         }
         return GetResult(result);
     }

@@ -24,6 +24,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using AreaDomainObject = Belridor.Gulliver.DomainObjects.Area;
+using RuntimeDomainObjects = Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 
 namespace Belridor.Gulliver.QuantumResi.Activate
 {
@@ -375,7 +376,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 			var regionModelView = args.DataContext as DaylightingRegionModelView;
 			// Only the TargetSetPoint column is handled, and only for rows whose data context is a
 			// daylighting region.
-			if (args.ColumnIdentifier == nameof(DaylightingRegionModelView.TargetSetPoint) && regionModelView != null)
+			if (args.ColumnIdentifier == "TargetSetPoint" && regionModelView != null)
 			{
 				// Values that do not parse as unsigned are dropped. For example, "450" gives 450,
 				// but "-5" or "abc" changes nothing.

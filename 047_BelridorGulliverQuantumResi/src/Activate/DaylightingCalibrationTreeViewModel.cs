@@ -272,7 +272,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             {
                 // A null area gives false; otherwise the area must be a leaf, not deleted, and
                 // have any daylighting type other than None.
-                isValidDaylightLeafNode = area.IsLeaf && !area.IsDeleted && area.DaylightingType != RuntimeDomainObjects.DaylightingTypeEnum.None;
+                isValidDaylightLeafNode = area.IsLeaf && !area.IsDeleted && area.DaylightingType != DomainObjects.DaylightingType.NoDaylighting;
             }
             return isValidDaylightLeafNode;
         }

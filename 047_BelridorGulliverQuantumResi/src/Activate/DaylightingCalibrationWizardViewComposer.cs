@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
         private void OnPageSelectionChanged(UIEventArgs eventArgs)
         {
-            System.Collections.IDictionary viewComposers = GetChildrenViewComposers(Constants.Regions.WizardPageRegion);
+            System.Collections.IDictionary viewComposers = GetChildrenViewComposers(RegionName.WizardPageRegion);
 
             if (viewComposers != null)
             {
@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
         private void OnDaylightCalibrationViewDisplayed(UICommunicationEventArgs eventArgs)
         {
-            System.Collections.IDictionary viewComposers = GetChildrenViewComposers(Constants.Regions.WizardPageRegion);
+            System.Collections.IDictionary viewComposers = GetChildrenViewComposers(RegionName.WizardPageRegion);
 
             if (viewComposers != null)
             {

@@ -718,7 +718,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             ShowRegionsDropDown = false;
             var dialogHandle = PrepareDialog("DaylightingCalibrationWizardView");
             
-            ShowViewAsModalDialog(dialogHandle, I18N.BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.BelridorI18NStringKey__DaylightingCalibrationWizardTitle0, I18NManager.CurrentCulture), false, null);
+            ShowViewAsModalDialog(dialogHandle, BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.BelridorI18NStringKey__DaylightingCalibrationWizardTitle0, I18NManager.CurrentCulture), false, null);
         }
 
         #endregion Public Methods

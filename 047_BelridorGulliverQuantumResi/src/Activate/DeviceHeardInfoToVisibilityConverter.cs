@@ -36,7 +36,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
       DeviceClass deviceHeardClass = (DeviceClass)values[3];
       // Compatibility is checked from the heard class toward the planned class, so the order of
       // the two arguments matters.
-      bool compatible = deviceHeardClass.IsCompatibleWithDeviceClassType(deviceClass);
+      bool compatible = CompatibleDeviceClassTypesAttribute.IsCompatibleWithDeviceClassType(deviceHeardClass, deviceClass);
       uint sn = (uint)values[4];
 
       // With details false, assigned null and equal classes, a serial number of 5 gives Hidden,

@@ -15,6 +15,7 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Microsoft.Extensions.Logging;
+using SensorTypes = Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

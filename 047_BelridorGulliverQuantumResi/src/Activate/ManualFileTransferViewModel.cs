@@ -175,12 +175,12 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             // instead; with one, the password popup opens as a modal dialog.
             if (IsLinkAssignedDevicePresent())
             {
-                var vm = PrepareDialog(dialogViewName: "BleapPasswordPopupView");
-                ShowViewAsModalDialog(vm, LanguageManager.GetString(I18NStringKey.BLEAP_PASSWORD_POPUP_SUCCESS_DESCRIPTION), false, null);
+                var vm = PrepareDialog("BleapPasswordPopupView");
+                ShowViewAsModalDialog(vm, languageManager.GetString(I18NStringKey.BLEAP_PASSWORD_POPUP_SUCCESS_DESCRIPTION), false, null);
             }
             else
             {
-                this.MessageDialogService.ShowError(LanguageManager.GetString(I18NStringKey.LINK_COMMUNICATION_POTENTIAL_CAUSE_DESCRIPTION), false);
+                this.MessageDialogService.ShowError(languageManager.GetString(I18NStringKey.LINK_COMMUNICATION_POTENTIAL_CAUSE_DESCRIPTION), false);
             }
         }
 
@@ -212,14 +212,14 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 Utils.UtilityFunctions.SetWaitCursor();
                 try
                 {
-                    BusyAnimationIndicator.BusyText = LanguageManager.GetString(I18NStringKey.EXPORTING_ACTIVATION_FEEDBACK_MESSAGE);
+                    BusyAnimationIndicator.BusyText = languageManager.GetString(I18NStringKey.EXPORTING_ACTIVATION_FEEDBACK_MESSAGE);
                     // The indicator instance is disposed when Export returns or throws, before the
                     // success message appears.
                     using (BusyAnimationIndicator.Instance)
                     {
                         Singleton<Utils.ServiceLocator>.Instance.Get<Belridor.Gulliver.BLEActivation.IBleapDataConfigurator>().Export(targetFile, randomBleapPassword);
                     }
-                    this.MessageDialogService.ShowInformation(LanguageManager.GetString(I18NStringKey.EXPORT_ACTIVATION_SUCCESS_MESSAGE));
+                    this.MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.EXPORT_ACTIVATION_SUCCESS_MESSAGE));
                     DaldeVoUtilities.LogAppCenterEvent("BLEAP Manually Exported");
                 }
                 catch (Belridor.Gulliver.BLEActivation.BleapException bleapException)
@@ -228,7 +228,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 }
                 catch
                 {
-                    this.MessageDialogService.ShowError(LanguageManager.GetString(I18NStringKey.EXPORT_ACTIVATION_ERROR_MESSAGE));
+                    this.MessageDialogService.ShowError(languageManager.GetString(I18NStringKey.EXPORT_ACTIVATION_ERROR_MESSAGE));
                 }
                 // Runs after either catch, so the cursor is restored whether or not the export
                 // succeeded.
@@ -238,7 +238,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
         private void ImportConfigurationData(object obj)
         {
-            Services.IOpenFileService openFileService = Singleton<Utils.ServiceLocator>.Instance.GetOpenFileService();
+            UIFramework.WpfCore.Services.IOpenFileService openFileService = Singleton<Utils.ServiceLocator>.Instance.GetOpenFileService();
             openFileService.Filter = importDataFileFilter;
             var dialogResult = openFileService.ShowDialog();
 
@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     Utils.UtilityFunctions.SetWaitCursor();
                     try
                     {
-                        BusyAnimationIndicator.BusyText = LanguageManager.GetString(I18NStringKey.IMPORTING_ACTIVATION_FEEDBACK_MESSAGE);
+                        BusyAnimationIndicator.BusyText = languageManager.GetString(I18NStringKey.IMPORTING_ACTIVATION_FEEDBACK_MESSAGE);
                         using (BusyAnimationIndicator.Instance)
                         {
                             // With no link selected, no statuses are changed and the file is still
@@ -274,7 +274,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         ResetDeviceStatusForLamps();
                         // Stored in the field so ClosePopup and OnDispose can close this popup
                         // later.
-                        popup = DialogService.CreatePopupForGivenContent(DynamicMessageContentResolver, "ImportSuccessful", LanguageManager.GetString(I18NStringKey.NEXT_BUTTON_POPUP_BUTTON)/*"Next"*/);
+                        popup = DialogService.CreatePopupForGivenContent(DynamicMessageContentResolver, "ImportSuccessful", languageManager.GetString(I18NStringKey.NEXT_BUTTON_POPUP_BUTTON)/*"Next"*/);
                         popup.ShowDialogPopup();
                         // Published without a UI context after the success popup is shown.
                         var args = new UICommunicationEventArgs((UICommunicationType)QuantumResiUICommunicationType.ManualOrUSBFileTransferSuccessful);
@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     }
                     else
                     {
-                        this.MessageDialogService.ShowError(LanguageManager.GetString(I18NStringKey.LINK_COMMUNICATION_POTENTIAL_CAUSE_DESCRIPTION), false);
+                        this.MessageDialogService.ShowError(languageManager.GetString(I18NStringKey.LINK_COMMUNICATION_POTENTIAL_CAUSE_DESCRIPTION), false);
                     }
                     break;
                 case ClaimDataSyncStep.AfterExport:

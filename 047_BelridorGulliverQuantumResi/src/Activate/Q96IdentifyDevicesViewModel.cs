@@ -17,6 +17,7 @@ using System.Windows.Input;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using static Belridor.Gulliver.UIFramework.WpfCore.Events.UIEventMessengerExtensionMethods;
 using Belridor.Gulliver.DomainObjects;
+using RuntimeDomainObjects = Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Main;

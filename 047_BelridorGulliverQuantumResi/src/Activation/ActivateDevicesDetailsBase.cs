@@ -16,6 +16,7 @@ using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.RuntimeDomainObjects;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using ControlStationDeviceModelType = Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType;
 using DeviceDefinition = Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.ProcessorProtocolActions.CommandType.DevicePresentCommand.DeviceDefinition;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;

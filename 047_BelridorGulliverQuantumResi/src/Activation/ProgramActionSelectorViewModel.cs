@@ -14,6 +14,7 @@ using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.QuantumResi.Main;
 using Belridor.Gulliver.QuantumResi.Programming;
+using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System;
 using System.Collections.Generic;

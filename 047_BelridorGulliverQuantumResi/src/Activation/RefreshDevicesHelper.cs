@@ -121,7 +121,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
                 {
                     // The failure dialog is queued on the dispatcher of the thread that created
                     // this singleton, not shown inline.
-                    Dispatcher.BeginInvoke((Action)(() => { MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.Common_ActivationFail), showCloseButton: false); }));
+                    Dispatcher.BeginInvoke((Action)(() => { MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.Common_ActivationFail), hideCloseButton: true); }));
                 }
                 else if (onCommandExecuted != null)
                 {
@@ -134,7 +134,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation
             {
                 if(!processorModelView.RequestDeviceInfoOfAllDeviceOnLink(selectedLink, commandReceiver))
                 {
-                    Dispatcher.BeginInvoke((Action)(() => { MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.Common_ActivationFail), showCloseButton: false); }));
+                    Dispatcher.BeginInvoke((Action)(() => { MessageDialogService.ShowInformation(languageManager.GetString(I18NStringKey.Common_ActivationFail), hideCloseButton: true); }));
                 }
             }
         }

@@ -403,7 +403,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             MessageDialogService.ShowWarning(languageManager.GetString(I18NStringKey.Report_15900, allAreaNames));
                             assignableObjectModelView.OnPropertyChanged(nameof(AreaModelView.DescendantActiveZoneObjectCount)); 
                             assignableObjectModelView.OnPropertyChanged(nameof(AreaModelView.DescendantActiveDimmedAndSwitchedZoneObjectCount));
-                            assignableObjectModelView.OnPropertyChanged(nameof(AreaModelView.DescendantActiveNonOblaniaLightingZoneCount));
+                            assignableObjectModelView.OnPropertyChanged("DescendantActiveNonOblaniaLightingZoneCount");
                             break;
                     }
                 }

@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
 
                     OnPropertyChanged(nameof(SelectedKeypadButton));
-                    OnPropertyChanged(nameof(IsCustomVisible));
+                    OnPropertyChanged("IsCustomVisible");
                     OnPropertyChanged(nameof(this.EngravingIconTypeValues));
                     OnPropertyChanged(nameof(SelectedControlStationDevice));
                     OnPropertyChanged(nameof(FontAlignment));

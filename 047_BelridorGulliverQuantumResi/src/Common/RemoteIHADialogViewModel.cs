@@ -33,6 +33,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Input;
 using System.Windows.Threading;
+using DeviceClassType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.DeviceClass;
 
 namespace Belridor.Gulliver.QuantumResi.Common
 {

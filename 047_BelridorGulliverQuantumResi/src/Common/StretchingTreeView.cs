@@ -20,6 +20,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
 {
     public class StretchingTreeView : TreeView
     {
+        /// <summary>
+        /// Keys of the add-row and remove-row button styles the trees' item templates look up (the DALI emergency test
+        /// schedules); the styles stand in the common resources.
+        /// </summary>
+        public static readonly ComponentResourceKey AddRowButtonStyleKey = new ComponentResourceKey(typeof(StretchingTreeView), nameof(AddRowButtonStyleKey));
+
+        public static readonly ComponentResourceKey RemoveRowButtonStyleKey = new ComponentResourceKey(typeof(StretchingTreeView), nameof(RemoveRowButtonStyleKey));
+
         #region Constructor
 
         public static readonly DependencyProperty ShowExpandCollapseContextMenuProperty = DependencyProperty.Register("ShowExpandCollapseContextMenu",

@@ -1033,7 +1033,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                         // Nothing moves when the sensor is already directly in this area or the
                         // target area is not a leaf, and the clipboard keeps the cut item.
-                        if (selectedArea.SensorModelViewCollection.Contains(cutSensorModelView) || SelectedNode.IsLeaf == false)
+                        if (selectedArea.SensorModelViewCollection.Contains(cutSensorModelView) || selectedArea.IsLeaf == false)
                         {
                             return;
                         }
@@ -1081,7 +1081,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                         // Skipped when the device's control station already belongs to this area
                         // or the area is not a leaf.
-                        if (selectedArea.ControlStationModelViewCollection.Contains(parentControlStation) || SelectedNode.IsLeaf == false)
+                        if (selectedArea.ControlStationModelViewCollection.Contains(parentControlStation) || selectedArea.IsLeaf == false)
                         {
                             return;
                         }
@@ -1115,7 +1115,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     if (cutNode is ControlStationDeviceModelView cutControlStationDeviceModelView)
                     {
                         ControlStationModelView parentControlStation = (ControlStationModelView)cutControlStationDeviceModelView.ParentModelView;
-                        if (selectedArea.ControlStationModelViewCollection.Contains(parentControlStation) || SelectedNode.IsLeaf == false)
+                        if (selectedArea.ControlStationModelViewCollection.Contains(parentControlStation) || selectedArea.IsLeaf == false)
                         {
                             return;
                         }

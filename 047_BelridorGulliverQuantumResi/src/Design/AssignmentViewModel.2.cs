@@ -31,6 +31,7 @@ using Microsoft.Extensions.Logging;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.CoreInfrastructure;
+using DomainType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

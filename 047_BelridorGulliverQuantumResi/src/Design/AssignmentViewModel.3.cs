@@ -534,7 +534,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 { zone = SelectedArea.AddNewZoneModelView(); }
                 var sw = (voltage == VoltageTypes.NA) ?
                                              zone.AddNewSwitchLegAndAssign(loadType) :
-                                             zone.AddNewSwitchLegAndAssign(loadType, voltage);
+                                             zone.AddNewSwitchLegAndAssign(loadType, voltage, 0);
             }
 
             return zone;

@@ -270,7 +270,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             if (voltage != VoltageTypes.Invalid)
             {
-                whiteSwitchLeg = newZoneModelView.AddNewSwitchLegAndAssign(fixtureLoadType, voltage);
+                whiteSwitchLeg = newZoneModelView.AddNewSwitchLegAndAssign(fixtureLoadType, voltage, 0);
             }
             else
             {
@@ -330,7 +330,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             ZoneModelView newZoneModelView = selectedArea.AddNewZoneModelView();
             // In the LightBarSlim case the voltage is always V277 by this point, so the first
             // branch is taken.
-            if(voltage != VoltageTypes.Invalid) newZoneModelView.AddNewSwitchLegAndAssign(loadType, voltage);
+            if(voltage != VoltageTypes.Invalid) newZoneModelView.AddNewSwitchLegAndAssign(loadType, voltage, 0);
             else newZoneModelView.AddNewSwitchLegAndAssign(loadType);
 
             //Add fixture associated with zone.

@@ -767,6 +767,15 @@ public partial class AssignmentViewModel : TreeViewModel
     }
 
     /// <summary>
+    /// Runs before an unassignment: sets the reset flag for a switch leg or zone, the objects
+    /// AgainUpdateSelectedRowAssignment checks afterwards, and clears it for any other object.
+    /// </summary>
+    private void UpdateSelectedRowAssignment(DomainObjectModelViewBase unassignedModelView)
+    {
+        this.resetSelectedRowAssignment = unassignedModelView is SwitchLegModelView || unassignedModelView is ZoneModelView;
+    }
+
+    /// <summary>
     /// Update selected row assignment for switchleg and zone.
     /// </summary>
     /// <param name="unassignedModelView">unassigned modelview</param>

@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 Log.LogInformation("Provisioning started for all processors");
                 await BrokerProvisioningManager
                     .Instance
-                    .ValidateAndProvisionBrokersAsync(processors);
+                    .ValidateAndProvisionBrokersAsync(processors, CancellationToken.None);
 
                 Log.LogInformation("Provisioning finished for all processors");
                 

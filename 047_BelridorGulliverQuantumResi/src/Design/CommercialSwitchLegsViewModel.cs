@@ -382,7 +382,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // The base edit runs first; only when it succeeds for a fixture assignment load, and
             // the new load type supports zoning, is the switch leg given a new zone in the
             // selected area.
-            bool result = base.EditLoadType(newValue);
+            bool result = base.EditLoadType((object)newValue);
             if(this.SelectedLoadViewModel != null)
             {
                 FixtureAssignmentModelView fixtureAssignmentModelView = this.SelectedLoadViewModel.LoadModelView as FixtureAssignmentModelView;
@@ -688,7 +688,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     });
                     return;
                 }
-                base.EditSwitchLegName(switchLegModelView, newValue);
+                base.EditSwitchLegName(switchLegModelView, (object)newValue);
             }
         }
         /// <summary>
@@ -739,12 +739,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     if (associatedZones.Count == 2) // Two zones will be deleted
                     {
                         result = MessageDialogService.ShowDeleteCancel(ViewModelBase.languageManager.GetString(
-                            I18NStringKey.ModelViewDeleteDualConfirmationMessage, associatedZones[0].Name, associatedZones[1].Name));
+                            I18NStringKey.ModelViewDeleteDualConfirmationMessage, associatedZones[0].Name, associatedZones[1].Name), CustomDialogProminentButton.Cancel);
                     }
                     else
                     {
                         result = MessageDialogService.ShowDeleteCancel(ViewModelBase.languageManager.GetString(
-                            I18NStringKey.ModelViewDeleteSingleConfirmationMessage, associatedZones[0].Name));
+                            I18NStringKey.ModelViewDeleteSingleConfirmationMessage, associatedZones[0].Name), CustomDialogProminentButton.Cancel);
                     }
                     if (result == CustomDialogResults.OK)
                     {
@@ -1193,7 +1193,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     else
                     {
                         deleteSwitchLegGroup = MessageDialogService.ShowDeleteCancel(ViewModelBase.languageManager.GetString(
-                                                                I18NStringKey.ModelViewDeleteConfirmationMessage, assignedFixture.Name)) == CustomDialogResults.OK;
+                                                                I18NStringKey.ModelViewDeleteConfirmationMessage, assignedFixture.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.OK;
                     }
                     if (deleteSwitchLegGroup)
                     {

@@ -71,8 +71,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
 					SensorInfo sensorInfo = ((ControlStationModelView)value).DeviceModelViewCollection[0].ModelInfo.FirstSensorInfo;
 					if (sensorInfo != null)
 					{
-						if (sensorInfo.SensorTypes == Belridor.Gulliver.Infrastructure.Configuration.SensorType.RFSensor
-							|| sensorInfo.SensorTypes == Belridor.Gulliver.Infrastructure.Configuration.SensorType.InfraredSensor)
+						if (sensorInfo.SensorTypes == SensorTypes.RFSensor
+							|| sensorInfo.SensorTypes == SensorTypes.InfraredSensor)
 						{
 							// Removing before adding leaves exactly one subscription when the same
 							// object is set again.
@@ -378,7 +378,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 					// async raise refreshes the binding.
 					if (value >= 1 && SliderControlStationDeviceModelView.ZoneControlUIModelViewCollection[value - 1].AssignedZone != null)
 					{
-						if (MessageDialogService.ShowOkCancel(VisualIdManager.GetManager().GetString(I18NStringKey.MasterSliderSelectionToggleZoneAssignment)) == CustomDialogResults.OK)
+						if (MessageDialogService.ShowOkCancel(VisualIdManager.GetManager().GetString(I18NStringKey.MasterSliderSelectionToggleZoneAssignment), CustomDialogIcons.Warning) == CustomDialogResults.OK)
 						{
 							SliderControlStationDeviceModelView.ZoneControlUIModelViewCollection[value - 1].UnassignZone(false);
 							SliderControlStationDeviceModelView.MasterSliderSelectedIndex = value;

@@ -341,7 +341,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                         // for faceplate style and available options.
                         var destinationDeviceModelView = destinationCSModelView.DeviceModelViewCollection[0] as ControlStationDeviceModelView;
                         var pastedDeviceModelView = sourceDeviceModelView;
-                        FaceplateStyle unusedFaceplateStyle = destinationDeviceModelView.PropertiesModelView.FaceplateStyle;
+                        FaceplateSystem unusedFaceplateStyle = destinationDeviceModelView.PropertiesModelView.FaceplateStyle;
                         ColorInfo colorInfoForPasting = destinationCSModelView.ColorInfo;
                         
                         // Non-null when the destination's faceplate style calls for a different
@@ -419,7 +419,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                             }
                             else
                             {
-                                SelectedArea.PasteDeviceLocation(currentClipboardObject as ControlStationModelView);
+                                SelectedArea.PasteDeviceLocation(currentClipboardObject as ControlStationModelView, null);
                             }
                         }
                         // A station paste always counts as done, so clearing and error reporting
@@ -503,7 +503,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                     }
                     else if (SelectedDeviceModelView is SensorModelView || SelectedDeviceModelView is SensorGroupModelView || SelectedDeviceModelView == null)
                     {
-                        SelectedArea.PasteDeviceLocation(controlStationModelViewParam);
+                        SelectedArea.PasteDeviceLocation(controlStationModelViewParam, null);
                         isPastingFinished = true;
                     }
                 }

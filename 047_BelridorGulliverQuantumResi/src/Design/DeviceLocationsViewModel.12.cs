@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // paste throws; Paste also resets it in its own finally.
                 try
                 {
-                    IQuantumResiApplication mainViewModel = ApplicationViewModel.Instance;
+                    ApplicationViewModel mainViewModel = ApplicationViewModel.Instance;
                     // When validation fails, nothing is pasted and no completion event is
                     // published.
                     if (mainViewModel.ValidateCanExecutePasteOperation(QuantumResiI18NStringKey.MessagePasteInsideNonFinalCopy))

@@ -404,14 +404,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if (isIRSensorConnectionAssigned && !isDaylightSensorConnectionAssigned)
                 {
                     //if IR sensors are assigned to a processor and Daylight sensor connection is free showing one time dialog.
-                    string messageToDisplay = LanguageManager.GetString(I18NStringKey.QRI_Phrase_UnassignOccupancySensorsText);
+                    string messageToDisplay = languageManager.GetString(I18NStringKey.QRI_Phrase_UnassignOccupancySensorsText);
                     dialogResult = MessageDialogService.ShowYesNoCancel(messageToDisplay, CustomDialogIcons.Information);
                 }
                 else if (isDaylightSensorConnectionAssigned)
                 {
                     //If daylight sensors are assigned to a processor show Daylight specific dialog.
                     //Queston: "Any sensors that are assigned to the processor daylight sensor connection will be unassigned, proceed?"
-                    string messageToDisplay = LanguageManager.GetString(I18NStringKey.QRI_Phrase_UnassignDaylightSensorsText);
+                    string messageToDisplay = languageManager.GetString(I18NStringKey.QRI_Phrase_UnassignDaylightSensorsText);
                     dialogResult = MessageDialogService.ShowYesNo(messageToDisplay, CustomDialogIcons.Information);
                 }
             }

@@ -281,7 +281,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
 				stringKey = I18NStringKey.Text_ZONE_NONE_EMERGENCY_ASSIGN_MESSAGE;
 			}
 		}
-		if (MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(stringKey)) == CustomDialogResults.OK)
+		if (MessageDialogService.ShowOkCancel(BelridorI18NReader.GetReader().GetInstance().GetString(stringKey), CustomDialogIcons.Warning) == CustomDialogResults.OK)
 		{
 			if (cutZoneModelView.AssociatedZoneControlUIModelViewCollection.Count > 0)
 			{
@@ -530,7 +530,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
 			wiredSensorDeviceStr = assignedDevicesofSensor![0].IsEmergencyController == false && !IsLUTELIFireAlarmInterface(SelectedSensor!) ? I18NStringKey.Text_SENSOR_CONTROL_SURFACE_EMRGNCY_CNTRLR : wiredSensorDeviceStr;
 			if (wiredSensorDeviceStr != null)
 			{
-				MessageDialogService.ShowInformation(VisualIdManager.GetManager().GetString(wiredSensorDeviceStr.Value));
+				MessageDialogService.ShowInformation(VisualIdManager.GetManager().GetString(wiredSensorDeviceStr));
 				return;
 			}
 			var sensorTypeForAssignedSensor = wiredDevicePlaceholder.DeviceSensorAssociationModelView?.DeviceSensorAssociationInfo.SensorTypes;
@@ -543,7 +543,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
 				MessageDialogService.ShowError(forbiddenMessage);
 				return;
 			}
-			if (MessageDialogService.ShowYesNo(message) == CustomDialogResults.Yes)
+			if (MessageDialogService.ShowYesNo(message, CustomDialogIcons.Question) == CustomDialogResults.Yes)
 			{
 				// The existing sensor is removed from the connection before the wireless
 				// association is assigned.

@@ -529,7 +529,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
                 case TriStateDialogResult.LeftButton:
                     foreach (ZoneControlUIModelView item in list)
                     {
-                        item.UnassignZone(isDeleting: true);
+                        item.UnassignZone(deleteAssignedZone: true);
                     }
                     break;
                 case TriStateDialogResult.Cancel:
@@ -574,7 +574,7 @@ public partial class DeviceLocationsViewModel : DomainDeviceViewModelBase
             {
                 // The helper chooses the message text from the lost-programming type; only
                 // NoProgrammingLost skips the dialog.
-                result = programmingLostType == ProgrammingLostType.NoProgrammingLost || AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(isProgrammingRecoveredOnModelRevertBack: false, programmingLostType), I18NStringKey.ChangeModelCaption);
+                result = programmingLostType == ProgrammingLostType.NoProgrammingLost || AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(isNumberOfZoneDecreased: false, programmingLostType), I18NStringKey.ChangeModelCaption);
             }
             else if (modelInfo != null)
             {

@@ -110,7 +110,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             bool result = false;
             if (Belridor.Gulliver.UIFramework.WpfCore.Clipboard.Instance.CurrentUIContext == UIContext && Belridor.Gulliver.UIFramework.WpfCore.Clipboard.Instance.CurrentClipboardObject is DeviceSensorAssociationModelView && ((DeviceSensorAssociationModelView)Belridor.Gulliver.UIFramework.WpfCore.Clipboard.Instance.CurrentClipboardObject).AssociatedSensor != null)
             {
-                if (((DeviceSensorAssociationModelView)Belridor.Gulliver.UIFramework.WpfCore.Clipboard.Instance.CurrentClipboardObject).AssociatedSensor!.SensorInfo.SensorTypes == Gulliver.InfoObjects.ReferenceInfo.SensorTypes.Pir)
+                if (((DeviceSensorAssociationModelView)Belridor.Gulliver.UIFramework.WpfCore.Clipboard.Instance.CurrentClipboardObject).AssociatedSensor!.SensorInfo.SensorTypes == Gulliver.InfoObjects.ModelInfo.SensorTypes.PIR)
                 {
                     result = false;
                 }

@@ -19,6 +19,7 @@ using System.Collections.ObjectModel;
 using System.Text;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using System.Windows;
+using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.InfoObjects.ModelInfo;

@@ -295,11 +295,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // Any connection with the DryContact flag publishes DryContact. The method
                         // keeps going after that, so a station that also has a BelridorDigitalData
                         // connection publishes BelridorDigitalData second.
-                        if (accessor.WiredInputSensorConnectionCollection.Any(coll => (coll.Value.SensorTypes & SensorType.DryContact) > 0))
+                        if (accessor.WiredInputSensorConnectionCollection.Any(coll => (coll.Value.SensorTypes & SensorTypes.DryContact) > 0))
                         {
                             RaiseEventToUpdateTargetAssignmentType(AssignmentTypeEnum.DryContact);
                         }
-                        if (accessor.WiredInputSensorConnectionCollection.Any(coll => (coll.Value.SensorTypes & SensorType.BelridorDigitalData) > 0))
+                        if (accessor.WiredInputSensorConnectionCollection.Any(coll => (coll.Value.SensorTypes & SensorTypes.BelridorDigitalData) > 0))
                         {
                             RaiseEventToUpdateTargetAssignmentType(AssignmentTypeEnum.BelridorDigitalData);
                             return;

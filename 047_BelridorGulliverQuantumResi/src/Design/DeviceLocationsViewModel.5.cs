@@ -246,7 +246,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				SelectedShadeGroupModelView = shadeGroupModelView;
 				try
 				{
-					AssignSelectedShadeGroupToSelectedSensor(confirmMessage: false);
+					AssignSelectedShadeGroupToSelectedSensor(validateReassignment: false);
 					// Moves on from the current SelectedShadeGroupAssignment slot; if there is no
 					// next slot, the selection is cleared and the batch ends with false.
 					if (!SelectNextAssignment(SelectedShadeGroupAssignment.Value))
@@ -369,7 +369,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 						// The backing field is set directly here, while the type check on the next
 						// line reads the SelectedSensor property.
 						selectedSensor = sensor;
-						if (SelectedSensor.SensorInfo.SensorTypes == SensorType.LightingMicrophoneInput)
+						if (SelectedSensor.SensorInfo.SensorTypes == SensorTypes.LightingMicrophoneInput)
 						{
 							WiredInputSensorAccessor wiredInputSensorAccessor = controlStationModelView.SelectedAccessor as WiredInputSensorAccessor;
 							if (wiredInputSensorAccessor != null)

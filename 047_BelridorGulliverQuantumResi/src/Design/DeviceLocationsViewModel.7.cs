@@ -157,7 +157,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                 else if (controlStationNode.SelectedAccessor is HoneywellHVACOutputZoneAccessor
                     && controlStationNode.DeviceModelViewCollection != null && controlStationNode.DeviceModelViewCollection.Count > 0
-                    && controlStationNode.DeviceModelViewCollection[0].DeviceType.IsThermostat())
+                    && ((ControlStationDeviceType)controlStationNode.DeviceModelViewCollection[0].DeviceType).IsThermostat())
                 {
                     // Only the first device of the thermostat station is examined. A switch leg is
                     // preferred over a zone control UI, and each supplies the associated zone.

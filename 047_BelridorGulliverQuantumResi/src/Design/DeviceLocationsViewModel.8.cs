@@ -37,6 +37,8 @@ using System.Windows.Threading;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using ControlStationDeviceType = Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType;
 using ModelInfoObjectBase = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfoObjectBase;
+// The location's most common voltage, compared here, is a VoltageTypes value.
+using VoltageInfo = Belridor.Gulliver.Infrastructure.DomainObjectFramework.VoltageTypes;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -208,7 +208,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 						{
 							// The plain Delete/Cancel dialog appears only when no earlier answer
 							// exists.
-							result = MessageDialogService.ShowDeleteCancel(message) == CustomDialogResults.DeleteButton;
+							result = MessageDialogService.ShowDeleteCancel(message, CustomDialogProminentButton.Cancel) == CustomDialogResults.DeleteButton;
 						}
 
 						if (result.Value)
@@ -283,7 +283,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			{
 				// Only the presence-sensor rule gets a recovery dialog. Every other rule message
 				// is shown as an error.
-				if (rntPreEx.BusinessRulesErrorCodeEnum == BusinessRulesErrorCode.PresenceSensorPreventingRentableSpacePresenceDetection)
+				if (rntPreEx.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.DisableGPD)
 				{
 					SensorModelView currentSensorModelView = null;
 					// For a control station, the sensor is the first daylight sensor of its first
@@ -293,7 +293,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 						ControlStationModelView selectedControlStationModelView = (ControlStationModelView)selectedDeviceModelView;
 
 						currentSensorModelView = selectedControlStationModelView.DeviceModelViewCollection[0].SensorModelViewCollection
-													.First(sensor => sensor.ObjectType == ModelObjectType.DAYLIGHT_SENSOR);
+													.First(sensor => sensor.ObjectType == ObjectType.DaylightSensor);
 					}
 					else
 					{
@@ -404,7 +404,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 					   controlStationModelView.ModelInfo.GetFullBelridorModelNumber());
 				// A single Delete/Cancel answer sets both flags, so the zones are deleted exactly
 				// when the caller will delete the device.
-				deleteZone = deleteDevice = MessageDialogService.ShowDeleteCancel(message) == CustomDialogResults.DeleteButton;
+				deleteZone = deleteDevice = MessageDialogService.ShowDeleteCancel(message, CustomDialogProminentButton.Cancel) == CustomDialogResults.DeleteButton;
 			}
 
 			if (deleteDevice)

@@ -1232,7 +1232,7 @@ public class DevicePickerViewModel : ViewModelBase
         // Platforms flagged as unavailable for the project location are dropped later, even when
         // listed devices support them.
         ToolboxPlatformTypes notAvailableToolboxPlatformTypesForLocation = ProductInfoHelper.GetNotAvailableToolboxPlatformTypesForLocation();
-        ToolboxPlatformTypes[] array = Utilities.GetValues<ToolboxPlatformTypes>();
+        ToolboxPlatformTypes[] array = Enum.GetValues<ToolboxPlatformTypes>();
         // Platforms are offered only if the configured product type supports at least one platform
         // value at all.
         if (array.Any(x => ToolboxPlatformTypesExtenstionMethods.GetSupportedToolboxPlatformTypesForProductType(GulliverConfiguration.Instance.ProductType).Contains(x)))
@@ -1244,7 +1244,7 @@ public class DevicePickerViewModel : ViewModelBase
             {
                 // Platforms arrive without duplicates and ordered by GetSortingOrder; InFlags
                 // removes those marked unavailable for the location.
-                if (!platformType.InFlags(notAvailableToolboxPlatformTypesForLocation))
+                if (!notAvailableToolboxPlatformTypesForLocation.HasFlag(platformType))
                 {
                     SupportedPlatformTypes.Add(platformType);
                 }
@@ -2837,7 +2837,7 @@ public class DevicePickerViewModel : ViewModelBase
         }
 
         // Asks for confirmation with the bucket's name; only the primary choice deletes it.
-        bool deleteFlag = this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.DeleteObject, deviceBucketModelView.Name)) == CustomDialogResults.Primary;
+        bool deleteFlag = this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.DeleteObject, deviceBucketModelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Primary;
 
         if (deleteFlag)
         {

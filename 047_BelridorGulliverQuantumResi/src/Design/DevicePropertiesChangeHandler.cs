@@ -25,6 +25,7 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Microsoft.Extensions.Logging;
+using SensorConnectionSystemType = Belridor.Gulliver.InfoObjects.ModelInfo.SystemTypes;
 
 namespace Belridor.Gulliver.QuantumResi.Design;
 
@@ -107,7 +108,7 @@ public static class DevicePropertiesChangeHandler
                 // outputs past the 24th are considered; 24 now and 48 after gives -24.
                 int loadsToRemove = currentMaxLoadSupported - maxLoadingSupportedOnPanelAfterUpdate;
 
-                List<int> voltagesUpdatedOnPanel = powerPanelModelSolution.VoltagesSupportedByPowerPanel;
+                List<int> voltagesUpdatedOnPanel = powerPanelModelSolution.VoltagesSupportedByPowerPanel.ToList();
 
                 List<SwitchLegControllerModelView> loadsToBeRemovedFromSWLC = new List<SwitchLegControllerModelView>();
 

@@ -129,12 +129,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             // The prompt text includes the count of daylight sensors of this type already
             // programmed on the ecosystem loop.
-            string message = languageManager.GetString(LocalizedStrings.PCD3GlobalSensorMessage,
+            string message = languageManager.GetString((int)LocalizedStrings.PCD3GlobalSensorMessage,
                         ecosystemLinkMV.CountDaylightSensorsProgrammedOnEcoSystemLoop(sensorType));
 
             // Only an explicit No stops the assignment; any other dialog result counts as a
             // confirmation.
-            if (MessageDialogService.ShowYesNo(message) == CustomDialogResults.No)
+            if (MessageDialogService.ShowYesNo(message, CustomDialogIcons.Question) == CustomDialogResults.No)
             {
                 isUserConfirmedToProceed = false;
             }
@@ -153,13 +153,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
             string message = string.Empty;
             if (isIRSensorConnectionAssigned && !isDaylightSensorConnectionAssigned)
             {
-                message = BelridorI18NReader.GetReader().GetInstance().GetString(LocalizedStrings.MoreThanOneIrSensorMessage);
-                customDialogResult = MessageDialogService.ShowYesNoCancel(message);
+                message = BelridorI18NReader.GetReader().GetInstance().GetString((int)LocalizedStrings.MoreThanOneIrSensorMessage);
+                customDialogResult = MessageDialogService.ShowYesNoCancel(message, CustomDialogIcons.Warning);
             }
             else
             {
-                message = BelridorI18NReader.GetReader().GetInstance().GetString(LocalizedStrings.SensorConnectionWarningMessage);
-                customDialogResult = MessageDialogService.ShowYesNo(message);
+                message = BelridorI18NReader.GetReader().GetInstance().GetString((int)LocalizedStrings.SensorConnectionWarningMessage);
+                customDialogResult = MessageDialogService.ShowYesNo(message, CustomDialogIcons.Question);
             }
             return customDialogResult;
         }
@@ -172,11 +172,11 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // type text.
             if ((sensorTypes & SensorTypes.IR) > 0 || (sensorTypes & SensorTypes.DaylightHR) > 0)
             {
-                message = BelridorI18NReader.GetReader().GetInstance().GetString(LocalizedStrings.HRSensorConnectionMessageText);
+                message = BelridorI18NReader.GetReader().GetInstance().GetString((int)LocalizedStrings.HRSensorConnectionMessageText);
             }
             else
             {
-                message = BelridorI18NReader.GetReader().GetInstance().GetString(LocalizedStrings.IRSensorMessageText, sensorTypes.GetValueString());
+                message = BelridorI18NReader.GetReader().GetInstance().GetString((int)LocalizedStrings.IRSensorMessageText, sensorTypes.GetValueString());
             }
             MessageDialogService.ShowError(message);
         }

@@ -462,7 +462,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             EventMessenger.PublishUICommunicationEvent(communicationArgs);
             IsAssignmentViewPopupClosed = false;
             OnBeforeViewAssignments(args);
-            ShowViewAsModelessDialog(view, I18NLanguageManager.GetString(I18NStringKey.FIND_AND_REPLACE_STRING_21));
+            ShowViewAsModelessDialog(view, languageManager.GetString(I18NStringKey.FIND_AND_REPLACE_STRING_21));
         }
 
         /// <summary>
@@ -640,7 +640,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             DialogHandle view = PrepareDialog(ViewNames.ZonePropertiesView);
             UIEventArgs uiEventArgs = new UIEventArgs(QuantumResiUIContext.ZoneProperties, zoneModelView);
             EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(uiEventArgs);
-            ShowViewAsModalDialog(view, I18NLanguageManager.GetString(I18NStringKey.ZONE_PROPERTIES, null));
+            ShowViewAsModalDialog(view, languageManager.GetString(I18NStringKey.ZONE_PROPERTIES, null));
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         /// <param name="engravingPositionModelView">The engravingPositionModelView<see cref="EngravingPositionModelView"/></param>
         /// <returns>The <see cref="IEnumerable{EngravingJustifications}"/></returns>
-        public static IEnumerable<EngravingJustifications> GetSupportedTextAlignments(EngravingPositionModelView engravingPositionModelView)
+        public static IEnumerable<EngravingJustifications> GetSupportedTextAlignments(this EngravingPositionModelView engravingPositionModelView)
         {
             // Starts as an empty list, so a null position or a position without PositionInfo gives
             // callers an empty sequence rather than null.
@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // The device is found by walking up the model-view ancestors, so csdMv is null
                 // when the position has no ControlStationDevice ancestor; every test below uses ?.
                 // and such a position falls through to the final else.
-                ControlStationDeviceModelView csdMv = engravingPositionModelView.GetAncestorObject(LTypes.ControlStationDevice) as ControlStationDeviceModelView;
+                ControlStationDeviceModelView csdMv = engravingPositionModelView.GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDeviceModelView;
 
                 // The branch order matters: a device that reports more than one keypad flag is
                 // handled by the first matching branch.
@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         /// <param name="engravingPositionMV"> the engraving position model view </param>
         /// <returns>Engraving position and corresponding value dictionary pair</returns>
-        public static IDictionary<EngravingContentPosition, string> GetContentPositions(EngravingPositionModelView engravingPositionMV)
+        public static IDictionary<EngravingContentPosition, string> GetContentPositions(this EngravingPositionModelView engravingPositionMV)
         {
             // A null position or a null ValidContentPositionsList both give null, not an empty
             // dictionary, so callers must check for null.
@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         /// <param name="keypadButton">The keypadButton<see cref="KeypadButtonModelView"/></param>
         /// <returns>The <see cref="bool"/></returns>
-        public static bool HideTextAlignmentOption(KeypadButtonModelView keypadButton)
+        public static bool HideTextAlignmentOption(this KeypadButtonModelView keypadButton)
         {
             // A null button or a parent that is not a ControlStationDeviceModelView gives null
             // here, and the method then returns false.
@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         /// <param name="csdMV">The current control station device model view.</param>
         /// <returns>True if the device is a Palladiom keypad with advanced engraving, False otherwise.</returns>
-        public static bool IsAdvancedEngravingOptionsEnabled(ControlStationDeviceModelView csdMV)
+        public static bool IsAdvancedEngravingOptionsEnabled(this ControlStationDeviceModelView csdMV)
         {
             // A null device returns false at once, before ControlStationDeviceInfo is read.
             if (csdMV == null)
@@ -205,7 +205,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         /// <param name="selectedControlStationDevice">The selected ControlStation Device</param>
         /// <returns>List of EngravingIconTypes for selected Control station</returns>
-        public static ICollection<EngravingIconTypes> ComputeEngravingIconTypeValues(ControlStationDeviceModelView selectedControlStationDevice)
+        public static ICollection<EngravingIconTypes> ComputeEngravingIconTypeValues(this ControlStationDeviceModelView selectedControlStationDevice)
         {
             // A null device gives a new empty list; otherwise the first matching keypad flag below
             // chooses one IconGroupType.
@@ -318,7 +318,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// <param name="selectedControlStationDevice">The current control station device model view.</param>
         /// <param name="IconCharacter">Character which needs to be searched.</param>
         /// <returns>The character to be drawn for current control station icon type</returns>
-        public static EngravingIconTypes GetEngravingIconTypes(ControlStationDeviceModelView selectedControlStationDevice, char IconCharacter)
+        public static EngravingIconTypes GetEngravingIconTypes(this ControlStationDeviceModelView selectedControlStationDevice, char IconCharacter)
         {
             // SEDONO-61986- Need to identify the Iconset based on device type and displayed on Setting panel
             if (selectedControlStationDevice?.IsPalladiomKeypad == true)

@@ -535,7 +535,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // Short-circuits: with no activated devices on the link, no dialog is shown and the
             // change proceeds; otherwise the user's Yes or No decides.
             return !this.selectedLinkModelView.IsAnyActivatedActivatablesAssignedOnLink() ||
-                   Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Message_EquipmentAdvanceSetting_SubnetChangeError)) == CustomDialogResults.Yes;
+                   Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Message_EquipmentAdvanceSetting_SubnetChangeError), CustomDialogIcons.Question) == CustomDialogResults.Yes;
         }
         #endregion
 

@@ -316,7 +316,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 try
                 {
-                    switchLeg.AssignToLink(SelectedLoadLinkAssignment.LinkModelView);
+                    switchLeg.AssignToLink(SelectedLoadLinkAssignment.LinkModelView, null);
                     this.RefreshSuccessfulAssignment(switchLeg);
                     isSuccessfulAssignment = SelectNextLoadLinkAssignment();
                 }

@@ -478,7 +478,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         {
                             // Only the GPD validation error gets a follow-up; for any other rule
                             // error the change ends here with no message shown.
-                            if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRuleErrorCodeEnum.ThirdPartyDeviceDisableGPDValidation)
+                            if (preValidationException.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.DisableGPD)
                             {
                                 IEnumerable<RentableSpace> rentableSpaces = thirdPartyDeviceModelView.GetAssignedDoor().GetRentableSpacesToDisableGPD();
                                 // Appends the affected rentable space names on a new line, e.g.

@@ -188,7 +188,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // returns false with no state touched.
             if (assignment.Assignment != null)
             {
-                if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.WiredDimmerOnH48InterfaceAssignment_Replace, I18NManager.CurrentUICulture), iconToShow: CustomDialogIcons.Warning) == CustomDialogResults.No)
+                if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.WiredDimmerOnH48InterfaceAssignment_Replace, I18NManager.CurrentUICulture), icon: CustomDialogIcons.Warning) == CustomDialogResults.No)
                 {
                     return false;
                 }
@@ -326,7 +326,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // leg.
             if (assignment.Assignment != null)
             {
-                if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KeepNoode_QedShadeAssignent, I18NManager.CurrentUICulture), iconToShow: CustomDialogIcons.Warning) == CustomDialogResults.No)
+                if (MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.KeepNoode_QedShadeAssignent, I18NManager.CurrentUICulture), icon: CustomDialogIcons.Warning) == CustomDialogResults.No)
                 {
                     return false;
                 }

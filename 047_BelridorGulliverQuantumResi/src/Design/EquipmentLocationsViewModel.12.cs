@@ -436,7 +436,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         void AssignSwitchLegToLink(EnclosureAssignment enclosureAssignment, SwitchLegModelView switchLeg)
         {
-            BusinessRuleValidationResult result = switchLeg.CanAssignToLink(enclosureAssignment.LinkModelView);
+            BusinessRuleValidationResult result = switchLeg.CanAssignToLink(enclosureAssignment.LinkModelView, null);
             if (result.IsValid)
             {
                 SwitchLegControllerModelView oldSwitchLegControllerModelView = switchLeg.SwitchLegControllerAssignedTo;

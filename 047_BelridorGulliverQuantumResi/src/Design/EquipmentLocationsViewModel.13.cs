@@ -411,7 +411,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                 // The clipboard is cleared only when it belongs to this UI context and holds a
                 // ZoneAssignment; other clipboard content survives.
-                if (Clipboard.Instance.CurrentUIContext == (IBaseUIContext)UIContext && Clipboard.Instance.CurrentClipboardObject is ZoneAssignment)
+                if (Clipboard.Instance.CurrentUIContext == UIContext && Clipboard.Instance.CurrentClipboardObject is ZoneAssignment)
                 {
                     Clipboard.Instance.ClearClipboard();
                 }

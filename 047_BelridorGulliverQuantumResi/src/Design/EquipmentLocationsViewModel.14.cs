@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // zone, nothing is raised.
                         if (assignedSwitchLeg.AssociatedZone != null)
                         {
-                            assignedSwitchLeg.AssociatedZone.OnPropertyChanged(PropertyNameConstants.ZoneNameWithLoadName);
+                            assignedSwitchLeg.AssociatedZone.OnPropertyChanged(nameof(ZoneModelView.ZoneNameWithLoadName));
                         }
 
                         break;
@@ -77,7 +77,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         this.EditZoneName(nameString, assignedSwitchLeg);
                         if (assignedSwitchLeg.AssociatedZone != null)
                         {
-                            assignedSwitchLeg.AssociatedZone.OnPropertyChanged(PropertyNameConstants.ZoneNameWithLoadName);
+                            assignedSwitchLeg.AssociatedZone.OnPropertyChanged(nameof(ZoneModelView.ZoneNameWithLoadName));
                         }
 
                         break;
@@ -94,7 +94,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // a zone, whether or not the output name actually changed.
                         if (assignedSwitchLeg.AssociatedZone != null)
                         {
-                            assignedSwitchLeg.AssociatedZone.OnPropertyChanged(PropertyNameConstants.ZoneNameWithLoadName);
+                            assignedSwitchLeg.AssociatedZone.OnPropertyChanged(nameof(ZoneModelView.ZoneNameWithLoadName));
                         }
 
                         break;

@@ -30,6 +30,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 	using Belridor.Gulliver.InfoObjects.ModelInfo;
 	using Belridor.Gulliver.InfoObjects;
 	using Belridor.Gulliver.CoreInfrastructure;
+	using SwitchLegControllerErrorCodeEnum = Belridor.Gulliver.Infrastructure.BusinessRuleFramework.BusinessRulesErrorCodeEnum;
 
 
 	/// <summary>

@@ -134,7 +134,7 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
         {
             // This error code means removing the sensor affects rentable spaces. If the user
             // continues, presence detection is disabled on them and the unassignment is repeated.
-            if (bre.BusinessRulesErrorCodeEnum == BusinessRulesErrorCode.RENTABLE_SPACE_UNASSIGNED_SENSOR)
+            if (bre.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.DisableGPD)
             {
                 // This path casts parameter directly, so it expects the command to have been
                 // invoked with the sensor itself rather than a connection or placeholder.
@@ -235,8 +235,8 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
             // These two controller types get special handling. When the clicked sensor is mapped
             // away from the connection it was clicked on, the whole group goes through
             // AssignSensorGroupToSensorConnectionsOfQSM instead of only its infrared receivers.
-            if (originalSensorConnection.DeviceModelView.DeviceType == EnclosureDeviceType.QuantumSeeTouchControllerXL
-                || originalSensorConnection.DeviceModelView.DeviceType == EnclosureDeviceType.QuantumSceneControllerL)
+            if (originalSensorConnection.DeviceModelView.DeviceType.Equals(EnclosureDeviceType.QuantumSeeTouchControllerXL)
+                || originalSensorConnection.DeviceModelView.DeviceType.Equals(EnclosureDeviceType.QuantumSceneControllerL))
             {
                 // Reference comparison: true when the map places the clicked sensor on a different
                 // connection from the one the user chose.

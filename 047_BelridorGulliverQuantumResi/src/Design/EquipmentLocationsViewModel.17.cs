@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         || (infraredSensorConnectionModelView.ShadeGroupOnePreset != null && infraredSensorConnectionModelView.ShadeGroupOnePreset.GetChildPresetAssignments().Count > 0)
                         || (infraredSensorConnectionModelView.ShadeGroupTwoPreset != null && infraredSensorConnectionModelView.ShadeGroupTwoPreset.GetChildPresetAssignments().Count > 0))
                     {
-                        dialogResult = MessageDialogService.ShowYesNo(ViewModelBase.languageManager.GetString(I18NStringKey.Paste_while_programmed_non_blank_buttons, cutSensorMV.DisplayName));
+                        dialogResult = MessageDialogService.ShowYesNo(ViewModelBase.languageManager.GetString(I18NStringKey.Paste_while_programmed_non_blank_buttons, cutSensorMV.DisplayName), CustomDialogIcons.Question);
                     }
                 }
 
@@ -229,7 +229,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // association paste is refused with an informational message.
             if (enclosureDeviceModelView.DeviceClassType.IsDeviceClassForQSM())
             {
-                MessageDialogService.ShowInformation(I18NStringKey.InvalidPaste_EmergencyLightingInterface.GetLocalizedString());
+                MessageDialogService.ShowInformation(ViewModelBase.languageManager.GetString(I18NStringKey.InvalidPaste_EmergencyLightingInterface));
             }
             else if (localWiredDevicePlaceholder.DeviceSensorAssociationModelView != null && localWiredDevicePlaceholder.DeviceSensorAssociationModelView.DeviceSensorAssociationInfo != null)
             {
@@ -268,7 +268,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // Emergency lighting interface sensors leave their old association first, then
                     // go through the ELI-specific assignment, whose result becomes the paste
                     // result.
-                    case var cutSensorMV when cutSensorMV.SensorInfo.SensorTypes == SensorType.EmergencyLightingInterface:
+                    case var cutSensorMV when cutSensorMV.SensorInfo.SensorTypes == SensorTypes.EmergencyLightingInterface:
                         cutDeviceSensorAssociation.AssociatedSensor?.UnassignDeviceSensorAssociation(cutDeviceSensorAssociation);
                         incrementDirtyCounterToRequestSaveProject = AssignEmergencyLightingInterfaceToDeviceSensorAssociation(localWiredDevicePlaceholder.DeviceSensorAssociationModelView, cutSensorModelView);
                         break;
@@ -276,7 +276,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // wireless-sensor assignment.
                     default:
                         cutDeviceSensorAssociation.AssociatedSensor?.UnassignDeviceSensorAssociation(cutDeviceSensorAssociation);
-                        incrementDirtyCounterToRequestSaveProject = AssignWirelessSensorToDeviceSensorAssociation(localWiredDevicePlaceholder.DeviceSensorAssociationModelView, cutSensorModelView);
+                        incrementDirtyCounterToRequestSaveProject = AssignWirelessSensorToDeviceSensorAssociation(localWiredDevicePlaceholder.DeviceSensorAssociationModelView, cutSensorModelView, false);
                         break;
                 }
             }
@@ -304,7 +304,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // A group that belongs to a ceiling device cannot go onto an emergency lighting
                 // interface association; the user is told and the result stays false.
-                MessageDialogService.ShowInformation(I18NStringKey.InvalidPaste_EmergencyLightingInterface.GetLocalizedString());
+                MessageDialogService.ShowInformation(ViewModelBase.languageManager.GetString(I18NStringKey.InvalidPaste_EmergencyLightingInterface));
             }
 
             return incrementDirtyCounterToRequestSaveProject;
@@ -437,12 +437,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // the paste is committed.
                     if (deviceSensorAssociationModelView.AssociatedSensor != null)
                     {
-                        incrementDirtyCounterToRequestSaveProject = AssignTempSensorToDeviceSensorAssociation(deviceSensorAssociationModelView, ((ControlStationDeviceModelView)cutObject).SensorModelView);
+                        incrementDirtyCounterToRequestSaveProject = AssignTempSensorToDeviceSensorAssociation(deviceSensorAssociationModelView, (SensorModelView)((ControlStationDeviceModelView)cutObject).SensorModelView);
                     }
                     else
                     {
                         // Remove preexisting deviceSensorAssociation and assign a new one
-                        SensorModelView sensorModelView = ((ControlStationDeviceModelView)cutObject).SensorModelView;
+                        SensorModelView sensorModelView = (SensorModelView)((ControlStationDeviceModelView)cutObject).SensorModelView;
                         // Only the sensor's first existing association is removed, so a sensor
                         // with two associations would keep its second one after this move.
                         if (sensorModelView.DeviceSensorAssociationModelViewCollection.Count > 0)
@@ -505,7 +505,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // returns early, and the finally block still clears the flag.
                 if (parameter is HVACZoneControlUIModelView assignedHVACZoneControlUIModelView)
                 {
-                    if ((MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ModelInfo_UnassignConfirmation_NoBackTracking))) ==
+                    if ((MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ModelInfo_UnassignConfirmation_NoBackTracking), CustomDialogIcons.Question)) ==
                         CustomDialogResults.No)
                     {
                         return;

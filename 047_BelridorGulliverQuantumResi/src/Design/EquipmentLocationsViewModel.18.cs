@@ -142,7 +142,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 								CustomDialogIcons.Question, ViewModelBase.languageManager.GetString(I18NStringKey.DesignerView_Common_Button_Continue));
 						}
 					}
-					else if ((sensorModelView.SensorInfo.SensorTypes & SensorTypes.Sunnata) == SensorTypes.Sunnata && (!sensorModelView.ModelAppearance.Equals(ModelAppearanceType.CCODaylightPackageType)))
+					else if ((sensorModelView.SensorInfo.SensorTypes & SensorTypes.Sunnata) == SensorTypes.Sunnata && !(sensorModelView.ModelAppearance is ModelAppearanceType.CCODaylightPackageType))
 					{
 						// The daylighting branch covers sensors with the Sunnata flag, except the
 						// CCO daylight package appearance, and asks whether the occupancy-based
@@ -479,7 +479,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 					}
 					else
 					{
-						string errMsg = DeviceUtils.GetErrorMessageForSensorMaxLimitOnSensorConnection(sensorModelView.SensorInfo.SensorTypes);
+						DeviceUtils.GetErrorMessageForSensorMaxLimitOnSensorConnection(sensorModelView.SensorInfo.SensorTypes);
 						return false;
 					}
 				}

@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // drive every later unassign and assign loop, and a null result means no target was
             // found.
             Dictionary<SensorModelView, SensorConnectionModelViewBase> sensorConnectionModelViewCollection =
-                    sensorConnectionModelView.DeviceModelView.GetSensorConnectionsForSensorGroup(sensorGroup, sensorConnectionModelView);
+                    sensorConnectionModelView.DeviceModelView.GetSensorConnectionsForSensorGroup(sensorGroup, sensorConnectionModelView, false);
 
             if (sensorConnectionModelViewCollection == null) /// Sensor Connection not found
             {
@@ -558,7 +558,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             
 
             Dictionary<SensorModelView, SensorConnectionModelViewBase> sensorConnectionModelViewCollection =
-                    sensorConnectionModelView.DeviceModelView.GetSensorConnectionsForSensorGroup(sensorGroup, sensorConnectionModelView);
+                    sensorConnectionModelView.DeviceModelView.GetSensorConnectionsForSensorGroup(sensorGroup, sensorConnectionModelView, false);
 
             // A PreValidationException raised anywhere below is shown as an error, and the method
             // then returns false.
@@ -769,7 +769,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // Defaults to true, so any component other than relays, or any enclosure not in the
             // listed kits, is added without a prompt.
             bool canAdd = true;
-            if(modelInfo.EnclosureDeviceInfo.EnclosureDeviceSecondaryType == (EnclosureDeviceSecondaryType)Constants.PanelComponentTypes.RelaysAndDiverterRelays)
+            if(modelInfo.EnclosureDeviceInfo.EnclosureDeviceSecondaryType == EnclosureDeviceSecondaryType.RelayRpm)
             {
                 ModelAppearanceType.PNLKits currentOrderAppearance = (ModelAppearanceType.PNLKits)this.SelectedEnclosureModelView.ModelAppearance;
                 // Only these four screwless kit appearances prompt. OK lets the add continue and
@@ -797,7 +797,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             bool canAdd = true;
             // Same pattern as the relay check, but for the 0-10V multi-feed component type.
-            if (modelInfo.EnclosureDeviceInfo.EnclosureDeviceSecondaryType ==(EnclosureDeviceSecondaryType)Constants.PanelComponentTypes.ZeroToTenMultiFeed)
+            if (modelInfo.EnclosureDeviceInfo.EnclosureDeviceSecondaryType ==EnclosureDeviceSecondaryType.MultiFeed0_10DRP)
             {
                 ModelAppearanceType.PNLKits currentOrderAppearance = (ModelAppearanceType.PNLKits)this.SelectedEnclosureModelView.ModelAppearance;
 

@@ -76,7 +76,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                 // In a PNL kit, adding any module that is not a non-wire-landing board hands off
                 // to HandleNonWireLandingBoardCase, which may remove the wire-landing board.
-                if (ModelAppearanceType.PNLKits.Equals(SelectedEnclosureModelView.ModelAppearance) &&
+                if (SelectedEnclosureModelView.ModelAppearance is ModelAppearanceType.PNLKits &&
                     selectedDevice.FamilyCategoryInfoList[0].FamilyCategoryType !=
                     FamilyCategoryType.NonWireLandingBoard)
                 {
@@ -153,7 +153,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     if (currentDevice.IsProcessor && (currentDevice as ProcessorModelView).ShouldDeactivateBeforeDeletion())
                     {
                         MessageDialogService.ShowError(
-                            languageManager.GetString(I18NStringKey.QcProcessorCantDeleteWhileActive), isCompactSize: false);
+                            languageManager.GetString(I18NStringKey.QcProcessorCantDeleteWhileActive));
                         continueReplace = false;
                     }
                     else
@@ -280,14 +280,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             (currentDevice as ProcessorModelView).ShouldDeactivateBeforeDeletion())
                         {
                             MessageDialogService.ShowError(
-                                languageManager.GetString(I18NStringKey.QcProcessorCantDeleteWhileActive), isCompactSize: false);
+                                languageManager.GetString(I18NStringKey.QcProcessorCantDeleteWhileActive));
                             deleteModule = false;
                         }
                         else
                         {
                             // Deletion goes ahead only when the user picks Delete. Any other
                             // result, such as cancel, keeps the module.
-                            deleteModule = (MessageDialogService.ShowDeleteCancel(VisualIdManager.GetManager().GetString(I18NStringKey.LocationDeleteModule)) == CustomDialogResults.Delete);
+                            deleteModule = (MessageDialogService.ShowDeleteCancel(VisualIdManager.GetManager().GetString(I18NStringKey.LocationDeleteModule), CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete);
                         }
                         if (deleteModule)
                         {
@@ -392,7 +392,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                         // In a PNL kit, pasting anything other than a wire-landing board into
                         // position 10 first deletes whatever module sits in EnclosureSlot13.
-                        if (SelectedEnclosureModelView.ModelAppearance != null && SelectedEnclosureModelView.ModelAppearance.Equals(ModelAppearanceType.PNLKits) &&
+                        if (SelectedEnclosureModelView.ModelAppearance != null && SelectedEnclosureModelView.ModelAppearance is ModelAppearanceType.PNLKits &&
                             positionNumber == 10 && (EnclosureDeviceType)clipboardDevice.DeviceType != EnclosureDeviceType.WireLandingBoard)
                         {
                             EnclosureDeviceModelView enclosureDeviceModelView = GetEnclosureDeviceAtPosition(selectedEnclosureModelView, EnclosureSlot13);

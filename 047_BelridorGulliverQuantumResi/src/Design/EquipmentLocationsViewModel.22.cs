@@ -47,7 +47,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
           // A slab sensor gets the slab message, and every other sensor type falls through to the
           // remote temperature message.
           I18NStringKey textMessageKeyForDialog = slabOrRemoteTempsensor.SensorTypes == SensorTypes.SlabTemperatureSensor ? I18NStringKey.DeletePalladiomHvacSlabSensor : I18NStringKey.DeletePalladiomHvacRemoteTempSensor;
-          var result = MessageDialogService.ShowYesNo(ViewModelBase.languageManager.GetString(textMessageKeyForDialog));
+          var result = MessageDialogService.ShowYesNo(ViewModelBase.languageManager.GetString(textMessageKeyForDialog), CustomDialogIcons.Question);
           // Any answer other than Yes leaves the sensor in place.
           if (result == CustomDialogResults.Yes)
           {

@@ -353,7 +353,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                 // Only a Yes result changes the configuration; No or any other dialog result
                 // leaves it unchanged.
-                if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.EquipmentLocation_SwitchLegControlPanel_AssignToHvac_DisableSplitAlert)) == Belridor.Gulliver.UIFramework.WpfCore.Services.CustomDialogResults.Yes)
+                if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.EquipmentLocation_SwitchLegControlPanel_AssignToHvac_DisableSplitAlert), Belridor.Gulliver.UIFramework.WpfCore.Services.CustomDialogIcons.Question) == Belridor.Gulliver.UIFramework.WpfCore.Services.CustomDialogResults.Yes)
                 {
                     modelView.ThirdPartyDevice.ThirdPartyHVACPropertiesModelView.ZoneConfigurationType = ZoneConfigurationTypes.Singles;
                     RaisePropertyChangedEvent("SelectedZoneConfigurationType");

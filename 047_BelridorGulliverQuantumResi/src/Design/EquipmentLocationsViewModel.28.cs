@@ -729,7 +729,7 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
                     }
                     else if (eModelView.SelectedComponent is PoESwitchModelView poESwitchModelView)
                     {
-                        eModelView.SelectedAccessor = eModelView.Accessors.FirstOrDefault(a => a.Name.Equals(poESwitchModelView.Name, StringComparison.OrdinalIgnoreCase));
+                        eModelView.SelectedAccessor = eModelView.Accessors.FirstOrDefault(a => a.Data is PoESwitchModelView accessorSwitch && accessorSwitch.Name.Equals(poESwitchModelView.Name, StringComparison.OrdinalIgnoreCase));
                     }
                 }
                 else if (eModelView.EnclosureType != EnclosureType.FCU_HEADEND)
@@ -878,78 +878,70 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
     #region RELAY COMMAND_INIT
 
     /// <summary>
-    /// Creates every command, pairing each execute handler with its can-execute predicate. It must
-    /// run before bindings read the commands and before a QS DIN rail enclosure is selected,
-    /// because the enclosure setter casts AddModuleToEnclosureCommand without a null check.
+    /// Creates the commands with the handlers and predicates ConfigureCommands gives them, which
+    /// is what builds them when the view model is set up; nothing calls this method.
     /// </summary>
     private void RelayCommand_Init()
     {
-        // Assign and unassign share CanAssignOrUnAssign, so both are enabled or disabled together.
-        // The shade, HVAC load and wireless sensor pairs further down follow the same pattern with
-        // their own predicates.
-        this.AssignBallestSensorCommand = new DelegateCommand<object>(this.AssignDevice, this.CanAssignOrUnAssign);
-        this.UnAssignSensorCommand = new DelegateCommand<object>(this.UnAssignDevice, this.CanAssignOrUnAssign);
-        this.UpdateSelectedZoneCommand = new DelegateCommand<object>(this.UpdateSelectedZone, this.CanUpdateSelectedZone);
-        this.UpdateSelectedSensorConnectionForQSMCommand = new DelegateCommand<object>(this.UpdateSelectedSensorConnectionForQSM, this.CanUpdateSelectedSensorConnectionForQSM);
-        this.UpdateSelectedDeviceSensorAssociationForRFTempSensorsCommand = new DelegateCommand<object>(this.UpdateSelectedDeviceSensorAssociationForRFTempSensors, this.CanUpdateSelectedDeviceSensorAssociationForRFTempSensors);
-        this.UpdateTemperatureAveragingContextMenuCommand = new DelegateCommand<object>(this.UpdateTemperatureAveragingContextMenu, this.CanUpdateTemperatureAveragingContextMenu);
-        this.UpdateSelectedDeviceSensorAssociationCommand = new DelegateCommand<object>(this.UpdateSelectedDeviceSensorAssociation, this.CanUpdateSelectedDeviceSensorAssociation);
-        this.UpdateSelectedSensorConnectionCommand = new DelegateCommand<object>(this.UpdateSelectedSensorConnection, this.CanUpdateSelectedSensorConnection);
-        this.CutZoneCommand = new DelegateCommand<object>(this.CutZone, this.CanCutOrDeleteOrPasteZone);
-        this.CutSensorCommand = new DelegateCommand<object>(this.CutSensor, this.CanCutSensor);
-        this.PasteZoneOnLinkCommand = new DelegateCommand<object>(this.PasteZoneOnLink, this.CanPasteZoneOnLink);
-        this.PasteSensorCommand = new DelegateCommand<object>(this.PasteSensor, this.CanPasteSensor);
-        this.PasteBallastSensorCommand = new DelegateCommand<object>(this.PasteBallastSensor, this.CanPaste);
-        this.CutTempSensorCommand = new DelegateCommand<object>(this.CutTempSensor, this.CanCutTempSensor);
-        this.PasteTempSensorCommand = new DelegateCommand<object>(this.PasteTempSensor, this.CanPasteTempSensor);
-        this.PasteSeeTempKeypadCommand = new DelegateCommand<object>(this.PasteSeeTempKeypad, this.CanPasteSeeTempKeypad);
-        this.InterfaceUpdatedCommand = new DelegateCommand<object>(this.InterfaceUpdated, this.CanInterfaceUpdated);
-        // Several commands take typed parameters rather than object: an enclosure, an
-        // InputOutputAccessor, an area, a tuple of area and enclosure type, an Enum, or a
-        // DeviceModelViewBase. Bindings must supply those types.
-        this.CloseAvailableComponentsPopupCommand = new DelegateCommand<EnclosureModelView>(this.CloseAvailableComponentsPopupExecute, this.CanCloseAvailableComponentsPopupExecute);
-        this.ShowAssignedToPopupCommand = new DelegateCommand<object>(this.ShowAssignedToPopupExecute, this.CanShowAssignedToPopupExecute);
-        this.UpdateAssignedToPopupValueCommand = new DelegateCommand<InputOutputAccessor>(this.UpdateAssignedToPopupValueExecute, this.CanUpdateAssignedToPopupValueExecute);
-        this.AssignShadeCommand = new DelegateCommand<object>(this.AssignShade, this.CanAssignOrUnAssignShade);
-        this.UnAssignShadeCommand = new DelegateCommand<object>(this.UnAssignShade, this.CanAssignOrUnAssignShade);
-        // CutShadeCommand and CutWirelessSensorCommand share
-        // CanCutOrDeleteOrPasteTargetAssignmentEntry, so both follow one target-assignment rule.
-        this.CutShadeCommand = new DelegateCommand<object>(this.CutShade, this.CanCutOrDeleteOrPasteTargetAssignmentEntry);
-        this.PasteShadeCommand = new DelegateCommand<object>(this.PasteShade, this.CanPasteShade);
-        this.UpdateSelectedShadeCommand = new DelegateCommand<object>(this.UpdateSelectedShade, this.CanUpdateSelectedShade);
-        this.OutputGridModifiedCommand = new DelegateCommand<object>(this.UpdateOutputGrid, this.CanUpdateOutputGrid);
-        this.UpdateSelectedSwitchLegControllerForCoolMasterCommand = new DelegateCommand<object>(this.UpdateSelectedSwitchLegControllerForCoolMaster, this.CanUpdateSelectedSwitchLegControllerForCoolMaster);
-        this.AssignSeeTempKeypadSensorCommand = new DelegateCommand<object>(this.AssignSeeTempKeypadSensor, this.CanAssignSeeTempKeypadSensor);
-        this.AddSlabAndRemoteTemperatureSensorCommand = new DelegateCommand<object>(this.AddSlabAndRemoteTemperatureSensor, this.CanAddSlabAndRemoteTemperatureSensor);
-        this.AddRemoteTempSensorCommand = new DelegateCommand<object>(this.AddRemoteTempSensor, this.CanAddRemoteTempSensor);
-        this.DeleteSlabOrRemoteSensorCommand = new DelegateCommand<object>(this.DeleteSlabOrRemoteSensor, this.CanDeleteSlabOrRemoteSensor);
-        this.UnAssignSeeTempSensorCommand = new DelegateCommand<object>(this.UnAssignSeeTempSensor, this.CanUnAssignSeeTempSensor);
-        this.SetFanTypeHVACZoneCommand = new DelegateCommand<object>(this.SetFanTypeHVACZone, this.CanSetFanTypeHVACZone);
-        this.UnAssignHvacLoadCommand = new DelegateCommand<object>(this.UnAssignHvacLoad, this.CanAssignOrUnAssignHvacLoad);
-        this.CutHvacLoadCommand = new DelegateCommand<object>(this.CutHvacLoad, this.CanCutOrDeleteOrPasteThermostatLoad);
-        this.PasteHvacLoadCommand = new DelegateCommand<object>(this.PasteHvacLoad, this.CanPasteHvacLoad);
-        this.ThirdPartyDeviceModifiedCommand = new DelegateCommand<object>(this.ThirdPartyDeviceModified, this.CanThirdPartyDeviceModified);
-        // This command is built with a single handler and no can-execute predicate. So are the
-        // operating-mode, fan-speed, licenses-and-services, emergency-status and
-        // split-configuration commands.
-        this.ShowHideThirdPartyDeviceDetailsCommand = new DelegateCommand<object>(this.ShowHideThirdPartyDeviceDetails);
-        this.ViewEditIntegrationCommandSetsCommand = new DelegateCommand<AreaModelView>(this.ViewEditIntegrationCommandSetsCommandExecute, this.ViewEditIntegrationCommandSetsCommandCanExecute);
-        this.ShowMoreLessModulesCommand = new DelegateCommand<Tuple<AreaModelView, EnclosureType>>(this.ShowMoreLessModulesCommandExecute, this.ShowMoreLessModulesCommandCanExecute);
-        this.OnFanCoilUnitControllerChangedCommand = new DelegateCommand<Enum>(this.OnFanCoilUnitControllerChangedExecute, this.OnFanCoilUnitControllerChangedCanExecute);
-        this.AssignWirelessSensorCommand = new DelegateCommand<object>(this.AssignWirelessSensor, this.CanAssignOrUnAssignWirelessSensor);
-        this.UnassignWirelessSensorCommand = new DelegateCommand<object>(this.UnAssignWirelessSensor, this.CanAssignOrUnAssignWirelessSensor);
-        this.CutWirelessSensorCommand = new DelegateCommand<object>(this.CutWirelessSensor, this.CanCutOrDeleteOrPasteTargetAssignmentEntry);
-        this.PasteWirelessSensorCommand = new DelegateCommand<object>(this.PasteWirelessSensor, this.CanPasteWirelessSensor);
-        this.AddPhantomHVACZoneCommand = new DelegateCommand<object>(this.AddPhantomHVACZone, this.CanAddPhantomHVACZone);
-        this.UpdateSupportedOperatingModesCommand = new DelegateCommand<Enum>(this.UpdateSupportedOperatingModesCanExecute);
-        this.UpdateSupportedFanSpeedsCommand = new DelegateCommand<Enum>(this.UpdateSupportedFanSpeedsCanExecute);
-        this.HvacZonePropertyModifiedCommand = new DelegateCommand<object>(this.HvacZonePropertyModified, this.HvacZonePropertyModifiedCanExecute);
-        this.AddLegacyPanelInterfaceCommand = new DelegateCommand<EnclosureModelView>(this.AddLegacyPanelInterfaceExecute, this.AddLegacyPanelInterfaceCommandCanExecute);
-        this.LoadOutputCustomizeSwitchlegControllerGridCommand = new DelegateCommand<EnclosureModelView>(this.LoadOutputCustomizeSwitchlegControllerGrid, this.CanExecuteLoadCustomizeSwitchlegControllerGrid);
-        this.AddLicensesAndServicesCommand = new DelegateCommand<EnclosureModelView>(this.AddLicensesAndServices);
-        this.AddModuleToEnclosureCommand = new DelegateCommand<EnclosureModelView>(this.AddModuleToEnclosureExecute, this.AddModuleToEnclosureCanExecuteExecute);
-        this.OpenBaudRateSettingViewCommand = new DelegateCommand<DeviceModelViewBase>(this.OpenBaudRateSettingView, this.CanOpenBaudRateSettingView);
-        this.DeleteModuleFromEnclosureCommand = new DelegateCommand<EnclosureModelView>(this.DeleteModuleFromEnclosureExecute, this.CanDeleteModuleFromEnclosureExecute);
+        this.AssignBallestSensorCommand = new DelegateCommand<object>(this.AssignBallastSensor);
+        this.UnAssignSensorCommand = new DelegateCommand<object>(this.UnAssignSensor, this.CanExecuteUnAssignSensor);
+        this.UpdateSelectedZoneCommand = new DelegateCommand<object>(this.UpdateSelectedZone);
+        this.UpdateSelectedSensorConnectionForQSMCommand = new DelegateCommand<object>(this.UpdateSelectedSensorConnectionForQSM);
+        this.UpdateSelectedDeviceSensorAssociationForRFTempSensorsCommand = new DelegateCommand<object>(this.UpdateSelectedDeviceSensorAssociationForRFTempSensors);
+        this.UpdateTemperatureAveragingContextMenuCommand = new DelegateCommand<object>(this.UpdateTemperatureAveragingContextMenu);
+        this.UpdateSelectedDeviceSensorAssociationCommand = new DelegateCommand<object>(this.UpdateSelectedDeviceSensorAssociation);
+        this.UpdateSelectedSensorConnectionCommand = new DelegateCommand<object>(this.UpdateSelectedSensorConnection);
+        this.CutZoneCommand = new DelegateCommand<object>(this.CutZone, this.CanExecuteCutZone);
+        this.CutSensorCommand = new DelegateCommand<object>(this.CutSensor, this.CanExecuteCutSensor);
+        this.PasteZoneOnLinkCommand = new DelegateCommand<object>(this.PasteZoneOnLink, this.CanExecutePasteZoneOnLink);
+        this.PasteSensorCommand = new DelegateCommand<object>(this.PasteSensor, this.CanExecutePasteSensor);
+        this.PasteBallastSensorCommand = new DelegateCommand<object>(this.PasteBallastSensor, this.CanExecutePasteSensor);
+        this.CutTempSensorCommand = new DelegateCommand<object>(this.CutTempSensor, this.CanExecuteCutTempSensor);
+        this.PasteTempSensorCommand = new DelegateCommand<object>(this.PasteTempSensor, this.CanExecutePasteTempSensor);
+        this.PasteSeeTempKeypadCommand = new DelegateCommand<object>(this.PasteSeeTempKeypad, this.CanExecutePasteSeeTempKeypad);
+        this.InterfaceUpdatedCommand = new DelegateCommand<object>(this.InterfaceUpdated);
+        // Several commands take typed parameters rather than object: an enclosure, a power supply
+        // output, a sensor connection, a domain object or a module model info.
+        this.CloseAvailableComponentsPopupCommand = new DelegateCommand<object>(this.CloseAvailableComponentsPopup);
+        this.ShowAssignedToPopupCommand = new DelegateCommand<EnclosureModelView>(this.ShowAssignedToPopup, null, true);
+        this.UpdateAssignedToPopupValueCommand = new DelegateCommand<EnclosureModelView>(this.UpdateAssignedToPopupValue, null, true);
+        this.AssignShadeCommand = new DelegateCommand<PowerSupplyOutputModelView>(this.AssignShade);
+        this.UnAssignShadeCommand = new DelegateCommand<object>(this.UnAssignShade, this.CanExecuteUnAssignShade);
+        this.CutShadeCommand = new DelegateCommand<object>(this.CutShade, this.CanExecuteCutShade);
+        this.PasteShadeCommand = new DelegateCommand<object>(this.PasteShade, this.CanExecutePasteShade);
+        this.UpdateSelectedShadeCommand = new DelegateCommand<object>(this.UpdateSelectedShade);
+        this.OutputGridModifiedCommand = new DelegateCommand<Belridor.Gulliver.CommonWpfControls.DataGridCellArgs>(this.OutputGridModified);
+        this.UpdateSelectedSwitchLegControllerForCoolMasterCommand = new DelegateCommand<object>(this.UpdateSelectedSwitchLegControllerForCoolMaster);
+        this.AssignSeeTempKeypadSensorCommand = new DelegateCommand<object>(this.AssignSeeTempKeypadSensor);
+        this.AddSlabAndRemoteTemperatureSensorCommand = new DelegateCommand<object>(this.AddSlabAndRemoteTemperatureSensor);
+        this.AddRemoteTempSensorCommand = new DelegateCommand<QSTemperatureSensorConnectionModelView>(this.AddRemoteTemperatureSensor);
+        this.DeleteSlabOrRemoteSensorCommand = new DelegateCommand<object>(this.DeleteSlabOrRemoteTempSensor, this.CanDeleteSlabOrRemoteTempSensor);
+        this.UnAssignSeeTempSensorCommand = new DelegateCommand<object>(this.UnAssignSeeTempSensor, this.CanExecuteUnAssignSeeTempSensor);
+        this.SetFanTypeHVACZoneCommand = new DelegateCommand<object>(this.SetFanTypeHVACZone);
+        this.UnAssignHvacLoadCommand = new DelegateCommand<object>(this.UnAssignHvacLoad, this.CanUnAssignHvacLoad);
+        this.CutHvacLoadCommand = new DelegateCommand<object>(this.CutHvacLoad, this.CanUnAssignHvacLoad);
+        this.PasteHvacLoadCommand = new DelegateCommand<object>(this.PasteHvacLoad, this.CanExecutePasteHvacLoad);
+        this.ThirdPartyDeviceModifiedCommand = new DelegateCommand<object>(this.ThirdPartyDevicePropertyModified);
+        // This command is built with a single handler and no can-execute predicate, as are most
+        // of those below.
+        this.ShowHideThirdPartyDeviceDetailsCommand = new DelegateCommand<EnclosureModelView>(this.ShowHideThirdPartyDeviceDetails);
+        this.ViewEditIntegrationCommandSetsCommand = new DelegateCommand<object>(this.ViewEditIntegrationCommandSets);
+        this.ShowMoreLessModulesCommand = new DelegateCommand<object>(this.ShowMoreLessModules);
+        this.OnFanCoilUnitControllerChangedCommand = new DelegateCommand<object>(this.OnFanCoilUnitControllerChanged);
+        this.AssignWirelessSensorCommand = new DelegateCommand<DomainObjectModelViewBase>(this.AssignWirelessSensor);
+        this.UnassignWirelessSensorCommand = new DelegateCommand<object>(this.UnassignWirelessSensor, this.CanExecuteUassignWirelessSensor);
+        this.CutWirelessSensorCommand = new DelegateCommand<object>(this.CutWirelessSensor, this.CanExecuteCutWirelessSensor);
+        this.PasteWirelessSensorCommand = new DelegateCommand<object>(this.PasteWirelessSensor, this.CanExecutePasteWirelessSensor);
+        this.AddPhantomHVACZoneCommand = new DelegateCommand<object>(this.AddPhantomHVACZone);
+        this.UpdateSupportedOperatingModesCommand = new DelegateCommand<object>(this.UpdateSupportedOperatingModes);
+        this.UpdateSupportedFanSpeedsCommand = new DelegateCommand<object>(this.UpdateSupportedFanSpeeds);
+        this.HvacZonePropertyModifiedCommand = new DelegateCommand<object>(this.HVACZonePropertyModified);
+        this.AddLegacyPanelInterfaceCommand = new DelegateCommand<object>(this.OnAddingLegacyPanelInterface);
+        this.LoadOutputCustomizeSwitchlegControllerGridCommand = new DelegateCommand<object>(this.LoadOutputCustomizeSwitchlegControllerGrid);
+        this.AddLicensesAndServicesCommand = new DelegateCommand<object>(this.OnAddLicensesAndServices);
+        this.AddModuleToEnclosureCommand = new DelegateCommand<PanelPositionTypeCompatibleModelInfo>(this.AddModuleToEnclosure, this.CanAddModuleToEnclosure);
+        this.OpenBaudRateSettingViewCommand = new DelegateCommand<object>(this.EditBaudRateSettingView);
+        this.DeleteModuleFromEnclosureCommand = new DelegateCommand<object>(this.DeleteModuleFromEnclosure, this.CanDeleteModuleFromEnclosure);
         this.SetEmergencyStatusCommand = new DelegateCommand<EnclosureModelView>(this.SetEmergencyStatus);
         this.SetControllerForSplitConfigurationCommand = new DelegateCommand<object>(this.SetControllerForSplitConfiguration);
     }

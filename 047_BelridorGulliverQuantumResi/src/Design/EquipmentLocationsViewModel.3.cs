@@ -20,6 +20,7 @@ using System.Diagnostics.CodeAnalysis;
 
 using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.Infrastructure.I18N;
+using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System.Resources;
 using Belridor.Gulliver.Infrastructure;

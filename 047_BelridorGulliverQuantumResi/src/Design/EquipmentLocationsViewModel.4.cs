@@ -476,7 +476,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             {
                                 if (thirdPartyDevice != null && !thirdPartyDevice.DoesSupportHalfDegreeCelsius)
                                 {
-                                    var userAnswer = this.MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKeys.Error.COULD_NOT_ASSIGN_HVAC_ZONE_DEVICE_NOT_SUPPORT_HALFDEGREE_SETPOINTS, null), CustomDialogIcons.Warning);
+                                    var userAnswer = this.MessageDialogService.ShowYesNo(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.COULD_NOT_ASSIGN_HVAC_ZONE_DEVICE_NOT_SUPPORT_HALFDEGREE_SETPOINTS, null), CustomDialogIcons.Warning);
                                     if (userAnswer == CustomDialogResults.No)
                                     {
                                         // Do nothing; end assign loads
@@ -567,7 +567,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // project's units.
                             if (!areZonesAssignedSetPointsFromDevice)
                             {
-                                this.MessageDialogService.ShowError(ViewModelBase.languageManager.GetString(AssignmentStringKey.Error_COULD_NOT_ASSIGN_HVAC_ZONES_SETPOINTS_OUT_OF_RANGE_MSG, 
+                                this.MessageDialogService.ShowError(ViewModelBase.languageManager.GetString(I18NStringKey.Error_COULD_NOT_ASSIGN_HVAC_ZONES_SETPOINTS_OUT_OF_RANGE_MSG, 
                                     TemperatureConverter.GetAbsoluteTemperatureString(ProjectModelView.GetInstance.TemperatureUnits, ownerFixture.MinCoolSetpoint), 
                                     TemperatureConverter.GetAbsoluteTemperatureString(ProjectModelView.GetInstance.TemperatureUnits, ownerFixture.MaxCoolSetpoint)), false);
                             }

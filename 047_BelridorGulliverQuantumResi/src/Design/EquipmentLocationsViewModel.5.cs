@@ -90,7 +90,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void OnAssignedInterfaceChanged(AssignedInterfaceChangedEventArgs e)
         {
-            if (!canShowPHPMWarning && e.IsPHPMCountIncreased())
+            if (!canShowPHPMWarning && QuantumResiUtilities.IsPHPMCountIncreased(e))
             {
                 canShowPHPMWarning = true;
             }

@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // TransformerPlug, and nothing is included when no entry matches.
                     if (ProjectModelView.GetInstance.FilteredTransformerPlugs.Count > 0
                         && !ProjectModelView.GetInstance.IsDemoProject
-                        && ProjectModelView.GetInstance.SelectedLocationMostCommonVoltage != NominalVoltage.Invalid)
+                        && ProjectModelView.GetInstance.SelectedLocationMostCommonVoltage != VoltageTypes.Invalid)
                     {
                         var transformerPlugModelDetail = ProjectModelView.GetInstance.FilteredTransformerPlugs.FirstOrDefault(p => p.TransformerType == ProjectModelView.GetInstance.TransformerPlug);
 

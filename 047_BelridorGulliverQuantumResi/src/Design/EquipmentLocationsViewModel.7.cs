@@ -371,7 +371,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // deleted.
                             MessageDialogService.ShowError(message);
                         }
-                        else if (MessageDialogService.ShowDeleteCancel(string.Format(VisualIdManager.GetManager().GetString(I18NStringKey.EnclosureWarningDelete), enclosureModelView.Name)) == CustomDialogResults.Yes)
+                        else if (MessageDialogService.ShowDeleteCancel(string.Format(VisualIdManager.GetManager().GetString(I18NStringKey.EnclosureWarningDelete), enclosureModelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.Yes)
                         {
                             // A plain confirmation gives Continue, but wall-station keypads give
                             // Yes, so deleting a keypad also deletes its first device's zones.
@@ -457,8 +457,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             {
                                 // For each first processor in this enclosure, the remaining
                                 // processors of its system, those outside this enclosure, get a
-                                // new first processor whose extra Power-mounted Ethernet devices
-                                // are unassigned.
+                                // new first processor whose Ethernet devices beyond five (the
+                                // per-processor maximum the area tree's delete also uses) are
+                                // unassigned.
                                 foreach (var procesorItem in enclosureModelView.ProcessorModelViewCollection.Where(processor => processor.IsFirstProcessor))
                                 {
                                     var deviceList = procesorItem.AssignedProcessorSystemModelView.ProcessorModelViewCollection.ToList();
@@ -468,7 +469,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                     // nothing to unassign.
                                     if (deviceList.Count > 0)
                                     {
-                                        ProcessorSystemModelView.GetFirstProcessor(deviceList).UnassignExtraEthernetDevices(MountingType.Power);
+                                        ProcessorSystemModelView.GetFirstProcessor(deviceList).UnassignExtraEthernetDevices(5);
                                     }
                                 }
 

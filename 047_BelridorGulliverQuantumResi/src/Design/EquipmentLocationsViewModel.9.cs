@@ -242,7 +242,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // has one, otherwise its device sensor association. The same placeholder
                         // is stored and highlighted, so the next call to this method can deselect
                         // it at the top.
-                        rowType = accessor.WiredInputSensorConnectionCollection[0].Value.SensorConnectionModelViewBase ?? accessor.WiredInputSensorConnectionCollection[0].Value.DeviceSensorAssociationModelView;
+                        rowType = (object)accessor.WiredInputSensorConnectionCollection[0].Value.SensorConnectionModelViewBase ?? accessor.WiredInputSensorConnectionCollection[0].Value.DeviceSensorAssociationModelView;
 
                         selectedWiredDevicePlaceHolder = accessor.WiredInputSensorConnectionCollection[0].Value;
                         selectedWiredDevicePlaceHolder.IsSelected[UIContext] = true;

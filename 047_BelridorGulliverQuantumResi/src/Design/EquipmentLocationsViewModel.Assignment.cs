@@ -26,6 +26,7 @@ using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 
 using MessageBox = System.Windows.MessageBox;
+using AthenaDeviceClassType = Belridor.Gulliver.Infrastructure.DomainObjectFramework.DeviceClass;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -625,7 +625,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             if (switchLegModel != null)
             {
-                switchLegModel.AssignToLink(loadLinkAssignment.LinkModelView);
+                switchLegModel.AssignToLink(loadLinkAssignment.LinkModelView, null);
             }
             else if (emitterModelView != null)
             {

@@ -559,8 +559,8 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
             // when the selection becomes null.
             this.RaisePropertyChangedEvent(nameof(this.SelectedModel));
             this.RaisePropertyChangedEvent(nameof(this.ModelNumber));
-            this.RaisePropertyChangedEvent(nameof(this.ProcessorType));
-            this.RaisePropertyChangedEvent(nameof(this.MountType));
+            this.RaisePropertyChangedEvent("ProcessorType");
+            this.RaisePropertyChangedEvent("MountType");
             // Where-programmed availability depends on the selected device, so the command's
             // can-execute state is recomputed.
             this.RaiseCanExecuteChanged<object>(this.OpenWhereProgrammedWindowCommand);
@@ -953,7 +953,7 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
                 // The assignment view is closed before the confirmation dialog. Only a Yes answer
                 // writes the new type, and No leaves the device unchanged.
                 this.CloseAssignmentView();
-                CustomDialogResults result = this.MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.SelectZoneConfigurationTypeWarning));
+                CustomDialogResults result = this.MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.SelectZoneConfigurationTypeWarning), CustomDialogIcons.Question);
 
                 if (result is CustomDialogResults.Yes)
                 {

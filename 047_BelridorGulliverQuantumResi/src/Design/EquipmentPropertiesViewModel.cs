@@ -961,7 +961,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				{
 					throw new PreValidationException(I18NStringKey.GENERICS_INVALID_INPUT);
 				}
-				RaisePropertyChangedEvent();
+				OnPropertyChanged();
 			}
 		}
 
@@ -986,7 +986,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				{
 					throw new PreValidationException(I18NStringKey.GENERICS_INVALID_INPUT);
 				}
-				RaisePropertyChangedEvent();
+				OnPropertyChanged();
 			}
 		}
 
@@ -999,7 +999,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				if (Feeder != value)
 				{
 					SelectedEnclosureModelView.Feeder = value;
-					RaisePropertyChangedEvent();
+					OnPropertyChanged();
 				}
 			}
 		}
@@ -1025,7 +1025,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				{
 					throw new PreValidationException(I18NStringKey.GENERICS_INVALID_INPUT);
 				}
-				RaisePropertyChangedEvent();
+				OnPropertyChanged();
 			}
 		}
 
@@ -1048,7 +1048,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				{
 					throw new PreValidationException(I18NStringKey.GENERICS_INVALID_INPUT);
 				}
-				RaisePropertyChangedEvent();
+				OnPropertyChanged();
 			}
 		}
 
@@ -1063,7 +1063,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				if (ModelNumber != value)
 				{
 					SelectedEnclosureModelView.ModelNumber = value;
-					RaisePropertyChangedEvent();
+					OnPropertyChanged();
 				}
 			}
 		}
@@ -1077,7 +1077,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				if (Comments != value)
 				{
 					SelectedEnclosureModelView.Comments = value;
-					RaisePropertyChangedEvent();
+					OnPropertyChanged();
 				}
 			}
 		}

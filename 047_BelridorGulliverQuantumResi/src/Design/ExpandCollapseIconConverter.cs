@@ -88,9 +88,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // association.
                         var allWirelessSensorsForQSM = areaModelView.SensorsAndCSDSensorsModelViewCollection
                             .Where(p => (
-                                (p.SensorTypes == SensorType.PresenceSensor ||
-                                 p.SensorTypes == SensorType.VacancySensor ||
-                                 p.SensorTypes == SensorType.Daylight)
+                                (p.SensorTypes == SensorTypes.PresenceSensor ||
+                                 p.SensorTypes == SensorTypes.VacancySensor ||
+                                 p.SensorTypes == SensorTypes.Daylight)
                                 && p.ParentModelView is ControlStationDeviceModelView
                                 && ((((p.ParentModelView as ControlStationDeviceModelView).LinkNodeModelViewCollection.Count == 0) ||
                                     (((p.ParentModelView as ControlStationDeviceModelView).LinkNodeModelViewCollection.Count != 0) &&

@@ -148,8 +148,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
         private void DeviceEmitterProperties_PropertyChanged(PropertyChangeEventArgs e)
         {
             var eventArgs = e.Value as PropertyChangedEventArgs;
-            if (eventArgs.PropertyName == nameof(DeviceEmitterPropertiesModelView.ColorTemperature) ||
-                eventArgs.PropertyName == nameof(DeviceEmitterPropertiesModelView.IntensityLevel))
+            if (eventArgs.PropertyName == nameof(PowerOnLevel.ColorTemperature) ||
+                eventArgs.PropertyName == nameof(PowerOnLevel.IntensityLevel))
             {
                 RaisePropertyChangedEvent(nameof(PowerOnLevelText));
             }
@@ -1218,7 +1218,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (!isAssociationPossible)
             {
                 if (base.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.PopupView_FixtureControllerAltWarningMessage),
-                                                            icon: CustomDialogIcons.HighlightError) == CustomDialogResults.Continue)
+                                                            dialogIcon: CustomDialogIcons.HighlightError) == CustomDialogResults.Continue)
                 {
                     // Continuing deactivates the auto-associated controller and then allows the
                     // association. Cancelling returns false and leaves the device unchanged.

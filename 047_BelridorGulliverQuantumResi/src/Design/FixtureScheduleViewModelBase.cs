@@ -263,7 +263,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // Asks for a save path using the .lfx filter, default name and extension. A null or
             // empty result means the user cancelled, and nothing is written.
-            string fileName = UtilityFunctions.GetFileNameFromFileService(ExportFileFilter, defaultFixturesFilename, isAutoOverride: true, exportFixtureFileExtension);
+            string fileName = UtilityFunctions.GetFileNameFromFileService(ExportFileFilter, defaultFixturesFilename, doCustomFileNameValidation: true, exportFixtureFileExtension);
 
             if (!string.IsNullOrEmpty(fileName))
             {
@@ -367,7 +367,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 string deleteMessages = string.Format(languageManager.GetString(I18NStringKey.FixtureScheduleViewModel_DeleteConfirmation_Warning), name);
                 // Only the Delete button confirms; any other result leaves continueDelete false.
-                continueDelete = this.MessageDialogService.ShowDeleteCancel(deleteMessages) == CustomDialogResults.Delete;
+                continueDelete = this.MessageDialogService.ShowDeleteCancel(deleteMessages, CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete;
             }
             return continueDelete;
         }

@@ -68,13 +68,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         /// <summary>
         /// Availability is computed for the currently selected fixture, against the families that
-        /// Fixture.GetAvailableFamilies returns for ObjectTypesQuantumResi.BelridorControlsFixture.
+        /// Fixture.GetAvailableFamilies returns for ObjectType.BelridorFixture (the first commit names it ObjectTypesQuantumResi.BelridorControlsFixture).
         /// </summary>
         protected override IDictionary<FixtureDimension, Boolean> GetAvailableOptionsForDimension(FixtureDimensionType fixtureDimension)
         {
             return GetAvailableOptionsForDimension(this.SelectedLSIFixtureModelView,
                                                     fixtureDimension,
-                                                    Fixture.GetAvailableFamilies((ObjectType)ObjectTypesQuantumResi.BelridorControlsFixture));
+                                                    Fixture.GetAvailableFamilies(ObjectType.BelridorFixture));
         }
         /// <summary>
         /// Need to send the Cell ID from traditional controls FixtureScheuleView.xml.cs   

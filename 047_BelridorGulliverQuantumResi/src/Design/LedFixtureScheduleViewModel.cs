@@ -134,7 +134,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                     DomainObjects.Preferences.GlobalPreference childPreference;
                     GlobalPreferenceModelView preferenceModelView;
-                    foreach (DomainObjects.Preferences.PreferenceBase pref in DomainObjects.Preferences.PreferenceGroup.Fetch(DomainObjects.Preferences.PreferenceEnumerations.PreferenceGroupType.CustomizeColumnLEDFixtures.Code).ChildGlobalPreference)
+                    foreach (DomainObjects.Preferences.PreferenceDomainObjectBase pref in DomainObjects.Preferences.PreferenceGroup.Fetch(DomainObjects.Preferences.PreferenceEnumerations.PreferenceGroupType.CustomizeColumnLEDFixtures.Code).ChildGlobalPreference)
                     {
                         // The cast assumes every child of the group is a GlobalPreference; any
                         // other kind throws InvalidCastException and leaves the dictionary partly

@@ -300,7 +300,7 @@ public class LimelightFixtureScheduleViewModel : FixtureScheduleViewModelBase
             // Both operands are always evaluated, and the dialog is shown unless the error is
             // BelridorFixtureNameMissing on an existing fixture. For example, a missing name on a
             // new row still shows the message, while the same error on an existing row is silent.
-            if (preValidationException.BusinessRulesErrorCodeEnum != BusinessRulesErrorCodeToCheck.BelridorFixtureNameMissing | isNewItem)
+            if (preValidationException.BusinessRulesErrorCodeEnum != BusinessRulesErrorCodeEnum.BelridorFixtureNameMissing | isNewItem)
             {
                 this.MessageDialogService.ShowError(preValidationException.Message);
             }

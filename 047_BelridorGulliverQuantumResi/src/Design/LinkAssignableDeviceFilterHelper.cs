@@ -27,6 +27,7 @@ using Belridor.Gulliver.CommonServices;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.PCDesigner.OnPremSupport;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
+using ThirdPartyHvacDevices = Belridor.Gulliver.InfoObjects.ModelInfo.ThirdPartyHvacDevices;
 namespace Belridor.Gulliver.QuantumResi.Design
 {
 	/// <summary>
@@ -198,7 +199,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				{
 					// SystemTypes is a bit set; ANDing it with WaveRF gives 0 when the model lacks
 					// that bit.
-					if ((ModelInfo.SystemTypes.WaveRF & device.ModelInfo.SystemTypes) == 0 || (!device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.wave_rf) && !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.wave_adaptive) && !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.wave_adaptiveV2)))
+					if ((SystemTypes.RF & device.ModelInfo.SystemTypes) == 0 || (!device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.wave_rf) && !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.wave_adaptive) && !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.wave_adaptiveV2)))
 					{
 						return false;
 					}
@@ -206,7 +207,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				}
 				break;
 			case LinkAssignableItemType.MyRoomRF:
-				if ((ModelInfo.SystemTypes.WaveRF & device.ModelInfo.SystemTypes) == 0 || !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.myRoomWaveRF))
+				if ((SystemTypes.RF & device.ModelInfo.SystemTypes) == 0 || !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.myRoomWaveRF))
 				{
 					return false;
 				}
@@ -221,7 +222,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				}
 				else
 				{
-					if ((ModelInfo.SystemTypes.WaveRF & device.ModelInfo.SystemTypes) == 0 || !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.ra2Rf))
+					if ((SystemTypes.RF & device.ModelInfo.SystemTypes) == 0 || !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.ra2Rf))
 					{
 						return false;
 					}

@@ -43,6 +43,7 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.TemplateProjectFramework;
 using DaldeVoUtilities = Belridor.Gulliver.DomainObjects.DaldeVoUtilities;
+using StandAloneQSTemplateButtonGroupGroupType = Belridor.Gulliver.QuantumResi.Design.StandAloneQSTemplateButtonGroup;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -384,7 +385,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// when that ancestor is an Enclosure whose model's toolbox platform is RadioRA3, and false
         /// whenever any step on the way is null.
         /// </summary>
-        public bool IsSelectedLinkAthenaQSLinkNode => (SelectedLinkModelView?.OwnerLinkNode?.LinkNode?.BelridorParent?.BelridorParent as Enclosure)?.ModelInfo.ToolboxPlatformTypes == ToolboxPlatformType.RadioRA3;
+        public bool IsSelectedLinkAthenaQSLinkNode => (SelectedLinkModelView?.OwnerLinkNode?.LinkNode?.BelridorParent?.BelridorParent as Enclosure)?.ModelInfo.ToolboxPlatformTypes == ToolboxPlatformTypes.Athena;
 
         /// <summary>
         /// These product flags default to false. Derived screens override them to switch the

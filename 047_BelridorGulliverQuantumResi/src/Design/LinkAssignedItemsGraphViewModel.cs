@@ -614,12 +614,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 if (tLinkModelView.TLinkNodeModelViewCollection[0].TLinkNodeType == TLinkNodeType.DaisyChain)
                 {
                     this.SelectedLinkModelView.RootTLinkModelView.MoveTLinkNodeToDaisyChain(
-                        tLinkModelView.TLinkNodeModelViewCollection[0], tLinkModelViewParentOfParentSupply, moveIndex, refresh: false);
+                        tLinkModelView.TLinkNodeModelViewCollection[0], tLinkModelViewParentOfParentSupply, moveIndex, isRearrangeDeviceAfterMove: false);
                 }
                 else
                 {
                     this.SelectedLinkModelView.RootTLinkModelView.MoveTLinkNodeToTTap(
-                        tLinkModelView.TLinkNodeModelViewCollection[0], tLinkModelViewParentOfParentSupply, moveIndex, refresh: false);
+                        tLinkModelView.TLinkNodeModelViewCollection[0], tLinkModelViewParentOfParentSupply, moveIndex, isRearrangeDeviceAfterMove: false);
                 }
 
                 moveIndex++;

@@ -1248,7 +1248,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 if (this.MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.LinkAssignment_AddressConflict, I18NManager.CurrentCulture), CustomDialogIcons.Information, languageManager.GetString(I18NStringKey.LinkAssignment_PopUpTitle, I18NManager.CurrentCulture)) == CustomDialogResults.OK)
                                 {
                                     // Unassign OldAddress
-                                    linkNodeModelView.ChangeAddressOnLink();
+                                    linkNodeModelView.ChangeAddressOnLink(null);
 
                                     //Assign first Free Address to Un-assigned target link node. 
                                     uint newAddress = LinkModelView.GetFirstFreeAddress(SelectedModelView);
@@ -1664,8 +1664,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 DialogHandle dialogHandle = PrepareDialog("LinkAssignmentPowerSupplyKey");
                 var observedObjectArgs = new UIEventArgs(QuantumResiUIContext.LinkAssignment, parameter);
-                EventMessenger.PublishEvent(observedObjectArgs);
-                string title = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.WindowTitle_AssignPowerSupply) + VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.WindowTitle_Separator) + VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.AssignLink_To) + parameter.FullPathWithoutRootArea;
+                EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(observedObjectArgs);
+                string title = VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.WindowTitle_AssignPowerSupply) + VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.WindowTitle_Separator) + VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.AssignLink_To) + ((DomainObjectModelViewBase)parameter).FullPathWithoutRootArea;
                 base.ShowViewAsModalDialog(dialogHandle, title);
             }
         }

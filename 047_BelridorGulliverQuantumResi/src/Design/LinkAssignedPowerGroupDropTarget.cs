@@ -206,14 +206,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
                     }
                     else if (targetDeviceCollection[0].GetAssociatedPowerSupplyOutputModelViewCollection(linkAssignedTo).Count == 0 && !targetDeviceCollection[0].AreaModelView.Equals(sourceDevice.AreaModelView) &&
-                        targetDeviceCollection[0].DeviceClassType != InfoObjects.ModelInfo.BgController.DeviceClass.DIN_MODULE) //this change to allow din module power supplies
+                        targetDeviceCollection[0].DeviceClassType != Infrastructure.DomainObjectFramework.DeviceClass.DIN_MODULE) //this change to allow din module power supplies
                     {
                         // Reached when the group has no outputs on this link and lies in a
                         // different area from the dragged device.
                         allowedEffects = DragDropEffects.None;
                         toolTipText = VisualIdManager.GetManager().GetString(QuantumResiI18NStrings.CannotDragDeviceAssignedToAnotherArea);
                     }
-                    else if (targetDeviceCollection[0].DeviceClassType == InfoObjects.ModelInfo.BgController.DeviceClass.DIN_MODULE)
+                    else if (targetDeviceCollection[0].DeviceClassType == Infrastructure.DomainObjectFramework.DeviceClass.DIN_MODULE)
                     {
                         // A DIN module group is refused without a reason whenever the first branch
                         // did not apply, including when the device is already on one of its

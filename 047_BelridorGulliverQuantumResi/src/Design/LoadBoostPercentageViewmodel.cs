@@ -85,7 +85,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // Only a Yes answer restores the defaults; a PreValidationException raised by the
             // restore is shown as an error.
-            if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.RestoreDefaultValuesWarning)) != CustomDialogResults.Yes)
+            if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.RestoreDefaultValuesWarning), CustomDialogIcons.Question) != CustomDialogResults.Yes)
             {
                 return;
             }

@@ -535,10 +535,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                                 else if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.ClearConnectADLLArch)
                                 {
                                     // On OK, the first DMX channel zone control is unassigned
-                                    // through its slider base type and the move is retried.
+                                    // through its zone-control base type and the move is retried.
                                     if (MessageDialogService.ShowOkCancel(languageManager.GetString((I18NStringKey)25106), CustomDialogIcons.Question, null) == CustomDialogResults.OK)
                                     {
-                                        ((SliderZoneControlUIModelView)zoneToBePasted.AssociatedZoneControlUIModelViewCollection.OfType<DMXChannelZoneControlUIModelView>().First()).UnassignZone(false);
+                                        ((ZoneControlUIModelView)zoneToBePasted.AssociatedZoneControlUIModelViewCollection.OfType<DMXChannelZoneControlUIModelView>().First()).UnassignZone(false);
                                         selectedAreaModelViewForPasting.MoveZone(zoneToBePasted);
                                         Singleton<Clipboard>.Instance.ClearClipboard();
                                         var uiCommunicationEventArgs = new UICommunicationEventArgs(QuantumResiUICommunicationType.ZoneMoved, zoneToBePasted);

@@ -41,10 +41,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // the current list, so a group that is already reduced finds only its kept item.
                 foreach (var pico in modelsToDisplay.ToList())
                 {
-                    var modelAppearanceString = BelridorEnum.GetValueString(pico.ModelInfo.ModelAppearance, typeof(I18NInformationAttribute));
+                    var modelAppearanceString = BelridorEnum.GetValueString((Enum)pico.ModelInfo.ModelAppearance, typeof(I18NInformationAttribute));
                     // Collects every remaining item whose appearance string matches, including
                     // pico itself; a count above one means duplicates.
-                    var check = modelsToDisplay.Where(m => BelridorEnum.GetValueString(m.ModelInfo.ModelAppearance, typeof(I18NInformationAttribute)) == modelAppearanceString).ToList();
+                    var check = modelsToDisplay.Where(m => BelridorEnum.GetValueString((Enum)m.ModelInfo.ModelAppearance, typeof(I18NInformationAttribute)) == modelAppearanceString).ToList();
                     if (check.Count > 1)
                     {
                         // Designer has two or more same models (e.g. two different part numbers)

@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             catch (PreValidationException exception)
             {
-                ServiceLocator.Instance.GetMessageDialogService().ShowError(exception.Message, showPopup: false);
+                ServiceLocator.Instance.GetMessageDialogService().ShowError(exception.Message);
             }
             finally
             {

@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // The confirmation text is formatted with the wall's name. Only a Delete answer
             // removes the wall; cancelling leaves it untouched.
             var message = languageManager.GetString(DesignInfoI18NStringKeys.DeletePartitionWallConfirmationMessage, partitionWallModelViewToDelete.Name);
-            if (MessageDialogService.ShowDeleteCancel(message) == CustomDialogResults.Delete)
+            if (MessageDialogService.ShowDeleteCancel(message, CustomDialogProminentButton.Cancel) == CustomDialogResults.Delete)
             {
                 partitionWallModelViewToDelete.Delete();
             }

@@ -62,7 +62,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // this prompt but still meets the partition-sensor check below.
                         if (!value || IsPicoProgrammingLost(value))
                         {
-                            if (!AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false), I18NStringKey.Yes))
+                            if (!AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.SOME), I18NStringKey.Yes))
                             {
                                 // Declining leaves the model untouched. The asynchronous event
                                 // makes the binding read the getter again after the current update
@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // the same button count, meets the second condition and prompts. A
                             // change that only adds buttons, or keeps raise/lower, prompts nowhere
                             // in this branch.
-                            if (!AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false), I18NStringKey.Yes))
+                            if (!AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.SOME), I18NStringKey.Yes))
                             {
                                 this.RaisePropertyChangedEventAsync("IsNightlightPico");
                                 return;
@@ -401,7 +401,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // and the device is not a GrafikT hybrid keypad. Turning it off never asks.
                     if (value && GulliverConfiguration.Instance.ProductType != ProductType.CastleOnPrem && !SelectedCSD.IsGrafikTHybridKeypad)
                         valuesAreValid = MessageDialogService.ShowYesNo(
-                                                    languageManager.GetString(I18NStringKey.AutoSetIntensityWarningMessage)) == Gulliver.UIFramework.WpfCore.Services.CustomDialogResults.Yes;
+                                                    languageManager.GetString(I18NStringKey.AutoSetIntensityWarningMessage), Gulliver.UIFramework.WpfCore.Services.CustomDialogIcons.Question) == Gulliver.UIFramework.WpfCore.Services.CustomDialogResults.Yes;
 
                     // If the user declines, SelectedCSD is not written and the apply commands keep
                     // their state.
@@ -516,7 +516,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     }
                     else
                     {
-                        setValue = AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false), I18NStringKey.Yes);
+                        setValue = AskUserOnPropertyChange(DevicePropertiesHelper.GetStringKeyIfProgrammingRetained(false, ProgrammingLostType.SOME), I18NStringKey.Yes);
 
                     }
                     if (setValue)

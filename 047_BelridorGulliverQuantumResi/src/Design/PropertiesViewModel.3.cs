@@ -18,6 +18,8 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.InfoObjects.ReferenceInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.UIFramework.WpfCore;
+// A sensor entry's SensorTypes, compared here, is a SensorTypes value (the line before tests SensorTypes.kVisionSensor).
+using SensorFilterType = Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -375,7 +377,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         }
                     }
                 }
-                else if (SelectedSensor.SensorTypes == SensorFilterType.kVisionSensor)// Vision Sensor with Integrated timeclock: BTJ-1673
+                else if (SelectedSensor.SensorTypes == SensorTypes.kVisionSensor)// Vision Sensor with Integrated timeclock: BTJ-1673
                 {
                     // When the type filter returns null for a vision sensor, only candidates whose
                     // model carries a vision sensor entry are kept. If none do, the broader list

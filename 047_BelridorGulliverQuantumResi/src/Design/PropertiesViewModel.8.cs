@@ -486,7 +486,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 RaisePropertyChangesForBacklightLevelUpdateForKeypad();
                 RaisePropertyChangesForBacklightLevelUpdateAndSoundForGrafikT();
                 RaisePropertyChangesForPalladiomThermostatComponents();
-                ReevaluateSetAdvancedProperty();
+                ReevaluateSetAdvancedProperty(null);
                 ReevaluateApplyToAllPalladiomThermostat();
 
                 if (SelectedCSD != null)

@@ -1431,7 +1431,7 @@ public class ShadeControllableOutputViewModel : ShadeViewModelBase
             case "SideChannel":
                 {
                     // A value that is not a SideChannelTypes creates nothing.
-                    if (propertyNewValue is not SideChannelTypes)
+                    if (propertyNewValue is not Belridor.Gulliver.DomainObjects.SideChannelTypes)
                     {
                         break;
                     }

@@ -30,12 +30,12 @@ namespace Belridor.Gulliver.QuantumResi.Design
         protected override void ConfigureEventSubscriptions()
         {
             // Handling of area selected event
-            SubscribeToEvent<ObjectSelectedEvent>(
+            SubscribeToEvent<ObjectSelectedEvent, UIEventArgs>(
                 OnAreaSelected, 
                 args => args.UIContext == UIContext.Design && args.Data is AreaModelView);
 
             // Handling of area deselected event
-            SubscribeToEvent<ObjectDeSelectedEvent>(
+            SubscribeToEvent<ObjectDeSelectedEvent, UIEventArgs>(
                 OnAreaDeSelected,
                 args => args.UIContext == UIContext.Design && args.Data is AreaModelView);
         }

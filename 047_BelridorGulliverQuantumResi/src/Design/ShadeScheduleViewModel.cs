@@ -1011,7 +1011,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // other than Yes leaves the group unchanged.
                             if (shadeGroup.AssociatedZoneModelViewCollection.Count > quantity)
                             {
-                                var result = MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.ExcessShadesMessage));
+                                var result = MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.ExcessShadesMessage), CustomDialogIcons.Question);
                                 if (result != CustomDialogResults.Yes)
                                 {
                                     return;
@@ -1374,7 +1374,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // every shade in the project to this type's group. After Change All, the project
                 // is converted and the add is retried once. Cancelling leaves shadeModelview
                 // unchanged. Every other error is rethrown.
-                if ((preException.BusinessRulesErrorCodeEnum)==BusinessRulesErrorCodeType.SHADEGROUP_INVALID_SHADETYPE)
+                if ((preException.BusinessRulesErrorCodeEnum)==BusinessRulesErrorCodeEnum.CannotChangeShadeTypeInProject)
                 {
                     string changeAllMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ChangeShadeTypeForAllShadesMessage, BelridorEnum.GetValueString(shadeType.GetShadeGroupTypeForShadeType(), null));
                     if (MessageDialogService.ShowChangeAllCancel(changeAllMessage, string.Empty, CustomDialogProminentButton.ChangeAll) == CustomDialogResults.ChangeAll)
@@ -1417,7 +1417,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             catch (PreValidationException preException)
             {
-                if ((preException.BusinessRulesErrorCodeEnum)==BusinessRulesErrorCodeType.SHADEGROUP_INVALID_SHADETYPE)
+                if ((preException.BusinessRulesErrorCodeEnum)==BusinessRulesErrorCodeEnum.CannotChangeShadeTypeInProject)
                 {
                     string changeAllMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ChangeShadeTypeForAllShadesMessage, BelridorEnum.GetValueString(shadetype.GetShadeGroupTypeForShadeType(), null));
                     if (MessageDialogService.ShowChangeAllCancel(changeAllMessage, string.Empty, CustomDialogProminentButton.ChangeAll) == CustomDialogResults.ChangeAll)
@@ -1455,7 +1455,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             catch (PreValidationException preException)
             {
-                if ((preException.BusinessRulesErrorCodeEnum)==BusinessRulesErrorCodeType.SHADEGROUP_INVALID_SHADETYPE)
+                if ((preException.BusinessRulesErrorCodeEnum)==BusinessRulesErrorCodeEnum.CannotChangeShadeTypeInProject)
                 {
                     string changeAllMessage = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.ChangeShadeTypeForAllShadesMessage, BelridorEnum.GetValueString(shadeType.GetShadeGroupTypeForShadeType(), null));
                     if (MessageDialogService.ShowChangeAllCancel(changeAllMessage, string.Empty, CustomDialogProminentButton.ChangeAll) == CustomDialogResults.ChangeAll)

@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // The prompt names the fixture's load type in singular form; any answer other than
                 // YES leaves the fixture untouched.
-                CustomDialogResults deleteLoadResult = MessageDialogService.ShowDeleteCancel(ViewModelBase.languageManager.GetString(I18NStringKeyGulliver.SureToDeleteLoadType, fixtureToBeDeleted.LoadType.GetValueString(TextFlavor.Singular)));
+                CustomDialogResults deleteLoadResult = MessageDialogService.ShowDeleteCancel(ViewModelBase.languageManager.GetString(I18NStringKey_Gulliver.SureToDeleteLoadType, fixtureToBeDeleted.LoadType.GetValueString(TextFlavor.Singular)), CustomDialogProminentButton.Cancel);
 
                 if (CustomDialogResults.Yes == deleteLoadResult)
                 {

@@ -4,6 +4,7 @@
  * GetLeafAreaList, then walks each leaf's non-deleted processors, testing IsAssignableProcessor
  * and AssignedProcessorSystemModelView. The methods share no state and can be called in any order.
  */
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -533,7 +533,7 @@ public partial class SwitchLegsViewModel : LoadsViewModelBase, System.ComponentM
                languageManager.GetString(I18NStringKey.DesignSystemLoadMoreThanMaximumLoadsOfThisTypeChangeLoadToolTip, I18NManager.CurrentCulture),
                languageManager.GetString(I18NStringKey.DesignSystemLoadMoreThanMaximumLoadsOfThisTypeChangeLoad, I18NManager.CurrentCulture),
                languageManager.GetString(I18NStringKey.WirelessAccess_DetailsWindowYesButton, I18NManager.CurrentCulture),
-               languageManager.GetString(I18NStringKey.WirelessControl_ControlDeletionMessageNoButton, I18NManager.CurrentCulture)))
+               languageManager.GetString(I18NStringKey.WirelessControl_ControlDeletionMessageNoButton, I18NManager.CurrentCulture), CustomDialogIcons.Warning, CustomDialogProminentButton.Cancel))
             {
                 // Writing false to the preference means later calls skip the dialog and return
                 // true at once.

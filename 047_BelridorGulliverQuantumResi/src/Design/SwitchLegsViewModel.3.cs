@@ -449,7 +449,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				}
 				else
 				{
-					if (this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureYouWantToDeleteSwitchleg, zoneModelView.Name)) == CustomDialogResults.ButtonDelete)
+					if (this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureYouWantToDeleteSwitchleg, zoneModelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.ButtonDelete)
 					{
 						zoneModelView.DeleteZoneAndAssociatedZonables();
 					}
@@ -479,7 +479,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			}
 			if (!isSwitchLegAAIO)
 			{
-				shouldBeDeleted = this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureToDeleteFixture, modelView.Name)) == CustomDialogResults.ButtonDelete;
+				shouldBeDeleted = this.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureToDeleteFixture, modelView.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.ButtonDelete;
 			}
 
 			return shouldBeDeleted;
@@ -558,7 +558,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 		{
 			if (cutZonable.GetAssociatedFixtures().First().LoadType.DoesLoadTypeSupportZoning())
 			{
-				this.SelectedAreaModelView.MoveZonablesToZone(new List<IZonableModelView>() { cutZonable });
+				this.SelectedAreaModelView.MoveZonablesToZone(new List<IZonableModelView>() { cutZonable }, null);
 			}
 			else
 			{

@@ -242,7 +242,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // options are then republished so menus reflect the new state.
                 RaiseCanExecuteChanged(PasteCommand);
                 UIEventArgs uiEventArgs = new UIEventArgs(UIContext, GetEditOptions());
-                this.EventMessenger.PublishEvent<ObjectSelectedEvent>(uiEventArgs);
+                this.EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(uiEventArgs);
             }
         }
 
@@ -279,7 +279,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             switchLegModelView.IsCut[UIContext] = isCutOperation;
             RaiseCanExecuteChanged(PasteCommand);
             UIEventArgs uiEventArgs = new UIEventArgs(UIContext, GetEditOptions());
-            this.EventMessenger.PublishEvent<ObjectSelectedEvent>(uiEventArgs);
+            this.EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(uiEventArgs);
         }
 
         // This method checks whether customized property value is true or false

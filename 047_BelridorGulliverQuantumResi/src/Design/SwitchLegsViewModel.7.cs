@@ -163,7 +163,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             // A load of the emitter type is removed by deleting its parent model view instead of
             // itself; every other load deletes itself.
-            if (loadModelView.ObjectType == DomainObjectType.EmitterModelViewTypeID)
+            if (loadModelView.ObjectType == ObjectType.Emitter)
             {
                 loadModelView.ParentModelView.Delete();
                 return;

@@ -132,13 +132,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 this,
                 this.DevicePickerStateToggled,
                 (UICommunicationType)QuantumResiUICommunicationType.CloseDevicePicker,
-                keepSubscriberReferenceAlive: true);
+                persistsUntilUnsubscribed: true);
 
             ServiceLocator.Instance.GetEventMessenger().SubscribeToUICommunicationEvent<UICommunicationEvent>(
                 this,
                 this.DevicePickerStateToggled,
                 (UICommunicationType)QuantumResiUICommunicationType.OpenDevicePicker,
-                keepSubscriberReferenceAlive: true);
+                persistsUntilUnsubscribed: true);
         }
 
         private void DevicePickerStateToggled(UICommunicationEventArgs eventArgs)

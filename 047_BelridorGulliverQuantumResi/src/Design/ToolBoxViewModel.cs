@@ -190,7 +190,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void OnHWIKeypadSupportToggled(UICommunicationEventArgs parameter)
         {
-            ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(isDeviceNumberingChanged:true,UIContext, PreferenceInfoType.IsHWIFeatureEnabled);
+            ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(addDevices: true, UIContext, PreferenceInfoType.IsHWIFeatureEnabled);
 
             if (ProjectModelView.GetInstance.IsHWIKeypadsFeatureEnabled)
             {
@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         private void OnGRXAndGXISupportToggled(UICommunicationEventArgs parameter)
         {
-            ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(isDeviceNumberingChanged:true,UIContext, PreferenceInfoType.IsGRXAndGXIFeatureEnabled);
+            ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(addDevices: true,UIContext, PreferenceInfoType.IsGRXAndGXIFeatureEnabled);
 
             if (ProjectModelView.GetInstance.IsGRXAndGXIFeatureEnabled)
             {
@@ -302,7 +302,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         private void UpdateDeviceColorForToolbox(UICommunicationEventArgs eventArgs)
         {
-            EventMessenger.PublishEvent(new UIEventArgs(this.UIContext, SelectedDeviceBucket));
+            EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(new UIEventArgs(this.UIContext, SelectedDeviceBucket));
         }
 
         /// <summary>
@@ -339,7 +339,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         SelectedDeviceBucket.IsSelected[base.UIContext] = true;
                     RaisePropertyChangedEvent("SelectedDeviceBucket");
                     if (IsEditingToolBox)
-                        EventMessenger.PublishEvent(new UIEventArgs(this.UIContext, value));
+                        EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(new UIEventArgs(this.UIContext, value));
                 }
                 else if (value == null)
                 {
@@ -407,7 +407,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     if (this.selectedFamilyCategoryPlaceholderModelView != null)
                     {
                         UIEventArgs en = new UIEventArgs(this.UIContext, this.selectedFamilyCategoryPlaceholderModelView);
-                        EventMessenger.PublishEvent(en);
+                        EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(en);
                     }
                 }
 
@@ -696,7 +696,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (eventArgs.Data == Action)
             {
                 var familyCategoryPlaceholderModelView = new UIEventArgs(this.UIContext, this.selectedFamilyCategoryPlaceholderModelView);
-                EventMessenger.PublishEvent(familyCategoryPlaceholderModelView);
+                EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(familyCategoryPlaceholderModelView);
                 // Re-picks the first usable bucket when none is selected, or when the selected one
                 // is no longer in this toolbox, for example after a reset.
                 if (this.selectedDeviceBucket == null || !this.selectedDeviceToolBox.DeviceBucketModelViewCollection.Contains(this.selectedDeviceBucket))

@@ -222,7 +222,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             get
             {
-                return ApplicationViewModel.FillBallastCombo(SelectedFixtureModelView);
+                return (ModelInterfaceInfoPair[])ApplicationViewModel.FillBallastCombo(SelectedFixtureModelView);
             }
         }
 

@@ -777,9 +777,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     {
                         shadeFixtureModelView.Delete();
                     }
-                    // A warning-only result is not treated as an error, so no dialog is shown for
-                    // it.
-                    if (exception.BusinessRulesErrorCodeEnum != BusinessErrorCodeEnum.VALIDATION_SUCCESSFUL_WITH_WARNING)
+                    // The shade-type rule's result (CannotChangeShadeTypeInProject) is not treated as an error,
+                    // so no dialog is shown for it.
+                    if (exception.BusinessRulesErrorCodeEnum != BusinessRulesErrorCodeEnum.CannotChangeShadeTypeInProject)
                     {
                         MessageDialogService.ShowError(exception.Message);
                     }                    
@@ -820,10 +820,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             catch (PreValidationException e)
             {
-                // A warning-level result means the change would affect other shades. Only
+                // The shade-type rule's result means the change would affect other shades. Only
                 // ChangeAll in the dialog applies the shade type to the whole project; any other
                 // validation failure is rethrown to the grid edit handler.
-                if (e.BusinessRulesErrorCodeEnum == BusinessErrorCodeEnum.VALIDATION_SUCCESSFUL_WITH_WARNING)
+                if (e.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.CannotChangeShadeTypeInProject)
                 {
                     if (MessageDialogService.ShowChangeAllCancel(BelridorI18NReader.GetReader().GetInstance().GetString(QuantumResiI18NStringKey.CHANGE_SHADE_CONTROLLER_QUESTION, shadeType.GetShadeGroupTypeForShadeType().GetValueString()), string.Empty, CustomDialogProminentButton.Cancel) == CustomDialogResults.ChangeAll)
                     {
@@ -855,14 +855,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
             bool shadeTypeChanged = false;
             try
             {                
-                // A warning-level PreValidationException here means the new type also affects
+                // The shade-type rule's PreValidationException here means the new type also affects
                 // other fixtures and needs the ChangeAll path below.
                 shadeFixtureModelView.ShadeType = shadeType;
                 shadeTypeChanged = true;
             }
             catch (PreValidationException e)
             {
-                if (e.BusinessRulesErrorCodeEnum == BusinessErrorCodeEnum.VALIDATION_SUCCESSFUL_WITH_WARNING)
+                if (e.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.CannotChangeShadeTypeInProject)
                 {
                     if (MessageDialogService.ShowChangeAllCancel(BelridorI18NReader.GetReader().GetInstance().GetString(QuantumResiI18NStringKey.CHANGE_SHADE_CONTROLLER_QUESTION, shadeType.GetShadeGroupTypeForShadeType().GetValueString()), string.Empty, CustomDialogProminentButton.Cancel) == CustomDialogResults.ChangeAll)
                     {
@@ -910,7 +910,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             catch (PreValidationException e)
             {
-                if (e.BusinessRulesErrorCodeEnum == BusinessErrorCodeEnum.VALIDATION_SUCCESSFUL_WITH_WARNING)
+                if (e.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.CannotChangeShadeTypeInProject)
                 {
                     if (MessageDialogService.ShowChangeAllCancel(BelridorI18NReader.GetReader().GetInstance().GetString(QuantumResiI18NStringKey.CHANGE_SHADE_CONTROLLER_QUESTION, shadeType.GetShadeGroupTypeForShadeType().GetValueString()), string.Empty, CustomDialogProminentButton.Cancel) == CustomDialogResults.ChangeAll)
                     {

@@ -550,7 +550,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // BR0 errors are already shown inline by the validation control, so the dialog is
                 // skipped for them. The exception is a new row, which has just been deleted and
                 // has no cell left to show the error.
-                if (ex.BusinessRulesErrorCodeEnum != BusinessRulesErrorCodeEnum.BR0 || isFixtureCreatedThroughEmptyRow) //  BR0 error-code trigger validation control dynamically and show error on textbox , so here filtered out it.
+                if (ex.BusinessRulesErrorCodeEnum != BusinessRulesErrorCodeEnum.ValidationRuleFailedDefault || isFixtureCreatedThroughEmptyRow) //  BR0 error-code trigger validation control dynamically and show error on textbox , so here filtered out it.
                     MessageDialogService.ShowError(ex.Message);
             }
             catch (Exception ex)
@@ -603,7 +603,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // The switch legs are gathered before the new low end is stored, so the set
                     // reflects the fixture as it was before the change. The new value is then
                     // pushed onto exactly those legs.
-                    var switchLegs = SelectedWhiteTuningFixtureGroupModelView.ColorTemperatureFixtureModelView.GetCustomizedOrLinkedSwitchLegs(Descending: false);
+                    var switchLegs = SelectedWhiteTuningFixtureGroupModelView.ColorTemperatureFixtureModelView.GetCustomizedOrLinkedSwitchLegs();
                     SelectedWhiteTuningFixtureGroupModelView.ColorTemperatureFixtureModelView.PhysicalLowEnd = colorTempLowEnd;
                     UpdateSwitchLegProperties("LowEnd", colorTempLowEnd, switchLegs);
                     SetCustomFixtureMfgModel(SelectedWhiteTuningFixtureGroupModelView);
@@ -638,7 +638,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 {
                     // The legs are gathered before PhysicalHighEnd changes, then receive the new
                     // high end.
-                    var switchLegs = SelectedWhiteTuningFixtureGroupModelView.ColorTemperatureFixtureModelView.GetCustomizedOrLinkedSwitchLegs(Descending: false);
+                    var switchLegs = SelectedWhiteTuningFixtureGroupModelView.ColorTemperatureFixtureModelView.GetCustomizedOrLinkedSwitchLegs();
                     SelectedWhiteTuningFixtureGroupModelView.ColorTemperatureFixtureModelView.PhysicalHighEnd = colorTempHighEnd;
                     UpdateSwitchLegProperties("HighEnd", colorTempHighEnd, switchLegs);
                     SetCustomFixtureMfgModel(SelectedWhiteTuningFixtureGroupModelView);
@@ -672,7 +672,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 // Each fixture's switch legs are captured before the catalogue data is applied,
                 // keyed by fixture. That way, the legs linked under the old settings are the ones
                 // that receive the new ends.
-                var switchLegs = selectedFixtureGroupModelView.AssociatedFixtureModelViewCollection.ToDictionary(fixture => fixture, fixture => fixture.GetCustomizedOrLinkedSwitchLegs(Descending: false));
+                var switchLegs = selectedFixtureGroupModelView.AssociatedFixtureModelViewCollection.ToDictionary(fixture => fixture, fixture => fixture.GetCustomizedOrLinkedSwitchLegs());
                 var whiteFixtureGroupData = selectedFixtureGroupModelView.GetMatchingWhiteTuningFixtureGroupData(mfgModel);
                 selectedFixtureGroupModelView.UpdateWhiteTuningFixtureGroupData(whiteFixtureGroupData);
                 foreach (var switchLeg in switchLegs)

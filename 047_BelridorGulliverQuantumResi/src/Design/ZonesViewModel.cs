@@ -960,7 +960,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             ///Displaying a warning to user saying that this load will set the total fixture quantity to 1.
                             if (IsLoadTypeChangingToSingleFixtureQuantityLoad(newFixture.LoadType, modelInterfaceInfoPair))
                             {
-                                if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.DefineLoad_Load_TotalQuantity_Message, selectedZoneModelView.Name)) == CustomDialogResults.Yes)
+                                if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.DefineLoad_Load_TotalQuantity_Message, selectedZoneModelView.Name), CustomDialogIcons.Question) == CustomDialogResults.Yes)
                                 {
                                     AssignFixture(selectedZoneModelView, newFixture);
                                 }
@@ -1045,7 +1045,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     }
                 }
                 else if (newFixture != null
-                    && CustomDialogResults.Yes == MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.WarningFixtureWattageExceed, newFixture.Name)))
+                    && CustomDialogResults.Yes == MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.WarningFixtureWattageExceed, newFixture.Name), CustomDialogIcons.Question))
                 {
                     selectedZoneModelView.FirstSwitchLegModelView.FixtureAssignmentModelView.MakeFixtureChangeCompatible(newFixture);
                     selectedZoneModelView.AssignedFixtureModelView = newFixture;
@@ -1111,7 +1111,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             /// </summary>
             if (!string.IsNullOrEmpty(messageToAsk))
             {
-                isValid = MessageDialogService.ShowYesNo(messageToAsk) == CustomDialogResults.Yes ? true : false;
+                isValid = MessageDialogService.ShowYesNo(messageToAsk, CustomDialogIcons.Question) == CustomDialogResults.Yes ? true : false;
             }
             return isValid;
         }
@@ -1258,7 +1258,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 Action excuteCommand = () =>
                 {
                     string viewLoadType = ModelInfoController.GetController().GetEnumValueDescription(selectedLoadType);
-                    if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.LoadNonSmartLoadWithMultipleQuantityError, viewLoadType)) == CustomDialogResults.Yes)
+                    if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.LoadNonSmartLoadWithMultipleQuantityError, viewLoadType), CustomDialogIcons.Question) == CustomDialogResults.Yes)
                     {
                         UpdateFixtureAfterMakingLoadTypesCompatible(selectedLoadType);
                     }
@@ -1276,7 +1276,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // CheckForSingleFixtureQuantityOnlyLoadTypeAndThenUpdate.
                         if (selectedZoneModelView.GetAssignedSwitchLegModelViews().ToList().Count() > 1 && !IsLoadTypeChangingFromSmartToNonSmart(selectedLoadType))
                         { // Story 6884: US8 Disassociate Lights without Removing Loads
-                            if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.WarningMixedLoadNotSupportedToChangeLoadType, selectedZoneModelView.Name)) == CustomDialogResults.Yes)
+                            if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.WarningMixedLoadNotSupportedToChangeLoadType, selectedZoneModelView.Name), CustomDialogIcons.Question) == CustomDialogResults.Yes)
                             {
                                 if (DevicePropertiesChangeHandler.ShowMessageForExtraTenVoltModule(selectedZoneModelView.GetAssignedSwitchLegModelViews().Where(swl => swl.IsAssignedToTenVoltModuleSupportedEnclosure).ToList(), selectedLoadType))
                                 {
@@ -1503,7 +1503,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // control UIs and then deleted with its zonables.
                         if (totalFixtureQuantity == 0)
                         {
-                            if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.WarningTotalFixtureQuantityZero)) == CustomDialogResults.Yes)
+                            if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.WarningTotalFixtureQuantityZero), CustomDialogIcons.Question) == CustomDialogResults.Yes)
                             {
 
                                 int systemMessageCount = selectedZoneModelView.AssociatedZoneControlUIModelViewCollection.Count;
@@ -1527,7 +1527,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                             // through SetFixtureQuantiyForSmartLoad.
                             if (totalFixtureQuantity < selectedZoneModelView.TotalFixtureQuantity)
                             {
-                                if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.DefineZones_TotalQuantity_Message, selectedZoneModelView.Name)) == CustomDialogResults.Yes)
+                                if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.DefineZones_TotalQuantity_Message, selectedZoneModelView.Name), CustomDialogIcons.Question) == CustomDialogResults.Yes)
                                 {
                                     selectedZoneModelView.TotalFixtureQuantity = totalFixtureQuantity;
                                 }
@@ -1774,7 +1774,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 }
                 else
                 {
-                    if (CustomDialogResults.Yes == MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.ErrorDuplicateZoneNumber_ReassignWiresBetweenZones, sourceZone.Name, targetZone.Name)))
+                    if (CustomDialogResults.Yes == MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.ErrorDuplicateZoneNumber_ReassignWiresBetweenZones, sourceZone.Name, targetZone.Name), CustomDialogIcons.Question))
                     {
                         // After Yes, the source zone's switch legs are moved to the zone that
                         // already holds the number.
@@ -1814,7 +1814,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // leaves it unchanged.
             if (IsLoadTypeChangingToSingleFixtureQuantityLoad(loadType, modelInterfaceInfoPair))
             {
-                if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.DefineLoad_Load_TotalQuantity_Message, selectedZoneModelView.Name)) == CustomDialogResults.Yes)
+                if (MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.DefineLoad_Load_TotalQuantity_Message, selectedZoneModelView.Name), CustomDialogIcons.Question) == CustomDialogResults.Yes)
                 {
                     SelectedZoneModelView.LoadType = loadType;
                 }

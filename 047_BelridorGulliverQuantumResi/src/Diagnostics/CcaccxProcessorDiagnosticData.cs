@@ -7,6 +7,7 @@
  * PropertyChanged.
  */
 using Belridor.Gulliver.CoreInfrastructure.Logging;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Services.Core.LAPFramework.RequestResponseParameters.CCX;
 using Microsoft.Extensions.Logging;

@@ -284,7 +284,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 
                 if (!ballastExportResult.Result)
                 {
-                    _ = MessageDialogService.ShowError(ballastExportResult.Message);
+                    MessageDialogService.ShowError(ballastExportResult.Message);
                     return;
                 }
 
@@ -866,18 +866,18 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             {
                 if (exception.ErrorCode == UAC_ExceptionCode)
                 {
-                    _ = MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.DIA_ErrorCode_UAC_Message));
+                    MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.DIA_ErrorCode_UAC_Message));
                 }
                 else
                 {
                     var message = $"{VisualIdManager.GetManager().GetString(localizationKey)}{Environment.NewLine}{Environment.NewLine}{exception.Message}";
-                    _ = MessageDialogService.ShowError(message);
+                    MessageDialogService.ShowError(message);
                 }
                 ExceptionProcessor.ProcessException(exception, ExceptionSeverity.Medium);
             }
             catch (FileNotFoundException)
             {
-                _ = MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.DIA_ErrorCode_FileNotFoundException_Message));
+                MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.DIA_ErrorCode_FileNotFoundException_Message));
             }
         }
 
@@ -929,19 +929,19 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 // message or generic text, then ExceptionProcessor.
                 if (exception.ErrorCode == UAC_ExceptionCode)
                 {
-                    _ = MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.DIA_ErrorCode_UAC_Message));
+                    MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.DIA_ErrorCode_UAC_Message));
                 }
                 else
                 {
                     var message = $"{VisualIdManager.GetManager().GetString(localizationKey)}{Environment.NewLine}{Environment.NewLine}{exception.Message}";
-                    _ = MessageDialogService.ShowError(message);
+                    MessageDialogService.ShowError(message);
                 }
 
                 ExceptionProcessor.ProcessException(exception, ExceptionSeverity.Medium);
             }
             catch (FileNotFoundException)
             {
-                _ = MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.DIA_ErrorCode_FileNotFoundException_Message));
+                MessageDialogService.ShowError(VisualIdManager.GetManager().GetString(I18NStringKey.DIA_ErrorCode_FileNotFoundException_Message));
             }
         }
         #endregion

@@ -706,7 +706,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 else
                 {
                     // RefreshProcessorResponseState
-                    loadControllerStatusManager.GetProcessor().RefreshProcessorResponseState();
+                    loadControllerStatusManager.GetProcessor().RefreshProcessorResponseState(null);
                     // If the previous processor is not connected locally
                     if (!loadControllerStatusManager.GetProcessor().IsConnectedLocally)
                     {

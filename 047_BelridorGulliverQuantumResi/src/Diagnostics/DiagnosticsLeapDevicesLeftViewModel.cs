@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             SubscribeToEvent<ActionSelectorChangedEvent<DiagnosticsAction>, UIEventArgs<DiagnosticsAction>>(DiagnosticsActionChanged);
             // Delivered asynchronously and without a filter. When a ClearConnect refresh
             // completes, SelectedProcessorSystem is re-announced so bindings read it again.
-            SubscribeToUICommunicationEvent<UICommunicationEvent>(OnClearConnectTypeXRefreshOperationCompleted, QuantumResiUICommunicationType.ClearConnectTypeXRefreshOperationCompleted, null, async: true);
+            SubscribeToUICommunicationEvent<UICommunicationEvent>(OnClearConnectTypeXRefreshOperationCompleted, QuantumResiUICommunicationType.ClearConnectTypeXRefreshOperationCompleted, null, runOnUIThread: true);
         }
 
         protected override void OnObjectSelected(UIEventArgs eventArguments)

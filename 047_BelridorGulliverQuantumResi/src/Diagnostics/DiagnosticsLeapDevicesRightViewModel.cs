@@ -23,6 +23,7 @@ using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
+using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;
 using Microsoft.Win32;

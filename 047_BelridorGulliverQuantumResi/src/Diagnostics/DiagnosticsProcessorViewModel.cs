@@ -57,7 +57,7 @@ public class DiagnosticsProcessorViewModel : DiagnosticsLeapViewModelBase
                 // Drops the rows of the old selection. A non-null selection is rebuilt at once,
                 // while a null one becomes an empty collection on the next read.
                 processorDataCollection = null;
-                RaisePropertyChangedEvent();
+                RaisePropertyChangedEvent(nameof(SelectedObject));
                 if (selectedObject != null)
                 {
                     CreateProcessorDataCollection();
@@ -169,7 +169,7 @@ public class DiagnosticsProcessorViewModel : DiagnosticsLeapViewModelBase
                         // own row, recounting from the link node's current identify data.
                         processorData.UpdateCCXDeviceCount(LeapDeviceIdentifyData.CreateLeapIdentifyDeviceDataCollection(procLinkNodeModelView));
                         RaisePropertyChangedEvent(nameof(ProcessorDataCollection));
-                    }, needToPublishEvent: true);
+                    });
             }
         }
     }

@@ -516,7 +516,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 // Picks the first leaf that is not deleted, not a template and has sensors, or
                 // null if there is none. Assigning a leaf runs the setter, which starts
                 // diagnostics.
-                this.SelectedArea = rootAreaModelView.GetAllLeafAreas(skipDeadEndRootAreas: false).FirstOrDefault(area => !area.IsDeleted && !area.IsTemplateArea && area.DescendantSensorsForSensorReport.Count != 0);
+                this.SelectedArea = rootAreaModelView.GetAllLeafAreas().FirstOrDefault(area => !area.IsDeleted && !area.IsTemplateArea && area.DescendantSensorsForSensorReport.Count != 0);
             }
             if (SelectedArea != null)
             {

@@ -285,8 +285,8 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                             this.cancellationTokenSource.Token.ThrowIfCancellationRequested();
                             if (sensorModelView.IsOccVacSensor)
                             {
-                                SensorRuntimeDomainObjectBase sensorRuntimeDomainObjectBase = sensorModelView.SensorRuntimeDomainObject;
-                                OccupancyStatus sensorStatus = sensorRuntimeDomainObjectBase.OccupancyStatus;
+                                SensorRuntimeDomainObject sensorRuntimeDomainObjectBase = sensorModelView.SensorRuntimeDomainObject;
+                                OccupancyStatusEnum sensorStatus = sensorRuntimeDomainObjectBase.OccupancyStatus;
                             }
                         }
 

@@ -323,9 +323,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                             // change notification is queued at Render priority, so the control
                             // re-reads the getter after the current update.
                             this.MessageDialogService.ShowError(
-                                message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding),
-                                showDetails: false,
-                                defaultActionIndex: null);
+                                message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding));
                             this.RaisePropertyChangedEventAsync("SelectedZoneLightLevel", DispatcherPriority.Render);
                         }
                     }
@@ -359,9 +357,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     else
                     {
                         this.MessageDialogService.ShowError(
-                            message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding),
-                            showDetails: false,
-                            defaultActionIndex: null);
+                            message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding));
                         this.RaisePropertyChangedEventAsync("SelectedShadeGroupScene", DispatcherPriority.Render);
                     }
                 }
@@ -533,9 +529,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     else
                     {
                         this.MessageDialogService.ShowError(
-                            message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding),
-                            showDetails: false,
-                            defaultActionIndex: null);
+                            message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding));
                     }
                 }
             }
@@ -569,9 +563,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     else
                     {
                         this.MessageDialogService.ShowError(
-                            message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding),
-                            showDetails: false,
-                            defaultActionIndex: null);
+                            message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding));
                     }
 
                     return;
@@ -594,9 +586,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                     else
                     {
                         this.MessageDialogService.ShowError(
-                            message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding),
-                            showDetails: false,
-                            defaultActionIndex: null);
+                            message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding));
                     }
 
                     return;
@@ -605,9 +595,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             catch (InvalidOperationException)
             {
                 this.MessageDialogService.ShowError(
-                    message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding_Flashwiggle),
-                    showDetails: false,
-                    defaultActionIndex: null);
+                    message: languageManager.GetString(I18NStringKey.LAP_CannotSendCommand_ProcessorNotResponding_Flashwiggle));
             }
         }
 

@@ -102,8 +102,8 @@ public class LeapDeviceIdentifyData : BaseIdentifyLoad, ILeapDeviceIdentifyData
         get
         {
             // Because of the null-conditional access, a null parent makes both comparisons false.
-            return this.ActivatableParent?.DeviceClassType == DeviceClassificationType.CCA_Repeater ||
-                this.ActivatableParent?.DeviceClassType == DeviceClassificationType.RA3_BTPD;
+            return this.ActivatableParent?.DeviceClassType == DeviceClass.CCA_Repeater ||
+                this.ActivatableParent?.DeviceClassType == DeviceClass.RA3_BTPD;
         }
     }
 
@@ -136,7 +136,7 @@ public class LeapDeviceIdentifyData : BaseIdentifyLoad, ILeapDeviceIdentifyData
         // throws.
         if (DeviceSupportIdentificationWithoutLoad)
         {
-            DeviceIdentifyStrategy.StartDeviceIdentify(new IdentifyRequestHandler(), NonControllableDevice);
+            DeviceIdentifyStrategy.StartDeviceIdentify(new IdentifyRequestHandler(), NonControllableDevice, null);
             // The state is set only after the strategy call returns; if that call throws, the
             // state stays unchanged.
             IdentifyState = LoadIdentificationState.Flashing;
@@ -160,7 +160,7 @@ public class LeapDeviceIdentifyData : BaseIdentifyLoad, ILeapDeviceIdentifyData
         {
             try
             {
-                DeviceIdentifyStrategy.StopDeviceIdentify(NonControllableDevice);
+                DeviceIdentifyStrategy.StopDeviceIdentify(NonControllableDevice, null);
             }
             finally
             {

@@ -232,7 +232,7 @@ public class QuantumDeviceDiagnosticsDetailsViewModel : DiagnosticsViewModelBase
                 }
                 else
                 {
-                    return ((LinkNodeModelView)this.SelectedModelView).DeviceModelView.LinkNodeOnControllingProcessor.DeviceModelView;
+                    return (DomainObjectModelViewBase)((LinkNodeModelView)this.SelectedModelView).DeviceModelView.LinkNodeOnControllingProcessor.DeviceModelView;
                 }
             }
 

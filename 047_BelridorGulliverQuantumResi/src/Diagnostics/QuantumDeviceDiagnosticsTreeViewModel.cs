@@ -125,15 +125,15 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
 					// with the alphanumeric comparer. RefreshProcessorSystem calls
 					// UpdateProperties on it to re-evaluate the filter.
 					processorSystemCollection = new FilteredCollection<ProcessorSystemModelView>(
-						predicate: proceesorSystem => proceesorSystem.ProcessorModelViewCollection.Count > 0
+						proceesorSystem => proceesorSystem.ProcessorModelViewCollection.Count > 0
 						&& proceesorSystem.ProcessorModelViewCollection.Any(
 							processorModelView => processorModelView.LinkNodeModelViewCollection.Any(
 								linkModelView => linkModelView.IsApplicableForVerifyDevices)),
 
-						sort: list => list.Sort(
+						list => list.Sort(
 							new ProcessorSystemAlphaNumericComparer()),
 
-						sources: ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection);
+						ProjectModelView.GetInstance.DomainModelView.AllProcessorSystemModelViewCollection);
 				}
 
 				return this.processorSystemCollection;

@@ -101,7 +101,7 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         {
 
             uint processorAddress = (linkNodeModelView.ParentModelView as ProcessorModelView).AddressOfProcessorInSystemZeroBased;
-            uint linkAddress = (linkNodeModelView.LinkNumber - 1);
+            uint linkAddress = (uint)(linkNodeModelView.LinkNumber - 1);
             // Tuple compares by value, so this freshly created key finds the entry stored in the
             // map. For example, processor address 0 and link number 1 build the key (0, 0).
             var proDetails = Tuple.Create(processorAddress, linkAddress);
@@ -153,8 +153,8 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
             string addressString = reader.GetString(I18NStringKey.Devices_address) + " #" + addressIncrement;
             string addressWithProcessorNameString = deviceNotInDatabaseString + " " + linkNode.LinkNodeInfo.Description;
 
-            string nameWithAreaNumber = linkNode.BelridorParent.DisplayPathWithAreaNumber + "\\" + addressWithProcessorNameString + "\\" + addressString;
-            string nameWithoutAreaNumber = linkNode.BelridorParent.DisplayPath + "\\" + addressWithProcessorNameString + "\\" + addressString;
+            string nameWithAreaNumber = ((DomainDeviceBase)linkNode.BelridorParent).DisplayPathWithAreaNumber + "\\" + addressWithProcessorNameString + "\\" + addressString;
+            string nameWithoutAreaNumber = ((DomainDeviceBase)linkNode.BelridorParent).DisplayPath + "\\" + addressWithProcessorNameString + "\\" + addressString;
             string linkNumberAndAddress = addressWithProcessorNameString + " - " + addressString;
             device.Name = nameWithAreaNumber;
             device.NameWithoutAreaNumber = nameWithoutAreaNumber;

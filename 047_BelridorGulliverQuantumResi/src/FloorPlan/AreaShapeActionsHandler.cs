@@ -29,6 +29,7 @@ using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
@@ -210,7 +211,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // graphics are created here and rendered on the area's default floor.
                     if (!areaShapeParameters.IsAdditionalShape && areaShapeParameters.DomainObjectToExtend != null)
                     {
-                        CreateGraphicalObjectAndShapesForArea(areaShapeParameters.DomainObjectToExtend);
+                        CreateGraphicalObjectAndShapesForArea((Area)areaShapeParameters.DomainObjectToExtend);
                     }
 
                     // Writes back the daylight data read before the children moved. This is
@@ -238,7 +239,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         {
                             var areaTemplateValidityChangedEvent = new UICommunicationEventArgs(
                                 QuantumResiUIContext.FloorPlan,
-                                (int)QuantumResiUICommunicationType.AreaTemplateValidityChanged,
+                                QuantumResiUICommunicationType.AreaTemplateValidityChanged,
                                 associatedArea.AssociatedAreaTemplate);
                             EventMessenger.PublishUICommunicationEvent(areaTemplateValidityChangedEvent);
                         }
@@ -247,7 +248,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         {
                             var riserValidityChangedEventArgs = new UICommunicationEventArgs(
                                 QuantumResiUIContext.FloorPlan,
-                                (int)QuantumResiUICommunicationType.RiserValidityChanged,
+                                QuantumResiUICommunicationType.RiserValidityChanged,
                                 graphicalArea.AssociatedRiser);
                             EventMessenger.PublishUICommunicationEvent(riserValidityChangedEventArgs);
                         }
@@ -402,7 +403,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     if (shadeSwitchLegs.Count() > 0)
                     {
                         var uiCommunicationEventArgs = new UICommunicationEventArgs(QuantumResiUIContext.FloorPlan,
-                            (int)QuantumResiUICommunicationType.ShadeAddedOnCanvas,
+                            QuantumResiUICommunicationType.ShadeAddedOnCanvas,
                             shadeSwitchLegs);
                         EventMessenger.PublishUICommunicationEvent(uiCommunicationEventArgs);
                     }
@@ -1011,7 +1012,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 var areaTemplateValidityChangedEvent = new UICommunicationEventArgs(
                     QuantumResiUIContext.FloorPlan,
-                    (int)QuantumResiUICommunicationType.AreaTemplateValidityChanged,
+                    QuantumResiUICommunicationType.AreaTemplateValidityChanged,
                     areaTemplateToUpdateIfGraphicalAreaDeleted);
                 EventMessenger.PublishUICommunicationEvent(areaTemplateValidityChangedEvent);
             }
@@ -1022,7 +1023,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 var riserValidityChangedEventArgs = new UICommunicationEventArgs(
                     QuantumResiUIContext.FloorPlan,
-                    (int)QuantumResiUICommunicationType.RiserValidityChanged,
+                    QuantumResiUICommunicationType.RiserValidityChanged,
                     riserToUpdateIfGraphicalAreaDeleted);
                 EventMessenger.PublishUICommunicationEvent(riserValidityChangedEventArgs);
             }
@@ -1537,7 +1538,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 .OfType<GraphicalSensor>()
                 .Where(graphicalSensor => graphicalSensor.AssociatedDomainObject is OccupancySensor
                 {
-                    SensorConnectionAssignedTo.BelridorParent: ControlStationDevice { DeviceClassType: DeviceClasses.PFR }
+                    SensorConnectionAssignedTo.BelridorParent: ControlStationDevice { DeviceClassType: DeviceClass.PFR }
                 });
 
             // Count() evaluates the filter once here. The caller's later use of the sequence
@@ -1795,7 +1796,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // Only associations whose parent is a fixture-controller device are followed, and
                 // their parents are cast to EnclosureDevice.
                 var associatedPowpaks = sensor.ObservableAssignedDeviceSensorAssociation
-                    .Where(dsa => dsa.BelridorParent.IsPowPakFixtureControllerDevice)
+                    .Where(dsa => (dsa.BelridorParent as DomainDeviceBase)?.ModelInfo.IsPowPakFixtureControllerDevice() == true)
                     .Select(dsa => (EnclosureDevice)dsa.BelridorParent);
                 foreach (var powpak in associatedPowpaks)
                 {
@@ -1982,8 +1983,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         // sensor's type flags. Sensors without a connection are excluded.
                         if (sensorDomainObject.SensorConnectionAssignedTo != null &&
                             (sensorDomainObject.SensorInfo.SensorTypes &
-                             Belridor.Gulliver.InfoObjects.SensorTypes.IS_WALL_SENSOR) ==
-                            Belridor.Gulliver.InfoObjects.SensorTypes.IS_WALL_SENSOR)
+                             Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes.IS_WALL_SENSOR) ==
+                            Belridor.Gulliver.InfoObjects.ModelInfo.SensorTypes.IS_WALL_SENSOR)
                         {
                             dependantListItemsOfSliderDevice = sensorDomainObject.SensorConnectionAssignedTo
                                 .ObservableAssignedSensors

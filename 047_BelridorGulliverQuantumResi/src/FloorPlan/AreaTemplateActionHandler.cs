@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 }
                 catch (PreValidationException preValidationException)
                 {
-                    _ = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowError(preValidationException.Message);
+                    Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowError(preValidationException.Message);
                 }
             }
         }
@@ -88,7 +88,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         private static Area GetAreaFromShape(IDrawableShape shape)
         {
-            return shape.ParentGraphicalItem.GetAssociatedDomainObject() as Area;
+            return ((IGraphicalDomainObject)shape.ParentGraphicalItem).GetAssociatedDomainObject() as Area;
         }
 
         private static bool ShowConfirmationMessage(AreaTemplate areaTemplate, IEnumerable<Area> selectedAreas)

@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Closes the popup by its view name, then clears every callout popup on the shared
             // canvas, not only those opened from this popup.
             this.ClosePopupView("PalleteWarningView");
-            FloorPlanViewCommonData.Instance.FloorPlanCanvas.RemoveAllCallOutPopup();
+            ((DrawingCanvas)FloorPlanViewCommonData.Instance.FloorPlanCanvas).RemoveAllCallOutPopup();
         }
 
         /// <summary>

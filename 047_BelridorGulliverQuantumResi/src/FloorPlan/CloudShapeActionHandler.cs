@@ -10,6 +10,7 @@ using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
@@ -22,7 +23,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
             // The shape is linked only when there is a sheet and the selected annotation template
             // is a Cloud. Otherwise the drawn shape stays without a parent item.
-            if (selectedGraphicalFloorPlan != null && newCloudTemplate is not null && newCloudTemplate.ObjectType == DomainObjectTypes.Cloud)
+            if (selectedGraphicalFloorPlan != null && newCloudTemplate is not null && newCloudTemplate.ObjectType == ObjectType.CloudAnnotationTemplate)
             {
                 try
                 {
@@ -37,7 +38,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     // On validation failure the error is shown, and the shape keeps no parent
                     // item.
-                    _ = Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowError(exception.Message);
+                    Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowError(exception.Message);
                 }
             }
         }

@@ -247,7 +247,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // assignment's ParentList holds exactly one item. For example, a zone with one
                 // fixture whose ParentList has two entries moves only the assignment. The false
                 // argument is passed to MoveFixtureAssignmentInArea as is.
-                if (zone.GetAssignedZonables().Count == 1 && fixtureAssignment.ParentList.Count == 1)
+                if (zone.GetAssignedZonables().Count == 1 && ((System.Collections.ICollection)fixtureAssignment.ParentList).Count == 1)
                 {
                     graphicalFixtureAssignmentToMove.MoveZoneInArea(area);
                 }
@@ -318,7 +318,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     // When no composite shape is passed, one is looked up on the shared floor-plan
                     // canvas. If none is found, neither a redraw nor a popup happens.
-                    compositeShape = compositeShape ?? FloorPlanViewCommonData.Instance.FloorPlanCanvas.GetShape<CompositeShape>(gdo);
+                    compositeShape = compositeShape ?? ((DrawingCanvas)FloorPlanViewCommonData.Instance.FloorPlanCanvas).GetShape<CompositeShape>(gdo);
 
                     string errorMessage = gdo.ValidateIsInWirelessHubRange();
                     bool showIndication = !string.IsNullOrEmpty(errorMessage);
@@ -361,7 +361,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     // Connected objects may be child graphics, so the parent graphical domain
                     // object is used, since that is the one whose shape carries the warning.
-                    UpdateWarning(connectedGdo.GetParentGraphicalDomainObject(), null);
+                    UpdateWarning((GraphicalDomainObjectBase)connectedGdo.GetParentGraphicalDomainObject(), null);
                 }
             }
             else if (graphicalObject.IsValidForWirelessHubRangeWarning())
@@ -520,7 +520,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     targetGraphicalCS.GangGraphicalControlStations(sourceGraphicalControlStations);
                     // After the model change the renderer rebuilds the target's shapes on the
                     // shared canvas. The null third argument is passed as is.
-                    FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation(FloorPlanViewCommonData.GetInstance().FloorPlanCanvas,
+                    FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation((DrawingCanvas)FloorPlanViewCommonData.GetInstance().FloorPlanCanvas,
                         targetGraphicalCS, null);
                 }
             }
@@ -542,7 +542,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // The true flag is passed through unchanged. The redraw runs only when there was
                 // at least one device.
                 enclosure.MoveAllDevicesFromEnclosure(devices, true);
-                FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation(FloorPlanViewCommonData.GetInstance().FloorPlanCanvas,
+                FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation((DrawingCanvas)FloorPlanViewCommonData.GetInstance().FloorPlanCanvas,
                           parentGraphicalEnclosure, null);
             }
         }
@@ -1305,5 +1305,28 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         }
 
         #endregion private helper methods
+
+        /// <summary>
+        /// Unassigns the zones of the given slider zone controls (a zone moved to another area cannot stay on a slider
+        /// there). Written from its callers, the device and fixture move handlers: when a rule refuses an unassignment,
+        /// the given message is shown and false is returned, and the caller undoes the move.
+        /// </summary>
+        internal static bool UnassignZoneFromQSSlider(IEnumerable<ZoneControlUI> sliderZoneControlUIs, string errorMessage)
+        {
+            try
+            {
+                foreach (ZoneControlUI zoneControlUI in sliderZoneControlUIs.ToList())
+                {
+                    zoneControlUI.UnassignZone();
+                }
+
+                return true;
+            }
+            catch (PreValidationException)
+            {
+                ServiceLocator.Instance.GetMessageDialogService().ShowError(errorMessage);
+                return false;
+            }
+        }
     }
 }

@@ -1040,7 +1040,7 @@ public static class ConnectionShapeActionHandler
                             if (!parentTLinkNode.IsParentOfPowerSupplyTLink() || !parentTLinkNode.ObservableChildTLinks.Any(childTLink => childTLink.ChildTLinkNodesWithoutShades.Count > 0))
                             {
                                 DomainDeviceBase parentDevice = parentTLinkNode.GetAssociatedDevice();
-                                linkConnection.Disconnect(parentDevice.GetConnectables().First(connectable => connectable.ConnectedTo().FirstOrDefault() == linkConnection));
+                                linkConnection.Disconnect(((IConnectableOwner)parentDevice).GetConnectables().First(connectable => connectable.ConnectedTo().FirstOrDefault() == linkConnection));
                                 isSplit = true;
                             }
                         }
@@ -1054,7 +1054,7 @@ public static class ConnectionShapeActionHandler
                             var parent = parentTLinkNode.GetAssociatedDevice().BelridorParent;
                             if (linkConnection.TLink.ObservableChildTLinkNodes.FirstOrDefault(node => node.GetAssociatedDevice() is not null && node.GetAssociatedDevice().BelridorParent != parent).GetAssociatedDevice() == device)
                             {
-                                linkConnection.Disconnect(parentTLinkNode.GetAssociatedDevice().GetConnectables().First(connectable => connectable.ConnectedTo().FirstOrDefault() == linkConnection));
+                                linkConnection.Disconnect(((IConnectableOwner)parentTLinkNode.GetAssociatedDevice()).GetConnectables().First(connectable => connectable.ConnectedTo().FirstOrDefault() == linkConnection));
                                 isSplit = true;
                             }
                         }

@@ -24,6 +24,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         AlreadyAssigned             = 0x40,
         SuccessfulLinkMerge         = 0x80,
         SuccessfulTTap              = 0x100,
+        // named by the connection strategies and handlers (a made connection that carries a warning); the next free bit
+        ShowWarning                 = 0x200,
     }
     
     public static class ConnectionStatusExtensionMethods

@@ -8,6 +8,7 @@
  * coverage radii. No state is shared between calls other than the one lazily created instance.
  */
 using Belridor.Gulliver.DomainObjects;
+using Belridor.Gulliver.FloorPlan;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -219,7 +220,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     warning = belridorI18n.GetString(I18NStringKey.cFunction_of_device_updated_to_occupancy_sensor_back_with_vacancy);
                 }
                 else if (((sensor.SensorInfo.SensorTypes & ModelInfo.SensorTypes.Vacancy) == ModelInfo.SensorTypes.Vacancy)&&
-                    !sensor.ModelInfo.ModelAppearance.Equals(ModelInfo.ModelAppearanceType.CCODaylightPackageType) && ShouldChangeFunctionForDevice(device, ModelInfo.SensorTypes.Occupancy))
+                    !(sensor.ModelInfo.ModelAppearance is ModelInfo.ModelAppearanceType.CCODaylightPackageType) && ShouldChangeFunctionForDevice(device, ModelInfo.SensorTypes.Occupancy))
                 {
                     // Sensors whose model appearance is CCODaylightPackageType never get the
                     // vacancy message.
@@ -393,11 +394,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // Asks the station's first device whether assigning this occupancy sensor would
                 // delete existing area occupancy programming. A message is returned only when the
                 // answer is true and its text is not null.
-                var result = controlStation.ObservableControlStationDevices.FirstOrDefault().CanAreaOccupancyProgrammingDeletedOnAssignment(occupancySensor);
+                var result = QuantumResiUtilities.CanAreaOccupancyProgrammingDeletedOnAssignment(controlStation.ObservableControlStationDevices.FirstOrDefault(), occupancySensor);
                 
-                if(result.Result)
+                if(result.Item1)
                 {
-                    string errorMessage = result.Message;
+                    string errorMessage = result.Item2;
                     
                     if (errorMessage != null)
                     {
@@ -414,11 +415,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // The first daylight child sensor is the one tested, so a group flagged as
                     // daylight must contain at least one child flagged as daylight, or First
                     // throws.
-                    var result = controlStation.ObservableControlStationDevices.FirstOrDefault().CanDaylightProgrammingDeletedOnAssignment(sensorGroup.GetChildSensors().First(x => x.IsDaylightSensor));
+                    var result = QuantumResiUtilities.CanDaylightProgrammingDeletedOnAssignment(controlStation.ObservableControlStationDevices.FirstOrDefault(), sensorGroup.GetChildSensors().First(x => x.IsDaylightSensor));
 
-                    if (result.Result)
+                    if (result.Item1)
                     {
-                        string errorMessage = result.Message;
+                        string errorMessage = result.Item2;
 
                         if (errorMessage != null)
                         {

@@ -723,8 +723,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
     {
       // Reads device index 0, so it assumes the selected enclosure or control station has at least
       // one device.
-      get => SelectedEnclosure?.ObservableEnclosureDevices[0].DeviceClassType == DeviceClassType.VCRX
-             || SelectedControlStation?.ObservableControlStationDevices[0].DeviceClassType == DeviceClassType.Wallpod;
+      get => SelectedEnclosure?.ObservableEnclosureDevices[0].DeviceClassType == DeviceClass.VCRX
+             || SelectedControlStation?.ObservableControlStationDevices[0].DeviceClassType == DeviceClass.Wallpod;
     }
 
     public BelridorObservableReadOnlyCollection<SwitchLegController> ObservableSwitchLegControllers
@@ -806,16 +806,16 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
     {
       base.ConfigureEventSubscriptions();
       // Only selection events whose data is a drawable shape reach OnGraphicalItemSelected.
-      this.SubscribeToEvent<ObjectSelectedEvent>(this.OnGraphicalItemSelected, args => args.Data is IDrawableShape, false);
+      this.SubscribeToEvent<ObjectSelectedEvent, UIEventArgs>(this.OnGraphicalItemSelected, args => args.Data is IDrawableShape, false);
 
       // A live CCX channel change disables this popup from start to finish, but only for events
       // from its own UI context.
       this.SubscribeToUICommunicationEvent<UICommunicationEvent>(
-        args => DisableUI(), UICommunicationType.CcxLiveChannelChangeStarted, args => args.UIContext == UIContext, takeSubscriptionToken: false
+        args => DisableUI(), UICommunicationType.CcxLiveChannelChangeStarted, args => args.UIContext == UIContext
       );
 
       this.SubscribeToUICommunicationEvent<UICommunicationEvent>(
-        args => EnableUI(), UICommunicationType.CcxLiveChannelChangeFinished, args => args.UIContext == UIContext, takeSubscriptionToken: false
+        args => EnableUI(), UICommunicationType.CcxLiveChannelChangeFinished, args => args.UIContext == UIContext
       );
     }
 
@@ -957,7 +957,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
           {
             // For control stations the selectable shape is the first child shape supporting
             // MenuEditOptions, as in GetControlStationDevice.
-            SelectedShape = csShape?.ChildShapes.FirstOrDefault(shape => (shape.SupportedFeatureType & FeatureType.MenuEditOptions) == FeatureType.MenuEditOptions);
+            SelectedShape = csShape?.ChildShapes.FirstOrDefault(shape => (shape.SupportedFeatureType & SupportedFeatureType.MenuEditOptions) == SupportedFeatureType.MenuEditOptions);
           }
         }
       }
@@ -1106,7 +1106,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
       // The selected shape is one MenuEditOptions child of a CompositeShape, and its index among
       // those children picks the device. Example: children [label, menuA, menuB] with menuB
       // selected give index 1, the second device.
-      var idx = ((this.SelectedShape as DrawingVisual).Parent as CompositeShape).ChildShapes.Where(childShape => (childShape.SupportedFeatureType & FeatureType.MenuEditOptions) == FeatureType.MenuEditOptions).ToList().IndexOf(SelectedShape);
+      var idx = ((this.SelectedShape as DrawingVisual).Parent as CompositeShape).ChildShapes.Where(childShape => (childShape.SupportedFeatureType & SupportedFeatureType.MenuEditOptions) == SupportedFeatureType.MenuEditOptions).ToList().IndexOf(SelectedShape);
       return controlStation.GetControlStationDevices()[idx];
     }
 

@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             if (newLayerType != newDeviceShape.LayerType)
                             {
                                 newDeviceShape.LayerType = newLayerType;
-                                newDeviceAddParameter.FloorPlanCanvas!.MoveToLayer(newDeviceShape, deviceLayerType: null);
+                                newDeviceAddParameter.FloorPlanCanvas!.MoveToLayer(newDeviceShape, layerType: null);
                             }
                         }
 
@@ -166,13 +166,13 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         {
                             var hvacDevice = (((GraphicalDomainObject<Enclosure, IShapeData>)graphicalEnclosure).AssociatedDomainObject.ObservableEnclosureDevices[0] as ThirdPartyDevice)!;
                             hvacDevice.Version = new Version("1.0.0.0");
-                            AddPhantomHVACZoneAndCorrespondingSwitchLegToSwitchLegController(hvacDevice, parentArea!, new SinglePointData(newDeviceShape.GetShapeData().GetAnchorPoint(), Rotation: ContentAlignment.MiddleCenter), createController: !((DomainDeviceBase)hvacDevice).ModelInfo.IsFCUOrHVACController());
+                            AddPhantomHVACZoneAndCorrespondingSwitchLegToSwitchLegController(hvacDevice, parentArea!, new SinglePointData(newDeviceShape.GetShapeData().GetAnchorPoint(), pointPosition: ContentAlignment.MiddleCenter), createController: !((DomainDeviceBase)hvacDevice).ModelInfo.IsFCUOrHVACController());
                         }
                         // BACnet HVAC controllers always get a new switch-leg controller before
                         // their phantom zone is added.
                         if (graphicalEnclosure != null && graphicalEnclosure.IsBacNetHVACController())
                         {
-                            AddPhantomHVACZoneAndCorrespondingSwitchLegToSwitchLegController(((GraphicalDomainObject<Enclosure, IShapeData>)graphicalEnclosure).AssociatedDomainObject.ObservableEnclosureDevices[0], parentArea!, new SinglePointData(newDeviceShape.GetShapeData().GetAnchorPoint(), Rotation: ContentAlignment.MiddleCenter), true);
+                            AddPhantomHVACZoneAndCorrespondingSwitchLegToSwitchLegController(((GraphicalDomainObject<Enclosure, IShapeData>)graphicalEnclosure).AssociatedDomainObject.ObservableEnclosureDevices[0], parentArea!, new SinglePointData(newDeviceShape.GetShapeData().GetAnchorPoint(), pointPosition: ContentAlignment.MiddleCenter), true);
                         }
                     }
 
@@ -398,7 +398,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             CommonActionHandler.GangGraphicalControlStation(parentGraphicalControlStation, new GraphicalControlStation[] { graphicalControlStation });
                             // Redraws the surviving station on the shared canvas once the moved
                             // station has been merged into it.
-                            FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation(floorPlanViewCommonData.FloorPlanCanvas, parentGraphicalControlStation, null);
+                            FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation((DrawingCanvas)floorPlanViewCommonData.FloorPlanCanvas, parentGraphicalControlStation, null);
                         }
                     }
                     else
@@ -655,7 +655,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 FloorPlanViewCommonData floorPlanViewCommonData = FloorPlanViewCommonData.GetInstance();
 
                 parentGraphicalControlStation.AddNewDevice(template, isAppendMode);
-                FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation(floorPlanViewCommonData.FloorPlanCanvas, parentGraphicalControlStation, null);
+                FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation((DrawingCanvas)floorPlanViewCommonData.FloorPlanCanvas, parentGraphicalControlStation, null);
                 isGanged = true;
             }
             return isGanged;

@@ -116,7 +116,7 @@ public class DirectConnectionStrategyBase
                                 }
                                 else
                                 {
-                                    Singleton<ConnectionData>.Instance.ConnectionOptionsOverlayData = new List<ConnectionOptionsOverlayData>() { new ConnectionOptionsOverlayData(connectionType, connectionOwner, result.Connections.ToList()) };
+                                    Singleton<ConnectionData>.Instance.ConnectionOptionsOverlayData = new List<ConnectionOptionsOverlayData>() { new ConnectionOptionsOverlayData(new List<ConnectionType> { connectionType }, connectionOwner, result.Connections.ToList()) };
                                 }
                             }
 

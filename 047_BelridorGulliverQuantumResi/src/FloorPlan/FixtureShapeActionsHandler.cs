@@ -88,7 +88,7 @@ public class FixtureShapeActionsHandler
                                     // only on the plain fixture-assignment path. The smart lamp
                                     // and HVAC paths do neither here.
                                     CommonActionHandler.RegisterAndRecreateConnections(graphicalFixtureAssignment);
-                                    CommonActionHandler.ValidateGraphicalData(graphicalFixtureAssignment.AssociatedDomainObject.GraphicalData, false, graphicalFixtureAssignment);
+                                    CommonActionHandler.ValidateGraphicalData(GraphicalDataFactory.GetGraphicalData(graphicalFixtureAssignment.AssociatedDomainObject), false, graphicalFixtureAssignment);
                                 }
                             }
                         }
@@ -279,7 +279,7 @@ public class FixtureShapeActionsHandler
                 IGraphicalDomainObject graphicalDomainObject = updateCommandParameter.CurrentShape.ParentGraphicalItem as IGraphicalDomainObject;
                 if (graphicalDomainObject != null)
                 {
-                    CommonActionHandler.ValidateGraphicalData(graphicalDomainObject.GetAssociatedDomainObject().GraphicalData, false, graphicalDomainObject);
+                    CommonActionHandler.ValidateGraphicalData(GraphicalDataFactory.GetGraphicalData(graphicalDomainObject.GetAssociatedDomainObject()), false, graphicalDomainObject);
                 }
             }
         }
@@ -475,7 +475,7 @@ public class FixtureShapeActionsHandler
             graphicalObject = shapeActionsParameters.CurrentShape.ParentGraphicalItem;
         }
 
-        var domainObject = graphicalObject.GetAssociatedDomainObject();
+        var domainObject = ((IGraphicalDomainObject)graphicalObject).GetAssociatedDomainObject();
         switch (domainObject)
         {
             case EmitterFixtureAssignment emitterFixtureAssignment:
@@ -594,7 +594,7 @@ public class FixtureShapeActionsHandler
         dynamic dynamicResult = shapeUpdateActionCommandParameter.CommandData;
 
         // A null ShapesOrderMap makes the `is` test fail, so nothing is reordered.
-        if (dynamicResult != null && ((Dictionary<GraphicalFixtureAssignment, ushort>)dynamicResult.ShapesOrderMap) is Dictionary<GraphicalFixtureAssignment, ushort> shapesDataMap)
+        if (dynamicResult is not null && ((Dictionary<GraphicalFixtureAssignment, ushort>)dynamicResult.ShapesOrderMap) is Dictionary<GraphicalFixtureAssignment, ushort> shapesDataMap)
         {
             if (shapesDataMap != null && shapesDataMap.Any())
             {

@@ -686,7 +686,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             if (UserManager.Instance.GetCurrentUser().ChannelTypes.IsOnlyViveChannel())
             {
 
-                var scaleFloorPlanPopUpstatus = !FloorPlanViewCommonData.Instance.OnBoardingPopUpStatus.First(popUp => popUp.Key == OnBoardingPopUpTriggerPoints.ScaleFloorPlan).IsShownOnCanvasView;
+                var scaleFloorPlanPopUpstatus = !FloorPlanViewCommonData.Instance.OnBoardingPopUpStatus.First(popUp => popUp.Key == (int)OnBoardingMessageLocation.ScaleFloorPlan).IsShownOnCanvasView;
                 if (scaleFloorPlanPopUpstatus)
                 {
                     FloorPlanViewCommonData.Instance.OnBoardingPopUp = OnBoardingMessageLocation.ScaleFloorPlan;

@@ -186,7 +186,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     // Read once per instance. Judging by the argument order, the user-scope value
                     // is tried first and the global-scope value is the fallback.
-                    bool? showDeviceNamePreference = Belridor.Gulliver.ModelViews.PreferenceManagerModelView.GetInstance.GetPreferenceWithFallback<bool>(
+                    bool? showDeviceNamePreference = (bool?)Belridor.Gulliver.ModelViews.PreferenceManagerModelView.GetInstance.GetPreferenceWithFallback(
                                           Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.ShowDeviceNameInDevicePalette,
                                           Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.User,
                                           Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.ShowDeviceNameInDevicePalette,
@@ -427,7 +427,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             UICommunicationEventArgs eventArgs = new UICommunicationEventArgs(this.UIContext, QuantumResiUICommunicationType.OpenDevicePickerForCanvasView);
             EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(eventArgs);
             // The modal closes without a confirmation prompt.
-            ShowViewAsModalDialog(dialog, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.Edit_device_palette), confirmWhenClosing: false);
+            ShowViewAsModalDialog(dialog, VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.Edit_device_palette));
         }
 
 
@@ -566,13 +566,13 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     messageI18N = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Confirm_Delete_Template, deviceTemplate.ModelNumber, this.SelectedFloor.Name);
 
-                    result = this.MessageDialogService.ShowDeleteCancel(messageI18N);
+                    result = this.MessageDialogService.ShowDeleteCancel(messageI18N, CustomDialogProminentButton.None);
                 }
                 else
                 {
                     messageI18N = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Confirm_Delete_Template_From_Project, deviceTemplate.ModelNumber);
 
-                    result = MessageDialogService.ShowDeleteAllCancel(messageI18N);
+                    result = MessageDialogService.ShowDeleteAllCancel(messageI18N, CustomDialogProminentButton.None);
                 }
 
                 success = result == CustomDialogResults.Delete;
@@ -584,7 +584,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     {
                         // Cancel is the prominent button, and only Continue keeps the deletion
                         // going.
-                        success = this.MessageDialogService.ShowContinueCancel(this.languageManager.GetString(I18NStringKey.MSG_CONFIRM_WHEN_TEMPLATE_USER_HAS_ACTIVIATED_LICENSE, null), this.languageManager.GetString(I18NStringKey.title_Device_Warning), CustomDialogProminentButton.Cancel, CustomDialogIcons.Warning) == CustomDialogResults.Continue;
+                        success = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.MSG_CONFIRM_WHEN_TEMPLATE_USER_HAS_ACTIVIATED_LICENSE, null), languageManager.GetString(I18NStringKey.title_Device_Warning), CustomDialogProminentButton.Cancel, CustomDialogIcons.Warning) == CustomDialogResults.Continue;
                     }
                 }
 

@@ -984,8 +984,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 if (DeviceUtils.IsAssociatedSmartLampActivated(visitor) ||
                     (visitor is { ObservableAssociatedFixtureAssignments: { } } && visitor.ObservableAssociatedFixtureAssignments.Any(fa => DeviceUtils.IsCCXControllerActivated(fa))))
                 {
-                    result = this.MessageDialogService.ShowContinueCancel(this.languageManager.GetString(I18NStringKey.DE33123),
-                        this.languageManager.GetString(I18NStringKey.DE13982, fixture.Name), CustomDialogProminentButton.Second) ==
+                    result = this.MessageDialogService.ShowContinueCancel(languageManager.GetString(I18NStringKey.DE33123),
+                        languageManager.GetString(I18NStringKey.DE13982, fixture.Name), CustomDialogProminentButton.Second) ==
                                     CustomDialogResults.YesSelected;
                     return result;
                 }
@@ -993,14 +993,14 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 if (isDeleteFromProject)
                 {
                     // Deleting from the project uses the delete-all prompt, naming the entry.
-                    string message = this.languageManager.GetString(I18NStringKey.DE31422, fixture.Name);
+                    string message = languageManager.GetString(I18NStringKey.DE31422, fixture.Name);
                     messageResult = this.MessageDialogService.ShowDeleteAllCancel(message, CustomDialogProminentButton.Third);
                 }
                 else
                 {
                     // Deleting from the floor uses the delete prompt, naming the entry and the
                     // selected floor.
-                    string message = this.languageManager.GetString(I18NStringKey.DE29145, fixture.Name, SelectedFloor.Name);
+                    string message = languageManager.GetString(I18NStringKey.DE29145, fixture.Name, SelectedFloor.Name);
                     messageResult = this.MessageDialogService.ShowDeleteCancel(message, CustomDialogProminentButton.Third);
                 }
 

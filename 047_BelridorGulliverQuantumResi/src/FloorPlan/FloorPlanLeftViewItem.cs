@@ -265,7 +265,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // An assignment change on the sheet updates the checkbox, and it ends the confirmation
             // once the RFI is actually assigned. A change of domain object or parent floor resyncs
             // FloorName instead.
-            if (RFI is not null && e.PropertyName == nameof(GraphicalSheet.ObservableAssignedRFIAreaAssociations))
+            if (RFI is not null && e.PropertyName == nameof(Area.ObservableAssignedRFIAreaAssociations))
             {
                 var isRFIAssigned = GraphicalSheet.AssociatedDomainObject.GetAssociatedRFIs().Contains(RFI);
 

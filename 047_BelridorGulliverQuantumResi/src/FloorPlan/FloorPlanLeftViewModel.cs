@@ -548,7 +548,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // list has no such entry.
             if(!isTransitionInProgress && UserManager.Instance.GetCurrentUser().ChannelTypes.IsOnlyViveChannel())
             {
-                IsImportFloorPlanOnBoardingPopUpOpened = !FloorPlanViewCommonData.Instance.OnBoardingPopUpStatus.First(popUp => popUp.Key == OnBoardingMessageLocation.ImportFloorPlan).IsShownOnCanvasView;
+                IsImportFloorPlanOnBoardingPopUpOpened = !FloorPlanViewCommonData.Instance.OnBoardingPopUpStatus.First(popUp => popUp.Key == (int)OnBoardingMessageLocation.ImportFloorPlan).IsShownOnCanvasView;
                 if (IsImportFloorPlanOnBoardingPopUpOpened)
                 {
                     // Records the import location in shared common data as the hint currently on
@@ -912,7 +912,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // Newtonsoft.Json and stores it as an application preference, so the hint stays
                 // closed in later sessions. A JSON error is ignored, and the finally block closes
                 // the popup in every case.
-                FloorPlanViewCommonData.Instance.OnBoardingPopUpStatus.First(onBoardingPopUp => onBoardingPopUp.Key == OnBoardingMessageLocation.ImportFloorPlan).IsShownOnCanvasView = true;
+                FloorPlanViewCommonData.Instance.OnBoardingPopUpStatus.First(onBoardingPopUp => onBoardingPopUp.Key == (int)OnBoardingMessageLocation.ImportFloorPlan).IsShownOnCanvasView = true;
                 var json = Newtonsoft.Json.JsonConvert.SerializeObject(FloorPlanViewCommonData.Instance.OnBoardingPopUpStatus);
                 Singleton<PreferenceManager>.Instance.SetPreferenceValue("ApplicationOnBoardingPopUps", "ShowApplicationOnBoardingPopUps", json);
             }
@@ -1385,7 +1385,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // under the first domain's root area already has that name, the root area is asked for
             // the next available name instead.
             NonLeafAreasWithoutCanvas = Project.Fetch().GetNonLeafAreasWithoutSheet();
-            DefaultName = Project.GetNextAvailableNameInList(ObjectType.Area);
+            // The name AddNewGraphicalSheetCommand gives a new sheet and its area when none is given: the next free
+            // sheet name counting from 1 (the project names no area by object type alone).
+            DefaultName = Project.Fetch().GetNextAvailableNameInList(ObjectType.GraphicalSheet, 1);
             if(Project.Fetch().GetDomains()[0].RootArea.GetAreas().Any(a => a.Name == DefaultName))
             {
                 DefaultName = Project.Fetch().GetDomains()[0].RootArea.GetNextAvailableNameInList(ObjectType.Domain, DefaultName);
@@ -1451,7 +1453,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             if (MessageDialogService.ShowDualStateMessageBox(ex.Message,
                 languageManager.GetString(I18NStringKey.StringCatalog_FileSave_AlertError),
                 languageManager.GetString(I18NStringKey.StringMap_differentArea_DeviceMove),
-                languageManager.GetString(I18NStringKey.StringMap_differentArea_Cancel)) == DualStateDialogResult.Button1)
+                languageManager.GetString(I18NStringKey.StringMap_differentArea_Cancel), CustomDialogIcons.None) == DualStateDialogResult.Button1)
             {
                 var devicesNotMoved = area.MoveZoneToItsControllerArea(crossConnectedDevices);
                 if (devicesNotMoved.Any())
@@ -1566,7 +1568,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // with Button2.
                 result = MessageDialogService.ShowDeleteCancel(languageManager.GetString(
                 I18NStringKey.StringMap_MessageDeleteCancel_DeleteFloorPlan,
-                graphicalSheet.AssociatedDomainObject.Name), deleteHighlight: CustomDialogProminentButton.Button3) == CustomDialogResults.Button1;
+                graphicalSheet.AssociatedDomainObject.Name), prominentButton: CustomDialogProminentButton.Button3) == CustomDialogResults.Button1;
 
                 if (result)
                 {
@@ -1827,7 +1829,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void OnAddLicensesAndServices(object parameter)
         {
             var licensesAndServicesDialogResult = PrepareDialog("LicensesAndServicesView");
-            ShowViewAsModalDialog(licensesAndServicesDialogResult, Title: languageManager.GetString(I18NStringKey.StringMap_LicensesAndServices_Title));
+            ShowViewAsModalDialog(licensesAndServicesDialogResult, title: languageManager.GetString(I18NStringKey.StringMap_LicensesAndServices_Title));
         }
 
         /// <summary>

@@ -519,12 +519,12 @@ public class FloorPlanRiserPanelContentViewModel : ViewModelBase, IPaletteViewMo
             if (isDeleteFromProject == false)
             {
                 message = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.DeleteRiserFromActiveFloorConfirmationMessage, riser.Name, SelectedFloor.Name);
-                result = base.MessageDialogService.ShowDeleteCancel(message);
+                result = base.MessageDialogService.ShowDeleteCancel(message, CustomDialogProminentButton.None);
             }
             else
             {
                 message = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.DeleteRiserFromProjectConfirmationMessage, riser.Name);
-                result = base.MessageDialogService.ShowDeleteAllCancel(message);
+                result = base.MessageDialogService.ShowDeleteAllCancel(message, CustomDialogProminentButton.None);
             }
 
             // Only a Delete answer confirms; every other result cancels, and a null riser returns

@@ -423,7 +423,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // is caught here, so that error propagates, but the finally block still closes the
                 // popup.
                 FloorPlanViewCommonData.Instance.OnBoardingPopUpStatus.First(
-                        onBoardingPopUp => onBoardingPopUp.Key == OnBoardingPopUpMessage.ScaleFloorPlan)
+                        onBoardingPopUp => onBoardingPopUp.Key == (int)OnBoardingMessageLocation.ScaleFloorPlan)
                         .IsShownOnCanvasView = true;
 
                 // The whole status list is serialized and written back under one preference value,

@@ -16,6 +16,7 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
+using ModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.UIFramework.WpfCore;
 
 using System;
@@ -147,7 +148,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             List<CanvasMenuItemViewModel> contextMenuOptions = new List<CanvasMenuItemViewModel>();
             // Shapes flagged with the DefaultArea feature are treated as having no graphical item,
             // so they always get an empty menu.
-            GraphicalObjectBase associatedGraphicalItem = ((selectedShape.SupportedFeatureType & FunctionalityType.DefaultArea) == FunctionalityType.DefaultArea) ? null : selectedShape.ParentGraphicalItem;
+            GraphicalObjectBase associatedGraphicalItem = ((selectedShape.SupportedFeatureType & SupportedFeatureType.DefaultArea) == SupportedFeatureType.DefaultArea) ? null : selectedShape.ParentGraphicalItem;
             if (associatedGraphicalItem != null)
             {
                 /* Area Type Shape */
@@ -277,7 +278,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 }
                 /* If the selected shape is part of a enclosure and is the only shape being selected, then show ExtractComponents Command */
-                if ((selectedShape.SupportedFeatureType & FunctionalityType.Enclosure) == FunctionalityType.Enclosure && ((Enclosure)((IGraphicalDomainObject)associatedGraphicalItem).GetAssociatedDomainObject()).GetEnclosureDevices().Any())
+                if ((selectedShape.SupportedFeatureType & SupportedFeatureType.Enclosure) == SupportedFeatureType.Enclosure && ((Enclosure)((IGraphicalDomainObject)associatedGraphicalItem).GetAssociatedDomainObject()).GetEnclosureDevices().Any())
                 {
                     contextMenuOptions.Add(ExtractComponentsCommand);
                 }

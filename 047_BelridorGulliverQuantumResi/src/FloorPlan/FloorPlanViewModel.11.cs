@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // The trailing "&& isSetEmergencyLevelApplicable" keeps this flag false for the
                 // rest of the loop once any shape has turned it off.
                 isSetEmergencyLevelApplicable = ((((GulliverConfiguration.Instance.ProductType.DoesSupportCanvasAdvanceFeatures() && selectedShape.ParentGraphicalItem?.GraphicalItemType != Belridor.Gulliver.DomainObjects.GraphicalItemType.Area) || selectedShape.ParentGraphicalItem?.GraphicalItemType != Belridor.Gulliver.DomainObjects.GraphicalItemType.TwoWayCCOSwitch) && isSetEmergencyLevelApplicable));
-                if ((selectedShape.SupportedFeatureType & FeatureType.Pattern) == FeatureType.Pattern) {
+                if ((selectedShape.SupportedFeatureType & SupportedFeatureType.Pattern) == SupportedFeatureType.Pattern) {
                     if (RemoveConnectionApplicable(selectedShape)) {
                         RemoveConnectionsCommand.SubMenuItems = GenerateRemoveConnectionCommandForSelectedDevices(selectedShapes);
                         RemoveConnectionsCommand.Tag = selectedShape;
@@ -215,7 +215,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // source outside the candidate's dependent shapes, its owner is not a power
                     // supply output, it has a wired link type shown on the canvas, and it is
                     // connected to a processor.
-                    if (IsReconnectWiredInputConnetionValid(connShape)
+                    if (IsReconnectWiredInputConnetionValid(connShape, null)
                         || (checkReconnectionApplicableForShapes.Count(shape => !connShape.DependentShapes.Contains(shape.ConnectionSource)) == 1)
                             && (!(connShape.GetOwnerConnection() is PowerSupplyOutput))
                             && (connShape.GetOwnerConnection().ConnectionTypes.Any(ct => ct.IsSupportedWiredLinkConnectionOnCanvas())
@@ -399,7 +399,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             if (shape.ParentGraphicalItem is IGraphicalDomainObject iGraphicalDomainObject)
             {
                 var connectionInfo = iGraphicalDomainObject.ConnectionInfo;
-                if ((shape.SupportedFeatureType & FeatureType.Pattern) == FeatureType.Pattern) // override the connection info if RC/Pendant option applicable
+                if ((shape.SupportedFeatureType & SupportedFeatureType.Pattern) == SupportedFeatureType.Pattern) // override the connection info if RC/Pendant option applicable
                 {
                     // For pattern shapes the connections are read from the shape's underlying
                     // domain object instead of from the parent item.

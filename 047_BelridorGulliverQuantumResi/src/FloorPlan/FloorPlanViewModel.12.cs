@@ -14,6 +14,7 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
 using Belridor.Gulliver.FloorPlan;
+using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
@@ -391,8 +392,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 if (!RemoveConnectionApplicable(drawableShape)) continue;
 
                 var connectionInfo = ((IGraphicalDomainObject)drawableShape.ParentGraphicalItem).ConnectionInfo;
-                if ((drawableShape.SupportedFeatureType & SupportedConnectionFeatureType.AllLegConnections) ==
-                    SupportedConnectionFeatureType.AllLegConnections)
+                if ((drawableShape.SupportedFeatureType & SupportedFeatureType.AllLegConnections) ==
+                    SupportedFeatureType.AllLegConnections)
                 {
                     // Shapes supporting all leg connections build fresh connection info from the
                     // underlying domain object instead of using the graphical item's own.

@@ -377,7 +377,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     if (!enclosureDevice.IsPowerSupplyDevice())
                     {
-                        result |= FloorPlanViewModel.GetPowerAssignmentMenuOptions(TLinkNode.GetTLinkNodeOfDevice(enclosureDevice, null));
+                        result |= GetPowerAssignmentMenuOptions(TLinkNode.GetTLinkNodeOfDevice(enclosureDevice, null));
                     }
                     else if (enclosureDevice.TotalPowerSupply > 0 && TLinkNode.GetTLinkNodeOfDevice(enclosureDevice, null) != null && enclosureDevice.EnclosureDeviceType != EnclosureDeviceType.VivePoint_Controller && !enclosure.IsProcessor && !enclosureDevice.IsESNModuleOfDinRailPanel && !enclosure.IsThirdPartyPanel)
                     {
@@ -405,7 +405,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                     foreach (var controlStationDevice in controlStationDevices)
                     {
-                        controlStationDeviceMenuOption = FloorPlanViewModel.GetPowerAssignmentMenuOptions(TLinkNode.GetTLinkNodeOfDevice(controlStationDevice, null));
+                        controlStationDeviceMenuOption = GetPowerAssignmentMenuOptions(TLinkNode.GetTLinkNodeOfDevice(controlStationDevice, null));
                         // A device's Power or Unpower options are kept; otherwise a power supply
                         // device on a T-link offers AssignPowerDevice.
                         if (controlStationDeviceMenuOption.HasFlag(PowerAssignmentContextMenuOptions.Power) || controlStationDeviceMenuOption.HasFlag(PowerAssignmentContextMenuOptions.Unpower))
@@ -428,7 +428,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 // Any other device uses its own T-link node's options; objects of other kinds
                 // yield None.
-                result = FloorPlanViewModel.GetPowerAssignmentMenuOptions(TLinkNode.GetTLinkNodeOfDevice(device, null));
+                result = GetPowerAssignmentMenuOptions(TLinkNode.GetTLinkNodeOfDevice(device, null));
             }
 
             return result;

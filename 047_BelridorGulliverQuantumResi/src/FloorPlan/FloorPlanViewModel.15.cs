@@ -322,8 +322,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                         // Circuit-breaker shapes build their ConnectionInfo from the underlying
                         // domain object instead of the parent item's.
-                        if ((selectedShape.SupportedFeatureType & GraphicalItemSupportedFeatures.CIRCUIT_BREAKER) ==
-                           GraphicalItemSupportedFeatures.CIRCUIT_BREAKER)
+                        if ((selectedShape.SupportedFeatureType & SupportedFeatureType.CIRCUIT_BREAKER) ==
+                           SupportedFeatureType.CIRCUIT_BREAKER)
                         {
                             connInfo = new ConnectionInfo(selectedShape.UnderneathDomainObject);
                         }
@@ -359,7 +359,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 var linkShapesWhoseRefreshRequired =
                     GetAllShapesWhoseRefreshRequired(param.ChildParentMap.Keys).ToList();
 
-                _ = DeleteAllShapes(param.ChildParentMap, true); // we are unassigning anyways, no point of asking user in case of stale connection 
+                DeleteAllShapes(param.ChildParentMap, true); // we are unassigning anyways, no point of asking user in case of stale connection 
 
                 connectables.ToList().ForEach(connectable =>
                 {

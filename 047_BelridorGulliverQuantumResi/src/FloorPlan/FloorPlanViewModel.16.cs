@@ -188,7 +188,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 if (FloorPlanRenderer.Instance.GetSelectedShape(FloorPlanCanvas).Any(
                         shape => shape.ParentGraphicalItem != null && shape.ParentGraphicalItem.GraphicalItemType.IsDevice() &&
-                                 shape.ParentGraphicalItem.GetAssociatedTemplate().Any(
+                                 ((IGraphicalDomainObject)shape.ParentGraphicalItem).GetAssociatedTemplate().Any(
                                      template => ((DeviceTemplateReadOnly)template).ModelInfo.IsObsolete)))
                 {
                     result = true;
@@ -225,18 +225,18 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // Without a tag, the template is the first associated template of the first
                 // selected shape that needs a domain object, is a device, and passes
                 // CanReplaceEthernetDevice.
-                templateToBeReplaced = selectedShapes.First(
+                templateToBeReplaced = ((IGraphicalDomainObject)selectedShapes.First(
                                                         shape =>
                                                             !shape.CanExistWithoutDomainObject
                                                          && shape.ParentGraphicalItem.GraphicalItemType.IsDevice()
                                                          && CanReplaceEthernetDevice(shape.ParentGraphicalItem as IGraphicalDomainObject))
-                                                    .ParentGraphicalItem.GetAssociatedTemplate().FirstOrDefault() as DeviceTemplateReadOnly;
+                                                    .ParentGraphicalItem).GetAssociatedTemplate().FirstOrDefault() as DeviceTemplateReadOnly;
             }
 
             // Get a collection of all the shapes not associated with the template to be replaced
             IList<IDrawableShape> selectedDevice =
                 selectedShapes.Where(shape => !(shape.ParentGraphicalItem is IGraphicalDomainObject) ||
-                                              !shape.ParentGraphicalItem.GetAssociatedTemplate()
+                                              !((IGraphicalDomainObject)shape.ParentGraphicalItem).GetAssociatedTemplate()
                                                     .Any(t => t == templateToBeReplaced)).ToList();
             // Shapes associated with the template to be replaced
             IEnumerable<IDrawableShape> remainingDevice = selectedShapes.Except(selectedDevice);
@@ -309,7 +309,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // For example, two fixtures on one load of three objects give three entries, not six.
             if (selectedMenu.Tag != null && selectedMenu.Tag.Equals(loadString))
             {
-                fixtureToReplace = fixtureToReplace.SelectMany(item => GetAssociatedGraphicalObjectsForLoad(item)).Distinct().ToList();
+                fixtureToReplace = fixtureToReplace.SelectMany(item => GetAssociatedGraphicalObjectsForLoad(item)).Distinct<GraphicalObjectBase>().ToList();
             }
 
             // The reselection makes the canvas highlight exactly the objects that the published

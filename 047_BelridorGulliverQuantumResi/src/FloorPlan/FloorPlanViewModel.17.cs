@@ -218,10 +218,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     switch (powerSupply.ParentGraphicalItem.GraphicalItemType)
                     {
                         case GraphicalItemType.Enclosure:
-                            devicesWithinTLink = (powerSupply.ParentGraphicalItem as GraphicalEnclosure).AssociatedDomainObject.ObservableEnclosureDevices.Intersect(devicesWithinTLink);
+                            devicesWithinTLink = (powerSupply.ParentGraphicalItem as GraphicalEnclosure).AssociatedDomainObject.ObservableEnclosureDevices.Intersect(devicesWithinTLink).ToList();
                             break;
                         case GraphicalItemType.ControlStation:
-                            devicesWithinTLink = (powerSupply.ParentGraphicalItem as GraphicalControlStation).AssociatedDomainObject.ObservableControlStationDevices.Intersect(devicesWithinTLink);
+                            devicesWithinTLink = (powerSupply.ParentGraphicalItem as GraphicalControlStation).AssociatedDomainObject.ObservableControlStationDevices.Intersect(devicesWithinTLink).ToList();
                             break;
                         default:
                             break;

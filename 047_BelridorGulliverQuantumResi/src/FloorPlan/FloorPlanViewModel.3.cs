@@ -24,6 +24,7 @@ using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.DomainObjects.Preferences;
+using static Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations;
 using Belridor.Gulliver.Infrastructure;
 using Belridor.Gulliver.Infrastructure.GuiFramework;
 using Belridor.Gulliver.Infrastructure.I18N;
@@ -125,7 +126,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             // Resetting to HandlerType.None drops any active drawing, measuring or connecting mode
             // before the view changes.
-            SelectedHandlerType = HandlerType.None;
+            SelectedHandlerType = HandlerType.NONE;
             ViewStateManager.Instance.MainLeftViewGridWidthCanvasValue = mainLeftViewGridWidth;
         }
         private void DeleteWareHouseAreasIfEmpty()

@@ -549,7 +549,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             try
             {
-                enc.SetProperty(nameof(enc.IsEmergencyController), setAsEmergency);
+                enc.SetProperty(nameof(EnclosureDevice.IsEmergencyController), setAsEmergency);
             }
             catch (PreValidationException exception)
             {

@@ -336,7 +336,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     // The keys of the map built from the selection are the shapes that
                     // DeleteAllShapes removes.
-                    DeleteShapeCommandParameter deleteCommandParameters = FloorPlanCanvas.GetDeleteShapeCommandParameters(shapes.ToList());
+                    DeleteShapeCommandParameter deleteCommandParameters = ((DrawingCanvas)FloorPlanCanvas).GetDeleteShapeCommandParameters(shapes.ToList());
 
                     Log.LogInformation(@"({Category}) {DeleteCommandParameters}", "UI Action", deleteCommandParameters.ToString());
 
@@ -434,7 +434,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // are not run. The local dimming zone case goes to
                 // HandleDeleteForAreaHavingDimmerLocalZone with the shape being processed; any
                 // other code just shows the exception message.
-                if ((int)ex.BusinessRulesErrorCodeEnum == (int)UserMessages.LOCAL_DIMMING_ZONE_FAIL_WHILE_DELETING_ENLCL_AREA)
+                if ((int)ex.BusinessRulesErrorCodeEnum == (int)BusinessRulesErrorCodeEnum.LOCAL_DIMMING_ZONE_FAIL_WHILE_DELETING_ENLCL_AREA)
                     this.HandleDeleteForAreaHavingDimmerLocalZone(shape, childParentMap, ex);
                 else
                     this.MessageDialogService.ShowError(ex.Message);

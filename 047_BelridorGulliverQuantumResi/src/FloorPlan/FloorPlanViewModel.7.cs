@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // 0.
             uint deleteOrder = 1;
 
-            if ((shape.SupportedFeatureType & DrawingFeatureType.Connection) == DrawingFeatureType.Connection)
+            if ((shape.SupportedFeatureType & SupportedFeatureType.Connection) == SupportedFeatureType.Connection)
             {
                 deleteOrder = 2;
             }
@@ -326,7 +326,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 // Null as the last argument means no stations were split off, unlike
                 // UngangDevices, which passes them.
-                FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation(FloorPlanCanvas, gControlStation, null);
+                FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation((DrawingCanvas)FloorPlanCanvas, gControlStation, null);
             }
             catch (PreValidationException ex)
             {
@@ -348,7 +348,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 // Both the former parent and the stations split from it are handed to the renderer
                 // so all of them are redrawn.
-                FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation(FloorPlanCanvas, parentGCSToUnGang, ungangedGCS.Cast<GraphicalObjectBase>());
+                FloorPlanRenderer.Instance.UpdateGraphicalItemsOnGangOperation((DrawingCanvas)FloorPlanCanvas, parentGCSToUnGang, ungangedGCS.Cast<GraphicalObjectBase>());
             }
         }
     }

@@ -129,7 +129,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     ? (this.FloorPlanCanvas as DrawingCanvas).GetShape<CompositeShape>(graphicalItems[0])
                     : null;
 
-                PerformZoomPanOperation<CompositeShape>(graphicalItems,usingTemplatePalette: true, multipleShapes: true, templateShape?.DependentShapes.OfType<CompositeShape>(), true);
+                PerformZoomPanOperation<CompositeShape>(graphicalItems, true, true, templateShape?.DependentShapes.OfType<CompositeShape>(), true);
 
                 // For 1APC-14 template creation
                 if(templateShape != null)
@@ -168,7 +168,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // The parent item, not the drawable shape, is what both the zoom and
                     // SelectShapes take.
                     List<GraphicalObjectBase> unassignedDevices = new List<GraphicalObjectBase> { unassignedDevice.ParentGraphicalItem };
-                    this.PerformZoomPanOperation<CompositeShape>(graphicalObjectsToZoom: unassignedDevices);
+                    this.PerformZoomPanOperation<CompositeShape>(selectedGraphicalObjects: unassignedDevices);
                     FloorPlanRenderer.Instance.SelectShapes(FloorPlanCanvas, unassignedDevices);
                 }
             }

@@ -413,7 +413,7 @@ public partial class FloorPlanViewModel : ViewModelBase
                     // emergency. Item types not listed here leave the flag unchanged.
                     enabled = ((GraphicalSmartLamp)shape).AssociatedDomainObject.IsEmergency is false;
                 }
-                else if (shape.GraphicalItemType is GraphicalItemType.CSTN)
+                else if (shape.GraphicalItemType is GraphicalItemType.ControlStation)
                 {
                     enabled = ((GraphicalControlStation)shape).AssociatedDomainObject.ObservableControlStationDevices.Any(device => device.CanSetAsEmergency() && device.IsEmergencyController is false);
                 }
@@ -896,7 +896,7 @@ public partial class FloorPlanViewModel : ViewModelBase
 
         // The edit options for the restored selection are published as an ObjectSelectedEvent, so
         // listeners receive them right after initialization.
-        IEnumerable<ICanvasMenuItemViewModel> editOptions = GetEditOptions();
+        EditOption editOptions = GetEditOptions();
         UIEventArgs uiEventArgs = new UIEventArgs(UIContext, editOptions);
         EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(uiEventArgs);
 

@@ -613,7 +613,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                                                              : QuantumResiUICommunicationType.OpenEditPanelPropertiesPopUp;
             I18NStringKey titleKey = isRa3
                 ? QsLocalizedStrings.LIT_DRAGGED_A_PANEL_INTO_ROOM_TITLE
-                : LocalizedStrings.LIT_DRAGGED_A_PANEL_INTO_ROOM_TITLE;
+                : (int)LocalizedStrings.LIT_DRAGGED_A_PANEL_INTO_ROOM_TITLE;
 
             var dialogHandle = DialogService.PrepareDialog(viewName);
 
@@ -706,7 +706,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // The clicked shape is kept only when its SupportedFeatureType includes the
                 // EditProperties flag. For example, a decorative child without that flag falls
                 // back to the first child shape that has it.
-                if (childShape != null && (childShape.SupportedFeatureType & Belridor.Gulliver.FloorPlan.Drawing.Shapes.SupportedFeatureTypes.EditProperties) == Belridor.Gulliver.FloorPlan.Drawing.Shapes.SupportedFeatureTypes.EditProperties)
+                if (childShape != null && (childShape.SupportedFeatureType & Belridor.Gulliver.FloorPlan.Drawing.SupportedFeatureType.EditProperties) == Belridor.Gulliver.FloorPlan.Drawing.SupportedFeatureType.EditProperties)
                 {
                     childShape = (IDrawableShape)parameter;
                 }
@@ -740,7 +740,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // A child counts only when every bit of the EditProperties flag is set in its feature
             // mask. The Where is lazy, so each Count() or enumeration by callers filters the
             // children again.
-            var allChildShapes = boundView.ChildShapes.Where(shape => (shape.SupportedFeatureType & Belridor.Gulliver.FloorPlan.Drawing.Shapes.SupportedFeatureTypes.EditProperties) == Belridor.Gulliver.FloorPlan.Drawing.Shapes.SupportedFeatureTypes.EditProperties);
+            var allChildShapes = boundView.ChildShapes.Where(shape => (shape.SupportedFeatureType & Belridor.Gulliver.FloorPlan.Drawing.SupportedFeatureType.EditProperties) == Belridor.Gulliver.FloorPlan.Drawing.SupportedFeatureType.EditProperties);
             return allChildShapes;
         }
         #endregion Private Methods

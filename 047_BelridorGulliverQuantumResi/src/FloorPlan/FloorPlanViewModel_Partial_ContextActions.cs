@@ -174,7 +174,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     // Only the LTE-repeater-on-full-processor rule triggers a retry on the next
                     // processor. Every other validation failure is rethrown to the outer handler.
-                    if (ex.BusinessRulesErrorCodeEnum == BusinessRuleErrorCode.CannotAddLTERepeaterToOperateVuePlusSystem)
+                    if (ex.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.CannotAddLTERepeaterToOperateVuePlusSystem)
                     {
                         var result = QuantumResiUtilities.AddDeviceToNextProcessor<IList<ProjectDomainObjectBase>>(new Func<IList<PasteActionCommandParameter>, bool, IList<ProjectDomainObjectBase>>(selectedGraphicalFloorPlan.PasteAllObjects), pasteActionCommandParameters.Except(pasteActionCommandParameters.OfType<PasteAreaActionCommandParameter>()).ToList(), GulliverConfiguration.Instance.ProductType.IsAutoAssignmentSupported());
                         // A null result from the retry means nothing was added, so only the

@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             return false;
         }
 
-        public static void ConnectPortToBuildingNetworkAndRedrawConectionLine(PoEPort poEPortToConnect)
+        public static void ConnectPortToBuildingNetworkAndRedrawConectionLine(this PoEPort poEPortToConnect)
         {
             // A port counts as linked to the building network when it is assigned and its
             // assignment is not within its own parent enclosure.

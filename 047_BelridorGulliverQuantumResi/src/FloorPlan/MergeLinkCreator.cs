@@ -18,6 +18,7 @@ using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {
@@ -74,7 +75,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         PowerSupplyTLink powerSupplyTLinkOfConnection = powerSupplyOutputConnection.GetPowerSupplyTLink();
                         // The link that owns the output's power supply T-link is the link that
                         // receives the merge.
-                        mergedLink = (Link)powerSupplyTLinkOfConnection.GetAncestorObject(ObjectType.LinkObject);
+                        mergedLink = (Link)powerSupplyTLinkOfConnection.GetAncestorObject(ObjectType.Link);
 
                         // The source side is used by default. The destination is used instead when
                         // the output's own device is drawn by the source shape, so the other
@@ -334,7 +335,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 //Check if the connection is coming from communication connectable or other connectable connection
                 //Only connecting 2 communication is needed for communication master link merge and not other connectable (e.g. fc6s)
-                IList<IConnectable> connectableList = connectionInfo.GetConnectedConnectables();
+                IList<IConnectable> connectableList = connectionInfo.GetConnectedConnectables().ToList();
                 //Fetch Link object from the list of connectable
                 foreach (IConnectable connectable in connectableList)
                 {

@@ -252,7 +252,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private bool IsPopUpOptionRequired(ConnectionOptionsOverlayData overlayData)
         {
             return !(overlayData.ConnectionOwner is Processor) &&            
-            (!(overlayData.ConnectionType is InputConnection) || overlayData.ConnectionType == InputConnection.Emergency);
+            (!(overlayData.ConnectionType?.FirstOrDefault() is InputConnection) || overlayData.ConnectionType?.FirstOrDefault() == InputConnection.Emergency);
         }
     }
 }

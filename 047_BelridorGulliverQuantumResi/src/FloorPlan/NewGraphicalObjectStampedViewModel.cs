@@ -574,11 +574,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // multiplier.
             if (area.IsInstanceArea && multiplierCount > 1)
             {
-                result = MessageDialogService.ShowOkCancel(languageManager.GetString(Infrastructure.I18N.I18NStringKey.Gulliver_FloorPlan_ResetToTemplateErrorMessage));
+                result = MessageDialogService.ShowOkCancel(languageManager.GetString(Infrastructure.I18N.I18NStringKey.Gulliver_FloorPlan_ResetToTemplateErrorMessage), CustomDialogIcons.None);
             }
             else if (area.IsTemplateArea && multiplierCount == 1 && area.AssignedInstanceCount > 0)
             {
-                result = MessageDialogService.ShowOkCancel(languageManager.GetString(Infrastructure.I18N.I18NStringKey.Gulliver_FloorPlan_ConvertTemplateAreaToNormalAreaWrnMsg));
+                result = MessageDialogService.ShowOkCancel(languageManager.GetString(Infrastructure.I18N.I18NStringKey.Gulliver_FloorPlan_ConvertTemplateAreaToNormalAreaWrnMsg), CustomDialogIcons.None);
             }
 
             if (result == CustomDialogResults.OK)

@@ -8,6 +8,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
@@ -18,7 +19,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             AnnotationTemplate selectedTemplate = FloorPlanViewCommonData.GetInstance().SelectedAnnotationTemplate;
             if (selectedGraphicalFloorPlan != null && selectedTemplate != null
-                    && selectedTemplate.ObjectType == DomainObjectType.NOTE)
+                    && selectedTemplate.ObjectType == ObjectType.NoteAnnotationTemplate)
             {
                 try
                 {

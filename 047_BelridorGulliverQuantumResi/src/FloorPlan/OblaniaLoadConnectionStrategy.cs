@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         /// <returns>Returns connection strategy result with status.</returns>
         public override ConnectionStrategyResult Connect(IConnectionOwner connectionOwner, IConnectableOwner connectableOwner, IConnectable connectable, ConnectionType connectionType)
         {
-            ConnectionStrategyResult connectionResult = CreateStrategyResult(ConnectionStatus.None);
+            ConnectionStrategyResult connectionResult = CreateStrategyResult(ConnectionStatus.None, null, null, null);
 
             var connectionShape = ConnectionData.Instance.GetConnectionShapes(ConnectionDataState.LoadToLitestationOneConn).FirstOrDefault();
 
@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         // first queued shape holds one.
                         var fixtureAssignmentConnectableOwner = ConnectionData.Instance.ConnectionShapesToProcess.First().ConnectionSource.ParentGraphicalItem as GraphicalFixtureAssignment ??
                                                                 ConnectionData.Instance.ConnectionShapesToProcess.First().ConnectionDestination.ParentGraphicalItem as GraphicalFixtureAssignment;
-                        if (fixtureAssignmentConnectableOwner.DrawingData.IsConnectionRepresentative)
+                        if (((SinglePointData)fixtureAssignmentConnectableOwner.DrawingData).IsConnectionRepresentative)
                         {
                             connectionResult.Status = ConnectionStatus.RequiresCircuitOrderConfirmation;
                         }

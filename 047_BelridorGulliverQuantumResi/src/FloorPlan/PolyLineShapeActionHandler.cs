@@ -7,6 +7,7 @@ using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.FloorPlan.Drawing;
 using Belridor.Gulliver.FloorPlan.Drawing.Shapes;
 using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.UIFramework.WpfCore.Utils;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
@@ -17,7 +18,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             AnnotationTemplate selectedTemplate = FloorPlanViewCommonData.GetInstance().SelectedAnnotationTemplate;
             if (selectedGraphicalFloorPlan != null && selectedTemplate != null
-                    && selectedTemplate.ObjectType == DomainObjectType.WIRE)
+                    && selectedTemplate.ObjectType == ObjectType.LineAnnotationTemplate)
             {
                 try
                 {

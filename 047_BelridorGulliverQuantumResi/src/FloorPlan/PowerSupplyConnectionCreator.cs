@@ -90,7 +90,7 @@ public class PowerSupplyConnectionCreator : IConnectionCreator
                         new List<ConnectionOptionsOverlayData>
                         {
                             new ConnectionOptionsOverlayData(
-                                OutputConnection.PowerSupplyOutput, connectionOwner, allConnections.ToList())
+                                new List<ConnectionType> { OutputConnection.PowerSupplyOutput }, connectionOwner, allConnections.ToList())
                         };
                 }
 

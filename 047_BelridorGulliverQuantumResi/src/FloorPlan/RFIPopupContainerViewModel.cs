@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         /// Type used for a new request before one exists; the RFIType getter copies the selected
         /// request's type into it.
         /// </summary>
-        private RFIType rfiType = RFIType.Request;
+        private RFIType rfiType = RFIType.RFI;
         private ViewMode containerViewMode;
         private readonly FloorPlanViewCommonData floorPlanViewCommonData;
         private const int defaultSelectedTab = 0;
@@ -520,19 +520,19 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 try
                 {
                     // Assigning to the root area needs a Yes confirmation.
-                    if (area.IsRoot && MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.MsgRfiAddToRootCheck)) == CustomDialogResults.No)
+                    if (area.IsRoot && MessageDialogService.ShowYesNo(languageManager.GetString(I18NStringKey.MsgRfiAddToRootCheck), CustomDialogIcons.None) == CustomDialogResults.No)
                     {
                         canAssignRFI = false;
                     }
                     // For a sheet, a floor or a direct child of the root, the user is warned when
                     // the request is already on one of its child areas; Cancel blocks the
                     // assignment.
-                    if(area.IsSheet() || area.IsFloor() || area.BelridorParent.IsRoot)
+                    if(area.IsSheet() || area.IsFloor() || (area.BelridorParent as Area)?.IsRoot == true)
                     {
                         if(area.GetAllChildAreas().Any(childArea => rfi.GetAreasAssociatedWithRFI().Contains(childArea)))
                         {
                             I18NStringKey key = area.IsSheet() ? I18NStringKey.MsgRFIAlreadyAssociatedWithChildrenOfSpecifiedSheet : I18NStringKey.MsgRFIAlreadyAssociatedWithChildrenOfSpecifiedFloor;
-                            if(MessageDialogService.ShowOkCancel(languageManager.GetString(key)) == CustomDialogResults.Cancel)
+                            if(MessageDialogService.ShowOkCancel(languageManager.GetString(key), CustomDialogIcons.None) == CustomDialogResults.Cancel)
                             {
                                 canAssignRFI = false;
                             }

@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 this.OnParentShapeChange();
             }
-            else if (e.PropertyName == nameof(ShapeBase.IsDisposed))
+            else if (e.PropertyName == nameof(IDrawableShape.IsDisposed))
             {
                 // The popup disposes itself together with its shape.
                 this.Dispose();
@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             var texts = new List<GraphicalSheet>();
             this.numberOfDevicesFloorWise.Clear();
 
-            var tapDeviceConnectedObjects = parentObjectBase.GetTTapDeviceConnectedObjects();
+            var tapDeviceConnectedObjects = ((IGraphicalDomainObject)parentObjectBase).GetTTapDeviceConnectedObjects();
 
             // T-tap grouping applies only when the T-tap list is non-empty and wholly contained in
             // the cross-sheet list. For example, cross-sheet {A,B,C} with T-tap {A,B} gives
@@ -274,7 +274,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void ParentGraphicalNote_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Any change to the note's connections triggers a full rebuild.
-            if (e.PropertyName == nameof(GraphicalNote.Connections))
+            if (e.PropertyName == "Connections")
             {
                 this.UpdateConnectionsText((GraphicalNote)sender);
             }

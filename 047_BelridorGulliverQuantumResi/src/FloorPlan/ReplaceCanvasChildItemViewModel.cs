@@ -741,7 +741,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                                         // stored answer without a dialog.
                                         if (unmergeableFixtureAssignment != null && !replaceConfirmed.HasValue)
                                         {
-                                            replaceConfirmed = this.MessageDialogService.ShowOkCancel(VisualIdManager.GetManager().GetString(I18NStringKey.ChromaZoneToSimplePhaseFixtureReplaceMessage), icon: CustomDialogIcons.Warning, okButtonTitle: VisualIdManager.GetManager().GetString(I18NStringKey.UserManualPage)) == CustomDialogResults.OK;
+                                            replaceConfirmed = this.MessageDialogService.ShowOkCancel(VisualIdManager.GetManager().GetString(I18NStringKey.ChromaZoneToSimplePhaseFixtureReplaceMessage), icon: CustomDialogIcons.Warning) == CustomDialogResults.OK;
                                         }
 
                                         // replaceConfirmed.Value is read only when an unmergeable

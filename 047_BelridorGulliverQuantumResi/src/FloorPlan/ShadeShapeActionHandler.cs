@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // command allows ganging and the shape supports drag-and-drop to an enclosure.
                 // Every other drop moves the leg into an area.
                 if (enclosure != null && updateCommandParameter.CanGang &&
-                    parentShape.SupportedFeatureType.HasFlag(FeatureType.DragAndDropToEnclosure))
+                    parentShape.SupportedFeatureType.HasFlag(SupportedFeatureType.DragAndDropToEnclosure))
                 {
                     CommonActionHandler.AddDeviceInGraphicalEnclosure(enclosure, new List<GraphicalObjectBase>() { updatedCurrentShape.ParentGraphicalItem });
                 }

@@ -30,6 +30,7 @@ using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using CollectionChangeEventArgs = Belridor.Gulliver.UIFramework.WpfCore.CollectionChangeEventArgs;
+using myBelridorService = Belridor.Gulliver.Infrastructure.myBelridorService;
 
 namespace Belridor.Gulliver.QuantumResi.FloorPlan
 {
@@ -53,7 +54,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             // Attached in the constructor so that floor, handler and selection changes on the
             // shared singleton reach this view model from the start; OnDispose removes it again.
-            AddPropertyChangeListener(VisualExperience.FloorPlanViewCommonData.GetInstance(), FloorPlanViewCommonData_PropertyChanged);
+            AddPropertyChangeListener(FloorPlanViewCommonData.GetInstance(), FloorPlanViewCommonData_PropertyChanged);
 
         }
 
@@ -62,7 +63,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Bitwise flag test that is true only when every bit of the tested channel flag is set
             // in the user's ChannelTypes; for other users the default-template step is skipped
             // entirely.
-            if ((myBelridorService.UserManager.Instance.GetCurrentUser().ChannelTypes & BelridorChannelType.OBLANIA) == BelridorChannelType.OBLANIA)
+            if ((myBelridorService.UserManager.Instance.GetCurrentUser().ChannelTypes & myBelridorService.ChannelTypes.Oblania) == myBelridorService.ChannelTypes.Oblania)
             {
                 // Checks for Oblania Only Project and Sample Project.
                 // If the project has only default-type annotations, adds the default Oblania annotations.
@@ -642,7 +643,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         protected override void OnDispose()
         {
             RemoveCollectionChangeListener(Project.Fetch().ObservableAnnotationTemplates, ObservableAnnotationTemplates_PropertyChanged);
-            RemovePropertyChangeListener(VisualExperience.FloorPlanViewCommonData.GetInstance(), FloorPlanViewCommonData_PropertyChanged);
+            RemovePropertyChangeListener(FloorPlanViewCommonData.GetInstance(), FloorPlanViewCommonData_PropertyChanged);
             base.OnDispose();
         }
     }

@@ -286,7 +286,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                                 VisualIdManager.GetManager()
                                     .GetString(I18NStringKey.BA_ProjectMapper_CancelButtonText),
                                 CustomDialogIcons.Warning,
-                                true) is DualStateDialogResult.Primary))
+                                true) is DualStateDialogResult.Button1))
             {
                 save = true;
             }

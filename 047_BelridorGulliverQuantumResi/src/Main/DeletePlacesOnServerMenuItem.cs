@@ -20,8 +20,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
 			this.preferenceManager = preferenceManager;
 			
 			PropertyChangedEventManager.AddHandler(viewModel, OnShellViewModelPropertyChanged, nameof(ShellViewModel.IsOnPremProject));
-			PropertyChangedEventManager.AddHandler(preferenceManager, OnPreferenceChanged, nameof(INonProductSpecificGlobalPreferenceManager.ServerModeServerUrl));
-			PropertyChangedEventManager.AddHandler(preferenceManager, OnPreferenceChanged, nameof(INonProductSpecificGlobalPreferenceManager.ServerModeApiKey));
+			PropertyChangedEventManager.AddHandler(preferenceManager, OnPreferenceChanged, nameof(NonProductSpecificGlobalPreferenceType.ServerModeServerUrl));
+			PropertyChangedEventManager.AddHandler(preferenceManager, OnPreferenceChanged, nameof(NonProductSpecificGlobalPreferenceType.ServerModeApiKey));
 		}
 
 		public override bool IsAvailable

@@ -18,6 +18,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
     using Belridor.Gulliver.Infrastructure;
     using Belridor.Gulliver.Infrastructure.Configuration;
     using Belridor.Gulliver.Infrastructure.DatabaseFramework;
+    using Belridor.PCDesigner.DatabaseAccessServices;
     using Belridor.Gulliver.Infrastructure.FirmwareUpgrade;
     using Belridor.Gulliver.Infrastructure.I18N;
     using Belridor.Gulliver.Infrastructure.myBelridorService.AuthenticationService;

@@ -381,11 +381,12 @@ namespace Belridor.Gulliver.QuantumResi.Main
                                                                    openToken, ShowBelridorConnectMigrationConfirmationView);
 
             // The product type is checked only when the original path is kept, the open did not
-            // fail and an Official database is open. A product the user may not open turns the
+            // fail and a database of a known product is open (the first commit compared the product type
+            // with a database kind, Official, that no enum holds). A product the user may not open turns the
             // result into OpenCanceled instead of throwing.
             if (!result.useUpdatedFilePath &&
                 !result.status.IsProjectOpenFailed() &&
-                ProjectModelView.OpenedProjectDBType == DatabaseType.Official &&
+                ProjectModelView.OpenedProjectDBType != ProductType.Unknown &&
                 !CanOpenDB(Project.GetCurrentDBproductType()))
             {
                 result.status = ProjectConversionStatus.OpenCanceled;

@@ -16,6 +16,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
+using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.NonProductSpecificGlobalPreferences;
 using Belridor.Gulliver.ModelViews;
@@ -299,7 +300,7 @@ public class DesignerToServerNetworkDiagnosticViewModel : ViewModelBase
             OnToolWindowClosing,
             UICommunicationType.ClosingModelessDialog,
             args => args.Data as string == "NetworkDiagnosticsView",
-            keepSubscriberAlive: false);
+            useLoosePubSub: true);
     }
 
     /// <summary>

@@ -16,6 +16,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
+using Belridor.Gulliver.CoreInfrastructure;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.Infrastructure.NonProductSpecificGlobalPreferences;
 using Belridor.Gulliver.ModelViews;
@@ -150,10 +151,10 @@ namespace Belridor.Gulliver.QuantumResi.NetworkDiagnostics
             // A check is offered only when both settings are saved, the last probe succeeded and
             // no run is in flight.
             CheckServerDiagnosticsCommand = new DelegateCommand<object>(CheckServerDiagnostics,
-                _ => IsServerConfigured && IsServerReachable && !IsCheckRunning, executeOnInvalidationCall: true);
+                _ => IsServerConfigured && IsServerReachable && !IsCheckRunning);
 
             ImportServerDiagnosticsCommand = new DelegateCommand<object>(ImportServerDiagnostics,
-                _ => !IsCheckRunning, executeOnInvalidationCall: true);
+                _ => !IsCheckRunning);
 
             OpenFSEGuideCommand = new DelegateCommand<object>(OpenFSEGuide);
             // The copy command re-queries only when asked, so any code that changes the row count

@@ -20,6 +20,7 @@ using Belridor.Gulliver.Infrastructure.BusinessRuleFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.Utilities;
+using Belridor.Gulliver.Infrastructure.Utilities.ViewProperties;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Main;
@@ -716,7 +717,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 OnPropertyChanged(nameof(SwitchedLoadsTurnOnLevelCompositeCollection));
             }
             else if (eventArgs.Value.PropertyName == nameof(AreaModelView.IsLeaf))
-                RaisePropertyChangedEvent(nameof(DaylightingProgramWorkContext.SelectedArea));
+                RaisePropertyChangedEvent("SelectedArea");
         }
 
         #endregion Overrides

@@ -572,7 +572,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 }
                 else
                 {
-                    value = LGI.Utilities.I18NUtilities.ConvertToPercentString((level / 100.0), LGI.Utilities.I18NUtilities.PercentFormat.Hundredths);
+                    value = LGI.Utilities.I18NUtilities.ConvertToPercentString((level / 100.0), 2); // hundredths: two decimals
                 }
             }
             //Assignment command type is not Normal; get based on Command type DaliLightingModulemax, trim,fade

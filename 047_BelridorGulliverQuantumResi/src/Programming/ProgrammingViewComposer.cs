@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             region.RegisterTab<SceneConfigurationViewComposer>(ProgramAction.DefineAreaScenes, nameof(SceneConfigurationView));
             region.RegisterTab<ShadePresetConfigurationViewComposer>(ProgramAction.DefineShadePresets, nameof(ShadePresetConfigurationView));
             region.RegisterTab<OccupancyGroupProgrammingBaseViewComposer>(ProgramAction.ProgramOccupancy, nameof(OccupancyGroupProgrammingView));
-            region.RegisterTab<SharedSceneTreeAndGridViewComposer>(ProgramAction.DefineSharedScene, nameof(SharedSceneAssignmentTreeAndGridView));
+            region.RegisterTab<SharedSceneTreeAndGridViewComposer>(ProgramAction.DefineSharedScene, "SharedSceneAssignmentTreeAndGridView");
             region.RegisterTab<TimeClockDetailBaseViewComposer>(ProgramAction.ProgramTimeclocks, nameof(TimeClockDetailView));
             region.RegisterTab<DoorProgrammingRightViewComposer>(ProgramAction.ProgramDoor, nameof(DoorProgrammingRightView));
             region.RegisterTab<DaliEmergencyTestRightViewModel,DaliEmergencyTestRightView>(ProgramAction.ProgramDaliTimeClocks, nameof(DaliEmergencyTestRightView));
@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 region.RegisterTab<PresenceDetectionRightViewModel, PresenceDetectionRightView>(ProgramAction.PresenceDetection, nameof(PresenceDetectionRightView));
             }
             region.RegisterTab<SequenceDetailViewComposer>(ProgramAction.DefineSequences, nameof(SequenceDetailView));
-            region.RegisterTab<LoadShedTreeAndGridViewComposer>(ProgramAction.DefineLoadShed, nameof(LoadShedPresetAssignmentTreeAndGridView));
+            region.RegisterTab<LoadShedTreeAndGridViewComposer>(ProgramAction.DefineLoadShed, "LoadShedPresetAssignmentTreeAndGridView");
             region.RegisterTab<HvacSchedulingDetailViewModel, HvacSchedulingDetailView>(ProgramAction.ProgramThermostat, nameof(HvacSchedulingDetailView));
             region.RegisterTab<VacationModeViewComposer>(ProgramAction.DefineVacationMode, nameof(VacationModeView));
             region.RegisterTab<ProgramHyperionViewComposer>(ProgramAction.ProgramHyperion, nameof(ProgramHyperionView));

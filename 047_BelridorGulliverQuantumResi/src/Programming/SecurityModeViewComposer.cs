@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             AddViewComposerToRegion(nameof(SecurityModeView.SecurityModeDetailRegion),
                securityModeDetailViewComposer);
             // Each child composer is named after the view it supplies.
-            securityModeTreeAndGridViewComposer.ViewName = nameof(SecurityModeAssignmentTreeAndGridView);
+            securityModeTreeAndGridViewComposer.ViewName = "SecurityModeAssignmentTreeAndGridView";
             securityModeDetailViewComposer.ViewName = nameof(SecurityModeDetailView);
         }
     }

@@ -21,7 +21,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             AddViewComposerToRegion("SequenceStepsRegion",
                 sequenceStepsViewComposer);
-            sequenceTreeAndGridViewComposer.ViewName = nameof(SequenceAssignmentTreeAndGridView);
+            sequenceTreeAndGridViewComposer.ViewName = "SequenceAssignmentTreeAndGridView";
             sequenceStepsViewComposer.ViewName = nameof(SequenceStepsView);
         }
     }

@@ -907,7 +907,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 e.PropertyName == nameof(QuantumLicenseManager.IsQuantumVueLicenseSelected) ||
                 e.PropertyName == nameof(QuantumLicenseManager.IsProjectContainsPCDesktop) ||
                 e.PropertyName == nameof(QuantumLicenseManager.IsProjectContainsServer) ||
-                e.PropertyName == nameof(QuantumLicenseManager.IsProjectContainsProcessor) ||
+                e.PropertyName == "IsProjectContainsProcessor" ||
                 (e.PropertyName == nameof(QuantumLicenseManager.Instance.IsDoorLockLicenseEnabled) && QuantumLicenseManager.Instance.SelectedDoorLockLicenseType != RentaTiawareLicenseType.None))
             {
                 PublishReportParamsChanged(ReportType.BillOfMaterial);
@@ -973,7 +973,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                      e.PropertyName == nameof(QuantumLicenseManager.IsProjectContainsViveDevices) ||
                      e.PropertyName == nameof(QuantumLicenseManager.DoesProjectContainAthenaProcessor) ||
                      e.PropertyName == nameof(QuantumLicenseManager.IsProjectContainsQuantumProcessor) ||
-                     e.PropertyName == nameof(QuantumLicenseManager.IsEcoSystemOrDaliLoadAddedOnDevice) ||
+                     e.PropertyName == nameof(Project.IsEcoSystemOrDaliLoadAddedOnDevice) ||
                      e.PropertyName == nameof(QuantumLicenseManager.IsProjectContainsWallBoxDevices))
             {
                 // Changes in the device mix re-check availability and correct the startup choice.

@@ -759,7 +759,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             // valid file, the user must still confirm overwriting the current settings.
             if (this.ValidateFileName(selectedFilePath, true))
             {
-                if (this.MessageDialogService.ShowYesNo(ViewModelBase.languageManager.GetString(I18NStringKey.QuestionOverrideCurrentSetting)) == CustomDialogResults.Yes)
+                if (this.MessageDialogService.ShowYesNo(ViewModelBase.languageManager.GetString(I18NStringKey.QuestionOverrideCurrentSetting), CustomDialogIcons.Question) == CustomDialogResults.Yes)
                 {
                     try
                     {
@@ -892,7 +892,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             {
                 if (messageBoxButtons == MessageBoxButton.YesNo)
                 {
-                    isValid = this.MessageDialogService.ShowYesNo(errorMessage) == CustomDialogResults.Yes;
+                    isValid = this.MessageDialogService.ShowYesNo(errorMessage, CustomDialogIcons.Question) == CustomDialogResults.Yes;
                 }
                 else
                 {

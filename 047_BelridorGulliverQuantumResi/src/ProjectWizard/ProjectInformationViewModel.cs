@@ -627,7 +627,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             if (contact != null && contact is ContactInformationModelView)
             {
                 // Any answer other than Yes returns before the contact is touched.
-                if (MessageDialogService.ShowYesNo(ViewModelBase.languageManager.GetString(I18NStringKey.Q00000_ConfirmContactInformationRemove)) != CustomDialogResults.Yes)
+                if (MessageDialogService.ShowYesNo(ViewModelBase.languageManager.GetString(I18NStringKey.Q00000_ConfirmContactInformationRemove), CustomDialogIcons.Question) != CustomDialogResults.Yes)
                 {
                     return;
                 }

@@ -226,7 +226,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
   /// </summary>
   private void DeleteCustomCity(LocationCityModelView city)
   {
-    if (city != null && base.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureYouWantToDeleteCityFromCityList, city.Name)) == CustomDialogResults.YesorOkorRetry)
+    if (city != null && base.MessageDialogService.ShowDeleteCancel(languageManager.GetString(I18NStringKey.AreYouSureYouWantToDeleteCityFromCityList, city.Name), CustomDialogProminentButton.Cancel) == CustomDialogResults.YesorOkorRetry)
     {
       city.Delete();
       if (!ProjectModelView.IsProjectNull && city.Name == ProjectModelView.GetInstance.SelectedCityName && city.LocationStateModelView.LocationCityModelViewCollection.Count > 0)
@@ -853,7 +853,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
   /// </summary>
   private void ChangeProjectCountry(LocationCountryModelView newCountry)
   {
-    if (base.MessageDialogService.ShowDualStateMessageBox(languageManager.GetString(I18NStringKey.ChangingCountryCauseProjReload), languageManager.GetString(I18NStringKey.CauseProjectToCloseAndReopen), languageManager.GetString(I18NStringKey.ChangeCountryAndCloseProject), languageManager.GetString(I18NStringKey.KeepOriginalCountrySetting)) == DualStateDialogResult.Button1)
+    if (base.MessageDialogService.ShowDualStateMessageBox(languageManager.GetString(I18NStringKey.ChangingCountryCauseProjReload), languageManager.GetString(I18NStringKey.CauseProjectToCloseAndReopen), languageManager.GetString(I18NStringKey.ChangeCountryAndCloseProject), languageManager.GetString(I18NStringKey.KeepOriginalCountrySetting), CustomDialogIcons.Warning) == DualStateDialogResult.Button1)
     {
       selectedCountry = newCountry;
       LocationStates = selectedCountry.LocationStateModelViewCollection;

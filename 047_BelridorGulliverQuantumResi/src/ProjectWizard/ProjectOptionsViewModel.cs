@@ -1891,7 +1891,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             this.SubscribeToUICommunicationEvent<UICommunicationEvent>(OnSelectedCityChanged, QuantumResiUICommunicationType.SelectedCityChanged);
             this.SubscribeToUICommunicationEvent<UICommunicationEvent>(OnProjectWizardOpenedForOldDB, QuantumResiUICommunicationType.ProjectWizardOpenedForOldDB, null, false);
             this.SubscribeToUICommunicationEvent<UICommunicationEvent>(OnFinishFromProjectWizard, QuantumResiUICommunicationType.WizardFinished, args => { return args.UIContext == QuantumResiUIContext.ProjectWizard; });
-            this.SubscribeToUICommunicationEvent<UICommunicationEvent>(OnProjectPropertiesClosed, QuantumResiUICommunicationType.ProjectPropertiesPopupClosed, synchronize:true);           
+            this.SubscribeToUICommunicationEvent<UICommunicationEvent>(OnProjectPropertiesClosed, QuantumResiUICommunicationType.ProjectPropertiesPopupClosed, runOnUIThread: true);           
             this.SubscribeToUICommunicationEvent<UICommunicationEvent>(OnCancelFromProjectWizard, QuantumResiUICommunicationType.ProjectWizardReset, args => args.UIContext == QuantumResiUIContext.ProjectWizard);
             this.SubscribeToUICommunicationEvent<UICommunicationEvent>(OnRestartAfterWizardFinished, QuantumResiUICommunicationType.Restart, args => args.UIContext == QuantumResiUIContext.ProjectWizard);
         }
@@ -2112,14 +2112,14 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             // the location data is initialized and the lookup retried, so the result can still be
             // null.
             LocationCityModelView locationCity = null;
-            string selectedCityName = ApplicationData.LocationCity.Fetch(defaultLocationCityId).Name;
+            string selectedCityName = LocationCity.Fetch(defaultLocationCityId).Name;
             PreferenceDomainObjectBase cityTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.ImportedProjectDefaultCountryId);
             PreferenceDomainObjectBase cityDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.ImportedProjectDefaultCountry);
             if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings && cityTypeDomainBase != null && cityDomainBase != null)
             {
                 uint stateID = (uint)Convert.ToUInt32(cityTypeDomainBase.PreferenceValue);
                 selectedCityName = cityDomainBase.PreferenceValue.ToString();
-                var CityModelView = ModelViewCache.GetModelView<LocationStateModelView>(ApplicationData.LocationState.FetchFromIdOrDefault(stateID)).LocationCityModelViewCollection;
+                var CityModelView = ModelViewCache.GetModelView<LocationStateModelView>(LocationState.FetchFromIdOrDefault(stateID)).LocationCityModelViewCollection;
                 bool isSelectedCityNameExist = CityModelView.Any(city => city.InvariantCultureName == selectedCityName);
                 if (!isSelectedCityNameExist)
                 {
@@ -2464,7 +2464,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             {
                 //Get last selected Value
                 //get the state
-                LocationState locationState = ApplicationData.LocationState.FetchFromIdOrDefault(Convert.ToUInt32(lastSelectedCountryPreference.PreferenceValue, NumberFormatInfo.InvariantInfo));
+                LocationState locationState = LocationState.FetchFromIdOrDefault(Convert.ToUInt32(lastSelectedCountryPreference.PreferenceValue, NumberFormatInfo.InvariantInfo));
                 //get the country
                 countryId = locationState.LocationCountry.Id;
             }

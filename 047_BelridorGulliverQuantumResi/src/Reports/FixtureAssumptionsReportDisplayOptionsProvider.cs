@@ -23,7 +23,7 @@ internal class FixtureAssumptionsReportDisplayParameters
     public bool ShouldShowIntegratedControlColumn
     {
         get => Project.Fetch().GetNonShadeFixtures().Any(fixture =>
-            fixture.FixtureControllerModelInfo != null && fixture.FixtureControllerModelInfo.IsFixtureControllerVisibleInReport());
+            fixture.FixtureControllerModelInfo != null && ReportUtilities.IsFixtureControllerVisibleInReport(fixture.FixtureControllerModelInfo));
     }
 
     public bool ShouldShowFixtureTypeColumn

@@ -288,17 +288,17 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 fixtureAssumptionsReportColumnsOptionPreferenceGroup, fixtureAssumptionsReportColumnsOptionPreferenceName, PreferenceTypes.StringValue);
             columnAccessors.Add(new FixtureAssumptionFixtureIdAccessor(writeToType));
             // A column appears only if its bit is set in the stored flags.
-            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureType) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureType)
+            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureDescription) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureDescription)
             {
                 columnAccessors.Add(new FixtureAssumptionFixtureDescriptionAccessor(writeToType));
             }
 
-            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.Quantity) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.Quantity)
+            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureQuantity) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureQuantity)
             {
                 columnAccessors.Add(new FixtureAssumptionFixtureQuantityAccessor(writeToType));
             }
 
-            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.Notes) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.Notes)
+            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureNotes) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureNotes)
             {
                 columnAccessors.Add(new FixtureAssumptionFixtureNotesAccessor());
             }
@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 }
             }
 
-            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureVariantName) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureVariantName)
+            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.Type) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.Type)
             {
                 if (FixtureAssumptionsReportDisplayOptionsProvider.GetDisplayOptions().ShouldShowFixtureTypeColumn)
                 {
@@ -324,7 +324,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Load type has no flag and is always shown.
             columnAccessors.Add(new FixtureAssumptionFixtureLoadTypeAccessor());
 
-            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureLength) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureLength)
+            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.Length) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.Length)
             {
                 if (FixtureAssumptionsReportDisplayOptionsProvider.GetDisplayOptions().ShouldShowFixtureLengthColumn)
                 {
@@ -332,12 +332,12 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 }
             }
 
-            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.LightingControlType) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.LightingControlType)
+            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureInterface) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.FixtureInterface)
             {
                 columnAccessors.Add(new FixtureAssumptionFixtureInterfaceAccessor());
             }
 
-            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.IsIntegrated) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.IsIntegrated)
+            if ((columnOptions & PreferenceEnumerations.FixtureAssumptionsColumnOptions.IntegeratedFixtures) == PreferenceEnumerations.FixtureAssumptionsColumnOptions.IntegeratedFixtures)
             {
                 if (FixtureAssumptionsReportDisplayOptionsProvider.GetDisplayOptions().ShouldShowIntegratedControlColumn)
                 {

@@ -215,7 +215,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     
 
                     ReportDocument.ColumnDictionary = ColumnsNameWidthDictionary;
-                    ReportDocument.AddRowsInGroup(headerRow, accessors, String.Empty, availableHeight, 0, true);
+                    ReportDocument.AddRowsInGroup(headerRow, accessors, String.Empty, availableHeight, true);
                     foreach (uint buttonId in buttonIdList)
                     {
                         // Rows are matched on ButtonId alone, so this relies on each button id

@@ -345,13 +345,13 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Switch legs reached through fixture assignments that can be drawn on the report
             // canvas and that represent their connection.
             List<SwitchLeg> switchlegs = graphicalFloorPlan.GetGraphicalDomainObjects().OfType<GraphicalFixtureAssignment>()
-                .Where(go => LoopLayoutReportRenderer.Instance.CanAddGraphicalItemOnCanvas(go)).Where(gfa => gfa.DrawingData.IsConnectionRepresentative)
+                .Where(go => LoopLayoutReportRenderer.Instance.CanAddGraphicalItemOnCanvas(go)).Where(gfa => ((SinglePointData)gfa.DrawingData).IsConnectionRepresentative)
                 .Select(gfa => gfa.AssociatedDomainObject.BelridorParent).OfType<SwitchLeg>().ToList();
             // Switch legs that belong to drawn, representative switch-leg groups are added too;
             // every leg of such a group is included.
             switchlegs.AddRange(graphicalFloorPlan.GetGraphicalDomainObjects().OfType<GraphicalSwitchLegGroup>()
                 .Where(go => LoopLayoutReportRenderer.Instance.CanAddGraphicalItemOnCanvas(go))
-                .Where(gswlg => gswlg.DrawingData.IsConnectionRepresentative)
+                .Where(gswlg => ((SinglePointData)gswlg.DrawingData).IsConnectionRepresentative)
                 .SelectMany(gswlg => gswlg.AssociatedDomainObject.GetAssociatedSwitchLegs()));
 
             foreach (SwitchLeg switchLeg in switchlegs)

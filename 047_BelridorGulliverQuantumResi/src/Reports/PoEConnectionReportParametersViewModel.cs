@@ -81,6 +81,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         }
 
         /// <summary>
+        /// Gets the project's floor count, kept on the PoEReportCommonData singleton as FloorsPerPage is.
+        /// </summary>
+        public int TotalFloors => Singleton<PoEReportCommonData>.Instance.TotalFloorCount;
+
+        /// <summary>
         /// Gets or sets PageSizes.
         /// </summary>
         public List<FloorPlanReportPageType> PageSizes { get; private set; }

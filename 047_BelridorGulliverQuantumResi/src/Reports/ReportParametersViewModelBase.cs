@@ -59,6 +59,18 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             }
         }
 
+        /// <summary>
+        /// Refills UnpoweredShadesOnLink, when a report is refreshed, with the project's shade devices on a link that
+        /// draw power and that no output powers (the test of 007's TLinkNode.IsUnpoweredDrawingDeviceTLinkNode).
+        /// </summary>
+        protected void RefreshUnpoweredShadesOnLink()
+        {
+            UnpoweredShadesOnLink = new ObservableCollection<ILinkAssignable>(Project.Fetch().GetRootArea().GetAllEnclosures()
+                .SelectMany(enclosure => enclosure.ObservableEnclosureDevices)
+                .Where(device => device.IsShadeEnclosureDevice() && device.LinkToCommunicationsMasterDevice != null
+                    && device.ModelInfo.PowerSupplyInfo == null && device.PowerSupplyOutputAssignedTo == null));
+        }
+
         #endregion
 
         #region Protected Data Members

@@ -895,9 +895,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     return;
                 }
-                // isNewDownload marks this as a fresh request built from the current BOM sync
-                // data.
-                SpecSheetServiceRequestDto specSheetServiceRequestDto = this.specSheetUtility.GetSpecSheetGenerationOptions<BOMReportDataSyncManager>(isNewDownload: true);
+                // A new download: the model numbers are not taken from the cache but built afresh from the
+                // current BOM sync data.
+                SpecSheetServiceRequestDto specSheetServiceRequestDto = this.specSheetUtility.GetSpecSheetGenerationOptions<BOMReportDataSyncManager>(fetchModelNumberFromCache: false);
 
                 if (specSheetServiceRequestDto.ModelNumbers.Length == 0)
                 {

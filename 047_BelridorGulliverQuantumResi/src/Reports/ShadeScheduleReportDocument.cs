@@ -175,7 +175,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     columnAccessors.Add(new ShadeScheduleShadeAreaNameAccessor());
                 }
 
-                if ((columnOptions & ShadeScheduleReportColumnOptions.ShadeType) == ShadeScheduleReportColumnOptions.ShadeType)
+                if ((columnOptions & ShadeScheduleReportColumnOptions.ShadeGroupNumber) == ShadeScheduleReportColumnOptions.ShadeGroupNumber)
                 {
                     columnAccessors.Add(new ShadeScheduleShadeGroupAccessor());
                 }
@@ -218,7 +218,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     }
                 }
 
-                if ((columnOptions & ShadeScheduleReportColumnOptions.TechnologyType) == ShadeScheduleReportColumnOptions.TechnologyType)
+                if ((columnOptions & ShadeScheduleReportColumnOptions.Technology) == ShadeScheduleReportColumnOptions.Technology)
                 {
                     if (isWriteToCSV || ShadeScheduleReportDisplayOptionsProvider.GetDisplayOptions().ShowShadeTechnologyColumn)
                     {
@@ -226,7 +226,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     }
                 }
 
-                if ((columnOptions & ShadeScheduleReportColumnOptions.OperatorType) == ShadeScheduleReportColumnOptions.OperatorType)
+                if ((columnOptions & ShadeScheduleReportColumnOptions.Operator) == ShadeScheduleReportColumnOptions.Operator)
                 {
                     if (isWriteToCSV || ShadeScheduleReportDisplayOptionsProvider.GetDisplayOptions().ShowShadeOperatorColumn)
                     {
@@ -282,7 +282,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 // For CSV the fabric description is split into two columns, description and model
                 // number. The printed table uses one combined description column behind its
                 // display option.
-                if (GulliverConfiguration.Instance.ProductType.IsShadeDrawingModeSupported() && (columnOptions & ShadeScheduleReportColumnOptions.FabricDescription) == ShadeScheduleReportColumnOptions.FabricDescription)
+                if (GulliverConfiguration.Instance.ProductType.IsShadeDrawingModeSupported() && (columnOptions & ShadeScheduleReportColumnOptions.FabricModelNumber) == ShadeScheduleReportColumnOptions.FabricModelNumber)
                 {
                     if (isWriteToCSV)
                     {
@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 }
 
                 // Shade fullness, like draw side, has no CSV override.
-                if ((columnOptions & ShadeScheduleReportColumnOptions.ShadeFullness) == ShadeScheduleReportColumnOptions.ShadeFullness)
+                if ((columnOptions & ShadeScheduleReportColumnOptions.Fullness) == ShadeScheduleReportColumnOptions.Fullness)
                 {
                     if (ShadeScheduleReportDisplayOptionsProvider.GetDisplayOptions().ShowShadeFullnessColumn)
                     {
@@ -407,8 +407,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 }
 
                 // The group column is added in every case except one: the product check passes and
-                // the ShadeType flag is off.
-                if (!(GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && (columnOptions & ShadeScheduleReportColumnOptions.ShadeType) != ShadeScheduleReportColumnOptions.ShadeType))
+                // the ShadeGroupNumber flag is off.
+                if (!(GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && (columnOptions & ShadeScheduleReportColumnOptions.ShadeGroupNumber) != ShadeScheduleReportColumnOptions.ShadeGroupNumber))
                 {
                     columnAccessors.Add(new ShadeScheduleShadeGroupAccessor());
                 }
@@ -429,7 +429,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 }
 
                 // Technology type is checked against the flag and, for print, a display option.
-                if ((columnOptions & ShadeScheduleReportColumnOptions.TechnologyType) == ShadeScheduleReportColumnOptions.TechnologyType)
+                if ((columnOptions & ShadeScheduleReportColumnOptions.Technology) == ShadeScheduleReportColumnOptions.Technology)
                 {
                     if (isWriteToCSV || ShadeScheduleReportDisplayOptionsProvider.GetDisplayOptions().ShowCommunicationTypeColumn)
                     {
@@ -437,7 +437,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     }
                 }
 
-                if ((columnOptions & ShadeScheduleReportColumnOptions.OperatorType) == ShadeScheduleReportColumnOptions.OperatorType)
+                if ((columnOptions & ShadeScheduleReportColumnOptions.Operator) == ShadeScheduleReportColumnOptions.Operator)
                 {
                     if (isWriteToCSV || ShadeScheduleReportDisplayOptionsProvider.GetDisplayOptions().ShowShadeOperatorColumn)
                     {

@@ -200,7 +200,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
 
                         foreach (ThirdPartyDeviceModelView linkNode in modbusSoftButton.ModbusLinkNode.DeviceNodesOnAssignedLink.Select((linkNode) => linkNode.DeviceModelView as ThirdPartyDeviceModelView))
                         {
-                            sensors.AddRange(linkNode.SensorModelViewCollection.Where(s => s.SensorTypes == Infrastructure.Common.SupportedSensorType.BinaryThirdPartyLogicProcessor));
+                            sensors.AddRange(linkNode.SensorModelViewCollection.Where(s => s.SensorTypes == SensorTypes.BinaryThirdPartyLogicProcessor));
                         }
 
                         CommandPropertiesWithLevelDictionary[SelectionLevel.Fourth].DataSource = new ObservableCollection<object>(sensors);
@@ -304,7 +304,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
                 {
                     var selectedDevice = CommandPropertiesWithLevelDictionary[SelectionLevel.Third].SelectedItem as ControlStationDeviceModelView;
                     var keypadButton = (KeypadButtonModelView)CommandPropertiesWithLevelDictionary[SelectionLevel.Fourth].SelectedItem;
-                    if (keypadButton.LedInfo != null || (selectedDevice != null && selectedDevice.DeviceType.IsPhantomKeypad()))
+                    if (keypadButton.LedInfo != null || (selectedDevice != null && ((ControlStationDeviceType)selectedDevice.DeviceType).IsPhantomKeypad()))
                     {
                         this.LeapActionID = "/led/" + keypadButton.LedModelView.Id;
                     }

@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
         {
             if (CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem is CommandAction)
             {
-                ActionType commandAction = (CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem as CommandAction).ActionType;
+                ActionType commandAction = ((CommandAction)CommandPropertiesWithLevelDictionary[SelectionLevel.Fifth].SelectedItem).ActionType;
 
                 switch (commandAction)
                 {

@@ -33,6 +33,7 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Controls;
 using System.Windows.Input;
+using ValidationError = Belridor.Gulliver.Infrastructure.BusinessRuleFramework.ValidationError;
 
 namespace Belridor.Gulliver.QuantumResi.Transfer
 {

@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
         /// <param name="processorSystems">Collection of processor systems to validate</param>
         /// <param name="transferStatusObject">Status object for tracking transfer progress</param>
         /// <returns>True if schema versions are valid; otherwise, false</returns>
-        public bool ValidateSchemaVersion(IEnumerable<ProcessorSystemModelView> processorSystems, TransferStatusObject transferStatusObject)
+        public bool ValidateSchemaVersion(IEnumerable<ProcessorSystemModelView> processorSystems, TransferStatusObject transferStatusObject = null)
         {
             return SchemaVersionValidator.IsSchemaVersionValid(processorSystems, transferStatusObject);
         }

@@ -25,6 +25,8 @@ using Belridor.ProcessorTransfer;
 using Belridor.ProcessorTransfer.BulkRemoteTransfer;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
+using BulkTransferSystemUploadErrorTypes = Belridor.Gulliver.TelsaTra.SystemSessionErrorTypeString;
+using ProcessorUpgradeServiceErrorCodes = Belridor.Gulliver.TelsaTra.SystemSessionErrorTypeString;
 
 // ReSharper disable CheckNamespace
 namespace Belridor.Gulliver.QuantumResi.Transfer
@@ -212,19 +214,19 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
             var saveMetaDataService = PlaceFirstServicesContainer.GetBelridorConnectSaveMetaDataService();
             // Sets the save metadata to CreateControlSystem before the save, so the upload is
             // recorded as that kind of version operation.
-            saveMetaDataService.SetSaveMetaData(Belridor.Gulliver.Infrastructure.DatabaseFramework.VersionOperationTypes.CreateControlSystem);
+            saveMetaDataService.SetSaveMetaData(Belridor.Gulliver.Infrastructure.DatabaseFramework.VersionOperationTypes.CreateControlSystem, false);
 
             // Blocks this background thread until the upload request finishes; because of .Result,
             // a fault surfaces as an AggregateException and lands in the catch in Transfer.
             var result = Task.Run(async () => await fileSaveBackendService.SaveTemplateSystemAndSendUploadRequest(new SyncStatusObserverForBackgroundService(), new SystemEscalationDataProviderForBackgroundService(), CancellationToken.None, string.Empty)).Result;
 
-            if (result.isSuccess)
+            if (result.Item1)
             {
                 Log.LogInformation("Bulk Remote Transfer | Upload request for RoomDB (SystemId: {SystemClusterId}) sent to CSS successfully", systemClusterId);
                 return;
             }
 
-            Log.LogError("Bulk Remote Transfer | Failed to send upload request for RoomDB (SystemId: {SystemClusterId}) to CSS. Error: {ErrorMessage}", systemClusterId, result.errorMessage);
+            Log.LogError("Bulk Remote Transfer | Failed to send upload request for RoomDB (SystemId: {SystemClusterId}) to CSS. Error: {ErrorMessage}", systemClusterId, result.Item2);
         }
 
         /// <summary>

@@ -76,5 +76,8 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
         CompletingActivateOffline = 33,
         SuccessfulWithErrors = 34,
         TransferComplete = 35,
+        PowerUp = 36,
+        Ok = 37,
+        FinishWithUserCancel = 38,
     }
 }

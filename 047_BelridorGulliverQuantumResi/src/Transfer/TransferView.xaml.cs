@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
             {
                 if (disposing)
                 {
-                    this.mainGrid.RemoveTriggers();
+                    UtilityFunctions.RemoveTriggers(this.mainGrid);
                 }
             }
 

@@ -21,6 +21,10 @@ namespace Belridor.Gulliver.Infrastructure.Utilities.AstronomicUtilities
         None = 2002,
         // members named by 007, written here; numbers not in the first commit
         SecondaryClockSunrise = 2003,
-        SecondaryClockSunset = 2004
+        SecondaryClockSunset = 2004,
+        // named by 047's OverrideSettingsViewModel (as EventType.X, the time-of-day codes that take the European
+        // standard), written here; numbers not in the first commit: no stored code has them yet, so the branch stays dormant
+        Midnight = 2005,
+        Noon = 2006
     }
 }

@@ -8654,7 +8654,6 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey GTXT_WireLegend = new("GTXT_WireLegend");
         public static readonly I18NStringKey GenerateChangeOrderSuccessMessage = new("GenerateChangeOrderSuccessMessage");
         public static readonly I18NStringKey GeneratingQuote = new("GeneratingQuote");
-        public static readonly I18NStringKey GetLocalizedString = new("GetLocalizedString");
         public static readonly I18NStringKey I18N_ALL = new("I18N_ALL");
         public static readonly I18NStringKey I18N_PSCD_BALLAST_ADV_ADD_DESCRIPTION = new("I18N_PSCD_BALLAST_ADV_ADD_DESCRIPTION");
         public static readonly I18NStringKey I18N_QDESIGNER_DF_ADDRESSEXTRACTIONERROR = new("I18N_QDESIGNER_DF_ADDRESSEXTRACTIONERROR");
@@ -8723,5 +8722,21 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         public static readonly I18NStringKey ReportGenerationProgress = new("ReportGenerationProgress");
         public static readonly I18NStringKey StringRess_Reports_PoEReport_Notes = new("StringRess_Reports_PoEReport_Notes");
         public static readonly I18NStringKey VacationModeTimeClockEventsReport = new("VacationModeTimeClockEventsReport");
+        public static readonly I18NStringKey MosaicPelletString = new("MosaicPelletString");
+        public static readonly I18NStringKey I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT = new("I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT");
+        public static readonly I18NStringKey COULD_NOT_ASSIGN_HVAC_ZONE_DEVICE_NOT_SUPPORT_HALFDEGREE_SETPOINTS = new("COULD_NOT_ASSIGN_HVAC_ZONE_DEVICE_NOT_SUPPORT_HALFDEGREE_SETPOINTS");
+        public static readonly I18NStringKey Error_COULD_NOT_ASSIGN_HVAC_ZONES_SETPOINTS_OUT_OF_RANGE_MSG = new("Error_COULD_NOT_ASSIGN_HVAC_ZONES_SETPOINTS_OUT_OF_RANGE_MSG");
+        public static readonly I18NStringKey FixtureID = new("FixtureID");
+        public static readonly I18NStringKey FixtureDescription = new("FixtureDescription");
+        public static readonly I18NStringKey FixtureNotes = new("FixtureNotes");
+        public static readonly I18NStringKey FixtureQuantity = new("FixtureQuantity");
+        public static readonly I18NStringKey FixtureLoadType = new("FixtureLoadType");
+        public static readonly I18NStringKey FixtureInterface = new("FixtureInterface");
+        public static readonly I18NStringKey FixtureTotalWattage = new("FixtureTotalWattage");
+        public static readonly I18NStringKey FixtureVoltage = new("FixtureVoltage");
+        public static readonly I18NStringKey FixtureIntegerated = new("FixtureIntegerated");
+        public static readonly I18NStringKey FixtureModelNumber = new("FixtureModelNumber");
+        public static readonly I18NStringKey FixtureLength = new("FixtureLength");
+        public static readonly I18NStringKey FixtureType = new("FixtureType");
     }
 }

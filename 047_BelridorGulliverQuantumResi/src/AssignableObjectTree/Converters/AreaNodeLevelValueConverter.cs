@@ -416,16 +416,16 @@ namespace Belridor.Gulliver.QuantumResi.AssignableObjectTree.Converters
             if (levelData.RestoreLevelValue != null && ((GoToLevelOption)levelData.RestoreLevelValue.DisplayValue).IsRestoreLevelValue())
             {
                 isVaryingLevelValue = levelData.IsVaryingRestoreLevelValue;
-                // The new entry's text is the enum value string of RestoreLevelIndex and its value
-                // is that index, so the summary shows the restore option rather than the stored
-                // level.
-                levelValue = new ParameterValueDisplayObject(BelridorEnum.GetValueString((GoToLevelOption)GoToLevelOptionValue.RestoreLevelIndex), (int)GoToLevelOptionValue.RestoreLevelIndex);
+                // The new entry's text is the enum value string of Restore and its value is that
+                // option (as the zone layer converter builds it), so the summary shows the restore
+                // option rather than the stored level.
+                levelValue = new ParameterValueDisplayObject(BelridorEnum.GetValueString(GoToLevelOption.Restore), (int)GoToLevelOption.Restore, AssignmentCommandType.ApplyValue);
 
             }
             if (levelData.RestoreLevelValueForSwitchedLoads != null && ((GoToLevelOption)levelData.RestoreLevelValueForSwitchedLoads.DisplayValue).IsRestoreLevelValue())
             {
                 isvaryingLevelForSwitchedLoads = levelData.IsVaryingRestoreLevelForSwitchedLoads;
-                switchedLevelValue = new ParameterValueDisplayObject(BelridorEnum.GetValueString((GoToLevelOption)GoToLevelOptionValue.RestoreLevelIndex), (int)GoToLevelOptionValue.RestoreLevelIndex);
+                switchedLevelValue = new ParameterValueDisplayObject(BelridorEnum.GetValueString(GoToLevelOption.Restore), (int)GoToLevelOption.Restore, AssignmentCommandType.ApplyValue);
             }
         }
 

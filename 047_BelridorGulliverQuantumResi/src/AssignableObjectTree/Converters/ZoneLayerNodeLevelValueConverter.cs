@@ -16,6 +16,8 @@ using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Programming;
 
 using m = Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums;
+// The zone layer's assigned action is its assignment command type (033's AreaModelView tests NoAction on it).
+using AssignmentAssignedAction = Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType;
 
 namespace Belridor.Gulliver.QuantumResi.AssignableObjectTree.Converters
 {

@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads
             }
             else if (switchLegControllerModelView.DeviceModelView.SwitchLegControllerModelViewCollection.Count > 1)
             {
-                postFixText = PathProvider.Separator + I18NUtils.GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + switchLegControllerModelView.OutputNumber.ToString();
+                postFixText = PathProvider.Separator + BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + switchLegControllerModelView.OutputNumber.ToString();
             }
 
             return postFixText;
@@ -116,7 +116,7 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads
                         // entry, not this device's own output.
                         if (systemControllerDeviceModelView?.DeviceType is ControlStationDeviceType sysControllerDeviceType && sysControllerDeviceType == ControlStationDeviceType.DynaLinkLinkController)
                         {
-                            postFixString = PathProvider.Separator + I18NUtils.GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + associatedZone.AssociatedZoneControlUIModelViewCollection[0].AssignedSwitchLegControllerModelView.OutputNumber.ToString();
+                            postFixString = PathProvider.Separator + BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + associatedZone.AssociatedZoneControlUIModelViewCollection[0].AssignedSwitchLegControllerModelView.OutputNumber.ToString();
                         }
                         else
                         {
@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads
                                 // its device, starting at 1: if it is the second link owner,
                                 // IndexOf returns 1 and the text gets 2.
                                 int systemControllerLinkNodeIndex = systemController.DeviceModelView.LinkNodeModelViewCollection.Where(p => p.IsLinkOwner).ToList().IndexOf(systemController) + 1;
-                                postFixString = PathProvider.Separator + I18NUtils.GetString(I18NStringKey.QuantumDesigner_Continuation1_Text, systemControllerLinkNodeIndex);
+                                postFixString = PathProvider.Separator + BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.QuantumDesigner_Continuation1_Text, systemControllerLinkNodeIndex);
                             }
                         }
                     }
@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads
                     break;
                 default:
                     // Any other enclosure device type shows its controller output number directly.
-                    postFixString = PathProvider.Separator + I18NUtils.GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + controllerOutputNumber.ToString();
+                    postFixString = PathProvider.Separator + BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + controllerOutputNumber.ToString();
                     break;
             }
 
@@ -195,7 +195,7 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads
                     switchOutputNumberWithoutDevicePosition += (uint)device.SwitchLegControllerModelViewCollection.Count;
                 }
 
-                result = PathProvider.Separator + I18NUtils.GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + (switchOutputNumberWithoutDevicePosition).ToString();
+                result = PathProvider.Separator + BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + (switchOutputNumberWithoutDevicePosition).ToString();
             }
             else if (enclosureDeviceModelView.EnclosureModelView.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.MetalEnclosure)
             {
@@ -208,12 +208,12 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads
                                                                                                                                       ((EnclosureDeviceModelView)device).Position < gpCardPosition);
                 // uint minus int is computed as long, so the subtraction cannot wrap. A card at
                 // position 3 with one QS interface before it shows 3 - 1 + 1 = 3.
-                result = PathProvider.Separator + I18NUtils.GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + (gpCardPosition - precedingQsInterfaceCount + 1).ToString();
+                result = PathProvider.Separator + BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + (gpCardPosition - precedingQsInterfaceCount + 1).ToString();
             }
             else
             {
                 // For SENT all GP Cards and QS Interface devices are counted.
-                result = PathProvider.Separator + I18NUtils.GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + enclosureDeviceModelView.Position.ToString();
+                result = PathProvider.Separator + BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + enclosureDeviceModelView.Position.ToString();
             }
 
             return result;
@@ -225,7 +225,7 @@ namespace Belridor.Gulliver.QuantumResi.Design.Loads
             // Each RPM position accounts for four switch legs: output 3 on the RPM at position 2
             // becomes (2 - 1) * 4 + 3 = 7.
             var switchLegNumber = ((rpm.Position - 1) * 4) + controllerOutputNumber;
-            postFixText = PathProvider.Separator + I18NUtils.GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + switchLegNumber.ToString();
+            postFixText = PathProvider.Separator + BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.QuantumDesigner_ControllerTab) + " " + switchLegNumber.ToString();
             return postFixText;
         }
     }

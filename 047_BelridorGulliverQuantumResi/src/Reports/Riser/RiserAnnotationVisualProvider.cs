@@ -83,7 +83,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             var annotationScaleFactor = GetConnectionLineAnnotationScaleFactor(connectionType, position);
             if (!string.IsNullOrEmpty(arrowBlock))
             {
-                return dxfDraw.GetCanvasFromBlock(catalogKeySource, arrowBlock, GetTextReplacementForConnectionLine(connectionType), annotationScaleFactor);
+                return dxfDraw.GetCanvasFromBlock(catalogKeySource, arrowBlock, GetTextReplacementForConnectionLine(connectionType), annotationScaleFactor, 96, null);
             }
 
             return null;

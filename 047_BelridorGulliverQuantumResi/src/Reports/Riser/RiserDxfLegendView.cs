@@ -47,8 +47,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
             var belridorServicesComposer = new BelridorServicesTableComposer(BelridorServicesTableConfiguration.GetConfigurationForRiser());
 
             // The table is wrapped in a function of the page so it can be built once for measuring
-            // and once for the real page; 11.31 is passed through as given.
-            Func<IDxfPageModel, IDxfPageComponent> composer1 = (page) => DxfDrawFactory.GetInstance().GetBelridorTableBlock(belridorServicesComposer.BelridorServicesTable, page, 11.31);
+            // and once for the real page; 11.31 is passed through as given, and the table is bordered left and right as the
+            // legend view draws the same table.
+            Func<IDxfPageModel, IDxfPageComponent> composer1 = (page) => DxfDrawFactory.GetInstance().GetBelridorTableBlock(belridorServicesComposer.BelridorServicesTable, page, 11.31, TableStyle.LeftRightBorder);
 
             var tempBelridorServicesSectionBounds = CalculateBounds(composer1);
             var belridorServicesSection = composer1.Invoke(DxfPageModel);

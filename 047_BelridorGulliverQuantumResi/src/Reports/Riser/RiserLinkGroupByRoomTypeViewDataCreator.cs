@@ -111,18 +111,18 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 
                 // The annotation shows how many rooms this type stands for, taking each area's
                 // multiplier into account. For example, template areas with multipliers 1 and 3
-                // give a count of 4. Under-cabinet lighting areas carry their multiplier on
-                // GraphicalArea, so they are cast differently.
+                // give a count of 4. Drawn areas (GraphicalArea, as GetDevicesData adds them) carry their multiplier on
+                // GraphicalArea and warehouse areas on Area, so they are cast differently.
                 var kvMultiplierCount = kv.Sum(area =>
                 {
-                    var multiplierCount = area.ObjectType == DomainObjectType.UNDERCABINETLIGHTINGAREA ? ((GraphicalArea)area).MultiplierCount : ((Area)area).MultiplierCount;
+                    var multiplierCount = area.ObjectType == Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.GraphicalArea ? ((GraphicalArea)area).MultiplierCount : ((Area)area).MultiplierCount;
                     return multiplierCount;
                 });
 
                 var roomTypeViewData = new RiserViewData(RiserViewType.PanelView, roomTypesContainerViewData)
                 {
                     DrawingConfiguration = floorPlanConfiguration.RiserAreaConfiguration,
-                    AnnotationData = roomType > 0 ? RiserTypicalAreaAnnotationData.GetAnnotationData(AreaTemplate.Fetch(roomType), kvMultiplierCount, floorPlanConfiguration.RiserAreaConfiguration.Font) : RiserTypicalAreaAnnotationData.GetAnnotationData(RoomType.None, kvMultiplierCount, floorPlanConfiguration.RiserAreaConfiguration.Font)
+                    AnnotationData = roomType > 0 ? RiserTypicalAreaAnnotationData.GetAnnotationData(AreaTemplate.Fetch(roomType), kvMultiplierCount, ((RiserPanelViewConfiguration)floorPlanConfiguration.RiserAreaConfiguration).Font) : RiserTypicalAreaAnnotationData.GetAnnotationData(RoomType.None, kvMultiplierCount, ((RiserPanelViewConfiguration)floorPlanConfiguration.RiserAreaConfiguration).Font)
                 };
                 // Processors do not get a room type panel. They are all added to the shared
                 // processor container, in room type order.
@@ -149,7 +149,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                     if (roomTypeDeviceViewData != null)
                     {
                         roomTypeDeviceViewData.DrawingConfiguration = floorPlanConfiguration.RiserLinkConnectablePanelConfiguration;
-                        roomTypeDeviceViewData.AnnotationData = RiserConnectedItemAnnotationData.GetAnnotationData((ConnectionType)LinkConnection.Limelight, floorPlanConfiguration.RiserDevicePanelConfiguration);
+                        roomTypeDeviceViewData.AnnotationData = RiserConnectedItemAnnotationData.GetAnnotationData((ConnectionType)LinkConnection.Limelight, (RiserPanelViewConfiguration)floorPlanConfiguration.RiserDevicePanelConfiguration);
                     }
                 }
 
@@ -210,11 +210,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 
         /// <summary>
         /// Gives the Id of the area's template, or 0 when its AssociatedAreaTemplate is not a
-        /// template. Under-cabinet lighting areas are resolved to their associated Area first.
+        /// template. Drawn areas (GraphicalArea) are resolved to their associated Area first.
         /// </summary>
         private uint GetRoomType(ProjectDomainObjectBase area)
         {
-            var areaGDO = area.ObjectType == DomainObjectType.UNDERCABINETLIGHTINGAREA ? ((GraphicalArea)area).AssociatedDomainObject : (Area)area;
+            var areaGDO = area.ObjectType == Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.GraphicalArea ? ((GraphicalArea)area).AssociatedDomainObject : (Area)area;
 
             if (!areaGDO.AssociatedAreaTemplate.IsTemplate)
             {

@@ -68,9 +68,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
         {
             // Union drops duplicate ConnectionInfo objects before mapping, and a device whose
             // connections match no rule contributes LinkType.None.
-            var info = enclosures.Select(d => d.DefaultAssignedGraphicalObject.ConnectionInfo).Union(
-                     controlStations.Select(d => d.DefaultAssignedGraphicalObject.ConnectionInfo)).Union(
-                     sensors.Select(d => d.DefaultAssignedGraphicalObject.ConnectionInfo)).Select(
+            var info = enclosures.Select(d => ((IGraphicalDomainObject)d.DefaultAssignedGraphicalObject).ConnectionInfo).Union(
+                     controlStations.Select(d => ((IGraphicalDomainObject)d.DefaultAssignedGraphicalObject).ConnectionInfo)).Union(
+                     sensors.Select(d => ((IGraphicalDomainObject)d.DefaultAssignedGraphicalObject).ConnectionInfo)).Select(
                      info => GetPlaceHolderLinkType(info));
 
             return info.Distinct();

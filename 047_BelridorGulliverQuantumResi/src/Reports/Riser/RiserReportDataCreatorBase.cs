@@ -424,7 +424,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 					// Reached only by devices in none of the earlier categories; anything that
 					// cannot be tied to a link ends in the wired bucket.
 					bool isLinkConnected = false;
-					ConnectionInfo connectionInfo = domainObject.DefaultAssignedGraphicalObject.ConnectionInfo;
+					ConnectionInfo connectionInfo = ((IGraphicalDomainObject)domainObject.DefaultAssignedGraphicalObject).ConnectionInfo;
 					if (connectionInfo != null)
 					{
 						if (RiserPlaceHolderLinkHelper.CreatePlaceHolderLinks)
@@ -699,8 +699,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
 		/// </summary>
 		private bool IsWireless(ProjectDomainObjectBase domainObject)
 		{
-			IEnumerable<DeviceTemplateBase> associatedTemplate = domainObject.DefaultAssignedGraphicalObject.GetAssociatedTemplate().OfType<DeviceTemplateBase>();
-			IGraphicalDomainObject graphicalDomainObject = domainObject.DefaultAssignedGraphicalObject;
+			IEnumerable<DeviceTemplateBase> associatedTemplate = ((IGraphicalDomainObject)domainObject.DefaultAssignedGraphicalObject).GetAssociatedTemplate().OfType<DeviceTemplateBase>();
+			IGraphicalDomainObject graphicalDomainObject = (IGraphicalDomainObject)domainObject.DefaultAssignedGraphicalObject;
 			if (graphicalDomainObject.ConnectionInfo.ConnectableConnectionTypes.OfType<InputConnection>().Any((InputConnection connType) => connType.SensorTypes.IsWireless()))
 			{
 				return true;

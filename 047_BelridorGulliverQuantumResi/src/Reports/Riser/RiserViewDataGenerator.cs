@@ -171,9 +171,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 networkData.AddChildData(new RiserNetworkViewData(NetworkType.MyRoom, networkData));
             }
 
-            if (NetworkInformationProvider.IsEnterpriseVueProject(checkVersion: true, forReport: true))
+            if (NetworkInformationProvider.IsEnterpriseVueProject())
             {
-                if (NetworkInformationProvider.IsEnterpriseVueShownInReport(checkVersion: true, forReport: true))
+                if (NetworkInformationProvider.IsEnterpriseVueShownInReport())
                 {
                     networkData.AddChildData(new RiserNetworkViewData(NetworkType.EnterpriseVue, networkData));
                 }

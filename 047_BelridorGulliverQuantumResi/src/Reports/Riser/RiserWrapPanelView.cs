@@ -35,8 +35,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports.Riser
                 // A new row starts when the element's width, truncated by RiserUtility, exceeds
                 // the width left. With 100 available, widths 40, 40 and 30 give rows [40, 40] and
                 // [30], since only 20 remains. The first element of a row is placed even if it is
-                // wider than the row.
-                var desiredWidth = RiserUtility.TruncateToDecimalPlace(element.DesiredSize.Width);
+                // wider than the row. Widths are cut to 2 places, the places of TruncateToDecimalPlace's own example.
+                var desiredWidth = RiserUtility.TruncateToDecimalPlace(element.DesiredSize.Width, 2);
                 if (currentline == null || remainingWidth < desiredWidth)
                 {
                     currentline = new List<UIElement>();

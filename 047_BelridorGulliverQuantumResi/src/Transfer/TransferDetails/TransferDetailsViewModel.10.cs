@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                 cancellationTokenSource.Token.ThrowIfCancellationRequested();
 
                 MasterDeviceList masterDeviceList =
-                    processor.AssignedProcessorSystemModelView.GetMasterDeviceList(includeSoftSwitches: true, limitToProcessorDevices: false);
+                    processor.AssignedProcessorSystemModelView.GetMasterDeviceList(true, false);
                 // The result is a nullable bool: true when the lists match, false when they
                 // differ, and null when the comparison hit a communication error, as the log below
                 // records; only false leads to an update.

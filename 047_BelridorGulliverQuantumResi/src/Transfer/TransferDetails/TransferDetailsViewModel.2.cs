@@ -593,7 +593,7 @@ public partial class TransferDetailsViewModel : OSUpgradeBase
         string pdfFileName = UtilityFunctions.GetFileNameFromFileService(
                                               pdfFilterString,
                                               languageManager.GetString(I18NStringKey.String513, (CultureInfo?)null),
-                                              forSaving: true,
+                                              true,
                                               pdfFileExtension);
 
         string pdfActualFileName = pdfFileName;

@@ -239,7 +239,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
         {
             List<ProcessorModelView> localProcessors = GetProcessorsForTransfer();
             Parallel.ForEach(localProcessors
-                                .Select(proc => Singleton<ProcessorFirmwareUpgradeManagerFactoryProvider>.Instance.GetProcessorFirmwareUpgradeFactory().GetProcessorFirmwareUpgradeManager(proc))
+                                .Select(proc => Singleton<ProcessorFirmwareUpgradeManagerFactoryProvider>.Instance.GetProcessorFirmwareUpgradeFactory().GetProcessorFirmwareUpgradeManager(proc, false))
                                 .Where(manager => manager != null),
                             (pm) => pm.RefreshProcessorFirmwareStatus());
 

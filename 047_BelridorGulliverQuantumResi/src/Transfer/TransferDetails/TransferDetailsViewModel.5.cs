@@ -49,6 +49,7 @@ using IsolationLevel = System.Data.IsolationLevel;
 using Belridor.Gulliver.FeatureFlagServiceProvider;
 using Belridor.Services.Core.LAPFramework;
 using Microsoft.Extensions.Logging;
+using CacheLoader = Belridor.Gulliver.DomainObjects.CacheLoader;
 
 namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 {
@@ -79,10 +80,10 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             {
                transferStatusObjectForListeningTranferToProc.PropertyChanged += transferStatusObject_PropertyChanged;
                //Same event handle is used for TransferStatisObject on Processor and Component. So Subscribe here once to avoid duplicates.
-               transferStatusObjectForListeningTranferToProc.CurrentCommandActivityFailed += transferStatusObject_CurrentActivityFailed;
+               transferStatusObjectForListeningTranferToProc.CurrentCommandFailed += transferStatusObject_CurrentActivityFailed;
                transferStatusObjectForListeningTranferToProc.ExtractPersistentDataFailed += transferStatusObject_ExtractPersistentDataFailed;
                //Same event handle is used for TransferStatisObject on Processor and Component. So Subscribe here once to avoid duplicates.
-               transferStatusObjectForListeningTranferToProc.SubscribeToDeviceUploadProgress += transferStatusObject_SubscribeDeviceUploadProgress;
+               transferStatusObjectForListeningTranferToProc.DeviceUploadSubscription += transferStatusObject_SubscribeDeviceUploadProgress;
                // Warnings about data not being transferred and the audit results come back through
                // the same status object as the progress events.
                transferStatusObjectForListeningTranferToProc.NonTransferDataEvent += TransferStatusObject_NonTransferDataWarnings;
@@ -340,10 +341,10 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             #region UnSubscribe
             // Runs on every exit path, including the early returns. AuditResults is removed only
             // for the product types checked below.
-            transferStatusObjectForListeningTranferToProc.CurrentCommandActivityFailed -= transferStatusObject_CurrentActivityFailed;
+            transferStatusObjectForListeningTranferToProc.CurrentCommandFailed -= transferStatusObject_CurrentActivityFailed;
             transferStatusObjectForListeningTranferToProc.PropertyChanged -= transferStatusObject_PropertyChanged;
             transferStatusObjectForListeningTranferToProc.ExtractPersistentDataFailed -= transferStatusObject_ExtractPersistentDataFailed;
-            transferStatusObjectForListeningTranferToProc.SubscribeToDeviceUploadProgress -= transferStatusObject_SubscribeDeviceUploadProgress;
+            transferStatusObjectForListeningTranferToProc.DeviceUploadSubscription -= transferStatusObject_SubscribeDeviceUploadProgress;
             transferStatusObjectForListeningTranferToProc.NonTransferDataEvent -= TransferStatusObject_NonTransferDataWarnings;
             if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct())
             {

@@ -318,7 +318,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
             }
             // The template is given the one-based index, the total and the type name as format
             // arguments. The new line starts at 0 percent.
-            LogMajorActivity(string.Format(CurrentTransferObjectTypeProgressTextTemplate, transferObjectTypeNumber.ToString(), numberOfTransferObjectTypes.ToString(), transferObjectTypeName), 0);
+            LogMajorActivity(string.Format(CurrentTransferObjectTypeProgressTextTemplate, transferObjectTypeNumber.ToString(), numberOfTransferObjectTypes.ToString(), transferObjectTypeName), 0d);
             totalMajorSteps = numberOfTransferObjectTypes;
             UpdateMajorProgress(transferObjectTypeNumber, numberOfTransferObjectTypes);
             if (LastCommandActivityMessage != null && LastCommandActivityMessage.ProgressBarValue != 100)
@@ -353,7 +353,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
         {
             Microsoft.Extensions.Logging.LoggerExtensions.LogInformation(Log, "Update Status For Current TransferCommand");
             UpdateLastActivityStatus();
-            base.UpdateApplicationProgressBarForTransfer(string.Format("{0} {1}", MajorProgressBarText, properties.CurrentTransferCommand), MajorProgressBarCurrentValue);
+            UpdateApplicationProgressBarForTransfer(string.Format("{0} {1}", MajorProgressBarText, properties.CurrentTransferCommand), MajorProgressBarCurrentValue);
             if (properties.CurrentTransferCommand == Belridor.Gulliver.UIFramework.WpfCore.ViewModelBase.languageManager.GetString(Belridor.Gulliver.Infrastructure.I18N.I18NStringKey.Quantum_Resi_TransferDetails_ExecutingCommand_complete, I18NManager.CurrentUICulture))
             {
                 // The completion command is logged at 100 and marked Succeeded at once.
@@ -453,7 +453,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
         void UpdateFloorplanPublishProgressEventHandler(object sender, Belridor.Gulliver.Infrastructure.DomainObjectFramework.FloorplanPublishProgressEventArgs e)
         {
             FloorplanImagesPublishProgress = e.ImagesTransformed * 100 / e.TotalImages;
-            base.UpdateApplicationProgressBarForTransfer(textPerformFloorplanPublishing, FloorplanImagesPublishProgress);
+            UpdateApplicationProgressBarForTransfer(textPerformFloorplanPublishing, FloorplanImagesPublishProgress);
         }
 
         /// <summary>
@@ -559,8 +559,8 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
         /// </summary>
         private Belridor.Gulliver.DomainObjects.RuntimeDomainObjects.ProcessorsResponse GetProcessorResponseStatus(System.Collections.Generic.IEnumerable<Belridor.Gulliver.ModelViews.ProcessorModelView> processors)
         {
-            Belridor.Gulliver.DomainObjects.RuntimeDomainObjects.ProcessorsResponse processorResponseType = Belridor.Gulliver.CoreInfrastructure.Singleton<Belridor.Gulliver.QuantumResi.Transfer.TransferDetails.DatabaseTransferHelper>.Instance.ValidateProcessorCommunication(processors);
-            IsTransferringOverCloud = Belridor.Gulliver.CoreInfrastructure.Singleton<Belridor.Gulliver.QuantumResi.Transfer.TransferDetails.DatabaseTransferHelper>.Instance.IsAllRespondingProcessorsConnectedRemotely(processors);
+            Belridor.Gulliver.DomainObjects.RuntimeDomainObjects.ProcessorsResponse processorResponseType = Belridor.Gulliver.CoreInfrastructure.Singleton<Belridor.Gulliver.QuantumResi.Transfer.DatabaseTransferHelper>.Instance.ValidateProcessorCommunication(processors);
+            IsTransferringOverCloud = Belridor.Gulliver.CoreInfrastructure.Singleton<Belridor.Gulliver.QuantumResi.Transfer.DatabaseTransferHelper>.Instance.IsAllRespondingProcessorsConnectedRemotely(processors);
             return processorResponseType;
         }
     }

@@ -22,6 +22,7 @@ using Belridor.Gulliver.Infrastructure.DatabaseFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler;
 using Belridor.Gulliver.Infrastructure.I18N;
+using static Belridor.Gulliver.Infrastructure.I18N.I18NManager;
 using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.PlaceFirst;
 using Belridor.Gulliver.QuantumResi.Activate;

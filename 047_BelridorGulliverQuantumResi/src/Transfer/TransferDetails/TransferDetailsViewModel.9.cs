@@ -546,7 +546,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails {
         /// The single gate for online-only analytics: in offline mode the event is dropped without
         /// any log entry.
         /// </summary>
-        private void LogEventForOnlineMode(string eventName, IDictionary<string, string> properties) {
+        private void LogEventForOnlineMode(string eventName, IDictionary<string, string> properties = null) {
             if (GulliverConfiguration.Instance.IsCommunicationModeOnline) {
                 DaldeVoUtilities.LogAppCenterEvent(eventName, properties);
             }

@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                     {
                         #region keypadButton
                         case ObjectType.KeypadButton:
-                            KeypadButton keypadButton = KeypadButton.Fetch((Guid)argument.DomainObjectId);
+                            KeypadButton keypadButton = KeypadButton.Fetch((uint)argument.DomainObjectId);
                             if (keypadButton != null)
                             {
                                 KeypadButtonModelView keypadButtonModelView =
@@ -138,7 +138,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                         // Area errors report the area's own path without the item-name trim,
                         // because the area itself is the item being named.
                         case ObjectType.Area:
-                            Area area = Area.Fetch((Guid)argument.DomainObjectId);
+                            Area area = Area.Fetch((uint)argument.DomainObjectId);
                             if (area != null)
                             {
                                 switch (argument.ErrorType)
@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                         case ObjectType.GPDGroup:
                             // The fetched group is only checked for existence; the GPD message
                             // takes no arguments.
-                            if (GPDGroup.Fetch((Guid)argument.DomainObjectId) != null)
+                            if (GPDGroup.Fetch((uint)argument.DomainObjectId) != null)
                             {
                                 switch (argument.ErrorType)
                                 {
@@ -182,7 +182,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 
                         #region switchCoverController
                         case ObjectType.SwitchLegController:
-                            SwitchLegController switchLegController = SwitchLegController.Fetch((Guid)argument.DomainObjectId);
+                            SwitchLegController switchLegController = SwitchLegController.Fetch((uint)argument.DomainObjectId);
                             if (switchLegController != null)
                             {
                                 // The message names the device that holds the controller, so the
@@ -207,7 +207,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 
                         #region zoneControlUI
                         case ObjectType.ZoneControlUI:
-                            ZoneControlUI zoneControlUI = ZoneControlUI.Fetch((Guid)argument.DomainObjectId);
+                            ZoneControlUI zoneControlUI = ZoneControlUI.Fetch((uint)argument.DomainObjectId);
                             if (zoneControlUI != null)
                             {
                                 // Handled like the switch-leg controller: the zone number comes
@@ -232,7 +232,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                         #region sensorConnection
                         case ObjectType.SensorConnection:
                             {
-                                SensorConnection sensorConnection = SensorConnection.Fetch((Guid)argument.DomainObjectId);
+                                SensorConnection sensorConnection = SensorConnection.Fetch((uint)argument.DomainObjectId);
 
                                 if (sensorConnection != null)
                                 {

@@ -2577,7 +2577,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
                 // Example: A is active and B is inactive, so A is added and B is listed in the
                 // prompt; OK deselects B and goes on with A, and Cancel returns false even though
                 // A was already added (the next request resets the list).
-                CustomDialogResults response = MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.UnselectProcessorSystemsMessage) + Environment.NewLine + GetNewLineSeparatedSystemNames(inactiveSystems));
+                CustomDialogResults response = MessageDialogService.ShowOkCancel(languageManager.GetString(I18NStringKey.UnselectProcessorSystemsMessage) + Environment.NewLine + GetNewLineSeparatedSystemNames(inactiveSystems), CustomDialogIcons.None);
 
                 if (response == CustomDialogResults.OK)
                 {

@@ -7,6 +7,7 @@
  */
 using Belridor.Gulliver.DomainObjects.NetworkFormatter;
 using Belridor.Gulliver.Infrastructure;
+using I18N = Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using System;

@@ -344,7 +344,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
             ballastIndexBeingQueried = 0;
             ballastPropertyBeingQueried = 0;
             BallastRefreshMode = BallastRefreshMode.SinglePropertyForAllBallast;
-            ballastsToQuery = BallastsPresentOnDaliLoop.Select(x => x.ZeroBasedAddress).ToList();            
+            ballastsToQuery = BallastsPresentOnDaliLoop.Select(x => (int)x.ZeroBasedAddress).ToList();            
             DisableUI();
             QueryBallastsForUpdatedValue();
         }

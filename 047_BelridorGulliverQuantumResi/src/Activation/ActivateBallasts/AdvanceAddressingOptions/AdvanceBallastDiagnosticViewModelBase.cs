@@ -930,7 +930,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
                 if (commandStatus[SelectedLoop.LinkNode] == null)
                 {
                     errorMessage = Environment.NewLine + languageManager.GetString(ProcessorNotCommunicatingErrorStringId, processorModelView.DeviceName);
-                    MessageDialogService.ShowInformation(languageManager.GetString(I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT) + errorMessage);
+                    MessageDialogService.ShowInformation(languageManager.GetString(I18NData.I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT) + errorMessage);
                     UpdateDisplayOnAddressingModeError();
                 }
                 else
@@ -966,7 +966,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
                         case Status.Timeout:
                             byte failedParameter = (byte)commandStatus[SelectedLoop.LinkNode].GetParameterValue(ParameterType.FailedCommandParameter);
                             errorMessage = Environment.NewLine + Environment.NewLine + status_error_msg;
-                            MessageDialogService.ShowInformation(languageManager.GetString(I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT) + errorMessage);
+                            MessageDialogService.ShowInformation(languageManager.GetString(I18NData.I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT) + errorMessage);
                             UpdateDisplayOnAddressingModeError();
                             break;
                     }
@@ -998,7 +998,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
             if (SelectedLoop != null && commandStatus[SelectedLoop.LinkNode] == null)
             {
                 string errorMessage = Environment.NewLine + languageManager.GetString(ProcessorNotCommunicatingErrorStringId, processorModelView.DeviceName);
-                MessageDialogService.ShowInformation(languageManager.GetString(I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT) + errorMessage);
+                MessageDialogService.ShowInformation(languageManager.GetString(I18NData.I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT) + errorMessage);
                 UpdateDisplayOnAddressingModeError();
                 return;
             }
@@ -1026,7 +1026,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
                         return;
                     case Status.Timeout:
                         errorMessage = Environment.NewLine + Environment.NewLine + errorText;
-                        MessageDialogService.ShowInformation(languageManager.GetString(I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT) + errorMessage);
+                        MessageDialogService.ShowInformation(languageManager.GetString(I18NData.I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT) + errorMessage);
                         UpdateDisplayOnAddressingModeError();
                         byte failedParameter = (byte)commandStatus[SelectedLoop.LinkNode].GetParameterValue(ParameterType.FailedCommandParameter);
                         return;
@@ -1100,7 +1100,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
                             break;
 
                         case Status.Timeout:
-                            errorMessage = languageManager.GetString(I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT) + Environment.NewLine + Environment.NewLine + status_error_msg;
+                            errorMessage = languageManager.GetString(I18NData.I18N_QDESIGNER_DF_ADDRESSEXTRACTION_TIMEOUT) + Environment.NewLine + Environment.NewLine + status_error_msg;
                             break;
                     }
                 }

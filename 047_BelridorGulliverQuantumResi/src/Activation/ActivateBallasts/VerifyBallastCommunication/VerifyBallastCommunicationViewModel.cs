@@ -123,7 +123,6 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.VerifyBallas
             // The filter admits only ActivateBallasts events whose Data is a
             // BallastVerificationMode, so the cast in OnWindowOpening cannot fail.
             this.SubscribeToUICommunicationEvent<UICommunicationEvent>(
-                PublishType.Global,
                 OnWindowOpening,
                 QuantumResiUICommunicationType.VerifyBallastCommunicationWindowOpening,
                 args => args.UIContext == QuantumResiUIContext.ActivateBallasts && args.Data is BallastVerificationMode,

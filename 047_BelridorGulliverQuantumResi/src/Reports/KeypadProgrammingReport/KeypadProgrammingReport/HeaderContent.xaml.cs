@@ -162,7 +162,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.KeypadProgrammingReport.KeypadPr
             {
                 // The unboxing cast needs the column to hold a boxed uint. Any other stored type,
                 // including DBNull, throws InvalidCastException.
-                return (uint)this.reportDataRow["ObjectType"] == (uint)DataObjectType.ThirdPartyStation;
+                return (uint)this.reportDataRow["ObjectType"] == (uint)Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType.ThirdPartyDevice;
             }
         }
 

@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEDxfViews
             // them.
             ComposeGeneralNotesSection(poELegendData, transformedPageBounds);          
             ComposeProjectInformationSection(poELegendData, transformedPageBounds);
-            this.dxfDrawUtility.DrawRectangle(transformedPageBounds, DxfPageModel);
+            this.dxfDrawUtility.DrawRectangle(transformedPageBounds, DxfPageModel, OneLineDrawLibrary.Report.LineType.Solid);
         }
 
         private void ComposeGeneralNotesSection(IPoELegendData poELegendData, Rect rectangleData)

@@ -57,7 +57,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports.PoEConnection.PoEDxfViews
                 Rect transformedPageBounds = this.PoETransformationGroup.TransformBounds(pageDrawingInfo.Bounds);
 
                 //Draw Rectangle around page
-                this.dxfDrawUtility.DrawRectangle(transformedPageBounds, this.DxfPageModel);
+                this.dxfDrawUtility.DrawRectangle(transformedPageBounds, this.DxfPageModel, OneLineDrawLibrary.Report.LineType.Solid);
 
                 //// Draw Version text on bottom left corner
                 Point transformedInsertionPointOfVersionText = transformedPageBounds.TopLeft;

@@ -938,6 +938,13 @@ namespace Belridor.Gulliver.Infrastructure.BusinessRuleFramework
         ZoneAlreadyExists = 794,
         ZoneTypeCountExceededOnControlStation = 795,
         // named by 047 (the programming screens), written here; numbers not in the first commit
-        DELETE_OCCUPANCY_GROUP_RELATION_WITH_SCHEDULED_EVENT_NOT_ALLOWED = 796
+        DELETE_OCCUPANCY_GROUP_RELATION_WITH_SCHEDULED_EVENT_NOT_ALLOWED = 796,
+        // named by 047's equipment screen (SwitchLegControllerErrorCodeEnum.ChannelNumberAlreadyInUse), written here; number not in the first commit
+        ChannelNumberAlreadyInUse = 797,
+        // named by 047's floor plan (the paste retry on the next processor, the local dimming zone on deleting an area); numbers not in the first commit
+        CannotAddLTERepeaterToOperateVuePlusSystem = 798,
+        LOCAL_DIMMING_ZONE_FAIL_WHILE_DELETING_ENLCL_AREA = 799,
+        // named by 047's Limelight fixture schedule (as BusinessRulesErrorCodeToCheck.X); number not in the first commit
+        BelridorFixtureNameMissing = 800
     }
 }

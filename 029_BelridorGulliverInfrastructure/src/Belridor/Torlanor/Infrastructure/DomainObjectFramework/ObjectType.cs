@@ -3981,6 +3981,8 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         MV_CONDITIONAL_PROGRAMMING_MODEL = 67375,
         // named by 047 (the sequence and cloud integration screens), written here; numbers not in the first commit
         ShadeLinkSequence = 67376,
-        CloudIntegrationKeypadButton = 67377
+        CloudIntegrationKeypadButton = 67377,
+        // named by 047's assignment screen (a tunable white zone control), written here; number not in the first commit
+        TunableWhiteZoneController = 67378
     }
 }

@@ -234,6 +234,9 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 		Voltage_0_10V_SingleChannel = 1073741902,
 		Volts265_277 = 1073741903,
 		Volts347 = 1073741904,
-		VoltsDefaultElectronicLowVoltage = 1073741905
+		VoltsDefaultElectronicLowVoltage = 1073741905,
+		// named by 047's DeviceLocationsViewModel (as VoltageInfo.X, a location's 50 Hz supply), written here; numbers not
+		// in the first commit: no location gives it yet, so the test against it stays dormant
+		VOLT_50HZ = 1073741906
 	}
 }

@@ -133,7 +133,9 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             IdleState = 259,
             IntializeAdvanced = 260,
             IntializeBasic = 261,
-            Reset = 262
+            Reset = 262,
+            BallastAddressingNeeded = 263,
+            BallastInitialize = 264
         }
     }
 }

@@ -94,6 +94,16 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             RefusedOtherDeviceInUniversalAssignMode = 34,
         }
 
+        /// <summary>
+        /// Declared nowhere in the first commit; named by 047's ballast activation, which compares the
+        /// DeviceOrLinkCommandResult parameter of a timed-out status with it. Nothing here sets that
+        /// parameter; the number is not the product's.
+        /// </summary>
+        public enum DeviceOrLinkCommandResult : byte
+        {
+            DeviceOrLinkWaitingForResponse = 1
+        }
+
         public enum DataType
         {
             String = 0,

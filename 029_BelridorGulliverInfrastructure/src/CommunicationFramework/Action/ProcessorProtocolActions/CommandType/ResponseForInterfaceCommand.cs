@@ -59,7 +59,12 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
             InterfaceBusyMovingTheQEDShade = 7,
             InterfaceNotInAddressingModeAnymore = 8,
             UARTErrorDuringLastCommandExecution = 9,
-            UnrecognizedCommandSentToTheInterface = 10
+            UnrecognizedCommandSentToTheInterface = 10,
+            BusDimmerNotABelridorPeripheral = 11,
+            BusDimmers_UnsupportedCluster = 12,
+            BusDimmers_FirmwareMismatch = 13,
+            SWITCH_NOT_ADDRESSABLE = 14,
+            BusDimmer_GeneralFault = 15
         }
 
         /// <summary>

@@ -58,6 +58,13 @@ namespace Belridor.Gulliver.Infrastructure.CommunicationFramework.Action.Process
         NoError = 0x23,
         UpdateAlreadyStarted = 0x24,
         DatabaseDownloadingProgress = 0x25,
-        S7ReporedBlockLockedErrorType = 0x26
+        S7ReporedBlockLockedErrorType = 0x26,
+        // members named by 047 (the device firmware upgrade screen), written here; numbers not in the first commit
+        InLowPowerMode = 0x27,
+        ModelMismatch = 0x28,
+        WrongFile = 0x29,
+        DeviceBusy = 0x2A,
+        OutOfMemory = 0x2B,
+        ErrorFromQSProcessor = 0x2C
     }
 }
