@@ -185,7 +185,9 @@ namespace Belridor.Gulliver.DomainObjects.FloorPlan
         MyRoomPanels = 225,
         NoAutoConnections = 226,
         NonSmartFixture = 227,
-        None = 228,
+        // the layer 020's DrawingCanvas puts its background rectangle on, whose opacity it reads from the background layer's info:
+        // the Background layer under a second name
+        None = Background,
         OVSFigure = 229,
         OblaniaDownLinkRelayRoute = 230,
         OblaniaLinearFixture = 231,
