@@ -1,8 +1,12 @@
+using Belridor.Gulliver.CoreInfrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
+using Belridor.Gulliver.InfoObjects.ModelInfo;
+using Belridor.Gulliver.QuantumResi.Common.GroupProgramming;
 using Xunit;
 
 namespace Belridor.Gulliver.QuantumResi.Tests;
 
-/// <summary>Issue 46: the BACnet integration screen's rule for which objects take a base address.</summary>
+/// <summary>Issue 46: the BACnet integration screen's rule for which objects take a base address; group programming's default levels.</summary>
 public class ProgrammingTests
 {
     [Fact]
@@ -13,5 +17,19 @@ public class ProgrammingTests
             Enum.GetValues<BACnetIdAssignableObjectType>().Where(type => type.DoesSupportBaseAddress()));
         // Refused: a kind that is no member of the list.
         Assert.False(((BACnetIdAssignableObjectType)99).DoesSupportBaseAddress());
+    }
+
+    [Fact]
+    public void GroupProgrammingWritesTheShippedDefaultLevelsToTheAppDataFolderAndFindsNoLevelWhereTheyHoldNone()
+    {
+        // As GroupProgrammerBase asks for a button's default level: the first lookup copies the shipped levels beside the
+        // settings, where a user may edit them, and reads them from there.
+        string copy = Path.Combine(GulliverCoreConfiguration.Instance.AppDataDirectory, "GroupProgrammingDefaultLevels.json");
+        File.Delete(copy);
+
+        // Refused: the shipped levels hold no level for this control type and button.
+        Assert.False(GroupProgrammingLevelProvider.TryGetLevel(ControlType.Dimmed, PhysicalButtonType.seeTouch, out int level));
+        Assert.Equal(GroupProgrammerBase.InvalidLevel, level);
+        Assert.True(File.Exists(copy));
     }
 }
