@@ -159,12 +159,7 @@ namespace Belridor.Gulliver.ModelViews
             // tighter than ||, a fan controller takes only fan speed controllers. Any other device
             // takes QResi dimmers and 0-10 PowerPaks, or every control station device when the
             // current device's own type is SO4PJ.
-            var allDevices = ControlStationDevice.DomainModelView.AllDeviceModelViewCollection
-                .Where(device => (device is ControlStationDeviceModelView)
-                    && (!IsCurrentControlStationFanController && (device.IsQResiDimmerOrZeroToTenPowerPak
-                    || ControlStationDevice.ControlStationDeviceInfo.ControlStationDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType.SO4PJ)
-                    || IsCurrentControlStationFanController && device.IsFanSpeedController))
-                .ToList();
+            var allDevices = GetApplyToAllDevices();
 
             // This pass can only switch a button on. When every device matches, the false written
             // by the first switch stays. DelayedLongFadeToOff has no case here, so its state comes
@@ -266,16 +261,23 @@ namespace Belridor.Gulliver.ModelViews
                     return;
             }
 
-            // The devices UpdateApplyToAll scans (fan controllers for a fan controller; else QResi dimmers and 0-10
-            // PowerPaks, or every control station device for an SO4PJ).
-            var allDevices = ControlStationDevice.DomainModelView.AllDeviceModelViewCollection
+            var allDevices = GetApplyToAllDevices();
+            allDevices.ForEach(device => device.ApplyToAllZoneControlUIs(applyToAll, value));
+            UpdateApplyToAll(applyToAll);
+        }
+
+        /// <summary>
+        /// The devices an apply-to-all setting compares with and is copied to: fan speed controllers for a fan controller;
+        /// else QResi dimmers and 0-10 PowerPaks, or every control station device when the current device is an SO4PJ.
+        /// </summary>
+        private List<DeviceModelViewBase> GetApplyToAllDevices()
+        {
+            return ControlStationDevice.DomainModelView.AllDeviceModelViewCollection
                 .Where(device => (device is ControlStationDeviceModelView)
                     && (!IsCurrentControlStationFanController && (device.IsQResiDimmerOrZeroToTenPowerPak
                     || ControlStationDevice.ControlStationDeviceInfo.ControlStationDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType.SO4PJ)
                     || IsCurrentControlStationFanController && device.IsFanSpeedController))
                 .ToList();
-            allDevices.ForEach(device => device.ApplyToAllZoneControlUIs(applyToAll, value));
-            UpdateApplyToAll(applyToAll);
         }
 
         public ReadOnlyCollection<LowEndType> SliderLowEndTypes
