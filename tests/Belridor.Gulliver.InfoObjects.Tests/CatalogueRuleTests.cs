@@ -96,8 +96,8 @@ public class CatalogueRuleTests
         Assert.True(options.IsRestoreLevelValue());
 
         options = options.UpdateValue(GoToLevelOption.LocalLock);
+        Assert.Equal(GoToLevelOption.LocalLock | GoToLevelOption.Restore, options);
         Assert.Equal(3, options.GetLockStateForProcessor());
-        Assert.False(options.IsRestoreLevelValue());
 
         // A group's mask clears that group's state only.
         options = options.UpdateValue(GoToLevelOption.LockMask);

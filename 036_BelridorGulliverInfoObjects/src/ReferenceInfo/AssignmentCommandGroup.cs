@@ -431,8 +431,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // members named by 047, written here; numbers not in the first commit: the free numbers below 256 first, then 256 on
         // (so the enum is ushort; the preset assignment's byte column keeps only the members below 256)
         Hyperion = 13,
-        All = 16,
-        AssignableObject = 17,
         EnableBacklightIntensity = 18,
         EnableStatusIntensity = 43,
         DimmedScene = 240,
@@ -471,5 +469,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         UpdateThermostatModes = 273,
         WhiteTuningScene = 274,
         ZoneSwitchedOutput = 275,
+        // 16 and 17 are AutomaticSequence and ManualSequence (numbered by their place in the first commit)
+        All = 276,
+        AssignableObject = 277,
     }
 }

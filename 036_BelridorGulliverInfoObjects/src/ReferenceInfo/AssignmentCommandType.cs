@@ -190,8 +190,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // The members that the catalogue (036) names.
         FastOff = 82,
         FastOn = 83,
-        GoToLangLedColorLevel = 84,
-        GoToLangLedLightLevel = 85,
         LowerShadeLevel = 86,
         RaiseShadeLevel = 87,
         // members named by 007, written here; numbers not in the first commit

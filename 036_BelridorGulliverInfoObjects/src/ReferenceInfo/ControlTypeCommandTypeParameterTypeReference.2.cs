@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             // to more than one pair. Changing such a list in place, instead of assigning a new
             // one, could alter what those pairs see if the callee keeps the reference.
             List<AssignmentCommandParameterType> commandParameters;
-            // Used only in the blocks that run the mapping steps by hand (Motor and the green-trim
+            // Used only in the blocks that run the mapping steps by hand (OpenCloseStop and the green-trim
             // colour types). It holds the list returned for one pair until that list is stored for
             // the same pair.
             List<ParameterValueDisplayObject> displayValues;
@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             // Runs the three registration steps for one pair, always in this order. The parameter
             // list is stored first. Display values are then computed for the same control type and
             // command. The returned list is stored against that pair. A pair registered by calling
-            // only the first step, as the Motor, time-clock mode and some green-trim pairs are,
+            // only the first step, as the OpenCloseStop, time-clock mode and some green-trim pairs are,
             // gets no display values from this path.
             void AddCommandMapping(ControlType controlType, AssignmentCommandType commandType, List<AssignmentCommandParameterType> parameters)
             {
@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             // Dimming. 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Level };
             // Each list keeps the order in which it is written. The same parameter set appears in
-            // different orders for different types. For example, ShadeGroup puts Fade before
+            // different orders for different types. For example, ShadeGroupState puts Fade before
             // Delay, and the shade-level command with tilt orders its parameters differently for
             // blind groups and single blinds. Copy an existing list exactly when adding a similar
             // type.
@@ -87,8 +87,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Level, AssignmentCommandParameterType.LevelOptions };
             // The with-options variant takes the GotoLevel parameters plus LevelOptions as a
-            // fourth entry. Switched, LocalControl, the lockable types, Sensor, SensorModule and
-            // DimmedGroup repeat this pattern. Switched uses SwitchedLevel instead of Level.
+            // fourth entry. Switched, QSGrafikEye, the lockable types, ContactClosureInterface, HWIContactClosureInput and
+            // WhiteTune repeat this pattern. Switched uses SwitchedLevel instead of Level.
             AddCommandMapping(ControlType.Dimmed, AssignmentCommandType.GotoLevelWithOptions, commandParameters);
 
             //Security Light
@@ -107,7 +107,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             AddCommandMapping(ControlType.Dimmed, AssignmentCommandType.GoToSecurityFlash, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.TrimLevelPercentage, AssignmentCommandParameterType.Level, AssignmentCommandParameterType.Fade };
-            // GoToGreenTrim takes no Delay, only TrimLevelPercentage, Level and Fade. DimmedGroup
+            // GoToGreenTrim takes no Delay, only TrimLevelPercentage, Level and Fade. WhiteTune
             // and the four colour-tunable types use this same three-entry list.
             AddCommandMapping(ControlType.Dimmed, AssignmentCommandType.GoToGreenTrim, commandParameters);
 
@@ -116,9 +116,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             AddCommandMapping(ControlType.Switched, AssignmentCommandType.GotoSwitchedLevel, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.SwitchedLevel };
-            // SwitchedReceptacle receives only GotoSwitchedLevel. It has none of the options,
+            // ReceptacleSwitch receives only GotoSwitchedLevel. It has none of the options,
             // flash or security commands that Switched gets.
-            AddCommandMapping(ControlType.SwitchedReceptacle, AssignmentCommandType.GotoSwitchedLevel, commandParameters);
+            AddCommandMapping(ControlType.ReceptacleSwitch, AssignmentCommandType.GotoSwitchedLevel, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.SwitchedLevel, AssignmentCommandParameterType.LevelOptions };
             AddCommandMapping(ControlType.Switched, AssignmentCommandType.GotoLevelWithOptions, commandParameters);
@@ -134,74 +134,74 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
             // Area
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.SceneNumber };
-            // Area collects scene, slider, daylighting, Hyperion, after-hours, occupancy and lock
+            // AreaState collects scene, slider, daylighting, Hyperion, after-hours, occupancy and lock
             // commands. Several of these are repeated for OccupancyGroup and Hyperion further down
             // with the same parameter sets.
-            AddCommandMapping(ControlType.Area, AssignmentCommandType.GotoScene, commandParameters);
+            AddCommandMapping(ControlType.AreaState, AssignmentCommandType.GotoScene, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.CsdIdForSlider, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Area, AssignmentCommandType.SetActiveSlider, commandParameters);
+            AddCommandMapping(ControlType.AreaState, AssignmentCommandType.SetActiveSlider, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay };
             // SetDaylightingState carries only Delay, so the command itself names the action and
             // no state value is chosen.
-            AddCommandMapping(ControlType.Area, AssignmentCommandType.SetDaylightingState, commandParameters);
+            AddCommandMapping(ControlType.AreaState, AssignmentCommandType.SetDaylightingState, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.HyperionState, AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Area, AssignmentCommandType.SetHyperionState, commandParameters);
+            AddCommandMapping(ControlType.AreaState, AssignmentCommandType.SetHyperionState, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.HyperionMode, AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Area, AssignmentCommandType.SetHyperionMode, commandParameters);
+            AddCommandMapping(ControlType.AreaState, AssignmentCommandType.SetHyperionMode, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.AfterHoursState, AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Area, AssignmentCommandType.SetAfterHoursState, commandParameters);
+            AddCommandMapping(ControlType.AreaState, AssignmentCommandType.SetAfterHoursState, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Level };
             // One list instance serves both SetOccupiedLevel and SetOccupiedLevelAndEvaluate. The
             // two commands therefore share Delay, Fade and Level in that order.
-            AddCommandMapping(ControlType.Area, AssignmentCommandType.SetOccupiedLevel, commandParameters);
-            AddCommandMapping(ControlType.Area, AssignmentCommandType.SetOccupiedLevelAndEvaluate, commandParameters);
+            AddCommandMapping(ControlType.AreaState, AssignmentCommandType.SetOccupiedLevel, commandParameters);
+            AddCommandMapping(ControlType.AreaState, AssignmentCommandType.SetOccupiedLevelAndEvaluate, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Level };
             // The unoccupied-level commands omit Fade, unlike their occupied counterparts. The
             // list is again shared between the plain and the evaluate variants.
-            AddCommandMapping(ControlType.Area, AssignmentCommandType.SetUnOccupiedLevel, commandParameters);
-            AddCommandMapping(ControlType.Area, AssignmentCommandType.SetUnoccupiedLevelAndEvaluate, commandParameters);
+            AddCommandMapping(ControlType.AreaState, AssignmentCommandType.SetUnOccupiedLevel, commandParameters);
+            AddCommandMapping(ControlType.AreaState, AssignmentCommandType.SetUnoccupiedLevelAndEvaluate, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.LockState, AssignmentCommandParameterType.LockedLevel, AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Area, AssignmentCommandType.GoToDeviceLockState, commandParameters);
+            AddCommandMapping(ControlType.AreaState, AssignmentCommandType.GoToDeviceLockState, commandParameters);
 
             // Shade group
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.SceneNumber };
-            // ShadeGroup gets scene, level and five motion commands. The motion commands take no
+            // ShadeGroupState gets scene, level and five motion commands. The motion commands take no
             // parameters but are still registered, so they appear as valid commands for the type.
-            AddCommandMapping(ControlType.ShadeGroup, AssignmentCommandType.GotoScene, commandParameters);
+            AddCommandMapping(ControlType.ShadeGroupState, AssignmentCommandType.GotoScene, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.ShadeLevel };
-            AddCommandMapping(ControlType.ShadeGroup, AssignmentCommandType.GoToShadeLevel, commandParameters);
+            AddCommandMapping(ControlType.ShadeGroupState, AssignmentCommandType.GoToShadeLevel, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType>();
             // An empty list, not null, marks a command with no parameters. It still goes through
             // the display-value steps like any other pair.
-            AddCommandMapping(ControlType.ShadeGroup, AssignmentCommandType.Open, commandParameters);
+            AddCommandMapping(ControlType.ShadeGroupState, AssignmentCommandType.Open, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType>();
-            AddCommandMapping(ControlType.ShadeGroup, AssignmentCommandType.Close, commandParameters);
+            AddCommandMapping(ControlType.ShadeGroupState, AssignmentCommandType.Close, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType>();
-            AddCommandMapping(ControlType.ShadeGroup, AssignmentCommandType.Stop, commandParameters);
+            AddCommandMapping(ControlType.ShadeGroupState, AssignmentCommandType.Stop, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType>();
-            AddCommandMapping(ControlType.ShadeGroup, AssignmentCommandType.StopAfterOpen, commandParameters);
+            AddCommandMapping(ControlType.ShadeGroupState, AssignmentCommandType.StopAfterOpen, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType>();
-            AddCommandMapping(ControlType.ShadeGroup, AssignmentCommandType.StopAfterClose, commandParameters);
+            AddCommandMapping(ControlType.ShadeGroupState, AssignmentCommandType.StopAfterClose, commandParameters);
 
             // Venetian blind groups
-            foreach (ControlType venetianGroupType in new[] { ControlType.VenetianBlindGroup, ControlType.VenetianBlindArea })
+            foreach (ControlType venetianGroupType in new[] { ControlType.VenetianShadeGroupState, ControlType.SoftSheerShadeGroupState })
             {
-                // The loop body builds new lists on every pass. VenetianBlindGroup and
-                // VenetianBlindArea therefore receive equal but separate parameter lists for the
+                // The loop body builds new lists on every pass. VenetianShadeGroupState and
+                // SoftSheerShadeGroupState therefore receive equal but separate parameter lists for the
                 // same seven commands.
                 commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.SceneNumber };
                 AddCommandMapping(venetianGroupType, AssignmentCommandType.GotoScene, commandParameters);
@@ -217,7 +217,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                 commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.VenetianBlindAffectedProperties };
                 // For venetian types the stop-after, open and close commands each take
                 // VenetianBlindAffectedProperties. Plain Stop takes nothing, which matches the
-                // non-venetian ShadeGroup.
+                // non-venetian ShadeGroupState.
                 AddCommandMapping(venetianGroupType, AssignmentCommandType.StopAfterOpen, commandParameters);
 
                 commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.VenetianBlindAffectedProperties };
@@ -231,77 +231,77 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             }
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.ShadeLevel };
-            // PositionOnlyShade receives only GoToShadeLevel, with the same three parameters as
-            // ShadeGroup's level command. It gets no scene or motion commands here.
-            AddCommandMapping(ControlType.PositionOnlyShade, AssignmentCommandType.GoToShadeLevel, commandParameters);
+            // TiltOnlyShadeGroupState receives only GoToShadeLevel, with the same three parameters as
+            // ShadeGroupState's level command. It gets no scene or motion commands here.
+            AddCommandMapping(ControlType.TiltOnlyShadeGroupState, AssignmentCommandType.GoToShadeLevel, commandParameters);
 
             // One helper call per type. These three types get their commands from that helper
             // rather than from inline lists in this method.
-            AddMappingForNonVenetiansShadeGroup(ControlType.Drape);
-            AddMappingForNonVenetiansShadeGroup(ControlType.HorizontalSheerShade);
-            AddMappingForNonVenetiansShadeGroup(ControlType.Shade);
+            AddMappingForNonVenetiansShadeGroup(ControlType.SawDust);
+            AddMappingForNonVenetiansShadeGroup(ControlType.Qed);
+            AddMappingForNonVenetiansShadeGroup(ControlType.QSShade);
 
             // Motor
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay };
-            // Motor pairs are registered with the parameter step alone. OpenMotor and CloseMotor
+            // OpenCloseStop pairs are registered with the parameter step alone. OpenMotor and CloseMotor
             // share one list holding Delay. The three stop commands each get their own empty list.
-            AddCommandParametersToCommandType(ControlType.Motor, AssignmentCommandType.OpenMotor, commandParameters);
-            AddCommandParametersToCommandType(ControlType.Motor, AssignmentCommandType.CloseMotor, commandParameters);
-            AddCommandParametersToCommandType(ControlType.Motor, AssignmentCommandType.Stop, new List<AssignmentCommandParameterType>());
-            AddCommandParametersToCommandType(ControlType.Motor, AssignmentCommandType.StopAfterOpen, new List<AssignmentCommandParameterType>());
-            AddCommandParametersToCommandType(ControlType.Motor, AssignmentCommandType.StopAfterClose, new List<AssignmentCommandParameterType>());
+            AddCommandParametersToCommandType(ControlType.OpenCloseStop, AssignmentCommandType.OpenMotor, commandParameters);
+            AddCommandParametersToCommandType(ControlType.OpenCloseStop, AssignmentCommandType.CloseMotor, commandParameters);
+            AddCommandParametersToCommandType(ControlType.OpenCloseStop, AssignmentCommandType.Stop, new List<AssignmentCommandParameterType>());
+            AddCommandParametersToCommandType(ControlType.OpenCloseStop, AssignmentCommandType.StopAfterOpen, new List<AssignmentCommandParameterType>());
+            AddCommandParametersToCommandType(ControlType.OpenCloseStop, AssignmentCommandType.StopAfterClose, new List<AssignmentCommandParameterType>());
             // Display values are computed and stored only for OpenMotor, CloseMotor and Stop.
-            // StopAfterOpen and StopAfterClose for Motor receive parameters but no entry from
+            // StopAfterOpen and StopAfterClose for OpenCloseStop receive parameters but no entry from
             // these two steps.
-            displayValues = AddPossibleDisplayParametersToControlTypeCommandType(ControlType.Motor, AssignmentCommandType.OpenMotor);
-            AddListOfDisplayValuesToControlCommandDictionary(displayValues, ControlType.Motor, AssignmentCommandType.OpenMotor);
-            displayValues = AddPossibleDisplayParametersToControlTypeCommandType(ControlType.Motor, AssignmentCommandType.CloseMotor);
-            AddListOfDisplayValuesToControlCommandDictionary(displayValues, ControlType.Motor, AssignmentCommandType.CloseMotor);
-            displayValues = AddPossibleDisplayParametersToControlTypeCommandType(ControlType.Motor, AssignmentCommandType.Stop);
-            AddListOfDisplayValuesToControlCommandDictionary(displayValues, ControlType.Motor, AssignmentCommandType.Stop);
+            displayValues = AddPossibleDisplayParametersToControlTypeCommandType(ControlType.OpenCloseStop, AssignmentCommandType.OpenMotor);
+            AddListOfDisplayValuesToControlCommandDictionary(displayValues, ControlType.OpenCloseStop, AssignmentCommandType.OpenMotor);
+            displayValues = AddPossibleDisplayParametersToControlTypeCommandType(ControlType.OpenCloseStop, AssignmentCommandType.CloseMotor);
+            AddListOfDisplayValuesToControlCommandDictionary(displayValues, ControlType.OpenCloseStop, AssignmentCommandType.CloseMotor);
+            displayValues = AddPossibleDisplayParametersToControlTypeCommandType(ControlType.OpenCloseStop, AssignmentCommandType.Stop);
+            AddListOfDisplayValuesToControlCommandDictionary(displayValues, ControlType.OpenCloseStop, AssignmentCommandType.Stop);
 
             //Fan
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.FanSpeed };
-            // Fan uses GotoSpeed with FanSpeed. ExhaustFan is a separate control type with its own
+            // FanSpeed uses GotoSpeed with FanSpeed. FanExhaust is a separate control type with its own
             // command, GotoExhaust, which also takes Fade.
-            AddCommandMapping(ControlType.Fan, AssignmentCommandType.GotoSpeed, commandParameters);
+            AddCommandMapping(ControlType.FanSpeed, AssignmentCommandType.GotoSpeed, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.FanExhaust };
-            AddCommandMapping(ControlType.ExhaustFan, AssignmentCommandType.GotoExhaust, commandParameters);
+            AddCommandMapping(ControlType.FanExhaust, AssignmentCommandType.GotoExhaust, commandParameters);
 
             // Contact closures
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.MaintainedClosureLevel };
             // Maintained closures take a level with Delay and Fade. Pulsed closures take Delay and
             // PulseTime. The partition wall below follows the same two-parameter pattern with
             // WallState.
-            AddCommandMapping(ControlType.MaintainedContactClosure, AssignmentCommandType.GoToMaintainedClosureLevel, commandParameters);
+            AddCommandMapping(ControlType.ContactClosureMaintained, AssignmentCommandType.GoToMaintainedClosureLevel, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.PulseTime };
-            AddCommandMapping(ControlType.PulsedContactClosure, AssignmentCommandType.Pulse, commandParameters);
+            AddCommandMapping(ControlType.ContactClosurePulsed, AssignmentCommandType.Pulse, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.WallState };
             AddCommandMapping(ControlType.PartitionWall, AssignmentCommandType.GoToWallState, commandParameters);
 
             // Time clock
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.TimeClockState };
-            AddCommandMapping(ControlType.TimeClock, AssignmentCommandType.SetTimeClockState, commandParameters);
+            AddCommandMapping(ControlType.TimeClockState, AssignmentCommandType.SetTimeClockState, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.TimeClockMode };
             // SetTimeClockMode is registered with its parameter list only and gets no display
             // values. Its list has no Delay, unlike SetTimeClockState above.
-            AddCommandParametersToCommandType(ControlType.TimeClock, AssignmentCommandType.SetTimeClockMode, commandParameters);
+            AddCommandParametersToCommandType(ControlType.TimeClockState, AssignmentCommandType.SetTimeClockMode, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.LockState, AssignmentCommandParameterType.LockedLevel, AssignmentCommandParameterType.Delay };
-            // LocalControl gets the lock and with-options commands through its own lists. Their
+            // QSGrafikEye gets the lock and with-options commands through its own lists. Their
             // contents match the lockable-types lists further down.
-            AddCommandMapping(ControlType.LocalControl, AssignmentCommandType.GoToLockState, commandParameters);
+            AddCommandMapping(ControlType.QSGrafikEye, AssignmentCommandType.GoToLockState, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Level, AssignmentCommandParameterType.LevelOptions };
-            AddCommandMapping(ControlType.LocalControl, AssignmentCommandType.GotoLevelWithOptions, commandParameters);
+            AddCommandMapping(ControlType.QSGrafikEye, AssignmentCommandType.GotoLevelWithOptions, commandParameters);
 
             // Occupancy
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.AfterHoursState, AssignmentCommandParameterType.Delay };
-            // OccupancyGroup repeats Area's after-hours and occupied/unoccupied mappings with the
+            // OccupancyGroup repeats AreaState's after-hours and occupied/unoccupied mappings with the
             // same parameter order, but through newly built lists.
             AddCommandMapping(ControlType.OccupancyGroup, AssignmentCommandType.SetAfterHoursState, commandParameters);
 
@@ -315,7 +315,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.HyperionState, AssignmentCommandParameterType.Delay };
             // The Hyperion control type takes the same state and mode commands, with the same
-            // parameters, as Area.
+            // parameters, as AreaState.
             AddCommandMapping(ControlType.Hyperion, AssignmentCommandType.SetHyperionState, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.HyperionMode, AssignmentCommandParameterType.Delay };
@@ -323,52 +323,52 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
             // Sequences
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.StepNumber, AssignmentCommandParameterType.Delay };
-            // Sequence gets six commands. Only GoToSequenceStep and SequencePause take a value
+            // AutomaticSequence gets six commands. Only GoToSequenceStep and SequencePause take a value
             // besides Delay.
-            AddCommandMapping(ControlType.Sequence, AssignmentCommandType.GoToSequenceStep, commandParameters);
+            AddCommandMapping(ControlType.AutomaticSequence, AssignmentCommandType.GoToSequenceStep, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Sequence, AssignmentCommandType.SequenceStop, commandParameters);
+            AddCommandMapping(ControlType.AutomaticSequence, AssignmentCommandType.SequenceStop, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.PauseTime, AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Sequence, AssignmentCommandType.SequencePause, commandParameters);
+            AddCommandMapping(ControlType.AutomaticSequence, AssignmentCommandType.SequencePause, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Sequence, AssignmentCommandType.SequenceStartNext, commandParameters);
+            AddCommandMapping(ControlType.AutomaticSequence, AssignmentCommandType.SequenceStartNext, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Sequence, AssignmentCommandType.SequenceContinue, commandParameters);
+            AddCommandMapping(ControlType.AutomaticSequence, AssignmentCommandType.SequenceContinue, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Sequence, AssignmentCommandType.SequencePrevious, commandParameters);
+            AddCommandMapping(ControlType.AutomaticSequence, AssignmentCommandType.SequencePrevious, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.StepNumber, AssignmentCommandParameterType.Delay };
-            // LimitedSequence receives three of the Sequence commands: step, start-next and
+            // ManualSequence receives three of the AutomaticSequence commands: step, start-next and
             // previous. It has no stop, pause or continue, so those are never offered for it.
-            AddCommandMapping(ControlType.LimitedSequence, AssignmentCommandType.GoToSequenceStep, commandParameters);
+            AddCommandMapping(ControlType.ManualSequence, AssignmentCommandType.GoToSequenceStep, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.LimitedSequence, AssignmentCommandType.SequenceStartNext, commandParameters);
+            AddCommandMapping(ControlType.ManualSequence, AssignmentCommandType.SequenceStartNext, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.LimitedSequence, AssignmentCommandType.SequencePrevious, commandParameters);
+            AddCommandMapping(ControlType.ManualSequence, AssignmentCommandType.SequencePrevious, commandParameters);
 
             // Keypads
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.ComponentNumberRange, AssignmentCommandParameterType.IntensityType, AssignmentCommandParameterType.IntensityValue };
-            // One list instance serves all four keypad pairs. Keypad and WirelessKeypad therefore
+            // One list instance serves all four keypad pairs. KeyPad and AlisseKeypad therefore
             // get identical backlight and status intensity parameters.
-            AddCommandMapping(ControlType.Keypad, AssignmentCommandType.SetBacklightIntensity, commandParameters);
-            AddCommandMapping(ControlType.Keypad, AssignmentCommandType.SetStatusIntensity, commandParameters);
-            AddCommandMapping(ControlType.WirelessKeypad, AssignmentCommandType.SetBacklightIntensity, commandParameters);
-            AddCommandMapping(ControlType.WirelessKeypad, AssignmentCommandType.SetStatusIntensity, commandParameters);
+            AddCommandMapping(ControlType.KeyPad, AssignmentCommandType.SetBacklightIntensity, commandParameters);
+            AddCommandMapping(ControlType.KeyPad, AssignmentCommandType.SetStatusIntensity, commandParameters);
+            AddCommandMapping(ControlType.AlisseKeypad, AssignmentCommandType.SetBacklightIntensity, commandParameters);
+            AddCommandMapping(ControlType.AlisseKeypad, AssignmentCommandType.SetStatusIntensity, commandParameters);
 
             // Every type in this array gets both GoToLockState and GotoLevelWithOptions from the
             // two loops below. Adding a type here gives it both commands, and removing one takes
             // both away.
             ControlType[] lockableControlTypes =
             {
-                ControlType.Keypad, ControlType.WirelessKeypad, ControlType.WallControl, ControlType.RemoteControl,
-                ControlType.OccupancySensor, ControlType.DaylightSensor, ControlType.Dimmer, ControlType.HybridKeypad
+                ControlType.KeyPad, ControlType.AlisseKeypad, ControlType.Switch, ControlType.VCRX,
+                ControlType.DKP, ControlType.QSSlider, ControlType.Dimmer, ControlType.GrafikTSlider
             };
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.LockState, AssignmentCommandParameterType.LockedLevel, AssignmentCommandParameterType.Delay };
@@ -386,14 +386,14 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             }
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.LockState, AssignmentCommandParameterType.LockedLevel, AssignmentCommandParameterType.Delay };
-            // Sensor and SensorModule are mapped outside the lockable array. They get the same two
+            // ContactClosureInterface and HWIContactClosureInput are mapped outside the lockable array. They get the same two
             // commands and parameter orders through lists of their own.
-            AddCommandMapping(ControlType.Sensor, AssignmentCommandType.GoToLockState, commandParameters);
-            AddCommandMapping(ControlType.SensorModule, AssignmentCommandType.GoToLockState, commandParameters);
+            AddCommandMapping(ControlType.ContactClosureInterface, AssignmentCommandType.GoToLockState, commandParameters);
+            AddCommandMapping(ControlType.HWIContactClosureInput, AssignmentCommandType.GoToLockState, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Level, AssignmentCommandParameterType.LevelOptions };
-            AddCommandMapping(ControlType.Sensor, AssignmentCommandType.GotoLevelWithOptions, commandParameters);
-            AddCommandMapping(ControlType.SensorModule, AssignmentCommandType.GotoLevelWithOptions, commandParameters);
+            AddCommandMapping(ControlType.ContactClosureInterface, AssignmentCommandType.GotoLevelWithOptions, commandParameters);
+            AddCommandMapping(ControlType.HWIContactClosureInput, AssignmentCommandType.GotoLevelWithOptions, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Level, AssignmentCommandParameterType.Delay };
             // DaylightingGroup takes Level first and then Delay, the reverse of most level
@@ -405,16 +405,16 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.DaliEmergencyTestType };
             // The DALI emergency test takes only the test type, with no Delay.
-            AddCommandMapping(ControlType.DaliEmergency, AssignmentCommandType.StartDaliEmergencyTest, commandParameters);
+            AddCommandMapping(ControlType.DaliEmergencyTestGroup, AssignmentCommandType.StartDaliEmergencyTest, commandParameters);
 
             // DMX colour
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.ColorLevel };
-            // DmxColor and DmxColorMix use the same command and parameter order. Each is given a
+            // DMX1ChannelIntegration and DMX3ChannelLighting use the same command and parameter order. Each is given a
             // separately built list.
-            AddCommandMapping(ControlType.DmxColor, AssignmentCommandType.GoToDMXColorLevel, commandParameters);
+            AddCommandMapping(ControlType.DMX1ChannelIntegration, AssignmentCommandType.GoToDMXColorLevel, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.ColorLevel };
-            AddCommandMapping(ControlType.DmxColorMix, AssignmentCommandType.GoToDMXColorLevel, commandParameters);
+            AddCommandMapping(ControlType.DMX3ChannelLighting, AssignmentCommandType.GoToDMXColorLevel, commandParameters);
 
             // HVAC
             commandParameters = new List<AssignmentCommandParameterType>
@@ -425,7 +425,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             // UpdateHVACData and HVACGoToSystemMode both carry the cool and heat set-point levels,
             // in opposite orders. AdjustHvacZoneDeltas uses positive and negative delta values and
             // a target set point in their place.
-            AddCommandMapping(ControlType.Hvac, AssignmentCommandType.UpdateHVACData, commandParameters);
+            AddCommandMapping(ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.UpdateHVACData, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType>
             {
@@ -435,14 +435,14 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             };
             // Eight parameters here. HvacScheduleState, HvacOperatingMode and HvacFanSpeed are
             // shared with UpdateHVACData, and the rest are specific to delta adjustment.
-            AddCommandMapping(ControlType.Hvac, AssignmentCommandType.AdjustHvacZoneDeltas, commandParameters);
+            AddCommandMapping(ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.AdjustHvacZoneDeltas, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType>
             {
                 AssignmentCommandParameterType.HVACSystemMode, AssignmentCommandParameterType.HeatSetPointLevel,
                 AssignmentCommandParameterType.CoolSetPointLevel, AssignmentCommandParameterType.GreenOffset
             };
-            AddCommandMapping(ControlType.Hvac, AssignmentCommandType.HVACGoToSystemMode, commandParameters);
+            AddCommandMapping(ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.HVACGoToSystemMode, commandParameters);
 
             // Venetian blind
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.ShadeLevel, AssignmentCommandParameterType.BlindsTilt, AssignmentCommandParameterType.Delay };
@@ -472,40 +472,40 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             AddCommandMapping(ControlType.VenetianBlind, AssignmentCommandType.StopAfterClose, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.IntegrationCommand, AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Integration, AssignmentCommandType.GoToIntegrationCommand, commandParameters);
+            AddCommandMapping(ControlType.ThirdPartyDevice, AssignmentCommandType.GoToIntegrationCommand, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay };
-            // Valve reuses the generic Open and Close commands that ShadeGroup also uses, but here
-            // each takes Delay, whereas the ShadeGroup lists are empty.
-            AddCommandMapping(ControlType.Valve, AssignmentCommandType.Open, commandParameters);
+            // Door reuses the generic Open and Close commands that ShadeGroupState also uses, but here
+            // each takes Delay, whereas the ShadeGroupState lists are empty.
+            AddCommandMapping(ControlType.Door, AssignmentCommandType.Open, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay };
-            AddCommandMapping(ControlType.Valve, AssignmentCommandType.Close, commandParameters);
+            AddCommandMapping(ControlType.Door, AssignmentCommandType.Close, commandParameters);
 
             //Light
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Level };
-            // DimmedGroup receives the same six commands as Dimmed, with identical parameter lists
+            // WhiteTune receives the same six commands as Dimmed, with identical parameter lists
             // in the same order.
-            AddCommandMapping(ControlType.DimmedGroup, AssignmentCommandType.GotoLevel, commandParameters);
+            AddCommandMapping(ControlType.WhiteTune, AssignmentCommandType.GotoLevel, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Level, AssignmentCommandParameterType.LevelOptions };
-            AddCommandMapping(ControlType.DimmedGroup, AssignmentCommandType.GotoLevelWithOptions, commandParameters);
+            AddCommandMapping(ControlType.WhiteTune, AssignmentCommandType.GotoLevelWithOptions, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.SecurityOptions, AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.SecurityLevel };
-            AddCommandMapping(ControlType.DimmedGroup, AssignmentCommandType.GoToSecurityLevel, commandParameters);
+            AddCommandMapping(ControlType.WhiteTune, AssignmentCommandType.GoToSecurityLevel, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.FlashRate, AssignmentCommandParameterType.MaxLevel, AssignmentCommandParameterType.MinLevel };
-            AddCommandMapping(ControlType.DimmedGroup, AssignmentCommandType.Flash, commandParameters);
+            AddCommandMapping(ControlType.WhiteTune, AssignmentCommandType.Flash, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.SecurityOptions, AssignmentCommandParameterType.Delay, AssignmentCommandParameterType.SecurityFlashLevel, AssignmentCommandParameterType.FlashRate };
-            AddCommandMapping(ControlType.DimmedGroup, AssignmentCommandType.GoToSecurityFlash, commandParameters);
+            AddCommandMapping(ControlType.WhiteTune, AssignmentCommandType.GoToSecurityFlash, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.TrimLevelPercentage, AssignmentCommandParameterType.Level, AssignmentCommandParameterType.Fade };
-            AddCommandMapping(ControlType.DimmedGroup, AssignmentCommandType.GoToGreenTrim, commandParameters);
+            AddCommandMapping(ControlType.WhiteTune, AssignmentCommandType.GoToGreenTrim, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.Level };
-            // TemperatureSensor has one command taking only Level.
-            AddCommandMapping(ControlType.TemperatureSensor, AssignmentCommandType.TemperatureSensors, commandParameters);
+            // TemperatureSensors has one command taking only Level.
+            AddCommandMapping(ControlType.TemperatureSensors, AssignmentCommandType.TemperatureSensors, commandParameters);
 
             // Colour and white tuning
             commandParameters = new List<AssignmentCommandParameterType>
@@ -515,27 +515,27 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                 AssignmentCommandParameterType.WarmDimCurveId, AssignmentCommandParameterType.ColorSwatchTemplateID, AssignmentCommandParameterType.AutoVibrancy,
                 AssignmentCommandParameterType.CCT
             };
-            // ColorTunable's GoToLoadState carries ten parameters, including both CIE 1931
+            // Oblania's GoToLoadState carries ten parameters, including both CIE 1931
             // coordinates, Vibrancy, AutoVibrancy and WarmDimCurveId. It is the largest of the
             // four load-state lists.
-            AddCommandMapping(ControlType.ColorTunable, AssignmentCommandType.GoToLoadState, commandParameters);
+            AddCommandMapping(ControlType.Oblania, AssignmentCommandType.GoToLoadState, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType>
             {
                 AssignmentCommandParameterType.Level, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Delay,
                 AssignmentCommandParameterType.ColorSwatchTemplateID, AssignmentCommandParameterType.CCT
             };
-            // TunableWhite takes five parameters: level, timing, swatch template and CCT, with no
+            // DALICCTOnly takes five parameters: level, timing, swatch template and CCT, with no
             // chromaticity or vibrancy.
-            AddCommandMapping(ControlType.TunableWhite, AssignmentCommandType.GoToLoadState, commandParameters);
+            AddCommandMapping(ControlType.DALICCTOnly, AssignmentCommandType.GoToLoadState, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType>
             {
                 AssignmentCommandParameterType.Level, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Delay,
                 AssignmentCommandParameterType.ColorSwatchTemplateID, AssignmentCommandParameterType.CCT, AssignmentCommandParameterType.WarmDimCurveId
             };
-            // WarmDim takes the TunableWhite set plus WarmDimCurveId, six in all.
-            AddCommandMapping(ControlType.WarmDim, AssignmentCommandType.GoToLoadState, commandParameters);
+            // WhiteTuneSmartLamp takes the DALICCTOnly set plus WarmDimCurveId, six in all.
+            AddCommandMapping(ControlType.WhiteTuneSmartLamp, AssignmentCommandType.GoToLoadState, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType>
             {
@@ -543,9 +543,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                 AssignmentCommandParameterType.ColorSwatchTemplateID, AssignmentCommandParameterType.CCT, AssignmentCommandParameterType.CIE1931X,
                 AssignmentCommandParameterType.CIE1931Y, AssignmentCommandParameterType.WarmDimCurveId
             };
-            // ColorSpectrum takes eight. It adds both CIE 1931 coordinates and WarmDimCurveId to
-            // the TunableWhite set but has no Vibrancy or AutoVibrancy.
-            AddCommandMapping(ControlType.ColorSpectrum, AssignmentCommandType.GoToLoadState, commandParameters);
+            // ColorSmartLamp takes eight. It adds both CIE 1931 coordinates and WarmDimCurveId to
+            // the DALICCTOnly set but has no Vibrancy or AutoVibrancy.
+            AddCommandMapping(ControlType.ColorSmartLamp, AssignmentCommandType.GoToLoadState, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType>
             {
@@ -554,33 +554,33 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             };
             // All four colour-tunable types get GoToNaturalShow with one shared list instance:
             // Level, Fade, Delay and NaturalShowObjectId.
-            foreach (ControlType naturalShowType in new[] { ControlType.ColorTunable, ControlType.WarmDim, ControlType.TunableWhite, ControlType.ColorSpectrum })
+            foreach (ControlType naturalShowType in new[] { ControlType.Oblania, ControlType.WhiteTuneSmartLamp, ControlType.DALICCTOnly, ControlType.ColorSmartLamp })
             {
                 AddCommandMapping(naturalShowType, AssignmentCommandType.GoToNaturalShow, commandParameters);
             }
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.TrimLevelPercentage, AssignmentCommandParameterType.Level, AssignmentCommandParameterType.Fade };
-            AddCommandMapping(ControlType.ColorTunable, AssignmentCommandType.GoToGreenTrim, commandParameters);
+            AddCommandMapping(ControlType.Oblania, AssignmentCommandType.GoToGreenTrim, commandParameters);
 
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.TrimLevelPercentage, AssignmentCommandParameterType.Level, AssignmentCommandParameterType.Fade };
             // These three types receive GoToGreenTrim parameters through one shared list, by the
-            // parameter step alone. ColorTunable went through the full helper on the line above.
-            AddCommandParametersToCommandType(ControlType.TunableWhite, AssignmentCommandType.GoToGreenTrim, commandParameters);
-            AddCommandParametersToCommandType(ControlType.WarmDim, AssignmentCommandType.GoToGreenTrim, commandParameters);
-            AddCommandParametersToCommandType(ControlType.ColorSpectrum, AssignmentCommandType.GoToGreenTrim, commandParameters);
-            // Of the three types just registered, only TunableWhite has display values computed
+            // parameter step alone. Oblania went through the full helper on the line above.
+            AddCommandParametersToCommandType(ControlType.DALICCTOnly, AssignmentCommandType.GoToGreenTrim, commandParameters);
+            AddCommandParametersToCommandType(ControlType.WhiteTuneSmartLamp, AssignmentCommandType.GoToGreenTrim, commandParameters);
+            AddCommandParametersToCommandType(ControlType.ColorSmartLamp, AssignmentCommandType.GoToGreenTrim, commandParameters);
+            // Of the three types just registered, only DALICCTOnly has display values computed
             // and stored for GoToGreenTrim.
-            displayValues = AddPossibleDisplayParametersToControlTypeCommandType(ControlType.TunableWhite, AssignmentCommandType.GoToGreenTrim);
-            AddListOfDisplayValuesToControlCommandDictionary(displayValues, ControlType.TunableWhite, AssignmentCommandType.GoToGreenTrim);
+            displayValues = AddPossibleDisplayParametersToControlTypeCommandType(ControlType.DALICCTOnly, AssignmentCommandType.GoToGreenTrim);
+            AddListOfDisplayValuesToControlCommandDictionary(displayValues, ControlType.DALICCTOnly, AssignmentCommandType.GoToGreenTrim);
 
             commandParameters = new List<AssignmentCommandParameterType>
             {
                 AssignmentCommandParameterType.Level, AssignmentCommandParameterType.Fade, AssignmentCommandParameterType.Delay,
                 AssignmentCommandParameterType.Vibrancy, AssignmentCommandParameterType.KaleidoDisplayID
             };
-            // Only ColorTunable receives ActivateKaleidoDisplay. Its list pairs Vibrancy with
+            // Only Oblania receives ActivateKaleidoDisplay. Its list pairs Vibrancy with
             // KaleidoDisplayID.
-            AddCommandMapping(ControlType.ColorTunable, AssignmentCommandType.ActivateKaleidoDisplay, commandParameters);
+            AddCommandMapping(ControlType.Oblania, AssignmentCommandType.ActivateKaleidoDisplay, commandParameters);
 
             //NaturalLightOptimizer.
             commandParameters = new List<AssignmentCommandParameterType> { AssignmentCommandParameterType.NaturalLightOptimizerEnabledState };

@@ -24,7 +24,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         /// <summary>
         /// Returns the command types allowed for one control type and one command group. The order
         /// of the Add calls is the order of the result, which matters to anything that shows or
-        /// indexes the list. Most branches put Unaffected first, WallStation puts it second, and
+        /// indexes the list. Most branches put Unaffected first, PartitionWall puts it second, and
         /// several groups leave it out entirely. Every pairing not named below ends in
         /// BelridorInvalidArgumentException carrying the irresolvable-parameter key plus the group
         /// and control type, and every accepted pairing adds at least one item, so this method
@@ -37,13 +37,13 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             var transitionValues = new List<AssignmentCommandType>();
             // The outer switch selects the control type; each case either adds items or throws,
             // then breaks to the single return at the end. Control types that share case labels,
-            // such as HIDDimmedLoad and DimmedLoad, get identical lists.
+            // such as WhiteTune and Dimmed, get identical lists.
             switch (controlType)
             {
-                // QSLightingSystem accepts seven command groups, each pairing Unaffected with one
+                // AreaState accepts seven command groups, each pairing Unaffected with one
                 // or more setters. Example: AreaScene yields four items, Unaffected, GotoScene,
                 // SetDaylightingState and SetActiveSlider, in that order.
-                case ControlType.QSLightingSystem:
+                case ControlType.AreaState:
                     switch (assignmentCommandGroup)
                     {
                         case AssignmentCommandGroup.AreaScene:
@@ -66,14 +66,14 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                             transitionValues.Add(AssignmentCommandType.Unaffected);
                             transitionValues.Add(AssignmentCommandType.SetHyperionMode);
                             break;
-                        // Here OccupancyState always includes Unaffected; under Area it depends on
+                        // Here OccupancyState always includes Unaffected; under OccupancyGroup it depends on
                         // the edition.
                         case AssignmentCommandGroup.OccupancyState:
                             transitionValues.Add(AssignmentCommandType.Unaffected);
                             transitionValues.Add(AssignmentCommandType.SetAfterHoursState);
                             break;
                         // OccupiedLevel and UnoccupiedLevel each offer a plain setter and an
-                        // AndEvaluate variant after Unaffected, giving three items; the Area case
+                        // AndEvaluate variant after Unaffected, giving three items; the OccupancyGroup case
                         // below repeats both groups with the same lists.
                         case AssignmentCommandGroup.OccupiedLevel:
                             transitionValues.Add(AssignmentCommandType.Unaffected);
@@ -95,8 +95,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     break;
                 // Both dimmed-load kinds share one table, so a caller cannot tell from the result
                 // which of the two was passed.
-                case ControlType.HIDDimmedLoad:
-                case ControlType.DimmedLoad:
+                case ControlType.WhiteTune:
+                case ControlType.Dimmed:
 
                     switch (assignmentCommandGroup)
                     {
@@ -131,17 +131,17 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     }
 
                     break;
-                // HVACSystem never looks at assignmentCommandGroup: any group value gives
+                // ReceptacleSwitch never looks at assignmentCommandGroup: any group value gives
                 // Unaffected and GotoSwitchedLevel, so this is the only control type here whose
                 // call cannot throw.
-                case ControlType.HVACSystem:
+                case ControlType.ReceptacleSwitch:
                     transitionValues.Add(AssignmentCommandType.Unaffected);
                     transitionValues.Add(AssignmentCommandType.GotoSwitchedLevel);
                     break;
-                // SwitchedLoad accepts only SwitchedLevel and then offers six items, mixing the
+                // Switched accepts only SwitchedLevel and then offers six items, mixing the
                 // switched security variants with Flash and GotoLevelWithOptions, which dimmed
                 // loads also use.
-                case ControlType.SwitchedLoad:
+                case ControlType.Switched:
                     if (assignmentCommandGroup == AssignmentCommandGroup.SwitchedLevel)
                     {
                         transitionValues.Add(AssignmentCommandType.Unaffected);
@@ -157,10 +157,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
                     }
                     break;
-                // ShadeGroup accepts only ShadeGroupPreset. The six scene, level and stop items
+                // ShadeGroupState accepts only ShadeGroupPreset. The six scene, level and stop items
                 // are fixed; Open and Close come after them unless the edition check below leaves
                 // them out.
-                case ControlType.ShadeGroup:
+                case ControlType.ShadeGroupState:
                     if (assignmentCommandGroup == AssignmentCommandGroup.ShadeGroupPreset)
                     {
 
@@ -187,9 +187,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     }
                     break;
 
-                // GlobalShade shares the ShadeGroupPreset group with ShadeGroup but offers only
+                // TiltOnlyShadeGroupState shares the ShadeGroupPreset group with ShadeGroupState but offers only
                 // GoToShadeLevel, with no Unaffected entry and no edition check.
-                case ControlType.GlobalShade:
+                case ControlType.TiltOnlyShadeGroupState:
                     if (assignmentCommandGroup == AssignmentCommandGroup.ShadeGroupPreset)
                     {
                         transitionValues.Add(AssignmentCommandType.GoToShadeLevel);
@@ -216,10 +216,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
 
                 // Both in-group venetian kinds share this list of eight; tilt is set through
-                // GoToShadeLevelWithTilt, placed last. Unlike ShadeGroup, no part of this list
+                // GoToShadeLevelWithTilt, placed last. Unlike ShadeGroupState, no part of this list
                 // depends on the edition.
-                case ControlType.VenetianBlindInGroup:
-                case ControlType.VenetianInTotalGlare:
+                case ControlType.VenetianShadeGroupState:
+                case ControlType.SoftSheerShadeGroupState:
                     if (assignmentCommandGroup == AssignmentCommandGroup.VenetianShadeGroupPreset)
                     {
 
@@ -239,10 +239,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     break;
 
                 // Three in-group shade kinds share the QSShadeLevel list of eight, which always
-                // includes Open and Close and adds GoToSecurityShadeLevel, unlike ShadeGroup.
-                case ControlType.QsWirelessShadeInGroup:
-                case ControlType.SingleInBoxShadeInGroup:
-                case ControlType.DrapePullInGroup:
+                // includes Open and Close and adds GoToSecurityShadeLevel, unlike ShadeGroupState.
+                case ControlType.QSShade:
+                case ControlType.Qed:
+                case ControlType.SawDust:
                     if (assignmentCommandGroup == AssignmentCommandGroup.QSShadeLevel)
                     {
                         transitionValues.Add(AssignmentCommandType.Unaffected);
@@ -259,10 +259,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                         throw new BelridorInvalidArgumentException(I18NStringKey.Reference_Irresolvable_Parameter, assignmentCommandGroup, controlType);
                     }
                     break;
-                // MotorLimit lists StopAfterClose before StopAfterOpen, the reverse of the shade
+                // OpenCloseStop lists StopAfterClose before StopAfterOpen, the reverse of the shade
                 // lists above, so code that relies on positions cannot assume one order across
                 // control types.
-                case ControlType.MotorLimit:
+                case ControlType.OpenCloseStop:
                     if (assignmentCommandGroup == AssignmentCommandGroup.MotorLimit)
                     {
                         transitionValues.Add(AssignmentCommandType.Unaffected);
@@ -281,7 +281,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                 // Each HVAC part accepts only its own group: the fan kind takes FanSpeed and the
                 // exhaust kind takes FanExhaust, and each yields Unaffected plus one go-to
                 // command.
-                case ControlType.FanInHVACSystem:
+                case ControlType.FanSpeed:
                     if (assignmentCommandGroup == AssignmentCommandGroup.FanSpeed)
                     {
                         transitionValues.Add(AssignmentCommandType.Unaffected);
@@ -293,7 +293,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     }
                     break;
 
-                case ControlType.ExhaustInHVACSystem:
+                case ControlType.FanExhaust:
                     if (assignmentCommandGroup == AssignmentCommandGroup.FanExhaust)
                     {
                         transitionValues.Add(AssignmentCommandType.Unaffected);
@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
                 // Maintained and pulsed contact closure outputs are separate control types with
                 // separate groups, so passing the maintained group for a pulsed output throws.
-                case ControlType.ContactClosureOutput:
+                case ControlType.ContactClosureMaintained:
                     if (assignmentCommandGroup == AssignmentCommandGroup.ContactClosureMaintainedLevel)
                     {
                         transitionValues.Add(AssignmentCommandType.Unaffected);
@@ -319,7 +319,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                         throw new BelridorInvalidArgumentException(I18NStringKey.Reference_Irresolvable_Parameter, assignmentCommandGroup, controlType);
                     }
                     break;
-                case ControlType.ContactClosureOutputPulsed:
+                case ControlType.ContactClosurePulsed:
                     if (assignmentCommandGroup == AssignmentCommandGroup.ContactClosurePulsedLevel)
                     {
                         transitionValues.Add(AssignmentCommandType.Unaffected);
@@ -333,7 +333,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     break;
                 // The only list here where Unaffected is not first: GoToWallState is at index 0
                 // and Unaffected at index 1.
-                case ControlType.WallStation:
+                case ControlType.PartitionWall:
                     if (assignmentCommandGroup == AssignmentCommandGroup.WallState)
                     {
                         transitionValues.Add(AssignmentCommandType.GoToWallState);
@@ -344,9 +344,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                         throw new BelridorInvalidArgumentException(I18NStringKey.Reference_Irresolvable_Parameter, assignmentCommandGroup, controlType);
                     }
                     break;
-                // TimeClock has two groups: TimeClockMode yields only SetTimeClockMode, while
+                // TimeClockState has two groups: TimeClockMode yields only SetTimeClockMode, while
                 // TimeClockState also offers Unaffected.
-                case ControlType.TimeClock:
+                case ControlType.TimeClockState:
                     switch (assignmentCommandGroup)
                     {
                         case AssignmentCommandGroup.TimeClockState:
@@ -363,7 +363,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
                 // The group and its one command share the name TemperatureSensors but come from
                 // different enums.
-                case ControlType.TemperatureSensor:
+                case ControlType.TemperatureSensors:
                     if (assignmentCommandGroup == AssignmentCommandGroup.TemperatureSensors)
                     {
                         transitionValues.Add(AssignmentCommandType.Unaffected);
@@ -377,9 +377,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
 
 
-                // Area accepts three occupancy groups. OccupiedLevel and UnoccupiedLevel match the
-                // QSLightingSystem lists, while OccupancyState depends on the edition.
-                case ControlType.Area:
+                // OccupancyGroup accepts three occupancy groups. OccupiedLevel and UnoccupiedLevel match the
+                // AreaState lists, while OccupancyState depends on the edition.
+                case ControlType.OccupancyGroup:
                     switch (assignmentCommandGroup)
                     {
                         case AssignmentCommandGroup.OccupancyState:
@@ -410,9 +410,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
                     }
                     break;
-                // LogicalArea takes only the two Hyperion groups and returns the same two-item
-                // lists that QSLightingSystem gives for them.
-                case ControlType.LogicalArea:
+                // Hyperion takes only the two Hyperion groups and returns the same two-item
+                // lists that AreaState gives for them.
+                case ControlType.Hyperion:
                     switch (assignmentCommandGroup)
                     {
                         case AssignmentCommandGroup.HyperionState:
@@ -429,9 +429,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
                     }
                     break;
-                // DaylightingZone accepts only DaylightingTSP and gives Unaffected and
+                // DaylightingGroup accepts only DaylightingTSP and gives Unaffected and
                 // SetDaylightingTSP.
-                case ControlType.DaylightingZone:
+                case ControlType.DaylightingGroup:
                     if (assignmentCommandGroup == AssignmentCommandGroup.DaylightingTSP)
                     {
                         transitionValues.Add(AssignmentCommandType.Unaffected);
@@ -483,9 +483,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     }
                     break;
 
-                // GrafikEyeZone accepts only QSGrafikEyeLockState, but what it offers depends on
+                // QSGrafikEye accepts only QSGrafikEyeLockState, but what it offers depends on
                 // the edition check inside.
-                case ControlType.GrafikEyeZone:
+                case ControlType.QSGrafikEye:
 
                     if (assignmentCommandGroup == AssignmentCommandGroup.QSGrafikEyeLockState)
                     {
@@ -510,10 +510,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     }
                     break;
 
-                // ContactClosureOutputInZone and DInputInZone share the interface lock-state group
-                // and the same edition split as GrafikEyeZone.
-                case ControlType.ContactClosureOutputInZone:
-                case ControlType.DInputInZone:
+                // ContactClosureInterface and HWIContactClosureInput share the interface lock-state group
+                // and the same edition split as QSGrafikEye.
+                case ControlType.ContactClosureInterface:
+                case ControlType.HWIContactClosureInput:
                     if (assignmentCommandGroup == AssignmentCommandGroup.ContactClosureInterfaceLockState)
                     {
                         if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
@@ -534,14 +534,14 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
                 // Eight keypad kinds share one table of three groups; the two intensity groups
                 // each give a single setter and no Unaffected entry.
-                case ControlType.PICO2Button:
-                case ControlType.PICO2ButtonRaiseLower:
-                case ControlType.Pico3ButtonRaiseLower:
-                case ControlType.PaddleSwitchPICO:
-                case ControlType.PicoWithHomeKeypad:
-                case ControlType.PicoWithHomeKeypadRaiseLower:
-                case ControlType.Pico3ButtonRaiseLowerWithHomeKeypad:
-                case ControlType.Pico3ButtonWithHomeKeypad:
+                case ControlType.KeyPad:
+                case ControlType.Dimmer:
+                case ControlType.Switch:
+                case ControlType.VCRX:
+                case ControlType.DKP:
+                case ControlType.QSSlider:
+                case ControlType.GrafikTSlider:
+                case ControlType.AlisseKeypad:
                     switch (assignmentCommandGroup)
                     {
                         case AssignmentCommandGroup.BacklightIntensity:
@@ -551,7 +551,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                             transitionValues.Add(AssignmentCommandType.SetStatusIntensity);
                             break;
 
-                        // Same edition split as GrafikEyeZone: one item when
+                        // Same edition split as QSGrafikEye: one item when
                         // IsQuantumResiOrRadioRa3 is true, two otherwise.
                         case AssignmentCommandGroup.KeyPadLockState:
 
@@ -582,9 +582,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                         throw new BelridorInvalidArgumentException(I18NStringKey.Reference_Irresolvable_Parameter, assignmentCommandGroup, controlType);
                     }
                     break;
-                // DALI accepts only the emergency test group, and StartDaliEmergencyTest is the
+                // DaliEmergencyTestGroup accepts only the emergency test group, and StartDaliEmergencyTest is the
                 // only choice.
-                case ControlType.DALI:
+                case ControlType.DaliEmergencyTestGroup:
                     if (assignmentCommandGroup == AssignmentCommandGroup.DaliEmergencyTestGroup)
                     {
                         transitionValues.Add(AssignmentCommandType.StartDaliEmergencyTest);
@@ -596,9 +596,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
                     break;
 
-                // DMX3Channel and UIDMX1_Channel_Integration use different groups but return the
+                // DMX3ChannelLighting and DMX1ChannelIntegration use different groups but return the
                 // same two items, Unaffected and GoToDMXColorLevel.
-                case ControlType.DMX3Channel:
+                case ControlType.DMX3ChannelLighting:
                     if (assignmentCommandGroup == AssignmentCommandGroup.DMX3ChannelLighting)
 
                     {
@@ -612,7 +612,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
                     break;
 
-                case ControlType.UIDMX1_Channel_Integration:
+                case ControlType.DMX1ChannelIntegration:
                     if (assignmentCommandGroup == AssignmentCommandGroup.DMX1ChannelIntegration)
 
                     {
@@ -625,9 +625,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     }
 
                     break;
-                // HVACData offers three commands and no Unaffected entry, so this list has no
+                // HeatingVentilationAirConditioning offers three commands and no Unaffected entry, so this list has no
                 // choice that leaves the group unaffected.
-                case ControlType.HVACData:
+                case ControlType.HeatingVentilationAirConditioning:
                     if (assignmentCommandGroup == AssignmentCommandGroup.HVACData)
 
                     {
@@ -663,9 +663,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     break;
 
 
-                // IntegrationDevice accepts only ControlThirdParty, with GoToIntegrationCommand as
+                // ThirdPartyDevice accepts only ControlThirdParty, with GoToIntegrationCommand as
                 // the single item.
-                case ControlType.IntegrationDevice:
+                case ControlType.ThirdPartyDevice:
                     if (assignmentCommandGroup == AssignmentCommandGroup.ControlThirdParty)
                     {
                         transitionValues.Add(AssignmentCommandType.GoToIntegrationCommand);
@@ -676,9 +676,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     }
 
                     break;
-                // GreenTrimLoad has two groups; the braces around the case bodies only scope
+                // Oblania has two groups; the braces around the case bodies only scope
                 // statements and do not change the flow.
-                case ControlType.GreenTrimLoad:
+                case ControlType.Oblania:
                     {
                         switch (assignmentCommandGroup)
                         {
@@ -703,10 +703,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     }
 
                 // These three kinds use CCTOnly instead of LoadState and get only GoToLoadState
-                // and GoToNaturalShow; GreenTrimGroup matches GreenTrimLoad.
-                case ControlType.GreenTrimCCTLoad:
-                case ControlType.GreenTrimCCTLoadWithoutDim:
-                case ControlType.CeilingGreenTrimDimmedLoad:
+                // and GoToNaturalShow; GreenTrimGroup matches Oblania.
+                case ControlType.DALICCTOnly:
+                case ControlType.WhiteTuneSmartLamp:
+                case ControlType.ColorSmartLamp:
                     switch (assignmentCommandGroup)
                     {
                         case AssignmentCommandGroup.GreenTrimGroup:
@@ -726,9 +726,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                     break;
 
                 
-                // LogicalNaturalLightOptimizer accepts only its own group and gives a single
+                // NaturalLightOptimizer accepts only its own group and gives a single
                 // enabled-state setter.
-                case ControlType.LogicalNaturalLightOptimizer:
+                case ControlType.NaturalLightOptimizer:
                     if (assignmentCommandGroup == AssignmentCommandGroup.NaturalLightOptimizer)
 
                     {

@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
       // type that passes IsUnaffectedAssignmentCommandTypeSupported gets exactly one entry and
       // never reaches the per-type rules below. If the check fails, Unaffected goes into the
       // switch like any other command and is accepted only where a branch lists it, for example
-      // CasetaFan and the pathway types.
+      // the four chroma types.
       if (assignmentCommandType == AssignmentCommandType.Unaffected && controlType.IsUnaffectedAssignmentCommandTypeSupported())
       {
         // The Unaffected entry stores -1 as its value, which no other branch in this method uses.
@@ -52,14 +52,14 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
       }
       // The outer switch chooses the control type. Most branches throw when the command is not one
       // they list, but a few inner switches have no default case and return an empty list for
-      // unlisted commands: DriverGeneric, Sequence, SequenceStep, HVACSystemType, and
-      // DaliEmergencyControlType. A control type with no case reaches the final default and throws
+      // unlisted commands: DaylightingGroup, AutomaticSequence, ManualSequence, HeatingVentilationAirConditioning, and
+      // DaliEmergencyTestGroup. A control type with no case reaches the final default and throws
       // with a different error key.
       switch (controlType)
       {
-        case ControlType.DriverGeneric:
+        case ControlType.DaylightingGroup:
           // This inner switch has no default. SetDaylightingTSP is the only command that adds
-          // entries, and any other command for DriverGeneric returns an empty list without
+          // entries, and any other command for DaylightingGroup returns an empty list without
           // throwing.
           switch (assignmentCommandType)
           {
@@ -76,8 +76,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           break;
 
         // These two control types share one set of rules, so any change here applies to both.
-        case ControlType.IntegrationStationStandard:
-        case ControlType.CustomDriver:
+        case ControlType.Dimmed:
+        case ControlType.WhiteTune:
           switch (assignmentCommandType)
           {
             // Flash and GoToSecurityLevel are accepted but add nothing. They reach the return with
@@ -144,10 +144,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        // Switched integration stations and keypads share these rules. Their level choices are On
+        // Switched loads and receptacle switches share these rules. Their level choices are On
         // and Off instead of percentages.
-        case ControlType.IntegrationStationSwitched:
-        case ControlType.Keypad:
+        case ControlType.Switched:
+        case ControlType.ReceptacleSwitch:
           switch (assignmentCommandType)
           {
             // Flash and GoToSecuritySwitchedLevel are accepted with an empty list, like the
@@ -185,9 +185,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        // Scene controllers accept several unrelated commands. Some add entries, some depend on
+        // Areas accept several unrelated commands. Some add entries, some depend on
         // the product type, and some are accepted with nothing to choose.
-        case ControlType.SceneController:
+        case ControlType.AreaState:
           switch (assignmentCommandType)
           {
             // Both commands are accepted and add nothing, so the result is empty.
@@ -197,12 +197,12 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             case AssignmentCommandType.SetDaylightingState:
               // Daylighting state has a single entry whose text comes from the
               // daylightingDisplayValue member and whose value is int.MaxValue.
-              // HyperionControlType and FlexibleShade also use this same pair for this command.
+              // Hyperion and ShadeGroupState also use this same pair for this command.
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(daylightingDisplayValue, int.MaxValue, AssignmentCommandType.SetDaylightingState));
               break;
             case AssignmentCommandType.SetHyperionState:
               // Five Hyperion states, each storing the integer of its LevelValuesForHyperionState
-              // member. The same five are listed under HyperionControlType, so the two lists must
+              // member. The same five are listed under Hyperion, so the two lists must
               // be kept in step by hand.
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForHyperionState.Enable), (int)LevelValuesForHyperionState.Enable, AssignmentCommandType.SetHyperionState));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForHyperionState.DisableUntilEndOfDay), (int)LevelValuesForHyperionState.DisableUntilEndOfDay, AssignmentCommandType.SetHyperionState));
@@ -212,7 +212,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               break;
 
             case AssignmentCommandType.SetHyperionMode:
-              // Two Hyperion modes, duplicated under HyperionControlType below.
+              // Two Hyperion modes, duplicated under Hyperion below.
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForHyperionMode.Signiant), (int)LevelValuesForHyperionMode.Signiant, AssignmentCommandType.SetHyperionMode));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForHyperionMode.Coelix), (int)LevelValuesForHyperionMode.Coelix, AssignmentCommandType.SetHyperionMode));
               break;
@@ -284,7 +284,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.TimeClockStateControlType:
+        case ControlType.TimeClockState:
           // The time clock accepts only SetTimeClockState and offers five states, three enabled
           // variants and two disabled ones, each storing its enum integer.
           if (assignmentCommandType == AssignmentCommandType.SetTimeClockState)
@@ -300,7 +300,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.TemperatureSensorControlType:
+        case ControlType.TemperatureSensors:
           // The temperature sensor control accepts only the TemperatureSensors command, with
           // Emphasized and NotEmphasized choices.
           if (assignmentCommandType == AssignmentCommandType.TemperatureSensors)
@@ -314,8 +314,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           }
           break;
 
-        case ControlType.ShadeGroupControlType:
-          // A shade group gets one entry per command. Open yields only the Open value and Close
+        case ControlType.Door:
+          // A door gets one entry per command. Open yields only the Open value and Close
           // yields only the Close value, so the single choice just confirms the command.
           switch (assignmentCommandType)
           {
@@ -330,10 +330,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           }
           break;
 
-        case ControlType.FlexibleShade:
-        // Flexible and integration shades share these rules. They accept scenes, open, close,
+        case ControlType.ShadeGroupState:
+        // Shade and venetian shade group states share these rules. They accept scenes, open, close,
         // stop, daylighting, shade levels, venetian-blind actions and stop-after commands.
-        case ControlType.ShadeInteg:
+        case ControlType.VenetianShadeGroupState:
           switch (assignmentCommandType)
           {
             // GotoScene is accepted with no entries.
@@ -341,7 +341,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               break;
             case AssignmentCommandType.Open:
               // Open, Close and Stop each add the single matching
-              // LevelValuesForShadeGroupStateControlType value, as for shade groups.
+              // LevelValuesForShadeGroupStateControlType value, as for doors.
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForShadeGroupStateControlType.Open), (int)LevelValuesForShadeGroupStateControlType.Open, AssignmentCommandType.Open));
               break;
             case AssignmentCommandType.Close:
@@ -351,7 +351,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForShadeGroupStateControlType.Stop), (int)LevelValuesForShadeGroupStateControlType.Stop, AssignmentCommandType.Stop));
               break;
             case AssignmentCommandType.SetDaylightingState:
-              // This is the same single daylighting entry used for scene controllers, with value
+              // This is the same single daylighting entry used for areas, with value
               // int.MaxValue.
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(daylightingDisplayValue, int.MaxValue, AssignmentCommandType.SetDaylightingState));
               break;
@@ -381,17 +381,17 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           }
           break;
 
-        case ControlType.VenetianBlind:
-          // A venetian blind accepts only GoToShadeLevel and never adds entries, so a valid call
+        case ControlType.TiltOnlyShadeGroupState:
+          // A tilt-only shade group accepts only GoToShadeLevel and never adds entries, so a valid call
           // always returns an empty list.
           if (assignmentCommandType != AssignmentCommandType.GoToShadeLevel)
           {
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.RollerBlind:
-        case ControlType.ZigBeeShade:
-        case ControlType.Shade:
+        case ControlType.SawDust:
+        case ControlType.Qed:
+        case ControlType.QSShade:
           // Roller blinds, ZigBee shades and plain shades share these rules. Only GoToShadeLevel
           // offers preset values, and the other listed commands are accepted empty.
           switch (assignmentCommandType)
@@ -419,7 +419,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.MotorizedWindowControlType:
+        case ControlType.OpenCloseStop:
           // Motorized windows accept open, close and stop, each with a single entry.
           switch (assignmentCommandType)
           {
@@ -440,7 +440,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.RadioRAS:
+        case ControlType.VenetianBlind:
           // Stop, security shade level with tilt, and both stop-after commands are accepted with
           // an empty list.
           switch (assignmentCommandType)
@@ -452,7 +452,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               break;
 
             case AssignmentCommandType.OpenVenetianBlind:
-              // For RadioRAS, open venetian blind lets the user choose what moves: lift, tilt, or
+              // For VenetianBlind, open venetian blind lets the user choose what moves: lift, tilt, or
               // both. Each value is the integer of its VenetianBlindAffectedProperties member.
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(VenetianBlindAffectedProperties.AffectLift), (int)VenetianBlindAffectedProperties.AffectLift, assignmentCommandType));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(VenetianBlindAffectedProperties.AffectTilt), (int)VenetianBlindAffectedProperties.AffectTilt, assignmentCommandType));
@@ -481,8 +481,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           }
           break;
 
-        case ControlType.Qspi:
-          // Qspi accepts scenes, open, close, stop, level with tilt, venetian-blind actions and
+        case ControlType.SoftSheerShadeGroupState:
+          // SoftSheerShadeGroupState accepts scenes, open, close, stop, level with tilt, venetian-blind actions and
           // stop-after commands. Unlisted commands throw.
           switch (assignmentCommandType)
           {
@@ -520,10 +520,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           }
           break;
 
-        case ControlType.KeypadKeyLed:
-          // The key LED after-hours list always has Active, VacancyActive and Inactive, read only
+        case ControlType.OccupancyGroup:
+          // The occupancy group's after-hours list always has Active, VacancyActive and Inactive, read only
           // from the string reader with no enum fallback. The inactive word uses sInactiveWord
-          // here, while the scene controller uses sAfterHoursInactiveWord.
+          // here, while the area uses sAfterHoursInactiveWord.
           if (assignmentCommandType == AssignmentCommandType.SetAfterHoursState)
           {
             var stringManagerInstance = BelridorI18NReader.GetReader().GetInstance();
@@ -535,8 +535,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(vacancyActiveText, (int)LevelValuesForAfterHoursState.VacancyActive, AssignmentCommandType.SetAfterHoursState));
             parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(inActiveText, (int)LevelValuesForAfterHoursState.Disabled, AssignmentCommandType.SetAfterHoursState));
             // The fourth, Overridden, entry is added only on Quantum or MyRoom products. On other
-            // products this control type offers three after-hours choices, while the scene
-            // controller offers four.
+            // products this control type offers three after-hours choices, while the area
+            // offers four.
             if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct())
             {
               var afterHoursActiveText = stringManagerInstance.GetString(I18NStringKey.sAfterHoursActiveWord);
@@ -546,7 +546,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           else if (assignmentCommandType == AssignmentCommandType.SetOccupiedLevel ||
                    assignmentCommandType == AssignmentCommandType.SetUnOccupiedLevel)
           {
-            // Occupancy handling follows the scene controller rule: plain occupied and unoccupied
+            // Occupancy handling follows the area rule: plain occupied and unoccupied
             // levels are filled only when the product is not Quantum or MyRoom.
             if (!(GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct()))
               AddParametersForOccupancy(assignmentCommandType, parameterValueDisplayObjectList);
@@ -561,8 +561,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           }
           else
           {
-            // Any other command for a key LED throws, including the lock and Hyperion commands
-            // that scene controllers accept.
+            // Any other command for an occupancy group throws, including the lock and Hyperion
+            // commands that areas accept.
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
@@ -597,7 +597,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.ContactClosure:
+        case ControlType.ContactClosureMaintained:
           // A maintained contact closure accepts only GoToMaintainedClosureLevel, with Open and
           // Close values from its own level enum.
           if (assignmentCommandType == AssignmentCommandType.GoToMaintainedClosureLevel)
@@ -612,10 +612,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.MotorizedShadesAssociatedRoutingControl:
+        case ControlType.QSGrafikEye:
           switch (assignmentCommandType)
           {
-            // Routing controls for motorized shades offer Unlocked and Locked for GoToLockState.
+            // QSGrafikEye offers Unlocked and Locked for GoToLockState.
             case AssignmentCommandType.GoToLockState:
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForLockState.Unlocked), (int)LevelValuesForLockState.Unlocked, AssignmentCommandType.GoToLockState));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForLockState.Locked), (int)LevelValuesForLockState.Locked, AssignmentCommandType.GoToLockState));
@@ -632,7 +632,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.FanSpeedControlType:
+        case ControlType.FanSpeed:
           // Fan speed accepts only GotoSpeed and lists five speeds from High down to Off, each
           // storing its LevelValuesForFanSpeedControlType integer.
           if (assignmentCommandType == AssignmentCommandType.GotoSpeed)
@@ -648,7 +648,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.FanExhaustControlType:
+        case ControlType.FanExhaust:
           // Exhaust fans accept only GotoExhaust, with On and Off.
           if (assignmentCommandType == AssignmentCommandType.GotoExhaust)
           {
@@ -660,9 +660,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.HyperionControlType:
+        case ControlType.Hyperion:
           // The Hyperion control type accepts only state and mode commands. Its lists repeat those
-          // under SceneController exactly.
+          // under AreaState exactly.
           switch (assignmentCommandType)
           {
             case AssignmentCommandType.SetHyperionState:
@@ -682,7 +682,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.Sequence:
+        case ControlType.AutomaticSequence:
           // This inner switch has no default. Each listed sequence command gets one entry naming
           // itself, and any other command returns an empty list without throwing.
           switch (assignmentCommandType)
@@ -706,9 +706,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               break;
           }
           break;
-        case ControlType.SequenceStep:
+        case ControlType.ManualSequence:
           // A sequence step accepts GoToSequenceStep with no entries and gets single entries for
-          // start-next and previous. Like Sequence, it has no default, so other commands return an
+          // start-next and previous. Like AutomaticSequence, it has no default, so other commands return an
           // empty list.
           switch (assignmentCommandType)
           {
@@ -722,29 +722,29 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               break;
           }
           break;
-        // These ten controller types share one set of rules. SetBacklightIntensity and
-        // SetStatusIntensity still need a nested check, because LightRingControlType draws from
+        // These ten lock-capable device types share one set of rules. SetBacklightIntensity and
+        // SetStatusIntensity still need a nested check, because AlisseKeypad draws from
         // different intensity enums than the rest.
-        case ControlType.StandardLockController:
-        case ControlType.StandardDoorController:
-        case ControlType.StandardFireController:
-        case ControlType.StandardBarrierController:
-        case ControlType.StandardElevatorController:
-        case ControlType.StandardPortalController:
-        case ControlType.StandardLiftController:
-        case ControlType.OverheadDoorControllerType:
-        case ControlType.ElevatorDispatchControlType:
-        case ControlType.LightRingControlType:
+        case ControlType.KeyPad:
+        case ControlType.ContactClosureInterface:
+        case ControlType.Dimmer:
+        case ControlType.Switch:
+        case ControlType.VCRX:
+        case ControlType.DKP:
+        case ControlType.QSSlider:
+        case ControlType.HWIContactClosureInput:
+        case ControlType.GrafikTSlider:
+        case ControlType.AlisseKeypad:
           switch (assignmentCommandType)
           {
             case AssignmentCommandType.GoToLockState:
               // Lock state offers Unlocked then Locked with LevelValuesForLockState integers, the
-              // same as for the shade routing control.
+              // same as for QSGrafikEye.
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForLockState.Unlocked), (int)LevelValuesForLockState.Unlocked, AssignmentCommandType.GoToLockState));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForLockState.Locked), (int)LevelValuesForLockState.Locked, AssignmentCommandType.GoToLockState));
               break;
             case AssignmentCommandType.GotoLevelWithOptions:
-              // These are the same three untagged lock options as the shade routing control,
+              // These are the same three untagged lock options as for QSGrafikEye,
               // ending with the combined Unaffected | LocalUnLock value.
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(GoToLevelOption.UnLock), (int)GoToLevelOption.UnLock, assignmentCommandType));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(GoToLevelOption.Lock), (int)GoToLevelOption.Lock, assignmentCommandType));
@@ -755,7 +755,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               // IntensityHelperMethods.GetIntensityEnumValues, in the order that helper returns
               // them. Each value is cast to int to be stored and cast back to its enum to get the
               // label, so label and value always come from the same member.
-              if (controlType == ControlType.LightRingControlType)
+              if (controlType == ControlType.AlisseKeypad)
               {
                 // Light rings use RingInactiveIntensityLevel for backlight. All other types in
                 // this group use PalladiomBacklightIntensity below.
@@ -771,7 +771,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             case AssignmentCommandType.SetStatusIntensity:
               // Status intensity follows the same pattern. Light rings use
               // RingActiveIntensityLevel, and the others use PalladiomStatusIntensity.
-              if (controlType == ControlType.LightRingControlType)
+              if (controlType == ControlType.AlisseKeypad)
               {
                 foreach (int intensity in IntensityHelperMethods.GetIntensityEnumValues<RingActiveIntensityLevel>().Cast<int>())
                   parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString((RingActiveIntensityLevel)intensity), intensity, assignmentCommandType));
@@ -786,7 +786,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.DaliEmergencyControlType:
+        case ControlType.DaliEmergencyTestGroup:
           // Only StartDaliEmergencyTest adds entries, Function and Duration. There is no else
           // branch, so every other command returns an empty list instead of throwing.
           if (assignmentCommandType == AssignmentCommandType.StartDaliEmergencyTest)
@@ -795,14 +795,14 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(LevelValuesForDaliEmergencyTesting.Duration), (int)LevelValuesForDaliEmergencyTesting.Duration, AssignmentCommandType.StartDaliEmergencyTest));
           }
           break;
-        case ControlType.BallastControlType:
-          // A ballast accepts only GoToVariableState and never adds entries.
+        case ControlType.Variable:
+          // A variable accepts only GoToVariableState and never adds entries.
           if (assignmentCommandType != AssignmentCommandType.GoToVariableState)
           {
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.InternalDMXControlType:
+        case ControlType.DMX3ChannelLighting:
           // The internal DMX control accepts only GoToDMXColorLevel, and always returns an empty
           // list for it.
           if (assignmentCommandType != AssignmentCommandType.GoToDMXColorLevel)
@@ -810,7 +810,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.ExternalDMXControlType:
+        case ControlType.DMX1ChannelIntegration:
           // The external DMX control offers the two end points 0 and 255 for the same command.
           // Their labels are literal digit strings, not localized text.
           if (assignmentCommandType == AssignmentCommandType.GoToDMXColorLevel)
@@ -823,7 +823,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             throw new BelridorInvalidArgumentException(I18NStringKey.eInvalid);
           }
           break;
-        case ControlType.HVACSystemType:
+        case ControlType.HeatingVentilationAirConditioning:
           switch (assignmentCommandType)
           {
             case AssignmentCommandType.HVACGoToSystemMode:
@@ -853,8 +853,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               break;
           }
           break;
-        case ControlType.IntegrationDeviceAuxiliarySwitchableRelay:
-          // The auxiliary switchable relay accepts only GoToIntegrationCommand. The empty block
+        case ControlType.ThirdPartyDevice:
+          // A third-party device accepts only GoToIntegrationCommand. The empty block
           // keeps the list empty for that command, and any other command throws.
           if (assignmentCommandType == AssignmentCommandType.GoToIntegrationCommand)
           {
@@ -865,13 +865,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           }
           break;
 
-        // The four chroma zone types refuse the early Unaffected check (029's
-        // IsUnaffectedAssignmentCommandTypeSupported) and take the colour rules below.
         case ControlType.Oblania:
-        case ControlType.DALICCTOnly:
-        case ControlType.WhiteTuneSmartLamp:
-        case ControlType.ColorSmartLamp:
-        case ControlType.CasetaFan:
           switch (assignmentCommandType)
           {
             // Unaffected reaches this case only when the early check at the top failed for this
@@ -892,8 +886,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(I18NUtilities.ConvertToPercentString(0, false), 0, assignmentCommandType));
               break;
             case AssignmentCommandType.GoToGreenTrim:
-              // Green trim for this control type matches the trim list of the integration
-              // stations: five steps from 20 to 0, stored unscaled.
+              // Green trim for this control type matches the trim list of the dimmed
+              // loads: five steps from 20 to 0, stored unscaled.
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(I18NUtilities.ConvertToTrimPercentString(20), 20, AssignmentCommandType.GoToGreenTrim));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(I18NUtilities.ConvertToTrimPercentString(15), 15, AssignmentCommandType.GoToGreenTrim));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(I18NUtilities.ConvertToTrimPercentString(10), 10, AssignmentCommandType.GoToGreenTrim));
@@ -905,28 +899,28 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           }
           break;
 
-        case ControlType.RowPathway:
-        // The three pathway types share these rules. Unaffected is accepted empty when the early
+        case ControlType.DALICCTOnly:
+        // The three CCT-only chroma types share these rules. Unaffected is accepted empty when the early
         // check did not already handle it.
-        case ControlType.ShelfPathway:
-        case ControlType.Pathway:
+        case ControlType.WhiteTuneSmartLamp:
+        case ControlType.ColorSmartLamp:
           switch (assignmentCommandType)
           {
             case AssignmentCommandType.Unaffected:
               break;
             case AssignmentCommandType.GoToGreenTrim:
-              // These are the same five green-trim steps, 20 down to 0, as for integration
-              // stations and CasetaFan.
+              // These are the same five green-trim steps, 20 down to 0, as for dimmed
+              // loads and Oblania.
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(I18NUtilities.ConvertToTrimPercentString(20), 20, AssignmentCommandType.GoToGreenTrim));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(I18NUtilities.ConvertToTrimPercentString(15), 15, AssignmentCommandType.GoToGreenTrim));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(I18NUtilities.ConvertToTrimPercentString(10), 10, AssignmentCommandType.GoToGreenTrim));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(I18NUtilities.ConvertToTrimPercentString(5), 5, AssignmentCommandType.GoToGreenTrim));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(I18NUtilities.ConvertToTrimPercentString(0), 0, AssignmentCommandType.GoToGreenTrim));
               break;
-            case AssignmentCommandType.GoToLangLedLightLevel:
-            case AssignmentCommandType.GoToLangLedColorLevel:
+            case AssignmentCommandType.GoToLoadState:
+            case AssignmentCommandType.GoToNaturalShow:
               // Light-level and colour-level commands get the Unaffected entry at 65280 tagged
-              // Level, followed by five untagged percent steps. This matches the CasetaFan list.
+              // Level, followed by five untagged percent steps. This matches the Oblania list.
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(BelridorEnum.GetValueString(AssignmentCommandType.Unaffected), 65280, assignmentCommandType, AssignmentCommandParameterType.Level));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(I18NUtilities.ConvertToPercentString(100, false), 100, assignmentCommandType));
               parameterValueDisplayObjectList.Add(new ParameterValueDisplayObject(I18NUtilities.ConvertToPercentString(75, false), 75, assignmentCommandType));
@@ -939,8 +933,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
           }
           break;
 
-        case ControlType.DesignerConfiguration:
-          // Designer configuration accepts only SetNaturalLightOptimizerEnabledState. Both choices
+        case ControlType.NaturalLightOptimizer:
+          // The natural light optimizer accepts only SetNaturalLightOptimizerEnabledState. Both choices
           // are tagged with a parameter type of the same name.
           if (assignmentCommandType == AssignmentCommandType.SetNaturalLightOptimizerEnabledState)
           {

@@ -172,10 +172,10 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                 return parameterValueDisplayList.AsReadOnly();
             }
 
-            // The percent steps come from the GotoLevel rows for Class_1_Load, so this dropdown
+            // The percent steps come from the GotoLevel rows for Dimmed, so this dropdown
             // follows whatever percent levels that list holds.
             List<ParameterValueDisplayObject> percentDisplayValueList =
-                GetDefaultListOfParameters(ControlType.Class_1_Load, AssignmentCommandType.GotoLevel);
+                GetDefaultListOfParameters(ControlType.Dimmed, AssignmentCommandType.GotoLevel);
             foreach (ParameterValueDisplayObject percentDisplayValue in percentDisplayValueList)
             {
                 // Each row's DisplayValue is treated as a percent and mapped between the two ends.

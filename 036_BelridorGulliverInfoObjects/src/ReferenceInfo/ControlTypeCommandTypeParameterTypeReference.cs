@@ -192,8 +192,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
             {
                 // The continue needs entity to equal ControlType.Unknown, so every other control
                 // type gets an entry. The product-type clause is reached only for
-                // VirtualOccupancySensor and cannot cause a skip by itself.
-                if (!(entity.Equals(ControlType.VirtualOccupancySensor)
+                // OccupancyGroup and cannot cause a skip by itself.
+                if (!(entity.Equals(ControlType.OccupancyGroup)
                             && GulliverConfiguration.Instance.ProductType.UnaffectedSceneSupportedForOccupancy()) &&
                         entity.Equals(ControlType.Unknown))
                 {
@@ -220,174 +220,174 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
 
         /// <summary>
         /// Pairs control types with command groups, one group per call. A control type can be named
-        /// in several calls, such as RadioRa2KeypadDisplay with seven groups, or TimeClock with
+        /// in several calls, such as AreaState with seven groups, or TimeClockState with
         /// TimeClockState here and TimeClockMode much further down. One group can also serve many
         /// control types: KeyPadLockState is passed for eight of them.
         /// </summary>
         private void LoadControlTypeCommandGroupDictionary()
         {
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ForwardPhaseDim, AssignmentCommandGroup.DimmedLevel);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Dimmed, AssignmentCommandGroup.DimmedLevel);
 
             //Green trim Base dim commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ForwardPhaseDim, AssignmentCommandGroup.GreenTrimGroup);
-            // GreenTrimGroup is shared by ForwardPhaseDim, PhaseCutDimmersLv2 and
-            // GreenTrimReverseDimmer here, and by GreenTrimForwardPhaseline and
-            // ForwardPhaseTridonicDynamicSequencingRelayClass2 further down.
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.PhaseCutDimmersLv2, AssignmentCommandGroup.GreenTrimGroup);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.GreenTrimReverseDimmer, AssignmentCommandGroup.GreenTrimGroup);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Dimmed, AssignmentCommandGroup.GreenTrimGroup);
+            // GreenTrimGroup is shared by Dimmed, WhiteTuneSmartLamp and
+            // Oblania here, and by ColorSmartLamp and
+            // DALICCTOnly further down.
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.WhiteTuneSmartLamp, AssignmentCommandGroup.GreenTrimGroup);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Oblania, AssignmentCommandGroup.GreenTrimGroup);
 
 
             //SwitchPack Commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.SwitchpackReserved5, AssignmentCommandGroup.SwitchedLevel);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Switched, AssignmentCommandGroup.SwitchedLevel);
 
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Receptacle, AssignmentCommandGroup.ReceptacleSwitch);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ReceptacleSwitch, AssignmentCommandGroup.ReceptacleSwitch);
 
             //Area Commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.RadioRa2KeypadDisplay, AssignmentCommandGroup.AreaScene);
-            // RadioRa2KeypadDisplay carries the area groups plus both Hyperion groups. The Area
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.AreaState, AssignmentCommandGroup.AreaScene);
+            // AreaState carries the area groups plus both Hyperion groups. The Area
             // assign object type below gets the area groups without the Hyperion ones, which sit
             // under the Hyperion and HyperionMode object types instead.
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.RadioRa2KeypadDisplay, AssignmentCommandGroup.HyperionState);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.RadioRa2KeypadDisplay, AssignmentCommandGroup.HyperionMode);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.RadioRa2KeypadDisplay, AssignmentCommandGroup.OccupancyState);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.RadioRa2KeypadDisplay, AssignmentCommandGroup.OccupiedLevel);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.RadioRa2KeypadDisplay, AssignmentCommandGroup.UnoccupiedLevel);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.RadioRa2KeypadDisplay, AssignmentCommandGroup.AreaLockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.AreaState, AssignmentCommandGroup.HyperionState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.AreaState, AssignmentCommandGroup.HyperionMode);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.AreaState, AssignmentCommandGroup.OccupancyState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.AreaState, AssignmentCommandGroup.OccupiedLevel);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.AreaState, AssignmentCommandGroup.UnoccupiedLevel);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.AreaState, AssignmentCommandGroup.AreaLockState);
 
 
             //Shade Group Commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.SerialRf2BoxShadeController, AssignmentCommandGroup.ShadeGroupPreset);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ShadeGroupState, AssignmentCommandGroup.ShadeGroupPreset);
 
             //QSShade Commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.QSShadeReverse, AssignmentCommandGroup.QSShadeLevel);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.QSShade, AssignmentCommandGroup.QSShadeLevel);
 
-            // Switch and QSRelay1 share QSShadeLevel with QSShadeReverse. The ShadeGroup object
+            // Qed and SawDust share QSShadeLevel with QSShade. The ShadeGroup object
             // type pairs the same group with ShadeGroupPreset.
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Switch, AssignmentCommandGroup.QSShadeLevel);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Qed, AssignmentCommandGroup.QSShadeLevel);
 
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.QSRelay1, AssignmentCommandGroup.QSShadeLevel);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.SawDust, AssignmentCommandGroup.QSShadeLevel);
 
             //MotorCommands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.MotorReverse, AssignmentCommandGroup.MotorLimit);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.OpenCloseStop, AssignmentCommandGroup.MotorLimit);
 
             //Fan Speed commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.DCE, AssignmentCommandGroup.FanSpeed);
-            // DCE and SerialSysRelay3 each get one fan group, while the FanSpeed object type below
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.FanSpeed, AssignmentCommandGroup.FanSpeed);
+            // FanSpeed and FanExhaust each get one fan group, while the FanSpeed object type below
             // carries both FanSpeed and FanExhaust.
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.SerialSysRelay3, AssignmentCommandGroup.FanExhaust);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.FanExhaust, AssignmentCommandGroup.FanExhaust);
 
             //General Contact Closure Commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ContactClosureControlMaintainedOutput, AssignmentCommandGroup.ContactClosureMaintainedLevel);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ContactClosureControlPulsedOutput, AssignmentCommandGroup.ContactClosurePulsedLevel);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ContactClosureMaintained, AssignmentCommandGroup.ContactClosureMaintainedLevel);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ContactClosurePulsed, AssignmentCommandGroup.ContactClosurePulsedLevel);
 
             //Wall Commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.SeeTouch, AssignmentCommandGroup.WallState);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.TimeClock, AssignmentCommandGroup.TimeClockState);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ThermostatGeneric, AssignmentCommandGroup.TemperatureSensors);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.PartitionWall, AssignmentCommandGroup.WallState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.TimeClockState, AssignmentCommandGroup.TimeClockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.TemperatureSensors, AssignmentCommandGroup.TemperatureSensors);
 
             //QSGrafik eye: occupany state, occupied level and unoccupied level
             AddListOfCommandGroupsToControlTypeDictionary(ControlType.QSGrafikEye, AssignmentCommandGroup.QSGrafikEyeLockState);
 
-            // VirtualOccupancySensor gets the same three occupancy groups as
-            // RadioRa2KeypadDisplay, but not AreaScene or AreaLockState.
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.VirtualOccupancySensor, AssignmentCommandGroup.OccupancyState);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.VirtualOccupancySensor, AssignmentCommandGroup.OccupiedLevel);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.VirtualOccupancySensor, AssignmentCommandGroup.UnoccupiedLevel);
+            // OccupancyGroup gets the same three occupancy groups as
+            // AreaState, but not AreaScene or AreaLockState.
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.OccupancyGroup, AssignmentCommandGroup.OccupancyState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.OccupancyGroup, AssignmentCommandGroup.OccupiedLevel);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.OccupancyGroup, AssignmentCommandGroup.UnoccupiedLevel);
 
             // ControlType.Area gets only the two Hyperion groups here; the area scene and lock
             // groups are not passed for it.
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Area, AssignmentCommandGroup.HyperionState);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Area, AssignmentCommandGroup.HyperionMode);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Hyperion, AssignmentCommandGroup.HyperionState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Hyperion, AssignmentCommandGroup.HyperionMode);
 
             //Sequence commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.MotorValue, AssignmentCommandGroup.AutomaticSequence);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.SwitchpackValue, AssignmentCommandGroup.ManualSequence);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.AutomaticSequence, AssignmentCommandGroup.AutomaticSequence);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ManualSequence, AssignmentCommandGroup.ManualSequence);
 
             //Keypad Commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.APL_Reserved, AssignmentCommandGroup.KeyPadLockState);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.APLMinus_Reserved, AssignmentCommandGroup.KeyPadLockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.KeyPad, AssignmentCommandGroup.KeyPadLockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.AlisseKeypad, AssignmentCommandGroup.KeyPadLockState);
 
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.APG, AssignmentCommandGroup.KeyPadLockState);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.APBE, AssignmentCommandGroup.KeyPadLockState);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ThreeSeeTouch, AssignmentCommandGroup.KeyPadLockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Dimmer, AssignmentCommandGroup.KeyPadLockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Switch, AssignmentCommandGroup.KeyPadLockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.VCRX, AssignmentCommandGroup.KeyPadLockState);
 
-            // vGEN2, and EntireHouse_EE_4_CC below, use ContactClosureInterfaceLockState rather
+            // ContactClosureInterface, and HWIContactClosureInput below, use ContactClosureInterfaceLockState rather
             // than KeyPadLockState. Both groups feed the LockedState object type.
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.vGEN2, AssignmentCommandGroup.ContactClosureInterfaceLockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ContactClosureInterface, AssignmentCommandGroup.ContactClosureInterfaceLockState);
 
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.VenetianAPB, AssignmentCommandGroup.KeyPadLockState);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.SeeTouch5, AssignmentCommandGroup.KeyPadLockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.DKP, AssignmentCommandGroup.KeyPadLockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.QSSlider, AssignmentCommandGroup.KeyPadLockState);
 
             //Daylightingtsp
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Daylighting, AssignmentCommandGroup.DaylightingTSP);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.DaylightingGroup, AssignmentCommandGroup.DaylightingTSP);
 
             // TimeClock Mode
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.TimeClock, AssignmentCommandGroup.TimeClockMode);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.TimeClockState, AssignmentCommandGroup.TimeClockMode);
 
             // DAliEmergencyTest
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.DaliEmergency, AssignmentCommandGroup.DaliEmergencyTestGroup);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.DaliEmergencyTestGroup, AssignmentCommandGroup.DaliEmergencyTestGroup);
 
             // Variable
             AddListOfCommandGroupsToControlTypeDictionary(ControlType.Variable, AssignmentCommandGroup.Variable);
 
             // DMX 3 Channel
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.DaliDT8, AssignmentCommandGroup.DMX3ChannelLighting);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.DMX3ChannelLighting, AssignmentCommandGroup.DMX3ChannelLighting);
 
             // DMX 1 Channel Integration
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.SerialRF, AssignmentCommandGroup.DMX1ChannelIntegration);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.DMX1ChannelIntegration, AssignmentCommandGroup.DMX1ChannelIntegration);
 
             // HVAC and Variable Air Volume Device
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.RTOSHVAC, AssignmentCommandGroup.HVACData);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.HeatingVentilationAirConditioning, AssignmentCommandGroup.HVACData);
 
             // VenetianBlind States
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.VenetianPhysicalObject, AssignmentCommandGroup.VenetianBlind);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.VenetianBlind, AssignmentCommandGroup.VenetianBlind);
 
             // Venetian ShadeGroup Commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.VenetianShadeGroup, AssignmentCommandGroup.VenetianShadeGroupPreset);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.VenetianShadeGroupState, AssignmentCommandGroup.VenetianShadeGroupPreset);
 
             // 3P device control
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.OpenLoopDevices, AssignmentCommandGroup.ControlThirdParty);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ThirdPartyDevice, AssignmentCommandGroup.ControlThirdParty);
 
             // Venetian ShadeGroup Apl Commands
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.VenetianShadeGroupApl, AssignmentCommandGroup.VenetianShadeGroupPreset);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.SoftSheerShadeGroupState, AssignmentCommandGroup.VenetianShadeGroupPreset);
 
             // Venetian EE contact closure
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.EntireHouse_EE_4_CC, AssignmentCommandGroup.ContactClosureInterfaceLockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.HWIContactClosureInput, AssignmentCommandGroup.ContactClosureInterfaceLockState);
 
             // 4 Button Entire house keypad (EE)
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.EntireHouse_EE_4_Button, AssignmentCommandGroup.KeyPadLockState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.GrafikTSlider, AssignmentCommandGroup.KeyPadLockState);
 
             //Back light and Status Intensity
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.APL_Reserved, AssignmentCommandGroup.BacklightIntensity);
-            // Across three separate calls, APL_Reserved ends up with KeyPadLockState,
-            // BacklightIntensity and StatusIntensity; APLMinus_Reserved is given the same three.
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.APL_Reserved, AssignmentCommandGroup.StatusIntensity);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.KeyPad, AssignmentCommandGroup.BacklightIntensity);
+            // Across three separate calls, KeyPad ends up with KeyPadLockState,
+            // BacklightIntensity and StatusIntensity; AlisseKeypad is given the same three.
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.KeyPad, AssignmentCommandGroup.StatusIntensity);
             AddListOfCommandGroupsToControlTypeDictionary(ControlType.Door, AssignmentCommandGroup.Door);
 
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.VirtualOccupancySensorExtBack, AssignmentCommandGroup.DimmedLevel);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.WhiteTune, AssignmentCommandGroup.DimmedLevel);
 
             //To handle Hot load command
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.GreenTrimReverseDimmer, AssignmentCommandGroup.LoadState);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.Oblania, AssignmentCommandGroup.LoadState);
 
             // Green Trim CCT Only applied to full RF Dimmer and CCT Only Relay
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.PhaseCutDimmersLv2, AssignmentCommandGroup.CCTOnly);
-            // CCTOnly is passed for PhaseCutDimmersLv2, GreenTrimForwardPhaseline and
-            // ForwardPhaseTridonicDynamicSequencingRelayClass2, and each of them is also passed
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.WhiteTuneSmartLamp, AssignmentCommandGroup.CCTOnly);
+            // CCTOnly is passed for WhiteTuneSmartLamp, ColorSmartLamp and
+            // DALICCTOnly, and each of them is also passed
             // GreenTrimGroup.
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.GreenTrimForwardPhaseline, AssignmentCommandGroup.CCTOnly);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.GreenTrimForwardPhaseline, AssignmentCommandGroup.GreenTrimGroup);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ColorSmartLamp, AssignmentCommandGroup.CCTOnly);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ColorSmartLamp, AssignmentCommandGroup.GreenTrimGroup);
 
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.APLMinus_Reserved, AssignmentCommandGroup.BacklightIntensity);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.APLMinus_Reserved, AssignmentCommandGroup.StatusIntensity);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.AlisseKeypad, AssignmentCommandGroup.BacklightIntensity);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.AlisseKeypad, AssignmentCommandGroup.StatusIntensity);
 
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.UltraGenericControlStation, AssignmentCommandGroup.UpdateRentableSpaceProperties);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.RentableSpace, AssignmentCommandGroup.UpdateRentableSpaceProperties);
 
             // Natural Light Optimizer
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.NaturalLightOptimizerLv5, AssignmentCommandGroup.NaturalLightOptimizer);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.NaturalLightOptimizer, AssignmentCommandGroup.NaturalLightOptimizer);
 
             // FWP Tridonic CCT Only
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ForwardPhaseTridonicDynamicSequencingRelayClass2, AssignmentCommandGroup.CCTOnly);
-            AddListOfCommandGroupsToControlTypeDictionary(ControlType.ForwardPhaseTridonicDynamicSequencingRelayClass2, AssignmentCommandGroup.GreenTrimGroup);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.DALICCTOnly, AssignmentCommandGroup.CCTOnly);
+            AddListOfCommandGroupsToControlTypeDictionary(ControlType.DALICCTOnly, AssignmentCommandGroup.GreenTrimGroup);
         }
 
         /// <summary>
@@ -427,8 +427,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
                         case AssignObjectType.Zone:
                             {
                                 // A Zone takes five groups. On the control-type side these are
-                                // spread over several types, such as ForwardPhaseDim for
-                                // DimmedLevel and SwitchpackReserved5 for SwitchedLevel.
+                                // spread over several types, such as Dimmed for
+                                // DimmedLevel and Switched for SwitchedLevel.
                                 tempAssignObjectTypeCommandGroupList.Add(AssignmentCommandGroup.DimmedLevel);
                                 tempAssignObjectTypeCommandGroupList.Add(AssignmentCommandGroup.SwitchedLevel);
                                 tempAssignObjectTypeCommandGroupList.Add(AssignmentCommandGroup.GreenTrimGroup);

@@ -4,8 +4,9 @@
  * with a mask that differs from its members (GotoLevelOptionExtensionMethods switches on both): the
  * emergency state in bit 0 (GoToFlashParameterData reads options & GoToEmergencyLevel), the restore
  * state in bits 1 to 3 (DataObjectBase.GetRestoreState reads (options & 6) >> 1), and the lock state in
- * bits 4 and 5 (GetLockStateForProcessor shifts it right by 4; LocalLock holds both lock bits, which
- * IsRestoreLevelValue refuses, and bit 6 of its own, and gives the processor's 3). Unaffected and None
+ * bits 4 to 6 (GetLockStateForProcessor shifts UnLock and Lock right by 4; LocalLock, bit 6 alone, is the
+ * one it checks before shifting and gives the processor's 3, and the command table shows it under its own
+ * name, where BelridorEnum would split a value of several bits into its named bits). Unaffected and None
  * are 0, so GetMask's default clears nothing. Every other option that the tree names has a bit of its own.
  */
 namespace Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums
@@ -28,8 +29,8 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo.Enums
         UnLock = 0x10,
         Unlock = UnLock,
         Lock = 0x20,
-        LockMask = UnLock | Lock,
-        LocalLock = LockMask | 0x40,
+        LocalLock = 0x40,
+        LockMask = UnLock | Lock | LocalLock,
 
         Go = 1 << 8,
         ActivatingToggleOccupied = 1 << 9,
