@@ -211,8 +211,18 @@ namespace Microsoft.Practices.Composite.Presentation.Regions
             this.owner = owner;
         }
 
-        /// <summary>The region of that name, or null when there is none.</summary>
-        public IRegion this[string regionName] => regions.TryGetValue(regionName, out IRegion region) ? region : null;
+        /// <summary>
+        /// The region of that name, or null when there is none. Elements marked as regions since the last
+        /// look-up (in a view just put into a region, or given a scoped manager) become regions first.
+        /// </summary>
+        public IRegion this[string regionName]
+        {
+            get
+            {
+                RegionManager.UpdateRegions();
+                return regions.TryGetValue(regionName, out IRegion region) ? region : null;
+            }
+        }
 
         public void Add(IRegion region)
         {
