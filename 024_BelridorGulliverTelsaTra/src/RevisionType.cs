@@ -11,8 +11,6 @@ public enum RevisionType
     BL,
     // members named by 047, written here; numbers not in the first commit
     Blanket = 4,
-    BlanketOrder = 5,
-    ChangeOrder = 6,
     Original = 7,
     Quote = 8,
     Revision = 9

@@ -24,7 +24,7 @@ namespace Belridor.Gulliver.QuantumResi
             {
                 // False when Revisions is null or empty; true as soon as one revision has the
                 // matching type. The same rule applies to HasChangeOrderRevision.
-                return this.Revisions != null && this.Revisions.Any(revision => revision.RevisionType == RevisionType.BlanketOrder);
+                return this.Revisions != null && this.Revisions.Any(revision => revision.RevisionType == RevisionType.BL);
             }
         }
 
@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.QuantumResi
         {
             get
             {
-                return this.Revisions != null && this.Revisions.Any(revision => revision.RevisionType == RevisionType.ChangeOrder);
+                return this.Revisions != null && this.Revisions.Any(revision => revision.RevisionType == RevisionType.C);
             }
         }
     }

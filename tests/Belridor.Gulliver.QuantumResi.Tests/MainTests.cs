@@ -19,6 +19,7 @@ public class MainTests
         {
             File.WriteAllText(file, "2.1\n");
             var agreement = new Agreement { Type = AgreementType.Eula };
+            Assert.True(File.Exists(Path.Combine(folder, "EULA.rtf"))); // the document the licence opens, shipped beside the program
             Assert.False(agreement.IsAccepted);
 
             agreement.IsAccepted = true;

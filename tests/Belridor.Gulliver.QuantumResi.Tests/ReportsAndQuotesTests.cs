@@ -51,6 +51,8 @@ public class ReportsAndQuotesTests : IDisposable
         Assert.False(string.IsNullOrEmpty(opportunity.Revisions[1].DesignOptionName)); // the blanket's own display name
         Assert.All(opportunity.Revisions, revision => Assert.Equal("opp-1", revision.OpportunityId));
         Assert.Equal(DateTime.MinValue, opportunity.Revisions[1].CreatedOn);
+        Assert.True(opportunity.HasBlanketRevision);
+        Assert.False(opportunity.HasChangeOrderRevision);
 
         // The blanket keeps, per opportunity, only its blanket revision.
         OqtQuoteProjectData blanket = await changeOrders.GetBlanketAsync("opp-1", default);

@@ -1,3 +1,7 @@
+using System.Xml;
+using Belridor.Gulliver.CoreInfrastructure;
+using Belridor.Gulliver.CoreInfrastructure.Configuration;
+using Belridor.Gulliver.Infrastructure.ExceptionFramework;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.QuantumResi.Common.DesignerAsBackgroundService;
 using Xunit;
@@ -61,10 +65,36 @@ public class StartTests
             DesignerAsBackgroundServiceFactory.GetDesignerBackgroundService(["-report", "-rt", $"-SystemId={system}", $"-PlaceId={place}"]));
         Assert.IsType<Belridor.Gulliver.QuantumResi.Transfer.QSFirmwareUpgradeViaBackgroundService>(
             DesignerAsBackgroundServiceFactory.GetDesignerBackgroundService(["-rqsf", "-rorm", $"-SystemId={system}", $"-PlaceId={place}", "-firmwareFilePath= /tmp/qs.bin"]));
-        // Arguments that name no runner give none (the GUI start runs instead).
+        // Arguments that name no runner give none (App.OnStartup then shuts the application down: DesignerAsBackgroundServiceApplication).
         Assert.Null(DesignerAsBackgroundServiceFactory.GetDesignerBackgroundService(["-project=/tmp/p.db"]));
 
         // Refused: the report run without the path of its PDF.
         Assert.Throws<ArgumentException>(() => DesignerAsBackgroundServiceFactory.GetDesignerBackgroundService(["-report", "-project=/tmp/p.db", "-type=BillOfMaterial"]));
+    }
+
+    [Fact]
+    public void TheShippedSettingsFileGivesTheStartsLocalDBStringsAndTheProjectOpenItsOwnDatabaseAndRefusesAFileWithoutTheProjectString()
+    {
+        // The settings file the program ships beside it (UTF-16, as ConfigAgent writes it), read as GulliverCoreConfiguration reads it.
+        var shipped = new XmlDocument();
+        shipped.Load(Path.Combine(AppContext.BaseDirectory, ConfigAgent.MultipleInstanceConfigurationFileName));
+        var settings = new GulliverCoreConfiguration { UseTestXmlDocument = true, TestXmlDocument = shipped };
+
+        // The three strings App.IsConnectionStringContainsLocalDB lowers and searches for "localdb" before Bootstrapper.Init.
+        string[] startStrings =
+        [
+            settings.CommonReferenceInfoConnectionString,
+            settings.CommonModelInfoConnectionString,
+            settings.GetAppSettingKeyValue(GulliverConfiguration.commonGlobalReferenceDataSQLConnectionStringKey),
+        ];
+        Assert.All(startStrings, connectionString => Assert.Contains("localdb", connectionString.ToLower()));
+
+        // The project open's string: its database made unique to this process.
+        Assert.StartsWith($"Project_{Environment.ProcessId}_", CoreInfrastructureUtilities.GetDatabaseFromConnectionString(settings.ActualProjectConnectionString));
+
+        // Refused: a settings file without the project's string.
+        var withoutProject = new XmlDocument();
+        withoutProject.LoadXml("<configuration><appSettings /></configuration>");
+        Assert.Throws<BelridorException>(() => new GulliverCoreConfiguration { UseTestXmlDocument = true, TestXmlDocument = withoutProject }.ActualProjectConnectionString);
     }
 }

@@ -8,8 +8,10 @@
 using Belridor.Gulliver.QuantumResi.Common;
 using Belridor.Gulliver.QuantumResi.Design;
 using Belridor.Gulliver.QuantumResi.FirmwareUpgrade;
+using Belridor.Gulliver.QuantumResi.FloorPlan;
 using Belridor.Gulliver.QuantumResi.ProjectSetting;
 using Belridor.Gulliver.QuantumResi.Quotes;
+using Belridor.Gulliver.QuantumResi.Quotes.QTT;
 using Belridor.Gulliver.QuantumResi.ExportToMyProject;
 using Belridor.Gulliver.QuantumResi.Reports;
 using Belridor.Gulliver.UIFramework.WpfCore;
@@ -40,6 +42,8 @@ namespace Belridor.Gulliver.QuantumResi.Main
             RegisterViewAsPopUp<ProcessorMountingGuideViewModel, ProcessorMountingGuideView>("ProcessorMountingGuideDialog");
             RegisterViewAsPopUp<VerifyTuningSettingsViewModel, VerifyTuningSettingsView>("VerifyTuningSettingsView");
             RegisterViewAsPopUp<HomeOwnerEditReportViewComposer>("StandaloneReportWindow");
+            RegisterViewAsPopUp<CanvasWarningViewModel, PalleteWarningView>("PalleteWarningView");
+            RegisterViewAsPopUp<SendToQuotesToolSummaryViewModel, SendToQuotesToolSummaryView>("SendToQuotesToolSummaryView");
         }
 
         #endregion

@@ -1,18 +1,24 @@
 /*
  * The headless report run ("-report"): the helper process that BackgroundServiceReportPdfProvider launches with a copy of
  * the open project. It reads the arguments that provider passes (-project, -product, -type, -path, -original,
- * -progresspipe, -openpdf), opens the project copy, builds the report's document as the report centre does
- * (DocumentViewerDataContextProvider) and prints it to the PDF path through FlowDocumentThreadReportPdfProvider, telling
- * the parent its progress over the progress pipe. Cleanup drops the copy's database (IsProjectLoadAttempted).
+ * -progresspipe, -openpdf), sets up the report generation's services (BackgroundServiceReportGenerationBootstrapper: the
+ * container with the in-process PDF converter, the messaging and dispatch services, the application context), opens the
+ * project copy under the original project's path and file name (which the reports print), builds the report's document
+ * as the report centre does (DocumentViewerDataContextProvider) and prints it to the PDF path through
+ * FlowDocumentThreadReportPdfProvider, telling the parent its progress over the progress pipe. Cleanup drops the copy's
+ * database (IsProjectLoadAttempted).
  */
 using System;
+using System.IO;
 using System.Threading;
 using Belridor.Gulliver.CoreInfrastructure.Logging;
 using Belridor.Gulliver.DomainObjects;
 using Belridor.Gulliver.Infrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.I18N;
 using Belridor.Gulliver.Infrastructure.myBelridorService;
+using Belridor.Gulliver.ModelViews;
 using Belridor.Gulliver.QuantumResi.Common.DesignerAsBackgroundService;
+using Belridor.Gulliver.QuantumResi.Reports.Core.Generation;
 using Microsoft.Extensions.Logging;
 
 namespace Belridor.Gulliver.QuantumResi.Reports
@@ -25,6 +31,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private readonly string projectPath;
         private readonly string reportTypeName;
         private readonly string outputPath;
+        private readonly string originalProjectPath;
         private readonly string progressPipeName;
         private readonly bool openPdf;
 
@@ -36,6 +43,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             projectPath = Args.GetArgument<string>("-project=");
             reportTypeName = Args.GetArgument<string>("-type=");
             outputPath = Args.GetArgument<string>("-path=");
+            originalProjectPath = Args.GetOptionalArgument("-original=", projectPath);
             progressPipeName = Args.GetOptionalArgument<string>("-progresspipe=");
             openPdf = Args.HasFlag("-openpdf");
             ProductType = Args.GetOptionalArgument("-product=", GulliverConfiguration.Instance.ProductType);
@@ -43,6 +51,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
         protected override void InitializeContainers()
         {
+            new BackgroundServiceReportGenerationBootstrapper().Run();
         }
 
         protected override void Execute()
@@ -56,6 +65,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                 IsProjectLoadAttempted = true;
                 AsBuiltUtility.OpenProjectFile(projectPath, true, null, null);
+                ProjectModelView.GetInstance.ProjectSavePath = originalProjectPath;
+                ProjectModelView.GetInstance.CurrentFileName = Path.GetFileName(originalProjectPath);
 
                 DocumentViewerDataContext documentViewerDataContext = new DocumentViewerDataContextProvider().GetDocumentViewerDataContext(reportType);
                 new FlowDocumentThreadReportPdfProvider()

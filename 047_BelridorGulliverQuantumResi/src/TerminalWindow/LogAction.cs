@@ -6,8 +6,6 @@ namespace Belridor.Gulliver.QuantumResi.TerminalWindow
     public enum LogAction
     {
         DeleteLog,
-        SaveLog,
-        // members named by 047, written here; numbers not in the first commit
-        Clear = 2,
+        SaveLog
     }
 }

@@ -1105,7 +1105,7 @@ public partial class TerminalWindowViewModel : ViewModelBase
         // With the prompt at six characters, the tail kept is eight. A 120-character log loses its
         // first 112 characters, and the remaining eight survive only if they contain the prompt;
         // otherwise the log is emptied. A log of eight characters or fewer is left as it is.
-        if (commandArgs == LogAction.Clear)
+        if (commandArgs == LogAction.DeleteLog)
         {
             // On clear remove all the characters except last 8(length of "QNET: ")
             if (consoleText.Length > (CustomPrompt.Length + 2))
