@@ -2,6 +2,8 @@ using Belridor.Gulliver.CoreInfrastructure.Configuration;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
 using Belridor.Gulliver.QuantumResi.Common.GroupProgramming;
+using System.Resources;
+using System.Text;
 using Xunit;
 
 namespace Belridor.Gulliver.QuantumResi.Tests;
@@ -31,5 +33,27 @@ public class ProgrammingTests
         Assert.False(GroupProgrammingLevelProvider.TryGetLevel(ControlType.Dimmed, PhysicalButtonType.seeTouch, out int level));
         Assert.Equal(GroupProgrammerBase.InvalidLevel, level);
         Assert.True(File.Exists(copy));
+    }
+
+    [Fact]
+    public void TheSharedConverterDictionaryHoldsEveryConverterKeyTheViewsLookUpThatNoViewDeclares()
+    {
+        // As Bootstrapper.GetCommonResources merges it into every theme: the compiled dictionary in the program's
+        // resources, whose keys stand as length-prefixed strings. A key it lacks makes the view that looks it up throw
+        // when it loads (the DALI emergency test, sensor programming and button selector views, the Oblania activation
+        // screen, the XC bulk operation). Latin-1 reads each byte as one character.
+        using var resources = new ResourceReader(typeof(BACnetIdAssignableObjectType).Assembly.GetManifestResourceStream("Belridor.Gulliver.QuantumResi.g.resources")!);
+        resources.GetResourceData("resources/converterresources.baml", out _, out byte[] dictionary);
+        string[] keys =
+        [
+            "EnumToVisibilityConverter", "ObjectNotNullToCollapsingConverter", "BulkOperationStepFillWidthConverter",
+            "NumericNoLeadingZerosToTimeSpanStringConverter", "NumericNoLeadingZerosToTimeSpanStringConverter1", "AreaHeaderVisibilityConverter",
+            "BooleanToBoleanConverter", "RealisticControlVisibilityConverter", "ActiveDeviceSummaryImageConverter", "ActiveDeviceSummaryTextConverter",
+            "BaseViewConditionalVisibility", "BoolToReadOnlyConverter", "BoolToSensitivityConverter", "BooleanConverter", "ConditionalVisibility",
+            "ElementDeviceVisibilityConverter", "ElementModelviewVisibilityConverter", "IntToEnumTextConverter", "LinkNodeDeviceVisibilityConverter",
+            "LinkNodeSensorVisibilityConverter", "ObjectToVisibilityConverter", "PSDTConverter", "TimeValueFormaterConverter",
+        ];
+        string text = Encoding.Latin1.GetString(dictionary);
+        Assert.All(keys, key => Assert.Contains((char)key.Length + key, text));
     }
 }

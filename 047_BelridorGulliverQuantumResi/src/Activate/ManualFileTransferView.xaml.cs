@@ -40,6 +40,8 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         {
             this.UIContext = uiContext;
             this.InitializeComponent();
+            // handed on to the view model, which builds its popups' content with it (its DynamicMessageContentResolver)
+            SetBinding(DynamicViewTemplateResolverDependencyProperty, new System.Windows.Data.Binding("DynamicMessageContentResolver") { Mode = System.Windows.Data.BindingMode.OneWayToSource });
             DynamicViewTemplateResolver = new Func<string, FrameworkElement>(GetResource);
         }
 

@@ -28,6 +28,8 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             InitializeComponent();
             // Assigned as a method group, so each caller gets an element whose DataContext matches
             // this view's at the time of the call.
+            // handed on to the view model, which builds its popups' content with it (its DynamicMessageContentResolver)
+            SetBinding(DynamicViewTemplateResolverDependencyProperty, new System.Windows.Data.Binding("DynamicMessageContentResolver") { Mode = System.Windows.Data.BindingMode.OneWayToSource });
             this.DynamicViewTemplateResolver = this.GetResource;
         }
 

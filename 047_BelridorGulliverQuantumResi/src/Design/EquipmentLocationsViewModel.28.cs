@@ -878,19 +878,20 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
     #region RELAY COMMAND_INIT
 
     /// <summary>
-    /// Creates the commands with the handlers and predicates ConfigureCommands gives them, which
-    /// is what builds them when the view model is set up; nothing calls this method.
+    /// Creates the commands with the handlers ConfigureCommands gives them and the can-execute
+    /// checks this method names (EquipmentLocationsViewModel.CanExecute); ConfigureCommands is
+    /// what builds them when the view model is set up, and nothing calls this method.
     /// </summary>
     private void RelayCommand_Init()
     {
-        this.AssignBallestSensorCommand = new DelegateCommand<object>(this.AssignBallastSensor);
+        this.AssignBallestSensorCommand = new DelegateCommand<object>(this.AssignBallastSensor, this.CanAssignOrUnAssign);
         this.UnAssignSensorCommand = new DelegateCommand<object>(this.UnAssignSensor, this.CanExecuteUnAssignSensor);
-        this.UpdateSelectedZoneCommand = new DelegateCommand<object>(this.UpdateSelectedZone);
-        this.UpdateSelectedSensorConnectionForQSMCommand = new DelegateCommand<object>(this.UpdateSelectedSensorConnectionForQSM);
-        this.UpdateSelectedDeviceSensorAssociationForRFTempSensorsCommand = new DelegateCommand<object>(this.UpdateSelectedDeviceSensorAssociationForRFTempSensors);
-        this.UpdateTemperatureAveragingContextMenuCommand = new DelegateCommand<object>(this.UpdateTemperatureAveragingContextMenu);
-        this.UpdateSelectedDeviceSensorAssociationCommand = new DelegateCommand<object>(this.UpdateSelectedDeviceSensorAssociation);
-        this.UpdateSelectedSensorConnectionCommand = new DelegateCommand<object>(this.UpdateSelectedSensorConnection);
+        this.UpdateSelectedZoneCommand = new DelegateCommand<object>(this.UpdateSelectedZone, this.CanUpdateSelectedZone);
+        this.UpdateSelectedSensorConnectionForQSMCommand = new DelegateCommand<object>(this.UpdateSelectedSensorConnectionForQSM, this.CanUpdateSelectedSensorConnectionForQSM);
+        this.UpdateSelectedDeviceSensorAssociationForRFTempSensorsCommand = new DelegateCommand<object>(this.UpdateSelectedDeviceSensorAssociationForRFTempSensors, this.CanUpdateSelectedDeviceSensorAssociationForRFTempSensors);
+        this.UpdateTemperatureAveragingContextMenuCommand = new DelegateCommand<object>(this.UpdateTemperatureAveragingContextMenu, this.CanUpdateTemperatureAveragingContextMenu);
+        this.UpdateSelectedDeviceSensorAssociationCommand = new DelegateCommand<object>(this.UpdateSelectedDeviceSensorAssociation, this.CanUpdateSelectedDeviceSensorAssociation);
+        this.UpdateSelectedSensorConnectionCommand = new DelegateCommand<object>(this.UpdateSelectedSensorConnection, this.CanUpdateSelectedSensorConnection);
         this.CutZoneCommand = new DelegateCommand<object>(this.CutZone, this.CanExecuteCutZone);
         this.CutSensorCommand = new DelegateCommand<object>(this.CutSensor, this.CanExecuteCutSensor);
         this.PasteZoneOnLinkCommand = new DelegateCommand<object>(this.PasteZoneOnLink, this.CanExecutePasteZoneOnLink);
@@ -899,48 +900,49 @@ public partial class EquipmentLocationsViewModel : DomainDeviceViewModelBase
         this.CutTempSensorCommand = new DelegateCommand<object>(this.CutTempSensor, this.CanExecuteCutTempSensor);
         this.PasteTempSensorCommand = new DelegateCommand<object>(this.PasteTempSensor, this.CanExecutePasteTempSensor);
         this.PasteSeeTempKeypadCommand = new DelegateCommand<object>(this.PasteSeeTempKeypad, this.CanExecutePasteSeeTempKeypad);
-        this.InterfaceUpdatedCommand = new DelegateCommand<object>(this.InterfaceUpdated);
+        this.InterfaceUpdatedCommand = new DelegateCommand<object>(this.InterfaceUpdated, this.CanInterfaceUpdated);
         // Several commands take typed parameters rather than object: an enclosure, a power supply
         // output, a sensor connection, a domain object or a module model info.
-        this.CloseAvailableComponentsPopupCommand = new DelegateCommand<object>(this.CloseAvailableComponentsPopup);
-        this.ShowAssignedToPopupCommand = new DelegateCommand<EnclosureModelView>(this.ShowAssignedToPopup, null, true);
-        this.UpdateAssignedToPopupValueCommand = new DelegateCommand<EnclosureModelView>(this.UpdateAssignedToPopupValue, null, true);
-        this.AssignShadeCommand = new DelegateCommand<PowerSupplyOutputModelView>(this.AssignShade);
+        this.CloseAvailableComponentsPopupCommand = new DelegateCommand<object>(this.CloseAvailableComponentsPopup, this.CanCloseAvailableComponentsPopupExecute);
+        this.ShowAssignedToPopupCommand = new DelegateCommand<EnclosureModelView>(this.ShowAssignedToPopup, this.CanShowAssignedToPopupExecute, true);
+        this.UpdateAssignedToPopupValueCommand = new DelegateCommand<EnclosureModelView>(this.UpdateAssignedToPopupValue, this.CanUpdateAssignedToPopupValueExecute, true);
+        this.AssignShadeCommand = new DelegateCommand<PowerSupplyOutputModelView>(this.AssignShade, this.CanAssignOrUnAssignShade);
         this.UnAssignShadeCommand = new DelegateCommand<object>(this.UnAssignShade, this.CanExecuteUnAssignShade);
         this.CutShadeCommand = new DelegateCommand<object>(this.CutShade, this.CanExecuteCutShade);
         this.PasteShadeCommand = new DelegateCommand<object>(this.PasteShade, this.CanExecutePasteShade);
-        this.UpdateSelectedShadeCommand = new DelegateCommand<object>(this.UpdateSelectedShade);
-        this.OutputGridModifiedCommand = new DelegateCommand<Belridor.Gulliver.CommonWpfControls.DataGridCellArgs>(this.OutputGridModified);
-        this.UpdateSelectedSwitchLegControllerForCoolMasterCommand = new DelegateCommand<object>(this.UpdateSelectedSwitchLegControllerForCoolMaster);
-        this.AssignSeeTempKeypadSensorCommand = new DelegateCommand<object>(this.AssignSeeTempKeypadSensor);
-        this.AddSlabAndRemoteTemperatureSensorCommand = new DelegateCommand<object>(this.AddSlabAndRemoteTemperatureSensor);
-        this.AddRemoteTempSensorCommand = new DelegateCommand<QSTemperatureSensorConnectionModelView>(this.AddRemoteTemperatureSensor);
+        this.UpdateSelectedShadeCommand = new DelegateCommand<object>(this.UpdateSelectedShade, this.CanUpdateSelectedShade);
+        this.OutputGridModifiedCommand = new DelegateCommand<Belridor.Gulliver.CommonWpfControls.DataGridCellArgs>(this.OutputGridModified, this.CanUpdateOutputGrid);
+        this.UpdateSelectedSwitchLegControllerForCoolMasterCommand = new DelegateCommand<object>(this.UpdateSelectedSwitchLegControllerForCoolMaster, this.CanUpdateSelectedSwitchLegControllerForCoolMaster);
+        this.AssignSeeTempKeypadSensorCommand = new DelegateCommand<object>(this.AssignSeeTempKeypadSensor, this.CanAssignSeeTempKeypadSensor);
+        this.AddSlabAndRemoteTemperatureSensorCommand = new DelegateCommand<object>(this.AddSlabAndRemoteTemperatureSensor, this.CanAddSlabAndRemoteTemperatureSensor);
+        this.AddRemoteTempSensorCommand = new DelegateCommand<QSTemperatureSensorConnectionModelView>(this.AddRemoteTemperatureSensor, this.CanAddRemoteTempSensor);
         this.DeleteSlabOrRemoteSensorCommand = new DelegateCommand<object>(this.DeleteSlabOrRemoteTempSensor, this.CanDeleteSlabOrRemoteTempSensor);
         this.UnAssignSeeTempSensorCommand = new DelegateCommand<object>(this.UnAssignSeeTempSensor, this.CanExecuteUnAssignSeeTempSensor);
-        this.SetFanTypeHVACZoneCommand = new DelegateCommand<object>(this.SetFanTypeHVACZone);
+        this.SetFanTypeHVACZoneCommand = new DelegateCommand<object>(this.SetFanTypeHVACZone, this.CanSetFanTypeHVACZone);
         this.UnAssignHvacLoadCommand = new DelegateCommand<object>(this.UnAssignHvacLoad, this.CanUnAssignHvacLoad);
         this.CutHvacLoadCommand = new DelegateCommand<object>(this.CutHvacLoad, this.CanUnAssignHvacLoad);
         this.PasteHvacLoadCommand = new DelegateCommand<object>(this.PasteHvacLoad, this.CanExecutePasteHvacLoad);
-        this.ThirdPartyDeviceModifiedCommand = new DelegateCommand<object>(this.ThirdPartyDevicePropertyModified);
-        // This command is built with a single handler and no can-execute predicate, as are most
-        // of those below.
+        this.ThirdPartyDeviceModifiedCommand = new DelegateCommand<object>(this.ThirdPartyDevicePropertyModified, this.CanThirdPartyDeviceModified);
+        // This command is built with a single handler and no can-execute predicate. So are the
+        // operating-mode, fan-speed, licenses-and-services, emergency-status and
+        // split-configuration commands.
         this.ShowHideThirdPartyDeviceDetailsCommand = new DelegateCommand<EnclosureModelView>(this.ShowHideThirdPartyDeviceDetails);
-        this.ViewEditIntegrationCommandSetsCommand = new DelegateCommand<object>(this.ViewEditIntegrationCommandSets);
-        this.ShowMoreLessModulesCommand = new DelegateCommand<object>(this.ShowMoreLessModules);
-        this.OnFanCoilUnitControllerChangedCommand = new DelegateCommand<object>(this.OnFanCoilUnitControllerChanged);
-        this.AssignWirelessSensorCommand = new DelegateCommand<DomainObjectModelViewBase>(this.AssignWirelessSensor);
+        this.ViewEditIntegrationCommandSetsCommand = new DelegateCommand<object>(this.ViewEditIntegrationCommandSets, this.ViewEditIntegrationCommandSetsCommandCanExecute);
+        this.ShowMoreLessModulesCommand = new DelegateCommand<object>(this.ShowMoreLessModules, this.ShowMoreLessModulesCommandCanExecute);
+        this.OnFanCoilUnitControllerChangedCommand = new DelegateCommand<object>(this.OnFanCoilUnitControllerChanged, this.OnFanCoilUnitControllerChangedCanExecute);
+        this.AssignWirelessSensorCommand = new DelegateCommand<DomainObjectModelViewBase>(this.AssignWirelessSensor, this.CanAssignOrUnAssignWirelessSensor);
         this.UnassignWirelessSensorCommand = new DelegateCommand<object>(this.UnassignWirelessSensor, this.CanExecuteUassignWirelessSensor);
         this.CutWirelessSensorCommand = new DelegateCommand<object>(this.CutWirelessSensor, this.CanExecuteCutWirelessSensor);
         this.PasteWirelessSensorCommand = new DelegateCommand<object>(this.PasteWirelessSensor, this.CanExecutePasteWirelessSensor);
-        this.AddPhantomHVACZoneCommand = new DelegateCommand<object>(this.AddPhantomHVACZone);
+        this.AddPhantomHVACZoneCommand = new DelegateCommand<object>(this.AddPhantomHVACZone, this.CanAddPhantomHVACZone);
         this.UpdateSupportedOperatingModesCommand = new DelegateCommand<object>(this.UpdateSupportedOperatingModes);
         this.UpdateSupportedFanSpeedsCommand = new DelegateCommand<object>(this.UpdateSupportedFanSpeeds);
-        this.HvacZonePropertyModifiedCommand = new DelegateCommand<object>(this.HVACZonePropertyModified);
-        this.AddLegacyPanelInterfaceCommand = new DelegateCommand<object>(this.OnAddingLegacyPanelInterface);
-        this.LoadOutputCustomizeSwitchlegControllerGridCommand = new DelegateCommand<object>(this.LoadOutputCustomizeSwitchlegControllerGrid);
+        this.HvacZonePropertyModifiedCommand = new DelegateCommand<object>(this.HVACZonePropertyModified, this.HvacZonePropertyModifiedCanExecute);
+        this.AddLegacyPanelInterfaceCommand = new DelegateCommand<object>(this.OnAddingLegacyPanelInterface, this.AddLegacyPanelInterfaceCommandCanExecute);
+        this.LoadOutputCustomizeSwitchlegControllerGridCommand = new DelegateCommand<object>(this.LoadOutputCustomizeSwitchlegControllerGrid, this.CanExecuteLoadCustomizeSwitchlegControllerGrid);
         this.AddLicensesAndServicesCommand = new DelegateCommand<object>(this.OnAddLicensesAndServices);
         this.AddModuleToEnclosureCommand = new DelegateCommand<PanelPositionTypeCompatibleModelInfo>(this.AddModuleToEnclosure, this.CanAddModuleToEnclosure);
-        this.OpenBaudRateSettingViewCommand = new DelegateCommand<object>(this.EditBaudRateSettingView);
+        this.OpenBaudRateSettingViewCommand = new DelegateCommand<object>(this.EditBaudRateSettingView, this.CanOpenBaudRateSettingView);
         this.DeleteModuleFromEnclosureCommand = new DelegateCommand<object>(this.DeleteModuleFromEnclosure, this.CanDeleteModuleFromEnclosure);
         this.SetEmergencyStatusCommand = new DelegateCommand<EnclosureModelView>(this.SetEmergencyStatus);
         this.SetControllerForSplitConfigurationCommand = new DelegateCommand<object>(this.SetControllerForSplitConfiguration);

@@ -98,6 +98,8 @@ public partial class ReportView : UserControl, IView, IUIContextAware
         // OnReportZoomChanged.
         notifier = new PropertyChangeNotifier(documentViewer, DocumentViewer.ZoomProperty);
         notifier.ValueChanged += OnReportZoomChanged;
+        // handed on to the view model, which builds its popups' content with it (its DynamicMessageContentResolver)
+        SetBinding(DynamicViewTemplateResolverDependencyProperty, new System.Windows.Data.Binding("DynamicMessageContentResolver") { Mode = System.Windows.Data.BindingMode.OneWayToSource });
         DynamicViewTemplateResolver = GetResource;
     }
 

@@ -27,6 +27,8 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
 			this.UIContext = uiContext;
 			this.InitializeComponent();
 			// Exposes the resource lookup as a dependency property so markup can bind to it.
+			// handed on to the view model, which builds its popups' content with it (its DynamicMessageContentResolver)
+			SetBinding(DynamicViewTemplateResolverDependencyProperty, new System.Windows.Data.Binding("DynamicMessageContentResolver") { Mode = System.Windows.Data.BindingMode.OneWayToSource });
 			this.DynamicViewTemplateResolver = GetResource;
 		}
 
