@@ -2,7 +2,8 @@
  * Written here (not in the first commit), from the views that look it up: shows an element when the bound object
  * is there and collapses it when it is null (the Oblania activation rows' sensor settings, ObjectToVisibilityConverter
  * and BaseViewConditionalVisibility). With Inverse set it is the other way round (XCBulkOperationView's
- * ObjectNotNullToCollapsingConverter: an error message collapses the element).
+ * ObjectNotNullToCollapsingConverter: an error message collapses the element). An empty string counts as absent, as
+ * the bulk operation clears its error message to string.Empty.
  */
 using System;
 using System.Globalization;
@@ -17,7 +18,8 @@ namespace Belridor.Gulliver.QuantumResi.Converters
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return (value != null) != Inverse ? Visibility.Visible : Visibility.Collapsed;
+            bool present = value != null && !(value is string text && text.Length == 0);
+            return present != Inverse ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
