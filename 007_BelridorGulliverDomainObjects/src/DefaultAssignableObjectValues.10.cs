@@ -99,120 +99,120 @@ namespace Belridor.Gulliver.DomainObjects
             // unassigned control still finds an entry, just with nothing in it.
             var noParameterValuesList = new List<ControlCommandParameterValue>();
             var noParameterValueDictionary = new assignment_command_parameter_values_dictionary_type();
-            noParameterValueDictionary.Add(AssignmentCommandType.ET_None, noParameterValuesList);
-            defaultValuesDictionary.Add(ControlType.CT_None, noParameterValueDictionary);
+            noParameterValueDictionary.Add(AssignmentCommandType.Unknown, noParameterValuesList);
+            defaultValuesDictionary.Add(ControlType.Unknown, noParameterValueDictionary);
             var dimmedDefaultValueList = new List<ControlCommandParameterValue>();
             // The three calls append WhenToStart, FadeTime and Intensity in that order, so list
             // position follows call order; sceneNumber and sceneIsOffScene are forwarded
             // unchanged.
-            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_WhenToStart, dimmedDefaultValueList, sceneIsOffScene, ControlType.CT_Dimmed);
-            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_FadeTime, dimmedDefaultValueList, sceneIsOffScene, ControlType.CT_Dimmed);
-            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_Intensity, dimmedDefaultValueList, sceneIsOffScene, ControlType.CT_Dimmed);
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.Fade, dimmedDefaultValueList, sceneIsOffScene, ControlType.Dimmed);
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.Delay, dimmedDefaultValueList, sceneIsOffScene, ControlType.Dimmed);
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.Level, dimmedDefaultValueList, sceneIsOffScene, ControlType.Dimmed);
             var assignment_command_parameter_values_dictionary_type = new assignment_command_parameter_values_dictionary_type();
             assignment_command_parameter_values_dictionary_type.Add(
-                AssignmentCommandType.ET_DimmedLevel, dimmedDefaultValueList);
-            defaultValuesDictionary.Add(ControlType.CT_Dimmed, assignment_command_parameter_values_dictionary_type);
+                AssignmentCommandType.GotoLevel, dimmedDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.Dimmed, assignment_command_parameter_values_dictionary_type);
             var switchedDefaultValueList = new List<ControlCommandParameterValue>();
             // Switched lights get a fade time followed by a switch level whose value depends on
             // sceneIsOffScene; see AddDefaultSwitchedData.
             AddDefaultSwitchedData(switchedDefaultValueList, sceneIsOffScene);
             var switchedDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type();
-            switchedDefaultValuesDictionary.Add(AssignmentCommandType.ET_SwitchedLevel, switchedDefaultValueList);
-            defaultValuesDictionary.Add(ControlType.CT_Switched, switchedDefaultValuesDictionary);
+            switchedDefaultValuesDictionary.Add(AssignmentCommandType.GotoSwitchedLevel, switchedDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.Switched, switchedDefaultValuesDictionary);
             var ceilingFanDefaultValueList = new List<ControlCommandParameterValue>();
             // Fan values are fixed literals that ignore both sceneNumber and sceneIsOffScene:
             // speed 0, when-to-start 8 and fade time 0, all stored under ET_SetFanSpeed.
-            var SetFanSpeedValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(0, ControlType.CT_Fan, AssignmentCommandType.ET_SetFanSpeed, AssignmentCommandParameterType.PT_FanSpeed);
+            var SetFanSpeedValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(0, ControlType.FanExhaust, AssignmentCommandType.GotoExhaust, AssignmentCommandParameterType.FanExhaust);
             ceilingFanDefaultValueList.Add(SetFanSpeedValue);
-            SetFanSpeedValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(8, ControlType.CT_Fan, AssignmentCommandType.ET_SetFanSpeed, AssignmentCommandParameterType.PT_WhenToStart);
+            SetFanSpeedValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(8, ControlType.FanExhaust, AssignmentCommandType.GotoExhaust, AssignmentCommandParameterType.Fade);
             ceilingFanDefaultValueList.Add(SetFanSpeedValue);
-            SetFanSpeedValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(0, ControlType.CT_Fan, AssignmentCommandType.ET_SetFanSpeed, AssignmentCommandParameterType.PT_FadeTime);
+            SetFanSpeedValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(0, ControlType.FanExhaust, AssignmentCommandType.GotoExhaust, AssignmentCommandParameterType.Delay);
             ceilingFanDefaultValueList.Add(SetFanSpeedValue);
             var ceilingFanDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type();
-            ceilingFanDefaultValuesDictionary.Add(AssignmentCommandType.ET_SetFanSpeed, ceilingFanDefaultValueList);
-            defaultValuesDictionary.Add(ControlType.CT_Fan, ceilingFanDefaultValuesDictionary);
+            ceilingFanDefaultValuesDictionary.Add(AssignmentCommandType.GotoExhaust, ceilingFanDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.FanExhaust, ceilingFanDefaultValuesDictionary);
             var plugloadDefaultValueList = new List<ControlCommandParameterValue>();
             // The plug-load occupancy list takes its FadeTime and Sensitivity entries from
             // AddDefaultFanSpeedGotoSpeedData and is stored under ET_OccupancySensitivity for
             // CT_OccupancySensor_PlugLoad.
-            AddDefaultFanSpeedGotoSpeedData(sceneNumber, AssignmentCommandParameterType.PT_FadeTime, plugloadDefaultValueList, sceneIsOffScene);
-            AddDefaultFanSpeedGotoSpeedData(sceneNumber, AssignmentCommandParameterType.PT_Sensitivity, plugloadDefaultValueList, sceneIsOffScene);
+            AddDefaultFanSpeedGotoSpeedData(sceneNumber, AssignmentCommandParameterType.Delay, plugloadDefaultValueList, sceneIsOffScene);
+            AddDefaultFanSpeedGotoSpeedData(sceneNumber, AssignmentCommandParameterType.FanSpeed, plugloadDefaultValueList, sceneIsOffScene);
             var plugloadDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type();
-            plugloadDefaultValuesDictionary.Add(AssignmentCommandType.ET_OccupancySensitivity, plugloadDefaultValueList);
-            defaultValuesDictionary.Add(ControlType.CT_OccupancySensor_PlugLoad, plugloadDefaultValuesDictionary);
+            plugloadDefaultValuesDictionary.Add(AssignmentCommandType.GotoSpeed, plugloadDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.FanSpeed, plugloadDefaultValuesDictionary);
             var touchscreenDefaultValueList = new List<ControlCommandParameterValue>();
             // Touchscreens reuse the dimmed-level helper with their own control type, giving the
             // same three parameters in the same order under ET_DimmedLevel.
-            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_WhenToStart, touchscreenDefaultValueList, sceneIsOffScene, ControlType.CT_TouchscreenMultizoneFunctionOrInterface );
-            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_FadeTime, touchscreenDefaultValueList, sceneIsOffScene, ControlType.CT_TouchscreenMultizoneFunctionOrInterface );
-            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.PT_Intensity, touchscreenDefaultValueList, sceneIsOffScene, ControlType.CT_TouchscreenMultizoneFunctionOrInterface );
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.Fade, touchscreenDefaultValueList, sceneIsOffScene, ControlType.WhiteTune );
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.Delay, touchscreenDefaultValueList, sceneIsOffScene, ControlType.WhiteTune );
+            AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.Level, touchscreenDefaultValueList, sceneIsOffScene, ControlType.WhiteTune );
             var touchscreenDefaultValueDictionary = new assignment_command_parameter_values_dictionary_type();
-            touchscreenDefaultValueDictionary.Add(AssignmentCommandType.ET_DimmedLevel, touchscreenDefaultValueList);
-            defaultValuesDictionary.Add(ControlType.CT_TouchscreenMultizoneFunctionOrInterface, touchscreenDefaultValueDictionary);
+            touchscreenDefaultValueDictionary.Add(AssignmentCommandType.GotoLevel, touchscreenDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.WhiteTune, touchscreenDefaultValueDictionary);
             // Each GetDefaultChromaZoneData call returns a newly allocated list, so reassigning
             // this variable after each Add leaves the lists already stored in the dictionaries
             // untouched.
             List<ControlCommandParameterValue> lifeshapeZoneDefaultValuesForScene;
             //OpenADL spec based control types, assignments and parameter types
-            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoRgbLevel, ControlType.CT_SelectableRGB);
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToLoadState, ControlType.Oblania);
 
             // Selectable RGB zones get three commands: RGB, colour, and colour plus intensity. The
             // tunable white, RGBW mixing and colour intensity zones below get only the RGB and
             // colour commands.
             var chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
-            chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoRgbLevel, lifeshapeZoneDefaultValuesForScene);
+            chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.GoToLoadState, lifeshapeZoneDefaultValuesForScene);
 
-            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoColorLevel, ControlType.CT_SelectableRGB);
-            chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoColorLevel, lifeshapeZoneDefaultValuesForScene);
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToNaturalShow, ControlType.Oblania);
+            chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.GoToNaturalShow, lifeshapeZoneDefaultValuesForScene);
 
-            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoColorAndIntensityLevel, ControlType.CT_SelectableRGB);
-            chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoColorAndIntensityLevel, lifeshapeZoneDefaultValuesForScene);
-            defaultValuesDictionary.Add(ControlType.CT_SelectableRGB, chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL);
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ActivateKaleidoDisplay, ControlType.Oblania);
+            chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ActivateKaleidoDisplay, lifeshapeZoneDefaultValuesForScene);
+            defaultValuesDictionary.Add(ControlType.Oblania, chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL);
 
             //Repeat for Tunable White
-            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoRgbLevel, ControlType.CT_TunableWhite);
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToLoadState, ControlType.DALICCTOnly);
 
             // For tunable white, GetDefaultChromaZoneData also overwrites the mix sync time
             // parameter when the defaults contain one.
             var chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
-            chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoRgbLevel, lifeshapeZoneDefaultValuesForScene);
+            chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.GoToLoadState, lifeshapeZoneDefaultValuesForScene);
 
-            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoColorLevel, ControlType.CT_TunableWhite);
-            chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoColorLevel, lifeshapeZoneDefaultValuesForScene);
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToNaturalShow, ControlType.DALICCTOnly);
+            chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.GoToNaturalShow, lifeshapeZoneDefaultValuesForScene);
 
-            defaultValuesDictionary.Add(ControlType.CT_TunableWhite, chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL);
+            defaultValuesDictionary.Add(ControlType.DALICCTOnly, chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL);
 
             //Repeat for DIM_RGBW
-            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoRgbLevel, ControlType.CT_RGBWAndTunableWhiteColorMixingZone);
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToLoadState, ControlType.ColorSmartLamp);
 
             var chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
-            chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoRgbLevel, lifeshapeZoneDefaultValuesForScene);
+            chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.GoToLoadState, lifeshapeZoneDefaultValuesForScene);
 
-            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoColorLevel, ControlType.CT_RGBWAndTunableWhiteColorMixingZone);
-            chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoColorLevel, lifeshapeZoneDefaultValuesForScene);
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToNaturalShow, ControlType.ColorSmartLamp);
+            chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.GoToNaturalShow, lifeshapeZoneDefaultValuesForScene);
 
-            defaultValuesDictionary.Add(ControlType.CT_RGBWAndTunableWhiteColorMixingZone, chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL);
+            defaultValuesDictionary.Add(ControlType.ColorSmartLamp, chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL);
 
             //Repeat for Color Intensity
-            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoRgbLevel, ControlType.CT_ColorIntensityZone);
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToLoadState, ControlType.WhiteTuneSmartLamp);
 
             var chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
-            chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoRgbLevel, lifeshapeZoneDefaultValuesForScene);
+            chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.GoToLoadState, lifeshapeZoneDefaultValuesForScene);
 
-            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.ET_OpenADL_GotoColorLevel, ControlType.CT_ColorIntensityZone);
-            chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ET_OpenADL_GotoColorLevel, lifeshapeZoneDefaultValuesForScene);
+            lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToNaturalShow, ControlType.WhiteTuneSmartLamp);
+            chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.GoToNaturalShow, lifeshapeZoneDefaultValuesForScene);
 
-            defaultValuesDictionary.Add(ControlType.CT_ColorIntensityZone, chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL);
+            defaultValuesDictionary.Add(ControlType.WhiteTuneSmartLamp, chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL);
 
             // The light sensor entry holds the natural light optimizer enabled-state value built
             // by AddDefaultSetNaturalLightOptimizerEnabledStateData, with sceneIsOffScene
             // forwarded.
             var lightSensorZoneDefaultValuesList = new List<ControlCommandParameterValue>();
-            AddDefaultSetNaturalLightOptimizerEnabledStateData(AssignmentCommandParameterType.PT_NaturalLightOptimizerEnabledState, lightSensorZoneDefaultValuesList, sceneIsOffScene);
+            AddDefaultSetNaturalLightOptimizerEnabledStateData(AssignmentCommandParameterType.NaturalLightOptimizerEnabledState, lightSensorZoneDefaultValuesList, sceneIsOffScene);
             var lightSensorZoneDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type() {
-                { AssignmentCommandType.ET_OpenADL_SetNaturalLightOptimizerEnabledState, lightSensorZoneDefaultValuesList}
+                { AssignmentCommandType.SetNaturalLightOptimizerEnabledState, lightSensorZoneDefaultValuesList}
             };
-            defaultValuesDictionary.Add(ControlType.CT_LightSensorSensingDevice, lightSensorZoneDefaultValuesDictionary);
+            defaultValuesDictionary.Add(ControlType.NaturalLightOptimizer, lightSensorZoneDefaultValuesDictionary);
             // Called last, when every explicitly built control type is already present in the
             // table it receives.
             AddUnaffectedControlTypes(defaultValuesDictionary);
@@ -233,76 +233,76 @@ namespace Belridor.Gulliver.DomainObjects
             List<ControlCommandParameterValue> noParameterValuesList = new List<ControlCommandParameterValue>();
             assignment_command_parameter_values_dictionary_type noParameterValueDictionary =
                 new assignment_command_parameter_values_dictionary_type();
-            noParameterValueDictionary.Add(AssignmentCommandType.ET_None, noParameterValuesList);
-            defaultValuesDictionary.Add(ControlType.CT_None, noParameterValueDictionary);
+            noParameterValueDictionary.Add(AssignmentCommandType.Unknown, noParameterValuesList);
+            defaultValuesDictionary.Add(ControlType.Unknown, noParameterValueDictionary);
 
 
             List<ControlCommandParameterValue> shadeDefaultValueList = new List<ControlCommandParameterValue>();
             // Drape-lift, scene and shade controls each get their own list of WhenToStart,
             // FadeTime and DelayTime, in that order, under ET_ShadeGotoLevel. The close and open
             // flags are passed through unchanged to every call.
-            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_WhenToStart,
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.Fade,
                 shadeDefaultValueList,
-                closePreset, openPreset, ControlType.CT_DRAPELIFT);
-            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_FadeTime, shadeDefaultValueList,
-                closePreset, openPreset, ControlType.CT_DRAPELIFT);
-            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_DelayTime,
+                closePreset, openPreset, ControlType.SawDust);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.Delay, shadeDefaultValueList,
+                closePreset, openPreset, ControlType.SawDust);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.ShadeLevel,
                 shadeDefaultValueList,
-                closePreset, openPreset, ControlType.CT_DRAPELIFT);
+                closePreset, openPreset, ControlType.SawDust);
             assignment_command_parameter_values_dictionary_type shadeDefaultValuesDictionary =
                 new assignment_command_parameter_values_dictionary_type();
-            shadeDefaultValuesDictionary.Add(AssignmentCommandType.ET_ShadeGotoLevel, shadeDefaultValueList);
-            defaultValuesDictionary.Add(ControlType.CT_DRAPELIFT, shadeDefaultValuesDictionary);
+            shadeDefaultValuesDictionary.Add(AssignmentCommandType.GoToShadeLevel, shadeDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.SawDust, shadeDefaultValuesDictionary);
 
             // A new list is created rather than clearing the previous one, because the drape-lift
             // dictionary still holds a reference to that earlier list.
             shadeDefaultValueList = new List<ControlCommandParameterValue>();
-            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_WhenToStart,
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.Fade,
                 shadeDefaultValueList,
-                closePreset, openPreset, ControlType.CT_Scene);
-            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_FadeTime, shadeDefaultValueList,
-                closePreset, openPreset, ControlType.CT_Scene);
-            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_DelayTime,
+                closePreset, openPreset, ControlType.Qed);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.Delay, shadeDefaultValueList,
+                closePreset, openPreset, ControlType.Qed);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.ShadeLevel,
                 shadeDefaultValueList,
-                closePreset, openPreset, ControlType.CT_Scene);
+                closePreset, openPreset, ControlType.Qed);
             shadeDefaultValuesDictionary =
                 new assignment_command_parameter_values_dictionary_type();
-            shadeDefaultValuesDictionary.Add(AssignmentCommandType.ET_ShadeGotoLevel, shadeDefaultValueList);
-            defaultValuesDictionary.Add(ControlType.CT_Scene, shadeDefaultValuesDictionary);
+            shadeDefaultValuesDictionary.Add(AssignmentCommandType.GoToShadeLevel, shadeDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.Qed, shadeDefaultValuesDictionary);
 
             shadeDefaultValueList = new List<ControlCommandParameterValue>();
-            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_WhenToStart,
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.Fade,
                 shadeDefaultValueList,
-                closePreset, openPreset, ControlType.CT_Shade);
-            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_FadeTime, shadeDefaultValueList,
-                closePreset, openPreset, ControlType.CT_Shade);
-            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_DelayTime,
+                closePreset, openPreset, ControlType.QSShade);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.Delay, shadeDefaultValueList,
+                closePreset, openPreset, ControlType.QSShade);
+            AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.ShadeLevel,
                 shadeDefaultValueList,
-                closePreset, openPreset, ControlType.CT_Shade);
+                closePreset, openPreset, ControlType.QSShade);
             shadeDefaultValuesDictionary =
                 new assignment_command_parameter_values_dictionary_type();
-            shadeDefaultValuesDictionary.Add(AssignmentCommandType.ET_ShadeGotoLevel, shadeDefaultValueList);
-            defaultValuesDictionary.Add(ControlType.CT_Shade, shadeDefaultValuesDictionary);
+            shadeDefaultValuesDictionary.Add(AssignmentCommandType.GoToShadeLevel, shadeDefaultValueList);
+            defaultValuesDictionary.Add(ControlType.QSShade, shadeDefaultValuesDictionary);
 
             List<ControlCommandParameterValue> venetianBlindDefaultValuesList =
                 new List<ControlCommandParameterValue>();
             // Venetian blinds use a separate helper and a different parameter set, FadeTime,
             // DelayTime and TiltForGotoCommands, stored under ET_VenetianGotoTilt with no
             // WhenToStart entry.
-            AddDefaultVenetianBlindGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_FadeTime,
+            AddDefaultVenetianBlindGotoLevelData(presetNumber, AssignmentCommandParameterType.Delay,
                 venetianBlindDefaultValuesList,
                 closePreset, openPreset);
-            AddDefaultVenetianBlindGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_DelayTime,
+            AddDefaultVenetianBlindGotoLevelData(presetNumber, AssignmentCommandParameterType.ShadeLevel,
                 venetianBlindDefaultValuesList,
                 closePreset, openPreset);
-            AddDefaultVenetianBlindGotoLevelData(presetNumber, AssignmentCommandParameterType.PT_TiltForGotoCommands,
+            AddDefaultVenetianBlindGotoLevelData(presetNumber, AssignmentCommandParameterType.BlindsTilt,
                 venetianBlindDefaultValuesList,
                 closePreset, openPreset);
             assignment_command_parameter_values_dictionary_type
                 venetianBlindDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type();
-            venetianBlindDefaultValuesDictionary.Add(AssignmentCommandType.ET_VenetianGotoTilt,
+            venetianBlindDefaultValuesDictionary.Add(AssignmentCommandType.GoToShadeLevelWithTilt,
                 venetianBlindDefaultValuesList);
-            defaultValuesDictionary.Add(ControlType.CT_VenetianBlind, venetianBlindDefaultValuesDictionary);
+            defaultValuesDictionary.Add(ControlType.VenetianBlind, venetianBlindDefaultValuesDictionary);
 
             // As with scenes, this runs only after the shade and blind entries are in place.
             AddUnaffectedControlTypes(defaultValuesDictionary);
@@ -321,9 +321,9 @@ namespace Belridor.Gulliver.DomainObjects
             // switch level.
             ControlCommandParameterValue switchedDefaultValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(
                 0,
-                ControlType.CT_Switched,
-                AssignmentCommandType.ET_SwitchedLevel,
-                AssignmentCommandParameterType.PT_FadeTime);
+                ControlType.Switched,
+                AssignmentCommandType.GotoSwitchedLevel,
+                AssignmentCommandParameterType.Delay);
             parameterValueList.Add(switchedDefaultValue);
             if (sceneIsOffScene == false)
             {
@@ -335,9 +335,9 @@ namespace Belridor.Gulliver.DomainObjects
             // the value chosen above.
             switchedDefaultValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(
                 defaultValue,
-                ControlType.CT_Switched,
-                AssignmentCommandType.ET_SwitchedLevel,
-                AssignmentCommandParameterType.PT_SwitchLevel);
+                ControlType.Switched,
+                AssignmentCommandType.GotoSwitchedLevel,
+                AssignmentCommandParameterType.SwitchedLevel);
             parameterValueList.Add(switchedDefaultValue);
         }
 
@@ -358,14 +358,14 @@ namespace Belridor.Gulliver.DomainObjects
                 // sceneIndex 2 takes the table's third entry, and the index must fall inside the
                 // table. First throws InvalidOperationException when no intensity parameter
                 // exists, so every command type passed here needs one.
-                lifeshapeZoneDefaultValuesForScene.First(x => { return x.ParameterType == AssignmentCommandParameterType.PT_Intensity; }).SetParameterValue(
+                lifeshapeZoneDefaultValuesForScene.First(x => { return x.ParameterType == AssignmentCommandParameterType.Level; }).SetParameterValue(
                 (int)dimmedParametersNormalSceneValues.DefaultIntensityLevels[(int)sceneIndex]);
             }
-            if (controlType == ControlType.CT_TunableWhite)
+            if (controlType == ControlType.DALICCTOnly)
             {
                 // FirstOrDefault with the null-conditional call quietly skips this step when the
                 // defaults have no mix sync time parameter, unlike the intensity lookup above.
-                lifeshapeZoneDefaultValuesForScene.FirstOrDefault(x => x.ParameterType == AssignmentCommandParameterType.PT_MixSyncTime)?.SetParameterValue(int.MinValue);
+                lifeshapeZoneDefaultValuesForScene.FirstOrDefault(x => x.ParameterType == AssignmentCommandParameterType.WarmDimCurveId)?.SetParameterValue(int.MinValue);
             }
 
             // Copies the values into a new list, so the list handed back is never the same list

@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.DomainObjects
             int? parameterValue;
             switch (parameterType)
             {
-                case AssignmentCommandParameterType.FadeTimeInSecondsX100:
+                case AssignmentCommandParameterType.Fade:
                     if (sceneIsOffScene)
                     {
                         parameterValue = (int)dimmedParametersOffSceneValues.DefaultFadeLevels[0];
@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.DomainObjects
                         parameterValue = (int)dimmedParametersNormalSceneValues.DefaultFadeLevels[sceneIndex];
                     }
                     break;
-                case AssignmentCommandParameterType.DelayTimeInSecondsX100:
+                case AssignmentCommandParameterType.Delay:
                     if (sceneIsOffScene)
                     {
                         parameterValue = (int)dimmedParametersOffSceneValues.DefaultDelayLevels[0];
@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.DomainObjects
                         parameterValue = (int)dimmedParametersNormalSceneValues.DefaultDelayLevels[sceneIndex];
                     }
                     break;
-                case AssignmentCommandParameterType.IntensityNormalizedX100:
+                case AssignmentCommandParameterType.Level:
                     if (sceneIsOffScene)
                     {
                         parameterValue = (int)dimmedParametersOffSceneValues.DefaultIntensityLevels[0];
@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             // The controlType passed in is forwarded unchanged, so the built value belongs to the
             // caller's device type.
-            ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, controlType, AssignmentCommandType.GotoLevelInNormalizedUnits, parameterType);
+            ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, controlType, AssignmentCommandType.GotoLevel, parameterType);
             parameterValueList.Add(controlCommandParameterValue);
         }
 
@@ -95,7 +95,7 @@ namespace Belridor.Gulliver.DomainObjects
             int? parameterValue;
             switch (parameterType)
             {
-                case AssignmentCommandParameterType.FadeTimeInSecondsX100:
+                case AssignmentCommandParameterType.Fade:
                     if (closePreset)
                     {
                         parameterValue = (int)dimmedParametersClosePresetValues.DefaultFadeLevels[0];
@@ -107,7 +107,7 @@ namespace Belridor.Gulliver.DomainObjects
                         parameterValue = (int)dimmedParametersNormalPresetValues.DefaultFadeLevels[presetIndex];
                     }
                     break;
-                case AssignmentCommandParameterType.DelayTimeInSecondsX100:
+                case AssignmentCommandParameterType.Delay:
                     if (closePreset)
                     {
                         parameterValue = (int)dimmedParametersClosePresetValues.DefaultDelayLevels[0];
@@ -124,12 +124,12 @@ namespace Belridor.Gulliver.DomainObjects
                 // Lift is the only parameter with separate tables for SawDustKonectShadeWindow. A
                 // close preset still uses the shared close table for that type, while open and
                 // normal presets switch to the SawDust tables.
-                case AssignmentCommandParameterType.LiftNormalizedX100:
+                case AssignmentCommandParameterType.ShadeLevel:
                     if (closePreset)
                     {
                         parameterValue = (int)dimmedParametersClosePresetValues.DefaultIntensityLevels[0];
                     }
-                    else if (controlType != ControlType.SawDustKonectShadeWindow)
+                    else if (controlType != ControlType.SawDust)
                     {
                         if (openPreset)
                         {
@@ -160,7 +160,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The control type handed on is the given one only for SawDustKonectShadeWindow. For
             // every other type it is DefaultFadeParameterValueForGreenMode cast to ControlType,
             // and the command is always GotoLevelInNormalizedUnitsAndColorTemperature.
-            ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, controlType==ControlType.SawDustKonectShadeWindow ? controlType : (ControlType)DefaultFadeParameterValueForGreenMode, AssignmentCommandType.GotoLevelInNormalizedUnitsAndColorTemperature, parameterType);
+            ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, controlType==ControlType.SawDust ? controlType : (ControlType)DefaultFadeParameterValueForGreenMode, AssignmentCommandType.GoToShadeLevel, parameterType);
             parameterValueList.Add(controlCommandParameterValue);
         }
 
@@ -175,7 +175,7 @@ namespace Belridor.Gulliver.DomainObjects
             int? parameterValue;
             switch (parameterType)
             {
-                case AssignmentCommandParameterType.DelayTimeInSecondsX100:
+                case AssignmentCommandParameterType.Delay:
                     if (closePreset)
                     {
                         parameterValue = (int)dimmedParametersCloseVenetianPresetValues.DefaultDelayLevels[0];
@@ -189,7 +189,7 @@ namespace Belridor.Gulliver.DomainObjects
                         parameterValue = (int)dimmedParametersNormalVenetianPresetValues.DefaultDelayLevels[presetIndex];
                     }
                     break;
-                case AssignmentCommandParameterType.LiftNormalizedX100:
+                case AssignmentCommandParameterType.ShadeLevel:
                     if (closePreset)
                     {
                         parameterValue = (int)dimmedParametersCloseVenetianPresetValues.DefaultIntensityLevels[0];
@@ -203,7 +203,7 @@ namespace Belridor.Gulliver.DomainObjects
                         parameterValue = (int)dimmedParametersNormalVenetianPresetValues.DefaultIntensityLevels[presetIndex];
                     }
                     break;
-                case AssignmentCommandParameterType.TiltNormalizedX100:
+                case AssignmentCommandParameterType.BlindsTilt:
                     if (closePreset)
                     {
                         parameterValue = (int)dimmedParametersCloseVenetianPresetValues.DefaultTiltLevels[0];
@@ -222,7 +222,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             // The control type is fixed to SivoiaQEDSHADEBRIGHTWINDOW whatever device the preset
             // is for, with the tilt-aware command.
-            ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, ControlType.SivoiaQEDSHADEBRIGHTWINDOW, AssignmentCommandType.GotoLevelInNormalizedUnitsAndTilt, parameterType);
+            ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, ControlType.VenetianBlind, AssignmentCommandType.GoToShadeLevelWithTilt, parameterType);
             parameterValueList.Add(controlCommandParameterValue);
         }
 
@@ -233,7 +233,7 @@ namespace Belridor.Gulliver.DomainObjects
         private static void AddDefaultSetNaturalLightOptimizerEnabledStateData(AssignmentCommandParameterType parameterType, List<ControlCommandParameterValue> parameterValueList, bool sceneIsOffScene)
         {
             int? parameterValue;
-            if (parameterType == AssignmentCommandParameterType.IsNaturalLightOptimizerEnabled)
+            if (parameterType == AssignmentCommandParameterType.NaturalLightOptimizerEnabledState)
             {
                 if (sceneIsOffScene)
                 {
@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.DomainObjects
                 throw new BelridorException(I18NStringKey.DEFAULTVALUEHELPER_INVALID_NATURAL_LIGHT_OPTIMIZER_PARAMETER_SEARCHED, parameterType);
             }
             // The value is always built against FourLEDKie, not the device being assigned.
-            ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, ControlType.FourLEDKie, AssignmentCommandType.SetNaturalLightOptimizerEnabledState, parameterType);
+            ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, ControlType.NaturalLightOptimizer, AssignmentCommandType.SetNaturalLightOptimizerEnabledState, parameterType);
             parameterValueList.Add(controlCommandParameterValue);
         }
 
@@ -262,7 +262,7 @@ namespace Belridor.Gulliver.DomainObjects
             int? parameterValue;
             switch (parameterType)
             {
-                case AssignmentCommandParameterType.DelayTimeInSecondsX100:
+                case AssignmentCommandParameterType.Delay:
                     if (sceneIsOffScene)
                     {
                         parameterValue = (int)dimmedParametersOffSceneValues.DefaultDelayLevels[0];
@@ -272,7 +272,7 @@ namespace Belridor.Gulliver.DomainObjects
                         parameterValue = (int)dimmedParametersNormalSceneValues.DefaultDelayLevels[sceneIndex];
                     }
                     break;
-                case AssignmentCommandParameterType.FanSpeedSettings:
+                case AssignmentCommandParameterType.FanSpeed:
                     parameterValue = -1;
                     break;
                 default:
@@ -280,7 +280,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             // The value is always built against SquareDKeypadButton with the enumerated fan speed
             // command.
-            ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, ControlType.SquareDKeypadButton, AssignmentCommandType.GotoEnumeratedFanSpeedLevel, parameterType);
+            ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, ControlType.FanSpeed, AssignmentCommandType.GotoSpeed, parameterType);
             parameterValueList.Add(controlCommandParameterValue);
         }
 
@@ -291,26 +291,26 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static void AddUnaffectedControlTypes(Dictionary<ControlType, Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>>> sceneDefinition)
         {
-            AddToUnaffectedSceneDefinition(ControlType.Ivalo4ButtonRemote, sceneDefinition);
+            AddToUnaffectedSceneDefinition(ControlType.ReceptacleSwitch, sceneDefinition);
 
-            AddToUnaffectedSceneDefinition(ControlType.VisorControlReceiver, sceneDefinition);
+            AddToUnaffectedSceneDefinition(ControlType.ContactClosureMaintained, sceneDefinition);
 
-            AddToUnaffectedSceneDefinition(ControlType.LunaKeypad, sceneDefinition);
+            AddToUnaffectedSceneDefinition(ControlType.OpenCloseStop, sceneDefinition);
 
-            AddToUnaffectedSceneDefinition(ControlType.LunaKeypadBH, sceneDefinition);
+            AddToUnaffectedSceneDefinition(ControlType.DMX3ChannelLighting, sceneDefinition);
 
-            AddToUnaffectedSceneDefinition(ControlType.IrisisWhiteBox, sceneDefinition);
+            AddToUnaffectedSceneDefinition(ControlType.DMX1ChannelIntegration, sceneDefinition);
 
-            AddToUnaffectedSceneDefinition(ControlType.IdalightColorFlexNumericKeypad, sceneDefinition);
+            AddToUnaffectedSceneDefinition(ControlType.Variable, sceneDefinition);
 
             // The motion sensor is listed only when the configured product type reports support
             // for unaffected scenes for occupancy; otherwise it gets no entry here.
             if (Belridor.Gulliver.Infrastructure.Configuration.ProductTypeExtensionMethods.UnaffectedSceneSupportedForOccupancy(Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.ProductType))
             {
-                AddToUnaffectedSceneDefinition(ControlType.QsWirelessStandAloneMotionSensor, sceneDefinition);
+                AddToUnaffectedSceneDefinition(ControlType.OccupancyGroup, sceneDefinition);
             }
 
-            AddToUnaffectedSceneDefinition(ControlType.FreeformSiteMap, sceneDefinition);
+            AddToUnaffectedSceneDefinition(ControlType.HeatingVentilationAirConditioning, sceneDefinition);
         }
 
         /// <summary>
@@ -320,10 +320,10 @@ namespace Belridor.Gulliver.DomainObjects
         private static void AddToUnaffectedSceneDefinition(ControlType controlType, Dictionary<ControlType, Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>>> sceneDefinition)
         {
             List<ControlCommandParameterValue> parameters = new List<ControlCommandParameterValue>();
-            ControlCommandParameterValue parameter = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(null, controlType, AssignmentCommandType.NoCommand, AssignmentCommandParameterType.NoParameter);
+            ControlCommandParameterValue parameter = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(null, controlType, AssignmentCommandType.Unaffected, AssignmentCommandParameterType.Unknown);
             parameters.Add(parameter);
             Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>> tempControlTypeCommands = new Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>>();
-            tempControlTypeCommands.Add(AssignmentCommandType.NoCommand, parameters);
+            tempControlTypeCommands.Add(AssignmentCommandType.Unaffected, parameters);
             sceneDefinition.Add(controlType, tempControlTypeCommands);
         }
 
@@ -338,7 +338,7 @@ namespace Belridor.Gulliver.DomainObjects
         public ReadOnlyCollection<ControlCommandParameterValue> SetDimCurveFromArea(IAssignableObject assignableObject, ReadOnlyCollection<ControlCommandParameterValue> defaultParameters)
         {
             int areaDimCurveId = ((Area)((AssignableObjectBase)assignableObject).BelridorParent).GetDefaultDimCurveId();
-            ControlCommandParameterValue dimCurveIdControlPar = defaultParameters.FirstOrDefault((ControlCommandParameterValue x) => x.ParameterType == AssignmentCommandParameterType.DimCurveId && x.ParameterValue != int.MinValue && x.ParameterValue != areaDimCurveId);
+            ControlCommandParameterValue dimCurveIdControlPar = defaultParameters.FirstOrDefault((ControlCommandParameterValue x) => x.ParameterType == AssignmentCommandParameterType.WarmDimCurveId && x.ParameterValue != int.MinValue && x.ParameterValue != areaDimCurveId);
             if (dimCurveIdControlPar != null)
             {
                 defaultParameters[defaultParameters.IndexOf(dimCurveIdControlPar)].ParameterValue = areaDimCurveId;

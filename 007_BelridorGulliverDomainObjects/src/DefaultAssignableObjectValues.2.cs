@@ -78,13 +78,13 @@ namespace Belridor.Gulliver.DomainObjects {
             // DefaultLevelParameterValue. The argument order here is fade, switched level, dimmer
             // level; the switched and receptacle setters further down take switched level first.
             SetDefaultParameterValuesForGoToLevel(fadeForSwitchedTypes, levelForSwitchedTypes, levelForDimmerTypes,
-                ControlType.DIM);
+                ControlType.Dimmed);
             SetDefaultParameterValuesForDimmedGoToSecurityLevel(fadeForSwitchedTypes, levelForSwitchedTypes,
                 levelForDimmerTypes, securityAssignmentType, securityRestore, securityLockStateWhenSecurityModeChange);
 
             // Options defaults for DIM use the same fade and levels as plain go-to-level, with
             // flashes still 0.
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.DIM, fadeForSwitchedTypes,
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.Dimmed, fadeForSwitchedTypes,
                 levelForSwitchedTypes,
                 levelForDimmerTypes, flashes);
 
@@ -104,13 +104,13 @@ namespace Belridor.Gulliver.DomainObjects {
             levelForSwitchedTypes = 0;
             levelForDimmerTypes = DefaultGoToLevelParameterValue;
 
-            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.GM, fadeForSwitchedTypes,
+            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.QSShade, fadeForSwitchedTypes,
                 levelForSwitchedTypes,
                 levelForDimmerTypes);
 
             // GM also gets security defaults, with the product-dependent lock state chosen at the
             // top.
-            SetDefaultParameterValuesForQSShadeGoToSecurityLevel(ControlType.GM, fadeForSwitchedTypes,
+            SetDefaultParameterValuesForQSShadeGoToSecurityLevel(ControlType.QSShade, fadeForSwitchedTypes,
                 levelForSwitchedTypes, levelForDimmerTypes, securityAssignmentType, securityRestore,
                 securityLockStateWhenSecurityModeChange);
 
@@ -119,11 +119,11 @@ namespace Belridor.Gulliver.DomainObjects {
             // ShadeGroupWithFollowPath is the one shade type here given a literal level instead of
             // DefaultGoToLevelParameterValue, so changing that constant does not affect it.
             levelForDimmerTypes = 5000;
-            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.ShadeGroupWithFollowPath, fadeForSwitchedTypes,
+            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.SawDust, fadeForSwitchedTypes,
                 levelForSwitchedTypes,
                 levelForDimmerTypes);
 
-            SetDefaultParameterValuesForQSShadeGoToSecurityLevel(ControlType.ShadeGroupWithFollowPath, fadeForSwitchedTypes,
+            SetDefaultParameterValuesForQSShadeGoToSecurityLevel(ControlType.SawDust, fadeForSwitchedTypes,
                 levelForSwitchedTypes, levelForDimmerTypes, securityAssignmentType, securityRestore,
                 securityLockStateWhenSecurityModeChange);
 
@@ -138,7 +138,7 @@ namespace Belridor.Gulliver.DomainObjects {
             SetDefaultParameterValuesForSwitchedGoToSwitchedLevel(levelForSwitchedTypes, fadeForSwitchedTypes,
                 levelForDimmerTypes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.Switch, fadeForSwitchedTypes,
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.Switched, fadeForSwitchedTypes,
                 levelForSwitchedTypes,
                 levelForDimmerTypes, flashes);
 
@@ -175,19 +175,19 @@ namespace Belridor.Gulliver.DomainObjects {
             // The same scene defaults go to QSGROUP, VENETIANGROUP and MOTORGROUP; only the two
             // tilting group types get the open/close entries below.
             SetDefaultParameterValuesForShadeGroupStateGoToScene(levelForSwitchedTypes, fadeForAreaAndVirtualGroups,
-                ControlType.QSGROUP);
+                ControlType.ShadeGroupState);
             SetDefaultParameterValuesForShadeGroupStateGoToScene(levelForSwitchedTypes, fadeForAreaAndVirtualGroups,
-                ControlType.VENETIANGROUP);
+                ControlType.VenetianShadeGroupState);
             SetDefaultParameterValuesForShadeGroupStateGoToScene(levelForSwitchedTypes, fadeForAreaAndVirtualGroups,
-                ControlType.MOTORGROUP);
-            SetDefaultParameterValuesForVenetianShadeGroupStateGoToOpenCloseVenetian(ControlType.VENETIANGROUP,
-                affectedPropertiesForVenetian, AssignmentCommandType.OpenVenetian);
-            SetDefaultParameterValuesForVenetianShadeGroupStateGoToOpenCloseVenetian(ControlType.VENETIANGROUP,
-                affectedPropertiesForVenetian, AssignmentCommandType.CloseVenetian);
-            SetDefaultParameterValuesForVenetianShadeGroupStateGoToOpenCloseVenetian(ControlType.MOTORGROUP,
-                affectedPropertiesForVenetian, AssignmentCommandType.OpenVenetian);
-            SetDefaultParameterValuesForVenetianShadeGroupStateGoToOpenCloseVenetian(ControlType.MOTORGROUP,
-                affectedPropertiesForVenetian, AssignmentCommandType.CloseVenetian);
+                ControlType.SoftSheerShadeGroupState);
+            SetDefaultParameterValuesForVenetianShadeGroupStateGoToOpenCloseVenetian(ControlType.VenetianShadeGroupState,
+                affectedPropertiesForVenetian, AssignmentCommandType.OpenVenetianBlind);
+            SetDefaultParameterValuesForVenetianShadeGroupStateGoToOpenCloseVenetian(ControlType.VenetianShadeGroupState,
+                affectedPropertiesForVenetian, AssignmentCommandType.CloseVenetianBlind);
+            SetDefaultParameterValuesForVenetianShadeGroupStateGoToOpenCloseVenetian(ControlType.SoftSheerShadeGroupState,
+                affectedPropertiesForVenetian, AssignmentCommandType.OpenVenetianBlind);
+            SetDefaultParameterValuesForVenetianShadeGroupStateGoToOpenCloseVenetian(ControlType.SoftSheerShadeGroupState,
+                affectedPropertiesForVenetian, AssignmentCommandType.CloseVenetianBlind);
 
             // QS Shade Group need different default values than others
             fadeForSwitchedTypes = 0;
@@ -196,7 +196,7 @@ namespace Belridor.Gulliver.DomainObjects {
             levelForSwitchedTypes = 0;
             levelForDimmerTypes = DefaultGoToLevelParameterValue;
 
-            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.QSGROUP, fadeForSwitchedTypes,
+            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.ShadeGroupState, fadeForSwitchedTypes,
                 levelForSwitchedTypes,
                 levelForDimmerTypes);
 
@@ -205,7 +205,7 @@ namespace Belridor.Gulliver.DomainObjects {
             levelForDimmerTypes = DefaultGoToLevelParameterValue;
 
             // These are QSShadeGroupState's open and main and shades
-            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.ShadeGroup, fadeForSwitchedTypes,
+            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.TiltOnlyShadeGroupState, fadeForSwitchedTypes,
                 levelForSwitchedTypes, levelForDimmerTypes);
 
             
@@ -226,19 +226,19 @@ namespace Belridor.Gulliver.DomainObjects {
             levelForSwitchedTypes = 0;
             levelForDimmerTypes = DefaultGoToLevelParameterValue;
             // MOTORLIMITCONTROL gets the same shade-style go-to-level and security defaults as GM.
-            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.MOTORLIMITCONTROL,
+            SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.Qed,
                 fadeForSwitchedTypes, levelForSwitchedTypes,
                 levelForDimmerTypes);
-            SetDefaultParameterValuesForQSShadeGoToSecurityLevel(ControlType.MOTORLIMITCONTROL, fadeForSwitchedTypes,
+            SetDefaultParameterValuesForQSShadeGoToSecurityLevel(ControlType.Qed, fadeForSwitchedTypes,
                 levelForSwitchedTypes, levelForDimmerTypes, securityAssignmentType, securityRestore,
                 securityLockStateWhenSecurityModeChange);
 
             //mtr limit
             levelForSwitchedTypes = 0;
             // Closed and open limit commands both default to switched level 0.
-            SetDefaultParameterValuesForMotorThreeWireGoToMotorLimit(AssignmentCommandType.SetClosedLimit,
+            SetDefaultParameterValuesForMotorThreeWireGoToMotorLimit(AssignmentCommandType.CloseMotor,
                 levelForSwitchedTypes);
-            SetDefaultParameterValuesForMotorThreeWireGoToMotorLimit(AssignmentCommandType.SetOpenLimit,
+            SetDefaultParameterValuesForMotorThreeWireGoToMotorLimit(AssignmentCommandType.OpenMotor,
                 levelForSwitchedTypes);
 
             //fan speed
@@ -325,14 +325,14 @@ namespace Belridor.Gulliver.DomainObjects {
             // OverrideWithoutCalibration. Both stimulus control types below receive the same
             // choice.
             LevelValuesForHyperionState levelForHyperion = GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() ? LevelValuesForHyperionState.Override : LevelValuesForHyperionState.OverrideWithoutCalibration;
-            SetDefaultParameterValuesForHyperionSetHyperionState(ControlType.QUANTUMSTIMULUS, levelForHyperion, levelForSwitchedTypes);
-            SetDefaultParameterValuesForHyperionSetHyperionState(ControlType.QSS, levelForHyperion, levelForSwitchedTypes);
+            SetDefaultParameterValuesForHyperionSetHyperionState(ControlType.AreaState, levelForHyperion, levelForSwitchedTypes);
+            SetDefaultParameterValuesForHyperionSetHyperionState(ControlType.Hyperion, levelForHyperion, levelForSwitchedTypes);
 
             levelForSwitchedTypes = 0;
             LevelValuesForHyperionMode levelforhypmode = LevelValuesForHyperionMode.Normal;
             // Hyperion mode defaults to Normal for both stimulus control types.
-            SetDefaultParameterValuesForHyperionSetHyperionMode(ControlType.QUANTUMSTIMULUS, levelforhypmode, levelForSwitchedTypes);
-            SetDefaultParameterValuesForHyperionSetHyperionMode(ControlType.QSS, levelforhypmode, levelForSwitchedTypes);
+            SetDefaultParameterValuesForHyperionSetHyperionMode(ControlType.AreaState, levelforhypmode, levelForSwitchedTypes);
+            SetDefaultParameterValuesForHyperionSetHyperionMode(ControlType.Hyperion, levelforhypmode, levelForSwitchedTypes);
 
             /*for dimmed GoToLevel with option type devices to set LOCK state as 0 by default- 
              * Epic,British and US region with Caseta Still apply the old logic (0 is locked) and can change the default to 0 if a site uses an older load/version */
@@ -345,37 +345,37 @@ namespace Belridor.Gulliver.DomainObjects {
             fadeForSwitchedTypes = 0;
             preFlashLevelForDimmerTypes = 0;
             levelForSwitchedTypes = 0;
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.ShadeGroupState, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.QSGrafikEye, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         ,preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.VIRTUALGROUP, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.KeyPad, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.GROUP, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.AlisseKeypad, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.Hvac, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.Dimmer, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.DaylightingGroup, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.ContactClosureInterface, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.CUSTOMEMMGROUP, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.Switch, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.QUANTUMLIGHTINGGROUP, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.VCRX, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.EMERGENCYLIGHTINGGROUP, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.DKP, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.POCKET, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.QSSlider, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.Zone, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.GrafikTSlider, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
-            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.ORGANIZATION, fadeForSwitchedTypes, levelForSwitchedTypes
+            SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.HWIContactClosureInput, fadeForSwitchedTypes, levelForSwitchedTypes
                                                                         , preFlashLevelForDimmerTypes, flashes);
 
             // The same eleven control types, in the same order, get a Locked default; keep this
@@ -384,27 +384,27 @@ namespace Belridor.Gulliver.DomainObjects {
             levelForSwitchedTypes = 0;
             preFlashLevelForDimmerTypes = 0;
             LevelValuesForLockState lockedState = LevelValuesForLockState.Locked;
-            SetDefaultParameterValuesForGoToLockedState(ControlType.ShadeGroupState, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.QSGrafikEye, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.VIRTUALGROUP, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.KeyPad, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.GROUP, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.AlisseKeypad, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.Hvac, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.Dimmer, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.DaylightingGroup, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.ContactClosureInterface, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.CUSTOMEMMGROUP, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.Switch, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.QUANTUMLIGHTINGGROUP, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.VCRX, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.EMERGENCYLIGHTINGGROUP, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.DKP, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.POCKET, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.QSSlider, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.Zone, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.GrafikTSlider, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
-            SetDefaultParameterValuesForGoToLockedState(ControlType.ORGANIZATION, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToLockedState(ControlType.HWIContactClosureInput, lockedState, preFlashLevelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
             levelForSwitchedTypes = 0;
             levelForDimmerTypes = DefaultLevelParameterValue;
@@ -500,13 +500,13 @@ namespace Belridor.Gulliver.DomainObjects {
             levelForSwitchedTypes = 0;
             // VENETIANGROUP and MOTORGROUP get identical shade-level-with-tilt defaults; the
             // locals are assigned again before each call although their values do not change.
-            SetDefaultParameterValuesForShadeGroupGoToShadeLevelWithTilt(ControlType.VENETIANGROUP,
+            SetDefaultParameterValuesForShadeGroupGoToShadeLevelWithTilt(ControlType.VenetianShadeGroupState,
                 faderateanglelevel, levelForDimmerTypes, levelForSwitchedTypes);
 
             faderateanglelevel = DefaultUnaffectedParameterValueForBlindShades;
             levelForDimmerTypes = DefaultGoToLevelParameterValue;
             levelForSwitchedTypes = 0;
-            SetDefaultParameterValuesForShadeGroupGoToShadeLevelWithTilt(ControlType.MOTORGROUP,
+            SetDefaultParameterValuesForShadeGroupGoToShadeLevelWithTilt(ControlType.SoftSheerShadeGroupState,
                 faderateanglelevel, levelForDimmerTypes, levelForSwitchedTypes);
             #endregion H pack
 
@@ -515,7 +515,7 @@ namespace Belridor.Gulliver.DomainObjects {
             fadeForSwitchedTypes = 8;
             levelForDimmerTypes = 0;
             // The active slider default for QUANTUMSTIMULUS uses fade 8 and both levels 0.
-            SetDefaultParameterValuesForSetActiveSlider(ControlType.QUANTUMSTIMULUS, levelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForSetActiveSlider(ControlType.AreaState, levelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
             #region Lockdevice
             levelForSwitchedTypes = 0;
@@ -524,13 +524,13 @@ namespace Belridor.Gulliver.DomainObjects {
             LevelValuesForLockState levelForLockDevice = LevelValuesForLockState.Locked;
             // Device lock defaults to Locked with all other values 0, the same values the group
             // lock block passes.
-            SetDefaultParameterValuesForGoToDeviceLockedState(ControlType.QUANTUMSTIMULUS, levelForLockDevice, levelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
+            SetDefaultParameterValuesForGoToDeviceLockedState(ControlType.AreaState, levelForLockDevice, levelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
             #endregion Lockdevice
 
             //SAA ctrl type and assignment command type
-            SetDefaultParameterValuesForIntensity(ControlType.VIRTUALGROUP);
+            SetDefaultParameterValuesForIntensity(ControlType.KeyPad);
             // Intensity defaults are written only for VIRTUALGROUP and GROUP.
-            SetDefaultParameterValuesForIntensity(ControlType.GROUP);
+            SetDefaultParameterValuesForIntensity(ControlType.AlisseKeypad);
 
             // Door defaults take no inputs.
             SetDefaultParameterValuesForDoor();
@@ -562,7 +562,7 @@ namespace Belridor.Gulliver.DomainObjects {
             // White-tune dimming mirrors the dimmed block: go-to-level first, then its security
             // level.
             SetDefaultParameterValuesForGoToLevel(fadeForSwitchedTypes, levelForSwitchedTypes, levelForDimmerTypes,
-                ControlType.WHITETUNEQSDIM);
+                ControlType.WhiteTune);
             SetDefaultParameterValuesForWhiteTuneGoToSecurityLevel(fadeForSwitchedTypes, levelForSwitchedTypes,
                 levelForDimmerTypes, securityAssignmentType, securityRestore,
                 securityLockStateWhenSecurityModeChange);
@@ -571,7 +571,7 @@ namespace Belridor.Gulliver.DomainObjects {
             if (GulliverConfiguration.Instance.ProductType.CanSetDefaultParametersForDimmedAndSwitchForSecurityFlash()) {
                 // Runs when this product check passes. It uses the six-argument flash setter,
                 // which gets levelForDimmerTypes in its second slot and no pre-flash level.
-                SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.WHITETUNEQSDIM, fadeForSwitchedTypes,
+                SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.WhiteTune, fadeForSwitchedTypes,
                     levelForSwitchedTypes,
                     levelForDimmerTypes, flashes);
 
@@ -585,7 +585,7 @@ namespace Belridor.Gulliver.DomainObjects {
                 // This check is separate from the one above, so when both pass, both blocks run in
                 // order and the WHITETUNEQSDIM options setter is called twice with the same
                 // values.
-                SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.WHITETUNEQSDIM, fadeForSwitchedTypes,
+                SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.WhiteTune, fadeForSwitchedTypes,
                     levelForSwitchedTypes,
                     levelForDimmerTypes, flashes);
 
@@ -597,39 +597,39 @@ namespace Belridor.Gulliver.DomainObjects {
             }
 
             // just to update for GoToMinimumLevel of ACCEPTEDBMS
-            SetControlCommandParameterDefaultValue(ControlType.ACCEPTEDBMS, AssignmentCommandType.GoToMinimumLevel);
+            SetControlCommandParameterDefaultValue(ControlType.Oblania, AssignmentCommandType.GoToLoadState);
             // just to update for GoToMaximumLevel of ACCEPTEDBMS
-            SetControlCommandParameterDefaultValue(ControlType.ACCEPTEDBMS, AssignmentCommandType.GoToMaximumLevel);
+            SetControlCommandParameterDefaultValue(ControlType.Oblania, AssignmentCommandType.GoToNaturalShow);
             // just to update for GoToFullyLowered of ACCEPTEDBMS
-            SetControlCommandParameterDefaultValue(ControlType.ACCEPTEDBMS, AssignmentCommandType.GoToFullyLowered);
+            SetControlCommandParameterDefaultValue(ControlType.Oblania, AssignmentCommandType.GoToGreenTrim);
             // just to update for GoToFullyRaised of ACCEPTEDBMS
-            SetControlCommandParameterDefaultValue(ControlType.ACCEPTEDBMS, AssignmentCommandType.GoToFullyRaised);
+            SetControlCommandParameterDefaultValue(ControlType.Oblania, AssignmentCommandType.ActivateKaleidoDisplay);
 
             // just to update for GoToMinimumLevel of ACCEPTEDBMSGROUP
-            SetControlCommandParameterDefaultValue(ControlType.ACCEPTEDBMSGROUP, AssignmentCommandType.GoToMinimumLevel);
+            SetControlCommandParameterDefaultValue(ControlType.DALICCTOnly, AssignmentCommandType.GoToLoadState);
             // just to update for GoToMaximumLevel of ACCEPTEDBMSGROUP
-            SetControlCommandParameterDefaultValue(ControlType.ACCEPTEDBMSGROUP, AssignmentCommandType.GoToMaximumLevel);
+            SetControlCommandParameterDefaultValue(ControlType.DALICCTOnly, AssignmentCommandType.GoToNaturalShow);
             // just to update for GoToFullyLowered of ACCEPTEDBMSGROUP
-            SetControlCommandParameterDefaultValue(ControlType.ACCEPTEDBMSGROUP, AssignmentCommandType.GoToFullyLowered);
+            SetControlCommandParameterDefaultValue(ControlType.DALICCTOnly, AssignmentCommandType.GoToGreenTrim);
 
             // just to update for GoToMinimumLevel of ADDEDSHADE
-            SetControlCommandParameterDefaultValue(ControlType.ADDEDSHADE, AssignmentCommandType.GoToMinimumLevel);
+            SetControlCommandParameterDefaultValue(ControlType.WhiteTuneSmartLamp, AssignmentCommandType.GoToLoadState);
             // just to update for GoToMaximumLevel of ADDEDSHADE
-            SetControlCommandParameterDefaultValue(ControlType.ADDEDSHADE, AssignmentCommandType.GoToMaximumLevel);
+            SetControlCommandParameterDefaultValue(ControlType.WhiteTuneSmartLamp, AssignmentCommandType.GoToNaturalShow);
             // just to update for GoToFullyLowered of ADDEDSHADE
-            SetControlCommandParameterDefaultValue(ControlType.ADDEDSHADE, AssignmentCommandType.GoToFullyLowered);
+            SetControlCommandParameterDefaultValue(ControlType.WhiteTuneSmartLamp, AssignmentCommandType.GoToGreenTrim);
 
             // just to update for GoToMinimumLevel of ADDEDSHADEGROUP
-            SetControlCommandParameterDefaultValue(ControlType.ADDEDSHADEGROUP, AssignmentCommandType.GoToMinimumLevel);
+            SetControlCommandParameterDefaultValue(ControlType.ColorSmartLamp, AssignmentCommandType.GoToLoadState);
             // just to update for GoToMaximumLevel of ADDEDSHADEGROUP
-            SetControlCommandParameterDefaultValue(ControlType.ADDEDSHADEGROUP, AssignmentCommandType.GoToMaximumLevel);
+            SetControlCommandParameterDefaultValue(ControlType.ColorSmartLamp, AssignmentCommandType.GoToNaturalShow);
             // just to update for GoToFullyLowered of ADDEDSHADEGROUP
-            SetControlCommandParameterDefaultValue(ControlType.ADDEDSHADEGROUP, AssignmentCommandType.GoToFullyLowered);
+            SetControlCommandParameterDefaultValue(ControlType.ColorSmartLamp, AssignmentCommandType.GoToGreenTrim);
 
             // Rentable space defaults come last, followed by the natural light optimizer
             // enabled-state command for RENTABLESPACE.
             SetDefaultParameterValuesForRentableSpaceUpdateRentableSpacePropertiesValues();
-            SetDefaultParameterValuesForNLO(ControlType.RentableSpace, AssignmentCommandType.UpdateNLOEnabledState);
+            SetDefaultParameterValuesForNLO(ControlType.NaturalLightOptimizer, AssignmentCommandType.SetNaturalLightOptimizerEnabledState);
         }
 
 
@@ -647,20 +647,20 @@ namespace Belridor.Gulliver.DomainObjects {
             List<ControlCommandParameterValue> defaultKeypadButtonFuctionalityMacroparameter = new List<ControlCommandParameterValue>();
             // Lift is added before the switch, so it is always first and is present even for
             // stages the switch does not handle.
-            defaultKeypadButtonFuctionalityMacroparameter.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Lift, 0));
+            defaultKeypadButtonFuctionalityMacroparameter.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.ShadeLevel, 0));
             // A stage type with no case here adds no Tilt, leaving only the Lift parameter.
             switch (naturalLightOptimizerStageType) {
 
                 case NaturalLightOptimizerStageType.FadeFighter:
-                    defaultKeypadButtonFuctionalityMacroparameter.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Tilt, GetFadeFighterStageDeafultValue(shadesType)));
+                    defaultKeypadButtonFuctionalityMacroparameter.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.BlindsTilt, GetFadeFighterStageDeafultValue(shadesType)));
                     break;
 
                 case NaturalLightOptimizerStageType.SolarStacker:
-                    defaultKeypadButtonFuctionalityMacroparameter.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Tilt, 0));
+                    defaultKeypadButtonFuctionalityMacroparameter.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.BlindsTilt, 0));
                     break;
 
                 case NaturalLightOptimizerStageType.PrivacyProfile:
-                    defaultKeypadButtonFuctionalityMacroparameter.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Tilt, DefaultPrivacyParameterValue));
+                    defaultKeypadButtonFuctionalityMacroparameter.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.BlindsTilt, DefaultPrivacyParameterValue));
                     break;
             }
             // AsReadOnly wraps the local list instead of copying it; since nothing else holds the

@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Chooses a shade command and its parameters for a shade group from lift and tilt levels,
         /// comparing each against DefaultUnaffectedParameterValueForBlindShades. Returns
-        /// DefaultDeviceType with an empty list when the control type is not one of the four
+        /// Unaffected with an empty list when the control type is not one of the four
         /// handled or when the relevant level equals that value, so a caller can tell "no shade
         /// move" from a real command by the key alone. Nothing in the shared template table is
         /// touched; every entry is a new object.
@@ -37,38 +37,38 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // These starting values survive when no case below replaces them, giving the empty
             // "nothing to do" result.
-            var assignmentCommandType = AssignmentCommandType.DefaultDeviceType;
+            var assignmentCommandType = AssignmentCommandType.Unaffected;
             var defaultControlCommmandParameterValueList = new List<ControlCommandParameterValue>();
 
             switch (shadegroupControlType)
             {
                 // Only liftLevel matters for Roller; tilt is ignored. For example liftLevel 40
                 // gives GoToShadeLevel with LevelValue 40, FadeValue 0 and DelayValue 0.
-                case ControlType.Roller:
+                case ControlType.ShadeGroupState:
                     if (liftLevel != DefaultUnaffectedParameterValueForBlindShades)
                     {
                         assignmentCommandType = AssignmentCommandType.GoToShadeLevel;
                         // Entries are added in the order level, fade, delay, each built from a
                         // parameter type and value only.
-                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.LevelValue, liftLevel));
-                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeValue, 0));
-                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DelayValue, 0));
+                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.ShadeLevel, liftLevel));
+                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Fade, 0));
+                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                     }
                     break;
                 // RollerHorizontalSheer takes its tilt level and sends it as the LevelValue of a
                 // plain GoToShadeLevel; liftLevel is ignored here.
-                case ControlType.RollerHorizontalSheer:
+                case ControlType.TiltOnlyShadeGroupState:
                     if (tiltLevel != DefaultUnaffectedParameterValueForBlindShades)
                     {
                         assignmentCommandType = AssignmentCommandType.GoToShadeLevel;
-                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.LevelValue, tiltLevel));
-                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeValue, 0));
-                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DelayValue, 0));
+                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.ShadeLevel, tiltLevel));
+                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Fade, 0));
+                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                     }
                     break;
                 // Sheer and Shade share one branch and get the tilt-aware command.
-                case ControlType.Sheer:
-                case ControlType.Shade:
+                case ControlType.SoftSheerShadeGroupState:
+                case ControlType.VenetianShadeGroupState:
                     // Either level alone is enough to produce a command; the one left unaffected
                     // is still written, carrying DefaultUnaffectedParameterValueForBlindShades as
                     // its value. For example liftLevel 60 with an unaffected tilt gives LevelValue
@@ -79,9 +79,9 @@ namespace Belridor.Gulliver.DomainObjects
                         // This branch adds no FadeValue, unlike the two above; the list is level,
                         // tilt, delay.
                         assignmentCommandType = AssignmentCommandType.GoToShadeLevelWithTilt;
-                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.LevelValue, liftLevel));
-                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.TiltLevelValue, tiltLevel));
-                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DelayValue, 0));
+                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.ShadeLevel, liftLevel));
+                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.BlindsTilt, tiltLevel));
+                        defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                     }
                     break;
             }
@@ -109,11 +109,11 @@ namespace Belridor.Gulliver.DomainObjects
                 switch (controlCommandParameterValue.ParameterType)
                 {
                     // These five types all get Int32.MinValue instead of a concrete value.
-                    case AssignmentCommandParameterType.Number:
-                    case AssignmentCommandParameterType.Button:
-                    case AssignmentCommandParameterType.Color:
-                    case AssignmentCommandParameterType.CustomColor:
-                    case AssignmentCommandParameterType.Room:
+                    case AssignmentCommandParameterType.ColorSwatchTemplateID:
+                    case AssignmentCommandParameterType.CIE1931X:
+                    case AssignmentCommandParameterType.CIE1931Y:
+                    case AssignmentCommandParameterType.NaturalShowObjectId:
+                    case AssignmentCommandParameterType.KaleidoDisplayID:
                         parameterValue = Int32.MinValue;
                         break;
                     // Level depends on the command: green-mode level commands get
@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects
                         // When controlType is Room, SetDefaultGreenModeValues writes the same
                         // green-mode template with caller-given values, so whichever of the two
                         // runs last decides the stored level, fade and trim.
-                        if (assignmentCommandType == AssignmentCommandType.SetRoomGreenModeLevel)
+                        if (assignmentCommandType == AssignmentCommandType.GoToGreenTrim)
                         {
                             parameterValue = DefaultUnaffectedParameterValueForBlindShades;
                         }
@@ -135,9 +135,9 @@ namespace Belridor.Gulliver.DomainObjects
                     // Fade also splits on the green-mode command:
                     // DefaultFadeParameterValueForGreenMode there, and the literal 8 for any other
                     // command.
-                    case AssignmentCommandParameterType.FadeValue:
+                    case AssignmentCommandParameterType.Fade:
                         {
-                            if (assignmentCommandType == AssignmentCommandType.SetRoomGreenModeLevel)
+                            if (assignmentCommandType == AssignmentCommandType.GoToGreenTrim)
                             {
                                 parameterValue = DefaultFadeParameterValueForGreenMode;
                             }
@@ -149,26 +149,26 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
                     // Green trim and delay both default to 0 regardless of control type or
                     // command.
-                    case AssignmentCommandParameterType.GreenTrimValue:
+                    case AssignmentCommandParameterType.TrimLevelPercentage:
                             parameterValue = 0;
                             break;
-                    case AssignmentCommandParameterType.DelayValue:
+                    case AssignmentCommandParameterType.Delay:
                         parameterValue = 0;
                         break;
                     // These defaults come from DomainObjectUtilities; intensity and target CCT
                     // depend on the control type, while the warm-dim curve id is the same for
                     // every control type.
-                    case AssignmentCommandParameterType.Intensity:
+                    case AssignmentCommandParameterType.Vibrancy:
                         parameterValue = (Int32)DomainObjectUtilities.GetDefaultVibrancy(controlType);
                         break;
                     // The LED channel profile id always starts at 1.
-                    case AssignmentCommandParameterType.LEDChannelProfileId:
+                    case AssignmentCommandParameterType.AutoVibrancy:
                         parameterValue = 1;
                         break;
                     case AssignmentCommandParameterType.WarmDimCurveId:
                         parameterValue = DomainObjectUtilities.GetDefaultWarmDimCurveId();
                         break;
-                    case AssignmentCommandParameterType.TargetCCT:
+                    case AssignmentCommandParameterType.CCT:
                         {
                             parameterValue = DomainObjectUtilities.GetDefaultCCTValue(controlType);
                         }
@@ -198,7 +198,7 @@ namespace Belridor.Gulliver.DomainObjects
                 in defaultAssignableObjectParameterValues[controlType][assignmentCommandType])
             {
                 Int32? parameterValue;
-                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.MoveShadeIntensity)
+                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.NaturalLightOptimizerEnabledState)
                 {
                     parameterValue = 1;
                 }
@@ -229,17 +229,17 @@ namespace Belridor.Gulliver.DomainObjects
                 // map one to one onto them.
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.LevelValue:
+                    case AssignmentCommandParameterType.ShadeLevel:
                         {
                             controlCommandParameterValue.SetParameterValue(levelValue);
                         }
                         break;
-                    case AssignmentCommandParameterType.TiltLevelValue:
+                    case AssignmentCommandParameterType.BlindsTilt:
                         {
                             controlCommandParameterValue.SetParameterValue(blindsTiltValue);
                         }
                         break;
-                    case AssignmentCommandParameterType.DelayValue:
+                    case AssignmentCommandParameterType.Delay:
                         {
                             controlCommandParameterValue.SetParameterValue(delayValue);
                         }
@@ -326,12 +326,12 @@ namespace Belridor.Gulliver.DomainObjects
                 // are never modified here.
                 switch (item.ParameterType)
                 {
-                    case AssignmentCommandParameterType.LevelValue:
+                    case AssignmentCommandParameterType.ShadeLevel:
                         {
                             newParameterValues.Add(new ControlCommandParameterValue(item.ControlType, item.CommandType, item.ParameterType, levelValue));
                             break;
                         }
-                    case AssignmentCommandParameterType.TiltLevelValue:
+                    case AssignmentCommandParameterType.BlindsTilt:
                         {
                             newParameterValues.Add(new ControlCommandParameterValue(item.ControlType, item.CommandType, item.ParameterType, blindsTiltValue));
                             break;
@@ -369,17 +369,17 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.LevelValue:
+                    case AssignmentCommandParameterType.ShadeLevel:
                         {
                             controlCommandParameterValue.SetParameterValue(levelValue);
                         }
                         break;
-                    case AssignmentCommandParameterType.TiltLevelValue:
+                    case AssignmentCommandParameterType.BlindsTilt:
                         {
                             controlCommandParameterValue.SetParameterValue(blindsTiltValue);
                         }
                         break;
-                    case AssignmentCommandParameterType.DelayValue:
+                    case AssignmentCommandParameterType.Delay:
                         {
                             controlCommandParameterValue.SetParameterValue(delayValue);
                         }
@@ -412,17 +412,17 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.TiltLevelValue:
+                    case AssignmentCommandParameterType.BlindsTilt:
                         {
                             controlCommandParameterValue.SetParameterValue(blindsTiltValue);
                         }
                         break;
-                    case AssignmentCommandParameterType.DelayValue:
+                    case AssignmentCommandParameterType.Delay:
                         {
                             controlCommandParameterValue.SetParameterValue(delayValue);
                         }
                         break;
-                    case AssignmentCommandParameterType.SecurityLevelValue:
+                    case AssignmentCommandParameterType.SecurityBlindLevel:
                         {
                             controlCommandParameterValue.SetParameterValue(levelValue);
                         }
@@ -457,7 +457,7 @@ namespace Belridor.Gulliver.DomainObjects
             foreach (var controlCommandParameterValue
                 in defaultAssignableObjectParameterValues[ControlType.VenetianBlind][AssignmentCommandType.OpenVenetianBlind])
             {
-                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.OpenCloseType)
+                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.VenetianBlindAffectedProperties)
                 {
                     controlCommandParameterValue.SetParameterValue((int)venetianBlindAffectedProperties);
                 }
@@ -480,7 +480,7 @@ namespace Belridor.Gulliver.DomainObjects
             foreach (var controlCommandParameterValue
                 in defaultAssignableObjectParameterValues[ControlType.VenetianBlind][AssignmentCommandType.CloseVenetianBlind])
             {
-                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.OpenCloseType)
+                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.VenetianBlindAffectedProperties)
                 {
                     controlCommandParameterValue.SetParameterValue((int)venetianBlindAffectedProperties);
                 }
@@ -507,22 +507,22 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Both climate-zone templates are filled in one pass, so a parameter type found in
             // either list gets the same value; the caller's arguments apply to both commands.
-            var temperatureParameters = defaultAssignableObjectParameterValues[ControlType.ClimateZone]
-                                                                   [AssignmentCommandType.GoToClimateState];
-            var greenForcedEnergySavingsParameters = defaultAssignableObjectParameterValues[ControlType.ClimateZone]
-                                                                   [AssignmentCommandType.GoToGreenForcedEnergySavingsLevel];
+            var temperatureParameters = defaultAssignableObjectParameterValues[ControlType.HeatingVentilationAirConditioning]
+                                                                   [AssignmentCommandType.UpdateHVACData];
+            var greenForcedEnergySavingsParameters = defaultAssignableObjectParameterValues[ControlType.HeatingVentilationAirConditioning]
+                                                                   [AssignmentCommandType.AdjustHvacZoneDeltas];
             // Concat joins the two lists in order, GoToClimateState first, and ToList materialises
             // them before any value is written.
             foreach (var controlCommandParameterValue in temperatureParameters.Concat(greenForcedEnergySavingsParameters).ToList())
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.CoolSetPoint:
+                    case AssignmentCommandParameterType.CoolSetPointLevel:
                         {
                             controlCommandParameterValue.SetParameterValue(coolSetPointLevel);
                         }
                         break;
-                    case AssignmentCommandParameterType.HeatSetPoint:
+                    case AssignmentCommandParameterType.HeatSetPointLevel:
                         {
                             controlCommandParameterValue.SetParameterValue(heatSetPointLevel);
                         }
@@ -551,27 +551,27 @@ namespace Belridor.Gulliver.DomainObjects
                     // The remaining types ignore the arguments: ItwSupport is always 1,
                     // TargetCooling takes TargetSetPointDefaultValue, and
                     // GreenForcedEnergySavings, HoldType and Objstate are always 0.
-                    case AssignmentCommandParameterType.ItwSupport:
+                    case AssignmentCommandParameterType.AdjustDeltaValues:
                         {
                             controlCommandParameterValue.SetParameterValue(1);
                         }
                         break;
-                    case AssignmentCommandParameterType.GreenForcedEnergySavings:
+                    case AssignmentCommandParameterType.PositiveDeltaValue:
                         {
                              controlCommandParameterValue.SetParameterValue(0);
                         }
                         break;
-                    case AssignmentCommandParameterType.TargetCooling:
+                    case AssignmentCommandParameterType.TargetSetPoint:
                         {
                             controlCommandParameterValue.SetParameterValue(TargetSetPointDefaultValue);
                         }
                           break;
-                    case AssignmentCommandParameterType.HoldType:
+                    case AssignmentCommandParameterType.AdjustTarget:
                         {
                             controlCommandParameterValue.SetParameterValue(0);
                         }
                         break;
-                    case AssignmentCommandParameterType.Objstate:
+                    case AssignmentCommandParameterType.NegativeDeltaValue:
                         {
                             controlCommandParameterValue.SetParameterValue(0);
                         }
@@ -598,7 +598,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Fills the GoToHVACSystemMode template with the system mode as its integer value,
             // both setpoints and the green offset.
             foreach (var controlCommandParameterValue
-                in defaultAssignableObjectParameterValues[ControlType.ClimateZone][AssignmentCommandType.GoToHVACSystemMode])
+                in defaultAssignableObjectParameterValues[ControlType.HeatingVentilationAirConditioning][AssignmentCommandType.HVACGoToSystemMode])
             {
                 // Only these four types are accepted; any other throws with "HVACGoToSystemMode"
                 // as context.
@@ -609,12 +609,12 @@ namespace Belridor.Gulliver.DomainObjects
                             controlCommandParameterValue.SetParameterValue((int)hvacSystemMode);
                         }
                         break;
-                    case AssignmentCommandParameterType.CoolSetPoint:
+                    case AssignmentCommandParameterType.CoolSetPointLevel:
                         {
                             controlCommandParameterValue.SetParameterValue(coolSetPointLevel);
                         }
                         break;
-                    case AssignmentCommandParameterType.HeatSetPoint:
+                    case AssignmentCommandParameterType.HeatSetPointLevel:
                         {
                             controlCommandParameterValue.SetParameterValue(heatSetPointLevel);
                         }
@@ -645,7 +645,7 @@ namespace Belridor.Gulliver.DomainObjects
             // template. SetControlCommandParameterDefaultValue can write the same template with
             // fixed defaults, so whichever runs later decides the stored values.
             foreach (var controlCommandParameterValue
-                in defaultAssignableObjectParameterValues[ControlType.Room][AssignmentCommandType.SetRoomGreenModeLevel])
+                in defaultAssignableObjectParameterValues[ControlType.Dimmed][AssignmentCommandType.GoToGreenTrim])
             {
                 // Level, FadeValue and GreenTrimValue are the only accepted types; note the plain
                 // Level type here, not LevelValue.
@@ -656,12 +656,12 @@ namespace Belridor.Gulliver.DomainObjects
                             controlCommandParameterValue.SetParameterValue(levelValue);
                         }
                         break;
-                    case AssignmentCommandParameterType.FadeValue:
+                    case AssignmentCommandParameterType.Fade:
                         {
                             controlCommandParameterValue.SetParameterValue(fadeValue);
                         }
                         break;
-                    case AssignmentCommandParameterType.GreenTrimValue:
+                    case AssignmentCommandParameterType.TrimLevelPercentage:
                         {
                             controlCommandParameterValue.SetParameterValue(trimValue);
 
@@ -688,23 +688,23 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Writes delay, fade and output level into the single-channel DMX output template.
             foreach (var controlCommandParameterValue
-                in defaultAssignableObjectParameterValues[ControlType.DMX1ChannelIntegration][AssignmentCommandType.DMXOutput])
+                in defaultAssignableObjectParameterValues[ControlType.DMX1ChannelIntegration][AssignmentCommandType.GoToDMXColorLevel])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayValue:
+                    case AssignmentCommandParameterType.Delay:
                         {
                             controlCommandParameterValue.SetParameterValue(delayValue);
                         }
                         break;
-                    case AssignmentCommandParameterType.FadeValue:
+                    case AssignmentCommandParameterType.Fade:
                         {
                             controlCommandParameterValue.SetParameterValue(fadeValue);
                         }
                         break;
                     // If the template holds more than one DMXOutputLevel entry, each receives the
                     // same levelValue.
-                    case AssignmentCommandParameterType.DMXOutputLevel:
+                    case AssignmentCommandParameterType.ColorLevel:
                         {
                             controlCommandParameterValue.SetParameterValue(levelValue);
                         }
@@ -727,21 +727,21 @@ namespace Belridor.Gulliver.DomainObjects
         private void SetDefaultParameterValuesForDMX3ChannelLighting(int delayValue, int fadeValue, int levelValue)
         {
             foreach (var controlCommandParameterValue
-                in defaultAssignableObjectParameterValues[ControlType.DMXRGBIntegration][AssignmentCommandType.DMXOutput])
+                in defaultAssignableObjectParameterValues[ControlType.DMX3ChannelLighting][AssignmentCommandType.GoToDMXColorLevel])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayValue:
+                    case AssignmentCommandParameterType.Delay:
                         {
                             controlCommandParameterValue.SetParameterValue(delayValue);
                         }
                         break;
-                    case AssignmentCommandParameterType.FadeValue:
+                    case AssignmentCommandParameterType.Fade:
                         {
                             controlCommandParameterValue.SetParameterValue(fadeValue);
                         }
                         break;
-                    case AssignmentCommandParameterType.DMXOutputLevel:
+                    case AssignmentCommandParameterType.ColorLevel:
                         {
                             controlCommandParameterValue.SetParameterValue(levelValue);
                         }

@@ -30,14 +30,14 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Both keys must already be present in the table before this runs; no entry is created
             // here.
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.HyperionSetHyperionState])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.SetHyperionState])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delay);
                         break;
-                    case AssignmentCommandParameterType.HyperionStateParameter:
+                    case AssignmentCommandParameterType.HyperionState:
                         param.SetParameterValue((int)value);
                         break;
                     default:
@@ -56,14 +56,14 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForHyperionSetHyperionMode(ControlType controlType, LevelValuesForHyperionMode value, int delay)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.HyperionSetHyperionMode])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.SetHyperionMode])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delay);
                         break;
-                    case AssignmentCommandParameterType.HyperionModeParameter:
+                    case AssignmentCommandParameterType.HyperionMode:
                         param.SetParameterValue((int)value);
                         break;
                     default:
@@ -79,11 +79,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForAreaStateGoToScene(int delayValue, int sceneNumber)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.Area][AssignmentCommandType.AreaStateGoToScene])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.AreaState][AssignmentCommandType.GotoScene])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
                     case AssignmentCommandParameterType.SceneNumber:
@@ -100,11 +100,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForAreaStateSetDaylightingState(int delayValue)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.Area][AssignmentCommandType.AreaStateSetDaylightingState])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.AreaState][AssignmentCommandType.SetDaylightingState])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
                     default:
@@ -119,11 +119,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForShadeGroupStateGoToScene(int delayValue, int sceneNumber, ControlType controlType)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.AreaStateGoToScene])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GotoScene])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
                     case AssignmentCommandParameterType.SceneNumber:
@@ -146,7 +146,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.AffectedProperties:
+                    case AssignmentCommandParameterType.VenetianBlindAffectedProperties:
                         param.SetParameterValue((int)venetianBlindAffectedProperty);
                         break;
                     default:
@@ -164,15 +164,15 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The after-hours command receives only the delay and the state; level and fade are
             // not passed to it.
-            this.SetDefaultParameterValuesForSetAfterHoursState(ControlType.Area, afterStateValue, delay);
-            this.SetDefaultParameterValuesForOccupiedUnOccupiedLevelCommands(ControlType.Area, AssignmentCommandType.OccupiedLevel, level, fade, delay);
-            this.SetDefaultParameterValuesForOccupiedUnOccupiedLevelCommands(ControlType.Area, AssignmentCommandType.OccupiedRestoreLevel, level, fade, delay);
-            this.SetDefaultParameterValuesForOccupiedUnOccupiedLevelCommands(ControlType.Area, AssignmentCommandType.UnoccupiedLevel, level, fade, delay);
-            this.SetDefaultParameterValuesForOccupiedUnOccupiedLevelCommands(ControlType.Area, AssignmentCommandType.UnoccupiedRestoreLevel, level, fade, delay);
+            this.SetDefaultParameterValuesForSetAfterHoursState(ControlType.AreaState, afterStateValue, delay);
+            this.SetDefaultParameterValuesForOccupiedUnOccupiedLevelCommands(ControlType.AreaState, AssignmentCommandType.SetOccupiedLevel, level, fade, delay);
+            this.SetDefaultParameterValuesForOccupiedUnOccupiedLevelCommands(ControlType.AreaState, AssignmentCommandType.SetOccupiedLevelAndEvaluate, level, fade, delay);
+            this.SetDefaultParameterValuesForOccupiedUnOccupiedLevelCommands(ControlType.AreaState, AssignmentCommandType.SetUnOccupiedLevel, level, fade, delay);
+            this.SetDefaultParameterValuesForOccupiedUnOccupiedLevelCommands(ControlType.AreaState, AssignmentCommandType.SetUnoccupiedLevelAndEvaluate, level, fade, delay);
         }
         /// <summary>
         /// Walks whatever commands the occupancy group's table contains and sends each one to the
-        /// matching setter, so a command missing from the table is simply never visited. Unknown
+        /// matching setter, so a command missing from the table is simply never visited. Unaffected
         /// entries are ignored, and any other command type throws IncorrectAssignableType. A new
         /// command added to the group's defaults therefore needs its own case here.
         /// </summary>
@@ -185,19 +185,19 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 switch (ass.Key)
                 {
-                    case AssignmentCommandType.SetAfterHoursStatewithDelay:
+                    case AssignmentCommandType.SetAfterHoursState:
                         this.SetDefaultParameterValuesForSetAfterHoursState(ControlType.OccupancyGroup, afterStateValue, delay);
                         break;
-                    case AssignmentCommandType.OccupiedLevel:
-                    case AssignmentCommandType.OccupiedRestoreLevel:
-                    case AssignmentCommandType.UnoccupiedRestoreLevel:
-                    case AssignmentCommandType.UnoccupiedLevel:
+                    case AssignmentCommandType.SetOccupiedLevel:
+                    case AssignmentCommandType.SetOccupiedLevelAndEvaluate:
+                    case AssignmentCommandType.SetUnoccupiedLevelAndEvaluate:
+                    case AssignmentCommandType.SetUnOccupiedLevel:
                         // All four level commands receive the same level, fade and delay, just as
                         // in the area version.
                         this.SetDefaultParameterValuesForOccupiedUnOccupiedLevelCommands(ControlType.OccupancyGroup, ass.Key, level, fade, delay);
                         break;
-                    // Unknown keys are tolerated and left without any values set.
-                    case AssignmentCommandType.Unknown:
+                    // Unaffected keys (no parameters) are tolerated and left without any values set.
+                    case AssignmentCommandType.Unaffected:
                         break;
                     default:
                         throw new BelridorException(BelridorExceptionKeyStore.IncorrectAssignableType_e_DesignerError);
@@ -211,14 +211,14 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForSetAfterHoursState(ControlType controlType, AfterHoursStateValue afterStateValue, int delay)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.SetAfterHoursStatewithDelay])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.SetAfterHoursState])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delay);
                         break;
-                    case AssignmentCommandParameterType.AfterStateValue:
+                    case AssignmentCommandParameterType.AfterHoursState:
                         param.SetParameterValue((int)afterStateValue);
                         break;
                     default:
@@ -237,20 +237,20 @@ namespace Belridor.Gulliver.DomainObjects
             List<ControlCommandParameterValue> parameterValues = defaultAssignableObjectParameterValues[controlType][assignmentCommandType];
             // Rejects any other command, such as SetAfterHoursStatewithDelay, which has its own
             // setter with a different parameter set.
-            if (assignmentCommandType == AssignmentCommandType.OccupiedLevel || assignmentCommandType == AssignmentCommandType.OccupiedRestoreLevel
-                || assignmentCommandType == AssignmentCommandType.UnoccupiedLevel || assignmentCommandType == AssignmentCommandType.UnoccupiedRestoreLevel)
+            if (assignmentCommandType == AssignmentCommandType.SetOccupiedLevel || assignmentCommandType == AssignmentCommandType.SetOccupiedLevelAndEvaluate
+                || assignmentCommandType == AssignmentCommandType.SetUnOccupiedLevel || assignmentCommandType == AssignmentCommandType.SetUnoccupiedLevelAndEvaluate)
             {
                 foreach (ControlCommandParameterValue param in parameterValues)
                 {
                     switch (param.ParameterType)
                     {
-                        case AssignmentCommandParameterType.DelayParameter:
+                        case AssignmentCommandParameterType.Delay:
                             param.SetParameterValue(delay);
                             break;
-                        case AssignmentCommandParameterType.FadeParameter:
+                        case AssignmentCommandParameterType.Fade:
                             param.SetParameterValue(fade);
                             break;
-                        case AssignmentCommandParameterType.LevelParameter:
+                        case AssignmentCommandParameterType.Level:
                             param.SetParameterValue(level);
                             break;
                         default:
@@ -275,13 +275,13 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.FadeParameter:
+                    case AssignmentCommandParameterType.Fade:
                         param.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.SwitchedLevelParameter:
+                    case AssignmentCommandParameterType.SwitchedLevel:
                         param.SetParameterValue(switchedLevelValue);
                         break;
                     default:
@@ -296,17 +296,17 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForReceptacleGoToSwitchedLevel(int delayValue, int fadeValue, int switchedLevelValue)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.ReceptacleAssignment][AssignmentCommandType.GotoSwitchedLevel])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.ReceptacleSwitch][AssignmentCommandType.GotoSwitchedLevel])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.FadeParameter:
+                    case AssignmentCommandParameterType.Fade:
                         param.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.SwitchedLevelParameter:
+                    case AssignmentCommandParameterType.SwitchedLevel:
                         param.SetParameterValue(switchedLevelValue);
                         break;
                     default:
@@ -324,20 +324,20 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForSwitchedGoToSecurityLevel(int fadeValue, int delayValue, int switchedLevelValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.Switched][AssignmentCommandType.GoToSecurityLevel])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.Switched][AssignmentCommandType.GoToSecuritySwitchedLevel])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.FadeParameter:
+                    case AssignmentCommandParameterType.Fade:
                         param.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.SecurityLevelForSwitched:
+                    case AssignmentCommandParameterType.SecuritySwitchedLevel:
                         param.SetParameterValue(switchedLevelValue);
                         break;
-                    case AssignmentCommandParameterType.SecurityOptionsParameter:
+                    case AssignmentCommandParameterType.SecurityOptions:
                         // In this method the three security choices are stored only as this one
                         // combined value. It is recomputed for each SecurityOptionsParameter entry
                         // met in the list.
@@ -354,14 +354,14 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForDaylightingGroupSetDaylightingTSP(int delayValue, int levelValue)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.DaylightingGroup][AssignmentCommandType.DaylightingGroupSetDaylightingTSP])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.DaylightingGroup][AssignmentCommandType.SetDaylightingTSP])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.LevelParameter:
+                    case AssignmentCommandParameterType.Level:
                         param.SetParameterValue(levelValue);
                         break;
                     default:
@@ -379,13 +379,13 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.FadeParameter:
+                    case AssignmentCommandParameterType.Fade:
                         param.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.LevelParameter:
+                    case AssignmentCommandParameterType.Level:
                         param.SetParameterValue(levelValue);
                         break;
                     default:
@@ -402,21 +402,21 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForGoToLevelWithOptions(ControlType controlType, int fadeValue, int delayValue, int levelValue, int options)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.DimmedGoToLevelWithOptions])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GotoLevelWithOptions])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.FadeParameter:
+                    case AssignmentCommandParameterType.Fade:
                         param.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.LevelParameter:
-                    case AssignmentCommandParameterType.SwitchedLevelParameter:
+                    case AssignmentCommandParameterType.Level:
+                    case AssignmentCommandParameterType.SwitchedLevel:
                         param.SetParameterValue(levelValue);
                         break;
-                    case AssignmentCommandParameterType.Options:
+                    case AssignmentCommandParameterType.LevelOptions:
                         param.SetParameterValue(options);
                         break;
                     default:
@@ -431,20 +431,20 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForDimmedGoToSecurityLevel(int fadeValue, int delayValue, int levelValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.Dimmed][AssignmentCommandType.DimmedGoToSecurityLevel])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.Dimmed][AssignmentCommandType.GoToSecurityLevel])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.FadeParameter:
+                    case AssignmentCommandParameterType.Fade:
                         param.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.SecurityLevelParameter:
+                    case AssignmentCommandParameterType.SecurityLevel:
                         param.SetParameterValue(levelValue);
                         break;
-                    case AssignmentCommandParameterType.SecurityOptionsParameter:
+                    case AssignmentCommandParameterType.SecurityOptions:
                         param.SetParameterValue((int)AssignmentCommandParameter.CalculateSecurityOptionsValue(securityAssignmentTypeValue, securityRestoreValue, securityLockStateValue));
                         break;
                     default:
@@ -459,20 +459,20 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForWhiteTuneGoToSecurityLevel(int fadeValue, int delayValue, int levelValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.WhiteTune][AssignmentCommandType.DimmedGoToSecurityLevel])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.WhiteTune][AssignmentCommandType.GoToSecurityLevel])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.FadeParameter:
+                    case AssignmentCommandParameterType.Fade:
                         param.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.SecurityLevelParameter:
+                    case AssignmentCommandParameterType.SecurityLevel:
                         param.SetParameterValue(levelValue);
                         break;
-                    case AssignmentCommandParameterType.SecurityOptionsParameter:
+                    case AssignmentCommandParameterType.SecurityOptions:
                         param.SetParameterValue((int)AssignmentCommandParameter.CalculateSecurityOptionsValue(securityAssignmentTypeValue, securityRestoreValue, securityLockStateValue));
                         break;
                     default:
@@ -488,17 +488,17 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType controlType, int fadeValue, int delayValue, int levelValue)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.ShadeGroupGoToLevel])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GoToShadeLevel])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.FadeParameter:
+                    case AssignmentCommandParameterType.Fade:
                         param.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.ShadeLevelParameter:
+                    case AssignmentCommandParameterType.ShadeLevel:
                         param.SetParameterValue(levelValue);
                         break;
                     default:
@@ -514,20 +514,20 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForQSShadeGoToSecurityLevel(ControlType controlType, int fadeValue, int delayValue, int levelValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.ShadeGroupGoToSecurityLevel])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GoToSecurityShadeLevel])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.FadeParameter:
+                    case AssignmentCommandParameterType.Fade:
                         param.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.SecurityLevelForQSShade:
+                    case AssignmentCommandParameterType.SecurityShadeLevel:
                         param.SetParameterValue(levelValue);
                         break;
-                    case AssignmentCommandParameterType.SecurityOptionsParameter:
+                    case AssignmentCommandParameterType.SecurityOptions:
                         param.SetParameterValue((int)AssignmentCommandParameter.CalculateSecurityOptionsValue(securityAssignmentTypeValue, securityRestoreValue, securityLockStateValue));
                         break;
                     default:
@@ -543,14 +543,14 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForTimeClockSetTimeclockState(int delayValue, LevelValuesForTimeClockStateControlType value)
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.TimeClock][AssignmentCommandType.TimeClockSetTimeclockState])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.TimeClockState][AssignmentCommandType.SetTimeClockState])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DelayParameter:
+                    case AssignmentCommandParameterType.Delay:
                         param.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.TimeclockStateControlType:
+                    case AssignmentCommandParameterType.TimeClockState:
                         param.SetParameterValue((int)value);
                         break;
                     default:
@@ -566,11 +566,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForTemperatureSensors()
         {
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.TemperatureSensor][AssignmentCommandType.TemperatureSensorOOR])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.TemperatureSensors][AssignmentCommandType.TemperatureSensors])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.LevelParameter:
+                    case AssignmentCommandParameterType.Level:
                         param.SetParameterValue(2);
                         break;
                     default:
@@ -586,11 +586,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForTimeClockSetTimeclockMode(TimeClockModeType value)
         { 
-            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.TimeClock][AssignmentCommandType.TimeClockSetTimeclockMode])
+            foreach (ControlCommandParameterValue param in defaultAssignableObjectParameterValues[ControlType.TimeClockState][AssignmentCommandType.SetTimeClockMode])
             {
                 switch (param.ParameterType)
                 {
-                    case AssignmentCommandParameterType.ModeValueForAssignments:
+                    case AssignmentCommandParameterType.TimeClockMode:
                         param.SetParameterValue((int)value);
                         break;
                     default:

@@ -41,21 +41,21 @@ namespace Belridor.Gulliver.DomainObjects
             // Looks up the Set Active slider parameter list for the given control type. That
             // control type must have this command in the reference map, or the indexer throws
             // before any value is written.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.RA3_SET_ACTIVE_SLIDER])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.SetActiveSlider])
             {
                 // Each parameter takes the argument that matches its type, so the order of the
                 // list doesn't matter. For example, a list holding FADE_TIME and then LEVEL gets
                 // fadeValue and then levelValue.
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.FadeTime:
+                    case AssignmentCommandParameterType.Fade:
                         // The argument is written unchanged; no range check is made here.
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.DELAY_TIME:
+                    case AssignmentCommandParameterType.Delay:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.Level:
+                    case AssignmentCommandParameterType.CsdIdForSlider:
                         controlCommandParameterValue.SetParameterValue(levelValue);
                         break;
                     default:
@@ -80,27 +80,26 @@ namespace Belridor.Gulliver.DomainObjects
             // Follows the slider pattern for the device locked-state command. The lock state enum
             // is stored as its integer value, and the level goes into DEVICELEVELS rather than
             // LEVEL.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.RA3_GOTO_DEVICE_LOCKED_STATE])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GoToDeviceLockState])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    // This command uses LOCKSTATECONTROLTYPE, while
-                    // SetDefaultParameterValuesForGoToLockedState writes the same kind of argument
-                    // to LOCKSTATE; each switch accepts only its own type.
-                    case AssignmentCommandParameterType.LOCKSTATECONTROLTYPE:
+                    // The same LockState parameter that SetDefaultParameterValuesForGoToLockedState
+                    // writes.
+                    case AssignmentCommandParameterType.LockState:
                         controlCommandParameterValue.SetParameterValue((int)lockStateValue);
                         break;
-                    case AssignmentCommandParameterType.DEVICELEVELS:
+                    case AssignmentCommandParameterType.LockedLevel:
                         controlCommandParameterValue.SetParameterValue(levelValue);
                         break;
-                    case AssignmentCommandParameterType.FadeTime:
+                    case AssignmentCommandParameterType.Fade:
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.DELAY_TIME:
+                    case AssignmentCommandParameterType.Delay:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
                     default:
-                        // Throws for any parameter type outside these four, LOCKSTATE included.
+                        // Throws for any parameter type outside these four.
                         throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithGoToDeviceLockedStateCommand);
                 }
             }
@@ -114,11 +113,11 @@ namespace Belridor.Gulliver.DomainObjects
             // Door defaults cover only the delay. On both the close and open commands every
             // DELAY_TIME parameter is set to 0, and any other parameter keeps the -1 it was
             // created with.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Door][AssignmentCommandType.RA3_CLOSE_DOOR])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Door][AssignmentCommandType.Close])
             {
                 // Unlike the switch-based setters, this one skips unknown parameter types instead
                 // of rejecting them.
-                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.Delay)
                 {
                     controlCommandParameterValue.SetParameterValue(0);
                 }
@@ -127,9 +126,9 @@ namespace Belridor.Gulliver.DomainObjects
             // The open command is handled the same way. Both command types must exist for DOOR or
             // the indexer throws, and if the close lookup throws, the open command is never
             // reached.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Door][AssignmentCommandType.RA3_OPEN_DOOR])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Door][AssignmentCommandType.Open])
             {
-                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.Delay)
                 {
                     controlCommandParameterValue.SetParameterValue(0);
                 }
@@ -144,20 +143,20 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Raise and lower each get a fixed ramp rate and a level. The control type must have
             // both intensity commands in the reference map.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.RA3_GRAPHICAL_ASSIGNABLE_OBJ_INTENSITY_RAISE])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.SetBacklightIntensity])
             {
                 // This switch has no default branch, so parameter types other than RAMPRATE and
                 // LEVEL stay at -1 instead of raising an exception.
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.RampRate:
+                    case AssignmentCommandParameterType.IntensityType:
                         // The raise ramp rate is the literal 46 for every control type.
                         controlCommandParameterValue.SetParameterValue(46);
                         break;
-                    case AssignmentCommandParameterType.Level:
+                    case AssignmentCommandParameterType.IntensityValue:
                         // Only the raise level depends on the control type: a SHADE gets 48 and
                         // any other type gets DefaultLevelParameterValue.
-                        if (controlType == ControlType.Shade)
+                        if (controlType == ControlType.AlisseKeypad)
                         {
                             controlCommandParameterValue.SetParameterValue(48);
                         }
@@ -171,18 +170,18 @@ namespace Belridor.Gulliver.DomainObjects
 
             // The lower command is filled after raise, with its own ramp rate and with unknown
             // parameter types again left untouched.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.RA3_GRAPHICAL_ASSIGNABLE_OBJ_INTENSITY_LOWER])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.SetStatusIntensity])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.RampRate:
+                    case AssignmentCommandParameterType.IntensityType:
                         // The lower ramp rate is the literal 110 for every control type.
                         controlCommandParameterValue.SetParameterValue(110);
                         break;
-                    case AssignmentCommandParameterType.Level:
+                    case AssignmentCommandParameterType.IntensityValue:
                         // Both branches write DefaultLevelParameterValue, so the lower level is
                         // the same for shades and for every other type.
-                        if (controlType == ControlType.Shade)
+                        if (controlType == ControlType.AlisseKeypad)
                         {
                             controlCommandParameterValue.SetParameterValue(DefaultLevelParameterValue);
                         }
@@ -264,11 +263,11 @@ namespace Belridor.Gulliver.DomainObjects
             // Fills the go-to-wall-state command of PARTITIONWALL with a delay and the integer
             // value of the wall state.
             foreach (ControlCommandParameterValue controlCommandParameterValue in 
-                defaultAssignableObjectParameterValues[ControlType.PartitionWall][AssignmentCommandType.RA3_GOTO_WALL_STATE])
+                defaultAssignableObjectParameterValues[ControlType.PartitionWall][AssignmentCommandType.GoToWallState])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DELAY_TIME:
+                    case AssignmentCommandParameterType.Delay:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
                     case AssignmentCommandParameterType.WallState:
@@ -295,14 +294,14 @@ namespace Belridor.Gulliver.DomainObjects
             // Writes delay, fade and the maintained closure level to the go-to-level command of
             // CONTACTCLOSUREMAINTAINED.
             foreach (ControlCommandParameterValue controlCommandParameterValue in
-                defaultAssignableObjectParameterValues[ControlType.ContactClosureMaintained][AssignmentCommandType.RA3_GOTO_MAINTAINED_CLOSURE_LEVEL])
+                defaultAssignableObjectParameterValues[ControlType.ContactClosureMaintained][AssignmentCommandType.GoToMaintainedClosureLevel])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DELAY_TIME:
+                    case AssignmentCommandParameterType.Delay:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.FadeTime:
+                    case AssignmentCommandParameterType.Fade:
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
                     case AssignmentCommandParameterType.MaintainedClosureLevel:
@@ -327,11 +326,11 @@ namespace Belridor.Gulliver.DomainObjects
             // The pulse command of the pulsed contact closure takes only a delay and a pulse time,
             // and both are copied straight from the arguments.
             foreach (ControlCommandParameterValue controlCommandParameterValue in
-                defaultAssignableObjectParameterValues[ControlType.ContactClosurePulsed][AssignmentCommandType.PERFORM_PULSE])
+                defaultAssignableObjectParameterValues[ControlType.ContactClosurePulsed][AssignmentCommandType.Pulse])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DELAY_TIME:
+                    case AssignmentCommandParameterType.Delay:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
                     case AssignmentCommandParameterType.PulseTime:
@@ -356,17 +355,17 @@ namespace Belridor.Gulliver.DomainObjects
             // For FAN, the level of the set-speed command goes into DEVICE_SPEED_LOW, and delay
             // and fade are written as given.
             foreach (ControlCommandParameterValue controlCommandParameterValue in
-                defaultAssignableObjectParameterValues[ControlType.Fan][AssignmentCommandType.SET_FAN_SPEED])
+                defaultAssignableObjectParameterValues[ControlType.FanSpeed][AssignmentCommandType.GotoSpeed])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DELAY_TIME:
+                    case AssignmentCommandParameterType.Delay:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.FadeTime:
+                    case AssignmentCommandParameterType.Fade:
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.DEVICE_SPEED_LOW:
+                    case AssignmentCommandParameterType.FanSpeed:
                         // The speed enum is cast to int. Only DEVICE_SPEED_LOW receives it, so a
                         // set-speed command that lists another speed parameter type throws below.
                         controlCommandParameterValue.SetParameterValue((int)levelValue);
@@ -388,17 +387,17 @@ namespace Belridor.Gulliver.DomainObjects
             // Fan-and-exhaust is a separate key, FANANDEXHAUST, with its own go-to-exhaust-level
             // command. It shares the fan exception key with the set-speed setter.
             foreach (ControlCommandParameterValue controlCommandParameterValue in
-                defaultAssignableObjectParameterValues[ControlType.FANANDEXHAUST][AssignmentCommandType.RA3_GOTO_FAN_EXHAUST_LEVEL])
+                defaultAssignableObjectParameterValues[ControlType.FanExhaust][AssignmentCommandType.GotoExhaust])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DELAY_TIME:
+                    case AssignmentCommandParameterType.Delay:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.FadeTime:
+                    case AssignmentCommandParameterType.Fade:
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.DEVICE_EXHAUSTSPEED:
+                    case AssignmentCommandParameterType.FanExhaust:
                         // The exhaust level enum is stored in DEVICE_EXHAUSTSPEED as its integer
                         // value.
                         controlCommandParameterValue.SetParameterValue((int)levelValue);
@@ -419,13 +418,13 @@ namespace Belridor.Gulliver.DomainObjects
             // Unlike the other setters, the command type is an argument here, so one method serves
             // every motor-limit command of THREEWIREMOTOR. An unregistered command type throws
             // KeyNotFoundException.
-            List<ControlCommandParameterValue> applicableControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.THREEWIREMOTOR][commandType];
+            List<ControlCommandParameterValue> applicableControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.OpenCloseStop][commandType];
 
             // The command must carry exactly one parameter, and it must be DELAY_TIME. An empty
             // list, or a list of two, even two delays, goes to the exception branch. Checking
             // Count first keeps the [0] index from running on an empty list.
             if (applicableControlCommandParameters.Count == 1 &&
-                applicableControlCommandParameters[0].ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                applicableControlCommandParameters[0].ParameterType == AssignmentCommandParameterType.Delay)
             {
                 // Only that single delay parameter is written.
                 applicableControlCommandParameters[0].SetParameterValue(delayValue);
@@ -458,12 +457,12 @@ namespace Belridor.Gulliver.DomainObjects
                 // delay alone.
                 switch (assignmentCommandType)
                 {
-                    case AssignmentCommandType.RA3_GOTO_SEQUENCE_STEP:
+                    case AssignmentCommandType.GoToSequenceStep:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
                             switch (controlCommandParameterValue.ParameterType)
                             {
-                                case AssignmentCommandParameterType.DELAY_TIME:
+                                case AssignmentCommandParameterType.Delay:
                                     controlCommandParameterValue.SetParameterValue(delay);
                                     break;
                                 case AssignmentCommandParameterType.StepNumber:
@@ -480,10 +479,10 @@ namespace Belridor.Gulliver.DomainObjects
 
                     // Stop accepts only DELAY_TIME. Any other parameter type throws on that
                     // parameter, after the earlier ones have already been set.
-                    case AssignmentCommandType.RA3_SEQUENCE_STOP:
+                    case AssignmentCommandType.SequenceStartNext:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
-                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.Delay)
                             {
                                 controlCommandParameterValue.SetParameterValue(delay);
                             }
@@ -495,10 +494,10 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
 
                     // Pause follows the same delay-only rule as stop, with its own exception key.
-                    case AssignmentCommandType.RA3_SEQUENCE_PAUSE:
+                    case AssignmentCommandType.SequencePrevious:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
-                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.Delay)
                             {
                                 controlCommandParameterValue.SetParameterValue(delay);
                             }
@@ -510,7 +509,7 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
 
                     // GOTO_LEVEL is accepted but left untouched, so its parameters stay at -1.
-                    case AssignmentCommandType.GotoLevel:
+                    case AssignmentCommandType.Unaffected:
                         break;
 
                     default:
@@ -546,12 +545,12 @@ namespace Belridor.Gulliver.DomainObjects
                     // Go-to-step takes the step number and the delay. An unexpected parameter type
                     // here throws with the generic unknown-parameter key, not a command-specific
                     // one.
-                    case AssignmentCommandType.RA3_GOTO_SEQUENCE_STEP:
+                    case AssignmentCommandType.GoToSequenceStep:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
                             switch (controlCommandParameterValue.ParameterType)
                             {
-                                case AssignmentCommandParameterType.DELAY_TIME:
+                                case AssignmentCommandParameterType.Delay:
                                     controlCommandParameterValue.SetParameterValue(delay);
                                     break;
                                 case AssignmentCommandParameterType.StepNumber:
@@ -565,10 +564,10 @@ namespace Belridor.Gulliver.DomainObjects
 
                     // Pause loop, resume loop, go-to-step-pause and sequence pause each carry only
                     // a delay, and any other parameter on them throws.
-                    case AssignmentCommandType.RA3_PAUSE_LOOP:
+                    case AssignmentCommandType.SequenceStop:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
-                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.Delay)
                             {
                                 controlCommandParameterValue.SetParameterValue(delay);
                             }
@@ -581,10 +580,10 @@ namespace Belridor.Gulliver.DomainObjects
 
                     // Resume loop gets the same delay as every other command in the sequence,
                     // because one delay argument serves them all.
-                    case AssignmentCommandType.RA3_RESUME_LOOP:
+                    case AssignmentCommandType.SequenceContinue:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
-                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.Delay)
                             {
                                 controlCommandParameterValue.SetParameterValue(delay);
                             }
@@ -596,10 +595,10 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
 
                     // The go-to-step-pause command receives only the delay, not pauseTime.
-                    case AssignmentCommandType.RA3_GOTO_SEQ_STEP_PAUSE:
+                    case AssignmentCommandType.SequenceStartNext:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
-                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.Delay)
                             {
                                 controlCommandParameterValue.SetParameterValue(delay);
                             }
@@ -610,10 +609,10 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         break;
 
-                    case AssignmentCommandType.RA3_SEQUENCE_PAUSE:
+                    case AssignmentCommandType.SequencePrevious:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
-                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.DELAY_TIME)
+                            if (controlCommandParameterValue.ParameterType == AssignmentCommandParameterType.Delay)
                             {
                                 controlCommandParameterValue.SetParameterValue(delay);
                             }
@@ -626,12 +625,12 @@ namespace Belridor.Gulliver.DomainObjects
 
                     // Only the go-to-sequence-pause command receives pauseTime. For example, with
                     // pauseTime 5 and delay 0, its PAUSE_TIME becomes 5 and its DELAY_TIME 0.
-                    case AssignmentCommandType.RA3_GOTO_SEQUENCE_PAUSE:
+                    case AssignmentCommandType.SequencePause:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
                             switch (controlCommandParameterValue.ParameterType)
                             {
-                                case AssignmentCommandParameterType.DELAY_TIME:
+                                case AssignmentCommandParameterType.Delay:
                                     controlCommandParameterValue.SetParameterValue(delay);
                                     break;
                                 case AssignmentCommandParameterType.PauseTime:
@@ -644,7 +643,7 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
 
                     // GOTO_LEVEL is skipped here as well and keeps -1.
-                    case AssignmentCommandType.GotoLevel:
+                    case AssignmentCommandType.Unaffected:
                         break;
 
                     default:
@@ -669,7 +668,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Generic lock-state setter for whichever control type is passed. That control type
             // must have GOTO_LOCKED_STATE in the reference map, or the indexer throws.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GOTO_LOCKED_STATE])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GoToLockState])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
@@ -677,15 +676,15 @@ namespace Belridor.Gulliver.DomainObjects
                         // The lock state is stored as the enum's integer value in LOCKSTATE.
                         controlCommandParameterValue.SetParameterValue((int)lockStateValue);
                         break;
-                    case AssignmentCommandParameterType.DEVICELEVELS:
+                    case AssignmentCommandParameterType.LockedLevel:
                         // The level goes into DEVICELEVELS, the same parameter type the device
                         // locked-state setter uses.
                         controlCommandParameterValue.SetParameterValue(levelValue);
                         break;
-                    case AssignmentCommandParameterType.FadeTime:
+                    case AssignmentCommandParameterType.Fade:
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
-                    case AssignmentCommandParameterType.DELAY_TIME:
+                    case AssignmentCommandParameterType.Delay:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
                     default:
@@ -709,21 +708,21 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Fills the DIMMED security flash command with a fade rate, one value combining max
             // and min flash levels, a delay and the security options.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Dimmed][AssignmentCommandType.RA3_GO_TO_SECURITY_FLASH])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Dimmed][AssignmentCommandType.GoToSecurityFlash])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DIMMED_FADE_RATE:
+                    case AssignmentCommandParameterType.FlashRate:
                         controlCommandParameterValue.SetParameterValue(fadeRateValue);
                         break;
-                    case AssignmentCommandParameterType.SECURITY_MAX_MIN_FLASH:
+                    case AssignmentCommandParameterType.SecurityFlashLevel:
                         // The max and min levels are passed to
                         // Utilities.CalculateSecurityMaxMinFlashValue as uint, and the result is
                         // cast back to int. In an unchecked context a negative level wraps to a
                         // large unsigned number instead of throwing.
                         controlCommandParameterValue.SetParameterValue((int)Utilities.CalculateSecurityMaxMinFlashValue((uint)maxLevelValue, (uint)minLevelValue));
                         break;
-                    case AssignmentCommandParameterType.DELAY_TIME:
+                    case AssignmentCommandParameterType.Delay:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
                     case (AssignmentCommandParameterType.SecurityOptions):
@@ -764,19 +763,19 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Runs the same steps as the DIMMED security flash setter, but for WHITETUNE. A change
             // to one of these two methods doesn't reach the other.
-            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.WhiteTune][AssignmentCommandType.RA3_GO_TO_SECURITY_FLASH])
+            foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.WhiteTune][AssignmentCommandType.GoToSecurityFlash])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.DIMMED_FADE_RATE:
+                    case AssignmentCommandParameterType.FlashRate:
                         controlCommandParameterValue.SetParameterValue(fadeRateValue);
                         break;
-                    case AssignmentCommandParameterType.SECURITY_MAX_MIN_FLASH:
+                    case AssignmentCommandParameterType.SecurityFlashLevel:
                         // Uses the same uint conversion and the same max/min combination as the
                         // DIMMED setter.
                         controlCommandParameterValue.SetParameterValue((int)Utilities.CalculateSecurityMaxMinFlashValue((uint)maxLevelValue, (uint)minLevelValue));
                         break;
-                    case AssignmentCommandParameterType.DELAY_TIME:
+                    case AssignmentCommandParameterType.Delay:
                         controlCommandParameterValue.SetParameterValue(delayValue);
                         break;
                     case (AssignmentCommandParameterType.SecurityOptions):

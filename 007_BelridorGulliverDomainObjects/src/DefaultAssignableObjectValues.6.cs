@@ -43,280 +43,280 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // Each case sets the command type and appends parameter values to a list created
                 // for this pass only, so no two entries share a list. Cases that set a command but
-                // add no parameters, such as OneWayRemote or TeachPreset, still produce an entry
+                // add no parameters, such as AutomaticSequence or MotorLimit, still produce an entry
                 // whose list is empty.
                 switch (commandGroup)
                 {
-                    case AssignmentCommandGroup.Dimming:
-                        commandType = AssignmentCommandType.SetDimmerLEDLevel;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        // Dimming differs from the Travel and TimeClock groups below only in this
+                    case AssignmentCommandGroup.AreaScene:
+                        commandType = AssignmentCommandType.GotoScene;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
+                        // AreaScene differs from the two shade group preset groups below only in this
                         // scene number, which here comes from OffSceneNumber and is cast to int.
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.SceneNumberSpecifier, (int)this.OffSceneNumber));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.SceneNumber, (int)this.OffSceneNumber));
                         break;
-                    case AssignmentCommandGroup.Preset:
-                        commandType = AssignmentCommandType.PresetGoToLevel;
-                        // The preset form carries UseDefaultFadeTime as 1 alongside an explicit
-                        // FadeTimeMilliSeconds of 0. The same three-value set reappears in the
-                        // ramp and slider groups' branch for products that are not Quantum Resi or
+                    case AssignmentCommandGroup.AreaLockState:
+                        commandType = AssignmentCommandType.GoToDeviceLockState;
+                        // The preset form carries LockState as 1 (Unlocked) alongside an explicit
+                        // Delay of 0. The same three-value set reappears in the
+                        // three lock state groups' branch for products that are not Quantum Resi or
                         // RadioRa3.
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.UseDefaultFadeTime, 1));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTimeMilliSeconds, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.LockState, 1));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.LockedLevel, 0));
                         break;
-                    case AssignmentCommandGroup.GreenMode:
-                        commandType = AssignmentCommandType.SetGreenModeLevel;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.SetInstantaneousEnergyReporting, 0));
+                    case AssignmentCommandGroup.ContactClosureMaintainedLevel:
+                        commandType = AssignmentCommandType.GoToMaintainedClosureLevel;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Fade, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.MaintainedClosureLevel, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    case AssignmentCommandGroup.PhotoSensorDaylightTarget:
-                        commandType = AssignmentCommandType.SetDaylightTargetEmergencyOverrideLevel;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        // The daylight target and room target groups both start their own
-                        // dedicated fade parameter at 4, unlike the generic FadeTime parameter,
-                        // which most groups set to 0.
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DaylightTargetFadeTime, 4));
+                    case AssignmentCommandGroup.TimeClockState:
+                        commandType = AssignmentCommandType.SetTimeClockState;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
+                        // The time clock and Hyperion state groups both start their own
+                        // state parameter at 4 (time clock enabled, Hyperion overridden until end of day),
+                        // with a delay of 0.
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.TimeClockState, 4));
                         break;
-                    case AssignmentCommandGroup.SetLevel:
+                    case AssignmentCommandGroup.DimmedLevel:
                         commandType = AssignmentCommandType.GotoLevel;
-                        // SetLevel is the one group whose generic FadeTime starts above zero, at
+                        // DimmedLevel is the one group whose literal Fade starts above zero, at
                         // 8, while its level and delay stay 0.
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, 8));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Fade, 8));
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    case AssignmentCommandGroup.OccupancyOverrideScene:
-                        commandType = AssignmentCommandType.DaylightOccupancyOverrideOn;
+                    case AssignmentCommandGroup.DaylightingTSP:
+                        commandType = AssignmentCommandType.SetDaylightingTSP;
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    case AssignmentCommandGroup.PhantomButton:
-                        commandType = AssignmentCommandType.PhantomButton;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.PhantomButtonCommand, 0));
+                    case AssignmentCommandGroup.QSShadeLevel:
+                        commandType = AssignmentCommandType.GoToShadeLevel;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Fade, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.ShadeLevel, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    case AssignmentCommandGroup.PresetSelect:
-                        commandType = AssignmentCommandType.GoToPresetWithFade;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.SelectPresetGroup, 0));
+                    case AssignmentCommandGroup.DMX3ChannelLighting:
+                        commandType = AssignmentCommandType.GoToDMXColorLevel;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Fade, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.ColorLevel, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    case AssignmentCommandGroup.SceneControl:
-                        commandType = AssignmentCommandType.SetSceneLevel;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.SelectedScene, 0));
+                    case AssignmentCommandGroup.FanSpeed:
+                        commandType = AssignmentCommandType.GotoSpeed;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FanSpeed, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    case AssignmentCommandGroup.DaylightMode:
+                    case AssignmentCommandGroup.OccupiedLevel:
                         // Product family decides only the command here: Quantum or myRoom products
-                        // get SetDaylightMode and others get FlasherSceneControl. Both receive the
+                        // get SetOccupiedLevelAndEvaluate and others get SetOccupiedLevel. Both receive the
                         // same fade, level and delay values added after the branch.
                         if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct())
                         {
-                            commandType = AssignmentCommandType.SetDaylightMode;
+                            commandType = AssignmentCommandType.SetOccupiedLevelAndEvaluate;
                         }
                         else
                         {
-                            commandType = AssignmentCommandType.FlasherSceneControl;
+                            commandType = AssignmentCommandType.SetOccupiedLevel;
                         }
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Fade, 0));
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    case AssignmentCommandGroup.LightMode:
-                        // Same pattern as DaylightMode: the product check picks between
-                        // SetLightMode and SetFlasherLightMode, and the level and delay parameters
+                    case AssignmentCommandGroup.UnoccupiedLevel:
+                        // Same pattern as OccupiedLevel: the product check picks between
+                        // SetUnoccupiedLevelAndEvaluate and SetUnOccupiedLevel, and the level and delay parameters
                         // below are shared by both outcomes.
                         if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct())
                         {
-                            commandType = AssignmentCommandType.SetLightMode;
+                            commandType = AssignmentCommandType.SetUnoccupiedLevelAndEvaluate;
                         }
                         else
                         {
-                            commandType = AssignmentCommandType.SetFlasherLightMode;
+                            commandType = AssignmentCommandType.SetUnOccupiedLevel;
                         }
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    case AssignmentCommandGroup.ShadeGroupControl:
-                        commandType = AssignmentCommandType.ShadeControl;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
+                    case AssignmentCommandGroup.TimeClockMode:
+                        commandType = AssignmentCommandType.SetTimeClockMode;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.TimeClockMode, 0));
                         break;
-                    case AssignmentCommandGroup.OccupancyOverride:
-                        // EnableOccupied starts at 1 rather than 0 here, while the level stays 0
+                    case AssignmentCommandGroup.OccupancyState:
+                        // AfterHoursState starts at 1 (enabled) rather than 0 here, while the delay stays 0
                         // as in the other groups.
-                        commandType = AssignmentCommandType.DaylightOccupancyOverrideOffProgrammingModel;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.EnableOccupied, 1));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
+                        commandType = AssignmentCommandType.SetAfterHoursState;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.AfterHoursState, 1));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    // OneWayRemote, ShadeLevelOff, ShadeControlOff, MultipleChromaZoneLevel and
-                    // DefaultChroma all map to ChangeToThisPreset with no parameters, so their
+                    // AutomaticSequence, ManualSequence, HyperionMode, Variable and
+                    // DMX1ChannelIntegration all map to Unaffected with no parameters, so their
                     // entries differ only by key.
-                    case AssignmentCommandGroup.OneWayRemote:
-                        commandType = AssignmentCommandType.ChangeToThisPreset;
+                    case AssignmentCommandGroup.AutomaticSequence:
+                        commandType = AssignmentCommandType.Unaffected;
                         break;
-                    case AssignmentCommandGroup.SceneControlSlider:
-                    case AssignmentCommandGroup.RampDimming:
-                    case AssignmentCommandGroup.ChangePreset:
+                    case AssignmentCommandGroup.QSGrafikEyeLockState:
+                    case AssignmentCommandGroup.KeyPadLockState:
+                    case AssignmentCommandGroup.ContactClosureInterfaceLockState:
                         // Three groups share this branch. Its product check is
                         // IsQuantumResiOrRadioRa3, a different test from the Quantum-or-myRoom
-                        // check used by the daylight and light mode groups, so the two sets of
+                        // check used by the occupied and unoccupied level groups, so the two sets of
                         // groups can switch on different product families.
                         if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                         {
-                            commandType = AssignmentCommandType.RampToLevel;
-                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, 0));
+                            commandType = AssignmentCommandType.GotoLevelWithOptions;
+                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Fade, 0));
                             defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 0));
-                            // A RampRate of 16 appears only in this branch; the fade, level and
+                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
+                            // LevelOptions 16 (Unlock) appears only in this branch; the fade, level and
                             // delay values beside it are all 0.
-                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.RampRate, 16));
+                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.LevelOptions, 16));
                         }
                         else
                         {
-                            // Outside Quantum Resi and RadioRa3, the ramp and slider groups use
-                            // GoToPresetLevel with the same use-default-fade, zero-millisecond
-                            // fade and zero level values as the Preset group, although Preset
-                            // itself sends PresetGoToLevel.
-                            commandType = AssignmentCommandType.GoToPresetLevel;
-                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.UseDefaultFadeTime, 1));
-                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTimeMilliSeconds, 0));
-                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
+                            // Outside Quantum Resi and RadioRa3, the lock state groups use
+                            // GoToLockState with the same unlocked, zero-delay
+                            // and zero locked level values as the AreaLockState group, although AreaLockState
+                            // itself sends GoToDeviceLockState.
+                            commandType = AssignmentCommandType.GoToLockState;
+                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.LockState, 1));
+                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
+                            defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.LockedLevel, 0));
                         }
                         break;
-                    case AssignmentCommandGroup.QuantumMultizoneLevel:
-                        commandType = AssignmentCommandType.SetMultiZoneLevel;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.NumberOfZones, 0));
+                    case AssignmentCommandGroup.FanExhaust:
+                        commandType = AssignmentCommandType.GotoExhaust;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Fade, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FanExhaust, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    // Travel and TimeClock reuse the Dimming command SetDimmerLEDLevel but take
+                    // The shade group presets reuse the AreaScene command GotoScene but take
                     // their scene number from ShadeGroupOffSceneNumber instead of OffSceneNumber.
-                    case AssignmentCommandGroup.Travel:
-                    case AssignmentCommandGroup.TimeClock:
-                        commandType = AssignmentCommandType.SetDimmerLEDLevel;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.SceneNumberSpecifier, (int)this.ShadeGroupOffSceneNumber));
+                    case AssignmentCommandGroup.ShadeGroupPreset:
+                    case AssignmentCommandGroup.VenetianShadeGroupPreset:
+                        commandType = AssignmentCommandType.GotoScene;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.SceneNumber, (int)this.ShadeGroupOffSceneNumber));
                         break;
-                    // Pivot and TimeClockTarget share one command and one parameter set, with
-                    // EnableTimeClockTarget starting at 0 next to zero fade and level.
-                    case AssignmentCommandGroup.Pivot:
-                    case AssignmentCommandGroup.TimeClockTarget:
-                        commandType = AssignmentCommandType.SetLevelWithTimeClockTarget;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.EnableTimeClockTarget, 0));
+                    // SwitchedLevel and ReceptacleSwitch share one command and one parameter set, with
+                    // Delay starting at 0 next to zero fade and level.
+                    case AssignmentCommandGroup.SwitchedLevel:
+                    case AssignmentCommandGroup.ReceptacleSwitch:
+                        commandType = AssignmentCommandType.GotoSwitchedLevel;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Fade, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.SwitchedLevel, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    case AssignmentCommandGroup.PhotoSensorPhotocontroller:
-                        commandType = AssignmentCommandType.SetPhotocontrollerEmergencyOverrideLevel;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        // EnableEmergencyOverride starts at 1 here. It is one of the few flags in
-                        // this table that begins non-zero, alongside UseDefaultFadeTime,
-                        // EnableOccupied, ApplyToAllZones and UseCurrentCct.
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.EnableEmergencyOverride, 1));
+                    case AssignmentCommandGroup.WallState:
+                        commandType = AssignmentCommandType.GoToWallState;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
+                        // WallState starts at 1 (close) here. It is one of the few flags in
+                        // this table that begins non-zero, alongside LockState,
+                        // AfterHoursState, PulseTime and DaliEmergencyTestType.
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.WallState, 1));
                         break;
-                    case AssignmentCommandGroup.TwoWayRemote:
-                        commandType = AssignmentCommandType.TwoWayRemote;
-                        // TwoWayRemote is the only group whose DelayTime starts at 1 instead of 0,
+                    case AssignmentCommandGroup.ControlThirdParty:
+                        commandType = AssignmentCommandType.GoToIntegrationCommand;
+                        // ControlThirdParty is the only group whose Delay starts at 1 instead of 0,
                         // and it carries no level parameter.
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, 1));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 1));
                         break;
-                    case AssignmentCommandGroup.ShadeLevelOff:
-                        commandType = AssignmentCommandType.ChangeToThisPreset;
+                    case AssignmentCommandGroup.ManualSequence:
+                        commandType = AssignmentCommandType.Unaffected;
                         break;
-                    case AssignmentCommandGroup.ShadeControlOff:
-                        commandType = AssignmentCommandType.ChangeToThisPreset;
+                    case AssignmentCommandGroup.HyperionMode:
+                        commandType = AssignmentCommandType.Unaffected;
                         break;
-                    case AssignmentCommandGroup.RoomTarget:
-                        commandType = AssignmentCommandType.SetRoomDaylightTargetEmergencyOverrideLevel;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.RoomTargetFadeTime, 4));
+                    case AssignmentCommandGroup.HyperionState:
+                        commandType = AssignmentCommandType.SetHyperionState;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.HyperionState, 4));
                         break;
-                    case AssignmentCommandGroup.MultipleZoneLevel:
-                        commandType = AssignmentCommandType.SetMultipleZoneLevel;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.ApplyToAllZones, 1));
+                    case AssignmentCommandGroup.ContactClosurePulsedLevel:
+                        commandType = AssignmentCommandType.Pulse;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.PulseTime, 1));
                         break;
-                    case AssignmentCommandGroup.TeachPreset:
-                        commandType = AssignmentCommandType.PresetTeach;
+                    case AssignmentCommandGroup.MotorLimit:
+                        commandType = AssignmentCommandType.Stop;
                         break;
-                    case AssignmentCommandGroup.WhiteTunablePreset:
-                        commandType = AssignmentCommandType.MoveWhiteTunablePresetToCct;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.UseCurrentCct, 1));
+                    case AssignmentCommandGroup.DaliEmergencyTestGroup:
+                        commandType = AssignmentCommandType.StartDaliEmergencyTest;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DaliEmergencyTestType, 1));
                         break;
-                    case AssignmentCommandGroup.Savings:
-                        commandType = AssignmentCommandType.SetSavingsLevel;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
+                    case AssignmentCommandGroup.HVACData:
+                        commandType = AssignmentCommandType.HVACGoToSystemMode;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.HVACSystemMode, 0));
                         break;
-                    case AssignmentCommandGroup.MultipleChromaZoneLevel:
-                        commandType = AssignmentCommandType.ChangeToThisPreset;
+                    case AssignmentCommandGroup.Variable:
+                        commandType = AssignmentCommandType.Unaffected;
                         break;
-                    case AssignmentCommandGroup.DefaultChroma:
-                        commandType = AssignmentCommandType.ChangeToThisPreset;
+                    case AssignmentCommandGroup.DMX1ChannelIntegration:
+                        commandType = AssignmentCommandType.Unaffected;
                         break;
-                    case AssignmentCommandGroup.ProgramChroma:
-                        // ProgramChroma gets LedAreaConfiguration and, like the groups that map to
-                        // ChangeToThisPreset, carries no parameters.
-                        commandType = AssignmentCommandType.LedAreaConfiguration;
+                    case AssignmentCommandGroup.QedGroup:
+                        // QedGroup gets GotoQedPosition and, like the groups that map to
+                        // Unaffected, carries no parameters.
+                        commandType = AssignmentCommandType.GotoQedPosition;
                         break;
-                    case AssignmentCommandGroup.QsMultizoneLevel:
-                        commandType = AssignmentCommandType.SetQsMultiZoneLevel;
-                        // The QS multizone form lists NumberOfZones and ControlType before Level,
-                        // while the Quantum multizone group above lists FadeTime, Level and then
-                        // NumberOfZones. Both start every value at 0.
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.NumberOfZones, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.ControlType, 0));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
-                        break;
-                    case AssignmentCommandGroup.ShadeControl:
-                        commandType = AssignmentCommandType.SetShadeLevelWithUnaffectedDimmerParams;
+                    case AssignmentCommandGroup.VenetianBlind:
+                        commandType = AssignmentCommandType.GoToShadeLevelWithTilt;
+                        // The venetian blind form lists BlindsTilt and Delay before ShadeLevel,
+                        // while the fan exhaust group above lists Fade, FanExhaust and then
+                        // Delay. Both start every value at 0.
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.BlindsTilt, 0));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.ShadeLevel, 0));
-                        // The shade group takes its delay from
+                        break;
+                    case AssignmentCommandGroup.GreenTrimGroup:
+                        commandType = AssignmentCommandType.GoToGreenTrim;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.TrimLevelPercentage, 0));
+                        // The green trim group takes its level from
                         // DefaultUnaffectedParameterValueForBlindShades and its fade from
                         // DefaultFadeParameterValueForGreenMode instead of literal zeros. Changing
-                        // the first constant also changes every HomeAudio default below.
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DELAY_TIME, DefaultUnaffectedParameterValueForBlindShades));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.FadeTime, DefaultFadeParameterValueForGreenMode));
+                        // the first constant also changes every rentable space default below.
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, DefaultUnaffectedParameterValueForBlindShades));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Fade, DefaultFadeParameterValueForGreenMode));
                         break;
-                    case AssignmentCommandGroup.WhiteTunableGroup:
-                        commandType = AssignmentCommandType.RaiseLowerCctGroupFade;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.CctRateChange, 0));
+                    case AssignmentCommandGroup.Door:
+                        commandType = AssignmentCommandType.Close;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                         break;
-                    case AssignmentCommandGroup.WhiteTunableRelative:
-                        commandType = AssignmentCommandType.RaiseLowerCctGroupRelative;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.CctRateChange, 0));
+                    case AssignmentCommandGroup.TemperatureSensors:
+                        commandType = AssignmentCommandType.TemperatureSensors;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Level, 0));
                         break;
-                    case AssignmentCommandGroup.BrightnessChroma:
-                        commandType = AssignmentCommandType.SetChromaZoneLevel;
+                    case AssignmentCommandGroup.LoadState:
+                        commandType = AssignmentCommandType.GoToLoadState;
                         // commandType must be set before this call because it is passed in. Both
-                        // chroma groups send SetChromaZoneLevel and differ only in the ControlType
+                        // chroma groups send GoToLoadState and differ only in the ControlType
                         // handed to GetDefaultParameterValuesForChromaZone, whose returned values
                         // are appended as a range.
-                        defaultParameterAndValues.AddRange(this.GetDefaultParameterValuesForChromaZone(commandType, ControlType.ChromaBrightness));
+                        defaultParameterAndValues.AddRange(this.GetDefaultParameterValuesForChromaZone(commandType, ControlType.Oblania));
                         break;
-                    case AssignmentCommandGroup.ColorTuningChroma:
-                        commandType = AssignmentCommandType.SetChromaZoneLevel;
-                        defaultParameterAndValues.AddRange(this.GetDefaultParameterValuesForChromaZone(commandType, ControlType.ChromaColorTuning));
+                    case AssignmentCommandGroup.CCTOnly:
+                        commandType = AssignmentCommandType.GoToLoadState;
+                        defaultParameterAndValues.AddRange(this.GetDefaultParameterValuesForChromaZone(commandType, ControlType.ColorSmartLamp));
                         break;
-                    case AssignmentCommandGroup.Announcement:
-                        commandType = AssignmentCommandType.AnnouncementCommand;
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.SpeakerGroup, 0));
+                    case AssignmentCommandGroup.NaturalLightOptimizer:
+                        commandType = AssignmentCommandType.SetNaturalLightOptimizerEnabledState;
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.NaturalLightOptimizerEnabledState, 0));
                         break;
-                    case AssignmentCommandGroup.HomeAudio:
-                        commandType = AssignmentCommandType.HomeAudioCommand;
-                        // All six audio parameters start at
+                    case AssignmentCommandGroup.UpdateRentableSpaceProperties:
+                        commandType = AssignmentCommandType.UpdateRentableSpaceProperties;
+                        // All six rentable space parameters start at
                         // DefaultUnaffectedParameterValueForBlindShades, the same constant used
-                        // for the shade delay above.
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Volume, DefaultUnaffectedParameterValueForBlindShades));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Bass, DefaultUnaffectedParameterValueForBlindShades));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Treble, DefaultUnaffectedParameterValueForBlindShades));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Balance, DefaultUnaffectedParameterValueForBlindShades));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Source, DefaultUnaffectedParameterValueForBlindShades));
-                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Mute, DefaultUnaffectedParameterValueForBlindShades));
+                        // for the green trim level above.
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.RentedSpaceState, DefaultUnaffectedParameterValueForBlindShades));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.AutomationEnabled, DefaultUnaffectedParameterValueForBlindShades));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.InitialEntryPending, DefaultUnaffectedParameterValueForBlindShades));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.TurnDownSceneActivationPending, DefaultUnaffectedParameterValueForBlindShades));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.DoNotDisturbState, DefaultUnaffectedParameterValueForBlindShades));
+                        defaultParameterAndValues.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.MakeUpRoomState, DefaultUnaffectedParameterValueForBlindShades));
                         break;
-                    // Case label order does not matter in a C# switch, so the Unknown, Ethernet
-                    // and Zigbee cases below still match before this default. Only a group named
+                    // Case label order does not matter in a C# switch, so the Unknown, BacklightIntensity
+                    // and StatusIntensity cases below still match before this default. Only a group named
                     // by no case reaches the throw, which aborts the loader and leaves the
                     // dictionary holding just the groups already processed.
                     default:
@@ -325,9 +325,9 @@ namespace Belridor.Gulliver.DomainObjects
                     // an entry in defaultOffValues.
                     case AssignmentCommandGroup.Unknown:
                         break;
-                    case AssignmentCommandGroup.Ethernet:
+                    case AssignmentCommandGroup.BacklightIntensity:
                         break;
-                    case AssignmentCommandGroup.Zigbee:
+                    case AssignmentCommandGroup.StatusIntensity:
                         break;
                 }
 

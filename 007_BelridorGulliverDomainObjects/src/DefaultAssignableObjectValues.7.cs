@@ -48,43 +48,44 @@ namespace Belridor.Gulliver.DomainObjects
 
                 switch (parameterType)
                 {
-                    case AssignmentCommandParameterType.ColorTemperature:
+                    case AssignmentCommandParameterType.Level:
                         commandParameterValue = new ControlCommandParameterValue(parameterType, 0);
                         break;
-                    case AssignmentCommandParameterType.Intensity:
+                    case AssignmentCommandParameterType.Fade:
                         commandParameterValue = new ControlCommandParameterValue(parameterType, 8);
                         break;
-                    case AssignmentCommandParameterType.RampingTime:
+                    case AssignmentCommandParameterType.Delay:
                         commandParameterValue = new ControlCommandParameterValue(parameterType, 0);
                         break;
-                    case AssignmentCommandParameterType.Red:
-                        // Red, Green, Blue, Hue and Saturation all start at int.MinValue rather
+                    case AssignmentCommandParameterType.CIE1931X:
+                        // CIE1931X, CIE1931Y, ColorSwatchTemplateID, NaturalShowObjectId and
+                        // KaleidoDisplayID all start at int.MinValue rather
                         // than at a channel level.
                         commandParameterValue = new ControlCommandParameterValue(parameterType, int.MinValue);
                         break;
-                    case AssignmentCommandParameterType.Green:
+                    case AssignmentCommandParameterType.CIE1931Y:
                         commandParameterValue = new ControlCommandParameterValue(parameterType, int.MinValue);
                         break;
-                    case AssignmentCommandParameterType.Blue:
+                    case AssignmentCommandParameterType.ColorSwatchTemplateID:
                         commandParameterValue = new ControlCommandParameterValue(parameterType, int.MinValue);
                         break;
-                    case AssignmentCommandParameterType.Hue:
-                    case AssignmentCommandParameterType.Saturation:
+                    case AssignmentCommandParameterType.NaturalShowObjectId:
+                    case AssignmentCommandParameterType.KaleidoDisplayID:
                         commandParameterValue = new ControlCommandParameterValue(parameterType, int.MinValue);
                         break;
-                    case AssignmentCommandParameterType.WhitePoint:
+                    case AssignmentCommandParameterType.CCT:
                         // The white point depends on the control type, so different control types
                         // can start at different values.
                         int defaultCCT = DomainObjectUtilities.GetDefaultCCTValue(controlType);
                         commandParameterValue = new ControlCommandParameterValue(parameterType, defaultCCT);
                         break;
-                    case AssignmentCommandParameterType.Tuning:
+                    case AssignmentCommandParameterType.WarmDimCurveId:
                         commandParameterValue = new ControlCommandParameterValue(parameterType, DomainObjectUtilities.GetDefaultWarmDimCurveId());
                         break;
-                    case AssignmentCommandParameterType.CircadianBrightnessPercentage:
+                    case AssignmentCommandParameterType.Vibrancy:
                         commandParameterValue = new ControlCommandParameterValue(parameterType, DomainObjectUtilities.GetDefaultVibrancy(controlType));
                         break;
-                    case AssignmentCommandParameterType.VibrancyPolicy:
+                    case AssignmentCommandParameterType.AutoVibrancy:
                         commandParameterValue = new ControlCommandParameterValue(parameterType, 1); // Initial button configuration has Auto Vibrancy "On".
                         break;
                     case AssignmentCommandParameterType.ActivationTime: 
@@ -207,25 +208,25 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 case ObjectType.Variable:
                     // A variable always gets a fresh two-item list holding its default state's id
-                    // and a zero ramping time. These items are tagged SetValue and
-                    // SetToVariableState whatever control and command type were passed in.
+                    // and a zero delay. These items are tagged Variable and
+                    // GoToVariableState whatever control and command type were passed in.
                     uint variableId = ((Variable)domainObject).DefaultVariableState.Id;
                     parameterValueList = (new List<ControlCommandParameterValue>()
                 {
-                    new ControlCommandParameterValue(ControlType.SetValue, AssignmentCommandType.SetToVariableState, AssignmentCommandParameterType.SelectedVariableState, (int)variableId),
-                    new ControlCommandParameterValue(ControlType.SetValue, AssignmentCommandType.SetToVariableState, AssignmentCommandParameterType.RampingTime, 0),
+                    new ControlCommandParameterValue(ControlType.Variable, AssignmentCommandType.GoToVariableState, AssignmentCommandParameterType.VariableState, (int)variableId),
+                    new ControlCommandParameterValue(ControlType.Variable, AssignmentCommandType.GoToVariableState, AssignmentCommandParameterType.Delay, 0),
                 }).AsReadOnly();
                     break;
                 case ObjectType.CBUS3PartyDevice:
                     List<ControlCommandParameterValue> commandParameterValues = new List<ControlCommandParameterValue>();
-                    // Takes the first integration command that can be sent (Send or Both). The
+                    // Takes the first integration command that can be sent (OUT or BOTH). The
                     // command set must hold at least one, or indexing the empty filtered list
                     // throws ArgumentOutOfRangeException.
-                    IntegrationCommand ICMD = ((ThirdPartyDevice)domainObject).RefCommandSet.GetChildIntegrationCommands().Where(ICMD => (ICMD.CommandDirection == Direction.Send || ICMD.CommandDirection == Direction.BOTH)).ToList()[0];
-                    // As with variables, these values are built fresh and tagged Privacy and
-                    // Pulsed regardless of the requested control and command type.
-                    commandParameterValues.Add(new ControlCommandParameterValue(ControlType.Privacy, AssignmentCommandType.Pulsed, AssignmentCommandParameterType.CBUSCommandID, (int)ICMD.Id));
-                    commandParameterValues.Add(new ControlCommandParameterValue(ControlType.Privacy, AssignmentCommandType.Pulsed, AssignmentCommandParameterType.RampingTime, 0));
+                    IntegrationCommand ICMD = ((ThirdPartyDevice)domainObject).RefCommandSet.GetChildIntegrationCommands().Where(ICMD => (ICMD.CommandDirection == Direction.OUT || ICMD.CommandDirection == Direction.BOTH)).ToList()[0];
+                    // As with variables, these values are built fresh and tagged ThirdPartyDevice and
+                    // GoToIntegrationCommand regardless of the requested control and command type.
+                    commandParameterValues.Add(new ControlCommandParameterValue(ControlType.ThirdPartyDevice, AssignmentCommandType.GoToIntegrationCommand, AssignmentCommandParameterType.IntegrationCommand, (int)ICMD.Id));
+                    commandParameterValues.Add(new ControlCommandParameterValue(ControlType.ThirdPartyDevice, AssignmentCommandType.GoToIntegrationCommand, AssignmentCommandParameterType.Delay, 0));
 
                     parameterValueList = commandParameterValues.AsReadOnly();
                     break;
@@ -260,21 +261,21 @@ namespace Belridor.Gulliver.DomainObjects
                     break;
                 case ObjectType.ChromaZone:
                 case ObjectType.Zone:
-                    // For go-to-lumens seek-stop, the stored ColorTemperature default is passed as
+                    // For a white-tune GotoLevel, the stored Level default is passed as
                     // a level to the object's GetColorTempLevelValue, and the result replaces it.
                     // Any other request takes the general table.
-                    if (controlType == ControlType.GoToLuminaireLumens && commandType == AssignmentCommandType.SeekStop)
+                    if (controlType == ControlType.WhiteTune && commandType == AssignmentCommandType.GotoLevel)
                     {
                         List<ControlCommandParameterValue> defaultZoneParameterValues = defaultAssignableObjectParameterValues[controlType][commandType];
                         List<ControlCommandParameterValue> zoneParameterValues = new List<ControlCommandParameterValue>();
                         ControlCommandParameterValue zoneParameterValue = null;
                         foreach (ControlCommandParameterValue item in defaultZoneParameterValues)
                         {
-                            // Items other than ColorTemperature are added as the same objects read
-                            // from the table; only the ColorTemperature entry is a newly created
+                            // Items other than Level are added as the same objects read
+                            // from the table; only the Level entry is a newly created
                             // value.
                             zoneParameterValue = item;
-                            if (item.ParameterType == AssignmentCommandParameterType.ColorTemperature)
+                            if (item.ParameterType == AssignmentCommandParameterType.Level)
                             {
                                 ushort CCT;
                                 if (domainObject.ObjectType == ObjectType.Zone)
@@ -289,7 +290,7 @@ namespace Belridor.Gulliver.DomainObjects
                                     SwitchLeg selectedSwitchLeg = (SwitchLeg)domainObject;
                                     CCT = selectedSwitchLeg.GetColorTempLevelValue((ushort)item.ParameterValue.Value);
                                 }
-                                zoneParameterValue = new ControlCommandParameterValue(item.ControlType, item.CommandType, AssignmentCommandParameterType.ColorTemperature, (int)CCT);
+                                zoneParameterValue = new ControlCommandParameterValue(item.ControlType, item.CommandType, AssignmentCommandParameterType.Level, (int)CCT);
                             }
                             zoneParameterValues.Add(zoneParameterValue);
                         }
@@ -318,12 +319,12 @@ namespace Belridor.Gulliver.DomainObjects
                     OccupancyGroup occupancyGroup = (OccupancyGroup)domainObject;
 
                     // When the group's areas are controlled after hours, or that mode is NOT_SET,
-                    // the first AfterHoursOn value equal to 1 becomes 3. Other values, and groups
+                    // the first SetAfterHoursState value equal to 1 becomes 3. Other values, and groups
                     // in other modes, keep the table default.
                     if (occupancyGroup.AssociatedAreasControlType == OccupancyGroup.AssociatedAreasControl.AfterHours || occupancyGroup.AssociatedAreasControlType == OccupancyGroup.AssociatedAreasControl.NOT_SET)
                     {
 
-                        ControlCommandParameterValue commandParameterValue = parameterValueList.FirstOrDefault(i => (i.CommandType == AssignmentCommandType.AfterHoursOn && i.ParameterValue == 1));
+                        ControlCommandParameterValue commandParameterValue = parameterValueList.FirstOrDefault(i => (i.CommandType == AssignmentCommandType.SetAfterHoursState && i.ParameterValue == 1));
                         if (commandParameterValue != null)
                         {
                             commandParameterValue.ParameterValue = 3;
@@ -333,12 +334,12 @@ namespace Belridor.Gulliver.DomainObjects
 
                 case ObjectType.ControlStation:
                     // The LED controller's component number is read first and written into the
-                    // NDestinations parameter, if the defaults for this control and command type
+                    // ComponentNumberRange parameter, if the defaults for this control and command type
                     // contain one.
                     LedControllerInfo ledControllerInfo = ((ControlStationDevice)domainObject).LedController.LedControllerInfo;
                     parameterValueList = GetParameterValueList(controlType, commandType);
 
-                    ControlCommandParameterValue comPV = parameterValueList.FirstOrDefault(p => p.ParameterType == AssignmentCommandParameterType.NDestinations);
+                    ControlCommandParameterValue comPV = parameterValueList.FirstOrDefault(p => p.ParameterType == AssignmentCommandParameterType.ComponentNumberRange);
                     if (comPV != null)
                     {
                         comPV.SetParameterValue((int)ledControllerInfo.ComponentNumber);
@@ -383,9 +384,9 @@ namespace Belridor.Gulliver.DomainObjects
                         case ObjectType.SpecialEffectBehavior:
                             switch (controlType)
                             {
-                                case ControlType.LightingPreset:
-                                case ControlType.LightingPresetCopy:
-                                case ControlType.ColorPresetCopy:
+                                case ControlType.QSShade:
+                                case ControlType.Qed:
+                                case ControlType.SawDust:
                                     // Preset-type controls read the preset table at the number
                                     // folded by GetPresetNumberToCopy; a missing key becomes
                                     // CVDU2IC40227.
@@ -400,7 +401,7 @@ namespace Belridor.Gulliver.DomainObjects
                                     }
                                     break;
 
-                                case ControlType.ShadeGroup:
+                                case ControlType.VenetianBlind:
                                     sceneNumber = ((Scene)domainObject).Number;
                                     // The scene's parent must be a SceneController inside a
                                     // ShadeGroup, or the as casts give null and the call throws
@@ -488,18 +489,18 @@ namespace Belridor.Gulliver.DomainObjects
             ReadOnlyCollection<ControlCommandParameterValue> parameterValueList = GetParameterValueList(domainObject, controlType, commandType);
 
             // The fade preference is applied only when requested, and only to the three object
-            // types whose base defaults include a zero ramping time. A null list from PressPlay
+            // types whose base defaults include a zero delay. A null list from PressPlay
             // skips this step.
             if (parameterValueList != null && (domainObject.ObjectType == ObjectType.Variable || domainObject.ObjectType == ObjectType.OccupancyGroup || domainObject.ObjectType == ObjectType.CBUS3PartyDevice) && usePreference)
             {
                 // SingleOrDefault throws InvalidOperationException if the list holds more than one
-                // RampingTime entry. With no entry, or no stored preference, the list is returned
+                // Delay entry. With no entry, or no stored preference, the list is returned
                 // unchanged.
-                ControlCommandParameterValue controlCommandParameterValue = parameterValueList.SingleOrDefault(p => p.ParameterType == AssignmentCommandParameterType.RampingTime);
+                ControlCommandParameterValue controlCommandParameterValue = parameterValueList.SingleOrDefault(p => p.ParameterType == AssignmentCommandParameterType.Delay);
                 PreferenceDomainObjectBase selectedPreference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.BelridorCoreInfoObject, PreferenceTypes.DefaultFadeTime);
                 if (controlCommandParameterValue != null && selectedPreference != null)
                 {
-                    // The stored preference value is cast to int and replaces the ramping time
+                    // The stored preference value is cast to int and replaces the delay
                     // item's value in the returned list.
                     controlCommandParameterValue.ParameterValue = (int)selectedPreference.PreferenceValue;
                 }
@@ -594,12 +595,12 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 parameterValues.Add(new ControlCommandParameterValue(controlType, commandType, parameter.Key, parameterValue));
             }
-            // AddMissingParameters runs before the vibrancy check, so a VibrancyPolicy it adds
+            // AddMissingParameters runs before the vibrancy check, so an AutoVibrancy it adds
             // would also be examined.
             AddMissingParameters(parameterValues, controlType, commandType);
             //Handle Special cases
-            ControlCommandParameterValue param = parameterValues.FirstOrDefault(f => f.ParameterType == AssignmentCommandParameterType.VibrancyPolicy);
-            // When VibrancyPolicy is 1, the value the chroma-zone defaults use for Auto Vibrancy
+            ControlCommandParameterValue param = parameterValues.FirstOrDefault(f => f.ParameterType == AssignmentCommandParameterType.AutoVibrancy);
+            // When AutoVibrancy is 1, the value the chroma-zone defaults use for Auto Vibrancy
             // on, the list is passed to SetVibrancyIfAutoVibrancyOn. Any other value, or no policy
             // entry, leaves the list as built.
             if (param != null)

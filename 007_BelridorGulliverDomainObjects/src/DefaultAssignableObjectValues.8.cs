@@ -41,18 +41,18 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
             // default even if its value is null.
             if (!result.Any(f => f.ParameterType == parameterType))
             {
-                // LEVEL and RED_GREEN_LED_STATE both start from DefaultLevelParameterValue rather
+                // Level and SwitchedLevel both start from DefaultLevelParameterValue rather
                 // than from a literal.
                 if (parameterType == AssignmentCommandParameterType.Level ||
-                    parameterType == AssignmentCommandParameterType.RED_GREEN_LED_STATE)
+                    parameterType == AssignmentCommandParameterType.SwitchedLevel)
                 {
                     result.Add(new ControlCommandParameterValue(controlType, assignmentCommandType,
                         parameterType, DefaultLevelParameterValue));
                 }
-                else if (parameterType == AssignmentCommandParameterType.LINEAR_EDGE ||
-                         parameterType == AssignmentCommandParameterType.REVERSE_LINEAR_EDGE)
+                else if (parameterType == AssignmentCommandParameterType.Fade ||
+                         parameterType == AssignmentCommandParameterType.Delay)
                 {
-                    // Both edge parameter types start at 0.
+                    // Fade and Delay both start at 0.
                     result.Add(new ControlCommandParameterValue(controlType, assignmentCommandType,
                         parameterType, 0));
                 }
@@ -67,24 +67,24 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
     }
 
     /// <summary>
-    /// Changes the AUTO_VIBRANCY entry in place and leaves every other entry unchanged. Find
+    /// Changes the Vibrancy entry in place and leaves every other entry unchanged. Find
     /// returns the first match or null, so when a parameter type appears more than once, only its
     /// first entry is read or written.
     /// </summary>
     private void SetVibrancyIfAutoVibrancyOn(List<ControlCommandParameterValue> result)
     {
         ControlCommandParameterValue levelParameter =
-            result.Find(f => f.ParameterType == AssignmentCommandParameterType.ZONE_LEVEL);
+            result.Find(f => f.ParameterType == AssignmentCommandParameterType.CCT);
         ControlCommandParameterValue xParameter =
-            result.Find(f => f.ParameterType == AssignmentCommandParameterType.ZONE_X);
+            result.Find(f => f.ParameterType == AssignmentCommandParameterType.CIE1931X);
         ControlCommandParameterValue yParameter =
-            result.Find(f => f.ParameterType == AssignmentCommandParameterType.ZONE_Y);
+            result.Find(f => f.ParameterType == AssignmentCommandParameterType.CIE1931Y);
         ControlCommandParameterValue vibrancyParameter =
-            result.Find(f => f.ParameterType == AssignmentCommandParameterType.BASE_AUTO_VIBRANCY);
+            result.Find(f => f.ParameterType == AssignmentCommandParameterType.WarmDimCurveId);
         ControlCommandParameterValue autoVibrancyParameter =
-            result.Find(f => f.ParameterType == AssignmentCommandParameterType.AutoVibrancy);
+            result.Find(f => f.ParameterType == AssignmentCommandParameterType.Vibrancy);
 
-        // If there is no AUTO_VIBRANCY entry, the method does nothing, even when the zone values
+        // If there is no Vibrancy entry, the method does nothing, even when the colour values
         // are present.
         if (autoVibrancyParameter is not null)
         {
@@ -103,7 +103,7 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
             }
             else
             {
-                // If any of the zone level, X, Y or base vibrancy entries is missing, the fixed
+                // If any of the CCT, CIE x, CIE y or warm-dim curve entries is missing, the fixed
                 // value 25 is used instead.
                 autoVibrancyParameter.ParameterValue = 25;
             }
@@ -161,12 +161,12 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
 
     /// <summary>
     /// A preset that already uses CF keeps CF, and any other preset takes the default for its
-    /// command group. The initial ON_OFF value is overwritten on both paths, so it is never
+    /// command group. The initial Unaffected value is overwritten on both paths, so it is never
     /// returned.
     /// </summary>
     public AssignmentCommandType GetDefaultCommandType(PresetAssignment presetAssignment)
     {
-        AssignmentCommandType commandType = AssignmentCommandType.ON_OFF;
+        AssignmentCommandType commandType = AssignmentCommandType.Unaffected;
         if (presetAssignment.AssignmentCommandType == AssignmentCommandType.CF)
         {
             commandType = AssignmentCommandType.CF;
@@ -185,16 +185,16 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
     // BZ 100460: Special assignment commands for Area Scenes
     public AssignmentCommandType GetDefaultCommandTypeForAreaScenes(ControlType controlType)
     {
-        // These four relay control types always return ON_OFF for area scenes. For example,
-        // HIGHLOWAREARELAYCONTROL, whose normal default is RELAY, and MEDIUMLOWRELAYSPRINGING,
-        // whose normal default is CCI, both give ON_OFF.
+        // These four control types always return Unaffected for area scenes. For example,
+        // OpenCloseStop, whose normal default is OpenMotor, and WhiteTune, whose normal default
+        // is GotoLevel, both give Unaffected.
         switch (controlType)
         {
-            case ControlType.HIGHLOWAREARELAYCONTROL   :
-            case ControlType.MEDIUMLOWAREARELAYCONTROL :
-            case ControlType.HIGHLOWRELAYSPRINGING     :
-            case ControlType.MEDIUMLOWRELAYSPRINGING   :
-                return AssignmentCommandType.ON_OFF;
+            case ControlType.OpenCloseStop   :
+            case ControlType.ReceptacleSwitch :
+            case ControlType.DMX3ChannelLighting     :
+            case ControlType.WhiteTune   :
+                return AssignmentCommandType.Unaffected;
         }
 
         // Every other control type falls through to the ordinary control-type default, which can
@@ -226,82 +226,81 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
         // adding to it.
         defaultControlToCommandType = new Dictionary<ControlType, AssignmentCommandType>();
 
-        defaultControlToCommandType.Add(ControlType.Button, AssignmentCommandType.BUTTON);
-        defaultControlToCommandType.Add(ControlType.MOMENTARYCONTACTCLOSURE, AssignmentCommandType.CCI);
-        defaultControlToCommandType.Add(ControlType.MaintainedContactClosure, AssignmentCommandType.CCO);
-        defaultControlToCommandType.Add(ControlType.HIGHLOWAREARELAYCONTROL, AssignmentCommandType.RELAY);
-        defaultControlToCommandType.Add(ControlType.SPECTRUMTUNINGCONTROL, AssignmentCommandType.SPECTRUM);
-        defaultControlToCommandType.Add(ControlType.PHANTOMHIGHLOWPREFERENCE, AssignmentCommandType.PREFERENCE);
-        defaultControlToCommandType.Add(ControlType.STEPPEDLEVELINGSWITCH, AssignmentCommandType.LED);
-        defaultControlToCommandType.Add(ControlType.Dimming, AssignmentCommandType.DIMMING);
-        defaultControlToCommandType.Add(ControlType.ONOFFFADING, AssignmentCommandType.ON_OFF_FADING);
-        defaultControlToCommandType.Add(ControlType.QUICKPATCH, AssignmentCommandType.COMPOSITE);
-        defaultControlToCommandType.Add(ControlType.COMPOSITESCENECONTROL, AssignmentCommandType.COMPOSITE_SCENE);
-        // Several control types share one command type. HIGHLOWRELAY, ROLLERSHADE and PHANTOMRELAY
-        // all default to DIMMING, and LED, PICO_LED_TRIGGER and STEPPEDLEVELINGSWITCH all default
-        // to LED.
-        defaultControlToCommandType.Add(ControlType.HIGHLOWRELAY, AssignmentCommandType.DIMMING);
-        defaultControlToCommandType.Add(ControlType.LED, AssignmentCommandType.LED);
-        defaultControlToCommandType.Add(ControlType.PICO_LED_TRIGGER, AssignmentCommandType.LED);
-        defaultControlToCommandType.Add(ControlType.KELVIN, AssignmentCommandType.KELVIN);
-        defaultControlToCommandType.Add(ControlType.LED_FADE, AssignmentCommandType.LED_FADE);
-        defaultControlToCommandType.Add(ControlType.OccupancySensor, AssignmentCommandType.OCCUPANCY);
-        defaultControlToCommandType.Add(ControlType.SUNNYSIDEMODEINPUT, AssignmentCommandType.OCCUPANCY);
-        defaultControlToCommandType.Add(ControlType.PSMODEOUTPUT, AssignmentCommandType.PS_MODE);
-        defaultControlToCommandType.Add(ControlType.MEDIUMLOWAREARELAYCONTROL, AssignmentCommandType.CCO);
-        // The fan mappings depend on the product type at the moment this method runs. Changing the
+        defaultControlToCommandType.Add(ControlType.Unknown, AssignmentCommandType.Unknown);
+        defaultControlToCommandType.Add(ControlType.Dimmed, AssignmentCommandType.GotoLevel);
+        defaultControlToCommandType.Add(ControlType.Switched, AssignmentCommandType.GotoSwitchedLevel);
+        defaultControlToCommandType.Add(ControlType.OpenCloseStop, AssignmentCommandType.OpenMotor);
+        defaultControlToCommandType.Add(ControlType.FanSpeed, AssignmentCommandType.GotoSpeed);
+        defaultControlToCommandType.Add(ControlType.ContactClosureMaintained, AssignmentCommandType.GoToMaintainedClosureLevel);
+        defaultControlToCommandType.Add(ControlType.Qed, AssignmentCommandType.GoToShadeLevel);
+        defaultControlToCommandType.Add(ControlType.AreaState, AssignmentCommandType.GotoScene);
+        defaultControlToCommandType.Add(ControlType.ContactClosurePulsed, AssignmentCommandType.Pulse);
+        defaultControlToCommandType.Add(ControlType.PartitionWall, AssignmentCommandType.GoToWallState);
+        defaultControlToCommandType.Add(ControlType.TimeClockState, AssignmentCommandType.SetTimeClockState);
+        // Several control types share one command type. AreaState and the three shade group states
+        // all default to GotoScene, and Qed, QSShade and SawDust all default to GoToShadeLevel.
+        defaultControlToCommandType.Add(ControlType.ShadeGroupState, AssignmentCommandType.GotoScene);
+        defaultControlToCommandType.Add(ControlType.QSShade, AssignmentCommandType.GoToShadeLevel);
+        defaultControlToCommandType.Add(ControlType.SawDust, AssignmentCommandType.GoToShadeLevel);
+        defaultControlToCommandType.Add(ControlType.OccupancyGroup, AssignmentCommandType.SetAfterHoursState);
+        defaultControlToCommandType.Add(ControlType.Hyperion, AssignmentCommandType.SetHyperionState);
+        defaultControlToCommandType.Add(ControlType.AutomaticSequence, AssignmentCommandType.GoToSequenceStep);
+        defaultControlToCommandType.Add(ControlType.ManualSequence, AssignmentCommandType.GoToSequenceStep);
+        defaultControlToCommandType.Add(ControlType.Door, AssignmentCommandType.Open);
+        defaultControlToCommandType.Add(ControlType.ReceptacleSwitch, AssignmentCommandType.GotoSwitchedLevel);
+        // The lock-capable device mappings depend on the product type at the moment this method runs. Changing the
         // configuration later does not change the map until the method runs again.
         if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
         {
-            // In this branch every fan-like and external-load control type maps to RA3_FAN, and
-            // CEILINGFANCONTROL is added only here.
-            defaultControlToCommandType.Add(ControlType.HVACFANCONTROL, AssignmentCommandType.RA3_FAN);
-            defaultControlToCommandType.Add(ControlType.RA3EXTERNALHVACFANCONTROL, AssignmentCommandType.RA3_FAN);
-            defaultControlToCommandType.Add(ControlType.Fan, AssignmentCommandType.RA3_FAN);
-            defaultControlToCommandType.Add(ControlType.CEILINGFANCONTROL, AssignmentCommandType.RA3_FAN);
-            defaultControlToCommandType.Add(ControlType.FLOORINGRADIANTHEATINGFANCONTROL, AssignmentCommandType.RA3_FAN);
-            defaultControlToCommandType.Add(ControlType.QS_FAN, AssignmentCommandType.RA3_FAN);
-            defaultControlToCommandType.Add(ControlType.QS_EXTERNAL_FAN, AssignmentCommandType.RA3_FAN);
-            defaultControlToCommandType.Add(ControlType.QS_EXTERNAL_LOAD_RELAY, AssignmentCommandType.RA3_FAN);
-            defaultControlToCommandType.Add(ControlType.RA2EXTERNALLOADCONTROL, AssignmentCommandType.RA3_FAN);
-            defaultControlToCommandType.Add(ControlType.RA2ECOEXTERNALLOADCONTROL, AssignmentCommandType.RA3_FAN);
+            // In this branch every lock-capable device maps to GotoLevelWithOptions, as 036 offers
+            // it for these editions, and AlisseKeypad is added only here.
+            defaultControlToCommandType.Add(ControlType.KeyPad, AssignmentCommandType.GotoLevelWithOptions);
+            defaultControlToCommandType.Add(ControlType.Dimmer, AssignmentCommandType.GotoLevelWithOptions);
+            defaultControlToCommandType.Add(ControlType.Switch, AssignmentCommandType.GotoLevelWithOptions);
+            defaultControlToCommandType.Add(ControlType.AlisseKeypad, AssignmentCommandType.GotoLevelWithOptions);
+            defaultControlToCommandType.Add(ControlType.VCRX, AssignmentCommandType.GotoLevelWithOptions);
+            defaultControlToCommandType.Add(ControlType.DKP, AssignmentCommandType.GotoLevelWithOptions);
+            defaultControlToCommandType.Add(ControlType.ContactClosureInterface, AssignmentCommandType.GotoLevelWithOptions);
+            defaultControlToCommandType.Add(ControlType.QSSlider, AssignmentCommandType.GotoLevelWithOptions);
+            defaultControlToCommandType.Add(ControlType.HWIContactClosureInput, AssignmentCommandType.GotoLevelWithOptions);
+            defaultControlToCommandType.Add(ControlType.GrafikTSlider, AssignmentCommandType.GotoLevelWithOptions);
         }
         else
         {
-            // The same control types map to FAN here, except CEILINGFANCONTROL, which this branch
-            // does not add.
-            defaultControlToCommandType.Add(ControlType.HVACFANCONTROL, AssignmentCommandType.FAN);
-            defaultControlToCommandType.Add(ControlType.RA3EXTERNALHVACFANCONTROL, AssignmentCommandType.FAN);
-            defaultControlToCommandType.Add(ControlType.Fan, AssignmentCommandType.FAN);
-            defaultControlToCommandType.Add(ControlType.FLOORINGRADIANTHEATINGFANCONTROL, AssignmentCommandType.FAN);
-            defaultControlToCommandType.Add(ControlType.QS_FAN, AssignmentCommandType.FAN);
-            defaultControlToCommandType.Add(ControlType.QS_EXTERNAL_FAN, AssignmentCommandType.FAN);
-            defaultControlToCommandType.Add(ControlType.QS_EXTERNAL_LOAD_RELAY, AssignmentCommandType.FAN);
-            defaultControlToCommandType.Add(ControlType.RA2EXTERNALLOADCONTROL, AssignmentCommandType.FAN);
-            defaultControlToCommandType.Add(ControlType.RA2ECOEXTERNALLOADCONTROL, AssignmentCommandType.FAN);
+            // The same control types map to GoToLockState here, except AlisseKeypad, which this
+            // branch does not add.
+            defaultControlToCommandType.Add(ControlType.KeyPad, AssignmentCommandType.GoToLockState);
+            defaultControlToCommandType.Add(ControlType.Dimmer, AssignmentCommandType.GoToLockState);
+            defaultControlToCommandType.Add(ControlType.Switch, AssignmentCommandType.GoToLockState);
+            defaultControlToCommandType.Add(ControlType.VCRX, AssignmentCommandType.GoToLockState);
+            defaultControlToCommandType.Add(ControlType.DKP, AssignmentCommandType.GoToLockState);
+            defaultControlToCommandType.Add(ControlType.ContactClosureInterface, AssignmentCommandType.GoToLockState);
+            defaultControlToCommandType.Add(ControlType.QSSlider, AssignmentCommandType.GoToLockState);
+            defaultControlToCommandType.Add(ControlType.HWIContactClosureInput, AssignmentCommandType.GoToLockState);
+            defaultControlToCommandType.Add(ControlType.GrafikTSlider, AssignmentCommandType.GoToLockState);
         }
 
         // Entries from here on do not depend on the product type.
-        defaultControlToCommandType.Add(ControlType.HVAC_FLOORING_RADIANT_HEATING_CONTROL, AssignmentCommandType.FLOORING);
-        defaultControlToCommandType.Add(ControlType.HIGHLOWRELAYSPRINGING, AssignmentCommandType.LOAD_RELAY);
-        defaultControlToCommandType.Add(ControlType.LOADRELAY, AssignmentCommandType.LOAD_RELAY);
-        defaultControlToCommandType.Add(ControlType.HVACMULTIZONE_CONTROL_BUFFER, AssignmentCommandType.HVACMULTIZONE);
-        defaultControlToCommandType.Add(ControlType.HVACMINIZONE_CONTROL_BUFFER, AssignmentCommandType.HVACMINIZONE);
-        defaultControlToCommandType.Add(ControlType.HVACSINGLEZONECOMSWITCH_CONTROL_BUFFER, AssignmentCommandType.HVACSINGLEZONECOMSWITCH);
-        defaultControlToCommandType.Add(ControlType.HVACSINGLEZONECONTROL_CONTROL_BUFFER, AssignmentCommandType.HVACSINGLEZONE);
-        defaultControlToCommandType.Add(ControlType.RollerShade, AssignmentCommandType.DIMMING);
-        defaultControlToCommandType.Add(ControlType.Privacy, AssignmentCommandType.PRIVACY);
-        defaultControlToCommandType.Add(ControlType.PHANTOMRELAY, AssignmentCommandType.DIMMING);
-        defaultControlToCommandType.Add(ControlType.MEDIUMLOWRELAYSPRINGING, AssignmentCommandType.CCI);
-        defaultControlToCommandType.Add(ControlType.POWER, AssignmentCommandType.POWER);
-        defaultControlToCommandType.Add(ControlType.OLED_BUTTON_EX, AssignmentCommandType.OLED_BUTTON);
-        defaultControlToCommandType.Add(ControlType.SCALABLE_MULTI_BUTTON, AssignmentCommandType.OLED_BUTTON);
-        defaultControlToCommandType.Add(ControlType.LED_FADE_2LEVEL, AssignmentCommandType.OLED_BUTTON);
-        defaultControlToCommandType.Add(ControlType.SPECIALPATCH, AssignmentCommandType.SPECIAL_PATCH);
-        defaultControlToCommandType.Add(ControlType.BALLASTTRIM, AssignmentCommandType.TRIM);
-        // The OLED_BUTTON command type is shared by four control types: OLED_BUTTON_EX,
-        // SCALABLE_MULTI_BUTTON, LED_FADE_2LEVEL and this one.
-        defaultControlToCommandType.Add(ControlType.RS_FOUR_WAY_SWITCH_5_BUTTON, AssignmentCommandType.OLED_BUTTON);
+        defaultControlToCommandType.Add(ControlType.DaliEmergencyTestGroup, AssignmentCommandType.StartDaliEmergencyTest);
+        defaultControlToCommandType.Add(ControlType.DMX3ChannelLighting, AssignmentCommandType.GoToDMXColorLevel);
+        defaultControlToCommandType.Add(ControlType.DMX1ChannelIntegration, AssignmentCommandType.GoToDMXColorLevel);
+        defaultControlToCommandType.Add(ControlType.DaylightingGroup, AssignmentCommandType.SetDaylightingTSP);
+        defaultControlToCommandType.Add(ControlType.Variable, AssignmentCommandType.GoToVariableState);
+        defaultControlToCommandType.Add(ControlType.HeatingVentilationAirConditioning, AssignmentCommandType.UpdateHVACData);
+        defaultControlToCommandType.Add(ControlType.VenetianBlind, AssignmentCommandType.GoToShadeLevelWithTilt);
+        defaultControlToCommandType.Add(ControlType.VenetianShadeGroupState, AssignmentCommandType.GotoScene);
+        defaultControlToCommandType.Add(ControlType.ThirdPartyDevice, AssignmentCommandType.GoToIntegrationCommand);
+        defaultControlToCommandType.Add(ControlType.SoftSheerShadeGroupState, AssignmentCommandType.GotoScene);
+        defaultControlToCommandType.Add(ControlType.WhiteTune, AssignmentCommandType.GotoLevel);
+        defaultControlToCommandType.Add(ControlType.TemperatureSensors, AssignmentCommandType.TemperatureSensors);
+        defaultControlToCommandType.Add(ControlType.Oblania, AssignmentCommandType.GoToLoadState);
+        defaultControlToCommandType.Add(ControlType.DALICCTOnly, AssignmentCommandType.GoToLoadState);
+        defaultControlToCommandType.Add(ControlType.WhiteTuneSmartLamp, AssignmentCommandType.GoToLoadState);
+        defaultControlToCommandType.Add(ControlType.NaturalLightOptimizer, AssignmentCommandType.SetNaturalLightOptimizerEnabledState);
+        defaultControlToCommandType.Add(ControlType.RentableSpace, AssignmentCommandType.UpdateRentableSpaceProperties);
+        // The GoToLoadState command type is shared by four control types: Oblania,
+        // DALICCTOnly, WhiteTuneSmartLamp and this one.
+        defaultControlToCommandType.Add(ControlType.ColorSmartLamp, AssignmentCommandType.GoToLoadState);
     }
 
     #endregion

@@ -37,68 +37,68 @@ namespace Belridor.Gulliver.DomainObjects
             // hit duplicate-key errors; within one call, Dictionary.Add throws ArgumentException
             // if a control type is added twice.
             defaultControlToCommandGroupType = new Dictionary<ControlType, AssignmentCommandGroup>();
-            defaultControlToCommandGroupType.Add(ControlType.None, AssignmentCommandGroup.NoneControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.QSPushtonePair, AssignmentCommandGroup.ScenePushTonePairControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.Keypad3, AssignmentCommandGroup.SceneTriggerControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.Keypad5, AssignmentCommandGroup.SceneFiveButtonPushTonePairControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.EMdPSet, AssignmentCommandGroup.EMDP);
-            defaultControlToCommandGroupType.Add(ControlType.SatelliteInput, AssignmentCommandGroup.SeetouchKeypad);
+            defaultControlToCommandGroupType.Add(ControlType.Unknown, AssignmentCommandGroup.Unknown);
+            defaultControlToCommandGroupType.Add(ControlType.Dimmed, AssignmentCommandGroup.DimmedLevel);
+            defaultControlToCommandGroupType.Add(ControlType.Switched, AssignmentCommandGroup.SwitchedLevel);
+            defaultControlToCommandGroupType.Add(ControlType.OpenCloseStop, AssignmentCommandGroup.MotorLimit);
+            defaultControlToCommandGroupType.Add(ControlType.FanSpeed, AssignmentCommandGroup.FanSpeed);
+            defaultControlToCommandGroupType.Add(ControlType.ContactClosureMaintained, AssignmentCommandGroup.ContactClosureMaintainedLevel);
             // Several control types share one command group, e.g. this one and the two entries
-            // further down that also map to SceneSelectPresetWithTemperatureControl; values may
+            // further down that also map to QSShadeLevel; values may
             // repeat, only keys must be unique.
-            defaultControlToCommandGroupType.Add(ControlType.Phantom1ButtAccPerfGrafikTForTunChandParticipator, AssignmentCommandGroup.SceneSelectPresetWithTemperatureControl);
-            defaultControlToCommandGroupType.Add(ControlType.Phantom4ButtonKeypad, AssignmentCommandGroup.PhantomButton);
-            defaultControlToCommandGroupType.Add(ControlType.HomeKitDevice, AssignmentCommandGroup.HomeKitScene);
-            defaultControlToCommandGroupType.Add(ControlType.WorkingRoomLightKeypad, AssignmentCommandGroup.GreenModeButton);
-            defaultControlToCommandGroupType.Add(ControlType.SingleIntegerLevelControl, AssignmentCommandGroup.LevelSceneElementCommand);
-            defaultControlToCommandGroupType.Add(ControlType.WhisperDimControl, AssignmentCommandGroup.WhisperDimControl);
-            // Shares WhisperDimControl with the entry above, so both control types end up with
-            // SceneElementCommand as their default command.
-            defaultControlToCommandGroupType.Add(ControlType.VIVEAcousticPerformanceControl, AssignmentCommandGroup.WhisperDimControl);
-            defaultControlToCommandGroupType.Add(ControlType.OblaniaPassthroughContactInput, AssignmentCommandGroup.SceneSelectPresetWithTemperatureControl);
-            defaultControlToCommandGroupType.Add(ControlType.OblaniaTunableWhite, AssignmentCommandGroup.SceneSelectPresetWithTemperatureControl);
-            defaultControlToCommandGroupType.Add(ControlType.Scene, AssignmentCommandGroup.SceneParticipatorySceneCommand);
-            defaultControlToCommandGroupType.Add(ControlType.Keypad6, AssignmentCommandGroup.SceneSixButtonPushTonePairControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.TubularMotorWithTilt, AssignmentCommandGroup.TubularMotorWithTilt);
-            defaultControlToCommandGroupType.Add(ControlType.DimmedLEDKeypad5BRLHybrid, AssignmentCommandGroup.S3LHybridButton);
-            defaultControlToCommandGroupType.Add(ControlType.DimmedLEDKeypad6BRLHybrid, AssignmentCommandGroup.S3LHexButton);
-            defaultControlToCommandGroupType.Add(ControlType.MaestroAdvancedSeetouch, AssignmentCommandGroup.MaestroAdvancedSeetouch);
-            // This and the following numbered preset controls, plus PresetSelect below, all map to
-            // ScenePresetSelectionControlCommand, whose default command depends on the product
+            defaultControlToCommandGroupType.Add(ControlType.Qed, AssignmentCommandGroup.QSShadeLevel);
+            defaultControlToCommandGroupType.Add(ControlType.AreaState, AssignmentCommandGroup.AreaScene);
+            defaultControlToCommandGroupType.Add(ControlType.ContactClosurePulsed, AssignmentCommandGroup.ContactClosurePulsedLevel);
+            defaultControlToCommandGroupType.Add(ControlType.PartitionWall, AssignmentCommandGroup.WallState);
+            defaultControlToCommandGroupType.Add(ControlType.TimeClockState, AssignmentCommandGroup.TimeClockState);
+            defaultControlToCommandGroupType.Add(ControlType.ShadeGroupState, AssignmentCommandGroup.ShadeGroupPreset);
+            // Shares ShadeGroupPreset with the entry above, so both control types end up with
+            // GotoScene as their default command.
+            defaultControlToCommandGroupType.Add(ControlType.TiltOnlyShadeGroupState, AssignmentCommandGroup.ShadeGroupPreset);
+            defaultControlToCommandGroupType.Add(ControlType.QSShade, AssignmentCommandGroup.QSShadeLevel);
+            defaultControlToCommandGroupType.Add(ControlType.SawDust, AssignmentCommandGroup.QSShadeLevel);
+            defaultControlToCommandGroupType.Add(ControlType.OccupancyGroup, AssignmentCommandGroup.OccupancyState);
+            defaultControlToCommandGroupType.Add(ControlType.Hyperion, AssignmentCommandGroup.HyperionState);
+            defaultControlToCommandGroupType.Add(ControlType.Door, AssignmentCommandGroup.Door);
+            defaultControlToCommandGroupType.Add(ControlType.AutomaticSequence, AssignmentCommandGroup.AutomaticSequence);
+            defaultControlToCommandGroupType.Add(ControlType.ManualSequence, AssignmentCommandGroup.ManualSequence);
+            defaultControlToCommandGroupType.Add(ControlType.TemperatureSensors, AssignmentCommandGroup.TemperatureSensors);
+            // This and the following lock-capable devices, plus GrafikTSlider below, all map to
+            // KeyPadLockState, whose default command depends on the product
             // type branch in LoadDefaultCommandGroupToCommandTypes.
-            defaultControlToCommandGroupType.Add(ControlType.SceneSelectPresetButton, AssignmentCommandGroup.ScenePresetSelectionControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.QSPico03BtnDc, AssignmentCommandGroup.ScenePresetSelectionControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.QSPico01BtnCustom, AssignmentCommandGroup.ScenePresetSelectionControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.QSPico02BtnCustom, AssignmentCommandGroup.ScenePresetSelectionControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.QSPico03BtnCustom, AssignmentCommandGroup.ScenePresetSelectionControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.PresetSelectWithoutFade, AssignmentCommandGroup.SceneSelectPresetWithoutFadeSceneCommand);
-            defaultControlToCommandGroupType.Add(ControlType.QSPico04BtnCustom, AssignmentCommandGroup.ScenePresetSelectionControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.QSPico04BtnDc, AssignmentCommandGroup.ScenePresetSelectionControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.RfPresetSelect, AssignmentCommandGroup.RfCommandPresetSelect);
-            defaultControlToCommandGroupType.Add(ControlType.ScenePulseKeypad, AssignmentCommandGroup.ScenePulseControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.SpinalTapPico, AssignmentCommandGroup.SpinalTapPico);
-            defaultControlToCommandGroupType.Add(ControlType.SpinalTap, AssignmentCommandGroup.SpinalTap);
-            defaultControlToCommandGroupType.Add(ControlType.SpinalTapWallStation, AssignmentCommandGroup.SpinalTapWallStation);
-            defaultControlToCommandGroupType.Add(ControlType.MultiRoomGroupControl, AssignmentCommandGroup.MultiRoomGroupControl);
-            defaultControlToCommandGroupType.Add(ControlType.GemSet, AssignmentCommandGroup.GemSetControl);
-            defaultControlToCommandGroupType.Add(ControlType.PhantomWallSceneControl, AssignmentCommandGroup.PhantomSceneControl);
-            defaultControlToCommandGroupType.Add(ControlType.ShadeGroupSceneSelect, AssignmentCommandGroup.ShadeGroupSceneSelect);
-            defaultControlToCommandGroupType.Add(ControlType.PhantomRoomSceneControl, AssignmentCommandGroup.PhantomSceneControl);
-            // Room controls take the without-fade group; under the product-type branch below, that
-            // group resolves to either the without-fade command or the plain preset-select
-            // command.
-            defaultControlToCommandGroupType.Add(ControlType.Room, AssignmentCommandGroup.SceneSelectPresetWithoutFadeSceneCommand);
-            defaultControlToCommandGroupType.Add(ControlType.Keypad1, AssignmentCommandGroup.SceneTriggerButton);
-            defaultControlToCommandGroupType.Add(ControlType.PresetSelect, AssignmentCommandGroup.ScenePresetSelectionControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.TZL5LowVoltageRelayTimeClockHub, AssignmentCommandGroup.ScenePushTonePairControlCommand);
-            defaultControlToCommandGroupType.Add(ControlType.VirtualKeypad, AssignmentCommandGroup.VirtualKeypad);
-            defaultControlToCommandGroupType.Add(ControlType.HiddenKeypad, AssignmentCommandGroup.HiddenKeypad);
-            // HiddenKeypad, HiddenKeypadMonitor and HiddenKeypadBlink all map to HiddenKeypad,
-            // which in turn maps to IntegrationKeypadCommand.
-            defaultControlToCommandGroupType.Add(ControlType.HiddenKeypadMonitor, AssignmentCommandGroup.HiddenKeypad);
-            defaultControlToCommandGroupType.Add(ControlType.LoadControlButton, AssignmentCommandGroup.LoadControlButton);
-            defaultControlToCommandGroupType.Add(ControlType.NwkReceptacle, AssignmentCommandGroup.NwkReceptacle);
-            defaultControlToCommandGroupType.Add(ControlType.HiddenKeypadBlink, AssignmentCommandGroup.HiddenKeypad);
+            defaultControlToCommandGroupType.Add(ControlType.KeyPad, AssignmentCommandGroup.KeyPadLockState);
+            defaultControlToCommandGroupType.Add(ControlType.Dimmer, AssignmentCommandGroup.KeyPadLockState);
+            defaultControlToCommandGroupType.Add(ControlType.Switch, AssignmentCommandGroup.KeyPadLockState);
+            defaultControlToCommandGroupType.Add(ControlType.VCRX, AssignmentCommandGroup.KeyPadLockState);
+            defaultControlToCommandGroupType.Add(ControlType.DKP, AssignmentCommandGroup.KeyPadLockState);
+            defaultControlToCommandGroupType.Add(ControlType.ContactClosureInterface, AssignmentCommandGroup.ContactClosureInterfaceLockState);
+            defaultControlToCommandGroupType.Add(ControlType.QSSlider, AssignmentCommandGroup.KeyPadLockState);
+            defaultControlToCommandGroupType.Add(ControlType.AlisseKeypad, AssignmentCommandGroup.KeyPadLockState);
+            defaultControlToCommandGroupType.Add(ControlType.DaylightingGroup, AssignmentCommandGroup.DaylightingTSP);
+            defaultControlToCommandGroupType.Add(ControlType.Variable, AssignmentCommandGroup.Variable);
+            defaultControlToCommandGroupType.Add(ControlType.DaliEmergencyTestGroup, AssignmentCommandGroup.DaliEmergencyTestGroup);
+            defaultControlToCommandGroupType.Add(ControlType.DMX3ChannelLighting, AssignmentCommandGroup.DMX3ChannelLighting);
+            defaultControlToCommandGroupType.Add(ControlType.DMX1ChannelIntegration, AssignmentCommandGroup.DMX1ChannelIntegration);
+            defaultControlToCommandGroupType.Add(ControlType.HeatingVentilationAirConditioning, AssignmentCommandGroup.HVACData);
+            defaultControlToCommandGroupType.Add(ControlType.VenetianBlind, AssignmentCommandGroup.VenetianBlind);
+            defaultControlToCommandGroupType.Add(ControlType.VenetianShadeGroupState, AssignmentCommandGroup.VenetianShadeGroupPreset);
+            defaultControlToCommandGroupType.Add(ControlType.ThirdPartyDevice, AssignmentCommandGroup.ControlThirdParty);
+            defaultControlToCommandGroupType.Add(ControlType.SoftSheerShadeGroupState, AssignmentCommandGroup.VenetianShadeGroupPreset);
+            // HWIContactClosureInput takes the contact-closure interface lock group; under the
+            // product-type branch, that group resolves to either GotoLevelWithOptions or
+            // GoToLockState.
+            defaultControlToCommandGroupType.Add(ControlType.HWIContactClosureInput, AssignmentCommandGroup.ContactClosureInterfaceLockState);
+            defaultControlToCommandGroupType.Add(ControlType.ReceptacleSwitch, AssignmentCommandGroup.ReceptacleSwitch);
+            defaultControlToCommandGroupType.Add(ControlType.GrafikTSlider, AssignmentCommandGroup.KeyPadLockState);
+            defaultControlToCommandGroupType.Add(ControlType.WhiteTune, AssignmentCommandGroup.DimmedLevel);
+            defaultControlToCommandGroupType.Add(ControlType.Oblania, AssignmentCommandGroup.LoadState);
+            defaultControlToCommandGroupType.Add(ControlType.DALICCTOnly, AssignmentCommandGroup.CCTOnly);
+            // DALICCTOnly, WhiteTuneSmartLamp and ColorSmartLamp all map to CCTOnly,
+            // which in turn maps to GoToLoadState.
+            defaultControlToCommandGroupType.Add(ControlType.WhiteTuneSmartLamp, AssignmentCommandGroup.CCTOnly);
+            defaultControlToCommandGroupType.Add(ControlType.NaturalLightOptimizer, AssignmentCommandGroup.NaturalLightOptimizer);
+            defaultControlToCommandGroupType.Add(ControlType.RentableSpace, AssignmentCommandGroup.UpdateRentableSpaceProperties);
+            defaultControlToCommandGroupType.Add(ControlType.ColorSmartLamp, AssignmentCommandGroup.CCTOnly);
         }
 
         /// <summary>
@@ -108,71 +108,71 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void LoadDefaultCommandGroupToCommandTypes()
         {
-            // Recreated on every call; several groups, such as S3LHybridButton and S3LHexButton,
+            // Recreated on every call; several groups, such as AutomaticSequence and ManualSequence,
             // deliberately share one command type.
             defaultCommandGroupToCommandType = new Dictionary<AssignmentCommandGroup, AssignmentCommandType>();
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.NoneControlCommand, AssignmentCommandType.NoneCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ScenePushTonePairControlCommand, AssignmentCommandType.ScenePushTonePairCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SceneTriggerControlCommand, AssignmentCommandType.SceneTriggerCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SceneFiveButtonPushTonePairControlCommand, AssignmentCommandType.SceneFiveButtonPushTonePairControlCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.EMDP, AssignmentCommandType.EMDPCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SeetouchKeypad, AssignmentCommandType.SeetouchKeypadControlCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.GenericSwitchButton, AssignmentCommandType.GenericSwitchControl);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.PhantomButton, AssignmentCommandType.SceneElementCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.HomeKitScene, AssignmentCommandType.HomeKitScene);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.GreenModeButton, AssignmentCommandType.GreenModeButtonCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.LevelSceneElementCommand, AssignmentCommandType.LevelSceneElementCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.WhisperDimControl, AssignmentCommandType.SceneElementCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SceneSelectPresetWithTemperatureControl, AssignmentCommandType.SceneSelectPresetWithTemperatureControlCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SceneParticipatorySceneCommand, AssignmentCommandType.ParticipatorySceneCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ShadeSingleControlCommand, AssignmentCommandType.MoveShadeCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ShadeGroupPresetSelect, AssignmentCommandType.ShadeGroupPresetSelectCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SceneSixButtonPushTonePairControlCommand, AssignmentCommandType.SceneSixButtonPushTonePairControlCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.TubularMotorWithTilt, AssignmentCommandType.TubularMotorWithTiltCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ExtendedFade, AssignmentCommandType.ExtendedFade);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.S3LHybridButton, AssignmentCommandType.S3LHybridCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.S3LHexButton, AssignmentCommandType.S3LHybridCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.MaestroAdvancedSeetouch, AssignmentCommandType.MaestroAdvancedSeetouchCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ExtendedShadeStatusControl, AssignmentCommandType.ExtendedShadeStatusCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SceneTriggerButton, AssignmentCommandType.SceneTriggerCommand);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.Unknown, AssignmentCommandType.Unknown);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.DimmedLevel, AssignmentCommandType.GotoLevel);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SwitchedLevel, AssignmentCommandType.GotoSwitchedLevel);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.MotorLimit, AssignmentCommandType.OpenMotor);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.FanSpeed, AssignmentCommandType.GotoSpeed);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ContactClosureMaintainedLevel, AssignmentCommandType.GoToMaintainedClosureLevel);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.QedGroup, AssignmentCommandType.GotoQedPosition);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.AreaScene, AssignmentCommandType.GotoScene);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ContactClosurePulsedLevel, AssignmentCommandType.Pulse);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.WallState, AssignmentCommandType.GoToWallState);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.TimeClockState, AssignmentCommandType.SetTimeClockState);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ShadeGroupPreset, AssignmentCommandType.GotoScene);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.QSShadeLevel, AssignmentCommandType.GoToShadeLevel);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.OccupancyState, AssignmentCommandType.SetAfterHoursState);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.OccupiedLevel, AssignmentCommandType.SetOccupiedLevel);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.UnoccupiedLevel, AssignmentCommandType.SetUnOccupiedLevel);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.HyperionState, AssignmentCommandType.SetHyperionState);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.Door, AssignmentCommandType.Open);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.TimeClockMode, AssignmentCommandType.SetTimeClockMode);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.AutomaticSequence, AssignmentCommandType.GoToSequenceStep);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ManualSequence, AssignmentCommandType.GoToSequenceStep);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.TemperatureSensors, AssignmentCommandType.TemperatureSensors);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.HyperionMode, AssignmentCommandType.SetHyperionMode);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ReceptacleSwitch, AssignmentCommandType.GotoSwitchedLevel);
 
-            // The three preset-style groups are added only inside this if/else, so each key is
+            // The three lock-state groups are added only inside this if/else, so each key is
             // added exactly once whichever branch runs.
             if (ProductTypeExtensionMethods.IsQuantumResiOrRadioRa3(GulliverConfiguration.Instance.ProductType))
             {
-                // For the product types accepted by IsQuantumResiOrRadioRa3, venetian blind,
-                // preset selection and without-fade groups all start with the without-fade preset
-                // command.
-                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.VenetianBlindControl, AssignmentCommandType.SceneSelectPresetWithoutFadeSceneCommand);
-                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ScenePresetSelectionControlCommand, AssignmentCommandType.SceneSelectPresetWithoutFadeSceneCommand);
-                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SceneSelectPresetWithoutFadeSceneCommand, AssignmentCommandType.SceneSelectPresetWithoutFadeSceneCommand);
+                // For the product types accepted by IsQuantumResiOrRadioRa3, the three lock-state
+                // groups all start with GotoLevelWithOptions, the one command 036 offers them
+                // there.
+                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.QSGrafikEyeLockState, AssignmentCommandType.GotoLevelWithOptions);
+                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.KeyPadLockState, AssignmentCommandType.GotoLevelWithOptions);
+                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ContactClosureInterfaceLockState, AssignmentCommandType.GotoLevelWithOptions);
             }
             else
             {
-                // Every other product type gets the plain preset-select command for the same three
+                // Every other product type gets GoToLockState for the same three
                 // groups.
-                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.VenetianBlindControl, AssignmentCommandType.SceneSelectPresetCommand);
-                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ScenePresetSelectionControlCommand, AssignmentCommandType.SceneSelectPresetCommand);
-                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SceneSelectPresetWithoutFadeSceneCommand, AssignmentCommandType.SceneSelectPresetCommand);
+                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.QSGrafikEyeLockState, AssignmentCommandType.GoToLockState);
+                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.KeyPadLockState, AssignmentCommandType.GoToLockState);
+                defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ContactClosureInterfaceLockState, AssignmentCommandType.GoToLockState);
             }
             // Entries after the branch are the same for every product type.
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.RfCommandPresetSelect, AssignmentCommandType.RfTriggerCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ScenePulseControlCommand, AssignmentCommandType.ScenePulseControlCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SpinalTapPico, AssignmentCommandType.MultiScenePushControlCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SpinalTap, AssignmentCommandType.MultiSceneControlCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.SpinalTapWallStation, AssignmentCommandType.MultiSceneControlCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.MultiRoomGroupControl, AssignmentCommandType.MultiRoomGroupControlCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.GemSetControl, AssignmentCommandType.GemSetControlCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.PhantomSceneControl, AssignmentCommandType.SceneElementCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ShadeGroupSceneSelect, AssignmentCommandType.ShadeGroupSceneSelectCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.MedialJoinController, AssignmentCommandType.MedialJoinPresetSelectCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.MedialJoinModuleControl, AssignmentCommandType.MedialJoinModulePresetSelectCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.MediaTile, AssignmentCommandType.MediaTileCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.VirtualKeypad, AssignmentCommandType.IntegrationKeypadCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.HiddenKeypad, AssignmentCommandType.IntegrationKeypadCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.MotorizedDrape, AssignmentCommandType.MoveDrapeCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.LoadControlButton, AssignmentCommandType.LoadControlButtonCommand);
-            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.NwkReceptacle, AssignmentCommandType.NwkReceptacleCommand);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.DaylightingTSP, AssignmentCommandType.SetDaylightingTSP);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.Variable, AssignmentCommandType.GoToVariableState);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.DaliEmergencyTestGroup, AssignmentCommandType.StartDaliEmergencyTest);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.DMX3ChannelLighting, AssignmentCommandType.GoToDMXColorLevel);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.DMX1ChannelIntegration, AssignmentCommandType.GoToDMXColorLevel);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.HVACData, AssignmentCommandType.UpdateHVACData);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.VenetianBlind, AssignmentCommandType.GoToShadeLevelWithTilt);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.VenetianShadeGroupPreset, AssignmentCommandType.GotoScene);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.ControlThirdParty, AssignmentCommandType.GoToIntegrationCommand);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.AreaLockState, AssignmentCommandType.GoToDeviceLockState);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.BacklightIntensity, AssignmentCommandType.SetBacklightIntensity);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.StatusIntensity, AssignmentCommandType.SetStatusIntensity);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.LoadState, AssignmentCommandType.GoToLoadState);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.CCTOnly, AssignmentCommandType.GoToLoadState);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.GreenTrimGroup, AssignmentCommandType.GoToGreenTrim);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.NaturalLightOptimizer, AssignmentCommandType.SetNaturalLightOptimizerEnabledState);
+            defaultCommandGroupToCommandType.Add(AssignmentCommandGroup.UpdateRentableSpaceProperties, AssignmentCommandType.UpdateRentableSpaceProperties);
         }
 
         /// <summary>

@@ -381,71 +381,71 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
     bool shouldOverrideAssignableObjectParameterValueForSceneFadePresetPhantomButtonByPreference = false;
     bool shouldOverrideAssignableObjectParameterValueForLoadShedAssignableObjectsByPreference = false;
 
-    // Only the first matching branch applies, so branch order matters. Phantom buttons sending
-    // ShadeGoToLevelCommand raise three flags, so Fade, OffLevel and Level may all change but
-    // TrimLevelPercent never does.
-    if ((controlType == ControlType.PhantomButton || controlType == ControlType.PhantomDaliLumaliteRGBW) && assignmentCommandType == AssignmentCommandType.ShadeGoToLevelCommand)
+    // Only the first matching branch applies, so branch order matters. QS shades sending
+    // GoToShadeLevel raise three flags, so ShadeLevel, Fade and Delay may all change but
+    // TrimLevelPercentage never does.
+    if ((controlType == ControlType.QSShade || controlType == ControlType.Qed) && assignmentCommandType == AssignmentCommandType.GoToShadeLevel)
     {
       shouldOverrideAssignableObjectParameterValueForSceneFadePresetPhantomButtonByPreference = true;
       shouldOverrideAssignableObjectParameterValueForShadesByPreference = true;
       shouldOverrideAssignableObjectParameterValueForShadeGroupsByPreference = true;
     }
-    else if ((controlType == ControlType.PhantomButtonFrench && assignmentCommandType == AssignmentCommandType.ShadeGroupGoToLevelCommand) ||
-          (controlType == ControlType.PhantomShadeGroup && assignmentCommandType == AssignmentCommandType.ShadeGroupGoToLevelCommand) ||
-          (controlType == ControlType.PhantomOccupancySensor && assignmentCommandType == AssignmentCommandType.LevelSelectSceneCommandType) ||
-          (controlType == ControlType.PhantomOccupancySensor && assignmentCommandType == AssignmentCommandType.LevelSelectZoneCommandType) ||
-          (controlType == ControlType.TimeClock && assignmentCommandType == AssignmentCommandType.TimeClockTimedCommandType) ||
-          (controlType == ControlType.PhantomWallStationTriggeredScene && assignmentCommandType == AssignmentCommandType.HoneywellTstatGroup5) ||
-          (controlType == ControlType.PhantomWallStationTriggeredScene && assignmentCommandType == AssignmentCommandType.HoneywellTstatGroup3) ||
-          (controlType == ControlType.PhantomWallStationTriggeredScene && assignmentCommandType == AssignmentCommandType.HoneywellTstatGroup1) ||
-          (controlType == ControlType.PhantomWallStationTriggeredScene && assignmentCommandType == AssignmentCommandType.HoneywellTstatGroup6) ||
-          (controlType == ControlType.PhantomWallStationTriggeredScene && assignmentCommandType == AssignmentCommandType.HoneywellTstatGroup4) ||
-          (controlType == ControlType.PhantomWallStationTriggeredScene && assignmentCommandType == AssignmentCommandType.HoneywellTstatGroup2) ||
-          (controlType == ControlType.PhantomTriggeredScene && assignmentCommandType == AssignmentCommandType.HoneywellTstatGroup5) ||
-          (controlType == ControlType.PhantomTriggeredScene && assignmentCommandType == AssignmentCommandType.HoneywellTstatGroup3) ||
-          (controlType == ControlType.PhantomTriggeredScene && assignmentCommandType == AssignmentCommandType.HoneywellTstatGroup4) ||
-          (controlType == ControlType.Motor && assignmentCommandType == AssignmentCommandType.ShadeGoToTrimLevelCommand) ||
-          (controlType == ControlType.GrafikEye && assignmentCommandType == AssignmentCommandType.ActivateGpdPresetCommand) ||
+    else if ((controlType == ControlType.TiltOnlyShadeGroupState && assignmentCommandType == AssignmentCommandType.GoToShadeLevel) ||
+          (controlType == ControlType.ShadeGroupState && assignmentCommandType == AssignmentCommandType.GoToShadeLevel) ||
+          (controlType == ControlType.OccupancyGroup && assignmentCommandType == AssignmentCommandType.SetOccupiedLevel) ||
+          (controlType == ControlType.OccupancyGroup && assignmentCommandType == AssignmentCommandType.SetUnOccupiedLevel) ||
+          (controlType == ControlType.TimeClockState && assignmentCommandType == AssignmentCommandType.SetTimeClockState) ||
+          (controlType == ControlType.AutomaticSequence && assignmentCommandType == AssignmentCommandType.GoToSequenceStep) ||
+          (controlType == ControlType.AutomaticSequence && assignmentCommandType == AssignmentCommandType.SequenceStartNext) ||
+          (controlType == ControlType.AutomaticSequence && assignmentCommandType == AssignmentCommandType.SequenceStop) ||
+          (controlType == ControlType.AutomaticSequence && assignmentCommandType == AssignmentCommandType.SequencePause) ||
+          (controlType == ControlType.AutomaticSequence && assignmentCommandType == AssignmentCommandType.SequencePrevious) ||
+          (controlType == ControlType.AutomaticSequence && assignmentCommandType == AssignmentCommandType.SequenceContinue) ||
+          (controlType == ControlType.ManualSequence && assignmentCommandType == AssignmentCommandType.GoToSequenceStep) ||
+          (controlType == ControlType.ManualSequence && assignmentCommandType == AssignmentCommandType.SequenceStartNext) ||
+          (controlType == ControlType.ManualSequence && assignmentCommandType == AssignmentCommandType.SequencePrevious) ||
+          (controlType == ControlType.OpenCloseStop && assignmentCommandType == AssignmentCommandType.OpenMotor) ||
+          (controlType == ControlType.QSGrafikEye && assignmentCommandType == AssignmentCommandType.GotoLevelWithOptions) ||
           (controlType == ControlType.Daliballast && assignmentCommandType == AssignmentCommandType.QsNodeLevelCommand) ||
-          controlType == ControlType.SrpsShade ||
-          (controlType == ControlType.PhantomDmxNode && assignmentCommandType == AssignmentCommandType.DmxLevelCommand) ||
+          controlType == ControlType.SawDust ||
+          (controlType == ControlType.DMX3ChannelLighting && assignmentCommandType == AssignmentCommandType.GoToDMXColorLevel) ||
           (controlType == ControlType.LinearTransformerPhantomButton && assignmentCommandType == AssignmentCommandType.LinearTransformerSetLevelCommand) ||
-          (controlType == ControlType.SoftSheer && assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToTrimLevelCommand) ||
-          (controlType == ControlType.Serena && (assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToLevelCommand || assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToTrimLevelCommand)) ||
-          (controlType == ControlType.WallStationPushpadAssemblyAsAs && (assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToLevelCommand || assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToTrimLevelCommand)) ||
-          ((controlType == ControlType.Keypad || controlType == ControlType.RsKeypad) && (assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToLevelCommand || assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToTrimLevelCommand)) ||
-          (controlType == ControlType.Pacs && (assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToLevelCommand || assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToTrimLevelCommand)) ||
-          (controlType == ControlType.Pacc && (assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToLevelCommand || assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToTrimLevelCommand)) ||
-          (controlType == ControlType.ShadeController && (assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToLevelCommand || assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToTrimLevelCommand)) ||
-          (controlType == ControlType.Pushpad && (assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToLevelCommand || assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToTrimLevelCommand)) ||
-          (controlType == ControlType.PhantomSceneSelector && assignmentCommandType == AssignmentCommandType.SceneSelectSceneCommandType) ||
+          (controlType == ControlType.HWIContactClosureInput && assignmentCommandType == AssignmentCommandType.GoToLockState) ||
+          (controlType == ControlType.Dimmer && (assignmentCommandType == AssignmentCommandType.GotoLevelWithOptions || assignmentCommandType == AssignmentCommandType.GoToLockState)) ||
+          (controlType == ControlType.Switch && (assignmentCommandType == AssignmentCommandType.GotoLevelWithOptions || assignmentCommandType == AssignmentCommandType.GoToLockState)) ||
+          ((controlType == ControlType.KeyPad || controlType == ControlType.AlisseKeypad) && (assignmentCommandType == AssignmentCommandType.GotoLevelWithOptions || assignmentCommandType == AssignmentCommandType.GoToLockState)) ||
+          (controlType == ControlType.VCRX && (assignmentCommandType == AssignmentCommandType.GotoLevelWithOptions || assignmentCommandType == AssignmentCommandType.GoToLockState)) ||
+          (controlType == ControlType.DKP && (assignmentCommandType == AssignmentCommandType.GotoLevelWithOptions || assignmentCommandType == AssignmentCommandType.GoToLockState)) ||
+          (controlType == ControlType.QSSlider && (assignmentCommandType == AssignmentCommandType.GotoLevelWithOptions || assignmentCommandType == AssignmentCommandType.GoToLockState)) ||
+          (controlType == ControlType.GrafikTSlider && (assignmentCommandType == AssignmentCommandType.GotoLevelWithOptions || assignmentCommandType == AssignmentCommandType.GoToLockState)) ||
+          (controlType == ControlType.AreaState && assignmentCommandType == AssignmentCommandType.GotoScene) ||
           (controlType == ControlType.PhantomTriggeredZone && assignmentCommandType == AssignmentCommandType.LevelSelectSceneZoneCommandType) ||
           (controlType == ControlType.PhantomDaliBallast && assignmentCommandType == AssignmentCommandType.DaliBallastLevelCommand) ||
-          (controlType == ControlType.Handheld && (assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToLevelCommand || assignmentCommandType == AssignmentCommandType.SerenaShadeGroupGoToTrimLevelCommand)) ||
+          (controlType == ControlType.ContactClosureInterface && (assignmentCommandType == AssignmentCommandType.GotoLevelWithOptions || assignmentCommandType == AssignmentCommandType.GoToLockState)) ||
           (controlType == ControlType.PhantomAsAsSequencer && assignmentCommandType == AssignmentCommandType.HoneywellTstatGroup7)
       )
     {
-      // Every pair in the condition above unlocks only the Level override. SrpsShade matches for
+      // Every pair in the condition above unlocks only the Delay override. SawDust matches for
       // any command type, so for it the later branches, including the load shed one, are never
       // reached.
       shouldOverrideAssignableObjectParameterValueForShadeGroupsByPreference = true;
     }
-    else if ((controlType == ControlType.PhantomDaliQsNodeLevel && assignmentCommandType == AssignmentCommandType.LightingGainCommandType) ||
-          (controlType.IsChromaZoneControlType() && assignmentCommandType == AssignmentCommandType.ChromaZoneLevelCommand))
+    else if ((controlType == ControlType.Dimmed && assignmentCommandType == AssignmentCommandType.GotoLevel) ||
+          (controlType.IsChromaZoneControlType() && assignmentCommandType == AssignmentCommandType.GoToLoadState))
     {
-      // Pairs in this branch unlock both Level and OffLevel.
+      // Pairs in this branch unlock both Delay and Fade.
       shouldOverrideAssignableObjectParameterValueForShadeGroupsByPreference = true;
       shouldOverrideAssignableObjectParameterValueForShadesByPreference = true;
     }
-    else if (controlType == ControlType.RadioRaShadeGroup && assignmentCommandType == AssignmentCommandType.LightingGainCommandType)
+    else if (controlType == ControlType.WhiteTune && assignmentCommandType == AssignmentCommandType.GotoLevel)
     {
       shouldOverrideAssignableObjectParameterValueForShadeGroupsByPreference = true;
-      // Only Level is unlocked; setting the shades flag to false here restates its starting value.
+      // Only Delay is unlocked; setting the shades flag to false here restates its starting value.
       shouldOverrideAssignableObjectParameterValueForShadesByPreference = false;
     }
-    else if (controlType.DoesSupportLoadShed() && assignmentCommandType == AssignmentCommandType.LoadShedToLevelCommand)
+    else if (controlType.DoesSupportLoadShed() && assignmentCommandType == AssignmentCommandType.GoToGreenTrim)
     {
-      // Load shed unlocks OffLevel and TrimLevelPercent but not Level or Fade, and a control type
+      // Load shed unlocks Fade and TrimLevelPercentage but not Delay or ShadeLevel, and a control type
       // gets this far only if no earlier branch matched.
       shouldOverrideAssignableObjectParameterValueForShadesByPreference = true;
       shouldOverrideAssignableObjectParameterValueForLoadShedAssignableObjectsByPreference = true;
@@ -477,9 +477,9 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
         // Parameter types with no case below keep their copied value.
         switch (overriddenControlCommandParameterValue.ParameterType)
         {
-          // Fade and DaliShadeGroupFadeParameter take the PresetLevel preference, but only under
+          // ShadeLevel and DaliShadeGroupFadeParameter take the PresetLevel preference, but only under
           // the phantom-button flag.
-          case AssignmentCommandParameterType.Fade:
+          case AssignmentCommandParameterType.ShadeLevel:
           case AssignmentCommandParameterType.DaliShadeGroupFadeParameter:
             if (shouldOverrideAssignableObjectParameterValueForSceneFadePresetPhantomButtonByPreference && assignableObjectLevelPreferenceForFadePresetPhantomButton != null)
             {
@@ -487,28 +487,28 @@ public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignable
             }
 
             break;
-          // OffLevel takes the DefaultFadeShadeOperationPresetTime preference under the shades
+          // Fade takes the DefaultFadeShadeOperationPresetTime preference under the shades
           // flag.
-          case AssignmentCommandParameterType.OffLevel:
+          case AssignmentCommandParameterType.Fade:
             if (shouldOverrideAssignableObjectParameterValueForShadesByPreference && assignableObjectFadePreferenceForShades != null)
             {
               overriddenControlCommandParameterValue.SetParameterValue(new int?((int)assignableObjectFadePreferenceForShades.PreferenceValue));
             }
 
             break;
-          // Level takes the DefaultFadePresetTime preference under the shade-group flag; for
-          // example, a PhantomShadeGroup with ShadeGroupGoToLevelCommand gets this override and no
+          // Delay takes the DefaultFadePresetTime preference under the shade-group flag; for
+          // example, a ShadeGroupState with GoToShadeLevel gets this override and no
           // other.
-          case AssignmentCommandParameterType.Level:
+          case AssignmentCommandParameterType.Delay:
             if (shouldOverrideAssignableObjectParameterValueForShadeGroupsByPreference && assignableObjectFadePreferenceForShadeGroups != null)
             {
               overriddenControlCommandParameterValue.SetParameterValue(new int?((int)assignableObjectFadePreferenceForShadeGroups.PreferenceValue));
             }
 
             break;
-          // TrimLevelPercent takes the programming-level TrimLevelPercentage preference, and only
+          // TrimLevelPercentage takes the programming-level TrimLevelPercentage preference, and only
           // under the load shed flag.
-          case AssignmentCommandParameterType.TrimLevelPercent:
+          case AssignmentCommandParameterType.TrimLevelPercentage:
             if (shouldOverrideAssignableObjectParameterValueForLoadShedAssignableObjectsByPreference && assignableObjectLevelPreferenceForLoadShedAssignableObjects != null)
             {
               overriddenControlCommandParameterValue.SetParameterValue((int?)assignableObjectLevelPreferenceForLoadShedAssignableObjects.PreferenceValue);

@@ -44,17 +44,17 @@ namespace Belridor.Gulliver.DomainObjects
             // Looks up the Dimming entry for GotoSecurityFlash. Both indexers must find their key,
             // and every parameter in that list must be one of the four types handled below, or the
             // loop throws.
-            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.Dimming][AssignmentCommandType.GoToSecurityFlash])
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.Dimmed][AssignmentCommandType.GoToSecurityFlash])
             {
                 switch (parameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.FadeRate:
+                    case AssignmentCommandParameterType.FlashRate:
                         parameterValue.SetParameterValue(fadeRateValue);
                         break;
 
                     // flashLevel is written unchanged into the Flash parameter, so a flashLevel of
                     // 75 stores 75.
-                    case AssignmentCommandParameterType.Flash:
+                    case AssignmentCommandParameterType.SecurityFlashLevel:
                         parameterValue.SetParameterValue(flashLevel);
                         break;
 
@@ -85,15 +85,15 @@ namespace Belridor.Gulliver.DomainObjects
             // Follows the same steps as the dimmed method, but against the BacnetWhiteTuning entry
             // for GotoSecurityFlash, so that list must also hold only FadeRate, Flash, Delay and
             // SecurityOptions.
-            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.BacnetWhiteTuning][AssignmentCommandType.GoToSecurityFlash])
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.WhiteTune][AssignmentCommandType.GoToSecurityFlash])
             {
                 switch (parameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.FadeRate:
+                    case AssignmentCommandParameterType.FlashRate:
                         parameterValue.SetParameterValue(fadeRateValue);
                         break;
 
-                    case AssignmentCommandParameterType.Flash:
+                    case AssignmentCommandParameterType.SecurityFlashLevel:
                         parameterValue.SetParameterValue(flashLevel);
                         break;
 
@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Switched loads use the GotoSwitchedSecurityFlash command, whose parameters are
             // Delay, MaximumFlashLevel, FadeRate and SecurityOptions rather than a Flash level.
-            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.SwitchedLighting][AssignmentCommandType.GotoSwitchedSecurityFlash])
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.Switched][AssignmentCommandType.GoToSecuritySwitchedFlash])
             {
                 switch (parameterValue.ParameterType)
                 {
@@ -127,13 +127,13 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
                     // In this overload levelValue is stored as given, so 100 stores 100. The
                     // seven-argument overload below instead combines a maximum and a minimum.
-                    case AssignmentCommandParameterType.MaximumFlashLevel:
+                    case AssignmentCommandParameterType.SecuritySwitchedFlashLevel:
                         parameterValue.SetParameterValue(levelValue);
                         break;
 
                     // flashRateValue fills the FadeRate slot, so a rate of 3 is stored as FadeRate
                     // 3.
-                    case AssignmentCommandParameterType.FadeRate:
+                    case AssignmentCommandParameterType.FlashRate:
                         parameterValue.SetParameterValue(flashRateValue);
                         break;
 
@@ -166,21 +166,21 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForSwitchedGoToSecurityFlash(int delayValue, int maxLevelValue, int minLevelValue, int flashRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
         {
-            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.SwitchedLighting][AssignmentCommandType.GotoSwitchedSecurityFlash])
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.Switched][AssignmentCommandType.GoToSecuritySwitchedFlash])
             {
                 switch (parameterValue.ParameterType)
                 {
                     case AssignmentCommandParameterType.Delay:
                         parameterValue.SetParameterValue(delayValue);
                         break;
-                    case AssignmentCommandParameterType.MaximumFlashLevel:
+                    case AssignmentCommandParameterType.SecuritySwitchedFlashLevel:
                         // Both levels are cast to uint before combining, so a negative level wraps
                         // (-1 becomes 4294967295), and the uint result is cast back to int for
                         // storage.
                         parameterValue.SetParameterValue((int)Utilities.CalculateSecurityMaxMinFlashValue((uint)maxLevelValue, (uint)minLevelValue));
                         break;
 
-                    case AssignmentCommandParameterType.FadeRate:
+                    case AssignmentCommandParameterType.FlashRate:
                         parameterValue.SetParameterValue(flashRateValue);
                         break;
 
@@ -208,7 +208,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForDaliEmergencyTestGroup(DaliEmergencyTestType testType)
         {
-            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.DaliEmergencyTest][AssignmentCommandType.StartDaliTestOnAssignedGroup])
+            foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.DaliEmergencyTestGroup][AssignmentCommandType.StartDaliEmergencyTest])
             {
                 if (parameterValue.ParameterType == AssignmentCommandParameterType.DaliEmergencyTestType)
                 {
@@ -239,18 +239,18 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 switch (parameterValue.ParameterType)
                 {
-                    case AssignmentCommandParameterType.RentableSpaceName:
+                    case AssignmentCommandParameterType.RentedSpaceState:
                         parameterValue.SetParameterValue((int)DefaultUnaffectedParameterValueForBlindShades);
                         break;
 
-                    case AssignmentCommandParameterType.RentableSpacePresetLevel1:
-                    case AssignmentCommandParameterType.RentableSpacePresetLevel2:
-                    case AssignmentCommandParameterType.RentableSpacePresetLevel3:
-                    case AssignmentCommandParameterType.RentableSpacePresetLevel4:
+                    case AssignmentCommandParameterType.AutomationEnabled:
+                    case AssignmentCommandParameterType.InitialEntryPending:
+                    case AssignmentCommandParameterType.TurnDownSceneActivationPending:
+                    case AssignmentCommandParameterType.DoNotDisturbState:
                         parameterValue.SetParameterValue((int)DefaultUnaffectedParameterValueForBlindShades);
                         break;
 
-                    case AssignmentCommandParameterType.RentableSpaceFixtureEnable:
+                    case AssignmentCommandParameterType.MakeUpRoomState:
                         // Here the value is passed without the int cast, so SetParameterValue
                         // receives it in its declared type.
                         parameterValue.SetParameterValue(DefaultUnaffectedParameterValueForBlindShades);
