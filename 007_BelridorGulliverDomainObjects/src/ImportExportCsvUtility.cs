@@ -40,8 +40,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static Dictionary<Direction, string> CommandDirectionToStringMap = new Dictionary<Direction, string>()
         {
-            { Direction.To, "To" },
-            { Direction.From, "From" },
+            { Direction.OUT, "To" },
+            { Direction.IN, "From" },
             { Direction.BOTH, "Both" },
         };
 

@@ -190,12 +190,12 @@ namespace Belridor.Gulliver.DomainObjects
 		/// </summary>
 		public bool IsProgrammable
 		{
-			// A new command starts with the field default FromRadioRa3VisorControlSystem, so it is
-			// not programmable until its direction is changed to ToRadioRa3VisorControlSystem or
+			// A new command starts with the field default OUT, so it is
+			// not programmable until its direction is changed to IN or
 			// Both.
 			get
 			{
-				return CommandDirection == Direction.ToRadioRa3VisorControlSystem || CommandDirection == Direction.BOTH;
+				return CommandDirection == Direction.IN || CommandDirection == Direction.BOTH;
 			}
 		}
 
@@ -329,7 +329,7 @@ namespace Belridor.Gulliver.DomainObjects
 			commandDirection = (Direction)reader.GetByte("Direction");
 			// Only the two programmable directions force the REGEX type; any other direction keeps
 			// whatever commandType already held.
-			if (commandDirection == Direction.ToRadioRa3VisorControlSystem || commandDirection == Direction.BOTH)
+			if (commandDirection == Direction.IN || commandDirection == Direction.BOTH)
 			{
 				commandType = IntegrationCommandType.REGEX;
 			}
@@ -853,9 +853,9 @@ namespace Belridor.Gulliver.DomainObjects
 		private int commandNumber;
 		/// <summary>
 		/// This default makes new commands non-programmable, because IsProgrammable accepts only
-		/// ToRadioRa3VisorControlSystem or Both.
+		/// IN or Both.
 		/// </summary>
-		private Direction commandDirection = Direction.FromRadioRa3VisorControlSystem;
+		private Direction commandDirection = Direction.OUT;
 		private string userFormattedString;
 		private IntegrationCommandArgumentList childIntegrationCommandArguments;
 		private IntegrationCommandType commandType;

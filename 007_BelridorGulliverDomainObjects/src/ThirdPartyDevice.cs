@@ -1223,7 +1223,7 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Only the ThirdPartyDevice group produces entries, one for each Input or InputOutput
+        /// Only the ThirdPartyDevice group produces entries, one for each OUT or BOTH
         /// command in RefCommandSet; every other group gives an empty list. RefCommandSet must be
         /// set for that group.
         /// </summary>
@@ -1235,7 +1235,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 foreach (IntegrationCommand cmd in RefCommandSet.GetChildIntegrationCommands())
                 {
-                    if ((cmd.CommandDirection == Direction.Input) || (cmd.CommandDirection == Direction.InputOutput))
+                    if ((cmd.CommandDirection == Direction.OUT) || (cmd.CommandDirection == Direction.BOTH))
                     {
                         var displayParameterValue = new ParameterValueDisplayObject(cmd.Name,
                                                                                     (int)cmd.Id,

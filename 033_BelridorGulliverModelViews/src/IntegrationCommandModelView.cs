@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.ModelViews
         /// <summary>
         /// Gets a boolean indicating if the IntegrationCommand is Assignable
         /// </summary>
-        public bool IsAssignable => CommandDirection == Direction.SendRecieve || CommandDirection == Direction.Send;
+        public bool IsAssignable => CommandDirection == Direction.BOTH || CommandDirection == Direction.OUT;
 
         #endregion
 
@@ -156,17 +156,17 @@ namespace Belridor.Gulliver.ModelViews
         /// <param name="newDirection">New direction</param>
         private void DeleteIntegrationArgument(Direction oldDirection, Direction newDirection)
         {
-            // Cleanup runs only on a real change. For example, Recieve or SendRecieve to Send
-            // deletes every argument, and Send or SendRecieve to Recieve deletes the preset
+            // Cleanup runs only on a real change. For example, IN or BOTH to OUT
+            // deletes every argument, and OUT or BOTH to IN deletes the preset
             // assignments whose Level equals this command's Id on the set's associated devices.
-            // Send to SendRecieve and Recieve to SendRecieve delete nothing.
+            // OUT to BOTH and IN to BOTH delete nothing.
             if (oldDirection != newDirection)
             {
                 // If Old direction is Receive || ReceiveSend
-                if (oldDirection == Direction.Recieve || oldDirection == Direction.SendRecieve)
+                if (oldDirection == Direction.IN || oldDirection == Direction.BOTH)
                 {
                     // and new direction is Send
-                    if (newDirection == Direction.Send)
+                    if (newDirection == Direction.OUT)
                     {
                         // Deleted all Integration Command Arguments if any
                         int integrationCommandArgumentCount = this.IntegrationCommandArgumentModelViewCollection.Count;
@@ -180,10 +180,10 @@ namespace Belridor.Gulliver.ModelViews
                     }
                 }
                 // If Old direction is Send || ReceiveSend
-                if (oldDirection == Direction.Send || oldDirection == Direction.SendRecieve)
+                if (oldDirection == Direction.OUT || oldDirection == Direction.BOTH)
                 {
                     // and new direction is Receive
-                    if (newDirection == Direction.Recieve)
+                    if (newDirection == Direction.IN)
                     {
                         // Deleted all Preset Assignments associated with this integration command
                         foreach (ThirdPartyDeviceModelView thirdPartyDeviceModelView in ((IntegrationCommandSetModelView)ParentModelView).AssociatedThirdPartyDevices)
@@ -198,9 +198,9 @@ namespace Belridor.Gulliver.ModelViews
                     }
                 }
 
-                // The command type follows the new direction: Send makes it User, and Recieve or
-                // SendRecieve make it Operational.
-                if (newDirection == Direction.Send)
+                // The command type follows the new direction: OUT makes it User, and IN or
+                // BOTH make it Operational.
+                if (newDirection == Direction.OUT)
                 {
                     IntegrationCommand.CommandType = IntegrationCommandType.User;
                 }

@@ -180,14 +180,14 @@ internal class VerifyActionWillDisableGPD : PreValidationBusinessRuleBase
         Dictionary<string, Direction> onboardCommands = new Dictionary<string, Direction>() {
             { "IN", Direction.IN  },
             { "OUT", Direction.OUT },
-            { "BOTH", Direction.InAndOut }
+            { "BOTH", Direction.BOTH }
         };
 
         
         if (onboardCommands.ContainsKey(newCommandProperty) == true)
         {
             Direction newCommandDirection = onboardCommands[newCommandProperty];
-            return newCommandDirection == Direction.IN || newCommandDirection == Direction.InAndOut;
+            return newCommandDirection == Direction.IN || newCommandDirection == Direction.BOTH;
         }
         else //is CELS
         {

@@ -14,20 +14,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         OUT = 2,
         [I18NInformation( I18NStrings.txt_Both )]
         BOTH = 3,
-        // members named by 007, written here; numbers not in the first commit
-        InAndOut = 4,
-        Send = 5,
-        To = 6,
-        From = 7,
-        ToRadioRa3VisorControlSystem = 8,
-        FromRadioRa3VisorControlSystem = 9,
-        Control = 10,
-        Input = 11,
-        InputOutput = 12,
-        // named by 033 (ModelViews), written here; numbers not in the first commit
-        Recieve = 13,
-        SendRecieve = 14,
-        // members named by 047, written here; numbers not in the first commit
-        Unspecified = 15
+        // member named by 007 (IntegrationCommandSystemList), written here; number not in the first commit
+        Control = 10
     }
 }

@@ -183,7 +183,7 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
 			get
 			{
 				// Keys are the display strings from BelridorEnum.GetValueString, and grid edits map
-				// the chosen text back to a Direction through them. Unspecified is left out, so
+				// the chosen text back to a Direction through them. INVALID is left out, so
 				// looking up its text throws KeyNotFoundException. Add throws if two directions
 				// share a display string.
 				if (integrationCommandCommunicationDirectionTypes == null)
@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
 					integrationCommandCommunicationDirectionTypes = new Dictionary<String, Direction>();
                     foreach (Direction direction in System.Enum.GetValues(typeof(Direction)))
                     {
-                        if (direction != Direction.Unspecified)
+                        if (direction != Direction.INVALID)
                         {
                             integrationCommandCommunicationDirectionTypes.Add(BelridorEnum.GetValueString(direction), direction);
                         }
@@ -437,7 +437,7 @@ namespace Belridor.Gulliver.QuantumResi.IntegrationCommandSets
         /// </summary>
         private Direction GetLastIntegrationCommandDirection()
         {
-            var lastDirection = Direction.Input;
+            var lastDirection = Direction.IN;
             var lastIntegrationCommandModelView = SelectedIntegrationCommandSetModelView.IntegrationCommandModelViewCollection.LastOrDefault();
             if (lastIntegrationCommandModelView != null)
             {

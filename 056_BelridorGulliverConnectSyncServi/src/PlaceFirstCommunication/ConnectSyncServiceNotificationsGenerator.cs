@@ -23,6 +23,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Runtime.CompilerServices;
 
 namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
 {
@@ -31,8 +32,9 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
     public static partial class ConnectSyncServiceNotificationsGenerator
     {
         /// <summary>
-        /// Shared by every caller for the life of the process. GetCssNotifications hands out this
-        /// same list, so later changes also show in replies already returned.
+        /// Shared by every caller for the life of the process. The methods that change or read it
+        /// run one at a time (an export adds to it in the background while the GUI polls), and
+        /// GetCssNotifications hands out a copy, which the reply is serialized from.
         /// </summary>
         private static List<NotificationManifestDto> CSSNotifications = new List<NotificationManifestDto>();
 
@@ -164,6 +166,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
         /// any negative result or no callback appends instead. For example, a callback that finds a
         /// match at index 2 overwrites CSSNotifications[2], while -1 adds a new entry at the end.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void AddOrUpdateNotificationDetails(NotificationManifestDto notificationDetails, Func<List<NotificationManifestDto>, NotificationManifestDto, int> getSameNotificationIndex = null)
         {
             // Serialized only for the log lines below.
@@ -185,6 +188,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
             }
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void RemoveExistingNotification(string requestId)
         {
             // Only the first entry with that request ID is removed, and no match leaves the list
@@ -374,6 +378,7 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
             };
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private static List<NotificationManifestDto> GetNotificationManifestDtos()
         {
             try
@@ -410,9 +415,9 @@ namespace Belridor.Gulliver.ConnectSyncService.PlaceFirstCommunication
             {
                 Log.LogError(e, "An error occurred while getting upload failures through error manifests ");
             }
-            // Returns the shared list itself, including entries added through
+            // Returns a copy of the shared list, including entries added through
             // AddOrUpdateNotificationDetails that have no file on disk.
-            return CSSNotifications;
+            return CSSNotifications.ToList();
         }
 
         private static bool TryReadErrorManifest(string manifestPath, out ErrorManifestDto errorManifestDto)
