@@ -6,6 +6,8 @@
  * re-centre the view. Mouse handlers on the viewer's content host turn left-button drags into
  * scrolling and swap open and closed hand cursors. The scroll viewer they all use is looked up
  * when the viewer raises Loaded.
+ * The viewer's document holds the pages of the view model's viewer context, each put in at its number as the
+ * context hands it over.
  */
 using System;
 using System.IO;
@@ -29,6 +31,13 @@ public partial class ReportView : UserControl, IView, IUIContextAware
     /// </summary>
     public static readonly DependencyProperty DynamicViewTemplateResolverDependencyProperty =
         DependencyProperty.Register(nameof(DynamicViewTemplateResolver), typeof(Func<string, FrameworkElement>), typeof(ReportView));
+
+    /// <summary>
+    /// Bound to the view model's DVDataContext by Initialize, so the viewer follows the report's viewer context as it is
+    /// set and replaced (OnDVDataContextChanged).
+    /// </summary>
+    public static readonly DependencyProperty DVDataContextDependencyProperty =
+        DependencyProperty.Register("DVDataContext", typeof(DocumentViewerDataContext), typeof(ReportView), new PropertyMetadata(null, OnDVDataContextChanged));
 
     private ScrollViewer scrollViewer;
     private DocumentViewer documentViewer;
@@ -101,6 +110,89 @@ public partial class ReportView : UserControl, IView, IUIContextAware
         // handed on to the view model, which builds its popups' content with it (its DynamicMessageContentResolver)
         SetBinding(DynamicViewTemplateResolverDependencyProperty, new System.Windows.Data.Binding("DynamicMessageContentResolver") { Mode = System.Windows.Data.BindingMode.OneWayToSource });
         DynamicViewTemplateResolver = GetResource;
+        SetBinding(DVDataContextDependencyProperty, new System.Windows.Data.Binding("DVDataContext"));
+    }
+
+    /// <summary>
+    /// The view stops listening to the context that goes and empties the viewer; it listens to the new one and starts
+    /// it, since nothing else starts a preview's worker (CreateReportPaginator).
+    /// </summary>
+    private static void OnDVDataContextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+    {
+        var view = (ReportView)d;
+        if (e.OldValue is DocumentViewerDataContext oldContext)
+        {
+            oldContext.PaginatorCreatedEvent -= view.OnPaginatorCreated;
+            oldContext.FixedPageGeneratedEvent -= view.OnFixedPageGenerated;
+        }
+        view.documentViewer.Document = null;
+        if (e.NewValue is DocumentViewerDataContext newContext)
+        {
+            newContext.PaginatorCreatedEvent += view.OnPaginatorCreated;
+            newContext.FixedPageGeneratedEvent += view.OnFixedPageGenerated;
+            newContext.CreateReportPaginator();
+        }
+    }
+
+    /// <summary>
+    /// Once the report is paginated, the viewer shows a fixed document of blank pages of the report's display size, one
+    /// a page, and the context is asked for every page.
+    /// </summary>
+    private void OnPaginatorCreated()
+    {
+        var context = (DocumentViewerDataContext)GetValue(DVDataContextDependencyProperty);
+        var document = new FixedDocument();
+        for (int i = 0; i < context.PageCount; i++)
+        {
+            document.Pages.Add(new PageContent { Child = new FixedPage { Width = context.DisplaySize.Width, Height = context.DisplaySize.Height } });
+        }
+        documentViewer.Document = document;
+        context.GetFixedPage(Enumerable.Range(0, context.PageCount).ToList());
+    }
+
+    /// <summary>
+    /// Each page goes into the blank page at its number as it comes; a cancelled report (page 0 with no page, its pages
+    /// closed) empties the viewer.
+    /// </summary>
+    private void OnFixedPageGenerated(int pageNumber, FixedPage fixedPage, DocumentViewerDataContext sender)
+    {
+        if (fixedPage is null)
+        {
+            documentViewer.Document = null;
+            return;
+        }
+        (documentViewer.Document as FixedDocument)?.Pages[pageNumber].Child.Children.Add(new PageVisualHost(fixedPage));
+    }
+
+    /// <summary>
+    /// Shows a page as its visual child only: a page rebuilt from XPS stays the logical child of its own package's page,
+    /// so no other page can take it as a child. The page stays the context's, which closes it when it is disposed.
+    /// </summary>
+    private sealed class PageVisualHost : FrameworkElement
+    {
+        private readonly FixedPage page;
+
+        public PageVisualHost(FixedPage page)
+        {
+            this.page = page;
+            AddVisualChild(page);
+        }
+
+        protected override int VisualChildrenCount => 1;
+
+        protected override System.Windows.Media.Visual GetVisualChild(int index) => page;
+
+        protected override Size MeasureOverride(Size availableSize)
+        {
+            page.Measure(availableSize);
+            return page.DesiredSize;
+        }
+
+        protected override Size ArrangeOverride(Size finalSize)
+        {
+            page.Arrange(new Rect(finalSize));
+            return finalSize;
+        }
     }
 
     private void FitReportToPage()
