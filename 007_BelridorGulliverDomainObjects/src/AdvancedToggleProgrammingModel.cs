@@ -1577,7 +1577,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         void OnPresetAssignmentAddedOnOnLevelPreset(PresetAssignment onLevelPresetAssignment, int itemIndex)
         {
-            AssignmentCommandType commandType = AssignmentCommandType.None;
+            AssignmentCommandType commandType = AssignmentCommandType.Unknown;
             commandType = Singleton<DefaultAssignableObjectValues>.Instance.GetDefaultCommandType(onLevelPresetAssignment);
             PresetAssignment offLevelPresetAssignment = null;
             // Dimmer local loads are never mirrored into press off, though they can still reach
@@ -1591,8 +1591,8 @@ namespace Belridor.Gulliver.DomainObjects
                     offLevelPresetAssignment = OffLevelPreset.AddDefaultOffPresetAssignment(onLevelPresetAssignment.AssignableObject, onLevelPresetAssignment.AssignmentCommandGroup);
                     // Occupancy and HVAC command types are carried over. The new off entry
                     // otherwise keeps the command type that AddDefaultOffPresetAssignment gave it.
-                    if (onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyConditionalGroup ||
-                        onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyGroup ||
+                    if (onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevelAndEvaluate ||
+                        onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetUnoccupiedLevelAndEvaluate ||
                         onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.HvacZone)
                     {
                         offLevelPresetAssignment.AssignmentCommandType = onLevelPresetAssignment.AssignmentCommandType;
@@ -1604,10 +1604,10 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (this.DoubleTapPreset.ContainsAssignableObject(onLevelPresetAssignment.AssignableObject, onLevelPresetAssignment.AssignmentCommandGroup) == false)
                 {
-                    // HVAC zone and HVAC read-only entries go into double tap as unaffected
+                    // HVACData and TemperatureSensors entries go into double tap as unaffected
                     // entries. Others get the object's default command type at the same index as
                     // in press on.
-                    if (onLevelPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HvacZone || onLevelPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HvacReadOnly)
+                    if (onLevelPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HVACData || onLevelPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.TemperatureSensors)
                     {
                         DoubleTapPreset.AddNewUnaffectedPresetAssignment(onLevelPresetAssignment.AssignableObject, onLevelPresetAssignment.AssignmentCommandGroup);
                     }
@@ -1634,11 +1634,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         void OnPresetAssignmentAddedOnPressOffPreset(PresetAssignment presetAssignmentAddedOnOffPreset, int itemIndex)
         {
-            AssignmentCommandType commandType = AssignmentCommandType.None;
+            AssignmentCommandType commandType = AssignmentCommandType.Unknown;
             // Occupancy command types are kept from the off entry; every other type falls back to
             // the object's default.
-            if (presetAssignmentAddedOnOffPreset.AssignmentCommandType == AssignmentCommandType.OccupancyConditionalGroup ||
-                presetAssignmentAddedOnOffPreset.AssignmentCommandType == AssignmentCommandType.OccupancyGroup)
+            if (presetAssignmentAddedOnOffPreset.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevelAndEvaluate ||
+                presetAssignmentAddedOnOffPreset.AssignmentCommandType == AssignmentCommandType.SetUnoccupiedLevelAndEvaluate)
             {
                 commandType = presetAssignmentAddedOnOffPreset.AssignmentCommandType;
             }
@@ -1759,8 +1759,8 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     //Add Default Off Preset Assignments for each child preset assignment on the Press Preset.
                     PresetAssignment offLevelPresetAssignment = OffLevelPreset.AddDefaultOffPresetAssignment(onLevelPresetAssignment.AssignableObject, onLevelPresetAssignment.AssignmentCommandGroup);
-                    if (onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyConditionalGroup ||
-                        onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyGroup)
+                    if (onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevelAndEvaluate ||
+                        onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetUnoccupiedLevelAndEvaluate)
                     {
                         offLevelPresetAssignment.AssignmentCommandType = onLevelPresetAssignment.AssignmentCommandType;
                     }
@@ -1798,9 +1798,9 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 DoubleTapPreset.BelridorListChanged -= doubleTapPreset_BelridorListChanged;
 
-                AssignmentCommandType commandType = AssignmentCommandType.None;
+                AssignmentCommandType commandType = AssignmentCommandType.Unknown;
 
-                // HVAC zone and HVAC read-only groups become unaffected entries. Everything else
+                // HVACData and TemperatureSensors groups become unaffected entries. Everything else
                 // gets the default command type for its object.
                 foreach (PresetAssignment onLevelPresetAssignment in onLevelPresetAssignments)
                 {
@@ -1808,8 +1808,8 @@ namespace Belridor.Gulliver.DomainObjects
                     {
                         commandType = Singleton<DefaultAssignableObjectValues>.Instance.GetDefaultCommandType(onLevelPresetAssignment);
                         {
-                            if (onLevelPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HvacZone ||
-                                onLevelPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HvacReadOnly)
+                            if (onLevelPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HVACData ||
+                                onLevelPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.TemperatureSensors)
                             {
                                 DoubleTapPreset.AddNewUnaffectedPresetAssignment(onLevelPresetAssignment.AssignableObject, onLevelPresetAssignment.AssignmentCommandGroup);
                             }
@@ -2012,10 +2012,10 @@ namespace Belridor.Gulliver.DomainObjects
                     if (OffLevelPreset.ContainsAssignableObject(assignableObject, onLevelPresetAssignment.AssignmentCommandGroup) && assignableObject is OccupancyGroup)
                     {
                         PresetAssignment offLevelPresetAssignment = OffLevelPreset.GetPresetAssignment(assignableObject, onLevelPresetAssignment.AssignmentCommandGroup);
-                        if (onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyStateEnable ||
-                            onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyConditionalGroup ||
-                            onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyStateDisable ||
-                            onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyGroup)
+                        if (onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevel ||
+                            onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevelAndEvaluate ||
+                            onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetUnOccupiedLevel ||
+                            onLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetUnoccupiedLevelAndEvaluate)
                         {
                             SetAssignmentCommandTypeOnPropetyChanged(onLevelPresetAssignment, offLevelPresetAssignment);
                         }
@@ -2112,11 +2112,11 @@ namespace Belridor.Gulliver.DomainObjects
                     if (OnLevelPreset.ContainsAssignableObject(assignableObject, offLevelPresetAssignment.AssignmentCommandGroup) && (assignableObject is OccupancyGroup || assignableObject is HVACZone))
                     {
                         PresetAssignment onLevelPresetAssignment = OnLevelPreset.GetPresetAssignment(assignableObject, offLevelPresetAssignment.AssignmentCommandGroup);
-                        if (offLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyStateEnable ||
-                            offLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyConditionalGroup ||
-                            offLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyStateDisable ||
+                        if (offLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevel ||
+                            offLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevelAndEvaluate ||
+                            offLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetUnOccupiedLevel ||
                             offLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.HvacZone ||
-                            offLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyGroup)
+                            offLevelPresetAssignment.AssignmentCommandType == AssignmentCommandType.SetUnoccupiedLevelAndEvaluate)
                         {
                             SetAssignmentCommandTypeOnPropetyChanged(offLevelPresetAssignment, onLevelPresetAssignment);
                         }
@@ -2142,11 +2142,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetAssignmentCommandTypeOnPropetyChanged(PresetAssignment sourcePresetAssignment, PresetAssignment targetPresetAssignment)
         {
-            if (sourcePresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyStateEnable ||
-                sourcePresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyConditionalGroup ||
-                sourcePresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyStateDisable ||
+            if (sourcePresetAssignment.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevel ||
+                sourcePresetAssignment.AssignmentCommandType == AssignmentCommandType.SetOccupiedLevelAndEvaluate ||
+                sourcePresetAssignment.AssignmentCommandType == AssignmentCommandType.SetUnOccupiedLevel ||
                 sourcePresetAssignment.AssignmentCommandType == AssignmentCommandType.HvacZone ||
-                sourcePresetAssignment.AssignmentCommandType == AssignmentCommandType.OccupancyGroup)
+                sourcePresetAssignment.AssignmentCommandType == AssignmentCommandType.SetUnoccupiedLevelAndEvaluate)
             {
                 targetPresetAssignment.AssignmentCommandType = sourcePresetAssignment.AssignmentCommandType;
             }

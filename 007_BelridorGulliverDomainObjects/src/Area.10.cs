@@ -421,7 +421,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// 
         /// Note:
         /// For the scene command
-        ///     You can send a AssignmentCommandGroup.RecallScene Command, and the method will return a list of scenes in the area its assigned to.
+        ///     You can send a AssignmentCommandGroup.AreaScene Command, and the method will return a list of scenes in the area its assigned to.
         ///     You can send a AssignmentCommandGroup.All command, and it will return a list of scenes in the area assigned to and default parameter commands.
         /// </summary>
         /// <param name="assignmentCommandGroup">The assignment command group.</param>
@@ -432,7 +432,7 @@ namespace Belridor.Gulliver.DomainObjects
             List<ParameterValueDisplayObject> listOfParametersAndCommands = new List<ParameterValueDisplayObject>();
             switch (assignmentCommandGroup)
             {
-                case AssignmentCommandGroup.RecallScene:
+                case AssignmentCommandGroup.AreaScene:
                     // For scene recall, each child scene of SceneController becomes one entry, in
                     // the order GetChildScenes returns them.
                     List<Scene> areaScenes = this.SceneController.GetChildScenes().ToList();
@@ -452,9 +452,9 @@ namespace Belridor.Gulliver.DomainObjects
                     // scene entries.
                     listOfParametersAndCommands.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(this.ControlType, assignmentCommandGroup));
                     break;
-                // ShadeGrade and FadeBlind share one branch and use the same list of defaults.
-                case AssignmentCommandGroup.ShadeGrade:
-                case AssignmentCommandGroup.FadeBlind:
+                // HyperionState and HyperionMode share one branch and use the same list of defaults.
+                case AssignmentCommandGroup.HyperionState:
+                case AssignmentCommandGroup.HyperionMode:
                     listOfParametersAndCommands.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, assignmentCommandGroup));
                         // If a Percent entry is present, it is moved to the end. For example,
                         // defaults [A, Percent, B] become [A, B, Percent]; without a Percent entry
@@ -470,17 +470,17 @@ namespace Belridor.Gulliver.DomainObjects
                 break;
                 // The remaining groups list only the defaults for this area's ControlType, with no
                 // reordering.
-                case AssignmentCommandGroup.Dimming:
+                case AssignmentCommandGroup.OccupancyState:
                     listOfParametersAndCommands.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, assignmentCommandGroup));
                 break;
                 case AssignmentCommandGroup.RGBVariables:
                     listOfParametersAndCommands.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, assignmentCommandGroup));
                 break;
-                case AssignmentCommandGroup.TintTuning:
-                case AssignmentCommandGroup.PrimaryColorTuning:
+                case AssignmentCommandGroup.OccupiedLevel:
+                case AssignmentCommandGroup.UnoccupiedLevel:
                     listOfParametersAndCommands.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, assignmentCommandGroup));
                 break;
-                case AssignmentCommandGroup.VibrancyTuning:
+                case AssignmentCommandGroup.AreaLockState:
                     listOfParametersAndCommands.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, assignmentCommandGroup));
                 break;
                 // Groups not handled above return the empty list.

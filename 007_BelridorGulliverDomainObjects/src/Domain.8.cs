@@ -138,7 +138,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         /// <summary>
         /// Creates the system timeclock and links every test group to it with the
-        /// SwitchLegDaliEmergencyTestingSystem command group. It does this only when the first test
+        /// DaliEmergencyTestGroup command group. It does this only when the first test
         /// group has no timeclock associations, and the other groups are not checked. At least one
         /// test group must exist, because the first entry is read directly.
         /// </summary>
@@ -151,7 +151,7 @@ namespace Belridor.Gulliver.DomainObjects
                 DaliEmergencyTestingSystemTimeclock = this.SystemTimeClockSingleChild.SetNew();
                 foreach (DaliEmergencyTestGroup testGroup in ChildDaliEmergencyTestGroups)
                 {
-                    DaliEmergencyTestingSystemTimeclock.AddNewTimeclockAssignableObjectAssociation(testGroup, AssignmentCommandGroup.SwitchLegDaliEmergencyTestingSystem);
+                    DaliEmergencyTestingSystemTimeclock.AddNewTimeclockAssignableObjectAssociation(testGroup, AssignmentCommandGroup.DaliEmergencyTestGroup);
                 }
             }
         }

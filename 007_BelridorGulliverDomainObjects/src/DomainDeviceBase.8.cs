@@ -812,9 +812,9 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (presetAssignment.AssignableObject.Id == this.Id)
                 {
-                    if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.ButtonGroup ||
-                        presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.Button ||
-                        presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.ShowerFaucetShortPress)
+                    if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.QSGrafikEyeLockState ||
+                        presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.KeyPadLockState ||
+                        presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.ContactClosureInterfaceLockState)
                     {
                         presetAssignment.Delete();
                     }

@@ -739,9 +739,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// <inheritdoc/>
         public ControlType ControlType
         {
-            // A door always reports NonDimmingControl, which selects the default parameter lists
+            // A door always reports Door, which selects the default parameter lists
             // returned by the methods below.
-            get { return ControlType.NonDimmingControl; }
+            get { return ControlType.Door; }
         }
 
         public ReadOnlyCollection<ParameterValueDisplayObject> GetListOfDisplayParameterValues()

@@ -1296,7 +1296,7 @@ namespace Belridor.Gulliver.DomainObjects
 					if (!DoubleTapPreset.ContainsAssignableObject(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup))
 					{
 						assignmentCommandType = Singleton<DefaultAssignableObjectValues>.Instance.GetDefaultCommandType(presetAssignment);
-						if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.Fan || presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.Shade)
+						if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.FanSpeed || presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.QSShadeLevel)
 						{
 							DoubleTapPreset.AddNewUnaffectedPresetAssignment(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup);
 						}
@@ -1414,7 +1414,7 @@ namespace Belridor.Gulliver.DomainObjects
 
 			if (AllowDoubleTap.Value && !DoubleTapPreset.ContainsAssignableObject(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup))
 			{
-				if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.Fan || presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.Shade)
+				if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.FanSpeed || presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.QSShadeLevel)
 				{
 					DoubleTapPreset.AddNewUnaffectedPresetAssignment(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup);
 				}

@@ -3081,14 +3081,14 @@ namespace Belridor.Gulliver.DomainObjects {
             // UpdateDefaultParametersForQMerge. The two command groups listed below get their
             // defaults unfiltered, and any other group yields an empty list.
             switch (assignmentCommandGroup) {
-                case AssignmentCommandGroup.Preset: {
+                case AssignmentCommandGroup.OccupancyState: {
                         returnList.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(this.ControlType, assignmentCommandGroup));
                         this.FilterParameterForOccupancy(returnList);
                         this.UpdateDefaultParametersForQMerge(returnList);
                         break;
                     }
-                case AssignmentCommandGroup.AcoustsenseCommands:
-                case AssignmentCommandGroup.IRLEDBlinkDurationToH: {
+                case AssignmentCommandGroup.OccupiedLevel:
+                case AssignmentCommandGroup.UnoccupiedLevel: {
                         returnList.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(this.ControlType, assignmentCommandGroup));
                         break;
                     }

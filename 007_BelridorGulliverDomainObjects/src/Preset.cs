@@ -1159,9 +1159,9 @@ namespace Belridor.Gulliver.DomainObjects
             PresetAssignment newPA;
 
             // Based on command type, add a new preset assignment
-            if (assignmentCommandType == AssignmentCommandType.DoNotAffect)
+            if (assignmentCommandType == AssignmentCommandType.Unaffected)
             {
-                // A DoNotAffect default produces an unaffected assignment tied to the command
+                // An Unaffected default produces an unaffected assignment tied to the command
                 // group. Any other type is added as a regular assignment with that type.
                 newPA = this.AddNewUnaffectedPresetAssignment(assignableObject, assignmentCommandGroup);
             }
@@ -1267,7 +1267,7 @@ namespace Belridor.Gulliver.DomainObjects
             PresetAssignment newPA;
 
             // Based on command type, add a new preset assignment
-            if (assignmentCommandType == AssignmentCommandType.DoNotAffect)
+            if (assignmentCommandType == AssignmentCommandType.Unaffected)
             {
                 newPA = this.AddNewUnaffectedPresetAssignment(index, assignableObject, assignmentCommandGroup);
             }
@@ -1302,17 +1302,17 @@ namespace Belridor.Gulliver.DomainObjects
         internal static AssignmentCommandType GetAssignmentCommandTypeForDefaultOffPresetAssignment(IAssignableObject assignableObject, DefaultOffInformation defaultOffInformation)
         {
             // Starts from the table's command type and overrides it for two kinds of object: a
-            // SecurityModeSequence always gets AllZonesOff, and an HVACZone that supports a single
-            // set point gets HVACOff. All other objects keep the table value.
+            // SecurityModeSequence always gets SequenceStop, and an HVACZone that supports a single
+            // set point gets AdjustHvacZoneDeltas. All other objects keep the table value.
             AssignmentCommandType assignmentCommandType = defaultOffInformation.AssignmentCommandType;
             if (assignableObject is SecurityModeSequence)
             {
                 // Overriding the assignment command type to achieve the default off behavior for a security mode sequence
-                assignmentCommandType = AssignmentCommandType.AllZonesOff;
+                assignmentCommandType = AssignmentCommandType.SequenceStop;
             }
             else if (assignableObject is HVACZone hvacZone && hvacZone.DoesSupportSingleSetPoint)
             {
-                assignmentCommandType = AssignmentCommandType.HVACOff;
+                assignmentCommandType = AssignmentCommandType.AdjustHvacZoneDeltas;
             }
 
             return assignmentCommandType;
@@ -1445,10 +1445,10 @@ namespace Belridor.Gulliver.DomainObjects
                 else
                 {
                     // Copy all Zones, Light Areas, Sequences, Other preset assignments etc.
-                    if (presetAssignment.AssignmentCommandType != AssignmentCommandType.DoNotAffect)
+                    if (presetAssignment.AssignmentCommandType != AssignmentCommandType.Unaffected)
                     {
                         // All other assignments keep the same object and command type; a
-                        // DoNotAffect assignment is recreated as unaffected in the same command
+                        // Unaffected assignment is recreated as unaffected in the same command
                         // group.
                         newPresetAssignment = preset.AddNewPresetAssignment(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandType);
                     }
@@ -1509,7 +1509,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             foreach (PresetAssignment presetAssignment in this.ObservablePresetAssignments)
             {
-                if (presetAssignment.AssignmentCommandType != AssignmentCommandType.DoNotAffect)
+                if (presetAssignment.AssignmentCommandType != AssignmentCommandType.Unaffected)
                 {
                     newPresetAssignment =
                         preset.AddNewPresetAssignment(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandType);
@@ -1593,7 +1593,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             foreach (PresetAssignment presetAssignment in this.ObservablePresetAssignments)
             {
-                if (presetAssignment.AssignmentCommandType != AssignmentCommandType.DoNotAffect)
+                if (presetAssignment.AssignmentCommandType != AssignmentCommandType.Unaffected)
                 {
                     newPresetAssignment =
                         preset.AddNewPresetAssignment(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandType);
@@ -2212,14 +2212,14 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Only zones whose control type is used by area scenes can conflict. The area checked
             // is newArea when given, otherwise the zone's current parent, and a conflict exists
-            // when that area is already assigned as DoNotAffect or NoBehavior. FullPath ??
+            // when that area is already assigned as Unaffected or NoBehavior. FullPath ??
             // string.Empty keeps the result non-null for a conflict even when the zone has no
             // path.
             if (Gulliver.CoreInfrastructure.Singleton<DefaultAssignableObjectValues>.Instance.GetZoneControlTypesForAreaScenes().Contains(zone.ControlType))
             {
                 var proposedArea = newArea ?? (DomainObjectBase)zone.BelridorParent;
                 var zoneAndAreaProgrammedTogether = presetAssignments.Any(pa => pa.AssignableObject.Equals(proposedArea) &&
-                    (pa.AssignmentCommandType == AssignmentCommandType.DoNotAffect ||
+                    (pa.AssignmentCommandType == AssignmentCommandType.Unaffected ||
                     pa.AssignmentCommandType == AssignmentCommandType.NoBehavior));
                 return zoneAndAreaProgrammedTogether ? zone.FullPath ?? string.Empty : null;
             }
@@ -2679,7 +2679,7 @@ namespace Belridor.Gulliver.DomainObjects
             PresetAssignment newPresetAssignment;
 
             // Based on command type, add a new preset assignment
-            if (assignmentCommandType == AssignmentCommandType.DoNotAffect)
+            if (assignmentCommandType == AssignmentCommandType.Unaffected)
             {
                 newPresetAssignment = this.AddNewUnaffectedPresetAssignment(assignableObject, assignmentCommandGroup);
             }

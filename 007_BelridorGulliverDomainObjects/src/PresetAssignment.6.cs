@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.DomainObjects
                 writer.Write("AssignableObjectID", assignableObject.Id);
                 writer.Write("AssignableObjectType", (ushort)assignableObject.ObjectType);
                 // Both the designer-side target and the processor-side target are written. They
-                // differ only for the QST case handled in GetProcessorAssignableObject.
+                // differ only for the TemperatureSensors case handled in GetProcessorAssignableObject.
                 var processorAssignableObject = GetProcessorAssignableObject();
                 writer.Write("AssignableObjectID_ProcessorValue", processorAssignableObject.Id);
                 writer.Write("AssignableObjectType_ProcessorValue", (ushort)processorAssignableObject.ObjectType);
@@ -191,10 +191,10 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
 
                     default:
-                        // Any QST command not matched above stores a temperature sensor ID and
+                        // Any TemperatureSensors command not matched above stores a temperature sensor ID and
                         // averaging state. Every other command gets the processor values of its
                         // first two parameters.
-                        if (AssignmentCommandGroup == AssignmentCommandGroup.QST)
+                        if (AssignmentCommandGroup == AssignmentCommandGroup.TemperatureSensors)
                         {
                             // The sensor ID is split into its high and low 16 bits. For example,
                             // 0x00010002 gives Parameter1 = 1 and Parameter2 = 2. This path needs
@@ -215,7 +215,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // Adds child indexes 2 and 3 for every command type that has not already fully
                 // filled slots 3 and 4. Examples are GoToStation, GoToLevelWithTimer, GoToState,
-                // GoToSequenceStep and non-QST defaults. Adding a case to the switch that writes
+                // GoToSequenceStep and non-TemperatureSensors defaults. Adding a case to the switch that writes
                 // slots 3 and 4 means adding its type to the exclusion list, or these writes
                 // overwrite it.
                 if (CanWriteOrExtractDefalutAssignmentCommandParameter())
@@ -227,7 +227,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Written for deleted and live assignments alike, together with the parameter type
             // list and the serialized child list that follow.
             writer.Write("AssignmentParameterData", GetAssignmentParameterData());
-            // One AssignmentCommandParameterType entry is written per type. For QST,
+            // One AssignmentCommandParameterType entry is written per type. For TemperatureSensors,
             // QstSensorAveraging comes first, which matches the extra slot counted in
             // GetAssignmentParameterData.
             foreach (var assignedCommand in GetAssignmentCommandParameterType())
@@ -242,7 +242,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal uint GetTempratureSensorID()
         {
             // The 'as' cast yields null for any other object type, and the next member access then
-            // throws NullReferenceException. Callers reach this only through the QST path.
+            // throws NullReferenceException. Callers reach this only through the TemperatureSensors path.
             return (AssignableObject as DeviceSensorAssociation).AssociatedSensor.Id;
         }
    
@@ -378,7 +378,7 @@ namespace Belridor.Gulliver.DomainObjects
             return ushort.MaxValue;
         }
         /// <summary>
-        /// Returns AssignableObject unchanged, except for a QST sensor association whose parent is
+        /// Returns AssignableObject unchanged, except for a TemperatureSensors sensor association whose parent is
         /// a ThirdPartyDevice. That case maps to the zone of the device's first assigned switch
         /// leg, and First throws InvalidOperationException when the device has no assigned switch
         /// leg.
@@ -386,7 +386,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal ProjectDomainObjectBase GetProcessorAssignableObject()
         {
             ProjectDomainObjectBase processorAssignableObject = (ProjectDomainObjectBase)AssignableObject;
-            if (AssignmentCommandGroup == AssignmentCommandGroup.QST)
+            if (AssignmentCommandGroup == AssignmentCommandGroup.TemperatureSensors)
             {
                 var deviceSensorAssociation = processorAssignableObject as DeviceSensorAssociation;
                 if (deviceSensorAssociation != null && deviceSensorAssociation.BelridorParent is ThirdPartyDevice)
@@ -406,14 +406,14 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Gives two bytes per parameter. QST reserves one extra parameter for QstSensorAveraging,
-        /// so 3 child parameters give 6, or 8 for QST. Convert.ToByte throws OverflowException once
+        /// Gives two bytes per parameter. TemperatureSensors reserves one extra parameter for QstSensorAveraging,
+        /// so 3 child parameters give 6, or 8 for TemperatureSensors. Convert.ToByte throws OverflowException once
         /// the product passes 255.
         /// </summary>
         internal byte GetAssignmentParameterData()
         {
             byte assignmentParameterData;
-            if (AssignmentCommandGroup == AssignmentCommandGroup.QST)
+            if (AssignmentCommandGroup == AssignmentCommandGroup.TemperatureSensors)
             {
                 assignmentParameterData = Convert.ToByte((ChildAssignmentCommandParameterList.Count + 1) * 2);
             }
@@ -423,13 +423,13 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Lists parameter types in write order, with the QST averaging type first, then the child
+        /// Lists parameter types in write order, with the TemperatureSensors averaging type first, then the child
         /// parameters in list order.
         /// </summary>
         internal List<AssignmentCommandParameterType> GetAssignmentCommandParameterType()
         {
             List<AssignmentCommandParameterType> assignedAssignmentCommandParameter = new List<AssignmentCommandParameterType>();
-            if (AssignmentCommandGroup == AssignmentCommandGroup.QST)
+            if (AssignmentCommandGroup == AssignmentCommandGroup.TemperatureSensors)
             {
                 assignedAssignmentCommandParameter.Add( AssignmentCommandParameterType.QstSensorAveraging);
             }            
@@ -492,7 +492,7 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// True only for non-QST command types whose case does not already fill slots 3 and 4.
+        /// True only for non-TemperatureSensors command types whose case does not already fill slots 3 and 4.
         /// WriteProperties relies on this to decide whether it appends child indexes 2 and 3.
         /// </summary>
         private bool CanWriteOrExtractDefalutAssignmentCommandParameter()
@@ -501,7 +501,7 @@ namespace Belridor.Gulliver.DomainObjects
                  AssignmentCommandType != AssignmentCommandType.RaiseMultiColorToGoalHSI && AssignmentCommandType != AssignmentCommandType.GoToHvacSystemModeSettings &&
                   AssignmentCommandType != AssignmentCommandType.GoToTimedLevel && AssignmentCommandType != AssignmentCommandType.ColorLevelAssignCommand &&
                   AssignmentCommandType != AssignmentCommandType.AirAssignCommand && AssignmentCommandType != AssignmentCommandType.GoToWhiteTunableLevel
-                  && AssignmentCommandGroup != AssignmentCommandGroup.QST;
+                  && AssignmentCommandGroup != AssignmentCommandGroup.TemperatureSensors;
         }
 
         /// <summary>

@@ -1295,10 +1295,10 @@ namespace Belridor.Gulliver.DomainObjects
         {
             PresetAssignment stepPresetAssignment = null;
 
-            if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.ColorTuning ||
-                presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.ColorTuningWhite ||
-                presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.Color ||
-                presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.ColorWhite)
+            if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.LoadState ||
+                presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.CCTOnly ||
+                presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.DMX3ChannelLighting ||
+                presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.DMX1ChannelIntegration)
             {
                 stepPresetAssignment = sequenceStep.StepPreset.AddNewPresetAssignment(index, presetAssignment.AssignableObject, presetAssignment.AssignmentCommandType);
             }
@@ -1618,7 +1618,7 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// For the Sequence and Macro command groups, lists one RecallSequenceStep entry per step,
+        /// For the AutomaticSequence and ManualSequence command groups, lists one RecallSequenceStep entry per step,
         /// named after the step and numbered by its step number, followed by the control type's
         /// default parameters. Any other group gets an empty list.
         /// </summary>
@@ -1628,8 +1628,8 @@ namespace Belridor.Gulliver.DomainObjects
 
             switch (assignmentCommandGroup)
             {
-                case AssignmentCommandGroup.Sequence:
-                case AssignmentCommandGroup.Macro:
+                case AssignmentCommandGroup.AutomaticSequence:
+                case AssignmentCommandGroup.ManualSequence:
                     foreach (var sequenceStep in GetChildSequenceSteps())
                     {
                         var paramDisplayObject = new ParameterValueDisplayObject(sequenceStep.Name, (int)sequenceStep.StepNumber, AssignmentCommandType.RecallSequenceStep);

@@ -913,14 +913,14 @@ namespace Belridor.Gulliver.DomainObjects
                     switch (listChangedType)
                     {
                         case BelridorListChangedType.InsertedAtZeroIndex:
-                            // Occupancy objects and occupancy or light and temperature sensor-mode
+                            // Occupancy objects and occupied/unoccupied level or Hyperion state/mode
                             // groups are copied with their command type; every other assignment is
                             // copied as unaffected at the same index.
                             if ((presetAssignment.AssignableObject.ControlType == ControlType.Occupancy) ||
-                                (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.OccupancyAssessment) ||
-                            (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.OccupancyActionGroup) ||
-                            (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.WindowAutomationControllerLightSensorMode) ||
-                            (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.WindowAutomationControllerTemperatureSensorMode))
+                                (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.OccupiedLevel) ||
+                            (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.UnoccupiedLevel) ||
+                            (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HyperionState) ||
+                            (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HyperionMode))
                             {
                                 addedPreset = sequenceStep.StepPreset.AddNewPresetAssignment(index, presetAssignment.AssignableObject, presetAssignment.AssignmentCommandType);
                             }
@@ -991,16 +991,16 @@ namespace Belridor.Gulliver.DomainObjects
 
         /// <summary>
         /// Virtual so subclasses can decide what goes into the terminate preset. It uses the same
-        /// occupancy and sensor-mode split as for steps.
+        /// occupancy-level and Hyperion split as for steps.
         /// </summary>
         protected virtual PresetAssignment AddTerminationStepPresetAssignment(int index, PresetAssignment presetAssignment, Sequence parentSequence)
         {
             PresetAssignment addedPreset = null;
             if ((presetAssignment.AssignableObject.ControlType == ControlType.Occupancy)
-                || (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.OccupancyAssessment)
-                || (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.OccupancyActionGroup)
-                || (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.WindowAutomationControllerLightSensorMode)
-                || (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.WindowAutomationControllerTemperatureSensorMode))
+                || (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.OccupiedLevel)
+                || (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.UnoccupiedLevel)
+                || (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HyperionState)
+                || (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HyperionMode))
             {
                 addedPreset = parentSequence.TerminatePreset.AddNewPresetAssignment(index, presetAssignment.AssignableObject, presetAssignment.AssignmentCommandType);
                 //If the phantom hvac zone is added to termination preset, and the HVAC has occupancy occupiedOfff 

@@ -3740,8 +3740,8 @@ namespace Belridor.Gulliver.DomainObjects
             // ManualSceneAdjust with its name and number, followed by the defaults for the current
             // control type.
             List<ParameterValueDisplayObject> returnList = new List<ParameterValueDisplayObject>();
-            if (assignmentCommandGroup == AssignmentCommandGroup.DIAManualAdjustScenesOrPanelScenesOrButtonEmulation ||
-                assignmentCommandGroup == AssignmentCommandGroup.HomeTheaterScenesOrPanelScenes)
+            if (assignmentCommandGroup == AssignmentCommandGroup.ShadeGroupPreset ||
+                assignmentCommandGroup == AssignmentCommandGroup.VenetianShadeGroupPreset)
             {
                 foreach (Scene scene in SceneController.GetChildScenes())
                 {

@@ -788,7 +788,7 @@ public class SimpleDualActionProgrammingModel : ProgrammingModel
             // press preset.
             DoubleTapPreset.BelridorListChanged -= doubleTapPreset_BelridorListChanged;
 
-            AssignmentCommandType commandType = AssignmentCommandType.None;
+            AssignmentCommandType commandType = AssignmentCommandType.Unknown;
             foreach (PresetAssignment presetAssignment in pressPresetAssignments)
             {
                 if (DoubleTapPreset.ContainsAssignableObject(presetAssignment.AssignableObject,

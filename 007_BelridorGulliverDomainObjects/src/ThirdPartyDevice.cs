@@ -1223,7 +1223,7 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Only the ThirdPartyDevice group produces entries, one for each OUT or BOTH
+        /// Only the ControlThirdParty group produces entries, one for each OUT or BOTH
         /// command in RefCommandSet; every other group gives an empty list. RefCommandSet must be
         /// set for that group.
         /// </summary>
@@ -1231,7 +1231,7 @@ namespace Belridor.Gulliver.DomainObjects
                     AssignmentCommandGroup assignmentCommandGroup)
         {
             List<ParameterValueDisplayObject> listOfDisplayParaValues = new List<ParameterValueDisplayObject>();
-            if (assignmentCommandGroup == AssignmentCommandGroup.ThirdPartyDevice)
+            if (assignmentCommandGroup == AssignmentCommandGroup.ControlThirdParty)
             {
                 foreach (IntegrationCommand cmd in RefCommandSet.GetChildIntegrationCommands())
                 {

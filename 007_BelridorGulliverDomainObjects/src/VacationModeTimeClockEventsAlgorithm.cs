@@ -664,12 +664,12 @@ namespace Belridor.Gulliver.DomainObjects
                         timeClockPresetAssignment.UpdateParameter(AssignmentCommandParameterType.DELAY_TIME, presetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.DELAY_TIME).ParameterValue - timeHandle);
                     }
 
-                    // Scene recall copies colour settings. In the GrafikEyeSceneRecall group only
+                    // Scene recall copies colour settings. In the CCTOnly group only
                     // hue recall type, individual value and an optional vibrancy are copied;
                     // otherwise the full master and individual set is copied.
                     if (presetAssignment.AssignmentCommandType == AssignmentCommandType.GrafikEyeSceneRecall)
                     {
-                        if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.GrafikEyeSceneRecall)
+                        if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.CCTOnly)
                         {
                             timeClockPresetAssignment.UpdateParameter(AssignmentCommandParameterType.HueRecallType, presetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.HueRecallType).ParameterValue);
                             timeClockPresetAssignment.UpdateParameter(AssignmentCommandParameterType.IndividualValue, presetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.IndividualValue).ParameterValue);

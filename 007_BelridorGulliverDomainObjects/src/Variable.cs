@@ -907,12 +907,12 @@ namespace Belridor.Gulliver.DomainObjects
 
         public override ReadOnlyCollection<InfoObjects.ReferenceInfo.ParameterValueDisplayObject> GetListOfDisplayParameterValues(InfoObjects.ReferenceInfo.AssignmentCommandGroup assignmentCommandGroup)
         {
-            // Only the Condition group produces values: the default parameters for the Variable
+            // Only the Variable group produces values: the default parameters for the Variable
             // control type, then one entry per child state built from its name, its id as int and
             // the VariableState command type. Any other group gets an empty collection.
             List<InfoObjects.ReferenceInfo.ParameterValueDisplayObject> listOfDisplayParameterValues = new List<InfoObjects.ReferenceInfo.ParameterValueDisplayObject>();
 
-            if (assignmentCommandGroup == InfoObjects.ReferenceInfo.AssignmentCommandGroup.Condition)
+            if (assignmentCommandGroup == InfoObjects.ReferenceInfo.AssignmentCommandGroup.Variable)
             {
                 listOfDisplayParameterValues.AddRange(InfoObjects.ReferenceInfo.ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(this.ControlType, assignmentCommandGroup));
 

@@ -48,14 +48,14 @@ namespace Belridor.Gulliver.DomainObjects
 
             switch (assignmentCommandGroup)
             {
-                case AssignmentCommandGroup.SetControlShortcut:
-                    listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.SetControl));
+                case AssignmentCommandGroup.DimmedLevel:
+                    listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.Unaffected));
 
                     // Colour-temperature zones get the range-based colour temperature choices in
                     // place of the fade choices; every other control type gets the fade defaults.
                     if (ControlType != ControlType.ColorTemperature)
                     {
-                        listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.SetFade));
+                        listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.GotoLevel));
                     }
                     else
                     {
@@ -66,44 +66,44 @@ namespace Belridor.Gulliver.DomainObjects
                     // product type passes this check.
                     if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                     {
-                        listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.SetControlAndFade));
+                        listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.GotoLevelWithOptions));
                     }
 
                     break;
 
-                case AssignmentCommandGroup.AssignControlType:
-                case AssignmentCommandGroup.AssignControlTypeSentOnSW:
-                    listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.SetControl));
-                    listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.AssignZoneType));
+                case AssignmentCommandGroup.SwitchedLevel:
+                case AssignmentCommandGroup.ReceptacleSwitch:
+                    listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.Unaffected));
+                    listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.GotoSwitchedLevel));
 
                     if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                     {
-                        listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.SetControlAndAssignZoneType));
+                        listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.GotoLevelWithOptions));
                     }
 
                     break;
-                // These message-style groups look up defaults by the group itself rather than by a
+                // These groups look up defaults by the group itself rather than by a
                 // single command type.
-                case AssignmentCommandGroup.ProtocolEventMessage:
+                case AssignmentCommandGroup.MotorLimit:
                 case AssignmentCommandGroup.OccupancyState:
-                case AssignmentCommandGroup.PanelLockout:
-                case AssignmentCommandGroup.RoomMessages:
-                case AssignmentCommandGroup.EcoSystemMessages:
-                case AssignmentCommandGroup.LowerDelay:
-                case AssignmentCommandGroup.SleepTime:
-                case AssignmentCommandGroup.MusicDelivery:
+                case AssignmentCommandGroup.FanSpeed:
+                case AssignmentCommandGroup.ContactClosureMaintainedLevel:
+                case AssignmentCommandGroup.ContactClosurePulsedLevel:
+                case AssignmentCommandGroup.QSShadeLevel:
+                case AssignmentCommandGroup.HVACData:
+                case AssignmentCommandGroup.VenetianBlind:
                     listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, assignmentCommandGroup));
                     break;
 
                 // Chroma state offers the default parameters followed by one entry per named
                 // colour row of the zone's DMX enclosure, which is empty when there is no single
                 // enclosure.
-                case AssignmentCommandGroup.SetChromaState:
+                case AssignmentCommandGroup.DMX3ChannelLighting:
                     listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, assignmentCommandGroup));
                     listOfDisplayValues.AddRange(GetDMXZoneDisplayParameterValues());
                     break;
-                case AssignmentCommandGroup.ChromaPush:
-                    listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.ChromaPush));
+                case AssignmentCommandGroup.DMX1ChannelIntegration:
+                    listOfDisplayValues.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType, AssignmentCommandType.GoToDMXColorLevel));
                     break;
             }
             return listOfDisplayValues.AsReadOnly();

@@ -408,11 +408,11 @@ public abstract partial class AreaModelView : AssignableObjectModelViewBase, IDi
     /// </summary>
     private void UpdateMotorDirectionValueForAreaFromZoneModelViewCollection()
     {
-        // Only zones with an assignment, a Motor control type and a Motor command group are
+        // Only zones with an assignment, a Motor control type and a MotorLimit command group are
         // folded; all other zones are ignored.
         foreach (ZoneModelView zoneModelView in this.ZoneModelViewCollection)
         {
-            if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.Motor && zoneModelView.AssociatedPresetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.Motor)
+            if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == ControlType.Motor && zoneModelView.AssociatedPresetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.MotorLimit)
             {
                 this.UpdateMotorDirectionValue(zoneModelView.AssociatedPresetAssignmentModelView.AssignmentCommandType);
             }

@@ -472,9 +472,9 @@ namespace Belridor.Gulliver.ModelViews
         private static bool AnyOtherProgrammingExistsForAssignableObject(PresetModelView presetModelView, AssignableObjectModelViewBase assignableObject, AssignmentCommandGroup commandGroup)
         {
             bool anyOtherProgrammingExistsForAssignableObject = false;
-            // With AssignmentCommandGroup.None this always returns false, so the caller always
-            // applies the count change; presetModelView is only read when the group is not None.
-            if (commandGroup != AssignmentCommandGroup.None)
+            // With AssignmentCommandGroup.Unknown this always returns false, so the caller always
+            // applies the count change; presetModelView is only read when the group is not Unknown.
+            if (commandGroup != AssignmentCommandGroup.Unknown)
             {
                 // Example: object X has Include and Rgb assignments in the preset; turning off
                 // Include finds the Rgb entry, returns true, and the active count stays the same.
@@ -850,12 +850,12 @@ namespace Belridor.Gulliver.ModelViews
         #endregion
 
         /// <summary>
-        /// Mode assignments change the mode counter; every other command group, including None,
+        /// HyperionMode assignments change the mode counter; every other command group, including Unknown,
         /// changes the state counter; neither is forwarded to parent areas.
         /// </summary>
         public void UpdateAssociatedPresetCountForAssociatedAreas(AssignmentCommandGroup assignmentCommandGroup, int updateCount)
         {
-            if (assignmentCommandGroup == AssignmentCommandGroup.Mode)
+            if (assignmentCommandGroup == AssignmentCommandGroup.HyperionMode)
             {
                 DescendantActiveHyperionModeCount += updateCount;
             }

@@ -341,8 +341,8 @@ namespace Belridor.Gulliver.ModelViews
         /// Gets the value that tells whether the area has any preset assignments pointing key group and the key group which has at least one member with circadian level rising.
         /// </summary>
         public bool IsHyperionProgrammed => this.AssignableObject.GetAllAssociatedPresetAssignments()
-            .Where(presetAssignment => presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.KeyGroupRaiseLower || 
-            presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.KeyGroupRaiseLowerProdoropro)
+            .Where(presetAssignment => presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HyperionState || 
+            presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HyperionMode)
             .Any(presetAssignment => presetAssignment.IsValidProgrammed);
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace Belridor.Gulliver.ModelViews
         /// Gets the value that tells whether the area has any preset assignment pointing scene button and the scene button has at least one zone member with level rising.
         /// </summary>
         public bool IsSceneProgrammed => this.AssignableObject.GetAllAssociatedPresetAssignments()
-            .Where(presetAssignment => presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.IncrementalChange)
+            .Where(presetAssignment => presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.AreaScene)
             .Any(presetAssignment => presetAssignment.IsValidProgrammed);
 
         /// <summary>

@@ -787,10 +787,10 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     this.RemovePropertyChangedEventForPresetAssignment();
                     int updateCount = 0;
-                    AssignmentCommandGroup commandGroup = AssignmentCommandGroup.NotSet;
+                    AssignmentCommandGroup commandGroup = AssignmentCommandGroup.Unknown;
 
                     // Count change: +1 when a first assignment is linked, -1 when the link is
-                    // cleared, and 0 with NotSet when one assignment replaces another.
+                    // cleared, and 0 with Unknown when one assignment replaces another.
                     // UpdateActiveObjectCount therefore sees only link and unlink transitions. On
                     // a clear the command group comes from the outgoing assignment; on a link it
                     // comes from the incoming one.
@@ -806,7 +806,7 @@ namespace Belridor.Gulliver.ModelViews
                     }
                     // Stored before the hook and the subscription so that both see the new value.
                     this.associatedPresetAssignmentModelView = value;
-                    // Called even for a replacement, in which case it receives 0 and NotSet. An
+                    // Called even for a replacement, in which case it receives 0 and Unknown. An
                     // override that reads AssociatedPresetAssignmentModelView here already sees
                     // the new value.
                     UpdateActiveObjectCount(updateCount, commandGroup);
@@ -838,7 +838,7 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Hook for subclasses. updateCount is -1, 0 or +1 as computed by the preset setter, and
-        /// commandGroup is NotSet whenever the count is 0.
+        /// commandGroup is Unknown whenever the count is 0.
         /// </summary>
         protected virtual void UpdateActiveObjectCount(int updateCount, AssignmentCommandGroup commandGroup)
         {

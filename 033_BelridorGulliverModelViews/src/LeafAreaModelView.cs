@@ -2676,7 +2676,7 @@ namespace Belridor.Gulliver.ModelViews
             // Only an area assignment with the LightingGoToLevel command in the area-scene command
             // group qualifies, and its target must be a warehouse area.
             if (presetAssignment.AssignableObjectType != AssignObjectType.Area || presetAssignment.AssignmentCommandType != AssignmentCommandType.LightingGoToLevel
-                || presetAssignment.AssignmentCommandGroup != AssignmentCommandGroup.GoToSceneForAreaScene)
+                || presetAssignment.AssignmentCommandGroup != AssignmentCommandGroup.AreaScene)
             {
                 return false;
             }

@@ -650,7 +650,7 @@ namespace Belridor.Gulliver.ModelViews
                         IsOccupyWithEvaluate = value.IsOccupyWithEvaluate;
                     }
 
-                    UpdateAssociatedPresetCountForAssociatedAreas(AssignmentCommandGroup.OccupancyGroupAssignablesOccupied, updateCount);
+                    UpdateAssociatedPresetCountForAssociatedAreas(AssignmentCommandGroup.OccupiedLevel, updateCount);
 
                     AddPropertyChangeListenerForOccupiedPresetAssignment();
                     OnPropertyChanged("OccupiedLevelAssociatedPresetAssignment");
@@ -693,7 +693,7 @@ namespace Belridor.Gulliver.ModelViews
                     // Fallback scan of the group's occupied-level assignments: the last one with a
                     // recognised command type decides. For example, [WithEvaluate, DoNothing] ends
                     // in null. When none matches, the earlier cached value is kept.
-                    var occupiedPresetAssgnmntsAssocWithTheGroup = AssociatedPresetAssignments.Where(p => p.AssignmentCommandGroup == AssignmentCommandGroup.OccupancyGroupAssignablesOccupied).ToList();
+                    var occupiedPresetAssgnmntsAssocWithTheGroup = AssociatedPresetAssignments.Where(p => p.AssignmentCommandGroup == AssignmentCommandGroup.OccupiedLevel).ToList();
                     foreach (var activeOccupiedPresetAssgnmntAssocWithTheGroup in occupiedPresetAssgnmntsAssocWithTheGroup)
                     {
                         switch (activeOccupiedPresetAssgnmntAssocWithTheGroup.AssignmentCommandType)
@@ -783,7 +783,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     // Fallback over not-occupied assignments only; as in the occupied case, the
                     // last recognised command type decides.
-                    var unoccupiedAssociatedPresetAssignments = AssociatedPresetAssignments.Where(p => p.AssignmentCommandGroup == AssignmentCommandGroup.OccupancyGroupAssignablesNotOccupied).ToList();
+                    var unoccupiedAssociatedPresetAssignments = AssociatedPresetAssignments.Where(p => p.AssignmentCommandGroup == AssignmentCommandGroup.UnoccupiedLevel).ToList();
                     foreach (var activeUnoccupiedPresetAssocWithTheGroup in unoccupiedAssociatedPresetAssignments)
                     {
                         switch (activeUnoccupiedPresetAssocWithTheGroup.AssignmentCommandType)
@@ -879,12 +879,12 @@ namespace Belridor.Gulliver.ModelViews
         public void UpdateAssociatedPresetCountForAssociatedAreas(AssignmentCommandGroup assignmentCommandGroup, int updateCount)
         {
             // Each associated area's counter is adjusted by updateCount, which may be -1, 0 or +1.
-            // Occupied and unoccupied assignments have their own counters; room- and scene-level
+            // Occupied and unoccupied assignments have their own counters; occupancy-state and scene-level
             // assignables go through UpdateTheActiveAssignableObjectCount. Any other command group
             // is ignored.
             switch (assignmentCommandGroup)
             {
-                case AssignmentCommandGroup.OccupancyGroupAssignablesOccupied:
+                case AssignmentCommandGroup.OccupiedLevel:
                     {
                         foreach (var associatedArea in this.AssociatedArea)
                         {
@@ -892,7 +892,7 @@ namespace Belridor.Gulliver.ModelViews
                         }
                         break;
                     }
-                case AssignmentCommandGroup.OccupancyGroupAssignablesNotOccupied:
+                case AssignmentCommandGroup.UnoccupiedLevel:
                     {
                         foreach (var associatedArea in this.AssociatedArea)
                         {
@@ -900,7 +900,7 @@ namespace Belridor.Gulliver.ModelViews
                         }
                         break;
                     }
-                case AssignmentCommandGroup.AssignablesRoomLevel:
+                case AssignmentCommandGroup.OccupancyState:
                 case AssignmentCommandGroup.AssignablesSceneLevel:
                     {
                         foreach (var associatedArea in this.AssociatedArea)
@@ -952,7 +952,7 @@ namespace Belridor.Gulliver.ModelViews
                         
                     }
 
-                    UpdateAssociatedPresetCountForAssociatedAreas(AssignmentCommandGroup.OccupancyGroupAssignablesNotOccupied, updateCount);
+                    UpdateAssociatedPresetCountForAssociatedAreas(AssignmentCommandGroup.UnoccupiedLevel, updateCount);
 
                     AddPropertyChangeListenerForUnoccupiedPresetAssignment();
                     OnPropertyChanged("UnoccupiedLevelAssociatedPresetAssignment");
@@ -1712,12 +1712,12 @@ namespace Belridor.Gulliver.ModelViews
             IList<ParameterValueDisplayObject> availableParameterValues = AssignableObject.GetListOfDisplayParameterValues(commandGroup).ToList();
             switch (commandGroup)
             {
-                case AssignmentCommandGroup.OccupancyGroupAssignablesOccupied:
+                case AssignmentCommandGroup.OccupiedLevel:
                     {
                         availableParameterValues = area.AreaOccupancySettings.OccupiedLevelCollection;
                         break;
                     }
-                case AssignmentCommandGroup.OccupancyGroupAssignablesNotOccupied:
+                case AssignmentCommandGroup.UnoccupiedLevel:
                     {
                         availableParameterValues = area.AreaOccupancySettings.UnoccupiedLevelCollection;
                         break;

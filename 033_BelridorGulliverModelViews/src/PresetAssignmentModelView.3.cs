@@ -206,7 +206,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Each branch replaces levelParameterCollection and the first matching condition wins.
             // A LoadShed command type therefore overrides every command group check, and the
-            // Generic and DeviceIcon groups are tested before the LED, remote and occupancy cases.
+            // GreenTrimGroup and DeviceIcon groups are tested before the LED, remote and occupancy cases.
             get
             {
                 if (this.PresetAssignment.AssignmentCommandType == AssignmentCommandType.LoadShed)
@@ -215,24 +215,24 @@ namespace Belridor.Gulliver.ModelViews
                     // object.
                     this.levelParameterCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.Instance.GetDefaultParameterValuesForLoadShed());
                 }
-                else if (this.PresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.Generic)
+                else if (this.PresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.GreenTrimGroup)
                 {
-                    this.levelParameterCollection = new List<ParameterValueDisplayObject>(this.PresetAssignment.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.Generic));
+                    this.levelParameterCollection = new List<ParameterValueDisplayObject>(this.PresetAssignment.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.GreenTrimGroup));
                 }
                 else if (this.PresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.DeviceIcon)
                 {
                     this.levelParameterCollection = new List<ParameterValueDisplayObject>(this.PresetAssignment.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.DeviceIcon));
                 }
-                else if (this.AssignmentCommandGroup == AssignmentCommandGroup.WallControlDynamicKeypadLED)
+                else if (this.AssignmentCommandGroup == AssignmentCommandGroup.BacklightIntensity)
                 {
-                    this.levelParameterCollection = new List<ParameterValueDisplayObject>(this.PresetAssignment.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.WallControlDynamicKeypadLED));
+                    this.levelParameterCollection = new List<ParameterValueDisplayObject>(this.PresetAssignment.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.BacklightIntensity));
                     // After the LED list is loaded, the current Level is matched against it so
                     // that a custom intensity appears as a selectable entry.
                     this.UpdateIntensityParameterValue();
                 }
-                else if (this.AssignmentCommandGroup == AssignmentCommandGroup.KeypadWallControlLED)
+                else if (this.AssignmentCommandGroup == AssignmentCommandGroup.StatusIntensity)
                 {
-                    this.levelParameterCollection = new List<ParameterValueDisplayObject>(this.PresetAssignment.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.KeypadWallControlLED));
+                    this.levelParameterCollection = new List<ParameterValueDisplayObject>(this.PresetAssignment.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.StatusIntensity));
                     this.UpdateIntensityParameterValue();
                 }
                 else if (this.AssignmentCommandType == AssignmentCommandType.CopyAndRemoteMaster || this.AssignmentCommandType == AssignmentCommandType.RemoteMaster || this.AssignmentCommandType == AssignmentCommandType.CopyAndRemoteSlave)
@@ -260,7 +260,7 @@ namespace Belridor.Gulliver.ModelViews
                     {
                         switch (this.PresetAssignment.AssignmentCommandGroup)
                         {
-                            case AssignmentCommandGroup.OccupancyGroupZoneTuningOccupiedOption:
+                            case AssignmentCommandGroup.OccupiedLevel:
                                 // ToList copies the area's collection into a new list, so the
                                 // later flash removal and level additions change only this copy.
                                 this.levelParameterCollection = occupancyGroup.AssociatedArea[0].AreaOccupancySettings.OccupiedLevelCollection.ToList();
@@ -286,7 +286,7 @@ namespace Belridor.Gulliver.ModelViews
 
                                 break;
 
-                            case AssignmentCommandGroup.OccupancyGroupZoneTuningUnOccupiedOption:
+                            case AssignmentCommandGroup.UnoccupiedLevel:
                                 this.levelParameterCollection = occupancyGroup.AssociatedArea[0].AreaOccupancySettings.UnoccupiedLevelCollection.ToList();
 
                                 // Same mapping as the occupied case, applied to the unoccupied
@@ -325,7 +325,7 @@ namespace Belridor.Gulliver.ModelViews
 
                         switch (this.PresetAssignment.AssignmentCommandGroup)
                         {
-                            case AssignmentCommandGroup.OccupancyGroupZoneTuningOccupiedOption:
+                            case AssignmentCommandGroup.OccupiedLevel:
                                 foreach (AreaModelView areaModelView in occupancyGroup.AssociatedArea)
                                 {
                                     // Union keeps the first occurrence of each entry and drops
@@ -337,7 +337,7 @@ namespace Belridor.Gulliver.ModelViews
 
                                 break;
 
-                            case AssignmentCommandGroup.OccupancyGroupZoneTuningUnOccupiedOption:
+                            case AssignmentCommandGroup.UnoccupiedLevel:
                                 foreach (AreaModelView areaModelView in occupancyGroup.AssociatedArea)
                                 {
                                     this.levelParameterCollection = this.levelParameterCollection.Union(areaModelView.AreaOccupancySettings.UnoccupiedLevelCollection).ToList();

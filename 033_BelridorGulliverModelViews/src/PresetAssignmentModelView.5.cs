@@ -558,7 +558,7 @@ public partial class PresetAssignmentModelView : DomainObjectModelViewBase, IPar
     private string WhereProgrammedDisplayStringForLevel()
     {
         var whereProgrammedDisplayString = string.Empty;
-        if (AssignmentCommandGroup == AssignmentCommandGroup.Color || AssignmentCommandGroup == AssignmentCommandGroup.ColorTemperature)
+        if (AssignmentCommandGroup == AssignmentCommandGroup.BacklightIntensity || AssignmentCommandGroup == AssignmentCommandGroup.StatusIntensity)
         {
             whereProgrammedDisplayString = IntensityText;
         }

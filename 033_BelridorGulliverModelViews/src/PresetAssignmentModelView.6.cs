@@ -371,7 +371,7 @@ namespace Belridor.Gulliver.ModelViews
         private void AddCurrentSelectedOccupancyValueIfNotInLevelCollection()
         {
             // Only occupancy commands store an after-hours state in Level.
-            if (AssignmentCommandGroup != AssignmentCommandGroup.Occupancy)
+            if (AssignmentCommandGroup != AssignmentCommandGroup.OccupancyState)
                 return;
 
             // When the current Level matches no offered value, an entry for it is appended so the

@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.ModelViews
             string whereProgrammedDisplayString;
             switch (this.AssignmentCommandGroup)
             {
-                case AssignmentCommandGroup.TRIM:
+                case AssignmentCommandGroup.GreenTrimGroup:
                     {
                         // Gives "trim, label", where the label comes from the first
                         // LevelParameterCollection entry whose DisplayValue equals Level and whose
@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.ModelViews
                         break;
                     }
 
-                case AssignmentCommandGroup.LOAD_LEVEL:
+                case AssignmentCommandGroup.MotorLimit:
                     {
                         // Matches on the command type only and ignores Level, so the first entry
                         // for that command supplies the label.
@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.ModelViews
                     }
                     break;
 
-                case AssignmentCommandGroup.HVAC_LEVEL:
+                case AssignmentCommandGroup.HVACData:
                     {
                         // The cast assumes this group is only used when the assigned object is an
                         // HVAC zone; the zone decides between the single-target layout and the
@@ -162,7 +162,7 @@ namespace Belridor.Gulliver.ModelViews
 
                         break;
                     }
-                case AssignmentCommandGroup.SHADE_COMMAND:
+                case AssignmentCommandGroup.QSShadeLevel:
                     {
                         // Matches on Level alone, then prefixes the localized position label, e.g.
                         // "Position - label".
@@ -173,7 +173,7 @@ namespace Belridor.Gulliver.ModelViews
                         break;
                     }
 
-                case AssignmentCommandGroup.VENETIANBLIND_LEVEL:
+                case AssignmentCommandGroup.VenetianBlind:
                     {
                         // Same pattern as the shade case, but prefixed with the localized
                         // tilt-angle label.
@@ -183,7 +183,7 @@ namespace Belridor.Gulliver.ModelViews
                                  string.Format("{0} - {1}", BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.Tilt_Angle_VenetianBlind_Text), whereProgrammedDisplayString);
                         break;
                     }
-                case AssignmentCommandGroup.COLOR_LEVEL:
+                case AssignmentCommandGroup.LoadState:
                     {
                         // Set-color-and-level commands show only the level string; other
                         // color-level commands also use NaturalShowObjectId.
@@ -192,7 +192,7 @@ namespace Belridor.Gulliver.ModelViews
                                                        ChromaZoneDisplayStringCalculator.GetLevelText(Level, NaturalShowObjectId);
                         break;
                     }
-                case AssignmentCommandGroup.COLOR_ONLY_COMMANDS:
+                case AssignmentCommandGroup.CCTOnly:
                     {
                         // Color-only commands always use the text form that takes the natural show
                         // id.
@@ -201,8 +201,8 @@ namespace Belridor.Gulliver.ModelViews
                     }
                 // Both groups share one path: use the stage-aware text only when an NLO stage and
                 // the shade group's NaturalLightOptimizerShowMV both exist.
-                case AssignmentCommandGroup.ECO_OFFSET:
-                case AssignmentCommandGroup.LEVEL:
+                case AssignmentCommandGroup.ShadeGroupPreset:
+                case AssignmentCommandGroup.VenetianShadeGroupPreset:
                     {
                         //Classic Eco Lift and classic Nlo Lift will use the default workflow
                         if (this.GetNLOStageModelView() == null || ((ShadeGroupModelView)this.AssignableObjectModelView).NaturalLightOptimizerShowMV == null)

@@ -293,13 +293,13 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Last known occupied-evaluate choice, where null stands for the Initiallevel state of a
-        /// Sensor group. The getter overwrites it whenever the command type decides the answer.
+        /// OccupiedLevel group. The getter overwrites it whenever the command type decides the answer.
         /// </summary>
         private bool? isUnoccupyWithEvaluate;
 
         /// <summary>
         /// Last known unoccupied-evaluate choice, where null stands for the Initiallevel state of
-        /// an Occupancy group. The getter overwrites it whenever the command type decides the
+        /// an UnoccupiedLevel group. The getter overwrites it whenever the command type decides the
         /// answer.
         /// </summary>
         private bool? isOccupyWithEvaluate;
@@ -403,16 +403,16 @@ namespace Belridor.Gulliver.ModelViews
                             IsUnoccupyWithEvaluate = true;
                             ((OccupancyGroupModelView)AssignableObjectModelView).AssociatedArea[0].AreaOccupancySettings.IsUnoccupyWithEvaluate = true;
                             break;
-                        // Initiallevel clears the occupied flag in a Sensor group and the
-                        // unoccupied flag in an Occupancy group; in any other group nothing is
+                        // Initiallevel clears the occupied flag in an OccupiedLevel group and the
+                        // unoccupied flag in an UnoccupiedLevel group; in any other group nothing is
                         // reset.
                         case AssignmentCommandType.Initiallevel:
-                            if (AssignmentCommandGroup == AssignmentCommandGroup.Sensor)
+                            if (AssignmentCommandGroup == AssignmentCommandGroup.OccupiedLevel)
                             {
                                 IsOccupyWithEvaluate = null;
                                 ((OccupancyGroupModelView)AssignableObjectModelView).AssociatedArea[0].AreaOccupancySettings.IsOccupyWithEvaluate = null;
                             }
-                            else if (AssignmentCommandGroup == AssignmentCommandGroup.Occupancy)
+                            else if (AssignmentCommandGroup == AssignmentCommandGroup.UnoccupiedLevel)
                             {
                                 IsUnoccupyWithEvaluate = null;
                                 ((OccupancyGroupModelView)AssignableObjectModelView).AssociatedArea[0].AreaOccupancySettings.IsUnoccupyWithEvaluate = null;
@@ -493,12 +493,12 @@ namespace Belridor.Gulliver.ModelViews
             get
             {
                 var isProgrammedForHyperion = false;
-                // Only the ColorTuningZone and ColorTuningANSI groups count; every other group
+                // Only the HyperionState and HyperionMode groups count; every other group
                 // falls through and reports false.
                 switch (this.AssignmentCommandGroup)
                 {
-                    case AssignmentCommandGroup.ColorTuningZone:
-                    case AssignmentCommandGroup.ColorTuningANSI:
+                    case AssignmentCommandGroup.HyperionState:
+                    case AssignmentCommandGroup.HyperionMode:
                         isProgrammedForHyperion = true;
                         break;
                 }
@@ -597,7 +597,7 @@ namespace Belridor.Gulliver.ModelViews
             {
 
                 // Derives the flag from the command type and caches it. OccupyWithoutEvaluate
-                // gives false, OccupyWithEvaluate gives true and Initiallevel in a Sensor group
+                // gives false, OccupyWithEvaluate gives true and Initiallevel in an OccupiedLevel group
                 // gives null; any other type returns whatever was last cached.
                 if (AssignmentCommandType == AssignmentCommandType.SensorProjectIsOccupyWithoutEvaluate)
                 {
@@ -608,7 +608,7 @@ namespace Belridor.Gulliver.ModelViews
                     isOccupyWithEvaluate = true;
                 }
                 else if (AssignmentCommandType == AssignmentCommandType.Initiallevel &&
-                    AssignmentCommandGroup == AssignmentCommandGroup.Sensor)
+                    AssignmentCommandGroup == AssignmentCommandGroup.OccupiedLevel)
                 {
                     isOccupyWithEvaluate = null;
                 }
@@ -697,7 +697,7 @@ namespace Belridor.Gulliver.ModelViews
 
         /// <summary>
         /// Mirrors IsOccupyWithEvaluate for the unoccupied side. UnoccupyWithoutEvaluate gives
-        /// false, UnoccupiedWithEvaluate gives true and Initiallevel in an Occupancy group gives
+        /// false, UnoccupiedWithEvaluate gives true and Initiallevel in an UnoccupiedLevel group gives
         /// null, with the same caching, area sync and list retagging in the setter.
         /// </summary>
         public bool? IsUnoccupyWithEvaluate
@@ -712,7 +712,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     isUnoccupyWithEvaluate = true;
                 }
-                else if (AssignmentCommandType == AssignmentCommandType.Initiallevel && AssignmentCommandGroup == AssignmentCommandGroup.Occupancy)
+                else if (AssignmentCommandType == AssignmentCommandType.Initiallevel && AssignmentCommandGroup == AssignmentCommandGroup.UnoccupiedLevel)
                 {
                     isUnoccupyWithEvaluate = null;
                 }
@@ -992,8 +992,8 @@ namespace Belridor.Gulliver.ModelViews
                     OnPropertyChanged("DelayEnabled");
                     OnPropertyChanged("IsDelayPresentInCommandParameterCollection");
                     OnPropertyChanged("ChromaZoneDisplayString");
-                    // IntensityText is refreshed only for preset and zone audio groups.
-                    if (AssignmentCommandGroup == AssignmentCommandGroup.PresetAudio || AssignmentCommandGroup == AssignmentCommandGroup.ZoneAudio)
+                    // IntensityText is refreshed only for the backlight and status intensity groups.
+                    if (AssignmentCommandGroup == AssignmentCommandGroup.BacklightIntensity || AssignmentCommandGroup == AssignmentCommandGroup.StatusIntensity)
                     {
                         OnPropertyChanged("IntensityText");
                     }

@@ -549,7 +549,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     newPresetAssignmentModelView = GetPresetAssignment(presetAssignmentModelView.AssignableObjectModelView);
                 }
-                else if (presetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.ThermostatSetPointDetail)
+                else if (presetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.HVACData)
                 {
                     // Thermostat set-point detail assignments are created with both the source
                     // command type and group, then filled according to that type.
@@ -1258,7 +1258,7 @@ namespace Belridor.Gulliver.ModelViews
                         case AssignmentCommandGroup.UnoccupiedLevelButton:
                             occupancyUnOccupiedLevelbutton = presetAssignment.WhereProgrammedDisplayString();
                             break;
-                        case AssignmentCommandGroup.HvacControl:
+                        case AssignmentCommandGroup.HVACData:
                         case AssignmentCommandGroup.OccupiedScheduleState:
                         case AssignmentCommandGroup.UnoccupiedScheduleState:
                             {
@@ -1301,10 +1301,10 @@ namespace Belridor.Gulliver.ModelViews
                     displayString = string.Format("{0} / {1}", occupancyOccupiedLevelbutton, occupancyUnOccupiedLevelbutton);
                 }
 
-                if (displayStringDictionary.ContainsKey(AssignmentCommandGroup.HvacControl))
+                if (displayStringDictionary.ContainsKey(AssignmentCommandGroup.HVACData))
                 {
                     // HVAC control text is appended directly after the rest, with no separator.
-                    displayString += displayStringDictionary[AssignmentCommandGroup.HvacControl];
+                    displayString += displayStringDictionary[AssignmentCommandGroup.HVACData];
                 }
 
                 if (displayStringDictionary.ContainsKey(AssignmentCommandGroup.OccupiedScheduleState))

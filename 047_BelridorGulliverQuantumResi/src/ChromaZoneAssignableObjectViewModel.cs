@@ -447,8 +447,8 @@ namespace Belridor.Gulliver.QuantumResi
         private PresetEditingActionType GetEditingSharedPresetUserActionForZoneLayer(ZoneLayerModelView zoneLayerModelView)
         {
             // Asks the same question as for other objects, but passes
-            // AssignmentCommandGroup.UnknownOrNotSet instead of a control-type default.
-            return QuantumResiUtilities.GetEditingSharedPresetUserAction(zoneLayerModelView, selectedPresetModelView, PresetContainerModelView, AssignmentCommandGroup.UnknownOrNotSet,
+            // AssignmentCommandGroup.Unknown instead of a control-type default.
+            return QuantumResiUtilities.GetEditingSharedPresetUserAction(zoneLayerModelView, selectedPresetModelView, PresetContainerModelView, AssignmentCommandGroup.Unknown,
                        AssignObjectTypeHandler, AssignObjectType.LightingZone, true);
         }
 

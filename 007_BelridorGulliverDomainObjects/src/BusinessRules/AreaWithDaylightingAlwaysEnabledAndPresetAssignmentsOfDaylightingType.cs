@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         // Scene, it sets a color level, and it belongs to the daylighting group.
                         if (!(presetAssignment.BelridorParent is Scene) &&
                             presetAssignment.AssignmentCommandType == AssignmentCommandType.SetColorLevel &&
-                            presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.DAYLIGHTING)
+                            presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.AreaScene)
                         {
                             // Each path is followed by "; ", so every entry, the last one
                             // included, ends with the separator.

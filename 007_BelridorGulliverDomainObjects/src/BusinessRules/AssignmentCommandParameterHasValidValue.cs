@@ -964,7 +964,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // LogicalGroup.
                     if (presetAssignment.AssignableObject.ControlType == ControlType.TrueLoadShed &&
                             presetAssignment.AssignmentCommandType == AssignmentCommandType.SetLevel &&
-                            presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.Dim)
+                            presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.DimmedLevel)
                     {
                         var switchLeg = presetAssignment.AssignableObject as SwitchLeg;
 
@@ -1026,8 +1026,8 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     {
                         switch (presetAssignment.AssignmentCommandGroup)
                         {
-                            case AssignmentCommandGroup.Occupancy:
-                            case AssignmentCommandGroup.Vacancy:
+                            case AssignmentCommandGroup.OccupiedLevel:
+                            case AssignmentCommandGroup.UnoccupiedLevel:
                                 // For occupancy and vacancy presets, a value above 100 is valid
                                 // only if it is the OFF or ON code or a defined OccupancyScenes
                                 // value. This can turn an earlier false into true.

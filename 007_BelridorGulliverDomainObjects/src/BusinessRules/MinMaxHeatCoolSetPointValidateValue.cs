@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                     }
 
                                 }
-                                else if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HvacZoneSetPoints)
+                                else if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.HVACData)
                                 {
                                     double coolValue = presetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.HCCoolSetPoint).ParameterValue;
                                     double heatValue = presetAssignment.GetAssignmentCommandParameter(AssignmentCommandParameterType.HCHeatSetPoint).ParameterValue;

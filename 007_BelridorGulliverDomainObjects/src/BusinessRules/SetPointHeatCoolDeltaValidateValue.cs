@@ -136,7 +136,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                 // Only HVAC command group presets are read, because they are the
                                 // ones expected to carry the min heat and min cool setpoint
                                 // parameters used here.
-                                if (presetAssigned.AssignmentCommandGroup == AssignmentCommandGroup.HVAC)
+                                if (presetAssigned.AssignmentCommandGroup == AssignmentCommandGroup.HVACData)
                                 {
                                     minHeatDelta = (byte)presetAssigned.GetAssignmentCommandParameter(AssignmentCommandParameterType.HVAC_HV_MIN_HEAT_SETPOINT).ParameterValue;
                                     minCoolDelta = (byte)presetAssigned.GetAssignmentCommandParameter(AssignmentCommandParameterType.HVAC_HV_MIN_COOL_SETPOINT).ParameterValue;

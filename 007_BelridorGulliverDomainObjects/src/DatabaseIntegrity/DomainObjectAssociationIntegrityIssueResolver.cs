@@ -1598,7 +1598,7 @@ namespace Belridor.Gulliver.DomainObjects.DatabaseIntegrity
                     // programming are deleted.
                     result = HandleInvalidShadeTogglePreset(presetAssignment);
                 }
-                else if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.None)
+                else if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.Unknown)
                 {
                     result = HandleUnknownAssignmentCommandGroup(presetAssignment);
                 }

@@ -963,7 +963,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
                 {
                     // A leaf takes the occupancy scene level parameters of its assigned occupancy
                     // group.
-                    listOfOccupiedLevelCollection = associatedAreaDomainObject.OccupancyGroupAssignedTo.GetListOfDisplayParameterValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandGroup.OccupancySceneLevel).ToList();
+                    listOfOccupiedLevelCollection = associatedAreaDomainObject.OccupancyGroupAssignedTo.GetListOfDisplayParameterValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandGroup.OccupiedLevel).ToList();
                     //Call this method after other methods.
                     ReplaceOccupancyScenesNameWithAreaScenes(listOfOccupiedLevelCollection);
                 }

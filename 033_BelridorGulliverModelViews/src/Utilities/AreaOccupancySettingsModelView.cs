@@ -143,7 +143,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities
             {
                 // Area is a leaf node.
                 // the collection send back needs to be from occ level, but used an unocc level.
-                unoccupiedLevelCollection = area.OccupancyGroupAssignedTo.GetListOfDisplayParameterValues(AssignmentCommandGroup.OccupancyTimeout).ToList();
+                unoccupiedLevelCollection = area.OccupancyGroupAssignedTo.GetListOfDisplayParameterValues(AssignmentCommandGroup.UnoccupiedLevel).ToList();
                 // Renames or removes scene entries in place, based on the scenes this area
                 // actually has.
                 ReplaceOccupancyScenesNameWithAreaScenes(unoccupiedLevelCollection);

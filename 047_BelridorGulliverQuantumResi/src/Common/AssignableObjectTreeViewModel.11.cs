@@ -129,14 +129,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                         OccupancyGroupModelView occupancyGroupModelView = assignableObjectModelView as OccupancyGroupModelView;
 
-                        // The group comes from the current command group unless that is None, in
-                        // which case the handler's stored default is used. A non-None group is
+                        // The group comes from the current command group unless that is Unknown, in
+                        // which case the handler's stored default is used. A non-Unknown group is
                         // written back as the default, so a later add made while the current group
-                        // is None reuses it. Example: pick OccupancyVacant once, and the next add
-                        // with None also uses OccupancyVacant.
+                        // is Unknown reuses it. Example: pick OccupancyState once, and the next add
+                        // with Unknown also uses OccupancyState.
                         AssignmentCommandGroup cmdGroupToAssign = this.currentCmdGroupToCreateNewPresetAssignment;
 
-                        if (this.currentCmdGroupToCreateNewPresetAssignment == AssignmentCommandGroup.None)
+                        if (this.currentCmdGroupToCreateNewPresetAssignment == AssignmentCommandGroup.Unknown)
                         {
                             cmdGroupToAssign = this.AssignObjectTypeHandler.DefaultAssignmentCommandGroup;
                         }
@@ -160,17 +160,17 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             // falls to the fallback chain.
                             switch (cmdGroupToAssign)
                             {
-                                case AssignmentCommandGroup.OccupancyOccupied:
+                                case AssignmentCommandGroup.OccupiedLevel:
                                     updateCmdGroup = occupancyGroupModelView.OccupiedLevelAssociatedPresetAssignment == null;
-                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OccupancyOccupied, AssignmentCommandGroup.OccupancyOccupied);
+                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OccupancyOccupied, AssignmentCommandGroup.OccupiedLevel);
                                     break;
-                                case AssignmentCommandGroup.OccupancyVacant:
+                                case AssignmentCommandGroup.OccupancyState:
                                     updateCmdGroup = occupancyGroupModelView.OccupiedLevelAssociatedPresetAssignment == null;
-                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OccupancyVacant, AssignmentCommandGroup.OccupancyVacant);
+                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OccupancyVacant, AssignmentCommandGroup.OccupancyState);
                                     break;
-                                case AssignmentCommandGroup.OccupancyUnoccupied:
+                                case AssignmentCommandGroup.UnoccupiedLevel:
                                     updateCmdGroup = occupancyGroupModelView.UnoccupiedLevelAssociatedPresetAssignment == null;
-                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OccupancyUnoccupied, AssignmentCommandGroup.OccupancyUnoccupied);
+                                    presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OccupancyUnoccupied, AssignmentCommandGroup.UnoccupiedLevel);
                                     break;
                                 default:
                                     break;
@@ -187,12 +187,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                         // A lighting zone in zone-state mode takes its command group the same way
                         // the occupancy case does: current group first, then the stored default,
-                        // with a non-None current group saved back as the default.
+                        // with a non-Unknown current group saved back as the default.
                         if (this.SelectedAssignObjectType == AssignObjectType.LightingZoneState)
                         {
                             AssignmentCommandGroup assignCmdGrp = this.currentCmdGroupToCreateNewPresetAssignment;
 
-                            if (this.currentCmdGroupToCreateNewPresetAssignment == AssignmentCommandGroup.None)
+                            if (this.currentCmdGroupToCreateNewPresetAssignment == AssignmentCommandGroup.Unknown)
                             {
                                 assignCmdGrp = this.AssignObjectTypeHandler.DefaultAssignmentCommandGroup;
                             }
@@ -211,12 +211,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             }
                             else
                             {
-                                // The ZoneSwitchedOutput group gets a ZoneSwitchOn command. Every
+                                // The SwitchedLevel group gets a ZoneSwitchOn command. Every
                                 // other group, including the stored default, gets a ZoneLevel
                                 // command.
                                 presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(
                                                                                                    assignableObjectModelView,
-                                                                                                   assignCmdGrp == AssignmentCommandGroup.ZoneSwitchedOutput ? AssignmentCommandType.ZoneSwitchOn : AssignmentCommandType.ZoneLevel,
+                                                                                                   assignCmdGrp == AssignmentCommandGroup.SwitchedLevel ? AssignmentCommandType.ZoneSwitchOn : AssignmentCommandType.ZoneLevel,
                                                                                                    assignCmdGrp);
                             }
                         }
@@ -224,13 +224,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         else if (this.ShouldPresetAssignmentHaveDefaultValues())
                         {
                             // Outside zone-state mode a lighting zone is always placed in the
-                            // SwitchedOutput group. It is either default-off or, without default
+                            // ReceptacleSwitch group. It is either default-off or, without default
                             // values, an OffTimer command.
-                            presetAssignmentModelView = this.SelectedPresetModelView.AddDefaultOffPresetAssignment(assignableObjectModelView, AssignmentCommandGroup.SwitchedOutput);
+                            presetAssignmentModelView = this.SelectedPresetModelView.AddDefaultOffPresetAssignment(assignableObjectModelView, AssignmentCommandGroup.ReceptacleSwitch);
                         }
                         else
                         {
-                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OffTimer, AssignmentCommandGroup.SwitchedOutput);
+                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.OffTimer, AssignmentCommandGroup.ReceptacleSwitch);
                         }
 
                         break;
@@ -247,16 +247,16 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         if (this.SelectedAssignObjectType == AssignObjectType.ControlStationState && (assignableObjectModelView.ControlType == ControlType.LightingMasterControlStationDevice || assignableObjectModelView.ControlType == ControlType.LightingActiveInactiveControlStationDevice))
                         {
                             updateCmdGroup = !AssignObjectTypeHandler.IsPresetAssignmentAssociatedWithAssignableObject(assignableObjectModelView, this.currentCmdGroupToCreateNewPresetAssignment);
-                            // DimmedScene with SceneAsLevel is used for every current group except
-                            // ActiveScene and InactiveScene, including None.
+                            // KeyPadLockState with SceneAsLevel is used for every current group except
+                            // StatusIntensity and BacklightIntensity, including Unknown.
                             AssignmentCommandType commandType = AssignmentCommandType.SceneAsLevel;
-                            AssignmentCommandGroup assignGroup = AssignmentCommandGroup.DimmedScene;
-                            if (this.currentCmdGroupToCreateNewPresetAssignment == AssignmentCommandGroup.ActiveScene)
+                            AssignmentCommandGroup assignGroup = AssignmentCommandGroup.KeyPadLockState;
+                            if (this.currentCmdGroupToCreateNewPresetAssignment == AssignmentCommandGroup.StatusIntensity)
                             {
                                 commandType = AssignmentCommandType.ActiveSceneAsLevel;
                                 assignGroup = this.currentCmdGroupToCreateNewPresetAssignment;
                             }
-                            else if (this.currentCmdGroupToCreateNewPresetAssignment == AssignmentCommandGroup.InactiveScene)
+                            else if (this.currentCmdGroupToCreateNewPresetAssignment == AssignmentCommandGroup.BacklightIntensity)
                             {
                                 commandType = AssignmentCommandType.InactiveSceneAsLevel;
                                 assignGroup = this.currentCmdGroupToCreateNewPresetAssignment;
@@ -316,14 +316,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     {
                         // Quantum Resi and RadioRa3 products use a Locking command for lockable
                         // devices. Other products use a ControlStationState command; both use the
-                        // ControlStationState group.
+                        // KeyPadLockState group.
                         if (this.CurrentProductType.IsQuantumResiOrRadioRa3())
                         {
-                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.Locking, AssignmentCommandGroup.ControlStationState);
+                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.Locking, AssignmentCommandGroup.KeyPadLockState);
                         }
                         else
                         {
-                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.ControlStationState, AssignmentCommandGroup.ControlStationState);
+                            presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.ControlStationState, AssignmentCommandGroup.KeyPadLockState);
                         }
                     }
                     else if (this.ShouldPresetAssignmentHaveDefaultValues())
@@ -349,11 +349,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     {
                         // Color and white-tuning controls start as unaffected assignments in their
                         // own scene group, so no level is set on them yet.
-                        presetAssignmentModelView = this.SelectedPresetModelView.AddNewUnaffectedPresetAssignment(assignableObjectModelView, AssignmentCommandGroup.ColorScene);
+                        presetAssignmentModelView = this.SelectedPresetModelView.AddNewUnaffectedPresetAssignment(assignableObjectModelView, AssignmentCommandGroup.LoadState);
                     }
                     else if (assignableObjectModelView.ControlType == ControlType.WhiteTuning)
                     {
-                        presetAssignmentModelView = this.SelectedPresetModelView.AddNewUnaffectedPresetAssignment(assignableObjectModelView, AssignmentCommandGroup.WhiteTuningScene);
+                        presetAssignmentModelView = this.SelectedPresetModelView.AddNewUnaffectedPresetAssignment(assignableObjectModelView, AssignmentCommandGroup.CCTOnly);
                     }
                     else if (securityModeAssignableObjectTreeViewModel != null && IsAssignableObjectSupportedForLockingOption(assignableObjectModelView))
                     {
@@ -367,7 +367,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     else if (SupportedProgramAction == ProgramAction.DefineLoadShed
                           && assignableObjectModelView.ControlType.DoesSupportLoadShed())
                     {
-                        presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.LoadShed, AssignmentCommandGroup.LoadShed);
+                        presetAssignmentModelView = this.SelectedPresetModelView.AddNewPresetAssignment(assignableObjectModelView, AssignmentCommandType.LoadShed, AssignmentCommandGroup.GreenTrimGroup);
                     }
                     else if (this.AllowSecurityProgrammingOnSecurityInput  && IsAssignableObjectSupportedForLockingOption(assignableObjectModelView))
                     {
@@ -425,8 +425,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 switch (assignmentCommandGroup)
                 {
-                    case AssignmentCommandGroup.ActiveScene:
-                        // ActiveScene goes at the position of the device's first row in collection
+                    case AssignmentCommandGroup.StatusIntensity:
+                        // StatusIntensity goes at the position of the device's first row in collection
                         // order. If that row is the dimmed scene, it goes one past it instead.
                         // Example: a dimmed row with SortOrder 4 gives 5; an inactive first row
                         // with SortOrder 4 gives 4, placing the active row ahead of it.
@@ -434,7 +434,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         if (presetAssignmentToAddInGrid != null)
                         {
                             sortOrderOfPresetAssignmentToAddInGrid = presetAssignmentToAddInGrid.SortOrder;
-                            if (presetAssignmentToAddInGrid.AssignmentCommandGroup == AssignmentCommandGroup.DimmedScene)
+                            if (presetAssignmentToAddInGrid.AssignmentCommandGroup == AssignmentCommandGroup.KeyPadLockState)
                             {
                                 sortOrderOfPresetAssignmentToAddInGrid = presetAssignmentToAddInGrid.SortOrder + 1;
                             }
@@ -442,8 +442,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                         break;
 
-                    case AssignmentCommandGroup.InactiveScene:
-                        // InactiveScene always goes right after the device's last row. Example:
+                    case AssignmentCommandGroup.BacklightIntensity:
+                        // BacklightIntensity always goes right after the device's last row. Example:
                         // rows at 4 and 5 give 6. With no existing row it returns -1.
                         presetAssignmentToAddInGrid = this.SelectedPresetModelView.PresetAssignmentModelViewCollection.LastOrDefault(pa => pa.AssignableObjectModelView == assignableObjectModelView);
                         if (presetAssignmentToAddInGrid != null)
@@ -453,8 +453,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                         break;
 
-                    case AssignmentCommandGroup.DimmedScene:
-                        // DimmedScene takes the position of the device's first row, so it lands
+                    case AssignmentCommandGroup.KeyPadLockState:
+                        // KeyPadLockState takes the position of the device's first row, so it lands
                         // ahead of any active or inactive rows already present.
                         presetAssignmentToAddInGrid = this.SelectedPresetModelView.PresetAssignmentModelViewCollection.FirstOrDefault(pa => pa.AssignableObjectModelView == assignableObjectModelView);
                         if (presetAssignmentToAddInGrid != null)

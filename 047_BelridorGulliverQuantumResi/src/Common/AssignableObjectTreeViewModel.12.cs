@@ -405,14 +405,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.OccupiedLevel;
             AddRemovePresetAssignmentCommand.Execute(parameter);
-            currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Default;
+            currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
         }
 
         private void AddRemoveUnOccupiedLevelPresetAssignment(object parameter)
         {
             currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.UnoccupiedLevel;
             AddRemovePresetAssignmentCommand.Execute(parameter);
-            currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Default;
+            currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@
  * the change goes ahead, it adds a preset assignment if one is needed, stores the level, and
  * raises the property's change event. The occupancy setters also hold
  * currentCmdGroupToCreateNewPresetAssignment at their command group while they work and reset it
- * to UnknownOrNotSet afterwards.
+ * to Unknown afterwards.
  */
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -215,9 +215,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                 RaisePropertyChangedEvent(propertyName);
             }
-            // Runs on every path, including cancel, so the field is always UnknownOrNotSet when
+            // Runs on every path, including cancel, so the field is always Unknown when
             // this helper returns.
-            this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.UnknownOrNotSet;
+            this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
         }
 
         /// <summary>
@@ -281,10 +281,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                 // Set after the shared-preset question has been answered, and kept for the whole
                 // add-and-set sequence below.
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.OccupantSensingLevelGroup;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.OccupiedLevel;
                 if (userAction != PresetEditingActionType.CancelChange)
                 {
-                    PresetAssignmentModelView associatedParameter = this.AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.OccupantSensingLevelGroup);
+                    PresetAssignmentModelView associatedParameter = this.AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.OccupiedLevel);
                     // A new assignment is added only when the object has none for the
                     // occupant-sensing group, so repeated edits reuse one assignment instead of
                     // adding another each time. Unlike the room-property helper, a null value is
@@ -297,7 +297,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     this.RaisePropertyChangedEvent("SelectedOccupiedLevel");
                 }
                 // Reset on both the confirmed and the cancelled path.
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.UnknownOrNotSet;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
             }
         }
 
@@ -350,11 +350,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                 // Mirrors the occupied setter, but uses the unoccupied-sensing command group for
                 // both the marker field and the existing-assignment check.
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.UnoccupantSensingLevelGroup;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.UnoccupiedLevel;
 
                 if (userAction != PresetEditingActionType.CancelChange)
                 {                  
-                    PresetAssignmentModelView associatedParameter = this.AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.UnoccupantSensingLevelGroup);
+                    PresetAssignmentModelView associatedParameter = this.AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.UnoccupiedLevel);
 
                     if (associatedParameter == null)
                     {
@@ -363,7 +363,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     this.AssignObjectTypeHandler.SetSelectedUnoccupiedLevel(assignableObject, value);
                     this.RaisePropertyChangedEvent("SelectedUnoccupiedLevel");
                 }
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.UnknownOrNotSet;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
 
 
             }
@@ -479,16 +479,16 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 else if (this.selectedAssignObjectType == AssignObjectType.ACTransferSwitch)
                 {
                     // Transfer switches, shade groups and HVAC groups get the fixed default list
-                    // for the Relay, Shade and HVAC control types.
-                    switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.RELAY));
+                    // for the Switched, QSShade and HeatingVentilationAirConditioning control types.
+                    switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Switched));
                 }
                 else if (this.SelectedAssignObjectType == AssignObjectType.ShadeGroup)
                 {
-                    switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Shade));
+                    switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.QSShade));
                 }
                 else if (this.SelectedAssignObjectType == AssignObjectType.HVACGroup)
                 {
-                    switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Hvac));
+                    switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.HeatingVentilationAirConditioning));
                 }
 
                 return switchedLevelParameterValueCollection;

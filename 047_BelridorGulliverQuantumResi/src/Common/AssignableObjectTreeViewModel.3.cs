@@ -8,7 +8,7 @@
  * setters first run the lock check, which gathers the zones under the selection and asks each
  * zone's preset assignment whether the new level fits its locked level. The field
  * currentCmdGroupToCreateNewPresetAssignment is state shared by several setters: each sets it
- * before an assignment may be created and resets it to None before returning.
+ * before an assignment may be created and resets it to Unknown before returning.
  */
 using System;
 using System.Collections.Generic;
@@ -298,7 +298,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
                 }
 
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.None;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
             }
         }
 
@@ -377,19 +377,19 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // whether or not editing was allowed.
                 var assignableObject = AssignObjectTypeHandler.GetAssignableObjectForSelectedNode(SelectedNode);
                 var userAction = GetEditingSharedPresetUserAction(assignableObject);
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Occupancy;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.OccupancyState;
                 if (userAction != PresetEditingActionType.None)
                 {
                     // The existing assignment is looked up by command group rather than through
                     // AssociatedPresetAssignmentModelView. This lets a node hold separate
                     // assignments per group, and a new one is created only when this group has
                     // none.
-                    if (AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.Occupancy) == null)
+                    if (AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.OccupancyState) == null)
                         this.AddUpdatePresetAssignmentForAssignableObject(assignableObject);
                     this.AssignObjectTypeHandler.SetSelectedOccupancyState(assignableObject, value);
                     RaisePropertyChangedEvent("SelectedOccupancyState");
                 }
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.None;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
             }
         }
 
@@ -403,17 +403,17 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 var assignableObject = AssignObjectTypeHandler.GetAssignableObjectForSelectedNode(SelectedNode);
                 var userAction = GetEditingSharedPresetUserAction(assignableObject);
-                // Uses the same pattern as occupancy, with the NightlightTimeout command group
+                // Uses the same pattern as occupancy, with the NaturalLightOptimizer command group
                 // deciding which assignment is looked up or created.
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.NightlightTimeout;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.NaturalLightOptimizer;
                 if (userAction != PresetEditingActionType.None)
                 {
-                    if (AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.NightlightTimeout) == null)
+                    if (AssignObjectTypeHandler.GetAssociatedPresetAssignment(assignableObject, AssignmentCommandGroup.NaturalLightOptimizer) == null)
                         this.AddUpdatePresetAssignmentForAssignableObject(assignableObject);
                     this.AssignObjectTypeHandler.SetSelectedNLOState(assignableObject, value);
                     RaisePropertyChangedEvent("SelectedNLOState");
                 }
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.None;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
             }
         }
 
@@ -439,7 +439,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     RaisePropertyChangedEvent("SelectedHyperionState");
                     RaisePropertyChangedEvent("CurrentLevelValue");
                 }
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.None;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
             }
         }
 
@@ -464,7 +464,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     RaisePropertyChangedEvent("SelectedHyperionMode");
                     RaisePropertyChangedEvent("CurrentLevelValue");
                 }
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.None;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
             }
         }
 

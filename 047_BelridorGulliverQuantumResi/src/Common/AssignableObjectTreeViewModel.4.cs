@@ -78,16 +78,16 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         }
                     }
                     // Reset on every path inside this branch, including DoNotChange and a failed
-                    // validation, so the SwitchedZoneIntensity group never carries over into the
+                    // validation, so the KeyPadLockState group never carries over into the
                     // next assignment that gets created.
-                    currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.None;
+                    currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
                 }
             }
         }
 
         /// <summary>
         /// Changes the shared field only for control stations that support active/inactive
-        /// intensity. For every other node it leaves the field as it is, which is None after the
+        /// intensity. For every other node it leaves the field as it is, which is Unknown after the
         /// reset in SelectedLockedLevelValue.
         /// </summary>
         private void SetCurrentCommandGroup(AssignableObjectModelViewBase assignableObjectModelView)
@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
             if (controlStation != null && controlStation.SupportsActiveInactiveIntensity)
             {
-                currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.SwitchedZoneIntensity;
+                currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.KeyPadLockState;
             }
         }
 
@@ -343,7 +343,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         public bool IsSelectedProgrammingModelForDimmer { get; protected set; }
         /// <summary>
-        /// Cached on first use from the reference list of Blind commands in the Shade group.
+        /// Cached on first use from the reference list of OpenCloseStop commands in the MotorLimit group.
         /// MotorDirectionValue picks its value from this list.
         /// </summary>
         public ReadOnlyCollection<AssignmentCommandType> MotorStates
@@ -352,7 +352,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (motorStates == null)
                 {
-                    motorStates = new List<AssignmentCommandType>(ControlTypeCommandTypeParameterTypeReference.Instance.GetAssignmentCommandTypeList(ControlType.Blind, AssignmentCommandGroup.Shade));
+                    motorStates = new List<AssignmentCommandType>(ControlTypeCommandTypeParameterTypeReference.Instance.GetAssignmentCommandTypeList(ControlType.OpenCloseStop, AssignmentCommandGroup.MotorLimit));
                 }
                 return motorStates.AsReadOnly();
             }

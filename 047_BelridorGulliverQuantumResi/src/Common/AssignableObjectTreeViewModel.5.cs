@@ -365,7 +365,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         RaisePropertyChangedEventAsync("IsStatusIntensityAuto", System.Windows.Threading.DispatcherPriority.Render);
                     }
 
-                    this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.None;
+                    this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
                 }
             }
         }
@@ -439,7 +439,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     RaisePropertyChangedEventAsync("CurrentStatusIntensity", System.Windows.Threading.DispatcherPriority.Render);
                 }
 
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.None;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
             }
         }
 
@@ -599,7 +599,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     RaisePropertyChangedEventAsync("CurrentStatusIntensity", System.Windows.Threading.DispatcherPriority.Render);
                 }
 
-                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.None;
+                this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
             }
         }
 
@@ -644,10 +644,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 try
                 {
                     // The group switches from BacklightIntensity to StatusIntensity for this write
-                    // and then to None. The caller resets it to None again afterwards.
+                    // and then to Unknown. The caller resets it to Unknown again afterwards.
                     this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.StatusIntensity;
                     this.UpdateStatusIntensity(statusIntensity, assignableObjectModelView);
-                    this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.None;
+                    this.currentCmdGroupToCreateNewPresetAssignment = AssignmentCommandGroup.Unknown;
                 }
                 finally
                 {

@@ -72,10 +72,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // counts, or the plain group count for any other group.
                     switch (currentCmdGroupToCreateNewPresetAssignment)
                         {
-                        case AssignmentCommandGroup.OccupiedUnoccupiedLighting:
+                        case AssignmentCommandGroup.OccupiedLevel:
                             isAPresetAssignmentExistingInDescendants = areaModelView.DescendantActiveOccGroupWithOccupiedLevelAssignments == 0;
                             break;
-                        case AssignmentCommandGroup.OccupiedUnoccupiedLightingZone:
+                        case AssignmentCommandGroup.UnoccupiedLevel:
                             isAPresetAssignmentExistingInDescendants = areaModelView.DescendantActiveOccGroupWithUnoccupiedLevelAssignments == 0;
                             break;
                         default:
@@ -131,10 +131,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // to be zero.
                     switch (currentCmdGroupToCreateNewPresetAssignment)
                     {
-                        case AssignmentCommandGroup.CreateTemperatureOffset:
+                        case AssignmentCommandGroup.HyperionMode:
                             isAPresetAssignmentExistingInDescendants = (areaModelView.DescendantActiveHyperionModeCount == 0);
                             break;
-                        case AssignmentCommandGroup.UpdateThermostatModes:
+                        case AssignmentCommandGroup.HyperionState:
                             isAPresetAssignmentExistingInDescendants = (areaModelView.DescendantActiveHyperionStateCount == 0);
                             break;
                         default:

@@ -596,9 +596,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     RaisePropertyChangedEventAsync("DelayValue");
                 }
-                // Cleared to None on every path, so the command group set by
+                // Cleared to Unknown on every path, so the command group set by
                 // SetCurrentCommandGroup for this edit never carries into the next one.
-                currentCmdGroupToCreateNewPresetAssignment = ReferenceInfo.AssignmentCommandGroup.None;
+                currentCmdGroupToCreateNewPresetAssignment = ReferenceInfo.AssignmentCommandGroup.Unknown;
             }
         }
 

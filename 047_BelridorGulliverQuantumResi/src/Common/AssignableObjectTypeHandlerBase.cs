@@ -197,10 +197,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
         #region Constructors
         /// <summary>
         /// Convenience constructor for handlers that use no particular command group; it chains
-        /// with AssignmentCommandGroup.None.
+        /// with AssignmentCommandGroup.Unknown.
         /// </summary>
         protected AssignableObjectTypeHandlerBase(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignObjectType assignObjectType)
-            :this(assignObjectType,AssignmentCommandGroup.None)
+            :this(assignObjectType,AssignmentCommandGroup.Unknown)
         {
         }
 
@@ -1800,8 +1800,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         public bool IsPresetAssignmentAssociatedWithAssignableObject(AssignableObjectModelViewBase assignableObject)
         {
-            // The overload without a group checks with AssignmentCommandGroup.None.
-            return this.IsPresetAssignmentAssociatedWithAssignableObjectInternal(assignableObject, AssignmentCommandGroup.None);
+            // The overload without a group checks with AssignmentCommandGroup.Unknown.
+            return this.IsPresetAssignmentAssociatedWithAssignableObjectInternal(assignableObject, AssignmentCommandGroup.Unknown);
         }
 
         protected virtual bool IsPresetAssignmentAssociatedWithAssignableObjectInternal(AssignableObjectModelViewBase assignableObject, AssignmentCommandGroup commandGroup)

@@ -27,11 +27,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
     public class HyperionAssignableObjectHandler : AssignableObjectTypeHandlerBase
     {
         /// <summary>
-        /// Registers with the base for the HyperionStates object type and the Hyperion command
+        /// Registers with the base for the HyperionStates object type and the HyperionState command
         /// group.
         /// </summary>
         public HyperionAssignableObjectHandler()
-            : base(AssignObjectType.HyperionStates, AssignmentCommandGroup.Hyperion)
+            : base(AssignObjectType.HyperionStates, AssignmentCommandGroup.HyperionState)
         {
         }
 
@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // Returns a new list holding the state-group values from the area's assignable object,
             // so callers can reorder or trim it without touching the source; mode values come from
             // GetHyperionModeValuesInternal instead.
-            return new List<ParameterValueDisplayObject>(assignableObjectModelView.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.Hyperion));
+            return new List<ParameterValueDisplayObject>(assignableObjectModelView.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.HyperionState));
         }
 
         protected override void RemovePresetAssignmentForLeafAreaInternal(AssignableObjectModelViewBase assignableObjectModelViewBase, PresetModelView presetModelView, AssignmentCommandGroup commandGroup)
@@ -49,9 +49,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
             AreaModelView area = assignableObjectModelViewBase as AreaModelView;
             if (area != null && area != null)
             {
-                // All removes both groups through the two-argument overload, which checks each
+                // Unknown removes both groups through the two-argument overload, which checks each
                 // slot first; any other group is removed directly.
-                if (commandGroup == AssignmentCommandGroup.All)
+                if (commandGroup == AssignmentCommandGroup.Unknown)
                 {
                     RemovePresetAssignmentForLeafAreaInternal(area, presetModelView);
                     return;
@@ -72,7 +72,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (area.HyperionStatePresetAssignment != null)
                 {
-                    presetModelView.RemovePresetAssignment(area, AssignmentCommandGroup.Hyperion);
+                    presetModelView.RemovePresetAssignment(area, AssignmentCommandGroup.HyperionState);
                 }
 
                 if (area.HyperionModePresetAssignment != null)
@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             PresetAssignmentModelView returnValue = null;
             switch (commandGroup)
             {
-                case AssignmentCommandGroup.Hyperion:
+                case AssignmentCommandGroup.HyperionState:
                     returnValue = area.HyperionStatePresetAssignment;
                     break;
                 case AssignmentCommandGroup.HyperionMode:
@@ -186,11 +186,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
         protected override void AssociatePresetAssignmentWithAssignableObjectInternal(AssignableObjectModelViewBase assignableObject, PresetAssignmentModelView presetAssignment)
         {
             AreaModelView area = assignableObject as AreaModelView;
-            // Only the Hyperion and HyperionMode groups fill a slot; an assignment from any other
+            // Only the HyperionState and HyperionMode groups fill a slot; an assignment from any other
             // group is ignored.
             switch (presetAssignment.AssignmentCommandGroup)
             {
-                case AssignmentCommandGroup.Hyperion:
+                case AssignmentCommandGroup.HyperionState:
                     area.HyperionStatePresetAssignment = presetAssignment;
                     break;
                 case AssignmentCommandGroup.HyperionMode:
@@ -222,7 +222,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 {
                     switch (presetAssignment.AssignmentCommandGroup)
                     {
-                        case AssignmentCommandGroup.Hyperion:
+                        case AssignmentCommandGroup.HyperionState:
                             areaModelView.HyperionStatePresetAssignment = presetAssignment;
                             break;
                         case AssignmentCommandGroup.HyperionMode:
@@ -372,7 +372,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// For All, true when either slot is filled; any group other than the three handled gives
+        /// For Unknown, true when either slot is filled; any group other than the three handled gives
         /// false.
         /// </summary>
         protected override bool IsPresetAssignmentAssociatedWithAssignableObjectInternal(AssignableObjectModelViewBase assignableObject, AssignmentCommandGroup commandGroup)
@@ -381,13 +381,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
             bool returnValue = false;
             switch (commandGroup)
             {
-                case AssignmentCommandGroup.Hyperion:
+                case AssignmentCommandGroup.HyperionState:
                     returnValue = area.HyperionStatePresetAssignment != null;
                     break;
                 case AssignmentCommandGroup.HyperionMode:
                     returnValue = area.HyperionModePresetAssignment != null;
                     break;
-                case AssignmentCommandGroup.All:
+                case AssignmentCommandGroup.Unknown:
                     returnValue = area.HyperionStatePresetAssignment != null || area.HyperionModePresetAssignment != null;
                     break;
                 default:
@@ -399,10 +399,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         protected override void RemovePresetAssignmentInternal(AssignableObjectModelViewBase assignableObject, PresetModelView preset, AssignmentCommandGroup commandGroup)
         {
-            // All removes both shade groups from the preset, state first and then mode.
-            if (commandGroup == AssignmentCommandGroup.All)
+            // Unknown removes both shade groups from the preset, state first and then mode.
+            if (commandGroup == AssignmentCommandGroup.Unknown)
             {
-                preset.RemovePresetAssignment(assignableObject, AssignmentCommandGroup.Hyperion);
+                preset.RemovePresetAssignment(assignableObject, AssignmentCommandGroup.HyperionState);
                 preset.RemovePresetAssignment(assignableObject, AssignmentCommandGroup.HyperionMode);
             }
             else
@@ -427,7 +427,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         /// <summary>
         /// The state and mode groups are fully assigned when every descendant leaf has an active
-        /// entry: three leaves with three active states give true, and with two give false. All
+        /// entry: three leaves with three active states give true, and with two give false. Unknown
         /// defers to the area for this handler's object type. Non-areas and other groups give
         /// false.
         /// </summary>
@@ -440,10 +440,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 switch (commandGroupOfAssociatedAssignment)
                 {
-                    case AssignmentCommandGroup.Hyperion:
+                    case AssignmentCommandGroup.HyperionState:
                         returnValue = area.DescendantLeafAreaCount == area.DescendantActiveHyperionStateCount;
                         break;
-                    case AssignmentCommandGroup.All:
+                    case AssignmentCommandGroup.Unknown:
                         returnValue = area.AreAllObjectAssigned(this.CurrentAssignObjectType);
                         break;
                     case AssignmentCommandGroup.HyperionMode:

@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // Removal is requested only when the area has an associated assignment.
             if (area != null && area.AssociatedPresetAssignmentModelView != null)
             {
-                presetModelView.RemovePresetAssignment(area, AssignmentCommandGroup.LightingAreas);
+                presetModelView.RemovePresetAssignment(area, AssignmentCommandGroup.AreaScene);
             }
         }
 

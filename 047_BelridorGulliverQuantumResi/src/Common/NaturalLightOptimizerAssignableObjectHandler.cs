@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             // Areas always get the default parameter list for the optimizer group, whatever is
             // assigned inside them.
-            return ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.NaturalLightOptimizerObject, AssignmentCommandGroup.NaturalLightOptimizerGroup);
+            return ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.NaturalLightOptimizer, AssignmentCommandGroup.NaturalLightOptimizer);
         }
 
         public override ParameterValueDisplayObject GetSelectedNLOState(DomainObjectModelViewBase assignableObjectModelView)
@@ -106,7 +106,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             if (area != null && area.NaturalLightOptimizer != null)
             {
                 var nlo = area.NaturalLightOptimizer;
-                presetModelView.RemovePresetAssignment(nlo, AssignmentCommandGroup.NaturalLightOptimizerGroup);
+                presetModelView.RemovePresetAssignment(nlo, AssignmentCommandGroup.NaturalLightOptimizer);
                 area.UpdateTheActiveAssignableObjectCount(-1, AssignObjectType.NaturalLightOptimizer);
             }
         }

@@ -27,10 +27,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
     public class OccupancyAssignableObjectHandler : AssignableObjectTypeHandlerBase
     {
         /// <summary>
-        /// The base receives the Occupancy object type and the Occupancy command group; the
+        /// The base receives the Occupancy object type and the OccupancyState command group; the
         /// constructor adds nothing else.
         /// </summary>
-        public OccupancyAssignableObjectHandler() : base(AssignObjectType.Occupancy , AssignmentCommandGroup.Occupancy)
+        public OccupancyAssignableObjectHandler() : base(AssignObjectType.Occupancy , AssignmentCommandGroup.OccupancyState)
         {
             
         }
@@ -69,7 +69,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// Acts only when the object is an area with an occupancy group. AssignableObject clears
+        /// Acts only when the object is an area with an occupancy group. Unknown clears
         /// all three slots through the two-argument overload, and any other command group removes
         /// just that one assignment from the preset.
         /// </summary>
@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 OccupancyGroupModelView occ = areaModelView.OccupancyGroupModelView;
                 if (occ != null)
                 {
-                    if (commandGroup == AssignmentCommandGroup.AssignableObject)
+                    if (commandGroup == AssignmentCommandGroup.Unknown)
                     {
                         RemovePresetAssignmentForLeafAreaInternal(areaModelView, presetModelView);
                     }
@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
                     if (occ.AssociatedPresetAssignmentModelView != null)
                     {
-                        presetModelView.RemovePresetAssignment(occ, AssignmentCommandGroup.Occupancy);
+                        presetModelView.RemovePresetAssignment(occ, AssignmentCommandGroup.OccupancyState);
                     }
                 }
             }
@@ -230,7 +230,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 switch (commandGroupOfAssociatedAssignment)
                 {
-                    case AssignmentCommandGroup.AssignableObject:
+                    case AssignmentCommandGroup.Unknown:
 
                         // For a non-leaf area, the result is true unless some non-instance leaf
                         // that passes the support check has none of its three slots filled.
@@ -255,9 +255,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         break;
                     // The remaining groups compare a descendant counter on the area with its leaf
                     // count. For example, 2 active groups against 3 leaves gives false, and only 3
-                    // of 3 gives true. Unlike the AssignableObject case, no instance or support
+                    // of 3 gives true. Unlike the Unknown case, no instance or support
                     // filtering is done here.
-                    case AssignmentCommandGroup.Occupancy:
+                    case AssignmentCommandGroup.OccupancyState:
                         isAllObjectsAssigned = areaModelView.DescendantActiveOccGroupCount == areaModelView.DescendantLeafAreaCount;
                         break;
                     case AssignmentCommandGroup.OccupiedLevel:
@@ -362,7 +362,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         case AssignmentCommandGroup.UnoccupiedLevel:
                             occGroup.UnoccupiedLevelAssociatedPresetAssignment = presetAssignment;
                             break;
-                        case AssignmentCommandGroup.Occupancy:
+                        case AssignmentCommandGroup.OccupancyState:
                             occGroup.AssociatedPresetAssignmentModelView = presetAssignment;
                             break;
                     }
@@ -556,7 +556,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// The cast is unchecked, so the object must be an occupancy group. AssignableObject
+        /// The cast is unchecked, so the object must be an occupancy group. Unknown
         /// reports true if any of the three slots is set, the other listed groups check their own
         /// slot, and unlisted groups give false.
         /// </summary>
@@ -567,7 +567,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             bool isAssociated = false;
             switch (commandGroup)
             {                    
-                case AssignmentCommandGroup.AssignableObject:
+                case AssignmentCommandGroup.Unknown:
                     isAssociated = (occGroup.AssociatedPresetAssignmentModelView != null ||
                                     occGroup.OccupiedLevelAssociatedPresetAssignment != null ||
                                     occGroup.UnoccupiedLevelAssociatedPresetAssignment != null);
@@ -581,7 +581,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     isAssociated = occGroup.UnoccupiedLevelAssociatedPresetAssignment != null;
                     break;
                 
-                case AssignmentCommandGroup.Occupancy:
+                case AssignmentCommandGroup.OccupancyState:
                     isAssociated = occGroup.AssociatedPresetAssignmentModelView != null;
                     break;
             }
@@ -590,17 +590,17 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// AssignableObject requests removal of all three command groups in turn: unoccupied,
+        /// Unknown requests removal of all three command groups in turn: unoccupied,
         /// occupied, then general. Any other group removes just that assignment, with no check of
         /// which slots are filled.
         /// </summary>
         protected override void RemovePresetAssignmentInternal(AssignableObjectModelViewBase assignableObject, PresetModelView preset, AssignmentCommandGroup commandGroup)
         {
-            if (commandGroup.Equals(AssignmentCommandGroup.AssignableObject))
+            if (commandGroup.Equals(AssignmentCommandGroup.Unknown))
             {
                 preset.RemovePresetAssignment(assignableObject, AssignmentCommandGroup.UnoccupiedLevel);
                 preset.RemovePresetAssignment(assignableObject, AssignmentCommandGroup.OccupiedLevel);
-                preset.RemovePresetAssignment(assignableObject, AssignmentCommandGroup.Occupancy);
+                preset.RemovePresetAssignment(assignableObject, AssignmentCommandGroup.OccupancyState);
             }
             else
             {

@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
         protected override ICollection<ParameterValueDisplayObject> GetLevelValueCollectionForAreasInternal(AreaModelView areaModelView)
         {
-            return ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.Area, AssignmentCommandGroup.PARTITIONWALL);
+            return ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.PartitionWall, AssignmentCommandGroup.WallState);
         }
 
         protected override void GetListOfAllAssignableObjectInLeafAreaInternal(AssignableObjectModelViewBase assignableObjectModelViewBase, ICollection<AssignableObjectModelViewBase> listOfAssignableObject)

@@ -797,7 +797,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                             // the without-evaluate one, and null takes the chosen entry's command.
                             // For example, picking an OccupyWithEvaluate entry on a row whose
                             // IsOccupyWithEvaluate is false stores OccupyWithoutEvaluate.
-                            if (SelectedPresetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.OccupyPresetAssignment
+                            if (SelectedPresetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.OccupiedLevel
                                 && value.DisplayObjectCommand != AssignmentCommandType.GotoLevel)
                             {
                                 if (SelectedPresetAssignmentModelView.IsOccupyWithEvaluate == true)
@@ -813,7 +813,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                     SelectedPresetAssignmentModelView.AssignmentCommandType = value.DisplayObjectCommand;
                                 }
                             }
-                            else if (SelectedPresetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.UnoccupyPresetAssignment
+                            else if (SelectedPresetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.UnoccupiedLevel
                                 && value.DisplayObjectCommand != AssignmentCommandType.GotoLevel)
                             {
                                 if (SelectedPresetAssignmentModelView.IsUnoccupyWithEvaluate == true)
@@ -874,13 +874,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// Only rows in the LoadLevel group are considered; for those, the Load handler decides
+        /// Only rows in the KeyPadLockState group are considered; for those, the Load handler decides
         /// from the assignable object whether status intensity follows the level automatically.
         /// </summary>
         private bool CanUpdateStatusIntensityAsAuto()
         {
             bool updateStatusIntensityAsAuto = false;
-            if (SelectedPresetAssignmentModelView != null && SelectedPresetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.LoadLevelPresetAssignment)
+            if (SelectedPresetAssignmentModelView != null && SelectedPresetAssignmentModelView.AssignmentCommandGroup == AssignmentCommandGroup.KeyPadLockState)
             {
                 var loadHandler = AssignableObjectTypeHandlerBase.GetAssignableObjectTypeHandlerForAssignObjectType(AssignObjectType.Load);
                 updateStatusIntensityAsAuto = loadHandler.IsStatusIntensityAuto(SelectedPresetAssignmentModelView.AssignableObjectModelView);
@@ -895,7 +895,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// </summary>
         private PresetAssignmentModelView GetStatusIntensityOfSelectedPresetAssignment()
         {
-            return SelectedPresetAssignmentModelView.PresetModelView.PresetAssignmentModelViewCollection.FirstOrDefault(pa => pa.AssignableObjectModelView == SelectedPresetAssignmentModelView.AssignableObjectModelView && pa.AssignmentCommandGroup == AssignmentCommandGroup.StatusIntensityPresetAssignment);
+            return SelectedPresetAssignmentModelView.PresetModelView.PresetAssignmentModelViewCollection.FirstOrDefault(pa => pa.AssignableObjectModelView == SelectedPresetAssignmentModelView.AssignableObjectModelView && pa.AssignmentCommandGroup == AssignmentCommandGroup.StatusIntensity);
         }
 
         /// <summary>
@@ -1710,7 +1710,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if (motorDirectionStates == null)
                 {
-                    motorDirectionStates = new List<AssignmentCommandType>(ControlTypeCommandTypeParameterTypeReference.Instance.GetAssignmentCommandTypeList(ControlType.MechanicalLoad, AssignmentCommandGroup.MotorDirectionPresetAssignment));
+                    motorDirectionStates = new List<AssignmentCommandType>(ControlTypeCommandTypeParameterTypeReference.Instance.GetAssignmentCommandTypeList(ControlType.OpenCloseStop, AssignmentCommandGroup.MotorLimit));
                 }
                 return motorDirectionStates.AsReadOnly();
             }

@@ -115,11 +115,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // Only device model views get a list; any other assignable object gets null.
             if (assignableObjectModelView is DeviceModelViewBase)
             {
-				// Outlets are restricted to the FadeAndDelay command group, while every other
+				// Outlets are restricted to the ReceptacleSwitch command group, while every other
 				// device gets the object's full default list.
 				if ( assignableObjectModelView.ControlType == ControlType.Outlet )
 				{
-                    parameterValueDisplayObject = new List<ParameterValueDisplayObject>(assignableObjectModelView.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.FadeAndDelay));
+                    parameterValueDisplayObject = new List<ParameterValueDisplayObject>(assignableObjectModelView.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.ReceptacleSwitch));
 				}
 				else
 				{
@@ -164,14 +164,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         internal override ICollection<ParameterValueDisplayObject> GetStatusIntensityValues(AssignableObjectModelViewBase assignableObject)
         {
-            // Lists come only from the EnableStatusIntensity command group, so level commands
+            // Lists come only from the StatusIntensity command group, so level commands
             // never appear among status choices.
-            return new List<ParameterValueDisplayObject>(assignableObject.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.EnableStatusIntensity));
+            return new List<ParameterValueDisplayObject>(assignableObject.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.StatusIntensity));
         }
 
         internal override ICollection<ParameterValueDisplayObject> GetBacklightIntensityValues(AssignableObjectModelViewBase assignableObject)
         {
-            return new List<ParameterValueDisplayObject>(assignableObject.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.EnableBacklightIntensity));
+            return new List<ParameterValueDisplayObject>(assignableObject.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.BacklightIntensity));
         }
 
         internal override bool IsStatusIntensityAuto(object selectedNode)
@@ -243,10 +243,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // earlier one in its slot rather than accumulating.
                 switch (presetAssignment.AssignmentCommandGroup)
                 {
-                    case AssignmentCommandGroup.EnableBacklightIntensity:
+                    case AssignmentCommandGroup.BacklightIntensity:
                         assignableObject.AssociatedBacklightIntensityPresetAssignment = presetAssignment;
                         break;
-                    case AssignmentCommandGroup.EnableStatusIntensity:
+                    case AssignmentCommandGroup.StatusIntensity:
                         assignableObject.AssociatedStatusIntensityPresetAssignment = presetAssignment;
                         break;
                     default:
@@ -261,15 +261,15 @@ namespace Belridor.Gulliver.QuantumResi.Common
             bool isAssociated = false;
             switch (commandGroup)
             {
-                case AssignmentCommandGroup.EnableBacklightIntensity:
+                case AssignmentCommandGroup.BacklightIntensity:
                     isAssociated = assignableObject.AssociatedBacklightIntensityPresetAssignment != null;
                     break;
-                case AssignmentCommandGroup.EnableStatusIntensity:
+                case AssignmentCommandGroup.StatusIntensity:
                     isAssociated = assignableObject.AssociatedStatusIntensityPresetAssignment != null;
                     break;
-                // TurnOnTurnOffToggle checks only the main slot, while any group not listed counts
+                // KeyPadLockState checks only the main slot, while any group not listed counts
                 // as associated if any of the three slots is filled.
-                case AssignmentCommandGroup.TurnOnTurnOffToggle:
+                case AssignmentCommandGroup.KeyPadLockState:
                     isAssociated = assignableObject.AssociatedPresetAssignmentModelView != null;
                     break;
                 default:
@@ -287,13 +287,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
             PresetAssignmentModelView presetAssignmenetModelView = null;
             switch (commandGroup)
             {
-                case AssignmentCommandGroup.EnableBacklightIntensity:
+                case AssignmentCommandGroup.BacklightIntensity:
                     presetAssignmenetModelView = assignableObject.AssociatedBacklightIntensityPresetAssignment;
                     break;
-                case AssignmentCommandGroup.EnableStatusIntensity:
+                case AssignmentCommandGroup.StatusIntensity:
                     presetAssignmenetModelView = assignableObject.AssociatedStatusIntensityPresetAssignment;
                     break;
-                // Every group other than the two intensity groups, including TurnOnTurnOffToggle,
+                // Every group other than the two intensity groups, including KeyPadLockState,
                 // reads the main slot.
                 default:
                     presetAssignmenetModelView = assignableObject.AssociatedPresetAssignmentModelView;

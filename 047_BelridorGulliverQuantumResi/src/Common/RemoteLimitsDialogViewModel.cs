@@ -889,7 +889,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             this.levelValues.Clear();
 
             var defaultListOfParameters =
-                AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Shade);
+                AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.QSShade);
             foreach (Belridor.Gulliver.InfoObjects.ReferenceInfo.ParameterValueDisplayObject value in defaultListOfParameters)
             {
                 // The "Unaffected" entry is left out, so it is never offered as a target level.

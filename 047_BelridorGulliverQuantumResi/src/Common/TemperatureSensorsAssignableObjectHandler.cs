@@ -29,20 +29,20 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         /// <summary>
         /// Both the object-level and the area-level lists are the default list for
-        /// ControlType.TemperatureSensor; the argument does not affect the result.
+        /// ControlType.TemperatureSensors; the argument does not affect the result.
         /// </summary>
         protected override ICollection<ParameterValueDisplayObject>
             GetLevelValueCollectionInternal(AssignableObjectModelViewBase assignableObjectModelView)
         {
             return
-                AssignableObjectModelViewBase.GetDefaultListOfParameters(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.TemperatureSensor);
+                AssignableObjectModelViewBase.GetDefaultListOfParameters(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.TemperatureSensors);
         }
 
         protected override ICollection<ParameterValueDisplayObject>
             GetLevelValueCollectionForAreasInternal(AreaModelView areaModelView)
         {
             return
-                AssignableObjectModelViewBase.GetDefaultListOfParameters(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.TemperatureSensor);
+                AssignableObjectModelViewBase.GetDefaultListOfParameters(Belridor.Gulliver.Infrastructure.DomainObjectFramework.ControlType.TemperatureSensors);
         }
 
         /// <summary>

@@ -480,8 +480,8 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
         }
 
         /// <summary>
-        /// Builds the motor direction choices from the reference table for motorized controls in
-        /// the MotorLevelOPT group, with SingleActivate removed. List.Remove drops only the first
+        /// Builds the motor direction choices from the reference table for OpenCloseStop controls in
+        /// the MotorLimit group, with SingleActivate removed. List.Remove drops only the first
         /// occurrence and does nothing if the item is absent. Callers get a read-only wrapper over
         /// the cached list.
         /// </summary>
@@ -493,8 +493,8 @@ namespace Belridor.Gulliver.QuantumResi.Diagnostics
                 {
                     this.motorStates = new List<AssignmentCommandType>(
                         ControlTypeCommandTypeParameterTypeReference.Instance.GetAssignmentCommandTypeList(
-                            controlType: ControlType.MOTORIZED,
-                            assignmentCommandGroup: AssignmentCommandGroup.MotorLevelOPT));
+                            controlType: ControlType.OpenCloseStop,
+                            assignmentCommandGroup: AssignmentCommandGroup.MotorLimit));
                     this.motorStates.Remove(AssignmentCommandType.SingleActivate);
                 }
 

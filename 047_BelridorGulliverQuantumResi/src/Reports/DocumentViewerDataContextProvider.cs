@@ -49,6 +49,8 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 tempViewerDataContext.PrintPageNumbers = printPageNumbers;
             }
+            // started once its settings are in, for the preview and the headless export alike
+            tempViewerDataContext.CreateReportPaginator();
             return tempViewerDataContext;
         }
 

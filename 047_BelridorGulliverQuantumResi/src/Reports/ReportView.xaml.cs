@@ -114,8 +114,8 @@ public partial class ReportView : UserControl, IView, IUIContextAware
     }
 
     /// <summary>
-    /// The view stops listening to the context that goes and empties the viewer; it listens to the new one and starts
-    /// it, since nothing else starts a preview's worker (CreateReportPaginator).
+    /// The view stops listening to the context that goes and empties the viewer, and listens to the new one (which its
+    /// provider has started).
     /// </summary>
     private static void OnDVDataContextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
@@ -130,7 +130,6 @@ public partial class ReportView : UserControl, IView, IUIContextAware
         {
             newContext.PaginatorCreatedEvent += view.OnPaginatorCreated;
             newContext.FixedPageGeneratedEvent += view.OnFixedPageGenerated;
-            newContext.CreateReportPaginator();
         }
     }
 

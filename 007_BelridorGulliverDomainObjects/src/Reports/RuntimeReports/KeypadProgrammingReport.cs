@@ -1185,7 +1185,7 @@ internal class KeypadProgrammingReport : DomainObjectReportBase
         // belongs to a shade button. If the preset's parent is not a ProgrammingModel, only the
         // oval-button rule applies.
         if ((presetAssignment.AssignableObject.ControlType == ControlType.OvalButtonControl 
-            && presetAssignment.AssignmentCommandGroup != AssignmentCommandGroup.OnOffGroup) ||
+            && presetAssignment.AssignmentCommandGroup != AssignmentCommandGroup.KeyPadLockState) ||
             (((presetAssignment.BelridorParent.BelridorParent as ProgrammingModel) != null 
             &&(presetAssignment.BelridorParent.BelridorParent as ProgrammingModel).ObjectType == ObjectType.AdvancedToggleProgrammingModel) || 
             (((presetAssignment.BelridorParent.BelridorParent as ProgrammingModel) != null && 

@@ -536,7 +536,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails {
                     .SelectMany(model => model.ObservablePresets)
                     .SelectMany(preset => preset.GetChildPresetAssignments())
                     .Any(presetAssignment => presetAssignment.AssignableObjectType == AssignObjectType.LoadShedProfile &&
-                    presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.OccupancyVacancyAssignment)) {
+                    presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.OccupancyState)) {
                     LogEventForOnlineMode("LoadshedProgrammingCorrupted", null);
                 }
             }

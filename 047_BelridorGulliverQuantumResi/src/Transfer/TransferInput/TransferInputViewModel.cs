@@ -2122,11 +2122,11 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferInput
         {
             bool doesUserExceededPresetLimitForShadesGroup = false;
 
-            // Only NaturalShow preset assignments are grouped by assignable object; for shade
+            // Only ShadeGroupPreset preset assignments are grouped by assignable object; for shade
             // groups the distinct parents are counted. Example: 256 distinct presets on one shade
             // group adds it to the warning; 255 does not, and repeated assignments from one preset
             // count once.
-            var prestAssignmentsWithNaturalShowAssignmentCommandGroup = CacheManager.GetAll(ObjectType.PresetAssignment).OfType<PresetAssignment>().Where(pres => pres.AssignmentCommandGroup == AssignmentCommandGroup.NaturalShow).GroupBy(preset => preset.AssignableObject);
+            var prestAssignmentsWithNaturalShowAssignmentCommandGroup = CacheManager.GetAll(ObjectType.PresetAssignment).OfType<PresetAssignment>().Where(pres => pres.AssignmentCommandGroup == AssignmentCommandGroup.ShadeGroupPreset).GroupBy(preset => preset.AssignableObject);
             var shadeGroups = new List<ShadeGroup>();
 
             foreach (var assignableObjectCollection in prestAssignmentsWithNaturalShowAssignmentCommandGroup)

@@ -468,10 +468,10 @@ public class ChromaZone : Zone
     public override System.Collections.ObjectModel.ReadOnlyCollection<ParameterValueDisplayObject> GetListOfDisplayParameterValues(AssignmentCommandGroup assignmentCommandGroup)
     {
         List<ParameterValueDisplayObject> displayCommandParameters = new List<ParameterValueDisplayObject>();
-        // Only the CCT and AnalogControl groups produce parameters; every other group gets an
+        // Only the CCTOnly and LoadState groups produce parameters; every other group gets an
         // empty read-only collection.
-        if (assignmentCommandGroup == AssignmentCommandGroup.CCT ||
-            assignmentCommandGroup == AssignmentCommandGroup.AnalogControl)
+        if (assignmentCommandGroup == AssignmentCommandGroup.CCTOnly ||
+            assignmentCommandGroup == AssignmentCommandGroup.LoadState)
         {
             displayCommandParameters.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(this.ControlType, assignmentCommandGroup));
         }

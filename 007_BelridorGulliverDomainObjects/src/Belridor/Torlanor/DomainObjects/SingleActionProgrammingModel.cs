@@ -1343,18 +1343,18 @@ namespace Belridor.Gulliver.DomainObjects
                 // The double-tap handler is detached while adding, so these additions are not
                 // copied back into the main preset. It is reattached after the loop.
                 DoubleTapPreset.BelridorListChanged -= doubleTapPreset_BelridorListChanged;
-                AssignmentCommandType defaultCommandType = AssignmentCommandType.None;
+                AssignmentCommandType defaultCommandType = AssignmentCommandType.Unknown;
                 foreach (PresetAssignment onPresetAssignment in onPresetAssignments)
                 {
                     if (!DoubleTapPreset.ContainsAssignableObject(onPresetAssignment.AssignableObject, onPresetAssignment.AssignmentCommandGroup))
                     {
                         defaultCommandType = Singleton<DefaultAssignableObjectValues>.Instance.GetDefaultCommandType(onPresetAssignment);
-                        // Fan-speed and tint-high groups get an unaffected assignment. On the
+                        // FanSpeed and QSShadeLevel groups get an unaffected assignment. On the
                         // load-controller off button, a default off assignment is added.
                         // Everything else gets the default command type derived from the source
                         // assignment.
-                        if (onPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.CommandFanSpeed
-                            || onPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.CommandTintHigh)
+                        if (onPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.FanSpeed
+                            || onPresetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.QSShadeLevel)
                         {
                             DoubleTapPreset.AddNewUnaffectedPresetAssignment(onPresetAssignment.AssignableObject, onPresetAssignment.AssignmentCommandGroup);
                         }
@@ -1549,10 +1549,10 @@ namespace Belridor.Gulliver.DomainObjects
                     case BelridorListChangedType.ItemAdded:
                         if (!DoubleTapPreset.ContainsAssignableObject(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup))
                         {
-                            // Fan-speed and tint-high groups become unaffected assignments rather
+                            // FanSpeed and QSShadeLevel groups become unaffected assignments rather
                             // than default commands.
-                            if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.CommandFanSpeed 
-                                || presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.CommandTintHigh)
+                            if (presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.FanSpeed 
+                                || presetAssignment.AssignmentCommandGroup == AssignmentCommandGroup.QSShadeLevel)
                             {
                                 DoubleTapPreset.AddNewUnaffectedPresetAssignment(presetAssignment.AssignableObject, presetAssignment.AssignmentCommandGroup);
                             }

@@ -1044,7 +1044,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // The double-tap handler is detached while filling, so the new assignments are not
                 // copied back into the main preset. It is reattached afterwards.
                 this.DoubleTapPreset.BelridorListChanged -= new BelridorListChangedEventHandler(doubleTapPreset_BelridorListChanged);
-                AssignmentCommandType defaultCommandType = AssignmentCommandType.BLANK;
+                AssignmentCommandType defaultCommandType = AssignmentCommandType.Unknown;
                 foreach (PresetAssignment presetAssignment in preseteAssignmentDefaultMappers)
                 {
                     // Only objects missing from the double-tap preset for the same command group
