@@ -729,11 +729,11 @@ namespace Belridor.Gulliver.DomainObjects
                         if (AssignableObject != null && AssignableObject.Equals(sender))
                         {
                             // A command type that the reference map does not list for the current
-                            // control type is replaced by NoCommand. The command group is then
+                            // control type is replaced by Unknown. The command group is then
                             // reset to the control type's default group and marked dirty.
                             if (!ControlTypeCommandTypeParameterTypeReference.Instance.ControlCommandParameterReferenceMap[AssignableObject.ControlType].ContainsKey(AssignmentCommandType))
                             {
-                                AssignmentCommandType = AssignmentCommandType.NoCommand;
+                                AssignmentCommandType = AssignmentCommandType.Unknown;
                             }
 
                             this.assignmentCommandGroup = Singleton<DefaultAssignableObjectValues>.Instance.GetDefaultControlToCommandGroupType(AssignableObject.ControlType);

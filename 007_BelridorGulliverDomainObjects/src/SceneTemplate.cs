@@ -227,7 +227,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // Reads -1 when the scene has no shade level parameter; otherwise the stored
                 // hundredths are divided by 100 and rounded to two places, so 42 reads as 0.42.
                 double dblShadeLevel = UnaffectedLevelValue;
-                int? shadeLevel = GetParameterValueFromScene(AssignmentCommandParameterType.ShadeLevelParameter);
+                int? shadeLevel = GetParameterValueFromScene(AssignmentCommandParameterType.ShadeLevel);
                 if (shadeLevel.HasValue)
                     dblShadeLevel = Math.Round(shadeLevel.Value / 100.00, 2);
 
@@ -253,7 +253,7 @@ namespace Belridor.Gulliver.DomainObjects
                     int shadeLavelValue = Convert.ToInt32(propertyValue);
                     // Nothing changes when the new hundredths equal the current level. Example:
                     // the level is -1 and 42 arrives. Since 0.42 differs and 42 is not -100, the
-                    // command type becomes RepeatedLastLevel and the parameter is set to 42. For
+                    // command type becomes GoToShadeLevel and the parameter is set to 42. For
                     // -100, the type becomes Generic, which clears all override parameters.
                     if (ShadeLevel != (shadeLavelValue / 100.00))
                     {
@@ -261,7 +261,7 @@ namespace Belridor.Gulliver.DomainObjects
                         if (shadeLavelValue == (int)(UnaffectedLevelValue * 100))
                             AssignmentCommandType = AssignmentCommandType.Generic;
                         else
-                            SetOverrideParameters(AssignmentCommandParameterType.ShadeLevelParameter, shadeLavelValue);
+                            SetOverrideParameters(AssignmentCommandParameterType.ShadeLevel, shadeLavelValue);
                         // Raised after either branch, so the unaffected case is also marked dirty.
                         RaisePropertyChangeAndMarkDirty("ShadeLevel");
                     }
@@ -285,9 +285,9 @@ namespace Belridor.Gulliver.DomainObjects
         protected override void AddDefaultParametersToOverrideParameters()
         {
             base.AddDefaultParametersToOverrideParameters();
-            // The base defaults are added first, but switching to RepeatedLastLevel clears them.
+            // The base defaults are added first, but switching to GoToShadeLevel clears them.
             // The template therefore ends up with only the default shade level.
-            UpdateAssignableCommandType(AssignmentCommandType.RepeatedLastLevel);
+            UpdateAssignableCommandType(AssignmentCommandType.GoToShadeLevel);
         }
         #endregion
 
@@ -332,14 +332,14 @@ namespace Belridor.Gulliver.DomainObjects
             // clear command parameters
             OverrideParameters.Clear();
 
-            // Only RepeatedLastLevel gets a parameter back: the shade level comes from the third
-            // entry of the default Scene parameter list, so that list needs at least three
+            // Only GoToShadeLevel gets a parameter back: the shade level comes from the third
+            // entry of the default QSShade parameter list, so that list needs at least three
             // entries. Every other command type is left with no override parameters.
-            if (commandType == AssignmentCommandType.RepeatedLastLevel)
+            if (commandType == AssignmentCommandType.GoToShadeLevel)
             {
-                ReadOnlyCollection<ControlCommandParameterValue> assignableCommandParameterValues = Singleton<DefaultAssignableObjectValues>.Instance.GetParameterValueList(this, ControlType.Scene, AssignmentCommandType.RepeatedLastLevel);
+                ReadOnlyCollection<ControlCommandParameterValue> assignableCommandParameterValues = Singleton<DefaultAssignableObjectValues>.Instance.GetParameterValueList(this, ControlType.QSShade, AssignmentCommandType.GoToShadeLevel);
                 SetAssignmentCommandParameter(
-                    AssignmentCommandParameterType.ShadeLevelParameter,
+                    AssignmentCommandParameterType.ShadeLevel,
                     assignableCommandParameterValues[2].ParameterValue.Value);
             }
 
@@ -354,9 +354,9 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The command type is switched first because the switch clears the override
             // parameters, and setting the value afterwards keeps it. If the type is already
-            // RepeatedLastLevel, nothing is cleared.
-            if(parameterType == AssignmentCommandParameterType.ShadeLevelParameter)
-                    AssignmentCommandType = AssignmentCommandType.RepeatedLastLevel;
+            // GoToShadeLevel, nothing is cleared.
+            if(parameterType == AssignmentCommandParameterType.ShadeLevel)
+                    AssignmentCommandType = AssignmentCommandType.GoToShadeLevel;
             
             ControlCommandParameterValue assignmentCommandParameter = new ControlCommandParameterValue(parameterType, shadeLavelValue);
             SetOverrideParameters(assignmentCommandParameter);

@@ -3830,15 +3830,15 @@ namespace Belridor.Gulliver.DomainObjects
         {
             List<ParameterValueDisplayObject> returnList = new List<ParameterValueDisplayObject>();
 
-            // Raise and lower on/off emulations always use the Venetian lists, whatever the shade
+            // Open and close venetian commands always use the Venetian lists, whatever the shade
             // type; any other command is mapped to its command group for the current control type
             // and handed to the group overload, so its scene and shade type adjustments apply.
             switch (assignmentCommandType)
             {
-                case AssignmentCommandType.RaiseOnOffButtonEmulation:
+                case AssignmentCommandType.OpenVenetianBlind:
                     returnList.AddRange(ControlTypeCommandTypeParameterTypeReference.Instance.GetRaiseParameterValuesForVenetianShades());
                     break;
-                case AssignmentCommandType.LowerOnOffButtonEmulation:
+                case AssignmentCommandType.CloseVenetianBlind:
                     returnList.AddRange(ControlTypeCommandTypeParameterTypeReference.Instance.GetLowerParameterValuesForVenetianShades());
                     break;
                 default:

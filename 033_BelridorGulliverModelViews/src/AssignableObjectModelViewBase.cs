@@ -1043,17 +1043,17 @@ namespace Belridor.Gulliver.ModelViews
         public static List<ParameterValueDisplayObject> GetDefaultListOfParameters(ControlType controlType, bool isFlashCommandAdded)
         {
             List<ParameterValueDisplayObject> listParameterValueDisplayObject = new List<ParameterValueDisplayObject>();
-            // The flag matters only for Dimmer and Switch, and only when IsQuantumResiOrRadioRa3
-            // holds. Flash entries are appended after the base entries, so a Dimmer gets its
-            // LevelControl, then DimmerControl, then DimmerFlashControl parameters.
-            if (controlType == ControlType.Dimmer || controlType == ControlType.Switch)
+            // The flag matters only for Dimmed and Switched, and only when IsQuantumResiOrRadioRa3
+            // holds. Flash entries are appended after the base entries, so a Dimmed load gets its
+            // Unaffected, then GotoLevel, then GoToSecurityFlash parameters.
+            if (controlType == ControlType.Dimmed || controlType == ControlType.Switched)
             {
                 listParameterValueDisplayObject = GetDefaultListOfParameters(controlType);
                 if (isFlashCommandAdded && GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                 {
                     // Picks the flash command that matches SecurityFlashCommandType for the same
                     // control type.
-                    AssignmentCommandType command = controlType == ControlType.Dimmer ? AssignmentCommandType.DimmerFlashControl : AssignmentCommandType.SwitchFlashControl;
+                    AssignmentCommandType command = controlType == ControlType.Dimmed ? AssignmentCommandType.GoToSecurityFlash : AssignmentCommandType.GoToSecuritySwitchedFlash;
                     listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType, command));
                 }
             }
@@ -1076,33 +1076,33 @@ namespace Belridor.Gulliver.ModelViews
         {
             List<ParameterValueDisplayObject> listParameterValueDisplayObject = new List<ParameterValueDisplayObject>();
             // Entries are appended in command order, and that order reaches callers. For example,
-            // a Dimmer lists its LevelControl parameters before its DimmerControl ones, and a
-            // Switch lists LevelControl before OnOffControl.
+            // a Dimmed load lists its Unaffected parameters before its GotoLevel ones, and a
+            // Switched load lists Unaffected before GotoSwitchedLevel.
             switch (controlType)
             {
-                case ControlType.ShadeOrBlind:
-                    // Shades get only their ShadeControl parameters.
-                    listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType, AssignmentCommandType.ShadeControl));
+                case ControlType.VenetianBlind:
+                    // Shades get only their GoToShadeLevelWithTilt parameters.
+                    listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType, AssignmentCommandType.GoToShadeLevelWithTilt));
                     break;
-                case ControlType.Dimmer:
+                case ControlType.Dimmed:
                     listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType,
-                        AssignmentCommandType.LevelControl));
+                        AssignmentCommandType.Unaffected));
                     listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(
                                                                         controlType,
-                                                                        AssignmentCommandType.DimmerControl));
+                                                                        AssignmentCommandType.GotoLevel));
                     break;
                 case ControlType.InputOnlyGroupControl:
-                    // InputOnlyGroupControl gets LevelControl entries only, without the
-                    // DimmerControl entries a Dimmer adds.
-                    listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType, AssignmentCommandType.LevelControl));
+                    // InputOnlyGroupControl gets Unaffected entries only, without the
+                    // GotoLevel entries a Dimmed load adds.
+                    listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType, AssignmentCommandType.Unaffected));
                     break;
-                case ControlType.Switch:
-                case ControlType.WallPhaseControlOrSwitch:
+                case ControlType.Switched:
+                case ControlType.ReceptacleSwitch:
                     listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType,
-                            AssignmentCommandType.LevelControl));
+                            AssignmentCommandType.Unaffected));
                     listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(
                                                                     controlType,
-                                                                    AssignmentCommandType.OnOffControl));
+                                                                    AssignmentCommandType.GotoSwitchedLevel));
                     break;
                 case ControlType.StatusLedButton:
                 case ControlType.FanControlledStatusLedButtonOperationMode:
@@ -1151,15 +1151,15 @@ namespace Belridor.Gulliver.ModelViews
                     }
                     break;
                 // the following condition added for the newly added control type Led dimming temperature
-                case ControlType.DimmingDaylight:
-                case ControlType.DimmingColorTuning:
-                case ControlType.DimmedDaylightCool:
-                case ControlType.DimmedDaylightWarm:
+                case ControlType.Oblania:
+                case ControlType.DALICCTOnly:
+                case ControlType.WhiteTuneSmartLamp:
+                case ControlType.ColorSmartLamp:
                     // All four daylight and colour-tuning types share one combined command, so
                     // they all get the same list shape.
                     listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(
                                                                     controlType,
-                                                                    AssignmentCommandType.ColorTuningOROperationModeControlFlashControl));
+                                                                    AssignmentCommandType.GoToLoadState));
                     break;
                 default:
                     // Takes every command registered for the type in the reference map, in the
@@ -1191,10 +1191,10 @@ namespace Belridor.Gulliver.ModelViews
             // Starts from the single-argument default list, so the control-type switch above
             // decides what is there to filter.
             listParameterValueDisplayObject.AddRange(GetDefaultListOfParameters(controlType));
-            // Removes at most one entry: the first whose command is LevelControl or whose
-            // DisplayValue equals UnaffectedLevel. For a Dimmer, the first LevelControl entry goes
+            // Removes at most one entry: the first whose command is Unaffected or whose
+            // DisplayValue equals UnaffectedLevel. For a Dimmed load, the first Unaffected entry goes
             // and any later ones remain. A list with no match comes back unchanged.
-            ParameterValueDisplayObject parameterValueDisplayObject = listParameterValueDisplayObject.FirstOrDefault(p => p.DisplayObjectCommand == AssignmentCommandType.LevelControl || p.DisplayValue == UnaffectedLevel);
+            ParameterValueDisplayObject parameterValueDisplayObject = listParameterValueDisplayObject.FirstOrDefault(p => p.DisplayObjectCommand == AssignmentCommandType.Unaffected || p.DisplayValue == UnaffectedLevel);
             if (parameterValueDisplayObject != null)
             {
                 listParameterValueDisplayObject.Remove(parameterValueDisplayObject);
@@ -1211,15 +1211,15 @@ namespace Belridor.Gulliver.ModelViews
         public static List<ParameterValueDisplayObject> GetDefaultListOfParameters(ControlType controlType, AssignmentCommandType assignmentCommandType)
         {
             List<ParameterValueDisplayObject> listParameterValueDisplayObject = new List<ParameterValueDisplayObject>();
-            // For Dimmer with DimmerControl, and for UnidimensionalRftLed with ZoneFlash, the
-            // LevelControl entries come first and the requested command's entries follow. Every
+            // For Dimmed with GotoLevel, and for UnidimensionalRftLed with ZoneFlash, the
+            // Unaffected entries come first and the requested command's entries follow. Every
             // other pair gets only the requested command's entries.
-            if ((controlType == ControlType.Dimmer && assignmentCommandType == AssignmentCommandType.DimmerControl)
+            if ((controlType == ControlType.Dimmed && assignmentCommandType == AssignmentCommandType.GotoLevel)
                  || (controlType == ControlType.UnidimensionalRftLed && assignmentCommandType == AssignmentCommandType.ZoneFlash))
             {
                 listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(
                                                                    controlType,
-                                                                   AssignmentCommandType.LevelControl));
+                                                                   AssignmentCommandType.Unaffected));
             }
             listParameterValueDisplayObject.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(
                                                               controlType,
@@ -1270,13 +1270,13 @@ namespace Belridor.Gulliver.ModelViews
 
             switch (controlType)
             {
-                case ControlType.Dimmer: ////Load dimmer with flash
-                    // For a Dimmer, DimmerControl is kept as is and any other command is mapped to
+                case ControlType.Dimmed: ////Load dimmer with flash
+                    // For a Dimmed load, GotoLevel is kept as is and any other command is mapped to
                     // TouchScreenLocking before the lookup filtered by parameterType. For example,
                     // TouchScreenLocking with LockLevelParameter, where IsQuantumResiOrRadioRa3
-                    // holds, yields the locking values followed by the DimmerFlashControl values.
-                    typeToUse = assignmentCommandType == AssignmentCommandType.DimmerControl
-                                ? AssignmentCommandType.DimmerControl
+                    // holds, yields the locking values followed by the GoToSecurityFlash values.
+                    typeToUse = assignmentCommandType == AssignmentCommandType.GotoLevel
+                                ? AssignmentCommandType.GotoLevel
                                 : AssignmentCommandType.TouchScreenLocking;
                     list.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType, typeToUse, parameterType));
                     // Flash entries are skipped when the selected parameter is already
@@ -1284,21 +1284,21 @@ namespace Belridor.Gulliver.ModelViews
                     // IsQuantumResiOrRadioRa3 is false.
                     if (parameterType != AssignmentCommandParameterType.LocalRemoteLockingFlashParameter && GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                     {
-                        list.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType, AssignmentCommandType.DimmerFlashControl));
+                        list.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType, AssignmentCommandType.GoToSecurityFlash));
                     }
 
                     break;
 
-                case ControlType.Switch: //Load switch with flash
-                    // Same shape as the Dimmer case, with OnOffControl kept and SwitchFlashControl
+                case ControlType.Switched: //Load switch with flash
+                    // Same shape as the Dimmed case, with GotoSwitchedLevel kept and GoToSecuritySwitchedFlash
                     // as the appended flash command.
-                    typeToUse = assignmentCommandType == AssignmentCommandType.OnOffControl
-                                ? AssignmentCommandType.OnOffControl
+                    typeToUse = assignmentCommandType == AssignmentCommandType.GotoSwitchedLevel
+                                ? AssignmentCommandType.GotoSwitchedLevel
                                 : AssignmentCommandType.TouchScreenLocking;
                     list.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType, typeToUse, parameterType));
                     if (parameterType != AssignmentCommandParameterType.LocalRemoteLockingFlashParameter && GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                     {
-                        list.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType, AssignmentCommandType.SwitchFlashControl));
+                        list.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(controlType, AssignmentCommandType.GoToSecuritySwitchedFlash));
                     }
 
                     break;

@@ -180,8 +180,8 @@ IParentModelViewType<AreaModelView, Area>
     public uint TotalFixtureQuantity => (uint)this.FixtureAssignmentModelViewCollection.Sum(fa => (long)fa.NumberOfFixtures);
 
     /// <summary>
-    /// Builds a new list on every read from the default parameters for ControlType.WW with
-    /// GotoDaylightingOnAssignment. It then removes the first entry whose display value equals
+    /// Builds a new list on every read from the default parameters for ControlType.WhiteTuneSmartLamp with
+    /// GoToLoadState. It then removes the first entry whose display value equals
     /// OffLevel, if there is one.
     /// </summary>
     public static ICollection IntensityLevelValueCollection
@@ -189,7 +189,7 @@ IParentModelViewType<AreaModelView, Area>
         get
         {
             const ushort OffLevel = 0xFF00;
-            List<ParameterValueDisplayObject> list = [.. ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.WW, AssignmentCommandType.GotoDaylightingOnAssignment)];
+            List<ParameterValueDisplayObject> list = [.. ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.WhiteTuneSmartLamp, AssignmentCommandType.GoToLoadState)];
 
             ParameterValueDisplayObject offParam = list.FirstOrDefault(p => p.DisplayValue == OffLevel);
             if (offParam is not null)

@@ -656,7 +656,7 @@ namespace Belridor.Gulliver.ModelViews
             List<ParameterValueDisplayObject> collection = new List<ParameterValueDisplayObject>();
             // Starts from the default GoToLevel parameter list for a light control, then adjusts
             // it below.
-            collection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(Infrastructure.DomainObjectFramework.ControlType.Light, AssignmentCommandType.GotoLevel));
+            collection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(Infrastructure.DomainObjectFramework.ControlType.Dimmed, AssignmentCommandType.GotoLevel));
             // Only the first entry with the TurnOn command is removed. A second TurnOn entry would
             // stay in the list.
             ParameterValueDisplayObject controlOutput = collection.FirstOrDefault(p => p.DisplayObjectCommand == AssignmentCommandType.TurnOn);

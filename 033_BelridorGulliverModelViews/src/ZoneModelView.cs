@@ -1739,13 +1739,13 @@ namespace Belridor.Gulliver.ModelViews
           case AssignLoadType.Incandescent:
           case AssignLoadType.NeonCcfl:
             // Incandescent and neon/CCFL loads share one default list, built for GoToLevel.
-            levelParameterValueCollection = new ReadOnlyCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.IncandescentAndNeonCcfl, AssignmentCommandType.GotoLevel));
+            levelParameterValueCollection = new ReadOnlyCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Dimmed, AssignmentCommandType.GotoLevel));
             break;
           case AssignLoadType.Fluorescent:
-            levelParameterValueCollection = new ReadOnlyCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Fluorescent));
+            levelParameterValueCollection = new ReadOnlyCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Dimmed));
             break;
           case AssignLoadType.Relay:
-            levelParameterValueCollection = new ReadOnlyCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.RelayNoDimming));
+            levelParameterValueCollection = new ReadOnlyCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Switched));
             break;
           case AssignLoadType.DmxTrackWhiteZone:
            // DMX track zones use the zone's own display values, and an empty result falls back to
@@ -1763,7 +1763,7 @@ namespace Belridor.Gulliver.ModelViews
             break;
           case AssignLoadType.MotorRollerShade:
             // Roller shades use the extended go-to-level command in their default list.
-            levelParameterValueCollection = new ReadOnlyCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.MotorRollerShade, AssignmentCommandType.ExtendedGoToLevel));
+            levelParameterValueCollection = new ReadOnlyCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.QSShade, AssignmentCommandType.GoToShadeLevel));
             break;
           case AssignLoadType.BelridorPhysicalZone:
             {

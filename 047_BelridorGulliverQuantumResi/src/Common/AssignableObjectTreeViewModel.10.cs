@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         // from the object's own values, so a custom level added earlier is
                         // replaced by the newest one.
                         List<ParameterValueDisplayObject> levelsList = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.
-                                                                                                                     GetDefaultListOfParameters(ControlType.Dimmer, AssignmentCommandType.Level));
+                                                                                                                     GetDefaultListOfParameters(ControlType.Dimmed, AssignmentCommandType.GotoLevel));
                         levelsList.Add(newLevelParameter);
                         // Assigning a new ObservableCollection gives the property a new reference
                         // instead of editing the bound list in place.

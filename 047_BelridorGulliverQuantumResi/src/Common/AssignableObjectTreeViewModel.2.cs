@@ -397,21 +397,21 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 else if (this.SelectedAssignObjectType == AssignObjectType.ControlStation)
                 {
                     // The control type comes from the node when it is a control-station or
-                    // enclosure device. Any other node falls back to the OccupancyGroup defaults,
-                    // all for the AvailabilitySetting command.
+                    // enclosure device, for the GoToLockState command. Any other node falls back to the OccupancyGroup
+                    // defaults for the AvailabilitySetting command.
                     if (this.SelectedNode is ControlStationDeviceModelView)
                     {
 
 
                         var palconStationView = this.SelectedNode as ControlStationDeviceModelView;
                         returnValWrapper.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(
-                        palconStationView.ControlType, AssignmentCommandType.AvailabilitySetting));
+                        palconStationView.ControlType, AssignmentCommandType.GoToLockState));
                     }
                     else if (this.SelectedNode is EnclosureDeviceModelView)
                     {
                         var EnclosureView = this.SelectedNode as EnclosureDeviceModelView;
                         returnValWrapper.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(
-                        EnclosureView.ControlType, AssignmentCommandType.AvailabilitySetting));
+                        EnclosureView.ControlType, AssignmentCommandType.GoToLockState));
                     }
                     else
                     {
@@ -436,14 +436,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 if (this.SelectedAssignObjectType == AssignObjectType.Area)
                 {
                     // For an Area, an AreaModelView gets choices built from that area's
-                    // non-dimmed-load levels.
+                    // switched-load levels.
                     AreaModelView areaModelView = this.AssignObjectTypeHandler.GetAssignableObjectForSelectedNode(this.SelectedNode) as AreaModelView;
                     if (areaModelView != null)
                     {
                         switchedLevelParameterValueCollection =
                             new ObservableCollection<ParameterValueDisplayObject>(
                                 this.AssignObjectTypeHandler.GetLevelValueCollectionForAreas(
-                                    ControlType.NonDimmedLoad,
+                                    ControlType.Switched,
                                     areaModelView,
                                     AssignmentCommandParameterType.SwitchedLevel));
                     }
@@ -451,7 +451,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     {
                         // Per-zone-layer levels are used only when the handler is the
                         // lighting-zone handler and the resolved object is a ZoneLayerModelView.
-                        // Otherwise the non-dimmed-load defaults, requested with true, are used.
+                        // Otherwise the Switched defaults, requested with true, are used.
                         LightingZoneAssignableObjectHandler LightingZoneHandler = this.AssignObjectTypeHandler as LightingZoneAssignableObjectHandler;
                         if (LightingZoneHandler != null)
                         {
@@ -461,18 +461,18 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                 switchedLevelParameterValueCollection =
                                     new ObservableCollection<ParameterValueDisplayObject>(
                                         LightingZoneHandler.GetLevelValueCollectionOfControlTypeForZoneLayers(
-                                            ControlType.NonDimmedLoad,
+                                            ControlType.Switched,
                                             zoneLayerModelView,
                                             AssignmentCommandParameterType.SwitchedLevel));
                             }
                             else
                             {
-                                switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.NonDimmedLoad, true));
+                                switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Switched, true));
                             }
                         }
                         else
                         {
-                            switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.NonDimmedLoad, true));
+                            switchedLevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Switched, true));
                         }
                     }
                 }

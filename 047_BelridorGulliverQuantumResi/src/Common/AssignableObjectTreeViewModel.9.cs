@@ -232,7 +232,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// <summary>
         /// Keeps a flash command when the current level is a flash, so a new level does not turn a
         /// flash assignment into raise/lower. With no selected level, or with a non-flash one, the
-        /// level is applied as a RaiseLower dimmed-zone value.
+        /// level is applied as a GotoLevel value of a Dimmed zone.
         /// </summary>
         protected virtual void UpdateLevelValueForDimmedZone(int expectedLevel)
         {
@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             }
             AssignObjectTypeHandler.SetSelectedLevelValue(
                 SelectedNode as AssignableObjectModelViewBase, GetParameterValueDisplayObjectForAssignmentCommandType(expectedLevel,
-                AssignmentCommandType.RaiseLower, ControlType.DimmedZone));
+                AssignmentCommandType.GotoLevel, ControlType.Dimmed));
         }
 
         /// <summary>
@@ -280,11 +280,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// </summary>
         private void UpdateColorLevelValueForDMXZone(int expectedLevel)
         {
-            // The display text is built by the DMX helper from the DMXChannelLiveData command
+            // The display text is built by the DMX helper from the GoToDMXColorLevel command
             // type, and is stored as the color level rather than the plain level.
             AssignObjectTypeHandler.SetSelectedColorLevelValue(
                     SelectedNode as AssignableObjectModelViewBase, GetDisplayParameterStringByDisplayValueForDMX(expectedLevel,
-                            AssignmentCommandType.DMXChannelLiveData, ControlType.DMXZone));
+                            AssignmentCommandType.GoToDMXColorLevel, ControlType.DMX3ChannelLighting));
 
         }
 
@@ -604,11 +604,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 ParameterValueDisplayObject parameterValueDisplayObject = new ParameterValueDisplayObject(
                     I18NUtilities.ConvertToPercentString(newLevel, false),
-                    newLevel, AssignmentCommandType.RaiseLower);
+                    newLevel, AssignmentCommandType.GotoLevel);
 
                 if (LevelParameterValueCollection.ToList().BinarySearch(parameterValueDisplayObject, new ParameterValueDisplayObjectComparer()) < 0)
                 {
-                    List<ParameterValueDisplayObject> collection = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.DimmedZone, AssignmentCommandType.RaiseLower));
+                    List<ParameterValueDisplayObject> collection = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Dimmed, AssignmentCommandType.GotoLevel));
                     collection.Add(parameterValueDisplayObject);
                     collection.Sort(new ParameterValueDisplayObjectComparer());
 

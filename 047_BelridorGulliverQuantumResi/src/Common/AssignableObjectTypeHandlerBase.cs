@@ -815,7 +815,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // The default is looked up by the object's control type and its preset assignment
                 // command type, with usePreference choosing between preference and built-in
                 // defaults in DefaultAssignableObjectValues.
-                return GetDefaultValueBasedOnControlTypeAndAssignmentCommandType(assignableObjectModelView.ControlType, assignableObjectModelView.PresetAssignmentCommandType, AssignmentCommandParameterType.FadeTime, usePreference);
+                return GetDefaultValueBasedOnControlTypeAndAssignmentCommandType(assignableObjectModelView.ControlType, assignableObjectModelView.PresetAssignmentCommandType, AssignmentCommandParameterType.Fade, usePreference);
             }
             else
             {
@@ -841,7 +841,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 return assignableObjectModelView.AssociatedPresetAssignmentModelView.Fade;
             }
-            return GetDefaultValueBasedOnControlTypeAndAssignmentCommandType(assignableObjectModelView.ControlType, assignmentCommandType, AssignmentCommandParameterType.FadeTime, usePreference);
+            return GetDefaultValueBasedOnControlTypeAndAssignmentCommandType(assignableObjectModelView.ControlType, assignmentCommandType, AssignmentCommandParameterType.Fade, usePreference);
         }
 
         /// <summary>
@@ -943,7 +943,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
                     // Used when the object has no assignment; the default delay comes from the
                     // object's control type and command type.
-                    return GetDefaultValueBasedOnControlTypeAndAssignmentCommandType(assignableObjectModelView.ControlType, assignableObjectModelView.PresetAssignmentCommandType, AssignmentCommandParameterType.DELAY_TIME, usePreference);
+                    return GetDefaultValueBasedOnControlTypeAndAssignmentCommandType(assignableObjectModelView.ControlType, assignableObjectModelView.PresetAssignmentCommandType, AssignmentCommandParameterType.Delay, usePreference);
                 }
             }
             else

@@ -32,17 +32,17 @@ namespace Belridor.Gulliver.QuantumResi.Common
         protected override ICollection<ParameterValueDisplayObject> GetLevelValueCollectionInternal(AssignableObjectModelViewBase assignableObjectModelView)
         {
             ICollection<ParameterValueDisplayObject> listOfLevelParameter = null;
-            // A None control type is an error. Any control type other than MaintainedCCO or
-            // PulsedCCO matches no case, so the method returns null.
+            // An Unknown control type is an error. Any control type other than ContactClosureMaintained or
+            // ContactClosurePulsed matches no case, so the method returns null.
             switch (assignableObjectModelView.ControlType)
             {
-                case ControlType.None:
+                case ControlType.Unknown:
                     throw new BelridorException(I18NStringKey.CurrentControlTypeIsNone);
-                case ControlType.MaintainedCCO:
-                    listOfLevelParameter = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.MaintainedCCO);
+                case ControlType.ContactClosureMaintained:
+                    listOfLevelParameter = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ContactClosureMaintained);
                     break;
-                case ControlType.PulsedCCO:
-                    listOfLevelParameter = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.PulsedCCO);
+                case ControlType.ContactClosurePulsed:
+                    listOfLevelParameter = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ContactClosurePulsed);
                     break;
             }
             return listOfLevelParameter;
@@ -57,13 +57,13 @@ namespace Belridor.Gulliver.QuantumResi.Common
             ICollection<ParameterValueDisplayObject> parameters = null;
             // A mixed area, for example one with both pulsed and maintained outputs, gets the
             // pulsed list; only areas with no pulsed output at all get the maintained list.
-            if (GetControlTypesAvailableInArea(areaModelView).Contains(ControlType.PulsedCCO))
+            if (GetControlTypesAvailableInArea(areaModelView).Contains(ControlType.ContactClosurePulsed))
             {
-                parameters = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.PulsedCCO);
+                parameters = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ContactClosurePulsed);
             }
             else
             {
-                parameters = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.MaintainedCCO);
+                parameters = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ContactClosureMaintained);
             }
             return parameters;
         }
@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 var controlType = GetControlTypesAvailableInArea(areaModelView);
                 // Pulsed-only areas report just the primary level and never consult the switched
                 // level, so a varying primary level yields null.
-                if (controlType.Contains(ControlType.PulsedCCO) && !controlType.Contains(ControlType.MaintainedCCO))
+                if (controlType.Contains(ControlType.ContactClosurePulsed) && !controlType.Contains(ControlType.ContactClosureMaintained))
                 {
                     if (!areaModelView.IsVaryingLevelValue)
                     {

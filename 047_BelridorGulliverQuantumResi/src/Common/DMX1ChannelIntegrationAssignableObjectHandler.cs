@@ -1,7 +1,7 @@
 /*
  * Handles preset assignment of single-channel DMX integration zones. Level choices come from an
  * existing preset assignment when there is one, and otherwise from the DMX1ChannelIntegration
- * write-command defaults, which areas always receive. Fade is enabled for this type. Selected
+ * GoToDMXColorLevel defaults, which areas always receive. Fade is enabled for this type. Selected
  * level and fade are reported for areas only when they are common across the selection, with null
  * marking a varying value, and leaf area removal lowers the active count before base processing.
  */
@@ -38,7 +38,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             }
             else
             {
-                listOfLevelParameter = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.DMX1ChannelIntegration, AssignmentCommandType.WriteCommand);
+                listOfLevelParameter = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.DMX1ChannelIntegration, AssignmentCommandType.GoToDMXColorLevel);
             }
             return listOfLevelParameter;
         }
@@ -50,9 +50,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// <returns></returns>
         protected override ICollection<ParameterValueDisplayObject> GetLevelValueCollectionForAreasInternal(AreaModelView areaModelView)
         {
-            // Areas always get the write-command defaults, regardless of any assignments beneath
+            // Areas always get the GoToDMXColorLevel defaults, regardless of any assignments beneath
             // them.
-            return AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.DMX1ChannelIntegration, AssignmentCommandType.WriteCommand);
+            return AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.DMX1ChannelIntegration, AssignmentCommandType.GoToDMXColorLevel);
         }
 
         /// <summary>

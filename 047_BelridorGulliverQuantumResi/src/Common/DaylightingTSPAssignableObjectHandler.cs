@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
          protected override ICollection<ParameterValueDisplayObject> GetLevelValueCollectionForAreasInternal(AreaModelView areaModelView)
          {
              // Every area gets the same default DaylightingTSP list, whatever the area contains.
-             return AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.DaylightingTSP, false);
+             return AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.DaylightingGroup, false);
          }
  
          /// <summary>

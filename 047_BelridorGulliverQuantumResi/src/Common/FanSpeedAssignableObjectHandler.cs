@@ -33,14 +33,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             List<ParameterValueDisplayObject> parameterValueDisplayObjects = null;
 
-            // A control type other than Load, NonDimmingLoadControl or Undefined matches no case,
+            // A control type other than FanSpeed, FanExhaust or Unknown matches no case,
             // so the method returns null.
             switch (assignableObjectModelView.ControlType)
             {
-                case ControlType.Load:
+                case ControlType.FanSpeed:
                     // The defaults are copied into a new list, so the replacement below edits that
                     // copy rather than the collection GetDefaultListOfParameters returned.
-                    parameterValueDisplayObjects = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Load));
+                    parameterValueDisplayObjects = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.FanSpeed));
 
                     // Defect 781.
                     if (assignableObjectModelView.AssociatedPresetAssignmentModelView != null &&
@@ -54,10 +54,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                                                     -1, AssignmentCommandType.SetToLimit));
                     }
                     break;
-                case ControlType.NonDimmingLoadControl:
-                    parameterValueDisplayObjects = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.NonDimmingLoadControl));
+                case ControlType.FanExhaust:
+                    parameterValueDisplayObjects = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.FanExhaust));
                     break;
-                case ControlType.Undefined:
+                case ControlType.Unknown:
                     // An undefined control type is treated as an error instead of producing an
                     // empty list.
                     throw new BelridorException((I18NStringKey)QuantumResiStrings.ControlType_NotSpecified);
@@ -88,15 +88,15 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             ICollection<ParameterValueDisplayObject> levelValueCollectionForAreas = null;
 
-            // An area holding any Load zone gets the Load options even if it also has non-dimming
-            // zones; an area with neither type gets the non-dimming options.
-            if (this.GetControlTypesAvailableInArea(areaModelView).Contains(ControlType.Load))
+            // An area holding any FanSpeed zone gets the FanSpeed options even if it also has non-dimming
+            // zones; an area with neither type gets the FanExhaust options.
+            if (this.GetControlTypesAvailableInArea(areaModelView).Contains(ControlType.FanSpeed))
             {
-                levelValueCollectionForAreas = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Load);
+                levelValueCollectionForAreas = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.FanSpeed);
             }
             else
             {
-                levelValueCollectionForAreas = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.NonDimmingLoadControl);
+                levelValueCollectionForAreas = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.FanExhaust);
             }
 
             return levelValueCollectionForAreas;
@@ -110,7 +110,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 ICollection<ControlType> controlTypes = this.GetControlTypesAvailableInArea(areaModelView);
                 // A purely dimmable area only uses LevelValue; an area with non-dimming zones
                 // falls back to SwitchedLevelValue when the dimmed levels vary.
-                if (controlTypes.Contains(ControlType.Load) && !controlTypes.Contains(ControlType.NonDimmingLoadControl))
+                if (controlTypes.Contains(ControlType.FanSpeed) && !controlTypes.Contains(ControlType.FanExhaust))
                 {
                     if (!areaModelView.IsVaryingLevelValue)
                     {

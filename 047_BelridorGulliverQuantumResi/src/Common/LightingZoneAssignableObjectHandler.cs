@@ -83,46 +83,46 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			}
 			else
 			{
-				// zoneModelView is null when the object is not a zone. The Lighting branch lets a
-				// null zone view receive the flash choices, while the Switching branch needs a
-				// zone view before it adds PulseOutput.
+				// zoneModelView is null when the object is not a zone. The Dimmed branch lets a
+				// null zone view receive the flash choices, while the Switched branch needs a
+				// zone view before it adds GoToSecuritySwitchedFlash.
 				ZoneModelView zoneModelView = assignableObjectModelView as ZoneModelView;
 				switch (assignableObjectModelView.ControlType)
 				{
-					case ControlType.Lighting:
-						// Lighting choices are the GoTo defaults followed by the Raise defaults;
+					case ControlType.Dimmed:
+						// Dimmed choices are the Unaffected defaults followed by the GotoLevel defaults;
 						// the list keeps the order of the AddRange calls.
-						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Goto));
-						updatedLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Raise));
+						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Unaffected));
+						updatedLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.GotoLevel));
 						if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
 						{
 							// QSE-CI-Legacy and RadioRa3 supports flash except for DMX Load
 							if (zoneModelView == null || !zoneModelView.LoadType.IsDMXLoad())
 							{
-								// ToggleFlashing defaults are added only under the product check
+								// GoToSecurityFlash defaults are added only under the product check
 								// above, and only when the object is not a zone or its load is not
 								// DMX.
-								updatedLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.ToggleFlashing));
+								updatedLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.GoToSecurityFlash));
 							}
 						}
 
 						break;
-					case ControlType.ColorTemp:
-						// Colour-temperature choices are the GoTo defaults plus the zone's own
+					case ControlType.WhiteTune:
+						// Colour-temperature choices are the Unaffected defaults plus the zone's own
 						// ColorTempDisplayParameterValues.
-						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Goto));
+						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Unaffected));
 						updatedLevelValueCollection.AddRange(zoneModelView.ColorTempDisplayParameterValues);
 						break;
-					case ControlType.Switching:
+					case ControlType.Switched:
 						// Handle Switching dialog
-						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Goto));
-						// Switching choices are GoTo then Toggle. PulseOutput follows only under
+						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Unaffected));
+						// Switched choices are Unaffected then GotoSwitchedLevel. GoToSecuritySwitchedFlash follows only under
 						// the product check, for a zone view whose load is not a CCO load type.
-						updatedLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.Toggle));
+						updatedLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.GotoSwitchedLevel));
 						if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && zoneModelView != null && !zoneModelView.LoadType.IsCCOLoadType())
 						{
 							// QSE-CI-Legacy and RadioRa3 supports flash except for CCO Load
-							updatedLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.PulseOutput));
+							updatedLevelValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(assignableObjectModelView.ControlType, AssignmentCommandType.GoToSecuritySwitchedFlash));
 						}
 
 						break;
@@ -131,15 +131,15 @@ namespace Belridor.Gulliver.QuantumResi.Common
 						// with no default entries.
 						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(assignableObjectModelView.AssignableObject.GetListOfDisplayParameterValues());
 						break;
-					case ControlType.Chroma:
-					case ControlType.ChromaWarmDim:
-					case ControlType.ChromaTunableWhite:
-					case ControlType.ChromaFullColor:
+					case ControlType.DALICCTOnly:
+					case ControlType.ColorSmartLamp:
+					case ControlType.WhiteTuneSmartLamp:
+					case ControlType.Oblania:
 						// Handle chroma zones
-						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(assignableObjectModelView.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandType.SetCCTandVibrancy));
+						updatedLevelValueCollection = new List<ParameterValueDisplayObject>(assignableObjectModelView.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandType.GoToLoadState));
 						break;
-					case ControlType.None:
-						// ControlType.None has no level choices and raises BelridorException with
+					case ControlType.Unknown:
+						// ControlType.Unknown has no level choices and raises BelridorException with
 						// the no-device caption key instead of returning a list.
 						throw new BelridorException(I18NStringKey.REF_NODEVICE_CONTROLTYPECAPTION);
 				}
@@ -853,7 +853,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 		public override ICollection<ParameterValueDisplayObject> GetLockedLevelValueCollectionInternal(AssignableObjectModelViewBase assignableObjectModelView)
 		{
 			// A zone with a preset assignment returns its own LockedLevelParameterValueCollection.
-			// Any other object gets the IndependentLocking LockType defaults, trimmed either by
+			// Any other object gets the GotoLevelWithOptions LevelOptions defaults, trimmed either by
 			// product type or by the local-lock support of the zones under the selection.
 			List<ParameterValueDisplayObject> updatedLockedLevelValueCollection = null;
 			if (assignableObjectModelView.AssociatedPresetAssignmentModelView != null)
@@ -862,7 +862,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			}
 			else
 			{
-				updatedLockedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.Lighting, AssignmentCommandType.IndependentLocking, AssignmentCommandParameterType.LockType));
+				updatedLockedLevelValueCollection = new List<ParameterValueDisplayObject>(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.Dimmed, AssignmentCommandType.GotoLevelWithOptions, AssignmentCommandParameterType.LevelOptions));
 				if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProductOrRadioRa3())
 				{
 					updatedLockedLevelValueCollection.RemoveAll(item => item.DisplayValue == (int)LockType.LockedDisabled);

@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 				// every read; other object types use the base list.
 				if (this.SelectedAssignObjectType == AssignObjectType.QWKButton)
 				{
-					levelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ZONE_SWITCHED, false));
+					levelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Switched, false));
 				}
 				else
 				{
@@ -349,7 +349,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
 		/// <summary>
 		/// Changes zones that have a preset assignment and whose control type supports load shed.
-		/// The command type is always set to SetTrimValue, whatever command the chosen value
+		/// The command type is always set to GoToGreenTrim, whatever command the chosen value
 		/// carries.
 		/// </summary>
 		private void UpdateTrimValueForAssignableObjectUsingLeafArea(AreaModelView areaModelView, ParameterValueDisplayObject selectedTrimValue)
@@ -358,7 +358,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			{
 				if (assignableObjectModelView.AssociatedPresetAssignmentModelView != null && assignableObjectModelView.ControlType.DoesSupportLoadShed())
 				{
-					assignableObjectModelView.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.SetTrimValue;
+					assignableObjectModelView.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GoToGreenTrim;
 					assignableObjectModelView.AssociatedPresetAssignmentModelView.Trim = selectedTrimValue.DisplayValue;
 				}
 			}
@@ -378,12 +378,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
 						// The offered list is extended first, so the SelectedTrimValue lookup can
 						// find the new value afterwards.
 						this.AddNewTrimInTrimCollectionAndUpdateSelectedTrim(expectedTrimValue);
-						// A separate display object with the SetTrimValue command carries the
+						// A separate display object with the GoToGreenTrim command carries the
 						// value to each zone of the area.
 						ParameterValueDisplayObject newTrimParameterValueDisplayObject = new ParameterValueDisplayObject(
 							I18NUtilities.ConvertToTrimPercentString(expectedTrimValue),
 							expectedTrimValue,
-							AssignmentCommandType.SetTrimValue);
+							AssignmentCommandType.GoToGreenTrim);
 
 						this.UpdateTrimValueForAssignableObjectUsingArea(this.SelectedNode as AssignableObjectModelViewBase, newTrimParameterValueDisplayObject);
 					}
@@ -397,10 +397,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
 						&& expectedTrimValue != zoneModelView.AssociatedPresetAssignmentModelView.Trim)
 					{
 						// Example: the zone's trim is 20 and the user types "35". 35 is merged
-						// into the offered list, then the assignment gets SetTrimValue and Trim
+						// into the offered list, then the assignment gets GoToGreenTrim and Trim
 						// 35.
 						this.AddNewTrimInTrimCollectionAndUpdateSelectedTrim(expectedTrimValue);
-						zoneModelView.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.SetTrimValue;
+						zoneModelView.AssociatedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GoToGreenTrim;
 						zoneModelView.AssociatedPresetAssignmentModelView.Trim = expectedTrimValue;
 					}
 				}
@@ -412,14 +412,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			// If out of range, fall back to previous value.
 			if (newLevel > MIN_TRIM_VALUE && newLevel <= MAX_TRIM_VALUE)
 			{
-				ParameterValueDisplayObject valueToAddInCollection = new ParameterValueDisplayObject(I18NUtilities.ConvertToTrimPercentString(newLevel), newLevel, AssignmentCommandType.SetTrimValue);
+				ParameterValueDisplayObject valueToAddInCollection = new ParameterValueDisplayObject(I18NUtilities.ConvertToTrimPercentString(newLevel), newLevel, AssignmentCommandType.GoToGreenTrim);
 
 				// If level does not exist in list of displayed levels, then add it.
 				if (this.TrimParameterValueCollection.ToList().BinarySearch(valueToAddInCollection, new ParameterValueDisplayObjectComparer()) < 0)
 				{
 					// The list is rebuilt from the zone trim defaults plus the new value, so a
 					// custom value merged earlier is dropped when another one is added.
-					var loadShedParameterValueTrimCollection = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Zone, AssignmentCommandType.SetTrimValue));
+					var loadShedParameterValueTrimCollection = new List<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Dimmed, AssignmentCommandType.GoToGreenTrim));
 
 					loadShedParameterValueTrimCollection.Add(valueToAddInCollection);
 					// Sorting keeps the list in the order that the next BinarySearch depends on.
@@ -486,7 +486,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			var nodeMV = this.SelectedNode as AssignableObjectModelViewBase;
 			if (nodeMV is ZoneModelView || nodeMV is AreaModelView)
 			{
-				this.TrimParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Zone, AssignmentCommandType.SetTrimValue));
+				this.TrimParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Dimmed, AssignmentCommandType.GoToGreenTrim));
 			}
 		}
 
@@ -497,7 +497,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 		private void SetSwitchedLevelParameters()
 		{
 			// Set LevelParameterValueCollection collection based on Device type.
-			this.LevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ZONE_SWITCHED));
+			this.LevelParameterValueCollection = new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Switched));
 
 			ParameterValueDisplayObject flashCommand = this.LevelParameterValueCollection.FirstOrDefault(p => p.DisplayObjectCommand.IsFlashCommand());
 
@@ -602,9 +602,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
 		protected override void UpdateLevelValueForDimmedZone(int expectedLevel)
 		{
-			// A typed level for a dimmed zone is stored as a SetTrimValue parameter for
-			// ControlType.ZONE through AssignObjectTypeHandler.
-			AssignObjectTypeHandler.SetSelectedLevelValue(this.SelectedNode as AssignableObjectModelViewBase, this.GetParameterValueDisplayObjectForAssignmentCommandType(expectedLevel, AssignmentCommandType.SetTrimValue, ControlType.Zone));
+			// A typed level for a dimmed zone is stored as a GoToGreenTrim parameter for
+			// ControlType.Dimmed through AssignObjectTypeHandler.
+			AssignObjectTypeHandler.SetSelectedLevelValue(this.SelectedNode as AssignableObjectModelViewBase, this.GetParameterValueDisplayObjectForAssignmentCommandType(expectedLevel, AssignmentCommandType.GoToGreenTrim, ControlType.Dimmed));
 		}
 
 		/// <summary>
@@ -617,7 +617,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 			// If out of range, fall back to previous value.
 			if (newLevel > -1 && newLevel <= 100)
 			{
-				ParameterValueDisplayObject valueToAddInCollection = new ParameterValueDisplayObject(I18NUtilities.ConvertToPercentString(newLevel, false), newLevel, AssignmentCommandType.SetTrimValue);
+				ParameterValueDisplayObject valueToAddInCollection = new ParameterValueDisplayObject(I18NUtilities.ConvertToPercentString(newLevel, false), newLevel, AssignmentCommandType.GoToGreenTrim);
 
 				// If level does not exist in list of displayed levels, then add it.
 				if (this.LevelParameterValueCollection.ToList().BinarySearch(valueToAddInCollection, new ParameterValueDisplayObjectComparer()) < 0)

@@ -1044,7 +1044,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     }
 
                     // The GoToLevel text and the localised Highlight text are both replaced by a
-                    // number. Motorized shade groups and GoToLevelAndTrim, GoToLevelWithOptions or
+                    // number. Motorized shade groups and GoToGreenTrim, GoToLevelWithOptions or
                     // FlashWithOptions rows get 65280; all other rows get UnaffectedLevelValue
                     // (-1). The shade or non-shade path below then turns that number into a level
                     // and a command.
@@ -1055,7 +1055,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         {
                             displayValue = UNAFFECTED_GREEN_TRIM_VALUE.ToString();
                         }
-                        else if (SelectedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GoToLevelAndTrim)
+                        else if (SelectedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GoToGreenTrim)
                         {
                             displayValue = UNAFFECTED_GREEN_TRIM_VALUE.ToString();
                         }
@@ -1153,7 +1153,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
         /// <summary>
         /// Accepts text such as '45%' or '45'. Only whole numbers from 0 to 90 that differ from the
-        /// stored trim are written, and a write also switches the command to GoToLevelAndTrim. The
+        /// stored trim are written, and a write also switches the command to GoToGreenTrim. The
         /// synchronous notification at the end refreshes the cell after every non-null input,
         /// including rejected ones such as '95'.
         /// </summary>
@@ -1178,7 +1178,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     {
                         if (IsEditingAllowedForSharedScene())
                         {
-                            SelectedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GoToLevelAndTrim;
+                            SelectedPresetAssignmentModelView.AssignmentCommandType = AssignmentCommandType.GoToGreenTrim;
                             SelectedPresetAssignmentModelView.Trim = trimValue;
                         }
                         else
@@ -2535,7 +2535,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         /// </summary>
         protected virtual void UpdateAssignmentCommandType(int levelValue)
         {
-            if (SelectedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GoToLevelAndTrim
+            if (SelectedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GoToGreenTrim
                 || SelectedPresetAssignmentModelView.HasLockedLevel
                 || SelectedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GoToLevelWithStatusIntensityAuto
                 || SelectedPresetAssignmentModelView.AssignmentCommandType == AssignmentCommandType.GoToLevelWithoutStatusIntensityAuto
@@ -2682,14 +2682,14 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         /// <summary>
         /// Only zone rows get a trim list; for any other row the list stays null. The list starts
-        /// as the dimmed-zone GoToLevelAndTrim defaults.
+        /// as the Dimmed zone GoToGreenTrim defaults.
         /// </summary>
         private void ResetTrimParameterValueCollection()
         {
             trimParameterValueCollection = null;
             if (SelectedPresetAssignmentModelView.AssignableObjectModelView is ZoneModelView)
             {
-                trimParameterValueCollection = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.DimmedZone, AssignmentCommandType.GoToLevelAndTrim);
+                trimParameterValueCollection = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Dimmed, AssignmentCommandType.GoToGreenTrim);
                 ParameterValueDisplayObject selectedParameterValue = new ParameterValueDisplayObject(I18NUtilities.ConvertToTrimPercentString(SelectedPresetAssignmentModelView.Trim), SelectedPresetAssignmentModelView.Trim, SelectedPresetAssignmentModelView.AssignmentCommandType);
                 // BinarySearch assumes the defaults are already in the comparer's order. When the
                 // current trim, for example 37, is not found, it is added and the list is sorted
@@ -3148,7 +3148,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             switch (parameterPresetAssignment.AssignmentCommandType)
             {
                 case AssignmentCommandType.SetLevel:
-                case AssignmentCommandType.GoToLevelAndTrim:
+                case AssignmentCommandType.GoToGreenTrim:
                     // Steps the level down by one while it is above 0. The 65280 sentinel is never
                     // stepped, so an unaffected level stays unaffected.
                     if (selectedEditableSetting == EditableSettingType.Level && parameterPresetAssignment.Level > 0 && parameterPresetAssignment.Level != UNAFFECTED_BLIND_TILT_VALUE && IsEditingAllowedForSharedScene())
@@ -3289,7 +3289,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             switch (parameterPresetAssignment.AssignmentCommandType)
             {
                 case AssignmentCommandType.SetLevel:
-                case AssignmentCommandType.GoToLevelAndTrim:
+                case AssignmentCommandType.GoToGreenTrim:
                     if (selectedEditableSetting == EditableSettingType.Level && parameterPresetAssignment.Level < 100 && IsEditingAllowedForSharedScene())
                     {
                         parameterPresetAssignment.Level++;

@@ -103,9 +103,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         protected override ICollection<ParameterValueDisplayObject> GetLevelValueCollectionForAreasInternal(AreaModelView assignableObjectModelView)
         {
-            // Areas always offer the default parameter list of the ColorOrTuneableWhiteDimmer
+            // Areas always offer the default parameter list of the Dimmer
             // control type, whatever devices the area actually holds.
-            List<ParameterValueDisplayObject> areaDevicesCollection = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ColorOrTuneableWhiteDimmer);
+            List<ParameterValueDisplayObject> areaDevicesCollection = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Dimmer);
             return areaDevicesCollection;
         }
 
@@ -117,7 +117,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
 				// Outlets are restricted to the ReceptacleSwitch command group, while every other
 				// device gets the object's full default list.
-				if ( assignableObjectModelView.ControlType == ControlType.Outlet )
+				if ( assignableObjectModelView.ControlType == ControlType.ReceptacleSwitch )
 				{
                     parameterValueDisplayObject = new List<ParameterValueDisplayObject>(assignableObjectModelView.AssignableObject.GetListOfDisplayParameterValues(AssignmentCommandGroup.ReceptacleSwitch));
 				}

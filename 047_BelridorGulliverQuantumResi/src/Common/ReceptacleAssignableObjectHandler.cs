@@ -27,17 +27,17 @@ namespace Belridor.Gulliver.QuantumResi.Common
         }
 
         /// <summary>
-        /// The model view argument is not read: every object gets the default HTSwitchedReceptacle
+        /// The model view argument is not read: every object gets the default ReceptacleSwitch
         /// list, the same list the area overload below returns.
         /// </summary>
         protected override ICollection<ParameterValueDisplayObject> GetLevelValueCollectionInternal(AssignableObjectModelViewBase assignableObjectModelView)
         {
-            return AssignableObjectModelViewBase.GetDefaultListOfParameters(Gulliver.Infrastructure.DomainObjectFramework.ControlType.HTSwitchedReceptacle);
+            return AssignableObjectModelViewBase.GetDefaultListOfParameters(Gulliver.Infrastructure.DomainObjectFramework.ControlType.ReceptacleSwitch);
         }
 
         protected override ICollection<ParameterValueDisplayObject> GetLevelValueCollectionForAreasInternal(AreaModelView areaModelView)
         {
-            return AssignableObjectModelViewBase.GetDefaultListOfParameters(Gulliver.Infrastructure.DomainObjectFramework.ControlType.HTSwitchedReceptacle);
+            return AssignableObjectModelViewBase.GetDefaultListOfParameters(Gulliver.Infrastructure.DomainObjectFramework.ControlType.ReceptacleSwitch);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // zone with no preset assignment is skipped rather than given a new one.
                     foreach (ZoneModelView zoneModelView in areaModelView.ZoneModelViewCollection)
                     {
-                        if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == Gulliver.Infrastructure.DomainObjectFramework.ControlType.HTSwitchedReceptacle)
+                        if (zoneModelView.AssociatedPresetAssignmentModelView != null && zoneModelView.ControlType == Gulliver.Infrastructure.DomainObjectFramework.ControlType.ReceptacleSwitch)
                         {
                             // Command and level are both written before
                             // UpdateCommandAccordingToLevelOptions runs, so that call sees the
@@ -71,10 +71,10 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         protected override ParameterValueDisplayObject GetSelectedLevelValueForAreaInternal(AreaModelView areaModelView)
         {
-            // All three checks must pass: the area has receptacle zones, HTSwitchedReceptacle is
+            // All three checks must pass: the area has receptacle zones, ReceptacleSwitch is
             // among its available control types, and the switched level is uniform. A null result
             // means there is no single level to show.
-            if (areaModelView.DescendantReceptacleZones.Count != 0 && GetControlTypesAvailableInArea(areaModelView).Contains(Gulliver.Infrastructure.DomainObjectFramework.ControlType.HTSwitchedReceptacle) && !areaModelView.IsVaryingSwitchedLevelValue)
+            if (areaModelView.DescendantReceptacleZones.Count != 0 && GetControlTypesAvailableInArea(areaModelView).Contains(Gulliver.Infrastructure.DomainObjectFramework.ControlType.ReceptacleSwitch) && !areaModelView.IsVaryingSwitchedLevelValue)
             {
                 return areaModelView.SwitchedLevelValue;
             }
@@ -122,12 +122,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
         protected override void UpdatePresetAssignmentForSelectedPresetInternal(PresetModelView presetModelView)
         {
-            // Only assignments whose object is an HTSwitchedReceptacle zone take part. Each one
+            // Only assignments whose object is a ReceptacleSwitch zone take part. Each one
             // adds 1 to its area's active count, so an area with three receptacle zones in the
             // preset gains 3.
             foreach (PresetAssignmentModelView presetAssignment in presetModelView.PresetAssignmentModelViewCollection)
             {
-                if (presetAssignment.AssignableObjectModelView is ZoneModelView zoneModelView && zoneModelView.ControlType == Gulliver.Infrastructure.DomainObjectFramework.ControlType.HTSwitchedReceptacle)
+                if (presetAssignment.AssignableObjectModelView is ZoneModelView zoneModelView && zoneModelView.ControlType == Gulliver.Infrastructure.DomainObjectFramework.ControlType.ReceptacleSwitch)
                 {
                     AreaModelView areaModelView = zoneModelView.AreaModelView;
                     zoneModelView.AssociatedPresetAssignmentModelView = presetAssignment;

@@ -194,7 +194,7 @@ public class EmitterFixtureAssignmentViewModel : FixtureAssignmentViewModel
     }
 
     /// <summary>
-    /// Builds a new list on each access from the default DALI_CCT standard-intensity parameters, so
+    /// Builds a new list on each access from the default DALICCTOnly GoToLoadState parameters, so
     /// callers can change it without affecting others.
     /// </summary>
     public static System.Collections.ICollection IntensityLevelValueCollectionForDaliCCTOnly
@@ -202,7 +202,7 @@ public class EmitterFixtureAssignmentViewModel : FixtureAssignmentViewModel
         get
         {
             List<ParameterValueDisplayObject> parameterValueCollection = new List<ParameterValueDisplayObject>();
-            parameterValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.DALI_CCT, AssignmentCommandType.StandardIntensityControl));
+            parameterValueCollection.AddRange(ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(ControlType.DALICCTOnly, AssignmentCommandType.GoToLoadState));
             return parameterValueCollection;
         }
     }

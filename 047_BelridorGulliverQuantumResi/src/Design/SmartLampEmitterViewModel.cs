@@ -188,9 +188,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             base.Initialize();
 
-            // Default levels for the smart-mode lamp dimmer control type, leaving out the
+            // Default levels for a smart lamp control type, leaving out the
             // unaffected-level entry.
-            this.intensityLevelValueCollection = AssignableObjectModelViewBase.GetDefaultListOfParametersWithOutUnaffectedLevelValue(ControlType.SmartModeLamploadDimmer);
+            this.intensityLevelValueCollection = AssignableObjectModelViewBase.GetDefaultListOfParametersWithOutUnaffectedLevelValue(ControlType.WhiteTuneSmartLamp);
         }
 
         protected override void ConfigureCommands()

@@ -60,7 +60,7 @@ public class LoadIdentifyData : BaseIdentifyLoad
             switch (this.Load?.ControlType)
             {
                 case Infrastructure.DomainObjectFramework.ControlType.ContactClosure:
-                case Infrastructure.DomainObjectFramework.ControlType.SwitchedLevelReceptacle:
+                case Infrastructure.DomainObjectFramework.ControlType.ReceptacleSwitch:
                 case Infrastructure.DomainObjectFramework.ControlType.PowerMeter:
                 case Infrastructure.DomainObjectFramework.ControlType.PowerPacket:
                 case Infrastructure.DomainObjectFramework.ControlType.ComputerInterface:
@@ -113,16 +113,16 @@ public class LoadIdentifyData : BaseIdentifyLoad
 
                 switch (this.Load?.ControlType)
                 {
-                    case ControlType.PWM:
-                        levelParameterValueCollection = ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(this.Load.ControlType, AssignmentCommandType.GoToDimmedLevel);
+                    case ControlType.Dimmed:
+                        levelParameterValueCollection = ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(this.Load.ControlType, AssignmentCommandType.GotoLevel);
 
                         // Inserts a 1% entry just before the 0 entry; for example, a list ending
                         // 25, 0 becomes 25, 1, 0. If no entry has DisplayValue 0, FindIndex
                         // returns -1 and Insert throws ArgumentOutOfRangeException.
-                        levelParameterValueCollection.Insert(levelParameterValueCollection.FindIndex((ParameterValueDisplayObject param) => param.DisplayValue == 0), new ParameterValueDisplayObject(1.ConvertToPercentString(), 1, AssignmentCommandType.GoToDimmedLevel));
+                        levelParameterValueCollection.Insert(levelParameterValueCollection.FindIndex((ParameterValueDisplayObject param) => param.DisplayValue == 0), new ParameterValueDisplayObject(1.ConvertToPercentString(), 1, AssignmentCommandType.GotoLevel));
                         break;
-                    case ControlType.SwitchedLevel:
-                    case ControlType.SwitchedLevelReceptacle:
+                    case ControlType.Switched:
+                    case ControlType.ReceptacleSwitch:
                         levelParameterValueCollection = ControlTypeCommandTypeParameterTypeReference.GetDefaultListOfParameters(this.Load.ControlType, AssignmentCommandType.GotoSwitchedLevel);
                         break;
                 }
@@ -142,7 +142,7 @@ public class LoadIdentifyData : BaseIdentifyLoad
     {
         LeapCommandResponse commandResponse = null;
 
-        // The default branch covers every type not listed, including PWM. Convert.ToUInt16 throws
+        // The default branch covers every type not listed, including Dimmed. Convert.ToUInt16 throws
         // OverflowException outside 0 to 65535, and UpdateLevel catches it.
         switch (ControlType)
         {
@@ -156,7 +156,7 @@ public class LoadIdentifyData : BaseIdentifyLoad
                     switchLegControllerXid,
                     Convert.ToUInt16(parameterValueDisplayObject.DisplayValue));
                 break;
-            case ControlType.SwitchedLevel:
+            case ControlType.Switched:
                 // Switched and receptacle commands send the level's display string, not its
                 // numeric value.
                 string initialSwitchedLevelValue = parameterValueDisplayObject.DisplayString;
@@ -167,7 +167,7 @@ public class LoadIdentifyData : BaseIdentifyLoad
                     this.zonableModelView.AssociatedZone.Id,
                     initialSwitchedLevelValue);
                 break;
-            case ControlType.SwitchedLevelReceptacle:
+            case ControlType.ReceptacleSwitch:
                 string initalReceptacleLevelValue = parameterValueDisplayObject.DisplayString;
                 Log.LogInformation("Sending GoToReceptacleLevel Command for Zone id {ZoneId} with SwitchedLevelValue {ReceptacleLevel}", this.zonableModelView.AssociatedZone.Id, initalReceptacleLevelValue);
                 commandResponse = new ZoneRequestHandler()

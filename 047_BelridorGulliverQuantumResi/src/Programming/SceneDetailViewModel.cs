@@ -868,7 +868,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     /// <summary>
     /// Gets the Dimmed Intensity values.
     /// </summary>
-    public List<ParameterValueDisplayObject> DimmedLevelValues => AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.DDRELV, AssignmentCommandType.FadeToLevel);
+    public List<ParameterValueDisplayObject> DimmedLevelValues => AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Dimmed, AssignmentCommandType.GotoLevel);
 
     /// <summary>
     /// Gets the Switched Intensity values sorted by descending
@@ -880,7 +880,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         // Sorted by DisplayValue, highest first, and cached. ResetIntensityLevelToDefaultValues
         // picks from this list by matching DisplayValue.
         if (this.sortedSwitchedLevelValues == null)
-          this.sortedSwitchedLevelValues = ((IEnumerable<ParameterValueDisplayObject>) AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.SWITCHEDLEV, false)).OrderByDescending<ParameterValueDisplayObject, int>((Func<ParameterValueDisplayObject, int>) (switchedLevelValue => switchedLevelValue.DisplayValue)).ToList<ParameterValueDisplayObject>();
+          this.sortedSwitchedLevelValues = ((IEnumerable<ParameterValueDisplayObject>) AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Switched, false)).OrderByDescending<ParameterValueDisplayObject, int>((Func<ParameterValueDisplayObject, int>) (switchedLevelValue => switchedLevelValue.DisplayValue)).ToList<ParameterValueDisplayObject>();
         return this.sortedSwitchedLevelValues;
       }
     }
@@ -892,17 +892,17 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     {
       get
       {
-        // Starts from the DMXLEV defaults. Per-zone DMX values are appended only when all
+        // Starts from the DMX3ChannelLighting defaults. Per-zone DMX values are appended only when all
         // controller-assigned switch legs of the scene's DMX zones have one shared controller
         // parent. Those values come from the zone of the first such leg, so legs under two
         // different parents add nothing.
-        List<ParameterValueDisplayObject> parameterValueDisplayObjectList = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.DMXLEV);
+        List<ParameterValueDisplayObject> parameterValueDisplayObjectList = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.DMX3ChannelLighting);
         if (this.SelectedSceneModelView != null)
         {
           bool flag = true;
           DomainObjectModelViewBase domainObjectModelViewBase = (DomainObjectModelViewBase) null;
           ZoneModelView zoneModelView = (ZoneModelView) null;
-          IEnumerable<SwitchLegModelView> source = ((PresetModelView) this.SelectedSceneModelView).PresetAssignmentModelViewCollection.Where<PresetAssignmentModelView>((Func<PresetAssignmentModelView, bool>) (presetAssignment => presetAssignment.AssignmentControlType == ControlType.DMXLEV && presetAssignment.AssignableObjectModelView is ZoneModelView)).SelectMany<PresetAssignmentModelView, SwitchLegModelView>((Func<PresetAssignmentModelView, IEnumerable<SwitchLegModelView>>) (presetAssignment => ((ZoneModelView) presetAssignment.AssignableObjectModelView).GetAssignedSwitchLegModelViews().Where<SwitchLegModelView>((Func<SwitchLegModelView, bool>) (swlc => swlc.SwitchLegControllerAssignedTo != null))));
+          IEnumerable<SwitchLegModelView> source = ((PresetModelView) this.SelectedSceneModelView).PresetAssignmentModelViewCollection.Where<PresetAssignmentModelView>((Func<PresetAssignmentModelView, bool>) (presetAssignment => presetAssignment.AssignmentControlType == ControlType.DMX3ChannelLighting && presetAssignment.AssignableObjectModelView is ZoneModelView)).SelectMany<PresetAssignmentModelView, SwitchLegModelView>((Func<PresetAssignmentModelView, IEnumerable<SwitchLegModelView>>) (presetAssignment => ((ZoneModelView) presetAssignment.AssignableObjectModelView).GetAssignedSwitchLegModelViews().Where<SwitchLegModelView>((Func<SwitchLegModelView, bool>) (swlc => swlc.SwitchLegControllerAssignedTo != null))));
           // If no leg has a controller, zoneModelView stays null and only the defaults are
           // returned.
           if (source.FirstOrDefault<SwitchLegModelView>() != null)
@@ -1077,7 +1077,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
     /// <summary>
     /// Clears both level selections. It then reselects the switched level when the area has
-    /// SWITCHEDLEV zones, and the dim level when it has DDRELV or chroma zones. Each match compares
+    /// Switched zones, and the dim level when it has Dimmed or chroma zones. Each match compares
     /// DisplayValue with the scene's default command parameter, and a null parameter matches
     /// nothing, so the selection stays null.
     /// </summary>
@@ -1087,9 +1087,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         return;
       this.SelectedSwitchedLevelValue = (ParameterValueDisplayObject) null;
       this.SelectedLevel = (ParameterValueDisplayObject) null;
-      if (SceneDetailViewModel.DoesAreaContainsZoneOfControlType(this.SelectedAreaModelView, ControlType.SWITCHEDLEV))
+      if (SceneDetailViewModel.DoesAreaContainsZoneOfControlType(this.SelectedAreaModelView, ControlType.Switched))
       {
-        ControlCommandParameterValue defaultParam = this.SelectedSceneModelView.GetDefaultControlCommandParameter(ControlType.SWITCHEDLEV, AssignmentCommandType.SwitchToLevel, AssignmentCommandParameterType.SwitchedLevelParameter);
+        ControlCommandParameterValue defaultParam = this.SelectedSceneModelView.GetDefaultControlCommandParameter(ControlType.Switched, AssignmentCommandType.GotoSwitchedLevel, AssignmentCommandParameterType.SwitchedLevel);
         this.SelectedSwitchedLevelValue = this.SwitchedLevelValues.FirstOrDefault<ParameterValueDisplayObject>((Func<ParameterValueDisplayObject, bool>) (x =>
         {
           int displayValue = x.DisplayValue;
@@ -1097,9 +1097,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
           return displayValue == parameterValue.GetValueOrDefault() && parameterValue.HasValue;
         }));
       }
-      if (!SceneDetailViewModel.DoesAreaContainsZoneOfControlType(this.selectedAreaModelView, ControlType.DDRELV) && !SceneDetailViewModel.DoesAreaContainsChromaZone(this.selectedAreaModelView))
+      if (!SceneDetailViewModel.DoesAreaContainsZoneOfControlType(this.selectedAreaModelView, ControlType.Dimmed) && !SceneDetailViewModel.DoesAreaContainsChromaZone(this.selectedAreaModelView))
         return;
-      ControlCommandParameterValue defaultParam1 = this.SelectedSceneModelView.GetDefaultControlCommandParameter(ControlType.DDRELV, AssignmentCommandType.FadeToLevel, AssignmentCommandParameterType.LevelParameter);
+      ControlCommandParameterValue defaultParam1 = this.SelectedSceneModelView.GetDefaultControlCommandParameter(ControlType.Dimmed, AssignmentCommandType.GotoLevel, AssignmentCommandParameterType.Level);
       this.SelectedLevel = this.DimmedLevelValues.FirstOrDefault<ParameterValueDisplayObject>((Func<ParameterValueDisplayObject, bool>) (x =>
       {
         int displayValue = x.DisplayValue;
@@ -1433,10 +1433,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
       {
         foreach (PresetAssignmentModelView assignmentModelView in (Collection<PresetAssignmentModelView>) ((PresetModelView) this.SelectedSceneModelView).PresetAssignmentModelViewCollection)
         {
-          if (assignmentModelView.IsLevelPropertyApplicable() && assignmentModelView.AssignableObjectModelView is ZoneModelView assignableObjectModelView && (assignableObjectModelView.ControlType == ControlType.DDRELV || assignableObjectModelView.ControlType.IsChromaZoneControlType()))
+          if (assignmentModelView.IsLevelPropertyApplicable() && assignmentModelView.AssignableObjectModelView is ZoneModelView assignableObjectModelView && (assignableObjectModelView.ControlType == ControlType.Dimmed || assignableObjectModelView.ControlType.IsChromaZoneControlType()))
           {
-            // Only DDRELV zones get a new command type. Chroma zones receive just the level.
-            if (assignableObjectModelView.ControlType == ControlType.DDRELV)
+            // Only Dimmed zones get a new command type. Chroma zones receive just the level.
+            if (assignableObjectModelView.ControlType == ControlType.Dimmed)
               this.UpdateAssigmmentCommandType(assignmentModelView, this.SelectedLevel.DisplayValue);
             this.SetLevelValue(assignmentModelView);
           }
@@ -1458,13 +1458,13 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
     private void SetAllSwitchedZoneLevelValues()
     {
-      // Requires SelectedSwitchedLevelValue when the area has a switched load. Each SWITCHEDLEV
+      // Requires SelectedSwitchedLevelValue when the area has a switched load. Each Switched
       // zone gets its command type from that value before the level is written.
       if (!this.SetLevelValues || !this.SelectedAreaModelView.HasSwitchedLoad)
         return;
       foreach (PresetAssignmentModelView assignmentModelView in (Collection<PresetAssignmentModelView>) ((PresetModelView) this.SelectedSceneModelView).PresetAssignmentModelViewCollection)
       {
-        if (assignmentModelView.AssignableObjectModelView is ZoneModelView assignableObjectModelView && assignableObjectModelView.ControlType == ControlType.SWITCHEDLEV)
+        if (assignmentModelView.AssignableObjectModelView is ZoneModelView assignableObjectModelView && assignableObjectModelView.ControlType == ControlType.Switched)
         {
           this.UpdateAssigmmentCommandType(assignmentModelView, this.SelectedSwitchedLevelValue.DisplayValue);
           assignmentModelView.Level = this.SelectedSwitchedLevelValue.DisplayValue;
@@ -1475,12 +1475,12 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     private void SetAllDMXZoneColorLevelValues()
     {
       // Runs whenever the DMX flag is ticked, whatever the area holds, and reads
-      // SelectedColorLevelValue for every DMXLEV zone.
+      // SelectedColorLevelValue for every DMX3ChannelLighting zone.
       if (!this.SetDMXZoneColorLevelValues)
         return;
       foreach (PresetAssignmentModelView assignmentModelView in (Collection<PresetAssignmentModelView>) ((PresetModelView) this.SelectedSceneModelView).PresetAssignmentModelViewCollection)
       {
-        if (assignmentModelView.AssignableObjectModelView is ZoneModelView assignableObjectModelView && assignableObjectModelView.ControlType == ControlType.DMXLEV)
+        if (assignmentModelView.AssignableObjectModelView is ZoneModelView assignableObjectModelView && assignableObjectModelView.ControlType == ControlType.DMX3ChannelLighting)
         {
           this.UpdateAssigmmentCommandType(assignmentModelView, this.SelectedColorLevelValue.DisplayValue);
           assignmentModelView.Level = this.SelectedColorLevelValue.DisplayValue;

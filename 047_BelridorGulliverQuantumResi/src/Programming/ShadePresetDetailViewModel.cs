@@ -461,9 +461,9 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         }
 
         /// <summary>
-        /// A new list is built on every read. Venetian gets the ShadeZone defaults. Soft sheer gets
-        /// the ShadeZone defaults filtered through GetParametersForSoftSheer for Raise. Sawdust, or
-        /// no selected group, gets the Zone defaults.
+        /// A new list is built on every read. Venetian gets the VenetianBlind defaults. Soft sheer gets
+        /// the VenetianBlind defaults filtered through GetParametersForSoftSheer for Raise. Sawdust, or
+        /// no selected group, gets the SawDust defaults.
         /// </summary>
         public List<ParameterValueDisplayObject> ShadeLevelValues
         {
@@ -472,15 +472,15 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 List<ParameterValueDisplayObject> shadeLevelvaluesList = new List<ParameterValueDisplayObject>();
                 if (IsVenetianBlindShadegroupSelected)
                 {
-                    shadeLevelvaluesList = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ShadeZone);
+                    shadeLevelvaluesList = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.VenetianBlind);
                 }
                 else if (IsSoftSheerShadegroupSelected)
                 {
-                    shadeLevelvaluesList = PresetAssignmentModelView.GetParametersForSoftSheer(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ShadeZone), AssignmentCommandParameterType.Raise);
+                    shadeLevelvaluesList = PresetAssignmentModelView.GetParametersForSoftSheer(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.VenetianBlind), AssignmentCommandParameterType.Raise);
                 }
                 else
                 {
-                    shadeLevelvaluesList = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Zone);
+                    shadeLevelvaluesList = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.SawDust);
                 }
 
                 return shadeLevelvaluesList;
@@ -505,7 +505,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             }
         }
         /// <summary>
-        /// Sawdust gets the ContinuousShade defaults. Every other case gets the ShadeZone defaults,
+        /// Sawdust gets the SawDust defaults. Every other case gets the VenetianBlind defaults,
         /// narrowed through GetParametersForSoftSheer for Tilt when soft sheer is selected.
         /// </summary>
         public List<ParameterValueDisplayObject> ShadeTiltValues
@@ -515,11 +515,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 List<ParameterValueDisplayObject> shadeTiltValues;
                 if (IsSawDustShadegroupSelected)
                 {
-                    shadeTiltValues = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ContinuousShade);
+                    shadeTiltValues = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.SawDust);
                 }
                 else
                 {
-                    shadeTiltValues = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ShadeZone);
+                    shadeTiltValues = AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.VenetianBlind);
                     if (IsSoftSheerShadegroupSelected)
                     {
                         shadeTiltValues = PresetAssignmentModelView.GetParametersForSoftSheer(shadeTiltValues, AssignmentCommandParameterType.Tilt);

@@ -37,7 +37,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             {
                 // A new collection is built from the outlet defaults on every read, so changes
                 // made to a returned collection are not kept.
-                return new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.Outlet, false));
+                return new ObservableCollection<ParameterValueDisplayObject>(AssignableObjectModelViewBase.GetDefaultListOfParameters(ControlType.ReceptacleSwitch, false));
             }
         }
 

@@ -44,14 +44,14 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Returns true for every command other than LoadState. For LoadState, the parameter is
+        /// Returns true for every command other than GoToLoadState. For GoToLoadState, the parameter is
         /// allowed only when the reference map lists it, keyed first by the assigned object's
-        /// control type and then by the command type; a parameter type missing from that LoadState
+        /// control type and then by the command type; a parameter type missing from that GoToLoadState
         /// entry yields false.
         /// </summary>
         public bool CanGoToLoadStateParameterBeUpdated(Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandParameterType parameterType)
         {
-            return AssignmentCommandType != Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType.LoadState ||
+            return AssignmentCommandType != Belridor.Gulliver.InfoObjects.ReferenceInfo.AssignmentCommandType.GoToLoadState ||
                    Belridor.Gulliver.InfoObjects.ReferenceInfo.ControlTypeCommandTypeParameterTypeReference.Instance.
                        ControlCommandParameterReferenceMap[AssignableObject.ControlType][
                                                            AssignmentCommandType].Contains(parameterType);
