@@ -189,4 +189,40 @@ public class DefaultValuesTests
         // The sawdust shade opens half way.
         Assert.Equal(5000, Lift(open, ControlType.SawDust));
     }
+    [Fact]
+    public void TheOffValuesFillEachGroupInTurnUpToTheChromaLoadState()
+    {
+        DefaultAssignableObjectValues values = Run([.. TypeTableSteps, .. NumberSteps]);
+        Exception? failure = Record.Exception(() => Call(values, "LoadDefaultOffValues"));
+
+        // Every group before the chroma load state has its case (a group with none would throw BelridorException); the
+        // load state's defaults need WPF.
+        Assert.IsType<FileNotFoundException>(failure);
+        var offValues = Field<Dictionary<AssignmentCommandGroup, DefaultOffInformation>>(values, "defaultOffValues");
+        Assert.DoesNotContain(AssignmentCommandGroup.LoadState, offValues.Keys);
+        DefaultOffInformation dimmed = offValues[AssignmentCommandGroup.DimmedLevel];
+        Assert.Equal(AssignmentCommandType.GotoLevel, dimmed.AssignmentCommandType);
+        Assert.Equal([(AssignmentCommandParameterType.Fade, (int?)8), (AssignmentCommandParameterType.Level, 0), (AssignmentCommandParameterType.Delay, 0)],
+            dimmed.ControlCommandParameterValues.Select(value => (value.ParameterType, value.ParameterValue)));
+        Assert.Equal(AssignmentCommandType.GotoSwitchedLevel, offValues[AssignmentCommandGroup.SwitchedLevel].AssignmentCommandType);
+    }
+    [Fact]
+    public void TheParameterValuesFillEachPairUpToThePartitionWallPreference()
+    {
+        DefaultAssignableObjectValues values = Run([.. TypeTableSteps, .. NumberSteps, "CreateDefaultAssignableObjectParameterValuesDictionary"]);
+        Exception? failure = Record.Exception(values.PopulateDefaultAssignableObjectParameterValuesDictionary);
+
+        // The pairs set before it are filled into the command table's lists (a pair the table lacks would throw
+        // KeyNotFoundException, a parameter it lacks BelridorException); the partition wall's level is a stored
+        // preference, whose ids the preference manager reads from SQL Server.
+        Assert.Contains(Chain(failure), e => e.StackTrace?.Contains("PreferenceManager..ctor") == true);
+        Assert.DoesNotContain(Chain(failure), e => e is BelridorException or KeyNotFoundException);
+        var table = Field<SceneTable>(values, "defaultAssignableObjectParameterValues");
+        Dictionary<AssignmentCommandParameterType, int?> Values(ControlType controlType, AssignmentCommandType command) =>
+            table[controlType][command].ToDictionary(value => value.ParameterType, value => value.ParameterValue);
+        Assert.Equal(new Dictionary<AssignmentCommandParameterType, int?> { [AssignmentCommandParameterType.Fade] = 8, [AssignmentCommandParameterType.Delay] = 0, [AssignmentCommandParameterType.Level] = 100 },
+            Values(ControlType.Dimmed, AssignmentCommandType.GotoLevel));
+        Assert.Equal(10000, Values(ControlType.QSShade, AssignmentCommandType.GoToShadeLevel)[AssignmentCommandParameterType.ShadeLevel]);
+        Assert.Equal(4, Values(ControlType.ContactClosurePulsed, AssignmentCommandType.Pulse)[AssignmentCommandParameterType.PulseTime]);
+    }
 }
