@@ -79,6 +79,18 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         #region Events ...
 
+        // The canvas view's keys go to its view model: a key pressed runs the floor plan's keyboard shortcut for it, a
+        // Shift or Ctrl key released sets the snapping from the selected shapes.
+        private void MainFloorPlanGrid_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            (this.DataContext as FloorPlanViewModel)?.HandleKeyDownCommand.Execute(e);
+        }
+
+        private void MainFloorPlanGrid_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            (this.DataContext as FloorPlanViewModel)?.HandleKeyUpCommand.Execute(e);
+        }
+
         private void ContextMenu_ContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
             var selectedHandlerType = FloorPlanViewCommonData.GetInstance().SelectedHandlerType;

@@ -181,6 +181,15 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             ((NewGraphicalObjectStampedViewModel)this.DataContext).KeyDownCommand.Execute(e);
         }
 
+        /// <summary>
+        /// A riser chosen from the list goes to SetSelectedRiserCommand as [sender, the selection's event args], the
+        /// form it reads the chosen name from.
+        /// </summary>
+        private void RiserComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ((NewGraphicalObjectStampedViewModel)this.DataContext).SetSelectedRiserCommand.Execute(new object[] { sender, e });
+        }
+
         private void ContentControl_Loaded(object sender, RoutedEventArgs e)
         {
             Popup window = UtilityFunctions.FindParent<Popup>(this);
