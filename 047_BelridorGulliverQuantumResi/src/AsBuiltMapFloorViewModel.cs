@@ -126,7 +126,7 @@ namespace Belridor.Gulliver.QuantumResi
         /// Starts as NoHandlerType; OnSelectFloor moves it to DefaultType after every well-formed
         /// selection change.
         /// </summary>
-        private HandlerType selectedHandlerType = HandlerType.NoHandlerType;
+        private HandlerType selectedHandlerType = HandlerType.NONE;
 
         public HandlerType SelectedHandlerType
         {
@@ -137,7 +137,7 @@ namespace Belridor.Gulliver.QuantumResi
             set
             {
                 // Raises PropertyChanged only when the value actually differs, so setting
-                // DefaultType again after each selection does not notify bindings a second time.
+                // Pointer again after each selection does not notify bindings a second time.
                 if (selectedHandlerType != value)
                 {
                     selectedHandlerType = value;
@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.QuantumResi
                 }
 
                 AsBuiltWizardViewCommonData.Instance.ReloadQFileIfRequired();
-                SelectedHandlerType = HandlerType.DefaultType;
+                SelectedHandlerType = HandlerType.Pointer;
             }
         }
 

@@ -1925,7 +1925,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                             ConnectionShape connection = DrawingShapeCreator.GetConnectionShape(null, null);
                             // These connections use the across-floor layer even on the same floor;
                             // they are added to the canvas only on the same floor.
-                            connection.LayerType = LayerType.AcrossFloorConnection;
+                            connection.LayerType = LayerType.CrossFloorConnection;
                             if (startShape != null)
                             {
                                 connection.ConnectionSource = startShape.ParentConnectionShape.AddNewChildTTapShape(connection, sortOrder);
@@ -1971,7 +1971,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                 {
                     ////This is continue rubberband
                     ConnectionShape connection = DrawingShapeCreator.GetConnectionShape(null, source);
-                    connection.LayerType = LayerType.AcrossFloorConnection;
+                    connection.LayerType = LayerType.CrossFloorConnection;
                     connection.IsTransparencyAllowed = false;
                     connection.ConnectionSource = source;
                     connection.ConnectionDestination = new PointShape(Singleton<ServiceLocator>.Instance.GetMouseOperationService().GetPosition(canvas));

@@ -1170,7 +1170,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         private ConnectionShape CreateConnectionShape(IDrawableShape source, DrawingCanvas canvas)
         {
             ConnectionShape connShape = DrawingShapeCreator.GetConnectionShape();
-            connShape.LayerType = LayerType.DaylightRows;
+            connShape.LayerType = LayerType.DaylightRowConnection;
             connShape.SupportedFeatureType |= SupportedFeatureType.Daylight;
             connShape.IsTransparencyAllowed = false;
             connShape.ConnectionSource = source;

@@ -1236,11 +1236,11 @@ public static class DrawingShapeCreator
         bool isSensor = modelinfos.Any(modelInfo => modelInfo.SensorCoverageInfos.Count > 0);
         if (isSensor)
         {
-            layerType = LayerType.SensorDevice;
+            layerType = LayerType.SensorDevices;
         }
 
         bool isEcosystemDevice = modelinfos.Any(info => info.IsEcosystemDaliDevice());
-        // A digital device replaces SensorDevice with Ballast; the device-container check runs
+        // A digital device replaces SensorDevices with Ballast; the device-container check runs
         // only when no model is digital.
         if (modelinfos.Any(info => info.IsDigitalDevice()))
         {
@@ -1252,7 +1252,7 @@ public static class DrawingShapeCreator
         }
 
         // For example, a model with sensor coverage that is also digital and ecosystem DALI goes
-        // SensorDevice, then Ballast, then SensorPlusLogic.
+        // SensorDevices, then Ballast, then SensorPlusLogic.
         if (isSensor && isEcosystemDevice)
         {
             layerType = LayerType.SensorPlusLogic;

@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
       /// </summary>
       public void SetLayerState()
       {
-         var rfRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.RFRanges, null).LayerState == LayerState.Visible;
+         var rfRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.RFRange, null).LayerState == LayerState.Visible;
          var limelightRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.LLRanges, null).LayerState == LayerState.Visible;
          var oblaniaRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.OblaniaNetRanges, null).LayerState == LayerState.Visible;
          var occupancyRangeLayerState = LayerInfoManager.Instance.GetLayerInfo(LayerControlerType.FloorPlan, LayerType.OccupancyRanges, null).LayerState == LayerState.Visible;

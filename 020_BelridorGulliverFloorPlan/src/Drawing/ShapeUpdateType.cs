@@ -14,8 +14,5 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         DropOnDeviceContainer = 2,
         Redraw = 3,
         FixtureCircuitReorder = 4,
-        // members named by 047, written here; numbers not in the first commit
-        CircuitReorder = 5,
-        Move = 6
     }
 }

@@ -126,7 +126,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
                             IGraphicalDomainObject gdo = shape.ParentGraphicalItem as IGraphicalDomainObject;
                             if (gdo != null)
                             {
-                                ProjectDomainObjectBase areaForShape = (ProjectDomainObjectBase)((DomainObjectBase)gdo.GetAssociatedDomainObject()).GetAncestorObject(Infrastructure.DomainObjectFramework.ObjectType.AreaUDO);
+                                ProjectDomainObjectBase areaForShape = (ProjectDomainObjectBase)((DomainObjectBase)gdo.GetAssociatedDomainObject()).GetAncestorObject(Infrastructure.DomainObjectFramework.ObjectType.Area);
                                 if (areaGroupedObjectToPaste.ContainsKey(areaForShape))
                                 {
                                     targetArea = areaForShape;

@@ -104,14 +104,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         ZoneAssignment = 1073741824,
         // members named by 047, written here; numbers not in the first commit (each its own bit: the type is long, as
         // the first 31 bits are taken)
-        CanDragInEnclosure = 1L << 31,
-        CopyPaste = 1L << 32,
-        Load = 1L << 33,
         ShadeBinder = 1L << 34,
         SplineConversion = 1L << 35,
-        StampToDeviceAssociation = 1L << 36,
         MenuEditOptions = 1L << 37,
-        DragAndDropToEnclosure = 1L << 38,
         DefaultArea = 1L << 39,
         Enclosure = 1L << 40,
         AllLegConnections = 1L << 41,

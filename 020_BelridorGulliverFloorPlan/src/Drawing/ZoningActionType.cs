@@ -16,10 +16,5 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
 
         /// Assigns choosen zone command eg. zoning with left button click
         Assignment = 3,
-        // members named by 047, written here; numbers not in the first commit
-        ApplySelectedZone = 4,
-        CreateandSelectZone = 5,
-        SelectZones = 6,
-        ValidatesSelection = 7
     }
 }

@@ -9,7 +9,4 @@ public enum ImportFloorPlanWizardViewMode
     Change,
     // named by the floor plan's own files; numbers not in the first commit
     ImageDisplay = 2,
-    // members named by 047, written here; numbers not in the first commit
-    AddSheets = 3,
-    ChangeOneFloorPlanImage = 4
 }

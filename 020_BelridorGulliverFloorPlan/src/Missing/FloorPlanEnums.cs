@@ -83,91 +83,8 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         Zoning,
         Daylighting,
         // members named by 047, written here; numbers not in the first commit
-        AnnotationLineEdit = 30,
-        AnnotationNote = 31,
-        AnnotationPerimeterEdit = 32,
-        AnnotationRectangle = 33,
-        ArcArea = 34,
-        Area = 35,
-        AreaArcRectangle = 36,
         AreaCopyPaste = 37,
-        AreaFunction = 38,
-        AreaHandlerType = 39,
-        AreaToolsTray = 40,
-        CircuitReOrdering = 41,
-        CloudHandlerType = 42,
-        ConnectDevices = 43,
-        CopyPaste = 44,
-        CreateAreaTemplateHandler = 45,
-        DEFAULT_HANDLER = 46,
-        DaylightingHandler = 47,
-        DefaultType = 48,
-        Delete = 49,
-        DeviceConnection = 50,
-        DeviceHandlerType = 51,
-        DevicePointer = 52,
-        DrawEllipseArea = 53,
-        DrawPolyLineArea = 54,
-        DrawRFI = 55,
-        DrawRectangleArea = 56,
-        DrawSelectText = 57,
-        Edit = 58,
-        EditAnchorPoint = 59,
-        EditName = 60,
-        EnclosureHandlerType = 61,
-        EsriOehLabelHandlerType = 62,
-        FixtureConnection = 63,
-        FixtureHandlerType = 64,
-        FreeFormArea = 65,
-        FreehandAreaHandler = 66,
-        HandlerNone = 67,
-        IdTool = 68,
-        Invalid = 69,
-        InvalidInputMode = 70,
-        LevelAreaHandlerType = 71,
-        LevelShadeHandlerType = 72,
-        Linear = 73,
-        LoadHandler = 74,
-        Measure = 75,
-        NewAssociatedArea = 76,
-        NewIndependentStackedArea = 77,
-        NewStackedArea = 78,
-        NoHandlerType = 79,
-        NoteHandlerType = 80,
-        Pan = 81,
-        Paste = 82,
-        PerimeterHandlerType = 83,
-        PolygonAreaHandler = 84,
-        PolygonZoneDaylightingHandler = 85,
-        PolylineHandlerType = 86,
-        PowerSupply = 87,
-        RFIHandler = 88,
-        RFINumberText = 89,
-        RectangleArea = 90,
-        RectangleCreation = 91,
-        ScaleFloor = 92,
-        ScaleHandler = 93,
-        Select = 94,
-        SelectMode = 95,
-        SelectRunWay = 96,
-        SelectionHandler = 97,
-        SetRegion = 98,
-        ShadeHandlerType = 99,
-        ShadeLine = 100,
-        ShadeRow = 101,
-        ShapeHandlerForCable = 102,
-        ShapeHandlerForNoteTag = 103,
-        ShapeHandlerForSolarZones = 104,
-        ShapeHandlerGenerator = 105,
-        SingleSelectMode = 106,
-        SmartLightHandlerType = 107,
-        UNDERLYING_LINK_TOUCH_HANDLER = 108,
-        Undefined = 109,
-        Unknown = 110,
-        UnknownOrFreestanding = 111,
-        UnspecifiedRiser = 112,
-        VectorTextCreation = 113,
-        ZonePointer = 114
+        EditAnchorPoint = 59
     }
 
     /// <summary>How the switch legs of a zone are drawn.</summary>
@@ -202,8 +119,6 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         Intersect = 0,
         FullContains = 1,
         ContainCentroid = 2,
-        // members named by 047, written here; numbers not in the first commit
-        Fill = 3
     }
 
     /// <summary>Whether the connection handler makes a new connection or moves an existing one.</summary>
@@ -211,8 +126,6 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
     {
         Connect = 0,
         ReConnect = 1,
-        // members named by 047, written here; numbers not in the first commit
-        SinglePointTest = 2
     }
 
     /// <summary>The points of a shape that other shapes may snap to.</summary>
@@ -250,18 +163,9 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         // members named by 047, written here; numbers not in the first commit
         Active = 6,
         All = 7,
-        BreakerConfirmShapes = 8,
-        ConnectionShapeToReOrder = 9,
-        ConnectionToBeConfirmed = 10,
-        FailedShapes = 11,
         LoadToLitestationMultipleConn = 12,
         LoadToLitestationOneConn = 13,
-        ReOrderingConnections = 14,
         Relative = 15,
-        ShapesWaitingForInputFromUser = 16,
-        ShapesWaitingForReorderingConfirmation = 17,
-        ShapesWaitingForUserPermission = 18,
-        SuccessfulConnectionShapes = 19,
         TelneriaELIConnOneConn = 20,
         Valid = 21
     }
@@ -274,11 +178,6 @@ namespace Belridor.Gulliver.FloorPlan.Drawing
         SelectionAndOpenPopup,
         RowAssignment,
         SensorAssignment,
-        // members named by 047, written here; numbers not in the first commit
-        DAYLIGHTASSIGNMENT = 5,
-        DAYLIGHTROWSELECTION = 6,
-        SELECTEDROWASSIGNMENT = 7,
-        UNASSOCIATE = 8
     }
 
     /// <summary>The side of a shape that an anchored element keeps to.</summary>

@@ -14,7 +14,5 @@ namespace Belridor.Gulliver.FloorPlan.Palette
         Shade = 6,
         Riser = 7,
         SmartLights = 8,
-        // members named by 047, written here; numbers not in the first commit
-        Select = 9
     }
 }

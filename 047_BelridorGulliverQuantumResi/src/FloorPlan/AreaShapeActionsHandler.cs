@@ -518,7 +518,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         var drawingCanvas = updateCommandParameter.CurrentShape.GetParentDrawingCanvas();
                         var moveChildrenShapeCommandParameter = new MoveGraphicalShapesCommandParameter();
                         // Devices that left the outline are parented to the sheet's warehouse
-                        // area, and each gets a coverage warning check for its active shape on the
+                        // area, and each gets a coverage warning check for its visible shape on the
                         // canvas.
                         if (removedGraphicalObjectsFromArea.Count() > 0)
                         {
@@ -530,7 +530,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             foreach (var graphicalItem in removedGraphicalObjectsFromArea)
                             {
                                 CommonActionHandler.ShowCoverageWarningMessageForDeviceShape(
-                                    drawingCanvas.GetAssociatedShapeFor(graphicalItem, LayerItemState.Active));
+                                    drawingCanvas.GetAssociatedShapeFor(graphicalItem, LayerItemState.Visible));
                             }
                         }
 

@@ -495,7 +495,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // switching away from the AreaTemplate handler makes
                 // FloorPlanViewCommonData_PropertyChanged clear SelectedAreaTemplate.
                 graphicalAreasToSelect.AddRange(FloorPlanViewCommonData.GetInstance().SelectedFloor.GetGraphicalDomainObjects().OfType<GraphicalArea>().Where(graphicalArea => graphicalArea.AssociatedDomainObject.AssociatedAreaTemplate == SelectedAreaTemplate));
-                FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Selection;
+                FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Pointer;
                 // The existing selection is cleared first, so the canvas ends up selecting exactly
                 // the matching areas.
                 FloorPlanRenderer.Instance.ClearSelection(FloorPlanViewCommonData.GetInstance().SelectedFloor);

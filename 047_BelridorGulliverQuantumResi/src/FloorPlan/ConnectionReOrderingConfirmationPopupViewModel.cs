@@ -64,10 +64,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Only the first shape still waiting for confirmation is moved into the reordering
             // state; when none is waiting, the selection is still stored and the popup still
             // closes.
-            ConnectionShape connectionShape = Singleton<ConnectionData>.Instance.GetConnectionShapes(ConnectionDataState.ConnectionToBeConfirmed).FirstOrDefault();
+            ConnectionShape connectionShape = Singleton<ConnectionData>.Instance.GetConnectionShapes(ConnectionDataState.RequiresCircuitOrderConfirmation).FirstOrDefault();
             if (connectionShape != null)
             {
-                Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.ReOrderingConnections, connectionShape);
+                Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.RequiresReordering, connectionShape);
             }            
             Singleton<ConnectionData>.Instance.RaiseCloseConnectionPopupEvent();            
         }

@@ -51,8 +51,8 @@ public static class ConnectionShapeActionHandler
         // The direct-connection helper and the ganged-device selection are reset before the batch
         // when either the failed list or the successful list is empty; if both already hold
         // entries, that state carries over into this call.
-        if (0 == Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.FailedShapes) ||
-            0 == Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.SuccessfulConnectionShapes))
+        if (0 == Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.Failed) ||
+            0 == Singleton<ConnectionData>.Instance.GetConnectionShapeCount(ConnectionDataState.Commited))
         {
             DirectConnectionCreator.CleanUp();
             Singleton<ConnectionData>.Instance.SelectedConnectionForGangedDevices = null;
@@ -104,7 +104,7 @@ public static class ConnectionShapeActionHandler
                         // below.
                         if (!connectionActionResult.Status.IsConnectionMade() || connectionActionResult.ConnectionTypes.Distinct().Count() <= 1)
                         {
-                            Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.FailedShapes, connectionShape);
+                            Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.Failed, connectionShape);
 
                             // After a confirmation, a logical-device business-rule failure is only
                             // recorded, so the later summary can skip it; no popup is shown for it
@@ -137,22 +137,22 @@ public static class ConnectionShapeActionHandler
                     if (connectionActionResult.Status.IsUserInputRequired())
                     {
                         Singleton<ConnectionData>.Instance.ShapeForWhichRubberbandIsToBeContinued = null;
-                        Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.ShapesWaitingForInputFromUser, connectionShape);
+                        Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.InUserInput, connectionShape);
                     }
                     else if (connectionActionResult.Status.IsConfirmationRequired())
                     {
                         Singleton<ConnectionData>.Instance.ShapeForWhichRubberbandIsToBeContinued = null;
-                        Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.ShapesWaitingForUserPermission, connectionShape);
+                        Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.RequiresConfirmation, connectionShape);
                     }
                     else if (connectionActionResult.Status.IsCircuitConfirmationRequired())
                     {
                         Singleton<ConnectionData>.Instance.ShapeForWhichRubberbandIsToBeContinued = null;
-                        Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.BreakerConfirmShapes, connectionShape);
+                        Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.RequiresCircuitOrderConfirmation, connectionShape);
                     }
                     else if (connectionActionResult.Status.IsReorderingRequired())
                     {
                         Singleton<ConnectionData>.Instance.ShapeForWhichRubberbandIsToBeContinued = null;
-                        Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.ShapesWaitingForReorderingConfirmation, connectionShape);
+                        Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.RequiresReordering, connectionShape);
                     }
                     else if (connectionActionResult.Status.IsConnectionMade())
                     {
@@ -164,11 +164,11 @@ public static class ConnectionShapeActionHandler
                                 BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.AdditionOfDeviceNotSupportedForCCALink));
                         }
 
-                        Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.SuccessfulConnectionShapes, connectionShape);
+                        Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.Commited, connectionShape);
 
-                        // In SinglePointTest mode the connection is recorded, but the drawing
+                        // In ReConnect mode the connection is recorded, but the drawing
                         // follow-up and the gang collection are skipped.
-                        if (commandParameters.ConnectionHandlerMode != ConnectionHandlerMode.SinglePointTest)
+                        if (commandParameters.ConnectionHandlerMode != ConnectionHandlerMode.ReConnect)
                         {
                             HandleCommitedConnectionShape(commandParameters, connectionShape, connectionActionResult);
 
@@ -214,7 +214,7 @@ public static class ConnectionShapeActionHandler
                 else
                 {
                     // The same-endpoint case from the check above.
-                    Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.FailedShapes, connectionShape);
+                    Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.Failed, connectionShape);
                 }
 
                 // Cleared after every shape, so a ganged-device selection made while one shape
@@ -234,7 +234,7 @@ public static class ConnectionShapeActionHandler
         {
             // The failed shapes are read back from the ConnectionData state instead of from this
             // loop's results.
-            IEnumerable<ConnectionShape> failedConnections = Singleton<ConnectionData>.Instance.GetConnectionShapes(ConnectionDataState.FailedShapes);
+            IEnumerable<ConnectionShape> failedConnections = Singleton<ConnectionData>.Instance.GetConnectionShapes(ConnectionDataState.Failed);
             // Skip them because they have been displayed
             failedConnections = failedConnections.Except(logicalInvalidConnections);
 
@@ -263,17 +263,17 @@ public static class ConnectionShapeActionHandler
         // Only one callout opens per call, in this priority order: permission, then breaker
         // confirmation, then user input. Each callout is for the first shape waiting in that
         // state.
-        if (IsPopupRequire(ConnectionDataState.ShapesWaitingForUserPermission))
+        if (IsPopupRequire(ConnectionDataState.RequiresConfirmation))
         {
-            OpenPopup(ConnectionDataState.ShapesWaitingForUserPermission, commandParameters);
+            OpenPopup(ConnectionDataState.RequiresConfirmation, commandParameters);
         }
-        else if (IsPopupRequire(ConnectionDataState.BreakerConfirmShapes))
+        else if (IsPopupRequire(ConnectionDataState.RequiresCircuitOrderConfirmation))
         {
-            OpenPopup(ConnectionDataState.BreakerConfirmShapes, commandParameters);
+            OpenPopup(ConnectionDataState.RequiresCircuitOrderConfirmation, commandParameters);
         }
-        else if (IsPopupRequire(ConnectionDataState.ShapesWaitingForInputFromUser))
+        else if (IsPopupRequire(ConnectionDataState.InUserInput))
         {
-            OpenPopup(ConnectionDataState.ShapesWaitingForInputFromUser, commandParameters);
+            OpenPopup(ConnectionDataState.InUserInput, commandParameters);
         }
     }
 
@@ -325,7 +325,7 @@ public static class ConnectionShapeActionHandler
         // The permission and breaker states share the confirmation view built for
         // ConnectionData.SelectedConnection; the user-input state gets the generic connection
         // view.
-        if (connectionState == ConnectionDataState.ShapesWaitingForUserPermission || connectionState == ConnectionDataState.BreakerConfirmShapes)
+        if (connectionState == ConnectionDataState.RequiresConfirmation || connectionState == ConnectionDataState.RequiresCircuitOrderConfirmation)
         {
             calloutView = canvasChildViewProvider.GetConnectionConfirmationPopupView(Singleton<ConnectionData>.Instance.SelectedConnection);
         }

@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     // Validates and stores the daylightables without opening a popup; on failure
                     // the stored list keeps its previous contents.
-                    case DaylightActions.DAYLIGHTASSIGNMENT:
+                    case DaylightActions.Selection:
                         daylightables = GetDaylightablesfromShapes(daylightParameter.SelectedShapes);
                         Singleton<DaylightPreferences>.Instance.IsActionSucessful = DaylightPreferences.IsValidForDaylighting(daylightables);
                         if (Singleton<DaylightPreferences>.Instance.IsActionSucessful)
@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         break;
                     // Stores the daylightables without validating them, and only when the mouse is
                     // over the canvas; otherwise nothing is stored and the flag stays false.
-                    case DaylightActions.DAYLIGHTROWSELECTION:
+                    case DaylightActions.OpenPopup:
                         if (isMouseInsideDrawingCanvas)
                         {
                             Singleton<DaylightPreferences>.Instance.Daylightables = GetDaylightablesfromShapes(daylightParameter.SelectedShapes);
@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         break;
                     // Like row selection, but validated first. A valid selection is stored even
                     // when the popup cannot open because the mouse is outside the canvas.
-                    case DaylightActions.UNASSOCIATE:
+                    case DaylightActions.SelectionAndOpenPopup:
                         daylightables = GetDaylightablesfromShapes(daylightParameter.SelectedShapes);
                         if (DaylightPreferences.IsValidForDaylighting(daylightables))
                         {
@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             Singleton<ServiceLocator>.Instance.GetMessageDialogService().ShowMessageBoxOfType(typeof(ErrorMessagePopupView), invalidSelectionMessage, popupReferencePoint);
                         }
                         break; 
-                    case DaylightActions.SELECTEDROWASSIGNMENT:
+                    case DaylightActions.RowAssignment:
                         AssignDaylightRow(daylightParameter, popupReferencePoint);
                         break;
                     case DaylightActions.SensorAssignment:

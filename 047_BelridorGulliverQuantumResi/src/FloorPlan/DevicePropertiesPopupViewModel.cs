@@ -1093,8 +1093,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
     {
       if (e.PropertyName == nameof(FloorPlanViewCommonData.SelectedHandlerType))
       {
-        // Leaving the SetRegion handler drops the device handed over by EditRemoteAreaAssociation.
-        if (this.floorPlanViewCommonData.SelectedHandlerType != HandlerType.SetRegion)
+        // Leaving the AreaSelection handler drops the device handed over by EditRemoteAreaAssociation.
+        if (this.floorPlanViewCommonData.SelectedHandlerType != HandlerType.AreaSelection)
         {
           this.floorPlanViewCommonData.SelectedAreaFunctionDevice = null;
         }

@@ -195,7 +195,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                         if (textShape != null)
                         {
-                            HandlerFactory.GenerateHandler(HandlerType.Edit).StartEditing(textShape);
+                            HandlerFactory.GenerateHandler(HandlerType.Note).StartEditing(textShape);
                         }
                     }
 
@@ -356,9 +356,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     Area? parentArea = CommonActionHandler.GetParentArea(parentShape!, graphicalFloorPlan!);
 
                     // Ganging into an enclosure needs all of the following: the drop target is an
-                    // enclosure, the gesture allows ganging, and the target shape supports the
-                    // Load feature.
-                    if (parentGraphicalEnclosure != null && updateCommandParameter.CanGang && parentShape!.SupportedFeatureType.HasFlag(SupportedFeatureType.Load))
+                    // enclosure, the gesture allows ganging, and the target shape is a
+                    // device container.
+                    if (parentGraphicalEnclosure != null && updateCommandParameter.CanGang && parentShape!.SupportedFeatureType.HasFlag(SupportedFeatureType.DeviceContainer))
                     {
                         CommonActionHandler.AddDeviceInGraphicalEnclosure(parentGraphicalEnclosure, new List<GraphicalObjectBase> { updatedShape.ParentGraphicalItem! });
                     }

@@ -139,7 +139,7 @@ public class FixtureShapeActionsHandler
     public static void OnUpdate(ShapeUpdateActionCommandParameter updateCommandParameter)
     {
         // Circuit re-ordering
-        if (updateCommandParameter.ShapeUpdateType == ShapeUpdateType.CircuitReorder)
+        if (updateCommandParameter.ShapeUpdateType == ShapeUpdateType.FixtureCircuitReorder)
         {
             FixtureShapeActionsHandler.HandleCircuitReorder(updateCommandParameter);
             return;
@@ -151,12 +151,12 @@ public class FixtureShapeActionsHandler
         try
         {
             // All four conditions must hold for ganging: an enclosure as parent, CanGang set, and
-            // the shape's CanDragInEnclosure flag. Otherwise the enclosure is treated only as an
+            // the enclosure shape's DeviceContainer flag. Otherwise the enclosure is treated only as an
             // area container through GetParentArea.
             if (parentShape != null
                 && parentShape.ParentGraphicalItem is GraphicalEnclosure
                 && updateCommandParameter.CanGang
-                && (parentShape.SupportedFeatureType & SupportedFeatureType.CanDragInEnclosure) == SupportedFeatureType.CanDragInEnclosure)
+                && (parentShape.SupportedFeatureType & SupportedFeatureType.DeviceContainer) == SupportedFeatureType.DeviceContainer)
             {
                 CommonActionHandler.AddDeviceInGraphicalEnclosure(parentShape.ParentGraphicalItem as GraphicalEnclosure, new List<GraphicalObjectBase>() { oldShape.ParentGraphicalItem });
             }

@@ -67,7 +67,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 		private string errorString;
 		private bool canImport = true;
 		/// <summary>
-		/// Chooses between AddSheets and ChangeOneFloorPlanImage, which decides the import path,
+		/// Chooses between Import and Change, which decides the import path,
 		/// the one-page selection rule and the check against existing area names.
 		/// </summary>
 		private ImportFloorPlanWizardViewMode viewMode;
@@ -601,8 +601,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void OnImportFloorPlan(UIEventArgs args)
         {
             // The mode is set first, so the loading, validation and preview handling that follow
-            // run under AddSheets.
-            ViewMode = ImportFloorPlanWizardViewMode.AddSheets;
+            // run under Import.
+            ViewMode = ImportFloorPlanWizardViewMode.Import;
             OnPropertyChanged(nameof(BlackoutDates));
 
             TryPerformAction(() =>
@@ -628,7 +628,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         private void OnChangeFloorPlan(UIEventArgs args)
         {
-            ViewMode = ImportFloorPlanWizardViewMode.ChangeOneFloorPlanImage;
+            ViewMode = ImportFloorPlanWizardViewMode.Change;
 
             TryPerformAction(() =>
             {
@@ -725,7 +725,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             using TempDirectory tmpDir = new TempDirectory();
             sourcePDFRotation(tmpDir);
 
-            if (ViewMode == ImportFloorPlanWizardViewMode.AddSheets)
+            if (ViewMode == ImportFloorPlanWizardViewMode.Import)
             {
                 importedFloorPlans = FloorPlanImportManager.Instance.ImportFloorPlan(floors);
                 // Each new sheet gets the dialog's name and date on its first image. Value assumes
@@ -993,7 +993,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     // In change mode every new preview is deselected. If no existing preview is
                     // selected, the first new one is selected, so with an empty list the first
                     // page of the batch becomes the choice.
-                    if (ViewMode == ImportFloorPlanWizardViewMode.ChangeOneFloorPlanImage)
+                    if (ViewMode == ImportFloorPlanWizardViewMode.Change)
                     {
                         previews.ForEach((preview) => preview.NeedImport = false);
                         if (Floors.All((floor) => !floor.NeedImport))
@@ -1057,7 +1057,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 case nameof(FloorPlanPreview.NeedImport):
                     // Only one page is allowed to import when changing the Floor Plan
                     var floor = (FloorPlanPreview)sender;
-                    if (ViewMode == ImportFloorPlanWizardViewMode.ChangeOneFloorPlanImage && floor.NeedImport)
+                    if (ViewMode == ImportFloorPlanWizardViewMode.Change && floor.NeedImport)
                     {
                         // The others then raise NeedImport=false, which re-enters this handler,
                         // skips this branch and revalidates.
@@ -1065,7 +1065,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     }
 
                     // Notify UI when add sheet wizard page selection changes to update select/deselect all
-                    if (ViewMode == ImportFloorPlanWizardViewMode.AddSheets)
+                    if (ViewMode == ImportFloorPlanWizardViewMode.Import)
                     {
                         OnPropertyChanged(nameof(IsSelectAllVisible));
                     }
@@ -1138,11 +1138,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             if (canImport)
             {
                 // The set already holds the selected keys, so an existing area whose Name equals
-                // one of them fails, but only in AddSheets. For example, an existing area "Ground"
+                // one of them fails, but only in Import. For example, an existing area "Ground"
                 // and a new page named "Ground" give DuplicateFloorName.
                 foreach (Area area in Project.Fetch().GetDomains()[0].RootArea.GetAreas())
                 {
-                    if (!uniqueNames.Add(area.Name) && ViewMode == ImportFloorPlanWizardViewMode.AddSheets)
+                    if (!uniqueNames.Add(area.Name) && ViewMode == ImportFloorPlanWizardViewMode.Import)
                     {
                         canImport = false;
                         var error = BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.DuplicateFloorName);

@@ -323,10 +323,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         void FloorPlanViewCommonData_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Any active tool other than None clears the palette selection. When the tool becomes
-            // None, no earlier branch matches, so the change falls to the final branch and is only
-            // forwarded.
-            if ((e.PropertyName == "SelectedHandlerType") && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.NONE)
+            // Any active tool other than Device clears the palette selection; picking a template
+            // sets Device, so the palette keeps what was picked.
+            if ((e.PropertyName == "SelectedHandlerType") && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.Device)
             {
                 SelectedTemplate = null;
             }
@@ -412,7 +411,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
             // When this handler-type change is announced, FloorPlanViewCommonData_PropertyChanged
             // treats a value other than None as a reason to clear SelectedTemplate.
-            FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Select;
+            FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Pointer;
             // Clears the existing selection on the floor first, so only this template's shapes end
             // up selected.
             FloorPlanRenderer.Instance.ClearSelection(FloorPlanViewCommonData.GetInstance().SelectedFloor);

@@ -305,7 +305,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // stamp parameters, so the next stamp needs a fresh pick.
             if (e.PropertyName == "SelectedHandlerType")
             {
-                if (floorPlanViewCommonData.SelectedHandlerType != HandlerType.Stamp)
+                if (floorPlanViewCommonData.SelectedHandlerType != HandlerType.Fixture)
                 {
                     SelectedFixture = null;
                     IsHVACFixtureSelected = false;
@@ -670,7 +670,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Leaves stamp mode for select mode; when notified, the handler-type branch of the
             // shared-data handler clears the palette and HVAC choice. The old selection is then
             // cleared before the collected shapes are selected.
-            FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Select;
+            FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Pointer;
             FloorPlanRenderer.Instance.ClearSelection(FloorPlanViewCommonData.GetInstance().SelectedFloor);
             FloorPlanRenderer.Instance.SelectShapes(this.FloorPlanCanvas, shapesToSelect);
         }
@@ -688,7 +688,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             // Switching to select mode ends stamping; when notified, the shared-data handler then
             // clears the stamp choice.
-            floorPlanViewCommonData.SelectedHandlerType = HandlerType.Select;
+            floorPlanViewCommonData.SelectedHandlerType = HandlerType.Pointer;
         }
 
         /// <summary>

@@ -107,7 +107,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         /// <summary>
         /// Backing field for IsRFIHandlerSelected; it is written only from the common data
-        /// handler-type notification and is true while the DrawRFI handler is active.
+        /// handler-type notification and is true while the RFI handler is active.
         /// </summary>
         private bool isRFIHandlerSelected;
 
@@ -1908,7 +1908,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // re-evaluates both DXF export commands.
             if (e.PropertyName == nameof(floorPlanViewCommonData.SelectedHandlerType))
             {
-                IsRFIHandlerSelected = floorPlanViewCommonData.SelectedHandlerType == HandlerType.DrawRFI;
+                IsRFIHandlerSelected = floorPlanViewCommonData.SelectedHandlerType == HandlerType.RFI;
             }
             else if (e.PropertyName == nameof(floorPlanViewCommonData.SelectedRFI))
             {

@@ -276,8 +276,8 @@ public class FloorPlanRiserPanelContentViewModel : ViewModelBase, IPaletteViewMo
 
     private void FloorPlanViewCommonData_PropertyChanged(object sender, PropertyChangedEventArgs e)
     {
-        // Switching to any handler other than UnspecifiedRiser clears the riser selection.
-        if (e.PropertyName == "SelectedHandlerType" && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.UnspecifiedRiser)
+        // Switching to any handler other than Riser clears the riser selection.
+        if (e.PropertyName == "SelectedHandlerType" && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.Riser)
         {
             SelectedRiser = null;
         }
@@ -407,8 +407,8 @@ public class FloorPlanRiserPanelContentViewModel : ViewModelBase, IPaletteViewMo
         // for its assigned areas.
         graphicalAreas.AddRange(FloorPlanViewCommonData.GetInstance().SelectedFloor.GetGraphicalDomainObjects().OfType<GraphicalArea>().Where((GraphicalArea graphicalArea) => graphicalArea.AssociatedRiser == riser));
         // If the shared data reports this change, the handler above clears SelectedRiser, since
-        // the new type is not UnspecifiedRiser.
-        FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.UnknownOrFreestanding;
+        // the new type is not Riser.
+        FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Pointer;
         // Clearing first makes the riser's areas the whole selection rather than adding to it.
         FloorPlanRenderer.Instance.ClearSelection(FloorPlanViewCommonData.GetInstance().SelectedFloor);
         FloorPlanRenderer.Instance.SelectShapes(FloorPlanCanvas, graphicalAreas);

@@ -56,13 +56,13 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         /// <summary>
         /// Unlike the area tool, the zone daylighting tool is held here rather than in the shared
-        /// data. It starts as ZonePointer and reaches the shared selection only when its setter
+        /// data. It starts as Zoning and reaches the shared selection only when its setter
         /// sees a different value.
         /// </summary>
         HandlerType currentZoneDaylightingTool;
         /// <summary>
         /// Set from the ScaleFloorPlanOnboardingPopUp event and cleared on Enter, when the popup is
-        /// closed, or when a handler other than ScaleHandler is selected.
+        /// closed, or when a handler other than Scale is selected.
         /// </summary>
         private bool isScaleFloorPlanOnBoardingPopUpOpened;
         #endregion
@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         #region Constructors
         public FloorPlanSelectionToolbarViewModel()
         {
-            currentZoneDaylightingTool = HandlerType.ZonePointer;
+            currentZoneDaylightingTool = HandlerType.Zoning;
             // Every property change on the shared data passes through the handler below, which
             // re-raises it here and keeps the current area and zone tools in sync with the
             // selected handler.
@@ -478,13 +478,13 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void UpdateAreaDrawingTools()
         {
             // The list holds the three area tools minus the current one. For example, if the
-            // current tool is PolygonAreaHandler, the list is AreaToolsTray and
-            // FreehandAreaHandler. If the current tool is not one of the three, Remove finds
+            // current tool is AreaPolygon, the list is AreaRectangle and
+            // AreaEllipse. If the current tool is not one of the three, Remove finds
             // nothing and all three stay.
             List<HandlerType> areaDrawingTools =
                     new List<HandlerType>
                     {
-                        HandlerType.AreaToolsTray, HandlerType.PolygonAreaHandler, HandlerType.FreehandAreaHandler
+                        HandlerType.AreaRectangle, HandlerType.AreaPolygon, HandlerType.AreaEllipse
                     };
             areaDrawingTools.Remove(FloorPlanViewCommonData.GetInstance().CurrentAreaDrawingTool);
             AreaDrawingTools = areaDrawingTools.AsReadOnly();
@@ -493,13 +493,13 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void UpdateZoneDaylightingTools()
         {
             // When daylighting is unsupported, the list is left empty. Otherwise, with a current
-            // tool of ZonePointer, only PolygonZoneDaylightingHandler remains.
+            // tool of Zoning, only Daylighting remains.
             if (IsDaylightingAvailable)
             {
                 List<HandlerType> zoneDaylightingTools =
                         new List<HandlerType>
                         {
-                            HandlerType.ZonePointer, HandlerType.PolygonZoneDaylightingHandler
+                            HandlerType.Zoning, HandlerType.Daylighting
                         };
                 zoneDaylightingTools.Remove(currentZoneDaylightingTool);
                 ZoneDaylightingTools = zoneDaylightingTools.AsReadOnly();
@@ -537,7 +537,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                     // Picking any handler other than the scale tool closes the scale onboarding
                     // hint.
-                    if (SelectedHandlerType != HandlerType.ScaleHandler &&
+                    if (SelectedHandlerType != HandlerType.Scale &&
                         IsScaleFloorPlanOnBoardingPopUpOpened)
                     {
                         IsScaleFloorPlanOnBoardingPopUpOpened = false;
@@ -554,11 +554,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         if (SelectedRFI == null)
                         {
                             // When the RFI is cleared while the RFI tool is active, the handler
-                            // falls back to HandlerNone. This goes through the SelectedHandlerType
+                            // falls back to NONE. This goes through the SelectedHandlerType
                             // setter, so SaveScaleValue runs as well.
-                            if (SelectedHandlerType == HandlerType.RFIHandler)
+                            if (SelectedHandlerType == HandlerType.RFI)
                             {
-                                SelectedHandlerType = HandlerType.HandlerNone;
+                                SelectedHandlerType = HandlerType.NONE;
                             }
                         }
                         else
@@ -597,7 +597,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
             // The scale is committed only when the scale tool is active, and then the current
             // handler is escaped in every case.
-            if (SelectedHandlerType == HandlerType.ScaleHandler)
+            if (SelectedHandlerType == HandlerType.Scale)
             {
                 frontEndData.SaveScaleValue();
             }
@@ -621,7 +621,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             // The parameter is compared against fixed strings and must not be null, because Equals
             // is called on it. The first two branches switch only when the tool differs from the
-            // selection. Connect always reselects DevicePointer and publishes the locate request.
+            // selection. Connect always reselects Connect and publishes the locate request.
             if (parameter.Equals("AreaDrawingTool") && SelectedHandlerType != CurrentAreaDrawingTool)
             {
                 SelectedHandlerType = CurrentAreaDrawingTool;
@@ -632,7 +632,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else if (parameter.Equals("Connect"))
             {
-                SelectedHandlerType = HandlerType.DevicePointer;
+                SelectedHandlerType = HandlerType.Connect;
                 LocateUnassignedDevice();
             }
 
@@ -746,16 +746,16 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             base.Initialize();
             // Restoring the saved tools goes through their setters, and the zone setter overwrites
             // the shared SelectedHandlerType. The prior selection is captured here and written
-            // back at the end, so restoring never changes the active tool. Unknown means no tool
+            // back at the end, so restoring never changes the active tool. NONE means no tool
             // was saved.
             HandlerType prevSelectedHandlerType = FloorPlanViewCommonData.GetInstance().SelectedHandlerType;
 
-            if (ViewStateManager.Instance.CurrentAreaDrawingToolCanvasValue != HandlerType.Unknown)
+            if (ViewStateManager.Instance.CurrentAreaDrawingToolCanvasValue != HandlerType.NONE)
             {
                 CurrentAreaDrawingTool = ViewStateManager.Instance.CurrentAreaDrawingToolCanvasValue;
             }
 
-            if (ViewStateManager.Instance.CurrentZoneDaylightingToolCanvasValue != HandlerType.Unknown)
+            if (ViewStateManager.Instance.CurrentZoneDaylightingToolCanvasValue != HandlerType.NONE)
             {
                 CurrentZoneDaylightingTool = ViewStateManager.Instance.CurrentZoneDaylightingToolCanvasValue;
             }

@@ -644,7 +644,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Resetting the handler type reaches FloorPlanViewCommonData_PropertyChanged. That
             // handler clears the fixture and fabric selection when IsShadeHandler reports false
             // for the new type.
-            FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Undefined;
+            FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Pointer;
         }
 
         /// <summary>
@@ -854,7 +854,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // AddRange has already run the filters, so resetting the handler type, which can clear
             // SelectedShadeFixture through the shared-data handler, no longer affects which shapes
             // are chosen.
-            FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Undefined;
+            FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Pointer;
             // The floor's existing selection is cleared before the collected shapes are selected
             // on the canvas.
             FloorPlanRenderer.Instance.ClearSelection(FloorPlanViewCommonData.GetInstance().SelectedFloor);

@@ -2,7 +2,7 @@
  * Backs the smart-lights palette by offering the smart-light load types and writing the chosen one
  * into the shared FloorPlanViewCommonData, where SmartLightShapeActionsHandler reads it when a
  * lamp is placed. It listens to that shared object, clears the choice when the handler type moves
- * away from LoadHandler, and re-raises the object's other property changes. It unsubscribes when
+ * away from SmartLight, and re-raises the object's other property changes. It unsubscribes when
  * disposed.
  */
 using System.Collections.Generic;
@@ -112,7 +112,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // Leaving the load handler clears both the local selection and the shared type.
                 // The shared type is cleared explicitly because the setter never pushes Undefined,
                 // and an Undefined shared type makes lamp placement do nothing.
-                if (floorPlanViewCommonData.SelectedHandlerType != HandlerType.LoadHandler)
+                if (floorPlanViewCommonData.SelectedHandlerType != HandlerType.SmartLight)
                 {
                     SelectedSmartLampLoadType = default;
                     floorPlanViewCommonData.SelectedSmartLightLoadType = LoadType.Undefined;

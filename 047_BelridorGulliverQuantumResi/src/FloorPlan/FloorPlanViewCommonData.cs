@@ -53,9 +53,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private HandlerType lastSelectedHandlerType;
         /// <summary>
         /// Default area tool. CurrentAreaDrawingTool only switches the handler when a different
-        /// value is assigned, so assigning AreaArcRectangle first does nothing.
+        /// value is assigned, so assigning AreaRectangle first does nothing.
         /// </summary>
-        private HandlerType currentAreaDrawingTool = HandlerType.AreaArcRectangle;
+        private HandlerType currentAreaDrawingTool = HandlerType.AreaRectangle;
         private DeviceTemplateReadOnly selectedTemplate = null;
         private RFI selectedRFI = null;
         private IRemoteAreaControllable selectedAreaFunctionDevice;
@@ -214,7 +214,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                             handler.Exit(floorPlanCanvas as DrawingCanvas);
                         }
                         // Runs while SelectedHandlerType still holds the outgoing type, so it
-                        // writes scale values only when leaving ScaleFloor.
+                        // writes scale values only when leaving Scale.
                         SaveScaleValue();
                         LastSelectedHandlerType = selectedHandlerType;
                         // Also reads the outgoing type, so it records the selection of the handler
@@ -630,7 +630,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 {
                     isShadeDrawModeSelected = value;
                     // Persists the choice to the workstation preference before notifying.
-                    // OnShadeDrawingModeChanged then swaps between ShadeRow and ShadeLine if a
+                    // OnShadeDrawingModeChanged then swaps between DrawShade and StampShade if a
                     // shade handler is active.
                     Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShadeDrawingMode, PreferenceTypes.Workstation, value);
                     OnPropertyChanged("IsShadeDrawModeSelected");
@@ -818,7 +818,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 if (selectedPowerSupplyDevice != value)
                 {
                     // Also cleared automatically by OnSelectedHandlerTypeChanged whenever a
-                    // handler other than PowerSupply becomes active.
+                    // handler other than PowerAssignment becomes active.
                     selectedPowerSupplyDevice = value;
                     OnPropertyChanged("SelectedPowerSupplyDevice");
                     OnSelectedPowerSupplyDeviceChanged();
@@ -847,10 +847,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         /// </summary>
         public void SaveScaleValue()
         {
-            // Only the ScaleFloor handler edits these values. The SelectedHandlerType setter calls
-            // this before the type changes, so leaving ScaleFloor stores the pending scale on the
+            // Only the Scale handler edits these values. The SelectedHandlerType setter calls
+            // this before the type changes, so leaving Scale stores the pending scale on the
             // floor image.
-            if (SelectedHandlerType == HandlerType.ScaleFloor)
+            if (SelectedHandlerType == HandlerType.Scale)
             {
                 // save the scale value
                 FloorPlanImage floorPlanImage = SelectedFloor.DrawingData as FloorPlanImage;
@@ -884,7 +884,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         /// <summary>
         /// Builds the handler for a type from the matching current selection, zoom and opacity.
-        /// Annotation, Device, Fixture, SmartLight and Area return null when their selection is
+        /// Annotation, Device, Fixture, SmartLight and AreaTemplate return null when their selection is
         /// missing. The other cases always call the factory, passing whatever selection exists,
         /// possibly null.
         /// </summary>
@@ -894,16 +894,16 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             switch (handlerType)
             {
                 case HandlerType.AreaPolygon:
-                case HandlerType.Delete:
-                case HandlerType.AreaArcRectangle:
+                case HandlerType.Pointer:
+                case HandlerType.AreaRectangle:
                 case HandlerType.NONE:
                     // These types need only the canvas, not a selection.
                     handler = HandlerFactory.GenerateHandler(handlerType, floorPlanCanvas as DrawingCanvas, ZoomLevel, CanvasIconOpacity);
                     break;
-                case HandlerType.AnnotationLineEdit:
-                case HandlerType.AnnotationPerimeterEdit:
-                case HandlerType.AnnotationNote:
-                case HandlerType.AnnotationRectangle:
+                case HandlerType.PolyLine:
+                case HandlerType.Perimeter:
+                case HandlerType.Note:
+                case HandlerType.Cloud:
                     // Annotation handlers get the template but no canvas.
                     if (SelectedAnnotationTemplate != null)
                         handler = HandlerFactory.GenerateHandler(handlerType,
@@ -923,29 +923,29 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     if (SelectedSmartLightLoadType != LoadType.Undefined)
                         handler = HandlerFactory.GenerateHandler(handlerType, SelectedSmartLightLoadType, ZoomLevel, CanvasIconOpacity, floorPlanCanvas as DrawingCanvas);
                     break;
-                case HandlerType.ShadeRow:
-                case HandlerType.ShadeLine:
+                case HandlerType.DrawShade:
+                case HandlerType.StampShade:
                     // Reads shade parameters through the singleton, which is this same object
                     // while it is the current instance.
                     handler = HandlerFactory.GenerateHandler(handlerType, FloorPlanViewCommonData.GetInstance().SelectedShadeParameters, ZoomLevel, CanvasIconOpacity, floorPlanCanvas as DrawingCanvas);
                     break;
-                case HandlerType.Area:
+                case HandlerType.AreaTemplate:
                     // Area placement uses the template held by ViewStateManager, not state kept in
                     // this class.
                     if (ViewStateManager.Instance.SelectedAreaTemplate != null)
                         handler = HandlerFactory.GenerateHandler(handlerType, ViewStateManager.Instance.SelectedAreaTemplate, ZoomLevel, CanvasIconOpacity, floorPlanCanvas as DrawingCanvas);
                     break;
-                case HandlerType.ArcArea:
+                case HandlerType.AreaEllipse:
                     handler = HandlerFactory.GenerateHandler(handlerType, floorPlanCanvas as DrawingCanvas, ZoomLevel, CanvasIconOpacity);
                     break;
                 case HandlerType.RFI:
-                    // RFI, AreaFunction and PowerSupply handlers get a null canvas argument.
+                    // RFI, AreaSelection and PowerAssignment handlers get a null canvas argument.
                     handler = HandlerFactory.GenerateHandler(handlerType, SelectedRFI, ZoomLevel, CanvasIconOpacity, null);
                     break;
-                case HandlerType.AreaFunction:
+                case HandlerType.AreaSelection:
                     handler = HandlerFactory.GenerateHandler(handlerType, SelectedAreaFunctionDevice as ProjectDomainObjectBase, ZoomLevel, CanvasIconOpacity, null);
                     break;
-                case HandlerType.PowerSupply:
+                case HandlerType.PowerAssignment:
                     handler = HandlerFactory.GenerateHandler(handlerType, SelectedPowerSupplyDevice, ZoomLevel, CanvasIconOpacity , null);
                     break;
                 case HandlerType.Riser:
@@ -1054,7 +1054,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             // Exits on the canvas held by ConnectionData, not on FloorPlanCanvas, and does not
             // change SelectedHandlerType.
-            var handler = HandlerFactory.GetGeneratedHandler(HandlerType.CircuitReOrdering);
+            var handler = HandlerFactory.GetGeneratedHandler(HandlerType.CircuitReorder);
             if (handler != null)
             {
                 handler.Exit(Singleton<ConnectionData>.Instance.Canvas);
@@ -1070,14 +1070,14 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void OnSelectedHandlerTypeChanged()
         {
             // Clearing the power supply here cannot loop. Its change handler switches to None only
-            // when PowerSupply is active, which this test excludes.
-            if (SelectedHandlerType != HandlerType.PowerSupply && SelectedPowerSupplyDevice != null)
+            // when PowerAssignment is active, which this test excludes.
+            if (SelectedHandlerType != HandlerType.PowerAssignment && SelectedPowerSupplyDevice != null)
             {
                 SelectedPowerSupplyDevice = null;
             }
-            // A reorder shape is kept only under Pan, the handler used for editing it. Clearing it
+            // A reorder shape is kept only under Connect, the handler that reorders it. Clearing it
             // to null triggers no further action.
-            if (selectedHandlerType != HandlerType.Pan && selectedConnectionShapeToReorder != null)
+            if (selectedHandlerType != HandlerType.Connect && selectedConnectionShapeToReorder != null)
             {
                 SelectedConnectionShapeToReorder = null;
             }
@@ -1229,24 +1229,24 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 // unchanged.
                 switch (annotateTemplate.ObjectType)
                 {
-                    case ObjectType.AnnotationSingle:
-                        SelectedHandlerType = HandlerType.AnnotationLineEdit;
+                    case ObjectType.LineAnnotationTemplate:
+                        SelectedHandlerType = HandlerType.PolyLine;
                         break;
-                    case ObjectType.AnnotationPerimeter:
-                        SelectedHandlerType = HandlerType.AnnotationPerimeterEdit;
+                    case ObjectType.PerimeterAnnotationTemplate:
+                        SelectedHandlerType = HandlerType.Perimeter;
                         break;
-                    case ObjectType.NoteAnnotation:
-                        SelectedHandlerType = HandlerType.AnnotationNote;
+                    case ObjectType.NoteAnnotationTemplate:
+                        SelectedHandlerType = HandlerType.Note;
                         break;
-                    case ObjectType.AnnotationRectangle:
-                        SelectedHandlerType = HandlerType.AnnotationRectangle;
+                    case ObjectType.CloudAnnotationTemplate:
+                        SelectedHandlerType = HandlerType.Cloud;
                         break;
                 }
             }
-            else if (SelectedHandlerType == HandlerType.AnnotationLineEdit ||
-                SelectedHandlerType == HandlerType.AnnotationPerimeterEdit ||
-                SelectedHandlerType == HandlerType.AnnotationNote ||
-                     SelectedHandlerType == HandlerType.AnnotationRectangle)
+            else if (SelectedHandlerType == HandlerType.PolyLine ||
+                SelectedHandlerType == HandlerType.Perimeter ||
+                SelectedHandlerType == HandlerType.Note ||
+                     SelectedHandlerType == HandlerType.Cloud)
             {
                 // Clearing the template drops back to None only from one of the four annotation
                 // handlers.
@@ -1292,13 +1292,13 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void OnSelectedAreaTemplateChanged()
         {
             // Area placement starts only in the SingleView application view. In any other view, a
-            // non-null template is treated like null, dropping Area to None if it is active.
+            // non-null template is treated like null, dropping AreaTemplate to None if it is active.
             if (ViewStateManager.Instance.SelectedAreaTemplate != null
                 && ApplicationViewModel.Instance.CurrentApplicationView == DomainObjects.Preferences.PreferenceEnumerations.ApplicationView.SingleView)
             {
-                SelectedHandlerType = HandlerType.Area;
+                SelectedHandlerType = HandlerType.AreaTemplate;
             }
-            else if (SelectedHandlerType == HandlerType.Area)
+            else if (SelectedHandlerType == HandlerType.AreaTemplate)
             {
                 SelectedHandlerType = HandlerType.NONE;
             }
@@ -1357,7 +1357,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             if (SelectedShadeParameters != null)
             {
-                // GetShadeHandler picks ShadeRow or ShadeLine from IsShadeDrawModeSelected.
+                // GetShadeHandler picks DrawShade or StampShade from IsShadeDrawModeSelected.
                 SelectedHandlerType = GetShadeHandler();
             }
             else if (SelectedHandlerType.IsShadeHandler())
@@ -1388,14 +1388,14 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         /// </summary>
         private HandlerType GetShadeHandler()
         {
-            // True selects ShadeRow and false selects ShadeLine. Projects without shade mode
-            // support always get ShadeLine, because the property reports false for them.
+            // True selects DrawShade and false selects StampShade. Projects without shade mode
+            // support always get StampShade, because the property reports false for them.
             if (IsShadeDrawModeSelected)
             {
-                return HandlerType.ShadeRow;
+                return HandlerType.DrawShade;
             }
 
-            return HandlerType.ShadeLine;
+            return HandlerType.StampShade;
         }
 
         /// <summary>
@@ -1421,9 +1421,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Reads the field directly, since the setter has already stored the new value.
             if (selectedAreaFunctionDevice != null)
             {
-                SelectedHandlerType = HandlerType.AreaFunction;
+                SelectedHandlerType = HandlerType.AreaSelection;
             }
-            else if (SelectedHandlerType == HandlerType.AreaFunction)
+            else if (SelectedHandlerType == HandlerType.AreaSelection)
             {
                 SelectedHandlerType = HandlerType.NONE;
             }
@@ -1436,9 +1436,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             if (selectedPowerSupplyDevice != null)
             {
-                SelectedHandlerType = HandlerType.PowerSupply;
+                SelectedHandlerType = HandlerType.PowerAssignment;
             }
-            else if (SelectedHandlerType == HandlerType.PowerSupply)
+            else if (SelectedHandlerType == HandlerType.PowerAssignment)
             {
                 SelectedHandlerType = HandlerType.NONE;
             }
@@ -1448,11 +1448,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             if(selectedConnectionShapeToReorder != null)
             {
-                // Order matters here. ConnectionData is updated first; switching to Pan then keeps
+                // Order matters here. ConnectionData is updated first; switching to Connect then keeps
                 // the shape, because OnSelectedHandlerTypeChanged clears it under any other type;
-                // finally editing starts on the Pan handler.
-                Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.ConnectionShapeToReOrder, selectedConnectionShapeToReorder);
-                SelectedHandlerType = HandlerType.Pan;
+                // finally editing starts on the Connect handler.
+                Singleton<ConnectionData>.Instance.UpdateConnectionShapeState(ConnectionDataState.RequiresReordering, selectedConnectionShapeToReorder);
+                SelectedHandlerType = HandlerType.Connect;
                 HandlerFactory.GetGeneratedHandler(selectedHandlerType).StartEditing(selectedConnectionShapeToReorder);
             }
         }
@@ -1481,7 +1481,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void SaveLastSelectedObject()
         {
             // Runs before the handler field changes, so SelectedHandlerType is the outgoing type.
-            // Types without a selection, including None and CopyPaste, store null, which makes
+            // Types without a selection, including None and Stamp, store null, which makes
             // ReselectLastSelectedObject fall back to the handler type.
             switch (SelectedHandlerType)
             {
@@ -1492,26 +1492,26 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 case HandlerType.Fixture:
                     lastSelectedObject = SelectedFixtureParameters;
                     break;
-                case HandlerType.ShadeLine:
-                case HandlerType.ShadeRow:
+                case HandlerType.StampShade:
+                case HandlerType.DrawShade:
                     lastSelectedObject = SelectedShadeParameters;
                     break;
-                case HandlerType.Area:
+                case HandlerType.AreaTemplate:
                     lastSelectedObject = ViewStateManager.Instance.SelectedAreaTemplate;
                     break;
-                case HandlerType.AnnotationLineEdit:
-                case HandlerType.AnnotationPerimeterEdit:
-                case HandlerType.AnnotationNote:
-                case HandlerType.AnnotationRectangle:
+                case HandlerType.PolyLine:
+                case HandlerType.Perimeter:
+                case HandlerType.Note:
+                case HandlerType.Cloud:
                     lastSelectedObject = SelectedAnnotationTemplate;
                     break;
-                case HandlerType.PowerSupply:
+                case HandlerType.PowerAssignment:
                     lastSelectedObject = SelectedPowerSupplyDevice;
                     break;
                 case HandlerType.RFI:
                     lastSelectedObject = SelectedRFI;
                     break;
-                case HandlerType.AreaFunction:
+                case HandlerType.AreaSelection:
                     // Stored as IRemoteAreaControllable. ReselectLastSelectedObject restores it
                     // only when it is a DomainDeviceBase.
                     lastSelectedObject = SelectedAreaFunctionDevice;
@@ -1538,22 +1538,22 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             this.SelectedTemplate = null;
             this.SelectedFixtureParameters = null;
             this.SelectedAnnotationTemplate = null;
-            // Leaving AreaCopyPaste that was entered from ScaleFloor returns to ScaleFloor and
+            // Leaving AreaCopyPaste that was entered from Scale returns to Scale and
             // forgets the previous type.
-            if (this.LastSelectedHandlerType == HandlerType.ScaleFloor && this.SelectedHandlerType == HandlerType.AreaCopyPaste)
+            if (this.LastSelectedHandlerType == HandlerType.Scale && this.SelectedHandlerType == HandlerType.AreaCopyPaste)
             {
                 this.SelectedHandlerType = this.LastSelectedHandlerType;
                 this.LastSelectedHandlerType = HandlerType.NONE;
             }
-            else if (this.SelectedHandlerType == HandlerType.CopyPaste)
+            else if (this.SelectedHandlerType == HandlerType.Stamp)
             {
-                // Escaping CopyPaste restores the selection and handler used before it.
+                // Escaping Stamp (the paste tool) restores the selection and handler used before it.
                 this.ReselectLastSelectedObject();
             }
-            else if (this.SelectedHandlerType == HandlerType.PowerSupply || this.SelectedHandlerType == HandlerType.CircuitReOrdering)
+            else if (this.SelectedHandlerType == HandlerType.PowerAssignment || this.SelectedHandlerType == HandlerType.CircuitReorder)
             {
-                // PowerSupply and CircuitReOrdering return to Pan instead of None.
-                this.SelectedHandlerType = HandlerType.Pan;
+                // PowerAssignment and CircuitReorder return to Connect instead of None.
+                this.SelectedHandlerType = HandlerType.Connect;
             }
             else
             {
@@ -1590,7 +1590,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 ViewStateManager.Instance.SelectedAreaTemplate = lastSelectedObject as AreaTemplate;
             }
-            else if (lastSelectedObject is DomainDeviceBase && LastSelectedHandlerType == HandlerType.PowerSupply)
+            else if (lastSelectedObject is DomainDeviceBase && LastSelectedHandlerType == HandlerType.PowerAssignment)
             {
                 this.SelectedPowerSupplyDevice = lastSelectedObject as DomainDeviceBase;
 
@@ -1599,7 +1599,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 this.SelectedRFI = lastSelectedObject as RFI;
             }
-            else if (lastSelectedObject is DomainDeviceBase && LastSelectedHandlerType == HandlerType.AreaFunction)
+            else if (lastSelectedObject is DomainDeviceBase && LastSelectedHandlerType == HandlerType.AreaSelection)
             {
                 this.SelectedAreaFunctionDevice = lastSelectedObject as DomainDeviceBase;
             }
@@ -1610,7 +1610,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             }
             else
             {
-                // With no stored object, for example when the previous tool was Pan, the previous
+                // With no stored object, for example when the previous tool was Connect, the previous
                 // handler type itself is restored.
                 this.SelectedHandlerType = this.lastSelectedHandlerType;
             }

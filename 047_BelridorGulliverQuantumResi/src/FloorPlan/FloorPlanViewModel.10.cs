@@ -60,7 +60,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 if (!associatedArea.IsInstanceArea)
                 {
                     /* Area template mode is on */
-                    if (areaTemplate != null && SelectedHandlerType == HandlerType.CreateAreaTemplateHandler)
+                    if (areaTemplate != null && SelectedHandlerType == HandlerType.AreaTemplate)
                     {
                         /* add save as area template command */
                         SaveAsAreaTemplateCommand = new CanvasMenuItemViewModel(BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.FloorPlan_SaveAsAreaTemplate), new Action<object>(SaveAsAreaTemplate), associatedArea);

@@ -203,7 +203,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Reconnect needs an all-connection selection in selection mode, and exactly one of
             // those connections may be a candidate: its source is not a T-tap and its strategy is
             // absent or supports reconnecting.
-            if (this.SelectedHandlerType == HandlerType.Selection && selectedShapes.All(shape => shape is ConnectionShape))
+            if (this.SelectedHandlerType == HandlerType.Pointer && selectedShapes.All(shape => shape is ConnectionShape))
             {
                 IEnumerable<ConnectionShape> checkReconnectionApplicableForShapes = selectedShapes.OfType<ConnectionShape>();
                 IEnumerable<ConnectionShape> reconnectionApplicableShapes = checkReconnectionApplicableForShapes.Where(cs => !(cs.ConnectionSource is TTapShape) && (cs.ConnectionDrawingStrategy == null || cs.ConnectionDrawingStrategy.IsReConnectSupported()));
@@ -241,7 +241,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Power commands apply only to a single shape off the device-coverage layers; the
             // options are checked in priority order Power, Unpower, then manual assignment, so at
             // most one of the three is added.
-            if (SelectedHandlerType == HandlerType.Selection
+            if (SelectedHandlerType == HandlerType.Pointer
                 && selectedShapes.Count == 1
                 && !selectedShapes.First().LayerType.IsLayerForDeviceCoverage())
             {

@@ -358,15 +358,15 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // data, including null, falls back to the polyline area handler.
             if (shapeData is EllipseData)
             {
-                type = HandlerType.DrawEllipseArea;
+                type = HandlerType.AreaEllipse;
             }
             else if (shapeData is RectangleData)
             {
-                type = HandlerType.DrawRectangleArea;
+                type = HandlerType.AreaRectangle;
             }
             else
             {
-                type = HandlerType.DrawPolyLineArea;
+                type = HandlerType.AreaPolygon;
             }
 
             return type;
@@ -380,12 +380,12 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             IDrawableShape shape = FloorPlanRenderer.Instance.GetSelectedShape(this.FloorPlanCanvas).FirstOrDefault();
 
-            // Only a TextShape as the first selected shape is edited, using a new DrawSelectText
+            // Only a TextShape as the first selected shape is edited, using a Note
             // handler built from the current annotation template, zoom level and icon opacity.
             if (shape != null && shape is TextShape)
             {
                 HandlerFactory
-                    .GenerateHandler(HandlerType.DrawSelectText, this.floorPlanViewCommonData.SelectedAnnotationTemplate, this.ZoomLevel, this.CanvasIconOpacity)
+                    .GenerateHandler(HandlerType.Note, this.floorPlanViewCommonData.SelectedAnnotationTemplate, this.ZoomLevel, this.CanvasIconOpacity)
                     .StartEditing(shape);
             }
         }

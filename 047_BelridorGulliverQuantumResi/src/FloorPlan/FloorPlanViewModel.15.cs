@@ -416,9 +416,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // handler is reset to the default; any other handler stays selected.
             RunOnUIThread(() =>
             {
-                if (floorPlanViewCommonData.SelectedHandlerType == HandlerType.UNDERLYING_LINK_TOUCH_HANDLER)
+                if (floorPlanViewCommonData.SelectedHandlerType == HandlerType.Stamp)
                 {
-                    floorPlanViewCommonData.SelectedHandlerType = HandlerType.DEFAULT_HANDLER;
+                    floorPlanViewCommonData.SelectedHandlerType = HandlerType.Pointer;
                 }
             });
         }

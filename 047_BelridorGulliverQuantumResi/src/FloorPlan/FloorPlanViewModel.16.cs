@@ -149,16 +149,16 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 IHandler editNameHandler = null;
                 FloorPlanViewCommonData floorPlanViewCommonData = FloorPlanViewCommonData.GetInstance();
-                // When EditName is already the active tool, the handler is generated through the
+                // When Note is already the active tool, the handler is generated through the
                 // shared FloorPlanViewCommonData. Otherwise a handler is built through
                 // HandlerFactory.
-                if (floorPlanViewCommonData.SelectedHandlerType == HandlerType.EditName)
+                if (floorPlanViewCommonData.SelectedHandlerType == HandlerType.Note)
                 {
-                    editNameHandler = floorPlanViewCommonData.GenerateHandler(HandlerType.EditName);
+                    editNameHandler = floorPlanViewCommonData.GenerateHandler(HandlerType.Note);
                 }
                 else
                 {
-                    editNameHandler = HandlerFactory.GenerateHandler(HandlerType.EditName);
+                    editNameHandler = HandlerFactory.GenerateHandler(HandlerType.Note);
                 }
 
                 editNameHandler.StartEditing(shapeToStartEdit);
@@ -202,7 +202,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         /// Replaces selected devices that share one template. The method decides which template is
         /// being replaced, rearranges the selection around it, hands the template to the dialog's
         /// shared data and shows the modal dialog. After the dialog returns, it reloads the
-        /// affected link connections and leaves SelectMode.
+        /// affected link connections and leaves PowerAssignment.
         /// </summary>
         private void OpenReplaceCanvasChildItemView(object parameter)
         {
@@ -266,13 +266,13 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             this.ExitFromPowerAssignmentMode();
         }
         /// <summary>
-        /// Switches the tool from SelectMode to IdTool. Any other active tool is left unchanged.
+        /// Switches the tool from PowerAssignment to Connect. Any other active tool is left unchanged.
         /// </summary>
         private void ExitFromPowerAssignmentMode()
         {
-            if (SelectedHandlerType == HandlerType.SelectMode)
+            if (SelectedHandlerType == HandlerType.PowerAssignment)
             {
-                SelectedHandlerType = HandlerType.IdTool;
+                SelectedHandlerType = HandlerType.Connect;
             }
 
         }
@@ -472,12 +472,12 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // An RFI container that is already open is closed before the new callout is added.
             this.DialogService.Close("RFIPopupContainerView");
 
-            CallOutPopupParameters callOutPopupParameters = new CallOutPopupParameters((selectedAreaShape == null) ? null : new Rect?(selectedAreaShape.GetBounds(ShapeBoundsTypes.Control).ToRect()), addRFIPopupView);
+            CallOutPopupParameters callOutPopupParameters = new CallOutPopupParameters((selectedAreaShape == null) ? null : new Rect?(selectedAreaShape.GetBounds(ShapeBoundsTypes.Popup).ToRect()), addRFIPopupView);
             callOutPopupParameters.MousePosition = canvas.LastClickedPoint;
             canvas.AddCallOutPopupFor(callOutPopupParameters);
 
-            // Leaving SelectRunWay resets the tool to None. Other tools are left as they are.
-            if (this.SelectedHandlerType == HandlerType.SelectRunWay)
+            // Leaving RFI resets the tool to None. Other tools are left as they are.
+            if (this.SelectedHandlerType == HandlerType.RFI)
             {
                 this.SelectedHandlerType = HandlerType.NONE;
             }

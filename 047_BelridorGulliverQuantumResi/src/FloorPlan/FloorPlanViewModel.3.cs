@@ -372,7 +372,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         private void EnterMeasurementMode(KeyEventArgs e)
         {
-            this.SelectedHandlerType = HandlerType.Measure;
+            this.SelectedHandlerType = HandlerType.Measurement;
         }
 
         private void EnterScaleMode(KeyEventArgs e)
@@ -382,20 +382,20 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         private void EnterAreaDrawingMode(KeyEventArgs e)
         {
-            // The key cycles RectangleArea, then FreeFormArea, then Selection, then back to
-            // RectangleArea, starting from the current area tool.
+            // The key cycles AreaRectangle, then AreaPolygon, then AreaEllipse, then back to
+            // AreaRectangle, starting from the current area tool.
             HandlerType toggleArea = floorPlanViewCommonData.CurrentAreaDrawingTool;
-            if (toggleArea == HandlerType.RectangleArea)
+            if (toggleArea == HandlerType.AreaRectangle)
             {
-                toggleArea = HandlerType.FreeFormArea;
+                toggleArea = HandlerType.AreaPolygon;
             }
-            else if (toggleArea == HandlerType.FreeFormArea)
+            else if (toggleArea == HandlerType.AreaPolygon)
             {
-                toggleArea = HandlerType.Selection;
+                toggleArea = HandlerType.AreaEllipse;
             }
             else
             {
-                toggleArea = HandlerType.RectangleArea;
+                toggleArea = HandlerType.AreaRectangle;
             }
             // The cycled tool applies only if an area handler is already selected. Otherwise the
             // current area drawing tool is selected unchanged, so the first press enters drawing
@@ -409,7 +409,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // features; otherwise the key does nothing.
             if (GulliverConfiguration.Instance.ProductType.DoesSupportCanvasAdvanceFeatures())
             {
-                this.SelectedHandlerType = HandlerType.DaylightingHandler;
+                this.SelectedHandlerType = HandlerType.Daylighting;
             }
         }
 
@@ -427,14 +427,14 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         {
             if (GulliverConfiguration.Instance.ProductType.IsFloorPlanSupported())
             {
-                this.SelectedHandlerType = HandlerType.ConnectDevices;
+                this.SelectedHandlerType = HandlerType.Connect;
             }
         }
 
         private void ZoomFirstUnassignedDevice(KeyEventArgs e)
         {
-            // Zooming to the first unassigned device happens only in ConnectDevices mode.
-            if (SelectedHandlerType == HandlerType.ConnectDevices)
+            // Zooming to the first unassigned device happens only in Connect mode.
+            if (SelectedHandlerType == HandlerType.Connect)
             {
                 ZoomFirstUnassignedDevice();
             }
@@ -500,7 +500,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
         private void OnShowMeasurement(object parameter)
         {
-            this.floorPlanViewCommonData.SelectedHandlerType = HandlerType.Measure;
+            this.floorPlanViewCommonData.SelectedHandlerType = HandlerType.Measurement;
         }
 
         private void ConnectionShapeAdded(AddNewConnectionShapeCommandParameter connectShapeCommand)
@@ -520,11 +520,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         // Fixture and device connections are merged through their own shape
                         // handlers; every other handler type goes to the generic connection added
                         // path.
-                        if (connectShapeCommand.Type == HandlerType.FixtureConnection)
+                        if (connectShapeCommand.Type == HandlerType.Fixture)
                         {
                             FixtureShapeActionsHandler.OnMerge(connectShapeCommand, floor);
                         }
-                        else if (connectShapeCommand.Type == HandlerType.DeviceConnection)
+                        else if (connectShapeCommand.Type == HandlerType.Device)
                         {
                             DeviceShapeActionsHandler.OnMerge(connectShapeCommand, floor);
                         }

@@ -117,14 +117,15 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 var graphicalItemType = GraphicalItemType.None;
                 // The item type comes from the current shape's graphical item. For a grouped
-                // update with no current shape, a Move counts as a device update and any other
-                // update type as an area update. Example: a group drag arrives with CurrentShape
-                // null, ShapeUpdateType.Move and a map, so graphicalItemType becomes Device.
+                // update with no current shape, a drop into a device container counts as a device
+                // update and any other update type as an area update. Example: several shapes dropped
+                // into a panel arrive with CurrentShape null, DropOnDeviceContainer and a map, so
+                // graphicalItemType becomes Device.
                 if (shapeActionCommandParameter.CurrentShape != null &&
                     shapeActionCommandParameter.CurrentShape.ParentGraphicalItem != null)
                     graphicalItemType = shapeActionCommandParameter.CurrentShape.ParentGraphicalItem.GraphicalItemType;
                 else if (shapeActionCommandParameter.ParentToChildShapesMap != null)
-                    graphicalItemType = shapeActionCommandParameter.ShapeUpdateType == ShapeUpdateType.Move
+                    graphicalItemType = shapeActionCommandParameter.ShapeUpdateType == ShapeUpdateType.DropOnDeviceContainer
                         ? GraphicalItemType.Device
                         : GraphicalItemType.Area;
 

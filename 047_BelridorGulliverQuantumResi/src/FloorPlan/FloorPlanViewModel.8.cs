@@ -51,9 +51,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     graphicalEnclosure.ExtractComponents().OfType<GraphicalObjectBase>().ToList();
                 // When the enclosure tool is the active handler, it is reset on the canvas before
                 // the enclosure changes underneath it.
-                if(SelectedHandlerType == HandlerType.EnclosureHandlerType)
+                if(SelectedHandlerType == HandlerType.Connect)
                 {
-                    HandlerFactory.GetGeneratedHandler(HandlerType.EnclosureHandlerType).Reset(dashboardCanvas as DrawingCanvas);
+                    HandlerFactory.GetGeneratedHandler(HandlerType.Connect).Reset(dashboardCanvas as DrawingCanvas);
                 }
                 // The enclosure's own graphical data is refreshed after extraction and before the
                 // renderer redraws the enclosure together with the freed components.
@@ -89,53 +89,53 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 switch (type)
                 {
-                    // Area, level area and the label type all share the area add action, each
+                    // The three area tools (rectangle, polygon, ellipse) share the area add action, each
                     // cached under its own key.
-                    case HandlerType.AreaHandlerType:
-                    case HandlerType.LevelAreaHandlerType:
-                    case HandlerType.EsriOehLabelHandlerType:
+                    case HandlerType.AreaRectangle:
+                    case HandlerType.AreaPolygon:
+                    case HandlerType.AreaEllipse:
                         {
                             addHandler = AreaShapeActionsHandler.OnAdded;
                             addHandlers.Add(type, addHandler);
                             break;
                         }
-                    case HandlerType.DeviceHandlerType:
+                    case HandlerType.Device:
                         {
                             addHandler = DeviceShapeActionsHandler.OnAdded;
                             addHandlers.Add(type, addHandler);
                             break;
                         }
-                    case HandlerType.FixtureHandlerType:
+                    case HandlerType.Fixture:
                         {
                             addHandler = FixtureShapeActionsHandler.OnAdded;
                             addHandlers.Add(type, addHandler);
                             break;
                         }
-                    case HandlerType.SmartLightHandlerType:
+                    case HandlerType.SmartLight:
                     {
                         addHandler = SmartLightShapeActionsHandler.OnAdded;
                         addHandlers.Add(type, addHandler);
                         break;
                     }
-                    case HandlerType.PolylineHandlerType:
+                    case HandlerType.PolyLine:
                         {
                             addHandler = PolyLineShapeActionHandler.OnAdded;
                             addHandlers.Add(type, addHandler);
                             break;
                         }
-                    case HandlerType.NoteHandlerType:
+                    case HandlerType.Note:
                         {
                             addHandler = NoteShapeActionHandler.OnAdded;
                             addHandlers.Add(type, addHandler);
                             break;
                         }
-                    case HandlerType.PerimeterHandlerType:
+                    case HandlerType.Perimeter:
                         {
                             addHandler = PerimeterShapeActionHandler.OnAdded;
                             addHandlers.Add(type, addHandler);
                             break;
                         }
-                    case HandlerType.CloudHandlerType:
+                    case HandlerType.Cloud:
                         {
                             addHandler = CloudShapeActionHandler.OnAdded;
                             addHandlers.Add(type, addHandler);
@@ -143,8 +143,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         }
                     // Shade and level shade resolve to the shade add action but are not stored in
                     // addHandlers, so each request for them runs the switch again.
-                    case HandlerType.ShadeHandlerType:
-                    case HandlerType.LevelShadeHandlerType:
+                    case HandlerType.DrawShade:
+                    case HandlerType.StampShade:
                         {
                             addHandler = ShadeShapeActionHandler.OnAdded;
                             break;

@@ -367,11 +367,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 floorPlanViewCommonData.SelectedFloorScaleCanvasValue = (double)selectedGraphicalFloorPlan.ObservableFloorPlanImages.First().ScaleCanvasValue.Value;
                 floorPlanViewCommonData.SelectedFloorScalePhysicalValue = (double)selectedGraphicalFloorPlan.ObservableFloorPlanImages.First().ScalePhysicalValue.Value;
 
-                // Handlers not marked as retained across floors are dropped to Invalid, since a
+                // Handlers not marked as retained across floors are dropped to NONE, since a
                 // scale already exists for this floor.
                 if (!this.SelectedHandlerType.IsHandlerRetainAcrossFloor())
                 {
-                    floorPlanViewCommonData.SelectedHandlerType = HandlerType.Invalid;
+                    floorPlanViewCommonData.SelectedHandlerType = HandlerType.NONE;
                 }
             }
         }
@@ -476,9 +476,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 // Only the nearest ancestor of type Space counts; the call is made twice, once to
                 // test and once to read the id.
-                if (domainObject.GetAncestorObject(ObjectType.Space) != null)
+                if (domainObject.GetAncestorObject(ObjectType.Area) != null)
                 {
-                    areaId = domainObject.GetAncestorObject(ObjectType.Space).Id;
+                    areaId = domainObject.GetAncestorObject(ObjectType.Area).Id;
                 }
             }
 
@@ -507,8 +507,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 }
             }
 
-            if (SelectedHandlerType != HandlerType.VectorTextCreation &&
-                SelectedHandlerType != HandlerType.RectangleCreation &&
+            if (SelectedHandlerType != HandlerType.AreaTemplate &&
+                SelectedHandlerType != HandlerType.Riser &&
                 currentSelection.Count > 0)
             {
                 // A selection made up only of reference-text layer shapes gets none of the item
@@ -530,14 +530,14 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 }
             }
 
-            if (SelectedHandlerType != HandlerType.RectangleCreation)
+            if (SelectedHandlerType != HandlerType.Riser)
             {
                 // Template and riser commands receive the whole merged selection, including an
                 // empty one.
                 commands.AddRange(this.GenerateCommandsApplicableForAreaTemplateMode(currentSelection));
             }
 
-            if (SelectedHandlerType != HandlerType.VectorTextCreation)
+            if (SelectedHandlerType != HandlerType.AreaTemplate)
             {
                 commands.AddRange(this.GenerateCommandsApplicableForRiser(currentSelection));
             }
@@ -547,8 +547,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 || selectedShapes[0].LayerType.IsLayerForDeviceCoverage()
                 || (selectedShapes[0].ParentGraphicalItem != null
                     && selectedShapes[0].ParentGraphicalItem.GraphicalItemType == GraphicalItemType.Area
-                    && (SelectedHandlerType != HandlerType.VectorTextCreation)
-                    && (SelectedHandlerType != HandlerType.RectangleCreation)))
+                    && (SelectedHandlerType != HandlerType.AreaTemplate)
+                    && (SelectedHandlerType != HandlerType.Riser)))
             {
                 // Each entry is hidden while its own handler is active, for example no Show Scale
                 // while the Scale handler runs.
@@ -557,7 +557,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     commands.Add(ShowScaleCommand);
                 }
 
-                if (this.SelectedHandlerType != HandlerType.Linear)
+                if (this.SelectedHandlerType != HandlerType.Measurement)
                 {
                     commands.Add(ShowMeasurementCommand);
                 }

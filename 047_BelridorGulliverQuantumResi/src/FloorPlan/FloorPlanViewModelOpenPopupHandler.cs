@@ -433,8 +433,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // The existing RFI dialog is closed before the new callout is added, so clicking areas
             // one after another keeps a single RFI popup.
             this.DialogService.Close("RFIPopupContainerView"); // Added to close the RFI popup dialog while reopening the new one.
-            // The callout is anchored on the area's rendered bounds, converted to a WPF Rect.
-            var callOutPopupParameters = new CallOutPopupParameters(areaShape.GetBounds(Belridor.Gulliver.FloorPlan.Drawing.Shapes.ShapeBoundsTypes.Rendered).ToRect(), callOutView);
+            // The callout is anchored on the area's popup bounds (its RFI badge or name), converted to a WPF Rect.
+            var callOutPopupParameters = new CallOutPopupParameters(areaShape.GetBounds(Belridor.Gulliver.FloorPlan.Drawing.Shapes.ShapeBoundsTypes.Popup).ToRect(), callOutView);
             drawingCanvas.AddCallOutPopupFor(callOutPopupParameters);
         }
 
@@ -535,7 +535,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 this.EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(operationEventArg);
                 // Editing is started on the selection handler before the callout is added, so the
                 // shape is already in edit mode when the popup opens.
-                FloorPlanViewCommonData.Instance.GenerateHandler(HandlerType.SelectionHandler)!.StartEditing(childShape);
+                FloorPlanViewCommonData.Instance.GenerateHandler(HandlerType.Pointer)!.StartEditing(childShape);
                 drawingCanvas.AddCallOutPopupFor(callOutPopupParameters);
             }
         }
@@ -582,7 +582,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 this.EventMessenger.PublishEvent<ObjectSelectedEvent, UIEventArgs>(operationEventArg);
                 // Selection and editing start before the callout parameters are built, the reverse
                 // of the order in OpenFixturePopupView.
-                FloorPlanViewCommonData.GetInstance().GenerateHandler(HandlerType.SelectionHandler)!.StartEditing(childShape);
+                FloorPlanViewCommonData.GetInstance().GenerateHandler(HandlerType.Pointer)!.StartEditing(childShape);
 
                 CallOutPopupParameters callOutPopupParameters;
                 callOutPopupParameters = new CallOutPopupParameters(childShape.GetBounds().ToRect(), callOutView);

@@ -51,11 +51,11 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         /// </summary>
         private void CopyGraphicalItems(object parameter)
         {
-            // A shape qualifies only if it has the CopyPaste feature flag, cannot exist without a
+            // A shape qualifies only if it has the Copy feature flag, cannot exist without a
             // domain object, and has a parent item whose type allows copying. Distinct drops a
             // shape that is selected twice.
             var copiableGraphicalShapes = FloorPlanRenderer.Instance.GetSelectedShape(FloorPlanCanvas)
-                .Where(shape => (shape.SupportedFeatureType & SupportedFeatureType.CopyPaste) == SupportedFeatureType.CopyPaste
+                .Where(shape => (shape.SupportedFeatureType & SupportedFeatureType.Copy) == SupportedFeatureType.Copy
                         && !shape.CanExistWithoutDomainObject
                         && shape.ParentGraphicalItem != null
                         && shape.ParentGraphicalItem.GraphicalItemType.CanCopy()).Distinct().ToList();
@@ -71,12 +71,12 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 if (areaShapes.Count == 1 && !area.HasAssociatedArea)
                 {
                     (DrawingUtilityFactory.GetDrawingUtility.GetAllShapesInGeometry((FloorPlanCanvas as DrawingCanvas) as Canvas,
-                      areaShapes[0].GetShapeGeometry(ShapeGeometryTypes.Default), SupportedFeatureType.StampToDeviceAssociation, GeometryIntersectionType.Fill)
+                      areaShapes[0].GetShapeGeometry(ShapeGeometryTypes.CompleteShapeGeometry), SupportedFeatureType.Child, GeometryIntersectionType.ContainCentroid)
                        .OfType<IDrawableShape>())
                        .ForEach(childHitTestShape =>
                        {
-                           // Child shapes come from a hit test over the room's fill geometry for
-                           // shapes that support stamp-to-device association. The Contains check
+                           // Child shapes come from a hit test over the room's geometry for
+                           // child shapes whose centroid lies in it. The Contains check
                            // keeps a device that was already selected from being added twice.
                            if (childHitTestShape.ParentGraphicalItem != null && childHitTestShape.ParentGraphicalItem.GraphicalItemType.CanCopy() && !copiableGraphicalShapes.Contains(childHitTestShape))
                            {
@@ -103,7 +103,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                 // After a successful copy, the shared view data switches to the paste handler
                 // type.
-                floorPlanViewCommonData.SelectedHandlerType = HandlerType.Paste;
+                floorPlanViewCommonData.SelectedHandlerType = HandlerType.Stamp;
             }
         }
 

@@ -685,7 +685,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             {
                 addHandler = addHandlers[type];
             }
-            else if (type == HandlerType.NewStackedArea || type == HandlerType.NewAssociatedArea || type == HandlerType.NewIndependentStackedArea)
+            else if (type == HandlerType.AreaRectangle || type == HandlerType.AreaPolygon || type == HandlerType.AreaEllipse)
             {
                 addHandler = AreaShapeActionsHandler.OnAdded;
                 addHandlers.Add(type, addHandler);

@@ -337,7 +337,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // Leaving the RFI-number text handler clears the request highlighted on the floor
             // plan.
             if(e.PropertyName == nameof(FloorPlanViewCommonData.SelectedHandlerType) &&
-                floorPlanViewCommonData.SelectedHandlerType != HandlerType.RFINumberText)
+                floorPlanViewCommonData.SelectedHandlerType != HandlerType.RFI)
             {
                 floorPlanViewCommonData.SelectedRFI = null;
             }

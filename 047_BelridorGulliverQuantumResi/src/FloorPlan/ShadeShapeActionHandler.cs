@@ -105,10 +105,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             try
             {
                 // Dropping onto an enclosure shape gangs the leg into that enclosure only when the
-                // command allows ganging and the shape supports drag-and-drop to an enclosure.
+                // command allows ganging and the enclosure shape is a device container.
                 // Every other drop moves the leg into an area.
                 if (enclosure != null && updateCommandParameter.CanGang &&
-                    parentShape.SupportedFeatureType.HasFlag(SupportedFeatureType.DragAndDropToEnclosure))
+                    parentShape.SupportedFeatureType.HasFlag(SupportedFeatureType.DeviceContainer))
                 {
                     CommonActionHandler.AddDeviceInGraphicalEnclosure(enclosure, new List<GraphicalObjectBase>() { updatedCurrentShape.ParentGraphicalItem });
                 }

@@ -325,8 +325,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
             // If this assignment raises SelectedHandlerType on the singleton,
             // FloorPlanViewCommonData_PropertyChanged clears the selection set above, because
-            // SingleSelectMode is not one of the handlers it leaves alone.
-            FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.SingleSelectMode;
+            // Pointer is not one of the handlers it leaves alone.
+            FloorPlanViewCommonData.GetInstance().SelectedHandlerType = HandlerType.Pointer;
             // The floor's existing selection is cleared first, so afterwards exactly this
             // template's users are selected.
             FloorPlanRenderer.Instance.ClearSelection(this.SelectedFloor);
@@ -552,10 +552,10 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // selection; selecting one of them falls through to the final else and re-raises
             // SelectedHandlerType at Render priority.
             if (e.Value.PropertyName == "SelectedHandlerType"
-                && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.ShapeHandlerGenerator
-                && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.ShapeHandlerForSolarZones
-                && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.ShapeHandlerForNoteTag
-                && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.ShapeHandlerForCable)
+                && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.PolyLine
+                && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.Perimeter
+                && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.Note
+                && FloorPlanViewCommonData.GetInstance().SelectedHandlerType != HandlerType.Cloud)
             {
                 this.SelectedAnnotationTemplate = null;
             }

@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 Point position = canvas.TranslatePoint(currentPosition, Application.Current.MainWindow);
 
                 List<IZonable> zonablesToBeZoned = GetZonablesfromShapes(allAffectedShapes);
-                if (zoningParameter.ActionType == ZoningActionType.ValidatesSelection)
+                if (zoningParameter.ActionType == ZoningActionType.Selection)
                 {
                     ZoningPreferences.Instance.IsActionSucessful = ValidateSelection(zonablesToBeZoned);
                     if (!ZoningPreferences.Instance.IsActionSucessful)
@@ -56,16 +56,16 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     }                    
                     return;
                 }
-                else if (zoningParameter.ActionType == ZoningActionType.SelectZones && IsMouseOverCanvas)
+                else if (zoningParameter.ActionType == ZoningActionType.OpenPopup && IsMouseOverCanvas)
                 {
-                    // This branch runs only when the mouse is over the canvas; a SelectZones
+                    // This branch runs only when the mouse is over the canvas; an OpenPopup
                     // command issued anywhere else falls through every branch and does nothing.
                     OpenZoneSelectionPopup(zonablesToBeZoned);
                     return;
                 }
-                else if (zoningParameter.ActionType == ZoningActionType.CreateandSelectZone)
+                else if (zoningParameter.ActionType == ZoningActionType.SelectionAndOpenPopup)
                 {
-                    // CreateandSelectZone checks the selection first and, when it spans a single
+                    // SelectionAndOpenPopup checks the selection first and, when it spans a single
                     // area, opens the same picker, again only while the mouse is over the canvas.
                     if (!ValidateSelection(zonablesToBeZoned))
                     {
@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         return;
                     }
                 }
-                else if (zoningParameter.ActionType == ZoningActionType.ApplySelectedZone)
+                else if (zoningParameter.ActionType == ZoningActionType.Assignment)
                 {
                     try
                     {

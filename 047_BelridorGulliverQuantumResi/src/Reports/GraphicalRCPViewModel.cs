@@ -373,7 +373,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 && LayoutMode == LoopLayoutMode.Preview))
             {
                 // Reset the selected handler type (Zoom, etc...)
-                SelectedHandlerType = HandlerType.InvalidInputMode;
+                SelectedHandlerType = HandlerType.NONE;
             }
         }
 

@@ -78,7 +78,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
                 // The grouped UI entries hold the same objects as the flat list, so changing them
                 // here also updates what the visibility page shows, without walking
                 // layerGroupInfoMap.
-                SetLayersVisibilityFor(LayerType.MyRoomLinkConnection, Singleton<LayerVisibilityManager>.Instance.IsMyRoomLinkExistInProject);
+                SetLayersVisibilityFor(LayerType.MyRoomLinkConnections, Singleton<LayerVisibilityManager>.Instance.IsMyRoomLinkExistInProject);
             }
             else if (e.PropertyName == "IsStandaloneLinkExistInProject")
             {
@@ -657,14 +657,14 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
                                                              forReport ? preferenceId : PreferenceInfoType.OblaniaLinearFixture);
             layerInfos.Add(oblaniaLinearFixtureLayerInfo);
             // StandaloneLinkConnection is the layer labelled as non-ETP connections and bound to
-            // NonETPConnection. MyRoomLinkConnection below uses the ProcessorConnections
+            // NonETPConnection. MyRoomLinkConnections below uses the ProcessorConnections
             // preference.
             LayerInfo nonETPLayerInfo = new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_NON_ETP_CONNECTIONS),
                                             LayerType.StandaloneLinkConnection,
                                                              forReport ? preferenceId : PreferenceInfoType.NonETPConnection);
             layerInfos.Add(nonETPLayerInfo);
             LayerInfo myRoomLinkLayerInfo = new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_MY_ROOM_LINK_SUPERSERVER_CONNECTIONS),
-                                                                                    LayerType.MyRoomLinkConnection,
+                                                                                    LayerType.MyRoomLinkConnections,
                                                                                     forReport ? preferenceId : PreferenceInfoType.ProcessorConnections);
             layerInfos.Add(myRoomLinkLayerInfo);
             layerInfos.Add(new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_ETP_CONNECTIONS),
@@ -761,7 +761,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
             layerInfos.Add(new LayerInfo("Popup", LayerType.Popup)); 
             layerInfos.Add(new LayerInfo("SelectionLayer", LayerType.Selection)); 
             layerInfos.Add(new LayerInfo("Adorner", LayerType.Adorner)); 
-            layerInfos.Add(new LayerInfo("LoadName", LayerType.LoadName)); 
+            layerInfos.Add(new LayerInfo("LoadName", LayerType.LoopName)); 
             layerInfos.Add(new LayerInfo(VisualIdManager.GetManager().GetI18NManager().GetString(I18NStringKey.LABEL_TEXT_BOX),
                                                                                          LayerType.Textbox)); 
             layerInfos.Add(new LayerInfo("Note", LayerType.Note)); 
@@ -787,7 +787,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
             layerInfos.Add(new LayerInfo("RubberBandConnectionLine", LayerType.RubberBandConnectionLine));
             layerInfos.Add(new LayerInfo("MyRoomPanels", LayerType.MyRoomPanels));
             layerInfos.Add(new LayerInfo("LinkConnectionLayer", LayerType.LinkConnectionLayer));
-            layerInfos.Add(new LayerInfo("TTapShapeLayer", LayerType.TTapShapeLayer));
+            layerInfos.Add(new LayerInfo("TTapShapeLayer", LayerType.TTapShapesLayer));
             layerInfos.Add(new LayerInfo("Snapping", LayerType.Snapping));
             // The power information and measurement layers start in HideStyle, while the other
             // layers here keep whatever state LayerInfo gives by default.
@@ -872,7 +872,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
             smartFixtures.IsLayerInfoVisible = Singleton<LayerVisibilityManager>.Instance.IsSmartFixtureExistInProject;
             deviceGroupLayerInfo.Add(smartFixtures);
 
-            LayerInfo myRoomProcessorInfo = GetLayerInfo(controllerType, LayerType.MyRoomLinkConnection);
+            LayerInfo myRoomProcessorInfo = GetLayerInfo(controllerType, LayerType.MyRoomLinkConnections);
             myRoomProcessorInfo.IsLayerInfoVisible = Singleton<LayerVisibilityManager>.Instance.IsMyRoomLinkExistInProject;
             deviceGroupLayerInfo.Add(myRoomProcessorInfo);
 

@@ -8,7 +8,5 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Layers
         All = 0,
         Visible = 1,
         Hidden = 2,
-        // members named by 047, written here; numbers not in the first commit
-        Active = 3
     }
 }

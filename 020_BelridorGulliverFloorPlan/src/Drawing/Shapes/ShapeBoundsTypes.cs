@@ -13,7 +13,4 @@ public enum ShapeBoundsTypes
     Default = 0,
     Snapping = 1,
     Popup = 2,
-    // members named by 047, written here; numbers not in the first commit
-    Control = 3,
-    Rendered = 4
 }

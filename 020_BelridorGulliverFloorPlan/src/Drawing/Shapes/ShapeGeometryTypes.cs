@@ -11,6 +11,4 @@ public enum ShapeGeometryTypes
     CompleteShapeGeometry = 0,
     Snapping = 1,
     DragSelection = 2,
-    // members named by 047, written here; numbers not in the first commit
-    Default = 3
 }
