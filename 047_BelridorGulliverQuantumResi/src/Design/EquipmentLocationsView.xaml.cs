@@ -73,6 +73,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 row.BringIntoView();
             }
         }
+        /// <summary>
+        /// The list shows only the enclosures EquipmentLocationsUtility accepts; DeviceGroupLocations keeps every
+        /// enclosure at its collection index.
+        /// </summary>
+        private void VisibleDeviceGroupLocations_Filter(object sender, FilterEventArgs e)
+        {
+            e.Accepted = e.Item is EnclosureModelView enclosure && enclosure.IsEnclosureVisibleOnEquipmentLocations();
+        }
         private void OnDesignActionChanged(UIEventArgs<DesignAction> eventArgs)
         {
             selectedDesignAction = eventArgs.Data;

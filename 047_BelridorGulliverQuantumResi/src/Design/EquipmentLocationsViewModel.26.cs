@@ -318,6 +318,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             HvacZonePropertyModifiedCommand = new DelegateCommand<object>(HVACZonePropertyModified);
 
             AddSlabAndRemoteTemperatureSensorCommand = new DelegateCommand<object>(AddSlabAndRemoteTemperatureSensor);
+            AddRemoteTempSensorCommand = new DelegateCommand<QSTemperatureSensorConnectionModelView>(AddRemoteTemperatureSensor, CanAddRemoteTempSensor);
             DeleteSlabOrRemoteSensorCommand = new DelegateCommand<object>(DeleteSlabOrRemoteTempSensor, CanDeleteSlabOrRemoteTempSensor);
 
             UpdateTemperatureAveragingContextMenuCommand = new DelegateCommand<object>(UpdateTemperatureAveragingContextMenu);
