@@ -388,6 +388,7 @@ namespace Belridor.Gulliver.QuantumResi
             RegisterView(typeof(Programming.PresenceDetectionLeftView), QuantumResiUIContext.PresenceDetectionProgramming);
             // The presence detection left and right views share one context without keys.
             RegisterView(typeof(Programming.PresenceDetectionRightView), QuantumResiUIContext.PresenceDetectionProgramming);
+            RegisterView(typeof(Programming.AdvancedPresenceDetectionSettingView), QuantumResiUIContext.AdvancedPresenceDetectionSettings);
 
             // VacationMode  
             RegisterView(typeof(Programming.VacationModeView), "VacationModeView", QuantumResiUIContext.VacationMode);
@@ -454,6 +455,7 @@ namespace Belridor.Gulliver.QuantumResi
             RegisterView(typeof(Programming.DoorProgrammingRightView), "DoorProgrammingRightView", QuantumResiUIContext.DoorProgramming);
             RegisterView(typeof(Programming.DoorProgrammingAssignableObjectTreeView), "DoorProgrammingAssignableObjectTreeView", QuantumResiUIContext.DoorProgramming);
             RegisterView(typeof(Common.PresetAssignmentTreeAndGridView), "DoorProgrammingAssignmentTreeAndGridView", QuantumResiUIContext.DoorProgramming);
+            RegisterView(typeof(Programming.ButtonPropertiesView), "DoorProgrammingAssignmentTreeAndGridView", QuantumResiUIContext.DoorProgramming);
             RegisterView(typeof(Common.PresetAssignmentGridView), "DoorProgrammingPresetAssignmentGridView", QuantumResiUIContext.DoorProgramming);
 
             // ACTIVATE

@@ -133,10 +133,11 @@ namespace Belridor.Gulliver.QuantumResi
 
             // Now register Quantum Derived View classes, with the quantum UIContext
             base.RegisterView(typeof(ButtonPropertiesView), "DevicePresetAssignmentTreeAndGridViewRegion", UIContext.Programming);
-            // ButtonPropertiesView is registered three times with different region names and
-            // contexts, attaching one view type to the preset, time clock and occupancy assignment
-            // screens.
+            // ButtonPropertiesView is registered four times with different region names and
+            // contexts, attaching one view type to the preset, time clock, cloud-integration and
+            // occupancy assignment screens.
             base.RegisterView(typeof(ButtonPropertiesView), "TimeClockAssignmentTreeAndGridView", QuantumResiUIContext.TimeClock);
+            base.RegisterView(typeof(ButtonPropertiesView), "CloudIntegrationPresetAssignmentTreeAndGridView", QuantumResiUIContext.CloudIntegrationRightProgramming);
             base.RegisterView(typeof(ButtonPropertiesView), "OccupancyGroupAssignmentTreeAndGridView", QuantumResiUIContext.ProgrammingOccupancy);
             // Together with ButtonPropertiesView above, five view types share this region name and
             // the ProgrammingOccupancy context.

@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.QuantumResi
             SubscribeToUICommunicationEvent(OnClosingRFIView, UICommunicationType.ClosingModelessDialog,
                                             args => args.Data != null && args.Data.ToString() == "RFIView");
             SubscribeToUICommunicationEvent(OnTotalSpellingErrorsCountChanged, QuantumResiUICommunicationType.RFITotalSpellingErrorCountUpdated);
-            SubscribeToUICommunicationEvent<ModalDialogOpenClose>(DisableDIalogWhileSaving, UICommunicationType.ProjectSaving);
+            SubscribeToUICommunicationEvent<UICommunicationEvent>(DisableDIalogWhileSaving, UICommunicationType.ProjectSaving);
             SubscribeToUICommunicationEvent<ModalDialogOpenClose>(ClearModalDialog, UICommunicationType.ClearModalDialog);
             // The handler on the singleton is removed in OnDispose; while attached, the spell
             // checker holds a reference to this view model.

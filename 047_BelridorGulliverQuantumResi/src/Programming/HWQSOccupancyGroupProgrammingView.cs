@@ -15,7 +15,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     public class HWQSOccupancyGroupProgrammingViewComposer : OccupancyGroupProgrammingBaseViewComposer
     {
         public HWQSOccupancyGroupProgrammingViewComposer(OccupancyGroupProgramingViewModel occupancyGroupProgramingViewModel,
-                                                ButtonPropertiesViewComposer hwqsOccupancyGroupPropertiesViewComposer,
+                                                HWQSButtonPropertiesViewComposer hwqsOccupancyGroupPropertiesViewComposer,
                                                 PresetSelectionViewComposer occupancyGroupPresetSelectionViewComposer,
                                                 HWQSOccupancyGroupTreeAndGridViewComposer hwqsOccupancyGroupTreeAndGridViewComposer,
                                                 AdvancedConditionalProgrammingViewComposer occupancyAdvancedConditionalProgrammingViewComposer,

@@ -9,7 +9,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
     public class HWQSTimeClockDetailViewComposer : TimeClockDetailBaseViewComposer
     {
         public HWQSTimeClockDetailViewComposer(TimeClockDetailViewModel timeClockDetailViewModel,
-                                         ButtonPropertiesViewComposer hwqsTimeClockPropertiesViewComposer,
+                                         HWQSButtonPropertiesViewComposer hwqsTimeClockPropertiesViewComposer,
                                          TimeClockTreeAndGridViewComposer timeClockTreeAndGridViewComposer,
                                          AdvancedConditionalProgrammingViewComposer timeClockAdvancedConditionalProgrammingViewComposer,
                                          AdvancedConditionalTriggerSelectorViewComposer advancedConditionalTriggerSelectorViewComposer)

@@ -1,7 +1,9 @@
 /*
  * The action selector of a work tab (Design, Program, Activate, Diagnostics), written from its
  * callers (the first commit lacks it): it offers the tab's actions for the current product and
- * holds the chosen one. Choosing an action publishes ActionSelectorChangingEvent, on which the
+ * holds the chosen one. Choosing another action first publishes ActivateActionChangeRequested with the action being
+ * left, in the view model's UIContext (the screen of that action saves its state, or cancels the change, as the tab
+ * control's ApplicationTabChageRequested lets a tab do); then ActionSelectorChangingEvent, on which the
  * tab's ActionSelectCompositeViewComposer loads and shows that action's content, then
  * ActionSelectorChangedEvent, both in the view model's UIContext. The first offered action is
  * chosen when the view model is initialized. Subclasses narrow ActionOptions.
@@ -31,6 +33,16 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 if ((object)value != (object)selectedAction)
                 {
+                    if (selectedAction != null)
+                    {
+                        UICommunicationEventArgs changeRequest = new UICommunicationEventArgs(UIContext, QuantumResiUICommunicationType.ActivateActionChangeRequested, selectedAction);
+                        EventMessenger.PublishUICommunicationEvent<UICommunicationEvent>(changeRequest);
+                        if (changeRequest.Cancel)
+                        {
+                            RaisePropertyChangedEvent(nameof(SelectedAction));
+                            return;
+                        }
+                    }
                     selectedAction = value;
                     RaisePropertyChangedEvent(nameof(SelectedAction));
                     EventMessenger.PublishEvent<ActionSelectorChangingEvent<TAction>, UIEventArgs<TAction>>(new UIEventArgs<TAction>(UIContext, value));
