@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         protected ALDSensor()
         {
-            ObjectType = ObjectType.ObjectTypeALDSensor;
+            ObjectType = ObjectType.ALDSensor;
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// InitializeDefaultValuesFromPreference and the model checks below read that parent.
         /// </summary>
         protected ALDSensor(string name, DomainDeviceBase belridorParent)
-            : base(ObjectType.ObjectTypeALDSensor, name, belridorParent)
+            : base(ObjectType.ALDSensor, name, belridorParent)
         {
             gain = 2381;
             InitializeDefaultValuesFromPreference();
@@ -261,12 +261,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static ALDSensor FetchInternal(UInt32 id, IBelridorDataReader reader)
         {
-            if (DeleteManager.IsContained(ObjectType.ObjectTypeALDSensor, id))
+            if (DeleteManager.IsContained(ObjectType.ALDSensor, id))
             {
                 return null;
             }
 
-            ALDSensor cachedObject = Cache.GetCache().Get(ObjectType.ObjectTypeALDSensor, id) as ALDSensor;
+            ALDSensor cachedObject = Cache.GetCache().Get(ObjectType.ALDSensor, id) as ALDSensor;
             if (cachedObject == null)
             {
                 cachedObject = new ALDSensor();
@@ -557,7 +557,7 @@ namespace Belridor.Gulliver.DomainObjects
             // A control-station parent is stored as a lazy reference resolved through
             // ControlStationDevice.Fetch when it is first needed. Any other parent type throws,
             // with both the parent type and this sensor's type in the error.
-            if (parentObjectType == ObjectType.ObjectType_ControlStationDevice)
+            if (parentObjectType == ObjectType.ControlStationDevice)
             {
                 SetParent(new ReferenceLazyLoad<UInt32, Belridor.Gulliver.Infrastructure.DomainObjectFramework.ObjectType, DomainObjectBase>(
                     parentID, ControlStationDevice.Fetch));

@@ -681,8 +681,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Derives the button events the model needs from which scenes carry programming and from
         /// the held action. Example: press programmed, no double tap, no hold and held action None
-        /// gives [Press, HoldRelease]; the same with PreviousScene gives [PressRelease,
-        /// HoldRelease].
+        /// gives [Press, Hold | Release]; the same with PreviousScene gives [Press | Release,
+        /// Hold | Release].
         /// </summary>
         internal override ReadOnlyCollection<ButtonActionTypes> ButtonActionsNeeded()
         {
@@ -695,36 +695,36 @@ namespace Belridor.Gulliver.DomainObjects
 
             if (AllowDoubleTap.Value && this.DoesProgrammingExist(DoubleTapPreset))
             {
-                actionsInNeed.Add(ButtonActionTypes.DoubleTap);
+                actionsInNeed.Add(ButtonActionTypes.MultiTap);
             }
 
             // Hold programming counts only when the hold preset exists and has at least one
-            // assignment. A programmed hold turns a plain press into PressRelease so the two can
+            // assignment. A programmed hold turns a plain press into Press | Release so the two can
             // be told apart.
             if (AllowHold.Value && this.DoesProgrammingExist(HoldPreset) && HoldPreset != null && HoldPreset.GetChildPresetAssignments().Count > 0)
             {
                 if (actionsInNeed.Contains(ButtonActionTypes.Press))
                 {
                     actionsInNeed.Remove(ButtonActionTypes.Press);
-                    actionsInNeed.Add(ButtonActionTypes.PressRelease);
+                    actionsInNeed.Add(ButtonActionTypes.Press | ButtonActionTypes.Release);
                 }
-                actionsInNeed.Add(ButtonActionTypes.HoldRelease);
+                actionsInNeed.Add(ButtonActionTypes.Hold | ButtonActionTypes.Release);
             }
 
             // Scene and any other held action add nothing here. PreviousScene and None both need a
-            // HoldRelease event.
+            // Hold | Release event.
             switch (this.HeldButtonAction)
             {
                 case HeldButtonActionType.PreviousScene:
                     if (actionsInNeed.Contains(ButtonActionTypes.Press))
                     {
                         actionsInNeed.Remove(ButtonActionTypes.Press);
-                        actionsInNeed.Add(ButtonActionTypes.PressRelease);
+                        actionsInNeed.Add(ButtonActionTypes.Press | ButtonActionTypes.Release);
                     }
-                    actionsInNeed.Add(ButtonActionTypes.HoldRelease);
+                    actionsInNeed.Add(ButtonActionTypes.Hold | ButtonActionTypes.Release);
                     break;
                 case HeldButtonActionType.None:
-                    actionsInNeed.Add(ButtonActionTypes.HoldRelease);
+                    actionsInNeed.Add(ButtonActionTypes.Hold | ButtonActionTypes.Release);
                     break;
             }
 

@@ -48,7 +48,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private AfterHourTemplateSetting()
         {
-            ObjectType = ObjectType.ObjectTypeAfterHoursTemplateSettings;
+            ObjectType = ObjectType.AfterHourTemplateSettings;
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// name and parent, and the timeouts keep their field defaults of 5 and 60.
         /// </summary>
         private AfterHourTemplateSetting(string name, ProjectDomainObjectBase belridorParent)
-            : base(ObjectType.ObjectTypeAfterHoursTemplateSettings, name, belridorParent) { }
+            : base(ObjectType.AfterHourTemplateSettings, name, belridorParent) { }
 
         public UInt16 BlinkWarnTimeout
         {
@@ -130,12 +130,12 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private static AfterHourTemplateSetting FetchInternal(UInt32 id, IBelridorDataReader reader)
         {
-            if (DeleteManager.IsContained(ObjectType.ObjectTypeAfterHoursTemplateSettings, id))
+            if (DeleteManager.IsContained(ObjectType.AfterHourTemplateSettings, id))
             {
                 return null;
             }
 
-            var cachedObject = Cache.GetCache().Get(ObjectType.ObjectTypeAfterHoursTemplateSettings, id) as AfterHourTemplateSetting; 
+            var cachedObject = Cache.GetCache().Get(ObjectType.AfterHourTemplateSettings, id) as AfterHourTemplateSetting; 
             if (cachedObject == null)
             {
                 cachedObject = new AfterHourTemplateSetting();

@@ -270,10 +270,10 @@ public partial class Area : AssignableObjectBase, ISelfRecursive, IAssociationOb
         {
             // The monitor key combines this area's Id and object type with the square-feet monitor
             // command cast to ushort and the area monitor provider.
-            var monitorIdentifier = new LeafMonitorIdentifier(this.Id, this.ObjectType, (ushort)RuntimePropertyNumberEnum.SquareFeet, true, PropertyValueProviderType.AreaMonitorProvider);
+            var monitorIdentifier = new LeafMonitorIdentifier(this.Id, this.ObjectType, (ushort)RuntimePropertyNumberEnum.SquareFeet, true, PropertyValueProviderType.Database);
             // The command carries the current SquareFeet value, so the runtime twin receives the
             // value at the time of the call.
-            var command = new DeviceCommandBase(DeviceCommandType.SetPropertyValue, monitorIdentifier, SquareFeet);
+            var command = new DeviceCommandBase(DeviceCommandType.SetRuntimeProperty, monitorIdentifier, SquareFeet);
             // The command is executed right away through the runtime server proxy, with the
             // default value as the second argument.
             Belridor.Gulliver.RuntimeServerProxy.RuntimeServerProxy.GetInstance(MonitorClient.GetInstance).GetDeviceCommandServer().Execute(command, default);

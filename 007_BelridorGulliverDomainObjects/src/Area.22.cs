@@ -676,15 +676,15 @@ namespace Belridor.Gulliver.DomainObjects
             // Types are matched by exact equality first and by bit mask only later, so
             // OccupancyDaylight and VacancyDaylight get their full lists. A type that matches
             // nothing gets an empty list and triggers no validation.
-            if (sensorType == SensorTypes.Occupancy || sensorType == SensorTypes.WirelessOccupancy)
+            if (sensorType == SensorTypes.Occupancy || sensorType == SensorTypes.RFOccupancy)
             {
                 areaItems = new List<AreaItemType> { AreaItemType.Occupancy, AreaItemType.Vacancy, AreaItemType.OccVacAdvancedSettings, AreaItemType.SecuredAccessOptions };
             }
-            else if (sensorType == SensorTypes.Vacancy || sensorType == SensorTypes.WirelessVacancy)
+            else if (sensorType == SensorTypes.Vacancy || sensorType == SensorTypes.RFVacancy)
             {
                 areaItems = new List<AreaItemType> { AreaItemType.Vacancy, AreaItemType.OccVacAdvancedSettings };
             }
-            else if (sensorType == SensorTypes.WirelessDaylight)
+            else if (sensorType == SensorTypes.RFDaylight)
             {
                 areaItems = new List<AreaItemType> { AreaItemType.Daylight, AreaItemType.SecuredAccessOptions };
             }

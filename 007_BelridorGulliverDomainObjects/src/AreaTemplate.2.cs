@@ -555,21 +555,21 @@ namespace Belridor.Gulliver.DomainObjects
             // The command returns the template it changed, and the new setting is read back from
             // that object. Each feature setting is added together with its begin and end scheduled
             // events.
-            AreaTemplate areaTemplate = (AreaTemplate)new AddNewChildCommand(this, ObjectType.AfterHourTemplateSetting).Execute();
+            AreaTemplate areaTemplate = (AreaTemplate)new AddNewChildCommand(this, ObjectType.AfterHourTemplateSettings).Execute();
             this.AddNewTimeClockEventTemplate(AreaTemplateType.AfterHours);
             return areaTemplate.AfterHoursSettings;
         }
 
         public DaylightingTemplateSetting AddNewDaylightingTemplateSetting()
         {
-            AreaTemplate areaTemplate = (AreaTemplate)new AddNewChildCommand(this, ObjectType.DaylightingTemplateSetting).Execute();
+            AreaTemplate areaTemplate = (AreaTemplate)new AddNewChildCommand(this, ObjectType.DaylightingTemplateSettings).Execute();
             this.AddNewTimeClockEventTemplate(AreaTemplateType.DaylightHarvesting);
             return areaTemplate.DaylightHarvestSettings;
         }
 
         public HyperionTemplateSettings AddNewHyperionTemplateSettings()
         {
-            AreaTemplate areaTemplate = (AreaTemplate)new AddNewChildCommand(this, ObjectType.HyperionTemplateSetting).Execute();
+            AreaTemplate areaTemplate = (AreaTemplate)new AddNewChildCommand(this, ObjectType.HyperionTemplateSettings).Execute();
             // Hyperion and occupancy settings forward their property changes to this template.
             // RemoveTemplateSettings and DeleteInternal remove these handlers.
             this.HyperionSettingsSingleChild.Value.PropertyChanged += TemplateSettings_PropertyChanged;
@@ -579,7 +579,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public OccupancyTemplateSetting AddNewOccupancyTemplateSettings()
         {
-            AreaTemplate areaTemplate = (AreaTemplate)new AddNewChildCommand(this, ObjectType.OccupancyTemplateSetting).Execute();
+            AreaTemplate areaTemplate = (AreaTemplate)new AddNewChildCommand(this, ObjectType.OccupancyTemplateSettings).Execute();
             this.OccupancySettingsSingleChild.Value.PropertyChanged += TemplateSettings_PropertyChanged;
             this.AddNewTimeClockEventTemplate(AreaTemplateType.OccVac);
             return areaTemplate.OccupancyTemplateSettings;

@@ -985,19 +985,19 @@ namespace Belridor.Gulliver.DomainObjects
             // and returns it to the caller.
             switch (childObjectType)
             {
-                case ObjectType.OccupancySetting:
+                case ObjectType.OccupancyTemplateSettings:
                     return OccupancySettingsSingleChild.SetNew();
 
-                case ObjectType.AfterHourSetting:
+                case ObjectType.AfterHourTemplateSettings:
                     return AfterHoursSettingsSingleChild.SetNew();
 
-                case ObjectType.DaylightingSetting:
+                case ObjectType.DaylightingTemplateSettings:
                     return DaylightHarvestSettingsSingleChild.SetNew();
 
-                case ObjectType.HyperionTemplateSetting:
+                case ObjectType.HyperionTemplateSettings:
                     return HyperionSettingsSingleChild.SetNew();
                 
-                case ObjectType.NaturalLightOptimizerTemplateSetting:
+                case ObjectType.NaturalLightOptimizerTemplateSettings:
                     return NLOTemplateSettingsSingleChild.SetNew();
 
                 case ObjectType.GuestPresenceDetectionControl:

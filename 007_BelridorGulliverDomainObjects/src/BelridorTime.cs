@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.DomainObjects
 		/// Static Member that holds a fixed time.
 		/// </summary>
 		[I18NName(nameof(I18NStringKey.Schedule_FixedTime))]
-		public static readonly BelridorTime FixedTime = new BelridorTime(0, TimeStandard.Fixed, Utilities.AstronomicEventType.None);
+		public static readonly BelridorTime FixedTime = new BelridorTime(0, TimeStandard.FixedTime, Utilities.AstronomicEventType.None);
 		/// <summary>
 		/// Static Member that holds Time for before Sunrise event.
 		/// </summary>

@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (accountNumber != value)
                 {
                     accountNumber = value;
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ACCOUNT_NUMBER,
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.Report_AccountNumber,
                     InfoObjects.ReferenceInfo.PreferenceTypes.DOBASE, value);
                     OnPropertyChanged("AccountNumber");
                 }
@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.DomainObjects
         public BillingInformation()
         {
             PreferenceDomainObjectBase serializedPreferenceValue =
-                Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ACCOUNT_TYPE,
+                Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.Report_AccountType,
                     InfoObjects.ReferenceInfo.PreferenceTypes.DOBASE);
             if (serializedPreferenceValue != null)
             {
@@ -75,7 +75,7 @@ namespace Belridor.Gulliver.DomainObjects
             if(string.IsNullOrEmpty(accountNumberValue))
             {
                 serializedPreferenceValue =
-                Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.ACCOUNT_NUMBER,
+                Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.Report_AccountNumber,
                     InfoObjects.ReferenceInfo.PreferenceTypes.DOBASE);
                 if (serializedPreferenceValue != null)
                 {

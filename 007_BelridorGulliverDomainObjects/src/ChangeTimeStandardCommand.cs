@@ -66,7 +66,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="naturalShowStep">The step to change</param>
         private static void ChangeTimeStandardToFixed(NaturalShowStep naturalShowStep)
         {
-            if (naturalShowStep.TimeSettings.TimeStandard != TimeStandard.Fixed)
+            if (naturalShowStep.TimeSettings.TimeStandard != TimeStandard.FixedTime)
             {
                 // The old setting and offset are read here, before they are overwritten below. A
                 // before-event step passes its offset negated, so 20 before sunset becomes -20.

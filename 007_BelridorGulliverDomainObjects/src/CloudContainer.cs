@@ -102,7 +102,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // command keypad, and the null check skips models with no device info. If
                     // nothing matches, null is returned and passed on as is to
                     // AddNewControlStationDevice.
-                    voiceCommandKeypadModelInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo.ProductInfo.Instance.GetModelInfoList(ModelInfoListType.VISIBLE_LIST_MODELS)
+                    voiceCommandKeypadModelInfo = Belridor.Gulliver.InfoObjects.ReferenceInfo.ProductInfo.Instance.GetModelInfoList(ModelInfoListType.ControlStationDevices)
                          .FirstOrDefault(info => info.ControlStationDeviceInfo != null
                          && info.ControlStationDeviceInfo.ControlStationDeviceType == ControlStationDeviceType.VoiceCommandKeypad);
                 }

@@ -289,7 +289,7 @@ using Belridor.Gulliver.Infrastructure.Configuration;
         {
             // Starts from the processor ids of the enclosing advanced conditional programming
             // model.
-            IEnumerable<uint> processorsToTransferToIds = (GetAncestorObject(ObjectType.ACPModelDataWrapper) as AdvancedConditionalProgrammingModel).ProcessorsToTransferToIds;
+            IEnumerable<uint> processorsToTransferToIds = (GetAncestorObject(ObjectType.AdvancedConditionalProgrammingModel) as AdvancedConditionalProgrammingModel).ProcessorsToTransferToIds;
             
             // When the model lists processors and the product is not a RadioRa product, the action
             // is mapped to the union of the model's, condition's and triggers' ids. Otherwise only

@@ -369,7 +369,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (ProgrammingModel.LedLogic.GetLedLogicTypeOfShadeToggleProgrammingModel() == LedLogicType.MultipleVariableState)
             {
-                activeLedState = LedState.OnSolid;     // Added for Solid LED
+                activeLedState = LedState.On;     // Added for Solid LED
             }
             else
             {
@@ -386,7 +386,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             if (ProgrammingModel.LedLogic == LedLogicType.MultipleVariableState)
             {
-                inactiveLedState = LedState.OnSolid;   // Added for Solid LED
+                inactiveLedState = LedState.On;   // Added for Solid LED
             }
             else
             {

@@ -256,7 +256,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // Same rule as IsFullSecurityCCI but for the flash-security type; a connection
                 // matches at most one of the two.
                 return (SensorConnectionDetailInfo.SensorTypes ==
-                        (SensorTypes.FlashSecurityForIlluminatedEntrySystem));
+                        (SensorTypes.FlashSecurity));
             }
         }
 

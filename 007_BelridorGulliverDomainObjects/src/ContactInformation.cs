@@ -1091,7 +1091,7 @@ namespace Belridor.Gulliver.DomainObjects
         private void SetContactInfoFromGlobalPreference()
         {
             #region Extracting Values from preferences for Project Installer contact information
-            string result = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerProjectName);
+            string result = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectName);
 
             // A failure while renaming the parent project is logged, and the remaining fields are
             // still filled.
@@ -1151,9 +1151,9 @@ namespace Belridor.Gulliver.DomainObjects
                 else
                 {
                     //Read existing preferences and parse as required if contact info metadata not available
-                    company = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerCompanyName);
+                    company = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerCompanyName);
                     address = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerAddress);
-                    emailAddress = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerEmailAddress);
+                    emailAddress = ReadGlobalPreferenceValue(PreferenceInfoType.InstallerEmailAddress);
                     phoneNumber = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerPhone);
                     cellNumber = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerCell);
                     url = ReadGlobalPreferenceValue(PreferenceInfoType.ProjectInstallerWebsite);

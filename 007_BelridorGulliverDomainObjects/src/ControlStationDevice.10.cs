@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects
         public ReadOnlyCollection<Area> GetAssociatedAreas()
         {
             List<Area> associatedAreas = new List<Area>();
-            Area parentArea = (Area)GetAncestorObject(ObjectType.ObjectType_Area);
+            Area parentArea = (Area)GetAncestorObject(ObjectType.Area);
             if (parentArea != null)
             {
                 associatedAreas = new List<Area> { parentArea };

@@ -741,7 +741,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // preference. The setter dereferences both the new value and the current option,
                 // so it needs a non-null value and a selection made earlier, for example by a
                 // prior read of the getter.
-                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.DefaultFanCoilUnitControllerType, PreferenceTypes.InstalledFanCoilUnitControllerPreferenceType, value.FanCoilUnitControllerInfo.FanCoilUnitControllerType);
+                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.DefaultFanCoilUnitController, PreferenceTypes.InstalledFanCoilUnitControllerPreferenceType, value.FanCoilUnitControllerInfo.FanCoilUnitControllerType);
                 selectedFanCoilUnitController.AvailableOptionalModelInfo = value;
                 UpdateHVACControllerModel(selectedFanCoilUnitController);
             }

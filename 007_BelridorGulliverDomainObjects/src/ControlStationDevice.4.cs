@@ -659,7 +659,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 else
                                 {
                                     fixtureWattage = zcui.AssociatedSwitchLegController.SwitchLegControllerInfo.GetMinimumPower(assignedFixture.Voltage
-                                    , assignedFixture.LoadType, PowerUnitType.Watt);
+                                    , assignedFixture.LoadType, PowerUnitType.Watts);
                                 }
                                 if (fixtureWattage != null)
                                 {

@@ -215,7 +215,7 @@ namespace Belridor.Gulliver.DomainObjects
                     foreach (Sensor currentDevicesSensor in sensorConnection.GetAssignedSensors())
                     {
                         if (currentDevicesSensor != this.Sensor 
-                            && currentDevicesSensor.GetAncestorObject(ObjectType.ObjectType_Area) == this.BelridorParent.BelridorParent // In copy/paste scenario, this ancestor object is same for the current device and the target(pasted) device
+                            && currentDevicesSensor.GetAncestorObject(ObjectType.Area) == this.BelridorParent.BelridorParent // In copy/paste scenario, this ancestor object is same for the current device and the target(pasted) device
                            )
                         {
                             if (
@@ -235,7 +235,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 }
                                 else if (currentDevicesSensor.BelridorParent is ControlStationDevice)
                                 {
-                                    if (!(currentDevicesSensor.GetAncestorObject(ObjectType.ObjectType_ControlStationDevice).IsCloneOf((ControlStationDevice)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[currentDevicesSensor.GetAncestorObject(ObjectType.ObjectType_ControlStationDevice)])))
+                                    if (!(currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice).IsCloneOf((ControlStationDevice)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice)])))
                                         return false;
                                 }
                             }
@@ -304,7 +304,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 // SensorGroup-owned sensors are compared with their cached copies.
                                 // A sensor under a ControlStationDevice is checked by comparing
                                 // its owning device with that device's cached copy.
-                                if (currentDevicesSensor.GetAncestorObject(ObjectType.ObjectType_Area) == this.BelridorParent.BelridorParent) // In copy/paste scenario, this ancestor object is same for the current device and the target(pasted) device
+                                if (currentDevicesSensor.GetAncestorObject(ObjectType.Area) == this.BelridorParent.BelridorParent) // In copy/paste scenario, this ancestor object is same for the current device and the target(pasted) device
                                 {
                                     if (currentDevicesSensor.BelridorParent is Area)
                                     {
@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.DomainObjects
                                     }
                                     else if (currentDevicesSensor.BelridorParent is ControlStationDevice)
                                     {
-                                        if (!(currentDevicesSensor.GetAncestorObject(ObjectType.ObjectType_ControlStationDevice).IsCloneOf((ControlStationDevice)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[currentDevicesSensor.GetAncestorObject(ObjectType.ObjectType_ControlStationDevice)])))
+                                        if (!(currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice).IsCloneOf((ControlStationDevice)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[currentDevicesSensor.GetAncestorObject(ObjectType.ControlStationDevice)])))
                                             return false;
                                     }
                                     else if (currentDevicesSensor.BelridorParent is SensorGroup && !currentDevicesSensor.IsCloneOf((Sensor)((IDictionary<Object, Object>)ClipboardContext.Instance.Cache)[currentDevicesSensor]))

@@ -58,7 +58,7 @@ namespace Belridor.Gulliver.DomainObjects
             // replaces it or sets it to null.
             AddAndAssignThermostatDependentDevicesCommand autoAssignDevicesCommand = (new AddAndAssignThermostatDependentDevicesCommand(this));
             //Task 619804 
-            Area area = this.GetAncestorObject(ObjectType.ProjectArea) as Area;
+            Area area = this.GetAncestorObject(ObjectType.Area) as Area;
             // The first device in the area flagged as master decides the path taken. If there is
             // none, the code looks for a free phantom HVAC zone instead.
             ControlStationDevice masterControlStationDevice =  area.GetControlStationDevices().FirstOrDefault(device => device.IsMasterPalladiomThermostat);
@@ -114,8 +114,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Derives a zone name from the area's name that does not clash with existing HVAC
             // zones, and creates the zone under that name.
-            string uniqueHVACZoneName = HVACZone.GetUniqueNameForHVACZone((this.GetAncestorObject(ObjectType.ProjectArea) as Area).Name);
-            Area parentArea = (Area)this.GetAncestorObject(ObjectType.ProjectArea);
+            string uniqueHVACZoneName = HVACZone.GetUniqueNameForHVACZone((this.GetAncestorObject(ObjectType.Area) as Area).Name);
+            Area parentArea = (Area)this.GetAncestorObject(ObjectType.Area);
             // The zone has to exist before the switch leg below, because the switch leg is created
             // already assigned to it.
             PhantomHVACZone phantomHVACZone = parentArea.AddNewPhantomHVACZone(uniqueHVACZoneName);
@@ -230,8 +230,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Compares each companion's ProjectArea ancestor with this device's own by reference.
             // Only companions in the same area count as convertible.
-            Area parentArea = this.GetAncestorObject(ObjectType.ProjectArea) as Area;
-            return (this.GetCompanionThermostats() ?.Exists(csd => csd.GetAncestorObject(ObjectType.ProjectArea) == parentArea)) ?? false;
+            Area parentArea = this.GetAncestorObject(ObjectType.Area) as Area;
+            return (this.GetCompanionThermostats() ?.Exists(csd => csd.GetAncestorObject(ObjectType.Area) == parentArea)) ?? false;
         }
 
         /// <summary>

@@ -637,7 +637,6 @@ namespace Belridor.Gulliver.DomainObjects
         ConnectionAdditionalInfoNeeded = 11,
         ConnectionNotAvailable = 12,
         ConnectionNotPossible = 13,
-        DeviceAlreadyAssigned = 14,
         DeviceAlreadyConnected = 15,
         DeviceOrConnectorNotSelected = 16,
         Duplicate = 17,
@@ -646,7 +645,6 @@ namespace Belridor.Gulliver.DomainObjects
         Fail = 20,
         InvalidEthernetConnection = 21,
         NotConnectable = 22,
-        NotImplementedYet = 23,
         SameController = 24,
         SourceOrDestinationDeviceIsMissing = 25,
         Success = 26
@@ -857,8 +855,6 @@ namespace Belridor.Gulliver.DomainObjects
         // named by 033 (ModelViews), written here; numbers not in the first commit
         OpenMomentary = 6,
         // members named by 047, written here; numbers not in the first commit
-        Closed = 7,
-        Open = 8
     }
 
     /// <summary>

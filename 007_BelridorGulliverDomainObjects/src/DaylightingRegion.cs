@@ -149,7 +149,7 @@ namespace Belridor.Gulliver.DomainObjects
         private DaylightingRegion()
         {
             //Set the object type
-            ObjectType = ObjectType.DaylightingRegionType;
+            ObjectType = ObjectType.DaylightingRegion;
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         /// <param name="name">The name.</param>
         /// <param name="belridorParent">The parent area.</param>
-        private DaylightingRegion(string name, Area belridorParent) : base(ObjectType.DaylightingRegionType, name, belridorParent)
+        private DaylightingRegion(string name, Area belridorParent) : base(ObjectType.DaylightingRegion, name, belridorParent)
         {
             
             // A new region starts with region-wide calibration, so MasterGain drives the gain of
@@ -900,13 +900,13 @@ namespace Belridor.Gulliver.DomainObjects
         private static DaylightingRegion FetchInternal(uint id, IBelridorDataReader reader)
         {
             // Ids queued for deletion resolve to null even when an instance is still in the cache.
-            if (DeleteManager.IsContained(ObjectType.DaylightingRegionType, id))
+            if (DeleteManager.IsContained(ObjectType.DaylightingRegion, id))
             {
                 return null;
             }
 
             // A cached instance is returned as it is; a reader passed in is not read again.
-            DaylightingRegion region = Cache.GetCache().Get(ObjectType.DaylightingRegionType, id) as DaylightingRegion;
+            DaylightingRegion region = Cache.GetCache().Get(ObjectType.DaylightingRegion, id) as DaylightingRegion;
             if (region == null)
             {
                 // To prevent cluttering of code the DomainObject creation is moved inside the if loop
@@ -1050,7 +1050,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Only gain groups can be children; any other type throws. The new group gets the
             // default normalized value for its sort order once it has been added.
-            if (childObjectType == ObjectType.GainGroupType)
+            if (childObjectType == ObjectType.GainGroup)
             {
                 GainGroup addedGainGroup = this.ChildGainGroups.AddNew();
                 this.AssignDefaultNormalizedValueToGainGroup(addedGainGroup);
@@ -1069,7 +1069,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Named variant of the same rule, with the same default normalized value assigned
             // after the add.
-            if (childObjectType == ObjectType.GainGroupType)
+            if (childObjectType == ObjectType.GainGroup)
             {
                 GainGroup addedGainGroup = this.ChildGainGroups.AddNew(name);
                 this.AssignDefaultNormalizedValueToGainGroup(addedGainGroup);
@@ -1088,7 +1088,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Inserted at the given index, then given the default normalized value for the sort
             // order it ends up with.
-            if (childObjectType == ObjectType.GainGroupType)
+            if (childObjectType == ObjectType.GainGroup)
             {
                 GainGroup addedGainGroup = this.ChildGainGroups.InsertNew(index);
                 this.AssignDefaultNormalizedValueToGainGroup(addedGainGroup);
@@ -1107,7 +1107,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal override DomainObjectBase AddNewChildInternal(ObjectType childObjectType, int index, string name)
         {
             // Indexed and named variant; defaults are applied the same way after the insert.
-            if (childObjectType == ObjectType.GainGroupType)
+            if (childObjectType == ObjectType.GainGroup)
             {
                 GainGroup addedGainGroup = this.ChildGainGroups.InsertNew(index, name);
                 this.AssignDefaultNormalizedValueToGainGroup(addedGainGroup);
@@ -1123,7 +1123,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Moving an existing group in keeps its normalized value; only newly added groups
             // receive defaults.
-            if (child.ObjectType == ObjectType.GainGroupType)
+            if (child.ObjectType == ObjectType.GainGroup)
             {
                 this.ChildGainGroups.Add((GainGroup)child);
                 return;
@@ -1139,7 +1139,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal override void MoveChildInternal(DomainObjectBase child, int index)
         {
             // Same as the previous overload, but the group is placed at the given index.
-            if (child.ObjectType == ObjectType.GainGroupType)
+            if (child.ObjectType == ObjectType.GainGroup)
             {
                 this.ChildGainGroups.Insert(index, (GainGroup)child);
                 return;
@@ -1189,7 +1189,7 @@ namespace Belridor.Gulliver.DomainObjects
         public GainGroup AddNewGainGroup()
         {
             //Have to pass it back to AddNewChildInternal or Command will not work
-            DaylightingRegion parentObject = (DaylightingRegion)new AddNewChildCommand(this, ObjectType.GainGroupType).Execute();
+            DaylightingRegion parentObject = (DaylightingRegion)new AddNewChildCommand(this, ObjectType.GainGroup).Execute();
             // The command returns this region as the parent, and the new group is read back as the
             // last item of its list.
             return parentObject.ChildGainGroups[parentObject.ChildGainGroups.Count - 1];
@@ -1203,7 +1203,7 @@ namespace Belridor.Gulliver.DomainObjects
         public GainGroup AddNewGainGroup(string name)
         {
             //Have to pass it back to AddNewChildInternal or Command will not work
-            DaylightingRegion parentObject = (DaylightingRegion)new AddNewChildCommand(this, ObjectType.GainGroupType, name).Execute();
+            DaylightingRegion parentObject = (DaylightingRegion)new AddNewChildCommand(this, ObjectType.GainGroup, name).Execute();
             return parentObject.ChildGainGroups[parentObject.ChildGainGroups.Count - 1];
         }
 
@@ -1215,7 +1215,7 @@ namespace Belridor.Gulliver.DomainObjects
         public GainGroup AddNewGainGroup(int index)
         {
             //Have to pass it back to AddNewChildInternal or Command will not work
-            DaylightingRegion parentObject = (DaylightingRegion)new AddNewChildCommand(this, ObjectType.GainGroupType, index).Execute();
+            DaylightingRegion parentObject = (DaylightingRegion)new AddNewChildCommand(this, ObjectType.GainGroup, index).Execute();
             // The new group is read back from the index it was inserted at rather than from the
             // end.
             return parentObject.ChildGainGroups[index];
@@ -1230,7 +1230,7 @@ namespace Belridor.Gulliver.DomainObjects
         public GainGroup AddNewGainGroup(int index, string name)
         {
             //Have to pass it back to AddNewChildInternal or Command will not work
-            DaylightingRegion parentObject = (DaylightingRegion)new AddNewChildCommand(this, ObjectType.GainGroupType, name, index).Execute();
+            DaylightingRegion parentObject = (DaylightingRegion)new AddNewChildCommand(this, ObjectType.GainGroup, name, index).Execute();
             // Read back from the given index, as in the unnamed indexed overload.
             return parentObject.ChildGainGroups[index];
         }
@@ -1602,7 +1602,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Used during loading: LoadItem places the group in the list, and unlike the add
             // paths, no default normalized value is assigned.
-            if (child.ObjectType == ObjectType.GainGroupType)
+            if (child.ObjectType == ObjectType.GainGroup)
             {
                 this.ChildGainGroups.LoadItem((GainGroup)child);
                 return;

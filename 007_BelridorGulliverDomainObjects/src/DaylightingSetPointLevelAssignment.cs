@@ -81,7 +81,7 @@ namespace Belridor.Gulliver.DomainObjects
     {
       // Only FetchInternal uses this constructor, and it fills every other field from the database
       // right after, so only the object type is set here.
-      ObjectType = ObjectType.DaylightingSetPointLevelAssignmentObject;
+      ObjectType = ObjectType.DaylightingSetPointLevelAssignment;
     }
 
     /// <summary>
@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.DomainObjects
     /// it needs no database fetch.
     /// </summary>
     private DaylightingSetPointLevelAssignment(string name, Area belridorParent, DaylightingSetPointDefinition setPointDefinition)
-      : base(ObjectType.DaylightingSetPointLevelAssignmentObject, name, belridorParent)
+      : base(ObjectType.DaylightingSetPointLevelAssignment, name, belridorParent)
     {
       this.setPointDefinition = new ReferenceLazyLoad<uint, ObjectType, DaylightingSetPointDefinition>(setPointDefinition);
     }
@@ -208,12 +208,12 @@ namespace Belridor.Gulliver.DomainObjects
     {
       // Ids already queued in DeleteManager yield null instead of a revived object, so every
       // caller must handle a null result.
-      if (DeleteManager.IsContained(ObjectType.DaylightingSetPointLevelAssignmentObject, id))
+      if (DeleteManager.IsContained(ObjectType.DaylightingSetPointLevelAssignment, id))
         return null;
 
       // A cached instance is returned as it is; the reader's row is not read into it again.
       DaylightingSetPointLevelAssignment templateUsed =
-          Cache.GetCache().Get(ObjectType.DaylightingSetPointLevelAssignmentObject, id) as DaylightingSetPointLevelAssignment;
+          Cache.GetCache().Get(ObjectType.DaylightingSetPointLevelAssignment, id) as DaylightingSetPointLevelAssignment;
       if (templateUsed == null)
       {
         templateUsed = new DaylightingSetPointLevelAssignment();

@@ -63,14 +63,14 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Only FetchInternal uses this constructor, and it fills the remaining state from the
             // database right after.
-            ObjectType = ObjectType.DaylightingTemplateSettingObject;
+            ObjectType = ObjectType.DaylightingTemplateSettings;
         }
 
         /// <summary>
         /// Used by Create for new settings; the parent is the owning template object.
         /// </summary>
         private DaylightingTemplateSetting(string name, ProjectDomainObjectBase belridorParent)
-            : base(ObjectType.DaylightingTemplateSettingObject, name, belridorParent)
+            : base(ObjectType.DaylightingTemplateSettings, name, belridorParent)
         {
         }
 
@@ -200,11 +200,11 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Ids queued in DeleteManager return null, so callers get nothing rather than a
             // deleted object.
-            if (DeleteManager.IsContained(ObjectType.DaylightingTemplateSettingObject, id))
+            if (DeleteManager.IsContained(ObjectType.DaylightingTemplateSettings, id))
                 return null;
 
             // A cached instance wins over the reader's row, which is then not parsed into it.
-            DaylightingTemplateSetting daylightHarvestSettings = Cache.GetCache().Get(ObjectType.DaylightingTemplateSettingObject, id) as DaylightingTemplateSetting;
+            DaylightingTemplateSetting daylightHarvestSettings = Cache.GetCache().Get(ObjectType.DaylightingTemplateSettings, id) as DaylightingTemplateSetting;
             if (daylightHarvestSettings == null)
             {
                 daylightHarvestSettings = new DaylightingTemplateSetting();

@@ -4,7 +4,7 @@
  * command. LoadPresetControlCommandsInformation fills the shared defaultPresetValues table with a
  * close preset, an open preset and one entry per remaining preset. Each of those entries is built
  * by LoadPresetDefinition from a mapped scene number. LoadSceneDefinition does the same for
- * dimmed, switched, fan, plug-load occupancy, touchscreen, colour zone and light sensor control
+ * Dimmed, Switched, FanExhaust, FanSpeed, WhiteTune, the four chroma zones and NaturalLightOptimizer control
  * types. Both builders hand the finished table to AddUnaffectedControlTypes last, and the scene
  * and preset dictionary aliases name the same generic type, so values pass between them without
  * conversion.
@@ -95,14 +95,14 @@ namespace Belridor.Gulliver.DomainObjects
             // type to its ordered parameter values. Each control type is added exactly once,
             // because a second Add for the same key throws.
             default_scene_value_dictionary_table_parameters_values_in_command_dictionaries defaultValuesDictionary = new default_scene_value_dictionary_table_parameters_values_in_command_dictionaries();
-            // CT_None gets an ET_None command with an empty parameter list, so a lookup for an
+            // Unknown gets an Unknown command with an empty parameter list, so a lookup for an
             // unassigned control still finds an entry, just with nothing in it.
             var noParameterValuesList = new List<ControlCommandParameterValue>();
             var noParameterValueDictionary = new assignment_command_parameter_values_dictionary_type();
             noParameterValueDictionary.Add(AssignmentCommandType.Unknown, noParameterValuesList);
             defaultValuesDictionary.Add(ControlType.Unknown, noParameterValueDictionary);
             var dimmedDefaultValueList = new List<ControlCommandParameterValue>();
-            // The three calls append WhenToStart, FadeTime and Intensity in that order, so list
+            // The three calls append Fade, Delay and Level in that order, so list
             // position follows call order; sceneNumber and sceneIsOffScene are forwarded
             // unchanged.
             AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.Fade, dimmedDefaultValueList, sceneIsOffScene, ControlType.Dimmed);
@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.DomainObjects
                 AssignmentCommandType.GotoLevel, dimmedDefaultValueList);
             defaultValuesDictionary.Add(ControlType.Dimmed, assignment_command_parameter_values_dictionary_type);
             var switchedDefaultValueList = new List<ControlCommandParameterValue>();
-            // Switched lights get a fade time followed by a switch level whose value depends on
+            // Switched lights get a delay followed by a switched level whose value depends on
             // sceneIsOffScene; see AddDefaultSwitchedData.
             AddDefaultSwitchedData(switchedDefaultValueList, sceneIsOffScene);
             var switchedDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type();
@@ -121,7 +121,7 @@ namespace Belridor.Gulliver.DomainObjects
             defaultValuesDictionary.Add(ControlType.Switched, switchedDefaultValuesDictionary);
             var ceilingFanDefaultValueList = new List<ControlCommandParameterValue>();
             // Fan values are fixed literals that ignore both sceneNumber and sceneIsOffScene:
-            // speed 0, when-to-start 8 and fade time 0, all stored under ET_SetFanSpeed.
+            // exhaust 0, fade 8 and delay 0, all stored under GotoExhaust for FanExhaust.
             var SetFanSpeedValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(0, ControlType.FanExhaust, AssignmentCommandType.GotoExhaust, AssignmentCommandParameterType.FanExhaust);
             ceilingFanDefaultValueList.Add(SetFanSpeedValue);
             SetFanSpeedValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(8, ControlType.FanExhaust, AssignmentCommandType.GotoExhaust, AssignmentCommandParameterType.Fade);
@@ -132,17 +132,17 @@ namespace Belridor.Gulliver.DomainObjects
             ceilingFanDefaultValuesDictionary.Add(AssignmentCommandType.GotoExhaust, ceilingFanDefaultValueList);
             defaultValuesDictionary.Add(ControlType.FanExhaust, ceilingFanDefaultValuesDictionary);
             var plugloadDefaultValueList = new List<ControlCommandParameterValue>();
-            // The plug-load occupancy list takes its FadeTime and Sensitivity entries from
-            // AddDefaultFanSpeedGotoSpeedData and is stored under ET_OccupancySensitivity for
-            // CT_OccupancySensor_PlugLoad.
+            // The plug-load list takes its Delay and FanSpeed entries from
+            // AddDefaultFanSpeedGotoSpeedData and is stored under GotoSpeed for
+            // FanSpeed.
             AddDefaultFanSpeedGotoSpeedData(sceneNumber, AssignmentCommandParameterType.Delay, plugloadDefaultValueList, sceneIsOffScene);
             AddDefaultFanSpeedGotoSpeedData(sceneNumber, AssignmentCommandParameterType.FanSpeed, plugloadDefaultValueList, sceneIsOffScene);
             var plugloadDefaultValuesDictionary = new assignment_command_parameter_values_dictionary_type();
             plugloadDefaultValuesDictionary.Add(AssignmentCommandType.GotoSpeed, plugloadDefaultValueList);
             defaultValuesDictionary.Add(ControlType.FanSpeed, plugloadDefaultValuesDictionary);
             var touchscreenDefaultValueList = new List<ControlCommandParameterValue>();
-            // Touchscreens reuse the dimmed-level helper with their own control type, giving the
-            // same three parameters in the same order under ET_DimmedLevel.
+            // WhiteTune reuses the dimmed-level helper with its own control type, giving the
+            // same three parameters in the same order under GotoLevel.
             AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.Fade, touchscreenDefaultValueList, sceneIsOffScene, ControlType.WhiteTune );
             AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.Delay, touchscreenDefaultValueList, sceneIsOffScene, ControlType.WhiteTune );
             AddDefaultDimmedGotoLevelData(sceneNumber, AssignmentCommandParameterType.Level, touchscreenDefaultValueList, sceneIsOffScene, ControlType.WhiteTune );
@@ -156,9 +156,9 @@ namespace Belridor.Gulliver.DomainObjects
             //OpenADL spec based control types, assignments and parameter types
             lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToLoadState, ControlType.Oblania);
 
-            // Selectable RGB zones get three commands: RGB, colour, and colour plus intensity. The
-            // tunable white, RGBW mixing and colour intensity zones below get only the RGB and
-            // colour commands.
+            // Oblania gets three commands: GoToLoadState, GoToNaturalShow and ActivateKaleidoDisplay. The
+            // DALICCTOnly, ColorSmartLamp and WhiteTuneSmartLamp zones below get only the first
+            // two.
             var chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
             chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.GoToLoadState, lifeshapeZoneDefaultValuesForScene);
 
@@ -169,10 +169,10 @@ namespace Belridor.Gulliver.DomainObjects
             chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.ActivateKaleidoDisplay, lifeshapeZoneDefaultValuesForScene);
             defaultValuesDictionary.Add(ControlType.Oblania, chromaZoneDefaultValuesDictionaryForSelectableRGBAssignmentCommandTypesOpenADL);
 
-            //Repeat for Tunable White
+            //Repeat for DALICCTOnly
             lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToLoadState, ControlType.DALICCTOnly);
 
-            // For tunable white, GetDefaultChromaZoneData also overwrites the mix sync time
+            // For DALICCTOnly, GetDefaultChromaZoneData also overwrites the WarmDimCurveId
             // parameter when the defaults contain one.
             var chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
             chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL.Add(AssignmentCommandType.GoToLoadState, lifeshapeZoneDefaultValuesForScene);
@@ -182,7 +182,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             defaultValuesDictionary.Add(ControlType.DALICCTOnly, chromaZoneDefaultValuesDictionaryForTunableTunableWhiteAssignmentCommandTypesOpenADL);
 
-            //Repeat for DIM_RGBW
+            //Repeat for ColorSmartLamp
             lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToLoadState, ControlType.ColorSmartLamp);
 
             var chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
@@ -193,7 +193,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             defaultValuesDictionary.Add(ControlType.ColorSmartLamp, chromaZoneDefaultValuesDictionaryForDimRgbwAssignmentCommandTypesOpenADL);
 
-            //Repeat for Color Intensity
+            //Repeat for WhiteTuneSmartLamp
             lifeshapeZoneDefaultValuesForScene = GetDefaultChromaZoneData(sceneNumber, sceneIsOffScene, AssignmentCommandType.GoToLoadState, ControlType.WhiteTuneSmartLamp);
 
             var chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL = new assignment_command_parameter_values_dictionary_type();
@@ -204,7 +204,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             defaultValuesDictionary.Add(ControlType.WhiteTuneSmartLamp, chromaZoneDefaultValuesDictionaryForHlsAssignmentCommandTypesOpenADL);
 
-            // The light sensor entry holds the natural light optimizer enabled-state value built
+            // The NaturalLightOptimizer entry holds the natural light optimizer enabled-state value built
             // by AddDefaultSetNaturalLightOptimizerEnabledStateData, with sceneIsOffScene
             // forwarded.
             var lightSensorZoneDefaultValuesList = new List<ControlCommandParameterValue>();
@@ -226,8 +226,8 @@ namespace Belridor.Gulliver.DomainObjects
         private default_scene_value_dictionary_table_parameters_values_in_command_dictionaries LoadPresetDefinition(uint
             presetNumber, bool closePreset, bool openPreset)
         {
-            // Uses the same two-level shape as a scene definition, again starting with CT_None
-            // mapped to an empty ET_None list, but filled with shade-type controls instead of
+            // Uses the same two-level shape as a scene definition, again starting with Unknown
+            // mapped to an empty Unknown list, but filled with shade-type controls instead of
             // lighting.
             default_scene_value_dictionary_table_parameters_values_in_command_dictionaries defaultValuesDictionary = new default_scene_value_dictionary_table_parameters_values_in_command_dictionaries();
             List<ControlCommandParameterValue> noParameterValuesList = new List<ControlCommandParameterValue>();
@@ -238,8 +238,8 @@ namespace Belridor.Gulliver.DomainObjects
 
 
             List<ControlCommandParameterValue> shadeDefaultValueList = new List<ControlCommandParameterValue>();
-            // Drape-lift, scene and shade controls each get their own list of WhenToStart,
-            // FadeTime and DelayTime, in that order, under ET_ShadeGotoLevel. The close and open
+            // SawDust, Qed and QSShade each get their own list of Fade,
+            // Delay and ShadeLevel, in that order, under GoToShadeLevel. The close and open
             // flags are passed through unchanged to every call.
             AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.Fade,
                 shadeDefaultValueList,
@@ -254,7 +254,7 @@ namespace Belridor.Gulliver.DomainObjects
             shadeDefaultValuesDictionary.Add(AssignmentCommandType.GoToShadeLevel, shadeDefaultValueList);
             defaultValuesDictionary.Add(ControlType.SawDust, shadeDefaultValuesDictionary);
 
-            // A new list is created rather than clearing the previous one, because the drape-lift
+            // A new list is created rather than clearing the previous one, because the SawDust
             // dictionary still holds a reference to that earlier list.
             shadeDefaultValueList = new List<ControlCommandParameterValue>();
             AddDefaultShadeGotoLevelData(presetNumber, AssignmentCommandParameterType.Fade,
@@ -286,9 +286,9 @@ namespace Belridor.Gulliver.DomainObjects
 
             List<ControlCommandParameterValue> venetianBlindDefaultValuesList =
                 new List<ControlCommandParameterValue>();
-            // Venetian blinds use a separate helper and a different parameter set, FadeTime,
-            // DelayTime and TiltForGotoCommands, stored under ET_VenetianGotoTilt with no
-            // WhenToStart entry.
+            // Venetian blinds use a separate helper and a different parameter set, Delay,
+            // ShadeLevel and BlindsTilt, stored under GoToShadeLevelWithTilt with no
+            // Fade entry.
             AddDefaultVenetianBlindGotoLevelData(presetNumber, AssignmentCommandParameterType.Delay,
                 venetianBlindDefaultValuesList,
                 closePreset, openPreset);
@@ -317,8 +317,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Starts at 0, the value an off scene keeps; only a normal scene replaces it below.
             int defaultValue = 0;
-            // The fade time is always 0 and is added first, so the list order is fade time, then
-            // switch level.
+            // The delay is always 0 and is added first, so the list order is Delay, then
+            // SwitchedLevel.
             ControlCommandParameterValue switchedDefaultValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(
                 0,
                 ControlType.Switched,
@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.DomainObjects
                 defaultValue = DefaultLevelParameterValue;
             }
 
-            // Same call shape as the fade time entry, differing only in the parameter type and in
+            // Same call shape as the delay entry, differing only in the parameter type and in
             // the value chosen above.
             switchedDefaultValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(
                 defaultValue,
@@ -349,14 +349,14 @@ namespace Belridor.Gulliver.DomainObjects
             List<ControlCommandParameterValue> returnList = new List<ControlCommandParameterValue>();
 
             // Starts from the per-zone defaults for this command and control type; for an off
-            // scene these are kept as they are, apart from the tunable white step below.
+            // scene these are kept as they are, apart from the DALICCTOnly step below.
             List<ControlCommandParameterValue> lifeshapeZoneDefaultValuesForScene = GetDefaultParameterValuesForChromaZone(assignmentCommandType, controlType);
             if (sceneIsOffScene == false)
             {
                 // For a normal scene the intensity comes from
                 // dimmedParametersNormalSceneValues.DefaultIntensityLevels at sceneIndex, so
                 // sceneIndex 2 takes the table's third entry, and the index must fall inside the
-                // table. First throws InvalidOperationException when no intensity parameter
+                // table. First throws InvalidOperationException when no Level parameter
                 // exists, so every command type passed here needs one.
                 lifeshapeZoneDefaultValuesForScene.First(x => { return x.ParameterType == AssignmentCommandParameterType.Level; }).SetParameterValue(
                 (int)dimmedParametersNormalSceneValues.DefaultIntensityLevels[(int)sceneIndex]);
@@ -364,7 +364,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (controlType == ControlType.DALICCTOnly)
             {
                 // FirstOrDefault with the null-conditional call quietly skips this step when the
-                // defaults have no mix sync time parameter, unlike the intensity lookup above.
+                // defaults have no WarmDimCurveId parameter, unlike the intensity lookup above.
                 lifeshapeZoneDefaultValuesForScene.FirstOrDefault(x => x.ParameterType == AssignmentCommandParameterType.WarmDimCurveId)?.SetParameterValue(int.MinValue);
             }
 

@@ -5,7 +5,7 @@
  * ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject and
  * appends it to the caller's list. Off, close and open tables are read only at index 0, while
  * normal tables are indexed by the scene or preset index. AddUnaffectedControlTypes fills a scene
- * definition with NoCommand entries for device types a scene leaves alone. DimmedParameters holds
+ * definition with Unaffected entries for device types a scene leaves alone. DimmedParameters holds
  * the per-index intensity, fade, delay and tilt arrays.
  */
 #region Using directives
@@ -31,11 +31,11 @@ namespace Belridor.Gulliver.DomainObjects
     public partial class DefaultAssignableObjectValues : Singleton<DefaultAssignableObjectValues>
     {
         /// <summary>
-        /// Adds one default parameter for a GotoLevelInNormalizedUnits command. An off scene always
+        /// Adds one default parameter for a GotoLevel command. An off scene always
         /// reads index 0 of the off-scene table and ignores sceneIndex. Any other scene reads
         /// sceneIndex of the normal table, so sceneIndex must be below that table's
         /// NumberOfDefaultScenesDefined or the array access throws. Example: sceneIndex 3 with
-        /// FadeTimeInSecondsX100 reads dimmedParametersNormalSceneValues.DefaultFadeLevels[3].
+        /// Fade reads dimmedParametersNormalSceneValues.DefaultFadeLevels[3].
         /// </summary>
         private void AddDefaultDimmedGotoLevelData(uint sceneIndex, AssignmentCommandParameterType parameterType, List<ControlCommandParameterValue> parameterValueList, bool sceneIsOffScene, ControlType controlType)
         {
@@ -121,7 +121,7 @@ namespace Belridor.Gulliver.DomainObjects
                         parameterValue = (int)dimmedParametersNormalPresetValues.DefaultDelayLevels[presetIndex];
                     }
                     break;
-                // Lift is the only parameter with separate tables for SawDustKonectShadeWindow. A
+                // ShadeLevel is the only parameter with separate tables for SawDust. A
                 // close preset still uses the shared close table for that type, while open and
                 // normal presets switch to the SawDust tables.
                 case AssignmentCommandParameterType.ShadeLevel:
@@ -152,22 +152,22 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                     }
                     break;
-                // Only fade, delay and lift are accepted; intensity and tilt fall through to this
+                // Only Fade, Delay and ShadeLevel are accepted; Level and BlindsTilt fall through to this
                 // shade-specific error.
                 default:
                     throw new BelridorException(I18NStringKey.DEFAULTVALUEHELPER_INVALID_SHADE_PARAMETER_SEARCHED, parameterType);
             }
-            // The control type handed on is the given one only for SawDustKonectShadeWindow. For
-            // every other type it is DefaultFadeParameterValueForGreenMode cast to ControlType,
-            // and the command is always GotoLevelInNormalizedUnitsAndColorTemperature.
+            // The control type handed on is the given one only for SawDust. For
+            // every other type it is DefaultFadeParameterValueForGreenMode cast to ControlType (QSShade),
+            // and the command is always GoToShadeLevel.
             ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, controlType==ControlType.SawDust ? controlType : (ControlType)DefaultFadeParameterValueForGreenMode, AssignmentCommandType.GoToShadeLevel, parameterType);
             parameterValueList.Add(controlCommandParameterValue);
         }
 
         /// <summary>
         /// Adds one default parameter for a venetian blind preset, with the same close-before-open
-        /// precedence as the shade method. There is no fade case here, so FadeTimeInSecondsX100
-        /// falls to the default branch and throws. Tilt is read from DefaultTiltLevels, which only
+        /// precedence as the shade method. There is no fade case here, so Fade
+        /// falls to the default branch and throws. BlindsTilt is read from DefaultTiltLevels, which only
         /// this method uses.
         /// </summary>
         private void AddDefaultVenetianBlindGotoLevelData(uint presetIndex, AssignmentCommandParameterType parameterType, List<ControlCommandParameterValue> parameterValueList, bool closePreset, bool openPreset)
@@ -220,7 +220,7 @@ namespace Belridor.Gulliver.DomainObjects
                 default:
                     throw new BelridorException(I18NStringKey.DEFAULTVALUEHELPER_INVALID_SHADE_PARAMETER_SEARCHED, parameterType);
             }
-            // The control type is fixed to SivoiaQEDSHADEBRIGHTWINDOW whatever device the preset
+            // The control type is fixed to VenetianBlind whatever device the preset
             // is for, with the tilt-aware command.
             ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, ControlType.VenetianBlind, AssignmentCommandType.GoToShadeLevelWithTilt, parameterType);
             parameterValueList.Add(controlCommandParameterValue);
@@ -228,7 +228,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         /// <summary>
         /// Static because it reads no table. The enabled state is 0 for an off scene and 1
-        /// otherwise, and IsNaturalLightOptimizerEnabled is the only parameter accepted.
+        /// otherwise, and NaturalLightOptimizerEnabledState is the only parameter accepted.
         /// </summary>
         private static void AddDefaultSetNaturalLightOptimizerEnabledStateData(AssignmentCommandParameterType parameterType, List<ControlCommandParameterValue> parameterValueList, bool sceneIsOffScene)
         {
@@ -248,14 +248,14 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 throw new BelridorException(I18NStringKey.DEFAULTVALUEHELPER_INVALID_NATURAL_LIGHT_OPTIMIZER_PARAMETER_SEARCHED, parameterType);
             }
-            // The value is always built against FourLEDKie, not the device being assigned.
+            // The value is always built against NaturalLightOptimizer, not the device being assigned.
             ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, ControlType.NaturalLightOptimizer, AssignmentCommandType.SetNaturalLightOptimizerEnabledState, parameterType);
             parameterValueList.Add(controlCommandParameterValue);
         }
 
         /// <summary>
         /// Delay reuses the same off-scene and normal-scene tables as dimmed loads, so changing
-        /// those tables alters fan delays too. FanSpeedSettings is always -1, whatever the scene.
+        /// those tables alters fan delays too. FanSpeed is always -1, whatever the scene.
         /// </summary>
         private void AddDefaultFanSpeedGotoSpeedData(uint sceneIndex, AssignmentCommandParameterType parameterType, List<ControlCommandParameterValue> parameterValueList, bool sceneIsOffScene)
         {
@@ -278,7 +278,7 @@ namespace Belridor.Gulliver.DomainObjects
                 default:
                     throw new BelridorException(I18NStringKey.DEFAULTVALUEHELPER_INVALID_PARAMETER_SEARCHED, parameterType);
             }
-            // The value is always built against SquareDKeypadButton with the enumerated fan speed
+            // The value is always built against FanSpeed with the GotoSpeed
             // command.
             ControlCommandParameterValue controlCommandParameterValue = ControlTypeCommandTypeParameterTypeReference.Instance.SetParameterValueAndReturnValueObject(parameterValue, ControlType.FanSpeed, AssignmentCommandType.GotoSpeed, parameterType);
             parameterValueList.Add(controlCommandParameterValue);
@@ -303,7 +303,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             AddToUnaffectedSceneDefinition(ControlType.Variable, sceneDefinition);
 
-            // The motion sensor is listed only when the configured product type reports support
+            // OccupancyGroup is listed only when the configured product type reports support
             // for unaffected scenes for occupancy; otherwise it gets no entry here.
             if (Belridor.Gulliver.Infrastructure.Configuration.ProductTypeExtensionMethods.UnaffectedSceneSupportedForOccupancy(Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.ProductType))
             {
@@ -315,7 +315,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         /// <summary>
         /// Builds the entry for one unaffected type: a single-item list holding a null value with
-        /// NoParameter, filed under NoCommand, and added to the scene under controlType.
+        /// Unknown, filed under Unaffected, and added to the scene under controlType.
         /// </summary>
         private static void AddToUnaffectedSceneDefinition(ControlType controlType, Dictionary<ControlType, Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>>> sceneDefinition)
         {
@@ -330,9 +330,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// <summary>
         /// Aligns a dim-curve default with the area that owns the object. The object must be an
         /// AssignableObjectBase whose BelridorParent is an Area, or the casts throw. Only the first
-        /// DimCurveId entry that is not int.MinValue and differs from the area's id is changed. The
+        /// WarmDimCurveId entry that is not int.MinValue and differs from the area's id is changed. The
         /// change is made on that element itself, so the same collection passed in is returned with
-        /// it updated. Example: area id 2 and an entry with DimCurveId 5 gives 2; an entry already
+        /// it updated. Example: area id 2 and an entry with WarmDimCurveId 5 gives 2; an entry already
         /// at 2 is left alone.
         /// </summary>
         public ReadOnlyCollection<ControlCommandParameterValue> SetDimCurveFromArea(IAssignableObject assignableObject, ReadOnlyCollection<ControlCommandParameterValue> defaultParameters)

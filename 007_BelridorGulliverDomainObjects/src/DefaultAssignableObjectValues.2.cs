@@ -82,7 +82,7 @@ namespace Belridor.Gulliver.DomainObjects {
             SetDefaultParameterValuesForDimmedGoToSecurityLevel(fadeForSwitchedTypes, levelForSwitchedTypes,
                 levelForDimmerTypes, securityAssignmentType, securityRestore, securityLockStateWhenSecurityModeChange);
 
-            // Options defaults for DIM use the same fade and levels as plain go-to-level, with
+            // Options defaults for Dimmed use the same fade and levels as plain go-to-level, with
             // flashes still 0.
             SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.Dimmed, fadeForSwitchedTypes,
                 levelForSwitchedTypes,
@@ -98,7 +98,7 @@ namespace Belridor.Gulliver.DomainObjects {
                     securityLockStateWhenSecurityModeChange);
             }
 
-            // The GM shade block zeroes fade and switched level and switches the level from
+            // The QSShade block zeroes fade and switched level and switches the level from
             // DefaultLevelParameterValue to DefaultGoToLevelParameterValue.
             fadeForSwitchedTypes = 0;
             levelForSwitchedTypes = 0;
@@ -108,7 +108,7 @@ namespace Belridor.Gulliver.DomainObjects {
                 levelForSwitchedTypes,
                 levelForDimmerTypes);
 
-            // GM also gets security defaults, with the product-dependent lock state chosen at the
+            // QSShade also gets security defaults, with the product-dependent lock state chosen at the
             // top.
             SetDefaultParameterValuesForQSShadeGoToSecurityLevel(ControlType.QSShade, fadeForSwitchedTypes,
                 levelForSwitchedTypes, levelForDimmerTypes, securityAssignmentType, securityRestore,
@@ -116,7 +116,7 @@ namespace Belridor.Gulliver.DomainObjects {
 
             fadeForSwitchedTypes = 0;
             levelForSwitchedTypes = 0;
-            // ShadeGroupWithFollowPath is the one shade type here given a literal level instead of
+            // SawDust is the one shade type here given a literal level instead of
             // DefaultGoToLevelParameterValue, so changing that constant does not affect it.
             levelForDimmerTypes = 5000;
             SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.SawDust, fadeForSwitchedTypes,
@@ -172,7 +172,7 @@ namespace Belridor.Gulliver.DomainObjects {
                 VenetianBlindAffectedProperties.TiltLevelOnly;
             SetDefaultParameterValuesForAreaStateGoToScene(levelForSwitchedTypes, fadeForAreaAndVirtualGroups);
             SetDefaultParameterValuesForAreaStateSetDaylightingState(levelForSwitchedTypes);
-            // The same scene defaults go to QSGROUP, VENETIANGROUP and MOTORGROUP; only the two
+            // The same scene defaults go to ShadeGroupState, VenetianShadeGroupState and SoftSheerShadeGroupState; only the two
             // tilting group types get the open/close entries below.
             SetDefaultParameterValuesForShadeGroupStateGoToScene(levelForSwitchedTypes, fadeForAreaAndVirtualGroups,
                 ControlType.ShadeGroupState);
@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.DomainObjects {
 
             // QS Shade Group need different default values than others
             fadeForSwitchedTypes = 0;
-            // QSGROUP's go-to-level is written here, after its scene defaults, with
+            // ShadeGroupState's go-to-level is written here, after its scene defaults, with
             // DefaultGoToLevelParameterValue.
             levelForSwitchedTypes = 0;
             levelForDimmerTypes = DefaultGoToLevelParameterValue;
@@ -225,7 +225,7 @@ namespace Belridor.Gulliver.DomainObjects {
             fadeForSwitchedTypes = 0;
             levelForSwitchedTypes = 0;
             levelForDimmerTypes = DefaultGoToLevelParameterValue;
-            // MOTORLIMITCONTROL gets the same shade-style go-to-level and security defaults as GM.
+            // Qed gets the same shade-style go-to-level and security defaults as QSShade.
             SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType.Qed,
                 fadeForSwitchedTypes, levelForSwitchedTypes,
                 levelForDimmerTypes);
@@ -498,7 +498,7 @@ namespace Belridor.Gulliver.DomainObjects {
             faderateanglelevel = DefaultUnaffectedParameterValueForBlindShades;
             levelForDimmerTypes = DefaultGoToLevelParameterValue;
             levelForSwitchedTypes = 0;
-            // VENETIANGROUP and MOTORGROUP get identical shade-level-with-tilt defaults; the
+            // VenetianShadeGroupState and SoftSheerShadeGroupState get identical shade-level-with-tilt defaults; the
             // locals are assigned again before each call although their values do not change.
             SetDefaultParameterValuesForShadeGroupGoToShadeLevelWithTilt(ControlType.VenetianShadeGroupState,
                 faderateanglelevel, levelForDimmerTypes, levelForSwitchedTypes);
@@ -514,7 +514,7 @@ namespace Belridor.Gulliver.DomainObjects {
             levelForSwitchedTypes = 0;
             fadeForSwitchedTypes = 8;
             levelForDimmerTypes = 0;
-            // The active slider default for QUANTUMSTIMULUS uses fade 8 and both levels 0.
+            // The active slider default for AreaState uses fade 8 and both levels 0.
             SetDefaultParameterValuesForSetActiveSlider(ControlType.AreaState, levelForDimmerTypes, fadeForSwitchedTypes, levelForSwitchedTypes);
 
             #region Lockdevice
@@ -529,7 +529,7 @@ namespace Belridor.Gulliver.DomainObjects {
 
             //SAA ctrl type and assignment command type
             SetDefaultParameterValuesForIntensity(ControlType.KeyPad);
-            // Intensity defaults are written only for VIRTUALGROUP and GROUP.
+            // Intensity defaults are written only for KeyPad and AlisseKeypad.
             SetDefaultParameterValuesForIntensity(ControlType.AlisseKeypad);
 
             // Door defaults take no inputs.
@@ -583,7 +583,7 @@ namespace Belridor.Gulliver.DomainObjects {
             //setting for QS ResiOrRa3
             if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3()) {
                 // This check is separate from the one above, so when both pass, both blocks run in
-                // order and the WHITETUNEQSDIM options setter is called twice with the same
+                // order and the WhiteTune options setter is called twice with the same
                 // values.
                 SetDefaultParameterValuesForGoToLevelWithOptions(ControlType.WhiteTune, fadeForSwitchedTypes,
                     levelForSwitchedTypes,
@@ -596,38 +596,38 @@ namespace Belridor.Gulliver.DomainObjects {
                     securityLockStateWhenSecurityModeChange);
             }
 
-            // just to update for GoToMinimumLevel of ACCEPTEDBMS
+            // just to update for GoToLoadState of Oblania
             SetControlCommandParameterDefaultValue(ControlType.Oblania, AssignmentCommandType.GoToLoadState);
-            // just to update for GoToMaximumLevel of ACCEPTEDBMS
+            // just to update for GoToNaturalShow of Oblania
             SetControlCommandParameterDefaultValue(ControlType.Oblania, AssignmentCommandType.GoToNaturalShow);
-            // just to update for GoToFullyLowered of ACCEPTEDBMS
+            // just to update for GoToGreenTrim of Oblania
             SetControlCommandParameterDefaultValue(ControlType.Oblania, AssignmentCommandType.GoToGreenTrim);
-            // just to update for GoToFullyRaised of ACCEPTEDBMS
+            // just to update for ActivateKaleidoDisplay of Oblania
             SetControlCommandParameterDefaultValue(ControlType.Oblania, AssignmentCommandType.ActivateKaleidoDisplay);
 
-            // just to update for GoToMinimumLevel of ACCEPTEDBMSGROUP
+            // just to update for GoToLoadState of DALICCTOnly
             SetControlCommandParameterDefaultValue(ControlType.DALICCTOnly, AssignmentCommandType.GoToLoadState);
-            // just to update for GoToMaximumLevel of ACCEPTEDBMSGROUP
+            // just to update for GoToNaturalShow of DALICCTOnly
             SetControlCommandParameterDefaultValue(ControlType.DALICCTOnly, AssignmentCommandType.GoToNaturalShow);
-            // just to update for GoToFullyLowered of ACCEPTEDBMSGROUP
+            // just to update for GoToGreenTrim of DALICCTOnly
             SetControlCommandParameterDefaultValue(ControlType.DALICCTOnly, AssignmentCommandType.GoToGreenTrim);
 
-            // just to update for GoToMinimumLevel of ADDEDSHADE
+            // just to update for GoToLoadState of WhiteTuneSmartLamp
             SetControlCommandParameterDefaultValue(ControlType.WhiteTuneSmartLamp, AssignmentCommandType.GoToLoadState);
-            // just to update for GoToMaximumLevel of ADDEDSHADE
+            // just to update for GoToNaturalShow of WhiteTuneSmartLamp
             SetControlCommandParameterDefaultValue(ControlType.WhiteTuneSmartLamp, AssignmentCommandType.GoToNaturalShow);
-            // just to update for GoToFullyLowered of ADDEDSHADE
+            // just to update for GoToGreenTrim of WhiteTuneSmartLamp
             SetControlCommandParameterDefaultValue(ControlType.WhiteTuneSmartLamp, AssignmentCommandType.GoToGreenTrim);
 
-            // just to update for GoToMinimumLevel of ADDEDSHADEGROUP
+            // just to update for GoToLoadState of ColorSmartLamp
             SetControlCommandParameterDefaultValue(ControlType.ColorSmartLamp, AssignmentCommandType.GoToLoadState);
-            // just to update for GoToMaximumLevel of ADDEDSHADEGROUP
+            // just to update for GoToNaturalShow of ColorSmartLamp
             SetControlCommandParameterDefaultValue(ControlType.ColorSmartLamp, AssignmentCommandType.GoToNaturalShow);
-            // just to update for GoToFullyLowered of ADDEDSHADEGROUP
+            // just to update for GoToGreenTrim of ColorSmartLamp
             SetControlCommandParameterDefaultValue(ControlType.ColorSmartLamp, AssignmentCommandType.GoToGreenTrim);
 
             // Rentable space defaults come last, followed by the natural light optimizer
-            // enabled-state command for RENTABLESPACE.
+            // enabled-state command for NaturalLightOptimizer.
             SetDefaultParameterValuesForRentableSpaceUpdateRentableSpacePropertiesValues();
             SetDefaultParameterValuesForNLO(ControlType.NaturalLightOptimizer, AssignmentCommandType.SetNaturalLightOptimizerEnabledState);
         }
@@ -635,9 +635,9 @@ namespace Belridor.Gulliver.DomainObjects {
 
         /// <summary>
         /// Builds a one-entry map from the given command group to a default "off" command, always
-        /// GoToShadeLevelWithTilt. The parameters always start with Lift 0 and add a Tilt chosen by
-        /// stage: FadeFighter on a Venetian shade gives [Lift 0, Tilt 3], on any other shade type
-        /// [Lift 0, Tilt 1]; SolarStacker gives [Lift 0, Tilt 0]; PrivacyProfile uses
+        /// GoToShadeLevelWithTilt. The parameters always start with ShadeLevel 0 and add a BlindsTilt chosen by
+        /// stage: FadeFighter on a Venetian shade gives [ShadeLevel 0, BlindsTilt 3], on any other shade type
+        /// [ShadeLevel 0, BlindsTilt 1]; SolarStacker gives [ShadeLevel 0, BlindsTilt 0]; PrivacyProfile uses
         /// DefaultPrivacyParameterValue.
         /// </summary>
         public Dictionary<AssignmentCommandGroup, DefaultOffInformation> SetCommandParameterValuesInDefaultInformationforNLO(
@@ -645,10 +645,10 @@ namespace Belridor.Gulliver.DomainObjects {
 
             AssignmentCommandType assignmentCommandType = AssignmentCommandType.GoToShadeLevelWithTilt;
             List<ControlCommandParameterValue> defaultKeypadButtonFuctionalityMacroparameter = new List<ControlCommandParameterValue>();
-            // Lift is added before the switch, so it is always first and is present even for
+            // ShadeLevel is added before the switch, so it is always first and is present even for
             // stages the switch does not handle.
             defaultKeypadButtonFuctionalityMacroparameter.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.ShadeLevel, 0));
-            // A stage type with no case here adds no Tilt, leaving only the Lift parameter.
+            // A stage type with no case here adds no BlindsTilt, leaving only the ShadeLevel parameter.
             switch (naturalLightOptimizerStageType) {
 
                 case NaturalLightOptimizerStageType.FadeFighter:

@@ -42,8 +42,8 @@ namespace Belridor.Gulliver.DomainObjects
 
             switch (shadegroupControlType)
             {
-                // Only liftLevel matters for Roller; tilt is ignored. For example liftLevel 40
-                // gives GoToShadeLevel with LevelValue 40, FadeValue 0 and DelayValue 0.
+                // Only liftLevel matters for ShadeGroupState; tilt is ignored. For example liftLevel 40
+                // gives GoToShadeLevel with ShadeLevel 40, Fade 0 and Delay 0.
                 case ControlType.ShadeGroupState:
                     if (liftLevel != DefaultUnaffectedParameterValueForBlindShades)
                     {
@@ -55,7 +55,7 @@ namespace Belridor.Gulliver.DomainObjects
                         defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                     }
                     break;
-                // RollerHorizontalSheer takes its tilt level and sends it as the LevelValue of a
+                // TiltOnlyShadeGroupState takes its tilt level and sends it as the ShadeLevel of a
                 // plain GoToShadeLevel; liftLevel is ignored here.
                 case ControlType.TiltOnlyShadeGroupState:
                     if (tiltLevel != DefaultUnaffectedParameterValueForBlindShades)
@@ -66,17 +66,17 @@ namespace Belridor.Gulliver.DomainObjects
                         defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.Delay, 0));
                     }
                     break;
-                // Sheer and Shade share one branch and get the tilt-aware command.
+                // SoftSheerShadeGroupState and VenetianShadeGroupState share one branch and get the tilt-aware command.
                 case ControlType.SoftSheerShadeGroupState:
                 case ControlType.VenetianShadeGroupState:
                     // Either level alone is enough to produce a command; the one left unaffected
                     // is still written, carrying DefaultUnaffectedParameterValueForBlindShades as
-                    // its value. For example liftLevel 60 with an unaffected tilt gives LevelValue
-                    // 60 and TiltLevelValue equal to that unaffected value.
+                    // its value. For example liftLevel 60 with an unaffected tilt gives ShadeLevel
+                    // 60 and BlindsTilt equal to that unaffected value.
                     if (liftLevel != DefaultUnaffectedParameterValueForBlindShades ||
                         tiltLevel != DefaultUnaffectedParameterValueForBlindShades)
                     {
-                        // This branch adds no FadeValue, unlike the two above; the list is level,
+                        // This branch adds no Fade, unlike the two above; the list is level,
                         // tilt, delay.
                         assignmentCommandType = AssignmentCommandType.GoToShadeLevelWithTilt;
                         defaultControlCommmandParameterValueList.Add(new ControlCommandParameterValue(AssignmentCommandParameterType.ShadeLevel, liftLevel));
@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // DefaultUnaffectedParameterValueForBlindShades, all others
                     // DefaultLevelParameterValue.
                     case AssignmentCommandParameterType.Level:
-                        // When controlType is Room, SetDefaultGreenModeValues writes the same
+                        // When controlType is Dimmed, SetDefaultGreenModeValues writes the same
                         // green-mode template with caller-given values, so whichever of the two
                         // runs last decides the stored level, fade and trim.
                         if (assignmentCommandType == AssignmentCommandType.GoToGreenTrim)
@@ -192,7 +192,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="controlType">The ControlType of this assignable object.</param>
         private void SetDefaultParameterValuesForNLO(ControlType controlType, AssignmentCommandType assignmentCommandType)
         {
-            // The NLO template accepts exactly one parameter type, MoveShadeIntensity, which is
+            // The NLO template accepts exactly one parameter type, NaturalLightOptimizerEnabledState, which is
             // always set to 1.
             foreach (var controlCommandParameterValue
                 in defaultAssignableObjectParameterValues[controlType][assignmentCommandType])
@@ -204,7 +204,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else
                 {
-                    // Any other parameter type throws; earlier MoveShadeIntensity entries stay
+                    // Any other parameter type throws; earlier NaturalLightOptimizerEnabledState entries stay
                     // set.
                     throw new BelridorException(I18NStringKey.UnassignedParameterValues);
                 }
@@ -225,7 +225,7 @@ namespace Belridor.Gulliver.DomainObjects
             foreach (var controlCommandParameterValue
                 in defaultAssignableObjectParameterValues[ControlType.VenetianBlind][AssignmentCommandType.GoToShadeLevelWithTilt])
             {
-                // Only LevelValue, TiltLevelValue and DelayValue are accepted; the three arguments
+                // Only ShadeLevel, BlindsTilt and Delay are accepted; the three arguments
                 // map one to one onto them.
                 switch (controlCommandParameterValue.ParameterType)
                 {
@@ -346,8 +346,8 @@ namespace Belridor.Gulliver.DomainObjects
                 }
             }
 
-            // For example levelValue 0 and blindsTiltValue 3500 give a list where LevelValue is 0,
-            // TiltLevelValue is 3500 and every other entry matches the template.
+            // For example levelValue 0 and blindsTiltValue 3500 give a list where ShadeLevel is 0,
+            // BlindsTilt is 3500 and every other entry matches the template.
             return newParameterValues;
         }
         #endregion
@@ -363,7 +363,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Same fill as the Venetian blind version but keyed by the caller's control type, so
             // it serves any shade group whose template is registered under GoToShadeLevelWithTilt;
-            // LevelValue, TiltLevelValue and DelayValue are the only accepted types.
+            // ShadeLevel, BlindsTilt and Delay are the only accepted types.
             foreach (var controlCommandParameterValue
                 in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GoToShadeLevelWithTilt])
             {
@@ -405,7 +405,7 @@ namespace Belridor.Gulliver.DomainObjects
                                                                                                   SecurityLockState securityLockStateValue)
         {
             // Security variant of the Venetian blind tilt command: levelValue goes into
-            // SecurityLevelValue, so a plain LevelValue entry in this template falls to the
+            // SecurityBlindLevel, so a plain ShadeLevel entry in this template falls to the
             // default branch and throws.
             foreach (var controlCommandParameterValue
                 in defaultAssignableObjectParameterValues[ControlType.VenetianBlind][AssignmentCommandType.GoToSecurityShadeLevelWithTilt])
@@ -451,7 +451,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="venetianBlindAffectedProperties">The venetian blind affected properties.</param>
         private void SetDefaultParameterValuesForVenetianBlindOpenVenetianBlind(VenetianBlindAffectedProperties venetianBlindAffectedProperties)
         {
-            // The open template holds only OpenCloseType, which stores the
+            // The open template holds only VenetianBlindAffectedProperties, which stores the
             // VenetianBlindAffectedProperties value as its integer form; any other entry throws
             // with "OpenVenetianBlind" as context.
             foreach (var controlCommandParameterValue
@@ -511,7 +511,7 @@ namespace Belridor.Gulliver.DomainObjects
                                                                    [AssignmentCommandType.UpdateHVACData];
             var greenForcedEnergySavingsParameters = defaultAssignableObjectParameterValues[ControlType.HeatingVentilationAirConditioning]
                                                                    [AssignmentCommandType.AdjustHvacZoneDeltas];
-            // Concat joins the two lists in order, GoToClimateState first, and ToList materialises
+            // Concat joins the two lists in order, UpdateHVACData first, and ToList materialises
             // them before any value is written.
             foreach (var controlCommandParameterValue in temperatureParameters.Concat(greenForcedEnergySavingsParameters).ToList())
             {
@@ -548,9 +548,9 @@ namespace Belridor.Gulliver.DomainObjects
                             controlCommandParameterValue.SetParameterValue((int)hvacFanSpeed);
                         }
                         break;
-                    // The remaining types ignore the arguments: ItwSupport is always 1,
-                    // TargetCooling takes TargetSetPointDefaultValue, and
-                    // GreenForcedEnergySavings, HoldType and Objstate are always 0.
+                    // The remaining types ignore the arguments: AdjustDeltaValues is always 1,
+                    // TargetSetPoint takes TargetSetPointDefaultValue, and
+                    // PositiveDeltaValue, AdjustTarget and NegativeDeltaValue are always 0.
                     case AssignmentCommandParameterType.AdjustDeltaValues:
                         {
                             controlCommandParameterValue.SetParameterValue(1);
@@ -595,7 +595,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="greenOffset">The green offset.</param>
         private void SetDefaultParameterValuesForHVACGoToSystemMode(HVACSystemMode hvacSystemMode, Int32 coolSetPointLevel, int heatSetPointLevel, int greenOffset)
         {
-            // Fills the GoToHVACSystemMode template with the system mode as its integer value,
+            // Fills the HVACGoToSystemMode template with the system mode as its integer value,
             // both setpoints and the green offset.
             foreach (var controlCommandParameterValue
                 in defaultAssignableObjectParameterValues[ControlType.HeatingVentilationAirConditioning][AssignmentCommandType.HVACGoToSystemMode])
@@ -641,14 +641,14 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="fadeValue">The fade value.</param>
         private void SetDefaultGreenModeValues(Int32 trimValue, Int32 levelValue, Int32 fadeValue)
         {
-            // Writes caller-supplied level, fade and trim into the Room SetRoomGreenModeLevel
+            // Writes caller-supplied level, fade and trim into the Dimmed GoToGreenTrim
             // template. SetControlCommandParameterDefaultValue can write the same template with
             // fixed defaults, so whichever runs later decides the stored values.
             foreach (var controlCommandParameterValue
                 in defaultAssignableObjectParameterValues[ControlType.Dimmed][AssignmentCommandType.GoToGreenTrim])
             {
-                // Level, FadeValue and GreenTrimValue are the only accepted types; note the plain
-                // Level type here, not LevelValue.
+                // Level, Fade and TrimLevelPercentage are the only accepted types; note the plain
+                // Level type here, not ShadeLevel.
                 switch (controlCommandParameterValue.ParameterType)
                 {
                     case AssignmentCommandParameterType.Level:
@@ -702,7 +702,7 @@ namespace Belridor.Gulliver.DomainObjects
                             controlCommandParameterValue.SetParameterValue(fadeValue);
                         }
                         break;
-                    // If the template holds more than one DMXOutputLevel entry, each receives the
+                    // If the template holds more than one ColorLevel entry, each receives the
                     // same levelValue.
                     case AssignmentCommandParameterType.ColorLevel:
                         {
@@ -720,8 +720,8 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Same three-parameter fill as the single-channel method, applied to the DMXRGBIntegration
-        /// output template; every DMXOutputLevel entry there receives the one levelValue, so all
+        /// Same three-parameter fill as the single-channel method, applied to the DMX3ChannelLighting
+        /// output template; every ColorLevel entry there receives the one levelValue, so all
         /// such entries start at the same level.
         /// </summary>
         private void SetDefaultParameterValuesForDMX3ChannelLighting(int delayValue, int fadeValue, int levelValue)

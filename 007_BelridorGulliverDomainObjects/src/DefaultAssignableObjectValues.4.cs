@@ -21,9 +21,9 @@ namespace Belridor.Gulliver.DomainObjects
     public partial class DefaultAssignableObjectValues: Singleton<DefaultAssignableObjectValues>
     {
         /// <summary>
-        /// Writes the delay and the Hyperion state into the HyperionSetHyperionState command of the
+        /// Writes the delay and the Hyperion state into the SetHyperionState command of the
         /// given control type. The enum is cast to int because every SetParameterValue call in this
-        /// class passes an int. The list may hold only DelayParameter and HyperionStateParameter
+        /// class passes an int. The list may hold only Delay and HyperionState
         /// entries. An empty list sets nothing and throws nothing.
         /// </summary>
         private void SetDefaultParameterValuesForHyperionSetHyperionState(ControlType controlType, LevelValuesForHyperionState value, int delay)
@@ -50,8 +50,8 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Follows the same pattern as the state setter, but for HyperionSetHyperionMode, with
-        /// HyperionModeParameter receiving the mode cast to int. It has its own error key, so a
+        /// Follows the same pattern as the state setter, but for SetHyperionMode, with
+        /// HyperionMode receiving the mode cast to int. It has its own error key, so a
         /// failure names the mode command rather than the state command.
         /// </summary>
         private void SetDefaultParameterValuesForHyperionSetHyperionMode(ControlType controlType, LevelValuesForHyperionMode value, int delay)
@@ -72,8 +72,8 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
         /// <summary>
-        /// Always reads the AreaStateGoToScene list under ControlType.Area. For example, delayValue
-        /// 0 and sceneNumber 3 leave the DelayParameter entry at 0 and the SceneNumber entry at 3,
+        /// Always reads the GotoScene list under ControlType.AreaState. For example, delayValue
+        /// 0 and sceneNumber 3 leave the Delay entry at 0 and the SceneNumber entry at 3,
         /// whatever order the entries have, since each is matched by type. Both arguments are ints,
         /// so swapping them still compiles.
         /// </summary>
@@ -95,8 +95,8 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
         /// <summary>
-        /// Only a delay is accepted for AreaStateSetDaylightingState, so the list must hold nothing
-        /// but DelayParameter entries. Any other entry throws the daylighting-state error.
+        /// Only a delay is accepted for SetDaylightingState, so the list must hold nothing
+        /// but Delay entries. Any other entry throws the daylighting-state error.
         /// </summary>
         private void SetDefaultParameterValuesForAreaStateSetDaylightingState(int delayValue)
         {
@@ -113,8 +113,8 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
         /// <summary>
-        /// Reads the AreaStateGoToScene list, but keyed by the supplied control type instead of the
-        /// fixed Area key, so the same scene-command layout serves whichever control type the
+        /// Reads the GotoScene list, but keyed by the supplied control type instead of the
+        /// fixed AreaState key, so the same scene-command layout serves whichever control type the
         /// caller passes. Unlike the area version, the control type is the last argument.
         /// </summary>
         private void SetDefaultParameterValuesForShadeGroupStateGoToScene(int delayValue, int sceneNumber, ControlType controlType)
@@ -136,8 +136,8 @@ namespace Belridor.Gulliver.DomainObjects
         }
         /// <summary>
         /// The command type is an argument here, so one method serves every command whose only
-        /// parameter is AffectedProperties, and the venetian-blind property is written as an int. A
-        /// DelayParameter or any other entry in such a list throws the go-to-scene error key that
+        /// parameter is VenetianBlindAffectedProperties, and the venetian-blind property is written as an int. A
+        /// Delay or any other entry in such a list throws the go-to-scene error key that
         /// the scene setters also use.
         /// </summary>
         private void SetDefaultParameterValuesForVenetianShadeGroupStateGoToOpenCloseVenetian(ControlType controlType, VenetianBlindAffectedProperties venetianBlindAffectedProperty, AssignmentCommandType assignmentCommandType)
@@ -205,9 +205,9 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
         /// <summary>
-        /// Used for both areas and occupancy groups. It writes into SetAfterHoursStatewithDelay for
-        /// the given control type. For example, with delay 5, DelayParameter becomes 5 and
-        /// AfterStateValue gets afterStateValue cast to int.
+        /// Used for both areas and occupancy groups. It writes into SetAfterHoursState for
+        /// the given control type. For example, with delay 5, Delay becomes 5 and
+        /// AfterHoursState gets afterStateValue cast to int.
         /// </summary>
         private void SetDefaultParameterValuesForSetAfterHoursState(ControlType controlType, AfterHoursStateValue afterStateValue, int delay)
         {
@@ -235,7 +235,7 @@ namespace Belridor.Gulliver.DomainObjects
         private void SetDefaultParameterValuesForOccupiedUnOccupiedLevelCommands(ControlType controlType, AssignmentCommandType assignmentCommandType, int level, int fade, int delay)
         {
             List<ControlCommandParameterValue> parameterValues = defaultAssignableObjectParameterValues[controlType][assignmentCommandType];
-            // Rejects any other command, such as SetAfterHoursStatewithDelay, which has its own
+            // Rejects any other command, such as SetAfterHoursState, which has its own
             // setter with a different parameter set.
             if (assignmentCommandType == AssignmentCommandType.SetOccupiedLevel || assignmentCommandType == AssignmentCommandType.SetOccupiedLevelAndEvaluate
                 || assignmentCommandType == AssignmentCommandType.SetUnOccupiedLevel || assignmentCommandType == AssignmentCommandType.SetUnoccupiedLevelAndEvaluate)
@@ -264,7 +264,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
         /// <summary>
-        /// Sets GoToSwitchedLevel for ControlType.Switched, taking arguments in the order delay,
+        /// Sets GotoSwitchedLevel for ControlType.Switched, taking arguments in the order delay,
         /// fade, level. The go-to-level setter takes fade, delay, level instead. All three are
         /// ints, so a call with swapped arguments compiles and stores the values in the wrong
         /// entries.
@@ -290,8 +290,8 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
         /// <summary>
-        /// Does the same as the switched setter, but under ControlType.ReceptacleAssignment with
-        /// the same GoToSwitchedLevel command. Both setters share the switched-level error key, so
+        /// Does the same as the switched setter, but under ControlType.ReceptacleSwitch with
+        /// the same GotoSwitchedLevel command. Both setters share the switched-level error key, so
         /// the message alone does not say which control type failed.
         /// </summary>
         private void SetDefaultParameterValuesForReceptacleGoToSwitchedLevel(int delayValue, int fadeValue, int switchedLevelValue)
@@ -316,10 +316,10 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Sets GoToSecurityLevel for switched loads. The level goes into SecurityLevelForSwitched.
+        /// Sets GoToSecuritySwitchedLevel for switched loads. The level goes into SecuritySwitchedLevel.
         /// The three security choices are passed to
         /// AssignmentCommandParameter.CalculateSecurityOptionsValue, and its result, cast to int,
-        /// goes into SecurityOptionsParameter. Here fade comes before delay, unlike in the
+        /// goes into SecurityOptions. Here fade comes before delay, unlike in the
         /// switched-level setter.
         /// </summary>
         private void SetDefaultParameterValuesForSwitchedGoToSecurityLevel(int fadeValue, int delayValue, int switchedLevelValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
@@ -339,7 +339,7 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
                     case AssignmentCommandParameterType.SecurityOptions:
                         // In this method the three security choices are stored only as this one
-                        // combined value. It is recomputed for each SecurityOptionsParameter entry
+                        // combined value. It is recomputed for each SecurityOptions entry
                         // met in the list.
                         param.SetParameterValue((int)AssignmentCommandParameter.CalculateSecurityOptionsValue(securityAssignmentTypeValue, securityRestoreValue, securityLockStateValue));
                         break;
@@ -349,7 +349,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
         /// <summary>
-        /// Sets DaylightingGroupSetDaylightingTSP for daylighting groups. Only delay and level are
+        /// Fills SetDaylightingTSP for daylighting groups. Only delay and level are
         /// accepted, so a fade entry in this list would throw.
         /// </summary>
         private void SetDefaultParameterValuesForDaylightingGroupSetDaylightingTSP(int delayValue, int levelValue)
@@ -370,8 +370,8 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
         /// <summary>
-        /// A GoToLevel setter for whatever control type is passed last. For example, fade 2, delay
-        /// 0 and level 100 leave FadeParameter at 2, DelayParameter at 0 and LevelParameter at 100.
+        /// A GotoLevel setter for whatever control type is passed last. For example, fade 2, delay
+        /// 0 and level 100 leave Fade at 2, Delay at 0 and Level at 100.
         /// </summary>
         private void SetDefaultParameterValuesForGoToLevel(int fadeValue, int delayValue, int levelValue, ControlType controlType)
         {
@@ -395,8 +395,8 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Reads the DimmedGoToLevelWithOptions list for the given control type. LevelParameter and
-        /// SwitchedLevelParameter both receive the same levelValue, so one method serves lists
+        /// Reads the GotoLevelWithOptions list for the given control type. Level and
+        /// SwitchedLevel both receive the same levelValue, so one method serves lists
         /// using either kind of level entry. The options value is stored exactly as passed, without
         /// being combined.
         /// </summary>
@@ -425,8 +425,8 @@ namespace Belridor.Gulliver.DomainObjects
             }
         }
         /// <summary>
-        /// Sets DimmedGoToSecurityLevel under ControlType.Dimmed. The level goes into
-        /// SecurityLevelParameter, and the options are combined exactly as in the switched security
+        /// Sets GoToSecurityLevel under ControlType.Dimmed. The level goes into
+        /// SecurityLevel, and the options are combined exactly as in the switched security
         /// setter.
         /// </summary>
         private void SetDefaultParameterValuesForDimmedGoToSecurityLevel(int fadeValue, int delayValue, int levelValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
@@ -454,7 +454,7 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Uses the WhiteTune control type but the DimmedGoToSecurityLevel command key, so
+        /// Uses the WhiteTune control type with the dimmed setter's GoToSecurityLevel command, so
         /// white-tune defaults share the dimmed command's parameter layout and its error key.
         /// </summary>
         private void SetDefaultParameterValuesForWhiteTuneGoToSecurityLevel(int fadeValue, int delayValue, int levelValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
@@ -482,8 +482,8 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Sets ShadeGroupGoToLevel for a control type chosen by the caller, with the level going
-        /// into ShadeLevelParameter. The control type is the first argument here, whereas GoToLevel
+        /// Sets GoToShadeLevel for a control type chosen by the caller, with the level going
+        /// into ShadeLevel. The control type is the first argument here, whereas the GotoLevel setter
         /// takes it last.
         /// </summary>
         private void SetDefaultParameterValuesForNonVenetianShadeGoToLevel(ControlType controlType, int fadeValue, int delayValue, int levelValue)
@@ -508,9 +508,9 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Sets ShadeGroupGoToSecurityLevel for the given control type. The level goes into
-        /// SecurityLevelForQSShade, and the three security choices are combined through
-        /// CalculateSecurityOptionsValue into SecurityOptionsParameter.
+        /// Sets GoToSecurityShadeLevel for the given control type. The level goes into
+        /// SecurityShadeLevel, and the three security choices are combined through
+        /// CalculateSecurityOptionsValue into SecurityOptions.
         /// </summary>
         private void SetDefaultParameterValuesForQSShadeGoToSecurityLevel(ControlType controlType, int fadeValue, int delayValue, int levelValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
         {
@@ -537,8 +537,8 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Sets TimeClockSetTimeclockState for the time clock. It writes the delay and the state
-        /// enum, cast to int, into TimeclockStateControlType; any other entry throws the generic
+        /// Fills SetTimeClockState for the time clock. It writes the delay and the state
+        /// enum, cast to int, into TimeClockState; any other entry throws the generic
         /// unsupported-command error.
         /// </summary>
         private void SetDefaultParameterValuesForTimeClockSetTimeclockState(int delayValue, LevelValuesForTimeClockStateControlType value)
@@ -560,7 +560,7 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Takes no arguments. Every LevelParameter entry of TemperatureSensorOOR receives the
+        /// Takes no arguments. Every Level entry of TemperatureSensors receives the
         /// fixed value 2, and any other entry type throws. Changing this default means editing the
         /// literal itself.
         /// </summary>
@@ -580,8 +580,8 @@ namespace Belridor.Gulliver.DomainObjects
         }
 
         /// <summary>
-        /// Sets only the mode for TimeClockSetTimeclockMode. No delay is accepted, so a
-        /// DelayParameter entry in this list throws the assignable-object error rather than being
+        /// Sets only the mode for SetTimeClockMode. No delay is accepted, so a
+        /// Delay entry in this list throws the assignable-object error rather than being
         /// set.
         /// </summary>
         private void SetDefaultParameterValuesForTimeClockSetTimeclockMode(TimeClockModeType value)

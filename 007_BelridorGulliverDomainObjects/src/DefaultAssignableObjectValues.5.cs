@@ -44,7 +44,7 @@ namespace Belridor.Gulliver.DomainObjects
             foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.SetActiveSlider])
             {
                 // Each parameter takes the argument that matches its type, so the order of the
-                // list doesn't matter. For example, a list holding FADE_TIME and then LEVEL gets
+                // list doesn't matter. For example, a list holding Fade and then CsdIdForSlider gets
                 // fadeValue and then levelValue.
                 switch (controlCommandParameterValue.ParameterType)
                 {
@@ -78,8 +78,8 @@ namespace Belridor.Gulliver.DomainObjects
         private void SetDefaultParameterValuesForGoToDeviceLockedState(ControlType controlType, LevelValuesForLockState lockStateValue, int levelValue, int fadeValue, int delayValue)
         {
             // Follows the slider pattern for the device locked-state command. The lock state enum
-            // is stored as its integer value, and the level goes into DEVICELEVELS rather than
-            // LEVEL.
+            // is stored as its integer value, and the level goes into LockedLevel rather than
+            // CsdIdForSlider.
             foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GoToDeviceLockState])
             {
                 switch (controlCommandParameterValue.ParameterType)
@@ -111,7 +111,7 @@ namespace Belridor.Gulliver.DomainObjects
         private void SetDefaultParameterValuesForDoor()
         {
             // Door defaults cover only the delay. On both the close and open commands every
-            // DELAY_TIME parameter is set to 0, and any other parameter keeps the -1 it was
+            // Delay parameter is set to 0, and any other parameter keeps the -1 it was
             // created with.
             foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Door][AssignmentCommandType.Close])
             {
@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
             }
 
-            // The open command is handled the same way. Both command types must exist for DOOR or
+            // The open command is handled the same way. Both command types must exist for Door or
             // the indexer throws, and if the close lookup throws, the open command is never
             // reached.
             foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Door][AssignmentCommandType.Open])
@@ -145,8 +145,8 @@ namespace Belridor.Gulliver.DomainObjects
             // both intensity commands in the reference map.
             foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.SetBacklightIntensity])
             {
-                // This switch has no default branch, so parameter types other than RAMPRATE and
-                // LEVEL stay at -1 instead of raising an exception.
+                // This switch has no default branch, so parameter types other than IntensityType and
+                // IntensityValue stay at -1 instead of raising an exception.
                 switch (controlCommandParameterValue.ParameterType)
                 {
                     case AssignmentCommandParameterType.IntensityType:
@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.DomainObjects
                         controlCommandParameterValue.SetParameterValue(46);
                         break;
                     case AssignmentCommandParameterType.IntensityValue:
-                        // Only the raise level depends on the control type: a SHADE gets 48 and
+                        // Only the raise level depends on the control type: an AlisseKeypad gets 48 and
                         // any other type gets DefaultLevelParameterValue.
                         if (controlType == ControlType.AlisseKeypad)
                         {
@@ -260,7 +260,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="wallState">The wall state.</param>
         private void SetDefaultParameterValuesForPartitionWallGoToWallState(int delayValue, LevelValuesForPartitionWallControlType wallState)
         {
-            // Fills the go-to-wall-state command of PARTITIONWALL with a delay and the integer
+            // Fills the go-to-wall-state command of PartitionWall with a delay and the integer
             // value of the wall state.
             foreach (ControlCommandParameterValue controlCommandParameterValue in 
                 defaultAssignableObjectParameterValues[ControlType.PartitionWall][AssignmentCommandType.GoToWallState])
@@ -276,7 +276,7 @@ namespace Belridor.Gulliver.DomainObjects
                         controlCommandParameterValue.SetParameterValue((int)wallState);
                         break;
                     default:
-                        // Only DELAY_TIME and WALL_STATE are accepted; any other parameter type
+                        // Only Delay and WallState are accepted; any other parameter type
                         // throws.
                         throw new BelridorException(I18NStringKey.UIAppStringRes_DomainObjectFramework_UnknownParameterAttachedWithPartitionWallCommand);
                 }
@@ -292,7 +292,7 @@ namespace Belridor.Gulliver.DomainObjects
         private void SetDefaultParameterValuesForContactClosureMaintainedGoToMaintainedClosureLevel(int delayValue, int fadeValue, LevelValuesForContactClosureMaintainedControlType levelValue)
         {
             // Writes delay, fade and the maintained closure level to the go-to-level command of
-            // CONTACTCLOSUREMAINTAINED.
+            // ContactClosureMaintained.
             foreach (ControlCommandParameterValue controlCommandParameterValue in
                 defaultAssignableObjectParameterValues[ControlType.ContactClosureMaintained][AssignmentCommandType.GoToMaintainedClosureLevel])
             {
@@ -352,7 +352,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="levelValue">The level value.</param>
         private void SetDefaultParameterValuesForFanGoToSpeed(int delayValue, int fadeValue, LevelValuesForFanSpeedControlType levelValue)
         {
-            // For FAN, the level of the set-speed command goes into DEVICE_SPEED_LOW, and delay
+            // For FanSpeed, the level of the set-speed command goes into the FanSpeed parameter, and delay
             // and fade are written as given.
             foreach (ControlCommandParameterValue controlCommandParameterValue in
                 defaultAssignableObjectParameterValues[ControlType.FanSpeed][AssignmentCommandType.GotoSpeed])
@@ -366,7 +366,7 @@ namespace Belridor.Gulliver.DomainObjects
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
                     case AssignmentCommandParameterType.FanSpeed:
-                        // The speed enum is cast to int. Only DEVICE_SPEED_LOW receives it, so a
+                        // The speed enum is cast to int. Only FanSpeed receives it, so a
                         // set-speed command that lists another speed parameter type throws below.
                         controlCommandParameterValue.SetParameterValue((int)levelValue);
                         break;
@@ -384,7 +384,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="levelValue">The level value.</param>
         private void SetDefaultParameterValuesForFanGotoExhaust(int delayValue, int fadeValue, LevelValuesForFanExhaustControlType levelValue)
         {
-            // Fan-and-exhaust is a separate key, FANANDEXHAUST, with its own go-to-exhaust-level
+            // Fan-and-exhaust is a separate key, FanExhaust, with its own go-to-exhaust-level
             // command. It shares the fan exception key with the set-speed setter.
             foreach (ControlCommandParameterValue controlCommandParameterValue in
                 defaultAssignableObjectParameterValues[ControlType.FanExhaust][AssignmentCommandType.GotoExhaust])
@@ -398,7 +398,7 @@ namespace Belridor.Gulliver.DomainObjects
                         controlCommandParameterValue.SetParameterValue(fadeValue);
                         break;
                     case AssignmentCommandParameterType.FanExhaust:
-                        // The exhaust level enum is stored in DEVICE_EXHAUSTSPEED as its integer
+                        // The exhaust level enum is stored in FanExhaust as its integer
                         // value.
                         controlCommandParameterValue.SetParameterValue((int)levelValue);
                         break;
@@ -416,11 +416,11 @@ namespace Belridor.Gulliver.DomainObjects
         private void SetDefaultParameterValuesForMotorThreeWireGoToMotorLimit(AssignmentCommandType commandType, int delayValue)
         {
             // Unlike the other setters, the command type is an argument here, so one method serves
-            // every motor-limit command of THREEWIREMOTOR. An unregistered command type throws
+            // every motor-limit command of OpenCloseStop. An unregistered command type throws
             // KeyNotFoundException.
             List<ControlCommandParameterValue> applicableControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.OpenCloseStop][commandType];
 
-            // The command must carry exactly one parameter, and it must be DELAY_TIME. An empty
+            // The command must carry exactly one parameter, and it must be Delay. An empty
             // list, or a list of two, even two delays, goes to the exception branch. Checking
             // Count first keeps the [0] index from running on an empty list.
             if (applicableControlCommandParameters.Count == 1 &&
@@ -447,13 +447,13 @@ namespace Belridor.Gulliver.DomainObjects
             var assignmentCommandTypeForAllControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.ManualSequence];
 
             // Unlike the single-command setters, this one walks every command type registered for
-            // MANUALSEQUENCE, so each of those command types must have a case in the switch below.
+            // ManualSequence, so each of those command types must have a case in the switch below.
             foreach (var assignmentTypeEntry in assignmentCommandTypeForAllControlCommandParameters)
             {
                 List<ControlCommandParameterValue> allControlCommandParameterValues = assignmentTypeEntry.Value;
                 AssignmentCommandType assignmentCommandType = assignmentTypeEntry.Key;
 
-                // The step number goes only to the go-to-step command; stop and pause receive the
+                // The step number goes only to the go-to-step command; SequenceStartNext and SequencePrevious receive the
                 // delay alone.
                 switch (assignmentCommandType)
                 {
@@ -467,7 +467,7 @@ namespace Belridor.Gulliver.DomainObjects
                                     break;
                                 case AssignmentCommandParameterType.StepNumber:
                                     // With stepNumber 1 and delay 0, for example, the go-to-step
-                                    // command ends with STEP_NUMBER 1 and DELAY_TIME 0.
+                                    // command ends with StepNumber 1 and Delay 0.
                                     controlCommandParameterValue.SetParameterValue(stepNumber);
                                     break;
                                 default:
@@ -477,7 +477,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         break;
 
-                    // Stop accepts only DELAY_TIME. Any other parameter type throws on that
+                    // SequenceStartNext accepts only Delay. Any other parameter type throws on that
                     // parameter, after the earlier ones have already been set.
                     case AssignmentCommandType.SequenceStartNext:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
@@ -493,7 +493,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         break;
 
-                    // Pause follows the same delay-only rule as stop, with its own exception key.
+                    // SequencePrevious follows the same delay-only rule as SequenceStartNext, with its own exception key.
                     case AssignmentCommandType.SequencePrevious:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
@@ -508,12 +508,12 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         break;
 
-                    // GOTO_LEVEL is accepted but left untouched, so its parameters stay at -1.
+                    // Unaffected is accepted but left untouched, so its parameters stay at -1.
                     case AssignmentCommandType.Unaffected:
                         break;
 
                     default:
-                        // Any other command type registered for MANUALSEQUENCE throws, so adding a
+                        // Any other command type registered for ManualSequence throws, so adding a
                         // command for this control type to the reference map also needs a case
                         // here. Command types enumerated before the failing one keep what was
                         // already written.
@@ -533,7 +533,7 @@ namespace Belridor.Gulliver.DomainObjects
             // Dictionary<AssignmentCommandType, List<ControlCommandParameterValue>> i.e. assignmentType, List<ControlCommandParameterValue> for AutomaticSequence
             var assignmentCommandTypeForAllControlCommandParameters = defaultAssignableObjectParameterValues[ControlType.AutomaticSequence];
 
-            // Walks every command type registered for AUTOMATICSEQUENCE, as the manual-sequence
+            // Walks every command type registered for AutomaticSequence, as the manual-sequence
             // setter does, but with more loop and pause commands to handle.
             foreach (var assignmentTypeEntry in assignmentCommandTypeForAllControlCommandParameters)
             {
@@ -562,7 +562,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         break;
 
-                    // Pause loop, resume loop, go-to-step-pause and sequence pause each carry only
+                    // SequenceStop, SequenceContinue, SequenceStartNext and SequencePrevious each carry only
                     // a delay, and any other parameter on them throws.
                     case AssignmentCommandType.SequenceStop:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
@@ -578,7 +578,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         break;
 
-                    // Resume loop gets the same delay as every other command in the sequence,
+                    // SequenceContinue gets the same delay as every other command in the sequence,
                     // because one delay argument serves them all.
                     case AssignmentCommandType.SequenceContinue:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
@@ -594,7 +594,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         break;
 
-                    // The go-to-step-pause command receives only the delay, not pauseTime.
+                    // SequenceStartNext receives only the delay, not pauseTime.
                     case AssignmentCommandType.SequenceStartNext:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
@@ -623,8 +623,8 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         break;
 
-                    // Only the go-to-sequence-pause command receives pauseTime. For example, with
-                    // pauseTime 5 and delay 0, its PAUSE_TIME becomes 5 and its DELAY_TIME 0.
+                    // Only SequencePause receives pauseTime. For example, with
+                    // pauseTime 5 and delay 0, its PauseTime becomes 5 and its Delay 0.
                     case AssignmentCommandType.SequencePause:
                         foreach (ControlCommandParameterValue controlCommandParameterValue in allControlCommandParameterValues)
                         {
@@ -642,7 +642,7 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         break;
 
-                    // GOTO_LEVEL is skipped here as well and keeps -1.
+                    // Unaffected is skipped here as well and keeps -1.
                     case AssignmentCommandType.Unaffected:
                         break;
 
@@ -667,17 +667,17 @@ namespace Belridor.Gulliver.DomainObjects
             ControlType controlType, LevelValuesForLockState lockStateValue, int levelValue, int fadeValue, int delayValue)
         {
             // Generic lock-state setter for whichever control type is passed. That control type
-            // must have GOTO_LOCKED_STATE in the reference map, or the indexer throws.
+            // must have GoToLockState in the reference map, or the indexer throws.
             foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[controlType][AssignmentCommandType.GoToLockState])
             {
                 switch (controlCommandParameterValue.ParameterType)
                 {
                     case AssignmentCommandParameterType.LockState:
-                        // The lock state is stored as the enum's integer value in LOCKSTATE.
+                        // The lock state is stored as the enum's integer value in LockState.
                         controlCommandParameterValue.SetParameterValue((int)lockStateValue);
                         break;
                     case AssignmentCommandParameterType.LockedLevel:
-                        // The level goes into DEVICELEVELS, the same parameter type the device
+                        // The level goes into LockedLevel, the same parameter type the device
                         // locked-state setter uses.
                         controlCommandParameterValue.SetParameterValue(levelValue);
                         break;
@@ -706,7 +706,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="securityLockStateValue">The security lock state Value.</param>
         private void SetDefaultParameterValuesForDimmedGoToSecurityFlash(int delayValue, int maxLevelValue, int minLevelValue, int fadeRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
         {
-            // Fills the DIMMED security flash command with a fade rate, one value combining max
+            // Fills the Dimmed security flash command with a fade rate, one value combining max
             // and min flash levels, a delay and the security options.
             foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.Dimmed][AssignmentCommandType.GoToSecurityFlash])
             {
@@ -727,7 +727,7 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
                     case (AssignmentCommandParameterType.SecurityOptions):
                         // The product type decides the options. For the product families named in
-                        // this check, SECURITY_OPTIONS is forced to 0 and the three security
+                        // this check, SecurityOptions is forced to 0 and the three security
                         // arguments are ignored; for other products it is computed from them.
                         if (GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomOrHWQSOrRadioRa3())
                         {
@@ -761,7 +761,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <param name="securityLockStateValue">The security lock state Value.</param>
         private void SetDefaultParameterValuesForWhiteTuneGoToSecurityFlash(int delayValue, int maxLevelValue, int minLevelValue, int fadeRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
         {
-            // Runs the same steps as the DIMMED security flash setter, but for WHITETUNE. A change
+            // Runs the same steps as the Dimmed security flash setter, but for WhiteTune. A change
             // to one of these two methods doesn't reach the other.
             foreach (ControlCommandParameterValue controlCommandParameterValue in defaultAssignableObjectParameterValues[ControlType.WhiteTune][AssignmentCommandType.GoToSecurityFlash])
             {
@@ -772,7 +772,7 @@ namespace Belridor.Gulliver.DomainObjects
                         break;
                     case AssignmentCommandParameterType.SecurityFlashLevel:
                         // Uses the same uint conversion and the same max/min combination as the
-                        // DIMMED setter.
+                        // Dimmed setter.
                         controlCommandParameterValue.SetParameterValue((int)Utilities.CalculateSecurityMaxMinFlashValue((uint)maxLevelValue, (uint)minLevelValue));
                         break;
                     case AssignmentCommandParameterType.Delay:

@@ -321,13 +321,30 @@ namespace Belridor.Gulliver.DomainObjects
                     // dictionary holding just the groups already processed.
                     default:
                         throw new BelridorException(I18NStringKey.Fatal10);
-                    // These three groups break with the command still Unknown, so they never get
-                    // an entry in defaultOffValues.
+                    // These groups break with the command still Unknown, so they never get
+                    // an entry in defaultOffValues. The sixteen after StatusIntensity are named by
+                    // callers and stand for no command this table knows, so they have no off value.
                     case AssignmentCommandGroup.Unknown:
                         break;
                     case AssignmentCommandGroup.BacklightIntensity:
                         break;
                     case AssignmentCommandGroup.StatusIntensity:
+                    case AssignmentCommandGroup.RGBVariables:
+                    case AssignmentCommandGroup.EqHvac:
+                    case AssignmentCommandGroup.EqBinaryOutput:
+                    case AssignmentCommandGroup.EqAudioVideo:
+                    case AssignmentCommandGroup.ShadelineRecallPositionOpen:
+                    case AssignmentCommandGroup.ShadelineRecalllPositionClose:
+                    case AssignmentCommandGroup.ShadelineRecallPositionPreset1:
+                    case AssignmentCommandGroup.ShadelineRecallPositionPreset2:
+                    case AssignmentCommandGroup.AssignablesSceneLevel:
+                    case AssignmentCommandGroup.DeviceIcon:
+                    case AssignmentCommandGroup.DimmedZone:
+                    case AssignmentCommandGroup.OccupiedLevelButton:
+                    case AssignmentCommandGroup.OccupiedScheduleState:
+                    case AssignmentCommandGroup.UnoccupiedLevelButton:
+                    case AssignmentCommandGroup.UnoccupiedScheduleState:
+                    case AssignmentCommandGroup.Raise:
                         break;
                 }
 

@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.DomainObjects
                         commandParameterValue = new ControlCommandParameterValue(parameterType, int.MinValue);
                         break;
                     case AssignmentCommandParameterType.CCT:
-                        // The white point depends on the control type, so different control types
+                        // The CCT depends on the control type, so different control types
                         // can start at different values.
                         int defaultCCT = DomainObjectUtilities.GetDefaultCCTValue(controlType);
                         commandParameterValue = new ControlCommandParameterValue(parameterType, defaultCCT);
@@ -387,7 +387,7 @@ namespace Belridor.Gulliver.DomainObjects
                                 case ControlType.QSShade:
                                 case ControlType.Qed:
                                 case ControlType.SawDust:
-                                    // Preset-type controls read the preset table at the number
+                                    // The shades (QSShade, Qed, SawDust) read the preset table at the number
                                     // folded by GetPresetNumberToCopy; a missing key becomes
                                     // CVDU2IC40227.
                                     sceneNumber = GetPresetNumberToCopy(((Scene)domainObject).Number);
@@ -444,8 +444,8 @@ namespace Belridor.Gulliver.DomainObjects
                                     break;
 
                                 default:
-                                    // Under multi-phase controls and special effects, only preset
-                                    // and shade group controls have defaults. Anything else gets
+                                    // Under multi-phase controls and special effects, only the shades
+                                    // and the venetian blind have defaults. Anything else gets
                                     // CVDU2IC40229, the same key as an unsupported grandparent
                                     // type.
                                     throw new BelridorException(I18NStringKey.CVDU2IC40229);

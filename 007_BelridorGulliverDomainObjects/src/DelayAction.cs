@@ -92,7 +92,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public override void CompileProcessorsToTransferTo()
         {
-            AdvancedConditionalProgrammingModel advancedConditionalProgrammingModel = (AdvancedConditionalProgrammingModel) GetAncestorObject(ObjectType.ACPModelDataWrapper);
+            AdvancedConditionalProgrammingModel advancedConditionalProgrammingModel = (AdvancedConditionalProgrammingModel) GetAncestorObject(ObjectType.AdvancedConditionalProgrammingModel);
             var processorsToTransferToIds = advancedConditionalProgrammingModel.ProcessorsToTransferToIds;
             var masterProcessorId = advancedConditionalProgrammingModel.MasterProcessorId;
             

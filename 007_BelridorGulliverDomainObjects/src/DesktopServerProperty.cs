@@ -14,8 +14,6 @@ namespace Belridor.Gulliver.DomainObjects
         IncludeAccessories = 3,
         VirtualServer = 4,
         ModelNumber = 5,
-        // named by 033 (ModelViews), written here; numbers not in the first commit
-        HardwareModelNumber = 6
     }
 
     #endregion public enums

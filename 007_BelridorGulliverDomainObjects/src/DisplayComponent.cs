@@ -483,7 +483,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal override void InitializeDefaultValuesFromPreference()
         {
             PreferenceDomainObjectBase preferenceSetPointDisplayTimeout = GetProjectPreference(PreferenceInfoType.Thermostat_Display_Time_Setpoint);
-            PreferenceDomainObjectBase preferenceDisplayInfo = GetProjectPreference(PreferenceInfoType.Thermostat_Default_Display);
+            PreferenceDomainObjectBase preferenceDisplayInfo = GetProjectPreference(PreferenceInfoType.PalladiomThermostat_DefaultDisplay);
 
             // Preferences apply only when a ControlStationDevice ancestor exists and its device
             // class passes the thermostat check. Otherwise the field defaults stay.

@@ -114,10 +114,10 @@ namespace Belridor.Gulliver.DomainObjects
             internal set
             {
                 
-                Area currentArea = this.GetAncestorObject(ObjectType.TypeArea) as Area;
+                Area currentArea = this.GetAncestorObject(ObjectType.Area) as Area;
                 base.BelridorParent = value;
 
-                Area areaAfterReparent = this.GetAncestorObject(ObjectType.TypeArea) as Area;
+                Area areaAfterReparent = this.GetAncestorObject(ObjectType.Area) as Area;
                 if (currentArea != areaAfterReparent)
                 {
                     UpdateIntegrationId();
@@ -367,7 +367,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case ObjectType.TypeLightExtensionSystem:
                 case ObjectType.TypeKeypadSystem:
                     return DeviceHrefName;
-                case ObjectType.TypeZone:
+                case ObjectType.Zone:
                 case ObjectType.TypeLogicalZone:
                 case ObjectType.TypeXMODMaster:
                     return ZoneHrefName;
@@ -419,11 +419,11 @@ namespace Belridor.Gulliver.DomainObjects
         internal void UpdateIntegrationId()
         {
             //DomainControlBase is not valid for Integration Id if DomainControlBase is Area.
-            if (this.ObjectType == ObjectType.TypeArea)
+            if (this.ObjectType == ObjectType.Area)
             {
                 return;
             }
-            Area area = this.GetAncestorObject(ObjectType.TypeArea) as Area;
+            Area area = this.GetAncestorObject(ObjectType.Area) as Area;
             if (this.HasIntegrationId)
             {
                 //Integration Id has to be regenerated in case of AreaUnit Template only, otherwise no need
@@ -478,7 +478,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public virtual IReportable GetAncestor()
         {                    
-            return GetAncestorObject(ObjectType.TypeArea) as IReportable;
+            return GetAncestorObject(ObjectType.Area) as IReportable;
         }
         /// <summary>
         /// Works only through GetChildren, which subclasses override, and passes a null user.
@@ -559,7 +559,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // Types not listed return null, meaning the item refers to no other object.
                 switch (ObjectType)
                 {
-                    case ObjectType.TypeZone:
+                    case ObjectType.Zone:
                     case ObjectType.TypeXMODComponent:
                         // Both the Zone and XMOD Component refer
                         // their parent object with its BAC Net Id.
@@ -572,7 +572,7 @@ namespace Belridor.Gulliver.DomainObjects
                     case ObjectType.TypeDeviceDimmer:
                     case ObjectType.TypeXSWGroup:
                         // These objects refer their parent area with its BAC Net Id.
-                        referredBACNetObject = GetAncestorObject(ObjectType.TypeArea) as IBACNetAssignableObject;
+                        referredBACNetObject = GetAncestorObject(ObjectType.Area) as IBACNetAssignableObject;
                         break;
                 }
                 return referredBACNetObject;

@@ -1314,11 +1314,11 @@ namespace Belridor.Gulliver.DomainObjects
             LoadType loadType= slc.AssignedSwitchLeg.AssociatedZone.LoadType;
             if(loadType == LoadType.ElectronicMagnetic)
             {
-                powerDrawn = slc.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(voltageType, slc.AssignedSwitchLeg.LoadType, PowerUnitType.Watt).Value;
+                powerDrawn = slc.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(voltageType, slc.AssignedSwitchLeg.LoadType, PowerUnitType.Watts).Value;
             }
             else
             {
-                powerDrawn = slc.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(voltageType, loadType, PowerUnitType.Watt).Value;
+                powerDrawn = slc.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(voltageType, loadType, PowerUnitType.Watts).Value;
             }
             return powerDrawn;
         }

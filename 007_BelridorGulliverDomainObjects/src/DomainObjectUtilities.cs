@@ -1554,7 +1554,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // device in a DriverBox enclosure unless its model is a non-programmable type that
                 // is neither universal ESN DALI nor ecosystem driver.
                 if (changeablePhaseDevice ||
-                    ((deviceBase.ModelInfo.ControlStationDeviceInfo is { ControlStationDeviceType: ControlStationDeviceType.DartRfKeypad or ControlStationDeviceType.DartRfSeeTouchKeypad }) ||
+                    ((deviceBase.ModelInfo.ControlStationDeviceInfo is { ControlStationDeviceType: ControlStationDeviceType.DartKeypad or ControlStationDeviceType.DartRfSeeTouchKeypad }) ||
                     deviceBase.ModelInfo.EnclosureDeviceInfo is { EnclosureDeviceType: EnclosureDeviceType.DartEnclosureDevice }) ||
                     IsThirdPartyDeviceWithTempretureOrSlabSensorAssignedOnIt(deviceBase) ||
                     deviceBase.ModelInfo.IsHerculesController() || isPid || IsSunnataLoadControllerHiddenBehindFetureFlag(deviceBase) || iswirelesstransmitter ||

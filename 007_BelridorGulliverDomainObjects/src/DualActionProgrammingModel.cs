@@ -1240,7 +1240,7 @@ namespace Belridor.Gulliver.DomainObjects
 		}
 
 		/// <summary>
-		/// Actions are listed in the order PressAndHold, Release, DoubleTap, each only when its
+		/// Actions are listed in the order Hold, Release, MultiTap, each only when its
 		/// preset holds programming.
 		/// </summary>
 		internal override ReadOnlyCollection<ButtonActionTypes> ButtonActionsNeeded()
@@ -1248,7 +1248,7 @@ namespace Belridor.Gulliver.DomainObjects
 			var list = new List<ButtonActionTypes>();
 			if (PressPreset != null && DoesProgrammingExist(PressPreset))
 			{
-				list.Add(ButtonActionTypes.PressAndHold);
+				list.Add(ButtonActionTypes.Hold);
 			}
 
 			if (DoesProgrammingExist(ReleasePreset))
@@ -1258,12 +1258,12 @@ namespace Belridor.Gulliver.DomainObjects
 
 			if (AllowDoubleTap.Value && DoesProgrammingExist(DoubleTapPreset))
 			{
-				list.Add(ButtonActionTypes.DoubleTap);
+				list.Add(ButtonActionTypes.MultiTap);
 			}
 			//for empty/unprogrammed buttons, send the Press + Hold button action 
 			if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && list.Count == 0)
 			{
-				list.Add(ButtonActionTypes.PressAndHold);
+				list.Add(ButtonActionTypes.Hold);
 			}
 			return list.AsReadOnly();
 		}

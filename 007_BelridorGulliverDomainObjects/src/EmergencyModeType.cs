@@ -21,25 +21,11 @@ namespace Belridor.Gulliver.DomainObjects
 
         [I18NInformation(1253)]
         NormalEmergency = 3,
-        // members named by 007, written here; numbers not in the first commit
-        EmergencyLighting = 4,
-        OneButtonEmergencyFixtureMode = 5,
-        TwoButtonEmergencyFixtureMode = 6,
-        Conditional = 7,
-        EmergencyOnly = 8,
-        Standard = 9,
-        NA = 10,
         // named by 060's AthenaLinearMigrationStep; number not in the first commit
         Programmable = 11,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         ElectronicBypassHighAndOff100 = 12,
         ElectronicBypassOff = 13,
-        EmergencyActive = 14,
-        // members named by 047, written here; numbers not in the first commit
-        None = 15,
-        SetAsEmergency = 16,
-        Unset = 17,
-        nonEmergency = 18
     }
 
     #endregion public enums

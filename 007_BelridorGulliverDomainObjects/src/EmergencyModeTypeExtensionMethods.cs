@@ -1,5 +1,5 @@
 /*
- * Classifies an EmergencyModeType value: only the one-button and two-button emergency fixture
+ * Classifies an EmergencyModeType value: only the emergency and normal-emergency fixture
  * modes count as emergency modes.
  */
 namespace Belridor.Gulliver.DomainObjects
@@ -24,8 +24,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             switch(emergencyModeType)
             {
-                case EmergencyModeType.OneButtonEmergencyFixtureMode:
-                case EmergencyModeType.TwoButtonEmergencyFixtureMode:
+                case EmergencyModeType.Emergency:
+                case EmergencyModeType.NormalEmergency:
                     return true;
                 // Every other member lands here and returns false, so a new emergency kind is
                 // recognised only once it is listed above.

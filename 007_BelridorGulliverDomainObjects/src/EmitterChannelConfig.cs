@@ -63,7 +63,7 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 DualCCTConfigInfo dualCctConfigInfo = null;
-                if (ChannelConfigType == ChannelConfig.DualCCT)
+                if (ChannelConfigType == ChannelConfig.DualCCTConfig)
                 {
                     dualCctConfigInfo = DualCCTConfigInfo.DualCCTConfigInfoList.FirstOrDefault(
                         delegate(DualCCTConfigInfo dualCCTConfig)

@@ -1267,16 +1267,16 @@ namespace Belridor.Gulliver.DomainObjects
                 switch (panel.PowerPanelModelSolution.BreakerSize)
                 {
                     case 10:
-                        breakerSizeType = BreakerSizeTypes.Amp10;
+                        breakerSizeType = BreakerSizeTypes.TenAmperage;
                         break;
                     case 15:
-                        breakerSizeType = BreakerSizeTypes.Amp15;
+                        breakerSizeType = BreakerSizeTypes.FifteenAmperage;
                         break;
                     case 16:
-                        breakerSizeType = BreakerSizeTypes.Amp16;
+                        breakerSizeType = BreakerSizeTypes.SixteenAmperage;
                         break;
                     case 20:
-                        breakerSizeType = BreakerSizeTypes.Amp20;
+                        breakerSizeType = BreakerSizeTypes.TwentyAmperage;
                         break;
                 }
             }

@@ -704,11 +704,11 @@ namespace Belridor.Gulliver.DomainObjects
 			get
 			{
 				bool isZoneAssignedOnController = false;
-				SwitchLeg sw = GetAncestorObject(ObjectType.eSwitchLeg) as SwitchLeg;
+				SwitchLeg sw = GetAncestorObject(ObjectType.SwitchLeg) as SwitchLeg;
 				if (sw.ZonableControllerAssignedTo != null)
 				{
 
-					ThirdPartyDevice controller = sw.ZonableControllerAssignedTo.GetAncestorObject(ObjectType.eDevice2068) as ThirdPartyDevice; //To check if zone is assigned to Schneider HVAC controller
+					ThirdPartyDevice controller = sw.ZonableControllerAssignedTo.GetAncestorObject(ObjectType.ThirdPartyDevice) as ThirdPartyDevice; //To check if zone is assigned to Schneider HVAC controller
 					if (controller != null && controller.ManufacturerType == ThirdPartyHVACControllerManufacturerType.Schneider)
 					{
 						isZoneAssignedOnController = true;
@@ -726,10 +726,10 @@ namespace Belridor.Gulliver.DomainObjects
 			get
 			{
 				bool isZoneAssignedOnController = false;
-				SwitchLeg sw = GetAncestorObject(ObjectType.eSwitchLeg) as SwitchLeg;
+				SwitchLeg sw = GetAncestorObject(ObjectType.SwitchLeg) as SwitchLeg;
 				if (sw.ZonableControllerAssignedTo != null)
 				{
-					ThirdPartyDevice controller = sw.ZonableControllerAssignedTo.GetAncestorObject(ObjectType.eDevice2068) as ThirdPartyDevice; //To check if zone is assigned to HeatMiser HVAC controller
+					ThirdPartyDevice controller = sw.ZonableControllerAssignedTo.GetAncestorObject(ObjectType.ThirdPartyDevice) as ThirdPartyDevice; //To check if zone is assigned to HeatMiser HVAC controller
 					if (controller != null && controller.ManufacturerType == ThirdPartyHVACControllerManufacturerType.HeatMiser)
 					{
 						isZoneAssignedOnController = true;
@@ -749,7 +749,7 @@ namespace Belridor.Gulliver.DomainObjects
 			 get
 			 {
 				 DomainDeviceBase domainDeviceBaseToReturn = null;
-				 SwitchLeg sw = GetAncestorObject(ObjectType.eSwitchLeg) as SwitchLeg;
+				 SwitchLeg sw = GetAncestorObject(ObjectType.SwitchLeg) as SwitchLeg;
 				 if (sw.ZonableControllerAssignedTo != null)
 				 {
 					 domainDeviceBaseToReturn = sw.ZonableControllerAssignedTo.BelridorParent as DomainDeviceBase;

@@ -200,7 +200,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public bool ShouldUpdateUndefinedFixtureCount()
         {
-            var parentSwitchLeg = GetAncestorObject(ObjectType.SWL) as DeviceSwitchLeg;
+            var parentSwitchLeg = GetAncestorObject(ObjectType.DeviceSwitchLeg) as DeviceSwitchLeg;
             return !LoadType.IsShadeLoadType() && !LoadType.IsHvac() &&
                    (!LoadType.IsReceptacleLoad() || !GulliverConfiguration.Instance.ProductType.IsReceptacleDeviceWithLoadSupported()) &&
                    parentSwitchLeg == null;

@@ -113,7 +113,7 @@ namespace Belridor.Gulliver.DomainObjects
            
             VoltageTypes projectVoltageType = VoltageTypes.Line;
             SwitchLegController controller = keypad.ChildZoneControlUIs[0].AssociatedSwitchLegController;
-            List<LoadType> compatibleLoadTypes = controller.SwitchLegControllerInfo.GetCompatibleLoadTypesWithVoltage(Project.Fetch().MostCommonVoltage, PowerUnitType.IntegerWatts).ToList();
+            List<LoadType> compatibleLoadTypes = controller.SwitchLegControllerInfo.GetCompatibleLoadTypesWithVoltage(Project.Fetch().MostCommonVoltage, PowerUnitType.Watts).ToList();
             // Load types are first tried at the project's most common voltage. If none fit, the
             // alternate voltage and its load types are taken instead. The first load type of the
             // chosen list is then used for the new switch leg.
@@ -123,7 +123,7 @@ namespace Belridor.Gulliver.DomainObjects
             }
             else
             {
-                compatibleLoadTypes = controller.SwitchLegControllerInfo.GetCompatibleLoadTypesWithVoltage(Project.Fetch().AlternateVoltage, PowerUnitType.IntegerWatts).ToList();
+                compatibleLoadTypes = controller.SwitchLegControllerInfo.GetCompatibleLoadTypesWithVoltage(Project.Fetch().AlternateVoltage, PowerUnitType.Watts).ToList();
                 projectVoltageType = Project.Fetch().AlternateVoltage;
             }
 

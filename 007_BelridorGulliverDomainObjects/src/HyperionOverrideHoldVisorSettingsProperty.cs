@@ -27,7 +27,6 @@ namespace Belridor.Gulliver.DomainObjects
         MinHoldVisorBlockageFactor = 6,
         Override = 7,
         RampSlopePresets = 8,
-        RampSlopePropertyRef = 9,
         ScalingFactor = 10,
         UseElevationAzimuthThresholds = 11,
         VisorDownAngle = 12,

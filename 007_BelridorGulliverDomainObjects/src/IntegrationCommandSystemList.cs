@@ -67,10 +67,10 @@ namespace Belridor.Gulliver.DomainObjects
         public void Add(IntegrationCommandSystemType integrationCommandSystemType)
         {
             // A type already present is ignored; new entries start with NotApplicable status and
-            // Control direction.
+            // no direction yet (INVALID).
             if (!parameters.Any(parameter => parameter.CommandSystemType == integrationCommandSystemType))
             {
-                parameters.Add(new IntegrationCommandSystem(RealOwner.Id, integrationCommandSystemType, QuickTestStatus.NotApplicable, Direction.Control));
+                parameters.Add(new IntegrationCommandSystem(RealOwner.Id, integrationCommandSystemType, QuickTestStatus.NotApplicable, Direction.INVALID));
             }
         }
 

@@ -80,7 +80,7 @@ public class Led : ConditionDomainObjectBase
     /// Used as is by LEDs built through either protected constructor until a load or a property set
     /// replaces it.
     /// </summary>
-    private LedState activeLedState = LedState.ActiveRing;
+    private LedState activeLedState = LedState.On;
 
     /// <summary>
     /// USed by <see cref="DynamicLed"/>
@@ -1032,7 +1032,7 @@ public class Led : ConditionDomainObjectBase
         // are passed to the base class.
         if (propertyEnum == RuntimePropertyNumberEnum.ActiveLedState) {
             List<object> values = new List<object> {
-                LedState.ActiveRing, LedState.Off, LedState.Flash1Hz, LedState.Flash3Hz
+                LedState.On, LedState.Off, LedState.FlashSlow, LedState.FlashFast
             };
             return new EnumBasedConditionOperand(values);
         }

@@ -884,7 +884,7 @@ namespace Belridor.Gulliver.DomainObjects
             // EV:- 185806- Avoid doing power check calculation when SortedOutputNumList is 0. Can happen with hintCriteria SharedHotNeutral=True and DALI device in device group
             if (sortedOutputNumbers.Count > 0)
             {
-                double deviceMaximumPower = (double)deviceParameters.DeviceModelInfo.GetMaximumPower(deviceParameters.DeviceVoltage, PowerUnitType.Watt);
+                double deviceMaximumPower = (double)deviceParameters.DeviceModelInfo.GetMaximumPower(deviceParameters.DeviceVoltage, PowerUnitType.Watts);
 
                 // EV:168093: No need to calculate Device LoadCircuitRating when there is no Device MaxPower, temp fix.
                 double maximumPower = (deviceMaximumPower < deviceParameters.LoadCircuitRating) ? deviceMaximumPower : deviceParameters.LoadCircuitRating;

@@ -301,8 +301,8 @@ namespace Belridor.Gulliver.DomainObjects {
         /// </summary>
         internal override ReadOnlyCollection<ButtonActionTypes> ButtonActionsNeeded() {
             return new List<ButtonActionTypes> {
-                ButtonActionTypes.RaiseLowerPress,
-                ButtonActionTypes.RaiseLowerRelease
+                ButtonActionTypes.Press,
+                ButtonActionTypes.Release
             }.AsReadOnly();
         }
 

@@ -138,7 +138,7 @@ namespace Belridor.Gulliver.DomainObjects
             NLOType = NLOTypes.Domain;
             // The saved preference value is turned into a string and parsed as JSON. A null result
             // means there is no saved data, and the instance then keeps domain mode.
-            var nLOSettingsData = JsonConvert.DeserializeObject<NLOSettingsData>(Convert.ToString(PreferenceManager.Instance.GetPreferenceValueFromProjectPreferences(PreferenceInfoType.NLO_SETTINGS_DATA)));
+            var nLOSettingsData = JsonConvert.DeserializeObject<NLOSettingsData>(Convert.ToString(PreferenceManager.Instance.GetPreferenceValueFromProjectPreferences(PreferenceInfoType.NLOSettings)));
             if (nLOSettingsData != null)
             {
                 // The timing values are written straight to the fields, so they are not validated
@@ -167,7 +167,7 @@ namespace Belridor.Gulliver.DomainObjects
                 NLOType = NLOType
             };
             var jsonString = JsonConvert.SerializeObject(nloSettings);
-            PreferenceManager.Instance.UpdateProjectPreference(PreferenceInfoType.NLO_SETTINGS_DATA, jsonString);
+            PreferenceManager.Instance.UpdateProjectPreference(PreferenceInfoType.NLOSettings, jsonString);
         }
 
         private void UpdateNLOType(NLOTypes nloType)

@@ -2045,12 +2045,12 @@ namespace Belridor.Gulliver.DomainObjects {
             var area = this.GetAssociatedArea();
             if (area != null) {
                 // Occupancy inputs win: Vacancy is considered only when HasOccupancySensor is
-                // false. The vacancy test counts sensors with any VacancySensors flag bit set, or
+                // false. The vacancy test counts sensors with the Vacancy flag bit set, or
                 // control stations whose first device has the switch-input type checked here.
                 if (this.HasOccupancySensor(area)) {
                     ot = OccupancyProgrammingType.Occupancy;
                 }
-                else if ((area.ObservableSensors.Count(j => (((UInt32)j.SensorTypes & (UInt32)SensorTypes.VacancySensors) != 0x0)) > 0)
+                else if ((area.ObservableSensors.Count(j => (((UInt32)j.SensorTypes & (UInt32)SensorTypes.Vacancy) != 0x0)) > 0)
                   || (area.ObservableControlStations.Count(j => (j.ObservableControlStationDevices.Count > 0) && j.ObservableControlStationDevices[0].ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType == Belridor.Gulliver.InfoObjects.ModelInfo.ControlStationDeviceType.MiteSwitchInput) > 0)) {
                     ot = OccupancyProgrammingType.Vacancy;
                 }

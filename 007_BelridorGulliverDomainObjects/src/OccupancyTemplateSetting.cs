@@ -78,11 +78,11 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private OccupancyTemplateSetting()
         {
-            ObjectType = ObjectType.OccupancyTemplateSetting;
+            ObjectType = ObjectType.OccupancyTemplateSettings;
         }
 
         private OccupancyTemplateSetting(string name, ProjectDomainObjectBase belridorParent)
-            : base(ObjectType.OccupancyTemplateSetting, name, belridorParent)
+            : base(ObjectType.OccupancyTemplateSettings, name, belridorParent)
         {
             // Under a template with daylight harvesting, the occupied level starts at -2 instead
             // of 100. It is set through the property, so it is validated and marks the new object
@@ -101,11 +101,11 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // An object waiting to be deleted is never handed out again, and the call returns
             // null.
-            if (DeleteManager.IsContained(ObjectType.OccupancyTemplateSetting, id))
+            if (DeleteManager.IsContained(ObjectType.OccupancyTemplateSettings, id))
             {
                 return null;
             }
-            OccupancyTemplateSetting item = Cache.GetCache().Get(ObjectType.OccupancyTemplateSetting, id) as OccupancyTemplateSetting;
+            OccupancyTemplateSetting item = Cache.GetCache().Get(ObjectType.OccupancyTemplateSettings, id) as OccupancyTemplateSetting;
             // A cached object is returned without reading the row, so unsaved changes in memory
             // are kept.
             if (item == null)

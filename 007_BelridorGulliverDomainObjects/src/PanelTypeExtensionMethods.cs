@@ -13,24 +13,24 @@ namespace Belridor.Gulliver.DomainObjects
         private const int MaxLoadForCCP = 48;
         private const int MaxLoadForQSDinRailPanel = 512;
         /// <summary>
-        /// Any PanelType value not listed in the switch returns 0; for example GP gives 144, XP and
-        /// CCP give 48, and QSDinRailPanel gives 512.
+        /// Any PanelType value not listed in the switch returns 0; for example GPPanel gives 144, XPPanel and
+        /// CCPPanel give 48, and QSDinPanel gives 512.
         /// </summary>
         public static int GetMaxLoadsSupported(this PanelType panelType)
         {
             int maxLoads = 0;
             switch (panelType)
             {
-                case PanelType.CCP:
+                case PanelType.CCPPanel:
                     maxLoads = MaxLoadForCCP;
                     break;
-                case PanelType.GP:
+                case PanelType.GPPanel:
                     maxLoads = MaxLoadForGP;
                     break;
-                case PanelType.XP:
+                case PanelType.XPPanel:
                     maxLoads = MaxLoadForXP;
                     break;
-                case PanelType.QSDinRailPanel:
+                case PanelType.QSDinPanel:
                     maxLoads = MaxLoadForQSDinRailPanel;
                     break;
             }

@@ -47,20 +47,13 @@ namespace Belridor.Gulliver.DomainObjects
         SCCR,
         IsCEDevice,
         // named by 033 (ModelViews), written here; numbers not in the first commit
-        HasCircuitBreaker = 28,
-        Panel = 32,
         Voltage = 33,
         // members named by 047, written here; numbers not in the first commit
         AdaptiveVLEDModuleCount = 34,
         BreakerSize = 35,
         BreakerType = 36,
-        CircuitSelectorCount = 37,
         MaximumLoadCount = 38,
-        ModelType = 39,
-        PowerFeed = 40,
-        PowerFeedType = 41,
         QSDeviceCount = 42,
-        Size = 43,
         TenVoltModuleCount = 44
     }
 }

@@ -569,7 +569,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // one.
                     if (zone.ObservableAssignedZoneControlUIs[0].SaveAlways)
                     {
-                        AdvancedToggleProgrammingModel advancedToggleProgrammingModel = (AdvancedToggleProgrammingModel)this.GetAncestorObject(ObjectType.KeypadButtonGroupInfo);
+                        AdvancedToggleProgrammingModel advancedToggleProgrammingModel = (AdvancedToggleProgrammingModel)this.GetAncestorObject(ObjectType.AdvancedToggleProgrammingModel);
                         // Gets a custom control command and its command group only when this
                         // assignment's parent is the on-level preset of the ancestor advanced
                         // toggle model. Every other dimmer-local case falls through to the control

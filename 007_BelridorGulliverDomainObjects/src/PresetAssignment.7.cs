@@ -225,7 +225,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The preset's role in the ancestor role-based control decides which zone control UI
             // field mirrors the value. A preset that is neither on-level nor off-level leaves the
             // UI untouched.
-            AdvancedToggleProgrammingModel roleBasedControl = (AdvancedToggleProgrammingModel)GetAncestorObject(ObjectType.RoleBasedControl);
+            AdvancedToggleProgrammingModel roleBasedControl = (AdvancedToggleProgrammingModel)GetAncestorObject(ObjectType.AdvancedToggleProgrammingModel);
             Preset preset = BelridorParent as Preset;
             
             switch (parameter.ParameterType)
@@ -307,7 +307,7 @@ namespace Belridor.Gulliver.DomainObjects
             // control's hold preset. Time and fade parameters always give false.
             bool isPresetAssignmentForHoldPreset = false;
 
-            AdvancedToggleProgrammingModel roleBasedControl = (AdvancedToggleProgrammingModel)GetAncestorObject(ObjectType.RoleBasedControl);
+            AdvancedToggleProgrammingModel roleBasedControl = (AdvancedToggleProgrammingModel)GetAncestorObject(ObjectType.AdvancedToggleProgrammingModel);
 
             if (roleBasedControl != null)
             {
@@ -341,7 +341,7 @@ namespace Belridor.Gulliver.DomainObjects
             // FYI: Default value will be zero, as the ZoneControlUI in a DI/QSE4 automatically takes the preset assignment
             int valueToReturn = 0;
 
-            AdvancedToggleProgrammingModel roleBasedControl = (AdvancedToggleProgrammingModel)GetAncestorObject(ObjectType.RoleBasedControl);
+            AdvancedToggleProgrammingModel roleBasedControl = (AdvancedToggleProgrammingModel)GetAncestorObject(ObjectType.AdvancedToggleProgrammingModel);
             Preset preset = BelridorParent as Preset;
             
             switch (parameterType)
@@ -548,7 +548,7 @@ namespace Belridor.Gulliver.DomainObjects
             // load, touches the UI; reading IsDimmerLocalLoad here may itself start the lazy flag
             // evaluation.
             if (IsDimmerLocalLoad &&
-                ((AdvancedToggleProgrammingModel)GetAncestorObject(ObjectType.RoleBasedControl)).OnLevelPreset == BelridorParent)
+                ((AdvancedToggleProgrammingModel)GetAncestorObject(ObjectType.AdvancedToggleProgrammingModel)).OnLevelPreset == BelridorParent)
             {
                 Zone assignableZone = (AssignableObject as Zone);
 

@@ -140,7 +140,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // Convert.ToBoolean turns the stored preference value into a flag. A null
                     // value converts to false, so a missing preference means no override.
                     var locationOverrideEnabledPreferenceValue =
-                        Convert.ToBoolean(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.LocationOverrideEnabled,
+                        Convert.ToBoolean(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.IsLocationOverrideEnabled,
                             PreferenceTypes.GoToJobProject));
 
                     // A lamp is kept when its load type is offered in the project's country, or
@@ -299,7 +299,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             var project = Project.Fetch();
             var locationOverrideEnabledPreferenceValue =
-                Convert.ToBoolean(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.LocationOverrideEnabled, PreferenceTypes.GoToJobProject));
+                Convert.ToBoolean(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.IsLocationOverrideEnabled, PreferenceTypes.GoToJobProject));
 
             return ProductInfo.Instance.GetLoadTypesWithDisplayString(project.LocationCityInfo.LocationStateInfo.LocationCountryInfo,
                                                                        project.IsDemoProject, locationOverrideEnabledPreferenceValue);
@@ -313,7 +313,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             var project = Project.Fetch();
             var locationOverrideEnabledPreferenceValue =
-                Convert.ToBoolean(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.LocationOverrideEnabled, PreferenceTypes.GoToJobProject));
+                Convert.ToBoolean(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.IsLocationOverrideEnabled, PreferenceTypes.GoToJobProject));
 
             return ProductInfo.Instance.GetColorLoadTypesWithDisplayString(project.LocationCityInfo.LocationStateInfo.LocationCountryInfo,
                                                                             project.IsDemoProject, locationOverrideEnabledPreferenceValue);
@@ -327,7 +327,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             var project = Project.Fetch();
             var locationOverrideEnabledPreferenceValue =
-                Convert.ToBoolean(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.LocationOverrideEnabled, PreferenceTypes.GoToJobProject));
+                Convert.ToBoolean(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.IsLocationOverrideEnabled, PreferenceTypes.GoToJobProject));
 
             return ProductInfo.Instance.GetIntensityLoadTypesWithDisplayString(project.LocationCityInfo.LocationStateInfo.LocationCountryInfo,
                                                                                 project.IsDemoProject, locationOverrideEnabledPreferenceValue);
@@ -703,7 +703,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             var pluginPowerSupplies = new List<ModelInfo>();
 
-            foreach (var modelInfo in ProductInfo.Instance.GetModelInfoList(ModelInfoListType.PlugInPowerUnit))
+            foreach (var modelInfo in ProductInfo.Instance.GetModelInfoList(ModelInfoListType.PlugInPowerSupply))
             {
                 // Because || short-circuits, a NotApplicable list or a simple plug-in supply
                 // matches before PlugTypeInfo is read. Any other model that reaches the third test
@@ -734,7 +734,7 @@ namespace Belridor.Gulliver.DomainObjects
             var pluginPowerSupplies = GetPluginPowerSupplies(new List<TransformerType> { transformerType });
 
             //Add all Panels to PowerSupplies
-            foreach (var modelInfo in ProductInfo.Instance.GetModelInfoList(ModelInfoListType.MechanicalPowerPanel))
+            foreach (var modelInfo in ProductInfo.Instance.GetModelInfoList(ModelInfoListType.PowerSupplyPanel))
             {
                 pluginPowerSupplies.Add(modelInfo);
             }
@@ -750,7 +750,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public static IEnumerable<ModelInfo> GetQSMModelInfoCollection(ModelInfo selectedModelInfo, ModelFilterParameters modelFilterParameters)
         {
-            var modelCollection = ProductInfo.Instance.GetModelInfoList(ModelInfoListType.Enclosure);
+            var modelCollection = ProductInfo.Instance.GetModelInfoList(ModelInfoListType.Equipment);
             IList<ModelInfo> typeFilteredCollection = new List<ModelInfo>();
             typeFilteredCollection = modelCollection
                 .Where(s => s.EnclosureInfo != null && s.EnclosureInfo.EnclosureType == EnclosureType.QSM && IsModelFiltered(s, modelFilterParameters))
@@ -790,7 +790,7 @@ namespace Belridor.Gulliver.DomainObjects
         public static IEnumerable<ModelInfo> GetPluginPowPakModelInfoCollection(ControlStationDeviceType csdType,
             ModelFilterParameters modelFilterParameters)
         {
-            var modelCollection = ProductInfo.Instance.GetModelInfoList(ModelInfoListType.ControlStationDevice);
+            var modelCollection = ProductInfo.Instance.GetModelInfoList(ModelInfoListType.ControlStationDevices);
             return modelCollection.Where(s => s.ControlStationDeviceInfo != null && s.ControlStationDeviceInfo.ControlStationDeviceType == csdType &&
                                                IsModelFiltered(s, modelFilterParameters));
         }
@@ -850,7 +850,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public static IEnumerable<ModelInfo> GetTPViveReceptacleCollection(ModelFilterParameters modelFilterParameters)
         {
-            var modelCollection = ProductInfo.Instance.GetModelInfoList(ModelInfoListType.ControlStationDevice);
+            var modelCollection = ProductInfo.Instance.GetModelInfoList(ModelInfoListType.ControlStationDevices);
             var tpViveGroupTypeCollection = modelCollection.Where(s => s.ControlStationDeviceInfo != null &&
                                                                         s.ControlStationDeviceInfo.ControlStationDeviceType.IsThirdPartyDownStreamReceptacle() &&
                                                                         IsModelFiltered(s, modelFilterParameters));
@@ -864,7 +864,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public static IEnumerable<ModelInfo> GetESNEcoModelInfoCollection(ModelInfo selectedModelInfo, ModelFilterParameters modelFilterParameters)
         {
-            return ProductInfo.Instance.GetModelInfoList(ModelInfoListType.Enclosure).Where(s => s.EnclosureDeviceInfo != null &&
+            return ProductInfo.Instance.GetModelInfoList(ModelInfoListType.Equipment).Where(s => s.EnclosureDeviceInfo != null &&
                                                                 s.EnclosureDeviceInfo.EnclosureDeviceType == EnclosureDeviceType.QS_ESN &&
                                                                 s.EnclosureDeviceInfo.ModelInfo.IsAthenaESN2() == selectedModelInfo.IsAthenaESN2() &&
                                                                 IsModelFiltered(s, modelFilterParameters));
@@ -876,7 +876,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public static IEnumerable<ModelInfo> GetEnclosureModelInfoCollection(EnclosureType encType, ModelFilterParameters modelFilterParameters)
         {
-            return ProductInfo.Instance.GetModelInfoList(ModelInfoListType.Enclosure).Where(s => s.EnclosureInfo != null &&
+            return ProductInfo.Instance.GetModelInfoList(ModelInfoListType.Equipment).Where(s => s.EnclosureInfo != null &&
                                                                                                   s.EnclosureInfo.EnclosureType == encType &&
                                                                                                   IsModelFiltered(s, modelFilterParameters));
         }
@@ -889,7 +889,7 @@ namespace Belridor.Gulliver.DomainObjects
         public static IEnumerable<ModelInfo> GetModelInfoCollectionForEnclosureDeviceType(EnclosureDeviceType enclosureDeviceType,
             ModelFilterParameters modelFilterParameters)
         {
-            return ProductInfo.Instance.GetModelInfoList(ModelInfoListType.Enclosure).Where(s => s.EnclosureDeviceInfo != null &&
+            return ProductInfo.Instance.GetModelInfoList(ModelInfoListType.Equipment).Where(s => s.EnclosureDeviceInfo != null &&
                                                                                 s.EnclosureDeviceInfo.EnclosureDeviceType == enclosureDeviceType &&
                                                                                 IsModelFiltered(s, modelFilterParameters));
         }
@@ -912,7 +912,7 @@ namespace Belridor.Gulliver.DomainObjects
         public static IEnumerable<ModelInfo> GetEnclosureModelsForFamilyCategoryType(FamilyCategoryType familyCategoryType,
             ModelFilterParameters modelFilterParameters)
         {
-            var filteredCollection = ProductInfo.Instance.GetModelInfoList(ModelInfoListType.Enclosure)
+            var filteredCollection = ProductInfo.Instance.GetModelInfoList(ModelInfoListType.Equipment)
                                                      .Where(s => s.EnclosureInfo != null && IsModelFiltered(s, modelFilterParameters));
 
             return filteredCollection.Where(model => model.FamilyCategoryInfoList[0].FamilyCategoryType == familyCategoryType);
@@ -1007,7 +1007,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public static IEnumerable<ModelInfo> GetControlStationDeviceModelsForFamily(FamilyType familyType, ModelFilterParameters modelFilterParameters)
         {
-            var modelCollection = ProductInfo.Instance.GetModelInfoList(ModelInfoListType.ControlStationDevice);
+            var modelCollection = ProductInfo.Instance.GetModelInfoList(ModelInfoListType.ControlStationDevices);
 
             return modelCollection.Where(s => s.FamilyCategoryInfoList.Any(fci => fci.FamilyType.Equals(familyType)) &&
                                               IsModelFiltered(s, modelFilterParameters));

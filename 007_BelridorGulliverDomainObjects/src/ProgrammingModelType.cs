@@ -123,7 +123,6 @@ namespace Belridor.Gulliver.DomainObjects
         Vole = 71,
         // members named by 047, written here; numbers not in the first commit
         AdvancedConditional = 72,
-        AdvancedConditionalProgramming = 73,
         AdvancedToggle = 74,
         Assignable = 75,
         ButtonsToggle = 76,
@@ -165,7 +164,6 @@ namespace Belridor.Gulliver.DomainObjects
         ShadeToggle = 112,
         ShowScene = 113,
         SimpleBinary = 114,
-        SimpleConditional = 115,
         SingleAction = 116,
         SingleSceneJogLower = 117,
         SingleSceneJogRaise = 118,

@@ -170,7 +170,7 @@ namespace Belridor.Gulliver.DomainObjects
 
             VoltageTypes commonVoltage = VoltageTypes._120V;
             PreferenceDomainObjectBase globalCommonVoltageDomainObject = GetGlobalPreference(
-                PreferenceInfoType.CommonVoltage);
+                PreferenceInfoType.MostCommonVoltage);
             if (globalCommonVoltageDomainObject != null)
             {
                 commonVoltage = (VoltageTypes)globalCommonVoltageDomainObject.PreferenceValue;

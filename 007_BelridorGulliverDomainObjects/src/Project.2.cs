@@ -573,16 +573,16 @@ public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, I
             {
                 // The city breaker size is tested as a flag set, and the first enum value (in
                 // Enum.GetValues order, by underlying value) whose bits are all present is
-                // returned. When no value matches, NotSpecified is returned.
+                // returned. When no value matches, None is returned.
                 foreach(BreakerSizeTypes breakerType in Enum.GetValues(typeof(BreakerSizeTypes)))
                 {
-                    // NotSpecified is excluded explicitly, so it is returned only as the no-match
+                    // None is excluded explicitly, so it is returned only as the no-match
                     // fallback and never as a matched flag.
-                    if (breakerType != BreakerSizeTypes.NotSpecified && (LocationCityInfo.IntlBreakerSize & breakerType) == breakerType)
+                    if (breakerType != BreakerSizeTypes.None && (LocationCityInfo.IntlBreakerSize & breakerType) == breakerType)
                         return breakerType;
                 }
 
-                return BreakerSizeTypes.NotSpecified;
+                return BreakerSizeTypes.None;
             }
 
             return MostCommonAmperage;
@@ -794,8 +794,8 @@ public partial class Project : ProjectDomainObjectBase, ICustomWordDictionary, I
                 // still exists, which keeps both sources in agreement.
                 temperatureUnits = LocationCityInfo.LocationStateInfo.LocationCountryInfo.TemperatureUnits;
                 // This preference is stopped and replaced by the new members of Project object - TemperatureUnits
-                if(Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.TemperatureUnits))
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.TemperatureUnits,
+                if(Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.ProjectOption_TemperatureUnits))
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ProjectOption_TemperatureUnits,
                         PreferenceTypes.Project, temperatureUnits);
             }
 

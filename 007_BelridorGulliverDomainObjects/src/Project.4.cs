@@ -742,14 +742,14 @@ namespace Belridor.Gulliver.DomainObjects
                 // The demo flag also drives demoModeStatus: true gives On and false gives Off.
                 this.demoModeStatus = isDemoProject? DemoModeStatus.On : DemoModeStatus.Off;
             }
-            var currencyTypePref = DomainObjectBase.GetProjectPreference((PreferenceInfoType)PreferenceInfoType.CurrencyType);
+            var currencyTypePref = DomainObjectBase.GetProjectPreference((PreferenceInfoType)PreferenceInfoType.ProjectOption_CurrencyType);
             if (currencyTypePref != null)
             {
                 // The currency type is set through DomainUtilityFunctions rather than stored in a
                 // field of this project.
                 DomainUtilityFunctions.SetCurrencyType((CurrencyType)(currencyTypePref.PreferenceValue));
             }
-            var temperatureUnitsPref = DomainObjectBase.GetProjectPreference((PreferenceInfoType)PreferenceInfoType.TemperatureUnits);
+            var temperatureUnitsPref = DomainObjectBase.GetProjectPreference((PreferenceInfoType)PreferenceInfoType.ProjectOption_TemperatureUnits);
             if (temperatureUnitsPref != null)
             {
                 this.temperatureUnits = (TemperatureUnitType)(temperatureUnitsPref.PreferenceValue);
@@ -839,12 +839,12 @@ namespace Belridor.Gulliver.DomainObjects
             // Latitude and longitude are each set only when their preference exists. If the stored
             // value is a double, Convert.ToInt32 rounds half to even, so 42.5 becomes 42 and 43.5
             // becomes 44.
-            PreferenceDomainObjectBase latitude = GetGlobalPreference((PreferenceInfoType)(PreferenceInfoType.CityLatitude));
+            PreferenceDomainObjectBase latitude = GetGlobalPreference((PreferenceInfoType)(PreferenceInfoType.Location_CustomCityLatitude));
             if (latitude != null)
             {
                 city.Latitude = Convert.ToInt32(latitude.PreferenceValue);
             }
-            PreferenceDomainObjectBase longitude = GetGlobalPreference((PreferenceInfoType)(PreferenceInfoType.CityLongitude));
+            PreferenceDomainObjectBase longitude = GetGlobalPreference((PreferenceInfoType)(PreferenceInfoType.Location_CustomCityLongitude));
             if (longitude != null)
             {
                 city.Longitude = Convert.ToInt32(longitude.PreferenceValue);

@@ -441,8 +441,8 @@ namespace Belridor.Gulliver.DomainObjects {
                         }
                         this.temperatureUnits = (TemperatureUnitType)propertyValue;
                         this.allFilteredCSDModelInfos = null;
-                        if (Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.TemperatureUnits)) {
-                            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.TemperatureUnits, PreferenceTypes.Project, temperatureUnits);
+                        if (Singleton<PreferenceManager>.Instance.DoesPreferenceExist(PreferenceInfoType.ProjectOption_TemperatureUnits)) {
+                            Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ProjectOption_TemperatureUnits, PreferenceTypes.Project, temperatureUnits);
                         }
                         RaisePropertyChangeAndMarkDirty("TemperatureUnits");
                         return oldValue;
@@ -540,7 +540,7 @@ namespace Belridor.Gulliver.DomainObjects {
                         // The setting is stored only in the project-scope preference. ALCR for
                         // switchlegs is updated afterwards, and OnPropertyChanged is called
                         // instead of RaisePropertyChangeAndMarkDirty.
-                        Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ELCDsAllowedInProject, PreferenceTypes.Project, propertyValue);
+                        Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.AreELCDsAllowedInProject, PreferenceTypes.Project, propertyValue);
                         UpdateALCRForSwitchlegsInProject();
                         OnPropertyChanged("AreELCDsAllowedInProjectPreference");
                         return oldValue;

@@ -482,9 +482,9 @@ namespace Belridor.Gulliver.DomainObjects
                 Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.RFFrequencyLocale, rfProductFrequency);
                 Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.CommonVoltageLocale, mostCommonVoltage);
                 Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.CommonAmperageLocale, mostCommonAmperage);
-                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.AlternateVoltageLocale, alternateVoltage);
-                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.AlternateAmperageLocale, alternateAmperage);
-                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.IsDemoMode, isDemoProject);
+                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.AlternateVoltage, alternateVoltage);
+                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.AlternateAmperage, alternateAmperage);
+                Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.IsDemoModeEnabled, isDemoProject);
                 Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.TemperatureUnitsLocale, temperatureUnits);
                 Singleton<PreferenceManager>.Instance.UpdateProjectPreference(PreferenceInfoType.LocalCurrencyType, DomainUtilityFunctions.GetCurrencyType());
                 // The brightness level comes from a local preference and is cast directly from the

@@ -322,7 +322,7 @@ namespace Belridor.Gulliver.DomainObjects
             //Initialize dimmerChannelConfigList Table
             foreach (DualCCTConfigInfo dualCCTConfigInfo in DualCCTConfigInfo.DualCCTConfigInfoList)
             {
-                ChildEmitterChannelConfigs.AddNew(dualCCTConfigInfo.Id, ChannelConfig.DualCCT, dualCCTConfigInfo.CctMixingStrategy);
+                ChildEmitterChannelConfigs.AddNew(dualCCTConfigInfo.Id, ChannelConfig.DualCCTConfig, dualCCTConfigInfo.CctMixingStrategy);
             }
             //FOR GULL-5994 Adding Entry for European Dual CCT Controller
             //doing this in a separate for loop to keep clean way for display
@@ -331,7 +331,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // DistinctBy keeps the first entry for each controller ID, so only that entry's
                 // mixing strategy is used. For example, if two entries share one controller ID,
                 // only one config is added, from the first of them.
-                ChildEmitterChannelConfigs.AddNew(universalChannelConfigInfo.UniversalChannelConfigControllerID, ChannelConfig.UniversalWE, universalChannelConfigInfo.CctMixingStrategy);
+                ChildEmitterChannelConfigs.AddNew(universalChannelConfigInfo.UniversalChannelConfigControllerID, ChannelConfig.UniversalChannelConfig, universalChannelConfigInfo.CctMixingStrategy);
             }
             // Returns the same list field it filled, not a copy.
             return ChildEmitterChannelConfigs;

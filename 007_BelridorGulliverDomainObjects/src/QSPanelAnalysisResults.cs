@@ -37,7 +37,6 @@ namespace Belridor.Gulliver.DomainObjects
         Valid = 18,
         // members named by 047, written here; numbers not in the first commit
         AssignedToDevice = 19,
-        IsAssigned = 20,
         NotInstalled = 21,
         NotProgrammed = 22,
         Required = 23,
@@ -59,13 +58,9 @@ namespace Belridor.Gulliver.DomainObjects
         Extract = 1,
         RetryExtract = 2,
         // members named by 047, written here; numbers not in the first commit
-        ACTIVATED = 3,
-        ACTIVATION_IN_PROGRESS = 4,
         Activated = 5,
         ActivationInProgress = 6,
-        InActive = 7,
         Inactive = 8,
-        NotActivated = 9,
         PartiallyActive = 10
     }
 

@@ -31,8 +31,5 @@ namespace Belridor.Gulliver.DomainObjects
         TotalModuleCount,
         ControlModuleCount,
         DinModuleCount,
-        // named by 033 (ModelViews), written here; numbers not in the first commit
-        LoadGroupingArrangement = 14,
-        SelectedBreakerSizeAndFeedType = 15
     }
 }

@@ -19,7 +19,6 @@ namespace Belridor.Gulliver.DomainObjects
         // named by 033 (ModelViews), written here; numbers not in the first commit
         Ignore = 4,
         // members named by 047, written here; numbers not in the first commit
-        AutoSelect = 5,
         ReverseCurtain = 6
     }
 

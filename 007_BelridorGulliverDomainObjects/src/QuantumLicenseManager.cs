@@ -395,7 +395,7 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     // Both power-panel link types are counted together in one lookup, so a project
                     // with one link of each kind gives 2.
-                    numberOfPowerPanelLinkInProject = GetRootAreaParent().GetLinks(new LinkType[] { LinkType.PowerPanel_MC63, LinkType.PowerPanel_Processor_Link }).Count;
+                    numberOfPowerPanelLinkInProject = GetRootAreaParent().GetLinks(new LinkType[] { LinkType.PowerPanel }).Count;
                 }
                 return numberOfPowerPanelLinkInProject.Value;
             }
@@ -561,14 +561,14 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public bool IsDoorLockLicenseEnabled
         {
-            get { return ((bool)PreferenceManager.Instance.GetPreferenceValue("Product", "IsDoorLockLicenseEnabled", PreferenceTypes.ProjectPreferences)); }
+            get { return ((bool)PreferenceManager.Instance.GetPreferenceValue("Product", "IsDoorLockLicenseEnabled", PreferenceTypes.Project)); }
             set
             {
                 // Only a real change writes the preference, notifies and revalidates MyRoom areas,
                 // so setting the same value twice does nothing the second time.
                 if (IsDoorLockLicenseEnabled != value)
                 {
-                 PreferenceManager.Instance.SetPreferenceValue("Product", "IsDoorLockLicenseEnabled", value, PreferenceTypes.ProjectPreferences);
+                 PreferenceManager.Instance.SetPreferenceValue("Product", "IsDoorLockLicenseEnabled", value, PreferenceTypes.Project);
                 OnPropertyChanged("IsDoorLockLicenseEnabled");
                 UpdateAreaItemsOnDoorLicenseChange();
                 }
@@ -797,7 +797,7 @@ namespace Belridor.Gulliver.DomainObjects
                 Project project = Project.Fetch();
                 // The TSP plan type is kept as a project preference; when it is None the condition
                 // inside Any fails for every plan, so the result is false.
-                MaintenanceAndServicePlanType tspWarrantyPlanType = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_TspPlanType, PreferenceTypes.ProjectPreferences);
+                MaintenanceAndServicePlanType tspWarrantyPlanType = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_TspPlanType, PreferenceTypes.Project);
                 // Only non-base plans are considered, and a match needs the plan's response time
                 // type to equal the one the stored TSP type maps to.
                 return ServicePlanAndDurationInfo.GetFilteredServicePlanAndDurationInfos(project.LocationCityInfo.LocationStateInfo.LocationCountryInfo).Where(servicePlan => !servicePlan.IsBasePlan).Any
@@ -809,7 +809,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                MaintenanceAndServicePlanType tspWarrantyPlanType = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_TspPlanType, PreferenceTypes.ProjectPreferences);
+                MaintenanceAndServicePlanType tspWarrantyPlanType = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_TspPlanType, PreferenceTypes.Project);
                 Project project = Project.Fetch();
                 // False when startup was skipped; otherwise true when the project plan is anything
                 // other than PreventativeInspection or a TSP plan is chosen, e.g.
@@ -826,7 +826,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                return (RentaTiawareLicenseType)PreferenceManager.Instance.GetPreferenceValue("Product", "SelectedRentaTiawareLicenses", PreferenceTypes.ProjectPreferences);
+                return (RentaTiawareLicenseType)PreferenceManager.Instance.GetPreferenceValue("Product", "SelectedRentaTiawareLicenses", PreferenceTypes.Project);
             }
             set
             {
@@ -926,13 +926,13 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Stored as an integer project preference with no license bit;
                 // OnServerAddedInProjectChanges resets it to 0 when no commercial server remains.
-                return (int)PreferenceManager.Instance.GetPreferenceValue("Product", "PersonnaPCUserLicenses", PreferenceTypes.ProjectPreferences);
+                return (int)PreferenceManager.Instance.GetPreferenceValue("Product", "PersonnaPCUserLicenses", PreferenceTypes.Project);
             }
             set
             {
                 if (PersonnaPCUserLicenses != value)
                 {
-                    PreferenceManager.Instance.SetPreferenceValue("Product", "PersonnaPCUserLicenses", value, PreferenceTypes.ProjectPreferences);
+                    PreferenceManager.Instance.SetPreferenceValue("Product", "PersonnaPCUserLicenses", value, PreferenceTypes.Project);
                     OnPropertyChanged("PersonnaPCUserLicenses");
                 }
             }
@@ -944,13 +944,13 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // Stored as an integer project preference only; no license bit or area
                 // revalidation depends on it.
-                return (int)PreferenceManager.Instance.GetPreferenceValue("Product", "MobileControlUserLicenses", PreferenceTypes.ProjectPreferences);
+                return (int)PreferenceManager.Instance.GetPreferenceValue("Product", "MobileControlUserLicenses", PreferenceTypes.Project);
             }
             set
             {
                 if (MobileControlUserLicenses != value)
                 {
-	                PreferenceManager.Instance.SetPreferenceValue("Product", "MobileControlUserLicenses", value, PreferenceTypes.ProjectPreferences);
+	                PreferenceManager.Instance.SetPreferenceValue("Product", "MobileControlUserLicenses", value, PreferenceTypes.Project);
 	                OnPropertyChanged("MobileControlUserLicenses");
                 }
             }
@@ -965,7 +965,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
             if (IsQuantumVueLicenseSelected != value)
                 {
-                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_QuantumVueLicenseSelected, PreferenceTypes.ProjectPreferences, value);
+                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_QuantumVueLicenseSelected, PreferenceTypes.Project, value);
                 OnPropertyChanged("IsQuantumVueLicenseSelected");
 
                 // Runs after the preference write, so OnIsQuantumVueLicenseChanges reads the new
@@ -1051,7 +1051,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 if (BundleLicensesIntoPackage != value)
                 {
-                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_BundleLicenses, PreferenceTypes.ProjectPreferences, value);
+                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_BundleLicenses, PreferenceTypes.Project, value);
                     OnPropertyChanged("BundleLicensesIntoPackage");
                 }
             }
@@ -1670,7 +1670,7 @@ namespace Belridor.Gulliver.DomainObjects
                     // only when turning the view off with no MyRoom Vue license; in every other
                     // case it is added, so turning the view off keeps the bit while a MyRoom Vue
                     // license exists.
-                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_GraphicalFLoorPlanView, PreferenceTypes.ProjectPreferences, value);
+                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_GraphicalFLoorPlanView, PreferenceTypes.Project, value);
                     if (!value && !RentaTiawareLicenseTypeExtensions.MyRoomVueLicenseExist(SelectedRentaTiawareLicenses))
                     {
                         isAdded = false;
@@ -1686,12 +1686,12 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The period is an integer project preference; the processor count setters write
             // DefaultAthenaDashboardServicePeriod back into it.
-            get { return (int)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_AthenaDashboardPeriod, PreferenceTypes.ProjectPreferences); }
+            get { return (int)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_AthenaDashboardPeriod, PreferenceTypes.Project); }
             set
             {
                 if(SelectedAthenaDashBoardServicePeriod != value)
                 {
-                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_AthenaDashboardPeriod, PreferenceTypes.ProjectPreferences, value);
+                    PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_AthenaDashboardPeriod, PreferenceTypes.Project, value);
                 OnPropertyChanged("SelectedAthenaDashBoardServicePeriod");
             }
         }
@@ -1699,7 +1699,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public bool IsAthenaDashboardServiceSelected
         {
-            get { return (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_IsAthenaDashboardSelected, PreferenceTypes.ProjectPreferences); }
+            get { return (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_IsAthenaDashboardSelected, PreferenceTypes.Project); }
             set
             {
                 // Deselecting the dashboard first deselects SSO; selecting it leaves SSO as it
@@ -1708,19 +1708,19 @@ namespace Belridor.Gulliver.DomainObjects
                 {
                     IsSSoServiceSelected = false;
                 }
-                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_IsAthenaDashboardSelected, PreferenceTypes.ProjectPreferences, value);
+                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_IsAthenaDashboardSelected, PreferenceTypes.Project, value);
                 OnPropertyChanged("IsAthenaDashboardServiceSelected");
             }
         }
 
         public bool IsSSoServiceSelected
         {
-            get { return (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_IsSSoSelected, PreferenceTypes.ProjectPreferences); }
+            get { return (bool)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_IsSSoSelected, PreferenceTypes.Project); }
             set
             {
                 // Writes and notifies unconditionally; the dashboard setter calls it with false
                 // whenever the dashboard is deselected.
-                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_IsSSoSelected, PreferenceTypes.ProjectPreferences, value);
+                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_IsSSoSelected, PreferenceTypes.Project, value);
                 OnPropertyChanged("IsSSoServiceSelected");
             }
         }
@@ -2028,7 +2028,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 // Stored before area revalidation and the later checks, because those read the
                 // stored flags back through the properties.
-                PreferenceManager.Instance.SetPreferenceValue("Product", "SelectedRentaTiawareLicenses", newValue, PreferenceTypes.ProjectPreferences);
+                PreferenceManager.Instance.SetPreferenceValue("Product", "SelectedRentaTiawareLicenses", newValue, PreferenceTypes.Project);
                 OnPropertyChanged("SelectedRentaTiawareLicenses");
 
                 // Without isQuantumLicenseNotChanged only area item types linked to bits that
@@ -2491,8 +2491,8 @@ namespace Belridor.Gulliver.DomainObjects
         {
             Project project = Project.Fetch();
             uint currentMaintenanceVisitCount = project.AnnualMaintenanceVisit;
-            MaintenanceAndServicePlanType warrantyTypeTSP = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_TspPlanType, PreferenceTypes.ProjectPreferences);
-            int tspMaintenanceVisitCount = (int)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_TspAnnualMaintenanceVisit, PreferenceTypes.ProjectPreferences);
+            MaintenanceAndServicePlanType warrantyTypeTSP = (MaintenanceAndServicePlanType)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.Project_TspPlanType, PreferenceTypes.Project);
+            int tspMaintenanceVisitCount = (int)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.TSPAnnualMaintenanceVisit, PreferenceTypes.Project);
             // A stored visit count above 10 is reduced by 10 before comparing; e.g. 12 becomes 2,
             // while 5 stays 5.
             uint maintenanceVisit = currentMaintenanceVisitCount > 10 ? currentMaintenanceVisitCount - 10 : currentMaintenanceVisitCount; // need to minus because we had already finalized this maintenance when generate the receipt

@@ -209,9 +209,9 @@ namespace Belridor.Gulliver.DomainObjects
                     firstCriteria.UpdateProgrammingCriteriaTimeInternal(CriteriaTimeRange.StartTime, null, null);
                     firstCriteria.UpdateProgrammingCriteriaTimeInternal(CriteriaTimeRange.EndTime, null, null);
                 }
-                else if (timeStandard == TimeStandard.WallClock)
+                else if (timeStandard == TimeStandard.FixedTime)
                 {
-                    // Any standard other than WallClock takes the astronomic layout. For two or
+                    // Any standard other than FixedTime takes the astronomic layout. For two or
                     // more criteria only start times are set, and end times keep their values.
                     SetProgrammingCriteriaListDefaultsFixed(criteriaList);
                 }
@@ -298,11 +298,11 @@ namespace Belridor.Gulliver.DomainObjects
                 // is read as a clock time.
                 if (criteria.TimeOfDayStartTime == (int)AstronomicEventType.Sunrise || criteria.TimeOfDayStartTime == (int)AstronomicEventType.Sunset)
                 {
-                    return TimeStandard.AstronomicCivilDawnDusk;
+                    return TimeStandard.Astronomic;
                 }
                 else
                 {
-                    return TimeStandard.WallClock;
+                    return TimeStandard.FixedTime;
                 }
             }
         }
@@ -315,9 +315,9 @@ namespace Belridor.Gulliver.DomainObjects
         public static int? GetNextStartTimeOfDay(RentableSpaceProgrammingCriteria previousCriteria)
         {
             // The standard comes from the criteria's own GetTimeStandard. Any result other than
-            // WallClock, including none, keeps the previous start, so the next criteria stays on
+            // FixedTime, including none, keeps the previous start, so the next criteria stays on
             // the same sun function and only its offset moves.
-            if (previousCriteria.GetTimeStandard() == TimeStandard.WallClock)
+            if (previousCriteria.GetTimeStandard() == TimeStandard.FixedTime)
             {
                 return GetNextFixedTime(previousCriteria.TimeOfDayStartTime);
             }
@@ -334,7 +334,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>next programming criteria default start offset</returns>
         public static int? GetNextStartTimeOffset(RentableSpaceProgrammingCriteria previousCriteria)
         {
-            if (previousCriteria.GetTimeStandard() == TimeStandard.WallClock)
+            if (previousCriteria.GetTimeStandard() == TimeStandard.FixedTime)
             {
                 // Clock-time criteria need no offset, so the next one gets 0.
                 return 00;

@@ -2188,9 +2188,9 @@ namespace Belridor.Gulliver.DomainObjects
             get
             {
                 // Search order is the project's most common voltage, then its alternate voltage,
-                // then Voltage120, then, for demo projects only, the first model at all. For
+                // then OneHundredTwentyVolts, then, for demo projects only, the first model at all. For
                 // example, a model listing MostCommonVoltage wins over one listing only
-                // Voltage120. Third-party occupancy sensors always get null, whatever was found.
+                // OneHundredTwentyVolts. Third-party occupancy sensors always get null, whatever was found.
                 Project project = Project.Fetch();
                 ModelInfo.ModelInfo powerSupplyingDevice = this.SensorSpecificPowerSupplies.FirstOrDefault(powerSupplyingDev =>
                                                                  powerSupplyingDev.VoltageTypeList.Contains(project.MostCommonVoltage));
@@ -2202,7 +2202,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (powerSupplyingDevice == null)
                 {
                     powerSupplyingDevice = this.SensorSpecificPowerSupplies.FirstOrDefault(powerSupplyingDev =>
-                                                          powerSupplyingDev.VoltageTypeList.Contains(VoltageTypes.Voltage120));
+                                                          powerSupplyingDev.VoltageTypeList.Contains(VoltageTypes.OneHundredTwentyVolts));
                 }
                 if (powerSupplyingDevice == null && project.IsDemoProject)
                 {
@@ -2717,7 +2717,7 @@ namespace Belridor.Gulliver.DomainObjects
             ObjectType objectName;
             switch (sensorType)
             {
-                case SensorTypes.IR:
+                case SensorTypes.Infrared:
                     objectName = ObjectType.Connection;
                     break;
                 case SensorTypes.Daylight:
@@ -2751,7 +2751,7 @@ namespace Belridor.Gulliver.DomainObjects
                 case SensorTypes.LEDDriver:
                     objectName = ObjectType.LedDriverSensorSensorConnection;
                     break;
-                case SensorTypes.WirelessTemperature:
+                case SensorTypes.RFTemperature:
                     objectName = ObjectType.WirelessTemperatureSensorConnection;
                     break;
                 case SensorTypes.RemoteTemperature:
@@ -3586,7 +3586,7 @@ namespace Belridor.Gulliver.DomainObjects
             if (this.SensorInfo != null)
             {
                 if ((this.SensorTypes == SensorTypes.RemoteTemperature) ||
-                    (this.SensorTypes == SensorTypes.WirelessTemperature))
+                    (this.SensorTypes == SensorTypes.RFTemperature))
                 {
                     this.CalibrationSingleChild.SetNew();
                 }

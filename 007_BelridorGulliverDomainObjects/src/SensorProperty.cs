@@ -19,16 +19,5 @@ namespace Belridor.Gulliver.DomainObjects
         SensorUsageType,
         SensorVoltageType,
         PoleType,
-        // members named by 047, written here; numbers not in the first commit
-        Family = 11,
-        Model = 12,
-        ModelFilter = 13,
-        SensorCoverageRange = 14,
-        SensorModelInfo = 15,
-        SensorMountType = 16,
-        SensorMountingType = 17,
-        SensorPoleType = 18,
-        SensorSystemType = 19,
-        Technology = 20
     }
 }

@@ -1729,9 +1729,9 @@ namespace Belridor.Gulliver.DomainObjects
                 LedState ledState = ledLogicType.GetLedStateOfShadeToggleSequenceStep();
 
                 ChildSequenceSteps[0].LedState = ledState;
-                ChildSequenceSteps[1].LedState = LedState.LedOff;
+                ChildSequenceSteps[1].LedState = LedState.Off;
                 ChildSequenceSteps[2].LedState = ledState;
-                ChildSequenceSteps[3].LedState = LedState.LedOff;
+                ChildSequenceSteps[3].LedState = LedState.Off;
             }
         }
 

@@ -733,7 +733,7 @@ namespace Belridor.Gulliver.DomainObjects
                 if (oldShadeType.GetShadeGroupTypeForShadeType() == ShadeGroupType.AlenaDrapery ||
                     slNewShadeGroupType == ShadeGroupType.AlenaDrapery)
                 {
-                    Area projectArea = (Area)this.GetAncestorObject(ObjectType.ProjectSummary);
+                    Area projectArea = (Area)this.GetAncestorObject(ObjectType.Area);
                     projectArea?.ValidateAreaItemType((this.ShadeCommunicationType.IsMotorizedShade()),
                         AreaItemType.Shades);
                     projectArea?.ValidateAreaItemType((slNewShadeGroupType == ShadeGroupType.AlenaDrapery),
@@ -742,7 +742,7 @@ namespace Belridor.Gulliver.DomainObjects
                 // NLO support is rechecked only when it flips between the old and new type.
                 if (oldShadeType.IsNLOProgrammingSupported() != newShadeType.IsNLOProgrammingSupported())
                 {
-                    ((Area)this.GetAncestorObject(ObjectType.ProjectSummary))?.ValidateAreaItemType(newShadeType.IsNLOProgrammingSupported(), AreaItemType.NLOShade);
+                    ((Area)this.GetAncestorObject(ObjectType.Area))?.ValidateAreaItemType(newShadeType.IsNLOProgrammingSupported(), AreaItemType.NLOShade);
                 }
             }
         }
@@ -1180,7 +1180,7 @@ namespace Belridor.Gulliver.DomainObjects
                             this.windowHeight = Convert.ToDouble(propertyValue);
                             RaisePropertyChangeAndMarkDirty("WindowHeight");
                             SetPropertyForAssigedFixtureIfRequired(propertyName, propertyValue);
-                            Area projectArea = this.GetAncestorObject(ObjectType.ProjectSummary) as Area;
+                            Area projectArea = this.GetAncestorObject(ObjectType.Area) as Area;
                             projectArea.ShadeWindowHeight = this.WindowHeight;
                         }
                         break;
@@ -1585,7 +1585,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         internal override void AddGraphicalItem()
         {
-            ((Area)GetAncestorObject(ObjectType.ProjectSummary)).AddGraphicalShadeSwitchLeg(this);
+            ((Area)GetAncestorObject(ObjectType.Area)).AddGraphicalShadeSwitchLeg(this);
         }
 
         /// <summary>

@@ -62,8 +62,8 @@ public class ShadeZone : Zone, IAssociationObject<ShadeZone, ShadeGroup>
     {
         get
         {
-            ShadeType shadeType = ShadeType.Roman;
-            // Only the first assigned fixture counts. Roman is returned when there is no fixture
+            ShadeType shadeType = ShadeType.RomanShade;
+            // Only the first assigned fixture counts. RomanShade is returned when there is no fixture
             // or when the first one is not a ShadeFixture.
             var shadeFixture = AssignedFixture.Count > 0 ? AssignedFixture[0] as ShadeFixture : default;
             if (shadeFixture != null)

@@ -747,16 +747,16 @@ public class SimpleDualActionProgrammingModel : ProgrammingModel
     }
 
     /// <summary>
-    /// Tap is always needed; DoubleTap is added when allowed, giving [Tap, DoubleTap].
+    /// Press is always needed; MultiTap is added when allowed, giving [Press, MultiTap].
     /// </summary>
     internal override ReadOnlyCollection<ButtonActionTypes> ButtonActionsNeeded()
     {
         var buttonActionTypes = new List<ButtonActionTypes>();
-        buttonActionTypes.Add(ButtonActionTypes.Tap);
+        buttonActionTypes.Add(ButtonActionTypes.Press);
 
         if (AllowDoubleTap.Value)
         {
-            buttonActionTypes.Add(ButtonActionTypes.DoubleTap);
+            buttonActionTypes.Add(ButtonActionTypes.MultiTap);
         }
 
         return buttonActionTypes.AsReadOnly();

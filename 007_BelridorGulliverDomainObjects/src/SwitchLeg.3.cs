@@ -408,9 +408,9 @@ namespace Belridor.Gulliver.DomainObjects
                         }
                         break;
                     case EmergencyModeType.Emergency:
-                    case EmergencyModeType.Conditional:
+                    case EmergencyModeType.NormalEmergency:
                         // A PsmLoad leg is never put into emergency mode, even as Emergency or
-                        // Conditional, and any existing entry is removed.
+                        // NormalEmergency, and any existing entry is removed.
                         if (LoadType != LoadType.PsmLoad)
                         {
                             emergencyMode.AddNewModeAssignmentOrReturnExisting(this);

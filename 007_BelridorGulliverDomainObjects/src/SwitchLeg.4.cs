@@ -513,14 +513,14 @@ namespace Belridor.Gulliver.DomainObjects
         internal void UpdateEmergencyStatusBasedOnController()
         {
             // Applies only to load types that support emergency only with an emergency controller.
-            // The mode is EmergencyOnly when the controller's parent device is an emergency
-            // controller, and Standard otherwise, including when there is no controller. The
+            // The mode is Emergency when the controller's parent device is an emergency
+            // controller, and Normal otherwise, including when there is no controller. The
             // graphics are copied into a new list before they are passed on.
             if (LoadType.SupportsEmergencyOnlyWithEmergencyController())
             {
                 var emergencyModeType = (ZonableControllerAssignedTo?.BelridorParent as DomainDeviceBase)?.IsEmergencyController == true
-                    ? EmergencyModeType.EmergencyOnly
-                    : EmergencyModeType.Standard;
+                    ? EmergencyModeType.Emergency
+                    : EmergencyModeType.Normal;
                 SetEmergencyForSWLAndGraphicalItem(emergencyModeType, new List<GraphicalObjectBase>(GetAssignedGraphicalObjects()));
             }
         }

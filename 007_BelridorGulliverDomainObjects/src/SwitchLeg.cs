@@ -105,9 +105,9 @@ namespace Belridor.Gulliver.DomainObjects
         private SwitchLegRuntimeDomainObject runtimeSwitchLeg;
 
         /// <summary>
-        /// Starts as EmergencyModeType.NA until an emergency mode is set.
+        /// Starts as EmergencyModeType.Normal until an emergency mode is set.
         /// </summary>
-        private EmergencyModeType emergencyModeType = EmergencyModeType.NA;
+        private EmergencyModeType emergencyModeType = EmergencyModeType.Normal;
 
         private bool isNightLight;
 

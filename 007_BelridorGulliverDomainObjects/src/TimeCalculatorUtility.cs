@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.DomainObjects
         public static void SetTimeOfDay12HourFormat(string valueIn24HourFormat, uint TimeType, ref uint TimeOfDay)
         {
             //If AMDesignator then Time is default else set the Time for the PMDesignator
-            if (TimeClockEventType(TimeType) == Belridor.Gulliver.InfoObjects.ReferenceInfo.TimeStandard.TimeofDay)
+            if (TimeClockEventType(TimeType) == Belridor.Gulliver.InfoObjects.ReferenceInfo.TimeStandard.FixedTime)
             {
                 // Only the PM designator counts as PM; any other text, AM or not, takes the AM
                 // branch below.
@@ -72,13 +72,13 @@ namespace Belridor.Gulliver.DomainObjects
         /// <returns>Time Clock type</returns>
         public static Belridor.Gulliver.InfoObjects.ReferenceInfo.TimeStandard TimeClockEventType(uint timeofDay)
         {
-            Belridor.Gulliver.InfoObjects.ReferenceInfo.TimeStandard timeType = Belridor.Gulliver.InfoObjects.ReferenceInfo.TimeStandard.TimeofDay;
+            Belridor.Gulliver.InfoObjects.ReferenceInfo.TimeStandard timeType = Belridor.Gulliver.InfoObjects.ReferenceInfo.TimeStandard.FixedTime;
             // Only these two codes, the same ones SetTimeClockEventTimeType writes into time,
             // count as BelridorTime; every other value, including any ordinary minute count, is
             // TimeofDay.
             if (timeofDay == 2000 || timeofDay == 2001)
             {
-                timeType = Belridor.Gulliver.InfoObjects.ReferenceInfo.TimeStandard.BelridorTime;
+                timeType = Belridor.Gulliver.InfoObjects.ReferenceInfo.TimeStandard.Astronomic;
             }
 
             return timeType;

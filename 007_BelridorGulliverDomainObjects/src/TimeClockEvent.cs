@@ -433,7 +433,7 @@ namespace Belridor.Gulliver.DomainObjects
 
 		/// <summary>
 		/// Derived entirely from TimeOfDay: 2000 or 2001 gives ASTRONOMIC, any other value gives
-		/// NORMAL. Nothing is stored.
+		/// FixedTime. Nothing is stored.
 		/// </summary>
 		public TimeStandard TimeClockEventType
 		{
@@ -445,7 +445,7 @@ namespace Belridor.Gulliver.DomainObjects
 				}
 				else
 				{
-					return TimeStandard.NORMAL;
+					return TimeStandard.FixedTime;
 				}
 			}
 		}
@@ -1193,7 +1193,7 @@ namespace Belridor.Gulliver.DomainObjects
 						// offset is reset through the Offset property. Example: TimeOfDay changes
 						// from 2001 to another value with Offset 30, so Offset becomes 0 with its
 						// own notification before TimeOfDay's.
-						if (TimeClockEventType == TimeStandard.NORMAL && Offset > 0)
+						if (TimeClockEventType == TimeStandard.FixedTime && Offset > 0)
 						{
 							Offset = 0;
 						}

@@ -290,7 +290,7 @@ namespace Belridor.Gulliver.DomainObjects
             // counter stays as it was. Objects loaded through FetchInternal use the parameterless
             // constructor and never pass through here, so loading never increments TotalOutputs.
             TouchscreenZoneUserInterface touchscreenZoneUserInterface = new TouchscreenZoneUserInterface(name, belridorParent, associatedObject);
-            (touchscreenZoneUserInterface.GetAncestorObject(ObjectType.TouchscreenUserInterface) as TouchscreenDeviceUserInterface).TotalOutputs++;
+            (touchscreenZoneUserInterface.GetAncestorObject(ObjectType.TouchscreenDeviceUserInterface) as TouchscreenDeviceUserInterface).TotalOutputs++;
             return touchscreenZoneUserInterface;
         }
 
@@ -434,7 +434,7 @@ namespace Belridor.Gulliver.DomainObjects
             // runs and decremented after it, the reverse of Create, which increments TotalOutputs
             // after construction; the component is removed from the manager before the base
             // deletion.
-            TouchscreenDeviceUserInterface touchscreenUi = GetAncestorObject(ObjectType.TouchscreenUserInterface) as TouchscreenDeviceUserInterface;
+            TouchscreenDeviceUserInterface touchscreenUi = GetAncestorObject(ObjectType.TouchscreenDeviceUserInterface) as TouchscreenDeviceUserInterface;
             DynamicComponentNumberManager.RemoveComponent(this);
             base.DeleteInternal();
             touchscreenUi.TotalOutputs--;

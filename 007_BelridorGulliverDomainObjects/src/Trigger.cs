@@ -207,7 +207,7 @@ namespace Belridor.Gulliver.DomainObjects
             // function, and loads the parent when it is first needed.
             switch (parentObjectType)
             {
-                case ObjectType.AdvancedProgrammingModel:
+                case ObjectType.AdvancedConditionalProgrammingModel:
                     SetParent(new Infrastructure.ReferenceLazyLoad.ReferenceLazyLoad<uint, ObjectType, DomainObjectBase>(parentID, ProgrammingModel.Fetch));
 
                     break;
@@ -329,7 +329,7 @@ namespace Belridor.Gulliver.DomainObjects
             {
                 // LINQ First throws InvalidOperationException if the target model has no trigger
                 // with this trigger's type.
-                case ObjectType.AdvancedProgrammingModel:
+                case ObjectType.AdvancedConditionalProgrammingModel:
                     {
                         // We wouldn't want to copy a trigger to another trigger belonging to the same type at the AP level.
                         clonedTrigger = (parent as AdvancedConditionalProgrammingModel).ObservableTriggers.First(i => i.TriggerType == this.TriggerType);
@@ -386,7 +386,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The cast assumes there is an advanced programming model ancestor; the result is used
             // without a null check.
-            IEnumerable<uint> processorsToTransferTo = (this.GetAncestorObject(ObjectType.AdvancedProgrammingModel) as AdvancedConditionalProgrammingModel).ProcessorsToTransferToIds;
+            IEnumerable<uint> processorsToTransferTo = (this.GetAncestorObject(ObjectType.AdvancedConditionalProgrammingModel) as AdvancedConditionalProgrammingModel).ProcessorsToTransferToIds;
 
             // The action ids are merged only when the model has at least one processor and the
             // configured product type check returns false. Otherwise the single-id overload is

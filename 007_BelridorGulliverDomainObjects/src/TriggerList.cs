@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             switch (this.OwnerOfTheList.ObjectType)
             {
-                case ObjectType.AdvancedProgrammingModel:
+                case ObjectType.AdvancedConditionalProgrammingModel:
                     {
                         this.OwnerOfTheList = ProgrammingModel.Fetch(this.OwnerOfTheList.Id);
                         break;

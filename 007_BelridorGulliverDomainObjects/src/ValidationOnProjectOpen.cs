@@ -84,7 +84,7 @@ public static partial class ValidationOnProjectOpen
 
                             // The device is taken from the shared cache and cast directly to
                             // ControlStationDevice.
-                            ControlStationDevice controlStationDevice = (ControlStationDevice)Cache.GetCache().Get(ObjectType.ControlStationDeviceObjType, (uint)controlStationDeviceID);
+                            ControlStationDevice controlStationDevice = (ControlStationDevice)Cache.GetCache().Get(ObjectType.ControlStationDevice, (uint)controlStationDeviceID);
                             controlStationDevice.CreateMissingSensorConnectionAndAssociation();
                         }
                     }
@@ -362,7 +362,7 @@ public static partial class ValidationOnProjectOpen
             // preset whatever its programming model.
             presetsWithProgrammingModel.ForEach(pair =>
             {
-                ControlStationDevice? controlStationDevice = pair.programmingModel?.GetAncestorObject(ObjectType.ControlStationDeviceObjType) as ControlStationDevice;
+                ControlStationDevice? controlStationDevice = pair.programmingModel?.GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDevice;
 
                 if (controlStationDevice?.IsDimmerOrSwitch == true)
                 {

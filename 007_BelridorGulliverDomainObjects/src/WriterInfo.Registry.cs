@@ -358,7 +358,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "PhotoSensorReadingOff", "PhotoSensorReadingOn", "Sensor1Id", "Sensor2Id", "SortOrder", "TemplateID",
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "Verify", "VerifyTimeStamp",
                 "WhereUsedId");
-            AddWriterInfoItem(ObjectType.DaylightingRegion, ObjectType.DaylightingRegionType);
             Properties(AddWriterInfoItem(ObjectType.GainGroup, "ins_GainGroup", "del_GainGroup", "upd_GainGroup", "sel_GainGroupAll"),
                 "CommunicationsMasterDeviceID", "ComponentNumberInCommunicationsMaster", "DatabaseRevision",
                 "DesignRevision", "Gain", "Hysteresis", "Id", "Name", "NormalizedValue", "ObjectType", "ParentId",
@@ -445,7 +444,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "Id", "IsCalibrated", "Level", "Level_DualStageDaylighting", "Level_PROCESSOR", "Name", "ObjectType",
                 "ParentId", "ParentType", "SortOrder", "TargetLightLevel", "TemplateID", "TemplateInstanceNumber",
                 "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.DaylightingSetPointLevelAssignment, ObjectType.DaylightingSetPointLevelAssignmentObject);
             Properties(AddWriterInfoItem(ObjectType.KeypadButton, "ins_KeypadButton", "del_KeypadButton", "upd_KeypadButton", "sel_KeypadButtonAll", true),
                 "BacklightLevel", "ButtonActions", "ButtonGroupID", "ButtonInfoId", "ButtonNumber", "ButtonType",
                 "CommunicationsMasterDeviceID", "ComponentNumber", "ComponentNumberForProcessor",
@@ -453,7 +451,6 @@ namespace Belridor.Gulliver.DomainObjects
                 "DatabaseRevision", "DesignRevision", "Id", "Name", "ObjectType", "ParentDeviceID", "ParentDeviceType",
                 "PositionInTemplate", "ProgrammingModelID", "SortOrder", "TemplateID", "TemplateInstanceNumber",
                 "TemplateReferenceID", "TemplateUsedID", "WhereUsedId", "Xid");
-            AddWriterInfoItem(ObjectType.KeypadButton, ObjectType.KeypadButtonObjectType);
             Properties(AddWriterInfoItem(ObjectType.DisplayComponent, "ins_DisplayComponent", "del_DisplayComponent", "upd_DisplayComponent", "sel_DisplayComponentAll"),
                 "CommunicationsMasterDeviceID", "ComponentNumberForProcessor", "ComponentNumberInCommunicationsMaster",
                 "DisplayInfo", "DisplayLedId", "DisplayTemperatureUnit", "Id", "Name", "ObjectType", "ParentID",
@@ -464,13 +461,12 @@ namespace Belridor.Gulliver.DomainObjects
                 "BacklightComponentType", "Id", "IdleBacklightIntensity", "Name", "ObjectType", "ParentID",
                 "ParentType", "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",
                 "TemplateUsedID", "WhereUsedId");
-            Properties(AddWriterInfoItem(ObjectType.ALD, "ins_ALDSensor", "del_ALDSensor", "upd_ALDSensor", "sel_ALDSensorAll", true),
+            Properties(AddWriterInfoItem(ObjectType.ALDSensor, "ins_ALDSensor", "del_ALDSensor", "upd_ALDSensor", "sel_ALDSensorAll", true),
                 "ALDSetting", "BacklightIntensityOffsetWithDBM", "CommunicationsMasterDeviceID",
                 "ComponentNumberForProcessor", "ComponentNumberInCommunicationsMaster", "Gain", "Id",
                 "IntensityContrastForGUI", "MinStatusIntensityWithDbm", "Name", "ObjectType", "ParentDeviceID",
                 "ParentDeviceType", "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",
                 "TemplateUsedID", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.ALD, ObjectType.ObjectTypeALDSensor);
             Properties(AddWriterInfoItem(ObjectType.Calibration, "ins_Calibration", "del_Calibration", "upd_Calibration", "sel_CalibrationAll"),
                 "BandWidth", "Gain", "Id", "Name", "ObjectType", "OffSet", "ParentID", "ParentType", "SortOrder",
                 "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "WhereUsedId");
@@ -936,11 +932,10 @@ namespace Belridor.Gulliver.DomainObjects
                 "DatabaseRevision", "DesignRevision", "Id", "Name", "ParentAreaTemplateId", "SortOrder",
                 "StndAlnQSTmplBtnGrpInfoId", "WhereUsedId");
             AddWriterInfoItem(ObjectType.SecuredAccessTemplateSetting, ObjectType.templateSecuredAccessSetting);
-            Properties(AddWriterInfoItem(ObjectType.AfterHourTemplateSetting, "ins_AfterHourTemplateSetting", "del_AfterHourTemplateSetting", "upd_AfterHourTemplateSetting", "sel_AfterHourTemplateSettingAll", true),
+            Properties(AddWriterInfoItem(ObjectType.AfterHourTemplateSettings, "ins_AfterHourTemplateSetting", "del_AfterHourTemplateSetting", "upd_AfterHourTemplateSetting", "sel_AfterHourTemplateSettingAll", true),
                 "BlinkWarnTimeout", "DatabaseRevision", "DesignRevision", "Id", "Name", "ParentAreaTemplateId",
                 "SensorTimeout", "SortOrder", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID",
                 "TemplateUsedID", "WhereUsedId");
-            AddWriterInfoItem(ObjectType.AfterHourTemplateSetting, ObjectType.ObjectTypeAfterHoursTemplateSettings);
             Properties(AddWriterInfoItem(ObjectType.HyperionTemplateSettings, "ins_HyperionTemplateSettings", "del_HyperionTemplateSettings", "upd_HyperionTemplateSettings", "sel_HyperionTemplateSettingsAll"),
                 "DatabaseRevision", "DesignRevision", "FacadeAngle", "HyperionOverride", "Id",
                 "MaxSunlightPenetration", "MinInterval", "Name", "OverrideTime", "ParentAreaTemplateId",
@@ -968,7 +963,7 @@ namespace Belridor.Gulliver.DomainObjects
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionBrightnessSettings);
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionIndirectBrightnessSettings);
             AddWriterInfoItem(ObjectType.HyperionOverrideSettings, ObjectType.HyperionIndirectBrightSettings);
-            Properties(AddWriterInfoItem(ObjectType.OccupancyTemplateSetting, "ins_OccupancyTemplateSetting", "del_OccupancyTemplateSetting", "upd_OccupancyTemplateSetting", "sel_OccupancyTemplateSettingAll"),
+            Properties(AddWriterInfoItem(ObjectType.OccupancyTemplateSettings, "ins_OccupancyTemplateSetting", "del_OccupancyTemplateSetting", "upd_OccupancyTemplateSetting", "sel_OccupancyTemplateSettingAll"),
                 "DatabaseRevision", "DesignRevision", "HasGracePeriod", "HasPreCondition", "Id", "IsOccupancyEnabled",
                 "Name", "ObjectType", "OccupiedLevel", "ParentAreaTemplateId", "ParentType", "SortOrder", "TemplateID",
                 "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID", "TimeOut", "UnOccupiedLevel",
@@ -989,12 +984,11 @@ namespace Belridor.Gulliver.DomainObjects
                 "TemplateUsedID", "WhereUsedId");
             AddWriterInfoItem(ObjectType.TimeEvaluation, ObjectType.VariableEvaluation);
             AddWriterInfoItem(ObjectType.TimeEvaluation, ObjectType.StateEvaluation);
-            Properties(AddWriterInfoItem(ObjectType.DaylightingTemplateSetting, "ins_DaylightingTemplateSetting", "del_DaylightingTemplateSetting", "upd_DaylightingTemplateSetting", "sel_DaylightingTemplateSettingAll", true),
+            Properties(AddWriterInfoItem(ObjectType.DaylightingTemplateSettings, "ins_DaylightingTemplateSetting", "del_DaylightingTemplateSetting", "upd_DaylightingTemplateSetting", "sel_DaylightingTemplateSettingAll", true),
                 "DatabaseRevision", "DesignRevision", "DesiredLightLevel", "HasAdvancedSettings", "HasDaylightToOff",
                 "Id", "IsAlwaysEnabled", "IsDaylightHarvestingEnabled", "Name", "ParentAreaTemplateId", "SortOrder",
                 "TargetSetPoint", "TemplateID", "TemplateInstanceNumber", "TemplateReferenceID", "TemplateUsedID",
                 "WhereUsedId", "WorkSurfaceHeight");
-            AddWriterInfoItem(ObjectType.DaylightingTemplateSetting, ObjectType.DaylightingTemplateSettingObject);
             Properties(AddWriterInfoItem(ObjectType.ProjectPreference, "ins_ProjectPreference", "del_ProjectPreference", "upd_ProjectPreference", "sel_ProjectPreferenceAll"),
                 "Group", "Id", "IdForProcessor", "Name", "ObjectType", "PreferenceValue");
             Properties(AddWriterInfoItem(ObjectType.UserPreference, "ins_UserPreference", "del_UserPreference", "upd_UserPreference", "sel_UserPreferenceAll"),

@@ -280,7 +280,7 @@ namespace Belridor.Gulliver.RuntimeServer
             // ascending object id order; for example ids 7, 3, 5 are handled as 3, 5, 7.
             foreach (MonitorIdentifier monitorIdentifier in Singleton<MonitorCache>.Instance.GetMonitorIdentifiersInCache(
             new WildcardMonitorIdentifier(ObjectType.Area,
-            (ushort)RuntimePropertyNumberEnum.ALERT_COUNT_LEAFAREA)).OrderBy(id => id.ObjectId).ToList())
+            (ushort)RuntimePropertyNumberEnum.LeafAlertCount)).OrderBy(id => id.ObjectId).ToList())
             {
                 // Only leaf identifiers are handled; other identifier kinds returned by the cache
                 // are skipped.
@@ -300,7 +300,7 @@ namespace Belridor.Gulliver.RuntimeServer
             // Same pass for central lighting controllers, read against the SWLC count map.
             foreach (MonitorIdentifier monitorIdentifier in Singleton<MonitorCache>.Instance.GetMonitorIdentifiersInCache(
             new WildcardMonitorIdentifier(ObjectType.SwitchLegController,
-            (ushort)RuntimePropertyNumberEnum.ALERT_COUNT_SWLC)).OrderBy(id => id.ObjectId).ToList())
+            (ushort)RuntimePropertyNumberEnum.SWLCAlertCount)).OrderBy(id => id.ObjectId).ToList())
             {
                 if (monitorIdentifier is LeafMonitorIdentifier)
                 {
@@ -314,11 +314,11 @@ namespace Belridor.Gulliver.RuntimeServer
                     }
                 }
             }
-            // Same pass for DALI device chassis, which share the ALERT_COUNT_SWLC property but
+            // Same pass for DALI device chassis, which share the SWLCAlertCount property but
             // have their own count map.
             foreach (MonitorIdentifier monitorIdentifier in Singleton<MonitorCache>.Instance.GetMonitorIdentifiersInCache(
             new WildcardMonitorIdentifier(ObjectType.DALI_DEVICE_CHASSIS,
-            (ushort)RuntimePropertyNumberEnum.ALERT_COUNT_SWLC)).OrderBy(id => id.ObjectId).ToList())
+            (ushort)RuntimePropertyNumberEnum.SWLCAlertCount)).OrderBy(id => id.ObjectId).ToList())
             {
                 if (monitorIdentifier is LeafMonitorIdentifier)
                 {
@@ -544,15 +544,15 @@ namespace Belridor.Gulliver.RuntimeServer
                         case AlertScopeType.LUMINARIE_SWITCH_SCOPE:
                             if (selObjectType == ObjectType.Area)
                             {
-                                runtimeProperty = RuntimePropertyNumberEnum.ALERT_COUNT_LEAFAREA;
+                                runtimeProperty = RuntimePropertyNumberEnum.LeafAlertCount;
                             }
                             else if (selObjectType.IsAlertSupportedAtController())
                             {
-                                runtimeProperty = RuntimePropertyNumberEnum.ALERT_COUNT_SWLC;
+                                runtimeProperty = RuntimePropertyNumberEnum.SWLCAlertCount;
                             }
                             break;
                         case AlertScopeType.CENTRAL_LIGHTING_SCOPE:
-                            runtimeProperty = RuntimePropertyNumberEnum.ALERT_COUNT_GLOBAL;
+                            runtimeProperty = RuntimePropertyNumberEnum.SystemAlertCount;
                             break;
                     }
 
@@ -669,10 +669,10 @@ namespace Belridor.Gulliver.RuntimeServer
                 // ignored here.
                 switch ((RuntimePropertyNumberEnum)monitorIdentifier.PropertyNumber)
                 {
-                    case RuntimePropertyNumberEnum.ALERT_COUNT_GLOBAL:
-                    case RuntimePropertyNumberEnum.ALERT_COUNT_LEAFAREA:
-                    case RuntimePropertyNumberEnum.ALERT_COUNT_SWLC:
-                    case RuntimePropertyNumberEnum.ALERT_COUNT:
+                    case RuntimePropertyNumberEnum.SystemAlertCount:
+                    case RuntimePropertyNumberEnum.LeafAlertCount:
+                    case RuntimePropertyNumberEnum.SWLCAlertCount:
+                    case RuntimePropertyNumberEnum.AlertCount:
                     case RuntimePropertyNumberEnum.ALERT_COUNT_DALI_CONTROLLER:
                         // Fetches the counts for this single object right away, then publishes
                         // them through the same path the batch refresh uses.

@@ -295,7 +295,7 @@ namespace Belridor.Gulliver.RuntimeServer
                 // value, just failure information.
                 return this.GetFromAlertServer(monitorIdentifier);
             }
-            else if (monitorIdentifier.ValueProviderType == PropertyValueProviderType.RuntimeFormula)
+            else if (monitorIdentifier.ValueProviderType == PropertyValueProviderType.Database)
             {
                 // handle command for formula tolerator
                 if (deviceCommand.DeviceCommandType == DeviceCommandType.SetRuntimeProperty)

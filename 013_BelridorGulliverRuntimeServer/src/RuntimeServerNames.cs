@@ -74,7 +74,7 @@ namespace Belridor.Gulliver.RuntimeServer
         // A cached parameter value read as the type its property holds.
         public static T As<T>(this object value) => (T)value;
 
-        // The controllers whose alert counts AlertModerator keeps under ALERT_COUNT_SWLC.
+        // The controllers whose alert counts AlertModerator keeps under SWLCAlertCount.
         public static bool IsAlertSupportedAtController(this ObjectType objectType) =>
             objectType == ObjectType.SwitchLegController || objectType == ObjectType.DALI_DEVICE_CHASSIS;
     }

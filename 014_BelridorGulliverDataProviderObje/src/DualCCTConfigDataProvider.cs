@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.DataProviderObjects
                 .GetAll(ObjectType.EmitterChannelConfig)
                 .OfType<EmitterChannelConfig>()
                 .Where(config =>
-                { return config.ChannelConfigType == ChannelConfig.DualCCT; });
+                { return config.ChannelConfigType == ChannelConfig.DualCCTConfig; });
             foreach (EmitterChannelConfig emitterConfig in channelConfig)
             {
                 ProcessSystemIds(systemIds, systemDataObjects, emitterConfig);

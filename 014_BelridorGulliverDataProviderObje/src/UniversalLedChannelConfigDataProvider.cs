@@ -1,6 +1,6 @@
 /*
  * Builds universal LED channel data for processors from cached emitter channel configurations of
- * type UniversalLED. Each configuration is paired with the static UniversalChannelConfigInfo
+ * type UniversalChannelConfig. Each configuration is paired with the static UniversalChannelConfigInfo
  * entries whose controller ID equals its ChannelConfigID. One data object per matching entry is
  * added to every system the configuration transfers to. The map is built once in the constructor
  * and released by Dispose.
@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.DataProviderObjects
 
             CacheLoader.GetAllObjectsOfType(ObjectType.EmitterChannelConfig);
             // Configurations of any other channel type are ignored.
-            foreach (var emitterChannelConfig in CacheManager.GetAll(ObjectType.EmitterChannelConfig).OfType<EmitterChannelConfig>().Where(config => config.ChannelConfigType == ChannelConfig.UniversalLED))
+            foreach (var emitterChannelConfig in CacheManager.GetAll(ObjectType.EmitterChannelConfig).OfType<EmitterChannelConfig>().Where(config => config.ChannelConfigType == ChannelConfig.UniversalChannelConfig))
             {
                 var transferToSystemIds = DataProviderBase.GetTransferToSystemIds(emitterChannelConfig, systemIds);
                 foreach (var systemId in transferToSystemIds)

@@ -825,7 +825,7 @@ namespace Belridor.Gulliver.RealisticControls
 						// Temperature sensors get their picture regardless of mounting type.
 						return RealisticTempSensorTemplate;
 					case SensorTypes.Daylight:
-					case SensorTypes.IR:
+					case SensorTypes.Infrared:
 					case SensorTypes.DaylightPackage:
 						// Without control-station info only a ceiling mounting matches; with it
 						// only the DcOptoLink device class matches. Every other combination breaks

@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.CommonWpfControls
                 return null;
             }
 
-            if (timeClockEvent.TimeClockEventType == TimeStandard.TimeofDay)
+            if (timeClockEvent.TimeClockEventType == TimeStandard.FixedTime)
             {
                 // TimeOfDayForAllEventTypes is read as minutes since midnight; for example, 1215
                 // gives 20 hours 15 minutes before culture formatting.

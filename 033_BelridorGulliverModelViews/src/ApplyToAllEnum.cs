@@ -20,7 +20,6 @@ namespace Belridor.Gulliver.ModelViews
 		FanSpeed = 7,
 		InlineFan = 8,
 		LED = 9,
-		LockedPreset = 10,
 		None = 11
 	}
 }

@@ -895,7 +895,7 @@ namespace Belridor.Gulliver.ModelViews
             }
 
             //Register for changes on parent Area name
-            var parentArea = domainObject.GetAncestorObject(ObjectType.AreaType) as Area;
+            var parentArea = domainObject.GetAncestorObject(ObjectType.Area) as Area;
             if (parentArea != null)
             {
                 // Watches the enclosing area for name changes, since ControlAreas shows area
@@ -947,7 +947,7 @@ namespace Belridor.Gulliver.ModelViews
                 }
 
                 //Deregister for changes on parent Area name
-                var parentArea = DomainObject.GetAncestorObject(ObjectType.AreaType) as Area;
+                var parentArea = DomainObject.GetAncestorObject(ObjectType.Area) as Area;
                 if (parentArea != null)
                 {
                     parentArea.PropertyChanged -= ParentArea_PropertyChanged;

@@ -2182,7 +2182,7 @@ namespace Belridor.Gulliver.ModelViews
             // The station is found through the ancestor chain rather than the cached field. It
             // first recomputes whether it shows in the engraving view and which child devices are
             // engravable.
-            ControlStationModelView controlStationModelView = this.GetAncestorObject(ObjectType.ControlStations) as ControlStationModelView;
+            ControlStationModelView controlStationModelView = this.GetAncestorObject(ObjectType.ControlStation) as ControlStationModelView;
 
             // Update the flag visible to engraving view
             controlStationModelView.UpdateIsControlStationShownInEngravingView();
@@ -2504,7 +2504,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // Copies the station's order decision to every valid helper. Value throws
             // InvalidOperationException if IsControlStationOrderedForEngraving is null.
-            ControlStationModelView controlStationModelViewObj = this.GetAncestorObject(ObjectType.ControlStations) as ControlStationModelView;
+            ControlStationModelView controlStationModelViewObj = this.GetAncestorObject(ObjectType.ControlStation) as ControlStationModelView;
             foreach (EngravingButtonKitHelper engravableButtonKitHelper in this.AllEngravableButtonKitCollection)
             {
                 if (engravableButtonKitHelper.IsValid)

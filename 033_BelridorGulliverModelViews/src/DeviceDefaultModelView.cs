@@ -50,7 +50,7 @@ namespace Belridor.Gulliver.ModelViews
         /// <summary>
         /// Defines the shadeType
         /// </summary>
-        private ShadeType shadeType = ShadeType.UniversalRollerShade;
+        private ShadeType shadeType = ShadeType.RollerShade;
 
         /// <summary>
         /// Defines the ModelNumberSeperator

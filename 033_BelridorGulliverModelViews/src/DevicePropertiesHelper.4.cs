@@ -302,7 +302,7 @@ namespace Belridor.Gulliver.ModelViews
                         {
                             // Otherwise the minimum in watts for the fixture's voltage and load
                             // type is used; a null result leaves the wattage as created.
-                            defaultMinPower = zoneControlUIModelView.AssignedSwitchLegControllerModelView.SwitchLegController.SwitchLegControllerInfo.GetMinimumPower(fixtureModelView.Voltage, fixtureModelView.LoadType, PowerUnitType.Watt);
+                            defaultMinPower = zoneControlUIModelView.AssignedSwitchLegControllerModelView.SwitchLegController.SwitchLegControllerInfo.GetMinimumPower(fixtureModelView.Voltage, fixtureModelView.LoadType, PowerUnitType.Watts);
                         }
 
                         if (defaultMinPower.HasValue)

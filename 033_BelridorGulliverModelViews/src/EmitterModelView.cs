@@ -368,7 +368,7 @@ IParentModelViewType<AreaModelView, Area>
     /// </summary>
     public bool IsEmergencyModeOn
     {
-        get => this.Emitter.EmergencyModeType == EmergencyModeType.EmergencyActive;
+        get => this.Emitter.EmergencyModeType == EmergencyModeType.Emergency;
         set => this.Emitter.SetEmergencyMode(value);
     }
 

@@ -308,10 +308,10 @@ namespace Belridor.Gulliver.ModelViews
             // whatever the module count. Any other panel type gives an empty string.
             switch (deviceModelView.EnclosureModelView.PanelType)
             {
-                case PanelType.GP:
+                case PanelType.GPPanel:
                     value = GetPhaseValueForGPPanels(deviceModelView.EnclosureModelView);
                     break;
-                case PanelType.XP:
+                case PanelType.XPPanel:
 
                     // Three-phase four-wire uses the six-step pairing, one-phase three-wire the
                     // four-step cycle, and two-wire is always single phase; any other feed stays
@@ -324,7 +324,7 @@ namespace Belridor.Gulliver.ModelViews
                         value = VisualIdManager.GetManager().GetString(I18NStringKey.ValueSinglePhase);
 
                     break;
-                case PanelType.LP:
+                case PanelType.LPPanel:
                     value = GetPhaseValueForLPPanelsWithoutXPModules(deviceModelView);
                     break;
             }

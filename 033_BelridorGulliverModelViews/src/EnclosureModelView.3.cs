@@ -154,7 +154,7 @@ public partial class EnclosureModelView : DeviceGroupModelViewBase, IFirmwareUpg
         // True only for a QSDinRailPanel that has at least one device able to take a Module wire
         // harness.
         get => EnclosureType == EnclosureType.QSDinRailPanel &&
-               Enclosure.GetDevicesWhichSupportWireHarness(AvailableOptionalModelType.Module).Any();
+               Enclosure.GetDevicesWhichSupportWireHarness(AvailableOptionalModelType.ModuleWireHarness).Any();
     }
     #endregion
 
@@ -319,8 +319,8 @@ public partial class EnclosureModelView : DeviceGroupModelViewBase, IFirmwareUpg
                 return;
 
             // The size change goes to UpdateQSPanelSolution tagged as
-            // QSPanelProperty.LoadGroupingArrangement, carrying the new and previous size.
-            var qsPanelArgs = new QSPanelPropertyChangeArguments(QSPanelProperty.LoadGroupingArrangement, value, SelectedPanelSize);
+            // QSPanelProperty.PanelSize, carrying the new and previous size.
+            var qsPanelArgs = new QSPanelPropertyChangeArguments(QSPanelProperty.PanelSize, value, SelectedPanelSize);
             Enclosure.UpdateQSPanelSolution(qsPanelArgs, exp => ServiceLocator.Instance.GetMessageDialogService().ShowError(exp.Message));
             RaisePropertyChangedEventAsync("SelectedPanelSize", DispatcherPriority.Render);
         }

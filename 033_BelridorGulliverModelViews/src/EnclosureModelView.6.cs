@@ -623,7 +623,7 @@ namespace Belridor.Gulliver.ModelViews
                     var breakerSizeBreakerTypeAndFeedType = value;
                     // The argument carries both the new value and the current one, so the
                     // enclosure can compare them while rebuilding the QS panel solution.
-                    var arguments = new QSPanelPropertyChangeArguments(QSPanelProperty.SelectedBreakerSizeAndFeedType, breakerSizeBreakerTypeAndFeedType, SelectedBreakerSizeAndFeedType);
+                    var arguments = new QSPanelPropertyChangeArguments(QSPanelProperty.BreakerSize, breakerSizeBreakerTypeAndFeedType, SelectedBreakerSizeAndFeedType);
                     Enclosure.UpdateQSPanelSolution(arguments, null);
                 }
             }
@@ -700,7 +700,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 if (PanelSize != value)
                 {
-                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.Panel, value, PowerPanelModelSolution.PanelSize));
+                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.PanelSize, value, PowerPanelModelSolution.PanelSize));
                 }
             }
         }
@@ -759,7 +759,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 if (HasCircuitBreaker != value)
                 {
-                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.HasCircuitBreaker, value, PowerPanelModelSolution.HasCircuitBreaker));
+                    UpdatePowerPanelModelSolution(new PowerPanelPropertyChangeArguments(PowerPanelProperty.CircuitBreaker, value, PowerPanelModelSolution.HasCircuitBreaker));
                 }
             }
         }

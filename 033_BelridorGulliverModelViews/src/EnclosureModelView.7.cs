@@ -115,7 +115,7 @@ namespace Belridor.Gulliver.ModelViews
         /// True only when the supported voltages contain both 120 and 347. A panel that supports
         /// just one of them, or neither, is not dual voltage.
         /// </summary>
-        public bool IsDualVoltagePanel => PowerPanelModelSolution.VoltagesSupportedByPowerPanel.Contains((int)VoltageTypes.Voltage120) && PowerPanelModelSolution.VoltagesSupportedByPowerPanel.Contains((int)VoltageTypes.Voltage347);
+        public bool IsDualVoltagePanel => PowerPanelModelSolution.VoltagesSupportedByPowerPanel.Contains((int)VoltageTypes.OneHundredTwentyVolts) && PowerPanelModelSolution.VoltagesSupportedByPowerPanel.Contains((int)VoltageTypes.ThreeHundredFortySevenVolts);
 
 
         public ReadOnlyCollection<VoltageTypes> AvailableVoltagesForGenericPanel => PowerPanelModelSolution.AvailableVoltagesForGenericPanel;
@@ -141,10 +141,10 @@ namespace Belridor.Gulliver.ModelViews
                 // Four voltages allow one more module. For example, 230 gives Range(0, 10), which
                 // is 0 through 9, while 277 or any other voltage gives Range(0, 9), which is 0
                 // through 8.
-                if (VoltageBreakerSizePair.Voltage == VoltageTypes.Voltage120 ||
-                    VoltageBreakerSizePair.Voltage == VoltageTypes.Voltage230 ||
-                    VoltageBreakerSizePair.Voltage == VoltageTypes.Voltage220 ||
-                    VoltageBreakerSizePair.Voltage == VoltageTypes.Voltage240)
+                if (VoltageBreakerSizePair.Voltage == VoltageTypes.OneHundredTwentyVolts ||
+                    VoltageBreakerSizePair.Voltage == VoltageTypes.TwoHundredThirtyVolts ||
+                    VoltageBreakerSizePair.Voltage == VoltageTypes.TwoHundredTwentyVolts ||
+                    VoltageBreakerSizePair.Voltage == VoltageTypes.TwoHundredFortyVolts)
                     return Enumerable.Range(0, 10).ToList().AsReadOnly();
                 else
                     return Enumerable.Range(0, 9).ToList().AsReadOnly();
@@ -206,7 +206,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     this.availableAlternateWiringVoltages = new List<VoltageTypes>();
                     this.availableAlternateWiringVoltages.Add(VoltageTypes.Voltage190);
-                    this.availableAlternateWiringVoltages.Add(VoltageTypes.Voltage277);
+                    this.availableAlternateWiringVoltages.Add(VoltageTypes.TwoHundredSeventySevenVolts);
                 }
 
                 return this.availableAlternateWiringVoltages.AsReadOnly();
@@ -255,11 +255,11 @@ namespace Belridor.Gulliver.ModelViews
                     switch (EnclosureType)
                     {
                         case EnclosureType.Desktop:
-                            UpdateDesktopModelSolution(new DesktopServerPropertyChangeArguments(DesktopServerProperty.HardwareModelNumber, value, HardwareModelNumber));
+                            UpdateDesktopModelSolution(new DesktopServerPropertyChangeArguments(DesktopServerProperty.ModelNumber, value, HardwareModelNumber));
                             break;
                         case EnclosureType.Server:
                         case EnclosureType.TabServer:
-                            UpdateServerModelSolution(new DesktopServerPropertyChangeArguments(DesktopServerProperty.HardwareModelNumber, value, HardwareModelNumber));
+                            UpdateServerModelSolution(new DesktopServerPropertyChangeArguments(DesktopServerProperty.ModelNumber, value, HardwareModelNumber));
                             break;
                         default:
                             break;

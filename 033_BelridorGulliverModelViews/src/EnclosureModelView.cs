@@ -231,7 +231,7 @@ namespace Belridor.Gulliver.ModelViews
             get
             {
                 // IR is checked first, and Light only when IR cannot be assigned.
-                return this.CanAssignSensor(SensorTypes.IR) || this.CanAssignSensor(SensorTypes.Light);
+                return this.CanAssignSensor(SensorTypes.Infrared) || this.CanAssignSensor(SensorTypes.LightLevel);
             }
         }
         /// <summary>

@@ -71,9 +71,7 @@ namespace Belridor.Gulliver.ModelViews {
         Equipment,
         Repeaters,
         Devices,
-        Shades,
-        // members named by 047, written here; numbers not in the first commit
-        Repeater = 5
+        Shades
     }
 
     /// <summary>

@@ -1909,7 +1909,7 @@ namespace Belridor.Gulliver.ModelViews
             base.UpdateStatusWithoutBallasts();
             if (this.NotInDatabaseDevicesCount > 0)
             {
-                this.DeviceResponseStateWithoutBallasts = DeviceResponseStateEnum.DeviceNotInDatabase;
+                this.DeviceResponseStateWithoutBallasts = DeviceResponseStateEnum.DevicesNotInDatabase;
             }
 
             // Overrides are applied in order, so an enclosure with a busy processor wins over the

@@ -105,9 +105,9 @@ namespace Belridor.Gulliver.ModelViews
         /// <returns>The value of the preference if found, null otherwise</returns>
         public PreferenceDomainObjectBase GetProjectPreference(string group, string name)
         {
-            // Restricted to project preferences by passing ProjectPreferences, with the lookup
+            // Restricted to project preferences by passing Project, with the lookup
             // keyed by group and name strings.
-            return preferenceManager.GetPreference(group, name, PreferenceTypes.ProjectPreferences);
+            return preferenceManager.GetPreference(group, name, PreferenceTypes.Project);
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace Belridor.Gulliver.ModelViews
         public PreferenceDomainObjectBase GetProjectPreference(PreferenceInfoType preferenceInfoType)
         {
             // The same project-only lookup, keyed by PreferenceInfoType instead of strings.
-            return preferenceManager.GetPreference(preferenceInfoType, PreferenceTypes.ProjectPreferences);
+            return preferenceManager.GetPreference(preferenceInfoType, PreferenceTypes.Project);
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.ModelViews
         {
             // The only getter that targets GlobalPreferences explicitly; the others take the type
             // from the caller or leave it to the manager.
-            return preferenceManager.GetPreference(preferenceInfoType, PreferenceTypes.GlobalPreferences);
+            return preferenceManager.GetPreference(preferenceInfoType, PreferenceTypes.Global);
         }
 
         /// <summary>

@@ -490,34 +490,34 @@ namespace Belridor.Gulliver.ModelViews
                 case PreferenceInfoType.PreferenceInfo_PRD_FanSpeedOption:
                     {
                         string valueString;
-                        // While the fans' protected preset switch is off, the Level_11 text is
+                        // While the fans' protected preset switch is off, the LastLevel text is
                         // shown whatever value is stored.
                         if (ProtectedPresetCheckForFans(this.PreferenceInfoType, requestingtype))
                         {
-                            return BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_11, typeof(I18NInformationAttribute));
+                            return BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.LastLevel, typeof(I18NInformationAttribute));
                         }
 
                         // Stored values other than the five listed levels fall back to the
-                        // Level_11 text, the same as the disabled case.
+                        // LastLevel text, the same as the disabled case.
                         switch ((PreferenceEnumerations.LevelValuesForDimmerFanSpeed)Convert.ToInt32(this.PreferenceValue))
                         {
-                            case PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_0:
-                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_0, typeof(I18NInformationAttribute));
+                            case PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Off:
+                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Off, typeof(I18NInformationAttribute));
                                 break;
-                            case (PreferenceEnumerations.LevelValuesForDimmerFanSpeed)PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_13:
-                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_13, typeof(I18NInformationAttribute));
+                            case (PreferenceEnumerations.LevelValuesForDimmerFanSpeed)PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Low:
+                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Low, typeof(I18NInformationAttribute));
                                 break;
-                            case (PreferenceEnumerations.LevelValuesForDimmerFanSpeed)PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_38:
-                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_38, typeof(I18NInformationAttribute));
+                            case (PreferenceEnumerations.LevelValuesForDimmerFanSpeed)PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Medium:
+                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Medium, typeof(I18NInformationAttribute));
                                 break;
-                            case (PreferenceEnumerations.LevelValuesForDimmerFanSpeed)PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_63:
-                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_63, typeof(I18NInformationAttribute));
+                            case (PreferenceEnumerations.LevelValuesForDimmerFanSpeed)PreferenceEnumerations.LevelValuesForDimmerFanSpeed.MediumHigh:
+                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.MediumHigh, typeof(I18NInformationAttribute));
                                 break;
-                            case (PreferenceEnumerations.LevelValuesForDimmerFanSpeed)PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_88:
-                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_88, typeof(I18NInformationAttribute));
+                            case (PreferenceEnumerations.LevelValuesForDimmerFanSpeed)PreferenceEnumerations.LevelValuesForDimmerFanSpeed.High:
+                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.High, typeof(I18NInformationAttribute));
                                 break;
                             default:
-                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Level_11, typeof(I18NInformationAttribute));
+                                valueString = BelridorEnum.GetValueString(PreferenceEnumerations.LevelValuesForDimmerFanSpeed.LastLevel, typeof(I18NInformationAttribute));
                                 break;
                         }
 

@@ -114,12 +114,12 @@ namespace Belridor.Gulliver.ModelViews
                 if (ProjectModelView.IsProjectNull)
                 {
                     // Without a project, only the Global requiredness counts. With a project,
-                    // either ProjectCustom or Global requiredness makes the group valid.
+                    // either Project or Global requiredness makes the group valid.
                     isValid = underlinePreferenceGroup.IsGroupRequired(PreferenceTypes.Global);
                 }
                 else
                 {
-                    isValid = underlinePreferenceGroup.IsGroupRequired(PreferenceTypes.ProjectCustom) ||
+                    isValid = underlinePreferenceGroup.IsGroupRequired(PreferenceTypes.Project) ||
                          underlinePreferenceGroup.IsGroupRequired(PreferenceTypes.Global);
                 }
                 return isValid;
@@ -542,12 +542,12 @@ namespace Belridor.Gulliver.ModelViews
             // descending by name.
             return new List<PreferenceEnumerations.LevelValuesForDimmerFanSpeed>()
             {
-                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.LevelZero,
-                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.LevelSixtyThree,
-                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.LevelThirtyEight,
-                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.LevelThirteen,
-                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.LevelEightyEight,
-                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.LevelEleven
+                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Off,
+                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.MediumHigh,
+                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Medium,
+                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.Low,
+                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.High,
+                PreferenceEnumerations.LevelValuesForDimmerFanSpeed.LastLevel
             };
         }
 

@@ -338,7 +338,7 @@ namespace Belridor.Gulliver.ModelViews
         /// </summary>
         private bool IsTiltValueNotSupportedForVacancy(int tilt)
         {
-            OccupancyGroupModelView ancestorOfPresetAssignemnt = GetAncestorObject(ObjectType.OccupancyGroupObject) as OccupancyGroupModelView;
+            OccupancyGroupModelView ancestorOfPresetAssignemnt = GetAncestorObject(ObjectType.OccupancyGroup) as OccupancyGroupModelView;
             return ancestorOfPresetAssignemnt != null && (GulliverConfiguration.Instance.ProductType == ProductType.Prism5 && ancestorOfPresetAssignemnt.OccupancyProgrammingType != OccupancyProgrammingType.Continuous && tilt == 65280);
         }
 
@@ -546,7 +546,7 @@ namespace Belridor.Gulliver.ModelViews
                                     // registers itself with its ancestor processor, but only for
                                     // one specific device class. The Contains check keeps it from
                                     // being added twice across repeated notifications.
-                                    ProcessorModelView processor = GetAncestorObject(ObjectType.ProcessorObject) as ProcessorModelView;
+                                    ProcessorModelView processor = GetAncestorObject(ObjectType.Processor) as ProcessorModelView;
                                     if (processor != null && processor.DeviceClassType == DeviceClass.PRISM_VRCC_DEVICE && !processor.SecurityPresetAssignmentModelViewCollection.Contains(this))
                                     {
                                         processor.SecurityPresetAssignmentModelViewCollection.Add(this);

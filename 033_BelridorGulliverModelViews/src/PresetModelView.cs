@@ -1095,7 +1095,7 @@ namespace Belridor.Gulliver.ModelViews
             programmingModelView.OnPropertyChanged("DoesPresetAssignmentExistWithShades");
             // The global StopShadeIfMoving preference supplies the default used when the first
             // shade is added.
-            var preferenceBase = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.StopShadeIfMoving, PreferenceTypes.Global);
+            var preferenceBase = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.Programming_StopShadeIfMoving, PreferenceTypes.Global);
 
             if (programmingModelView.IsStopShadeIfMovingSupported)
             {

@@ -958,7 +958,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 bool retVal = false;
                 // Get Instance
-                var pref = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.Portal_Dashboard_EnableDashboard);
+                var pref = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.EnableDashboard);
                 if (pref != null)
                 {
                     retVal = (bool)pref.PreferenceValue;
@@ -970,7 +970,7 @@ namespace Belridor.Gulliver.ModelViews
             // when the value is unchanged.
             set
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.Portal_Dashboard_EnableDashboard, PreferenceTypes.Project, value);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.EnableDashboard, PreferenceTypes.Project, value);
                 RaisePropertyChangedEvent("EnableDashboard");
             }
         }
@@ -4103,7 +4103,7 @@ namespace Belridor.Gulliver.ModelViews
 
             // Candidate thermostat models are those whose temperature unit info matches the new
             // unit; models without unit info are skipped.
-            List<ModelInfo> modelInfosToBeEvaluated = ModelInfoController.GetController().GetModelInfoList(ModelInfoListType.Thermostats)
+            List<ModelInfo> modelInfosToBeEvaluated = ModelInfoController.GetController().GetModelInfoList(ModelInfoListType.ControlStationDevices)
                 .Select(modelInfoID => ModelInfoController.GetController().GetModelInfo(modelInfoID))
                 .Where(modelInfo => modelInfo.TemperatureUnitInfo != null && modelInfo.TemperatureUnitInfo.TemperatureUnit == TemperatureUnits).ToList();
 
@@ -4267,12 +4267,12 @@ namespace Belridor.Gulliver.ModelViews
                 this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_Company, primaryInstaller.Company);
                 this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_CellNumber, primaryInstaller.CellNumber);
                 this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_EmailAddress, primaryInstaller.EmailAddress);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_InstallerName, primaryInstaller.ContactName);
+                this.SetGlobalPreference(PreferenceInfoType.InstallerName, primaryInstaller.ContactName);
                 this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_Notes, primaryInstaller.Notes);
                 this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_Address, primaryInstaller.Address);
                 this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_PhoneNumber, primaryInstaller.PhoneNumber);
                 this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_WebAddress, primaryInstaller.URL);
-                this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_ProjectName, primaryInstaller.ProjectName);
+                this.SetGlobalPreference(PreferenceInfoType.ProjectName, primaryInstaller.ProjectName);
                 this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_CompanyContactName, primaryInstaller.CompanyContactName);
                 this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_CompanyContactJobTitle, primaryInstaller.CompanyContactJobTitle);
                 this.SetGlobalPreference(PreferenceInfoType.Project_GlobalCompanyInformation_EmergencyPhoneNumber, primaryInstaller.EmergencyPhoneNumber);

@@ -91,18 +91,18 @@ namespace Belridor.Gulliver.ModelViews
 
         public int AssignedOccupancySensorsCount
         {
-            get { return GetAssignedSensorsCountOfType(RFoccupancyKey, SensorTypes.WirelessOccupancy); }
+            get { return GetAssignedSensorsCountOfType(RFoccupancyKey, SensorTypes.RFOccupancy); }
         }
 
         public int AssignedPicoSensorsCount
         {
-            get { return GetAssignedSensorsCountOfType(PicoKey, SensorTypes.DaylightPico); }
+            get { return GetAssignedSensorsCountOfType(PicoKey, SensorTypes.Pico); }
         }
 
         public int AssignedDaylightAndShadowSensorsCount
         {
             // Both flags are passed as one mask, so an association of either type counts.
-            get { return GetAssignedSensorsCountOfType(RFdaylightKey, SensorTypes.WirelessDaylight | SensorTypes.Shadow); }
+            get { return GetAssignedSensorsCountOfType(RFdaylightKey, SensorTypes.RFDaylight | SensorTypes.RFShadowSensor); }
         }
 
         public bool CanAssignShadowSensor
@@ -110,10 +110,10 @@ namespace Belridor.Gulliver.ModelViews
             get
             {
                 // True when any device in the group has an association whose SensorTypes includes
-                // the Shadow flag.
+                // the RFShadowSensor flag.
                 var shadowSensorAssociation =
                     ((DeviceGroupModelViewBase)Data).DeviceModelViewCollection.SelectMany(device => device.DeviceSensorAssociationModelViewCollection)
-                    .Any(association => (association.DeviceSensorAssociationInfo.SensorTypes & SensorTypes.Shadow) > 0);
+                    .Any(association => (association.DeviceSensorAssociationInfo.SensorTypes & SensorTypes.RFShadowSensor) > 0);
                 return shadowSensorAssociation;
             }
         }

@@ -150,7 +150,7 @@ namespace Belridor.Gulliver.ModelViews
             if ((string.Compare(amPM, System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator, true) == 0) ||
                 string.Compare(amPM, System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator, true) == 0)
             {
-                if (timeClockEventType == TimeStandard.StandardTime)
+                if (timeClockEventType == TimeStandard.FixedTime)
                 {
                     if (string.Compare(amPM, System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator, true) == 0)
                     {
@@ -225,7 +225,7 @@ namespace Belridor.Gulliver.ModelViews
             int minutes = 0;
             // Clock times take their minutes from the time of day. Solar times take them from the
             // offset, which the callers here pass as a non-negative magnitude.
-            if (timeClockEventType == TimeStandard.StandardTime)
+            if (timeClockEventType == TimeStandard.FixedTime)
             {
                 minutes = timeOfDay % 60;
             }
@@ -251,7 +251,7 @@ namespace Belridor.Gulliver.ModelViews
 
             // Turns 24-hour minutes into a 12-hour display hour. For example, 1290 gives 21 and
             // then 9 under PM, and 0 gives 12 under AM; 720 with PM stays 12.
-            if (timeClockEventType == TimeStandard.StandardTime)
+            if (timeClockEventType == TimeStandard.FixedTime)
             {
                 hours = timeOfDay / 60;
 
@@ -687,9 +687,9 @@ namespace Belridor.Gulliver.ModelViews
                 // Is considered solar noon.
                 if (StartTimeOfDay == 2000 || StartTimeOfDay == 2001)
                 {
-                    return TimeStandard.SolarNoon;
+                    return TimeStandard.Astronomic;
                 }
-                return TimeStandard.StandardTime;
+                return TimeStandard.FixedTime;
             }
         }
 
@@ -809,7 +809,7 @@ namespace Belridor.Gulliver.ModelViews
                 // Clock mode accepts 0-24 and goes through SetHours. The resulting designator must
                 // then be assigned through StartAMPM, because SetHours stores afternoon hours
                 // without the 720.
-                if (this.StartTimeClockEventType == TimeStandard.StandardTime)
+                if (this.StartTimeClockEventType == TimeStandard.FixedTime)
                 {
                     if (value >= 0 && value <= 24)
                     {
@@ -857,7 +857,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     int newValue = value;
                     int currentValue = this.StartMinutes;
-                    if (this.StartTimeClockEventType == TimeStandard.StandardTime)
+                    if (this.StartTimeClockEventType == TimeStandard.FixedTime)
                     {
                         this.StartTimeOfDay += (ushort)(newValue - currentValue);
                     }
@@ -922,9 +922,9 @@ namespace Belridor.Gulliver.ModelViews
                 if (EndTimeOfDay == 2000 || EndTimeOfDay == 2001)
                 {
                     // Mirrors StartTimeClockEventType for the end time.
-                    return TimeStandard.SolarNoon;
+                    return TimeStandard.Astronomic;
                 }
-                return TimeStandard.StandardTime;
+                return TimeStandard.FixedTime;
             }
         }
 
@@ -1034,7 +1034,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 // Mirrors StartHours: clock mode takes 0-24 through SetHours followed by EndAMPM,
                 // and solar mode takes 0-12 hours of offset.
-                if (this.EndTimeClockEventType == TimeStandard.StandardTime)
+                if (this.EndTimeClockEventType == TimeStandard.FixedTime)
                 {
                     if (value >= 0 && value <= 24)
                     {
@@ -1081,7 +1081,7 @@ namespace Belridor.Gulliver.ModelViews
                 {
                     int newValue = value;
                     int currentValue = this.EndMinutes;
-                    if (this.EndTimeClockEventType == TimeStandard.StandardTime)
+                    if (this.EndTimeClockEventType == TimeStandard.FixedTime)
                     {
                         this.EndTimeOfDay += (ushort)(newValue - currentValue);
                     }

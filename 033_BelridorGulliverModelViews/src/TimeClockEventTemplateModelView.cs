@@ -268,7 +268,7 @@ namespace Belridor.Gulliver.ModelViews
                 // In clock mode the 12-hour value comes from TimeOfDay: 15 (0:15) gives 0, shown
                 // as 12 AM; 810 (13:30) gives 13, reduced to 1 PM; 12:xx stays 12 because only
                 // values above 12 are reduced.
-                if (TimeClockEventType == ReferenceInfo.TimeStandard.RealTimeClockEvent)
+                if (TimeClockEventType == ReferenceInfo.TimeStandard.FixedTime)
                 {
                     hours = (int)this.TimeOfDay / 60;
                     if (0 == string.Compare(this.AMPM, CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator, true) && (0 == hours))
@@ -293,7 +293,7 @@ namespace Belridor.Gulliver.ModelViews
 
             set
             {
-                if (TimeClockEventType == ReferenceInfo.TimeStandard.RealTimeClockEvent)
+                if (TimeClockEventType == ReferenceInfo.TimeStandard.FixedTime)
                 {
                     // Clock mode accepts 0 to 24 and 24 wraps to 0; other values change nothing,
                     // though the notifications below are still raised.
@@ -377,7 +377,7 @@ namespace Belridor.Gulliver.ModelViews
             {
                 int minutes = 0;
 
-                if (TimeClockEventType == ReferenceInfo.TimeStandard.RealTimeClockEvent)
+                if (TimeClockEventType == ReferenceInfo.TimeStandard.FixedTime)
                 {
                     // Minutes within the hour of the clock time, or of the offset size in sunrise
                     // and sunset mode, so an offset of -75 gives 15.
@@ -400,7 +400,7 @@ namespace Belridor.Gulliver.ModelViews
                     int newMinutes = value;
                     int oldValue = this.Minutes;
 
-                    if (TimeClockEventType == ReferenceInfo.TimeStandard.RealTimeClockEvent)
+                    if (TimeClockEventType == ReferenceInfo.TimeStandard.FixedTime)
                     {
                         this.TimeOfDay += (uint)(newMinutes - oldValue);
                     }
@@ -448,7 +448,7 @@ namespace Belridor.Gulliver.ModelViews
                 if (0 == string.Compare(value, CultureInfo.CurrentCulture.DateTimeFormat.PMDesignator, true) ||
                     0 == string.Compare(value, CultureInfo.CurrentCulture.DateTimeFormat.AMDesignator, true))
                 {
-                    if (TimeClockEventType == ReferenceInfo.TimeStandard.RealTimeClockEvent)
+                    if (TimeClockEventType == ReferenceInfo.TimeStandard.FixedTime)
                     {
                         // The 720-minute shift happens only when TimeOfDay lies in the other half,
                         // so setting PM on an afternoon time leaves it as it is.
@@ -522,11 +522,11 @@ namespace Belridor.Gulliver.ModelViews
                 // any other TimeOfDay is treated as minutes past midnight.
                 if ((this.TimeOfDay == 2000) || (this.TimeOfDay == 2001))
                 {
-                    return ReferenceInfo.TimeStandard.AstronomicClockEvent;
+                    return ReferenceInfo.TimeStandard.Astronomic;
                 }
                 else
                 {
-                    return ReferenceInfo.TimeStandard.RealTimeClockEvent;
+                    return ReferenceInfo.TimeStandard.FixedTime;
                 }
             }
         }

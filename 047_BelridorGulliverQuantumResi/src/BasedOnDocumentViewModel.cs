@@ -137,12 +137,12 @@ namespace Belridor.Gulliver.QuantumResi
             // sheets.
             Singleton<Belridor.Gulliver.DomainObjects.Preferences.PreferenceManager>.Instance
                .SetPreferenceValue(
-               (PreferenceInfoType)(PreferenceInfoType.BasedOnDocumentName),
+               (PreferenceInfoType)(PreferenceInfoType.DefaultBasedOnDocumentName),
                (PreferenceTypes)PreferenceTypes.Quote,
                SelectedGraphicalFloorPlan.ObservableFloorPlanImages[0].BasedOnDocumentName);
             Singleton<Belridor.Gulliver.DomainObjects.Preferences.PreferenceManager>.Instance
                 .SetPreferenceValue(
-                    (PreferenceInfoType)(PreferenceInfoType.BasedOnDocumentDate),
+                    (PreferenceInfoType)(PreferenceInfoType.DefaultBasedOnDocumentDate),
                     (PreferenceTypes)PreferenceTypes.Quote,
                     SelectedGraphicalFloorPlan.ObservableFloorPlanImages[0].BasedOnDocumentDate);
 

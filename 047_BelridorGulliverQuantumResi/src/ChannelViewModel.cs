@@ -224,7 +224,7 @@ public class ChannelViewModel : ViewModelBase
         PlaceFloorsAndRoomsInfoProvider placeFloorsAndRoomsInfoProvider = new(ApplicationViewModel.Instance.IsLocalProject);
         // The Modulas channelization preference picks the modulas provider; any other value falls
         // back to the next-available provider.
-        switch (Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ChannelizationScheme, PreferenceTypes.Display))
+        switch (Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RFChannelizationScheme, PreferenceTypes.Display))
         {
             case ChannelizationScheme.Modulas:
                 CcaDefaultChannelProvider.SetProvider(new CcaModulasBaseChannelProvider(placeFloorsAndRoomsInfoProvider));

@@ -120,7 +120,7 @@ namespace Belridor.Gulliver.QuantumResi
                     // A missing preference counts as 0 and picks the Auto entry when there is one.
                     // Otherwise the current culture's exact name is tried, then the first entry;
                     // the result is cached until OnCleanUp.
-                    var applicationLanguagePrefValue = (int?)CoreInfrastructure.Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ApplicationLanguage, PreferenceTypes.GlobalPreferences) ?? 0;
+                    var applicationLanguagePrefValue = (int?)CoreInfrastructure.Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ApplicationLanguage, PreferenceTypes.Global) ?? 0;
                     selectedCustomCultureInfo =
                         SupportedUILanguages.FirstOrDefault(customCultureInfo => customCultureInfo.ID == applicationLanguagePrefValue) ??
                         SupportedUILanguages.FirstOrDefault(customCultureInfo => customCultureInfo.CultureInfo.Name == System.Globalization.CultureInfo.CurrentCulture.Name) ??
@@ -156,7 +156,7 @@ namespace Belridor.Gulliver.QuantumResi
         {
             if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.ApplicationLanguage))
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.ApplicationLanguage, PreferenceTypes.GlobalPreferences, value.ID);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.ApplicationLanguage, PreferenceTypes.Global, value.ID);
             }
             ReportUtilities.ReportCultureInfo = value.CultureInfo;
             PreferenceManagerModelView.GetInstance.SaveGlobalPreferences();

@@ -70,7 +70,7 @@ namespace Belridor.Gulliver.QuantumResi
                 LinkType.H48_IP_TYPE => "H48",
                 LinkType.RADIORA2_TYPE => "RadioRA2",
                 LinkType.STANZA_TYPE => "Stanza",
-                LinkType.MODBUS_SERIAL_TYPE or LinkType.MODBUS_IP_TYPE => "MODBUS",
+                LinkType.MODBUS or LinkType.MODBUS_IP_TYPE => "MODBUS",
                 LinkType.DBI_SERIAL_TYPE or LinkType.DBI_IP_TYPE => "DBI",
                 LinkType.OMX_ETHERNET_TYPE => "OMX",
                 LinkType.HWI_TYPE => "HWI",

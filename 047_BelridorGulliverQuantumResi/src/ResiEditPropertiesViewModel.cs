@@ -161,7 +161,7 @@ namespace Belridor.Gulliver.QuantumResi
             get
             {
                 return SelectedPanel.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.GRAFIK7_PANEL &&
-                       SelectedPanel.GetDevicesWhichSupportWireHarness(AvailableOptionalModelType.Wireharness).Any();
+                       SelectedPanel.GetDevicesWhichSupportWireHarness(AvailableOptionalModelType.ModuleWireHarness).Any();
             }
         }
         public bool HasModuleWireHarness

@@ -190,21 +190,43 @@ public class DefaultValuesTests
         Assert.Equal(5000, Lift(open, ControlType.SawDust));
     }
     [Fact]
-    public void TheOffValuesFillEachGroupInTurnUpToTheChromaLoadState()
+    public void TheOffValuesLoadPastEveryGroupAndGiveNoneToTheGroupsWithoutAnOffCommand()
     {
         DefaultAssignableObjectValues values = Run([.. TypeTableSteps, .. NumberSteps]);
-        Exception? failure = Record.Exception(() => Call(values, "LoadDefaultOffValues"));
+        // The chroma groups' parameters whose defaults come from the colour model (WPF here) are set aside for the run.
+        var map = Table.ControlCommandParameterReferenceMap;
+        var chroma = new[] { ControlType.Oblania, ControlType.ColorSmartLamp }.ToDictionary(type => type, type => map[type][AssignmentCommandType.GoToLoadState]);
+        Dictionary<AssignmentCommandGroup, DefaultOffInformation> offValues;
+        try
+        {
+            foreach (var (type, parameters) in chroma)
+            {
+                map[type][AssignmentCommandType.GoToLoadState] = parameters.Except([AssignmentCommandParameterType.Vibrancy, AssignmentCommandParameterType.CCT, AssignmentCommandParameterType.WarmDimCurveId]).ToList();
+            }
+            // A group without its case would throw BelridorException and end the load there.
+            Call(values, "LoadDefaultOffValues");
+            offValues = Field<Dictionary<AssignmentCommandGroup, DefaultOffInformation>>(values, "defaultOffValues");
+        }
+        finally
+        {
+            foreach (var (type, parameters) in chroma)
+            {
+                map[type][AssignmentCommandType.GoToLoadState] = parameters;
+            }
+        }
 
-        // Every group before the chroma load state has its case (a group with none would throw BelridorException); the
-        // load state's defaults need WPF.
-        Assert.IsType<FileNotFoundException>(failure);
-        var offValues = Field<Dictionary<AssignmentCommandGroup, DefaultOffInformation>>(values, "defaultOffValues");
-        Assert.DoesNotContain(AssignmentCommandGroup.LoadState, offValues.Keys);
         DefaultOffInformation dimmed = offValues[AssignmentCommandGroup.DimmedLevel];
         Assert.Equal(AssignmentCommandType.GotoLevel, dimmed.AssignmentCommandType);
         Assert.Equal([(AssignmentCommandParameterType.Fade, (int?)8), (AssignmentCommandParameterType.Level, 0), (AssignmentCommandParameterType.Delay, 0)],
             dimmed.ControlCommandParameterValues.Select(value => (value.ParameterType, value.ParameterValue)));
         Assert.Equal(AssignmentCommandType.GotoSwitchedLevel, offValues[AssignmentCommandGroup.SwitchedLevel].AssignmentCommandType);
+        Assert.Equal(AssignmentCommandType.GoToLoadState, offValues[AssignmentCommandGroup.CCTOnly].AssignmentCommandType);
+        // Every group of the first commit's but Unknown and the two LED intensities has its off command; the groups
+        // named by callers past it (RGBVariables, Raise, ...) stand for no command and have none.
+        AssignmentCommandGroup[] withCommand = Enum.GetValues<AssignmentCommandGroup>()
+            .Where(group => group <= AssignmentCommandGroup.UpdateRentableSpaceProperties)
+            .Except([AssignmentCommandGroup.Unknown, AssignmentCommandGroup.BacklightIntensity, AssignmentCommandGroup.StatusIntensity]).ToArray();
+        Assert.Equal(withCommand.Order(), offValues.Keys.Order());
     }
     [Fact]
     public void TheParameterValuesFillEachPairUpToThePartitionWallPreference()

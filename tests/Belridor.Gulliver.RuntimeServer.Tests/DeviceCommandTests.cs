@@ -106,7 +106,7 @@ public class DeviceCommandTests : IClassFixture<ConfiguredFolder>
         return new UnitTestCommunicator();
     }
 
-    private static List<byte[]> SentBuffers()
+    internal static List<byte[]> SentBuffers()
     {
         object senderManager = ((ReactorManager)CommunicationManager.Instance.Reactor).UdpSenderManager;
         var senders = (Dictionary<ushort, MockUdpSender>)senderManager.GetType().GetProperty("UdpSenders")!.GetValue(senderManager)!;
@@ -117,7 +117,7 @@ public class DeviceCommandTests : IClassFixture<ConfiguredFolder>
     /// Plays processor <paramref name="processorId"/>: each command that reaches the reactor's sender
     /// is answered through the system's receiver, as the processor's reply would arrive.
     /// </summary>
-    private static IDisposable AnswerCommands(byte processorId)
+    internal static IDisposable AnswerCommands(byte processorId)
     {
         var stop = new CancellationTokenSource();
         Task.Run(async () =>

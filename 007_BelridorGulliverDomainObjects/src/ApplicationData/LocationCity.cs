@@ -602,10 +602,10 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
         /// </summary>
         public void SetGlobalPreferenceForLocationCity()
         {
-            SetGlobalPreferenceValue(PreferenceInfoType.StateID, (int)LocationState.Id);
-            SetGlobalPreferenceValue(PreferenceInfoType.CityName, Editable ? Name : InvariantCultureName);
-            SetGlobalPreferenceValue(PreferenceInfoType.CityLatitude, Latitude);
-            SetGlobalPreferenceValue(PreferenceInfoType.CityLongitude, Longitude);
+            SetGlobalPreferenceValue(PreferenceInfoType.Location_SelectedStateID, (int)LocationState.Id);
+            SetGlobalPreferenceValue(PreferenceInfoType.Location_SelectedCityName, Editable ? Name : InvariantCultureName);
+            SetGlobalPreferenceValue(PreferenceInfoType.Location_CustomCityLatitude, Latitude);
+            SetGlobalPreferenceValue(PreferenceInfoType.Location_CustomCityLongitude, Longitude);
             SetGlobalPreferenceValue(PreferenceInfoType.CityTimeZoneID, (int)LocationTimeZone.Id);
         }
 
@@ -624,8 +624,8 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
                     break;
                 case "CityName":
                     {
-                        SetGlobalPreferenceValue(PreferenceInfoType.StateID, (int)LocationState.Id);
-                        SetGlobalPreferenceValue(PreferenceInfoType.CityName, Editable ? Name : InvariantCultureName);
+                        SetGlobalPreferenceValue(PreferenceInfoType.Location_SelectedStateID, (int)LocationState.Id);
+                        SetGlobalPreferenceValue(PreferenceInfoType.Location_SelectedCityName, Editable ? Name : InvariantCultureName);
                         // Changing the city also resets the faceplate group preferences at
                         // application-default level.
                         ResetFaceplateGroupPreferencesOnLocationCityChanged(PreferenceTypes.ApplicationDefaults);
@@ -634,13 +634,13 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
                 case "Latitude":
                 case "LatitudeDirection":
                     {
-                        SetGlobalPreferenceValue(PreferenceInfoType.CityLatitude, Latitude);
+                        SetGlobalPreferenceValue(PreferenceInfoType.Location_CustomCityLatitude, Latitude);
                     }
                     break;
                 case "Longitude":
                 case "LongitudeDirection":
                     {
-                        SetGlobalPreferenceValue(PreferenceInfoType.CityLongitude, Longitude);
+                        SetGlobalPreferenceValue(PreferenceInfoType.Location_CustomCityLongitude, Longitude);
                     }
                     break;
                 default:
@@ -772,10 +772,10 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData
         /// </summary>
         public void SetCurrentProjectPreferenceForLocationCity()
         {
-            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.StateID, PreferenceTypes.Model, (int)LocationState.Id);
-            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.CityName, PreferenceTypes.Model, Editable ? Name : InvariantCultureName);
-            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.CityLatitude, PreferenceTypes.Model, Latitude);
-            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.CityLongitude, PreferenceTypes.Model, Longitude);
+            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Location_SelectedStateID, PreferenceTypes.Model, (int)LocationState.Id);
+            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Location_SelectedCityName, PreferenceTypes.Model, Editable ? Name : InvariantCultureName);
+            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Location_CustomCityLatitude, PreferenceTypes.Model, Latitude);
+            PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Location_CustomCityLongitude, PreferenceTypes.Model, Longitude);
             PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.CityTimeZoneID, PreferenceTypes.Model, (int)LocationTimeZone.Id);
             ResetFaceplateGroupPreferencesOnLocationCityChanged(PreferenceTypes.Model);
         }

@@ -241,10 +241,10 @@ namespace Belridor.Gulliver.DomainObjects.ApplicationData {
                 defaultCountryInfoId = Convert.ToString(PreferenceInfo.Fetch((uint)PreferenceInfoType.GulliverApplicationDefaultCountryId).DefaultValue);
 
                 //Set the default state id and country Id in the preference file.
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.GulliverApplicationDefaultStateId, PreferenceTypes.GlobalUserPreferences, defaultStateInfoID);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.GulliverApplicationDefaultStateId, PreferenceTypes.Global, defaultStateInfoID);
                 // Both defaults are written to global user preferences and saved, so they persist
                 // beyond this call.
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.GulliverApplicationDefaultCountryId, PreferenceTypes.GlobalUserPreferences, defaultCountryInfoId);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.GulliverApplicationDefaultCountryId, PreferenceTypes.Global, defaultCountryInfoId);
                 Singleton<PreferenceManager>.Instance.SaveGlobalPreferences();
 
                 //Fetch the default state from the db.

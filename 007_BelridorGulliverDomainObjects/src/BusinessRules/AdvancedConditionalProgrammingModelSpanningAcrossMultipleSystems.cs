@@ -56,7 +56,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 				ProjectDomainObjectBase devUnit;
 				// Ancestors are tried in a fixed order (button, then contact-closure input, then
 				// occupancy group), and the first one found is the only one reported.
-				devUnit = acpModel.GetAncestorObject(ObjectType.KeypadButtonObject) as ProjectDomainObjectBase;
+				devUnit = acpModel.GetAncestorObject(ObjectType.KeypadButton) as ProjectDomainObjectBase;
 				if (devUnit != null)
 				{
 					// Fills the template with the owner-kind label, read in the current culture,
@@ -64,13 +64,13 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 					return new ValidationError(string.Format(i18nManager.GetString((I18NStringKey)auditRuleContainerMessageWithTwoParametersId), i18nManager.GetString((I18NStringKey)buttonErrorMessageId, I18NManager.CurrentCulture), devUnit.Path.UserUnderstandablePath), errorMessage, BusinessRuleSeverity.Warning);
 				}
 
-				devUnit = acpModel.GetAncestorObject(ObjectType.ContactClosureInputSensorConnectionObject) as ProjectDomainObjectBase;
+				devUnit = acpModel.GetAncestorObject(ObjectType.ContactClosureInputSensorConnection) as ProjectDomainObjectBase;
 				if (devUnit != null)
 				{
 					return new ValidationError(string.Format(i18nManager.GetString((I18NStringKey)auditRuleContainerMessageWithTwoParametersId), i18nManager.GetString((I18NStringKey)cciSensorConnectionErrorMessageId, I18NManager.CurrentCulture), devUnit.Path.UserUnderstandablePath), errorMessage, BusinessRuleSeverity.Warning);
 				}
 
-				devUnit = acpModel.GetAncestorObject(ObjectType.OccupancyGroupObject) as ProjectDomainObjectBase;
+				devUnit = acpModel.GetAncestorObject(ObjectType.OccupancyGroup) as ProjectDomainObjectBase;
 				if (devUnit != null)
 				{
 					// When none of the three ancestor types exists, control falls through to
@@ -90,9 +90,9 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 					{
 						// These ancestor lookups do not depend on the trigger, so every pass of
 						// the loop gets the same three results.
-						cci = acpModel.GetAncestorObject(ObjectType.ContactClosureInputSensorConnectionObject) as ContactClosureInputSensorConnection;
-						button = acpModel.GetAncestorObject(ObjectType.KeypadButtonObject) as KeypadButton;
-						occupGroup = acpModel.GetAncestorObject(ObjectType.OccupancyGroupObject) as OccupancyGroup;
+						cci = acpModel.GetAncestorObject(ObjectType.ContactClosureInputSensorConnection) as ContactClosureInputSensorConnection;
+						button = acpModel.GetAncestorObject(ObjectType.KeypadButton) as KeypadButton;
+						occupGroup = acpModel.GetAncestorObject(ObjectType.OccupancyGroup) as OccupancyGroup;
 						associatedSystemsForSourceObject = ProcessorToSystemMap.Instance.GetSystemAddressesForProcessorIds(observableTrigger.ProcessorsToTransferToIds);
 
 						// Example with the model on system 1: a trigger on systems {1,2} or on {2}

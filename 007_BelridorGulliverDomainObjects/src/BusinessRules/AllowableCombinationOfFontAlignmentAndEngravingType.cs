@@ -53,7 +53,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         // valid and Icon is the new value.
                         if (ep.IsButtonEngravingOptionsValid && engType == ButtonEngravingOption.Icon)
                         {
-                            ControlStationDevice controlStationDevice = ep.GetAncestorObject(ObjectType.ControlStationDeviceObject) as ControlStationDevice;
+                            ControlStationDevice controlStationDevice = ep.GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDevice;
                             // With no owning device, or with a Palladiom keypad, Icon is accepted
                             // whatever the alignment.
                             if (controlStationDevice != null && !controlStationDevice.IsPalladiomKeypad)
@@ -86,7 +86,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private static bool IsIconValidForDevice(EngravingPosition engravingPosition, char iconChar)
         {
             bool iconMatch = true;
-            ControlStationDevice controlStationDevice = engravingPosition.GetAncestorObject(ObjectType.ControlStationDeviceObject) as ControlStationDevice;
+            ControlStationDevice controlStationDevice = engravingPosition.GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDevice;
             // With no owning device the icon is treated as valid.
             if (controlStationDevice != null && !EngravingIconTypes.IsValidIconForKeypad(controlStationDevice, iconChar))
             {
@@ -96,7 +96,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         }
         private static bool IsEngravingCenterAligned(EngravingPosition engravingPosition)
         {
-            ControlStationDevice controlStationDevice = engravingPosition.GetAncestorObject(ObjectType.ControlStationDeviceObject) as ControlStationDevice;
+            ControlStationDevice controlStationDevice = engravingPosition.GetAncestorObject(ObjectType.ControlStationDevice) as ControlStationDevice;
             // A missing engraving style counts as not center-aligned.
             return controlStationDevice != null && controlStationDevice.EngravingStyle != null && controlStationDevice.EngravingStyle.FontAlignment == EngravingJustifications.Center;
         }

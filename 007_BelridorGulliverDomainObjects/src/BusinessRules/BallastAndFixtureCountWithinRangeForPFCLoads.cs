@@ -262,7 +262,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 {
                     // The switch leg is taken from the new assignment's ancestor of type
                     // pAssignedSwitchLeg, not from the command target.
-                    var sourceSwitchLeg = (SwitchLeg)gFACommand.FixtureAssignment.GetAncestorObject(ObjectType.pAssignedSwitchLeg);
+                    var sourceSwitchLeg = (SwitchLeg)gFACommand.FixtureAssignment.GetAncestorObject(ObjectType.SwitchLeg);
                     canProceedCommand = ValidateFixtureQuantityChange(sourceSwitchLeg, 1);
                 }
             }
@@ -281,7 +281,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         // sheet. They are then grouped by parent switch leg so that each load's
                         // loss is totalled once.
                         var groupedginFA = from gfa in graphicalSheet.GetGraphicalDomainObjects().OfType<GraphicalFixtureAssignment>()
-                                           where gfa.AssociatedDomainObject is SwitchLegFixtureAssignment && (!((Area)gfa.AssociatedDomainObject.GetAncestorObject(ObjectType.pArea)).DefaultParentFloor.Equals(graphicalSheet))
+                                           where gfa.AssociatedDomainObject is SwitchLegFixtureAssignment && (!((Area)gfa.AssociatedDomainObject.GetAncestorObject(ObjectType.Area)).DefaultParentFloor.Equals(graphicalSheet))
                                            group gfa by (SwitchLeg)gfa.AssociatedDomainObject.BelridorParent;
                         foreach (var groupedSwitchLegwithFixtureAssignment in groupedginFA)
                         {

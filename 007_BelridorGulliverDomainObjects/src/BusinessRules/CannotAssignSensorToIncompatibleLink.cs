@@ -42,7 +42,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // Fixed here so that every exception thrown by the private helpers reuses
             // this.businessRulesErrorCodeEnum.
-            base.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotAddDeviceCheckSensorLinkCompatibility;
+            base.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotAssignSensorToIncompatibleLink;
         }
         #endregion
 
@@ -141,7 +141,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                 // The destination link type's value string becomes the message
                                 // token.
                                 var restrictedLinkName = linkAssignmentsMovingTo.LinkInfo.LinkType.GetValueString();
-                                throw new PreValidationException(stringIdQSMCannotbeAssignedOnLink, BusinessRulesErrorCodeEnum.CannotAddDeviceCheckSensorLinkCompatibility,
+                                throw new PreValidationException(stringIdQSMCannotbeAssignedOnLink, BusinessRulesErrorCodeEnum.CannotAssignSensorToIncompatibleLink,
                                     new object[] { restrictedLinkName });
                             }
                         }

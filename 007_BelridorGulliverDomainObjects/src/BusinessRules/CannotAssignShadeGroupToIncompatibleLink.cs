@@ -42,12 +42,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // Both constructors set the same error code, so every exception thrown carries it
             // whichever factory built the rule.
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.ShadeNotSupportedByShadeAssociatedAsset;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotAssignShadeGroupToIncompatibleLink;
         }
         private CannotAssignShadeGroupToIncompatibleLink(Type domainObjectType, String propertyName, I18NStringKey errorMessageStringKey)
             : base(domainObjectType, propertyName, errorMessageStringKey)
         {
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.ShadeNotSupportedByShadeAssociatedAsset;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotAssignShadeGroupToIncompatibleLink;
         }
         #endregion
 

@@ -40,7 +40,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             // The error code is kept on the instance and passed into the exception thrown at the
             // end of ValidateRule.
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.ErrCode_CannotCreateConnectionOutsideFloor;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotCreateConnectionOutsideFloor;
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
     {
         private CannotDeleteAreaHavingDimmerLocalZone(Type commandType, Type domainObjectType, I18NStringKey errorMessageStringKey) : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.ErrCode_CannotDeleteAreaHavingDimmerLocalZone;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotDeleteAreaHavingDimmerLocalZone;
         }
 
         public static CannotDeleteAreaHavingDimmerLocalZone Create(Type commandType, Type domainObjectType, I18NStringKey errorMessageStringKey)

@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// </summary>
         private CannotGangNonGangableControlStationDevices(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey) : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotGangNonGangableControlStationDevicesError;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.CannotGangNonGangableControlStationDevices;
         }
         
         /// <summary>

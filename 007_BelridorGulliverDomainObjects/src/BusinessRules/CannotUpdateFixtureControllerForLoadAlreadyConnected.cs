@@ -233,7 +233,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                         // Otherwise the location's most common breaker size is used. For example,
                         // with values 120, 20 and 80 the result is 120 × 20 × 0.8 = 1920.
                         calculatedZoneParameters.LoadCircuitRating = (updatedVoltage == project.AlternateVoltage
-                            && project.AlternateAmperage != BreakerSizeTypes.Undefined)
+                            && project.AlternateAmperage != BreakerSizeTypes.None)
                             ? updatedVoltage.GetValue() * project.AlternateAmperage.GetValue() * (Convert.ToDouble(countryInfo.LoadCircuitRating) / 100)
                             : updatedVoltage.GetValue() * project.SelectedLocationMostCommonBreakerSize.GetValue() * (Convert.ToDouble(countryInfo.LoadCircuitRating) / 100);
                         break;

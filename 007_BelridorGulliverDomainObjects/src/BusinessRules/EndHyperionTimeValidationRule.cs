@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             : base( domainObjectType, propertyName, errorMessageStringKey )
         {
             // Failures of this rule carry EndHyperionTimeValidationRuleFailed as their error code.
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.EndHyperionTimeValidationRuleFailed;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.EndHyperionTime;
         }
         #endregion
 

@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             I18NStringKey errorMessageStringKey )
             : base( domainObjectType, propertyName, errorMessageStringKey )
         {
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.EngravingTextEmptyRuleFailed;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.EngravingTextEmptyRule;
         }
         #endregion
 

@@ -28,7 +28,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 			: base(domainObjectType, propertyName, errorMessageStringKey)
 		{
 			// Error code the framework reports when the channel check fails.
-			businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.RULE_RF_CHANNEL_VALID_FOR_DEVICE_FREQUENCY;
+			businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.IsRFChannelValidForDeviceFrequency;
 		}
 
 

@@ -27,7 +27,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private LinkCompatibilityForMovingAssignmentsRule(Type commandType, Type domainObjectType, I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.LinkCompatibilityForMovingAssignmentsRuleErrorCode;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.LinkCompatibilityForMovingAssignmentsRule;
         }
 
         public static LinkCompatibilityForMovingAssignmentsRule Create(Type commandType, Type domainObjectType, I18NStringKey errorMessageStringKey)

@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private LinkNodeIsCompatibleWithLinkRule(Type commandType, Type domainObjectType, I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.LinkNodeIsCompatibleWithLinkRuleErrorCode;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.LinkNodeIsCompatibleWithLinkRule;
         }
 
         public static LinkNodeIsCompatibleWithLinkRule Create(Type domainObjectType, string propertyName, I18NStringKey errorMessageStringKey)

@@ -29,12 +29,12 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private LinkRFChannelValidationRule(Type commandType, Type domainObjectType, I18NStringKey errorMessageStringKey)
             :base(commandType, domainObjectType, errorMessageStringKey)
         {
-			this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.LinkRFChannelValidationFailure;
+			this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.LinkRFChannelValidation;
         }
         private LinkRFChannelValidationRule(Type domainObjectType, string propertyName, I18NStringKey errorMessageStringKey) 
             :base(domainObjectType, propertyName, errorMessageStringKey)
         {
-			this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.LinkRFChannelValidationFailure;
+			this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.LinkRFChannelValidation;
         }
 
         protected override bool ValidateRule(ICommand command, IDomainObject target)

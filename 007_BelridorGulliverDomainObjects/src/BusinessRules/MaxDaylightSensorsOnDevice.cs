@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private MaxDaylightSensorsOnDevice(Type commandType, Type domainObjectType, I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.DLT_BELRIDOR_BUSINESS_RULE_MAX_DAYLIGHTSENSORS_ON_DEVICE_EXCEEDED;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MaxDaylightSensorsOnDevice;
         }
 
         public static MaxDaylightSensorsOnDevice Create(Type commandType, Type domainObjectType, I18NStringKey errorMessageStringKey)

@@ -129,7 +129,7 @@ internal class MaxNumFixturesPerLoad : PreValidationBusinessRuleBase
             if (addNewGraphicalFixtureAssignmentCommand.FixtureAssignment != null)
             {
                 // The new graphical assignment adds one fixture to its ancestor switch leg.
-                var sl = (SwitchLeg)addNewGraphicalFixtureAssignmentCommand.FixtureAssignment.GetAncestorObject(ObjectType.SW);
+                var sl = (SwitchLeg)addNewGraphicalFixtureAssignmentCommand.FixtureAssignment.GetAncestorObject(ObjectType.SwitchLeg);
                 isvalid = IsNumberOfFixturesValid(sl.TotalFixtureQuantity + 1, sl.LoadType);
             }
         }

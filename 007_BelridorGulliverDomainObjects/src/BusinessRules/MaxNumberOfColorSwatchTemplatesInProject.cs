@@ -24,7 +24,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private MaxNumberOfColorSwatchTemplatesInProject(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MaxNumberOfColorSwatchTemplate;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MaxNumberOfColorSwatchTemplatesInProject;
             // Supplies 200 as the replacement value for the error message's token, matching the
             // limit checked in ValidateRule.
             this.tokenReplacementValues = new object[] { 200 };

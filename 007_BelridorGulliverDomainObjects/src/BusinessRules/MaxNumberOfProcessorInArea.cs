@@ -39,7 +39,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         /// <param name="errorMessageStringKey">A <see cref="I18NStringKey"/> indicating the error message
         /// in case of rule violation.</param>
         private MaxNumberOfProcessorInArea(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)
-            : base(commandType, domainObjectType, errorMessageStringKey) => businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MAXNUMBEROFPROCESSORSINAREA;
+            : base(commandType, domainObjectType, errorMessageStringKey) => businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MaxNumberOfProcessorInArea;
 
         #endregion
 

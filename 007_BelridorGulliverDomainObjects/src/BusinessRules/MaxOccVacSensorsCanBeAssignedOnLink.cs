@@ -51,7 +51,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             Link link = null;
             List<Sensor> sensorsToBeAssigned = new List<Sensor>();
             // Used only as the sensor type name in the error message tokens.
-            SensorTypes OccupancySensor = SensorTypes.OccupancySensors;
+            SensorTypes OccupancySensor = SensorTypes.Occupancy;
             if (command is AssignSensorCommand || command is AssignWirelessSensorToDeviceCommand)
             {
                 // For these commands the parameter array holds the connection at index 1 and the
@@ -188,7 +188,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 IEnumerable<DomainDeviceBase> devicesOnLink = null;
                 if (command is AddNewStandaloneQSLinkAndAssignDevicesCommand)
                 {
-                    linkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.HomeWorksQuantumLink);
+                    linkInfo = ModelInfoController.GetController().GetLinkInfo(LinkType.StandAloneQS);
                     devicesOnLink = ((AddNewStandaloneQSLinkAndAssignDevicesCommand)command).DevicesToAssignOnLink;
                 }
                 else

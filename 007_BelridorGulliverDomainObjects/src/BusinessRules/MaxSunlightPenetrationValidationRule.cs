@@ -15,7 +15,7 @@ class MaxSunlightPenetrationValidationRule : PreValidationBusinessRuleBase
     private MaxSunlightPenetrationValidationRule(System.Type domainObjectType, string propertyName, I18NStringKey errorMessageStringKey)
         : base(domainObjectType, propertyName, errorMessageStringKey)
     {
-        base.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.BR_MAX_SUNLIGHT_PENETRATION;
+        base.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MaxSunlightPenetration;
     }
 
     public static MaxSunlightPenetrationValidationRule Create(System.Type domainObjectType, string propertyName, I18NStringKey errorMessageStringKey)

@@ -64,7 +64,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         {
             if (enclosure.ModelInfo.EnclosureInfo.EnclosureType.IsQSDinRailPanel())
             {
-                int maximumLoad = PanelType.QSDin.GetMaxLoadsSupported();
+                int maximumLoad = PanelType.QSDinPanel.GetMaxLoadsSupported();
                 // Counts the zonables already assigned to every non-processor device in the
                 // enclosure, plus one for the item being assigned. A total that already equals the
                 // limit therefore fails, and one below the limit passes.

@@ -28,13 +28,13 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             I18NStringKey errorMessageStringKey) : base(commandType, domainObjectType, errorMessageStringKey)
         {
             // Both constructors set this code so that a failure reports this rule's error code.
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MultiSWLZonesCannotBeAssignedtoZCUIWithSWLC;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MultiSWLZonesCannotBeAssignedtoZCUIWithSWLCRule;
         }
 
         private MultiSWLZonesCannotBeAssignedtoZCUIWithSWLC(Type domainObjectType, string propertyName,
             I18NStringKey errorMessageStringKey) : base(domainObjectType, propertyName, errorMessageStringKey)
         {
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MultiSWLZonesCannotBeAssignedtoZCUIWithSWLC;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MultiSWLZonesCannotBeAssignedtoZCUIWithSWLCRule;
         }
 
         public static MultiSWLZonesCannotBeAssignedtoZCUIWithSWLC Create(Type domainObjectType, Type commandType,

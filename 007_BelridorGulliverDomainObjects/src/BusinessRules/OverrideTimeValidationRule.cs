@@ -29,7 +29,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             : base(domainObjectType, propertyName, errorMessageStringKey)
         {
             // Failures of this rule carry the override time range error code.
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.OverrideTimeRangeInvalid;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.OverrideTime;
         }
 
         /// <summary>

@@ -339,7 +339,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 							if (!switchleg.IsSmartLoad && switchleg.SwitchLegControllerAssignedTo != null && switchleg.LoadType == loadTypeValues.LoadType)
 							{
 								var device = (DomainDeviceBase)switchleg.SwitchLegControllerAssignedTo.BelridorParent;
-								if (device.ModelInfo.VoltageTypes == VoltageTypes.Voltage277)
+								if (device.ModelInfo.VoltageTypes == VoltageTypes.TwoHundredSeventySevenVolts)
 								{
 									continue;
 								}
@@ -660,7 +660,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 			// change.
 			var enclosure = device.BelridorParent as Enclosure;
 			var validForPanel = enclosure != null && enclosure.IsTVMSupported && zoneParameters.LoadType.IsDALI();
-			if (device.ModelInfo.VoltageTypes != VoltageTypes.Voltage277 && (!zoneParameters.LoadType.IsSmartLoadType() || (zoneParameters.BallastInfo != null && zoneParameters.BallastInfo.EnclosureDeviceInfo == null) || validForPanel)
+			if (device.ModelInfo.VoltageTypes != VoltageTypes.TwoHundredSeventySevenVolts && (!zoneParameters.LoadType.IsSmartLoadType() || (zoneParameters.BallastInfo != null && zoneParameters.BallastInfo.EnclosureDeviceInfo == null) || validForPanel)
 				&& !zoneParameters.LoadType.IsCCOLoadType() && !device.ModelInfo.IsTwoThirtyVoltsThermostat)
 			{
 				return true;
@@ -776,7 +776,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 							return false;
 						}
 
-						if (!zoneControlUi.IsRemoteZone && zoneControlUi.AssociatedSwitchLegController != null && zone.GetAssignedSwitchLegs().Any() && !zone.GetAssignedSwitchLegs().First().LoadType.IsSmartLoadType() && !zone.GetAssignedSwitchLegs().First().LoadType.IsCCOLoadType() && device.ModelInfo.VoltageTypes != VoltageTypes.Voltage277)
+						if (!zoneControlUi.IsRemoteZone && zoneControlUi.AssociatedSwitchLegController != null && zone.GetAssignedSwitchLegs().Any() && !zone.GetAssignedSwitchLegs().First().LoadType.IsSmartLoadType() && !zone.GetAssignedSwitchLegs().First().LoadType.IsCCOLoadType() && device.ModelInfo.VoltageTypes != VoltageTypes.TwoHundredSeventySevenVolts)
 						{
 							// The zone's first switchleg stands for the whole zone in this check.
 							zoneParameters = zone.GetAssignedSwitchLegs().First().GetZoneParameters();
@@ -858,7 +858,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 					// check instead.
 					if (switchLegControllerInfoList.Sum(slcInfo => (int)slcInfo.NumberOfSwitchLegControllers) == 1)
 					{
-						if (!deviceParameters.DeviceProperties.Any() || switchLegControllerInfoList.First().VoltageTypeList.All(voltage => voltage == VoltageTypes.Voltage277) || LoadInterfaceCalculator.GetAvailableSingleSwitchLegDeviceResults((ushort)switchLegControllerInfoList[0].OutputNumberOfFirstSwitchLegController, deviceParameters, true).Count > 0)
+						if (!deviceParameters.DeviceProperties.Any() || switchLegControllerInfoList.First().VoltageTypeList.All(voltage => voltage == VoltageTypes.TwoHundredSeventySevenVolts) || LoadInterfaceCalculator.GetAvailableSingleSwitchLegDeviceResults((ushort)switchLegControllerInfoList[0].OutputNumberOfFirstSwitchLegController, deviceParameters, true).Count > 0)
 						{
 							return true;
 						}
@@ -1169,7 +1169,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 						var switchLegGroupsToVerify =
 							graphicalFloorPlan.GetGraphicalDomainObjects().OfType<GraphicalFixtureAssignment>()
 								.Where(gFA => gFA.AssociatedDomainObject is SwitchLegFixtureAssignment &&
-								              !((Area) gFA.AssociatedDomainObject.GetAncestorObject(ObjectType.Sheet))
+								              !((Area) gFA.AssociatedDomainObject.GetAncestorObject(ObjectType.Area))
 									              .DefaultParentFloor.Equals(graphicalFloorPlan)).GroupBy(gFA =>
 									              gFA.AssociatedDomainObject.BelridorParent as SwitchLeg);
 						foreach (var switchLegGroup in switchLegGroupsToVerify)

@@ -18,7 +18,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             : base(domainObjectType, propertyName, errorMessageStringKey)
         {
             // Sets the error code that is reported when this rule fails.
-            base.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.ProcessorAddressSystemRangeChecking_Error;
+            base.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.ProcessorAddressSystemRangeChecking;
         }
         public static ProcessorAddressSystemRangeChecking Create(Type domainObjectType, string propertyName, I18NStringKey errorMessageStringKey)
         {

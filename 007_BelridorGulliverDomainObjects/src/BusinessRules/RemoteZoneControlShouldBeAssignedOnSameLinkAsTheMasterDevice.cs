@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.ErrorCodeRemoteZoneControlShouldBeAssignedOnSameLinkAsMasterDevice;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.RemoteZoneControlShouldBeAssignedOnSameLinkAsTheMasterDevice;
         }
 
         #endregion

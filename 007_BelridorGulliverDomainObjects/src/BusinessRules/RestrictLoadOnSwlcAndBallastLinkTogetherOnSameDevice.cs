@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.BrErrorCodeRestrictLoadOnSwlcAndBallastLinkTogetherOnSameDevice;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.RestrictLoadOnSwlcAndBallastLinkTogetherOnSameDevice;
         }
         #endregion
 

@@ -23,7 +23,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                                         I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.BrErrorCodeCode_RestrictZonableAssignmentOnZonableController;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.RestrictZonableAssignmentOnZonableController;
         }
         #endregion
 

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             : base(domainObjectType, propertyName, errorMessageStringKey)
         {
             // Failures of this rule carry the ShadeMovementTimeValidationError code.
-            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.ShadeMovementTimeValidationError;
+            this.businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.ShadeMovementTime;
         }
 
         #endregion Constructors

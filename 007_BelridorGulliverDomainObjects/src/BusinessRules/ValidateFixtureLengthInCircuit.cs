@@ -257,7 +257,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
 
                     // The ancestor of type Circuit is cast to SwitchLeg, so the new fixture is
                     // checked against all assignments already on that switch leg.
-                    IEnumerable<FixtureAssignment> fixtureAssignmentsInCircuit = ((SwitchLeg)addNewGraphicalFixtureAssignmentCommand.FixtureAssignment.GetAncestorObject(ObjectType.Circuit)).GetFixtureAssignments();
+                    IEnumerable<FixtureAssignment> fixtureAssignmentsInCircuit = ((SwitchLeg)addNewGraphicalFixtureAssignmentCommand.FixtureAssignment.GetAncestorObject(ObjectType.SwitchLeg)).GetFixtureAssignments();
                     // Existing assignments contribute count times size, leaving out those sized
                     // Int32.MaxValue.
                     fixtureSizes.AddRange(fixtureAssignmentsInCircuit

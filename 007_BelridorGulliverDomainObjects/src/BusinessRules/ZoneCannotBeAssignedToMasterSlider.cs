@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
             // This error code identifies the master slider rejection to callers.
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.ZoneCannotBeAssignedToMasterSlider;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.ZoneCannotBeAssignedToMasterSliderRule;
         }
 
         /// <summary>

@@ -528,7 +528,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                     BacklightComponent.LoadAllObjectsFromDB(reader);
                     break;
                 // ALD rows are read by the ALDSensor class.
-                case ObjectType.ALD:
+                case ObjectType.ALDSensor:
                     ALDSensor.LoadAllObjectsFromDB(reader);
                     break;
                 case ObjectType.Calibration:
@@ -929,7 +929,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.SecuredAccessTemplateSetting:
                     SecuredAccessTemplateSetting.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.AfterHourTemplateSetting:
+                case ObjectType.AfterHourTemplateSettings:
                     AfterHourTemplateSetting.LoadAllObjectsFromDB(reader);
                     break;
                 case ObjectType.HyperionTemplateSettings:
@@ -955,7 +955,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                 case ObjectType.HyperionFacadeOverrideSettings:
                     HyperionOverrideSettings.LoadAllObjectsFromDB(reader, ObjectType.HyperionFacadeOverrideSettings);
                     break;
-                case ObjectType.OccupancyTemplateSetting:
+                case ObjectType.OccupancyTemplateSettings:
                     OccupancyTemplateSetting.LoadAllObjectsFromDB(reader);
                     break;
                 case ObjectType.Trigger:
@@ -976,7 +976,7 @@ namespace Belridor.Gulliver.DomainObjects.CacheLoader
                     // Time, variable and state evaluations share the EvaluationBase loader.
                     EvaluationBase.LoadAllObjectsFromDB(reader);
                     break;
-                case ObjectType.DaylightingTemplateSetting:
+                case ObjectType.DaylightingTemplateSettings:
                     DaylightingTemplateSetting.LoadAllObjectsFromDB(reader);
                     break;
                 case ObjectType.ProjectPreference:

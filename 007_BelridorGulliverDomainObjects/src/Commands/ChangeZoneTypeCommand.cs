@@ -630,7 +630,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 
 			// A load becomes emergency if it was emergency or if the new type is DALI emergency.
 			// Example: a normal load converted to a DALI-emergency type gets EmergencyLighting.
-			var emergencyModeType = loadsData[0].IsEmergency || newLoadType.IsDALIEmergency() ? EmergencyModeType.EmergencyLighting : EmergencyModeType.Normal;
+			var emergencyModeType = loadsData[0].IsEmergency || newLoadType.IsDALIEmergency() ? EmergencyModeType.Emergency : EmergencyModeType.Normal;
 			
 			if (switchLeg.GetDefaultGraphicalObject() != null)
 			{
@@ -655,7 +655,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 			{
 				switchLeg = area.AddNewSwitchLegAndAssign(newZone, newLoadType, true);
 				switchLeg.Name = loadsData[switchlegDataAdded].Name;
-				emergencyModeType = loadsData[switchlegDataAdded].IsEmergency || newLoadType.IsDALIEmergency() ? EmergencyModeType.EmergencyLighting : EmergencyModeType.Normal;
+				emergencyModeType = loadsData[switchlegDataAdded].IsEmergency || newLoadType.IsDALIEmergency() ? EmergencyModeType.Emergency : EmergencyModeType.Normal;
 
 				if (switchLeg.GetDefaultGraphicalObject() != null && loadsData.Count() > switchlegDataAdded)
 				{
@@ -699,7 +699,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 			var swl = area.AddNewSwitchLeg(this.LoadTypeToSet, true);
 			swl.Name = loadsData[0].Name;
 			int switchlegDataAdded = 1;
-			var emergencyMode = loadsData[0].IsEmergency || this.LoadTypeToSet.IsDALIEmergency() ? EmergencyModeType.EmergencyLighting : EmergencyModeType.Normal;
+			var emergencyMode = loadsData[0].IsEmergency || this.LoadTypeToSet.IsDALIEmergency() ? EmergencyModeType.Emergency : EmergencyModeType.Normal;
 
             if (this.FixtureToSet != null)
             {
@@ -724,7 +724,7 @@ namespace Belridor.Gulliver.DomainObjects.Commands
 			{
 				swl = area.AddNewSwitchLeg(this.LoadTypeToSet, true);
 				swl.Name = loadsData[switchlegDataAdded].Name;
-				emergencyMode = loadsData[switchlegDataAdded].IsEmergency || this.LoadTypeToSet.IsDALIEmergency() ? EmergencyModeType.EmergencyLighting : EmergencyModeType.Normal;
+				emergencyMode = loadsData[switchlegDataAdded].IsEmergency || this.LoadTypeToSet.IsDALIEmergency() ? EmergencyModeType.Emergency : EmergencyModeType.Normal;
 
                 if (this.FixtureToSet != null)
                 {

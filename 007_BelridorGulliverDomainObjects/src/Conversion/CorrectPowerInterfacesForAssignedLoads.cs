@@ -235,7 +235,7 @@ namespace Belridor.Gulliver.DomainObjects.Conversion
             {
             case VoltageTypes.Voltage208_230:
             case VoltageTypes.Voltage24_240:
-            case VoltageTypes.Voltage277:
+            case VoltageTypes.TwoHundredSeventySevenVolts:
                 return true;
             default:
                 return false;
@@ -252,7 +252,7 @@ namespace Belridor.Gulliver.DomainObjects.Conversion
             {
                 case VoltageTypes.Voltage100_120:
                 case VoltageTypes.Voltage100_130:
-                case VoltageTypes.Voltage120:
+                case VoltageTypes.OneHundredTwentyVolts:
                 case VoltageTypes.Voltage120_277:
                     return true;
                 default:

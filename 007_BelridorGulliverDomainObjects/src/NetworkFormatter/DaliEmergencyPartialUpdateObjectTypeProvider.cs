@@ -39,7 +39,7 @@ internal class DaliEmergencyPartialUpdateObjectTypeProvider : IPartialUpdateObje
             return new List<ObjectType>()
             {
                 ObjectType.ProjectType,
-                ObjectType.DomainType,
+                ObjectType.Domain,
                 ObjectType.DomainListType,
                 ObjectType.DeviceGroupType,
                 ObjectType.DeviceGroupListType,
@@ -93,8 +93,8 @@ internal class DaliEmergencyPartialUpdateObjectTypeProvider : IPartialUpdateObje
     private bool ShouldTransferDomain()
     {
         bool shouldTransferDomain = false;
-        CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.DomainType);
-        if (Cache.GetCache().GetAll(ObjectType.DomainType).Any())
+        CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.Domain);
+        if (Cache.GetCache().GetAll(ObjectType.Domain).Any())
         {
             shouldTransferDomain = true;
         }

@@ -182,7 +182,6 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         // named by 058, written here; numbers not in the first commit
         ACI = 111,
         ACPowerPack = 112,
-        AVAILABLE_OPTION = 113,
         AdditionalSubMain = 114,
         AdjustableStandalonePowerPack = 115,
         AdjustableStandaloneStairwellPowerPack = 116,

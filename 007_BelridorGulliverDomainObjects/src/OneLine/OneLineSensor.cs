@@ -696,11 +696,11 @@ namespace Belridor.Gulliver.DomainObjects.OneLine
         /// Lists the wireless sensor types. SetDeviceConnectedTo uses this to keep wireless
         /// wall-mount sensors out of the station logic unless another condition applies.
         /// </summary>
-        public bool IsWireLess => this.SensorType == SensorTypes.WirelessOccupancy ||
+        public bool IsWireLess => this.SensorType == SensorTypes.RFOccupancy ||
             this.SensorType == SensorTypes.WirelessPhotocell ||
-            this.SensorType == SensorTypes.WirelessDaylight ||
+            this.SensorType == SensorTypes.RFDaylight ||
             this.SensorType == SensorTypes.WirelessMotionOccupancy ||
-            this.SensorType == SensorTypes.WirelessTemperature ||
+            this.SensorType == SensorTypes.RFTemperature ||
             this.SensorType == SensorTypes.RhythmicDeadFront ||
             this.SensorType == SensorTypes.MsiWireless;
 

@@ -39,7 +39,6 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 
 		Emitter,
 		// members named by 047, written here; numbers not in the first commit
-		Areas = 15,
 		ControlStationsPasteType = 16,
 		CopyFixtureWithLoad = 17,
 		Cut = 18,

@@ -882,25 +882,10 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
 			/// </summary>
 			[I18N.I18NInformation(stringId: (int)StringFileIDs.StringFileIDsEnum.IDS_LAST_LEVEL)]
 			LastLevel = 11,
-			// named by 033 (ModelViews), written here; numbers not in the first commit
-			LevelEightyEight = 89,
-			LevelEleven = 90,
-			LevelSixtyThree = 91,
-			LevelThirteen = 92,
-			LevelThirtyEight = 93,
-			LevelZero = 94,
-			Level_0 = 95,
-			Level_11 = 96,
-			Level_13 = 97,
-			Level_38 = 98,
-			Level_63 = 99,
-			Level_88 = 100,
 			// named by 047's design and programming screens, written here; numbers not in the first commit
 			Decrease10 = 101,
 			Increase1 = 102,
 			Increase10 = 103,
-			Med = 104,
-			MedHigh = 105,
 			MedLow = 106,
 			NoChange = 107
 		}

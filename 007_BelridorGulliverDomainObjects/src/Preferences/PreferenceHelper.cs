@@ -358,7 +358,7 @@ namespace Belridor.Gulliver.DomainObjects.Preferences
         /// </summary>
         public static PreferenceEnumerations.DeviceOrderingPreference GetOrderingPreference(IPreferenceManager preferences)
         {
-            var orderingPreferences = preferences.GetPreference(PreferenceInfoType.DevicesOrdering, PreferenceTypes.ProjectPreference) as PreferenceDomainObjectBase;
+            var orderingPreferences = preferences.GetPreference(PreferenceInfoType.DevicesOrdering, PreferenceTypes.Project) as PreferenceDomainObjectBase;
 
             if (orderingPreferences != null)
             {

@@ -188,7 +188,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         {
             if (applyDeviceFilter)
             {
-                var preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ReportBOMVisibility, PreferenceTypes.ProjectLevel);
+                var preference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.ReportBOMVisibility, PreferenceTypes.Project);
                 // If no project-level preference exists, the mask keeps whatever value it already
                 // had.
                 if (preference != null)

@@ -358,7 +358,7 @@ public class BlockNameGenerator : Singleton<BlockNameGenerator>
         {
             dxfBlockName = CustomDeviceBlockName;
         }
-        else if (enclosure.PowerPanelModelSolution != null && enclosure.PowerPanelModelSolution.PanelType == PanelType.CCP)
+        else if (enclosure.PowerPanelModelSolution != null && enclosure.PowerPanelModelSolution.PanelType == PanelType.CCPPanel)
         {
             // No separator is added, so a size that prints as 4 gives "CCP4".
             dxfBlockName = CCPPanelBlockName + enclosure.PowerPanelModelSolution.PanelSize.ToString();

@@ -129,7 +129,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             var quantumProcessors = Project.Fetch().GetRootArea().GetAllProcessors().Where(processor => processor.ParentEnclosureType.IsQuantumProcessor());
 
             if (quantumProcessors.Select(p => p.BelridorParent).Distinct().Count() > 1 
-                || quantumProcessors.Any(proc=> proc.IsBACnetEnabled || ((Area)proc.GetAncestorObject(ObjectType.AreaObject)).MultiplierCount > 1))
+                || quantumProcessors.Any(proc=> proc.IsBACnetEnabled || ((Area)proc.GetAncestorObject(ObjectType.Area)).MultiplierCount > 1))
             {
                 return true;
             }

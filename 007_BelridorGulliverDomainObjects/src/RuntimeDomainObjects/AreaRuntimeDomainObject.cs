@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             fadeTime = new ControllableRuntimeProperty<FadeTime>(true, "FadeTime", ConfigurationPropertyNumberEnum.FadeTime, this, ActivityType.DynamicFadeTime);            
             targetSetPoint = new ControllableMonitorableRuntimeProperty<uint>(true, "TargetSetPoint", RuntimePropertyNumberEnum.TargetSetPointLevel, this, ActivityType.SetActiveTargetSetPoint);
             delayTimeToOff = new ControllableRuntimeProperty<DelayTimeToOffEnum>(true, "DelayTimeToOff", ConfigurationPropertyNumberEnum.DelayTimeToOff, this, ActivityType.DynamicDTO);
-            selectedScene = new ControllableMonitorableRuntimeProperty<SelectSceneInfo>(true, "SelectedScene", RuntimePropertyNumberEnum.SelectedScene, this, ActivityType.SelectAScene);
+            selectedScene = new ControllableMonitorableRuntimeProperty<SelectSceneInfo>(true, "SelectedScene", RuntimePropertyNumberEnum.SelectedScene, this, ActivityType.SelectedScene);
 			// Leaf areas get the overload without the leading flag; non-leaf areas pass false. The
 			// same split is used below for lamps nearing end of life, alert count, and power and
 			// energy savings data.
@@ -1415,7 +1415,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         }
 
         /// <summary>
-        /// Sends a SetState command for one variable to the single processor system assigned to
+        /// Sends a SetRuntimeProperty command for one variable to the single processor system assigned to
         /// this area. It returns true only if the state belongs to the variable, a system and its
         /// address are found, and the command does not fail.
         /// </summary>
@@ -1436,7 +1436,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         systemsTargeted.Add(address.Value);
                         // The command targets the variable's ActiveState runtime property and
                         // carries the state id as its value.
-                        IDeviceCommand deviceCommand = new DeviceCommandBase(DeviceCommandType.SetState,
+                        IDeviceCommand deviceCommand = new DeviceCommandBase(DeviceCommandType.SetRuntimeProperty,
                                                                   new LeafMonitorIdentifier(variable.Id, variable.ObjectType, (ushort)RuntimePropertyNumberEnum.ActiveState, true),
                                                                   variableState.Id, true);
                         MessageResult commandDispatchResult = deviceCommand.Execute(systemsTargeted);
@@ -2485,13 +2485,13 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             switch (propertyName)
             {
                 // IsOn combines child areas with the OnOffState of this area's switch leg
-                // controllers, leaving out night-light controllers, using the SelectiveOr
+                // controllers, leaving out night-light controllers, using the AreaOnOff
                 // calculator.
                 case "IsOn":
                     {
                         // The identifier is created first, so AddChild can attach children even
                         // when the area has none and the composite stays empty.
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.IsOn, true, MonitorValueCalculatorType.SelectiveOr);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.IsOn, true, MonitorValueCalculatorType.AreaOnOff);
 
                         // Child areas are added whole through their own composites, so deeper
                         // levels are not listed here one by one.
@@ -2517,10 +2517,10 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     }
                     break;
                 // LightLevel combines child areas with every switch leg controller's LightLevel
-                // under the Max calculator.
+                // under the Aggregation calculator.
                 case "LightLevel":
                     {
-                        cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LightLevel, true, MonitorValueCalculatorType.Max);
+                        cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LightLevel, true, MonitorValueCalculatorType.Aggregation);
 
                         foreach (Area childArea in area.GetAreas())
                         {
@@ -2544,10 +2544,10 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     break;
 
                 // LoadStateLevel uses zones instead of switch leg controllers, still reading
-                // LightLevel under Max.
+                // LightLevel under Aggregation.
                 case "LoadStateLevel":
                     {
-                        cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LightLevel, true, MonitorValueCalculatorType.Max);
+                        cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LightLevel, true, MonitorValueCalculatorType.Aggregation);
 
                         foreach (Area childArea in area.GetAreas())
                         {
@@ -2576,7 +2576,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 // number is LightLevel.
                 case "CurrentVibrancy":
                     {
-                        cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LightLevel, true, MonitorValueCalculatorType.Max);
+                        cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LightLevel, true, MonitorValueCalculatorType.Aggregation);
 
                         foreach (Area childArea in area.GetAreas())
                         {
@@ -2603,7 +2603,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 // Same structure as CurrentVibrancy, with CurrentCCT read from each chroma zone.
                 case "CurrentCCT":
                     {
-                        cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LightLevel, true, MonitorValueCalculatorType.Max);
+                        cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LightLevel, true, MonitorValueCalculatorType.Aggregation);
 
                         foreach (Area childArea in area.GetAreas())
                         {
@@ -2628,7 +2628,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 // Power sums over the tree. A leaf contributes its own PowerAndEnergySavingsData
                 // and a non-leaf adds its children's composites.
                 case "Power":
-                    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.Power, true, MonitorValueCalculatorType.Sum);
+                    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.Power, true, MonitorValueCalculatorType.PowerAndEnergySavingsAggregation);
                     // The leaf uses area.Id with ObjectType.Area, which for this class names the
                     // same area as ObjectId.
                     if (area.IsLeaf)
@@ -2647,7 +2647,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     // Same leaf and non-leaf split as Power, with the composite tagged
                     // EnergySavingsByStrategy.
                     case "EnergySavingsByStrategy":
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.EnergySavingsByStrategy, true, MonitorValueCalculatorType.Sum);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.EnergySavingsByStrategy, true, MonitorValueCalculatorType.PowerAndEnergySavingsAggregation);
                         if (area.IsLeaf)
                         {
                             LeafMonitorIdentifier powerLeaftCmi = new LeafMonitorIdentifier(area.Id, ObjectType.Area, (ushort)RuntimePropertyNumberEnum.PowerAndEnergySavingsData, true);
@@ -2661,11 +2661,11 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 						    }
 					    }
 					    break;
-                    // The SumWithDependLightLevel calculator gets square footage together with
+                    // The PowerUsageBySquareFeetAggregation calculator gets square footage together with
                     // light levels for a leaf, or square footage plus child composites for a
                     // non-leaf.
                     case "PowerUsageBySquareFeet":
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.PowerUsageBySquareFeet, true, MonitorValueCalculatorType.SumWithDependLightLevel);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.PowerUsageBySquareFeet, true, MonitorValueCalculatorType.PowerUsageBySquareFeetAggregation);
                         if (area.IsLeaf)
                         {
                             // The leaf's own SquareFeet is added before the switch leg levels, so
@@ -2700,7 +2700,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				    // Max power follows the Power pattern, with leaves reading their savings data
 				    // and parents summing.
 				    case "MaxPower":
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.MaxPower, true, MonitorValueCalculatorType.Sum);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.MaxPower, true, MonitorValueCalculatorType.PowerAndEnergySavingsAggregation);
                         if (area.IsLeaf)
                         {
                             LeafMonitorIdentifier maxPowerLeaftCmi = new LeafMonitorIdentifier(area.Id, ObjectType.Area, (ushort)RuntimePropertyNumberEnum.PowerAndEnergySavingsData, true);
@@ -2717,7 +2717,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 // HVAC power on a non-leaf area adds only those leaf descendants that have a
                 // thermostat control station, so leaves without one add nothing to the sum.
                 case "HVACPower":
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.HVACPower, true, MonitorValueCalculatorType.Sum);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.HVACPower, true, MonitorValueCalculatorType.PowerAndEnergySavingsAggregation);
                         if (area.IsLeaf)
                         {
                             LeafMonitorIdentifier leafCmi = new LeafMonitorIdentifier(area.Id, ObjectType.Area, (ushort)RuntimePropertyNumberEnum.PowerAndEnergySavingsData, true);
@@ -2743,7 +2743,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 					    break;
                 // Max dimmable load follows the Power pattern over direct child areas.
                 case "MaxDimmableLoad":
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.MaxDimmableLoad, true, MonitorValueCalculatorType.Sum);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.MaxDimmableLoad, true, MonitorValueCalculatorType.PowerAndEnergySavingsAggregation);
                         if (area.IsLeaf)
                         {
                             LeafMonitorIdentifier leafCmi = new LeafMonitorIdentifier(area.Id, ObjectType.Area, (ushort)RuntimePropertyNumberEnum.PowerAndEnergySavingsData, true);
@@ -2757,10 +2757,10 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 						    }
 					    }
 					    break;
-                    // Lamp failures use the Count calculator over child areas and the
+                    // Lamp failures use the LampFailure calculator over child areas and the
                     // LampFailCount of this area's switch leg controllers.
                     case "NumberOfLampsFailed":
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfLampsFailed, true, MonitorValueCalculatorType.Count);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfLampsFailed, true, MonitorValueCalculatorType.LampFailure);
                         foreach (Area childArea in area.GetAreas())
                         {
                             cmi.AddChild(((AreaRuntimeDomainObject)childArea.RuntimeDomainObject).PrepareCompositeMonitorIdentifier(propertyName));
@@ -2790,7 +2790,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 					    else
 					    {
 					        // The calculator leaves out zero and undefined values.
-					        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LampsNearingEndOfLife, true, MonitorValueCalculatorType.CountWithZeroAndUndefinedEliminated);
+					        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LampsNearingEndOfLife, true, MonitorValueCalculatorType.LampsNearingEndOfLife);
                             foreach (Area childArea in area.GetAreas())
                             {
                                 if (childArea.IsLeaf)
@@ -2808,12 +2808,12 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     // Alert count sums alert maps. A leaf reads its own LeafAlertCount from the
                     // value cache, and a non-leaf adds each child's composite.
                     case "AlertCount":
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.AlertCount, true, MonitorValueCalculatorType.AddAlertCounMap);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.AlertCount, true, MonitorValueCalculatorType.AlertCount);
                         if (area.IsLeaf)
                         {
-                            // PropertyValueCache is set only for this child; other leaf
+                            // The alert server (which serves LeafAlertCount) is set only for this child; other leaf
                             // identifiers here use the default provider.
-                            LeafMonitorIdentifier alertCountLeafCmi = new LeafMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LeafAlertCount, true, PropertyValueProviderType.PropertyValueCache);
+                            LeafMonitorIdentifier alertCountLeafCmi = new LeafMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.LeafAlertCount, true, PropertyValueProviderType.AlertServer);
                             cmi.AddChild(alertCountLeafCmi);
 					}
                         else
@@ -2827,8 +2827,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				    //Handled as configuration property because ReInit is not enough for the new value to be available.
 				    case "LampSettings":
 					    // Lamp settings are requested as a configuration property, unlike the
-					    // other cases, and use the CombineLampSettings calculator.
-					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)ConfigurationPropertyNumberEnum.LampSettings, false, MonitorValueCalculatorType.CombineLampSettings);
+					    // other cases, and use the LampSettingsAggregation calculator.
+					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)ConfigurationPropertyNumberEnum.LampSettings, false, MonitorValueCalculatorType.LampSettingsAggregation);
 					    if (area.IsLeaf)
 					    {
 					        // Each lighting switch leg adds two children, life expectancy and
@@ -2857,7 +2857,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 					    }
 					    // Leaf children are added as plain identifiers and non-leaf children
 					    // through recursion, so each leaf appears once at its own depth.
-					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.CurrentLoadShedAmount, true, MonitorValueCalculatorType.Average);
+					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.CurrentLoadShedAmount, true, MonitorValueCalculatorType.CurrentLoadShedAmount);
                         foreach (Area childArea in area.GetAreas())
                         {
                             if (childArea.IsLeaf)
@@ -2871,11 +2871,11 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                             }
                         }
 					    break;
-				    // The SumWithLoadSheddingDisabled calculator gets the leaf's own
+				    // The NonLoadSheddingPower calculator gets the leaf's own
 				    // CurrentLoadShedAmount with its switch leg levels, or the children's
 				    // composites for a non-leaf area.
 				    case "NonLoadSheddingPower":
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.NonLoadSheddingPower, true, MonitorValueCalculatorType.SumWithLoadSheddingDisabled);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.NonLoadSheddingPower, true, MonitorValueCalculatorType.NonLoadSheddingPower);
                         if (area.IsLeaf)
                         {
                             // The shed amount is added first, before any switch leg level.
@@ -2905,7 +2905,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				    // Failed ballasts are counted from enclosure composites. Only enclosures whose
 				    // first device is a processor or an integration processor add anything.
 				    case "FailedBallastsCount":
-					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.FailedBallastsCount, true, MonitorValueCalculatorType.CountFailedBallasts);			
+					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.FailedBallastsCount, true, MonitorValueCalculatorType.FailedBallastsCount);			
 						
 					    if (area.IsLeaf)
 					    {
@@ -2933,7 +2933,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         // otherwise it gathers the composites of sensor-controlled leaf
                         // descendants.
                         case "SpaceUtilization":
-                        cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.SpaceUtilization, true, MonitorValueCalculatorType.SpaceUtilization);
+                        cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.SpaceUtilization, true, MonitorValueCalculatorType.SpaceUtilizationAggregation);
                         // A leaf is added only when its occupancy control type is Sensor. Its
                         // occupancy group supplies both occupancy status and processing state.
                         if (area.IsLeaf && area.AreaOccupancyControlType == Area.OccupancyControlType.Sensor)
@@ -2957,7 +2957,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     // Hyperion state has a single child, this area's own HyperionEnableStateData,
                     // from which the enum is computed.
                     case "HyperionEnableState":
-                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.HyperionEnableState, true, MonitorValueCalculatorType.HyperionUnitsCalulator);
+                        cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.HyperionEnableState, true, MonitorValueCalculatorType.HyperionModeAndStatusCalculatorType);
                         cmi.AddChild(new LeafMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.HyperionEnableStateData, true));
 						break;
 					// Active variable state watches the ActiveState of every variable in the
@@ -2965,7 +2965,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 					// areas and areas with no system get an empty composite.
 					case "ActiveVariableState":
 					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.ActiveVariablesState, true,
-					                                            MonitorValueCalculatorType.GetDictionaryForActiveStateForVariableMonitor);
+					                                            MonitorValueCalculatorType.AreaVariableStatesCalculator);
 					    // ProcessorSystemAssignedTo is evaluated again on the next line, and may
 					    // rebuild the processor mapping each time.
 					    if (((Area)DomainObject).IsLeaf && ProcessorSystemAssignedTo != null)
@@ -2991,7 +2991,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 					// GPD room status watches only the GPD detection variables whose name prefix
 					// matches this area's suite prefix.
 					case "GPDRoomStatus":
-					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.GPDRoomStatus, true, MonitorValueCalculatorType.CheckGPDRoomStatus);
+					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.GPDRoomStatus, true, MonitorValueCalculatorType.GPDRoomStatusCalculator);
 					    if (((Area)DomainObject).IsLeaf && ProcessorSystemAssignedTo != null)
 					    {
 					        uint? systemId = new uint?(ProcessorSystemAssignedTo.Id);
@@ -3021,7 +3021,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				    // Room automation state watches one variable, found by its configured name and
 				    // prefixed for instance areas. It must also appear in the id-to-name map.
 				    case "RoomAutomationState":
-					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.RoomAutomationState, true, MonitorValueCalculatorType.CheckRoomAutomationState);
+					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.RoomAutomationState, true, MonitorValueCalculatorType.RoomAutomationStateCalculator);
 					    if (((Area)DomainObject).IsLeaf && ProcessorSystemAssignedTo != null)
 					    {
 					        uint? systemId = new uint?(ProcessorSystemAssignedTo.Id);
@@ -3060,7 +3060,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				    // Do-not-disturb mode follows the room automation case, using the configured
 				    // DoNotDisturb variable name.
 				    case "DoNotDisturbMode":
-					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.DoNotDisturbMode, true, MonitorValueCalculatorType.CheckDoNotDisturbMode);				 
+					    cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.DoNotDisturbMode, true, MonitorValueCalculatorType.DoNotDisturbModeCalculator);				 
 					    if (((Area)DomainObject).IsLeaf && ProcessorSystemAssignedTo != null)
 					    {
 					        uint? systemId = new uint?(ProcessorSystemAssignedTo.Id);
@@ -3228,20 +3228,20 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 				// Each device response composite uses its own calculator, then gets its children
 				// from this area's processor enclosures or child areas.
 				case "ResponseRecievedForAllConnectedDevices":
-					cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType,(ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.AllP_ResponseTrue);
+					cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType,(ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
 					AddProcessorPanelChildCompositeMoniter(cmi, propertyName);
 					return cmi;
                 case "ResponseReceivedForAllConnectedDevicesWithoutBallasts":
-					cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType,(ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.AllP_ResponseTrue);
+					cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType,(ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.DeviceState);
 					AddProcessorPanelChildCompositeMoniter(cmi, propertyName);
 					return cmi;
                 case "ResponseReceivedForAllConnectedBallasts":
                     // Ballast responses use the WithBallasts variant of the response calculator.
-                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedBallasts, true, MonitorValueCalculatorType.AllP_ResponseTrueWithBallasts);
+                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedBallasts, true, MonitorValueCalculatorType.DeviceStateForConnectedBallasts);
 					AddProcessorPanelChildCompositeMoniter(cmi, propertyName);
 					return cmi;
 				case "NumberOfDeviceFailure":
-					cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType,(ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.NumberOfFailures);
+					cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType,(ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.DeviceFailure);
 					AddProcessorPanelChildCompositeMoniter(cmi, propertyName);
 					return cmi;
 				// This second group also goes to PrepareCompositeMonitorIdentifier. For a leaf
@@ -3317,8 +3317,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 processorLevel = Utilities.CalculateProcessorLevel((ushort)level);
             }
             // The domain object is cast with as to ProjectDomainObjectBase, and the target type is
-            // Area.
-            IDataTransferCommand command = DataTransferCommand.CreateGoToLoadStateCommand(this.DomainObject as ProjectDomainObjectBase, processorLevel, fadeTime, delay, chromaticityX, chromaticityY, vibrancy, warmDimCurveId, cct, DeviceCommandTargetType.Area);
+            // Processor (the object's master processor).
+            IDataTransferCommand command = DataTransferCommand.CreateGoToLoadStateCommand(this.DomainObject as ProjectDomainObjectBase, processorLevel, fadeTime, delay, chromaticityX, chromaticityY, vibrancy, warmDimCurveId, cct, DeviceCommandTargetType.Processor);
             command.Execute();
         }
     }

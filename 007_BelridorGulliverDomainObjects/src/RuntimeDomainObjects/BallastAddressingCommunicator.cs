@@ -1554,7 +1554,7 @@ public class BallastAddressingCommunicator
                 }
                 else
                 {
-                    currentAddressingCommandMode = CurrentAddressingCommandMode.EndAddressingMode;
+                    currentAddressingCommandMode = CurrentAddressingCommandMode.ExitingAddressingMode;
                     StopActivationRefreshTimer();
                 }
             }
@@ -1888,7 +1888,7 @@ public class BallastAddressingCommunicator
                     HandleQueryingCurrentAddressStatusCommandResponse(incomingCommand);
                     break;
 
-                case CurrentAddressingCommandMode.EndAddressingMode:
+                case CurrentAddressingCommandMode.ExitingAddressingMode:
                     HandleExitAddressingModeCommandResponse(incomingCommand);
                     break;
 

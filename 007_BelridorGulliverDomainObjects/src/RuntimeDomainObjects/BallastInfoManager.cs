@@ -1,6 +1,6 @@
 /*
  * Collects, on a background thread, which qualifying ballasts in an area answered and are
- * addressed, which have state NoResponse, or which areas share links with those failed ones, and
+ * addressed, which have state NotResponding, or which areas share links with those failed ones, and
  * hands the result to a callback. Each public request starts a thread that walks the area's
  * enclosure devices, filters them, and sorts those whose response state is already settled.
  * Devices still awaiting a response get a PropertyChanged handler and have their id parked in a
@@ -24,12 +24,12 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         /// </summary>
         private IBallastAddressingCallback responseReceiver;
         /// <summary>
-        /// Ballasts whose state is NoResponse; cleared at the start of each failed-ballast or
+        /// Ballasts whose state is NotResponding; cleared at the start of each failed-ballast or
         /// affected-area scan and filled both by the scan and by the handlers.
         /// </summary>
         private List<EnclosureDevice> failedBallasts;
         /// <summary>
-        /// Ballasts with state ResponseReceived and at least one addressed child link node; cleared
+        /// Ballasts with state Responding and at least one addressed child link node; cleared
         /// at the start of each addressed-ballast scan.
         /// </summary>
         private List<EnclosureDevice> addressedBallasts;
@@ -117,8 +117,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
         /// <summary>
         /// Classifies a settled device right away, and leaves an unsettled one subscribed and
-        /// listed for the handler to finish. Example: A is ResponseReceived with an addressed child
-        /// node and is added, B is NoResponse and is dropped, C is NoResponseReceived and stays
+        /// listed for the handler to finish. Example: A is Responding with an addressed child
+        /// node and is added, B is NotResponding and is dropped, C is Unknown and stays
         /// pending, so no callback is made here and C's handler reports once C settles.
         /// </summary>
         private void GetAddressedBallasts(Area area)
@@ -135,7 +135,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     // the read still reaches the handler.
                     runtimeObject.PropertyChanged += enclosureDeviceRuntimeDOAddressedBallasts_PropertyChanged;
                     enclosureDeviceIdsForAddressedBallasts.Add(enclosureDevice.Id);
-                    if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.NoResponseReceived)
+                    if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.Unknown)
                     {
                         enclosureDeviceRDOUpdateIsPending = true;
                     }
@@ -145,7 +145,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         // above are undone before it is classified.
                         runtimeObject.PropertyChanged -= enclosureDeviceRuntimeDOAddressedBallasts_PropertyChanged;
                         enclosureDeviceIdsForAddressedBallasts.Remove(enclosureDevice.Id);
-                        if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.ResponseReceived)
+                        if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.Responding)
                         {
                             if (enclosureDevice.ChildLinkNodes.Any(ln => ln.IsBallastAddressed))
                                 addressedBallasts.Add(enclosureDevice);
@@ -165,7 +165,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         /// Shared scan for the failed-ballast and affected-area requests; updateHandler must be the
         /// handler that matches requestType, because each handler unsubscribes only itself. Unlike
         /// the addressed scan, only devices that already have an addressed child link node are
-        /// checked, and a device counts as failed when its state is NoResponse.
+        /// checked, and a device counts as failed when its state is NotResponding.
         /// </summary>
         private void RequestFailedBallasts(Area area, PropertyChangedEventHandler updateHandler, RequestType requestType)
         {
@@ -181,7 +181,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         EnclosureDeviceRuntimeDomainObject runtimeObject = (EnclosureDeviceRuntimeDomainObject)enclosureDevice.RuntimeDomainObject;
                         runtimeObject.PropertyChanged += updateHandler;
                         enclosureDeviceIdsForFailedBallasts.Add(enclosureDevice.Id);
-                        if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.NoResponseReceived)
+                        if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.Unknown)
                         {
                             enclosureDeviceRDOUpdateIsPending = true;
                         }
@@ -189,7 +189,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         {
                             runtimeObject.PropertyChanged -= updateHandler;
                             enclosureDeviceIdsForFailedBallasts.Remove(enclosureDevice.Id);
-                            if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.NoResponse)
+                            if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.NotResponding)
                             {
                                 failedBallasts.Add(enclosureDevice);
                             }
@@ -237,8 +237,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
         /// <summary>
         /// Finishes one pending device for the failed-ballast request: once its state leaves
-        /// NoResponseReceived, the device is dropped from the pending ids, unsubscribed, and added
-        /// to failedBallasts if the state is NoResponse. When no pending ids remain, the whole list
+        /// Unknown, the device is dropped from the pending ids, unsubscribed, and added
+        /// to failedBallasts if the state is NotResponding. When no pending ids remain, the whole list
         /// goes to the callback.
         /// </summary>
         private void enclosureDeviceRuntimeDOFailedBallasts_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -246,11 +246,11 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             EnclosureDeviceRuntimeDomainObject runtimeObject = sender as EnclosureDeviceRuntimeDomainObject;
             if(e.PropertyName == nameof(runtimeObject.ResponseRecievedForAllConnectedDevices))
             {
-                if (runtimeObject.ResponseRecievedForAllConnectedDevices != DeviceResponseStateEnum.NoResponseReceived)
+                if (runtimeObject.ResponseRecievedForAllConnectedDevices != DeviceResponseStateEnum.Unknown)
                 {
                     enclosureDeviceIdsForFailedBallasts.Remove(runtimeObject.DomainObject.Id);
                     runtimeObject.PropertyChanged -= enclosureDeviceRuntimeDOFailedBallasts_PropertyChanged;
-                    if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.NoResponse)
+                    if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.NotResponding)
                     {
                         failedBallasts.Add((EnclosureDevice)runtimeObject.DomainObject);
                     }
@@ -274,11 +274,11 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             EnclosureDeviceRuntimeDomainObject runtimeObject = sender as EnclosureDeviceRuntimeDomainObject;
             if (e.PropertyName == nameof(runtimeObject.ResponseRecievedForAllConnectedDevices))
             {
-                if (runtimeObject.ResponseRecievedForAllConnectedDevices != DeviceResponseStateEnum.NoResponseReceived)
+                if (runtimeObject.ResponseRecievedForAllConnectedDevices != DeviceResponseStateEnum.Unknown)
                 {
                     enclosureDeviceIdsForFailedBallasts.Remove(runtimeObject.DomainObject.Id);
                     runtimeObject.PropertyChanged -= enclosureDeviceRuntimeDOFailedBallasts_PropertyChangedForAffectedAreas;
-                    if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.NoResponse)
+                    if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.NotResponding)
                     {
                         failedBallasts.Add((EnclosureDevice)runtimeObject.DomainObject);
                     }
@@ -307,18 +307,18 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
         /// <summary>
         /// Finishes one pending device for the addressed request; the device is added only if it
-        /// settles to ResponseReceived and has an addressed child link node at that moment.
+        /// settles to Responding and has an addressed child link node at that moment.
         /// </summary>
         private void enclosureDeviceRuntimeDOAddressedBallasts_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             EnclosureDeviceRuntimeDomainObject runtimeObject = sender as EnclosureDeviceRuntimeDomainObject;
             if (e.PropertyName == nameof(runtimeObject.ResponseRecievedForAllConnectedDevices))
             {
-                if (runtimeObject.ResponseRecievedForAllConnectedDevices != DeviceResponseStateEnum.NoResponseReceived)
+                if (runtimeObject.ResponseRecievedForAllConnectedDevices != DeviceResponseStateEnum.Unknown)
                 {
                     enclosureDeviceIdsForAddressedBallasts.Remove(runtimeObject.DomainObject.Id);
                     runtimeObject.PropertyChanged -= enclosureDeviceRuntimeDOAddressedBallasts_PropertyChanged;
-                    if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.ResponseReceived)
+                    if (runtimeObject.ResponseRecievedForAllConnectedDevices == DeviceResponseStateEnum.Responding)
                     {
                         if (((EnclosureDevice)runtimeObject.DomainObject).ChildLinkNodes.Any(ln => ln.IsBallastAddressed))
                             addressedBallasts.Add((EnclosureDevice)runtimeObject.DomainObject);

@@ -236,7 +236,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
         /// <summary>
         /// Converts the level with CalculateProcessorLevel, keeping null as null, and passes the
-        /// other values unchanged to CreateGoToLoadStateCommand with a runtime target; Execute then
+        /// other values unchanged to CreateGoToLoadStateCommand with a processor target; Execute then
         /// runs the command at once. The project argument comes from an as-cast of DomainObject, so
         /// it is null when DomainObject is not a ProjectDomainObjectBase.
         /// </summary>
@@ -244,7 +244,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         {
             var project = DomainObject as ProjectDomainObjectBase;
             ushort? analogLevel = level == null ? null : (ushort?)Infrastructure.DomainObjectFramework.Compiler.Utilities.CalculateProcessorLevel(level.Value);
-            DataTransferCommand.CreateGoToLoadStateCommand(project, analogLevel, fadeTime, delay, chromaticityX, chromaticityY, vibrancy, warmDimCurveId, cct, DeviceCommandTargetType.Runtime).Execute();
+            DataTransferCommand.CreateGoToLoadStateCommand(project, analogLevel, fadeTime, delay, chromaticityX, chromaticityY, vibrancy, warmDimCurveId, cct, DeviceCommandTargetType.Processor).Execute();
         }
     }
 }

@@ -169,7 +169,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects {
 
       /// <summary>
       /// Only the status name gets its own identifier: a composite on this object's status property
-      /// using ResultOfSpecificRuntimeProperty, with a single leaf on this same object for runtime
+      /// using DALIEmergencySwitchLegStatus, with a single leaf on this same object for runtime
       /// property number 1. All other names are resolved by the base.
       /// </summary>
       public override CompositeMonitorIdentifier GetCompositeMonitorIdentifier( string propertyName ) {
@@ -177,7 +177,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects {
          if(propertyName == "DALIEmergencySwitchLegStatus") {
             cmi = new CompositeMonitorIdentifier(this.ObjectId, ObjectType.DaliEmergencySwitchLegController,
                 (ushort)RuntimePropertyNumberEnum.DaliEmergencySwitchLegStatus, true,
-                MonitorValueCalculatorType.ResultOfSpecificRuntimeProperty, false);
+                MonitorValueCalculatorType.DALIEmergencySwitchLegStatus, false);
             cmi.AddChild(new LeafMonitorIdentifier(this.ObjectId, ObjectType.DaliEmergencySwitchLegController, 1, true));
          } else {
             cmi = base.GetCompositeMonitorIdentifier(propertyName);

@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects {
             // value comes back to Update under the running-flag case.
             cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType.DaliEmergencyTestGroup,
                 (ushort)ConfigurationPropertyNumberEnum.IsDaliEmergencyGroupTestRunning, false,
-                MonitorValueCalculatorType.OrOperationOnTrueByParameter);
+                MonitorValueCalculatorType.DaliEmergencyGroupTestRunning);
 
             // One leaf is added per assigned leg, each on its CurrentLevel runtime property. A
             // group with no legs yields a composite without children.

@@ -269,7 +269,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         public static DataTransferCommand SetDateTimeCommand(ReadOnlyCollection<uint> systemIds)
         {
             // No payload is attached; the command holds only its type and the target systems.
-            var command = new DataTransferCommand(DataTransferCommandType.Timeclock_SetDateAndTimeCommand,
+            var command = new DataTransferCommand(DataTransferCommandType.SetDateTime,
                                                   systemIds);
 
             return command;
@@ -287,7 +287,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             // through SystemIds. The token is honoured by Execute.
             var procIds = new List<uint>() { processor.Id }.AsReadOnly();
             var command = new DataTransferCommand(procIds,
-                DataTransferCommandType.Devices_PingCommand, cancellationToken);
+                DataTransferCommandType.Ping, cancellationToken);
             
             return command;
         }
@@ -303,7 +303,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             // This ping is therefore addressed by system, and processorIds stays null.
             var procIds = new List<uint>();
             procIds.Add(processorSystem.Id);
-            var command = new DataTransferCommand(DataTransferCommandType.Devices_PingCommand, 
+            var command = new DataTransferCommand(DataTransferCommandType.Ping, 
                 procIds.AsReadOnly(), cancellationToken);
 
             return command;
@@ -317,7 +317,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         {
             // Same system-addressed ping with caller-supplied ids, but with no token, so it cannot
             // be cancelled.
-            var command = new DataTransferCommand(DataTransferCommandType.Devices_PingCommand, 
+            var command = new DataTransferCommand(DataTransferCommandType.Ping, 
                 systemIds);
 
             return command;
@@ -343,7 +343,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
             // System-addressed with the caller's token, which Execute checks before and after
             // running.
-            var command = new DataTransferCommand(DataTransferCommandType.DeviceManagement_RequestDeviceNotInDatabase, sysIds.AsReadOnly(), bufferToBeTransfered, cancellationToken);
+            var command = new DataTransferCommand(DataTransferCommandType.RequestDeviceNotInDatabase, sysIds.AsReadOnly(), bufferToBeTransfered, cancellationToken);
             return command;
         }
 
@@ -359,7 +359,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             // The payload is the file content as passed in, and an empty array is rejected by the
             // constructor. The file name is carried alongside in FileName rather than inside the
             // buffer.
-            var command = new DataTransferCommand(DataTransferCommandType.Firmware_FileUploadMessage,
+            var command = new DataTransferCommand(DataTransferCommandType.UploadFirmwareFiles,
                systemIds,
                dataBufferToBeTransfered)
             {
@@ -376,7 +376,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         public static DataTransferCommand CreateClearFileSystemCommand(ReadOnlyCollection<uint> systemIds)
         {
             // No payload; only the type and the systems are stored.
-            var command = new DataTransferCommand(DataTransferCommandType.FileSystem_Clear, systemIds);
+            var command = new DataTransferCommand(DataTransferCommandType.ClearFileSystem, systemIds);
 
             return command;
         }
@@ -439,7 +439,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             writer.BaseStream.Seek(0, SeekOrigin.Begin);
             writer.BaseStream.ReadExactly(serializedObjects, 0, (int)writer.BaseStream.Length);
 
-            var command = new DataTransferCommand(DataTransferCommandType.DaliDiagnosticsAndMaintenance_EmergencyTestStopCommand,
+            var command = new DataTransferCommand(DataTransferCommandType.DaliEmergencyTestStop,
                systemIds.AsReadOnly(),
                serializedObjects);
 
@@ -482,7 +482,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 }
             }
 
-            var command = new DataTransferCommand(DataTransferCommandType.Timeclock_SetEnableStateCommand,
+            var command = new DataTransferCommand(DataTransferCommandType.TimeclockSetEnableState,
                systemIds.AsReadOnly(),
                serializedObjects);
 
@@ -533,7 +533,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
             // Goes through the validating constructor, so the payload and the single processor id
             // are always non-empty.
-            return new DataTransferCommand(DataTransferCommandType.DeviceAddressing_AssignComponentAddress,
+            return new DataTransferCommand(DataTransferCommandType.DeviceAssignComponentAddress,
                                            deviceAssignComponentAddressBuffer, procIds.AsReadOnly());
         }
 
@@ -591,7 +591,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 var procIds = new List<uint>();
                 procIds.Add(processor.Id);
 
-                command = new DataTransferCommand(DataTransferCommandType.DeviceAddressing_AssignLinkAddress,deviceAssignLinkAddressBuffer, procIds.AsReadOnly());
+                command = new DataTransferCommand(DataTransferCommandType.DeviceAssignLinkAddress,deviceAssignLinkAddressBuffer, procIds.AsReadOnly());
             }
 
             return command;
@@ -632,7 +632,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.DeviceAddressing_DeviceLinkAddressingModeCommand,
+            return new DataTransferCommand(DataTransferCommandType.DeviceLinkAddressingMode,
                                            deviceLinkAddressingModeBuffer, procIds.AsReadOnly());
         }
 
@@ -693,7 +693,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.DeviceAddressing_DeviceLinkAddressingModeCommand,
+            return new DataTransferCommand(DataTransferCommandType.DeviceLinkAddressingMode,
                                            deviceLinkAddressingModeBuffer, procIds.AsReadOnly());
         }
 
@@ -723,7 +723,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.DeviceAddressing_DeviceOrComponentFinalizeAddressingModeCommand,
+            return new DataTransferCommand(DataTransferCommandType.DeviceOrComponentFinalizeAddressingMode,
                                            deviceOrComponentFinalizeAddressingModeBuffer, procIds.AsReadOnly());
         }
 
@@ -775,7 +775,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();          
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.DeviceAddressing_DeviceSetIdentifyStateCommand,
+            return new DataTransferCommand(DataTransferCommandType.DeviceSetIdentifyState,
                                            deviceSetIdentifyStateBuffer, procIds.AsReadOnly());
         }
 
@@ -824,7 +824,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.ConfigurationProperty_DeviceLinkSetConfigPropertyCommand, deviceLinkSetConfigPropertyBuffer.ToArray(), procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.DeviceLinkSetConfigProperty, deviceLinkSetConfigPropertyBuffer.ToArray(), procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -860,7 +860,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.DiagnosticAndMaintenance_SetOutputLevelCommand,
+            return new DataTransferCommand(DataTransferCommandType.DeviceSetOutputLevel,
                                            deviceAssignComponentAddressBuffer, procIds.AsReadOnly());
         }
 
@@ -895,7 +895,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
             var procIds = new List< uint>();
             procIds.Add(processor.Id);
-            return new DataTransferCommand(DataTransferCommandType.DeviceAddressing_DevOrLinkInitializeCommand, devOrLinkInitializeBuffer, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.DevOrLinkInitialize, devOrLinkInitializeBuffer, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -930,7 +930,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.DeviceManagement_RequestPresentOrMissing, deviceAssignComponentAddressBuffer, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.DevOrLinkRequestPresentStatus, deviceAssignComponentAddressBuffer, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -962,7 +962,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.DeviceAddressing_FactoryReset, factoryResetDeviceBuffer, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.FactoryResetDevice, factoryResetDeviceBuffer, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1054,7 +1054,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             // Processor-addressed through the validating constructor. The 97-byte buffer is never
             // empty, so only an empty processor list could fail here, and there is always exactly
             // one id.
-            return new DataTransferCommand(DataTransferCommandType.Firmware_LinkupdateFirmwareCommand,
+            return new DataTransferCommand(DataTransferCommandType.UpdateDeviceFirmware,
                                            bufferToBeTransfered, procIds.AsReadOnly());
         }
         
@@ -1088,7 +1088,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
             var procIds = new List<uint> {processorID};
 
-            return new DataTransferCommand(DataTransferCommandType.DMX_OutPutLinkFlash, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.DMXOutputFlashLevel, bufferToBeTransfered, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1114,7 +1114,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             // Targets the link node's master processor, and .Value throws if there is none.
             var procIds = new List<uint> { linkNode.MasterProcessorId.Value };
 
-            return new DataTransferCommand(DataTransferCommandType.DMX_VerifyLinkWiringCommand, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.DMXVerifyLinkWiring, bufferToBeTransfered, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1152,7 +1152,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 }
             }
 
-            return new DataTransferCommand(DataTransferCommandType.Engraving_Identify, sysIds.AsReadOnly(), bufferToBeTransfered);
+            return new DataTransferCommand(DataTransferCommandType.IdentifyState, sysIds.AsReadOnly(), bufferToBeTransfered);
         }
         
         /// <summary>
@@ -1177,7 +1177,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processorToBeUpdated.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.Firmware_DeviceFirmwareUpgradeModeCommand,
+            return new DataTransferCommand(DataTransferCommandType.DeviceFirmwareUpgradeMode,
                                            bufferToBeTransfered, procIds.AsReadOnly());
         }
         
@@ -1209,7 +1209,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.DeviceAddressing_RemoteLimitSetModeCommand, remoteLimitSetModeBuffer, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.RemoteLimitSetMode, remoteLimitSetModeBuffer, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1237,7 +1237,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processorID);
 
-            return new DataTransferCommand(DataTransferCommandType.Blind_RLSGoToLevel, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.GoToLevel, bufferToBeTransfered, procIds.AsReadOnly());
         }
         
         /// <summary>
@@ -1279,7 +1279,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             // .Value throws without a master processor.
             procIds.Add(domainObject.MasterProcessorId.Value);
 
-            return new DataTransferCommand(DataTransferCommandType.Blind_PresetGoToLiftAndTiltLevels, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.PresetGoToLiftAndTiltLevels, bufferToBeTransfered, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1303,7 +1303,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(domainObject.MasterProcessorId.Value);
 
-            return new DataTransferCommand(DataTransferCommandType.Blind_AssignOpenCloseLimit, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.RemoteLimitSetAssignOpenCloseLimit, bufferToBeTransfered, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1331,7 +1331,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(domainObject.MasterProcessorId.Value);
 
-            return new DataTransferCommand(DataTransferCommandType.Blind_RaiseLower, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.RemoteLimitSetRaiseLower, bufferToBeTransfered, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1355,7 +1355,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(domainObject.MasterProcessorId.Value);
 
-            return new DataTransferCommand(DataTransferCommandType.Blind_RaiseLowerStop, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.RemoteLimitSetRaiseLowerStop, bufferToBeTransfered, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1373,7 +1373,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(domainObject.MasterProcessorId.Value);
 
-            return new DataTransferCommand(DataTransferCommandType.Blind_PingLinkDevice, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.PingLinkDevice, bufferToBeTransfered, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1400,7 +1400,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.Blind_ShadeIdentifyOnInterfaceAddressCommand, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.ShadeIdentifyOnInterfaceAddress, bufferToBeTransfered, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1448,7 +1448,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.DLMEvents_DeviceQueryBallastPropertyCommand, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.QueryBallastProperty, bufferToBeTransfered, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1481,7 +1481,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.DLMEvents_DeviceQueryBallastPropertyCommand, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.QueryBallastProperty, bufferToBeTransfered, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1568,7 +1568,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             var procIds = new List<uint>();
             procIds.Add(processor.Id);
 
-            return new DataTransferCommand(DataTransferCommandType.DLMEvents_DeviceSetBallastPropertyCommand, bufferToBeTransfered, procIds.AsReadOnly());
+            return new DataTransferCommand(DataTransferCommandType.SetBallastProperty, bufferToBeTransfered, procIds.AsReadOnly());
         }
 
         /// <summary>
@@ -1645,7 +1645,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
             // The only factory that records a command target type, through the constructor that
             // chains the validating one.
-            return new DataTransferCommand(DataTransferCommandType.DL2_Goto_Load_State_Command, bufferToBeTransfered, procIds.AsReadOnly(), commandTargetType);
+            return new DataTransferCommand(DataTransferCommandType.GoToLoadState, bufferToBeTransfered, procIds.AsReadOnly(), commandTargetType);
         }
 
         /// <summary>

@@ -263,10 +263,10 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 			case "LoadShedEnabled":
 			{
 				ReadOnlyCollection<ProcessorSystem> childProcessorSystems2 = domain.GetChildProcessorSystems();
-				// Load shed is combined with the Or calculator over one leaf per child processor
+				// Load shed is combined with the LoadShedEnabled calculator over one leaf per child processor
 				// system, each using number 74; with no child systems the composite has no
 				// children.
-				CompositeMonitorIdentifier compositeMonitorIdentifier3 = new CompositeMonitorIdentifier(ObjectId, ObjectType, 74, isRuntimeProperty: true, MonitorValueCalculatorType.or);
+				CompositeMonitorIdentifier compositeMonitorIdentifier3 = new CompositeMonitorIdentifier(ObjectId, ObjectType, 74, isRuntimeProperty: true, MonitorValueCalculatorType.LoadShedEnabled);
 				if (childProcessorSystems2.Count > 0)
 				{
 					foreach (ProcessorSystem item2 in childProcessorSystems2)
@@ -280,8 +280,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 			case "ResponseRecievedForAllConnectedDevices":
 			{
 				// Nests each child system's own composite for the same name, combined with the
-				// Worst calculator, so the result is built recursively down the system tree.
-				CompositeMonitorIdentifier compositeMonitorIdentifier2 = new CompositeMonitorIdentifier(ObjectId, ObjectType, 251, isRuntimeProperty: true, MonitorValueCalculatorType.Worst);
+				// DeviceStateForConnectedDevices calculator, so the result is built recursively down the system tree.
+				CompositeMonitorIdentifier compositeMonitorIdentifier2 = new CompositeMonitorIdentifier(ObjectId, ObjectType, 251, isRuntimeProperty: true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
 				{
 					foreach (ProcessorSystem childProcessorSystem in domain.GetChildProcessorSystems())
 					{
@@ -292,8 +292,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 			}
 			case "ResponseReceivedFromLCS":
 			{
-				// Same nesting as the previous case, with the Almost calculator and number 245.
-				CompositeMonitorIdentifier compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType, 245, isRuntimeProperty: true, MonitorValueCalculatorType.Almost);
+				// Same nesting as the previous case, with the DeviceState calculator and number 245.
+				CompositeMonitorIdentifier compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType, 245, isRuntimeProperty: true, MonitorValueCalculatorType.DeviceState);
 				{
 					foreach (ProcessorSystem childProcessorSystem2 in domain.GetChildProcessorSystems())
 					{

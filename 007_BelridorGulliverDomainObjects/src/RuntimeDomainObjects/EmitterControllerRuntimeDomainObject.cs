@@ -51,7 +51,7 @@ public class EmitterControllerRuntimeDomainObject : ZonableControllerRuntimeDoma
 					ObjectType.SpecialStatusEmitterController,
 					(ushort)EmitterControllerPropertyNumbers.LampStatus,
 					true,
-					MonitorValueCalculatorType.EmitterControllerLampStatus,
+					MonitorValueCalculatorType.LampStatus,
 					false);
 
 				// The overheat property of this same controller is the only input to the lamp
@@ -70,7 +70,7 @@ public class EmitterControllerRuntimeDomainObject : ZonableControllerRuntimeDoma
 					ObjectType.SpecialStatusEmitterController,
 					(ushort)EmitterControllerPropertyNumbers.BallastStatus,
 					true,
-					MonitorValueCalculatorType.EmitterControllerBallastStatus,
+					MonitorValueCalculatorType.BallastStatus,
 					false);
 
 				// The controller's own fault condition is the first input to ballast status.

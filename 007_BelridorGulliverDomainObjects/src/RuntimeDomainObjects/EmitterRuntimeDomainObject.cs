@@ -117,7 +117,7 @@ public class EmitterRuntimeDomainObject : RuntimeDomainObjectBase, IGotoLoadRunt
 		// null is passed to the command factory unchanged.
 		ProjectDomainObjectBase project = DomainObject as ProjectDomainObjectBase;
 		// Fade, delay, colour and warm-dim values go through unchanged. Only the level is
-		// converted, and the command is aimed at intelligent targets.
+		// converted, and the command is aimed at the master processor.
 		IDataTransferCommand dtc = DataTransferCommand.CreateGoToLoadStateCommand(
 			project,
 			processorLevel,
@@ -128,7 +128,7 @@ public class EmitterRuntimeDomainObject : RuntimeDomainObjectBase, IGotoLoadRunt
 			vibrancy,
 			warmDimCurveId,
 			cct,
-			DeviceCommandTargetType.Intelligent);
+			DeviceCommandTargetType.Processor);
 		// The command runs inside this call. Nothing is returned, and any exception from Execute
 		// reaches the caller.
 		dtc.Execute();

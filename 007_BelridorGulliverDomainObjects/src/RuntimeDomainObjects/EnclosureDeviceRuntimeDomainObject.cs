@@ -1095,10 +1095,10 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
         #region IHasCompositeMonitorableRuntimeProperty Members
         /// <summary>
         /// Builds the monitor tree for a named property of this device, or returns null when the
-        /// name or the type has no case. Connected-device flags combine with or, and the ballast
-        /// flag combines with and. Device failure counts use GatewayFailureCount for gateways and
-        /// aggregators and Sum for single devices, and ResponseRecieved is a Sum over one leaf for
-        /// this device's own response. Children for linked devices come from
+        /// name or the type has no case. Connected-device flags combine as DeviceStateForConnectedDevices
+        /// (DeviceState without ballasts), and the ballast flag as DeviceStateForConnectedBallasts.
+        /// Device failure counts use DeviceFailure, and CompositeResponseRecieved is a DeviceState
+        /// over one leaf for this device's own response. Children for linked devices come from
         /// AddChildCompositeMoniterForEnclosureDevice, which calls back into this method on their
         /// runtime objects.
         /// </summary>
@@ -1113,20 +1113,20 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 case "ResponseRecievedForAllConnectedDevices":
                     switch (EnclosureDeviceType)
                     {
-                        // All three type groups build the same or-node. They differ only in how
+                        // All three type groups build the same DeviceStateForConnectedDevices node. They differ only in how
                         // AddChildCompositeMoniterForEnclosureDevice finds the children for each
                         // type.
                         case EnclosureDeviceType.RA3SeetouchKeypad:
                         case EnclosureDeviceType.PCBOpenAddressableDS:
                         case EnclosureDeviceType.PCBOpenAddressableRasta:
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.or);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
                             this.AddChildCompositeMoniterForEnclosureDevice(compositeMonitorIdentifier, propertyName);
                             break;
 
                         case EnclosureDeviceType.PCBOpenAddressableRF:
                         case EnclosureDeviceType.SDDaliAstroEcoSystemBallast:
                         case EnclosureDeviceType.QsmDaliSdModule:
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.or);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
                             this.AddChildCompositeMoniterForEnclosureDevice(compositeMonitorIdentifier, propertyName);
                             break;
 
@@ -1135,7 +1135,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         case EnclosureDeviceType.NUIRemoteExtender:
                         case EnclosureDeviceType.QsWizardStation:
                         case EnclosureDeviceType.Illum8:
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.or);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
                             this.AddChildCompositeMoniterForEnclosureDevice(compositeMonitorIdentifier, propertyName);
                             break;
                     }
@@ -1147,7 +1147,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         case EnclosureDeviceType.PCBEcoSystemBallastController:
                         case EnclosureDeviceType.QsWizardStation:
                         case EnclosureDeviceType.Illum8:
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.or);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.DeviceState);
                             this.AddChildCompositeMoniterForEnclosureDevice(compositeMonitorIdentifier, propertyName);
                             break;
                     }
@@ -1165,10 +1165,10 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         case EnclosureDeviceType.PCBOpenAddressableRasta:
                         case EnclosureDeviceType.SDDaliAstroEcoSystemBallast:
                         case EnclosureDeviceType.QsmDaliSdModule:
-                            // Uses and where the connected-devices trees use or. For
+                            // Uses DeviceStateForConnectedBallasts where the connected-devices trees use DeviceStateForConnectedDevices. For
                             // NUIMasterStation and NUIRemoteExtender, the children are switch-leg
                             // and emitter leaves plus the response of the communications master.
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedballasts, true, MonitorValueCalculatorType.and);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedballasts, true, MonitorValueCalculatorType.DeviceStateForConnectedBallasts);
                             this.AddChildCompositeMoniterForEnclosureDevice(compositeMonitorIdentifier, propertyName);
                             break;
                     }
@@ -1184,7 +1184,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         case EnclosureDeviceType.RA3SeetouchKeypad:
                         case EnclosureDeviceType.PCBOpenAddressableDS:
                         case EnclosureDeviceType.PCBOpenAddressableRasta:
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.GatewayFailureCount);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.DeviceFailure);
                             leafMonitorIdentifier = new LeafMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecieved, true);
                             compositeMonitorIdentifier.AddChild(leafMonitorIdentifier);
                             this.AddChildCompositeMoniterForEnclosureDevice(compositeMonitorIdentifier, propertyName);
@@ -1192,7 +1192,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         case EnclosureDeviceType.PCBOpenAddressableRF:
                         case EnclosureDeviceType.SDDaliAstroEcoSystemBallast:
                         case EnclosureDeviceType.QsmDaliSdModule:
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.GatewayFailureCount);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.DeviceFailure);
                             leafMonitorIdentifier = new LeafMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecieved, true);
                             compositeMonitorIdentifier.AddChild(leafMonitorIdentifier);
                             this.AddChildCompositeMoniterForEnclosureDevice(compositeMonitorIdentifier, propertyName);
@@ -1206,7 +1206,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                             // whole connected-devices or-tree, and
                             // AddChildCompositeMoniterForEnclosureDevice is not called for this
                             // node.
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.GatewayFailureCount);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.DeviceFailure);
                             compositeMonitorIdentifier.AddChild(GetCompositeMonitorIdentifier("ResponseRecievedForAllConnectedDevices"));
                             break;
                         case EnclosureDeviceType.AreaController:
@@ -1249,7 +1249,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         case EnclosureDeviceType.RA3HubWithButtonAssembly:
                             // Single devices sum one leaf, their own response. These are the nodes
                             // that gateway failure trees pick up for their assigned devices.
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.Sum);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.DeviceFailure);
                             leafMonitorIdentifier = new LeafMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecieved, true);
                             compositeMonitorIdentifier.AddChild(leafMonitorIdentifier);
                             break;
@@ -1310,7 +1310,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         case EnclosureDeviceType.RA3HubWithButtonAssembly:
                             // Uses the CompositeResponseRecieved number, which Update routes to
                             // the same backing property as ResponseRecieved.
-                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.CompositeResponseRecieved, true, MonitorValueCalculatorType.Sum);
+                            compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.CompositeResponseRecieved, true, MonitorValueCalculatorType.DeviceState);
                             leafMonitorIdentifier = new LeafMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecieved, true);
                             compositeMonitorIdentifier.AddChild((MonitorIdentifier)leafMonitorIdentifier);
                             break;

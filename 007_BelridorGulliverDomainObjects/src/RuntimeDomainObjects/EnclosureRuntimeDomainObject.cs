@@ -193,23 +193,23 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             {
                 case "ResponseRecievedForAllConnectedDevices":
                     // Both device response properties share the
-                    // EnclosureResponseReceivedForAllDevices calculator; the ballast property uses
+                    // DeviceStateForConnectedDevices calculator; the ballast property uses
                     // its own calculator.
-                    cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.EnclosureResponseReceivedForAllDevices);
+                    cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
                     this.AddProcessorChildCompositeMoniter(cmi, propertyName);
                     break;
                 case "ResponseReceivedForAllConnectedDevicesWithoutBallasts":
-                    cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.EnclosureResponseReceivedForAllDevices);
+                    cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.DeviceState);
                     this.AddProcessorChildCompositeMoniter(cmi, propertyName);
                     break;
 
                 case "ResponseReceivedForAllConnectedBallasts":
-                    cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedBallasts, true, MonitorValueCalculatorType.EnclosureResponseReceivedForAllBallasts);
+                    cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedBallasts, true, MonitorValueCalculatorType.DeviceStateForConnectedBallasts);
                     this.AddProcessorChildCompositeMoniter(cmi, propertyName);
                     break;
 
                 case "NumberOfDeviceFailure":
-                    cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.NumberOfDeviceFailure);
+                    cmi = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.DeviceFailure);
                     this.AddProcessorChildCompositeMoniterForFailure(propertyName, cmi);
                     break;
             }

@@ -544,7 +544,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             {
                 // The parent is the ServerCalculatedCallStatus runtime property of this zone and
                 // names the HVACZoneCalculatedCallStatus calculator that derives its value.
-                returnVal = new CompositeMonitorIdentifier(this.ObjectId, ObjectType.HVACZone, (UInt16)RuntimePropertyNumberEnum.ServerCalculatedCallStatus, true, MonitorValueCalculatorType.HVACZoneCalculatedCallStatus);
+                returnVal = new CompositeMonitorIdentifier(this.ObjectId, ObjectType.HVACZone, (UInt16)RuntimePropertyNumberEnum.ServerCalculatedCallStatus, true, MonitorValueCalculatorType.CalculatedHVACCallStatus);
                 // The only child is this same zone's CallStatus, so the calculated value depends
                 // on that one leaf.
                 returnVal.AddChild(new LeafMonitorIdentifier(this.ObjectId, ObjectType.HVACZone, (UInt16)RuntimePropertyNumberEnum.CallStatus, true));

@@ -413,14 +413,14 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             switch (propertyName)
             {
                 case "ResponseRecievedForAllConnectedDevices":    
-                    // The worst-case calculator combines the children's response states into the
+                    // The DeviceStateForConnectedDevices calculator combines the children's response states into the
                     // single state shown for the link.
                     idList = new CompositeMonitorIdentifier(
                         this.ObjectId,
                         this.ObjectType,
                         (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevices,
                         true,
-                        MonitorValueCalculatorType.WorstCaseDeviceResponseStateCalculator);
+                        MonitorValueCalculatorType.DeviceStateForConnectedDevices);
                     
                         // The owner node is skipped, and a parent that is not a DomainDeviceBase
                         // or lacks activation support adds nothing. Control stations become leaves
@@ -463,7 +463,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         ObjectType,
                         (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts,
                         true,
-                        MonitorValueCalculatorType.WorstCaseDeviceResponseStateCalculator);
+                        MonitorValueCalculatorType.DeviceState);
 
                     var assignedLinkNodes = link.GetAssignedLinkNodes();
 
@@ -516,7 +516,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         ObjectType,
                         (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedBallasts,
                         true,
-                        MonitorValueCalculatorType.ResponseReceivedForAllConnectedBallasts);
+                        MonitorValueCalculatorType.DeviceStateForConnectedBallasts);
 
                     var assignedLinkNodesForBallast = link.GetAssignedLinkNodes();
 
@@ -541,14 +541,14 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
                     break;
                 case "NumberOfDeviceFailure":
-                    // The Sum calculator adds the children's values, so enclosures reporting 2 and
+                    // The DeviceFailure calculator adds the children's values, so enclosures reporting 2 and
                     // 1 failures give the link a count of 3.
                     idList = new CompositeMonitorIdentifier(
                         this.ObjectId,
                         this.ObjectType,
                         (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure,
                         true,
-                        MonitorValueCalculatorType.Sum);
+                        MonitorValueCalculatorType.DeviceFailure);
 
                     var assignedLinkNodesOfNumberOfDeviceFailure = link.GetAssignedLinkNodes();
 

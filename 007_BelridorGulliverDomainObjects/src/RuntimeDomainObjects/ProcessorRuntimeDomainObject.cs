@@ -362,23 +362,23 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             switch (propertyName)
             {
                 case RunTimeDoPropertyName.ResponseRecievedForAllConnectedDevices:
-                    // LogicalAnd over every link's composite for this property.
-                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.LogicalAnd);
+                    // DeviceStateForConnectedDevices over every link's composite for this property.
+                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices);
                     AddLinkNodeChildCompositeMoniter(propertyName, cmi);
                     break;
                 case RunTimeDoPropertyName.ResponseReceivedForAllConnectedDevicesWithoutBallasts:
-                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.LogicalAnd);
+                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedDevicesWithoutBallasts, true, MonitorValueCalculatorType.DeviceState);
                     AddLinkNodeChildCompositeMoniter(propertyName, cmi);
                     break;
                 case RunTimeDoPropertyName.ResponseReceivedForAllConnectedBallasts:
-                    // Ballasts use the OneOut calculator instead of LogicalAnd.
-                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedBallasts, true, MonitorValueCalculatorType.OneOut);
+                    // Ballasts use the DeviceStateForConnectedBallasts calculator.
+                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedForAllConnectedBallasts, true, MonitorValueCalculatorType.DeviceStateForConnectedBallasts);
                     AddLinkNodeChildCompositeMoniter(propertyName, cmi);
                     break;
                 case RunTimeDoPropertyName.NumberOfDeviceFailure:
                     // Failure count is a Sum whose children are the processor's own response leaf
                     // plus one composite per link.
-                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.Sum);
+                    cmi = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.NumberOfDeviceFailure, true, MonitorValueCalculatorType.DeviceFailure);
                     // The leaf is typed as Panel and watches the processor's ResponseRecieved
                     // property by its Id.
                     lmi = new LeafMonitorIdentifier(processor.Id, ObjectType.Panel, (ushort)RuntimePropertyNumberEnum.ResponseRecieved, true);

@@ -342,7 +342,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     // The all-true calculator combines two children per processor: that
                     // processor's own composite identifier for the same property name, and a leaf
                     // for DeviceFirmwareInfoUpdateStatus. Three processors give six children.
-                    compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.ALLTRUETODEVICERESPONSESTATE); 
+                    compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseRecievedForAllConnectedDevices, true, MonitorValueCalculatorType.DeviceStateForConnectedDevices); 
                     foreach (Processor childProcessors in processorSystemObject.GetAssignedProcessors())
                     {
                         // Recurses into each processor's runtime object, so the processor supplies
@@ -356,7 +356,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     // The LCS identifier gets only one DeviceFirmwareInfoUpdateStatus leaf per
                     // processor, with no nested composites; for example, three processors give
                     // three children.
-                    compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedFromLCS, true, MonitorValueCalculatorType.DEVICERESPONSESTATETODEVICERESPONSESTATECONSOLIDATION); 
+                    compositeMonitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, this.ObjectType, (ushort)RuntimePropertyNumberEnum.ResponseReceivedFromLCS, true, MonitorValueCalculatorType.DeviceState); 
                     foreach (Processor childProcessors in processorSystemObject.GetAssignedProcessors()) 
                     { 
                         LeafMonitorIdentifier idChildProcessor = new LeafMonitorIdentifier(childProcessors.Id, ObjectType.Processor, (ushort)RuntimePropertyNumberEnum.DeviceFirmwareInfoUpdateStatus, true); 

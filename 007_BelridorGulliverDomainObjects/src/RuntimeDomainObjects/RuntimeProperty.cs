@@ -554,11 +554,11 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
                 if (this.isRuntimeProperty)
                 {
-                    deviceCommand = new DeviceCommandBase(DeviceCommandType.GetRuntimePropertyCommandToServer, monitorIdentifier as LeafMonitorIdentifier, cancellationToken);
+                    deviceCommand = new DeviceCommandBase(DeviceCommandType.GetRuntimeProperty, monitorIdentifier as LeafMonitorIdentifier, cancellationToken);
                 }
                 else
                 {
-                    deviceCommand = new DeviceCommandBase(DeviceCommandType.GetConfigurationPropertyCommandToServer, monitorIdentifier as LeafMonitorIdentifier, cancellationToken);
+                    deviceCommand = new DeviceCommandBase(DeviceCommandType.GetConfigurationProperty, monitorIdentifier as LeafMonitorIdentifier, cancellationToken);
                 }
 
                 deviceCommand.Execute();
@@ -652,11 +652,11 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                 {
                     // Only runtime set commands carry updateImmediately; configuration set
                     // commands are built without it.
-                    command = new DeviceCommandBase(DeviceCommandType.SetRuntimePropertyCommandToServer, this.MonitorIdentifier as LeafMonitorIdentifier, value, updateImmediately);
+                    command = new DeviceCommandBase(DeviceCommandType.SetRuntimeProperty, this.MonitorIdentifier as LeafMonitorIdentifier, value, updateImmediately);
                 }
                 else
                 {
-                    command = new DeviceCommandBase(DeviceCommandType.SetConfigurationPropertyCommandToServer, this.MonitorIdentifier as LeafMonitorIdentifier, value);
+                    command = new DeviceCommandBase(DeviceCommandType.SetConfigurationProperty, this.MonitorIdentifier as LeafMonitorIdentifier, value);
                 }
 
                 command.Execute(SendToAllSystems);

@@ -60,7 +60,7 @@ public class SensorGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompo
 		switch (propertyName)
 		{
 		case "SensorGroupReading":
-			compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)242, true, MonitorValueCalculatorType.Consensus);
+			compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)242, true, MonitorValueCalculatorType.SensorGroupReading);
 			foreach (Sensor childSensor in ((SensorGroup)DomainObject).GetChildSensors())
 			{
 				// The reading composite only takes daylight or shadow sensors. Each leaf uses that
@@ -75,8 +75,8 @@ public class SensorGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompo
 			break;
 		case "SensorGroupFaultState":
 			// The fault-state composite combines every connected child with
-			// MonitorValueCalculatorType.Min, whether or not the sensor is daylight or shadow.
-			compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)241, true, MonitorValueCalculatorType.Min);
+			// MonitorValueCalculatorType.SensorGroupFaultState, whether or not the sensor is daylight or shadow.
+			compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType, (ushort)241, true, MonitorValueCalculatorType.SensorGroupFaultState);
 			foreach (Sensor childSensor in ((SensorGroup)DomainObject).GetChildSensors())
 			{
 				if (childSensor.SensorConnectionAssignedTo != null)

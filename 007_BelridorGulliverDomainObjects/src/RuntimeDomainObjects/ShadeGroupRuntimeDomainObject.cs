@@ -338,17 +338,17 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
         // form.
         this.hyperionVisorOverrideThreshold = new MonitorableRuntimeProperty<Nullable<ushort>>(
             "HyperionVisorOverrideThreshold",
-            ConfigurationPropertyNumberEnum.HyperionVisorOverrideThreshold,
+            ConfigurationPropertyNumberEnum.VisorOverrideThreshold,
             this);
 
         this.hyperionDarkOverrideThreshold = new MonitorableRuntimeProperty<Nullable<ushort>>(
             "HyperionDarkOverrideThreshold",
-            ConfigurationPropertyNumberEnum.HyperionDarkOverrideThreshold,
+            ConfigurationPropertyNumberEnum.DarkOverrideThreshold,
             this);
 
         this.hyperionBrightOverrideThreshold = new MonitorableRuntimeProperty<Nullable<ushort>>(
             "HyperionBrightOverrideThreshold",
-            ConfigurationPropertyNumberEnum.HyperionBrightOverrideThreshold,
+            ConfigurationPropertyNumberEnum.BrightOverrideThreshold,
             this);
 
         // Update casts SunOnFacade payloads directly instead of converting them, so a payload of
@@ -440,7 +440,7 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
             this);
 
         // FutureHyperionInformation is the one composite built with
-        // ShadeHyperionInformationCalculator instead of ShadeCurrentPositionCalculator.
+        // FutureHyperionInformationCalculatorType instead of HyperionModeAndStatusCalculatorType.
         this.futureHyperionInformation = new MonitorableRuntimeProperty<HyperionInformationData>(
             false,
             ShadeGroupRuntimeDomainObject.FutureHyperionInformationProperty,
@@ -720,7 +720,7 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
     {
         get
         {
-            // Composite whose identifier uses ShadeHyperionInformationCalculator over both the
+            // Composite whose identifier uses FutureHyperionInformationCalculatorType over both the
             // enable-state and mode data leaves.
             return this.futureHyperionInformation.PropertyValue;
         }
@@ -881,7 +881,7 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
         "HyperionVisorOverrideThreshold",
         false,
         true,
-        ConfigurationPropertyNumberEnum.HyperionVisorOverrideThreshold)]
+        ConfigurationPropertyNumberEnum.VisorOverrideThreshold)]
     public Nullable<ushort> HyperionVisorOverrideThreshold
     {
         get
@@ -900,7 +900,7 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
         "HyperionDarkOverrideThreshold",
         false,
         true,
-        ConfigurationPropertyNumberEnum.HyperionDarkOverrideThreshold)]
+        ConfigurationPropertyNumberEnum.DarkOverrideThreshold)]
     public Nullable<ushort> HyperionDarkOverrideThreshold
     {
         get
@@ -918,13 +918,13 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
         "HyperionBrightOverrideThreshold",
         false,
         true,
-        ConfigurationPropertyNumberEnum.HyperionBrightOverrideThreshold)]
+        ConfigurationPropertyNumberEnum.BrightOverrideThreshold)]
     public Nullable<ushort> HyperionBrightOverrideThreshold
     {
         get
         {
             // Configuration-numbered; its attribute carries
-            // ConfigurationPropertyNumberEnum.HyperionBrightOverrideThreshold.
+            // ConfigurationPropertyNumberEnum.BrightOverrideThreshold.
             return this.hyperionBrightOverrideThreshold.PropertyValue;
         }
     }
@@ -1407,7 +1407,7 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
                  ObjectType.ShadeGroup,
                  (ushort)RuntimePropertyNumberEnum.CurrentHyperionMode,
                  true,
-                 MonitorValueCalculatorType.ShadeCurrentPositionCalculator);
+                 MonitorValueCalculatorType.HyperionModeAndStatusCalculatorType);
 
                 // CurrentHyperionMode gets HyperionModeData as its only child leaf.
                 compositeMonitorIdentifier.AddChild(new LeafMonitorIdentifier(
@@ -1418,14 +1418,14 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
 
                 break;
             case HyperionEnableStateProperty:
-                // HyperionEnableState uses ShadeCurrentPositionCalculator and has only the
+                // HyperionEnableState uses HyperionModeAndStatusCalculatorType and has only the
                 // enable-state data as its child.
                 compositeMonitorIdentifier = new CompositeMonitorIdentifier(
                     this.ObjectId,
                     ObjectType.ShadeGroup,
                     (ushort)RuntimePropertyNumberEnum.HyperionEnableState,
                     true,
-                    MonitorValueCalculatorType.ShadeCurrentPositionCalculator);
+                    MonitorValueCalculatorType.HyperionModeAndStatusCalculatorType);
 
                 compositeMonitorIdentifier.AddChild(new LeafMonitorIdentifier(
                     this.ObjectId,
@@ -1436,14 +1436,14 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
                 break;
 
             case FutureHyperionModeProperty:
-                // This and the next two composites share one shape: ShadeCurrentPositionCalculator
+                // This and the next two composites share one shape: HyperionModeAndStatusCalculatorType
                 // with two children.
                 compositeMonitorIdentifier = new CompositeMonitorIdentifier(
                     this.ObjectId,
                     ObjectType.ShadeGroup,
                     (ushort)RuntimePropertyNumberEnum.FutureHyperionMode,
                     true,
-                    MonitorValueCalculatorType.ShadeCurrentPositionCalculator);
+                    MonitorValueCalculatorType.HyperionModeAndStatusCalculatorType);
 
                 // Enable-state data is added first and mode data second, the same order used in
                 // every two-child case here.
@@ -1468,7 +1468,7 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
                    ObjectType.ShadeGroup,
                    (ushort)RuntimePropertyNumberEnum.CountdownTimeout,
                    true,
-                   MonitorValueCalculatorType.ShadeCurrentPositionCalculator);
+                   MonitorValueCalculatorType.HyperionModeAndStatusCalculatorType);
 
                 compositeMonitorIdentifier.AddChild(new LeafMonitorIdentifier(
                     this.ObjectId,
@@ -1492,7 +1492,7 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
                      ObjectType.ShadeGroup,
                      (ushort)RuntimePropertyNumberEnum.FutureShadeLevel,
                      true,
-                     MonitorValueCalculatorType.ShadeCurrentPositionCalculator);
+                     MonitorValueCalculatorType.HyperionModeAndStatusCalculatorType);
 
                 compositeMonitorIdentifier.AddChild(new LeafMonitorIdentifier(
                     this.ObjectId,
@@ -1509,14 +1509,14 @@ public class ShadeGroupRuntimeDomainObject : RuntimeDomainObjectBase, IHasCompos
                 break;
 
             case FutureHyperionInformationProperty:
-                // The only case that uses ShadeHyperionInformationCalculator; its leaves match the
+                // The only case that uses FutureHyperionInformationCalculatorType; its leaves match the
                 // other two-child cases.
                 compositeMonitorIdentifier = new CompositeMonitorIdentifier(
                      this.ObjectId,
                      ObjectType.ShadeGroup,
                      (ushort)RuntimePropertyNumberEnum.FutureHyperionInformation,
                      true,
-                     MonitorValueCalculatorType.ShadeHyperionInformationCalculator);
+                     MonitorValueCalculatorType.FutureHyperionInformationCalculatorType);
                 compositeMonitorIdentifier.AddChild(new LeafMonitorIdentifier(
                    this.ObjectId,
                    ObjectType.ShadeGroup,

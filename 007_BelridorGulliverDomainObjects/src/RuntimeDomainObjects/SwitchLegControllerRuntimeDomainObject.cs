@@ -658,8 +658,8 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
             MultiPropertyMonitorValue monitorValue = new(ObjectId, ObjectType, properties);
 
-            DeviceCommandBase getProperties = new(DeviceCommandType.Monitor, monitorValue);
-            // The Monitor command runs at once; its outcome is not examined, and the method
+            DeviceCommandBase getProperties = new(DeviceCommandType.GetConfigurationProperty, monitorValue);
+            // The get command runs at once; its outcome is not examined, and the method
             // returns nothing.
             getProperties.Execute();
         }
@@ -716,9 +716,9 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
             MultiPropertyMonitorValue monitorValue = new(ObjectId, ObjectType, properties);
 
-            // DeviceCommandType.Update makes this a write to the device, unlike the Monitor
-            // command in GetShadeProperties.
-            DeviceCommandBase getProperties = new(DeviceCommandType.Update, monitorValue);
+            // DeviceCommandType.SetConfigurationProperty makes this a write to the device, unlike the
+            // GetConfigurationProperty command in GetShadeProperties.
+            DeviceCommandBase getProperties = new(DeviceCommandType.SetConfigurationProperty, monitorValue);
             getProperties.Execute();
         }
 
@@ -743,9 +743,9 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
             MultiPropertyMonitorValue monitorValue = new MultiPropertyMonitorValue(ObjectId, ObjectType, properties);
 
-            // Like SendDefaultsToShade, this executes an Update command, so both values are
+            // Like SendDefaultsToShade, this executes a SetConfigurationProperty command, so both values are
             // written to the device together.
-            DeviceCommandBase getProperties = new DeviceCommandBase(DeviceCommandType.Update, monitorValue);
+            DeviceCommandBase getProperties = new DeviceCommandBase(DeviceCommandType.SetConfigurationProperty, monitorValue);
             getProperties.Execute();
         }
 
@@ -765,13 +765,13 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     {
                         // The composite sits on the LampStatus runtime number, with the
                         // controller's CommunicationStatus as its only leaf input.
-                        compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)RuntimePropertyNumberEnum.LampStatus, true, MonitorValueCalculatorType.DiagnosticsSwitchLayArray, false);
+                        compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)RuntimePropertyNumberEnum.LampStatus, true, MonitorValueCalculatorType.LampStatus, false);
                         compositeMonitorIdentifier.AddChild(new LeafMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)ConfigurationPropertyNumberEnum.CommunicationStatus, true));
                     }
                     break;
                 case "BallastStatus":
                     {
-                        compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)RuntimePropertyNumberEnum.BallastStatus, true, MonitorValueCalculatorType.DiagnosticsBallastStatus, false);
+                        compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)RuntimePropertyNumberEnum.BallastStatus, true, MonitorValueCalculatorType.BallastStatus, false);
                         compositeMonitorIdentifier.AddChild(new LeafMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)ConfigurationPropertyNumberEnum.ProjectId, true));
                         // BallastStatus combines this controller's ProjectId with the BLState of
                         // the parent's communications master device, so the parent must be a
@@ -782,7 +782,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                     break;
                 case "SWLCDaylightingCap":
                     {
-                        compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)RuntimePropertyNumberEnum.SWLCDaylightingCap, true, MonitorValueCalculatorType.SwitchLegControllerRuntimePropertyDelegate, false);
+                        compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)RuntimePropertyNumberEnum.SWLCDaylightingCap, true, MonitorValueCalculatorType.SWLCDaylightingCap, false);
                         SwitchLeg switchLeg = ((SwitchLegController)this.DomainObject).AssignedSwitchLeg;
                         // The gain group's DaylightingCap leaf is added only when a switch leg
                         // exists and belongs to a gain group; otherwise the composite has no
@@ -799,10 +799,10 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
 
                     // Reads the switch leg without a null check. Only a WhiteTuning control type
                     // gets a composite, which feeds the LightLevel leaf through the
-                    // SWLCWhiteTuningLightLevel calculator.
+                    // WhiteTuningLevelCalculator calculator.
                     if (switchLeg.ControlType == ControlType.WhiteTuning)
                     {
-                        compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)ConfigurationPropertyNumberEnum.WhiteTuningLightLevel, false, MonitorValueCalculatorType.SWLCWhiteTuningLightLevel);
+                        compositeMonitorIdentifier = new CompositeMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)ConfigurationPropertyNumberEnum.WhiteTuningLightLevel, false, MonitorValueCalculatorType.WhiteTuningLevelCalculator);
                         compositeMonitorIdentifier.AddChild(new LeafMonitorIdentifier(ObjectId, ObjectType.SwitchLegController, (ushort)ConfigurationPropertyNumberEnum.LightLevel, true));
                     }
 

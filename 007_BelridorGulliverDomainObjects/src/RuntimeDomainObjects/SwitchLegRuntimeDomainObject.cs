@@ -219,9 +219,9 @@ public class SwitchLegRuntimeDomainObject : RuntimeDomainObjectBase, IHasComposi
         if (propertyName == SwitchLegRuntimeDomainObject.LampHourRemainingPropertyName)
         {
             // The parent identifier carries the LampHoursRemaining number with the
-            // RemainingLampHours calculator type, and its two children are the inputs it is
+            // LampHoursRemainingCalculator calculator type, and its two children are the inputs it is
             // computed from.
-            monitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, ObjectType.SwitchLeg, (ushort)RuntimePropertyNumberEnum.LampHoursRemaining, true, MonitorValueCalculatorType.RemainingLampHours);
+            monitorIdentifier = new CompositeMonitorIdentifier(this.ObjectId, ObjectType.SwitchLeg, (ushort)RuntimePropertyNumberEnum.LampHoursRemaining, true, MonitorValueCalculatorType.LampHoursRemainingCalculator);
             // Each leaf's flag matches the kind of number it carries: true for the runtime
             // LampHoursUsed number, false for the configuration LampLifeExpectancy number. These
             // are the same pair listed in the LampHoursRemaining attribute.
@@ -377,7 +377,7 @@ public class SwitchLegRuntimeDomainObject : RuntimeDomainObjectBase, IHasComposi
         // CalculateProcessorLevel. Fade time, delay and the colour settings pass through
         // unchanged.
         ushort? transferLevel = level == null ? null : (ushort?)Belridor.Gulliver.Infrastructure.DomainObjectFramework.Compiler.Utilities.CalculateProcessorLevel((ushort)level);
-        var dataTransferCommand = DataTransferCommand.CreateGoToLoadStateCommand(projectDomainObject, transferLevel, fadeTime, delay, chromaticityX, chromaticityY, vibrancy, warmDimCurveId, cct, DeviceCommandTargetType.Load);
+        var dataTransferCommand = DataTransferCommand.CreateGoToLoadStateCommand(projectDomainObject, transferLevel, fadeTime, delay, chromaticityX, chromaticityY, vibrancy, warmDimCurveId, cct, DeviceCommandTargetType.Processor);
         // Executed immediately; nothing here changes lightLevel, which is updated only when the
         // server reports back through Update.
         dataTransferCommand.Execute();

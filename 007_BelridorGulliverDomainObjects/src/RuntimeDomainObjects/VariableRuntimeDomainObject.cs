@@ -114,7 +114,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             if(propertyName == "VariableStates")
             {
                 //This propertyName is the requested composite property name
-                cMI = new CompositeMonitorIdentifier(ObjectId, ObjectType.Variable, (UInt16)RuntimePropertyNumberEnum.VariableStates, true, MonitorValueCalculatorType.VARIABLE_STATES);
+                cMI = new CompositeMonitorIdentifier(ObjectId, ObjectType.Variable, (UInt16)RuntimePropertyNumberEnum.VariableStates, true, MonitorValueCalculatorType.VariableStatesCalculator);
 
                 //These propertyname/propertynumber are child leaf monitor identifiers
                 foreach(UInt16 systemNumber in systemNumbersAndObjectID.Keys)

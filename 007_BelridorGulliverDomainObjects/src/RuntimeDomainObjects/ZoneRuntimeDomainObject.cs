@@ -366,7 +366,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
             CompositeMonitorIdentifier monitorIdentifier = null;
             switch( propertyName )
             {
-                // This identifier is computed by the ZoneLowEndCalc calculator from the zone's
+                // This identifier is computed by the TargetLightLevelWithoutBlinkWarn calculator from the zone's
                 // LightLevel leaf, matching the "Zone.*.LightLevel" dependency declared on the
                 // LightLevelWithoutBlinkWarn attribute.
                 case RuntimePropertyMnemonics.LightLevelWithoutBlinkWarnString:
@@ -375,7 +375,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                         ObjectType.Zone,
                         (ushort)RuntimePropertyNumberEnum.LightLevelWithoutBlinkWarn,
                         true,
-                        MonitorValueCalculatorType.ZoneLowEndCalc );
+                        MonitorValueCalculatorType.TargetLightLevelWithoutBlinkWarn );
                     monitorIdentifier.AddChild( new LeafMonitorIdentifier( ObjectId, ObjectType.Zone, (ushort)RuntimePropertyNumberEnum.LightLevel, true ) );
                     break;
 
@@ -389,7 +389,7 @@ namespace Belridor.Gulliver.DomainObjects.RuntimeDomainObjects
                             ObjectType.Zone,
                             (ushort)ConfigurationPropertyNumberEnum.WhiteTuningLightLevel,
                             false,
-                            MonitorValueCalculatorType.WhitetuningLightLevelCalc );
+                            MonitorValueCalculatorType.WhiteTuningLevelCalculator );
                         monitorIdentifier.AddChild( new LeafMonitorIdentifier( ObjectId, ObjectType.Zone, (ushort)RuntimePropertyNumberEnum.LightLevel, true ) );
                     }
                     break;

@@ -111,14 +111,14 @@ namespace Belridor.Gulliver.DomainObjects.SmartProgrammingDefaults
                     this.smartProgrammingDefaultTemplateInformation = JsonConvert.DeserializeObject<SmartProgrammingDefaultTemplateInformation>(streamReader.ReadToEnd());
                     bool projectTypeExists = true;
                     // The fallback is used only when the project's own type has no entry:
-                    // QuantumResidential for the product types the check names, RadioRA2 for all
+                    // Residential for the product types the check names, RadioRA2 for all
                     // others.
                     if (!this.smartProgrammingDefaultTemplateInformation.Templates.TryGetValue(Project.Fetch().ProjectType, out templatesForProjectType))
                     {
                         //Templates are not defined for radio RA3 or quantum Resi
                         if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                         {
-                            projectTypeExists = this.smartProgrammingDefaultTemplateInformation.Templates.TryGetValue(Belridor.Gulliver.InfoObjects.ModelInfo.ProjectType.QuantumResidential, out templatesForProjectType);
+                            projectTypeExists = this.smartProgrammingDefaultTemplateInformation.Templates.TryGetValue(Belridor.Gulliver.InfoObjects.ModelInfo.ProjectType.Residential, out templatesForProjectType);
                         }
                         else
                         {

@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.MyProjectsImportExport
             // faceplate, the suffix flag and the device color.
             if (!ReportUtilities.CanAddPalladiomAsFullUnit(controlStation))
             {
-                var faceplateModelInfo = controlStationDevice.ModelInfo.GetAvailableOptionModelInfo(AvailableOptionalModelType.Faceplate);
+                var faceplateModelInfo = controlStationDevice.ModelInfo.GetAvailableOptionModelInfo(AvailableOptionalModelType.EngravedFaceplate);
                 modelNumber = faceplateModelInfo.BelridorModelNumberBase;
                 if (!controlStationDevice.ModelInfo.IsStandardEngravingPalladiomKeypad())
                 {

@@ -10,15 +10,6 @@ public enum DeviceCommandType
     GetRuntimeProperty,
     SetConfigurationProperty,
     GetConfigurationProperty,
-    // members named by 007, written here; numbers not in the first commit
-    SetPropertyValue,
-    SetState,
-    GetRuntimePropertyCommandToServer,
-    GetConfigurationPropertyCommandToServer,
-    SetRuntimePropertyCommandToServer,
-    SetConfigurationPropertyCommandToServer,
-    Monitor,
-    Update
 }
 
 }

@@ -10,11 +10,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
     {
         Unknown = 0,
         DualCCTConfig = 1,
-        UniversalChannelConfig = 2,
-        // members named by 007, written here; numbers not in the first commit
-        DualCCT = 3,
-        UniversalWE = 4,
-        // members named by 014, written here; numbers not in the first commit
-        UniversalLED = 5
+        UniversalChannelConfig = 2
     }
 }

@@ -13,8 +13,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         [I18NInformation( I18NStrings.txt_Output )]
         OUT = 2,
         [I18NInformation( I18NStrings.txt_Both )]
-        BOTH = 3,
-        // member named by 007 (IntegrationCommandSystemList), written here; number not in the first commit
-        Control = 10
+        BOTH = 3
     }
 }

@@ -33,7 +33,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
             // Looks up the DISPLAY flavour of the member's I18NInformationAttribute text through
             // BelridorEnum, passing null as the locale; GetLoadTypeString reads the DESCRIPTION
             // flavour of the same attribute.
-            return BelridorEnum.GetValueString(loadType, TextFlavor.DISPLAY, typeof(I18NInformationAttribute), null);
+            return BelridorEnum.GetValueString(loadType, TextFlavor.Display, typeof(I18NInformationAttribute), null);
         }
 
         /// <summary>
@@ -1458,7 +1458,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
             {
                 return BelridorI18NReader.GetReader().GetInstance().GetString(I18NStringKey.FLUORESCENT3WIRE_LABEL, locale);
             }
-            return BelridorEnum.GetValueString(loadType, TextFlavor.DESCRIPTION, typeof(I18NInformationAttribute), locale);
+            return BelridorEnum.GetValueString(loadType, TextFlavor.Description, typeof(I18NInformationAttribute), locale);
         }
         /// <summary>
         /// Returns if load type supports emergency mode

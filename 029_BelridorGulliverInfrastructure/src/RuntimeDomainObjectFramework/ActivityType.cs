@@ -526,7 +526,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         DynamicFadeTime = 0xED,
         SetActiveTargetSetPoint = 0xEE,
         DynamicDTO = 0xEF,
-        SelectAScene = 0xF0,
         SetLoadSheddingLevel = 0xF1,
         ActiveSetPointChanged = 0xF2,
         DomainMapping = 0xF3,

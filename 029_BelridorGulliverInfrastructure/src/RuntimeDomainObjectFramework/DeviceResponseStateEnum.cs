@@ -45,7 +45,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         CompletedResponseState = 0x19,
         DbNotInSync = 0x1A,
         DeviceDisConnected = 0x1B,
-        DeviceNotInDatabase = 0x1C,
         DevicesMissing = 0x1D,
         FirmwareToolAccess = 0x1E,
         Mismatch = 0x1F,

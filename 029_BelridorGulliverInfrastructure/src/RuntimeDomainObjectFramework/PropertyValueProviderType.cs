@@ -21,10 +21,6 @@ namespace Belridor.Gulliver.Infrastructure.RuntimeDomainObjectFramework
         /// </summary>
         Database = 3,
         BACnet = 4,
-        NetworkConfiguration = 5,
-        RuntimeFormula = 6,
-        // members named by 007, written here; numbers not in the first commit
-        AreaMonitorProvider = 7,
-        PropertyValueCache = 8
+        NetworkConfiguration = 5
     }
 }

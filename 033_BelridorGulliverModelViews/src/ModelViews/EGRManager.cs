@@ -765,7 +765,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                     // buttons; every other slot keeps the alignment from its style.
                     if(engravingPosition.EngravingSlotNumber < ControlStation.FaceplateEngravingSlotNumberAfterTopPositions && controlStationModelView.IsFaceplateEngravingBelowButtonSupported)
                     {
-                        fontAlignment = EngravingJustifications.Centered;
+                        fontAlignment = EngravingJustifications.Center;
                     }
 
                     // Wallplate slots use their style's font size with FONT_NAME, and the mirror
@@ -1000,7 +1000,7 @@ namespace Belridor.Gulliver.ModelViews.ModelViews
                 if (!csdModelView.IsPalladiomKeypad || !keypadButtonModelView.IsSeeTouchRaiseLowerButton)
                 {
                     EngravingPositionModelView engravingPositionModelView = null;
-                    EngravingJustifications fontAlignment = EngravingJustifications.Centered;
+                    EngravingJustifications fontAlignment = EngravingJustifications.Center;
                     // A button with no engraving position takes its alignment from the device's
                     // style, and engravingPositionModelView stays null for the branches below.
                     if (keypadButtonModelView.EngravingPositionModelViewCollection.Count > 0)

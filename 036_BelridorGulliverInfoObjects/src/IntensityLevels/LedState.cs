@@ -44,17 +44,9 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [I18NInformation(I18NLabels.Unknown)]
         Unknown = 255,
         // members named by 007, written here; numbers not in the first commit
-        OnSolid = 256,
-        ActiveRing = 257,
-        Flash1Hz = 258,
-        Flash3Hz = 259,
         StaticDim = 260,
-        LedOff = 261,
         StepActive = 262,
         // members named by 047, written here; numbers not in the first commit
-        BlinkingFast = 263,
-        BlinkingSlow = 264,
         Pulsing = 265,
-        Solid = 266
     }
 }

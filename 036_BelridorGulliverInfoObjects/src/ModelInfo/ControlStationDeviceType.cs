@@ -523,7 +523,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         ControlInterface = 263,
         DynamicMain = 264,
         SatelliteRepeater = 265,
-        DartRfKeypad = 266,
         DartRfSeeTouchKeypad = 267,
         MSCNS002 = 268,
         Viertii5RARCS = 269,

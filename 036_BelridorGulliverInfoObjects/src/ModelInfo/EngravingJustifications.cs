@@ -17,8 +17,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 007, written here; numbers not in the first commit
         BottomCenter = 8,
         PositionLeft = 16,
-        // named by 033, written here; numbers not in the first commit
-        Centered = 32,
         // members named by 047, written here; numbers not in the first commit
         CenterRight = 0x40,
         Top = 0x80,

@@ -270,23 +270,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         OffToScene = 16777216,
         DoubleTapToScene = 33554432,
         HoldToScene = 67108864,
-        DoubleTap = 16384,
-        PressRelease = 32768,
-        HoldRelease = 65536,
         QED = 131072,
         DoubleQED = 134217728,
-        Held = 262144,
         HeldQED = 524288,
-        ON_PUSH = 1048576,
-        ON_DOUBLE_TAP = 268435456,
-        ON_HOLD = 2097152,
-        OFF_PUSH = 536870912,
-        PressAndHold = 4194304,
-        Pressed = 4096,
-        Released = 8192,
-        RaiseLowerPress = 1073741824,
-        RaiseLowerRelease = 1073741825,
-        Tap = 1073741826
+        OFF_PUSH = 536870912
     }
 
     /// <summary>
@@ -307,22 +294,10 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(12846)]
         TwentyAmperage = 8,
         // members named by 007, written here; numbers not in the first commit
-        Undefined = 128,
-        Amp10 = 256,
-        Amp15 = 512,
-        Amp16 = 1024,
-        Amp20 = 2048,
         Unknown = 16,
-        NotSpecified = 32,
-        Unassigned = 64,
         // named by 033, written here; numbers not in the first commit
         _2A = 4096,
-        _8A = 8192,
-        // members named by 047, written here; numbers not in the first commit
-        BS_15A = 0x4000,
-        BS_20A = 0x8000,
-        // named by 047's design and programming screens, written here; numbers not in the first commit
-        Not_Specified = 32769
+        _8A = 8192
     }
 
     public enum CaseSize
@@ -547,13 +522,11 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Coldshield = 93,
         Tape = 94,
         // members named by 009, written here; numbers not in the first commit
-        Faceplate = 95,
         ThirdPartyContact = 96,
         // named by 058, written here; numbers not in the first commit
         PowerPackForEmergencyDriverFixture = 97,
         // named by 033, written here; numbers not in the first commit
         BacklightColorOption = 98,
-        Module = 99,
         Recessed = 100,
         RemoteSensorBackbox = 101,
         ShadeDrawingPowerSupply = 102,
@@ -562,7 +535,6 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         // members named by 047, written here; numbers not in the first commit
         NotApplicable = 104,
         SilvusDriver = 105,
-        Wireharness = 106
     }
 
     /// <summary>

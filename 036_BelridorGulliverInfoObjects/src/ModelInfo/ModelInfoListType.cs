@@ -15,18 +15,9 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         Equipment = 4,
         PlugInPowerSupply = 8,
         PowerSupplyPanel = 16,
-        // members named by 007, written here; numbers not in the first commit
-        VISIBLE_LIST_MODELS = 128,
-        ControlStationDevice = 32,
-        PlugInPowerUnit = 256,
-        MechanicalPowerPanel = 512,
-        Enclosure = 64,
         // named by 033, written here; numbers not in the first commit
         DesignControls = 1024,
-        Thermostats = 2048,
         // members named by 047, written here; numbers not in the first commit
-        AllDevices = 0x1000,
-        Equipments = 0x2000,
         ProductTemplates = 0x4000,
         QuantumToolbox = 0x8000
     }

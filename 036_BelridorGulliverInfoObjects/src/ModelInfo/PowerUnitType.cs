@@ -28,10 +28,8 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         [I18NInformation(12845)]
         Ballasts = 3,
         // members named by 007, written here; numbers not in the first commit
-        Watt = 4,
         AC = 5,
         Load = 6,
-        IntegerWatts = 7,
         Chain = 8,
     }
 }

@@ -40,12 +40,7 @@ namespace Belridor.Gulliver.InfoObjects.ModelInfo
         SOFTWITCH = 11,
         BELRIDOR_EQ = 12,
         DIMMING = 13,
-        QuantumResidential = 14,
         RadioRA2 = 15,
-        // members named by 047, written here; numbers not in the first commit
-        Default = 16,
-        RetailProject = 17,
-        Undefined = 18,
         // named by 047's reports, written here; numbers not in the first commit
         Radio_RA3 = 19
     }

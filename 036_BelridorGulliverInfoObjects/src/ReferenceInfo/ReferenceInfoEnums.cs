@@ -161,36 +161,20 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         [I18NInformation(1060)]
         Astronomic = 2,
         // members named by 007, written here; numbers not in the first commit
-        CELESTIAL = 3,
-        CLOCK_TIME = 4,
-        Fixed = 5,
         LocalTime = 6,
         UniversalTime = 7,
         SolarTime = 8,
         ExciterTime = 9,
         SecondaryClock = 10,
         Default = 11,
-        WallClock = 12,
-        AstronomicCivilDawnDusk = 13,
-        TimeofDay = 14,
-        BelridorTime = 15,
-        NORMAL = 16,
         // members named by 007, written here; numbers not in the first commit
         Relative = 17,
         // named by 033, written here; numbers not in the first commit
-        AstronomicClockEvent = 18,
         Clock24Hr = 19,
         Offset = 20,
-        RealTimeClockEvent = 21,
-        SolarNoon = 22,
-        StandardTime = 23,
         // members named by 047, written here; numbers not in the first commit
         AmPm = 24,
-        AstronomicalTime = 25,
-        EffectiveTime = 26,
         European = 27,
-        EventTime = 28,
-        Solar = 29,
         Standard = 30
     }
 
@@ -462,9 +446,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         HighMid = 260,
         LowAlt = 261,
         LowMid = 262,
-        Max = 263,
-        // members named by 047, written here; numbers not in the first commit
-        Custom = 264
+        Max = 263
     }
 
     /// <summary>
@@ -734,7 +716,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         HoldTime = 1073741824,
         ApplicationDefaults = 64,
         Model = 128,
-        GlobalUserPreferences = 256,
         ShadeOpTypePrefAtomic = 1073741825,
         Boolean = 512,
         DOBASE = 1024,
@@ -752,7 +733,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         BuildingPreferences = 32768,
         GracePeriodValue = 1073741833,
         BelridorPreference = 65536,
-        ProjectPreference = 1073741834,
         All = Global | Project | Product | User,
         GoToJobProject = 131072,
         ManualPresetPreference = 262144,
@@ -760,9 +740,7 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         EnumType = 1048576,
         Common = 2097152,
         Local = 4194304,
-        ProjectPreferences = 8388608,
         Application = 16777216,
-        ProjectLevel = 1073741836,
         RA3 = 33554432,
         System = 1073741837,
         Operational = 67108864,
@@ -777,8 +755,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // named by 033, written here; numbers not in the first commit
         Country = 1073741843,
         Faceplate = 1073741844,
-        GlobalPreferences = 1073741845,
-        ProjectCustom = 1073741846,
         VisibilityPreferences = 1073741847,
         // named by 018, written here; numbers not in the first commit
         ConnectedUser = 1073741848,
@@ -789,26 +765,20 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // members named by 047, written here; numbers not in the first commit (past the bits, as the members before)
         CommandLevelControl = 1073741852,
         Database = 1073741853,
-        GLOBALPROPERTY = 1073741854,
         LoadControllerShadeResponse = 1073741855,
         QuantumPrefs = 1073741856,
         // members named by 047's design, programming and settings screens, written here; numbers not in the first commit (past the bits, as the members before)
         Current = 1073741857,
-        CurrentProject = 1073741858,
         DatabaseValue = 1073741859,
         DesignerPreference = 1073741860,
         Display = 1073741861,
         EnumValue = 1073741862,
         GlobalUserCurrentProjectPreference = 1073741863,
-        GlobalUserWorkspacePreference = 1073741864,
         Initialization = 1073741865,
         Integer = 1073741866,
         Library = 1073741867,
         LogicalDevicePreferences = 1073741868,
-        NewProject = 1073741869,
-        NextProject = 1073741870,
         PartitionZone = 1073741871,
-        ProjectSettingPreference = 1073741872,
         QsxmlValue = 1073741873,
         Quantum = 1073741874,
         QuantumResi = 1073741875,
@@ -848,7 +818,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         // members named by 047, written here; numbers not in the first commit
         FloorPlanScaleCanvasValue = 1073741908,
         FloorPlanScalePhysicalValue = 1073741909,
-        GlobalPreference = 1073741910,
         PC = 1073741911,
         PleiadesProject = 1073741912,
         SoftwarePreferences = 1073741913,

@@ -1500,7 +1500,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             break;
                         }
 
-                    case CurrentAddressingCommandMode.ExitAddressingMode:
+                    case CurrentAddressingCommandMode.ExitingAddressingMode:
                         {
                             this.HandleExitAddressingModeCommandResponse(incomingCommand);
                             break;
@@ -1600,7 +1600,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             DisposeTimerAndEnableUI();
                             UpdateDisplayOnEnteringAddressingMode();
                         }
-                        else if ((addressingModeResponse.IsExitedAddressingMode || currentAddressingCommandMode == CurrentAddressingCommandMode.ExitAddressingMode))
+                        else if ((addressingModeResponse.IsExitedAddressingMode || currentAddressingCommandMode == CurrentAddressingCommandMode.ExitingAddressingMode))
                         {
                             // Leaving addressing mode forgets the last identified device before
                             // the display switches.
@@ -3147,7 +3147,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                     this.UpdateDisplayOnAddressingModeTimeout();
                     break;
 
-                case CurrentAddressingCommandMode.ExitAddressingMode:
+                case CurrentAddressingCommandMode.ExitingAddressingMode:
                     this.PublishCommandResponseEvent();
                     this.UpdateDisplayOnAddressingModeTimeout();
                     break;
@@ -3235,7 +3235,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             if (this.selectedLinkNodeModelView != null && IsWaitingForResponse == false && this.IsAnyOtherCommandInProgress() == false)
             {
                 this.IsWaitingForResponse = true;
-                this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExitAddressingMode;
+                this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExitingAddressingMode;
                 this.AddressingModeWaitTimer.Change(this.ExitAddressingTimeOutInMilliSecond, Timeout.Infinite);
                 this.CcaDeviceActivationManagerInstance.ProcessorReconnectEvent -= this.OnProcessorReconnection;
                 if (!this.CcaDeviceActivationManagerInstance.ExitAddressingModeOnLink(this.selectedLinkNodeModelView, this))

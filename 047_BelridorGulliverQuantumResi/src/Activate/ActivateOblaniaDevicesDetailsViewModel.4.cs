@@ -453,7 +453,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             bool confirmation = true;
 
             // Check if the preference exists and is true
-            var preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.GVCCXLinkResponsivenessWarning, PreferenceTypes.Local);
+            var preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.CCXLinkResponsivenessWarning, PreferenceTypes.Local);
 
             bool showWarning = false;
 
@@ -478,14 +478,14 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 switch (result)
                 {
                     case ContinueCancelShowAgainResult.ContinueNoShow:
-                        Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.GVCCXLinkResponsivenessWarning, PreferenceTypes.Local, false);
+                        Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.CCXLinkResponsivenessWarning, PreferenceTypes.Local, false);
                         confirmation = true;
                         break;
                     case ContinueCancelShowAgainResult.Continue:
                         confirmation = true;
                         break;
                     case ContinueCancelShowAgainResult.CancelNoShow:
-                        Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.GVCCXLinkResponsivenessWarning, PreferenceTypes.Local, false);
+                        Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.CCXLinkResponsivenessWarning, PreferenceTypes.Local, false);
                         confirmation = false;
                         break;
                     case ContinueCancelShowAgainResult.Cancel:

@@ -552,7 +552,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             if (SelectedProcLinkNodeModelView != null && !IsWaitingForResponse)
             {
                 IsWaitingForResponse = true;
-                this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExittingAddressingMode;
+                this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExitingAddressingMode;
                 this.AddressingModeWaitTimer.Change(ExitAddressingTimeOutInMilliSecond, Timeout.Infinite);
 
                 // The reconnect handler is detached before exiting, so a reconnection during the
@@ -585,7 +585,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
         {
             if (selectedPegasusLinkNodeModelView != null)
             {
-                this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExittingAddressingMode;
+                this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExitingAddressingMode;
                 // The exit timeout is armed before the command is sent, so a missing reply still
                 // ends the wait.
                 this.AddressingModeWaitTimer.Change(ExitAddressingTimeOutInMilliSecond, Timeout.Infinite);

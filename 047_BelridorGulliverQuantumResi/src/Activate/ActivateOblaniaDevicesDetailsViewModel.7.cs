@@ -488,7 +488,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             Log.LogInformation("Deactivate command received for serial number - {SerialNumber}, but it not assinged to proc", commandSerialNumber);
                             // The device is not assigned to this processor, so the mode is set to
                             // exited and later responses are not read as part of the deactivation.
-                            this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExitedAddressingMode;
+                            this.currentAddressingCommandMode = CurrentAddressingCommandMode.ExitingAddressingMode;
                         }
                     }
                     else
@@ -511,7 +511,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                             this.DisposeTimerAndEnableUI();
                             UpdateDisplayOnEnteringAddressingModeForCca();
                         }
-                        else if (enterOrExitAddressingModeResponse.IsExitedAddressingMode || this.currentAddressingCommandMode == CurrentAddressingCommandMode.ExitAddressingMode)
+                        else if (enterOrExitAddressingModeResponse.IsExitedAddressingMode || this.currentAddressingCommandMode == CurrentAddressingCommandMode.ExitingAddressingMode)
                         {
                             // Forgetting the last identified device on exit keeps it from being
                             // carried into the next session.

@@ -519,7 +519,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 var processorInSuccessStatus = processorModelViewResponse.Count(processorModelView => processorModelView.Value.Equals(GOOD));
                 if (processorModelViewResponse.Count(processorModelView => processorModelView.Value.Equals(NOCHANGE)) > 0)
                 {
-                    SelectedProcessorSystem.SubsystemActivationStatus = ProcessorSystemActivationStatus.InActive;
+                    SelectedProcessorSystem.SubsystemActivationStatus = ProcessorSystemActivationStatus.Inactive;
                 }
                 else if (processorInSuccessStatus == selectedProcessorSystem.ProcessorModelViewCollection.Count)
                 {

@@ -373,13 +373,13 @@ namespace Belridor.Gulliver.QuantumResi.Activate
 
         private void DiscardExtractSetting(object arg)
         {
-            // On OK, the system is marked NotActivated and only processors in ReimageActivatable
+            // On OK, the system is marked Inactive (not activated) and only processors in ReimageActivatable
             // or Activatable state become NotActivatable; all other processors keep their status.
             // Cancel changes nothing.
             CustomDialogResults result = MessageDialogService.ShowOkCancel(VisualIdManager.GetManager().GetString(I18NStringKey.LblPCMoveNotification), CustomDialogIcons.Warning);
             if (CustomDialogResults.OK == result)
             {
-                SelectedProcessorSystem.SubsystemActivationStatus = ProcessorSystemActivationStatus.NotActivated;
+                SelectedProcessorSystem.SubsystemActivationStatus = ProcessorSystemActivationStatus.Inactive;
                 foreach (ProcessorModelView processor in SelectedProcessorSystem.ProcessorModelViewCollection.Where(proc => proc.Status == ProcessorStatus.ReimageActivatable ||  proc.Status == ProcessorStatus.Activatable))
                 {
                     processor.UpdateProcessorStatus(ProcessorStatus.NotActivatable);

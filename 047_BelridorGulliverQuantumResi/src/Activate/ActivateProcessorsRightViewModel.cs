@@ -986,12 +986,12 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             get
             {
                 // Gives false only when the product-type check passes, the system has at least one
-                // processor, and its activation status is ACTIVATED or ACTIVATION_IN_PROGRESS.
+                // processor, and its activation status is Activated or ActivationInProgress.
                 // Example: a system with two processors whose activation is in progress gives
                 // false; the same system with no processors gives true.
                 if(GulliverConfiguration.Instance.ProductType.IsQuantumOrMyRoomProduct() && ProcessorModelViewCollection.Count > 0)
                 {
-                    if(SelectedProcessorSystem.SubsystemActivationStatus == ProcessorSystemActivationStatus.ACTIVATED || SelectedProcessorSystem.SubsystemActivationStatus == ProcessorSystemActivationStatus.ACTIVATION_IN_PROGRESS)
+                    if(SelectedProcessorSystem.SubsystemActivationStatus == ProcessorSystemActivationStatus.Activated || SelectedProcessorSystem.SubsystemActivationStatus == ProcessorSystemActivationStatus.ActivationInProgress)
                     {
                         return false;
                     }

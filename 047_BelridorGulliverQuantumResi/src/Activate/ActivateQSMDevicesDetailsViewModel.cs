@@ -264,7 +264,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                         if (serialNumberAfterModified != INVALID_SERIAL_NUMBER)
                         {
                             modifiedSensorModelView.SerialNumber = serialNumberAfterModified;
-                            modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.IsAssigned);
+                            modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.Assigned);
                         }
                     }
                     //QBA-103: While in activation mode update serial number from invalid but for blank serial number.
@@ -304,7 +304,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     // Outside activation mode, an edit to a sensor that is not activated only
                     // marks its serial as assigned.
-                    modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.IsAssigned);
+                    modifiedSensorModelView.UpdateSerialNumberState(SerialNumberState.Assigned);
                 }
             }
         }

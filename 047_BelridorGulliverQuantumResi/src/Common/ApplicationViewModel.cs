@@ -580,7 +580,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
 				foreach (ContactNormalState state in Enum.GetValues(typeof(ContactNormalState)))
 				{
-					if (state.Equals(ContactNormalState.Closed) || state.Equals(ContactNormalState.Open))
+					if (state.Equals(ContactNormalState.NormallyClosed) || state.Equals(ContactNormalState.NormallyOpen))
 					{
 						availableStatesForClosure.Add(state);
 					}
@@ -1584,7 +1584,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
 			if (preferenceType != PreferenceTypes.Global)
 			{
-				object value = PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.MyRoomPrimeTransferPreference, preferenceType);
+				object value = PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.MyRoomPrimeTransfer, preferenceType);
 				if (value != null)
 				{
 					primeTransferPreferenceValue = (bool)value;
@@ -2524,7 +2524,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 					{
 						foreach (DomainDeviceBase device in allCompatibleDevices)
 						{
-							device.ChangeEmergencyForAssignedNonEcoZones(newStatus ? EmergencyModeType.SetAsEmergency : EmergencyModeType.Unset, listOfSelectedGraphicalItemBase);
+							device.ChangeEmergencyForAssignedNonEcoZones(newStatus ? EmergencyModeType.Emergency : EmergencyModeType.Normal, listOfSelectedGraphicalItemBase);
 						}
 					}
 				}

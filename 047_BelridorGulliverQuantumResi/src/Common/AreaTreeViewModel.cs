@@ -1284,7 +1284,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 Singleton<Clipboard>.Instance.SetData(targetAreaMV, this.UIContext);
                 // Registers areas as the paste type. Unlike CopyArea, this method does not touch
                 // the IsCut flag.
-                ClipboardContext.Instance.Options.Add(PasteTypes.Areas, true);
+                ClipboardContext.Instance.Options.Add(PasteTypes.Area, true);
 
                 (this.PasteCommand as DelegateCommand<object>).RaiseCanExecuteChanged();
                 // Edit options are republished so that menus reflect the new paste availability.
@@ -1620,7 +1620,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             if (targetAreaMV != null && targetAreaMV.Mode == ModelViewModes.Edit)
             {
                 Singleton<Clipboard>.Instance.SetData(targetAreaMV, this.UIContext);
-                ClipboardContext.Instance.Options.Add(PasteTypes.Areas, true);
+                ClipboardContext.Instance.Options.Add(PasteTypes.Area, true);
                 // Copy clears the cut flag, so an area that was cut earlier and is now copied
                 // pastes as a duplicate rather than as a move.
                 targetAreaMV.IsCut[this.UIContext] = false;
@@ -1794,7 +1794,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             // Adds each default option only when its key is missing, so choices made in the popup
             // win over the defaults.
-            var pasteSpecialAreaOptions = PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.Areas);
+            var pasteSpecialAreaOptions = PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.Area);
             foreach (var option in pasteSpecialAreaOptions)
             {
                 if (!ClipboardContext.Instance.Options.ContainsKey(option.PasteSpecialItem))
@@ -1808,7 +1808,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             // Removes every area option key the factory knows about, whether a default or the user
             // set it.
-            var pasteSpecialAreaPreferences = PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.Areas);
+            var pasteSpecialAreaPreferences = PasteSpecialPreferenceFactory.GetPreferenceOptions(PasteTypes.Area);
             foreach (var option in pasteSpecialAreaPreferences)
             {
                 if (ClipboardContext.Instance.Options.ContainsKey(option.PasteSpecialItem))

@@ -169,7 +169,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             else 
             {
                 // For other objects the default is the nearest ancestor area.
-                AreaModelView areaModelView = assignableObjectModelView.GetAncestorObject(ObjectType.AreaModelView) as AreaModelView;
+                AreaModelView areaModelView = assignableObjectModelView.GetAncestorObject(ObjectType.Area) as AreaModelView;
 
                 // For a device, the area of its device group replaces the ancestor lookup, even
                 // when that lookup found an area.

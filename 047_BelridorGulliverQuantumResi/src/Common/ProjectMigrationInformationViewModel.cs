@@ -291,9 +291,9 @@ namespace Belridor.Gulliver.QuantumResi.Common
             // to false.
             if (SettingsToShow.Contains(SettingsVisibility.PrivacySettings))
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.AWSCloudSyncAllowed, PreferenceTypes.GLOBALPROPERTY, enableCloudSync);
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.TrackUsageFromPlaceAPI, PreferenceTypes.GLOBALPROPERTY, EnableUsageTrackingFromPlaceAPI);
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.EnableCloudEndpointApi, PreferenceTypes.GLOBALPROPERTY, false);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.AWSCloudSyncAllowed, PreferenceTypes.Global, enableCloudSync);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.TrackUsageFromPlaceAPI, PreferenceTypes.Global, EnableUsageTrackingFromPlaceAPI);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.EnableCloudEndpointApi, PreferenceTypes.Global, false);
             }
 
             // Runs on every confirmed conversion, whatever sections were shown, and before the
@@ -343,8 +343,8 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                     // Order matters here. Setting cloud sync also overwrites usage tracking, and
                     // the next line then restores usage tracking from its own stored preference.
-                    EnableCloudSync = (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.AWSCloudSyncAllowed, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GLOBALPROPERTY);
-                    EnableUsageTrackingFromPlaceAPI = (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.TrackUsageFromPlaceAPI, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GLOBALPROPERTY);
+                    EnableCloudSync = (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.AWSCloudSyncAllowed, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Global);
+                    EnableUsageTrackingFromPlaceAPI = (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(Belridor.Gulliver.Infrastructure.Utilities.PreferenceInfoType.TrackUsageFromPlaceAPI, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Global);
                     // The privacy section is shown when either preference was never stored, or
                     // always when called from the import wizard. For example, stored true/true
                     // outside the wizard hides it and keeps the stored values.

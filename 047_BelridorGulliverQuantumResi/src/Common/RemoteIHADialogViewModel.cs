@@ -1311,7 +1311,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 ShowErrorMessageOnShadeSelection((I18NStringKey)fashionShadesNotSupportedErrorMessage);
                 return;
             }
-            else if (selectedShade.ShadeType == ShadeType.SawDustShade)
+            else if (selectedShade.ShadeType == ShadeType.SawDust)
             {
                 ShowErrorMessageOnShadeSelection((I18NStringKey)sawDustShadesNotSupportedErrorMessage);
                 return;

@@ -68,7 +68,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
             // Going by the lambdas, the first counter counts descendant shade groups that carry a
             // preset assignment. The second counts only those that also have
-            // ShadeType.SawdustShade. The three branches below compare the two counts.
+            // ShadeType.SawDust. The three branches below compare the two counts.
             var totalChildShadeGroups = 0;
             var totalChildShadeGroupsWithPresetAssignment = 0;
             foreach (var shadeGroup in areaModelView.DescendentShadeGroupCollections)
@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                                                                                  shadeGroupModelView.AssociatedPresetAssignmentModelView !=
                                                                                  null &&
                                                                                  shadeGroupModelView.ShadeType ==
-                                                                                 ShadeType.SawdustShade);
+                                                                                 ShadeType.SawDust);
             }
 
             // Worked cases: 0 of 4 assigned groups sawdust gives the plain area defaults with the

@@ -328,7 +328,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                         // the provider when the standard really changes, so the FixedTime is built
                         // from that reloaded offset.
                         case 0:
-                            this.ChangeTimeStandard(TimeStandard.EffectiveTime);
+                            this.ChangeTimeStandard(TimeStandard.FixedTime);
                             this.FixedTime = new FixedTime(this.timeOffset, (x) => this.UpdateAndSetLocalTimeProperties(x));
                             break;
                         // Ids 2 and 5 reset the offset to 0 and drop the fixed-time editor.

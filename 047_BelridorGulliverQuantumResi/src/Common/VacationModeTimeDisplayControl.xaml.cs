@@ -97,7 +97,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 "SelectedTimeClockEventType",
                 typeof(TimeStandard),
                 typeof(VacationModeTimeDisplayControl),
-                new PropertyMetadata(TimeStandard.EffectiveTime));
+                new PropertyMetadata(TimeStandard.FixedTime));
 
             // Register TimeOfDay Property
             VacationModeTimeDisplayControl.TimeOfDayProperty = DependencyProperty.Register(
@@ -186,7 +186,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 // Clearing the cached FixedTime makes the next read rebuild it from TimeOfDay.
                 // This runs only when code sets the property, not when a binding does.
-                if (value == TimeStandard.EffectiveTime)
+                if (value == TimeStandard.FixedTime)
                 {
                     this.fixedTime = null;
                 }
@@ -273,7 +273,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
 
                 // EffectiveTime reads the hour from FixedTime; other standards show the absolute
                 // offset, so -135 gives 2.
-                if (this.SelectedTimeClockEventType == TimeStandard.EffectiveTime)
+                if (this.SelectedTimeClockEventType == TimeStandard.FixedTime)
                 {
                     hour = this.FixedTime.Hours;
                 }
@@ -288,7 +288,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 // Fixed hours go to FixedTime with no range check here, and AMPM is re-raised
                 // because it is read from the same FixedTime.
-                if (this.SelectedTimeClockEventType == TimeStandard.EffectiveTime)
+                if (this.SelectedTimeClockEventType == TimeStandard.FixedTime)
                 {
                     this.FixedTime.Hours = value;
                     this.OnPropertyChanged("AMPM");
@@ -327,7 +327,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 int mins = 0;
 
-                if (this.SelectedTimeClockEventType == TimeStandard.EffectiveTime)
+                if (this.SelectedTimeClockEventType == TimeStandard.FixedTime)
                 {
                     mins = this.FixedTime.Minutes;
                 }
@@ -349,7 +349,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     int newTime = value;
                     int currentTime = this.Minutes;
 
-                    if (this.SelectedTimeClockEventType == TimeStandard.EffectiveTime)
+                    if (this.SelectedTimeClockEventType == TimeStandard.FixedTime)
                     {
                         this.FixedTime.Minutes = newTime;
                     }
@@ -482,41 +482,41 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     // standard, so the FixedTime rebuilt on the next read starts from 720.
                     this.TimeOfDay = 12 * 60;
                     this.Offset = 0;
-                    this.SelectedTimeClockEventType = TimeStandard.EffectiveTime;
+                    this.SelectedTimeClockEventType = TimeStandard.FixedTime;
                     break;
                 // Ids 1 and 4 force a negative offset of the same size: 90 becomes -90, and 0
                 // becomes -60.
                 case 1:
                     this.TimeOfDay = 2000;
                     this.Offset = this.Offset == 0 ? -60 : -Math.Abs(this.Offset);
-                    this.SelectedTimeClockEventType = TimeStandard.AstronomicalTime;
+                    this.SelectedTimeClockEventType = TimeStandard.Astronomic;
                     break;
                 // Ids 2 and 5 use no offset.
                 case 2:
                     this.TimeOfDay = 2000;
                     this.Offset = 0;
-                    this.SelectedTimeClockEventType = TimeStandard.AstronomicalTime;
+                    this.SelectedTimeClockEventType = TimeStandard.Astronomic;
                     break;
                 // Ids 3 and 6 force a positive offset: -90 becomes 90, and 0 becomes 60.
                 case 3:
                     this.TimeOfDay = 2000;
                     this.Offset = this.Offset == 0 ? 60 : Math.Abs(this.Offset);
-                    this.SelectedTimeClockEventType = TimeStandard.AstronomicalTime;
+                    this.SelectedTimeClockEventType = TimeStandard.Astronomic;
                     break;
                 case 4:
                     this.TimeOfDay = 2001;
                     this.Offset = this.Offset == 0 ? -60 : -Math.Abs(this.Offset);
-                    this.SelectedTimeClockEventType = TimeStandard.AstronomicalTime;
+                    this.SelectedTimeClockEventType = TimeStandard.Astronomic;
                     break;
                 case 5:
                     this.TimeOfDay = 2001;
                     this.Offset = 0;
-                    this.SelectedTimeClockEventType = TimeStandard.AstronomicalTime;
+                    this.SelectedTimeClockEventType = TimeStandard.Astronomic;
                     break;
                 case 6:
                     this.TimeOfDay = 2001;
                     this.Offset = this.Offset == 0 ? 60 : Math.Abs(this.Offset);
-                    this.SelectedTimeClockEventType = TimeStandard.AstronomicalTime;
+                    this.SelectedTimeClockEventType = TimeStandard.Astronomic;
                     break;
                 // Unknown ids leave every value as it is; the notifications below still run.
                 default:
@@ -560,7 +560,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 // Built only under EffectiveTime, from the current TimeOfDay, with a callback that
                 // writes changes back through the TimeOfDay setter as a uint. Under other
                 // standards this returns null unless one was built earlier.
-                if (this.fixedTime == null && this.SelectedTimeClockEventType == TimeStandard.EffectiveTime)
+                if (this.fixedTime == null && this.SelectedTimeClockEventType == TimeStandard.FixedTime)
                 {
                     this.fixedTime = new FixedTime((int)this.TimeOfDay, (x) => this.TimeOfDay = (uint)x);
                 }

@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 {
     public class CombinedDevicePickerViewModel : DevicePickerViewModel
     {
-        protected override ModelInfoListType SelectedToolBoxType => ModelInfoListType.AllDevices;
+        protected override ModelInfoListType SelectedToolBoxType => ModelInfoListType.ControlStationDevices | ModelInfoListType.Sensors | ModelInfoListType.Equipment | ModelInfoListType.PlugInPowerSupply | ModelInfoListType.PowerSupplyPanel;
         protected override PreferenceEnumerations.ApplicationView SupportedView => PreferenceEnumerations.ApplicationView.Applied;
 
         protected override void AddRemoveDevice(IDeviceModel familyCategoryInfoModelView)

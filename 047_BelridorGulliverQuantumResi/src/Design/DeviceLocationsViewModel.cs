@@ -263,7 +263,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             set
             {
-                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.ModelFilter, value, (SensorModelView)SelectedDeviceModelView);
+                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.ModelNumber, value, (SensorModelView)SelectedDeviceModelView);
                 RaisePropertyChangedEventAsync("SelectedOccVacModel", DispatcherPriority.Render);
             }
         }
@@ -290,7 +290,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             get { return SelectedOccVacModel.ModelInfo.FirstSensorInfo.SensorMountingType; }
             set
             {
-                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.SensorMountingType, value, (SensorModelView)SelectedDeviceModelView);
+                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.MountType, value, (SensorModelView)SelectedDeviceModelView);
                 RaisePropertyChangedEventAsync("SelectedMountType", DispatcherPriority.Render);
             }
         }
@@ -326,7 +326,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             set
             {
-                DevicePropertiesChangeHandler.UpdatePhotCellProperty(SensorProperty.ModelFilter, value, (SensorModelView)SelectedDeviceModelView);
+                DevicePropertiesChangeHandler.UpdatePhotCellProperty(SensorProperty.ModelNumber, value, (SensorModelView)SelectedDeviceModelView);
                 RaisePropertyChangedEventAsync("SelectedPhotoCellModel", DispatcherPriority.Render);
             }
         }
@@ -429,10 +429,10 @@ namespace Belridor.Gulliver.QuantumResi.Design
         /// </summary>
         public FamilyGroupType SelectedSensorSystemType {
             // Reads the family group of SelectedOccVacModel; the setter forwards the value as
-            // SensorProperty.Family to the occupancy/vacancy handler.
+            // SensorProperty.SystemType to the occupancy/vacancy handler.
             get { return SelectedOccVacModel.FamilyGroup; }
             set{
-                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.Family, value, (SensorModelView)SelectedDeviceModelView);
+                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.SystemType, value, (SensorModelView)SelectedDeviceModelView);
                 RaisePropertyChangedEventAsync("SelectedSensorSystemType", DispatcherPriority.Render);
                 }
         }

@@ -1606,7 +1606,7 @@ public class DevicePickerViewModel : ViewModelBase
     {
         // Do not allow user to change setting while previous Load previous view is in action.
 
-        return !Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.LoadPreviousView, PreferenceTypes.ProjectPreferences));
+        return !Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.LoadPreviousView, PreferenceTypes.Project));
     }
 
     private void ShowAllDevices(object ob)
@@ -1720,7 +1720,7 @@ public class DevicePickerViewModel : ViewModelBase
         if (deviceModel.ModelInfo.ControlStationDeviceInfo is not null)
         {
             FaceplateSystemGroupInfo faceplateSystemGroupInfo = FaceplateSystemGroupManager.GetManager()
-                                                                    .GetFaceplateSystemGroupInfo(deviceModel.ModelInfo.ControlStationDeviceInfo, PreferenceTypes.ProjectPreferences);
+                                                                    .GetFaceplateSystemGroupInfo(deviceModel.ModelInfo.ControlStationDeviceInfo, PreferenceTypes.Project);
             // The check applies only when the device's faceplate system group lets users change
             // style and the device type supports a style change. The model must then be valid for
             // the project's current style.
@@ -1729,7 +1729,7 @@ public class DevicePickerViewModel : ViewModelBase
                 if (deviceModel.ModelInfo.ControlStationDeviceInfo.ControlStationDeviceType.CanChangeFaceplateStyle())
                 {
                     FaceplateStyle faceplateStyle = FaceplateSystemGroupManager.GetManager()
-                                                    .GetFaceplateStyle(faceplateSystemGroupInfo, PreferenceTypes.ProjectPreferences);
+                                                    .GetFaceplateStyle(faceplateSystemGroupInfo, PreferenceTypes.Project);
                     includeDevice = deviceModel.ModelInfo.IsModelValidForFaceplateStyle(faceplateStyle);
                 }
             }
@@ -2630,8 +2630,8 @@ public class DevicePickerViewModel : ViewModelBase
     /// <returns></returns>
     private static FaceplateStyle GetFaceplateStyleForSeeTouchAndMaestro(PreferenceInfoType preferenceInfoFaceplate, PreferenceInfoType preferenceInfoOpening)
     {
-        object faceplatePreference = Singleton<PreferenceManager>.Instance.GetPreferenceValue(preferenceInfoFaceplate, PreferenceTypes.ProjectPreferences);
-        object openingPreference = Singleton<PreferenceManager>.Instance.GetPreferenceValue(preferenceInfoOpening, PreferenceTypes.ProjectPreferences);
+        object faceplatePreference = Singleton<PreferenceManager>.Instance.GetPreferenceValue(preferenceInfoFaceplate, PreferenceTypes.Project);
+        object openingPreference = Singleton<PreferenceManager>.Instance.GetPreferenceValue(preferenceInfoOpening, PreferenceTypes.Project);
         FaceplateStyle faceplateStyle = FaceplateStyle.Unknown;
         if (faceplatePreference is FaceplateSystem && openingPreference is OpeningType)
         {
@@ -2956,7 +2956,7 @@ public class DevicePickerViewModel : ViewModelBase
 
         // Candidate models are the product templates whose temperature unit matches the project's
         // current unit.
-        var modelInfList = ModelInfoController.GetController().GetModelInfoList(ModelInfoListType.ProductTemplates).Select(modelInfoID => ModelInfoController.GetController().GetModelInfo(modelInfoID)).Where(modelInfo => modelInfo.TemperatureUnitInfo != null && modelInfo.TemperatureUnitInfo.TemperatureUnit == ProjectModelView.GetInstance.TemperatureUnits).ToList();
+        var modelInfList = ModelInfoController.GetController().GetModelInfoList(ModelInfoListType.ControlStationDevices).Select(modelInfoID => ModelInfoController.GetController().GetModelInfo(modelInfoID)).Where(modelInfo => modelInfo.TemperatureUnitInfo != null && modelInfo.TemperatureUnitInfo.TemperatureUnit == ProjectModelView.GetInstance.TemperatureUnits).ToList();
 
         foreach (FamilyCategoryPlaceholderModelView placeholder in selectedPlaceHolders)
         {

@@ -703,13 +703,13 @@ public static class DevicePropertiesChangeHandler
             case SensorProperty.SensorType:
                 filteredModels = modelInfos.Where(modelInfo => modelInfo.SensorType == (SensorTypes)newValue);
                 break;
-            case SensorProperty.Technology:
+            case SensorProperty.TechType:
                 filteredModels = modelInfos.Where(modelInfo => modelInfo.TechType == (TechType)newValue);
                 break;
             case SensorProperty.PoleType:
                 filteredModels = modelInfos.Where(modelInfo => modelInfo.PoleType == (PoleType)newValue);
                 break;
-            case SensorProperty.Model:
+            case SensorProperty.ModelNumber:
                 selectedFilterInfo = (InWallSensorFilterInfo)newValue;
                 filteredModels = modelInfos.Where(modelInfo => (modelInfo).Id == selectedFilterInfo.Id);
                 break;

@@ -170,7 +170,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // Tests flag bits: any value with the IR or DaylightHR bit set gets the HR message,
             // and only values with neither bit use the other message, which includes the sensor
             // type text.
-            if ((sensorTypes & SensorTypes.IR) > 0 || (sensorTypes & SensorTypes.DaylightHR) > 0)
+            if ((sensorTypes & SensorTypes.Infrared) > 0 || (sensorTypes & SensorTypes.DaylightHR) > 0)
             {
                 message = BelridorI18NReader.GetReader().GetInstance().GetString((int)LocalizedStrings.HRSensorConnectionMessageText);
             }
@@ -196,7 +196,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 {
                     if (sensorConnectionModelView.SensorModelViewCollection.Count != 0)
                     {
-                        if (sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.IR)
+                        if (sensorConnectionModelView.SensorModelViewCollection[0].SensorInfo.SensorTypes == SensorTypes.Infrared)
                             isIRSensorConnectionAssigned = true;
                         else
                             isDaylightSensorConnectionAssigned = true;

@@ -119,7 +119,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
                     if (domainObject != null)
                     {
-                        var areaModelView = domainObject.GetAncestorObject(ObjectType.AreaModelView) as AreaModelView;
+                        var areaModelView = domainObject.GetAncestorObject(ObjectType.Area) as AreaModelView;
                         // Convert.ToInt32 throws FormatException for text that is not an integer;
                         // ValidateValue only checks that the text is not empty.
                         var numToDuplicate = Convert.ToInt32(value, System.Globalization.CultureInfo.CurrentCulture);

@@ -127,7 +127,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             set
             {
                 // Make sure powerpanel model has a matching breaker type value for this model
-                PowerPanelPropertyChangeArguments powerPanelPropertyChangeArguments = new PowerPanelPropertyChangeArguments(PowerPanelProperty.HasCircuitBreaker,
+                PowerPanelPropertyChangeArguments powerPanelPropertyChangeArguments = new PowerPanelPropertyChangeArguments(PowerPanelProperty.CircuitBreaker,
                                                                                      value, SelectedEnclosureModelView.PowerPanelModelSolution.HasCircuitBreaker);
                 // Every set, even to the current value, goes through the model search; the flag is
                 // written only after the handler finds a match, otherwise the notification below

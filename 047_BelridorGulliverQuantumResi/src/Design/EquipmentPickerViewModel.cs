@@ -20,7 +20,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         {
             get
             {
-                return ModelInfoListType.Equipments;
+                return ModelInfoListType.Equipment;
             }
         }
 

@@ -417,7 +417,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				// The requested model number goes to the panel matcher together with the current
 				// solution's model number. It is stored only if the matcher returns true;
 				// otherwise the async raise makes the combo box show the unchanged number again.
-				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.ModelType, value, SelectedEnclosureModelView.PowerPanelModelSolution.ModelNumber), SelectedEnclosureModelView))
+				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.ModelNumber, value, SelectedEnclosureModelView.PowerPanelModelSolution.ModelNumber), SelectedEnclosureModelView))
 				{
 					SelectedEnclosureModelView.ModelNumber = value;
 					RaisePropertyChangedForGenericPanelProperty("SelectedModelNumber");
@@ -496,7 +496,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			{
 				// Size and the current solution's size go to SetMatchingPowerPanelModel, and the
 				// size is stored only when it returns true.
-				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.Size, value, SelectedEnclosureModelView.PowerPanelModelSolution.PanelSize), SelectedEnclosureModelView))
+				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.PanelSize, value, SelectedEnclosureModelView.PowerPanelModelSolution.PanelSize), SelectedEnclosureModelView))
 				{
 					SelectedEnclosureModelView.PanelSize = value;
 					// Raised only for generic power panels; for other panel types this call raises
@@ -746,7 +746,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			{
 				// On success the flag is stored, and this setter raises no notification of its
 				// own.
-				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.HasCircuitBreaker, value, SelectedEnclosureModelView.PowerPanelModelSolution.HasCircuitBreaker), SelectedEnclosureModelView))
+				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.CircuitBreaker, value, SelectedEnclosureModelView.PowerPanelModelSolution.HasCircuitBreaker), SelectedEnclosureModelView))
 				{
 					SelectedEnclosureModelView.HasCircuitBreaker = value;
 				}
@@ -835,7 +835,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			}
 			set
 			{
-				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.PowerFeed, value, SelectedEnclosureModelView.PowerPanelModelSolution.PowerPanelFeed), SelectedEnclosureModelView))
+				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.PowerPanelFeed, value, SelectedEnclosureModelView.PowerPanelModelSolution.PowerPanelFeed), SelectedEnclosureModelView))
 				{
 					SelectedEnclosureModelView.PowerPanelFeed = value;
 					RaisePropertyChangedForGenericPanelProperty("SelectedFeed");
@@ -899,7 +899,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			}
 			set
 			{
-				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.PowerFeedType, value, SelectedEnclosureModelView.PowerPanelModelSolution.PowerPanelFeedType), SelectedEnclosureModelView))
+				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.PowerPanelFeedType, value, SelectedEnclosureModelView.PowerPanelModelSolution.PowerPanelFeedType), SelectedEnclosureModelView))
 				{
 					SelectedEnclosureModelView.PowerPanelFeedType = value;
 					RaisePropertyChangedForGenericPanelProperty("SelectedFeedType");
@@ -1090,7 +1090,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			{
 				// Here the comparison value is the enclosure's own selector count, not the model
 				// solution's.
-				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.CircuitSelectorCount, value, SelectedEnclosureModelView.NumberOfCircuitSelectors), SelectedEnclosureModelView))
+				if (DevicePropertiesChangeHandler.SetMatchingPowerPanelModel(new PowerPanelPropertyChangeArguments(PowerPanelProperty.NumberOfCircuitSelectors, value, SelectedEnclosureModelView.NumberOfCircuitSelectors), SelectedEnclosureModelView))
 				{
 					// The enclosure may refuse the count with a PreValidationException. Link-node
 					// assignment errors lead to an unassign prompt; any other error is shown to
@@ -1177,7 +1177,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				// The alternate wiring voltage is kept only when the pair voltage is 120 V, the
 				// generic voltage is 120 V and the feed is double. For example, a 277 V pair, or a
 				// single feed at 120 V, resets it to the default electronic low voltage.
-				if (SelectedVoltageBreakerSizePair.Voltage != VoltageTypes.Volts120 || SelectedGenericPanelVoltage != VoltageTypes.Volts120 || SelectedFeedType != PowerPanelFeedType.Double)
+				if (SelectedVoltageBreakerSizePair.Voltage != VoltageTypes.OneHundredTwentyVolts || SelectedGenericPanelVoltage != VoltageTypes.OneHundredTwentyVolts || SelectedFeedType != PowerPanelFeedType.Double)
 				{
 					SelectedAlternateWiringVoltage = VoltageTypes.VoltsDefaultElectronicLowVoltage;
 					RaisePropertyChangedEvent("SelectedAlternateWiringVoltage");
@@ -1210,7 +1210,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
 
 		/// <summary>ReadOnlyCollection of ELVModule supported VoltageTypes values.</summary>
-		private ReadOnlyCollection<VoltageTypes> SupportedVoltagesForELVModule = new List<VoltageTypes> { VoltageTypes.Volts265_277, VoltageTypes.Volts347, VoltageTypes.VoltageMulti, VoltageTypes.Volts240 }.AsReadOnly();
+		private ReadOnlyCollection<VoltageTypes> SupportedVoltagesForELVModule = new List<VoltageTypes> { VoltageTypes.Volts265_277, VoltageTypes.ThreeHundredFortySevenVolts, VoltageTypes.VoltageMulti, VoltageTypes.TwoHundredFortyVolts }.AsReadOnly();
 
 		/// <summary>Gets a Boolean value indicating whether ELV Dimming Module is selected.</summary>
 		public bool IsElvDimmingModuleSupported => SupportedVoltagesForELVModule.Contains(SelectedVoltageBreakerSizePair.Voltage);

@@ -1054,7 +1054,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                         // For a controllable load in an area that is excluded by the area's
                         // exclusion check, the user is asked. Declining ends the add with no
                         // change.
-                        if (((AreaModelView)((DomainObjectModelViewBase)FixtureAssignmentModelView).GetAncestorObject(ObjectType.AreaModelView)).IsAreaExcludedFromVue() &&
+                        if (((AreaModelView)((DomainObjectModelViewBase)FixtureAssignmentModelView).GetAncestorObject(ObjectType.Area)).IsAreaExcludedFromVue() &&
                             ExcludedAreaFromVueHelper.IsLoadTypeControllable(FixtureAssignmentModelView.SwitchLegModelView.LoadType) &&
                             !ExcludedAreaFromVueHelper.GetUserResponse())
                         {

@@ -87,14 +87,14 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				// Rejects the device if the panel holds a processor other than this device. If
 				// this device is itself the processor, it is rejected when a link of a type other
 				// than quantum, quantumRTISystem or stand_alone is given.
-				if (enclosureModelView.PanelComponentModelViewCollection.Any((IPanelComponentModelView component) => component is ProcessorModelView && (component != enclosureDevice || (link != null && link.LinkType != LinkType.Quantum && link.LinkType != LinkType.quantumRTISystem && link.LinkType != LinkType.StandAlone))))
+				if (enclosureModelView.PanelComponentModelViewCollection.Any((IPanelComponentModelView component) => component is ProcessorModelView && (component != enclosureDevice || (link != null && link.LinkType != LinkType.Quantum && link.LinkType != LinkType.quantumRTISystem && link.LinkType != LinkType.StandAloneQS))))
 				{
 					return false;
 				}
 				// The device must be the lowest-positioned panel component that has link nodes;
 				// components with equal positions keep their collection order. The link-type
 				// restriction is checked again here.
-				if (enclosureModelView.PanelComponentModelViewCollection.OrderBy((IPanelComponentModelView e) => e.Position).FirstOrDefault((IPanelComponentModelView component) => component.ComponentModelInfo.LinkNodeInfoList.Any()) != enclosureDevice || (link != null && link.LinkType != LinkType.Quantum && link.LinkType != LinkType.quantumRTISystem && link.LinkType != LinkType.StandAlone))
+				if (enclosureModelView.PanelComponentModelViewCollection.OrderBy((IPanelComponentModelView e) => e.Position).FirstOrDefault((IPanelComponentModelView component) => component.ComponentModelInfo.LinkNodeInfoList.Any()) != enclosureDevice || (link != null && link.LinkType != LinkType.Quantum && link.LinkType != LinkType.quantumRTISystem && link.LinkType != LinkType.StandAloneQS))
 				{
 					return false;
 				}
@@ -180,13 +180,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				// apply.
 				if (thirdPartyDeviceModelView2 != null && thirdPartyDeviceModelView2.LinkNodeResponsibleForLinkAssignment != null && thirdPartyDeviceModelView2.CommunicationMode == ThirdPartyHvacDevices.CommunicationMode.RS485)
 				{
-					return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.hvacThermostat);
+					return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.Thermostat);
 				}
 				LoadControlStationDeviceModelView loadControlStationDeviceModelView = device as LoadControlStationDeviceModelView;
 				// A load control station passes only with a link given and only if it sits in the
 				// link's associated area. None of its zones may have a switch leg assigned, and
 				// its node must accept hvacThermostat.
-				return link != null && (device.GetAncestorObject(ObjectType.Area) as AreaModelView).Area == link.AssociatedArea && loadControlStationDeviceModelView != null && !loadControlStationDeviceModelView.DeviceZoneModelViewCollection.Any((ZoneModelView zone) => zone.IsAnySwitchLegAssignedForZone) && device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.hvacThermostat);
+				return link != null && (device.GetAncestorObject(ObjectType.Area) as AreaModelView).Area == link.AssociatedArea && loadControlStationDeviceModelView != null && !loadControlStationDeviceModelView.DeviceZoneModelViewCollection.Any((ZoneModelView zone) => zone.IsAnySwitchLegAssignedForZone) && device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.Thermostat);
 			}
 			case LinkAssignableItemType.HWQSRFDevices:
 				// QS shade classes go straight to the category stage. Other devices need the
@@ -207,7 +207,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				}
 				break;
 			case LinkAssignableItemType.MyRoomRF:
-				if ((SystemTypes.RF & device.ModelInfo.SystemTypes) == 0 || !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.myRoomWaveRF))
+				if ((SystemTypes.RF & device.ModelInfo.SystemTypes) == 0 || !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.MyRoomRF))
 				{
 					return false;
 				}
@@ -222,7 +222,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				}
 				else
 				{
-					if ((SystemTypes.RF & device.ModelInfo.SystemTypes) == 0 || !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.ra2Rf))
+					if ((SystemTypes.RF & device.ModelInfo.SystemTypes) == 0 || !device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.RadioRA2))
 					{
 						return false;
 					}
@@ -293,13 +293,13 @@ namespace Belridor.Gulliver.QuantumResi.Design
 					return false;
 				}
 				// Otherwise the node must accept panelPowerSupply.
-				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.panelPowerSupply);
+				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.PowerPanel);
 			case LinkAssignableItemType.MyRoomPowerPanel:
 				if (!device.CanBeAssignedToLink && device.PowerSupplyOutputModelViewCollection.Count != 0)
 				{
 					return false;
 				}
-				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.myRoomPanelPowerSupply);
+				return device.LinkNodeResponsibleForLinkAssignment.IsCompatibleWithLinkType(LinkType.MyRoomPowerPanel);
 			}
 			// Options not handled by the switch above leave flag3 false and fall through to return
 			// true.
@@ -576,7 +576,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				switch (linkType)
 				{
 				case LinkType.Quantum:
-				case LinkType.StandAlone:
+				case LinkType.StandAloneQS:
 				case LinkType.panelPowerSupplyWireless:
 				case LinkType.MyRoomPrime:
 				case LinkType.MyRoomPlus:
@@ -588,8 +588,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
 					}
 					return false;
 				case LinkType.wave_rf:
-				case LinkType.ra2Rf:
-				case LinkType.myRoomWaveRF:
+				case LinkType.RadioRA2:
+				case LinkType.MyRoomRF:
 				case LinkType.wave_adaptive:
 				case LinkType.wave_adaptiveV2:
 					if (device.SwitchLegControllerModelViewCollection[0].AssociatedZone != null && (device.SwitchLegControllerModelViewCollection[0].AssociatedZone.AssignedFixtureModelView as ShadeFixtureModelView).ShadeCommunicationType == ShadeCommunicationType.WaveRF)
@@ -610,7 +610,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 			switch (linkAssignebleItemType)
 			{
 			case LinkAssignableItemType.StandAloneQSDevices:
-				return LinkType.StandAlone;
+				return LinkType.StandAloneQS;
 			case LinkAssignableItemType.QSDevices:
 				// QSDevices maps to quantum for Quantum, stand-alone and myRoom products, and to
 				// quantumRTISystem for all other products.
@@ -620,31 +620,31 @@ namespace Belridor.Gulliver.QuantumResi.Design
 				}
 				return LinkType.Quantum;
 			case LinkAssignableItemType.DBI:
-				return LinkType.digital;
+				return LinkType.Dbi;
 			case LinkAssignableItemType.HwqsPowerPanel:
 				return LinkType.HwqsPowerPanel;
 			case LinkAssignableItemType.HWQSRFDevices:
 				return LinkType.wave_rf;
 			case LinkAssignableItemType.MyRoomRF:
-				return LinkType.myRoomWaveRF;
+				return LinkType.MyRoomRF;
 			case LinkAssignableItemType.PowerPanel:
-				return LinkType.panelPowerSupply;
+				return LinkType.PowerPanel;
 			case LinkAssignableItemType.MyRoomPowerPanel:
-				return LinkType.myRoomPanelPowerSupply;
+				return LinkType.MyRoomPowerPanel;
 			case LinkAssignableItemType.RA2RFDevices:
-				return LinkType.ra2Rf;
+				return LinkType.RadioRA2;
 			case LinkAssignableItemType.myRoomPrimeDevices:
 				return LinkType.MyRoomPrime;
 			case LinkAssignableItemType.myRoomPlusDevices:
 				return LinkType.MyRoomPlus;
 			case LinkAssignableItemType.ETPRFDevices:
-				return LinkType.etpRf;
+				return LinkType.EnergiTriPakRF;
 			case LinkAssignableItemType.LimelightConnectionDevices:
-				return LinkType.Limelight;
+				return LinkType.LimelightRF;
 			case LinkAssignableItemType.OblaniaNetDevices:
 				return LinkType.OblaniaNet;
 			case LinkAssignableItemType.WirelessPegasus:
-				return LinkType.wirelessPegasus;
+				return LinkType.Pegasus;
 			default:
 				return LinkType.Unknown;
 			}

@@ -277,7 +277,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         }
 
         /// <summary>
-        /// Rejects AutoSelect for a fluorescent zone, and Forward or None for a forward phase-cut
+        /// Rejects AutoDetect for a fluorescent zone, and Forward or None for a forward phase-cut
         /// zone; every other pairing passes.
         /// </summary>
         private bool FilterPhaseControl(KeyValuePair<string, PhaseControl> phaseControl)
@@ -285,7 +285,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             var isValid = true;
             // With no selected zone, the null-conditional gives a null load type, both comparisons
             // are false and every option passes.
-            if ((SelectedZoneModelView?.LoadType == LoadType.Fluorescent && phaseControl.Value == PhaseControl.AutoSelect)
+            if ((SelectedZoneModelView?.LoadType == LoadType.Fluorescent && phaseControl.Value == PhaseControl.AutoDetect)
                 || (SelectedZoneModelView?.LoadType == LoadType.PhaseCutForward &&
                    (phaseControl.Value == PhaseControl.Forward || phaseControl.Value == PhaseControl.None)))
             {

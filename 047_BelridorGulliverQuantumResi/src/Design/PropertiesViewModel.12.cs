@@ -279,7 +279,7 @@ public partial class PropertiesViewModel : ViewModelBase
     /// <returns></returns>
     private PalladiomBacklightIntensity GetPalladiomKeypadBackLightLevel(int lightLevel)
     {
-        PalladiomBacklightIntensity keyLightLevel = PalladiomBacklightIntensity.Custom;
+        PalladiomBacklightIntensity keyLightLevel = PalladiomBacklightIntensity.CustomLevel;
 
         foreach (Object key in Enum.GetValues(typeof(PalladiomBacklightIntensity)))
         {

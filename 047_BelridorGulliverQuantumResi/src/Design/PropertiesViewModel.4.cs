@@ -483,7 +483,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 grafikTHybrids.ForEach(csd =>
                 {
-                    csd.ApplyToAllZoneControlUIs(ApplyToAllEnum.LockedPreset, this.SelectedCSD.PropertiesModelView.LockedPresetValue);
+                    csd.ApplyToAllZoneControlUIs(ApplyToAllEnum.LockedPresetLevel, this.SelectedCSD.PropertiesModelView.LockedPresetValue);
                 });
 
                 // Both preferences are written when DefaultUseLockedPresets exists, without
@@ -498,7 +498,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 grafikTHybrids.ForEach(csd =>
                 {
-                    csd.ApplyToAllZoneControlUIs(ApplyToAllEnum.LockedPreset, 0);
+                    csd.ApplyToAllZoneControlUIs(ApplyToAllEnum.LockedPresetLevel, 0);
                 });
 
                 // Turning locked presets off stores only the flag 0; DefaultLockedPresetValue

@@ -76,8 +76,8 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // Copies this view model's SetPointDisplayTimeout to every thermostat's
                     // display component.
                     palladiomThermostatList.ForEach(csd => csd.DisplayComponentModelView.SetPointDisplayTimeout = SetPointDisplayTimeout);
-                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.SetPointDisplayTimeout))
-                        PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.SetPointDisplayTimeout, PreferenceTypes.User, SelectedCSD.DisplayComponentModelView.SetPointDisplayTimeout);
+                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.PalladiomThermostat_SetPoint_DisplayTimeout))
+                        PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.PalladiomThermostat_SetPoint_DisplayTimeout, PreferenceTypes.User, SelectedCSD.DisplayComponentModelView.SetPointDisplayTimeout);
                     break;
                 case ApplyToAllEnumForPalladiomThermostat.DefaultDisplay:
                     // Copies this view model's DisplayInfo to every thermostat; the

@@ -109,16 +109,16 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             // A custom intensity is applied to the devices but is never stored as a default. A
             // preference that does not exist yet is also left uncreated.
-            if (!IntensityHelperMethods.IsCustomIntensity(ActiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultAlisseKeypadActiveRingIntensity))
+            if (!IntensityHelperMethods.IsCustomIntensity(ActiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.AlisseKeypadActiveRingIntensity))
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DefaultAlisseKeypadActiveRingIntensity, PreferenceTypes.EnumValue, ActiveRingIntensity);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.AlisseKeypadActiveRingIntensity, PreferenceTypes.EnumValue, ActiveRingIntensity);
             }
 
             // The inactive ring level is checked and saved on its own. One of the two defaults can
             // be updated while the other stays as it was.
-            if (!IntensityHelperMethods.IsCustomIntensity(InactiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultAlisseKeypadInactiveRingIntensity))
+            if (!IntensityHelperMethods.IsCustomIntensity(InactiveRingIntensity) && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.AlisseKeypadInactiveRingIntensity))
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DefaultAlisseKeypadInactiveRingIntensity, PreferenceTypes.EnumValue, InactiveRingIntensity);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.AlisseKeypadInactiveRingIntensity, PreferenceTypes.EnumValue, InactiveRingIntensity);
             }
             // Makes the bound button re-query CanExecute, so its enabled state follows the values
             // that were just copied.

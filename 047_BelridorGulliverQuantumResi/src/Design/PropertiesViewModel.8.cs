@@ -161,7 +161,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // The handler changes the model first; the notification is queued at Render
                 // priority so the view re-reads it after that change.
-                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.SensorModelInfo, value, (SensorModelView)SelectedDevice);
+                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.ModelNumber, value, (SensorModelView)SelectedDevice);
                 RaisePropertyChangedEventAsync("SelectedOccVacModel", DispatcherPriority.Render);
             }
         }
@@ -183,7 +183,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             get { return SensorFilterInfo.Fetch(SelectedOccVacModel.Id).FamilyGroup; }
             set
             {
-                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.SensorSystemType, value, (SensorModelView)SelectedDevice);
+                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.SystemType, value, (SensorModelView)SelectedDevice);
                 RaisePropertyChangedEventAsync("SelectedSensorSystemType", DispatcherPriority.Render);
             }
         }
@@ -193,7 +193,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             get { return SelectedOccVacModel.ModelInfo.FirstSensorInfo.SensorMountingType; }
             set
             {
-                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.SensorMountType, value, (SensorModelView)SelectedDevice);
+                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.MountType, value, (SensorModelView)SelectedDevice);
                 // The three bay flags and the mounting-text flag are raised as well, so their
                 // bindings re-read after a mount change.
                 RaisePropertyChangedEventAsync("SelectedMountType", DispatcherPriority.Render);
@@ -245,7 +245,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             {
                 // Pole and sensor-type changes go through the in-wall update with SelectedCSD, not
                 // through the occupancy/vacancy path used by SelectedDevice.
-                DevicePropertiesChangeHandler.UpdateInWallSensorFilterInfo(SensorProperty.SensorPoleType, value, SelectedCSD);
+                DevicePropertiesChangeHandler.UpdateInWallSensorFilterInfo(SensorProperty.PoleType, value, SelectedCSD);
                 RaisePropertyChangesForInWallSensors();
             }
         }
@@ -287,7 +287,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             get { return SensorFilterInfo.Fetch(SelectedOccVacModel.Id).MaxCoverageRange.Value; }
             set
             {
-                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.SensorCoverageRange, value, (SensorModelView)SelectedDevice);
+                DevicePropertiesChangeHandler.UpdateOccVacSensorModelInfo(SensorProperty.Range, value, (SensorModelView)SelectedDevice);
                 RaisePropertyChangedEventAsync("SelectedRange", DispatcherPriority.Render);
             }
         }

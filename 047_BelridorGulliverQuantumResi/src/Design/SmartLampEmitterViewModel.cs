@@ -631,7 +631,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             // Assumes the emitter has an AreaModelView ancestor; the cast result is used without a
             // check.
-            var areaModelView = (AreaModelView)this.EmitterModelView.GetAncestorObject(ObjectType.AreaModelView);
+            var areaModelView = (AreaModelView)this.EmitterModelView.GetAncestorObject(ObjectType.Area);
 
             // A user-defined fixture is passed itself with an empty name. Otherwise the new lamp
             // is built from the current product type and load type, so it matches this one.

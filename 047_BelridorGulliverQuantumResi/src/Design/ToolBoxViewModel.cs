@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             if (ProjectModelView.GetInstance.IsNew)
             {
                 ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(false, this.UIContext, PreferenceInfoType.IsHWIFeatureEnabled);
-                ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(false, this.UIContext, PreferenceInfoType.IsGRXAndGXIFeatureEnabled);
+                ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(false, this.UIContext, PreferenceInfoType.GRXAndGXIFeatureEnabled);
             }
         }
 
@@ -201,7 +201,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
         private void OnGRXAndGXISupportToggled(UICommunicationEventArgs parameter)
         {
-            ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(addDevices: true,UIContext, PreferenceInfoType.IsGRXAndGXIFeatureEnabled);
+            ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(addDevices: true,UIContext, PreferenceInfoType.GRXAndGXIFeatureEnabled);
 
             if (ProjectModelView.GetInstance.IsGRXAndGXIFeatureEnabled)
             {
@@ -484,7 +484,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     DeviceToolboxModelView deviceToolboxModelView = ProjectModelView.GetInstance.InitializeDeviceToolboxFromReferenceInfo(this.Action);
                     ApplicationViewModel.AddLegacyDeviceBucket(true, this.UIContext);
                     ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(true, this.UIContext, PreferenceInfoType.IsHWIFeatureEnabled);
-                    ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(true, this.UIContext, PreferenceInfoType.IsGRXAndGXIFeatureEnabled);                    
+                    ApplicationViewModel.AddRemoveDevicesAndLegacyTabFromDeviceLocation(true, this.UIContext, PreferenceInfoType.GRXAndGXIFeatureEnabled);                    
                     ApplicationViewModel.AddHospitalityDeviceBucket(true, this.UIContext);
                     ApplicationViewModel.AddCircuitSelectorPanelBucket(true, this.UIContext);
                     // The rebuilt toolbox travels back through OpenDevicePicker, where

@@ -65,8 +65,8 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                 if (IsAlreadyConnected(connectable, connectionType))
                 {
                     connectionStatus = ConnectionStatus.AlreadyAssigned;
-                    return CreateStrategyResult(connectionStatus, ConnectionErrorCode.DeviceAlreadyAssigned, 
-                        BelridorEnum.GetValueString(ConnectionErrorCode.DeviceAlreadyAssigned), selectedConnection);
+                    return CreateStrategyResult(connectionStatus, ConnectionErrorCode.AlreadyAssigned, 
+                        BelridorEnum.GetValueString(ConnectionErrorCode.AlreadyAssigned), selectedConnection);
                 }
             }
             

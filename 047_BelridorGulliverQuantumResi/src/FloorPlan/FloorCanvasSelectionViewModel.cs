@@ -406,7 +406,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             if (IsPrivacyDisclaimerNeeded)
             {
                 var isMessageDismissRequired = true;
-                var preferenceReference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.FloorplanImportDisclaimerDismissDate, PreferenceTypes.GlobalPreference);
+                var preferenceReference = PreferenceManager.Instance.GetPreference(PreferenceInfoType.FloorplanImportDisclaimerDismissDate, PreferenceTypes.Global);
 
                 if (preferenceReference == null || preferenceReference.PreferenceValue == null)
                 {
@@ -440,7 +440,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                     {
                         // Only Continue stores the current time and saves the global preferences
                         // at once, which starts a new suppression period.
-                        PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.FloorplanImportDisclaimerDismissDate, PreferenceTypes.GlobalPreference, DateTime.Now);
+                        PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.FloorplanImportDisclaimerDismissDate, PreferenceTypes.Global, DateTime.Now);
                         PreferenceManager.Instance.SaveGlobalPreferences();
                     }
                 }
@@ -608,9 +608,9 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             TryPerformAction(() =>
             {
                 // Get the basedOnDocumentName from Preferences
-                BasedOnDocumentName = (string)PreferenceManager.Instance.GetPreference(PreferenceInfoType.BasedOnDocumentName, PreferenceTypes.ProjectPreference).PreferenceValue;
+                BasedOnDocumentName = (string)PreferenceManager.Instance.GetPreference(PreferenceInfoType.DefaultBasedOnDocumentName, PreferenceTypes.Project).PreferenceValue;
                 // Set the basedOnDocumentDate to the value from the preferences or to the current date
-                BasedOnDocumentDate = (DateTime?)PreferenceManager.Instance.GetPreference(PreferenceInfoType.BasedOnDocumentDate, PreferenceTypes.ProjectPreference).PreferenceValue;
+                BasedOnDocumentDate = (DateTime?)PreferenceManager.Instance.GetPreference(PreferenceInfoType.DefaultBasedOnDocumentDate, PreferenceTypes.Project).PreferenceValue;
                 // A stored date that is null falls back to today.
                 if (BasedOnDocumentDate == null || BasedOnDocumentDate.Value > DateTime.Today)
                 {
@@ -948,7 +948,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             isPopupClosedByImportButton = false;
             // The zoom is read again here, so a changed project preference applies to the next
             // batch of previews.
-            defaultZoomLevel = Convert.ToDouble(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.DefaultZoomLevelFloorPlanImport, PreferenceTypes.ProjectPreference));
+            defaultZoomLevel = Convert.ToDouble(PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.DefaultZoomLevelFloorPlanImport, PreferenceTypes.Project));
 
             OnPropertyChanged(nameof(BlackoutDates));
         }
@@ -1026,7 +1026,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
         private void ShowInvalidDrawingSizeError(InvalidDrawingSizeException invalidDrawingSizeException)
         {
             // The size threshold is formatted in the project's drawing unit.
-            MeasurementUnit measurementUnit = (MeasurementUnit)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.DrawingUnit, PreferenceTypes.ProjectPreference);
+            MeasurementUnit measurementUnit = (MeasurementUnit)PreferenceManager.Instance.GetPreferenceValue(PreferenceInfoType.DrawingUnit, PreferenceTypes.Project);
             string drawingSizeThresholdError = invalidDrawingSizeException.GetErrorMessage(measurementUnit);
 
             string message = "";

@@ -30,7 +30,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             // If even one selected item is non-emergency, every item becomes emergency; only when
             // all are already emergency does the action return them to normal.
             bool setAsEmergency = this.IsAnySelectedItemNonEmergency;
-            var emergencyModeType = setAsEmergency ? EmergencyModeType.Emergency : EmergencyModeType.nonEmergency;
+            var emergencyModeType = setAsEmergency ? EmergencyModeType.Emergency : EmergencyModeType.Normal;
             CanvasMenuItemViewModel selectedItem = parameter as CanvasMenuItemViewModel;
             // With the fixture tag, only the selected fixture shapes change. Otherwise each switch
             // leg is set together with all of its assigned shapes.
@@ -59,7 +59,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
 
                         // The prompt appears only when turning emergency on, and it comes before
                         // the duplicate check.
-                        if (emergencyModeType != EmergencyModeType.nonEmergency)
+                        if (emergencyModeType != EmergencyModeType.Normal)
                             AskIfALCRsAreNeededOrNot(switchLeg);
 
                         if (setEmergencyForSwitchleg.Contains(switchLeg.Id))
@@ -73,7 +73,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
                         // so a leg also reached directly is not set twice.
                         foreach (var switchLeg in switchLegGroup.GetAssociatedSwitchLegs())
                         {
-                            if (emergencyModeType != EmergencyModeType.nonEmergency)
+                            if (emergencyModeType != EmergencyModeType.Normal)
                                 AskIfALCRsAreNeededOrNot(switchLeg);
 
                             if (setEmergencyForSwitchleg.Contains(switchLeg.Id))

@@ -380,7 +380,7 @@ public partial class FloorPlanViewModel : ViewModelBase
                 // emergency.
                 if (shape.GraphicalItemType == GraphicalItemType.FIX)
                 {
-                    if (((GraphicalFixtureAssignment)shape).EmergencyModeType == EmergencyModeType.None || ((GraphicalFixtureAssignment)shape).IsSetAsEmergency is false)
+                    if (((GraphicalFixtureAssignment)shape).EmergencyModeType == EmergencyModeType.Normal || ((GraphicalFixtureAssignment)shape).IsSetAsEmergency is false)
                     {
                         enabled = true;
                     }
@@ -394,7 +394,7 @@ public partial class FloorPlanViewModel : ViewModelBase
                         // The IsSetAsEmergency test is on the group, not on the leg. When the
                         // group is not set as emergency, the first leg already makes the result
                         // true.
-                        if (switchLeg.EmergencyModeType == EmergencyModeType.None || ((GraphicalSwitchLegGroup)shape).IsSetAsEmergency is false)
+                        if (switchLeg.EmergencyModeType == EmergencyModeType.Normal || ((GraphicalSwitchLegGroup)shape).IsSetAsEmergency is false)
                         {
                             enabled = true;
                             break; // To skip other switch legs

@@ -19,7 +19,7 @@ namespace Belridor.Gulliver.QuantumResi.FloorPlan
             var message = new Dictionary<Enum, string>();
             // The text is looked up on every call, and the shape is left untouched because no
             // connection is attempted.
-            message.Add(ConnectionErrorCode.NotImplementedYet, VisualIdManager.GetManager().GetString(I18nStringkeyGulliverProductConfiguration.ProductDoesNotSupportConnection));
+            message.Add(ConnectionErrorCode.NotImplemented, VisualIdManager.GetManager().GetString(I18nStringkeyGulliverProductConfiguration.ProductDoesNotSupportConnection));
             overlayData.Errormessage = message;
             return overlayData;
         }

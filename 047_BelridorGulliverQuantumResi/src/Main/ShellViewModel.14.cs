@@ -130,7 +130,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             // The reset runs first. The migration below then copies values from the old keys into
             // the new keys, and IsColorSelectionViewRequired may afterwards overwrite styles.
             // Reordering these steps changes which values end up stored.
-            ProjectModelView.ResetFaceplateGroupPreferences(PreferenceTypes.ProjectPreference);
+            ProjectModelView.ResetFaceplateGroupPreferences(PreferenceTypes.Project);
             // Pico is always in the list. QuantumResi and RadioRa3 products also get group 8 and
             // Tabletop.
             List<int> faceplateGroupIdList = new List<int>() { PicoGroupId };
@@ -166,7 +166,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 {
                     // Each id goes through the switch in MigrateColorFromOldToNewPreferance. An id
                     // that matches no case leaves preferences unchanged.
-                    MigrateColorFromOldToNewPreferance((int)groupId, PreferenceTypes.ProjectPreference);
+                    MigrateColorFromOldToNewPreferance((int)groupId, PreferenceTypes.Project);
                 }
 
             }
@@ -219,7 +219,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 {
                     // The group is looked up per device from its ControlStationDeviceInfo using
                     // project preferences, and it may be null.
-                    var fpGroupInfo = FaceplateSystemGroupManager.GetManager().GetFaceplateSystemGroupInfo(csDevice.ControlStationDeviceInfo, PreferenceTypes.ProjectPreference);
+                    var fpGroupInfo = FaceplateSystemGroupManager.GetManager().GetFaceplateSystemGroupInfo(csDevice.ControlStationDeviceInfo, PreferenceTypes.Project);
                     var fpStyle = csDevice.ControlStationDeviceInfo.FaceplateStyle;
                     // Gangable device types, and contact closures whose SystemTypes include the
                     // Quantum bit, set selectionViewIgnored. Each match overwrites
@@ -275,7 +275,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                 {
                     foreach (var key in faceplateSystemToFPGroupMapDictionary.Keys)
                     {
-                        FaceplateSystemGroupManager.GetManager().SetFaceplateStyle(key, PreferenceTypes.ProjectPreference, faceplateSystemToFPGroupMapDictionary[key][0]);                      
+                        FaceplateSystemGroupManager.GetManager().SetFaceplateStyle(key, PreferenceTypes.Project, faceplateSystemToFPGroupMapDictionary[key][0]);                      
                     }
                 }
             }

@@ -743,7 +743,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 || this.SelectedProgrammableItemModelView is ContactClosureInputSensorConnectionModelView
                 || (this.SelectedKeypadButtonModelView != null && this.SelectedKeypadButtonModelView.IsVoiceCommandKeypadButton))
             {
-                SelectedProgrammableItemModelView.SetProgrammingModel(ProgrammingModelType.SimpleConditional);
+                SelectedProgrammableItemModelView.SetProgrammingModel(ProgrammingModelType.SimpleConditionalProgrammingModel);
             }
             else if (this.SelectedProgrammableItemModelView is KeypadButtonModelView
                 && (this.SelectedProgrammableItemModelView as KeypadButtonModelView).IsDimmerOrGrafikTSliderButton)

@@ -217,11 +217,11 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             get
             {
-                TimeStandard result = TimeStandard.CLOCK_TIME;
+                TimeStandard result = TimeStandard.FixedTime;
                 if (HyperionStartTimeOfDay == 2000u ||
                     HyperionStartTimeOfDay == 2001u)
                 {
-                    result = TimeStandard.EventTime;
+                    result = TimeStandard.Astronomic;
                 }
                 return result;
             }
@@ -259,10 +259,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
         {
             get
             {
-                TimeStandard result = TimeStandard.CLOCK_TIME;
+                TimeStandard result = TimeStandard.FixedTime;
                 if (HyperionEndTimeOfDay == 2000u || HyperionEndTimeOfDay == 2001u)
                 {
-                    result = TimeStandard.EventTime;
+                    result = TimeStandard.Astronomic;
                 }
                 return result;
             }

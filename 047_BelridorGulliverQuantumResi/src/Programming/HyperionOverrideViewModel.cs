@@ -363,7 +363,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     new ShadeGroupHyperionHoldVisorOverrideSettingsPropertyData(HyperionOverrideHoldVisorSettingsProperty.CutOffPercentage, SelectedShadeGroup),
                     new ShadeGroupHyperionHoldVisorOverrideSettingsPropertyData(HyperionOverrideHoldVisorSettingsProperty.ScalingFactor, SelectedShadeGroup),
                     new ShadeGroupHyperionHoldVisorOverrideSettingsPropertyData(HyperionOverrideHoldVisorSettingsProperty.MinHoldVisorBlockageFactor, SelectedShadeGroup),
-                    new ShadeGroupHyperionHoldVisorOverrideSettingsPropertyData(HyperionOverrideHoldVisorSettingsProperty.RampSlopePropertyRef, SelectedShadeGroup)
+                    new ShadeGroupHyperionHoldVisorOverrideSettingsPropertyData(HyperionOverrideHoldVisorSettingsProperty.RampSlope, SelectedShadeGroup)
                 };
             }
         }

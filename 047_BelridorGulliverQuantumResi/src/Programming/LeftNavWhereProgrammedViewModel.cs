@@ -673,7 +673,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                     var deviceSensorAssociation = (SelectedNode as DeviceSensorAssociationModelView);
                     // Device-sensor associations are placed through their nearest AreaControl
                     // ancestor, and their HVAC zone, when present, is opened as well.
-                    nodeTobeExpanded = SelectedNode.GetAncestorObject(ObjectType.AreaControl) as AreaModelView;
+                    nodeTobeExpanded = SelectedNode.GetAncestorObject(ObjectType.Area) as AreaModelView;
                     var hvacZone = deviceSensorAssociation.AssociatedHVACZone;
                     if (hvacZone != null)
                     {

@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             base.OnProgrammableItemChanged();
             if(SelectedProgrammableItem != null && SelectedProgrammableItem.ProgrammingModelView == null)
             {
-                PreferenceDomainObjectBase progModelPref = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.DefaultProgrammingModel);
+                PreferenceDomainObjectBase progModelPref = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.Programming_DefaultProgrammingModel);
                 // ButtonsToggle is the fallback when the project has no DefaultProgrammingModel
                 // preference.
                 ProgrammingModelType progModel = ProgrammingModelType.ButtonsToggle;

@@ -650,10 +650,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             // Clears first so the fixed list is never duplicated if this runs again.
             this.LedStateTypes.Clear();
 
-            this.LedStateTypes.Add(LedState.BlinkingFast);
-            this.LedStateTypes.Add(LedState.BlinkingSlow);
+            this.LedStateTypes.Add(LedState.FlashFast);
+            this.LedStateTypes.Add(LedState.FlashSlow);
             this.LedStateTypes.Add(LedState.Pulsing);
-            this.LedStateTypes.Add(LedState.Solid);
+            this.LedStateTypes.Add(LedState.On);
         }
 
         /// <summary>

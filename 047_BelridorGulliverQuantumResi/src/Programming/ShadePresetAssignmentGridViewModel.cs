@@ -132,7 +132,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 				{
 					ShadeType shadeType = SelectedShadePresetShadeGroupModelView.ShadeType;
 					if (shadeType == ShadeType.Linea ||
-						(shadeType == ShadeType.Roller || shadeType == ShadeType.SheerBandsAndBlinds) ||
+						(shadeType == ShadeType.RollerShade || shadeType == ShadeType.SheerBandsAndBlinds) ||
 						shadeType == ShadeType.SizeablePleatedShade_Systra
 						)
 					{
@@ -176,7 +176,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 					return true;
 				}
 
-				return shadeGroupModelView.ShadeType != ShadeType.Roller;
+				return shadeGroupModelView.ShadeType != ShadeType.RollerShade;
 			}
 		}
 

@@ -658,7 +658,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
             this.IsSoftSheerShadegroupSelected = false;
             this.IsSawDustShadegroupSelected = false;
 
-            if (shadeType == ShadeType.VenetianBlind)
+            if (shadeType == ShadeType.VenetianBlinds)
             {
                 this.IsVenetianBlindShadegroupSelected = true;
             }

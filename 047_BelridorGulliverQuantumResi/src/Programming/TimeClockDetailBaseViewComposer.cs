@@ -53,10 +53,10 @@ namespace Belridor.Gulliver.QuantumResi.Programming
 
             if (programmableItemModelView != null)
             {
-                // The flag is true only for AdvancedConditionalProgramming; every other
+                // The flag is true only for AdvancedConditionalProgramModel; every other
                 // programming model type passes false.
                 IsAdvancedConditionalProgrammingSelected(programmableItemModelView.ProgrammingModelType ==
-                                                         ProgrammingModelType.AdvancedConditionalProgramming);
+                                                         ProgrammingModelType.AdvancedConditionalProgramModel);
             }
             else
             {
@@ -65,7 +65,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                 if (preset != null)
                 {
                     IsAdvancedConditionalProgrammingSelected(preset.ProgrammingModelView.ProgrammingModelType ==
-                                                             ProgrammingModelType.AdvancedConditionalProgramming);
+                                                             ProgrammingModelType.AdvancedConditionalProgramModel);
                 }
             }
         }

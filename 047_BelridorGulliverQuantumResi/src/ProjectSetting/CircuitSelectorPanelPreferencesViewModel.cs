@@ -90,14 +90,14 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             CircuitSelectorPanelSupportPreferenceCategory = PreferencesCategoryModelView.GetCategoryModelViewById((uint)Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.PreferenceCategoryType.CircuitSelectorPanel.Code);
 
             //Initialize Global Project Preferences
-            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreferences);
+            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Global);
 
 
             //Load preferences from project
             if (!ProjectModelView.IsProjectNull)
             {
                 //Initialize Current Project Preferences
-                InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.ProjectPreference);
+                InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Project);
                 // Global values are processed before project values. When both collections hold
                 // the panel preference, the project's value is the one left on the project flag.
                 ProjectExists = true;
@@ -126,20 +126,20 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
         /// Method which process all the preferences for its current type of either project or global, to 
         /// display its value in the UI properties.
         /// </summary>
-        /// <param name="preferenceType">Preference type to process i.e. Either <see cref="InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreferences" /> 
-        /// or <see cref="InfoObjects.ReferenceInfo.PreferenceTypes.ProjectPreference" /></param>
+        /// <param name="preferenceType">Preference type to process i.e. Either <see cref="InfoObjects.ReferenceInfo.PreferenceTypes.Global" /> 
+        /// or <see cref="InfoObjects.ReferenceInfo.PreferenceTypes.Project" /></param>
         private void InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes preferenceType)
         {
             // Both branches walk the same groups and differ only in which collection they pass.
             // Any other preference type does nothing.
-            if (preferenceType == Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreferences)
+            if (preferenceType == Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Global)
             {
                 foreach (PreferencesGroupModelView group in CircuitSelectorPanelSupportPreferenceCategory.GroupsCollection)
                 {
                     InitializePreferenceCollection(group.GlobalPreferencesCollection);
                 }
             }
-            else if (preferenceType == InfoObjects.ReferenceInfo.PreferenceTypes.ProjectPreference)
+            else if (preferenceType == InfoObjects.ReferenceInfo.PreferenceTypes.Project)
             {
                 foreach (PreferencesGroupModelView group in CircuitSelectorPanelSupportPreferenceCategory.GroupsCollection)
                 {
@@ -217,9 +217,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             CircuitSelectorPanelSupportPreferenceCategory = PreferencesCategoryModelView.GetCategoryModelViewById((uint)Belridor.Gulliver.DomainObjects.Preferences.PreferenceEnumerations.PreferenceCategoryType.CircuitSelectorPanel.Code);
             // Runs global values first and project values second, in the same order as Initialize,
             // so the project's value wins for the panel flag.
-            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreferences);
+            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Global);
             //Load preferences from project
-            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.ProjectPreference);
+            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Project);
             // Set unconditionally here, without the IsProjectNull check that Initialize makes.
             ProjectExists = true;
         }
@@ -244,7 +244,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             // Re-walks only the global collections, which re-attaches their listeners and
             // reapplies any matching global item to the project flag. Project collections are left
             // untouched.
-            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreferences);
+            InitializeDisplayPreferenceValues(Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.Global);
         }
 
         /// <summary>

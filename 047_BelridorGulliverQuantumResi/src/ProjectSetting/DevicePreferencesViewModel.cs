@@ -404,12 +404,12 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                             preferenceModelView.PreferenceValue = System.Convert.ToInt32(LevelValuesForDimmerFanSpeed.High);
                             this.SetPreferenceValueForFans(preferenceModelView, preferenceType);
                             break;
-                        case LevelValuesForDimmerFanSpeed.MedHigh:
-                            preferenceModelView.PreferenceValue = System.Convert.ToInt32(LevelValuesForDimmerFanSpeed.MedHigh);
+                        case LevelValuesForDimmerFanSpeed.MediumHigh:
+                            preferenceModelView.PreferenceValue = System.Convert.ToInt32(LevelValuesForDimmerFanSpeed.MediumHigh);
                             this.SetPreferenceValueForFans(preferenceModelView, preferenceType);
                             break;
-                        case LevelValuesForDimmerFanSpeed.Med:
-                            preferenceModelView.PreferenceValue = System.Convert.ToInt32(LevelValuesForDimmerFanSpeed.Med);
+                        case LevelValuesForDimmerFanSpeed.Medium:
+                            preferenceModelView.PreferenceValue = System.Convert.ToInt32(LevelValuesForDimmerFanSpeed.Medium);
                             this.SetPreferenceValueForFans(preferenceModelView, preferenceType);
                             break;
                         case LevelValuesForDimmerFanSpeed.MedLow:

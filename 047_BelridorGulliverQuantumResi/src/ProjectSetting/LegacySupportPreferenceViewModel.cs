@@ -228,7 +228,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
             if(preferenceManager.DoesPreferenceExist(preferenceInfoType))
             {
                 preferenceManager.SetPreferenceValue(preferenceInfoType, 
-                InfoObjects.ReferenceInfo.PreferenceTypes.GlobalPreferences, preferenceValue);
+                InfoObjects.ReferenceInfo.PreferenceTypes.Global, preferenceValue);
             }
 
 

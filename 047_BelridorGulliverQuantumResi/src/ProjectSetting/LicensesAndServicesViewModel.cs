@@ -649,13 +649,13 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
         {
             get
             {
-                return (ushort)(int)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.TSPAnnualMaintenanceVisitKey, PreferenceTypes.Project);
+                return (ushort)(int)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.TSPAnnualMaintenanceVisit, PreferenceTypes.Project);
             }
             set
             {
                 // No equality check here either, so UpdateTSPAnnualMaintenanceVisit always writes,
                 // notifies and flags the report.
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.TSPAnnualMaintenanceVisitKey, PreferenceTypes.Project, value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.TSPAnnualMaintenanceVisit, PreferenceTypes.Project, value);
                 OnPropertyChanged(nameof(TSPAnnualMaintenanceVisit));
                 PublishReportParamsChanged(ReportType.BillOfMaterial);
             }

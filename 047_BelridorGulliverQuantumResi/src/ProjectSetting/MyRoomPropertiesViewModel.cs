@@ -73,11 +73,11 @@ public class MyRoomPropertiesViewModel : ViewModelBase
             // project's value.
             if (selectedProjectSettingsMode == ProjectSettingsMode.RoomSelectionTemplateSettings)
             {
-                preferenceValue = ApplicationViewModel.GetMyRoomPrimeTransferPreferenceValue(PreferenceTypes.NewProject);
+                preferenceValue = ApplicationViewModel.GetMyRoomPrimeTransferPreferenceValue(PreferenceTypes.Global);
             }
             else
             {
-                preferenceValue = ApplicationViewModel.GetMyRoomPrimeTransferPreferenceValue(PreferenceTypes.CurrentProject);
+                preferenceValue = ApplicationViewModel.GetMyRoomPrimeTransferPreferenceValue(PreferenceTypes.Project);
             }
             return preferenceValue;
         }
@@ -111,7 +111,7 @@ public class MyRoomPropertiesViewModel : ViewModelBase
             {
                 if (selectedProjectSettingsMode == ProjectSettingsMode.RoomSelectionTemplateSettings)
                 {
-                    SetMyRoomPrimeTransferPreferenceValue(PreferenceTypes.NewProject, value);
+                    SetMyRoomPrimeTransferPreferenceValue(PreferenceTypes.Global, value);
                 }
                 else
                 {
@@ -136,7 +136,7 @@ public class MyRoomPropertiesViewModel : ViewModelBase
             }
             else if (selectedProjectSettingsMode == ProjectSettingsMode.RoomSelectionTemplateSettings)
             {
-                preferenceValue = ApplicationViewModel.GetMyRoomDevicePreferenceValue(PreferenceTypes.NewProject);
+                preferenceValue = ApplicationViewModel.GetMyRoomDevicePreferenceValue(PreferenceTypes.Global);
             }
             else if(Project != null)
             {
@@ -151,7 +151,7 @@ public class MyRoomPropertiesViewModel : ViewModelBase
             // communication type, and no confirmation is asked.
             if (selectedProjectSettingsMode == ProjectSettingsMode.RoomSelectionTemplateSettings)
             {
-                SetMyRoomDevicePreferenceValue(PreferenceTypes.NewProject, value);
+                SetMyRoomDevicePreferenceValue(PreferenceTypes.Global, value);
                 RaisePreferenceChangeEvent(value, QuantumResiUICommunicationType.ToggleHospitalityDeviceSupportForNewProject);
             }
             else if (Project != null)

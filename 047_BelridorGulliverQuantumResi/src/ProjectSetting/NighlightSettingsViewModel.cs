@@ -231,17 +231,17 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 {
                     // Set it to At Sunrise
                     nightlightTime.TimeClockTimeType = BelridorTime.AtSunrise;
-                    nightlightTime.TimeClockEventTimeType = TimeStandard.Solar;
+                    nightlightTime.TimeClockEventTimeType = TimeStandard.Astronomic;
                 }
                 else if (nightlightTime.TimeOfDay == SUNSET)
                 {
                     // Set it to At Sunset
                     nightlightTime.TimeClockTimeType = BelridorTime.AtSunset;
-                    nightlightTime.TimeClockEventTimeType = TimeStandard.Solar;
+                    nightlightTime.TimeClockEventTimeType = TimeStandard.Astronomic;
                 }
                 else
                 {
-                    nightlightTime.TimeClockEventTimeType = TimeStandard.LocalTime;
+                    nightlightTime.TimeClockEventTimeType = TimeStandard.FixedTime;
                     nightlightTime.TimeClockTimeType = BelridorTime.FixedTime;
                 }
             }
@@ -252,17 +252,17 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 {
                     // Set it to After Sunrise
                     nightlightTime.TimeClockTimeType = BelridorTime.AfterSunrise;
-                    nightlightTime.TimeClockEventTimeType = TimeStandard.Solar;
+                    nightlightTime.TimeClockEventTimeType = TimeStandard.Astronomic;
                 }
                 else if (nightlightTime.TimeOfDay == SUNSET)
                 {
                     // Set it to After Sunset
                     nightlightTime.TimeClockTimeType = BelridorTime.AfterSunset;
-                    nightlightTime.TimeClockEventTimeType = TimeStandard.Solar;
+                    nightlightTime.TimeClockEventTimeType = TimeStandard.Astronomic;
                 }
                 else
                 {
-                    nightlightTime.TimeClockEventTimeType = TimeStandard.LocalTime;
+                    nightlightTime.TimeClockEventTimeType = TimeStandard.FixedTime;
                     nightlightTime.TimeClockTimeType = BelridorTime.FixedTime;
                 }
             }
@@ -273,17 +273,17 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
                 {
                     // Set it to Before Sunrise
                     nightlightTime.TimeClockTimeType = BelridorTime.BeforeSunrise;
-                    nightlightTime.TimeClockEventTimeType = TimeStandard.Solar;
+                    nightlightTime.TimeClockEventTimeType = TimeStandard.Astronomic;
                 }
                 else if (nightlightTime.TimeOfDay == SUNSET)
                 {
                     // Set it to Before Sunset
                     nightlightTime.TimeClockTimeType = BelridorTime.BeforeSunset;
-                    nightlightTime.TimeClockEventTimeType = TimeStandard.Solar;
+                    nightlightTime.TimeClockEventTimeType = TimeStandard.Astronomic;
                 }
                 else
                 {
-                    nightlightTime.TimeClockEventTimeType = TimeStandard.LocalTime;
+                    nightlightTime.TimeClockEventTimeType = TimeStandard.FixedTime;
                     nightlightTime.TimeClockTimeType = BelridorTime.FixedTime;
                 }
             }

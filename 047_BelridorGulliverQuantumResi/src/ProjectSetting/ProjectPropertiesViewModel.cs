@@ -304,8 +304,9 @@ namespace Belridor.Gulliver.QuantumResi.ProjectSetting
 
                     foreach (ProjectType projectType in Enum.GetValues(typeof(ProjectType)))
                     {
-                        // Every enum value except Default is offered.
-                        if (projectType != ProjectType.Default)
+                        // Every enum value except Unknown is offered; the appended members past
+                        // Retail have no display text and are left out like it.
+                        if (projectType != ProjectType.Unknown && projectType <= ProjectType.Retail)
                         {
                             projectTypes.Add(projectType);
                         }

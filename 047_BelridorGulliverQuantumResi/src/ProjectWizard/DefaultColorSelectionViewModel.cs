@@ -125,7 +125,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             get
             {
                 return SelectedProjectOptionsSettingsMode == ProjectSettingsMode.CurrentProjectSettings ?
-                    PreferenceTypes.ProjectSettingPreference : PreferenceTypes.TemplateSettingPreference;
+                    PreferenceTypes.Project : PreferenceTypes.TemplateSettingPreference;
             }
 
         }
@@ -261,7 +261,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             {
 
                 PreferenceInfoType preferenceInfoType = ShellViewModel.GetPreferenceInfoTypeForSeetouchMaestroColor(value);
-                int colorPrefrenceValue = (int)PreferenceManagerModelView.GetInstance.GetPreferenceValue(preferenceInfoType, PreferenceTypes.ProjectSettingPreference);
+                int colorPrefrenceValue = (int)PreferenceManagerModelView.GetInstance.GetPreferenceValue(preferenceInfoType, PreferenceTypes.Project);
 
                 faceplateSystemColorToDeviceMap.ElementAt(SelectedFaceplateSystemGroupColorTabIndex).Key.ColorInfo = ColorInfo.Fetch((uint)colorPrefrenceValue);
                 updateColorFromPreference = true;
@@ -670,7 +670,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             foreach (FaceplateSystemGroupColorModelView model in ProjectModelView.GetInstance.FaceplateSystemGroupColorModelViewCollection)
             {
                 RemovePropertyChangeListener(model, FaceplateSystemColorModelView_PropertyChanged);
-                if (CanShowColorCategory(model.FaceplateSystemGroupInfo, PreferenceTypes.ProjectSettingPreference))
+                if (CanShowColorCategory(model.FaceplateSystemGroupInfo, PreferenceTypes.Project))
                 {
                     IList<IDeviceModel> templates = GetTemplates(model.FaceplateSystemGroupInfo);
                     faceplateSystemColorToDeviceMap.Add(model, templates);
@@ -797,7 +797,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(colorPreferenceInfoType))
             {
                 PreferenceManagerModelView.GetInstance.SetPreferenceValue(colorPreferenceInfoType,
-                    PreferenceTypes.ProjectSettingPreference, Convert.ToInt32(faceplateSystemGroupColorModelView.ColorInfo.Id));
+                    PreferenceTypes.Project, Convert.ToInt32(faceplateSystemGroupColorModelView.ColorInfo.Id));
             }
         }
 
@@ -1035,7 +1035,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             FaceplateSystemGroupInfo groupInfo = null;
             if (SelectedFaceplateSystemGroupColorTabIndex >= 0)
             {
-                if (SelectedPreferenceType != PreferenceTypes.ProjectSettingPreference)
+                if (SelectedPreferenceType != PreferenceTypes.Project)
                 {
                     groupInfo = faceplateSystemColorInfoToDeviceMap.ElementAt(SelectedFaceplateSystemGroupColorTabIndex).Key;
                 }
@@ -1067,7 +1067,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     {
                         FaceplateSystemGroupManager.GetManager().SetFaceplateStyle(faceplateSystemGroupInfo, SelectedPreferenceType, selectedFaceplateStyle);
 
-                        isFaceplateStyleChanged = SelectedPreferenceType == PreferenceTypes.ProjectSettingPreference;
+                        isFaceplateStyleChanged = SelectedPreferenceType == PreferenceTypes.Project;
                     }
                     UpdateColorGroupsForSelectedFaceplateSystemGroupInfo();
 
@@ -1085,7 +1085,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                         // Template mode remaps through SelectedColorInfo, which also recolours
                         // samples and writes the preference. Project mode sets the colour on the
                         // map key instead.
-                        if (SelectedPreferenceType != PreferenceTypes.ProjectSettingPreference)
+                        if (SelectedPreferenceType != PreferenceTypes.Project)
                         {
                               SelectedColorInfo = GetColorInfoOnFacetplateStyleChange(SelectedColorGroups, SelectedColorInfo);
                         }
@@ -1141,7 +1141,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             // Picks the project map's list at the tab position in project mode, and the template
             // map's list for the group otherwise. The list is cleared and refilled in place rather
             // than replaced, so anything holding that collection sees the new samples.
-            IList<IDeviceModel> deviceModelColl = SelectedPreferenceType == PreferenceTypes.ProjectSettingPreference ? 
+            IList<IDeviceModel> deviceModelColl = SelectedPreferenceType == PreferenceTypes.Project ? 
                 FaceplateSystemColorToDeviceMap.ElementAt(SelectedFaceplateSystemGroupColorTabIndex).Value :
                 FaceplateSystemColorInfoToDeviceMap[faceplateSystemGroupInfo];
 
@@ -1212,7 +1212,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             int value = -1;
 
             PreferenceTypes preferenceTypes = (SelectedProjectOptionsSettingsMode == ProjectSettingsMode.CurrentProjectSettings)
-              ? PreferenceTypes.ProjectSettingPreference : PreferenceTypes.TemplateSettingPreference;
+              ? PreferenceTypes.Project : PreferenceTypes.TemplateSettingPreference;
             PreferenceDomainObjectBase preference = Singleton<PreferenceManager>.Instance.GetPreference(preferenceInfoType, preferenceTypes);
             if (preference != null)
             {
@@ -1231,7 +1231,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             bool isProjectInDemoMode = false;
             if (SelectedProjectOptionsSettingsMode == ProjectSettingsMode.CurrentProjectSettings)
             {
-                PreferenceDomainObjectBase preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.IsProjectInDemoMode, PreferenceTypes.ProjectSettingPreference);
+                PreferenceDomainObjectBase preference = Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.IsProjectInDemoMode, PreferenceTypes.Project);
                 if (preference != null)
                 {
                     isProjectInDemoMode = Convert.ToBoolean(preference.PreferenceValue);

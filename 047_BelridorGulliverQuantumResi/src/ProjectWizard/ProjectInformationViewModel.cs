@@ -120,7 +120,8 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     foreach (var projectType in Enum.GetValues(typeof(ProjectType)))
                     {
                         //Exclude Undefined option from the visible project type selection list
-                        if (((ProjectType)projectType) != ProjectType.Undefined)
+                        // (Unknown; the appended members past Retail have no display text either)
+                        if (((ProjectType)projectType) != ProjectType.Unknown && (ProjectType)projectType <= ProjectType.Retail)
                         {
                             projectTypes.Add((ProjectType)projectType);
                         }

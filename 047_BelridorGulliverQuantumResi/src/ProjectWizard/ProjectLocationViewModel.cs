@@ -197,7 +197,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
   {
     if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
     {
-      preferenceManager.SetPreferenceValue(PreferenceInfoType.ProjectLocationSettings, (base.UIContext == QuantumResiUIContext.ProjectProperties && selectedProjectSettingsMode == ProjectSettingsMode.NewProjectSettings) ? PreferenceTypes.GlobalUserWorkspacePreference : PreferenceTypes.GlobalUserCurrentProjectPreference, SelectedProjectLocationSettingsMode);
+      preferenceManager.SetPreferenceValue(PreferenceInfoType.ProjectLocationSettings, (base.UIContext == QuantumResiUIContext.ProjectProperties && selectedProjectSettingsMode == ProjectSettingsMode.NewProjectSettings) ? PreferenceTypes.Global : PreferenceTypes.GlobalUserCurrentProjectPreference, SelectedProjectLocationSettingsMode);
     }
   }
 
@@ -234,14 +234,14 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
         ProjectModelView.GetInstance.SelectedCityName = city.LocationStateModelView.LocationCityModelViewCollection[0].Name;
       }
       string text = string.Empty;
-      PreferenceDomainObjectBase globalPreference = PreferenceManagerModelView.GetInstance.GetGlobalPreference(PreferenceInfoType.SelectedCityName);
+      PreferenceDomainObjectBase globalPreference = PreferenceManagerModelView.GetInstance.GetGlobalPreference(PreferenceInfoType.Location_SelectedCityName);
       if (globalPreference != null)
       {
         text = globalPreference.PreferenceValue.ToString();
       }
       if (city.Name == text && city.LocationStateModelView.LocationCityModelViewCollection.Count > 0)
       {
-        PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.SelectedCityName, PreferenceTypes.GlobalUserWorkspacePreference, city.LocationStateModelView.LocationCityModelViewCollection[0].Name);
+        PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.Location_SelectedCityName, PreferenceTypes.Global, city.LocationStateModelView.LocationCityModelViewCollection[0].Name);
       }
       LocationValueModified("CityName");
     }
@@ -795,13 +795,13 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
     RunOnUIThread(delegate
     {
       LocationCityModelView locationCityModelView = null;
-      PreferenceDomainObjectBase globalPreference = preferenceManager.GetGlobalPreference(PreferenceInfoType.SelectedStateID);
-      PreferenceDomainObjectBase globalPreference2 = preferenceManager.GetGlobalPreference(PreferenceInfoType.SelectedCityName);
+      PreferenceDomainObjectBase globalPreference = preferenceManager.GetGlobalPreference(PreferenceInfoType.Location_SelectedStateID);
+      PreferenceDomainObjectBase globalPreference2 = preferenceManager.GetGlobalPreference(PreferenceInfoType.Location_SelectedCityName);
       if ((selectedProjectSettingsMode == ProjectSettingsMode.NewProjectSettings || (base.UIContext == QuantumResiUIContext.ProjectWizard && !projectWizardOpenedForOldDB)) && globalPreference != null && globalPreference2 != null)
       {
         // Returns without changing anything when the state ID preference is not stored, even
         // though a global value was read above.
-        if (!PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.SelectedStateID))
+        if (!PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.Location_SelectedStateID))
         {
           return;
         }
@@ -812,7 +812,7 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
         locationCityModelView = locationCityModelView ?? modelView.GetApplicationCityByNameAndState(selectedCityName);
         if (locationCityModelView == null)
         {
-          LocationTimeZone.Fetch(Convert.ToUInt32(Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.TimeZoneOfMachine, PreferenceTypes.GlobalUserWorkspacePreference).PreferenceValue));
+          LocationTimeZone.Fetch(Convert.ToUInt32(Singleton<PreferenceManager>.Instance.GetPreference(PreferenceInfoType.TimeZoneOfMachine, PreferenceTypes.Global).PreferenceValue));
           locationCityModelView = modelView.AddNewLocationCity(modelView.LocationCityModelViewCollection[0]);
           ((DomainObjectModelViewBase)locationCityModelView).Name = selectedCityName;
           locationCityModelView.InitializeDefaultValuesForCustomCityFromPreferences();
@@ -1048,15 +1048,15 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
   /// </summary>
   private void OnProjectLoaded(UICommunicationEventArgs args)
   {
-    PreferenceDomainObjectBase globalPreference = preferenceManager.GetGlobalPreference(PreferenceInfoType.SelectedStateID);
-    PreferenceDomainObjectBase globalPreference2 = preferenceManager.GetGlobalPreference(PreferenceInfoType.SelectedCityName);
+    PreferenceDomainObjectBase globalPreference = preferenceManager.GetGlobalPreference(PreferenceInfoType.Location_SelectedStateID);
+    PreferenceDomainObjectBase globalPreference2 = preferenceManager.GetGlobalPreference(PreferenceInfoType.Location_SelectedCityName);
     PreferenceDomainObjectBase globalPreference4 = preferenceManager.GetGlobalPreference(PreferenceInfoType.IntGuidelineVoltageInfo);
     PreferenceDomainObjectBase globalPreference6 = preferenceManager.GetGlobalPreference(PreferenceInfoType.IntGuidelinePhaseInfo);
     PreferenceDomainObjectBase globalPreference7 = preferenceManager.GetGlobalPreference(PreferenceInfoType.IntGuidelineSecondVoltageInfo);
     PreferenceDomainObjectBase globalPreference5 = preferenceManager.GetGlobalPreference(PreferenceInfoType.IntlGuidelineFrequencyInfo);
     PreferenceDomainObjectBase globalPreference8 = preferenceManager.GetGlobalPreference(PreferenceInfoType.RFFrequencyType);
     Dictionary<PreferenceInfoType, object> dictionary = new Dictionary<PreferenceInfoType, object>();
-    foreach (FaceplateSystemGroupInfo childFaceplateSystemGroupColor in Project.GetSortedChildFaceplateSystemGroupColors(GulliverConfiguration.Instance.ProductType, PreferenceTypes.GlobalUserWorkspacePreference))
+    foreach (FaceplateSystemGroupInfo childFaceplateSystemGroupColor in Project.GetSortedChildFaceplateSystemGroupColors(GulliverConfiguration.Instance.ProductType, PreferenceTypes.Global))
     {
       PreferenceInfoType colorPreferenceInfoType = FaceplateSystemGroupManager.GetManager().GetColorPreferenceInfoType(childFaceplateSystemGroupColor);
       PreferenceDomainObjectBase globalPreference9 = preferenceManager.GetGlobalPreference(colorPreferenceInfoType);
@@ -1109,26 +1109,26 @@ public class ProjectLocationViewModel : PrivacyNoticeAwareViewModelBase
       string selectedCityName = globalPreference2.PreferenceValue.ToString();
       RaisePropertyChangedEvent("LocationCountries");
       // The state ID is converted back to int before it is stored.
-      preferenceManager.SetPreferenceValue(PreferenceInfoType.SelectedStateID, PreferenceTypes.GlobalUserWorkspacePreference, Convert.ToInt32(id));
-      preferenceManager.SetPreferenceValue(PreferenceInfoType.SelectedCityName, PreferenceTypes.GlobalUserWorkspacePreference, selectedCityName);
+      preferenceManager.SetPreferenceValue(PreferenceInfoType.Location_SelectedStateID, PreferenceTypes.Global, Convert.ToInt32(id));
+      preferenceManager.SetPreferenceValue(PreferenceInfoType.Location_SelectedCityName, PreferenceTypes.Global, selectedCityName);
     }
     if (num != 0 && num2 != 0)
     {
-      preferenceManager.SetPreferenceValue(PreferenceInfoType.IntGuidelineVoltageInfo, PreferenceTypes.GlobalUserWorkspacePreference, num);
-      preferenceManager.SetPreferenceValue(PreferenceInfoType.IntGuidelinePhaseInfo, PreferenceTypes.GlobalUserWorkspacePreference, num2);
+      preferenceManager.SetPreferenceValue(PreferenceInfoType.IntGuidelineVoltageInfo, PreferenceTypes.Global, num);
+      preferenceManager.SetPreferenceValue(PreferenceInfoType.IntGuidelinePhaseInfo, PreferenceTypes.Global, num2);
     }
     if (num3 != 0 && num4 != 0)
     {
-      preferenceManager.SetPreferenceValue(PreferenceInfoType.IntlGuidelineFrequencyInfo, PreferenceTypes.GlobalUserWorkspacePreference, num3);
-      preferenceManager.SetPreferenceValue(PreferenceInfoType.IntGuidelineSecondVoltageInfo, PreferenceTypes.GlobalUserWorkspacePreference, num4);
+      preferenceManager.SetPreferenceValue(PreferenceInfoType.IntlGuidelineFrequencyInfo, PreferenceTypes.Global, num3);
+      preferenceManager.SetPreferenceValue(PreferenceInfoType.IntGuidelineSecondVoltageInfo, PreferenceTypes.Global, num4);
     }
     if (num5 != -1)
     {
-      preferenceManager.SetPreferenceValue(PreferenceInfoType.RFFrequencyType, PreferenceTypes.GlobalUserWorkspacePreference, (RFFrequencyType)num5);
+      preferenceManager.SetPreferenceValue(PreferenceInfoType.RFFrequencyType, PreferenceTypes.Global, (RFFrequencyType)num5);
     }
     foreach (KeyValuePair<PreferenceInfoType, object> item in dictionary)
     {
-      preferenceManager.SetPreferenceValue(item.Key, PreferenceTypes.GlobalUserWorkspacePreference, item.Value);
+      preferenceManager.SetPreferenceValue(item.Key, PreferenceTypes.Global, item.Value);
     }
   }
 }

@@ -3,8 +3,8 @@
  * transformer plug, line frequency, RF frequency, currency, temperature and measurement units,
  * language, demo mode, emergency lighting and firmware update settings. Every value follows
  * selectedProjectSettingsMode. In current-project mode, writes go to the open ProjectModelView and
- * to CurrentProject preferences. In imported mode, Project returns null and writes go to
- * NextProject or global preferences instead. InitializeProjectOption rebuilds everything from the
+ * to Project preferences. In imported mode, Project returns null and writes go to
+ * the Global preferences instead. InitializeProjectOption rebuilds everything from the
  * selected city in a fixed order, because the city lookup fills selectedCity and the voltage
  * groups that later steps read. Project property changes and UI communication events keep the
  * screen and the project in step, while language and measurement unit changes stay pending until
@@ -117,7 +117,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         private uint? oldCountryId;
         private readonly INonProductSpecificGlobalPreferenceManager nonProductSpecificGlobalPreferenceManager;
         /// <summary>
-        /// Pending measurement unit, lazily read from the CurrentProject preference and written
+        /// Pending measurement unit, lazily read from the Project preference and written
         /// back only when the properties popup closes or the wizard finishes.
         /// </summary>
         private MeasurementUnit? selectedMeasurementUnit;
@@ -281,8 +281,8 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                         }
                         break;
                     // Same lookup using the project's new voltage and the selected breaker. For
-                    // example, if the project moves to another voltage while BS_20A is selected,
-                    // that voltage's BS_20A pair is picked when the list holds it.
+                    // example, if the project moves to another voltage while TwentyAmperage is selected,
+                    // that voltage's TwentyAmperage pair is picked when the list holds it.
                     case "MostCommonVoltage":
                         voltageAmperePair = VoltageAmpereCollection.FirstOrDefault(p => p.Voltage == Project.MostCommonVoltage && p.Breaker == selectedMostCommonVoltage.Breaker);
                         if (voltageAmperePair != null)
@@ -476,7 +476,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                         // When the privacy warning preference is false, the switch is refused. The
                         // user may only choose to enable all devices, and the setter returns
                         // without changing demo mode.
-                        bool isShowWarningDemoMode = Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RPS_ShowDemoModeCustomerPrivacyWarning, PreferenceTypes.CurrentProject));
+                        bool isShowWarningDemoMode = Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RPS_ShowDemoModeCustomerPrivacyWarning, PreferenceTypes.Project));
 
                         if (isShowWarningDemoMode == false)
                         {
@@ -541,14 +541,15 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         }
 
         /// <summary>
-        /// Every breaker size except Not_Specified, regardless of city.
+        /// Every breaker size except None, regardless of city.
         /// </summary>
         private List<BreakerSizeTypes> GetAllBreakerSizeForDemoMode()
         {
             List<BreakerSizeTypes> allBreakerSize = new List<BreakerSizeTypes>();
             foreach (BreakerSizeTypes breakerSize in Enum.GetValues(typeof(BreakerSizeTypes)))
             {
-                if (breakerSize != BreakerSizeTypes.Not_Specified)
+                // Members with no amperage (the appended Unknown, _2A, _8A) are left out like None.
+                if (breakerSize != BreakerSizeTypes.None && breakerSize.GetValue() != 0)
                 {
                     allBreakerSize.Add(breakerSize);
                 }
@@ -564,7 +565,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         private IList<VoltageAmperePair> GetVoltageGroupsForDemoMode(List<BreakerSizeTypes> allBreakerSize, int groupValue)
         {
             IList<VoltageAmperePair> voltageAmpereValuesForDemoMode = new List<VoltageAmperePair>();
-            VoltageAmperePair voltageMaxAmpereVoltageAmperePair = new VoltageAmperePair(VoltageTypes.Not_Specified, BreakerSizeTypes.Not_Specified, groupValue);
+            VoltageAmperePair voltageMaxAmpereVoltageAmperePair = new VoltageAmperePair(VoltageTypes.Not_Specified, BreakerSizeTypes.None, groupValue);
             voltageAmpereValuesForDemoMode.Add(voltageMaxAmpereVoltageAmperePair);
 
             foreach (VoltageTypes voltage in Enum.GetValues(typeof(VoltageTypes)))
@@ -595,7 +596,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         private IList<VoltageAmperePair> GetVoltageGroupsForExistingDemoModeProject(int groupValue)
         {
             IList<VoltageAmperePair> voltageAmpereValuesForDemoMode = new List<VoltageAmperePair>();
-            VoltageAmperePair voltageMaxAmpereVoltageAmperePair = new VoltageAmperePair(VoltageTypes.Not_Specified, BreakerSizeTypes.Not_Specified, groupValue);
+            VoltageAmperePair voltageMaxAmpereVoltageAmperePair = new VoltageAmperePair(VoltageTypes.Not_Specified, BreakerSizeTypes.None, groupValue);
             voltageAmpereValuesForDemoMode.Add(voltageMaxAmpereVoltageAmperePair);
             if (Project.MostCommonVoltage != VoltageTypes.Not_Specified)
             {
@@ -1003,7 +1004,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
 
         public MeasurementUnit SelectedMeasurementUnit
         {
-            // Reads the CurrentProject preference once; after that, the cached value is returned
+            // Reads the Project preference once; after that, the cached value is returned
             // until it is set.
             get
             {
@@ -1029,14 +1030,14 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         [ValidProductTypes(ProductTypes = new[] { ProductType.MyRoom })] 
         public ChannelizationScheme SelectedRFChannelizationScheme 
         { 
-            // Stored straight in the CurrentProject preference, whatever the settings mode is.
+            // Stored straight in the Project preference, whatever the settings mode is.
             get
             {
-                return (ChannelizationScheme) Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RFChannelizationScheme, PreferenceTypes.CurrentProject);
+                return (ChannelizationScheme) Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RFChannelizationScheme, PreferenceTypes.Project);
             } 
              set
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.RFChannelizationScheme, PreferenceTypes.CurrentProject, value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.RFChannelizationScheme, PreferenceTypes.Project, value);
                 RaisePropertyChangedEventAsync("SelectedRFChannelizationScheme");
             }
 
@@ -1327,8 +1328,8 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     SetMostCommonVoltage(value);
                     // After a crossing, the alternate moves to the other group's pair with the
                     // same breaker, found from the new most common pair. Example: if the new most
-                    // common pair is in group 2 with BS_20A, the alternate becomes the first group
-                    // 1 pair with BS_20A. The alternate list is refreshed first, and an alternate
+                    // common pair is in group 2 with TwentyAmperage, the alternate becomes the first group
+                    // 1 pair with TwentyAmperage. The alternate list is refreshed first, and an alternate
                     // of Not_Applicable is kept as it is.
                     if (isGroudChage)
                     {
@@ -1389,7 +1390,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 return transformerPlug;
             }
             // In current-project mode the plug is also written to the project. The preference is
-            // written only if it exists, under NextProject in imported mode and CurrentProject
+            // written only if it exists, under Global in imported mode and Project
             // otherwise.
             set
             {
@@ -1400,11 +1401,11 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     PreferenceTypes preferenceType;
                     if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings)
                     {
-                        preferenceType = PreferenceTypes.NextProject;
+                        preferenceType = PreferenceTypes.Global;
                     }
                     else
                     {
-                        preferenceType = PreferenceTypes.CurrentProject;
+                        preferenceType = PreferenceTypes.Project;
                         Project.TransformerPlug = transformerPlug;
                     }
                     if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultTransformerPlug))
@@ -1565,14 +1566,14 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
 
         public TemperatureUnitType TemperatureUnits
         {
-            // Imported mode reads the NextProject preference when it exists; otherwise the project
+            // Imported mode reads the Global preference when it exists; otherwise the project
             // value is used.
             get
             {
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings
                     && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_TemperatureUnit))
                 {
-                    return (TemperatureUnitType)preferenceManager.GetPreferenceValue(PreferenceInfoType.RPS_TemperatureUnit, PreferenceTypes.NextProject);
+                    return (TemperatureUnitType)preferenceManager.GetPreferenceValue(PreferenceInfoType.RPS_TemperatureUnit, PreferenceTypes.Global);
                 }
                 return Project.TemperatureUnits;
             }
@@ -1581,7 +1582,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings
                     && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_TemperatureUnit))
                 {
-                    preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_TemperatureUnit, PreferenceTypes.NextProject, value);
+                    preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_TemperatureUnit, PreferenceTypes.Global, value);
                 }
                 else
                 {
@@ -1618,7 +1619,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings
                     && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_CurrencyType))
                 {
-                    return (CurrencyType)preferenceManager.GetPreferenceValue(PreferenceInfoType.RPS_CurrencyType, PreferenceTypes.NextProject);
+                    return (CurrencyType)preferenceManager.GetPreferenceValue(PreferenceInfoType.RPS_CurrencyType, PreferenceTypes.Global);
                 }
                 return Project.CurrentCurrencyType;
             }
@@ -1627,7 +1628,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings
                     && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_CurrencyType))
                 {
-                    preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_CurrencyType, PreferenceTypes.NextProject, value);
+                    preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_CurrencyType, PreferenceTypes.Global, value);
                 }
                 else
                 {
@@ -1701,7 +1702,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings
                        && PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.OutsideOfProject_RFProductFrequency))
                 {
-                    rfProductFrequency = (RFFrequencyType)preferenceManager.GetPreferenceValue(PreferenceInfoType.OutsideOfProject_RFProductFrequency, PreferenceTypes.NextProject);
+                    rfProductFrequency = (RFFrequencyType)preferenceManager.GetPreferenceValue(PreferenceInfoType.OutsideOfProject_RFProductFrequency, PreferenceTypes.Global);
                 }
                 else
                 if(Project != null)
@@ -1713,7 +1714,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             set
             {
                 // Unchanged values are ignored. The project is written only in current-project
-                // mode, and the preference is written under CurrentProject or NextProject when it
+                // mode, and the preference is written under Project or Global when it
                 // exists. In imported mode, an event is published so other views pick up the new
                 // frequency.
                 if (RfProductFrequency != value)
@@ -1732,11 +1733,11 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     if (selectedProjectSettingsMode == ProjectSettingsMode.CurrentProjectSettings)
                     {
                         Project.RfProductFrequency = value;
-                        preferenceType = PreferenceTypes.CurrentProject;
+                        preferenceType = PreferenceTypes.Project;
                     }
                     else
                     {
-                        preferenceType = PreferenceTypes.NextProject;
+                        preferenceType = PreferenceTypes.Global;
                     }
                     if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.OutsideOfProject_RFProductFrequency))
                     {
@@ -1820,7 +1821,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 if (allVoltageCollection == null)
                 {
                     allVoltageCollection = GetAllVoltageGroupsRegardlessOfLocation();
-                    allVoltageCollection.Add(new VoltageAmperePair(VoltageTypes.Not_Applicable, BreakerSizeTypes.Not_Specified));
+                    allVoltageCollection.Add(new VoltageAmperePair(VoltageTypes.Not_Applicable, BreakerSizeTypes.None));
                 }
                 return allVoltageCollection;
             }
@@ -1965,7 +1966,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             }
             if (selectedProjectSettingsMode != ProjectSettingsMode.ImportedProjectSettings)
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.MeasurementUnits, PreferenceTypes.CurrentProject, defaultUnit);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.MeasurementUnit, PreferenceTypes.Project, defaultUnit);
             }
             SelectedMeasurementUnit = defaultUnit;
         }
@@ -2078,7 +2079,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             {
                 foreach (BreakerSizeTypes breakerSize in Enum.GetValues(typeof(BreakerSizeTypes)))
                 {
-                    if (breakerSize != BreakerSizeTypes.Not_Specified && (selectedCity.IntlBreakerSize & breakerSize) == breakerSize)
+                    if (breakerSize != BreakerSizeTypes.None && (selectedCity.IntlBreakerSize & breakerSize) == breakerSize)
                     {
                         allBreakerSize.Add(breakerSize);
                     }
@@ -2090,7 +2091,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 {
                     foreach (BreakerSizeTypes breakerSize in Enum.GetValues(typeof(BreakerSizeTypes)))
                     {
-                        if (breakerSize != BreakerSizeTypes.Not_Specified && ((city.IntlBreakerSize & breakerSize) == breakerSize) && !allBreakerSize.Contains(breakerSize))
+                        if (breakerSize != BreakerSizeTypes.None && ((city.IntlBreakerSize & breakerSize) == breakerSize) && !allBreakerSize.Contains(breakerSize))
                         {
                             allBreakerSize.Add(breakerSize);
                         }
@@ -2176,7 +2177,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             }
             // Every list ends with a Not_Applicable/Not_Specified pair, which the
             // alternate-voltage logic treats as a special case.
-            VoltageAmpereValues.Add(new VoltageAmperePair(VoltageTypes.Not_Applicable, BreakerSizeTypes.Not_Specified));
+            VoltageAmpereValues.Add(new VoltageAmperePair(VoltageTypes.Not_Applicable, BreakerSizeTypes.None));
 
             return VoltageAmpereValues;
         }
@@ -2266,7 +2267,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         private VoltageAmperePair FilterCommonVoltage(VoltageTypes mostCommonVoltage, BreakerSizeTypes mostCommonAmperage)
         {
             // For products matched by IsQuantumResiOrRadioRa3, an exact match wins, and a
-            // Not_Applicable voltage looks for VAC_277 with BS_20A instead. Otherwise, or with no
+            // Not_Applicable voltage looks for VAC_277 with TwentyAmperage instead. Otherwise, or with no
             // match, the exact pair is tried excluding the Not_Applicable/Not_Specified
             // combination, then the country's most common pair, then the first group's first pair.
             // An empty first group yields null.
@@ -2281,7 +2282,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 }
                 else // IN CVB Case.
                 {
-                    voltageAmperePairRA3Filter = VoltageAmpereCollection.Where(p => p != null && p.Voltage == VoltageTypes.VAC_277 && p.Breaker == BreakerSizeTypes.BS_20A).ToList();
+                    voltageAmperePairRA3Filter = VoltageAmpereCollection.Where(p => p != null && p.Voltage == VoltageTypes.VAC_277 && p.Breaker == BreakerSizeTypes.TwentyAmperage).ToList();
 
                 }
 
@@ -2294,7 +2295,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             if (firstGroup.Count != 0)
             {
                 IList<VoltageAmperePair> voltageAmperePairMostCommonFilter = VoltageAmpereCollection.Where(v => v != null && v.Voltage == mostCommonVoltage && v.Breaker == mostCommonAmperage
-                                                                        && !(mostCommonVoltage == VoltageTypes.Not_Applicable && mostCommonAmperage == BreakerSizeTypes.Not_Specified)).ToList();
+                                                                        && !(mostCommonVoltage == VoltageTypes.Not_Applicable && mostCommonAmperage == BreakerSizeTypes.None)).ToList();
                 if (voltageAmperePairMostCommonFilter.Count > 0)
                 {
                     return voltageAmperePairMostCommonFilter[0];
@@ -2304,7 +2305,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     LocationCountryInfo country = (this.selectedCity.LocationStateModelView.ParentModelView as LocationCountryModelView).CountryInfo;
                     VoltageTypes selectedCountryVoltage = LocationVoltageAmperageInfo.Instance.GetMostCommonVoltageForLocation(country);
                     BreakerSizeTypes selectedCountryAmperage = LocationVoltageAmperageInfo.Instance.GetMostCommonAmperageForLocation(country);
-                    IList<VoltageAmperePair> voltageAmperePairCountryCommonFilter =  VoltageAmpereCollection.Where(p => p != null && !((p.Voltage == VoltageTypes.Not_Applicable && p.Breaker == BreakerSizeTypes.Not_Specified)) && p.Voltage == selectedCountryVoltage && p.Breaker == selectedCountryAmperage).ToList();
+                    IList<VoltageAmperePair> voltageAmperePairCountryCommonFilter =  VoltageAmpereCollection.Where(p => p != null && !((p.Voltage == VoltageTypes.Not_Applicable && p.Breaker == BreakerSizeTypes.None)) && p.Voltage == selectedCountryVoltage && p.Breaker == selectedCountryAmperage).ToList();
                     if (voltageAmperePairCountryCommonFilter.Count > 0)
                     {
                         return voltageAmperePairCountryCommonFilter[0];
@@ -2319,10 +2320,10 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
 
         private void GetMostCommonVoltageCommonAmperage(out VoltageTypes mostCommonVoltage, out BreakerSizeTypes mostCommonAmperage)
         {
-            // Defaults are VAC_277 with BS_15A. They are kept when imported mode lacks either
+            // Defaults are VAC_277 with FifteenAmperage. They are kept when imported mode lacks either
             // preference, because Project is null there.
             mostCommonVoltage = VoltageTypes.VAC_277;
-            mostCommonAmperage = BreakerSizeTypes.BS_15A;
+            mostCommonAmperage = BreakerSizeTypes.FifteenAmperage;
       
             PreferenceDomainObjectBase voltageTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.RPS_DefaultVoltage);
             PreferenceDomainObjectBase breakerTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.RPS_DefaultBreaker);
@@ -2347,7 +2348,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             // is replaced by the other group's pair with the most common breaker.
             VoltageTypes alternateVoltage;
             BreakerSizeTypes alternateAmperage;
-            PreferenceDomainObjectBase voltageTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.RPS_DefaultAlternateVoltage);
+            PreferenceDomainObjectBase voltageTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.AlternateVoltage);
             PreferenceDomainObjectBase breakerTypeDomainBase = preferenceManager.GetGlobalPreference(PreferenceInfoType.RPS_DefaultAlternateBreaker);
 
             IList<VoltageAmperePair> voltageAmperePairs;
@@ -2365,16 +2366,16 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     }
                 }
                 // For non-retail projects, or with no project, moving into the country with id 29
-                // from a different remembered country forces VAC_415 with BS_20A. oldCountryId is
+                // from a different remembered country forces VAC_415 with TwentyAmperage. oldCountryId is
                 // then updated, so the override fires only on that transition.
-                if (ProjectModelView.IsProjectNull || ProjectModelView.GetInstance.ProjectType != ProjectType.RetailProject)
+                if (ProjectModelView.IsProjectNull || ProjectModelView.GetInstance.ProjectType != ProjectType.Retail)
                 {
                     var selectedCountryId = GetSelectedCountryForProjectSetting();
 
                     if (oldCountryId.HasValue && oldCountryId.Value != 29 && selectedCity != null && this.selectedCity.LocationStateModelView.LocationStateInfo.LocationCountryInfo.Id == 29)
                     {
                         alternateVoltage = VoltageTypes.VAC_415;
-                        alternateAmperage = BreakerSizeTypes.BS_20A;
+                        alternateAmperage = BreakerSizeTypes.TwentyAmperage;
                     }
 
                     oldCountryId = selectedCountryId;
@@ -2399,13 +2400,13 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 if (GetSelectedCountryForProjectSetting() != 29 && selectedCity != null && this.selectedCity.LocationStateModelView.LocationStateInfo.LocationCountryInfo.Id == 29)
                 {
                     alternateVoltage = VoltageTypes.VAC_415;
-                    alternateAmperage = BreakerSizeTypes.BS_20A;
+                    alternateAmperage = BreakerSizeTypes.TwentyAmperage;
                 }
             }
             else
             {
                 alternateVoltage = VoltageTypes.Not_Applicable;
-                alternateAmperage = BreakerSizeTypes.Not_Specified;
+                alternateAmperage = BreakerSizeTypes.None;
             }
             // In project properties with a project, the candidates are every voltage except the
             // most common one; elsewhere they are the city's collection.
@@ -2520,7 +2521,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         {
             // Demo projects clear the alternate. Current-project mode writes
             // Not_Applicable/Not_Specified to the project and returns without touching the field
-            // or the preferences; imported mode resets the NextProject preferences instead.
+            // or the preferences; imported mode resets the Global preferences instead.
             if (!IsDemoProject)
             {
                 SetAlternateVoltage(GetDefaultAlternateVoltage());
@@ -2530,23 +2531,23 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 PreferenceTypes preferenceType;
                 if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings)
                 {
-                    preferenceType = PreferenceTypes.NextProject;
+                    preferenceType = PreferenceTypes.Global;
                 }
                 else
                 {
-                    preferenceType = PreferenceTypes.CurrentProject;
+                    preferenceType = PreferenceTypes.Project;
                     Project.AlternateVoltage = VoltageTypes.Not_Applicable;
-                    Project.AlternateAmperage = BreakerSizeTypes.Not_Specified;
+                    Project.AlternateAmperage = BreakerSizeTypes.None;
                     return;
                 }
 
-                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultAlternateVoltage))
+                if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.AlternateVoltage))
                 {
-                    preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultAlternateVoltage, preferenceType, VoltageTypes.Not_Applicable);
+                    preferenceManager.SetPreferenceValue(PreferenceInfoType.AlternateVoltage, preferenceType, VoltageTypes.Not_Applicable);
                 }
                 if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultAlternateBreaker))
                 {
-                    preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultAlternateBreaker, preferenceType, BreakerSizeTypes.Not_Specified);
+                    preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultAlternateBreaker, preferenceType, BreakerSizeTypes.None);
                 }
             }
         }
@@ -2555,7 +2556,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         {
             // Unchanged pairs do nothing. A pair writes its voltage and breaker to the project
             // (current-project mode) and to any existing preferences under the mode's type. Null
-            // writes Not_Applicable to the project or to the NextProject preference.
+            // writes Not_Applicable to the project or to the Global preference.
             // SelectedVoltageChanged is published after the writes.
             if (selectedMostCommonVoltage != volategeAmperepair)
             {
@@ -2567,11 +2568,11 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     PreferenceTypes preferenceType;
                     if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings)
                     {
-                        preferenceType = PreferenceTypes.NextProject;
+                        preferenceType = PreferenceTypes.Global;
                     }
                     else
                     {
-                        preferenceType = PreferenceTypes.CurrentProject;
+                        preferenceType = PreferenceTypes.Project;
                         Project.MostCommonVoltage = selectedMostCommonVoltage.Voltage;
                         Project.MostCommonAmperage = selectedMostCommonVoltage.Breaker;
                     }
@@ -2593,7 +2594,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     }
                     else if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultVoltage))
                     {
-                        preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultVoltage, PreferenceTypes.NextProject, VoltageTypes.Not_Applicable);
+                        preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultVoltage, PreferenceTypes.Global, VoltageTypes.Not_Applicable);
                     }
 
                 }
@@ -2719,21 +2720,21 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                 selectedAlternateVoltage = volategeAmperepair;
                 if (selectedAlternateVoltage != null)
                 {
-                    PreferenceTypes preferenceType = PreferenceTypes.CurrentProject;
+                    PreferenceTypes preferenceType = PreferenceTypes.Project;
                     if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings)
                     {
-                        preferenceType = PreferenceTypes.NextProject;
+                        preferenceType = PreferenceTypes.Global;
                     }
                     else
                     {
-                        preferenceType = PreferenceTypes.CurrentProject;
+                        preferenceType = PreferenceTypes.Project;
                         Project.AlternateVoltage = selectedAlternateVoltage.Voltage;
                         Project.AlternateAmperage = selectedAlternateVoltage.Breaker;
                     }
 
-                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultAlternateVoltage))
+                    if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.AlternateVoltage))
                     {
-                        preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultAlternateVoltage, preferenceType, selectedAlternateVoltage.Voltage);
+                        preferenceManager.SetPreferenceValue(PreferenceInfoType.AlternateVoltage, preferenceType, selectedAlternateVoltage.Voltage);
                     }
                     if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultAlternateBreaker))
                     {
@@ -2745,11 +2746,11 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
                     if (selectedProjectSettingsMode == ProjectSettingsMode.CurrentProjectSettings)
                     {
                         Project.AlternateVoltage = VoltageTypes.Not_Applicable;
-                        Project.AlternateAmperage = BreakerSizeTypes.Not_Specified;
+                        Project.AlternateAmperage = BreakerSizeTypes.None;
                     }
-                    else if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.RPS_DefaultAlternateVoltage))
+                    else if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.AlternateVoltage))
                     {
-                        preferenceManager.SetPreferenceValue(PreferenceInfoType.RPS_DefaultAlternateVoltage, PreferenceTypes.NextProject, VoltageTypes.Not_Applicable);
+                        preferenceManager.SetPreferenceValue(PreferenceInfoType.AlternateVoltage, PreferenceTypes.Global, VoltageTypes.Not_Applicable);
                     }
                 }
                 var eventArg = new UICommunicationEventArgs(QuantumResiUICommunicationType.SelectedAlternateVoltageChanged);
@@ -2761,7 +2762,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
         /// <summary>
         /// A pair in the first group maps into the second group, and any other pair maps into the
         /// first, using the first pair whose breaker name matches. Example: a group 1 pair with
-        /// BS_20A returns the first group 2 pair with BS_20A, or null if there is none.
+        /// TwentyAmperage returns the first group 2 pair with TwentyAmperage, or null if there is none.
         /// </summary>
         private VoltageAmperePair GetVoltageFromOtherGroup(VoltageAmperePair voltageAmperePair)
         {
@@ -3005,7 +3006,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
             if (selectedProjectSettingsMode == ProjectSettingsMode.ImportedProjectSettings)
             {
                 Singleton<PreferenceManager>.Instance.
-                    SetPreferenceValue(PreferenceInfoType.MeasurementUnits, PreferenceTypes.CurrentProject, SelectedMeasurementUnit);
+                    SetPreferenceValue(PreferenceInfoType.MeasurementUnit, PreferenceTypes.Project, SelectedMeasurementUnit);
             }
             OnProjectSettingsChanged(args);
         }
@@ -3101,7 +3102,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
 
         private MeasurementUnit GetSelectedMeasurementUnit()
         {
-            return (MeasurementUnit)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.MeasurementUnits, PreferenceTypes.CurrentProject);
+            return (MeasurementUnit)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.MeasurementUnit, PreferenceTypes.Project);
         }
 
         private void OnProjectPropertiesClosed(UICommunicationEventArgs args)
@@ -3127,7 +3128,7 @@ namespace Belridor.Gulliver.QuantumResi.ProjectWizard
 
             if (selectedProjectSettingsMode != ProjectSettingsMode.ImportedProjectSettings)
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.MeasurementUnits, PreferenceTypes.CurrentProject, SelectedMeasurementUnit);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.MeasurementUnit, PreferenceTypes.Project, SelectedMeasurementUnit);
             }
         }
 

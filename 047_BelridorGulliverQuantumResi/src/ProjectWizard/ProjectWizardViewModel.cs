@@ -192,7 +192,7 @@ public class ProjectWizardViewModel : WizardViewModel, IParameterReceiver
     private bool CanProceedOnNextOrFinish()
     {
         bool result = true;
-        PreferenceDomainObjectBase preferenceDomainObjectBase = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.PROPTION_PROJECT_LOCATION_SETTINGS);
+        PreferenceDomainObjectBase preferenceDomainObjectBase = PreferenceManagerModelView.GetInstance.GetProjectPreference(PreferenceInfoType.ProjectLocationSettings);
         // If the preference is missing, the location check is skipped entirely.
         if (preferenceDomainObjectBase != null)
         {

@@ -142,7 +142,7 @@ public abstract class FixedReportDocumentBase : ReportDocumentBase
             case ReportFunctionType.LoadWiringSchematicFinal:
                 reportType = ReportType.LoadWiring;
                 break;
-            case ReportFunctionType.Riser:
+            case ReportFunctionType.RiserReport:
                 reportType = ReportType.Riser;
                 break;
             case ReportFunctionType.Intent:

@@ -142,7 +142,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 }
                 else if (annotationTemplate is CloudAnnotationTemplate)
                 {
-                    layerType = LayerType.Clouds;
+                    layerType = LayerType.Cloud;
                 }
 
                 // The template's ReportDisplayState is read before the layer is hidden and written

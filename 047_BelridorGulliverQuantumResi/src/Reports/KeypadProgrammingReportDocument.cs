@@ -289,9 +289,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
 
                 // Sections print in this fixed order whatever the dictionary order is; keys
                 // missing from the data set are skipped.
-                if (dataSet.ContainsKey(HeaderType.SharedScenes.ToString()))
+                if (dataSet.ContainsKey(HeaderType.SharedScene.ToString()))
                 {
-                    AddSharedSceneAddendum(dataSet[HeaderType.SharedScenes.ToString()]);
+                    AddSharedSceneAddendum(dataSet[HeaderType.SharedScene.ToString()]);
                 }
 
                 if (dataSet.ContainsKey(HeaderType.Sequences.ToString()))
@@ -304,9 +304,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     AddShadePresetAddendum(dataSet[HeaderType.ShadePreset.ToString()]);
                 }
 
-                if (dataSet.ContainsKey(HeaderType.AreaScenes.ToString()))
+                if (dataSet.ContainsKey(HeaderType.AreaScene.ToString()))
                 {
-                    AddAreaSceneAddendum(dataSet[HeaderType.AreaScenes.ToString()]);
+                    AddAreaSceneAddendum(dataSet[HeaderType.AreaScene.ToString()]);
                 }
 
                 if (dataSet.ContainsKey(HeaderType.LoadShed.ToString()))
@@ -386,7 +386,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         private void AddSharedSceneAddendum(DataTable sharedSceneTable)
         {
-            IList<IReportColumnAccessor> accessors = GetColumnAccessorsForProgramming(HeaderType.SharedScenes);
+            IList<IReportColumnAccessor> accessors = GetColumnAccessorsForProgramming(HeaderType.SharedScene);
 
             if (sharedSceneTable != null && sharedSceneTable.Rows != null && sharedSceneTable.Rows.Count > 0)
             {
@@ -404,7 +404,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     List<DataRow> dataRows = sharedSceneTable.AsEnumerable().Where(dr => (uint)dr["PresetId"] == presetId).ToList();
 
-                    AddHeaderSection(dataRows.ElementAt(0), HeaderType.SharedScenes, false, tableStyleWithTopMargin, availableHeight, headerText);
+                    AddHeaderSection(dataRows.ElementAt(0), HeaderType.SharedScene, false, tableStyleWithTopMargin, availableHeight, headerText);
                     // Cleared so only the first preset heading of the section shows the title.
                     headerText = null;
 
@@ -755,7 +755,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             if (sequenceTable != null && sequenceTable.Rows != null && sequenceTable.Rows.Count > 0)
             {
-                IList<IReportColumnAccessor> accessors = GetColumnAccessorsForProgramming(HeaderType.AreaScenes);
+                IList<IReportColumnAccessor> accessors = GetColumnAccessorsForProgramming(HeaderType.AreaScene);
                 ReportDocument.AddColumns(accessors);
 
                 var sequenceIdList = sequenceTable.AsEnumerable().Select(dr => (uint)dr["SequenceId"]).Distinct().ToList();
@@ -772,7 +772,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                     {
                         List<DataRow> dataRows = sequenceTable.AsEnumerable().Where(dr => (uint)dr["PresetId"] == presetId).ToList();
 
-                        AddHeaderSection(dataRows.ElementAt(0), HeaderType.AreaScenes, false, tableStyleWithTopMargin, availableHeight, headerText);
+                        AddHeaderSection(dataRows.ElementAt(0), HeaderType.AreaScene, false, tableStyleWithTopMargin, availableHeight, headerText);
                         headerText = null;
 
                         FillColumnDictionary(accessors);

@@ -183,7 +183,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // Read at build time, so each rebuild of LegendCollection uses the current preference.
             LoopLayoutReportBooleanOptions loopLayoutBooleanOptions = (LoopLayoutReportBooleanOptions)
                 Singleton<PreferenceManager>.Instance.GetPreferenceValue(
-                    preferenceGroup, booleanOptionsPreference, PreferenceTypes.ProjectPreference);
+                    preferenceGroup, booleanOptionsPreference, PreferenceTypes.Project);
             // When HideSystemLeds is set, none of the QS, QS virtual or ecosystem link types are
             // listed; only the ballast branch controlled by ShowDigitalDevices can still add
             // items.
@@ -315,7 +315,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             LoopLayoutReportBooleanOptions currentBooleanOptions =
                 (LoopLayoutReportBooleanOptions) Singleton<PreferenceManager>.Instance.GetPreferenceValue(
-                    preferenceGroup, booleanOptionsPreference, PreferenceTypes.ProjectPreference);
+                    preferenceGroup, booleanOptionsPreference, PreferenceTypes.Project);
 
             List<DeviceLegendItem> legendItems = new List<DeviceLegendItem>();
             // Templates placed on the floor come first, followed by switch-leg interfaces and ELCD
@@ -794,7 +794,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             LoopLayoutReportBooleanOptions currentBooleanOptions =
                 (LoopLayoutReportBooleanOptions) Singleton<PreferenceManager>.Instance.GetPreferenceValue(
-                    preferenceGroup, booleanOptionsPreference, PreferenceTypes.ProjectPreference);
+                    preferenceGroup, booleanOptionsPreference, PreferenceTypes.Project);
 
             List<object> legendItems = new List<object>();
 

@@ -240,7 +240,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 // Read fresh from the preference each time; PrintOnDSizepage saves and restores
                 // this value when switching page size.
-                return Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShowWirelessInputs, PreferenceTypes.PersonalPreference));
+                return Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.OnelineReport_ShowWirelessInputs, PreferenceTypes.PersonalPreference));
             }
 
             set
@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 {
                     // Written only on a real change, so the restore in PrintOnDSizepage writes
                     // nothing when the saved value already matches.
-                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.ShowWirelessInputs, PreferenceTypes.PersonalPreference, value);
+                    Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.OnelineReport_ShowWirelessInputs, PreferenceTypes.PersonalPreference, value);
 
                     this.OnPropertyChanged("ShowWirelessInputs");
                     this.PublishReportParamsChanged(ReportType.OneLine);
@@ -441,7 +441,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// <summary>
         /// Wireless Inputs preference value used to revert back after switching from metric to imperial or vice - versa.
         /// </summary>
-        private bool showWirelessInputs = Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.ShowWirelessInputs, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.PersonalPreference));
+        private bool showWirelessInputs = Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.OnelineReport_ShowWirelessInputs, Belridor.Gulliver.InfoObjects.ReferenceInfo.PreferenceTypes.PersonalPreference));
 
         /// <summary>
         /// Eco DALI preference value used to revert back after switching from metric to imperial or vice - versa.

@@ -355,7 +355,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         /// </summary>
         public override void SetPageProperties()
         {
-            pageType = (ReferenceInfo.FloorPlanReportPageType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.DefaultPanelScheduleReportPageType, ReferenceInfo.PreferenceTypes.System);
+            pageType = (ReferenceInfo.FloorPlanReportPageType)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.PanelScheduleReportPageType, ReferenceInfo.PreferenceTypes.System);
             SetPageProperties(pageType);
             HeaderText = new FormattedText(languageManager.GetString(I18NStringKey.PanelScheduleReport_10, ReportUtilities.ReportCultureInfo), ReportUtilities.ReportCultureInfo, CurrentCultureFlowDirection, headerHeadingTypeface, headerFontSize, Brushes.Black, 1);
             footerHeight = (footerFontSize + 10) * 2;

@@ -926,7 +926,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 string projectType = ProjectType.GetValueString(ReportUtilities.ReportCultureInfo);
                 // Undefined types are never drawn. Radio_RA3 is skipped only when
                 // IsQuantumResiOrRadioRa3 is true for the configured product type.
-                if (!ProjectType.Equals(ProjectType.Undefined))
+                if (!ProjectType.Equals(ProjectType.Unknown))
                 {
                     if (!ProjectType.Equals(ProjectType.Radio_RA3) || !GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3())
                     {

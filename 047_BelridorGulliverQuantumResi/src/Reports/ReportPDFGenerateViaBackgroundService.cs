@@ -69,6 +69,9 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 ProjectModelView.GetInstance.CurrentFileName = Path.GetFileName(originalProjectPath);
 
                 DocumentViewerDataContext documentViewerDataContext = new DocumentViewerDataContextProvider().GetDocumentViewerDataContext(reportType);
+                // As the report screen's own PDF exports do: the count the paginator's start raised is cleared before
+                // PrintPDFReport, so the export's TaskDone brings WorkInProgress to false.
+                documentViewerDataContext.WorkInProgress = false;
                 new FlowDocumentThreadReportPdfProvider()
                     .InitiateGenerationAsync(documentViewerDataContext, outputPath, openPdf, CancellationToken.None)
                     .GetAwaiter().GetResult()

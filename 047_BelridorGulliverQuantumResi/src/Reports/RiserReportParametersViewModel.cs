@@ -203,11 +203,11 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         {
             get
             {
-                return (RiserIODetails)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RiserReportIODetails, PreferenceTypes.PREFERENCE_CURRENT_USER);
+                return (RiserIODetails)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.RiserReportIODetail, PreferenceTypes.PREFERENCE_CURRENT_USER);
             }
             set
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.RiserReportIODetails, PreferenceTypes.PREFERENCE_CURRENT_USER, value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.RiserReportIODetail, PreferenceTypes.PREFERENCE_CURRENT_USER, value);
                 RaisePropertyChangedEvent(nameof(SelectedIODetail));
                 PublishReportParamsChanged(ReportType.Riser);
             }

@@ -16,7 +16,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             {
                 return new ReportTemplateModelView[]
                 {
-                    ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.RISER)
+                    ProjectModelView.GetInstance.GetReportTemplate(ReportFunctionType.RiserReport)
                 };
             }
         }

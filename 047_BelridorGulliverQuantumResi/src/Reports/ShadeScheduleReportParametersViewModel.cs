@@ -541,7 +541,7 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
             // IsDeviationVisible follow the same order under their own preference keys.
             if (this.isErrorVisible != value)
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsErrorVisibleInShadeSchedule, PreferenceTypes.Local, value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsErrorVisibleInShadeScheduleReport, PreferenceTypes.Local, value);
                 this.isErrorVisible = value;
                 this.OnPropertyChanged(nameof(this.IsErrorVisible));
                 base.PublishReportParamsChanged(ReportType.ShadeSchedule);
@@ -561,7 +561,7 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
         {
             if (this.isWarningVisible != value)
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsWarningVisibleInShadeSchedule, PreferenceTypes.Local, value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsWarningVisibleInShadeScheduleReport, PreferenceTypes.Local, value);
                 this.isWarningVisible = value;
                 this.OnPropertyChanged(nameof(this.IsWarningVisible));
                 base.PublishReportParamsChanged(ReportType.ShadeSchedule);
@@ -581,7 +581,7 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
         {
             if (this.isDeviationVisible != value)
             {
-                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsDeviationVisibleInShadeSchedule, PreferenceTypes.Local, value);
+                Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsDeviationVisibleInShadeScheduleReport, PreferenceTypes.Local, value);
                 this.isDeviationVisible = value;
                 this.OnPropertyChanged(nameof(this.IsDeviationVisible));
                 base.PublishReportParamsChanged(ReportType.ShadeSchedule);
@@ -753,9 +753,9 @@ public class ShadeScheduleReportParametersViewModel : ReportParametersViewModelB
         // the field defaults and the constructor's deviation setting stay.
         if(GulliverConfiguration.Instance.ProductType.IsShadeDrawingModeSupported())
         {
-            this.IsWarningVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsWarningVisibleInShadeSchedule, PreferenceTypes.Local);
-            this.IsErrorVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsErrorVisibleInShadeSchedule, PreferenceTypes.Local);
-            this.IsDeviationVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsDeviationVisibleInShadeSchedule, PreferenceTypes.Local);
+            this.IsWarningVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsWarningVisibleInShadeScheduleReport, PreferenceTypes.Local);
+            this.IsErrorVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsErrorVisibleInShadeScheduleReport, PreferenceTypes.Local);
+            this.IsDeviationVisible = (bool)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsDeviationVisibleInShadeScheduleReport, PreferenceTypes.Local);
         }
     }
     #endregion Methods

@@ -131,10 +131,10 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
                 // GPPanel yields an empty name.
                 switch (panel.PanelType)
                 {
-                    case PanelType.CCP:
+                    case PanelType.CCPPanel:
                         baseComponentName = GenericCCPPanel;
                         break;
-                    case PanelType.XP:
+                    case PanelType.XPPanel:
                         baseComponentName = GenericXPPanel;
                         break;
                     case PanelType.GPPanel:
@@ -383,8 +383,8 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Composers
             {
                 switch (panel.PanelType)
                 {
-                    case PanelType.CCP:
-                    case PanelType.XP:
+                    case PanelType.CCPPanel:
+                    case PanelType.XPPanel:
                         startingPoint = OneLineDrawingConstants.QSLinkInsertionPointForGenericPanel;
                         break;
                     case PanelType.GPPanel:

@@ -298,7 +298,7 @@ namespace Belridor.Gulliver.OneLineDrawLibrary.Renderer
                 case OneLineItemType.TTap:
                     newDevice = new TTapDecorator(oneLineItem, PageSizeType);
                     break;
-                case OneLineItemType.AVAILABLE_OPTION:
+                case OneLineItemType.AvailableOptions:
                     newDevice = new AvailableOptionsDecorator(oneLineItem, PageSizeType);
                     break;
                 case OneLineItemType.Processor:

@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
                 {
                     // The device's own area is its nearest ancestor of type ObjArea, which can
                     // differ from the area being scanned.
-                    var parentArea = (Area)remoteControlDevice.GetAncestorObject(ObjectType.ObjArea);
+                    var parentArea = (Area)remoteControlDevice.GetAncestorObject(ObjectType.Area);
                     // The DTO keeps this sequence as returned, so it still includes the parent
                     // area whenever the device also controls it.
                     IEnumerable<Area> controlledAreas = areaControllable.GetControlAreas();

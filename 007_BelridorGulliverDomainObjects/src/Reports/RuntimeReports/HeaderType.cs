@@ -18,10 +18,8 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports
 		CCIProgramming,
 		ConditionalProgramming,
 		// members named by 047, written here; numbers not in the first commit
-		AreaScenes = 12,
 		ControlStation = 13,
 		PhasePreset = 14,
-		SharedScenes = 15,
 		// members named by 047's keypad programming report, written here; numbers not in the first commit
 		Preset = 16,
 		Sequence = 17,

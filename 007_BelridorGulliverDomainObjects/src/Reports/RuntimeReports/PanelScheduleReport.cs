@@ -725,7 +725,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
                     // With a power booster, the drawn power becomes the booster's per-unit draw
                     // for this voltage and load type multiplied by the chain length, provided the
                     // draw is positive. For example, a draw of 2.5 with a chain of 3 gives "7.5".
-                    double? pbDraw = switchLegController.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(switchLegController.AssignedSwitchLeg.Voltage, switchLegController.AssignedSwitchLeg.LoadType, PowerUnitType.Watt);
+                    double? pbDraw = switchLegController.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(switchLegController.AssignedSwitchLeg.Voltage, switchLegController.AssignedSwitchLeg.LoadType, PowerUnitType.Watts);
                     if (pbDraw.HasValue && pbDraw.Value > 0) {
                         collectionRow.PowerDrawFromDevice = (pbDraw.Value * switchLegController.PowerBoosterChainCount).ToString();
                     }
@@ -794,7 +794,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
             // LP dimming, XP and comparable generic panels number outputs as four per module. For
             // example, output 2 on the module at Position 3 becomes 2 + (3 - 1) * 4 = 10.
             if (enc.IsLPDimmingPanel || enc.IsXPPanel ||
-                (enc.IsGenericPanel && (enc.PowerPanelModelSolution.PanelType == PanelType.XP ||
+                (enc.IsGenericPanel && (enc.PowerPanelModelSolution.PanelType == PanelType.XPPanel ||
                         enc.PowerPanelModelSolution.PanelType == PanelType.Lighting ||
                         enc.PowerPanelModelSolution.PanelType == PanelType.Comprehensive))) {
                 collectionRow.OutputNumber = (switchLegController.OutputNumber + (devicePosition - 1) * 4).ToString();
@@ -998,7 +998,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
                 case PanelType.Generic:
                     phaseValue = GetPhaseValueForGPPanel(powerPanelModelSolution, lastUsedPhase);
                     break;
-                case PanelType.XP:
+                case PanelType.XPPanel:
                     if (powerPanelModelSolution.PowerPanelFeedType == PowerPanelFeedType.ThreePhaseFourWire) {
                         phaseValue = lastUsedPhase;
                         if (switchLegController.OutputNumber % 2 == 1) {
@@ -1343,12 +1343,12 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
                         break;
                     default:
                         VoltageTypes panelVoltageType = (VoltageTypes)(enclosureDevice.BelridorParent as Enclosure).PowerPanelModelSolution.SupportedVoltage;
-                        double? maxPower = enclosureDevice.ModelInfo.GetMaximumPower(panelVoltageType, PowerUnitType.Watt);
+                        double? maxPower = enclosureDevice.ModelInfo.GetMaximumPower(panelVoltageType, PowerUnitType.Watts);
                         // If the module model gives no power (null or -1), the first controller
                         // model's maximum power at the panel voltage is used instead.
                         if (maxPower == null || maxPower == -1) {
                             // Getting maximum power, irrespective the circuit curcuit breaker size
-                            maxPower = enclosureDevice.ModelInfo.SwitchLegControllerInfoList[0].GetMaximumPower(panelVoltageType, PowerUnitType.Watt, 0);
+                            maxPower = enclosureDevice.ModelInfo.SwitchLegControllerInfoList[0].GetMaximumPower(panelVoltageType, PowerUnitType.Watts, 0);
                         }
 
                         maxLoadForCCPPanel = Math.Round((double)maxPower, 2).ToString();
@@ -1457,11 +1457,11 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
         /// Chooses the model whose controller powers are looked up. GP panels use their first
         /// QSDimmingModule or QSHighCapacityDimmingModuleLegacy device, together with the breaker
         /// size of their first device. XP panels use the contained XPSwitch model, together with
-        /// the same breaker size. Any other panel uses its own model with an Unassigned breaker
+        /// the same breaker size. Any other panel uses its own model with a None breaker
         /// size.
         /// </summary>
         private static IEnumerable<double> GetMaxWattagePerCircuitForPanel(Enclosure enclosure) {
-            BreakerSizeTypes breakerSize = BreakerSizeTypes.Unassigned;
+            BreakerSizeTypes breakerSize = BreakerSizeTypes.None;
             ModelInfo modelInfo = null;
 
             if (enclosure != null) {
@@ -1491,7 +1491,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
         /// voltage, and then to its alternate voltage, when the model supports them. Duplicates
         /// across voltages are removed at the end.
         /// </summary>
-        private static IEnumerable<double> GetMaxWattagePerCircuit(List<EnclosureDevice> enclosureDevices, ModelInfo modelInfo, BreakerSizeTypes breakerSize = BreakerSizeTypes.Unassigned) {
+        private static IEnumerable<double> GetMaxWattagePerCircuit(List<EnclosureDevice> enclosureDevices, ModelInfo modelInfo, BreakerSizeTypes breakerSize = BreakerSizeTypes.None) {
             IList<VoltageTypes> voltages = new List<VoltageTypes>();
             IEnumerable<double> maximumPowers = new List<double>();
             Project project = Project.Fetch();
@@ -1531,7 +1531,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports.RuntimeReports {
             IList<double> powerList = new List<double>();
 
             foreach (SwitchLegControllerInfo swlcInfo in switchLegControllerInfos) {
-                double? maxPowerAttainable = swlcInfo.GetMaximumPower(voltageTypes, PowerUnitType.Watt, 0, breakerSize);
+                double? maxPowerAttainable = swlcInfo.GetMaximumPower(voltageTypes, PowerUnitType.Watts, 0, breakerSize);
                 if (maxPowerAttainable.HasValue) {
                     powerList.Add(maxPowerAttainable.Value);
                 }

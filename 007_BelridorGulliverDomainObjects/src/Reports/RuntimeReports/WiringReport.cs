@@ -199,7 +199,7 @@ internal class WiringReport : DomainObjectReportBase
                             if (GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() &&
                                 switchLegController.PowerBoosterModelInfo != null)
                             {
-                                double? tvms = switchLegController.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(Project.Fetch().SelectedLocationMostCommonVoltage, switchLeg.AssociatedZone.LoadType, PowerUnitType.Watt);
+                                double? tvms = switchLegController.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(Project.Fetch().SelectedLocationMostCommonVoltage, switchLeg.AssociatedZone.LoadType, PowerUnitType.Watts);
                                 if (!tvms.HasValue)
                                 {
                                     tvms = 0;
@@ -590,7 +590,7 @@ internal class WiringReport : DomainObjectReportBase
             panelDeviceSwlc.PowerBoosterModelInfo != null &&
             panelDeviceSwlc.PowerBoosterModelInfo.LoadInterfaceInfo.InterfaceType != InterfaceType.SALOSLV_TP)
         {
-            double? tvms = panelDeviceSwlc.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(Project.Fetch().SelectedLocationMostCommonVoltage, assignedSwitchLeg.LoadType, PowerUnitType.Watt);
+            double? tvms = panelDeviceSwlc.PowerBoosterModelInfo.LoadInterfaceInfo.GetPowerDraw(Project.Fetch().SelectedLocationMostCommonVoltage, assignedSwitchLeg.LoadType, PowerUnitType.Watts);
             if (tvms is not null && tvms.Value != -1)
             {
                 watts = (uint)((panelDeviceSwlc.PowerBoosterChainCount) * tvms);

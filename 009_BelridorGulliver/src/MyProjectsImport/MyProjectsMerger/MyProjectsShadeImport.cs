@@ -67,7 +67,7 @@ internal class MyProjectsShadeImport : MyProjectsBaseImport
                 }
                 else
                 {
-                  DoShadeImportInternal(project, area, ShadeType.BlackoutB, itemDto, eventHandler);
+                  DoShadeImportInternal(project, area, ShadeType.Blackout, itemDto, eventHandler);
                 }
                 return;
             case UnitItemInstanceProductName.KirbeVerticalDrapery:

@@ -21,8 +21,6 @@ namespace Belridor.Gulliver.Infrastructure.I18N
         COMPLETE = 102,
         CbusReportView = 103,
         Comment = 104,
-        DESCRIPTION = 105,
-        DISPLAY = 106,
         Description = 107,
         Designer = 108,
         DeviceDescription = 109,

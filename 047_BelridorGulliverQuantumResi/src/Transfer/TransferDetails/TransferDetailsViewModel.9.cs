@@ -291,7 +291,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails {
             ObservableDictionary<DeviceTypesForActivationSummary, int> activatedDeviceCountOnLink = linkNodeModelView.LinkAssignedTo.NumberOfDifferentTypesOfActivatedDevicesDictionary;
 
             foreach (DeviceTypesForActivationSummary deviceType in activatedDeviceCountOnLink.Keys) {
-                if (deviceType == DeviceTypesForActivationSummary.Repeater) {
+                if (deviceType == DeviceTypesForActivationSummary.Repeaters) {
                     // The repeater entry is assigned rather than added, so the dictionary supplies
                     // a single repeater count.
                     numberOfActiveRepeaters = activatedDeviceCountOnLink[deviceType];

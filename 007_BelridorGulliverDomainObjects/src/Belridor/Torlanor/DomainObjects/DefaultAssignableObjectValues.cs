@@ -41,7 +41,7 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForDimmedGoToSecurityFlash(int delayValue, int flashLevel, int fadeRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
         {
-            // Looks up the Dimming entry for GotoSecurityFlash. Both indexers must find their key,
+            // Looks up the Dimmed entry for GoToSecurityFlash. Both indexers must find their key,
             // and every parameter in that list must be one of the four types handled below, or the
             // loop throws.
             foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.Dimmed][AssignmentCommandType.GoToSecurityFlash])
@@ -52,7 +52,7 @@ namespace Belridor.Gulliver.DomainObjects
                         parameterValue.SetParameterValue(fadeRateValue);
                         break;
 
-                    // flashLevel is written unchanged into the Flash parameter, so a flashLevel of
+                    // flashLevel is written unchanged into the SecurityFlashLevel parameter, so a flashLevel of
                     // 75 stores 75.
                     case AssignmentCommandParameterType.SecurityFlashLevel:
                         parameterValue.SetParameterValue(flashLevel);
@@ -82,8 +82,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForWhiteTuneGoToSecurityFlash(int delayValue, int flashLevel, int fadeRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
         {
-            // Follows the same steps as the dimmed method, but against the BacnetWhiteTuning entry
-            // for GotoSecurityFlash, so that list must also hold only FadeRate, Flash, Delay and
+            // Follows the same steps as the dimmed method, but against the WhiteTune entry
+            // for GoToSecurityFlash, so that list must also hold only FlashRate, SecurityFlashLevel, Delay and
             // SecurityOptions.
             foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.WhiteTune][AssignmentCommandType.GoToSecurityFlash])
             {
@@ -116,8 +116,8 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         private void SetDefaultParameterValuesForSwitchedGoToSecurityFlash(int delayValue, int levelValue, int flashRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
         {
-            // Switched loads use the GotoSwitchedSecurityFlash command, whose parameters are
-            // Delay, MaximumFlashLevel, FadeRate and SecurityOptions rather than a Flash level.
+            // Switched loads use the GoToSecuritySwitchedFlash command, whose parameters are
+            // Delay, SecuritySwitchedFlashLevel, FlashRate and SecurityOptions rather than a SecurityFlashLevel.
             foreach (ControlCommandParameterValue parameterValue in defaultAssignableObjectParameterValues[ControlType.Switched][AssignmentCommandType.GoToSecuritySwitchedFlash])
             {
                 switch (parameterValue.ParameterType)
@@ -131,7 +131,7 @@ namespace Belridor.Gulliver.DomainObjects
                         parameterValue.SetParameterValue(levelValue);
                         break;
 
-                    // flashRateValue fills the FadeRate slot, so a rate of 3 is stored as FadeRate
+                    // flashRateValue fills the FlashRate slot, so a rate of 3 is stored as FlashRate
                     // 3.
                     case AssignmentCommandParameterType.FlashRate:
                         parameterValue.SetParameterValue(flashRateValue);
@@ -161,7 +161,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         /// <summary>
         /// Overload told apart by its extra int argument. It takes separate maximum and minimum
-        /// levels and writes their combined value into MaximumFlashLevel, filling the other three
+        /// levels and writes their combined value into SecuritySwitchedFlashLevel, filling the other three
         /// parameters exactly as the six-argument version does.
         /// </summary>
         private void SetDefaultParameterValuesForSwitchedGoToSecurityFlash(int delayValue, int maxLevelValue, int minLevelValue, int flashRateValue, SecurityAssignmentType securityAssignmentTypeValue, SecurityRestore securityRestoreValue, SecurityLockState securityLockStateValue)
@@ -217,7 +217,7 @@ namespace Belridor.Gulliver.DomainObjects
                 }
                 else
                 {
-                    // Any other parameter in the StartDaliTestOnAssignedGroup list throws with a
+                    // Any other parameter in the StartDaliEmergencyTest list throws with a
                     // DALI-specific key.
                     throw new BelridorException(I18NStringKey.DALIDevice_InValid_AssignmentCommandParameter);
                 }
@@ -230,8 +230,8 @@ namespace Belridor.Gulliver.DomainObjects
         #region RentableSpace
 
         /// <summary>
-        /// Takes no arguments. Every tenant-space property (the name, all four preset levels and
-        /// fixture enable) is set to DefaultUnaffectedParameterValueForBlindShades.
+        /// Takes no arguments. Every rentable-space property (rented state, automation, initial entry,
+        /// turn-down scene, do-not-disturb and make-up-room) is set to DefaultUnaffectedParameterValueForBlindShades.
         /// </summary>
         private void SetDefaultParameterValuesForRentableSpaceUpdateRentableSpacePropertiesValues()
         {

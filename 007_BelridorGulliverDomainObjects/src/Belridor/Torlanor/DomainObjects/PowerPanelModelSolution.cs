@@ -463,16 +463,16 @@ namespace Belridor.Gulliver.DomainObjects
 					{
 						switch (currentVoltageTypes)
 						{
-							case VoltageTypes.Volts120: //Not present but handle it in case.
+							case VoltageTypes.OneHundredTwentyVolts: //Not present but handle it in case.
 							case VoltageTypes.Volts120_208_Wye:
 							case VoltageTypes.Volts120_240_USAndJamaica_OrMXUS:
 							case VoltageTypes.Volts120_60Hz:
 							case VoltageTypes.Volts127_220_Wye_50Hz:
 								voltageString += this.i18NManager.GetString(I18NStringKey.ValueOnly, cultureInfo, "120");
 								break;
-							case VoltageTypes.Volts220:
-							case VoltageTypes.Volts230:
-							case VoltageTypes.Volts240:
+							case VoltageTypes.TwoHundredTwentyVolts:
+							case VoltageTypes.TwoHundredThirtyVolts:
+							case VoltageTypes.TwoHundredFortyVolts:
 							case VoltageTypes.Volts120_240_AustraliaAndNZ:
 							case VoltageTypes.Volts240_277_50Hz:
 							case VoltageTypes.Volts380_415:
@@ -487,15 +487,15 @@ namespace Belridor.Gulliver.DomainObjects
 					// "240" on add-on panels and "230" elsewhere.
 					switch (currentVoltageTypes)
 					{
-						case VoltageTypes.Volts120: //Not present but handle it in case.
+						case VoltageTypes.OneHundredTwentyVolts: //Not present but handle it in case.
 						case VoltageTypes.Volts120_208_Wye:
 						case VoltageTypes.Volts120_240_USAndJamaica_OrMXUS:
 						case VoltageTypes.Volts120_60Hz:
 						case VoltageTypes.Volts127_220_Wye_50Hz:
 							voltageString += this.i18NManager.GetString(I18NStringKey.ValueOnly, cultureInfo, "120");
 							break;
-						case VoltageTypes.Volts220:
-						case VoltageTypes.Volts277: //Not present but handle it in case.
+						case VoltageTypes.TwoHundredTwentyVolts:
+						case VoltageTypes.TwoHundredSeventySevenVolts: //Not present but handle it in case.
 						case VoltageTypes.Volts380_415:
 							if (enclosureType == EnclosureType.PowerPanelAddOnCategory)
 							{
@@ -506,7 +506,7 @@ namespace Belridor.Gulliver.DomainObjects
 								voltageString += this.i18NManager.GetString(I18NStringKey.ValueOnly, cultureInfo, "230");
 							}
 							break;
-						case VoltageTypes.Volts230:
+						case VoltageTypes.TwoHundredThirtyVolts:
 							voltageString += this.i18NManager.GetString(I18NStringKey.ValueOnly, cultureInfo, "230");
 							break;
 						case VoltageTypes.Volts277_480:

@@ -559,7 +559,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The contact is read back as the last element of ChildContactInformations after the
             // generic AddNewChildCommand runs.
-            Project obj = (Project)new AddNewChildCommand(this, ObjectType.ContactInformationType).Execute();
+            Project obj = (Project)new AddNewChildCommand(this, ObjectType.ContactInformation).Execute();
             return obj.ChildContactInformations[obj.ChildContactInformations.Count - 1];
         }
 
@@ -569,7 +569,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public ContactInformation AddNewContactInformation(string name)
         {
-            Project obj = (Project)new AddNewChildCommand(this, ObjectType.ContactInformationType, name).Execute();
+            Project obj = (Project)new AddNewChildCommand(this, ObjectType.ContactInformation, name).Execute();
             return obj.ChildContactInformations[obj.ChildContactInformations.Count - 1];
         }
 
@@ -581,7 +581,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // Index overloads read the contact back at the requested index, so the command is
             // expected to insert at exactly that position.
-            Project obj = (Project)new AddNewChildCommand(this, ObjectType.ContactInformationType, index).Execute();
+            Project obj = (Project)new AddNewChildCommand(this, ObjectType.ContactInformation, index).Execute();
             return obj.ChildContactInformations[index];
         }
 
@@ -591,7 +591,7 @@ namespace Belridor.Gulliver.DomainObjects
 
         public ContactInformation AddNewContactInformation(int index, string name)
         {
-            Project obj = (Project)new AddNewChildCommand(this, ObjectType.ContactInformationType, name, index).Execute();
+            Project obj = (Project)new AddNewChildCommand(this, ObjectType.ContactInformation, name, index).Execute();
             return obj.ChildContactInformations[index];
         }
 

@@ -602,9 +602,9 @@ namespace Belridor.Gulliver.DomainObjects;
 			}
 			if (TimeOfDayStartTime == 2000 || TimeOfDayStartTime == 2001)
 			{
-				return TimeStandard.CELESTIAL;
+				return TimeStandard.Astronomic;
 			}
-			return TimeStandard.CLOCK_TIME;
+			return TimeStandard.FixedTime;
 		}
 
 		public ProgrammingModel CreateProgrammingModel(ObjectType objectType)

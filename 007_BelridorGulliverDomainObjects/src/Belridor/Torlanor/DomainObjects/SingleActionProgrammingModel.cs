@@ -1070,7 +1070,7 @@ namespace Belridor.Gulliver.DomainObjects
         internal override ReadOnlyCollection<ButtonActionTypes> ButtonActionsNeeded()
         {
             // Builds the list from what is actually programmed. Example: a programmed main preset
-            // gives [QED]. Adding a hold preset with assignments turns it into [Held, HeldQED],
+            // gives [QED]. Adding a hold preset with assignments turns it into [Hold, HeldQED],
             // and with HeldButtonAction None nothing further changes.
             List<ButtonActionTypes> buttonActionPrint = new List<ButtonActionTypes>();
             if (DoesProgrammingExist(Preset))
@@ -1085,33 +1085,33 @@ namespace Belridor.Gulliver.DomainObjects
             }
 
             // When hold is on and the hold preset has assignments, any QED entry is rewritten as
-            // Held and HeldQED is appended.
+            // Hold and HeldQED is appended.
             if ((bool)this.AllowHold && (DoesProgrammingExist(HoldPreset) && HoldPreset != null && HoldPreset.GetChildPresetAssignments().Count > 0))
             {
                 if (buttonActionPrint.Contains(ButtonActionTypes.QED))
                 {
                     buttonActionPrint.Remove(ButtonActionTypes.QED);
-                    buttonActionPrint.Add(ButtonActionTypes.Held);
+                    buttonActionPrint.Add(ButtonActionTypes.Hold);
                 }
                 buttonActionPrint.Add(ButtonActionTypes.HeldQED);
             }
 
             // A held action of Hold repeats the hold rewrite. SceneCapture always drops a QED
-            // entry and appends both HeldQED and Held. Other actions add nothing.
+            // entry and appends both HeldQED and Hold. Other actions add nothing.
             switch (HeldButtonAction)
             {
                 case HeldButtonActionType.Hold:
                     if (buttonActionPrint.Contains(ButtonActionTypes.QED))
                     {
                         buttonActionPrint.Remove(ButtonActionTypes.QED);
-                        buttonActionPrint.Add(ButtonActionTypes.Held);
+                        buttonActionPrint.Add(ButtonActionTypes.Hold);
                     }
                     buttonActionPrint.Add(ButtonActionTypes.HeldQED);
                     break;
                 case HeldButtonActionType.SceneCapture:
                     buttonActionPrint.Remove(ButtonActionTypes.QED);
                     buttonActionPrint.Add(ButtonActionTypes.HeldQED);
-                    buttonActionPrint.Add(ButtonActionTypes.Held);
+                    buttonActionPrint.Add(ButtonActionTypes.Hold);
                     break;
             }
 

@@ -815,45 +815,45 @@ namespace Belridor.Gulliver.DomainObjects
         #region Button Action
         internal override ReadOnlyCollection<ButtonActionTypes> ButtonActionsNeeded()
         {
-            // The list is built in a fixed order. ON_PUSH is added when the main preset has
-            // programming, then ON_DOUBLE_TAP and ON_HOLD when those presets are enabled and
+            // The list is built in a fixed order. Press is added when the main preset has
+            // programming, then MultiTap and Hold when those presets are enabled and
             // programmed.
             List<ButtonActionTypes> buttonActionsNeeded = new List<ButtonActionTypes>();
 
             if (DoesProgrammingExist(Preset))
             {
-                buttonActionsNeeded.Add(ButtonActionTypes.ON_PUSH);
+                buttonActionsNeeded.Add(ButtonActionTypes.Press);
             }
 
             if ((AllowDoubleTap.Value) && (DoesProgrammingExist(DoubleTapPreset)))
             {
-                buttonActionsNeeded.Add(ButtonActionTypes.ON_DOUBLE_TAP);
+                buttonActionsNeeded.Add(ButtonActionTypes.MultiTap);
             }
 
             if ((AllowHold.Value) && (DoesProgrammingExist(HoldPreset)))
             {
-                buttonActionsNeeded.Add(ButtonActionTypes.ON_HOLD);
+                buttonActionsNeeded.Add(ButtonActionTypes.Hold);
             }
 
-            // HOLD adds ON_HOLD. SAVE removes ON_PUSH if present and adds ON_HOLD and OFF_PUSH, so
-            // a programmed main preset with SAVE gives [ON_HOLD, OFF_PUSH].
+            // HOLD adds Hold. SAVE removes Press if present and adds Hold and OFF_PUSH, so
+            // a programmed main preset with SAVE gives [Hold, OFF_PUSH].
             switch (HeldButtonAction)
             {
                 case (HeldButtonActionType.Hold):
-                    buttonActionsNeeded.Add(ButtonActionTypes.ON_HOLD);
+                    buttonActionsNeeded.Add(ButtonActionTypes.Hold);
                     break;
                 case (HeldButtonActionType.SAVE):
-                    buttonActionsNeeded.Remove(ButtonActionTypes.ON_PUSH);
-                    buttonActionsNeeded.Add(ButtonActionTypes.ON_HOLD);
+                    buttonActionsNeeded.Remove(ButtonActionTypes.Press);
+                    buttonActionsNeeded.Add(ButtonActionTypes.Hold);
                     buttonActionsNeeded.Add(ButtonActionTypes.OFF_PUSH);
                     break;
             }
 
             
             // For product types matched by this configuration check, an empty result becomes a
-            // single ON_PUSH, so the button always has at least one action on those products.
+            // single Press, so the button always has at least one action on those products.
             if (Belridor.Gulliver.Infrastructure.Configuration.GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3() && buttonActionsNeeded.Count == 0)
-                buttonActionsNeeded.Add(ButtonActionTypes.ON_PUSH);
+                buttonActionsNeeded.Add(ButtonActionTypes.Press);
 
             return buttonActionsNeeded.AsReadOnly();
         }

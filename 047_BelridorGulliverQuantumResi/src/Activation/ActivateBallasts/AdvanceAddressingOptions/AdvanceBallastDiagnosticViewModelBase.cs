@@ -431,7 +431,7 @@ namespace Belridor.Gulliver.QuantumResi.Activation.ActivateBallasts.AdvanceAddre
             // marked failed.
             DisposeTimerAndStopWaitingForResponse();
             IsWaitingForResponse = false;
-            if (BallastAddressingCommunicationsManager.Instance.GetBallastAddressingCommunicator(SelectedLoop?.LinkNode).CurrentAddressingCommandMode == CurrentAddressingCommandMode.Exiting)
+            if (BallastAddressingCommunicationsManager.Instance.GetBallastAddressingCommunicator(SelectedLoop?.LinkNode).CurrentAddressingCommandMode == CurrentAddressingCommandMode.ExitingAddressingMode)
             {
                 Dispatcher.BeginInvoke(new Action(() =>
                 {

@@ -25,7 +25,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
             objectsToBeDeleted.Clear();
 
             // These three object types are visited in this fixed order.
-            Visit(ObjectType.Preferences);
+            Visit(ObjectType.Preference);
             Visit(ObjectType.FloorPlanBuilder);
             Visit(ObjectType.FloorPlanBuilderProject);
 
@@ -46,7 +46,7 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
 
         protected override List<IDomainObject> GetItemList(ObjectType objectType)
         {
-            if(objectType == ObjectType.Preferences)
+            if(objectType == ObjectType.Preference)
             {
                 return GetItemListForPreferences(objectType);
             }

@@ -31,7 +31,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
         private MaxDMXOnStandAloneQSLink(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)
             : base(commandType, domainObjectType, errorMessageStringKey)
         {
-            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.Quantum2MaxDMXinterfaceOnStandAloneQSLinkRestrictionRuleFailed;
+            businessRulesErrorCodeEnum = BusinessRulesErrorCodeEnum.MaxDMXOnStandAloneQSLink;
         }
 
         internal static MaxDMXOnStandAloneQSLink Create(Type domainObjectType, Type commandType, I18NStringKey errorMessageStringKey)

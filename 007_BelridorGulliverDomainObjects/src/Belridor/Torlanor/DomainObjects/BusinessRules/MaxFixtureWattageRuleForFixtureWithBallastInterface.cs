@@ -99,7 +99,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                 VoltageTypes voltageType = fixtureData.VoltageType;
                 if (ballastInterface != null)
                 {
-                    if (wattage > ballastInterface.GetMaximumPower(voltageType, PowerUnitType.Watt))
+                    if (wattage > ballastInterface.GetMaximumPower(voltageType, PowerUnitType.Watts))
                     {
                         return false;
                     }
@@ -154,7 +154,7 @@ namespace Belridor.Gulliver.DomainObjects.BusinessRules
                     // A fixture with no ballast interface has no limit.
                     if (ballastInterface != null)
                     {
-                        if (wattage > ballastInterface.GetMaximumPower(voltageType, PowerUnitType.Watt))
+                        if (wattage > ballastInterface.GetMaximumPower(voltageType, PowerUnitType.Watts))
                         {
                             return false;
                         }
