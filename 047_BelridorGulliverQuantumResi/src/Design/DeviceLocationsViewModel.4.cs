@@ -26,7 +26,6 @@ using Belridor.Gulliver.ModelViews.Utilities;
 using Belridor.Gulliver.UIFramework.WpfCore;
 using Belridor.Gulliver.UIFramework.WpfCore.Events;
 using ZoneControlUIPlaceHolder = Belridor.Gulliver.ModelViews.ZoneControlUIPlaceHolder;
-using Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresentation;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

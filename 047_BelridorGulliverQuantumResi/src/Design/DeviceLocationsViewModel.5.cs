@@ -29,7 +29,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresentation;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

@@ -21,7 +21,6 @@ using Belridor.Gulliver.UIFramework.WpfCore.Services;
 using System;
 using System.Linq;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresentation;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {
@@ -300,7 +299,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
             }
             else if (sensorGroupMV.IsSensorChildOfCeilingDevice &&
                 localWiredDevicePlaceholder.DeviceSensorAssociationModelView != null &&
-                localWiredDevicePlaceholder.DeviceSensorAssociationModelView.DeviceSensorAssociationInfo.SensorTypes.HasFlag(SensorType.EmergencyLightingInterface))
+                localWiredDevicePlaceholder.DeviceSensorAssociationModelView.DeviceSensorAssociationInfo.SensorTypes.HasFlag(SensorTypes.EmergencyLightingInterface))
             {
                 // A group that belongs to a ceiling device cannot go onto an emergency lighting
                 // interface association; the user is told and the result stays false.

@@ -18,7 +18,6 @@ using Belridor.Gulliver.InfoObjects;
 using Belridor.Gulliver.Infrastructure.DomainObjectFramework;
 using ProductTypeEnum = Belridor.Gulliver.Infrastructure.Configuration.ProductType;
 using Belridor.Gulliver.InfoObjects.ModelInfo;
-using Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresentation;
 
 namespace Belridor.Gulliver.QuantumResi.Design
 {

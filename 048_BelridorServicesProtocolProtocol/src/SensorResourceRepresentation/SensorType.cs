@@ -67,13 +67,6 @@ namespace Belridor.Services.Protocol.ProtocolDataContract.SensorResourceRepresen
         /// 31 turns negative.
         /// </summary>
         [EnumMember]
-        MomentarySwitch = 1 << 22,
-        // named by 047's design and programming screens, written here; numbers not in the first commit
-        BelridorDigitalData = 24,
-        Daylight = 25,
-        DryContact = 26,
-        LightingMicrophoneInput = 27,
-        PresenceSensor = 28,
-        VacancySensor = 29
+        MomentarySwitch = 1 << 22
     }
 }
