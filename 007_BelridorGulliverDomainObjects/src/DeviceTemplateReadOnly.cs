@@ -347,7 +347,7 @@ namespace Belridor.Gulliver.DomainObjects {
         }
 
         /// <summary>
-        /// Not cached: each read asks the current provider for the FloorPlanSelected image. It
+        /// Not cached: each read asks the current provider for the CanvasDrawing image. It
         /// returns null when the provider has been set to null through SetControlImageProvider.
         /// </summary>
         public virtual CanvasImage CanvasImage
@@ -356,7 +356,7 @@ namespace Belridor.Gulliver.DomainObjects {
             {
                 if (iControlImageProvider != null)
                 {
-                    return iControlImageProvider.GetCanvasImage(new ControlStaticImageParam(ModelInfo.GetImageName(InfoObjects.ImageType.FloorPlanSelected)));
+                    return iControlImageProvider.GetCanvasImage(new ControlStaticImageParam(ModelInfo.GetImageName(InfoObjects.ImageType.CanvasDrawing)));
                 }
                 return null;
             }
@@ -378,7 +378,7 @@ namespace Belridor.Gulliver.DomainObjects {
         }
 
         /// <summary>
-        /// Same pattern as CanvasImage, using the LayoutReport image name.
+        /// Same pattern as CanvasImage, using the LayoutReportLegend image name.
         /// </summary>
         public virtual CanvasImage LayoutReportImage
         {
@@ -386,7 +386,7 @@ namespace Belridor.Gulliver.DomainObjects {
             {
                 if (iControlImageProvider != null)
                 {
-                    return iControlImageProvider.GetCanvasImage(new ControlStaticImageParam(ModelInfo.GetImageName(InfoObjects.ImageType.LayoutReport)));
+                    return iControlImageProvider.GetCanvasImage(new ControlStaticImageParam(ModelInfo.GetImageName(InfoObjects.ImageType.LayoutReportLegend)));
                 }
                 return null;
             }
@@ -815,14 +815,14 @@ namespace Belridor.Gulliver.DomainObjects {
             // mapped for this model.
             InfoObjects.ReportControlCategoryTypeOptions controlCategoryType = InfoObjects.BomControlCategoryFamilyTypesMapInfo.GetControlCategory(modelInfo);
 
-            // With no mapped category, only the custom control family is given CustomControl;
+            // With no mapped category, only the custom control family is given Controls;
             // every other model keeps 0.
             if (controlCategoryType == 0)
             {
                 // For custom controls that do not have ReportControlCategory in the database, define the control category as 'CustomControl'.
                 if (familyType == InfoObjects.FamilyType.CustomControl)
                 {
-                    controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.CustomControl;
+                    controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.Controls;
                 }
             }
             else if (modelInfo.EnclosureDeviceInfo != null && modelInfo.EnclosureDeviceInfo.EnclosureDeviceType == InfoObjects.EnclosureDeviceType.EnclosureJaws12Button)
@@ -830,23 +830,23 @@ namespace Belridor.Gulliver.DomainObjects {
                 // The overrides below apply only when the map returned a non-zero category, and
                 // the first matching condition wins. Each one checks that its info object exists
                 // before reading the device type.
-                controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.CustomControl;
+                controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.Controls;
             }
             else if (modelInfo.EnclosureDeviceInfo != null && modelInfo.EnclosureDeviceInfo.EnclosureDeviceType == InfoObjects.EnclosureDeviceType.Palladiom6ButtonKeypad)
             {
-                controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.Dimmers;
+                controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.Controls;
             }
             else if (modelInfo.EnclosureDeviceInfo != null && modelInfo.EnclosureDeviceInfo.EnclosureDeviceType == InfoObjects.EnclosureDeviceType.TenSeriesQbe)
             {
-                controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.KeypadQbe;
+                controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.Controls;
             }
             else if (modelInfo.ControlStationDeviceInfo != null && modelInfo.ControlStationDeviceInfo.IsMomentarySwitch)
             {
-                controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.MomentarySwitch;
+                controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.Controls;
             }
             else if (modelInfo.ControlStationDeviceInfo != null && modelInfo.ControlStationDeviceInfo.ControlStationDeviceType.IsThirdPartyDownStreamReceptacle())
             {
-                controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.CustomControl;
+                controlCategoryType = InfoObjects.ReportControlCategoryTypeOptions.Controls;
             }
             else if (modelInfo.EnclosureDeviceInfo != null && modelInfo.EnclosureDeviceInfo.EnclosureDeviceType == InfoObjects.EnclosureDeviceType.LinkingDevice)
             {

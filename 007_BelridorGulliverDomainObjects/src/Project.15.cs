@@ -322,9 +322,9 @@ namespace Belridor.Gulliver.DomainObjects
         /// </summary>
         public bool? RentableSpaceAreaAssociationsExist()
         {
-            CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.AreaRentableSpaceAssociation);
+            CacheLoader.CacheLoader.GetAllObjectsOfType(ObjectType.RentableSpaceAreaAssociation);
             var allAssociations =
-                CacheManager.GetAll(ObjectType.AreaRentableSpaceAssociation);
+                CacheManager.GetAll(ObjectType.RentableSpaceAreaAssociation);
             if (allAssociations == null)
             {
                 return null;

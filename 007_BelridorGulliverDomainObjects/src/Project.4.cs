@@ -318,7 +318,7 @@ namespace Belridor.Gulliver.DomainObjects
 
                 // Reads come from the project preference. Writes go through SetProperty instead of
                 // the preference manager.
-                return (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.EnableCloudSync, PreferenceTypes.Project);
+                return (bool?)Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsCloudSyncEnabled, PreferenceTypes.Project);
 
             }
 

@@ -585,7 +585,7 @@ namespace Belridor.Gulliver.DomainObjects {
                         // Stored as a project-scope preference. Setting false also forces
                         // EnableUsageTrackingFromPlaceAPI off, while setting true leaves usage
                         // tracking as it is.
-                        Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.EnableCloudSync, PreferenceTypes.Project, propertyValue);
+                        Singleton<PreferenceManager>.Instance.SetPreferenceValue(PreferenceInfoType.IsCloudSyncEnabled, PreferenceTypes.Project, propertyValue);
                         // turn off place project usage tracking when cloud sync is disabled
                         if (!(bool)propertyValue) {
                             this.EnableUsageTrackingFromPlaceAPI = false;

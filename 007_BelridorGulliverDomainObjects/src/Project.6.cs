@@ -199,7 +199,7 @@ namespace Belridor.Gulliver.DomainObjects
             // The override flag is read from the local preference store, not from the project; if
             // the value comes back null, Convert.ToBoolean yields false, so the override counts as
             // disabled.
-            var IsLocationOverrideEnabled = Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.EnableLocationOverride, PreferenceTypes.Local));
+            var IsLocationOverrideEnabled = Convert.ToBoolean(Singleton<PreferenceManager>.Instance.GetPreferenceValue(PreferenceInfoType.IsLocationOverrideEnabled, PreferenceTypes.Local));
             var modelFilterParameters = new ModelFilterParameters();
             modelFilterParameters.LocationCityInfo = this.LocationCityInfo;
             modelFilterParameters.RfFrequency = this.RfProductFrequency;

@@ -960,12 +960,12 @@ namespace Belridor.Gulliver.DomainObjects
         {
             // The existence check keeps the getter false when the preference has not been created,
             // so the cast is reached only for a stored value.
-            get { return PreferenceManager.Instance.DoesPreferenceExist(PreferenceInfoType.Project_QuantumVueLicenseSelected) && (bool)PreferenceManager.Instance.GetPreferenceValueFromProjectPreferences(PreferenceInfoType.Project_QuantumVueLicenseSelected); }
+            get { return PreferenceManager.Instance.DoesPreferenceExist(PreferenceInfoType.IsQuantumVueLicenseSelected) && (bool)PreferenceManager.Instance.GetPreferenceValueFromProjectPreferences(PreferenceInfoType.IsQuantumVueLicenseSelected); }
             set
             {
             if (IsQuantumVueLicenseSelected != value)
                 {
-                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.Project_QuantumVueLicenseSelected, PreferenceTypes.Project, value);
+                PreferenceManager.Instance.SetPreferenceValue(PreferenceInfoType.IsQuantumVueLicenseSelected, PreferenceTypes.Project, value);
                 OnPropertyChanged("IsQuantumVueLicenseSelected");
 
                 // Runs after the preference write, so OnIsQuantumVueLicenseChanges reads the new

@@ -27,9 +27,6 @@ public enum DurationType
     UntilAppClose = 4,
     [I18NInformation(35674), UnsupportedNotificationTypes(NotificationTypes = new[] { NotificationType.AppUpdateAvailable, NotificationType.AppUpdateFinished })]
     UntilNextAppOpen = 5,
-    // members named by 047, written here; numbers not in the first commit
-    OffForTheDay = 6,
-    OffUntilDismissed = 7
 }
 
 /// <summary>

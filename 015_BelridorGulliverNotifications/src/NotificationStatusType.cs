@@ -15,9 +15,5 @@ namespace Belridor.Gulliver.Notifications
         SnoozedUntilNextAppOpen,
         Cleared,
         Shown,
-        // members named by 047, written here; numbers not in the first commit
-        OffForTheDay = 7,
-        OffUntilDismissed = 8,
-        Unread = 9
     }
 }

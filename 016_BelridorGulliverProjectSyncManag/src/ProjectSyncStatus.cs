@@ -64,12 +64,6 @@ namespace Belridor.Gulliver.ProjectSyncManager
         ARDSyncCompleted,
         DuplicateObjectFound,
         Cancelled = 23,
-        // named by 033 (DatabaseDownloadManager), written here; numbers not in the first commit
-        ProcessorTrueNumFailed = 24,
-        ProcessorTrueNumSuccessful = 25,
-        ProcessorDbDownload = 26,
-        ProcessorDbDownloadSuccessful = 27,
-        ProcessorDbDownloadFailed = 28,
         // members named by 047, written here; numbers not in the first commit
         Completed = 29,
         DbModificationsRetrievalFailed = 30,

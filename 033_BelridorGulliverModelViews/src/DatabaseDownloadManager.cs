@@ -35,8 +35,8 @@ public class DatabaseDownloadManager
     /// Returns the largest ModifiedObjectCount among downloaders that produced one; an exception
     /// from the parallel run is logged and leaves the result at 0. Status events are raised only
     /// when the result is 0: failed if any downloader has no count, otherwise successful. Example:
-    /// counts 5, none and 3 give 5 and no event; none and 0 give 0 and ProcessorTrueNumFailed; an
-    /// empty set gives 0 and ProcessorTrueNumSuccessful.
+    /// counts 5, none and 3 give 5 and no event; none and 0 give 0 and DbModificationsRetrievalFailed; an
+    /// empty set gives 0 and NoModificationsFound.
     /// </summary>
     public uint GetNumberOfTweaks()
     {
@@ -61,11 +61,11 @@ public class DatabaseDownloadManager
         {
             if (this.databaseDownloaders.Any(response => !response.ModifiedObjectCount.HasValue))
             {
-                RaiseStatusUpdateEvent(ProjectSyncStatus.ProcessorTrueNumFailed);
+                RaiseStatusUpdateEvent(ProjectSyncStatus.DbModificationsRetrievalFailed);
             }
             else
             {
-                RaiseStatusUpdateEvent(ProjectSyncStatus.ProcessorTrueNumSuccessful);
+                RaiseStatusUpdateEvent(ProjectSyncStatus.NoModificationsFound);
             }
         }
 
@@ -74,7 +74,7 @@ public class DatabaseDownloadManager
 
     public void DownloadSyncDatabase()
     {
-        this.RaiseStatusUpdateEvent(ProjectSyncStatus.ProcessorDbDownload);
+        this.RaiseStatusUpdateEvent(ProjectSyncStatus.ReadyToDownload);
         var isSuccess = false;
         // Descending order over nullable counts puts processors without a count last, since null
         // compares lower than any value. A false result or an exception moves on to the next
@@ -87,7 +87,7 @@ public class DatabaseDownloadManager
                 {
                     isSuccess = true;
                     Log.LogInformation("Database is downloaded from processor for syncing");
-                    this.RaiseStatusUpdateEvent(ProjectSyncStatus.ProcessorDbDownloadSuccessful);
+                    this.RaiseStatusUpdateEvent(ProjectSyncStatus.DownloadedDatabase);
                     break;
                 }
             }
@@ -100,7 +100,7 @@ public class DatabaseDownloadManager
         // Raised once, only after every downloader returned false or threw.
         if(!isSuccess)
         {
-            this.RaiseStatusUpdateEvent(ProjectSyncStatus.ProcessorDbDownloadFailed); 
+            this.RaiseStatusUpdateEvent(ProjectSyncStatus.DbModificationsRetrievalFailed); 
         }
     }
 

@@ -13,7 +13,6 @@ namespace Belridor.Gulliver.ModelViews
         Normal,
         Background,
         // members named by 047, written here; numbers not in the first commit
-        BackgroundUpgrade = 3,
         OnDemandUpgrade = 4
     }
 }

@@ -97,12 +97,10 @@ namespace Belridor.Gulliver.ModelViews
         ConfigurationNotOverriden = 33,
         Connected = 34,
         ConnectionEstablished = 35,
-        ConnectionFailed = 36,
         ConnectionSuccessful = 37,
         CouldNotRetrieveVersion = 38,
         DatabaseUploaded = 39,
         DhcpOrStaticMustBeReenabled = 40,
-        ErrorEnableNTPSettings = 41,
         FirmwareUpdateRequired = 42,
         HardwareFactoryResetFailed = 43,
         HardwareFactoryResetSucceeded = 44,
@@ -247,14 +245,9 @@ namespace Belridor.Gulliver.ModelViews
         NotAvailableForDeviceUpgrade = 16,
         // members named by 047, written here; numbers not in the first commit
         CheckNotRequired = 17,
-        DeviceImageOnProcessorUpToDate = 18,
         Failed = 19,
-        NotAvailable = 20,
-        Pending = 21,
-        Ready = 22,
         Required = 23,
-        Success = 24,
-        UpToDate = 25
+        Success = 24
     }
     #endregion
 
@@ -459,7 +452,6 @@ namespace Belridor.Gulliver.ModelViews
         AreasLinkedPartitionListing = 16,
         AudioTimeClock = 17,
         NotPartOfPartition = 18,
-        SensorModes = 19,
         // members named by 047, written here; numbers not in the first commit
         CCI = 20,
         ColorCCTFavorite = 21,

@@ -394,7 +394,7 @@ public class NaturalLightOptimizerModelView : AssignableObjectModelViewBase, IPr
         }
 
         // Maps the control type to a model type and LED logic. For example, GlobalSceneOnOff gives
-        // Ccl with FollowsScene, and the Ccl branch then sets direction Lower. Types not listed
+        // Ccl with Scene, and the Ccl branch then sets direction Lower. Types not listed
         // build nothing new, and the last step tags whatever view is current.
         switch (type)
         {
@@ -414,17 +414,17 @@ public class NaturalLightOptimizerModelView : AssignableObjectModelViewBase, IPr
                 break;
             case LightingControlType.DimmedSceneRaiseLower:
             case LightingControlType.GlobalIncandescentSceneRaiseLower:
-                this.SetProgrammingModel(ProgrammingModelType.DimRcScr, LedLogicType.FollowsScene);
+                this.SetProgrammingModel(ProgrammingModelType.DimRcScr, LedLogicType.Scene);
                 break;
             case LightingControlType.DimmedCclSceneRaiseLower:
-                this.SetProgrammingModel(ProgrammingModelType.DimCclRcScr, LedLogicType.FollowsScene);
+                this.SetProgrammingModel(ProgrammingModelType.DimCclRcScr, LedLogicType.Scene);
                 break;
             case LightingControlType.Vole:
             case LightingControlType.BallFountainSchedule:
-                this.SetProgrammingModel(ProgrammingModelType.Vole, LedLogicType.FollowsScene);
+                this.SetProgrammingModel(ProgrammingModelType.Vole, LedLogicType.Scene);
                 break;
             case LightingControlType.GlobalSceneOnOff:
-                this.SetProgrammingModel(ProgrammingModelType.Ccl, LedLogicType.FollowsScene);
+                this.SetProgrammingModel(ProgrammingModelType.Ccl, LedLogicType.Scene);
                 break;
             case LightingControlType.SceneTimeClockRecall:
                 this.SetProgrammingModel(ProgrammingModelType.DaylightingLocalPriority, LedLogicType.FollowsLevel);

@@ -61,7 +61,7 @@ namespace Belridor.Gulliver.ModelViews
                 case ObjectType.LegacyDaylightingSensor:
                 {
                     whereProgrammedDisplayObjectType = (((SensorBaseModelView)modelView).IsProgrammableForSensorMode
-                        ? WhereProgrammedDisplayObjectType.SensorModes
+                        ? WhereProgrammedDisplayObjectType.Sensors
                         : WhereProgrammedDisplayObjectType.Unknown);
                         break;
                     }

@@ -31,8 +31,7 @@ namespace Belridor.Gulliver.BelteVan
         [I18NInformation(I18NStringKey.CloudSyncStatusSystemNotFound)]
         SystemNotFound = 6,
 
-        // named by 030's TemplatedProjectSaveBackendService; numbers not in the first commit
-        Activated = 7,
+        // named by 030's TemplatedProjectSaveBackendService; number not in the first commit
         ActivationFailed = 8,
         // members named by 047, written here; numbers not in the first commit
         InSync = 9,

@@ -9,10 +9,6 @@ namespace Belridor.Services.Core.LAPFramework
         CustomerSupportFile,
         // named by 033 (ModelViews), written here; numbers not in the first commit
         GeneralSupportFile = 2,
-        Standard = 3,
         TimeStampedComprehensiveSupportFile = 4,
-        // members named by 047, written here; numbers not in the first commit
-        ActivityReports = 5,
-        TapCode = 6
     }
 }

@@ -44,7 +44,7 @@ public class PlaceFirstCacheService : IPlaceFirstCacheService
         // reflects the queues at the moment the response is built.
         return new PlaceFirstMessageDto
         {
-            MessageType = PlaceFirstMessageTypeEnum.PlaceFirstGetCacheContentsResponse.ToString(),
+            MessageType = PlaceFirstMessageTypeEnum.GetCacheContentsResponse.ToString(),
             ID = message.ID,
             Payload = new GetCacheContentsResponseDto
             {
@@ -97,7 +97,7 @@ public class PlaceFirstCacheService : IPlaceFirstCacheService
             if (!string.IsNullOrEmpty(artifactId) && !contentsPerArtifactIdFromAllQueues.TryAdd(artifactId, contentsForThisArtifact))
             {
                 Log.LogWarning("Could not add data for artifact ID {ArtifactId} to {MessageType}; existing data includes: {CacheContents}",
-                               artifactId, PlaceFirstMessageTypeEnum.PlaceFirstGetCacheContentsResponse, contentsPerArtifactIdFromAllQueues);
+                               artifactId, PlaceFirstMessageTypeEnum.GetCacheContentsResponse, contentsPerArtifactIdFromAllQueues);
             }
         }
 

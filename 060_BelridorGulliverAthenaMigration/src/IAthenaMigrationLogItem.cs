@@ -42,9 +42,6 @@ namespace Belridor.Gulliver.AthenaMigration
         NotConectedOnSelectedProcessorSystem,
         EmptyAreaDeleted,
         DeviceInCrossConnection,
-        // named by LinkHelper, written here
-        EngravingStationNotSupportedInAthena,
-        StandAloneLinkZoneNotSupported,
     }
 
     public interface IAthenaMigrationLogItem

@@ -43,10 +43,10 @@ namespace Belridor.Gulliver.AthenaMigration
                         }
                     }
                     
-                    // An owned link gives the engraving-station or processor reason, and a
+                    // An owned link gives the processor reasons, and a
                     // stand-alone link gives the stand-alone reasons. Each list is copied before
                     // its items are deleted.
-                    link.GetAssignedSwitchLegsOnLink().ToList().ForEach(obj => SwitchlegHelper.Delete(obj, ExceptionHandler, MessageLogger, cancellationToken, linkNode != null ? ActionReasonType.EngravingStationNotSupportedInAthena : ActionReasonType.StandAloneLinkZoneNotSupported, toolboxPlatformTypes));
+                    link.GetAssignedSwitchLegsOnLink().ToList().ForEach(obj => SwitchlegHelper.Delete(obj, ExceptionHandler, MessageLogger, cancellationToken, linkNode != null ? ActionReasonType.ProcessorLinkTypeNotsupportedForLoads : ActionReasonType.LoadOnStandAloneLinkNotSupported, toolboxPlatformTypes));
                     link.GetAssignedSensorsOnLink(SensorTypes.Any).ToList().ForEach(obj => SensorHelper.Delete(obj, ExceptionHandler, MessageLogger, cancellationToken, linkNode != null ? ActionReasonType.ProcessorNotSupported : ActionReasonType.StandAloneLinkNotSupported, toolboxPlatformTypes));
                     link.GetDirectAssignedDevices().Where(device => !device.IsDeleted).ToList().ForEach(device => { 
                     var deviceOwner = device.BelridorParent as ProjectDomainObjectBase;

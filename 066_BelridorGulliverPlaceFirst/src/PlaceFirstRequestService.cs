@@ -501,7 +501,7 @@ namespace Belridor.Gulliver.PlaceFirst
             // the page receives nothing for its request.
             Log.LogInformation(
                 "Place-First | Received bad {MessageType} from CSS: {PlaceFirstMessage}",
-                PlaceFirstMessageTypeEnum.GetCacheContentsResponseType.ToString(), placeFirstMessageDto);
+                PlaceFirstMessageTypeEnum.GetCacheContentsResponse.ToString(), placeFirstMessageDto);
         }
 
         private void ConfigureEventSubscriptions()

@@ -58,7 +58,7 @@ public class EnumHandOffTests
 
     /// <summary>
     /// A shade group's Hyperion thresholds go to the processor under the property numbers their attributes give, and
-    /// the converter writes each as a two-byte value that reads back (before, an unlisted number wrote nothing after it).
+    /// the converter writes each as a sized two-byte value that reads back (an unlisted number writes nothing after it).
     /// </summary>
     [Fact]
     public void ShadeGroupHyperionThresholdsAreWrittenAndReadBackByTheConverter()
@@ -76,6 +76,8 @@ public class EnumHandOffTests
             ushort written = reader.ReadUInt16();
 
             Assert.Equal((ushort)number, written);
+            // the value's size, then the value the converter reads for that number
+            Assert.Equal(2, reader.ReadByte());
             Assert.Equal((ushort)1200, System.Convert.ToUInt16(RuntimePropertyConverter.Instance.ReadConfigurationProperty(7, ObjectType.ShadeGroup, written, reader)));
         }
     }

@@ -100,7 +100,7 @@ namespace Belridor.Gulliver.TemplateProjectFramework.Tests
 
             var status = new SyncStatus();
             TemplateResponseDto template = await TemplatedProjectSaveBackendService.GetTemplateFromCloudAsync(place, created.Id, status);
-            Assert.Equal(("Open office", CloudSyncStatusEnum.Activated), (template.Name, status.CloudSyncStatus));
+            Assert.Equal(("Open office", CloudSyncStatusEnum.Success), (template.Name, status.CloudSyncStatus));
 
             var refused = new SyncStatus();
             var failure = await Assert.ThrowsAsync<ServiceRequestFailureException>(() => TemplatedProjectSaveBackendService.GetTemplateFromCloudAsync(place, Guid.NewGuid(), refused));

@@ -255,8 +255,8 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                                 else if (enclosure.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.LightingDeviceInterface)
                                 {
                                     // This overload also passes the enclosure's color info, and
-                                    // the category is fixed to LightingDeviceInterface.
-                                    projectReportItemGroup.AddReportItem(ReportItemType.All, enclosureModelBase, enclosurDescription, enclosure.ModelInfo, enclosure.ColorInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.LightingDeviceInterface, area.MultiplierCount);
+                                    // the category is fixed to Interfaces.
+                                    projectReportItemGroup.AddReportItem(ReportItemType.All, enclosureModelBase, enclosurDescription, enclosure.ModelInfo, enclosure.ColorInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.Interfaces, area.MultiplierCount);
                                 }
                                 else if (enclosure.ModelInfo.EnclosureInfo.EnclosureType == EnclosureType.BulkLoadedInterface)
                                 {
@@ -457,14 +457,14 @@ namespace Belridor.Gulliver.DomainObjects.Reports
                                 {
                                     // add thirdparty hvac with full lutronmodelnumber, full description and thirdparty control category
                                     projectReportItemGroup.AddReportItem(ReportItemType.All, ReportUtilities.GetThirdPartyHVACFullModelNumber(thirdPartyDevice),
-                                    ReportUtilities.GetThirdPartyHVACModelInfoDescription(thirdPartyDevice), palladiomModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.ThirdPartyInterface, area.MultiplierCount, false);
+                                    ReportUtilities.GetThirdPartyHVACModelInfoDescription(thirdPartyDevice), palladiomModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.ThirdParty, area.MultiplierCount, false);
                                 }
                                 else
                                 {
                                     // Otherwise the model's own full number and description are
-                                    // used, and the item is filed as Interface instead of
-                                    // ThirdPartyInterface.
-                                    projectReportItemGroup.AddReportItem(ReportItemType.All, palladiomModelInfo.GetFullBelridorModelNumber(), palladiomModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), palladiomModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.Interface, area.MultiplierCount, false);
+                                    // used, and the item is filed as Interfaces instead of
+                                    // ThirdParty.
+                                    projectReportItemGroup.AddReportItem(ReportItemType.All, palladiomModelInfo.GetFullBelridorModelNumber(), palladiomModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), palladiomModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.Interfaces, area.MultiplierCount, false);
                                 }
                                 // add accessories
                                 foreach (ModelInfo modelInfo in ReportUtilities.GetAccessoriesOfThirdPartyDevice(thirdPartyDevice))

@@ -821,7 +821,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         }
         /// <summary>
         /// Only QsSonosPaddles are reported under another category, matching the fixed
-        /// ControlStations mapping in IsControlStationDeviceNeedsToHandleExclusivelyOnBOM.
+        /// Controls mapping in IsControlStationDeviceNeedsToHandleExclusivelyOnBOM.
         /// </summary>
         public static bool IsDeviceAddedInDifferentCategory(ModelInfo csdmodelInfo)
         {
@@ -1060,7 +1060,7 @@ namespace Belridor.Gulliver.DomainObjects.Reports
             var reportCategoryOption = ReportControlCategoryTypeOptions.None;
             if (deviceType == ControlStationDeviceType.QsSonosPaddles)
             {
-                reportCategoryOption = ReportControlCategoryTypeOptions.ControlStations;
+                reportCategoryOption = ReportControlCategoryTypeOptions.Controls;
             }
             return reportCategoryOption;
         }

@@ -226,8 +226,8 @@ internal class AerialHandler : ShapeHandlerBase
                 // A Ctrl click without dragging leaves a zero-size rectangle and zooms out. Every
                 // other case, including Ctrl with a dragged area, zooms in on the rectangle.
                 var zoomOperation = isControlPressed && rect.Width == 0 && rect.Height == 0
-                    ? ZoomOperation.QuickZoomOut
-                    : ZoomOperation.QuickZoomIn;
+                    ? ZoomOperation.ZoomOut
+                    : ZoomOperation.ZoomIn;
                 canvas.RaiseQuickZoomAreaChangeCommand(rect, zoomOperation);
             }
 

@@ -8,7 +8,4 @@ public enum ZoomOperation
     None,
     ZoomIn,
     ZoomOut,
-    // named by the floor plan's own files; numbers not in the first commit
-    QuickZoomIn = 3,
-    QuickZoomOut = 4,
 }

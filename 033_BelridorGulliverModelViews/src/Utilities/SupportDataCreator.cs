@@ -21,7 +21,7 @@ public class SupportDataCreator : ISupportDataCreator
             IncludeProjectLogs = true,
             IncludeSystemLogs = isincludeProcessorLog, 
             FileFullName = Path.Combine(supportFileFolderPath, "Crash Support File.hwsf"),
-            SupportFileType = SupportFileTypes.Standard,
+            SupportFileType = SupportFileTypes.BelridorSupportFile,
             IsInPlaceFirstMode = isInPlaceFirstMode
         };
         SupportFileProvider.Create(supportFileConsumer, supportFileParameter);

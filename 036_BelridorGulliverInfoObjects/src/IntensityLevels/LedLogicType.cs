@@ -137,7 +137,6 @@ namespace Belridor.Gulliver.InfoObjects.ReferenceInfo
         FollowsArea = 40,
         FollowsDeviceLocation = 41,
         FollowsLevel = 42,
-        FollowsScene = 43,
         GrafikOrWallStation = 44,
         LightingState = 45,
         LightingTrack = 46,

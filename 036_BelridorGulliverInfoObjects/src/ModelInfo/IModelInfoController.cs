@@ -382,8 +382,6 @@ public interface IModelInfoResourceManager
         Overlay = 10,
         // members named by 007, written here; numbers not in the first commit
         TemplateCatalog = 11,
-        FloorPlanSelected = 12,
-        LayoutReport = 13,
         Image = 14,
         Device = 15,
         // members named by 007, written here; numbers not in the first commit
@@ -398,7 +396,6 @@ public interface IModelInfoResourceManager
         ThumbnailImage = 22,
         ThumbnailMedium = 23,
         // named by 020 (the floor plan), written here; numbers not in the first commit
-        Canvas = 24,
         CutSheetDrawing = 25,
         Folded = 26,
         Front = 27,

@@ -563,8 +563,8 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                 {
                     // failedCount is the number of processor entries with a failed property from
                     // the list. For example, with 4 processors counted, 1 failure gives
-                    // UpdationPartiallyFailed and 4 failures give UpdationFailed.
-                    result = failedCount < totalProcessorCount ? PropertyUpdateStatus.UpdationPartiallyFailed : PropertyUpdateStatus.UpdationFailed;
+                    // PartialSuccessful and 4 failures give Failed.
+                    result = failedCount < totalProcessorCount ? PropertyUpdateStatus.PartialSuccessful : PropertyUpdateStatus.Failed;
                 }
                 else
                 {

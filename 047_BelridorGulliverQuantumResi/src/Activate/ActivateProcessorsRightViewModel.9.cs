@@ -122,9 +122,9 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             }
             catch (Exception ex)
             {
-                // Any failure marks the processor ConnectionFailed and returns null, because the
+                // Any failure marks the processor Failed and returns null, because the
                 // match statuses were never assigned.
-                processorModelView.UpdateProcessorStatus(ProcessorStatus.ConnectionFailed);
+                processorModelView.UpdateProcessorStatus(ProcessorStatus.Failed);
             }
 
             return settingStatuses;
@@ -138,9 +138,6 @@ namespace Belridor.Gulliver.QuantumResi.Activate
             Successful,
             PartialSuccessful,
             Failed,
-            // members named by 047, written here; numbers not in the first commit
-            UpdationFailed = 4,
-            UpdationPartiallyFailed = 5,
         }
         #endregion
     }

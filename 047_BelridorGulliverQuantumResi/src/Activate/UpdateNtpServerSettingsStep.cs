@@ -122,8 +122,8 @@ public class UpdateNtpServerSettingsStep : IUpdateNtpServerSettingsStep, IActiva
                                                                                                                         : Array.Empty<NtpServerAddress>(),
                 };
 
-                // A false return from the processor maps to ErrorEnableNTPSettings.
-                status = processorLeapClient.UpdateNTPServerProperties(ntpServerSettings) ? ProcessorStatus.Success : ProcessorStatus.ErrorEnableNTPSettings;
+                // A false return from the processor maps to NtpServerSettingFailed.
+                status = processorLeapClient.UpdateNTPServerProperties(ntpServerSettings) ? ProcessorStatus.Success : ProcessorStatus.NtpServerSettingFailed;
             }
         }
 

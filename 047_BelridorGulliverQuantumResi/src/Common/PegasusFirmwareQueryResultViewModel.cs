@@ -599,12 +599,12 @@ namespace Belridor.Gulliver.QuantumResi.Common
             if (processorModelView.IsActivated && processorModelView.ProcessorResponseState == DeviceResponseStateEnum.Active && processorModelView.ProcessorFirmwareImage != null && processorModelView.ProcessorFirmwareImage.Firmware != null
                 && FirmwareFileProvider.Instance.FirmwarePackageInformation.DeviceFirmwarePackageInformation != null)
             {
-                // Pending when the processor itself can be upgraded. Otherwise a missing or
+                // FirmwareUpgradeNeeded when the processor itself can be upgraded. Otherwise a missing or
                 // upgradable device package makes it NotAvailableForDeviceUpgrade, and anything
-                // else is UpToDate.
+                // else is AlreadyUptoDate.
                 if (processorModelView.CanUpgradeFirmware())
                 {
-                    processorModelView.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.Pending);
+                    processorModelView.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.FirmwareUpgradeNeeded);
                 }
                 else if (processorModelView.DeviceFirmwarePackage == null)
                 {
@@ -618,7 +618,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
                 }
                 else
                 {
-                    processorModelView.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.UpToDate);
+                    processorModelView.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.AlreadyUptoDate);
                 }
             }
         }

@@ -1105,7 +1105,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             }
             upgradeInProgressWaitHandle.WaitOne();
             // Marks the run as on-demand. OnFirmwareUpgradeCompleted and Device_PropertyChanged
-            // skip their work when the manager reports BackgroundUpgrade instead.
+            // skip their work when the manager reports Background instead.
             Singleton<LeapDeviceUpdateManager>.Instance.UpgradePriority = DeviceUpgradeCategory.OnDemandUpgrade;
             PegasusFirmwareUpgradeViewState = PegasusFirmwareUpgradeViewState.UpgradingDevices;
 
@@ -1161,7 +1161,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             Log.LogInformation("OnFirmwareUpgradeCompleted | Pegasus View State and Upgrade Priority: {ViewState}, {UpgradePriority}",
                 PegasusFirmwareUpgradeViewState.ToString(), Singleton<LeapDeviceUpdateManager>.Instance.UpgradePriority.ToString());
-            if (!Singleton<LeapDeviceUpdateManager>.Instance.UpgradePriority.Equals(DeviceUpgradeCategory.BackgroundUpgrade))
+            if (!Singleton<LeapDeviceUpdateManager>.Instance.UpgradePriority.Equals(DeviceUpgradeCategory.Background))
             {
                 if (PegasusFirmwareUpgradeViewState == PegasusFirmwareUpgradeViewState.CancellingUpgrade)
                 {
@@ -1248,7 +1248,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
         {
             if (e.Value.PropertyName == nameof(IPegasusFirmwareUpgradableObject.DeviceFirmwareStatus))
             {
-                if (!Singleton<LeapDeviceUpdateManager>.Instance.UpgradePriority.Equals(DeviceUpgradeCategory.BackgroundUpgrade))
+                if (!Singleton<LeapDeviceUpdateManager>.Instance.UpgradePriority.Equals(DeviceUpgradeCategory.Background))
                 {
                     Dispatcher.BeginInvoke(new Action(() =>
                     {
@@ -1361,7 +1361,7 @@ namespace Belridor.Gulliver.QuantumResi.Common
             {
                 Log.LogInformation("PegasusDeviceUpdateManager_PropertyChanged | Pegasus View State: {UpgradePriority}"
                 , Singleton<LeapDeviceUpdateManager>.Instance.UpgradePriority.ToString());
-                if (Singleton<LeapDeviceUpdateManager>.Instance.UpgradePriority.Equals(DeviceUpgradeCategory.BackgroundUpgrade))
+                if (Singleton<LeapDeviceUpdateManager>.Instance.UpgradePriority.Equals(DeviceUpgradeCategory.Background))
                 {
                     PegasusFirmwareUpgradeViewState = PegasusFirmwareUpgradeViewState.PrioritizeBackgroundUpgrade;
                 }

@@ -543,11 +543,11 @@ namespace Belridor.Gulliver.QuantumResi.Common
             processor.FirmwareUpgradeProgressStatus = null;
             if (processor.IsActivated && processor.ProcessorResponseState == DeviceResponseStateEnum.Responsive && processor.ProcessorFirmwareImage != null && processor.ProcessorFirmwareImage.Firmware != null)
             {
-                // Ready when the processor's firmware can be upgraded. Otherwise the status
+                // FirmwareUpgradeNeeded when the processor's firmware can be upgraded. Otherwise the status
                 // depends on the mode and on whether package information lists device firmware.
                 if (processor.CanUpgradeFirmware())
                 {
-                    processor.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.Ready);
+                    processor.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.FirmwareUpgradeNeeded);
                 }
                 else
                 {
@@ -555,26 +555,26 @@ namespace Belridor.Gulliver.QuantumResi.Common
                     {
                         
                         // In the device-package mode, a processor whose main firmware is current
-                        // gets DeviceImageOnProcessorUpToDate if it reported no device package or
-                        // if its device package can be upgraded. Otherwise it gets NotAvailable.
+                        // gets NotAvailableForDeviceUpgrade if it reported no device package or
+                        // if its device package can be upgraded. Otherwise it gets AlreadyUptoDate.
                         if (processor.DeviceFirmwarePackage == null)
                         {
                             Log.LogInformation("Processor {ProcessorFullPath} is upto date but failed to report device firmware package, hence marking it as not available for device upgrade", processor.FullPathWithoutRootArea);
-                            processor.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.DeviceImageOnProcessorUpToDate);
+                            processor.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.NotAvailableForDeviceUpgrade);
                         }
                         else if (processor.CanUpgradeDeviceFirmwarePackage())
                         {
                             Log.LogInformation("Processor is {ProcessorFullPath} upto date but device firmware package reported by it is not upto date, hence marking it as not available for device upgrade", processor.FullPathWithoutRootArea);
-                            processor.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.DeviceImageOnProcessorUpToDate);
+                            processor.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.NotAvailableForDeviceUpgrade);
                         }
                         else
                         {
-                            processor.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.NotAvailable);
+                            processor.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.AlreadyUptoDate);
                         }
                     }
                     else
                     {
-                        processor.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.NotAvailable);
+                        processor.UpdateFirmwareUpgradeProgressStatus(ProcessorFirmwareStatus.AlreadyUptoDate);
                     }
                 }
             }

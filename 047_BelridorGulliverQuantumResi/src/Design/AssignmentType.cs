@@ -10,9 +10,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
         UnFilteredAssignment,
         // named by the equipment assignment pieces (EquipmentLocationsViewModel), written here; numbers not in the first commit
         FilteredAssignment = 3,
-        MultipleAssignment = 4,
         NormalAssignment = 5,
-        SingleAssignment = 6,
         SwitchLeg = 7,
         Zone = 8
     }

@@ -178,7 +178,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     // error during filtered multiple assignment, shows a message and stops. Any
                     // other PreValidationException is swallowed. Because the selection was not
                     // advanced, the next leg is tried against the same position.
-                    if (((e.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.MaximumLoadAssignmentExceeded || e.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.MaximumLoadAssignmentExceededForDRPM) && assignmentType == AssignmentType.SingleAssignment) ||
+                    if (((e.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.MaximumLoadAssignmentExceeded || e.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.MaximumLoadAssignmentExceededForDRPM) && assignmentType == AssignmentType.FilteredSingleAssignment) ||
                         (e.BusinessRulesErrorCodeEnum == BusinessRulesErrorCodeEnum.MaximumLoadsAssignedForSwitchLegController && assignmentType == AssignmentType.FilteredMultipleAssignment))
                     {
                        MessageDialogService.ShowError(e.Message);
@@ -343,7 +343,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
          /// </summary>
          private bool AssignShadeZones(List<ShadeZoneModelView> shadeZones)
         {
-            AssignmentType assignmentType = shadeZones.Count > 1 ? AssignmentType.MultipleAssignment : AssignmentType.SingleAssignment;
+            AssignmentType assignmentType = shadeZones.Count > 1 ? AssignmentType.FilteredMultipleAssignment : AssignmentType.FilteredSingleAssignment;
             foreach (ShadeZoneModelView shadeZone in shadeZones)
             {
                 zoneToBeAssigned = shadeZone;

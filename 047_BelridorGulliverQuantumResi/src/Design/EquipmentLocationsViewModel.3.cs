@@ -657,9 +657,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                     this.continueMultipleAssignment = true;
                     this.isFixtureQtyNotExceedingOnPowPak = true;
                     this.areAllInbuiltTempSensorAssignedOnPLC = true;
-                    // Several items run as MultipleAssignment and a single item as
+                    // Several items run as FilteredMultipleAssignment and a single item as
                     // FilteredSingleAssignment; the finally block restores the single mode.
-                    this.assignmentType = (selectedItems.Count > 1 ? AssignmentType.MultipleAssignment : AssignmentType.FilteredSingleAssignment);
+                    this.assignmentType = (selectedItems.Count > 1 ? AssignmentType.FilteredMultipleAssignment : AssignmentType.FilteredSingleAssignment);
 
                     bool assignmentChanged = this.AssignItems(selectedItems, true, isEditMode);
 

@@ -433,9 +433,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
 
             // The default is updated only when the preference already exists; this code never
             // creates it.
-            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultFadeOffRate))
+            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.Device_FadeOffRate))
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DefaultFadeOffRate, PreferenceTypes.Integer, this.SelectedCSD.PropertiesModelView.FadeOffRate);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.Device_FadeOffRate, PreferenceTypes.Integer, this.SelectedCSD.PropertiesModelView.FadeOffRate);
             }
 
             // After the copy, every other keypad matches the selected rate, and an existing
@@ -460,9 +460,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
                 csd.ApplyToAllZoneControlUIs(ApplyToAllEnum.FadeOnRate, this.SelectedCSD.PropertiesModelView.FadeOnRate);
             });
 
-            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultFadeOnRate))
+            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.Device_FadeOnRate))
             {
-                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.DefaultFadeOnRate, PreferenceTypes.Integer, this.SelectedCSD.PropertiesModelView.FadeOnRate);
+                PreferenceManagerModelView.GetInstance.SetPreferenceValue(PreferenceInfoType.Device_FadeOnRate, PreferenceTypes.Integer, this.SelectedCSD.PropertiesModelView.FadeOnRate);
             }
 
             this.ApplyToAllFadeOnGrafikTHybridsCommand.RaiseCanExecuteChanged();
@@ -536,9 +536,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // 5, the first check gives false and Any gives true.
             bool result = false;
 
-            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultFadeOffRate))
+            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.Device_FadeOffRate))
             {
-                int fadeOffRate = (int)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.DefaultFadeOffRate, PreferenceTypes.Integer);
+                int fadeOffRate = (int)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.Device_FadeOffRate, PreferenceTypes.Integer);
                 result = this.SelectedCSD.PropertiesModelView.FadeOffRate == fadeOffRate ? false : true;
             }
 
@@ -563,9 +563,9 @@ namespace Belridor.Gulliver.QuantumResi.Design
             // DefaultFadeOnRate preference.
             bool result = false;
 
-            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.DefaultFadeOnRate))
+            if (PreferenceManagerModelView.GetInstance.DoesPreferenceExist(PreferenceInfoType.Device_FadeOnRate))
             {
-                int fadeOnRate = (int)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.DefaultFadeOnRate, PreferenceTypes.Integer);
+                int fadeOnRate = (int)PreferenceManagerModelView.GetInstance.GetPreferenceValue(PreferenceInfoType.Device_FadeOnRate, PreferenceTypes.Integer);
                 result = this.SelectedCSD.PropertiesModelView.FadeOnRate == fadeOnRate ? false : true;
             }
 

@@ -113,10 +113,10 @@ public class CcaccxProcessorDiagnosticData : INotifyPropertyChanged
         // Worked example: parents with strengths Strong, Strong and Weak, plus one with a null
         // CcxLinkStatus, give "2", "0", "1", "0". The null one is counted nowhere, so the four
         // numbers need not add up to the device total.
-        CcxStrongDeviceCountDisplayText = CountDevicesWithStrength(pegasusList, CcxLinkHealthStatus.CcxStrong);
-        CcxModerateDeviceCountDisplayText = CountDevicesWithStrength(pegasusList, CcxLinkHealthStatus.CcxModerate);
-        CcxWeakDeviceCountDisplayText = CountDevicesWithStrength(pegasusList, CcxLinkHealthStatus.CcxWeak);
-        CcxOfflineDeviceCountDisplayText = CountDevicesWithStrength(pegasusList, CcxLinkHealthStatus.CcxOffline);
+        CcxStrongDeviceCountDisplayText = CountDevicesWithStrength(pegasusList, CcxLinkHealthStatus.Good);
+        CcxModerateDeviceCountDisplayText = CountDevicesWithStrength(pegasusList, CcxLinkHealthStatus.Okay);
+        CcxWeakDeviceCountDisplayText = CountDevicesWithStrength(pegasusList, CcxLinkHealthStatus.Poor);
+        CcxOfflineDeviceCountDisplayText = CountDevicesWithStrength(pegasusList, CcxLinkHealthStatus.Offline);
 
         Log.LogInformation("CcaccxProcessorDiagnosticData : {ProcessorId} {ProcessorName} Updated CCX device counts - Strong: {StrongCount}, Moderate: {ModerateCount}, Weak: {WeakCount}, Offline: {OfflineCount}",
             Processor.Id, Processor.Name, CcxStrongDeviceCountDisplayText, CcxModerateDeviceCountDisplayText, CcxWeakDeviceCountDisplayText, CcxOfflineDeviceCountDisplayText);

@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
 
         //--------------Notification Center--------------
         public bool IsNotificationCenterAvailable => FeatureFlagType.QuantumDRDesignNotificationCenter.IsFeatureFlagEnabled() && NotificationManager.Instance.AreNotificationsEnabled;
-        public bool ShowUnreadNotificationIcon => NotificationManager.Instance.NotificationCenterList.Any(notification => notification.Status == NotificationStatusType.Unread);
+        public bool ShowUnreadNotificationIcon => NotificationManager.Instance.NotificationCenterList.Any(notification => notification.Status == NotificationStatusType.Unseen);
         /// <summary>
         /// The center is closed when the feature is unavailable, the list is empty, or the event
         /// carries any strings. A null or empty argument alone leaves it open. Both derived

@@ -109,7 +109,7 @@ public class NotificationCenterViewModel : ViewModelBase
     /// </summary>
     public ObservableCollection<NotificationUIData> Notifications =>
         new(NotificationManager.Instance.NotificationCenterList.OrderByDescending(notification =>
-            notification.Priority + (notification.Status == NotificationStatusType.Unread ? 10 : 0)));
+            notification.Priority + (notification.Status == NotificationStatusType.Unseen ? 10 : 0)));
 
     /// <summary>
     /// Builds and sorts the whole list on each read just to test for emptiness.

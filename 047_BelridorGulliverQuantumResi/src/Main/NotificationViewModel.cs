@@ -165,14 +165,14 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     // time span.
                     switch (SelectedSnoozeDuration)
                     {
-                        case DurationType.OffForTheDay:
+                        case DurationType.UntilAppClose:
                             {
-                                NotificationManager.Instance.UpdateNotificationStatus(notificationId, NotificationStatusType.OffForTheDay);
+                                NotificationManager.Instance.UpdateNotificationStatus(notificationId, NotificationStatusType.SnoozedUntilAppClose);
                                 break;
                             }
-                        case DurationType.OffUntilDismissed:
+                        case DurationType.UntilNextAppOpen:
                             {
-                                NotificationManager.Instance.UpdateNotificationStatus(notificationId, NotificationStatusType.OffUntilDismissed);
+                                NotificationManager.Instance.UpdateNotificationStatus(notificationId, NotificationStatusType.SnoozedUntilNextAppOpen);
                                 break;
                             }
                         default:
@@ -191,7 +191,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
             var activeNotificationCopy = activeNotification;
 
             // The monitoring event is logged only for snoozes, and only for types whose event
-            // constant is not empty. For example, it sends { "Snoozed": "OffForTheDay" }.
+            // constant is not empty. For example, it sends { "Snoozed": "UntilAppClose" }.
             if (activeNotificationCopy != null &&
                 !string.IsNullOrEmpty(activeNotificationCopy.Type.GetAppCenterEventConstant()) && 
                 parameter is NotificationStatusType)
@@ -293,10 +293,10 @@ namespace Belridor.Gulliver.QuantumResi.Main
                     if (NotificationManager.Instance.Notifications.TryGetValue(maximum, out var notification))
                     {
                         ActiveNotification = notification;
-                        // If snoozing is available and OffUntilDismissed is not available for this
+                        // If snoozing is available and UntilNextAppOpen is not available for this
                         // type, the first allowed duration in enum order is selected. Otherwise
-                        // OffUntilDismissed is selected.
-                        SelectedSnoozeDuration = ShowSnoozeButtonInPopup && !DurationType.OffUntilDismissed.IsAvailable(notification.Type) ? SnoozeComboBoxOptions.First() : DurationType.OffUntilDismissed;
+                        // UntilNextAppOpen is selected.
+                        SelectedSnoozeDuration = ShowSnoozeButtonInPopup && !DurationType.UntilNextAppOpen.IsAvailable(notification.Type) ? SnoozeComboBoxOptions.First() : DurationType.UntilNextAppOpen;
                         try
                         {
                             if (Dispatcher.CheckAccess())

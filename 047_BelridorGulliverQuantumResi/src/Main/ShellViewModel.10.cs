@@ -192,7 +192,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         IncludeProjectLogs = false,
                         IncludeSystemLogs = false,
                         FileFullName = activityReportFile,
-                        SupportFileType = Services.Core.LAPFramework.SupportFileTypes.ActivityReports,
+                        SupportFileType = Services.Core.LAPFramework.SupportFileTypes.CustomerSupportFile,
                         IsInPlaceFirstMode = ApplicationViewModel.Instance.IsInPlaceFirstMode,
                         GeneratePlaceFirstFileList = PlaceFirstUtilities.GeneratePlaceFirstFileList
                     };
@@ -249,7 +249,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         IncludeProjectLogs = false,
                         IncludeSystemLogs = false,
                         FileFullName = GetCustomerSupportFileFullName(FolderBrowserService.SelectedPath),
-                        SupportFileType = Services.Core.LAPFramework.SupportFileTypes.ActivityReports,
+                        SupportFileType = Services.Core.LAPFramework.SupportFileTypes.CustomerSupportFile,
                         IsInPlaceFirstMode = ApplicationViewModel.Instance.IsInPlaceFirstMode,
                         GeneratePlaceFirstFileList = PlaceFirstUtilities.GeneratePlaceFirstFileList
                         };

@@ -580,7 +580,7 @@ namespace Belridor.Gulliver.QuantumResi.Main
                         IncludeProjectLogs = includeProjectLogs,
                         IncludeSystemLogs = GulliverConfiguration.Instance.ProductType.IsQuantumResiOrRadioRa3(),
                         FileFullName = GetSupportFileFullName(filePath, includeProjectLogs),
-                        SupportFileType = SupportFileTypes.TapCode,
+                        SupportFileType = SupportFileTypes.BelridorSupportFile,
                         IsInPlaceFirstMode = ApplicationViewModel.Instance.IsInPlaceFirstMode,
                         ProcessorsToExtractDeviceLogs = selectedProcsForDeviceLogExtraction,
                         GeneratePlaceFirstFileList = file => PlaceFirstUtilities.GeneratePlaceFirstFileList(file)

@@ -1367,7 +1367,7 @@ public partial class TerminalWindowViewModel : ViewModelBase
                 // The processor's current client is removed before the MQTT manager is built for
                 // the same processor.
                 activatedProcessorModelView.RemoveCommunicationClient();
-                this.LeapCommunicationManager = new LeapCommunicationManager(activatedProcessorModelView, CommunicationClientType.Mqtt, true);
+                this.LeapCommunicationManager = new LeapCommunicationManager(activatedProcessorModelView, CommunicationClientType.MQTTCommunicationClient, true);
             }
 
             if (!this.LeapCommunicationManager.IsConnected)

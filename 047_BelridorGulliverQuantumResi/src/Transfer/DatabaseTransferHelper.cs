@@ -107,8 +107,8 @@ namespace Belridor.Gulliver.QuantumResi.Transfer
                     if (!processorVersionValidator.IsProcessorVersionValid(processor))
                     {
                         // A processor whose version is not valid still does not count when it has
-                        // a LAP client; only one without a LAP client requires an upgrade.
-                        if (processor.GetCommunicationClient(CommunicationClientType.LAP) == null)
+                        // a LEAP client; only one without a LEAP client requires an upgrade.
+                        if (processor.GetCommunicationClient(CommunicationClientType.LeapCommunicationClient) == null)
                         {
                             isUpgradeRequired = true;
                             // The first match decides the answer, so the remaining processors are

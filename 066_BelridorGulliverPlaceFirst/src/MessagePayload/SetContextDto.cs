@@ -10,7 +10,7 @@ using System.Collections.Generic;
 
 namespace Belridor.Gulliver.PlaceFirst.MessagePayload
 {
-    [PlaceFirstMessageType(PlaceFirstMessageTypeEnum.MsgTypeXCAPISetContext)]
+    [PlaceFirstMessageType(PlaceFirstMessageTypeEnum.SetContext)]
     public class SetContextDto : IPlaceFirstMessagePayload
     {
 

@@ -41,7 +41,7 @@ public class ControlStationProcessorManager : IDomainObjectProcessorManager
     {
         // A null context skips the category filter, so everything counts as selected.
         if (processingContext is not null &&
-            !processingContext.IsCategoryIncluded(ReportControlCategoryTypeOptions.FaceplatesOrAccessories))
+            !processingContext.IsCategoryIncluded(ReportControlCategoryTypeOptions.Accessories))
             return false;
         // Without a context, legacy devices are treated as hidden.
         var displayHWILegacyDevices = processingContext?.DisplayHWILegacyDevices ?? false;
@@ -90,16 +90,16 @@ public class ControlStationProcessorManager : IDomainObjectProcessorManager
 
     private ReportControlCategoryTypeOptions DetermineCategory(ControlStation controlStation)
     {
-        // A station with no faceplate model falls back to FaceplatesOrAccessories.
+        // A station with no faceplate model falls back to Accessories.
         if (controlStation.FaceplateModelInfo is not null)
         {
             return IsModelInfoChildOfReportControlCategory(controlStation.FaceplateModelInfo.ModelInfo,
                 ReportControlCategoryTypeOptions.DevicesWireFormat)
                 ? ReportControlCategoryTypeOptions.DevicesWireFormat
-                : ReportControlCategoryTypeOptions.FaceplatesOrAccessories;
+                : ReportControlCategoryTypeOptions.Accessories;
         }
 
-        return ReportControlCategoryTypeOptions.FaceplatesOrAccessories;
+        return ReportControlCategoryTypeOptions.Accessories;
     }
 
     public void ProcessDomainObject(

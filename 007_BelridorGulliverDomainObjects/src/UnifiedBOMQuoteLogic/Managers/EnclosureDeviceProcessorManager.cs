@@ -66,22 +66,22 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
 
     /// <summary>
     /// The category comes from the first family type of the fetched model. It is the first map
-    /// entry whose family list contains that type, and UnknownOrInvalid falls back to
-    /// FaceplatesOrAccessories. A missing or invalid family keeps FaceplatesOrAccessories.
+    /// entry whose family list contains that type, and None (no entry) falls back to
+    /// Accessories. A missing or invalid family keeps Accessories.
     /// </summary>
     private static void AddAssociatedLineItem(EnclosureDevice device, IItemAdder itemAdder, uint modelInfoId,
         ProcessingContext? processingContext)
     {
         var associatedModelInfo = Belridor.Gulliver.InfoObjects.ModelInfo.ModelInfo.Fetch(modelInfoId);
-        ReportControlCategoryTypeOptions reportCategory = ReportControlCategoryTypeOptions.FaceplatesOrAccessories;
+        ReportControlCategoryTypeOptions reportCategory = ReportControlCategoryTypeOptions.Accessories;
         if (associatedModelInfo.FamilyCategoryInfoList.Count > 0 &&
             associatedModelInfo.FamilyCategoryInfoList[0].FamilyType != FamilyType.InvalidFamily)
         {
             reportCategory = BomControlCategoryFamilyTypesMapInfo.ControlCategoryToFamilyTypesMap
                 .FirstOrDefault(a => a.Value.Contains(associatedModelInfo.FamilyCategoryInfoList[0].FamilyType)).Key;
-            if (reportCategory == ReportControlCategoryTypeOptions.UnknownOrInvalid)
+            if (reportCategory == ReportControlCategoryTypeOptions.None)
             {
-                reportCategory = ReportControlCategoryTypeOptions.FaceplatesOrAccessories;
+                reportCategory = ReportControlCategoryTypeOptions.Accessories;
             }
         }
 
@@ -97,7 +97,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
     }
 
     /// <summary>
-    /// Options are skipped as a whole when the device has none or when FaceplatesOrAccessories is
+    /// Options are skipped as a whole when the device has none or when Accessories is
     /// not selected.
     /// </summary>
     private static void AddAvailableOptionsToReport(EnclosureDevice device, IItemAdder itemAdder,
@@ -105,7 +105,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
     {
         var availableOptions = device.GetAvailableOptions();
         if (availableOptions.Count == 0 ||
-            !(processingContext?.IsCategoryIncluded(ReportControlCategoryTypeOptions.FaceplatesOrAccessories) ?? true))
+            !(processingContext?.IsCategoryIncluded(ReportControlCategoryTypeOptions.Accessories) ?? true))
             return;
 
         foreach (AvailableOption availableOption in availableOptions)
@@ -117,8 +117,8 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
                 var modelNumberBase = ReportUtilities.GetBelridorModelNumberBaseForAvailableOption(availableOption);
                 var controlCategory = optionalModelInfo.FamilyCategoryInfoList.FirstOrDefault() is
                 { FamilyType: FamilyType.LiteTouch_Wallstation }
-                    ? ReportControlCategoryTypeOptions.FaceplatesOrAccessories
-                    : ReportControlCategoryTypeOptions.FaceplatesOrAccessories;
+                    ? ReportControlCategoryTypeOptions.Accessories
+                    : ReportControlCategoryTypeOptions.Accessories;
                 // A ThirdPartyDevice gets no line for the option itself, but the option's
                 // associated line items are still added below.
                 if (device is not ThirdPartyDevice)
@@ -265,7 +265,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
     }
 
     /// <summary>
-    /// A fixed BOM category for the enclosure device type wins. Only UnknownOrInvalid falls through
+    /// A fixed BOM category for the enclosure device type wins. Only None falls through
     /// to the category of the resolved model.
     /// </summary>
     private static ReportControlCategoryTypeOptions GetDeviceCategory(EnclosureDevice device,
@@ -273,7 +273,7 @@ public class EnclosureDeviceProcessorManager : IDomainObjectProcessorManager
     {
         var isEnclosureDeviceNeedsToHandleExclusivelyOnBOM =
             ReportUtilities.IsEnclosureDeviceNeedsToHandleExclusivelyOnBOM(device.EnclosureDeviceType);
-        return isEnclosureDeviceNeedsToHandleExclusivelyOnBOM == ReportControlCategoryTypeOptions.UnknownOrInvalid
+        return isEnclosureDeviceNeedsToHandleExclusivelyOnBOM == ReportControlCategoryTypeOptions.None
             ? ProcessorManagerHelper.GetControlCategory(modelInfo, processingContext)
             : isEnclosureDeviceNeedsToHandleExclusivelyOnBOM;
     }

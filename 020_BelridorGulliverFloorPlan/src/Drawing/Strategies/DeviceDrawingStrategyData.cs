@@ -621,7 +621,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 				if (CanShowELCDImage())
 				{
 					ModelInfo elcdModelInfo = ELCDCalculator.GetELCDDeviceModelInfo(((GraphicalEnclosure)ParentGraphicalItem).AssociatedDomainObject.ModelInfo);
-					elcdImage = elcdModelInfo?.GetCanvasImage(ImageType.Canvas);
+					elcdImage = elcdModelInfo?.GetCanvasImage(ImageType.CanvasDrawing);
 				}
 		}
 
@@ -697,7 +697,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 					ModelInfo lpoeIModelinfo = ParentGraphicalItem.GetDeviceModelInfo().GetAvailableOptionModelInfo(AvailableOptionalModelType.ProcDisconnectedLPOEI);
 					if (lpoeIModelinfo != null)
 					{
-						return lpoeIModelinfo.GetCanvasImage( ImageType.Canvas);
+						return lpoeIModelinfo.GetCanvasImage( ImageType.CanvasDrawing);
 					}
 				}
 				return null;
@@ -722,7 +722,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
 								.FirstOrDefault()?.GetAvailableOptionalModelInfoForELI();
 							if (availableModel != null)
 							{
-								return availableModel.GetCanvasImage(ImageType.Canvas);
+								return availableModel.GetCanvasImage(ImageType.CanvasDrawing);
 							}
 						}
 					}

@@ -706,7 +706,7 @@ namespace Belridor.Gulliver.FloorPlan.Drawing.Strategies
         private void CreateShapeForExternalController(ModelInfo modelInfo)
         {
             var iconProvider = new XAMLIconProvider();
-            var guImage = iconProvider.GetCanvasImage(new ControlStaticImageParam(modelInfo.GetImageName(ImageType.Canvas)));
+            var guImage = iconProvider.GetCanvasImage(new ControlStaticImageParam(modelInfo.GetImageName(ImageType.CanvasDrawing)));
 
             // The icon is a borderless rectangle the size of the model's canvas image, filled with
             // that image and placed on the composite's layer.

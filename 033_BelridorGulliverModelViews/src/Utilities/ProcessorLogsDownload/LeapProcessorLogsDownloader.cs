@@ -54,7 +54,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
         {
             get
             {
-                return CommunicationClientType.GulliverLeapCommonUtilityClient;
+                return CommunicationClientType.LeapCommunicationClient;
             }
         }
 

@@ -32,7 +32,7 @@ namespace Belridor.Gulliver.ModelViews.Utilities.ProcessorLogsDownload
         {
             get
             {
-                return CommunicationClientType.GulliverMqttCommonUtilityClient;
+                return CommunicationClientType.MQTTCommunicationClient;
             }
         }
 

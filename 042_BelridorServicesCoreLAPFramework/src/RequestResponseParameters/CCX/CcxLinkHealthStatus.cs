@@ -9,11 +9,5 @@ namespace Belridor.Services.Core.LAPFramework.RequestResponseParameters.CCX
         Poor,
         Okay,
         Good,
-        // members named by 047, written here; numbers not in the first commit
-        CcxModerate = 4,
-        CcxOffline = 5,
-        CcxStrong = 6,
-        CcxWeak = 7,
-        OK = 8
     }
 }

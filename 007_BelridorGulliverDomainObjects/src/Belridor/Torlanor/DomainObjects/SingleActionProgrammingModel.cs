@@ -557,7 +557,7 @@ namespace Belridor.Gulliver.DomainObjects
             // stays at 0.
             if (!SetHoldTimeForVariableProgrammingFromExistingProgrammingModels())
             {
-                PreferenceDomainObjectBase preferenceDomainObjectTimeReference = GetProjectPreference(PreferenceInfoType.DEFAULT_HOLD_TIME);
+                PreferenceDomainObjectBase preferenceDomainObjectTimeReference = GetProjectPreference(PreferenceInfoType.Programming_HoldTime);
                 if (preferenceDomainObjectTimeReference != null)
                 {
                     // Convert.ToByte throws when the preference value does not fit in a byte.

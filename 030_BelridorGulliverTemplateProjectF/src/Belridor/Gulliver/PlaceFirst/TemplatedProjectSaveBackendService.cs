@@ -418,9 +418,9 @@ namespace Belridor.Gulliver.PlaceFirst
             {
                 Log.LogInformation("myRoomXC | Cloud Template Entities are present in Database: {TemplateId} ArtifactID : {TemplateArtifactId}", templateId, projectTemplateDbService.ProjectTemplate.TemplateArtifactID);
                 templateEntitiesPresent = true;
-                // Marked Activated without any cloud call, because the entities are assumed to
+                // Marked Success without any cloud call, because the entities are assumed to
                 // exist from an earlier save.
-                syncStatusObserver.CloudSyncStatus = CloudSyncStatusEnum.Activated;
+                syncStatusObserver.CloudSyncStatus = CloudSyncStatusEnum.Success;
             }
             return templateEntitiesPresent;
         }
@@ -446,7 +446,7 @@ namespace Belridor.Gulliver.PlaceFirst
                 createTemplateResponseDTO = await templateApiService.CreateNewTemplateAsync(loadedProject.PlaceIntegrationDetails.PlaceId!.Value, createTemplateRequestDTO);
 
                 Log.LogInformation("myRoomXC | Created Cloud template entities successfully. {CreateTemplateResponse}", JsonConvert.SerializeObject(createTemplateResponseDTO));
-                if (syncStatusObserver != null) { syncStatusObserver.CloudSyncStatus = CloudSyncStatusEnum.Activated; }
+                if (syncStatusObserver != null) { syncStatusObserver.CloudSyncStatus = CloudSyncStatusEnum.Success; }
             }
             catch (Exception ex)
             {
@@ -475,8 +475,8 @@ namespace Belridor.Gulliver.PlaceFirst
                 TemplatedSystemDTO templatedSystemResponseDTO = await templatedSystemApiService.GetTemplatedSystemAsync(systemId, cancellationToken);
                 Log.LogInformation("myRoomXC | Templated system received : {TemplatedSystemResponse}",
                     JsonConvert.SerializeObject(templatedSystemResponseDTO));
-                // Only a successful fetch sets Activated.
-                if (syncStatusObserver != null) { syncStatusObserver.CloudSyncStatus = CloudSyncStatusEnum.Activated; }
+                // Only a successful fetch sets Success.
+                if (syncStatusObserver != null) { syncStatusObserver.CloudSyncStatus = CloudSyncStatusEnum.Success; }
 
                 return templatedSystemResponseDTO;
             }
@@ -503,7 +503,7 @@ namespace Belridor.Gulliver.PlaceFirst
         {
             try
             {
-                // Same pattern as the templated system fetch: it logs, marks Activated on success,
+                // Same pattern as the templated system fetch: it logs, marks Success on success,
                 // and rethrows on failure.
                 var templateApiService = TelsaTraContainer.GetTemplateApiService();
                 Log.LogInformation("myRoomXC | Sending request to fetch template using template id : {TemplateId}", templateId);
@@ -512,7 +512,7 @@ namespace Belridor.Gulliver.PlaceFirst
                 TemplateResponseDto templateResponseDTO = await templateApiService.GetTemplateAsync(placeId, templateId, default);
                 Log.LogInformation("myRoomXC | Template received : {TemplateResponse}",
                     JsonConvert.SerializeObject(templateResponseDTO));
-                if (syncStatusObserver != null) { syncStatusObserver.CloudSyncStatus = CloudSyncStatusEnum.Activated; }
+                if (syncStatusObserver != null) { syncStatusObserver.CloudSyncStatus = CloudSyncStatusEnum.Success; }
 
                 return templateResponseDTO;
             }

@@ -40,7 +40,7 @@ public partial class SignalStrengthIndicator : UserControl
     private static readonly Dictionary<CcxLinkHealthStatus, SolidColorBrush> StatusColorMap = new()
     {
         { CcxLinkHealthStatus.Poor, RedColorBrush },
-        { CcxLinkHealthStatus.OK, OrangeColorBrush },
+        { CcxLinkHealthStatus.Okay, OrangeColorBrush },
         { CcxLinkHealthStatus.Good, GreenColorBrush }
     };
     #endregion
@@ -54,7 +54,7 @@ public partial class SignalStrengthIndicator : UserControl
     private static readonly Dictionary<CcxLinkHealthStatus, int> StatusLevelMap = new()
     {
         { CcxLinkHealthStatus.Poor, 1 },
-        { CcxLinkHealthStatus.OK, 2 },
+        { CcxLinkHealthStatus.Okay, 2 },
         { CcxLinkHealthStatus.Good, 3 }
     };
     #endregion

@@ -146,14 +146,14 @@ namespace Belridor.Gulliver.DomainObjects.Reports
         /// </summary>
         private void AddEthernetNetworkForQuantumSystem(ProjectReportItemGroup projectReportItemGroup)
         {
-            if (controlCategoryToFamilyType.ContainsKey(ReportControlCategoryTypeOptions.Quantum))
+            if (controlCategoryToFamilyType.ContainsKey(ReportControlCategoryTypeOptions.QuantumFrontEnd))
             {
                 ModelInfo networkModelInfo = ReportUtilities.GetQSNetworkModelInfo();
                 // When ReportUtilities returns no network model, the report gets no network line
                 // for Quantum.
                 if (networkModelInfo is not null)
                 {
-                    projectReportItemGroup.AddReportItem(ReportItemType.All, networkModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), networkModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), networkModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.Quantum, 1, false);
+                    projectReportItemGroup.AddReportItem(ReportItemType.All, networkModelInfo.GetModelInfoBelridorModelNumberBase(ReportUtilities.ReportCultureInfo), networkModelInfo.GetModelInfoDescription(ReportUtilities.ReportCultureInfo), networkModelInfo, (I18NStringKey)nullTotalStringID, (I18NStringKey)nullTotalCostStringID, ReportControlCategoryTypeOptions.QuantumFrontEnd, 1, false);
                 }
             }
         }

@@ -3313,7 +3313,6 @@ namespace Belridor.Gulliver.Infrastructure.DomainObjectFramework
         WCA_SHADE_FIXTURE = 0x104CC,
         LSI_EMBEDDED_FIXTURE = 0x104CD,
         LIMELIGHT_SYSTEM_FIXTURE = 0x104CE,
-        AreaRentableSpaceAssociation = 0x104CF,
         LAPDevice = 0x104D0,
         VirtualSystemModule = 0x104D1,
         Rfinote = 0x104D2,
