@@ -10,6 +10,7 @@ namespace Belridor.Gulliver.DomainObjects.Tests;
 /// Issue 72: values one file sets under a name of 036's or 007's enums and another file reads, now under the same
 /// first-commit member.
 /// </summary>
+[Collection("Configured")]
 public class EnumHandOffTests72
 {
     private static RentableSpaceProgrammingCriteria CriteriaStartingAt(int startTime, int offset)

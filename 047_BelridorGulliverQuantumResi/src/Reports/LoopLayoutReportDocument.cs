@@ -87,7 +87,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
                 FloorPlanReportPageType floorPlanReportPageType = GraphicalLayoutReportData.SelectedFloorPlanReportPageType;
                 // Letter portrait is forced so the notice uses letter-size page data, whatever
                 // page size the report itself uses.
-                GraphicalLayoutReportData.SelectedFloorPlanReportPageType = FloorPlanReportPageType.LetterPortrait;
+                GraphicalLayoutReportData.SelectedFloorPlanReportPageType = FloorPlanReportPageType.Letter;
                 // LoopLayoutTitleBlockViewComposerForExport reads this marker when it is
                 // constructed and then picks the letter-size title block, so it must be set before
                 // any such composer is created.

@@ -79,7 +79,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
         private void LoadContent()
         {
             // EPortrait and DPortrait both use the D-size title block, and every other page type
-            // uses the letter-size one. For example, going from LetterPortrait to DPortrait finds
+            // uses the letter-size one. For example, going from Letter to DPortrait finds
             // the cached ViewName "LetterSizeTitleBlockContentView", so the region is rebuilt. A
             // second DPortrait refresh finds a match and does nothing.
             if (GraphicalLayoutReportData.SelectedFloorPlanReportPageInfo.FloorPlanReportPageType == InfoObjects.ReferenceInfo.FloorPlanReportPageType.EPortrait

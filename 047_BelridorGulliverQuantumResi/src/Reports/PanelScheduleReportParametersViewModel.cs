@@ -241,7 +241,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             this.PageSizes = ReportUtility.AddMetricPageSizesIfEnabled(new List<FloorPlanReportPageType>
                                                                        {
                                                                            FloorPlanReportPageType.ANSIBSize,
-                                                                           FloorPlanReportPageType.ANSIESize
+                                                                           FloorPlanReportPageType.AnsiE
                                                                        }).ToList();
         }
 

@@ -171,7 +171,7 @@ namespace Belridor.Gulliver.QuantumResi.Reports
             // only while the preference is unset.
             if (currentType == FloorPlanReportPageType.None)
             {
-                currentType = FloorPlanReportPageType.LandscapeLetter;
+                currentType = FloorPlanReportPageType.Letter;
                 try
                 {
                     var regionInfo = new RegionInfo(Project.Fetch().CountryISOName);
