@@ -165,16 +165,16 @@ namespace Belridor.Gulliver.DomainObjects
 
         public bool IsQsShade
         {
-            // True when the only child device is either a shade controller or a fullshade power
-            // supply. A shade controller next to any second device gives false.
-            get { return HasOnlyOneChildEnclosureDevice(EnclosureDeviceType.ShadeController) || HasOnlyOneChildEnclosureDevice(EnclosureDeviceType.FullshadePowerSupply); }
+            // True when the only child device is either a QS shade or a QS shade power
+            // supply. A QS shade next to any second device gives false.
+            get { return HasOnlyOneChildEnclosureDevice(EnclosureDeviceType.QSShade) || HasOnlyOneChildEnclosureDevice(EnclosureDeviceType.QSShadePowerSupply); }
         }
 
         public bool IsQsDfc
         {
             get
             {
-                return HasOnlyOneChildEnclosureDevice(EnclosureDeviceType.DaylightingFaceplateController1N1P);
+                return HasOnlyOneChildEnclosureDevice(EnclosureDeviceType.QSDfc);
             }
         }
 
@@ -400,7 +400,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                return HasOnlyOneChildEnclosureDevice(EnclosureDeviceType.EmergencyOverrideController);
+                return HasOnlyOneChildEnclosureDevice(EnclosureDeviceType.Qed);
             }
         }
 

@@ -1023,7 +1023,7 @@ namespace Belridor.Gulliver.DomainObjects
         {
             get
             {
-                return this.GetAssignedEnclosureDeviceCount(EnclosureDeviceType.EL_LIGHTING_INTERFACE);
+                return this.GetAssignedEnclosureDeviceCount(EnclosureDeviceType.EmergencyLightingInterface);
             }
         }
 

@@ -213,7 +213,7 @@ namespace Belridor.Gulliver.QuantumResi
                             VisualIdManager.GetManager().GetString(ToolTipKeys.Cancel),
                             CustomDialogIcons.Warning,
                             dialogWidth: 550,
-                            positionOfGrayButton: GrayButtonPosition.Right);
+                            positionOfGrayButton: GrayButtonPosition.Third);
 
                 if (triStateDialogResult == TriStateDialogResult.OK)
                 {

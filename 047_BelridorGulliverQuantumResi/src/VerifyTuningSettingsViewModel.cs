@@ -2150,7 +2150,7 @@ namespace Belridor.Gulliver.QuantumResi
             // Cancel. Any other result keeps the Cancel default, so an unexpected answer never
             // sends values.
             var result = ResultofNotifyForSaveUpdatedTrimValues.Cancel;
-            var dialogResult = this.MessageDialogService.ShowTriStateMessageBoxWithGrayButton(VisualIdManager.GetManager().GetString(VisualIds.VerifyTuningSettingsForVerifyTrim), VisualIdManager.GetManager().GetString(VisualIds.SaveString), VisualIdManager.GetManager().GetString(VisualIds.DontSaveString), VisualIdManager.GetManager().GetString(VisualIds.CancelString), VisualIdManager.GetManager().GetString(VisualIds.CancelLowercaseString), CustomDialogIcons.WarningIcon, null, UtilityFunctions.ActiveWindow(), GrayButtonPosition.Right);
+            var dialogResult = this.MessageDialogService.ShowTriStateMessageBoxWithGrayButton(VisualIdManager.GetManager().GetString(VisualIds.VerifyTuningSettingsForVerifyTrim), VisualIdManager.GetManager().GetString(VisualIds.SaveString), VisualIdManager.GetManager().GetString(VisualIds.DontSaveString), VisualIdManager.GetManager().GetString(VisualIds.CancelString), VisualIdManager.GetManager().GetString(VisualIds.CancelLowercaseString), CustomDialogIcons.WarningIcon, null, UtilityFunctions.ActiveWindow(), GrayButtonPosition.Third);
             switch (dialogResult)
             {
                 case TriStateDialogResult.First:

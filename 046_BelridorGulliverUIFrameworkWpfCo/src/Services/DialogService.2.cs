@@ -44,11 +44,6 @@ namespace Belridor.Gulliver.UIFramework.WpfCore.Services
         /// Appears as the fourth button from the left
         /// </summary>
         Forth,
-        // members named by 047, written here; numbers not in the first commit
-        Center = 5,
-        Left = 6,
-        Middle = 7,
-        Right = 8
     }
 
     /// <summary>

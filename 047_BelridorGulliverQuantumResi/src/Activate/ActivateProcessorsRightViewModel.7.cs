@@ -89,7 +89,7 @@ namespace Belridor.Gulliver.QuantumResi.Activate
                                                                                     ViewModelBase.languageManager.GetString(I18NStringKey.No, I18NManager.CurrentUICulture),
                                                                                     ViewModelBase.languageManager.GetString(I18NStringKey.YesAll, I18NManager.CurrentUICulture),
                                                                                     CustomDialogIcons.Question,
-                                                                                    positionOfGrayButton: GrayButtonPosition.Middle);
+                                                                                    positionOfGrayButton: GrayButtonPosition.Second);
 
                         // Yes makes no further assignment, so the address stays as the rejected
                         // setter left it. No and Ignore both set the bypass flag and assign again.

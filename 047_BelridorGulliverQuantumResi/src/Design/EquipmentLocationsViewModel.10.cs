@@ -381,7 +381,7 @@ namespace Belridor.Gulliver.QuantumResi.Design
                          VisualIdManager.GetManager().GetString(I18NStringKey.RogueQLISwitch),
                          VisualIdManager.GetManager().GetString(I18NStringKey.DoYouWantToReset), VisualIdManager.GetManager().GetString(I18NStringKey.AssignFeedToAllInDevice),
                         VisualIdManager.GetManager().GetString(I18NStringKey.AssignFeedToCurrentModule), VisualIdManager.GetManager().GetString(I18NStringKey.Cancel),
-                        CustomDialogIcons.Warning, 550, null, GrayButtonPosition.Left);
+                        CustomDialogIcons.Warning, 550, null, GrayButtonPosition.First);
                     if (result == TriStateDialogResult.Button1Result)
                     {
                         swlcMV.AssignedSwitchLeg.UpdateFeedForAllSWLCAssignedToDevice(newValue);

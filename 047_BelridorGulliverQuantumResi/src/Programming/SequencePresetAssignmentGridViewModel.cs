@@ -121,7 +121,7 @@ namespace Belridor.Gulliver.QuantumResi.Programming
                             VisualIdManager.GetManager().GetString(StringResources.PRESET_ASSIGNMENT__NAVIGATE_TO_SCENE),
                             VisualIdManager.GetManager().GetString(StringResources.CANCEL_BUTTON),
                             CustomDialogIcons.Warning,
-                            null, null, GrayButtonPosition.Center);
+                            null, null, GrayButtonPosition.Second);
                         if (result == TriStateDialogResult.Yes)
                         {
                             // Yes: Change the assignment to Scene assignment.

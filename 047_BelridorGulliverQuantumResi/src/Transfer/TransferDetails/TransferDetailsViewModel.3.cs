@@ -198,7 +198,7 @@ namespace Belridor.Gulliver.QuantumResi.Transfer.TransferDetails
                 CustomDialogIcons.Warning,
                 ScalingResourceManager.Instance.FirmwareUpgradePopupWidth,
                 null,
-                GrayButtonPosition.Left);
+                GrayButtonPosition.First);
 
             switch (result)
             {
